@@ -1,0 +1,22 @@
+using FenviDor.Models.HMI;
+
+namespace Bootstrap
+{
+    /// <summary>
+    /// Static constructor runs the shared startup call once, before any member of this class is
+    /// first used.
+    /// </summary>
+    static class StartupInitializer
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static StartupInitializer()
+        {
+            RunStartup();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static internal void RunStartup()
+        {
+            onef2Ts79EyBRIYUubd.AppInitializer.kLjw4iIsCLsZtxc4lksN0j();
+        }
+    }
+}

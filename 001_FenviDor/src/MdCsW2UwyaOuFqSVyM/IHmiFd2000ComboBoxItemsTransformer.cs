@@ -1,0 +1,14 @@
+using Torvoto.Annotations;
+using FenviDor.Hmi.Transform.Fd2000.Data;
+using FenviDor.Asynchronous;
+
+namespace MdCsW2UwyaOuFqSVyM
+{
+    internal interface IHmiFd2000ComboBoxItemsTransformer
+    {
+        /// <summary>
+        /// All three arguments are marked NotNull, so callers must not pass null.
+        /// </summary>
+        void Transform([NotNull] Window window, [NotNull] TransformContext context, [NotNull] IProgressMonitor progressMonitor);
+    }
+}

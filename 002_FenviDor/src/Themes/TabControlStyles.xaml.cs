@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace FenviDor.Themes
+{
+    public partial class TabControlStyles : ResourceDictionary
+    { }
+}

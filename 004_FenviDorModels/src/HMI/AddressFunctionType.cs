@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// The explicit values 0 and 1 keep members stable.
+    /// </summary>
+    public enum AddressFunctionType
+    {
+        [Description("发布监控点数据")]
+        Publishmonitorin = 0,
+        [Description("写监控点数据")]
+        WriteMonitorin = 1,
+    }
+}

@@ -1,0 +1,15 @@
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// Default is 0. The cases are numbered 1 to 5.
+    /// </summary>
+    public enum AddressLabelFilterCase
+    {
+        Default = 0,
+        Case1 = 1,
+        Case2 = 2,
+        Case3 = 3,
+        Case4 = 4,
+        Case5 = 5,
+    }
+}

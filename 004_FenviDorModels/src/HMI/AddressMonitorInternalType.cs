@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// Monitor and Internal keep fixed values 0 and 1.
+    /// </summary>
+    public enum AddressMonitorInternalType
+    {
+        [Description("监控点")]
+        Monitor = 0,
+        [Description("内部变量")]
+        Internal = 1,
+    }
+}

@@ -1,0 +1,50 @@
+using System.Diagnostics.CodeAnalysis;
+using FenviDor.Hmi;
+
+namespace FenviDor.Models.HMI {
+    #region Using
+    
+    using Csla;
+
+    using ICSharpCode.Core;
+
+    #endregion
+
+    #region TriggerModeItems
+
+    /// <summary>
+    /// Trigger mode items.
+    /// </summary>
+    public class TriggerModeItems : NameValueListBase<TriggerModeType, string>
+    {
+        #region Factory Methods
+
+        /// <summary>
+        /// Gets a list of properties and related values.
+        /// </summary>
+        public static TriggerModeItems Fetch()
+        {
+            // The list is built by the data portal, which calls DataPortal_Fetch below.
+            return DataPortal.Fetch<TriggerModeItems>();
+        }
+        #endregion
+
+        #region Server-Side Code
+
+        /// <summary>
+        /// Fills the list with the trigger modes.
+        /// </summary>
+        private void DataPortal_Fetch()
+        {
+            // Each mode pairs with the arrow text shown to the user; the order added is the order
+            // listed.
+            Add(new NameValuePair(TriggerModeType.RaisingTrigger, "ON<->OFF"));
+            Add(new NameValuePair(TriggerModeType.RuntimeDown, "ON->OFF"));
+            Add(new NameValuePair(TriggerModeType.RuntimeUp, "OFF->ON"));
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

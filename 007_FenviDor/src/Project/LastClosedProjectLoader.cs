@@ -1,0 +1,58 @@
+using FenviDor.Hmi.Project;
+using FenviDor.Services.Fs;
+using System;
+using System.IO;
+using System.Linq;
+
+namespace FenviDor.Project
+{
+    class LastClosedProjectLoader
+    {
+        private readonly string _lastClosedProjectLoadedFlagFileName = Path.Combine(PathManager.ConfigDirectory, "LastClosedProjectLoadedFaild.Flag");
+
+        public bool CanLoadLastClosedProject()
+        {
+            if (RecentProjects.GetRecentProjects().Projects.FirstOrDefault() == null)
+            {
+                return false;
+            }
+
+            return !File.Exists(_lastClosedProjectLoadedFlagFileName);
+        }
+
+        public void LoadLastClosedProject()
+        {
+            var file = RecentProjects.GetRecentProjects().Projects.First();
+
+            try
+            {
+                FsProjectService.LoadProject(file);
+            }
+            catch (Exception ex)
+            {
+                if (ex is ProjectLoadException)
+                {
+                    throw;
+                }
+                //flag file.
+                File.Create(_lastClosedProjectLoadedFlagFileName).Dispose();
+                throw;
+            }
+        }
+
+        public void CleanFlagFile()
+        {
+            try
+            {
+                if (File.Exists(_lastClosedProjectLoadedFlagFileName))
+                {
+                    File.Delete(_lastClosedProjectLoadedFlagFileName);
+                }
+            }
+            catch (Exception ex)
+            {
+                LoggingService.Error("Clean last loaded flag file failed.", ex);
+            }
+        }
+    }
+}

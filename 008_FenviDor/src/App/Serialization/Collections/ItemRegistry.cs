@@ -1,0 +1,17 @@
+using ListSerializers;
+using rbHGuGUtqFZr3wB3ciR;
+
+
+
+namespace App.Serialization.Collections
+{
+  partial class ItemRegistry : ListSerializer<pwjBtxUqWmMWIQKA387>
+  {
+
+    public ItemRegistry() : base()
+    {
+      // Runs after the base list serializer is constructed and receives the finished instance.
+      zgA7KBMdNg5VNfiPEuba(this);
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using r09we4jXo2OWgDEOCWD;
+using veW21TU42ZbumAvBG2p;
+
+
+
+namespace App.Serialization.Registry
+{
+  partial class ComponentRegistry : EntryCollection<KSHyE8UrD2SA4d8DYxv>
+  {
+
+    public ComponentRegistry() : base()
+    {
+      // Runs after the base constructor, so the collection is fully built before it is handed on.
+      wLjxLiMdt99g1xABxSIq(this);
+    }
+  }
+}

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using AddressCompiler;
+using BuildContexts;
+using BuildServices;
+using DataSamples;
+using Torvoto.Encoding.Conversion;
+using FenviDor.Build;
+using FenviDor.Build.Common.Structs;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Models.Components.Common.DotMarkSetting;
+using FenviDor.Hmi.Models.Components.Common.LineMarkSetting;
+using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
+using FenviDor.Hmi.Models.Components.Common.Variable;
+using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
+using FenviDor.Hmi.Models.Configurations.DataSample;
+using LocalizationTables;
+using PenStyleConversion;
+using TextLibrary;
+using VariableValueConversion;
+
+namespace ChartChannels
+{
+    internal static class ChartChannelFactory
+    {
+        public static ChartChnPrm ToChartChannelParameter(this object channelConfig, object buildContext, Guid sampleId, bool alternateProjection)
+        {
+            var channel = (SamplingChannelConfigureData)channelConfig;
+            if (!channel.IsUse)
+            {
+                return null;
+            }
+
+            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+            var model = ((IDataSampleService)services.DataSampleService()).GetDataSamples().First(m => m.Id == sampleId);
+
+            int channelCount = ((DataSamplePropertyModel)model.PropertyInfo).UseSerialAddress
+                ? ((DataSampleChannelSettingModel)model.ChannelConfigInfo).ChannelInfos.Count
+                : ((DataSampleChannelNonSerialModel)model.NonSerialInfo).ChannelInfos.Count;
+            if (channelCount < channel.Id)
+            {
+                return null;
+            }
+
+            var device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
+
+            var result = new ChartChnPrm();
+            ApplyChannelStyleOf(channel, result, alternateProjection);
+            result._iChs = (uint)channel.Id;
+
+            DataType dataType = ResolveDataType(buildContext, channel.Id - 1, sampleId);
+
+            var setting = (SamplingChannelSettingData)channel.ChannelSetting;
+            result._nodeColor = (uint)(setting.IsDotMark
+                ? (int)Torvoto.Presentation.ColorHelper.ToColor((string)((DotMarkSettingData)setting.DotMarkSetting).Color, device.ColorBits, BuildService.Instance.qMXG9nprgx())
+                : 0);
+
+            SetDataType(((VariableData)setting.MinValue).Variable, dataType);
+            result._lmts1[0] = (Var)VariableConverter.ConvertAddressVariable(setting.MinValue, dataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+
+            SetDataType(((VariableData)setting.MaxValue).Variable, dataType);
+            result._lmts1[1] = (Var)VariableConverter.ConvertAddressVariable(setting.MaxValue, dataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+
+            if (setting.IsLineMark)
+            {
+                var projection = (DynamicLineProjectionData)setting.DynamicLineSetting;
+                var lineMark = (LineMarkSettingData)projection.LineMarkSetting;
+                result._pen = (TPen)PenExtensions.CreatePenFromStyle(
+                    lineMark.DashStyleType,
+                    (ushort)lineMark.Width,
+                    Torvoto.Presentation.ColorHelper.ToColor((string)lineMark.Color, device.ColorBits, BuildService.Instance.qMXG9nprgx()));
+                result._penColor = (Var)(projection.UseDynamicLineColor
+                    ? RegisterCompiler.tLFZMMXjVV(projection.DynamicLineColorAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                    : (object)VarFactory.IntToVar(0));
+            }
+            else
+            {
+                result._pen = new TPen();
+            }
+
+            if (setting.UseStatistics)
+            {
+                var statistic = (SamplingChannelStatisticData)setting.StatisticSetting;
+                Torvoto.BitHelper.SetBitOn(ref result._flag, 6);
+                SetDataType(statistic.MinValue, dataType);
+                SetDataType(statistic.MaxValue, dataType);
+                ((AddressData)statistic.MinValue).DataType = dataType;
+                ((AddressData)statistic.MaxValue).DataType = dataType;
+                result._min = RegisterCompiler.tLFZMMXjVV(statistic.MinValue, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                result._max = RegisterCompiler.tLFZMMXjVV(statistic.MaxValue, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+            }
+
+            bool hasText = false;
+
+            var curveName = (Collection<LocalizedLanguageData>)channel.CurveName;
+            if (curveName.Count > 0)
+            {
+                result._chnName = GetLocalizedText(services, curveName);
+                hasText = true;
+            }
+
+            var unit = (Collection<LocalizedLanguageData>)channel.Unit;
+            if (unit.Count > 0)
+            {
+                result._unitName = GetLocalizedText(services, unit);
+                hasText = true;
+            }
+
+            if (hasText)
+            {
+                Torvoto.BitHelper.SetBitOn(ref result._flag, 7);
+            }
+
+            return result;
+        }
+
+        private static string GetLocalizedText(HmiServiceContainer services, Collection<LocalizedLanguageData> texts)
+        {
+            var table = new Dictionary<int, string>();
+            foreach (var text in texts)
+            {
+                table.Add(text.LanguageId, (string)text.Text);
+            }
+
+            return ((ITextLibraryAccess)services.TextLibraryService()).GetTStr(
+                LocalizationTableBuilder.WmLS3Ylg61(table, services.TextLibraryContext(), services.LanguageService()));
+        }
+
+        private static void SetDataType(object address, DataType dataType)
+        {
+            if (address == null)
+            {
+                return;
+            }
+
+            var data = (AddressData)address;
+            DataType? current = data.DataType;
+            if (!current.HasValue)
+            {
+                return;
+            }
+
+            bool wasDoubleWord = AddressRawData.IsDoubleWordType(current.Value);
+            bool isDoubleWord = AddressRawData.IsDoubleWordType(dataType);
+            if (wasDoubleWord == isDoubleWord)
+            {
+                return;
+            }
+
+            if (isDoubleWord)
+            {
+                data.OccupiedWord = data.OccupiedWord * 2;
+                data.AddressLength = data.AddressLength * 2;
+            }
+            else
+            {
+                data.OccupiedWord = data.OccupiedWord / 2 + data.OccupiedWord % 2;
+                data.AddressLength = data.AddressLength / 2 + data.AddressLength % 2;
+            }
+        }
+
+        private static DataType ResolveDataType(object buildContext, int index, Guid sampleId)
+        {
+            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
+            var model = ((IDataSampleService)services.DataSampleService()).GetDataSamples().First(m => m.Id == sampleId);
+
+            if (((DataSamplePropertyModel)model.PropertyInfo).UseSerialAddress)
+            {
+                return ((DataSampleChannelSettingModel)model.ChannelConfigInfo).ChannelInfos[index].ChannelType;
+            }
+
+            return ((DataSampleChannelNonSerialModel)model.NonSerialInfo).ChannelInfos[index].ChannelType;
+        }
+
+        private static void ApplyChannelStyleOf(SamplingChannelConfigureData channel, ChartChnPrm parameter, bool alternateProjection)
+        {
+            var setting = (SamplingChannelSettingData)channel.ChannelSetting;
+
+            if (setting.IsDotMark)
+            {
+                parameter._flag |= 1u;
+                var dotMark = (DotMarkSettingData)setting.DotMarkSetting;
+                switch (dotMark.PointType)
+                {
+                    case (PointType)0:
+                        break;
+                    case (PointType)1:
+                        parameter._flag |= 512u;
+                        break;
+                    case (PointType)2:
+                        parameter._flag |= 256u;
+                        break;
+                    case (PointType)3:
+                        parameter._flag |= 768u;
+                        break;
+                    case (PointType)4:
+                        parameter._flag |= 1280u;
+                        break;
+                    case (PointType)5:
+                        parameter._flag |= 1024u;
+                        break;
+                    case (PointType)6:
+                        parameter._flag |= 1536u;
+                        break;
+                    case (PointType)7:
+                        parameter._flag |= 2304u;
+                        break;
+                    case (PointType)8:
+                        parameter._flag |= 2560u;
+                        break;
+                    case (PointType)9:
+                        parameter._flag |= 2816u;
+                        break;
+                    case (PointType)10:
+                        parameter._flag |= 3072u;
+                        break;
+                    case (PointType)11:
+                        parameter._flag |= 1792u;
+                        break;
+                    case (PointType)12:
+                        parameter._flag |= 2048u;
+                        break;
+                    default:
+                        throw new InvalidOperationException("未知的标记点类型" + dotMark.PointType.ToString());
+                }
+
+                parameter._flag |= (uint)(dotMark.Size << 16);
+            }
+
+            if (!setting.IsLineMark)
+            {
+                return;
+            }
+
+            parameter._flag |= 2u;
+
+            var projection = (DynamicLineProjectionData)setting.DynamicLineSetting;
+            if (projection.IsXAxisProjection)
+            {
+                parameter._flag |= alternateProjection ? 16u : 4u;
+            }
+
+            if (projection.UseDynamicLineColor)
+            {
+                parameter._flag |= 32u;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using SimpleRecordWriters;
+
+namespace CollectionWriters
+{
+	/// <summary>
+	/// Typed list of sized records; all behaviour comes from ListBase.
+	/// </summary>
+	internal class SizedRecordCollection : ListBase<SizedRecordSerializer>
+	{
+	}
+}

@@ -1,0 +1,101 @@
+namespace CsvExport
+{
+    using AddressCompiler;
+    using Torvoto;
+    using FenviDor.Build;
+    using FenviDor.Build.Common.Structs;
+    using FenviDor.Hmi.Components.Parts;
+    using FenviDor.Hmi.Models.Components.Parts.ExportCSV;
+    using System;
+
+    internal static class CsvExportBuilder2
+    {
+        public static Db2Csv BuildCsvExportConfig(
+            this ExportCSVModel exportCSVModel, 
+            PlcConfigDeviceVariant relayPlc, 
+            PlcConfigDeviceVariant bitPlc, 
+            PlcConfigDeviceVariant dwordPlc,
+            PlcConfigDeviceVariantFloat floatPlc, 
+            PlcConfigDeviceVariantString stringPlc)
+        {
+            // Stays null when export is disabled, so callers must handle a null record.
+            Db2Csv db2_csv = null;
+
+            if (exportCSVModel.IsExportCSV)
+            {
+                db2_csv = new Db2Csv();
+
+                // Bits 0-3 of _flag hold the storage target only for external export; None leaves
+                // them at 0, and an unknown value fails the build.
+                if (exportCSVModel.CSVExportLocationType == CSVExportLocationType.External)
+                {
+                    switch (exportCSVModel.SaveTarget)
+                    {
+                        case CSVSaveTargetType.None:
+                            break;
+                        case CSVSaveTargetType.File:
+                            BitHelper.SetBits(ref db2_csv._flag, 0, 4, 2);
+                            break;
+                        case CSVSaveTargetType.MemoryCardFile:
+                            BitHelper.SetBits(ref db2_csv._flag, 0, 4, 3);
+                            break;
+                        case CSVSaveTargetType.USBMemoryFile:
+                            BitHelper.SetBits(ref db2_csv._flag, 0, 4, 1);
+                            break;
+                        default:
+                            throw new InvalidOperationException("未知的SaveTarget类型:" + exportCSVModel.SaveTarget.ToString());
+                    }
+                }
+
+                // Bits 8-10 hold the save mode: 0 appends to one file, 1 writes a new file per
+                // export.
+                switch (exportCSVModel.SaveMethod)
+                {
+                    case HistoryDataSaveMethod.AppendCSVFile:
+                        BitHelper.SetBits(ref db2_csv._flag, 8, 3, 0);
+                        break;
+                    case HistoryDataSaveMethod.EachCSVFile:
+                        BitHelper.SetBits(ref db2_csv._flag, 8, 3, 1);
+                        break;
+                    default:
+                        throw new InvalidOperationException("未知的SaveMethod类型:" + exportCSVModel.SaveMethod.ToString());
+                }
+
+                if (exportCSVModel.IsUseProgressReg)
+                {
+                    BitHelper.SetBits(ref db2_csv._flag, 12, 1, 1);
+                    db2_csv._percent = (Var)RegisterCompiler.GetVar(exportCSVModel.ExportProgressAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
+                }
+
+                if (exportCSVModel.UsePassword)
+                {
+                    BitHelper.SetBits(ref db2_csv._flag, 13, 1, 1);
+                    // Bits 13 and 14 are set together, and the stored length counts the added
+                    // terminator, e.g. "1234" gives length 5 and "1234\0".
+                    BitHelper.SetBits(ref db2_csv._flag, 14, 1, 1);
+                    db2_csv._pswdLen = Convert.ToUInt32(exportCSVModel.Password.Length + 1);
+                    db2_csv._pswdStr = exportCSVModel.Password + "\0";
+                }
+                else
+                {
+                    db2_csv._pswdLen = 0;
+                    db2_csv._pswdStr = string.Empty;
+                }
+
+                db2_csv._trig = (Var)RegisterCompiler.GetVar(exportCSVModel.TriggerRegisterAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
+
+                db2_csv._target = exportCSVModel.CSVExportLocationType == CSVExportLocationType.Internal ? (Var)RegisterCompiler.GetVar(exportCSVModel.RegisterLocationAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+
+                // A fixed subfolder is trimmed before conversion, so leading or trailing spaces
+                // never reach the runtime.
+                db2_csv._subDir = exportCSVModel.IsUseSubAddressDirectory ? (Var)RegisterCompiler.GetVar(exportCSVModel.SubDirectoryAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : (Var)Torvoto.Encoding.Conversion.VarFactory.StringToVar(exportCSVModel.SubDirectory.Trim(), false, false);
+
+                // A register-based file name applies only to one-file-per-export mode; append mode
+                // always leaves _csvName null.
+                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.EachCSVFile && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.GetVar(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+            }
+
+            return db2_csv;
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.Windows;
+using FenviDor.Build.Common;
+using App.TimeTriggers;
+using BuildContexts;
+using BuildServices;
+using ChannelOffsetTables;
+using ConditionControls;
+using CursorZoomHelpers;
+using GraphicsLayout;
+using LocationState;
+using OutputControlBuilder;
+using ScaleRendering;
+
+using BitHelper							= Torvoto.BitHelper;
+using HmiDataBlock					= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockModel;
+using HmiDataBlockNormal			= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal.DataBlockNormalModel;
+using DataBlockDirectionType		= FenviDor.Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType;
+using DataBlockLocationTable		= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockLocationTable;
+using ComponentBaseModel			= FenviDor.Hmi.Models.Components.ComponentBaseModel;
+using ComponentLocationFrame		= FenviDor.Hmi.Models.Components.ComponentLocationFrame;
+using TabItemLocationFrame			= FenviDor.Locating.TabItemLocationFrame;
+using DisplaySettingsWithConditionModel		= FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition.DisplaySettingsWithConditionModel;
+using DisplaySettingsWithoutPositionData	= FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData;
+using OutputSettingsData			= FenviDor.Hmi.Models.Components.Common.OutputSettings.OutputSettingsData;
+
+namespace DataBlockConversion
+{
+	internal static class DataBlockChartMapper
+	{
+		/// <summary>
+		/// Builds the compiled chart record for one data block. The offset shifts the component
+		/// bounds, and the context supplies the services used for conditions and output.
+		/// </summary>
+		public static Structs.TCmpDatBlk ToChartDataBlock (this object dataBlock, object context, System.Windows.Vector offset) {
+			try {
+				var model = (HmiDataBlock)dataBlock;
+				var normalInfo = (HmiDataBlockNormal)model.DataBlockNormalInfo;
+
+				return new Structs.TCmpDatBlk {
+					_lst = dataBlock.CreateChart (context, offset),
+					_datFlg = dataBlock.ResolveDirectionFlags (),
+
+					_time		= ModeBoxConverter.ToMilliseconds (normalInfo.ModeBoxInfo),
+					_trig		= (Structs.CondTrig)ModeBoxConverter.BuildCondTrig (normalInfo.ModeBoxInfo, context),
+					_clear		= (Structs.Var)CursorZoomMapper.BuildClearControl (normalInfo, context),
+
+					_chReg		= (Structs.ChartChnRegOffsTab)ChannelOffsetBuilder.BuildRegisterOffsetTable (model.DataBlockChannelInfo, context),
+					_chInf		= (Structs.ChartChnPrmOffsTab)ChannelOffsetBuilder.BuildParameterOffsetTable (model.DataBlockChannelInfo, context),
+
+					_sclTime	= (Structs.TimeScaleInf)ScaleBuilderExtensions.BuildTimeScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
+					_sclData	= (Structs.DataScaleInf)ScaleBuilderExtensions.BuildDataScale (model.DataBlockScaleInfo, context, normalInfo.Direction),
+				};
+			}
+			catch (Exception) {
+				// Any failure while building is rethrown as a location record that points at this
+				// component and the data-block normal-info tab, so the error can be traced to the
+				// screen element. The original exception is not carried along.
+				var error = new LocationFrames ();
+				error.ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)dataBlock).GetLocationFrame ();
+				error.TabItemLocationFrame = (TabItemLocationFrame)DataBlockLocationTable.DataBlockNormalInfo;
+				throw error;
+			}
+		}
+
+		/// <summary>
+		/// Maps the chart's fill direction to the runtime flag word. The four values are distinct
+		/// codes, not single bits, so each direction must keep exactly one of them; an undefined
+		/// direction throws instead of yielding zero.
+		/// </summary>
+		private static uint ResolveDirectionFlags(this object dataBlock) {
+			uint flag = 0;
+
+			var dir = ((HmiDataBlockNormal)((HmiDataBlock)dataBlock).DataBlockNormalInfo).Direction;
+
+			if (DataBlockDirectionType.Left == dir)
+				flag |= 3;
+			else if (DataBlockDirectionType.Right == dir)
+				flag |= 10;
+			else if (DataBlockDirectionType.Up == dir)
+				flag |= 13;
+			else if (DataBlockDirectionType.Down == dir)
+				flag |= 4;
+			else
+				throw new InvalidOperationException ("方向未定义:" + dir.ToString ());
+
+			return flag;
+		}
+
+		/// <summary>
+		/// Builds the chart body. Flag bits 4, 5 and 18 follow the scroll-bar, screen-delimit and
+		/// stop-control options, and bit 30 is set only when an output control is also built.
+		/// </summary>
+		private static Structs.TCmpChart CreateChart(this object dataBlock, object context, Vector offset) {
+			Structs.TCmpChart r;
+
+			var model = (HmiDataBlock)dataBlock;
+			var normalInfo = (HmiDataBlockNormal)model.DataBlockNormalInfo;
+			var displaySettings = (DisplaySettingsWithConditionModel)model.DisplaySettings;
+
+			r = new Structs.TCmpChart();
+			if (normalInfo.IsScrollBar) {
+				BitHelper.SetBitOn (ref r._flag, 4);
+			}
+			if (normalInfo.IsDelimitScreen) {
+				BitHelper.SetBitOn (ref r._flag, 5);
+			}
+			if (normalInfo.IsStopControl) {
+				BitHelper.SetBitOn (ref r._flag, 18);
+			}
+
+			r._rt = (Structs.Rect)PositionExtensions.GetBoundsOffset (displaySettings.Position, offset);
+			// When a scroll bar is shown, its width is taken from the bottom edge of the bounds so
+			// the plot area does not overlap it. For example, a bottom edge of 200 with a width of
+			// 16 becomes 184. The width is still recorded below even when there is no scroll bar.
+			if (normalInfo.IsScrollBar) {
+				r._rt._y2 -= Convert.ToInt16 (normalInfo.ScrollBarWidth);
+			}
+			r._brwsWd = Convert.ToUInt32 (normalInfo.ScrollBarWidth);
+			r._nDsps = (uint)normalInfo.SamplesCount;
+
+			r._bkgrd = (Structs.ChartBkGrdInf)ScaleBuilderExtensions.BuildChartBackground (model.DataBlockScaleInfo, context);
+			r._vernier = (Structs.VernierInf)CursorZoomMapper.BuildVernierInfo (normalInfo, context);
+			r._zoom	= (Structs.ZoomCtrl)CursorZoomMapper.BuildZoomControl (normalInfo, context);
+
+			var services = (HmiServiceContainer)((IBuildContext)context).Services;
+			r._dspCtrl = (Structs.CondCtrl)ConditionControlExtensions.BuildEffectiveCondition (
+					displaySettings.Settings,
+					services.SignalSourceService (),
+					services.HmiProjectService (),
+					services.AddressLabelService (),
+					services.DeviceTagLibraryService (),
+					services.SessionCache ()
+				);
+
+			r._pause = (Structs.Var)CursorZoomMapper.BuildStopControl (normalInfo, context);
+
+			var outputSource = (DisplaySettingsWithoutPositionData)displaySettings.Settings;
+			// Output is built only when output is allowed, the settings are present and output is
+			// switched on. Otherwise _output keeps its default value and bit 30 stays off.
+			if (outputSource.CanOutputSettings
+				&& outputSource.OutputSettings != null
+				&& ((OutputSettingsData)outputSource.OutputSettings).UseOutput) {
+				BitHelper.SetBitOn (ref r._flag, 30);
+				r._output = OutputControlFactory.BuildOutputControl (
+							(OutputSettingsData)outputSource.OutputSettings,
+							(IBuildContext)context);
+			}
+
+			return r;
+		}
+	}
+}

@@ -1,0 +1,466 @@
+using Caliburn.Micro;
+using ContinuousLinq;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using System.Xml.Linq;
+using Torvoto;
+using FenviDor.Controls.Dialogs.MessageDialog;
+using FenviDor.Dtos;
+using FenviDor.Hmi;
+using FenviDor.HMIWizard;
+using FenviDor.HMIWizard.Configurations;
+using FenviDor.Models;
+using FenviDor.Project;
+using FenviDor.Utility;
+using FenviDor.ViewServices;
+using Newtonsoft.Json;
+
+namespace FenviDor.Build.Views.CloudDownLoad
+{
+    public sealed partial class CloudDownloadViewModel : Screen
+    {
+        #region DataGet/GetFolders
+
+        /// <summary>
+        /// Async void, so callers cannot await it or see its exceptions; everything that can fail
+        /// is caught by the outer handler at the end of this method.
+        /// </summary>
+        private async void StartCloudDownload()
+        {
+            try
+            {
+                // Stops only when both the project and the selection are missing; with a project
+                // but no checked devices, boxIDs is empty and the method goes straight to saving
+                // recent devices.
+                if (hmiProject == null && CheckedItems.Count == 0)
+                {
+                    return;
+                }
+                int avac = (int)FsProjectService.HmiProjectHmiProductId;
+                // Tag limits depend on the project's product id: more than 1024 used tags is
+                // refused for product 1000, more than 3024 for product 3000; other products have
+                // no limit here.
+                if (FsProjectService.IsUsedVariableTags > 1024 && avac == 1000)
+                {
+                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
+                    return;
+                }
+                if (FsProjectService.IsUsedVariableTags > 3024 && avac == 3000)
+                {
+                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
+                    return;
+                }
+
+                // Reset once for the whole run; the final success message depends on it staying
+                // false through every model.
+                IsDownloadFailed = false;
+
+                // One pass per distinct product id, so devices of the same model share one
+                // firmware gathering, one snapshot and one upload.
+                var boxIDs = CheckedItems.Select(item => item.Box.HmiProductId).Distinct().ToList();
+                foreach (var targetPID in boxIDs)
+                {
+                    int targetModelId = 0;
+                    int targetSeriesId = 0;
+                    string targetFirmwareId = "";
+
+                    var project = hmiProject.Project as FsProject;
+                    var hmiProjectInfo = project == null ? null : project.HmiProjectInfo;
+                    if (hmiProjectInfo == null)
+                    {
+                        // A missing project info or config ends the whole run, including models
+                        // not yet handled, and skips saving recent devices.
+                        return;
+                    }
+                    int? projectPID = hmiProjectInfo == null ? (int?)null : hmiProjectInfo.HmiProductId;
+
+                    int projectModelId = 0;
+                    int projectSeriesId = 0;
+                    string projectFirmwareId = "";
+
+                    var hmiConfig = hmiProjectInfo != null ? hmiProjectInfo.HmiConfig : null;
+                    if (hmiConfig == null)
+                    {
+                        return;
+                    }
+
+                    string binFolder = "Bin";
+                    bool isBgrMode = hmiConfig.IsBgrMode;
+                    // When the target model is a sub-CPU of the project, projectPID is switched to
+                    // the target so the later model and series comparison uses the sub-CPU, and
+                    // its own bin folder and colour mode are used.
+                    if (targetPID != projectPID && hmiConfig.SubCPUs != null && hmiConfig.SubCPUs.Count() > 0)
+                    {
+                        for (int i = 0; i < hmiConfig.SubCPUs.Count(); i++)
+                        {
+                            if (hmiConfig.SubCPUs[i].HmiProductId == targetPID)
+                            {
+                                projectPID = targetPID;
+                                // The per-sub-CPU bin folder applies only in build mode 0; other
+                                // modes use the single "bin" folder chosen further down.
+                                if (FsProjectService.ProjectBuildModeId == 0)
+                                {
+                                    binFolder = GetSubCpuBinFolder(i);
+                                }
+                                isBgrMode = hmiConfig.SubCPUs[i].IsBgrMode;
+                                break;
+                            }
+                        }
+                    }
+
+                    //获取压缩包
+                    var targetElement = configDocument.Elements("HWID")
+                        .Where(element => string.Equals((string)element.Attribute("Index"), targetPID.ToString(), StringComparison.OrdinalIgnoreCase))
+                        .FirstOrDefault();
+                    // An unknown target model skips the file gathering; targetModelId then stays 0
+                    // and the model check below decides whether the upload goes on.
+                    if (targetElement != null)
+                    {
+                        var HWID = HwIndexConfig.FromXElement(targetElement);
+
+                        // ModelID and PID are parsed with int.Parse, so a non-numeric value in the
+                        // config throws and ends the run through the outer catch.
+                        targetModelId = HWID.ModelID != null ? int.Parse(HWID.ModelID) : 0;
+                        targetSeriesId = HWID.PID != null ? int.Parse(HWID.PID) : 0;
+                        targetFirmwareId = HWID.FirmwareID;
+
+                        DirectoryName sourcesPath = GetApplicationDirectory().CombineDirectory("HMI\\Bin");
+                        string sourceFilesValue = Path.Combine(hmiProject.Project.Directory.ToString(), binFolder);
+                        if (FsProjectService.ProjectBuildModeId != 0)
+                        {
+                            sourceFilesValue = Path.Combine(hmiProject.Project.Directory.ToString(), "bin");
+                        }
+
+                        //固件
+                        if (HWID.FirmwareFile != null)
+                        {
+                            string firmwareFileValue = Path.Combine(sourcesPath.ToString(), HWID.FirmwareFile);
+                            if (File.Exists(firmwareFileValue))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileValue, Path.Combine(sourceFilesValue, "fcs"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fcs"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.DisplayFile != null)
+                        {
+                            string firmwareFileDisplayFile = Path.Combine(sourcesPath.ToString(), HWID.DisplayFile);
+                            if (File.Exists(firmwareFileDisplayFile))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileDisplayFile, Path.Combine(sourceFilesValue, "fds"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fds"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.IconFile != null)
+                        {
+                            string firmwareFileIconFile = Path.Combine(sourcesPath.ToString(), HWID.IconFile);
+                            if (File.Exists(firmwareFileIconFile))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileIconFile, Path.Combine(sourceFilesValue, "fgui"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fgui"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.BootLoader != null)
+                        {
+                            string firmwareFileBootLoader = Path.Combine(sourcesPath.ToString(), HWID.BootLoader);
+                            if (File.Exists(firmwareFileBootLoader))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileBootLoader, Path.Combine(sourceFilesValue, "floader"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "floader"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.FirmwareUpgradeFile != null)
+                        {
+                            string firmwareUpgraderFile = Path.Combine(sourcesPath.ToString(), HWID.FirmwareUpgradeFile);
+                            if (File.Exists(firmwareUpgraderFile))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareUpgraderFile, Path.Combine(sourceFilesValue, "fupg"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fupg"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.FirmwareBackupFile != null)
+                        {
+                            string firmwareFileFirmwareBackupFile = Path.Combine(sourcesPath.ToString(), HWID.FirmwareBackupFile);
+                            if (File.Exists(firmwareFileFirmwareBackupFile))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileFirmwareBackupFile, Path.Combine(sourceFilesValue, "fble"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fble"), null);
+                                return;
+                            }
+                        }
+
+                        if (HWID.FPGAConfigFile != null)
+                        {
+                            string firmwareFileFPGAConfigFile = Path.Combine(sourcesPath.ToString(), HWID.FPGAConfigFile);
+                            if (File.Exists(firmwareFileFPGAConfigFile))
+                            {
+                                if (Directory.Exists(sourceFilesValue))
+                                {
+                                    File.Copy(firmwareFileFPGAConfigFile, Path.Combine(sourceFilesValue, "realfplayerdemo"), true);
+                                }
+                            }
+                            else
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "realfplayerdemo"), null);
+                                return;
+                            }
+                        }
+
+                        //编辑器版本
+                        int displayWidth = hmiConfig.DisplaySize.Width;
+                        int displayHeight = hmiConfig.DisplaySize.Height;
+                        // Colour depth comes from the project info whenever it exists, which at
+                        // this point it always does.
+                        int bitsAll = hmiProjectInfo != null ? hmiProjectInfo.ColorBits : hmiConfig.ColorBits;
+                        //语言（暂支持中文）
+                        string lang = string.Equals(Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName.ToLower(), "zh") ? "zh" : "";
+                        string versionDesc = "Setup" + displayWidth.ToString() + "_" + displayHeight.ToString();
+                        string setupFolder = Path.Combine(sourcesPath.ToString(), "Setup");
+                        string newSetup = Path.Combine(sourcesPath.ToString(), "Setup", lang);
+                        string hmiMainFile = setupFolder;
+                        if (Directory.Exists(newSetup))
+                        {
+                            hmiMainFile = newSetup;
+                        }
+
+                        // Example: an 800x480 project at 24 bits uses Setup800_480_24; at 16 bits
+                        // it uses Setup800_480_BGR or Setup800_480. For any other depth the Setup
+                        // folder root is searched.
+                        if (bitsAll == 24)
+                        {
+                            setupFolder = Path.Combine(hmiMainFile, versionDesc + "_24");
+                        }
+                        else if (bitsAll == 16)
+                        {
+                            if (isBgrMode)
+                            {
+                                setupFolder = Path.Combine(hmiMainFile, versionDesc + "_BGR");
+                            }
+                            else
+                            {
+                                setupFolder = Path.Combine(hmiMainFile, versionDesc);
+                            }
+                        }
+                        string setupFile = Path.Combine(setupFolder, "Setup");
+                        if (File.Exists(setupFile))
+                        {
+                            if (Directory.Exists(sourceFilesValue))
+                            {
+                                File.Copy(setupFile, Path.Combine(sourceFilesValue, "Setup"), true);
+                            }
+                        }
+                        else
+                        {
+                            IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "Setup"), null);
+                            return;
+                        }
+                    }
+
+                    // The project's model is looked up after any sub-CPU switch above, so a
+                    // matching sub-CPU compares equal to the target.
+                    var projectElement = configDocument.Elements("HWID")
+                        .Where(element => string.Equals((string)element.Attribute("Index"), projectPID.ToString(), StringComparison.OrdinalIgnoreCase))
+                        .FirstOrDefault();
+                    if (projectElement != null)
+                    {
+                        var projectHwid = HwIndexConfig.FromXElement(projectElement);
+                        projectModelId = projectHwid.ModelID != null ? int.Parse(projectHwid.ModelID) : 0;
+                        projectSeriesId = projectHwid.PID != null ? int.Parse(projectHwid.PID) : 0;
+                        projectFirmwareId = projectHwid.FirmwareID;
+                    }
+
+                    // Uploading is allowed when both models are known and equal, or both unknown;
+                    // any other combination reports an unknown model and ends the run.
+                    if ((targetModelId != 0 && targetModelId == projectModelId) || (targetModelId == 0 && projectModelId == 0))
+                    {
+                        // A series mismatch within the same model needs explicit OK; Cancel is the
+                        // default and ends the whole run.
+                        if (targetSeriesId != projectSeriesId)
+                        {
+                            if (MessageDialog.Show(string.Format(GetResource("${res:FPGCloudDownload_SeriesUnmatch}"), string.IsNullOrEmpty(targetFirmwareId) ? targetPID.ToString() : targetFirmwareId, string.IsNullOrEmpty(projectFirmwareId) ? projectPID.ToString() : projectFirmwareId), GetResource("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
+                            {
+                                return;
+                            }
+                        }
+
+                        await CollectSourceAsync(Boxes.Where(item => item.Box.HmiProductId == targetPID));
+
+                        // The backup must exist before the snapshot is built, because the snapshot
+                        // file tree is read from Bin_Backup.
+                        IsDownloading = true;
+                        DirectoryName projectDirectory = hmiProject.Project.Directory;
+                        string backupFolder = Path.Combine(projectDirectory.ToString(), "Bin_Backup");
+                        ProgressBarContent = GetResource("${res:CloudDownLoad_Backup}");
+                        if (Directory.Exists(backupFolder))
+                        {
+                            try
+                            {
+                                // A failed delete of an old backup is only reported; the copy
+                                // still runs over whatever is left.
+                                Directory.Delete(backupFolder, true);
+                            }
+                            catch (Exception)
+                            {
+                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownLoad_ManualDeleteFolder}"), new object[] { backupFolder }), null);
+                            }
+                        }
+                        // Backs up the sub-CPU bin folder when one was chosen, even in other build
+                        // modes where firmware went into "bin".
+                        ClusterService.DirectoryCopy(Path.Combine(projectDirectory.ToString(), binFolder), backupFolder);
+                        ProgressBarContent = GetResource("${res:CloudDownLoad_Checking}");
+
+                        var settings = new ProjectSnapshotModel();
+                        // The settings are cloned so the snapshot keeps the values as they are at
+                        // this moment, separate from the live settings.
+                        settings.DownloadSettings = DownloadSettingsInfo.Clone();
+                        settings.ProjectName = hmiProject.Project.Name;
+                        settings.TimeStamp = BuildTime;
+                        settings.Remark = Remark;
+                        settings.SnapShotFile = BuildFolderTree("Bin_Backup", backupFolder);
+                        settings.FSVersion = FsVersion;
+
+                        // Serialised before verification so the uploaded project text matches the
+                        // snapshot built from the backup.
+                        string projectJson = JsonConvert.SerializeObject(settings);
+                        List<string> md5List = await LoadMd5ListAsync();
+                        // Settings are saved and the upload is made only when the checksum list
+                        // verifies; otherwise this model is skipped without a message here.
+                        if (await VerifyMd5ListAsync(md5List))
+                        {
+                            DownloadSettingsInfo.Save();
+                            var snapshotDto = new ServerDownloadSnapshotDto();
+                            int buildRevision = settings.DownloadSettings.BuildRevision;
+                            snapshotDto.BuildId = buildRevision.ToString();
+                            snapshotDto.Project = projectJson;
+                            snapshotDto.Remark = Remark;
+                            snapshotDto.Version = settings.FSVersion;
+                            snapshotDto.Devices = new List<ServerSecurityVerifyDto>();
+
+                            foreach (var boxInfo in Boxes.Where(item => item.Box.HmiProductId == targetPID))
+                            {
+                                var device = new ServerSecurityVerifyDto();
+                                device.SerialNumber = boxInfo.Box.SerialNumber;
+                                // A password is sent only for verified devices; unverified ones
+                                // carry just their serial number.
+                                if (boxInfo.Box.IsVerified)
+                                {
+                                    device.Password = ToHexString(boxInfo.Password);
+                                }
+                                snapshotDto.Devices.Add(device);
+                            }
+
+                            await DownloadSnapshotAsync(snapshotDto);
+                        }
+
+                        // The backup is removed after the attempt whether or not verification or
+                        // upload succeeded; a failed delete is ignored.
+                        try
+                        {
+                            Directory.Delete(backupFolder, true);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        IsDownloading = false;
+                    }
+                    else
+                    {
+                        IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:FPGCloudDownload_UnknowModel}"), targetFirmwareId), null);
+                        return;
+                    }
+                }
+
+                // Recent devices are saved from every selected device across all models, only
+                // after all models were processed without an early return.
+                DataContractSerializerHelper.SaveDto<IEnumerable<RecentDownloadBoxDto>>(
+                    allBoxes.Where(t => t.IsSelected).Select(t => RecentDownloadBoxDto.Create(t)),
+                    recentBoxesPath);
+
+                string serialNumbers = allBoxes.Where(t => t.IsSelected)
+                    .Aggregate(string.Empty, (current, t) => current + t.Box.SerialNumber + ",");
+
+                // Matching is a substring test on the comma-joined serial list, so a serial that
+                // is contained in a longer selected serial is also matched.
+                allBoxesView = allBoxes.Where(item => serialNumbers.Contains(item.Box.SerialNumber));
+                RecentBoxes = allBoxesView;
+
+                if (!IsDownloadFailed)
+                {
+                    ProgressBarContent = GetResource("${res:CloudDownLoad_TransferFinished}");
+                    isInitialized = true;
+                }
+                //强制关闭
+                if (DownloadSettingsInfo.IsForceStopHMIProgram)
+                {
+                    TryClose(new bool?(true));
+                }
+            }
+            catch (Exception)
+            {
+                // isInitialized is set only after a run with no download failure, so the first
+                // failure after a success shows the "try again" message and clears the flag; any
+                // further failure shows the "failed continuously" message instead.
+                if (isInitialized)
+                {
+                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
+                    isInitialized = false;
+                }
+                else
+                {
+                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
+                }
+            }
+        }
+
+        #endregion
+    }
+}

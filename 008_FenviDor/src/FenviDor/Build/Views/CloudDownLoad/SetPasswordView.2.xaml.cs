@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace FenviDor.Build.Views.CloudDownLoad {
+    /// <summary>
+    /// SetPasswordView.xaml 的交互逻辑
+    /// </summary>
+    public partial class SetPasswordView : UserControl
+    {
+        public SetPasswordView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace FenviDor.Build.Views
+{
+    public partial class DataConverEditViewModel : Caliburn.Micro.Screen
+    {
+    }
+}

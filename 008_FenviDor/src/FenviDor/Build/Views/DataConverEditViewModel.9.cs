@@ -1,0 +1,8 @@
+using Caliburn.Micro;
+
+namespace FenviDor.Build.Views
+{
+    public partial class DataConverEditViewModel : Screen
+    {
+    }
+}

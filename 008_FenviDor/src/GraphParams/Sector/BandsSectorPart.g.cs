@@ -1,0 +1,11 @@
+namespace GraphParams.Sector
+{
+    internal class SectorGraphParamProvider : global::GalleryStrategies.GraphicParamStrategy
+    {
+        public override global::System.Collections.Generic.IEnumerable<global::System.Tuple<global::FenviDor.GraphicsDesigner.Presentation.Win32.GraphicsType, global::FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery.IGraphParamGenerator>> CreateParamGenerators(global::FenviDor.GraphicsDesign.IGraphic graphic, global::System.Windows.Vector offset, global::FenviDor.Components.Parts.SwitchPart.GraphStateInfo extendedColor)
+        {
+            global::FenviDor.Components.Graphicses.SectorInfo sector = CastGraphic<global::FenviDor.Components.Graphicses.SectorInfo>(graphic);
+            yield return global::Torvoto.Pie.Graphics.PieGraphHelpers.CreatePieGraphItem(sector, offset, extendedColor);
+        }
+    }
+}

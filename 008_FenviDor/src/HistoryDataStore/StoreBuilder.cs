@@ -1,0 +1,212 @@
+using System;
+using AddressCompiler;
+using BuildContexts;
+using CustomFileBuilding;
+using Db2CsvExportSettings;
+using Torvoto;
+using Torvoto.Encoding.Conversion;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Models;
+using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Services;
+using FenviDor.HMIWizard.Configurations;
+
+namespace HistoryDataStore
+{
+    /// <summary>
+    /// 历史存储转换
+    /// </summary>
+    internal static class StoreBuilder
+    {
+        /// <summary>
+        /// 转换
+        /// </summary>
+        /// <param name="model"></param>
+        /// <param name="context"></param>
+        /// <param name="isDeWindow"></param>
+        /// <returns></returns>
+        public static TExStore BuildHistoryStore(this HistoryDataSaveModel model, IBuildContext context, bool isDeWindow = false)
+        {
+            TExStore store = new TExStore();
+
+            uint flag = 0;
+
+            if (model.DbOperationData.UseDbOpeartion)
+            {
+                // 1048576 is bit 20. The import and export descriptors are built only while this
+                // bit is set.
+                flag |= 1048576u;
+                store._dbImport = ImportBinding.ImportFileBuilder.BuildImportFile(model.DbOperationData.GuiImport, context);
+                store._dbExport = ExportSettingsBuilder.BuildCsvExport(model.DbOperationData.GuiExport, context);
+            }
+
+            if (model.FileManagerData.UseFileManager)
+            {
+                BitHelper.SetBitOn(ref flag, 22);
+                store._custom = CustomFileBuilder.BuildCustomFile(model.FileManagerData, context);
+            }
+
+            // HasValidTarget and SetTargetFlag must agree on the targets they accept. Both throw
+            // InvalidOperationException for an unknown target, so such a model never produces a
+            // store.
+            bool bEnableSubDir = HasValidTarget(model);
+
+            SetTargetFlag(model, ref flag);
+
+            // A Close target returns here with only bit 8 (256) added, plus bit 12 (4096) for
+            // auto-suspend unless isDeWindow is set. The DB and file-manager bits set above are
+            // kept, but the subfolder, registers, free-space limit, time limit and CSV bit are
+            // never filled.
+            if (model.Target == HistoryDataSaveTarget.Close)
+            {
+                store._flag = flag;
+                store._flag |= 256u;
+                if (!isDeWindow && model.IsAutoSuspend)
+                {
+                    store._flag |= 4096u;
+                }
+                store._maxStore = (uint)model.MaxMemory;
+                return store;
+            }
+
+            HistoryDataCacheAction cache = model.CacheAction;
+            if (cache == HistoryDataCacheAction.Overwrite)
+            {
+                // The auto-delete bit 11 (2048) applies only to overwrite caching with an enabled
+                // target.
+                if (bEnableSubDir && model.IsAutoDelete)
+                {
+                    flag |= 2048u;
+                }
+            }
+            else if (cache == HistoryDataCacheAction.Suspend)
+            {
+                // Suspend caching sets bit 12 (4096), the same bit auto-suspend sets on a Close
+                // target.
+                flag |= 4096u;
+            }
+            store._flag = flag;
+
+            // A zero _minFree is written whenever the free-space limit is off.
+            store._minFree = model.IsLeavingsLimit && bEnableSubDir ? model.LeavingsLimit : 0u;
+            // Capacity mode stores MaxLimit. The other limit types store MaxItems, cast to uint,
+            // in the same field, so a negative count would wrap.
+            store._maxStore = bEnableSubDir
+                ? (model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByCapacity ? model.MaxLimit : (uint)model.MaxItems)
+                : (uint)model.MaxMemory;
+
+            // Time-limited saving reuses bit 8 (256), the same bit the Close branch sets.
+            if (bEnableSubDir && model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByTime)
+            {
+                store._flag |= 256u;
+                if (model.DeleteType != GroupDeleteType.None)
+                {
+                    // Bit 21 (2097152) tells the panel to read _limit. _limit is built only when a
+                    // delete type is chosen.
+                    store._flag |= 2097152u;
+                    store._limit = GetStoreLimitParams(model);
+                }
+            }
+
+            store._subDir = bEnableSubDir
+                ? VarFactory.StringToVar(model.SubDirectoryName, false, false)
+                : null;
+
+            // The warning register is compiled only together with the free-space limit. Otherwise
+            // _notify stays null.
+            store._notify = model.IsLeavingsLimit && bEnableSubDir
+                ? RegisterCompiler.CompileVar(
+                    model.WarningRegister,
+                    context.Services.DeviceService(),
+                    context.Services.HmiProjectService(),
+                    context.Services.AddressLabelService(),
+                    context.Services.DeviceTagLibraryService(),
+                    context.Services.SessionCache())
+                : null;
+
+            store._clear = model.IsCleanRegister && bEnableSubDir
+                ? RegisterCompiler.CompileVar(
+                    model.CleanRegister,
+                    context.Services.DeviceService(),
+                    context.Services.HmiProjectService(),
+                    context.Services.AddressLabelService(),
+                    context.Services.DeviceTagLibraryService(),
+                    context.Services.SessionCache())
+                : null;
+
+            // The CSV bit 4 (value 16) is set only when the current project's local device has a
+            // configuration whose Limfun is false. A missing project or configuration leaves the
+            // bit clear. The lookup uses HmiServices.ProjectService, not context.
+            if (model.IsSaveAsCsv)
+            {
+                IHmiProject project = HmiServices.ProjectService.CurrentProject;
+                int? id = project?.Services.DeviceService.GetLocalDevice().TryGetConfiguration()?.Id;
+                if (id.HasValue && !HMIConfigCollection.Instance.GetHmiConfig(id.Value).Limfun)
+                {
+                    BitHelper.SetBitOn(ref store._flag, 4);
+                }
+            }
+
+            return store;
+        }
+
+        private static uint SetTargetFlag(HistoryDataSaveModel model, ref uint flag)
+        {
+            switch (model.Target)
+            {
+                case HistoryDataSaveTarget.Close:
+                    break;
+                case HistoryDataSaveTarget.DBOnly:
+                    flag |= 1u;
+                    break;
+                case HistoryDataSaveTarget.FileOnly:
+                    flag |= 2u;
+                    break;
+                case HistoryDataSaveTarget.Both:
+                    // Both is the union of the DBOnly (1) and FileOnly (2) bits.
+                    flag |= 3u;
+                    break;
+                case HistoryDataSaveTarget.External:
+                    flag |= 4u;
+                    break;
+                default:
+                    throw new InvalidOperationException("未知的Target类型:" + model.Target.ToString());
+            }
+
+            return flag;
+        }
+
+        private static bool HasValidTarget(HistoryDataSaveModel model)
+        {
+            switch (model.Target)
+            {
+                case HistoryDataSaveTarget.Close:
+                    return false;
+                case HistoryDataSaveTarget.DBOnly:
+                case HistoryDataSaveTarget.FileOnly:
+                case HistoryDataSaveTarget.Both:
+                case HistoryDataSaveTarget.External:
+                    return true;
+                default:
+                    throw new InvalidOperationException("未知的Target类型:" + model.Target.ToString());
+            }
+        }
+
+        private static StoreLimitPrm GetStoreLimitParams(HistoryDataSaveModel model)
+        {
+            StoreLimitPrm result = new StoreLimitPrm();
+            // Day sets bit 0 and AllTime sets bit 1. Any other delete type leaves the flag at 0.
+            if (model.DeleteType == GroupDeleteType.Day)
+            {
+                result._flag |= 1u;
+            }
+            else if (model.DeleteType == GroupDeleteType.AllTime)
+            {
+                result._flag |= 2u;
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+namespace HmiStartup{internal partial class WorkbenchStartupTask:FenviDor.Workbench.IWorkbenchInitializedTask{readonly object guiServerHost;readonly object loggingService;readonly object hmiProjectService;readonly object container;[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]public WorkbenchStartupTask([Torvoto.Annotations.NotNullAttribute]ProcessSupervision.GuiServerHost guiProcessManager,[Torvoto.Annotations.NotNullAttribute]global::Torvoto.Services.ILoggingService loggingService,[Torvoto.Annotations.NotNullAttribute]FenviDor.Hmi.Project.IHmiProjectService hmiProjectService,[Torvoto.Annotations.NotNullAttribute]Microsoft.Practices.Unity.IUnityContainer container){FlushPendingWork();AttachInstance(this);if(guiProcessManager==null)throw new System.ArgumentNullException("guiProcessManager");if(loggingService==null)throw new System.ArgumentNullException("loggingService");if(hmiProjectService==null)throw new System.ArgumentNullException("hmiProjectService");if(container==null)throw new System.ArgumentNullException("container");guiServerHost=guiProcessManager;this.loggingService=loggingService;this.hmiProjectService=hmiProjectService;this.container=container;
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]public void Execute(){SubscribeWorkbenchUnloaded(new System.EventHandler(OnWorkbenchUnloaded));((global::FenviDor.Hmi.Project.IHmiProjectService)hmiProjectService).ProjectLoaded+=new System.EventHandler<global::FenviDor.Hmi.Project.HmiProjectEventArgs>(OnProjectLoaded);
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]void OnProjectLoaded(object sender,global::FenviDor.Hmi.Project.HmiProjectEventArgs e){RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554751)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<CodeEditorService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554758)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<ProjectCompiler>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554752)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<QnROt1mZ6lL3DNrefRd.ProjectSupportService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554755)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<DebugSessionService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554757)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<ScreenDesignerService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554759)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<HmiSettingsService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554756)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<DeviceCommService>((Microsoft.Practices.Unity.IUnityContainer)container));RegisterService(GetServices(GetProject(e)),ToType(GetTypeHandle(33554753)),Microsoft.Practices.Unity.UnityContainerExtensions.Resolve<FenviDor.Build.Operations.CloudDownloadOperation>((Microsoft.Practices.Unity.IUnityContainer)container));
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]void OnWorkbenchUnloaded(object sender,System.EventArgs e){try{CloseGui(guiServerHost);}catch(System.Exception ex ){LogError(loggingService,"退出时关闭gui失败",ex);}}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]static WorkbenchStartupTask(){InitializeStatics2();}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void FlushPendingWork() {Diagnostics.StartupHook.EnsureLoaded();
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void SubscribeWorkbenchUnloaded(object handler
+) {ICSharpCode.SharpDevelop.Gui.WorkbenchSingleton.WorkbenchUnloaded+=(System.EventHandler)handler;
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static object GetProject(object args
+) {return ((global::FenviDor.Hmi.Project.HmiProjectEventArgs)args).Project;
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static object GetServices(object project
+) {return ((global::FenviDor.Hmi.Project.IHmiProject)project).Services;
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static System.RuntimeTypeHandle GetTypeHandle(int token) {return TokenResolver.ResolveTypeHandle(token);}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static System.Type ToType(System.RuntimeTypeHandle handle) {return System.Type.GetTypeFromHandle(handle);}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void RegisterService(object services,System.Type serviceType,object service) {((global::FenviDor.Hmi.Services.FsServiceContainer)services).AddService(serviceType,service);
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void CloseGui(object host
+) {((ProcessSupervision.GuiServerHost)host).Shutdown();
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void LogError(object logger,object message,object exception) {((global::Torvoto.Services.ILoggingService)logger).Error(message,(System.Exception)exception);
+}
+[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void InitializeStatics2() {Bootstrapper.StaticInitializer.Initialize();
+}
+}
+}

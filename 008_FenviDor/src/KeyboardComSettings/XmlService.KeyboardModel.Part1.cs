@@ -1,0 +1,34 @@
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Device;
+
+using MPI = System.Runtime.CompilerServices;
+
+namespace KeyboardComSettings
+{
+	internal static partial class KeyboardComMapper
+	{
+		/// <summary>
+		/// RS485 sets bit 0 (value 1) and RS422 sets bit 1 (value 2); any other type leaves the
+		/// mode at 0.
+		/// </summary>
+		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
+		private static ushort ResolveWorkMode(object keyboard)
+		{
+			byte workMode = 0;
+			switch ( GetCommunicationType(keyboard) )
+			{
+				case CommunicationType.RS485:
+				{
+					workMode |= 1;
+					break;
+				}
+				case CommunicationType.RS422:
+				{
+					workMode |= 2;
+					break;
+				}
+			}
+			return workMode;
+		}
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.ComponentModel;
+using BuildContexts;
+using BuildServices;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi.Components.Parts;
+using FenviDor.Hmi.Models.Components.Common.Keyboard;
+using WindowLookups;
+
+namespace KeyboardInterop
+{
+    internal static class KeyboardStateMapper
+    {
+        /// <summary>
+        /// Builds the runtime keyboard control for a numeric input from its pop-up settings. The
+        /// flags are set first, then the window id and fixed coordinates are added when they apply.
+        /// </summary>
+        public static KeyBdCtr BuildKeyboardContext(this object config, object context, Guid windowId)
+        {
+            KeyboardConfigData keyboardConfig = (KeyboardConfigData)config;
+            KeyBdCtr f = new KeyBdCtr();
+            ApplyKeyConfiguration(config, f);
+            // Only an overlapping keyboard needs a window id and position, so every other setting
+            // returns with just the flags.
+            if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.UseOverlappingKeyboard)
+            {
+                return f;
+            }
+            try
+            {
+                // If any cast or the lookup throws, _id keeps its default value and the build
+                // carries on.
+                IWindowLookup windowLookup = (IWindowLookup)((HmiServiceContainer)((IBuildContext)context).Services).WindowManager();
+                f._id = windowLookup.GetWindowBuildId(windowId);
+            }
+            catch
+            {
+            }
+            // Only the Fixed placement carries explicit coordinates. Centred and following
+            // keyboards leave _pos unset.
+            if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Fixed)
+            {
+                return f;
+            }
+            // Convert.ToInt16 throws OverflowException for coordinates outside -32768..32767.
+            f._pos = new Point() { _x = Convert.ToInt16(keyboardConfig.KeyBoardSetting.AssignedXPosition), _y = Convert.ToInt16(keyboardConfig.KeyBoardSetting.AssignedYPosition) };
+            return f;
+        }
+
+        internal static void ApplyKeyConfiguration(object config, object control)
+        {
+            KeyboardConfigData keyboardConfig = (KeyboardConfigData)config;
+            KeyBdCtr ctr = (KeyBdCtr)control;
+
+            NumericCharPart.SettingPopKey popKey = keyboardConfig.UsePopKeyBoard;
+            switch (popKey)
+            {
+                case NumericCharPart.SettingPopKey.None:
+                    // With no pop-up keyboard, no placement or direction bits are set either.
+                    return;
+                case NumericCharPart.SettingPopKey.UseOverlappingKeyboard:
+                    ctr._flag = ctr._flag | 1u;
+                    break;
+                default:
+                    throw new InvalidEnumArgumentException(popKey.ToString());
+            }
+
+            NumericCharPart.SettingKeyPosition position = keyboardConfig.KeyBoardSetting.KeyBoardPosition;
+            switch (position)
+            {
+                // Between and Fixed return here, so the pop direction is read only for Follow.
+                case NumericCharPart.SettingKeyPosition.Between:
+                    ctr._flag = ctr._flag | 4u;
+                    return;
+                case NumericCharPart.SettingKeyPosition.Fixed:
+                    ctr._flag = ctr._flag | 2u;
+                    return;
+                case NumericCharPart.SettingKeyPosition.Follow:
+                    break;
+                default:
+                    throw new InvalidEnumArgumentException(position.ToString());
+            }
+
+            NumericCharPart.KeyPopPosition popPosition = keyboardConfig.KeyBoardSetting.KeyPopPosition;
+            // Direction bits combine: 0x100 left, 0x200 right, 0x1000 up, 0x2000 down. For
+            // example, an overlapping keyboard that follows the input down-left gets 0x1 | 0x100 |
+            // 0x2000 = 0x2101. Center adds no direction bits.
+            switch (popPosition)
+            {
+                case NumericCharPart.KeyPopPosition.Center:
+                    break;
+                case NumericCharPart.KeyPopPosition.Up:
+                    ctr._flag = ctr._flag | 0x1000u;
+                    break;
+                case NumericCharPart.KeyPopPosition.Down:
+                    ctr._flag = ctr._flag | 0x2000u;
+                    break;
+                case NumericCharPart.KeyPopPosition.Left:
+                    ctr._flag = ctr._flag | 0x100u;
+                    break;
+                case NumericCharPart.KeyPopPosition.UpLeft:
+                    ctr._flag = ctr._flag | 0x100u | 0x1000u;
+                    break;
+                case NumericCharPart.KeyPopPosition.DownLeft:
+                    ctr._flag = ctr._flag | 0x100u | 0x2000u;
+                    break;
+                case NumericCharPart.KeyPopPosition.Right:
+                    ctr._flag = ctr._flag | 0x200u;
+                    break;
+                case NumericCharPart.KeyPopPosition.UpRight:
+                    ctr._flag = ctr._flag | 0x200u | 0x1000u;
+                    break;
+                case NumericCharPart.KeyPopPosition.DownRight:
+                    ctr._flag = ctr._flag | 0x200u | 0x2000u;
+                    break;
+                default:
+                    throw new InvalidOperationException(String.Concat("KeyPopPosition数据异常:", popPosition.ToString()));
+            }
+        }
+    }
+}

@@ -1,0 +1,179 @@
+namespace LanguageConfiguration
+{
+    using FenviDor.Hmi.Configurations.Language;
+
+    /// <summary>
+    /// This extends the read-only language service with the default language id and font name.
+    /// </summary>
+    interface ILanguageDefaults : IReadonlyLanguageConfigService
+    {
+        int DefaultLanguageId { get; }
+
+        string DefaultFontName { get; }
+    }
+}
+namespace TextLibrary
+{
+    using System;
+    using System.Collections.Generic;
+    using Torvoto;
+    using Torvoto.Annotations;
+    using FenviDor.Build.Common.Structs;
+    using FenviDor.Hmi.Address;
+    using FenviDor.Hmi.Components.Common;
+    using FenviDor.Hmi.Rule;
+    using FenviDor.Hmi.TextLibrary;
+    using FenviDor.Hmi.TputInfo;
+    using FenviDor.Hmi.Models.Address;
+    using BuildContexts;
+
+    interface ITextLibraryAccess : IReadonlyTextLibraryService
+    {
+        [NotNull]
+        TStr GetTStr(Guid textLibId);
+
+        [NotNull]
+        TStr GetTStr(Guid textLibId, int languageId, bool checkLanguageId = false);
+
+        [NotNull]
+        TStr GetTStr([NotNull] TxtLibItm txtLibItm);
+
+        [NotNull]
+        IEnumerable<TxtLibItm> GetTxtLibItms();
+
+        void SetTxtLibItms(List<TxtLibItm> txtLibItms);
+
+        [NotNull]
+        TStr GetLanguageIndependentTStr(Guid unitId, int languageId, IBuildContext textType, bool checkLanguageId = false);
+
+        void Freeze();
+
+        /// <summary>
+        /// Both overloads return a non-null TStr; only this one takes checkLanguageId, defaulting
+        /// to false.
+        /// </summary>
+        [NotNull]
+        TStr GetStringTableTStr(IBuildContext textType, string unitName, VariableType variableType, int languageId, IWritableAddress address, bool checkLanguageId = false);
+        [NotNull]
+        TStr GetStringTableTStr(IBuildContext textType, string unitName, VariableType variableType, int languageId, AddressData address);
+    }
+}
+namespace DeviceHosting
+{
+    using System;
+    using Torvoto.Annotations;
+    using Torvoto.Common;
+    using Torvoto.Resources;
+    using FenviDor.Common.Desktop.IntegrationService;
+    using FenviDor.Hmi;
+    using FenviDor.Hmi.Device;
+    using FenviDor.Hmi.Interpretes;
+    using FenviDor.Hmi.Models.Device;
+    using FenviDor.Hmi.Rule;
+    using FenviDor.Library;
+
+    interface IDeviceModelService : IReadonlyDeviceService
+    {
+        /// <summary>
+        /// The project model is never null by contract.
+        /// </summary>
+        [NotNull]
+        HMIProjectModel Model { get; }
+
+        /// <summary>
+        /// Port ids are ushort, so they fall in the range 0 to 65535.
+        /// </summary>
+        ushort GetPortId(Guid hmiDeviceID);
+
+        /// <summary>
+        /// Remote ids share the ushort range of port ids.
+        /// </summary>
+        ushort GetRemoteId(Guid hmiDeviceID);
+
+        /// <summary>
+        /// The rule context must not be null.
+        /// </summary>
+        void Check([NotNull] IRuleContext ruleContext);
+    }
+}
+namespace FenviDor.Build// 输出消息服务
+{
+    using Torvoto.Annotations;
+
+    public interface IBuildMessageService
+    {
+        /// <summary>
+        /// Null text is allowed here and in AppendText, so callers need not guard message strings.
+        /// </summary>
+        void AppendLine([CanBeNull] string text);
+        void AppendText([CanBeNull] string text);
+        void Clear();
+        void BringToFront();
+    }
+}
+namespace FenviDor.Build.Configurations
+{
+    using FenviDor.Hmi.Configurations.Email;
+    using FenviDor.Hmi.Configurations.UserPermission;
+    using System;
+    using System.Collections.Generic;
+    using FenviDor.Hmi.Models;
+    using FenviDor.Hmi.Configurations.ExtendedProperty;
+
+    public interface IEmailConfigService
+    {
+        IEmailConfigModel GetEmailConfigModel();
+    }
+
+    public interface IExtendedPropertyInfoService
+    {
+        bool IsDefaultSlidingAround { get; }
+
+        /// <summary>
+        /// 新建组件或者链接文件组件时的组件预显示类型属性
+        /// </summary>
+        ComponentInitDisplayType InitDisplayType { get; }
+
+        /// <summary>
+        /// Build中 出现以下错误时, 报警显示图标 
+        /// 创作站 站点/按钮/报警开关 当页面显示状态为报警页面/不为报警页面时, 显示在报警页面/显示在非报警页面操作异常!
+        /// </summary>
+        bool IsShowErrorIcon { get; }
+    }
+
+    public interface IUserPermissionService : IReadOnlyUserPermissionService
+    {
+        UserPermissionConfigModel UserPermissionConfig { get; }
+    }
+}
+namespace FenviDor.Build.Operations
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Torvoto.Annotations;
+    using FenviDor.Asynchronous;
+
+    public interface IBuildOperation
+    {
+        bool IsBuilding { get; }
+
+        /// <summary>
+        /// The project file name must not be null.
+        /// </summary>
+        void Build([NotNull] FileName projectFileName);
+
+        [NotNull]
+        Task<bool> BuildAsync([NotNull] FileName projectFileName, [NotNull] IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback);
+    }
+
+    public interface ICleanOperation
+    {
+        bool IsCleaning { get; }
+
+        /// <summary>
+        /// The project directory must not be null.
+        /// </summary>
+        void Clean([NotNull] DirectoryName projectDirectory, bool isNeedWin);
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+
+using BuildContexts;
+using BuildServices;
+using FormulaRegistries;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Models.Components.Parts.SwitchNew.RecipeTransferSwitchActions;
+using FenviDor.Build.Common.Structs;
+
+namespace RecipeTransferSwitchBuilder
+{
+    /// <summary>
+    /// Builds the runtime operation record for a recipe-transfer button from its action data during
+    /// project build.
+    /// </summary>
+    static class RecipeTransferSwitchExtensions
+    {
+        /// <summary>
+        /// selfValue must be a RecipeTransferSwitchActionData and applyParameter an IBuildContext
+        /// whose Services is an HmiServiceContainer, or the casts throw.
+        /// </summary>
+        public static Oper BuildRecipeTransferOper(this Object selfValue, Object applyParameter)
+        {
+            Oper result = new Oper();
+            HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)applyParameter).Services;
+
+            // Picks the operation code for the transfer type. Parameter upload and download use
+            // the 0x80x range, and every other recipe action uses 0x901 to 0x90F in enum order.
+            switch (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer)
+            {
+                case SwitchFormulaTransferType.RecipeParameterUpload:
+                    result._flag = 0x801;
+                    break;
+                case SwitchFormulaTransferType.RecipeParameterDownload:
+                    result._flag = 0x802;
+                    break;
+                case SwitchFormulaTransferType.DesignedToDNC:
+                    result._flag = 0x901;
+                    break;
+                case SwitchFormulaTransferType.DNCToDesigned:
+                    result._flag = 0x902;
+                    break;
+                case SwitchFormulaTransferType.RecipeAdd:
+                    result._flag = 0x903;
+                    break;
+                case SwitchFormulaTransferType.RecipeInsert:
+                    result._flag = 0x904;
+                    break;
+                case SwitchFormulaTransferType.RecipeDelete:
+                    result._flag = 0x905;
+                    break;
+                case SwitchFormulaTransferType.RecipeCopy:
+                    result._flag = 0x906;
+                    break;
+                case SwitchFormulaTransferType.RecipePaste:
+                    result._flag = 0x907;
+                    break;
+                case SwitchFormulaTransferType.RecipeMoveUp:
+                    result._flag = 0x908;
+                    break;
+                case SwitchFormulaTransferType.RecipeMoveDown:
+                    result._flag = 0x909;
+                    break;
+                case SwitchFormulaTransferType.RecipeImport:
+                    result._flag = 0x90A;
+                    break;
+                case SwitchFormulaTransferType.RecipeExport:
+                    result._flag = 0x90B;
+                    break;
+                case SwitchFormulaTransferType.RecipeSave:
+                    result._flag = 0x90C;
+                    break;
+                case SwitchFormulaTransferType.RecipeClear:
+                    result._flag = 0x90D;
+                    break;
+                case SwitchFormulaTransferType.RecipeSort:
+                    result._flag = 0x90E;
+                    break;
+                case SwitchFormulaTransferType.RecipeSearch:
+                    result._flag = 0x90F;
+                    break;
+                // An unlisted transfer type leaves _flag at its default value and does not throw,
+                // so new enum members need a case here.
+                default:
+                    break;
+            }
+
+            // The first parameter holds either a compiled tag address or a recipe id. An empty
+            // RecipeId means the recipe is chosen at runtime through Address.
+            if (((RecipeTransferSwitchActionData)selfValue).RecipeId == Guid.Empty)
+            {
+                result._prm[0] = AddressCompiler.RegisterCompiler.CompileAddress(
+                                        ((RecipeTransferSwitchActionData)selfValue).Address,
+                                        services.TagValueService(),
+                                        services.HmiProjectService(),
+                                        services.AddressLabelService(),
+                                        services.DeviceTagLibraryService(),
+                                        services.SessionCache(),
+                                        false);
+            }
+            else
+            {
+                // A set RecipeId is turned into the project's numeric formula id and stored as a
+                // Var in the same slot that would otherwise hold the address.
+                result._prm[0] = (Var)Torvoto.Encoding.Conversion.VarFactory.UIntToVar(
+                                        ((IFormulaRegistry)services.ProjectSettingsService()).GetFormulaId(((RecipeTransferSwitchActionData)selfValue).RecipeId));
+            }
+
+            // Only upload and download carry the data address in the second parameter. With an
+            // empty RecipeId, that same Address is then compiled twice, once into each slot.
+            if (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterUpload
+                || ((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterDownload)
+            {
+                result._prm[1] = AddressCompiler.RegisterCompiler.CompileAddress(
+                                        ((RecipeTransferSwitchActionData)selfValue).Address,
+                                        services.TagValueService(),
+                                        services.HmiProjectService(),
+                                        services.AddressLabelService(),
+                                        services.DeviceTagLibraryService(),
+                                        services.SessionCache(),
+                                        false);
+            }
+
+            // The notify address goes into the third parameter only when it is enabled. Otherwise
+            // that slot keeps whatever value Oper gives it.
+            if (((RecipeTransferSwitchActionData)selfValue).IsNotifyAddress)
+            {
+                result._prm[2] = AddressCompiler.RegisterCompiler.CompileAddress(
+                                        ((RecipeTransferSwitchActionData)selfValue).NotifyAddress,
+                                        services.TagValueService(),
+                                        services.HmiProjectService(),
+                                        services.AddressLabelService(),
+                                        services.DeviceTagLibraryService(),
+                                        services.SessionCache(),
+                                        false);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SegmentBuilding
+{
+	interface ISegmentBuilder
+	{
+		/// <summary>
+		/// Implementations receive the segment that building starts from.
+		/// </summary>
+		void Build(Segment startSeg);
+	}
+}

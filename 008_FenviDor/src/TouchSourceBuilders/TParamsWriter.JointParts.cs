@@ -1,0 +1,132 @@
+using System;
+using System.Windows;
+using Torvoto;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi.Components.Parts.TouchSourcePart;
+using FenviDor.Hmi.Models.Components;
+using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart;
+using FenviDor.Hmi.Models.Components.Parts.TouchSourcePart;
+using AddressCompiler;
+using BuildContexts;
+using BuildServices;
+using ConditionControls;
+using DynaGraphs;
+using GraphicsLayout;
+using LocationState;
+using syIZl96FrPx60FrCHrS;
+using TriggerConditionMapping;
+using Rect = FenviDor.Build.Common.Structs.Rect;
+
+namespace TouchSourceBuilders
+{
+    /// <summary>
+    /// Turns a touch-source component into its runtime parameter record.
+    /// </summary>
+    internal static class TouchSourceBuilder
+    {
+        /// <summary>
+        /// The offset shifts the component's bounds, for example to place it relative to a
+        /// containing screen.
+        /// </summary>
+        public static TCmpTouchSrc BuildTouchSource(this object component, object context, Vector offset)
+        {
+            try
+            {
+                var model = (TouchSourceModel)component;
+                var param = new TCmpTouchSrc
+                {
+                    _flag = ((uint)model.GenericSettings.TouchSimulationMode.ToFlagValue()),
+                    _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings, offset)
+                    , _trig = (CondTrig)TriggerConditionMapper.BuildCondTrig(model.GenericSettings, context)
+                };
+                var services = (HmiServiceContainer)((IBuildContext)context).Services;
+
+                if (model.DynamicGraphInfo.UseDynamicGraph)
+                {
+                    // Bit 31 of the flag word marks that a dynamic graph is attached. It is set
+                    // after the simulation-mode flag value has already been stored in the lower
+                    // bits.
+                    BitHelper.SetBitOn(ref param._flag, 31);
+                }
+
+                // With mode None, neither parameter slot is resolved, so the word parameters need
+                // no valid address.
+                if (model.GenericSettings.TouchSimulationMode != TouchSimulationModes.None)
+                {
+                    if (model.GenericSettings.TouchSimulationMode == TouchSimulationModes.Coordinate)
+                    {
+                        // Slot 0 is only filled in coordinate mode. Every other mode leaves it
+                        // untouched.
+                        param._prms[0] =
+                            (Var)(RegisterCompiler.GenerateOperandElement(model.GenericSettings.WordParam1, services.VariableService(), services.HmiProjectService(),
+                                services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                    }
+                    // Slot 1 is filled for every simulation mode except None.
+                    param._prms[1] =
+                        (Var)(RegisterCompiler.GenerateOperandElement(model.GenericSettings.WordParam2, services.VariableService(), services.HmiProjectService(),
+                            services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                }
+
+                if (model.DynamicGraphInfo != null && model.DynamicGraphInfo.UseDynamicGraph)
+                {
+                    param._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(
+                        model.DynamicGraphInfo, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                }
+
+                return param;
+            }
+            catch (System.Exception)
+            {
+                // Every exception is replaced by a LocationFrames error, so the build can point at
+                // the failing component and settings page.
+                LocationFrames e = new LocationFrames();
+                e.ComponentLocationFrame = ((ComponentBaseModel)component).GetLocationFrame();
+                // Any failure in this method is reported against the generic settings page, even
+                // when it came from the position or the dynamic graph.
+                e.TabItemLocationFrame = TouchSourceLocationTable.GenericSettings;
+                throw e;
+            }
+        }
+    }
+}
+
+namespace PopupWindowBuilders
+{
+    /// <summary>
+    /// Turns a popup-window component into its runtime parameter record.
+    /// </summary>
+    internal static class PopupWindowBuilder
+    {
+        /// <summary>
+        /// The component must be a PopupWindowModel and the context an IBuildContext. Otherwise the
+        /// cast fails and a LocationFrames error is thrown.
+        /// </summary>
+        public static TCmpPopWin BuildPopupWindow(this object component, object context, Vector offset)
+        {
+            try
+            {
+                var model = (PopupWindowModel)component;
+                var services = (HmiServiceContainer)((IBuildContext)context).Services;
+                return new TCmpPopWin
+                {
+                    _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
+                    _winId = (Var)PopupCommonInfoConverter.BuildPopupVariable(model.CommonInfo, context),
+                    _ctrBar = (WinCtrBar)PopupCommonInfoConverter.BuildTitleBar(model.CommonInfo, context),
+                    _trig = (CondTrig)PopupCommonInfoConverter.BuildTriggerCondition(model.CommonInfo, context),
+                    _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
+                    _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.GenerateOperandElement(model.CommonInfo.PositionAddress, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                    _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.GenerateOperandElement(model.CommonInfo.SizeAddress, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                };
+            }
+            catch (System.Exception)
+            {
+                LocationFrames e = new LocationFrames();
+                e.ComponentLocationFrame = ((ComponentBaseModel)component).GetLocationFrame();
+                // Failures from any field, including display settings, are reported against the
+                // common-info page.
+                e.TabItemLocationFrame = PopupWindowLocationTable.CommonInfo;
+                throw e;
+            }
+        }
+    }
+}

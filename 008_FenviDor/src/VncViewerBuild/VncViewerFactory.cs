@@ -1,0 +1,68 @@
+using System;
+using System.Runtime.CompilerServices;
+using AddressCompiler;
+using BuildContexts;
+using ConditionControls;
+using DeviceHosting;
+using DeviceTags2;
+using Torvoto.Annotations;
+using Torvoto.Encoding.Conversion;
+using FenviDor.Build.Common;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Common;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Components.Parts.VNCClientPart;
+using GraphicsLayout;
+using RegisterTables;
+using VariableTags;
+using System.Windows;
+
+namespace VncViewerBuild
+{
+    /// <summary>
+    /// Builds the runtime viewer record from the model. Each connection value (IP, port, password)
+    /// is either a constant packed into a Var or a register reference, chosen by its VariableType.
+    /// </summary>
+    internal static class VncViewerFactory
+    {
+        /// <summary>
+        /// 変換を実行する
+        /// </summary>
+        /// <param name="obj">変換するモデル</param>
+        /// <param name="buildContext">コンテキスト</param>
+        /// <param name="a">配置オフセット</param>
+        /// <returns>ビルド結果を表現する構造体</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [NotNull]
+        public static TCmpVncViewer BuildViewer([NotNull] this VNCClientModel obj, [NotNull] IBuildContext buildContext, Vector a)
+        {
+            ((IReadonlyDeviceService)buildContext.Services.HmiProjectService()).GetLocalDevice();
+            // Every lookup service below is passed to each register and condition build. One set
+            // of services serves the whole part.
+            IRegisterTable registerTable = (IRegisterTable)buildContext.Services.RegisterTableService();
+            IDeviceModelService deviceModel = (IDeviceModelService)buildContext.Services.HmiProjectService();
+            IReadonlyAddressLabelService addressLabelService = (IReadonlyAddressLabelService)buildContext.Services.AddressLabelService();
+            IDeviceTagService deviceTags = (IDeviceTagService)buildContext.Services.DeviceTagLibraryService();
+            IVariableTagService variableTags = (IVariableTagService)buildContext.Services.SessionCache();
+
+            // The offset a shifts the stored position, so the bounds end up relative to the parent
+            // placement rather than the model's own origin.
+            return new TCmpVncViewer
+            {
+                _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a),
+                _ctrl = RegisterCompiler.MakeFrom(obj.NormalSettings.StartAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
+                _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, registerTable, deviceModel, addressLabelService, deviceTags, variableTags),
+                _ip = (Var)(obj.NormalSettings.IPAddressType == VariableType.Const
+                    ? VarFactory.UIntToVar(UsefulExtension.GetIpValue(obj.NormalSettings.IPAddressText.ToString()))
+                    : RegisterCompiler.MakeFrom(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
+                _port = (Var)(obj.NormalSettings.PortType == VariableType.Const
+                    ? VarFactory.UIntToVar(obj.NormalSettings.PortNum)
+                    : RegisterCompiler.MakeFrom(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
+                _pswd = (Var)(obj.NormalSettings.PasswordType == VariableType.Const
+                    ? (String.IsNullOrEmpty(obj.NormalSettings.PasswordText) ? null : VarFactory.StringToVar(obj.NormalSettings.PasswordText, false, false))
+                    : RegisterCompiler.MakeFrom(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false))
+            };
+        }
+    }
+}

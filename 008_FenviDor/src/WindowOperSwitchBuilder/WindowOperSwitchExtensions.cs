@@ -1,0 +1,51 @@
+using System;
+
+using BuildContexts;
+using BuildServices;
+using ConfigRules;
+using Operations;
+using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WindowOperSwitchActions;
+using FenviDor.Hmi.Models.Configurations.GlobalConfig;
+using FenviDor.Build.Common.Structs;
+
+namespace WindowOperSwitchBuilder
+{
+    /// <summary>
+    /// Builds the runtime operation record for a window-operation button from its action data.
+    /// </summary>
+    static class WindowOperSwitchExtensions
+    {
+        /// <summary>
+        /// selfValue must be a WindowOperSwitchActionData and applyParameter an IBuildContext over
+        /// an HmiServiceContainer.
+        /// </summary>
+        public static Oper BuildWindowOper(this Object selfValue, Object applyParameter)
+        {
+            switch (((WindowOperSwitchActionData)selfValue).FuncType)
+            {
+                //弹出密码窗口
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.PopupPasswordWindow:
+                    return OperationFactory.CreateFlag514Operation();
+                // Popup, Hide and Switch all pass the button's own IsAutoPopupPasswordWindow
+                // setting to the factory.
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Popup:
+                    return OperationFactory.BuildWindowOperation(((WindowOperSwitchActionData)selfValue).Window, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager(), ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Hide:
+                    return OperationFactory.BuildGuidBoolFlagOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Switch:
+                    return OperationFactory.BuildGuidBoolOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Back:
+                    return OperationFactory.CreateFlag517Operation();
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.HomePage:
+                    // HomePage targets the home window set in the global configuration rather than
+                    // the button's Window, and always passes true for the password flag.
+                    return OperationFactory.BuildGuidBoolOperation(((GlobalConfigModel)((IConfigRules)((HmiServiceContainer)((IBuildContext)applyParameter).Services).ConfigurationStore()).Global).HomeWindowId, true, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
+
+                // Any function type without a case fails the build with its name in the message,
+                // rather than emitting an empty operation.
+                default:
+                    throw new InvalidOperationException("SwitchWindowFuncType数据异常" + ((WindowOperSwitchActionData)selfValue).FuncType.ToString());
+            }           
+        }
+    }
+}

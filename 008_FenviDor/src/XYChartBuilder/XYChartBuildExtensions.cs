@@ -1,0 +1,102 @@
+using System;
+using System.Windows;
+using AddressCompiler;
+using App.TimeTriggers;
+using BuildContexts;
+using BuildServices;
+using ChannelOffsetTables2;
+using ChartStyling;
+using ConditionControls;
+using DataValueConversion;
+using GraphicsLayout;
+using LocationState;
+using OutputControlBuilder;
+using Vernier.Chart;
+using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Models.Components;
+using FenviDor.Hmi.Models.Components.Common.OutputSettings;
+using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
+using FenviDor.Utility;
+
+namespace XYChartBuilder
+{
+    internal static class XYChartBuildExtensions
+    {
+        //XY图
+        public static TCmpXy BuildCmpXy(this object nmodel, object cpurParser, Vector resolution = new Vector())
+        {
+            try
+            {
+                // The perf log is closed only on success; an exception skips EndPerfLog.
+                PerfLog.StartPerfLog("XY图", 0);
+                var services = (HmiServiceContainer)((IBuildContext)cpurParser).Services;
+                var item = new TCmpXy()
+                {
+                    _lst = BuildChartPart(nmodel, cpurParser, resolution),
+                    _time = ModeBoxConverter.ToMilliseconds(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo),
+                    _trig = (CondTrig)ModeBoxConverter.BuildCondTrig(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo, cpurParser),
+                    _nSmps = (Var)DataValueConverter.ToVariable(((XYChartModel)nmodel).NormalInfo.DataPoint, DataType.Bool, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                };
+                // The clear variable is built only when the clean control is enabled; otherwise it
+                // is null, and the address is not converted at all.
+                item._clear = (Var)(((XYChartModel)nmodel).NormalInfo.UseCleanControl ? RegisterCompiler.ToBoolVar(((XYChartModel)nmodel).NormalInfo.CleanControlAddress, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
+                item._chReg = (ChartChnRegOffsTab)ChannelOffsetTableBuilder.BuildRegOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
+                item._chInf = (ChartChnPrmOffsTab)ChannelOffsetTableBuilder.BuildPrmOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
+                // Slot 0 of the scale array holds the X axis and slot 1 the Y axis, so this order
+                // must match how the runtime reads _sclDatas.
+                item._sclDatas[0] = (DataScaleInf)ChartStyleBuilder.BuildXAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+                item._sclDatas[1] = (DataScaleInf)ChartStyleBuilder.BuildYAxisScale(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+                PerfLog.EndPerfLog("XY图");
+                return item;
+            }
+            catch (Exception)
+            {
+                // GetLocationFrame is called on the model cast as ComponentBaseModel, so this cast
+                // must hold even when the XYChartModel cast is what failed.
+                var work = new LocationFrames()
+                {
+                    ComponentLocationFrame = (ComponentLocationFrame)((ComponentBaseModel)nmodel).GetLocationFrame(),
+                    TabItemLocationFrame = XYChartLocationTable.NormalInfo
+                };
+                // Any failure during conversion is rethrown as the location frames, so the build
+                // error points at the component and its normal-info tab; the original exception
+                // and its message are not carried along.
+                throw work;
+            }
+        }
+
+        private static TCmpChart BuildChartPart(
+            this object nmodel,
+            object cpurParser,
+            Vector resolution)
+        {
+            var item = new TCmpChart();
+            if (((XYChartModel)nmodel).NormalInfo.UsePauseControl)
+            {
+                // Bit 18 of the chart flag is set only when the pause control is enabled, and the
+                // same condition decides below whether _pause gets a variable or stays null.
+                Torvoto.BitHelper.SetBitOn(ref item._flag, 18);
+            }
+            // The bounds are offset by the target resolution, which defaults to a zero vector when
+            // none is given.
+            item._rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(((XYChartModel)nmodel).DisplaySettings.Position, resolution);
+            item._bkgrd = (ChartBkGrdInf)ChartStyleBuilder.BuildChartBackground(((XYChartModel)nmodel).ScaleInfo, cpurParser);
+            item._vernier = (VernierInf)VernierInfoFactory.ToVernierInfo(((XYChartModel)nmodel).NormalInfo, cpurParser);
+            var services = (HmiServiceContainer)((IBuildContext)cpurParser).Services;
+            var settings = ((XYChartModel)nmodel).DisplaySettings.Settings;
+            item._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(settings, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            item._pause = (Var)(((XYChartModel)nmodel).NormalInfo.UsePauseControl ? RegisterCompiler.ToBoolVar(((XYChartModel)nmodel).NormalInfo.PauseControlAddress, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
+            // Output is compiled only when output settings are allowed, present and switched on;
+            // otherwise bit 30 stays clear and _output keeps its default.
+            if (settings.CanOutputSettings
+                && settings.OutputSettings != null
+                && ((OutputSettingsData)settings.OutputSettings).UseOutput)
+            {
+                Torvoto.BitHelper.SetBitOn(ref item._flag, 30);
+                item._output = OutputControlFactory.BuildOutputControl((OutputSettingsData)settings.OutputSettings, (IBuildContext)cpurParser);
+            }
+            return item;
+        }
+    }
+}

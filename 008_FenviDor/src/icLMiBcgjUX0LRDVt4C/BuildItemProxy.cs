@@ -1,0 +1,13 @@
+namespace icLMiBcgjUX0LRDVt4C
+{
+	partial class BuildItemProxy : ProxyBase<BuildItem>
+	{
+		/// <summary>
+		/// The constructor hands itself to one initializer call.
+		/// </summary>
+		public BuildItemProxy()
+		{
+			i3nyWl18qhbLvREdEEey(this);
+		}
+	}
+}

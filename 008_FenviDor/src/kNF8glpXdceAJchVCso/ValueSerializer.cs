@@ -1,0 +1,9 @@
+namespace kNF8glpXdceAJchVCso
+{
+    /// <summary>
+    /// Adds no members; behaviour comes entirely from ValueSerializerBase.
+    /// </summary>
+    internal class ValueSerializer : ValueSerializerBase<Value>
+    {
+    }
+}

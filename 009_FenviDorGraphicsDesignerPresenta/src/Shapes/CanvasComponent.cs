@@ -1,0 +1,12 @@
+using FenviDor.GraphicsDesigner.Presentation.Computing;
+using System.Windows;
+
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Adds nothing of its own. Layout comes entirely from RectangleArrangeAndMeasureBase.
+    /// </summary>
+    public class CanvasComponent : RectangleArrangeAndMeasureBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// 代表时钟的类
+    /// </summary>
+    public class Clock : DefaultShape
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Circle is the constrained variant of Ellipse.
+    /// </summary>
+    public enum EllipseType
+    {
+        Ellipse,
+
+        Circle,
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.HMIWizard
+{
+		/// <summary>
+		/// Serial is the only member, so it is also the default value.
+		/// </summary>
+		public enum PortType
+		{    
+			Serial
+		}
+	
+}

@@ -1,0 +1,42 @@
+using Microsoft.Win32;
+
+namespace FenviDor.Hmi.Common
+{
+    public class FileBrowseHelper
+    {
+        /// <summary>
+        /// Builds the dialog but does not show it; the caller calls ShowDialog. AddExtension
+        /// appends defaultExt when the typed name has none.
+        /// </summary>
+        public static SaveFileDialog SaveFileDialog(string fileName, string defaultExt, string filter, bool overwritePrompt = true)
+        {
+            var sfd = new SaveFileDialog
+            {
+                FileName = fileName,
+                DefaultExt = defaultExt,
+                AddExtension = true,
+                Filter = filter,
+                OverwritePrompt = overwritePrompt,
+                CheckPathExists = true
+            };
+
+            return sfd;
+        }
+
+
+        /// <summary>
+        /// Same as above for opening, and CheckPathExists rejects folders that do not exist.
+        /// </summary>
+        public static OpenFileDialog OpenFileDialog(string defaultExt,string filter)
+        {
+            var ofd = new OpenFileDialog
+            {
+                DefaultExt = defaultExt,
+                AddExtension = true,
+                Filter = filter,
+                CheckPathExists = true
+            };
+            return ofd;
+        }
+    }
+}

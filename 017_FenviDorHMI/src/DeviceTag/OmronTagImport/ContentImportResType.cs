@@ -1,0 +1,55 @@
+using System.ComponentModel.DataAnnotations;
+using System.Timers;
+using FenviDor.GraphicsDesigner.Core;
+using FenviDor.GraphicsDesigner.Core.Framework;
+using FenviDor.Hmi.EventArgs;
+using FenviDor.Hmi.FormulaLibrary;
+using FenviDor.Hmi.Helpers;
+using FenviDor.Hmi.Infrastructure;
+using FenviDor.Hmi.Models;
+using FenviDor.Hmi.Models.ConfigurationMaster;
+using FenviDor.Hmi.Models.Detail;
+using FenviDor.View;
+using FenviDor.Hmi.Properties;
+using FenviDor.Hmi.TagImportInfo;
+using FenviDor.Core.ContinuousLinqLibrary;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Controls;
+using Caliburn.Micro;
+using Csla;
+using ICSharpCode.SharpDevelop.Widgets.SearchAndReplace;
+using Torvoto.Obdetor.Commons;
+using Torvoto.Office.Excels;
+using FenviDor.Models;
+using Torvoto.Windows.SharpDev.WizardForm.Common;
+using Message = FenviDor.Services.Fs.Message;
+using MessageBox = System.Windows.MessageBox;
+using FenviDor.CodeLibrary;
+using FenviDor.Dtos;
+using FenviDor.Dtos.DeviceTag;
+using Torvoto.Infrastructure.Library;
+using FenviDor.Hmi.IO.Device;
+using FenviDor.Hmi.ViewModels;
+
+namespace FenviDor.Hmi.DeviceTag.OmronTagImport
+{
+	#region ContentImportResType
+    /// <summary>
+    /// 内容导入结果
+    /// </summary>
+    public enum ContentImportResType
+    {
+        /// <summary>
+        /// None is 0, the default of an unset field, so an unassigned result reads as None rather
+        /// than as a failure. Ok and FileOpen carry explicit numbers. Keep them fixed, since code
+        /// that stores or compares these results as integers relies on them.
+        /// </summary>
+        None = 0,
+        Ok = 1,
+        FileOpen = 2
+    }
+
+
+	#endregion
+}

@@ -1,0 +1,53 @@
+using System.ComponentModel.DataAnnotations;
+using System.Timers;
+using FenviDor.GraphicsDesigner.Core;
+using FenviDor.GraphicsDesigner.Core.Framework;
+using FenviDor.Hmi.EventArgs;
+using FenviDor.Hmi.FormulaLibrary;
+using FenviDor.Hmi.Helpers;
+using FenviDor.Hmi.Infrastructure;
+using FenviDor.Hmi.Models;
+using FenviDor.Hmi.Models.ConfigurationMaster;
+using FenviDor.Hmi.Models.Detail;
+using FenviDor.View;
+using FenviDor.Hmi.Properties;
+using FenviDor.Hmi.TagImportInfo;
+using FenviDor.Core.ContinuousLinqLibrary;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Controls;
+using Caliburn.Micro;
+using Csla;
+using ICSharpCode.SharpDevelop.Widgets.SearchAndReplace;
+using Torvoto.Obdetor.Commons;
+using Torvoto.Office.Excels;
+using FenviDor.Models;
+using Torvoto.Windows.SharpDev.WizardForm.Common;
+using Message = FenviDor.Services.Fs.Message;
+using MessageBox = System.Windows.MessageBox;
+using FenviDor.CodeLibrary;
+using FenviDor.Dtos;
+using FenviDor.Dtos.DeviceTag;
+using Torvoto.Infrastructure.Library;
+using FenviDor.Hmi.IO.Device;
+using FenviDor.Hmi.ViewModels;
+
+namespace FenviDor.Hmi.DeviceTag.OmronTagImport
+{
+    #region FinishResType
+    /// <summary>
+    /// 完成结果
+    /// </summary>
+    public enum FinishResType
+    {
+        /// <summary>
+        /// None is 0 and is the default of an unset field, so an unassigned finish result reads as
+        /// None. Import and FileOpen keep explicit numbers. Changing them would alter how any
+        /// stored or compared integer value is read.
+        /// </summary>
+        None = 0,
+        Import = 1,
+        FileOpen = 2,
+    }
+    #endregion
+}

@@ -1,0 +1,135 @@
+using Torvoto.Core.Presentation;
+using FenviDor.Hmi.Models;
+using FenviDor.HMIConfiguration.Library.DataTypeDatabase.DataTypeEntities;
+using FenviDor.HMIConfiguration.Library.DeviceTimeSlice;
+using FenviDor.HMIWizard.Configurations;
+using FenviDor.HMIWizard.Configurations.VariableTag;
+using FenviDor.Services.Fs;
+using FenviDor.Services.Fs.Properties;
+using FenviDor.Services.HMI;
+using FenviDor.Essentials.Forms.HMObraFener.Controls.Binding;
+using Microsoft.VisualBasic;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using FenviDor.Essentials.Forms.HMIWizardDesigner.Controls;
+using FenviDor.Services.Query;
+using FenviDor.HMIWizard.Library.DataTypeDatabase;
+using System.Xml.Serialization;
+using System.IO;
+
+namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp
+{
+    public class StructVariableTagUtility
+    {
+        public const int DriverIdOfOmron = 8502;
+        public const int DriverIdOfCodesys = 8066;
+        public const int DriverIdOfPrivalix = 8071;
+        public const int DriverIdOfRockwellAB = 8081;
+
+        public static readonly string KeywordLeftBracket = "(";
+
+        public static readonly string KeywordRightBracket = ")";
+
+        public static readonly string KeywordBit = "BIT";
+
+        public static readonly string KeywordString = "STRING";
+
+        public static readonly string KeywordWString = "WSTRING";
+
+        public static readonly string KeywordDateAndTime = "DATE_AND_TIME";
+
+        public static readonly string KeywordDateTime = "DATETIME";
+
+        public static readonly string[] NotSupportDataType = new string[0];
+        /// <summary>
+        /// Any failure (missing file, unreadable file or XML that does not match T) is swallowed
+        /// and returns default(T), which is null for reference types, so callers must null-check
+        /// instead of catching.
+        /// </summary>
+        public static T DeserializeFromXml<T>(string filePath)
+        {
+            try
+            {
+                // The using block closes the file handle even when deserialization throws.
+                using (StreamReader reader = new StreamReader(filePath))
+                {
+                    XmlSerializer serializer = new XmlSerializer(typeof(T));
+                    return (T)serializer.Deserialize(reader);
+                }
+            }
+            catch (Exception)
+            {
+                return default(T);
+            }
+        }
+        /// <summary>
+        /// Builds one suffix per array element, first dimension varying slowest. With dims 0..1 and
+        /// 0..2 the output is "[0:0]", "[0:1]", "[0:2]", "[1:0]", "[1:1]", "[1:2]". An empty
+        /// dimension list returns an empty list, and a dimension whose ArrStart exceeds ArrEnd
+        /// yields no elements at all.
+        /// </summary>
+        public static List<string> GetMultiDimensionArrayElementNames(List<ArrayDimInfo> arrayDimInfos)
+        {
+            List<string> list = new List<string>();
+            int count = arrayDimInfos.Count;
+            // A single dimension needs both brackets on one index, which the multi-dimension
+            // branch only adds at its first and last dimension.
+            if (count == 1)
+            {
+                for (int i = arrayDimInfos[0].ArrStart; i <= arrayDimInfos[0].ArrEnd; i++)
+                {
+                    string item = string.Format("[{0}]", i);
+                    list.Add(item);
+                }
+            }
+            else
+            {
+                // Walks from the last dimension back to the first, so each pass prefixes its index
+                // onto every suffix built so far.
+                for (int j = count - 1; j >= 0; j--)
+                {
+                    // The previous pass's suffixes are snapshotted before the list is cleared and
+                    // rebuilt for this dimension.
+                    string[] array = new string[list.Count];
+                    list.CopyTo(array);
+                    list.Clear();
+                    for (int k = arrayDimInfos[j].ArrStart; k <= arrayDimInfos[j].ArrEnd; k++)
+                    {
+                        if (j == count - 1)
+                        {
+                            // The last dimension contributes only the closing bracket.
+                            string item2 = string.Format("{0}]", k);
+                            list.Add(item2);
+                        }
+                        else if (j > 0)
+                        {
+                            string[] array2 = array;
+                            foreach (string text in array2)
+                            {
+                                string item3 = string.Format("{0}:{1}", k, text);
+                                list.Add(item3);
+                            }
+                        }
+                        else
+                        {
+                            string[] array2 = array;
+                            foreach (string text2 in array2)
+                            {
+                                // Only the first dimension adds the opening bracket.
+                                string item4 = string.Format("[{0}:{1}", k, text2);
+                                list.Add(item4);
+                            }
+                        }
+                    }
+                }
+            }
+            return list;
+        }
+
+        public static string GetVariableNameByPinyinInitials(string text)
+        {
+            return "py_" + text;
+        }
+    }
+}

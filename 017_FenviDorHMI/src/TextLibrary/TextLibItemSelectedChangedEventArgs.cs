@@ -1,0 +1,34 @@
+using System;
+using System.Net.NetworkInformation;
+using System.Windows;
+using System.Windows.Controls.Primitives;
+using Caliburn.Micro;
+using Csla.Serializers;
+using FenviDor.Dtos;
+using FenviDor.Hmi.Components.Parts.TextPart;
+using FenviDor.Hmi.Locating;
+using FenviDor.Locating;
+using FenviDor.Messages.Hmi.Scraps;
+using FenviDor.Messages.Hmi.TextLibrary;
+using FenviDor.Messages.Hmi.TextLibs;
+using FenviDor.Messages.Indentify;
+using FenviDor.Services.Fs;
+using FenviDor.View;
+
+namespace FenviDor.Hmi.TextLibrary
+{
+	/// <summary>
+	/// Carries the id of the new selection; SelectedId is null when no text library item is
+	/// selected.
+	/// </summary>
+	public class TextLibItemSelectedChangedEventArgs : EventArgs
+	{
+		public TextLibItemSelectedChangedEventArgs(Guid? selectedId)
+		{
+			SelectedId = selectedId;
+		}
+
+		public Guid? SelectedId { get; private set; }
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.Components.Graphicses
+{
+    /// <summary>
+    /// Reading direction of static text.
+    /// </summary>
+    public enum StaticTextDirectionType
+    {
+        LeftToRight,
+        RightToLeft
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using System.Windows.Markup;
+using Torvoto.Obdetor.Commons.Windows.Converters;
+using FenviDor.Hmi.Device.Configuration;
+
+namespace FenviDor.HMI.Controls.Converters.Address
+{
+    /// <summary>
+    /// Supplies the sub-index lower bound of the bound register, as uint.
+    /// </summary>
+    public class SubAddressIndexMinimumConverter : ValueConverter<SubAddressIndexMinimumConverter>
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // A value that is not an IRegister, including null, gives a minimum of 0.
+            return (uint)(value is IRegister ? ((IRegister)value).SubIndexMin : 0);
+        }
+
+        /// <summary>
+        /// Markup use returns the shared Instance.
+        /// </summary>
+        public override object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return Instance;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using Dto = FenviDor.Models.HMI;
+
+namespace FenviDor.Hmi.Address
+{
+    /// <summary>
+    /// Keeps address kinds one-to-one with their storage form; a new member needs a case in both
+    /// methods.
+    /// </summary>
+    public static class AddressTypeExtension
+    {
+        public static Dto.AddressTypeDto ToDto(this AddressType addressType)
+        {
+            switch (addressType)
+            {
+                case AddressType.Bit: 
+                    return Dto.AddressTypeDto.Bit;
+                case AddressType.Word:
+                    return Dto.AddressTypeDto.Word;
+                default:
+                    // An undefined value, such as an integer cast to the enum, throws rather than
+                    // mapping to Bit or Word.
+                    throw new InvalidCastException("unknown type:" + addressType.GetType() + "." + addressType);
+            }
+        }
+
+        public static AddressType FromDto(this Dto.AddressTypeDto addressTypeDto)
+        {
+            switch (addressTypeDto)
+            {
+                case Dto.AddressTypeDto.Bit:
+                    return AddressType.Bit;
+                case Dto.AddressTypeDto.Word:
+                    return AddressType.Word;
+                default:
+                    throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace FenviDor.Hmi.Components.Parts
+{
+    /// <summary>
+    ///     CSV 保存目标类型。
+    /// </summary>
+    public enum CSVSaveTargetType
+    {
+        /// <summary>
+        /// Values are implicit from 0; adding a member anywhere but the end shifts the numbers of
+        /// those after it.
+        /// </summary>
+        HMI = 0,
+        SD,
+        USB1,
+        USB2,
+        USB3
+    }
+}

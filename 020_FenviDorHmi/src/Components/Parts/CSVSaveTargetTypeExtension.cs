@@ -1,0 +1,75 @@
+namespace FenviDor.Hmi.Components.Parts
+{
+	using System;
+	using FenviDor.Components.Parts;
+
+	/// <summary>
+	/// Extension methods to convert from DTO to logic.
+	/// </summary>
+	public static class CSVSaveTargetTypeExtension
+	{
+		/// <summary>
+		/// Convert from CSVSaveTargetType to Dto.
+		/// </summary>
+		/// <param name="cSVSaveTargetType">Instance of CSVSaveTargetType.</param>
+		/// <returns>Instance of CSVSaveTargetTypeDto.</returns>
+		public static CSVSaveTargetTypeDto ToDto(this CSVSaveTargetType cSVSaveTargetType)
+		{
+			// The five storage targets map by name, so the DTO numbering may differ without
+			// affecting the result.
+			switch (cSVSaveTargetType) {
+				case CSVSaveTargetType.HMI:
+					return CSVSaveTargetTypeDto.HMI;
+
+				case CSVSaveTargetType.SD:
+					return CSVSaveTargetTypeDto.SD;
+
+				case CSVSaveTargetType.USB1:
+					return CSVSaveTargetTypeDto.USB1;
+
+				case CSVSaveTargetType.USB2:
+					return CSVSaveTargetTypeDto.USB2;
+
+				case CSVSaveTargetType.USB3:
+					return CSVSaveTargetTypeDto.USB3;
+
+				// An undefined target, for example a device number beyond USB3, throws instead of
+				// picking another drive.
+				default:
+					throw new InvalidCastException(
+						"unknown type:" + cSVSaveTargetType.GetType() + "." + cSVSaveTargetType);
+			}
+		}
+
+		/// <summary>
+		/// Convert from dto to CSVSaveTargetType.
+		/// </summary>
+		/// <param name="cSVSaveTargetTypeDto">Instance of CSVSaveTargetTypeDto.</param>
+		/// <returns>Instance of CSVSaveTargetType.</returns>
+		public static CSVSaveTargetType FromDto(this CSVSaveTargetTypeDto cSVSaveTargetTypeDto)
+		{
+			// Keep this list identical to ToDto so each target round-trips, for example USB2 to
+			// USB2 and back.
+			switch (cSVSaveTargetTypeDto) {
+				case CSVSaveTargetTypeDto.HMI:
+					return CSVSaveTargetType.HMI;
+
+				case CSVSaveTargetTypeDto.SD:
+					return CSVSaveTargetType.SD;
+
+				case CSVSaveTargetTypeDto.USB1:
+					return CSVSaveTargetType.USB1;
+
+				case CSVSaveTargetTypeDto.USB2:
+					return CSVSaveTargetType.USB2;
+
+				case CSVSaveTargetTypeDto.USB3:
+					return CSVSaveTargetType.USB3;
+
+				default:
+					throw new InvalidCastException("unknown type:" +
+						cSVSaveTargetTypeDto.GetType() + "." + cSVSaveTargetTypeDto);
+			}
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using FenviDor.Shell.Components.Scripts.HistoryDataPart.HistoryDataQuery;
+
+namespace FenviDor.Hmi.Components.Parts.HistoryDataPart {
+    /// <summary>
+    /// Selects which search the query runs. Only some kinds use the register or keyword addresses
+    /// of IHistoryDataQueryModel.
+    /// </summary>
+    public enum SearchType {
+        Date,
+        Time,
+        Order,
+        Register,
+        Keyword,
+        Group,
+        UserName,
+        Range
+    }
+}

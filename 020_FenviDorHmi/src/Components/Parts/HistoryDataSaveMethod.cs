@@ -1,0 +1,21 @@
+namespace FenviDor.Hmi.Components.Parts
+{
+    using System.ComponentModel;
+
+    /// <summary>
+    ///     表示历史数据文件的保存形式的枚举。
+    /// </summary>
+    [TypeConverter(typeof(HistoryDataSaveMethodConverter))]
+    public enum HistoryDataSaveMethod
+    {
+        /// <summary>
+        /// 当天保存形式。
+        /// </summary>
+        EveryDay = 0,
+
+        /// <summary>
+        /// 单一文件形式（覆盖式模式）。
+        /// </summary>
+        SingleFile = 1
+    }
+}

@@ -1,0 +1,19 @@
+using Torvoto.Obdetor.Commons.Windows;
+using FenviDor.Shell.Properties;
+
+namespace FenviDor.Hmi.Components.Parts.Indicator {
+    /// <summary>
+    /// RecipeIndex has no matching sub-model in IIndicatorRegisterControl. Its key also comes from
+    /// a different resource group than the other members.
+    /// </summary>
+    public enum RegisterControlType {
+        [ResourceKey("FenviDor.Components.Parts.SwitchPart.RegisterControlType.BitRegister")]
+        BitRegister,
+        [ResourceKey("FenviDor.Components.Parts.SwitchPart.RegisterControlType.WordRegister")]
+        WordRegister,
+        [ResourceKey("FenviDor.Components.Parts.SwitchPart.RegisterControlType.MultiBitCombine")]
+        MultiBitCombine,
+        [ResourceKey("FenviDor.Models.HMI.DataTypeItem_Use_Recipe_Index")]
+        RecipeIndex
+    }
+}

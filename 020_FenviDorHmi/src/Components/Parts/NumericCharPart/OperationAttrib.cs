@@ -1,0 +1,18 @@
+using Torvoto.Obdetor.Commons.Windows;
+
+namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
+    /// <summary>
+    /// The Display members only read. The Input members also use the write address when read and
+    /// write addresses differ.
+    /// </summary>
+    public enum OperationAttrib {
+        [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.NumericDisplay")]
+        NumericDisplay,
+        [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.NumericInput")]
+        NumericInput,
+        [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay")]
+        CharDisplay,
+        [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharInput")]
+        CharInput
+    }
+}

@@ -1,0 +1,63 @@
+namespace FenviDor.Hmi.Components.Parts.NumericCharPart
+{
+    using System;
+    using FenviDor.Components.Parts.NumericCharPart;
+
+    /// <summary>
+    /// 类型 OperationAttribDTO 扩展类
+    /// </summary>
+    /// <remarks>
+    /// 行为：共暴露 2 个接口，分别对接 DTO 和类型转换之间双向转换
+    /// </remarks>
+    public static class OperationAttribExtension
+    {
+        /// <summary>
+        /// 将 <see cref="OperationAttrib"/> 转变为对应的 Dto
+        /// </summary>
+        public static FenviDor.Components.Parts.NumericCharPart.OperationAttribDto ToDto(this OperationAttrib operationAttrib)
+        {
+            // The four modes are mapped by name. Display and Input must stay paired with the
+            // matching Numeric or Char kind.
+            switch (operationAttrib)
+            {
+                case OperationAttrib.NumericDisplay:
+                    return OperationAttribDto.NumericDisplay;
+                case OperationAttrib.NumericInput:
+                    return OperationAttribDto.NumericInput;
+                case OperationAttrib.CharDisplay:
+                    return OperationAttribDto.CharDisplay;
+                case OperationAttrib.CharInput:
+                    return OperationAttribDto.CharInput;
+                // Any value outside the four names is rejected instead of being given a default
+                // mode.
+                default:
+                    // The message shows the enum type and the value's ToString text, which is a
+                    // number for an unnamed value.
+                    throw new System.InvalidCastException("unknown type:" + operationAttrib.GetType() + "." + operationAttrib.ToString());
+            }
+        }
+
+        /// <summary>
+        /// 将 <see cref="OperationAttribDto"/> 转变为对应的类型
+        /// </summary>
+        public static FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib FromDto(this FenviDor.Components.Parts.NumericCharPart.OperationAttribDto operationAttribDto)
+        {
+            // This is the reverse of ToDto and must list the same four names so that the mode
+            // survives a round trip.
+            switch (operationAttribDto)
+            {
+                case OperationAttribDto.NumericDisplay:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericDisplay;
+                case OperationAttribDto.NumericInput:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericInput;
+                case OperationAttribDto.CharDisplay:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay;
+                case OperationAttribDto.CharInput:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharInput;
+                // A stored mode that this editor does not know stops the load here.
+                default:
+                    throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.Hmi.Components.Parts.SwitchChangePart
+{
+    public enum ActionType
+    {
+        /// <summary>
+        /// Down is 0 and Up is 1; these values must not change.
+        /// </summary>
+        Down=0,                //按下
+        Up=1                    //放开
+    }
+}

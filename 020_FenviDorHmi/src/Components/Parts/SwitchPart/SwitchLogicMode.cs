@@ -1,0 +1,16 @@
+namespace FenviDor.Hmi.Components.Parts.SwitchPart
+{
+    /// <summary>
+    /// Logic operation on a word.
+    /// </summary>
+    public enum SwitchLogicMode
+    {
+        AND,
+
+        OR,
+
+        XOR,
+
+        NOT
+    }
+}

@@ -1,0 +1,12 @@
+namespace FenviDor.Hmi.Components.Parts.SwitchPart
+{
+    /// <summary>
+    /// Print on the current page or start a new page.
+    /// </summary>
+    public enum SwitchPrintPositionType
+    {
+        CurrentPage,
+
+        NextPage
+    }
+}

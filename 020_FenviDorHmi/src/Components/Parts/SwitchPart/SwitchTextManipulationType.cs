@@ -1,0 +1,16 @@
+namespace FenviDor.Hmi.Components.Parts.SwitchPart
+{
+    /// <summary>
+    /// Text editing operations.
+    /// </summary>
+    public enum SwitchTextManipulationType
+    {
+        Copy,
+
+        Cut,
+
+        Paste,
+
+        DeleteRow
+    }
+}

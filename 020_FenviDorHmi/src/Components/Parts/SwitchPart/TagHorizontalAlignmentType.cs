@@ -1,0 +1,14 @@
+namespace FenviDor.Hmi.Components.Parts.SwitchPart
+{
+    /// <summary>
+    /// Horizontal alignment of a label.
+    /// </summary>
+    public enum TagHorizontalAlignmentType
+    {
+        Left,
+
+        Center,
+
+        Right
+    }
+}

@@ -1,0 +1,146 @@
+using Torvoto.Annotations;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Components.Parts.HistoryDataPart.HistoryDataQuery;
+using FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartChannel;
+using FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartNormal;
+using FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartScale;
+using FenviDor.Hmi.Components.Text;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+using FenviDor.Hmi.Components.Parts.SamplingChannel;
+
+namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
+	using Fryderyk.Commons.Windows;
+	using GraphicsDesigner.Presentation.Media;
+	using Studio.Components.Parts.TrendChartPart;
+
+	/// <summary>
+	/// The trend chart splits into normal, channel, history query, scale, display condition,
+	/// sampling and cursor settings.
+	/// </summary>
+	public interface ITrendChartModel : IComponentModel, IGraphicModel, IHasComment {
+		ITrendChartNormalModel TrendChartNormalInfo { get; }
+		ITrendChartChannelModel TrendChartChannelInfo { get; }
+		IHistoryDataQueryModel HistoryDataQueryInfo { get; }
+		ITrendChartScaleModel TrendChartScaleInfo { get; }
+		IDisplaySettingsWithConditionModel DisplaySettings { get; }
+		ISamplingChannel SamplingChannel { get; }
+		ITrendChartCursorWindowModel TrendChartCursorWindowModel { get; }
+	}
+
+	/// <summary>
+	///     X軸目盛値使用方式
+	/// </summary>
+	public enum TrendChartXScaleValueType {
+		/// <summary>
+		///     ポイント数指定
+		/// </summary>
+		UsePoint,
+
+		/// <summary>
+		///     収集時間指定
+		/// </summary>
+		UseTime,
+	}
+
+	/// <summary>
+	/// Channel takes the Y scale from a channel's values; Custom uses a user-set range.
+	/// </summary>
+	public enum TrendChartYScaleValueType {
+		/// <summary>
+		///     CH値使用
+		/// </summary>
+		Channel,
+
+		/// <summary>
+		///     カスタム
+		/// </summary>
+		Custom,
+	}
+
+	/// <summary>
+	/// Constant uses fixed values; Variables reads them from addresses.
+	/// </summary>
+	public enum TrendChartScaleCustomValueType {
+		/// <summary>
+		///     定数
+		/// </summary>
+		Constant,
+
+		/// <summary>
+		///     変数
+		/// </summary>
+		Variables
+	}
+
+	/// <summary>
+	///     目盛り時間表示設定 ラジオボタン
+	/// </summary>
+	public enum TrendChartTimeFormat {
+		/// <summary>
+		///     hh:mm
+		/// </summary>
+		Hour_Min,
+
+		/// <summary>
+		///     hh:mm:ss
+		/// </summary>
+		Hour_Min_Sec,
+
+		/// <summary>
+		///     mm:ss
+		/// </summary>
+		Min_Sec,
+	}
+
+	/// <summary>
+	/// Direction in which the chart draws its data.
+	/// </summary>
+	public enum TrendChartDirectionType {
+		// 左⇒右
+		LeftToRight,
+
+		// 右⇒左
+		RightToLeft,
+
+		// 上⇒下
+		UpToDown,
+
+		// 下⇒上
+		DownToUp,
+	}
+
+	/// <summary>
+	///     トレンドチャート表示種類
+	/// </summary>
+	public enum TrendChartDisplayType {
+		/// <summary>
+		///     ヒストリ
+		/// </summary>
+		History,
+
+		/// <summary>
+		///     リアルタイムトレンド
+		/// </summary>
+		Immediate,
+	}
+
+	/// <summary>
+	///     ヒストリ検索方式
+	/// </summary>
+	public enum TrendChartQueryType {
+		/// <summary>
+		/// Search history by time.
+		/// </summary>
+		Time,
+
+		/// <summary>
+		/// Search history by record order.
+		/// </summary>
+		Order,
+
+		/// <summary>
+		/// Search history through control registers.
+		/// </summary>
+		RegisterControl,
+	}
+}

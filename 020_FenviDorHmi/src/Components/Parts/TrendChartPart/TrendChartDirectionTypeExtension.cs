@@ -1,0 +1,60 @@
+using System;
+using FenviDor.Components.Parts.TrendChartPart;
+
+namespace FenviDor.Hmi.Components.Parts.TrendChartPart
+{
+    /// <summary>
+    /// トレンドグラフの方向タイプ拡張クラス
+    /// </summary>
+    public static class TrendChartDirectionTypeExtension
+    {
+        /// <summary>
+        /// Dtoへ変換
+        /// </summary>
+        public static TrendChartDirectionTypeDto ToDto(this TrendChartDirectionType trendChartDirectionType)
+        {
+            // The four directions map by name: LeftToRight, RightToLeft, UpToDown and DownToUp.
+            // Their numbers can differ between the two enums.
+            switch (trendChartDirectionType)
+            {
+                case TrendChartDirectionType.LeftToRight:
+                    return TrendChartDirectionTypeDto.LeftToRight;
+                case TrendChartDirectionType.RightToLeft:
+                    return TrendChartDirectionTypeDto.RightToLeft;
+                case TrendChartDirectionType.UpToDown:
+                    return TrendChartDirectionTypeDto.UpToDown;
+                case TrendChartDirectionType.DownToUp:
+                    return TrendChartDirectionTypeDto.DownToUp;
+                default:
+                    // A direction outside these four throws, so a chart is never saved with a
+                    // guessed direction.
+                    throw new InvalidCastException(
+                        "unknown type:" + trendChartDirectionType.GetType() + "." +
+                                trendChartDirectionType.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Dtoから変換
+        /// </summary>
+        public static TrendChartDirectionType FromDto(this TrendChartDirectionTypeDto trendChartDirectionTypeDto)
+        {
+            // This is the exact reverse of ToDto; keeping the two in step lets a chart's direction
+            // round-trip unchanged.
+            switch (trendChartDirectionTypeDto)
+            {
+                case TrendChartDirectionTypeDto.LeftToRight:
+                    return TrendChartDirectionType.LeftToRight;
+                case TrendChartDirectionTypeDto.RightToLeft:
+                    return TrendChartDirectionType.RightToLeft;
+                case TrendChartDirectionTypeDto.UpToDown:
+                    return TrendChartDirectionType.UpToDown;
+                case TrendChartDirectionTypeDto.DownToUp:
+                    return TrendChartDirectionType.DownToUp;
+                default:
+                    throw new InvalidCastException(
+                        "unknown type:" + trendChartDirectionTypeDto.GetType() + "." + trendChartDirectionTypeDto);
+            }
+        }
+    }
+}

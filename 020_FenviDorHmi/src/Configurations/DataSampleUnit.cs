@@ -1,0 +1,11 @@
+namespace FenviDor.Hmi.Configurations
+{
+    /// <summary>
+    /// Time unit used for the sampling interval.
+    /// </summary>
+    public enum DataSampleUnit
+    {
+        Second,
+        Millisecond
+    }
+}

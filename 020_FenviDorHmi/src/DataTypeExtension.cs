@@ -1,0 +1,191 @@
+using System;
+using FenviDor.Models.HMI;
+using ICSharpCode.Core;
+
+namespace FenviDor.Hmi
+{
+    /// <summary>
+    /// Conversions, display names and size limits for the sixteen data types; every switch here
+    /// needs a case when a type is added.
+    /// </summary>
+    public static class DataTypeExtension
+    {
+        /// <summary>
+        /// Maps by member name, so the enums' numeric values need not match; unnamed values throw
+        /// InvalidCastException.
+        /// </summary>
+        public static DataTypeDto ToDto(this DataType dataType)
+        {
+            switch (dataType)
+            {
+                case DataType.UInt16: return DataTypeDto.UInt16;
+                case DataType.Int16: return DataTypeDto.Int16;
+                case DataType.UInt32: return DataTypeDto.UInt32;
+                case DataType.Int32: return DataTypeDto.Int32;
+                case DataType.BCD16: return DataTypeDto.BCD16;
+                case DataType.BCD32: return DataTypeDto.BCD32;
+                case DataType.Single: return DataTypeDto.Single;
+                case DataType.Double: return DataTypeDto.Double;
+                case DataType.String: return DataTypeDto.String;
+                case DataType.Hex16: return DataTypeDto.Hex16;
+                case DataType.Hex32: return DataTypeDto.Hex32;
+                case DataType.Binary16: return DataTypeDto.Binary16;
+                case DataType.Binary32: return DataTypeDto.Binary32;
+                case DataType.UInt64: return DataTypeDto.UInt64;
+                case DataType.Int64: return DataTypeDto.Int64;
+                case DataType.Bool: return DataTypeDto.Bool;
+                default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
+            }
+        }
+
+        public static DataType FromDto(this DataTypeDto dataTypeDto)
+        {
+            switch (dataTypeDto)
+            {
+                case DataTypeDto.UInt16: return DataType.UInt16;
+                case DataTypeDto.Int16: return DataType.Int16;
+                case DataTypeDto.UInt32: return DataType.UInt32;
+                case DataTypeDto.Int32: return DataType.Int32;
+                case DataTypeDto.BCD16: return DataType.BCD16;
+                case DataTypeDto.BCD32: return DataType.BCD32;
+                case DataTypeDto.Single: return DataType.Single;
+                case DataTypeDto.Double: return DataType.Double;
+                case DataTypeDto.String: return DataType.String;
+                case DataTypeDto.Hex16: return DataType.Hex16;
+                case DataTypeDto.Hex32: return DataType.Hex32;
+                case DataTypeDto.Binary16: return DataType.Binary16;
+                case DataTypeDto.Binary32: return DataType.Binary32;
+                case DataTypeDto.UInt64: return DataType.UInt64;
+                case DataTypeDto.Int64: return DataType.Int64;
+                case DataTypeDto.Bool: return DataType.Bool;
+                default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Returns the localized display name from the resource table. Keys DataType0 to DataType14
+        /// follow the order of these cases, while Bool uses its own named key.
+        /// </summary>
+        public static string ToDataTypeString(this DataType dType)
+        {
+            switch (dType)
+            {
+                case DataType.UInt16:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType0}");
+                case DataType.Int16:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType1}");
+                case DataType.UInt32:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType2}");
+                case DataType.Int32:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType3}");
+                case DataType.BCD16:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType4}");
+                case DataType.BCD32:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType5}");
+                case DataType.Single:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType6}");
+                case DataType.Double:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType7}");
+                case DataType.String:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType8}");
+                case DataType.Hex16:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType9}");
+                case DataType.Hex32:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType10}");
+                case DataType.Binary16:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType11}");
+                case DataType.Binary32:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType12}");
+                case DataType.UInt64:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType13}");
+                case DataType.Int64:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType14}");
+                case DataType.Bool:
+                    return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataTypeBool}");
+                // Unnamed values give an empty string, not an exception as in ToDto.
+                default:
+                    return "";
+            }
+        }
+
+        /// <summary>
+        /// Maximum number of digits shown for a value of the type. Examples: UInt16 max 65535 has 5
+        /// digits; Int32 max 2147483647 has 10; BCD16 packs one decimal digit into each 4 bits, so
+        /// 16 bits hold 4; Hex32 holds 8 hex digits; Binary16 shows one digit per bit.
+        /// </summary>
+        public static uint GetTypeMaxFigures(this DataType dType)
+        {
+            switch (dType)
+            {
+                case DataType.BCD16:
+                    return 4;
+                case DataType.BCD32:
+                    return 8;
+                case DataType.UInt16:
+                    return 5;
+                case DataType.UInt32:
+                    return 10;
+                case DataType.Int16:
+                    return 5;
+                case DataType.Int32:
+                    return 10;
+                case DataType.Hex16:
+                    return 4;
+                case DataType.Hex32:
+                    return 8;
+                case DataType.Binary16:
+                    return 16;
+                case DataType.Binary32:
+                    return 32;
+                case DataType.Single:
+                    return 10;
+                case DataType.Double:
+                    return 19;
+                case DataType.UInt64:
+                    return 19;
+                case DataType.Int64:
+                    return 19;
+                // String and Bool fall through here and get 0.
+                default:
+                    return 0;
+            }
+        }
+
+        /// <summary>
+        /// Number of 16-bit words the type occupies. Example: Double is 64 bits, so 4 words.
+        /// </summary>
+        public static int GetWordCount(this DataType dataType)
+        {
+            // 1 word = 16 bit
+            int wordCount = 1;
+            switch (dataType)
+            {
+                case DataType.UInt16:
+                case DataType.Int16:
+                case DataType.BCD16:
+                case DataType.Hex16:
+                case DataType.Binary16:
+                    wordCount = 1;
+                    break;
+                case DataType.UInt32:
+                case DataType.Int32:
+                case DataType.BCD32:
+                case DataType.Single:
+                case DataType.Hex32:
+                case DataType.Binary32:
+                    wordCount = 2;
+                    break;
+                case DataType.Double:
+                case DataType.UInt64:
+                case DataType.Int64:
+                    wordCount = 4;
+                    break;
+                // String, Bool and any unnamed value count as one word.
+                default:
+                    wordCount = 1;
+                    break;
+            }
+            return wordCount;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Xml.Serialization;
+using Torvoto.Annotations;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.DeviceTag;
+
+namespace FenviDor.Hmi.Device.Configuration {
+  using System.Collections.Generic;
+
+  public interface IHmiConfigurationProvider {
+    [NotNull]
+    IEnumerable<IHmiConfiguration> GetConfigs();
+    [CanBeNull]
+    IHmiConfiguration TryGetConfig(int hmiId);
+    [NotNull]
+    IHmiConfiguration GetConfig(int hmiId);
+    /// <summary>
+    /// Name matching defaults to ordinal, which is case-sensitive.
+    /// </summary>
+    [CanBeNull]
+    IHmiConfiguration TryGetConfig([NotNull] string hmiName, StringComparison stringComparison = StringComparison.Ordinal) ;
+    [NotNull]
+    IHmiConfiguration GetConfig([NotNull] string hmiName, StringComparison stringComparison = StringComparison.Ordinal);
+  }
+
+  /// <summary>
+  /// The member order fixes the underlying integer values; inserting a member shifts every later
+  /// value.
+  /// </summary>
+  public enum DeviceType {
+    Local, 
+    COM, EthernetHMI, EthernetPLC, InternetPLC, EthernetService ,
+    Recipe,
+    Printer,
+    Keyboard
+  }
+
+  public enum AddressingModeType {
+        Bit,
+        Byte,
+        Word,
+        DWord,
+        QWord
+  }
+
+  public enum AddressWidthType {
+        Bit,
+        Word,
+        DWord,
+        QWord
+  }
+
+  /// <summary>
+  /// The ids are explicit and not in order; SRW and SRB go above 255.
+  /// </summary>
+  public enum LocalRegisterID {
+    LW = 255,
+    LB = 254,
+    RW = 253,
+    SRW = 256,
+    SRB = 257,
+    SRWR = 252,
+    SRBR = 251
+  }
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.Hmi.Device
+{
+    public enum HMIAddressSources
+    {
+        /// <summary>
+        /// Where the panel gets its address.
+        /// </summary>
+        IP,
+        FlexLink,
+    }
+}

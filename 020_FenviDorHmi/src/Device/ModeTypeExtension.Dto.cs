@@ -1,0 +1,60 @@
+namespace FenviDor.Hmi.Device
+{
+    using System;
+
+    /// <summary>
+    /// Class ModeTypeExtension.
+    /// </summary>
+    public static class ModeTypeExtension
+    {
+        #region Public methods
+
+        /// <summary>
+        /// To the dto.
+        /// </summary>
+        /// <param name="modeType">The mode type.</param>
+        /// <returns>FenviDor.HMIWizard.ModeTypeDto.</returns>
+        public static global::FenviDor.HMIWizard.ModeTypeDto ToDto(this ModeType modeType)
+        {
+            // Master and Slave are the only roles mapped; each is matched by name.
+            switch (modeType)
+            {
+                case ModeType.Master:
+                    return global::FenviDor.HMIWizard.ModeTypeDto.Master;
+                case ModeType.Slave:
+                    return global::FenviDor.HMIWizard.ModeTypeDto.Slave;
+            }
+
+            // Any value outside the two roles throws, so an unlisted role is never saved silently.
+            throw new InvalidCastException("unknown type:"
+                + modeType.GetType()?.ToString()
+                + "."
+                + modeType.ToString());
+        }
+
+        /// <summary>
+        /// From the dto.
+        /// </summary>
+        /// <param name="modeTypeDto">The mode type dto.</param>
+        /// <returns>ModeType.</returns>
+        public static ModeType FromDto(this global::FenviDor.HMIWizard.ModeTypeDto modeTypeDto)
+        {
+            // Reverse of ToDto, keeping the role unchanged after saving and loading.
+            switch (modeTypeDto)
+            {
+                case global::FenviDor.HMIWizard.ModeTypeDto.Master:
+                    return ModeType.Master;
+                case global::FenviDor.HMIWizard.ModeTypeDto.Slave:
+                    return ModeType.Slave;
+            }
+
+            // An unknown stored role stops the load here rather than being read as Master.
+            throw new InvalidCastException("unknown type:"
+                + modeTypeDto.GetType()?.ToString()
+                + "."
+                + modeTypeDto.ToString());
+        }
+
+        #endregion Public methods
+    }
+}

@@ -1,0 +1,20 @@
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Device.Configuration;
+
+namespace FenviDor.Hmi.FormulaLibrary {
+  using System;
+  using ContinuousLinq;
+  using Torvoto.Annotations;
+
+  /// <summary>
+  /// Kinds of register a recipe exposes.
+  /// </summary>
+  public enum FormulaRegisterType {
+    Word, Bit,
+    Index, WordIndex, BitIndex
+  }
+
+  public interface IFormulaRegister : IRegister{
+    FormulaRegisterKey Key { get; }
+  }
+}

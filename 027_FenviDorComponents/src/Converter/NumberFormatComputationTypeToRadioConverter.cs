@@ -1,0 +1,56 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using FenviDor.Hmi.Components.Parts.NumericCharPart;
+
+namespace FenviDor.Components.Converter
+{
+    /// <summary>
+    /// Checks a radio button when the computation type's member name equals the parameter.
+    /// </summary>
+    public class NumberFormatComputationTypeToRadioConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var param = parameter.ToString();
+            var isChecked = false;
+
+            if (((NumericalComputationType)value).ToString() == param)
+            {
+                isChecked = true;
+            }
+            return isChecked;
+        }
+
+        /// <summary>
+        /// The value is matched against the listed names, not the parameter. Any unlisted value,
+        /// including false from an unchecked radio, falls back to ProportionalTransformation. A
+        /// null value throws.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var param = parameter.ToString();
+            var num = NumericalComputationType.ProportionalTransformation;
+
+            switch (value.ToString())
+            {
+                case "RatioTransformation":
+                    num = NumericalComputationType.ProportionalTransformation;
+                    break;
+                case "Zoom":
+                    num = NumericalComputationType.Magnification;
+                    break;
+                case "LogicOperation":
+                    num = NumericalComputationType.LogicOperation;
+                    break;
+                case "Displacement":
+                    num = NumericalComputationType.Displacement;
+                    break;
+                case "SubMacro":
+                    num = NumericalComputationType.CallSubMacro;
+                    break;
+            }
+            return num;
+        }
+    }
+}

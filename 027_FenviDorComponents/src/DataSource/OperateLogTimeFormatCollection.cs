@@ -1,0 +1,29 @@
+using Csla;
+using Torvoto.Annotations;
+using FenviDor.Hmi.Components.Parts.OperateLogPart;
+
+namespace FenviDor.Components.DataSource
+{
+    /// <summary>
+    /// Time formats for operation logs; this order is the order shown in the list.
+    /// </summary>
+    public class OperateLogTimeFormatCollection : NameValueListBase<TimeFormat, string>
+    {
+        private OperateLogTimeFormatCollection()
+        {
+        }
+
+        public static OperateLogTimeFormatCollection Fetch()
+        {
+            return DataPortal.Fetch<OperateLogTimeFormatCollection>();
+        }
+
+        [UsedImplicitly]
+        private void DataPortal_Fetch()
+        {
+            Items.Add(new NameValuePair(TimeFormat.HHMMSS, "HH:MM:SS"));
+            Items.Add(new NameValuePair(TimeFormat.HHMM, "HH:MM"));
+            Items.Add(new NameValuePair(TimeFormat.HHMMSSMS, "HH:MM:SS:MS"));
+        }
+    }
+}

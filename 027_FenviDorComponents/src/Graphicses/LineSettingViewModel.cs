@@ -1,0 +1,74 @@
+using System.ComponentModel.Composition;
+using FenviDor.Components;
+using FenviDor.Hmi.Models.Components.Graphicses.Line;
+using FenviDor.Locating;
+using FenviDor.View;
+using ICSharpCode.Core;
+
+namespace FenviDor.Components.Graphicses
+{
+    /// <summary>
+    /// LineSetting控件的ViewModel
+    /// </summary>
+    public class LineSettingViewModel : ComponentConductorBase<LineInfo>
+    {
+        #region Constructors
+
+        /// <summary>
+        /// LineSetting控件ViewModel构造器。
+        /// </summary>
+        /// <param name="item"></param>
+        public LineSettingViewModel(LineInfo item)
+            : base(item)
+        {
+            // The general tab is always added first, so index 0 is always valid.
+            this.Items.Add(new LineSettingNormalViewModel(this.Model.NormalInfo, this));
+            // Graph library components get only the general tab, so the other three tabs exist
+            // only for ordinary lines.
+            if (!item.IsGraphLibraryComponent)
+            {
+                this.Items.Add(new DynamicGraphViewModel(this.Model.DynamicGraphInfo, true));
+                this.Items.Add(new LampForUnClosedGraphViewModel(this.Model.LampInfo));
+                this.Items.Add(new DisplaySettingViewModel(this.Model.DisplayInfo));
+            }
+        }
+        #endregion
+        /// <summary>
+        /// 获取标题名。
+        /// </summary>
+        protected override string GetTitleName()
+        {
+            return StringParser.Parse("${res:FenviDor.Components.Graphicses.LineSetting.TITLE_NAME}");
+        }
+        /// <summary>
+        /// 定位选项卡。
+        /// </summary>
+        /// <param name="locationFrame">选项卡定位帧。</param>
+        /// <returns>选项卡。</returns>
+        protected override object LocateItem(TabItemLocationFrame locationFrame)
+        {
+            // Indexes follow the order of tabs added in the constructor; reordering those adds
+            // breaks locating.
+            if (locationFrame == LineLocationTable.NormalInfo)
+            {
+                return this.Items[0];
+            }
+            // For a graph library component only one tab exists, so indexes 1 to 3 would be out of
+            // range.
+            if (locationFrame == LineLocationTable.DynamicGraph)
+            {
+                return this.Items[1];
+            }
+            if (locationFrame == LineLocationTable.Lamp)
+            {
+                return this.Items[2];
+            }
+            if (locationFrame == LineLocationTable.DisplayInfo)
+            {
+                return this.Items[3];
+            }
+            // Frames not in the line table fall back to the base lookup.
+            return base.LocateItem(locationFrame);
+        }
+    }
+}

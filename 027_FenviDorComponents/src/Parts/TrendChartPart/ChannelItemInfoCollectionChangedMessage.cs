@@ -1,0 +1,12 @@
+using FenviDor.HMI;
+using FenviDor.Hmi.Components.Parts.WeighingProcessDataPart.WeighingPartPart;
+namespace FenviDor.Components.Parts.TrendChartPart
+{
+    /// <summary>
+    /// Message carrying the trend chart channel collection whose contents changed.
+    /// </summary>
+    public class ChannelItemInfoCollectionChangedMessage
+    {
+        public TrendChartChannelItemInfoCollection ChannelItemInfoCollection { get; set; }
+    }
+}

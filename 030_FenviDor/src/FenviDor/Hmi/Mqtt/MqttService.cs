@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Caliburn.Micro;
+using Torvoto.Infrastructure;
+using FenviDor.Build;
+using FenviDor.Hmi.Address;
+using FenviDor.HMI.mqtt;
+using FenviDor.UI;
+
+namespace FenviDor.Hmi.Mqtt
+{
+    public class MqttService:IMqttService
+    {
+        public void OpenMqttSetting()
+        {
+            var mqttConfigViewModel = IoC.Resolve<MqttConfigViewModel>();
+            // Uses the window settings stored under "MqttView" for the dialog, and blocks until
+            // the dialog closes.
+            IoC.Resolve<IWindowManager>().ShowDialog(mqttConfigViewModel, settings: ((IViewSettingsProvider)FenviDor.Services.Fs.ViewSettingsProvider).GetWindowSettings("MqttView"));
+        }
+
+        /// <summary>
+        /// 导出MQTT配置表
+        /// </summary>
+        public List<string> ExportCon(String fileName, List<INewAddress> address, Guid deviceId)
+        {
+            // Every export method forwards to the build-side MqttService of the same name; this
+            // class only adds the dialog and the interface.
+            return Studio.Build.MqttService.Build(fileName, address, deviceId);
+        }
+
+        /// <summary>
+        /// 获取端口号
+        /// </summary>
+        public ushort GetPortId(Guid id)
+        {
+            return Studio.Build.MqttService.GetPortId(id);
+        }
+
+        /// <summary>
+        /// 获取寄存器地址列表
+        /// </summary>
+        public List<string> GetRegList(List<INewAddress> address)
+        {
+            return Studio.Build.MqttService.GetRegList(address);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows.Controls;
+using Torvoto.Object;
+using Torvoto.Controls;
+using FenviDor.Models.HMI;
+using System.Windows;
+using FenviDor.Locating.TypeProvider;
+
+namespace FenviDor.AddressBrowser
+{
+    /// <summary>
+    /// AddressBrowserView.xaml 的交互逻辑
+    /// </summary>
+    public partial class AddressBrowserView : UserControl
+    {
+        /// <summary>
+        /// Plain view; event wiring is done by AddressBrowserViewModel.CreateView.
+        /// </summary>
+        public AddressBrowserView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Data;
+using FenviDor.Hmi.Window;
+using static FenviDor.Services.Fs;
+
+namespace FenviDor.HMI.Window
+{
+	/// <summary>
+	/// One-way display converter from execute type to a localized resource string.
+	/// </summary>
+	public class ExcuteTypeToStringConverter:IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+		{
+			switch ((HMIWindowExecuteType) value)
+			{
+				case HMIWindowExecuteType.SettingBit:
+					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.SettingBit}");
+				case HMIWindowExecuteType.SettingConstant:
+					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.SettingConstant}");
+				case HMIWindowExecuteType.ExecuteMacro:
+					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.ExecuteMacro}");
+				case HMIWindowExecuteType.FormFeed:
+					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.FormFeed}");
+				// Any execute type without a case here shows as an empty string, so a new member
+				// needs its own case and resource key.
+				default:
+					return "";
+			}
+		}
+	
+		#region IValueConverter Implementation
+		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+		{
+			throw new NotImplementedException();
+		}
+
+		#endregion
+	}
+}

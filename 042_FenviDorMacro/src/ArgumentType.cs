@@ -1,0 +1,9 @@
+namespace FenviDor.Macro
+{
+    public enum ArgumentType
+    {
+        Parameter,
+
+        ReturnValue
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.Macro
+{
+    public enum MacroPasswordOperationType
+    {
+        Update,
+
+        New,
+
+        Verify
+    }
+}

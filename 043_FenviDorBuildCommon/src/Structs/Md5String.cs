@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+
+namespace FenviDor.Build.Common.Structs
+{
+    [Serializable]
+    public class Md5String : StructBase
+    {
+        private const int PasswordSize = 32;
+
+        public byte[] _data;
+
+        public Md5String()
+        {
+            _data = new byte[PasswordSize];
+        }
+
+        /// <summary>
+        /// The block is a fixed 32 bytes, matching the length of an MD5 hex digest, and is shown
+        /// raw.
+        /// </summary>
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            if (string.IsNullOrEmpty(parentId))
+            {
+                base.GenerateStructNode(reader, node, context, null);
+            }
+            BinaryReaderExtension.ReadBytes(reader, node, Md5String.PasswordSize, "_data","_data", "MD5码密码", parentId);
+        }
+    }
+}

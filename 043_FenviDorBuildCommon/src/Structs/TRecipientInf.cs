@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using TorvoTo.Studio.Build.Common.Translator;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Mail recipient entry with a fixed size: a 4-byte flag, a 64-unit address and two 32-bit
+    /// group masks.
+    /// </summary>
+    [Serializable]
+    public class TRecipientInf : StructBase
+    {
+        public TRecipientInf()
+        {
+             // Must stay at 64 to match the fixed-length read below.
+             _email = new char[64] ;
+             // Two 32-bit words give 64 group bits; bit n of word n/32 marks membership, so group
+             // 40 is bit 8 of word 1.
+             _groupMask = new uint[2] ;
+        }
+        public uint _flag;            // bit0()
+        public char[] _email;         // 邮件地址
+        public uint[] _groupMask;     // 分组（每个位对应一个分组，共支持64组）
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            if (String.IsNullOrEmpty(parentId))
+            {
+                base.GenerateStructNode(reader, node, context, null);
+            }
+            reader.ReadUInt32(node, "_flag", "_flag", "//bit0()", null, parentId);
+           
+            // The address is read as a fixed 64-length field whatever the actual text length,
+            // keeping entries uniform.
+            reader.ReadString(node, 64,"_email", "_email", "//邮件地址", parentId);
+            reader.ReadUInt32Array(node, 2, "_groupMask", "_groupMask", "//分组（每个位对应一个分组，共支持64组", parentId);
+
+        }
+    }
+    /// <summary>
+    /// Offset table whose entries are recipient records.
+    /// </summary>
+    [Serializable]
+    public class TRecipientInfOffsTab:ObjectOffsetTab<TRecipientInf>
+    {
+        protected override string GetTypeName()
+        {
+            return "->TRecipientInf";
+        }
+
+        protected override TRecipientInf CreateObject()
+        {
+            return new TRecipientInf();
+        }
+    }
+}

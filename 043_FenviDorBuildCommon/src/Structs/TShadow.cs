@@ -1,0 +1,48 @@
+using FenviDor.Spy.Common.Util;
+using System;
+using System.IO;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// 字体阴影STRUCT
+    /// </summary>
+    [Serializable]
+    public class TShadow : StructBase
+    {
+        /// <summary>
+        /// 偏移
+        /// </summary>
+        public Point Offset { get; private set; }
+
+        /// <summary>
+        /// 颜色
+        /// </summary>
+        public uint _c;
+
+        /// <summary>
+        /// ctor
+        /// </summary>
+        public TShadow() : base()
+        {
+            // Offset is created here so the property is never null before a read.
+            Offset = new Point();
+        }
+
+        /// <summary>
+        /// 生成节点树
+        /// </summary>
+        /// <param name="reader">二进制读取流</param>
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            if (string.IsNullOrEmpty(parentId))
+            {
+                base.GenerateStructNode(reader, node, context, null);
+            }
+            // The offset Point is read inline first as child 0, then the colour follows it.
+            reader.ReadBaseData(node, context, () => { return new Point(); }, "_offs",
+                "偏移", "->Point", null, null, parentId, 0);
+            reader.ReadUInt32(node, "_c", "颜色", null, null, parentId, false);
+        }
+    }
+}

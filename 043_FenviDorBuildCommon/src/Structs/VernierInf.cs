@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// 游标设置
+    /// </summary>
+    [Serializable]
+    public class VernierInf : StructBase
+    {
+        public uint _flag;
+        /// <summary>
+        /// 控制
+        /// </summary>
+        public Var _dspCtrl;
+        /// <summary>
+        /// 数据区
+        /// </summary>
+        public Var _output;
+        /// <summary>
+        /// 游标颜色
+        /// </summary>
+        public TPen _pen;
+        /// <summary>
+        /// 信息窗口显示
+        /// </summary>
+        public VernierWindow _wnd;
+
+        public VernierInf()
+        {
+            _pen = new TPen();
+        }
+
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            int i = 0;
+            if (string.IsNullOrEmpty(parentId))
+            {
+                base.GenerateStructNode(reader, node, context, null);
+                node.Description = "游标设置";
+            }
+            else
+            {
+                StartReadPosition = reader.BaseStream.Position;
+            }
+            reader.ReadUInt32(node, "_flag", "_flag", "", null, parentId, false, false);
+            // The index i numbers the pointer fields in read order, so the four fields must be
+            // read in this order.
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_dspCtrl", "显示/隐藏", "->Var", "显示/隐藏", null, parentId, i++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_output", "数据区", "->Var", "数据区", null, parentId, i++);
+            // _pen is stored inline, not through an offset, so it uses ReadBaseData and does not
+            // need StartReadPosition.
+            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "游标颜色", "->TPen", null, null, parentId, i++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new VernierWindow(), "_wnd", "信息窗口显示", "->Var", "信息窗口显示", null, parentId, i++);
+
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using ICSharpCode.WpfDesign;
+
+namespace DesignItemAccess {
+	internal interface ObraFenItemProvider
+	{
+		DesignItem GetDesignItem5();
+	}
+}

@@ -1,0 +1,53 @@
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using FenviDor.Hmi.Components.Parts.DiskCurvePart;
+
+namespace FenviDor.GraphicsDesigner.Binders.Converters
+{
+    /// <summary>
+    /// Maps where a dial curve starts to the direction it is drawn in. The curve always runs away
+    /// from its start side, so Left gives LeftToRight.
+    /// </summary>
+    public class StartPositionDirectionToDiskCurveDirectionConverter : IValueConverter
+    {
+        #region IValueConverter Members
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            DiskCurveDirection result;
+            // value must be a boxed DiskCurveStartPositionType; null or any other type throws
+            // here.
+            var startPositionType = (DiskCurveStartPositionType)value;
+            switch (startPositionType)
+            {
+                case DiskCurveStartPositionType.Left:
+                    result = DiskCurveDirection.LeftToRight;
+                    break;
+                case DiskCurveStartPositionType.Bottom:
+                    result = DiskCurveDirection.BottomToTop;
+                    break;
+                case DiskCurveStartPositionType.Right:
+                    result = DiskCurveDirection.RightToLeft;
+                    break;
+                case DiskCurveStartPositionType.Top:
+                    result = DiskCurveDirection.TopToBottom;
+                    break;
+                default:
+                    // A start position outside the four sides throws instead of getting a default
+                    // direction.
+                    throw new ArgumentOutOfRangeException("value");
+            }
+            return result;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Bindings using this converter must be one-way.
+            throw new NotImplementedException();
+        }
+
+        #endregion IValueConverter Members
+    }
+}

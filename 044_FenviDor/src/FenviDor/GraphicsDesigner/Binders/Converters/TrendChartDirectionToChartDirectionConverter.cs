@@ -1,0 +1,37 @@
+using System;
+using System.Windows.Data;
+using FenviDor.Hmi.Components.Parts.TrendChartPart;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using System.Globalization;
+
+namespace FenviDor.GraphicsDesigner.Binders.Converters {
+    /// <summary>
+    /// TrendChartDirectionType转换为ChartDirection
+    /// </summary>
+    public class TrendChartDirectionToChartDirectionConverter : IValueConverter {
+        /// <summary>
+        /// Down maps to Bottom and Up maps to Top; Left and Right keep their names. The value must
+        /// be a boxed TrendChartDirectionType.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
+            switch((TrendChartDirectionType)value) {
+                case TrendChartDirectionType.Down:
+                    return ChartDirection.Bottom;
+                case TrendChartDirectionType.Left:
+                    return ChartDirection.Left;
+                case TrendChartDirectionType.Right:
+                    return ChartDirection.Right;
+                case TrendChartDirectionType.Up:
+                    return ChartDirection.Top;
+                default:
+                    // Any enum value outside the four known directions throws rather than picking
+                    // a default.
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {
+            throw new NotSupportedException();
+        }
+
+    }
+}

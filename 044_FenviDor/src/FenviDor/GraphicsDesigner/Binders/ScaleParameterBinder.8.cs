@@ -1,0 +1,6 @@
+namespace FenviDor.GraphicsDesigner.Binders
+{
+    public static partial class ScaleParameterBinder
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using Torvoto.Core;
+using FenviDor.Dtos;
+using FenviDor.GraphicsDesigner.Presentation.ViewSelector;
+using FenviDor.Models.Presentation;
+using ICSharpCode.WpfDesign;
+using ICSharpCode.WpfDesign.Designer.Services;
+using ICSharpCode.WpfDesign.Designer.Xaml;
+using ICSharpCode.WpfDesign.Xaml;
+using Newtonsoft.Json;
+using System.Windows;
+
+namespace FenviDor.GraphicsDesigner.Commands.Edit
+{
+    /// <summary>
+    /// Holds no state and has only an empty constructor. Nothing here stores control settings.
+    /// </summary>
+    public class ControlSettings
+    {
+        public ControlSettings()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using ICSharpCode.Core;
+using B00OIa6LhujxV0BZEZ4;
+
+namespace FenviDor.GraphicsDesigner.Commands.Edit
+{
+    /// <summary>
+    /// Menu command that moves the selection forward in the stacking order.
+    /// </summary>
+    public class GoForwardCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            MoveForwardOperation.ApplyForward();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace FenviDor.GraphicsDesigner.Commands.Edit
+{
+    using System;
+    using System.Linq;
+    using ICSharpCode.Core;
+    using ICSharpCode.WpfDesign;
+    using Operations;
+
+    /// <summary>
+    /// 另存为组件库命令。定义另存为组件库操作的行为。
+    /// </summary>
+    public class SaveToComponentLibCommand : AbstractMenuCommand
+    {
+        /// <summary>
+        /// 操作运行。实现另存为组件库的操作。
+        /// </summary>
+        public override void Run()
+        {
+            // Assumes a design context is active; a null context would fail on the next line when
+            // reading its services.
+            DesignContext context = DesignerServiceProvider.GetActiveDesignContext();
+            ItemSelectionHelper selectionHelper = ServiceContainerExtension.GetItemSelectionHelper(context.Services);
+
+            // The selection is copied to a list before saving, and Guid.Empty is passed as the
+            // target identifier for the component library.
+            SaveToComponentLibOperation.SaveToComponentLib(selectionHelper.GetSelectedItems().ToList(), Guid.Empty);
+        }
+    }
+}

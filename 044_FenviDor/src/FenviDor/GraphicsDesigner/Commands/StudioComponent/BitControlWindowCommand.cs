@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using Torvoto.Core;
+using FenviDor.Hmi.Library.Serialization;
+
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    /// <summary>
+    /// 位控口令
+    /// </summary>
+    public class BitControlWindowCommand : ICSharpCode.Core.AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            // Reuses the pop-up window drawing path; the Password type picks the bit control
+            // variant of the pop-up.
+            AppService.Invoke("Drawing.DrawPopupWindow",FenviDor.Hmi.Components.Parts.PopupWindowPart.PopupWindowType.Password);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using Torvoto.Core;
+using FenviDor.Hmi.Library.Serialization;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+	/// <summary>
+	/// 位指示灯
+	/// </summary>
+	public class BitIndicatorLightCommand : ICSharpCode.Core.AbstractMenuCommand
+	{
+		public override void Run()
+		{
+		    // Indicator lights go through the switch drawing command, told apart only by the
+		    // BitIndicatorLight register control type.
+		    AppService.Invoke("Drawing.DrawSwitch",
+		                      FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.BitIndicatorLight);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using System.Drawing;
+using Torvoto.Core;
+using FenviDor.Hmi.Library.Serialization;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+	/// <summary>
+	/// 棒图
+	/// </summary>
+	public class ClavateChartCommand : ICSharpCode.Core.AbstractMenuCommand
+	{
+		public override void Run()
+		{
+              // Bar charts go through "Drawing.DrawBar"; the Rectangle bar shape decides how the
+              // new bar is drawn.
+              AppService.Invoke("Drawing.DrawBar", FenviDor.GraphicsDesigner.Presentation.Shapes.BarShape.Rectangle);
+		}
+	}
+}

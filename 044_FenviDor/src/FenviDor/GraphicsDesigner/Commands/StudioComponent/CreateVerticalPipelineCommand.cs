@@ -1,0 +1,21 @@
+using ICSharpCode.Core;
+using ICSharpCode.WpfDesign.Designer.Controls;
+using FenviDor.GraphicsDesignerEx.Commands;
+using FenviDor.GraphicsDesignerEx.Domain;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    /// <summary>
+    /// 创建垂直管道
+    /// </summary>
+    public class CreateVerticalPipelineCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            // Vertical is the only difference from CreatePipelineCommand, which passes
+            // PipeType.Horizontal to the same call.
+            GraphDrawingService.CreatePipeline(PipeType.Vertical);
+        }
+    }
+}

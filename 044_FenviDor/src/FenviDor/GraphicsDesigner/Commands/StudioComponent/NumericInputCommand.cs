@@ -1,0 +1,36 @@
+using Torvoto.Core;
+using FenviDor.Hmi.Components.Parts;
+using System.Runtime.CompilerServices;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    public partial class NumericInputCommand : ICSharpCode.Core.AbstractMenuCommand
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Run()
+        {
+            // Same handler as the numeric display. Input makes the placed element editable, so
+            // changing this value changes the element kind.
+            NumericInputCommand.InvokeAppService("Drawing.DrawNumericChar", new object[]
+                {
+                    NumericCharPart.OperationAttrib.Input
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NumericInputCommand()
+        {
+            NumericInputCommand.InitializeBase(this);
+        }
+
+        /// <summary>
+        /// InvalidCastException on a non-string name or non-array arguments. The result is returned
+        /// unchanged.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object InvokeAppService(object a, object b)
+        {
+            return AppService.Invoke((string)a, (object[])b);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using ICSharpCode.Core;
+using FenviDor.GraphicsDesignerEx.Commands;
+using FenviDor.GraphicsDesignerEx.Domain;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    public class QRCodeCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            // Nothing here limits how many QR codes one screen holds.
+            GraphDrawingService.DrawQRCode();
+        }
+    }
+}

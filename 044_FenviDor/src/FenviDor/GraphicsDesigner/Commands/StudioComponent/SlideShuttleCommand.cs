@@ -1,0 +1,36 @@
+using Torvoto.Core;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using System.Runtime.CompilerServices;
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    public partial class SlideShuttleCommand : ICSharpCode.Core.AbstractMenuCommand
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Run()
+        {
+            // The slider is placed through the sliding handler. The enum member Horizaontal fixes
+            // its direction, and its spelling must stay as declared.
+            SlideShuttleCommand.InvokeAppService("Drawing.DrawSliding", new object[]
+                {
+                    SlidingType.Horizaontal
+                });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SlideShuttleCommand()
+        {
+            SlideShuttleCommand.InitializeBase(this);
+        }
+
+        /// <summary>
+        /// Both casts throw InvalidCastException on other types. The handler's result is returned
+        /// untouched.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object InvokeAppService(object a, object b)
+        {
+            return AppService.Invoke((string)a, (object[])b);
+        }
+    }
+}

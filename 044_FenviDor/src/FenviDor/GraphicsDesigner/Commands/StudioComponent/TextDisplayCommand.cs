@@ -1,0 +1,32 @@
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    using ICSharpCode.Core;
+    using Torvoto.Core;
+    using FenviDor.Hmi.Components.Parts;
+
+    /// <summary>
+    /// Text display command; it shares "Drawing.DrawNumericChar" with TextInputCommand and differs
+    /// only in the mode passed.
+    /// </summary>
+    public class TextDisplayCommand : AbstractMenuCommand
+    {
+        #region Constructors and Destructors
+
+        public TextDisplayCommand()
+        {
+        }
+
+        #endregion
+
+        #region Public Methods and Operators
+
+        public override void Run()
+        {
+            // Passing Text selects display mode; swapping it for Input would turn this item into
+            // the input component.
+            AppService.Invoke("Drawing.DrawNumericChar", NumericCharPart.OperationAttrib.Text);
+        }
+
+        #endregion
+    }
+}

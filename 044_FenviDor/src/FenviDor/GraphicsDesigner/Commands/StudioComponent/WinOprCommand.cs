@@ -1,0 +1,31 @@
+using FenviDor.GraphicsDesigner.Presentation;
+using Mi = FenviDor.Hmi.Components.Parts;
+using System.Windows;
+using T2Presentation = FenviDor.Models.Presentation;
+using FenviDor.GraphicsDesigner.Commands.Module;
+using FenviDor.Hmi.Components.Parts;
+using FenviDor.GraphicsDesigner.Presentation.Base;
+
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    /// <summary>
+    /// Menu command for the window control switch. It calls the drawing service directly rather
+    /// than going through a string key.
+    /// </summary>
+    public class WinOprCommand : ICSharpCode.Core.AbstractMenuCommand
+    {
+
+        /// <summary>
+        /// 执行菜单命令
+        /// </summary>
+        public override void Run()
+        {
+
+            // The WinOpr function type is the only thing that sets this switch apart from the text
+            // setup switch.
+            GraphDrawingService.DrawSwitch(SwitchPart.SwitchFunctionType.WinOpr);
+
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using FenviDor.GraphicsDesigner.Presentation;
+using Mi = FenviDor.Hmi.Components.Parts;
+using System.Windows;
+using T2Presentation = FenviDor.Models.Presentation;
+using FenviDor.GraphicsDesigner.Presentation.Base;
+using FenviDor.Hmi.Components.Parts;
+
+
+namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
+{
+    /// <summary>
+    /// Menu command for the text setup switch. It shares DrawSwitch with WinOprCommand and differs
+    /// only in function type.
+    /// </summary>
+    public class WordSetupCommand : ICSharpCode.Core.AbstractMenuCommand
+    {
+
+        /// <summary>
+        /// 执行菜单命令
+        /// </summary>
+        public override void Run()
+        {
+
+            // The Setup function type selects the setup behaviour. Changing it turns this into a
+            // different switch.
+            GraphDrawingService.DrawSwitch(SwitchPart.SwitchFunctionType.Setup);
+
+        }
+    }
+}

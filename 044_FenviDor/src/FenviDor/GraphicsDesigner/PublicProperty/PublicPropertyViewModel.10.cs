@@ -1,0 +1,6 @@
+namespace FenviDor.GraphicsDesigner.PublicProperty
+{
+    public partial class PublicPropertyViewModel : FenviDor.View.DialogScreenBase<PublicPropertyInfo>
+    {
+    }
+}

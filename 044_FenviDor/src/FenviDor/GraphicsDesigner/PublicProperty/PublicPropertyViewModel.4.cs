@@ -1,0 +1,1732 @@
+using System.Windows;
+using Caliburn.Micro;
+using FenviDor.Components;
+using FenviDor.Components.Common.Condition;
+using FenviDor.Components.Graphicses;
+using FenviDor.Components.Parts.AlertAndEventPart;
+using FenviDor.Components.Parts.BarPart;
+using FenviDor.Components.Parts.CanvasComponentPart;
+using FenviDor.Components.Parts.DataBlockPart;
+using FenviDor.Components.Parts.DiskCurvePart;
+using FenviDor.Components.Parts.ElbowPart;
+using FenviDor.Components.Parts.FileBrowserPart;
+using FenviDor.Components.Parts.HelpToolsPart;
+using FenviDor.Components.Parts.HistoryDataPart;
+using FenviDor.Components.Parts.MediaPlayerPart;
+using FenviDor.Components.Parts.MeterPart;
+using FenviDor.Components.Parts.MovePart;
+using FenviDor.Components.Parts.NumericCharPart;
+using FenviDor.Components.Parts.OperateLogPart;
+using FenviDor.Components.Parts.PDFPart;
+using FenviDor.Components.Parts.PieChartPart;
+using FenviDor.Components.Parts.PipelinePart;
+using FenviDor.Components.Parts.PopupWindowPart;
+using FenviDor.Components.Parts.QRCodePart;
+using FenviDor.Components.Parts.RecipePart;
+using FenviDor.Components.Parts.SingleSelectorPart;
+using FenviDor.Components.Parts.SlidingPart;
+using FenviDor.Components.Parts.SwitchChangePart;
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.Components.Parts.TouchSourcePart;
+using FenviDor.Components.Parts.TrendChartPart;
+using FenviDor.Components.Parts.UserRightsBrowserPart;
+using FenviDor.Components.Parts.VNCClientPart;
+using FenviDor.Components.Parts.XYChartPart;
+using FenviDor.GraphicsDesign;
+using FenviDor.Hmi.Components.Graphicses;
+using FenviDor.Hmi.Components.Parts.Tag;
+using FenviDor.Hmi.Models.Components.Common.ConditionControl;
+using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;
+using FenviDor.Hmi.Models.Components.Parts.Tag;
+using FenviDor.Hmi.Models.Font;
+using FenviDor.View;
+
+namespace FenviDor.GraphicsDesigner.PublicProperty
+{
+    public partial class PublicPropertyViewModel : DialogScreenBase<PublicPropertyInfo>
+    {
+        /// <summary>
+        /// Applies the dialog's values to every selected graphic of a supported kind, then
+        /// reapplies the current language and closes with a true result. Each kind gets its own
+        /// pass over the same selection, in the fixed order below. A graphic is touched only by
+        /// passes whose cast succeeds, so unsupported kinds are left unchanged. A runtime type
+        /// matching several casts is handled by each of them in turn. An empty selection goes
+        /// straight to the language step.
+        /// </summary>
+        public void FunOk()
+        {
+            // Raises the change notification for IsOkEnabled before reading it, so a bound OK
+            // button re-evaluates. When it reads false the method returns with the dialog still
+            // open and no graphic changed.
+            NotifyOfPropertyChange(() => IsOkEnabled);
+            if (!IsOkEnabled) return;
+
+            // Fetched once; every pass below walks this same selection.
+            var selectedGraphics = GetSelectedGraphics();
+
+            // Switch pass: per-language fonts of each tag status, then position, then condition
+            // control, then the width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var switchPartInfo = graphic as SwitchInfo;
+                if (switchPartInfo != null)
+                {
+                    if (Model.UseModifyFont)
+                    {
+                        // A switch without NewTag or without statuses gets no font change but
+                        // still gets the position and display steps.
+                        var statuses = switchPartInfo.NewTag?.Statuses;
+                        if (statuses != null)
+                        {
+                            foreach (var tagStatus in statuses)
+                            {
+                                // Statuses that are not TagStatusData are skipped.
+                                var status = tagStatus as TagStatusData;
+                                if (status == null) continue;
+
+                                // Every language column of a status receives the same font
+                                // setting.
+                                for (int column = 0;
+                                    column < status.Languages.Count;
+                                    column++)
+                                {
+                                    // Each language's FontStyle must be a
+                                    // NewFontWithFontStyleData, or the cast throws
+                                    // InvalidCastException. A null FontStyle passes the cast and
+                                    // fails on the assignment below.
+                                    var fontStyleData =
+                                        (NewFontWithFontStyleData)
+                                            status.Languages[column].FontStyle;
+                                    // The else pairs with UseFontStyle, not with the
+                                    // library-visibility test. With UseFontStyle on and the
+                                    // library section hidden, the font is left as it is. IsBlock
+                                    // is cleared only when UseFontStyle is off and the font
+                                    // section is shown.
+                                    if (Model.UseFontStyle)
+                                    {
+                                        // The visibility properties hold the enum name as a
+                                        // string, so each section is compared against the text of
+                                        // Visibility.Visible. A section holding any other value is
+                                        // skipped and its fields are not applied.
+                                        if (FontLibraryVisibility == Visibility.Visible.ToString())
+                                        {
+                                            fontStyleData.IsBlock = true;
+                                            fontStyleData.FontStyleName = Model.FontStyleName;
+                                        }
+                                    }
+                                    else if (FontVisibility == Visibility.Visible.ToString())
+                                    {
+                                        // Clearing IsBlock leaves FontStyleName as it was.
+                                        fontStyleData.IsBlock = false;
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // Position and size are written only when the position section is shown. The
+                    // same four fields go to every selected graphic, so several graphics given an
+                    // X end up in the same column.
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        // Each coordinate is independent. A field the helper treats as blank keeps
+                        // that coordinate: X "120" with Y "" moves the graphic to x 120 and keeps
+                        // its y.
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            switchPartInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            switchPartInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            switchPartInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            switchPartInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    //条件显示
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        // Save runs once per graphic and the result is wrapped in a new
+                        // ConditionControlData further down, so no ConditionControlData instance
+                        // is shared between graphics. The result must be a ConditionControlDto or
+                        // the cast throws.
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        // In manual mode the display, flash and acousto-optic flags are cleared
+                        // before the settings reach the graphic. A null ManualDisplay skips the
+                        // clearing and the condition is still applied.
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        // Only ConditionControl is replaced; the other members of
+                        // DisplaySettings.Value stay as they were.
+                        switchPartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    // Sets the width one unit off and then back, e.g. 80 → 81 → 80. SetWidth
+                    // therefore runs twice with a value that differs from the current one, and the
+                    // final width is unchanged. The width is read after the position step, so a
+                    // width typed in the dialog is the one restored. This runs for every graphic
+                    // of this kind even when no dialog section applied. Keep it after the position
+                    // and display steps; every pass below ends the same way.
+                    var widthTemp = switchPartInfo.Position.Width;
+                    switchPartInfo.Position.SetWidth(widthTemp + 1);
+                    switchPartInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            // Numeric character pass: one font, position, condition control on
+            // NumberDisplaySettings, width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var numericCharInfo = graphic as NumericCharInfo;
+                if (numericCharInfo != null)
+                {
+                    // The cell is only dereferenced inside the font step. When font modification
+                    // is on, a numeric character must carry both the cell and its FontStyle.
+                    var numberFontStyleCell = numericCharInfo.NumberFontStyleCell;
+                    // A numeric character has a single number font, not one per status and
+                    // language as the switch has.
+                    if (Model.UseModifyFont)
+                    {
+                        if (Model.UseFontStyle)
+                        {
+                            if (FontLibraryVisibility == Visibility.Visible.ToString())
+                            {
+                                numberFontStyleCell.FontStyle.IsBlock = true;
+                                numberFontStyleCell.FontStyle.FontStyleName = Model.FontStyleName;
+                            }
+                        }
+                        else if (FontVisibility == Visibility.Visible.ToString())
+                        {
+                            numberFontStyleCell.FontStyle.IsBlock = false;
+                        }
+                    }
+
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            numericCharInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            numericCharInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            numericCharInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            numericCharInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    //条件显示
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        // The condition goes into NumberDisplaySettings, not DisplaySettings; only
+                        // ConditionControl inside it is replaced.
+                        numericCharInfo.NumberDisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = numericCharInfo.Position.Width;
+                    numericCharInfo.Position.SetWidth(widthTemp + 1);
+                    numericCharInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // From here to the data-block pass, each kind gets no font step: only position,
+            // condition control with manual flags cleared, and the width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var switchChangeInfo = graphic as SwitchChangeInfo;
+                if (switchChangeInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            switchChangeInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            switchChangeInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            switchChangeInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            switchChangeInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    //条件显示
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        switchChangeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = switchChangeInfo.Position.Width;
+                    switchChangeInfo.Position.SetWidth(widthTemp + 1);
+                    switchChangeInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var singleSelectorInfo = graphic as SingleSelectorInfo;
+                if (singleSelectorInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            singleSelectorInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            singleSelectorInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            singleSelectorInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            singleSelectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        singleSelectorInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = singleSelectorInfo.Position.Width;
+                    singleSelectorInfo.Position.SetWidth(widthTemp + 1);
+                    singleSelectorInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var fileBrowserInfo = graphic as FileBrowserInfo;
+                if (fileBrowserInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            fileBrowserInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            fileBrowserInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            fileBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            fileBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        fileBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = fileBrowserInfo.Position.Width;
+                    fileBrowserInfo.Position.SetWidth(widthTemp + 1);
+                    fileBrowserInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var userRightsBrowserInfo = graphic as UserRightsBrowserInfo;
+                if (userRightsBrowserInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            userRightsBrowserInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            userRightsBrowserInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            userRightsBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            userRightsBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        userRightsBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = userRightsBrowserInfo.Position.Width;
+                    userRightsBrowserInfo.Position.SetWidth(widthTemp + 1);
+                    userRightsBrowserInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var barInfo = graphic as BarInfo;
+                if (barInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            barInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            barInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            barInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            barInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        barInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = barInfo.Position.Width;
+                    barInfo.Position.SetWidth(widthTemp + 1);
+                    barInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var meterInfo = graphic as MeterInfo;
+                if (meterInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            meterInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            meterInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            meterInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            meterInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        meterInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = meterInfo.Position.Width;
+                    meterInfo.Position.SetWidth(widthTemp + 1);
+                    meterInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var pieChartInfo = graphic as PieChartInfo;
+                if (pieChartInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            pieChartInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            pieChartInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            pieChartInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            pieChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        pieChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = pieChartInfo.Position.Width;
+                    pieChartInfo.Position.SetWidth(widthTemp + 1);
+                    pieChartInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var diskCurveInfo = graphic as DiskCurveInfo;
+                if (diskCurveInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            diskCurveInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            diskCurveInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            diskCurveInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            diskCurveInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        diskCurveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = diskCurveInfo.Position.Width;
+                    diskCurveInfo.Position.SetWidth(widthTemp + 1);
+                    diskCurveInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var trendChartInfo = graphic as TrendChartInfo;
+                if (trendChartInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            trendChartInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            trendChartInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            trendChartInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            trendChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        trendChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = trendChartInfo.Position.Width;
+                    trendChartInfo.Position.SetWidth(widthTemp + 1);
+                    trendChartInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var xyChartInfo = graphic as XYChartInfo;
+                if (xyChartInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            xyChartInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            xyChartInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            xyChartInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            xyChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        xyChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = xyChartInfo.Position.Width;
+                    xyChartInfo.Position.SetWidth(widthTemp + 1);
+                    xyChartInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var dataBlockInfo = graphic as DataBlockInfo;
+                if (dataBlockInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            dataBlockInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            dataBlockInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            dataBlockInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            dataBlockInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+                        dataBlockInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = dataBlockInfo.Position.Width;
+                    dataBlockInfo.Position.SetWidth(widthTemp + 1);
+                    dataBlockInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            // Model.DisplaySettings must be a DisplaySettingsWithoutPositionData for this and
+            // every pass that calls BuildDisplaySettingInfo; any other type throws
+            // InvalidCastException at the cast.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var scaleInfo = graphic as ScaleInfo;
+                if (scaleInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            scaleInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            scaleInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            scaleInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            scaleInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        // Scale replaces its whole DisplaySettings with one built from the dialog,
+                        // and no manual flags are cleared for it.
+                        scaleInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                    }
+                    double widthTemp = scaleInfo.Position.Width;
+                    scaleInfo.Position.SetWidth(widthTemp + 1);
+                    scaleInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            // Table pass: position, then a whole DisplaySettings rebuilt from the dialog with the
+            // flags cleared when Conditional, then the width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var tableInfo = graphic as TableInfo;
+                if (tableInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            tableInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            tableInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            tableInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            tableInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        // The whole DisplaySettings object is replaced, so every display field of
+                        // the table takes its value from the dialog, not only the condition.
+                        tableInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        // The flags are cleared here when the rebuilt settings are Conditional.
+                        // DisplaySettings is read without a null check, so BuildDisplaySettingInfo
+                        // must return an object for this kind.
+                        if (tableInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && tableInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            tableInfo.DisplaySettings.ManualDisplay.Display = false;
+                            tableInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            tableInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+                    var widthTemp = tableInfo.Position.Width;
+                    tableInfo.Position.SetWidth(widthTemp + 1);
+                    tableInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // Slider pass: the same steps as the switch-change pass, with no font step.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var slidingInfo = graphic as SlidingInfo;
+                if (slidingInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            slidingInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            slidingInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            slidingInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            slidingInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        slidingInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = slidingInfo.Position.Width;
+                    slidingInfo.Position.SetWidth(widthTemp + 1);
+                    slidingInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // Movement parts handle fonts the same way as switches: every TagStatusData status,
+            // every language column.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var moveInfo = graphic as MoveInfo;
+
+                if (moveInfo != null)
+                {
+                    if (Model.UseModifyFont)
+                    {
+                        // The cast to ITagData reaches Statuses, and there is no null guard. With
+                        // font modification on, a MoveInfo must carry a NewTag with non-null
+                        // Statuses, otherwise a NullReferenceException stops the method. Graphics
+                        // handled by earlier passes keep their changes.
+                        foreach (var tagStatus in ((ITagData)moveInfo.NewTag).Statuses)
+                        {
+                            var status = tagStatus as TagStatusData;
+                            if (status == null) continue;
+
+                            for (int column = 0;
+                                column < status.Languages.Count;
+                                column++)
+                            {
+                                var fontStyleData =
+                                    (NewFontWithFontStyleData)
+                                        status.Languages[column].FontStyle;
+                                if (Model.UseFontStyle)
+                                {
+                                    if (FontLibraryVisibility == Visibility.Visible.ToString())
+                                    {
+                                        fontStyleData.IsBlock = true;
+                                        fontStyleData.FontStyleName = Model.FontStyleName;
+                                    }
+                                }
+                                else if (FontVisibility == Visibility.Visible.ToString())
+                                {
+                                    fontStyleData.IsBlock = false;
+                                }
+                            }
+                        }
+                    }
+
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            moveInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            moveInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            moveInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            moveInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        moveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+                    double widthTemp = moveInfo.Position.Width;
+                    moveInfo.Position.SetWidth(widthTemp + 1);
+                    moveInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // From here to the recipe display pass, except touch sources, each kind gets position,
+            // condition control with manual flags cleared in manual mode, and the width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var popupWindowInfo = graphic as PopupWindowInfo;
+
+                if (popupWindowInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            popupWindowInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            popupWindowInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            popupWindowInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            popupWindowInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        popupWindowInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = popupWindowInfo.Position.Width;
+                    popupWindowInfo.Position.SetWidth(widthTemp + 1);
+                    popupWindowInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var alertAndEventInfo = graphic as AlertAndEventInfo;
+                if (alertAndEventInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            alertAndEventInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            alertAndEventInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            alertAndEventInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            alertAndEventInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        alertAndEventInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = alertAndEventInfo.Position.Width;
+                    alertAndEventInfo.Position.SetWidth(widthTemp + 1);
+                    alertAndEventInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var historyDataInfo = graphic as HistoryDataInfo;
+                if (historyDataInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            historyDataInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            historyDataInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            historyDataInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            historyDataInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        historyDataInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = historyDataInfo.Position.Width;
+                    historyDataInfo.Position.SetWidth(widthTemp + 1);
+                    historyDataInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var operateLogInfo = graphic as OperateLogInfo;
+                if (operateLogInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            operateLogInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            operateLogInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            operateLogInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            operateLogInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        operateLogInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = operateLogInfo.Position.Width;
+                    operateLogInfo.Position.SetWidth(widthTemp + 1);
+                    operateLogInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var touchSourceInfo = graphic as TouchSourceInfo;
+                if (touchSourceInfo != null)
+                {
+                    // Touch sources take no display-condition step: only the position fields and
+                    // the width nudge apply.
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            touchSourceInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            touchSourceInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            touchSourceInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            touchSourceInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    var widthTemp = touchSourceInfo.Position.Width;
+                    touchSourceInfo.Position.SetWidth(widthTemp + 1);
+                    touchSourceInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var canvasComponentInfo = graphic as CanvasComponentInfo;
+                if (canvasComponentInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            canvasComponentInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            canvasComponentInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            canvasComponentInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            canvasComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        canvasComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = canvasComponentInfo.Position.Width;
+                    canvasComponentInfo.Position.SetWidth(widthTemp + 1);
+                    canvasComponentInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var calendarAndTimeInfo = graphic as CalendarAndTimeInfo;
+                if (calendarAndTimeInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            calendarAndTimeInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            calendarAndTimeInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            calendarAndTimeInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            calendarAndTimeInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        calendarAndTimeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = calendarAndTimeInfo.Position.Width;
+                    calendarAndTimeInfo.Position.SetWidth(widthTemp + 1);
+                    calendarAndTimeInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var qrCodeInfo = graphic as QRCodeInfo;
+                if (qrCodeInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            qrCodeInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            qrCodeInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            qrCodeInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            qrCodeInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        qrCodeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = qrCodeInfo.Position.Width;
+                    qrCodeInfo.Position.SetWidth(widthTemp + 1);
+                    qrCodeInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var pdfInfo = graphic as PDFInfo;
+                if (pdfInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            pdfInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            pdfInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            pdfInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            pdfInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        pdfInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = pdfInfo.Position.Width;
+                    pdfInfo.Position.SetWidth(widthTemp + 1);
+                    pdfInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var mediaPlayerInfo = graphic as MediaPlayerInfo;
+                if (mediaPlayerInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            mediaPlayerInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            mediaPlayerInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            mediaPlayerInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            mediaPlayerInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        mediaPlayerInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = mediaPlayerInfo.Position.Width;
+                    mediaPlayerInfo.Position.SetWidth(widthTemp + 1);
+                    mediaPlayerInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var vncClientInfo = graphic as VNCClientInfo;
+                if (vncClientInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            vncClientInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            vncClientInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            vncClientInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            vncClientInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        vncClientInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = vncClientInfo.Position.Width;
+                    vncClientInfo.Position.SetWidth(widthTemp + 1);
+                    vncClientInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var pipelineInfo = graphic as PipelineInfo;
+                if (pipelineInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            pipelineInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            pipelineInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            pipelineInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            pipelineInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        pipelineInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = pipelineInfo.Position.Width;
+                    pipelineInfo.Position.SetWidth(widthTemp + 1);
+                    pipelineInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var elbowComponentInfo = graphic as ElbowComponentInfo;
+                if (elbowComponentInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            elbowComponentInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            elbowComponentInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            elbowComponentInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            elbowComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        elbowComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = elbowComponentInfo.Position.Width;
+                    elbowComponentInfo.Position.SetWidth(widthTemp + 1);
+                    elbowComponentInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var recipeDisplayInfo = graphic as RecipeDisplayInfo;
+                if (recipeDisplayInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            recipeDisplayInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            recipeDisplayInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            recipeDisplayInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            recipeDisplayInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ConditionControlDto conditionControlDto = new ConditionControlDto();
+                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        if (conditionControlDto.EffectiveType ==
+                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                        {
+                            conditionControlDto.ManualDisplay.Display = false;
+                            conditionControlDto.ManualDisplay.Flash = false;
+                            conditionControlDto.ManualDisplay.Acoustooptic = false;
+                        }
+
+                        recipeDisplayInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                    }
+
+                    var widthTemp = recipeDisplayInfo.Position.Width;
+                    recipeDisplayInfo.Position.SetWidth(widthTemp + 1);
+                    recipeDisplayInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // From here to the sector ring pass, each shape gets position, a whole DisplaySettings
+            // rebuilt from the dialog with the flags cleared when Conditional, and the width
+            // nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var lineInfo = graphic as LineInfo;
+                if (lineInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            lineInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            lineInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            lineInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            lineInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        lineInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (lineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && lineInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            lineInfo.DisplaySettings.ManualDisplay.Display = false;
+                            lineInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            lineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = lineInfo.Position.Width;
+                    lineInfo.Position.SetWidth(widthTemp + 1);
+                    lineInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var polyLineInfo = graphic as PolyLineInfo;
+                if (polyLineInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            polyLineInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            polyLineInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            polyLineInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            polyLineInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        polyLineInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (polyLineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && polyLineInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            polyLineInfo.DisplaySettings.ManualDisplay.Display = false;
+                            polyLineInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            polyLineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = polyLineInfo.Position.Width;
+                    polyLineInfo.Position.SetWidth(widthTemp + 1);
+                    polyLineInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var rectangleInfo = graphic as RectangleInfo;
+                if (rectangleInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            rectangleInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            rectangleInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            rectangleInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            rectangleInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        rectangleInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (rectangleInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && rectangleInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            rectangleInfo.DisplaySettings.ManualDisplay.Display = false;
+                            rectangleInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            rectangleInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = rectangleInfo.Position.Width;
+                    rectangleInfo.Position.SetWidth(widthTemp + 1);
+                    rectangleInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var polygonInfo = graphic as PolygonInfo;
+                if (polygonInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            polygonInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            polygonInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            polygonInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            polygonInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        polygonInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (polygonInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && polygonInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            polygonInfo.DisplaySettings.ManualDisplay.Display = false;
+                            polygonInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            polygonInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = polygonInfo.Position.Width;
+                    polygonInfo.Position.SetWidth(widthTemp + 1);
+                    polygonInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var ellipseInfo = graphic as EllipseInfo;
+                if (ellipseInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            ellipseInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            ellipseInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            ellipseInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            ellipseInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        ellipseInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (ellipseInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && ellipseInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            ellipseInfo.DisplaySettings.ManualDisplay.Display = false;
+                            ellipseInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            ellipseInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+                    var widthTemp = ellipseInfo.Position.Width;
+                    ellipseInfo.Position.SetWidth(widthTemp + 1);
+                    ellipseInfo.Position.SetWidth(widthTemp);
+                }
+            }
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var arcInfo = graphic as ArcInfo;
+                if (arcInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            arcInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            arcInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            arcInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            arcInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        arcInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (arcInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && arcInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            arcInfo.DisplaySettings.ManualDisplay.Display = false;
+                            arcInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            arcInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = arcInfo.Position.Width;
+                    arcInfo.Position.SetWidth(widthTemp + 1);
+                    arcInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var sectorInfo = graphic as SectorInfo;
+                if (sectorInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            sectorInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            sectorInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            sectorInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            sectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        sectorInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (sectorInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && sectorInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            sectorInfo.DisplaySettings.ManualDisplay.Display = false;
+                            sectorInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            sectorInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = sectorInfo.Position.Width;
+                    sectorInfo.Position.SetWidth(widthTemp + 1);
+                    sectorInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var sectorRingInfo = graphic as SectorRingInfo;
+                if (sectorRingInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            sectorRingInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            sectorRingInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            sectorRingInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            sectorRingInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        sectorRingInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (sectorRingInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && sectorRingInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            sectorRingInfo.DisplaySettings.ManualDisplay.Display = false;
+                            sectorRingInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            sectorRingInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = sectorRingInfo.Position.Width;
+                    sectorRingInfo.Position.SetWidth(widthTemp + 1);
+                    sectorRingInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // Static picture pass: same as the shape passes, but with a null check on the rebuilt
+            // settings.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var staticPictureInfo = graphic as StaticPictureInfo;
+                if (staticPictureInfo != null)
+                {
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            staticPictureInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            staticPictureInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            staticPictureInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            staticPictureInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        staticPictureInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        // Unlike the table and shape passes, this checks the rebuilt settings for
+                        // null. A null result stays assigned and no flags are cleared.
+                        if (staticPictureInfo.DisplaySettings != null
+                            && staticPictureInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && staticPictureInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            staticPictureInfo.DisplaySettings.ManualDisplay.Display = false;
+                            staticPictureInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            staticPictureInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = staticPictureInfo.Position.Width;
+                    staticPictureInfo.Position.SetWidth(widthTemp + 1);
+                    staticPictureInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // Static text pass: font for each content item of NormalInfo, then position, rebuilt
+            // display settings and the width nudge.
+            foreach (IGraphic graphic in selectedGraphics)
+            {
+                var staticTextInfo = graphic as StaticTextInfo;
+                if (staticTextInfo != null)
+                {
+                    // The font rule matches the switch pass, but is applied to each content item's
+                    // ItemFont.
+                    if (Model.UseModifyFont)
+                    {
+                        // The typed foreach variable casts each content item, so an item of
+                        // another type throws InvalidCastException. Null entries pass the cast and
+                        // are skipped on the next line.
+                        foreach (StaticTextContentInfo publicPropertyInfo in staticTextInfo.NormalInfo.Contents)
+                        {
+                            if (publicPropertyInfo == null) continue;
+                            // Contents without an ItemFont keep their font; the position and
+                            // display steps still apply to the text.
+                            if (publicPropertyInfo.ItemFont == null) continue;
+
+                            if (Model.UseFontStyle)
+                            {
+                                if (FontLibraryVisibility == Visibility.Visible.ToString())
+                                {
+                                    publicPropertyInfo.ItemFont.IsBlock = true;
+                                    publicPropertyInfo.ItemFont.FontStyleName = Model.FontStyleName;
+                                }
+                            }
+                            else if (FontVisibility == Visibility.Visible.ToString())
+                            {
+                                publicPropertyInfo.ItemFont.IsBlock = false;
+                            }
+                        }
+                    }
+
+                    if (PositionVisibility == Visibility.Visible.ToString())
+                    {
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
+                            staticTextInfo.Position.SetX(double.Parse(Model.X));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
+                            staticTextInfo.Position.SetY(double.Parse(Model.Y));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
+                            staticTextInfo.Position.SetWidth(double.Parse(Model.Width));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
+                            staticTextInfo.Position.SetHeight(double.Parse(Model.Height));
+                    }
+
+                    if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
+                    {
+                        staticTextInfo.DisplaySettings =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        if (staticTextInfo.DisplaySettings != null
+                            && staticTextInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
+                            && staticTextInfo.DisplaySettings.ManualDisplay != null)
+                        {
+                            staticTextInfo.DisplaySettings.ManualDisplay.Display = false;
+                            staticTextInfo.DisplaySettings.ManualDisplay.Flash = false;
+                            staticTextInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                        }
+                    }
+
+                    var widthTemp = staticTextInfo.Position.Width;
+                    staticTextInfo.Position.SetWidth(widthTemp + 1);
+                    staticTextInfo.Position.SetWidth(widthTemp);
+                }
+            }
+
+            // Runs after every pass, so the language is set again once fonts, positions and
+            // display settings have all been written. The serial number is looked up from the
+            // current language, so the active language stays the same one.
+            SetCurrentLanguageSn(GetLanguageSn(GetCurrentLanguage()));
+            // Caliburn.Micro's TryClose(true) closes the dialog and reports true to a caller that
+            // opened it as a dialog. It is only reached on the path past the IsOkEnabled check.
+            TryClose(true);
+        }
+    }
+}

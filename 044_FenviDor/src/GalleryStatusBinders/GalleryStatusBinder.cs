@@ -1,0 +1,65 @@
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.GraphicsDesigner.Binders.Gallery;
+using FenviDor.HMI;
+using FenviDor.HMI.Models;
+using FenviDor.Model;
+using System;
+using System.ComponentModel;
+using FenviDor.Library;
+
+namespace GalleryStatusBinders
+{
+	internal class GalleryStatusBinder : GalleryNotifierBase
+	{
+		private readonly object _value;
+		/// <summary>
+		/// Throws InvalidCastException unless _value is a StatusGalleryNotifier holding a
+		/// GraphStatusInfo.
+		/// </summary>
+		public GraphStatusInfo StatusInfo => (GraphStatusInfo) ((StatusGalleryNotifier) _value).StatusInfo;
+		public GraphStateInfo GraphState { get; private set; }
+
+	    private void BindListen()
+		{
+			((GalleryNotifierBase) _value).GalleryChanged += OnGalleryInfoPropertyChanged;
+			
+			GraphState.PropertyChanged += FillPropertyChanged;
+			GraphState.ChildChanged += FillInfoOnChildChanged;
+			
+		}
+		/// <summary>
+		/// Mirrors BindListen handler for handler, then disposes _value; a handler left out here
+		/// stays attached.
+		/// </summary>
+		private void UnBindListen()
+		{
+			((GalleryNotifierBase) _value).GalleryChanged -= OnGalleryInfoPropertyChanged;
+		    GraphState.PropertyChanged -= FillPropertyChanged;
+			GraphState.ChildChanged -= FillInfoOnChildChanged;
+			((DisposableReactiveObject) _value).Dispose();
+		}
+
+		/// <summary>
+		/// All three sources lead to one GalleryChanged, which does not say which source changed.
+		/// </summary>
+		private void OnGalleryInfoPropertyChanged(object sender, EventArgs args)
+		{
+			OnGalleryChanged();
+		}
+
+		private void FillPropertyChanged(object o, PropertyChangedEventArgs args)
+		{
+			OnGalleryChanged();
+		}
+		private void FillInfoOnChildChanged(object o, Csla.Core.ChildChangedEventArgs childChangedEventArgs)
+		{
+			OnGalleryChanged();
+		}
+
+		protected override void DisposeCore()
+		{
+			base.DisposeCore();
+			UnBindListen();
+		}
+	}
+}

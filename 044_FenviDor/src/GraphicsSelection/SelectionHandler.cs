@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using FenviDor.GraphicsDesign;
+using ICSharpCode.WpfDesign;
+using FenviDor.GraphicsDesigner.Services;
+using FenviDor.GraphicsDesigner;
+using FenviDor.GraphicsDesigner.Operations;
+using FenviDor.Hmi.Locating;
+using GroupGraphicsCommands;
+using LX8RJ96BCqJcVE87BMb;
+
+namespace GraphicsSelection {
+  partial class SelectionHandler : IGraphicsSelectionService {
+
+    private readonly DesignContext designContext;
+
+    /// <summary>
+    /// RegisterService runs before the null check, so this instance is registered even when the
+    /// constructor then throws for a null context.
+    /// </summary>
+    public SelectionHandler(DesignContext context) {
+      RegisterService(this);
+      if (context == null) {
+        throw new ArgumentNullException("context");
+      }
+
+      designContext = context;
+    }
+
+    public void SelectGraphics(IGraphic graphic, bool showSetting, bool bringIntoView) {
+      var services = designContext.Services;
+      // Graphics with no design item on the surface are ignored; nothing is selected and no
+      // settings open.
+      var designItem = ((IGraphicsProvider)services.GetGraphicsProvider()).GetDesignItem(graphic);
+      if (designItem == null) {
+        return;
+      }
+
+      var groupSelectionService = (IGroupSelectionService)services.GetGroupSelectionService();
+      if (GroupElementsCommand.IsInGroup(designItem)) {
+        var groupItem = (DesignItem)GroupElementsCommand.FindGroupAncestor(designItem);
+        if (groupItem != null) {
+          // A grouped graphic is selected through its group ancestor, then marked inside the group
+          // by the group selection service.
+          services.Selection.SetSelectedComponents(new DesignItem[] { groupItem });
+          if (groupSelectionService.IsComponentSelected(designItem)) {
+            // When the graphic is already selected in the group, only the view margin is applied,
+            // whatever bringIntoView says.
+            MarginOperation.ApplyMargin(designItem, Constants.BringIntoViewMargin);
+          } else {
+            groupSelectionService.SetSelectedComponent(designItem, bringIntoView);
+          }
+        }
+      } else {
+        // Clearing first and then setting the single item makes this graphic the only selection.
+        services.Selection.SetSelectedComponents((ICollection<DesignItem>)null);
+        services.Selection.SetSelectedComponents(new DesignItem[] { designItem });
+        if (bringIntoView) {
+          MarginOperation.ApplyMargin(designItem, Constants.BringIntoViewMargin);
+        }
+      }
+
+      if (!showSetting) {
+        return;
+      }
+
+      // Group items open no settings, even when showSetting is true.
+      if (designItem.IsGroupItem()) {
+        return;
+      }
+
+      SettingOperation.ShowSetting(designItem, (ILocator)null);
+    }
+  }
+}

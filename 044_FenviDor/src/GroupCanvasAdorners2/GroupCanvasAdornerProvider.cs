@@ -1,0 +1,17 @@
+using ICSharpCode.WpfDesign.Extensions;
+using ICSharpCode.WpfDesign.Designer.OutlineView;
+using ICSharpCode.WpfDesign.Adorners;
+using CanvasResizeExtension;
+using Presentation = FenviDor.GraphicsDesigner.Presentation;
+
+namespace GroupCanvasAdorners2
+{
+    /// <summary>
+    /// Replaces CanvasResizeAdornerProvider for GroupCanvas, so that provider's adorners are not
+    /// created for group canvases.
+    /// </summary>
+    [ExtensionFor(typeof(Presentation.Shapes.GroupCanvas), OverrideExtension = typeof(CanvasResizeAdornerProvider))]
+    class GroupCanvasAdornerProvider : PermanentAdornerProvider
+    {
+}
+}

@@ -1,0 +1,68 @@
+using ICSharpCode.WpfDesign;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using FenviDor.GraphicsDesigner;
+using OffsetPlacement;
+using DesignModel;
+using GraphicsSelectionLocking;
+
+namespace Nudge.Down
+{
+    /// <summary>
+    /// Nudges each unlocked item one unit down; the base class applies the offset that
+    /// ComputeOffset returns.
+    /// </summary>
+    class MoveDownCommand : OffsetPlacementBase
+    {
+        public static void ExecuteNudge()
+        {
+            ExecuteOnContext(ActiveGraphicsViewHelper.GetActiveDesignContext(), null);
+        }
+
+        public static void ExecuteOnContext(object context, object parameters)
+        {
+            if (context == null)
+                throw new ArgumentNullException("context");
+            // Only unlocked items are moved, so locked elements in the selection keep their place.
+            ICollection<DesignItem> items =
+                           ((SelectionHelper)ServiceContainerExtension.GetRootService(((DesignContext)context).Services))
+                           .GetUnlockedItems();
+            new MoveDownCommand(items).Execute4();
+        }
+
+        public static bool CanExecuteOnContext(object context, object parameters)
+        {
+            // A missing context throws instead of reporting false.
+            if (context == null)
+                throw new ArgumentNullException("context");
+            var selectionService = ServiceContainerExtension.GetCoreService(((DesignContext)context).Services);
+            return ((SelectionLockTracker)selectionService).HasUnlocked();
+        }
+
+        public static bool CanExecuteNudge()
+        {
+            return CanExecuteOnContext(ActiveGraphicsViewHelper.GetActiveDesignContext(), null);
+        }
+
+        protected override string GetTitleKey()
+        {
+            return "${res:下移一格}";
+        }
+
+        protected override Vector ComputeOffset(PlacementInformation p)
+        {
+            // The WPF y axis grows downward, so +1 on Y moves every item one unit lower, whatever
+            // its placement.
+            return new Vector(0, 1);
+        }
+
+        public MoveDownCommand(ICollection<DesignItem> items) : base(items)
+        {
+        }
+
+        public MoveDownCommand(DesignItem item) : base(item)
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using FenviDor.Components.Parts.UserRightsBrowserPart;
+using FenviDor.GraphicsDesigner.Binders;
+using FenviDor.GraphicsDesigner.Binders.Components;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.Project;
+using ICSharpCode.WpfDesign;
+
+namespace UserRightsBrowserBinders
+{
+    /// <summary>
+    /// Binds the user rights browser view to its model; the project is passed in but not used.
+    /// </summary>
+    internal class UserRightsBrowserBinder : ProjectViewBinderBase<UserRightsBrowserInfo, UserRightsBrowser>
+    {
+        protected override object CreateViewModel(DesignItem designItem, UserRightsBrowser view, UserRightsBrowserInfo model, FsProject project)
+        {
+            // A direct construction, unlike MoveBinder, because this view model needs only the
+            // view and model.
+            var viewModel = new UserRightsBrowserViewModel(view, model);
+            return viewModel;
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using Csla;
+using Torvoto.Annotations;
+using Torvoto.Extensions;
+using Torvoto.Product.UIContext;
+using FenviDor.Components.Common.Condition;
+using FenviDor.GraphicsDesigner.Elements;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Commands;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+using FenviDor.Hmi.ConditionControl;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Elements.Parts;
+using FenviDor.Hmi.GraphicsPrograms;
+using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Models.Address.DeviceType;
+using FenviDor.Hmi.Models.Address.RuleMatches;
+using FenviDor.Hmi.Models.Common;
+using FenviDor.Hmi.Models.Interactive;
+using FenviDor.Hmi.Models.Locating;
+using FenviDor.Hmi.Models.Settings.DuplicateCheck;
+using FenviDor.Hmi.Properties;
+using FenviDor.Hmi.Reference;
+using FenviDor.Hmi.Resources.TypeConverters;
+using FenviDor.Hmi.Runtime.DataBinding;
+using FenviDor.Hmi.SaveAndLoad;
+using FenviDor.Hmi.SearchAndReplace.Address;
+using FenviDor.Hmi.Validation;
+using FenviDor.Labels;
+using FenviDor.Locating;
+using FenviDor.Locating.SearchFilter;
+using FenviDor.Reference;
+using FenviDor.Validation;
+using FenviDor.Validation.Rules;
+using FenviDor.Validation.Utils;
+using FenviDor.Validators;
+using Newtonsoft.Json;
+
+#pragma warning disable 1591
+
+namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
+{
+    /// <summary>
+    /// Root of a logic control condition; holds the ordered list of entries that make up the
+    /// condition.
+    /// </summary>
+    [Serializable]
+    public class LogicControlConditionData : ReversableBusinessBase<LogicControlConditionData>, ILogicControlConditionData
+    {
+        public static readonly PropertyInfo<LogicConditionItemDataList> LogicConditionItemsProperty = RegisterProperty<LogicConditionItemDataList>(c => c.LogicConditionItems,RelationshipTypes.Child);
+
+        [NotNull]
+        public LogicConditionItemDataList LogicConditionItems
+        {
+            get { return GetProperty(LogicConditionItemsProperty); }
+            set { SetProperty(LogicConditionItemsProperty, value); }
+        }
+
+        IEnumerable<ILogicConditionItemData> ILogicControlConditionData.LogicConditionItems
+        {
+            get { return LogicConditionItems; }
+        }
+
+        /// <summary>
+        /// The list is always built from the DTO, so LogicConditionItems is non-null after loading.
+        /// </summary>
+        public LogicControlConditionData(LogicControlConditionDto dto)
+        {
+            using (BypassPropertyChecks)
+            {
+                LogicConditionItems = new LogicConditionItemDataList(dto.LogicConditionItems);
+            }
+        }
+
+        /// <summary>
+        /// Saves the list in its current order; the order is kept on reload.
+        /// </summary>
+        public LogicControlConditionDto SaveTo()
+        {
+            return new LogicControlConditionDto
+                       {
+                           LogicConditionItems = LogicConditionItems.SaveTo(),
+                       };
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using FenviDor.Locating;
+
+namespace FenviDor.Hmi.Models.Components.Common.LocationTableForScreen
+{
+	public class AudioSelectorLocationTable
+	{
+		/// <summary>
+		/// A new frame is built on each read, so frames must be compared by value, not by identity.
+		/// </summary>
+		public static IdentityLocationFrame AudioId
+		{
+			get { return new IdentityLocationFrame("AudioId"); }
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace FenviDor.Hmi.Models.Components.Parts
+{
+  /// <summary>
+  /// A marker type for localized title font items; it adds no members.
+  /// </summary>
+  [Serializable]
+  public class LocalizedTitleFontItemModel : LocalizedItemModel
+  { }
+}

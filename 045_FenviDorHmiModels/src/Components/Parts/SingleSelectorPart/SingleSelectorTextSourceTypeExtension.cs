@@ -1,0 +1,26 @@
+using System.ComponentModel;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.Hmi.Components.Text;
+
+namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart
+{
+    public static class SingleSelectorTextSourceTypeExtension
+    {
+        /// <summary>
+        /// Maps the selector's text source onto the general text model's usage type; any other
+        /// value throws InvalidEnumArgumentException.
+        /// </summary>
+        public static TextUsingType TextSourceUsingTypeConverter(this SingleSelectorTextSourceType textSourceUsingType)
+        {
+            switch (textSourceUsingType)
+            {
+                case SingleSelectorTextSourceType.无:
+                    return TextUsingType.RuntimeString;
+                case SingleSelectorTextSourceType.从文本库获取:
+                    return TextUsingType.TextLibrary;
+                default:
+                    throw new InvalidEnumArgumentException("textSourceUsingType", (int)textSourceUsingType, typeof(SingleSelectorTextSourceType));
+            }
+        }
+    }
+}

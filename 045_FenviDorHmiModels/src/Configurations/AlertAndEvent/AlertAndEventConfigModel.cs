@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Csla;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Configurations.AlertAndEvent;
+using FenviDor.Hmi.Models.Components.Parts.AlamAndEvents;
+using FenviDor.HMI;
+using FenviDor.Models.HMI;
+using FenviDor.Utility;
+
+namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
+{
+    /// <summary>
+    /// Serialized alert-and-event configuration kept at the fixed relative path below.
+    /// </summary>
+    [Serializable]
+    public class AlertAndEventConfigModel : ModelBaseModel, IAlertAndEventConfigModel
+    {
+        public string RelativeFileName
+        {
+            get { return @"HMI\System\AlertAndEventConfigInfo.cfg"; }
+        }
+
+        /// <summary>
+        /// Filled on load from AlertAndEventItemModelHelper, not from the file's dto.
+        /// </summary>
+        public List<AlertAndEventItemModel> AlertAndEventItems
+        {
+            get;
+            set;
+        }
+
+        public AlertAndEventSetModel AlertAndEventGlobalSet
+        {
+            get;
+            set;
+        }
+
+        public ImportExportType ImportExportType
+        {
+            get;
+            set;
+        }
+
+        IEnumerable<IAlertAndEventItemModel> IAlertAndEventConfigModel.AlertAndEventItems
+        {
+            get { return AlertAndEventItems; }
+        }
+
+
+        IAlertAndEventSetModel IAlertAndEventConfigModel.AlertAndEventGlobalSet
+        {
+            get { return AlertAndEventGlobalSet; }
+        }
+
+        [Annotations.NotNull]
+        public static AlertAndEventConfigModel Load([Annotations.NotNull] FileName fileName)
+        {
+            if (fileName == null)
+            {
+                throw new ArgumentNullException("fileName");
+            }
+
+            return Load(DataContractSerializerHelper.LoadDto<AlertAndEventConfigInfoDto>((string)(PathName)fileName));
+        }
+
+        [Annotations.NotNull]
+        public static AlertAndEventConfigModel Load(AlertAndEventConfigInfoDto dto)
+        {
+            if (dto == null)
+            {
+                throw new ArgumentNullException("dto");
+            }
+
+            var model = new AlertAndEventConfigModel();
+            model.LoadCore(dto);
+            return model;
+        }
+
+        /// <summary>
+        /// Older-version upgrades are applied here, so the dto is modified in place.
+        /// </summary>
+        private void LoadCore(AlertAndEventConfigInfoDto alertAndEventConfigInfoDto)
+        {
+            // Files before version 1 had no import/export type; they are treated as Export.
+            if (alertAndEventConfigInfoDto.Version < 1)
+            {
+                alertAndEventConfigInfoDto.ImportExportType = ImportExportTypeDto.Export;
+            }
+
+            AlertAndEventItems = new List<AlertAndEventItemModel>();
+            AlertAndEventItemModelHelper.LoadAlertAndEventItems(AlertAndEventItems);
+
+            // Without a global set in the file, AlertAndEventGlobalSet stays null, and a version
+            // below 2 would then fail when reading the counter set.
+            if (alertAndEventConfigInfoDto.AlertAndEventGlobalSet != null)
+            {
+                AlertAndEventGlobalSet = AlertAndEventSetModel.Load(alertAndEventConfigInfoDto.AlertAndEventGlobalSet);
+            }
+            // Before version 2, the trigger-count and duration areas are resized to two words per
+            // item, for example 15 items giving 30 words, and only for statistics that are
+            // switched on.
+            if (alertAndEventConfigInfoDto.Version < 2)
+            {
+                var itemsCount = AlertAndEventItems.Count * 2;
+
+                var singleAlertAndEventStatisticsSetModel = AlertAndEventGlobalSet.EventCounterSet.SingleAlertAndEventStatistics;
+                if (singleAlertAndEventStatisticsSetModel.UseSingleStatistic
+                    && singleAlertAndEventStatisticsSetModel.UseTriggerTimes)
+                {
+                    singleAlertAndEventStatisticsSetModel.TriggerTimesAddress.WordCount = itemsCount;
+                }
+                if (singleAlertAndEventStatisticsSetModel.UseSingleStatistic
+                    && singleAlertAndEventStatisticsSetModel.UseContinuedTime)
+                {
+                    singleAlertAndEventStatisticsSetModel.ContinuedTimeAddress.WordCount = itemsCount;
+                }
+            }
+            ImportExportType = alertAndEventConfigInfoDto.ImportExportType.FromDto();
+        }
+
+        [Annotations.NotNull]
+        public AlertAndEventConfigInfoDto Save()
+        {
+            AlertAndEventConfigInfoDto dto = new AlertAndEventConfigInfoDto();
+            if (AlertAndEventItems != null)
+            {
+                AlertAndEventItemModelHelper.SaveAlertAndEventItems(AlertAndEventItems);
+                AlertAndEventItems.Clear();
+                dto.AlertAndEventItems = (from t in AlertAndEventItems select t.Save()).ToList();
+            }
+            if (AlertAndEventGlobalSet != null)
+            {
+                // A newly created dto has no global set, so one is always created here before the
+                // model fills it.
+                if (dto.AlertAndEventGlobalSet == null)
+                {
+                    dto.AlertAndEventGlobalSet = new AlertAndEventSetDto();
+                }
+
+                AlertAndEventGlobalSet.Save(dto.AlertAndEventGlobalSet);
+            }
+
+            dto.ImportExportType = ImportExportType.ToDto();
+
+            // Version is written as 1, so a saved file is upgraded again by the version-2 step on
+            // the next load.
+            dto.Version = 1;
+
+            return dto;
+        }
+
+        public void Save(string fileName)
+        {
+            DataContractSerializerHelper.SaveDto(Save(), fileName);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+/// <summary>This class contains some revision information about the assembly.</summary>
+internal static class RevisionClass
+{
+	public const string Major = "3";
+	public const string Minor = "0";
+	public const string Build = "15228";
+	public const string Revision = "0";
+	public const string VersionName = null;
+	/// <summary>
+	/// Concatenating the null VersionName adds nothing, giving "3.0.15228.0".
+	/// </summary>
+	public const string FullVersion = Major + "." + Minor + "." + Build + "." + Revision + VersionName;
+}

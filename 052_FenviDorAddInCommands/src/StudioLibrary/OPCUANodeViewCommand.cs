@@ -1,0 +1,20 @@
+using FenviDor.Hmi.Services;
+using ICSharpCode.Core;
+
+namespace FenviDor.AddIn.Commands.StudioLibrary
+{
+    /// <summary>
+    /// Opens the OPC UA node manager of the current project.
+    /// </summary>
+    public class OPCUANodeViewCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            // With no open project the command does nothing.
+            if (HmiServices.ProjectService.CurrentProject != null)
+            {
+                HmiServices.ProjectService.CurrentProject?.Services.OPCUANodeService.OpenOPCUANodeManager();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using ICSharpCode.Core;
+
+namespace FenviDor.AddIn.Commands.StudioSetup
+{
+    public class AlarmAndEventCommand:AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            // Opens the configuration view page with this id.
+            Core.AppService.Invoke("OpenHMIConfigurationView", Guid.Parse("8639D256-79E2-4C08-A1EE-B49858ECB583"));
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Torvoto.Core;
+using FenviDor.HMI.HMISetting;
+using ICSharpCode.Core;
+
+namespace FenviDor.AddIn.Commands.StudioSetup
+{
+    /// <summary>
+    /// Opens the remote connection page through the HMI.OpenCommunicationSetting app service.
+    /// </summary>
+    public class RemoteConnectionCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            AppService.Invoke("HMI.OpenCommunicationSetting", new object[] { CommunicationSettingType.RemoteConnection });
+        }
+    }
+}

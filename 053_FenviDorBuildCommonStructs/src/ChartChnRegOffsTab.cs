@@ -1,0 +1,11 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// 曲线坐标轴区间引用列表
+    /// </summary>
+    [Serializable]
+    public class ChartChnRegOffsTab : ObjectOffsetTab<ChartChnReg> {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// 通讯驱动段数据
+    /// </summary>
+    [Serializable]
+    public class ComSeg : ComAndPlcSeg<ComPrm> {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table whose entries are TStr values.
+    /// </summary>
+    [Serializable]
+    public class CsvFileOffsTab : ObjectOffsetTab<TStr> {
+
+    }
+}

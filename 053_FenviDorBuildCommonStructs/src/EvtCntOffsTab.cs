@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of EvtCnt records.
+    /// </summary>
+    [Serializable]
+    public class EvtCntOffsTab : ObjectOffsetTab<EvtCnt>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of EvtDatInf records.
+    /// </summary>
+    [Serializable]
+    public class EvtDatInfOffsTab : ObjectOffsetTab<EvtDatInf>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of EvtDatItm records.
+    /// </summary>
+    [Serializable]
+    public class EvtDatItmOffsTab : ObjectOffsetTab<EvtDatItm>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of EvtLog records.
+    /// </summary>
+    [Serializable]
+    public class EvtLogOffsTab : ObjectOffsetTab<EvtLog>
+    {
+    }
+}

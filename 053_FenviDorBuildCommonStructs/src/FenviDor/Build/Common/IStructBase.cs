@@ -1,0 +1,17 @@
+using System.IO;
+using Torvoto.Annotations;
+using Torvoto.Core.Logging;
+using FenviDor.Asynchronous;
+
+namespace FenviDor.Build.Common
+{
+    /// <summary>
+    /// Every record writes itself to the binary stream through these members.
+    /// </summary>
+    public interface IStructBase
+    {
+        void Write([NotNull]BinaryWriter writer, [NotNull]WriteContext context);
+
+        void Write([NotNull]BinaryWriter writer, [NotNull]WriteContext context, [NotNull]IProgressMonitor progressMonitor);
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of LstChnPrm records.
+    /// </summary>
+    [Serializable]
+    public class LstChnPrmOffsTab : ObjectOffsetTab<LstChnPrm>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of operations; no extra members.
+    /// </summary>
+    [Serializable]
+    public class OperOffsTab:ObjectOffsetTab<Oper>
+    {
+    }
+}

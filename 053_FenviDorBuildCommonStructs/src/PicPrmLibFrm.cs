@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Library of pictures; no extra members.
+    /// </summary>
+    [Serializable]
+    public class PicPrmLibFrm : LibFrm<PicPrm>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of pie channel parameters; no extra members.
+    /// </summary>
+    [Serializable]
+    public class PieChnPrmOffsTab:ObjectOffsetTab<PieChnPrm>
+    {
+    }
+}

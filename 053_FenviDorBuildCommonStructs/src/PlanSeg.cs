@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Reference list of plan logs; no extra members.
+    /// </summary>
+    [Serializable]
+    public class PlanSeg:ReferenceList<PlanLog>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Reference list of PLC control logs; no extra members.
+    /// </summary>
+    [Serializable]
+    public class PlcCtrSeg:ReferenceList<PlcCtrLog>
+    {
+    }
+}

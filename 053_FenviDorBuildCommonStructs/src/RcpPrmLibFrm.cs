@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Library of recipes; no extra members.
+    /// </summary>
+    [Serializable]
+    public class RcpPrmLibFrm:LibFrm<RcpPrm>
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Search control: a flag followed by five variables stored as relative references in
+    /// declaration order.
+    /// </summary>
+    [Serializable]
+    public class SerchCtrl : StructBase
+    {
+        public uint _flag;
+        public Var _mode;
+        public Var _trig;
+        public Var _serch;
+        public Var _prm;
+        public Var _serch2;
+
+        public override void Write(System.IO.BinaryWriter writer, WriteContext context)
+        {
+            base.Write(writer, context);
+
+            var relativeReferences = new RelativeReferenceWriter(writer, StartWritePosition);
+
+            writer.Write(_flag);
+            relativeReferences.AddReference(this._mode, context);
+            relativeReferences.AddReference(this._trig, context);
+            relativeReferences.AddReference(this._serch, context);
+            relativeReferences.AddReference(this._prm, context);
+            relativeReferences.AddReference(this._serch2, context);
+
+            relativeReferences.WriteReferences();
+        }	
+    }
+}

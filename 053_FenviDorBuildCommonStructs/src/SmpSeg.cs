@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// サンプリング設定テーブルの構造
+    /// </summary>
+    [Serializable]
+    public class SmpSeg : ReferenceList<SmpLog>
+    {
+    }
+}

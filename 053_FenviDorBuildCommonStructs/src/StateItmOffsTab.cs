@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of state items.
+    /// </summary>
+    [Serializable]
+    public class StateItmOffsTab : ObjectOffsetTab<StateItm>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table of channel block info records.
+    /// </summary>
+    [Serializable]
+    public class TChBkInfOffsTab : ObjectOffsetTab<TChBkInf>
+    {
+    }
+}

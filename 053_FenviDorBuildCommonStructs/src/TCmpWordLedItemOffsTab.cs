@@ -1,0 +1,13 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table whose entries are word LED items.
+    /// </summary>
+    [Serializable]
+    public class TCmpWordLedItemOffsTab : ObjectOffsetTab<WordLedItm>
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table whose entries are language strings.
+    /// </summary>
+    [Serializable]
+    public class TLangStrOffsTab : ObjectOffsetTab<TLangStr>
+    {
+    }
+}

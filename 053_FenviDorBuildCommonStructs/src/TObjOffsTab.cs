@@ -1,0 +1,13 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table whose entries are event data.
+    /// </summary>
+    [Serializable]
+    public class TObjOffsTab : ObjectOffsetTab<EvtDatInf>
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Offset table whose entries are recipients.
+    /// </summary>
+    [Serializable]
+    public class TRecipientInfOffsTab : ObjectOffsetTab<TRecipientInf>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Library frame that holds TxtLibItm records.
+    /// </summary>
+    [Serializable]
+    public class TxtLibItmLibFrm : LibFrm<TxtLibItm>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Reference list of UserGrdLog entries.
+    /// </summary>
+    [Serializable]
+    public class UserGrdSeg : ReferenceList<UserGrdLog>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace FenviDor.Build.Common.Structs
+{
+    /// <summary>
+    /// Var元素形成的Lib
+    /// </summary>
+    [Serializable]
+    public class VarLibFrm : LibFrm<Var>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.GraphicsDesign;
+
+namespace FenviDor.Components.Graphicses
+{
+    /// <summary>
+    /// 刻度图元样式。
+    /// </summary>
+    [DataContract(Name = "ScaleGraphicsDashStyle", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    public class ScaleGraphicsDashStyleDto : GraphicsDashStyleBaseDto
+    {
+
+    }
+}

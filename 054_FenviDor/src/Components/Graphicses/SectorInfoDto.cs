@@ -1,0 +1,34 @@
+using System.Runtime.Serialization;
+using FenviDor.GraphicsDesign;
+using FenviDor.Models.HMI;
+using Newtonsoft.Json;
+
+namespace FenviDor.Components.Graphicses
+{
+    /// <summary>
+    /// A sector is closed, so it uses the closed-shape lamp settings.
+    /// </summary>
+    [ DataContract(Name = "SectorInfo", Namespace = "http://schemas.torvoto.com/fs/model/1") ]
+    public class SectorInfoDto : VectorComponentBaseDto, IHasNormalInfo
+    {
+        [ DataMember(Name = "NormalInfo", EmitDefaultValue = false) ]
+        public SectorNormalInfoDto NormalInfo { get; set; }
+
+        [ DataMember(Name = "LampInfo", EmitDefaultValue = false) ]
+        public LampForClosedGraphInfoDto LampInfo { get; set; }
+
+        [ DataMember(Name = "DynamicGraphInfo", EmitDefaultValue = false) ]
+        public DynamicGraphInfoDto DynamicGraphInfo { get; set; }
+
+        [ DataMember(Name = "DisplayInfo", EmitDefaultValue = false) ]
+        public DisplaySettingInfoDto DisplayInfo { get; set; }
+
+        /// <summary>
+        /// Explicit implementation exposes the typed normal info through IHasNormalInfo.
+        /// </summary>
+        INormalInfo IHasNormalInfo.NormalInfo
+        {
+            get { return NormalInfo; }
+        }
+    }
+}

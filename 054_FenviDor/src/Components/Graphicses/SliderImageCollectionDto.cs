@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Components.Graphicses
+{
+    /// <summary>
+    /// Has no data members, so an instance writes only an empty element.
+    /// </summary>
+    [DataContract(Name = "SliderImageCollection", Namespace = Namespaces.ModelNamespace)]
+    public class SliderImageCollectionDto
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Components.Parts
+{
+    /// <summary>
+    /// CSV保存目标类型
+    /// </summary>
+    [DataContract(Name = "CSVSaveTargetType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum CSVSaveTargetTypeDto
+    {
+        /// <summary>
+        /// HMI
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember(Value = "HMI")]
+        HMI,
+        /// <summary>
+        /// SD
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember(Value = "SD")]
+        SD,
+        /// <summary>
+        /// USB1
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember(Value = "USB1")]
+        USB1,
+        /// <summary>
+        /// USB2
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember(Value = "USB2")]
+        USB2,
+        /// <summary>
+        /// USB3
+        /// </summary>
+        [System.Runtime.Serialization.EnumMember(Value = "USB3")]
+        USB3,
+    }
+}

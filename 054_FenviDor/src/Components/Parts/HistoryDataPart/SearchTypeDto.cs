@@ -1,0 +1,30 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Components.Parts.HistoryDataPart
+{
+    /// <summary>
+    /// Eight search kinds are stored by name. A field left unset means Date, the zero member.
+    /// Adding a member is harmless; renaming or removing one breaks old files.
+    /// </summary>
+    [DataContract(Name = "SearchType",
+        Namespace = "http://schemas.designer.example/model/1")]
+    public enum SearchTypeDto
+    {
+        [EnumMember(Value = "Date")]
+        Date,
+        [EnumMember(Value = "Time")]
+        Time,
+        [EnumMember(Value = "Order")]
+        Order,
+        [EnumMember(Value = "Register")]
+        Register,
+        [EnumMember(Value = "Keyword")]
+        Keyword,
+        [EnumMember(Value = "Group")]
+        Group,
+        [EnumMember(Value = "UserName")]
+        UserName,
+        [EnumMember(Value = "Range")]
+        Range,
+    }
+}

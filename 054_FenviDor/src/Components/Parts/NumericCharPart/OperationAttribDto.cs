@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Components.Parts.NumericCharPart
+{
+    /// <summary>
+    /// Four display and input modes are stored by name. A field left unset means NumericDisplay,
+    /// the zero member.
+    /// </summary>
+    [DataContract(Name = "OperationAttrib",
+        Namespace = "http://schemas.designer.example/model/1")]
+    public enum OperationAttribDto
+    {
+        [EnumMember(Value = "NumericDisplay")]
+        NumericDisplay,
+        [EnumMember(Value = "NumericInput")]
+        NumericInput,
+        [EnumMember(Value = "CharDisplay")]
+        CharDisplay,
+        [EnumMember(Value = "CharInput")]
+        CharInput,
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using FenviDor.Models.HMI;
+
+namespace FenviDor.Components.Parts.OperateLogPart
+{
+    /// <summary>
+    /// 操作日志表格表格集合
+    /// </summary>
+    [DataContract(Name = Consts.FSSchema.OperateLogTableCollection, Namespace = Consts.FSSchema.ModelNamespace)]
+    public class OperateLogTableCollectionDto
+    {
+          
+    }
+}

@@ -1,0 +1,17 @@
+#region Using Directives
+
+using System.Runtime.Serialization;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
+
+#endregion
+
+namespace FenviDor.Components.Parts.SingleSelectorPart
+{
+    /// <summary>
+    /// 状态字集合
+    /// </summary>
+    [DataContract(Name = Consts.FSSchema.SingleSelectorStateInfoCollection, Namespace = Consts.FSSchema.ModelNamespace)]
+    public class SingleSelectorStateInfoCollectionDto
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Stored as text; Clavate is the zero value and the default shape.
+    /// </summary>
+    [DataContract(Name = "BarShape", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum BarShapeDto
+    {
+        [EnumMember(Value = "Clavate")] Clavate,
+        [EnumMember(Value = "Sector")] Sector
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Saved as text; Horizontal is the zero value and default scale type.
+    /// </summary>
+    [DataContract(Name = "ScaleType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum ScaleTypeDto
+    {
+        [EnumMember(Value = "Horizontal")] Horizontal,
+        [EnumMember(Value = "Vertical")] Vertical,
+        [EnumMember(Value = "Arc")] Arc,
+        [EnumMember(Value = "Circle")] Circle
+    }
+}

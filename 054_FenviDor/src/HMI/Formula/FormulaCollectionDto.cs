@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.HMI.Formula
+{
+    /// <summary>
+    /// 配方集合
+    /// </summary>
+    [DataContract(Name = "FormulaCollection", Namespace = XNames.CommonNS)]
+    public class FormulaCollectionDto
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+
+
+namespace FenviDor.HMI
+{
+    /// <summary>
+    /// 语言对应的文本集合
+    /// </summary>
+    [DataContract(Name = "LanguageTextInfoCollection", Namespace = _Constants.Namespace)]
+    public class LanguageTextInfoCollectionDto
+    {
+    }
+
+}

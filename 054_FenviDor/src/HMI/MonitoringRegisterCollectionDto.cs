@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+
+
+namespace FenviDor.HMI
+{
+    /// <summary>
+    /// 监控寄存器集合
+    /// </summary>
+    [DataContract(Name = "MonitoringRegisterCollection", Namespace = _Constants.Namespace)]
+    public class MonitoringRegisterCollectionDto
+    {
+    }
+}

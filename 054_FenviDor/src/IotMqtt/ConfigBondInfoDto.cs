@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.Serialization;
+using FenviDor.IotMqtt.ConnectionConfigDto;
+using FenviDor.Tools;
+
+namespace FenviDor.IotMqtt
+{
+    /// <summary>
+    /// 输送配置绑定信息
+    /// </summary>
+    [DataContract(Name = "ConfigBondInfoDto", Namespace = StudioNamespace.Model), Serializable]
+    public class ConfigBondInfoDto
+    {
+        /// <summary>
+        /// 唯一标识
+        /// </summary>
+        [DataMember(EmitDefaultValue = false, Name = "Id")]
+        public Guid Id { get; set; }
+
+        /// <summary>
+        ///     设备配置
+        /// </summary>
+        [DataMember(EmitDefaultValue = false, Name = "NormalConfigInfoDto")]
+        public ConfigureConnectionDto NormalConfigInfoDto { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using FenviDor.Tools;
+
+namespace FenviDor.Macro
+{
+    /// <summary>
+    /// Empty contract kept so the data contract name stays registered.
+    /// </summary>
+    [DataContract(Name = "MacroAddressCollection", Namespace = StudioNamespace.Model)]
+    public class MacroAddressCollectionDto
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Models.HMI {
+
+    /// <summary>
+    /// The serialized text must match the member name exactly, including its case.
+    /// </summary>
+    [DataContract(Name = "HistoryDataSaveMethod", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum HistoryDataSaveMethodDto {
+
+        [EnumMember(Value = "EveryDay")]
+        EveryDay,
+
+        [EnumMember(Value = "SingleFile")]
+        SingleFile
+
+    }
+
+}

@@ -1,0 +1,37 @@
+using System;
+using Torvoto.Annotations;
+using FenviDor.Components.Common;
+using FenviDor.Tools;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// NumberTypeDtoExtension
+    /// </summary>
+    public static class NumberTypeDtoExtension
+    {
+        #region Public 方法
+
+        /// <summary>
+        /// 转换为对应的变量类型
+        /// </summary>
+        /// <returns></returns>
+        public static VariableTypeDto ToVariableTypeDto(this NumberTypeDto numberTypeDto)
+        {
+            // Only Constant and Variable have a counterpart; any other value, including an
+            // undefined cast integer, throws with the enum type and value in the message.
+            switch (numberTypeDto)
+            {
+                case NumberTypeDto.Constant:
+                    return VariableTypeDto.Constant;
+                case NumberTypeDto.Variable:
+                    return VariableTypeDto.Variable;
+                default:
+                    var informationDetail = "unknown type:" + numberTypeDto.GetType() + "." + numberTypeDto;
+                    throw new InvalidCastException(informationDetail);
+            }
+        }
+
+        #endregion
+    }
+}

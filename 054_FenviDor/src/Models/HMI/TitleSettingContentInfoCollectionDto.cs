@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+using FenviDor.Tools;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// Empty contract kept so the data contract name stays registered.
+    /// </summary>
+    [DataContract(Name = "TitleSettingContentInfoCollection", Namespace = StudioNamespace.Model)]
+    public class TitleSettingContentInfoCollectionDto
+    {
+    }
+}

@@ -1,0 +1,139 @@
+using System.Runtime.Serialization;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// Each text comes from nameof, so renaming a member changes the stored text.
+    /// </summary>
+    [DataContract(Name = "AddressType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum AddressTypeDto
+    {
+        [EnumMember(Value = nameof(Bit))]
+        Bit,
+
+        [EnumMember(Value = nameof(Word))]
+        Word
+    }
+
+    /// <summary>
+    /// A renamed comparator would write new text that older files do not contain, and those files
+    /// would fail to read.
+    /// </summary>
+    [DataContract(Name = "ComparatorType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum ComparatorTypeDto
+    {
+        [EnumMember(Value = nameof(Less))]
+        Less,
+
+        [EnumMember(Value = nameof(Greater))]
+        Greater,
+
+        [EnumMember(Value = nameof(LessOrEqual))]
+        LessOrEqual,
+
+        [EnumMember(Value = nameof(GreaterOrEqual))]
+        GreaterOrEqual,
+
+        [EnumMember(Value = nameof(Equal))]
+        Equal,
+
+        [EnumMember(Value = nameof(NotEqual))]
+        NotEqual
+    }
+
+    [DataContract(Name = "DataMode", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum DataModeDto
+    {
+        [EnumMember(Value = nameof(Cycle))]
+        Cycle,
+
+        [EnumMember(Value = nameof(Trigger))]
+        Trigger,
+    }
+
+    [DataContract(Name = "DataSampleUnit", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum DataSampleUnitDto
+    {
+        [EnumMember(Value = nameof(Second))]
+        Second,
+
+        [EnumMember(Value = nameof(Millisecond))]
+        Millisecond,
+    }
+
+    /// <summary>
+    /// The nameof texts such as "Single" and "Bool" follow the member names, not the .NET type
+    /// names, so renaming a member changes the stored text.
+    /// </summary>
+    [DataContract(Name = "DataType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum DataTypeDto
+    {
+        [EnumMember(Value = nameof(UInt16))]
+        UInt16,
+
+        [EnumMember(Value = nameof(Int16))]
+        Int16,
+
+        [EnumMember(Value = nameof(UInt32))]
+        UInt32,
+
+        [EnumMember(Value = nameof(Int32))]
+        Int32,
+
+        [EnumMember(Value = nameof(BCD16))]
+        BCD16,
+
+        [EnumMember(Value = nameof(BCD32))]
+        BCD32,
+
+        [EnumMember(Value = nameof(Single))]
+        Single,
+
+        [EnumMember(Value = nameof(Double))]
+        Double,
+
+        [EnumMember(Value = nameof(String))]
+        String,
+
+        [EnumMember(Value = nameof(Hex16))]
+        Hex16,
+
+        [EnumMember(Value = nameof(Hex32))]
+        Hex32,
+
+        [EnumMember(Value = nameof(Binary16))]
+        Binary16,
+
+        [EnumMember(Value = nameof(Binary32))]
+        Binary32,
+
+        /// <summary>
+        /// UInt64 and Int64 come after Binary32, so their numeric values do not follow the width
+        /// order. Only the text is stable across reordering.
+        /// </summary>
+        [EnumMember(Value = nameof(UInt64))]
+        UInt64,
+
+        [EnumMember(Value = nameof(Int64))]
+        Int64,
+
+        [EnumMember(Value = nameof(Bool))]
+        Bool,
+    }
+
+    /// <summary>
+    /// Left is first, so the default numeric value is Left.
+    /// </summary>
+    [DataContract(Name = "FontAlignment", Namespace = "http://schemas.torvoto.com/fs/model/1")]
+    public enum FontAlignmentDto
+    {
+        [EnumMember(Value = nameof(Left))]
+        Left,
+
+        [EnumMember(Value = nameof(Center))]
+        Center,
+
+        [EnumMember(Value = nameof(Right))]
+        Right,
+    }
+}

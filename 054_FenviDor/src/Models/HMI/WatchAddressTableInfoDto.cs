@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Torvoto.Annotations;
+using FenviDor.Tools;
+
+namespace FenviDor.Models.HMI
+{
+    /// <summary>
+    /// 监控点列表
+    /// </summary>
+    [DataContract(Name = "WatchAddressTableInfo", Namespace = StudioNamespace.Model)]
+    public class WatchAddressTableInfoDto
+    {
+        /// <summary>
+        /// 监控点集合
+        /// </summary>
+        [DataMember(EmitDefaultValue = false, Name = "WatchAddressItems")]
+        public List<WatchAddressItemInfoDto> WatchAddressItems { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using FenviDor.Services.Fs;
+using FenviDor.Util;
+using Torvoto.IO;
+using Caliburn.Micro;
+using FenviDor.Wizard.Library;
+using Torvoto.Infrastructure;
+using MessageBox = System.Windows.MessageBox;
+using MessageBoxButton = System.Windows.MessageBoxButton;
+using MessageBoxImage = System.Windows.MessageBoxImage;
+
+namespace FenviDor.Wizard
+{
+    public static class WizardService
+    {
+        /// <summary>
+        /// Exposed under the name "CreateProjectWizard"; resolves a WizardManager per call and
+        /// returns its result, which is unsuccessful on cancel or error.
+        /// </summary>
+        [Core.Service("CreateProjectWizard")]
+        public static IProjectCreateResult CreateProjectWizard()
+        {
+            var wizardManager = Torvoto.Infrastructure.IoC.Resolve<WizardManager>();
+            var result = wizardManager.CreateProject();
+            return result;
+        }
+    }
+}
