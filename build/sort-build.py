@@ -2,6 +2,8 @@
 """Rebuilds the designer library and moves files between "built" and "not yet built" until the build is clean.
 
 Usage (from the project's root): build/sort-build.py [--keep]
+  The errors of every round are kept in build/FenviDor/obj/sort-build-errors.txt (round 2 holds the C# errors
+  of nearly every file; round 1 those of the XAML pages).
   Starts from every file in the build (or, with --keep, from the current NotYetBuilt.props), builds,
   moves each file that the compiler reports an error in (a .xaml with its .xaml.cs, and back) into
   build/FenviDor/NotYetBuilt.props, and repeats until the build is clean. The list stays sorted.
@@ -12,6 +14,7 @@ ROOT = os.path.abspath(os.path.join(os.path.dirname(__file__), ".."))
 PROJ = os.path.join(ROOT, "build", "FenviDor", "FenviDor.csproj")
 LIST = os.path.join(ROOT, "build", "FenviDor", "NotYetBuilt.props")
 ERR = re.compile(r"^\s*(?P<path>/[^(]+?)\((?P<line>\d+),\d+\): error (?P<code>\w+):", re.M)
+ERRLOG = os.path.join(ROOT, "build", "FenviDor", "obj", "sort-build-errors.txt")
 ENTRY = re.compile(r'<(?:Compile|Page) Remove="\$\(Root\)(?P<path>[^"]+)" />')
 
 
@@ -88,6 +91,9 @@ def main():
         round_ += 1
         write_list(out)
         rc, log = build()
+        with open(ERRLOG, "a" if round_ > 1 else "w") as f:
+            f.write(f"# round {round_}\n")
+            f.writelines(m.group(0) + "\n" for m in re.finditer(r"^.*: error .*$", log, re.M))
         bad = set()
         unmapped = []
         for m in ERR.finditer(log):
