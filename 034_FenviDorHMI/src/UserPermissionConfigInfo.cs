@@ -6,7 +6,7 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Annotations;
+using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Locating;
 using FenviDor.Model;

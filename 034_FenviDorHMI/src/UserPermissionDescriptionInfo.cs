@@ -4,7 +4,7 @@ using Csla;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor;
-using FenviDor.Annotations;
+using Torvoto.Annotations;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Services.Fs;

@@ -2,7 +2,7 @@ namespace FenviDor.HMI.Formula
 {
 	using System;
 	using System.ComponentModel;
-	using Annotations;
+	using Torvoto.Annotations;
 	using FenviDor.Hmi;
 	using FenviDor.Hmi.Device;
 	using FenviDor.Hmi.FormulaLibrary;

@@ -1,7 +1,7 @@
 namespace FenviDor.HMI
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using Fryderyk.Commons.Collections;
     using ICSharpCode.Core;
     using Studio.Asynchronous;

@@ -17,7 +17,7 @@ using Torvoto.Infrastructure;
 using Torvoto.Presentation.Controls;
 using Torvoto.Presentation.Services;
 using Torvoto.Scripting.Modules;
-using FenviDor.Annotations;
+using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;
 using FenviDor.DBModel;

@@ -20,7 +20,7 @@ namespace FenviDor.Models.HMI
     using Torvoto.Core;
     using Torvoto.Services;
     using AddressLabel;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.Models.Address;
     using Services.Fs;
     using FenviDor.ExtensionPoints;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using FenviDor.Services.Lib;
 using FenviDor.Services.Ui;
-using FenviDor.Services.Annotations;
 using FenviDor.UI.Win;
 using FenviDor.Window.MessageService;
 using ICSharpCode.Core;

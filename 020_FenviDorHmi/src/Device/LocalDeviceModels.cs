@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Device {
   using System.ComponentModel;
-  using Annotations;
+  using Torvoto.Annotations;
   using Configuration;
   using Torvoto.Obdetor.Commons.Windows;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Acme.Studio.GraphicsDesign;
-using Acme.Annotations;
+using Torvoto.Annotations;
 using ICSharpCode.WpfDesign;
 using System.Windows;
 using System.ComponentModel;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 namespace FenviDor.Hmi.Components.Text {
-	using Annotations;
+	using Torvoto.Annotations;
 
 	/// <summary>
 	/// Annotated never to return null, so an empty sequence stands for no texts.

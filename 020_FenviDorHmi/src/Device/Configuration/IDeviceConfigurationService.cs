@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Device.Configuration {
   using System.Collections.Generic;
   using FenviDor.Hmi.DeviceTag;
-  using Annotations;
+  using Torvoto.Annotations;
 
   /// <summary>
   /// The PLC getters are all CanBeNull, so an unknown id or transport returns null.

@@ -3,7 +3,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
     using System;
 
     using Address;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.Configurations.AlertAndEvent;
     using FenviDor.Locating;
     using Rule;

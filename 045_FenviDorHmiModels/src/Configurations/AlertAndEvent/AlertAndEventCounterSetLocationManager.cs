@@ -4,7 +4,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
     using System.Linq;
 
     using Address;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.Configurations.AlertAndEvent;
     using FenviDor.Locating;
 

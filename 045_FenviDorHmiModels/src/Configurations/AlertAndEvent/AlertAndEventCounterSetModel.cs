@@ -5,7 +5,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
     using System.Linq;
 
     using Address;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.Configurations.AlertAndEvent;
 
     /// <summary>

@@ -4,7 +4,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 
     using FenviDor.Hmi.Configurations.AlertAndEvent;
 
-    using Annotations;
+    using Torvoto.Annotations;
 
     /// <summary>
     /// Holds only the multiline alarm display flag; loading and saving copy it with no version

@@ -3,7 +3,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Annotations;
+    using Torvoto.Annotations;
     using Studio.HMI;
     using Studio.Hmi.Configurations.DataSample;
 

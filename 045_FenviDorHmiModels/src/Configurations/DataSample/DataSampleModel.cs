@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Configurations.DataSample
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.HMI;
     using FenviDor.Hmi.Configurations.DataSample;
 

@@ -6,7 +6,7 @@ using Csla.Rules.CommonRules;
 namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using Base;
     using Common.LineMark;
     using Device;

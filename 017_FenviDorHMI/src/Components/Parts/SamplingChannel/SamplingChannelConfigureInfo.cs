@@ -6,7 +6,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
     using System;
     using System.Linq;
-    using Annotations;
+    using Torvoto.Annotations;
     using Base;
     using Common.LocalizedLanguage;
     using Device;

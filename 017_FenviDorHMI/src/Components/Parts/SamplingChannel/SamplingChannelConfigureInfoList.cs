@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using Base;
     using Device;
     using Torvoto.Infrastructure;

@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Components.Graphicses.StaticPicture
 {
-    using Annotations;
+    using Torvoto.Annotations;
     using Components.Graphicses.DisplaySetting;
     using Components.Graphicses.DynamicGraph;
 

@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
 {
-    using Annotations;
+    using Torvoto.Annotations;
     using Components.Parts.DisplaySettingsWithCondition;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Components.Parts.CanvasComponentPart
 {
-    using Annotations;
+    using Torvoto.Annotations;
     using Components.Graphicses.DynamicGraph;
     using Components.Parts.DisplaySettingsWithCondition;
 

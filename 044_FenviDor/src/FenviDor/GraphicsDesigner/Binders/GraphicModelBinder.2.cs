@@ -5,7 +5,7 @@ namespace FenviDor.GraphicsDesigner.Binders
     using System;
     using System.Windows;
 
-    using Annotations;
+    using Torvoto.Annotations;
 
     using FenviDor.GraphicsDesign;
     using FenviDor.Project;

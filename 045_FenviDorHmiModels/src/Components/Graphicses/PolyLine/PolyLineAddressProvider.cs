@@ -4,7 +4,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using SearchAndReplace.Address;
 	using Studio.Hmi.Components.Graphicses.PolyLine;
 	using Studio.Locating;
-	using Annotations;
+	using Torvoto.Annotations;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;

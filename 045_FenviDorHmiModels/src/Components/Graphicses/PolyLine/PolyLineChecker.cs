@@ -1,5 +1,5 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
-	using Annotations;
+	using Torvoto.Annotations;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;

@@ -5,7 +5,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Components.Graphicses.Lamp;
 	using Locating;
 	using Studio.Locating;
-	using Annotations;
+	using Torvoto.Annotations;
 	using System;
 
 	/// <summary>

@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Studio.Locating;
-	using Annotations;
+	using Torvoto.Annotations;
 
 	/// <summary>
 	/// Tab frames that name the poly line's settings sections in location paths. Each access

@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using System;
-	using Annotations;
+	using Torvoto.Annotations;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;

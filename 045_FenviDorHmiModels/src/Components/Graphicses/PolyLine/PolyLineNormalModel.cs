@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Kernel;
 	using System;
-	using Annotations;
+	using Torvoto.Annotations;
 	using Studio.Components;
 	using Studio.Components.Graphicses;
 	using Studio.GraphicsDesign;

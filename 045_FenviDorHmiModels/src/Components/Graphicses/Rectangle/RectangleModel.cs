@@ -9,7 +9,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
 	using Components.Graphicses.DynamicGraph;
 	using LampForClosedGraph;
 	using System;
-	using Annotations;
+	using Torvoto.Annotations;
 	using Kernel;
 
 	/// <summary>

@@ -5,7 +5,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
 	using Studio.Hmi.Components.Graphicses.Rectangle;
 	using Studio.GraphicsDesign;
 	using System;
-	using Annotations;
+	using Torvoto.Annotations;
 	using Kernel;
 
 	/// <summary>

@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using Csla;
     using FenviDor.Components.Parts.DisplaySettingsWithoutPosition;
     using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;

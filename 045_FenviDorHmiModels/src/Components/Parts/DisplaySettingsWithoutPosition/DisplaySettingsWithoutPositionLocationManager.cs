@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
     using FenviDor.Locating;
     using FenviDor.Hmi.Locating;

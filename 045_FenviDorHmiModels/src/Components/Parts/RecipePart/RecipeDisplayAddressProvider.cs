@@ -2,7 +2,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
 {
     using System;
     using System.Collections.Generic;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Hmi.SearchAndReplace.Address;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Locating;

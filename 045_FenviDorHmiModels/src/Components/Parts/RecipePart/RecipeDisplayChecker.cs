@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using FenviDor.Locating;
     using Rule;
     using FenviDor.Hmi.Components.Parts.Recipe;

@@ -3,7 +3,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using System;
     using System.Collections.Generic;
 
-    using Annotations;
+    using Torvoto.Annotations;
 
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components;

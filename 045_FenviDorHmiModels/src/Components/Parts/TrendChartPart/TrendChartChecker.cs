@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
 {
     using System;
-    using Annotations;
+    using Torvoto.Annotations;
     using Components.Parts.DisplaySettingsWithCondition;
     using Components.Parts.HistoryDataPart.HistoryDataQuery;
     using Components.Parts.SamplingChannel;

@@ -4,7 +4,7 @@ namespace FenviDor.Build.Common
     using System.Collections.Generic;
     using System.IO;
     using System.Text;
-    using Annotations;
+    using Torvoto.Annotations;
 
     internal static class BinaryReaderExtension
     {

@@ -3,7 +3,7 @@ namespace FenviDor.Build.Common
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using Annotations;
+    using Torvoto.Annotations;
     using Structs;
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace FenviDor.Build.Common
 {
     using System;
     using System.IO;
-    using Annotations;
+    using Torvoto.Annotations;
 
     /// <summary>
     /// 熟知结构段到对象的模型转换器，列出熟知结构段的属性。

@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using FenviDor.Annotations;
+using Torvoto.Annotations;
 using FenviDor.Build.Common.CloudCheckFile;
 using FenviDor.Build.Common.PackCodesoft;
 using FenviDor.Core.toolbox;

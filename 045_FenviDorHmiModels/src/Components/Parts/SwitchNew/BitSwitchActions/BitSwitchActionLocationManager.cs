@@ -2,7 +2,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions
 {
     using System;
 
-    using Annotations;
+    using Torvoto.Annotations;
 
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components.Parts.SwitchNew;

@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Annotations.Runtime.CompilerServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using Torvoto.Annotations.Runtime.CompilerServices;
 using System.Windows;
 using Csla;
 using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart;
