@@ -2,10 +2,8 @@
 
 
 using Csla.Core;
-using Csla.Data;
 using Csla.Rules;
 using Torvoto.Core;
-using Csla.Serialization;
 using Torvoto.Obdetor.Commons;
 
 

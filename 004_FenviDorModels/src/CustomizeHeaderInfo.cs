@@ -6,7 +6,6 @@ namespace FenviDor.Models
     using System.Linq;
     using System.Reflection;
     using Csla;
-    using Csla.Data;
     using Torvoto.Services;
     using FenviDor.Components;
     using FenviDor.Hmi;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
 using Csla;
-using Csla.Serialization;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Resources;

@@ -9,7 +9,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Dtos;
 using FenviDor.Hmi;

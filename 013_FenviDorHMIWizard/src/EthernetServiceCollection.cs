@@ -5,7 +5,6 @@ namespace FenviDor.HMIWizard
     using System.Linq;
 
     using Csla;
-    using Csla.Serialization;
 
     using FenviDor.DAL;
     using FenviDor.Hmi.Device;

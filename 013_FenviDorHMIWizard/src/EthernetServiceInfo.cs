@@ -7,7 +7,6 @@ namespace FenviDor.HMIWizard
     using Csla.Core;
     using Csla.Rules;
     using Csla.Rules.CommonRules;
-    using Csla.Serialization;
 
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Device;

@@ -7,7 +7,6 @@ using System.Reflection;
 using ICSharpCode.Core;
 using Csla;
 using Csla.Core;
-using Csla.Validation;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Services;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Components;

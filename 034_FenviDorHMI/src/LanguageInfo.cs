@@ -9,7 +9,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.Language;

@@ -3,7 +3,6 @@ using System.Reflection;
 
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 
 using FenviDor.Hmi;
 using FenviDor.HMIConfiguration.Commons;

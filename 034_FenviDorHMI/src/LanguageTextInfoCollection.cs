@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.HMIConfiguration.DataAccess.Dtos;

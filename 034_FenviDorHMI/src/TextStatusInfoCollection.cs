@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 
 using Csla;
-using Csla.Serialization;
 
 using Torvoto.Annotations;
 using FenviDor.Model;

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.Hmi;

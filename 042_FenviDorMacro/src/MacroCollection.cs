@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Csla;
-using Csla.Serialization;
 using FenviDor.Model;
 
 namespace FenviDor.Macro

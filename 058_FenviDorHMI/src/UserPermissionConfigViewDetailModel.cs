@@ -12,7 +12,6 @@ using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using CollectionChangedEventArgs = Csla.Core.CollectionChangedEventArgs;
 
 namespace FenviDor.HMI
 {

@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using Csla;
 using Csla.Core;
 using Csla.Rules;
-using Csla.Serialization;
 using Csla.Reflection;
 using FenviDor.Reference;
 using FenviDor.Hmi.Project;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Csla.Reflection;
 using FenviDor.Hmi.Project;
 using FenviDor.Reference;

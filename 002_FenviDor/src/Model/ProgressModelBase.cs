@@ -3,7 +3,6 @@ using System.Security.Permissions;
 
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Torvoto;
 using System.Data.SQLite;
 using FenviDor.Dtos;

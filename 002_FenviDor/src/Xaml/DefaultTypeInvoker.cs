@@ -1,5 +1,4 @@
 using System;
-using Csla.Server;
 
 using System.Xaml.Schema;
 

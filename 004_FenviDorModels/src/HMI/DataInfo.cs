@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 
 namespace FenviDor.Models.HMI
 {

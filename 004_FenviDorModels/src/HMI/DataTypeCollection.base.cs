@@ -2,8 +2,6 @@ using System;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Csla;
-using Csla.Serialization;
-using Csla.Data;
 using ICSharpCode.Core;
 using OperationDataType = FenviDor.Hmi.DataType;
 

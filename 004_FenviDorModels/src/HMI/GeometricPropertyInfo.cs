@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Reflection;
 using Csla;
-using Csla.Data;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Model;
 

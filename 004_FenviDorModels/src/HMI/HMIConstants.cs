@@ -1,6 +1,4 @@
 using Csla;
-using Csla.Data;
-using Csla.Serialization;
 
 namespace FenviDor.Models.HMI
 {

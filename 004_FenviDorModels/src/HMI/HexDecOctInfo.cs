@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using Csla;
-using Csla.Data;
-using Csla.Serialization;
 using Csla.Rules.CommonRules;
 using FenviDor.Model;
 using FenviDor.Hmi.Device.Configuration;

@@ -3,7 +3,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using ContinuousLinq;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;

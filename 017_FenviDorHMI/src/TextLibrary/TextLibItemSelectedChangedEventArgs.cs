@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using Caliburn.Micro;
-using Csla.Serializers;
 using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.TextPart;
 using FenviDor.Hmi.Locating;

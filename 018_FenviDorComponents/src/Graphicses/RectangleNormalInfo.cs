@@ -7,13 +7,11 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Data;
 using FenviDor.Components.Rules;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Hmi.Components.Graphicses.Rectangle;
 using FenviDor.Model;
-using Csla.DataPortalClient;
 using Reversible;
 
 

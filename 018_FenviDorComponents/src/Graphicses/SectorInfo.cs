@@ -13,7 +13,6 @@ using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Components.Graphicses.Sector;
 using FenviDor.Hmi.Components.Services;
 using Csla;
-using Csla.Serialization;
 using FenviDor.Hmi.Models;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

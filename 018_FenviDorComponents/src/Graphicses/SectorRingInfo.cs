@@ -7,7 +7,6 @@ namespace FenviDor.Components.Graphicses
     using System.Xml.Linq;
 
     using Csla;
-    using Csla.Validation;
 
     using Torvoto.Obdetor.Commons;
     using Torvoto.Obdetor.Commons.Windows;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.Components.Graphicses

@@ -1,7 +1,6 @@
 using System;
 
 using Csla;
-using Csla.Serialization;
 
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Graphicses;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Validation;
 using Torvoto.Annotations;
 using FenviDor.Font;
 using FenviDor.Hmi.Font;

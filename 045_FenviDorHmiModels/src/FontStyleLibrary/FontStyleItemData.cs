@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Csla.Core;
-using Csla.Validation;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.FontStyleLibrary;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Csla;
 using Csla.Core;
-using Csla.Validation;
 using Torvoto.Annotations;
 using FenviDor.FontStyleLibrary;
 using FenviDor.Hmi.Models.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Csla;
 using Csla.Core;
-using Csla.Validation;
 using Torvoto.Annotations;
 using FenviDor.FontStyleLibrary;
 using FenviDor.Hmi.Models.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Csla;
-using Csla.Data;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using System.Xml.Linq;
 using Torvoto.Obdetor.Commons.Windows;

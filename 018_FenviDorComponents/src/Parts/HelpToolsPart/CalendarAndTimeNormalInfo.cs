@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;

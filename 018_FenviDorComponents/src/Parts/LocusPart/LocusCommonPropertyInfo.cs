@@ -17,7 +17,6 @@ namespace FenviDor.Components.Parts.LocusPart
     using Csla;
     using Csla.Core;
     using Csla.Properties;
-    using Csla.Serialization;
 
     [Serializable]
     public class LocusCommonPropertyInfo : XmlModelBase<LocusCommonPropertyInfo>

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Csla;
-using Csla.Data;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Model;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Data;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.PieChartPart;

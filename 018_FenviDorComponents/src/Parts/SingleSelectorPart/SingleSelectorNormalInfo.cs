@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;

@@ -5,7 +5,6 @@ using FenviDor.Reference;
 using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
-using Csla.Data;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Number;
 using FenviDor.Model;

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Csla;
-using Csla.Data;
 using FenviDor.Model;
 
 namespace FenviDor.Components.Parts.SlidingPart

@@ -9,7 +9,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using System.ComponentModel;
-using Csla.Serialization;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using Torvoto.Annotations;

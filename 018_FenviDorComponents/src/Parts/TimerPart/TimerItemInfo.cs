@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Text;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using ICSharpCode.Core;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons.Windows;

@@ -1,7 +1,6 @@
 using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;

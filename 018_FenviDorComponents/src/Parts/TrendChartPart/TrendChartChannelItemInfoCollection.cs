@@ -5,7 +5,6 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using System.Collections.Generic;
     using System.Reflection;
 
-    using Csla.Serialization;
 
     /// <summary>
     /// 趋势曲线通道列表类型。

@@ -6,7 +6,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.GraphicsDesign;

@@ -1,6 +1,5 @@
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;

@@ -2,7 +2,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
 using FenviDor.Models.HMI;

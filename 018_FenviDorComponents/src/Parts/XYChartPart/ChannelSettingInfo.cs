@@ -5,7 +5,6 @@ namespace FenviDor.Components.Parts.XYChartPart {
 
     using Csla;
     using Csla.Core;
-    using Csla.Serialization;
     using Csla.Rules;
     using Csla.Rules.CommonRules;
 

@@ -4,7 +4,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;

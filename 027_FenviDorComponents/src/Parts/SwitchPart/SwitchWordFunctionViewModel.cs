@@ -6,7 +6,6 @@ using ICSharpCode.Core;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using Csla.DataPortalClient;
 using FenviDor.Hmi.Components.Core;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Devices.Core;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Csla.Core.FieldManager;
-using Csla.DataPortalClient;
 using Torvoto.ComponentModel.States;
 using Torvoto.Controls.Common;
 using Torvoto.Models.Common;

@@ -1,4 +1,3 @@
-using Csla.Serialization;
 using FenviDor.GraphicsDesign;
 using FenviDor.Model;
 using System;

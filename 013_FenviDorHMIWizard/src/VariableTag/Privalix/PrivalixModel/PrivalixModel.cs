@@ -8,7 +8,6 @@ using Csla.Rules;
 using System.Windows;
 using System.Collections;
 using Csla;
-using Csla.Configuration;
 using System.Xml;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Hmi.Device;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Csla;
-using Csla.DataPortalClient;
-using Csla.LS.Dtos;
-using Csla.LS;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using System;

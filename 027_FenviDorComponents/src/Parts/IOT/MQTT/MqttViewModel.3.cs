@@ -26,7 +26,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Reflection;
-using Csla.Serialization;
 using FenviDor.AttributeDto;
 using FenviDor.Models;
 using FenviDor.Hmi.Components.Common;

@@ -23,7 +23,6 @@ using FenviDor.Models.HMI.MqttModel;
 using FenviDor.Services;
 using FenviDor.View;
 using Newtonsoft.Json;
-using Csla.Serialization.Mobile;
 using FenviDor.Components.Parts.IOT.MQTT.MqttLibrary;
 using Newtonsoft.Json.Linq;
 

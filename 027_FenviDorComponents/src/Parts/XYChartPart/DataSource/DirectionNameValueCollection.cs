@@ -1,6 +1,5 @@
 using Csla;
 using Csla.Core;
-using Csla.Data;
 
 using FenviDor.Hmi.Components.Parts.XYChartPart;
 

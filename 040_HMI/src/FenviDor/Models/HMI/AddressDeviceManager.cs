@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Csla.Serialization;
 using Torvoto;
 using Torvoto.FsDataException;
 using Torvoto.Msgbox;

@@ -3,7 +3,6 @@ using Csla;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Reflection;
-using Csla.Data;
 using FenviDor.Model;
 using FenviDor.Models;
 using FenviDor.Hmi.Components.Parts.ControlSetting;

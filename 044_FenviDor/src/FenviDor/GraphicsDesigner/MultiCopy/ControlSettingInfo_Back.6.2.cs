@@ -1,6 +1,5 @@
 using Csla;
 using Csla.Rules;
-using Csla.Xml;
 using System;
 using System.Linq;
 using Torvoto.Core;

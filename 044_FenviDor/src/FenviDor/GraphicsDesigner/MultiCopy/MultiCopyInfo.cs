@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using Csla;
 using Csla.Core;
-using Csla.Data;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Csla.Security;

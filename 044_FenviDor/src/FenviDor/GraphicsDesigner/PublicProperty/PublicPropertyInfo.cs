@@ -1,6 +1,5 @@
 using Csla;
 using Csla.Core;
-using Csla.Data;
 using FenviDor.GraphicsDesign;
 using FenviDor.Model;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Csla;
-using Csla.Core.LoadManager;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components.Common.GuiImport;
 using FenviDor.Hmi.Models.Address;

@@ -19,7 +19,6 @@ using FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Models.HMI;
 using Csla;
-using Csla.Serialization;
 
 namespace FenviDor.Hmi.Models.Components.Parts.BarPart
 {

@@ -5,7 +5,6 @@ using FenviDor.Components.Parts.BarPart;
 using FenviDor.Hmi.Components.Parts.BarPart;
 using FenviDor.Models.HMI;
 using Csla;
-using Csla.Serialization;
 
 namespace FenviDor.Hmi.Models.Components.Parts.BarPart
 {

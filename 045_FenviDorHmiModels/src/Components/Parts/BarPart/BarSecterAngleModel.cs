@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.BarPart;
 using Csla;
-using Csla.Serialization;
 
 namespace FenviDor.Hmi.Models.Components.Parts.BarPart
 {

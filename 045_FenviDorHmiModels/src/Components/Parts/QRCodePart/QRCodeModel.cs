@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Hmi.Address;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Data;
 using Csla.Rules;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SwitchNew;

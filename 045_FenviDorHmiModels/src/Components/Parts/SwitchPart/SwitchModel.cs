@@ -60,7 +60,6 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using ICSharpCode.Core;
 
-using Csla.Serialization;
 using Int32 = System.Int32;
 
 #endregion

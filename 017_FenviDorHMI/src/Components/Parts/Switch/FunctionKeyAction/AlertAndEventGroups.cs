@@ -1,5 +1,4 @@
 using Csla;
-using Csla.Serialization;
 using FenviDor.Project;
 using ICSharpCode.Core;
 using System.Collections.Generic;

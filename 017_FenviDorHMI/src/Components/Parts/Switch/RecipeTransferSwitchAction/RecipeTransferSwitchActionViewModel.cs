@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Csla;
-using Csla.DataPortalClient;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Reversible;

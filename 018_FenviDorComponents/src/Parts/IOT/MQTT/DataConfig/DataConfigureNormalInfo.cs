@@ -9,7 +9,6 @@ using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.Hmi;
 using FenviDor.Models.HMI;
 using FenviDor.Model;
-using Csla.Extension;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using ICSharpCode.Core;

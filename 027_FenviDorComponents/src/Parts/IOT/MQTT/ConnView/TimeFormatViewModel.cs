@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 
-using Csla.Windows;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig;
 using FenviDor.View;

@@ -1,7 +1,6 @@
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Csla.Serialization.Mobile;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Hmi.Address;

@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
     /// Numeric element's general settings, held as CSLA managed properties so edits can be tracked
     /// and reversed; converts to and from NumericCharNormalDto.
     /// </summary>
-    [Csla.Serialization.Serializable]
+    [System.Serializable]
     public class NumericCharNormalData : ReversableBusinessBase<NumericCharNormalData>
                                        , INumericCharNormal
     {

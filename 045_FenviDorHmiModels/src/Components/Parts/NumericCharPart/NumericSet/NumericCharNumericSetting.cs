@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.NumericCharNewPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.NumericCharNewPart;
 using FenviDor.Hmi.Models.Common;

@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Serialization;
 using Torvoto.Core;
 using FenviDor.Components.Parts.NumericCharNewPart;
 using FenviDor.Hmi.Models.Common;
