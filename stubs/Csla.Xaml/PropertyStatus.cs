@@ -60,7 +60,7 @@ namespace Csla.Xaml
                 if (_source != null)
                     _source.PropertyChanged += Source_PropertyChanged;
             }
-            var all = (source as ICheckRules)?.GetBrokenRules() ?? new BrokenRulesCollection();
+            var all = (source as Csla.Core.ICheckRules)?.GetBrokenRules() ?? new BrokenRulesCollection();
             BrokenRules = new BrokenRulesCollection(all.Where(r => r.Property == name).OrderBy(r => r.Severity));
             if (BrokenRules.Count == 0)
             {

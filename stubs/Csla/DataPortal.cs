@@ -210,3 +210,16 @@ namespace Csla.Properties
         public static string BusyObjectsMayNotBeSaved => "Objects with asynchronous rules running (busy objects) may not be saved.";
     }
 }
+
+namespace Csla.Server
+{
+    /// <summary>The server side of child creation and fetching; runs in process like DataPortal.</summary>
+    public class ChildDataPortal
+    {
+        public object Create(Type objectType, params object[] parameters) => DataPortal.CreateChild(objectType, parameters);
+
+        public object Fetch(Type objectType, params object[] parameters) => DataPortal.FetchChild(objectType, parameters);
+
+        public void Update(object obj, params object[] parameters) => DataPortal.UpdateChild(obj, parameters);
+    }
+}

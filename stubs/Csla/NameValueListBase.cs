@@ -14,6 +14,21 @@ namespace Csla
         /// <summary>While true, adding, removing or replacing items throws.</summary>
         public bool IsReadOnly { get; protected set; } = true;
 
+        /// <summary>When false, the list raises no CollectionChanged/PropertyChanged (e.g. while it is filled).</summary>
+        public bool RaiseListChangedEvents { get; set; } = true;
+
+        protected override void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (RaiseListChangedEvents)
+                base.OnCollectionChanged(e);
+        }
+
+        protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (RaiseListChangedEvents)
+                base.OnPropertyChanged(e);
+        }
+
         public V Value(K key)
         {
             var item = GetItemByKey(key);

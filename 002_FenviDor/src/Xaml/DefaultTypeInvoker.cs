@@ -1,4 +1,5 @@
 using System;
+using Csla.Server;
 
 using System.Xaml.Schema;
 

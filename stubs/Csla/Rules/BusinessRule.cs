@@ -30,11 +30,23 @@ namespace Csla.Rules
         protected BusinessRule(IPropertyInfo primaryProperty)
         {
             PrimaryProperty = primaryProperty;
-            if (primaryProperty != null)
-                AffectedProperties.Add(primaryProperty);
         }
 
-        public virtual IPropertyInfo PrimaryProperty { get; set; }
+        private IPropertyInfo _primaryProperty;
+
+        /// <summary>The property the rule checks; it is also one of the properties the rule affects.</summary>
+        public virtual IPropertyInfo PrimaryProperty
+        {
+            get => _primaryProperty;
+            set
+            {
+                if (_primaryProperty != null)
+                    AffectedProperties.Remove(_primaryProperty);
+                _primaryProperty = value;
+                if (value != null && !AffectedProperties.Contains(value))
+                    AffectedProperties.Insert(0, value);
+            }
+        }
 
         public List<IPropertyInfo> AffectedProperties { get; } = new List<IPropertyInfo>();
 

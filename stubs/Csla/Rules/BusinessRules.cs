@@ -15,12 +15,6 @@ namespace Csla.Rules
         Success
     }
 
-    /// <summary>An object whose rules can be run on demand.</summary>
-    public interface ICheckRules
-    {
-        void CheckRules();
-        BrokenRulesCollection GetBrokenRules();
-    }
 
     /// <summary>One message a rule left on a property.</summary>
     [Serializable]
@@ -201,5 +195,15 @@ namespace Csla.Rules
                     Collect(item, result, seen);
             }
         }
+    }
+}
+
+namespace Csla.Core
+{
+    /// <summary>An object whose rules can be run on demand.</summary>
+    public interface ICheckRules
+    {
+        void CheckRules();
+        Rules.BrokenRulesCollection GetBrokenRules();
     }
 }
