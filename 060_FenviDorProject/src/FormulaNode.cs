@@ -3,7 +3,6 @@ namespace FenviDor.Project
 	using System.ComponentModel;
     using System.Linq;
     using ICSharpCode.Core;
-    using Csla.Core;
     using Torvoto;
     using Torvoto.Core;
     using Torvoto.I18n;

@@ -8,7 +8,7 @@ using Csla.Core.FieldManager;
 namespace Csla
 {
     [Serializable]
-    public abstract class BusinessBase<T> : Core.BusinessBase, ISavable where T : BusinessBase<T>
+    public abstract class BusinessBase<T> : Core.BusinessBase, ISavable, ICloneable where T : BusinessBase<T>
     {
         [NotUndoable] [NonSerialized] private EventHandler<SavedEventArgs> _saved;
 
@@ -99,6 +99,15 @@ namespace Csla
 
         #endregion
 
-        public override string ToString() => base.ToString();
+        #region Clone
+
+        /// <summary>A deep copy of the object and its children (through serialization).</summary>
+        public virtual T Clone() => (T)GetClone();
+
+        object ICloneable.Clone() => GetClone();
+
+        protected virtual object GetClone() => ObjectCloner.Clone(this);
+
+        #endregion
     }
 }

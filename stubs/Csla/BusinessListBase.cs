@@ -14,7 +14,7 @@ namespace Csla
 {
     [Serializable]
     public abstract class BusinessListBase<T, C> : ObservableCollection<C>, IEditableCollection, IParent, INotifyChildChanged,
-        ISavable, ISupportUndo, IDataPortalTarget
+        ISavable, ISupportUndo, IDataPortalTarget, ICloneable
         where T : BusinessListBase<T, C>
         where C : IEditableBusinessObject
     {
@@ -305,6 +305,13 @@ namespace Csla
         }
 
         #endregion
+
+        /// <summary>A deep copy of the list and its items (through serialization).</summary>
+        public virtual T Clone() => (T)GetClone();
+
+        object ICloneable.Clone() => GetClone();
+
+        protected virtual object GetClone() => ObjectCloner.Clone(this);
 
         #region Save and data portal
 

@@ -29,12 +29,18 @@ namespace Csla
         public Type ObjectType { get; }
     }
 
-    /// <summary>A data portal method of the object threw; the object's exception is InnerException.</summary>
+    /// <summary>
+    /// A data portal method of the object threw. BusinessException is what the method threw; InnerException is the
+    /// CallMethodException of the failed call.
+    /// </summary>
     public class DataPortalException : Exception
     {
-        public DataPortalException(string message, Exception inner) : base(message, inner) { }
+        public DataPortalException(string message, Exception inner, Exception businessException) : base(message, inner)
+        {
+            BusinessException = businessException;
+        }
 
-        public Exception BusinessException => InnerException;
+        public Exception BusinessException { get; }
     }
 
     /// <summary>The hooks the data portal calls on the objects it creates, fetches and updates.</summary>
@@ -134,7 +140,8 @@ namespace Csla
             catch (TargetInvocationException ex)
             {
                 target?.OnException(e, ex.InnerException, child);
-                throw new DataPortalException($"{type.Name}.{methodName} failed: {ex.InnerException?.Message}", ex.InnerException);
+                throw new DataPortalException($"DataPortal.{operation} failed ({ex.InnerException?.Message})",
+                    new Reflection.CallMethodException($"{type.Name}.{methodName} method call failed", ex), ex.InnerException);
             }
             return obj;
         }

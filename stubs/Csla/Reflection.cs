@@ -1,4 +1,5 @@
-// Stand-in for Csla.Reflection.MethodCaller: reads and writes a public property of an object by its name.
+// Stand-in for Csla.Reflection: MethodCaller reads and writes a public property of an object by its name;
+// CallMethodException tells which data portal method failed.
 using System;
 using System.Reflection;
 
@@ -27,5 +28,11 @@ namespace Csla.Reflection
             return obj.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.FlattenHierarchy)
                    ?? throw new MissingMemberException(obj.GetType().FullName, name);
         }
+    }
+
+    /// <summary>A method called by reflection threw; InnerException is the TargetInvocationException.</summary>
+    public class CallMethodException : Exception
+    {
+        public CallMethodException(string message, Exception inner) : base(message, inner) { }
     }
 }

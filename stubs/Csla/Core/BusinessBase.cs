@@ -24,6 +24,7 @@ namespace Csla.Core
         [NotUndoable] private int _editLevelAdded;
         [NotUndoable] private FieldDataManager _fieldManager;
         [NotUndoable] [NonSerialized] private BusinessRules _businessRules;
+        [NotUndoable] private BrokenRulesCollection _brokenRules = new BrokenRulesCollection();
         [NotUndoable] [NonSerialized] private IParent _parent;
         [NotUndoable] [NonSerialized] private int _bypassCount;
         [NotUndoable] [NonSerialized] private EventHandler<ChildChangedEventArgs> _childChanged;
@@ -39,7 +40,7 @@ namespace Csla.Core
 
         private void InitializeBusinessRules()
         {
-            _businessRules = new BusinessRules(this);
+            _businessRules = new BusinessRules(this, _brokenRules);
             AddBusinessRules();
         }
 
@@ -435,12 +436,14 @@ namespace Csla.Core
 
         private const string FieldsKey = "Csla!fields";
         private const string FlagsKey = "Csla!flags";
+        private const string BrokenKey = "Csla!broken";
 
         internal override void CopyStateCore(Dictionary<string, object> state)
         {
             var fields = FieldManager.Fields.ToDictionary(f => f.Name, f => Tuple.Create(f.Value, FieldDataManager.GetSelfDirty(f)));
             state[FieldsKey] = fields;
             state[FlagsKey] = new[] { _isNew, _isDirty, _isDeleted };
+            state[BrokenKey] = new BrokenRulesCollection(_brokenRules);
             foreach (var child in fields.Values.Select(v => v.Item1).OfType<IUndoableObject>())
                 child.CopyState(EditLevel + 1, false);
         }
@@ -472,6 +475,8 @@ namespace Csla.Core
             _isNew = flags[0];
             _isDirty = flags[1];
             _isDeleted = flags[2];
+            _brokenRules.Clear();
+            _brokenRules.AddRange((BrokenRulesCollection)state[BrokenKey]);
             foreach (var child in fields.Values.Select(v => v.Item1).OfType<IUndoableObject>())
                 child.UndoChanges(level, false);
         }

@@ -19,9 +19,9 @@ namespace Csla.Core.FieldManager
             {
                 if (!Registered.TryGetValue(owner, out var list))
                     Registered[owner] = list = new List<IPropertyInfo>();
-                if (list.Any(p => p.Name == info.Name))
-                    throw new InvalidOperationException($"Property {info.Name} is registered twice on {owner}.");
-                list.Add(info);
+                // A second registration of a name (e.g. by a derived class) shares the first one's field.
+                if (list.All(p => p.Name != info.Name))
+                    list.Add(info);
                 return info;
             }
         }
@@ -89,8 +89,21 @@ namespace Csla.Core.FieldManager
     public class FieldDataManager
     {
         private readonly Type _ownerType;
-        private readonly Dictionary<string, IFieldData> _fields = new Dictionary<string, IFieldData>();
+        // A list, not a dictionary: a dictionary is only filled after the owner's [OnDeserialized] callback,
+        // which needs the fields to hook its children again.
+        private readonly List<IFieldData> _list = new List<IFieldData>();
+        [NonSerialized] private Dictionary<string, IFieldData> _index;
         [NonSerialized] private List<IPropertyInfo> _properties;
+
+        private Dictionary<string, IFieldData> _fields
+        {
+            get
+            {
+                if (_index == null || _index.Count != _list.Count)
+                    _index = _list.ToDictionary(f => f.Name);
+                return _index;
+            }
+        }
 
         public FieldDataManager(Type ownerType) { _ownerType = ownerType; }
 
@@ -116,7 +129,10 @@ namespace Csla.Core.FieldManager
             if (_fields.TryGetValue(property.Name, out var data) && data is FieldData<T> typed)
                 return typed;
             var created = new FieldData<T>(property.Name) { Value = data != null ? (T)data.Value : property.DefaultValue };
-            _fields[property.Name] = created;
+            if (data != null)
+                _list.Remove(data);
+            _list.Add(created);
+            _index = null;
             return created;
         }
 
@@ -126,7 +142,8 @@ namespace Csla.Core.FieldManager
             {
                 var type = typeof(FieldData<>).MakeGenericType(property.Type);
                 data = (IFieldData)Activator.CreateInstance(type, property.Name);
-                _fields[property.Name] = data;
+                _list.Add(data);
+                _index = null;
             }
             data.Value = value;
             SetSelfDirty(data, dirty);
@@ -144,23 +161,27 @@ namespace Csla.Core.FieldManager
                 .GetValue(data);
         }
 
-        internal void Remove(string name) => _fields.Remove(name);
+        internal void Remove(string name)
+        {
+            _list.RemoveAll(f => f.Name == name);
+            _index = null;
+        }
 
-        internal IEnumerable<IFieldData> Fields => _fields.Values;
+        internal IEnumerable<IFieldData> Fields => _list;
 
         /// <summary>The values that are business objects or lists of them.</summary>
         public List<object> GetChildren()
         {
-            return _fields.Values.Select(f => f.Value).Where(v => v is IEditableBusinessObject || v is IEditableCollection).ToList();
+            return _list.Select(f => f.Value).Where(v => v is IEditableBusinessObject || v is IEditableCollection).ToList();
         }
 
-        public bool IsDirty() => _fields.Values.Any(f => f.IsDirty);
+        public bool IsDirty() => _list.Any(f => f.IsDirty);
 
-        public bool IsValid() => _fields.Values.All(f => f.IsValid);
+        public bool IsValid() => _list.All(f => f.IsValid);
 
         public void MarkClean()
         {
-            foreach (var f in _fields.Values)
+            foreach (var f in _list)
                 f.MarkClean();
         }
     }

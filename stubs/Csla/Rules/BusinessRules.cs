@@ -67,10 +67,15 @@ namespace Csla.Rules
     {
         private readonly Core.BusinessBase _target;
         private readonly List<IBusinessRule> _rules = new List<IBusinessRule>();
-        private readonly BrokenRulesCollection _broken = new BrokenRulesCollection();
+        private readonly BrokenRulesCollection _broken;
         private bool _running;
 
-        internal BusinessRules(Core.BusinessBase target) { _target = target; }
+        /// <param name="broken">The target's broken rules, kept by the target so they survive cloning and undo.</param>
+        internal BusinessRules(Core.BusinessBase target, BrokenRulesCollection broken)
+        {
+            _target = target;
+            _broken = broken;
+        }
 
         public void AddRule(IBusinessRule rule)
         {
