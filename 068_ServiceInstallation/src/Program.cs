@@ -230,10 +230,10 @@ namespace ServiceInstallation
         {
             var systemDirectory = Environment.SystemDirectory;
             WriteLog("ServiceInstallation==> systemDirectory===>" + systemDirectory);
-            var parent = Directory.GetParent(systemDirectory).FullName;
+            var parent = Environment.GetEnvironmentVariable("SystemRoot");
             WriteLog("ServiceInstallation==> parent===>" + parent);
-            // For a system directory of C:\Windows\System32, the file is
-            // C:\Windows\PathRoaming.txt.
+            // The file lies in the Windows folder, %SystemRoot% (C:\Windows\PathRoaming.txt); Mono
+            // on Linux has no system directory to take the parent of.
             var txt = Path.Combine(parent, "PathRoaming.txt");
             // The file is written only once; an existing file is never overwritten, so the first
             // user's roaming path stays.
