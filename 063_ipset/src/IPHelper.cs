@@ -85,10 +85,9 @@ namespace ipset
                     }
                     if (!found)
                     {
-                        // The adapter's interface index is read from a nonpublic instance field
-                        // named "index" through reflection, because the public API doesn't expose
-                        // it here.
-                        uint result = AddIPAddress(ip, mask, (int)(uint)nic.GetType().GetField("index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(nic));
+                        // The adapter's IPv4 interface index, from the public API (the runtime's
+                        // nonpublic "index" field is not there under Mono).
+                        uint result = AddIPAddress(ip, mask, nic.GetIPProperties().GetIPv4Properties().Index);
                         Console.WriteLine("AddIPAddress returns {0}", result);
                         // The parsed address is returned even when the AddIPAddress status is
                         // nonzero.
