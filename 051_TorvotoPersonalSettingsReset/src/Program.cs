@@ -121,7 +121,7 @@ namespace Torvoto.PersonalSettingsReset
 			if (configuration != null)
 			{
 				// A missing key gives null here, which interpolates as empty text, e.g. "\Studio3"
-				// when CompanyName is absent.
+				// when CompanyName is absent. The separator is the platform's (Mono on Linux takes '/').
 				string companyName = configuration.AppSettings.Settings["CompanyName"]?.Value.ToString();
 				string productName = configuration.AppSettings.Settings["ProductName"]?.Value.ToString();
 				
@@ -129,7 +129,7 @@ namespace Torvoto.PersonalSettingsReset
 				string majorVersion = GetApplicationMajorVersion().ToString();
 
 				// Concat to get the full FStudio LocalSettings Path.
-				applicationName = $@"{companyName}\{productName}{majorVersion}";
+				applicationName = $@"{companyName}{Path.DirectorySeparatorChar}{productName}{majorVersion}";
 			}
 
 			return applicationName;
