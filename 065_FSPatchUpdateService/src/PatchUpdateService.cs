@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ServiceProcess;
 using System.Linq;
 using System.IO;
-using FSPatchUpdate;
+using FSPatchUpdateD;
 using System.Diagnostics;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
@@ -355,7 +355,7 @@ namespace FSPatchUpdateService
                     long read = 0;
                     long contentLen = (long)(httpResponse.Content.Headers.ContentLength.HasValue ? httpResponse.Content.Headers.ContentLength.GetValueOrDefault() : -1);
                     PatchUpdateHelper.WriteLog("Patch Size Length:" + contentLen);
-                    DriveInfo useC = new DriveInfo("C");
+                    DriveInfo useC = new DriveInfo(Path.GetPathRoot(localPath));
                     long useSize = useC.AvailableFreeSpace;
                     PatchUpdateHelper.WriteLog("useSize Length:" + useSize);
                     if (useSize < contentLen * 5)//目前用了5倍空间去下载验证，这是极端情况，真实情况可能没这么大

@@ -1,6 +1,7 @@
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -15,8 +16,8 @@ namespace FSPatchUpdateD
     /// </summary>
     public class CloudServerHelper
     {
-        private static readonly string PatchTokenUri = "https://sso.vendor.example/connect/token";
-        private static readonly string PatchUri = "https://product.vendor.example";
+        private static readonly string PatchTokenUri = ConfigurationManager.AppSettings["PatchTokenUri"] ?? "https://sso.vendor.example/connect/token";
+        private static readonly string PatchUri = ConfigurationManager.AppSettings["PatchUri"] ?? "https://product.vendor.example";
 
         public static ServerTokenModelD GetTokenFromServer()
         {

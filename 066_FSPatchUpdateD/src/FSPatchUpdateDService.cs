@@ -364,7 +364,7 @@ namespace FSPatchUpdateD
                                 fileSize = httpResponse.Content.Headers.ContentLength ?? -1;
                                 PatchUpdateHelper.WriteLog("Patch Size Length:" + fileSize.ToString());
 
-                                DriveInfo drive = new DriveInfo("C");
+                                DriveInfo drive = new DriveInfo(Path.GetPathRoot(localPath));
 
                                 long useSize = drive.AvailableFreeSpace;
                                 PatchUpdateHelper.WriteLog("useSize Length:" + useSize.ToString());

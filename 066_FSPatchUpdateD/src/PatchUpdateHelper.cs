@@ -1,4 +1,4 @@
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using System;
@@ -25,8 +25,10 @@ namespace FSPatchUpdateD
         public static string LocalRoamingPath = string.Empty;
         /// <summary>
         /// 获得应用程序根目录
+        /// The parent of the exe's folder (the base folder ends with a separator on Windows, not
+        /// under mono-service).
         /// </summary>
-        public static readonly string ApplicationRootDirectory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName;
+        public static readonly string ApplicationRootDirectory = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/')).FullName;
 
 
         /// <summary>
@@ -156,12 +158,12 @@ namespace FSPatchUpdateD
         {
             try
             {
-                // The file sits in the Windows directory, the parent of the system directory; only
+                // The file sits in the Windows directory, %SystemRoot%; only
                 // trailing line breaks are trimmed, not spaces.
                 if (string.IsNullOrEmpty(LocalRoamingPath))
                 {
                     //获得漫游目录名称
-                    LocalRoamingPath = File.ReadAllText(Path.Combine(Directory.GetParent(Environment.SystemDirectory).FullName, "PathRoaming.txt"));
+                    LocalRoamingPath = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "PathRoaming.txt"));
                     if(LocalRoamingPath.Contains("\r")|| LocalRoamingPath.Contains("\n"))
                         LocalRoamingPath = LocalRoamingPath.TrimEnd('\r', '\n'); //获取目录末尾去掉\r和\n
                 }
@@ -171,14 +173,14 @@ namespace FSPatchUpdateD
                 {
                     // Falls back to the Windows directory if the roaming folder does not exist;
                     // that fallback is not created here.
-                    rootPath = Path.Combine(Directory.GetParent(Environment.SystemDirectory).FullName, CompanyName, ProductName + "2");
+                    rootPath = Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), CompanyName, ProductName + "2");
                 }
                 return rootPath;
             }
             catch 
             {
                 //返回windows目录
-                return Path.Combine(Directory.GetParent(Environment.SystemDirectory).FullName, CompanyName, ProductName + "2");
+                return Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), CompanyName, ProductName + "2");
             }
         }
 
@@ -472,7 +474,7 @@ namespace FSPatchUpdateD
             try
             {
                 string logMsg = string.Format("{0} :日志记录异常信息:{1}", DateTime.Now, msg) + Environment.NewLine;
-                File.AppendAllText(Path.Combine(Directory.GetParent(Environment.SystemDirectory).FullName, "logService.txt"), logMsg);
+                File.AppendAllText(Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "logService.txt"), logMsg);
             }
             catch
             {
