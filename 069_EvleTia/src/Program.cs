@@ -16,7 +16,7 @@ namespace EvleTia
             get
             {
                 // Resolves to LocalApplicationData\Torvoto\VpnTools for the current user.
-                return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Torvoto\\VpnTools");
+                return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), Path.Combine("Torvoto", "VpnTools"));
             }
         }
 
