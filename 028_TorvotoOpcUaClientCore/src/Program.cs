@@ -63,7 +63,7 @@ namespace Torvoto.Opc.Ua.Client.Core
                     //数据采集器类
 
                     OpcuaNodeSetService op = new OpcuaNodeSetService();
-                    Console.WriteLine(JsonConvert.SerializeObject(op.GetNodeSetDataAsync(endpointUrl)));
+                    Console.WriteLine(JsonConvert.SerializeObject(await op.GetNodeSetDataAsync(endpointUrl)));
                 }
                 else
                 {
