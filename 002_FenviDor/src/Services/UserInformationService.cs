@@ -1,4 +1,3 @@
-using Fs.Commons.Reversible;
 using Newtonsoft.Json;
 using System;
 using System.IO;

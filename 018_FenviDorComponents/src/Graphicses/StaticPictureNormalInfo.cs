@@ -8,7 +8,6 @@ using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Extensions;
 using Torvoto.GraphicsDesign;
-using Torvoto.Reversible.Boxes;
 using FenviDor.Components;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;

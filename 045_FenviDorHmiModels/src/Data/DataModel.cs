@@ -7,7 +7,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Data;
 using FenviDor.Models.HMI;
-using ReversibleAPI;
 using FenviDor.Services.Fs;
 
 

@@ -28,7 +28,6 @@ using NPOI.XSSF.UserModel;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
 using Reversible;
-using Reversible.Undo;
 
 namespace FenviDor.HMI.ImportExportNew
 {

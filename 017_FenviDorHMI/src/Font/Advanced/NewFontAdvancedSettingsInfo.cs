@@ -1,5 +1,4 @@
 using System;
-using ContinuousLinq.Collections;
 using Csla;
 using Csla.Core;
 using Csla.Rules;

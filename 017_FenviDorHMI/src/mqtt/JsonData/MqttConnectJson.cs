@@ -1,5 +1,4 @@
 using System.IO;
-using ContinuousLinq.Collections;
 using FenviDor.Hmi.Mqtt;
 using FenviDor.Hmi.Models.Mqtt;
 using Microsoft.VisualBasic.Devices;

@@ -1,5 +1,4 @@
 using System;
-using ContinuousLinq.Collections;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Mqtt;
 using FenviDor.Hmi.Services;

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
-using Torvoto.Obdetor.Commons.Interfaces.Reversible;
 using FenviDor.Components.Common.OutputSettings;
 using FenviDor.GraphicsDesigner.Presentation.Core.Base;
 using FenviDor.Hmi.Address;

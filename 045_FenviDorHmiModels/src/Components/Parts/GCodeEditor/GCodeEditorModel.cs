@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Flx.Common.Reversible;
 using Torvoto.SF.Transceiver;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.GCodeEditorPart;

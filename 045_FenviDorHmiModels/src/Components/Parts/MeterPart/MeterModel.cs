@@ -16,7 +16,6 @@ using FenviDor.Models.Components.Extensions;
 using FenviDor.Components.Graphicses;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
-using Reversible.Core;
 
 namespace FenviDor.Hmi.Models.Components.Parts.MeterPart
 {

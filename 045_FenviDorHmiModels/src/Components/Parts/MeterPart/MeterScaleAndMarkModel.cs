@@ -10,7 +10,6 @@ using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule.Checkers;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Locating;
-using Reversible.Core;
 
 namespace FenviDor.Hmi.Models.Components.Parts.MeterPart
 {

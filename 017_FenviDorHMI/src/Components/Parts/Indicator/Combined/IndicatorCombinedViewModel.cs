@@ -1,3 +1,4 @@
+using ContinuousLinq;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Combined;
 public class IndicatorCombinedViewModel : ConductorWithModel<object, IndicatorCombinedInfo>.Collection.AllActive, ILocator
 {

@@ -5,7 +5,6 @@ using FenviDor.Hmi.Components.Messages;
 using FenviDor.Models;
 using FenviDor.Service;
 using FenviDor.View;
-using System.Reversible;
 using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.ClipBoard;
 using FenviDor.Ladder;

@@ -1,5 +1,4 @@
 using System;
-using System.Reversible;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;

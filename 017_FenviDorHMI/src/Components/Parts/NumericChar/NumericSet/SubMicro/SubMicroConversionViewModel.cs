@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Reversible;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;

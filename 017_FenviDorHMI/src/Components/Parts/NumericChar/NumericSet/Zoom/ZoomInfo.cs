@@ -7,7 +7,6 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart.NumericSet;
 using FenviDor.Hmi.Device;
 using FenviDor.Models.HMI;
 using FenviDor.Model;
-using System.Reversible;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Common;

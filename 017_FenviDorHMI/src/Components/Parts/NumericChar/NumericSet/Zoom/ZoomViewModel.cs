@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using FenviDor.View;
-using System.Reversible;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Common;

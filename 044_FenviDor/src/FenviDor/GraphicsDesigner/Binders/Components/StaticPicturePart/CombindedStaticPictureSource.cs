@@ -9,7 +9,6 @@ using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using ContinuousLinq.Reactive;
 using System.Linq.Expressions;
 using FenviDor.Components.Graphicses.StaticPicture;
-using ContinuousLinq.Reactive.Watchers;
 using PictureSources;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
