@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using ContinuousLinq.WeakEvents;
 
@@ -24,12 +25,18 @@ namespace ContinuousLinq
         private readonly PropertyPath _itemPath;
         private readonly List<IEnumerable> _sources = new List<IEnumerable>();
         private readonly Dictionary<object, PropertyPathWatcher> _items = new Dictionary<object, PropertyPathWatcher>(ReferenceComparer.Instance);
+        private readonly List<PropertyPathWatcher> _captured = new List<PropertyPathWatcher>();
 
-        /// <summary><paramref name="changed"/> gets the item whose property changed, or null when a collection changed.</summary>
-        public SourceFollower(PropertyPath itemPath, Action<object> changed)
+        /// <summary>
+        /// <paramref name="changed"/> gets the item whose property changed, or null when a collection or a property
+        /// that the expressions read from a captured object (such as this.IncludeError) changed.
+        /// </summary>
+        public SourceFollower(Action<object> changed, params LambdaExpression[] expressions)
         {
-            _itemPath = itemPath;
+            _itemPath = PropertyPath.Of(expressions);
             _changed = changed;
+            foreach (var pair in PropertyPath.OfConstants(expressions))
+                _captured.Add(new PropertyPathWatcher(pair.Value, pair.Key, () => _changed(null)));
         }
 
         public void Follow(IEnumerable source)
@@ -71,6 +78,8 @@ namespace ContinuousLinq
             _sources.Clear();
             foreach (var watcher in _items.Values) watcher.Dispose();
             _items.Clear();
+            foreach (var watcher in _captured) watcher.Dispose();
+            _captured.Clear();
         }
     }
 
@@ -86,7 +95,7 @@ namespace ContinuousLinq
         {
             if (source == null) throw new ArgumentNullException("source");
             Source = source;
-            Follower = new SourceFollower(PropertyPath.Of(expressions), OnChanged);
+            Follower = new SourceFollower(OnChanged, expressions);
             Follower.Follow(source);
         }
 

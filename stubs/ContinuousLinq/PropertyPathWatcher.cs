@@ -42,6 +42,16 @@ namespace ContinuousLinq
             return root;
         }
 
+        /// <summary>The paths that the expressions read from captured objects (this, closures), by object.</summary>
+        public static Dictionary<object, PropertyPath> OfConstants(IEnumerable<LambdaExpression> expressions)
+        {
+            var roots = new Dictionary<object, PropertyPath>(ReferenceComparer.Instance);
+            foreach (var expression in expressions)
+                if (expression != null)
+                    new Finder(null, null) { Constants = roots }.Visit(expression.Body);
+            return roots;
+        }
+
         public object GetValue(object target)
         {
             if (target == null) return null;
@@ -62,6 +72,7 @@ namespace ContinuousLinq
         {
             private readonly PropertyPath _root;
             private readonly ParameterExpression _parameter;
+            public Dictionary<object, PropertyPath> Constants;
 
             public Finder(PropertyPath root, ParameterExpression parameter)
             {
@@ -90,10 +101,18 @@ namespace ContinuousLinq
                     }
                     break;
                 }
-                if (current != _parameter)
+                PropertyPath path;
+                var constant = current as ConstantExpression;
+                if (Constants != null && constant != null && constant.Value != null)
+                {
+                    if (!Constants.TryGetValue(constant.Value, out path))
+                        Constants[constant.Value] = path = new PropertyPath(null);
+                }
+                else if (_parameter != null && current == _parameter)
+                    path = _root;
+                else
                     return base.VisitMember(node);
 
-                var path = _root;
                 for (var i = chain.Count - 1; i >= 0; i--)
                 {
                     PropertyPath child;

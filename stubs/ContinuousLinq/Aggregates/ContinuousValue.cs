@@ -44,7 +44,7 @@ namespace ContinuousLinq.Aggregates
             _source = source;
             _compute = compute;
             _afterChanged = afterChanged;
-            _follower = new SourceFollower(PropertyPath.Of(expressions), item => Refresh());
+            _follower = new SourceFollower(item => Refresh(), expressions);
             _follower.Follow(source);
             Refresh();
         }
