@@ -90,12 +90,12 @@ namespace Reversible
         /// <summary>Begins a transaction inside the current one (or a standalone one) and makes it current.</summary>
         public static Transaction Begin(string name = null, bool isolated = false, bool suppressRecording = false)
         {
-            return Start(new Transaction(_current, name, isolated, suppressRecording, null));
+            return Start(new Transaction(Current, name, isolated, suppressRecording, null));
         }
 
         internal static Transaction BeginIn(UndoRedoSession session, string name, bool isolated)
         {
-            return Start(new Transaction(_current, name, isolated, false, session));
+            return Start(new Transaction(Current, name, isolated, false, session));
         }
 
         private static Transaction Start(Transaction transaction)
@@ -162,7 +162,7 @@ namespace Reversible
         /// <summary>Leaves this transaction: the one that was current before it is current again.</summary>
         public void Exit()
         {
-            if (_current == this) _current = _previous;
+            if (_current == this) _current = OpenPrevious();
         }
 
         /// <summary>Makes this open transaction current again after Exit.</summary>
@@ -224,10 +224,14 @@ namespace Reversible
         private void Finish()
         {
             IsFinished = true;
-            if (_current != this) return;
+            if (_current == this) _current = OpenPrevious();
+        }
+
+        private Transaction OpenPrevious()
+        {
             var previous = _previous;
             while (previous != null && previous.IsFinished) previous = previous._previous;
-            _current = previous;
+            return previous;
         }
 
         private sealed class Scope : IDisposable
