@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Markup;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Extensions;
-using ICSharpCode.WpfDesign.Extensions.DragDrop;
-using ICSharpCode.WpfDesign.PropertyGrid;
 
 namespace FenviDor.GraphicsDesign
 {

@@ -10,7 +10,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Csla;
 using ICSharpCode.Core;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Presentation.Services;

@@ -2,7 +2,6 @@ namespace ArcExtensions
 {
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using ICSharpCode.WpfDesign.Adorners;
-    using ICSharpCode.WpfDesign.Designer.Behaviors;
     using ICSharpCode.WpfDesign.Designer.Extensions;
     using ICSharpCode.WpfDesign.Extensions;
     using System.Windows;

@@ -5,13 +5,11 @@ using System.Windows.Controls;
 
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 using ICSharpCode.WpfDesign.Extensions;
 using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Designer;
 using ICSharpCode.WpfDesign.Designer.Xaml;
 using ICSharpCode.WpfDesign.Designer.Services;
-using ICSharpCode.WpfDesign.PropertyGrid;
 using ICSharpCode.WpfDesign.Designer.Controls;
 
 using ICSharpCode.SharpDevelop.Gui;

@@ -3,7 +3,6 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner;
 using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace DisplayArrange
 {

@@ -1,7 +1,6 @@
 using FenviDor.GraphicsDesigner.Algorithm;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid.Editors;
 using System.Windows;
 
 namespace EllipseAlgorithms

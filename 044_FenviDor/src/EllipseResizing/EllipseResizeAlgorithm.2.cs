@@ -4,7 +4,6 @@ using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner.Algorithm;
 using FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
 namespace EllipseResizing
 {
     #region 椭圆绘制四个象限准确的绘制算法

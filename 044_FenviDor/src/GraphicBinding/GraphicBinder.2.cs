@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using ICSharpCode.WpfDesign;
 using System.Windows;
 using System.ComponentModel;
-using ICSharpCode.WpfDesign.PropertyGrid;
 
 namespace GraphicBinding {
   #region GraphicBinder

@@ -5,7 +5,6 @@ using FenviDor.GraphicsDesign.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
 
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace GraphicsDesignContexts
 {

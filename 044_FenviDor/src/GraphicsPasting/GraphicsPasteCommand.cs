@@ -10,7 +10,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace GraphicsPasting
 {

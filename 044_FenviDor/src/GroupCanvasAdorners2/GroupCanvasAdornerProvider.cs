@@ -1,5 +1,4 @@
 using ICSharpCode.WpfDesign.Extensions;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
 using ICSharpCode.WpfDesign.Adorners;
 using CanvasResizeExtension;
 using Presentation = FenviDor.GraphicsDesigner.Presentation;

@@ -6,7 +6,6 @@ namespace GroupGraphicsCommands
 	using System.Windows;
 	using ICSharpCode.WpfDesign;
 	using ICSharpCode.WpfDesign.Designer.Services;
-	using ICSharpCode.WpfDesign.XamlDom;
 	using FenviDor.GraphicsDesign;
 	using FenviDor.GraphicsDesigner.Presentation.Shapes;
 	using App.Placement;

@@ -4,7 +4,6 @@ using System.Windows;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using ICSharpCode.WpfDesign.Extensions;
-using ICSharpCode.WpfDesign.XamlDom;
 using FenviDor.GraphicsDesigner.Operations.Text;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using Designer.Core;

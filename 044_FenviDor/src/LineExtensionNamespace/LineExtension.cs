@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.PropertyGrid;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Services;
 using ICSharpCode.WpfDesign.Extensions;

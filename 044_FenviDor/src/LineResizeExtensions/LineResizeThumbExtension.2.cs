@@ -6,12 +6,10 @@ namespace LineResizeExtensions
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using ICSharpCode.WpfDesign.XamlDom;
     using ICSharpCode.WpfDesign.Extensions;
     using ICSharpCode.WpfDesign.Designer.Xaml;
     using ICSharpCode.WpfDesign.Designer.Controls;
     using ICSharpCode.WpfDesign.Designer.Extensions;
-    using ICSharpCode.WpfDesign.Designer.Services.Commands;
     using ICSharpCode.WpfDesign.Designer.Services;
     using ICSharpCode.WpfDesign;
     using FenviDor.GraphicsDesigner.Extensions;

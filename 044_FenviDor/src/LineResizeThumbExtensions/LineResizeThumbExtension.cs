@@ -4,7 +4,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using System.Windows;
 using FenviDor.Core.Utils;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid.Editors;
 using ICSharpCode.WpfDesign.Adorners;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
 using FenviDor.GraphicsDesigner.Helpers;

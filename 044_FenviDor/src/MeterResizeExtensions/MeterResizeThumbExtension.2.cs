@@ -1,6 +1,5 @@
 namespace MeterResizeExtensions
 {
-    using ICSharpCode.WpfDesign.Designer.Adorners;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using System.Windows;
     using System.Windows.Forms;

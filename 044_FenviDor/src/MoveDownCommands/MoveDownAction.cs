@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using ICSharpCode.WpfDesign.XamlDom;
 using ICSharpCode.SharpDevelop.Gui;
 using FenviDor.GraphicsDesigner;
 using PlacementActions;

@@ -9,7 +9,7 @@ using ICSharpCode.WpfDesign;
 using LayoutFramework;
 using PlacementOperations;
 
-namespace PlacementAlignment
+namespace PlacementAlignments
 {
     /// <summary>
     /// 选择服务

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Widgets;
 using Reversible;
 using FenviDor.GraphicsDesigner;
 using App.Placement;

@@ -4,7 +4,6 @@ using System.Windows;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.PropertyGrid;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Services;
 using ICSharpCode.WpfDesign.Extensions;

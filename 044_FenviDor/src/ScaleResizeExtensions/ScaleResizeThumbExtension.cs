@@ -1,7 +1,6 @@
 using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using Presentation = FenviDor.GraphicsDesigner.Presentation;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
 using ScalingOperations;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

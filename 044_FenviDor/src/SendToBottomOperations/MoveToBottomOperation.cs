@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Widgets;
 using Reversible;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;

@@ -2,7 +2,6 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
 using ResizeOperations3;
 
 namespace StaticPictureResizeExtensions

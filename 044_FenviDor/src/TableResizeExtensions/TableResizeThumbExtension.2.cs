@@ -3,7 +3,6 @@ using FenviDor.GraphicsDesigner.Operations.Resize;
 using Presentation = FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
 
 namespace TableResizeExtensions
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace WpfElementExtensions
 {

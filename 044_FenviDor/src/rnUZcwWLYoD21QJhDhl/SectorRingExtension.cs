@@ -4,7 +4,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.PropertyGrid;
 using EllipseExtensionNamespace;
 using EHu7dB9lIpPD9lkHyhA;
 using SHXeLYWMuYurqeArNuf;

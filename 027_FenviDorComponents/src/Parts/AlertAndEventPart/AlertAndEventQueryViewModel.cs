@@ -4,8 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using ICSharpCode.Core.WinForms;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
 using ICSharpCode.WpfDesign.Designer.Services;
 using FenviDor.Components.Helper;
 using FenviDor.Language.Project.Components.Parts.AlertAndEventPart.AlertAndEventQuery;

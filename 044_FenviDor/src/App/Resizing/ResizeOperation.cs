@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;

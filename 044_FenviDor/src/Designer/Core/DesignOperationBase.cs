@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using App.Placement;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
 
 namespace Designer.Core
 {

@@ -3,7 +3,6 @@ using System;
 using ICSharpCode.WpfDesign.Designer.Services;
 using System.Windows;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace Designer.Tools{
     /// <summary>

@@ -17,7 +17,6 @@ using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Core.Shapes;
 using FenviDor.Models;
 using ICSharpCode.WpfDesign.Designer.Extensions;
-using ICSharpCode.WpfDesign.Designer.UIExtensions;
 using ICSharpCode.WpfDesign.Extensions;
 using AttachedProperties;
 using ComponentLocking;

@@ -14,7 +14,6 @@ namespace FenviDor.GraphicsDesigner {
     using ICSharpCode.WpfDesign.Designer.Xaml;
     using FenviDor.GraphicsDesigner.Extensions.Zoom;
     using ICSharpCode.WpfDesign.Designer;
-    using ICSharpCode.WpfDesign.Designer.PropertyGrid;
     using ICSharpCode.WpfDesign.Designer.Services;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using FenviDor.GraphicsDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 using ICSharpCode.WpfDesign.Designer;
 using System.Windows;
 using FenviDor.Components.Graphicses;

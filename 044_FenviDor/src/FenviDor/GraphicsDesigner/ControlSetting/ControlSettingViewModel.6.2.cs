@@ -23,7 +23,6 @@ using FenviDor.Components.Parts.WindowSelectorPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.Components.Parts.RecipePart;
 using FenviDor.Hmi.Components.Parts;
-using ICSharpCode.WpfDesign.PropertyGrid;
 using Csla.Core;
 using FenviDor.Services;
 

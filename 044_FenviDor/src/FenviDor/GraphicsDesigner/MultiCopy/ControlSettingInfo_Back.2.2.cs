@@ -20,7 +20,6 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
     using FenviDor.Model;
     using FenviDor.Models.HMI;
     using FenviDor.Reference;
-    using ICSharpCode.WpfDesign.XamlDom;
 
     /// <summary>
     /// 控制设置信息。

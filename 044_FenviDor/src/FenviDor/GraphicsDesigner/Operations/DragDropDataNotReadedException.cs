@@ -2,7 +2,6 @@ using FenviDor.GraphicsDesigner;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
 using ICSharpCode.WpfDesign.Designer.Services;
-using ICSharpCode.WpfDesign.XamlDom;
 using System;
 using System.Windows;
 using System.Windows.Controls;

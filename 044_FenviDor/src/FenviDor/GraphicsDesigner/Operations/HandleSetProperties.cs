@@ -2,8 +2,6 @@ using System.Windows;
 
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.WpfDesign;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
-using ICSharpCode.WpfDesign.XamlDom;
 using FenviDor.Commons;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi;

@@ -3,13 +3,11 @@ using System.Windows;
 using System.Windows.Media;
 using ICSharpCode.WpfDesign.Designer;
 using ICSharpCode.WpfDesign.Extensions;
-using ICSharpCode.WpfDesign.XamlDom;
 
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesigner.Controls;
 using System.Runtime.Remoting.Messaging;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using ICSharpCode.WpfDesign.Designer.Core.CodeComponents;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using ElementLayout;
 using RotatedAdornerPlacements;

@@ -6,7 +6,6 @@ using ICSharpCode.WpfDesign;
 using System.Windows;
 using System.Windows.Input;
 using FenviDor.GraphicsDesign;
-using ICSharpCode.WpfDesign.XamlDom;
 
 namespace FenviDor.GraphicsDesigner.Tools
 {

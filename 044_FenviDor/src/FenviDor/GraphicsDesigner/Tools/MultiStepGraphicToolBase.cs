@@ -8,7 +8,6 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Gestures;
 using FenviDor.GraphicsDesigner.Operations;
-using ICSharpCode.WpfDesign.Services;
 using FenviDor.Hmi.Locating;
 
 namespace FenviDor.GraphicsDesigner.Tools

@@ -5,7 +5,6 @@ using FenviDor.Models.Presentation;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.Xaml;
 using Newtonsoft.Json;
 using System.Windows;
 

@@ -3,7 +3,6 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     using FenviDor.GraphicsDesigner.Presentation.UndoRedo;
 
     using ICSharpCode.Core;
-    using ICSharpCode.WpfDesign.Designer.PropertyGrid.Converters;
 
     public class ToTopCommand : AbstractMenuCommand
     {

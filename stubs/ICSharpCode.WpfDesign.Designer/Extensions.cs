@@ -1,0 +1,100 @@
+// Stand-in for the IDE host's WPF designer (ICSharpCode.WpfDesign.Designer.Extensions): the placement behaviors
+// of containers and the default extensions that the add-in's own ones override.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using ICSharpCode.WpfDesign.Adorners;
+using ICSharpCode.WpfDesign.Extensions;
+
+namespace ICSharpCode.WpfDesign.Designer.Extensions
+{
+    /// <summary>
+    /// Places the children of a container: their bounds are the design item properties Left, Top, Width and Height
+    /// (the component's own properties where it has them, else kept on the design item).
+    /// </summary>
+    public class DefaultPlacementBehavior : BehaviorExtension, IPlacementBehavior
+    {
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            ExtendedItem.AddBehavior(typeof(IPlacementBehavior), this);
+        }
+
+        public virtual bool CanPlace(ICollection<DesignItem> childItems, PlacementType type, PlacementAlignment position)
+        {
+            return true;
+        }
+
+        public virtual void BeginPlacement(PlacementOperation operation) { }
+
+        public virtual void EndPlacement(PlacementOperation operation) { }
+
+        static double Read(DesignItem item, string name)
+        {
+            var v = item.Properties[name].ValueOnInstance;
+            return v is double && !double.IsNaN((double)v) ? (double)v : 0;
+        }
+
+        public virtual Rect GetPosition(PlacementOperation operation, DesignItem item)
+        {
+            return new Rect(Read(item, "Left"), Read(item, "Top"), Read(item, "Width"), Read(item, "Height"));
+        }
+
+        public virtual void BeforeSetPosition(PlacementOperation operation) { }
+
+        public virtual void SetPosition(PlacementInformation info)
+        {
+            var b = info.Bounds;
+            var p = info.Item.Properties;
+            if (Read(info.Item, "Left") != b.Left) p["Left"].SetValue(b.Left);
+            if (Read(info.Item, "Top") != b.Top) p["Top"].SetValue(b.Top);
+            if (Read(info.Item, "Width") != b.Width) p["Width"].SetValue(b.Width);
+            if (Read(info.Item, "Height") != b.Height) p["Height"].SetValue(b.Height);
+        }
+
+        public virtual void LeaveContainer(PlacementOperation operation) { }
+
+        public virtual void EnterContainer(PlacementOperation operation) { }
+    }
+
+    /// <summary>Places the children of a canvas by Canvas.Left and Canvas.Top.</summary>
+    public class CanvasPlacementSupport : DefaultPlacementBehavior
+    {
+        public override Rect GetPosition(PlacementOperation operation, DesignItem item)
+        {
+            var e = item.View as FrameworkElement;
+            if (e == null) return base.GetPosition(operation, item);
+            double left = Canvas.GetLeft(e), top = Canvas.GetTop(e);
+            return new Rect(double.IsNaN(left) ? 0 : left, double.IsNaN(top) ? 0 : top, e.ActualWidth, e.ActualHeight);
+        }
+
+        public override void SetPosition(PlacementInformation info)
+        {
+            var e = info.Item.View as FrameworkElement;
+            if (e == null) { base.SetPosition(info); return; }
+            var b = info.Bounds;
+            if (info.Operation.Type == PlacementType.Resize || info.Operation.Type == PlacementType.AddItem)
+            {
+                info.Item.Properties[FrameworkElement.WidthProperty].SetValue(b.Width);
+                info.Item.Properties[FrameworkElement.HeightProperty].SetValue(b.Height);
+            }
+        }
+    }
+
+    /// <summary>Canvas placement with snap lines.</summary>
+    public class SnaplinePlacementBehavior : CanvasPlacementSupport { }
+
+    /// <summary>The default resize thumbs of a selected element.</summary>
+    [ExtensionFor(typeof(FrameworkElement))]
+    public class ResizeThumbExtension : SelectionAdornerProvider { }
+
+    /// <summary>The default size display of the primary selection.</summary>
+    [ExtensionFor(typeof(FrameworkElement))]
+    public class SizeDisplayExtension : PrimarySelectionAdornerProvider { }
+
+    /// <summary>The default selection of a panel's children by the pointer tool.</summary>
+    [ExtensionFor(typeof(Panel))]
+    public class PanelSelectionHandler : BehaviorExtension { }
+}

@@ -1,0 +1,171 @@
+// Stand-in for the IDE host's WPF designer (ICSharpCode.WpfDesign.Designer.Services): the undo stack that the
+// change groups of a design context end in, and the click-or-drag mouse gesture of the pointer tool.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+
+namespace ICSharpCode.WpfDesign.Designer.Services
+{
+    /// <summary>What an undo step says of itself.</summary>
+    public interface IUndoAction
+    {
+        string Title { get; }
+        ICollection<DesignItem> AffectedElements { get; }
+    }
+
+    /// <summary>One undo step: done, undone, and maybe merged with the step before.</summary>
+    public interface ITransactionItem : IUndoAction
+    {
+        void Do();
+        void Undo();
+        bool MergeWith(ITransactionItem other);
+    }
+
+    public class TransactionItemEventArgs : EventArgs
+    {
+        public TransactionItemEventArgs(ITransactionItem item) { Item = item; }
+        public ITransactionItem Item { get; private set; }
+    }
+
+    /// <summary>The undo and redo stacks of a design context: its committed change groups and the steps executed here.</summary>
+    public class UndoService
+    {
+        readonly Stack<ITransactionItem> undoStack = new Stack<ITransactionItem>();
+        readonly Stack<ITransactionItem> redoStack = new Stack<ITransactionItem>();
+        readonly Dictionary<ChangeGroup, GroupItem> open = new Dictionary<ChangeGroup, GroupItem>();
+
+        public UndoService() { }
+
+        internal UndoService(DesignContext context)
+        {
+            context.GroupOpened += g =>
+            {
+                var item = new GroupItem(g);
+                open[g] = item;
+                if (TransactionStarted != null) TransactionStarted(this, new TransactionItemEventArgs(item));
+            };
+            context.GroupClosed += (g, committed) =>
+            {
+                GroupItem item;
+                if (!open.TryGetValue(g, out item)) return;
+                open.Remove(g);
+                if (committed)
+                {
+                    Push(item);
+                    if (TransactionCommited != null) TransactionCommited(this, new TransactionItemEventArgs(item));
+                }
+                else if (TransactionAborted != null) TransactionAborted(this, new TransactionItemEventArgs(item));
+            };
+        }
+
+        public event EventHandler<TransactionItemEventArgs> TransactionStarted;
+        public event EventHandler<TransactionItemEventArgs> TransactionCommited;
+        public event EventHandler<TransactionItemEventArgs> TransactionAborted;
+
+        public bool CanUndo { get { return undoStack.Count > 0; } }
+        public bool CanRedo { get { return redoStack.Count > 0; } }
+
+        /// <summary>Does the step and puts it on the undo stack.</summary>
+        public void Execute(ITransactionItem item)
+        {
+            item.Do();
+            Push(item);
+        }
+
+        void Push(ITransactionItem item)
+        {
+            if (!(undoStack.Count > 0 && undoStack.Peek().MergeWith(item))) undoStack.Push(item);
+            redoStack.Clear();
+        }
+
+        public void Undo()
+        {
+            if (!CanUndo) throw new InvalidOperationException("Nothing to undo.");
+            var item = undoStack.Pop();
+            item.Undo();
+            redoStack.Push(item);
+        }
+
+        public void Redo()
+        {
+            if (!CanRedo) throw new InvalidOperationException("Nothing to redo.");
+            var item = redoStack.Pop();
+            item.Do();
+            undoStack.Push(item);
+        }
+
+        /// <summary>A committed change group as an undo step.</summary>
+        sealed class GroupItem : ITransactionItem
+        {
+            readonly ChangeGroup group;
+            public GroupItem(ChangeGroup group) { this.group = group; }
+            public string Title { get { return group.Title; } }
+            public ICollection<DesignItem> AffectedElements { get { return group.AffectedItems; } }
+            public void Do() { group.Redo(); }
+            public void Undo() { group.Undo(); }
+            public bool MergeWith(ITransactionItem other) { return false; }
+        }
+    }
+
+    /// <summary>A mouse gesture on the design panel that is a click, or a drag once the mouse has moved far enough.</summary>
+    public abstract class ClickOrDragMouseGesture
+    {
+        protected ObraFenPanel designPanel;
+        protected ServiceContainer services;
+        protected IInputElement positionRelativeTo;
+        protected Point startPoint;
+        protected bool hasDragStarted;
+
+        /// <summary>Starts the gesture on a mouse down: follows the mouse until it is released.</summary>
+        public void Start(ObraFenPanel designPanel, MouseButtonEventArgs e)
+        {
+            this.designPanel = designPanel;
+            services = designPanel.Context.Services;
+            if (positionRelativeTo == null) positionRelativeTo = designPanel;
+            startPoint = e.GetPosition(positionRelativeTo);
+            designPanel.MouseMove += OnMouseMove;
+            designPanel.MouseLeftButtonUp += OnMouseUp;
+            designPanel.LostMouseCapture += OnLostMouseCapture;
+            designPanel.CaptureMouse();
+            OnStarted(e);
+        }
+
+        protected virtual void OnStarted(MouseButtonEventArgs e) { }
+
+        protected virtual void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (hasDragStarted) return;
+            var v = e.GetPosition(positionRelativeTo) - startPoint;
+            if (Math.Abs(v.X) >= SystemParameters.MinimumHorizontalDragDistance || Math.Abs(v.Y) >= SystemParameters.MinimumVerticalDragDistance)
+            {
+                hasDragStarted = true;
+                OnDragStarted(e);
+            }
+        }
+
+        protected virtual void OnDragStarted(MouseEventArgs e) { }
+
+        protected virtual void OnMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            Stop();
+        }
+
+        void OnLostMouseCapture(object sender, MouseEventArgs e) { Stop(); }
+
+        protected void Stop()
+        {
+            if (designPanel == null) return;
+            var panel = designPanel;
+            designPanel = null;
+            panel.MouseMove -= OnMouseMove;
+            panel.MouseLeftButtonUp -= OnMouseUp;
+            panel.LostMouseCapture -= OnLostMouseCapture;
+            panel.ReleaseMouseCapture();
+            OnStopped();
+        }
+
+        protected virtual void OnStopped() { }
+    }
+}
