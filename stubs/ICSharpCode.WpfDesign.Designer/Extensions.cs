@@ -94,6 +94,21 @@ namespace ICSharpCode.WpfDesign.Designer.Extensions
     [ExtensionFor(typeof(FrameworkElement))]
     public class SizeDisplayExtension : PrimarySelectionAdornerProvider { }
 
+    /// <summary>The default handles from the primary selection to the sides of its container.</summary>
+    [ExtensionFor(typeof(FrameworkElement))]
+    public class CanvasPositionExtension : PrimarySelectionAdornerProvider { }
+
+    /// <summary>Edits a text in place on the design surface; the stand-in starts no edit, so there is none to abort.</summary>
+    [ExtensionFor(typeof(TextBlock))]
+    public class InPlaceEditorExtension : PrimarySelectionAdornerProvider
+    {
+        public void AbortEdit() { }
+    }
+
+    /// <summary>Creates the panels the designer adds.</summary>
+    [ExtensionFor(typeof(Panel))]
+    public class PanelInstanceFactory : CustomInstanceFactory { }
+
     /// <summary>The default selection of a panel's children by the pointer tool.</summary>
     [ExtensionFor(typeof(Panel))]
     public class PanelSelectionHandler : BehaviorExtension { }

@@ -21,8 +21,6 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         {
             if (!assemblies.Contains(assembly)) assemblies.Add(assembly);
         }
-
-        public IList<Assembly> Assemblies { get { return assemblies; } }
     }
 
     /// <summary>How a XAML document is loaded into the designer.</summary>

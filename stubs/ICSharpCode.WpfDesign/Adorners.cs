@@ -154,9 +154,11 @@ namespace ICSharpCode.WpfDesign.Adorners
     }
 
     /// <summary>Adorners of the selected items.</summary>
+    [ExtensionServer(typeof(SelectedItemsExtensionServer))]
     public abstract class SelectionAdornerProvider : AdornerProvider { }
 
     /// <summary>Adorners of the primary selection.</summary>
+    [ExtensionServer(typeof(PrimarySelectionExtensionServer))]
     public abstract class PrimarySelectionAdornerProvider : AdornerProvider { }
 
     /// <summary>Adorners shown whether selected or not.</summary>

@@ -34,14 +34,8 @@ namespace ICSharpCode.WpfDesign
         public DesignContext Context { get; private set; }
         public ServiceContainer Services { get { return Context.Services; } }
         public DesignItem Parent { get; internal set; }
-        public DesignItemProperty ParentProperty { get; internal set; }
+        internal DesignItemProperty ParentProperty { get; set; }
         public DesignItemPropertyCollection Properties { get; private set; }
-
-        public string Name
-        {
-            get { return Properties["Name"].ValueOnInstance as string; }
-            set { Properties["Name"].SetValue(value); }
-        }
 
         /// <summary>The property that holds the children: the component's [ContentProperty], else "Children".</summary>
         public string ContentPropertyName
@@ -113,17 +107,16 @@ namespace ICSharpCode.WpfDesign
             DependencyProperty = dependencyProperty;
         }
 
-        public DesignItem DesignItem { get; private set; }
-        public string Name { get; private set; }
-        public DependencyProperty DependencyProperty { get; private set; }
-        public bool IsSet { get { return isSet; } }
+        internal DesignItem DesignItem { get; private set; }
+        internal string Name { get; private set; }
+        internal DependencyProperty DependencyProperty { get; private set; }
 
         PropertyInfo ClrProperty
         {
             get { var c = DesignItem.Component; return c == null ? null : c.GetType().GetProperty(Name); }
         }
 
-        public Type ReturnType
+        Type ReturnType
         {
             get
             {
@@ -252,15 +245,13 @@ namespace ICSharpCode.WpfDesign
             Outer = outer;
         }
 
-        public string Title { get; set; }
-        public ICollection<DesignItem> AffectedItems { get; private set; }
-        public bool IsCommitted { get; private set; }
+        internal string Title { get; private set; }
+        internal ICollection<DesignItem> AffectedItems { get; private set; }
 
         public void Commit()
         {
             if (closed) return;
             closed = true;
-            IsCommitted = true;
             context.Close(this, true);
         }
 

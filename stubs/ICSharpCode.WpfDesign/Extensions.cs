@@ -107,6 +107,43 @@ namespace ICSharpCode.WpfDesign.Extensions
         public override bool ShouldApplyExtensions(DesignItem extendedItem) { return true; }
     }
 
+    /// <summary>Applies its extensions to the primary selection, and moves them when it changes.</summary>
+    public class PrimarySelectionExtensionServer : DefaultExtensionServer
+    {
+        DesignItem primary;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            Services.Selection.PrimarySelectionChanged += (s, e) =>
+            {
+                var old = primary;
+                primary = Services.Selection.PrimarySelection;
+                ReapplyExtensions(new[] { old, primary });
+            };
+        }
+
+        public override bool ShouldApplyExtensions(DesignItem extendedItem)
+        {
+            return Services.Selection.PrimarySelection == extendedItem;
+        }
+    }
+
+    /// <summary>Applies its extensions to the selected items, and follows the selection.</summary>
+    sealed class SelectedItemsExtensionServer : DefaultExtensionServer
+    {
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            Services.Selection.SelectionChanged += (s, e) => ReapplyExtensions(e.Items);
+        }
+
+        public override bool ShouldApplyExtensions(DesignItem extendedItem)
+        {
+            return Services.Selection.IsComponentSelected(extendedItem);
+        }
+    }
+
     /// <summary>Creates the extensions of the registered designer assemblies for the items of a design context.</summary>
     public sealed class ExtensionManager
     {

@@ -76,8 +76,6 @@ namespace ICSharpCode.WpfDesign
         {
             var items = placedItems.ToArray();
             Type = type;
-            var parent = items.Length > 0 ? items[0].Parent : null;
-            CurrentContainer = parent;
             CurrentContainerBehavior = GetPlacementBehavior(items);
             foreach (var item in items) this.placedItems.Add(new PlacementInformation(item, this));
             if (items.Length > 0) changeGroup = items[0].Context.OpenGroup(type.ToString(), items);
@@ -90,10 +88,8 @@ namespace ICSharpCode.WpfDesign
         }
 
         public PlacementType Type { get; private set; }
-        public DesignItem CurrentContainer { get; private set; }
         public IPlacementBehavior CurrentContainerBehavior { get; private set; }
         public ICollection<PlacementInformation> PlacedItems { get { return placedItems; } }
-        public bool IsAborted { get; private set; }
 
         public static PlacementOperation Start(ICollection<DesignItem> placedItems, PlacementType type)
         {
@@ -158,7 +154,6 @@ namespace ICSharpCode.WpfDesign
         {
             if (done) return;
             done = true;
-            IsAborted = true;
             if (CurrentContainerBehavior != null) CurrentContainerBehavior.EndPlacement(this);
             if (changeGroup != null) changeGroup.Abort();
             if (outerGroup != null) outerGroup.Abort();
