@@ -14,6 +14,7 @@ namespace ICSharpCode.WpfDesign.Designer.Extensions
     /// Places the children of a container: their bounds are the design item properties Left, Top, Width and Height
     /// (the component's own properties where it has them, else kept on the design item).
     /// </summary>
+    [ExtensionFor(typeof(Panel))]
     public class DefaultPlacementBehavior : BehaviorExtension, IPlacementBehavior
     {
         protected override void OnInitialized()
@@ -59,7 +60,11 @@ namespace ICSharpCode.WpfDesign.Designer.Extensions
         public virtual void EnterContainer(PlacementOperation operation) { }
     }
 
-    /// <summary>Places the children of a canvas by Canvas.Left and Canvas.Top.</summary>
+    /// <summary>
+    /// Reads the bounds of a canvas child from Canvas.Left, Canvas.Top and its size, and sets its size; the add-in's
+    /// own canvas placement, which overrides this one, writes Canvas.Left and Canvas.Top.
+    /// </summary>
+    [ExtensionFor(typeof(Canvas), OverrideExtension = typeof(DefaultPlacementBehavior))]
     public class CanvasPlacementSupport : DefaultPlacementBehavior
     {
         public override Rect GetPosition(PlacementOperation operation, DesignItem item)

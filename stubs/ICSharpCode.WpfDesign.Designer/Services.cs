@@ -36,8 +36,6 @@ namespace ICSharpCode.WpfDesign.Designer.Services
         readonly Stack<ITransactionItem> redoStack = new Stack<ITransactionItem>();
         readonly Dictionary<ChangeGroup, GroupItem> open = new Dictionary<ChangeGroup, GroupItem>();
 
-        public UndoService() { }
-
         internal UndoService(DesignContext context)
         {
             context.GroupOpened += g =>

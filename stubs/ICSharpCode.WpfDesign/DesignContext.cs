@@ -14,11 +14,10 @@ namespace ICSharpCode.WpfDesign
         ChangeGroup openGroup;
         bool replaying;
 
-        public DesignContext()
+        protected DesignContext()
         {
             Services = new ServiceContainer();
             Services.AddService(typeof(ISelectionService), new SelectionService());
-            Services.AddService(typeof(IComponentService), new ComponentService(this));
         }
 
         public ServiceContainer Services { get; private set; }
@@ -168,27 +167,6 @@ namespace ICSharpCode.WpfDesign
     {
         DesignItem GetDesignItem(object component);
         DesignItem RegisterComponentForDesigner(object component);
-    }
-
-    sealed class ComponentService : IComponentService
-    {
-        readonly DesignContext context;
-        readonly Dictionary<object, DesignItem> items = new Dictionary<object, DesignItem>();
-
-        public ComponentService(DesignContext context) { this.context = context; }
-
-        public DesignItem GetDesignItem(object component)
-        {
-            DesignItem item;
-            return component != null && items.TryGetValue(component, out item) ? item : null;
-        }
-
-        public DesignItem RegisterComponentForDesigner(object component)
-        {
-            var item = GetDesignItem(component);
-            if (item == null) items.Add(component, item = new DesignItem(context, component));
-            return item;
-        }
     }
 
     /// <summary>The tools of the designer: the current one and the pointer.</summary>

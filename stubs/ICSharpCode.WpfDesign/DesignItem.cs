@@ -98,7 +98,6 @@ namespace ICSharpCode.WpfDesign
     {
         readonly List<DesignItem> collectionElements = new List<DesignItem>();
         object value;
-        bool isSet;
 
         internal DesignItemProperty(DesignItem owner, string name, DependencyProperty dependencyProperty)
         {
@@ -158,27 +157,43 @@ namespace ICSharpCode.WpfDesign
 
         public void SetValue(object newValue)
         {
-            var oldIsSet = isSet;
-            var oldValue = value;
-            var oldInstance = ValueOnInstance;
-            Apply(newValue, true);
-            DesignItem.Context.Record(() => { Apply(oldInstance, oldIsSet); value = oldValue; }, () => Apply(newValue, true));
+            var undo = Snapshot();
+            Apply(newValue);
+            DesignItem.Context.Record(undo, () => Apply(newValue));
         }
 
+        /// <summary>Clears the value the designer set on the component (and the one kept here).</summary>
         public void Reset()
         {
-            if (!isSet) return;
-            var oldValue = value;
-            var oldInstance = ValueOnInstance;
+            var undo = Snapshot();
             var d = DesignItem.Component as DependencyObject;
             if (DependencyProperty != null && d != null) d.ClearValue(DependencyProperty);
             value = null;
-            isSet = false;
             DesignItem.OnPropertyChanged(Name);
-            DesignItem.Context.Record(() => { Apply(oldInstance, true); value = oldValue; }, Reset);
+            DesignItem.Context.Record(undo, Reset);
         }
 
-        void Apply(object newValue, bool set)
+        /// <summary>An action that puts back the value as it is now.</summary>
+        Action Snapshot()
+        {
+            var oldValue = value;
+            var c = DesignItem.Component;
+            var d = c as DependencyObject;
+            var p = ClrProperty;
+            bool isDependency = DependencyProperty != null && d != null;
+            bool isClr = !isDependency && p != null && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0;
+            object old = isDependency ? d.ReadLocalValue(DependencyProperty) : isClr ? p.GetValue(c, null) : null;
+            return () =>
+            {
+                if (isDependency && old == DependencyProperty.UnsetValue) d.ClearValue(DependencyProperty);
+                else if (isDependency && !(old is Expression)) d.SetValue(DependencyProperty, old);
+                else if (isClr) p.SetValue(c, old, null);
+                value = oldValue;
+                DesignItem.OnPropertyChanged(Name);
+            };
+        }
+
+        void Apply(object newValue)
         {
             var item = newValue as DesignItem;
             var instance = item != null ? item.Component : newValue;
@@ -188,7 +203,6 @@ namespace ICSharpCode.WpfDesign
             if (DependencyProperty != null && d != null) d.SetValue(DependencyProperty, instance);
             else if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(c, instance, null);
             value = item != null ? (object)item : instance;
-            isSet = set;
             if (item != null) { item.Parent = DesignItem; item.ParentProperty = this; }
             DesignItem.OnPropertyChanged(Name);
         }

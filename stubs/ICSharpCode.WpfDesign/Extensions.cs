@@ -171,7 +171,7 @@ namespace ICSharpCode.WpfDesign.Extensions
                 .Cast<ExtensionForAttribute>().Any(a => a.DesignedItemType.IsAssignableFrom(componentType))).ToList();
             var overridden = matching.SelectMany(t => t.GetCustomAttributes(typeof(ExtensionForAttribute), false)
                 .Cast<ExtensionForAttribute>().Where(a => a.OverrideExtension != null).Select(a => a.OverrideExtension)).ToList();
-            return matching.Where(t => !overridden.Any(o => o.IsAssignableFrom(t)));
+            return matching.Where(t => !overridden.Contains(t));
         }
 
         ExtensionServer ServerOf(Type extensionType)
