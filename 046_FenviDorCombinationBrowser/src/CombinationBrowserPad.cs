@@ -13,7 +13,6 @@ using Torvoto.Universe.Snapshot;
 using Torvoto.Presentation;
 using FenviDor.Library;
 using FenviDor.Runtime;
-using ICSharpCode.SharpDevelop.Dom;
 using FenviDor.Commands;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Flexcells.Plugins;

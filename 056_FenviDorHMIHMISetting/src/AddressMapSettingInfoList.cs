@@ -5,7 +5,6 @@ using Torvoto.Infrastructure;
 using FenviDor.Hmi.Models.AddrMap;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
-using ICSharpCode.SharpDevelop.Widgets;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -25,7 +25,6 @@ using FenviDor;
 using IButtonAlias = FenviDor.IButtonAlias;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
-using ICSharpCode.SharpDevelop.Dom;
 using FenviDor.Library.Utilities;
 
 

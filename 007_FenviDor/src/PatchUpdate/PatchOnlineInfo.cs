@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using FenviDor.Basic;
 using FenviDor.Services.Fs;
 using HmiDefinition;
-using Formatter = ICSharpCode.Core.Formatter;
 using System.Threading.Tasks;
 using System.Windows;
 using FenviDor.Services.Lib;

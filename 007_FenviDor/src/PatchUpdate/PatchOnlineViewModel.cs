@@ -26,10 +26,7 @@ using FenviDor.Services.Ui;
 using FenviDor.UI.Win;
 using FenviDor.Window.MessageService;
 using ICSharpCode.Core;
-using ICSharpCode.SharpDevelop.Refactoring;
 using Newtonsoft.Json;
-using Formatting=ICSharpCode.SharpDevelop.Refactoring.Formatting;
-using Formatter=ICSharpCode.Core.Formatter;
 using LoggingService=FenviDor.Services.Fs.LoggingService;
 using Task = System.Threading.Tasks.Task;
 

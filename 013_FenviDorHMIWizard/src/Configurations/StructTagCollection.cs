@@ -8,7 +8,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.DeviceTag;
 using ICSharpCode.SharpDevelop.Project;
 using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Workbench;
 using FenviDor.Services.Fs;
 using FenviDor.Asynchronous;
 using FenviDor.Core.Project.Service.AddressInfoService;
@@ -18,7 +17,6 @@ using FenviDor.Hmi.Device.Configuration;
 using Csla;
 using Microsoft.Win32;
 using XFrame;
-using ICSharpCode.SharpDevelop.Dom;
 using FenviDor.Core.Project.Services.DeviceStructTag;
 using Torvoto.Core.I18n;
 

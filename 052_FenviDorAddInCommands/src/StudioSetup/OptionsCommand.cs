@@ -1,6 +1,5 @@
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
-using ICSharpCode.SharpDevelop.Gui.OptionPanels;
 using FenviDor.Basic;
 using FenviDor.Services.Fs;
 using System.Windows.Media;

@@ -1,5 +1,4 @@
 using ICSharpCode.Core;
-using ICSharpCode.SharpDevelop.Project.Commands;
 
 namespace FenviDor.Hmi.Controls.OpenFileFoder
 {

@@ -18,7 +18,6 @@ using System.Windows.Forms;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using Csla;
-using ICSharpCode.SharpDevelop.Widgets.SearchAndReplace;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Office.Excels;
 using FenviDor.Models;

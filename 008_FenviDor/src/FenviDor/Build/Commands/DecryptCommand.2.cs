@@ -9,14 +9,8 @@ using FenviDor.Hmi.Services;
 using FenviDor.Options;
 using FenviDor.Project;
 using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Bookmarks;
-using ICSharpCode.SharpDevelop.Commands;
-using ICSharpCode.SharpDevelop.Dom;
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.SharpDevelop.Project;
-using ICSharpCode.SharpDevelop.Project.Commands;
-using ICSharpCode.SharpDevelop.Refactoring;
-using ICSharpCode.SharpDevelop.Widgets;
 
 
 namespace FenviDor.Build.Commands

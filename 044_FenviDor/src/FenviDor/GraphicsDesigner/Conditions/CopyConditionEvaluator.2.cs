@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
 {
     public class CopyConditionEvaluator : IConditionEvaluator
     {
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // Delegates to the copy command's CanExecute. If the owner is not an IInputElement,
             // the target passed is null.

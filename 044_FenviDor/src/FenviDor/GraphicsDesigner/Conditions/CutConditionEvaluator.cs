@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
     {
         #region IConditionEvaluator 成员
 
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // A null target is passed whenever the owner is not an IInputElement.
             return FenviDorCommands.StudioCut.CanExecute(null, owner as IInputElement);

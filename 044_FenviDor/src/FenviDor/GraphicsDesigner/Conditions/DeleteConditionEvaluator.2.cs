@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
 {
     public class DeleteConditionEvaluator : IConditionEvaluator
     {
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // Follows the delete command's CanExecute. An owner that is not an IInputElement is
             // passed as a null target.

@@ -10,7 +10,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
     {
         #region IConditionEvaluator 成员
 
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // Owners that are not an IInputElement give CanExecute a null command target.
             return FenviDorCommands.StudioDelete.CanExecute(null, owner as IInputElement);

@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
     {
         #region Implementation of IConditionEvaluator
 
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // If owner is not an IInputElement, the target is null and WPF routes the query from
             // the keyboard focus instead.

@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
     {
         #region Implementation of IConditionEvaluator
 
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // A non-IInputElement owner becomes a null target, so WPF queries from the focused
             // element.

@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
     {
         #region IConditionEvaluator 成员
 
-        public bool IsValid(object owner, Condition condition)
+        public bool IsValid(object owner, ICSharpCode.Core.Condition condition)
         {
             // A null manager means there is no active workbench lock manager, and the condition
             // then reports false.

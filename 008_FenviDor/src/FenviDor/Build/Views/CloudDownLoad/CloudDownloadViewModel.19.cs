@@ -20,7 +20,6 @@ using System.Xml.Linq;
 using ICSharpCode.SharpDevelop.Gui;
 using ContinuousLinq.Aggregates;
 using ICSharpCode.Core.Presentation;
-using ICSharpCode.SharpDevelop.Workbench;
 using FenviDor.Hmi.Models.Helpers;
 using FenviDor.Models.Orders;
 using ICSharpCode.SharpDevelop;

@@ -10,7 +10,6 @@ using FenviDor.HMIWizard.Configurations;
 using FenviDor.LibraryModel;
 using FenviDor.Project;
 using FenviDor.Wizard;
-using ICSharpCode.SharpDevelop.Services;
 using System;
 using System.Collections.Generic;
 using System.Data;

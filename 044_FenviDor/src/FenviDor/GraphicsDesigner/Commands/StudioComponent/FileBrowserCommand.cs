@@ -1,6 +1,5 @@
 using FenviDor.GraphicsDesignerEx.Commands;
 using ICSharpCode.Core;
-using ICSharpCode.SharpDevelop.Editor;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using Torvoto.Core;

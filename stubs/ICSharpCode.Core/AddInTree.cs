@@ -1,0 +1,87 @@
+// Stand-in for the IDE host's add-in tree in ICSharpCode.Core (AddInTree, AddInTreeNode, Codon,
+// Condition, IConditionEvaluator): the paths under which the host keeps the items that add-ins
+// declare, and the conditions that enable them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ICSharpCode.Core
+{
+    public static class AddInTree
+    {
+        static readonly Dictionary<string, AddInTreeNode> nodes = new Dictionary<string, AddInTreeNode>();
+
+        /// <summary>The node of the path, made when nothing is there yet.</summary>
+        public static AddInTreeNode GetTreeNode(string path)
+        {
+            lock (nodes)
+            {
+                AddInTreeNode node;
+                if (!nodes.TryGetValue(path, out node))
+                    nodes[path] = node = new AddInTreeNode();
+                return node;
+            }
+        }
+
+        /// <summary>The item at "folder/id"; throws when there is none.</summary>
+        public static object BuildItem(string path, object caller)
+        {
+            int slash = path.LastIndexOf('/');
+            var node = GetTreeNode(path.Substring(0, slash));
+            var codon = node.Codons.FirstOrDefault(c => c.Id == path.Substring(slash + 1));
+            if (codon == null)
+                throw new TreePathNotFoundException(path);
+            return codon.BuildItem(caller);
+        }
+    }
+
+    public class AddInTreeNode
+    {
+        public List<Codon> Codons { get; } = new List<Codon>();
+
+        public List<T> BuildChildItems<T>(object caller)
+        {
+            return Codons.Select(c => c.BuildItem(caller)).OfType<T>().ToList();
+        }
+    }
+
+    /// <summary>One item of the tree: its id and the maker of the object it stands for.</summary>
+    public class Codon
+    {
+        readonly Func<object, object> build;
+
+        public Codon(string id, Func<object, object> build)
+        {
+            Id = id;
+            this.build = build;
+        }
+
+        public string Id { get; }
+
+        public object BuildItem(object caller)
+        {
+            return build(caller);
+        }
+    }
+
+    public class TreePathNotFoundException : Exception
+    {
+        public TreePathNotFoundException(string path) : base("Treepath not found: " + path) { }
+    }
+
+    /// <summary>A named condition of the tree; the evaluator of that name decides it.</summary>
+    public class Condition
+    {
+        public Condition(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public interface IConditionEvaluator
+    {
+        bool IsValid(object owner, Condition condition);
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for small host contracts of ICSharpCode.SharpDevelop.Gui that add-ins implement: the
+// workbench asks them on closing, on storing its layout, and for a document's outline.
+namespace ICSharpCode.SharpDevelop.Gui
+{
+    /// <summary>Run before the main window closes; Cancel keeps it open.</summary>
+    public interface IClosingHandler
+    {
+        bool Cancel { get; }
+
+        void Run();
+    }
+
+    /// <summary>Whether the workbench stores its layout when it closes.</summary>
+    public interface IStoreLayoutHandler
+    {
+        bool IsStore { get; }
+    }
+
+    /// <summary>A document that gives the outline pad its content.</summary>
+    public interface IOutlineContentHost
+    {
+        object OutlineContent { get; }
+    }
+}
+
+namespace ICSharpCode.SharpDevelop.Project
+{
+    /// <summary>What the host hands a project file of the add-in's kind to open it.</summary>
+    public interface IProjectLoader
+    {
+        void Load(string fileName);
+    }
+}
+
+namespace ICSharpCode.SharpDevelop
+{
+    public static class ExtensionMethods
+    {
+        /// <summary>Adds the elements to the collection, one by one.</summary>
+        public static void AddRange<T>(this System.Collections.Generic.ICollection<T> list, System.Collections.Generic.IEnumerable<T> elements)
+        {
+            foreach (T element in elements)
+                list.Add(element);
+        }
+    }
+}
