@@ -1,7 +1,7 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Options;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 
 namespace FenviDor.HMI
 {

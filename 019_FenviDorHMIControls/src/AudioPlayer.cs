@@ -192,7 +192,7 @@ DependencyProperty.Register("FileName", typeof(string), typeof(AudioPlayer), new
 
         private static WaveStream OpenWavStream(string fileName)
         {
-            var waveStream = new WaveFileReader(fileName);
+            WaveStream waveStream = new WaveFileReader(fileName);
             // Non-PCM WAV data is converted to PCM. The block-align stream is added so that
             // seeking through CurrentTime lands on whole sample frames.
             if (waveStream.WaveFormat.Encoding != WaveFormatEncoding.Pcm)

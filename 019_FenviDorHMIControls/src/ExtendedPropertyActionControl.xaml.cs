@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Controls.Core;
 using Torvoto.Controls.DataGrid;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.SnippetCodeAction;

@@ -7,7 +7,7 @@ namespace FenviDor.HMI.Formula
     using FenviDor.HMIWizard.Library;
     using FenviDor.Hmi.Project;
 
-    using Microsoft.Practices.Unity;
+    using Unity; using Unity.Lifetime;
 
     /// <summary>
     /// Registers the handlers that Unity resolves when a project is created or updated, keeping

@@ -33,7 +33,7 @@ using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using ICSharpCode.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -46,7 +46,7 @@ using FenviDor.Services;
 using FenviDor.UI;
 using FenviDor.Update;
 using FenviDor.Wizard;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime; using Unity.Injection;
 using System.Collections.Generic;
 using System.Windows;
 using AddressLabelReferenceDisplayNameProvider = FenviDor.ReferenceImp.AddressLabelReferenceDisplayNameProvider;

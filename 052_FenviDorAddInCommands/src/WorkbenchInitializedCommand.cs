@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
-using Microsoft.Practices.Unity;
+using Unity;
 using Torvoto.Infrastructure;
 using FenviDor.AddIn.Implementation.Build;
 using FenviDor.Build;

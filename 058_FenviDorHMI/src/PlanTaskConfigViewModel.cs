@@ -12,7 +12,6 @@ using FenviDor.Locating;
 using Torvoto.Presentation.Services;
 using FenviDor.View;
 using ICSharpCode.Core;
-using Xceed.Wpf.Toolkit.Panels;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 
 namespace FenviDor.HMIWizard
 {

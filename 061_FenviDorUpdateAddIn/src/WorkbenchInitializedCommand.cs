@@ -8,7 +8,7 @@ using FenviDor.Options;
 using FenviDor.Services.Fs;
 using FenviDor.Update.AddIn.NewVersion;
 using FenviDor.Update.AddIn.Update;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 
 #endregion
 

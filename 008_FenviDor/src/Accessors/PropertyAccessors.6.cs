@@ -22,7 +22,7 @@ using PublishModelClassType = FenviDor.IotMqtt.TypeDto.PublishModelClassTypeDto;
 using FenviDor.Hmi;
 using FenviDor.Models.Enums;
 using FenviDor.Project.Client.CommandBehavior;
-using Microsoft.Practices.Unity;
+using Unity;
 using FenviDor.ModuleFactoryInterface;
 using RackSizeType = FenviDor.Dtos.RackSizeType;
 using DataType = FenviDor.Hmi.DataType;

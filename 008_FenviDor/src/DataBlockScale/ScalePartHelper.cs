@@ -1,5 +1,5 @@
 using Torvoto;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using Torvoto.Presentation;
 using FenviDor.Hmi.Components.Parts.DataBlockPart;

@@ -12,7 +12,7 @@ using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Workbench;
 using ICSharpCode.SharpDevelop.Gui;
-using Microsoft.Practices.Unity;
+using Unity;
 using Packaging;
 using VymdNC0wgnYa6savce;
 

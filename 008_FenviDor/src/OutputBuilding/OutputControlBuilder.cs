@@ -6,7 +6,7 @@ using System.Web;
 using System.Windows;
 using System.Windows.Forms;
 using ICSharpCode.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using Csla;
 using Reversible;
 using ContinuousLinq;

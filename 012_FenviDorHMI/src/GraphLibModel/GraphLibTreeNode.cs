@@ -15,7 +15,7 @@ using FenviDor.Model;
 using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
-using Microsoft.Practices.Unity;
+using Unity;
 namespace FenviDor.HMI.GraphLibModel
 {
 	/// <summary>

@@ -21,7 +21,6 @@ using FenviDor.Hmi.Components.Text;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Models.Formula;
-using Caliburn.Micro.Validation.Internal;
 using System.Windows;
 using AppService;
 using FenviDor.Hmi.Components.Parts.SlidingPart;

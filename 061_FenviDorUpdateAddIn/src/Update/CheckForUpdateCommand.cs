@@ -3,7 +3,7 @@
 using FenviDor.Asynchronous;
 using FenviDor.Services.Fs;
 using FenviDor.Update.AddIn.Update;
-using Microsoft.Practices.Unity;
+using Unity;
 using wyDay.Controls;
 
 #endregion

@@ -2,7 +2,7 @@
 using Torvoto.Annotations;
 using FenviDor.Build.Operations;
 using FenviDor.Workbench;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 using VymdNC0wgnYa6savce;
 using BuildMenu;
 using GuiLifecycle;

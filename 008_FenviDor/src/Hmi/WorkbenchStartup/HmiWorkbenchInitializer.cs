@@ -7,7 +7,7 @@ using FenviDor.Build.Operations;
 using FenviDor.Hmi.Project;
 using ICSharpCode.SharpDevelop.Gui;
 using lxhwaUJC4QEG7Vf3YP;
-using Microsoft.Practices.Unity;
+using Unity;
 using Packaging;
 using RebuildOperations;
 using Simulation;

@@ -1,5 +1,4 @@
 using System.Globalization;
-using Caliburn.Micro.Platform;
 using FenviDor.HMI.Controls;
 using Microsoft.Windows.Controls;
 using Torvoto.Annotations;

@@ -25,7 +25,7 @@ namespace FenviDor.Hmi
     using FenviDor.Hmi.FontStyleLibrary;
     using FenviDor.Project;
     using FenviDor.Workbench;
-    using Microsoft.Practices.Unity;
+    using Unity; using Unity.Lifetime;
     using ProductInfo;
 
     /// <summary>

@@ -18,7 +18,7 @@ using FenviDor.HMI.Window;
 using FenviDor.Project;
 using FenviDor.Workbench;
 using Torvoto.Annotations;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 using ProductInfo;
 
 namespace FenviDor.Hmi

@@ -5,7 +5,7 @@ using HmiConversion;
 using HmiLanguageConfigs;
 using HmiProjectMapping;
 using HmiProjectTransformation;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime; using Unity.Injection;
 using ProjectMapping;
 using Screens;
 using System;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using Microsoft.Practices.Unity;
+using Unity; using Unity.Lifetime;
 using DdCuDYVREVdKD0dniQ9;
 using gvbdKdxEHevCOOv4AY;
 using PaQeNTgCwh74NeuLxE;

@@ -12,7 +12,7 @@ using FenviDor.Build.Views;
 using Caliburn.Micro;
 using FenviDor.Build.Simulate.Message;
 using FenviDor.Hmi.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace FenviDor.Build.Commands
 {

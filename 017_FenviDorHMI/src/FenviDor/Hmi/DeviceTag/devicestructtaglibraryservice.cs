@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using Caliburn.Micro.Platform;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.HMIWizard.Configurations;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.ComponentModel.Composition;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 using FenviDor.Dtos;
 using FenviDor.Hmi.ImportExport;
 using System.Data;

@@ -6,7 +6,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Library.Project;
 using FenviDor.Workbench;
 using HmiAutoRecoverStatuses;
-using Microsoft.Practices.Unity;
+using Unity;
 using ProjectAutoRecovery;
 
 namespace FenviDor.Hmi.AutoRecover

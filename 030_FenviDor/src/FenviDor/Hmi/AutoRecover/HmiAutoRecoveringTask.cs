@@ -3,7 +3,7 @@ using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Services;
 using FenviDor.Workbench;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace FenviDor.Hmi.AutoRecover
 {

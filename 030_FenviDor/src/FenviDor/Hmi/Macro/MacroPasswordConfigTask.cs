@@ -6,7 +6,7 @@ namespace FenviDor.Hmi.Macro
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Services;
     using FenviDor.Workbench;
-    using Microsoft.Practices.Unity;
+    using Unity; using Unity.Resolution;
     using System;
 
     /// <summary>

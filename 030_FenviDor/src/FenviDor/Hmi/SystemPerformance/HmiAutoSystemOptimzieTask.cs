@@ -5,7 +5,7 @@ using FenviDor.Hmi.AutoSystemOptimize;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Workbench;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace FenviDor.Hmi.SystemPerformance
 {

@@ -8,7 +8,7 @@ using FenviDor.HMI.Models;
 using FenviDor.Library;
 using FenviDor.Models;
 using FenviDor.Models.Functions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -7,7 +7,7 @@ using FenviDor.Core;
 using FenviDor.CSUFCompiler;
 using FenviDor.Dtos.Project;
 using FenviDor.HmiService;
-using Microsoft.Practices.Unity;
+using Unity;
 using NPOI.SS.Formula.Functions;
 using System;
 using System.Collections.Generic;

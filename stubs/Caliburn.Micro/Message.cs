@@ -1,0 +1,417 @@
+// Stand-in for Caliburn.Micro's actions (WPF): Message.Attach, Action.Target/TargetWithoutContext, ActionMessage, Parameter.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Interactivity;
+using System.Windows.Markup;
+
+namespace Caliburn.Micro
+{
+    /// <summary>Where actions of an element and its children are sent.</summary>
+    public static class Action
+    {
+        public static readonly DependencyProperty TargetProperty =
+            DependencyProperty.RegisterAttached("Target", typeof(object), typeof(Action), new PropertyMetadata(null, OnTargetChanged));
+
+        public static readonly DependencyProperty TargetWithoutContextProperty =
+            DependencyProperty.RegisterAttached("TargetWithoutContext", typeof(object), typeof(Action), new PropertyMetadata(null));
+
+        public static object GetTarget(DependencyObject d) { return d.GetValue(TargetProperty); }
+        public static void SetTarget(DependencyObject d, object value) { d.SetValue(TargetProperty, value); }
+        public static object GetTargetWithoutContext(DependencyObject d) { return d.GetValue(TargetWithoutContextProperty); }
+        public static void SetTargetWithoutContext(DependencyObject d, object value) { d.SetValue(TargetWithoutContextProperty, value); }
+
+        private static void OnTargetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var element = d as FrameworkElement;
+            if (element != null && e.NewValue != null && element.DataContext == null)
+            {
+                element.DataContext = e.NewValue;
+            }
+        }
+
+        /// <summary>The nearest target set on the element or its ancestors, else its DataContext.</summary>
+        internal static object FindTarget(DependencyObject source)
+        {
+            var current = source;
+            while (current != null)
+            {
+                var value = current.ReadLocalValue(TargetWithoutContextProperty);
+                if (value != DependencyProperty.UnsetValue && value != null)
+                {
+                    return GetTargetWithoutContext(current);
+                }
+                value = current.ReadLocalValue(TargetProperty);
+                if (value != DependencyProperty.UnsetValue && value != null)
+                {
+                    return GetTarget(current);
+                }
+                current = LogicalTreeHelper.GetParent(current) ?? (current is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(current) : null);
+            }
+            return (source as FrameworkElement)?.DataContext;
+        }
+    }
+
+    public static class Message
+    {
+        /// <summary>"Method(args)" on the element's default event, or "[Event E] = [Action Method(args)]", several joined by ';'.</summary>
+        public static readonly DependencyProperty AttachProperty =
+            DependencyProperty.RegisterAttached("Attach", typeof(string), typeof(Message), new PropertyMetadata(null, OnAttachChanged));
+
+        public static string GetAttach(DependencyObject d) { return (string)d.GetValue(AttachProperty); }
+        public static void SetAttach(DependencyObject d, string value) { d.SetValue(AttachProperty, value); }
+
+        private static readonly DependencyProperty AttachedTriggersProperty =
+            DependencyProperty.RegisterAttached("AttachedTriggers", typeof(List<System.Windows.Interactivity.TriggerBase>), typeof(Message), new PropertyMetadata(null));
+
+        private static readonly Regex Long = new Regex(@"^\s*\[\s*Event\s+(?<event>\w+)\s*\]\s*=\s*\[\s*Action\s+(?<action>.+?)\s*\]\s*$");
+
+        private static void OnAttachChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var triggers = Interaction.GetTriggers(d);
+            var old = d.GetValue(AttachedTriggersProperty) as List<System.Windows.Interactivity.TriggerBase>;
+            if (old != null)
+            {
+                foreach (var trigger in old)
+                {
+                    triggers.Remove(trigger);
+                }
+            }
+            var added = new List<System.Windows.Interactivity.TriggerBase>();
+            foreach (var part in SplitTop((string)e.NewValue ?? string.Empty, ';'))
+            {
+                if (part.Trim().Length == 0)
+                {
+                    continue;
+                }
+                string eventName, action;
+                var match = Long.Match(part);
+                if (match.Success)
+                {
+                    eventName = match.Groups["event"].Value;
+                    action = match.Groups["action"].Value;
+                }
+                else
+                {
+                    eventName = DefaultEvent(d);
+                    action = part.Trim();
+                }
+                var trigger = new System.Windows.Interactivity.EventTrigger(eventName);
+                trigger.Actions.Add(ParseAction(action));
+                added.Add(trigger);
+                triggers.Add(trigger);
+            }
+            d.SetValue(AttachedTriggersProperty, added);
+        }
+
+        private static string DefaultEvent(DependencyObject d)
+        {
+            if (d is ButtonBase || d is MenuItem) return "Click";
+            if (d is TextBox) return "TextChanged";
+            if (d is Selector) return "SelectionChanged";
+            return "MouseLeftButtonUp";
+        }
+
+        private static ActionMessage ParseAction(string text)
+        {
+            var open = text.IndexOf('(');
+            var message = new ActionMessage { MethodName = (open < 0 ? text : text.Substring(0, open)).Trim() };
+            if (open >= 0)
+            {
+                var close = text.LastIndexOf(')');
+                var inner = text.Substring(open + 1, (close < 0 ? text.Length : close) - open - 1);
+                foreach (var argument in SplitTop(inner, ','))
+                {
+                    if (argument.Trim().Length > 0)
+                    {
+                        message.Parameters.Add(new Parameter { Value = new ParameterExpression(argument.Trim()) });
+                    }
+                }
+            }
+            return message;
+        }
+
+        internal static IEnumerable<string> SplitTop(string text, char separator)
+        {
+            var depth = 0;
+            var start = 0;
+            for (var i = 0; i < text.Length; i++)
+            {
+                var c = text[i];
+                if (c == '(' || c == '[') depth++;
+                else if (c == ')' || c == ']') depth--;
+                else if (c == separator && depth == 0)
+                {
+                    yield return text.Substring(start, i - start);
+                    start = i + 1;
+                }
+            }
+            yield return text.Substring(start);
+        }
+    }
+
+    /// <summary>An argument written in Message.Attach: $eventArgs, $source, $this, $dataContext, element.Path or a literal.</summary>
+    internal sealed class ParameterExpression
+    {
+        public ParameterExpression(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; private set; }
+
+        public object Evaluate(FrameworkElement source, object eventArgs)
+        {
+            var text = Text;
+            if (text.Length > 1 && (text[0] == '\'' || text[0] == '"'))
+            {
+                return text.Substring(1, text.Length - 2);
+            }
+            var dot = text.IndexOf('.');
+            var head = dot < 0 ? text : text.Substring(0, dot);
+            var path = dot < 0 ? null : text.Substring(dot + 1);
+            object root;
+            switch (head.ToLowerInvariant())
+            {
+                case "$eventargs": root = eventArgs; break;
+                case "$source":
+                case "$this":
+                case "$view": root = source; break;
+                case "$datacontext": root = source.DataContext; break;
+                default:
+                    root = source.FindName(head) ?? FindInScope(source, head);
+                    if (root == null)
+                    {
+                        return text; // a literal; converted to the parameter type on call
+                    }
+                    break;
+            }
+            if (path != null)
+            {
+                foreach (var name in path.Split('.'))
+                {
+                    if (root == null)
+                    {
+                        break;
+                    }
+                    var property = root.GetType().GetProperty(name);
+                    root = property == null ? null : property.GetValue(root, null);
+                }
+            }
+            return root;
+        }
+
+        private static object FindInScope(DependencyObject source, string name)
+        {
+            var current = source;
+            while (current != null)
+            {
+                var element = current as FrameworkElement;
+                var found = element?.FindName(name);
+                if (found != null)
+                {
+                    return found;
+                }
+                current = LogicalTreeHelper.GetParent(current) ?? (current is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(current) : null);
+            }
+            return null;
+        }
+    }
+
+    /// <summary>One argument of an ActionMessage.</summary>
+    public class Parameter : Freezable, IAttachedObject
+    {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(object), typeof(Parameter), new PropertyMetadata(null));
+
+        private DependencyObject associatedObject;
+
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        DependencyObject IAttachedObject.AssociatedObject
+        {
+            get { return associatedObject; }
+        }
+
+        void IAttachedObject.Attach(DependencyObject dependencyObject)
+        {
+            associatedObject = dependencyObject;
+        }
+
+        void IAttachedObject.Detach()
+        {
+            associatedObject = null;
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new Parameter();
+        }
+    }
+
+    public sealed class ParameterCollection : AttachableCollection<Parameter>
+    {
+    }
+
+    /// <summary>Calls the named method of the action target with the parameters when its trigger fires; a Can+name property guards it.</summary>
+    [ContentProperty("Parameters")]
+    public class ActionMessage : TriggerAction<FrameworkElement>
+    {
+        public static readonly DependencyProperty MethodNameProperty =
+            DependencyProperty.Register("MethodName", typeof(string), typeof(ActionMessage), new PropertyMetadata(null));
+
+        private static readonly DependencyPropertyKey ParametersPropertyKey =
+            DependencyProperty.RegisterReadOnly("Parameters", typeof(ParameterCollection), typeof(ActionMessage), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ParametersProperty = ParametersPropertyKey.DependencyProperty;
+
+        private INotifyPropertyChanged guardedTarget;
+
+        public ActionMessage()
+        {
+            SetValue(ParametersPropertyKey, new ParameterCollection());
+        }
+
+        public string MethodName
+        {
+            get { return (string)GetValue(MethodNameProperty); }
+            set { SetValue(MethodNameProperty, value); }
+        }
+
+        public ParameterCollection Parameters
+        {
+            get { return (ParameterCollection)GetValue(ParametersProperty); }
+        }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            Parameters.Attach(AssociatedObject);
+            AssociatedObject.DataContextChanged += OnContextChanged;
+            AssociatedObject.Loaded += OnContextChanged;
+            UpdateGuard();
+        }
+
+        protected override void OnDetaching()
+        {
+            AssociatedObject.DataContextChanged -= OnContextChanged;
+            AssociatedObject.Loaded -= OnContextChanged;
+            Watch(null);
+            Parameters.Detach();
+            base.OnDetaching();
+        }
+
+        private void OnContextChanged(object sender, RoutedEventArgs e)
+        {
+            UpdateGuard();
+        }
+
+        private void OnContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            UpdateGuard();
+        }
+
+        private void Watch(object target)
+        {
+            if (guardedTarget != null)
+            {
+                guardedTarget.PropertyChanged -= OnTargetPropertyChanged;
+            }
+            guardedTarget = target as INotifyPropertyChanged;
+            if (guardedTarget != null)
+            {
+                guardedTarget.PropertyChanged += OnTargetPropertyChanged;
+            }
+        }
+
+        private void OnTargetPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "Can" + MethodName)
+            {
+                UpdateGuard();
+            }
+        }
+
+        /// <summary>Enables the element as the target's Can+MethodName says, where it has one.</summary>
+        private void UpdateGuard()
+        {
+            var target = Action.FindTarget(AssociatedObject);
+            if (!ReferenceEquals(target, guardedTarget))
+            {
+                Watch(target);
+            }
+            var guard = Guard(target);
+            if (guard != null)
+            {
+                AssociatedObject.IsEnabled = (bool)guard.GetValue(target, null);
+            }
+        }
+
+        private PropertyInfo Guard(object target)
+        {
+            if (target == null || MethodName == null)
+            {
+                return null;
+            }
+            var property = target.GetType().GetProperty("Can" + MethodName);
+            return property != null && property.PropertyType == typeof(bool) ? property : null;
+        }
+
+        protected override void Invoke(object eventArgs)
+        {
+            var target = Action.FindTarget(AssociatedObject);
+            if (target == null)
+            {
+                throw new InvalidOperationException("No target found for method " + MethodName + ".");
+            }
+            var guard = Guard(target);
+            if (guard != null && !(bool)guard.GetValue(target, null))
+            {
+                return;
+            }
+            var values = Parameters.Select(p => p.Value is ParameterExpression expression ? expression.Evaluate(AssociatedObject, eventArgs) : p.Value).ToArray();
+            var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == MethodName && m.GetParameters().Length == values.Length);
+            if (method == null)
+            {
+                throw new InvalidOperationException("No method " + MethodName + " with " + values.Length + " parameters on " + target.GetType().Name + ".");
+            }
+            var parameters = method.GetParameters();
+            for (var i = 0; i < values.Length; i++)
+            {
+                values[i] = Coerce(values[i], parameters[i].ParameterType);
+            }
+            method.Invoke(target, values);
+        }
+
+        private static object Coerce(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            var converter = TypeDescriptor.GetConverter(type);
+            if (converter.CanConvertFrom(value.GetType()))
+            {
+                return converter.ConvertFrom(null, CultureInfo.InvariantCulture, value);
+            }
+            return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new ActionMessage();
+        }
+    }
+}
