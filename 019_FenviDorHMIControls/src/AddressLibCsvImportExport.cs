@@ -476,19 +476,19 @@ namespace FenviDor.HMI.Controls
             
             using (var reader = new CsvReader(new StreamReader(file, Encoding.Default)))
             {
-                var fileFormatOk = false;
+                var fileFormatOk = false; if (reader.Read()) reader.ReadHeader();
                 while (reader.Read())
                 {
-                    if (!fileFormatOk && (reader.FieldHeaders.Length != 10 || !reader.FieldHeaders[0].Equals("LabelName")
-                                                                           || !reader.FieldHeaders[1].Equals("PlcName")
-                                                                           || !reader.FieldHeaders[2].Equals("RegName")
-                                                                           || !reader.FieldHeaders[3].Equals("MainAddress")
-                                                                           || !reader.FieldHeaders[4].Equals("SubAddress")
-                                                                           || !reader.FieldHeaders[5].Equals("BlockIndex")
-                                                                           || !reader.FieldHeaders[6].Equals("StationNo")
-                                                                           || !reader.FieldHeaders[7].Equals("UseWordRegAsBit")
-                                                                           || !reader.FieldHeaders[8].Equals("RegType")
-                                                                           || !reader.FieldHeaders[9].Equals("PlcId")))
+                    if (!fileFormatOk && (reader.Context.HeaderRecord.Length != 10 || !reader.Context.HeaderRecord[0].Equals("LabelName")
+                                                                           || !reader.Context.HeaderRecord[1].Equals("PlcName")
+                                                                           || !reader.Context.HeaderRecord[2].Equals("RegName")
+                                                                           || !reader.Context.HeaderRecord[3].Equals("MainAddress")
+                                                                           || !reader.Context.HeaderRecord[4].Equals("SubAddress")
+                                                                           || !reader.Context.HeaderRecord[5].Equals("BlockIndex")
+                                                                           || !reader.Context.HeaderRecord[6].Equals("StationNo")
+                                                                           || !reader.Context.HeaderRecord[7].Equals("UseWordRegAsBit")
+                                                                           || !reader.Context.HeaderRecord[8].Equals("RegType")
+                                                                           || !reader.Context.HeaderRecord[9].Equals("PlcId")))
                         throw new FileFormatException();
 
                     var row = reader.GetRecord<SimpleAddressLabel>();

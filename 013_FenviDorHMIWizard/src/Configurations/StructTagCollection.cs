@@ -532,7 +532,7 @@ namespace FenviDor.HMIWizard.Configurations
 					var csvWriter = new CsvWriter(textWriter);
 					// The field order below must match the StructTagItem header columns, as in
 					// GenerateUiCsvFile.
-					csvWriter.WriteHeader(typeof(StructTagItem));
+					csvWriter.WriteHeader(typeof(StructTagItem)); csvWriter.NextRecord();
 					// This requires that LoadStructTags has cached this port. Otherwise the
 					// indexer throws, the backup is restored and false is returned.
 					var currentTags = Instance[portId];
@@ -732,7 +732,7 @@ namespace FenviDor.HMIWizard.Configurations
 				CsvReader csvReader = new CsvReader(textReader);
 				// Header names are matched case-insensitively. Reading stops at the first null
 				// record, and a header-only file yields an empty list.
-				csvReader.Configuration.IsHeaderCaseSensitive = false;
+				csvReader.Configuration.PrepareHeaderForMatch = h => h.ToLowerInvariant();
 				while(csvReader.Read())
 				{
 					var record = csvReader.GetRecord<T>();
@@ -755,7 +755,7 @@ namespace FenviDor.HMIWizard.Configurations
                     var csvWriter = new CsvWriter(textWriter);
                     // The header comes from the type, but the fields are written by hand. Their
                     // order must match the header's columns.
-                    csvWriter.WriteHeader(typeof(DeviceStructTagItemData));
+                    csvWriter.WriteHeader(typeof(DeviceStructTagItemData)); csvWriter.NextRecord();
                     foreach (var item in fileData)
                     {
                         csvWriter.WriteField(item.Id);
@@ -785,7 +785,7 @@ namespace FenviDor.HMIWizard.Configurations
                 using (StreamWriter textWriter = new StreamWriter(uiCsvFileName, false))
                 {
                     var csvWriter = new CsvWriter(textWriter);
-                    csvWriter.WriteHeader(typeof(StructTagItem));
+                    csvWriter.WriteHeader(typeof(StructTagItem)); csvWriter.NextRecord();
                     foreach (var item in fileData)
                     {
 						// An array with End 0 falls through to a single row with index 0.

@@ -106,14 +106,14 @@ namespace FenviDor.Hmi.ImportExport
             using (StreamReader csvStreamReader = new StreamReader(file, System.Text.Encoding.Default))
             {
                 CsvHelper.CsvReader csvReader = new CsvHelper.CsvReader(csvStreamReader);
-                csvReader.Configuration.IsHeaderCaseSensitive = false;
+                csvReader.Configuration.PrepareHeaderForMatch = h => h.ToLowerInvariant(); if (csvReader.Read()) csvReader.ReadHeader();
                 while (csvReader.Read())
                 {
                     // Header checks run only while reading the first record; the flag is set only
                     // after a row is added.
                     if (!isFirstRow)
                     {
-                        versionIndex = Array.FindIndex(csvReader.FieldHeaders, (p) =>
+                        versionIndex = Array.FindIndex(csvReader.Context.HeaderRecord, (p) =>
                         {
                             return string.Equals(p, key, StringComparison.OrdinalIgnoreCase);
                         });
@@ -122,7 +122,7 @@ namespace FenviDor.Hmi.ImportExport
                         {
                             throw new System.Data.VersionNotFoundException();
                         }
-                        if (csvReader.FieldHeaders.Length != column)
+                        if (csvReader.Context.HeaderRecord.Length != column)
                         {
                             throw new FileFormatException();
                         }
@@ -156,7 +156,7 @@ namespace FenviDor.Hmi.ImportExport
             using (StreamReader csvStreamReader = new StreamReader(file, System.Text.Encoding.Default))
             {
                 CsvHelper.CsvReader csvReader = new CsvHelper.CsvReader(csvStreamReader);
-                csvReader.Configuration.IsHeaderCaseSensitive = false;
+                csvReader.Configuration.PrepareHeaderForMatch = h => h.ToLowerInvariant(); if (csvReader.Read()) csvReader.ReadHeader();
                 while (csvReader.Read())
                 {
                     var properties = typeof(T).GetProperties();

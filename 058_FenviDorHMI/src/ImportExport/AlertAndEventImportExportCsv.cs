@@ -1013,7 +1013,7 @@ namespace FenviDor.HMI.ImportExport
             var itemCsvList = new List<SimpleAlertAndEventItem>();
             using (var reader = new StreamReader(file, System.Text.Encoding.Default))
             {
-                var csv = new CsvReader(reader);
+                var csv = new CsvReader(reader); if (csv.Read()) csv.ReadHeader();
                 var firstRowFlag = false;
                 var firstRowIndex = 0;
 
@@ -1023,7 +1023,7 @@ namespace FenviDor.HMI.ImportExport
                     {
                         // The header check runs only on the first record, so a file without a
                         // Version column is rejected before any row is parsed.
-                        if (csv.FieldHeaders.All(t => !t.Equals("Version")))
+                        if (csv.Context.HeaderRecord.All(t => !t.Equals("Version")))
                         {
                             throw new VersionNotFoundException();
                         }
@@ -1031,7 +1031,7 @@ namespace FenviDor.HMI.ImportExport
                         // The header row must have exactly 63 columns, one per field written by
                         // Export; adding or removing a column on either side without changing this
                         // count makes every import fail with a format error.
-                        if (csv.FieldHeaders.Length != 63)
+                        if (csv.Context.HeaderRecord.Length != 63)
                         {
                             throw new FileFormatException();
                         }

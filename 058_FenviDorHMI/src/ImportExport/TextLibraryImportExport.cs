@@ -438,13 +438,13 @@ namespace FenviDor.HMI.ImportExport
                 // Reads with the system ANSI code page while Export writes UTF-8; a UTF-8 file
                 // with BOM is still detected by StreamReader.
                 var sw = new StreamReader(file, Encoding.Default);
-                var csv = new CsvHelper.CsvReader(sw);
+                var csv = new CsvHelper.CsvReader(sw); if (csv.Read()) csv.ReadHeader();
                 while (csv.Read())
                 {
                     // Fields past the third are taken as language texts; the header row count
                     // decides how many are read per row.
-                    var headerCount = csv.FieldHeaders.Length;
-                    csvHeaders = csv.FieldHeaders.ToList();
+                    var headerCount = csv.Context.HeaderRecord.Length;
+                    csvHeaders = csv.Context.HeaderRecord.ToList();
                     var text = csv.GetRecord<SimpleTextLibraryItem>();
                     if (text == null) break;
                     text.Languages = new List<string>();

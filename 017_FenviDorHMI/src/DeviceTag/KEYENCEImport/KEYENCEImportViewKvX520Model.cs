@@ -140,7 +140,7 @@ namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
                         read = GetType(file);
                     }
                     using (var reader = new StreamReader(dialog.FileName, read))
-                    using (var csvReader = new CsvReader(reader, new CsvHelper.Configuration.CsvConfiguration()))
+                    using (var csvReader = new CsvReader(reader, new CsvHelper.Configuration.Configuration()))
                     {
                         // Rows are read by column index, so there is no header row and fields are
                         // split on tabs.

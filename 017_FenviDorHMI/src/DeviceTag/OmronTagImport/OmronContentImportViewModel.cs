@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                         OmronPackConver omronPack = new OmronPackConver();
                         using (var streamReader = new StreamReader(fs, Encoding.UTF8))
                         {
-                            var csv = new CsvHelper.CsvReader(streamReader, new CsvHelper.Configuration.CsvConfiguration());
+                            var csv = new CsvHelper.CsvReader(streamReader, new CsvHelper.Configuration.Configuration());
                             // The header is read as an ordinary record so its field values can be
                             // checked below.
                             csv.Configuration.HasHeaderRecord = false;
@@ -111,14 +111,14 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                             {
                                 // Every record must have exactly 8 tab-separated fields; the first
                                 // wrong row stops parsing.
-                                if (csv.CurrentRecord.Count() != 8)
+                                if (csv.Context.Record.Count() != 8)
                                 {
                                     IsCheckFormat = false;
                                     msg = StringParser.Parse("${res:FenviDor.Txt.Import.Copy.Content.Analysis.Format.Row.Error}");
                                     break;
                                 }
                                 int isNullRow = 0;
-                                foreach (var item in csv.CurrentRecord)
+                                foreach (var item in csv.Context.Record)
                                 {//判断每行是否为空
                                     if (item == null)
                                     {

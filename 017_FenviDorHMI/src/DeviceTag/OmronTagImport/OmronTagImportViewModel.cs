@@ -166,7 +166,7 @@ namespace FenviDor.Hmi.DeviceTag.OmronTagImport
                     }
                     using (var sr = new StreamReader(browser.FileName, fileCodeType))
                     {
-                        var reader = new CsvReader(sr, new CsvHelper.Configuration.CsvConfiguration());
+                        var reader = new CsvReader(sr, new CsvHelper.Configuration.Configuration());
                         reader.Configuration.HasHeaderRecord = false;
                         reader.Configuration.Delimiter = "\t";
                         // The rows have no header and are tab-separated. Column 1 is the tag name,
