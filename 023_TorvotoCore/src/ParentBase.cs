@@ -372,6 +372,13 @@ namespace Torvoto.Core
 		static ParentBase()
 		{
 		}
+
+		public ParentBase()
+		{
+			_children = new RangeObservableCollection<IChild>();
+			_readOnlyChildren = new ReadOnlyRangeObservableCollection<IChild>( _children );
+			_children.CollectionChanged += OnChildrenChanged;
+		}
 		#endregion
 	}
 }

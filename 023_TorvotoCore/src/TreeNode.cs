@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Torvoto.Commons;
 using Torvoto.Presentation;
 using ICSharpCode.Core.Presentation;
 

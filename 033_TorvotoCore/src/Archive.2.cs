@@ -8,6 +8,8 @@ using ICSharpCode.Core;
 
 namespace Torvoto.Core
 {
+	using Encoding = System.Text.Encoding;
+
 	/// <summary>
 	/// Archive は、ストリームへの値とオブジェクトの保存・復元を提供します。
 	/// </summary>

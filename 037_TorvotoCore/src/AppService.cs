@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 using ICSharpCode.Core;
-using DesignTime;
+using DesignModeDetection;
 namespace Torvoto.Core
 {
     /// <summary>
@@ -359,7 +359,7 @@ namespace Torvoto.Core
             {
                 // Only in design mode is a missing, unreadable or duplicated configuration
                 // tolerated; AppService then starts with no services.
-                if( !DesignModeChecker.Ef2dCoef6() )
+                if( !DesignModeDetector.IsInDesignMode )
                 {
                     throw;
                 }

@@ -6,8 +6,8 @@ namespace Torvoto.Infrastructure.EnterpriseLibrary
 
     using Annotations;
 
-    using Microsoft.Practices.Unity;
-    using Microsoft.Practices.Unity.Configuration;
+    using Unity;
+    using Unity.Resolution;
 
     /// <summary>
     ///     Provides an implementation of the dependency injection given by the provisioning of Unity containers.
