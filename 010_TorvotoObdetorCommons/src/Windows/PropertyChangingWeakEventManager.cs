@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Torvoto.Presentation;
 
 namespace Torvoto.Obdetor.Commons.Windows
 {

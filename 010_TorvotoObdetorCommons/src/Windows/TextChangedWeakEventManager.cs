@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using Torvoto.Presentation;
 
 namespace Torvoto.Obdetor.Commons.Windows
 {

@@ -7,8 +7,6 @@ namespace Torvoto.Services
     /// </summary>
     public interface ILoggingService
     {
-        bool IsDebugEnabled { get; }
-
         void Debug(object message);
 
         void Info(object message);

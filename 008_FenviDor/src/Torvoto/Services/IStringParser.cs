@@ -6,8 +6,5 @@ namespace Torvoto.Services
     public interface IStringParser
     {
         string Parse(string text);
-
-        /// <summary>Parses <paramref name="format"/> and fills its <c>{0}</c>... places with <paramref name="args"/>.</summary>
-        string Format(string format, params object[] args);
     }
 }

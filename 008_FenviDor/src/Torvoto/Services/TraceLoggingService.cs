@@ -9,11 +9,6 @@ namespace Torvoto.Services
     /// </summary>
     public class TraceLoggingService : ILoggingService
     {
-        public bool IsDebugEnabled
-        {
-            get { return Debugger.IsAttached; }
-        }
-
         public void Debug(object message)
         {
             Write("DEBUG", message, null);

@@ -1,0 +1,33 @@
+namespace Torvoto
+{
+    using System.IO;
+
+    /// <summary>
+    ///     The path of a folder.
+    /// </summary>
+    public sealed class DirectoryName : PathName
+    {
+        public DirectoryName(string path)
+            : base(path)
+        {
+        }
+
+        /// <summary>The folder name of <paramref name="path"/>, or null for a null or empty path.</summary>
+        public static DirectoryName Create(string path)
+        {
+            return string.IsNullOrEmpty(path) ? null : new DirectoryName(path);
+        }
+
+        /// <summary>The file <paramref name="fileName"/> (a name or a relative path) in this folder.</summary>
+        public FileName CombineFile(string fileName)
+        {
+            return new FileName(Path.Combine(this, fileName));
+        }
+
+        /// <summary>The folder <paramref name="directoryName"/> (a name or a relative path) in this folder.</summary>
+        public DirectoryName CombineDirectory(string directoryName)
+        {
+            return new DirectoryName(Path.Combine(this, directoryName));
+        }
+    }
+}
