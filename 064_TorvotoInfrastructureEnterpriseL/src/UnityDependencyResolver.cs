@@ -6,7 +6,8 @@ namespace Torvoto.Infrastructure.EnterpriseLibrary
 
     using Annotations;
 
-    using Unity; using Unity.Resolution;
+    using Unity;
+    using Unity.Resolution;
 
     /// <summary>
     ///     Provides an implementation of the dependency injection given by the provisioning of Unity containers.
