@@ -9,6 +9,7 @@ namespace FenviDor.Hmi
     using FenviDor.HMI.Window;
     using FenviDor.Hmi.Window;
     using FenviDor.Services.Fs;
+    using Annotations = Torvoto.Annotations;
 
     /// <summary>
     /// Resolves where each project file lives, always relative to a project directory. Paths are

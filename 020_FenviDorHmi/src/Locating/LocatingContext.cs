@@ -81,6 +81,32 @@ namespace FenviDor.Hmi.Locating
             return Location.Frames[nextFrameIndex];
         }
 
+        /// <summary>
+        /// Dequeue for a frame of a known kind; a frame of another kind is left in place and
+        /// reported as not recognized.
+        /// </summary>
+        [NotNull]
+        public T Dequeue<T>()
+            where T : LocationFrame
+        {
+            var frame = Peek<T>();
+            _currentIndex++;
+            return frame;
+        }
+
+        [NotNull]
+        public T Peek<T>()
+            where T : LocationFrame
+        {
+            var frame = Peek();
+            var typed = frame as T;
+            if (typed == null)
+            {
+                throw new NotRecognizedLocationFrameException(frame);
+            }
+            return typed;
+        }
+
         public bool TryPeek<T>()
             where T : LocationFrame
         {

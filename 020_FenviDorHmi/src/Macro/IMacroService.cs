@@ -102,10 +102,10 @@ namespace FenviDor.Hmi.Macro {
     /// </summary>
     [CheckTypePublic, CheckMemberPublic]
     public enum MacroType {
-        [Torvoto.Annotations.DescriptionAttribute("通用宏")]
+        [System.ComponentModel.DescriptionAttribute("通用宏")]
         CommonMacro,
 
-        [Torvoto.Annotations.DescriptionAttribute("子宏")]
+        [System.ComponentModel.DescriptionAttribute("子宏")]
         SubMacro,
     }
 }

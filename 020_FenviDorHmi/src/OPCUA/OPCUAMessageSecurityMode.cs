@@ -1,5 +1,6 @@
 namespace FenviDor.Hmi.OPCUA
 {
+    using System.ComponentModel;
     using Torvoto.Annotations;
     using FenviDor.Validation;
 

@@ -1,4 +1,5 @@
 namespace FenviDor.Hmi.SearchAndReplace {
+    using System.ComponentModel;
     using Torvoto.Annotations;
     using FenviDor.Validation;
 

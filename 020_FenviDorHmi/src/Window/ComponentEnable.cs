@@ -12,14 +12,14 @@ namespace FenviDor.Hmi.Window
         /// <summary>
         /// 启用组件及动画效果
         /// </summary>
-        [Torvoto.Annotations.DescriptionAttribute("启用")]
+        [System.ComponentModel.DescriptionAttribute("启用")]
         [UsedImplicitly] 
         启用,
 
         /// <summary>
         /// 不启用组件及动画效果
         /// </summary>
-        [Torvoto.Annotations.DescriptionAttribute("不启用")]
+        [System.ComponentModel.DescriptionAttribute("不启用")]
         [UsedImplicitly] 
         不启用
     }

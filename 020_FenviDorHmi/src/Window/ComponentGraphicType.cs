@@ -9,22 +9,22 @@ namespace FenviDor.Hmi.Window {
     [CheckTypePublic, CheckMemberPublic]
     public enum ComponentGraphicType {
         //old:开关组件
-        [Torvoto.Annotations.DescriptionAttribute(@"Switch")]
+        [System.ComponentModel.DescriptionAttribute(@"Switch")]
         [UsedImplicitly]
         Switch = 0,
 
         //old:数值组件
-        [Torvoto.Annotations.DescriptionAttribute(@"Numeric")]
+        [System.ComponentModel.DescriptionAttribute(@"Numeric")]
         [UsedImplicitly]
         NumericChar = 1,
 
         //old:选择器组件
-        [Torvoto.Annotations.DescriptionAttribute(@"Selector")]
+        [System.ComponentModel.DescriptionAttribute(@"Selector")]
         [UsedImplicitly]
         SingleSelector = 2,
 
         //old:滑动选择组件
-        [Torvoto.Annotations.DescriptionAttribute(@"Sliding")]
+        [System.ComponentModel.DescriptionAttribute(@"Sliding")]
         [UsedImplicitly]
         Sliding = 3,
     }

@@ -9,11 +9,11 @@ namespace FenviDor.Hmi.Window
     [CheckTypePublic, CheckMemberPublic]
     public enum ComponentRecordChangeType
     {
-        [Torvoto.Annotations.DescriptionAttribute("记录")]
+        [System.ComponentModel.DescriptionAttribute("记录")]
         [UsedImplicitly] 
         记录,
 
-        [Torvoto.Annotations.DescriptionAttribute("不记录")]
+        [System.ComponentModel.DescriptionAttribute("不记录")]
         [UsedImplicitly] 
         不记录
     }

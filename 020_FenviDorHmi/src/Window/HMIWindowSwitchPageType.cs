@@ -1,4 +1,5 @@
 namespace FenviDor.Hmi.Window {
+    using System.ComponentModel;
     using Torvoto.Annotations;
     using FenviDor.Validation;
 

@@ -7,7 +7,7 @@ namespace FenviDor.Components
     /// <summary>
     /// CSV列标题信息
     /// </summary>
-    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CSVHeaderFormatInfoDto
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace FenviDor.Components
     /// <summary>
     /// 组件基类。
     /// </summary>
-    [DataContract(Name = "ComponentBase", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "ComponentBase", Namespace = DataContractConstants.Namespace)]
     [KnownType(typeof(Parts.ElbowPart.ElbowComponentInfoDto))]
     [KnownType(typeof(Parts.PipelinePart.PipelineInfoDto))]
     [KnownType(typeof(Parts.CanvasComponentPart.CanvasComponentInfoDto))]

@@ -7,7 +7,7 @@ namespace FenviDor.Components
     /// <summary>
     /// CSV表头信息
     /// </summary>
-    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CustomizeHeaderInfoDto
     {
         /// <summary>

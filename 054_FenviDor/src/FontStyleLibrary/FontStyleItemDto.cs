@@ -6,7 +6,7 @@ namespace FenviDor.FontStyleLibrary
     /// <summary>
     /// 字体资源中的字体库。
     /// </summary>
-    [DataContract(Name = "FontStyleItem", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "FontStyleItem", Namespace = DataContractConstants.Namespace)]
     public class FontStyleItemDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.FontStyleLibrary
     /// <summary>
     /// 字体库。
     /// </summary>
-    [DataContract(Name = "FontStyleLib", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "FontStyleLib", Namespace = DataContractConstants.Namespace)]
     public class FontStyleLibDto : XmlFileModelBaseDto
     {
         /// <summary>

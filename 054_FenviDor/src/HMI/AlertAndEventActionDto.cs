@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// Contract name omits the Dto suffix; stored files depend on the Name and Namespace, not the
     /// class name, so the class can be renamed but these strings cannot.
     /// </summary>
-    [DataContract(Name = "AlertAndEventAction", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventAction", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventActionDto
     {
 

@@ -11,7 +11,7 @@ namespace FenviDor.HMI
     /// Root of the alarm and event file; item list and global settings come first and the Order 1
     /// members follow, so new members need Order 1 or higher to keep older files readable.
     /// </summary>
-    [DataContract(Name = "AlertAndEventConfigInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventConfigInfoDto : XmlFileModelBaseDto
     {
 

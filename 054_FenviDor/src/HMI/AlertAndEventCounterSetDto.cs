@@ -12,7 +12,7 @@ namespace FenviDor.HMI
     /// group statistics at 3 and overall statistics at 4; new members must use an Order of at least
     /// 4 so older elements keep their sequence.
     /// </summary>
-    [DataContract(Name = "AlertAndEventCounterSet", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventCounterSet", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventCounterSetDto
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Declares a contract with no members; it serializes as an empty element.
     /// </summary>
-    [DataContract(Name = "AlertAndEventItemCollection", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventItemCollection", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventItemCollectionDto
     {
     }

@@ -13,7 +13,7 @@ namespace FenviDor.HMI
     /// One alarm or event entry; members without Order serialize first alphabetically, including
     /// the later string table fields, followed by Orders 1 to 6 in ascending order.
     /// </summary>
-    [DataContract(Name = "AlertAndEventItem", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventItem", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventItemDto
     {
 

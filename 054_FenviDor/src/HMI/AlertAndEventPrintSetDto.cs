@@ -11,7 +11,7 @@ namespace FenviDor.HMI
     /// Print settings; all text and language fields share Order 1 and are sorted alphabetically
     /// within it.
     /// </summary>
-    [DataContract(Name = "AlertAndEventPrintSet", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventPrintSet", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventPrintSetDto
     {
         [DataMember(Name = "IsPrintSerial", EmitDefaultValue = false)]

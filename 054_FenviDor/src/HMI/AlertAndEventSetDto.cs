@@ -10,7 +10,7 @@ namespace FenviDor.HMI
     /// Global alarm and event settings: history saving, print, counter and display sections, each
     /// omitted when null.
     /// </summary>
-    [DataContract(Name = "AlertAndEventSet", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AlertAndEventSet", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventSetDto
     {
         [DataMember(Name = "HisDataSaveSet", EmitDefaultValue = false)]

@@ -5,7 +5,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Declares an audio contract with no members; it serializes as an empty element.
     /// </summary>
-    [DataContract(Name = "AudioFileCollection", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AudioFileCollection", Namespace = DataContractConstants.Namespace)]
     public class AudioFileCollectionDto
     {
     }

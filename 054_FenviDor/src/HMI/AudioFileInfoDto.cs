@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// One audio file entry; a FileId of Guid.Empty is not written.
     /// </summary>
-    [DataContract(Name = "AudioFileInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AudioFileInfo", Namespace = DataContractConstants.Namespace)]
     public class AudioFileInfoDto
     {
 

@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 音频库。
     /// </summary>
-    [DataContract(Name = "AudioLibInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "AudioLibInfo", Namespace = DataContractConstants.Namespace)]
     public class AudioLibInfoDto : XmlFileModelBaseDto
     {
 

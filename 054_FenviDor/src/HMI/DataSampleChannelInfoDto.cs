@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// One sampling channel; a ChannelId of 0 is omitted, so an id of 0 and a missing one read the
     /// same.
     /// </summary>
-    [DataContract(Name = "DataSampleChannelInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "DataSampleChannelInfo", Namespace = DataContractConstants.Namespace)]
     public class DataSampleChannelInfoDto
     {
 

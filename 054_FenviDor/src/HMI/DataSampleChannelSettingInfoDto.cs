@@ -6,7 +6,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Channel settings for one sample; a null ChannelInfos list is left out of the file.
     /// </summary>
-    [DataContract(Name = "DataSampleChannelSettingInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "DataSampleChannelSettingInfo", Namespace = DataContractConstants.Namespace)]
     public class DataSampleChannelSettingInfoDto
     {
         /// <summary>

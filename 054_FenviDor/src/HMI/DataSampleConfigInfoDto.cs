@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 数据采集配置
     /// </summary>
-    [DataContract(Name = "DataSampleConfigInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "DataSampleConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class DataSampleConfigInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

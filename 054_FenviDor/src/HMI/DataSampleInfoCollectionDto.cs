@@ -5,7 +5,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Declares a contract with no members; it serializes as an empty element.
     /// </summary>
-    [DataContract(Name = "DataSampleInfoCollection", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "DataSampleInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class DataSampleInfoCollectionDto
     {
     }

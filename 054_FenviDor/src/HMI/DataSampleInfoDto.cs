@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// One data sample; Id, settings, properties and count come first, then the Order 1 members.
     /// </summary>
-    [DataContract(Name = "DataSampleInfo", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "DataSampleInfo", Namespace = DataContractConstants.Namespace)]
     public class DataSampleInfoDto
     {
 

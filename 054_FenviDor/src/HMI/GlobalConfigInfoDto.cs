@@ -12,7 +12,7 @@ namespace FenviDor.HMI
     /// DataContractSerializer skips elements that arrive out of that order, so a new member should
     /// get an Order above the highest one used (12 here) rather than none.
     /// </summary>
-    [DataContract(Name = "GlobalConfigInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "GlobalConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class GlobalConfigInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

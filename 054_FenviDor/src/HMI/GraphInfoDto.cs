@@ -13,7 +13,7 @@ namespace FenviDor.HMI
     /// Width and Height (Order 1) were added later than the state list, so files from before
     /// Version 1 load them as 0 until UpdateToVersion1 runs.
     /// </summary>
-    [DataContract(Name = "GraphInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "GraphInfo", Namespace = DataContractConstants.Namespace)]
     public class GraphInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

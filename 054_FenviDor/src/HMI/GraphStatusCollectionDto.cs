@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Declares no members. Only the contract name and namespace are serialized.
     /// </summary>
-    [DataContract(Name = "GraphStatusCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "GraphStatusCollection", Namespace = DataContractConstants.Namespace)]
     public class GraphStatusCollectionDto
     {
     }

@@ -12,7 +12,7 @@ namespace FenviDor.HMI
     /// Width, Height and ActualChildrenBounds are still members only so that older files keep their
     /// values when loaded. Version (Order 1) is written after them.
     /// </summary>
-    [DataContract(Name = "GraphStatusInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "GraphStatusInfo", Namespace = DataContractConstants.Namespace)]
     public class GraphStatusInfoDto : RootGraphicsContainerBaseDto
     {
         /// <summary>

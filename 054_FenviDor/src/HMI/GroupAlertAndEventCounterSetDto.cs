@@ -9,7 +9,7 @@ namespace FenviDor.HMI
     /// Holds the alarm counter settings for one permission group, keyed by GroupId. A GroupId of 0
     /// is omitted when written and reads back as 0.
     /// </summary>
-    [DataContract(Name = "GroupAlertAndEventCounterSet", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "GroupAlertAndEventCounterSet", Namespace = DataContractConstants.Namespace)]
     public class GroupAlertAndEventCounterSetDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 可变文本集合
     /// </summary>
-    [DataContract(Name = "LableTextCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LableTextCollection", Namespace = DataContractConstants.Namespace)]
     public class LableTextCollectionDto
     {
     }

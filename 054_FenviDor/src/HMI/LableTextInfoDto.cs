@@ -6,7 +6,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 可变文本
     /// </summary>
-    [DataContract(Name = "LableTextInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LableTextInfo", Namespace = DataContractConstants.Namespace)]
     public class LableTextInfoDto
     {
         /// <summary>

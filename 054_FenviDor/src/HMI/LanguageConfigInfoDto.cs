@@ -11,7 +11,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// Holds the list of project languages and which one is the default, matched by SN.
     /// </summary>
-    [DataContract(Name = "LanguageConfigInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LanguageConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class LanguageConfigInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

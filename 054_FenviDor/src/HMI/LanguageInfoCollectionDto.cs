@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 语言集合
     /// </summary>
-    [DataContract(Name = "LanguageInfoCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LanguageInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class LanguageInfoCollectionDto
     {
     }

@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     ///<summary>
     /// 语言相关
     /// </summary>
-    [DataContract(Name = "LanguageInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LanguageInfo", Namespace = DataContractConstants.Namespace)]
     public class LanguageInfoDto
     {   
         /// <summary>

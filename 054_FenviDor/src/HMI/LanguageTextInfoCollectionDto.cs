@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 语言对应的文本集合
     /// </summary>
-    [DataContract(Name = "LanguageTextInfoCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LanguageTextInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class LanguageTextInfoCollectionDto
     {
     }

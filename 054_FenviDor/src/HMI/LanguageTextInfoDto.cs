@@ -6,7 +6,7 @@ namespace FenviDor.HMI
     /// One text for one language. LanguageSN refers to a LanguageInfoDto by its SN. A null text is
     /// omitted and reads back as null.
     /// </summary>
-    [DataContract(Name = "LanguageTextInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "LanguageTextInfo", Namespace = DataContractConstants.Namespace)]
     public class LanguageTextInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 监控寄存器集合
     /// </summary>
-    [DataContract(Name = "MonitoringRegisterCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "MonitoringRegisterCollection", Namespace = DataContractConstants.Namespace)]
     public class MonitoringRegisterCollectionDto
     {
     }

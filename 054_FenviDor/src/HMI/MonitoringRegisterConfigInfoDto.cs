@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 监控寄存器
     /// </summary>
-    [DataContract(Name = "MonitoringRegisterConfigInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "MonitoringRegisterConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class MonitoringRegisterConfigInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 监控寄存器
     /// </summary>
-    [DataContract(Name = "MonitoringRegister", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "MonitoringRegister", Namespace = DataContractConstants.Namespace)]
     public class MonitoringRegisterDto
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 计划任务
     /// </summary>
-    [DataContract(Name = "PlanTaskConfigInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "PlanTaskConfigInfo", Namespace = DataContractConstants.Namespace)]
     public class PlanTaskConfigInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 定时任务执行信息
     /// </summary>
-    [DataContract(Name = "PlanTaskExcuteInfo", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "PlanTaskExcuteInfo", Namespace = DataContractConstants.Namespace)]
     public class PlanTaskExcuteInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.HMI
     /// <summary>
     /// 计划任务
     /// </summary>
-    [DataContract(Name = "PlanTaskInfoCollection", Namespace = _Constants.Namespace)]
+    [DataContract(Name = "PlanTaskInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class PlanTaskInfoCollectionDto
     {
     }

@@ -8,7 +8,7 @@ namespace FenviDor.IotMqtt
     /// <summary>
     /// 输送配置绑定信息
     /// </summary>
-    [DataContract(Name = "ConfigBondInfoDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "ConfigBondInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class ConfigBondInfoDto
     {
         /// <summary>

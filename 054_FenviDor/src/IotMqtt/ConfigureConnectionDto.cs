@@ -9,7 +9,7 @@ namespace FenviDor.IotMqtt
     /// <summary>
     /// 配置连接
     /// </summary>
-    [DataContract(Name = "ConfigureConnectionDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "ConfigureConnectionDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class ConfigureConnectionDto : XmlFileModelBaseDto
     {
         /// <summary>

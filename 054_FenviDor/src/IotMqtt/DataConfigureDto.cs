@@ -10,7 +10,7 @@ namespace FenviDor.IotMqtt
     /// <summary>
     /// 数据配置
     /// </summary>
-    [DataContract(Name = "DataConfigureDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "DataConfigureDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class DataConfigureDto
     {
         /// <summary>

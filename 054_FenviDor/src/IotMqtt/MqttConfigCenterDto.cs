@@ -8,7 +8,7 @@ namespace FenviDor.IotMqtt
     /// <summary>
     /// mqtt
     /// </summary>
-    [DataContract(Name = "MqttConfigCenterDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MqttConfigCenterDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MqttConfigCenterDto
     {
         #region  Public 属性

@@ -9,7 +9,7 @@ namespace FenviDor.Macro
     /// <summary>
     /// 宏地址信息
     /// </summary>
-    [DataContract(Name = "MacroAddressInfo", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MacroAddressInfo", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroAddressInfoDto
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace FenviDor.Macro
     /// <summary>
     /// 宏信息
     /// </summary>
-    [DataContract(Name = "MacroInfo", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MacroInfo", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Macro
     /// <summary>
     /// 宏编辑密码设置确信息
     /// </summary>
-    [DataContract(Name = "MacroPasswordInfoDto", Namespace = StudioNamespace.MacroPasswordSettingsModel), Serializable]
+    [DataContract(Name = "MacroPasswordInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroPasswordInfoDto
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace FenviDor.Components.Common
     /// The contract name is "ErrorStatus", not the class name. That is the name older files must
     /// match.
     /// </summary>
-    [DataContract(Name = "ErrorStatus", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "ErrorStatus", Namespace = DataContractConstants.Namespace)]
     public class InvalidInputDto
     {
         #region 

@@ -9,7 +9,7 @@ namespace FenviDor.Components.Common
     /// Default sets VariableType to Constant, while IsConstant comes from the caller, so the two
     /// can disagree.
     /// </summary>
-    [DataContract(Name = "Variable", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "Variable", Namespace = DataContractConstants.Namespace)]
     public class VariableDto
     {
         [DataMember(Name = "VariableType", EmitDefaultValue = false)]

@@ -11,7 +11,7 @@ namespace FenviDor.Components.Graphicses
     /// 円弧グラフィックスの詳細情報
     /// Detail info about the Arc graphics.
     /// </summary>
-    [DataContract(Name = "ArcInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "ArcInfo", Namespace = DataContractConstants.Namespace)]
     public class ArcInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         /// <summary>

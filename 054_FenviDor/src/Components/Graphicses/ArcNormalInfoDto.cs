@@ -10,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// 円弧グラフィックスの基本情報
     /// Normal info about the Arc graphics.
     /// </summary>
-    [DataContract(Name = "ArcNormalInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "ArcNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class ArcNormalInfoDto : INormalInfo
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// 図形の表示設定の情報
     /// Display setting info.
     /// </summary>
-    [DataContract(Name = "DisplaySettingInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DisplaySettingInfo", Namespace = DataContractConstants.Namespace)]
     public class DisplaySettingInfoDto
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraph", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraph", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphDto
     {
         /// <summary>

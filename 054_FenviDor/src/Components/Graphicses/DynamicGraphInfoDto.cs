@@ -11,7 +11,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraphInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraphInfo", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphInfoDto
     {
         /// <summary>

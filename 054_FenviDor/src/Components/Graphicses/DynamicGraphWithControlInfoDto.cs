@@ -10,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraphWithControlInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraphWithControlInfo", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphWithControlInfoDto
     {
         /// <summary>

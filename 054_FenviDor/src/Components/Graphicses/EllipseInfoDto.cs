@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// 円グラフィックスの詳細情報
     /// Detail info about the Ellipse graphics.
     /// </summary>
-    [DataContract(Name = "EllipseInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "EllipseInfo", Namespace = DataContractConstants.Namespace)]
     public class EllipseInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         /// <summary>

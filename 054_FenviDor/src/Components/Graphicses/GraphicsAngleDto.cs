@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 图形旋转角度。
     /// </summary>
-    [DataContract(Name = "GraphicsAngle", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsAngle", Namespace = DataContractConstants.Namespace)]
     public class GraphicsAngleDto
     {
         /// <summary>

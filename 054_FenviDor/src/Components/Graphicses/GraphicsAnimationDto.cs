@@ -8,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 动画信息。
     /// </summary>
-    [DataContract(Name = "GraphicsAnimation", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsAnimation", Namespace = DataContractConstants.Namespace)]
     public class GraphicsAnimationDto
     {
         /// <summary>

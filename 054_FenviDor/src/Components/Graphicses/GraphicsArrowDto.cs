@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 图形箭头。
     /// </summary>
-    [DataContract(Name = "GraphicsArrow", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsArrow", Namespace = DataContractConstants.Namespace)]
     public class GraphicsArrowDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 创建一个图元的参数。
     /// </summary>
-    [DataContract(Name = "GraphicsDashStyleBase", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsDashStyleBase", Namespace = DataContractConstants.Namespace)]
     [KnownType(typeof(GraphicsDashStyleDto))]
     [KnownType(typeof(ScaleGraphicsDashStyleDto))]
     [KnownType(typeof(FenviDor.Hmi.ExtendedGraphicsDashStyleDto))]

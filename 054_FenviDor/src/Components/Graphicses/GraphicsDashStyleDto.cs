@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 创建一个图元的参数。
     /// </summary>
-    [DataContract(Name = "GraphicsDashStyle", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsDashStyle", Namespace = DataContractConstants.Namespace)]
     public class GraphicsDashStyleDto:GraphicsDashStyleBaseDto
     {
 

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 创建一个图元的参数。
     /// </summary>
-    [DataContract(Name = "GraphicsFill", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsFill", Namespace = DataContractConstants.Namespace)]
     public class GraphicsFillDto
     {
         /// <summary>

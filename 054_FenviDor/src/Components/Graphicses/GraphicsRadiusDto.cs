@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 圆角。
     /// </summary>
-    [DataContract(Name = "GraphicsRadius", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsRadius", Namespace = DataContractConstants.Namespace)]
     public class GraphicsRadiusDto
     {
         /// <summary>

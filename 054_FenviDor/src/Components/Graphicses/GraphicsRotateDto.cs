@@ -8,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 图形旋转。
     /// </summary>
-    [DataContract(Name = "GraphicsRotate", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsRotate", Namespace = DataContractConstants.Namespace)]
     public class GraphicsRotateDto : IRotate
     {
         /// <summary>

@@ -5,7 +5,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 创建一个图元的参数。
     /// </summary>
-    [DataContract(Name = "GraphicsShadow", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsShadow", Namespace = DataContractConstants.Namespace)]
     public class GraphicsShadowDto
     {
         /// <summary>

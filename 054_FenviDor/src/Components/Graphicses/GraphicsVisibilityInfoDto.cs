@@ -10,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 图元可见性约束信息。
     /// </summary>
-    [DataContract(Name = "GraphicsVisibilityInfo", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "GraphicsVisibilityInfo", Namespace = DataContractConstants.Namespace)]
     public class GraphicsVisibilityInfoDto
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// ランプのアドレス値と色情報による指定数の情報
     /// Item info about lamp's address value and color.
     /// </summary>
-    [DataContract(Name = "LampAddressValueColorItemInfoDto", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "LampAddressValueColorItemInfoDto", Namespace = DataContractConstants.Namespace)]
     public class LampAddressValueColorItemInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 刻度图元样式。
     /// </summary>
-    [DataContract(Name = "ScaleGraphicsDashStyle", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "ScaleGraphicsDashStyle", Namespace = DataContractConstants.Namespace)]
     public class ScaleGraphicsDashStyleDto : GraphicsDashStyleBaseDto
     {
 

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// Stored under the contract name "SectorRingInfo", not the class name, so renaming the class
     /// keeps saved projects loadable. Changing Name or Namespace breaks reading them.
     /// </summary>
-    [DataContract(Name = "SectorRingInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SectorRingInfo", Namespace = DataContractConstants.Namespace)]
     public class SectorRingInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Graphicses
     /// With EmitDefaultValue false, members equal to their default are not written, so on load they
     /// come back as null, zero or false.
     /// </summary>
-    [DataContract(Name = "SectorRingNormalInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SectorRingNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class SectorRingNormalInfoDto : INormalInfo
     {
         [DataMember(Name = "BorderStyle", EmitDefaultValue = false)]

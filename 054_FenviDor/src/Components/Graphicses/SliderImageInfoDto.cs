@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// A zero Index, zero sizes, or a null FileName or Source are all left out of the output.
     /// </summary>
-    [DataContract(Name = "SliderImageInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SliderImageInfo", Namespace = DataContractConstants.Namespace)]
     public class SliderImageInfoDto
     {
         [DataMember(Name = "Index", EmitDefaultValue = false)]

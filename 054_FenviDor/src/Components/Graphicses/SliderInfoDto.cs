@@ -11,7 +11,7 @@ namespace FenviDor.Components.Graphicses
     /// Unlike the sector ring, this derives from ComponentBaseDto, so it carries no vector base
     /// members.
     /// </summary>
-    [DataContract(Name = "SliderInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SliderInfo", Namespace = DataContractConstants.Namespace)]
     public class SliderInfoDto : ComponentBaseDto
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

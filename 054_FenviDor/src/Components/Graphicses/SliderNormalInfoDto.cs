@@ -8,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// The imported list and the directory settings both live here. Nothing in this type stops both
     /// flags being true at once.
     /// </summary>
-    [DataContract(Name = "SliderNormalInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SliderNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class SliderNormalInfoDto
     {
         [DataMember(Name = "UseImportedImage", EmitDefaultValue = false)]

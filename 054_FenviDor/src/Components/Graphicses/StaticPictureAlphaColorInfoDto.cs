@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// The two flags are independent here. SpecifyColor is stored as a string, and null is left
     /// out.
     /// </summary>
-    [DataContract(Name = "StaticPictureAlphaColorInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticPictureAlphaColorInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticPictureAlphaColorInfoDto
     {
         [DataMember(Name = "IsUsePngAlphaChannel", EmitDefaultValue = false)]

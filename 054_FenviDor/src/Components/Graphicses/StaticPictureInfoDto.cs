@@ -10,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// The contract name "StaticPictureInfo" differs from the file name "StaticPicturesInfo"; the
     /// contract name is what keeps saved data compatible.
     /// </summary>
-    [DataContract(Name = "StaticPictureInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticPictureInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticPictureInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// The position and rotate members are exposed through INormalInfo, which returns the same
     /// objects.
     /// </summary>
-    [DataContract(Name = "StaticPictureNormalInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticPictureNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticPictureNormalInfoDto : INormalInfo
     {
         [DataMember(Name = "Position", EmitDefaultValue = false)]

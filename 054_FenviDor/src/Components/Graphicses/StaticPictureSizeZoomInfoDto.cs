@@ -5,7 +5,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// Both flags default to false and are only written when true.
     /// </summary>
-    [DataContract(Name = "StaticPictureSizeZoomInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticPictureSizeZoomInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticPictureSizeZoomInfoDto
     {
         [DataMember(Name = "IsFixLatitudeScale", EmitDefaultValue = false)]

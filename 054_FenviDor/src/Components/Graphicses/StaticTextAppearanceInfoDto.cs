@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// 静态テキストのデザイン情報
     /// Appearance info about static text.
     /// </summary>
-    [DataContract(Name = "StaticTextAppearanceInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "StaticTextAppearanceInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticTextAppearanceInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Graphicses
 {
-    [DataContract(Name = "StaticTextContentInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticTextContentInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticTextContentInfoDto
     {
         [DataMember(Name = "LanguageSN", EmitDefaultValue = false)]

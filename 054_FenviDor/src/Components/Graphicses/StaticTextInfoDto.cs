@@ -9,7 +9,7 @@ using System.Runtime.Serialization;
 
 namespace FenviDor.Components.Graphicses
 {
-    [DataContract(Name = "StaticTextInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticTextInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticTextInfoDto : ComponentBaseDto
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

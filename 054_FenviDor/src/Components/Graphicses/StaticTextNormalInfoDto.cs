@@ -8,7 +8,7 @@ using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Graphicses
 {
-    [DataContract(Name = "StaticTextNormalInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticTextNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticTextNormalInfoDto
     {
         [DataMember(Name = "IsScrollRange", EmitDefaultValue = false)]

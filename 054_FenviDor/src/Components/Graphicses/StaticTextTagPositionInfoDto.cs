@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// The margins are doubles, and a zero margin is not written.
     /// </summary>
-    [DataContract(Name = "StaticTextTagPositionInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "StaticTextTagPositionInfo", Namespace = DataContractConstants.Namespace)]
     public class StaticTextTagPositionInfoDto
     {
         [DataMember(Name = "TopBottomPosition", EmitDefaultValue = false)]

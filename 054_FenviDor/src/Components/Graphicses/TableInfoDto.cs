@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// Derives from ComponentBaseDto, the same as the slider.
     /// </summary>
-    [DataContract(Name="TableInfo", Namespace=Namespaces.ModelNamespace)]
+    [DataContract(Name="TableInfo", Namespace=DataContractConstants.Namespace)]
     public class TableInfoDto : ComponentBaseDto
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

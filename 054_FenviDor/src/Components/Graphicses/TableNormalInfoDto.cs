@@ -9,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// Colors are stored as strings. Only values that differ from the default are written.
     /// </summary>
-    [DataContract(Name = "TableNormalInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "TableNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class TableNormalInfoDto
     {
         [DataMember(Name = "Position", EmitDefaultValue = false)]

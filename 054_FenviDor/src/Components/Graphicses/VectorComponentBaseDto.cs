@@ -6,7 +6,7 @@ namespace FenviDor.Components.Graphicses
     /// <summary>
     /// 矢量构建基类。
     /// </summary>
-    [DataContract(Name = "VectorComponentBase", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "VectorComponentBase", Namespace = DataContractConstants.Namespace)]
     [KnownType(typeof(ArcInfoDto))]
     [KnownType(typeof(LineInfoDto))]
     [KnownType(typeof(PolygonInfoDto))]

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts
     /// <summary>
     /// 通信配置信息。
     /// </summary>
-    [DataContract(Name = "CommunicationSettingInfo", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "CommunicationSettingInfo", Namespace = DataContractConstants.Namespace)]
     public class CommunicationSettingInfoDto
     {
         /// <summary>

@@ -6,7 +6,7 @@ namespace FenviDor.Components.Parts
     /// <summary>
     /// 导出Pdf的信息
     /// </summary>
-    [DataContract(Name = "ExportPDFInfo", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "ExportPDFInfo", Namespace = DataContractConstants.Namespace)]
     public class ExportPDFInfoDto
     {
         /// <summary>

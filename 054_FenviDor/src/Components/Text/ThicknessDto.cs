@@ -6,7 +6,7 @@ namespace FenviDor.Components.Text
     ///<summary>
     /// 文字边距
     /// </summary>
-    [DataContract(Name = "Thickness", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "Thickness", Namespace = DataContractConstants.Namespace)]
     public class ThicknessDto
     {
         /// <summary>

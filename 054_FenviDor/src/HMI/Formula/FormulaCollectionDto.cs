@@ -5,7 +5,7 @@ namespace FenviDor.HMI.Formula
     /// <summary>
     /// 配方集合
     /// </summary>
-    [DataContract(Name = "FormulaCollection", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaCollection", Namespace = DataContractConstants.Namespace)]
     public class FormulaCollectionDto
     {
     }

@@ -5,7 +5,7 @@ namespace FenviDor.HMI.Formula
     /// <summary>
     /// 配方数据信息列表
     /// </summary>
-    [DataContract(Name = "FormulaDataInfoCollection", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaDataInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class FormulaDataInfoCollectionDto
     {
     }

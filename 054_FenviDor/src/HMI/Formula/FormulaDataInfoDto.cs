@@ -11,7 +11,7 @@ namespace FenviDor.HMI.Formula
     /// <summary>
     /// 配方数据信息实体类
     /// </summary>
-    [DataContract(Name = "FormulaDataInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaDataInfo", Namespace = DataContractConstants.Namespace)]
     public class FormulaDataInfoDto
     {
         #region Properties

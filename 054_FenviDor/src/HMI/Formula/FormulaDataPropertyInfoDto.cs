@@ -8,7 +8,7 @@ namespace FenviDor.HMI.Formula
     /// <summary>
     /// 配方数据实体类
     /// </summary>
-    [DataContract(Name = "FormulaDataPropertyInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaDataPropertyInfo", Namespace = DataContractConstants.Namespace)]
     public class FormulaDataPropertyInfoDto
     {
         #region Properties

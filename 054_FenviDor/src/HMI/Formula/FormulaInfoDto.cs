@@ -7,7 +7,7 @@ namespace FenviDor.HMI.Formula
     /// 配方/参数区 文件类型实体类
     /// 新增配方属性，当前文件信息，如果是配方则配方地址读取当前配方数据信息，废弃当前配方地址，当前配方地址是遗留数据
     /// </summary>
-    [DataContract(Name = "FormulaInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaInfo", Namespace = DataContractConstants.Namespace)]
     public class FormulaInfoDto : FenviDor.Model.XmlFileModelBaseDto
     {
         #region Properties

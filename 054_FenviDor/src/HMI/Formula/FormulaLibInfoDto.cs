@@ -5,7 +5,7 @@ namespace FenviDor.HMI.Formula
     /// <summary>
     /// 配方库(集合)实体类
     /// </summary>
-    [DataContract(Name = "FormulaLibInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaLibInfo", Namespace = DataContractConstants.Namespace)]
     public class FormulaLibInfoDto 
     {
         #region Properties

@@ -12,7 +12,7 @@ namespace FenviDor.HMI.Formula
     /// <see cref="BitAddressRange"/>、<see cref="CurrentFormulaReg"/> 三个属性。
     /// </para>
     /// </summary>
-    [DataContract(Name = "FormulaNormalInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "FormulaNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class FormulaNormalInfoDto
     {
         #region Properties

@@ -5,7 +5,7 @@ namespace FenviDor.HMI.SplashScreen
     /// <summary>
     /// 闪屏配置DTO
     /// </summary>
-    [DataContract(Name = "SplashScreenConfig", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "SplashScreenConfig", Namespace = DataContractConstants.Namespace)]
     public class SplashScreenConfigDto : FenviDor.Model.XmlFileModelBaseDto
     {
         #region Properties

@@ -15,7 +15,7 @@ namespace FenviDor.HMI.Window
     /// <summary>
     /// HMI窗口信息DTO类。
     /// </summary>
-    [DataContract(Name = "HMIWindowInfo", Namespace = XNames.CommonNS)]
+    [DataContract(Name = "HMIWindowInfo", Namespace = DataContractConstants.Namespace)]
     public class HMIWindowInfoDto : RootGraphicsContainerBaseDto
     {
         #region Properties

@@ -9,7 +9,7 @@ namespace FenviDor.IotMqtt.ConnectionConfigDto
     /// 日期格式。
     /// </summary>
     [Serializable]
-    [DataContract(Name = "TimeFormatInfoDto", Namespace = DataIo.DefaultNamespace)]
+    [DataContract(Name = "TimeFormatInfoDto", Namespace = DataContractConstants.Namespace)]
     public class TimeFormatInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.IotMqtt.DataConfigDto
     /// <summary>
     /// 组合类型
     /// </summary>
-    [DataContract(Name = "CombinationTypeDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "CombinationTypeDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class CombinationTypeDto
     {
         /// <summary>

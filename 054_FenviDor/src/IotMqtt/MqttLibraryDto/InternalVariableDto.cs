@@ -9,7 +9,7 @@ namespace FenviDor.IotMqtt.MqttLibraryDto
     /// <summary>
     /// 中间变量
     /// </summary>
-    [DataContract(Name = "InternalVariableDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "InternalVariableDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class InternalVariableDto
     {
         /// <summary>

@@ -55,7 +55,7 @@ namespace FenviDor.IotMqtt.MqttLibraryDto
     /// <summary>
     /// 所有的监控点
     /// </summary>
-    [DataContract(Name = "MonitorPointInfoDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MonitorPointInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MonitorPointInfoDto
     {
         /// <summary>

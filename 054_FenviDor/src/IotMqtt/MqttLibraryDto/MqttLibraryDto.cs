@@ -8,7 +8,7 @@ namespace FenviDor.IotMqtt.MqttLibraryDto
     /// <summary>
     /// Mqtt库
     /// </summary>
-    [DataContract(Name = "MqttLibraryDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MqttLibraryDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MqttLibraryDto
     {
         /// <summary>

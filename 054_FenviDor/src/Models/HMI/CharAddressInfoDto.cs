@@ -7,7 +7,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 连续地址
     /// </summary>
-    [DataContract(Name = "CharAddressInfoDto", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "CharAddressInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CharAddressInfoDto
     {
         /// <summary>

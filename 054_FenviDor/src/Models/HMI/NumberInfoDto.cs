@@ -8,7 +8,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 数字
     /// </summary>
-    [DataContract(Name = "NumberInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "NumberInfo", Namespace = DataContractConstants.Namespace)]
     public class NumberInfoDto
     {
         /// <summary>

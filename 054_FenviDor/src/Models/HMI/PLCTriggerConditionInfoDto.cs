@@ -8,7 +8,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// PLC触发条件
     /// </summary>
-    [DataContract(Name = "PLCTriggerConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "PLCTriggerConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class PLCTriggerConditionInfoDto
     {
         /// <summary>

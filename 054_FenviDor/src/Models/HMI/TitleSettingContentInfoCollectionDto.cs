@@ -6,7 +6,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// Empty contract kept so the data contract name stays registered.
     /// </summary>
-    [DataContract(Name = "TitleSettingContentInfoCollection", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingContentInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingContentInfoCollectionDto
     {
     }

@@ -6,7 +6,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// One title text entry per language, keyed by LanguageSN.
     /// </summary>
-    [DataContract(Name = "TitleSettingContentInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingContentInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingContentInfoDto
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 标题栏信息
     /// </summary>
-    [DataContract(Name = "TitleSettingInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingInfoDto
     {
         /// <summary>

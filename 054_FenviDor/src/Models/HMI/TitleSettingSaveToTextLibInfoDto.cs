@@ -6,7 +6,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// TitleSettingSaveToTextLibInfoDto
     /// </summary>
-    [DataContract(Name = "TitleSettingSaveToTextLibInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingSaveToTextLibInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingSaveToTextLibInfoDto
     {
         #region Public 属性

@@ -7,7 +7,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 触发条件
     /// </summary>
-    [DataContract(Name = "TriggerConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TriggerConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class TriggerConditionInfoDto
     {
         /// <summary>

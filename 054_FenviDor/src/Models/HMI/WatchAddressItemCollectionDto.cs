@@ -6,7 +6,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// Empty contract kept so the data contract name stays registered.
     /// </summary>
-    [DataContract(Name = "WatchAddressItemCollection", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WatchAddressItemCollection", Namespace = DataContractConstants.Namespace)]
     public class WatchAddressItemCollectionDto
     {
     }

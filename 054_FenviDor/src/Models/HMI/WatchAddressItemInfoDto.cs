@@ -12,7 +12,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 监控点信息
     /// </summary>
-    [DataContract(Name = "WatchAddressItemInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WatchAddressItemInfo", Namespace = DataContractConstants.Namespace)]
     public class WatchAddressItemInfoDto
     {
         /// <summary>

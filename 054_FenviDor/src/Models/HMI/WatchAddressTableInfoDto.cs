@@ -8,7 +8,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 监控点列表
     /// </summary>
-    [DataContract(Name = "WatchAddressTableInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WatchAddressTableInfo", Namespace = DataContractConstants.Namespace)]
     public class WatchAddressTableInfoDto
     {
         /// <summary>

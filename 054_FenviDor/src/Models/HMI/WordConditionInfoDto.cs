@@ -8,7 +8,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 触发条件
     /// </summary>
-    [DataContract(Name = "WordConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WordConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class WordConditionInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
     /// 报警和提示物理组件的设置详细信息的集合
     /// Detail info collection about AlertAndEvent component.
     /// </summary>
-    [DataContract(Name = "AlertAndEventItemCollection", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "AlertAndEventItemCollection", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventItemCollectionDto
     {}
 }

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
     /// 报警和提示物理组件的设置详细信息
     /// Detail info about AlertAndEvent ARectPart.
     /// </summary>
-    [DataContract(Name = "AlertAndEventItem", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "AlertAndEventItem", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventItemDto
     {
         /// <summary>

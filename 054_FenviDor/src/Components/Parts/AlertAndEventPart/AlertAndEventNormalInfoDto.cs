@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
     /// 报警和提示物理组件的基本设置详细信息
     /// Normal detail info about AlertAndEvent.
     /// </summary>
-    [DataContract(Name = "AlertAndEventNormalInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "AlertAndEventNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventNormalInfoDto
     {
         /// <summary>

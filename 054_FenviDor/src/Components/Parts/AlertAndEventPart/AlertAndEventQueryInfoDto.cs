@@ -9,7 +9,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
     /// 报警和提示物理组件的设置详细信息
     /// Detail info about AlertAndEvent ARectPart.
     /// </summary>
-    [DataContract(Name = "AlertAndEventQueryInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "AlertAndEventQueryInfo", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventQueryInfoDto
     {
         /// <summary>

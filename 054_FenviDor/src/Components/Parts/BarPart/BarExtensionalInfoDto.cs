@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.BarPart
     /// <summary>
     /// 柱状图元的外观设置
     /// </summary>
-    [DataContract(Name = "BarExtensionalInfo", Namespace = Constants.NamespaceDto)]
+    [DataContract(Name = "BarExtensionalInfo", Namespace = DataContractConstants.Namespace)]
     public class BarExtensionalInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.BarPart
     /// <summary>
     /// 柱状图元的常规设置
     /// </summary>
-    [DataContract(Name="BarGenericInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="BarGenericInfo",Namespace=DataContractConstants.Namespace)]
     public class BarGenericInfoDto
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.BarPart
     /// <summary>
     /// 柱状图元的基本信息
     /// </summary>
-    [DataContract(Name="BarInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="BarInfo",Namespace=DataContractConstants.Namespace)]
     public class BarInfoDto : ComponentBaseDto
     {
         /// <summary>

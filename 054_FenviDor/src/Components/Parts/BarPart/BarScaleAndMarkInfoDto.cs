@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.BarPart
     /// <summary>
     /// 柱状等图元的刻度与标记
     /// </summary>
-    [DataContract(Name="BarScaleAndMarkInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="BarScaleAndMarkInfo",Namespace=DataContractConstants.Namespace)]
     public class BarScaleAndMarkInfoDto
     {
         /// <summary>

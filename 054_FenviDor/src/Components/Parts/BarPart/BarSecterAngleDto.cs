@@ -5,7 +5,7 @@ namespace FenviDor.Components.Parts.BarPart
     /// <summary>
     /// 扇形柱状图的角度设置
     /// </summary>
-    [DataContract(Name = "BarSecterAngle", Namespace = Constants.NamespaceDto)]
+    [DataContract(Name = "BarSecterAngle", Namespace = DataContractConstants.Namespace)]
     public class BarSecterAngleDto
     {
         /// <summary>

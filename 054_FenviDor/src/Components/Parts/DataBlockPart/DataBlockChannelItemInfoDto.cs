@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
     /// <summary>
     /// 数据块的曲线项设置详情
     /// </summary>
-    [DataContract(Name="DataBlockChannelItemInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="DataBlockChannelItemInfo",Namespace=DataContractConstants.Namespace)]
     public class DataBlockChannelItemInfoDto
     {
         /// <summary>

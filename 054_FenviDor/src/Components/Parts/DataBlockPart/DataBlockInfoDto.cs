@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
     /// <summary>
     ///  数据块图元的基本信息。
     /// </summary>
-    [DataContract(Name="DataBlockInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="DataBlockInfo",Namespace=DataContractConstants.Namespace)]
     public class DataBlockInfoDto : ComponentBaseDto
     {
         /// <summary>

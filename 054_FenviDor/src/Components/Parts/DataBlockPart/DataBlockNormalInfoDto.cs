@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
     /// <summary>
     /// 数据块窗口的常规设置
     /// </summary>
-    [DataContract(Name="DataBlockNormalInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="DataBlockNormalInfo",Namespace=DataContractConstants.Namespace)]
     public class DataBlockNormalInfoDto
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
     /// <summary>
     /// 数据块的刻度设置
     /// </summary>
-    [DataContract(Name="DataBlockScaleInfo",Namespace=Constants.NamespaceDto)]
+    [DataContract(Name="DataBlockScaleInfo",Namespace=DataContractConstants.Namespace)]
     public class DataBlockScaleInfoDto
     {
         /// <summary>

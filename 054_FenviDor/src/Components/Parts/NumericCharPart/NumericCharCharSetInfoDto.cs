@@ -6,7 +6,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
     /// 字符集 NumericChar
     /// 实现NumericChar的字符集
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.NumericCharCharSetInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.NumericCharCharSetInfo, Namespace = DataContractConstants.Namespace)]
     public class NumericCharCharSetInfoDto
     {
         #region Public Properties

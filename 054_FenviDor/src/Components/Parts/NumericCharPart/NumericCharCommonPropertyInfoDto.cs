@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
     /// 通用属性 NumericChar
     /// 实现NumericChar的通用属性
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.NumericCharCommonPropertyInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.NumericCharCommonPropertyInfo, Namespace = DataContractConstants.Namespace)]
     public class NumericCharCommonPropertyInfoDto
     {
         #region Public Properties

@@ -6,7 +6,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
     /// 控制设置属性 NumericChar
     /// 实现NumericChar的控制设置属性
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.NumericCharControlSettingPropertyInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.NumericCharControlSettingPropertyInfo, Namespace = DataContractConstants.Namespace)]
     public class NumericCharControlSettingPropertyInfoDto
     {
     }

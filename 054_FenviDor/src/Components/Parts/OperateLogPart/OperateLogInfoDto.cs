@@ -6,7 +6,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
     /// <summary>
     /// 操作日志
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.OperateLogInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.OperateLogInfo, Namespace = DataContractConstants.Namespace)]
     public class OperateLogInfoDto : ComponentBaseDto
     {
         #region Public Properties

@@ -13,7 +13,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
     /// <summary>
     /// 操作日志常规接口
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.OperateLogNormalInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.OperateLogNormalInfo, Namespace = DataContractConstants.Namespace)]
     public class OperateLogNormalInfoDto
     {
         #region Public Properties

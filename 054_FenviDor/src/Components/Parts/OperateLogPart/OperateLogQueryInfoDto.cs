@@ -11,7 +11,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
     /// <summary>
     /// 操作日志查询功能
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.OperateLogQueryInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.OperateLogQueryInfo, Namespace = DataContractConstants.Namespace)]
     public class OperateLogQueryInfoDto
     {
         #region Public Properties

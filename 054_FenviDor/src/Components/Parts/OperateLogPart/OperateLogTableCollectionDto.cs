@@ -6,7 +6,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
     /// <summary>
     /// 操作日志表格表格集合
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.OperateLogTableCollection, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.OperateLogTableCollection, Namespace = DataContractConstants.Namespace)]
     public class OperateLogTableCollectionDto
     {
           

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
     /// <summary>
     /// 操作日志表格信息
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.OperateLogTableInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.OperateLogTableInfo, Namespace = DataContractConstants.Namespace)]
     public class OperateLogTableInfoDto
     {
         #region Public Properties

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
     /// Popup画面通用接口
     /// 实现Popup画面通用接口
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.PopupWindowCommonInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.PopupWindowCommonInfo, Namespace = DataContractConstants.Namespace)]
     public class PopupWindowCommonInfoDto
     {
         #region Public Properties

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
     /// PopupWindow
     /// 实现Popup画面
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.PopupWindowInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.PopupWindowInfo, Namespace = DataContractConstants.Namespace)]
     public class PopupWindowInfoDto : ComponentBaseDto
     {
         #region Public Properties

@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
     /// <summary>
     /// 状态字选择器[静态]
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.SingleSelectorNormalInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.SingleSelectorNormalInfo, Namespace = DataContractConstants.Namespace)]
     public class SingleSelectorNormalInfoDto
     {
 

@@ -13,7 +13,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
     /// <summary>
     /// 状态字选择器[设置]
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.SingleSelectorSettingInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.SingleSelectorSettingInfo, Namespace = DataContractConstants.Namespace)]
     public class SingleSelectorSettingInfoDto
     {
         #region Public Properties

@@ -10,7 +10,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
     /// <summary>
     /// 状态字集合
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.SingleSelectorStateInfoCollection, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.SingleSelectorStateInfoCollection, Namespace = DataContractConstants.Namespace)]
     public class SingleSelectorStateInfoCollectionDto
     {
     }

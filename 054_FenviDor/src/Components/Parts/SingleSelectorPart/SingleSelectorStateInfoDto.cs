@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
     /// <summary>
     /// 状态字信息
     /// </summary>
-    [DataContract(Name = Consts.FSSchema.SingleSelectorStateInfo, Namespace = Consts.FSSchema.ModelNamespace)]
+    [DataContract(Name = Consts.FSSchema.SingleSelectorStateInfo, Namespace = DataContractConstants.Namespace)]
     public class SingleSelectorStateInfoDto
     {
         #region Public Properties

@@ -7,7 +7,7 @@ namespace FenviDor.Components.Parts.TouchSourcePart
 	/// <summary>
 	/// 触点占位图元常规设置
 	/// </summary>
-	[DataContract(Name="TouchSourceGenericInfo",Namespace=Constants.NamespaceDto)]
+	[DataContract(Name="TouchSourceGenericInfo",Namespace=DataContractConstants.Namespace)]
 	public class TouchSourceGenericInfoDto
 	{
 		/// <summary>

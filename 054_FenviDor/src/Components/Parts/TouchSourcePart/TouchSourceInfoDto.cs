@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.TouchSourcePart
 	/// <summary>
 	/// 触点占位图元的基本信息
 	/// </summary>
-	[DataContract(Name="TouchSourceInfo",Namespace=Constants.NamespaceDto)]
+	[DataContract(Name="TouchSourceInfo",Namespace=DataContractConstants.Namespace)]
 	public class TouchSourceInfoDto:ComponentBaseDto
 	{
 		/// <summary>

@@ -1,0 +1,11 @@
+namespace FenviDor.Hmi.Address
+{
+    /// <summary>
+    /// Whether an address names a bit or a word; AddressTypeExtension maps it to AddressTypeDto by name.
+    /// </summary>
+    public enum AddressType
+    {
+        Bit,
+        Word
+    }
+}

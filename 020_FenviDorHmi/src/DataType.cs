@@ -1,0 +1,25 @@
+namespace FenviDor.Hmi
+{
+    /// <summary>
+    /// The sixteen data types of an address value; DataTypeExtension maps them to DataTypeDto by name.
+    /// </summary>
+    public enum DataType
+    {
+        UInt16,
+        Int16,
+        UInt32,
+        Int32,
+        BCD16,
+        BCD32,
+        Single,
+        Double,
+        String,
+        Hex16,
+        Hex32,
+        Binary16,
+        Binary32,
+        UInt64,
+        Int64,
+        Bool
+    }
+}

@@ -1,0 +1,143 @@
+namespace FenviDor
+{
+    /// <summary>
+    /// Data contract and member names of the project file, each the same text as its own name; the
+    /// XML namespace is DataContractConstants.Namespace.
+    /// </summary>
+    public static class Consts
+    {
+        public static class FSSchema
+        {
+            public const string ArrangeDirectionType = "ArrangeDirectionType";
+            public const string AuthorizedReadWriteAddress = "AuthorizedReadWriteAddress";
+            public const string BackColor = "BackColor";
+            public const string BorderColor = "BorderColor";
+            public const string BrowseMode = "BrowseMode";
+            public const string BrowserAddress = "BrowserAddress";
+            public const string CharAddressInfo = "CharAddressInfo";
+            public const string CharCount = "CharCount";
+            public const string ColumnLineSpace = "ColumnLineSpace";
+            public const string ColumnLinesNum = "ColumnLinesNum";
+            public const string ColumnSpace = "ColumnSpace";
+            public const string CommonInfo = "CommonInfo";
+            public const string Copy = "Copy";
+            public const string CorrespondingValue = "CorrespondingValue";
+            public const string CurrentDataSourceRootType = "CurrentDataSourceRootType";
+            public const string DataSourceAddress = "DataSourceAddress";
+            public const string DataSourceRootType = "DataSourceRootType";
+            public const string DateFormat = "DateFormat";
+            public const string DateSeparator = "DateSeparator";
+            public const string DateTimeSplit = "DateTimeSplit";
+            public const string DisplayFourDigitYear = "DisplayFourDigitYear";
+            public const string DisplayLanguage = "DisplayLanguage";
+            public const string DisplaySettings = "DisplaySettings";
+            public const string DynamicAdjustColumnWidth = "DynamicAdjustColumnWidth";
+            public const string EnableControlAddress = "EnableControlAddress";
+            public const string ErrorAddress = "ErrorAddress";
+            public const string ExportCSVInfo = "ExportCSVInfo";
+            public const string ExportPDFInfo = "ExportPDFInfo";
+            public const string FontInfo = "FontInfo";
+            public const string Id = "Id";
+            public const string Index = "Index";
+            public const string IsAscii = "IsAscii";
+            public const string IsAutoNotify = "IsAutoNotify";
+            public const string IsCanChangePosition = "IsCanChangePosition";
+            public const string IsCanChangeSize = "IsCanChangeSize";
+            public const string IsCloseButton = "IsCloseButton";
+            public const string IsDecisionTagOverflow = "IsDecisionTagOverflow";
+            public const string IsEnabled = "IsEnabled";
+            public const string IsEnterAddress = "IsEnterAddress";
+            public const string IsErrorNotice = "IsErrorNotice";
+            public const string IsExchangedHighAndLowBit = "IsExchangedHighAndLowBit";
+            public const string IsGbExchangedHighAndLowBit = "IsGbExchangedHighAndLowBit";
+            public const string IsLanguageIndependent = "IsLanguageIndependent";
+            public const string IsOnlyASCII = "IsOnlyASCII";
+            public const string IsPassWord = "IsPassWord";
+            public const string IsPopupOn = "IsPopupOn";
+            public const string IsReadAndWriteAddressDifferent = "IsReadAndWriteAddressDifferent";
+            public const string IsShowTitle = "IsShowTitle";
+            public const string IsUnicode = "IsUnicode";
+            public const string IsUse = "IsUse";
+            public const string IsUseDelimitScreen = "IsUseDelimitScreen";
+            public const string IsUseDisplayTitle = "IsUseDisplayTitle";
+            public const string IsUseEnableControlAddress = "IsUseEnableControlAddress";
+            public const string IsUseFontFit = "IsUseFontFit";
+            public const string IsUseLable = "IsUseLable";
+            public const string IsUseScrollBar = "IsUseScrollBar";
+            public const string IsUseTouchGesture = "IsUseTouchGesture";
+            public const string IsUseVariableWindowID = "IsUseVariableWindowID";
+            public const string IsUsedSelectionBox = "IsUsedSelectionBox";
+            public const string IsWithWindowControlBar = "IsWithWindowControlBar";
+            public const string IsWriteControlEnable = "IsWriteControlEnable";
+            public const string ItemCount = "ItemCount";
+            public const string ItemData = "ItemData";
+            public const string Language = "Language";
+            public const string LanguageTextInfos = "LanguageTextInfos";
+            public const string Mapkey = "Mapkey";
+            public const string MapkeyIsEnabled = "MapkeyIsEnabled";
+            public const string NumericCharCharSetInfo = "NumericCharCharSetInfo";
+            public const string NumericCharCommonPropertyInfo = "NumericCharCommonPropertyInfo";
+            public const string NumericCharControlSettingPropertyInfo = "NumericCharControlSettingPropertyInfo";
+            public const string OPAttrib = "OPAttrib";
+            public const string OperateLogInfo = "OperateLogInfo";
+            public const string OperateLogNormalInfo = "OperateLogNormalInfo";
+            public const string OperateLogQuery = "OperateLogQuery";
+            public const string OperateLogQueryInfo = "OperateLogQueryInfo";
+            public const string OperateLogTableCollection = "OperateLogTableCollection";
+            public const string OperateLogTableInfo = "OperateLogTableInfo";
+            public const string OperateLogType = "OperateLogType";
+            public const string PopupType = "PopupType";
+            public const string PopupWindowCommonInfo = "PopupWindowCommonInfo";
+            public const string PopupWindowID = "PopupWindowID";
+            public const string PopupWindowInfo = "PopupWindowInfo";
+            public const string PopupWindowNumber = "PopupWindowNumber";
+            public const string PositionAddress = "PositionAddress";
+            public const string ProjectDataInfo = "ProjectDataInfo";
+            public const string QueryType = "QueryType";
+            public const string ReadAddress = "ReadAddress";
+            public const string RecipeId = "RecipeId";
+            public const string RefreshAddress = "RefreshAddress";
+            public const string RegisterControlAddress = "RegisterControlAddress";
+            public const string RowLineSpace = "RowLineSpace";
+            public const string RowSpace = "RowSpace";
+            public const string SampleId = "SampleId";
+            public const string ScrollBarWidth = "ScrollBarWidth";
+            public const string SearchRegisterAddress = "SearchRegisterAddress";
+            public const string SelectedColor = "SelectedColor";
+            public const string SelectionBoxType = "SelectionBoxType";
+            public const string ShowRowCount = "ShowRowCount";
+            public const string SingleSelectorIllegalInputType = "SingleSelectorIllegalInputType";
+            public const string SingleSelectorNormalInfo = "SingleSelectorNormalInfo";
+            public const string SingleSelectorSettingInfo = "SingleSelectorSettingInfo";
+            public const string SingleSelectorStateInfo = "SingleSelectorStateInfo";
+            public const string SingleSelectorStateInfoCollection = "SingleSelectorStateInfoCollection";
+            public const string SingleSelectorStateInfos = "SingleSelectorStateInfos";
+            public const string SizeAddress = "SizeAddress";
+            public const string SortOrder = "SortOrder";
+            public const string StateAttribType = "StateAttribType";
+            public const string TabOrder = "TabOrder";
+            public const string TabOrderIsEnabled = "TabOrderIsEnabled";
+            public const string TableCollection = "TableCollection";
+            public const string TableDrawingInfo = "TableDrawingInfo";
+            public const string TableFontCollection = "TableFontCollection";
+            public const string TextLibId = "TextLibId";
+            public const string TextSourceUsingType = "TextSourceUsingType";
+            public const string TimeFormat = "TimeFormat";
+            public const string Title = "Title";
+            public const string TitleDescribeCollection = "TitleDescribeCollection";
+            public const string TitleDescribeID = "TitleDescribeID";
+            public const string TitleFontCollection = "TitleFontCollection";
+            public const string TotalRowCount = "TotalRowCount";
+            public const string TriggerBit = "TriggerBit";
+            public const string TriggerBitAddress = "TriggerBitAddress";
+            public const string UnionKey = "UnionKey";
+            public const string UseBrowserReg = "UseBrowserReg";
+            public const string UseSearchFunction = "UseSearchFunction";
+            public const string VariableWindowID = "VariableWindowID";
+            public const string Version = "Version";
+            public const string WindowType = "WindowType";
+            public const string WriteAddress = "WriteAddress";
+            public const string WriteControlAddress = "WriteControlAddress";
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Media
+{
+    /// <summary>
+    /// Model side of BackgroundFillTypeDto; the converters map the two by member name.
+    /// </summary>
+    public enum BackgroundFillType
+    {
+        SolidColor,
+        Texture,
+        Image,
+        Gradient
+    }
+}

@@ -1,0 +1,17 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Media
+{
+    /// <summary>
+    /// Model side of GradientTypeDto; the converters map the two by member name.
+    /// </summary>
+    public enum GradientType
+    {
+        BackgroundToForeground,
+        ForegroundToBackground,
+        BackgroundEnds,
+        ForegroundEnds,
+        CornerTopLeft,
+        CornerTopRight,
+        CornerBottomRight,
+        CornerBottomLeft
+    }
+}

@@ -1,0 +1,11 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Media
+{
+    /// <summary>
+    /// Model side of RadiusTypeDto; the converters map the two by member name.
+    /// </summary>
+    public enum RadiusType
+    {
+        Line,
+        Radius
+    }
+}
