@@ -8,7 +8,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.DeviceTag;
 using ICSharpCode.SharpDevelop.Project;
 using ICSharpCode.SharpDevelop;
-using ICSharpCode.SharpDevelop.Workbench;
 using FenviDor.Services.Fs;
 using FenviDor.Asynchronous;
 using FenviDor.Core.Project.Service.AddressInfoService;
@@ -18,7 +17,6 @@ using FenviDor.Hmi.Device.Configuration;
 using Csla;
 using Microsoft.Win32;
 using XFrame;
-using ICSharpCode.SharpDevelop.Dom;
 using FenviDor.Core.Project.Services.DeviceStructTag;
 using Torvoto.Core.I18n;
 
@@ -532,7 +530,7 @@ namespace FenviDor.HMIWizard.Configurations
 					var csvWriter = new CsvWriter(textWriter);
 					// The field order below must match the StructTagItem header columns, as in
 					// GenerateUiCsvFile.
-					csvWriter.WriteHeader(typeof(StructTagItem));
+					csvWriter.WriteHeader(typeof(StructTagItem)); csvWriter.NextRecord();
 					// This requires that LoadStructTags has cached this port. Otherwise the
 					// indexer throws, the backup is restored and false is returned.
 					var currentTags = Instance[portId];
@@ -732,7 +730,7 @@ namespace FenviDor.HMIWizard.Configurations
 				CsvReader csvReader = new CsvReader(textReader);
 				// Header names are matched case-insensitively. Reading stops at the first null
 				// record, and a header-only file yields an empty list.
-				csvReader.Configuration.IsHeaderCaseSensitive = false;
+				csvReader.Configuration.PrepareHeaderForMatch = h => h.ToLowerInvariant();
 				while(csvReader.Read())
 				{
 					var record = csvReader.GetRecord<T>();
@@ -755,7 +753,7 @@ namespace FenviDor.HMIWizard.Configurations
                     var csvWriter = new CsvWriter(textWriter);
                     // The header comes from the type, but the fields are written by hand. Their
                     // order must match the header's columns.
-                    csvWriter.WriteHeader(typeof(DeviceStructTagItemData));
+                    csvWriter.WriteHeader(typeof(DeviceStructTagItemData)); csvWriter.NextRecord();
                     foreach (var item in fileData)
                     {
                         csvWriter.WriteField(item.Id);
@@ -785,7 +783,7 @@ namespace FenviDor.HMIWizard.Configurations
                 using (StreamWriter textWriter = new StreamWriter(uiCsvFileName, false))
                 {
                     var csvWriter = new CsvWriter(textWriter);
-                    csvWriter.WriteHeader(typeof(StructTagItem));
+                    csvWriter.WriteHeader(typeof(StructTagItem)); csvWriter.NextRecord();
                     foreach (var item in fileData)
                     {
 						// An array with End 0 falls through to a single row with index 0.
