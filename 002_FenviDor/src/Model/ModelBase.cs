@@ -12,7 +12,6 @@ using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
 using FenviDor.Hmi.Project;
-using FenviDor.Model.CslaExtended;
 using FenviDor.Reference;
 using FenviDor.UndoRedo;
 using Reversible;

@@ -300,8 +300,13 @@ namespace Csla.Core
                 return;
             }
             var oldValue = ReadProperty(propertyInfo);
-            if (FieldManager.FieldExists(propertyInfo) && Equals(oldValue, newValue))
+            if (Equals(oldValue, newValue))
+            {
+                // The same value is no change; a field that did not exist yet now does.
+                if (!FieldManager.FieldExists(propertyInfo))
+                    LoadPropertyValue(propertyInfo, oldValue, newValue, false);
                 return;
+            }
             if (IsBypassingPropertyChecks)
             {
                 LoadPropertyValue(propertyInfo, oldValue, newValue, true);
