@@ -7,7 +7,7 @@ using Xunit;
 
 namespace FenviDor.Tests.Programs
 {
-    public class PersonalSettingsResetTests
+    public class PersonalSettingsResetTests : IDisposable
     {
         private static readonly Assembly Program = Assembly.Load("TorvotoPersonalSettingsReset");
 
@@ -64,7 +64,14 @@ namespace FenviDor.Tests.Programs
 
             Assert.True(Directory.Exists(settings));
             Assert.Equal(new[] { "重置用户设置" }, captions);
-            Directory.Delete(Path.GetDirectoryName(settings), true);
+        }
+
+        public void Dispose()
+        {
+            var companyFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), company);
+            if (Directory.Exists(companyFolder))
+                Directory.Delete(companyFolder, true);
+            Directory.Delete(install, true);
         }
 
         [Fact]
