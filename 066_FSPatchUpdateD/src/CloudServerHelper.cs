@@ -128,7 +128,7 @@ namespace FSPatchUpdateD
             {
                 string version = string.Empty;
                 // Reads a different key from IsSoftwareInstalled.
-                var registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\WOW6432Node\Torvoto\FStudio-Development\2.8", true);
+                var registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey($@"SOFTWARE\WOW6432Node\Torvoto\{PatchUpdateHelper.ProductName}\2.8", true);
                 if (registryKey != null)
                 {
                     if (registryKey.ValueCount > 0)

@@ -3,6 +3,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
@@ -17,7 +18,7 @@ namespace FSPatchUpdateD
     {
 
         public static readonly string CompanyName = "Torvoto";
-        public static readonly string ProductName = "FStudio-Development";
+        public static readonly string ProductName = ConfigurationManager.AppSettings["ProductName"] ?? "FStudio-Development";
 
         /// <summary>
         /// Cached on first use by GetRomingPath and never re-read afterwards.
