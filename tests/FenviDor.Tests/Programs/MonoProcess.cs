@@ -13,10 +13,17 @@ namespace FenviDor.Tests.Programs
 
         public static readonly string TestBin = AppDomain.CurrentDomain.BaseDirectory;
 
-        /// <summary>A fresh folder under the temp folder, for one test.</summary>
+        private static readonly Lazy<string> RunFolder = new Lazy<string>(() =>
+        {
+            var path = Path.Combine(Path.GetTempPath(), "FenviDorProgramTests-" + Guid.NewGuid().ToString("N"));
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Directory.Delete(path, true);
+            return path;
+        });
+
+        /// <summary>A fresh folder under the temp folder, for one test; all go when the tests end.</summary>
         public static string NewFolder()
         {
-            var path = Path.Combine(Path.GetTempPath(), "FenviDorProgramTests", Guid.NewGuid().ToString("N"));
+            var path = Path.Combine(RunFolder.Value, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
             return path;
         }
