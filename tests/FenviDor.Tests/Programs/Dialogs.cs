@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -63,13 +62,26 @@ namespace FenviDor.Tests.Programs
         {
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
                 return;
-            var number = 100 + Process.GetCurrentProcess().Id % 800;
-            xvfb = Process.Start(new ProcessStartInfo("sh", $"-c \"exec Xvfb :{number} -nolisten tcp 2>/dev/null\"") { UseShellExecute = false });
-            for (var i = 0; i < 100 && !File.Exists($"/tmp/.X11-unix/X{number}"); i++)
-                Thread.Sleep(100);
-            Environment.SetEnvironmentVariable("DISPLAY", ":" + number);
-            AppDomain.CurrentDomain.DomainUnload += (s, e) => xvfb.Kill();
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => xvfb.Kill();
+            // Xvfb picks a free display and writes its number to the given file descriptor.
+            xvfb = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            });
+            xvfb.ErrorDataReceived += (s, e) => { };
+            xvfb.BeginErrorReadLine();
+            Environment.SetEnvironmentVariable("DISPLAY", ":" + xvfb.StandardOutput.ReadLine());
+            EventHandler stop = (s, e) =>
+            {
+                if (!xvfb.HasExited)
+                {
+                    xvfb.Kill();
+                    xvfb.WaitForExit(2000);
+                }
+            };
+            AppDomain.CurrentDomain.DomainUnload += stop;
+            AppDomain.CurrentDomain.ProcessExit += stop;
         }
     }
 }
