@@ -21,9 +21,10 @@ namespace Csla.Rules
     /// <summary>A rule on a property (or on the whole object when PrimaryProperty is null).</summary>
     public abstract class BusinessRule : IBusinessRule
     {
-        private static int _count;
-        private readonly int _id = System.Threading.Interlocked.Increment(ref _count);
         private string _ruleName;
+
+        /// <summary>The rule's position among its object's rules; names the rule the same way in every copy.</summary>
+        internal int Index { get; set; }
 
         protected BusinessRule() { }
 
@@ -52,10 +53,10 @@ namespace Csla.Rules
 
         public List<IPropertyInfo> InputProperties { get; set; } = new List<IPropertyInfo>();
 
-        /// <summary>Unique per rule instance, e.g. "rule://MaxLength/Name#12".</summary>
+        /// <summary>Unique among the rules of an object, e.g. "rule://MaxLength/Name#3".</summary>
         public string RuleName
         {
-            get => _ruleName ?? $"rule://{GetType().Name}/{PrimaryProperty?.Name ?? "(object)"}#{_id}";
+            get => _ruleName ?? $"rule://{GetType().Name}/{PrimaryProperty?.Name ?? "(object)"}#{Index}";
             protected set => _ruleName = value;
         }
 

@@ -68,7 +68,7 @@ namespace Csla.Rules
         private readonly Core.BusinessBase _target;
         private readonly List<IBusinessRule> _rules = new List<IBusinessRule>();
         private readonly BrokenRulesCollection _broken;
-        private bool _running;
+        private readonly HashSet<string> _running = new HashSet<string>();
 
         /// <param name="broken">The target's broken rules, kept by the target so they survive cloning and undo.</param>
         internal BusinessRules(Core.BusinessBase target, BrokenRulesCollection broken)
@@ -81,6 +81,8 @@ namespace Csla.Rules
         {
             if (rule == null)
                 throw new ArgumentNullException(nameof(rule));
+            if (rule is BusinessRule br)
+                br.Index = _rules.Count;
             _rules.Add(rule);
         }
 
@@ -108,9 +110,9 @@ namespace Csla.Rules
         public List<string> CheckRules(IPropertyInfo property)
         {
             var affected = new List<string> { property.Name };
-            if (_running)
+            // A rule that changes a property runs that property's rules too, but never its own property's again.
+            if (!_running.Add(property.Name))
                 return affected;
-            _running = true;
             try
             {
                 var first = _rules.Where(r => Same(r.PrimaryProperty, property) || r.InputProperties.Any(p => Same(p, property))).ToList();
@@ -125,7 +127,7 @@ namespace Csla.Rules
             }
             finally
             {
-                _running = false;
+                _running.Remove(property.Name);
             }
             _target.RaiseValidationComplete();
             return affected;
