@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
+using ICSharpCode.Core;
 
 using Torvoto.Annotations;
 

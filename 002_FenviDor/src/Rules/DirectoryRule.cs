@@ -5,6 +5,7 @@ using System.IO;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
+using ICSharpCode.Core;
 
 using Torvoto.Annotations;
 
