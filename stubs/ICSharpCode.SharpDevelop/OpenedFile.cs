@@ -1,7 +1,10 @@
 // Stand-in for the IDE host's ICSharpCode.SharpDevelop.OpenedFile: a file that is open in the
 // workbench, with its name and its unsaved-changes mark.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop.Gui;
 
 namespace ICSharpCode.SharpDevelop
 {
@@ -28,5 +31,23 @@ namespace ICSharpCode.SharpDevelop
         }
 
         public event EventHandler IsDirtyChanged;
+
+        public void MakeDirty()
+        {
+            IsDirty = true;
+        }
+
+        /// <summary>The views that show this file; the first one saves it.</summary>
+        public IList<AbstractViewContent> RegisteredViewContents { get; } = new List<AbstractViewContent>();
+
+        /// <summary>Writes the file through its view and clears the dirty mark.</summary>
+        public void SaveToDisk()
+        {
+            if (RegisteredViewContents.Count == 0)
+                throw new InvalidOperationException("No view content is registered for " + FileName);
+            using (var stream = new FileStream(FileName, FileMode.Create, FileAccess.Write))
+                RegisteredViewContents[0].Save(this, stream);
+            IsDirty = false;
+        }
     }
 }

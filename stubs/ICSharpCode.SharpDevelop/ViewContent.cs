@@ -1,6 +1,8 @@
 // Stand-in for the IDE host's document and pad bases (ICSharpCode.SharpDevelop.Gui): a view content
 // is one open document, a pad a tool window; the add-in derives its own from these.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using ICSharpCode.Core;
 
 namespace ICSharpCode.SharpDevelop.Gui
@@ -13,14 +15,19 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         OpenedFile PrimaryFile { get; }
 
+        IList<OpenedFile> Files { get; }
+
         bool IsDirty { get; }
+
+        /// <summary>The workbench tab that shows this view; null until the workbench shows it.</summary>
+        IWorkbenchWindow WorkbenchWindow { get; set; }
 
         event EventHandler IsDirtyChanged;
     }
 
     public abstract class AbstractViewContent : IViewContent
     {
-        readonly OpenedFile primaryFile;
+        readonly List<OpenedFile> files = new List<OpenedFile>();
         string titleName;
 
         protected AbstractViewContent()
@@ -29,12 +36,32 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         protected AbstractViewContent(OpenedFile file)
         {
-            primaryFile = file;
             if (file != null)
+            {
+                files.Add(file);
+                file.RegisteredViewContents.Add(this);
                 file.IsDirtyChanged += (s, e) => RaiseIsDirtyChanged();
+            }
         }
 
         public abstract object Control { get; }
+
+        public IList<OpenedFile> Files
+        {
+            get { return files; }
+        }
+
+        public IWorkbenchWindow WorkbenchWindow { get; set; }
+
+        /// <summary>Reads the file's content into the view.</summary>
+        public virtual void Load(OpenedFile file, Stream stream)
+        {
+        }
+
+        /// <summary>Writes the view's content of the file.</summary>
+        public virtual void Save(OpenedFile file, Stream stream)
+        {
+        }
 
         public virtual object InitiallyFocusedControl
         {
@@ -43,17 +70,17 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         public OpenedFile PrimaryFile
         {
-            get { return primaryFile; }
+            get { return files.Count == 0 ? null : files[0]; }
         }
 
         public FileName PrimaryFileName
         {
-            get { return primaryFile == null ? null : primaryFile.FileName; }
+            get { return PrimaryFile == null ? null : PrimaryFile.FileName; }
         }
 
         public virtual string TitleName
         {
-            get { return titleName ?? (primaryFile == null ? null : primaryFile.FileName.GetFileName()); }
+            get { return titleName ?? (PrimaryFile == null ? null : PrimaryFile.FileName.GetFileName()); }
             set
             {
                 titleName = value;
@@ -63,7 +90,7 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         public virtual bool IsDirty
         {
-            get { return primaryFile != null && primaryFile.IsDirty; }
+            get { return PrimaryFile != null && PrimaryFile.IsDirty; }
         }
 
         public event EventHandler TitleNameChanged;

@@ -29,7 +29,18 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         PadDescriptor GetPad(Type type);
 
+        /// <summary>The tabs of the open views.</summary>
+        IList<IWorkbenchWindow> WorkbenchWindowCollection { get; }
+
+        /// <summary>Closes every view but the active one.</summary>
+        void CloseUnActivatedViews();
+
+        void SetLoginBarTrayVisibility(Visibility visibility);
+
         event EventHandler ActiveViewContentChanged;
+
+        /// <summary>Raised when the UI thread has nothing else to do.</summary>
+        event EventHandler WorkBenchThreadIdle;
 
         event EventHandler<ViewContentEventArgs> ViewOpened;
 
@@ -45,6 +56,19 @@ namespace ICSharpCode.SharpDevelop.Gui
         void HidePad(PadDescriptor content);
 
         DockableContentState GetState(PadDescriptor content);
+    }
+
+    /// <summary>The tab of one open view.</summary>
+    public interface IWorkbenchWindow
+    {
+        IViewContent ActiveViewContent { get; }
+
+        void SelectWindow();
+
+        /// <summary>Closes the tab; false when it stays open.</summary>
+        bool CloseWindow(bool force);
+
+        bool CloseWindow(bool force, bool discardChanges);
     }
 
     public class ViewContentEventArgs : EventArgs
@@ -115,11 +139,19 @@ namespace ICSharpCode.SharpDevelop.Gui
             get { return this; }
         }
 
+        public IList<IWorkbenchWindow> WorkbenchWindowCollection
+        {
+            get { return views.Select(v => v.WorkbenchWindow).Where(w => w != null).ToList(); }
+        }
+
+        public Visibility LoginBarTrayVisibility { get; private set; } = Visibility.Visible;
+
         public void ShowView(IViewContent content)
         {
             if (!views.Contains(content))
             {
                 views.Add(content);
+                content.WorkbenchWindow = new Tab(this, content);
                 ViewOpened?.Invoke(this, new ViewContentEventArgs(content));
             }
             ActiveViewContent = content;
@@ -131,7 +163,58 @@ namespace ICSharpCode.SharpDevelop.Gui
             if (active == content)
                 ActiveViewContent = views.LastOrDefault();
             ViewClosed?.Invoke(this, new ViewContentEventArgs(content));
+            content.WorkbenchWindow = null;
             content.Dispose();
+        }
+
+        public void CloseUnActivatedViews()
+        {
+            foreach (var view in views.Where(v => v != active).ToList())
+                CloseView(view);
+        }
+
+        public void SetLoginBarTrayVisibility(Visibility visibility)
+        {
+            LoginBarTrayVisibility = visibility;
+        }
+
+        /// <summary>Called by the host's message loop when it is idle.</summary>
+        public void OnIdle()
+        {
+            WorkBenchThreadIdle?.Invoke(this, EventArgs.Empty);
+        }
+
+        sealed class Tab : IWorkbenchWindow
+        {
+            readonly DefaultWorkbench workbench;
+
+            public Tab(DefaultWorkbench workbench, IViewContent content)
+            {
+                this.workbench = workbench;
+                ActiveViewContent = content;
+            }
+
+            public IViewContent ActiveViewContent { get; }
+
+            public void SelectWindow()
+            {
+                workbench.ActiveViewContent = ActiveViewContent;
+            }
+
+            /// <summary>Without force a view with unsaved changes stays open; the stand-in never asks
+            /// to save, so closing drops what is unsaved.</summary>
+            public bool CloseWindow(bool force)
+            {
+                return CloseWindow(force, false);
+            }
+
+            public bool CloseWindow(bool force, bool discardChanges)
+            {
+                if (!force && ActiveViewContent.IsDirty)
+                    return false;
+                workbench.CloseView(ActiveViewContent);
+                return true;
+            }
         }
 
         public PadDescriptor GetPad(Type type)
@@ -165,6 +248,8 @@ namespace ICSharpCode.SharpDevelop.Gui
         }
 
         public event EventHandler ActiveViewContentChanged;
+
+        public event EventHandler WorkBenchThreadIdle;
 
         public event EventHandler<ViewContentEventArgs> ViewOpened;
 

@@ -31,6 +31,7 @@ using FenviDor.View;
 using FenviDor.Wizard;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using Microsoft.Win32;
 using Newtonsoft.Json;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Caliburn.Micro;
+using ICSharpCode.SharpDevelop.Project.Commands;
 using Torvoto.Presentation.Services;
 using Torvoto.Annotations;
 using FenviDor.Services.Fs;

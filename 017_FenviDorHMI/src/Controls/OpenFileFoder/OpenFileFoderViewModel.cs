@@ -1,4 +1,5 @@
 using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop.Project.Commands;
 
 namespace FenviDor.Hmi.Controls.OpenFileFoder
 {

@@ -42,6 +42,7 @@ using GraphicsCopy;
 using GraphicsDesignHost;
 using GraphicsPaste;
 using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.AddIn;

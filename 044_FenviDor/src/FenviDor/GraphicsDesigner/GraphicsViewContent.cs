@@ -24,6 +24,7 @@ using GraphicsClipboardCopy;
 using GraphicsDesignerHost;
 using GraphicsPaste;
 using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.AddIn;

@@ -9,8 +9,10 @@ using FenviDor.Hmi.Services;
 using FenviDor.Options;
 using FenviDor.Project;
 using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.SharpDevelop.Project;
+using ICSharpCode.SharpDevelop.Project.Commands;
 
 
 namespace FenviDor.Build.Commands

@@ -21,6 +21,7 @@ using FenviDor.Hmi.Library;
 using FenviDor.View;
 using FenviDor.Hmi.Device;
 using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using IWorkbench = ICSharpCode.SharpDevelop.Gui.IWorkbench;
 

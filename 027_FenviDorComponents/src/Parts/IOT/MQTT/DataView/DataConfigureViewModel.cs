@@ -12,6 +12,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
     using FenviDor.Models.HMI.MqttModel;
     using FenviDor.View;
     using ICSharpCode.Core;
+    using ICSharpCode.SharpDevelop.Project.Commands;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;
