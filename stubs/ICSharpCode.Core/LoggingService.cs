@@ -19,19 +19,11 @@ namespace ICSharpCode.Core
             if (IsDebugEnabled) Write("DEBUG", message, null);
         }
 
-        public static void Info(object message) { Write("INFO", message, null); }
-
         public static void Warn(object message) { Write("WARN", message, null); }
-
-        public static void Warn(object message, Exception exception) { Write("WARN", message, exception); }
 
         public static void Error(object message) { Write("ERROR", message, null); }
 
         public static void Error(object message, Exception exception) { Write("ERROR", message, exception); }
-
-        public static void Fatal(object message) { Write("FATAL", message, null); }
-
-        public static void Fatal(object message, Exception exception) { Write("FATAL", message, exception); }
 
         static void Write(string level, object message, Exception exception)
         {

@@ -8,9 +8,15 @@ namespace ICSharpCode.Core
 {
     public static class PropertyService
     {
-        static Properties properties = new Properties();
+        static Properties properties;
         static string propertiesName = "FenviDorProperties";
         static string configDirectory;
+
+        /// <summary>Until the host names another place, the settings saved in the default one.</summary>
+        static PropertyService()
+        {
+            Load();
+        }
 
         /// <summary>The folder of the user's settings; the host sets it at start (else the user's
         /// application data folder).</summary>
@@ -36,7 +42,7 @@ namespace ICSharpCode.Core
             get { return Path.Combine(ConfigDirectory, propertiesName + ".xml"); }
         }
 
-        public static void Load()
+        static void Load()
         {
             properties = File.Exists(FileName)
                 ? Properties.FromXml(XDocument.Load(FileName).Root)

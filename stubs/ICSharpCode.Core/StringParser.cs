@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's ICSharpCode.Core.StringParser: substitutes ${...} tags in a text.
-// ${res:Key} comes from ResourceService, ${property:Key} from PropertyService, ${env:Name} from the
-// environment; a tag that none of them knows stays in the text as it is.
+// ${res:Key} comes from ResourceService, ${property:Key} from PropertyService; a tag that neither
+// knows stays in the text as it is.
 using System;
 using System.Globalization;
 using System.Text;
@@ -54,8 +54,6 @@ namespace ICSharpCode.Core
                     return ResourceService.TryGetString(key);
                 case "property":
                     return PropertyService.Contains(key) ? PropertyService.Get(key) : null;
-                case "env":
-                    return Environment.GetEnvironmentVariable(key);
                 default:
                     return null;
             }
