@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Resources;
+using System.Linq;
+using FenviDor.Components.DataSource;
 using FenviDor.Hmi.AutoRecover;
 using ICSharpCode.Core;
 using Torvoto.Core;
@@ -23,6 +25,14 @@ namespace FenviDor.Tests.Host
             var ex = new ServiceInvokeException("OpenWindow", new object[0], new InvalidOperationException());
 
             Assert.Equal("Service OpenWindow failed.", ex.Message);
+        }
+
+        [Fact]
+        public void StyleLabelsKeepAnUnregisteredResourceTag()
+        {
+            var labels = new SlidingStyleCollection().Select(s => s.Statement);
+
+            Assert.Equal(new[] { "${res:风格}1", "${res:风格}2", "${res:风格}3", "${res:风格}4" }, labels);
         }
 
         [Fact]
