@@ -45,18 +45,30 @@ namespace ICSharpCode.Core
         }
     }
 
-    /// <summary>One item of the tree: its id and the maker of the object it stands for.</summary>
+    /// <summary>One item of the tree: its id, its attributes and the maker of the object it stands for.</summary>
     public class Codon
     {
         readonly Func<object, object> build;
+        readonly IDictionary<string, string> attributes;
 
-        public Codon(string id, Func<object, object> build)
+        public Codon(string id, IDictionary<string, string> attributes, Func<object, object> build)
         {
             Id = id;
+            this.attributes = attributes ?? new Dictionary<string, string>();
             this.build = build;
         }
 
         public string Id { get; }
+
+        /// <summary>The attribute of the name; null when the item has none.</summary>
+        public string this[string key]
+        {
+            get
+            {
+                string value;
+                return attributes.TryGetValue(key, out value) ? value : null;
+            }
+        }
 
         public object BuildItem(object caller)
         {

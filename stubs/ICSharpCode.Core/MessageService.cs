@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's ICSharpCode.Core.MessageService: shows messages, errors and questions
 // through a pluggable presenter. Without a screen (the default presenter) it writes the message to
-// standard error and answers a question with its default.
+// standard error, and a question gets no answer.
 using System;
 
 namespace ICSharpCode.Core
@@ -10,7 +10,8 @@ namespace ICSharpCode.Core
     {
         void Show(string kind, string caption, string message);
 
-        bool AskQuestion(string caption, string question);
+        /// <summary>Asks with the given buttons; the index of the button chosen, -1 for none.</summary>
+        int ShowCustomDialog(string caption, string message, string[] buttons);
     }
 
     public static class MessageService
@@ -29,19 +30,9 @@ namespace ICSharpCode.Core
             Presenter.Show("Message", StringParser.Parse(caption ?? DefaultMessageBoxTitle), StringParser.Parse(message));
         }
 
-        public static void ShowMessageFormatted(string formatstring, params object[] formatitems)
-        {
-            ShowMessage(StringParser.Format(formatstring, formatitems));
-        }
-
         public static void ShowWarning(string message)
         {
             Presenter.Show("Warning", StringParser.Parse(DefaultMessageBoxTitle), StringParser.Parse(message));
-        }
-
-        public static void ShowWarningFormatted(string formatstring, params object[] formatitems)
-        {
-            ShowWarning(StringParser.Format(formatstring, formatitems));
         }
 
         public static void ShowError(string message)
@@ -49,25 +40,20 @@ namespace ICSharpCode.Core
             Presenter.Show("Error", StringParser.Parse(DefaultMessageBoxTitle), StringParser.Parse(message));
         }
 
-        public static void ShowException(Exception ex, string message = null)
+        public static void ShowException(Exception ex)
         {
-            LoggingService.Error(message, ex);
-            Presenter.Show("Error", StringParser.Parse(DefaultMessageBoxTitle),
-                           (message == null ? "" : StringParser.Parse(message) + Environment.NewLine) + ex);
+            LoggingService.Error(ex.Message, ex);
+            Presenter.Show("Error", StringParser.Parse(DefaultMessageBoxTitle), ex.ToString());
         }
 
-        public static bool AskQuestion(string question)
+        /// <summary>Asks with the given buttons; the index of the button chosen, -1 when none is.</summary>
+        public static int ShowCustomDialog(string caption, string dialogText, string[] buttontexts)
         {
-            return AskQuestion(question, null);
-        }
-
-        public static bool AskQuestion(string question, string caption)
-        {
-            return Presenter.AskQuestion(StringParser.Parse(caption ?? DefaultMessageBoxTitle), StringParser.Parse(question));
+            return Presenter.ShowCustomDialog(StringParser.Parse(caption ?? DefaultMessageBoxTitle), StringParser.Parse(dialogText), buttontexts);
         }
     }
 
-    /// <summary>The presenter outside a screen: writes each message; a question gets "no".</summary>
+    /// <summary>The presenter outside a screen: writes each message; a question gets no answer.</summary>
     public class TextMessagePresenter : IMessagePresenter
     {
         public void Show(string kind, string caption, string message)
@@ -75,10 +61,10 @@ namespace ICSharpCode.Core
             Console.Error.WriteLine(kind + " [" + caption + "] " + message);
         }
 
-        public bool AskQuestion(string caption, string question)
+        public int ShowCustomDialog(string caption, string message, string[] buttons)
         {
-            Console.Error.WriteLine("Question [" + caption + "] " + question + " -> no");
-            return false;
+            Console.Error.WriteLine("Question [" + caption + "] " + message + " [" + string.Join(" | ", buttons) + "] -> none");
+            return -1;
         }
     }
 }

@@ -42,5 +42,14 @@ namespace ICSharpCode.SharpDevelop
             foreach (T element in elements)
                 list.Add(element);
         }
+
+        /// <summary>The index of the first element that matches; -1 when none does.</summary>
+        public static int FindIndex<T>(this System.Collections.Generic.IList<T> list, System.Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+                if (predicate(list[i]))
+                    return i;
+            return -1;
+        }
     }
 }
