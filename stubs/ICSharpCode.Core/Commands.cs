@@ -11,7 +11,6 @@ namespace ICSharpCode.Core
 
     public abstract class AbstractMenuCommand : AbstractCommand
     {
-        public virtual bool IsEnabled { get; set; } = true;
     }
 
     public abstract class AbstractCheckableMenuCommand : AbstractMenuCommand

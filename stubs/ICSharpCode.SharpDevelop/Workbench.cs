@@ -83,7 +83,8 @@ namespace ICSharpCode.SharpDevelop.Gui
 
     public static class WorkbenchSingleton
     {
-        public static IWorkbench Workbench { get; set; }
+        /// <summary>The host's workbench; the stand-in's own until the host sets another.</summary>
+        public static IWorkbench Workbench { get; set; } = new DefaultWorkbench();
 
         public static Window MainWindow
         {
