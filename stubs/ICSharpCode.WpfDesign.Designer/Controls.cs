@@ -34,8 +34,8 @@ namespace ICSharpCode.WpfDesign.Designer.Controls
             adornerPanel.Children.Add(this);
         }
 
-        public DesignItem AdornedItem { get; private set; }
-        public HandleOrientation Orientation { get; private set; }
+        protected DesignItem AdornedItem { get; private set; }
+        protected HandleOrientation Orientation { get; private set; }
         public bool ShouldBeVisible { get; set; }
 
         /// <summary>The distance from the element to the container's side.</summary>

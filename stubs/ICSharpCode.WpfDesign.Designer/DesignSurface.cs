@@ -26,7 +26,14 @@ namespace ICSharpCode.WpfDesign.Designer
             set
             {
                 designContext = value;
-                zoomControl.Content = value == null || value.RootItem == null ? null : value.RootItem.View;
+                if (value == null)
+                {
+                    zoomControl.Content = null;
+                    return;
+                }
+                var panel = new DesignPanel(value) { Child = value.RootItem == null ? null : value.RootItem.View };
+                value.Services.AddService(typeof(ObraFenPanel), panel);
+                zoomControl.Content = panel;
             }
         }
 

@@ -85,7 +85,7 @@ namespace ICSharpCode.WpfDesign.Designer.Services
         public string GroupName { get; set; }
 
         /// <summary>The component type: the first generic argument along the tool's class chain.</summary>
-        public Type ComponentType
+        Type ComponentType
         {
             get
             {

@@ -167,3 +167,22 @@ namespace ICSharpCode.WpfDesign.Designer.Services
         protected virtual void OnStopped() { }
     }
 }
+
+namespace ICSharpCode.WpfDesign.Designer.Services
+{
+    /// <summary>The tools of a design context: the pointer, and the current one.</summary>
+    sealed class ToolService : IToolService
+    {
+        public ToolService()
+        {
+            PointerTool = new Pointer();
+            CurrentTool = PointerTool;
+        }
+
+        public ITool PointerTool { get; private set; }
+        public ITool CurrentTool { get; set; }
+
+        /// <summary>The tool that selects and moves items.</summary>
+        sealed class Pointer : ITool { }
+    }
+}

@@ -41,7 +41,7 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
     /// <summary>A design item of a XAML document.</summary>
     public class XamlDesignItem : DesignItem
     {
-        public XamlDesignItem(XamlDesignContext context, object component) : base(context, component) { }
+        internal XamlDesignItem(XamlDesignContext context, object component) : base(context, component) { }
     }
 
     /// <summary>The design items of a XAML document, by component.</summary>
@@ -50,7 +50,7 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         readonly XamlDesignContext context;
         readonly Dictionary<object, XamlDesignItem> sites = new Dictionary<object, XamlDesignItem>();
 
-        public XamlComponentService(XamlDesignContext context) { this.context = context; }
+        internal XamlComponentService(XamlDesignContext context) { this.context = context; }
 
         public Dictionary<object, XamlDesignItem> Sites { get { return sites; } }
 
@@ -78,7 +78,7 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
     {
         readonly XamlDesignContext context;
 
-        public XamlEditAction(XamlDesignContext context) { this.context = context; }
+        internal XamlEditAction(XamlDesignContext context) { this.context = context; }
 
         /// <summary>Creates the components of the XAML, adds them to the container's content, and returns their items.</summary>
         public ICollection<DesignItem> Paste(string xaml, DesignItem container)
@@ -97,6 +97,24 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         }
     }
 
+    /// <summary>Finds the design item of a view: the nearest element up the tree that is a component of the document.</summary>
+    sealed class XamlViewService : ViewService
+    {
+        readonly XamlDesignContext context;
+
+        public XamlViewService(XamlDesignContext context) { this.context = context; }
+
+        public override DesignItem GetModel(System.Windows.DependencyObject view)
+        {
+            for (var d = view; d != null; d = System.Windows.LogicalTreeHelper.GetParent(d) ?? (d is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(d) : null))
+            {
+                var item = context.Services.Component.GetDesignItem(d);
+                if (item != null) return item;
+            }
+            return null;
+        }
+    }
+
     /// <summary>The design context of one XAML document.</summary>
     public class XamlDesignContext : DesignContext
     {
@@ -112,6 +130,8 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
             Services.AddService(typeof(ExtensionManager), manager);
             Services.AddService(typeof(IComponentService), new XamlComponentService(this));
             Services.AddService(typeof(UndoService), new UndoService(this));
+            Services.AddService(typeof(ViewService), new XamlViewService(this));
+            Services.AddService(typeof(IToolService), new ToolService());
             XamlEditAction = new XamlEditAction(this);
             foreach (var f in loadSettings.CustomServiceRegisterFunctions) f(this);
             RootItem = Services.Component.RegisterComponentForDesigner(rootComponent);

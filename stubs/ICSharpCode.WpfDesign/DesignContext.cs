@@ -21,7 +21,7 @@ namespace ICSharpCode.WpfDesign
         }
 
         public ServiceContainer Services { get; private set; }
-        public DesignItem RootItem { get; set; }
+        public DesignItem RootItem { get; protected set; }
 
         /// <summary>Raised when an outermost group opens and when it closes (committed or not), for the undo stack.</summary>
         internal event Action<ChangeGroup> GroupOpened;

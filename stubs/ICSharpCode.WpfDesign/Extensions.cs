@@ -153,9 +153,9 @@ namespace ICSharpCode.WpfDesign.Extensions
         readonly Dictionary<DesignItem, List<KeyValuePair<ExtensionServer, DefaultExtension>>> applied =
             new Dictionary<DesignItem, List<KeyValuePair<ExtensionServer, DefaultExtension>>>();
 
-        public ExtensionManager(DesignContext context) { this.context = context; }
+        internal ExtensionManager(DesignContext context) { this.context = context; }
 
-        public void RegisterAssembly(Assembly assembly)
+        internal void RegisterAssembly(Assembly assembly)
         {
             Type[] types;
             try { types = assembly.GetTypes(); }
@@ -191,7 +191,7 @@ namespace ICSharpCode.WpfDesign.Extensions
         }
 
         /// <summary>Applies the item's extensions whose servers say they apply.</summary>
-        public void ApplyExtensions(DesignItem item)
+        internal void ApplyExtensions(DesignItem item)
         {
             if (item.Component == null) return;
             foreach (var t in TypesFor(item.ComponentType, typeof(DefaultExtension))) Apply(item, t, ServerOf(t));
