@@ -21,7 +21,7 @@ namespace ICSharpCode.WpfDesign
         readonly List<Extension> extensions = new List<Extension>();
         string contentPropertyName;
 
-        public DesignItem(DesignContext context, object component)
+        protected DesignItem(DesignContext context, object component)
         {
             Context = context;
             this.component = component;

@@ -72,7 +72,7 @@ namespace ICSharpCode.WpfDesign
         readonly List<PlacementInformation> placedItems = new List<PlacementInformation>();
         bool done;
 
-        protected PlacementOperation(ICollection<DesignItem> placedItems, PlacementType type)
+        PlacementOperation(ICollection<DesignItem> placedItems, PlacementType type)
         {
             var items = placedItems.ToArray();
             Type = type;
@@ -120,13 +120,24 @@ namespace ICSharpCode.WpfDesign
             if (behavior == null || !behavior.CanPlace(placedItems, type, PlacementAlignment.Center)) return null;
             var group = container.Context.OpenGroup("Insert", placedItems);
             var content = container.ContentProperty;
+            var list = content.ValueOnInstance as System.Collections.IList;
             foreach (var item in placedItems)
             {
-                item.Parent = container;
-                item.ParentProperty = content;
-                content.CollectionElements.Add(item);
                 var added = item;
-                container.Context.Record(() => content.CollectionElements.Remove(added), () => content.CollectionElements.Add(added));
+                Action add = () =>
+                {
+                    added.Parent = container;
+                    added.ParentProperty = content;
+                    content.CollectionElements.Add(added);
+                    if (list != null) list.Add(added.Component);
+                };
+                add();
+                container.Context.Record(() =>
+                {
+                    content.CollectionElements.Remove(added);
+                    if (list != null) list.Remove(added.Component);
+                    added.Parent = null;
+                }, add);
             }
             var op = new PlacementOperation(placedItems, type);
             for (int i = 0; i < placedItems.Count; i++)
