@@ -12,9 +12,14 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Interactivity;
 using System.Windows.Markup;
 
-namespace Caliburn.Micro
+[assembly: XmlnsDefinition("http://www.caliburnproject.org", "Caliburn.Micro.Actions")]
+
+namespace Caliburn.Micro.Actions
 {
-    /// <summary>Where actions of an element and its children are sent.</summary>
+    /// <summary>
+    /// Where actions of an element and its children are sent. XAML names it as cal:Action; in C# it stands
+    /// apart from Caliburn.Micro so that files importing both that namespace and System keep System.Action.
+    /// </summary>
     public static class Action
     {
         public static readonly DependencyProperty TargetProperty =
@@ -58,6 +63,12 @@ namespace Caliburn.Micro
             return (source as FrameworkElement)?.DataContext;
         }
     }
+
+}
+
+namespace Caliburn.Micro
+{
+    using Action = Caliburn.Micro.Actions.Action;
 
     public static class Message
     {

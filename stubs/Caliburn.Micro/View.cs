@@ -15,6 +15,8 @@ using System.Windows.Markup;
 
 namespace Caliburn.Micro
 {
+    using Action = Caliburn.Micro.Actions.Action;
+
     /// <summary>The assemblies searched for views and view models.</summary>
     public static class AssemblySource
     {

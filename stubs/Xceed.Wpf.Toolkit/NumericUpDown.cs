@@ -126,33 +126,15 @@ namespace Microsoft.Windows.Controls
         }
     }
 
-    /// <summary>An up-down box with a range, a step and a value to take when empty.</summary>
+    /// <summary>An up-down box with a step, a value to take when empty and a display format.</summary>
     public abstract class NumericUpDown<T> : UpDownBase<T>
     {
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(T), typeof(NumericUpDown<T>),
-            new FrameworkPropertyMetadata(default(T), (d, e) => ((NumericUpDown<T>)d).OnRangeChanged()));
-
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(T), typeof(NumericUpDown<T>),
-            new FrameworkPropertyMetadata(default(T), (d, e) => ((NumericUpDown<T>)d).OnRangeChanged()));
-
         public static readonly DependencyProperty IncrementProperty = DependencyProperty.Register("Increment", typeof(T), typeof(NumericUpDown<T>), new FrameworkPropertyMetadata(default(T)));
 
         public static readonly DependencyProperty DefaultValueProperty = DependencyProperty.Register("DefaultValue", typeof(T), typeof(NumericUpDown<T>), new FrameworkPropertyMetadata(default(T)));
 
         public static readonly DependencyProperty FormatStringProperty = DependencyProperty.Register("FormatString", typeof(string), typeof(NumericUpDown<T>),
             new FrameworkPropertyMetadata(string.Empty, (d, e) => ((NumericUpDown<T>)d).SyncTextAndValueProperties(ValueProperty, string.Empty)));
-
-        public T Minimum
-        {
-            get { return (T)GetValue(MinimumProperty); }
-            set { SetValue(MinimumProperty, value); }
-        }
-
-        public T Maximum
-        {
-            get { return (T)GetValue(MaximumProperty); }
-            set { SetValue(MaximumProperty, value); }
-        }
 
         public T Increment
         {
@@ -170,12 +152,6 @@ namespace Microsoft.Windows.Controls
         {
             get { return (string)GetValue(FormatStringProperty); }
             set { SetValue(FormatStringProperty, value); }
-        }
-
-        private void OnRangeChanged()
-        {
-            CoerceValue(ValueProperty);
-            SetValidSpinDirection();
         }
     }
 

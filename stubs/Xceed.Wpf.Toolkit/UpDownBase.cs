@@ -74,6 +74,12 @@ namespace Microsoft.Windows.Controls.Primitives
                 (d, e) => ((UpDownBase<T>)d).OnValueChanged((T)e.OldValue, (T)e.NewValue),
                 (d, v) => ((UpDownBase<T>)d).CoerceValue((T)v)));
 
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(T), typeof(UpDownBase<T>),
+            new FrameworkPropertyMetadata(default(T), (d, e) => ((UpDownBase<T>)d).OnRangeChanged()));
+
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(T), typeof(UpDownBase<T>),
+            new FrameworkPropertyMetadata(default(T), (d, e) => ((UpDownBase<T>)d).OnRangeChanged()));
+
         public static readonly DependencyProperty AllowSpinProperty = DependencyProperty.Register("AllowSpin", typeof(bool), typeof(UpDownBase<T>), new FrameworkPropertyMetadata(true));
 
         public static readonly DependencyProperty ShowButtonSpinnerProperty = DependencyProperty.Register("ShowButtonSpinner", typeof(bool), typeof(UpDownBase<T>), new FrameworkPropertyMetadata(true));
@@ -109,6 +115,24 @@ namespace Microsoft.Windows.Controls.Primitives
         {
             get { return (T)GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
+        }
+
+        public T Minimum
+        {
+            get { return (T)GetValue(MinimumProperty); }
+            set { SetValue(MinimumProperty, value); }
+        }
+
+        public T Maximum
+        {
+            get { return (T)GetValue(MaximumProperty); }
+            set { SetValue(MaximumProperty, value); }
+        }
+
+        private void OnRangeChanged()
+        {
+            CoerceValue(ValueProperty);
+            SetValidSpinDirection();
         }
 
         public bool AllowSpin
