@@ -129,6 +129,7 @@ namespace Caliburn.Micro
         private bool isActive;
         private bool isInitialized;
         private object parent;
+        private bool closed;
 
         public Screen()
         {
@@ -169,6 +170,7 @@ namespace Caliburn.Micro
             {
                 return;
             }
+            closed = false;
             var initialized = false;
             if (!IsInitialized)
             {
@@ -190,10 +192,12 @@ namespace Caliburn.Micro
 
         void IDeactivate.Deactivate(bool close)
         {
-            if (!IsActive && !(close && IsInitialized))
+            // An inactive screen is still closed once (it may have been opened and deactivated before).
+            if (!IsActive && !(close && IsInitialized && !closed))
             {
                 return;
             }
+            closed = close;
             AttemptingDeactivation(this, new DeactivationEventArgs { WasClosed = close });
             IsActive = false;
             OnDeactivate(close);
