@@ -2,6 +2,7 @@ using System;
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;

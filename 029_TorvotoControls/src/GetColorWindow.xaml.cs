@@ -70,7 +70,7 @@ namespace Torvoto.Controls
         {
             // This is the colour before picking starts. Escape and a right-click restore it.
             _Colors = _picker.SelectedColor;
-            var uri = new Uri("/Torvoto.Controls;component/mspaint_9269.cur", UriKind.RelativeOrAbsolute);
+            var uri = new Uri("/FenviDor;component/mspaint_9269.cur", UriKind.RelativeOrAbsolute);
             StreamResourceInfo uric = Application.GetResourceStream(uri);
             this.Cursor = new System.Windows.Input.Cursor(uric.Stream);
             images = readImage();

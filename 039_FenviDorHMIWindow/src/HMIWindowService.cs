@@ -10,6 +10,7 @@ using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Asynchronous;
 using FenviDor.Cache;
 using FenviDor.DAL;

@@ -8,6 +8,7 @@ using Csla.Core;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Common;

@@ -1,4 +1,5 @@
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;

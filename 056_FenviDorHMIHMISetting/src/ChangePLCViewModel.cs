@@ -18,6 +18,7 @@ using FenviDor.Services;
 using FenviDor.Services.HMIServices;
 using Torvoto;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Presentation.Services;
 using FenviDor.Hmi;
 using FenviDor.HMIWizard.Services;

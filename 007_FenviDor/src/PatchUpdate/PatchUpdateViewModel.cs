@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Asynchronous;
 using FenviDor.Properties;
 using FenviDor.Services;

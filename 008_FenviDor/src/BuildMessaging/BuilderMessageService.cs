@@ -1,6 +1,7 @@
 using System;
 using Caliburn.Micro;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Build.Views;
 using FenviDor.View;
 

@@ -10,6 +10,7 @@ using Caliburn.Micro;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor;
 using FenviDor.Asynchronous;

@@ -13,6 +13,7 @@ using Converters4;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor;
 using FenviDor.Asynchronous;

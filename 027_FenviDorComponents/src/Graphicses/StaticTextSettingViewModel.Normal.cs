@@ -3,6 +3,7 @@ using ICSharpCode.Core;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Components;

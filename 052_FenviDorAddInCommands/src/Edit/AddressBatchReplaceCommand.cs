@@ -4,6 +4,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.Hmi.SearchAndReplace;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Project;
 using ICSharpCode.Core;
 

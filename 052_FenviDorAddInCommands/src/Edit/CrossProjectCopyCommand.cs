@@ -4,6 +4,7 @@ using FenviDor.HMI.Window.CrossProjectCopy;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Services.Fs;
 using FenviDor.Services.HmiMainEngine;
 using FenviDor.View;

@@ -19,6 +19,7 @@ using FenviDor.Locating;
 using System.Windows;
 using FenviDor.Models;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 
 namespace FenviDor.Components.Parts.FileBrowserPart
 {

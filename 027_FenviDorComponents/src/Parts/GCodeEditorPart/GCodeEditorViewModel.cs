@@ -11,6 +11,7 @@ using FenviDor.Locating;
 using ICSharpCode.Core;
 using Torvoto;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.View;
 using FenviDor.Components.Parts.GCodeEditor;

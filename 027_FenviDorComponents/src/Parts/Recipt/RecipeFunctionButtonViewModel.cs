@@ -6,6 +6,7 @@ using FenviDor.Components;
 using FenviDor.View;
 using FenviDor.Hmi.Font;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 
 namespace FenviDor.Components.Parts.Recipt
 {

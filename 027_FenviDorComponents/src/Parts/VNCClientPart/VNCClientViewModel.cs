@@ -2,6 +2,7 @@ using System.Windows;
 using FenviDor.Components.Parts;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Components.FormulaPart;
 using FenviDor.Components.Model;
 using FenviDor.Components.Model.DataDisplayDevice;

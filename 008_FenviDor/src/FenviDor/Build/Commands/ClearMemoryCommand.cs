@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Caliburn.Micro;
 using FenviDor.View;
 using FenviDor.Build.Views;

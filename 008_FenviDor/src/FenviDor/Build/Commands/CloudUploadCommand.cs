@@ -5,6 +5,7 @@ namespace FenviDor.Build.Commands
     using Caliburn.Micro;
 
     using Torvoto.Infrastructure;
+    using IoC = Torvoto.Infrastructure.IoC;
 
     using FenviDor.Build.Views;
 

@@ -7,6 +7,7 @@ using Caliburn.Micro;
 using DriverPackaging;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor.Account;
 using FenviDor.Asynchronous;

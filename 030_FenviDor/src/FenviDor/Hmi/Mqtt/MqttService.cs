@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Build;
 using FenviDor.Hmi.Address;
 using FenviDor.HMI.mqtt;

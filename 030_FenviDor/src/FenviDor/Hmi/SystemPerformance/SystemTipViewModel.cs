@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Build.Views;
 using FenviDor.Hmi.Services;
 using FenviDor.View;

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Services;
 using FenviDor.Account;
 using FenviDor.Hmi.Account;

@@ -13,6 +13,7 @@ using FPGHelper;
 using ICSharpCode.SharpDevelop.Gui;
 using static FenviDor.Controls.CommonService;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Graph;
 using FenviDor.Graph.Maths;
 using FenviDor.Hmi.Models;

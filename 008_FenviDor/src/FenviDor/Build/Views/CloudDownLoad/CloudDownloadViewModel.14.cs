@@ -22,6 +22,7 @@ using System.IO;
 using Torvoto.Controls.Dialogs;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Infrastructure;
+using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Build.Controls;
 using FenviDor.Hmi.FBox;
 using FenviDor.Hmi.Models;
