@@ -1,9 +1,10 @@
 namespace Torvoto.Core
 {
 	/// <summary>
-	/// A node of the parent/child tree that knows its parent (see <see cref="ChildBase"/>).
+	/// A node of the parent/child tree that knows its parent (see <see cref="ChildBase"/>); a tree is
+	/// saved with <see cref="Archive"/>, node by node.
 	/// </summary>
-	public interface IChild
+	public interface IChild : IArchivable
 	{
 		IParent Parent { get; set; }
 

@@ -5,7 +5,7 @@ namespace Torvoto.Core
 	/// <summary>
 	/// A node of the parent/child tree that holds children (see <see cref="ParentBase"/>).
 	/// </summary>
-	public interface IParent
+	public interface IParent : IArchivable
 	{
 		ReadOnlyObservableCollection<IChild> Children { get; }
 

@@ -413,7 +413,7 @@ namespace Torvoto.Core
 
                 // The collection fills itself from the archive; the true argument is assumed to
                 // select reading. Any malformed content is reported as ServiceConfigException.
-                c.Serialize( ar, true );
+                c.Serialize<ServiceConfig>( ar, true );
             }
             catch( Exception ex )
             {
