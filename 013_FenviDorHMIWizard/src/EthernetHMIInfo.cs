@@ -11,7 +11,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Csla.Serialization;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;

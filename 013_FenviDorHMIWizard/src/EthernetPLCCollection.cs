@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Csla;
-using FenviDor.Dtos;
 using FenviDor.Model;
 
 namespace FenviDor.HMIWizard

@@ -10,7 +10,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Csla.Serialization;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;

@@ -373,7 +373,7 @@ namespace FenviDor.HMIWizard
             if (OPCUAConfigInfo != null && this.IsOPCUAService)
             {
                 if (ethernetServiceInfoDto.OPCUAConfigInfo == null)
-                    ethernetServiceInfoDto.OPCUAConfigInfo = Studio.Hmi.OPCUAConfigInfoDto.Default();
+                    ethernetServiceInfoDto.OPCUAConfigInfo = FenviDor.Hmi.OPCUAConfigInfoDto.Default();
 
                 ethernetServiceInfoDto.IsOPCUAService = IsOPCUAService;
                 // The OPC UA config is saved under the service's PLCName; note this changes the

@@ -6,7 +6,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations;
-using FenviDor.Dtos;
 using FenviDor.HMIWizard.Configurations;
 using System.Collections.Generic;
 using Torvoto;

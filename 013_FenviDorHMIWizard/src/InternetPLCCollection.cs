@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Csla;
-using FenviDor.Dtos;
 using FenviDor.Model;
 using FenviDor.Models;
 using FenviDor.Hmi.Models;

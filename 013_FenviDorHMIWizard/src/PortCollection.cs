@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using System.Collections.Generic;
-using FenviDor.Dtos;
 using FenviDor.Model;
 using System.Reflection;
 

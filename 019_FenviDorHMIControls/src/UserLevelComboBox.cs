@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Torvoto.Core;
 using FenviDor;
 using FenviDor.Commons;
-using FenviDor.Dtos;
 using FenviDor.Project;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.WeakEventManagers;

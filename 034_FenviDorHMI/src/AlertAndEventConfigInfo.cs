@@ -128,7 +128,7 @@ namespace FenviDor.HMI
 			// old files would pick up the DTO's own value instead of NotUseImportExport.
 			if (alertAndEventConfigInfoDto.Version < 1)
 			{
-				alertAndEventConfigInfoDto.ImportExportType = Studio.Models.HMI.ImportExportTypeDto.NotUseImportExport;
+				alertAndEventConfigInfoDto.ImportExportType = FenviDor.Models.HMI.ImportExportTypeDto.NotUseImportExport;
 			}
 			using (BypassPropertyChecks)
 			{

@@ -557,10 +557,10 @@ namespace FenviDor.HMI
         protected override void InitializeReferenceRelations(IList<ReferenceRelationInfo> referenceRelations)
         {
             base.InitializeReferenceRelations(referenceRelations);
-            referenceRelations.Add(new ReferenceRelationInfo(AccEventCountAddressProperty, IsReportAccEventCountProperty,Studio.Hmi.Reference.ReferenceTypes.Address));
-            referenceRelations.Add(new ReferenceRelationInfo(ClearAccEventCountAddressProperty, IsClearAccEventCountProperty, Studio.Hmi.Reference.ReferenceTypes.Address));
-            referenceRelations.Add(new ReferenceRelationInfo(CurEventCountAddressProperty, IsReportCurEventCountProperty, Studio.Hmi.Reference.ReferenceTypes.Address));
-            referenceRelations.Add(new ReferenceRelationInfo(CurrentAlarmStatusAddressProperty, IsShowCurrentAlarmStatusProperty, Studio.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(AccEventCountAddressProperty, IsReportAccEventCountProperty,FenviDor.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(ClearAccEventCountAddressProperty, IsClearAccEventCountProperty, FenviDor.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(CurEventCountAddressProperty, IsReportCurEventCountProperty, FenviDor.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(CurrentAlarmStatusAddressProperty, IsShowCurrentAlarmStatusProperty, FenviDor.Hmi.Reference.ReferenceTypes.Address));
         }
 
 

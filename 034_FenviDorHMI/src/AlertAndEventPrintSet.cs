@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Reference;

@@ -8,7 +8,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.DataSample;

@@ -192,15 +192,15 @@ namespace FenviDor.HMI
         /// <summary>
         /// 初始化属性引用关系
         /// </summary>
-        protected override void InitializeReferenceRelations(IList<Studio.Reference.ReferenceRelationInfo> referenceRelations)
+        protected override void InitializeReferenceRelations(IList<FenviDor.Reference.ReferenceRelationInfo> referenceRelations)
         {
             base.InitializeReferenceRelations(referenceRelations);
 
             // Each address is referenced only under its two enabling flags, matching
             // IsPropertyEffective and the validation rules below.
-            referenceRelations.Add(new Studio.Reference.ReferenceRelationInfo(TriggerTimesAddressProperty, new[] { UseSingleStatisticProperty, UseTriggerTimesProperty }, ReferenceTypes.Address));
-            referenceRelations.Add(new Studio.Reference.ReferenceRelationInfo(ContinuedTimeAddressProperty, new[] { UseSingleStatisticProperty, UseContinuedTimeProperty }, ReferenceTypes.Address));
-            referenceRelations.Add(new Studio.Reference.ReferenceRelationInfo(ClearRecordsAddressProperty, new[] { UseSingleStatisticProperty, IsClearRecordsProperty }, ReferenceTypes.Address));
+            referenceRelations.Add(new FenviDor.Reference.ReferenceRelationInfo(TriggerTimesAddressProperty, new[] { UseSingleStatisticProperty, UseTriggerTimesProperty }, ReferenceTypes.Address));
+            referenceRelations.Add(new FenviDor.Reference.ReferenceRelationInfo(ContinuedTimeAddressProperty, new[] { UseSingleStatisticProperty, UseContinuedTimeProperty }, ReferenceTypes.Address));
+            referenceRelations.Add(new FenviDor.Reference.ReferenceRelationInfo(ClearRecordsAddressProperty, new[] { UseSingleStatisticProperty, IsClearRecordsProperty }, ReferenceTypes.Address));
         }
         #endregion
 

@@ -1,7 +1,6 @@
 using Csla;
 using Torvoto.Infrastructure;
 using FenviDor.DAL;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models;

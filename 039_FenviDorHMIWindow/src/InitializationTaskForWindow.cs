@@ -78,7 +78,7 @@ namespace FenviDor.HMI.Window
         {
             // A new shadow service per project load, attached before it is published so consumers
             // never see it unattached.
-            var windowShadowService = new WindowShadowService(e.Project, Studio.Services.Fs.LoggingService);
+            var windowShadowService = new WindowShadowService(e.Project, FenviDor.Services.Fs.LoggingService);
             windowShadowService.Attach();
             e.Project.ProjectContext.Services.AddService(typeof(IWindowShadowService), windowShadowService);
         }
@@ -141,7 +141,7 @@ namespace FenviDor.HMI.Window
             }
 
             var windowInfo = HMIWindowInfo.CreateAsChild(WindowType.DropDown,
-                    Studio.Services.Fs.StringParser.Parse("${res:GlobalConfigInfo.View.DropDownWindowSetting"), 1,
+                    FenviDor.Services.Fs.StringParser.Parse("${res:GlobalConfigInfo.View.DropDownWindowSetting"), 1,
                     HmiPathManager.Windows.GetWindowDirectory(
                         project.ProjectInformation.ProjectDirectory, WindowType.DropDown));
             // The file is saved before the record is inserted and the manager is pointed at
@@ -162,7 +162,7 @@ namespace FenviDor.HMI.Window
             }
 
             var rightDownWindowInfo = HMIWindowInfo.CreateAsChild(WindowType.RightDown,
-                    Studio.Services.Fs.StringParser.Parse("${res:GlobalConfigInfo.View.RightDownWindowSetting"), 1,
+                    FenviDor.Services.Fs.StringParser.Parse("${res:GlobalConfigInfo.View.RightDownWindowSetting"), 1,
                     HmiPathManager.Windows.GetWindowDirectory(
                         project.ProjectInformation.ProjectDirectory, WindowType.RightDown));
             rightDownWindowInfo.Save();

@@ -168,7 +168,7 @@ namespace FenviDor.HMI.Window
         /// <returns>如果窗体已打开,返回true;否则返回false</returns>
         public bool IsWindowOpened(Guid id)
         {
-            Studio.Hmi.IdentifierConstraint.Windows.CheckIdArgument(id, "id");
+            FenviDor.Hmi.IdentifierConstraint.Windows.CheckIdArgument(id, "id");
             return _workbench.ViewContentCollection.OfType<HMIWindowViewContent>().Any(t => t.Model.UniqueId == id);
         }
 
@@ -618,7 +618,7 @@ namespace FenviDor.HMI.Window
         public void OperateWindow(Guid windowId, WindowType windowType, Action<IHmiWindowModel> action, string title)
         {
             if (action == null) throw new ArgumentNullException("action");
-            Studio.Hmi.IdentifierConstraint.Windows.CheckIdArgument(windowId, "windowId");
+            FenviDor.Hmi.IdentifierConstraint.Windows.CheckIdArgument(windowId, "windowId");
 
             // An open window is changed through its designer inside one change group, so the whole
             // action becomes one undoable step titled by title and the editor stays the owner of
@@ -679,7 +679,7 @@ namespace FenviDor.HMI.Window
             // Any failure, including an unknown id, yields null rather than an exception.
             try
             {
-                return Studio.Hmi.Models.Window.HmiWindowModel.Load(HMIWindowService.GetWindowsById(id).ConfigFileName);
+                return FenviDor.Hmi.Models.Window.HmiWindowModel.Load(HMIWindowService.GetWindowsById(id).ConfigFileName);
             }
             catch
             {

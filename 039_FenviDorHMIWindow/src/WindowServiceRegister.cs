@@ -26,7 +26,7 @@ namespace FenviDor.HMI.Window
         /// or
         /// hmiProject == null
         /// </exception>
-        public void Register(FsServiceContainer serviceContainer, FsProject project, Studio.Hmi.Project.IHmiProject hmiProject)
+        public void Register(FsServiceContainer serviceContainer, FsProject project, FenviDor.Hmi.Project.IHmiProject hmiProject)
         {
             // All three arguments are checked before anything is resolved or registered, so a null
             // argument leaves the container unchanged.

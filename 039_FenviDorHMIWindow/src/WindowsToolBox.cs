@@ -103,13 +103,13 @@ namespace FenviDor.HMI.Window
         /// <summary>
         /// With ItemsSource cleared, both buttons return early until the next project loads.
         /// </summary>
-        private void ProjectServiceOnProjectClosed(object sender, Studio.Hmi.Project.HmiProjectEventArgs e)
+        private void ProjectServiceOnProjectClosed(object sender, FenviDor.Hmi.Project.HmiProjectEventArgs e)
         {
             if (_comboBox != null)
                 _comboBox.ItemsSource = null;
         }
 
-        private void ProjectServiceOnProjectLoaded(object sender, Studio.Hmi.Project.HmiProjectEventArgs e)
+        private void ProjectServiceOnProjectLoaded(object sender, FenviDor.Hmi.Project.HmiProjectEventArgs e)
         {
             RefreshItemsSource(e.Project.Services.WindowService.WindowManager);
         }

@@ -310,7 +310,7 @@ namespace FenviDor.Hmi.Models
             {
                 // An empty operation record is put in place here because the DbOperationData
                 // constructor further down is always given this value.
-                historyDataSaveInfoDto.DbOperationData = new Studio.Components.Parts.DbOperation.DbOperationDto();
+                historyDataSaveInfoDto.DbOperationData = new FenviDor.Components.Parts.DbOperation.DbOperationDto();
             }
 
             if (historyDataSaveInfoDto.Version < 5)
@@ -323,7 +323,7 @@ namespace FenviDor.Hmi.Models
             {
                 // As with DbOperationData, an empty file-manager record is needed because
                 // FileManagerData is always built from this value.
-                historyDataSaveInfoDto.FileManagerData = new Studio.Components.Parts.CustomFileManager.FileManagerDto();
+                historyDataSaveInfoDto.FileManagerData = new FenviDor.Components.Parts.CustomFileManager.FileManagerDto();
             }
 
             // With no current project, or no local device or configuration, the chain yields null

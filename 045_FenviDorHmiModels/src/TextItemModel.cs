@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models
 
 
         [NotNull]
-        public static TextItemModel Load([NotNull] Studio.HMI.TextItemInfoDto textItemInfoDto)
+        public static TextItemModel Load([NotNull] FenviDor.HMI.TextItemInfoDto textItemInfoDto)
         {
             if (textItemInfoDto == null)
                 throw new ArgumentNullException("textItemInfoDto");
@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models
             return textItemModel;
         }
 
-        private void LoadCore(Studio.HMI.TextItemInfoDto textItemInfoDto)
+        private void LoadCore(FenviDor.HMI.TextItemInfoDto textItemInfoDto)
         {
 
 
@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models
             }
         }
 
-        public void Save(Studio.HMI.TextItemInfoDto textItemInfoDto)
+        public void Save(FenviDor.HMI.TextItemInfoDto textItemInfoDto)
         {
             if (textItemInfoDto == null)
                 throw new ArgumentNullException("textItemInfoDto");
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models
             textItemInfoDto.PinyinName = PinyinName;
             textItemInfoDto.StatusCount = StatusCount;
             textItemInfoDto.TextStatusInfos =
-                _statusTexts.Select(t => t.Save(new Studio.HMI.TextStatusInfoDto())).ToList();
+                _statusTexts.Select(t => t.Save(new FenviDor.HMI.TextStatusInfoDto())).ToList();
             // Saving always stamps version 1, so a reload never rebuilds the pinyin name.
             textItemInfoDto.Version = 1;
         }

@@ -38,11 +38,11 @@ namespace FenviDor.Hmi.Models
 
             // A missing file yields an empty library instead of an error; an existing file that
             // cannot be read still throws.
-            return File.Exists(fileName) ? Load(DataContractSerializerHelper.LoadDto<Studio.HMI.TextLibConfigInfoDto>(fileName)) : new TextLibConfigModel();
+            return File.Exists(fileName) ? Load(DataContractSerializerHelper.LoadDto<FenviDor.HMI.TextLibConfigInfoDto>(fileName)) : new TextLibConfigModel();
         }
 
         [NotNull]
-        public static TextLibConfigModel Load([NotNull] Studio.HMI.TextLibConfigInfoDto dto)
+        public static TextLibConfigModel Load([NotNull] FenviDor.HMI.TextLibConfigInfoDto dto)
         {
             if (dto == null)
                 throw new ArgumentNullException("dto");
@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models
             return textLibConfigModel;
         }
 
-        private void LoadCore(Studio.HMI.TextLibConfigInfoDto dto)
+        private void LoadCore(FenviDor.HMI.TextLibConfigInfoDto dto)
         {
             if (dto.TextItemInfos != null)
             {

@@ -36,7 +36,7 @@ namespace FenviDor.Hmi.Models
 
 
         [NotNull]
-        public static TextStatusModel Load(Studio.HMI.TextStatusInfoDto textStatusInfoDto)
+        public static TextStatusModel Load(FenviDor.HMI.TextStatusInfoDto textStatusInfoDto)
         {
             if (textStatusInfoDto == null)
                 throw new ArgumentNullException("textStatusInfoDto");
@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models
             return textStatusModel;
         }
 
-        private void LoadCore(Studio.HMI.TextStatusInfoDto textStatusInfoDto)
+        private void LoadCore(FenviDor.HMI.TextStatusInfoDto textStatusInfoDto)
         {
             // The transfer object's SN is the status id used as the key in the parent item.
             StatusId = textStatusInfoDto.SN;
@@ -62,14 +62,14 @@ namespace FenviDor.Hmi.Models
         /// <summary>
         /// Fills the given object and returns it, so the caller can pass a new object inline.
         /// </summary>
-        public Studio.HMI.TextStatusInfoDto Save(Studio.HMI.TextStatusInfoDto textStatusInfoDto)
+        public FenviDor.HMI.TextStatusInfoDto Save(FenviDor.HMI.TextStatusInfoDto textStatusInfoDto)
         {
             if (textStatusInfoDto == null)
                 throw new ArgumentNullException("textStatusInfoDto");
 
             textStatusInfoDto.SN = StatusId;
             textStatusInfoDto.LanguageTextInfos =
-                _languageTexts.Select(t => t.Save(new Studio.HMI.LanguageTextInfoDto())).ToList();
+                _languageTexts.Select(t => t.Save(new FenviDor.HMI.LanguageTextInfoDto())).ToList();
             return textStatusInfoDto;
         }
     }

@@ -24,12 +24,12 @@ namespace FenviDor.Hmi.Models
             if (fileName == null)
                 throw new ArgumentNullException("fileName");
             // Unlike the text library, a missing file is not handled here and loading it fails.
-            return Load(DataContractSerializerHelper.LoadDto<Studio.HMI.UserLevelConfigInfoDto>(fileName));
+            return Load(DataContractSerializerHelper.LoadDto<FenviDor.HMI.UserLevelConfigInfoDto>(fileName));
 
         }
 
         [NotNull]
-        public static UserLevelConfigModel Load(Studio.HMI.UserLevelConfigInfoDto dto)
+        public static UserLevelConfigModel Load(FenviDor.HMI.UserLevelConfigInfoDto dto)
         {
             if (dto == null)
                 throw new ArgumentNullException("dto");
@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models
         }
 
 
-        private void LoadCore(Studio.HMI.UserLevelConfigInfoDto userLevelConfigInfoDto)
+        private void LoadCore(FenviDor.HMI.UserLevelConfigInfoDto userLevelConfigInfoDto)
         {
             if (userLevelConfigInfoDto.UserLevelInfos != null)
             {
@@ -52,9 +52,9 @@ namespace FenviDor.Hmi.Models
         }
 
         [NotNull]
-        public Studio.HMI.UserLevelConfigInfoDto Save()
+        public FenviDor.HMI.UserLevelConfigInfoDto Save()
         {
-            Studio.HMI.UserLevelConfigInfoDto dto = new Studio.HMI.UserLevelConfigInfoDto();
+            FenviDor.HMI.UserLevelConfigInfoDto dto = new FenviDor.HMI.UserLevelConfigInfoDto();
             if (this.UserLevelInfos != null)
             {
                 dto.UserLevelInfos =

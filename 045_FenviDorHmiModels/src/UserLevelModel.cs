@@ -20,7 +20,7 @@ namespace FenviDor.Hmi.Models
         /// Copies level, password and description as they are, with no checks on range.
         /// </summary>
         [NotNull]
-        public static UserLevelModel Load(Studio.HMI.UserLevelInfoDto userLevelInfoDto)
+        public static UserLevelModel Load(FenviDor.HMI.UserLevelInfoDto userLevelInfoDto)
         {
             if (userLevelInfoDto == null)
                 throw new ArgumentNullException("userLevelInfoDto");
@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Models
             return userLevelModel;
         }
 
-        private void LoadCore(Studio.HMI.UserLevelInfoDto userLevelInfoDto)
+        private void LoadCore(FenviDor.HMI.UserLevelInfoDto userLevelInfoDto)
         {
             this.Level = userLevelInfoDto.Level;
             this.Password = userLevelInfoDto.Password;
@@ -39,9 +39,9 @@ namespace FenviDor.Hmi.Models
         }
 
         [NotNull]
-        public Studio.HMI.UserLevelInfoDto Save()
+        public FenviDor.HMI.UserLevelInfoDto Save()
         {
-            return new Studio.HMI.UserLevelInfoDto
+            return new FenviDor.HMI.UserLevelInfoDto
                        {
                            Level = this.Level,
                            Password = this.Password,

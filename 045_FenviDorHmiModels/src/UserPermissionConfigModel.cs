@@ -33,12 +33,12 @@ namespace FenviDor.Hmi.Models
             if (fileName == null)
                 throw new ArgumentNullException("fileName");
             // There is no fallback for a missing file; the load throws.
-            return Load(DataContractSerializerHelper.LoadDto<Studio.HMI.UserPermissionConfigInfoDto>(fileName));
+            return Load(DataContractSerializerHelper.LoadDto<FenviDor.HMI.UserPermissionConfigInfoDto>(fileName));
 
         }
 
         [NotNull]
-        public static UserPermissionConfigModel Load(Studio.HMI.UserPermissionConfigInfoDto dto)
+        public static UserPermissionConfigModel Load(FenviDor.HMI.UserPermissionConfigInfoDto dto)
         {
             if (dto == null)
                 throw new ArgumentNullException("dto");
@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Models
         }
 
 
-        private void LoadCore(Studio.HMI.UserPermissionConfigInfoDto userPermissionConfigInfoDto)
+        private void LoadCore(FenviDor.HMI.UserPermissionConfigInfoDto userPermissionConfigInfoDto)
         {
             if (userPermissionConfigInfoDto.UserPermissionInfos != null)
             {
@@ -75,9 +75,9 @@ namespace FenviDor.Hmi.Models
         }
 
         [NotNull]
-        public Studio.HMI.UserPermissionConfigInfoDto Save()
+        public FenviDor.HMI.UserPermissionConfigInfoDto Save()
         {
-            Studio.HMI.UserPermissionConfigInfoDto dto = new Studio.HMI.UserPermissionConfigInfoDto();
+            FenviDor.HMI.UserPermissionConfigInfoDto dto = new FenviDor.HMI.UserPermissionConfigInfoDto();
             if (this.UserPermissionInfos != null)
             {
                 dto.UserPermissionInfos =

@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Models
 
 
         [NotNull]
-        public static UserPermissionDescriptionModel Load(Studio.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
+        public static UserPermissionDescriptionModel Load(FenviDor.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
         {
             if (userPermissionDescriptionInfoDto == null)
                 throw new ArgumentNullException("userPermissionDescriptionInfoDto");
@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models
             return userPermissionDescriptionModel;
         }
 
-        private void LoadCore(Studio.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
+        private void LoadCore(FenviDor.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
         {
             this.SN = userPermissionDescriptionInfoDto.SN;
             this.Description = userPermissionDescriptionInfoDto.Description;
@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models
         /// <summary>
         /// Writes only SN and Description into the given object.
         /// </summary>
-        public void Save(Studio.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
+        public void Save(FenviDor.HMI.UserPermissionDescriptionInfoDto userPermissionDescriptionInfoDto)
         {
             if (userPermissionDescriptionInfoDto == null)
                 throw new ArgumentNullException("userPermissionDescriptionInfoDto");

@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Models
             PermissionDescriptions { get; set; }
 
         [NotNull]
-        public static UserPermissionModel Load(Studio.HMI.UserPermissionInfoDto userPermissionInfoDto)
+        public static UserPermissionModel Load(FenviDor.HMI.UserPermissionInfoDto userPermissionInfoDto)
         {
             if (userPermissionInfoDto == null)
                 throw new ArgumentNullException("userPermissionInfoDto");
@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models
             return userPermissionModel;
         }
 
-        private void LoadCore(Studio.HMI.UserPermissionInfoDto userPermissionInfoDto)
+        private void LoadCore(FenviDor.HMI.UserPermissionInfoDto userPermissionInfoDto)
         {
             // Records older than version 1 carry no usable full permission flag, so old users get
             // full permission to keep their access.
@@ -71,9 +71,9 @@ namespace FenviDor.Hmi.Models
         }
 
         [NotNull]
-        public Studio.HMI.UserPermissionInfoDto Save()
+        public FenviDor.HMI.UserPermissionInfoDto Save()
         {
-            Studio.HMI.UserPermissionInfoDto dto = new Studio.HMI.UserPermissionInfoDto()
+            FenviDor.HMI.UserPermissionInfoDto dto = new FenviDor.HMI.UserPermissionInfoDto()
                                                        {
                                                            SN = this.SN,
                                                            Name = this.Name,
@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models
                dto.PermissionDescriptions =
                    this.PermissionDescriptions.Select(t =>
                        {
-                           var description = new Studio.HMI.UserPermissionDescriptionInfoDto();
+                           var description = new FenviDor.HMI.UserPermissionDescriptionInfoDto();
                            t.Save(description);
                            return description;
                        })

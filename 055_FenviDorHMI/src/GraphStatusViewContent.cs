@@ -64,13 +64,13 @@ namespace FenviDor.HMI
             return clipboard != null && clipboard.HasVectorGraphics;
         }
 
-        protected override void DesignerLoading(Studio.GraphicsDesign.IGraphicsDesignContext designContext)
+        protected override void DesignerLoading(FenviDor.GraphicsDesign.IGraphicsDesignContext designContext)
         {
             base.DesignerLoading(designContext);
             
             // The shared session is injected here so edits in every state land in one undo
             // history.
-            designContext.Services.AddService<IUndoRedoCommands>(new Studio.GraphicsDesigner.Services.UndoRedoCommands(_undoRedoSession));
+            designContext.Services.AddService<IUndoRedoCommands>(new FenviDor.GraphicsDesigner.Services.UndoRedoCommands(_undoRedoSession));
             designContext.Services.AddService(typeof(IHandleSetProperties), new GraphHandleSetProperties(_graphInfo));
         }
 
@@ -100,10 +100,10 @@ namespace FenviDor.HMI
 
         protected override GraphicsClipboardParameters GetGraphicsClipboardParameters()
         {
-            return new GraphicsClipboardParameters(Model.Position.Width, Model.Position.Height, Studio.GraphicsDesign.DesignerType.GraphDesigner);
+            return new GraphicsClipboardParameters(Model.Position.Width, Model.Position.Height, FenviDor.GraphicsDesign.DesignerType.GraphDesigner);
         }
 
-        protected override bool IsPasteToSameDesigner(Studio.GraphicsDesign.GraphicsClipboard.IGraphicsClipboard clipboard)
+        protected override bool IsPasteToSameDesigner(FenviDor.GraphicsDesign.GraphicsClipboard.IGraphicsClipboard clipboard)
         {
             // Data copied without a state tag is always treated as coming from another designer.
             var graphAddition = clipboard.GetAdditionlData<GraphAddition>();
@@ -113,7 +113,7 @@ namespace FenviDor.HMI
             return graphAddition.StatusId == Model.Index && base.IsPasteToSameDesigner(clipboard);
         }
 
-        protected override void DesignerLoaded(Studio.GraphicsDesign.IGraphicsDesignContext designContext)
+        protected override void DesignerLoaded(FenviDor.GraphicsDesign.IGraphicsDesignContext designContext)
         {
             base.DesignerLoaded(designContext);
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
-using FenviDor.Dtos;
 using FenviDor.Models;
 using FenviDor.Services.Fs;
 using Caliburn.Micro;
@@ -50,7 +49,7 @@ namespace FenviDor.HMI.HMISetting
         /// <summary>
         /// Opens the communication settings dialog and forwards locating to its view model.
         /// </summary>
-        public static System.Threading.Tasks.Task Locate([NotNull]Studio.Hmi.Locating.LocatingContext locatingContext, System.Threading.CancellationToken token, [NotNull]Action<Error> errorCallback)
+        public static System.Threading.Tasks.Task Locate([NotNull]FenviDor.Hmi.Locating.LocatingContext locatingContext, System.Threading.CancellationToken token, [NotNull]Action<Error> errorCallback)
         {
             if (locatingContext == null) throw new ArgumentNullException("locatingContext");
             if (errorCallback == null) throw new ArgumentNullException("errorCallback");

@@ -530,8 +530,8 @@ namespace FenviDor.HMI.HMISetting
                 Model.AdvanceSetting.ErrorMessgeDisplayTime = Int32.Parse(Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
                 Model.AdvanceSetting.RetryTimes = Int32.Parse(Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
                 Model.AdvanceSetting.RetryType = ("retry" == Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant()
-                    ? Studio.Hmi.Device.RetryType.Retry
-                    : Studio.Hmi.Device.RetryType.Cancel);
+                    ? FenviDor.Hmi.Device.RetryType.Retry
+                    : FenviDor.Hmi.Device.RetryType.Cancel);
                 //根据厂商类型初始化字节排序
                 InitWordOrderByManufacture();
                 Model.AdvanceSetting.LTSPA = SelectedPLC.EthernetSetting.LTSAP;
@@ -566,20 +566,20 @@ namespace FenviDor.HMI.HMISetting
             // sync before the user is asked.
             if (!this.CanOK)
             {
-                Studio.Services.Fs.MessageService.ShowMessage("${res:HMI_Device_InvalidData}");
+                FenviDor.Services.Fs.MessageService.ShowMessage("${res:HMI_Device_InvalidData}");
                 return;
             }
-            if (_msg.Show(StringParser.Parse("${res:StationNoSyncingConfirmation}"), Studio.Services.Fs.StringParser.Parse("${res:StationNoSyncingMsgBoxTitle}"), MessageBoxButton.OKCancel, MessageBoxImage.Asterisk) == MessageBoxResult.OK)
+            if (_msg.Show(StringParser.Parse("${res:StationNoSyncingConfirmation}"), FenviDor.Services.Fs.StringParser.Parse("${res:StationNoSyncingMsgBoxTitle}"), MessageBoxButton.OKCancel, MessageBoxImage.Asterisk) == MessageBoxResult.OK)
             {
                 // The dialog is accepted and the settings window is asked to close first. The
                 // replacement runs only after a subscriber reports the window as closed. Otherwise
                 // the user is warned and nothing is replaced.
                 this.OK();
                 var args = new CloseDeviceSettingMessage();
-                Studio.Services.Fs.EventAggregator.Publish(args);
+                FenviDor.Services.Fs.EventAggregator.Publish(args);
                 if (!args.IsClosed)
                 {
-                    Studio.Services.Fs.MessageService.ShowMessage("${res:HMI_Device_InvalidData}");
+                    FenviDor.Services.Fs.MessageService.ShowMessage("${res:HMI_Device_InvalidData}");
                     return;
                 }
                 // The replacement source follows the chosen station mode: the station address when
@@ -593,7 +593,7 @@ namespace FenviDor.HMI.HMISetting
                     _stationNoReplaceService.Replace(Model.ProjectContext, Model.DeviceId, Model.DefaultStation);
                 }
 
-                _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:SyncStationNoCompleted}"), Studio.Services.Fs.StringParser.Parse("${res:StationNoSyncingMsgBoxTitle}"));
+                _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:SyncStationNoCompleted}"), FenviDor.Services.Fs.StringParser.Parse("${res:StationNoSyncingMsgBoxTitle}"));
             }
         }
 
@@ -603,10 +603,10 @@ namespace FenviDor.HMI.HMISetting
             {
                 // A positive MaxStructTag only produces a warning. The import continues either
                 // way.
-                int maxvarcont = Studio.Project.FsProjectService.CurrentProject.HMIInfo.HMIConfig.MaxStructTag;
+                int maxvarcont = FenviDor.Project.FsProjectService.CurrentProject.HMIInfo.HMIConfig.MaxStructTag;
                 if (maxvarcont > 0)
                 {
-                    Studio.Services.Fs.MessageService.ShowWarning(string.Format(Studio.Services.Fs.StringParser.Parse("${res:VariableTagImportWarning}"), Studio.Project.FsProjectService.CurrentProject.HMIInfo.HMIConfig.Name, maxvarcont));
+                    FenviDor.Services.Fs.MessageService.ShowWarning(string.Format(FenviDor.Services.Fs.StringParser.Parse("${res:VariableTagImportWarning}"), FenviDor.Project.FsProjectService.CurrentProject.HMIInfo.HMIConfig.Name, maxvarcont));
                 }
                 // If the IoT lookup fails, the error is swallowed so the import goes ahead without
                 // the confirmation. The confirmation appears only when IoT variables exist for the
@@ -898,7 +898,7 @@ namespace FenviDor.HMI.HMISetting
                     else if (VariableTagManager.Instance.IsIconCipTag(Model.DeviceId))
                     {
                         IconCipImportViewModel importData = new IconCipImportViewModel(Model.DeviceId);
-                        bool? result14 = IoC.Get<IWindowManager>().ShowDialog(importData, settings: Studio.View.WindowManagerSettings.DefaultShowDialogSettings);
+                        bool? result14 = IoC.Get<IWindowManager>().ShowDialog(importData, settings: FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings);
                         if (result14 == true)
                         {
                             List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
@@ -919,7 +919,7 @@ namespace FenviDor.HMI.HMISetting
                         }
                         else
                         {
-                            MessageBox.Show(Studio.Services.Fs.StringParser.Parse("${res:FenviDor.OperationRecord.Log.Import.Failed}"));
+                            MessageBox.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.OperationRecord.Log.Import.Failed}"));
                             // Returning here skips the comment cleanup below. Every other vendor
                             // branch runs that cleanup even after a cancel.
                             return;
@@ -941,7 +941,7 @@ namespace FenviDor.HMI.HMISetting
                     // Variable-tag comments for the device are removed from both the database and
                     // the in-memory manager. This happens after any new-driver import attempt,
                     // whatever its outcome.
-                    Studio.DAL.VariableTagV2DAL.DeleteCommentsByDeviceId(this.Model.DeviceId.ToString());
+                    FenviDor.DAL.VariableTagV2DAL.DeleteCommentsByDeviceId(this.Model.DeviceId.ToString());
                     VariableTagManagerV2.Instance.DeleteVariableTagComments(Model.DeviceId);
                 }
                 else if (VariableTagManager.Instance.IsSiemensVariableTag(Model.DeviceId))
@@ -960,12 +960,12 @@ namespace FenviDor.HMI.HMISetting
             }
             catch (Exception ex)
             {
-                Studio.Services.Fs.MessageService.ShowMessage(ex.Message);
+                FenviDor.Services.Fs.MessageService.ShowMessage(ex.Message);
             }
         }
         public void ImportAddressTag()
         {
-            var addressLabelLibInfo = Studio.Project.FsProjectService.CurrentProject.AddressLabelLib;
+            var addressLabelLibInfo = FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib;
             var filePath = Path.Combine(Services.HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Global\\AddressLabelLibInfo.cfg");
             var importExportType = this.Model.IsSupportFL5Tag ? ImportExportType.FLNetOnly : ImportExportType.NoFLNet;
             var factory = new AddressLibImportExportFactory(importExportType);
@@ -973,7 +973,7 @@ namespace FenviDor.HMI.HMISetting
             // The importer receives the device's current labels before anything is removed. A null
             // or empty result leaves the library unchanged.
             var list = factory.ImportExport.Import(deleteInfos, Model.DeviceId)?.ToList();
-            using (var taskMonitor = Studio.Services.Fs.AsynchronousWaitDialog.ShowWaitDialog(Studio.Services.Fs.StringParser.Parse("${res:FileSaving}"), false, false))
+            using (var taskMonitor = FenviDor.Services.Fs.AsynchronousWaitDialog.ShowWaitDialog(FenviDor.Services.Fs.StringParser.Parse("${res:FileSaving}"), false, false))
             {
                 using (var subProgress = taskMonitor.CreateSubTask(1))
                 {
@@ -1008,12 +1008,12 @@ namespace FenviDor.HMI.HMISetting
                         // The library is reloaded from the saved file, and the label service is
                         // replaced with one built on that new instance. Later lookups then see the
                         // imported labels and not the old object.
-                        Studio.Project.FsProjectService.CurrentProject.AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(filePath);
-                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(Studio.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(Studio.Project.FsProjectService.CurrentProject.AddressLabelLib, Studio.Services.Fs.EventAggregator));
+                        FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(filePath);
+                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib, FenviDor.Services.Fs.EventAggregator));
                     }
                     catch (Exception)
                     {
-                        Studio.Services.Fs.MessageService.ShowMessage(Studio.Services.Fs.StringParser.Parse("${res:SaveFailed}"));
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:SaveFailed}"));
                         return;
                     }
                 }
@@ -1166,15 +1166,15 @@ namespace FenviDor.HMI.HMISetting
 
                             VariableTagManagerV2.Instance.OpcUaTagInit(Model.DeviceId, variableTagNode);
                         }
-                        _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:VariableTagImportSuccess}"), Studio.Services.Fs.StringParser.Parse("${res:VariableTagImportMsgBoxTitle}"));
+                        _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:VariableTagImportSuccess}"), FenviDor.Services.Fs.StringParser.Parse("${res:VariableTagImportMsgBoxTitle}"));
                     }
                     catch (FormatException)
                     {
-                        _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:VariableTagImport_InvalidFileFormat}"));
+                        _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:VariableTagImport_InvalidFileFormat}"));
                     }
                     catch (IOException)
                     {
-                        _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.ImportFileIOException}"));
+                        _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.ImportFileIOException}"));
                     }
                     catch (Exception ex)
                     {
@@ -1199,9 +1199,9 @@ namespace FenviDor.HMI.HMISetting
                 // An existing file is overwritten only after the user agrees. Declining returns
                 // without exporting.
                 if (files != null && files.Any(t => t.FullName.Equals(saveDialog.FileName))
-                    && !Studio.Services.Fs.MessageService.AskQuestion(
-                        Studio.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),
-                        Studio.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
+                    && !FenviDor.Services.Fs.MessageService.AskQuestion(
+                        FenviDor.Services.Fs.StringParser.Parse("${res:FileFolder_FileExsit}"),
+                        FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_Tip}")))
                 {
                     return;
                 }
@@ -1209,11 +1209,11 @@ namespace FenviDor.HMI.HMISetting
                 try
                 {
                     OPCUATagManager.Instance.ExportOPCUATagData(Model.DeviceId,saveDialog.FileName);
-                    _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.VariableTagExportSuccess}"), Studio.Services.Fs.StringParser.Parse("${res:VariableTagImportMsgBoxTitle}"));
+                    _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.VariableTagExportSuccess}"), FenviDor.Services.Fs.StringParser.Parse("${res:VariableTagImportMsgBoxTitle}"));
                 }
                 catch (IOException)
                 {
-                    _msg.Show(Studio.Services.Fs.StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
+                    _msg.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_ExcelError}"));
                 }
                 catch (Exception ex)
                 {

@@ -156,7 +156,7 @@ namespace FenviDor.HMI.HMISetting
 
         public string HelpContextKey { get { return "RemotePlc"; } }
 
-        public override System.Threading.Tasks.Task Locate(Studio.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Asynchronous.Error> errorCallback)
+        public override System.Threading.Tasks.Task Locate(FenviDor.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Asynchronous.Error> errorCallback)
         {
             if (locatingContext.CurrentFrame == null)
             {

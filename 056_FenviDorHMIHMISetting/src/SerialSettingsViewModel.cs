@@ -555,14 +555,14 @@ namespace FenviDor.HMI.HMISetting {
 
         public ICommand ChangeDeviceCommand
         {
-            get { return _changeDeviceCommand ?? (_changeDeviceCommand = new Fryderyk.Commons.Windows.Commands.DelegateCommand(() => ChangeDevice())); }
+            get { return _changeDeviceCommand ?? (_changeDeviceCommand = new Torvoto.Obdetor.Commons.Windows.Commands.DelegateCommand(() => ChangeDevice())); }
         }
 
         public ICommand ResetComSettingsCommand
         {
             get
             {
-                return _resetComSettingsCommand ?? (_resetComSettingsCommand = new Fryderyk.Commons.Windows.Commands.DelegateCommand(() => ResetComSettings(), () => SelectedPLC != null));
+                return _resetComSettingsCommand ?? (_resetComSettingsCommand = new Torvoto.Obdetor.Commons.Windows.Commands.DelegateCommand(() => ResetComSettings(), () => SelectedPLC != null));
             }
         }
 
@@ -570,7 +570,7 @@ namespace FenviDor.HMI.HMISetting {
         {
             get
             {
-                return _advancedComSettingsCommand ?? (_advancedComSettingsCommand = new Fryderyk.Commons.Windows.Commands.DelegateCommand(() => ShowAdvancedComSettings(), () => SelectedPLC != null));
+                return _advancedComSettingsCommand ?? (_advancedComSettingsCommand = new Torvoto.Obdetor.Commons.Windows.Commands.DelegateCommand(() => ShowAdvancedComSettings(), () => SelectedPLC != null));
             }
         }
 

@@ -47,7 +47,7 @@ namespace FenviDor.HMI
         /// <summary>
         /// Read once at construction, so a project opened later is not seen by this instance.
         /// </summary>
-        private AudioLibInfo audioLib = Studio.Project.FsProjectService.CurrentProject.AudioLib;
+        private AudioLibInfo audioLib = FenviDor.Project.FsProjectService.CurrentProject.AudioLib;
 
         /// <summary>
         /// 正在处理的旧音频源

@@ -7,15 +7,15 @@ namespace FenviDor.HMI
     using System.Threading.Tasks;
     using System.Windows;
     using Csla.Core;
-    using Studio.Asynchronous;
-    using Studio.HMI.Controls;
-    using Studio.Hmi.Address;
-    using Studio.Hmi.Locating;
-    using Studio.Hmi.Models.Configurations.DataSample;
-    using Studio.Locating;
-    using Studio.Models.HMI;
-    using Studio.Services.Fs;
-    using Studio.View;
+    using FenviDor.Asynchronous;
+    using FenviDor.HMI.Controls;
+    using FenviDor.Hmi.Address;
+    using FenviDor.Hmi.Locating;
+    using FenviDor.Hmi.Models.Configurations.DataSample;
+    using FenviDor.Locating;
+    using FenviDor.Models.HMI;
+    using FenviDor.Services.Fs;
+    using FenviDor.View;
 
     /// <summary>
     ///     非串行数据采样通道 ViewModel。

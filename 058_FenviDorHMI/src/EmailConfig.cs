@@ -1,7 +1,7 @@
 namespace FenviDor.HMI
 {
     using System;
-    using Studio.Services.Fs;
+    using FenviDor.Services.Fs;
 
     /// <summary>
     /// The email config.

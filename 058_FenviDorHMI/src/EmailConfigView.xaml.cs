@@ -5,10 +5,10 @@ namespace FenviDor.HMI
     using System.Windows;
     using System.Windows.Controls;
     using Locating;
-    using Studio.Asynchronous;
-    using Studio.Hmi.Locating;
-    using Studio.Hmi.Models.Configurations.Email;
-    using Studio.Locating;
+    using FenviDor.Asynchronous;
+    using FenviDor.Hmi.Locating;
+    using FenviDor.Hmi.Models.Configurations.Email;
+    using FenviDor.Locating;
     using UserControl = System.Windows.Controls.UserControl;
 
     /// <summary>

@@ -2,15 +2,15 @@ namespace FenviDor.HMI
 {
     using System;
     using Torvoto.Annotations;
-    using Fryderyk.Commons.Collections;
+    using Torvoto.Obdetor.Commons.Collections;
     using ICSharpCode.Core;
-    using Studio.Asynchronous;
-    using Studio.Hmi.Configurations.Email;
-    using Studio.Hmi.Locating;
-    using Studio.Hmi.Project;
-    using Studio.Locating;
-    using Studio.Project;
-    using Studio.View;
+    using FenviDor.Asynchronous;
+    using FenviDor.Hmi.Configurations.Email;
+    using FenviDor.Hmi.Locating;
+    using FenviDor.Hmi.Project;
+    using FenviDor.Locating;
+    using FenviDor.Project;
+    using FenviDor.View;
     using Xceed.Wpf.Toolkit;
 
     /// <summary>
@@ -36,7 +36,7 @@ namespace FenviDor.HMI
         public EmailConfigViewModel(HMIConfigInfo model)
             : this(model.EmailConfig, FsProjectService.CurrentProject.ProjectContext)
         {
-            DisplayName = Studio.Services.Fs.StringParser.Parse("${res:HmiConfiguration_EmailSettings}");
+            DisplayName = FenviDor.Services.Fs.StringParser.Parse("${res:HmiConfiguration_EmailSettings}");
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Csla;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Configurations.GlobalConfig;
 using FenviDor.Hmi.DragDrop;
 using FenviDor.Hmi.Models;
@@ -61,13 +60,13 @@ namespace FenviDor.HMI
             // Raised once here so the label is filled on first display. Later updates come from
             // Model_PropertyChanged.
             NotifyOfPropertyChange(() => SeletedUserLevel);
-            WordOrders = HighBitAndLowBitOrders.Fetch(Studio.Hmi.Device.Configuration.AddressWidthType.Word);
-            DWordOrders = HighBitAndLowBitOrders.Fetch(Studio.Hmi.Device.Configuration.AddressWidthType.DWord);
+            WordOrders = HighBitAndLowBitOrders.Fetch(FenviDor.Hmi.Device.Configuration.AddressWidthType.Word);
+            DWordOrders = HighBitAndLowBitOrders.Fetch(FenviDor.Hmi.Device.Configuration.AddressWidthType.DWord);
             // Float shares the DWord order list, and Double shares the QWord list, because they
             // have the same address width.
-            FloatOrders = HighBitAndLowBitOrders.Fetch(Studio.Hmi.Device.Configuration.AddressWidthType.DWord);
-            QWordOrders = HighBitAndLowBitOrders.Fetch(Studio.Hmi.Device.Configuration.AddressWidthType.QWord);
-            DoubleOrders = HighBitAndLowBitOrders.Fetch(Studio.Hmi.Device.Configuration.AddressWidthType.QWord);
+            FloatOrders = HighBitAndLowBitOrders.Fetch(FenviDor.Hmi.Device.Configuration.AddressWidthType.DWord);
+            QWordOrders = HighBitAndLowBitOrders.Fetch(FenviDor.Hmi.Device.Configuration.AddressWidthType.QWord);
+            DoubleOrders = HighBitAndLowBitOrders.Fetch(FenviDor.Hmi.Device.Configuration.AddressWidthType.QWord);
             // Validation runs after the clock address may have been changed above, so the rule
             // results match the values shown.
             Model.CheckRules();

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Dtos;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Infrastructure;
-using FenviDor.Dtos;
 using FenviDor.Models;
 using FenviDor.Services.Fs;
 using FenviDor.Services.Ui;

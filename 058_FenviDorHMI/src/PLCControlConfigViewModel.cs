@@ -191,7 +191,7 @@ namespace FenviDor.HMI
         }
         #endregion
         #region [Locate] implementation
-        public override Task Locate(Studio.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
+        public override Task Locate(FenviDor.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
         {
             // Frames are consumed in order: the identity frame for this page first, then the index
             // frame, leaving the field frames for the property view.

@@ -346,7 +346,7 @@ namespace FenviDor.HMIWizard
             }
             if (ProjectLocation != null && !DiskSpaceHelper.CheckDiskSpace(ProjectLocation))
             {
-                Studio.Services.Fs.MessageService.ShowWarning(Studio.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
+                FenviDor.Services.Fs.MessageService.ShowWarning(FenviDor.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
                 return;
             }
             // At Step4 this getter may show a message box as part of its check.
@@ -911,22 +911,22 @@ namespace FenviDor.HMIWizard
                 if (configViewModel.FtpPassword.Length < 6)
                 {
                     result = false;
-                    message = Studio.Services.Fs.StringParser.Parse("${res:ValidStringMinLength}").FormatWith(6);
+                    message = FenviDor.Services.Fs.StringParser.Parse("${res:ValidStringMinLength}").FormatWith(6);
                 }
                 else if (configViewModel.FtpPassword.Length > 16)
                 {
                     result = false;
-                    message = Studio.Services.Fs.StringParser.Parse("${res:ValidStringMaxLength}").FormatWith(16);
+                    message = FenviDor.Services.Fs.StringParser.Parse("${res:ValidStringMaxLength}").FormatWith(16);
                 }
                 else if (String.Equals(configViewModel.FtpPassword, "888888"))
                 {
                     result = false;
-                    message = Studio.Services.Fs.StringParser.Parse("${res:PasswordConfictHint}").FormatWith("888888");
+                    message = FenviDor.Services.Fs.StringParser.Parse("${res:PasswordConfictHint}").FormatWith("888888");
                 }
                 else if (configViewModel.FtpPassword.Any(t => t > 127))
                 {
                     result = false;
-                    message = Studio.Services.Fs.StringParser.Parse("${res:OnlyASCIIStringRequired}");
+                    message = FenviDor.Services.Fs.StringParser.Parse("${res:OnlyASCIIStringRequired}");
                 }
                 if (!result)
                 {

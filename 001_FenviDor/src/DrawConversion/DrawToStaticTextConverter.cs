@@ -3,7 +3,6 @@ using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Language;
 using FenviDor.Hmi.Transform.Fd2000.Data;

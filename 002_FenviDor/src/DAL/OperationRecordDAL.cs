@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.Linq;
 
 using FenviDor.DBModel;
-using FenviDor.Dtos;
 using FenviDor.Utility;
 
 namespace FenviDor.DAL

@@ -87,7 +87,7 @@ namespace FenviDor.DAL
         /// </summary>
         /// <param name="recipeTitle"></param>
         /// <returns></returns>
-        public static bool InsertRecipeTitle(Studio.DBModel.RecipeTitleModel recipeTitle)
+        public static bool InsertRecipeTitle(FenviDor.DBModel.RecipeTitleModel recipeTitle)
         {
             bool result = false;
             // Every method below works against DALInit.TempProjectDir, so CreateTable must have
@@ -117,7 +117,7 @@ namespace FenviDor.DAL
         /// </summary>
         /// <param name="recipeData"></param>
         /// <returns></returns>
-        public static bool InsertRecipeData(Studio.DBModel.RecipeDataModel recipeData)
+        public static bool InsertRecipeData(FenviDor.DBModel.RecipeDataModel recipeData)
         {
             bool result = false;
             if (Utility.SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
@@ -146,7 +146,7 @@ namespace FenviDor.DAL
         /// </summary>
         /// <param name="recipeTitle"></param>
         /// <returns></returns>
-        public static bool UndateRecipeTitle(Studio.DBModel.RecipeTitleModel recipeTitle)
+        public static bool UndateRecipeTitle(FenviDor.DBModel.RecipeTitleModel recipeTitle)
         {
             bool result = false;
             if (Utility.SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
@@ -174,7 +174,7 @@ namespace FenviDor.DAL
         /// </summary>
         /// <param name="recipeTitle"></param>
         /// <returns></returns>
-        public static bool UndateRecipeData(Studio.DBModel.RecipeDataModel recipeTitle)
+        public static bool UndateRecipeData(FenviDor.DBModel.RecipeDataModel recipeTitle)
         {
             bool result = false;
             if (Utility.SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
@@ -247,9 +247,9 @@ namespace FenviDor.DAL
         /// 获取整个配方功能主表数据
         /// </summary>
         /// <param name="RecipeId"></param>
-        public static List<Studio.DBModel.RecipeTitleModel> GetListRecipeTitleById(string RecipeId)
+        public static List<FenviDor.DBModel.RecipeTitleModel> GetListRecipeTitleById(string RecipeId)
         {
-            List<Studio.DBModel.RecipeTitleModel> list = new List<Studio.DBModel.RecipeTitleModel>();
+            List<FenviDor.DBModel.RecipeTitleModel> list = new List<FenviDor.DBModel.RecipeTitleModel>();
             if (Utility.SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
             {
                 StringBuilder strSql = new StringBuilder();
@@ -265,7 +265,7 @@ namespace FenviDor.DAL
                 {
                     foreach (DataRow dr in data.Rows)
                     {
-                        Studio.DBModel.RecipeTitleModel Model = new Studio.DBModel.RecipeTitleModel();
+                        FenviDor.DBModel.RecipeTitleModel Model = new FenviDor.DBModel.RecipeTitleModel();
                         Model.Id = Convert.ToInt32(dr["Id"].ToString());
                         Model.RecipeId = dr["RecipeId"].ToString();
                         Model.RecipeTitle = dr["RecipeTitle"].ToString();
@@ -281,9 +281,9 @@ namespace FenviDor.DAL
         /// 查询配方功能信息表
         /// </summary>
         /// <param name="FormulaId"></param>
-        public static List<Studio.DBModel.RecipeDataModel> GetListRecipeDataById(string FormulaId)
+        public static List<FenviDor.DBModel.RecipeDataModel> GetListRecipeDataById(string FormulaId)
         {
-            List<Studio.DBModel.RecipeDataModel> list = new List<Studio.DBModel.RecipeDataModel>();
+            List<FenviDor.DBModel.RecipeDataModel> list = new List<FenviDor.DBModel.RecipeDataModel>();
             DataTable data = null;
             if (Utility.SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
             {
@@ -297,7 +297,7 @@ namespace FenviDor.DAL
                 {
                     foreach (DataRow dr in data.Rows)
                     {
-                        Studio.DBModel.RecipeDataModel Model = new Studio.DBModel.RecipeDataModel();
+                        FenviDor.DBModel.RecipeDataModel Model = new FenviDor.DBModel.RecipeDataModel();
                         // Values come back in database order; no ORDER BY is given, so any
                         // ordering by AdressNum is up to the caller.
                         Model.Id = Convert.ToInt32(dr["Id"].ToString());

@@ -1,5 +1,4 @@
 using Csla;
-using FenviDor.Dtos;
 using System;
 using System.Reflection;
 using System.Windows;

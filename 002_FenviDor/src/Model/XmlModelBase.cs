@@ -4,7 +4,6 @@ using Csla.Core;
 using Csla.Serialization;
 using Torvoto;
 using System.Data.SQLite;
-using FenviDor.Dtos;
 
 namespace FenviDor.Model
 {

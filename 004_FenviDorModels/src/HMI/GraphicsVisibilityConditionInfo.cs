@@ -106,10 +106,10 @@ namespace FenviDor.Models.HMI
                 if (_logicTypes == null)
                 {
                     _logicTypes = new List<LogicType>();
-                    LogicType temp = Studio.Hmi.LogicType.None;
-                    temp = Studio.Hmi.LogicType.None;
-                    LogicType add = Studio.Hmi.LogicType.None;
-                    add = Studio.Hmi.LogicType.And;
+                    LogicType temp = FenviDor.Hmi.LogicType.None;
+                    temp = FenviDor.Hmi.LogicType.None;
+                    LogicType add = FenviDor.Hmi.LogicType.None;
+                    add = FenviDor.Hmi.LogicType.And;
                     _logicTypes.Add(temp);
                     _logicTypes.Add(add);
                 }

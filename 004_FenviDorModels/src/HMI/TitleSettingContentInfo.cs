@@ -8,7 +8,6 @@ namespace FenviDor.Models.HMI {
     using Torvoto.Reflection;
     using FenviDor.Hmi.Components.Controls.Arrangements;
     using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using ICSharpCode.Core;
 
     /// <summary>

@@ -13,7 +13,6 @@ namespace FenviDor.Models.HMI {
     using Torvoto.Reflection;
     using FenviDor.Hmi.Components.Controls.Arrangements;
     using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using FenviDor.Hmi.Reference;
     using FenviDor.Reference;
     using ICSharpCode.Core;

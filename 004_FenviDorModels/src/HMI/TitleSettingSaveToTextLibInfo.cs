@@ -9,7 +9,6 @@ namespace FenviDor.Models.HMI {
     using Torvoto.Reflection;
     using FenviDor.Hmi.Components.Controls.Arrangements;
     using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using Csla.Rules;
     using Csla.Rules.CommonRules;
     using ICSharpCode.Core;

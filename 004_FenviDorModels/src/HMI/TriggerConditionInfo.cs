@@ -13,7 +13,6 @@ namespace FenviDor.Models.HMI {
     using FenviDor.Hmi.Components.Controls;
     using FenviDor.Hmi.Components.Graphicses;
     using FenviDor.Hmi.DataExchanges;
-    using FenviDor.Hmi.Dtos;
     using FenviDor.Hmi.Reference;
     using Csla.Rules.CommonRules;
     using FenviDor.Reference;

@@ -132,10 +132,10 @@ namespace FenviDor.Project
             var projectGraphLibraryService = new ProjectGraphLibraryService(_project.GraphLib, Infrastructure.IoC.Resolve<IGraphLibraryViewService>(), Infrastructure.IoC.Resolve<IGraphLibraryLanguageService>());
             _services.Add(new KeyPair(typeof(IProjectGraphLibraryService)), projectGraphLibraryService);
 
-            var defaultGraphSettings = new Studio.Components.Parts.DefaultGraphSettings(_project.ProjectDirectory);
-            _services.Add(new KeyPair(typeof(Studio.Components.Parts.IDefaultGraphSettings)), defaultGraphSettings);
-            _services.Add(new KeyPair(typeof(Studio.Components.Parts.IGraphInitializerFactory)), new Studio.Components.Parts.GraphInitializerFactory(defaultGraphSettings, projectGraphLibraryService));
-            _services.Add(new KeyPair(typeof(Studio.Components.Parts.IDefaultKeyboardSettings)), new Studio.Components.Parts.DefaultKeyboardSettings(_project.ProjectDirectory));
+            var defaultGraphSettings = new FenviDor.Components.Parts.DefaultGraphSettings(_project.ProjectDirectory);
+            _services.Add(new KeyPair(typeof(FenviDor.Components.Parts.IDefaultGraphSettings)), defaultGraphSettings);
+            _services.Add(new KeyPair(typeof(FenviDor.Components.Parts.IGraphInitializerFactory)), new FenviDor.Components.Parts.GraphInitializerFactory(defaultGraphSettings, projectGraphLibraryService));
+            _services.Add(new KeyPair(typeof(FenviDor.Components.Parts.IDefaultKeyboardSettings)), new FenviDor.Components.Parts.DefaultKeyboardSettings(_project.ProjectDirectory));
 
             // 加载其他插件的服务
             foreach (var hmiProjectServiceRegister in Infrastructure.IoC.ResolveAll<IHmiProjectServiceRegister>()) {

@@ -15,7 +15,7 @@ namespace FenviDor.Project
     /// 密码信息
     /// </summary>
     [Serializable]
-    public class PasswordInfo : Studio.Model.XmlModelBase<PasswordInfo>
+    public class PasswordInfo : FenviDor.Model.XmlModelBase<PasswordInfo>
     {
         /// <summary>
         /// Config relative path.

@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Project;
 

@@ -10,7 +10,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Extensions;
 using FenviDor.Build.IotMqttBuilder;
 
-using FenviDor.Dtos;
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.IotMqtt.TypeDto;

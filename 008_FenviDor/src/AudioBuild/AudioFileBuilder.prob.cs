@@ -10,7 +10,6 @@ using Torvoto.Annotations;
 using Torvoto.FsDataException;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models;
 

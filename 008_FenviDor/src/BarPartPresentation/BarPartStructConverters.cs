@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Csla;
 using Reversible;
 using FenviDor;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components;

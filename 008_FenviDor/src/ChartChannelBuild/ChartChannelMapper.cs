@@ -5,7 +5,6 @@ using FenviDor.Build;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using Object = System.Object;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel;

@@ -6,7 +6,7 @@ using FenviDor. Hmi. Models                ;
 using FenviDor. Hmi .Models              .Address;
 using Torvoto.            Studio.     Hmi         .Models.Components.Parts.        DataBlockPart      .Normal;
 
-using Torvoto.        Studio.Hmi .Device        ;
+using Torvoto.        FenviDor.Hmi .Device        ;
 namespace CursorBinding
 {
     /// <summary>

@@ -3,7 +3,6 @@ namespace DeviceConfiguration
     using Torvoto;
     using Csla;
     using Torvoto.Core;
-    using FenviDor.Dtos;
     using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
     using System;
     using System.Collections.Generic;

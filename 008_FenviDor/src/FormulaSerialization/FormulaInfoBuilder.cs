@@ -1,6 +1,6 @@
 using System;
 
-using Torvoto.    Studio.Hmi.Models ;using FenviDor.Hmi.Models.Formula ;using FenviDor.Hmi ;   using System.Runtime.CompilerServices  ;using FenviDor.Hmi.Models.Address ;using FenviDor.Models.HMI;
+using Torvoto.    FenviDor.Hmi.Models ;using FenviDor.Hmi.Models.Formula ;using FenviDor.Hmi ;   using System.Runtime.CompilerServices  ;using FenviDor.Hmi.Models.Address ;using FenviDor.Models.HMI;
 namespace FormulaSerialization
 {
     /// <summary>

@@ -4,7 +4,6 @@ using BuildContexts;
 
 using Torvoto.Annotations;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Device;
 

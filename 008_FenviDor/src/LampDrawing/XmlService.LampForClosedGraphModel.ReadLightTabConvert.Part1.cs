@@ -5,7 +5,6 @@ using BuildServices;
 using Torvoto;
 using Torvoto.Presentation;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;
 

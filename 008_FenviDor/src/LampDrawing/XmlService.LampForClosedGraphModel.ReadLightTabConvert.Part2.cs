@@ -8,7 +8,6 @@ using BuildServices;
 
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;

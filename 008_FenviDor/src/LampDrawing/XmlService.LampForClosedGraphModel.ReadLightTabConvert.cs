@@ -1,7 +1,6 @@
 using Torvoto;
 using Torvoto.Presentation;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;

@@ -4,7 +4,6 @@ using System.Linq;
 using App.UserRights.Rendering;
 using BuildContexts;
 using ChartParts;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;

@@ -8,7 +8,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Torvoto.Services;
-using FenviDor.Dtos;
 using FenviDor.Build.Services;
 using FenviDor.DAL;
 using FenviDor.Hmi;

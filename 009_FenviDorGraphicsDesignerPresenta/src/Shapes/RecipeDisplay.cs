@@ -640,7 +640,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#FFEBEBEB"),
@@ -665,7 +665,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						LineColor = ConvertColorFromString("#636e72"),
 						LineWidth = 1,
 						Margin = new Thickness(30, 125, 20, 10),
-						DrawingMode = Studio.Hmi.Shapes.DrawingMode.Drawing,
+						DrawingMode = FenviDor.Hmi.Shapes.DrawingMode.Drawing,
 						Opacity = 10
 					}, this.ColorBits);
 					DrawRect.FGLDrawRect(innerRect, prm, dsp);
@@ -675,7 +675,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					fp.FontColor = ConvertColorFromString("#FF000000");
 					fp.FontName = "Alibaba PuHuiTi";
 					fp.FontSize = 16;
-					fp.FontType = Studio.Hmi.Font.FontType.Bold;
+					fp.FontType = FenviDor.Hmi.Font.FontType.Bold;
 					DrawText("", new FontParameter(), innerRect, dsp, this.ColorBits);
 					// The label box is shifted 1 right and 6 down from the button face to visually
 					// center the text; the 45 size matches the face.
@@ -708,7 +708,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -765,7 +765,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -822,7 +822,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -880,7 +880,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -938,7 +938,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -994,7 +994,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
 					// LineWidth 0 keeps the status box without a visible border, unlike the
 					// buttons.
-					var prm = PropertiesParser.Parse(new Studio.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),

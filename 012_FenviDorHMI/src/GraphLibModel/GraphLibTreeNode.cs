@@ -5,7 +5,6 @@ using System.IO;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
 using FenviDor.Core.ProjectBrowser;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Graphic.VectorGraphs;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.Graphic;

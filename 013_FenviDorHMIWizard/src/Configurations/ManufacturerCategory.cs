@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using Torvoto.Core.Logging;
 using Torvoto.Obdetor.Commons.Extensions;
 using Torvoto.Infrastructure;
-using FenviDor.Dtos;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
 

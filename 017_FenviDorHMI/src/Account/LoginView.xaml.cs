@@ -8,7 +8,7 @@ using Xceed.Wpf.Toolkit.Primitives;
 
 namespace FenviDor.Hmi.Account
 {
-	public class LoginViewModel : Studio.View.ScreenWithModel<LoginInfo>
+	public class LoginViewModel : FenviDor.View.ScreenWithModel<LoginInfo>
 	{
 		/// <summary>
 		/// A PasswordBox cannot be data-bound, so a password changed on the model side is pushed
@@ -62,20 +62,20 @@ namespace FenviDor.Hmi.Account
 		/// </summary>
 		public void ForgetPassword()
 		{
-			if (Studio.Services.Fs.ProductInformation.OemName == "305")
+			if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{
 				}
 			}
-			else if (Studio.Services.Fs.ProductInformation.OemName == "306" && Model.SelectedDomainKey == "欧美地区")
+			else if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && Model.SelectedDomainKey == "欧美地区")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{
 
 				}
 			}
-			else if (string.IsNullOrEmpty(Studio.Services.Fs.ProductInformation.OemName) && Model.SelectedDomainKey == "欧美地区")
+			else if (string.IsNullOrEmpty(FenviDor.Services.Fs.ProductInformation.OemName) && Model.SelectedDomainKey == "欧美地区")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{
@@ -95,20 +95,20 @@ namespace FenviDor.Hmi.Account
 		/// </summary>
 		public void RegisterNow()
 		{
-			if (Studio.Services.Fs.ProductInformation.OemName == "305")
+			if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{
 				}
 			}
-			else if (Studio.Services.Fs.ProductInformation.OemName == "306" && Model.SelectedDomainKey == "欧美地区")
+			else if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && Model.SelectedDomainKey == "欧美地区")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{
 
 				}
 			}
-			else if (string.IsNullOrEmpty(Studio.Services.Fs.ProductInformation.OemName) && Model.SelectedDomainKey == "欧美地区")
+			else if (string.IsNullOrEmpty(FenviDor.Services.Fs.ProductInformation.OemName) && Model.SelectedDomainKey == "欧美地区")
 			{
 				using (Process.Start(System.Configuration.ConfigurationManager.AppSettings["GlobalFBoxServer"]))
 				{

@@ -290,10 +290,10 @@ namespace FenviDor.Hmi.DeviceTag
             {
                 // The new category starts with an empty, non-null type list so its DataTypes can
                 // be enumerated at once.
-                var dataTypeCategoryInfo = _resolver.Resolve<DataTypeCategoryInfo>().Load ( new DataTypeCategoryData ( new Studio.DeviceTag.DataTypeCategoryDataDto()
+                var dataTypeCategoryInfo = _resolver.Resolve<DataTypeCategoryInfo>().Load ( new DataTypeCategoryData ( new FenviDor.DeviceTag.DataTypeCategoryDataDto()
 				{
 					Name = newAddDataTypeCategoryViewModel.Model.Name,
-					DataTypes = new System.Collections.Generic.List<Studio.DeviceTag.DataTypeDataDto>()
+					DataTypes = new System.Collections.Generic.List<FenviDor.DeviceTag.DataTypeDataDto>()
 				} ) );
                 
                 Model.Children.Add ( dataTypeCategoryInfo );

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using Caliburn.Micro;
 using Csla.Serializers;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.TextPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;

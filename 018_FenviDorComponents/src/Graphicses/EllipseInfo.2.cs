@@ -17,7 +17,6 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
 using FenviDor.Dtos.Validations.Validator;
-using FenviDor.Dtos;
 using FenviDor.Translation.Resources.DtoGrid;
 using FenviDor.Components;
 using FenviDor.GraphicsWpfDesign;

@@ -19,7 +19,6 @@ using System.Xml.Linq;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
 using FenviDor.Dtos.Validations.Validator;
-using FenviDor.Dtos;
 using FenviDor.Translation.Resources.DtoGrid;
 using FenviDor.GraphicsWpfDesign;
 using Torvoto.Obdetor.Commons.Windows;

@@ -21,7 +21,6 @@ namespace FenviDor.Components.Graphicses
     using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
     using Csla;
     using Csla.Core;
-    using FenviDor.Dtos;
     using FenviDor.GraphicsDesign;
     using FenviDor.Hmi.Components.Graphicses;
     using FenviDor.Hmi.Components.Graphicses.DisplaySetting;

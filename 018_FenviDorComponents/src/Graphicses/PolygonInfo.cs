@@ -160,7 +160,7 @@ namespace FenviDor.Components.Graphicses
                 if (!IsGraphLibraryComponent)
                 {
                     LampInfo = LampForClosedGraphInfo.CreateAsChild();
-                    DynamicGraphInfo = Studio.Components.Graphicses.DynamicGraphInfo.CreateAsChild();
+                    DynamicGraphInfo = FenviDor.Components.Graphicses.DynamicGraphInfo.CreateAsChild();
                     DisplayInfo = DisplaySettingInfo.CreateAsChild();
                 }
             }
@@ -171,7 +171,7 @@ namespace FenviDor.Components.Graphicses
 
         public override Type ViewType
         {
-            get { return typeof (Studio.GraphicsDesigner.Presentation.Shapes.Polygon); }
+            get { return typeof (FenviDor.GraphicsDesigner.Presentation.Shapes.Polygon); }
         }
 
         /// <summary>
@@ -671,7 +671,7 @@ namespace FenviDor.Components.Graphicses
                 }
                 if (polygonInfoDto.DynamicGraphInfo != null)
                 {
-                    DynamicGraphInfo = Studio.Components.Graphicses.DynamicGraphInfo.FetchAsChild(polygonInfoDto.DynamicGraphInfo);
+                    DynamicGraphInfo = FenviDor.Components.Graphicses.DynamicGraphInfo.FetchAsChild(polygonInfoDto.DynamicGraphInfo);
                 }
                 if (polygonInfoDto.DisplayInfo != null)
                 {

@@ -13,7 +13,6 @@ namespace FenviDor.Components.Graphicses
     using FenviDor.DataSourceServices;
     using FenviDor.Hmi.Components.Graphicses.SectorRing;
     using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
-    using FenviDor.Dtos;
 
     /// <summary>
     /// 扇环

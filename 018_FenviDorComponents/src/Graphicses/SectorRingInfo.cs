@@ -13,7 +13,6 @@ namespace FenviDor.Components.Graphicses
     using Torvoto.Obdetor.Commons.Windows;
     using FenviDor.ComponentExternalServices;
     using FenviDor.Components.Graphicses.Utils;
-    using FenviDor.Dtos;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner.Presentation;
     using FenviDor.GraphicsDesigner.Presentation.Media;

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Model;
 using ICSharpCode.Core;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using Csla;
 using Csla.Rules;
-using FenviDor.Dtos;
 using FenviDor.Model;
 using FenviDor.Model.DesignRules;
 using FenviDor.Model.WizardRules;

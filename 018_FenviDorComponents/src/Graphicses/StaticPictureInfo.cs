@@ -35,7 +35,7 @@ namespace FenviDor.Components.Graphicses
     ///     静态图片信息
     /// </summary>
     [Serializable]
-    [Fryderyk.Commons.Windows.ResourceKey("静态图片")]
+    [Torvoto.Obdetor.Commons.Windows.ResourceKey("静态图片")]
     public class StaticPictureInfo :
         VectorComponentBase<StaticPictureInfo>, IStaticPictureModel
     {

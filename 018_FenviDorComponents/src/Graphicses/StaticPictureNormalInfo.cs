@@ -391,7 +391,7 @@ namespace FenviDor.Components.Graphicses
                 }
                 if (staticPictureNormalInfoDto.Rotate != null)
                 {
-                    Rotate = Studio.Components.GraphicsRotate.FetchAsChild(staticPictureNormalInfoDto.Rotate);
+                    Rotate = FenviDor.Components.GraphicsRotate.FetchAsChild(staticPictureNormalInfoDto.Rotate);
                 }
                 if (staticPictureNormalInfoDto.SizeZoom != null)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Csla;
-using FenviDor.Dtos;
 using FenviDor.Model;
 
 namespace FenviDor.Components.Graphicses

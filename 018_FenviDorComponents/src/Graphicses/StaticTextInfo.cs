@@ -26,7 +26,6 @@ using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Components.Text;
-using FenviDor.Hmi.Dtos;
 using FenviDor.Hmi.Graphicses;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Models.Font;

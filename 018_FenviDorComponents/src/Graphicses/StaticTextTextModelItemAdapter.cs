@@ -33,8 +33,8 @@ namespace FenviDor.Components.Graphicses
                 StaticTextContentInfo.FontStyleInfo.UseFontStyle
                 ? (HmiServices.ProjectService.CurrentProject?.Services.FontStyleLibraryService.GetNewFontByFontStyleName(
                     StaticTextContentInfo.FontStyleInfo.FontStyleName))
-                  ?? new NewFontData(Studio.Font.NewFontDto.Default())
-                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(Studio.Font.NewFontDto.Default()));
+                  ?? new NewFontData(FenviDor.Font.NewFontDto.Default())
+                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(FenviDor.Font.NewFontDto.Default()));
 
         /// <summary>
         /// A fresh adapter is built on every read, so callers should not expect the same instance
@@ -45,8 +45,8 @@ namespace FenviDor.Components.Graphicses
                 StaticTextContentInfo.FontStyleInfo.UseFontStyle
                 ? (HmiServices.ProjectService.CurrentProject?.Services.FontStyleLibraryService.GetNewFontByFontStyleName(
                     StaticTextContentInfo.FontStyleInfo.FontStyleName))
-                  ?? new NewFontData(Studio.Font.NewFontDto.Default())
-                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(Studio.Font.NewFontDto.Default()));
+                  ?? new NewFontData(FenviDor.Font.NewFontDto.Default())
+                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(FenviDor.Font.NewFontDto.Default()));
 
         /// <summary>
         /// The three font views repeat the same resolution, so any change to it must be made in all
@@ -57,8 +57,8 @@ namespace FenviDor.Components.Graphicses
                 StaticTextContentInfo.FontStyleInfo.UseFontStyle
                 ? (HmiServices.ProjectService.CurrentProject?.Services.FontStyleLibraryService.GetNewFontByFontStyleName(
                     StaticTextContentInfo.FontStyleInfo.FontStyleName))
-                  ?? new NewFontData(Studio.Font.NewFontDto.Default())
-                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(Studio.Font.NewFontDto.Default()));
+                  ?? new NewFontData(FenviDor.Font.NewFontDto.Default())
+                : StaticTextContentInfo.FontStyleInfo.Font ?? new NewFontData(FenviDor.Font.NewFontDto.Default()));
         
         public HorizontalAlignment HorizontalAlignment
         {

@@ -13,7 +13,6 @@ using Csla.Rules.CommonRules;
 using Torvoto.Presentation;
 using FenviDor.Components;
 using FenviDor.Documents;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

@@ -15,7 +15,6 @@ using FenviDor.GraphicsDesign;
 
 
 using FenviDor.Models;
-using FenviDor.Dtos;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Data;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Modifier.Controller;
 
 namespace FenviDor.Hmi.Descriptor
 {

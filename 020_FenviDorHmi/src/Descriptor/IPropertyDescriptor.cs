@@ -1,4 +1,3 @@
-using FenviDor.Hmi.Modifier.Controller;
 
 namespace FenviDor.Hmi.Descriptor
 {

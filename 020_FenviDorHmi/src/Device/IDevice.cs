@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Device.Cloud;
 using FenviDor.Hmi.Device.Configuration;
 
 namespace FenviDor.Hmi.Device

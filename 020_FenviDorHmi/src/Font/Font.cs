@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Font {
     int HorizontalScaling { get; }
     int? LineSpace { get; } //行间距
     int? WordSpace { get; }//词间距
-    Studio.GraphicsDesigner.Presentation.Shapes.FontOrientation Orientation { get; }
+    FenviDor.GraphicsDesigner.Presentation.Shapes.FontOrientation Orientation { get; }
     bool ShadowEffectIsEnabled { get; }
     string ShadowColor { get; }
     int? ShadowOffsetX { get; }
@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Font {
     new int HorizontalScaling { get; set; }
     new int? LineSpace { get; set; } //行间距
     new int? WordSpace { get; set; }//词间距
-    new Studio.GraphicsDesigner.Presentation.Shapes.FontOrientation Orientation { get; set; }
+    new FenviDor.GraphicsDesigner.Presentation.Shapes.FontOrientation Orientation { get; set; }
     new bool ShadowEffectIsEnabled { get; set; }
     new string ShadowColor { get; set; }
     new int? ShadowOffsetX { get; set; }

@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.FontStyleLibrary {
 
   using ContinuousLinq;
-  using Studio.Hmi.Font;
+  using FenviDor.Hmi.Font;
 
   /// <summary>
   /// Lookups are by style name string.

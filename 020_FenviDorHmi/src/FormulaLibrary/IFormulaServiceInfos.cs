@@ -11,8 +11,8 @@ namespace FenviDor.Hmi.FormulaLibrary {
   using Hmi.SearchAndReplace;
   using Hmi.SearchAndReplace.Address;
   using Locating;
-  using Studio.Asynchronous;
-  using Studio.Locating;
+  using FenviDor.Asynchronous;
+  using FenviDor.Locating;
 
   /// <summary>
   /// Raises property change so views can follow edits.

@@ -2,8 +2,6 @@ using Torvoto.Annotations;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using FenviDor.Hmi.Shapes;
-using FenviDor.Hmi.VisualGraphic;
 
 namespace FenviDor.Hmi.Graphic
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-using FenviDor.Hmi.Actions;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
 using FenviDor.Hmi.Components.Parts.TimerPart;

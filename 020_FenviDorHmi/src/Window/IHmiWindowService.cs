@@ -7,15 +7,10 @@ using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.CheckPoints.EntityCheckPoints;
-using FenviDor.Hmi.Keyboard;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Navigation;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.SearchAndReplace;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Hmi.SearchAndReplace.Window;
-using FenviDor.Hmi.Window.Settings;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Window

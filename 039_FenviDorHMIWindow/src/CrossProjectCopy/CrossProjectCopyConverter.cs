@@ -1487,7 +1487,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             result.AddressReference = (address.IndexAddress == null || result.AddressReference == null) ? AddressInfo.CreateAsChild().Save<AddressInfoDto>(new AddressInfoDto()) : AddressToAddressInfoDto(address.IndexAddress);
             result.UseAddressReference = address.UseIndex;
             result.FomulaId = (address.Raw == null || address.Raw.FomulaId == null) ? Guid.Empty : address.Raw.FomulaId.Value;
-            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.Data : (Studio.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
+            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.Data : (FenviDor.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
             result.Version = 4;
             result.TagName = address.Raw == null ? "" : address.Raw.TagName; ;
             result.UseOffset = address.UseOffset;

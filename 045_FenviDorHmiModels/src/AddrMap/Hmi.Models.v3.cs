@@ -47,11 +47,11 @@ namespace FenviDor.Hmi.Models.Components
 	using System.Collections.Generic;
 	using System.Reflection;
 
-	using Studio.Hmi;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Address;
-	using Studio.GraphicsDesign;
-	using Studio.GraphicsDesigner.Presentation.Media;
+	using FenviDor.Hmi;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Address;
+	using FenviDor.GraphicsDesign;
+	using FenviDor.GraphicsDesigner.Presentation.Media;
 
 	/// <summary>
 	/// 提供组建地址Provider的工厂。
@@ -165,11 +165,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Components.Parts.DisplaySettingsWithCondition;
-	using Studio.Hmi.Components.Parts.PopupWindowPart;
-	using Studio.Hmi.Models.Components.Parts.PopupWindowPart.Common;
+	using FenviDor.Hmi;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+	using FenviDor.Hmi.Components.Parts.PopupWindowPart;
+	using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common;
 
 	/// <summary>
 	/// 窗口弹出功能模块实体接口。
@@ -192,8 +192,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Address;
-	using Studio.Hmi.Components.Parts.PopupWindowPart;
+	using FenviDor.Hmi.Address;
+	using FenviDor.Hmi.Components.Parts.PopupWindowPart;
 
 	/// <summary>
 	/// 窗口弹出功能实体接口。
@@ -261,8 +261,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Components.Parts.TimerPart;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Components.Parts.TimerPart;
 
 	/// <summary>
 	/// 定时器功能模块实体接口。
@@ -281,7 +281,7 @@ namespace FenviDor.Hmi.Models.Device
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Device;
+	using FenviDor.Hmi.Device;
 
 	public interface IHMIProjectModel
 	{
@@ -359,9 +359,9 @@ namespace FenviDor.Hmi.Models.Device.EthernetConnect
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Models.Device.EthernetConnect.EthernetHMI;
-	using Studio.Hmi.Models.Device.EthernetConnect.EthernetPLC;
-	using Studio.Hmi.Models.Device.EthernetConnect.InternetPLC;
+	using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetHMI;
+	using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;
+	using FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC;
 
 	public interface IEthernetConnectionModel
 	{
@@ -380,8 +380,8 @@ namespace FenviDor.Hmi.Models.Device.EthernetConnect.EthernetHMI
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.IPAddressInput;
-	using Studio.Hmi.Number;
+	using FenviDor.Hmi.IPAddressInput;
+	using FenviDor.Hmi.Number;
 
 	public interface IEthernetHMIModel
 	{
@@ -398,9 +398,9 @@ namespace FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Address;
-	using Studio.Hmi.IPAddressInput;
-	using Studio.Hmi.Data;
+	using FenviDor.Hmi.Address;
+	using FenviDor.Hmi.IPAddressInput;
+	using FenviDor.Hmi.Data;
 
 	public interface IEthernetPLCModel
 	{
@@ -435,10 +435,10 @@ namespace FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Address;
-	using Studio.Hmi.Data;
-	using Studio.Hmi.IPAddressInput;
-	using Studio.Hmi.OPCUA;
+	using FenviDor.Hmi.Address;
+	using FenviDor.Hmi.Data;
+	using FenviDor.Hmi.IPAddressInput;
+	using FenviDor.Hmi.OPCUA;
 
 	public interface IInternetPLCModel
 	{
@@ -482,9 +482,9 @@ namespace FenviDor.Hmi.Models.Locating
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Locating;
+	using FenviDor.Hmi;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Locating;
 
 	/// <summary>
 	/// 位置检测器的接口。
@@ -519,8 +519,8 @@ namespace FenviDor.Hmi.Models.Macro
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Hmi.Address;
-	using Studio.Hmi.Macro;
+	using FenviDor.Hmi.Address;
+	using FenviDor.Hmi.Macro;
 
 	/// <summary>
 	/// 表示宏工程元素模型定义的地址。
@@ -737,9 +737,9 @@ namespace FenviDor.Hmi.Models.Rule
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Locating;
-	using Studio.Hmi.Rule;
-	using Studio.Hmi.Components;
+	using FenviDor.Locating;
+	using FenviDor.Hmi.Rule;
+	using FenviDor.Hmi.Components;
 
 	/// <summary>
 	/// 表示检查Checker的接口。
@@ -791,10 +791,10 @@ namespace FenviDor.Hmi.Models.Text
 	using System;
 	using System.Collections.Generic;
 
-	using Studio.Locating;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.SearchAndReplace;
-	using Studio.Hmi.Locating;
+	using FenviDor.Locating;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.SearchAndReplace;
+	using FenviDor.Hmi.Locating;
 
 	/// <summary>
 	/// 表示文字替换者的接口。

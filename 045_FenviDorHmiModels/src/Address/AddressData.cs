@@ -287,13 +287,13 @@ namespace FenviDor.Hmi.Models.Address
                 {
                     switch (dto.DataType.Value)
                     {
-                        case Studio.Models.HMI.DataTypeDto.Word:
-                        case Studio.Models.HMI.DataTypeDto.DWord:
-                        case Studio.Models.HMI.DataTypeDto.Int16:
-                        case Studio.Models.HMI.DataTypeDto.Int32:
-                        case Studio.Models.HMI.DataTypeDto.Float:
-                        case Studio.Models.HMI.DataTypeDto.UInt16:
-                        case Studio.Models.HMI.DataTypeDto.UInt32:
+                        case FenviDor.Models.HMI.DataTypeDto.Word:
+                        case FenviDor.Models.HMI.DataTypeDto.DWord:
+                        case FenviDor.Models.HMI.DataTypeDto.Int16:
+                        case FenviDor.Models.HMI.DataTypeDto.Int32:
+                        case FenviDor.Models.HMI.DataTypeDto.Float:
+                        case FenviDor.Models.HMI.DataTypeDto.UInt16:
+                        case FenviDor.Models.HMI.DataTypeDto.UInt32:
                             if (dto.Raw?.RegisterId != null)
                             {
                                 // Records older than version 2 stored a one-register length for
@@ -532,10 +532,10 @@ namespace FenviDor.Hmi.Models.Address
                 addressDto.Raw = Raw.SaveTo();
             }
 
-            addressDto.Speed = Speed == null ? (Studio.Models.HMI.SpeedTypeDto?)null : Speed.Value.ToDto();
+            addressDto.Speed = Speed == null ? (FenviDor.Models.HMI.SpeedTypeDto?)null : Speed.Value.ToDto();
             addressDto.UseIndex = UseIndex;
             addressDto.IndexAddress = IndexAddress?.SaveTo();
-            addressDto.DataType = DataType == null ? (Studio.Models.HMI.DataTypeDto?)null : DataType.Value.ToDto();
+            addressDto.DataType = DataType == null ? (FenviDor.Models.HMI.DataTypeDto?)null : DataType.Value.ToDto();
             addressDto.UseOffset = UseOffset;
             addressDto.Offset = Offset;
             // Saved records are always written as version 5, so the upgrade steps in the DTO

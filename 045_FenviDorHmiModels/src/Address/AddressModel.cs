@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
-using FenviDor.GraphicsDesigner.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;

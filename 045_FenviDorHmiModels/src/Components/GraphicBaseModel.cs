@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Locating;

@@ -6,7 +6,6 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.GraphicsDesign;
-using FenviDor.Dtos;
 using Torvoto.Annotations;
 
 namespace FenviDor.Hmi.Models.Components

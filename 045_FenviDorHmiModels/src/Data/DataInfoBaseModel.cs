@@ -27,7 +27,7 @@ namespace FenviDor.Hmi.Models.Data
 		
 		//变量
 		
-		public Studio.Hmi.Models.Address.AddressModel Variable { get; set; }
+		public FenviDor.Hmi.Models.Address.AddressModel Variable { get; set; }
 		
 		
 		//启用

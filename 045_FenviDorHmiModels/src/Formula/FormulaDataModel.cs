@@ -134,9 +134,9 @@ namespace FenviDor.Hmi.Models.Formula
             // dto passed in is changed by loading.
             if (formulaDataInfoDto.MinLimit == null)
             {
-                formulaDataInfoDto.MinLimit = new Studio.Components.Common.VariableDto()
+                formulaDataInfoDto.MinLimit = new FenviDor.Components.Common.VariableDto()
                 {
-                    VariableType = Studio.Components.Common.VariableTypeDto.Simple,
+                    VariableType = FenviDor.Components.Common.VariableTypeDto.Simple,
                     Constant = 0,
                     IsConstant = true
                 };
@@ -145,9 +145,9 @@ namespace FenviDor.Hmi.Models.Formula
             MinLimit = new VariableData(formulaDataInfoDto.MinLimit);
             if (formulaDataInfoDto.MaxLimit == null)
             {
-                formulaDataInfoDto.MaxLimit = new Studio.Components.Common.VariableDto()
+                formulaDataInfoDto.MaxLimit = new FenviDor.Components.Common.VariableDto()
                 {
-                    VariableType = Studio.Components.Common.VariableTypeDto.Simple,
+                    VariableType = FenviDor.Components.Common.VariableTypeDto.Simple,
                     Constant = 0,
                     IsConstant = true
                 };

@@ -98,7 +98,7 @@ namespace FenviDor.Hmi.Models.Mqtt
         /// <summary>
         /// Builds a monitor point from a saved record; a null record throws.
         /// </summary>
-        public MqttMonitorPointData(Studio.Mqtt.MqttMonitorPointDto dto)
+        public MqttMonitorPointData(FenviDor.Mqtt.MqttMonitorPointDto dto)
         {
             if (dto == null)
             {
@@ -124,9 +124,9 @@ namespace FenviDor.Hmi.Models.Mqtt
         /// Address must not be null here, since its SaveTo is called directly; a point created with
         /// the parameterless constructor needs an address assigned first.
         /// </summary>
-        public Studio.Mqtt.MqttMonitorPointDto SaveTo()
+        public FenviDor.Mqtt.MqttMonitorPointDto SaveTo()
         {
-            return new Studio.Mqtt.MqttMonitorPointDto()
+            return new FenviDor.Mqtt.MqttMonitorPointDto()
             {
                 Name = Name,
                 AddressType = Hmi.Address.AddressTypeExtension.ToDto(AddressType),
@@ -153,7 +153,7 @@ namespace FenviDor.Hmi.Models.Mqtt
         /// Builds the list from saved records in their original order; a null sequence throws, an
         /// empty one gives an empty list.
         /// </summary>
-        public MqttMonitorPointDataList([NotNull] IEnumerable<Studio.Mqtt.MqttMonitorPointDto> items)
+        public MqttMonitorPointDataList([NotNull] IEnumerable<FenviDor.Mqtt.MqttMonitorPointDto> items)
         {
             if (items == null)
             {
@@ -171,7 +171,7 @@ namespace FenviDor.Hmi.Models.Mqtt
         }
 
         [NotNull]
-        public List<Studio.Mqtt.MqttMonitorPointDto> SaveTo()
+        public List<FenviDor.Mqtt.MqttMonitorPointDto> SaveTo()
         {
             // Returns a new list each time, one record per item in current order.
             return Items.Select(item => item.SaveTo()).ToList();

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.DAL;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesigner.Presentation.Core.ExtensionPoints;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

@@ -14,7 +14,6 @@ using Torvoto.Obdetor.Commons;
 using Torvoto.Infrastructure;
 using FenviDor.AddIn.Commands.Window;
 using FenviDor.AddIn.Conditions;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesigner.Settings.Grid;
 using FenviDor.HMI.Window.Conditions;
 using FenviDor.HMI.Window.ViewModel;

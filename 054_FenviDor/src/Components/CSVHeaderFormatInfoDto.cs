@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Components.Parts.ConnectedDevices;
 
 namespace FenviDor.Components
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Components.Parts.ConnectedDevices;
 
 namespace FenviDor.Components
 {

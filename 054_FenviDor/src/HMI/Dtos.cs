@@ -121,7 +121,7 @@ namespace FenviDor.Hmi
     /// files that refer to "GraphicsDashStyleInfo" resolve to it.
     /// </summary>
     [DataContract(Name = "GraphicsDashStyleInfo", Namespace = "http://schemas.vendor.example/fs/model/1")]
-    public class ExtendedGraphicsDashStyleDto : FenviDor.Components.GraphicsDashStyleBaseDto
+    public class ExtendedGraphicsDashStyleDto : FenviDor.Components.Graphicses.GraphicsDashStyleBaseDto
     {
     }
 }

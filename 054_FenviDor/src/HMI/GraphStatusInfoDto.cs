@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Windows;
 using FenviDor.GraphicAdapters;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesign.Presentation.Shapes;
 
 namespace FenviDor.HMI
 {

@@ -5,6 +5,7 @@ using FenviDor.Components.Parts.TimerPart;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Models.HMI;
+using TriggerModeDto = FenviDor.Models.HMI.TriggerModeDto;
 using Name = FenviDor.Model.Name;
 
 namespace FenviDor.HMI

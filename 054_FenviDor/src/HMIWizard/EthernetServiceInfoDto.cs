@@ -1,8 +1,8 @@
 namespace FenviDor.HMIWizard
 {
     using System;
-    using Studio.Models.HMI;
-    using Studio.Hmi;
+    using FenviDor.Models.HMI;
+    using FenviDor.Hmi;
 
     using Newtonsoft.Json;
     using System.Runtime.Serialization;

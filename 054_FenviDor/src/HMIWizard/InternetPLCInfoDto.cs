@@ -3,7 +3,7 @@ namespace FenviDor.HMIWizard
     using System;
     using Torvoto.Annotations;
     using FenviDor.Models.HMI;
-    using Studio.OPCUA;
+    using FenviDor.OPCUA;
 
     using Newtonsoft.Json;
     using System.Runtime.Serialization;

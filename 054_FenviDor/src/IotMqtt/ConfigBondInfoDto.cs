@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.ConnectionConfigDto;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {

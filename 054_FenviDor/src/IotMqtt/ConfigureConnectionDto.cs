@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Models.HMI;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {

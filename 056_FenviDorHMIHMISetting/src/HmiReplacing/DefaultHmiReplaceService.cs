@@ -167,13 +167,13 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                         // library and thumbnail map are the "old" side, and the template's are the
                         // "new" side. GetGropuModelDetail and the Convert helpers rely on all four
                         // being filled.
-                        this.OldTextLibrary = Studio.Project.FsProjectService.CurrentProject.TextLib;
-                        OldThumbnailDic = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(HmiPathManager.GraphLibrary.GetGraphConfigFileName(Studio.Project.FsProjectService.CurrentProject.ProjectDirectory));
+                        this.OldTextLibrary = FenviDor.Project.FsProjectService.CurrentProject.TextLib;
+                        OldThumbnailDic = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(HmiPathManager.GraphLibrary.GetGraphConfigFileName(FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory));
                         this.NewTextLibrary = Hmi.Models.TextLibConfigModel.Load(FileName.Create(string.Format("{0}\\Global\\TextLibConfigInfo.cfg", TempDir)));
                         NewThumbnailDic = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(
                             string.Format("{0}\\HMI\\Lib\\Graphics\\Thumbnails\\ThumbnailConfigs.xml", TempDir));
                         //如果是新HMI型号的，切采用移植存储的方式修改文件
-                        var fix = new Studio.Project.HmiProjectFix(FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory);
+                        var fix = new FenviDor.Project.HmiProjectFix(FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory);
                         //遍历所有的移植过来的画面，一行一行的取回来存储。
                         foreach (var windowPath in hmiModelDiffDic[newHmi.Id].WindowsPath)
                         {
@@ -192,7 +192,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 var curdir =
                                  HmiPathManager.Windows.GetWindowDirectoryEntryName(windowModel.Type);
                                 string filepathnew = string.Format("{0}\\HMI\\Frame\\{1}",
-                                    Studio.Project.FsProjectService.CurrentProject.ProjectDirectory,
+                                    FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory,
                                     curdir);
                                 if (!Directory.Exists(filepathnew))
                                 {
@@ -745,7 +745,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
             if ((isOldHorizontalScreen && !isNewHorizontalScreen) || (!isOldHorizontalScreen && isNewHorizontalScreen))
             {
 
-                if (projectContext.ProjectInformation is Studio.Project.FsProject)
+                if (projectContext.ProjectInformation is FenviDor.Project.FsProject)
                 {
                     var project = (FenviDor.Project.FsProject)projectContext.ProjectInformation;
                     switch (oldDisplayType)
@@ -849,7 +849,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             {
                                 var filepathOld =
                                     string.Format("{0}\\HMI\\Frame\\{1}",
-                                        Studio.Project.FsProjectService.CurrentProject.ProjectDirectory,
+                                        FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory,
                                         t);
                                 HmiWindowModel windowModel = null;
                                 if (File.Exists(filepathOld))
@@ -2282,7 +2282,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
 
         private Hmi.TextLibrary.ITextLibraryService TextLibService;
 
-        private Studio.HMI.TextLibConfigInfo OldTextLibrary;
+        private FenviDor.HMI.TextLibConfigInfo OldTextLibrary;
 
         private Hmi.Models.TextLibConfigModel NewTextLibrary;
 
@@ -2330,7 +2330,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         });
                                     }
                                 }
-                                textItemInfo.TextStatusInfos.Add(Studio.HMI.TextStatusInfo
+                                textItemInfo.TextStatusInfos.Add(FenviDor.HMI.TextStatusInfo
                                     .FetchAsChild(textStatusInfoDto));
                             }
                         }
@@ -2377,7 +2377,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                         {
                             //搜索资料图元库的文件夹中是否有此图元，有则复制到本地工程的图元库文件夹
                             var srcGraphsFloderFullName = string.Format("{0}\\HMI\\Lib\\Graphics", TempDir);
-                            var desGraphsFloderFullName = string.Format("{0}\\HMI\\Lib\\Graphics", Studio.Project.FsProjectService.CurrentProject.ProjectDirectory);
+                            var desGraphsFloderFullName = string.Format("{0}\\HMI\\Lib\\Graphics", FenviDor.Project.FsProjectService.CurrentProject.ProjectDirectory);
 
                             var srcGraphFullName = string.Format("{0}\\{1}.fsvg", srcGraphsFloderFullName, graphName);
                             var desGraphFullName = string.Format("{0}\\{1}.fsvg", desGraphsFloderFullName, graphName);

@@ -51,9 +51,9 @@ namespace FenviDor.HMI.Converters
             }
             else if (UsingType == TextUsingType.Alarm)
             {
-                Studio.Hmi.Components.Common.VariableType variableType = (Studio.Hmi.Components.Common.VariableType)values[6];
+                FenviDor.Hmi.Components.Common.VariableType variableType = (FenviDor.Hmi.Components.Common.VariableType)values[6];
 
-                if (variableType == Studio.Hmi.Components.Common.VariableType.Fixed) //固定
+                if (variableType == FenviDor.Hmi.Components.Common.VariableType.Fixed) //固定
                 {
                     string AlarmDataBaseName = values[5] == null ? null : values[5].ToString();
                     int InfoNo;
@@ -61,12 +61,12 @@ namespace FenviDor.HMI.Converters
                     // throwing.
                     if (int.TryParse(values[7] == null ? null : values[7].ToString(), out InfoNo))
                     {
-                        return Studio.DAL.StringTableDAL.GetStringTableContentDetail(AlarmDataBaseName, InfoNo, LangSN);
+                        return FenviDor.DAL.StringTableDAL.GetStringTableContentDetail(AlarmDataBaseName, InfoNo, LangSN);
                     }
                 }
                 else
                 {
-                    Studio.Models.HMI.AddressInfo addressInfo = values[8] as Studio.Models.HMI.AddressInfo;
+                    FenviDor.Models.HMI.AddressInfo addressInfo = values[8] as FenviDor.Models.HMI.AddressInfo;
                     // A variable alarm text shows the address abbreviation; null shows nothing.
                     return addressInfo == null ? null : addressInfo.Abbreviation;
                 }

@@ -27,7 +27,7 @@ namespace FenviDor.HMI.ImportExportNew
                 // The group-text usage type is set only when the first language text is non-empty;
                 // otherwise UsingType keeps its default.
                 if (!String.IsNullOrEmpty(dbModel.LanguageTextA)) dbModel.UsingType =
-                    Studio.Hmi.Components.Text.TextUsingType.AlarmAndEventGroupTextUsingType;
+                    FenviDor.Hmi.Components.Text.TextUsingType.AlarmAndEventGroupTextUsingType;
 
                 dbModel.LanguageTextB = row.GetCell(2) == null ? "" : row.GetCell(2).ToString();
 
@@ -204,7 +204,7 @@ namespace FenviDor.HMI.ImportExportNew
             catch (Exception ex)
             {
                 dbModel = null;
-                Studio.Services.Fs.LoggingService.Error("AlarmAndEventBodyParserStrategy: Failed to parse the data",ex);
+                FenviDor.Services.Fs.LoggingService.Error("AlarmAndEventBodyParserStrategy: Failed to parse the data",ex);
             }
 
             return dbModel;

@@ -3,7 +3,6 @@ using Csla;
 using Csla.Core;
 using Torvoto.Controls;
 using FenviDor.Core;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.HMIWizard.Configurations;

@@ -12,7 +12,6 @@ using System.Windows.Input;
 using Csla.Core;
 using Torvoto.Infrastructure;
 using Torvoto.Presentation.Services;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.HMIWizard.Configurations;

@@ -11,7 +11,6 @@ using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Components.Library.Enumeration;
 using FenviDor.Core.Services.Interface;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;

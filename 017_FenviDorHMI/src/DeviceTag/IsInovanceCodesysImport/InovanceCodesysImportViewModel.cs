@@ -4,7 +4,6 @@ using Torvoto.Core;
 using Torvoto.Presentation.Services;
 using FenviDor.Hmi.DeviceTag.PrivalixImport.PrivalixHelp;
 using FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport.InocanceHelp;
-using FenviDor.Hmi.Dtos;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser;
 using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser.Inovance;

@@ -9,7 +9,6 @@ using System.Windows;
 using Csla.Xaml;
 using Torvoto.Presentation.Services;
 using FenviDor.Core;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesigner.Presentation.Core.Tree;
 using FenviDor.Services.Fs;
 

@@ -27,7 +27,6 @@ using Torvoto.Windows.SharpDev.WizardForm.Common;
 using Message = FenviDor.Services.Fs.Message;
 using MessageBox = System.Windows.MessageBox;
 using FenviDor.CodeLibrary;
-using FenviDor.Dtos;
 using FenviDor.Dtos.DeviceTag;
 using Torvoto.Infrastructure.Library;
 using FenviDor.Hmi.IO.Device;

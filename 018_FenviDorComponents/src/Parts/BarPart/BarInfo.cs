@@ -70,7 +70,7 @@ namespace FenviDor.Components.Parts.BarPart
             private set { SetProperty(ExtensionalProperty, value); }
         }
 
-        public Studio.Components.Parts.DisplaySettingsWithConditionModelInfo DisplaySettings
+        public FenviDor.Components.Parts.DisplaySettingsWithConditionModelInfo DisplaySettings
         {
             get { return GetProperty(DisplaySettingsProperty); }
             private set { SetProperty(DisplaySettingsProperty, value); }
@@ -94,10 +94,10 @@ namespace FenviDor.Components.Parts.BarPart
 
         #region 动态展示属性
 
-        public static readonly PropertyInfo<Studio.Components.Graphicses.DynamicGraphInfo> DynamicGraphInfoProperty =
-            RegisterProperty<Studio.Components.Graphicses.DynamicGraphInfo>(c => c.DynamicGraphInfo, RelationshipTypes.Child);
+        public static readonly PropertyInfo<FenviDor.Components.Graphicses.DynamicGraphInfo> DynamicGraphInfoProperty =
+            RegisterProperty<FenviDor.Components.Graphicses.DynamicGraphInfo>(c => c.DynamicGraphInfo, RelationshipTypes.Child);
 
-        public Studio.Components.Graphicses.DynamicGraphInfo DynamicGraphInfo
+        public FenviDor.Components.Graphicses.DynamicGraphInfo DynamicGraphInfo
         {
             get { return GetProperty(DynamicGraphInfoProperty); }
             private set { SetProperty(DynamicGraphInfoProperty, value); }
@@ -181,7 +181,7 @@ namespace FenviDor.Components.Parts.BarPart
                 // re-enters ReSetScaleInfo.
                 Init();
 
-                DynamicGraphInfo = Studio.Components.Graphicses.DynamicGraphInfo.CreateAsChild();
+                DynamicGraphInfo = FenviDor.Components.Graphicses.DynamicGraphInfo.CreateAsChild();
                 DynamicGraphInfo.ComponentType = Hmi.Components.ComponentType.Bar;
             }
 
@@ -235,7 +235,7 @@ namespace FenviDor.Components.Parts.BarPart
         /// </summary>
         void DisplaySettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == Studio.Components.Parts.DisplaySettingsWithConditionModelInfo.PositionProperty.Name)
+            if (e.PropertyName == FenviDor.Components.Parts.DisplaySettingsWithConditionModelInfo.PositionProperty.Name)
             {
                 ReSetScaleInfo();
             }
@@ -463,12 +463,12 @@ namespace FenviDor.Components.Parts.BarPart
             // is upgraded on the next save.
             if (barInfoDto.Version < 1)
             {
-                barInfoDto.DynamicGraphInfo = new Studio.Components.Graphicses.DynamicGraphInfoDto()
+                barInfoDto.DynamicGraphInfo = new FenviDor.Components.Graphicses.DynamicGraphInfoDto()
                 {
                     ControlAddress =
-                        Studio.Models.HMI.AddressInfoDto.GetWordAddress(),
+                        FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),
                     ComponentType =
-                        Studio.Components.ComponentTypeDto.Bar
+                        FenviDor.Components.ComponentTypeDto.Bar
                 };
             }
 
@@ -494,7 +494,7 @@ namespace FenviDor.Components.Parts.BarPart
                 }
                 if (barInfoDto.DynamicGraphInfo != null)
                 {
-                    DynamicGraphInfo = Studio.Components.Graphicses.DynamicGraphInfo.FetchAsChild(barInfoDto.DynamicGraphInfo);
+                    DynamicGraphInfo = FenviDor.Components.Graphicses.DynamicGraphInfo.FetchAsChild(barInfoDto.DynamicGraphInfo);
                 }
             }
             // The base fetch runs after the children are loaded. OnFetchedCore then re-hooks the
@@ -553,7 +553,7 @@ namespace FenviDor.Components.Parts.BarPart
             {
                 if (barInfoDto.DynamicGraphInfo == null)
                 {
-                    barInfoDto.DynamicGraphInfo = new Studio.Components.Graphicses.DynamicGraphInfoDto();
+                    barInfoDto.DynamicGraphInfo = new FenviDor.Components.Graphicses.DynamicGraphInfoDto();
                 }
                 DynamicGraphInfo.Save(barInfoDto.DynamicGraphInfo);
             }

@@ -37,7 +37,7 @@ namespace FenviDor.Components.Parts.BarPart
     {
         public static readonly PropertyInfo<bool> IsShowPercentageProperty = RegisterProperty<bool>(c => c.IsShowPercentage);
         public static readonly PropertyInfo<FontInfo> FontInfoProperty = RegisterProperty<FontInfo>(c => c.FontInfo);
-        public static readonly PropertyInfo<Studio.Components.Parts.ScalePropertyInfo> ScalePropertyInfoProperty= RegisterProperty<Studio.Components.Parts.ScalePropertyInfo>(c => c.ScalePropertyInfo);
+        public static readonly PropertyInfo<FenviDor.Components.Parts.ScalePropertyInfo> ScalePropertyInfoProperty= RegisterProperty<FenviDor.Components.Parts.ScalePropertyInfo>(c => c.ScalePropertyInfo);
 
 
 
@@ -53,7 +53,7 @@ namespace FenviDor.Components.Parts.BarPart
             set { SetProperty(FontInfoProperty, value); }
         }
 
-        public Studio.Components.Parts.ScalePropertyInfo ScalePropertyInfo
+        public FenviDor.Components.Parts.ScalePropertyInfo ScalePropertyInfo
         {
             get { return GetProperty(ScalePropertyInfoProperty); }
             set { SetProperty(ScalePropertyInfoProperty, value); }
@@ -88,7 +88,7 @@ namespace FenviDor.Components.Parts.BarPart
                 FontInfo.FontSize = 8;
                 FontInfo.FontColor = "Black";
 
-                ScalePropertyInfo = Studio.Components.Parts.ScalePropertyInfo.CreateAsChild();
+                ScalePropertyInfo = FenviDor.Components.Parts.ScalePropertyInfo.CreateAsChild();
                 // New scales start reversed.
                 ScalePropertyInfo.IsReverse = true;
 
@@ -127,7 +127,7 @@ namespace FenviDor.Components.Parts.BarPart
 
                 if (barScaleAndMarkInfoDto.ScalePropertyInfo!=null)
                 {
-                    ScalePropertyInfo =Studio.Components.Parts.ScalePropertyInfo.FetchAsChild(barScaleAndMarkInfoDto.ScalePropertyInfo);
+                    ScalePropertyInfo =FenviDor.Components.Parts.ScalePropertyInfo.FetchAsChild(barScaleAndMarkInfoDto.ScalePropertyInfo);
                 }
             }
         }

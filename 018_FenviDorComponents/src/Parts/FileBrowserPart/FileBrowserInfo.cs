@@ -19,7 +19,6 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Macro.Library;
-using FenviDor.Dtos;
 
 namespace FenviDor.Components.Parts.FileBrowserPart
 {

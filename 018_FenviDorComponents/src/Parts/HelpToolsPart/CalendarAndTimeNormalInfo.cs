@@ -574,7 +574,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 // is fixed as a writable UInt16 whose data type is hidden from the user.
                 TimeSourceRegisterAddress = AddressInfo.CreateAsChild();
                 TimeSourceRegisterAddress.AddressType = AddressType.写入型;
-                TimeSourceRegisterAddress.DataType = Studio.Hmi.DataType.UInt16;
+                TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                 TimeSourceRegisterAddress.DataTypeIsVisible = false;
             }
             base.Child_Create();
@@ -644,14 +644,14 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 {
                     TimeSourceRegisterAddress = AddressInfo.FetchAsChild(calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress);
                     TimeSourceRegisterAddress.AddressType = AddressType.写入型;
-                    TimeSourceRegisterAddress.DataType = Studio.Hmi.DataType.UInt16;
+                    TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                     TimeSourceRegisterAddress.DataTypeIsVisible = false;
                 }
                 else
                 {
                     TimeSourceRegisterAddress = AddressInfo.CreateAsChild();
                     TimeSourceRegisterAddress.AddressType = AddressType.写入型;
-                    TimeSourceRegisterAddress.DataType = Studio.Hmi.DataType.UInt16;
+                    TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                     TimeSourceRegisterAddress.DataTypeIsVisible = false;
                 }
             }

@@ -16,7 +16,6 @@ namespace FenviDor.Components.Parts.HistoryDataPart
    using Torvoto.Obdetor.Commons.Windows;
    using Torvoto.Obdetor.Parts;
    using FenviDor.Components.Parts.DisplaySettings;
-   using FenviDor.Dtos;
    using FenviDor.GraphicsDesign;
    using FenviDor.GraphicsDesign.Common;
    using FenviDor.GraphicsDesign.Common.Core;
@@ -488,7 +487,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             // default before its counts are written.
             if (this.HistoryDataQueryInfo.SearchChannelAddress == null)
             {
-               this.HistoryDataQueryInfo.SearchChannelAddress = Studio.Models.HMI.AddressInfo.FetchAsChild(Studio.Models.HMI.AddressInfoDto.GetWordAddress());
+               this.HistoryDataQueryInfo.SearchChannelAddress = FenviDor.Models.HMI.AddressInfo.FetchAsChild(FenviDor.Models.HMI.AddressInfoDto.GetWordAddress());
             }
 
             // Scale is 2 when NeedShiftWordLength says the address spans double width, and it
@@ -550,9 +549,9 @@ namespace FenviDor.Components.Parts.HistoryDataPart
          return GetSelectedDataSampleInfo()?.PropertyInfo.StartingAddress.WordCount ?? 1;
       }
 
-      private Studio.HMI.DataSampleInfo GetSelectedDataSampleInfo()
+      private FenviDor.HMI.DataSampleInfo GetSelectedDataSampleInfo()
       {
-         var currentDataSample = AppService.Invoke<Studio.HMI.DataSampleInfo>(
+         var currentDataSample = AppService.Invoke<FenviDor.HMI.DataSampleInfo>(
                      "FenviDor.HMI.GetDataSampleInfoById",
                      this.HistoryDataNormalInfo.DataSourceId);
          return currentDataSample;
@@ -599,7 +598,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                // The default created here is a bit address, while
                // UpdateHistoryDataQueryChannelAddress falls back to a word address.
-               this.HistoryDataQueryInfo.SearchChannelAddress = Studio.Models.HMI.AddressInfo.CreateAsChild(Studio.Models.HMI.AddressInfoDto.GetBitAddress());
+               this.HistoryDataQueryInfo.SearchChannelAddress = FenviDor.Models.HMI.AddressInfo.CreateAsChild(FenviDor.Models.HMI.AddressInfoDto.GetBitAddress());
             }
             this.HistoryDataQueryInfo.SearchChannelAddress.CombinedBitsCount = currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
             // This is the same rounding as in UpdateHistoryDataQueryChannelAddress, but it counts
@@ -616,7 +615,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
          }
       }
 
-      public bool NeedShiftWordLength(Studio.Models.HMI.AddressInfo addressInfo)
+      public bool NeedShiftWordLength(FenviDor.Models.HMI.AddressInfo addressInfo)
       {
          // For the four types listed, shifting is needed only when the register is wider than a
          // word. A null RegInfo means no shift. Every other data type always reports that shifting
@@ -822,8 +821,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
       {
          // The listener is removed before it is added, so repeated name updates do not register
          // this object for the save event more than once.
-         SavedEventManager.RemoveListener(AppService.Invoke<Studio.HMI.HMIConfigInfo>("GetCurrentHMIConfigInfo"), this);
-         SavedEventManager.AddListener(AppService.Invoke<Studio.HMI.HMIConfigInfo>("GetCurrentHMIConfigInfo"), this);
+         SavedEventManager.RemoveListener(AppService.Invoke<FenviDor.HMI.HMIConfigInfo>("GetCurrentHMIConfigInfo"), this);
+         SavedEventManager.AddListener(AppService.Invoke<FenviDor.HMI.HMIConfigInfo>("GetCurrentHMIConfigInfo"), this);
          StringBuilder displayNameBuilder = new StringBuilder();
          displayNameBuilder.Append(base.ComponentNameWithId);
          if (this.HistoryDataNormalInfo != null)
@@ -831,7 +830,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             displayNameBuilder.Append(": ");
             displayNameBuilder.AppendFormat(
                 "[{0}]",
-                AppService.Invoke<Studio.HMI.DataSampleInfo>("FenviDor.HMI.GetDataSampleInfoById", this.HistoryDataNormalInfo.DataSourceId).NullSafely(d => d.PropertyInfo.Description));
+                AppService.Invoke<FenviDor.HMI.DataSampleInfo>("FenviDor.HMI.GetDataSampleInfoById", this.HistoryDataNormalInfo.DataSourceId).NullSafely(d => d.PropertyInfo.Description));
          }
          this.DisplayName = displayNameBuilder.ToString();
       }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Components.Parts.NumericCharPart;

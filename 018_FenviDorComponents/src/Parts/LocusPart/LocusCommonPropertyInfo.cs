@@ -163,7 +163,7 @@ namespace FenviDor.Components.Parts.LocusPart
 
             // This registers ReadAddress as an address reference, so address lookups can find this
             // element.
-            referenceRelations.Add(new ReferenceRelationInfo(ReadAddressProperty, Studio.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(ReadAddressProperty, FenviDor.Hmi.Reference.ReferenceTypes.Address));
         }
 
         public override bool IsPropertyEffective(IPropertyInfo property)

@@ -134,7 +134,7 @@ namespace FenviDor.Components.Parts.LocusPart
         /// Position comes straight from DisplaySettings, so it throws if DisplaySettings was never
         /// set.
         /// </summary>
-        public override Studio.GraphicsDesign.IEditableGraphicsPosition Position
+        public override FenviDor.GraphicsDesign.IEditableGraphicsPosition Position
         {
             get
             {

@@ -290,10 +290,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // type selector hidden; the write address exists even when it is not in effect, so
                 // Save always has both to write.
                 ReadAddress = AddressInfo.CreateAsChild();
-                ReadAddress.AddressType = Studio.Hmi.Address.AddressType.Numeric;
+                ReadAddress.AddressType = FenviDor.Hmi.Address.AddressType.Numeric;
                 ReadAddress.DataTypeIsVisible = false;
                 WriteAddress = AddressInfo.CreateAsChild();
-                WriteAddress.AddressType = Studio.Hmi.Address.AddressType.Numeric;
+                WriteAddress.AddressType = FenviDor.Hmi.Address.AddressType.Numeric;
                 WriteAddress.DataTypeIsVisible = false;
                 // Tab order and map key both start at 1, and new elements accept ASCII input only
                 // until a user changes it.
@@ -337,8 +337,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         {
             base.InitializeReferenceRelations(referenceRelations);
 
-            referenceRelations.Add(new ReferenceRelationInfo(ReadAddressProperty, Studio.Hmi.Reference.ReferenceTypes.Address));
-            referenceRelations.Add(new ReferenceRelationInfo(WriteAddressProperty, new IPropertyInfo[] { IsReadAndWriteAddressDifferentProperty, OPAttribProperty }, Studio.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(ReadAddressProperty, FenviDor.Hmi.Reference.ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(WriteAddressProperty, new IPropertyInfo[] { IsReadAndWriteAddressDifferentProperty, OPAttribProperty }, FenviDor.Hmi.Reference.ReferenceTypes.Address));
         }
 
         /// <summary>

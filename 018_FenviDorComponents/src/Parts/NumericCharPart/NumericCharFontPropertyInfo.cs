@@ -165,7 +165,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // whatever its encoding.
                 NumericCharFont = NumericCharFontInfo.CreateAsChild();
                 NumericCharFont.IsMonospaced = true;
-                NumericCharFont.Alignment = Studio.Hmi.Font.FontAlignment.Left;
+                NumericCharFont.Alignment = FenviDor.Hmi.Font.FontAlignment.Left;
                 NumericCharHorizontalPosition = NumericCharHorizontalPositionInfo.CreateAsChild();
                 NumericCharVerticalPosition = NumericCharVerticalPositionInfo.CreateAsChild();
             }

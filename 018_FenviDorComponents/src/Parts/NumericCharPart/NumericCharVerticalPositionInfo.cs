@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Model;
 

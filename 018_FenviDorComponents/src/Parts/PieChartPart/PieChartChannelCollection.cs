@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Csla;
-using FenviDor.Dtos;
 using FenviDor.Model;
 
 namespace FenviDor.Components.Parts.PieChartPart

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Csla;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.PieChartPart;
 using FenviDor.Model;
 

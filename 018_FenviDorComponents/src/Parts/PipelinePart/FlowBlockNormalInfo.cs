@@ -147,7 +147,7 @@ namespace FenviDor.Components.Parts.PipelinePart
         {
             if (property == FlowDirAddressProperty)
             {
-                return SpeedTypes == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.VariableValue;
+                return SpeedTypes == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables;
             }
             return base.IsPropertyEffective(property);
         }
@@ -166,7 +166,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                 var target = (FlowBlockNormalInfo)c.Target;
                 // A constant speed never needs an address, so no error is raised even if the
                 // address is empty.
-                if (target.SpeedTypes == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.ConstantValue)
+                if (target.SpeedTypes == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Constant)
                 {
                     return;
                 }
@@ -337,7 +337,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                 FlowDirAddress.WordCountIsVisible = false;
                 // New blocks start with a constant speed, so the address rule does not fire on an
                 // empty address.
-                SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.ConstantValue;
+                SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Constant;
                 ConstantSpeed = 5;
                 TriggerConditions = GraphicsVisibilityConditionCollection.CreateAsChild();
             }

@@ -17,7 +17,6 @@ using FenviDor.Hmi.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.Core;
-using FenviDor.Dtos;
 
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Csla;
 using Torvoto.Annotations;
 using Torvoto.Core;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Window;
 using FenviDor.Model;

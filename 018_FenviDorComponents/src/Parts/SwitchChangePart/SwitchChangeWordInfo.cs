@@ -9,7 +9,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Core;
 using FenviDor.Components.Rules;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart.Word;

@@ -13,7 +13,6 @@ using Csla.Serialization;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.Indicator;
 using FenviDor.Hmi.Components.Parts.SwitchPart;

@@ -495,17 +495,17 @@ namespace FenviDor.Components.Parts.SwitchPart
 
         #region 引用计数
 
-        protected override void InitializeReferenceRelations(IList<Studio.Reference.ReferenceRelationInfo> referenceRelations)
+        protected override void InitializeReferenceRelations(IList<FenviDor.Reference.ReferenceRelationInfo> referenceRelations)
         {
             base.InitializeReferenceRelations(referenceRelations);
             // Each condition object takes part in reference counting only while ConditionType and
             // IsErrorState make it active, as IsPropertyEffective decides.
-            referenceRelations.Add(new Studio.Reference.ReferenceRelationInfo(BitConditionInfoProperty, new IPropertyInfo[]
+            referenceRelations.Add(new FenviDor.Reference.ReferenceRelationInfo(BitConditionInfoProperty, new IPropertyInfo[]
                                                                                                             {
                                                                                                                 ConditionTypeProperty
                                                                                                                 ,IsErrorStateProperty
                                                                                                             }));
-            referenceRelations.Add(new Studio.Reference.ReferenceRelationInfo(RangeConditionInfoProperty, new IPropertyInfo[]
+            referenceRelations.Add(new FenviDor.Reference.ReferenceRelationInfo(RangeConditionInfoProperty, new IPropertyInfo[]
                                                                                                             {
                                                                                                                 ConditionTypeProperty
                                                                                                                 ,IsErrorStateProperty
@@ -566,7 +566,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 if (stateInfoDto.RangeConditionInfo != null)
                 {
-                    RangeConditionInfo = Studio.Models.HMI.WordConditionInfo.FetchAsChild(stateInfoDto.RangeConditionInfo);
+                    RangeConditionInfo = FenviDor.Models.HMI.WordConditionInfo.FetchAsChild(stateInfoDto.RangeConditionInfo);
                 }
 
                 Content = stateInfoDto.Content;

@@ -20,7 +20,6 @@ using FenviDor.Components.MacroLibrary;
 using FenviDor.Components.MethodLibrary;
 using FenviDor.Components.Parts.Tag;
 using FenviDor.DAL;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicsDesign;
@@ -777,7 +776,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         case SwitchFunctionType.MacroProgram:
                         case SwitchFunctionType.FunctionKey:
                         case SwitchFunctionType.PrintFunction:
-                            var keyBoardAction = action as Studio.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions.FunctionKeySwitchActionData;
+                            var keyBoardAction = action as FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions.FunctionKeySwitchActionData;
                             strKeyboardFunValue.Add(GetContent (keyBoardAction));
                             break;
                         default:
@@ -885,7 +884,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// <summary>
         /// 展示
         /// </summary>
-        public string GetContent(Studio.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions.FunctionKeySwitchActionData data)
+        public string GetContent(FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions.FunctionKeySwitchActionData data)
         {
             var strValue = string.Empty;
             var funtype = data.Function;

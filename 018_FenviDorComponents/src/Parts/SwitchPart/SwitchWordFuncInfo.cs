@@ -3,7 +3,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Core;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
@@ -727,14 +726,14 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 ConstantValue = DataInfo.CreateAsChild();
                 this.ConstantValue.Constant = "0";
                 this.ASCIIVariable = AddressInfo.CreateAsChild();
-                this.ASCIIVariable.AddressType = Studio.Hmi.Address.AddressType.Label;
+                this.ASCIIVariable.AddressType = FenviDor.Hmi.Address.AddressType.Label;
                 this.BitwiseDigit = 1;
                 // By default all 16 low bits are set, shown as "FFFF".
                 this.LogicConstant = 0XFFFF;
                 this.LogicVariable = AddressInfo.CreateAsChild();
-                this.LogicVariable.AddressType = Studio.Hmi.Address.AddressType.Label;
+                this.LogicVariable.AddressType = FenviDor.Hmi.Address.AddressType.Label;
                 this.Address = AddressInfo.CreateAsChild();
-                this.Address.AddressType = Studio.Hmi.Address.AddressType.Label;
+                this.Address.AddressType = FenviDor.Hmi.Address.AddressType.Label;
                 // A new action targets the device of the HMI that is currently open.
                 this.Address.DeviceId = Torvoto.Core.AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]).DeviceId;
                 Init();

@@ -182,7 +182,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     }
                     // Unlike the macro part, the "play sound" label is written only when the audio
                     // file is found, so a missing file still leaves its separator behind.
-                    var hmiAudioFileInfo = AppService.Invoke<Studio.HMI.AudioFileInfo>("HMI.GetHMIAudioFileById",this.TimerFunctionInfo.AudioID);;
+                    var hmiAudioFileInfo = AppService.Invoke<FenviDor.HMI.AudioFileInfo>("HMI.GetHMIAudioFileById",this.TimerFunctionInfo.AudioID);;
                     if (hmiAudioFileInfo != null)
                     {
                         var playSound = hmiAudioFileInfo.Name;

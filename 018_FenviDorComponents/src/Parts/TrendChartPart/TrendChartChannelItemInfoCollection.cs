@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
     /// </summary>
     [Serializable]
     public class TrendChartChannelItemInfoCollection
-       : Studio.Model.XmlModelList<TrendChartChannelItemInfoCollection, TrendChartChannelItemInfo>
+       : FenviDor.Model.XmlModelList<TrendChartChannelItemInfoCollection, TrendChartChannelItemInfo>
     {
         #region Constructors and Destructors
 

@@ -953,8 +953,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
                     trendChartScaleInfoDto.ShowTime = true;
                 }
 
-                trendChartScaleInfoDto.DateFormat = Studio.HMI.DateFormatTypeDto.YY_MM_DD2;
-                trendChartScaleInfoDto.DateSeparator = Studio.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
+                trendChartScaleInfoDto.DateFormat = FenviDor.HMI.DateFormatTypeDto.YY_MM_DD2;
+                trendChartScaleInfoDto.DateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
             }
 
             // Data older than version 2 had no live-value settings. Live display is off, and
@@ -967,8 +967,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 trendChartScaleInfoDto.LiveShowTime = false;
                 trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.HourMinute;
                 trendChartScaleInfoDto.LiveShowDate = false;
-                trendChartScaleInfoDto.LiveDateFormat = Studio.HMI.DateFormatTypeDto.YYYYMMDD1;
-                trendChartScaleInfoDto.LiveDateSeparator = Studio.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
+                trendChartScaleInfoDto.LiveDateFormat = FenviDor.HMI.DateFormatTypeDto.YYYYMMDD1;
+                trendChartScaleInfoDto.LiveDateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
             }
 
             #endregion

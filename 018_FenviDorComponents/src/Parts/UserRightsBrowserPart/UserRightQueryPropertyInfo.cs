@@ -10,7 +10,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Reference;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Models;
 
 using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.QueryProperty;

@@ -10,7 +10,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using ICSharpCode.Core;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
 using FenviDor.Model;

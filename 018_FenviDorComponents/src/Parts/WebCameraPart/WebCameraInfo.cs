@@ -3,7 +3,6 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;

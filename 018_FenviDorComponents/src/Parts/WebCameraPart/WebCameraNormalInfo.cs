@@ -9,7 +9,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Core;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.WebCameraPart;

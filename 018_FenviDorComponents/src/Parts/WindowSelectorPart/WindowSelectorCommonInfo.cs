@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Csla;
 using FenviDor.Model;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.WindowSelectorPart;
 using FenviDor.Models.HMI;
 using ICSharpCode.Core;

@@ -5,7 +5,6 @@ using FenviDor.Common;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Reflection;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.XYChartPart;
 using FenviDor.Model;

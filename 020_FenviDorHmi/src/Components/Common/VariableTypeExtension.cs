@@ -11,20 +11,20 @@ namespace FenviDor.Hmi.Components.Common
 		#region 方法
 
 		/// <summary>
-		/// 将常数或者变量转换成<see cref="Studio.Components.Common.VariableTypeDto"/>
+		/// 将常数或者变量转换成<see cref="FenviDor.Components.Common.VariableTypeDto"/>
 		/// </summary>
 		/// <param name="type">常数或者变量</param>
-		/// <returns><see cref="Studio.Components.Common.VariableTypeDto"/></returns>
-		public static Studio.Components.Common.VariableTypeDto ToDto (this VariableType type)
+		/// <returns><see cref="FenviDor.Components.Common.VariableTypeDto"/></returns>
+		public static FenviDor.Components.Common.VariableTypeDto ToDto (this VariableType type)
 		{
 			// Maps by member name. This file throws InvalidEnumArgumentException for unknown
 			// values, unlike the graphics converters, which throw InvalidCastException.
 			switch (type) {
 				case VariableType.Constant:
-					return Studio.Components.Common.VariableTypeDto.Constant;
+					return FenviDor.Components.Common.VariableTypeDto.Constant;
 
 				case VariableType.Variable:
-					return Studio.Components.Common.VariableTypeDto.Variable;
+					return FenviDor.Components.Common.VariableTypeDto.Variable;
 
 				default:
 					throw new InvalidEnumArgumentException ("type", (int) type, typeof (VariableType));
@@ -32,22 +32,22 @@ namespace FenviDor.Hmi.Components.Common
 		}
 
 		/// <summary>
-		/// 将<see cref="Studio.Components.Common.VariableTypeDto"/>转换成常数或者变量
+		/// 将<see cref="FenviDor.Components.Common.VariableTypeDto"/>转换成常数或者变量
 		/// </summary>
 		/// <param name="type">dto的常数或者变量表示</param>
 		/// <returns>常数或者变量</returns>
-		public static VariableType FromDto (this Studio.Components.Common.VariableTypeDto type)
+		public static VariableType FromDto (this FenviDor.Components.Common.VariableTypeDto type)
 		{
 			// Inverse of ToDto written as if/else instead of a switch; the error names the DTO
 			// enum type, so the reported parameter type differs from the one ToDto reports.
-			if (type == Studio.Components.Common.VariableTypeDto.Constant)
+			if (type == FenviDor.Components.Common.VariableTypeDto.Constant)
 				return VariableType.Constant;
 
-			else if (type == Studio.Components.Common.VariableTypeDto.Variable)
+			else if (type == FenviDor.Components.Common.VariableTypeDto.Variable)
 				return VariableType.Variable;
 
 			else
-				throw new InvalidEnumArgumentException ("type", (int) type, typeof (Studio.Components.Common.VariableTypeDto));
+				throw new InvalidEnumArgumentException ("type", (int) type, typeof (FenviDor.Components.Common.VariableTypeDto));
 		}
 
 		/// <summary>

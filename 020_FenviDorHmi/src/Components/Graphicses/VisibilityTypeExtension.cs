@@ -10,21 +10,21 @@ namespace FenviDor.Hmi.Components.Graphicses
 		#region 方法
 
 		/// <summary>
-		/// 从可见性类型转换成<see cref="Studio.Components.Graphicses.VisibilityTypeDto"/>
+		/// 从可见性类型转换成<see cref="FenviDor.Components.Graphicses.VisibilityTypeDto"/>
 		/// </summary>
 		/// <param name="visibilityType"></param>
 		/// <returns></returns>
-		public static Studio.Components.Graphicses.VisibilityTypeDto ToDto (this VisibilityType visibilityType)
+		public static FenviDor.Components.Graphicses.VisibilityTypeDto ToDto (this VisibilityType visibilityType)
 		{
 			// Maps each member by name rather than by numeric value, so the two enums may number
 			// their members differently; a member added to VisibilityType without a case here ends
 			// in the default branch.
 			switch (visibilityType) {
 				case VisibilityType.Always:
-					return Studio.Components.Graphicses.VisibilityTypeDto.Always;
+					return FenviDor.Components.Graphicses.VisibilityTypeDto.Always;
 
 				case VisibilityType.Condition:
-					return Studio.Components.Graphicses.VisibilityTypeDto.Condition;
+					return FenviDor.Components.Graphicses.VisibilityTypeDto.Condition;
 
 				default:
 					// Any value with no case, including an integer cast to the enum that names no
@@ -34,19 +34,19 @@ namespace FenviDor.Hmi.Components.Graphicses
 		}
 
 		/// <summary>
-		/// 从<see cref="Studio.Components.Graphicses.VisibilityTypeDto"/>转换成可见性类型
+		/// 从<see cref="FenviDor.Components.Graphicses.VisibilityTypeDto"/>转换成可见性类型
 		/// </summary>
 		/// <param name="visibilityTypeDto"></param>
 		/// <returns></returns>
-		public static VisibilityType FromDto (this Studio.Components.Graphicses.VisibilityTypeDto visibilityTypeDto)
+		public static VisibilityType FromDto (this FenviDor.Components.Graphicses.VisibilityTypeDto visibilityTypeDto)
 		{
 			// Inverse of ToDto; the two switches must list the same members or a round trip
 			// through the stored form throws.
 			switch (visibilityTypeDto) {
-				case Studio.Components.Graphicses.VisibilityTypeDto.Always:
+				case FenviDor.Components.Graphicses.VisibilityTypeDto.Always:
 					return VisibilityType.Always;
 
-				case Studio.Components.Graphicses.VisibilityTypeDto.Condition:
+				case FenviDor.Components.Graphicses.VisibilityTypeDto.Condition:
 					return VisibilityType.Condition;
 
 				default:

@@ -108,7 +108,7 @@ namespace FenviDor.Components.Parts.BarPart
         /// The indices rely on the tab order set in the constructor. The scale tab at index 2 has
         /// no entry here and falls through to the base class.
         /// </summary>
-        protected override object LocateItem(Studio.Locating.TabItemLocationFrame locationFrame)
+        protected override object LocateItem(FenviDor.Locating.TabItemLocationFrame locationFrame)
         {
             if (locationFrame == BarPartlocationTable.BarGeneric)
             {

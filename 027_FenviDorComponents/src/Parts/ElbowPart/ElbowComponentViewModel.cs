@@ -55,7 +55,7 @@ namespace FenviDor.Components.Parts.ElbowPart
         /// Each location frame returns the tab at its construction index; any other frame goes to
         /// the base class.
         /// </summary>
-        protected override object LocateItem(Studio.Locating.TabItemLocationFrame locationFrame)
+        protected override object LocateItem(FenviDor.Locating.TabItemLocationFrame locationFrame)
         {
             if (locationFrame == ElbowLocationTable.GraphicsesProperty)
             {

@@ -20,7 +20,7 @@ namespace FenviDor.Components.Parts.GCodeEditorPart
   {
     public ExtendedPropertiesViewModel(GCodeEditor.ExtendedPropertiesInfo extendedProperties)
     {
-      DisplayName = Studio.Services.Fs.StringParser.Parse("${res:FenviDor.G.code.Extended.Properties}");
+      DisplayName = FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.G.code.Extended.Properties}");
       Model = extendedProperties;
     }
 

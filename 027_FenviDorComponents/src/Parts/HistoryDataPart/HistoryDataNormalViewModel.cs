@@ -126,9 +126,9 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 
         public System.Threading.Tasks.Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
         {
-            if (locatingContext.HasFrame && locatingContext.Peek<Studio.Locating.IdentityLocationFrame>() == HistoryDataLocationTable.BrowseMode)
+            if (locatingContext.HasFrame && locatingContext.Peek<FenviDor.Locating.IdentityLocationFrame>() == HistoryDataLocationTable.BrowseMode)
             {
-                locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+                locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
                 return BrowseModeView.Locate(locatingContext, token, errorCallback);
             }
             return _view.Locate(locatingContext,token,errorCallback);

@@ -83,7 +83,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
         /// When unified fonts are on, the table shows the title font set for the display language,
         /// so both previews match.
         /// </summary>
-        public Studio.Models.HMI.FontInfo TableFont
+        public FenviDor.Models.HMI.FontInfo TableFont
         {
             get
             {
@@ -91,7 +91,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 {
                     return null;
                 }
-                ContinuousLinq.ReadOnlyContinuousCollection<Studio.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations= HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
+                ContinuousLinq.ReadOnlyContinuousCollection<FenviDor.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations= HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
                 if (Model.IsUseFontFit)
                 {
                     var localizedItem = Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
@@ -107,7 +107,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 
             }
         }
-        public Studio.Models.HMI.FontInfo TitleFont
+        public FenviDor.Models.HMI.FontInfo TitleFont
         {
             get
             {
@@ -115,7 +115,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 {
                     return null;
                 }
-                ContinuousLinq.ReadOnlyContinuousCollection<Studio.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations = HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
+                ContinuousLinq.ReadOnlyContinuousCollection<FenviDor.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations = HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
                 var localizedItem = Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
                 // Unlike TableFont, this fallback indexes by position and assumes DisplayLanguage
                 // is 1-based and contiguous: language 1 reads index 0.
@@ -454,14 +454,14 @@ namespace FenviDor.Components.Parts.OperateLogPart
         {
             var frame = locatingContext.Peek() as IdentityLocationFrame;
 
-            if (frame == Studio.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogNormalLocationTable.BrowseMode)
+            if (frame == FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogNormalLocationTable.BrowseMode)
             {
                 locatingContext.Dequeue<IdentityLocationFrame>();
 
 
                 return BrowseModeView.Locate(locatingContext, token, errorCallback);
             }
-            else if (frame == Studio.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogNormalLocationTable.dgMain)
+            else if (frame == FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogNormalLocationTable.dgMain)
             {
                 locatingContext.Dequeue<IdentityLocationFrame>();
 

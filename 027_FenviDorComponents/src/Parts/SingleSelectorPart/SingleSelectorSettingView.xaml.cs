@@ -29,7 +29,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         /// Maps each locatable settings field to its control so a location request can focus it
         /// once the view has loaded.
         /// </summary>
-        public Task Locate(Studio.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
+        public Task Locate(FenviDor.Hmi.Locating.LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
         {
             // The label source frame points at comboBox1 and the project data frame at ItemsCount;
             // frames not listed here have no target in this view.

@@ -194,7 +194,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         {
             // Floating types allow a step of 0.1; every other type steps by whole units, minimum
             // 1.
-            if (Model.ReadAddress.DataType == Studio.Hmi.DataType.Float || Model.ReadAddress.DataType == Studio.Hmi.DataType.Double)
+            if (Model.ReadAddress.DataType == FenviDor.Hmi.DataType.Float || Model.ReadAddress.DataType == FenviDor.Hmi.DataType.Double)
             {
                 SacleMinimum = 0.1;
                 if (!isLoad)

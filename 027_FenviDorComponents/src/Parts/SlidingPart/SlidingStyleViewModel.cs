@@ -11,7 +11,7 @@ namespace FenviDor.Components.Parts.SlidingPart
     /// <summary>
     /// 滑块样式ViewModel.
     /// </summary>
-    public class SlidingStyleViewModel : Studio.View.DialogScreenBase<IBusinessObject>
+    public class SlidingStyleViewModel : FenviDor.View.DialogScreenBase<IBusinessObject>
     {
         #region 构造函数
         /// <summary>

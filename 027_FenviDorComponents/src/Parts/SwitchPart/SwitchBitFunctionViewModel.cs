@@ -32,7 +32,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			this.DisplayName = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchBitFunctionView.DisplayName}");
 			this.SwitchActionTypeCollection = Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
 			this.SwitchBitFuncTypeCollection = Components.Parts.SwitchPart.SwitchBitFuncTypeCollection.Fetch();
-		    this.PulseWidthCollection = Studio.Components.DataSource.PulseWidthCollection.Fetch();
+		    this.PulseWidthCollection = FenviDor.Components.DataSource.PulseWidthCollection.Fetch();
 		}
 
 	    /// <summary>

@@ -115,8 +115,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             SwitchActionTypeCollection = Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
             SwitchKeyboardFuncTypeCollection = Components.Parts.SwitchPart.SwitchKeyboardFuncTypeCollection.Fetch();
             SwitchImportExportTypeCollection = Components.Parts.SwitchPart.SwitchImportExportTypeCollection.Fetch();
-            SwitchExtendedMemoryTypeCollection = Studio.Components.DataSource.SwitchExtendedMemoryTypeCollection.Fetch();
-            PrintScalingCollection = Studio.Components.DataSource.PrintScalingCollection.Fetch();
+            SwitchExtendedMemoryTypeCollection = FenviDor.Components.DataSource.SwitchExtendedMemoryTypeCollection.Fetch();
+            PrintScalingCollection = FenviDor.Components.DataSource.PrintScalingCollection.Fetch();
             SwitchCursorDirectionCollection = Components.Parts.SwitchPart.SwitchCursorDirectionCollection.Fetch();
             SwitchTextSelectionTypeCollection = Components.Parts.SwitchPart.SwitchTextSelectionTypeCollection.Fetch();
             SwitchTextManipulationTypeCollection = Components.Parts.SwitchPart.SwitchTextManipulationTypeCollection.Fetch();

@@ -512,10 +512,10 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// identity frame that names the action type. Each Dequeue consumes one frame, and the
         /// remaining frames go to the child editor's Locate.
         /// </summary>
-        public override System.Threading.Tasks.Task Locate(Studio.Hmi.Locating.LocatingContext locatingContext, System.Threading.CancellationToken token, Action<Asynchronous.Error> errorCallback)
+        public override System.Threading.Tasks.Task Locate(FenviDor.Hmi.Locating.LocatingContext locatingContext, System.Threading.CancellationToken token, Action<Asynchronous.Error> errorCallback)
         {
-            locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
-            var indexFrame = locatingContext.Dequeue<Studio.Locating.IndexLocationFrame>();
+            locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
+            var indexFrame = locatingContext.Dequeue<FenviDor.Locating.IndexLocationFrame>();
             var actions = Model.ActionList;
             // Only the upper bound is checked, so the index is trusted to be non-negative.
             if (indexFrame.Index >= actions.Count)
@@ -524,7 +524,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             }
             var item = actions[indexFrame.Index];
 
-            var subFrame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+            var subFrame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
             SelectedActionItem = item;
             if (subFrame == SwitchPropertyLocationTable.ActionListLocationTable.Bit)
             {

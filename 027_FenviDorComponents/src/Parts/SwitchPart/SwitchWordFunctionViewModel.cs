@@ -16,7 +16,6 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.DataManagement.MemoryTags;
 using FenviDor.Hmi.Components.Core.Referenced;
-using FenviDor.Hmi.Dtos;
 using FenviDor.Dtos.HMI.Core;
 using FenviDor.Hmi.Components.Parts.Linked;
 using FenviDor.Hmi.DataManagement;

@@ -21,7 +21,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
     /// constructor adds them.
     /// </summary>
     [ImmutableKey("UserRightsBrowserView")]
-    public class UserRightsBrowserViewModel : Studio.Components.ComponentConductorBase<UserRightsBrowserInfo>
+    public class UserRightsBrowserViewModel : FenviDor.Components.ComponentConductorBase<UserRightsBrowserInfo>
     {
 
 
@@ -60,7 +60,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
             base.OK();
         }
 
-        protected override object LocateItem(Studio.Locating.TabItemLocationFrame locationFrame)
+        protected override object LocateItem(FenviDor.Locating.TabItemLocationFrame locationFrame)
         {
             // Frames are compared by reference against the location table entries.
             if (locationFrame == UserRightsBrowserLocationTable.UserRightsNormalPropertyInfo)

@@ -52,8 +52,8 @@ namespace FenviDor.Hmi
             // view models, so each of these assemblies must be added before any of its views is
             // shown.
             AssemblySource.Instance.Add(typeof(HmiInitializationTask).Assembly);
-            AssemblySource.Instance.Add(typeof(Studio.HMI.Controls.AddressLabelServiceImpl).Assembly);
-            AssemblySource.Instance.Add(typeof(Studio.HMI.Formula.FormulaService).Assembly);
+            AssemblySource.Instance.Add(typeof(FenviDor.HMI.Controls.AddressLabelServiceImpl).Assembly);
+            AssemblySource.Instance.Add(typeof(FenviDor.HMI.Formula.FormulaService).Assembly);
             AssemblySource.Instance.Add(typeof(SplashScreen.Library.SplashScreen).Assembly);
             // Handlers are attached here rather than in the constructor, so no project event
             // reaches this task before Execute runs; a second Execute call would attach each
@@ -91,14 +91,14 @@ namespace FenviDor.Hmi
         {
             // The formula service is created first because the device service below takes this
             // same instance.
-            var formulaService = new Studio.HMI.Formula.FormulaService(e.Project.FormulaLib, Torvoto.Infrastructure.IoC.Resolve<Studio.HMI.Formula.IFormulaViewService>(), e.Project.ProjectDirectory);
+            var formulaService = new FenviDor.HMI.Formula.FormulaService(e.Project.FormulaLib, Torvoto.Infrastructure.IoC.Resolve<FenviDor.HMI.Formula.IFormulaViewService>(), e.Project.ProjectDirectory);
             e.ProjectContext.Services.AddService(typeof(FormulaLibrary.IFormulaService), formulaService);
             e.ProjectContext.Services.AddService(typeof(IDeviceService), new DeviceService(e.Project.HMIInfo, HmiServices.DeviceConfigurationService, formulaService, Fs.StringParser));
-            e.ProjectContext.Services.AddService(typeof(IAddressLabelService), new Studio.HMI.Controls.AddressLabelServiceImpl(e.Project.AddressLabelLib, FenviDor.Services.Fs.EventAggregator));
+            e.ProjectContext.Services.AddService(typeof(IAddressLabelService), new FenviDor.HMI.Controls.AddressLabelServiceImpl(e.Project.AddressLabelLib, FenviDor.Services.Fs.EventAggregator));
             e.ProjectContext.Services.AddService(typeof(IMacroService), new MacroServiceImpl(e.Project.MacroLib));
-            e.ProjectContext.Services.AddService(typeof(Studio.HMI.LanguageConfiguration.ILanguageConfigurationService), new Studio.HMI.LanguageConfigurationService(e.Project.HMIConfigInfo.LanguageConfigInfo));
-            e.ProjectContext.Services.AddService(typeof(Studio.HMI.TextLibraryManagement.ITextLibraryService), new Studio.HMI.TextLibraryServiceImpl(e.Project.TextLib));
-            e.ProjectContext.Services.AddService(typeof(Studio.HMI.MqttLib.IMqttService), new Mqtt.MqttService());
+            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.LanguageConfiguration.ILanguageConfigurationService), new FenviDor.HMI.LanguageConfigurationService(e.Project.HMIConfigInfo.LanguageConfigInfo));
+            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.TextLibraryManagement.ITextLibraryService), new FenviDor.HMI.TextLibraryServiceImpl(e.Project.TextLib));
+            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.MqttLib.IMqttService), new Mqtt.MqttService());
         }
     }
 }

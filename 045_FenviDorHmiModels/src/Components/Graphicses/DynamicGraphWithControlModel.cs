@@ -116,7 +116,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses
                 // existing instance.
                 if (dynamicGraphWithControlInfoDto.ControlAddress == null)
                 {
-                    dynamicGraphWithControlInfoDto.ControlAddress = new Studio.Models.HMI.AddressInfoDto();
+                    dynamicGraphWithControlInfoDto.ControlAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.ControlAddress.Save(dynamicGraphWithControlInfoDto.ControlAddress);

@@ -117,7 +117,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses
             {
                 if (pipeFlowEffectInfoDto.FlowControlAddress == null)
                 {
-                    pipeFlowEffectInfoDto.FlowControlAddress = new Studio.Models.HMI.AddressInfoDto();
+                    pipeFlowEffectInfoDto.FlowControlAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.FlowControlAddress.Save(pipeFlowEffectInfoDto.FlowControlAddress);

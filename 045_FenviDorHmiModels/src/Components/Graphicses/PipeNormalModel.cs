@@ -159,7 +159,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses
             {
                 if (pipeNormalInfoDto.FillColorChangeableAddress == null)
                 {
-                    pipeNormalInfoDto.FillColorChangeableAddress = new Studio.Models.HMI.AddressInfoDto();
+                    pipeNormalInfoDto.FillColorChangeableAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.FillColorChangeableAddress.Save(pipeNormalInfoDto.FillColorChangeableAddress);

@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             return results;
         }
 
-        protected override IAddress ReplaceAddressCore(LocatingContext locatingContext, Studio.Hmi.SearchAndReplace.Address.AddressReplaceOptions options)
+        protected override IAddress ReplaceAddressCore(LocatingContext locatingContext, FenviDor.Hmi.SearchAndReplace.Address.AddressReplaceOptions options)
         {
             var address = options.Replace(new AlertAndEventConfigLocationManager(_model).GetData<IWritableAddress>(locatingContext), options);
             // Runs after the replacement so the helper receives the new address.

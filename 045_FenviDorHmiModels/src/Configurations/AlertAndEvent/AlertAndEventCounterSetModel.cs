@@ -94,7 +94,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 alertAndEventCounterSetDto.IsShowCurrentAlarmStatus = false;
                 // Before version 3 there was no alarm-status address, so a default bit address is
                 // set; the unconditional Load of this field below depends on it.
-                alertAndEventCounterSetDto.CurrentAlarmStatusAddress = Studio.Models.HMI.AddressInfoDto.GetBitAddress();
+                alertAndEventCounterSetDto.CurrentAlarmStatusAddress = FenviDor.Models.HMI.AddressInfoDto.GetBitAddress();
             }
             if (alertAndEventCounterSetDto.Version < 4)
             {
@@ -108,9 +108,9 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 // defaults to a bit address, the two statistics to word addresses.
                 alertAndEventCounterSetDto.SingleAlertAndEventStatisticsSet = new Studio.SingleAlertAndEventStatisticsSetDto()
                                                                                   {
-                                                                                      ClearRecordsAddress = Studio.Models.HMI.AddressInfoDto.GetBitAddress(),
-                                                                                      ContinuedTimeAddress = Studio.Models.HMI.AddressInfoDto.GetWordAddress(),
-                                                                                      TriggerTimesAddress = Studio.Models.HMI.AddressInfoDto.GetWordAddress()
+                                                                                      ClearRecordsAddress = FenviDor.Models.HMI.AddressInfoDto.GetBitAddress(),
+                                                                                      ContinuedTimeAddress = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),
+                                                                                      TriggerTimesAddress = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress()
                                                                                   };
             }
 
@@ -160,9 +160,9 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 // using the same defaults as the upgrade.
                 SingleAlertAndEventStatistics = new SingleAlertAndEventStatisticsSetModel()
                                                     {
-                                                        ClearRecordsAddress = AddressModel.Load(Studio.Models.HMI.AddressInfoDto.GetBitAddress()),
-                                                        ContinuedTimeAddress = AddressModel.Load(Studio.Models.HMI.AddressInfoDto.GetWordAddress()),
-                                                        TriggerTimesAddress = AddressModel.Load(Studio.Models.HMI.AddressInfoDto.GetWordAddress())
+                                                        ClearRecordsAddress = AddressModel.Load(FenviDor.Models.HMI.AddressInfoDto.GetBitAddress()),
+                                                        ContinuedTimeAddress = AddressModel.Load(FenviDor.Models.HMI.AddressInfoDto.GetWordAddress()),
+                                                        TriggerTimesAddress = AddressModel.Load(FenviDor.Models.HMI.AddressInfoDto.GetWordAddress())
                                                     };
             }
             // Loaded data is now in the current layout, so Save writes version 5 whatever version

@@ -4,8 +4,8 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
     using System.Collections.Generic;
     using System.Linq;
     using Torvoto.Annotations;
-    using Studio.HMI;
-    using Studio.Hmi.Configurations.DataSample;
+    using FenviDor.HMI;
+    using FenviDor.Hmi.Configurations.DataSample;
 
     /// <summary>
     /// 数据采样通道配置编辑模型。

@@ -6,7 +6,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
     using Torvoto.Annotations;
     using FenviDor.HMI;
     using FenviDor.Hmi.Configurations.DataSample;
-    using Studio.Utility;
+    using FenviDor.Utility;
 
     /// <summary>
     /// 数据采样配置编辑模型。

@@ -10,7 +10,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Configurations;
     using FenviDor.Hmi.Configurations.DataSample;
-    using Studio.Models.HMI;
+    using FenviDor.Models.HMI;
     using FenviDor.Hmi.TriggerConditions;
 
     /// <summary>

@@ -7,7 +7,6 @@ using FenviDor.Core;
 using FenviDor.Core.Presentation;
 using FenviDor.Core.Reflection;
 using FenviDor.Dao;
-using FenviDor.Dtos;
 using FenviDor.Dtos.Serialization;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;

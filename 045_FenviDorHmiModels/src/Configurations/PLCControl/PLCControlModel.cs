@@ -407,7 +407,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 // and below only matter if the DTO ever starts with default children.
                 if (pLCControlInfoDto.TriggerAddress == null)
                 {
-                    pLCControlInfoDto.TriggerAddress = new Studio.Models.HMI.AddressInfoDto();
+                    pLCControlInfoDto.TriggerAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 TriggerAddress.Save(pLCControlInfoDto.TriggerAddress);
             }
@@ -418,7 +418,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLCControlInfoDto.ProcessMacroTriggerCondition == null)
                 {
-                    pLCControlInfoDto.ProcessMacroTriggerCondition = new Studio.Models.HMI.PLCTriggerConditionInfoDto();
+                    pLCControlInfoDto.ProcessMacroTriggerCondition = new FenviDor.Models.HMI.PLCTriggerConditionInfoDto();
                 }
                 ProcessMacroTriggerCondition.Save(pLCControlInfoDto.ProcessMacroTriggerCondition);
             }
@@ -427,7 +427,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLCControlInfoDto.BGLightControlTriggerCondition == null)
                 {
-                    pLCControlInfoDto.BGLightControlTriggerCondition = new Studio.Models.HMI.PLCTriggerConditionInfoDto();
+                    pLCControlInfoDto.BGLightControlTriggerCondition = new FenviDor.Models.HMI.PLCTriggerConditionInfoDto();
                 }
                 BGLightControlTriggerCondition.Save(pLCControlInfoDto.BGLightControlTriggerCondition);
             }
@@ -440,7 +440,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLCControlInfoDto.SoundControlTriggerCondition == null)
                 {
-                    pLCControlInfoDto.SoundControlTriggerCondition = new Studio.Models.HMI.PLCTriggerConditionInfoDto();
+                    pLCControlInfoDto.SoundControlTriggerCondition = new FenviDor.Models.HMI.PLCTriggerConditionInfoDto();
                 }
                 SoundControlTriggerCondition.Save(pLCControlInfoDto.SoundControlTriggerCondition);
             }
@@ -449,7 +449,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLCControlInfoDto.PrintAddress == null)
                 {
-                    pLCControlInfoDto.PrintAddress = new Studio.Models.HMI.AddressInfoDto();
+                    pLCControlInfoDto.PrintAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 PrintAddress.Save(pLCControlInfoDto.PrintAddress);
             }
@@ -462,7 +462,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLCControlInfoDto.PrintScreenTriggerCondition == null)
                 {
-                    pLCControlInfoDto.PrintScreenTriggerCondition = new Studio.Models.HMI.PLCTriggerConditionInfoDto();
+                    pLCControlInfoDto.PrintScreenTriggerCondition = new FenviDor.Models.HMI.PLCTriggerConditionInfoDto();
                 }
                 PrintScreenTriggerCondition.Save(pLCControlInfoDto.PrintScreenTriggerCondition);
             }

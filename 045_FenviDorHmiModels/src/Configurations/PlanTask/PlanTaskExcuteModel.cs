@@ -149,7 +149,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             {
                 if (planTaskExcuteInfoDto.BitAddress == null)
                 {
-                    planTaskExcuteInfoDto.BitAddress = new Studio.Models.HMI.AddressInfoDto();
+                    planTaskExcuteInfoDto.BitAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 BitAddress.Save(planTaskExcuteInfoDto.BitAddress);
@@ -160,7 +160,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             {
                 if (planTaskExcuteInfoDto.ByteAddress == null)
                 {
-                    planTaskExcuteInfoDto.ByteAddress = new Studio.Models.HMI.AddressInfoDto();
+                    planTaskExcuteInfoDto.ByteAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 ByteAddress.Save(planTaskExcuteInfoDto.ByteAddress);
@@ -170,7 +170,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             {
                 if (planTaskExcuteInfoDto.SettingValue == null)
                 {
-                    planTaskExcuteInfoDto.SettingValue = new Studio.Models.HMI.DataInfoDto();
+                    planTaskExcuteInfoDto.SettingValue = new FenviDor.Models.HMI.DataInfoDto();
                 }
 
                 SettingValue.Save(planTaskExcuteInfoDto.SettingValue);

@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Device.EthernetService
                             // model's DeviceId, so any serial map file with a GUID name qualifies.
                             if (fullpath.Contains("Serial") && Guid.TryParse(serviceName, out serviceId))
                             {
-                                var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<Studio.AddrMap.AddressMapSettingDto>>(fullpath);
+                                var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<FenviDor.AddrMap.AddressMapSettingDto>>(fullpath);
                                 foreach (var address in addresses)
                                 {
                                     var result = new NewAddressToWriteableAddressAdapter(new AddressData(address.MapAddress));

@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Device.Service
                         {
                             // Each matching file is deserialized in full when reached; a malformed
                             // file throws during enumeration.
-                            var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<Studio.AddrMap.AddressMapSettingDto>>(fullpath);
+                            var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<FenviDor.AddrMap.AddressMapSettingDto>>(fullpath);
                             foreach (var address in addresses)
                             {
                                 var result = new NewAddressToWriteableAddressAdapter(new AddressData(address.MapAddress));
@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.Device.Service
                         Guid serviceId;
                         if (fullpath.Contains("Serial") && Guid.TryParse(serviceName, out serviceId) && _model.DeviceId == serviceId)
                         {
-                            var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<Studio.AddrMap.AddressMapSettingDto>>(fullpath);
+                            var addresses = DataContractSerializerHelper.LoadDto<IEnumerable<FenviDor.AddrMap.AddressMapSettingDto>>(fullpath);
                             foreach (var address in addresses)
                             {
                                 var result = new NewAddressToWriteableAddressAdapter(new AddressData(address.MapAddress));

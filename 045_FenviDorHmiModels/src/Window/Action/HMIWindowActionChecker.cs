@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.Models.Window.Action
     /// <summary>
     /// 表示HMI窗口操作检查器。
     /// </summary>
-    public class HMIWindowActionChecker : Studio.Hmi.Models.Rule.IChecker
+    public class HMIWindowActionChecker : FenviDor.Hmi.Models.Rule.IChecker
     {
         #region Fields
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Window;

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.CheckDataLogic;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Address;

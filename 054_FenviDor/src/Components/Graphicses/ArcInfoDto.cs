@@ -1,7 +1,6 @@
 using FenviDor.GraphicsDesign;
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 

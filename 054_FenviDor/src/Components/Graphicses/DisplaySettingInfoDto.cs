@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Component;
 
 namespace FenviDor.Components.Graphicses
 {

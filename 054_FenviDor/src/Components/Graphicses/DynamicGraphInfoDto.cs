@@ -1,6 +1,5 @@
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using FenviDor.Models.HMI;

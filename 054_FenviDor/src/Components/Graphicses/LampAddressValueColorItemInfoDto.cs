@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 

@@ -3,7 +3,6 @@ using FenviDor.Models.HMI;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 
 namespace FenviDor.Components.Graphicses
 {

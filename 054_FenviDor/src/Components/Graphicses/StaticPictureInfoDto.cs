@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.Components.Common;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using FenviDor.Models.HMI;
 

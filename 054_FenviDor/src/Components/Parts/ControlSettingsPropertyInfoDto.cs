@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesign;
 using FenviDor.Models.HMI;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using FenviDor.Components.Graphicses;
 using FenviDor.Models.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Presentation.Media;

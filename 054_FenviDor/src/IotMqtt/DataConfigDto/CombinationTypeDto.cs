@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt.DataConfigDto
 {

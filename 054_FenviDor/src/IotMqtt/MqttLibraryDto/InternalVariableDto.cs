@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.TypeDto;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt.MqttLibraryDto
 {

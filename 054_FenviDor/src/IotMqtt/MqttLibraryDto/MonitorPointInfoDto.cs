@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.Models.HMI;
 using FenviDor.Model;
-using FenviDor.Tools;
 using Newtonsoft.Json;
 
 namespace FenviDor.IotMqtt.MqttLibraryDto

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using FenviDor.Hmi.Address;
-using FenviDor.Components.Parts.DataPartSelector;
 
 namespace FenviDor.Models.HMI
 {

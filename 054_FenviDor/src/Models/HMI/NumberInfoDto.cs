@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components.Common;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {

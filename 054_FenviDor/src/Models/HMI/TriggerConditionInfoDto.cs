@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Components.Common;
 using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Model;
-using FenviDor.Tools;
 using FenviDor.WatchAddress;
 
 namespace FenviDor.Models.HMI

@@ -7,7 +7,6 @@ namespace App.IotMqtt.PublishJson
     using FenviDor.Models;
     using FenviDor.Library;
     using FenviDor.Hmi.Models;
-    using FenviDor.Dtos;
 
     internal partial class IotMqttAccessors
     {

@@ -31,7 +31,7 @@ namespace FenviDor.Build.Commands
             // Checked before saving, so a save is never attempted when the disk check fails.
             if (!DiskSpaceHelper.CheckDiskSpace(project.FileName.ToString()))
             {
-                Studio.Services.Fs.MessageService.ShowWarning(Studio.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
+                FenviDor.Services.Fs.MessageService.ShowWarning(FenviDor.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
                 return;
             }
             var buildOperation = project.ProjectContext.Services.GetRequiredService<IBuildOperation>();

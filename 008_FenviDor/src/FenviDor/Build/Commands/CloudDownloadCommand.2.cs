@@ -21,8 +21,8 @@ namespace FenviDor.Build.Commands
 
         public void Execute(object parameter)
         {
-            Studio.Project.FsProject currentProject = null;
-            currentProject = (Studio.Project.FsProject)Project.FsProjectService.CurrentProject;
+            FenviDor.Project.FsProject currentProject = null;
+            currentProject = (FenviDor.Project.FsProject)Project.FsProjectService.CurrentProject;
 
             // Supporting Flink2 skips both the visibility check and the FLink value check;
             // otherwise the model must show the link and FLink must be non-zero.

@@ -16,7 +16,7 @@ namespace FenviDor.Build.Commands
             var windowManager = Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
             var viewModel = new Views.CloudUploadViewModel();
             // Modal: Execute blocks until the upload dialog is closed.
-            windowManager.ShowDialog(viewModel, null, Studio.View.WindowManagerSettings.DefaultShowDialogSettings);
+            windowManager.ShowDialog(viewModel, null, FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings);
         }
 
         public bool CanExecute(object parameter)

@@ -2,7 +2,6 @@ using Csla;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Common.Block;
-using FenviDor.Dtos;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common.VariableController;
 using FenviDor.Hmi.Device;

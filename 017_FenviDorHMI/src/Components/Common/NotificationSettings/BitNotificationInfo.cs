@@ -15,7 +15,6 @@ using Csla.Rules;
 using Torvoto.Infrastructure;
 
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Dtos;
 
 using FenviDor.Hmi.Device;
 using System;

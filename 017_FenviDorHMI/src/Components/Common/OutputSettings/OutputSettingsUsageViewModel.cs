@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace FenviDor.Hmi.Components.Common.OutputSettings
 {
     using Asynchronous;
-    using Studio.View;
+    using FenviDor.View;
 
     using SmartAddressViewModel = Address.SmartAddressViewModel;
 

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 namespace FenviDor.Hmi.Components.Common.OutputSettings
 {
     using Asynchronous;
-    using Studio.View;
+    using FenviDor.View;
 
     public class OutputSettingsViewModel : ConductorWithModel<object, OutputSettingsInfo>, ILocator
     {

@@ -235,7 +235,7 @@ namespace FenviDor.Hmi.Components.Common.Sound
             _hmiAudioPlayer.Stop();
             IsPlayButtonChecked = false;
 
-            var hmiAudioFileInfo = AppService.Invoke<Studio.HMI.AudioFileInfo>("HMI.SelectHMIAudioFile");
+            var hmiAudioFileInfo = AppService.Invoke<FenviDor.HMI.AudioFileInfo>("HMI.SelectHMIAudioFile");
             if (hmiAudioFileInfo != null)
             {
                 SelectedAudio = hmiAudioFileInfo.FileId;
@@ -245,7 +245,7 @@ namespace FenviDor.Hmi.Components.Common.Sound
             {
                 // When the dialog is cancelled, the current id is checked again. If its file is
                 // gone, the selection is cleared; otherwise the old file name is put back.
-                hmiAudioFileInfo = AppService.Invoke<Studio.HMI.AudioFileInfo>("HMI.GetHMIAudioFileById", SelectedAudio);
+                hmiAudioFileInfo = AppService.Invoke<FenviDor.HMI.AudioFileInfo>("HMI.GetHMIAudioFileById", SelectedAudio);
                 if (hmiAudioFileInfo == null)
                 {
                     SelectedAudio = Guid.Empty;

@@ -27,9 +27,9 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
         private ObservableDictionary<int, string> _keys;
         private EnableControlSettingsViewModel _enableControlSettingsView;
         private SafetySettingsViewModel _safetySettingsView;
-        private Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel _writtenBeforeView;
-        private Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel _writtenAfterView;
-        private Studio.Hmi.Components.Common.Sound.SoundSettingsViewModel _soundSettingsView;
+        private FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel _writtenBeforeView;
+        private FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel _writtenAfterView;
+        private FenviDor.Hmi.Components.Common.Sound.SoundSettingsViewModel _soundSettingsView;
 		private bool _canMinPressTime = true;
 		private bool _isVisible;
 		private int _selectedTabIndex;
@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             }
         }
 
-        public Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel WrittenBeforeView
+        public FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel WrittenBeforeView
         {
             get => _writtenBeforeView;
             set
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             }
         }
 
-        public Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel WrittenAfterView
+        public FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel WrittenAfterView
         {
             get => _writtenAfterView;
             set
@@ -112,7 +112,7 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             }
         }
 
-        public Studio.Hmi.Components.Common.Sound.SoundSettingsViewModel SoundSettingsView
+        public FenviDor.Hmi.Components.Common.Sound.SoundSettingsViewModel SoundSettingsView
         {
             get => _soundSettingsView;
             set
@@ -231,15 +231,15 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             this.SafetySettingsView.CanMinPressTime = this.CanMinPressTime;
             Items.Add(this.SafetySettingsView);
 
-            WrittenBeforeView = _resolver.Resolve<Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel>();
+            WrittenBeforeView = _resolver.Resolve<FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel>();
             WrittenBeforeView.Model = Model.WrittenBeforeAction;
             Items.Add(WrittenBeforeView);
 
-            WrittenAfterView = _resolver.Resolve<Studio.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel>();
+            WrittenAfterView = _resolver.Resolve<FenviDor.Hmi.Components.Common.NotificationSettings.NotificationSettingsViewModel>();
             WrittenAfterView.Model = Model.WrittenAfterAction;
             Items.Add(WrittenAfterView);
 
-            SoundSettingsView = _resolver.Resolve<Studio.Hmi.Components.Common.Sound.SoundSettingsViewModel>();
+            SoundSettingsView = _resolver.Resolve<FenviDor.Hmi.Components.Common.Sound.SoundSettingsViewModel>();
             SoundSettingsView.Model = Model.SoundSettings;
             // Buzzer and loop choices are turned off for this part's sound settings.
             SoundSettingsView.CanBuzzer = false;

@@ -395,12 +395,12 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                         UseStatistics = false,
                         MaxValue = new VariableDto
                         {
-                            VariableType = Studio.Components.Common.VariableTypeDto.Constant,
+                            VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                             Constant = 100
                         },
                         MinValue = new VariableDto
                         {
-                            VariableType = Studio.Components.Common.VariableTypeDto.Constant,
+                            VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                             Constant = 0
                         }
                     }),
@@ -447,21 +447,21 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 
                     MaxValue = new VariableDto
                     {
-                        VariableType = Studio.Components.Common.VariableTypeDto.Constant,
+                        VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                         Constant = 100
                     },
                     MinValue = new VariableDto
                     {
-                        VariableType = Studio.Components.Common.VariableTypeDto.Constant,
+                        VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                         Constant = 0
                     },
                     DynamicLineSetting = new DynamicLineProjectionDto
                     {
                         IsXAxisProjection = false,
                         UseDynamicLineColor = false,
-                        LineMarkSetting = new Studio.Components.Common.LineMarkSetting.LineMarkSettingDto
+                        LineMarkSetting = new FenviDor.Components.Common.LineMarkSetting.LineMarkSettingDto
                         {
-                            DashStyleType = Studio.GraphicsDesigner.Presentation.Media.DashStyleTypeDto.Solid,
+                            DashStyleType = FenviDor.GraphicsDesigner.Presentation.Media.DashStyleTypeDto.Solid,
                             Width = 1,
                             Color = "Blue"
                         }
@@ -501,13 +501,13 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
             {
                 // The setting frame is consumed here; the index frame that follows is read once
                 // the detail view has loaded.
-                locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+                locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
                 if (Model != null && Model.Configures.Any() && locatingContext.HasFrame)
                 {
                     //等到数据对象加载完毕后再定位
                     Caliburn.Micro.View.ExecuteOnLoad(this.DataSourceInfoView.GetView() as FrameworkElement, new RoutedEventHandler((sender, e) =>
                     {
-                    var index = locatingContext.Dequeue<Studio.Locating.IndexLocationFrame>().Index;
+                    var index = locatingContext.Dequeue<FenviDor.Locating.IndexLocationFrame>().Index;
                         DataSourceInfoView.SelectedIndex = index;
                         // Assumes selecting the index has already opened the setting pane through
                         // the selection message.

@@ -10,23 +10,23 @@ namespace FenviDor.Hmi.Components.Graphicses.StaticText
 		#region 方法
 
 		/// <summary>
-		/// 从静态文本转换成<see cref="Studio.Components.Graphicses.StaticTextUsingTypeDto"/>
+		/// 从静态文本转换成<see cref="FenviDor.Components.Graphicses.StaticTextUsingTypeDto"/>
 		/// </summary>
 		/// <param name="staticTextUsingType"></param>
 		/// <returns></returns>
-		public static Studio.Components.Graphicses.StaticTextUsingTypeDto ToDto (this StaticTextUsingType staticTextUsingType)
+		public static FenviDor.Components.Graphicses.StaticTextUsingTypeDto ToDto (this StaticTextUsingType staticTextUsingType)
 		{
 			// Maps by member name, not by numeric value; all three members need a case here and in
 			// FromDto.
 			switch (staticTextUsingType) {
 				case StaticTextUsingType.TextLib:
-					return Studio.Components.Graphicses.StaticTextUsingTypeDto.TextLib;
+					return FenviDor.Components.Graphicses.StaticTextUsingTypeDto.TextLib;
 
 				case StaticTextUsingType.Label:
-					return Studio.Components.Graphicses.StaticTextUsingTypeDto.Label;
+					return FenviDor.Components.Graphicses.StaticTextUsingTypeDto.Label;
 
 				case StaticTextUsingType.StringTable:
-					return Studio.Components.Graphicses.StaticTextUsingTypeDto.StringTable;
+					return FenviDor.Components.Graphicses.StaticTextUsingTypeDto.StringTable;
 
 				default:
 					// The message carries the enum type and the value text, so an unnamed integer
@@ -36,22 +36,22 @@ namespace FenviDor.Hmi.Components.Graphicses.StaticText
 		}
 
 		/// <summary>
-		/// 从<see cref="Studio.Components.Graphicses.StaticTextUsingTypeDto"/>转换成静态文本
+		/// 从<see cref="FenviDor.Components.Graphicses.StaticTextUsingTypeDto"/>转换成静态文本
 		/// </summary>
 		/// <param name="staticTextUsingTypeDto"></param>
 		/// <returns></returns>
-		public static StaticTextUsingType FromDto (this Studio.Components.Graphicses.StaticTextUsingTypeDto staticTextUsingTypeDto)
+		public static StaticTextUsingType FromDto (this FenviDor.Components.Graphicses.StaticTextUsingTypeDto staticTextUsingTypeDto)
 		{
 			// Inverse of ToDto; a member added to the DTO enum alone is rejected here with
 			// InvalidCastException when the stored data is read.
 			switch (staticTextUsingTypeDto) {
-				case Studio.Components.Graphicses.StaticTextUsingTypeDto.TextLib:
+				case FenviDor.Components.Graphicses.StaticTextUsingTypeDto.TextLib:
 					return StaticTextUsingType.TextLib;
 
-				case Studio.Components.Graphicses.StaticTextUsingTypeDto.Label:
+				case FenviDor.Components.Graphicses.StaticTextUsingTypeDto.Label:
 					return StaticTextUsingType.Label;
 
-				case Studio.Components.Graphicses.StaticTextUsingTypeDto.StringTable:
+				case FenviDor.Components.Graphicses.StaticTextUsingTypeDto.StringTable:
 					return StaticTextUsingType.StringTable;
 
 				default:

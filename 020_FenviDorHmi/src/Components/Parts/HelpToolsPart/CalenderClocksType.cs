@@ -1,5 +1,4 @@
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Shell.Components.Scripts.HelpToolsPart;
 
 namespace FenviDor.Hmi.Components.Parts.HelpToolsPart {
     /// <summary>

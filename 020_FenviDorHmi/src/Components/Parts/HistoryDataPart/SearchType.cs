@@ -1,4 +1,3 @@
-using FenviDor.Shell.Components.Scripts.HistoryDataPart.HistoryDataQuery;
 
 namespace FenviDor.Hmi.Components.Parts.HistoryDataPart {
     /// <summary>

@@ -1,5 +1,4 @@
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Shell.Properties;
 
 namespace FenviDor.Hmi.Components.Parts.Indicator {
     /// <summary>

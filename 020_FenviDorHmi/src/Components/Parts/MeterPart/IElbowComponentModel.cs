@@ -2,7 +2,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.SwitchPart.GraphProperty;
-using FenviDor.Shell.Components.ElbowComponent;
 
 namespace FenviDor.Hmi.Components.Parts.MeterPart {
     /// <summary>

@@ -1,7 +1,6 @@
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.MeterPart.MeterNormal;
-using FenviDor.Shell.Components.Meter;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 
 namespace FenviDor.Hmi.Components.Parts.MeterPart {

@@ -1,4 +1,3 @@
-using FenviDor.Hmi.Components.Parts.GraphStates;
 
 namespace FenviDor.Hmi.Components.Parts.SwitchPart
 {

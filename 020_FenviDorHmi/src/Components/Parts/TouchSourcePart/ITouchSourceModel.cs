@@ -1,7 +1,7 @@
 namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
 {
 	using Torvoto.Annotations;
-	using Studio.Hmi.Components.Graphicses.DynamicGraph;
+	using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 
 	/// <summary>
 	/// A touch-simulation screen part with its generic settings and dynamic graph settings.

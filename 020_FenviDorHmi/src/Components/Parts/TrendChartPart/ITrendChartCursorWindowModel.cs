@@ -4,7 +4,7 @@ using FenviDor.Hmi.Address;
 
 namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
 	using GraphicsDesigner.Presentation.Media;
-	using Studio.Components.Parts.TrendChartPart;
+	using FenviDor.Components.Parts.TrendChartPart;
 
 	/// <summary>
 	/// Cursor and display settings for the trend chart's cursor window.

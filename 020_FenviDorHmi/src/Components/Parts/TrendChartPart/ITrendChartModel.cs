@@ -9,9 +9,9 @@ using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 
 namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
-	using Fryderyk.Commons.Windows;
+	using Torvoto.Obdetor.Commons.Windows;
 	using GraphicsDesigner.Presentation.Media;
-	using Studio.Components.Parts.TrendChartPart;
+	using FenviDor.Components.Parts.TrendChartPart;
 
 	/// <summary>
 	/// The trend chart splits into normal, channel, history query, scale, display condition,

@@ -1,5 +1,5 @@
 namespace FenviDor.Hmi.Components.Parts.WindowSelectorPart {
-	using Fryderyk.Commons.Windows;
+	using Torvoto.Obdetor.Commons.Windows;
 
 	/// <summary>
 	///     タブの位置

@@ -5,7 +5,6 @@ using Torvoto.Core.Presentation.Menu;
 using Torvoto.Infrastructure;
 using FenviDor.Cache;
 using FenviDor.Common;
-using FenviDor.Dtos;
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ActivationCondition;
 using FenviDor.IotMqtt.ConnectionConfigDto;

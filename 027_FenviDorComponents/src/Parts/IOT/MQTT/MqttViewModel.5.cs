@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.ComponentModel.Composition;
 using Xceed.Wpf.Toolkit.PropertyGrid;
-using FenviDor.Dtos;
 using FenviDor.Hmi.ImportExport;
 using System.Data;
 using System.Windows.Controls;

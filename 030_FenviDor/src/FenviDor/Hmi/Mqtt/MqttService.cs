@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.Mqtt
         {
             // Every export method forwards to the build-side MqttService of the same name; this
             // class only adds the dialog and the interface.
-            return Studio.Build.MqttService.Build(fileName, address, deviceId);
+            return FenviDor.Build.MqttService.Build(fileName, address, deviceId);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Mqtt
         /// </summary>
         public ushort GetPortId(Guid id)
         {
-            return Studio.Build.MqttService.GetPortId(id);
+            return FenviDor.Build.MqttService.GetPortId(id);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Mqtt
         /// </summary>
         public List<string> GetRegList(List<INewAddress> address)
         {
-            return Studio.Build.MqttService.GetRegList(address);
+            return FenviDor.Build.MqttService.GetRegList(address);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.SearchAndReplace
     private readonly Location _location;
     private string _target;
     private bool _isSelected;
-    private Studio.Models.HMI.AddressInfo _address;
+    private FenviDor.Models.HMI.AddressInfo _address;
     private string _sourceTag;
     private string _addressText;
     private string _addressDescription;
@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.SearchAndReplace
         this.NotifyOfPropertyChange<bool>(() => this.IsSelected);
       }
     }
-    public Studio.Models.HMI.AddressInfo Address
+    public FenviDor.Models.HMI.AddressInfo Address
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       get
@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.SearchAndReplace
         // No equality check here: assigning the same value still notifies, which lets a caller
         // force the view to refresh.
         this._address = value;
-        this.NotifyOfPropertyChange<Studio.Models.HMI.AddressInfo>(() => this.Address);
+        this.NotifyOfPropertyChange<FenviDor.Models.HMI.AddressInfo>(() => this.Address);
       }
     }
     public string SourceTag

@@ -8,7 +8,6 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
     using Caliburn.Micro;
     using Csla;
 
-    using FenviDor.Dtos;
     using FenviDor.Components;
     using FenviDor.Components.Parts;
     using FenviDor.Components.Graphicses;

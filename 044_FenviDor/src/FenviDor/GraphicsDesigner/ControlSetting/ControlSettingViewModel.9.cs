@@ -14,7 +14,6 @@ using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.Components.Parts.WindowSelectorPart;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.Components.Parts;

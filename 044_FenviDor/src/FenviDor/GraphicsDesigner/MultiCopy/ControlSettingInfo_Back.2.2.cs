@@ -11,7 +11,6 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
     using Torvoto;
     using FenviDor.Components;
-    using FenviDor.Dtos;
     using FenviDor.GraphicsDesign;
     using FenviDor.Hmi.Components.Parts;
     using FenviDor.Hmi.Components.Parts.ControlSetting;

@@ -15,7 +15,6 @@ using Torvoto.Annotations;
 using FenviDor.DAL;
 using FenviDor.Dtos.v2;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Dtos;
 using FenviDor.Hmi.Models.v2;
 using FenviDor.Model;
 using FenviDor.Model.v2;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 
 namespace FenviDor.GraphicsDesigner.MultiCopy {
-	public class MultiCopyViewModel : Studio.View.DialogScreenBase<MultiCopyInfo> {
+	public class MultiCopyViewModel : FenviDor.View.DialogScreenBase<MultiCopyInfo> {
 
 
         protected override object CreateView() {

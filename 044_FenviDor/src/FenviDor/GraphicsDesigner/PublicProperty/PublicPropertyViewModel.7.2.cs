@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Torvoto.Controls;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.ConditionControl;
 using FenviDor.Hmi.FontStyleLibrary;

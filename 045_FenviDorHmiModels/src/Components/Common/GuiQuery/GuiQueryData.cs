@@ -194,7 +194,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiQuery
         /// <summary>
         /// All six addresses are registered for reference tracking, whatever the query type.
         /// </summary>
-        protected override void InitializeReferenceRelations(System.Collections.Generic.IList<Studio.Reference.ReferenceRelationInfo> referenceRelations)
+        protected override void InitializeReferenceRelations(System.Collections.Generic.IList<FenviDor.Reference.ReferenceRelationInfo> referenceRelations)
         {
             base.InitializeReferenceRelations(referenceRelations);
             referenceRelations.Add(new ReferenceRelationInfo(TriggerAddressProperty, ReferenceTypes.NewAddress));

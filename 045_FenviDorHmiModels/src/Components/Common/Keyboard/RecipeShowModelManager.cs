@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
                 // handing back data.
                 return true;
             }
-            var frame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+            var frame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
             if (frame == RecipeNormalLocationTable.TriggerAddressView)
             {
                 var recipeNormalData = this._model as RecipeNormalData;
@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
                 return false;
             }
             // Every view other than the trigger address is rejected.
-            throw new Studio.Locating.NotRecognizedLocationFrameException(frame);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(frame);
         }
     }
 }

@@ -295,7 +295,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
 
         #region IChecker Members
 
-        public void Check(IRuleContext ruleContext, Studio.Locating.Location parentLocation)
+        public void Check(IRuleContext ruleContext, FenviDor.Locating.Location parentLocation)
         {
             if (ruleContext == null)
             {
@@ -324,20 +324,20 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
         #region Public Properties
 
         [NotNull]
-        public static Studio.Locating.IdentityLocationFrame ControlAddress
+        public static FenviDor.Locating.IdentityLocationFrame ControlAddress
         {
             get
             {
-                return new Studio.Locating.IdentityLocationFrame("ControlAddress");
+                return new FenviDor.Locating.IdentityLocationFrame("ControlAddress");
             }
         }
 
         [NotNull]
-        public static Studio.Locating.IdentityLocationFrame ControlWordAddress
+        public static FenviDor.Locating.IdentityLocationFrame ControlWordAddress
         {
             get
             {
-                return new Studio.Locating.IdentityLocationFrame("ControlWordAddress");
+                return new FenviDor.Locating.IdentityLocationFrame("ControlWordAddress");
             }
         }
 
@@ -374,7 +374,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
         /// </summary>
         protected override bool GetDataCore(Hmi.Locating.LocatingContext locatingContext, Action<object> getData = null)
         {
-            var identityLocationFrame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+            var identityLocationFrame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
             // When UseAsLamp is false, a ControlAddress frame falls through to the checks below.
             // It is not ControlWordAddress either, so it ends in the not-recognized exception
             // rather than returning false.
@@ -419,7 +419,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph
             }
             else
             {
-                throw new Studio.Locating.NotRecognizedLocationFrameException(identityLocationFrame);
+                throw new FenviDor.Locating.NotRecognizedLocationFrameException(identityLocationFrame);
             }
         }
 

@@ -2,8 +2,8 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using System.Collections.Generic;
 	using Address;
 	using SearchAndReplace.Address;
-	using Studio.Hmi.Components.Graphicses.PolyLine;
-	using Studio.Locating;
+	using FenviDor.Hmi.Components.Graphicses.PolyLine;
+	using FenviDor.Locating;
 	using Torvoto.Annotations;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;

@@ -3,9 +3,9 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;
-	using Studio.Hmi.Components.Graphicses.PolyLine;
+	using FenviDor.Hmi.Components.Graphicses.PolyLine;
 	using Rule;
-	using Studio.Locating;
+	using FenviDor.Locating;
 	using System;
 
 	/// <summary>
@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 		/// Both arguments are required. Each section is checked in a fixed order: dynamic graph,
 		/// lamp, display settings.
 		/// </summary>
-		public void Check(Studio.Hmi.Rule.IRuleContext ruleContext, Location parentLocation) {
+		public void Check(FenviDor.Hmi.Rule.IRuleContext ruleContext, Location parentLocation) {
 			if (ruleContext == null) throw new ArgumentNullException(nameof(ruleContext));
 			if (parentLocation == null) throw new ArgumentNullException(nameof(parentLocation));
 			new DynamicGraphChecker(this._model.DynamicGraph).Check(ruleContext, parentLocation.AppendNew(PolyLineLocationTable.DynamicGraph));

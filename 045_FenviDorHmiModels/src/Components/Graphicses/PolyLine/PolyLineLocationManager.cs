@@ -1,10 +1,10 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
-	using Studio.Hmi.Components.Graphicses.PolyLine;
+	using FenviDor.Hmi.Components.Graphicses.PolyLine;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;
 	using Locating;
-	using Studio.Locating;
+	using FenviDor.Locating;
 	using Torvoto.Annotations;
 	using System;
 

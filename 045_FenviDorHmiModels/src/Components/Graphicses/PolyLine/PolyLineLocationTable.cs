@@ -1,5 +1,5 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
-	using Studio.Locating;
+	using FenviDor.Locating;
 	using Torvoto.Annotations;
 
 	/// <summary>

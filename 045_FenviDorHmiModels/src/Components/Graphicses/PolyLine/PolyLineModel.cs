@@ -4,14 +4,14 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;
-	using Studio.Components.Graphicses;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Components.Graphicses.DisplaySetting;
-	using Studio.Hmi.Components.Graphicses.DynamicGraph;
-	using Studio.Hmi.Components.Graphicses.Lamp;
-	using Studio.Hmi.Components.Graphicses.PolyLine;
+	using FenviDor.Components.Graphicses;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
+	using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
+	using FenviDor.Hmi.Components.Graphicses.Lamp;
+	using FenviDor.Hmi.Components.Graphicses.PolyLine;
 	using Kernel;
-	using Studio.GraphicsDesign;
+	using FenviDor.GraphicsDesign;
 
 	/// <summary>
 	/// Poly line shape model. Besides the tab sections it keeps PointCollect, the point list as a

@@ -2,9 +2,9 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Kernel;
 	using System;
 	using Torvoto.Annotations;
-	using Studio.Components;
-	using Studio.Components.Graphicses;
-	using Studio.GraphicsDesign;
+	using FenviDor.Components;
+	using FenviDor.Components.Graphicses;
+	using FenviDor.GraphicsDesign;
 
 	/// <summary>
 	/// Normal tab settings of a poly line. Each part stays null when its DTO part is absent.

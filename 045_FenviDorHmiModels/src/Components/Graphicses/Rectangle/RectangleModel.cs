@@ -1,10 +1,10 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
-	using Studio.Components.Graphicses;
-	using Studio.Hmi.Components;
-	using Studio.Hmi.Components.Graphicses.DisplaySetting;
-	using Studio.Hmi.Components.Graphicses.DynamicGraph;
-	using Studio.Hmi.Components.Graphicses.Rectangle;
-	using Studio.Hmi.Components.Graphicses.LampForClosedGraph;
+	using FenviDor.Components.Graphicses;
+	using FenviDor.Hmi.Components;
+	using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
+	using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
+	using FenviDor.Hmi.Components.Graphicses.Rectangle;
+	using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using LampForClosedGraph;

@@ -1,9 +1,9 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
-	using Studio.Components;
-	using Studio.Components.Graphicses;
-	using Studio.Hmi.Components.Graphicses;
-	using Studio.Hmi.Components.Graphicses.Rectangle;
-	using Studio.GraphicsDesign;
+	using FenviDor.Components;
+	using FenviDor.Components.Graphicses;
+	using FenviDor.Hmi.Components.Graphicses;
+	using FenviDor.Hmi.Components.Graphicses.Rectangle;
+	using FenviDor.GraphicsDesign;
 	using System;
 	using Torvoto.Annotations;
 	using Kernel;

@@ -175,19 +175,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 // The file-name address is a 16-word string, and the progress and subdirectory
                 // addresses start as word addresses.
-                alertAndEventQueryInfoDto.ExportPDFInfo = new Studio.Components.Parts.ExportPDFInfoDto
+                alertAndEventQueryInfoDto.ExportPDFInfo = new FenviDor.Components.Parts.ExportPDFInfoDto
                 {
-                    TriggerRegisterAddressPDF = Studio.Models.HMI.AddressInfoDto.GetBitAddress(),
-                    RegisterLocationAddressPDF = Studio.Models.HMI.AddressInfoDto.GetWordAddress(),
+                    TriggerRegisterAddressPDF = FenviDor.Models.HMI.AddressInfoDto.GetBitAddress(),
+                    RegisterLocationAddressPDF = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),
                     SubDirectoryPDF = "PDF_EVENT",
-                    CustomFileNameAddressPDF = new Studio.Models.HMI.AddressInfoDto
+                    CustomFileNameAddressPDF = new FenviDor.Models.HMI.AddressInfoDto
                     {
-                        DataType = Studio.Models.HMI.DataTypeDto.STR,
+                        DataType = FenviDor.Models.HMI.DataTypeDto.STR,
                         DataTypeIsVisible = false,
                         WordCount = 16
                     },
-                    ExportProgressAddressPDF = Studio.Models.HMI.AddressInfoDto.GetWordAddress(),
-                    SubDirectoryAddressPDF = Studio.Models.HMI.AddressInfoDto.GetWordAddress()
+                    ExportProgressAddressPDF = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),
+                    SubDirectoryAddressPDF = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress()
                 };
                 // The subdirectory address is widened to 16 words after creation, because the
                 // word-address factory sets its own length.
@@ -243,14 +243,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             // either date-time range, and 1 for every other search type.
             switch (alertAndEventQueryInfoDto.SearchTagType)
             {
-                case Studio.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.Type:
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.Type:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 3;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 3;
                     break;
 
                 // 检索方式设为DateTimeToWidth or DateTimeToWidth2时，寄存器数=12
-                case Studio.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth:
-                case Studio.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth2:
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth:
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth2:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 12;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 12;
                     break;
@@ -325,7 +325,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 if (alertAndEventQueryInfoDto.ExportCSVInfo == null)
                 {
-                    alertAndEventQueryInfoDto.ExportCSVInfo = new Studio.Components.Parts.ExportCSVInfoDto();
+                    alertAndEventQueryInfoDto.ExportCSVInfo = new FenviDor.Components.Parts.ExportCSVInfoDto();
                 }
 
                 this.ExportCSVInfo.Save(alertAndEventQueryInfoDto.ExportCSVInfo);
@@ -335,7 +335,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 if (alertAndEventQueryInfoDto.ExportPDFInfo == null)
                 {
-                    alertAndEventQueryInfoDto.ExportPDFInfo = new Studio.Components.Parts.ExportPDFInfoDto();
+                    alertAndEventQueryInfoDto.ExportPDFInfo = new FenviDor.Components.Parts.ExportPDFInfoDto();
                 }
 
                 this.ExportPDFInfo.Save(alertAndEventQueryInfoDto.ExportPDFInfo);

@@ -50,9 +50,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
         {
             List<AddressSearchResult> source = new List<AddressSearchResult>();
             if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Effective)
-                source.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).FindAddresses(parentLocation.AppendNew((Studio.Locating.LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings), filter));
-            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenBeforeAction).FindAddresses(parentLocation.AppendNew((Studio.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction), filter));
-            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenAfterAction).FindAddresses(parentLocation.AppendNew((Studio.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction), filter));
+                source.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings), filter));
+            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenBeforeAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction), filter));
+            source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenAfterAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction), filter));
             return (IEnumerable<AddressSearchResult>)source;
         }
 

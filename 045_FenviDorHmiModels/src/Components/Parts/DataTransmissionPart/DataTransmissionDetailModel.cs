@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart
       if(TimerTriggerAndBreakInfo!=null)
       {
         if(dataTransmissionDetailInfoDto.TimerTriggerAndBreakInfo==null)
-          dataTransmissionDetailInfoDto.TimerTriggerAndBreakInfo=new Studio.Components.Parts.TimerPart.TimerTriggerAndBreakInfoDto();
+          dataTransmissionDetailInfoDto.TimerTriggerAndBreakInfo=new FenviDor.Components.Parts.TimerPart.TimerTriggerAndBreakInfoDto();
 				TimerTriggerAndBreakInfo.Save(dataTransmissionDetailInfoDto.TimerTriggerAndBreakInfo);
       }
       if(DataTransmissionItemInfo!=null)

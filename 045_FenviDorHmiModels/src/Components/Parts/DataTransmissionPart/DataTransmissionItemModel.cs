@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart
       if(TriggerAndBreakInfo!=null)
       {
         if(dataTransmissionItemInfoDto.TriggerAndBreakInfo==null)
-          dataTransmissionItemInfoDto.TriggerAndBreakInfo=new Studio.Components.Parts.TimerPart.TimerTriggerAndBreakInfoDto();
+          dataTransmissionItemInfoDto.TriggerAndBreakInfo=new FenviDor.Components.Parts.TimerPart.TimerTriggerAndBreakInfoDto();
 				TriggerAndBreakInfo.Save(dataTransmissionItemInfoDto.TriggerAndBreakInfo);
       }
       if(DataTransmissionSetInfo!=null)

@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
                 var conditionControlDto = displaySettingsWithConditionInfoDto.Settings.ConditionControl;
                 // Any visibility type other than AllTime becomes a condition, with the old flags
                 // copied one to one.
-                if (displaySettingInfoDto.VisibilityType == Studio.Components.Graphicses.VisibilityTypeDto.AllTime)
+                if (displaySettingInfoDto.VisibilityType == FenviDor.Components.Graphicses.VisibilityTypeDto.AllTime)
                 {
                     conditionControlDto.EffectiveType = EffectiveTypeDto.AllTime;
                 }

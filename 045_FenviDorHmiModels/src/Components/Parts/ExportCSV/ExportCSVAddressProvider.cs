@@ -63,7 +63,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
         /// Uses the same gates as GetAddresses and ExportCSVLocationManager; if they differ, search
         /// results would point at locations that cannot be resolved for replace.
         /// </summary>
-        protected override IEnumerable<AddressSearchResult> FindAddressesCore(Studio.Locating.Location parentLocation, Func<IAddress, bool> filter)
+        protected override IEnumerable<AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<IAddress, bool> filter)
         {
             var addresses = new List<AddressSearchResult>();
 

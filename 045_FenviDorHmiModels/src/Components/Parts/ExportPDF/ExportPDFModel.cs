@@ -18,15 +18,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
 
         public AddressModel TriggerRegisterAddressPDF { get; set; }
 
-        public Studio.Hmi.Components.Parts.CSVExportLocationType PDFExportLocationType { get; set; }
+        public FenviDor.Hmi.Components.Parts.CSVExportLocationType PDFExportLocationType { get; set; }
 
-        public Studio.Hmi.Components.Parts.CSVSaveTargetType SaveTargetPDF { get; set; }
+        public FenviDor.Hmi.Components.Parts.CSVSaveTargetType SaveTargetPDF { get; set; }
 
         public AddressModel RegisterLocationAddressPDF { get; set; }
 
         public string SubDirectoryPDF { get; set; }
 
-        public Studio.Hmi.Components.Parts.HistoryDataSaveMethod SaveMethodPDF { get; set; }
+        public FenviDor.Hmi.Components.Parts.HistoryDataSaveMethod SaveMethodPDF { get; set; }
 
         public bool IsCustomFileNamePDF { get; set; }
 
@@ -46,15 +46,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
         public string PasswordPDF { get; set; }
 
         #region Implementation of IExportPDFModel
-        Studio.Hmi.Address.IWritableAddress IExportPDFModel.TriggerRegisterAddressPDF => TriggerRegisterAddressPDF;
+        FenviDor.Hmi.Address.IWritableAddress IExportPDFModel.TriggerRegisterAddressPDF => TriggerRegisterAddressPDF;
 
-        Studio.Hmi.Address.IWritableAddress IExportPDFModel.RegisterLocationAddressPDF => RegisterLocationAddressPDF;
+        FenviDor.Hmi.Address.IWritableAddress IExportPDFModel.RegisterLocationAddressPDF => RegisterLocationAddressPDF;
 
-        Studio.Hmi.Address.IWritableAddress IExportPDFModel.CustomFileNameAddressPDF => CustomFileNameAddressPDF;
+        FenviDor.Hmi.Address.IWritableAddress IExportPDFModel.CustomFileNameAddressPDF => CustomFileNameAddressPDF;
 
-        Studio.Hmi.Address.IWritableAddress IExportPDFModel.ExportProgressAddressPDF => ExportProgressAddressPDF;
+        FenviDor.Hmi.Address.IWritableAddress IExportPDFModel.ExportProgressAddressPDF => ExportProgressAddressPDF;
 
-        Studio.Hmi.Address.IWritableAddress IExportPDFModel.SubDirectoryAddressPDF => SubDirectoryAddressPDF;
+        FenviDor.Hmi.Address.IWritableAddress IExportPDFModel.SubDirectoryAddressPDF => SubDirectoryAddressPDF;
         #endregion
 
         /// <summary>
@@ -90,9 +90,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 // A missing subdirectory address gets a string address of 16 words, so the model
                 // always has one to load.
-                exportPDFInfoDto.SubDirectoryAddressPDF = new Studio.Models.HMI.AddressInfoDto()
+                exportPDFInfoDto.SubDirectoryAddressPDF = new FenviDor.Models.HMI.AddressInfoDto()
                 {
-                    AddressType = Studio.Models.HMI.AddressTypeDto.ST, //字符串类型,如果以后新添加类型的话，却别字符串和位
+                    AddressType = FenviDor.Models.HMI.AddressTypeDto.ST, //字符串类型,如果以后新添加类型的话，却别字符串和位
                     WordCount = 16 //路径最大为255,总共字符为16个单词
                 };
             }
@@ -102,9 +102,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             if (exportPDFInfoDto.ExportProgressAddressPDF == null)
             {
                 //位地址，在Word写上0位置0，开始进度到1位置正常登记状态
-                exportPDFInfoDto.ExportProgressAddressPDF = new Studio.Models.HMI.AddressInfoDto()
+                exportPDFInfoDto.ExportProgressAddressPDF = new FenviDor.Models.HMI.AddressInfoDto()
                 {
-                    AddressType = Studio.Models.HMI.AddressTypeDto.ST
+                    AddressType = FenviDor.Models.HMI.AddressTypeDto.ST
                 };
             }
 
@@ -161,7 +161,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 if (exportPDFInfoDto.TriggerRegisterAddressPDF == null)
                 {
-                    exportPDFInfoDto.TriggerRegisterAddressPDF = new Studio.Models.HMI.AddressInfoDto();
+                    exportPDFInfoDto.TriggerRegisterAddressPDF = new FenviDor.Models.HMI.AddressInfoDto();
 
                 }
                 TriggerRegisterAddressPDF.Save(exportPDFInfoDto.TriggerRegisterAddressPDF);
@@ -173,7 +173,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 if (exportPDFInfoDto.RegisterLocationAddressPDF == null)
                 {
-                    exportPDFInfoDto.RegisterLocationAddressPDF = new Studio.Models.HMI.AddressInfoDto();
+                    exportPDFInfoDto.RegisterLocationAddressPDF = new FenviDor.Models.HMI.AddressInfoDto();
 
                 }
                 RegisterLocationAddressPDF.Save(exportPDFInfoDto.RegisterLocationAddressPDF);
@@ -188,7 +188,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 if (exportPDFInfoDto.CustomFileNameAddressPDF == null)
                 {
-                    exportPDFInfoDto.CustomFileNameAddressPDF = new Studio.Models.HMI.AddressInfoDto();
+                    exportPDFInfoDto.CustomFileNameAddressPDF = new FenviDor.Models.HMI.AddressInfoDto();
 
                 }
                 CustomFileNameAddressPDF.Save(exportPDFInfoDto.CustomFileNameAddressPDF);
@@ -200,7 +200,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 if (exportPDFInfoDto.ExportProgressAddressPDF == null)
                 {
-                    exportPDFInfoDto.ExportProgressAddressPDF = new Studio.Models.HMI.AddressInfoDto();
+                    exportPDFInfoDto.ExportProgressAddressPDF = new FenviDor.Models.HMI.AddressInfoDto();
 
                 }
                 ExportProgressAddressPDF.Save(exportPDFInfoDto.ExportProgressAddressPDF);
@@ -210,7 +210,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             {
                 if (exportPDFInfoDto.SubDirectoryAddressPDF == null)
                 {
-                    exportPDFInfoDto.SubDirectoryAddressPDF = new Studio.Models.HMI.AddressInfoDto();
+                    exportPDFInfoDto.SubDirectoryAddressPDF = new FenviDor.Models.HMI.AddressInfoDto();
 
                 }
                 SubDirectoryAddressPDF.Save(exportPDFInfoDto.SubDirectoryAddressPDF);

@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
         #region Implementation of IChecker
 
         /// <inheritdoc/>
-        public void Check([NotNull] IRuleContext ruleContext, [NotNull] Studio.Locating.Location parentLocation)
+        public void Check([NotNull] IRuleContext ruleContext, [NotNull] FenviDor.Locating.Location parentLocation)
         {
             // Both arguments are required because every result is reported against a location
             // built from parentLocation.

@@ -64,7 +64,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.GCodeEditor
             }
             // Reached both when the first frame is not a tab frame and when it is a tab this
             // component does not handle.
-            throw new Studio.Locating.NotRecognizedLocationFrameException(frame);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(frame);
         }
         #endregion
     }

@@ -8,7 +8,6 @@ using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
-using FenviDor.Hmi.Dtos;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.FontSet;

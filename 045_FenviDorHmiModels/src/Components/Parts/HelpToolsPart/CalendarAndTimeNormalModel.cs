@@ -299,7 +299,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
                 // and updated in place.
                 if (calendarAndTimeNormalInfoDto.NumericCharFont == null)
                 {
-                    calendarAndTimeNormalInfoDto.NumericCharFont = new Studio.Models.HMI.FontInfoDto();
+                    calendarAndTimeNormalInfoDto.NumericCharFont = new FenviDor.Models.HMI.FontInfoDto();
                 }
                 NumericCharFont.Save(calendarAndTimeNormalInfoDto.NumericCharFont);
             }
@@ -323,7 +323,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (calendarAndTimeNormalInfoDto.Position == null)
                 {
-                    calendarAndTimeNormalInfoDto.Position = new Studio.GraphicsDesign.GraphicsPositionDto();
+                    calendarAndTimeNormalInfoDto.Position = new FenviDor.GraphicsDesign.GraphicsPositionDto();
                 }
                 Position.Save(calendarAndTimeNormalInfoDto.Position);
             }
@@ -332,7 +332,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress == null)
                 {
-                    calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress = new Studio.Models.HMI.AddressInfoDto();
+                    calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 TimeSourceRegisterAddress.Save(calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress);
             }

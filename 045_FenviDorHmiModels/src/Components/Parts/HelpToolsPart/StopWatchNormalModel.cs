@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (stopWatchNormalInfoDto.StartStopAddress == null)
                 {
-                    stopWatchNormalInfoDto.StartStopAddress = new Studio.Models.HMI.AddressInfoDto();
+                    stopWatchNormalInfoDto.StartStopAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 StartStopAddress.Save(stopWatchNormalInfoDto.StartStopAddress);
             }
@@ -110,7 +110,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (stopWatchNormalInfoDto.ResetAddress == null)
                 {
-                    stopWatchNormalInfoDto.ResetAddress = new Studio.Models.HMI.AddressInfoDto();
+                    stopWatchNormalInfoDto.ResetAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 ResetAddress.Save(stopWatchNormalInfoDto.ResetAddress);
             }
@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (stopWatchNormalInfoDto.ResultAddress == null)
                 {
-                    stopWatchNormalInfoDto.ResultAddress = new Studio.Models.HMI.AddressInfoDto();
+                    stopWatchNormalInfoDto.ResultAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 ResultAddress.Save(stopWatchNormalInfoDto.ResultAddress);
             }
@@ -129,7 +129,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (stopWatchNormalInfoDto.FontSetting == null)
                 {
-                    stopWatchNormalInfoDto.FontSetting = new Studio.Models.HMI.FontInfoDto();
+                    stopWatchNormalInfoDto.FontSetting = new FenviDor.Models.HMI.FontInfoDto();
                 }
                 FontSetting.Save(stopWatchNormalInfoDto.FontSetting);
             }

@@ -164,7 +164,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceFunctionInfoDto.NotifyBitAddress == null)
                 {
-                    timePieceFunctionInfoDto.NotifyBitAddress = new Studio.Models.HMI.AddressInfoDto();
+                    timePieceFunctionInfoDto.NotifyBitAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 NotifyBitAddress.Save(timePieceFunctionInfoDto.NotifyBitAddress);
             }
@@ -174,7 +174,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceFunctionInfoDto.NotifyWordAddress == null)
                 {
-                    timePieceFunctionInfoDto.NotifyWordAddress = new Studio.Models.HMI.AddressInfoDto();
+                    timePieceFunctionInfoDto.NotifyWordAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 NotifyWordAddress.Save(timePieceFunctionInfoDto.NotifyWordAddress);
             }

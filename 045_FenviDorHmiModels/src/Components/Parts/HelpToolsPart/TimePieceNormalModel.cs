@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
                 // present DTO object is reused and overwritten in place.
                 if (timePieceNormalInfoDto.Second == null)
                 {
-                    timePieceNormalInfoDto.Second = new Studio.Models.HMI.NumberInfoDto();
+                    timePieceNormalInfoDto.Second = new FenviDor.Models.HMI.NumberInfoDto();
                 }
 
                 Second.Save(timePieceNormalInfoDto.Second);
@@ -113,7 +113,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceNormalInfoDto.Minute == null)
                 {
-                    timePieceNormalInfoDto.Minute = new Studio.Models.HMI.NumberInfoDto();
+                    timePieceNormalInfoDto.Minute = new FenviDor.Models.HMI.NumberInfoDto();
                 }
                 Minute.Save(timePieceNormalInfoDto.Minute);
             }
@@ -124,7 +124,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceNormalInfoDto.Hour == null)
                 {
-                    timePieceNormalInfoDto.Hour = new Studio.Models.HMI.NumberInfoDto();
+                    timePieceNormalInfoDto.Hour = new FenviDor.Models.HMI.NumberInfoDto();
                 }
                 Hour.Save(timePieceNormalInfoDto.Hour);
             }
@@ -135,7 +135,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceNormalInfoDto.Day == null)
                 {
-                    timePieceNormalInfoDto.Day = new Studio.Models.HMI.NumberInfoDto();
+                    timePieceNormalInfoDto.Day = new FenviDor.Models.HMI.NumberInfoDto();
                 }
                 Day.Save(timePieceNormalInfoDto.Day);
             }
@@ -144,7 +144,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceNormalInfoDto.StartupAddress == null)
                 {
-                    timePieceNormalInfoDto.StartupAddress = new Studio.Models.HMI.AddressInfoDto();
+                    timePieceNormalInfoDto.StartupAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 StartupAddress.Save(timePieceNormalInfoDto.StartupAddress);
@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             {
                 if (timePieceNormalInfoDto.Font == null)
                 {
-                    timePieceNormalInfoDto.Font = new Studio.Models.HMI.FontInfoDto();
+                    timePieceNormalInfoDto.Font = new FenviDor.Models.HMI.FontInfoDto();
                 }
 
                 Font.Save(timePieceNormalInfoDto.Font);

@@ -14,9 +14,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
             int scrollBarWidth,
             bool isUseDelimitScreen,
             bool useBrowserReg,
-            Studio.Models.HMI.AddressInfoDto browserAddress,
+            FenviDor.Models.HMI.AddressInfoDto browserAddress,
             bool useHiddenReg,
-            Studio.Models.HMI.AddressInfoDto columnHiddenAddress,
+            FenviDor.Models.HMI.AddressInfoDto columnHiddenAddress,
             bool isIgnoreScrollBarHeight = false)
         {
             var browseModeDto = new BrowseModeDto()

@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                 return new SimpleHistoryDataChannelModelLocationManager(_models.SimpleHistoryDataChannels.ToList()[
                     index]).TryGetData(locatingContext, getData);
             }
-            throw new Studio.Locating.NotRecognizedLocationFrameException(currentFrame);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(currentFrame);
         }
 
         public bool CanLocate(Hmi.Locating.LocatingContext locatingContext)

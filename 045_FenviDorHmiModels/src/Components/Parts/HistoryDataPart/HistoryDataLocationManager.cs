@@ -109,7 +109,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
         public static FenviDor.Locating.IndexLocationFrame GetIndexLocationFrame(
             int index)
         {
-            return new Studio.Locating.IndexLocationFrame(index);
+            return new FenviDor.Locating.IndexLocationFrame(index);
         }
 
         [Torvoto.Annotations.NotNullAttribute]
@@ -263,7 +263,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
             // from the next frame. A frame that is not a tab frame leaves currentFrame null, and
             // the exception below is then given null.
             var peek = locatingContext.Dequeue();
-            var currentFrame = peek as Studio.Locating.TabItemLocationFrame;
+            var currentFrame = peek as FenviDor.Locating.TabItemLocationFrame;
             if (currentFrame != null)
             {
                 if (currentFrame == HistoryDataLocationTable.NormalInfo)

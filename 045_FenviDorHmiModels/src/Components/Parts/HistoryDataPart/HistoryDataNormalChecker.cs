@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart {
             _displayModel = displayModel;
         }
 
-        public void Check(Hmi.Rule.IRuleContext ruleContext, Studio.Locating.Location parentLocation) {
+        public void Check(Hmi.Rule.IRuleContext ruleContext, FenviDor.Locating.Location parentLocation) {
             if (ruleContext == null) throw new ArgumentNullException("ruleContext");
             if (parentLocation == null) throw new ArgumentNullException("parentLocation");
 

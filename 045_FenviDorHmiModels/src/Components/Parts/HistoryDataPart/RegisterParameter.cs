@@ -57,11 +57,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
     /// when null is passed. No field is converted or range-checked, so both sides must keep the
     /// same numeric widths.
     /// </summary>
-    public Studio.Components.Parts.HistoryDataPart.RegisterParameterDto Save(Studio.Components.Parts.HistoryDataPart.RegisterParameterDto registerParameterDto)
+    public FenviDor.Components.Parts.HistoryDataPart.RegisterParameterDto Save(FenviDor.Components.Parts.HistoryDataPart.RegisterParameterDto registerParameterDto)
     {
       if (registerParameterDto == null)
       {
-        registerParameterDto = new Studio.Components.Parts.HistoryDataPart.RegisterParameterDto();
+        registerParameterDto = new FenviDor.Components.Parts.HistoryDataPart.RegisterParameterDto();
       }
       // Any field added to RegisterParameter must also be copied here, or it is silently lost when
       // the transfer object is saved.

@@ -28,11 +28,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
         /// Copies this var into the given transfer object, or into a new one when null is passed,
         /// and returns that object so callers can chain or keep it.
         /// </summary>
-        public Studio.Components.Parts.HistoryDataPart.XmlVarDto Save(Studio.Components.Parts.HistoryDataPart.XmlVarDto xmlVarDto)
+        public FenviDor.Components.Parts.HistoryDataPart.XmlVarDto Save(FenviDor.Components.Parts.HistoryDataPart.XmlVarDto xmlVarDto)
         {
             if (xmlVarDto == null)
             {
-                xmlVarDto = new Studio.Components.Parts.HistoryDataPart.XmlVarDto();
+                xmlVarDto = new FenviDor.Components.Parts.HistoryDataPart.XmlVarDto();
             }
             xmlVarDto.Flag = Flag;
             // A null VarArray leaves the transfer object's VarArray as it was instead of setting
@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                 // Each register gets its own fresh RegisterParameterDto, so the resulting array
                 // has the same length and order as VarArray.
                 xmlVarDto.VarArray = VarArray.Select(varItem =>
-                                                     { return varItem.Save(new Studio.Components.Parts.HistoryDataPart.RegisterParameterDto()); }).ToArray();
+                                                     { return varItem.Save(new FenviDor.Components.Parts.HistoryDataPart.RegisterParameterDto()); }).ToArray();
             }
             xmlVarDto.Offset = Offset;
             return xmlVarDto;

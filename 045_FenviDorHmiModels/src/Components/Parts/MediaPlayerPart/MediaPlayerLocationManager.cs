@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart
                 return new DisplaySettingsWithConditionLocationManager(_model.DisplaySettings).TryGetData(locatingContext, getData);
             }
             // Any frame other than the two settings tabs is rejected rather than ignored.
-            throw new Studio.Locating.NotRecognizedLocationFrameException(current);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(current);
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart
         /// The meter's position comes from its display settings. If DisplaySettings was never
         /// loaded, reading Position throws NullReferenceException.
         /// </summary>
-        public override Studio.Hmi.Components.IGraphicPosition Position
+        public override FenviDor.Hmi.Components.IGraphicPosition Position
         {
             get
             {
@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart
             {
                 if (meterInfoDto.DisplaySettings == null)
                 {
-                    meterInfoDto.DisplaySettings = new Studio.Components.Parts.DisplaySettingsWithConditionInfoDto();
+                    meterInfoDto.DisplaySettings = new FenviDor.Components.Parts.DisplaySettingsWithConditionInfoDto();
                 }
                 DisplaySettings.Save(meterInfoDto.DisplaySettings);
             }
@@ -169,17 +169,17 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart
         /// The explicit interface members expose the concrete parts through the IMeterModel view
         /// used by the providers, checkers and location managers.
         /// </summary>
-        Studio.Hmi.Components.Parts.DisplaySettingsWithCondition.IDisplaySettingsWithConditionModel IMeterModel.DisplaySettings
+        FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition.IDisplaySettingsWithConditionModel IMeterModel.DisplaySettings
         {
             get { return DisplaySettings; }
         }
 
-        Studio.Hmi.Components.Parts.MeterPart.MeterNormal.IMeterNormalModel IMeterModel.MeterNormalInfo
+        FenviDor.Hmi.Components.Parts.MeterPart.MeterNormal.IMeterNormalModel IMeterModel.MeterNormalInfo
         {
             get { return MeterNormalInfo; }
         }
 
-        Studio.Hmi.Components.Graphicses.DynamicGraph.IDynamicGraphModel IMeterModel.DynamicGraphInfo
+        FenviDor.Hmi.Components.Graphicses.DynamicGraph.IDynamicGraphModel IMeterModel.DynamicGraphInfo
         {
             get { return DynamicGraphInfo; }
         }

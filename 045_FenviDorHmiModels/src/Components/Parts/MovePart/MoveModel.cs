@@ -265,11 +265,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                                 tempTagStatus.Items.Add(new TagStatusLanguageDto
                                 {
                                     Font = Font.NewFontDto.Default(),
-                                    HorizontalAlignment = Studio.Components.Text.HorizontalAlignmentDto.Middle,
+                                    HorizontalAlignment = FenviDor.Components.Text.HorizontalAlignmentDto.Middle,
                                     LanguageId = languageConfig.Id,
                                     Text = string.Empty,
-                                    VerticalAlignment = Studio.Components.Text.VerticalAlignmentDto.Middle,
-                                    Margin = new Studio.Components.Text.ThicknessDto()
+                                    VerticalAlignment = FenviDor.Components.Text.VerticalAlignmentDto.Middle,
+                                    Margin = new FenviDor.Components.Text.ThicknessDto()
                                 });
                             }
                         }

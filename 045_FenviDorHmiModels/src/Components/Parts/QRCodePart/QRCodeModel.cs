@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
             // below.
             if (qrCodeInfoDto.Version < 1)
             {
-                qrCodeInfoDto.DynamicGraphInfo = new Studio.Components.Graphicses.DynamicGraphInfoDto
+                qrCodeInfoDto.DynamicGraphInfo = new FenviDor.Components.Graphicses.DynamicGraphInfoDto
                     {
                         ControlAddress = AddressInfoDto.GetWordAddress(),
                         ComponentType = ComponentTypeDto.QRCode
@@ -116,7 +116,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
             if (qrCodeInfoDto.NormalInfo == null) qrCodeInfoDto.NormalInfo = new QRCodeNormalInfoDto();
             NormalInfo.Save(qrCodeInfoDto.NormalInfo);
 
-            if (qrCodeInfoDto.DynamicGraphInfo == null) qrCodeInfoDto.DynamicGraphInfo = new Studio.Components.Graphicses.DynamicGraphInfoDto();
+            if (qrCodeInfoDto.DynamicGraphInfo == null) qrCodeInfoDto.DynamicGraphInfo = new FenviDor.Components.Graphicses.DynamicGraphInfoDto();
             DynamicGraphInfo.Save(qrCodeInfoDto.DynamicGraphInfo);
 
 

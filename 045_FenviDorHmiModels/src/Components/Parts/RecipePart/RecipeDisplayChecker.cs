@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
             }
             _model = model;
         }
-        public void Check(Studio.Hmi.Rule.IRuleContext ruleContext, Location parentLocation)
+        public void Check(FenviDor.Hmi.Rule.IRuleContext ruleContext, Location parentLocation)
         {
             if (ruleContext == null)
             {

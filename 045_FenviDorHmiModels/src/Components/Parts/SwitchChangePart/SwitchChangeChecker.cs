@@ -5,9 +5,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using Locating;
     using Rule;
     using SwitchChangePart;
-    using Studio.Hmi.Components.Parts.SwitchChangePart;
-    using Studio.Hmi.Locating;
-    using Studio.Hmi.Rule;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart;
+    using FenviDor.Hmi.Locating;
+    using FenviDor.Hmi.Rule;
 
     /// <seealso cref="IChecker" />
     public class SwitchChangeChecker : IChecker
@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
         /// or
         /// parentLocation
         /// </exception>
-        public void Check(IRuleContext ruleContext, Studio.Locating.Location parentLocation)
+        public void Check(IRuleContext ruleContext, FenviDor.Locating.Location parentLocation)
         {
             if (ruleContext == null)
             {

@@ -5,12 +5,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using System;
     using Components.Parts.SwitchChangePart;
     using Torvoto.Annotations;
-    using Studio.Components.Parts.SwitchChangePart;
-    using Studio.Components.Parts.SwitchPart;
-    using Studio.Hmi.Components.Parts.SwitchChangePart;
-    using Studio.Hmi.Components.Parts.SwitchPart;
-    using Studio.Hmi.Font;
-    using Studio.Hmi.Models.Components.Parts.SwitchPart;
+    using FenviDor.Components.Parts.SwitchChangePart;
+    using FenviDor.Components.Parts.SwitchPart;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart;
+    using FenviDor.Hmi.Components.Parts.SwitchPart;
+    using FenviDor.Hmi.Font;
+    using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
     
     #endregion
 
@@ -140,7 +140,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
                 {
                     // A font dto that the target lacks is created here, so FontInfo.Save always
                     // gets an object to fill.
-                    switchChangeLanguageTextInfoDto.FontInfo = new Studio.Models.HMI.FontInfoDto();
+                    switchChangeLanguageTextInfoDto.FontInfo = new FenviDor.Models.HMI.FontInfoDto();
                 }
 
                 FontInfo.Save(switchChangeLanguageTextInfoDto.FontInfo);

@@ -3,8 +3,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using System;
     using Torvoto.Annotations;
     using Locating;
-    using Studio.Hmi.Components.Parts.SwitchChangePart;
-    using Studio.Hmi.Locating;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart;
+    using FenviDor.Hmi.Locating;
 
     /// <summary>
     /// SwitchChangeLocationManager.
@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
         /// <param name="getData">The get data.</param>
         /// <returns><see cref="bool" /></returns>
         /// <exception cref="ArgumentNullException">locatingContext</exception>
-        /// <exception cref="Studio.Locating.NotRecognizedLocationFrameException"></exception>
+        /// <exception cref="FenviDor.Locating.NotRecognizedLocationFrameException"></exception>
         protected override bool GetDataCore(LocatingContext locatingContext, Action<object> getData = null)
         {
             if (locatingContext == null)
@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
 
             // This takes the first frame off the context, and the branch hands the shortened
             // context on. Each nested manager therefore sees only the frames below its own tab.
-            Studio.Locating.TabItemLocationFrame locationFrame = locatingContext.Dequeue() as Studio.Locating.TabItemLocationFrame;
+            FenviDor.Locating.TabItemLocationFrame locationFrame = locatingContext.Dequeue() as FenviDor.Locating.TabItemLocationFrame;
 
             // These are reference comparisons unless the frame type overloads ==. They rely on the
             // table fields being single shared instances.
@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
             }
 
             // A frame that matches no tab is an error here, not a false result.
-            throw new Studio.Locating.NotRecognizedLocationFrameException(locationFrame);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(locationFrame);
         }
 
         #endregion

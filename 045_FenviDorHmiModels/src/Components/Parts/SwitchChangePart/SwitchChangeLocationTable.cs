@@ -1,6 +1,6 @@
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
 {
-    using Studio.Locating;
+    using FenviDor.Locating;
     /// <summary>
     /// SwitchChangeLocationTable.
     /// </summary>

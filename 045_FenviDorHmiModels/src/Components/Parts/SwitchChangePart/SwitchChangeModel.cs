@@ -14,22 +14,22 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using Components.Parts.SwitchPart.GraphProperty;
     using Torvoto.Annotations;
     using Torvoto.Obdetor.Commons.Windows.Converters;
-    using Studio.Components;
-    using Studio.Components.Graphicses;
-    using Studio.Components.Parts;
-    using Studio.Components.Parts.SwitchChangePart;
-    using Studio.Hmi.Components;
-    using Studio.Hmi.Components.Graphicses.CommunicationSetting;
-    using Studio.Hmi.Components.Graphicses.DynamicGraph;
-    using Studio.Hmi.Components.Parts.ControlSetting;
-    using Studio.Hmi.Components.Parts.DisplaySettingsWithCondition;
-    using Studio.Hmi.Components.Parts.SwitchChangePart;
-    using Studio.Hmi.Components.Parts.SwitchChangePart.Bit;
-    using Studio.Hmi.Components.Parts.SwitchChangePart.Normal;
-    using Studio.Hmi.Components.Parts.SwitchChangePart.Word;
-    using Studio.Hmi.Components.Parts.SwitchPart.GraphProperty;
-    using Studio.Hmi.Components.Text;
-    using Studio.Models.HMI;
+    using FenviDor.Components;
+    using FenviDor.Components.Graphicses;
+    using FenviDor.Components.Parts;
+    using FenviDor.Components.Parts.SwitchChangePart;
+    using FenviDor.Hmi.Components;
+    using FenviDor.Hmi.Components.Graphicses.CommunicationSetting;
+    using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
+    using FenviDor.Hmi.Components.Parts.ControlSetting;
+    using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart.Bit;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart.Normal;
+    using FenviDor.Hmi.Components.Parts.SwitchChangePart.Word;
+    using FenviDor.Hmi.Components.Parts.SwitchPart.GraphProperty;
+    using FenviDor.Hmi.Components.Text;
+    using FenviDor.Models.HMI;
     using FenviDor.GraphicsDesign;
 
     /// <summary>
@@ -320,7 +320,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
             {
                 if (switchChangeInfoDto.GraphProperty == null)
                 {
-                    switchChangeInfoDto.GraphProperty = new Studio.Components.Parts.SwitchPart.GraphPropertyInfoDto();
+                    switchChangeInfoDto.GraphProperty = new FenviDor.Components.Parts.SwitchPart.GraphPropertyInfoDto();
                 }
 
                 GraphProperty.Save(switchChangeInfoDto.GraphProperty);

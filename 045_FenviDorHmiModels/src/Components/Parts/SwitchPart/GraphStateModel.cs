@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// Creates a model from a DTO. A null DTO throws.
         /// </summary>
         [NotNull]
-        public static GraphStateModel Load(Studio.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
+        public static GraphStateModel Load(FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
         {
             if (graphStateInfoDto == null)
                 throw new ArgumentNullException("graphStateInfoDto");
@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             return result;
         }
 
-        private void LoadCore(Studio.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
+        private void LoadCore(FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
         {
             Index = graphStateInfoDto.Index;
             BorderColor = graphStateInfoDto.BorderColor;
@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             ShadowOffsetY = graphStateInfoDto.ShadowOffsetY;
         }
 
-        public void Save(Studio.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
+        public void Save(FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto graphStateInfoDto)
         {
             if (graphStateInfoDto == null)
                 throw new ArgumentNullException("graphStateInfoDto");
@@ -83,7 +83,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             if(Fill != null)
             {
                 if (graphStateInfoDto.Fill == null)
-                    graphStateInfoDto.Fill = new Studio.Components.GraphicsFillDto();
+                    graphStateInfoDto.Fill = new FenviDor.Components.GraphicsFillDto();
 
                 Fill.Save(graphStateInfoDto.Fill);
             }

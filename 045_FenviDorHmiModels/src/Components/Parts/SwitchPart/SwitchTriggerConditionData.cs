@@ -108,7 +108,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// Builds the trigger settings from a DTO. Property checks are bypassed so values set
         /// during construction do not run rules.
         /// </summary>
-        public SwitchTriggerConditionData(Studio.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto dto)
+        public SwitchTriggerConditionData(FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto dto)
         {
             using(BypassPropertyChecks)
             {
@@ -141,9 +141,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// Mirrors the constructor. Fields of conditions that are not selected stay at the DTO's
         /// defaults, so they do not survive a save and reload.
         /// </summary>
-        public Studio.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto SaveTo()
+        public FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto SaveTo()
         {
-            var result = new Studio.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto();
+            var result = new FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto();
 
             result.TriggerCondition = TriggerCondition.ToDto();
             if(TriggerCondition == TriggerCondition.Register)

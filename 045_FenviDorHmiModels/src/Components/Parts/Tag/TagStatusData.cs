@@ -159,7 +159,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
             // DTO.
             if (dto.Version < 1)
             {
-                var style = new Studio.Font.NewFontWithFontStyleDto();
+                var style = new FenviDor.Font.NewFontWithFontStyleDto();
                 style.Font = dto.Font;
                 dto.FontStyleInfo = style;
             }

@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
                 var styleInfo = new TagStatusLanguageData
                 {
                     LanguageId = language.Id,
-                    FontStyleInfo = new NewFontWithFontStyleData(new Studio.Font.NewFontWithFontStyleDto()),
+                    FontStyleInfo = new NewFontWithFontStyleData(new FenviDor.Font.NewFontWithFontStyleDto()),
                     HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
                     VerticalAlignment = System.Windows.VerticalAlignment.Center,
                     Margin = new NewThicknessData()

@@ -7,7 +7,6 @@ using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Components.Parts.SamplingChannel;
 using FenviDor.Components.Parts.TrendChartPart;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Commons.Json;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;

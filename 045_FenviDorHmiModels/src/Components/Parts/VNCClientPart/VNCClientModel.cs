@@ -5,7 +5,6 @@ using FenviDor.Commons.Entities;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.VNCClientPart;
 using FenviDor.Components.Parts.VNCClientPart.Common;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Commons;
 using FenviDor.Hmi.Commons.Models;
 using FenviDor.Hmi.Commons.Rule;

@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.WebCameraPart
             // An existing DisplaySettings DTO is reused and overwritten in place rather than
             // replaced.
             if (webCameraInfoDto.DisplaySettings == null)
-                webCameraInfoDto.DisplaySettings = new Studio.GraphicsDesign.GraphicsPositionDto();
+                webCameraInfoDto.DisplaySettings = new FenviDor.GraphicsDesign.GraphicsPositionDto();
             DisplaySettings.Save(webCameraInfoDto.DisplaySettings);
             #endregion
 

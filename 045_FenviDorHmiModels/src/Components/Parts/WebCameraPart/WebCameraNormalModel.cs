@@ -2,7 +2,6 @@ using System.Net;
 using System.ComponentModel.Composition;
 using Csla;
 using FenviDor.Components.Parts.WebCameraPart;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Components.Parts.WebCameraPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;

@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.Collections.Generic;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Common.BrowseMode;
 

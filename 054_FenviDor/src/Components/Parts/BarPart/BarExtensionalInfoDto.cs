@@ -1,6 +1,7 @@
 namespace FenviDor.Components.Parts.BarPart
 {
     using System.Runtime.Serialization;
+    using FenviDor.Components.Graphicses;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Models.HMI;
 

@@ -4,6 +4,7 @@ namespace FenviDor.Components.Parts.CanvasComponentPart
 
     using FenviDor.Components.Parts.TimerPart;
     using FenviDor.Models.HMI;
+    using TriggerModeDto = FenviDor.Models.HMI.TriggerModeDto;
 
     /// <summary>
     /// Data contract for the canvas component's saved settings. The contract name and namespace are

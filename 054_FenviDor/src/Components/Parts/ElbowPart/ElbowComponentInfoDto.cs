@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.GraphicsDesigner.Presentation.Models;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Graphicses;
 

@@ -1,9 +1,6 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Models.GraphicsDesigner;
 using FenviDor.Models.HMI;
-using FenviDor.Components.Common.StateDisplay;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using System.Runtime.Serialization;
 
 namespace FenviDor.Components.Parts.Indicator

@@ -1,11 +1,8 @@
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Components.Common.StateDisplay;
 using FenviDor.GraphicsDesigner;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Models.GraphicsDesigner;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Parts.MediaPlayerPart

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using FenviDor.Models.GraphicsDesigner;
 using FenviDor.Components.Common;
 using FenviDor.Components.Parts.NumericCharPart;
 

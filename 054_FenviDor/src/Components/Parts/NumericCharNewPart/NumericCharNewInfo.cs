@@ -1,15 +1,12 @@
 using System;
 using System.Text;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Components.Common.StateDisplay;
 using FenviDor.Components.Common.KeyBoardSetting;
 using FenviDor.Components.Common.NumericLimit;
 using FenviDor.Components.Common.BrowseMode;
 using FenviDor.Components.Common.Encoding;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Address;
-using FenviDor.Models.GraphicsDesigner;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using System.Runtime.Serialization;
 using FenviDor.Models;
 using FenviDor.Components.Common;

@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Components.Common.StateDisplay;
 using FenviDor.Hmi.Address;
 using FenviDor.Models.HMI;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.PDFPart

@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.PieChartPart
         /// 背景塗りつぶし方
         /// </summary>
         [System.Runtime.Serialization.DataMember(Name = "BackgroundFillMode", EmitDefaultValue = false)]
-        public Studio.GraphicsDesigner.Presentation.Media.BackgroundFillType BackgroundFillMode { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillType BackgroundFillMode { get; set; }
 
         /// <summary>
         /// 背景色
@@ -65,7 +65,7 @@ namespace FenviDor.Components.Parts.PieChartPart
         /// グラデーション向き
         /// </summary>
         [System.Runtime.Serialization.DataMember(Name = "GradientOrientation", EmitDefaultValue = false)]
-        public Studio.GraphicsDesigner.Presentation.Media.GradientOrientationType GradientOrientation { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationType GradientOrientation { get; set; }
 
         /// <summary>
         /// 枠線色
@@ -83,7 +83,7 @@ namespace FenviDor.Components.Parts.PieChartPart
         /// グラデーション方法
         /// </summary>
         [System.Runtime.Serialization.DataMember(Name = "GradientMode", EmitDefaultValue = false)]
-        public Studio.GraphicsDesigner.Presentation.Media.GradientType GradientMode { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Media.GradientType GradientMode { get; set; }
     }
 
     /// <summary>

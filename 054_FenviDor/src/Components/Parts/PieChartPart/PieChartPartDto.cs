@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Components.Common.BaseGraphInfo;
 using FenviDor.Models;
 using FenviDor.Hmi.Address;
 using FenviDor.GraphicsDesigner;
-using FenviDor.Components.Common.StateDisplay;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Models.GraphicsDesigner;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Text;
 

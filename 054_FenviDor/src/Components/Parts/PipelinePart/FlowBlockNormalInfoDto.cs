@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.GraphicsDesigner.Presentation.Models;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.Components.Parts.PipelinePart

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
-using FenviDor.GraphicsDesigner.Presentation.Models;
-using FenviDor.GraphicsDesigner.Omi;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.PipelinePart
 {

@@ -414,10 +414,10 @@ namespace FenviDor.Components.Parts.RecipePart
                 IsLeadZero = false;
                 // The upper limit becomes constant 0 with a word address typed as the item's own
                 // data type, so the range stays consistent with the item.
-                UpperLimit = new Components.Common.VariableDto() { Constant = 0, VariableType = Components.Common.VariableTypeDto.Constant, Variable = new Hmi.Address.AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Word, DataType = dateTypeDto }, IsConstant = true };
+                UpperLimit = new Components.Common.VariableDto() { Constant = 0, VariableType = Components.Common.VariableTypeDto.Constant, Variable = new Hmi.Address.AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Word, DataType = dateTypeDto }, IsConstant = true };
                 // The lower limit is a separate object with the same values, so changing one limit
                 // later does not change the other.
-                LowerLimit = new Components.Common.VariableDto() { Constant = 0, VariableType = Components.Common.VariableTypeDto.Constant, Variable = new Hmi.Address.AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Word, DataType = dateTypeDto }, IsConstant = true };
+                LowerLimit = new Components.Common.VariableDto() { Constant = 0, VariableType = Components.Common.VariableTypeDto.Constant, Variable = new Hmi.Address.AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Word, DataType = dateTypeDto }, IsConstant = true };
             }
 
 
@@ -448,8 +448,8 @@ namespace FenviDor.Components.Parts.RecipePart
 
                 NumericLimit = new Components.Common.NumericLimit.NumericLimitDto()
                 {
-                    MinLimit = new Components.Common.VariableDto() { VariableType = Components.Common.VariableTypeDto.Constant, Constant = LowerLimit, Variable = new Hmi.Address.AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Word } },
-                    MaxLimit = new Components.Common.VariableDto() { VariableType = Components.Common.VariableTypeDto.Constant, Constant = UpperLimit, Variable = new Hmi.Address.AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Word } },
+                    MinLimit = new Components.Common.VariableDto() { VariableType = Components.Common.VariableTypeDto.Constant, Constant = LowerLimit, Variable = new Hmi.Address.AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Word } },
+                    MaxLimit = new Components.Common.VariableDto() { VariableType = Components.Common.VariableTypeDto.Constant, Constant = UpperLimit, Variable = new Hmi.Address.AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Word } },
                     OverflowMinColor = "Blue",
                     OverflowMaxColor = "Red"
                 }

@@ -2,6 +2,7 @@ using FenviDor.Components.Parts.SwitchPart;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using FenviDor.Components.Graphicses;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Parts.SwitchChangePart

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

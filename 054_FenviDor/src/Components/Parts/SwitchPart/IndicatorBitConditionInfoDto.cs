@@ -45,7 +45,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// 转换成指示灯条件状态
         /// </summary>
         /// <returns></returns>
-        public Studio.Components.Parts.Indicator.BitConditionDto ToBitConditionDto()
+        public FenviDor.Components.Parts.Indicator.BitConditionDto ToBitConditionDto()
         {
             // Only Bit and BitState are carried over; RegIndex and BitAddress are not copied.
             var newDto = new Indicator.BitConditionDto();

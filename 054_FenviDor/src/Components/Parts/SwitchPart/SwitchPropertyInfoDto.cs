@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Common;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Address;
 using FenviDor.Models.HMI;

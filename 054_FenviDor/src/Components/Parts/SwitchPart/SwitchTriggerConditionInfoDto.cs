@@ -13,23 +13,23 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// 触发条件
         /// </summary>
         [DataMember(EmitDefaultValue = false)]
-        public Studio.Components.Parts.TimerPart.TriggerConditionDto TriggerCondition { get; set; }
+        public FenviDor.Components.Parts.TimerPart.TriggerConditionDto TriggerCondition { get; set; }
 
         /// <summary>
         /// Separate bit and word trigger addresses are stored, and either may be null after
         /// loading.
         /// </summary>
         [DataMember(EmitDefaultValue = false)]
-        public Studio.Components.Parts.TimerPart.TriggerModeDto TriggerMode { get; set; }
+        public FenviDor.Components.Parts.TimerPart.TriggerModeDto TriggerMode { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
         public bool AutoReset { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
-        public Studio.Hmi.Address.AddressDto TriggerBitAddress { get; set; }  //触发器
+        public FenviDor.Hmi.Address.AddressDto TriggerBitAddress { get; set; }  //触发器
 
         [DataMember(EmitDefaultValue = false)]
-        public Studio.Hmi.Address.AddressDto TriggerWordAddress { get; set; }  //触发器
+        public FenviDor.Hmi.Address.AddressDto TriggerWordAddress { get; set; }  //触发器
 
         /// <summary>
         /// A null logic condition is omitted on save.

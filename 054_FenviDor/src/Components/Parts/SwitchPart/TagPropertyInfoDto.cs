@@ -7,7 +7,7 @@ using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.Tag;
 using FenviDor.Components.Text;
-using TagTextSourceUsingType = FenviDor.Components.Parts.Tag.TagTextSourceUsingType;
+using TagTextSourceUsingType = FenviDor.Hmi.Components.Parts.SwitchPart.TagTextSourceUsingType;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

@@ -4,15 +4,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using System.Collections.Generic;
     using System.Runtime.Serialization;
     
-    using FenviDor.Components.Capability;
     using FenviDor.Components.Parts.HistoryDataPart;
     using FenviDor.Components.Parts.SamplingChannel;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.Models.HMI;
-    using FenviDor.GraphicsDesigner.Core;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
-    using FenviDor.GraphicsDesigner.Presentation.Styling;
-    using FenviDor.Resources;
 
     /// <summary>
     /// One row of the trend chart cursor window. With EmitDefaultValue false, an empty Guid Id is

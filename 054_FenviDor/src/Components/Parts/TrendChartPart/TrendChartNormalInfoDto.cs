@@ -151,7 +151,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// member back.
         /// </summary>
         [DataMember(EmitDefaultValue = false, Order = 4)]
-        public Studio.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto TimeSpanType { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto TimeSpanType { get; set; }
 
         [DataMember(EmitDefaultValue = false,Order = 4)]
         public Models.HMI.AddressInfoDto TimeSpanAddress { get; set; }
@@ -174,7 +174,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// above, so the two are separate types.
         /// </summary>
         [DataMember(EmitDefaultValue = false,Order = 6)]
-        public Studio.Hmi.Address.AddressDto HistoryFileAddress { get; set; }
+        public FenviDor.Hmi.Address.AddressDto HistoryFileAddress { get; set; }
         #endregion
     }
 }

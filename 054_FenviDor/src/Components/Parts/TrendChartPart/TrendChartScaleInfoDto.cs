@@ -78,7 +78,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         public double XGridWidth { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
-        public Studio.GraphicsDesigner.Presentation.Media.DashStyleTypeDto XGridType { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Media.DashStyleTypeDto XGridType { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
         public bool IsUseFlagX { get; set; }
@@ -130,7 +130,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         public double YGridWidth { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
-        public Studio.GraphicsDesigner.Presentation.Media.DashStyleTypeDto YGridType { get; set; }
+        public FenviDor.GraphicsDesigner.Presentation.Media.DashStyleTypeDto YGridType { get; set; }
 
         [DataMember(EmitDefaultValue = false)]
         public bool IsUseFlagY { get; set; }
@@ -191,7 +191,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// contract.
         /// </summary>
         [DataMember(EmitDefaultValue = false, Order = 1)]
-        public Studio.HMI.DateFormatTypeDto DateFormat { get; set; }
+        public FenviDor.HMI.DateFormatTypeDto DateFormat { get; set; }
 
         [DataMember(EmitDefaultValue = false, Order = 1)]
         public Parts.HelpToolsPart.DateSeparatorDto DateSeparator { get; set; }
@@ -234,7 +234,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// 刻度格式
         /// </summary>
         [DataMember(EmitDefaultValue = false,Order = 2)]
-        public Studio.HMI.DateFormatTypeDto LiveDateFormat { get; set; }
+        public FenviDor.HMI.DateFormatTypeDto LiveDateFormat { get; set; }
 
         /// <summary>
         /// 日期连接符

@@ -5,10 +5,8 @@ namespace FenviDor.Components.Parts.VNCClientPart
 
     using FenviDor.Components.Common;
     using FenviDor.Components.Parts.CanvasComponentPart;
-    using FenviDor.GraphicsDesigner.Core;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
-    using FenviDor.GraphicsDesigner.Presentation.Styling;
     using FenviDor.Hmi.Address;
     using FenviDor.Models.HMI;
 

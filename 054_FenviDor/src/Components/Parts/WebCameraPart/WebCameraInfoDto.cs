@@ -3,13 +3,10 @@ namespace FenviDor.Components.Parts.WebCameraPart
     using System.Runtime.Serialization;
     using System.Net;
 
-    using FenviDor.Components.Capability;
     using FenviDor.Components.Common;
     using FenviDor.GraphicsDesign;
-    using FenviDor.GraphicsDesigner.Core;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
-    using FenviDor.GraphicsDesigner.Presentation.Styling;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
     using FenviDor.Models.HMI;

@@ -1,5 +1,6 @@
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.Hmi.Components.Parts.HelpToolsPart;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

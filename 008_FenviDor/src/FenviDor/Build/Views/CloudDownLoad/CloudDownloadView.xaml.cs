@@ -12,7 +12,6 @@ using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using FenviDor.Dtos;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Timers;

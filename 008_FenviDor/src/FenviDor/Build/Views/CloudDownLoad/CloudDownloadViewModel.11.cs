@@ -14,7 +14,6 @@ using Torvoto.Obdetor.Commons.Security;
 using Torvoto.Infrastructure;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Localization;
-using FenviDor.Dtos;
 using FenviDor.Hmi.FBox;
 using FenviDor.Hmi.FormulaEditor.Localization;
 using FenviDor.Hmi.VisualElements.GraphSeries;

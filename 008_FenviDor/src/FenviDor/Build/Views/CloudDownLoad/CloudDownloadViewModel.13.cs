@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 using Caliburn.Micro;
 using ContinuousLinq;
-using FenviDor.Dtos;
 using FenviDor.Hmi.FBox;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Xml.Linq;
 using Torvoto;
 using FenviDor.Controls.Dialogs.MessageDialog;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;

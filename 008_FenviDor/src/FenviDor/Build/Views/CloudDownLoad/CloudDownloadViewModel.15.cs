@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using ContinuousLinq;
-using FenviDor.Dtos;
 using FenviDor.Hmi.FBox;
 using FenviDor.Models;
 using Screen = Caliburn.Micro.Screen;

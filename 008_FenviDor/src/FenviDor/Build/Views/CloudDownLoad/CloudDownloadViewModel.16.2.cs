@@ -8,7 +8,6 @@ using ContinuousLinq;
 using Torvoto.Core;
 using Torvoto.Core.Presentation;
 using FenviDor.Build.Common;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.FBox;
 using FenviDor.Models;

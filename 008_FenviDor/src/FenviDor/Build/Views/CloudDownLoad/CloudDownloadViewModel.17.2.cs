@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Caliburn.Micro;
 using Csla;
 using Torvoto;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.BoardManager;
 using FenviDor.Hmi.Commons;

@@ -4,7 +4,6 @@ using FenviDor.Build.Common.CloudCheckFile;
 using FenviDor.Build.Common.PackCodesoft;
 using FenviDor.Core.toolbox;
 using FenviDor.Core.ToolBoxDataModel;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.HttpClientManager;
 using FenviDor.Hmi.Models;

@@ -6,7 +6,6 @@ using FPGHelper.Implementation;
 using Torvoto.Obdetor;
 using FenviDor.Build.Component.Diagram;
 using FenviDor.Build.Services;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Sfcs;
 using FenviDor.Models;

@@ -7,7 +7,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Properties;
 using FenviDor.Build.Views.CloudDownLoad;
 using FenviDor.Core.Extensions;
-using FenviDor.Dtos;
 using Caliburn.Micro;
 using FenviDor.Models.Json;
 

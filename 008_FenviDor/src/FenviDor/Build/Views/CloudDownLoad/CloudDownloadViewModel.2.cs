@@ -34,7 +34,6 @@ using FenviDor.Build.Messaging.Messages;
 using BMCM = FenviDor.Build.CommandParas.Messages;
 using System.Timers;
 using FenviDor.Build.Common.Commands;
-using FenviDor.Dtos;
 using System.Windows;
 using System.Diagnostics.Contracts;
 using FenviDor.Build.Common.ModelHandler;

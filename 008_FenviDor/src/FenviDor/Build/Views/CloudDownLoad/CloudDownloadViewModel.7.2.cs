@@ -10,7 +10,6 @@ using System.Text;
 using System.Xml.Linq;
 using Caliburn.Micro;
 using FPGHelper;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FBox;

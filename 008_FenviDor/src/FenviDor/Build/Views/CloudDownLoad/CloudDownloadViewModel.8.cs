@@ -14,7 +14,6 @@ using FenviDor.Base.Enum;
 using FenviDor.Base.Model;
 using FenviDor.Build.Common.CloudDownload;
 using FenviDor.Commons;
-using FenviDor.Dtos;
 using FenviDor.Enums;
 using FenviDor.Hmi.FBox;
 using FenviDor.Models;

@@ -1,4 +1,3 @@
-using FenviDor.Dtos;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Views.Converters
     /// Converts a bound build mode into a nullable check state by comparing its string form with
     /// the converter parameter.
     /// </summary>
-    public class BuildModeToBoolConverter : Fryderyk.Commons.Windows.Converters.ValueConverter<BuildModeToBoolConverter>
+    public class BuildModeToBoolConverter : Torvoto.Obdetor.Commons.Windows.Converters.ValueConverter<BuildModeToBoolConverter>
     {
         public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -51,7 +51,7 @@ namespace FenviDor.Build.Views.Converters
     /// Shows the element only when the bound build mode's string form equals the parameter,
     /// otherwise collapses it so it takes no layout space.
     /// </summary>
-    public class BuildModeToVisibConverter : Fryderyk.Commons.Windows.Converters.ValueConverter<BuildModeToVisibConverter>
+    public class BuildModeToVisibConverter : Torvoto.Obdetor.Commons.Windows.Converters.ValueConverter<BuildModeToVisibConverter>
     {
         public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -89,7 +89,7 @@ namespace FenviDor.Build.Views.Converters
     /// <summary>
     /// Visible only when both flags are false; setting either one hides the element.
     /// </summary>
-    public class ReverseMultiBoolToVisibilityConvert : Fryderyk.Commons.Windows.Converters.ValueConverter<ReverseMultiBoolToVisibilityConvert>
+    public class ReverseMultiBoolToVisibilityConvert : Torvoto.Obdetor.Commons.Windows.Converters.ValueConverter<ReverseMultiBoolToVisibilityConvert>
     {
         public override object MultiConvert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

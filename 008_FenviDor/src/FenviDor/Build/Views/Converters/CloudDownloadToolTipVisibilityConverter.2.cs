@@ -8,7 +8,7 @@ namespace FenviDor.Build.Views.Converters
     /// <summary>
     /// Returns a bool, not a Visibility, despite the class name.
     /// </summary>
-    public class CloudDownloadToolTipVisibilityConverter : Fryderyk.Commons.Windows.Converters.ValueConverter<CanDownloadConverter>
+    public class CloudDownloadToolTipVisibilityConverter : Torvoto.Obdetor.Commons.Windows.Converters.ValueConverter<CanDownloadConverter>
     {
         public override object MultiConvert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

@@ -361,7 +361,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             // The address is bound to the first device of type Item; if the project has no such
             // device, folDevice is null and the lines below throw.
             var folDevice =
-                Studio.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
+                FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
                     x => x.DeviceType == DeviceType.Item);
             Model.Address.DataType = Model.DataType;
             Model.Address.Raw.DeviceId = folDevice.Id;
@@ -456,7 +456,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                 Model.Address.RecipeId = Model.RecipeId;
                 Model.Address.RecipeAddress = Model.RecipeAddress;
                 var currDevice =
-                     Studio.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
+                     FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
                     x => x.DeviceType == DeviceType.Item);
                 Model.Address.Raw.DeviceId = currDevice.Id;//注入(默认选择虚拟寄存器)
                 var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.FormulaData);
@@ -611,8 +611,8 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
         /// </summary>
         private void LoadRecipeInfo()
         {
-            var currService = Studio.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FormulaService;
-            RecipeInfos = Studio.Project.FsProjectService.CurrentProject.FormulaLib.Formulas;
+            var currService = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FormulaService;
+            RecipeInfos = FenviDor.Project.FsProjectService.CurrentProject.FormulaLib.Formulas;
             if (Model.RecipeId == Guid.Empty && RecipeInfos.Count > 0)
             {
                 // A new indicator with no recipe takes the first recipe of the library.
@@ -783,14 +783,14 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             }
         }
 
-        Studio.Components.Parts.RecipePart.RecipeSelectionInfo recipeSelection { get; set; }
+        FenviDor.Components.Parts.RecipePart.RecipeSelectionInfo recipeSelection { get; set; }
 
         /// <summary>
         /// 打开配方编辑器
         /// </summary>
         public void OpenRecipe()
         {
-             recipeSelection = new Studio.Components.Parts.RecipePart.RecipeSelectionInfo();
+             recipeSelection = new FenviDor.Components.Parts.RecipePart.RecipeSelectionInfo();
 
             var windowManager = Caliburn.Micro.IoC.Get<Caliburn.Micro.IWindowManager>();
             recipeSelection.RecipeId = Model.RecipeId;

@@ -22,7 +22,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
 
     using ICSharpCode.Core;
 
-    using Studio.Model;
+    using FenviDor.Model;
 
     /// <summary>
     /// CSLA business object for one data item of a recipe table; it mirrors a RecipeItemSettingData

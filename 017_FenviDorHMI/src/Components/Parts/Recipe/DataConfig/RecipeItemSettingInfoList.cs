@@ -12,7 +12,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
     using FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig;
     using FenviDor.Hmi.TextLibrary;
 
-    using Studio.Model;
+    using FenviDor.Model;
 
     /// <summary>
     /// Editable list of item settings, backed by a RecipeItemSettingDataList.

@@ -8,7 +8,6 @@ using Csla.Rules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Common;
-using FenviDor.Dtos;
 using FenviDor.HMI.Formula;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;

@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.Query
     /// Recipe display settings for query, export and import, plus the word counts each query
     /// address occupies.
     /// </summary>
-    public class RecipeQueryInfo : Studio.Model.DataModelBase<RecipeQueryInfo, RecipeQueryData>, IRecipeQuery
+    public class RecipeQueryInfo : FenviDor.Model.DataModelBase<RecipeQueryInfo, RecipeQueryData>, IRecipeQuery
     {
         private readonly IDependencyResolver _resolver;
 

@@ -323,7 +323,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction
         private void LoadRecipeInfo()
         {
             IFormulaService formulaService = HmiServices.ProjectService.CurrentProject.Services.FormulaService;
-            RecipeInfos = Studio.Project.FsProjectService.CurrentProject.FormulaLib.Formulas;
+            RecipeInfos = FenviDor.Project.FsProjectService.CurrentProject.FormulaLib.Formulas;
             if (RecipeId == Guid.Empty && RecipeInfos.Count > 0)
             {
                 RecipeId = RecipeInfos.FirstOrDefault().Id;

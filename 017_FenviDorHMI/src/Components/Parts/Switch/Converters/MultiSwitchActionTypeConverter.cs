@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
                     // name after it.
                     if (settings != null)
                     {
-                        return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}") + Studio.Components.Parts.SwitchPart.SwitchTriggerConditionList.TriggerConditionList.FirstOrDefault(p => p.Key == settings.TriggerCondition).Value;
+                        return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}") + FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionList.TriggerConditionList.FirstOrDefault(p => p.Key == settings.TriggerCondition).Value;
                     }
                     return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}");
                 }

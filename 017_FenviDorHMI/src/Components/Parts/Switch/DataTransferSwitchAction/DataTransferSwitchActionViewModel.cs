@@ -11,13 +11,13 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
     using FenviDor.View;
     using Properties;
     using Reversible;
-    using Studio.Components.Parts.SwitchPart;
+    using FenviDor.Components.Parts.SwitchPart;
     using Studio.Parts;
     using Hmi.Components.Parts.SwitchPart;
     using Hmi.Locating;
     using Tasks;
     using Services;
-    using Studio.Asynchronous;
+    using FenviDor.Asynchronous;
     using Locating;
     using Csla;
     using Hmi.Components.Parts.Switch.DataTransferSwitchAction;

@@ -260,7 +260,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
 
       switch (Function) {
         case SwitchFunctionType.Keyboard:
-          var typeStr = Studio.Components.Parts.SwitchPart.SwitchKeyboardFuncTypeCollection.Fetch()
+          var typeStr = FenviDor.Components.Parts.SwitchPart.SwitchKeyboardFuncTypeCollection.Fetch()
             .FirstOrDefault(p => p.Key == KeyboardFunc.KeyboardFuncType)?.Value;
 
           contentStr = funcTypeStr + " " + typeStr;
@@ -271,25 +271,25 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
               contentStr = contentStr + " " + KeyboardFunc.Key;
               break;
             case SwitchKeyboardFuncType.CursorDirectionKeys:
-              var cursorStr = Studio.Components.Parts.SwitchPart.SwitchCursorDirectionCollection
+              var cursorStr = FenviDor.Components.Parts.SwitchPart.SwitchCursorDirectionCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.CursorDirection)?.Value;
 
               contentStr = contentStr + " " + cursorStr;
               break;
             case SwitchKeyboardFuncType.TextSelectionKeys:
-              var textSelectStr = Studio.Components.Parts.SwitchPart.SwitchTextSelectionTypeCollection
+              var textSelectStr = FenviDor.Components.Parts.SwitchPart.SwitchTextSelectionTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.TextSelectionType)?.Value;
 
               contentStr = contentStr + " " + textSelectStr;
               break;
             case SwitchKeyboardFuncType.TextManipulationKeys:
-              var txtManipulateStr = Studio.Components.Parts.SwitchPart.SwitchTextManipulationTypeCollection
+              var txtManipulateStr = FenviDor.Components.Parts.SwitchPart.SwitchTextManipulationTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.TextManipulationType)?.Value;
 
               contentStr = contentStr + " " + txtManipulateStr;
               break;
             case SwitchKeyboardFuncType.KatakanaHiraganaKeys:
-              var katakanaHiraganaMapStr = Studio.Components.Parts.SwitchPart.SwitchMapKeyboardFunctionCollection
+              var katakanaHiraganaMapStr = FenviDor.Components.Parts.SwitchPart.SwitchMapKeyboardFunctionCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.MapKeyboardFunction)?.Value;
 
               contentStr = contentStr + " " + katakanaHiraganaMapStr;
@@ -319,7 +319,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
               contentStr = contentStr + " " + extendedMemoryStr;
               break;
             case SwitchFKeySystemType.ImportExportFiles:
-              var importExportFilesStr = Studio.Components.Parts.SwitchPart.SwitchImportExportTypeCollection
+              var importExportFilesStr = FenviDor.Components.Parts.SwitchPart.SwitchImportExportTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == SystemFunc.ImportExportType)?.Value;
 
               contentStr = contentStr + " " + importExportFilesStr;

@@ -149,7 +149,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
             // Summary text is the function name. PopUp and Close add the target window name, and
             // GoHome adds the home window name. A window missing from the lookup adds only a
             // trailing space.
-            string content = Studio.Components.Parts.SwitchPart.SwitchWindowFuncTypeCollection.Fetch().FirstOrDefault(p => p.Key == FuncType)?.Value;
+            string content = FenviDor.Components.Parts.SwitchPart.SwitchWindowFuncTypeCollection.Fetch().FirstOrDefault(p => p.Key == FuncType)?.Value;
             switch (FuncType)
             {
                 case SwitchWindowFuncType.PopUp:

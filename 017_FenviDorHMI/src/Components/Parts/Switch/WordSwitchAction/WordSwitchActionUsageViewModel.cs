@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
   /// into whichever sub-editor a frame names.
   /// </summary>
   public class WordSwitchActionUsageViewModel :
-    Studio.View.ConductorWithModel<object, WordSwitchActionUsageInfo>.Collection.OneActive,
+    FenviDor.View.ConductorWithModel<object, WordSwitchActionUsageInfo>.Collection.OneActive,
     ILocator
   {
     readonly Infrastructure.IDependencyResolver _resolver;
@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
       }
     }
 
-    public Studio.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection SwitchWordFuncTypeCollection { get; private set; }
+    public FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection SwitchWordFuncTypeCollection { get; private set; }
 
     public WordSwitchActionUsageViewModel(Infrastructure.IDependencyResolver resolver)
     {
@@ -111,7 +111,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
     {
       base.OnInitialize();
 
-      SwitchWordFuncTypeCollection = Studio.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection.Fetch();
+      SwitchWordFuncTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection.Fetch();
 
       ActiveView();
     }
@@ -234,9 +234,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
       CancellationToken token, Action<Asynchronous.Error> errorCallback)
     {
       if (!locatingContext.HasFrame)
-        throw new Studio.Locating.NotExpectedLocationFrameException("word switch action usages should have frames.");
+        throw new FenviDor.Locating.NotExpectedLocationFrameException("word switch action usages should have frames.");
 
-      var frame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+      var frame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
       if (frame == Models.Components.Parts.SwitchNew.SwitchSettingsLocationTable.ManualCaculate)
       {
         return ManualCaculateView.Locate(locatingContext, token, errorCallback);
@@ -253,7 +253,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
       {
         return LogicCaculateView.Locate(locatingContext, token, errorCallback);
       }
-      else throw new Studio.Locating.NotRecognizedLocationFrameException(frame);
+      else throw new FenviDor.Locating.NotRecognizedLocationFrameException(frame);
     }
   }
 }

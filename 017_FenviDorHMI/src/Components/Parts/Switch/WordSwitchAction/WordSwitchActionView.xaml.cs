@@ -26,12 +26,12 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             var dataContext = DataContext as WordSwitchActionViewModel;
 
             if (!locatingContext.HasFrame)
-                throw new Studio.Locating.NotExpectedLocationFrameException("word switch action should have frames.");
+                throw new FenviDor.Locating.NotExpectedLocationFrameException("word switch action should have frames.");
 
-            if (locatingContext.Peek<Studio.Locating.IdentityLocationFrame>() ==
+            if (locatingContext.Peek<FenviDor.Locating.IdentityLocationFrame>() ==
                 Models.Components.Parts.SwitchNew.SwitchSettingsLocationTable.Address)
             {
-                locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+                locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
                 // Runs on the UI thread because ExecuteOnLoad and ExecuteOnLayoutUpdated attach to
                 // this view's events.
                 return MessageLoop.InvokeAsync(() =>

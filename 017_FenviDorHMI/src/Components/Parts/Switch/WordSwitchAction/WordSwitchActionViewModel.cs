@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         private Transaction _transaction;
         private AddressViewModel _addressView;
         private WordSwitchActionUsageViewModel _wordSwitchAction;
-        private Studio.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel _switchTriggerConditionView;
+        private FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel _switchTriggerConditionView;
         public AddressViewModel AddressView
         {
             get => _addressView;
@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             }
         }
 
-        public Studio.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel SwitchTriggerConditionView
+        public FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel SwitchTriggerConditionView
         {
             get => _switchTriggerConditionView;
             set
@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             }
         }
 
-        public Studio.Components.Parts.SwitchPart.SwitchActionTypeCollection SwitchActionTypeCollection { get; set; }
+        public FenviDor.Components.Parts.SwitchPart.SwitchActionTypeCollection SwitchActionTypeCollection { get; set; }
 
         public WordSwitchActionViewModel(
             IDependencyResolver resolver,
@@ -115,7 +115,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 return;
             }
 
-            SwitchTriggerConditionView = _resolver.Resolve<Studio.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel>();
+            SwitchTriggerConditionView = _resolver.Resolve<FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel>();
             var windowManager = IoC.Resolve<IWindowManager>();
             if (Model.RegisterTriggerSettings is null)
             {
@@ -148,18 +148,18 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 TriggerBitAddress = Models.Address.AddressData.CreateBit(Model.DeviceService),
                 TriggerWordAddress = Models.Address.AddressData.CreateWord(Model.DeviceService),
                 LogicControlCondition = new Models.Components.Common.ConditionControl.LogicControlConditionData(
-                    new Studio.Components.Common.Condition.LogicControlConditionDto
+                    new FenviDor.Components.Common.Condition.LogicControlConditionDto
                     {
-                        LogicConditionItems = new List<Studio.Components.Common.Condition.LogicConditionItemDto>(),
+                        LogicConditionItems = new List<FenviDor.Components.Common.Condition.LogicConditionItemDto>(),
                     }),
             };
-            Model.RegisterTriggerSettings = _resolver.Resolve<Studio.Components.Parts.SwitchPart.SwitchTriggerConditionInfo>()
+            Model.RegisterTriggerSettings = _resolver.Resolve<FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionInfo>()
                 .Load(data, Model.DeviceService, Model.AddressLabelService);
         }
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            SwitchActionTypeCollection = Studio.Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
+            SwitchActionTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
             WordSwitchAction = _resolver.Resolve<WordSwitchActionUsageViewModel>();
             WordSwitchAction.Model = Model.Usage;
             // The usage view gets the address data type before activation so that it starts in
@@ -257,18 +257,18 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 case SwitchWordFuncType.SendValueToRecipe:
                 case SwitchWordFuncType.ResetOperation:
                     AddressView.DataTypes =
-                    Studio.Models.HMI.DataTypeCollection.Fetch(Studio.Models.HMI.DataTypeCase.General);
+                    FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.General);
                     break;
                 case SwitchWordFuncType.IncCoilAddress:
                     AddressView.IsDataTypeVisibility = false;
                     break;
                 case SwitchWordFuncType.IncOperation:
                     AddressView.DataTypes =
-                        Studio.Models.HMI.DataTypeCollection.Fetch(Studio.Models.HMI.DataTypeCase.GeneralNumeric);
+                        FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.GeneralNumeric);
                     break;
                 case SwitchWordFuncType.DecOperation:
                     AddressView.DataTypes =
-                        Studio.Models.HMI.DataTypeCollection.Fetch(Studio.Models.HMI.DataTypeCase.Numeric);
+                        FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.Numeric);
                     break;
             }
 
@@ -291,15 +291,15 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         public Task Locate(Locating.LocatingContext locatingContext, CancellationToken token,
             Action<Error> errorCallback)
         {
-            var frame = locatingContext.Peek<Studio.Locating.IdentityLocationFrame>();
+            var frame = locatingContext.Peek<FenviDor.Locating.IdentityLocationFrame>();
             // A locating path that targets the register trigger opens the trigger dialog and
             // passes the rest of the path on to it. Any other path is located on this view.
             if (frame == Models.Components.Parts.SwitchPart.SwitchRegisterTriggerTable.RegisterTrigger)
             {
-                frame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+                frame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
                 return MessageLoop.InvokeAsync(() =>
                 {
-                    SwitchTriggerConditionView = _resolver.Resolve<Studio.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel>();
+                    SwitchTriggerConditionView = _resolver.Resolve<FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionViewModel>();
                     // The trigger view can only locate once its view exists, so this waits for
                     // ViewLoaded.
                     SwitchTriggerConditionView.ViewLoaded += (sender, args) =>
@@ -315,7 +315,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             }
             else
             {
-                return Studio.Locating.LocatingHelper.LocateOnViewAttached(locatingContext, token, errorCallback,
+                return FenviDor.Locating.LocatingHelper.LocateOnViewAttached(locatingContext, token, errorCallback,
                     this);
             }
         }

@@ -19,7 +19,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
     /// address and string length, it keeps a Cache copy of each of these, and all of them are
     /// loaded and saved together.
     /// </summary>
-    public class ConfigSubscribeInfo : Studio.Model.XmlModelBase<ConfigSubscribeInfo>
+    public class ConfigSubscribeInfo : FenviDor.Model.XmlModelBase<ConfigSubscribeInfo>
     {
         #region Properties
         /// <summary>
@@ -433,7 +433,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                JsonConfig = configSubscribeDto.JsonConfig;
                // The DTO's type is converted back to the HMI VariableType. Save performs the
                // reverse conversion with ToDto.
-               VariableType = Studio.Hmi.Components.Common.VariableTypeExtension.FromDto(configSubscribeDto.VariableType);
+               VariableType = FenviDor.Hmi.Components.Common.VariableTypeExtension.FromDto(configSubscribeDto.VariableType);
                MaxStringLength = configSubscribeDto.MaxStringLength;
 
                // A null address in the DTO leaves the current VariableTypeAddress untouched
@@ -442,7 +442,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
                     VariableTypeAddress = AddressInfo.FetchAsChild(configSubscribeDto.VariableTypeAddress);
 
                CacheTopic = configSubscribeDto.CacheTopic;
-               CacheVariableType = Studio.Hmi.Components.Common.VariableTypeExtension.FromDto(configSubscribeDto.CacheVariableType);
+               CacheVariableType = FenviDor.Hmi.Components.Common.VariableTypeExtension.FromDto(configSubscribeDto.CacheVariableType);
                CacheMaxStringLength = configSubscribeDto.CacheMaxStringLength;
 
                // Works like the live address: a null cache address in the DTO leaves the current

@@ -19,7 +19,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// AlgorithmTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.AlgorithmTypeDto AlgorithmTypeToDto(this AlgorithmType algorithmType)
+        public static FenviDor.IotMqtt.TypeDto.AlgorithmTypeDto AlgorithmTypeToDto(this AlgorithmType algorithmType)
         {
             // Both branches return Brotli, so every input, including any value added to
             // AlgorithmType later, is saved as Brotli. A new algorithm needs its own case here and
@@ -27,9 +27,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
             switch (algorithmType)
             {
                 case AlgorithmType.Brotli:
-                    return Studio.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli;
+                    return FenviDor.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli;
                 default:
-                    return Studio.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli;
+                    return FenviDor.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli;
             }
         }
 
@@ -43,13 +43,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// AlgorithmType类型。
         /// </returns>
         public static AlgorithmType AlgorithmTypeFromDto(
-            this Studio.IotMqtt.TypeDto.AlgorithmTypeDto algorithmTypeDto)
+            this FenviDor.IotMqtt.TypeDto.AlgorithmTypeDto algorithmTypeDto)
         {
             // Every DTO value maps to Brotli, so a loaded setting can never yield another
             // algorithm until a matching case is added.
             switch (algorithmTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli:
+                case FenviDor.IotMqtt.TypeDto.AlgorithmTypeDto.Brotli:
                     return AlgorithmType.Brotli;
                 default:
                     return AlgorithmType.Brotli;
@@ -65,7 +65,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// ConnectTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.ConnectTypeDto ConnectTypeToDto(this ConnectType connectType)
+        public static FenviDor.IotMqtt.TypeDto.ConnectTypeDto ConnectTypeToDto(this ConnectType connectType)
         {
             // A value without a case, such as a member added to ConnectType or an out-of-range
             // integer cast to it, is saved as TCPCConnect. Keep the cases in step with
@@ -73,11 +73,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
             switch (connectType)
             {
                 case ConnectType.TCPCConnect:
-                    return Studio.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect;
+                    return FenviDor.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect;
                 case ConnectType.TCPThicken:
-                    return Studio.IotMqtt.TypeDto.ConnectTypeDto.TCPThicken;
+                    return FenviDor.IotMqtt.TypeDto.ConnectTypeDto.TCPThicken;
                 default:
-                    return Studio.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect;
+                    return FenviDor.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect;
             }
         }
 
@@ -91,15 +91,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// ConnectType类型。
         /// </returns>
         public static ConnectType ConnectTypeFromDto(
-            this Studio.IotMqtt.TypeDto.ConnectTypeDto connectTypeDto)
+            this FenviDor.IotMqtt.TypeDto.ConnectTypeDto connectTypeDto)
         {
             // An unknown DTO value loads as TCPCConnect, the same fallback ToDto uses, so a bad
             // stored value turns into a valid choice instead of throwing.
             switch (connectTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect:
+                case FenviDor.IotMqtt.TypeDto.ConnectTypeDto.TCPCConnect:
                     return ConnectType.TCPCConnect;
-                case Studio.IotMqtt.TypeDto.ConnectTypeDto.TCPThicken:
+                case FenviDor.IotMqtt.TypeDto.ConnectTypeDto.TCPThicken:
                     return ConnectType.TCPThicken;
                 default:
                     return ConnectType.TCPCConnect;
@@ -115,20 +115,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// MqttStorageTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.MqttStorageTypeDto MqttStorageTypeToDto(this Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType mqttStorageType)
+        public static FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto MqttStorageTypeToDto(this FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType mqttStorageType)
         {
             // The source enum comes from the HMI library namespace, not the MQTT Common one, and
             // is named in full. Unmatched values are saved as Locality.
             switch (mqttStorageType)
             {
-                case Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality:
-                    return Studio.IotMqtt.TypeDto.MqttStorageTypeDto.Locality;
-                case Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.SDCard:
-                    return Studio.IotMqtt.TypeDto.MqttStorageTypeDto.SDCard;
-                case Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.UDisk:
-                    return Studio.IotMqtt.TypeDto.MqttStorageTypeDto.UDisk;
+                case FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality:
+                    return FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.Locality;
+                case FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.SDCard:
+                    return FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.SDCard;
+                case FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.UDisk:
+                    return FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.UDisk;
                 default:
-                    return Studio.IotMqtt.TypeDto.MqttStorageTypeDto.Locality;
+                    return FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.Locality;
             }
         }
 
@@ -141,21 +141,21 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// MqttStorageType类型。
         /// </returns>
-        public static Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType MqttStorageTypeFromDto(
-            this Studio.IotMqtt.TypeDto.MqttStorageTypeDto mqttStorageTypeDto)
+        public static FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType MqttStorageTypeFromDto(
+            this FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto mqttStorageTypeDto)
         {
             // Unmatched DTO values load as Locality, matching the fallback of
             // MqttStorageTypeToDto.
             switch (mqttStorageTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.MqttStorageTypeDto.Locality:
-                    return Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality;
-                case Studio.IotMqtt.TypeDto.MqttStorageTypeDto.SDCard:
-                    return Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.SDCard;
-                case Studio.IotMqtt.TypeDto.MqttStorageTypeDto.UDisk:
-                    return Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.UDisk;
+                case FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.Locality:
+                    return FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality;
+                case FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.SDCard:
+                    return FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.SDCard;
+                case FenviDor.IotMqtt.TypeDto.MqttStorageTypeDto.UDisk:
+                    return FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.UDisk;
                 default:
-                    return Studio.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality;
+                    return FenviDor.HMI.IOT.MQTT.Library.Common.MqttStorageType.Locality;
             }
         }
 
@@ -168,17 +168,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// MqttVersionTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.MqttVersionTypeDto MqttVersionTypeToDto(this MqttVersionType mqttVersionType)
+        public static FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto MqttVersionTypeToDto(this MqttVersionType mqttVersionType)
         {
             // Maps by member name. A value other than A or B is saved as A.
             switch (mqttVersionType)
             {
                 case MqttVersionType.A:
-                    return Studio.IotMqtt.TypeDto.MqttVersionTypeDto.A;
+                    return FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto.A;
                 case MqttVersionType.B:
-                    return Studio.IotMqtt.TypeDto.MqttVersionTypeDto.B;
+                    return FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto.B;
                 default:
-                    return Studio.IotMqtt.TypeDto.MqttVersionTypeDto.A;
+                    return FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto.A;
             }
         }
 
@@ -192,14 +192,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// MqttVersionType类型。
         /// </returns>
         public static MqttVersionType MqttVersionTypeFromDto(
-            this Studio.IotMqtt.TypeDto.MqttVersionTypeDto mqttVersionTypeDto)
+            this FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto mqttVersionTypeDto)
         {
             // A DTO value other than A or B loads as A, the same fallback the save direction uses.
             switch (mqttVersionTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.MqttVersionTypeDto.A:
+                case FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto.A:
                     return MqttVersionType.A;
-                case Studio.IotMqtt.TypeDto.MqttVersionTypeDto.B:
+                case FenviDor.IotMqtt.TypeDto.MqttVersionTypeDto.B:
                     return MqttVersionType.B;
                 default:
                     return MqttVersionType.A;
@@ -215,16 +215,16 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// ProxyPlatformTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.ProxyPlatformTypeDto ProxyPlatformTypeToDto(this ProxyPlatformType proxyPlatformType)
+        public static FenviDor.IotMqtt.TypeDto.ProxyPlatformTypeDto ProxyPlatformTypeToDto(this ProxyPlatformType proxyPlatformType)
         {
             // As with the algorithm mapping, the single case and the default both give Torvoto, so
             // the result does not depend on the input.
             switch (proxyPlatformType)
             {
                 case ProxyPlatformType.Torvoto:
-                    return Studio.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto;
+                    return FenviDor.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto;
                 default:
-                    return Studio.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto;
+                    return FenviDor.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto;
             }
         }
 
@@ -238,13 +238,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// ProxyPlatformType类型。
         /// </returns>
         public static ProxyPlatformType ProxyPlatformTypeFromDto(
-            this Studio.IotMqtt.TypeDto.ProxyPlatformTypeDto proxyPlatformTypeDto)
+            this FenviDor.IotMqtt.TypeDto.ProxyPlatformTypeDto proxyPlatformTypeDto)
         {
             // Always returns Torvoto; a new platform value in the DTO enum would load as Torvoto
             // until it gets a case.
             switch (proxyPlatformTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto:
+                case FenviDor.IotMqtt.TypeDto.ProxyPlatformTypeDto.Torvoto:
                     return ProxyPlatformType.Torvoto;
                 default:
                     return ProxyPlatformType.Torvoto;
@@ -260,20 +260,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// PushCycleTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.PushCycleTypeDto PushCycleTypeToDto(this PushCycleType pushCycleType)
+        public static FenviDor.IotMqtt.TypeDto.PushCycleTypeDto PushCycleTypeToDto(this PushCycleType pushCycleType)
         {
             // Unmatched values are saved as PeriodicPush. All three named cycles round-trip
             // through PushCycleTypeFromDto.
             switch (pushCycleType)
             {
                 case PushCycleType.PeriodicPush:
-                    return Studio.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
                 case PushCycleType.ChangePush:
-                    return Studio.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
                 case PushCycleType.VariableChangePush:
-                    return Studio.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
                 default:
-                    return Studio.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
             }
         }
 
@@ -287,16 +287,16 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// PushCycleType类型。
         /// </returns>
         public static PushCycleType PushCycleTypeFromDto(
-            this Studio.IotMqtt.TypeDto.PushCycleTypeDto pushCycleTypeDto)
+            this FenviDor.IotMqtt.TypeDto.PushCycleTypeDto pushCycleTypeDto)
         {
             // A DTO value outside the three listed cycles loads as PeriodicPush.
             switch (pushCycleTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush:
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush:
                     return PushCycleType.PeriodicPush;
-                case Studio.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush:
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush:
                     return PushCycleType.ChangePush;
-                case Studio.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
                     return PushCycleType.VariableChangePush;
                 default:
                     return PushCycleType.PeriodicPush;
@@ -312,7 +312,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// TimiUnitTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.TimiUnitTypeDto TimiUnitTypeToDto(this TimiUnitType timiUnitType)
+        public static FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto TimiUnitTypeToDto(this TimiUnitType timiUnitType)
         {
             // Only s is matched here. Every other value, ms included, reaches the default and
             // becomes ms, so a unit added to TimiUnitType is saved as ms unless it gets its own
@@ -320,9 +320,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
             switch (timiUnitType)
             {
                 case TimiUnitType.s:
-                    return Studio.IotMqtt.TypeDto.TimiUnitTypeDto.s;
+                    return FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto.s;
                 default:
-                    return Studio.IotMqtt.TypeDto.TimiUnitTypeDto.ms;
+                    return FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto.ms;
             }
         }
 
@@ -336,13 +336,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// TimiUnitType类型。
         /// </returns>
         public static TimiUnitType TimiUnitTypeFromDto(
-            this Studio.IotMqtt.TypeDto.TimiUnitTypeDto timiUnitTypeDto)
+            this FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto timiUnitTypeDto)
         {
             // Mirrors TimiUnitTypeToDto: only s is matched, and ms or any other value comes back
             // as ms. The two methods round-trip s and ms, and any other unit collapses to ms.
             switch (timiUnitTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.TimiUnitTypeDto.s:
+                case FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto.s:
                     return TimiUnitType.s;
                 default:
                     return TimiUnitType.ms;
@@ -358,17 +358,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// DeviceIDTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.DeviceIDTypeDto DeviceIDTypeToDto(this DeviceIDType deviceIDType)
+        public static FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto DeviceIDTypeToDto(this DeviceIDType deviceIDType)
         {
             // Anything other than SN or uuid is saved as SN.
             switch (deviceIDType)
             {
                 case DeviceIDType.SN:
-                    return Studio.IotMqtt.TypeDto.DeviceIDTypeDto.SN;
+                    return FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto.SN;
                 case DeviceIDType.uuid:
-                    return Studio.IotMqtt.TypeDto.DeviceIDTypeDto.uuid;
+                    return FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto.uuid;
                 default:
-                    return Studio.IotMqtt.TypeDto.DeviceIDTypeDto.SN;
+                    return FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto.SN;
             }
         }
 
@@ -382,14 +382,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// DeviceIDType类型。
         /// </returns>
         public static DeviceIDType DeviceIDTypeFromDto(
-            this Studio.IotMqtt.TypeDto.DeviceIDTypeDto deviceIDTypeDto)
+            this FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto deviceIDTypeDto)
         {
             // An unknown DTO value loads as SN, keeping both directions on the same fallback.
             switch (deviceIDTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.DeviceIDTypeDto.SN:
+                case FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto.SN:
                     return DeviceIDType.SN;
-                case Studio.IotMqtt.TypeDto.DeviceIDTypeDto.uuid:
+                case FenviDor.IotMqtt.TypeDto.DeviceIDTypeDto.uuid:
                     return DeviceIDType.uuid;
                 default:
                     return DeviceIDType.SN;
@@ -405,18 +405,18 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// AuthenticationTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.AuthenticationTypeDto AuthenticationTypeToDto(this AuthenticationType authenticationType)
+        public static FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto AuthenticationTypeToDto(this AuthenticationType authenticationType)
         {
             // Anything other than custom or SN is saved as custom. AuthenticationType also has an
             // SN member, but it is matched here separately from DeviceIDType.SN.
             switch (authenticationType)
             {
                 case AuthenticationType.custom:
-                    return Studio.IotMqtt.TypeDto.AuthenticationTypeDto.custom;
+                    return FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto.custom;
                 case AuthenticationType.SN:
-                    return Studio.IotMqtt.TypeDto.AuthenticationTypeDto.SN;
+                    return FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto.SN;
                 default:
-                    return Studio.IotMqtt.TypeDto.AuthenticationTypeDto.custom;
+                    return FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto.custom;
             }
         }
 
@@ -430,14 +430,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// AuthenticationType类型。
         /// </returns>
         public static AuthenticationType AuthenticationTypeFromDto(
-            this Studio.IotMqtt.TypeDto.AuthenticationTypeDto authenticationTypeDto)
+            this FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto authenticationTypeDto)
         {
             // An unknown DTO value loads as custom.
             switch (authenticationTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.AuthenticationTypeDto.custom:
+                case FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto.custom:
                     return AuthenticationType.custom;
-                case Studio.IotMqtt.TypeDto.AuthenticationTypeDto.SN:
+                case FenviDor.IotMqtt.TypeDto.AuthenticationTypeDto.SN:
                     return AuthenticationType.SN;
                 default:
                     return AuthenticationType.custom;
@@ -453,38 +453,38 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// TimeFormatTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.TimeFormatTypeDto TimeFormatTypeToDto(this TimeFormatType timeFormatType)
+        public static FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto TimeFormatTypeToDto(this TimeFormatType timeFormatType)
         {
             // All twelve formats are listed by name, so the two enums may number their members
             // differently. Any other value is saved as y, the first format.
             switch (timeFormatType)
             {
                 case TimeFormatType.y:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.y;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.y;
                 case TimeFormatType.MM:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.MM;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.MM;
                 case TimeFormatType.dd:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.dd;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.dd;
                 case TimeFormatType.hh:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.hh;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.hh;
                 case TimeFormatType.mm:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.mm;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.mm;
                 case TimeFormatType.ss:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.ss;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.ss;
                 case TimeFormatType.ttt:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.ttt;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.ttt;
                 case TimeFormatType.unixlongmutc:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongmutc;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongmutc;
                 case TimeFormatType.unixlongsutc:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongsutc;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongsutc;
                 case TimeFormatType.unixstringmutc:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringmutc;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringmutc;
                 case TimeFormatType.unixstringsutc:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringsutc;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringsutc;
                 case TimeFormatType.unixfloatmutc:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixfloatmutc;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixfloatmutc;
                 default:
-                    return Studio.IotMqtt.TypeDto.TimeFormatTypeDto.y;
+                    return FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.y;
             }
         }
 
@@ -498,35 +498,35 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// TimeFormatType类型。
         /// </returns>
         public static TimeFormatType TimeFormatTypeFromDto(
-            this Studio.IotMqtt.TypeDto.TimeFormatTypeDto timeFormatTypeDto)
+            this FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto timeFormatTypeDto)
         {
             // Must cover the same twelve members as TimeFormatTypeToDto, or a stored format would
             // load as y and be written back as y on the next save.
             switch (timeFormatTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.y:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.y:
                     return TimeFormatType.y;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.MM:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.MM:
                     return TimeFormatType.MM;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.dd:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.dd:
                     return TimeFormatType.dd;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.hh:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.hh:
                     return TimeFormatType.hh;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.mm:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.mm:
                     return TimeFormatType.mm;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.ss:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.ss:
                     return TimeFormatType.ss;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.ttt:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.ttt:
                     return TimeFormatType.ttt;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongmutc:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongmutc:
                     return TimeFormatType.unixlongmutc;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongsutc:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixlongsutc:
                     return TimeFormatType.unixlongsutc;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringmutc:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringmutc:
                     return TimeFormatType.unixstringmutc;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringsutc:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixstringsutc:
                     return TimeFormatType.unixstringsutc;
-                case Studio.IotMqtt.TypeDto.TimeFormatTypeDto.unixfloatmutc:
+                case FenviDor.IotMqtt.TypeDto.TimeFormatTypeDto.unixfloatmutc:
                     return TimeFormatType.unixfloatmutc;
                 default:
                     return TimeFormatType.y;
@@ -543,17 +543,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// TimeZoneTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.TimeZoneTypeDto TimeZoneTypeToDto(this TimeZoneType timeZoneType)
+        public static FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto TimeZoneTypeToDto(this TimeZoneType timeZoneType)
         {
             // Only UTC and Shanghai are mapped. Any other zone is saved as UTC.
             switch (timeZoneType)
             {
                 case TimeZoneType.UTC:
-                    return Studio.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
+                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
                 case TimeZoneType.Shanghai:
-                    return Studio.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai;
+                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai;
                 default:
-                    return Studio.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
+                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
             }
         }
 
@@ -567,14 +567,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// TimeZoneType类型。
         /// </returns>
         public static TimeZoneType TimeZoneTypeFromDto(
-            this Studio.IotMqtt.TypeDto.TimeZoneTypeDto timeZoneTypeDto)
+            this FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto timeZoneTypeDto)
         {
             // An unknown DTO zone loads as UTC.
             switch (timeZoneTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.TimeZoneTypeDto.UTC:
+                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC:
                     return TimeZoneType.UTC;
-                case Studio.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai:
+                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai:
                     return TimeZoneType.Shanghai;
                 default:
                     return TimeZoneType.UTC;
@@ -589,17 +589,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// FunctionTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.FunctionTypeDto FunctionTypeToDto(this FunctionType functionType)
+        public static FenviDor.IotMqtt.TypeDto.FunctionTypeDto FunctionTypeToDto(this FunctionType functionType)
         {
             // Values other than Publishmonitorin and WriteMonitorin are saved as Publishmonitorin.
             switch (functionType)
             {
                 case FunctionType.Publishmonitorin:
-                    return Studio.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
                 case FunctionType.WriteMonitorin:
-                    return Studio.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin;
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin;
                 default:
-                    return Studio.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
             }
         }
 
@@ -613,14 +613,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// FunctionType类型。
         /// </returns>
         public static FunctionType FunctionTypeFromDto(
-            this Studio.IotMqtt.TypeDto.FunctionTypeDto functionTypeDto)
+            this FenviDor.IotMqtt.TypeDto.FunctionTypeDto functionTypeDto)
         {
             // An unknown DTO value loads as Publishmonitorin, matching the save direction.
             switch (functionTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin:
+                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin:
                     return FunctionType.Publishmonitorin;
-                case Studio.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin:
+                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin:
                     return FunctionType.WriteMonitorin;
                 default:
                     return FunctionType.Publishmonitorin;
@@ -726,17 +726,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// <returns>
         /// MonitorInternalTypeDto类型。
         /// </returns>
-        public static Studio.IotMqtt.TypeDto.MonitorInternalTypeDto MonitorInternalTypeToDto(this MonitorInternalType monitorInternalType)
+        public static FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto MonitorInternalTypeToDto(this MonitorInternalType monitorInternalType)
         {
             // Values other than Monitor and Internal are saved as Monitor.
             switch (monitorInternalType)
             {
                 case MonitorInternalType.Monitor:
-                    return Studio.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
                 case MonitorInternalType.Internal:
-                    return Studio.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal;
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal;
                 default:
-                    return Studio.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
             }
         }
 
@@ -750,15 +750,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
         /// MonitorInternalType类型。
         /// </returns>
         public static MonitorInternalType MonitorInternalTypeFromDto(
-            this Studio.IotMqtt.TypeDto.MonitorInternalTypeDto monitorInternalTypeDto)
+            this FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto monitorInternalTypeDto)
         {
             // An unknown DTO value loads as Monitor, so a bad stored value still gives a valid
             // variable source.
             switch (monitorInternalTypeDto)
             {
-                case Studio.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor:
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor:
                     return MonitorInternalType.Monitor;
-                case Studio.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal:
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal:
                     return MonitorInternalType.Internal;
                 default:
                     return MonitorInternalType.Monitor;

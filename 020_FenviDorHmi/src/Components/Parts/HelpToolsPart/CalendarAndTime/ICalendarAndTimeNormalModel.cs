@@ -1,4 +1,3 @@
-using FenviDor.Shell.Components.Scripts.HelpToolsPart.CalendarAndTime;
 
 namespace FenviDor.Hmi.Components.Parts.HelpToolsPart.CalendarAndTime {
     /// <summary>

@@ -1,6 +1,5 @@
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Graphicses.Trend;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.Normal

@@ -4,7 +4,7 @@ using FenviDor.Hmi.Address;
 
 namespace FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartChannel {
 	using System;
-	using Studio.Components.Parts.TrendChartPart;
+	using FenviDor.Components.Parts.TrendChartPart;
 
 	/// <summary>
 	/// Channels grouped by data source, with an optional hidden register address.

@@ -15,7 +15,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
     /// Edit dialog for one named JSON message template; Ok saves it through IotMqttDAL, Preview
     /// fills sample values.
     /// </summary>
-    public class CombinationTypeViewModel : Studio.View.ScreenBase<CombinationTypeInfo>
+    public class CombinationTypeViewModel : FenviDor.View.ScreenBase<CombinationTypeInfo>
     {
         string configDescription;
         public string ConfigDescription

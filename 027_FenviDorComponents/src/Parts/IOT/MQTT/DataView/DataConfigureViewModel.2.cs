@@ -5,7 +5,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
     using Torvoto.Services;
     using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
     using FenviDor.DAL;
-    using FenviDor.Dtos;
     using FenviDor.Models.HMI;
     using FenviDor.View;
     using ICSharpCode.Core;

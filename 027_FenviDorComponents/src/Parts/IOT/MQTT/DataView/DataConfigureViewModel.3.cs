@@ -10,7 +10,7 @@ using FenviDor.Components.Parts.IOT.MQTT.Common;
 
 namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 {
-    public partial class DataConfigureViewModel : Studio.View.ScreenBase<DataConfigureInfo>, Torvoto.Services.IHandle<Studio.Components.Parts.IOT.MQTT.DataConfig.IotPublishMessage>
+    public partial class DataConfigureViewModel : FenviDor.View.ScreenBase<DataConfigureInfo>, Torvoto.Services.IHandle<FenviDor.Components.Parts.IOT.MQTT.DataConfig.IotPublishMessage>
     {
         /// <summary>
         /// Handles changes inside child objects of the model. It refreshes the button states and

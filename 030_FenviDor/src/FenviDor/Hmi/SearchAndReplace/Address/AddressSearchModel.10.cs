@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 // Sub-addresses decide only when main addresses tie, e.g. 10.3 to 10.1 fails.
                 if (diff < 0 || (hasSubAddr && diff == 0 && diff2 < 0))
                 {
-                    String num = Studio.Services.Fs.StringParser.Parse("${res:AddressSearcher.LeftValueMustNotGreaterThanRightValue}");
+                    String num = FenviDor.Services.Fs.StringParser.Parse("${res:AddressSearcher.LeftValueMustNotGreaterThanRightValue}");
                     o.AddErrorResult(num);
                 }
             }

@@ -16,7 +16,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         /// <summary>
         /// 文本。
         /// </summary>
-        private Studio.Hmi.Components.Text.IReadonlyText _text;
+        private FenviDor.Hmi.Components.Text.IReadonlyText _text;
 
         /// <summary>
         /// 文本。

@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         public abstract void RefreshSize();
 
         [NotNull]
-        public Studio.Hmi.Components.IComponentSizeLimt SizeLimt
+        public FenviDor.Hmi.Components.IComponentSizeLimt SizeLimt
         {
             get { return _sizeLimt; }
             protected set

@@ -28,9 +28,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             TimeFormat timeFormat = (TimeFormat)values[3];
             bool isDisplayLanguage = (bool)values[4];
             int displayLanguage = (int)values[5];
-            Studio.HMI.LocalizedLanguageTextCollection alertExampleText = (Studio.HMI.LocalizedLanguageTextCollection)values[6];
+            FenviDor.HMI.LocalizedLanguageTextCollection alertExampleText = (FenviDor.HMI.LocalizedLanguageTextCollection)values[6];
             Guid alertId = (Guid)values[7];
-            Studio.HMI.LocalizedLanguageTextCollection eventExampleText = (Studio.HMI.LocalizedLanguageTextCollection)values[8];
+            FenviDor.HMI.LocalizedLanguageTextCollection eventExampleText = (FenviDor.HMI.LocalizedLanguageTextCollection)values[8];
             Guid eventId = (Guid)values[9];
 
             // Both texts are looked up on every call, even when the selected column shows neither
@@ -149,13 +149,13 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
         /// id; otherwise it comes from the passed collection. Returns empty when the item or the
         /// language entry is not found.
         /// </summary>
-        private static object GetText(bool isDisplayLanguage, Studio.HMI.LocalizedLanguageTextCollection alert, int displayLanguage, Guid eventId)
+        private static object GetText(bool isDisplayLanguage, FenviDor.HMI.LocalizedLanguageTextCollection alert, int displayLanguage, Guid eventId)
         {
             string text = string.Empty;
 
             if (!isDisplayLanguage)
             {
-                var item = Torvoto.Core.AppService.Invoke<Studio.HMI.TextItemInfo>("HMI.GetTextItemInfoById", eventId);
+                var item = Torvoto.Core.AppService.Invoke<FenviDor.HMI.TextItemInfo>("HMI.GetTextItemInfoById", eventId);
                 if (item != null)
                 {
                     // Only the first text status is read; the entry must match displayLanguage by

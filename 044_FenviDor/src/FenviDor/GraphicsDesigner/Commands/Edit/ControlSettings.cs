@@ -1,5 +1,4 @@
 using Torvoto.Core;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesigner.Presentation.ViewSelector;
 using FenviDor.Models.Presentation;
 using ICSharpCode.WpfDesign;

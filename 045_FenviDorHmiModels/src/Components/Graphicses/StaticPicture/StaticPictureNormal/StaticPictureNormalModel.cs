@@ -2,7 +2,6 @@ using System.IO;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;

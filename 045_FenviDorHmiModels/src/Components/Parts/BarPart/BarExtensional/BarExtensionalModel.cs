@@ -302,7 +302,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarExtensional
             {
                 if (barExtensionalInfoDto.TopBound == null)
                 {
-                    barExtensionalInfoDto.TopBound = new Studio.Models.HMI.DataInfoDto();
+                    barExtensionalInfoDto.TopBound = new FenviDor.Models.HMI.DataInfoDto();
                 }
 
                 TopBound.Save(barExtensionalInfoDto.TopBound);
@@ -312,7 +312,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarExtensional
             {
                 if (barExtensionalInfoDto.BottomBound == null)
                 {
-                    barExtensionalInfoDto.BottomBound = new Studio.Models.HMI.DataInfoDto();
+                    barExtensionalInfoDto.BottomBound = new FenviDor.Models.HMI.DataInfoDto();
                 }
 
                 BottomBound.Save(barExtensionalInfoDto.BottomBound);
@@ -330,7 +330,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarExtensional
             {
                 if (barExtensionalInfoDto.BlockValue == null)
                 {
-                    barExtensionalInfoDto.BlockValue = new Studio.Models.HMI.DataInfoDto();
+                    barExtensionalInfoDto.BlockValue = new FenviDor.Models.HMI.DataInfoDto();
                 }
 
                 BlockValue.Save(barExtensionalInfoDto.BlockValue);
@@ -340,7 +340,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarExtensional
             {
                 if (barExtensionalInfoDto.BlockErrorValue == null)
                 {
-                    barExtensionalInfoDto.BlockErrorValue = new Studio.Models.HMI.DataInfoDto();
+                    barExtensionalInfoDto.BlockErrorValue = new FenviDor.Models.HMI.DataInfoDto();
                 }
 
                 BlockErrorValue.Save(barExtensionalInfoDto.BlockErrorValue);

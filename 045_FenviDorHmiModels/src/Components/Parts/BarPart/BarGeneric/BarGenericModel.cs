@@ -145,7 +145,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             {
                 // This writes into the caller's transfer object, so the object passed in is
                 // changed by loading.
-                barGenericInfoDto.OriginVariable = Studio.Models.HMI.NumberInfoDto.Default();
+                barGenericInfoDto.OriginVariable = FenviDor.Models.HMI.NumberInfoDto.Default();
 
                 if(barGenericInfoDto.BarType == BarTypeDto.Sector)
                 {
@@ -222,7 +222,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             {
                 if (barGenericInfoDto.ReadAddress == null)
                 {
-                    barGenericInfoDto.ReadAddress = new Studio.Models.HMI.AddressInfoDto();
+                    barGenericInfoDto.ReadAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 ReadAddress.Save(barGenericInfoDto.ReadAddress);
@@ -232,7 +232,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             {
                 if (barGenericInfoDto.Minimun == null)
                 {
-                    barGenericInfoDto.Minimun = new Studio.Models.HMI.NumberInfoDto();
+                    barGenericInfoDto.Minimun = new FenviDor.Models.HMI.NumberInfoDto();
                 }
 
                 Minimun.Save(barGenericInfoDto.Minimun);
@@ -242,7 +242,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             {
                 if (barGenericInfoDto.Maximun == null)
                 {
-                    barGenericInfoDto.Maximun = new Studio.Models.HMI.NumberInfoDto();
+                    barGenericInfoDto.Maximun = new FenviDor.Models.HMI.NumberInfoDto();
                 }
 
                 Maximun.Save(barGenericInfoDto.Maximun);
@@ -252,7 +252,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             {
                 if(barGenericInfoDto.OriginVariable == null)
                 {
-                    barGenericInfoDto.OriginVariable = new Studio.Models.HMI.NumberInfoDto();
+                    barGenericInfoDto.OriginVariable = new FenviDor.Models.HMI.NumberInfoDto();
                 }
 
                 OriginVariable.Save(barGenericInfoDto.OriginVariable);

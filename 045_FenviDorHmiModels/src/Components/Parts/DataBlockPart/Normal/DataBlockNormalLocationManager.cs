@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal
         /// <param name="getData">Sets ready-to-query data after querying.</param>
         /// <returns>If can reach data, returns true, otherwise returns false.</returns>
         /// <exception cref="System.ArgumentNullException">locatingContext is null.</exception>
-        /// <exception cref="Studio.Locating.NotRecognizedLocationFrameException">Not recognized location frame.</exception>
+        /// <exception cref="FenviDor.Locating.NotRecognizedLocationFrameException">Not recognized location frame.</exception>
         protected override bool GetDataCore([Annotations.NotNull] LocatingContext locatingContext, Action<object> getData = null)
         {
             if (locatingContext == null)

@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTime
         /// A non-empty UniqueId limits the search to one widget: a different id gives an empty
         /// result.
         /// </summary>
-        public IEnumerable<AddressSearchResult> FindAddress(AddressSearchOptions options, Studio.Locating.Location parentLocation, Guid? UniqueId)
+        public IEnumerable<AddressSearchResult> FindAddress(AddressSearchOptions options, FenviDor.Locating.Location parentLocation, Guid? UniqueId)
         {
             bool filter = false;
             var addresses = new List<AddressSearchResult>();

@@ -162,14 +162,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.ExportPDFInfo == null)
                 {
-                    historyDataQueryInfoDto.ExportPDFInfo = new Studio.Components.Parts.ExportPDFInfoDto()
+                    historyDataQueryInfoDto.ExportPDFInfo = new FenviDor.Components.Parts.ExportPDFInfoDto()
                     {
                         TriggerRegisterAddressPDF = AddressInfoDto.GetBitAddress(),
                         RegisterLocationAddressPDF = AddressInfoDto.GetWordAddress(),
                         SubDirectoryPDF = "PDF_EVENT",
-                        CustomFileNameAddressPDF = new Studio.Models.HMI.AddressInfoDto()
+                        CustomFileNameAddressPDF = new FenviDor.Models.HMI.AddressInfoDto()
                         {
-                            DataType = Studio.Models.HMI.DataTypeDto.ASCII,
+                            DataType = FenviDor.Models.HMI.DataTypeDto.ASCII,
                             DataTypeIsVisible = false,
                             WordCount = 16
                         },
@@ -248,7 +248,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
                 // to write into.
                 if (historyDataQueryInfoDto.RegisterAddress == null)
                 {
-                    historyDataQueryInfoDto.RegisterAddress = new Studio.Models.HMI.AddressInfoDto();
+                    historyDataQueryInfoDto.RegisterAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 RegisterAddress.Save(historyDataQueryInfoDto.RegisterAddress);
@@ -258,7 +258,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.SearchTriggerAddress == null)
                 {
-                    historyDataQueryInfoDto.SearchTriggerAddress = new Studio.Models.HMI.AddressInfoDto();
+                    historyDataQueryInfoDto.SearchTriggerAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 SearchTriggerAddress.Save(historyDataQueryInfoDto.SearchTriggerAddress);
@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.SearchRegisterAddress == null)
                 {
-                    historyDataQueryInfoDto.SearchRegisterAddress = new Studio.Models.HMI.AddressInfoDto();
+                    historyDataQueryInfoDto.SearchRegisterAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 SearchRegisterAddress.Save(historyDataQueryInfoDto.SearchRegisterAddress);
@@ -278,7 +278,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.SearchChannelAddress == null)
                 {
-                    historyDataQueryInfoDto.SearchChannelAddress = new Studio.Models.HMI.AddressInfoDto();
+                    historyDataQueryInfoDto.SearchChannelAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 SearchChannelAddress.Save(historyDataQueryInfoDto.SearchChannelAddress);
@@ -288,7 +288,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.ExportCSVInfo == null)
                 {
-                    historyDataQueryInfoDto.ExportCSVInfo = new Studio.Components.Parts.ExportCSVInfoDto();
+                    historyDataQueryInfoDto.ExportCSVInfo = new FenviDor.Components.Parts.ExportCSVInfoDto();
                 }
 
                 ExportCSVInfo.Save(historyDataQueryInfoDto.ExportCSVInfo);
@@ -298,7 +298,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 if (historyDataQueryInfoDto.ExportPDFInfo == null)
                 {
-                    historyDataQueryInfoDto.ExportPDFInfo = new Studio.Components.Parts.ExportPDFInfoDto();
+                    historyDataQueryInfoDto.ExportPDFInfo = new FenviDor.Components.Parts.ExportPDFInfoDto();
                 }
 
                 ExportPDFInfo.Save(historyDataQueryInfoDto.ExportPDFInfo);

@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit
         /// <param name="parentLocation">构件模型于界面中层级信息</param>
         /// <param name="filter"></param>
         /// <returns></returns>
-        protected override IEnumerable<AddressSearchResult> FindAddressesCore(Studio.Locating.Location parentLocation, Func<IAddress, bool> filter)
+        protected override IEnumerable<AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<IAddress, bool> filter)
         {
             var ret = new List<AddressSearchResult>();
             // Results are located under the Address frame, matching the path
@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit
         /// 替换地址
         /// </summary>
         /// <returns>替换后的地址</returns>
-        protected override IAddress ReplaceAddressCore(Studio.Hmi.Locating.LocatingContext locatingContext, AddressReplaceOptions options)
+        protected override IAddress ReplaceAddressCore(FenviDor.Hmi.Locating.LocatingContext locatingContext, AddressReplaceOptions options)
         {
             // The address to replace is resolved from the locating context with the same rules
             // used for locating.

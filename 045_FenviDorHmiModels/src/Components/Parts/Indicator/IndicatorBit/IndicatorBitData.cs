@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Torvoto;
 using FenviDor.Components.Parts.Indicator;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
@@ -21,7 +20,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit
     /// 位指示构件
     /// </summary>
     [Serializable]
-    public class IndicatorBitData : ReversableBusinessBase<IndicatorBitData>, Studio.Hmi.Components.Parts.SwitchPart.IndicatorProperty.IIndicatorBit
+    public class IndicatorBitData : ReversableBusinessBase<IndicatorBitData>, FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty.IIndicatorBit
     {
         /// <summary>
         /// 否是负逻辑
@@ -73,7 +72,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit
         /// <summary>
         /// 所指示的地址
         /// </summary>
-        INewAddress Studio.Hmi.Components.Parts.SwitchPart.IndicatorProperty.IIndicatorBit.Address
+        INewAddress FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty.IIndicatorBit.Address
         {
             get { return Address; }
         }

@@ -6,7 +6,6 @@ using Csla.Core;
 using Torvoto;
 using FenviDor;
 using FenviDor.Components.Parts.Indicator;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Device;

@@ -163,7 +163,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 // A configuration without registers gives a null RegisterId rather than an error.
                 var localConfig = localDevice.GetConfiguration() as IHasRegisters;
                 var systemRegister =
-                    localConfig?.GetRegisters(Studio.Hmi.Address.AddressType.InternalOut)
+                    localConfig?.GetRegisters(FenviDor.Hmi.Address.AddressType.InternalOut)
                         .FirstOrDefault();
                 newAddressDto.Raw.RegisterId = systemRegister?.RegisterId;
             }

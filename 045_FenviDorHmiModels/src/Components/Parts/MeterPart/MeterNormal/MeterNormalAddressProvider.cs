@@ -33,21 +33,21 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
         {
             List<IWritableAddress> result = new List<IWritableAddress>();
             result.Add(_model.ReadAddress);
-            if (_model.MinValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+            if (_model.MinValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
             {
                 result.Add(_model.MinVariablesValue);
             }
-            if (_model.MaxValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+            if (_model.MaxValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
             {
                 result.Add(_model.MaxVariablesValue);
             }
             if (_model.DisplayRangeOfScale)
             {
-                if (_model.LowerValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_model.LowerValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     result.Add(_model.LowerVariablesValue);
                 }
-                if (_model.UpperValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_model.UpperValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     result.Add(_model.UpperVariablesValue);
                 }
@@ -65,13 +65,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
             result.AddRange(_model.ReadAddress.FindAddress(
                 parentLocation.AppendNew(MeterNormalLocationTable.ReadAddress),
                 filter));
-            if (_model.MinValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+            if (_model.MinValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
             {
                 result.AddRange(_model.MinVariablesValue.FindAddress(
                         parentLocation.AppendNew(MeterNormalLocationTable.MinVariablesValue),
                         filter));
             }
-            if (_model.MaxValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+            if (_model.MaxValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
             {
                 result.AddRange(_model.MaxVariablesValue.FindAddress(
                         parentLocation.AppendNew(MeterNormalLocationTable.MaxVariablesValue),
@@ -79,13 +79,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
             }
             if (_model.DisplayRangeOfScale)
             {
-                if (_model.LowerValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_model.LowerValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     result.AddRange(_model.LowerVariablesValue.FindAddress(
                        parentLocation.AppendNew(MeterNormalLocationTable.LowerVariablesValue),
                        filter));
                 }
-                if (_model.UpperValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_model.UpperValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     result.AddRange(_model.UpperVariablesValue.FindAddress(
                       parentLocation.AppendNew(MeterNormalLocationTable.UpperVariablesValue),

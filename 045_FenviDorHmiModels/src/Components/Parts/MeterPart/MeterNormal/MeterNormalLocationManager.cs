@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
                 // variable. Otherwise the location resolves to nothing and false is returned.
                 if (_meterNormalModel.DisplayRangeOfScale)
                 {
-                    if (_meterNormalModel.LowerValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                    if (_meterNormalModel.LowerValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                     {
                         if (locatingContext.HasFrame == false)
                         {
@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
             {
                 // Max resolves only while the maximum is a variable value. A constant maximum
                 // makes the location invalid.
-                if (_meterNormalModel.MaxValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_meterNormalModel.MaxValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     if (locatingContext.HasFrame == false)
                     {
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
 
             else if (frame == MeterNormalLocationTable.MinVariablesValue)
             {
-                if (_meterNormalModel.MinValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                if (_meterNormalModel.MinValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                 {
                     if (locatingContext.HasFrame == false)
                     {
@@ -108,7 +108,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
                 // Upper has the same two conditions as lower.
                 if (_meterNormalModel.DisplayRangeOfScale)
                 {
-                    if (_meterNormalModel.UpperValue == Studio.GraphicsDesigner.Presentation.Shapes.ValuesType.VariablesValue)
+                    if (_meterNormalModel.UpperValue == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables)
                     {
                         if (locatingContext.HasFrame == false)
                         {

@@ -464,7 +464,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
                 // existing one is overwritten in place.
                 if (numericCharNumberFormatPropertyInfoDto.MinValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.MinValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.MinValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.MinValueVariable.Save(numericCharNumberFormatPropertyInfoDto.MinValueVariable);
@@ -474,7 +474,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.MaxValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.MaxValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.MaxValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.MaxValueVariable.Save(numericCharNumberFormatPropertyInfoDto.MaxValueVariable);
@@ -498,7 +498,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.ProportionMinValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.ProportionMinValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.ProportionMinValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.ProportionMinValueVariable.Save(numericCharNumberFormatPropertyInfoDto.ProportionMinValueVariable);
@@ -508,7 +508,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.ProportionMaxValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.ProportionMaxValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.ProportionMaxValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.ProportionMaxValueVariable.Save(numericCharNumberFormatPropertyInfoDto.ProportionMaxValueVariable);
@@ -522,7 +522,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.ZoomValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.ZoomValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.ZoomValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.ZoomValueVariable.Save(numericCharNumberFormatPropertyInfoDto.ZoomValueVariable);
@@ -532,7 +532,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.OffsetValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.OffsetValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.OffsetValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.OffsetValueVariable.Save(numericCharNumberFormatPropertyInfoDto.OffsetValueVariable);
@@ -545,7 +545,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             {
                 if (numericCharNumberFormatPropertyInfoDto.LogicValueVariable == null)
                 {
-                    numericCharNumberFormatPropertyInfoDto.LogicValueVariable = new Studio.Models.HMI.AddressInfoDto();
+                    numericCharNumberFormatPropertyInfoDto.LogicValueVariable = new FenviDor.Models.HMI.AddressInfoDto();
                 }
 
                 this.LogicValueVariable.Save(numericCharNumberFormatPropertyInfoDto.LogicValueVariable);

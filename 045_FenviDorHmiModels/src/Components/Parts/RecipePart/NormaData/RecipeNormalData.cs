@@ -90,14 +90,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
         /// </summary>
         public RecipeNormalData()
         {
-            BrowseMode = new BrowseModeData(Studio.Components.Common.BrowseMode.BrowseModeDto.Default());
-            KeyBoardConfig = new KeyboardConfigData(new Studio.Components.Common.KeyBoardSetting.KeyBoardConfigDto
+            BrowseMode = new BrowseModeData(FenviDor.Components.Common.BrowseMode.BrowseModeDto.Default());
+            KeyBoardConfig = new KeyboardConfigData(new FenviDor.Components.Common.KeyBoardSetting.KeyBoardConfigDto
             {
-                KeyBoardSetting = new Studio.Components.Common.KeyBoardSetting.KeyBoardSettingDto(),
-                KeyMode = Studio.Components.Parts.NumericCharPart.KeyModeDto.All
+                KeyBoardSetting = new FenviDor.Components.Common.KeyBoardSetting.KeyBoardSettingDto(),
+                KeyMode = FenviDor.Components.Parts.NumericCharPart.KeyModeDto.All
             });
-            ShowDataConfig = new ShowModelData(new Studio.Components.Common.BrowseMode.ShowModelDataDto());
-            DataSourceAddress = new AddressData(new AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Constant });
+            ShowDataConfig = new ShowModelData(new FenviDor.Components.Common.BrowseMode.ShowModelDataDto());
+            DataSourceAddress = new AddressData(new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Constant });
             // Stored as a string, so SaveTo writes out the enum's name, "Collapsed".
             CheckbokVisible = Visibility.Collapsed.ToString();
             IsEnterAddress = false;
@@ -107,7 +107,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
         /// Loads from a saved DTO. Throws if the DTO is null, while child DTOs are passed on
         /// unchecked, apart from the data-source address.
         /// </summary>
-        public RecipeNormalData([NotNull] Studio.Components.Parts.RecipePart.RecipeNormalDto dto)
+        public RecipeNormalData([NotNull] FenviDor.Components.Parts.RecipePart.RecipeNormalDto dto)
         {
             if (dto == null)
             {
@@ -126,7 +126,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
                 // DTO.
                 if (dto.DataSourceAddress == null)
                 {
-                    dto.DataSourceAddress = new AddressDto() { AddressType = Studio.Models.HMI.AddressTypeDto.Constant };
+                    dto.DataSourceAddress = new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Constant };
                 }
                 DataSourceAddress = new AddressData(dto.DataSourceAddress);
                 CheckbokVisible = dto.CheckbokVisible;
@@ -138,9 +138,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
         /// Builds a new DTO from the current values. Each child must be non-null here, because
         /// SaveTo is called on each one.
         /// </summary>
-        public Studio.Components.Parts.RecipePart.RecipeNormalDto SaveTo()
+        public FenviDor.Components.Parts.RecipePart.RecipeNormalDto SaveTo()
         {
-            return new Studio.Components.Parts.RecipePart.RecipeNormalDto
+            return new FenviDor.Components.Parts.RecipePart.RecipeNormalDto
             {
                 BrowseMode = BrowseMode.SaveTo(),
                 KeyBoardConfig = KeyBoardConfig.SaveTo(),

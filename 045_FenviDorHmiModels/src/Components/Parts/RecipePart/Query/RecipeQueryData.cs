@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.Query
         /// Loads from a DTO, which must not be null. The child DTOs are passed to the child
         /// constructors as they are.
         /// </summary>
-        public RecipeQueryData([NotNull] Studio.Components.Parts.RecipePart.RecipeQueryDto dto)
+        public RecipeQueryData([NotNull] FenviDor.Components.Parts.RecipePart.RecipeQueryDto dto)
         {
             if (dto == null)
             {
@@ -98,9 +98,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.Query
         /// <summary>
         /// Writes each child back into a new DTO. Every child must be non-null.
         /// </summary>
-        public Studio.Components.Parts.RecipePart.RecipeQueryDto SaveTo()
+        public FenviDor.Components.Parts.RecipePart.RecipeQueryDto SaveTo()
         {
-            return new Studio.Components.Parts.RecipePart.RecipeQueryDto
+            return new FenviDor.Components.Parts.RecipePart.RecipeQueryDto
             {
                 GuiQuery = GuiQuery.SaveTo(),
                 GuiExport = GuiExport.SaveTo(),

@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
             {
                 if (switchChangeBitInfoDto.TagHorizontalPosition == null)
                 {
-                    switchChangeBitInfoDto.TagHorizontalPosition = new Studio.Components.Parts.SwitchPart.TagHorizontalPositionInfoDto();
+                    switchChangeBitInfoDto.TagHorizontalPosition = new FenviDor.Components.Parts.SwitchPart.TagHorizontalPositionInfoDto();
                 }
                 TagHorizontalPosition.Save(switchChangeBitInfoDto.TagHorizontalPosition);
             }
@@ -277,7 +277,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
             {
                 if (switchChangeBitInfoDto.TagVerticalPosition == null)
                 {
-                    switchChangeBitInfoDto.TagVerticalPosition = new Studio.Components.Parts.SwitchPart.TagVerticalPositionInfoDto();
+                    switchChangeBitInfoDto.TagVerticalPosition = new FenviDor.Components.Parts.SwitchPart.TagVerticalPositionInfoDto();
                 }
                 TagVerticalPosition.Save(switchChangeBitInfoDto.TagVerticalPosition);
             }

@@ -144,7 +144,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal
             {
                 if (switchChangeNormalInfoDto.ReadWordAddress == null)
                 {
-                    switchChangeNormalInfoDto.ReadWordAddress = new Studio.Models.HMI.AddressInfoDto();
+                    switchChangeNormalInfoDto.ReadWordAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 ReadWordAddress.Save(switchChangeNormalInfoDto.ReadWordAddress);
             }
@@ -152,7 +152,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal
             {
                 if (switchChangeNormalInfoDto.WriteWordAddress == null)
                 {
-                    switchChangeNormalInfoDto.WriteWordAddress = new Studio.Models.HMI.AddressInfoDto();
+                    switchChangeNormalInfoDto.WriteWordAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 WriteWordAddress.Save(switchChangeNormalInfoDto.WriteWordAddress);
             }
@@ -160,7 +160,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal
             {
                 if (switchChangeNormalInfoDto.ReadBitAddress == null)
                 {
-                    switchChangeNormalInfoDto.ReadBitAddress = new Studio.Models.HMI.AddressInfoDto();
+                    switchChangeNormalInfoDto.ReadBitAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 ReadBitAddress.Save(switchChangeNormalInfoDto.ReadBitAddress);
             }
@@ -168,7 +168,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal
             {
                 if (switchChangeNormalInfoDto.WriteBitAddress == null)
                 {
-                    switchChangeNormalInfoDto.WriteBitAddress = new Studio.Models.HMI.AddressInfoDto();
+                    switchChangeNormalInfoDto.WriteBitAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 WriteBitAddress.Save(switchChangeNormalInfoDto.WriteBitAddress);
             }

@@ -251,7 +251,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             {
                 if (switchChangeWordInfoDto.ErrorAddress == null)
                 {
-                    switchChangeWordInfoDto.ErrorAddress = new Studio.Models.HMI.AddressInfoDto();
+                    switchChangeWordInfoDto.ErrorAddress = new FenviDor.Models.HMI.AddressInfoDto();
                 }
                 ErrorAddress.Save(switchChangeWordInfoDto.ErrorAddress);
             }
@@ -259,7 +259,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             {
                 if (switchChangeWordInfoDto.FontInfo == null)
                 {
-                    switchChangeWordInfoDto.FontInfo = new Studio.Models.HMI.FontInfoDto();
+                    switchChangeWordInfoDto.FontInfo = new FenviDor.Models.HMI.FontInfoDto();
                 }
                 FontInfo.Save(switchChangeWordInfoDto.FontInfo);
             }
@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             {
                 if (switchChangeWordInfoDto.TagHorizontalPosition == null)
                 {
-                    switchChangeWordInfoDto.TagHorizontalPosition = new Studio.Components.Parts.SwitchPart.TagHorizontalPositionInfoDto();
+                    switchChangeWordInfoDto.TagHorizontalPosition = new FenviDor.Components.Parts.SwitchPart.TagHorizontalPositionInfoDto();
                 }
                 TagHorizontalPosition.Save(switchChangeWordInfoDto.TagHorizontalPosition);
             }
@@ -276,7 +276,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             {
                 if (switchChangeWordInfoDto.TagVerticalPosition == null)
                 {
-                    switchChangeWordInfoDto.TagVerticalPosition = new Studio.Components.Parts.SwitchPart.TagVerticalPositionInfoDto();
+                    switchChangeWordInfoDto.TagVerticalPosition = new FenviDor.Components.Parts.SwitchPart.TagVerticalPositionInfoDto();
                 }
                 TagVerticalPosition.Save(switchChangeWordInfoDto.TagVerticalPosition);
             }

@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
         /// <param name="getData">
         ///     回调，用于在耗时的操作完成后获取到数据。
         /// </param>
-        protected override bool GetDataCore(Studio.Hmi.Locating.LocatingContext locatingContext, Action<object> getData = null)
+        protected override bool GetDataCore(FenviDor.Hmi.Locating.LocatingContext locatingContext, Action<object> getData = null)
         {
             if (locatingContext == null)
             {
@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
 
             // Exactly one frame is taken from the context. A recognized frame is accepted only
             // when it is the last one; any further frame falls through to the exception.
-            var frame = locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>();
+            var frame = locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>();
             // These two frames are the same ones the checker attaches to its errors, so every
             // error location it reports can be resolved here.
             if (frame == SwitchSettingsLocationTable.Keyboard)
@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
             }
             // Reached for an unknown frame and also for a known frame that is followed by more
             // frames.
-            throw new Studio.Locating.NotRecognizedLocationFrameException(frame);
+            throw new FenviDor.Locating.NotRecognizedLocationFrameException(frame);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
             var defaultLanguage= new TagStatusLanguageData()
             {
                 LanguageId = languageId,
-                FontStyleInfo = new NewFontWithFontStyleData(new Studio.Font.NewFontWithFontStyleDto())
+                FontStyleInfo = new NewFontWithFontStyleData(new FenviDor.Font.NewFontWithFontStyleDto())
                 {
                 
                 }

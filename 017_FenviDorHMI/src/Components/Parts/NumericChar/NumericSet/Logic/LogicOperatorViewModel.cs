@@ -134,14 +134,14 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
                 }
             }
             // Runs for both constants and addresses.
-            Model.LogicValue.DataTypeCase = Studio.Models.HMI.DataTypeCase.Unknown;
+            Model.LogicValue.DataTypeCase = FenviDor.Models.HMI.DataTypeCase.Unknown;
         }
 
         public Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Asynchronous.Error> errorCallback)
         {
             // Consumes one location frame. Only the LogicValue frame is forwarded to the operand
             // view, and any other frame completes at once.
-            if (locatingContext.Dequeue<Studio.Locating.IdentityLocationFrame>() == NumericCharNumericSetLocationTable.LogicValue)
+            if (locatingContext.Dequeue<FenviDor.Locating.IdentityLocationFrame>() == NumericCharNumericSetLocationTable.LogicValue)
             {
                 return LogicValueView.Locate(locatingContext, token, errorCallback);
             }

@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Ratio
         /// Appends RatioMaxValue or RatioMinValue to the parent location so a later replace can
         /// route back to the matching variable.
         /// </summary>
-        protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(Studio.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
+        protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
         {
             foreach (var item in new Common.Variable.VariableAddressProvider(_model.MaxValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioMaxValue), filter))
             {

@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Zoom
         /// Each result's location gets the GainValue or OffsetValue frame appended, which
         /// ZoomLocationManager later dequeues to find the same variable again.
         /// </summary>
-        protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(Studio.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
+        protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
         {
             foreach (var item in new Common.Variable.VariableAddressProvider(_model.GainValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.GainValue), filter))
             {

@@ -1,0 +1,16 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Model side of ScalePositionTypeDto; the converters map the two by member name.
+    /// </summary>
+    public enum ScalePositionType
+    {
+        Up,
+        Down,
+        Left,
+        Right,
+        Inside,
+        Outside,
+        Center
+    }
+}

@@ -1,0 +1,13 @@
+namespace FenviDor.GraphicsDesigner.Presentation.Shapes
+{
+    /// <summary>
+    /// Model side of ScaleTypeDto; the converters map the two by member name.
+    /// </summary>
+    public enum ScaleType
+    {
+        Horizontal,
+        Vertical,
+        Arc,
+        Circle
+    }
+}
