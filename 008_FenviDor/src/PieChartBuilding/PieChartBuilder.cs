@@ -303,15 +303,15 @@ namespace PieChartBuilding
                 BitHelper.SetBitOn(ref result._flag, 11);
                 result._frm = new TPen { _flag = 1, _width = 1, _c = ToDeviceColor(normalModel.BorderColor) };
             }
-            // One flag value is shared by all channels. Its low 3 bits are 2 for Channel and 1 for
-            // ActiveValue. Any other data type leaves them 0.
+            // One flag value is shared by all channels. Its low 3 bits are 2 for ReadPercentageAndCountData and 1 for
+            // ReadCountDataOfPercentage. Any other data type leaves them 0.
             uint pieChnPrmFlag = 0;
             switch (normalModel.PieChartDataType)
             {
-                case PieChartDataType.Channel:
+                case PieChartDataType.ReadPercentageAndCountData:
                     BitHelper.SetBits(ref pieChnPrmFlag, 0, 3, 2);
                     break;
-                case PieChartDataType.ActiveValue:
+                case PieChartDataType.ReadCountDataOfPercentage:
                     BitHelper.SetBits(ref pieChnPrmFlag, 0, 3, 1);
                     break;
             }

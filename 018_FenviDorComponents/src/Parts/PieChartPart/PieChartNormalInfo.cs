@@ -353,7 +353,7 @@ namespace FenviDor.Components.Parts.PieChartPart
             {
                 ChannelNum = 4;
                 SectorDirection = BarSectorDirection.Forward;
-                PieChartDataType = PieChartDataType.Ring;
+                PieChartDataType = PieChartDataType.OnlyReadPercentageData;
                 DataFontInfo = FontInfo.CreateAsChild();
                 // Font defaults are set on the child right after it is created, so the font is
                 // never left at its own defaults.
@@ -430,7 +430,7 @@ namespace FenviDor.Components.Parts.PieChartPart
                 if (pieChartNormalInfoDto.Version < 1 || pieChartNormalInfoDto.CommandOperationAddress == null)
                 {
                     CommandOperationAddress = AddressInfo.CreateAsChild();
-                    PercentageVisibility = pieChartNormalInfoDto.PieChartDataType == PieChartDataType.Ring
+                    PercentageVisibility = pieChartNormalInfoDto.PieChartDataType == PieChartDataType.OnlyReadPercentageData
                         ? Visibility.Visible.ToString() : Visibility.Collapsed.ToString();
                 }
                 else

@@ -184,7 +184,7 @@ namespace FenviDor.Components.Parts.PieChartPart
             Model.RegisterDesVisibility = Model.IsPresentationPercentageWrite ? Visibility.Visible.ToString() : Visibility.Collapsed.ToString();
             switch (Model.PieChartDataType)
             {
-                case FenviDor.GraphicsDesigner.Presentation.Shapes.PieChartDataType.Percentage:
+                case FenviDor.GraphicsDesigner.Presentation.Shapes.PieChartDataType.OnlyReadPercentageData:
                     Model.PercentageVisibility = Visibility.Visible.ToString();
                     break;
                 default:

@@ -251,7 +251,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
             };
 
             //百分比开关
-            dto.PercentageVisibility = (dto.PieChartDataType == PieChartDataType.PieChartDataPercentage) ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Collapsed.ToString();
+            dto.PercentageVisibility = (dto.PieChartDataType == PieChartDataType.OnlyReadPercentageData) ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Collapsed.ToString();
             //百分比往寄存器开关
             dto.RegisterDesVisibility = dto.PresentationPercentageWrite ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Collapsed.ToString();
 

@@ -21,7 +21,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         public bool UseIndicator { get; set; }
 
         /// <summary>
-        /// DisplayType picks which branch ToIndicator fills. Only RegisterLampMode and AutoLoopMode
+        /// DisplayType picks which branch ToIndicator fills. Only RegisterMode and AutoLoopMode
         /// produce a register control or an auto loop; any other value leaves both unset.
         /// </summary>
         [DataMember(Name = "DisplayType", EmitDefaultValue = false)]
@@ -112,7 +112,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // is set afterwards.
             switch (DisplayType)
             {
-                case IndicatorDisplayTypeDto.RegisterLampMode:
+                case IndicatorDisplayTypeDto.RegisterMode:
                     indicatorDto.Usage.AutoLoop = null;
                     indicatorDto.Usage.RegisterControl = new IndicatorRegisterControlDto
                     {
