@@ -9,7 +9,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Dtos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;

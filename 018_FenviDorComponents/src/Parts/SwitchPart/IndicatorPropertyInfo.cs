@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.Indicator;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
