@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.Contracts;
 using Torvoto.Annotations;
-using FenviDor.ViewModel;
 
 namespace FenviDor.Model
 {

@@ -10,7 +10,6 @@ namespace FenviDor.Components.Parts.MeterPart
     using Csla.Rules;
     using Csla.Rules.CommonRules;
 
-    using Torvoto.Csla.Validation;
     using Torvoto.Obdetor.Commons;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components.Parts.MeterPart;
