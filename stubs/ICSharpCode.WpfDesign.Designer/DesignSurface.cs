@@ -1,5 +1,5 @@
 // Stand-in for the IDE host's WPF designer (ICSharpCode.WpfDesign.Designer): the control that shows a design
-// context, with its zoom viewer.
+// context, with its zoom viewer and a background layer behind the designed elements.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,33 +7,43 @@ using System.Windows.Controls;
 
 namespace ICSharpCode.WpfDesign.Designer
 {
-    /// <summary>Shows the root of a design context inside a zoomable viewer.</summary>
+    /// <summary>Shows the root of a design context on a design panel, over a background layer, inside a zoom viewer.</summary>
     public class DesignSurface : ContentControl
     {
-        readonly ScrollViewer zoomControl = new ScrollViewer();
+        readonly ZoomScrollViewer zoomControl = new ZoomScrollViewer();
+        readonly Grid layers = new Grid();
+        readonly ContentControl backgroundLayer = new ContentControl();
+        DesignPanel designPanel;
         DesignContext designContext;
 
         public DesignSurface()
         {
+            layers.Children.Add(backgroundLayer);
+            zoomControl.Content = layers;
             Content = zoomControl;
         }
 
-        public ScrollViewer ZoomControl { get { return zoomControl; } }
+        public ZoomScrollViewer ZoomControl { get { return zoomControl; } }
+
+        /// <summary>Shown behind the designed elements.</summary>
+        public ContentControl BackgroundLayer { get { return backgroundLayer; } }
 
         public DesignContext DesignContext
         {
             get { return designContext; }
             set
             {
-                designContext = value;
-                if (value == null)
+                if (designPanel != null)
                 {
-                    zoomControl.Content = null;
-                    return;
+                    designPanel.Child = null;
+                    layers.Children.Remove(designPanel);
+                    designPanel = null;
                 }
-                var panel = new DesignPanel(value) { Child = value.RootItem == null ? null : value.RootItem.View };
-                value.Services.AddService(typeof(ObraFenPanel), panel);
-                zoomControl.Content = panel;
+                designContext = value;
+                if (value == null) return;
+                designPanel = new DesignPanel(value) { Child = value.RootItem == null ? null : value.RootItem.View };
+                value.Services.AddService(typeof(ObraFenPanel), designPanel);
+                layers.Children.Add(designPanel);
             }
         }
 
