@@ -48,11 +48,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
         public string Text { get; }
 
-        public int Length
-        {
-            get { return Text.Length; }
-        }
-
         public static implicit operator RichText(string text)
         {
             return text == null ? null : new RichText(text);

@@ -29,11 +29,6 @@ namespace ICSharpCode.AvalonEdit.Document
             }
         }
 
-        public int TextLength
-        {
-            get { return text.Length; }
-        }
-
         public int LineCount
         {
             get { return lineStarts.Count; }
@@ -93,11 +88,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public int Offset { get; }
 
         public int Length { get; }
-
-        public int EndOffset
-        {
-            get { return Offset + Length; }
-        }
     }
 
     public class UndoStack

@@ -26,11 +26,6 @@ namespace ICSharpCode.Core
             return normalizedPath;
         }
 
-        public bool IsRelative
-        {
-            get { return !Path.IsPathRooted(normalizedPath); }
-        }
-
         /// <summary>The folder that holds this path; null for a root.</summary>
         public DirectoryName GetParentDirectory()
         {
@@ -105,11 +100,6 @@ namespace ICSharpCode.Core
     public sealed class DirectoryName : PathName, IEquatable<DirectoryName>
     {
         public DirectoryName(string path) : base(path) { }
-
-        public static DirectoryName Create(string directoryName)
-        {
-            return string.IsNullOrEmpty(directoryName) ? null : new DirectoryName(directoryName);
-        }
 
         public FileName CombineFile(string fileName)
         {

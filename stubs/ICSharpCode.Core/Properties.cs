@@ -59,11 +59,6 @@ namespace ICSharpCode.Core
             }
         }
 
-        public void Remove(string key)
-        {
-            lock (values) values.Remove(key);
-        }
-
         internal XElement ToXml(string name)
         {
             var element = new XElement(name);

@@ -6,8 +6,6 @@ namespace ICSharpCode.SharpDevelop.Gui
 {
     public interface IOptionPanel
     {
-        object Owner { get; set; }
-
         object Control { get; }
 
         void LoadOptions();
@@ -17,8 +15,6 @@ namespace ICSharpCode.SharpDevelop.Gui
 
     public class OptionPanel : UserControl, IOptionPanel
     {
-        public virtual object Owner { get; set; }
-
         public virtual object Control
         {
             get { return this; }

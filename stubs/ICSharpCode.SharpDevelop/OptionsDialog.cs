@@ -11,8 +11,6 @@ namespace ICSharpCode.SharpDevelop
 {
     public interface IOptionPanelDescriptor
     {
-        string ID { get; }
-
         string Label { get; }
 
         IEnumerable<IOptionPanelDescriptor> ChildOptionPanelDescriptors { get; }

@@ -81,19 +81,13 @@ namespace ICSharpCode.SharpDevelop.Gui
         public virtual string TitleName
         {
             get { return titleName ?? (PrimaryFile == null ? null : PrimaryFile.FileName.GetFileName()); }
-            set
-            {
-                titleName = value;
-                TitleNameChanged?.Invoke(this, EventArgs.Empty);
-            }
+            set { titleName = value; }
         }
 
         public virtual bool IsDirty
         {
             get { return PrimaryFile != null && PrimaryFile.IsDirty; }
         }
-
-        public event EventHandler TitleNameChanged;
 
         public event EventHandler IsDirtyChanged;
 
@@ -102,14 +96,8 @@ namespace ICSharpCode.SharpDevelop.Gui
             IsDirtyChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        public bool IsDisposed { get; private set; }
-
-        public event EventHandler Disposed;
-
         public virtual void Dispose()
         {
-            IsDisposed = true;
-            Disposed?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -133,15 +121,6 @@ namespace ICSharpCode.SharpDevelop.Gui
         public virtual object InitiallyFocusedControl
         {
             get { return null; }
-        }
-
-        /// <summary>Shows this pad in the workbench.</summary>
-        public virtual void BringToFront()
-        {
-            var workbench = WorkbenchSingleton.Workbench;
-            var pad = workbench == null ? null : workbench.GetPad(GetType());
-            if (pad != null)
-                workbench.WorkbenchLayout.ActivatePad(pad);
         }
 
         public virtual void Dispose()
