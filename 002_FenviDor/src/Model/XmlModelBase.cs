@@ -1,10 +1,8 @@
 using System;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Torvoto;
 using System.Data.SQLite;
-using FenviDor.Dtos;
 
 namespace FenviDor.Model
 {

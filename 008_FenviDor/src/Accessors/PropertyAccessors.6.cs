@@ -10,7 +10,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Extensions;
 using FenviDor.Build.IotMqttBuilder;
 
-using FenviDor.Dtos;
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.IotMqtt.TypeDto;
@@ -22,7 +21,7 @@ using PublishModelClassType = FenviDor.IotMqtt.TypeDto.PublishModelClassTypeDto;
 using FenviDor.Hmi;
 using FenviDor.Models.Enums;
 using FenviDor.Project.Client.CommandBehavior;
-using Microsoft.Practices.Unity;
+using Unity;
 using FenviDor.ModuleFactoryInterface;
 using RackSizeType = FenviDor.Dtos.RackSizeType;
 using DataType = FenviDor.Hmi.DataType;

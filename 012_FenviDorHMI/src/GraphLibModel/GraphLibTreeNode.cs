@@ -5,7 +5,6 @@ using System.IO;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
 using FenviDor.Core.ProjectBrowser;
-using FenviDor.Dtos;
 using FenviDor.Hmi.Graphic.VectorGraphs;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.Graphic;
@@ -15,7 +14,7 @@ using FenviDor.Model;
 using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
-using Microsoft.Practices.Unity;
+using Unity;
 namespace FenviDor.HMI.GraphLibModel
 {
 	/// <summary>

@@ -7,13 +7,11 @@ namespace FenviDor.Components.Graphicses
     using System.Xml.Linq;
 
     using Csla;
-    using Csla.Validation;
 
     using Torvoto.Obdetor.Commons;
     using Torvoto.Obdetor.Commons.Windows;
     using FenviDor.ComponentExternalServices;
     using FenviDor.Components.Graphicses.Utils;
-    using FenviDor.Dtos;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner.Presentation;
     using FenviDor.GraphicsDesigner.Presentation.Media;

@@ -8,7 +8,6 @@ using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Extensions;
 using Torvoto.GraphicsDesign;
-using Torvoto.Reversible.Boxes;
 using FenviDor.Components;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
@@ -391,7 +390,7 @@ namespace FenviDor.Components.Graphicses
                 }
                 if (staticPictureNormalInfoDto.Rotate != null)
                 {
-                    Rotate = Studio.Components.GraphicsRotate.FetchAsChild(staticPictureNormalInfoDto.Rotate);
+                    Rotate = FenviDor.Components.GraphicsRotate.FetchAsChild(staticPictureNormalInfoDto.Rotate);
                 }
                 if (staticPictureNormalInfoDto.SizeZoom != null)
                 {

@@ -21,7 +21,6 @@ using FenviDor.Hmi.Components.Text;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Models.Formula;
-using Caliburn.Micro.Validation.Internal;
 using System.Windows;
 using AppService;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
@@ -1487,7 +1486,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             result.AddressReference = (address.IndexAddress == null || result.AddressReference == null) ? AddressInfo.CreateAsChild().Save<AddressInfoDto>(new AddressInfoDto()) : AddressToAddressInfoDto(address.IndexAddress);
             result.UseAddressReference = address.UseIndex;
             result.FomulaId = (address.Raw == null || address.Raw.FomulaId == null) ? Guid.Empty : address.Raw.FomulaId.Value;
-            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.Data : (Studio.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
+            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.Data : (FenviDor.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
             result.Version = 4;
             result.TagName = address.Raw == null ? "" : address.Raw.TagName; ;
             result.UseOffset = address.UseOffset;

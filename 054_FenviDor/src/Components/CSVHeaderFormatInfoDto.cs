@@ -1,13 +1,12 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Components.Parts.ConnectedDevices;
 
 namespace FenviDor.Components
 {
     /// <summary>
     /// CSV列标题信息
     /// </summary>
-    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CSVHeaderFormatInfoDto
     {
         /// <summary>

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Components.Parts.ConnectedDevices;
 
 namespace FenviDor.Components
 {
     /// <summary>
     /// CSV表头信息
     /// </summary>
-    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = XmlNamespaceConst.FsModelDefinition)]
+    [DataContract(Name = "CSVHeaderFormatInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CustomizeHeaderInfoDto
     {
         /// <summary>

@@ -1,14 +1,13 @@
 using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.ConnectionConfigDto;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {
     /// <summary>
     /// 输送配置绑定信息
     /// </summary>
-    [DataContract(Name = "ConfigBondInfoDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "ConfigBondInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class ConfigBondInfoDto
     {
         /// <summary>

@@ -2,14 +2,13 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {
     /// <summary>
     /// 配置连接
     /// </summary>
-    [DataContract(Name = "ConfigureConnectionDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "ConfigureConnectionDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class ConfigureConnectionDto : XmlFileModelBaseDto
     {
         /// <summary>

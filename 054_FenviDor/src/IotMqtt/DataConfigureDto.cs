@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {
     /// <summary>
     /// 数据配置
     /// </summary>
-    [DataContract(Name = "DataConfigureDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "DataConfigureDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class DataConfigureDto
     {
         /// <summary>

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt
 {
     /// <summary>
     /// mqtt
     /// </summary>
-    [DataContract(Name = "MqttConfigCenterDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MqttConfigCenterDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MqttConfigCenterDto
     {
         #region  Public 属性

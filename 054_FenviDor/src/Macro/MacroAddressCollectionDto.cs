@@ -1,12 +1,11 @@
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {
     /// <summary>
     /// Empty contract kept so the data contract name stays registered.
     /// </summary>
-    [DataContract(Name = "MacroAddressCollection", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "MacroAddressCollection", Namespace = DataContractConstants.Namespace)]
     public class MacroAddressCollectionDto
     {
     }

@@ -2,14 +2,13 @@ using System;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Models.HMI;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {
     /// <summary>
     /// 宏地址信息
     /// </summary>
-    [DataContract(Name = "MacroAddressInfo", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MacroAddressInfo", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroAddressInfoDto
     {
         /// <summary>

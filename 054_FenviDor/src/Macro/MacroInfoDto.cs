@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {
     /// <summary>
     /// 宏信息
     /// </summary>
-    [DataContract(Name = "MacroInfo", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MacroInfo", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroInfoDto : XmlFileModelBaseDto
     {
         /// <summary>

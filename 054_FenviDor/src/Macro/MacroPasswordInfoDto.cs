@@ -1,13 +1,12 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Macro
 {
     /// <summary>
     /// 宏编辑密码设置确信息
     /// </summary>
-    [DataContract(Name = "MacroPasswordInfoDto", Namespace = StudioNamespace.MacroPasswordSettingsModel), Serializable]
+    [DataContract(Name = "MacroPasswordInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MacroPasswordInfoDto
     {
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Csla;
 using Csla.Core;
-using Csla.Serialization;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
@@ -17,7 +16,6 @@ using FenviDor.Hmi.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.Core;
-using FenviDor.Dtos;
 
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {

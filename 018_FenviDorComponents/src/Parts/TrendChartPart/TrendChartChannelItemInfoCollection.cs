@@ -5,14 +5,13 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using System.Collections.Generic;
     using System.Reflection;
 
-    using Csla.Serialization;
 
     /// <summary>
     /// 趋势曲线通道列表类型。
     /// </summary>
     [Serializable]
     public class TrendChartChannelItemInfoCollection
-       : Studio.Model.XmlModelList<TrendChartChannelItemInfoCollection, TrendChartChannelItemInfo>
+       : FenviDor.Model.XmlModelList<TrendChartChannelItemInfoCollection, TrendChartChannelItemInfo>
     {
         #region Constructors and Destructors
 

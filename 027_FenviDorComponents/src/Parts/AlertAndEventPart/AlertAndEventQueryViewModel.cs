@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using ICSharpCode.WpfDesign.Designer.OutlineView;
-using ICSharpCode.WpfDesign.Designer.PropertyGrid;
 using ICSharpCode.WpfDesign.Designer.Services;
 using FenviDor.Components.Helper;
 using FenviDor.Language.Project.Components.Parts.AlertAndEventPart.AlertAndEventQuery;

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.CheckDataLogic;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Address;
@@ -12,7 +11,7 @@ namespace FenviDor.Components.Common
     /// The contract name is "ErrorStatus", not the class name. That is the name older files must
     /// match.
     /// </summary>
-    [DataContract(Name = "ErrorStatus", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "ErrorStatus", Namespace = DataContractConstants.Namespace)]
     public class InvalidInputDto
     {
         #region 

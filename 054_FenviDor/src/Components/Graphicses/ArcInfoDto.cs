@@ -1,7 +1,6 @@
 using FenviDor.GraphicsDesign;
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -11,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// 円弧グラフィックスの詳細情報
     /// Detail info about the Arc graphics.
     /// </summary>
-    [DataContract(Name = "ArcInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "ArcInfo", Namespace = DataContractConstants.Namespace)]
     public class ArcInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -10,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// 円弧グラフィックスの基本情報
     /// Normal info about the Arc graphics.
     /// </summary>
-    [DataContract(Name = "ArcNormalInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "ArcNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class ArcNormalInfoDto : INormalInfo
     {
         /// <summary>

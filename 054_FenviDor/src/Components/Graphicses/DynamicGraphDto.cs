@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -9,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraph", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraph", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphDto
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using FenviDor.Models.HMI;
@@ -11,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraphInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraphInfo", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphInfoDto
     {
         /// <summary>

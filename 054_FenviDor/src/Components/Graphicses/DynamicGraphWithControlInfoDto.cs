@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using FenviDor.Models.HMI;
 using Newtonsoft.Json;
@@ -10,7 +9,7 @@ namespace FenviDor.Components.Graphicses
     /// グラフィックスの描写図形の動的詳細情報
     /// Dynamic detail information about graphics's shape.
     /// </summary>
-    [DataContract(Name = "DynamicGraphWithControlInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "DynamicGraphWithControlInfo", Namespace = DataContractConstants.Namespace)]
     public class DynamicGraphWithControlInfoDto
     {
         /// <summary>

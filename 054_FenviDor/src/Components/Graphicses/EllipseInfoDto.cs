@@ -1,6 +1,5 @@
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 
 namespace FenviDor.Components.Graphicses
@@ -9,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// 円グラフィックスの詳細情報
     /// Detail info about the Ellipse graphics.
     /// </summary>
-    [DataContract(Name = "EllipseInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "EllipseInfo", Namespace = DataContractConstants.Namespace)]
     public class EllipseInfoDto : VectorComponentBaseDto, IHasNormalInfo
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -9,7 +8,7 @@ namespace FenviDor.Components.Graphicses
     /// ランプのアドレス値と色情報による指定数の情報
     /// Item info about lamp's address value and color.
     /// </summary>
-    [DataContract(Name = "LampAddressValueColorItemInfoDto", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "LampAddressValueColorItemInfoDto", Namespace = DataContractConstants.Namespace)]
     public class LampAddressValueColorItemInfoDto
     {
         /// <summary>

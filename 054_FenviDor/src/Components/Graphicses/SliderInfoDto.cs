@@ -3,7 +3,6 @@ using FenviDor.Models.HMI;
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 
 namespace FenviDor.Components.Graphicses
 {
@@ -11,7 +10,7 @@ namespace FenviDor.Components.Graphicses
     /// Unlike the sector ring, this derives from ComponentBaseDto, so it carries no vector base
     /// members.
     /// </summary>
-    [DataContract(Name = "SliderInfo", Namespace = Namespaces.ModelNamespace)]
+    [DataContract(Name = "SliderInfo", Namespace = DataContractConstants.Namespace)]
     public class SliderInfoDto : ComponentBaseDto
     {
         [DataMember(Name = "NormalInfo", EmitDefaultValue = false)]

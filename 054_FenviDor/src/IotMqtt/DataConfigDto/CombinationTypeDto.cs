@@ -1,13 +1,12 @@
 using System;
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt.DataConfigDto
 {
     /// <summary>
     /// 组合类型
     /// </summary>
-    [DataContract(Name = "CombinationTypeDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "CombinationTypeDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class CombinationTypeDto
     {
         /// <summary>

@@ -2,14 +2,13 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.IotMqtt.TypeDto;
 using FenviDor.Model;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt.MqttLibraryDto
 {
     /// <summary>
     /// 中间变量
     /// </summary>
-    [DataContract(Name = "InternalVariableDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "InternalVariableDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class InternalVariableDto
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.Models.HMI;
 using FenviDor.Model;
-using FenviDor.Tools;
 using Newtonsoft.Json;
 
 namespace FenviDor.IotMqtt.MqttLibraryDto
@@ -55,7 +54,7 @@ namespace FenviDor.IotMqtt.MqttLibraryDto
     /// <summary>
     /// 所有的监控点
     /// </summary>
-    [DataContract(Name = "MonitorPointInfoDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MonitorPointInfoDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MonitorPointInfoDto
     {
         /// <summary>

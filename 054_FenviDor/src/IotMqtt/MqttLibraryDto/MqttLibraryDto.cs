@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.IotMqtt.MqttLibraryDto
 {
     /// <summary>
     /// Mqtt库
     /// </summary>
-    [DataContract(Name = "MqttLibraryDto", Namespace = StudioNamespace.Model), Serializable]
+    [DataContract(Name = "MqttLibraryDto", Namespace = DataContractConstants.Namespace), Serializable]
     public class MqttLibraryDto
     {
         /// <summary>

@@ -1,13 +1,12 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 连续地址
     /// </summary>
-    [DataContract(Name = "CharAddressInfoDto", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "CharAddressInfoDto", Namespace = DataContractConstants.Namespace)]
     public class CharAddressInfoDto
     {
         /// <summary>

@@ -1,14 +1,13 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components.Common;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 数字
     /// </summary>
-    [DataContract(Name = "NumberInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "NumberInfo", Namespace = DataContractConstants.Namespace)]
     public class NumberInfoDto
     {
         /// <summary>

@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// PLC触发条件
     /// </summary>
-    [DataContract(Name = "PLCTriggerConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "PLCTriggerConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class PLCTriggerConditionInfoDto
     {
         /// <summary>

@@ -1,12 +1,11 @@
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// Empty contract kept so the data contract name stays registered.
     /// </summary>
-    [DataContract(Name = "TitleSettingContentInfoCollection", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingContentInfoCollection", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingContentInfoCollectionDto
     {
     }

@@ -1,12 +1,11 @@
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// One title text entry per language, keyed by LanguageSN.
     /// </summary>
-    [DataContract(Name = "TitleSettingContentInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingContentInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingContentInfoDto
     {
         /// <summary>

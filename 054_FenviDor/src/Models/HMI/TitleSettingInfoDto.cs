@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 标题栏信息
     /// </summary>
-    [DataContract(Name = "TitleSettingInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingInfoDto
     {
         /// <summary>

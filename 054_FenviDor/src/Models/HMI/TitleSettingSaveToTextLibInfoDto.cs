@@ -1,12 +1,11 @@
 using System.Runtime.Serialization;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// TitleSettingSaveToTextLibInfoDto
     /// </summary>
-    [DataContract(Name = "TitleSettingSaveToTextLibInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TitleSettingSaveToTextLibInfo", Namespace = DataContractConstants.Namespace)]
     public class TitleSettingSaveToTextLibInfoDto
     {
         #region Public 属性

@@ -1,13 +1,12 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 触发条件
     /// </summary>
-    [DataContract(Name = "TriggerConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "TriggerConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class TriggerConditionInfoDto
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Components.Common;
 using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Model;
-using FenviDor.Tools;
 using FenviDor.WatchAddress;
 
 namespace FenviDor.Models.HMI
@@ -12,7 +11,7 @@ namespace FenviDor.Models.HMI
     /// <summary>
     /// 监控点信息
     /// </summary>
-    [DataContract(Name = "WatchAddressItemInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WatchAddressItemInfo", Namespace = DataContractConstants.Namespace)]
     public class WatchAddressItemInfoDto
     {
         /// <summary>

@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 监控点列表
     /// </summary>
-    [DataContract(Name = "WatchAddressTableInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WatchAddressTableInfo", Namespace = DataContractConstants.Namespace)]
     public class WatchAddressTableInfoDto
     {
         /// <summary>

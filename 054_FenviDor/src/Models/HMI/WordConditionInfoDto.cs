@@ -1,14 +1,13 @@
 using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.Components.Common;
-using FenviDor.Tools;
 
 namespace FenviDor.Models.HMI
 {
     /// <summary>
     /// 触发条件
     /// </summary>
-    [DataContract(Name = "WordConditionInfo", Namespace = StudioNamespace.Model)]
+    [DataContract(Name = "WordConditionInfo", Namespace = DataContractConstants.Namespace)]
     public class WordConditionInfoDto
     {
         /// <summary>

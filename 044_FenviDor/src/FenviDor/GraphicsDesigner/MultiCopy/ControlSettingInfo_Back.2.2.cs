@@ -11,7 +11,6 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
 
     using Torvoto;
     using FenviDor.Components;
-    using FenviDor.Dtos;
     using FenviDor.GraphicsDesign;
     using FenviDor.Hmi.Components.Parts;
     using FenviDor.Hmi.Components.Parts.ControlSetting;
@@ -20,7 +19,6 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
     using FenviDor.Model;
     using FenviDor.Models.HMI;
     using FenviDor.Reference;
-    using ICSharpCode.WpfDesign.XamlDom;
 
     /// <summary>
     /// 控制设置信息。

@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Flx.Common.Reversible;
 using Torvoto.SF.Transceiver;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.GCodeEditorPart;
@@ -8,7 +7,6 @@ using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
-using FenviDor.Hmi.Dtos;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.FontSet;

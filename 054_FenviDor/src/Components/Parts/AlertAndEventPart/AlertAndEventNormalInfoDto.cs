@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using System.Collections.Generic;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Component;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Common.BrowseMode;
 
@@ -12,7 +11,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
     /// 报警和提示物理组件的基本设置详细信息
     /// Normal detail info about AlertAndEvent.
     /// </summary>
-    [DataContract(Name = "AlertAndEventNormalInfo", Namespace = ConstHmi.FrameworkSchemaNameSpace)]
+    [DataContract(Name = "AlertAndEventNormalInfo", Namespace = DataContractConstants.Namespace)]
     public class AlertAndEventNormalInfoDto
     {
         /// <summary>

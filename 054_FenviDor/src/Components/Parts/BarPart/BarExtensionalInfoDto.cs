@@ -1,13 +1,14 @@
 namespace FenviDor.Components.Parts.BarPart
 {
     using System.Runtime.Serialization;
+    using FenviDor.Components.Graphicses;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Models.HMI;
 
     /// <summary>
     /// 柱状图元的外观设置
     /// </summary>
-    [DataContract(Name = "BarExtensionalInfo", Namespace = Constants.NamespaceDto)]
+    [DataContract(Name = "BarExtensionalInfo", Namespace = DataContractConstants.Namespace)]
     public class BarExtensionalInfoDto
     {
         /// <summary>

@@ -1,11 +1,9 @@
 using Torvoto.Core;
-using FenviDor.Dtos;
 using FenviDor.GraphicsDesigner.Presentation.ViewSelector;
 using FenviDor.Models.Presentation;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using ICSharpCode.WpfDesign.Designer.Xaml;
-using ICSharpCode.WpfDesign.Xaml;
 using Newtonsoft.Json;
 using System.Windows;
 
