@@ -3,7 +3,6 @@ using Csla;
 using Csla.Core;
 using Torvoto;
 using System.Data.SQLite;
-using FenviDor.Dtos;
 
 namespace FenviDor.Model
 {
