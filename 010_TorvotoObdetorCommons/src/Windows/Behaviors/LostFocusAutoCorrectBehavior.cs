@@ -72,7 +72,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
 
             // The target is reset only while a binding on it reports a validation error. Valid
             // input is left as typed.
-            if (!Validation.GetHasError(target))
+            if (!System.Windows.Controls.Validation.GetHasError(target))
             {
                 return;
             }
