@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Torvoto.Controls.Windows.Data;
 using FenviDor.Components.Converter;
 using FenviDor.HMI.Controls;
 

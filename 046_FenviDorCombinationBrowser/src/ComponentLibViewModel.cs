@@ -1,11 +1,9 @@
 using System.Linq;
 using Caliburn.Micro;
-using Torvoto.Log;
 using Torvoto.Presentation;
 using Torvoto.Presentation.Services;
 using FenviDor.ComponentLibrary;
 using FenviDor.View;
-using Torvoto.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.CombinationBrowser

@@ -3,14 +3,12 @@ using System.Windows;
 using Microsoft.Win32;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Gui;
-using Torvoto.Log;
 using Torvoto.Presentation;
 using System;
 using Torvoto.Presentation.Services;
 using FenviDor.ComponentLibrary;
 using FenviDor.Project;
 using FenviDor.View;
-using Torvoto.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.CombinationBrowser

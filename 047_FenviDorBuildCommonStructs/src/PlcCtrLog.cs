@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Torvoto.Core.Useful;
 
 namespace FenviDor.Build.Common.Structs
 {

@@ -1,5 +1,4 @@
 using System;
-using Torvoto.Core.Useful;
 
 namespace FenviDor.Build.Common.Structs
 {

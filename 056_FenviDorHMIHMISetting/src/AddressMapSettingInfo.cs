@@ -4,7 +4,6 @@ namespace FenviDor.HMI.HMISetting {
     using Csla;
     using Csla.Rules;
     using Torvoto.Annotations;
-    using Torvoto.ComponentModel;
     using Torvoto.Infrastructure;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Torvoto.Presentation.Caliburn.Micro;
 using FenviDor.DBModel;
 using FenviDor.Project;
 using FenviDor.View;

@@ -3,7 +3,6 @@ namespace FenviDor.Project
 	using ICSharpCode.Core;
 	using Torvoto;
 	using Torvoto.Core;
-	using Torvoto.I18n;
 
 	/// <summary>
 	/// Leaf that opens the HMI settings editor; its name is re-read from resources whenever

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Torvoto.Core.Presentation.Extension;
 using Torvoto.Presentation;
 using FenviDor.Components;
 using FenviDor.GraphicsDesign;

@@ -8,7 +8,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using Torvoto.Extensions;
 using FenviDor.Components;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;

@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Core.Extensions;
 using System;
 using System.Collections.Generic;
 

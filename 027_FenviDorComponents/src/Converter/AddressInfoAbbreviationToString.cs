@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using Torvoto.Protocols;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Converter

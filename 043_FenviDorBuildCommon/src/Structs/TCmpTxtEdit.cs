@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Torvoto.Core.Fsf.Parse.Common;
 using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Torvoto.Infrastructure;
-using Torvoto.Languages;
 using FenviDor.HMI.GraphLibModel;
 
 namespace FenviDor.HMI.Behaviors

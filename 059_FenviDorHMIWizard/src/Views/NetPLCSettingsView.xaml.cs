@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Torvoto.Presentation.Views;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
 

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using Torvoto.Core.Exceptions;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.CanvasComponentPart;

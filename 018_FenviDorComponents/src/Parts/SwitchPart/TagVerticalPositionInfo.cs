@@ -3,7 +3,6 @@ namespace FenviDor.Components.Parts.SwitchPart
 	using System;
 	using Csla;
 	using Torvoto.Annotations;
-	using Torvoto.Messages;
 	using FenviDor.Hmi.Components.Parts.SwitchPart;
 	using FenviDor.Model;
 

@@ -10,7 +10,6 @@ using FenviDor.Models;
 using Csla.Core;
 using Torvoto.Presentation.Services;
 using FenviDor.Components;
-using Torvoto.Core.Text;
 
 namespace FenviDor.Components.Parts.LocusPart
 {

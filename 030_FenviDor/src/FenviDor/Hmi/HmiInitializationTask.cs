@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
-using Torvoto.Infrastructure.Patterns;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;

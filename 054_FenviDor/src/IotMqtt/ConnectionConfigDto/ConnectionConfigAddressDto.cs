@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Torvoto.Core.Extensions;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.IotMqtt.ConnectionConfigDto

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Torvoto.Core.Extensions;
 using FenviDor.Components.Common;
 using FenviDor.Hmi;
 using FenviDor.IotMqtt.TypeDto;

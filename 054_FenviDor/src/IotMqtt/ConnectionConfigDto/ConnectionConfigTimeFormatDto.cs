@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Torvoto.Core.Extensions;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.IotMqtt.ConnectionConfigDto

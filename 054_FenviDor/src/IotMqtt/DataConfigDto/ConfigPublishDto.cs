@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Torvoto.Core.Extensions;
 using FenviDor.IotMqtt.TypeDto;
 using FenviDor.Components.Common;
 using FenviDor.Models.HMI;

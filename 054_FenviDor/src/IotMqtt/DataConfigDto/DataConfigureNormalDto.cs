@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Torvoto.Core.Extensions;
 using FenviDor.Hmi;
 using FenviDor.IotMqtt.TypeDto;
 

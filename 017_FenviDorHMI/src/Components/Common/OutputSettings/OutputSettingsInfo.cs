@@ -5,8 +5,6 @@ using System.Runtime.CompilerServices;
 using Csla;
 using Csla.Rules;
 using Torvoto.Annotations;
-using Torvoto.Csla;
-using Torvoto.Csla.Validation;
 using Torvoto.Infrastructure;
 using FenviDor.HMI;
 using FenviDor.Hmi.AddressLabel;

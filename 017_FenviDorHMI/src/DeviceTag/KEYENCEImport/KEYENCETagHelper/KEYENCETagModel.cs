@@ -1,4 +1,3 @@
-using Torvoto.Core.Module.Extensions;
 
 namespace FenviDor.Hmi.DeviceTag.KEYENCEImport.KEYENCETagHelper
 {

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Torvoto.Checking;
 using FenviDor.Hmi.Models.DeviceTag;
 
 namespace FenviDor.Hmi.DeviceTag

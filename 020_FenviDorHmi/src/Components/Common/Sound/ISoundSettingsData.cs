@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Core.Exceptions;
 using FenviDor.Hmi.Audio;
 
 namespace FenviDor.Hmi.Components.Common.Sound

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using Torvoto.Commons.Text;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Components.Common.Sound;
 using FenviDor.Components.Parts;

@@ -6,9 +6,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
     using System;
     using System.ComponentModel;
     using System.Windows;
-    using Torvoto.Core.Extensions;
     using FenviDor.View;
-    using Torvoto.Extensions;
     using FenviDor.Hmi.ConditionControl;
     using ContinuousLinq;
     using ICSharpCode.SharpDevelop;

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
-using Torvoto.Helpers;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common.Keyboard;
