@@ -1,5 +1,6 @@
 using Torvoto.Annotations;
 using Torvoto.Presentation.Services;
+using IMessageService = Torvoto.Presentation.Services.IMessageService;
 using Torvoto.Services;
 using FenviDor.AddIn.Implementation;
 using FenviDor.AddIn.Implementation.Replacement.Address;

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Csla.Rules;
+using Torvoto;
 using Torvoto.Core;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Services;

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Csla;
+using Torvoto;
 using Torvoto.Core;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;

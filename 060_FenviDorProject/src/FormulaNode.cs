@@ -11,6 +11,7 @@ namespace FenviDor.Project
     using FenviDor.HMI.Formula;
     using FenviDor.Services.Fs;
     using FenviDor.Hmi.Services;
+    using IParent = Torvoto.Core.IParent;
 
     /// <summary>
     /// Root of the recipe subtree: a fixed "create" entry followed by one entry per recipe in the

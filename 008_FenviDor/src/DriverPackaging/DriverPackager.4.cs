@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Torvoto;
+using DirectoryName = Torvoto.DirectoryName;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Asynchronous;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torvoto;
+using FileName = Torvoto.FileName;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Macro;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Torvoto;
+using FileName = Torvoto.FileName;
 using Torvoto.Annotations;
 using FenviDor.Macro;
 using FenviDor.Hmi.Models.Macro;

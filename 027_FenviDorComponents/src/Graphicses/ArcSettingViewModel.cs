@@ -1,5 +1,6 @@
 #region using directives
 
+using Torvoto;
 using FenviDor;
 
 

@@ -1,3 +1,4 @@
+using Torvoto;
 using System.ComponentModel.Composition;
 using FenviDor.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.Line;

@@ -10,6 +10,7 @@ using FenviDor.GraphicsDesigner.Presentation.Alignment;
 using FenviDor.GraphicsDesigner.Presentation.Dash;
 using FenviDor.GraphicsDesigner.Presentation.Fill;
 using FenviDor.Models.HMI;
+using Torvoto;
 using Torvoto.Core;
 using FenviDor.Locating;
 using ContinuousLinq;

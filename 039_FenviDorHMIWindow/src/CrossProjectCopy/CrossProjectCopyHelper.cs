@@ -15,6 +15,7 @@ using FenviDor.Project;
 using FenviDor.Utility;
 using FenviDor;
 using ICSharpCode.Core;
+using DirectoryName = ICSharpCode.Core.DirectoryName;
 using ICSharpCode.Core.Presentation;
 using Torvoto.Presentation.Services;
 using Torvoto.Infrastructure;

@@ -10,19 +10,17 @@ namespace FenviDor.Tests.Torvoto
     public class IoCTests
     {
         [Fact]
-        public void ResolvesRegisteredServicesThroughTheUnityResolver()
+        public void TheStartResolvesItsServicesThroughTheUnityResolver()
         {
-            var container = new UnityContainer();
-            container.RegisterType<ILoggingService, TraceLoggingService>();
-            var resolver = new UnityDependencyResolver(container);
-
-            IoC.Initialize(resolver);
+            IUnityContainer container = DependencyResolverStartup.Start();
 
             Assert.IsType<TraceLoggingService>(IoC.Resolve<ILoggingService>());
-            Assert.Same(resolver, IoC.Resolve<IDependencyResolver>());
+            Assert.Same(IoC.Resolve<ILoggingService>(), IoC.Resolve<ILoggingService>());
+            Assert.IsType<FileSystem>(IoC.Resolve<IFileSystem>());
             Assert.Same(container, IoC.Resolve<IUnityContainer>());
-            Assert.True(IoC.IsRegistered<ILoggingService>());
-            Assert.False(IoC.IsRegistered<IStringParser>());
+            Assert.IsType<UnityDependencyResolver>(IoC.Resolve<IDependencyResolver>());
+            Assert.True(IoC.IsRegistered<global::Torvoto.Services.IMessageService>());
+            Assert.False(IoC.IsRegistered<IEventAggregator>());
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Caliburn.Micro;
+using Torvoto;
 using Torvoto.AOP.Wrapper;
 using FenviDor.Components.Helper;
 using FenviDor.Components.Properties;

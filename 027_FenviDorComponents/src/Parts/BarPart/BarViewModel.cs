@@ -1,5 +1,6 @@
 namespace FenviDor.Components.Parts.BarPart
 {
+    using Torvoto;
     using System.ComponentModel;
     using Csla.Core;
     using FenviDor.Components.ComponentVersions;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
 using FenviDor.Services.Fs;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Caliburn.Micro;
 using Csla.Core;
+using Torvoto;
 using Torvoto.Core;
 using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesign;

@@ -1,3 +1,4 @@
+using Torvoto;
 using ICSharpCode.Core;
 using FenviDor.View;
 using FenviDor.Model;

@@ -1,3 +1,4 @@
+using Torvoto;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -1,3 +1,4 @@
+using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;

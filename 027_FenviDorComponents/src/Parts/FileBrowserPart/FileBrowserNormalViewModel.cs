@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Presentation.Services;
+using IMessageService = Torvoto.Presentation.Services.IMessageService;
 using Torvoto.Services;
 using FenviDor.Services.UIStates;
 using FenviDor.View;

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Parts;

@@ -1,3 +1,4 @@
+using Torvoto;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTime;
 using FenviDor.Locating;

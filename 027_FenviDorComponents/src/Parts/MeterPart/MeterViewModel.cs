@@ -1,4 +1,5 @@
 using Csla.Core;
+using Torvoto;
 using Torvoto.Core;
 using Torvoto.Core.Linq;
 using FenviDor.Components.DataBinding;

@@ -4,6 +4,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
+    using Torvoto;
     using Torvoto.Annotations;
     using Torvoto.Core;
     using Torvoto.Services;

@@ -1,3 +1,4 @@
+using Torvoto;
 using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Components.Parts;

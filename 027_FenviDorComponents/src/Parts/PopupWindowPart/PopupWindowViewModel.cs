@@ -1,3 +1,4 @@
+using Torvoto;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.PopupWindowPart;
 using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart;

@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Services;

@@ -1,4 +1,5 @@
 using Csla.Core;
+using Torvoto;
 using Torvoto.Core;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.SwitchPart;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using Torvoto;
 using Torvoto.Controls.AutoStackPanels;
 using Torvoto.Controls.DropDownLists;
 using ICSharpCode.Core;

@@ -22,6 +22,7 @@ using FenviDor.HMIConfiguration;
 using FenviDor.HMIConfiguration.Configurations;
 using System.Windows;
 using FenviDor.Hmi.Services.IO;
+using Torvoto;
 using Torvoto.Core;
 using Torvoto.Annotations;
 

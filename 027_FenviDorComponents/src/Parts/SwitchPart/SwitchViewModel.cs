@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ICSharpCode.Core;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Services;

@@ -1,5 +1,6 @@
 using Csla;
 using Csla.Core;
+using Torvoto;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Components.Parts.MonitorPart;
 using FenviDor.Hmi.Controls.DataGrid;

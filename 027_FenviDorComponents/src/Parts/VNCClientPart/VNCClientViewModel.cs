@@ -1,5 +1,6 @@
 using System.Windows;
 using FenviDor.Components.Parts;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;

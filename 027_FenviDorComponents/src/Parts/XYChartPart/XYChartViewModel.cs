@@ -1,5 +1,6 @@
 namespace FenviDor.Components.Parts.XYChartPart
 {
+    using Torvoto;
     using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
     using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel;
     using FenviDor.Locating;
