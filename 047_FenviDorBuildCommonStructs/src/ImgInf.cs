@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using Torvoto.Serializer;
-using Torvoto.Data; 
 namespace FenviDor.Build.Common.Structs 
 { 
     [StructConvert] 

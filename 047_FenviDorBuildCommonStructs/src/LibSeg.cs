@@ -1,6 +1,5 @@
 using System.IO;
 using Torvoto.Serializer;
-using Torvoto.Data; 
 namespace FenviDor.Build.Common.Structs 
 { 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using Torvoto.Serializer;
-using Torvoto.Data; 
 namespace FenviDor.Build.Common.Structs 
 { 
     [StructConvert] 

@@ -1,5 +1,4 @@
 using Torvoto.Serializer;
-using Torvoto.Data; 
 namespace FenviDor.Build.Common.Structs 
 { 
     [StructConvert] 
