@@ -1,5 +1,6 @@
 using System;
 using FenviDor.Models.HMI;
+using FenviDor.Hmi.Configurations;
 
 namespace FenviDor.Hmi
 {

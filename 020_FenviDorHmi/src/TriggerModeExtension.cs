@@ -1,4 +1,5 @@
 using FenviDor.Models.HMI;
+using FenviDor.Hmi.Components.Parts.TimerPart;
 
 namespace FenviDor.Hmi
 {

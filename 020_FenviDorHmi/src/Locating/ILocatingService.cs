@@ -4,9 +4,8 @@ using System.Threading.Tasks;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Project;
-using FenviDor.Locating;
 
-namespace FenviDor.Hmi.Locating
+namespace FenviDor.Locating
 {
     /// <summary>
     /// Takes a location of the project and hands it to the service that owns its root frame.

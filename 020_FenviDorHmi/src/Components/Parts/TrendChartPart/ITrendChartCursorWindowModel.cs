@@ -4,6 +4,7 @@ using FenviDor.Hmi.Address;
 
 namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
 	using GraphicsDesigner.Presentation.Media;
+	using GraphicsDesigner.Presentation.Shapes;
 	using FenviDor.Components.Parts.TrendChartPart;
 
 	/// <summary>
