@@ -44,7 +44,6 @@ using GraphicsPaste;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
-using ICSharpCode.SharpDevelop.Widgets;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.AddIn;
 using ICSharpCode.WpfDesign.Designer;

@@ -1,0 +1,259 @@
+// Stand-in for the IDE host program's workbench (ICSharpCode.SharpDevelop.Gui): the main window with
+// its open documents (view contents) and pads. The host itself is not rebuilt: this keeps what the
+// add-in opens, activates and closes, and tells it through the same events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using AvalonDock;
+
+namespace ICSharpCode.SharpDevelop.Gui
+{
+    public interface IWorkbench
+    {
+        Window MainWindow { get; }
+
+        string Title { get; set; }
+
+        IViewContent ActiveViewContent { get; }
+
+        ICollection<IViewContent> ViewContentCollection { get; }
+
+        IList<PadDescriptor> PadContentCollection { get; }
+
+        IWorkbenchLayout WorkbenchLayout { get; }
+
+        void ShowView(IViewContent content);
+
+        void CloseView(IViewContent content);
+
+        PadDescriptor GetPad(Type type);
+
+        /// <summary>The tabs of the open views.</summary>
+        IList<IWorkbenchWindow> WorkbenchWindowCollection { get; }
+
+        /// <summary>Closes every view but the active one.</summary>
+        void CloseUnActivatedViews();
+
+        void SetLoginBarTrayVisibility(Visibility visibility);
+
+        event EventHandler ActiveViewContentChanged;
+
+        /// <summary>Raised when the UI thread has nothing else to do.</summary>
+        event EventHandler WorkBenchThreadIdle;
+
+        event EventHandler<ViewContentEventArgs> ViewOpened;
+
+        event EventHandler<ViewContentEventArgs> ViewClosed;
+    }
+
+    public interface IWorkbenchLayout
+    {
+        void ShowPad(PadDescriptor content);
+
+        void ActivatePad(PadDescriptor content);
+
+        void HidePad(PadDescriptor content);
+
+        DockableContentState GetState(PadDescriptor content);
+    }
+
+    /// <summary>The tab of one open view.</summary>
+    public interface IWorkbenchWindow
+    {
+        IViewContent ActiveViewContent { get; }
+
+        void SelectWindow();
+
+        /// <summary>Closes the tab; false when it stays open.</summary>
+        bool CloseWindow(bool force);
+
+        bool CloseWindow(bool force, bool discardChanges);
+    }
+
+    public class ViewContentEventArgs : EventArgs
+    {
+        public ViewContentEventArgs(IViewContent content)
+        {
+            Content = content;
+        }
+
+        public IViewContent Content { get; }
+    }
+
+    public static class WorkbenchSingleton
+    {
+        /// <summary>The host's workbench; the stand-in's own until the host sets another.</summary>
+        public static IWorkbench Workbench { get; set; } = new DefaultWorkbench();
+
+        public static Window MainWindow
+        {
+            get { return Workbench == null ? null : Workbench.MainWindow; }
+        }
+
+        public static event EventHandler WorkbenchUnloaded;
+
+        /// <summary>Called by the host when the workbench goes away.</summary>
+        public static void OnWorkbenchUnloaded()
+        {
+            WorkbenchUnloaded?.Invoke(null, EventArgs.Empty);
+            Workbench = null;
+        }
+    }
+
+    /// <summary>The workbench of the stand-in host: keeps the open views and pads; the last shown view
+    /// is the active one.</summary>
+    public class DefaultWorkbench : IWorkbench, IWorkbenchLayout
+    {
+        readonly List<IViewContent> views = new List<IViewContent>();
+        IViewContent active;
+
+        public DefaultWorkbench(Window mainWindow = null)
+        {
+            MainWindow = mainWindow;
+        }
+
+        public Window MainWindow { get; }
+
+        public string Title { get; set; }
+
+        public IViewContent ActiveViewContent
+        {
+            get { return active; }
+            set
+            {
+                if (active == value) return;
+                active = value;
+                ActiveViewContentChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public ICollection<IViewContent> ViewContentCollection
+        {
+            get { return views.AsReadOnly(); }
+        }
+
+        public IList<PadDescriptor> PadContentCollection { get; } = new List<PadDescriptor>();
+
+        public IWorkbenchLayout WorkbenchLayout
+        {
+            get { return this; }
+        }
+
+        public IList<IWorkbenchWindow> WorkbenchWindowCollection
+        {
+            get { return views.Select(v => v.WorkbenchWindow).Where(w => w != null).ToList(); }
+        }
+
+        public Visibility LoginBarTrayVisibility { get; private set; } = Visibility.Visible;
+
+        public void ShowView(IViewContent content)
+        {
+            if (!views.Contains(content))
+            {
+                views.Add(content);
+                content.WorkbenchWindow = new Tab(this, content);
+                ViewOpened?.Invoke(this, new ViewContentEventArgs(content));
+            }
+            ActiveViewContent = content;
+        }
+
+        public void CloseView(IViewContent content)
+        {
+            if (!views.Remove(content)) return;
+            if (active == content)
+                ActiveViewContent = views.LastOrDefault();
+            ViewClosed?.Invoke(this, new ViewContentEventArgs(content));
+            content.WorkbenchWindow = null;
+            content.Dispose();
+        }
+
+        public void CloseUnActivatedViews()
+        {
+            foreach (var view in views.Where(v => v != active).ToList())
+                CloseView(view);
+        }
+
+        public void SetLoginBarTrayVisibility(Visibility visibility)
+        {
+            LoginBarTrayVisibility = visibility;
+        }
+
+        /// <summary>Called by the host's message loop when it is idle.</summary>
+        public void OnIdle()
+        {
+            WorkBenchThreadIdle?.Invoke(this, EventArgs.Empty);
+        }
+
+        sealed class Tab : IWorkbenchWindow
+        {
+            readonly DefaultWorkbench workbench;
+
+            public Tab(DefaultWorkbench workbench, IViewContent content)
+            {
+                this.workbench = workbench;
+                ActiveViewContent = content;
+            }
+
+            public IViewContent ActiveViewContent { get; }
+
+            public void SelectWindow()
+            {
+                workbench.ActiveViewContent = ActiveViewContent;
+            }
+
+            /// <summary>Without force a view with unsaved changes stays open; the stand-in never asks
+            /// to save, so closing drops what is unsaved.</summary>
+            public bool CloseWindow(bool force)
+            {
+                return CloseWindow(force, false);
+            }
+
+            public bool CloseWindow(bool force, bool discardChanges)
+            {
+                if (!force && ActiveViewContent.IsDirty)
+                    return false;
+                workbench.CloseView(ActiveViewContent);
+                return true;
+            }
+        }
+
+        public PadDescriptor GetPad(Type type)
+        {
+            return PadContentCollection.FirstOrDefault(p => p.Class == type.FullName || p.Class == type.Name);
+        }
+
+        public void ShowPad(PadDescriptor content)
+        {
+            if (!PadContentCollection.Contains(content))
+                PadContentCollection.Add(content);
+            content.IsVisible = true;
+        }
+
+        public void ActivatePad(PadDescriptor content)
+        {
+            ShowPad(content);
+        }
+
+        public void HidePad(PadDescriptor content)
+        {
+            content.IsVisible = false;
+        }
+
+        /// <summary>Hidden, or docked when shown (the stand-in does not float pads).</summary>
+        public DockableContentState GetState(PadDescriptor content)
+        {
+            return PadContentCollection.Contains(content) && content.IsVisible
+                ? DockableContentState.Docked
+                : DockableContentState.Hidden;
+        }
+
+        public event EventHandler ActiveViewContentChanged;
+
+        public event EventHandler WorkBenchThreadIdle;
+
+        public event EventHandler<ViewContentEventArgs> ViewOpened;
+
+        public event EventHandler<ViewContentEventArgs> ViewClosed;
+    }
+}
