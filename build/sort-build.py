@@ -13,7 +13,7 @@ import os, re, subprocess, sys
 ROOT = os.path.abspath(os.path.join(os.path.dirname(__file__), ".."))
 PROJ = os.path.join(ROOT, "build", "FenviDor", "FenviDor.csproj")
 LIST = os.path.join(ROOT, "build", "FenviDor", "NotYetBuilt.props")
-ERR = re.compile(r"^\s*(?P<path>/[^(]+?)\((?P<line>\d+),\d+\): error (?P<code>\w+):", re.M)
+ERR = re.compile(r"^\s*(?P<path>/[^(\n]+?)\((?P<line>\d+),\d+\): error (?P<code>\w+):", re.M)
 ERRLOG = os.path.join(ROOT, "build", "FenviDor", "obj", "sort-build-errors.txt")
 ENTRY = re.compile(r'<(?:Compile|Page) Remove="\$\(Root\)(?P<path>[^"]+)" />')
 

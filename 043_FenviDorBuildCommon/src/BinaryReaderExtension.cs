@@ -5,6 +5,8 @@ using System.Text;
 
 namespace FenviDor.Build.Common
 {
+    using Spy = FenviDor.Spy;
+
     /// <summary>
     /// BinaryReader扩展.
     /// </summary>
@@ -69,7 +71,7 @@ namespace FenviDor.Build.Common
         /// <summary>
         /// 获取类型名.
         /// </summary>
-        public static string GetTypeName(Type type)
+        public static string GetTypeName(this Type type)
         {
             if (type == null)
             {

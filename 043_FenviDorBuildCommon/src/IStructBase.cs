@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common
     /// <summary>
     /// 结构体（类）必须实现的接口
     /// </summary>
-    public interface IStructBase
+    public partial interface IStructBase
     {
         /// <summary>
         /// 生成每个结构节点

@@ -9,8 +9,7 @@ namespace FenviDor.Build.Common
     /// LIB框架.
     /// </summary>
     /// <typeparam name="T">LIB类型.</typeparam>
-    [Serializable]
-    public abstract class LibFrm<T> : StructBase where T : StructBase
+    public abstract partial class LibFrm<T> : StructBase where T : StructBase
     {
         /// <summary>
         /// 获取LIB类型名.
@@ -27,18 +26,7 @@ namespace FenviDor.Build.Common
         /// </summary>
         protected abstract string GetDescription(uint id);
 
-        /// <summary>
-        /// Gets 项.
-        /// </summary>
-        public IList<LibFrmItem<T>> Items { get; private set; }
 
-        /// <summary>
-        /// Initializes a new instance of the LibFrm class.
-        /// </summary>
-        protected LibFrm()
-        {
-            this.Items = new List<LibFrmItem<T>>();
-        }
 
         /// <summary>
         /// GenerateStructNode.

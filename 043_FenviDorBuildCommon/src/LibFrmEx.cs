@@ -9,14 +9,13 @@ namespace FenviDor.Build.Common
     /// </summary>
     /// <typeparam name="T">LIB类型.</typeparam>
     /// <typeparam name="TIdEx">LIB的ID扩展类型.</typeparam>
-    public abstract class LibFrmEx<T, TIdEx> : StructBase
+    public abstract partial class LibFrmEx<T, TIdEx> : StructBase
         where T : StructBase
         where TIdEx : StructBase
     {
         /// <summary>
         /// 节ID长度.
         /// </summary>
-        protected uint _idSz;
 
         /// <summary>
         /// 获取LIB类型名.
@@ -43,18 +42,7 @@ namespace FenviDor.Build.Common
         /// </summary>
         protected abstract uint GetIdSize();
 
-        /// <summary>
-        /// Gets the items.
-        /// </summary>
-        public IList<LibFrmExItem<T, TIdEx>> Items { get; private set; }
 
-        /// <summary>
-        /// Initializes a new instance of the LibFrmEx{T, TIdEx} class.
-        /// </summary>
-        protected LibFrmEx()
-        {
-            this.Items = new List<LibFrmExItem<T, TIdEx>>();
-        }
 
         /// <summary>
         /// GenerateStructNode.
@@ -99,39 +87,11 @@ namespace FenviDor.Build.Common
     /// </summary>
     /// <typeparam name="T">LIB类型.</typeparam>
     /// <typeparam name="U">LIB的ID扩展类型.</typeparam>
-    public class LibFrmExItem<T, U>
+    public partial class LibFrmExItem<T, U>
         where T : StructBase
         where U : StructBase
     {
-        /// <summary>
-        /// Initializes a new instance of the LibFrmExItem class.
-        /// </summary>
-        /// <param name="item">LIB</param>
-        /// <param name="id">ID扩展</param>
-        public LibFrmExItem(T item, U id)
-        {
-            if (item == null)
-            {
-                throw new ArgumentNullException("item");
-            }
 
-            if (id == null)
-            {
-                throw new ArgumentNullException("id");
-            }
 
-            this.Item = item;
-            this.Id = id;
-        }
-
-        /// <summary>
-        /// Gets LIB.
-        /// </summary>
-        public T Item { get; private set; }
-
-        /// <summary>
-        /// Gets ID扩展.
-        /// </summary>
-        public U Id { get; private set; }
     }
 }

@@ -6,8 +6,7 @@ namespace FenviDor.Build.Common
     /// 对象设置表.
     /// </summary>
     /// <typeparam name="T">引用的类型.</typeparam>
-    [Serializable]
-    public abstract class ObjectOffsetTab<T> : ReferenceList<T> 
+    public abstract partial class ObjectOffsetTab<T> : ReferenceList<T> 
         where T : StructBase
     {
         /// <summary>

@@ -8,8 +8,7 @@ namespace FenviDor.Build.Common
     /// 引用列表.
     /// </summary>
     /// <typeparam name="T">列表项的类型.</typeparam>
-    [Serializable]
-    public abstract class ReferenceList<T> : StructBase 
+    public abstract partial class ReferenceList<T> : StructBase 
         where T : StructBase
     {
         /// <summary>
@@ -27,18 +26,7 @@ namespace FenviDor.Build.Common
         /// </summary>
         protected abstract T CreateObject();
 
-        /// <summary>
-        /// 引用.
-        /// </summary>
-        public IList<T> References { get; private set; }
 
-        /// <summary>
-        /// Initializes a new instance of the ReferenceList class.
-        /// </summary>
-        protected ReferenceList()
-        {
-            this.References = new List<T>();
-        }
 
         /// <summary>
         /// 生成节点.

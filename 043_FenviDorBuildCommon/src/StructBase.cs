@@ -7,13 +7,8 @@ namespace FenviDor.Build.Common
     /// <summary>
     /// 数据结构框架.
     /// </summary>
-    [Serializable]
-    public class StructBase : IStructBase
+    public partial class StructBase : IStructBase
     {
-        /// <summary>
-        /// Gets or sets 开始写的位置.
-        /// </summary>
-        public long StartWritePosition { get; set; }
 
         /// <summary>
         /// Gets or sets 开始读的位置.

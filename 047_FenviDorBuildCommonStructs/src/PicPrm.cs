@@ -8,31 +8,12 @@ namespace FenviDor.Build.Common.Structs
     /// Picture library entry. Its data is either embedded bytes or an external file name, chosen by
     /// flag bit 0.
     /// </summary>
-    internal class PicPrm : StructBase
+    partial class PicPrm : StructBase
     {
-        public uint _flag;
-        private string _mark;
-        private const int MarkSize = 8;
-        public uint _tc;
 
-        public byte[] Data { get; set; }
 
-        public string Mark
-        {
-            get { return _mark; }
-            set
-            {
-                // The limit is on the ASCII byte count, matching the 8-byte tag slot. Null throws
-                // from GetBytes.
-                if (Encoding.ASCII.GetBytes(value).Length > MarkSize)
-                {
-                    throw new ArgumentException("Mark不能大于" + MarkSize);
-                }
-                _mark = value;
-            }
-        }
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             node.Description =

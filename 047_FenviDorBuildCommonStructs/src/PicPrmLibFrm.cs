@@ -3,7 +3,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Picture library. Each entry is labelled by its numeric id.
     /// </summary>
-    internal class PicPrmLibFrm : LibFrm<PicPrm>
+    partial class PicPrmLibFrm : LibFrm<PicPrm>
     {
         protected override string GetTypeName()
         {

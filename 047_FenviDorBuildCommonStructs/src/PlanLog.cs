@@ -6,19 +6,10 @@ namespace FenviDor.Build.Common.Structs
     /// Scheduled task. Fields are read in declaration order, all but _flag through offsets from
     /// this record's start.
     /// </summary>
-    internal class PlanLog : StructBase
+    partial class PlanLog : StructBase
     {
-        public uint _flag; //bit0(ON表示启用), bit1(电源开启时执行开始操作), bit2(电源开启时执行结束操作)
-        public Var _pause; //使能控制
-        public Var _mode; //变量模式
-        public PlanTm _tm1; //开始时间
-        public PlanTm _tm2; //结束时间
-        public OperGrps _ops1; //开始的组合操作(位设置、字设置、弹窗口、执行宏等)
-        public OperGrps _ops2; //结束的操作(位设置、字设置、弹窗口、执行宏等)
-        public SndInf _snd1; //开始的声音
-        public SndInf _snd2; //结束的声音
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             // Flag bits 0 to 2 are shown only in the description. No per-bit explanation is built.

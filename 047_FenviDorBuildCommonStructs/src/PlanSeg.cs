@@ -3,7 +3,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// List of scheduled tasks. Entries are named _plans[i] by index.
     /// </summary>
-    internal class PlanSeg : ReferenceList<PlanLog>
+    partial class PlanSeg : ReferenceList<PlanLog>
     {
         protected override string GetFieldName(int index)
         {

@@ -1,24 +1,17 @@
 using System;
 using System.Linq;
 using System.Text;
-using Torvoto.Core.Useful;
 
 namespace FenviDor.Build.Common.Structs
 {
 	/// <summary>
 	/// Describes one scheduled time entry: a 32-bit weekday flag followed by a 4-byte time field.
 	/// </summary>
-	class PlanTm : StructBase
+	partial class PlanTm : StructBase
     {
-		public UInt32 _flag;
-		public Byte[] _tms;
 
-		public PlanTm()
-		{
-			_tms = new byte[4];
-		}
 
-		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{
 			base.GenerateStructNode(reader, node, context);
 

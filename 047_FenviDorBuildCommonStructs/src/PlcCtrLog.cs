@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Torvoto.Core.Useful;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -9,16 +8,10 @@ namespace FenviDor.Build.Common.Structs
 	/// Describes one panel control entry: flag, window id, then four relative references to
 	/// trigger, macro, sound and print data.
 	/// </summary>
-	class PlcCtrLog : StructBase
+	partial class PlcCtrLog : StructBase
     {
-		public UInt32 _flag;
-		public UInt32 _id;
-		public CondTrig _trig;
-		public MacInf _mac;
-		public SndInf _snd;
-		public ScrPrtInf _prt;
 
-		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{
 			// Fields are read in stream order; reordering these reads shifts every later offset.
 			base.GenerateStructNode(reader, node, context);

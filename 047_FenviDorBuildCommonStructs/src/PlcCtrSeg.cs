@@ -3,7 +3,7 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// List of control entries, each shown as _plcs[index] and read as a PlcCtrLog.
 	/// </summary>
-	class PlcCtrSeg : ReferenceList<PlcCtrLog>
+	partial class PlcCtrSeg : ReferenceList<PlcCtrLog>
     {
 		protected override string GetFieldName(int index)
 		{

@@ -5,12 +5,10 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// Two signed 16-bit coordinates, x read before y.
 	/// </summary>
-	class Point : StructBase
+	partial class Point : StructBase
     {
-		public Int16 _x;
-		public Int16 _y;
 
-		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{
 			base.GenerateStructNode(reader, node, context);
 

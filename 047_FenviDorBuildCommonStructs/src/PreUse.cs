@@ -1,25 +1,15 @@
 using System;
-using Torvoto.Core.Useful;
 
 namespace FenviDor.Build.Common.Structs
 {
 	/// <summary>
 	/// Trial-use settings: three words read inline, then four relative references.
 	/// </summary>
-	class PreUse : StructBase
+	partial class PreUse : StructBase
     {
-		public UInt32 Flag { get; set; }
-		public UInt32 RemindTime { get; set; }
-		public UInt32 ID { get; set; }
-		public Var EndUse { get; set; }
-		public OperGrps[] Acts { get; private set; }
 
-		public PreUse()
-		{
-			Acts = new OperGrps[3];
-		}
 
-		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+		public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{
 			base.GenerateStructNode(reader, node, context);
 			reader.ReadUInt32(node, "_flag", "_flag", "//bit0~2(试用期限) -(0-指定日期,1-累计时间)\r\n//bit4~6(授权方式)-(0-授权码,1-远程授权)");

@@ -7,78 +7,21 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 系统段
     /// </summary>
-    internal class SysSeg: StructBase
+    partial class SysSeg: StructBase
     {
-        public uint _flag;
-        public ushort _bkLgtTm;
-        public ushort _scrSavTm;
-        public ushort _scrRetGrd;
-        public ushort _beepTm;
 
-        public Var _beepCtr;
-        public Var _audioCtr;
-        public Var _clockSrc;
 
-        public uint _initWinNo;
-        public uint _comWinNo;
-        public uint _scrSavWinNo;
-        public byte _brightDownVal;
-        public byte _brightDownTm;
-        public ushort _byteOrder;
-        public uint[] _netAddrs;
 
-        public PreUse PreUse { get; set; }
-        public MacInf InitMacInf { get; set; }
         
-        public EncryptPassword UploadPassword { get; set; }
-        public EncryptPassword UnCompilePassword { get; set; }
-        public ushort _scrollBarWidth;
-        public byte _colorBits;
-        public byte _res2;
 
-        public uint _dropDownWinNo;
-        public PrtDrvPrm _prtDrv { get; set; }
-        public char[] _ftpPswd { get; set; }
-        public KeyMapTab _keyMap { get; set; }
-        public LogPrm _log { get; set; }
-        public uint _mainWinNo;
-        public EvtCurValLibFrm _libCurVal;
-        public uint _lanIp;
-        public Md5String _download { get; set; }
-        public GlobCmpPrm _globCmpPrm;
-        public MailCtrl _mail;
-        public TPen _focusPen;
-        public uint _flag2;
-        public RcpSeg _rcp;
-        public Md5String _developer;
-        public GlobHmiPrm _globHmiPrm;
-        public AudioInf _audio;
-        public uint _dropDownWinNo2;
-        public byte _priorNetAccess;
-        public uint[] _netAddrs2;
-        public UserAuthSetting _set;
-        public StrTab _strTab;
-        public uint _variableTagCount;
-        public ProjectProtection _protection;
 
-        public SysSeg()
-        {
-            _netAddrs = new uint[5];
-            _ftpPswd = new char[16];
-            _libCurVal = new EvtCurValLibFrm();
-            _globCmpPrm = new GlobCmpPrm();
-            _mail = new MailCtrl();
-            _focusPen = new TPen();
-            _netAddrs2 = new uint[5];
-            _set = new UserAuthSetting();
-        }
         
         /// <summary>
         /// Reads the system segment field by field from the current stream position; the call order
         /// is the on-disk layout, so reordering, inserting or removing a read shifts every later
         /// field.
         /// </summary>
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // Must run first: it records StartReadPosition, which every relative read below uses
             // as its base.

@@ -3,7 +3,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// A chart widget record. It also serves as the base data for the data block widget.
     /// </summary>
-    class TCmpChart : StructBase
+    partial class TCmpChart : StructBase
     {
         /// <summary>
         /// 
@@ -13,29 +13,11 @@ namespace FenviDor.Build.Common.Structs
         ///bit20(使用通道隐藏寄存器)
         ///
         /// </summary>
-        public uint _flag;
-        public Rect _rt;
-        public uint _brwsWd;
-        public uint _nDsps;
-        public ChartBkGrdInf _bkgrd;
-        public VernierInf _vernier;
-        public ZoomCtrl _zoom;
-        public CondCtrl _dspCtrl;
-        public Var _pause;
-        public Var _hideChn;
-        public Db2Csv _loadCsv;
-        public DynaGraphCtrl _dyna;
         /// <summary>
         /// bit21(浏览后自动恢复)打开时,使用该成员
         /// </summary>
-        public Var _autoRecoverTm;
-        public OutputCtrl _output;
 
-        public TCmpChart()
-        {
-            this._rt = new Rect();
-        }
-        public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             // Sets the node description to the chart label, so a chart nested inside another

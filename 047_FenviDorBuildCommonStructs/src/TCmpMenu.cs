@@ -1,72 +1,50 @@
 using System;
 using System.IO;
 using System.Text;
-using FenviDor.Build.Common.Interfaces;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 菜单
     /// </summary>
-    internal class TCmpMenu : StructBase
+    partial class TCmpMenu : StructBase
     {
         /// <summary>
         /// 按钮基础数据
         /// </summary>
-        public TCmpButton _button;
         /// <summary>
         /// 菜单标志
         /// </summary>
-        public uint _menuFlg;
         /// <summary>
         /// 滚动条宽度
         /// </summary>
-        public uint _brwsWd;
         /// <summary>
         /// 选中颜色
         /// </summary>
-        public TBrush _selBrh;
         /// <summary>
         /// 背景颜色
         /// </summary>
-        public TBrush _bakBrh;
         /// <summary>
         /// 边框颜色
         /// </summary>
-        public TPen _frmPen;
         /// <summary>
         /// 读地址
         /// </summary>
-        public Var _read;
         /// <summary>
         /// 写地址
         /// </summary>
-        public Var _write;
         /// <summary>
         /// 使能控制地址
         /// </summary>
-        public Var _enbCtrl;
         /// <summary>
         /// 扩展属性
         /// </summary>
-        public MenuPrm _prm;
         /// <summary>
         /// 触发执行
         /// </summary>
-        public Var _trigRun;
 
-        /// <summary>
-        /// These three are inline base data and are created up front, while the relative fields
-        /// stay null until they are read.
-        /// </summary>
-        public TCmpMenu()
-        {
-            _selBrh = new TBrush();
-            _bakBrh = new TBrush();
-            _frmPen = new TPen();
-        }
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TCmpButton(), "_button", "按钮基础数据", "->TCmpButton", "按钮基础数据");

@@ -1,5 +1,4 @@
 using System.Text;
-using FenviDor.Spy.Extensions;
 using ICSharpCode.Core;
 
 namespace FenviDor.Build.Common.Structs
@@ -7,76 +6,59 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 仪表图形构件
     /// </summary>
-    internal class TCmpMeter : StructBase
+    partial class TCmpMeter : StructBase
     {
         /// <summary>
         /// 状态字0;
         /// </summary>
-        public uint _flag;
 
         /// <summary>
         /// 区域
         /// </summary>
-        public Rect _rt;
 
         /// <summary>
         /// 弧度范围
         /// </summary>
-        public Arc _arc;
 
         /// <summary>
         /// 读地址
         /// </summary>
-        public Var _read;
 
         /// <summary>
         /// 最小值
         /// </summary>
-        public Var _minVal;
 
         /// <summary>
         /// 最大值
         /// </summary>
-        public Var _maxVal;
 
         /// <summary>
         /// 标尺范围
         /// </summary>
-        public ScaleRange _sclRng;
 
         /// <summary>
         /// 目标区域的形状
         /// </summary>
-        public MeterShape _shape;
 
         /// <summary>
         /// 刻度
         /// </summary>
-        public ScaleInf _sclInf;
 
         /// <summary>
         /// 显现控制
         /// </summary>
-        public CondCtrl _dspCtrl;
 
         /// <summary>
         /// 动态图形
         /// </summary>
-        public DynaGraphCtrl _dyna;
 
-        public TCmpMeter()
-        {
-            _rt = new Rect();
-            _arc = new Arc();
-            _dyna = new DynaGraphCtrl();
-        }
 
         /// <summary>
         /// Fields are read in on-disk order, and each read moves the reader forward, so reordering
         /// these calls shifts every later field. Rect and Arc are stored inline (ReadBaseData). The
         /// rest are reached through offsets relative to StartReadPosition (ReadRelativeData).
         /// </summary>
-        public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // The base call runs first so that StartReadPosition is set before any relative read
             // uses it.

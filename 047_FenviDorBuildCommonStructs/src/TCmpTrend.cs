@@ -8,44 +8,24 @@ namespace FenviDor.Build.Common.Structs
     /// Reads a trend chart record. The chart base comes first, then the trend flag and the sampling
     /// segment ID, then the relative references in record order.
     /// </summary>
-    internal class TCmpTrend : StructBase
+    partial class TCmpTrend : StructBase
     {
-        public TCmpChart
-            _lst;
 
         /// <summary>
         /// Bits 4-7 mark whether _timeSpan, _nowClock, _timeOrigin and _brws are present. The
         /// reader still reads all four references regardless of these bits.
         /// </summary>
-        public uint _trdFlg; //bit0~1(时间轴方向)-(0-向上,1-向下,2-向左,3-向右)//bit2~3(数据轴方向)-(0-向上,1-向下,2-向左,3-向右)//bit4(_timeSpan字段存在)//bit5(_nowClock字段存在)//bit6(_timeOrigin字段存在)//bit7(_brws字段存在)
-        public uint _id;                        //数据采样段ID
-        public ChartChnPrmOffsTab
-            _chInf;
-
-        public TimeScaleInf
-            _sclTime;
-
-        public DataScaleInf
-            _sclData;
-
-        public SerchCtrl _sch;
-
-        public Var
-            _timeSpan;
-
-        public ClockDisp
-            _nowClock;
-
-        public Var
-            _timeOrigin;
-
-        public Var _brws;
-
-        public HistoryMode
-            _historyMode;
 
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+
+
+
+
+
+
+
+
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TCmpChart(), "_lst", "曲线基础数据",

@@ -7,37 +7,21 @@ namespace FenviDor.Build.Common.Structs
     /// Reads a storage-settings record. The flag word comes first, then three byte and limit
     /// counts, then relative references in record order.
     /// </summary>
-    internal class TExStore : StructBase
+    partial class TExStore : StructBase
     {
-        public uint _flag;                  //bit0~3(存储介质)-(0-不存储,1-HMI,2-SD卡,3-U盘1,4-U盘2)//bit4(输出到CSV)//bit5(保存毫秒值)//bit8~10(存储方式)-(0-按天存储,1-单一文件,2-)//bit12~14(存满的操作)-(0-删除旧记录,1-,)
         /// <summary>
         /// _bufLen and _minFree are in bytes. _maxStore counts either days or entries, depending on
         /// the storage mode in flag bits 8-10.
         /// </summary>
-        public uint _bufLen;                    //存储缓冲(单位B)
-        public uint _minFree;                   //剩余空间下限值(单位B)
-        public uint _maxStore;                  //存储限制(存储天数或条目数的上限值)
-        public Var _subDir;
-
-        public Var
-            _notify;
-
-        public Var _clear;
-
-        public InputFile
-            _dbImport;
-
-        public Db2Csv
-            _dbExport;
-
-        public StoreLimitPrm
-            _limit;
-
-        public CustomFile
-            _custom;
 
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+
+
+
+
+
+
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             ExplanFlag(reader.ReadUInt32(node, "_flag",

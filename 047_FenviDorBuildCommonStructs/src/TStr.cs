@@ -7,34 +7,24 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 标签
     /// </summary>
-    internal class TStr : StructBase
+    partial class TStr : StructBase
     {
         /// <summary>
         /// 因为元件标签也有多语种属性，所以数据结构也按2-文本库来定义。而1-标签暂时保留。
         /// </summary>
-        public UInt32 _flag;
 
-        public TLangStr _opStr;
 
         /// <summary>
         /// 文本库条目ID
         /// </summary>
-        public UInt32 _txtId;
 
-        /// <summary>
-        /// TStr
-        /// </summary>
-        public TStr()
-        {
-            _flag = 0x02;
-        }
 
         /// <summary>
         /// 生成结构类型对应的弹出节点
         /// </summary>
         /// <param name="node">要填充的节点</param>
         public override void GenerateStructNode(BinaryReader reader,
-            StructNode node, GenerateContext context)
+            StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             node.Description = "因为元件标签也有多语种属性，所以数据结构也按2-文本库来定义。而1-标签暂时保留。";

@@ -5,18 +5,15 @@ using FenviDor.Build.Common.Structs;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    class UserAuthSetting : StructBase
+    partial class UserAuthSetting : StructBase
     {
         //_flag	    4	  标志
-        public UInt32 _flag;
         //_cmd	32
-        public Var _cmd;
 
         /// <summary>
         /// Reads the flag and then one relative Var reference.
         /// </summary>
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
 

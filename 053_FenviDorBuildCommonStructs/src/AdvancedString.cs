@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 变量字符串样式
     /// </summary>
     [Serializable]
-    public class AdvancedString : StructBase {
+    public partial class AdvancedString : StructBase {
 
         public uint  _flag;
         public uint  _strNo;

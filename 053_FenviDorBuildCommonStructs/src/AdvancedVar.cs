@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 通用变量样式
     /// </summary>
     [Serializable]
-    public class AdvancedVar : StructBase {
+    public partial class AdvancedVar : StructBase {
 
         public uint  _flag;
         public Var _constValue;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 越限数据
     /// </summary>
     [Serializable]
-    public class AlarmRange : StructBase {
+    public partial class AlarmRange : StructBase {
 
         public uint _flag;
         public Var _lower;

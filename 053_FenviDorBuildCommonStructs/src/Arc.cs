@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 图元-弧
     /// </summary>
     [Serializable]
-    public class Arc : StructBase {
+    public partial class Arc : StructBase {
 
         public ushort _ang1;
         public ushort _ang2;

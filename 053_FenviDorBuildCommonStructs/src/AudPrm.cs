@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 音频参数
     /// </summary>
     [Serializable]
-    public class AudPrm : StructBase {
+    public partial class AudPrm : StructBase {
 
         public UInt32 _flag;
         public Byte[] Data { get; set; }

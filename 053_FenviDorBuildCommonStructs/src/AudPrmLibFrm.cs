@@ -6,6 +6,6 @@ namespace FenviDor.Build.Common.Structs
     /// 音频参数列表
     /// </summary>
     [Serializable]
-    public class AudPrmLibFrm : LibFrm<AudPrm> {
+    public partial class AudPrmLibFrm : LibFrm<AudPrm> {
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 音频文件信息
     /// </summary>
     [Serializable]
-    public class AudioInf : StructBase {
+    public partial class AudioInf : StructBase {
 
         public ushort _flag;  
         public ushort _id;    

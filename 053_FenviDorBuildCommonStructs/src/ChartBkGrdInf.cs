@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 曲线背景参数
     /// </summary>
     [Serializable]
-    public class ChartBkGrdInf : StructBase {
+    public partial class ChartBkGrdInf : StructBase {
 
         public uint _flag;
         public TBrush _bkgrdBrh;

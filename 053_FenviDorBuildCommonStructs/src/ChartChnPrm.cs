@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 曲线通道参数
     /// </summary>
     [Serializable]
-    public class ChartChnPrm : StructBase {
+    public partial class ChartChnPrm : StructBase {
 
         public uint _flag;
         public uint _iChs;

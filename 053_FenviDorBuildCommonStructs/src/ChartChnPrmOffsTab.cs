@@ -6,6 +6,6 @@ namespace FenviDor.Build.Common.Structs
     /// 曲线通道参数引用列表
     /// </summary>
     [Serializable]
-    public class ChartChnPrmOffsTab : ObjectOffsetTab<ChartChnPrm> {
+    public partial class ChartChnPrmOffsTab : ObjectOffsetTab<ChartChnPrm> {
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 曲线坐标轴区间
     /// </summary>
     [Serializable]
-    public class ChartChnReg : StructBase {
+    public partial class ChartChnReg : StructBase {
 
         public uint _flag;
         public Var _var1;

@@ -6,6 +6,6 @@ namespace FenviDor.Build.Common.Structs
     /// 曲线坐标轴区间引用列表
     /// </summary>
     [Serializable]
-    public class ChartChnRegOffsTab : ObjectOffsetTab<ChartChnReg> {
+    public partial class ChartChnRegOffsTab : ObjectOffsetTab<ChartChnReg> {
     }
 }

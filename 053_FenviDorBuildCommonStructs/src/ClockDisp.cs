@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 时钟显示
     /// </summary>
     [Serializable]
-    public class ClockDisp : StructBase {
+    public partial class ClockDisp : StructBase {
 
         public uint _flag;
         public TimeFmt _time;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 通讯驱动参数数据
     /// </summary>
     [Serializable]
-    public class ComPrm : StructBase {
+    public partial class ComPrm : StructBase {
 
         public uint _flag;
         public byte _hardware; 

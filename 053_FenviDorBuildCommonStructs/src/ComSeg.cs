@@ -6,6 +6,6 @@ namespace FenviDor.Build.Common.Structs
     /// 通讯驱动段数据
     /// </summary>
     [Serializable]
-    public class ComSeg : ComAndPlcSeg<ComPrm> {
+    public partial class ComSeg : ComAndPlcSeg<ComPrm> {
     }
 }

@@ -2,7 +2,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class CondCtrl : StructBase {
+    public partial class CondCtrl : StructBase {
         public ushort _flag;
         public ushort _grade;
         public uint _auth;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 条件控制表达式
     /// </summary>
     [Serializable]
-    public class CondLogic : StructBase {
+    public partial class CondLogic : StructBase {
 
         public uint _flag;
         public Var _x;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 条件控制表达式引用列表
     /// </summary>
     [Serializable]
-    public class CondLogicOffsTab : ObjectOffsetTab<CondLogic> {
+    public partial class CondLogicOffsTab : ObjectOffsetTab<CondLogic> {
 
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 条件趋势图的参数
     /// </summary>
     [Serializable]
-    public class CondTrig : StructBase {
+    public partial class CondTrig : StructBase {
 
         public uint _flag;
         public Var _x;

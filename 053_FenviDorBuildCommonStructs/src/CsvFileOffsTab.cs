@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are TStr values.
     /// </summary>
     [Serializable]
-    public class CsvFileOffsTab : ObjectOffsetTab<TStr> {
+    public partial class CsvFileOffsTab : ObjectOffsetTab<TStr> {
 
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 记录CSV文件参数数据
     /// </summary>
     [Serializable]
-    public class CsvFileSet : StructBase {
+    public partial class CsvFileSet : StructBase {
 
         public uint _flag;
         public TimeFmt _time;

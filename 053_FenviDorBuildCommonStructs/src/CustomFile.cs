@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 通用文件记录参数
     /// </summary>
     [Serializable]
-    public class CustomFile : StructBase {
+    public partial class CustomFile : StructBase {
 
         public uint _flag;
         public byte[] _format; //char[64]

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 计算数据
     /// </summary>
     [Serializable]
-    public class DataCalc : StructBase {
+    public partial class DataCalc : StructBase {
 
         public uint _flag;
         public Var[] _prm { get; private set; }

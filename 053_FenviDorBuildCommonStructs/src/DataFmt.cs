@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 基本数据显示格式
     /// </summary>
     [Serializable]
-    public class DataFmt : StructBase {
+    public partial class DataFmt : StructBase {
 
         public uint _datFlg;
 

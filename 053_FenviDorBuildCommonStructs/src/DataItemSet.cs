@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 数据状态基本参数
     /// </summary>
     [Serializable]
-    public class DataItemSet : StructBase {
+    public partial class DataItemSet : StructBase {
 
         public int _nItms;
         public IList<ItemPrm> _items;

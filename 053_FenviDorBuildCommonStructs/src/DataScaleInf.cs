@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 数据刻度标尺
     /// </summary>
     [Serializable]
-    public class DataScaleInf : StructBase {
+    public partial class DataScaleInf : StructBase {
 
         public uint _flag;
         public ScaleInf   _scl;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class Db2Csv : StructBase {
+    public partial class Db2Csv : StructBase {
 
         public uint  _flag;
         public Var _trig;

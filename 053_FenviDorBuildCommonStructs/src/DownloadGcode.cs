@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// variables.
     /// </summary>
     [Serializable]
-    public class DownloadGcode : StructBase
+    public partial class DownloadGcode : StructBase
     {
         public uint _flag;
         public AdvancedString _plcDir;

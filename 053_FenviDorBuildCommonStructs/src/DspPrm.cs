@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// scroll info.
     /// </summary>
     [Serializable]
-    public class DspPrm : StructBase
+    public partial class DspPrm : StructBase
     {
         public uint _flag;
         public uint _loopTm;        //滚动屏时间

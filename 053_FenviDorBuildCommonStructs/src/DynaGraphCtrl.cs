@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Control record with a flag and a single referenced variable.
     /// </summary>
     [Serializable]
-    public class DynaGraphCtrl : StructBase
+    public partial class DynaGraphCtrl : StructBase
     {
         public uint _flag;
         public Var _ctl;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Edit-box layout written fully inline with no references, so its size is fixed.
     /// </summary>
     [Serializable]
-    public class EditInf : StructBase
+    public partial class EditInf : StructBase
     {
         public uint _flag;
 

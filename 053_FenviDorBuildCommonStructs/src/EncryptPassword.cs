@@ -10,7 +10,7 @@ namespace FenviDor.Build.Common.Structs
     /// written.
     /// </summary>
     [Serializable]
-    public class EncryptPassword : StructBase
+    public partial class EncryptPassword : StructBase
     {
         private string _password;
         private byte[] _data;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Fixed 32-byte digest written raw.
     /// </summary>
     [Serializable]
-    public class EncryptSha256 : StructBase
+    public partial class EncryptSha256 : StructBase
     {
         public byte[] _pswd;
 

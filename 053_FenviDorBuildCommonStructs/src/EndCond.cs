@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// End condition: a flag plus references to a trigger and a repeat-count variable.
     /// </summary>
     [Serializable]
-    public class EndCond : StructBase
+    public partial class EndCond : StructBase
     {
         public uint _flag;
         public CondTrig _trig;

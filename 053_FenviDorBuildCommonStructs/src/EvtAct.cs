@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Event action: flag, then references to operation groups and a mail record.
     /// </summary>
     [Serializable]
-    public class EvtAct : StructBase
+    public partial class EvtAct : StructBase
     {
         public uint _flag;
         public OperGrps _ops;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Event counter record: flag then four variable references.
     /// </summary>
     [Serializable]
-    public class EvtCnt : StructBase
+    public partial class EvtCnt : StructBase
     {
         public uint _flag;
         public Var _nowItms;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of EvtCnt records.
     /// </summary>
     [Serializable]
-    public class EvtCntOffsTab : ObjectOffsetTab<EvtCnt>
+    public partial class EvtCntOffsTab : ObjectOffsetTab<EvtCnt>
     {
     }
 }

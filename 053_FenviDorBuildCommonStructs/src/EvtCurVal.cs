@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// values.
     /// </summary>
     [Serializable]
-    public class EvtCurVal : StructBase
+    public partial class EvtCurVal : StructBase
     {
         public uint _flag;
         public Var _dat;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library frame of EvtCurVal entries.
     /// </summary>
     [Serializable]
-    public class EvtCurValLibFrm : LibFrm<EvtCurVal>
+    public partial class EvtCurValLibFrm : LibFrm<EvtCurVal>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Event data info: flag plus reference to an item table.
     /// </summary>
     [Serializable]
-    public class EvtDatInf : StructBase
+    public partial class EvtDatInf : StructBase
     {
         public uint _flag;
         public EvtDatItmOffsTab _dats;

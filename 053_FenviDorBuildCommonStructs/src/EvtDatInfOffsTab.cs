@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of EvtDatInf records.
     /// </summary>
     [Serializable]
-    public class EvtDatInfOffsTab : ObjectOffsetTab<EvtDatInf>
+    public partial class EvtDatInfOffsTab : ObjectOffsetTab<EvtDatInf>
     {
     }
 }

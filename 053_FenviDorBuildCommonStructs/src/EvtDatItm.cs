@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Inline triple: flag, signed offset, id; 12 bytes after the base part.
     /// </summary>
     [Serializable]
-    public class EvtDatItm : StructBase
+    public partial class EvtDatItm : StructBase
     {
         public uint _flag;
         public int _offs;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of EvtDatItm records.
     /// </summary>
     [Serializable]
-    public class EvtDatItmOffsTab : ObjectOffsetTab<EvtDatItm>
+    public partial class EvtDatItmOffsTab : ObjectOffsetTab<EvtDatItm>
     {
     }
 }

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// table.
     /// </summary>
     [Serializable]
-    public class EvtLog : StructBase
+    public partial class EvtLog : StructBase
     {
         public uint _flag;
         public CondCtrl _trig;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of EvtLog records.
     /// </summary>
     [Serializable]
-    public class EvtLogOffsTab : ObjectOffsetTab<EvtLog>
+    public partial class EvtLogOffsTab : ObjectOffsetTab<EvtLog>
     {
     }
 }

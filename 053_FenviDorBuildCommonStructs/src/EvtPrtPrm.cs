@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Event print settings: flag, time format reference, inline font, three text references.
     /// </summary>
     [Serializable]
-    public class EvtPrtPrm : StructBase
+    public partial class EvtPrtPrm : StructBase
     {
         public uint _flag;
         public TimeFmt _time;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Top event segment; no flag, it starts directly with the event table reference.
     /// </summary>
     [Serializable]
-    public class EvtSeg : StructBase
+    public partial class EvtSeg : StructBase
     {
         public EvtLogOffsTab _evts;
         public TExStore _store;

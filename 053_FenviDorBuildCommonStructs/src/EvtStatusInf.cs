@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Status entry: flag, text reference, inline brush.
     /// </summary>
     [Serializable]
-    public class EvtStatusInf : StructBase
+    public partial class EvtStatusInf : StructBase
     {
         public uint _flag;
         public TStr _str;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Filter record: flag then a fixed 256-byte name.
     /// </summary>
     [Serializable]
-    public class FileFilter : StructBase
+    public partial class FileFilter : StructBase
     {
         public uint _flag;
         public byte[] _name;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library graphic: flag plus reference to its state table.
     /// </summary>
     [Serializable]
-    public class GLibItm : StructBase
+    public partial class GLibItm : StructBase
     {
         public uint _flag;
         public GStateItmOffsTab _states;

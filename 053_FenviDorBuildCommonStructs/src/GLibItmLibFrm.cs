@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library frame of GLibItm entries.
     /// </summary>
     [Serializable]
-    public class GLibItmLibFrm : LibFrm<GLibItm>
+    public partial class GLibItmLibFrm : LibFrm<GLibItm>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// State: flag, width, height as ushort, then a reference to components.
     /// </summary>
     [Serializable]
-    public class GStateItm : StructBase
+    public partial class GStateItm : StructBase
     {
         public uint _flag;
         public ushort _wd;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of GStateItm records.
     /// </summary>
     [Serializable]
-    public class GStateItmOffsTab : ObjectOffsetTab<GStateItm>
+    public partial class GStateItmOffsTab : ObjectOffsetTab<GStateItm>
     {
     }
 }

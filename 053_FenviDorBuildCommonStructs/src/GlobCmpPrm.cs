@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Global component parameters: flag, size, eight ids, eight position bytes.
     /// </summary>
     [Serializable]
-    public class GlobCmpPrm : StructBase
+    public partial class GlobCmpPrm : StructBase
     {
         public uint _flag;
         public Size _szState;

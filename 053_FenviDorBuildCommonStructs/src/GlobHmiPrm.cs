@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Three inline uint values, 12 bytes after the base part.
     /// </summary>
     [Serializable]
-    public class GlobHmiPrm : StructBase
+    public partial class GlobHmiPrm : StructBase
     {
         public uint _flag;
         public uint _pid;

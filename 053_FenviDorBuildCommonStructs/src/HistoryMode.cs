@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// History mode: flag plus a file-number variable reference.
     /// </summary>
     [Serializable]
-    public class HistoryMode : StructBase
+    public partial class HistoryMode : StructBase
     {
         public uint _flag;
         public Var _fileNo;

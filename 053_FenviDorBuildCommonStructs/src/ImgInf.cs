@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Image info: flag, id, signed state index, all inline.
     /// </summary>
     [Serializable]
-    public class ImgInf : StructBase
+    public partial class ImgInf : StructBase
     {
         public uint _flag;
         public uint _id;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// File input: flag then trigger, file name and percent variable references.
     /// </summary>
     [Serializable]
-    public class InputFile : StructBase
+    public partial class InputFile : StructBase
     {
         public uint _flag;
         public Var _trig;

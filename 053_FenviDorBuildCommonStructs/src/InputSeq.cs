@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Input sequence: flag, sequence number, group number inline.
     /// </summary>
     [Serializable]
-    public class InputSeq : StructBase
+    public partial class InputSeq : StructBase
     {
         public uint _flag;
         public uint _seqNo;

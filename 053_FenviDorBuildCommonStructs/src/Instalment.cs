@@ -9,7 +9,7 @@ namespace FenviDor.Build.Common.Structs
     /// notify variable.
     /// </summary>
     [Serializable]
-    public class Instalment : StructBase
+    public partial class Instalment : StructBase
     {
         public uint _flag;
         private string _producerCode;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// List item parameters: flag, offset, length, then channel, name and variable references.
     /// </summary>
     [Serializable]
-    public class ItemPrm : StructBase
+    public partial class ItemPrm : StructBase
     {
         public uint _flag;
         public int _offset;

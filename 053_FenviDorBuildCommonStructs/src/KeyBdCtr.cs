@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Keyboard control: flag, id, inline position.
     /// </summary>
     [Serializable]
-    public class KeyBdCtr : StructBase
+    public partial class KeyBdCtr : StructBase
     {
         public uint _flag;
         public uint _id;

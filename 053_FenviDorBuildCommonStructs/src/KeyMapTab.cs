@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Key map: flag, count, then _n pairs of ints.
     /// </summary>
     [Serializable]
-    public class KeyMapTab : StructBase
+    public partial class KeyMapTab : StructBase
     {
         public uint _flag { get; set; }
         public int _n { get; set; }

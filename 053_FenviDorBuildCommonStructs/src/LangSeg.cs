@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Language header: flag plus two ushort counts.
     /// </summary>
     [Serializable]
-    public class LangSeg : StructBase
+    public partial class LangSeg : StructBase
     {
         public uint _flag;
         public ushort _nLangs;

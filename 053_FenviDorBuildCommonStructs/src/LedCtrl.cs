@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// LED control: flag, control variable reference, flash time, inline pen and brush.
     /// </summary>
     [Serializable]
-    public class LedCtrl : StructBase
+    public partial class LedCtrl : StructBase
     {
         public uint _flag;
         public Var _ctl;

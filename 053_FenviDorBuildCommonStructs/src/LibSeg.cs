@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// header table.
     /// </summary>
     [Serializable]
-    public class LibSeg : StructBase
+    public partial class LibSeg : StructBase
     {
         /// <summary>
         /// 内部寄存器存储数据区

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// List entry: flag, text reference, inline brush, array index.
     /// </summary>
     [Serializable]
-    public class ListItmInf : StructBase
+    public partial class ListItmInf : StructBase
     {
         public uint _flag;
         public TStr _str;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of ListItmInf records.
     /// </summary>
     [Serializable]
-    public class ListItmInfOffsTab : ObjectOffsetTab<ListItmInf>
+    public partial class ListItmInfOffsTab : ObjectOffsetTab<ListItmInf>
     {
     }
 }

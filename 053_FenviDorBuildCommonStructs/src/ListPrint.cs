@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// List print: flag, header and footer window numbers, trigger reference.
     /// </summary>
     [Serializable]
-    public class ListPrint : StructBase
+    public partial class ListPrint : StructBase
     {
         public uint _flag;
         public uint _headWinNo;

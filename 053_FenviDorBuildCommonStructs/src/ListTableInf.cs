@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Table style written fully inline: flag, three brushes and two pens.
     /// </summary>
     [Serializable]
-    public class ListTableInf : StructBase
+    public partial class ListTableInf : StructBase
     {
         public uint _flag;
         public TBrush _gridBrh;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Log settings: flag then references to store, five message texts and a sign variable.
     /// </summary>
     [Serializable]
-    public class LogPrm : StructBase
+    public partial class LogPrm : StructBase
     {
         public uint _flag;
         public TExStore _store { get; set; }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Channel parameters: flag, three counts, then calculation and alarm references.
     /// </summary>
     [Serializable]
-    public class LstChnPrm : StructBase
+    public partial class LstChnPrm : StructBase
     {
         public uint _flag;
         public uint _iChs;

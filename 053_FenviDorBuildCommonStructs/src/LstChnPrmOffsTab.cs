@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of LstChnPrm records.
     /// </summary>
     [Serializable]
-    public class LstChnPrmOffsTab : ObjectOffsetTab<LstChnPrm>
+    public partial class LstChnPrmOffsTab : ObjectOffsetTab<LstChnPrm>
     {
     }
 }

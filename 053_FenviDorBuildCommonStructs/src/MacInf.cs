@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Macro info: flag plus a GUID.
     /// </summary>
     [Serializable]
-    public class MacInf : StructBase
+    public partial class MacInf : StructBase
     {
         public uint _flag;
         public Guid Id { get; set; }

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
 	/// reference.
 	/// </summary>
 	[Serializable]
-	public class MacPrm : StructBase
+	public partial class MacPrm : StructBase
 	{
         public MacPrm()
 		{

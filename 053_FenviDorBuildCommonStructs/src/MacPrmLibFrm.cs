@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
 	/// Library frame of MacPrm entries.
 	/// </summary>
 	[Serializable]
-	public class MacPrmLibFrm : LibFrm<MacPrm>
+	public partial class MacPrmLibFrm : LibFrm<MacPrm>
 	{
 	}
 }

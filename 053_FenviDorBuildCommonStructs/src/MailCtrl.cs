@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Mail settings: fixed 64-char text fields, port, then state, return and recipient references.
     /// </summary>
     [Serializable]
-    public class MailCtrl : StructBase
+    public partial class MailCtrl : StructBase
     {
         public uint _flag;
         public char[] _smtpServer;

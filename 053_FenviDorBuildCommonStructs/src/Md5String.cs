@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Fixed 32-byte buffer written raw.
     /// </summary>
     [Serializable]
-    public class Md5String : StructBase
+    public partial class Md5String : StructBase
     {
         public byte[] _data;
         private const int PasswordSize = 32;

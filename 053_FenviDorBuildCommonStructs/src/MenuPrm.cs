@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class MenuPrm:StructBase
+    public partial class MenuPrm:StructBase
     {
         public uint _flag;
         public ushort _iData;

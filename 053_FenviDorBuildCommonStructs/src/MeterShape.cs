@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class MeterShape:StructBase
+    public partial class MeterShape:StructBase
     {
 		public uint _flag;
 		public int _meterWd;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class Oper : StructBase
+    public partial class Oper : StructBase
     {
         public uint _flag;
         public Var _obj;

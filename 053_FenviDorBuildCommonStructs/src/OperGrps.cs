@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Holds a single offset to the operation table, so the table itself sits after this record.
     /// </summary>
     [Serializable]
-    public class OperGrps:StructBase
+    public partial class OperGrps:StructBase
     {
         public OperOffsTab _ops;
 

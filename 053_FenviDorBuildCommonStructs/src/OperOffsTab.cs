@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of operations; no extra members.
     /// </summary>
     [Serializable]
-    public class OperOffsTab:ObjectOffsetTab<Oper>
+    public partial class OperOffsTab:ObjectOffsetTab<Oper>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class OperPrm : StructBase
+    public partial class OperPrm : StructBase
     {
         public uint _flag;
         public ushort _minPressTm;		// 最短按压时间

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class OutputCtrl:StructBase
+    public partial class OutputCtrl:StructBase
     {
         public uint _flag;
         public Var _ctl;

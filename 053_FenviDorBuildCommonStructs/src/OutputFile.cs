@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class OutputFile:StructBase
+    public partial class OutputFile:StructBase
     {
         public uint _flag;
         public Var _root;

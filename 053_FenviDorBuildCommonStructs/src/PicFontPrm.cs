@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PicFontPrm : StructBase
+    public partial class PicFontPrm : StructBase
     {
         public uint _flag;
 

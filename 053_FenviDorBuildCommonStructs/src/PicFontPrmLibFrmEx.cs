@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PicFontPrmLibFrmEx : LibFrmEx<PicFontPrm, PicFtId>
+    public partial class PicFontPrmLibFrmEx : LibFrmEx<PicFontPrm, PicFtId>
     {
         /// <summary>
         /// Ids of this library are 8 bytes: four ushort fields.

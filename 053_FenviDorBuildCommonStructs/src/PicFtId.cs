@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Sorted by a combined key where _id weighs most and _flag least.
     /// </summary>
     [Serializable]
-    public class PicFtId : StructBase, IComparable<PicFtId>, IComparable
+    public partial class PicFtId : StructBase, IComparable<PicFtId>, IComparable
     {
         public ushort _flag;
         public ushort _ch;

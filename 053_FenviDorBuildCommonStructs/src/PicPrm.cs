@@ -4,7 +4,7 @@ using System.Text;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PicPrm : StructBase
+    public partial class PicPrm : StructBase
     {
         public uint _flag;
 

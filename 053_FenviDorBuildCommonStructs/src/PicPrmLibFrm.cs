@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library of pictures; no extra members.
     /// </summary>
     [Serializable]
-    public class PicPrmLibFrm : LibFrm<PicPrm>
+    public partial class PicPrmLibFrm : LibFrm<PicPrm>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PieChnPrm:StructBase
+    public partial class PieChnPrm:StructBase
     {
         public uint _flag;
         public uint _nDecs;

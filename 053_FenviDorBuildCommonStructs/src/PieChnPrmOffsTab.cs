@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of pie channel parameters; no extra members.
     /// </summary>
     [Serializable]
-    public class PieChnPrmOffsTab:ObjectOffsetTab<PieChnPrm>
+    public partial class PieChnPrmOffsTab:ObjectOffsetTab<PieChnPrm>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PlanLog : StructBase
+    public partial class PlanLog : StructBase
     {
         public uint _flag;
         public Var _pause;           // 暂停开关

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Reference list of plan logs; no extra members.
     /// </summary>
     [Serializable]
-    public class PlanSeg:ReferenceList<PlanLog>
+    public partial class PlanSeg:ReferenceList<PlanLog>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PlanTm:StructBase
+    public partial class PlanTm:StructBase
     {
         public uint _flag;
         public byte[] _tms;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PlcCtrLog : StructBase
+    public partial class PlcCtrLog : StructBase
     {
         public uint _flag;
         public uint _id;

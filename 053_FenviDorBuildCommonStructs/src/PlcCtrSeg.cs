@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Reference list of PLC control logs; no extra members.
     /// </summary>
     [Serializable]
-    public class PlcCtrSeg:ReferenceList<PlcCtrLog>
+    public partial class PlcCtrSeg:ReferenceList<PlcCtrLog>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Coordinates are signed 16-bit values.
     /// </summary>
     [Serializable]
-    public class Point:StructBase
+    public partial class Point:StructBase
     {
         public short _x;
         public short _y;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PreUse:StructBase
+    public partial class PreUse:StructBase
     {
         /// <summary>
         /// 标记

@@ -4,7 +4,7 @@ using System.IO;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ProjectProtection:StructBase
+    public partial class ProjectProtection:StructBase
     {
         public uint _flag;
         public uint _inputIdCodeWinNo;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class PrtDrvPrm:StructBase
+    public partial class PrtDrvPrm:StructBase
     {
 		public uint _flag;
 		public ushort _hardware;			// 0-RS-232C, 1-RS-422, 2-enet, 3-MPI, 4- MPI-DP, 5 -USB

@@ -4,7 +4,7 @@ using System.Text;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class RcpPrm : StructBase
+    public partial class RcpPrm : StructBase
     {
         public uint _flag;
         public uint _nWords;	

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library of recipes; no extra members.
     /// </summary>
     [Serializable]
-    public class RcpPrmLibFrm:LibFrm<RcpPrm>
+    public partial class RcpPrmLibFrm:LibFrm<RcpPrm>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class RcpSeg : StructBase
+    public partial class RcpSeg : StructBase
     {
         public uint _flag;
 

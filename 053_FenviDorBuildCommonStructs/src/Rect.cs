@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class Rect:StructBase
+    public partial class Rect:StructBase
     {
         public short _x1;
         public short _y1;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class RegPrm:StructBase
+    public partial class RegPrm:StructBase
     {
         public uint _flag;
         public ushort _serverId;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library of register parameters; no extra members.
     /// </summary>
     [Serializable]
-    public class RegPrmLibFrm:LibFrm<RegPrm>
+    public partial class RegPrmLibFrm:LibFrm<RegPrm>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class RemotePrm : StructBase
+    public partial class RemotePrm : StructBase
     {
         public uint Flag { get; set; }
         public Var Ip { get; set; }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library of remote parameters; no extra members.
     /// </summary>
     [Serializable]
-    public class RemotePrmLibFrm:LibFrm<RemotePrm>
+    public partial class RemotePrmLibFrm:LibFrm<RemotePrm>
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class RemoteSeg : StructBase
+    public partial class RemoteSeg : StructBase
     {
         public RemotePrmLibFrm _rmts;
 

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ScaleInf : StructBase
+    public partial class ScaleInf : StructBase
     {
         public uint _flag;
         public TPen _pen;

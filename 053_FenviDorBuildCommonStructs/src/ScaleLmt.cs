@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ScaleLmt : StructBase
+    public partial class ScaleLmt : StructBase
     {
         public uint _flag;
 		public Var[] _objLmt;

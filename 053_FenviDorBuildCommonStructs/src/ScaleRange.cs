@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ScaleRange : StructBase
+    public partial class ScaleRange : StructBase
     {
         public uint _flag;
 		public Var _lower;

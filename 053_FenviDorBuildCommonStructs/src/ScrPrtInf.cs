@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ScrPrtInf : StructBase
+    public partial class ScrPrtInf : StructBase
     {
         public uint _flag;
         public Var _no;

@@ -3,7 +3,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class ScrollInf : StructBase
+    public partial class ScrollInf : StructBase
     {
         public uint _flag;
         public uint _step;		// 单步间隔

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using FenviDor.Drawing;
-using FenviDor.Build.Common.Types;
 using FenviDor.Asynchronous;
-using FenviDor.Build.Common.Structs.Extensions;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -14,7 +11,7 @@ namespace FenviDor.Build.Common.Structs
     /// each located through its slot.
     /// </summary>
     [Serializable]
-    public class SegTab : StructBase
+    public partial class SegTab : StructBase
     {
         public SysSeg _sys;
         public LangSeg _lang;
@@ -259,7 +256,7 @@ namespace FenviDor.Build.Common.Structs
     /// Two id arrays, each written as a block reached through a relative reference.
     /// </summary>
     [Serializable]
-    public class ShareStringTab : StructBase
+    public partial class ShareStringTab : StructBase
     {
         public string _shareKey;
         public uint[] _stringId;

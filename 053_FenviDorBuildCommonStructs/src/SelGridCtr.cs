@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Grid selection: a flag, an inline selection brush and a referenced output variable.
     /// </summary>
     [Serializable]
-    public class SelGridCtr : StructBase
+    public partial class SelGridCtr : StructBase
     {
         public uint _flag;
         public TBrush _selBrh;

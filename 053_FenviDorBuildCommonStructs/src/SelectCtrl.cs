@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// written inline.
     /// </summary>
     [Serializable]
-    public class SelectCtrl : StructBase
+    public partial class SelectCtrl : StructBase
     {
         public uint _flag;
         public CondTrig _trigDelete;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// inline.
     /// </summary>
     [Serializable()]
-    public class SelectTableInf : StructBase
+    public partial class SelectTableInf : StructBase
     {
         public uint _flag;
         public TBrush _rowBrh;

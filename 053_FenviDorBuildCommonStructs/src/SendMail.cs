@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Mail action: a flag, recipient index, then title and content stored as relative references.
     /// </summary>
     [Serializable]
-    public class SendMail : StructBase
+    public partial class SendMail : StructBase
     {
         public uint _flag;
         public int _iRecipient;

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Width and height as two 16-bit values, 4 bytes in all.
     /// </summary>
     [Serializable]
-    public class Size : StructBase
+    public partial class Size : StructBase
     {
         public short _wd;
         public short _ht;

@@ -3,14 +3,13 @@ using System;
 #if Full
 using System.Windows;
 #else
-using FenviDor.Drawing;
 #endif
 
 
 namespace FenviDor.Build.Common.Structs
 {
     [Serializable]
-    public class SmpLog : StructBase
+    public partial class SmpLog : StructBase
     {
         public uint _flag;
         public uint _id;

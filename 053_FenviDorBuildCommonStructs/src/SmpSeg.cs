@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// サンプリング設定テーブルの構造
     /// </summary>
     [Serializable]
-    public class SmpSeg : ReferenceList<SmpLog>
+    public partial class SmpSeg : ReferenceList<SmpLog>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Sound settings: flag and beep count as 16-bit values, then a reference to audio data.
     /// </summary>
     [Serializable]
-    public class SndInf : StructBase
+    public partial class SndInf : StructBase
     {
         public ushort _flag;
         public ushort _beeps;

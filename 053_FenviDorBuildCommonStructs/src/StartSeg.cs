@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Build.Common.Types;
 using FenviDor.Asynchronous;
 
 namespace FenviDor.Build.Common.Structs
@@ -8,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// GCIOの最初のアドレスに入る構造
     /// </summary>
     [Serializable]
-    public class StartSeg : StructBase
+    public partial class StartSeg : StructBase
     {
         /// <summary>
         /// Eight-byte mark; its length is fixed by the constructor and the field is written as it

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 集計データ演算設定情報の構造
     /// </summary>
     [Serializable]
-    public class StatChnPrm : StructBase
+    public partial class StatChnPrm : StructBase
     {
         /// <summary>
         /// Statistic channel settings: a flag, a channel index, and references to min, max and

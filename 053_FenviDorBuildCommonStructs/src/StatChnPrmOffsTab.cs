@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of statistic channel parameters.
     /// </summary>
     [Serializable]
-    public class StatChnPrmOffsTab : ObjectOffsetTab<StatChnPrm>
+    public partial class StatChnPrmOffsTab : ObjectOffsetTab<StatChnPrm>
     {
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -8,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// field order matters.
     /// </summary>
     [Serializable]
-    public class StateItm : StructBase
+    public partial class StateItm : StructBase
     {
         public uint _flag;
         public Text _txt;

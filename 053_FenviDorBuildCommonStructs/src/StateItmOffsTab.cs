@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of state items.
     /// </summary>
     [Serializable]
-    public class StateItmOffsTab : ObjectOffsetTab<StateItm>
+    public partial class StateItmOffsTab : ObjectOffsetTab<StateItm>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// </summary>
 
     [Serializable]
-    public class StoreLimitPrm : StructBase
+    public partial class StoreLimitPrm : StructBase
     {
         /// <summary>
         /// Store-limit settings consist of one flag word.

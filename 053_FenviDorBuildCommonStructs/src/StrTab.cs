@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Inline string table: three counts, the character buffer and the offset array.
     /// </summary>
     [Serializable]
-    public class StrTab : StructBase
+    public partial class StrTab : StructBase
     {
         public uint _flag;
         public uint _nStr;

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Build.Common.Types;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// システム設定テーブルの構造
     /// </summary>
     [Serializable]
-    public class SysSeg : StructBase
+    public partial class SysSeg : StructBase
     {
         /// <summary>
         /// The write order below fixes the binary layout, which is not the declaration order: for

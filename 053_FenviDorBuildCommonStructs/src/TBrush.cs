@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Brush: flag, pattern and background, three 32-bit words.
     /// </summary>
     [Serializable]
-    public class TBrush : StructBase
+    public partial class TBrush : StructBase
     {
         public uint _flag;
         public uint _pat;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Channel block info: a flag and references to label, sample variable and data format.
     /// </summary>
     [Serializable]
-    public class TChBkInf : StructBase
+    public partial class TChBkInf : StructBase
     {
         public uint _flag;
         public TStr _str;

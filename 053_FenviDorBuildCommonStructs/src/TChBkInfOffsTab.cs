@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table of channel block info records.
     /// </summary>
     [Serializable]
-    public class TChBkInfOffsTab : ObjectOffsetTab<TChBkInf>
+    public partial class TChBkInfOffsTab : ObjectOffsetTab<TChBkInf>
     {
     }
 }

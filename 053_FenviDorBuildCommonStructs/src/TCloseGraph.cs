@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Closed shape: a reference to the shared graphic part, then an inline brush and shadow.
     /// </summary>
     [Serializable]
-    public class TCloseGraph : StructBase
+    public partial class TCloseGraph : StructBase
     {
         public TCmpGraph _graph;
         public TBrush _brh;

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Arc primitive: a reference to the shared graphic part followed by the inline arc geometry.
     /// </summary>
     [Serializable]
-    public class TCmpArc : StructBase
+    public partial class TCmpArc : StructBase
     {
         public TCmpGraph _graph;
         public Arc _arc;

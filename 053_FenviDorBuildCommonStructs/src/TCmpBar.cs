@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Drawing;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// グラフィック構成情報構造体
     /// </summary>
     [Serializable]
-    public class TCmpBar : StructBase
+    public partial class TCmpBar : StructBase
     {
         /// <summary>
         /// Bar graph; the inline members come first and the references after, matching the record

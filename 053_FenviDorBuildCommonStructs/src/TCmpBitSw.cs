@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// ワード・バイトトグルスイッチ構造体
     /// </summary>
     [Serializable]
-    public class TCmpBitSw : StructBase
+    public partial class TCmpBitSw : StructBase
     {
         /// <summary>
         /// Bit toggle switch: a reference to the base button, a switch flag, then read and write

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpButton : StructBase
+    public partial class TCmpButton : StructBase
     {
         public TCmpButton()
         {

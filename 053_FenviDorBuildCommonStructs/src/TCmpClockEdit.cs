@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpClockEdit : StructBase
+    public partial class TCmpClockEdit : StructBase
     {
         public TCmpClockEdit()
         {

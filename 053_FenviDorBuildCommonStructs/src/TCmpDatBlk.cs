@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpDatBlk : StructBase
+    public partial class TCmpDatBlk : StructBase
     {
         public TCmpChart _lst;
         public uint _datFlg;

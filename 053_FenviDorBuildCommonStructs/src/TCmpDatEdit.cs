@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpDatEdit : StructBase
+    public partial class TCmpDatEdit : StructBase
     {
         public TCmpTxtEdit _edit;
         public DataFmt _fmt;

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpDatLst : StructBase
+    public partial class TCmpDatLst : StructBase
     {
         public TCmpList _lst;
         public uint _datFlg;

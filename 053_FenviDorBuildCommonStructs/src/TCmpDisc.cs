@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpDisc : StructBase
+    public partial class TCmpDisc : StructBase
     {
         public TCmpDisc()
         {

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpGcodeEdit : StructBase
+    public partial class TCmpGcodeEdit : StructBase
     {
         public TCmpGcodeEdit()
         {

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpGraph : StructBase
+    public partial class TCmpGraph : StructBase
     {
         public TCmpGraph()
         {

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpGroupPieChart : StructBase
+    public partial class TCmpGroupPieChart : StructBase
     {
         public uint _flag;
         public TCmpGroup _base;

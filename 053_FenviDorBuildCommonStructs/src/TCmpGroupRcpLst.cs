@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpGroupRcpLst : StructBase
+    public partial class TCmpGroupRcpLst : StructBase
     {
         public uint _flag;
         public TCmpGroup _base;

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpIpCamera : StructBase
+    public partial class TCmpIpCamera : StructBase
     {
         public TCmpIpCamera()
         {

@@ -1,4 +1,3 @@
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -6,7 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// Frame of child parts of any struct type, used by groups.
     /// </summary>
     [System.Serializable]
-    public class TCmpLibFrm : LibFrm<StructBase>
+    public partial class TCmpLibFrm : LibFrm<StructBase>
     {
     }
 }

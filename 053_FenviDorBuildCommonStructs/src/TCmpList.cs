@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpList : StructBase
+    public partial class TCmpList : StructBase
     {
         public TCmpList()
         {

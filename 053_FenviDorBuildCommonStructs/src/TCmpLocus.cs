@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpLocus : StructBase
+    public partial class TCmpLocus : StructBase
     {
         public TCmpButton _button;
         public uint _lcsFlg;

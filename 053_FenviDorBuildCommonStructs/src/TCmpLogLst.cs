@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpLogLst : StructBase
+    public partial class TCmpLogLst : StructBase
     {
         public TCmpList _lst;
         public uint _logFlg;

@@ -1,4 +1,3 @@
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -6,7 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table listing parts of any struct type.
     /// </summary>
     [System.Serializable]
-    public class TCmpOffsTab : ObjectOffsetTab<StructBase>
+    public partial class TCmpOffsTab : ObjectOffsetTab<StructBase>
     {
     }
 }

@@ -1,10 +1,9 @@
 using System.IO;
-using FenviDor.Build.Common.Serializer;
 
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TCmpPic : StructBase
+    public partial class TCmpPic : StructBase
     {
         public TCloseGraph _graph;
         public uint _id;

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// nested parts.
     /// </summary>
     [Serializable]
-    public class TCmpPieChart : StructBase
+    public partial class TCmpPieChart : StructBase
     {
         public uint _flag;
         public Rect _rt;

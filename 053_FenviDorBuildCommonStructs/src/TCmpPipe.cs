@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// read and flow-control references.
     /// </summary>
     [Serializable]
-    public class TCmpPipe : StructBase
+    public partial class TCmpPipe : StructBase
     {
         public TCloseGraph _graph;
         public uint _pipeFlg;

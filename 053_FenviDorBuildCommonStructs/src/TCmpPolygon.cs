@@ -9,7 +9,7 @@ namespace FenviDor.Build.Common.Structs
     /// Polygon part: a graph reference followed by a counted list of points.
     /// </summary>
     [Serializable]
-    public class TCmpPolygon : StructBase
+    public partial class TCmpPolygon : StructBase
     {
         public TCloseGraph _graph;
 

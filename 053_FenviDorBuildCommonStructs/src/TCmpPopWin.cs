@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Pop-up window part: flag and rectangle inline, then six references in a fixed order.
     /// </summary>
     [Serializable]
-    public class TCmpPopWin : StructBase
+    public partial class TCmpPopWin : StructBase
     {
         public uint _flag;
         public Rect _rt;

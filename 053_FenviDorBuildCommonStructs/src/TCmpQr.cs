@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// QR code part: graph by reference, flags and level inline, then trigger and read references.
     /// </summary>
     [Serializable]
-    public class TCmpQr : StructBase
+    public partial class TCmpQr : StructBase
     {
         public TCloseGraph _graph;
         public uint _qrFlg;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Recipe list part built on a list part, with two keyboard controls and two notify groups.
     /// </summary>
     [Serializable]
-    public class TCmpRcpLst : StructBase
+    public partial class TCmpRcpLst : StructBase
     {
         public TCmpList _lst;
         public uint _rcpFlg;
@@ -24,10 +24,6 @@ namespace FenviDor.Build.Common.Structs
         public OperGrps[] _notify = new OperGrps[2];
         public CondCtrl _enbCtrl;
         public Var _idVar;
-
-        public TCmpRcpLst()
-        {
-        }
 
         public override void Write(BinaryWriter writer, WriteContext context)
         {

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Rectangle part: only a graph reference and a flag.
     /// </summary>
     [Serializable]
-    public class TCmpRect : StructBase
+    public partial class TCmpRect : StructBase
     {
         public TCloseGraph _graph;
         public uint _rtFlg;

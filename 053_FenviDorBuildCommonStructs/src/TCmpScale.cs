@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// slot and the scale-info slot.
     /// </summary>
     [Serializable]
-    public class TCmpScale : StructBase
+    public partial class TCmpScale : StructBase
     {
         public TCmpGraph _graph;
         public uint _sclFlg;

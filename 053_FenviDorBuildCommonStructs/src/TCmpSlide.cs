@@ -9,7 +9,7 @@ namespace FenviDor.Build.Common.Structs
     /// entries.
     /// </summary>
     [Serializable]
-    public class TCmpSlide : StructBase
+    public partial class TCmpSlide : StructBase
     {
         public uint _flag;
         public Rect _rt;

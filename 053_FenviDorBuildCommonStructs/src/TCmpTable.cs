@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// arrays.
     /// </summary>
     [Serializable]
-    public class TCmpTable : StructBase
+    public partial class TCmpTable : StructBase
     {
         public uint _flag;
         public Rect _rt;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Text part: graph reference, flag inline, then text and scroll references.
     /// </summary>
     [Serializable]
-    public class TCmpText : StructBase
+    public partial class TCmpText : StructBase
     {
         public TCmpGraph _graph;
         public uint _txtFlg;

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// and sound by reference.
     /// </summary>
     [Serializable]
-    public class TCmpTimer : StructBase
+    public partial class TCmpTimer : StructBase
     {
         public uint _flag;
         public int _cycle;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Touch source part with a flag, rectangle, trigger, two parameters and dynamic graph control.
     /// </summary>
     [Serializable]
-    public class TCmpTouchSrc : StructBase
+    public partial class TCmpTouchSrc : StructBase
     {
         public uint _flag;
         public Rect _rt;

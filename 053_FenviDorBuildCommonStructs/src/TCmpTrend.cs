@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// settings.
     /// </summary>
     [Serializable]
-    public class TCmpTrend : StructBase
+    public partial class TCmpTrend : StructBase
     {
         public TCmpChart _lst;
         public uint _trdFlg;

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// inline between them.
     /// </summary>
     [Serializable]
-    public class TCmpTxtEdit : StructBase
+    public partial class TCmpTxtEdit : StructBase
     {
         public uint _flag;
         public Rect _rt;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// User list part: list reference, then flag and pop value inline.
     /// </summary>
     [Serializable]
-    public class TCmpUserLst : StructBase
+    public partial class TCmpUserLst : StructBase
     {
         public TCmpList _lst;
         public uint _userFlg;

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// reference.
     /// </summary>
     [Serializable]
-    public class TCmpVncViewer : StructBase
+    public partial class TCmpVncViewer : StructBase
     {
         public uint _flag;
         public Rect _rt;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are word LED items.
     /// </summary>
     [Serializable]
-    public class TCmpWordLedItemOffsTab : ObjectOffsetTab<WordLedItm>
+    public partial class TCmpWordLedItemOffsTab : ObjectOffsetTab<WordLedItm>
     {
 
     }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Word switch part built on a button part, with a flag and read and write variables.
     /// </summary>
     [Serializable]
-    public class TCmpWordSw : StructBase
+    public partial class TCmpWordSw : StructBase
     {
         public TCmpButton _button;
         public uint _swFlg;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// XY chart part built on a chart part, with two data scales kept at two entries.
     /// </summary>
     [Serializable]
-    public class TCmpXy : StructBase
+    public partial class TCmpXy : StructBase
     {
         public TCmpChart _lst;
         public uint _xyFlg;

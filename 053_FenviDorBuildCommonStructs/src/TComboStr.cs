@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Combo string whose string-table and id offsets are remapped before they are written.
     /// </summary>
     [Serializable]
-    public class TComboStr : StructBase
+    public partial class TComboStr : StructBase
     {
         public uint _flag;
         public uint _strs;

@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// set by reference.
     /// </summary>
     [Serializable]
-    public class TExStore : StructBase
+    public partial class TExStore : StructBase
     {
         public uint _flag;
         public uint _bufLen;

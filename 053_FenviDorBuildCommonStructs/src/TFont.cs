@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Font settings written fully inline, with no references.
     /// </summary>
     [Serializable]
-    public class TFont : StructBase
+    public partial class TFont : StructBase
     {
         public uint _flag;
         public ushort _id;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Language string: flag, length, a reference to the characters, then a second flag.
     /// </summary>
     [Serializable]
-    public class TLangStr : StructBase
+    public partial class TLangStr : StructBase
     {
         public ushort _flag;
         public string _str;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are language strings.
     /// </summary>
     [Serializable]
-    public class TLangStrOffsTab : ObjectOffsetTab<TLangStr>
+    public partial class TLangStrOffsTab : ObjectOffsetTab<TLangStr>
     {
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are event data.
     /// </summary>
     [Serializable]
-    public class TObjOffsTab : ObjectOffsetTab<EvtDatInf>
+    public partial class TObjOffsTab : ObjectOffsetTab<EvtDatInf>
     {
 
     }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Pen: flag, width and colour, inline.
     /// </summary>
     [Serializable]
-    public class TPen : StructBase
+    public partial class TPen : StructBase
     {
         public ushort _flag;
         public ushort _width;

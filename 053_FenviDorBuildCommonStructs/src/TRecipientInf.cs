@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Recipient entry: flag, a 64-char array and two group mask words.
     /// </summary>
     [Serializable]
-    public class TRecipientInf : StructBase
+    public partial class TRecipientInf : StructBase
     {
         public uint _flag;
         public char[] _email;

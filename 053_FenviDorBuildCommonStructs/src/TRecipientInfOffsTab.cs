@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are recipients.
     /// </summary>
     [Serializable]
-    public class TRecipientInfOffsTab : ObjectOffsetTab<TRecipientInf>
+    public partial class TRecipientInfOffsTab : ObjectOffsetTab<TRecipientInf>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Rotation settings holding only a flag.
     /// </summary>
     [Serializable]
-    public class TRotate : StructBase
+    public partial class TRotate : StructBase
     {
         public uint _flag;
 

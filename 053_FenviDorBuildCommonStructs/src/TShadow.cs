@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Shadow: offset point then colour, inline.
     /// </summary>
     [Serializable]
-    public class TShadow : StructBase
+    public partial class TShadow : StructBase
     {
         public Point Offset { get; private set; }
         public uint _c;

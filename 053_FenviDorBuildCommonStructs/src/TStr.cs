@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// String holder that writes either a combo string reference or a language string plus text id.
     /// </summary>
     [Serializable]
-    public class TStr : StructBase
+    public partial class TStr : StructBase
     {
         public uint _flag;
         public TLangStr _opStr;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Variable-backed string: a flag word followed by one relative reference to the Var it reads.
     /// </summary>
     [Serializable]
-    public class TVarStr : StructBase
+    public partial class TVarStr : StructBase
     {
         public uint _flag;
         public Var _read;

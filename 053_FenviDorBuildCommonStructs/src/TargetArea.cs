@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Target area: a flag, references to object value and delta, then an inline brush.
     /// </summary>
     [Serializable]
-    public class TargetArea : StructBase
+    public partial class TargetArea : StructBase
     {
         public uint _flag;
         public Var _objVal;

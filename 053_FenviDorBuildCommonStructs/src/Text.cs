@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// Text block: references to the font list, the parameter list, then the string.
     /// </summary>
     [Serializable]
-    public class Text : StructBase
+    public partial class Text : StructBase
     {
         public TStr _str;
 

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Time format: flag, separator char and a spare ushort.
     /// </summary>
     [Serializable]
-    public class TimeFmt : StructBase
+    public partial class TimeFmt : StructBase
     {
         public uint _flag;
         public ushort _sepChar;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Time scale: flag inline, scale and format by reference.
     /// </summary>
     [Serializable]
-    public class TimeScaleInf : StructBase
+    public partial class TimeScaleInf : StructBase
     {
         public uint _flag;
         public ScaleInf _scl;

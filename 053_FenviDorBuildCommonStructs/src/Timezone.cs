@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Timezone as two signed 32-bit values, minutes first.
     /// </summary>
     [Serializable]
-    public class Timezone : StructBase
+    public partial class Timezone : StructBase
     {
         public int tz_minuteswes;
         public int tz_dsttime;

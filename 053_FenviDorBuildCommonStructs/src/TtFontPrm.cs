@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common.Structs
     /// Font parameter record: a flag word followed by the name in a fixed NameSize-byte field.
     /// </summary>
     [Serializable]
-    public class TtFontPrm : StructBase
+    public partial class TtFontPrm : StructBase
     {
         public uint _flag;
         private string _name;

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library frame that holds TtFontPrm records.
     /// </summary>
     [Serializable]
-    public class TtFontPrmLibFrm : LibFrm<TtFontPrm>
+    public partial class TtFontPrmLibFrm : LibFrm<TtFontPrm>
     {
     }
 }

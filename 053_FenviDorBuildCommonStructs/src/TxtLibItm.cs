@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 文字库的源数据
     /// </summary>
     [Serializable]
-    public class TxtLibItm : StructBase
+    public partial class TxtLibItm : StructBase
     {
         /// <summary>
         /// Flag word followed by a relative reference to the language string offset table.

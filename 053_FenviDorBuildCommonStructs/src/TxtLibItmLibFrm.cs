@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Library frame that holds TxtLibItm records.
     /// </summary>
     [Serializable]
-    public class TxtLibItmLibFrm : LibFrm<TxtLibItm>
+    public partial class TxtLibItmLibFrm : LibFrm<TxtLibItm>
     {
     }
 }

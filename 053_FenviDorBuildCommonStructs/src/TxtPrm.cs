@@ -3,7 +3,7 @@ using System.IO;
 namespace FenviDor.Build.Common.Structs
 {
     [System.Serializable]
-    public class TxtPrm : StructBase
+    public partial class TxtPrm : StructBase
     {
         public uint _flag;
         public ushort _horizMargin;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Torvoto.Core.Services;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -10,7 +9,7 @@ namespace FenviDor.Build.Common.Structs
     /// value.
     /// </summary>
     [Serializable]
-    public class UserAuthLog : StructBase
+    public partial class UserAuthLog : StructBase
     {
         public uint _flag;
         private string _name;

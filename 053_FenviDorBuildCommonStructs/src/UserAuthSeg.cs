@@ -10,7 +10,7 @@ namespace FenviDor.Build.Common.Structs
     /// hash blocks.
     /// </summary>
     [Serializable]
-    public class UserAuthSeg : StructBase
+    public partial class UserAuthSeg : StructBase
     {
         public uint _flag;
         public EncryptSha256[] _sha256s;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Flag word followed by a relative reference to the command variable.
     /// </summary>
     [Serializable]
-    public class UserAuthSetting : StructBase
+    public partial class UserAuthSetting : StructBase
     {
         public uint _flag;
         public Var _cmd;

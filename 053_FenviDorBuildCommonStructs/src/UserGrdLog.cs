@@ -1,5 +1,4 @@
 using System.IO;
-using Torvoto.Core.Services;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -7,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 日志查看权限
     /// </summary>
     [System.Serializable]
-    public class UserGrdLog : StructBase
+    public partial class UserGrdLog : StructBase
     {
         /// <summary>
         /// Log viewing access: a flag word followed by an 8-byte password.

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Reference list of UserGrdLog entries.
     /// </summary>
     [Serializable]
-    public class UserGrdSeg : ReferenceList<UserGrdLog>
+    public partial class UserGrdSeg : ReferenceList<UserGrdLog>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 变量
     /// </summary>
     [Serializable]
-    public class Var : StructBase
+    public partial class Var : StructBase
     {
         /// <summary>
         /// Variable: a flag word followed by every element of _val.

@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Var元素形成的Lib
     /// </summary>
     [Serializable]
-    public class VarLibFrm : LibFrm<Var>
+    public partial class VarLibFrm : LibFrm<Var>
     {
     }
 }

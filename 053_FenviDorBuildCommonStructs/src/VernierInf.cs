@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 游标
     /// </summary>
     [Serializable]
-    public class VernierInf : StructBase
+    public partial class VernierInf : StructBase
     {
         /// <summary>
         /// Cursor record: flag, display and output variable references, an inline pen and the

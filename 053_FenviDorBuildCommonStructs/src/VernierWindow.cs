@@ -9,7 +9,7 @@ namespace FenviDor.Build.Common.Structs
     /// time name, title table and list table.
     /// </summary>
     [Serializable]
-    public class VernierWindow : StructBase
+    public partial class VernierWindow : StructBase
     {
         public uint _flag;
         public Rect _rt;

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 计划操作
     /// </summary>
     [Serializable]
-    public class WgtAct : StructBase
+    public partial class WgtAct : StructBase
     {
         /// <summary>
         /// Planned action: flag, references to the operation groups and the trigger condition, then

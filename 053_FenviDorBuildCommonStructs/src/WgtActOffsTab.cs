@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries point to WgtAct records.
     /// </summary>
     [Serializable]
-    public class WgtActOffsTab : ObjectOffsetTab<WgtAct>
+    public partial class WgtActOffsTab : ObjectOffsetTab<WgtAct>
     {
     }
 }

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Window control bar: flag, caption reference and an inline title brush.
     /// </summary>
     [Serializable]
-    public class WinCtrBar : StructBase
+    public partial class WinCtrBar : StructBase
     {
         public uint _flag;
         public Text _caption;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using FenviDor.Build.Templates;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -8,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 窗口信息
     /// </summary>
     [Serializable]
-    public class WndPrm : StructBase
+    public partial class WndPrm : StructBase
     {
         /// <summary>
         /// Window record. Inline fields and reference slots interleave in the order Write calls

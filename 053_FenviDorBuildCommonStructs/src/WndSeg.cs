@@ -6,7 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// 窗口段
     /// </summary>
     [Serializable]
-    public class WndSeg : ReferenceList<WndPrm>
+    public partial class WndSeg : ReferenceList<WndPrm>
     {
     }
 }

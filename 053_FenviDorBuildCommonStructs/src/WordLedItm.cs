@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// Word indicator entry: flag, condition reference, flash time, inline pen and brush.
     /// </summary>
     [Serializable]
-    public class WordLedItm : StructBase
+    public partial class WordLedItm : StructBase
     {
         public uint _flag;
         public CondLogic _logic;

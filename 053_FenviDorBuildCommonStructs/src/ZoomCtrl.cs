@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 缩放控制。
     /// </summary>
     [Serializable]
-    public class ZoomCtrl : StructBase
+    public partial class ZoomCtrl : StructBase
     {
         /// <summary>
         /// Zoom control: a flag word followed by a reference to the zoom value variable.

@@ -6,12 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// A string that is either static, chosen by _strNo, or dynamic, read from _strVar.
     /// </summary>
-    [Serializable]
-    public class AdvancedString : StructBase
+    public partial class AdvancedString : StructBase
     {
-        public uint _flag;
-        public uint _strNo;
-        public TVarStr _strVar;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

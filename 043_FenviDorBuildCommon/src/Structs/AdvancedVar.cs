@@ -6,12 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// A value given either as a static constant or as a dynamic variable.
     /// </summary>
-    [Serializable]
-    public class AdvancedVar : StructBase
+    public partial class AdvancedVar : StructBase
     {
-        public uint _flag;
-        public Var _constValue;
-        public Var _var;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -9,22 +9,9 @@ namespace FenviDor.Build.Common.Structs
     /// Alarm thresholds with their colours and flash periods. The reads below must follow the
     /// binary field order exactly.
     /// </summary>
-    [Serializable]
-    public class AlarmRange : StructBase
+    public partial class AlarmRange : StructBase
     {
-        public AlarmRange()
-        {
-            _lowBrh = new TBrush();
-            _upBrh = new TBrush();
-        }
 
-        public uint _flag;
-        public Var _lower;
-        public Var _upper;
-        public TBrush _lowBrh;
-        public TBrush _upBrh;
-        public uint _tmLowFlsh;
-        public uint _tmUpFlsh;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -7,11 +7,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Two 16-bit angles read in file order. There are no flags and no links.
     /// </summary>
-    [Serializable]
-    public class Arc : StructBase
+    public partial class Arc : StructBase
     {
-        public ushort _ang1;
-        public ushort _ang2;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

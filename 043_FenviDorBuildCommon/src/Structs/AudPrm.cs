@@ -9,12 +9,9 @@ namespace FenviDor.Build.Common.Structs
     /// Sound entry: a flag, a byte length and the data, held either inline or as an external file
     /// name.
     /// </summary>
-    [Serializable]
-    public class AudPrm : StructBase
+    public partial class AudPrm : StructBase
     {
-        public uint _flag;
 
-        public byte[] Data { get; set; }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -64,8 +61,7 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class AudPrmLibFrm : LibFrm<AudPrm>
+    public partial class AudPrmLibFrm : LibFrm<AudPrm>
     {
         protected override string GetTypeName()
         {

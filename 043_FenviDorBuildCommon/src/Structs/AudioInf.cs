@@ -5,11 +5,8 @@ using FenviDor.Build.Common;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class AudioInf : StructBase
+    public partial class AudioInf : StructBase
     {
-        public ushort _flag;
-        public ushort _id;
 
         /// <summary>
         /// The audio link and the flag breakdown are added only at top level; inlined copies show

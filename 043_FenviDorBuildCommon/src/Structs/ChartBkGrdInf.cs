@@ -5,18 +5,9 @@ using FenviDor.Build.Common;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ChartBkGrdInf : StructBase
+    public partial class ChartBkGrdInf : StructBase
     {
-        public uint _flag;
-        public TBrush _bkgrdBrh;
-        public TBrush _scaleBrh;
 
-        public ChartBkGrdInf()
-        {
-            _bkgrdBrh = new TBrush();
-            _scaleBrh = new TBrush();
-        }
 
         /// <summary>
         /// Unlike AlarmRange, no start position is recorded when nested, because nothing here is

@@ -2,35 +2,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using FenviDor.Common.Structs;
 namespace FenviDor.Build.Common.Structs
 {
     // 标记点, 颜色等参数
-    [Serializable]
-    public class ChartChnPrm : StructBase
+    public partial class ChartChnPrm : StructBase
     {
-        public uint _flag;
-        public uint _iChs;
-        public uint _nodeColor;
-        public TPen _pen;
-        public Var[] _lmts1;
-        public Var[] _lmts2;
-        public Var _penColor;
-        public Var _min;
-        public Var _max;
-        public TStr _chnName;
-        public TStr _unitName;
 
 
-        /// <summary>
-        /// Both limit arrays hold exactly two entries, a minimum at index 0 and a maximum at index
-        /// 1.
-        /// </summary>
-        public ChartChnPrm()
-        {
-            _lmts1 = new Var[2];
-            _lmts2 = new Var[2];
-        }
         /// <summary>
         /// Reads must follow the binary field order. Flag bits are explained only for a top-level
         /// read, not when this struct is nested under a parent.

@@ -2,8 +2,7 @@ using System;
 namespace FenviDor.Build.Common.Structs
 {
 // 标记点参数类数目表
-	[Serializable]
-    public class ChartChnPrmOffsTab : ObjectOffsetTab<ChartChnPrm>
+    public partial class ChartChnPrmOffsTab : ObjectOffsetTab<ChartChnPrm>
     {
         /// <summary>
         /// Type label for each entry; every entry is read into a new ChartChnPrm.

@@ -1,16 +1,11 @@
 using System;
 using System.IO;
 using System.Text;
-using FenviDor.Common.Structs;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-    public class ChartChnReg:StructBase 
+    public partial class ChartChnReg:StructBase 
     {
-        public uint _flag;
-        public Var _var1;
-        public Var _var2;
 
 
         /// <summary>

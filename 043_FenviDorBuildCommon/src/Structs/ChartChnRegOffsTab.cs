@@ -2,8 +2,7 @@ using System;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ChartChnRegOffsTab : ObjectOffsetTab<ChartChnReg>
+    public partial class ChartChnRegOffsTab : ObjectOffsetTab<ChartChnReg>
     {
         /// <summary>
         /// Type label for each entry; every entry is read into a new ChartChnReg.

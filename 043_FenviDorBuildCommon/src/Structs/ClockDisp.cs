@@ -3,13 +3,8 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ClockDisp : StructBase
+    public partial class ClockDisp : StructBase
     {
-        public uint _flag;
-        public TimeFmt _time;
-        public TFont _ft;
-        public TxtPrm _prm;
 
         /// <summary>
         /// Flag, then the offset of the time format, then the inline font and alignment blocks.

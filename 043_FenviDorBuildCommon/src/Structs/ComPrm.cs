@@ -2,43 +2,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using FenviDor.Common.Structs;
 namespace FenviDor.Build.Common.Structs
 {
 	/// <summary>
 	/// PLC_SETUP
 	/// </summary>
-	[Serializable]
-    public class ComPrm:StructBase
+    public partial class ComPrm:StructBase
     {
-        public uint _flag;
-        public byte _hardware;
-        public byte _protocolType;
-        public ushort _maxListLen;
-        public ushort _no;
-        public ushort _workMode;
-        public ushort _byteOrder;
-        public byte _datBits;
-        public byte _checkBits;
-        public uint _baud;
-        public byte _stopBits;
-        public byte _masterSlaveMode;
-        public ushort _plcDrvNo;
-        public uint _plcResponceTimeout;
-        public uint _protocalTimeout1;
-        public uint _protocalTimeout2;
-        public ushort _slaveNo;
-        public ushort _maxBlockWords;
-        public ushort _maxBlockBits;
-        public byte _maxSpaceWords;
-        public byte _maxSpaceBits;
-        public byte _comIntervals;
-        public byte _almInfDispTms;
-        public byte _nRetrys;
-        public byte _broadNo;
-        public Var _serverId;
-        public Var _tcpIp;
-        public Var _tcpPort;
 
 		/// <summary>
 		/// Fields are read in binary order. _datBits, _checkBits and _baud are reused for TCP and

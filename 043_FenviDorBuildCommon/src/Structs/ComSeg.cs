@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
 /// <summary>
     /// PLC_SETUP数组
     /// </summary>
-	[Serializable]
-    public class ComSeg: ComAndPlcSeg<ComPrm>
+    public partial class ComSeg: ComAndPlcSeg<ComPrm>
     {
         /// <summary>
         /// Relabels each child as _plcs[i] or _coms[i] and copies that label into the matching

@@ -1,19 +1,13 @@
 using System.Globalization;
 using System.IO;
 using System.Text;
-using FenviDor.Common.Structs;
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 条件控制
     /// </summary>
-	[System.Serializable]
-    public class CondCtrl : StructBase
+    public partial class CondCtrl : StructBase
     {
-        public ushort _flag;
-        public ushort _grade;
-        public uint _auth;
-        public CondLogicOffsTab _logic;
 		
 		/// <summary>
 		/// Only a top-level read gets the description and flag explanation. _logic is the only

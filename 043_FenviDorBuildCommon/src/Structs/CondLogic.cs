@@ -8,13 +8,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 条件逻辑(数据更新方式)、
     /// </summary>
-    [Serializable]
-    public class CondLogic : StructBase
+    public partial class CondLogic : StructBase
     {
-        public uint _flag;
-        public Var _x;
-        public Var _a;
-        public Var _b;
 
         /// <summary>
         /// Two modes share one reader: with no parentId this is a top-level node whose base call
@@ -56,9 +51,9 @@ namespace FenviDor.Build.Common.Structs
 
             // currentId grows by one per relative field, so x, a and b get child ids 0, 1 and 2
             // under parentId.
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_x", "变量x", "->Var", null, null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_a", "变量a", "->Var", null, null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_b", "变量b", "->Var", null, null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_x", "变量x", "->Var", null, null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_a", "变量a", "->Var", null, null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_b", "变量b", "->Var", null, null, parentId, currentId++);
         }
 
         /// <summary>
@@ -210,8 +205,7 @@ namespace FenviDor.Build.Common.Structs
     /// An offset table of CondLogic entries, so a trigger can hold several logic rows joined by
     /// GOP.
     /// </summary>
-    [Serializable]
-    public class CondLogicOffsTab : ObjectOffsetTab<CondLogic>
+    public partial class CondLogicOffsTab : ObjectOffsetTab<CondLogic>
     {
         protected override string GetTypeName()
         {

@@ -6,12 +6,8 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class CondTrig : StructBase
+    public partial class CondTrig : StructBase
     {
-        public uint _flag;
-        public Var _x;
-        public CondLogicOffsTab _logic;
 
         /// <summary>
         /// Same top-level/nested split as CondLogic; the start position anchors both relative
@@ -39,8 +35,8 @@ namespace FenviDor.Build.Common.Structs
                 ExplanFlag(flagItem);
             // _x is read even when the trigger does not use it; its description says it only
             // applies to bit-change or word-change triggers.
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_x", "变量x", "->Var", "变量x(位改变或字改变方式时有效)", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new CondLogicOffsTab(), "_logic", "条件逻辑", "->CondLogicOffsTab", null, null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_x", "变量x", "->Var", "变量x(位改变或字改变方式时有效)", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondLogicOffsTab(), "_logic", "条件逻辑", "->CondLogicOffsTab", null, null, parentId, currentId++);
         }
 
         /// <summary>

@@ -7,8 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// An offset table of TStr entries holding the CSV header strings.
     /// </summary>
-    [Serializable]
-    public class CsvFileOffsTab : ObjectOffsetTab<TStr>
+    public partial class CsvFileOffsTab : ObjectOffsetTab<TStr>
     {
         protected override string GetTypeName()
         {
@@ -21,20 +20,9 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class CsvFileSet : StructBase
+    public partial class CsvFileSet : StructBase
     {
-        public uint _flag;
-        public TimeFmt _time;
-        public CsvFileOffsTab _title;
 
-        /// <summary>
-        /// _time is created here, but the tree node for it comes from the relative read below.
-        /// </summary>
-        public CsvFileSet()
-        {
-            _time = new TimeFmt();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -53,8 +41,8 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_flag", "_flag", "", null, parentId);
             // The time format comes before the header table; changing this order would misread
             // both.
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new TimeFmt(), "_time", "日期时间格式", "->TimeFmt", null, null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new CsvFileOffsTab(), "_title", "csv表头", "->CsvFileOffsTab", "csv表头", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new TimeFmt(), "_time", "日期时间格式", "->TimeFmt", null, null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new CsvFileOffsTab(), "_title", "csv表头", "->CsvFileOffsTab", "csv表头", null, parentId, currentId++);
         }
     }
 }

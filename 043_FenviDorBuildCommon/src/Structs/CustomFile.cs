@@ -3,21 +3,9 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class CustomFile : StructBase
+    public partial class CustomFile : StructBase
     {
-        public uint _flag;
-        public byte[] _format;
-        public CondTrig _trig;
-        public Var _fileName;
 
-        /// <summary>
-        /// _format is sized to match the 64 bytes read for it below.
-        /// </summary>
-        public CustomFile()
-        {
-            _format = new byte[64];
-        }
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             var currentId = 0;
@@ -38,8 +26,8 @@ namespace FenviDor.Build.Common.Structs
             // moved past exactly these bytes.
             reader.ReadBytes(node, 64, "_format", "", null, parentId);
 
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new CondTrig(), "_trig", "触发条件", "->CondTrig", "触发条件", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_fileName", "变量文件名", "->Var", "变量文件名", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondTrig(), "_trig", "触发条件", "->CondTrig", "触发条件", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_fileName", "变量文件名", "->Var", "变量文件名", null, parentId, currentId++);
         }
     }
 }

@@ -4,21 +4,9 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class DataCalc : StructBase
+    public partial class DataCalc : StructBase
     {
-        public uint _flag;
-        /// <summary>
-        /// Two parameters whose meaning depends on the mode: a range minimum or maximum, a gain or
-        /// offset, a logic operand, or a shift count.
-        /// </summary>
-        public Var[] _prm { get; private set; }
 
-        public DataCalc()
-        {
-            _prm = new Var[2];
-
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -43,8 +31,8 @@ namespace FenviDor.Build.Common.Structs
             {
                 ExplanFlag(flagItem);
             }
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_prm[0]", "_prm[0]", "->Var[]", "对应比例最小值或增益或逻辑算数或移位数", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_prm[1]", "_prm[1]", "->Var[]", "比例最大值或偏移量", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_prm[0]", "_prm[0]", "->Var[]", "对应比例最小值或增益或逻辑算数或移位数", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_prm[1]", "_prm[1]", "->Var[]", "比例最大值或偏移量", null, parentId, currentId++);
         }
 
         /// <summary>

@@ -5,30 +5,9 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class DataFmt : StructBase
+    public partial class DataFmt : StructBase
     {
-        public uint _datFlg;
 
-        private string _fmt;
-        /// <summary>
-        /// 格式化字符串,%d, %u, %x, %f等
-        /// </summary>
-        public string Fmt
-        {
-            get { return _fmt; }
-            set
-            {
-                if (Encoding.ASCII.GetBytes(value).Length > FormatSize)
-                {
-                    throw new ArgumentException("Format不能大于" + FormatSize);
-                }
-                _fmt = value;
-            }
-        }
-        private const int FormatSize = 8;
-        public uint _nInts;
-        public uint _nDecs;
 
         /// <summary>
         /// Nested reads do not set StartReadPosition here. This record has no relative fields, so

@@ -4,16 +4,9 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class DataItemSet : StructBase
+    public partial class DataItemSet : StructBase
     {
-        public int _nItms;
-        public IList<ItemPrm> _items;
 
-        public DataItemSet()
-        {
-            this._items = new List<ItemPrm>();
-        }
 
         /// <summary>
         /// A count followed by that many item offsets, all relative to StartReadPosition.
@@ -30,7 +23,7 @@ namespace FenviDor.Build.Common.Structs
             }
 
             // The count is read as signed; zero or a negative value gives no items.
-            int nItms = reader.ReadInt32(node, "_nItms", "_nItms", parentId: parentId, isKey: true).Value;
+            int nItms = reader.ReadInt32(node, "_nItms", "_nItms", parentId: parentId, createField: true).Value;
 
             for (int i = 0; i < nItms; i++)
             {

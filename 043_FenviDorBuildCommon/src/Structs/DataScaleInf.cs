@@ -8,18 +8,10 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 数据轴刻度类
     /// </summary>
-    [Serializable]
-    public class DataScaleInf : StructBase
+    public partial class DataScaleInf : StructBase
     {
-        public uint _flag;
-        public ScaleInf _scl;
-        public Var[] _lmts;
 
 
-        public DataScaleInf()
-        {
-            _lmts = new Var[2];
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -42,9 +34,9 @@ namespace FenviDor.Build.Common.Structs
                 ExplanFlag(flagItem);
             }
 
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new ScaleInf(), "_scl", "刻度信息", "->ScaleInf", "刻度信息", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_lmts[0]", "_lmts[0]", "->Var[]", "自设定[0]最小值", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_lmts[1]", "_lmts[1]", "->Var[]", "自设定[1]最大值", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new ScaleInf(), "_scl", "刻度信息", "->ScaleInf", "刻度信息", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_lmts[0]", "_lmts[0]", "->Var[]", "自设定[0]最小值", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_lmts[1]", "_lmts[1]", "->Var[]", "自设定[1]最大值", null, parentId, currentId++);
         }
 
         private void ExplanFlag(FieldItem<uint> fieldItem)

@@ -6,49 +6,40 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class Db2Csv : StructBase
+    public partial class Db2Csv : StructBase
     {
         /// <summary>
         /// flag	bit0~3(导出指定位置)-(0-HMI,1-SD卡,2-U盘1,3-U盘2)		
         /// bit8~10(导出方式)-(0-分天导出,1-单一文件,2-)
         /// </summary>
-        public uint _flag;
 
         /// <summary>
         /// 触发寄存器
         /// </summary>
-        public Var _trig;
 
         /// <summary>
         ///	寄存器设定位置(0表示不使用)
         /// </summary>
-        public Var _target;
 
         /// <summary>
         /// 子目录名
         /// </summary>
-        public Var _subDir;
 
         /// <summary>
         /// 自定义文件名(0表示不使用)
         /// </summary>
-        public Var _csvName;
 
         /// <summary>
         /// 百分比寄存器
         /// </summary>
-        public Var _percent;
 
         /// <summary>
         /// 密码字符串长度
         /// </summary>
-        public uint _pswdLen;
 
         /// <summary>
         /// 密码字符串
         /// </summary>
-        public string _pswdStr;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -72,17 +63,17 @@ namespace FenviDor.Build.Common.Structs
             }
 
             // The five Var references must be read in this order, taking child ids 0 to 4.
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_trig", "触发寄存器", "->Var", "触发寄存器", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_target", "寄存器设定位置(0表示不使用)", "->Var", "寄存器设定位置", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_subDir", "子目录名", "->Var", "子目录名", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_csvName", "自定义文件名(0表示不使用)", "->Var", "自定义文件名", null, parentId, currentId++);
-            reader.ReadRelativeData(reader, StartReadPosition, node, context, () => new Var(), "_percent", "进度寄存器(百分比)", "->Var", "进度寄存器(百分比)", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_trig", "触发寄存器", "->Var", "触发寄存器", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_target", "寄存器设定位置(0表示不使用)", "->Var", "寄存器设定位置", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_subDir", "子目录名", "->Var", "子目录名", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_csvName", "自定义文件名(0表示不使用)", "->Var", "自定义文件名", null, parentId, currentId++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_percent", "进度寄存器(百分比)", "->Var", "进度寄存器(百分比)", null, parentId, currentId++);
 
             // The length is read before the string it sizes; the true argument only changes how
             // the read is done.
             var len = reader.ReadUInt32(node, "_pswdLen", "_pswdLen", "密码长度", null, parentId, true).Value;
             //获取密码
-            reader.ReadRelativeData(reader, StartReadPosition, node
+            reader.ReadRelativeData(StartReadPosition, node
                 , context, t => reader.ReadBytes(t, Convert.ToInt32(len), "_pswdStr", "_pswdStr", null, CommonUtil.GenerateNewParentId(parentId, currentId++, "{0}.{1}")), "_pswdStr", "密码", "->string", null, null, parentId);
         }
 

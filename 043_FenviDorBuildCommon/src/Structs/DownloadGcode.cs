@@ -6,18 +6,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Settings for downloading G-code: the PLC directory, an object register, and a trigger.
     /// </summary>
-    [Serializable]
-    public class DownloadGcode : StructBase
+    public partial class DownloadGcode : StructBase
     {
-        public uint _flag;
-        public AdvancedString _plcDir;
-        public Var _objReg;
-        public Var _trig;
 
-        public DownloadGcode()
-        {
-            _plcDir = new AdvancedString();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

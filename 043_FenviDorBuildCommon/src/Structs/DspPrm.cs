@@ -3,20 +3,13 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class DspPrm : StructBase
+    public partial class DspPrm : StructBase
     {        
-        public uint _flag;
 
-        public uint _loopTm;
 
-        public uint _gId;
 
-        public StateItmOffsTab _state;
 
-        public Var _error;
 
-        public ScrollInf _scroll;
 
         #region impl IStructBase
         /// <summary>

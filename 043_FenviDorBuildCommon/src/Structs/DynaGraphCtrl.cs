@@ -3,12 +3,9 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class DynaGraphCtrl : StructBase
+    public partial class DynaGraphCtrl : StructBase
     {
-        public uint _flag;
 
-        public Var _ctl;
 
         #region impl IStructBase
         /// <summary>

@@ -3,29 +3,15 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EditInf : StructBase
+    public partial class EditInf : StructBase
     {
-        public EditInf()
-        {
-            _ft = new TFont();
-            _prm = new TxtPrm();
-            _sz = new Size();
-        }
 
-        public uint _flag;
 
-        public int _nRows;
 
-        public int _dspRows;
 
-        public int _rowChs;
 
-        public TFont _ft;
 
-        public TxtPrm _prm;
 
-        public Size _sz;
 
         #region impl IStructBase
         /// <summary>

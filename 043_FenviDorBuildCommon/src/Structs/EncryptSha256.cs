@@ -4,15 +4,9 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EncryptSha256 : StructBase
+    public partial class EncryptSha256 : StructBase
     {
-        public byte[] _pswd;
 
-        public EncryptSha256()
-        {
-            _pswd = new byte[32];
-        }
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -4,14 +4,10 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EndCond : StructBase
+    public partial class EndCond : StructBase
     {
-        public uint _flag;
 
-        public CondTrig _trig;
 
-        public Var _nReps;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -3,14 +3,10 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtAct : StructBase
+    public partial class EvtAct : StructBase
     {
-        public uint _flag;
 
-        public OperGrps _ops;
 
-        public SendMail _mail;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

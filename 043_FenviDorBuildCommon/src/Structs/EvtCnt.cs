@@ -6,14 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 事件统计功能
     /// </summary>
-    [Serializable]
-    public class EvtCnt : StructBase
+    public partial class EvtCnt : StructBase
     {
-        public uint _flag;
-        public Var _nowItms;
-        public Var _totalItms;
-        public Var _clear;
-        public Var _disableCom;
 
         /// <summary>
         /// Flag word, then four variable offsets read relative to the record start. The child id
@@ -44,8 +38,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table of EvtCnt records; each entry is read as a new EvtCnt.
     /// </summary>
-    [Serializable]
-    public class EvtCntOffsTab : ObjectOffsetTab<EvtCnt>
+    public partial class EvtCntOffsTab : ObjectOffsetTab<EvtCnt>
     {
         protected override string GetTypeName()
         {

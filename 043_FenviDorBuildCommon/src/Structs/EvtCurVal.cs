@@ -6,23 +6,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 当前值
     /// </summary>
-    [Serializable]
-    public class EvtCurVal : StructBase
+    public partial class EvtCurVal : StructBase
     {
-        public uint _flag;
-        public Var _dat;
-        public DataFmt _fmt;
-        public UInt16[] _widget;
 
         /// <summary>
         /// The record always holds two UInt16 values after the format block.
         /// </summary>
-        private readonly int InfosLength = 2;
 
-        public EvtCurVal()
-        {
-            this._widget = new UInt16[InfosLength];
-        }
 
         /// <summary>
         /// Flag, offset of the current-value variable, inline DataFmt, then two UInt16s.
@@ -46,8 +36,7 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class EvtCurValLibFrm : LibFrm<EvtCurVal>
+    public partial class EvtCurValLibFrm : LibFrm<EvtCurVal>
     {
         protected override string GetTypeName()
         {

@@ -3,11 +3,8 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtDatInf: StructBase
+    public partial class EvtDatInf: StructBase
     {
-        public UInt32 _flag;
-        public EvtDatItmOffsTab _dats;
 
 
         /// <summary>
@@ -30,8 +27,7 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class EvtDatInfOffsTab : ObjectOffsetTab<EvtDatInf>
+    public partial class EvtDatInfOffsTab : ObjectOffsetTab<EvtDatInf>
     {
         protected override string GetTypeName()
         {

@@ -3,12 +3,8 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtDatItm : StructBase
+    public partial class EvtDatItm : StructBase
     {
-        public UInt32 _flag;
-        public Int32 _offs;
-        public UInt32 _id;
 
         /// <summary>
         /// Fixed 12-byte record made of flag, offset and id, all read inline. No start position is
@@ -29,8 +25,7 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class EvtDatItmOffsTab : ObjectOffsetTab<EvtDatItm>
+    public partial class EvtDatItmOffsTab : ObjectOffsetTab<EvtDatItm>
     {
         protected override string GetTypeName()
         {

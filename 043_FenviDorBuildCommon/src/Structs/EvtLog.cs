@@ -3,30 +3,15 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtLog : StructBase
+    public partial class EvtLog : StructBase
     {
-        public EvtLog()
-        {
-            // The three actions are fixed slots: trigger, acknowledge and recover, read in that
-            // order below.
-            _acts = new EvtAct[3];
-            _datInf = new EvtDatInfOffsTab();
-        }
 
-        public uint _flag;
 
-        public CondCtrl _trig;
 
-        public EvtAct[] _acts;
 
-        public TStr _str;
 
-        public uint _bottom;
 
-        public EvtDatInfOffsTab _datInf; //插入的数值信息
 
-        public SndInf Snd { get; set; }
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
@@ -70,8 +55,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table of event logs, where each entry creates a new EvtLog to read into.
     /// </summary>
-    [Serializable]
-    public class EvtLogOffsTab : ObjectOffsetTab<EvtLog>
+    public partial class EvtLogOffsTab : ObjectOffsetTab<EvtLog>
     {
         #region impl abstract method
         protected override string GetTypeName()

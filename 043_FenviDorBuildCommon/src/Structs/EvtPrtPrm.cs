@@ -6,26 +6,14 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 事件报警打印参数(EvtPrtPrm)
 	/// </summary>
-	[Serializable]
-	public class EvtPrtPrm : StructBase
+	public partial class EvtPrtPrm : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
-		public TimeFmt _time; // TTimeFmt
 
-		public TFont _ft; // TFont_24
 
 		// TStr * 3
-		public TStr[] _str;
 
-        public EvtPrtPrm()
-        {
-
-            _time = new TimeFmt();
-			_ft = new TFont();
-            _str = new TStr[3];
-        }
 
         /// <summary>
         /// Fields are read strictly in declaration order, so the stream position after each call is

@@ -3,32 +3,19 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtSeg : StructBase
+    public partial class EvtSeg : StructBase
     {
-        public EvtLogOffsTab _evts;
 
-        public TExStore _store;
 
-        public uint _exFmt;
 
-        public Var _nowItms;
 
-        public Var _totalItms;
 
-        public Var _clear;
 
-        public Var _nowStatus;
 
-        public EvtPrtPrm _prt;
 
-        public EvtCntOffsTab _groupCount; //统计的详细信息
 
-        public Var _totalCount;
 
-        public Var _totalTime;
 
-        public Var _clearTotal;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -3,19 +3,11 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class EvtStatusInf : StructBase
+    public partial class EvtStatusInf : StructBase
     {
-        public EvtStatusInf()
-        {
-            _brh = new TBrush();
-        }
 
-        public uint _flag;
 
-        public TStr _str;
 
-        public TBrush _brh;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -3,17 +3,10 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class FileFilter : StructBase
+    public partial class FileFilter : StructBase
     {
-        public FileFilter()
-        {
-            _name = new byte[256];
-        }
 
-        public uint _flag;
 
-        public byte[] _name;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -3,12 +3,9 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class GLibItm : StructBase
+    public partial class GLibItm : StructBase
     {
-        public uint _flag;
 
-        public GStateItmOffsTab _states;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
@@ -31,8 +28,7 @@ namespace FenviDor.Build.Common.Structs
         #endregion
     }
 
-    [Serializable]
-    public class GLibItmLibFrm : LibFrm<GLibItm>
+    public partial class GLibItmLibFrm : LibFrm<GLibItm>
     {
         #region impl abstract method
         protected override string GetTypeName()

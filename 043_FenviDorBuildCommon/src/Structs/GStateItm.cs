@@ -3,16 +3,11 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class GStateItm : StructBase
+    public partial class GStateItm : StructBase
     {
-        public uint _flag;
 
-        public ushort _wd;
 
-        public ushort _ht;
 
-        public TCmpLibFrm _gCmps;
 
         #region impl IStructBase
         /// <summary>
@@ -42,8 +37,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table of graphic library states, where each entry is read as a new GStateItm.
     /// </summary>
-    [Serializable]
-    public class GStateItmOffsTab : ObjectOffsetTab<GStateItm>
+    public partial class GStateItmOffsTab : ObjectOffsetTab<GStateItm>
     {
         #region impl abstract method
         protected override string GetTypeName()

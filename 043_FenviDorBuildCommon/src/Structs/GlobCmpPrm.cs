@@ -1,29 +1,17 @@
-using FenviDor.Build.Common.SearchStringOfStruct;
 using System;
 using System.Linq;
 using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-	public class GlobCmpPrm : StructBase
+	public partial class GlobCmpPrm : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public Size _szState; // Size_28
 
 		// uint
-		public uint[] _ids;
 
 		// byte X 8
-		public byte[] _pos;
 
-        public GlobCmpPrm()
-        {
-			_szState = new Size();
-			_ids = new uint[8];
-			_pos = new byte[8];
-        }
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

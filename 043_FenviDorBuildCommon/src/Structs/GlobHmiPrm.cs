@@ -3,14 +3,10 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class GlobHmiPrm : StructBase
+    public partial class GlobHmiPrm : StructBase
     {
-        public uint _flag;
 
-        public uint _pid;
 
-        public uint _oemid;
 
         #region impl IStructBase
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

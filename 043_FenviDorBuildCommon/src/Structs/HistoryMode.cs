@@ -7,12 +7,9 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// History_Mode_结构定义
 	/// </summary>
-	[Serializable]
-	public class HistoryMode : StructBase
+	public partial class HistoryMode : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public Var _fileNo; // Var_12
 
 		/// <summary>
 		/// Same top-level versus nested split as the other blocks: StartReadPosition must be set

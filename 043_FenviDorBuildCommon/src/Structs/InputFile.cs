@@ -7,20 +7,15 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// W_InputFile_元件结构定义
 	/// </summary>
-	[Serializable]
-	public class InputFile : StructBase
+	public partial class InputFile : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
 		// Var
-		public Var _trig; // Var_12
 
 		// Var
-		public Var _fileName; // Var_12
 
 		// Var
-		public Var _percent; // Var_12
 		     
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -8,21 +8,17 @@ namespace FenviDor.Build.Common.Structs
     /// Holds the input order of a field. The three uint fields are read in this order.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class InputSeq : StructBase
+    public partial class InputSeq : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;/*标志//bit0(输入完成后不再按次序输入)*/
         /// <summary>
         /// 输入次序编号
         /// </summary>
-        public uint _seqNo;/*输入次序编号*/
         /// <summary>
         /// 群组编号
         /// </summary>
-        public uint _grpNo; //群组编号(0表示未使用群组)
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -6,23 +6,16 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 数据发送项目参数结构(ItemPrm)
 	/// </summary>
-	[Serializable]
-	public class ItemPrm : StructBase
+	public partial class ItemPrm : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
 		// int
-		public int _offset; // int_04
 
 		// 	int
-		public int _len; // int_04
 
-		public LstChnPrm chnPrm; // LstChnPrm_36
 
-		public TStr _name; // TStr_
 
-		public Var _var; // Var_	
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -11,31 +11,8 @@ namespace FenviDor.Build.Common.Structs
     /// pop-up position.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class KeyBdCtr : StructBase
+    public partial class KeyBdCtr : StructBase
     {
-        /// <summary>
-        /// 标志
-        /// </summary>
-        public uint _flag;/*标志//bit0(使用弹出键盘)
-//bit1(键盘在指定位置弹出)
-//bit2(自动调整位置)
-//bit8~10(弹出水平位置)-(0-左,1-中,2-右)
-//bit12~14(弹出垂直位置)-(0-上,1-中,2-下)
-*/
-        /// <summary>
-        /// 窗口ID
-        /// </summary>
-        public uint _id;/*窗口ID*/
-        /// <summary>
-        /// 弹出位置
-        /// </summary>
-        public Point _pos; /*弹出位置*/ //->Point
-        public KeyBdCtr()
-        {
-            // Set up so _pos is never null before a read fills it.
-            _pos = new Point();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -3,14 +3,10 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class KeyMapTab : StructBase
+    public partial class KeyMapTab : StructBase
     {
-        public uint _flag { set; get; }
 
-        public int _n { set; get; }
 
-        public int[,] _keys { set; get; }
 
         public KeyMapTab()
         {

@@ -8,21 +8,17 @@ namespace FenviDor.Build.Common.Structs
     /// The language segment. It gives the number of languages and the starting language.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class LangSeg : StructBase
+    public partial class LangSeg : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;/*标志*/
         /// <summary>
         /// 语种数
         /// </summary>
-        public ushort _nLangs;/*语种数*/
         /// <summary>
         /// 初始语种号
         /// </summary>
-        public ushort _iLang;/*初始语种号(0~_nLangs-1)*/
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

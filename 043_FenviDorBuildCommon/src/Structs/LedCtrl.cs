@@ -11,54 +11,8 @@ namespace FenviDor.Build.Common.Structs
     /// starts, while the pen and brush are inline.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class LedCtrl : StructBase
+    public partial class LedCtrl : StructBase
     {
-        /// <summary>
-        /// 标志
-        /// </summary>
-        public uint _flag;/*标志//bit0(使用闪烁)
-        //bit1(改变边框颜色)
-         //bit2(改变画刷)*/
-        /// <summary>
-        /// 控制寄存器
-        /// </summary>
-        public Var _ctl;/*控制寄存器*/
-        /// <summary>
-        /// 闪烁周期
-        /// </summary>
-        public uint _flshTm;/*闪烁周期*/
-        /// <summary>
-        /// 画笔
-        /// </summary>
-        public TPen _pen;/*画笔*/
-        /// <summary>
-        /// 画刷
-        /// </summary>
-        public TBrush _brh;/*画刷*/
-
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
-        {
-            var readIndex = 0;
-            if (string.IsNullOrEmpty(parentId))
-            {
-                base.GenerateStructNode(reader, node, context, null);
-                node.Description = "指示灯控制";
-            }
-            else
-                StartReadPosition = reader.BaseStream.Position;
-
-            var flagItem = reader.ReadUInt32(node, "_flag", "_flag", "//bit0(使用闪烁)\r\n//bit1(改变边框颜色)\r\n//bit2(改变画刷)", null, parentId);
-            if (string.IsNullOrEmpty(parentId))
-                this.ExplanFlag(flagItem);
-
-            // readIndex counts the sub-structures in order. Reordering these reads changes which
-            // index each one gets.
-            reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(),"_ctl", "控制寄存器", "->Var", "控制寄存器", parentId: parentId, readIndex: readIndex++);
-            reader.ReadUInt32(node, "_flshTm", "闪烁周期",null,null, parentId);
-            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "画笔", "->TPen", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_brh", "画刷", "->TBrush", parentId: parentId, readIndex: readIndex++);
-        }
 
         /// <summary>
         /// Explains bits 0~2. For example, 0x05 gives flashing ON, border color OFF and brush ON.

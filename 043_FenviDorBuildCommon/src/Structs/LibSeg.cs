@@ -9,34 +9,24 @@ namespace FenviDor.Build.Common.Structs
     /// fixed slot order from 0 to 8.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class LibSeg : StructBase
+    public partial class LibSeg : StructBase
     {
         /// <summary>
         /// 寄存器库
         /// </summary>
-        public RegPrmLibFrm _libReg;
         /// <summary>
         /// 图库
         /// </summary>
-        public GLibItmLibFrm _libImg;
 
         /// <summary>
         /// 图片(点阵图)资源库
         /// </summary>
-        public PicPrmLibFrm _libPic;
         /// <summary>
         /// 矢量字体库
         /// </summary>
-        public TtFontPrmLibFrm _libTtf;
         /// <summary>
         /// 图片字体库
         /// </summary>
-        public PicFontPrmLibFrmEx _libPcf;
-        public TxtLibItmLibFrm _libTxt;
-        public MacPrmLibFrm _libMac;
-        public AudPrmLibFrm _libAud;
-        public RcpPrmLibFrm _libRcp;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

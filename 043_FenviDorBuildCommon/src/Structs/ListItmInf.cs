@@ -8,18 +8,9 @@ namespace FenviDor.Build.Common.Structs
     /// One column of a list. Its title text sits at a relative offset, while the brush is inline.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class ListItmInf : StructBase
+    public partial class ListItmInf : StructBase
     {
-        public uint _flag; //标志
-        public TStr _str; //标题栏描述
-        public TBrush _brh; //栏目字体填充
-        public uint _arrayIndex; //数组索引
 
-        public ListItmInf()
-        {
-            _brh = new TBrush();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

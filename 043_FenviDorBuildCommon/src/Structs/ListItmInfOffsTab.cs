@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table whose entries are read as ListItmInf.
     /// </summary>
-    [Serializable]
-    public class ListItmInfOffsTab : ObjectOffsetTab<ListItmInf>
+    public partial class ListItmInfOffsTab : ObjectOffsetTab<ListItmInf>
     {
         protected override string GetTypeName()
         {

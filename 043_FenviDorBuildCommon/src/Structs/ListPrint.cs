@@ -7,16 +7,11 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// List_Print_结构定义
 	/// </summary>
-	[Serializable]
-	public class ListPrint : StructBase
+	public partial class ListPrint : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public uint _headWinNo; // uint_04
 
-		public uint _footWinNo; // uint_04
 
-		public Var _trig; // Var_12
 
 		/// <summary>
 		/// The top-level node gets a fixed description; a nested one only records its start for the

@@ -10,43 +10,8 @@ namespace FenviDor.Build.Common.Structs
     /// Table style: the flag, three brushes and two pens, all inline, read in declaration order.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class ListTableInf : StructBase
+    public partial class ListTableInf : StructBase
     {
-        /// <summary>
-        /// 标志
-        /// </summary>
-        public uint _flag;/*标志     //bit8(显示行分隔线)
-                //bit9(显示列分隔线)*/
-        /// <summary>
-        /// 表格背景色
-        /// </summary>
-        public TBrush _gridBrh;/*表格背景色*/
-        /// <summary>
-        /// 标题背景色
-        /// </summary>
-        public TBrush _titleBrh;/*标题背景色*/
-        /// <summary>
-        /// 外框线
-        /// </summary>
-        public TPen _frmPen;/*外框线*/
-        /// <summary>
-        /// 分隔线
-        /// </summary>
-        public TPen _divPen;/*分隔线*/
-        public TBrush _interlaceBrh; //隔行交错背景色
-
-        /// <summary>
-        /// Every sub-structure is created up front so none of them is null before reading.
-        /// </summary>
-        public ListTableInf()
-        {
-            _gridBrh = new TBrush();
-            _titleBrh = new TBrush();
-            _frmPen = new TPen();
-            _divPen = new TPen();
-            _interlaceBrh = new TBrush();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -7,32 +7,23 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// Log_Prm_结构定义
 	/// </summary>
-	[Serializable]
-	public class LogPrm : StructBase
+	public partial class LogPrm : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
-		public TExStore _store { get; set; }
 
 		// TStr
-		public TStr _switchGradeOk { get; set; } // TStr_
 
 		// TStr
-		public TStr _switchGradeNg { get; set; } // TStr_
 
 		// TStr
-		public TStr _loginOk { get; set; } // TStr_
 
 		// TStr
-		public TStr _loginNg { get; set; } // TStr_
 
 		// TStr
-		public TStr _logout { get; set; } // TStr_
 
 			
 		// Var
-		public Var _sign { get; set; } // Var_12
 
 		/// <summary>
 		/// Seven relative records follow the flag in fixed order, from store through signature,

@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table whose entries are read as LstChnPrm.
     /// </summary>
-    [Serializable]
-    public class LstChnPrmOffsTab : ObjectOffsetTab<LstChnPrm>
+    public partial class LstChnPrmOffsTab : ObjectOffsetTab<LstChnPrm>
     {
         protected override string GetTypeName()
         {

@@ -8,18 +8,12 @@ namespace FenviDor.Build.Common.Structs
     /// Macro call information: a flag followed by a 16-byte UID that identifies the macro.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class MacInf : StructBase
+    public partial class MacInf : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;/*标志 */
 
-        /// <summary>
-        /// UID
-        /// </summary>
-        public Guid Id { get; set; }//_uid
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

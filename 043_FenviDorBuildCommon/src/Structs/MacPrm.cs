@@ -11,46 +11,11 @@ namespace FenviDor.Build.Common.Structs
     /// relative offset.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class MacPrm : StructBase
+    public partial class MacPrm : StructBase
     {
-        private string _fileName;
-        /// <summary>
-        /// 标志
-        /// </summary>
-        public uint Flag { get; set; } //_flag
 
-        /// <summary>
-        /// 宏指令UID
-        /// </summary>
-        public Guid Id { get; set; }//_uid
 
-        /// <summary>
-        /// 宏指令文件名
-        /// </summary>
-        public string FileName//_name
-        {
-            get { return this._fileName; }
-            set
-            {
-                // The limit is measured in bytes of the system default encoding, not in
-                // characters, so multi-byte names reach it sooner.
-                if (Encoding.Default.GetBytes(value).Length > FileNameSize)
-                    throw new ArgumentException("宏文件名长度不能大于" + FileNameSize);
-                this._fileName = value;
-            }
-        }
-        private const int UIDSize = 64;
-        private const int FileNameSize = 64;
 
-        /// <summary>
-        /// 地址列表
-        /// </summary>
-        public VarLibFrm Registers { get; private set; }//_regs //->VarLibFrm
-        public MacPrm()
-        {
-            this.Registers = new VarLibFrm();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

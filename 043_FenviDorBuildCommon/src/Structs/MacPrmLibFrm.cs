@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// The macro library. Each entry is a MacPrm and is labelled with its ID.
     /// </summary>
-    [Serializable]
-    public class MacPrmLibFrm : LibFrm<MacPrm>
+    public partial class MacPrmLibFrm : LibFrm<MacPrm>
     {
         protected override string GetTypeName()
         {

@@ -3,47 +3,28 @@ using System;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-	public class MailCtrl : StructBase
+	public partial class MailCtrl : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
 		// char * 64
-		public char[] _smtpServer;
 
 		// int
-		public int _port; // int_04
 
 		// char * 64
-		public char[] _account;
 
 		// char * 64
-		public char[] _password;
 
 		// char * 64
-		public char[] _senderName;
 
 		// char * 64
-		public char[] _senderAddr;
 
 		// Var
-		public Var _state; // Var_12
 
 		// Var
-		public Var _return; // Var_12
 
 		// TRecipientInfOffsTab
-		public TRecipientInfOffsTab _recipients; // TRecipientInfOffsTab_
 
-		public MailCtrl()
-        {
-			_smtpServer = new char[64];
-			_account = new char[64];
-			_password = new char[64];
-			_senderName = new char[64];
-			_senderAddr = new char[64];
-        }
 
         /// <summary>
         /// The five 64-character text fields sit inline between the flag and the relative records,

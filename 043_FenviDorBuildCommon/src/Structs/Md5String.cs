@@ -3,17 +3,10 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class Md5String : StructBase
+    public partial class Md5String : StructBase
     {
-        private const int PasswordSize = 32;
 
-        public byte[] _data;
 
-        public Md5String()
-        {
-            _data = new byte[PasswordSize];
-        }
 
         /// <summary>
         /// The block is a fixed 32 bytes, matching the length of an MD5 hex digest, and is shown

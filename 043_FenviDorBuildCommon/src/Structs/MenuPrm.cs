@@ -7,26 +7,16 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// Menu_Prm_结构定义
 	/// </summary>
-	[Serializable]
-	public class MenuPrm : StructBase
+	public partial class MenuPrm : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public ushort _iData; // ushort_02
 
-		public ushort _res; // ushort_02
 
-		public TFont _ft; // TFont_24
 
-		public TxtPrm _prm; // TxtPrm_
 
-		public TimeFmt _time; // TimeFmt_
 
-		public Var _reg; // Var_12
 
-		public Var _num; // Var_12
 
-		public Var _update; // Var_12
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -11,53 +11,34 @@ namespace FenviDor.Build.Common.Structs
     /// read in declaration order.
     /// </summary>
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    [Serializable]
-    public class MeterShape : StructBase
+    public partial class MeterShape : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;/*标志*/
         /// <summary>
         /// 表针宽度
         /// </summary>
-        public int _meterWd;/*表针宽度*/
         /// <summary>
         /// 表针长度
         /// </summary>
-        public int _meterHt;/*表针长度*/
         /// <summary>
         /// 轴心半径
         /// </summary>
-        public int _axisRadius;/*轴心半径*/
         /// <summary>
         /// 表针边框
         /// </summary>
-        public TPen _meterPen;/*表针边框*/
         /// <summary>
         /// 表针颜色
         /// </summary>
-        public TBrush _meterBrh;/*表针颜色*/
         /// <summary>
         /// 轴心边框
         /// </summary>
-        public TPen _axisPen;/*轴心边框*/
         /// <summary>
         /// 轴心颜色
         /// </summary>
-        public TBrush _axisBrh;/*轴心颜色*/
 
 
-        /// <summary>
-        /// The pens and brushes are created up front so they are not null before reading.
-        /// </summary>
-        public MeterShape()
-        {
-            _meterPen = new TPen();
-            _meterBrh = new TBrush();
-            _axisPen = new TPen();
-            _axisBrh = new TBrush();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -14,14 +14,8 @@ namespace FenviDor.Build.Common.Structs
     /// 【注2】执行时间非零表示字功能的递加或递减操作。
     /// 【注3】字操作的设置ASCII功能用设置常数表示，设置的字符内容填到_prm[0]中，无数据类型。//120111:
     /// </summary>
-    [Serializable]
-    public class Oper : StructBase
+    public partial class Oper : StructBase
     {
-        public Oper()
-        {
-            // Three slots, matching the three _prm relative fields read in GenerateStructNode.
-            _prm = new Var[3];
-        }
 
         /// <summary>
         /// _flag
@@ -51,13 +45,11 @@ namespace FenviDor.Build.Common.Structs
         ///         //【屏幕截图】1-USB1,2-USB2,3-SD卡
         /// //bit29(地址名称 / 动作名称 / 信息名称 字段存在)
         /// </summary>
-        public uint _flag = 0;
 
         /// <summary>
         /// _obj
         /// 目标变量->Var
         /// </summary>
-        public Var _obj;
 
         /// <summary>
         /// _prm
@@ -80,19 +72,16 @@ namespace FenviDor.Build.Common.Structs
         /// 【2】数据传输：目的地址,
         /// 【3】配方传输：通知位地址//120708:
         /// </summary>
-        public Var[] _prm;
 
         /// <summary>
         /// _delayTm
         /// 迟滞时间(单位百毫秒)
         /// </summary>
-        public uint _delayTm = 0;
 
         /// <summary>
         /// _exeTm
         /// 执行时间(单位百毫秒),非零值表示递加递减运算方式
         /// </summary>
-        public uint _exeTm = 0;
 
         /// <summary>
         /// _prtPrm
@@ -108,25 +97,21 @@ namespace FenviDor.Build.Common.Structs
         ///         //bit21(打印背景颜色)
         /// 
         /// </summary>
-        public uint _prtPrm = 0;
 
         /// <summary>
         /// _actionName
         /// 动作名称字符串编号
         /// </summary>
-        public uint _actionName = 0;
 
         /// <summary>
         /// _addrName
         /// 地址名称字符串编号
         /// </summary>
-        public uint _addrName = 0;
 
         /// <summary>
         /// _infoName
         /// 信息名称字符串编号
         /// </summary>
-        public uint _infoName = 0;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context,
                                                 string parentId)
@@ -568,14 +553,12 @@ namespace FenviDor.Build.Common.Structs
     /// 操作组对象
     /// 【注】操作组可用于组合广域的多个操作。
     /// </summary>
-    [Serializable]
-    public class OperGrps : StructBase
+    public partial class OperGrps : StructBase
     {
         /// <summary>
         /// _ops
         /// ->OperOffsTab
         /// </summary>
-        public OperOffsTab _ops;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context,
                                                 string parentId)
@@ -600,8 +583,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Oper的对象偏移表
     /// </summary>
-    [Serializable]
-    public class OperOffsTab : ObjectOffsetTab<Oper>
+    public partial class OperOffsTab : ObjectOffsetTab<Oper>
     {
         /// <summary>
         /// Type label shown for each entry of the offset table. CreateObject supplies a new Oper
@@ -618,21 +600,8 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class OperPrm : StructBase
+    public partial class OperPrm : StructBase
     {
-        public uint _flag = 0;
-        public ushort _minPressTm = 0;
-        public ushort _waitConfirmTm = 0;
-        public ushort _minOperTm = 0;
-        public ushort _res = 0;
-        public TStr _opStr;
-        public SndInf _snd;
-        public uint _widgeName = 0;
-        public uint _actionName = 0;
-        public uint _addrName = 0;
-        public uint _infoName = 0;
-        public TObjOffsTab _datInf;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context,
                                                 string parentId)
@@ -705,8 +674,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Evtdatinf的对象偏移表
     /// </summary>
-    [Serializable]
-    public class TObjOffsTab : ObjectOffsetTab<EvtDatInf>
+    public partial class TObjOffsTab : ObjectOffsetTab<EvtDatInf>
     {
         protected override string GetTypeName()
         {
@@ -722,25 +690,12 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class PicFontPrm : StructBase
+    public partial class PicFontPrm : StructBase
     {
-        public PicFontPrm()
-        {
-            // Field initializers run before the constructor body, so InfosLength is already 16
-            // when Infos is allocated.
-            Infos = new ushort[InfosLength];
-        }
 
-        public uint _flag = 0;
-        public ushort _wd = 0;
-        public ushort _ht = 0;
 
-        public byte[] Data { get; set; }
 
-        public ushort[] Infos { get; set; }
 
-        private readonly int InfosLength = 16;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context,
                                                 string parentId)
@@ -811,17 +766,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 图片字库偏移表
     /// </summary>
-    [Serializable]
-    public class PicFontPrmLibFrmEx : LibFrmEx<PicFontPrm, PicFtId>
+    public partial class PicFontPrmLibFrmEx : LibFrmEx<PicFontPrm, PicFtId>
     {
-        /// <summary>
-        /// PicFtId is four ushorts, 8 bytes in all. _idSz and GetIdSize both give 8 and must stay
-        /// in step with that layout.
-        /// </summary>
-        public PicFontPrmLibFrmEx()
-        {
-            _idSz = 8;
-        }
 
         protected override string GetTypeName()
         {
@@ -849,8 +795,7 @@ namespace FenviDor.Build.Common.Structs
         }
     }
 
-    [Serializable]
-    public class PicFtId : StructBase, IComparable<PicFtId>, IComparable
+    public partial class PicFtId : StructBase, IComparable<PicFtId>, IComparable
     {
         /// <summary>
         /// _flag
@@ -859,11 +804,7 @@ namespace FenviDor.Build.Common.Structs
         ///         //bit2(下划线)
         ///         //bit8~15(横向缩放值)-(范围25-200)
         /// </summary>
-        public ushort _flag = 0;
 
-        public ushort _ch = 0;
-        public ushort _size = 0;
-        public ushort _id = 0;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context,
                                                 string parentId)
@@ -915,68 +856,7 @@ namespace FenviDor.Build.Common.Structs
             fieldItem.Explanation = fSb.ToString();
         }
 
-        /// <summary>
-        /// Orders entries by the packed key from GetTotal, so two entries compare equal only when
-        /// all four fields match. A null argument throws ArgumentNullException rather than sorting
-        /// first.
-        /// </summary>
-        public int CompareTo([NotNull] PicFtId other)
-        {
-            if (other == null)
-            {
-                throw new ArgumentNullException("other");
-            }
-            var total = GetTotal();
-            var otherTotal = other.GetTotal();
-            if (total > otherTotal)
-            {
-                return 1;
-            }
-            else if (total == otherTotal)
-            {
-                return 0;
-            }
-            else if (total < otherTotal)
-            {
-                return -1;
-            }
-            else
-            {
-                throw new InvalidOperationException();
-            }
-        }
 
-        /// <summary>
-        /// Packs the four ushort fields into one ulong: _id in bits 48–63 (2^48), _size in bits
-        /// 32–47 (2^32), _ch in bits 16–31 (2^16) and _flag in bits 0–15. Entries therefore order
-        /// by _id first, then _size, then _ch, then _flag. Each factor is a power of two and each
-        /// field is at most 0xFFFF, so the parts never overlap and the sum never overflows. For
-        /// example, _id=1, _size=24, _ch=0x41 and _flag=0 give 0x0001_0018_0041_0000.
-        /// </summary>
-        private ulong GetTotal()
-        {
-            return (ulong) _id * 281474976710656 +
-                   (ulong) _size * 4294967296 +
-                   (ulong) _ch * 65536 +
-                   _flag;
-        }
 
-        /// <summary>
-        /// Untyped form used by non-generic sorting. A null argument throws ArgumentNullException,
-        /// and any object that is not a PicFtId throws ArgumentException before the typed
-        /// comparison runs.
-        /// </summary>
-        int IComparable.CompareTo([NotNull] object obj)
-        {
-            if (obj == null)
-            {
-                throw new ArgumentNullException("obj");
-            }
-            if (!(obj is PicFtId))
-            {
-                throw new ArgumentException("参数必须是PicFtId类型。");
-            }
-            return CompareTo(obj as PicFtId);
-        }
     }
 }

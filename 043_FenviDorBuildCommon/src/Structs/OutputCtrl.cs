@@ -7,12 +7,9 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 输出控制_结构定义
 	/// </summary>
-	[Serializable]
-	public class OutputCtrl : StructBase
+	public partial class OutputCtrl : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public Var _ctl; // Var_12
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -6,20 +6,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Output file location made of three values: root, subdirectory and file name.
     /// </summary>
-    [Serializable]
-    public class OutputFile : StructBase
+    public partial class OutputFile : StructBase
     {
-        public uint _flag;
-        public Var _root;
-        public Var _subDir;
-        public Var _fileName;
 
-        public OutputFile()
-        {
-            _root = new Var();
-            _subDir = new Var();
-            _fileName = new Var();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -4,16 +4,8 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ProjectProtection:StructBase
+    public partial class ProjectProtection:StructBase
     {
-        public uint _flag;
-        public uint _inputIdCodeWinNo; //识别码输入窗口号
-        public EncryptSha256 _idCode; //_uncnaIdCode加密识别码(类似用户密码)
-        public ProjectProtection()
-        {
-            _idCode = new EncryptSha256();
-        }
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // Base setup runs only when this is read on its own rather than under a parent.

@@ -3,36 +3,20 @@ using System;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class PrtDrvPrm : StructBase
+    public partial class PrtDrvPrm : StructBase
     {
 
-		public uint _flag; // uint_04
 
-		public ushort _hardware; // ushort_02
 
-		public ushort _no; // ushort_02
 
-		public ushort _workMode; // ushort_02
 
-		public byte _dataBits; // byte_01
 
-		public byte _checkBits; // byte_01
 
-		public uint _baud; // uint_04
 
-		public byte _stopBits; // byte_01
 
-		public byte _res1; // byte_01
 
-		public ushort _res2; // ushort_02
 
-		public char[] _name; // TCHAR * 64
 
-        public PrtDrvPrm()
-        {
-			_name = new char[64];
-        }
 
         /// <summary>
         /// Fixed layout with no relative data: all reads are sequential, so every byte width here,

@@ -4,17 +4,12 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using FenviDor.Build.Common.Db;
 using Caliburn.Micro;
 using System.Windows.Controls;
 using System.Windows;
-using FenviDor.Build.Common.Project;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
 using ICSharpCode.Core;
-using FenviDor.Build.Common.Framework;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -22,60 +17,12 @@ namespace FenviDor.Build.Common.Structs
     /// Recipe library entry. GenerateStructNode reads its fields in the fixed on-disk order, so
     /// declaration order here only mirrors that layout and is not what drives the read.
     /// </summary>
-    [Serializable]
-    public class RcpPrm : StructBase
+    public partial class RcpPrm : StructBase
     {
-        private const int NameSize = 32;
-        private String _name;
-        public String Name
-        {
-            get 
-            {
-                return _name;
-            }
 
-            set 
-            {
-                // The limit is checked on the byte length in Encoding.Default, not on the
-                // character count, so a multi-byte name can be rejected with fewer than 32
-                // characters. A null value makes GetBytes throw before this check is reached.
-                if(Encoding.Default.GetBytes(value).Length > RcpPrm.NameSize)
-                {
-                    throw new ArgumentException("配方名称长度不能大于" + RcpPrm.NameSize);
-                }
 
-                _name = value;
-            }
-        }
-
-        /// <summary>
-        /// Both operation arrays hold exactly ten slots, matching the ten _oper and ten _oper2
-        /// entries read by GenerateStructNode.
-        /// </summary>
-        public RcpPrm()
-        {
-            _oper = new Var[10];
-            _oper2 = new Var[10];
-        }
-
-        public UInt32 _flag;
-        public uint _nWords;
-        public Var _index;
-        public Var _clrNow;
-        public Var _clrAll;
         
-        public DataItemSet _itms { get; set; }
         
-        public Var[] _oper;
-        public UInt32 _nRows;
-        public InputFile _import;
-        public Db2Csv _export;
-        public Var _status;
-        public uint _initDataFileName;
-        public VarOffsTab _vars;
-        public Var[] _oper2;
-        public uint _titleSeqNo;
-        public uint _titleGroupName;
 
         #region GenerateStructNode
         /// <summary>
@@ -366,7 +313,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table whose entries are each read as a Var.
     /// </summary>
-    public class VarOffsTab : ObjectOffsetTab<Var>
+    public partial class VarOffsTab : ObjectOffsetTab<Var>
     {
         protected override string GetTypeName()
         {

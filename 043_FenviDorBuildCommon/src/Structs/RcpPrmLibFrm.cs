@@ -1,21 +1,15 @@
 using System;
-using FenviDor.Build.Common.Db;
 using Caliburn.Micro;
 using System.Windows.Controls;
 using System.Windows;
-using FenviDor.Build.Common.Project;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
-using FenviDor.Build.Common.Framework;
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// Recipe library. Each entry id is shown as a recipe numbered by that id.
     /// </summary>
-    [Serializable]
-    public class RcpPrmLibFrm : LibFrm<RcpPrm>
+    public partial class RcpPrmLibFrm : LibFrm<RcpPrm>
     {
         protected override string GetTypeName()
         {

@@ -2,26 +2,20 @@ using System;
 using System.Linq;
 using System.Text;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Build.Common.Project;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
 using System.Windows;
-using FenviDor.Build.Common.Framework;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// Recipe storage-medium setting: a single flag word.
     /// </summary>
-    [Serializable]
-    public class RcpSeg : StructBase
+    public partial class RcpSeg : StructBase
     {
         // 1 配方存储介质
         //   dwFlag  不使用存储介质（bit0：0）
         //           适用存储介质（bit0：1）
         //           类型（bit1-3）：0-不存储，1-HMI，2-SD，3-USB1，4-USB2
 
-        public UInt32 _flag;
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

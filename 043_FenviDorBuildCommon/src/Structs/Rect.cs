@@ -1,8 +1,4 @@
 using System;
-using FenviDor.Build.Common.Forms;
-using FenviDor.Build.Common.Project;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Framework;
 using FenviDor.Spy.Common.DAL;
 
 namespace FenviDor.Build.Common.Structs
@@ -10,25 +6,10 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 矩形区域
     /// </summary>
-    [Serializable]
-    public class Rect : StructBase
+    public partial class Rect : StructBase
     {
-        public short _x1;
-        public short _y1;
-        public short _x2;
-        public short _y2;
 
-        public Rect()
-        {
-        }
 
-        public Rect(short x1, short y1, short x2, short y2)
-        {
-            _x1 = x1;
-            _y1 = y1;
-            _x2 = x2;
-            _y2 = y2;
-        }
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

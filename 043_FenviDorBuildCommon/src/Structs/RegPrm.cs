@@ -2,79 +2,47 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Windows;
-using FenviDor.Build.Common.Forms;
-using FenviDor.Build.Common.Project;
-using FenviDor.Build.Common.Resources;
 using FenviDor.Build.Common.Structs;
 using System.Text;
-using FenviDor.Build.Common.Framework;
 using System.Globalization;
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 寄存器参数类
     /// </summary>
-    [Serializable]
-    public class RegPrm : StructBase
+    public partial class RegPrm : StructBase
     {
-        ///<summary>
-        ///结构体标记
-        ///</summary>
-        ///<remarks>
-        /// bit0~7结构体占有的DWORD数
-        /// bit8大端存储模式
-        /// bit10是否为数组 0表示是数组 否则表示不是数组 
-        /// bit11~bit14寄存器地址所在元素
-        /// bit15 bcd编码
-        /// bit16~bit23寄存器的优先级
-        /// bit31为配方绝对地址
-        ///</remarks>
-        public uint _flag;
-        /// <summary>
-        /// Flag2 is read as a 16-bit padding field after _flag.
-        /// </summary>
-        public ushort Flag2
-        { get; set; }
         /// <summary>
         /// 服务器ID
         /// </summary>
-        public ushort _serverId;
         /// <summary>
         ///  通讯端口号
         /// </summary>
-        public ushort _portNo;
         /// <summary>
         ///  站号
         /// </summary>
-        public byte _plcNo;
         /// <summary>
         ///  寄存器位宽 
         /// </summary>
         /// <remarks>
         ///  寄存器位宽（低半字节）和编址方式（高半字节）：0、1、2、4
         /// </remarks>
-        public byte _regType;
 
         /// <summary>
         /// 寄存器类型
         /// </summary>
-        public ushort _regId;
         /// <summary>
         /// 寄存器个数
         /// </summary>
-        public ushort _width;
         /// <summary>
         /// 寄存器地址
         /// </summary>
-        public uint _addr;
         /// <summary>
         ///  寄存器子类型
         /// </summary>
-        public ushort _subRegId;
         /// <summary>
         ///  寄存器子地址
         /// </summary>
-        public ushort _subAddr;
 
         /// <summary>
         /// Field reads must stay in on-disk order: flag, padding, server id, port, station, width

@@ -1,22 +1,16 @@
 using System;
-using FenviDor.Build.Common.Db;
 using Caliburn.Micro;
 using System.Windows.Controls;
 using System.Windows;
-using FenviDor.Build.Common.Project;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
-using FenviDor.Build.Common.Framework;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 一堆寄存器参数库类
     /// </summary>
-    [Serializable]
-    public class RegPrmLibFrm : LibFrm<RegPrm>
+    public partial class RegPrmLibFrm : LibFrm<RegPrm>
     {
         protected override string GetTypeName()
         {

@@ -1,8 +1,5 @@
 using System;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Build.Common.Project;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
 using System.Windows;
 namespace FenviDor.Build.Common.Structs
 {
@@ -10,15 +7,10 @@ namespace FenviDor.Build.Common.Structs
     /// Connection parameters: a flag followed by three relative Var references for address, port
     /// and link number.
     /// </summary>
-    [Serializable]
-    public class RemotePrm : StructBase
+    public partial class RemotePrm : StructBase
     {
 
-        public uint Flag { get; set; }
 
-        public Var Ip { get; set; }
-        public Var Port { get; set; }
-        public Var Lnk { get; set; }
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -1,18 +1,13 @@
 using System;
-using FenviDor.Build.Common.Db;
 using Caliburn.Micro;
 using System.Windows.Controls;
 using System.Windows;
-using FenviDor.Build.Common.Project;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class RemotePrmLibFrm : LibFrm<RemotePrm>
+    public partial class RemotePrmLibFrm : LibFrm<RemotePrm>
     {
         protected override string GetTypeName()
         {

@@ -1,8 +1,5 @@
 using System;
 using FenviDor.Build.Common.Structs;
-using FenviDor.Build.Common.Project;
-using FenviDor.Build.Common.Resources;
-using FenviDor.Build.Common.Forms;
 using System.Windows;
 
 namespace FenviDor.Build.Common.Structs
@@ -10,11 +7,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Remote segment: a single relative reference to the remote connection library.
     /// </summary>
-    [Serializable]
-    public class RemoteSeg : StructBase
+    public partial class RemoteSeg : StructBase
     {
 
-        public RemotePrmLibFrm _rmts;
 
         public override void GenerateStructNode(System.IO.BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -1,39 +1,14 @@
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
 using System;
 using System.Linq;
 using System.Text;
 using System.IO;
-using FenviDor.Spy.Common.Util.EnumExtension;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ScaleInf : StructBase
+    public partial class ScaleInf : StructBase
     {
-        public uint _flag;
-        public TPen _pen;
-        public uint _nDivs1;
-        public uint _len1;
-        public uint _nDivs2;
-        public uint _len2;
-        public uint _nInts;
-        public uint _nDecs;
-        public TFont _ft;
-        public TPen[] _gridPens;
 
-        /// <summary>
-        /// Pre-allocates the nested pen and font records and exactly two grid pens, matching the
-        /// two grid-pen reads in GenerateStructNode.
-        /// </summary>
-        public ScaleInf()
-        {
-            this._pen = new TPen();
-            this._ft = new TFont();
-            this._gridPens = new TPen[2];
-            this._gridPens[0] = new TPen();
-            this._gridPens[1] = new TPen();
-        }
 
         /// <summary>
         /// Reads this record at the reader's current position and adds one tree node per field. An

@@ -1,4 +1,3 @@
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
 using System;
 using System.Linq;
@@ -10,29 +9,16 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 比例上下限
     /// </summary>
-    [Serializable]
-    public class ScaleLmt : StructBase
+    public partial class ScaleLmt : StructBase
     {
         //刻度控件对象的变量比例值的部分值上下限
-        public uint _flag;
         /// <summary>
         /// [0]为列/当前下限 [1]为行/当前上限
         /// </summary>
-        public Var[] _objLmt;
         /// <summary>
         /// [0]为列/当前下限 [1]为行/当前上限
         /// </summary>
-        public Var[] _sclLmt;
 
-        /// <summary>
-        /// Each array holds two Var entries, index 0 for the lower limit and index 1 for the upper.
-        /// They stay null until read.
-        /// </summary>
-        public ScaleLmt()
-        {
-            this._objLmt = new Var[2];
-            this._sclLmt = new Var[2];
-        }
 
 
         /// <summary>

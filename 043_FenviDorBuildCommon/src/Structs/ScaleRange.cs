@@ -1,7 +1,4 @@
-using FenviDor.Build.Common.Structs.BasicSeg;
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
-using FenviDor.Spy.Common.Util.EnumExtension;
 using System;
 using System.Linq;
 using System.Text;
@@ -11,61 +8,42 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 扇环/环区域
     /// </summary>
-    [Serializable]
-    public class ScaleRange : StructBase
+    public partial class ScaleRange : StructBase
     {
         /// <summary>
         /// bit0(颜色渐变)
         /// </summary>
-        public uint _flag;
        
         /// <summary>
         /// 下限
         /// </summary>
-        public Var _lower;
         
         /// <summary>
         /// 上限
         /// </summary>
-        public Var _upper;
         
         /// <summary>
         /// 超下限颜色
         /// </summary>
-        public TBrush _lowBrh;
         
         /// <summary>
         /// 超上限颜色
         /// </summary>
-        public TBrush _upBrh;
        
         /// <summary>
         /// 正常区颜色
         /// </summary>
-        public TBrush _normBrh;
 
         #region 针对扇环优化 220818
 
         /// <summary>
         /// 扇环宽度
         /// </summary>
-        public int _ringWidth;
         /// <summary>
         /// 扇环外半径
         /// </summary>
-        public int _ringRadius;
         #endregion
 
-        /// <summary>
-        /// Creates the three brushes up front. The two limit Vars are left null because they are
-        /// read through relative offsets.
-        /// </summary>
-        public ScaleRange()
-        {
-            this._lowBrh = new TBrush();
-            this._upBrh = new TBrush();
-            this._normBrh = new TBrush();
-        }
 
         /// <summary>
         /// Read order is flag, lower limit, upper limit, three brushes, then ring width and outer

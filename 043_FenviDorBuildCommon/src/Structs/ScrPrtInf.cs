@@ -1,6 +1,4 @@
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
-using FenviDor.Spy.Common.Util.EnumExtension;
 using System;
 using System.Linq;
 using System.Text;
@@ -10,17 +8,14 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 打印控件信息
     /// </summary>
-    [Serializable]
-    public class ScrPrtInf : StructBase
+    public partial class ScrPrtInf : StructBase
     {
         /// <summary>
         /// bit0~2(打印类型)-(0-SD卡,1-U盘1,2-U盘2)
         /// </summary>
-        public uint _flag;
         /// <summary>
         /// 变量窗口号或指定窗口号
         /// </summary>
-        public Var _no;
 
 
         /// <summary>

@@ -1,6 +1,4 @@
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
-using FenviDor.Spy.Common.Util.EnumExtension;
 using System;
 using System.Linq;
 using System.Text;
@@ -10,21 +8,17 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 滚动信息
     /// </summary>
-    [Serializable]
-    public class ScrollInf : StructBase
+    public partial class ScrollInf : StructBase
     {
         /// <summary>
         /// bit0~2(滚动方式)-(0-从左,1-从右,2-从上,3-从下)
         /// </summary>
-        public uint _flag;
         /// <summary>
         /// 步长
         /// </summary>
-        public uint _step;
         /// <summary>
         /// 速度(单位百毫秒)
         /// </summary>
-        public uint _speed;
 
         /// <summary>
         /// Reads three consecutive 32-bit values: flag, step and speed. The speed is counted in

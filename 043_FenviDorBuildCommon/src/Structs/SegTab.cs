@@ -1,7 +1,4 @@
-using FenviDor.Build.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.DAL;
-using FenviDor.Spy.Common.Runtime.All;
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
 using System;
 using System.Collections.Generic;
@@ -14,37 +11,23 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 节区表
     /// </summary>
-    [Serializable]
-    public class SegTab : StructBase
+    public partial class SegTab : StructBase
     {
         /// <summary>
         /// The fields are not filled by GenerateStructNode. It only builds tree nodes, each section
         /// located by its index in the table.
         /// </summary>
-        public SysSeg _sys;
         
-        public LangSeg _lang;
        
-        public PlcCtrSeg _plc;
-        public ShareStringTab _shareTab;
        
-        public EvtSeg _evt;
        
-        public SmpSeg _smp;
       
-        public PlanSeg _plan;
        
-        public UserGrdSeg _grd;
       
-        public UserAuthSeg _auth;
        
-        public ComSeg _com;
        
-        public RemoteSeg _rmt;
       
-        public LibSeg _lib;
        
-        public WndSeg _wnd;
 
         /// <summary>
         /// Reads sections 0 to 11 through absolute offsets indexed from the table start. The share
@@ -84,131 +67,19 @@ namespace FenviDor.Build.Common.Structs
            reader.ReadAbsoluteData(StartReadPosition, 11, node, context, new WndSeg(), nameof(_wnd), "窗口段", "->WndSeg", null, null, parentId);
         }
 
-        /// <summary>
-        /// Records a 4-byte slot position per used string id. Content ids start at the table's
-        /// start position; dispersed ids follow after count × 4 bytes. For example, with a start of
-        /// 100 and 3 ids, the arrays begin at 100 and 112. The slot index i runs across all keys,
-        /// so the enumeration order must match the order used by AddContextStringId. Only the first
-        /// position is kept for a duplicate key.
-        /// </summary>
-        private void AddCacheStringPosition(IStructBase shareBase)
-        {
-            var stringTab = (ShareStringTab)shareBase;
-            long sharStringPos = stringTab.StartWritePosition;
-            int count = stringTab._stringId.Length;
-            long sharArrayPos = sharStringPos + count * 4;
 
-            int i = 0;
-            foreach (var shareKey in UsefulExtension.UsedStringTableDic.Keys)
-            {
-                string key = shareKey;
-                foreach (var stringId in UsefulExtension.UsedStringTableDic[shareKey])
-                {
-                    string cacheStrKey = key + "#" + stringId.StringContentId;
-                    string cacheArrKey = key + "#" + stringId.StringDispersedId;
-                    var strPosition = sharStringPos + i * 4;
-                    var arrPosition = sharArrayPos + i * 4;
-                    if (!UsefulExtension.OffsetValueDic.ContainsKey(cacheStrKey))
-                    {
-                        UsefulExtension.OffsetValueDic.Add(cacheStrKey, (uint)strPosition);
-                    }
-                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(cacheArrKey))
-                    {
-                        UsefulExtension.OffsetValueDic2.Add(cacheArrKey, (uint)arrPosition);
-                    }
-                    i++;
 
-                }
-            }
-        }
-        /// <summary>
-        /// Same as the overload above, but the start position is taken from the argument rather
-        /// than from the table.
-        /// </summary>
-        private void AddCacheStringPosition(IStructBase shareBase, long StartWritePosition)
-        {
-            var stringTab = (ShareStringTab)shareBase;
-            long sharStringPos = StartWritePosition;
-            int count = stringTab._stringId.Length;
-            long sharArrayPos = sharStringPos + count * 4;
-
-            int i = 0;
-            foreach (var shareKey in UsefulExtension.UsedStringTableDic.Keys)
-            {
-                string key = shareKey;
-                foreach (var stringId in UsefulExtension.UsedStringTableDic[shareKey])
-                {
-                    string cacheStrKey = key + "#" + stringId.StringContentId;
-                    string cacheArrKey = key + "#" + stringId.StringDispersedId;
-                    var strPosition = sharStringPos + i * 4;
-                    var arrPosition = sharArrayPos + i * 4;
-                    if (!UsefulExtension.OffsetValueDic.ContainsKey(cacheStrKey))
-                    {
-                        UsefulExtension.OffsetValueDic.Add(cacheStrKey, (uint)strPosition);
-                    }
-                    if (!UsefulExtension.OffsetValueDic2.ContainsKey(cacheArrKey))
-                    {
-                        UsefulExtension.OffsetValueDic2.Add(cacheArrKey, (uint)arrPosition);
-                    }
-                    i++;
-
-                }
-            }
-        }
-
-        /// <summary>
-        /// Writes all content ids first, then all dispersed ids, matching the position layout
-        /// computed in AddCacheStringPosition.
-        /// </summary>
-        private void AddSpy(BinaryWriter writer)
-        {
-            foreach (var item in _shareTab._stringId)
-            {
-                writer.Write(item);
-            }
-            foreach (var item in _shareTab._stringArrayId)
-            {
-                writer.Write(item);
-            }
-        }
-
-        /// <summary> 串联字符串表
-        /// 
-        /// </summary>
-        private void AddContextStringId()
-        {
-            // Rebuilds the share table from the used-string dictionary. The two arrays are
-            // parallel and in the same order as the slot positions.
-            _shareTab = new ShareStringTab();
-            List<uint> contain_stringId = new List<uint>();
-            List<uint> contain_stringArrayId = new List<uint>();
-            foreach (var usedStringDic in UsefulExtension.UsedStringTableDic.Values)
-            {
-                foreach (var item in usedStringDic)
-                {
-                    contain_stringId.Add(item.StringContentId);
-                    contain_stringArrayId.Add(item.StringDispersedId);
-                }
-            }
-            this._shareTab._stringId = contain_stringId.ToArray();
-            this._shareTab._stringArrayId = contain_stringArrayId.ToArray();
-        
-        }
     }
 
 
     /// <summary>
     /// 共享字符串表
     /// </summary>
-    [Serializable]
-    public class ShareStringTab : StructBase
+    public partial class ShareStringTab : StructBase
     {
         /// <summary>
         /// 共享组合key
         /// </summary>
-        public string _shareKey;
-        public uint[] _stringId;
-        public uint[] _stringArrayId;
 
         /// <summary>
         /// Reads each array in place at a relative offset. The element counts come from this

@@ -1,6 +1,4 @@
-using FenviDor.Spy.Common.Structs.BasicSeg;
 using FenviDor.Spy.Common.Util;
-using FenviDor.Spy.Common.Util.EnumExtension;
 using System;
 using System.Linq;
 using System.Text;
@@ -10,27 +8,19 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 活动表格属性扩展
     /// </summary>
-    [Serializable]
-    public class SelGridCtr : StructBase
+    public partial class SelGridCtr : StructBase
     {
         /// <summary>
         /// bit0(按行选中)
         /// bit1(按列选中)
         /// </summary>
-        public uint _flag;
         /// <summary>
         /// 选中填充
         /// </summary>
-        public TBrush _selBrh;
         /// <summary>
         /// 输出地址
         /// </summary>
-        public Var _outVal;
 
-        public SelGridCtr()
-        {
-            this._selBrh = new TBrush();
-        }
 
         /// <summary>
         /// The brush is read inline and the output Var through an offset from the record start.

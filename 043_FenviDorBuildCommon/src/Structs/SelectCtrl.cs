@@ -7,21 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     ///描述对应SelectCtrl 结构
     /// </summary>
-    [Serializable]
-    public class SelectCtrl : StructBase
+    public partial class SelectCtrl : StructBase
     {
         /// <summary>
         /// Flag word read first at offset 0; the following fields' offsets (4, 20, 36) depend on it
         /// staying 4 bytes.
         /// </summary>
-        public uint _flag;      // 
-        public CondTrig _trigDelete;  // 触发删除
-        public CondTrig _trigOutput;  // 触发输出
-        public Var _output;      // 输出内容
 
-        public SelectCtrl()
-        {
-        }
 
 
         /// <summary>

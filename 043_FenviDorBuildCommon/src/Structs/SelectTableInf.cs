@@ -7,24 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.31 列表:选中焦点控制
     /// </summary>
-    [Serializable]
-    public class SelectTableInf : StructBase
+    public partial class SelectTableInf : StructBase
     {
         #region 结构体
 
-        public uint _flag;
-        public TBrush _rowBrh;
-        public TBrush _cellBrh;
-        public TBrush _fontBrh;
 
         #endregion
 
-        public SelectTableInf()
-        {
-            _rowBrh = new TBrush();
-            _cellBrh = new TBrush();
-            _fontBrh = new TBrush();
-        }
 
         /// <summary>
         /// Unlike the other records, this one never sets StartReadPosition when it is embedded, and

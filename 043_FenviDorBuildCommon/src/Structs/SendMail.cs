@@ -4,20 +4,15 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-	public class SendMail : StructBase
+	public partial class SendMail : StructBase
 	{
 		// uint
-		public uint _flag; // uint_04
 
 		// int
-		public int _iRecipient; // int_04
 
 		// TStr
-		public TStr _title; // TStr_
 
 		// TStr
-		public TStr _content; // TStr_
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -5,11 +5,8 @@ namespace FenviDor.Build.Common.Structs
 {
     /// <summary>元件尺寸描述
     /// </summary>
-    [Serializable]
-    public class Size : StructBase
+    public partial class Size : StructBase
     {
-        public short _wd;	//->Var	尺寸宽度
-        public short _ht;	//->Var	尺寸高度
 
         /// <summary>
         /// 从二进制流中生成结构节点信息

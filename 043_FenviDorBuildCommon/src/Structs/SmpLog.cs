@@ -5,41 +5,8 @@ namespace FenviDor.Build.Common.Structs
 {
     /// <summary>数据采样（实时曲线,大数据采样）
     /// </summary>
-    [Serializable]
-    public class SmpLog : StructBase
+    public partial class SmpLog : StructBase
     {
-	    public uint	_flag;	/*//bit0(采满自动停止)
-		//bit6(仅在指定窗口有效) //120113
-		//bit8~15(通道单次采集点数)//120708
-                    */
-	    public uint	_id;
-	    /// <summary>
-	    /// Unit is 100 ms, so 5 means a 500 ms period. 0 turns off periodic triggering.
-	    /// </summary>
-	    public uint	_time;	//采样时间间隔(单位百毫秒),0表示不使用周期触发
-	    public uint	_cnt;	//采样点数	
-        public uint _winId; // 指定窗口号有效
-        public CondTrig	_trig;	//	触发条件
-        /// <summary>
-        /// 暂停控制
-        /// </summary>
-        public Var _pause; // 120111添加
-        /// <summary>
-        /// 清除控制
-        /// </summary>
-        public Var _clear; //->Var	//120111添加
-        /// <summary>
-        /// 扩展存储
-        /// </summary>
-        public TExStore	_store;
-        /// <summary>
-        /// 通道
-        /// </summary>
-        public TChBkInfOffsTab _chs; //	->TChBkInfOffsTab	//111108,调整通道描述，方便扩展
-        /// <summary>
-        /// 采样地址
-        /// </summary>
-        public Var Smp { get; set; } //->Var
 
         /// <summary>
         /// 从二进制流中生成结构节点信息

@@ -4,8 +4,7 @@ namespace FenviDor.Build.Common.Structs
 {
     /// <summary>数据采样（实时曲线,大数据采样）
     /// </summary>
-    [Serializable]
-    public class SmpSeg : ReferenceList<SmpLog>
+    public partial class SmpSeg : ReferenceList<SmpLog>
     {
         /// <param name="index">第n个指针，对应的名称</param>
         protected override string GetFieldName(int index)

@@ -6,38 +6,25 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 组态文件段结构
     /// </summary>
-    [Serializable]
-    public class StartSeg : StructBase
+    public partial class StartSeg : StructBase
     {
         /// <summary>
         /// 文件标签
         /// </summary>
-        public byte[] _mark;
 
         /// <summary>
         /// 文件版本号
         /// </summary>
-        public uint _version;
 
         /// <summary>
         /// 文件总大小
         /// </summary>
-        public int _sz;
 
         /// <summary>
         /// 文件检验和（除本结构外的数据字节加和校验）
         /// </summary>
-        public uint _chkSum;
 
-        public SegTab _segTab; //->SegTab	//	段表偏移
 
-        public StartSeg()
-        {
-            // The length of _mark sets how many bytes the tag read takes, so changing 8 shifts
-            // every later header field.
-            _mark = new byte[8];
-          
-        }
 
         /// <summary>
         /// 从二进制流生成节点信息

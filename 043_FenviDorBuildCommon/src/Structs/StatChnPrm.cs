@@ -7,18 +7,12 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// Stat_Chn_Prm_结构定义
 	/// </summary>
-	[Serializable]
-	public class StatChnPrm : StructBase
+	public partial class StatChnPrm : StructBase
 	{
-		public uint _flag; // uint_04
 
-		public uint _iCh; // uint_04
 
-		public Var _min; // Var_12
 
-		public Var _max; // Var_12
 
-		public Var _avg; // Var_12
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -1,9 +1,4 @@
 using System;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.Core.UI.Attributes;
-using Torvoto.Core.UI.Controls.ObjModel;
-using Torvoto.Core.UI.Controls.PropertyGrid;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -11,8 +6,7 @@ namespace FenviDor.Build.Common.Structs
     /// Offset table whose entries are StatChnPrm records; the base class walks the table and builds
     /// each entry through the two overrides below.
     /// </summary>
-    [Serializable]
-    public class StatChnPrmOffsTab : ObjectOffsetTab<StatChnPrm>
+    public partial class StatChnPrmOffsTab : ObjectOffsetTab<StatChnPrm>
     {
         protected override string GetTypeName()
         {

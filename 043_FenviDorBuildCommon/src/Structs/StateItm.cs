@@ -6,27 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 多状态显示元件
     /// </summary>
-    [Serializable]
-    public class StateItm : StructBase
+    public partial class StateItm : StructBase
     {
-        public uint _flag; /*//bit0(闪烁文字)
-//bit1(闪烁图形)
-bit2(使用阴影)
-*/
-        public Text _txt; //->Text			//标签
-        public CondLogic _logic; //->CondLogic	//显示条件
-        public uint _flshTm; //闪烁周期(单位百毫秒)
-        public Var _stateVal; //->Var		//字切换元件的对应值
-        public TShadow _shd; //阴影
-
-        /// <summary>
-        /// _shd is read in place with ReadBaseData, not through an offset.
-        /// </summary>
-        public StateItm()
-        {
-            _shd=new TShadow();
-           
-        }
 
         #region Overrides of StructBase
 

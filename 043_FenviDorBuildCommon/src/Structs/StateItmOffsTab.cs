@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 多状态显示元件
     /// </summary>
-    [Serializable]
-    public class StateItmOffsTab : ObjectOffsetTab<StateItm>
+    public partial class StateItmOffsTab : ObjectOffsetTab<StateItm>
     {
         /// <summary>
         /// 获取指针类型

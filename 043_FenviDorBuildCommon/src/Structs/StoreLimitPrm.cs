@@ -5,13 +5,11 @@ namespace FenviDor.Build.Common.Structs
 {
     /// <summary>存储区操作时的约束条件
 	/// </summary>
-    [Serializable]
-    public class StoreLimitPrm : StructBase
+    public partial class StoreLimitPrm : StructBase
     {
 	    /// <summary>
 	    /// The low byte holds the type: 1 groups by event, 2 uses the event number.
 	    /// </summary>
-	    public uint _flag;	    //bit0~7(类型)-(1-按事件分组,2-事件编号)
 
         /// <summary>
         /// 从二进制流中生成结构节点信息

@@ -8,16 +8,10 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 字符串表结构体,串个数必须>=1
 	/// </summary>
-	[Serializable]
-	public class StrTab : StructBase
+	public partial class StrTab : StructBase
 	{
-		public uint _flag;     //标志位
-		public uint _nStr;  //字符串个数,必须>=1,最后一个字符串0作为哑元,不能省略,也不能是空串,默认是"?"
-		public uint _nByte; //总长度必须是4的倍数,不足用字节0补齐
 
-		public char[] _buf;  //记录所有字符串,UTF8编码,每个字符串都以字节0结尾
 		//[ <字节偏移> , <字节偏移> , ... ];
-		public uint[] _offset;    //长度为n,每个元素为字符串在_buf数组的字节偏移
 
 		/// <summary>
 		/// Reads fields in file order: flag, count, byte length, string buffer, then one offset per

@@ -9,12 +9,8 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 画刷结构
 	/// </summary>
-	[Serializable]
-	public class TBrush : StructBase
+	public partial class TBrush : StructBase
 	{
-		public uint _flag;
-		public uint _pat;
-		public uint _bk;
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

@@ -9,14 +9,9 @@ namespace FenviDor.Build.Common.Structs
     /// Record read from the build output and shown as one node per field; the flag word comes first
     /// and the three relative fields are read in the same order as they appear in the binary.
     /// </summary>
-    [Serializable]
-    public class TChBkInf: StructBase
+    public partial class TChBkInf: StructBase
     {
-        public uint _flag;
-        public TStr _str;
 
-        public Var _smp;
-        public DataFmt _fmt;      
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table of channel records; each entry is read as a TChBkInf.
     /// </summary>
-    [Serializable]
-    public class TChBkInfOffsTab:ObjectOffsetTab<TChBkInf>
+    public partial class TChBkInfOffsTab:ObjectOffsetTab<TChBkInf>
     {
         protected override string GetTypeName()
         {

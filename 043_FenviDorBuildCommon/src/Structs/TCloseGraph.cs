@@ -7,19 +7,10 @@ namespace FenviDor.Build.Common.Structs
     /// Closed shape: a basic graph reached by relative offset, followed by an inline brush and
     /// shadow.
     /// </summary>
-    [Serializable]
-    public class TCloseGraph: StructBase
+    public partial class TCloseGraph: StructBase
     {
-        public TCmpGraph _graph;
 
-        public TBrush _brh;
-        public TShadow _shd;
 
-        public TCloseGraph()
-        {
-            _brh = new TBrush();
-            _shd = new TShadow();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

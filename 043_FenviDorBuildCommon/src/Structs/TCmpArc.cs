@@ -6,18 +6,11 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Arc shape: a basic graph reached by relative offset, followed by an inline arc.
     /// </summary>
-    [Serializable]
-    public class TCmpArc: StructBase
+    public partial class TCmpArc: StructBase
     {
-        public TCmpGraph _graph;
-
-        public Arc _arc;
 
 
-        public TCmpArc()
-        {
-            _arc = new Arc();
-        }
+
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

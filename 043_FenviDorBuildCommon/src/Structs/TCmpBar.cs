@@ -9,47 +9,19 @@ namespace FenviDor.Build.Common.Structs
     /// Bar or sector chart record. The fixed-size fields come first, then the relative-offset
     /// fields, and the reads follow that layout order.
     /// </summary>
-    [Serializable]
-    public class TCmpBar : StructBase
+    public partial class TCmpBar : StructBase
     {
-        public uint _flag;
-        public Rect _rt;
-        public Arc _arc;
-        public int _scale;
-
-        public TPen _frm;
-        public TBrush _bkGrd;
-        public TBrush _bar;
-        public TFont _ft;
 
 
-        public Var _read;
-        public Var _orgPos;
+
         
-        public Var _minVal;
-        public Var _maxVal;
-
-        public AlarmRange _alm;
-
-        public TargetArea _obj;
-
-        public ScaleInf _scl;
-
-        public CondCtrl _dspCtrl;
 
 
-        public DynaGraphCtrl _dyna;
 
-        public TCmpBar()
-        {
-            _rt = new Rect();
-            _arc = new Arc();
-            _frm = new TPen();
-            _bkGrd = new TBrush();
-            _bar = new TBrush();
-            _ft = new TFont();
-            _dyna = new DynaGraphCtrl();
-        }
+
+
+
+
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -9,14 +9,9 @@ namespace FenviDor.Build.Common.Structs
     /// Bit switch record: a button record reached by offset, then a switch flag and read and write
     /// addresses.
     /// </summary>
-    [Serializable]
-    public class TCmpBitSw: StructBase
+    public partial class TCmpBitSw: StructBase
     {
-        public TCmpButton _button;
-        public uint _swFlg;
 
-        public Var _read;
-        public Var _write;
 
 
    

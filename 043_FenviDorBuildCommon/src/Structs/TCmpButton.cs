@@ -8,40 +8,18 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Button base record, shared by switch records that reach it through an offset.
     /// </summary>
-    [Serializable]
-    public class TCmpButton: StructBase
+    public partial class TCmpButton: StructBase
     {
-        public uint _flag;
-
-        public Rect _rt;
-
-        public uint _keyId;
-
-        public DspPrm _dspPrm;
-
-        public OperPrm _operPrm;
-        /// <summary>
-        /// The array holds two slots, before-operation and after-operation notify; the reader fills
-        /// these as child nodes, not as array entries.
-        /// </summary>
-        public OperGrps[] _notify { get; private set; }
-
-        public CondCtrl _enbCtrl;
-        public CondCtrl _dspCtrl;
-
-        public WgtActOffsTab _acts;
-
-        public DynaGraphCtrl _dyna;
-
-        public CondCtrl _commCtrl;
 
 
-        public TCmpButton()
-        {
-            _rt = new Rect();
-            _notify = new OperGrps[2];
-            _dyna = new DynaGraphCtrl();
-        }
+
+
+
+
+
+
+
+
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -9,22 +7,9 @@ namespace FenviDor.Build.Common.Structs
     /// Canvas component layout. Fields are read in declaration order, so moving a read shifts every
     /// later field.
     /// </summary>
-    [Serializable]
-    public class TCmpCanvas : StructBase
+    public partial class TCmpCanvas : StructBase
     {
-        public TCmpCanvas()
-        {
-           _graph=new TCloseGraph();
-            _trig=new CondTrig();
-            _read=new Var();         
-        }
 
-        public TCloseGraph _graph;//封闭图形
-        public uint _cvsFlg;  //bit0~3(模式)-(0-单色,1-565多色,2-,...)
-        public uint _cycle;       //刷新时间间隔(单位百毫秒),0表示不使用周期触发
-        public int _nDelays;      //延迟执行的周期数(0表示不延迟)
-        public CondTrig _trig;      //触发条件
-        public Var _read;      //读地址(数据类型为无类型)
         
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -9,32 +7,18 @@ namespace FenviDor.Build.Common.Structs
     /// Clock edit component: a text editor plus time zone, format, dynamics and a source register,
     /// read in that order.
     /// </summary>
-    [Serializable]
-    public class TCmpClockEdit : StructBase
+    public partial class TCmpClockEdit : StructBase
     {
-        public TCmpClockEdit()
-        {
-            _edit=new TCmpTxtEdit();
-            _zone = new Timezone();
-            _time = new TimeFmt();
-            _dyna=new DynaGraphCtrl();
-        }
 
 
         //TCmpTxtEdit
         //=============================================================================================
-        public TCmpTxtEdit _edit;  //电子表内容
-        public uint _clkFlg;    //bit0数字时钟 
         //=============================================================================================
         
        
-        public  Timezone _zone;  //时区
        
-        public TimeFmt _time;    //日期时间格式
      
-        public DynaGraphCtrl _dyna; //动态图形
         
-        public Var _source;      //关联寄存器
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

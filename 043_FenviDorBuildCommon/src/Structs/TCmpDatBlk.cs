@@ -7,53 +7,43 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 曲线控件
 	/// </summary>
-	[Serializable]
-	public class TCmpDatBlk : StructBase
+	public partial class TCmpDatBlk : StructBase
 	{
 		/// <summary>
 		/// 曲线基础数据
 		/// </summary>
-		public TCmpChart _lst;
 
 		/// <summary>
 		/// _datFlg
 		/// </summary>
-		public uint _datFlg;
 
 		/// <summary>
 		/// 采样时间间隔
 		/// </summary>
-		public uint _time;
 
 		/// <summary>
 		/// 触发条件
 		/// </summary>
-		public CondTrig _trig;
 
 		/// <summary>
 		/// 清除控制
 		/// </summary>
-		public Var _clear;
 
 		/// <summary>
 		/// 通道地址
 		/// </summary>
-		public ChartChnRegOffsTab _chReg;
 
 		/// <summary>
 		/// 通道信息
 		/// </summary>
-		public ChartChnPrmOffsTab _chInf;
 
 		/// <summary>
 		/// 时间轴刻度
 		/// </summary>
-		public TimeScaleInf _sclTime;
 
 		/// <summary>
 		/// 数据轴刻度
 		/// </summary>
-		public DataScaleInf _sclData;
 
 		/// <summary>
 		/// Reads the fields in their stored order; each relative read uses StartReadPosition as its

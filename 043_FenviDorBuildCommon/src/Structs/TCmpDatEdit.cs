@@ -6,38 +6,31 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 数据输出窗口
 	/// </summary>
-	[Serializable]
-	public class TCmpDatEdit : StructBase
+	public partial class TCmpDatEdit : StructBase
 	{
 		/// <summary>
 		/// _edit
 		/// </summary>
-		public TCmpTxtEdit _edit;
 
 		/// <summary>
 		/// _fmt
 		/// </summary>
-		public DataFmt _fmt;
 
 		/// <summary>
 		/// 上下限
 		/// </summary>
-		public AlarmRange _lmt;
 
 		/// <summary>
 		/// 运算
 		/// </summary>
-		public DataCalc _calc;
 
 		/// <summary>
 		/// 是否启用科学计数
 		/// </summary>
-		public uint _flag;
 
 		/// <summary>
 		/// 科学尾数
 		/// </summary>
-		public int _digitLen;
 
 
 		/// <summary>

@@ -3,33 +3,27 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-	public class TCmpDatLst : StructBase
+	public partial class TCmpDatLst : StructBase
 	{
 		/// <summary>
 		/// _lst
 		/// </summary>
-		public TCmpList _lst;
 
 		/// <summary>
 		/// _datFlg
 		/// </summary>
-		public uint _datFlg;
 
 		/// <summary>
 		/// 数据采样段ID
 		/// </summary>
-		public uint _id;
 
 		/// <summary>
 		/// 通道信息
 		/// </summary>
-		public LstChnPrmOffsTab _title;
 
 		/// <summary>
 		/// 统计信息
 		/// </summary>
-		public StatChnPrmOffsTab _stat;
 
 
 		/// <summary>

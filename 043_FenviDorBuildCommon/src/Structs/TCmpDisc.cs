@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -9,36 +7,21 @@ namespace FenviDor.Build.Common.Structs
     /// Disc chart: trend base data followed by disc-specific settings and the registers that drive
     /// browsing and export.
     /// </summary>
-    [Serializable]
-    public class TCmpDisc : StructBase
+    public partial class TCmpDisc : StructBase
     {
-        public TCmpDisc()
-        {
-            _trd = new TCmpTrend();
-            _timeSpan=new Var();
-         
-        }
         
         /// <summary>
         /// 曲线基础数据
         /// </summary>
-        public TCmpTrend _trd;
 
         //***************************************************//
 
-        public uint _dscFlg;           //bit0()
 
-        public int _scale;              //圆盘内半径
 
-        public Var _timeSpan;           //时间长度(单位小时)
 
-        public Var _startPos;           //开始位置
 
-        public Var _brws;               //浏览寄存器
         
-        public Var _forwardCircles;     //导出当前浏览圈之前的圈数
 
-        public Var _backwardCircles;    //导出当前浏览圈之后的圈数
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -6,14 +6,12 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 椭圆图形
 	/// </summary>
-	[Serializable]
-	public class TCmpEllipse : StructBase
+	public partial class TCmpEllipse : StructBase
 	{
 
 		/// <summary>
 		/// _graph
 		/// </summary>
-		public TCloseGraph _graph;
 		/// <summary>
 		/// The only field is at id 0, so no counter is needed.
 		/// </summary>

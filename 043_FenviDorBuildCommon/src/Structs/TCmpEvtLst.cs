@@ -7,53 +7,36 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 报警事件列表
 	/// </summary>
-	[Serializable]
-	public class TCmpEvtLst : StructBase
+	public partial class TCmpEvtLst : StructBase
 	{
 		/// <summary>
 		/// _lst
 		/// </summary>
-		public TCmpList _lst;
 
 		/// <summary>
 		/// _evtFlg
 		/// </summary>
-		public uint _evtFlg;
 
 		/// <summary>
 		/// 显示分组,从_fromNo
 		/// </summary>
-		public uint _fromNo;
 
 		/// <summary>
 		/// 显示分组,到_toNo
 		/// </summary>
-		public uint _toNo;
 
 		/// <summary>
 		/// 选中颜色
 		/// </summary>
-		public TPen _selPen;
 
 		/// <summary>
 		/// 状态信息,[0]-触发,[1]-恢复,[2]-确认,[3]-未确认
 		/// </summary>
-		public EvtStatusInf[] _infs;
 
 		/// <summary>
 		/// 控制寄存器(值为0显示所有报警事件等)
 		/// </summary>
-		public Var _ctrlReg;
 
-		/// <summary>
-		/// Pre-sizes _infs to the four status slots: trigger, recover, acknowledged and
-		/// unacknowledged.
-		/// </summary>
-		public TCmpEvtLst()
-		{
-			this._selPen = new TPen();
-			this._infs = new EvtStatusInf[4];
-		}
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

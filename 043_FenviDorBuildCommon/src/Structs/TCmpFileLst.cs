@@ -3,39 +3,28 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-	[Serializable]
-	public class TCmpFileLst : StructBase
+	public partial class TCmpFileLst : StructBase
 	{
 		/// <summary>
 		/// _lst
 		/// </summary>
-		public TCmpList _lst;
 
 		/// <summary>
 		/// _fileFlg
 		/// </summary>
-		public uint _fileFlg;
 
 		/// <summary>
 		/// _filter
 		/// </summary>
-		public FileFilter _filter;
 
 		/// <summary>
 		/// 文件路径输出
 		/// </summary>
-		public Var _fileName;
 
 		/// <summary>
 		/// Four operation registers, in the order read below: copy, cut, paste and delete.
 		/// </summary>
-		public Var[] _ops;
 
-		public TCmpFileLst()
-		{
-			this._filter = new FileFilter();
-			this._ops = new Var[4];
-		}
 
 		public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
 		{

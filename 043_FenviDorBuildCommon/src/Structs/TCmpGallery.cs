@@ -6,13 +6,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Gallery item layout: a closed graph followed by the entry id and its state number.
     /// </summary>
-    [Serializable]
-    public class TCmpGallery : StructBase
+    public partial class TCmpGallery : StructBase
     {
-        public uint _id;
-        public int _iState;
 
-        public TCloseGraph _graph;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -7,50 +7,16 @@ namespace FenviDor.Build.Common.Structs
     /// 类名        TCmpGcodeEdit
     /// 简介        G代码编辑组件
     /// </summary>
-    [Serializable]
-    public class TCmpGcodeEdit : StructBase
+    public partial class TCmpGcodeEdit : StructBase
     {
-        public uint _flag;
 
-        public Rect _rt;
-        public uint _brwsWd;
 
-        public uint[] _sysWinNo;
 
-        public TBrush _bkGrd;
-        public TBrush _editRow;
-        public TPen _frmPen;
 
-        public TFont _ft;
 
-        public CondTrig _trig;
-        public KeyBdCtr _key;
 
-        public InputFile _inFile;
-        public Db2Csv _outFile;
-        public DownloadGcode _download;
-        public Var[] _operFile;
-        public Var _filename;
-        public Var[] _rank;
 
-        public CondCtrl _dspCtrl;
 
-        public TCmpGcodeEdit()
-        {
-            _rt = new Rect();
-
-            _sysWinNo = new uint[6];
-
-            _bkGrd = new TBrush();
-            _editRow = new TBrush();
-            _frmPen = new TPen();
-
-            _ft = new TFont();
-
-            _download = new DownloadGcode();
-            _operFile = new Var[6];
-            _rank = new Var[3];
-        }
 
         /// <summary>
         /// Fields are read strictly in layout order; moving any read shifts every field after it.

@@ -9,31 +9,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.5 基本图形(点线矩形圆椭圆)控制
     /// </summary>
-    [Serializable]
-    public class TCmpGraph : StructBase
+    public partial class TCmpGraph : StructBase
     {
         #region 结构体
 
-        public uint _flag;          // 	bit0~3(开始箭头)-(0-无,1-,2-), bit4~7(结束箭头)-(定义同上)
-        public Rect _rt;
-        public TPen _pen;
-        public TRotate _rot;
-        public CondCtrl _dsp;
-        public LedCtrl _led;
-        public DynaGraphCtrl _dyna;              // --->TDynaGraphCtrl
-        public TCmpWordLedItemOffsTab _wordLed;  // --->TCmpWordLedItemOffsTab
 
         #endregion
         
-        /// <summary>
-        /// 初始化
-        /// </summary>
-        public TCmpGraph()
-        {
-            _rt = new Rect();
-            _pen = new TPen();
-            _rot = new TRotate();
-        }
 
         /// <summary>
         /// When parentId is empty this record is a top-level node and the base call sets up the

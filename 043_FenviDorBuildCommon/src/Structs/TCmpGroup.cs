@@ -7,29 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.7 组合(色光构件、按钮)
     /// </summary>
-    [Serializable]
-    public class TCmpGroup : StructBase
+    public partial class TCmpGroup : StructBase
     {
         #region 结构体
 
-        public uint _flag;
-        public Rect _rt;
-        public TCmpLibFrm _cmps;
-        public CondCtrl _enbCtrl;
-        public CondCtrl _dspCtrl;
-        public DynaGraphCtrl _dyna;
 
         #endregion
 
-        /// <summary>
-        /// 初始化
-        /// </summary>
-        public TCmpGroup()
-        {
-            _rt = new Rect();
-            _cmps = new TCmpLibFrm();
-            _dyna = new DynaGraphCtrl();
-        }
 
         /// <summary>
         /// Same layout as the graph record: a top-level node is set up by the base call, an

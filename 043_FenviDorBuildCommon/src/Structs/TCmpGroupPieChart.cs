@@ -7,13 +7,10 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.35 饼状图
     /// </summary>
-    [Serializable]
-    public class TCmpGroupPieChart : StructBase
+    public partial class TCmpGroupPieChart : StructBase
     {
         #region 结构体
 
-        public uint _flag;
-        public TCmpGroup _base;
 
         #endregion
         

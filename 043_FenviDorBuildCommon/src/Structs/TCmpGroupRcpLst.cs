@@ -7,13 +7,10 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.34 配方明细表
     /// </summary>
-    [Serializable]
-    public class TCmpGroupRcpLst : StructBase
+    public partial class TCmpGroupRcpLst : StructBase
     {
         #region 结构体
 
-        public uint _flag;
-        public TCmpGroup _base;
         
         #endregion
 

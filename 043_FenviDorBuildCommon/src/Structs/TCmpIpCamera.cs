@@ -3,38 +3,19 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpIpCamera : StructBase
+    public partial class TCmpIpCamera : StructBase
     {
         /// <summary>
         /// The low four bits hold the pan speed, where 1 to 10 stand for 0.1 to 1.0. For example, 5
         /// means 0.5.
         /// </summary>
-        public uint _flag;
 
-        public Rect _rt;
-        public uint[] _gIds;
 
-        public AdvancedString _user;
-        public AdvancedString _pswd;
 
-        public AdvancedVar _ip;
-        public AdvancedVar _port;
-        public AdvancedString _rtsp;
 
-        public Var _status;
-        public Var _ctrl;
 
-        public Var _trigScreenshot;
-        public OutputFile _screenshotFile;
 
-        public CondCtrl _dspCtrl;
 
-        public TCmpIpCamera()
-        {
-            _rt = new Rect();
-            _gIds = new uint[4];
-        }
 
         /// <summary>
         /// Reads the camera layout in binary order, including connection strings, status and

@@ -7,8 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// TCmpLibFrm
     /// </summary>
     /// <remarks>与StructBaseFrm匹配</remarks>
-    [Serializable]
-    public class TCmpLibFrm : LibFrm<StructBase>
+    public partial class TCmpLibFrm : LibFrm<StructBase>
     {
         /// <summary>
         /// Children are typed only as StructBase; the concrete type comes from the component id.

@@ -9,28 +9,14 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.16 线
     /// </summary>
-    [Serializable]
-    public class TCmpLine : StructBase
+    public partial class TCmpLine : StructBase
     {
         #region 结构体
         
-        public TCmpGraph _graph;
 
         #endregion
 
-        /// <summary>
-        /// Points is never filled by GenerateStructNode; the point records go into the node tree
-        /// only.
-        /// </summary>
-        public IList<Point> Points { get; private set; }
 
-        /// <summary>
-        /// 初始化
-        /// </summary>
-        public TCmpLine()
-        {
-            Points = new List<Point>();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

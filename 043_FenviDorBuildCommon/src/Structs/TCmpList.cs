@@ -11,49 +11,14 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 3.3.30 列表(日志表)
     /// </summary>
-    [Serializable]
-    public class TCmpList : StructBase
+    public partial class TCmpList : StructBase
     {
         #region 结构体
 
-        public uint _flag;
-        public Rect _rt;
-        public uint _brwsWd;
-        public uint _rowSpace;
-        public uint _colSpace;
-        public ScrollInf _inf;
-        public TimeFmt _time;
-        public ListItmInfOffsTab _title;
-        public ListTableInf _tab;
-        public SerchCtrl _sch;
-        public CondCtrl _dspCtrl;
-        public Var _pause;
-        public Db2Csv _loadCsv;
-        public Var _brws;
-        public Var _hideCol;
-        public DynaGraphCtrl _dyna;
-        public Var _autoRecoverTm;
-        public ListPrint _prt;
-        public Var _sort;
-        public SelectTableInf _selTab;
-        public SelectCtrl _selectRow;
-        public Db2Csv _loadPdf;
 
-        public IList<TFont> TitleFonts { get; private set; }
-        public IList<TFont> ColumnFonts { get; private set; }
 
         #endregion
 
-        /// <summary>
-        /// 初始化
-        /// </summary>
-        public TCmpList()
-        {
-            _rt = new Rect();
-
-            TitleFonts = new List<TFont>();
-            ColumnFonts = new List<TFont>();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, String parentId)
         {

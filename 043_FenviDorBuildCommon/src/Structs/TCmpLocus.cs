@@ -7,14 +7,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     ///描述对应TCmpLocus 结构
     /// </summary>
-    [Serializable]
-    public class TCmpLocus : StructBase
+    public partial class TCmpLocus : StructBase
     {
-        public TCmpButton _button;//		TCmpButton	
-        public uint _lcsFlg;//			uint32		
-        public Var _lcsVal;//			Var			
-        public uint _nPts;//				uint32		
-        public Point[] _pts;//			Point		
 
 
         /// <summary>

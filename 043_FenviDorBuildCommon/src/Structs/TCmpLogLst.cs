@@ -7,11 +7,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     ///描述对应TCmpLogLst 结构
     /// </summary>
-    [Serializable]
-    public class TCmpLogLst : StructBase
+    public partial class TCmpLogLst : StructBase
     {
-        public TCmpList _lst;//		 TCmpList	
-        public uint _logFlg;//		 uint32		
 
         /// <summary>
         /// Layout is a 68-byte TCmpList followed by the 4-byte _logFlg at offset 68, 72 bytes in

@@ -7,31 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 描述对应TCmpMPlayer 结构
     /// </summary>
-    [Serializable]
-    public class TCmpMPlayer : StructBase
+    public partial class TCmpMPlayer : StructBase
     {
         /// <summary>
         /// Fields total 80 bytes: flag 4, Rect 16, TBrush 8, three 16-byte Vars, CondCtrl 4.
         /// </summary>
-        public uint _flag;//					uint32		
-        public Rect _rt;//					Rect		
-        public TBrush _bkGrd;//				TBrush		
-        public Var _fileName;//				Var			
-        public Var _control;//				Var			
-        public Var _status;//				Var			
-        public CondCtrl _dspCtrl;//		CondCtrl	
 
 
-        /// <summary>
-        /// _status and _dspCtrl are not created here and stay null until set elsewhere.
-        /// </summary>
-        public TCmpMPlayer()
-        {
-            _rt = new Rect();
-            _bkGrd = new TBrush();
-            _fileName = new Var();
-            _control = new Var();
-        }
 
         /// <summary>
         /// _rt and _bkGrd are read inline with ReadBaseData, while the Vars and CondCtrl go through

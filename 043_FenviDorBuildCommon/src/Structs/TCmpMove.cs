@@ -10,25 +10,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     ///描述对应TCmpMove 结构
     /// </summary>
-    [Serializable]
-    public class TCmpMove : StructBase
+    public partial class TCmpMove : StructBase
     {
         /// <summary>
         /// Fields total 80 bytes: button 36, flag 4, two 16-byte Vars, two 4-byte ScaleLmt.
         /// </summary>
-        public TCmpButton _button;//		TCmpButton	
-        public uint _movFlg;//			uint32		
-        public Var[] _posVals;//			 Var[2]		
-        public ScaleLmt[] _lmts;//		 ScaleLmt[2]	
 
 
-        public TCmpMove()
-        {
-            // Both arrays hold exactly two entries, index 0 for x and 1 for y, matching the two
-            // reads of each.
-            _posVals = new Var[2];
-            _lmts = new ScaleLmt[2];
-        }
 
         /// <summary>
         /// Reads in declared order; the two _posVals and two _lmts are read as separate fields, x

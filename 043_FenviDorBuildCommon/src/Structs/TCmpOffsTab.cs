@@ -5,8 +5,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 描述对应TCmpOffsTab 结构
     /// </summary>
-    [Serializable]
-    public class TCmpOffsTab : ObjectOffsetTab< StructBase >
+    public partial class TCmpOffsTab : ObjectOffsetTab< StructBase >
     {
         /// <summary>
         /// Type label shown for each entry in the offset table.

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -9,40 +7,21 @@ namespace FenviDor.Build.Common.Structs
     /// Document viewer component. Rect and brush are inline; the registers and controls that follow
     /// are offset-referenced.
     /// </summary>
-    [Serializable]
-    public class TCmpPdfView : StructBase
+    public partial class TCmpPdfView : StructBase
     {
-        public TCmpPdfView()
-        {
-            _rt=new Rect();
-            _bkGrd=new TBrush();
-            _zoom=new ZoomCtrl();
-            _dspCtrl=new CondCtrl();
-            _dyna=new DynaGraphCtrl();
-        }
 
       
 
         // PDF基础属性
-        public uint _flag;                   //bit0~3(文件类型)-(0-PDF,1-图片,2-) bit4(滚动条浏览) bit5(划屏浏览)
 
-        public Rect _rt;            // PDF区域 
 
-        public TBrush _bkGrd;             //背景色  
 
-        public Var _read;                 //PDF路径名(160826:保留填零)   
 
-        public Var _iPage;                //当前页号       
 
-        public Var _nPages;               //总页数          
 
-        public Var _adaptCtrl;            //适配控制       
 
-        public ZoomCtrl _zoom;             //缩放属性        
 
-        public CondCtrl _dspCtrl;          //显现控制        
 
-        public DynaGraphCtrl _dyna;        //动态图形控制
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

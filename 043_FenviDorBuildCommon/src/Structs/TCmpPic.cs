@@ -7,11 +7,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     ///描述对应TCmpPic 结构
     /// </summary>
-    [Serializable]
-    public class TCmpPic : StructBase
+    public partial class TCmpPic : StructBase
     {
-        public TCloseGraph _graph;//		TCloseGraph	
-        public uint _id;//				uint32		
 
 
         /// <summary>

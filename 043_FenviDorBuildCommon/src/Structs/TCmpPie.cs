@@ -7,17 +7,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 描述对应TCmpPie 结构
     /// </summary>
-    [Serializable]
-    public class TCmpPie:StructBase
+    public partial class TCmpPie:StructBase
     {
-        public TCloseGraph _graph;//		TCloseGraph	
-        public Arc _arc;//				Arc			
-        public int _scale;//			int			
 
-        public TCmpPie()
-        {
-            _arc = new Arc();
-        }
 
         /// <summary>
         /// Layout is a 68-byte TCloseGraph, a 16-byte Arc at 68 and the 4-byte _scale at 84, 88

@@ -2,26 +2,9 @@ namespace FenviDor.Build.Common.Structs
 {
     using System.IO;
 
-    [System.Serializable]
-    public class TCmpPieChart : StructBase
+    public partial class TCmpPieChart : StructBase
     {
-        public uint _flag; //bit0~1(形状)-(1-扇环形)//bit4~6(方向)-(4-顺时针,5-逆时针)//bit11(显示边框)//bit31(使用动态图形控制)
-        public Rect _rt;
-        public Arc _arc; //扇环形
-        public int _scale; //扇环内径与外径的比例, 范围为0~99,对应0%~99%的比例值,0表示扇形
-        public TPen _frm;
-        public PieChnPrmOffsTab _chInf;
-        public Var _read;
-        public CondCtrl _dspCtrl;
-        public DynaGraphCtrl _dyna;
-        public Var _outputPercent; //百分比写入寄存器
 
-        public TCmpPieChart()
-        {
-            this._arc = new Arc();
-            this._frm = new TPen();
-            this._chInf = new PieChnPrmOffsTab();            
-        }
 
         /// <summary>
         /// Reads the pie chart record field by field; the call order is the binary layout, so

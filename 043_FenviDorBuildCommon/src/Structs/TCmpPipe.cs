@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 
 namespace FenviDor.Build.Common.Structs
@@ -9,50 +7,29 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Pipe component: closed graph, flow settings, frame styling and flow control.
     /// </summary>
-    [Serializable]
-    public class TCmpPipe : StructBase
+    public partial class TCmpPipe : StructBase
     {
-        public TCmpPipe()
-        {
-            _graph=new TCloseGraph();
-            _szFlow=new Size();
-            _shd=new TShadow();
-            _read=new Var();
-
-        }
 
         /// <summary>
         /// 封闭图形
         /// </summary>
-        public TCloseGraph _graph;
         
         /// <summary>
         /// 流动方向-(0-向上,1-向下,2-向左,3-向右：bit0~3)，流动步长：bit8~15
         /// </summary>
-        public uint _pipeFlg;
 
         /// <summary>
         /// 单位流动块尺寸(宽和高)
         /// </summary>
-        public Size _szFlow;
 
-        public ushort _lenFlow;           // 单位流动块尺寸(宽和高)        
 
-        public ushort _spaceFlow;         // 流动块间距                    
 
-        public ushort _diameter;          // 管道直径                      
 
-        public ushort _frmWid;            // 边框宽度                      
 
-        public uint _frmColor;            // 边框颜色                      
 
-        public uint _gId;                 // 流动块图库ID号                
 
-        public TShadow _shd;               // 流动块阴影                    
 
-        public Var _read;                 // 读地址(数据类型为无类型)      
 
-        public CondCtrl _flowCtrl;         // 流动启停的控制条件            
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -3,16 +3,9 @@ namespace FenviDor.Build.Common.Structs
     using System.Collections.Generic;
     using System.IO;
 
-    [System.Serializable]
-    public class TCmpPolygon : StructBase
+    public partial class TCmpPolygon : StructBase
     {        
-        public TCloseGraph _graph;
-        public IList<Point> Points { get; private set; }
 
-        public TCmpPolygon()
-        {
-            this.Points = new List<Point>(); 
-        }
 
         /// <summary>
         /// Reads the polygon record: the closed-graph part, then a point count, then that many

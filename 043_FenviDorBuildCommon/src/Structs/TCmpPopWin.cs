@@ -2,22 +2,9 @@ namespace FenviDor.Build.Common.Structs
 {
     using System.IO;
 
-    [System.Serializable]
-    public class TCmpPopWin : StructBase
+    public partial class TCmpPopWin : StructBase
     {
-        public uint _flag; //bit0
-        public Rect _rt;
-        public Var _winId;
-        public WinCtrBar _ctrBar;
-        public CondTrig _trig;
-        public CondCtrl _dspCtrl;
-        public Var _pos;
-        public Var _sz;
 
-        public TCmpPopWin()
-        {
-            this._rt = new Rect();
-        }
 
         /// <summary>
         /// Reads the pop-up window record; window number, control bar, trigger, display control,

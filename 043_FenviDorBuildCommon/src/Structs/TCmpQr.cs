@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 using System.Windows;
 
 namespace FenviDor.Build.Common.Structs
@@ -9,26 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// QR code component: graph, flags, error-correction level, trigger and data address.
     /// </summary>
-    [Serializable]
-    public class TCmpQr : StructBase
+    public partial class TCmpQr : StructBase
     {
-        public TCmpQr()
-        {
-            _graph=new TCloseGraph();
-            _trig=new CondTrig();
-            _read=new Var();
 
-         }
 
-        public TCloseGraph _graph;        // 封闭图形                    
-
-        public uint _qrFlg;              // //bit2(字节交换) //bit3(Unicode)
                                                                    
-        public int _level;               // //纠错级别
 
-        public CondTrig _trig;            // 触发条件                      
 
-        public Var _read;                 // 读地址(数据类型为无类型)      
 
       
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

@@ -1,15 +1,12 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// Recipe list component. Arrays of two hold paired settings, read as separate entries.
     /// </summary>
-    [Serializable]
-    public class TCmpRcpLst : StructBase
+    public partial class TCmpRcpLst : StructBase
     {
         public TCmpRcpLst()
         {
@@ -20,16 +17,11 @@ namespace FenviDor.Build.Common.Structs
             // are exactly two reads.
             _notify = new OperGrps[2];
         }
-        public  TCmpList _lst;        // 列表基础数据
                                                                                    
 
-        public uint _rcpFlg;          //bit0()
                                                                                       
-        public uint _id;              // 配方库ID
                                                                                    
-        public TBrush _brh;            // 选中颜色
                                                                                    
-        public LstChnPrmOffsTab _title;     // 通道信息
                                                                                    
 
         //=============================================================================================
@@ -37,38 +29,32 @@ namespace FenviDor.Build.Common.Structs
         /// <summary>
         /// 数值键盘、字符键盘
         /// </summary>
-        public KeyBdCtr[] _key;
 
 
         /// <summary>
         /// 导入CSV文件
         /// </summary>
-        public InputFile _csvFile;
 
 
         /// <summary>
         /// 操作属性
         /// </summary>
-        public OperPrm _operPrm;
 
 
         /// <summary>
         /// 操作前通知、操作后通知
         /// </summary>
-        public OperGrps[] _notify;
         //=============================================================================================
 
 
         /// <summary>
         /// 使能控制
         /// </summary>
-        public CondCtrl _enbCtrl;
 
        
         /// <summary>
         /// 动态配方库ID
         /// </summary>
-        public Var _idVar;
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)

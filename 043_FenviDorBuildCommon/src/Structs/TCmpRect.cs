@@ -4,11 +4,8 @@ namespace FenviDor.Build.Common.Structs
     using System.Text;
     using System.Windows;
 
-    [System.Serializable]
-    public class TCmpRect : StructBase
+    public partial class TCmpRect : StructBase
     {
-        public TCloseGraph _graph;
-        public uint _rtFlg; //bit8~11(倒角类型)-(0-无,1-直线,2-圆,3-,...)//bit12~21(倒角半径)//111101:最大1023
 
         /// <summary>
         /// Reads the rectangle record; the bit explanation is attached only for a top-level record.

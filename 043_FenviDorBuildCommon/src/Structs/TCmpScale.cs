@@ -2,20 +2,9 @@ namespace FenviDor.Build.Common.Structs
 {
     using System.IO;
 
-    [System.Serializable]
-    public class TCmpScale : StructBase
+    public partial class TCmpScale : StructBase
     {
-        public TCmpGraph _graph;
-        public uint _sclFlg;
-        public Var _minVal; //最小值
-        public Var _maxVal; //最大值
-        public Arc _arc; //用于弧形刻度
-        public ScaleInf _scl;
 
-        public TCmpScale()
-        {
-            this._arc = new Arc();            
-        }
 
         /// <summary>
         /// Reads the scale record; the arc is stored inline between the relative references, so its

@@ -4,37 +4,9 @@ namespace FenviDor.Build.Common.Structs
     using System.Linq;
     using System.Text;
 
-    [System.Serializable]
-    public class TCmpSlide : StructBase
+    public partial class TCmpSlide : StructBase
     {
-        public uint _flag; //bit0~1(形状)-(0-滑动块,1-飞梭)//bit4~6(方向)-(0-向上,1-向下,2-向左,3-向右,4-顺时针,5-逆时针)//bit8~10(使能条件不符时)-(0-无,1-显示无效标记,2-隐藏)//bit16(显示刻度)//bit17(划动过程实时改变值)
-        public Rect _rt;
-        public Size _szSlide; //滑块尺寸(宽和高)
-        public uint _htBakGrd; //背景图高度(水平方向)或宽度(垂直方向)
-        public int _minSclVal; //最小刻度
-        public int _mults;
-        public uint[] _gIds; //[0]-背景,[1]-滑块
-        public TShadow[] _shds; //[0]-背景,[1]-滑块
-        public Var _read; //读地址
-        public Var _write; //写地址
-        public Var _minVal; //最小值
-        public Var _maxVal; //最大值
-        public ScaleInf _sclInf;
-        public OperPrm _operPrm;
-        public OperGrps[] _notify;
-        public CondCtrl _enbCtrl;
-        public CondCtrl _dspCtrl;
-        public DynaGraphCtrl _dyna;
 
-        public TCmpSlide()
-        {
-            this._rt = new Rect();
-            this._szSlide = new Size();
-            this._gIds = new uint[2];
-            this._shds = new TShadow[2];
-            this._notify = new OperGrps[2];
-            this._dyna = new DynaGraphCtrl();
-        }
 
         /// <summary>
         /// Reads the slider record in binary layout order; top-level records also get flag

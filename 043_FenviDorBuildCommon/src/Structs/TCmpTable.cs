@@ -7,40 +7,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 2.3.2.6构件-TABLE构件
     /// </summary>
-    [Serializable]
-    public class TCmpTable : StructBase
+    public partial class TCmpTable : StructBase
     {
-        /// <summary>
-        /// Flag word of the table component; bits 0-4 are single switches and bits 8-10 hold a
-        /// three-bit mode for when the enable condition fails.
-        /// </summary>
-        public uint _flag;
-        public Rect _rt;
-        public TBrush _bkGrd;
-        public TPen _frm;
-        public TPen _split;
-        public uint _rows;
-        public uint _cols;
-        public uint[] _gridHt;
-        public uint[] _gridWd;
-        public SelGridCtr _sel;
-        public OperPrm _operPrm;
-        /// <summary>
-        /// Always two entries: index 0 is the before-operation notify group and index 1 the
-        /// after-operation group, matching the "_notify[0]" and "_notify[1]" reads.
-        /// </summary>
-        public OperGrps[] _notify { get; private set; }
-        public CondCtrl _enbCtrl;
-        public CondCtrl _dspCtrl;
 
-        public TCmpTable()
-        {
-            _rt = new Rect();
-            _bkGrd = new TBrush();
-            _frm = new TPen();
-            _split = new TPen();
-            _notify = new OperGrps[2];
-        }
 
         /// <summary>
         /// Fields are read strictly in file order, so reordering or removing a read shifts every

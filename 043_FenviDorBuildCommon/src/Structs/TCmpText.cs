@@ -6,13 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 2.3.2.5.2构件-TEXT构件
     /// </summary>
-    [Serializable]
-    public class TCmpText : StructBase
+    public partial class TCmpText : StructBase
     {
-        public TCmpGraph _graph;
-        public uint _txtFlg;
-        public Text _txt;
-        public ScrollInf _scroll;
         /// <summary>
         /// Reads the text component's graph, flags, text and scroll info in file order. Only the
         /// top-level call goes through the base, while a nested call just records the start offset

@@ -6,26 +6,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 2.3.2.12构件-TIMER构件
     /// </summary>
-    [Serializable]
-    public class TCmpTimer : StructBase
+    public partial class TCmpTimer : StructBase
     {
-        public uint _flag;
-        public int _cycle;
-        public int _nDelays;
-        public CondTrig _trig;
-        public EndCond _end;
-        public OperGrps _ops;
-        /// <summary>
-        /// Always two entries: index 0 is the before-operation notify group and index 1 the
-        /// after-operation group.
-        /// </summary>
-        public OperGrps[] _notify { get; private set; }
-        public SndInf _snd;
 
-        public TCmpTimer()
-        {
-            _notify = new OperGrps[2];
-        }
 
         /// <summary>
         /// Reads the timer fields in file order. Only the top-level call goes through the base; a

@@ -6,23 +6,9 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 2.3.2.8构件-TOUCH SRC构件
     /// </summary>
-    [Serializable]
-    public class TCmpTouchSrc : StructBase
+    public partial class TCmpTouchSrc : StructBase
     {
-        public uint _flag;
-        public Rect _rt;
-        public CondTrig _trig;
-        public Var[] _prms;
-        public DynaGraphCtrl _dyna;
 
-        public TCmpTouchSrc()
-        {
-            _rt = new Rect();
-            // Two parameters: index 0 serves both swipe and zoom, while index 1 is used only for
-            // swipe.
-            _prms = new Var[2];
-            _dyna = new DynaGraphCtrl();
-        }
         /// <summary>
         /// Reads the touch-area fields in file order. Only the top-level call goes through the
         /// base; a nested call records the start offset used by the relative reads.

@@ -1,45 +1,13 @@
 using System;
 using System.IO;
 using System.Text;
-using Torvoto.Core.Fsf.Parse.Common;
 using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpTxtEdit : StructBase
+    public partial class TCmpTxtEdit : StructBase
     {
-        public uint _flag;
-        public Rect _rt;
-        public uint _brwsWd;
-        public uint _keyId;
-        public uint _gId;
-        public EditInf _edit;
-        public Var _read;
-        public Var _write;
-        public CondTrig _trig;
-        public InputSeq _seq;
-        public KeyBdCtr _key;
-        public OperPrm _operPrm;
-        public OperGrps[] _notify { get; private set; }
-        public CondCtrl _enbCtrl;
-        public CondCtrl _dspCtrl;
-        public TShadow _shd;
-        public DynaGraphCtrl _dyna;
-        public MacInf[] _mac { get; private set; }
-        public CondCtrl _commCtrl;
 
-        public TCmpTxtEdit()
-        {
-            this._rt = new Rect();
-            // Index 0 holds the before-operation notify and index 1 the after-operation notify,
-            // matching the reads below.
-            this._notify = new OperGrps[2];
-            this._shd = new TShadow();
-            this._dyna = new DynaGraphCtrl();
-            // Index 0 holds the read conversion macro and index 1 the write macro.
-            this._mac = new MacInf[2];
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -1,17 +1,12 @@
 using System;
 using System.IO;
 using System.Text;
-using Torvoto.Core.Fsf.Parse.Common;
 using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpUserLst : StructBase
+    public partial class TCmpUserLst : StructBase
     {
-        public TCmpList _lst;
-        public uint _userFlg;
-        public uint _pop;
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // A null or empty parentId marks a top-level read, where the base class reads the

@@ -4,29 +4,9 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpVncViewer : StructBase
+    public partial class TCmpVncViewer : StructBase
     {
-        public uint _flag;
-        public Rect _rt;
-        public Var _ip;
-        public Var _port;
-        public Var _pswd;
-        public Var _ctrl;
-        public Var _status;
-        public CondCtrl _dspCtrl;
 
-        /// <summary>
-        /// _pswd, _status and _dspCtrl are not created here; they stay null until something assigns
-        /// them.
-        /// </summary>
-        public TCmpVncViewer()
-        {
-            this._rt = new Rect();
-            this._ip = new Var();
-            this._port = new Var();
-            this._ctrl = new Var();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

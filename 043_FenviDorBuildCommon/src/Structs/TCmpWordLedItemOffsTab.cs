@@ -1,17 +1,11 @@
 using System;
-using TorvoTo.Studio.Build.Common.Translator;
-using Torvoto.Core.UI.Attributes;
-using Torvoto.Core.UI.Controls.ObjModel;
-using Torvoto.Core.UI.Controls.PropertyGrid;
-using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// Offset table whose entries are WordLedItm records.
     /// </summary>
-    [Serializable]
-    public class TCmpWordLedItemOffsTab : ObjectOffsetTab<WordLedItm>
+    public partial class TCmpWordLedItemOffsTab : ObjectOffsetTab<WordLedItm>
     {
         protected override string GetTypeName()
         {

@@ -1,18 +1,12 @@
 using System;
 using System.IO;
 using System.Text;
-using Torvoto.Core.Fsf.Parse.Common;
 using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpWordSw : StructBase
+    public partial class TCmpWordSw : StructBase
     {
-        public TCmpButton _button;
-        public uint _swFlg;
-        public Var _read;
-        public Var _write;
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // currentId numbers the relative child reads in order, so moving a read renumbers

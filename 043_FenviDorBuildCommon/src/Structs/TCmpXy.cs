@@ -4,25 +4,9 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpXy : StructBase
+    public partial class TCmpXy : StructBase
     {
-        public TCmpChart _lst;
-        public uint _xyFlg;
-        public uint _time;
-        public CondTrig _trig;
-        public Var _nSmps;
-        public Var _clear;
-        public ChartChnRegOffsTab _chReg;
-        public ChartChnPrmOffsTab _chInf;
-        public DataScaleInf[] _sclDatas;
 
-        public TCmpXy()
-        {
-            // Holds two scales: index 0 is the X axis and index 1 is the Y axis, matching the two
-            // reads at the end.
-            this._sclDatas = new DataScaleInf[2];
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -4,14 +4,8 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TComboStr : StructBase
+    public partial class TComboStr : StructBase
     {
-        public uint _flag;
-        public uint _strs;
-        public Var _iStr;
-        public uint _ids;
-        public string _stringTableKey;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -56,38 +50,6 @@ namespace FenviDor.Build.Common.Structs
 
         }
 
-        /// <summary>
-        /// Swaps _strs and _ids for values found under the key "stringTableKey#offset"; any offset
-        /// without an entry keeps its old value.
-        /// </summary>
-        private void Modify()
-        {
-            string strsKey = _stringTableKey + "#" + _strs;
-            if (UsefulExtension.OffsetValueDic.ContainsKey(strsKey))
-            {
-                _strs = UsefulExtension.OffsetValueDic[strsKey];
-            }
-            string idsKey = _stringTableKey + "#" + _ids;
-            if (UsefulExtension.OffsetValueDic2.ContainsKey(idsKey))
-            {
-                _ids = UsefulExtension.OffsetValueDic2[idsKey];
-            }
-        }
 
-        /// <summary>
-        /// Returns how many entries the used-string table records for this key, or 0 when the key
-        /// is missing.
-        /// </summary>
-        private int ModifyN()
-        {
-            var n = 0;
-            string idsKey = _stringTableKey;
-            if (UsefulExtension.UsedStringTableDic.ContainsKey(idsKey))
-            {
-                n = UsefulExtension.UsedStringTableDic[idsKey].Count;
-            }
-
-            return n;
-        }
     }
 }

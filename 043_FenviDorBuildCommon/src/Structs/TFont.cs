@@ -3,71 +3,50 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using FenviDor.Spy.Common.Util;
-using FenviDor.SharedLib;
-using FenviDor.Build.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 字体STRUCT
     /// </summary>
-    [Serializable]
-    public class TFont : StructBase
+    public partial class TFont : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;
 
         /// <summary>
         /// 字体类型码
         /// </summary>
-        public ushort _id;
 
         /// <summary>
         /// 字号
         /// </summary>
-        public ushort _size;
 
         /// <summary>
         /// 字体填充
         /// </summary>
-        public TBrush _brh;
 
         /// <summary>
         /// 缩放值
         /// </summary>
-        public ushort _sclVal;
 
         /// <summary>
         /// 行间距
         /// </summary>
-        public ushort _rowSpace;
 
         /// <summary>
         /// 字间距
         /// </summary>
-        public ushort _colSpace;
 
         /// <summary>
         /// 保留
         /// </summary>
-        public ushort _res;
 
         /// <summary>
         /// 阴影
         /// </summary>
-        public TShadow _shd;
 
-        /// <summary>
-        /// ctor
-        /// </summary>
-        public TFont()
-            : base()
-        {
-            _brh = new TBrush();
-            _shd = new TShadow();
-        }
 
         /// <summary>
         /// 生成节点树

@@ -7,23 +7,19 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 多语种标签STRUCT
     /// </summary>
-    [Serializable]
-    public class TLangStr : StructBase
+    public partial class TLangStr : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public ushort _flag;
 
         /// <summary>
         /// 标签数据
         /// </summary>
-        public string _str;
 
         /// <summary>
         /// 标志2
         /// </summary>
-        public uint _flag2;
 
         /// <summary>
         /// 生成节点树
@@ -58,8 +54,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 多语种标签偏移表STRUCT
     /// </summary>
-    [Serializable]
-    public class TLangStrOffsTab : ObjectOffsetTab<TLangStr>
+    public partial class TLangStrOffsTab : ObjectOffsetTab<TLangStr>
     {
         /// <summary>
         /// 获取类型名称

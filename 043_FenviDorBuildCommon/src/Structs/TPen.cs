@@ -8,23 +8,19 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 画笔STRUCT
     /// </summary>
-    [Serializable]
-    public class TPen : StructBase
+    public partial class TPen : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public ushort _flag;
 
         /// <summary>
         /// 宽度
         /// </summary>
-        public ushort _width;
 
         /// <summary>
         /// 颜色
         /// </summary>
-        public uint _c;
 
         /// <summary>
         /// 生成节点树

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
 
 namespace FenviDor.Build.Common.Structs
 {
@@ -8,20 +7,8 @@ namespace FenviDor.Build.Common.Structs
     /// Mail recipient entry with a fixed size: a 4-byte flag, a 64-unit address and two 32-bit
     /// group masks.
     /// </summary>
-    [Serializable]
-    public class TRecipientInf : StructBase
+    public partial class TRecipientInf : StructBase
     {
-        public TRecipientInf()
-        {
-             // Must stay at 64 to match the fixed-length read below.
-             _email = new char[64] ;
-             // Two 32-bit words give 64 group bits; bit n of word n/32 marks membership, so group
-             // 40 is bit 8 of word 1.
-             _groupMask = new uint[2] ;
-        }
-        public uint _flag;            // bit0()
-        public char[] _email;         // 邮件地址
-        public uint[] _groupMask;     // 分组（每个位对应一个分组，共支持64组）
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             if (String.IsNullOrEmpty(parentId))
@@ -40,8 +27,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Offset table whose entries are recipient records.
     /// </summary>
-    [Serializable]
-    public class TRecipientInfOffsTab:ObjectOffsetTab<TRecipientInf>
+    public partial class TRecipientInfOffsTab:ObjectOffsetTab<TRecipientInf>
     {
         protected override string GetTypeName()
         {

@@ -8,13 +8,11 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 字体旋转值STRUCT
     /// </summary>
-    [Serializable]
-    public class TRotate : StructBase
+    public partial class TRotate : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;
 
         /// <summary>
         /// 生成节点树

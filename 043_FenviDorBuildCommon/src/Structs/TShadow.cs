@@ -7,27 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 字体阴影STRUCT
     /// </summary>
-    [Serializable]
-    public class TShadow : StructBase
+    public partial class TShadow : StructBase
     {
-        /// <summary>
-        /// 偏移
-        /// </summary>
-        public Point Offset { get; private set; }
 
         /// <summary>
         /// 颜色
         /// </summary>
-        public uint _c;
 
-        /// <summary>
-        /// ctor
-        /// </summary>
-        public TShadow() : base()
-        {
-            // Offset is created here so the property is never null before a read.
-            Offset = new Point();
-        }
 
         /// <summary>
         /// 生成节点树

@@ -6,11 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// A string read from a register, with encoding options kept in _flag.
     /// </summary>
-    [Serializable]
-    public class TVarStr :StructBase
+    public partial class TVarStr :StructBase
     {
-        public uint _flag;
-        public Var _read;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -7,19 +7,9 @@ namespace FenviDor.Build.Common.Structs
 	/// <summary>
 	/// 目标区
 	/// </summary>
-	[Serializable]
-	public class TargetArea : StructBase
+	public partial class TargetArea : StructBase
 	{
-		public uint _flag;
-		public Var _objVal;
-		public Var _delta;
-		public TBrush _objBrh;
 
-		public TargetArea()
-		{
-			//必须new一个TBrush对象
-			this._objBrh = new TBrush();
-		}
 
 		/// <summary>
 		/// Field order in the stream is flag, two relative Var references, then an inline brush.

@@ -1,4 +1,3 @@
-using FenviDor.Build.Common.Structs.Enums;
 using FenviDor.Spy.Common.Util;
 using System;
 using System.Collections.Generic;
@@ -9,33 +8,14 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 文本STRUCT
     /// </summary>
-    [Serializable]
-    public class Text : StructBase
+    public partial class Text : StructBase
     {
         /// <summary>
         /// 文本内容指针
         /// </summary>
-        public TStr _str;
 
-        /// <summary>
-        /// 字体指针
-        /// </summary>
-        public IList<TFont> Fonts { get; private set; }
 
-        /// <summary>
-        /// 参数设备库指针
-        /// </summary>
-        public IList<TxtPrm> TxtPrms { get; private set; }
 
-        /// <summary>
-        /// ctor
-        /// </summary>
-        public Text()
-            : base()
-        {
-            Fonts = new List<TFont>();
-            TxtPrms = new List<TxtPrm>();
-        }
 
         /// <summary>
         /// 生成节点树

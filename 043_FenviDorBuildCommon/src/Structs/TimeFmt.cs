@@ -8,22 +8,18 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 时间格式STRUCT
     /// </summary>
-    [Serializable]
-    public class TimeFmt : StructBase
+    public partial class TimeFmt : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;
         /// <summary>
         /// 年月日分隔符
         /// </summary>
-        public ushort _sepChar;
 
         /// <summary>
         /// 保留
         /// </summary>
-        public ushort _res;
 
         /// <summary>
         /// 生成节点树

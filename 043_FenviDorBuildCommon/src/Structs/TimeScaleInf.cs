@@ -1,4 +1,3 @@
-using FenviDor.Build.Common.Structs.Enums;
 using FenviDor.Spy.Common.Util;
 using System;
 using System.IO;
@@ -9,21 +8,17 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 时间轴刻度STRUCT
     /// </summary>
-    [Serializable]
-    public class TimeScaleInf : StructBase
+    public partial class TimeScaleInf : StructBase
     {
         /// <summary>
         /// 标志
         /// </summary>
-        public uint _flag;
         /// <summary>
         /// 刻度信息
         /// </summary>
-        public ScaleInf _scl;
         /// <summary>
         /// 日期时间格式
         /// </summary>
-        public TimeFmt _time;
 
         /// <summary>
         /// 生成节点树

@@ -1,19 +1,15 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
 namespace FenviDor.Build.Common.Structs
 {
     /// <summary>
     /// 时区结构
     /// </summary>
-    [Serializable]
-    public class Timezone:StructBase
+    public partial class Timezone:StructBase
     {
         /// <summary>
         /// Offset from Greenwich time in minutes.
         /// </summary>
-        public int tz_minuteswes; // 和greenwich 时间差了多少分钟
-        public int tz_dsttime;    // type of DST correction
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             if (String.IsNullOrEmpty(parentId))

@@ -8,30 +8,11 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// TTF矢量字体
     /// </summary>
-    [Serializable]
-    public class TtFontPrm : StructBase
+    public partial class TtFontPrm : StructBase
     {
-        public uint _flag;
 
-        private string _name;
 
-        private const int NameSize = 32;
 
-        public string Name
-        {
-            get { return _name; }
-            set
-            {
-                // The limit counts bytes in the system default code page, not characters, so a
-                // multi-byte name can be rejected while its string length is under 32.
-                var len = System.Text.Encoding.Default.GetBytes(value).Length;
-                if (len > NameSize)
-                {
-                    throw new ArgumentException("Name不能大于" + NameSize);
-                }
-                _name = value;
-            }
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -55,8 +36,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 矢量字体库帧
     /// </summary>
-    [Serializable]
-    public class TtFontPrmLibFrm : LibFrm<TtFontPrm>
+    public partial class TtFontPrmLibFrm : LibFrm<TtFontPrm>
     {
         protected override string GetTypeName()
         {

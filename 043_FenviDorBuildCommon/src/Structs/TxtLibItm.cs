@@ -6,13 +6,10 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 文本(库帧的每帧)
     /// </summary>
-    [Serializable]
-    public class TxtLibItm : StructBase
+    public partial class TxtLibItm : StructBase
     {
 
-        public uint _flag;
 
-        public TLangStrOffsTab _lang;
 
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
@@ -38,8 +35,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 文本列表帧
     /// </summary>
-    [Serializable]
-    public class TxtLibItmLibFrm : LibFrm<TxtLibItm>
+    public partial class TxtLibItmLibFrm : LibFrm<TxtLibItm>
     {
         protected override string GetTypeName()
         {

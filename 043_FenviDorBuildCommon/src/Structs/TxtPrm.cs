@@ -7,55 +7,11 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 文本结构
     /// </summary>
-    [Serializable]
-    public class TxtPrm : StructBase
+    public partial class TxtPrm : StructBase
     {
-        public uint _flag;
 
-        public ushort _horizMargin;
 
-        public ushort _vertMargin;
 
-        public TxtPrm()
-        {
-            // Bits 0-7 hold the record size in DWORDs; 2 counts the flag word plus the DWORD
-            // carrying both 16-bit margins.
-            _flag = 2;
-        }
-        /// <summary>
-        /// 创建默认值
-        /// </summary>
-        /// <returns></returns>
-        public static TxtPrm Default()
-        {
-            TxtPrm txtPrm = new TxtPrm();
-            //横向
-            txtPrm._flag |= 1u << 8;
-            //纵向
-            txtPrm._flag |= 1u << 12;
-            //边距
-            txtPrm._horizMargin = 0;
-            txtPrm._vertMargin = 0;
-
-            return txtPrm;
-        }
-        /// <summary>
-        /// 创建默认值
-        /// </summary>
-        /// <returns></returns>
-        public static TxtPrm DefaultLeftTop()
-        {
-            TxtPrm txtPrm = new TxtPrm();
-            //横向
-            txtPrm._flag |= 0u << 8;
-            //纵向
-            txtPrm._flag |= 0u << 12;
-            //边距
-            txtPrm._horizMargin = 0;
-            txtPrm._vertMargin = 0;
-
-            return txtPrm;
-        }
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             if (string.IsNullOrEmpty(parentId))

@@ -14,26 +14,13 @@ namespace FenviDor.Build.Common.Structs
     /// <item><term>1</term><description>安全保护段</description></item>
     ///  </list>
     /// </summary>
-    [Serializable]
-    public class UserAuthSeg : StructBase
+    public partial class UserAuthSeg : StructBase
     {
         /// <summary>
         /// "flag"
         /// </summary>
-        public string _magic = "flag";
-        public uint _flag;
 
-        public EncryptSha256[] _sha256s;
 
-        /// <summary>
-        /// 用户集合
-        /// </summary>
-        public List<UserAuthLog> References { get; private set; }
-        public UserAuthSeg()
-        {
-
-            References = new List<UserAuthLog>();
-        }
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             if (string.IsNullOrEmpty(parentId))

@@ -7,36 +7,13 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 用户分级保护日志
     /// </summary>
-    [Serializable]
-    public class UserGrdLog : StructBase
+    public partial class UserGrdLog : StructBase
     {
-        public uint _flag;
 
         /// <summary>
         /// 密码
         /// </summary>
-        private string _password;
-        private const int PasswordSize = 8;
-        private byte[] _pswd;
 
-        public UserGrdLog()
-        {
-
-            _pswd = new byte[PasswordSize];
-        }
-        public string Password
-        {
-            get { return _password; }
-            set
-            {
-                _password = value ?? string.Empty;
-
-                // The setter stores null as empty and keeps the 8-byte ASCII buffer in step with
-                // the string.
-                _pswd = _password.GetAsciiBytes(PasswordSize);
-
-            }
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -73,8 +50,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 用户分级密码集合
     /// </summary>
-    [Serializable]
-    public class UserGrdSeg : ReferenceList<UserGrdLog>
+    public partial class UserGrdSeg : ReferenceList<UserGrdLog>
     {
         protected override string GetFieldName(int index)
         {

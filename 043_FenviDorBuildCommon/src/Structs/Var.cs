@@ -9,18 +9,15 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 数据变量(常数或寄存器变量)
     /// </summary>
-    [Serializable]
-    public class Var : StructBase
+    public partial class Var : StructBase
     {
         /// <summary>
         /// 标志字，内容依寄存器变量或整数常数变量而异
         /// </summary>
-        public uint _flag;
 
         /// <summary>
         /// 存放常数数据或寄存器ID号
         /// </summary>
-        public uint[] _val;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -279,8 +276,7 @@ bit9为ON(即寄存器)时。n为(bit10)+ (bit11)+1。
     /// <summary>
     /// 寄存器库帧
     /// </summary>
-    [Serializable]
-    public class VarLibFrm : LibFrm<Var>
+    public partial class VarLibFrm : LibFrm<Var>
     {
         protected override string GetTypeName()
         {

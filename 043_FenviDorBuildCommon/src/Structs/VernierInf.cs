@@ -6,31 +6,21 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 游标设置
     /// </summary>
-    [Serializable]
-    public class VernierInf : StructBase
+    public partial class VernierInf : StructBase
     {
-        public uint _flag;
         /// <summary>
         /// 控制
         /// </summary>
-        public Var _dspCtrl;
         /// <summary>
         /// 数据区
         /// </summary>
-        public Var _output;
         /// <summary>
         /// 游标颜色
         /// </summary>
-        public TPen _pen;
         /// <summary>
         /// 信息窗口显示
         /// </summary>
-        public VernierWindow _wnd;
 
-        public VernierInf()
-        {
-            _pen = new TPen();
-        }
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {

@@ -4,25 +4,10 @@ using System.IO;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class VernierWindow : StructBase
+    public partial class VernierWindow : StructBase
     {
-        public IList<TFont> TitleFonts { get; private set; }
-        public IList<TFont> ColumnFonts { get; private set; }
 
-        public VernierWindow()
-        {
-            this._rt = new Rect();
-            TitleFonts = new List<TFont>();
-            ColumnFonts = new List<TFont>();
-        }
 
-        public uint _flag;
-        public Rect _rt;
-        public uint _rowSpace;
-        public TStr _timeName;
-        public ListItmInfOffsTab _title;
-        public ListTableInf _tab;
 
         /// <summary>
         /// Reads one record in file order and adds a field per value to the node. With no parentId

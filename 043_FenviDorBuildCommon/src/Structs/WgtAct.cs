@@ -8,19 +8,14 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 动作
     /// </summary>
-    [Serializable]
-    public class WgtAct : StructBase
+    public partial class WgtAct : StructBase
     {
-        public uint _flag;
 
-        public OperGrps _ops;
 
-        public CondTrig _trig;
 
         /// <summary>
         /// 延迟执行的时间
         /// </summary>
-        public uint _delay;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -114,8 +109,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// 部件动作集合
     /// </summary>
-    [Serializable]
-    public class WgtActOffsTab : ObjectOffsetTab<WgtAct>
+    public partial class WgtActOffsTab : ObjectOffsetTab<WgtAct>
     {
         /// <summary>
         /// Entries of the offset table are shown as pointers to WgtAct records.

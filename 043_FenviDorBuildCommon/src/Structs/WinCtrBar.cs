@@ -5,17 +5,9 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class WinCtrBar : StructBase
+    public partial class WinCtrBar : StructBase
     {
-        public uint _flag;
-        public Text _caption;
-        public TBrush _titleBrh;
 
-        public WinCtrBar()
-        {
-            _titleBrh = new TBrush();
-        }
 
         /// <summary>
         /// Field order must match the binary layout: flag, caption offset, then an inline brush.

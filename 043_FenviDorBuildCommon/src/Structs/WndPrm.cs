@@ -8,40 +8,12 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// Window record. _id is read as a key field, and WndSeg uses it to name each window node.
     /// </summary>
-    [Serializable]
-    public class WndPrm : StructBase
+    public partial class WndPrm : StructBase
     {
-        public uint _flag;
-        public Rect _rt;
-        public byte _wndGrd;
-        public byte _ret2Grd;
 
-        public ushort _res1;
 
-        public uint _id;
-        public uint[] _bottoms;
-        public Text _caption;
-        public TBrush _brh;
-        public ImgInf _img;
-        public uint _frmColor;
-        public byte _frmWid;
-        public byte _transparency;
 
-        public ushort _res2;
-        public WgtActOffsTab _acts;
-        public TCmpLibFrm _cmps;
-        public TCmpOffsTab _fcsLst;
-        public TBrush _titleBrh;
-        public uint _wndName;
 
-        public WndPrm()
-        {
-            _rt = new Rect();
-
-            _bottoms = new uint[3];
-            _brh = new TBrush();
-            _titleBrh = new TBrush();
-        }
 
         /// <summary>
         /// Layout is fixed: flag, rect, two grade bytes, two padding bytes, id, three bottom-window
@@ -71,7 +43,7 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt16(node, "_res1", "对齐字段,保留填零", "对齐字段,保留填零", parentId: parentId);
             // Only _id is stored back on the object, because WndSeg.ReferenceReaded reads obj._id
             // after this returns.
-            this._id = reader.ReadUInt32(node, "_id", "窗口ID", "窗口ID", parentId: parentId, isKey: true).Value; //很重要的键值
+            this._id = reader.ReadUInt32(node, "_id", "窗口ID", "窗口ID", parentId: parentId, createField: true).Value; //很重要的键值
 
             // Always three uint values, matching the size of the _bottoms array.
             reader.ReadUInt32Array(node, 3, "_bottoms", "底层窗口", "底层窗口", parentId: parentId);
@@ -114,8 +86,7 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// List of window records read by reference, one child node per window.
     /// </summary>
-    [Serializable]
-    public class WndSeg : ReferenceList<WndPrm>
+    public partial class WndSeg : ReferenceList<WndPrm>
     {
         protected override string GetFieldName(int index)
         {

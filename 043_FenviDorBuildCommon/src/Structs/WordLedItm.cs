@@ -5,16 +5,10 @@ using FenviDor.Build.Common;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class WordLedItm : StructBase
+    public partial class WordLedItm : StructBase
     {
-        public uint _flag; // /bit0(使用闪烁)
         //bit1(改变边框)
         //bit2(改变填充)
-        public CondLogic _logic;
-        public uint _flshTm;
-        public TPen _pen;
-        public TBrush _brh;
         /// <summary>
         /// Reads fields in declared order; each read advances the stream, so reordering these calls
         /// would misalign every later field.

@@ -5,11 +5,8 @@ using System.Text;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class ZoomCtrl : StructBase
+    public partial class ZoomCtrl : StructBase
     {
-        public uint _flag;
-        public Var _zoomVal;
 
         /// <summary>
         /// Flag word followed by the offset of the zoom variable. With no parentId the node is a

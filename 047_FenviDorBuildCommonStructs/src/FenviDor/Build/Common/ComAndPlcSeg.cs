@@ -9,14 +9,9 @@ namespace FenviDor.Build.Common
     /// <summary>
     /// 通讯与控制器数的引用接口基类
     /// </summary>
-    internal abstract class ComAndPlcSeg<T> : StructBase where T : StructBase
+    abstract partial class ComAndPlcSeg<T> : StructBase where T : StructBase
     {
-        protected ComAndPlcSeg()
-        {
-            References = new List<T>();
-        }
 
-        public IList<T> References { get; private set; }
 
         protected abstract string GetFieldName(int index);
 
@@ -24,7 +19,7 @@ namespace FenviDor.Build.Common
 
         protected abstract T CreateObject();
 
-        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context)
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             base.GenerateStructNode(reader, node, context);
             // The table is a count followed by count relative offsets, all measured from the start

@@ -29,7 +29,7 @@ namespace FenviDor.Build.Spy
                     var startSeg = new StartSeg();
                     // Parsing starts at the current stream position, which is 0 for a freshly
                     // opened file.
-                    startSeg.GenerateStructNode(reader, root, context);
+                    startSeg.GenerateStructNode(reader, root, context, null);
                 }
             }
             catch (Exception ex)

@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common {
     /// Writes a count followed by one offset slot per entry, with each entry's body placed after
     /// the table.
     /// </summary>
-    public abstract class ComAndPlcSeg<T>:StructBase where T : StructBase {
+    public abstract partial class ComAndPlcSeg<T>:StructBase where T : StructBase {
 
         public IList<T> References { get; private set; }
 

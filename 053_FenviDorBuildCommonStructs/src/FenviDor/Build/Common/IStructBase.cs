@@ -1,6 +1,5 @@
 using System.IO;
 using Torvoto.Annotations;
-using Torvoto.Core.Logging;
 using FenviDor.Asynchronous;
 
 namespace FenviDor.Build.Common
@@ -8,7 +7,7 @@ namespace FenviDor.Build.Common
     /// <summary>
     /// Every record writes itself to the binary stream through these members.
     /// </summary>
-    public interface IStructBase
+    public partial interface IStructBase
     {
         void Write([NotNull]BinaryWriter writer, [NotNull]WriteContext context);
 

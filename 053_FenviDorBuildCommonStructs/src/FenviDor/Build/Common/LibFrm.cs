@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common {
     /// item bodies.
     /// </summary>
     [Serializable]
-    public abstract class LibFrm<T> : StructBase where T : StructBase {
+    public abstract partial class LibFrm<T> : StructBase where T : StructBase {
 
         public IList<LibFrmItem<T>> Items { get; private set; }
 

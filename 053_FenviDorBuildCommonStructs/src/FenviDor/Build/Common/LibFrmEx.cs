@@ -8,7 +8,7 @@ namespace FenviDor.Build.Common
     /// Like LibFrm, but every id is itself a struct written inline, and _idSz is stored next to the
     /// count.
     /// </summary>
-    public abstract class LibFrmEx<T, TIdEx> : StructBase where T : StructBase where TIdEx : StructBase {
+    public abstract partial class LibFrmEx<T, TIdEx> : StructBase where T : StructBase where TIdEx : StructBase {
 
         public IList<LibFrmExItem<T, TIdEx>> Items { get; private set; }
 
@@ -41,7 +41,7 @@ namespace FenviDor.Build.Common
     /// <summary>
     /// Both item and id are required, so a null never reaches Write.
     /// </summary>
-    public class LibFrmExItem<T, U> where T : StructBase where U : StructBase {
+    public partial class LibFrmExItem<T, U> where T : StructBase where U : StructBase {
         
         public LibFrmExItem(T item, U id) {
             if (item == null) {

@@ -5,6 +5,6 @@ namespace FenviDor.Build.Common {
     /// Named marker for an offset table; its layout is the one inherited from ReferenceList.
     /// </summary>
     [Serializable]
-    public abstract class ObjectOffsetTab<T> : ReferenceList<T> where T : StructBase {
+    public abstract partial class ObjectOffsetTab<T> : ReferenceList<T> where T : StructBase {
     }
 }

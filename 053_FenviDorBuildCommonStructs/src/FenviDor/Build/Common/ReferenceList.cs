@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace FenviDor.Build.Common {
     [Serializable]
-    public abstract class ReferenceList<T> : StructBase where T : StructBase {
+    public abstract partial class ReferenceList<T> : StructBase where T : StructBase {
 
         public IList<T> References { get; private set; }
 

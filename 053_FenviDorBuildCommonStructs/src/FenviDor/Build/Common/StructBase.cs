@@ -6,7 +6,7 @@ using FenviDor.Asynchronous;
 
 namespace FenviDor.Build.Common {
     [Serializable]
-    public class StructBase : IStructBase {
+    public partial class StructBase : IStructBase {
 
         public long StartWritePosition { get; set; }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using FenviDor.Utility;
 
 namespace FenviDor.Spy.Common.DAL
 {

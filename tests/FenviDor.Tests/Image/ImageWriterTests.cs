@@ -1,0 +1,98 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using FenviDor.Build.Common;
+using FenviDor.Build.Common.Structs;
+using Xunit;
+
+namespace FenviDor.Tests.Image
+{
+    public class ImageWriterTests
+    {
+        // A project with no windows, texts or addresses: every segment present and empty.
+        private static StartSeg SmallProject(uint version, ushort backLightTime)
+        {
+            var startSeg = new StartSeg { _version = version };
+            Encoding.ASCII.GetBytes("FSHMIBIN").CopyTo(startSeg._mark, 0);
+            startSeg._segTab = new SegTab
+            {
+                _sys = new SysSeg { _bkLgtTm = backLightTime, _initWinNo = 1 },
+                _lang = new LangSeg(),
+                _plc = new PlcCtrSeg(),
+                _shareTab = new ShareStringTab(),
+                _evt = new EvtSeg(),
+                _smp = new SmpSeg(),
+                _plan = new PlanSeg(),
+                _grd = new UserGrdSeg(),
+                _auth = new UserAuthSeg { _sha256s = new EncryptSha256[0] },
+                _com = new ComSeg(),
+                _rmt = new RemoteSeg(),
+                _lib = new LibSeg(),
+                _wnd = new WndSeg(),
+            };
+            return startSeg;
+        }
+
+        // As the build writes fshmi.bin (008 StartSegWriter): write, then complete the context.
+        private static byte[] Write(StartSeg startSeg)
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            var context = new WriteContext(startSeg, writer);
+            startSeg.Write(writer, context);
+            context.NotifyWriteCompleted();
+            return stream.ToArray();
+        }
+
+        private static uint UInt32At(byte[] image, long position)
+        {
+            return System.BitConverter.ToUInt32(image, (int)position);
+        }
+
+        // The checksum covers the image from the language segment (the second of the segment table) to the end.
+        private static long LanguageStart(byte[] image)
+        {
+            long segTab = UInt32At(image, 20);
+            return UInt32At(image, segTab + 4);
+        }
+
+        private static uint Sum(byte[] image, long from)
+        {
+            return image.Skip((int)from).Aggregate(0u, (sum, b) => sum + b);
+        }
+
+        [Fact]
+        public void HeaderHoldsMarkVersionSizeAndChecksum()
+        {
+            var image = Write(SmallProject(0x0102, 30));
+
+            Assert.Equal("FSHMIBIN", Encoding.ASCII.GetString(image, 0, 8));
+            Assert.Equal(0x0102u, UInt32At(image, 8));
+            Assert.Equal((uint)image.Length, UInt32At(image, 12));
+            Assert.Equal(Sum(image, LanguageStart(image)), UInt32At(image, 16));
+        }
+
+        [Fact]
+        public void ChecksumRejectsAFlippedByte()
+        {
+            var image = Write(SmallProject(1, 30));
+            var languageStart = LanguageStart(image);
+
+            image[languageStart + (image.Length - languageStart) / 2] ^= 0x10;
+
+            Assert.NotEqual(Sum(image, languageStart), UInt32At(image, 16));
+        }
+
+        [Fact]
+        public void SystemSegmentCarriesItsFields()
+        {
+            var image = Write(SmallProject(1, 45));
+            long segTab = UInt32At(image, 20);
+            long sys = UInt32At(image, segTab);
+
+            // SysSeg starts with _flag (4 bytes), then the back-light time.
+            Assert.Equal(45, System.BitConverter.ToUInt16(image, (int)sys + 4));
+            Assert.True(sys < LanguageStart(image));
+        }
+    }
+}
