@@ -440,6 +440,14 @@ namespace FenviDor.Build.Common
         }
 
         /// <summary>
+        /// 读取相对偏移的数据(指定引用类型).
+        /// </summary>
+        public static StructNode ReadRelativeData<T>(this BinaryReader reader, long startPosition, StructNode parentNode, GenerateContext context, Func<T> referenceAction, string fieldName, string fieldDescription, string fieldTypeName, string fieldDetail = null, Uri icon = null, string parentId = null, int currentId = 0) where T : IStructBase
+        {
+            return ReadRelativeData(reader, startPosition, parentNode, context, () => (IStructBase)referenceAction(), fieldName, fieldDescription, fieldTypeName, fieldDetail, icon, parentId, currentId);
+        }
+
+        /// <summary>
         /// 读取间接指向的数据，指定读取节点位置.
         /// </summary>
         public static StructNode ReadRelativeData(this BinaryReader reader, long startPosition, StructNode parentNode, GenerateContext context, Action<StructNode> action, string fieldName, string fieldDescription, string fieldTypeName, string fieldDetail = null, Uri icon = null, string parentId = null)

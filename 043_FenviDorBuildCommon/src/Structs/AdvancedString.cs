@@ -22,7 +22,7 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_strNo", "静态字符串(0表示不使用)", "静态字符串(0表示不使用)", parentId: parentId);
             // The dynamic string is resolved relative to this struct's start, so the start must be
             // set first.
-            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new TVarStr(), "_strVar", "动态字符串", "->TVarStr", "动态字符串", parentId: parentId, count: count++);
+            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new TVarStr(), "_strVar", "动态字符串", "->TVarStr", "动态字符串", parentId: parentId, currentId: count++);
         }
     }
 }

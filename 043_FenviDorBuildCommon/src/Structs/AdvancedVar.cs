@@ -21,8 +21,8 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_flag", "", "", parentId: parentId);
             // Both values are resolved relative to this struct's start position; a constant of 0
             // means it is not used.
-            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_constValue", "静态常量值(0表示不使用)", "->Var", "静态常量值(0表示不使用)", parentId: parentId, count: count++);
-            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_var", "动态变量", "->Var", "动态变量", parentId: parentId, count: count++);
+            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_constValue", "静态常量值(0表示不使用)", "->Var", "静态常量值(0表示不使用)", parentId: parentId, currentId: count++);
+            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_var", "动态变量", "->Var", "动态变量", parentId: parentId, currentId: count++);
         }
     }
 }

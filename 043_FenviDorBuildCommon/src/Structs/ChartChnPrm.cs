@@ -43,8 +43,8 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_nodeColor", "标记点颜色", null, null, parentId, false);
             // Each reference gets the next refIndex in read order, from 0 for the pen to 9 for
             // _unitName. Inserting a field shifts every later index.
-            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "线条", "->TPen", reference: null, arrInd: null, parentId:parentId,
-                                refIndex: i++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "线条", "->TPen", fieldDetail: null, parentId:parentId,
+                                currentId: i++);
             // Each limit element is read as its own Var reference, with the minimum before the
             // maximum.
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_lmts1[]-min",
@@ -70,10 +70,10 @@ namespace FenviDor.Build.Common.Structs
             null, parentId, i++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TStr(), "_chnName",
             "曲线名称", "->TStr",
-            reference: null, arrInd: null, parentId: parentId, refIndex: i++);
+            fieldDetail: null, parentId: parentId, currentId: i++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TStr(), "_unitName",
             "单位名称", "->TStr", 
-            reference: null, arrInd:null, parentId:parentId, refIndex: i++);
+            fieldDetail: null, parentId:parentId, currentId: i++);
         }
 
         /// <summary>

@@ -24,11 +24,11 @@ namespace FenviDor.Build.Common.Structs
             if(string.IsNullOrEmpty(parentId))
                 ExplanFlag(_flagItm);
 
-            reader.ReadBaseData(node, context, () => new TBrush(), "_gridBrh", "表格背景色", "->TBrush", parentId:parentId, readIndex:readIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_titleBrh", "标题背景色", "->TBrush", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TPen(), "_frmPen", "外框线", "->TPen", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TPen(), "_divPen", "分隔线", "->TPen", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_interlaceBrh", "隔行交错背景色",  "->TBrush",parentId: parentId,readIndex: readIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_gridBrh", "表格背景色", "->TBrush", parentId:parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_titleBrh", "标题背景色", "->TBrush", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_frmPen", "外框线", "->TPen", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_divPen", "分隔线", "->TPen", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_interlaceBrh", "隔行交错背景色",  "->TBrush",parentId: parentId,currentId: readIndex++);
         }
         /// <summary>
         /// Explains the flag. For example, 0x300 turns on both the row and the column dividers.

@@ -56,10 +56,10 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadInt32(node, "_axisRadius", "轴心半径", "轴心半径", parentId: parentId);
             // readIndex runs from 0 to 3 across pointer pen, pointer brush, axis pen and axis
             // brush, so this order must be kept.
-            reader.ReadBaseData(node, context, () => new TPen(), "_meterPen", "表针边框", "->TPen", "表针边框", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_meterBrh", "表针颜色", "->TBrush", "表针颜色", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TPen(), "_axisPen", "轴心边框", "->TPen", "轴心边框", parentId: parentId, readIndex: readIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_axisBrh", "轴心颜色", "->TBrush", "轴心颜色", parentId: parentId, readIndex: readIndex++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_meterPen", "表针边框", "->TPen", "表针边框", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_meterBrh", "表针颜色", "->TBrush", "表针颜色", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_axisPen", "轴心边框", "->TPen", "轴心边框", parentId: parentId, currentId: readIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_axisBrh", "轴心颜色", "->TBrush", "轴心颜色", parentId: parentId, currentId: readIndex++);
         }
         private static void ExplanFlag(FieldItem<uint> fieldItem)
         {

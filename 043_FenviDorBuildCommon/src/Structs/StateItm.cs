@@ -54,7 +54,7 @@ namespace FenviDor.Build.Common.Structs
                                     "->Var", "字切换元件的对应值", null, parentId, offsetIndex++);
 
             // _shd is read inline at the current position and gets slot 3.
-            reader.ReadBaseData(node, context, () => new TShadow(), "_shd", "阴影", "->TShadow", parentId:parentId,offsetIndex:offsetIndex++);
+            reader.ReadBaseData(node, context, () => new TShadow(), "_shd", "阴影", "->TShadow", parentId:parentId,currentId: offsetIndex++);
         }
 
         /// <summary>

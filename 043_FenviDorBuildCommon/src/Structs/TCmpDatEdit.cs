@@ -54,7 +54,7 @@ namespace FenviDor.Build.Common.Structs
 			reader.ReadRelativeData(StartReadPosition, node, context, () => new TCmpTxtEdit(), "_edit", "_edit", "->TCmpTxtEdit", null, null, parentId, id++);
 			// _fmt is read in place as an embedded struct, not through a relative offset, so it
 			// takes up its own size at this point in the stream.
-			reader.ReadBaseData(node, context, () => new DataFmt(), "_fmt", "独立结构体", "->DataFmt", desc: null, parentId: parentId, id: id++);
+			reader.ReadBaseData(node, context, () => new DataFmt(), "_fmt", "独立结构体", "->DataFmt", fieldDetail: null, parentId: parentId, currentId: id++);
 			reader.ReadRelativeData(StartReadPosition, node, context, () => new AlarmRange(), "_lmt", "上下限", "->AlarmRange", "上下限", null, parentId, id++);
 			reader.ReadRelativeData(StartReadPosition, node, context, () => new DataCalc(), "_calc", "运算", "->DataCalc", "运算", null, parentId, id++);
 			// These two values follow the embedded _fmt directly, so any change to the size of

@@ -62,7 +62,7 @@ namespace FenviDor.Build.Common.Structs
 			reader.ReadUInt32(node, "_toNo", "到_toNo", "显示分组,到_toNo", parentId: parentId);
 			// _selPen is embedded in place, so the stream advances by its size before the status
 			// offsets are read.
-			reader.ReadBaseData(node, context, () => new TPen(), "_selPen", "选中颜色", "->TPen", desc: "选中颜色", parentId: parentId, id: id++);
+			reader.ReadBaseData(node, context, () => new TPen(), "_selPen", "选中颜色", "->TPen", fieldDetail: "选中颜色", parentId: parentId, currentId: id++);
 			// The four slots are read one after another in index order, each with its own offset
 			// and id.
 			reader.ReadRelativeData(StartReadPosition, node, context, () => new EvtStatusInf(), "_infs[0]", "状态信息,[0]-触发", "->EvtStatusInf[]", "状态信息,[0]-触发,[1]-恢复,[2]-确认,[3]-未确认", null, parentId, id++);

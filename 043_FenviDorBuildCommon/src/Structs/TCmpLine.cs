@@ -46,7 +46,7 @@ namespace FenviDor.Build.Common.Structs
                 "_n",
                 null,
                 parentId:parentId,
-                isYellow: true);
+                createField: true);
 
             // Each point gets its own indexed name and the next currentId, so a line with 3 points
             // adds _pts[0] to _pts[2].

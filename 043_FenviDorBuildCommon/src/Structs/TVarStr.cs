@@ -20,7 +20,7 @@ namespace FenviDor.Build.Common.Structs
             // Bit 0 selects Unicode, bit 1 swaps bytes and bit 2 swaps GB bytes.
             reader.ReadUInt32(node, "_flag", "_flag", "bit0(Unicode) //bit1(字节交换)  //bit2(GB字节交换)", parentId: parentId);
             // The register is resolved relative to this struct's start position.
-            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_read", "寄存器", "->Var", null, parentId: parentId, count: count++);
+            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new Var(), "_read", "寄存器", "->Var", null, parentId: parentId, currentId: count++);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace FenviDor.Build.Common.Structs
             {
                 StartReadPosition = reader.BaseStream.Position;
             }
-            var fieldItm = reader.ReadUInt32(node, "_flag", "_flag", "/bit0(使用闪烁)\r\n//bit1(改变边框)\r\n//bit2(改变填充)\r\n", relationId: parentId);
+            var fieldItm = reader.ReadUInt32(node, "_flag", "_flag", "/bit0(使用闪烁)\r\n//bit1(改变边框)\r\n//bit2(改变填充)\r\n", parentId: parentId);
             // Flag bits are spelled out only at top level; nested reads keep the raw value.
             if (string.IsNullOrEmpty(parentId))
             {
@@ -35,12 +35,12 @@ namespace FenviDor.Build.Common.Structs
             }
             // The logic block is reached through an offset relative to StartReadPosition rather
             // than read inline.
-            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondLogic(), "_Logic", "显示条件", "->Logic", relationId: parentId, nodeIndex: nodeIndex++);
-            reader.ReadUInt32(node, "_flshTm", "闪烁周期", "闪烁周期", relationId: parentId);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondLogic(), "_Logic", "显示条件", "->Logic", parentId: parentId, currentId: nodeIndex++);
+            reader.ReadUInt32(node, "_flshTm", "闪烁周期", "闪烁周期", parentId: parentId);
             // nodeIndex keeps counting across child nodes, so pen gets 1 and brush gets 2 after
             // logic's 0.
-            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "画笔", "->TPen", relationId: parentId, nodeIndex: nodeIndex++);
-            reader.ReadBaseData(node, context, () => new TBrush(), "_brh", "颜色", "->TBrush", relationId: parentId, nodeIndex: nodeIndex++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "画笔", "->TPen", parentId: parentId, currentId: nodeIndex++);
+            reader.ReadBaseData(node, context, () => new TBrush(), "_brh", "颜色", "->TBrush", parentId: parentId, currentId: nodeIndex++);
         }
         
         private void ExplanFlag(FieldItem<uint> fieldItem)
