@@ -6,12 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// <summary>
     /// A string that is either static, chosen by _strNo, or dynamic, read from _strVar.
     /// </summary>
-    [Serializable]
-    public class AdvancedString : StructBase
+    public partial class AdvancedString : StructBase
     {
-        public uint _flag;
-        public uint _strNo;
-        public TVarStr _strVar;
 
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
@@ -26,7 +22,7 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_strNo", "静态字符串(0表示不使用)", "静态字符串(0表示不使用)", parentId: parentId);
             // The dynamic string is resolved relative to this struct's start, so the start must be
             // set first.
-            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new TVarStr(), "_strVar", "动态字符串", "->TVarStr", "动态字符串", parentId: parentId, count: count++);
+            reader.ReadRelativeData(this.StartReadPosition, node, context, () => new TVarStr(), "_strVar", "动态字符串", "->TVarStr", "动态字符串", parentId: parentId, currentId: count++);
         }
     }
 }

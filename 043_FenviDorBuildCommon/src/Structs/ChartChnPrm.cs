@@ -2,35 +2,13 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using FenviDor.Common.Structs;
 namespace FenviDor.Build.Common.Structs
 {
     // 标记点, 颜色等参数
-    [Serializable]
-    public class ChartChnPrm : StructBase
+    public partial class ChartChnPrm : StructBase
     {
-        public uint _flag;
-        public uint _iChs;
-        public uint _nodeColor;
-        public TPen _pen;
-        public Var[] _lmts1;
-        public Var[] _lmts2;
-        public Var _penColor;
-        public Var _min;
-        public Var _max;
-        public TStr _chnName;
-        public TStr _unitName;
 
 
-        /// <summary>
-        /// Both limit arrays hold exactly two entries, a minimum at index 0 and a maximum at index
-        /// 1.
-        /// </summary>
-        public ChartChnPrm()
-        {
-            _lmts1 = new Var[2];
-            _lmts2 = new Var[2];
-        }
         /// <summary>
         /// Reads must follow the binary field order. Flag bits are explained only for a top-level
         /// read, not when this struct is nested under a parent.
@@ -65,8 +43,8 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadUInt32(node, "_nodeColor", "标记点颜色", null, null, parentId, false);
             // Each reference gets the next refIndex in read order, from 0 for the pen to 9 for
             // _unitName. Inserting a field shifts every later index.
-            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "线条", "->TPen", reference: null, arrInd: null, parentId:parentId,
-                                refIndex: i++);
+            reader.ReadBaseData(node, context, () => new TPen(), "_pen", "线条", "->TPen", fieldDetail: null, parentId:parentId,
+                                currentId: i++);
             // Each limit element is read as its own Var reference, with the minimum before the
             // maximum.
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_lmts1[]-min",
@@ -92,10 +70,10 @@ namespace FenviDor.Build.Common.Structs
             null, parentId, i++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TStr(), "_chnName",
             "曲线名称", "->TStr",
-            reference: null, arrInd: null, parentId: parentId, refIndex: i++);
+            fieldDetail: null, parentId: parentId, currentId: i++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new TStr(), "_unitName",
             "单位名称", "->TStr", 
-            reference: null, arrInd:null, parentId:parentId, refIndex: i++);
+            fieldDetail: null, parentId:parentId, currentId: i++);
         }
 
         /// <summary>

@@ -5,13 +5,8 @@ using FenviDor.Spy.Common.Util;
 
 namespace FenviDor.Build.Common.Structs
 {
-    [Serializable]
-    public class TCmpWordSw : StructBase
+    public partial class TCmpWordSw : StructBase
     {
-        public TCmpButton _button;
-        public uint _swFlg;
-        public Var _read;
-        public Var _write;
         public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
         {
             // currentId numbers the relative child reads in order, so moving a read renumbers
