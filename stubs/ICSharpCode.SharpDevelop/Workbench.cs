@@ -11,8 +11,6 @@ namespace ICSharpCode.SharpDevelop.Gui
 {
     public interface IWorkbench
     {
-        Window MainWindow { get; }
-
         string Title { get; set; }
 
         IViewContent ActiveViewContent { get; }
@@ -34,8 +32,6 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         /// <summary>Closes every view but the active one.</summary>
         void CloseUnActivatedViews();
-
-        void SetLoginBarTrayVisibility(Visibility visibility);
 
         event EventHandler ActiveViewContentChanged;
 
@@ -69,6 +65,24 @@ namespace ICSharpCode.SharpDevelop.Gui
         bool CloseWindow(bool force);
 
         bool CloseWindow(bool force, bool discardChanges);
+    }
+
+    /// <summary>The workbench's members that name WPF types. They stay off IWorkbench, so that the
+    /// stand-in workbench also loads where WPF does not run (the tests under Mono).</summary>
+    public static class WorkbenchExtensions
+    {
+        extension(IWorkbench workbench)
+        {
+            public Window MainWindow
+            {
+                get { return (workbench as DefaultWorkbench)?.MainWindow; }
+            }
+        }
+
+        public static void SetLoginBarTrayVisibility(this IWorkbench workbench, Visibility visibility)
+        {
+            (workbench as DefaultWorkbench)?.SetLoginBarTrayVisibility(visibility);
+        }
     }
 
     public class ViewContentEventArgs : EventArgs
@@ -107,13 +121,14 @@ namespace ICSharpCode.SharpDevelop.Gui
     {
         readonly List<IViewContent> views = new List<IViewContent>();
         IViewContent active;
+        object mainWindow; // not typed Window, so the workbench also loads where WPF does not run
 
-        public DefaultWorkbench(Window mainWindow = null)
+        /// <summary>The host's main window; the host sets it when it shows one.</summary>
+        public Window MainWindow
         {
-            MainWindow = mainWindow;
+            get { return (Window)mainWindow; }
+            set { mainWindow = value; }
         }
-
-        public Window MainWindow { get; }
 
         public string Title { get; set; }
 
@@ -145,7 +160,12 @@ namespace ICSharpCode.SharpDevelop.Gui
             get { return views.Select(v => v.WorkbenchWindow).Where(w => w != null).ToList(); }
         }
 
-        public Visibility LoginBarTrayVisibility { get; private set; } = Visibility.Visible;
+        object loginBarTrayVisibility; // a Visibility, kept as object for the same reason as the main window
+
+        public Visibility LoginBarTrayVisibility
+        {
+            get { return loginBarTrayVisibility == null ? Visibility.Visible : (Visibility)loginBarTrayVisibility; }
+        }
 
         public void ShowView(IViewContent content)
         {
@@ -176,7 +196,7 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         public void SetLoginBarTrayVisibility(Visibility visibility)
         {
-            LoginBarTrayVisibility = visibility;
+            loginBarTrayVisibility = visibility;
         }
 
         /// <summary>Called by the host's message loop when it is idle.</summary>
