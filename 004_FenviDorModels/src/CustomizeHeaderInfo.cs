@@ -11,10 +11,6 @@ namespace FenviDor.Models
     using FenviDor.Hmi;
     using FenviDor.Hmi.Models;
     using FenviDor.Model;
-    using FenviDor.Operation.Models;
-    using FenviDor.Utils.Extension;
-    using FenviDor.Projects;
-    using FenviDor.DevicesCommunication;
     using FenviDor.Hmi.Services;
 
     /// <summary>

@@ -4,12 +4,9 @@ namespace FenviDor.Models
     using Csla;
     using Torvoto.Annotations;
     using FenviDor.Components;
-    using FenviDor.DevicesCommunication;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Models;
     using FenviDor.Model;
-    using FenviDor.Operation.Models;
-    using FenviDor.Utils.Extension;
 
     /// <summary>
     /// TagInfo。

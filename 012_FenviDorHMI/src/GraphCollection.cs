@@ -5,7 +5,6 @@ using System.Xml;
 using Csla;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using ICSharpCode.Core;
 

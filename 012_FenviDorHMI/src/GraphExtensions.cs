@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Graphic;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using ICSharpCode.Core;
 

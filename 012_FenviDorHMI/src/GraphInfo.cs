@@ -7,8 +7,6 @@ using Csla;
 using ContinuousLinq;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Model;
-using FenviDor.Properties;
-using FenviDor.Resources;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 

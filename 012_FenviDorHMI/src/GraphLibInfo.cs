@@ -1,9 +1,7 @@
 using System;
 using Csla;
 using FenviDor.Asynchronous;
-using FenviDor.HMI.Properties;
 using FenviDor.Model;
-using FenviDor.Properties;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI

@@ -2,9 +2,7 @@ using System;
 using ContinuousLinq;
 using Torvoto.Annotations;
 using Torvoto.Services;
-using FenviDor.HMI.Properties.GraphLib;
 using FenviDor.Options;
-using FenviDor.PropertyGrid.Editors.Primitives;
 
 namespace FenviDor.HMI
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media;
 using Torvoto.Annotations;
 using FenviDor.Components.GraphicAdapters;
-using FenviDor.HMI.Properties.GraphLib;
 using ICSharpCode.Core.Presentation;
 
 namespace FenviDor.HMI

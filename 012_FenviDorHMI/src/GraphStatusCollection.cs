@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Csla;
 using FenviDor.Model;
-using FenviDor.Resources;
 
 namespace FenviDor.HMI
 {

@@ -10,8 +10,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using Torvoto.Reactive;
-using Torvoto.Reactive.ObjectModel;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesign;

@@ -3,8 +3,6 @@ using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Graphic;
 using FenviDor.HMI.GraphLibModel;
-using FenviDor.HMI.ImageExport;
-using FenviDor.Hmi.Graphic.VectorGraphs;
 
 namespace FenviDor.HMI
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Torvoto.Annotations;
-using Torvoto.MUX;
 using Torvoto.Services;
 using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi;

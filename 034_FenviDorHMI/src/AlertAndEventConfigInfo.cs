@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using Csla;
-using Torvoto.Resources;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Services;

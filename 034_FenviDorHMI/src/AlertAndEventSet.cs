@@ -4,7 +4,6 @@ using System.Reflection;
 using Caliburn.Micro;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.Csla.Core;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations.AlertAndEvent;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FenviDor.Exchange;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using FenviDor.Hmi;

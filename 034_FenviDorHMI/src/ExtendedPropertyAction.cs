@@ -5,18 +5,15 @@ using System.Linq.Expressions;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Exchange;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Reference;
-using FenviDor.HMIWizard.Library;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Project.Reference;
 using FenviDor.Reference;
 using ICSharpCode.Core;
 

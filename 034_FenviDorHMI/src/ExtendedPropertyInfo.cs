@@ -13,7 +13,6 @@ namespace FenviDor.HMI
     using Csla.Rules.CommonRules;
     using Torvoto.Infrastructure;
     using FenviDor.Components;
-    using FenviDor.Fonts;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
@@ -21,7 +20,6 @@ namespace FenviDor.HMI
     using FenviDor.Hmi.Configurations.ExtendedProperty;
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.Project;
-    using FenviDor.Hmi.RangeComponents;
     using FenviDor.Hmi.Reference;
     using FenviDor.Hmi.Services;
     using FenviDor.HMIWizard.Configurations;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using FenviDor.SystemService;
 using FenviDor.Utility;
 using Csla;
 using Csla.Core;
@@ -9,8 +8,6 @@ using FenviDor.Hmi.Project;
 using FenviDor.Locating;
 using FenviDor.Hmi.Font;
 using System.Collections.Generic;
-using FenviDor.Hmi.Task;
-using FenviDor.Hmi.Task.Recipe;
 using FenviDor.Model;
 using ICSharpCode.Core;
 

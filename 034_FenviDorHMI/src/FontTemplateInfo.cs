@@ -12,7 +12,6 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Services;
 using FenviDor.Utility;
-using FenviDor.Hmi.ReferenceFinding;
 using ICSharpCode.Core;
 
 namespace FenviDor.HMI

@@ -12,16 +12,13 @@ using ICSharpCode.Core;
 using Newtonsoft.Json;
 
 using Torvoto.Core;
-using Torvoto.ObjectEx;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.DAL;
 using FenviDor.Hmi.Configurations.GlobalConfig;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
-using FenviDor.Hmi.Models.Help;
 using FenviDor.HMIWizard;
 using FenviDor.Locating;
-using FenviDor.Services.HMI;
 using FenviDor.Hmi.Project;
 using FenviDor.Reference;
 using FenviDor.Hmi.Reference;

@@ -5,7 +5,6 @@ using FenviDor.Components;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.Resources;
 
 namespace FenviDor.HMI
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Csla;
-using Proto.Utility;
 using FenviDor.Model;
 
 namespace FenviDor.HMI

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Csla;
-using Proto.Utility;
 using FenviDor.Model;
 
 namespace FenviDor.HMI

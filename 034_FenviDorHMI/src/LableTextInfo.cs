@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using Csla;
-using FenviDor.HMIConfiguration.Commons;
-using FenviDor.HMIConfiguration.DataAccess.Dtos;
 using FenviDor.Model;
 
 namespace FenviDor.HMI

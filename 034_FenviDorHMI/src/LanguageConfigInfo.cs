@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenviDor.SystemService;
 using FenviDor.Utility;
 using Csla;
 using FenviDor.Hmi.Services;

@@ -12,8 +12,6 @@ using Csla.Rules.CommonRules;
 
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.HMIConfiguration.Commons;
-using FenviDor.HMIConfiguration.DataAccess.Dtos;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Locating;

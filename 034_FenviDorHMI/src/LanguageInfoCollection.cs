@@ -11,8 +11,6 @@ using Csla.Core;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.HMIConfiguration.Commons;
-using FenviDor.HMIConfiguration.DataAccess.Dtos;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Project;

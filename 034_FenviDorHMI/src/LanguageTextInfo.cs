@@ -5,8 +5,6 @@ using Csla;
 using Csla.Core;
 
 using FenviDor.Hmi;
-using FenviDor.HMIConfiguration.Commons;
-using FenviDor.HMIConfiguration.DataAccess.Dtos;
 using FenviDor.Locating;
 using FenviDor.Model;
 

@@ -5,7 +5,6 @@ using System.Reflection;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.HMIConfiguration.DataAccess.Dtos;
 using FenviDor.Model;
 
 namespace FenviDor.HMI

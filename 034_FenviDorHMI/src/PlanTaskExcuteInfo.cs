@@ -13,7 +13,6 @@ namespace FenviDor.HMI
     using FenviDor.Hmi.Models.Configurations.PlanTask;
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Reference;
-    using FenviDor.Hmi.Services.AddressManagement;
     using FenviDor.Hmi.Window;
     using FenviDor.Locating;
     using FenviDor.Model;

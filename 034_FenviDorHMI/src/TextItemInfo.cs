@@ -15,9 +15,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Locating;
 using FenviDor.Model;
-using Torvoto.Helper;
 
-using FenviDor.Hmi.Resources;
 
 namespace FenviDor.HMI
 {

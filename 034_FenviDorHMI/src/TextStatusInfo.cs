@@ -11,7 +11,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Model;
 
-using FenviDor.Hmi.Resources;
 using ICSharpCode.Core;
 namespace FenviDor.HMI
 {

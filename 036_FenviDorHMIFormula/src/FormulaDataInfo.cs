@@ -1181,15 +1181,15 @@ namespace FenviDor.HMI.Formula
                 switch (dataType)
                 {
                     case DataType.UInt16:
-                    case DataType.Int64:
+                    case DataType.BCD16:
                         val = Convert.ToUInt16(value);
                         break;
                     case DataType.UInt32:
-                    case DataType.UInt64:
-                    case DataType.HexUInt16:
-                    case DataType.HexUInt32:
-                    case DataType.BinUInt16:
-                    case DataType.BinUInt32:
+                    case DataType.BCD32:
+                    case DataType.Hex16:
+                    case DataType.Hex32:
+                    case DataType.Binary16:
+                    case DataType.Binary32:
                         val = Convert.ToUInt32(value);
                         break;
                     case DataType.Int16:
@@ -1198,19 +1198,19 @@ namespace FenviDor.HMI.Formula
                     case DataType.Int32:
                         val = Convert.ToInt32(value);
                         break;
-                    case DataType.Real:
+                    case DataType.Single:
                         val = Convert.ToSingle(value);
                         break;
                     case DataType.String:
                         val = Convert.ToString(value);
                         break;
-                    case DataType.LReal:
+                    case DataType.Double:
                         val = Convert.ToDouble(value);
                         break;
-                    case DataType.ULInt:
+                    case DataType.UInt64:
                         val = Convert.ToUInt64(value);
                         break;
-                    case DataType.LInt:
+                    case DataType.Int64:
                         val = Convert.ToInt64(value);
                         break;
                     default:
@@ -1239,8 +1239,8 @@ namespace FenviDor.HMI.Formula
             switch (dataType)
             {
                 case DataType.UInt16:
-                case DataType.HexUInt16:
-                case DataType.BinUInt16:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     min = UInt16.MinValue;
                     max = UInt16.MaxValue;
                     break;
@@ -1249,8 +1249,8 @@ namespace FenviDor.HMI.Formula
                     max = Int16.MaxValue;
                     break;
                 case DataType.UInt32:
-                case DataType.HexUInt32:
-                case DataType.BinUInt32:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     min = UInt32.MinValue;
                     max = UInt32.MaxValue;
                     break;
@@ -1260,16 +1260,16 @@ namespace FenviDor.HMI.Formula
                     break;
                 // This type's default range is 0 to 9999 held as UInt16, matching the 4-digit case
                 // in GetMinMaxValue.
-                case DataType.Int64:
+                case DataType.BCD16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(9999);
                     break;
                 // This type's default range is 0 to 99999999 held as UInt32.
-                case DataType.UInt64:
+                case DataType.BCD32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(99999999);
                     break;
-                case DataType.Real:
+                case DataType.Single:
                     min = Convert.ToSingle(int.MinValue);
                     max = Convert.ToSingle(int.MaxValue);
                     break;
@@ -1277,19 +1277,19 @@ namespace FenviDor.HMI.Formula
                     min = string.Empty;
                     max = string.Empty;
                     break;
-                case DataType.LReal:
+                case DataType.Double:
                     min = -Convert.ToDouble(10000000000000000000UL);
                     max = Convert.ToDouble(10000000000000000000UL);
                     break;
-                case DataType.ULInt:
+                case DataType.UInt64:
                     min = UInt64.MinValue;
                     max = UInt64.MaxValue;
                     break;
-                case DataType.LInt:
+                case DataType.Int64:
                     min = Int64.MinValue;
                     max = Int64.MaxValue;
                     break;
-                case DataType.Date:
+                case DataType.Bool:
                     min = string.Empty;
                     max = string.Empty;
                     break;
@@ -1387,14 +1387,14 @@ namespace FenviDor.HMI.Formula
                             case DataType.Int16:
                             case DataType.UInt32:
                             case DataType.Int32:
-                            case DataType.Int64:
+                            case DataType.BCD16:
+                            case DataType.BCD32:
+                            case DataType.Hex16:
+                            case DataType.Hex32:
+                            case DataType.Binary16:
+                            case DataType.Binary32:
                             case DataType.UInt64:
-                            case DataType.HexUInt16:
-                            case DataType.HexUInt32:
-                            case DataType.BinUInt16:
-                            case DataType.BinUInt32:
-                            case DataType.ULInt:
-                            case DataType.LInt:
+                            case DataType.Int64:
                                 object MinValue;
                                 object MaxValue;
                                 object clientMaxValue = recipeVerify.MaxVariable;
@@ -1479,8 +1479,8 @@ namespace FenviDor.HMI.Formula
                                     return validationResults;
                                 }
                                 break;
-                            case DataType.Real:
-                            case DataType.LReal:
+                            case DataType.Single:
+                            case DataType.Double:
                                 object MinFloatValue;
                                 object MaxFloatValue;
                                 object clientMaxFloatValue = recipeVerify.MaxVariable;
@@ -1560,7 +1560,7 @@ namespace FenviDor.HMI.Formula
                                     }
                                 }
                                 break;
-                            case DataType.Date:
+                            case DataType.Bool:
                                 bool isDate;
                                 if (!bool.TryParse(item.Value, out isDate))
                                 {
@@ -1697,11 +1697,11 @@ namespace FenviDor.HMI.Formula
             var dataValue = integerValue + decimalValue;
             switch (dataType)
             {
-                case DataType.Int64:
+                case DataType.BCD16:
                     max = (ushort)GetActualValue("9999", dataValue);
                     min = UInt16.MinValue;
                     break;
-                case DataType.UInt64:
+                case DataType.BCD32:
                     max = (uint)GetActualValue("99999999", dataValue);
                     min = UInt32.MinValue;
                     break;
@@ -1723,42 +1723,42 @@ namespace FenviDor.HMI.Formula
                     min = UInt32.MinValue;
                     max = (uint)GetActualValue(UInt32.MaxValue.ToString(), dataValue);
                     break;
-                case DataType.HexUInt16:
+                case DataType.Hex16:
                     min = UInt32.MinValue;
                     // Hex and Bin bounds depend only on the integer digit count. For HexUInt16
                     // with 2 digits the maximum is 0xFF, which is 255.
                     max = GetHexValue(UInt16.MaxValue.ToString("X"), integerValue, "Hex");
                     break;
-                case DataType.HexUInt32:
+                case DataType.Hex32:
                     min = UInt32.MinValue;
                     max = GetHexValue(UInt32.MaxValue.ToString("X"), integerValue, "Hex");
                     break;
-                case DataType.BinUInt16:
+                case DataType.Binary16:
                     min = UInt32.MinValue;
                     // For Bin, integerValue is read as a count of bits. For BinUInt16, 8 digits
                     // give 11111111, which is 255, and 16 digits equal the full 4-character hex
                     // width, giving 0xFFFF.
                     max = GetHexValue(UInt16.MaxValue.ToString("X"), integerValue, "Bin");
                     break;
-                case DataType.BinUInt32:
+                case DataType.Binary32:
                     min = UInt32.MinValue;
                     max = GetHexValue(UInt32.MaxValue.ToString("X"), integerValue, "Bin");
                     break;
-                case DataType.Real:
+                case DataType.Single:
                     // Real bounds are symmetric. For 4 integer digits and 2 decimal digits they
                     // are -9999.99 and 9999.99.
                     min = -GetSingleValue("1000000000", integerValue, decimalValue);
                     max = GetSingleValue("1000000000", integerValue, decimalValue);
                     break;
-                case DataType.LReal:
+                case DataType.Double:
                     min = -GetDoubleValue("10000000000000000000", integerValue, decimalValue);
                     max = GetDoubleValue("10000000000000000000", integerValue, decimalValue);
                     break;
-                case DataType.ULInt:
+                case DataType.UInt64:
                     min = UInt64.MinValue;
                     max = (ulong)GetActualValue(UInt64.MaxValue.ToString(), dataValue);
                     break;
-                case DataType.LInt:
+                case DataType.Int64:
                     // LInt keeps the sign of the source value. With 4 digits the bounds are -9999
                     // and 9999.
                     min = GetInt64Value(Int64.MinValue, dataValue);

@@ -6,6 +6,7 @@ namespace FenviDor.HMI.Formula
 	using FenviDor.Hmi;
 	using FenviDor.Hmi.Device;
 	using FenviDor.Hmi.FormulaLibrary;
+	using Configuration = FenviDor.Hmi.Device.Configuration;
 
 	/// <summary>
 	/// Exposes one address register of a recipe (bit, word, index, word index or bit index) and

@@ -7,8 +7,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Formula;
 using FenviDor.Hmi.Models.Components.Common.Variable;
-using FenviDor.Hmi.Models.Hmi;
-using FenviDor.Hmi.Models.SolutionSystem;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 
@@ -163,33 +161,33 @@ namespace FenviDor.HMI.Formula
             switch (dataType)
             {
                 // These three types share the 0 to 65535 range, boxed as UInt16.
-                case DataType.SixteenBcd:
-                case DataType.SixteenNoSign:
-                case DataType.ThirtyTwoSigntBcd:
+                case DataType.UInt16:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     min = (UInt16) 0;
                     max = (UInt16) 65535;
                     return;
-                case DataType.SixteenSign:
+                case DataType.Int16:
                     min = (Int16)(Int16.MinValue);
                     max = (Int16)(Int16.MaxValue);
                     return;
-                case DataType.ThirtyTwoIntNoSign:
-                case DataType.ThirtyTwoNoSign:
-                case DataType.ThirtyTwoSigntNoBcd:
+                case DataType.UInt32:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     min = (UInt32)0;
                     max = (UInt32)(UInt32.MaxValue);
                     return;
-                case DataType.ThirtyTwoInteger:
+                case DataType.Int32:
                     min = (Int32)(Int32.MinValue);
                     max = (Int32)(Int32.MaxValue);
                     return;
                 // The BCD integer types keep four or eight decimal digits, so their ranges end at
                 // 9999 and 99999999 rather than at the full width of the type.
-                case DataType.SixteenBcdInt:
+                case DataType.BCD16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(9999);
                     return;
-                case DataType.ThirtyTwoBcdInt:
+                case DataType.BCD32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(99999999);
                     return;
@@ -210,15 +208,15 @@ namespace FenviDor.HMI.Formula
                     min = -(Convert.ToDouble(10000000000000000000UL));
                     max = Convert.ToDouble(10000000000000000000UL);
                     return;
-                case DataType.SixteenBcdNoSign:
+                case DataType.UInt64:
                     min = (UInt64) 0;
                     max = (UInt64) UInt64.MaxValue;
                     return;
-                case DataType.SixteenSignDouble:
+                case DataType.Int64:
                     min = (Int64) Int64.MinValue;
                     max = (Int64) Int64.MaxValue;
                     return;
-                case DataType.UnicodeString:
+                case DataType.Bool:
                     min = string.Empty;
                     max = string.Empty;
                     return;
@@ -258,7 +256,7 @@ namespace FenviDor.HMI.Formula
                 IntergerPlace = 4;
                 DecimalPlace = 0;
                 IsLeadZero = false;
-                DataType = DataType.SixteenBcd;
+                DataType = DataType.UInt16;
                 object min;
                 object max;
                 // The limits must be computed after DataType is set, because the range depends on

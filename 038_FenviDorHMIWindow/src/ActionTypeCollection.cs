@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Csla;
 using Csla.Core;
-using Torvoto.Obdetor.Commons.Exceptions;
 using FenviDor.Hmi.Window;
 using FenviDor.Model;
 using FenviDor.Services.Fs;

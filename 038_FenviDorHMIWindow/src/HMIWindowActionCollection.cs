@@ -9,7 +9,6 @@ using Csla;
 using Csla.Core;
 using Csla.Reflection;
 using Torvoto.Obdetor.Commons.Collections;
-using Torvoto.Obdetor.Commons.Exceptions;
 using FenviDor.Model;
 
 namespace FenviDor.HMI.Window

@@ -15,7 +15,6 @@ namespace FenviDor.HMI.Window
 
     using Torvoto.Annotations;
     using FenviDor.Cache;
-    using FenviDor.Components.Parts.Core;
     using FenviDor.Components.Parts.DataTransmissionPart;
     using FenviDor.Components.Parts.TimerPart;
     using FenviDor.DAL;
@@ -24,9 +23,6 @@ namespace FenviDor.HMI.Window
     using FenviDor.Hmi;
     using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Models.Components.Graphicses.GraphicsVisibilityConditionSetting;
-    using FenviDor.Hmi.Models.HMI;
-    using FenviDor.Hmi.Models.Reference;
-    using FenviDor.Hmi.Models.Screen;
     using FenviDor.Hmi.Models.Window;
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Reference;

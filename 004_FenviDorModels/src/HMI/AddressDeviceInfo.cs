@@ -4,8 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Device.Model;
-using FenviDor.Hmi.Text;
 using FenviDor.Models.Rules;
 using ICSharpCode.Core;
 using Torvoto.Annotations;

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using ContinuousLinq.Aggregates;
 using ContinuousLinq.Reactive;
 using Torvoto.Annotations;
-using Torvoto.Resources;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Reference;
 

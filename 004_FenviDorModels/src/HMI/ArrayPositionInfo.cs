@@ -3,7 +3,6 @@ using Csla;
 using System.Text.RegularExpressions;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi;
-using FenviDor.DataBase.DataService;
 
 namespace FenviDor.Models.HMI
 {

@@ -11,7 +11,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Model;
-using FenviDor.Model.StringParsers.Ast;
 using FenviDor.Reference;
 using ICSharpCode.Core;
 

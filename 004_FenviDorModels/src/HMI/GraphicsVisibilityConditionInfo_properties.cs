@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Csla;
-using Torvoto.Models;
 using FenviDor.Dtos.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Reference;
 using FenviDor.Model;
-using FenviDor.Models.HMI.LinkBlockPart;
 using FenviDor.Reference;
 using ICSharpCode.Core;
 

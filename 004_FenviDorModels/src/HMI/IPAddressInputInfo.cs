@@ -9,7 +9,6 @@ using ICSharpCode.Core;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.IPAddressInput;
-using FenviDor.Library;
 using FenviDor.Model;
 using FenviDor.Reference;
 

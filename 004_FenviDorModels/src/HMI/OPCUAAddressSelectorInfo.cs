@@ -5,8 +5,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using ICSharpCode.Core;
-using FenviDor.Components.Reference;
-using FenviDor.ComponentsHmi.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.ObjectModel;
-using Torvoto.Controls.TreeList;
 
 namespace FenviDor.Models.HMI
 {

@@ -1,9 +1,7 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using FenviDor.Hmi.Address;
-using FenviDor.HMI.Services;
 using FenviDor.OPCUA;
-using FenviDor.OPCUA.Services;
 using Newtonsoft.Json;
 
 namespace FenviDor.Models.HMI

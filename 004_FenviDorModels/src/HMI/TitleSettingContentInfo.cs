@@ -5,10 +5,6 @@ namespace FenviDor.Models.HMI {
     using Csla;
     using FenviDor.Model;
     using FenviDor.Hmi.Project;
-    using Torvoto.Reflection;
-    using FenviDor.Hmi.Components.Controls.Arrangements;
-    using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using ICSharpCode.Core;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace FenviDor.Models.HMI {
     using System.Collections.Generic;
     using Csla;
     using FenviDor.Model;
-    using FenviDor.Hmi.Dtos;
 
     /// <summary>
     /// 标题栏设置内容信息 标识

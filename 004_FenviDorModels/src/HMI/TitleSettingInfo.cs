@@ -10,10 +10,6 @@ namespace FenviDor.Models.HMI {
     using Torvoto.Annotations;
     using FenviDor.Model;
     using FenviDor.Hmi.Project;
-    using Torvoto.Reflection;
-    using FenviDor.Hmi.Components.Controls.Arrangements;
-    using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using FenviDor.Hmi.Reference;
     using FenviDor.Reference;
     using ICSharpCode.Core;

@@ -6,10 +6,6 @@ namespace FenviDor.Models.HMI {
     using Csla.Core;
     using FenviDor.Model;
     using FenviDor.Hmi.Project;
-    using Torvoto.Reflection;
-    using FenviDor.Hmi.Components.Controls.Arrangements;
-    using FenviDor.Hmi.Components.Controls;
-    using FenviDor.Hmi.Dtos;
     using Csla.Rules;
     using Csla.Rules.CommonRules;
     using ICSharpCode.Core;

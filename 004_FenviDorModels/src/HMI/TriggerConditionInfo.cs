@@ -7,13 +7,8 @@ namespace FenviDor.Models.HMI {
     using Csla.Core;
     using FenviDor.Model;
     using FenviDor.Hmi.Project;
-    using FenviDor.Hmi.Components.Controls.Arrangements;
-    using Torvoto.Reflection;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.Components.Controls;
     using FenviDor.Hmi.Components.Graphicses;
-    using FenviDor.Hmi.DataExchanges;
-    using FenviDor.Hmi.Dtos;
     using FenviDor.Hmi.Reference;
     using Csla.Rules.CommonRules;
     using FenviDor.Reference;

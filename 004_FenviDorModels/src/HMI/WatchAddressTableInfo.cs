@@ -11,7 +11,6 @@ using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
-using FenviDor.WorkspaceManagement;
 namespace FenviDor.Models.HMI
 {
     /// <summary>

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using Csla;
 using Csla.Rules;
 using ICSharpCode.Core;
-using FenviDor.Commons;
 using FenviDor.Model;
 
 namespace FenviDor.Models.HMI.MqttModel

@@ -7,14 +7,10 @@ using Csla;
 using Csla.Rules;
 
 using ICSharpCode.Core;
-using Torvoto.Commons;
-using FenviDor.Commons;
-using FenviDor.Error;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Model;
 using System.Windows;
-using AppService.Domain.ExceptionHandling;
 using Torvoto.Annotations;
 
 

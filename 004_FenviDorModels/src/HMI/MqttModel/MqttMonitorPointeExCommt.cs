@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using FenviDor.Error;
 using FenviDor.Model;
 
 namespace FenviDor.Models.HMI.MqttModel

@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.IotMqtt.TypeDto;
 using FenviDor.Model;
-using FenviDor.Model.Base;
 using ICSharpCode.Core;
 using System;
 using System.ComponentModel;

@@ -4,10 +4,6 @@ using System.Linq;
 using System.Windows;
 using Torvoto;
 using Torvoto.FsDataException;
-using Torvoto.Msgbox;
-using FenviDor.Components.HMI;
-using FenviDor.Core.ViewModel.FunctBlock.DataType;
-using FenviDor.Configurations.Preferences;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
@@ -16,7 +12,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Model;
-using FenviDor.Models.HMI._3rdDevicePort.Config;
 using FenviDor.Project;
 using ICSharpCode.Core;
 
@@ -191,10 +186,10 @@ namespace FenviDor.Models.HMI {
         /// </summary>
         /// <returns>the address devices</returns>
         private IList<AddressDeviceInfo> GetAddressDevices() {
-            // The cache is only adopted once the current project has reached HMIInfoLoaded; until
+            // The cache is only adopted once the current project has loaded its HMI info; until
             // then every call rebuilds the list through GetAddressDevicesPlain. Once hmiInfo is
             // set it stays bound to that project until the closed event clears it.
-            if (this.hmiInfo == null && FsProjectService.CurrentProject != null && FsProjectService.CurrentProject.CurrentState >= FsProjectState.HMIInfoLoaded) {
+            if (this.hmiInfo == null && FsProjectService.CurrentProject != null && FsProjectService.CurrentProject.HMIInfo != null) {
                 this.hmiInfo = FsProjectService.CurrentProject.HMIInfo;
                 this.InitializeCache(this.hmiInfo);
             }

@@ -4,11 +4,8 @@ using System.Collections.Specialized;
 using System.Reflection;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.Components.Transaction;
-using FenviDor.Csla.Core;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
-using FenviDor.Models.Components.Settings;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel
