@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Infrastructure;

@@ -17,6 +17,7 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Services;
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using Csla.Core;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Address.Editor;

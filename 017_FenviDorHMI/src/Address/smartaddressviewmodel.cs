@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;

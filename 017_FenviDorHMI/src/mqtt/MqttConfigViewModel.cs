@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using Csla.Core;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using IoC = Caliburn.Micro.IoC;
 using ContinuousLinq;
 using Csla.Core;
 using Torvoto.Diagnostics.Loggers;
