@@ -5,9 +5,6 @@ namespace FenviDor.Models.HMI {
     using Csla;
     using FenviDor.Model;
     using FenviDor.Hmi.Project;
-    using Torvoto.Reflection;
-    using FenviDor.Hmi.Components.Controls.Arrangements;
-    using FenviDor.Hmi.Components.Controls;
     using ICSharpCode.Core;
 
     /// <summary>
