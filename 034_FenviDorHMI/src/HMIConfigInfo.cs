@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Csla;
+using Csla.Core;
 using FenviDor.Model;
 using ICSharpCode.Core;
 using System.Linq.Expressions;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Text;
 using Csla;
+using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor.HMI.Converters;

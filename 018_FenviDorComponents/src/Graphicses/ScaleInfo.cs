@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Csla;
+using Csla.Core;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Graphicses.Scale;

@@ -7,6 +7,7 @@ namespace FenviDor.Components.Graphicses
     using System.Xml.Linq;
 
     using Csla;
+    using Csla.Core;
 
     using Torvoto.Obdetor.Commons;
     using Torvoto.Obdetor.Commons.Windows;

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Csla;
+using Csla.Core;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesign;

@@ -4,6 +4,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WindowFun;
 using FenviDor.Hmi.Project;
 using FenviDor.Reference;
 using Csla;
+using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using ICSharpCode.Core;

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using Csla;
+using Csla.Core;
 using Csla.Rules;
 using ICSharpCode.Core;
 using Torvoto.Annotations;

@@ -3,6 +3,7 @@ using ICSharpCode.Core;
 using System.Collections.Generic;
 using Torvoto.Annotations;
 using Csla;
+using Csla.Core;
 using Csla.Rules.CommonRules;
 using FenviDor.Reference;
 using Csla.Rules;

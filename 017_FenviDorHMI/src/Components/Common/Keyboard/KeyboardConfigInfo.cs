@@ -1,5 +1,6 @@
 using System;
 using Csla;
+using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;

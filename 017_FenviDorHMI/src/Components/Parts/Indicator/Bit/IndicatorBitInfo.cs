@@ -1,3 +1,5 @@
+using Csla;
+using Csla.Core;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;
 public partial class IndicatorBitInfo : DataModelBase<IndicatorBitInfo, IndicatorBitData>, IIndicatorBit
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Torvoto.Annotations;
 using Csla;
+using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Infrastructure;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Csla;
+using Csla.Core;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.Indicator;
 using FenviDor.Hmi.Address;
