@@ -1,5 +1,4 @@
 using System;
-using TorvoTo.Studio.Build.Common.Translator;
 using Torvoto.Core.UI.Attributes;
 using Torvoto.Core.UI.Controls.ObjModel;
 using Torvoto.Core.UI.Controls.PropertyGrid;

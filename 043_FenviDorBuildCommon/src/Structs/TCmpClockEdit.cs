@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
 using Torvoto.HMI.Meta;
 
 namespace FenviDor.Build.Common.Structs

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using TorvoTo.Studio.Build.Common.Translator;
 
 namespace FenviDor.Build.Common.Structs
 {
