@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Xunit;
+
+// Programs change process-wide state (working folder, console, display): the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FenviDor.Tests
 {
