@@ -16,12 +16,12 @@ namespace FenviDor.HMI.Formula
         }
         private void DataPortal_Fetch()
         {
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.SixteenNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}")));
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.SixteenSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}")));
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.ThirtyTwoNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}")));
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.ThirtyTwoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}")));
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.Sixteenbitbcd, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}")));
-            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.ThritytwoBitBCD, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.UInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.Int16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.UInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.Int32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.BCD16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}")));
+            this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.BCD32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}")));
             this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.Single, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}")));
             this.Items.Add(new NameValuePair(FenviDor.Hmi.DataType.Double, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Double}")));
             // The 64-bit types take their text from the shared components resources, not the
