@@ -17,6 +17,13 @@ namespace ICSharpCode.WpfDesign.AddIn
 
         protected WpfViewContent() { }
 
+        /// <summary>A view of the opened file.</summary>
+        protected WpfViewContent(OpenedFile file) : base(file) { }
+
+        public override void Load(OpenedFile file, Stream stream) { LoadInternal(file, stream); }
+
+        public override void Save(OpenedFile file, Stream stream) { SaveInternal(file, stream); }
+
         public DesignSurface DesignSurface
         {
             get { return designSurface ?? (designSurface = new DesignSurface()); }

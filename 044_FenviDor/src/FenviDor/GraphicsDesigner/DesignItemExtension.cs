@@ -26,7 +26,7 @@ using Line = FenviDor.GraphicsDesigner.Presentation.Shapes.Line;
 
 namespace FenviDor.GraphicsDesigner
 {
-    public static class DesignItemExtension
+    public static partial class DesignItemExtension
     {
         #region Base
 

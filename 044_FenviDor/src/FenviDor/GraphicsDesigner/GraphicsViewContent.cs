@@ -76,6 +76,17 @@ namespace FenviDor.GraphicsDesigner {
         public TModel Model { get; }
         public bool IsLoaded { get; private set; }
 
+        /// <summary>
+        /// A view of the model, shown for the opened file of the name; the model's property changes
+        /// reach ModelPropertyChanged until Dispose.
+        /// </summary>
+        protected GraphicsViewContent([NotNull] TModel model, [NotNull] string fileName)
+            : base(FileService.GetOrCreateOpenedFile(fileName, false)) {
+            if (model == null) throw new ArgumentNullException(nameof(model));
+            Model = model;
+            Model.PropertyChanged += ModelPropertyChanged;
+        }
+
         public event EventHandler Loaded;
 
         [CanBeNull]
