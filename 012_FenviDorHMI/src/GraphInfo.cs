@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Csla;
+using Csla.Core;
 using ContinuousLinq;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Model;

@@ -118,7 +118,7 @@ namespace FenviDor.HMI
 		/// Copies a loaded DTO into this object and applies version upgrades. A null DTO throws.
 		/// The DTO itself is modified by the version-1 upgrade.
 		/// </summary>
-		private void LoadFromDto(Studio.Dtos.AlertAndEventConfigInfoDto alertAndEventConfigInfoDto)
+		private void LoadFromDto(AlertAndEventConfigInfoDto alertAndEventConfigInfoDto)
 		{
 			if (alertAndEventConfigInfoDto == null)
 				throw new ArgumentNullException("alertAndEventConfigInfoDto");
@@ -168,12 +168,12 @@ namespace FenviDor.HMI
 			// The base fetch runs first, before the file contents are applied.
 			base.Child_Fetch(fileName);
 
-			LoadFromDto(DataContractSerializerHelper.LoadDto<Studio.Dtos.AlertAndEventConfigInfoDto>(fileName));
+			LoadFromDto(DataContractSerializerHelper.LoadDto<AlertAndEventConfigInfoDto>(fileName));
 		}
 
 		protected override void Save(string fileName)
 		{
-			DataContractSerializerHelper.SaveDto<Studio.Dtos.AlertAndEventConfigInfoDto>(this.SaveTo(), fileName);
+			DataContractSerializerHelper.SaveDto<AlertAndEventConfigInfoDto>(this.SaveTo(), fileName);
 
 			// The log entry and the build item are added only after SaveDto returns. If the write
 			// throws, nothing is logged or queued.
@@ -185,21 +185,21 @@ namespace FenviDor.HMI
 		/// Builds a new DTO from the current state. Sections that are null here are left null in
 		/// the file.
 		/// </summary>
-		private Studio.Dtos.AlertAndEventConfigInfoDto SaveTo()
+		private AlertAndEventConfigInfoDto SaveTo()
 		{
-			Studio.Dtos.AlertAndEventConfigInfoDto result =
-				new Studio.Dtos.AlertAndEventConfigInfoDto();
+			AlertAndEventConfigInfoDto result =
+				new AlertAndEventConfigInfoDto();
 			if (AlertAndEventItems != null)
 			{
 				AlertAndEventItems.Clear();
 				if (result.AlertAndEventItems == null)
-					result.AlertAndEventItems = new List<Studio.Dtos.AlertAndEventItemDto>(AlertAndEventItems.Count);
+					result.AlertAndEventItems = new List<AlertAndEventItemDto>(AlertAndEventItems.Count);
 				AlertAndEventItems.Save(result.AlertAndEventItems);
 			}
 			if (AlertAndEventGlobalSet != null)
 			{
 				if (result.AlertAndEventGlobalSet == null)
-					result.AlertAndEventGlobalSet = new Studio.Dtos.AlertAndEventSetDto();
+					result.AlertAndEventGlobalSet = new AlertAndEventSetDto();
 				AlertAndEventGlobalSet.Save(result.AlertAndEventGlobalSet);
 			}
 			result.ImportExportType = this.ImportExportType.ToDto();

@@ -1,4 +1,5 @@
 using System;
+using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -4,7 +4,6 @@ namespace FenviDor.Hmi.Models
 
     using Torvoto.Annotations;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.Components.Graphicses.BasicSetting;
     using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Models.Address;
     using FenviDor.Hmi.Models.Components.Parts.DbOperation;

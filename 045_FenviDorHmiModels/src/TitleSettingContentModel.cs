@@ -3,7 +3,6 @@ namespace FenviDor.Hmi.Models
     using System;
 
     using Torvoto.Annotations;
-    using FenviDor.Hmi.Components.Graphicses.BasicSetting;
     using FenviDor.Models.HMI;
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace FenviDor.Hmi.Models
     using System.Linq;
 
     using Torvoto.Annotations;
-    using FenviDor.Hmi.Components.Graphicses.BasicSetting;
     using FenviDor.Models.HMI;
 
     /// <summary>

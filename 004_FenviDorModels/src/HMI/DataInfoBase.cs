@@ -12,6 +12,7 @@ namespace FenviDor.Models.HMI
 	using FenviDor.Hmi.Data;
 	using System.Linq.Expressions;
 	using Csla;
+	using Csla.Core;
 
 	/// <summary>
 	/// DataLibrary:数据库中添加的数据的基本类

@@ -9,7 +9,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
-using FenviDor.Hmi.UserManagement;
 using FenviDor.Locating;
 using FenviDor.Services;
 using static FenviDor.Services.Fs;

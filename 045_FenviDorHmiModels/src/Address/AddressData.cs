@@ -1,6 +1,5 @@
 using Csla;
 using Torvoto.Annotations;
-using Torvoto.PathUtils;
 using Torvoto.Services;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;

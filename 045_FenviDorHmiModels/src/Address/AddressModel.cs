@@ -5,7 +5,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.ProjectDevice;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Address

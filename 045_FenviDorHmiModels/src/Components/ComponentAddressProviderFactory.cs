@@ -19,7 +19,6 @@ using FenviDor.Hmi.Components.Graphicses.Table;
 using FenviDor.Hmi.Components.Parts.AlertAndEventPart;
 using FenviDor.Hmi.Components.Parts.BarPart;
 using FenviDor.Hmi.Components.Parts.CanvasComponentPart;
-using FenviDor.Hmi.Components.Parts.CustomControlPart;
 using FenviDor.Hmi.Components.Parts.DiskCurvePart;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;

@@ -1,8 +1,6 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Mvvm;
 using FenviDor.Components;
-using FenviDor.Criteria;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Graphic;

@@ -1,8 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
-using FenviDor.GraphicsDesigner.Models.Parts.Graphicses;
 using FenviDor.Hmi.Components;
 
 namespace FenviDor.Hmi.Models.Components

@@ -1,10 +1,8 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components.Graphicses;
-using FenviDor.GraphicsDesigner.Models.Parts.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 
 namespace FenviDor.Hmi.Models.Components

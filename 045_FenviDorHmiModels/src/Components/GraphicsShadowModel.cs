@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
 
 namespace FenviDor.Hmi.Models.Components
 {

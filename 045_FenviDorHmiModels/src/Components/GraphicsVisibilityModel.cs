@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Models.Extensions.GraphicsContainers;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Locating;

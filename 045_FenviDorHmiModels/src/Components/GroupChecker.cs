@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Models.Extensions.GraphicsContainers;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;

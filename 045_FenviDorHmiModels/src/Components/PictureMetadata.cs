@@ -1,6 +1,4 @@
 using System.IO;
-using FenviDor.Hmi.Resource;
-using FenviDor.ImageProcess;
 using System.Drawing;
 using System.Drawing.Imaging;
 namespace FenviDor.Hmi.Models.Components

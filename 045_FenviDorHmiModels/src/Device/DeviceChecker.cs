@@ -1,9 +1,7 @@
 using System.Linq;
 using Torvoto.Annotations;
-using FenviDor.Globalization;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Locating.Locatabled;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;

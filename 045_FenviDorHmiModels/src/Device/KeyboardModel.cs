@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Models.Device.KeyBoardMapping;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard;
 

@@ -6,7 +6,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.Hmi.Models.Components.Common.Encoding;
 using FenviDor.Hmi.Models.Components.Common.NumericLimit;
 using FenviDor.Hmi.Models.Components.Common.Variable;
-using FenviDor.Hmi.Models.Converters;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Models.Address;
 using System;

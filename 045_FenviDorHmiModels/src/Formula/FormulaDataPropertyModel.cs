@@ -2,7 +2,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Formula;
 using FenviDor.HMI.Formula;
-using FenviDor.Hmi.Models.Converters;
 using FenviDor.Models.HMI;
 using System;
 using System.Collections.Generic;

@@ -7,8 +7,6 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.GuiExport;
 using FenviDor.Hmi.Models.Components.Common.GuiImport;
 using FenviDor.Hmi.Models.Locating;
-using FenviDor.Hmi.Models.SearchAndReplace.Address;
-using FenviDor.Hmi.Models.SearchAndReplace.Address.IO;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using System;

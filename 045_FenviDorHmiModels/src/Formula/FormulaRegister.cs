@@ -6,7 +6,6 @@ namespace FenviDor.Hmi.Models.Formula
     using System.Linq;
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.FormulaLibrary;
-    using FenviDor.Hmi.Dtos.OpcUa;
 
     /// <summary>
     /// レジスタ(レシピ)

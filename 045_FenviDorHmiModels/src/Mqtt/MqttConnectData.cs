@@ -244,7 +244,7 @@ namespace FenviDor.Hmi.Models.Mqtt
         /// Builds the model from a saved record; a null record throws rather than producing an
         /// empty connection.
         /// </summary>
-        public MqttConnectData(Studio.MqttConnectDto dto)
+        public MqttConnectData(FenviDor.MqttConnectDto dto)
         {
             if (dto == null)
             {
@@ -285,9 +285,9 @@ namespace FenviDor.Hmi.Models.Mqtt
         /// Writes every property back to a new record, field for field with the constructor, so
         /// load followed by save reproduces the same values.
         /// </summary>
-        public Studio.MqttConnectDto SaveTo()
+        public FenviDor.MqttConnectDto SaveTo()
         {
-            return new Studio.MqttConnectDto()
+            return new FenviDor.MqttConnectDto()
             {
                 ClientId = ClientId,
                 CloudName = CloudName,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FenviDor.Components;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Services.Legacy;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.ToDataDto

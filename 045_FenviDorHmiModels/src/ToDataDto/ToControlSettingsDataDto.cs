@@ -2,9 +2,7 @@ using FenviDor.Components;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Components.Common.Sound;
 using FenviDor.Components.Parts.ControlSettingsNew;
-using FenviDor.Hmi.Controls.Operations;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Operations;
 
 namespace FenviDor.Hmi.Models.ToDataDto
 {

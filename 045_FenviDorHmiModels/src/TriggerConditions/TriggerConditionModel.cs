@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.BitCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.WordCondition;
 using FenviDor.Hmi.TriggerConditions;
 using FenviDor.Models.HMI;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.DAL;
-using FenviDor.GraphicsDesigner.Presentation.Core.ExtensionPoints;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
@@ -133,9 +132,7 @@ using FenviDor.Hmi.Window;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Services;
-using FenviDor.Services.CommonServices;
 using FenviDor.Services.Fs;
-using FenviDor.Services.HMI;
 
 namespace FenviDor.Hmi.Models.Window
 {

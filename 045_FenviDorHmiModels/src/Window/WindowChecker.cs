@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Actions.Parts.DataTransmissionPart;
-using FenviDor.Hmi.Actions.Parts.TimerPart;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsVisibilityConditionSetting;

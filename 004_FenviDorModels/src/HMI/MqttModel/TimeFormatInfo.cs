@@ -1,5 +1,6 @@
 using ContinuousLinq;
 using Csla;
+using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor.IotMqtt.ConnectionConfigDto;

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;

@@ -1,13 +1,10 @@
 using FenviDor.Hmi.Components.Graphicses;
-using FenviDor.Hmi.Presentation.Core;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Core;
-using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Models.Components.Graphicses;
-using FenviDor.Hmi.Graphicses;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
 

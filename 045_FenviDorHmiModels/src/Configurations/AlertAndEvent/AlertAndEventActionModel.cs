@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Serializing;
 using FenviDor.Dtos.Serializing;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;

@@ -4,7 +4,6 @@ using System.Linq;
 using Csla;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
-using FenviDor.Hmi.Models.Components.Parts.AlamAndEvents;
 using FenviDor.HMI;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;

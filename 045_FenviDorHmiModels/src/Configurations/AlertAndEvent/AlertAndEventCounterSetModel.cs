@@ -106,7 +106,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             {
                 // Before version 5 the single-statistics settings did not exist; clear records
                 // defaults to a bit address, the two statistics to word addresses.
-                alertAndEventCounterSetDto.SingleAlertAndEventStatisticsSet = new Studio.SingleAlertAndEventStatisticsSetDto()
+                alertAndEventCounterSetDto.SingleAlertAndEventStatisticsSet = new FenviDor.SingleAlertAndEventStatisticsSetDto()
                                                                                   {
                                                                                       ClearRecordsAddress = FenviDor.Models.HMI.AddressInfoDto.GetBitAddress(),
                                                                                       ContinuedTimeAddress = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),

@@ -1,6 +1,4 @@
-using Torvoto.Core.Presentation.Navigator;
 using Torvoto.Obdetor.Commons.Collections;
-using Torvoto.Jsglv.Core.Extensions;
 using FenviDor;
 using FenviDor.DAL;
 using FenviDor.DBModel;

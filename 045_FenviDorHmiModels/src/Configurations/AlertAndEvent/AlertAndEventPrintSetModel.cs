@@ -8,7 +8,6 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
     using FenviDor.Hmi.Configurations.AlertAndEvent;
     using FenviDor.HMI;
     using System.Windows;
-    using FenviDor.Hmi.Models.Utility;
     using FenviDor.Services.Fs;
     using FenviDor.Hmi.Models;
     using FenviDor.Hmi;

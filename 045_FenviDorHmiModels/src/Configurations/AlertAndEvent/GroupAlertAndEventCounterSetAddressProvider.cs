@@ -5,7 +5,6 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
 
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Configurations.AlertAndEvent;
-    using FenviDor.Hmi.Incoming;
     using FenviDor.Hmi.Locating;
     using FenviDor.Hmi.Models.Address;
     using FenviDor.Hmi.Rule;

@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.IO;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Models.Address;

@@ -4,7 +4,6 @@ using FenviDor.Hmi.Configurations.DataSample;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
-using FenviDor.Services.Rule;
 using FenviDor.Utility;
 using FenviDor.Services.Fs;
 using Torvoto.Annotations;

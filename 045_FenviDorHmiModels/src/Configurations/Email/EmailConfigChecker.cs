@@ -5,7 +5,6 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
-using FenviDor.Services.Rule;
 using FenviDor.Utility;
 using Torvoto.Annotations;
 

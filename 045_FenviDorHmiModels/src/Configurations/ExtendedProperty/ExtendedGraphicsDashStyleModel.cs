@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Core.Drawing;
 using FenviDor.Hmi.Models.Components;
 
 namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.ExtendedProperty;
-using FenviDor.Hmi.Configurations.OperationLog;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.CharAddress;

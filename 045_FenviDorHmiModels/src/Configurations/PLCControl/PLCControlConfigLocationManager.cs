@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using FenviDor.Hmi.Models.PLCControl;
 using FenviDor.Hmi.Configurations.PLCControl;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;
-using FenviDor.Hmi.PLCControl;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Configurations.PLCControl

@@ -4,10 +4,8 @@ using System.Data;
 using System.Linq;
 using FenviDor.HMI;
 using FenviDor.Hmi.Configurations.PLCControl;
-using Torvoto.Utility;
 using Torvoto.Annotations;
 using FenviDor;
-using FenviDor.Models.Configuration;
 using FenviDor.Utility;
 
 namespace FenviDor.Hmi.Models.Configurations.PLCControl

@@ -5,7 +5,6 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.WatchAddressTable;
 using FenviDor.Models.HMI;
-using FenviDor.Plugins.HMI;
 
 namespace FenviDor.Hmi.Models.WatchAddressTable.WatchAddressItem
 {

@@ -8,8 +8,6 @@ using FenviDor.Locating;
 using FenviDor.Services.Fs;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Scripting.Macro;
-using FenviDor.Window;
 
 namespace FenviDor.Hmi.Models.Window.Action
 {

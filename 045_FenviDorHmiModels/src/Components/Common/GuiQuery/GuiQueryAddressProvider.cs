@@ -6,7 +6,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Hmi.SearchAndReplace.Metadata;
 using FenviDor.Locating;
 using SearchType = FenviDor.Hmi.Components.Parts.HistoryDataPart.SearchType;
 

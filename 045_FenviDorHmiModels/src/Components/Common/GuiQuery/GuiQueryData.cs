@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
-using Torvoto.Core.Collections;
 using FenviDor.Components.Common.GuiQuery;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Address;

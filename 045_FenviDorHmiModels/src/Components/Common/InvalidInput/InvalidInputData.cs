@@ -1,11 +1,8 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.Address;
 using FenviDor.Components.Common;
-using FenviDor.Components.Models;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Models;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Locating;

@@ -10,7 +10,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Models.Components.Common.LocationTableForScreen;
-using FenviDor.Hmi.Models.Components.Common.NotificationComment;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Reference;
 using FenviDor.Hmi.SearchAndReplace.Address;

@@ -3,7 +3,6 @@ using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Components.Common.NotificationSettings;
-using FenviDor.Hmi.Components.Parts.Module.MacroDefinition;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Models.Components.Common.LocationTableForScreen;

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Common.OutputSettings;
-using FenviDor.GraphicsDesigner.Presentation.Core.Base;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Common.Variable;

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Common.OutputSettings;
-using FenviDor.GraphicsDesigner.Presentation.Core.Base;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using FenviDor.Components.Common.Sound;
-using FenviDor.GraphicsDesigner.Presentation.Core.Base;
 using FenviDor.Hmi.Components.Common.Sound;
 using FenviDor.Hmi.Models.Common;
 

@@ -3,7 +3,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Graphicses.LampForClosedGraph;
-using FenviDor.Hmi.Models.I18n;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Locating;
 using Torvoto.Annotations;

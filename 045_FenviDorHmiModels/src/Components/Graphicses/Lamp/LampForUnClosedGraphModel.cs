@@ -9,7 +9,6 @@ using FenviDor.Locating;
 using FenviDor.Components.Graphicses;
 using FenviDor.Models.HMI;
 using System.Windows.Media;
-using FenviDor.Hmi.Models.Rule.Exceptions;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Locating;

@@ -8,7 +8,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Device.IO;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Models.Rule;

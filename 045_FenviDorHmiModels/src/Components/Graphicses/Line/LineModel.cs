@@ -6,7 +6,6 @@ using FenviDor.Hmi.Components.Graphicses.Line;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Models.Components.Graphicses.Lamp;
-using FenviDor.Hmi.Models.Components.Widgets;
 using Torvoto.Annotations;
 
 namespace FenviDor.Hmi.Models.Components.Graphicses.Line

@@ -3,7 +3,6 @@ using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Models.Components.Widgets;
 using FenviDor.Models.HMI;
 using System.Windows.Resources;
 using System.Windows;

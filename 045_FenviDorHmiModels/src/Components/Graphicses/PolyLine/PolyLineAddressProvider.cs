@@ -8,7 +8,6 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Components.Graphicses.DisplaySetting;
 	using Components.Graphicses.DynamicGraph;
 	using Components.Graphicses.Lamp;
-	using Kernel;
 	using Locating;
 	using System;
 

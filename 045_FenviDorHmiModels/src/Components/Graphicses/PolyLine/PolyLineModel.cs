@@ -10,7 +10,6 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 	using FenviDor.Hmi.Components.Graphicses.Lamp;
 	using FenviDor.Hmi.Components.Graphicses.PolyLine;
-	using Kernel;
 	using FenviDor.GraphicsDesign;
 
 	/// <summary>

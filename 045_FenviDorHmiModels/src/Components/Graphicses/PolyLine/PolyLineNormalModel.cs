@@ -1,5 +1,4 @@
 namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
-	using Kernel;
 	using System;
 	using Torvoto.Annotations;
 	using FenviDor.Components;

@@ -10,7 +10,6 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
 	using LampForClosedGraph;
 	using System;
 	using Torvoto.Annotations;
-	using Kernel;
 
 	/// <summary>
 	/// Rectangle shape model. Each settings section may be null after loading, because a section

@@ -6,7 +6,6 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Rectangle {
 	using FenviDor.GraphicsDesign;
 	using System;
 	using Torvoto.Annotations;
-	using Kernel;
 
 	/// <summary>
 	/// Normal tab settings of a rectangle. Each sub-model stays null when its DTO part is missing.

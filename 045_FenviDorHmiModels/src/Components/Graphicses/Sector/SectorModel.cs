@@ -2,7 +2,6 @@ using System;
 
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
-using FenviDor.Hmi.Components.Graphicses.AdvanceUserControl;
 using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;

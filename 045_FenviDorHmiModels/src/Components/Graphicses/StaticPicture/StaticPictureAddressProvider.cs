@@ -4,7 +4,6 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture
     using System.Collections.Generic;
 
     using Torvoto.Annotations;
-    using Torvoto.Core.Collections.Generic;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components.Graphicses.StaticPicture;
     using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.AddressProvider;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Locating;

@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Core.Presentation;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;

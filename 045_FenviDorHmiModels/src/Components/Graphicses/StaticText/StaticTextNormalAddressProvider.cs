@@ -6,7 +6,6 @@ using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.DomainValue;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Graphicses.Table;
-using FenviDor.Hmi.Presentation.Impl.Rule;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using FenviDor.Hmi.Locating;

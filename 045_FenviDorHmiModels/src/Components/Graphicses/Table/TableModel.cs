@@ -3,7 +3,6 @@
 using System;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
-using FenviDor.Components.Tags;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Hmi.Components.Graphicses.DisplaySetting;

@@ -1,9 +1,7 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Csla.Store;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Graphicses.DynamicGraph.Builders;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.BarPart;
 using FenviDor.Hmi.Components;
@@ -12,7 +10,6 @@ using FenviDor.Hmi.Components.Parts.BarPart;
 using FenviDor.Hmi.Components.Parts.BarPart.BarExtensional;
 using FenviDor.Hmi.Components.Parts.BarPart.BarGeneric;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Hmi.Infrastructures.Csla.Factory;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.BarPart.BarExtensional;
 using FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric;

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.CommunicationSetting;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;
-using FenviDor.Hmi.Resources;
 using FenviDor.Locating;
 
 #endregion

@@ -1,7 +1,6 @@
 namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
 {
   using System;
-  using Controls.Graphicses.GraphicsVisibilityConditionSetting;
   using Torvoto.Annotations;
   using FenviDor.Components;
   using FenviDor.Components.Parts;

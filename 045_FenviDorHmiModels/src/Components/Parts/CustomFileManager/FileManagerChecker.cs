@@ -1,6 +1,5 @@
 using System;
 
-using FenviDor.Hmi.Address.Checker;
 using FenviDor.Hmi.Components.Parts.CustomFileManager;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Rule;

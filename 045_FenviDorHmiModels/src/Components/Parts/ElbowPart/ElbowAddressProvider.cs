@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Core.Models.Address;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.MeterPart;

@@ -9,11 +9,8 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Common.Graphic;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Rule;
-using FenviDor.HMI.Presentation.Shapes;
-using FenviDor.ModelBase;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart

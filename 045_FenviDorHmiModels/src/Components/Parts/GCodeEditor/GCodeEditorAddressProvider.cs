@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Actions;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
-using FenviDor.Hmi.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet;
-using FenviDor.Hmi.Models.Lamps;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Hmi.Storages;
-using FenviDor.Hmi.Storages.PLCAddresses;
 using FenviDor.Locating;
 namespace FenviDor.Hmi.Models.Components.Parts.GCodeEditor
 {

@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
-using FenviDor.Hmi.Components.Texts;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.FontSet;

@@ -1,19 +1,15 @@
 using Torvoto.Annotations;
-using Torvoto.SF.Transceiver;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.GCodeEditorPart;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
-using FenviDor.Hmi.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.FontSet;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet;
 using FenviDor.Hmi.Models.Font;
-using FenviDor.Hmi.Storages.Components.Parts.GCodeEditor;
-using FenviDor.Hmi.Texts;
 
 
 

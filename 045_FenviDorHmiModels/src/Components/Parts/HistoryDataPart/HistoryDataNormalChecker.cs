@@ -6,8 +6,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Configurations.DataSample;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Parts.BrightColorPart;
-using FenviDor.Hmi.Models.Components.Parts.RectanglePart;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;

@@ -13,7 +13,6 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.BrowserMode;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Models.Labels;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 

@@ -6,7 +6,6 @@ using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
-using FenviDor.Hmi.LocalVariable;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;

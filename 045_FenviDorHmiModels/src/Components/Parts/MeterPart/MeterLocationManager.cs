@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Extensions;
 using FenviDor.Hmi.Components.Parts.MeterPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

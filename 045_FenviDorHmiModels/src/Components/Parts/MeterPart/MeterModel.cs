@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Core.Collection.Specialized;
 using FenviDor.Components;
 using FenviDor.Components.Parts.MeterPart;
 using FenviDor.GraphicsDesigner.Presentation;
@@ -12,7 +11,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal;
 using FenviDor.Hmi.Models.Rule;
-using FenviDor.Models.Components.Extensions;
 using FenviDor.Components.Graphicses;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;

@@ -3,11 +3,8 @@ using Torvoto.Annotations;
 using FenviDor.Components.Parts.MeterPart;
 using FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using Torvoto.Core.Collection.Specialized;
-using Torvoto.Reflexion.Serialization;
 using FenviDor.Components.Parts;
 using FenviDor.Hmi.Models.Rule;
-using FenviDor.Hmi.Rule.Checkers;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Locating;
 

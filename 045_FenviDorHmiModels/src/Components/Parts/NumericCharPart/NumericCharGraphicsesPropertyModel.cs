@@ -2,8 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
-using Torvoto.Serialization;
-using FenviDor.Defaults;
 
 namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 {

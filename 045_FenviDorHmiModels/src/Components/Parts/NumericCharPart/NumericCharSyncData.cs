@@ -2,7 +2,6 @@ using System;
 using FenviDor.Components.Parts.NumericCharNewPart;
 using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Font;
-using FenviDor.Hmi.Address.NewAddress;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Models.HMI;
 

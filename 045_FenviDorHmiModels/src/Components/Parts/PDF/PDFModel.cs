@@ -13,8 +13,6 @@ using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 
 
-using FenviDor.Hmi.Mars;
-using FenviDor.Mars.Csla;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PDF
 {

@@ -9,7 +9,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.PDF;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
-using FenviDor.Mars.Utils;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PDF
 {

@@ -5,8 +5,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.PDF;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Models.HMI;
-using FenviDor.Hmi.Mars;
-using FenviDor.Mars.Csla;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PDF
 {

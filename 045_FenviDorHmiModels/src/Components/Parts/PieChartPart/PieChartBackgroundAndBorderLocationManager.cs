@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.Hmi.Components.Parts.PieChartPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;

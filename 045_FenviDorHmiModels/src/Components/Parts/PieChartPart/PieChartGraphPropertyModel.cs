@@ -7,15 +7,7 @@ using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.PieChartPart;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Models.Common;
-using FenviDor.Hmi.Models.Components.Filling;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Hmi.Models.Components.Parts.PolarCommon;
-using FenviDor.Hmi.Models.Components.ShapeSettingsWithCondition;
-using FenviDor.Hmi.Models.Components.Texts.DynamicTexts;
-using FenviDor.Hmi.Models.Components.Texts.StaticTexts;
-using FenviDor.Hmi.Models.Components.Texts.TextLibrary;
-using FenviDor.Hmi.Models.DynamicTexts;
-using FenviDor.Hmi.Models.StaticTexts;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart

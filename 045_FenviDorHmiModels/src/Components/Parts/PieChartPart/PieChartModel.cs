@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
-using FenviDor.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Components.Parts.PieChartPart;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;

@@ -5,13 +5,11 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
-using FenviDor.Hmi.Models.Components.Graphicses.Normal;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock;
 using FenviDor.Hmi.Models.Components.Parts.PipelinePart.Normal;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
-using FenviDor.Resources;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
 {

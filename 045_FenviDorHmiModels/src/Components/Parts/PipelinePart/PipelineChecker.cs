@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Components.Graphicses.Normal;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
@@ -9,7 +8,6 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
-using FenviDor.Resources;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart
 {

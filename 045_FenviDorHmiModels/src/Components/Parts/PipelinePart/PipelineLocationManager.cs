@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Components.Graphicses.Normal;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

@@ -2,12 +2,10 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Graphicses.Condition;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.PipelinePart;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.Graphicses.Condition;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
@@ -15,14 +13,12 @@ using FenviDor.Hmi.Components.Parts.PipelinePart.FlowBlock;
 using FenviDor.Hmi.Components.Parts.PipelinePart.Normal;
 using FenviDor.Hmi.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Graphicses.Condition;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock;
 using FenviDor.Hmi.Models.Components.Parts.PipelinePart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
-using FenviDor.Hmi.Models.Main.Project;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart

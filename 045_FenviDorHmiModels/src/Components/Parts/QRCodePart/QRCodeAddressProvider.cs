@@ -8,9 +8,6 @@ using FenviDor.Hmi.Components.Parts.QRCodePart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
-using FenviDor.Models.Components.Graphicses.DynamicGraph;
-using FenviDor.Models.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Models.Components.Parts.QRCodePart;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 

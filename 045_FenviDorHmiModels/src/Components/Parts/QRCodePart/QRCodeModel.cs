@@ -10,13 +10,7 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Components.Parts.QRCodePart;
 using System.Windows;
-using FenviDor.Hmi.Models.QRCodeControl;
 using Newtonsoft.Json;
-using FenviDor.Store;
-using FenviDor.Store.Controllers.Plc;
-using FenviDor.Putting.Activity;
-using FenviDor.Hmi.Logic;
-using FenviDor.Hmi.Logic.Expressions;
 using FenviDor.Hmi.Models.Components.Parts.QRCodePart;
 
 namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart

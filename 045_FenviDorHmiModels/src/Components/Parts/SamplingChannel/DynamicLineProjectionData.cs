@@ -7,7 +7,6 @@ using FenviDor.Hmi.Models.Components.Common.LineMarkSetting;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;
-using FenviDor.Hmi.Models.Reference;
 using FenviDor.Hmi.Reference;
 using FenviDor.Reference;
 using Csla;

@@ -3,7 +3,6 @@ using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Common.LocalizedLanguage;
 using FenviDor.Components.Parts.SamplingChannel;
-using FenviDor.Hmi.Common.Properties;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;

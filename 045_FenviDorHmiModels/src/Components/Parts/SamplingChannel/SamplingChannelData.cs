@@ -1,7 +1,6 @@
 using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
-using Torvoto.Core.Configurations;
 using FenviDor.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Common;

@@ -2,8 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.GroupPriorityPart;
-using FenviDor.Hmi.Components.Operation;
 using FenviDor.Hmi.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;

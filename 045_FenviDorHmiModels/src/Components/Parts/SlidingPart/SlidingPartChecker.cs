@@ -1,10 +1,6 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Components.Graphicses.DynamicGraph;
-using FenviDor.Components.Parts.ControlSetting;
-using FenviDor.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Components.Parts.SlidingPart;
-using FenviDor.Components.Parts.SlidingPart.Genera;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

@@ -17,7 +17,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
     using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Normal;
     using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word;
     using FenviDor.Hmi.SearchAndReplace.Address;
-    using FenviDor.Utils;
     using FenviDor.Locating;
 
     /// <summary>

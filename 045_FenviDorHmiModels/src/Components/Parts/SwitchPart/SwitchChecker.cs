@@ -1,7 +1,6 @@
 using System;
 using FenviDor.Hmi.Models.Components.Parts.Indicator;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew;
-using FenviDor.Rule;
 using FenviDor.Hmi.Data;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Components.Parts.SwitchPart;

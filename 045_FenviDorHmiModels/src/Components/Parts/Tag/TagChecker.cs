@@ -10,7 +10,6 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
-using FenviDor.Infrastructure.Rule;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Parts.Tag

@@ -12,7 +12,6 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Models.Data;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Models.Locating;
-using FenviDor.Infrastructure.Rule;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Parts.Tag

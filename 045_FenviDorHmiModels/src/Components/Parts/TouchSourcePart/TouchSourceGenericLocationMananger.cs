@@ -3,7 +3,6 @@ using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Components.Parts.TouchSourcePart;
-using FenviDor.Hmi.exceptions;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting;

@@ -5,13 +5,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
     using System.Linq;
     using Components.Common;
     using Configurations.DataSample;
-    using Configurations.DataSampleConfigure;
     using FenviDor.Components.Common;
     using FenviDor.Components.Common.DotMarkSetting;
     using FenviDor.Components.Common.LineMarkSetting;
     using FenviDor.Components.Parts.SamplingChannel;
     using FenviDor.Components.Parts.TrendChartPart;
-    using FenviDor.Components.Parts.TrendChartPart.TrendChartChannelInfo;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Services;
     using FenviDor.Models.HMI;

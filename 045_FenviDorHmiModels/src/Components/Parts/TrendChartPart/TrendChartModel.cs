@@ -7,7 +7,6 @@ using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Components.Parts.SamplingChannel;
 using FenviDor.Components.Parts.TrendChartPart;
-using FenviDor.Hmi.Commons.Json;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.HistoryDataPart.HistoryDataQuery;
@@ -25,7 +24,6 @@ using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Hmi.Services;
-using FenviDor.Models.Address.AddressModel;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart

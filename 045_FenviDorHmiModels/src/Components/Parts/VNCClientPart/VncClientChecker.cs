@@ -1,12 +1,8 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Collections.ObjectModel;
-using FenviDor.Hmi.Commons.Rule;
 using FenviDor.Hmi.Components.Parts.VNCClientPart;
-using FenviDor.Hmi.Models.Components.MultipleComponentSourcePart;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
-using FenviDor.Hmi.Trigger;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Parts.VNCClientPart

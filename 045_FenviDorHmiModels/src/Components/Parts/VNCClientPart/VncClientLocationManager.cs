@@ -4,10 +4,8 @@ using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Rule;
-using FenviDor.Hmi.Trigger;
 using FenviDor.Locating;
 using FenviDor.Hmi.Components.Parts.VNCClientPart;
-using FenviDor.Hmi.Models.Components.MultipleComponentSourcePart;
 
 namespace FenviDor.Hmi.Models.Components.Parts.VNCClientPart
 {

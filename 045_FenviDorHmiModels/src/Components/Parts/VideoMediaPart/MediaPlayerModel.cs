@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Components.Parts.ControlSetting;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.GraphicsDesign;

@@ -3,7 +3,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.IPAddressInput;
 using FenviDor.Hmi.Models.Number;
-using FenviDor.Hmi.Models.SearchAndReplace;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using System;

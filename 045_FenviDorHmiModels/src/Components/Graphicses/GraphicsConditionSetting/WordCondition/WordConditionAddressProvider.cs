@@ -8,7 +8,6 @@ using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Address.Blocks;
 
 namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.WordCondition{
     /// <summary>

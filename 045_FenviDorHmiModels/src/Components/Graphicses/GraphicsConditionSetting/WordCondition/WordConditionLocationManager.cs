@@ -1,8 +1,6 @@
 using System;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.ImageResources;
 using FenviDor.Hmi.Models.Locating;
-using FenviDor.Hmi.Models.LogicalOperation;
 using FenviDor.Hmi.Models.Number;
 using FenviDor.Locating;
 using Torvoto.Annotations;

@@ -1,6 +1,5 @@
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.BitCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.WordCondition;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;

@@ -5,14 +5,11 @@ using FenviDor.Components.Parts.BarPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.BarPart.BarExtensional;
 using FenviDor.Hmi.Data;
-using FenviDor.Hmi.Modification;
 using FenviDor.Hmi.Models.Data;
-using FenviDor.Hmi.Models.Modification;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Hmi.Security;
 using FenviDor.Locating;
 
 

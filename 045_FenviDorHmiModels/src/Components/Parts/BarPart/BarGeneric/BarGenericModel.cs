@@ -4,16 +4,13 @@ using FenviDor.Components.Parts.BarPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.BarPart.BarGeneric;
-using FenviDor.Hmi.Modification;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Modification;
 using FenviDor.Hmi.Models.Number;
 using FenviDor.Hmi.Number;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Hmi.Security;
 using FenviDor.Locating;
 
 

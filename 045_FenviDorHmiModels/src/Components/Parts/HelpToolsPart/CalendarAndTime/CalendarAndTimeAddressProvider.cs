@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Hmi.Components.Parts.GraphProperty;
 using FenviDor.Hmi.Components.Parts.HelpToolsPart.CalendarAndTime;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

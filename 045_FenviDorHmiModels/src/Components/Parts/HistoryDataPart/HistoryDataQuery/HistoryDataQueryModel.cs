@@ -7,16 +7,9 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.ExportCSV;
 using FenviDor.Hmi.Components.Parts.ExportPDF;
 using FenviDor.Hmi.Components.Parts.HistoryDataPart;
-using FenviDor.Hmi.DataProcess.DataSender.Store;
-using FenviDor.Hmi.DataProcess.DataSender.Store.CurrentData;
-using FenviDor.Hmi.DataProcess.DataSender.Store.Event;
-using FenviDor.Hmi.DataProcess.DataSender.Store.HistoryData;
-using FenviDor.Hmi.Dtos.Components.Parts.HistoryDataPart;
-using FenviDor.Hmi.HistoryDataCollect;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.ExportCSV;
 using FenviDor.Hmi.Models.Components.Parts.ExportPDF;
-using FenviDor.I18N;
 using FenviDor.Models.HMI;
 using Newtonsoft.Json;
 

@@ -3,7 +3,6 @@ using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.Indicator;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Common.WordCondition;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Models.Components.Common.WordCondition;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.SearchAndReplace.Address;
 using FenviDor.Hmi.SearchAndReplace.Address;
 
 namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit

@@ -7,7 +7,6 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart.Font;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
-using FenviDor.Models.Font;
 using static FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font.CharFontLocationTable;
 
 namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font

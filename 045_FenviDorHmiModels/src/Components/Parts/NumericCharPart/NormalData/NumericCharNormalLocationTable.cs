@@ -1,4 +1,3 @@
-using FenviDor.Hmi.Components.Parts.JumpScreenPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.NormalData;
 using FenviDor.Locating;
 namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData

@@ -14,7 +14,6 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
 using FenviDor.Hmi.Models.Components.Common.NumericLimit;
-using FenviDor.Hmi.Models.Components.Parts.KeyboardSetting;
 using FenviDor.Models.HMI;
 using ICSharpCode.Core;
 

@@ -5,14 +5,10 @@ using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.Recipe.Normal;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Common.AllowBit;
 using FenviDor.Hmi.Models.Components.Common.BrowserMode;
-using FenviDor.Hmi.Models.Components.Common.Out;
-using FenviDor.Hmi.Models.Components.Common.Trigger;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Services;
-using FenviDor.Localization;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData

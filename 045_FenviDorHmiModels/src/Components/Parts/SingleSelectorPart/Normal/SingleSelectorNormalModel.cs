@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using Newtonsoft.Json;
 using FenviDor.Hmi.Address;
@@ -12,10 +11,6 @@ using FenviDor.Hmi.Components.Parts.SingleSelectorPart.Normal;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
-using FenviDor.Resources;
-using FenviDor.Store;
-using FenviDor.Store.Controllers.Plc;
-using FenviDor.Store.Decoders.Cip;
 using FenviDor.Components.Parts.SingleSelectorPart;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Manager;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Number;
 using FenviDor.Hmi.SearchAndReplace.Address;

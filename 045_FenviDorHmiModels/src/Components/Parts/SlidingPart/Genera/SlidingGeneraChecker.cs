@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
-using FenviDor.Hmi.Manager;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Rule;

@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Manager;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Models.Number;

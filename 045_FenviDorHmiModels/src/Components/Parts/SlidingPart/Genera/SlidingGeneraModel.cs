@@ -3,18 +3,13 @@ using Csla;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using FenviDor.Components.Parts.SlidingPart;
-using FenviDor.Constants;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Factories;
 using FenviDor.Hmi.Models.Number;
 using FenviDor.Hmi.Number;
-using FenviDor.Models.Constants;
 using FenviDor.Models.HMI;
-using FenviDor.Models.PlcAddress;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SlidingPart.Genera
 {

@@ -7,7 +7,6 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
     using FenviDor.Hmi.Components.Parts.SwitchChangePart;
     using FenviDor.Hmi.Components.Parts.SwitchChangePart.Bit;
     using FenviDor.Hmi.Components.Parts.SwitchPart;
-    using FenviDor.Models.Hmi;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart.Word;
 using FenviDor.Hmi.Models.Rule;
-using FenviDor.Hmi.Property;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;

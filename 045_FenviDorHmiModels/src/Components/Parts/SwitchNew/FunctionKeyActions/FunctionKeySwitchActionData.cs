@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
-using Torvoto.Framework;
 using FenviDor.Components;
 using FenviDor.Components.Parts.SwitchNew;
 using FenviDor.Components.Parts.SwitchPart;

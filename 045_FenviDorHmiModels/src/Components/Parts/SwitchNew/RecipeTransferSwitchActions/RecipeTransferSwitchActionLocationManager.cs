@@ -3,7 +3,6 @@ using Torvoto.Annotations;
 using Torvoto.Core;
 using FenviDor.Components.Parts.SwitchNew;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Parts.LogicPart;
 using FenviDor.Hmi.Components.Parts.SwitchNew;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;

@@ -10,8 +10,6 @@ using FenviDor.Hmi.Components.Parts.Indicator;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.WordCondition;
 using FenviDor.Hmi.Components.Parts.SwitchPart.State;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.BitCondition;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.RangeCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting.WordCondition;
 using FenviDor.Locating;
 using System.Linq;

@@ -9,9 +9,7 @@ using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.WordCon
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Locating;
 using FenviDor.Hmi.Components.Parts.SwitchPart.State;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.BitCondition;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.RangeCondition;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.State
 {

@@ -9,8 +9,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.State;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Models.Components.Graphicses;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.BitCondition;
-using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.RangeCondition;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.State

@@ -10,7 +10,6 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.Bit
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.DataTransfer;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.KeyFun;
-using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.WindowFun;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty

@@ -4,7 +4,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Rule;
-using FenviDor.Hmi.ObjectExtension.Components.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;

@@ -6,7 +6,6 @@ using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Data;
-using FenviDor.Hmi.Models.Variant;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 

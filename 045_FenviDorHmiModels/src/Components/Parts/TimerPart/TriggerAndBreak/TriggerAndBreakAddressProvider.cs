@@ -4,13 +4,11 @@ using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
-using FenviDor.Hmi.Components.Parts.Kk;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting;
 using FenviDor.Hmi.Models.Number;
-using FenviDor.Hmi.Models.Variant;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 

@@ -7,7 +7,6 @@ using FenviDor.Locating;
 using System.Linq;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Hmi.Configurations.DataSample;
-using FenviDor.Hmi.Filter;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Services;

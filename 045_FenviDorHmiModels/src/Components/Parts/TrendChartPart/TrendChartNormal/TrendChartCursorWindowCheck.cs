@@ -1,6 +1,5 @@
 using System;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Address.Rules;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;

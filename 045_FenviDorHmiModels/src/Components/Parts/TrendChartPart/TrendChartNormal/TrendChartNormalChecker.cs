@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Address.Rules;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartNormal;
 using FenviDor.Hmi.Models.Address;

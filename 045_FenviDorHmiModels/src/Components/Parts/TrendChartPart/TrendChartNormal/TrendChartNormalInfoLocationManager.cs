@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Components.Protocals;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;

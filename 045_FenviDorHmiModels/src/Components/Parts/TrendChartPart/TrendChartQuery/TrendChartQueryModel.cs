@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.GraphicsDesigner.Presentation.Core.Alignment;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Rule;

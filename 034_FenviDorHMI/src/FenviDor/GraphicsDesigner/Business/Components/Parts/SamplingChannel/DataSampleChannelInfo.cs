@@ -20,6 +20,7 @@ using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
+using FenviDor.HMI;
 
 namespace FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel
 {

@@ -7,6 +7,7 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Services.Fs;
+using FenviDor.HMI;
 
 namespace FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel
 {

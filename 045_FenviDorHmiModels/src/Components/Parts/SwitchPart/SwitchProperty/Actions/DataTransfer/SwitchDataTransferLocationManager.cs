@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using Torvoto.Obdetor.Commons.DataStructure;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.DataTransfer;
 using FenviDor.Hmi.Locating;
