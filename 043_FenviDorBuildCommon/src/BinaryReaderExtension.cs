@@ -5,6 +5,8 @@ using System.Text;
 
 namespace FenviDor.Build.Common
 {
+    using Spy = FenviDor.Spy;
+
     /// <summary>
     /// BinaryReader扩展.
     /// </summary>
@@ -69,7 +71,7 @@ namespace FenviDor.Build.Common
         /// <summary>
         /// 获取类型名.
         /// </summary>
-        public static string GetTypeName(Type type)
+        public static string GetTypeName(this Type type)
         {
             if (type == null)
             {
@@ -435,6 +437,14 @@ namespace FenviDor.Build.Common
         public static StructNode ReadRelativeData(this BinaryReader reader, long startPosition, StructNode parentNode, GenerateContext context, Func<IStructBase> referenceAction, string fieldName, string fieldDescription, string fieldTypeName, string fieldDetail = null, Uri icon = null, string parentId = null, int currentId = 0)
         {
             return ReadRelativeData(reader, startPosition, parentNode, context, t => referenceAction().GenerateStructNode(reader, t, context, Spy.Common.Util.CommonUtil.GenerateNewParentId(parentId, currentId, "{0}.{1}")), fieldName, fieldDescription, fieldTypeName, fieldDetail, icon, parentId);
+        }
+
+        /// <summary>
+        /// 读取相对偏移的数据(指定引用类型).
+        /// </summary>
+        public static StructNode ReadRelativeData<T>(this BinaryReader reader, long startPosition, StructNode parentNode, GenerateContext context, Func<T> referenceAction, string fieldName, string fieldDescription, string fieldTypeName, string fieldDetail = null, Uri icon = null, string parentId = null, int currentId = 0) where T : IStructBase
+        {
+            return ReadRelativeData(reader, startPosition, parentNode, context, () => (IStructBase)referenceAction(), fieldName, fieldDescription, fieldTypeName, fieldDetail, icon, parentId, currentId);
         }
 
         /// <summary>

@@ -7,50 +7,16 @@ namespace FenviDor.Build.Common.Structs
     /// 类名        TCmpGcodeEdit
     /// 简介        G代码编辑组件
     /// </summary>
-    [Serializable]
-    public class TCmpGcodeEdit : StructBase
+    public partial class TCmpGcodeEdit : StructBase
     {
-        public uint _flag;
 
-        public Rect _rt;
-        public uint _brwsWd;
 
-        public uint[] _sysWinNo;
 
-        public TBrush _bkGrd;
-        public TBrush _editRow;
-        public TPen _frmPen;
 
-        public TFont _ft;
 
-        public CondTrig _trig;
-        public KeyBdCtr _key;
 
-        public InputFile _inFile;
-        public Db2Csv _outFile;
-        public DownloadGcode _download;
-        public Var[] _operFile;
-        public Var _filename;
-        public Var[] _rank;
 
-        public CondCtrl _dspCtrl;
 
-        public TCmpGcodeEdit()
-        {
-            _rt = new Rect();
-
-            _sysWinNo = new uint[6];
-
-            _bkGrd = new TBrush();
-            _editRow = new TBrush();
-            _frmPen = new TPen();
-
-            _ft = new TFont();
-
-            _download = new DownloadGcode();
-            _operFile = new Var[6];
-            _rank = new Var[3];
-        }
 
         /// <summary>
         /// Fields are read strictly in layout order; moving any read shifts every field after it.
@@ -76,40 +42,40 @@ namespace FenviDor.Build.Common.Structs
             reader.ReadBaseData(node, context, () => new TBrush(), "_editRow", "编辑行背景色", "->TBrush", "编辑行背景色", null, parentId, count++);
             reader.ReadBaseData(node, context, () => new TPen(), "_frmPen", "外框线", "->TPen", "外框线", null, parentId, count++);
             reader.ReadBaseData(node, context, () => new TFont(), "_ft", "显示字体", "->TFont", "显示字体", null, parentId, count++);
-            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondTrig(), "_trig", "触发输入条件", "->CondTrig", "触发输入条件", parentId: parentId, count: count++);
-            reader.ReadRelativeData(StartReadPosition, node, context, () => new KeyBdCtr(), "_key", "键盘设置", "->KeyBdCtr", "键盘设置", parentId: parentId, count: count++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new CondTrig(), "_trig", "触发输入条件", "->CondTrig", "触发输入条件", parentId: parentId, currentId: count++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new KeyBdCtr(), "_key", "键盘设置", "->KeyBdCtr", "键盘设置", parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new InputFile(), "_inFile", "打开文件(不使用模板窗口)",
-                "->InputFile", "打开文件(不使用模板窗口)", parentId: parentId, count: count++);
+                "->InputFile", "打开文件(不使用模板窗口)", parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Db2Csv(), "_outFile", "另存文件(不使用模板窗口)",
-                "->Db2Csv", "另存文件(不使用模板窗口)", parentId: parentId, count: count++);
+                "->Db2Csv", "另存文件(不使用模板窗口)", parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new DownloadGcode(), "_download", "下载G代码",
-                "->DownloadGcode", "下载G代码", parentId: parentId, count: count++);
+                "->DownloadGcode", "下载G代码", parentId: parentId, currentId: count++);
             // The six _operFile entries are read one by one so that each tree node gets its own
             // label. Entries 4 and 5 are labelled as unused.
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[0]", "新建",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[1]", "保存",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[2]", "打开",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[3]", "另存",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[4]", "空置",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_operFile[5]", "空置",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_filename", "文件名称输出(不含路径)",
-                "->Var", "文件名称输出(不含路径)", parentId: parentId, count: count++);
+                "->Var", "文件名称输出(不含路径)", parentId: parentId, currentId: count++);
             // The three _rank entries are current row, current column and total rows, in that
             // order.
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_rank[0]", "当前行",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_rank[1]", "当前列",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new Var(), "_rank[2]", "总行数",
-                "->Var", null, parentId: parentId, count: count++);
+                "->Var", null, parentId: parentId, currentId: count++);
             reader.ReadRelativeData(StartReadPosition, node, context, () => new CondCtrl(), "_dspCtrl", "显现控制", "->CondCtrl",
-                "显现控制", parentId: parentId, count: count++);
+                "显现控制", parentId: parentId, currentId: count++);
         }
     }
 }
