@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Linq;
 using Torvoto.Annotations;
 using Torvoto.Services;
+using Torvoto;
 using FenviDor.Options;
 
 namespace FenviDor.HMI

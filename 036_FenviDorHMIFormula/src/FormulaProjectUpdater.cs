@@ -2,6 +2,7 @@ namespace FenviDor.HMI.Formula
 {
     using System;
     using System.Linq;
+    using Torvoto;
     using FenviDor.Hmi;
     using FenviDor.Utility;
     using FenviDor.Hmi.Project;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.HMI;
 using FenviDor.Utility;
 

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Components.Parts;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;

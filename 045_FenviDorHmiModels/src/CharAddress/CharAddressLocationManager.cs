@@ -10,7 +10,7 @@ namespace FenviDor.Hmi.Models.CharAddress
     {
         private readonly ICharAddressModel _model;
 
-        public CharAddressLocationManager([Annotations.NotNull] ICharAddressModel model)
+        public CharAddressLocationManager([Torvoto.Annotations.NotNull] ICharAddressModel model)
         {
             _model = model ?? throw new ArgumentNullException(nameof(model));
         }

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Models.CharAddress
     {
         private readonly ICharAddressModel _model;
 
-        public CharAddressProvider([Annotations.NotNull] ICharAddressModel model)
+        public CharAddressProvider([Torvoto.Annotations.NotNull] ICharAddressModel model)
         {
             _model = model ?? throw new ArgumentNullException(nameof(model));
         }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Csla;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Device.EthernetConnect;

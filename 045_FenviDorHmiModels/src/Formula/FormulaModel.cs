@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading.Tasks;
 
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Formula;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.Formula;

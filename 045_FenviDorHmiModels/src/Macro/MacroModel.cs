@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Macro;
 using FenviDor.Macro;
 using FenviDor.Utility;

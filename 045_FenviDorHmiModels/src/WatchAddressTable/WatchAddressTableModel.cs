@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.WatchAddressTable.WatchAddressItem;
 using FenviDor.Hmi.WatchAddressTable;

@@ -19,6 +19,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Torvoto;
 
 namespace FenviDor.Hmi.Models.Window
 {

@@ -1,4 +1,5 @@
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Utility;
 using SplashScreen = FenviDor.HMI.SplashScreen;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Torvoto;
 using Csla;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
@@ -53,8 +54,8 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             get { return AlertAndEventGlobalSet; }
         }
 
-        [Annotations.NotNull]
-        public static AlertAndEventConfigModel Load([Annotations.NotNull] FileName fileName)
+        [Torvoto.Annotations.NotNull]
+        public static AlertAndEventConfigModel Load([Torvoto.Annotations.NotNull] FileName fileName)
         {
             if (fileName == null)
             {
@@ -64,7 +65,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             return Load(DataContractSerializerHelper.LoadDto<AlertAndEventConfigInfoDto>((string)(PathName)fileName));
         }
 
-        [Annotations.NotNull]
+        [Torvoto.Annotations.NotNull]
         public static AlertAndEventConfigModel Load(AlertAndEventConfigInfoDto dto)
         {
             if (dto == null)
@@ -119,7 +120,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             ImportExportType = alertAndEventConfigInfoDto.ImportExportType.FromDto();
         }
 
-        [Annotations.NotNull]
+        [Torvoto.Annotations.NotNull]
         public AlertAndEventConfigInfoDto Save()
         {
             AlertAndEventConfigInfoDto dto = new AlertAndEventConfigInfoDto();

@@ -4,6 +4,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
     using System.Collections.Generic;
     using System.Linq;
     using Torvoto.Annotations;
+    using Torvoto;
     using FenviDor.HMI;
     using FenviDor.Hmi.Configurations.DataSample;
     using FenviDor.Utility;

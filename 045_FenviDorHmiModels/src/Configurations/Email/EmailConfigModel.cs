@@ -7,6 +7,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using System.IO;
 using Torvoto.Annotations;
+using Torvoto;
 
 namespace FenviDor.Hmi.Models.Configurations.Email
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
+using Torvoto;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.HMI;
 using FenviDor.Hmi.Configurations;

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Torvoto.Annotations;
 using Torvoto.Core;
+using Torvoto;
 using FenviDor.Core;
 using FenviDor.Core.Presentation;
 using FenviDor.Core.Reflection;

@@ -5,6 +5,7 @@ using System.Linq;
 using FenviDor.HMI;
 using FenviDor.Hmi.Configurations.PLCControl;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor;
 using FenviDor.Utility;
 

@@ -2,6 +2,7 @@ using Torvoto.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Torvoto;
 using FenviDor.Hmi.Configurations.PlanTask;
 using FenviDor.HMI;
 using FenviDor.Utility;

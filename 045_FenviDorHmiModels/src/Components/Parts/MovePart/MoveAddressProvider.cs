@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
         /// <summary>
         /// 构造函数：后续的校验以model为准
         /// </summary>
-        public MoveAddressProvider([Annotations.NotNull] IMoveModel model)
+        public MoveAddressProvider([Torvoto.Annotations.NotNull] IMoveModel model)
         {
             if (model == null) throw new ArgumentNullException("model");
             _model = model;

@@ -18,7 +18,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal
         /// </summary>
         /// <param name="model">The model.</param>
         /// <exception cref="ArgumentNullException"> <paramref name="model" /> is <c>null</c> .</exception>
-        public DataBlockNormaChecker([Annotations.NotNull] IDataBlockNormalModel model)
+        public DataBlockNormaChecker([Torvoto.Annotations.NotNull] IDataBlockNormalModel model)
         {
             if (model == null)
             {
@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal
         /// or
         /// <paramref name="parentLocation" /> is <c>null</c> .
         /// </exception>
-        public void Check([Annotations.NotNull] IRuleContext ruleContext, [Annotations.NotNull] Location parentLocation)
+        public void Check([Torvoto.Annotations.NotNull] IRuleContext ruleContext, [Torvoto.Annotations.NotNull] Location parentLocation)
         {
             if (ruleContext == null)
             {

@@ -21,7 +21,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal
         /// </summary>
         /// <param name="model">The model.</param>
         /// <exception cref="System.ArgumentNullException">model is null.</exception>
-        public DataBlockNormalLocationManager([Annotations.NotNull] IDataBlockNormalModel model)
+        public DataBlockNormalLocationManager([Torvoto.Annotations.NotNull] IDataBlockNormalModel model)
         {
             if (model == null)
             {
@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal
         /// <returns>If can reach data, returns true, otherwise returns false.</returns>
         /// <exception cref="System.ArgumentNullException">locatingContext is null.</exception>
         /// <exception cref="FenviDor.Locating.NotRecognizedLocationFrameException">Not recognized location frame.</exception>
-        protected override bool GetDataCore([Annotations.NotNull] LocatingContext locatingContext, Action<object> getData = null)
+        protected override bool GetDataCore([Torvoto.Annotations.NotNull] LocatingContext locatingContext, Action<object> getData = null)
         {
             if (locatingContext == null)
             {

@@ -27,7 +27,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
         /// <summary>
         /// 构造函数：后续的校验以model为准
         /// </summary>
-        public OperateLogNormalChecker([Annotations.NotNull]
+        public OperateLogNormalChecker([Torvoto.Annotations.NotNull]
 			IOperateLogNormalModel model)
         {
             if (model == null) throw new ArgumentNullException("model");

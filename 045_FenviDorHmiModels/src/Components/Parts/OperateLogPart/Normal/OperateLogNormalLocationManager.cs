@@ -27,7 +27,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
         /// <summary>
         /// 构造函数
         /// </summary>
-        public OperateLogNormalLocationManager([Annotations.NotNull]
+        public OperateLogNormalLocationManager([Torvoto.Annotations.NotNull]
 			IOperateLogNormalModel model)
         {
             if (model == null) throw new ArgumentNullException("model");
@@ -40,8 +40,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
         /// <param name="locatingContext"></param>
         /// <param name="getData"></param>
         /// <returns></returns>
-        protected override bool GetDataCore([Annotations.NotNull]
-											LocatingContext locatingContext, [Annotations.CanBeNull]
+        protected override bool GetDataCore([Torvoto.Annotations.NotNull]
+											LocatingContext locatingContext, [Torvoto.Annotations.CanBeNull]
 											Action<Object> getData = null)
         {
             if (locatingContext == null) throw new ArgumentNullException("locatingContext");

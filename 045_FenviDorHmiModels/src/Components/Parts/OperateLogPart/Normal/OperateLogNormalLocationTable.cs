@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
         /// <summary>
         /// 帧
         /// </summary>
-        [Annotations.NotNull]
+        [Torvoto.Annotations.NotNull]
         public static IdentityLocationFrame BrowseMode
         {
             // Unlike the other frames, this one is a new instance on each read, not a shared
@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
         /// <summary>
         /// 获取帧
         /// </summary>
-        [Annotations.NotNull]
+        [Torvoto.Annotations.NotNull]
         public static IndexLocationFrame GetIndexLocationFrame(int index)
         {
             // The index is the row's position in TableCollection and is resolved the same way by

@@ -240,7 +240,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig
         /// Loads without property checks, so values from the dto are taken as stored. A font list
         /// the dto gives no value for is left at the property's default, which may be null.
         /// </summary>
-        public RecipeCommonSettingData([Annotations.NotNull] RecipeCommonSettingDto dto)
+        public RecipeCommonSettingData([Torvoto.Annotations.NotNull] RecipeCommonSettingDto dto)
         {
             if (dto == null)
             {

@@ -30,8 +30,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogT
         /// 构造函数
         /// </summary>
         public OperateLogTableChecker(
-            [Annotations.NotNull] 
-			IOperateLogTableModel model, [Annotations.NotNull] 
+            [Torvoto.Annotations.NotNull] 
+			IOperateLogTableModel model, [Torvoto.Annotations.NotNull] 
 			IOperateLogNormalModel info)
         {
             if (model == null) throw new ArgumentNullException("model");

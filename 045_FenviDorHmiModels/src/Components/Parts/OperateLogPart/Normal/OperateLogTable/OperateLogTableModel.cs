@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogT
         /// <summary>
         /// 加载数据
         /// </summary>
-        [Annotations.NotNull]
+        [Torvoto.Annotations.NotNull]
         public static OperateLogTableModel Load(OperateLogTableInfoDto operateLogTableInfoDto)
         {
             if (operateLogTableInfoDto == null) throw new ArgumentNullException("operateLogTableInfoDto");
