@@ -5,6 +5,7 @@ using FenviDor.Components;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Locating;
 using FenviDor.Model;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.HMI
 {

@@ -28,6 +28,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi;
 using FenviDor.Locating;
 using Torvoto.FsDataException;
+using Csla.Core;
 
 namespace FenviDor.HMI 
 {

@@ -14,6 +14,7 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using ICSharpCode.Core;
+using Csla.Core;
 
 namespace FenviDor.HMI
 {

@@ -344,13 +344,13 @@ namespace FenviDor.Hmi.Models.Device
 		/// while the flag is false.
 		/// </summary>
 		bool UseAddressStation { get; }	// 检视Address站号
-		Address.IWritableAddress AddressStation { get; }// Address站号
+		FenviDor.Hmi.Address.IWritableAddress AddressStation { get; }// Address站号
 		/// <summary>
 		/// Same pairing as above for the service station: the flag decides whether
 		/// ServiceAddressStation applies.
 		/// </summary>
 		bool UseServiceAddressStation { get; }	// 服务Address站号
-		Address.IWritableAddress ServiceAddressStation { get; }// 服务Address站号
+		FenviDor.Hmi.Address.IWritableAddress ServiceAddressStation { get; }// 服务Address站号
 	}
 }
 

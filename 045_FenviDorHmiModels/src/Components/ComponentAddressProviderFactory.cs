@@ -200,7 +200,7 @@ namespace FenviDor.Hmi.Models.Components
             /// <summary>
             /// Returning null means no address was replaced.
             /// </summary>
-            public IAddress ReplaceAddress(Locating.LocatingContext locatingContext, AddressReplaceOptions options)
+            public IAddress ReplaceAddress(Hmi.Locating.LocatingContext locatingContext, AddressReplaceOptions options)
             {
                 return null;
             }

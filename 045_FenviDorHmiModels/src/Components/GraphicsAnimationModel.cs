@@ -2,6 +2,7 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Hmi.Components;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

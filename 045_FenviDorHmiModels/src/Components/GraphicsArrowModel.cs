@@ -2,6 +2,7 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

@@ -4,6 +4,7 @@ using FenviDor.Components;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

@@ -7,6 +7,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
 using FenviDor.Hmi.Components.Graphicses.GraphicsVisibilityConditionSetting;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

@@ -1,6 +1,7 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

@@ -4,6 +4,7 @@ using FenviDor.Components;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.ToDataDto
 {

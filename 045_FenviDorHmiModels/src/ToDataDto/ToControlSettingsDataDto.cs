@@ -3,6 +3,7 @@ using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Components.Common.Sound;
 using FenviDor.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Models.Address;
+using FenviDor.Components.Parts;
 
 namespace FenviDor.Hmi.Models.ToDataDto
 {

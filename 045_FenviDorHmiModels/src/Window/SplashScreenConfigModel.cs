@@ -81,14 +81,14 @@ namespace FenviDor.Hmi.Models.Window
             // screen shows unless the file turns it off.
             if (!System.IO.File.Exists(fileName))
             {
-                return Load(new SplashScreen.SplashScreenConfigDto());
+                return Load(new FenviDor.HMI.SplashScreen.SplashScreenConfigDto());
             }
-            return Load(DataContractSerializerHelper.LoadDto<SplashScreen.SplashScreenConfigDto>(fileName));
+            return Load(DataContractSerializerHelper.LoadDto<FenviDor.HMI.SplashScreen.SplashScreenConfigDto>(fileName));
         }
         #endregion // Method - public static SplashScreenConfigModel Load(string fileName) - 载入设置列表文件
 
         [NotNull]
-        public static SplashScreenConfigModel Load([NotNull] SplashScreen.SplashScreenConfigDto dto)
+        public static SplashScreenConfigModel Load([NotNull] FenviDor.HMI.SplashScreen.SplashScreenConfigDto dto)
         {
             if (dto == null)
                 throw new System.ArgumentNullException("dto");
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Window
             return model;
         }
 
-        private void LoadCore(SplashScreen.SplashScreenConfigDto splashScreenConfigDto)
+        private void LoadCore(FenviDor.HMI.SplashScreen.SplashScreenConfigDto splashScreenConfigDto)
         {
             IsEnabled = splashScreenConfigDto.IsEnabled;
             // A null value means the file predates this setting, and the splash window then
@@ -122,11 +122,11 @@ namespace FenviDor.Hmi.Models.Window
         }
 
         [NotNull]
-        public SplashScreen.SplashScreenConfigDto Save()
+        public FenviDor.HMI.SplashScreen.SplashScreenConfigDto Save()
         {
             // Values that were nullable on load are always written back, so a saved file carries
             // explicit canvas sizes, including 0 if they were never set.
-            return new SplashScreen.SplashScreenConfigDto
+            return new FenviDor.HMI.SplashScreen.SplashScreenConfigDto
             {
                 IsEnabled = IsEnabled,
                 IsSplashScreenEnabled = IsSplashScreenEnabled,

@@ -7,6 +7,7 @@ using FenviDor.Hmi.Configurations.DataSample;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
+using FenviDor.Hmi.Locating;
 
 namespace FenviDor.Hmi.Models.Configurations.DataSample
 {

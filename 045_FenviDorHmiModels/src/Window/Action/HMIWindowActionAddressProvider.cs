@@ -9,6 +9,7 @@ using FenviDor.Hmi.Window;
 using FenviDor.HMI.Window;
 #pragma warning restore 0618
 using FenviDor.Locating;
+using FenviDor.Hmi.Locating;
 
 namespace FenviDor.Hmi.Models.Window.Action
 {

@@ -9,6 +9,7 @@ using FenviDor.Locating;
 using FenviDor.Reference;
 using FenviDor.Hmi.Components.Parts.Recipe.Query;
 using FenviDor.Hmi.Models.Locating;
+using FenviDor.Hmi.Locating;
 
 namespace FenviDor.Hmi.Models.Components.Common.GuiExport
 {

@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
         /// <summary>
         /// Gets the string id address when <see cref="StringIdType"/> is variable.
         /// </summary>
-        public Address.IWritableAddress StringIdAddress => this._staticTextNormalModel.SelectedStringIdAddress;
+        public FenviDor.Hmi.Address.IWritableAddress StringIdAddress => this._staticTextNormalModel.SelectedStringIdAddress;
 
         /// <summary>
         /// Gets or sets a value indicating whether to set the label position in the item or table menu.
