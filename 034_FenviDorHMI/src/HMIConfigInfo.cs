@@ -29,7 +29,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi;
 using FenviDor.Locating;
 using Torvoto.FsDataException;
-using Csla.Core;
 
 namespace FenviDor.HMI 
 {

@@ -11,7 +11,6 @@ using FenviDor.HMI.Converters;
 using FenviDor.Locating;
 using FenviDor.Model;
 using ICSharpCode.Core;
-using Csla.Core;
 using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI

@@ -15,7 +15,6 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using ICSharpCode.Core;
-using Csla.Core;
 
 namespace FenviDor.HMI
 {

@@ -17,7 +17,6 @@ using FenviDor.Hmi.Models.Components.Common.InvalidInput;
 using FenviDor.Hmi.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
-using Csla.Core;
 
 namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
 {
