@@ -19,7 +19,6 @@ using FenviDor.Hmi.Components.Graphicses.Table;
 using FenviDor.Hmi.Components.Parts.AlertAndEventPart;
 using FenviDor.Hmi.Components.Parts.BarPart;
 using FenviDor.Hmi.Components.Parts.CanvasComponentPart;
-using FenviDor.Hmi.Components.Parts.CustomControlPart;
 using FenviDor.Hmi.Components.Parts.DiskCurvePart;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
@@ -201,7 +200,7 @@ namespace FenviDor.Hmi.Models.Components
             /// <summary>
             /// Returning null means no address was replaced.
             /// </summary>
-            public IAddress ReplaceAddress(Locating.LocatingContext locatingContext, AddressReplaceOptions options)
+            public IAddress ReplaceAddress(Hmi.Locating.LocatingContext locatingContext, AddressReplaceOptions options)
             {
                 return null;
             }

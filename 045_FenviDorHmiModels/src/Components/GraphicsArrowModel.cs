@@ -1,9 +1,8 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
-using FenviDor.GraphicsDesigner.Models.Parts.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Components;
-using FenviDor.Extensions.Csla;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
 using FenviDor.Hmi.Components.Graphicses.GraphicsVisibilityConditionSetting;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

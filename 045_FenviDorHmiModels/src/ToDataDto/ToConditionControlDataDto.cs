@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using FenviDor.Components;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Services.Legacy;
 using FenviDor.Models.HMI;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.ToDataDto
 {

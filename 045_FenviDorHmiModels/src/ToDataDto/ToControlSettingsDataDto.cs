@@ -2,9 +2,8 @@ using FenviDor.Components;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Components.Common.Sound;
 using FenviDor.Components.Parts.ControlSettingsNew;
-using FenviDor.Hmi.Controls.Operations;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Operations;
+using FenviDor.Components.Parts;
 
 namespace FenviDor.Hmi.Models.ToDataDto
 {

@@ -4,10 +4,9 @@ using System.Data;
 using System.Linq;
 using FenviDor.HMI;
 using FenviDor.Hmi.Configurations.PLCControl;
-using Torvoto.Utility;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor;
-using FenviDor.Models.Configuration;
 using FenviDor.Utility;
 
 namespace FenviDor.Hmi.Models.Configurations.PLCControl
