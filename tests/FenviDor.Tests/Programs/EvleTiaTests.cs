@@ -12,6 +12,18 @@ namespace FenviDor.Tests.Programs
 
         private string UpFile => Path.Combine(localAppData, "Torvoto", "VpnTools", "up.txt");
 
+        private string ReadUpFile()
+        {
+            try
+            {
+                return File.ReadAllText(UpFile);
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }
+
         [Fact]
         public void OnConnectItReplacesUpTxt()
         {
@@ -26,9 +38,10 @@ namespace FenviDor.Tests.Programs
                 {
                     Assert.EndsWith("Welcome to use tools.", process.StandardOutput.ReadLine()); // after Console.Clear's codes
                     Assert.Equal("Network has connected.", process.StandardOutput.ReadLine());
-                    for (var i = 0; i < 50 && File.ReadAllText(UpFile) != "Connect"; i++)
+                    // the program deletes the old file before it writes the new one
+                    for (var i = 0; i < 50 && ReadUpFile() != "Connect"; i++)
                         Thread.Sleep(100);
-                    Assert.Equal("Connect", File.ReadAllText(UpFile));
+                    Assert.Equal("Connect", ReadUpFile());
                     Assert.False(process.HasExited);
                 }
                 finally
