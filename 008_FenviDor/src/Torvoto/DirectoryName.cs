@@ -13,6 +13,17 @@ namespace Torvoto
         }
 
         /// <summary>The folder name of <paramref name="path"/>, or null for a null or empty path.</summary>
+        /// <summary>The same path as the IDE host's path type: the add-in's code hands paths both ways.</summary>
+        public static implicit operator ICSharpCode.Core.DirectoryName(DirectoryName path)
+        {
+            return path == null ? null : new ICSharpCode.Core.DirectoryName(path);
+        }
+
+        public static implicit operator DirectoryName(ICSharpCode.Core.DirectoryName path)
+        {
+            return path == null ? null : new DirectoryName(path);
+        }
+
         public static DirectoryName Create(string path)
         {
             return string.IsNullOrEmpty(path) ? null : new DirectoryName(path);
