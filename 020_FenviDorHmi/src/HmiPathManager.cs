@@ -9,6 +9,7 @@ namespace FenviDor.Hmi
     using FenviDor.HMI.Window;
     using FenviDor.Hmi.Window;
     using FenviDor.Services.Fs;
+    using Torvoto;
     using Annotations = Torvoto.Annotations;
 
     /// <summary>

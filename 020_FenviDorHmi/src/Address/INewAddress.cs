@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Address
 
         Guid? AddressLabelId { get; }
 
-        AddressRawInfo Raw { get; }
+        IAddressRawData Raw { get; }
 
         SpeedType? Speed { get; }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;

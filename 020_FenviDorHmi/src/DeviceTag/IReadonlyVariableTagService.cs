@@ -1,5 +1,6 @@
 namespace FenviDor.Hmi.DeviceTag {
   using Torvoto.Annotations;
+  using Torvoto;
   using System.Collections.Generic;
   using System;
   using Device.Configuration;

@@ -1,27 +1,29 @@
 using Torvoto.Annotations;
 using System;
 using System.Collections.Generic;
+using Torvoto.Core.Extensions;
 
 namespace FenviDor.Hmi.FormulaLibrary
 {
     /// <summary>
-    /// Value key for a formula register, made of device id and register id; it is safe to use as a
+    /// Value key for a formula register, made of formula id and register type; it is safe to use as a
     /// dictionary key.
     /// </summary>
-    public class FormulaRegisterKey : IEquatable<FormulaRegisterKey>
+    [Serializable]
+    public struct FormulaRegisterKey : IEquatable<FormulaRegisterKey>
     {
         /// <summary>
-        /// NotNull on a Guid or uint has no effect, because value types can never be null.
+        /// NotNull on a Guid or an enum has no effect, because value types can never be null.
         /// </summary>
         [NotNull]
-        public Guid DeviceId
+        public Guid Id
         {
             get;
             private set;
         }
 
         [NotNull]
-        public uint RegisterId
+        public FormulaRegisterType RegisterType
         {
             get;
             private set;
@@ -31,10 +33,10 @@ namespace FenviDor.Hmi.FormulaLibrary
         /// Both parts are fixed once built, because the setters are private; this keeps the hash
         /// stable while the key sits in a dictionary.
         /// </summary>
-        public FormulaRegisterKey(Guid deviceId, uint registerId)
+        public FormulaRegisterKey(Guid id, FormulaRegisterType registerType)
         {
-            DeviceId = deviceId;
-            RegisterId = registerId;
+            Id = id;
+            RegisterType = registerType;
         }
 
         /// <summary>
@@ -60,8 +62,8 @@ namespace FenviDor.Hmi.FormulaLibrary
         /// </returns>
         public bool Equals(FormulaRegisterKey other)
         {
-            // Null is never equal; otherwise both ids must match.
-            return !ReferenceEquals(other, null) && Equals(DeviceId, other.DeviceId) && RegisterId == other.RegisterId;
+            // Both the formula id and the register type must match.
+            return Equals(Id, other.Id) && RegisterType == other.RegisterType;
         }
 
         /// <summary>
@@ -73,7 +75,17 @@ namespace FenviDor.Hmi.FormulaLibrary
         public override int GetHashCode()
         {
             // The hash uses the same two fields as Equals, so equal keys get equal hashes.
-            return HashCodeHelper.Concat(DeviceId.GetHashCode(), RegisterId.GetHashCode());
+            return HashCodeHelper.Concat(Id.GetHashCode(), RegisterType.GetHashCode());
+        }
+
+        public static bool operator ==(FormulaRegisterKey left, FormulaRegisterKey right)
+        {
+            return left.Equals(right);
+        }
+
+        public static bool operator !=(FormulaRegisterKey left, FormulaRegisterKey right)
+        {
+            return !left.Equals(right);
         }
     }
 }

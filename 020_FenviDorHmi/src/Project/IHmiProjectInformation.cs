@@ -1,5 +1,6 @@
 namespace FenviDor.Hmi.Project {
     using Torvoto.Annotations;
+    using Torvoto;
     using FenviDor.Validation;
 
     /// <summary>

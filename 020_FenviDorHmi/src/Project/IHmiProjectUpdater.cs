@@ -1,6 +1,7 @@
 namespace FenviDor.Hmi.Project
 {
     using Torvoto.Annotations;
+    using Torvoto;
     using FenviDor.Validation;
 
     /// <summary>

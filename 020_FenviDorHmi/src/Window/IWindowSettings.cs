@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 
 using Torvoto.Annotations;
+using Torvoto;
 
 namespace FenviDor.Hmi.Window
 {
