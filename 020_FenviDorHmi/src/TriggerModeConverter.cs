@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using FenviDor.Hmi.Components.Parts.TimerPart;
 
 namespace FenviDor.Hmi
 {

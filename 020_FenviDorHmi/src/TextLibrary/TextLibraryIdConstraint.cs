@@ -1,4 +1,5 @@
 using System;
+using Torvoto;
 using Torvoto.Annotations;
 
 namespace FenviDor.Hmi.TextLibrary

@@ -18,7 +18,7 @@ namespace Torvoto.Collection
         /// <summary>The item of the key, or the default when there is none.</summary>
         TItem TryGetValue(TKey key);
 
-        bool ContainsKey(TKey key);
+        bool Contains(TKey key);
     }
 
     /// <summary>
@@ -77,7 +77,7 @@ namespace Torvoto.Collection
             return item;
         }
 
-        public bool ContainsKey(TKey key)
+        public bool Contains(TKey key)
         {
             TItem item;
             return this.TryFind(key, out item);
