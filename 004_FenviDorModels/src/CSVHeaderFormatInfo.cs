@@ -7,7 +7,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Components;
-using FenviDor.Core.Utility;
 using FenviDor.Model;
 using FenviDor.Utility;
 using ICSharpCode.Core;

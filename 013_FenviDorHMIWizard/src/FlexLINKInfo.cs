@@ -5,7 +5,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Hmi.Document;
-using FenviDor.Dtos.Document;
 using FenviDor.Locating;
 
 namespace FenviDor.HMIWizard

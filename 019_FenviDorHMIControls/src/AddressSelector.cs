@@ -4,8 +4,6 @@ using System.Windows.Controls.Primitives;
 using Csla.Core;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons.Collections;
-using FenviDor.Core;
-using FenviDor.Dtos.Hmi;
 using FenviDor.Hmi;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.HMIWizard;

@@ -12,7 +12,6 @@ using System.Windows.Data;
 using Caliburn.Micro;
 using FenviDor.HMI.Controls.Converters;
 using FenviDor.Asynchronous;
-using FenviDor.Core;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font;
 using FenviDor.Locating;

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using Torvoto.Core;
 using Torvoto.Presentation.Services;
-using FenviDor.Dtos.HMI;
 using FenviDor.Hmi;
 using FenviDor.Models;
 using FenviDor.Models.HMI;

@@ -24,7 +24,6 @@ using FenviDor.Hmi.Configurations.PLCControl;
 using FenviDor.Hmi.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Configurations.Email;
 using FenviDor.Models.HMI;
-using FenviDor.Dtos.HMI;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi;
 using FenviDor.Locating;

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Core;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 

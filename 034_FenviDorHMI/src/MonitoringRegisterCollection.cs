@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Csla;
-using FenviDor.Dtos.Hmi;
 using FenviDor.HMI;
 using FenviDor.Model;
 

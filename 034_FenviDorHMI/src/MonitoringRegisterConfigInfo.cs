@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Csla;
-using FenviDor.Dtos.Hmi;
 using FenviDor.Model;
 using FenviDor.Utility;
 

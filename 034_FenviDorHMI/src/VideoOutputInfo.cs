@@ -7,7 +7,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Infrastructure;
-using FenviDor.Dtos.Hmi;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Locating;

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Dtos.Hmi;
 
 namespace FenviDor.HMI
 {

@@ -14,7 +14,6 @@ using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.Basic;
 using FenviDor.Components;
-using FenviDor.Dtos.Window;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesign.GraphicsClipboard;
 using FenviDor.GraphicsDesigner;

@@ -18,6 +18,7 @@ using FenviDor.Workbench;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Gui;
 using FenviDor.DAL;
+using IWorkbench = FenviDor.Workbench.IWorkbench;
 
 namespace FenviDor.HMI.Window
 {

@@ -1,7 +1,6 @@
 using Torvoto.Controls;
 using Torvoto.Core;
 using FenviDor;
-using FenviDor.Core;
 using FenviDor.Model;
 using FenviDor.Project;
 using FenviDor.View;

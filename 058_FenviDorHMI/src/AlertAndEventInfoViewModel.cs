@@ -43,7 +43,6 @@ using Csla;
 using System.Collections;
 using FenviDor.Hmi.Models;
 using System.ComponentModel;
-using FenviDor.Dtos.Venus;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;

@@ -14,7 +14,6 @@ using Torvoto.Core.Presentation.Models;
 using Torvoto.DataAccess.BusinessEnums;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
-using FenviDor.Core;
 using FenviDor.DAL;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Views;

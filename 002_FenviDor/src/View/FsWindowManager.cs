@@ -12,6 +12,7 @@ using Torvoto.Annotations;
 using FenviDor.Options;
 using FenviDor.Services.Fs;
 using FenviDor.Services.Fs.Internal;
+using WindowManager = Caliburn.Micro.WindowManager;
 
 namespace FenviDor.View
 {

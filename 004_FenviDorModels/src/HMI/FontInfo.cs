@@ -6,7 +6,6 @@ using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Dtos.HMICore;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Configurations;

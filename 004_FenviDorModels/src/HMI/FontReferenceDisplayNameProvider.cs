@@ -1,4 +1,3 @@
-using FenviDor.Core;
 using FenviDor.Hmi.Reference;
 using FenviDor.Reference;
 

@@ -16,7 +16,6 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Configurations;
 using FenviDor.Build.Operations;
 using FenviDor.Build.Views.BuildMode;
-using FenviDor.Core;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.HMIWizard.Configurations;

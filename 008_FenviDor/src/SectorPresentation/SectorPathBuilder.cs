@@ -5,7 +5,6 @@ using BuildFramework;
 using Torvoto.Annotations;
 using Torvoto.Pie.Graphics;
 using FenviDor.Build.Common;
-using FenviDor.Dtos.TagComponents;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.Sector;
 using System.Windows;

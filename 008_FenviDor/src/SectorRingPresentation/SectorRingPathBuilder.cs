@@ -4,7 +4,6 @@ using BuildContexts;
 using BuildFramework;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;
-using FenviDor.Dtos.TagComponents;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.SectorRing;
 using PieBuilders;

@@ -10,14 +10,12 @@ using ICSharpCode.SharpDevelop.Project;
 using ICSharpCode.SharpDevelop;
 using FenviDor.Services.Fs;
 using FenviDor.Asynchronous;
-using FenviDor.Core.Project.Service.AddressInfoService;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Device.Configuration;
 using Csla;
 using Microsoft.Win32;
 using XFrame;
-using FenviDor.Core.Project.Services.DeviceStructTag;
 using Torvoto.Core.I18n;
 
 namespace FenviDor.HMIWizard.Configurations

@@ -8,8 +8,6 @@ using Caliburn.Micro;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Services;
 using FenviDor.Components.Parts.RecipePart;
-using FenviDor.Dtos.Messages;
-using FenviDor.Dtos.Models;
 using FenviDor.HMI.Formula;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Services;

@@ -2,7 +2,6 @@ namespace FenviDor.Components.Graphicses
 {
     using Csla;
     using Csla.Core;
-    using FenviDor.Dtos.Components;
     using FenviDor.Hmi.Components.Graphicses;
     using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
     using FenviDor.Hmi.Components.Graphicses.GraphicsVisibilityConditionSetting;

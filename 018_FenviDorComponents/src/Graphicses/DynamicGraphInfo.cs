@@ -5,7 +5,6 @@ namespace FenviDor.Components.Graphicses
     using Csla.Rules;
     using Csla.Rules.CommonRules;
     using Torvoto.Annotations;
-    using FenviDor.Dtos.Components;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components;

@@ -16,7 +16,6 @@ using FenviDor.Hmi;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
-using FenviDor.Dtos.Validations.Validator;
 using FenviDor.Translation.Resources.DtoGrid;
 using FenviDor.Components;
 using FenviDor.GraphicsWpfDesign;

@@ -18,7 +18,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
-using FenviDor.Dtos.Validations.Validator;
 using FenviDor.Translation.Resources.DtoGrid;
 using FenviDor.GraphicsWpfDesign;
 using Torvoto.Obdetor.Commons.Windows;

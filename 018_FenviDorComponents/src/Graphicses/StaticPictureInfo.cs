@@ -11,7 +11,6 @@ using System.Xml.Linq;
 using Csla;
 using Csla.Core;
 using FenviDor.Components.Utils;
-using FenviDor.Core;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

@@ -16,7 +16,6 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows;
 using Torvoto.Services;
 using FenviDor.Components.Text;
-using FenviDor.Core.Utilities;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;

@@ -3,7 +3,6 @@ using System.Reflection;
 using Csla;
 using Torvoto.Annotations;
 using Torvoto.Services;
-using FenviDor.Core.Properties;
 using FenviDor.Font;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Enums;

@@ -1,6 +1,7 @@
 using Torvoto.Annotations;
 using System;
 using System.Collections.Generic;
+using Torvoto.Core.Extensions;
 
 namespace FenviDor.Hmi.FormulaLibrary
 {

@@ -1,7 +1,6 @@
 using Torvoto.Contracts.Presentation;
 using FenviDor.Hmi.Models.Components.Graphicses.Polygon.Normal;
 using FenviDor.Services.Fs;
-using FenviDor.Core.Commands;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using Csla.Core;

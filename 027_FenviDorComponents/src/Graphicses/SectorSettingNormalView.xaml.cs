@@ -6,7 +6,6 @@ using FenviDor.Services.Fs;
 using FenviDor.Hmi.Models.Components.Graphicses.Sector.Normal;
 using FenviDor.Locating;
 using FenviDor.Asynchronous;
-using FenviDor.Core;
 
 namespace FenviDor.Components.Graphicses
 {

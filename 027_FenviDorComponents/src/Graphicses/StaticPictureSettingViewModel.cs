@@ -8,7 +8,6 @@ using FenviDor.View;
 using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesign;
 using FenviDor.Locating;
-using FenviDor.Core;
 using FenviDor.HMI.Picture;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;

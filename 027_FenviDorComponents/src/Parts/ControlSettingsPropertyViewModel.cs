@@ -8,7 +8,6 @@ using Csla.Core;
 using Torvoto.Core;
 using Torvoto.Eep.Models;
 using FenviDor.Components.Parts.ControlSettingsPart.Model;
-using FenviDor.Core.Service;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Common;

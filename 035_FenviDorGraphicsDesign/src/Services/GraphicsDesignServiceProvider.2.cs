@@ -1,7 +1,6 @@
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Services;
-using FenviDor.Core;
 using FenviDor.GraphicsDesign.GraphicsClipboard;
 
 namespace FenviDor.GraphicsDesign.Services

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using Torvoto.Annotations;
 using Torvoto.Services;
-using FenviDor.Core;
 using FenviDor.GraphicsDesign.GraphicsClipboard;
 
 namespace FenviDor.GraphicsDesign.Services

@@ -1,6 +1,5 @@
 using Torvoto.Annotations;
 using FenviDor.Hmi.Project;
-using FenviDor.Core;
 
 namespace FenviDor.GraphicsDesign.Services
 {

@@ -25,7 +25,6 @@ using System.Windows;
 using AppService;
 using FenviDor.Hmi.Components.Parts.SlidingPart;
 using FenviDor.Hmi.Models.Components.Parts.SlidingPart;
-using FenviDor.Dtos.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Core.Serialize;
 using FenviDor.HMIConfiguration.Library.GraphLibrary;
 using FenviDor.Hmi.Window.Library;

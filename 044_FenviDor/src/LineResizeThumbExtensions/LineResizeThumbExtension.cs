@@ -2,7 +2,6 @@ using System;
 using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using System.Windows;
-using FenviDor.Core.Utils;
 using ICSharpCode.WpfDesign.Designer.Controls;
 using ICSharpCode.WpfDesign.Adorners;
 using FenviDor.GraphicsDesigner.Extensions.Resize;

@@ -1,4 +1,3 @@
-using FenviDor.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Operations.Text;
 using System;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Core;
 using FenviDor.DBModel;
 using FenviDor.Dependency;
 using FenviDor.Hmi;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.Asynchronous;
-using FenviDor.Core;
 using FenviDor.DBModel;
 using FenviDor.Dependency;
 using FenviDor.Hmi;

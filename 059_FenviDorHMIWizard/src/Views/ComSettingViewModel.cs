@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Csla;
 using Csla.Core;
 using Torvoto.Controls;
-using FenviDor.Core;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.HMIWizard.Configurations;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Dtos.Validation;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Device;

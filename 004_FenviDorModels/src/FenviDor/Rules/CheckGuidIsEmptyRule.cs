@@ -4,7 +4,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Core.Utility;
 
 namespace FenviDor.Rules
 {

@@ -10,7 +10,6 @@ using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Components.Library.Enumeration;
-using FenviDor.Core.Services.Interface;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;

@@ -1,6 +1,5 @@
 using Foundation.Service.Solution;
 using Foundation.Service.Solution.Utilities.DeviceTagHelper;
-using FenviDor.Core;
 using FenviDor.Interfaces;
 using FenviDor.Publics;
 using FenviDor.Services.Fs;

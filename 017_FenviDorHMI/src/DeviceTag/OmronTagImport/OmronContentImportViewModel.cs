@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using Foundation.Service.Solution;
 using Foundation.Service.Solution.Utilities.DeviceTagHelper;
-using FenviDor.Core;
 using FenviDor.Interfaces;
 using FenviDor.Publics;
 using FenviDor.Services.Fs;

@@ -6,7 +6,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Core;
 using FenviDor.Components.HMI.Formula;
-using FenviDor.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.BarPart.BarExtensional;

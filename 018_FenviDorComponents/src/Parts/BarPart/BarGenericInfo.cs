@@ -6,7 +6,6 @@ namespace FenviDor.Components.Parts.BarPart
     using Csla.Core;
     using Csla.Rules;
     using Csla.Rules.CommonRules;
-    using FenviDor.Core;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;

@@ -5,7 +5,6 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
     using Csla.Rules;
     using Csla.Rules.CommonRules;
     using Torvoto.Core;
-    using FenviDor.Core;
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
     using FenviDor.Hmi.Project;

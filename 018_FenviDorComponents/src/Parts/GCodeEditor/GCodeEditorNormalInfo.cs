@@ -8,7 +8,6 @@ using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Commons.Collections;
-using FenviDor.Core;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Properties;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using FenviDor.Core.Models;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Assistants;

@@ -7,8 +7,6 @@ using Csla.Core;
 using Csla.Rules;
 using Torvoto.Annotations;
 using Torvoto.Core.Entity.Part.Hmi.Components.Parts.SingleSelectorPart;
-using FenviDor.Core;
-using FenviDor.Core.EntityExtension;
 using FenviDor.Hmi.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Window;

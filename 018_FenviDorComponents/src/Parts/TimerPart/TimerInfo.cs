@@ -12,7 +12,6 @@ using ICSharpCode.Core;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.Components.Parts.Colors;
-using FenviDor.Core.Models.Components.Parts.Colors;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Commons;
 using FenviDor.Hmi.Components.Parts.TimerPart;

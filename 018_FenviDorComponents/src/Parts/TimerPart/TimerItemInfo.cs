@@ -9,8 +9,6 @@ using ICSharpCode.Core;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons.Windows;
 using Torvoto.Obdetor.Commons.Windows.Converters;
-using FenviDor.Core;
-using FenviDor.Core.Views;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Locating;
 using FenviDor.Macro;

@@ -13,7 +13,6 @@ using Torvoto.Commons.Utility;
 using Torvoto.Infrastructure;
 using FenviDor.Character;
 using FenviDor.Character.I18n;
-using FenviDor.Dtos.HmiProject;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;

@@ -13,7 +13,6 @@ using Torvoto.Core.Infrastructure;
 using Torvoto.Core.Log;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Parts.PageBrowser;
-using FenviDor.Core.Infrastructure;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;

@@ -1,6 +1,5 @@
 using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Components.Parts.DataTransmissionPart.DataSource;
-using FenviDor.Core.Winform.Toolbox;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
 using FenviDor.Hmi.Components.Parts.PartInteraction;

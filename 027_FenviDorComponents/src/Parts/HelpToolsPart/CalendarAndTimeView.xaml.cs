@@ -12,7 +12,6 @@ using FenviDor.Components.DataSource;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.MeterPart;
-using FenviDor.Core;
 using FenviDor.Hmi.Components.Parts.HelpToolsPart;
 using FenviDor.View;
 using ICSharpCode.Core;

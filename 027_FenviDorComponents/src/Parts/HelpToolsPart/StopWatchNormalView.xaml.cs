@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FenviDor.Core;
 using FenviDor.View;
 using ICSharpCode.Core;
 

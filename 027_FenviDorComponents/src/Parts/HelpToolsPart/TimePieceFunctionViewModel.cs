@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FenviDor.Components.DataSource;
 using FenviDor.View;
-using FenviDor.Core;
 using FenviDor.HMI.Controls;
 using ICSharpCode.Core;
 namespace FenviDor.Components.Parts.HelpToolsPart

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Text;
 using FenviDor.View;
-using FenviDor.Core;
 using System.Linq.Expressions;
 using ICSharpCode.Core;
 

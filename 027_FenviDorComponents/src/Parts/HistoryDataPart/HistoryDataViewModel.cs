@@ -6,7 +6,6 @@ using System.Windows.Media;
 using ICSharpCode.Core;
 using FenviDor.Components;
 using FenviDor.Components.Parts;
-using FenviDor.Core;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using FenviDor.Locating;

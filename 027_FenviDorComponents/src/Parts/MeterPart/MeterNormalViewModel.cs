@@ -1,6 +1,5 @@
 using Csla.Core;
 using FenviDor.Components.Parts.MeterPart.DataSource;
-using FenviDor.Core;
 using FenviDor.Dictionary;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.MeterPart;

@@ -8,7 +8,6 @@ using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
-using FenviDor.Core;
 using FenviDor.DAL;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.HMI;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using FenviDor.Asynchronous;
-using FenviDor.Core.Extensions;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word;
 using FenviDor.Locating;

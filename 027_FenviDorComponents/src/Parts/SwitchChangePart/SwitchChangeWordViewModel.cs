@@ -17,7 +17,6 @@ namespace FenviDor.Components.Parts.SwitchChangePart
     using Torvoto.Presentation.Services;
     using FenviDor.Components.DataSource;
     using FenviDor.Components.Parts.SwitchPart;
-    using FenviDor.Core;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Components.Parts.SwitchChangePart;
     using FenviDor.Hmi.Components.Parts.SwitchPart;

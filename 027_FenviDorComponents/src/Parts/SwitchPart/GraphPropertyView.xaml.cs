@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using FenviDor.Dtos.Common.GraphicObjects;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Locating;
 using GraphLibrary.Brush;

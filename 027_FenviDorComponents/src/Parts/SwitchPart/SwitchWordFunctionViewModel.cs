@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Core;
 using FenviDor.Hmi.Devices;
-using FenviDor.Dtos.HMI;
 using ICSharpCode.Core;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using System.ComponentModel;
@@ -15,7 +14,6 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.DataManagement.MemoryTags;
 using FenviDor.Hmi.Components.Core.Referenced;
-using FenviDor.Dtos.HMI.Core;
 using FenviDor.Hmi.Components.Parts.Linked;
 using FenviDor.Hmi.DataManagement;
 using FenviDor.View;

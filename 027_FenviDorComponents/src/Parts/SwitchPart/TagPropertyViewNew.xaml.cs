@@ -10,7 +10,6 @@ using Torvoto.Obdetor.Commons.Services;
 using FenviDor.Commands;
 using FenviDor.Commands.Context;
 using FenviDor.Components.DataSource;
-using FenviDor.Dtos.Common.GraphicObjects;
 using FenviDor.Hmi;
 using FenviDor.HMI;
 using FenviDor.HMI.Controls;

@@ -8,9 +8,7 @@ using FenviDor.View.MVC2;
 using FenviDor.WizardsCommon.Services;
 using System.Windows;
 using FenviDor.Components.Parts.DataSamplePart;
-using FenviDor.Core;
 using System.Linq;
-using FenviDor.Core.Tags;
 using FenviDor.Hmi.Models.Components.Parts.DataSamplePart;
 
 namespace FenviDor.Components.Parts.TouchSourcePart

@@ -11,8 +11,6 @@ using Torvoto.Services;
 using Torvoto.Services.Messaging;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.HistoryDataPart;
-using FenviDor.Core;
-using FenviDor.Core.AddressLabel.Rules;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Components.Parts.SamplingChannel.Message;

@@ -1,6 +1,5 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Dtos.Serializing;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;

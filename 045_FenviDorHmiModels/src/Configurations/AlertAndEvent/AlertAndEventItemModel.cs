@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Components.Text;
-using FenviDor.Dtos.Common;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Common;

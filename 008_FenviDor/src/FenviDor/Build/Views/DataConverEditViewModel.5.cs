@@ -11,7 +11,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.Hmi;
 using FenviDor.Build.DataConverEdit;
 using FenviDor.Project;
-using FenviDor.Core.AppContext;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Core.Extensions;
 

@@ -3,7 +3,6 @@ namespace FenviDor.Build.Views {
 
     using Caliburn.Micro;
     using Torvoto.Core;
-    using FenviDor.Core.Base;
     using FenviDor.HMI.Formula;
     using Torvoto.Presentation.Services;
     using Microsoft.Win32;

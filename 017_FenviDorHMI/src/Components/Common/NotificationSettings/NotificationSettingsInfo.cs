@@ -11,7 +11,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Devices;
-using FenviDor.Dtos.HMI.Macros;
 using FenviDor.Hmi.Address;
 
 using FenviDor.Hmi.Device;

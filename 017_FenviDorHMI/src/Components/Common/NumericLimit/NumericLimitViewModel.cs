@@ -40,7 +40,6 @@ using FenviDor.Hmi.Formula.Library;
 using FenviDor.Hmi.Language;
 using FenviDor.Hmi.Models.HMI.Format;
 using HmiDevice = FenviDor.Hmi.Device.HmiDevice;
-using FenviDor.Dtos.HMI;
 using FenviDor.Hmi.Device;
 
 using Csla;

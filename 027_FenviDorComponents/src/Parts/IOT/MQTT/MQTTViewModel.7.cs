@@ -33,7 +33,6 @@ using FenviDor.Components.Parts.Ethernet.Library.Model;
 using FenviDor.Components.Parts.IOT.MQTT;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
 using FenviDor.ConstValue;
-using FenviDor.Dtos.IotMqtt.MetadataDto;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.IotMqtt.MetadataDto;
 using FenviDor.Services.IotMqtt;

@@ -46,7 +46,6 @@ using System.Linq;
 using FenviDor.Models;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using FenviDor.Core;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;

@@ -3,7 +3,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Components;
 using FenviDor.Components.Parts;
-using FenviDor.Dtos.Parts;
 using FenviDor.GraphicsDesigner;
 using FenviDor.Hmi.Components.Parts.AssociateVariant;
 using FenviDor.Hmi.Components.Parts.ControlSetting;

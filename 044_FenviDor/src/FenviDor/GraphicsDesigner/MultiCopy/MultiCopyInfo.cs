@@ -12,7 +12,6 @@ using Csla.Security;
 using ICSharpCode.Core;
 using Torvoto.Annotations;
 using FenviDor.DAL;
-using FenviDor.Dtos.v2;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Models.v2;
 using FenviDor.Model;

@@ -6,7 +6,6 @@ using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
 using ICSharpCode.WpfDesign.Designer.Services;
 using Torvoto.Annotations;
-using FenviDor.Core;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.Model;

@@ -3,7 +3,6 @@ using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.CanvasComponentPart;
-using FenviDor.Core.Extend;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;

@@ -1,4 +1,3 @@
-using FenviDor.Dtos.Models;
 using System.Collections.Generic;
 using Torvoto.Obdetor.Commons.Models.Hmi;
 using Newtonsoft.Json;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Caliburn.Micro;
 using System;
 using System.Xml.Linq;
-using FenviDor.Dtos.Project;
 using FenviDor.GraphicsDesigner.Presentation.Utilitys;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Library;

@@ -15,7 +15,6 @@ namespace FenviDor.Build.Views.CloudDownLoad
     using FenviDor.Build.Common.Models.Downloads;
     using FenviDor.Common.Interfaces;
     using FenviDor.Common.Models;
-    using FenviDor.Dtos.File;
     using FenviDor.Hmi.Http;
     using FenviDor.Hmi.HttpClientManager;
     using FenviDor.Services;

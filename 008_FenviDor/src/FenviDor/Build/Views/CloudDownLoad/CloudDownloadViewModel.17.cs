@@ -2,8 +2,6 @@ using Caliburn.Micro;
 using Torvoto.Annotations;
 using FenviDor.Build.Common.CloudCheckFile;
 using FenviDor.Build.Common.PackCodesoft;
-using FenviDor.Core.toolbox;
-using FenviDor.Core.ToolBoxDataModel;
 using FenviDor.Hmi;
 using FenviDor.Hmi.HttpClientManager;
 using FenviDor.Hmi.Models;

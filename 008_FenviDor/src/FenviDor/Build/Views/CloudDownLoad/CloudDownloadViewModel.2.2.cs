@@ -6,7 +6,6 @@ using Torvoto.Core;
 using FenviDor.Build.Common;
 using FenviDor.Build.Properties;
 using FenviDor.Build.Views.CloudDownLoad;
-using FenviDor.Core.Extensions;
 using Caliburn.Micro;
 using FenviDor.Models.Json;
 

@@ -5,7 +5,6 @@ using Torvoto.Core.Presentation;
 using Torvoto.FryderykD.OptionalModel;
 using FenviDor.Build.Models;
 using FenviDor.Build.Services;
-using FenviDor.Core;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.LibraryModel;
 using FenviDor.Project;

@@ -16,7 +16,6 @@ using FenviDor.Build.Common.ViewModels.CloudDownloadVersion;
 using FenviDor.Build.Views.CloudDownLoad.HttpBackgroundServices;
 using FenviDor.BusinessLogic.Rule.Cloud;
 using FenviDor.Common;
-using FenviDor.Dtos.Build;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.FHmiDeviceMock;

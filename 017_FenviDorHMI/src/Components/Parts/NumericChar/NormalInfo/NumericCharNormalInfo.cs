@@ -3,7 +3,6 @@ using Torvoto.Core;
 using Torvoto.Core.Extensions;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Parts.NumericCharPart;
-using FenviDor.Core.Common;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common.NumericLimit;
 using FenviDor.Hmi.Components.Parts.NumericChar.NormalData;

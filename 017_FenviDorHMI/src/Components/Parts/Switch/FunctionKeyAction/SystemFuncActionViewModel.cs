@@ -1,6 +1,5 @@
 using Csla;
 using FenviDor.Components.Parts.SwitchPart;
-using FenviDor.Core;
 using FenviDor.Hmi.Components.Messages;
 using FenviDor.Models;
 using FenviDor.Service;

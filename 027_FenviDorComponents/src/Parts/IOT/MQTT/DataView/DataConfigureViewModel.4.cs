@@ -14,7 +14,6 @@ using FenviDor.Components.Common.Views;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
 using FenviDor.DAL;
-using FenviDor.Dtos.Parts.IOTs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Common;

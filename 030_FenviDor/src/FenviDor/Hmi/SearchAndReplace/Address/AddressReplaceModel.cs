@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using Csla;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Dtos.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.HMI.Device.Library.DataPortalService.DataPort;
 using FenviDor.Models.HMI.Address;

@@ -6,7 +6,6 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
 
     using Torvoto.Core;
     using FenviDor.Components.Graphicses;
-    using FenviDor.Core;
     using FenviDor.GraphicsDesign.GraphicsClipboard.Addition;
     using FenviDor.Hmi.Configurations.Language;
     using FenviDor.Hmi.Device;

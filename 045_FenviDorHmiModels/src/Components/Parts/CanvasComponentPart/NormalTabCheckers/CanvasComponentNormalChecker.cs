@@ -1,7 +1,6 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.CanvasComponentPart;
-using FenviDor.Core;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.CanvasComponentPart;
 using FenviDor.Hmi.Models.Address;
