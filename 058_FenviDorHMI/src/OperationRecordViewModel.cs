@@ -35,7 +35,6 @@ using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
 using FenviDor.HMIWizard.Library;
-using FenviDor.Asynchronous.Tasks;
 namespace FenviDor.HMI
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using Torvoto.Presentation.Interop.Win32;
 using FenviDor.Options;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.Internal;
 using FenviDor.View;
 
 namespace FenviDor.View

@@ -11,7 +11,6 @@ using Torvoto.Presentation;
 using Torvoto.Annotations;
 using FenviDor.Options;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.Internal;
 using WindowManager = Caliburn.Micro.WindowManager;
 
 namespace FenviDor.View

@@ -4,7 +4,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 
     using FenviDor.Hmi.Models.Components.Text;
 
-    public static class DashStyleTypeExtension
+    public static partial class DashStyleTypeExtension
     {
         /// <summary>
         /// 获取<see cref="DashStyleType"/>的数值。

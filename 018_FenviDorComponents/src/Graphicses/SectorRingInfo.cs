@@ -25,7 +25,6 @@ namespace FenviDor.Components.Graphicses
     using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
     using FenviDor.Hmi.Components.Graphicses.SectorRing;
     using FenviDor.ViewModels;
-    using FenviDor.Validation.ComponentChecks;
 
     /// <summary>
     /// 扇环

@@ -27,7 +27,6 @@ using FenviDor.Models.HMI;
 using FenviDor.Parser;
 using FenviDor.Reference;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.TextTemplating;
 using FenviDor.Spreadsheet.Common;
 using FenviDor.Storages;
 using Reversible;

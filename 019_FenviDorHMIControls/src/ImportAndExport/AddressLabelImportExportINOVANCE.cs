@@ -25,8 +25,6 @@ using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Resources.Icons;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.Commands;
-using FenviDor.Services.Fs.Projects.Services;
 using Microsoft.Win32;
 
 namespace FenviDor.HMI.Controls.ImportAndExport

@@ -17,7 +17,6 @@ using FenviDor.Integration;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.Commands;
 using FenviDor.HMIConfiguration;
 using FenviDor.HMIConfiguration.Library.Models;
 using FenviDor.HMIConfiguration.Library.Services;

@@ -4,6 +4,7 @@ using System.Windows;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
+using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 
 namespace FenviDor.GraphicAdapters
 {
@@ -73,7 +74,7 @@ namespace FenviDor.GraphicAdapters
             // Rotation is set before the call so that the destination rectangle includes the
             // rotation.
             p.UseRotate();
-            return NativeMethods.FGLGetDstRect(this.GetBounds(), p);
+            return GetDstRect.FGLGetDstRect(this.GetBounds(), p);
         }
     }
 }

@@ -5,7 +5,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
  
 
-namespace FenviDor.GraphicsDesign
+namespace FenviDor.GraphicAdapters
 {
     /// <summary>
     /// 图形扩展。

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows;
 using Torvoto.Annotations;
 
-namespace FenviDor.GraphicsDesign
+namespace FenviDor.GraphicAdapters
 {
     /// <summary>
     /// Bounds helpers for the designer's graphic tree.

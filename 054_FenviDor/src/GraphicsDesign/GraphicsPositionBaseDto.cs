@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.GraphicsDesign
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 
-namespace FenviDor.GraphicsDesign
+namespace FenviDor.GraphicAdapters
 {
     /// <summary>
     /// Placed graphic with its own rotation and position, nested in a tree through Children.

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using System.Windows;
 using FenviDor.GraphicAdapters;
 using FenviDor.GraphicsDesign;
+using IGraphic = FenviDor.GraphicAdapters.IGraphic;
 
 namespace FenviDor.HMI
 {

@@ -3,6 +3,7 @@ using System;
 using FenviDor.Hmi.Address;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

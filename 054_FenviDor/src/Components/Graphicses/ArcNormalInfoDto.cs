@@ -2,6 +2,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -1,6 +1,7 @@
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
 using System.Runtime.Serialization;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

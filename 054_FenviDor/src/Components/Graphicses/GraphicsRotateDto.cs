@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesign;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
 using FenviDor.Models.HMI;
 using Newtonsoft.Json;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

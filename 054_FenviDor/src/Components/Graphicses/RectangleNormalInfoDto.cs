@@ -1,6 +1,7 @@
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
 using Newtonsoft.Json;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

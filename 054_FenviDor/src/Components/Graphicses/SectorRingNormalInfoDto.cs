@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

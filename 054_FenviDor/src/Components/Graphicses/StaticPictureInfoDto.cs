@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.Components.Common;
 using FenviDor.GraphicsDesign;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using FenviDor.GraphicsDesign;
 using FenviDor.Models.HMI;
+using FenviDor.GraphicAdapters;
 
 namespace FenviDor.Components.Graphicses
 {

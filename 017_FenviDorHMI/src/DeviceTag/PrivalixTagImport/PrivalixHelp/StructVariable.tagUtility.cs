@@ -5,7 +5,6 @@ using FenviDor.HMIConfiguration.Library.DeviceTimeSlice;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Fs.Properties;
 using FenviDor.Services.HMI;
 using FenviDor.Essentials.Forms.HMObraFener.Controls.Binding;
 using Microsoft.VisualBasic;

@@ -15,8 +15,6 @@ using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using FenviDor.Reference;
 using FenviDor.Validation;
-using FenviDor.Validation.Rules;
-using FenviDor.Validation.Utils;
 using Newtonsoft.Json;
 
 #pragma warning disable 1591

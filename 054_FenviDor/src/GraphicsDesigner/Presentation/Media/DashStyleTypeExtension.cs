@@ -5,7 +5,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     /// <summary>
     /// 虚线样式 扩展方法类
     /// </summary>
-    public static class DashStyleTypeExtension
+    public static partial class DashStyleTypeExtension
     {
         /// <summary>
         /// Maps the five dash styles one to one. An unlisted value throws InvalidCastException
