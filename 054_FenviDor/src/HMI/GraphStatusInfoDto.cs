@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Windows;
 using FenviDor.GraphicAdapters;
 using FenviDor.GraphicsDesign;
-using IGraphic = FenviDor.GraphicAdapters.IGraphic;
 
 namespace FenviDor.HMI
 {
