@@ -21,7 +21,7 @@ namespace FenviDor.HMI
     /// 绑定的地址信息
     /// </summary>
     public class DataSampleChannelSettingInfo : XmlModelBase<DataSampleChannelSettingInfo>,
-        IDataSampleChannelSettingModel
+        ILocationDescriptor, IDataSampleChannelSettingModel
     {
         public static readonly PropertyInfo<int> EachPipeNumProperty =
             RegisterProperty<int>(p => p.EachPipeNum);

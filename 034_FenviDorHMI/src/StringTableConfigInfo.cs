@@ -17,7 +17,7 @@ namespace FenviDor.HMI
     /// Root of a string table file: a name and its list of multilingual entries.
     /// </summary>
     [Serializable]
-    public class StringTableConfigInfo : XmlFileModelBase<StringTableConfigInfo>, ILocationDescriptor, INotifyPropertyChanged
+    public class StringTableConfigInfo : XmlModelBase<StringTableConfigInfo>, ILocationDescriptor, INotifyPropertyChanged
     {
         public static readonly PropertyInfo<String> TableNameProperty = RegisterProperty<String>(c => c.TableName);
         public String TableName

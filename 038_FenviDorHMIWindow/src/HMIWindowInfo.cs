@@ -22,6 +22,8 @@ namespace FenviDor.HMI.Window
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Device;
+    using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
+    using FenviDor.Hmi.Components.Parts.TimerPart;
     using FenviDor.Hmi.Models.Components.Graphicses.GraphicsVisibilityConditionSetting;
     using FenviDor.Hmi.Models.Window;
     using FenviDor.Hmi.Project;
@@ -2237,6 +2239,14 @@ namespace FenviDor.HMI.Window
             get
             {
                 return WindowBackground;
+            }
+        }
+
+        Torvoto.FileName IWindowSettings.ConfigFileName
+        {
+            get
+            {
+                return ConfigFileName;
             }
         }
 

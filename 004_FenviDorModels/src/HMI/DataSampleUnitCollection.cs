@@ -1,6 +1,7 @@
 using Csla;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi;
+using FenviDor.Hmi.Configurations;
 
 namespace FenviDor.Models.HMI
 {

@@ -7,6 +7,7 @@ using System.Reflection;
 using ICSharpCode.Core;
 
 using FenviDor.Hmi;
+using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.ModeBox;
 using FenviDor.Model;

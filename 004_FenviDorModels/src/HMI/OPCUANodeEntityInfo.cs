@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.ObjectModel;
+using Torvoto.Controls.TreeList;
 
 namespace FenviDor.Models.HMI
 {

@@ -6,6 +6,7 @@ using System.Data;
 using System.Collections;
 using System.Linq;
 using Csla.Core;
+using Torvoto.Controls.TreeList;
 using FenviDor.DAL;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Components;

@@ -9,6 +9,7 @@ using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
+using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.PLCControl;
 using FenviDor.Model;

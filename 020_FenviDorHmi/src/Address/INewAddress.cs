@@ -40,5 +40,10 @@ namespace FenviDor.Hmi.Address
         int WordOffset { get; }
 
         bool UseTagByteReference { get; }
+
+        /// <summary>
+        /// The address that holds the index, when UseIndex is set.
+        /// </summary>
+        INewAddress IndexAddress { get; }
     }
 }

@@ -11,7 +11,7 @@ using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Services;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 using System.Configuration;
 
 namespace FenviDor.Hmi.Models.Address

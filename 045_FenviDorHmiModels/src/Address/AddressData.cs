@@ -18,7 +18,7 @@ using System.Linq;
 namespace FenviDor.Hmi.Models.Address
 {
     [Serializable]
-    public class AddressData : ReversableBusinessBase<AddressData>, INewAddress, IHandle<AddressLabelChildChangedMessage>
+    public class AddressData : ReversableBusinessBase<AddressData>, INewAddress, IHandle<FenviDor.Models.HMI.AddressLabelChildChangedMessage>
     {
         public static readonly PropertyInfo<bool> IsDataTypeVisibilityProperty =
             RegisterProperty<bool>(c => c.IsDataTypeVisibility);
@@ -571,7 +571,7 @@ namespace FenviDor.Hmi.Models.Address
         /// <summary>
         /// 数据类型型变化，次性地址长度可能会变化
         /// </summary>
-        public void Handle(AddressLabelChildChangedMessage message)
+        public void Handle(FenviDor.Models.HMI.AddressLabelChildChangedMessage message)
         {
             if(message != null)
             {

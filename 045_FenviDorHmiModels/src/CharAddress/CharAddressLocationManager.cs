@@ -3,6 +3,7 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Locating;
+using FenviDor.Hmi.Address;
 
 namespace FenviDor.Hmi.Models.CharAddress
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
@@ -92,6 +93,44 @@ namespace FenviDor.Hmi.Models.Components
             }
             // An empty group yields an empty list, never null.
             return result;
+        }
+
+        /// <summary>
+        /// A component member is found by the component frame that FindAddress appended for it; the shapes
+        /// share the group's location, so the replacement goes to the first shape that has addresses.
+        /// </summary>
+        public IAddress ReplaceAddress(LocatingContext locatingContext, AddressReplaceOptions options)
+        {
+            if (locatingContext == null)
+            {
+                throw new ArgumentNullException("locatingContext");
+            }
+
+            if (options == null)
+            {
+                throw new ArgumentNullException("options");
+            }
+
+            var componentFrame = locatingContext.CurrentFrame as ComponentLocationFrame;
+            if (componentFrame != null)
+            {
+                locatingContext.Dequeue();
+                var component = _model.Graphics.FirstOrDefault(t => t is IComponentModel && t.UniqueId == componentFrame.ComponentId);
+                if (component == null)
+                {
+                    throw new InvalidOperationException("Can not find the component, the component id is " + componentFrame.ComponentId);
+                }
+                return _factory.Create(component).ReplaceAddress(locatingContext, options);
+            }
+
+            var shape = _model.Graphics.Where(t => !(t is IComponentModel))
+                              .Select(t => _factory.Create(t))
+                              .FirstOrDefault(t => t.GetAddresses().Any());
+            if (shape == null)
+            {
+                throw new InvalidOperationException("The group has no address at this location.");
+            }
+            return shape.ReplaceAddress(locatingContext, options);
         }
     }
 }

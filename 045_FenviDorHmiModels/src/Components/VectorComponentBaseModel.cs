@@ -1,5 +1,6 @@
 using System;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components
 {

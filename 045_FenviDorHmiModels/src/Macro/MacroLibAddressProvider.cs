@@ -5,6 +5,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
+using FenviDor.Hmi.Models.Address;
 
 namespace FenviDor.Hmi.Models.Macro
 {

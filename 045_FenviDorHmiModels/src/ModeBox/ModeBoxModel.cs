@@ -1,6 +1,7 @@
 using System;
 
 using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.TriggerConditions;
 using FenviDor.Hmi.ModeBox;

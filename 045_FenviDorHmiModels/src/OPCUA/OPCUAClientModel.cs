@@ -27,7 +27,7 @@ namespace FenviDor.Hmi.Models.OPCUA
             get { return LoginCredentialInfo; }
         }
 
-        OPCUA.StringType FenviDor.Hmi.OPCUA.IOPCUAClientModel.StringType
+        FenviDor.Hmi.StringType FenviDor.Hmi.OPCUA.IOPCUAClientModel.StringType
         {
             get { return (OPCUA.StringType) StringType; }
         }

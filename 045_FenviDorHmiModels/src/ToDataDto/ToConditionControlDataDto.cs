@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
         /// A permission that no longer exists in the project is stored as null rather than as a
         /// dangling id.
         /// </summary>
-        private static void SyncUserPermissionControl(UserPermissionConditionDto userPermission, int selectedPermission, Configurations.IUserPermissionService userPermissionService)
+        private static void SyncUserPermissionControl(UserPermissionConditionDto userPermission, int selectedPermission, FenviDor.Hmi.Configurations.IUserPermissionService userPermissionService)
         {
             bool exist = userPermissionService.IsUserPermissionExists(selectedPermission);
             if (exist)
@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
         /// A level that no longer exists is stored as null, so no condition refers to a missing
         /// level.
         /// </summary>
-        private static void SyncUserLevelControl(UserLevelConditionDto userLevel,int minLevel,Configurations.IUserLevelService userLevelService)
+        private static void SyncUserLevelControl(UserLevelConditionDto userLevel,int minLevel,FenviDor.Hmi.Configurations.IUserLevelService userLevelService)
         {
 
             bool exist =userLevelService.IsUserLevelExists(minLevel);

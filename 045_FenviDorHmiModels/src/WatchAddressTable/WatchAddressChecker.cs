@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Models.WatchAddressTable
             _model = model;
         }
 
-        public void Check(Rule.IRuleContext ruleContext, Location parentLocation)
+        public void Check(FenviDor.Hmi.Rule.IRuleContext ruleContext, Location parentLocation)
         {
             if (ruleContext == null)
             {

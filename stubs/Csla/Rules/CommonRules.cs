@@ -1,5 +1,5 @@
 // Stand-in for Csla's ready-made rules (Csla.Rules.CommonRules) that the models add: Lambda, Dependency, Required,
-// MaxLength, and the CommonBusinessRule base of the models' own rules.
+// MaxLength, MinValue, MaxValue, and the CommonBusinessRule base of the models' own rules.
 using System;
 using System.Collections;
 using Csla.Core;
@@ -76,6 +76,44 @@ namespace Csla.Rules.CommonRules
             context.InputPropertyValues.TryGetValue(PrimaryProperty, out var value);
             var length = value is string s ? s.Length : value is ICollection c ? c.Count : 0;
             if (length > Max)
+                context.Results.Add(new RuleResult(RuleName, PrimaryProperty, string.Format(GetMessage(), Max), Severity));
+        }
+    }
+
+    /// <summary>The value may not be less than Min.</summary>
+    public class MinValue<T> : CommonBusinessRule where T : IComparable
+    {
+        public MinValue(IPropertyInfo primaryProperty, T min, Func<string> messageDelegate) : base(primaryProperty)
+        {
+            Min = min;
+            MessageDelegate = messageDelegate;
+        }
+
+        public T Min { get; }
+
+        protected override void Execute(RuleContext context)
+        {
+            context.InputPropertyValues.TryGetValue(PrimaryProperty, out var value);
+            if (value is T v && v.CompareTo(Min) < 0)
+                context.Results.Add(new RuleResult(RuleName, PrimaryProperty, string.Format(GetMessage(), Min), Severity));
+        }
+    }
+
+    /// <summary>The value may not be greater than Max.</summary>
+    public class MaxValue<T> : CommonBusinessRule where T : IComparable
+    {
+        public MaxValue(IPropertyInfo primaryProperty, T max, Func<string> messageDelegate) : base(primaryProperty)
+        {
+            Max = max;
+            MessageDelegate = messageDelegate;
+        }
+
+        public T Max { get; }
+
+        protected override void Execute(RuleContext context)
+        {
+            context.InputPropertyValues.TryGetValue(PrimaryProperty, out var value);
+            if (value is T v && v.CompareTo(Max) > 0)
                 context.Results.Add(new RuleResult(RuleName, PrimaryProperty, string.Format(GetMessage(), Max), Severity));
         }
     }

@@ -8,6 +8,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Models.HMI;
 using FenviDor.Services;
 using Torvoto.Presentation;
+using TFont = FenviDor.Build.Common.Structs.TFont;
 
 namespace FenviDor.Hmi.Models.Components.Text
 {

@@ -13,6 +13,7 @@ using FenviDor.Hmi.Models.CharAddress;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
+using FenviDor.Hmi.Address;
 
 namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 {

@@ -4,6 +4,7 @@ using System.Linq;
 
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
+using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Configurations.PLCControl;
 using FenviDor.Hmi.Device;

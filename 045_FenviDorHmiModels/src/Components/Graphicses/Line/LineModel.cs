@@ -7,6 +7,9 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Models.Components.Graphicses.Lamp;
 using Torvoto.Annotations;
+using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
+using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
+using FenviDor.Hmi.Components.Graphicses.Lamp;
 
 namespace FenviDor.Hmi.Models.Components.Graphicses.Line
 {

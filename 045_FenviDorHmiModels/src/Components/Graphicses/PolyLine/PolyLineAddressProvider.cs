@@ -10,6 +10,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.PolyLine {
 	using Components.Graphicses.Lamp;
 	using Locating;
 	using System;
+	using FenviDor.Hmi.Address;
 
 	/// <summary>
 	/// Gathers, searches and replaces the device addresses used by a poly line's dynamic graph,

@@ -66,7 +66,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
         /// <summary>
         /// Gets the string id's specification type.
         /// </summary>
-        public Common.VariableType StringIdType => this._staticTextNormalModel.StringIdType;
+        public FenviDor.Hmi.Components.Common.VariableType StringIdType => this._staticTextNormalModel.StringIdType;
 
         /// <summary>
         /// Gets StringId.

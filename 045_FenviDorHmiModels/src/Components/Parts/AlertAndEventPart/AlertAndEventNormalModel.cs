@@ -16,6 +16,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
   
   using FenviDor.Hmi.Models.Components.Common.BrowserMode;
   using FenviDor.Components.Common.BrowseMode;
+  using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 
   
 

@@ -10,13 +10,14 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.CanvasComponentPart.NormalTabCheckers;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Models.HMI;
-using ICommonComponentInfo = FenviDor.Components.Parts.DisplaySettingsWithCondition.ICommonComponentInfo;
 using FenviDor.Hmi.Components.Parts.CanvasComponentPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 
 namespace FenviDor.Hmi.Models.Components.Parts.CanvasComponentPart
 {

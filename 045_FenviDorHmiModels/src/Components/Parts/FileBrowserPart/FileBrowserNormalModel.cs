@@ -9,6 +9,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Models.HMI;
+using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 
 namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 
 namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
 {

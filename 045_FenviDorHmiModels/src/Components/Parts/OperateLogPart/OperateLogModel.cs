@@ -12,7 +12,7 @@ using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Query;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
-using GraphicType = FenviDor.Hmi.Components.GraphicType;
+using GraphicType = FenviDor.Hmi.GraphicType;
 
 namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart
 {

@@ -26,5 +26,26 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
             // exists.
             _model = model ?? throw new ArgumentNullException("model");
         }
+
+        /// <summary>
+        /// The tab holds no address or text of its own: a location that ends at the tab resolves to its
+        /// settings, any deeper frame does not resolve.
+        /// </summary>
+        protected override bool GetDataCore([NotNull] LocatingContext locatingContext, Action<object> getData = null)
+        {
+            if (locatingContext == null)
+            {
+                throw new ArgumentNullException("locatingContext");
+            }
+            if (locatingContext.HasFrame)
+            {
+                return false;
+            }
+            if (getData != null)
+            {
+                getData(_model);
+            }
+            return true;
+        }
     }
 }

@@ -90,12 +90,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
 
         public string Text { get; set; }
 
-        public Font.IWritableFont Font { get; set; }
+        public FenviDor.Hmi.Font.IWritableFont Font { get; set; }
 
         public int LanguageId { get; set; }
 
         string IReadonlyTextModelItem.Text { get { return Text; } }
-        Font.IReadonlyFont IReadonlyTextModelItem.Font { get { return Font; } }
+        FenviDor.Hmi.Font.IReadonlyFont IReadonlyTextModelItem.Font { get { return Font; } }
 
         public HorizontalAlignment HorizontalAlignment { get; set; }
 

@@ -8,7 +8,6 @@ using FenviDor.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Locating;
-using ILocationManager = FenviDor.Hmi.Locating.ILocationManager;
 using LocatingContext = FenviDor.Hmi.Locating.LocatingContext;
 
 namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart

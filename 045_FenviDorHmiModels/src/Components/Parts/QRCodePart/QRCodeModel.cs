@@ -12,6 +12,7 @@ using FenviDor.Components.Parts.QRCodePart;
 using System.Windows;
 using Newtonsoft.Json;
 using FenviDor.Hmi.Models.Components.Parts.QRCodePart;
+using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 
 namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
 {

@@ -28,7 +28,7 @@ using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Model;
-using ComponentBaseModel = FenviDor.Hmi.Components.ComponentBaseModel;
+using ComponentBaseModel = FenviDor.Hmi.Models.Components.ComponentBaseModel;
 
 namespace FenviDor.Hmi.Models.Components.Parts.RecipePart
 {

@@ -7,6 +7,7 @@ using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using FenviDor.Hmi.Locating;
+using FenviDor.Hmi.Models.Address;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SamplingChannel
 {

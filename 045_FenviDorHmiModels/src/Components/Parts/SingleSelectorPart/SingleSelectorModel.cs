@@ -25,6 +25,7 @@ using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Models;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart
 {

@@ -13,6 +13,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Services;
     using FenviDor.Models.HMI;
+    using FenviDor.Hmi.Configurations.DataSample;
 
     /// <summary>
     /// Converts a trend chart's per-channel settings into the sampling-channel form, reading

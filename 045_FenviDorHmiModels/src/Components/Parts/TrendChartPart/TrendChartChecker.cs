@@ -11,6 +11,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
     using FenviDor.Hmi.Rule;
     using Locating;
     using Rule;
+    using FenviDor.Locating;
 
     /// <summary>
     /// Checks every section of a trend chart, each under its own location so a reported rule

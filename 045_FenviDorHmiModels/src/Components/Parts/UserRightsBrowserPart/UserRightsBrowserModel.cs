@@ -18,6 +18,8 @@ using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Window;
 using FenviDor.Rules;
 using FenviDor.Services.Fs;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.QueryProperty;
 
 namespace FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart
 {

@@ -18,6 +18,7 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Address;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Rule;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 
 namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart
 {

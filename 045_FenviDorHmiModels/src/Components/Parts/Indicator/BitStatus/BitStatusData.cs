@@ -9,6 +9,7 @@ using FenviDor.Hmi.Models.Components.Common.WordCondition;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Locating;
 using System;
+using FenviDor.Hmi.Models.Common;
 
 namespace FenviDor.Hmi.Models.Components.Parts.Indicator.BitStatus
 {

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting;
 using FenviDor.Models.HMI;
 using Torvoto.Annotations;
+using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
 
 namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
 {

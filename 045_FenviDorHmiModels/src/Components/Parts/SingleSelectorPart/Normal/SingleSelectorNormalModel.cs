@@ -12,6 +12,7 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Parts.SingleSelectorPart;
+using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
 {

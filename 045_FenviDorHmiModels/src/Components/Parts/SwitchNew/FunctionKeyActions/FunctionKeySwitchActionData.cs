@@ -8,6 +8,7 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchNew;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Common;
+using FenviDor.Hmi.Components.Parts.SwitchNew.FunctionKeyActions;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using ContinuousLinq.Reactive;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Services;
@@ -43,6 +44,28 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
         /// Default label text: black, TrueType, size 16, horizontal scaling 100. The font name is
         /// null when no project is open, because of the null-conditional lookup.
         /// </summary>
+        /// <summary>
+        /// Appends a text of the given language, with the project's default font, to the wrapped status.
+        /// </summary>
+        public ITagLanguageTextModel Add(IReadonlyLanguageConfigItem languageConfig)
+        {
+            return Insert(TagStatus.Items.Count, languageConfig);
+        }
+
+        /// <summary>
+        /// Inserts a text of the given language, with the project's default font, into the wrapped status.
+        /// </summary>
+        public ITagLanguageTextModel Insert(int index, IReadonlyLanguageConfigItem languageConfig)
+        {
+            if (languageConfig == null)
+            {
+                throw new ArgumentNullException(nameof(languageConfig));
+            }
+            var item = Default(languageConfig.Id);
+            TagStatus.Items.Insert(index, item);
+            return new TagLanguageTextInfoAdapter(item);
+        }
+
         private TagStatusLanguageData Default(int languageId)
         {
             var defaultLanguage= new TagStatusLanguageData()

@@ -6,6 +6,7 @@ using Csla;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
+using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.HMI;
 
