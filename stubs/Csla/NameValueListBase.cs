@@ -14,6 +14,9 @@ namespace Csla
         /// <summary>While true, adding, removing or replacing items throws.</summary>
         public bool IsReadOnly { get; protected set; } = true;
 
+        /// <summary>When true, items may be removed even while the list is read only.</summary>
+        public bool AllowRemove { get; set; }
+
         /// <summary>When false, the list raises no CollectionChanged/PropertyChanged (e.g. while it is filled).</summary>
         public bool RaiseListChangedEvents { get; set; } = true;
 
@@ -57,7 +60,8 @@ namespace Csla
 
         protected override void RemoveItem(int index)
         {
-            CheckWritable();
+            if (!AllowRemove)
+                CheckWritable();
             base.RemoveItem(index);
         }
 

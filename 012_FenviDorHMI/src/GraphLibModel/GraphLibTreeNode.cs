@@ -117,7 +117,7 @@ namespace FenviDor.HMI.GraphLibModel
         /// </summary>
         private List<GraphLibTreeNode> FetchSubGraphLib(string dirPath, GraphLibCategoryType categoryType)
         {
-            var languageService = Infrastructure.IoC.Resolve<IGraphLibraryLanguageService>();
+            var languageService = IoC.Resolve<IGraphLibraryLanguageService>();
             var list = new List<GraphLibTreeNode>();
             var dirInfo = new DirectoryInfo(dirPath);
             if (dirInfo.Exists)

@@ -11,6 +11,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.Dat
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.KeyFun;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun;
+using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.WindowFun;
 
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 {
