@@ -17,7 +17,6 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
-using AddressInfos;
 using AddressSettings;
 using AddressViews;
 using BuildContexts;

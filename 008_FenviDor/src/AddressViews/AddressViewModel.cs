@@ -11,7 +11,6 @@ namespace AddressViews
     using FenviDor.Hmi.FormulaLibrary;
     using System;
     using System.Runtime.CompilerServices;
-    using AddressInfos;
     using AddressSettings;
     using DeviceTags2;
     using VariableTags;

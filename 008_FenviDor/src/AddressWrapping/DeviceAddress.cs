@@ -10,7 +10,6 @@ namespace AddressWrapping
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.DeviceTag;
     using FenviDor.Hmi.FormulaLibrary;
-    using AddressInfos;
     using DeviceTags2;
     using VariableTags;
 

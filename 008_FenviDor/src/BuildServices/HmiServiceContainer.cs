@@ -224,7 +224,7 @@ namespace BuildServices
         {
             if (_itemRegistry == null)
             {
-                _itemRegistry = new ItemRegistries.ItemRegistry();
+                _itemRegistry = new FenviDor.Build.Services.ItemRegistry();
             }
 
             return (RegisterTables.IRegisterTable)_itemRegistry;
@@ -354,8 +354,8 @@ namespace BuildServices
         {
             if (_dataSampleManager == null)
             {
-                _dataSampleManager = IoC.Resolve<DataSampleManagement.DataSampleManager>();
-                ((DataSampleManagement.DataSampleManager)_dataSampleManager).LoadConfig((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
+                _dataSampleManager = IoC.Resolve<FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager>();
+                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).LoadConfig((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
             }
 
             return (DataSamples.IDataSampleService)_dataSampleManager;
@@ -515,14 +515,14 @@ namespace BuildServices
         /// 获取历史数据服务。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HistoryData.IHistoryDataService ProjectLoader()
+        public HistoryDataExport2.IHistoryDataService ProjectLoader()
         {
             if (_historyDataExporter == null)
             {
                 _historyDataExporter = IoC.Resolve<HistoryDataExport2.HistoryDataExporter>();
             }
 
-            return (HistoryData.IHistoryDataService)_historyDataExporter;
+            return (HistoryDataExport2.IHistoryDataService)_historyDataExporter;
         }
 
         #endregion
@@ -774,7 +774,7 @@ namespace BuildServices
             // This merges the current data sample configuration into the loaded one.
             if (_dataSampleManager != null)
             {
-                ((DataSampleManagement.DataSampleManager)_dataSampleManager).MergeDataSample((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
+                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).MergeDataSample((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
             }
 
             _extendedPropertyInfoService = null;

@@ -34,7 +34,7 @@ namespace EllipseStructures
 
         #region :
         #region : #region : BuildsWithOffset
-        public IEnumerable<Tuple<uint, StructBase>> BuildsWithOffset(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
         {
             // Runs only when the sequence is enumerated, so each enumeration builds a new ellipse
             // structure.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AddressInfos;
+using FenviDor.Hmi.Address;
 using BuildContexts;
 using Torvoto.Annotations;
 using Torvoto.Services;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using AddressCompiler;
-using AddressInfos;
 using BuildContexts;
 using BuildServices;
 using ConditionControls;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;
@@ -105,6 +106,17 @@ namespace GraphicBuilders
         public GraphicModelFactory()
         {
             _creators = new Dictionary<GraphicType, Func<IGraphicModel, ISwitchPartLayout>>();
+        }
+
+        /// <summary>
+        /// Builds the structs of each graphic in turn, through the layout builder the factory gives
+        /// for it.
+        /// </summary>
+        public static IEnumerable<Tuple<uint, StructBase>> FeatchStructs([NotNull]IEnumerable<IGraphicModel> graphics, Vector offset,
+            double scaleX, double scaleY, GraphStateModel extendedColor, IBuildContext buildContext, [NotNull]IGraphicElementBuilder factory)
+        {
+            var arguments = new BuildArguments { offset = offset, scaleX = scaleX, scaleY = scaleY, extendedColor = extendedColor, buildContext = buildContext };
+            return graphics.Select(factory.CreateElement).SelectMany(arguments.BuildEntries);
         }
 
         /// <summary>

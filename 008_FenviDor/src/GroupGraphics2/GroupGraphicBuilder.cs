@@ -27,7 +27,7 @@ namespace GroupGraphics2 {
             _factory = factory;
         }
 
-        public IEnumerable<Tuple<uint, StructBase>> Visit( Vector offset,
+        public IEnumerable<Tuple<uint, StructBase>> Build( Vector offset,
                                                            double rw,
                                                            double rh,
                                                            GraphStateModel extendedColor, IBuildContext buildContext) {

@@ -19,7 +19,6 @@ using FenviDor.Hmi.Models.Configurations.DataSample;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using BuildContexts;
-using HistoryData;
 using WindowMetadata;
 
 namespace HistoryDataExport2

@@ -5,7 +5,7 @@ namespace HmiWindowBuilding
     using System.Linq;
     using System.Windows;
     using BuildContexts;
-    using BuildFramework;
+    using LayoutBuild;
     using Torvoto.Annotations;
     using FenviDor.Build.Common;
     using FenviDor.Hmi.Models.Components;

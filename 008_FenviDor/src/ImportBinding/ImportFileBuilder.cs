@@ -5,7 +5,7 @@ using FenviDor.Hmi.Models.Components.Common.GuiImport;
 using FenviDor.Hmi.Models.Components.Common.GuiQuery;
 using FenviDor.Hmi.Models.Components.Kernel;
 using AddressCompiler;
-using AddressInfos;
+using FenviDor.Hmi.Address;
 using Bootstrap2;
 using BuildServices;
 using System;

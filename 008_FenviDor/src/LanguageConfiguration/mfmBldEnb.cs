@@ -23,7 +23,6 @@ namespace TextLibrary
     using FenviDor.Hmi.Components.Common;
     using FenviDor.Hmi.Rule;
     using FenviDor.Hmi.TextLibrary;
-    using FenviDor.Hmi.TputInfo;
     using FenviDor.Hmi.Models.Address;
     using BuildContexts;
 
@@ -62,15 +61,10 @@ namespace DeviceHosting
 {
     using System;
     using Torvoto.Annotations;
-    using Torvoto.Common;
-    using Torvoto.Resources;
-    using FenviDor.Common.Desktop.IntegrationService;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Device;
-    using FenviDor.Hmi.Interpretes;
     using FenviDor.Hmi.Models.Device;
     using FenviDor.Hmi.Rule;
-    using FenviDor.Library;
 
     interface IDeviceModelService : IReadonlyDeviceService
     {
@@ -151,6 +145,7 @@ namespace FenviDor.Build.Operations
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Torvoto;
     using Torvoto.Annotations;
     using FenviDor.Asynchronous;
 

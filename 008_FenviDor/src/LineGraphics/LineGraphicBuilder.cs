@@ -25,7 +25,7 @@ namespace LineGraphics {
         /// <summary>
         /// rw and rh are not used here, and only the offset is passed to the line builder.
         /// </summary>
-        public IEnumerable<Tuple<uint, StructBase>> Visit(Vector offset, double rw, double rh, GraphStateModel extendedColor, IBuildContext buildContext) {
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double rw, double rh, GraphStateModel extendedColor, IBuildContext buildContext) {
             // The iterator defers the build until enumeration, so each enumeration builds the
             // struct again.
             yield return new Tuple<uint, StructBase>(0x101, (StructBase)LineBuildHelpers.BuildLineStruct(_model, buildContext, offset, extendedColor));

@@ -29,7 +29,7 @@ namespace PolyLineBuilders
         /// Width and height are ignored here. Because this is an iterator, building is deferred
         /// until enumeration.
         /// </summary>
-        public IEnumerable<Tuple<uint, StructBase>> GetOutputStructs(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
         {
             // Always yields exactly one record, with record kind 257, distinct from the polygon's
             // 259.

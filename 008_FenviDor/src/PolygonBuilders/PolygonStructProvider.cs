@@ -29,7 +29,7 @@ namespace PolygonBuilders
         /// Width and height are not used; the shape is placed only by the offset. The iterator body
         /// runs lazily, so nothing is built until the sequence is enumerated.
         /// </summary>
-        public IEnumerable<Tuple<uint, StructBase>> GetOutputStructs(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double width, double height, GraphStateModel extendedColor, IBuildContext buildContext)
         {
             // Always yields exactly one record, with record kind 259.
             yield return new Tuple<uint, StructBase>(259u, (StructBase)PolygonBuildExtensions.ToCmpPolygon(_model, buildContext, offset, extendedColor));

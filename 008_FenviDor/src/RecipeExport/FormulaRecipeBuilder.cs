@@ -36,7 +36,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using AddressCompiler;
-using AddressInfos;
 using AlarmLimits;
 using BuildContexts;
 using Db2CsvExportSettings;

@@ -38,7 +38,7 @@ namespace RectangleDrawing
         /// Deferred iterator: the record is built only when the result is enumerated, so
         /// build-context errors surface then, not at the Visit call.
         /// </summary>
-        public IEnumerable<Tuple<uint, StructBase>> Visit(Vector offset, double scale, double fontSize, GraphStateModel extendedColor, BuildContexts.IBuildContext buildContext)
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double scale, double fontSize, GraphStateModel extendedColor, BuildContexts.IBuildContext buildContext)
         {
             // Type code 258 tags the record as a rectangle; the shape is placed at the given
             // offset with the given state colours.

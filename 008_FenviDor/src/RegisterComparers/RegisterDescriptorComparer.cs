@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AddressInfos;
+using FenviDor.Hmi.Address;
 
 namespace RegisterComparers
 {

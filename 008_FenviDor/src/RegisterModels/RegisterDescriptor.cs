@@ -1,5 +1,4 @@
 using System;
-using AddressInfos;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;

@@ -1,4 +1,4 @@
-using AddressInfos;
+using FenviDor.Hmi.Address;
 using AddressMapping;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;

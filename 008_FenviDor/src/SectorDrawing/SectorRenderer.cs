@@ -37,7 +37,7 @@ namespace SectorDrawing
         /// <summary>
         /// Lazily yields exactly one record, built on enumeration rather than at the call.
         /// </summary>
-        public IEnumerable<Tuple<uint, StructBase>> Visit(Vector offset, double scale, double fontSize, GraphStateModel extendedColor, BuildContexts.IBuildContext buildContext)
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset, double scale, double fontSize, GraphStateModel extendedColor, BuildContexts.IBuildContext buildContext)
         {
             // Type code 262 tags the record as a sector, distinct from the rectangle's 258.
             yield return new Tuple<uint, StructBase>(262u, (StructBase)PieGraphHelpers.BuildPieGraph(this.model, buildContext, offset, extendedColor));

@@ -26,7 +26,7 @@ namespace SectorRingExport {
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public IEnumerable<Tuple<uint, StructBase>> ToStruct( Vector offset, double scaleX, double scaleY, FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphStateModel extendedColor,
+        public IEnumerable<Tuple<uint, StructBase>> Build( Vector offset, double scaleX, double scaleY, FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphStateModel extendedColor,
                                                               IBuildContext buildContext ) {
             // scaleX and scaleY are not applied here; only offset and extendedColor reach the pie
             // builder.

@@ -28,7 +28,7 @@ namespace StaticPictureExport {
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public IEnumerable<Tuple<uint, StructBase>> ToStruct( Vector offset, double scaleX, double scaleY, FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphStateModel extendedColor,
+        public IEnumerable<Tuple<uint, StructBase>> Build( Vector offset, double scaleX, double scaleY, FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphStateModel extendedColor,
                                                               IBuildContext buildContext ) {
             // Because this method is an iterator, the check runs on first enumeration, not when
             // ToStruct is called.

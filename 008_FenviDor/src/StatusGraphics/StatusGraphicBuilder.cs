@@ -33,7 +33,7 @@ namespace StatusGraphics {
             _factory = factory;
         }
 
-        public IEnumerable<Tuple<uint, StructBase>> Visit(Vector offset,
+        public IEnumerable<Tuple<uint, StructBase>> Build(Vector offset,
                                                                     double rw,
                                                                     double rh,
                                                                     GraphStateModel extendedColor, IBuildContext buildContext) {

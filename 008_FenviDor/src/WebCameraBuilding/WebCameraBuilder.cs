@@ -4,7 +4,7 @@ namespace WebCameraBuilding
     using System.Collections.Generic;
     using System.Windows;
     using BuildContexts;
-    using BuildFramework;
+    using LayoutBuild;
     using Torvoto.Annotations;
     using FenviDor.Build.Common;
     using FenviDor.Hmi.Models.Components.Parts.WebCameraPart;

@@ -19,7 +19,7 @@ using AddressMapping;
 using BuildContexts;
 using BuildServices;
 using GraphicFactory;
-using HistoryData;
+using HistoryDataExport2;
 using WindowBuildHelpers;
 using WindowLookups;
 using WindowMetadata;

@@ -104,7 +104,7 @@ namespace App.Segments
             // The alarm segment is rebuilt only when the alert items changed; otherwise the stored
             // segment is reused, and rebuilt and stored again if none was saved. Storage is keyed
             // by whether a sub-CPU index is set, so main and sub-CPU builds keep separate copies.
-            if (ProjectChangeDetector.HasAlertChanges(((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEvent).AlertAndEventItems))
+            if (ProjectChangeDetector.HasAlertChanges(((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEventConfig).AlertAndEventItems))
             {
                 segTableEvt = _resolver.Resolve<AlertEventBuilder>().Build(buildContext);
                 WindowMetadataManager.GetInstance().SaveEvtSet(segTableEvt, buildContext.CurrentSubCPUIndex.HasValue);
@@ -121,7 +121,7 @@ namespace App.Segments
             segTable._evt = segTableEvt;
             // The alert item count is recorded on every build, including when the stored segment
             // is reused.
-            UsageInfoHelper.UpdateUsageInfoResCount(1, ((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEvent).AlertAndEventItems.Count);
+            UsageInfoHelper.UpdateUsageInfoResCount(1, ((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEventConfig).AlertAndEventItems.Count);
             PerfLog.EndPerfLog("EvtSegBuilder_5_4");
 
             buildContext.CurrentItemKind = BuildItemType.Plan;

@@ -7,7 +7,6 @@ namespace FenviDor.Build
     using System.Text;
 
     using AddressCompiler;
-    using AddressInfos;
     using AddressViews;
     using AddressWrapping;
     using BuildContexts;

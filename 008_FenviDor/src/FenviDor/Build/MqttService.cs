@@ -1,5 +1,4 @@
 using AddressCompiler;
-using AddressInfos;
 using AddressViews;
 using App.Devices.Ethernet;
 using BuildPipeline;

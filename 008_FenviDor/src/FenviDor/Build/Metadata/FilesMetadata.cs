@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Torvoto.Utilities;
+using Torvoto;
 
 namespace FenviDor.Build.Metadata
 {

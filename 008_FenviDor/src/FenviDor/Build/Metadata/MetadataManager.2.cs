@@ -7,7 +7,7 @@ using AddressMapping;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.DAL;
-using Torvoto.Utilities;
+using Torvoto;
 
 namespace FenviDor.Build.Metadata
 {

@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.DAL;
-using Torvoto.Utilities;
+using Torvoto;
 
 namespace FenviDor.Build.Metadata
 {

@@ -4,7 +4,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using System.Linq;
 using AddressCompiler;
-using AddressInfos;
+using FenviDor.Hmi.Address;
 using AddressMapping;
 using BuildContexts;
 using BuildServices;

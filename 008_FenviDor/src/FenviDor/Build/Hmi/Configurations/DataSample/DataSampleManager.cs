@@ -21,7 +21,7 @@ namespace FenviDor.Build.Hmi.Configurations.DataSample
     /// <summary>
     ///     主要用来建立辅助数据结构（如key,index之类）提高访问、判错性能的
     /// </summary>
-    internal class DataSampleManager : FreezableService, IDataSampleService, IReadonlyDataSampleService
+    internal class DataSampleManager : FreezableService, DataSamples.IDataSampleService, IReadonlyDataSampleService
     {
         #region 字段
 

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using FenviDor.Hmi.DeviceTag;
+
+namespace DeviceTags2
+{
+    /// <summary>
+    /// The device tag library as the build reads it.
+    /// </summary>
+    internal interface IDeviceTagService
+    {
+        IEnumerable<IDeviceTagData> GetDeviceTags();
+
+        bool IsTagDevice(int deviceId);
+
+        uint GetRegIdByTagName(string tagName, int deviceId);
+    }
+}
