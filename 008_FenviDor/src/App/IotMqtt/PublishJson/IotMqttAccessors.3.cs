@@ -14,16 +14,7 @@ namespace App.IotMqtt.PublishJson
 {
     internal partial class IotMqttAccessors
     {
-        /// <summary>
-        /// 需要发布的监视点
-        /// </summary>
-        private List<MonitorPointBuilderInfo> monitorPoints;
-        /// <summary>
-        /// 需要发布的变量
-        /// </summary>
-        private List<InternalVariableBuilderInfo> internalVariables;
 
-        private static object cachedValue;
 
         /// <summary>
         /// 读取CPU名称

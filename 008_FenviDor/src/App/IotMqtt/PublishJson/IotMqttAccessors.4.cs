@@ -11,8 +11,6 @@ namespace App.IotMqtt.PublishJson
 {
     internal partial class IotMqttAccessors
     {
-        private List<MonitorPointBuilderInfo> monitorPoints;
-        private List<InternalVariableBuilderInfo> internalVariables;
 
         /// <summary>
         /// 得到物联网的json配置

@@ -11,15 +11,7 @@ namespace App.IotMqtt.PublishJson
 
     internal partial class IotMqttAccessors
     {
-        /// <summary>
-        /// 监视点
-        /// </summary>
-        private List<MonitorPointBuilderInfo> monitorPoints;
 
-        /// <summary>
-        /// 内部变量
-        /// </summary>
-        private List<InternalVariableBuilderInfo> internalVariables;
 
         /// <summary>
         /// Sets the json value dto.

@@ -12,8 +12,6 @@ namespace App.IotMqtt.PublishJson
 {
     internal partial class IotMqttAccessors
     {
-        private List<MonitorPointBuilderInfo> monitorPoints;
-        private List<InternalVariableBuilderInfo> internalVariables;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string BuildModelJson(List<PublishModelData> arrydata, string arry)

@@ -5,7 +5,6 @@ namespace App.IotMqtt.PublishJson
     using Csla;
     using System.Windows;
     using FenviDor.Models;
-    using FenviDor.Library;
     using FenviDor.Hmi.Models;
 
     internal partial class IotMqttAccessors
@@ -14,8 +13,6 @@ namespace App.IotMqtt.PublishJson
         /// Typed as object, so any user state can be held here.
         /// </summary>
         private object userState;
-        private List<FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo> monitorPoints;
-        private List<FenviDor.Build.IotMqttBuilder.InternalVariableBuilderInfo> internalVariables;
         /// <summary>
         /// Static, so one value is shared by every IotMqttAccessors instance rather than held per
         /// accessor.
