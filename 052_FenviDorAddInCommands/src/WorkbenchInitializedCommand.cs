@@ -52,6 +52,9 @@ namespace FenviDor.AddIn.Commands
 
         static void RegisterServices(IUnityContainer unityContainer)
         {
+            var unityRegistry = new UnityRegistry(unityContainer);
+            unityRegistry.Register();
+            unityRegistry.RegisterOptions();
             // The message loop captures the dispatcher and synchronization context of the calling
             // thread, so Run has to execute on the UI thread.
             unityContainer.RegisterInstance(typeof(IMessageLoop), new DispatcherMessageLoop(Application.Current.Dispatcher, System.Threading.SynchronizationContext.Current));

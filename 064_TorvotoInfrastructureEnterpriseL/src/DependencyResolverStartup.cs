@@ -18,6 +18,11 @@ namespace Torvoto.Infrastructure.EnterpriseLibrary
             var container = new UnityContainer();
             IoC.Initialize(new UnityDependencyResolver(container));
 
+            // Caliburn's view models and window manager look their services up in the same container.
+            Caliburn.Micro.IoC.GetInstance = (service, key) => ((IUnityContainer)container).Resolve(service, key);
+            Caliburn.Micro.IoC.GetAllInstances = service => container.ResolveAll(service);
+            Caliburn.Micro.IoC.BuildUp = instance => container.BuildUp(instance.GetType(), instance);
+
             container.RegisterType<ILoggingService, TraceLoggingService>(new ContainerControlledLifetimeManager());
             container.RegisterType<IStringParser, ResourceStringParser>(new ContainerControlledLifetimeManager());
             container.RegisterType<IFileSystem, FileSystem>(new ContainerControlledLifetimeManager());

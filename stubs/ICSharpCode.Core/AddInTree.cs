@@ -11,6 +11,18 @@ namespace ICSharpCode.Core
     {
         static readonly Dictionary<string, AddInTreeNode> nodes = new Dictionary<string, AddInTreeNode>();
 
+        /// <summary>The add-ins whose manifests were read (AddIn.Load).</summary>
+        public static List<AddIn> AddIns { get; } = new List<AddIn>();
+
+        /// <summary>The makers of a manifest's items by element name; an item of another kind is an object of its class.</summary>
+        public static Dictionary<string, Func<Codon, object, object>> Doozers { get; } = new Dictionary<string, Func<Codon, object, object>>();
+
+        /// <summary>The paths that hold nodes.</summary>
+        public static IList<string> Paths
+        {
+            get { lock (nodes) return nodes.Keys.ToList(); }
+        }
+
         /// <summary>The node of the path, made when nothing is there yet.</summary>
         public static AddInTreeNode GetTreeNode(string path)
         {
@@ -58,7 +70,20 @@ namespace ICSharpCode.Core
             this.build = build;
         }
 
+        /// <summary>An item of an add-in's manifest: its element name, its attributes (id among them).</summary>
+        public Codon(AddIn addIn, string name, IDictionary<string, string> attributes)
+            : this(attributes.ContainsKey("id") ? attributes["id"] : null, attributes, null)
+        {
+            AddIn = addIn;
+            Name = name;
+        }
+
         public string Id { get; }
+
+        /// <summary>The element name of a manifest's item (Class, MenuItem, Pad, ...).</summary>
+        public string Name { get; }
+
+        public AddIn AddIn { get; }
 
         /// <summary>The attribute of the name; null when the item has none.</summary>
         public string this[string key]
@@ -72,7 +97,12 @@ namespace ICSharpCode.Core
 
         public object BuildItem(object caller)
         {
-            return build(caller);
+            if (build != null)
+                return build(caller);
+            Func<Codon, object, object> doozer;
+            if (Name != null && AddInTree.Doozers.TryGetValue(Name, out doozer))
+                return doozer(this, caller);
+            return AddIn.CreateObject(this["class"]);
         }
     }
 

@@ -50,6 +50,9 @@ namespace FenviDor.Hmi
             container.RegisterType<IWorkbenchInitializedTask, SystemPerformance.HmiAutoSystemOptimzieTask>(
                 "AutoSystemPerformace", new ContainerControlledLifetimeManager());
 
+            container.RegisterType<IWorkbenchInitializedTask, FenviDor.Main.ContinuousLinq.ContinuousLinqTask>(
+                "ContinuousLinqTask", new ContainerControlledLifetimeManager());
+
             // No lifetime manager, so every resolve creates a new view.
             container.RegisterType<RecoveringInformationView, RecoveringInformationView>("RecoveringInformationView");
 

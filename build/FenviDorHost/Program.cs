@@ -1,0 +1,86 @@
+// The host example: does the IDE host's part for the designer add-in and no more. It starts the designer's
+// services, loads the add-in's manifest, runs the add-in's start-up, opens the project of a folder (or has the
+// add-in create one) and runs one menu command of the manifest.
+//   FenviDorHost.exe <project folder> <menu command id, e.g. File/SaveProject or Build> [manifest]
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ICSharpCode.SharpDevelop;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+
+namespace FenviDorHost
+{
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: FenviDorHost <project folder> <menu command id> [manifest]");
+                return 2;
+            }
+            string folder = Path.GetFullPath(args[0]);
+            string manifest = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviDor.addin");
+
+            DependencyResolverStartup.Start();
+            AddInHost.StepFailed += (id, e) => Console.Error.WriteLine("start-up step " + id + " failed: " + Describe(e));
+            var addIn = AddInHost.Load(manifest);
+            var failed = AddInHost.Start();
+            Console.WriteLine("add-in " + addIn.Name + " started" + (failed.Count == 0 ? "" : ", without " + string.Join(", ", failed)));
+
+            try
+            {
+                var project = Directory.Exists(folder)
+                    ? AddInHost.ProjectExtensions.SelectMany(x => Directory.GetFiles(folder, "*" + x)).FirstOrDefault()
+                    : null;
+                if (project != null)
+                {
+                    AddInHost.OpenProject(project);
+                    Console.WriteLine("opened " + project);
+                }
+                else
+                {
+                    // A new project is made by the add-in's own command (its wizard asks where).
+                    Directory.CreateDirectory(folder);
+                    AddInHost.RunCommand("File/CreateProject");
+                    Console.WriteLine("created a project in " + folder);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("project of " + folder + " not opened: " + Describe(e));
+            }
+
+            try
+            {
+                if (!AddInHost.RunCommand(args[1]))
+                {
+                    Console.Error.WriteLine(args[1] + " can't run now");
+                    return 1;
+                }
+                Console.WriteLine("ran " + args[1]);
+                return 0;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(args[1] + " failed: " + Describe(e));
+                return 1;
+            }
+        }
+
+        /// <summary>The error behind the wrappers; says so where it is WPF that could not be loaded.</summary>
+        static string Describe(Exception e)
+        {
+            while ((e is TargetInvocationException || e is TypeInitializationException) && e.InnerException != null)
+                e = e.InnerException;
+            for (var inner = e; inner != null; inner = inner.InnerException)
+            {
+                var missing = (inner as FileNotFoundException)?.FileName ?? (inner as TypeLoadException)?.TypeName ?? "";
+                if (new[] { "PresentationFramework", "PresentationCore", "WindowsBase", "System.Windows" }.Any(missing.StartsWith))
+                    return "needs WPF (" + missing + ")";
+            }
+            return e.GetType().Name + ": " + e.Message;
+        }
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in for the IDE host program's start (the host is not rebuilt): loads an add-in's manifest into the add-in
+// tree, registers the makers of its pads and option panels, runs its start-up commands, hands the workbench its
+// pads, opens a project file through the add-in's project loader and runs a menu command by its id.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ICSharpCode.Core;
+using ICSharpCode.SharpDevelop.Gui;
+using ICSharpCode.SharpDevelop.Project;
+
+namespace ICSharpCode.SharpDevelop
+{
+    public static class AddInHost
+    {
+        public const string AutostartPath = "/Host/Autostart";
+        public const string WorkbenchInitializedPath = "/Host/WorkbenchInitialized";
+        public const string PadsPath = "/Host/Pads";
+        public const string ProjectLoadersPath = "/Host/ProjectLoaders";
+        public const string MainMenuPath = "/Host/MainMenu";
+
+        /// <summary>Told of each start-up step that fails (its id and error); the start goes on with the next.</summary>
+        public static event Action<string, Exception> StepFailed;
+
+        public static AddIn Load(string manifestFile)
+        {
+            AddInTree.Doozers["Pad"] = (codon, caller) => new PadDescriptor(codon["class"], codon["title"] ?? codon.Id,
+                codon["category"], () => (IPadContent)codon.AddIn.CreateObject(codon["class"]));
+            AddInTree.Doozers["OptionPanel"] = (codon, caller) => new OptionPanelDescriptor(codon);
+            return AddIn.Load(manifestFile);
+        }
+
+        /// <summary>Runs the start-up commands, gives the workbench the pads, then runs the workbench's start-up
+        /// commands; the ids of the steps that failed.</summary>
+        public static IList<string> Start()
+        {
+            var failed = new List<string>();
+            RunAll(AutostartPath, failed);
+            foreach (var codon in AddInTree.GetTreeNode(PadsPath).Codons)
+                WorkbenchSingleton.Workbench.PadContentCollection.Add((PadDescriptor)codon.BuildItem(null));
+            RunAll(WorkbenchInitializedPath, failed);
+            return failed;
+        }
+
+        static void RunAll(string path, List<string> failed)
+        {
+            foreach (var codon in AddInTree.GetTreeNode(path).Codons)
+            {
+                try
+                {
+                    Run(codon.BuildItem(null));
+                }
+                catch (Exception e)
+                {
+                    failed.Add(codon.Id);
+                    StepFailed?.Invoke(codon.Id, e);
+                }
+            }
+        }
+
+        /// <summary>Runs a command of the tree; false when it is a WPF command that can't run now.</summary>
+        public static bool Run(object command)
+        {
+            var wpfCommand = command as System.Windows.Input.ICommand;
+            if (wpfCommand != null)
+            {
+                if (!wpfCommand.CanExecute(null))
+                    return false;
+                wpfCommand.Execute(null);
+                return true;
+            }
+            var hostCommand = command as AbstractCommand;
+            if (hostCommand == null)
+                throw new InvalidOperationException(command + " is not a command.");
+            hostCommand.Run();
+            return true;
+        }
+
+        /// <summary>The menu item of the id ("Build", or with its menu, "File/SaveProject").</summary>
+        public static Codon FindMenuItem(string id)
+        {
+            int slash = id.LastIndexOf('/');
+            string menu = slash < 0 ? null : MainMenuPath + "/" + id.Substring(0, slash);
+            string itemId = id.Substring(slash + 1);
+            return AddInTree.Paths.Where(p => menu == null ? p.StartsWith(MainMenuPath + "/") : p == menu)
+                .SelectMany(p => AddInTree.GetTreeNode(p).Codons)
+                .FirstOrDefault(c => c.Id == itemId);
+        }
+
+        /// <summary>Runs the menu command of the id; false when it can't run now.</summary>
+        public static bool RunCommand(string id)
+        {
+            var codon = FindMenuItem(id);
+            if (codon == null)
+                throw new TreePathNotFoundException(MainMenuPath + "/" + id);
+            return Run(codon.BuildItem(null));
+        }
+
+        /// <summary>The extensions of the project files that the add-ins open.</summary>
+        public static IEnumerable<string> ProjectExtensions
+        {
+            get { return AddInTree.GetTreeNode(ProjectLoadersPath).Codons.Select(c => c["extension"]); }
+        }
+
+        /// <summary>Hands the project file to the loader of its extension.</summary>
+        public static void OpenProject(string fileName)
+        {
+            var codon = AddInTree.GetTreeNode(ProjectLoadersPath).Codons
+                .FirstOrDefault(c => string.Equals(c["extension"], Path.GetExtension(fileName), StringComparison.OrdinalIgnoreCase));
+            if (codon == null)
+                throw new InvalidOperationException("No add-in opens " + fileName + ".");
+            ((IProjectLoader)codon.BuildItem(null)).Load(fileName);
+        }
+    }
+
+    /// <summary>A page of the options dialog as the manifest names it; the page is made on first use.</summary>
+    sealed class OptionPanelDescriptor : IOptionPanelDescriptor
+    {
+        readonly Codon codon;
+        IOptionPanel panel;
+
+        public OptionPanelDescriptor(Codon codon)
+        {
+            this.codon = codon;
+        }
+
+        public string Label
+        {
+            get { return codon["label"] ?? codon.Id; }
+        }
+
+        public IEnumerable<IOptionPanelDescriptor> ChildOptionPanelDescriptors
+        {
+            get { return Enumerable.Empty<IOptionPanelDescriptor>(); }
+        }
+
+        public IOptionPanel OptionPanel
+        {
+            get { return panel ?? (panel = (IOptionPanel)codon.AddIn.CreateObject(codon["class"])); }
+        }
+    }
+}
