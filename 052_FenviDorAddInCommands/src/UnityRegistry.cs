@@ -345,6 +345,7 @@ namespace FenviDor.AddIn.Commands
             this._container.RegisterInstance(typeof(IBuildOptions), options);
             this._container.RegisterInstance(typeof(ObraFenerOptions), options);
             this._container.RegisterInstance(typeof(IDebugOptions), options);
+            this._container.RegisterInstance(typeof(IAutoUpdateOption), options);
             this._container.RegisterInstance(typeof(DefaultOptions), options);
         }
 

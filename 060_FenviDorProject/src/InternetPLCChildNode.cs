@@ -7,7 +7,6 @@ namespace FenviDor.Project
 	using Torvoto.Infrastructure;
 	using FenviDor.Hmi.Services;
 	using FenviDor.HMI.HMISetting;
-	using FenviDor.HMI.Settings;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
 

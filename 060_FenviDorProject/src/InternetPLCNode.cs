@@ -6,7 +6,6 @@ namespace FenviDor.Project
     using Torvoto.Core;
     using Torvoto.I18n;
     using FenviDor.HMI.HMISetting;
-    using FenviDor.HMI.Settings;
     using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
 

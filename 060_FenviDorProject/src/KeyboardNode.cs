@@ -2,7 +2,6 @@ namespace FenviDor.Project
 {
 	using Torvoto.I18n;
 	using FenviDor.HMI.HMISetting;
-	using FenviDor.HMI.Settings;
 	using Torvoto.Core;
 	using FenviDor.Services.Fs;
 

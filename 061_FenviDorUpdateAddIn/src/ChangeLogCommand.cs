@@ -5,7 +5,6 @@ using System.IO;
 using System.Net;
 using Caliburn.Micro;
 using ICSharpCode.Core;
-using FenviDor.Model.ErrorList;
 using FenviDor.Options;
 using FenviDor.Services.Fs;
 using FenviDor.Update.AddIn.Update;

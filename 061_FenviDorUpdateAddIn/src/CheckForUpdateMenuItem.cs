@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Controls;
 using ICSharpCode.Core;
 using ICSharpCode.Core.Presentation;
-using FenviDor.Model.ErrorList;
 
 #endregion
 

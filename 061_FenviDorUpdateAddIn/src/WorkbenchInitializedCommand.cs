@@ -3,7 +3,6 @@
 using System.Windows;
 using Caliburn.Micro;
 using ICSharpCode.Core;
-using FenviDor.Model.ErrorList;
 using FenviDor.Options;
 using FenviDor.Services.Fs;
 using FenviDor.Update.AddIn.NewVersion;

@@ -1,4 +1,5 @@
 using FenviDor.Utility;
+using DirectoryName = ICSharpCode.Core.DirectoryName;
 using System.Text;
 namespace FenviDor.DAL
 {

@@ -5,9 +5,9 @@ using System.Text;
 using FenviDor.Hmi.Address;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
+using DirectoryName = ICSharpCode.Core.DirectoryName;
 using System.Data;
 using FenviDor.IotMqtt.TypeDto;
-using FenviDor.TypeDto;
 using ICSharpCode.SharpDevelop.Project;
 
 namespace FenviDor.DAL

@@ -3,7 +3,7 @@ using FenviDor.Hmi.Options;
 
 namespace FenviDor.Options
 {
-    public class DefaultOptions : IProjectOptions, IBuildOptions, IFsOptions, IGraphicsLibraryOptions, ObraFenerOptions, IDebugOptions
+    public class DefaultOptions : IProjectOptions, IBuildOptions, IFsOptions, IGraphicsLibraryOptions, ObraFenerOptions, IDebugOptions, IAutoUpdateOption
     {
         public bool AutoLoadLastProject
         {
@@ -11,6 +11,12 @@ namespace FenviDor.Options
             set { PropertyService.Set("AutoLoadLastProject", value); }
         }
 
+
+        public bool EnableAutoUpdate
+        {
+            get { return PropertyService.Get("EnableAutoUpdate", true); }
+            set { PropertyService.Set("EnableAutoUpdate", value); }
+        }
 
         public bool AutoStartPerfermanceMinitor
         {

@@ -8,7 +8,6 @@ using wyDay.Controls;
 
 #endregion
 
-using FenviDor.Model.ErrorList;
 namespace FenviDor.Update.AddIn.Update
 {
     public class CheckForUpdateCommand : ICSharpCode.Core.AbstractCommand
