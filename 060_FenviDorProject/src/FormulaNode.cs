@@ -5,7 +5,6 @@ namespace FenviDor.Project
     using ICSharpCode.Core;
     using Torvoto;
     using Torvoto.Core;
-    using Torvoto.I18n;
     using Torvoto.Infrastructure;
     using FenviDor.HMI.Formula;
     using FenviDor.Services.Fs;

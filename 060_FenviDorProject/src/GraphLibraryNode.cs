@@ -2,7 +2,6 @@ namespace FenviDor.Project
 {
 	using ICSharpCode.Core;
 	using Torvoto.Core;
-	using Torvoto.I18n;
 	using FenviDor.Services.Fs;
 
 	/// <summary>

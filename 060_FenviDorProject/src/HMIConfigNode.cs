@@ -3,7 +3,6 @@ namespace FenviDor.Project
 	using System.Collections.Generic;
 	using ICSharpCode.Core;
 	using Torvoto.Core;
-	using Torvoto.I18n;
 	using Torvoto.Infrastructure;
 	using FenviDor.HMI;
 	using FenviDor.Hmi;

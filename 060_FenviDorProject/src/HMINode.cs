@@ -5,7 +5,6 @@ namespace FenviDor.Project
 	using ICSharpCode.Core;
 	using Torvoto;
 	using Torvoto.Core;
-	using Torvoto.I18n;
 	using FenviDor.Hmi.Services;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;

@@ -1,6 +1,5 @@
 namespace FenviDor.Project
 {
-	using Torvoto.I18n;
 	using FenviDor.HMI.HMISetting;
 	using Torvoto.Core;
 	using FenviDor.Services.Fs;

@@ -3,7 +3,6 @@ namespace FenviDor.Project
     using System.Linq;
     using ICSharpCode.Core;
     using Torvoto.Core;
-    using Torvoto.I18n;
     using FenviDor.HMIWizard;
     using FenviDor.Services.Fs;
     using FenviDor.Utility;

@@ -6,7 +6,6 @@ namespace FenviDor.Project
 	using ICSharpCode.Core;
 	using Torvoto;
 	using Torvoto.Core;
-	using Torvoto.I18n;
 	using FenviDor.HMI.HMISetting;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;

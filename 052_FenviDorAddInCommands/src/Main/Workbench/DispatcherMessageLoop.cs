@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Torvoto.Services;
+using FenviDor.Workbench;
 
 namespace FenviDor.Main.Workbench
 {
@@ -47,10 +47,24 @@ namespace FenviDor.Main.Workbench
             });
         }
 
+        public Task InvokeAsync(Action callback, DispatcherPriority priority)
+        {
+            return InvokeAsync<object>(() =>
+            {
+                callback();
+                return null;
+            }, priority);
+        }
+
         public Task<T> InvokeAsync<T>(Func<T> callback)
         {
+            return InvokeAsync(callback, DispatcherPriority.Normal);
+        }
+
+        private Task<T> InvokeAsync<T>(Func<T> callback, DispatcherPriority priority)
+        {
             var completion = new TaskCompletionSource<T>();
-            _dispatcher.BeginInvoke(new Action(() =>
+            _dispatcher.BeginInvoke(priority, new Action(() =>
             {
                 try
                 {
