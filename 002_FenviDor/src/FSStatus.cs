@@ -1,5 +1,4 @@
 using FenviDor.Services.Fs;
-using FenviDor.States;
 
 namespace FenviDor
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Torvoto.Annotations;
 
 
-using FenviDor.Services.Fs.MessageLoop;
 using Thread = System.Threading.Thread;
 using FenviDor.Services.Fs;
 

@@ -2,7 +2,6 @@ namespace FenviDor.Project
 {
 	using ICSharpCode.Core;
 	using Torvoto.Core;
-	using FenviDor.Hmi.OPCUATag;
     using FenviDor.Hmi.Services;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Torvoto.Core;
-using FenviDor.Core.Configurations.Communication.Ethernet;
 using FenviDor.HMIWizard;
 
 namespace FenviDor.Project

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Xaml;
 using System.Xaml.Schema;
 
-using FenviDor.Converters;
 
 namespace FenviDor.Xaml
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xaml;
 using System.Xml;
-using FenviDor.Converters;
 
 
 namespace FenviDor.Xaml

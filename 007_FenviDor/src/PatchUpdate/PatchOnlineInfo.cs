@@ -1,28 +1,17 @@
 using Caliburn.Micro;
 using FenviDor.Basic;
 using FenviDor.Services.Fs;
-using HmiDefinition;
 using System.Threading.Tasks;
 using System.Windows;
-using FenviDor.Services.Lib;
-using FenviDor.Services.Ui;
-using FenviDor.UI.Win;
-using FenviDor.Window.MessageService;
 using ICSharpCode.Core;
 using Newtonsoft.Json;
 using LoggingService = ICSharpCode.Core.LoggingService;
-using FenviDor.Basic.Helper;
-using FenviDor.Services.NSpecific;
-using FenviDor.Hmi.Constants;
 using System.Windows.Controls;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Torvoto.UI.Win.MessageBox;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Persistency;
 using Csla;
 using Task = System.Threading.Tasks.Task;
-using Torvoto.Core.Basic;
 using FenviDor.Asynchronous;
 
 namespace FenviDor.PatchUpdate

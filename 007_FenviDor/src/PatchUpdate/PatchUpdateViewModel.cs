@@ -3,7 +3,6 @@ using Torvoto.Core;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Asynchronous;
-using FenviDor.Properties;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
 using ICSharpCode.Core;

@@ -7,7 +7,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.Services;
 using FenviDor.Services;
-using FenviDor.Wizard.Interface.Services;
 
 namespace FenviDor.Project
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using FenviDor.Hmi;
-using FenviDor.CommonModel;
 using FenviDor.Models;
 using Newtonsoft.Json;
 using FenviDor.Hmi.Models;
@@ -14,7 +13,6 @@ using System.Text.RegularExpressions;
 using System.IO;
 using FenviDor.Services;
 using System.Net;
-using AppService;
 using System.Management;
 using System.Diagnostics;
 

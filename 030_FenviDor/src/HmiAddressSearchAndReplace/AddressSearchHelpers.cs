@@ -17,7 +17,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.WatchAddressTable;
-using FenviDor.Hmi.Window.Transforming;
 using FenviDor.Hmi.SearchAndReplace;
 
 namespace HmiAddressSearchAndReplace

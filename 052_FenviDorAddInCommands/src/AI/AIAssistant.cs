@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using ICSharpCode.Core;
 using FenviDor.Asynchronous;
-using FenviDor.Hmi.AI;
 using FenviDor.Services;
 
 namespace FenviDor.AddIn.Commands.AI

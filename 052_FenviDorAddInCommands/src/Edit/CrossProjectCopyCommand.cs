@@ -6,7 +6,6 @@ using ICSharpCode.SharpDevelop.Gui;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Services.Fs;
-using FenviDor.Services.HmiMainEngine;
 using FenviDor.View;
 
 namespace FenviDor.AddIn.Commands.Edit

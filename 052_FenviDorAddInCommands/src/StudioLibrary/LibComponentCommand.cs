@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using FenviDor.GraphicsDesigner.Lib;
 using ICSharpCode.Core;
 
 namespace FenviDor.AddIn.Commands.StudioLibrary

@@ -1,8 +1,5 @@
 using ICSharpCode.Core;
 using FenviDor.HMI;
-using FenviDor.Validatior.HMI;
-using FenviDor.Validatior;
-using FenviDor.Build.HMI;
 using FenviDor.HMI.HMISetting;
 using System.Windows;
 using FenviDor.Project;

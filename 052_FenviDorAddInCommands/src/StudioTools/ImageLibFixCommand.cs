@@ -3,7 +3,6 @@ using ICSharpCode.Core;
 using System.IO;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
-using FenviDor.HMI.GraphLibrary;
 using System.Collections.Generic;
 using FenviDor.HMI;
 using FenviDor.Utility;

@@ -16,11 +16,8 @@ using FenviDor.AddIn.Commands.Window;
 using FenviDor.AddIn.Conditions;
 using FenviDor.GraphicsDesigner.Settings.Grid;
 using FenviDor.HMI.Window.Conditions;
-using FenviDor.HMI.Window.ViewModel;
 using FenviDor.Hmi.Options;
 using FenviDor.Hmi.Services;
-using FenviDor.HMIConfiguration.ViewModels;
-using FenviDor.Library;
 using FenviDor.Project;
 
 namespace FenviDor.AddIn.Commands.Window

@@ -2,12 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Torvoto.Annotations;
-using Torvoto.Collections;
 using ICSharpCode.SharpDevelop.Gui;
 using FenviDor.Options;
-using FenviDor.Properties;
 using Microsoft.Win32;
-using Torvoto.Commons.UiUtils;
 using System.Windows.Markup;
 namespace FenviDor.Hmi.Macro
 {
