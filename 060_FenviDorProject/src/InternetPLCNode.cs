@@ -4,9 +4,7 @@ namespace FenviDor.Project
     using ICSharpCode.Core;
     using Torvoto;
     using Torvoto.Core;
-    using Torvoto.I18n;
     using FenviDor.HMI.HMISetting;
-    using FenviDor.HMI.Settings;
     using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
 
