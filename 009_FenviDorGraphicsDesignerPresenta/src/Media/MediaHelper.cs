@@ -498,7 +498,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 		/// <summary>
 		/// Gives a solid border one unit wide.
 		/// </summary>
-		public static Win32.DrawPrm GetBorderDrawPrm(Color color, int colorBits)
+		public static Win32.DrawPrm GetBorderDrawPrm(this Color color, int colorBits)
 		{
 			return GetBorderDrawPrm(DashStyleType.Solid, 1.0, color, colorBits);
 		}

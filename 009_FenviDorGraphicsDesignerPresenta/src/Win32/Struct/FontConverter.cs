@@ -56,7 +56,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct
 			{
 				result._flag |= 8192u;
 			}
-			if (textBlock.Orientation == FontOrientation.Vertical)
+			if (textBlock.Orientation == FontOrientation.TopToBottom)
 			{
 				result._flag |= 16384u;
 			}
@@ -128,7 +128,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct
 				{
 					result._flag |= 8192u;
 				}
-				if (textBlock.FontTextBlock.Orientation == FontOrientation.Vertical)
+				if (textBlock.FontTextBlock.Orientation == FontOrientation.TopToBottom)
 				{
 					result._flag |= 16384u;
 				}
@@ -181,7 +181,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct
 				{
 					result._flag |= 8192u;
 				}
-				if (textBlock.Orientation == FontOrientation.Vertical)
+				if (textBlock.Orientation == FontOrientation.TopToBottom)
 				{
 					result._flag |= 16384u;
 				}

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery
 {
