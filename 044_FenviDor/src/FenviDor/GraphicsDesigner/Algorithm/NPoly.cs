@@ -45,7 +45,7 @@ namespace FenviDor.GraphicsDesigner.Algorithm
             {
                 a[i] -= b * f + c * e;
                 e = f;
-                f = this.coefficients[i];
+                f = a[i];
             }
 
             // The found factor's coefficients go to d and d+1, so the root loops later read each
