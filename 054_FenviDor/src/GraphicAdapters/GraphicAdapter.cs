@@ -10,7 +10,7 @@ namespace FenviDor.GraphicAdapters
     /// <summary>
     ///   FenviDor.GraphicsDesign.IGraphic 接口 的适合器
     /// </summary>
-    internal abstract class GraphicAdapter : IGraphic
+    internal abstract class GraphicAdapter : IGraphicGeometry
     {
         /// <summary>
         /// Base members return zero and ignore writes, so a subclass that does not override a
@@ -55,9 +55,9 @@ namespace FenviDor.GraphicAdapters
         /// <summary>
         /// Leaves have no children, which makes the bounds walk ask them for their own bounds.
         /// </summary>
-        public virtual IEnumerable<IGraphic> Children
+        public virtual IEnumerable<IGraphicGeometry> Children
         {
-            get { return Enumerable.Empty<IGraphic>(); }
+            get { return Enumerable.Empty<IGraphicGeometry>(); }
         }
 
         /// <summary>

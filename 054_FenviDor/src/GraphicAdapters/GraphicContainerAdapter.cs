@@ -11,9 +11,9 @@ namespace FenviDor.GraphicAdapters
     /// </summary>
     internal abstract class GraphicContainerAdapter : GraphicAdapter
     {
-        private readonly IList<IGraphic> _childList;
+        private readonly IList<IGraphicGeometry> _childList;
 
-        public override IEnumerable<IGraphic> Children
+        public override IEnumerable<IGraphicGeometry> Children
         {
             get { return _childList; }
         }
@@ -29,7 +29,7 @@ namespace FenviDor.GraphicAdapters
             // Children. A null Graphicses list throws, and an unregistered child type throws from
             // the factory.
             _childList =
-                new List<IGraphic>(graphicsContainerBaseDto.Graphicses.Select(GraphicFactory.GetGraphic));
+                new List<IGraphicGeometry>(graphicsContainerBaseDto.Graphicses.Select(GraphicFactory.GetGraphic));
         }
     }
 }

@@ -17,8 +17,8 @@ namespace FenviDor.GraphicAdapters
         /// <summary>
         ///   适合器工厂字典
         /// </summary>
-        private static readonly Dictionary<Type, Func<GraphicsBaseDto, IGraphic>> AdapterCreators =
-            new Dictionary<Type, Func<GraphicsBaseDto, IGraphic>>
+        private static readonly Dictionary<Type, Func<GraphicsBaseDto, IGraphicGeometry>> AdapterCreators =
+            new Dictionary<Type, Func<GraphicsBaseDto, IGraphicGeometry>>
             {
                 {typeof(GraphStatusInfoDto), dto => new GraphStatusGraphicAdapter((GraphStatusInfoDto) dto)},
                 {typeof(GroupGraphicsInfoDto), dto => new GroupGraphicAdapter((GroupGraphicsInfoDto) dto)},
@@ -39,14 +39,14 @@ namespace FenviDor.GraphicAdapters
         /// <param name="graphicDto">图形 Dto</param>
         /// <returns>FenviDor.GraphicsDesign.IGraphic</returns>
         [NotNull]
-        public static IGraphic GetGraphic([NotNull] GraphicsBaseDto graphicDto)
+        public static IGraphicGeometry GetGraphic([NotNull] GraphicsBaseDto graphicDto)
         {
             if (graphicDto == null)
             {
                 throw new ArgumentNullException("graphicDto");
             }
 
-            Func<GraphicsBaseDto, IGraphic> func;
+            Func<GraphicsBaseDto, IGraphicGeometry> func;
             var graphicsBaseDtoType = graphicDto.GetType();
             // Throws for any type not listed, and the message names that type.
             if (!AdapterCreators.TryGetValue(graphicsBaseDtoType, out func))

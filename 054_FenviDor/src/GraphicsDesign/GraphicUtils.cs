@@ -15,7 +15,7 @@ namespace FenviDor.GraphicsDesign
         /// graphic. With no children the result is an empty Rect, which becomes a zero Rect at the
         /// origin.
         /// </summary>
-        public static Rect GetChildrenBoundsExcludeBorder([NotNull] IGraphic graphic)
+        public static Rect GetChildrenBoundsExcludeBorder([NotNull] IGraphicGeometry graphic)
         {
             var rect = GetDescendantBoundsExcludeBorderCore(graphic, new Vector());
             if (!rect.IsEmpty)
@@ -31,7 +31,7 @@ namespace FenviDor.GraphicsDesign
         /// container. Their union is then shifted by the container's X and Y, and then by the
         /// offset passed in from above.
         /// </summary>
-        private static Rect GetDescendantBoundsExcludeBorderCore([NotNull] IGraphic graphic, Vector offset)
+        private static Rect GetDescendantBoundsExcludeBorderCore([NotNull] IGraphicGeometry graphic, Vector offset)
         {
             if (graphic == null)
             {

@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesign
     /// <summary>
     /// Placed graphic with its own rotation and position, nested in a tree through Children.
     /// </summary>
-    internal interface IGraphic : IRotate, IPosition
+    internal interface IGraphicGeometry : IRotate, IPosition
     {
         /// <summary>
         /// The bounds are in the parent's coordinate space and leave out the border.
@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesign
         /// without a check.
         /// </summary>
         [NotNull]
-        IEnumerable<IGraphic> Children { get; }
+        IEnumerable<IGraphicGeometry> Children { get; }
     }
 
     internal interface IHasNormalInfo

@@ -69,7 +69,7 @@ namespace FenviDor.HMI
             // offset.
             var rect = GraphicUtils.GetChildrenBoundsExcludeBorder(container);
             var children = Graphicses.Select(GraphicFactory.GetGraphic);
-            foreach (IGraphic graphicse in children)
+            foreach (IGraphicGeometry graphicse in children)
             {
                 graphicse.X -= rect.X;
                 graphicse.Y -= rect.Y;
