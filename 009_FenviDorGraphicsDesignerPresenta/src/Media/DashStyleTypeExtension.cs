@@ -18,13 +18,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             // unknown style throws instead of falling back to solid.
             switch (dashStyle)
             {
-                case DashStyleType.Dashed:
+                case DashStyleType.Dash:
                     return 2;
-                case DashStyleType.Dotted:
+                case DashStyleType.DashDot:
                     return 4;
                 case DashStyleType.DashDotDot:
                     return 5;
-                case DashStyleType.Dotted2:
+                case DashStyleType.Dot:
                     return 3;
                 case DashStyleType.Solid:
                     return 1;

@@ -139,14 +139,14 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Extenders
         private StaticPictureInfo CreateStaticPictureInfo(Stream stream, int actualWidth, int actualHeight, GraphicsClipboardParameters parameters)
         {
             StaticPictureInfo pictureInfo;
-            // Only component and HMI device designers take pictures. Any other designer type
+            // Only the window and graph designers take pictures. Any other designer type
             // throws InvalidOperationException.
             switch (parameters.DesignerType)
             {
-                case DesignerType.Component:
+                case DesignerType.Window:
                     pictureInfo = StaticPictureInfo.CreateAsChild(1);
                     break;
-                case DesignerType.HmiDevice:
+                case DesignerType.GraphDesigner:
                     pictureInfo = StaticPictureInfo.CreateAsChildForGraphLib(1);
                     break;
                 default:

@@ -142,7 +142,7 @@ namespace FenviDor.HMI.Designer.Operations.Paste
 
         public void NoAction()
         {
-            Result.ReplacementType = TextLibraryItemReplacementType.NoAction;
+            Result.ReplacementType = TextLibraryItemReplacementType.NoChanges;
             TryClose(true);
         }
 

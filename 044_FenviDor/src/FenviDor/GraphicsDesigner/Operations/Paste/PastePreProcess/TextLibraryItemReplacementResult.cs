@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Paste.PastePreProcess {
         /// Defaults to copying the clashing entry and applying that choice to this clash only.
         /// </summary>
         public TextLibraryItemReplacementResult() {
-            this.ReplacementType = TextLibraryItemReplacementType.Copy;
+            this.ReplacementType = TextLibraryItemReplacementType.Rename;
             this.SameActionOnRemainings = false;
         }
     }
