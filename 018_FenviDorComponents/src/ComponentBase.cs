@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using Torvoto.Annotations;
+using Annotations = Torvoto.Annotations;
 using Torvoto.Core;
 using FenviDor.DAL;
 using FenviDor.GraphicsDesign;

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 
 using Torvoto.Annotations;
+using Annotations = Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 

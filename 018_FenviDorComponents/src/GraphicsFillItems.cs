@@ -1,5 +1,4 @@
 using Csla;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 

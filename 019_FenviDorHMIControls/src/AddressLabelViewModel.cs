@@ -1086,9 +1086,9 @@ namespace FenviDor.HMI.Controls
             {
                 if (VariableTagManager.Instance.IsInovanceVariableTag(Device))
                 {
-                    if (ImportExportType != ImportExportType.CVS)
+                    if (ImportExportType != ImportExportType.Csv)
                     {
-                        ImportExportType = ImportExportType.CVS;
+                        ImportExportType = ImportExportType.Csv;
                     }
                     return false;
                 }
@@ -1096,9 +1096,9 @@ namespace FenviDor.HMI.Controls
                 string deviceModel = "";
                 if (VariableTagManager.Instance.IsVEICHIVC5VariableTag(Device, ref deviceModel))
                 {
-                    if (ImportExportType != ImportExportType.CVS)
+                    if (ImportExportType != ImportExportType.Csv)
                     {
-                        ImportExportType = ImportExportType.CVS;
+                        ImportExportType = ImportExportType.Csv;
                     }
                     return false;
                 }
@@ -1136,22 +1136,22 @@ namespace FenviDor.HMI.Controls
 
                 if ((Model.ImportExportType == ImportExportType.FL5 && !IsFL5Enabled) || (Model.ImportExportType == ImportExportType.SIEMENS && !IsSIEMENSEnabled) || (Model.ImportExportType == ImportExportType.XML && !IsXMLEnabled))
                 {
-                    Model.ImportExportType = ImportExportType.CfgCsv;
+                    Model.ImportExportType = ImportExportType.Cfg;
                 }
                 if (VariableTagManager.Instance.IsInovanceVariableTag(Device))
                 {
-                    if (Model.ImportExportType != ImportExportType.CVS)
+                    if (Model.ImportExportType != ImportExportType.Csv)
                     {
-                        Model.ImportExportType = ImportExportType.CVS;
+                        Model.ImportExportType = ImportExportType.Csv;
                     }
                 }
 
                 string deviceModel = "";
                 if (VariableTagManager.Instance.IsVEICHIVC5VariableTag(Device, ref deviceModel))
                 {
-                    if (Model.ImportExportType != ImportExportType.CVS)
+                    if (Model.ImportExportType != ImportExportType.Csv)
                     {
-                        Model.ImportExportType = ImportExportType.CVS;
+                        Model.ImportExportType = ImportExportType.Csv;
                     }
                 }
 
@@ -1169,12 +1169,12 @@ namespace FenviDor.HMI.Controls
 
         public void ImportExportType_Cvs()
         {
-            ImportExportType = Enume.CVS;
+            ImportExportType = Enume.Csv;
         }
 
         public void ImportExportType_Cfg()
         {
-            ImportExportType = ImportExportType.CfgCsv;
+            ImportExportType = ImportExportType.Cfg;
         }
 
         public void ImportExportType_FL5()
@@ -2332,7 +2332,7 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         public void Import()
         {
-            var deleteAddressLabels = Device.IsEmpty() || Model.ImportExportType == Enume.CVS || Model.ImportExportType == Enume.CfgCsv
+            var deleteAddressLabels = Device.IsEmpty() || Model.ImportExportType == Enume.Csv || Model.ImportExportType == Enume.Cfg
                 ? cacheAddressLabels.ToList()
                 : cacheAddressLabels.Where(addressLabelItem =>
                         addressLabelItem.AddressInfo.DeviceId == Device)

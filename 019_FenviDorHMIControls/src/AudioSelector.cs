@@ -3,7 +3,6 @@ using Torvoto.Obdetor.Commons;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using FenviDor.Hmi.Services.Audio;
 using Torvoto.Core;
 
 namespace FenviDor.HMI.Controls

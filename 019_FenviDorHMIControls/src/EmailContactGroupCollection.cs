@@ -1,5 +1,5 @@
 using Csla;
-using FStudio.Hmi.Main;
+using FenviDor.Hmi.Main;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Actions.Infos;
 

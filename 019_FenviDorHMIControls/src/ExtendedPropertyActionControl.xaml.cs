@@ -6,7 +6,7 @@ using FenviDor.Hmi.SnippetCodeAction;
 using FenviDor.Hmi.Actions.Infos;
 using FenviDor.Hmi;
 using AppService;
-using FStudio.Hmi.Main;
+using FenviDor.Hmi.Main;
 using FenviDor.Hmi.Library;
 using FenviDor.Hmi.Library.ExtendedActions;
 using FenviDor.Hmi.Controls;

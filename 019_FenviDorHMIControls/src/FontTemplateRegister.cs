@@ -3,7 +3,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Project;
-using FStudio.Hmi.Main;
+using FenviDor.Hmi.Main;
 using Action = System.Action;
 using Torvoto.Infrastructure;
 namespace FenviDor.HMI.Controls

@@ -10,7 +10,7 @@ using FenviDor.Hmi.Models;
 using FenviDor.HMI.Controls.Enum2String;
 using FenviDor.HMI.Controls.Converter;
 using FenviDor.HMI.Controls.Windows;
-using FStudio.Hmi.Main;
+using FenviDor.Hmi.Main;
 using FenviDor.Models;
 using DotNetSiemensPLCToolBoxLibrary.DataTypes;
 

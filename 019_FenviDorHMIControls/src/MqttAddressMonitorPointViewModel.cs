@@ -121,7 +121,7 @@ namespace FenviDor.HMI.Controls
             {
                 IsEnabledVisibility = Visibility.Collapsed.ToString();
             }
-            ImportExportType = ImportExportType.Cvs;
+            ImportExportType = ImportExportType.Csv;
             NotifyOfPropertyChange(() => IsDelEnabled);
             NotifyOfPropertyChange(() => IsPreviewEnabled);
             NotifyOfPropertyChange(() => IsSelectTimeFormat);
@@ -1494,7 +1494,7 @@ namespace FenviDor.HMI.Controls
                     case ImportExportType.Cfg:
                         openFileDialog = FileDialogHelper.OpenFileDialog("*.cfg", "cfg files|*.cfg");
                         break;
-                    case ImportExportType.Cvs:
+                    case ImportExportType.Csv:
                         openFileDialog = FileDialogHelper.OpenFileDialog("*.csv", "csv files|*.csv");
                         break;
                     case ImportExportType.FL5:
@@ -1530,7 +1530,7 @@ namespace FenviDor.HMI.Controls
                             MqttImportExportCfg mqttImportExportCfg = new MqttImportExportCfg();
                             importData = mqttImportExportCfg.LoadFromData(openFileDialog.FileName, MonitorPointInfo, false, Device).ToList();
                             break;
-                        case ImportExportType.Cvs:
+                        case ImportExportType.Csv:
                             MqttImportExportCsv mqttImportExportCsv = new MqttImportExportCsv();
                             importData = mqttImportExportCsv.LoadFromData(openFileDialog.FileName, MonitorPointInfo, false, Guid.Empty).ToList();
                             break;
@@ -1687,7 +1687,7 @@ namespace FenviDor.HMI.Controls
                     MqttImportExportCfg mqttImportExportCfg = new MqttImportExportCfg();
                     mqttImportExportCfg.Export(MonitorPointInfo);
                     break;
-                case ImportExportType.Cvs:
+                case ImportExportType.Csv:
                     MqttImportExportCsv mqttImportExportCsv = new MqttImportExportCsv();
                     mqttImportExportCsv.Export(MonitorPointInfo);
                     break;
@@ -1731,7 +1731,7 @@ namespace FenviDor.HMI.Controls
         }
         public void ImportExportType_Cvs()
         {
-            ImportExportType = ImportExportType.Cvs;
+            ImportExportType = ImportExportType.Csv;
         }
         public void ImportExportType_Cfg()
         {

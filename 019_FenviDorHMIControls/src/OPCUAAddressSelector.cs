@@ -1,6 +1,7 @@
 namespace FenviDor.HMI.Controls
 {
     using System.Collections.Generic;
+    using Annotations = Torvoto.Annotations;
     using System.Threading;
     using System.Threading.Tasks;
     using System.Windows;

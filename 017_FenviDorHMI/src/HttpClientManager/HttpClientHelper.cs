@@ -10,6 +10,7 @@ using System.Web;
 
 namespace FenviDor.Hmi.HttpClientManager
 {
+    using Services = FenviDor.Services;
     /// <summary>
     /// Each method creates and disposes its own HttpClient per call, so no connection or header
     /// state carries from one request to the next. The matching cost is a new connection setup on

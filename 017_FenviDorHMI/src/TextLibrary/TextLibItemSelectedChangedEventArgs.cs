@@ -3,13 +3,8 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using Caliburn.Micro;
-using FenviDor.Hmi.Components.Parts.TextPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
-using FenviDor.Messages.Hmi.Scraps;
-using FenviDor.Messages.Hmi.TextLibrary;
-using FenviDor.Messages.Hmi.TextLibs;
-using FenviDor.Messages.Indentify;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 

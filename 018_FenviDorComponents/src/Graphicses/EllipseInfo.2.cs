@@ -1,5 +1,4 @@
 using Csla;
-using FenviDor.Components.GraphicsShapes;
 using FenviDor.Hmi.Components.Graphicses.Ellipse;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
@@ -16,10 +15,7 @@ using FenviDor.Hmi;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
-using FenviDor.Dtos.Validations.Validator;
-using FenviDor.Translation.Resources.DtoGrid;
 using FenviDor.Components;
-using FenviDor.GraphicsWpfDesign;
 using Torvoto.Obdetor.Commons.Windows;
 
 

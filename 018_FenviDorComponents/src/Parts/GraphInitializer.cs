@@ -4,9 +4,7 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.GraphLibrary;
-using FenviDor.Hmi.IdentifierSchemas;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Project.Info;
 
 namespace FenviDor.Components.Parts
 {

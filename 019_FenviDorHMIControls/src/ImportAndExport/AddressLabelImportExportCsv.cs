@@ -29,7 +29,7 @@ using FenviDor.Asynchronous;
 using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FStudio.Hmi.Main;
+using FenviDor.Hmi.Main;
 
 using MessageService = Torvoto.Presentation.Services.MessageService;
 

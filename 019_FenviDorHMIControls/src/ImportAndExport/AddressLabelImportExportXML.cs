@@ -18,7 +18,6 @@ using FenviDor.Models.HMI;
 using FenviDor.Models.Log;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FStudio.Hmi.Main.PreferenceOptionPages.AliasManagement.xtl_TagAliasManage.ImportExport;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 case ImportExportType.Csv:
                     ImportExport = new AddressLabelImportExportCsv();
                     break;
-                case ImportExportType.CFG:
+                case ImportExportType.Cfg:
                     ImportExport = new AddressLabelImportExportCfg();
                     break;
                 case ImportExportType.FL5:

@@ -2,7 +2,6 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Log;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI.Controls.ImportAndExport

@@ -1,12 +1,9 @@
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Producer.UICmd;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Log;
 using FenviDor.Services.Fs;
 using System.Windows;
-using FenviDor.Hmi.Connection.CommMgr;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {

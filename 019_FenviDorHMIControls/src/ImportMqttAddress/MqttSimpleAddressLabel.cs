@@ -1,5 +1,4 @@
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.Hmi.Models.AddressLabel;
 
 namespace FenviDor.HMI.Controls.ImportMqttAddress
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using FenviDor.Core;
 using Csla;
 using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Models.Window;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using FenviDor.Components.Parts.MeterPart;
 using ICSharpCode.Core;
-using FenviDor.Hmi.Pictures;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.MeterPart;
 

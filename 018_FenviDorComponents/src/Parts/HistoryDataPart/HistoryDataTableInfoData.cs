@@ -1,10 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using FenviDor.Core.Models;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Assistants;
-using FenviDor.HMIConfiguration.Library;
 
 namespace FenviDor.Components.Parts.HistoryDataPart
 {

@@ -4,8 +4,6 @@ using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Font;
-using FenviDor.Hmi.Graphics;
-using FenviDor.Models.Graphics;
 using FenviDor.Reference;
 using Point = System.Windows.Point;
 using ContinuousLinq;

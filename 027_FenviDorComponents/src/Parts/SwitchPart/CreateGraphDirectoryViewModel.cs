@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using Caliburn.Micro;
-using FenviDor.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.SwitchPart

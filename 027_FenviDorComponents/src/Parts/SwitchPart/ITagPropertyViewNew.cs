@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using Annotations = Torvoto.Annotations;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

@@ -1,5 +1,4 @@
 using FenviDor.HMI;
-using FenviDor.Hmi.Components.Parts.WeighingProcessDataPart.WeighingPartPart;
 namespace FenviDor.Components.Parts.TrendChartPart
 {
     /// <summary>

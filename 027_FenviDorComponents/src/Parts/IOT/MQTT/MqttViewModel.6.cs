@@ -31,12 +31,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT
     /// <summary>
     ///     连接属性
     /// </summary>
-    public class MqttViewModel : ScreenBase<MqttConfigCenterInfo>
+    public partial class MqttViewModel : ScreenBase<MqttConfigCenterInfo>
     {
-        /// <summary>
-        /// 用于绑订名称，选规点，Id
-        /// </summary>
-        private ObservableCollection<MqttAddressMonitorPointInfoModel> MonitorPointInfo { get; set; }
 
         /// <summary>
         /// 默认的组配类型(自动添加到数据库)
@@ -481,7 +477,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         /// <param name="monitorPointInfos"></param>
         /// <param name="internalVariables"></param>
         /// <returns></returns>
-        private Tuple<bool, string> PublishCheck(List<PublishModelData> variableDtos, Dictionary<int, string> typeInfos, List<MonitorPointInfo> monitorPointInfos, List<InternalVariableInfo> internalVariables)
+        private Tuple<bool, string> PublishCheck(List<PublishModelData> variableDtos, Dictionary<int, string> typeInfos, List<MqttAddressMonitorPointInfoModel> monitorPointInfos, List<InternalVariableInfo> internalVariables)
         {
             var result = Tuple.Create(true, "");
             foreach (var variable in variableDtos)
@@ -597,7 +593,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         /// <param name="monitorPointInfos"></param>
         /// <param name="internalVariables"></param>
         /// <returns></returns>
-        private Tuple<bool, string> SubscribeCheck(List<SubscribeModelData> configSubscribes, Dictionary<int, string> typeInfos, List<MonitorPointInfo> monitorPointInfos, List<InternalVariableInfo> internalVariables)
+        private Tuple<bool, string> SubscribeCheck(List<SubscribeModelData> configSubscribes, Dictionary<int, string> typeInfos, List<MqttAddressMonitorPointInfoModel> monitorPointInfos, List<InternalVariableInfo> internalVariables)
         {
             var result = Tuple.Create(true, "");
             foreach (var subscribeData in configSubscribes)

@@ -1,5 +1,4 @@
 using Csla;
-using FenviDor.Components.Library;
 using FenviDor.Hmi.Components.Parts.MeterPart;
 using ICSharpCode.Core;
 

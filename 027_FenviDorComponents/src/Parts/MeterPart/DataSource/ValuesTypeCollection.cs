@@ -1,5 +1,4 @@
 using Csla;
-using FenviDor.Components.Library;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.Core;
 

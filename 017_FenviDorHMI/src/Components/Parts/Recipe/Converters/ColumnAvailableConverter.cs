@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using FenviDor.Components.Library.Recipe;
 using ICSharpCode.Core;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.Converters

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using FenviDor.Components.Library.Recipe.Recipe;
 using FenviDor.Hmi.Components.Common.LocalizedLanguage;
 using FenviDor.Hmi.Formula;
 using FenviDor.Hmi.Project;

@@ -1,4 +1,3 @@
-using FenviDor.GraphicsDesigner.Presentation.Attributes;
 
 namespace FenviDor.Components.Parts.IOT.MQTT.Common
 {

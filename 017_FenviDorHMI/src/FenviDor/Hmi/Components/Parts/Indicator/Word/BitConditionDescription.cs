@@ -8,9 +8,7 @@ using System.Windows.Data;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Common;
-using FenviDor.Hmi.View;
 using FenviDor.View;
-using FenviDor.View.Converters;
 
 using Csla.Core;
 
