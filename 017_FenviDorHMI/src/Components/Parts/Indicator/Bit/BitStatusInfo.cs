@@ -1,3 +1,7 @@
+using Torvoto.Annotations;
+using FenviDor.Model;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Models.Components.Parts.Indicator.BitStatus;
 using Csla;
 using Csla.Core;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;

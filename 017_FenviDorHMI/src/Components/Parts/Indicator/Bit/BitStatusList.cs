@@ -1,3 +1,7 @@
+using Torvoto.Annotations;
+using Torvoto.Infrastructure;
+using FenviDor.Model;
+using FenviDor.Hmi.Models.Components.Parts.Indicator.BitStatus;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;
 public class BitStatusList : DataModelListBase<BitStatusList, BitStatusInfo, BitStatusDataList>
 {

@@ -1,3 +1,5 @@
+using Caliburn.Micro;
+using Torvoto.Annotations;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;
 public class BitStatusViewModel : PropertyChangedBase
 {

@@ -1,3 +1,16 @@
+using Csla.Rules;
+using Csla.Rules.CommonRules;
+using Torvoto.Annotations;
+using Torvoto.Infrastructure;
+using Torvoto.Services;
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit;
+using FenviDor.Model;
 using Csla;
 using Csla.Core;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;

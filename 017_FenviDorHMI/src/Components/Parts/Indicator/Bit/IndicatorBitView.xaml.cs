@@ -1,3 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using FenviDor.Hmi.Locating;
+using FenviDor.Locating;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Bit;
 public partial class IndicatorBitView : ILocator
 {

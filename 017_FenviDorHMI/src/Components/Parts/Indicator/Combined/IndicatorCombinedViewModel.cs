@@ -1,3 +1,15 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
+using Torvoto.Annotations;
+using Torvoto.Infrastructure;
+using Torvoto.Services;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Components.Common.InvalidInput;
+using FenviDor.Hmi.Locating;
+using FenviDor.Locating;
+using FenviDor.View;
 using ContinuousLinq;
 namespace FenviDor.Hmi.Components.Parts.Indicator.Combined;
 public class IndicatorCombinedViewModel : ConductorWithModel<object, IndicatorCombinedInfo>.Collection.AllActive, ILocator

@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction
         {
             // Throws at once for a null resolver; Load depends on it to create the address and
             // trigger-condition children.
-            Guard.NotNull(resolver, nameof(resolver));
+            Ensure.Argument.NotNull(resolver, nameof(resolver));
 
             _resolver = resolver;
         }
@@ -228,9 +228,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction
         )
         {
             // Fills the properties from the stored data and returns this instance for chaining.
-            Guard.NotNull(data, nameof(data));
-            Guard.NotNull(deviceService, nameof(deviceService));
-            Guard.NotNull(addressLabelService, nameof(addressLabelService));
+            Ensure.Argument.NotNull(data, nameof(data));
+            Ensure.Argument.NotNull(deviceService, nameof(deviceService));
+            Ensure.Argument.NotNull(addressLabelService, nameof(addressLabelService));
             // The services are stored before anything else because GetContent, called later in
             // this method, uses them.
             DeviceService = deviceService;
