@@ -2,8 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Assistants;
-using FenviDor.HMIConfiguration.Library;
 
 namespace FenviDor.Components.Parts.HistoryDataPart
 {
