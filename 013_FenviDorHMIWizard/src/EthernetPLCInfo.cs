@@ -12,7 +12,6 @@ using Torvoto.Obdetor.Commons;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;
-using FenviDor.Hmi.FwdkCodeGeneration.Devices;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models;

@@ -4,8 +4,6 @@ using ICSharpCode.Core;
 using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Hmi.Document;
-using FenviDor.Dtos.Document;
 using FenviDor.Locating;
 
 namespace FenviDor.HMIWizard

@@ -11,19 +11,14 @@ using System.Collections.Generic;
 using Torvoto;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Device.EthernetConnect;
-using FenviDor.Hmi.Device.Printing;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Device.EthernetConnect;
-using FenviDor.Hmi.Models.Device.Flink;
-using FenviDor.Hmi.Models.Device.Printing;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Models.Rules;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using Torvoto.Obdetor;
-using FenviDor.Extensions;
 
 namespace FenviDor.HMIWizard
 {

@@ -8,7 +8,6 @@ using Torvoto.Annotations;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.KeyMapping;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;

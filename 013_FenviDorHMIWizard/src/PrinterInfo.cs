@@ -10,7 +10,6 @@ using Csla.Rules.CommonRules;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Device.Serial;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;

@@ -26,12 +26,10 @@ using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;
-using FenviDor.HMI.View;
 using FenviDor.Services;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
-using FenviDor.HMI.Window.Library;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using ContinuousLinq;
-using FenviDor.Hmi.Gui;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;
 using FenviDor.Hmi;

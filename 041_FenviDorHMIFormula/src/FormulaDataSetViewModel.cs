@@ -7,7 +7,6 @@ using Csla.Core;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using FenviDor.Hmi;
 using FenviDor.View;
-using FenviDor.ViewDataQuery;
 using Caliburn.Micro;
 using ICSharpCode.Core;
 

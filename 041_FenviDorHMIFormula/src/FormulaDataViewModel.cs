@@ -5,12 +5,9 @@ using System.Windows.Input;
 using ContinuousLinq;
 using Csla;
 using Torvoto.Obdetor.Commons.Windows.Commands;
-using Torvoto.Presentation.Resources;
 using Torvoto.Presentation.Services;
-using FenviDor.Resources;
 using FenviDor.Services;
 using FenviDor.View;
-using FenviDor.ViewDataQuery;
 using Caliburn.Micro;
 using StringParser = ICSharpCode.Core.StringParser;
 

@@ -4,7 +4,6 @@ namespace FenviDor.HMI.Formula
 
     using Torvoto.Annotations;
     using FenviDor.HMIWizard;
-    using FenviDor.HMIWizard.Library;
     using FenviDor.Hmi.Project;
 
     using Unity; using Unity.Lifetime;

@@ -1,7 +1,6 @@
 namespace FenviDor.HMI.Formula
 {
     using Caliburn.Micro;
-    using FenviDor.Library;
     using FenviDor.Locating;
     using FenviDor.Project;
     using FenviDor.Services.Fs;

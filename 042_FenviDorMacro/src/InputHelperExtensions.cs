@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Address;
-using FenviDor.Db.Object.Macro;
 
 namespace FenviDor.Macro {
 	public static class InputHelperExtensions {

@@ -16,11 +16,7 @@ using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Models.Macro;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.Properties;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Interfaces;
-using FenviDor.Services.PathNames;
 using FenviDor.Utility;
 
 namespace FenviDor.Macro

@@ -4,8 +4,6 @@ using Torvoto.Presentation.Services;
 using FenviDor.ComponentLibrary;
 using FenviDor.GraphicsDesigner.Interfaces;
 using FenviDor.Project;
-using FenviDor.Runtime;
-using FenviDor.XhmiApplication;
 using Caliburn.Micro;
 
 namespace FenviDor.CombinationBrowser

@@ -1,23 +1,18 @@
 using FenviDor.ComponentLibrary;
 using FenviDor.View;
 using FenviDor.Project;
-using Torvoto.Log;
 using Torvoto.Presentation;
 using Torvoto.Presentation.Services;
-using FenviDor.Commands;
-using Torvoto.Universe.DbContext;
 using ICSharpCode.Core;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using FenviDor.XhmiApplication;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Interfaces;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Gestures;
 using System.Windows.Media;
 using System.Windows.Controls;
-using Torvoto.Windows;
 using System.Windows.Controls.Primitives;
 using Caliburn.Micro;
 

@@ -4,7 +4,6 @@ namespace FenviDor.ToolBar
     using System.Windows;
     using System.Windows.Media;
     using Torvoto.Controls;
-    using FenviDor.Commands;
 
     /// <summary>
     /// Colour picker that sends picks and hover previews to the font colour commands. The "no

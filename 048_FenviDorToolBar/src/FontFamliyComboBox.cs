@@ -6,7 +6,6 @@ namespace FenviDor.ToolBar
     using System.Windows.Input;
     using Csla;
     using ICSharpCode.Core;
-    using FenviDor.Commands;
     using FenviDor.Models.HMI;
     using FenviDor.Services;
 

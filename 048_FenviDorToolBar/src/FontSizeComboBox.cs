@@ -5,7 +5,6 @@ namespace FenviDor.ToolBar
     using System.Windows.Data;
     using Csla;
     using ICSharpCode.Core;
-    using FenviDor.Commands;
     using FenviDor.Models.HMI;
     using FenviDor.Services;
 

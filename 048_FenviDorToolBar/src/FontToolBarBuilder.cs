@@ -5,7 +5,6 @@ namespace FenviDor.ToolBar
     using System.Windows.Controls;
     using ICSharpCode.Core;
     using ICSharpCode.Core.Presentation;
-    using FenviDor.Commands;
     using FenviDor.Services;
 
     /// <summary>

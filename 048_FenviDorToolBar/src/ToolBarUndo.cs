@@ -2,7 +2,6 @@ namespace FenviDor.ToolBar
 {
     using ICSharpCode.Core;
     using ICSharpCode.Core.Presentation;
-    using FenviDor.Commands;
     using FenviDor.UndoRedo;
 
     /// <summary>

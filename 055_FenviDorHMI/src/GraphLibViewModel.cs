@@ -17,8 +17,6 @@ using FenviDor.HMI.GraphLibModel;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Hmi.Options;
 using FenviDor.Hmi.Services;
-using FenviDor.HMI.UI.GraphicsLibrary;
-using FenviDor.HMI.UI.SchemeManagement;
 using FenviDor.Model;
 using FenviDor.Project;
 using FenviDor.View;

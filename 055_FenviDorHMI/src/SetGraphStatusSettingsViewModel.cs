@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using FenviDor.Controls.Common;
 using FenviDor.HMI.GraphLibModel;
 using FenviDor.View;
 

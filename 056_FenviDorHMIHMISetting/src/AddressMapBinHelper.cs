@@ -4,7 +4,6 @@ namespace FenviDor.HMI.HMISetting {
     using System.Linq;
     using ContinuousLinq;
     using FenviDor.Hmi.Address;
-    using FenviDor.Hmi.Core.Services;
     using FenviDor.Hmi.Models.AddrMap;
     using FenviDor.Hmi.Mqtt;
     using FenviDor.Hmi.Services;

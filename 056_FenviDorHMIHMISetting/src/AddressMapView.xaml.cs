@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FenviDor.HMI.DeviceLocating;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI.HMISetting

@@ -15,15 +15,12 @@ using FenviDor.HMIWizard.Configurations;
 using FenviDor.Models.HMI;
 
 using FenviDor.Services;
-using FenviDor.Services.HMIServices;
 using Torvoto;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
 using Torvoto.Presentation.Services;
 using FenviDor.Hmi;
-using FenviDor.HMIWizard.Services;
 
-using FenviDor.Services.Application;
 using FenviDor.View;
 using ICSharpCode.Core;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.HMI.Services.LocatingSupport;
 
 namespace FenviDor.HMI.HMISetting
 {

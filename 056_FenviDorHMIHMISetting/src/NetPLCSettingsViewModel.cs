@@ -18,9 +18,7 @@ using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
-using FenviDor.Library;
 using FenviDor.View;
-using FenviDor.HMI.Services.LocatingSupport;
 using FenviDor.Services.Fs;
 
 using ICSharpCode.Core;

@@ -1,15 +1,9 @@
-using Torvoto.Core.Services.Activation;
 using Torvoto.Presentation.Services;
-using FenviDor.Hmi.DeviceTag.DTO;
-using FenviDor.Hmi.DeviceTag.OPCUATagImport;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
-using FenviDor.Services.Activation.Domain;
-using FenviDor.Services.EncodeDecode;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
-using FenviDor.WriteTag.DTO;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using ICSharpCode.Core;
 using FenviDor.Asynchronous;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.DataTypes;
 using FenviDor.View;
 using EthernetHMIInfo = FenviDor.HMIWizard.EthernetHMIInfo;
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FenviDor.HMI.Resources.Helper;
 using FenviDor.Project;
 
 namespace FenviDor.HMI

@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Csla.Core;
 using Torvoto.FsDataException;
 using FenviDor.Hmi.Common;
-using FenviDor.Hmi.Host;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
@@ -19,7 +18,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Models.Configurations.Project;
 
 namespace FenviDor.HMI
 {

@@ -4,7 +4,6 @@ using Csla;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Configurations.GlobalConfig;
-using FenviDor.Hmi.DragDrop;
 using FenviDor.Hmi.Models;
 using FenviDor.HMI.DataSource;
 using FenviDor.HMIWizard;

@@ -6,7 +6,6 @@ namespace FenviDor.HMI
     using FenviDor.Hmi.Models;
     using FenviDor.Models;
     using FenviDor.Models.HMI;
-    using FenviDor.Properties;
     using FenviDor.View;
     using ICSharpCode.Core;
 

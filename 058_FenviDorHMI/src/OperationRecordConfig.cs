@@ -2,9 +2,7 @@ using System;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor;
-using FenviDor.Xml;
 using FenviDor.HMIConfiguration;
-using FenviDor.Library;
 
 namespace FenviDor.HMI
 {

@@ -1,5 +1,4 @@
 using System;
-using FenviDor.Config;
 
 namespace FenviDor.HMI
 {

@@ -3,7 +3,6 @@ using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Configurations.PLCControl;
-using FenviDor.HMIConfiguration.Library.ViewModels;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;
 using FenviDor.View;

@@ -1,7 +1,6 @@
 using System;
 using Csla;
 using FenviDor.Hmi;
-using FenviDor.Library;
 using FenviDor.Project;
 using ICSharpCode.Core;
 

@@ -8,7 +8,6 @@ using Csla.Xaml;
 using FenviDor.Hmi.Locating;
 using FenviDor.HMI.Controls;
 using FenviDor.Locating;
-using FenviDor.Locating.Preloading;
 
 namespace FenviDor.HMI
 {

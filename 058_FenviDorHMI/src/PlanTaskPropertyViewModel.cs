@@ -6,19 +6,15 @@ using Csla.Core;
 using FenviDor.Hmi.Configurations;
 using FenviDor.View;
 using System.ComponentModel;
-using FenviDor.Hmi.Models.Server;
-using FenviDor.CommunicationProtocol;
 using System.Windows;
 using FenviDor.Hmi.Models.Configurations;
 using FenviDor.Hmi.Models.Configurations.PlanTask;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Models.Server.SqlDatabase;
 using FenviDor.Hmi.Locating;
 using System.Windows.Controls;
 using System.Threading.Tasks;
 using FenviDor.Locating;
 using System.Threading;
-using FenviDor.AddressCollection;
 using ICSharpCode.Core;
 
 namespace FenviDor.HMI

@@ -1,5 +1,4 @@
 using Torvoto.Core;
-using Torvoto.Helper;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.TextLibrary;
 using ICSharpCode.Core;

@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Resources;
-using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;

@@ -7,8 +7,6 @@ using System.Windows;
 using Caliburn.Micro;
 using Csla;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Resources;
-using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;

@@ -4,7 +4,6 @@ using System.Windows;
 using Caliburn.Micro;
 using Csla;
 using FenviDor.Hmi.Configurations;
-using FenviDor.Hmi.Resources;
 using Torvoto.Presentation;
 using FenviDor.Hmi.Services;
 using FenviDor.View;

@@ -1,6 +1,5 @@
 using System;
 using ICSharpCode.Core;
-using FenviDor.Hmi.Resources;
 
 namespace FenviDor.HMI
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using FenviDor.Hmi.Resources;
 using Torvoto.Presentation;
 using FenviDor.Services.Fs;
 using FenviDor.View;

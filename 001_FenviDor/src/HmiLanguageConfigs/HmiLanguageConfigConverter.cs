@@ -7,7 +7,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.HMI;
 using FenviDor.Models.HMI;
-using oe2w0Ic2v1yDrVcDpp3;
 
 namespace HmiLanguageConfigs
 {

@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
-using Torvoto.Core.Logging;
-using Torvoto.Obdetor.Commons.Extensions;
 using Torvoto.Infrastructure;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
@@ -276,7 +274,7 @@ namespace FenviDor.HMIWizard.Configurations
         private readonly OemPlcConfigDto _oemPlcConfigDto;
 
 
-        public OemPlcConfigStrategy([Torvoto.Annotations.NotNull] Studio.IProductInformation productInformation,
+        public OemPlcConfigStrategy([Torvoto.Annotations.NotNull] FenviDor.IProductInformation productInformation,
             [Torvoto.Annotations.NotNull] Torvoto.Services.IFileSystem fileSystem, Torvoto.Services.ILoggingService loggingService)
         {
             if (productInformation == null) throw new ArgumentNullException(nameof(productInformation));
@@ -308,6 +306,16 @@ namespace FenviDor.HMIWizard.Configurations
         {
             var onlyOemItem = _oemPlcConfigDto.OemPlcs.SingleOrDefault(t => t.OemId == oemId);
             return onlyOemItem?.OemPlcItems.Where(t => t.Category.Equals("Ethernet")).Select(t => t.Manufacturer);
+        }
+
+        public IEnumerable<OemPlcDto> GetOnlyOemSerialManufacturers()
+        {
+            return _oemPlcConfigDto.OemPlcs?.Where(t => t.OemPlcItems != null && t.OemPlcItems.Any(i => i.Category.Equals("Serial")));
+        }
+
+        public IEnumerable<OemPlcDto> GetOnlyOemEthernetManufacturers()
+        {
+            return _oemPlcConfigDto.OemPlcs?.Where(t => t.OemPlcItems != null && t.OemPlcItems.Any(i => i.Category.Equals("Ethernet")));
         }
 
         public IEnumerable<OemPlcDto> GetOnlyOemPlcs()

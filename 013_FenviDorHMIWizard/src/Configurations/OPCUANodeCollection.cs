@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using CsvHelper;
-using Torvoto.FileHelper;
-using FenviDor.HMIWizard.Utils;
 using FenviDor.Models.HMI;
 using System.Xml.Serialization;
 using XmlSerialization = System.Xml.Serialization;

@@ -1,6 +1,5 @@
 using Torvoto.Annotations;
 using Torvoto.Services;
-using FenviDor.PathInfo;
 using FenviDor.Utility;
 using System;
 

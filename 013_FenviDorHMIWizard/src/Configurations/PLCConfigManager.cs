@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using Torvoto.Annotations;
 using FenviDor.Cache;
 using FenviDor.Services;
-using FenviDor.Configurations;
 
 namespace FenviDor.HMIWizard.Configurations
 {

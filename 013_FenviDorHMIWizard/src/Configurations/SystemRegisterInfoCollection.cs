@@ -7,7 +7,6 @@ namespace FenviDor.HMIWizard.Configurations
     using Csla;
     using FenviDor.Model;
     using System.Xml.Linq;
-    using FenviDor.Services.Fs.Configurations;
     using FenviDor.Services.Fs;
     using System.IO;
     

@@ -8,7 +8,6 @@ namespace FenviDor.HMIWizard.Configurations
     using System.Collections.Generic;
     using System.Linq;
     using FenviDor.Services.Fs;
-    using FenviDor.Services.Fs.Configurations;
     
     
     

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Input;
 using FenviDor.Project;
 using FenviDor.Services;
-using FenviDor.Workbench;
 
 #endregion
 

@@ -3,8 +3,6 @@
 using Torvoto.Annotations;
 using FenviDor.Models.HMI;
 using FenviDor.Project;
-using FenviDor.Symbols;
-using FenviDor.Symbols.Addressing;
 using FenviDor.Models;
 using ICSharpCode.SharpDevelop;
 

@@ -1,6 +1,5 @@
 using FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart;
 using FenviDor.GraphicsDesigner.Presentation.Media;
-using FenviDor.GraphicsDesigner.Presentation.Models;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using FenviDor.Hmi.Window;

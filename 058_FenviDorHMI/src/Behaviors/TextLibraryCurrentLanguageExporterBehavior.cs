@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.HMI.Library;
 using System.Windows;
 using System.Windows.Interactivity;
 using Torvoto.Annotations;

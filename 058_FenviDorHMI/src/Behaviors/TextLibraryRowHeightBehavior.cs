@@ -1,6 +1,4 @@
 using Torvoto.Presentation;
-using FenviDor.HMI.Controls.ListViewGridLine;
-using FenviDor.ViewModels.TextLib;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,7 +6,6 @@ using System.Windows.Data;
 using ContinuousLinq;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Configurations;
-using FenviDor.HMIConfiguration.Library.DataSource;
 
 namespace FenviDor.HMI.Converters
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Widget;
 using FenviDor.Models.HMI;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Address;

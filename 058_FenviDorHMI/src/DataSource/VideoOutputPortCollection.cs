@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using FenviDor.HMI.Core;
 using FenviDor.Models;
 using FenviDor.Project;
 using ICSharpCode.Core;

@@ -17,13 +17,10 @@ using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.ImportExport.Models;
 using FenviDor.HMIConfiguration;
-using FenviDor.HMIConfiguration.Hmi;
 using FenviDor.HMIWizard;
 using FenviDor.Models.HMI;
-using FenviDor.Private;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
-using FenviDor.Utility.Extensions;
 
 namespace FenviDor.HMI.ImportExport
 {

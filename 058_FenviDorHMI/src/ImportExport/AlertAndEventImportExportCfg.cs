@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Caliburn.Micro;
-using Torvoto.Csla.ObjectPortal;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi;

@@ -5,13 +5,9 @@ using FenviDor.HMI.ImportExport.Models;
 using NPOI.SS.UserModel;
 using Caliburn.Micro;
 using FenviDor.Utility;
-using Torvoto.Obdetor.Runtime.Library;
 using FenviDor.DBModel;
 using System.Text.RegularExpressions;
 using FenviDor.HMI.AlarmAndEventItems;
-using FenviDor.HmiModel;
-using FenviDor.BLL;
-using FenviDor.HmiHost;
 
 namespace FenviDor.HMI.ImportExport
 {

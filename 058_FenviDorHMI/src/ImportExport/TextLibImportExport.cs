@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Caliburn.Micro;
-using Torvoto.Helper;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.HMI.Controls;

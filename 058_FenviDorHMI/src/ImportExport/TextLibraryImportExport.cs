@@ -11,7 +11,6 @@ using CsvHelper;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.FsDataException;
-using Torvoto.Helper;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Common;

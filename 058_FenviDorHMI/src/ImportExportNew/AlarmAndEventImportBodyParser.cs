@@ -1,5 +1,4 @@
 using FenviDor.DBModel;
-using FenviDor.Hmi.AlarmAndEvent;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using NPOI.SS.UserModel;

@@ -2,13 +2,10 @@ using Caliburn.Micro;
 using Csla;
 using Csla.Core;
 using Torvoto.Controls;
-using FenviDor.Core;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Properties;
 using FenviDor.Models.HMI;
-using FenviDor.Services.Hmi;
 using System;
 using System.Windows;
 using System.Collections.Generic;
@@ -18,7 +15,6 @@ using System.Linq;
 using System.Windows.Controls;
 using ICSharpCode.Core;
 using FenviDor.HMIWizard.Utils;
-using FenviDor.HMIWizard.Library;
 
 namespace FenviDor.HMIWizard.Views
 {

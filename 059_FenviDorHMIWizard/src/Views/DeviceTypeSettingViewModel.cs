@@ -10,7 +10,6 @@ using Caliburn.Micro;
 using FenviDor.DAL;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.Device;
-using FenviDor.HMIWizard.CommandMessages;
 using FenviDor.Hmi.Models.Device;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;

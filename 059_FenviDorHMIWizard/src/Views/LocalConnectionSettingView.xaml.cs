@@ -1,7 +1,6 @@
 namespace FenviDor.HMIWizard.Views
 {
     using System.Windows.Controls;
-    using Controls;
 
     /// <summary>
     ///     LocalConnectionSettingView.xaml 的交互逻辑

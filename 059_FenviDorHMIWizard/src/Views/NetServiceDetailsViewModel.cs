@@ -7,7 +7,6 @@ using FenviDor.Project;
 using FenviDor.View;
 using ICSharpCode.Core;
 using System;
-using FenviDor.HMIWizard.Library;
 
 namespace FenviDor.HMIWizard.Views
 {

@@ -9,7 +9,6 @@ namespace FenviDor.HMIWizard.Views
     using FenviDor.Models.HMI;
     using FenviDor.View;
     using ICSharpCode.Core;
-    using Infrastructure;
     
     using Cmd = System.Windows.Input.CommandManager;
     using ICommand = System.Windows.Input.ICommand;

@@ -7,16 +7,13 @@ using System.Linq;
 using System.Net;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Dtos.Validation;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Exceptions;
 using FenviDor.HMIWizard.Utils;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
-using FenviDor.Utils;
 using FenviDor.View;
 using ICSharpCode.Core;
 

@@ -10,12 +10,10 @@ using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Infrastructure;
 using Torvoto.Presentation.Services;
 using FenviDor.Models.HMI;
-using FenviDor.Utils;
 using FenviDor.View;
 using ICSharpCode.Core;
 using System;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Utils;
 using System.Windows;
 #endregion
 

@@ -1,9 +1,7 @@
 using System.Windows.Controls;
-using Torvoto.Object;
 using Torvoto.Controls;
 using FenviDor.Models.HMI;
 using System.Windows;
-using FenviDor.Locating.TypeProvider;
 
 namespace FenviDor.AddressBrowser
 {

@@ -6,7 +6,6 @@ using Csla.Core;
 using Torvoto.Services;
 using Torvoto.Annotations;
 using FenviDor.Services.Fs;
-using FenviDor.Util;
 using Torvoto.Infrastructure;
 using ICSharpCode.Core;
 using Application = System.Windows.Application;

@@ -1,10 +1,7 @@
 using System;
 using Caliburn.Micro;
 using Torvoto.Annotations;
-using FenviDor.Services.Dc;
 using FenviDor.Services.Fs;
-using FenviDor.Util;
-using FenviDor.Wizard.Library;
 using Torvoto.Infrastructure;
 using System.Xaml;
 using Application = System.Windows.Application;

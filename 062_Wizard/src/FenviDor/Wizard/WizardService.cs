@@ -1,8 +1,5 @@
 using FenviDor.Services.Fs;
-using FenviDor.Util;
-using Torvoto.IO;
 using Caliburn.Micro;
-using FenviDor.Wizard.Library;
 using Torvoto.Infrastructure;
 using MessageBox = System.Windows.MessageBox;
 using MessageBoxButton = System.Windows.MessageBoxButton;
@@ -16,7 +13,7 @@ namespace FenviDor.Wizard
         /// Exposed under the name "CreateProjectWizard"; resolves a WizardManager per call and
         /// returns its result, which is unsuccessful on cancel or error.
         /// </summary>
-        [Core.Service("CreateProjectWizard")]
+        [Torvoto.Core.Service("CreateProjectWizard")]
         public static IProjectCreateResult CreateProjectWizard()
         {
             var wizardManager = Torvoto.Infrastructure.IoC.Resolve<WizardManager>();

@@ -10,7 +10,6 @@ using ProjectMapping;
 using Screens;
 using System;
 using System.Collections.Generic;
-using TextHolderSupport;
 using TextLibraryExport;
 using WindowExport;
 using WindowInfoConversion;

@@ -9,7 +9,6 @@ using Torvoto.Core;
 using Torvoto.Presentation.Services;
 
 using FenviDor.HMI.SplashScreen.Exceptions;
-using FenviDor.StudioResources;
 using System.Windows.Forms;
 using FenviDor.View;
 using FenviDor.HMIWizard;
