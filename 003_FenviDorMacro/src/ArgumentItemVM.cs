@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using FenviDor.Macro.Library;
 using ICSharpCode.Core;
 
 namespace FenviDor.Macro

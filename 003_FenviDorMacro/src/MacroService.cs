@@ -8,10 +8,7 @@ using System.Windows;
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Core;
-using Torvoto.Obdetor.Commons.Presentation.UIUtilities;
-using Torvoto.Obdetor.Commons.Presentation.WindowsUtilities;
 using Torvoto.Infrastructure;
-using Torvoto.Properties;
 using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Services;
 using FenviDor.Models;
@@ -57,7 +54,7 @@ namespace FenviDor.Macro
         /// </summary>
         [Service("OpenMacroLib")]
         public static MacroInfo OpenMacroLib(
-            Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+            Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             if (HmiServices.ProjectService.CurrentProject == null)
             {
@@ -98,7 +95,7 @@ namespace FenviDor.Macro
         }
 
         [Service("EditMacroInfoById")]
-        public static void EditMacroInfoById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public static void EditMacroInfoById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             MacroViewModel viewmodel = new MacroViewModel(id, false, defaultType);
 
@@ -113,7 +110,7 @@ namespace FenviDor.Macro
         }
 
         [Service("OpenMacroLibEditMode")]
-        public static void OpenMacroLibEditMode(bool isNew = false, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public static void OpenMacroLibEditMode(bool isNew = false, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             MacroViewModel viewmodel = new MacroViewModel(false, true, defaultType);
             // With isNew false the view model is built but never shown, so the call has no visible
@@ -129,7 +126,7 @@ namespace FenviDor.Macro
         /// for this type and it has not already been verified in this session.
         /// </summary>
         private static void OperateMacroAndEncryptMacro(MacroViewModel viewmodel,
-            Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+            Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             // The window manager is resolved before the project check, so resolving it still
             // happens when the method then returns early.
@@ -218,14 +215,14 @@ namespace FenviDor.Macro
         }
 
         [Service("EditMacroNameById")]
-        public static void EditMacroNameById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public static void EditMacroNameById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             MacroViewModel viewMacro = new MacroViewModel(id, false, defaultType);
             viewMacro.EditMacroNameOrDescription(GetMacroById(id));
         }
 
         [Service("RemoveMacroById")]
-        public static void RemoveMacroById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public static void RemoveMacroById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             if (HmiServices.ProjectService.CurrentProject == null)
             {
@@ -391,7 +388,7 @@ namespace FenviDor.Macro
             // Macro locations are expected to carry a Guid frame whose Id is the macro to open.
             // The view is always opened as the Common type.
             var locationFrame = locatingContext.Peek<Locating.GuidIdentityLocationFrame>();
-            var viewmodel = new MacroViewModel(locationFrame.Id, false, Hmi.Macro.MacroType.Common);
+            var viewmodel = new MacroViewModel(locationFrame.Id, false, Hmi.Macro.MacroType.CommonMacro);
 
             // Opening the window is queued on the UI loop and not awaited, so the returned task
             // tracks only the view model's own locating.

@@ -170,19 +170,19 @@ namespace FenviDor.Macro
 	        return macroInfo.Name;
         }
 
-        public void EditMacroInfoById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public void EditMacroInfoById(Guid id, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
 	        MacroViewModel viewmodel = new MacroViewModel(id, false, defaultType);
 	        OperateMacroAndEncryptMacro(viewmodel, defaultType);
         }
 
-        public void OpenMacroLibEditMode(Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public void OpenMacroLibEditMode(Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
 	        MacroViewModel viewmodel = new MacroViewModel(false, true, defaultType);
 	        OperateMacroAndEncryptMacro(viewmodel, defaultType);
         }
 
-        public Guid? OpenMacroLibAndSelect(Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        public Guid? OpenMacroLibAndSelect(Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
 	        // The defaultType argument is ignored here, so the library always opens as Common.
 	        return MacroService.OpenMacroLib()?.UniqueId;
@@ -192,7 +192,7 @@ namespace FenviDor.Macro
         /// Same password flow as MacroService.OperateMacroAndEncryptMacro, except that the window
         /// is shown modally and this call blocks until it closes.
         /// </summary>
-        private static void OperateMacroAndEncryptMacro(MacroViewModel viewmodel, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.Common)
+        private static void OperateMacroAndEncryptMacro(MacroViewModel viewmodel, Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
             IWindowManager service = IoC.Get<IWindowManager>();
             if (HmiServices.ProjectService.CurrentProject == null)

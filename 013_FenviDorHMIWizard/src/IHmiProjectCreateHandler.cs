@@ -1,4 +1,5 @@
 using Torvoto.Annotations;
+using FileName = Torvoto.FileName;
 
 // ReSharper disable once CheckNamespace
 namespace FenviDor.HMIWizard

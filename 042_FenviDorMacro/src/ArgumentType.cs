@@ -4,6 +4,12 @@ namespace FenviDor.Macro
     {
         Parameter,
 
-        ReturnValue
+        ReturnValue,
+
+        /// <summary>A parameter of the function (element name Parameters in InputHelper.cfg).</summary>
+        Parameters,
+
+        /// <summary>The return value (element name return in InputHelper.cfg).</summary>
+        @return
     }
 }

@@ -17,6 +17,24 @@ namespace FenviDor.Macro
         Const = 4,
 
         [ResourceKey("FenviDor.Macro.ValueStyle.Macro")]
-        Macro = 5
+        Macro = 5,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.MacroAddress")]
+        MacroAddress = 6,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.ConstAndMacroAddress")]
+        ConstAndMacroAddress = 7,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.List")]
+        List = 8,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.Code")]
+        Code = 9,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.DecimalConst")]
+        DecimalConst = 10,
+
+        [ResourceKey("FenviDor.Macro.ValueStyle.MacroName")]
+        MacroName = 11
     }
 }

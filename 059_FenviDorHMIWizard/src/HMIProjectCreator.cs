@@ -15,6 +15,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
+using FileName = Torvoto.FileName;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMIWizard
 {

@@ -19,6 +19,7 @@ using Microsoft.Win32;
 using XFrame;
 using FenviDor.Core.Project.Services.DeviceStructTag;
 using Torvoto.Core.I18n;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMIWizard.Configurations
 {

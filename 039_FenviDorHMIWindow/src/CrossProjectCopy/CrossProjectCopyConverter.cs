@@ -68,6 +68,7 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Utility.DragDrop;
 using System.Diagnostics;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMI.Window.CrossProjectCopy
 {
