@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using FenviDor.Library.Extensions;
 using FenviDor.Hmi.Configurations.UserLevel;
 using FenviDor.Hmi.Configurations.UserPermission;
 

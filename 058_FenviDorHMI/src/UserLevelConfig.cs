@@ -1,0 +1,20 @@
+using System;
+using ICSharpCode.Core;
+using FenviDor.HMIConfiguration;
+
+namespace FenviDor.HMI
+{
+    public class UserLevelConfig : HMIConfigBase
+    {
+        public static readonly Guid Identity = new Guid("7C3B1E52-4F0A-4D7E-9E61-2A8F5B9C1D03");
+
+        public UserLevelConfig()
+        {
+            Id = Identity;
+            Name = StringParser.Parse("${res:FenviDor.HMI.UserLevelConfig_Name}");
+            IconKey = "Icon.FenviDor.UserLevelConfig";
+            ViewModelType = typeof(UserLevelConfigViewModel);
+            ModelType = typeof(UserLevelConfigInfo);
+        }
+    }
+}
