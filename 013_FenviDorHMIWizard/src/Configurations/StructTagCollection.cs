@@ -17,6 +17,7 @@ using Csla;
 using Microsoft.Win32;
 using XFrame;
 using Torvoto.Core.I18n;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMIWizard.Configurations
 {

@@ -5,9 +5,7 @@ using Torvoto.Controls;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Properties;
 using FenviDor.Models.HMI;
-using FenviDor.Services.Hmi;
 using System;
 using System.Windows;
 using System.Collections.Generic;
@@ -17,7 +15,6 @@ using System.Linq;
 using System.Windows.Controls;
 using ICSharpCode.Core;
 using FenviDor.HMIWizard.Utils;
-using FenviDor.HMIWizard.Library;
 
 namespace FenviDor.HMIWizard.Views
 {
