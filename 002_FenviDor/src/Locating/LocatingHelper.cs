@@ -35,7 +35,7 @@ namespace FenviDor.Locating
         /// </summary>
         [NotNull]
         public static Task LocateOnViewLoaded(
-            [NotNull] LocatingContext locatingContext,
+            [NotNull] this LocatingContext locatingContext,
             CancellationToken token,
             [NotNull] Action<Error> errorCallback,
             [NotNull] FrameworkElement view,
@@ -83,7 +83,7 @@ namespace FenviDor.Locating
 
         [NotNull]
         public static Task LocateOnViewLoaded(
-            [NotNull] LocatingContext locatingContext,
+            [NotNull] this LocatingContext locatingContext,
             CancellationToken token,
             [NotNull] Action<Error> errorCallback,
             [NotNull] FrameworkElement view,

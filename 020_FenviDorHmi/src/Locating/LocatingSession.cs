@@ -163,6 +163,14 @@ namespace FenviDor.Hmi.Locating
     /// </summary>
     public class LocationStackFrame
     {
+        /// <summary>
+        /// A root frame: the value has no owner, so neither a property name nor an index.
+        /// </summary>
+        public LocationStackFrame(object value)
+        {
+            Value = value;
+        }
+
         public LocationStackFrame(object value, string propertyName, object owner)
         {
             Value = value;

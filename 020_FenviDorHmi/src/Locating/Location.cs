@@ -34,6 +34,14 @@ namespace FenviDor.Locating
         public IList<LocationFrame> Frames { get; private set; }
 
         /// <summary>
+        /// True when the location names at least one frame (a file location names none).
+        /// </summary>
+        public bool HasFrames
+        {
+            get { return _frames.Length > 0; }
+        }
+
+        /// <summary>
         /// A file to show instead of a place in the project (for errors that belong to a file).
         /// </summary>
         public string fileLocation;

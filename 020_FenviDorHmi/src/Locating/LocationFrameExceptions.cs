@@ -30,4 +30,20 @@ namespace FenviDor.Locating
         {
         }
     }
+
+    /// <summary>
+    /// Thrown when a location no longer leads to an object of the project (the object was removed or moved).
+    /// </summary>
+    [Serializable]
+    public class LoactionInvalidException : Exception
+    {
+        public LoactionInvalidException([CanBeNull] Location location)
+            : base(string.Format("The location '{0}' is not valid.", location))
+        {
+            Location = location;
+        }
+
+        [CanBeNull]
+        public Location Location { get; private set; }
+    }
 }

@@ -34,6 +34,16 @@ namespace FenviDor.Hmi.TextLibrary
         /// <summary>
         /// 初始化<see cref="TextLibraryItemNotExistsException"/>类的新实例
         /// </summary>
+        /// <param name="itemId">字库文本Id</param>
+        public TextLibraryItemNotExistsException(Guid itemId)
+            : base("Can not find the text library item of id:" + itemId)
+        {
+            ItemId = itemId;
+        }
+
+        /// <summary>
+        /// 初始化<see cref="TextLibraryItemNotExistsException"/>类的新实例
+        /// </summary>
         /// <param name="message">异常信息</param>
         /// <param name="inner">内部异常信息</param>
         public TextLibraryItemNotExistsException(string message, Exception inner)
@@ -78,8 +88,8 @@ namespace FenviDor.Hmi.TextLibrary
             // The base call stores the message, the inner exception and the stack data. ItemId is
             // added after it, under the key the deserializing constructor reads.
             base.GetObjectData(info, context);
-            // None of the public constructors assign ItemId. An instance built through them
-            // carries Guid.Empty here, and only deserialization sets another value.
+            // Only the item-id constructor and deserialization assign ItemId; an instance built
+            // through the other constructors carries Guid.Empty here.
             info.AddValue("ItemId", ItemId);
         }
     }
