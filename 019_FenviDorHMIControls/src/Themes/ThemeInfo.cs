@@ -1,4 +1,0 @@
-using System.Windows;
-
-// The custom controls' default styles are in this assembly's Themes/Generic.xaml.
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
