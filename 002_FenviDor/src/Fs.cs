@@ -1,6 +1,8 @@
 using Caliburn.Micro;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
+using FenviDor.Options;
+using FenviDor.Services;
 using FenviDor.UI;
 using FenviDor.Workbench;
 using IoC = Torvoto.Infrastructure.IoC;
@@ -72,6 +74,37 @@ namespace FenviDor
         public static IDependencyResolver DependencyResolver
         {
             get { return IoC.Resolver; }
+        }
+
+        public static ICultureOptions CultureOptions
+        {
+            get { return IoC.Resolve<ICultureOptions>(); }
+        }
+
+        public static IFontFileService FontFileService
+        {
+            get { return IoC.Resolve<IFontFileService>(); }
+        }
+
+        /// <summary>
+        /// The signed-in cloud account (Services.Fs.AccountInformation).
+        /// </summary>
+        public static class AccountInformation
+        {
+            public static bool HasLoggedIn
+            {
+                get { return Services.Fs.AccountInformation.HasLoggedIn; }
+            }
+
+            public static string AccessToken
+            {
+                get { return Services.Fs.AccountInformation.AccessToken; }
+            }
+
+            public static void SetLoginState(bool hasLoggedIn, string accessToken, string userName)
+            {
+                Services.Fs.AccountInformation.SetLoginState(hasLoggedIn, accessToken, userName);
+            }
         }
     }
 }
