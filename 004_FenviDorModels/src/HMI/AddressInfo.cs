@@ -747,7 +747,7 @@ namespace FenviDor.Models.HMI
             else if (ReferenceEquals(property, NewSubAddressIndexProperty))
             {
                 can = RegInfo != null && RegInfo.HasSubIndex
-                    && ReadProperty(NewSubAddressIndexTypeProperty) == NumberType.Address;
+                    && ReadProperty(NewSubAddressIndexTypeProperty) == NumberType.Variable;
             }
             else if (ReferenceEquals(property, SubAddressProperty))
             {
@@ -845,7 +845,7 @@ namespace FenviDor.Models.HMI
             }
             else if (ReferenceEquals(property, NewSubAddressIndexProperty))
             {
-                can = !IsLabelAddress && NewSubAddressIndexType == NumberType.Address;
+                can = !IsLabelAddress && NewSubAddressIndexType == NumberType.Variable;
             }
             else if (ReferenceEquals(property, MainAddressProperty))
             {
@@ -980,7 +980,7 @@ namespace FenviDor.Models.HMI
             var rule = new Lambda(NewSubAddressIndexProperty, t =>
             {
                 var info = (AddressInfo)t.Target;
-                if (info.NewSubAddressIndexType == NumberType.Address && info.RegInfo != null
+                if (info.NewSubAddressIndexType == NumberType.Variable && info.RegInfo != null
                     && info.RegInfo.HasSubIndex)
                 {
                     if (info.NewSubAddressIndex == null
@@ -2903,7 +2903,7 @@ namespace FenviDor.Models.HMI
             }
             if (ReferenceEquals(property, NewSubAddressIndexProperty))
             {
-                return NewSubAddressIndexType == NumberType.Address && CanReadProperty(NewSubAddressIndexProperty);
+                return NewSubAddressIndexType == NumberType.Variable && CanReadProperty(NewSubAddressIndexProperty);
             }
             if (ReferenceEquals(property, SubAddressIndexProperty))
             {
@@ -3436,7 +3436,7 @@ namespace FenviDor.Models.HMI
             }
             if (ReferenceEquals(property, NewSubAddressIndexTypeProperty))
             {
-                if (NewSubAddressIndexType == NumberType.Address &&
+                if (NewSubAddressIndexType == NumberType.Variable &&
                     ReadProperty(NewSubAddressIndexProperty) == null)
                 {
                     // Switching to an address sub-index creates a default word address without

@@ -10,12 +10,12 @@ namespace FenviDor.Models.HMI
 	public class ConditionLogicTypeConverter : TypeConverter
 	{
 		/// <summary>
-		/// Only And maps to "AND"; every other value, including unknown ones, becomes "OR". A
+		/// Only AND maps to "AND"; every other value, including unknown ones, becomes "OR". A
 		/// non-enum value throws on the cast.
 		/// </summary>
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-			if ((ConditionLogicType)value == ConditionLogicType.And)
+			if ((ConditionLogicType)value == ConditionLogicType.AND)
 			{
 				return "AND";
 			}

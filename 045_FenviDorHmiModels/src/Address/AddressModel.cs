@@ -331,7 +331,7 @@ namespace FenviDor.Hmi.Models.Address
             // number with a word address. This must run before the fields below are copied.
             if (addressInfoDto.Version < 4)
             {
-                addressInfoDto.NewSubAddressIndexType = NumberTypeDto.Number;
+                addressInfoDto.NewSubAddressIndexType = NumberTypeDto.Constant;
                 addressInfoDto.NewSubAddressIndex = AddressInfoDto.GetWordAddress();
             }
 

@@ -52,8 +52,8 @@ namespace FenviDor.Hmi.Models.Address {
                 isEquals = isEquals && x.DeviceId.Equals(other.DeviceId) && x.StationNo.Equals(other.StationNo) && (x.UseStationReference && other.UseStationReference && x.StationAddress.Equals(other.StationAddress) ||
                                                                       !x.UseStationReference && !other.UseStationReference)
                            && x.UseByteReference.Equals(other.UseByteReference) &&
-                           (x.NewSubAddressIndexType == NumberType.Number && other.NewSubAddressIndexType == NumberType.Number && x.SubAddressIndex.Equals(other.SubAddressIndex) ||
-                               x.NewSubAddressIndexType == NumberType.Address && other.NewSubAddressIndexType == NumberType.Address && x.NewSubAddressIndex.Equals(other.NewSubAddressIndex)) &&
+                           (x.NewSubAddressIndexType == NumberType.Constant && other.NewSubAddressIndexType == NumberType.Constant && x.SubAddressIndex.Equals(other.SubAddressIndex) ||
+                               x.NewSubAddressIndexType == NumberType.Variable && other.NewSubAddressIndexType == NumberType.Variable && x.NewSubAddressIndex.Equals(other.NewSubAddressIndex)) &&
                            x.MainAddress.Equals(other.MainAddress) &&
                            x.SubAddress.Equals(other.SubAddress) &&
                            IsRegisterIdEquals(x, other);
@@ -99,7 +99,7 @@ namespace FenviDor.Hmi.Models.Address {
                 hashCode = (hashCode * 397) ^ obj.UseByteReference.GetHashCode();
                 // Only the active sub-address source is hashed, matching the either/or check in
                 // Equals.
-                hashCode = obj.NewSubAddressIndexType==NumberType.Number ? (hashCode * 397) ^ (int)obj.SubAddressIndex : (hashCode * 397) ^ (obj.NewSubAddressIndex?.GetHashCode() ?? 0);
+                hashCode = obj.NewSubAddressIndexType==NumberType.Constant ? (hashCode * 397) ^ (int)obj.SubAddressIndex : (hashCode * 397) ^ (obj.NewSubAddressIndex?.GetHashCode() ?? 0);
                 hashCode = (hashCode * 397) ^ (int)obj.MainAddress;
                 hashCode = (hashCode * 397) ^ (int)obj.SubAddress;
                 if (obj.IsRecipeDevice)

@@ -304,7 +304,7 @@ namespace FenviDor.Hmi.Models.Address
                         firstRegister.AddressWidth);
                 }
 
-                NewSubAddressIndexType = NumberType.Address;
+                NewSubAddressIndexType = NumberType.Variable;
 
                 if (RegisterId.HasValue)
                 {

@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Models.Data
         [NotNull]
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            if (_model.Type == NumberType.Address)
+            if (_model.Type == NumberType.Variable)
                 yield return _model.Variable;
         }
 
@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Data
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation,
                                                                               Func<IAddress, bool> filter)
         {
-            if (_model.Type != NumberType.Address)
+            if (_model.Type != NumberType.Variable)
                 yield break;
 
             foreach (AddressSearchResult addressSearchResult in

@@ -5,6 +5,8 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.WatchAddressTable;
 using FenviDor.Models.HMI;
+using FenviDor.Components.Parts.NumericCharPart;
+using FenviDor.WatchAddress;
 
 namespace FenviDor.Hmi.Models.WatchAddressTable.WatchAddressItem
 {

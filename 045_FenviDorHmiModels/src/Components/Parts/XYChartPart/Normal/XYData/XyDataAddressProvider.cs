@@ -13,7 +13,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Normal.XYData
 {
     /// <summary>
     /// Lists, finds and replaces the address behind an XY data point. An address exists only when
-    /// the value type is NumberType.Address.
+    /// the value type is NumberType.Variable.
     /// </summary>
     class XyDataAddressProvider : AddressProvider
     {
@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Normal.XYData
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             var addresses = new List<IWritableAddress>();
-            if (_model.Type == NumberType.Address)
+            if (_model.Type == NumberType.Variable)
                 addresses.Add(_model.Variable);
             return addresses;
         }
@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Normal.XYData
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var addresses = new List<AddressSearchResult>();
-            if (_model.Type == NumberType.Address)
+            if (_model.Type == NumberType.Variable)
                 addresses.AddRange(_model.Variable.FindAddress(parentLocation.AppendNew(DataLocationTable.Address), filter));
             return addresses;
         }

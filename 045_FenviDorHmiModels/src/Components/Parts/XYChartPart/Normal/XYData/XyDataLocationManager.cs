@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Normal.XYData
             {
                 // If the value type has changed since the search, the location no longer resolves
                 // and false is returned instead of throwing.
-                if (_model.Type != NumberType.Address) return false;
+                if (_model.Type != NumberType.Variable) return false;
 
                 if (!locatingContext.HasFrame)
                 {
