@@ -500,6 +500,20 @@ namespace FenviDor.Model
             DisableReferenceCore();
         }
 
+        private void DisableReferenceCore()
+        {
+            if (ProjectContext == null)
+                throw new InvalidOperationException("Not referenced yet.Please enableReference first.");
+            OnUnReferencingCore(ProjectContext);
+
+            // The context is cleared before the children, as EnableReferenceCore sets it before them.
+            ProjectContext = null;
+            foreach (var property in FieldManager.GetRegisteredProperties().Where(IsReferenceAwareProperty).ToList())
+                DisableReference(property);
+
+            OnUnReferencedCore();
+        }
+
         private void OnUnReferencingCore(IHmiProject oldProjectContext)
         {
             OnUnReferencing(oldProjectContext);

@@ -26,6 +26,7 @@ using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 using File = System.IO.File;
+using DirectoryName = Torvoto.DirectoryName;
 using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.Project

@@ -15,6 +15,7 @@ using FenviDor.View;
 using FenviDor.Workbench;
 
 using wyDay.Controls;
+using FileName = ICSharpCode.Core.FileName;
 
 #endregion
 

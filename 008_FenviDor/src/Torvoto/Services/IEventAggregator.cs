@@ -1,9 +1,16 @@
 namespace Torvoto.Services
 {
     /// <summary>
+    ///     A subscriber of the event aggregator (it implements <see cref="IHandle{TMessage}"/> for its messages).
+    /// </summary>
+    public interface IHandle
+    {
+    }
+
+    /// <summary>
     ///     A subscriber to the messages of type <typeparamref name="TMessage"/> (and of types derived from it).
     /// </summary>
-    public interface IHandle<in TMessage>
+    public interface IHandle<in TMessage> : IHandle
     {
         void Handle(TMessage message);
     }

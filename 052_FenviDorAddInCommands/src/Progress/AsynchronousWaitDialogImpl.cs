@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using FenviDor.Asynchronous;
+using FenviDor.Workbench;
+
+namespace FenviDor.Progress
+{
+    /// <summary>
+    /// The wait dialog of long operations: a window with the task name and progress while the operation runs,
+    /// with a cancel button where the operation allows it. Without a WPF application (no screen) the operation
+    /// runs with no window.
+    /// </summary>
+    public class AsynchronousWaitDialogImpl : IAsynchronousWaitDialog
+    {
+        private static bool HasApplication
+        {
+            get
+            {
+                return AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework")
+                       && ApplicationExists();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool ApplicationExists()
+        {
+            return System.Windows.Application.Current != null;
+        }
+
+        /// <summary>
+        /// Kept apart, so that only a program with WPF loads the window.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void ShowWindow(ProgressMonitor monitor, string titleName, bool allowCancel, bool topMost, bool modal, Task task)
+        {
+            WaitWindow.ShowFor(monitor, titleName, allowCancel, topMost, modal, task);
+        }
+
+        /// <summary>
+        /// The monitor of work that the caller does; the window closes when the caller disposes it.
+        /// </summary>
+        public IProgressMonitor ShowWaitDialog(string titleName, bool allowCancel = false, bool topMost = false)
+        {
+            var monitor = new ProgressMonitor { TaskName = titleName };
+            if (HasApplication)
+            {
+                ShowWindow(monitor, titleName, allowCancel, topMost, false, null);
+            }
+            return monitor;
+        }
+
+        /// <summary>
+        /// Runs the operation on a worker thread and waits for it; its exception is thrown here.
+        /// </summary>
+        public void ShowWaitDialogForAsyncOperation(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
+        {
+            ShowWaitDialogForAsyncOperation2(titleName, asyncOperation, allowCancel);
+        }
+
+        public IProgressMonitor ShowWaitDialogForAsyncOperation2(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
+        {
+            var monitor = new ProgressMonitor { TaskName = titleName };
+            var task = Task.Run(() => asyncOperation(monitor));
+            if (HasApplication)
+            {
+                ShowWindow(monitor, titleName, allowCancel, false, true, task);
+            }
+            task.GetAwaiter().GetResult();
+            return monitor;
+        }
+    }
+}
