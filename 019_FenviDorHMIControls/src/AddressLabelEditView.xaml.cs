@@ -14,7 +14,6 @@ using FenviDor.Asynchronous;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;

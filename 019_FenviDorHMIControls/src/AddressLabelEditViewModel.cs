@@ -6,7 +6,6 @@ using Caliburn.Micro;
 using Csla.Core;
 
 using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;

@@ -9,7 +9,6 @@ namespace FenviDor.HMI.Controls
 	using System.Windows.Threading;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using FenviDor.HMIWizard.Library;
 
 	/// <summary>
 	/// AddressSelectorView.xaml 的交互逻辑

@@ -11,12 +11,9 @@ using FenviDor.Models.HMI;
 using Caliburn.Micro;
 using Csla.Core;
 using FenviDor.Hmi.Address;
-using FenviDor.Library;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Window;
-using FenviDor.GraphicsDesigner.Rules;
 using FenviDor.Models;
-using FenviDor.View.RuleEngine;
 using static ICSharpCode.Core.StringParser;
 using Action = System.Action;
 

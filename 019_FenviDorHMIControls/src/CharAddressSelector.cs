@@ -19,13 +19,10 @@ namespace FenviDor.HMI.Controls
     
     using FenviDor.Hmi;
     using FenviDor.Hmi.Locating;
-    using FenviDor.Hmi.WatchAddress;
     using FenviDor.Hmi.Project;
     using FenviDor.Models.HMI;
-    using FenviDor.Hmi.AddressReference;
 using TreeNode = System.Windows.Forms.TreeNode;
 
-    using FenviDor.Hmi.Wizards;
 using FenviDor.Hmi.Models;
     using FenviDor.Hmi.Device;
     using System.Threading;

@@ -1,7 +1,6 @@
 using Csla;
 using FenviDor.Hmi.Main;
 using FenviDor.Services.Fs;
-using FenviDor.Hmi.Actions.Infos;
 
 namespace FenviDor.HMI.Controls
 {

@@ -15,7 +15,6 @@ using Csla.Xaml;
 using FenviDor.Models;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using FenviDor.View;
-using FenviDor.Extensions;
 using System.Threading;
 using FenviDor.Asynchronous;
 using ICSharpCode.Core;

@@ -15,7 +15,6 @@ using Csla.Xaml;
 using Caliburn.Micro;
 using FenviDor.Hmi.Services;
 using FenviDor.Services;
-using FenviDor.FlashMemoryTools;
 using FenviDor.Services.Fs;
 using FenviDor.Models;
 using FenviDor.View;

@@ -8,7 +8,6 @@ using FenviDor.Hmi;
 using FenviDor.Models.HMI;
 using FenviDor.HMI.Controls.Converters;
 using FenviDor.HMI.Controls;
-using Torvoto.Static;
 using FenviDor.Hmi.Locating;
 using System.Windows.Data;
 using FenviDor.Hmi.Models;

@@ -15,7 +15,6 @@ using Caliburn.Micro;
 using FenviDor.Account;
 using FenviDor.Hmi.Account;
 using FenviDor.Hmi.HttpClientManager;
-using FenviDor.Hmi.Models.Account;
 using FenviDor.HMI.Controls.Model;
 using FenviDor.Project;
 using FenviDor.Services.Fs;

@@ -14,7 +14,6 @@ namespace FenviDor.HMI.Controls
     using FenviDor.HMI.Controls.Converters;
     using FenviDor.Hmi.Locating;
     using FenviDor.Hmi.Models.Components;
-    using FenviDor.Hmi.WatchAddress;
     using FenviDor.Models.HMI;
     using FenviDor.Locating;
     using FenviDor.Services.Fs;

@@ -10,7 +10,6 @@ namespace FenviDor.HMI.Controls
     using System;
     using Csla;
     using System.Collections;
-    using FenviDor.Hmi.WatchAddress;
 
     public class OPCUAAddressSelectorViewModel : DialogScreenBase<FenviDor.Models.HMI.OPCUAAddressSelectorInfo>
     {

@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Torvoto.Core;
 using FenviDor;
-using FenviDor.Commons;
 using FenviDor.Project;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.WeakEventManagers;

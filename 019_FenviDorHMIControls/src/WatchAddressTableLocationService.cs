@@ -16,7 +16,6 @@ using Caliburn.Micro;
 using System.Windows;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;
-using FenviDor.Hmi.WatchAddressTable.Locating;
 using FenviDor.Hmi.Services;
 using Csla;
 

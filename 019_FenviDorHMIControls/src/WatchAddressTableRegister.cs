@@ -2,10 +2,8 @@ using System;
 using FenviDor.Hmi.WatchAddressTable;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Project;
-using FenviDor.Devices;
 using FenviDor.Project;
 using FenviDor.Models.HMI;
-using FenviDor.Hmi.WatchAddressTable.Controls.Services;
 using Torvoto.Infrastructure;
 
 namespace FenviDor.HMI.Controls

@@ -11,7 +11,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.WatchAddressTable;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
-using FenviDor.TasksExtensions;
 
 #endregion
 

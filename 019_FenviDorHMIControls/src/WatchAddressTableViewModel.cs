@@ -11,7 +11,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
-using FenviDor.TasksExtensions;
 using FenviDor.View;
 using Caliburn.Micro;
 using System.Collections.Generic;

@@ -9,9 +9,7 @@ using FenviDor.Hmi;
 using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses;
-using FenviDor.Hmi.Models.Users;
 using FenviDor.Locating;
-using FenviDor.Models.Components.Users;
 
 namespace FenviDor.Components
 {

@@ -10,7 +10,6 @@ using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Device.Configurations.Datas;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Address;
@@ -19,8 +18,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Models.HMI.Address;
-using Torvoto.Util;
-using Torvoto.Util.EnumUtils;
 using FenviDor.Hmi.Components.Parts.Indicator;
 
 namespace FenviDor.Hmi.Address

@@ -12,7 +12,6 @@ using FenviDor.Hmi.Models.DeviceTag;
 using FenviDor.Services.Fs;
 using System.Reflection;
 using Csla.Reflection;
-using FenviDor.Components.Library.Exceptions;
 using Torvoto.Services;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Services;

@@ -18,7 +18,6 @@ using FenviDor.DeviceTag;
 using FenviDor.Hmi.ImportExport;
 using FenviDor.Hmi.Models.DeviceTag;
 using FenviDor.Hmi.Project;
-using FenviDor.Properties;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using System;

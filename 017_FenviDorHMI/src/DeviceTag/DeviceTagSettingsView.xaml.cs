@@ -13,7 +13,6 @@ namespace FenviDor.Hmi.DeviceTag
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.Services;
     using FenviDor.Services.Fs;
-    using FenviDor.Windows;
 
     /// <summary>
     /// DeviceTagSettingsView.xaml 的交互逻辑

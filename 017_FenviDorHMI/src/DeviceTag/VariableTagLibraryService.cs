@@ -10,11 +10,9 @@ namespace FenviDor.Hmi.DeviceTag
     using FenviDor.Hmi.Address;
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.Project;
-    using FenviDor.Properties;
     using FenviDor.Project;
     using FenviDor.Services.Fs;
     using FenviDor.View;
-    using FenviDor.Windows;
     using FenviDor.HMIWizard.Configurations;
     using FenviDor.Hmi.Services;
     /// <summary>

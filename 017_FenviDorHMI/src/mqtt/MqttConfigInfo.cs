@@ -6,7 +6,6 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Mqtt;
 using FenviDor.Hmi.Mqtt;
 using FenviDor.Model;
-using FenviDor.Models.Bases;
 
 namespace FenviDor.HMI.mqtt
 {

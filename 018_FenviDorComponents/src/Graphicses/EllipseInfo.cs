@@ -1,4 +1,3 @@
-using FenviDor.Components.GraphicsShapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
@@ -18,8 +17,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using FenviDor.Hmi.Components.Graphicses;
 using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
-using FenviDor.Translation.Resources.DtoGrid;
-using FenviDor.GraphicsWpfDesign;
 using Torvoto.Obdetor.Commons.Windows;
 
 namespace FenviDor.Components.Graphicses

@@ -8,7 +8,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Commons;
 using FenviDor.Hmi.Address;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components;

@@ -10,7 +10,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Model;
-using FenviDor.Models.Hmi;
 using ICSharpCode.Core;
 using GraphicsPosition = FenviDor.GraphicsDesign.GraphicsPosition;
 using GraphicsPositionDto = FenviDor.GraphicsDesign.GraphicsPositionDto;

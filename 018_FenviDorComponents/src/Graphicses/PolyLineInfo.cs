@@ -11,7 +11,6 @@ namespace FenviDor.Components.Graphicses
     using System.Windows.Media;
     using System.Xml.Linq;
     using Torvoto.Obdetor.Commons.Windows;
-    using FenviDor.Components.Graphicses.Lamp;
     using FenviDor.GraphicsDesigner.Presentation;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;

@@ -11,7 +11,6 @@ using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Components.Graphicses.Sector;
-using FenviDor.Hmi.Components.Services;
 using Csla;
 using FenviDor.Hmi.Models;
 using System.Windows.Controls;

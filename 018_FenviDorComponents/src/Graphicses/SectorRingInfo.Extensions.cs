@@ -2,15 +2,11 @@ namespace FenviDor.Components.Graphicses
 {
     using System.Windows;
 
-    using FenviDor.ComponentExternalServices;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner.Presentation.Win32;
     using FenviDor.Hmi.Components;
-    using FenviDor.ViewModels;
-    using FenviDor.Components.Graphicses.Utils;
     using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
     using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
-    using FenviDor.DataSourceServices;
     using FenviDor.Hmi.Components.Graphicses.SectorRing;
     using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 

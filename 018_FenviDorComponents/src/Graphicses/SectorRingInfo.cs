@@ -11,8 +11,6 @@ namespace FenviDor.Components.Graphicses
 
     using Torvoto.Obdetor.Commons;
     using Torvoto.Obdetor.Commons.Windows;
-    using FenviDor.ComponentExternalServices;
-    using FenviDor.Components.Graphicses.Utils;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner.Presentation;
     using FenviDor.GraphicsDesigner.Presentation.Media;
@@ -24,7 +22,6 @@ namespace FenviDor.Components.Graphicses
     using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
     using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
     using FenviDor.Hmi.Components.Graphicses.SectorRing;
-    using FenviDor.ViewModels;
 
     /// <summary>
     /// 扇环

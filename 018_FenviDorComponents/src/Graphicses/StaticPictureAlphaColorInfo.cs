@@ -4,10 +4,7 @@ using System.Reflection;
 using Csla;
 using Csla.Rules;
 using FenviDor.Model;
-using FenviDor.Model.DesignRules;
-using FenviDor.Model.WizardRules;
 using ICSharpCode.Core;
-using FenviDor.Constant;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -25,13 +25,9 @@ using FenviDor.Hmi.Components.Graphicses.DisplaySetting;
 using FenviDor.Hmi.Components.Graphicses.LampForClosedGraph;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Components.Text;
-using FenviDor.Hmi.Graphicses;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Models.Font;
-using FenviDor.Hmi.Project.Language;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Utilities;
-using FenviDor.Lib.HMIWizard.SlicesLibrary;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -12,7 +12,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Security;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Components.Analyzing;
 using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

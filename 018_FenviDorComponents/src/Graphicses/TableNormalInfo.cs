@@ -12,23 +12,17 @@ using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Presentation;
 using FenviDor.Components;
-using FenviDor.Documents;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsExpress;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Graphicses.Table.Normal;
 using FenviDor.Hmi.Reference;
-using FenviDor.Hmi.Storage;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Parser;
 using FenviDor.Reference;
 using FenviDor.Services.Fs;
-using FenviDor.Spreadsheet.Common;
-using FenviDor.Storages;
 using Reversible;
 
 namespace FenviDor.Components.Graphicses

@@ -4,7 +4,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Components.Properties;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Services;

@@ -5,14 +5,10 @@ using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Font;
 using FenviDor.Hmi.Components.Parts;
-using FenviDor.Hmi.Enums;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.View;
-using FenviDor.Hmi.ViewInfo.Param;
 using FenviDor.Model;
-using FenviDor.Model.Design;
 using FenviDor.Utility;
 using Newtonsoft.Json.Converters;
 

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Csla;
 using Torvoto.Annotations;
-using Torvoto.Core.Utils;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi;
 using FenviDor.Model;

@@ -1,5 +1,4 @@
 using Torvoto.Obdetor.Commons.Windows.Behaviors;
-using FenviDor.HMI.Controls.Library;
 using System;
 using System.Linq;
 using System.Windows;

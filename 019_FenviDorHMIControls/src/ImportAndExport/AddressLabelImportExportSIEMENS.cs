@@ -2,11 +2,7 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Models.HMI;
 using Caliburn.Micro;
 using System;
-using FenviDor.HMI.Controls.ImportWizards;
-using FenviDor.Models.HMI.AddressLibImportWizards;
 using System.Collections.Generic;
-using Torvoto.Platform.Presentation.Controls.Controls.MessageBox;
-using FenviDor.HMI.Controls.AddressLabel;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {

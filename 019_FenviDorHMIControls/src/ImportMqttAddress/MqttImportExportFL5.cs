@@ -8,18 +8,12 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Hmi.Drivers;
-using FenviDor.Hmi.Device.FL5;
 using FenviDor.Hmi.ImportExport;
-using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Services;
-using FenviDor.Integration;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.HMIConfiguration;
-using FenviDor.HMIConfiguration.Library.Models;
-using FenviDor.HMIConfiguration.Library.Services;
 
 namespace FenviDor.HMI.Controls.ImportMqttAddress
 {

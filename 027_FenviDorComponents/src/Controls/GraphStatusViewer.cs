@@ -2,7 +2,6 @@ using Torvoto.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.HMI;
-using FenviDor.HMI.Models;
 using System;
 using System.Windows;
 using System.Windows.Controls;

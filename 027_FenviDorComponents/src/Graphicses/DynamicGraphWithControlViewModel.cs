@@ -1,7 +1,5 @@
 using System.ComponentModel;
 using ICSharpCode.Core;
-using FenviDor.Dialogs;
-using FenviDor.Functions;
 using FenviDor.View;
 using Caliburn.Micro;
 

@@ -1,13 +1,7 @@
-using FenviDor.Hmi.Models.Components.Graphicses.Ellipse.Normal;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using Torvoto.Contracts.Presentation;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Presentation.BasicElement.Ellipse;
-using FenviDor.GraphicsDesigner.Presentation.Fill;
-using FenviDor.GraphicsDesigner.Presentation.Dash;
 
-using FenviDor.GraphicsDesigner.Presentation.Alignment;
 using Csla.Core;
 using System.ComponentModel;
 

@@ -1,5 +1,3 @@
-using Torvoto.Contracts.Presentation;
-using FenviDor.Hmi.Models.Components.Graphicses.Line.Normal;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 

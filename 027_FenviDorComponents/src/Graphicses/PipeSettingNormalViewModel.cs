@@ -1,4 +1,3 @@
-using FenviDor.Hmi.Models.Components.Graphicses.Pipe.Normal;
 using ICSharpCode.Core;
 using FenviDor.View;
 using Csla.Core;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using FenviDor.Components;
 using FenviDor.Hmi.Components.Graphicses;
-using FenviDor.Hmi.Models.Components.Graphicses.Pipe;
 using FenviDor.Locating;
 using FenviDor.View;
 using ICSharpCode.Core;

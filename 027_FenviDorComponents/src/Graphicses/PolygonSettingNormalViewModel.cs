@@ -1,12 +1,9 @@
-using Torvoto.Contracts.Presentation;
-using FenviDor.Hmi.Models.Components.Graphicses.Polygon.Normal;
 using FenviDor.Services.Fs;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using Csla.Core;
 using System.ComponentModel;
 using FenviDor.GraphicsDesign;
-using FenviDor.Components.PropertyView.Controls;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -3,11 +3,8 @@ using System.ComponentModel;
 using System.Linq;
 using Csla;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using FenviDor.Views;
 using FenviDor.GraphicsDesign;
-using FenviDor.Components.GraphicsDesign;
 using FenviDor.View;
-using FenviDor.HMI.Models.Components.Graphicses;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.Components.Graphicses

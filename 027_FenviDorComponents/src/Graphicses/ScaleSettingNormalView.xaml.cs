@@ -15,7 +15,6 @@ using Torvoto.Core;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale;
 using System.Windows;
-using FenviDor.Extension;
 
 namespace FenviDor.Components.Graphicses
 {

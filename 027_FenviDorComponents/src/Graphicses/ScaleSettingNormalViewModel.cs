@@ -4,7 +4,6 @@ using Csla;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign.Designer.Controls;
 using FenviDor.View;
-using FenviDor.HMI.Models.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.Components.Graphicses

@@ -6,9 +6,6 @@ using Csla.Core;
 
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesigner.Presentation.Alignment;
-using FenviDor.GraphicsDesigner.Presentation.Dash;
-using FenviDor.GraphicsDesigner.Presentation.Fill;
 using FenviDor.Models.HMI;
 using Torvoto;
 using Torvoto.Core;
@@ -18,10 +15,6 @@ using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale;
 using FenviDor.Services.Fs;
-using FenviDor.DataBinder;
-using FenviDor.DataBinder.VariableHelper;
-using FenviDor.Expression;
-using FenviDor.Extension;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal;
 
 namespace FenviDor.Components.Graphicses

@@ -3,7 +3,6 @@ using System.Windows.Markup;
 using FenviDor.Hmi.Locating;
 using System.Windows;
 using FenviDor.Services.Fs;
-using FenviDor.Hmi.Models.Components.Graphicses.Sector.Normal;
 using FenviDor.Locating;
 using FenviDor.Asynchronous;
 

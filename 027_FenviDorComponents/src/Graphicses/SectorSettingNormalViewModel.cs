@@ -1,11 +1,7 @@
 using Csla;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using FenviDor.Views;
 using FenviDor.GraphicsDesign;
-using FenviDor.Components.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Presentation.Geometries;
 using FenviDor.View;
-using FenviDor.HMI.Models.Components.Graphicses;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.Components.Graphicses

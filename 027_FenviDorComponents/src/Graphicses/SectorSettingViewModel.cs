@@ -3,7 +3,6 @@ using FenviDor.Locating;
 using FenviDor.Services.Fs;
 using FenviDor.GraphicsDesign;
 using Csla.Core;
-using FenviDor.Components.PropertyView.Controls;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
-using FenviDor.GraphicsDesigner.Model;
-using FenviDor.HMI.Models.Components.Graphicses;
 using Csla;
 
 namespace FenviDor.Components.Graphicses

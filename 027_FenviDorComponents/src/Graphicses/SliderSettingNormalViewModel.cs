@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ICSharpCode.Core;
 using System.ComponentModel;
-using FenviDor.GraphicsDesigner.Model;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Windows;
@@ -12,7 +11,6 @@ using FenviDor.Components.DataSource;
 using Torvoto.Presentation.Services;
 using System.IO;
 using FenviDor.View;
-using FenviDor.HMI.Models.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.Components.Graphicses

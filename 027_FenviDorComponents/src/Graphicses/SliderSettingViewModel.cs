@@ -1,5 +1,3 @@
-using FenviDor.Hmi.Connections.Properties;
-using FenviDor.Hmi.Components.Graphicses.Slider;
 using FenviDor.Components.Parts;
 using ICSharpCode.Core;
 

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Win32;
 using FenviDor.Models;
-using FenviDor.HMI.Models.Components.Graphicses;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;
 using FenviDor.Locating;

@@ -8,7 +8,6 @@ using FenviDor.Components.Converter;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using FenviDor.Hmi.Graphic;
-using FenviDor.HMIConfiguration.Library.Services;
 using FenviDor.Project;
 using FenviDor.View;
 using ICSharpCode.Core;

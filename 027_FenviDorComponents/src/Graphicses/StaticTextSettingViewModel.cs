@@ -7,7 +7,6 @@ using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
 using FenviDor.View;
 using FenviDor.Hmi.Project;
-using FenviDor.Dialogs;
 using System.ComponentModel;
 using Caliburn.Micro;
 

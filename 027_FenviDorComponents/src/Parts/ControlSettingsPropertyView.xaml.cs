@@ -10,7 +10,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
 using FenviDor.Locating;
 
-using FenviDor.Persistence;
 
 namespace FenviDor.Components.Parts
 {

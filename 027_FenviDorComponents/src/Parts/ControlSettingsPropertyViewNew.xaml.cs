@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using FenviDor.Asynchronous;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Audios;
 using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesign;
-using FenviDor.HMI.Controls.UiProperty;
 using FenviDor.Services.Fs;
 
 

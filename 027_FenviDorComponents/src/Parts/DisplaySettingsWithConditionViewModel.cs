@@ -1,8 +1,6 @@
 using System;
 using Torvoto.Infrastructure;
-using Torvoto.Presentation.Models;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Models;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithoutPosition;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Services;

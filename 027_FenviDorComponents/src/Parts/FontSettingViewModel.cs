@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using FenviDor.Components.Parts.FontPart;
 using FenviDor.Models.HMI;
 
 using FenviDor.View;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using FenviDor.Components.Parts.SlidingPart.DataSource;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Hmi.Components.HmiButtonSystemCommand;
-using FenviDor.Hmi.Models.Parts.Core;
 using FenviDor.Models.HMI;
 
 using FenviDor.View;

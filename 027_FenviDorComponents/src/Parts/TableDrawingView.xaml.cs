@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenviDor.HMI.DataSource;
 using FenviDor.Hmi.Locating;
-using FenviDor.ComponentModel;
-using FenviDor.Collections;
 using FenviDor.Hmi.Models;
 using FenviDor.Locating;
 using FenviDor.Components;

@@ -3,10 +3,8 @@ using FenviDor.View;
 using FenviDor.Hmi.Models.Components.Parts;
 using FenviDor.HMI.DataSource;
 using FenviDor.Services.Fs;
-using FenviDor.Components.Models;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Models.Graphics.Controls.ChannelSelector;
 using System.Linq.Expressions;
 
 

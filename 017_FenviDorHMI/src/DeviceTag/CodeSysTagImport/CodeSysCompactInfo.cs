@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using Csla;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using ICSharpCode.Core;
 using System;

@@ -1,13 +1,10 @@
-using Torvoto.Core.Parser;
 using Torvoto.Presentation.Services;
-using FenviDor.LogManager;
 using FenviDor.Services.Fs;
 using Microsoft.Win32;
 using System.Windows;
 using System.Windows.Controls;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
-using FenviDor.Macro.Library.HmiVariableTag;
 using FenviDor.View;
 
 namespace FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport

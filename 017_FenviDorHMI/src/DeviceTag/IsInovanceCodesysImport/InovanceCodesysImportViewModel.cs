@@ -1,15 +1,13 @@
+using FenviDor.HMIWizard;
 using Caliburn.Micro;
 using Csla;
 using Torvoto.Core;
 using Torvoto.Presentation.Services;
-using FenviDor.Hmi.DeviceTag.PrivalixImport.PrivalixHelp;
 using FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport.InocanceHelp;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser;
-using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser.Inovance;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
 using FenviDor.Hmi.Models;
-using FenviDor.LogManager;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using Microsoft.Win32;

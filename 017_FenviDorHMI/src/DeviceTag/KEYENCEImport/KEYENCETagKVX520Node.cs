@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag.KEYENCEImport;

@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Hmi.DeviceTag.KEYENCEImport;

@@ -1,18 +1,13 @@
 using Caliburn.Micro;
-using Foundation.Service.Solution.Utilities.DeviceTagHelper;
-using FenviDor.Publics;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using ICSharpCode.Core;
-using Foundation.Core.Models;
 using Torvoto.Presentation.Services;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using FenviDor.Macro;
-using FenviDor.Macro.Library;
-using Foundation.Studio.Hmi.Core.Services;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

@@ -1,10 +1,7 @@
 using Caliburn.Micro;
-using Foundation.Service.Solution.Utilities.DeviceTagHelper;
-using FenviDor.Publics;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using ICSharpCode.Core;
-using Foundation.Core.Models;
 using Torvoto.Presentation.Services;
 using System;
 using System.Windows;
@@ -12,9 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using FenviDor.Macro;
-using FenviDor.Macro.Library;
 using System.Windows.Input;
-using Foundation.Studio.Hmi.Core.Services;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
-using FenviDor.Hmi.Font.Shadow;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using Csla;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.AlertAndEventPart;
-using FenviDor.Hmi.Presentation.PartSetting.AlertAndEventPart;
 using FenviDor.Model;
 using ICSharpCode.Core;
 

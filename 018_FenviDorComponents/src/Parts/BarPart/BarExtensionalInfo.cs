@@ -5,16 +5,13 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Core;
-using FenviDor.Components.HMI.Formula;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.BarPart.BarExtensional;
 using FenviDor.Hmi.Data;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Services;
 using FenviDor.Reference;
-using Torvoto.Core.Properties;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.BarPart {

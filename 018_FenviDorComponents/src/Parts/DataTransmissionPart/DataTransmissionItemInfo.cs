@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using Csla;
 using Csla.Core;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.Components.Interfaces;
 using FenviDor.Components.Parts.TimerPart;
 using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
 using FenviDor.Hmi.Components.Parts.TimerPart;

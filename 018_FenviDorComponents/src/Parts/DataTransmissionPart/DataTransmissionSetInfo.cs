@@ -8,7 +8,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Reference;
-using FenviDor.HmiWizard;
 using FenviDor.Macro;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
@@ -17,7 +16,6 @@ using ICSharpCode.Core;
 using FenviDor.Hmi;
 using Csla.Core;   
 using Csla.Rules;
-using FenviDor.HmiWizard.Macro;
 using System.Reflection;
 
 namespace FenviDor.Components.Parts.DataTransmissionPart

@@ -18,7 +18,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;
-using FenviDor.Macro.Library;
 
 namespace FenviDor.Components.Parts.FileBrowserPart
 {

@@ -7,7 +7,6 @@ namespace FenviDor.Components.Parts.GCodeEditor
     using FenviDor.Components.Parts.GCodeEditorPart;
     using FenviDor.Components.Parts.NumericCharNewPart;
     using FenviDor.Components.Parts.NumericCharPart;
-    using FenviDor.Components.Parts.SpecialCharPart;
     using FenviDor.GraphicsDesign;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
@@ -15,9 +14,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
     using FenviDor.Hmi.Models.Font;
     using FenviDor.Hmi.Services;
     using FenviDor.Hmi.Window;
-    using FenviDor.Hmi.Wizards;
     using FenviDor.Models;
-    using FenviDor.HMIConfiguration.Library.DynamicLanguage;
     using FenviDor.Hmi.Components.Parts.NumericCharPart;
     using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
     using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;

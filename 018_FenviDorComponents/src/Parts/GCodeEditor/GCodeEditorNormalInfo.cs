@@ -10,20 +10,15 @@ using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Properties;
 using FenviDor.Hmi.Reference;
 using FenviDor.Hmi.Window;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.Macro.Library.ValueModel;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using FenviDor.Hmi.Components.Parts.GCodeEditorPart;
 using FenviDor.Components.Parts.GCodeEditorPart;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Utils;
-using FenviDor.Macro.Library.MemberOperatorFormula;
-using FenviDor.Hmi.Components.Parts.HPartHandler;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.GCodeEditor

@@ -14,24 +14,14 @@ namespace FenviDor.Components.Parts.HistoryDataPart
    using Torvoto.Core;
    using Torvoto.Obdetor.Commons;
    using Torvoto.Obdetor.Commons.Windows;
-   using Torvoto.Obdetor.Parts;
-   using FenviDor.Components.Parts.DisplaySettings;
    using FenviDor.GraphicsDesign;
-   using FenviDor.GraphicsDesign.Common;
-   using FenviDor.GraphicsDesign.Common.Core;
-   using FenviDor.GraphicsDesign.Common.Drawing;
-   using FenviDor.GraphicsDesign.Common.Extensions;
    using FenviDor.Hmi;
    using FenviDor.Hmi.Address;
-   using FenviDor.Hmi.Components.IndicatorLamp;
    using FenviDor.Hmi.Components.Parts;
-   using FenviDor.Hmi.Components.Project;
    using FenviDor.Hmi.Device;
    using FenviDor.Hmi.Device.Configuration;
-   using FenviDor.Hmi.Graphics.Color;
    using FenviDor.Hmi.Project;
    using FenviDor.Hmi.Services;
-   using FenviDor.Hmi.Variable;
    using FenviDor.WeakEventManagers;
    using System = global::System;
 

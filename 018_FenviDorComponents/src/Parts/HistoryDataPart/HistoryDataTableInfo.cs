@@ -13,7 +13,6 @@ using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Reference;
-using FenviDor.HMIConfiguration.Library;
 using FenviDor.Model;
 using FenviDor.Reference;
 using ICSharpCode.Core;

@@ -5,11 +5,8 @@ namespace FenviDor.Components.Parts.LocusPart
     using System.Reflection;
 
     using Torvoto.Annotations;
-    using Torvoto.Obdetor.Commons.CslaExtend;
     using Torvoto.Obdetor.Commons.Windows;
     using Torvoto.Services;
-    using FenviDor.Infrastructure;
-    using FenviDor.Macro.Primitives;
     using FenviDor.Model;
     using FenviDor.Models.HMI;
     using FenviDor.Reference;

@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
-using Torvoto.Obdetor.Commons.Converters;
 using Torvoto.Obdetor.Commons.Windows;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using Torvoto.Services;
@@ -20,7 +19,6 @@ using FenviDor.Components.Common;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Components.Common.KeyBoardSetting;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.NewModelFactories;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.CommunicationSetting;
 using FenviDor.Components.Parts.ControlSettingsNew;
@@ -69,10 +67,7 @@ using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;
 using FenviDor.HMI.Formula;
-using FenviDor.HMI.Formula.Library;
-using FenviDor.Models.Communication.Connect;
 using FenviDor.Models.HMI;
-using FenviDor.Models.ToInfo;
 
 namespace FenviDor.Components.Parts.NumericCharPart
 {

@@ -6,7 +6,6 @@ using Csla.Core;
 using System.Collections.Generic;
 using Torvoto.Annotations;
 using System.Windows;
-using Torvoto.Core.Presentation;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.OperateLogPart;

@@ -6,7 +6,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules;
 using Torvoto.Annotations;
-using Torvoto.Core.Entity.Part.Hmi.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Window;

@@ -7,7 +7,6 @@ using Csla;
 using Torvoto.Annotations;
 using Torvoto.Checks.Attributes;
 using Torvoto.Core;
-using FenviDor.Gallery;
 using FenviDor.Hmi.Window;
 using FenviDor.Model;
 

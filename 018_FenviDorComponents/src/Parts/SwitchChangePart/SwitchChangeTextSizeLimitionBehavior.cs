@@ -1,13 +1,9 @@
 using System;
-using FenviDor.Animation;
 using Torvoto.Annotations;
 using FenviDor.Components.Text;
-using FenviDor.Graphics;
 using FenviDor.Reference;
 using FenviDor.Hmi.Font;
-using FenviDor.Hmi.Graphics;
 using FenviDor.Model;
-using FenviDor.Models.Graphics;
 using Point = System.Windows.Point;
 using ContinuousLinq;
 

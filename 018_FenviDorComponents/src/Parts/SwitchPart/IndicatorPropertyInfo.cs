@@ -23,8 +23,6 @@ using ICSharpCode.Core;
 using FenviDor.Hmi.Reference;
 using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Components.Parts.SwitchPart.State;
-using FenviDor.Hmi.Components.Status;
-using FenviDor.Button;
 using FenviDor.Components.Status;
 using FenviDor.Hmi;
 

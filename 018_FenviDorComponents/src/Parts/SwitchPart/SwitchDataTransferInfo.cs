@@ -10,7 +10,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.DataTransfer;
 using FenviDor.Hmi.Reference;
 using FenviDor.HMIWizard;
-using FenviDor.HMIWizard.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using ICSharpCode.Core;

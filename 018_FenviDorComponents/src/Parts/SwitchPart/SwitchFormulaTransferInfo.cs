@@ -9,7 +9,6 @@ using Csla.Rules.CommonRules;
 using Torvoto.Core;
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using Torvoto.Services;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
@@ -17,8 +16,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTra
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Reference;
-using FenviDor.HMIWizard.Library.Module.Header.Commands;
-using FenviDor.HMIWizard.Library.Module.Header.ViewModel;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using FenviDor.Services.Fs;

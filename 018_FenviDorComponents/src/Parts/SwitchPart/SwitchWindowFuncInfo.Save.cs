@@ -13,7 +13,6 @@ using System.ComponentModel;
 using Torvoto;
 using Torvoto.Core;
 using FenviDor.Hmi.Reference;
-using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchCustomFunction;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

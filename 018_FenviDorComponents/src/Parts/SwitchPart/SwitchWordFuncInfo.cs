@@ -7,7 +7,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun;
-using FenviDor.HMIConfiguration.Library.Model;
 using FenviDor.HMIWizard;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;

@@ -6,7 +6,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
-using FenviDor.Components.Parts.GraphicsPart;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.SwitchPart;

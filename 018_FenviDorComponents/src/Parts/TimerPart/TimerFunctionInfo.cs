@@ -17,7 +17,6 @@ using FenviDor.Model;
 using FenviDor.Reference;
 using FenviDor.Hmi;
 using System.ComponentModel;
-using FenviDor.Hmi.Project.Services;
 using System.Runtime.Serialization;
 using ICSharpCode.Core;
 

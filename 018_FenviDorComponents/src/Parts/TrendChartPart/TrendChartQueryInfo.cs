@@ -10,7 +10,6 @@ using FenviDor.Hmi.Reference;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
-using FenviDor.Model.Localization;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.TrendChartPart

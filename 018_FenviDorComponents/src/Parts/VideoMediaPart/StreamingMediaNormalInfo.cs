@@ -8,7 +8,6 @@ namespace FenviDor.Components.Parts.VideoMediaPart
     using FenviDor.Model;
     using FenviDor.Models.HMI;
     using ICSharpCode.Core;
-    using FenviDor.Controls.Attributes;
     using Torvoto.Infrastructure;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;

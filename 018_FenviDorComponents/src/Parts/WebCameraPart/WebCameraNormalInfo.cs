@@ -14,15 +14,10 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.WebCameraPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Reference;
-using FenviDor.HMIConfiguration.Library.Address;
-using FenviDor.HMIWizard.Library.Device;
-using FenviDor.HMIWizard.Library.DynamicVariable;
-using FenviDor.HMIWizard.Library.Recipe;
 using FenviDor.Model;
 using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
-using FenviDor.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.WebCameraPart

@@ -23,7 +23,6 @@ namespace FenviDor.Components.Parts.XYChartPart {
     using FenviDor.Hmi.Components.Parts;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.GraphicsDesigner.Presentation.Media;
-    using FenviDor.GraphicsDesigner.Presentation.Primitives;
     
     using Newtonsoft.Json;
 

@@ -12,8 +12,6 @@ using FenviDor.Models.HMI;
 using Reversible = FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Components.Parts.XYChartPart;
-using FenviDor.Dto.HMI;
-using FenviDor.Hmi.Parts;
 using FenviDor.Reference;
 
 namespace FenviDor.Components.Parts.XYChartPart {

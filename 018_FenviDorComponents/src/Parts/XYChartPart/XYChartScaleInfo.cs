@@ -1,7 +1,6 @@
 using System;
 
 using Csla;
-using FenviDor.Common;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Reflection;

@@ -1,4 +1,3 @@
-using Torvoto.AOP.Wrapper;
 using Torvoto.Controls;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Components.Parts.AlertAndEventPart;

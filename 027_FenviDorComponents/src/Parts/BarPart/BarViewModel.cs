@@ -3,10 +3,8 @@ namespace FenviDor.Components.Parts.BarPart
     using Torvoto;
     using System.ComponentModel;
     using Csla.Core;
-    using FenviDor.Components.ComponentVersions;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Components.Graphicses;
-    using FenviDor.Components.Meter;
     using ICSharpCode.Core;
     using Caliburn.Micro;
     using FenviDor.Hmi.Models.Components.Parts.BarPart;

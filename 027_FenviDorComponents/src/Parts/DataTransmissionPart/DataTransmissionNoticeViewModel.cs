@@ -6,7 +6,6 @@ using ICSharpCode.Core;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.View;
-using FenviDor.Hmi.Models.Components.Parts.TextPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.Notice;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components.Parts.DiskCurvePart;
-using FenviDor.Hmi.Resources.Strings;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 

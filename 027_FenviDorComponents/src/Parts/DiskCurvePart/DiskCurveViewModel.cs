@@ -7,7 +7,6 @@ using FenviDor.Hmi.Components.Parts.DiskCurvePart;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.DiskCurvePart;
 using FenviDor.Locating;
-using FenviDor.Resources;
 
 namespace FenviDor.Components.Parts.DiskCurvePart
 {

@@ -7,7 +7,6 @@ using Torvoto.Annotations;
 using Torvoto.Presentation.Services;
 using IMessageService = Torvoto.Presentation.Services.IMessageService;
 using Torvoto.Services;
-using FenviDor.Services.UIStates;
 using FenviDor.View;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Components.Parts.FileBrowserPart;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTime;
-using FenviDor.Hmi.Properties;
 using FenviDor.Locating;
 using System.Threading;
 using FenviDor.Asynchronous;

@@ -7,7 +7,6 @@ using FenviDor.Hmi.Models.Components.Parts.ExportCSV;
 using FenviDor.Hmi.Models.Components.Parts.ExportPDF;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
-using FenviDor.Hmi.Properties;
 using FenviDor.Locating;
 
 namespace FenviDor.Components.Parts.HistoryDataPart

@@ -1,16 +1,13 @@
 using Csla.Core;
 using FenviDor.Components.Parts.MeterPart.DataSource;
-using FenviDor.Dictionary;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.MeterPart;
-using FenviDor.Hmi.Dal.MeterPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
-using FenviDor.Dal.Interfaces;
 using FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal;
 using ICSharpCode.Core;
 using Torvoto.Presentation;

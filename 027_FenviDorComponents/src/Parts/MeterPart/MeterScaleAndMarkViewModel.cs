@@ -1,6 +1,4 @@
 using Csla.Core;
-using FenviDor.Business.Item.Hmi;
-using FenviDor.Business.Item.Hmi.MeterPart;
 using FenviDor.Components.DataSource;
 using FenviDor.Hmi.Locating;
 using FenviDor.View;

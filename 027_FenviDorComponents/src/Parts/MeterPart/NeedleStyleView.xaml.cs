@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FenviDor.PresentationLayer.Views;
 
 namespace FenviDor.Components.Parts.MeterPart
 {

@@ -1,4 +1,3 @@
-using FenviDor.Components.Exceptions;
 
 namespace FenviDor.Components.Parts.MovePart
 {

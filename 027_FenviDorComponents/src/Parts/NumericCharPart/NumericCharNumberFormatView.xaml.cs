@@ -5,10 +5,7 @@ using System.Windows.Controls;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using FenviDor.Components.Library.Parts.NumericCharPart;
 using FenviDor.Components.Parts.NumericCharPart;
-using FenviDor.Components.Parts.NumericCharPart.NumberFormat;
-using FenviDor.Hmi.Components.Resources;
 using ICSharpCode.Core;
 
 using Torvoto.Annotations;

@@ -2,7 +2,6 @@ using FenviDor.View;
 
 namespace FenviDor.Components.Parts.NumericCharPart
 {
-    using FenviDor.Presentation;
     using System.Windows;
     using System.Windows.Controls;
 

@@ -4,7 +4,6 @@ using Caliburn.Micro;
 using FenviDor.Components.Parts;
 using FenviDor.Hmi.Models.Components.Parts.OperateLogPart;
 using FenviDor.Locating;
-using FenviDor.Literal;
 using FenviDor.View;
 
 namespace FenviDor.Components.Parts.OperateLogPart

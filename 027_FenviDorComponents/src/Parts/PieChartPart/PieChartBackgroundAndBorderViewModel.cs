@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Torvoto.Controls;
-using FenviDor.Application;
 using FenviDor.Components.Converter;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Models.Components.Graphicses;

@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using Torvoto;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Library.ViewModel;
 using FenviDor.Locating;
 using ICSharpCode.Core;
 using System;

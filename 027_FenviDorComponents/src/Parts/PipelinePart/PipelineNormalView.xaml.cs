@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Parts.PipelinePart.Pipeline;
 using FenviDor.Locating;
 using System.Windows.Markup;
 

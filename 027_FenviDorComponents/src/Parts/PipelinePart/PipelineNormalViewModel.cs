@@ -2,7 +2,6 @@ using System;
 using FenviDor.Asynchronous;
 using FenviDor.View;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Parts.PipelinePart.Pipeline;
 using Torvoto.Annotations;
 using FenviDor.Services.Fs;
 using FenviDor.Locating;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
 using FenviDor.Components.Parts.CanvasComponentPart;
-using FenviDor.Contracts;
 using FenviDor.Hmi.Components.Parts.QRCodePart;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Models.Components.Parts.QRCodePart;

@@ -6,7 +6,6 @@ using FenviDor.Components.Parts.SlidingPart.DataSource;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Options;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Views;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;

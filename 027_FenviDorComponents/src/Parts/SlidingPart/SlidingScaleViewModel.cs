@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Csla.Core;
 using ICSharpCode.Core;
-using FenviDor.Hmi.Views;
 using FenviDor.View;
 
 namespace FenviDor.Components.Parts.SlidingPart

@@ -1,9 +1,6 @@
 using Csla.Core;
 using ICSharpCode.Core;
 using FenviDor.Components.DataSource;
-using FenviDor.Components.Properties;
-using FenviDor.HMI.Commands;
-using FenviDor.Hmi.Views;
 using FenviDor.View;
 
 namespace FenviDor.Components.Parts.SlidingPart

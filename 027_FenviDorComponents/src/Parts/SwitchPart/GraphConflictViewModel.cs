@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using FenviDor.HMI;
 using FenviDor.View;
 using Torvoto.Presentation.Services;
-using FenviDor.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.SwitchPart

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Threading;
-using FenviDor.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.SwitchPart

@@ -7,7 +7,6 @@ using Caliburn.Micro;
 using Csla.Core;
 using FenviDor.HMI;
 using FenviDor.Model;
-using FenviDor.Resources;
 using FenviDor.Utility;
 using FenviDor.View;
 using Torvoto.Infrastructure;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Locating;
-using GraphLibrary.Brush;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;

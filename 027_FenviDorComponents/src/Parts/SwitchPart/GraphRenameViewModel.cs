@@ -3,7 +3,6 @@ using System.Windows;
 using FenviDor.HMI;
 using FenviDor.View;
 using Torvoto.Infrastructure;
-using FenviDor.Resources;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.SwitchPart

@@ -15,7 +15,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Locating;
-using FenviDor.Messages;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;

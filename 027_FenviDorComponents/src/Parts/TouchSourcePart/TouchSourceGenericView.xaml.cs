@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using FenviDor.IoC;
 using FenviDor.Locating;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,15 +1,10 @@
 using System;
-using Torvoto.Analytics;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
 using FenviDor.Locating;
 using FenviDor.View;
-using FenviDor.View.MVC2;
-using FenviDor.WizardsCommon.Services;
 using System.Windows;
-using FenviDor.Components.Parts.DataSamplePart;
 using System.Linq;
-using FenviDor.Hmi.Models.Components.Parts.DataSamplePart;
 
 namespace FenviDor.Components.Parts.TouchSourcePart
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using FenviDor.Asynchronous;
-using FenviDor.Components.Parts.TrendChartPart.Model;
 using FenviDor.Hmi.Locating;
 using FenviDor.HMI.Controls;
 using FenviDor.Locating;

@@ -12,9 +12,6 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using DataSource;
     using Torvoto.Controls;
     using Torvoto.Core;
-    using Torvoto.Core.Interfaces;
-    using Torvoto.Core.Services;
-    using Torvoto.Core.Services.Monads;
     using Torvoto.Obdetor.Commons.Collections;
     using FenviDor.Asynchronous;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
@@ -25,7 +22,6 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using FenviDor.Hmi.Services;
     using FenviDor.Locating;
     using FenviDor.Models.HMI;
-    using FenviDor.Models.HMIConfiguration;
     using FenviDor.Services.Fs;
     using FenviDor.View;
     using Hmi.Components.Parts.TrendChartPart;

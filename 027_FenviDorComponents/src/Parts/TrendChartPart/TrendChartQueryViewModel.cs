@@ -1,12 +1,9 @@
 using System.ComponentModel;
 using System.Windows.Controls;
 using Csla;
-using FenviDor.Hmi.Helpers;
 using FenviDor.Models.HMI;
-using FenviDor.Models.HMIConfiguration;
 using FenviDor.View;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
-using FenviDor.Parsers;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.Components.Parts.TrendChartPart

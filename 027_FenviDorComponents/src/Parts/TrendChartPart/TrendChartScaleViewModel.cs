@@ -11,7 +11,6 @@ using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using Csla.Core;
-using FenviDor.Modeling.Components.TrendChartPart;
 
 namespace FenviDor.Components.Parts.TrendChartPart
 {

@@ -2,15 +2,8 @@ using Csla;
 using Csla.Core;
 using Torvoto;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Components.Parts.MonitorPart;
-using FenviDor.Hmi.Controls.DataGrid;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart;
-using FenviDor.Hmi.Models.Components.Workspace;
-using FenviDor.Hmi.Models.HMIConfiguration;
 using FenviDor.Locating;
-using FenviDor.Resources.AssemblyConstants;
-using FenviDor.ShowMessage;
-using FenviDor.Hmi.Models.Components.Workspace.Configuration.Library;
 using Caliburn.Micro;
 using ICSharpCode.Core;
 

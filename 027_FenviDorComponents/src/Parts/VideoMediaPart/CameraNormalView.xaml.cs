@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Components.Method;
 
 // ReSharper disable once CheckNamespace
 namespace FenviDor.Components.Parts.VideoMediaPart

@@ -1,11 +1,7 @@
-using FenviDor.Components.Localization;
 using Caliburn.Micro;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Controls;
 using FenviDor.View;
 using FenviDor.Components.DataSource;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Models.DataTypePart;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;

@@ -3,8 +3,6 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.VideoMediaPart;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Components.Parts.VedioAndMedia;
 using FenviDor.Locating;
 using FenviDor.View;
 using INotifyPropertyChanged = System.ComponentModel.INotifyPropertyChanged;

@@ -1,8 +1,5 @@
 using System.Windows.Controls;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Controls;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Models.DataTypePart;
 using FenviDor.Hmi;
 
 namespace FenviDor.Components.Parts.VideoMediaPart {

@@ -1,6 +1,5 @@
 using ICSharpCode.Core;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
-using FenviDor.HMI.Formula.Library.Config;
 using FenviDor.View;
 
 namespace FenviDor.Components.Parts.VideoMediaPart

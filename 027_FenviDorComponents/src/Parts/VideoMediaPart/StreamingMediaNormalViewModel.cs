@@ -2,7 +2,6 @@ using Csla.Core;
 using ICSharpCode.Core;
 using FenviDor.Components.Parts.VideoMediaPart.DataSource;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
-using FenviDor.HMI.Formula.Library.Config;
 using FenviDor.View;
 using System;
 using System.ComponentModel;

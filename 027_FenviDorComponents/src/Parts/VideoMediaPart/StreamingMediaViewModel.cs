@@ -1,7 +1,5 @@
 using ICSharpCode.Core;
-using FenviDor.Components.Library;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
-using FenviDor.HMI.Formula.Library.Config;
 using System.Windows;
 
 namespace FenviDor.Components.Parts.VideoMediaPart

@@ -1,7 +1,6 @@
 using ICSharpCode.Core;
 using FenviDor.Components.DataSource;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
-using FenviDor.HMI.Formula.Library.Config;
 using FenviDor.View;
 using System.Windows;
 

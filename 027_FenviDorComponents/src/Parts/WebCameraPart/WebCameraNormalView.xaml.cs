@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Caliburn.Micro;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Components.Model.TerminalDevice;
 using FenviDor.Asynchronous;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.Hmi.Address;

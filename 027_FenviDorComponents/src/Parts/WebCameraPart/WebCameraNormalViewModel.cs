@@ -4,32 +4,20 @@ using System.Linq.Expressions;
 using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
-using FenviDor.Components.Model;
-using FenviDor.Components.Model.HMIDeviceType;
-using FenviDor.Components.Model.LineSerialDevice;
 using FenviDor.Components.Parts.VideoMediaPart;
-using FenviDor.CompositionSystem.Aspect.Core.Interface;
-using FenviDor.CompositionSystem.Aspect.Model;
-using FenviDor.Controls;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
-using FenviDor.Localization.Components;
 using FenviDor.Locating;
-using FenviDor.Main.Storage;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.Controls.Command;
 using FenviDor.Hmi.Models.Components.Parts.WebCameraPart;
 using FenviDor.Components;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.GraphicsDesigner.Presentation.Designer;
-using FenviDor.GraphicsDesigner.Library.Element;
 using FenviDor.Hmi;
-using FenviDor.Services.HMI;
 
 
 namespace FenviDor.Components.Parts.WebCameraPart {

@@ -4,7 +4,6 @@ using Csla.Core;
 using FenviDor.Components.Parts.XYChartPart.DataSource;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
 using FenviDor.View;
-using FenviDor.Components.Models;
 using FenviDor.Hmi.Models;
 using FenviDor.Services.Fs;
 

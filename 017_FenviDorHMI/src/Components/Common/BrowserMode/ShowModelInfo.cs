@@ -1,11 +1,8 @@
 using Csla;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.Components.Common.Block;
 using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Components.Common.VariableController;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Model;
 using FenviDor.Hmi.Models.Components.Common.BrowserMode;
 using FenviDor.Models;
 using FenviDor.Model;

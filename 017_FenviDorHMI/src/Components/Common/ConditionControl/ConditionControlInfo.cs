@@ -11,7 +11,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using FenviDor.Model;
-using FenviDor.Model.BusinessRule;
 
 namespace FenviDor.Hmi.Components.Common.ConditionControl
 {

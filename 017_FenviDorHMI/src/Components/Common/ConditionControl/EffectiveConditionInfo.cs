@@ -3,7 +3,6 @@ using Csla.Core;
 using Csla.Rules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.Components.Common.Block;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common.LogicControlCondition;

@@ -9,9 +9,6 @@ using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.ConditionControl;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
-using FenviDor.Hmi.Models.Components.Common.LogicControlCondition;
-using FenviDor.Hmi.Models.Components.Common.UserLevelSelector;
-using FenviDor.Hmi.Models.Components.Common.UserPermissionSelector;
 using FenviDor.Locating;
 using FenviDor.View;
 

@@ -9,7 +9,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.InvalidInput;
-using FenviDor.Hmi.Properties;
 using Torvoto.Infrastructure;
 using FenviDor.Model;
 using FenviDor.Models.HMI;

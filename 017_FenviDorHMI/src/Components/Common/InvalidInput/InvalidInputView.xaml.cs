@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common.InvalidInput;
-using FenviDor.Hmi.Properties;
 using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Components.Common.InvalidInput

@@ -7,10 +7,8 @@ using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common.InvalidInput;
-using FenviDor.Hmi.Properties;
 using FenviDor.Locating;
 using FenviDor.View;
-using FenviDor.View.ConductorModels;
 using Torvoto.Infrastructure;
 using FenviDor;
 

@@ -7,7 +7,6 @@ using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.Recipe.Normal;
-using FenviDor.Hmi.Constants;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;

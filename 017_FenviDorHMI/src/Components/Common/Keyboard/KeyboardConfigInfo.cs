@@ -11,7 +11,6 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.Recipe.Normal;
-using FenviDor.Hmi.Constants;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;

@@ -13,7 +13,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Services;
-using FenviDor.Physical.HMI.Model;
 using FenviDor.Model;
 
 namespace FenviDor.Hmi.Components.Common.LocalizedLanguage

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using Torvoto.Messaging;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.ConditionControl;

@@ -10,8 +10,6 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
-using FenviDor.Controls.Core.Behaviors;
-using FenviDor.Hmi.Extensions;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
 using FenviDor.Locating;

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
-using FenviDor.Hmi.Components.Common.Address;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models.Components.Common.NotificationSettings;
@@ -21,7 +20,6 @@ using System;
 
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Services.Projects;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 

@@ -1,18 +1,12 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.Actions;
 using FenviDor.Asynchronous;
-using FenviDor.Common;
-using FenviDor.Exceptions;
-using FenviDor.Hmi.Components.Common.Address;
 using FenviDor.Hmi.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Common.Address;
 using FenviDor.Hmi.Models.Components.Common.NotificationSettings;
-using FenviDor.Hmi.Models.Components.Variable;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
@@ -25,17 +19,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Devices.Services;
 
-using FenviDor.Hmi.Models.HMI;
 
 
 
 using Csla;
-using FenviDor.Hmi.Components.Common.Formula;
 using FenviDor.Hmi.Formula;
-using FenviDor.Hmi.Models.Components.Formula;
-using FenviDor.HMI.Formula.Library;
 using HmiDevice = FenviDor.Hmi.Device.HmiDevice;
 using FenviDor.Components.Parts;
 

@@ -25,8 +25,6 @@ namespace FenviDor.Hmi.Components.Common.NumericLimit
     using FenviDor.Hmi.Components.Parts.Recipe.RecipeSetting;
     using FenviDor.Hmi.Models.Components.Common.NumericLimit;
     using FenviDor.Hmi.Components.Parts.Recipe.DataConfig;
-    using FenviDor.Models.Components.Parts.Recipe.DataConfig;
-    using FenviDor.Models.Components.Parts.Recipe.RecipeSetting;
 
     /// <summary>
     /// CSLA model of optional min/max limits; each limit is a VariableInfo that holds either a

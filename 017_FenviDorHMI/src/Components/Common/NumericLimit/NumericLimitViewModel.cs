@@ -1,29 +1,18 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.Actions;
 using FenviDor.Asynchronous;
-using FenviDor.Common;
-using FenviDor.Exceptions;
-using FenviDor.Hmi.Components.Common.Address;
 using FenviDor.Hmi.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Components.Common.Variable;
-using FenviDor.Hmi.Components.Formula;
 using FenviDor.Hmi.Formula;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Common.Address;
 using FenviDor.Hmi.Models.Components.Common.NumericLimit;
-using FenviDor.Hmi.Models.Components.Formula;
-using FenviDor.Hmi.Models.Components.Macro;
-using FenviDor.Hmi.Models.Components.Variable;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
-using FenviDor.Macro.Library;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.ViewModels;
 
 using System;
 using System.Threading;
@@ -31,26 +20,15 @@ using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json;
 using FenviDor.Services;
-using FenviDor.Components.Common.Address;
-using FenviDor.Components.Common.Formula;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Devices.Services;
-using FenviDor.Hmi.Formula.Library;
-using FenviDor.Hmi.Language;
-using FenviDor.Hmi.Models.HMI.Format;
 using HmiDevice = FenviDor.Hmi.Device.HmiDevice;
 using FenviDor.Hmi.Device;
 
 using Csla;
 using Csla.Core;
 using Torvoto.Core;
-using Torvoto.Core.Collections;
 using System.Threading.Tasks;
-using FenviDor.Hmi.Services.Components.Variable;
-using FenviDor.HMI.Formula.Library;
-using FenviDor.Hmi.Services.Projects;
-using FenviDor.Hmi.Services.Projects.Macro;
 using FenviDor.Model;
 
 namespace FenviDor.Hmi.Components.Common.NumericLimit

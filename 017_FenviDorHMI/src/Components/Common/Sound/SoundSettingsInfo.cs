@@ -13,10 +13,8 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.Sound;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
-using FenviDor.Hmi.Packaging;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
-using FenviDor.Model.Rules;
 
 #endregion
 

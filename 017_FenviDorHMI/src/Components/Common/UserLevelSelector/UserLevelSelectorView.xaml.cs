@@ -9,8 +9,6 @@ using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Views;
-using FenviDor.Library;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.View;

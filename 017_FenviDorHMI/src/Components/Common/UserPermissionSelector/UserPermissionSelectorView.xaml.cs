@@ -12,8 +12,6 @@ using Caliburn.Micro;
 using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Views;
-using FenviDor.Library;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.View;

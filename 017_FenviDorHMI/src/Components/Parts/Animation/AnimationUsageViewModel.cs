@@ -6,7 +6,6 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
-using FenviDor.Hmi.Workbench;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.View;

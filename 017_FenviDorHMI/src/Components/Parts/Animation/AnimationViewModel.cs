@@ -6,7 +6,6 @@ using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
-using FenviDor.Hmi.Workbench;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using FenviDor.View;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Threading.Tasks;
 using FenviDor.Hmi.Locating;
 using FenviDor.Services.Fs;
-using FenviDor.Controls;
 using System.Threading;
 using FenviDor.Locating;
 

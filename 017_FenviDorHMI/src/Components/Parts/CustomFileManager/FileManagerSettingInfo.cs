@@ -9,7 +9,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.CustomFileManager;
-using FenviDor.Hmi.Models.SystemAddress;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models.HMI;

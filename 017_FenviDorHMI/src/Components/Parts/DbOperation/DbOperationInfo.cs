@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Controls;
 using Csla;
-using FenviDor.Hmi.Components.Common.CommonSetting;
 using FenviDor.Hmi.Components.Common.GuiExport;
 using FenviDor.Hmi.Components.Common.GuiImport;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Model;
-using FenviDor.Hmi.Models.Components.Common.ControlColorPrimary;
 using FenviDor.Hmi.Models.Components.Common.GuiExport;
 using FenviDor.Hmi.Models.Components.Common.GuiImport;
 using FenviDor.Hmi.Models.Components.Parts.DbOperation;

@@ -9,7 +9,6 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
 using Csla;
 using Csla.Core;
-using Torvoto.Icd.Entities;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraphNew;

@@ -2,7 +2,6 @@ using System;
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Displays;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraphNew;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;

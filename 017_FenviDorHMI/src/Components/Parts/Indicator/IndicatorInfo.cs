@@ -10,8 +10,6 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
     using FenviDor.Model;
     using Csla;
     using Csla.Rules;
-    using FenviDor.Hmi.Commons;
-    using FenviDor.HMIConfiguration.CommandInfoLibrary.Base;
 
     using System;
 

@@ -15,12 +15,10 @@ using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
-using FenviDor.Public;
 using Torvoto.Services;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Configurations;
-using FenviDor.Hmi.Models.Configurations.Methods;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Components.Parts.SamplingChannel

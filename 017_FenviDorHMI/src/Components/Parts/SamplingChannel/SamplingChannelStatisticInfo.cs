@@ -8,7 +8,6 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Infrastructure;
 
 namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {

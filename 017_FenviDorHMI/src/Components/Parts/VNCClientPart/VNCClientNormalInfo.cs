@@ -9,7 +9,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Models.Components.Parts.VNCClientPart;
-using FenviDor.HMIConfiguration.Library.Adapters.BaseClasses;
 
 namespace FenviDor.Hmi.Components.Parts.VNCClientPart
 {

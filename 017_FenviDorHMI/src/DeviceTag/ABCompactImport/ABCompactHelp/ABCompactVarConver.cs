@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;

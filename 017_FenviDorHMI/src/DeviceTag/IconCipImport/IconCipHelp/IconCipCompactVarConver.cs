@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using System;
 using System.Collections.Generic;
 using System.IO;

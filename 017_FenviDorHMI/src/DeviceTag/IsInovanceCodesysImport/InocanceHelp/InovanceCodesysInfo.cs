@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using Csla;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
+using FenviDor.HMIWizard;
 using Foundation.Service.Solution.Utilities.StructVariableTag;
 using System;
 using System.Collections.Generic;
-using FenviDor.Hmi.DeviceTag.VariableTag;
 using System.Text.RegularExpressions;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Hmi.Services;

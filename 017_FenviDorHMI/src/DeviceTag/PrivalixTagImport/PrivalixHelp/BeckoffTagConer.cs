@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using Torvoto.Core.Utilitys;
 using FenviDor.CodeAsset.Sharp;
 using FenviDor.HMIWizard.Configurations.VariableTag;

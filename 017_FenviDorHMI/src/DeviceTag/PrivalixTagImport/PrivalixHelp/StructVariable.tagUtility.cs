@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Models;
 using FenviDor.HMIConfiguration.Library.DataTypeDatabase.DataTypeEntities;

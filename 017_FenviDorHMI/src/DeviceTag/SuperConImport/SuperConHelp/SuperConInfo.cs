@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using System.Collections.Generic;
 using Csla;
 using Csla.Rules;

@@ -12,7 +12,6 @@ using FenviDor.Hmi.Project;
 using System;
 using System.ComponentModel;
 using Torvoto.Annotations;
-using FenviDor.HMIWizard.Library.Service.DeviceTag;
 using FenviDor.Services.Fs;
 
 namespace FenviDor.Hmi.DeviceTag

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using Csla;
 using Torvoto.Obdetor.Commons.Collections;
-using FenviDor.Client.Resources.CommonStringResources;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
 using FenviDor.DAL;

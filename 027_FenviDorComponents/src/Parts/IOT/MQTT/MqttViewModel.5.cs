@@ -14,15 +14,11 @@ using Microsoft.Win32;
 using Fs = FenviDor.Services.Fs;
 using FenviDor.Components.Common;
 
-using FenviDor.Messages;
 
 using FenviDor.Project;
 using FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig;
-using FenviDor.Components.Services;
-using FenviDor.Components.Parts.HMIEdit.Recipy.DataConfig;
 using Newtonsoft.Json;
 using FenviDor.IotMqtt;
-using FenviDor.Validations;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.Components.Parts.IOT.MQTT.Common;

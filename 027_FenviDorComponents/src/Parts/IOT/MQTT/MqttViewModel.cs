@@ -13,7 +13,6 @@ using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
-using FenviDor.Components.Library.Model.DtuConfiguration;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Components.Parts.IOT.MQTT.ConnView;
 using FenviDor.DAL;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using FenviDor.Asynchronous;
-using FenviDor.Hmi.GraphExpressionResource;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord;
 using FenviDor.Locating;

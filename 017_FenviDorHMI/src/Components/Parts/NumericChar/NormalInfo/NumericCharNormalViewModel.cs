@@ -9,7 +9,6 @@ using FenviDor.Hmi.Components.Parts.NumericChar.NumericSet;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Parts.NormalData;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;

@@ -13,12 +13,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Components.Common;
-using FenviDor.Hmi.Components.Manager;
-using FenviDor.Hmi.Components.Parts.Recipe.Recipe;
 using FenviDor.Hmi.Components.Parts.Recipe.RecipeSetting;
-using FenviDor.Hmi.Components.Parts.RecipeCommonSetting;
-using FenviDor.Hmi.Components.Parts.RecipeItemSetting;
-using FenviDor.Hmi.Configurations.Colors;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Formula;
@@ -28,7 +23,6 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Services.Address;
 using ICSharpCode.Core;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig

@@ -18,9 +18,7 @@ using Csla;
 using DataPropertyDataInfo = FenviDor.Components.Parts.HistoryDataPart.DataPropertyDataInfo;
 using IDataPropertyData = FenviDor.Hmi.Components.Parts.HistoryDataPart.IDataPropertyData;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Models.Device;
 using FenviDor.Hmi.FormulaLibrary;
-using FenviDor.Hmi.Components.Parts.RecipePart;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.Query
 {

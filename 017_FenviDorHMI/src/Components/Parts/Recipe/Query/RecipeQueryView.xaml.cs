@@ -3,8 +3,6 @@ using Caliburn.Micro;
 using FenviDor.Components;
 using FenviDor.Components.Parts.RecipePart;
 using FenviDor.Hmi.Services;
-using FenviDor.Ui.Core.Controls;
-using FenviDor.Views;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.Query
 {

@@ -5,8 +5,6 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
-using FenviDor.Services.ProjectExplorer.Content;
-using FenviDor.Services.ProjectExplorer.Content.AddIn;
 using System;
 using System.Linq;
 

@@ -1,12 +1,7 @@
 using Csla;
 using FenviDor.Components.Parts.SwitchPart;
-using FenviDor.Hmi.Components.Messages;
 using FenviDor.Models;
-using FenviDor.Service;
 using FenviDor.View;
-using FenviDor.GraphicsDesigner.Presentation.Core;
-using FenviDor.ClipBoard;
-using FenviDor.Ladder;
 using FenviDor.Components;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction

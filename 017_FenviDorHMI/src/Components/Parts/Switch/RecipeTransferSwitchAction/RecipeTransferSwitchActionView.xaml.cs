@@ -1,7 +1,5 @@
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
-using FenviDor.Hmi.Components.Parts.View;
-using FenviDor.Hmi.Components.Parts.ViewModel;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew;
 using FenviDor.Locating;

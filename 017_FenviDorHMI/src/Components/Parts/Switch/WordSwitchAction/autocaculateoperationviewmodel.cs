@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Locating;
-using FenviDor.Models.HMI.Locating;
 using FenviDor.Services;
 using FenviDor.Asynchronous;
 

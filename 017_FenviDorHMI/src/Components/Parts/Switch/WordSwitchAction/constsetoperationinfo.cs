@@ -9,7 +9,6 @@ using System;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
-using FenviDor.Models.Linq;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 {

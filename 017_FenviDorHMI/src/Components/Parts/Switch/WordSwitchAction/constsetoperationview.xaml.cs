@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
-using FenviDor.Models.HMI.Locating;
 using FenviDor.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;

@@ -8,7 +8,6 @@ using Torvoto.Infrastructure;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
-using FenviDor.Models.Hmi.Locating;
 using FenviDor.View;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Components.Common;
@@ -16,7 +15,6 @@ using FenviDor.Hmi.Components.Common.Encoding;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
-using FenviDor.Models.Hmi.Address;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 {

@@ -14,9 +14,7 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Components.Common.LogicControlCondition;
-using FenviDor.Hmi.DeviceModel;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
-using FenviDor.Hmi.Property;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 
 namespace FenviDor.Components.Parts.SwitchPart

@@ -3,16 +3,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
     using Caliburn.Micro;
 
     using FenviDor;
-    using FenviDor.Applications;
-    using FenviDor.Components.Procedures;
     using FenviDor.Components.Parts.IOT.MQTT.Common;
-    using FenviDor.Components.Parts.IOT.OPCUA.VariableConfig;
-    using FenviDor.Connections.MQTT;
-    using FenviDor.Domain;
-    using FenviDor.Helper;
-    using FenviDor.Messages;
     using FenviDor.Services;
-    using FenviDor.PIdentity;
     using FenviDor.View;
     using System;
     using System.Collections.Generic;
@@ -21,7 +13,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
     using System.Linq;
     using System.Text;
     using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
-    using FenviDor.Components.Parts.IOT.RawDataUpdate;
     using ICSharpCode.SharpDevelop;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

@@ -2,7 +2,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
     using Caliburn.Micro;
     using Torvoto.Services;
 
-    using FenviDor.Common.Properties;
     using FenviDor.Components.Parts.IOT.MQTT.Common;
     using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
     using ContinuousLinq;

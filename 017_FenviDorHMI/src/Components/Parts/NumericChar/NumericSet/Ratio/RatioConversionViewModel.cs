@@ -9,7 +9,6 @@ using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet;
-using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.NumericLimit;
 using FenviDor.Locating;
 using FenviDor.View;
 using FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using Torvoto.Properties;
 using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.AddressLabel;
@@ -16,7 +15,6 @@ using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterControl;
 using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.Model.Attributes;
 using FenviDor.View;
 
 using Csla;

@@ -10,12 +10,10 @@ using FenviDor.Asynchronous;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.Indicator.AutoLoop;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Components.Parts.Indicator.AutoLoop;
 using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterControl;
 using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.Model.Attributes;
 using FenviDor.View;
 
 namespace FenviDor.Hmi.Components.Parts.Indicator

@@ -12,7 +12,6 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.Model.Attributes;
 using FenviDor.View;
 
 using Caliburn.Micro;

@@ -1,3 +1,4 @@
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
 using FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp;

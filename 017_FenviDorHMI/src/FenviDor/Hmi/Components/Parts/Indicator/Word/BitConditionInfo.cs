@@ -3,14 +3,10 @@ using System.Linq.Expressions;
 
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using Torvoto.Properties;
 using Torvoto.Services;
 using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Models.Components.Parts.Indicator;
 using FenviDor.Model;
-using FenviDor.Model.Attributes;
-using FenviDor.Model.Extensions;
-using FenviDor.Model.Serialization;
 
 using Csla;
 using Csla.Core;
