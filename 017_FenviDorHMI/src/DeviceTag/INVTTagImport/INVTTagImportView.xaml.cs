@@ -1,0 +1,13 @@
+namespace FenviDor.Hmi.DeviceTag.INVTTagImport
+{
+    /// <summary>
+    /// The view of the dialog that creates it (the plainest form: its view model uses none of its parts).
+    /// </summary>
+    public partial class INVTTagImportView
+    {
+        public INVTTagImportView()
+        {
+            InitializeComponent();
+        }
+    }
+}

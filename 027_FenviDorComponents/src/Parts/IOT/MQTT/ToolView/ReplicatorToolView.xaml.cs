@@ -1,0 +1,13 @@
+namespace FenviDor.Components.Parts.IOT.MQTT.ToolView
+{
+    /// <summary>
+    /// The view of the dialog that creates it (the plainest form: its view model uses none of its parts).
+    /// </summary>
+    public partial class ReplicatorToolView
+    {
+        public ReplicatorToolView()
+        {
+            InitializeComponent();
+        }
+    }
+}
