@@ -3,8 +3,8 @@ using FenviDor.Models.HMI;
 namespace FenviDor.Hmi
 {
     /// <summary>
-    /// Maps alarm urgency levels. The editor names (HIGH_LEVEL) and the stored names (HighLevel)
-    /// are spelled differently, so they are paired by case, not by name.
+    /// Maps alarm urgency levels. The model and the DTO share the member names (HIGH_LEVEL, ...),
+    /// which the files also store.
     /// </summary>
     public static class UrgencyLevelTypeExtension
     {
@@ -17,17 +17,17 @@ namespace FenviDor.Hmi
             {
                 case UrgencyLevelType.HIGH_LEVEL:
                     {
-                        return UrgencyLevelTypeDto.HighLevel;
+                        return UrgencyLevelTypeDto.HIGH_LEVEL;
                     }
 
                 case UrgencyLevelType.NORMAL_LEVEL:
                     {
-                        return UrgencyLevelTypeDto.NormalLevel;
+                        return UrgencyLevelTypeDto.NORMAL_LEVEL;
                     }
 
                 case UrgencyLevelType.LOW_LEVEL:
                     {
-                        return UrgencyLevelTypeDto.LowLevel;
+                        return UrgencyLevelTypeDto.LOW_LEVEL;
                     }
 
                 default:
@@ -45,17 +45,17 @@ namespace FenviDor.Hmi
         {
             switch (urgencyLevelTypeDto)
             {
-                case UrgencyLevelTypeDto.HighLevel:
+                case UrgencyLevelTypeDto.HIGH_LEVEL:
                     {
                         return UrgencyLevelType.HIGH_LEVEL;
                     }
 
-                case UrgencyLevelTypeDto.NormalLevel:
+                case UrgencyLevelTypeDto.NORMAL_LEVEL:
                     {
                         return UrgencyLevelType.NORMAL_LEVEL;
                     }
 
-                case UrgencyLevelTypeDto.LowLevel:
+                case UrgencyLevelTypeDto.LOW_LEVEL:
                     {
                         return UrgencyLevelType.LOW_LEVEL;
                     }
