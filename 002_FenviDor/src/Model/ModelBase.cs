@@ -500,6 +500,31 @@ namespace FenviDor.Model
             DisableReferenceCore();
         }
 
+        private void DisableReferenceCore()
+        {
+            // An object outside any project has nothing to leave.
+            if (!IsReferenced)
+                return;
+
+            var oldProjectContext = ProjectContext;
+            OnUnReferencingCore(oldProjectContext);
+
+            // The children leave the project with their parent, as they joined it with it.
+            foreach (var child in FieldManager.GetRegisteredProperties().Where(IsReferenceAwareProperty)
+                                              .Select(prop => ReadProperty(prop) as IReferenceAware)
+                                              .Where(child => child != null && child.IsReferenced)
+                                              .ToList())
+            {
+                child.DisableReference();
+            }
+
+            if (Transaction.IsReversing)
+                FsTransaction.RemoveAffectedModel(this);
+
+            ProjectContext = null;
+            OnUnReferencedCore();
+        }
+
         private void OnUnReferencingCore(IHmiProject oldProjectContext)
         {
             OnUnReferencing(oldProjectContext);

@@ -1,9 +1,16 @@
 namespace Torvoto.Services
 {
     /// <summary>
+    ///     Marks a subscriber of the event aggregator, whatever messages it handles.
+    /// </summary>
+    public interface IHandle
+    {
+    }
+
+    /// <summary>
     ///     A subscriber to the messages of type <typeparamref name="TMessage"/> (and of types derived from it).
     /// </summary>
-    public interface IHandle<in TMessage>
+    public interface IHandle<in TMessage> : IHandle
     {
         void Handle(TMessage message);
     }
