@@ -502,26 +502,15 @@ namespace FenviDor.Model
 
         private void DisableReferenceCore()
         {
-            // An object outside any project has nothing to leave.
-            if (!IsReferenced)
-                return;
+            if (ProjectContext == null)
+                throw new InvalidOperationException("Not referenced yet.Please enableReference first.");
+            OnUnReferencingCore(ProjectContext);
 
-            var oldProjectContext = ProjectContext;
-            OnUnReferencingCore(oldProjectContext);
-
-            // The children leave the project with their parent, as they joined it with it.
-            foreach (var child in FieldManager.GetRegisteredProperties().Where(IsReferenceAwareProperty)
-                                              .Select(prop => ReadProperty(prop) as IReferenceAware)
-                                              .Where(child => child != null && child.IsReferenced)
-                                              .ToList())
-            {
-                child.DisableReference();
-            }
-
-            if (Transaction.IsReversing)
-                FsTransaction.RemoveAffectedModel(this);
-
+            // The context is cleared before the children, as EnableReferenceCore sets it before them.
             ProjectContext = null;
+            foreach (var property in FieldManager.GetRegisteredProperties().Where(IsReferenceAwareProperty).ToList())
+                DisableReference(property);
+
             OnUnReferencedCore();
         }
 

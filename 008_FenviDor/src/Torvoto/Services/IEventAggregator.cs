@@ -1,7 +1,7 @@
 namespace Torvoto.Services
 {
     /// <summary>
-    ///     Marks a subscriber of the event aggregator, whatever messages it handles.
+    ///     A subscriber of the event aggregator (it implements <see cref="IHandle{TMessage}"/> for its messages).
     /// </summary>
     public interface IHandle
     {
