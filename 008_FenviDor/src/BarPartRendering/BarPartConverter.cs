@@ -1,7 +1,7 @@
 using BuildContexts;
 using DataValueConversion;
 using DeviceHosting;
-using Brushes;
+using BrushFactories;
 using Torvoto.Presentation;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;

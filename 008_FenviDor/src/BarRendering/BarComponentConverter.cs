@@ -17,7 +17,7 @@ using FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric;
 using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using BarPartRendering;
-using Brushes;
+using BrushFactories;
 using BuildContexts;
 using BuildErrors;
 using ConditionControlBuild;

@@ -8,7 +8,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using FenviDor.HMIWizard;
 
-namespace Brushes
+namespace BrushFactories
 {
     /// <summary>
     /// 填充画刷转换

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using App.Visibility;
-using Brushes;
+using BrushFactories;
 using BuildContexts;
 using BuildErrors;
 using DeviceHosting;

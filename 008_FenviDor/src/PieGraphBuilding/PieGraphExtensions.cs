@@ -10,7 +10,7 @@ using System;
 using System.Windows;
 using System.Runtime.CompilerServices;
 using App.Visibility;
-using Brushes;
+using BrushFactories;
 using DeviceHosting;
 using DynamicGraphBuild;
 using PenServices;

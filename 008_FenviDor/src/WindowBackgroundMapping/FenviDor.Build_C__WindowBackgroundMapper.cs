@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Brushes;
+using BrushFactories;
 using BuildContexts;
 using BuildIds;
 using BuildResolvers;

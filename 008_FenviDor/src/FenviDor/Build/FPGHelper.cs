@@ -12,6 +12,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.Build
 {

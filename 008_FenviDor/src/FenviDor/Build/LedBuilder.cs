@@ -9,7 +9,7 @@ using BuildContexts;
 using DeviceHosting;
 using VariableFactories;
 using Conversion2;
-using Brushes;
+using BrushFactories;
 
 using DataType = FenviDor.Hmi.DataType;
 using TorvotoPresentationColorHelper = Torvoto.Presentation.ColorHelper;

@@ -5,7 +5,7 @@ namespace Graphics.Components.Build
     using System.Windows;
 
     using App.Visibility;
-    using Brushes;
+    using BrushFactories;
     using BuildContexts;
     using BuildErrors;
     using BuildIds;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using BuildContexts;
 using BuildErrors;
-using Brushes;
+using BrushFactories;
 using ConditionControlBuild;
 using ConditionConversion;
 using Conversion2;
