@@ -8,6 +8,10 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.HMI;
+using TBrush = FenviDor.GraphicsDesigner.Presentation.Win32.TBrush;
+using TPen = FenviDor.GraphicsDesigner.Presentation.Win32.TPen;
+using TRotate = FenviDor.GraphicsDesigner.Presentation.Win32.TRotate;
+using TShadow = FenviDor.GraphicsDesigner.Presentation.Win32.TShadow;
 
 namespace Equality {
     internal class TxtLibItmEquality {
@@ -200,7 +204,7 @@ namespace FenviDor.Build.Shapes {
         }
 
         internal static TBrush CreateBrush(object a, int b, object c) {
-            return Brushes.BrushFactory.BuildWin32Brush(a, b, c);
+            return BrushFactories.BrushFactory.BuildWin32Brush(a, b, c);
         }
 
         internal static TPen CreatePen(object a, int b, object c) {

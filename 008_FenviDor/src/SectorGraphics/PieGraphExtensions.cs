@@ -113,7 +113,7 @@ namespace SectorGraphics
                             ref pie._graph._graph._dyna._flag);
                 }
 
-                pie._graph._brh = Brushes.BrushFactory.CreateFillBrush(
+                pie._graph._brh = BrushFactories.BrushFactory.CreateFillBrush(
                     sector.NormalInfo.Fill, localDevice.ColorBits,
                     FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel(),
                     state);

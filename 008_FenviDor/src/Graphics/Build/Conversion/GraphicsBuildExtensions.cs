@@ -79,7 +79,7 @@ namespace Graphics.Build.Conversion
                 // carries neither, even if a shadow is configured.
                 if (((FenviDor.Hmi.Models.Components.GraphicsFillModel)normalInfo.Fill).UseFill)
                 {
-                    result._graph._brh = Brushes.BrushFactory.CreateFillBrush(normalInfo.Fill, device.ColorBits, useBgr, graphState);
+                    result._graph._brh = BrushFactories.BrushFactory.CreateFillBrush(normalInfo.Fill, device.ColorBits, useBgr, graphState);
                     result._graph._shd = (FenviDor.Build.Common.Structs.TShadow)ShadowConversion.ShadowConverter.ToShadow(normalInfo.Shadow, device.ColorBits, useBgr);
                 }
 
