@@ -62,6 +62,7 @@ namespace FenviDor.Tests.Host
                 var reported = AddInHost.Start();
 
                 Assert.Equal(failed, reported);
+                Assert.DoesNotContain("UpdateAddInResources", reported);
                 Assert.Contains(WorkbenchSingleton.Workbench.PadContentCollection, p => p.Class == "FenviDor.Project.ProjectBrowserPad");
             }
             finally
