@@ -1332,7 +1332,7 @@ namespace FenviDor.HMIWizard
         {
             var hmiprojectinfodto = SaveTo();
             DataContractSerializerHelper.SaveDto(hmiprojectinfodto, fileName);
-            PerfLog.AddPerfLog("Save HMIProjectInfo", LogType.Information);
+            PerfLog.AddPerfLog("Save HMIProjectInfo", LogType.PerfLog);
             // Queues a preprocessing build after every save so the build picks up the changed
             // settings.
             BuildQueueService.AddBuildItem(BuildItemType.AdjustPreProcess);

@@ -6,7 +6,6 @@ using Torvoto.Model;
 using Torvoto.Services;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Binders;
-using FenviDor.GraphicsDesigner.Binders.OwnerValue;
 using FenviDor.Hmi.Project;
 using FenviDor.Project;
 

@@ -23,7 +23,6 @@ using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Hmi.Window;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;
-using FenviDor.Window;
 using FenviDor.Workbench;
 using Torvoto.Services;
 using Torvoto;

@@ -104,6 +104,15 @@ namespace FenviDor.HMI.Formula
 
         IEnumerable<IFormulaRegister> IReadonlyFormulaService.FormulaRegisters => FormulaRegisters;
 
+        /// <summary>
+        /// The name of the recipe register with that key; null when no recipe has it.
+        /// </summary>
+        public string GetFormulaRegisterName(FormulaRegisterKey key)
+        {
+            var register = FormulaRegisters.FirstOrDefault(t => t.Key.Equals(key));
+            return register == null ? null : register.Name;
+        }
+
         public ContinuousLinq.ReadOnlyContinuousCollection<Hmi.FormulaLibrary.IFormulaInfo> Formulas { get; private set; }
 
         public IFormulaInfo GetFormula(Guid id)

@@ -13,7 +13,6 @@ namespace FenviDor.HMI.Formula
     using FenviDor.Hmi.Models.Components.Common.GuiExport;
     using FenviDor.Hmi.Models.Components.Common.GuiImport;
     using FenviDor.Hmi.Services;
-    using FenviDor.Library;
     using FenviDor.Locating;
     using FenviDor.View;
     using ICSharpCode.Core;

@@ -94,11 +94,11 @@ namespace FenviDor.Macro
         {
             if (info.MacroType == MacroType.CommonMacro)
             {
-                PerfLog.AddPerfLog("Delete Common Macro: " + info.UniqueId, LogType.Information);
+                PerfLog.AddPerfLog("Delete Common Macro: " + info.UniqueId, LogType.PerfLog);
             }
             else if (info.MacroType == MacroType.SubMacro)
             {
-                PerfLog.AddPerfLog("Delete Sub Macro: " + info.UniqueId, LogType.Information);
+                PerfLog.AddPerfLog("Delete Sub Macro: " + info.UniqueId, LogType.PerfLog);
             }
             Macros.DeleteMacro(info);
             return true;

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
-using Torvoto.HMI.Resource;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.HMI.GraphLibModel;
 using FenviDor.Project;

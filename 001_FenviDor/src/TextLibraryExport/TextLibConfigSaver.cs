@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torvoto.Helper;
 using FenviDor.HMI;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using DtoMapping;

@@ -15,8 +15,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Device.Configuration;
 using Csla;
 using Microsoft.Win32;
-using XFrame;
-using Torvoto.Core.I18n;
 using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMIWizard.Configurations

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Controls;
+using FenviDor.Workbench;
+using ICSharpCode.SharpDevelop.Gui;
+
+namespace FenviDor.Pads.ErrorList
+{
+    /// <summary>
+    /// The error list pad: shows the errors, warnings and messages that checks and builds report
+    /// through <see cref="IErrorPad"/>, filtered by kind (<see cref="ErrorViewModel"/>).
+    /// One instance serves the workbench and the error reporters.
+    /// </summary>
+    public class ErrorListPad : AbstractPadContent, IErrorPad
+    {
+        private static ErrorListPad _instance;
+
+        private readonly ErrorViewModel _viewModel = new ErrorViewModel();
+
+        private ContentControl _control;
+
+        public ErrorListPad()
+        {
+            _instance = this;
+        }
+
+        public static ErrorListPad Instance
+        {
+            get { return _instance ?? new ErrorListPad(); }
+        }
+
+        public override object Control
+        {
+            get
+            {
+                if (_control == null)
+                {
+                    _control = new ContentControl { Content = new ErrorView { DataContext = _viewModel } };
+                }
+                return _control;
+            }
+        }
+
+        public bool HasErrors
+        {
+            get { return _viewModel.ErrorsSource.Any(t => t.ErrorType == ErrorType.Error); }
+        }
+
+        public void BringToFront()
+        {
+            new ErrorPadImpl().BringToFront();
+        }
+
+        public void AddError(ErrorItem error)
+        {
+            if (error == null)
+            {
+                throw new ArgumentNullException("error");
+            }
+            _viewModel.ErrorsSource.Add(new ErrorViewItem(error.ErrorType, error.Description, error.Location));
+        }
+
+        public void ClearErrors()
+        {
+            _viewModel.ErrorsSource.Clear();
+        }
+
+        public void ResetErrors(List<ErrorItem> errorList)
+        {
+            ClearErrors();
+            foreach (ErrorItem error in errorList ?? new List<ErrorItem>())
+            {
+                AddError(error);
+            }
+        }
+    }
+}
