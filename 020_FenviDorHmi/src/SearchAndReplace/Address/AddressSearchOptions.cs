@@ -421,7 +421,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 // Raw.RegisterId is read with .Value, so this path requires a register id on the
                 // raw address for non-recipe devices.
                 var realRegisterId = AddressHelper.GetRealRegisterId(address.Raw.RegisterId.Value.Id);
-                var addressWidthType = AddressHelper.GetAddressWidthType(address.Raw.RegisterId.Value.Id);
+                var addressWidthType = address.Raw.RegisterId.Value.AddressWidthType;
 
                 if ((registerId0.Value.Id != realRegisterId) || (registerId0.Value.AddressWidthType != addressWidthType))
                 {
