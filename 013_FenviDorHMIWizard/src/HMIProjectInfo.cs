@@ -1098,7 +1098,7 @@ namespace FenviDor.HMIWizard
         /// </summary>
         public int GetActualDisplayX()
         {
-            if (DisplayType == DisplayType.Portrait || DisplayType == DisplayType.PortraitUpsideDown)
+            if (DisplayType == DisplayType.Clockwise || DisplayType == DisplayType.Counterclockwise)
             {
                 return DisplaySize.Y;
             }
@@ -1110,7 +1110,7 @@ namespace FenviDor.HMIWizard
 
         public int GetActualDisplayY()
         {
-            if (DisplayType == DisplayType.Portrait || DisplayType == DisplayType.PortraitUpsideDown)
+            if (DisplayType == DisplayType.Clockwise || DisplayType == DisplayType.Counterclockwise)
             {
                 return DisplaySize.X;
             }

@@ -88,15 +88,15 @@ namespace FenviDor.HMI.Formula
 			Id = _formulaInfo.NormalInfo.BitAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.BitAddressRangeId;
 			MainAddressingMode = Configuration.AddressingModeType.BitAddressing;
-			MainType = Configuration.HexType.Decimal;
+			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.Bit);
 			MinAddress = 0;
 			RefreshName(FormulaRegisterType.Bit);
 			SubAddrLen = 4;
 			SubIndexMax = 0;
 			SubIndexMin = 0;
-			SubIndexType = Configuration.HexType.Decimal;
-			SubType = Configuration.HexType.Decimal;
+			SubIndexType = Configuration.HexType.Dec;
+			SubType = Configuration.HexType.Dec;
 		}
 
 		void InitializeWord()
@@ -107,15 +107,15 @@ namespace FenviDor.HMI.Formula
 			Id = _formulaInfo.NormalInfo.WordAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.WordAddressRangeId;
 			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
-			MainType = Configuration.HexType.Decimal;
+			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.Word);
 			MinAddress = 0;
 			RefreshName(FormulaRegisterType.Word);
 			SubAddrLen = 0;
 			SubIndexMax = 0;
 			SubIndexMin = 0;
-			SubIndexType = Configuration.HexType.Decimal;
-			SubType = Configuration.HexType.Decimal;
+			SubIndexType = Configuration.HexType.Dec;
+			SubType = Configuration.HexType.Dec;
 		}
 
 		void InitializeIndex()
@@ -126,7 +126,7 @@ namespace FenviDor.HMI.Formula
 			Id = _formulaInfo.NormalInfo.CurrentFormulaRegId;
 			RegisterId = _formulaInfo.NormalInfo.CurrentFormulaRegId;
 			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
-			MainType = Configuration.HexType.Decimal;
+			MainType = Configuration.HexType.Dec;
 			// The index register is a single word and its range does not depend on the recipe
 			// size.
 			MaxAddress = 0;
@@ -135,8 +135,8 @@ namespace FenviDor.HMI.Formula
 			SubAddrLen = 0;
 			SubIndexMax = 0;
 			SubIndexMin = 0;
-			SubIndexType = Configuration.HexType.Decimal;
-			SubType = Configuration.HexType.Decimal;
+			SubIndexType = Configuration.HexType.Dec;
+			SubType = Configuration.HexType.Dec;
 		}
 
 		void InitializeWordIndex()
@@ -149,15 +149,15 @@ namespace FenviDor.HMI.Formula
 			Id = _formulaInfo.NormalInfo.WordAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.WordAddressRangeId;
 			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
-			MainType = Configuration.HexType.Decimal;
+			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.WordIndex);
 			MinAddress = 0;
 			RefreshName(FormulaRegisterType.WordIndex);
 			SubAddrLen = 0;
 			SubIndexMax = 0;
 			SubIndexMin = 0;
-			SubIndexType = Configuration.HexType.Decimal;
-			SubType = Configuration.HexType.Decimal;
+			SubIndexType = Configuration.HexType.Dec;
+			SubType = Configuration.HexType.Dec;
 		}
 
 		void InitializeBitIndex()
@@ -168,15 +168,15 @@ namespace FenviDor.HMI.Formula
 			Id = _formulaInfo.NormalInfo.BitAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.BitAddressRangeId;
 			MainAddressingMode = Configuration.AddressingModeType.BitAddressing;
-			MainType = Configuration.HexType.Decimal;
+			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.BitIndex);
 			MinAddress = 0;
 			RefreshName(FormulaRegisterType.BitIndex);
 			SubAddrLen = 4;
 			SubIndexMax = 0;
 			SubIndexMin = 0;
-			SubIndexType = Configuration.HexType.Decimal;
-			SubType = Configuration.HexType.Decimal;
+			SubIndexType = Configuration.HexType.Dec;
+			SubType = Configuration.HexType.Dec;
 		}
 
 		public FormulaRegisterKey Key { get; private set; }

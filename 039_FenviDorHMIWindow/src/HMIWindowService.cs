@@ -284,7 +284,7 @@ namespace FenviDor.HMI.Window
                 {
                     case WindowType.Basic:
                         return GetVacantWindowId(windowManager.BasicWindows);
-                    case WindowType.KeyBoard:
+                    case WindowType.Keyboard:
                         return GetVacantWindowId(windowManager.KeyboardWindows);
                     case WindowType.Public:
                         // Public, DropDown and RightDown are single windows, wrapped as
@@ -311,7 +311,7 @@ namespace FenviDor.HMI.Window
                 {
                     case WindowType.Basic:
                         return GetMaxWindowId(windowManager.BasicWindows);
-                    case WindowType.KeyBoard:
+                    case WindowType.Keyboard:
                         return GetMaxWindowId(windowManager.KeyboardWindows);
                     case WindowType.Public:
                         return GetMaxWindowId(new[] { windowManager.PublicWindow });
@@ -340,7 +340,7 @@ namespace FenviDor.HMI.Window
                 {
                     case WindowType.Basic:
                         return ExistsWindowId(windowManager.BasicWindows, windowId);
-                    case WindowType.KeyBoard:
+                    case WindowType.Keyboard:
                         return ExistsWindowId(windowManager.KeyboardWindows, windowId);
                     case WindowType.Public:
                         // No null check is made on PublicWindow, unlike DropDown and RightDown
@@ -808,7 +808,7 @@ namespace FenviDor.HMI.Window
                 {
                     case WindowType.Basic:
                         return GetWindowInfosById(windowManager.BasicWindows, id);
-                    case WindowType.KeyBoard:
+                    case WindowType.Keyboard:
                         return GetWindowInfosById(windowManager.KeyboardWindows, id);
                     case WindowType.Public:
                         return GetWindowInfosById(new[] { windowManager.PublicWindow }, id);

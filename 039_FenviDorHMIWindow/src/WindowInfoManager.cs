@@ -48,26 +48,26 @@ namespace FenviDor.HMI.Window
             // index these directly, so a WindowType not listed here throws KeyNotFoundException.
             _hashedWindows = new Dictionary<WindowType, Dictionary<Guid, WindowInformation>>(5)
                 {
-                    {WindowType.PublicWindow, new Dictionary<Guid, WindowInformation>()},
-                    {WindowType.KeyboardWindow, new Dictionary<Guid, WindowInformation>()},
-                    {WindowType.DropDownWindow, new Dictionary<Guid, WindowInformation>()},
-                    {WindowType.RightDownWindow, new Dictionary<Guid, WindowInformation>()},
-                    {WindowType.Common, new Dictionary<Guid, WindowInformation>()},
+                    {WindowType.Basic, new Dictionary<Guid, WindowInformation>()},
+                    {WindowType.Keyboard, new Dictionary<Guid, WindowInformation>()},
+                    {WindowType.DropDown, new Dictionary<Guid, WindowInformation>()},
+                    {WindowType.RightDown, new Dictionary<Guid, WindowInformation>()},
+                    {WindowType.Public, new Dictionary<Guid, WindowInformation>()},
                     {WindowType.System, new Dictionary<Guid, WindowInformation>()}
                 };
             _hashedObaservableWindows = new Dictionary<WindowType, ObservableCollection<IWindowInformation>>(5)
                 {
-                    {WindowType.PublicWindow, new ObservableCollection<IWindowInformation>()},
-                    {WindowType.KeyboardWindow, new ObservableCollection<IWindowInformation>()},
-                    {WindowType.DropDownWindow, new ObservableCollection<IWindowInformation>()},
-                    {WindowType.RightDownWindow, new ObservableCollection<IWindowInformation>()},
-                    {WindowType.Common, new ObservableCollection<IWindowInformation>()},
+                    {WindowType.Basic, new ObservableCollection<IWindowInformation>()},
+                    {WindowType.Keyboard, new ObservableCollection<IWindowInformation>()},
+                    {WindowType.DropDown, new ObservableCollection<IWindowInformation>()},
+                    {WindowType.RightDown, new ObservableCollection<IWindowInformation>()},
+                    {WindowType.Public, new ObservableCollection<IWindowInformation>()},
                     {WindowType.System, new ObservableCollection<IWindowInformation>()}
                 };
             // These are read-only views over the live lists. They track adds and removes until the
             // next Initialize replaces the lists.
-            BasicWindows = new ReadOnlyObservableCollection<IWindowInformation>(_hashedObaservableWindows[WindowType.PublicWindow]);
-            KeyboardWindows = new ReadOnlyObservableCollection<IWindowInformation>(_hashedObaservableWindows[WindowType.KeyboardWindow]);
+            BasicWindows = new ReadOnlyObservableCollection<IWindowInformation>(_hashedObaservableWindows[WindowType.Basic]);
+            KeyboardWindows = new ReadOnlyObservableCollection<IWindowInformation>(_hashedObaservableWindows[WindowType.Keyboard]);
             SystemWindows = new ReadOnlyObservableCollection<IWindowInformation>(_hashedObaservableWindows[WindowType.System]);
             InitWindowInformations();
             // Unsubscribing first keeps a repeated Initialize, such as the one GetAllWindows can
@@ -180,7 +180,7 @@ namespace FenviDor.HMI.Window
             {
                 // A project must have at least one Common window. First() throws on an empty set,
                 // and that is turned into a missing-file error naming the public window node.
-                PublicWindow = _hashedWindows[WindowType.Common].Values.First();
+                PublicWindow = _hashedWindows[WindowType.Public].Values.First();
                 
             }
             catch (Exception)
@@ -193,8 +193,8 @@ namespace FenviDor.HMI.Window
 
             // The backing fields are set directly, not through the properties. The entries are
             // already indexed, and loading should not raise the changed events.
-            _dropDownWindow = _hashedWindows[WindowType.DropDownWindow].Values.FirstOrDefault();
-            _rightDownWindow = _hashedWindows[WindowType.RightDownWindow].Values.FirstOrDefault();
+            _dropDownWindow = _hashedWindows[WindowType.DropDown].Values.FirstOrDefault();
+            _rightDownWindow = _hashedWindows[WindowType.RightDown].Values.FirstOrDefault();
             // Same unsubscribe-then-subscribe order as in Initialize, so a reload never leaves two
             // handlers on the workbench events.
             _workbench.ViewOpened -= WorkbenchOnViewOpened;
@@ -226,22 +226,22 @@ namespace FenviDor.HMI.Window
 
                 switch (settings.Type)
                 {
-                    case WindowType.PublicWindow:
+                    case WindowType.Basic:
                         dirPath = @"HMI\Frame\Basic";
                         break;
-                    case WindowType.KeyboardWindow:
+                    case WindowType.Keyboard:
                         dirPath = @"HMI\Frame\Keyboard";
                         break;
-                    case WindowType.Common:
+                    case WindowType.Public:
                         dirPath = @"HMI\Frame\Common";
                         break;
                     case WindowType.System:
                         dirPath = @"HMI\Frame\System";
                         break;
-                    case WindowType.DropDownWindow:
+                    case WindowType.DropDown:
                         dirPath = @"HMI\Frame\DropDown";
                         break;
-                    case WindowType.RightDownWindow:
+                    case WindowType.RightDown:
                         dirPath = @"HMI\Frame\RightDown";
                         break;
                 }

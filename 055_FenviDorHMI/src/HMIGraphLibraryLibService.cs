@@ -289,7 +289,7 @@ namespace FenviDor.HMI
 
         #region IGraphLibraryViewService 成员
 
-        public GraphMetaData ShowSelectGraphDialog(GraphLibraryDialogType graphLibraryDialogType = GraphLibraryDialogType.ModalDialog, string defaultGraphCategory = null)
+        public GraphMetaData ShowSelectGraphDialog(GraphLibraryDialogType graphLibraryDialogType = GraphLibraryDialogType.All, string defaultGraphCategory = null)
         {
             GraphMetaData graph =null;
             var viewModel = new GraphLibViewModelNew(GraphLibType.Project);
@@ -300,7 +300,7 @@ namespace FenviDor.HMI
             return graph;
         }
 
-        public GraphStatusInfo ShowSelectGraphStatusDialog(GraphLibraryDialogType graphLibraryDialogType = GraphLibraryDialogType.ModalDialog, string defaultGraphCategory = null)
+        public GraphStatusInfo ShowSelectGraphStatusDialog(GraphLibraryDialogType graphLibraryDialogType = GraphLibraryDialogType.All, string defaultGraphCategory = null)
         {
             GraphStatusInfo graphStatus = null;
             var viewModel = new GraphLibViewModelNew(GraphLibType.Example);

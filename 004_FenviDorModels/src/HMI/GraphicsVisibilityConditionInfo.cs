@@ -205,7 +205,7 @@ namespace FenviDor.Models.HMI
                 {
                     return BitAddressInfo.IsTagDevice;
                 }
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     return WordAddressInfo != null && WordAddressInfo.IsTagDevice;
                 }
@@ -330,7 +330,7 @@ namespace FenviDor.Models.HMI
                 // value unchanged.
                 PropertyService.Set("TempAddressType", true);
             }
-            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word)
             {
                 PropertyService.Set("TempAddressType", false);
             }

@@ -96,10 +96,10 @@ namespace FenviDor.Models.HMI
                 }
                 // The word address is built before the condition value, because the operand data
                 // types below are copied from it.
-                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     WordAddressInfo = AddressInfo.CreateAsChild();
-                    WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.WordAddress;
+                    WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
                     WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
                     WordAddressInfo.SpeedIsVisible = true;
                 }
@@ -107,7 +107,7 @@ namespace FenviDor.Models.HMI
                 ConditionValue = WordConditionInfo.CreateAsChild();
                 // Operands take the data type of the address that was created. They are then
                 // locked so the user cannot edit it.
-                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     ConditionValue.AValue.Variable.DataType = WordAddressInfo.DataType;
                     ConditionValue.BValue.Variable.DataType = WordAddressInfo.DataType;
@@ -188,12 +188,12 @@ namespace FenviDor.Models.HMI
             var wordRule = new Csla.Rules.CommonRules.Lambda(WordAddressInfoProperty, t =>
             {
                 var target = t.Target as GraphicsVisibilityConditionInfo;
-                if (target.ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+                if (target.ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     if (target.WordAddressInfo == null)
                     {
                         target.WordAddressInfo = AddressInfo.CreateAsChild();
-                        target.WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.WordAddress;
+                        target.WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
                         target.WordAddressInfo.Speed = SpeedType.HighSpeed;
                         target.WordAddressInfo.SpeedIsVisible = true;
                     }
@@ -207,7 +207,7 @@ namespace FenviDor.Models.HMI
             var rule = new Csla.Rules.CommonRules.Lambda(BitOffsetProperty, t =>
             {
                 var target = t.Target as GraphicsVisibilityConditionInfo;
-                if (target.ConditionModel != global::FenviDor.Hmi.Address.AddressType.WordAddress || target.BitAddressInfo == null)
+                if (target.ConditionModel != global::FenviDor.Hmi.Address.AddressType.Word || target.BitAddressInfo == null)
                     return;
                 // The width is read from BitAddressInfo.DataType.
                 var bit = GetBit(target.BitAddressInfo.DataType);
@@ -267,7 +267,7 @@ namespace FenviDor.Models.HMI
             if (property == BitAddressInfoProperty)
                 return ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;
             if (property == WordAddressInfoProperty)
-                return ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress;
+                return ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word;
             return base.IsPropertyEffective(property);
         }
 
@@ -305,7 +305,7 @@ namespace FenviDor.Models.HMI
                         graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed = SpeedTypeDto.HighSpeed;
                     }
                 }
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress)
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     if (graphicsVisibilityConditionInfoDto.WordAddressInfo != null &&
                         !string.IsNullOrEmpty(graphicsVisibilityConditionInfoDto.WordAddressInfo.TagName) &&
@@ -332,7 +332,7 @@ namespace FenviDor.Models.HMI
                 {
                     BitAddressInfo = AddressInfo.CreateAsChild();
                 }
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress && graphicsVisibilityConditionInfoDto.WordAddressInfo != null)
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word && graphicsVisibilityConditionInfoDto.WordAddressInfo != null)
                 {
                     WordAddressInfo = AddressInfo.FetchAsChild(graphicsVisibilityConditionInfoDto.WordAddressInfo);
                 }
@@ -397,7 +397,7 @@ namespace FenviDor.Models.HMI
 
             // Only the address of the current mode is written. The dto field of the other mode is
             // left as it was.
-            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.WordAddress && WordAddressInfo != null)
+            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word && WordAddressInfo != null)
             {
                 if (!string.IsNullOrEmpty(WordAddressInfo.TagName) &&
                     WordAddressInfo.Speed != global::FenviDor.Hmi.Address.SpeedType.HighSpeed)
@@ -453,11 +453,11 @@ namespace FenviDor.Models.HMI
                     case AddressType.DiscreteAddress:
                         PropertyService.Set("TempAddressType", true);
                         WordAddressInfo = AddressInfo.CreateAsChild();
-                        WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.WordAddress;
+                        WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
 						  WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
 						  WordAddressInfo.SpeedIsVisible = true;
                         break;
-						  case AddressType.WordAddress:
+						  case AddressType.Word:
                         PropertyService.Set("TempAddressType", false);
                         BitAddressInfo = AddressInfo.CreateAsChild();
                         BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;

@@ -365,26 +365,26 @@ namespace Accessors
                             // sub-index type below.
                             switch (GetRegisterInfoMainType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemMainType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemMainType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemMainType(register, 8);
                                     break;
                             }
 
                             switch (GetRegisterInfoSubType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemSubType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemSubType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemSubType(register, 8);
                                     break;
                             }
@@ -400,13 +400,13 @@ namespace Accessors
 
                             switch (GetRegisterInfoSubIndexType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemSubIndexType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemSubIndexType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemSubIndexType(register, 8);
                                     break;
                             }
@@ -449,26 +449,26 @@ namespace Accessors
 
                             switch (GetRegisterInfoMainType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemMainType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemMainType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemMainType(register, 8);
                                     break;
                             }
 
                             switch (GetRegisterInfoSubType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemSubType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemSubType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemSubType(register, 8);
                                     break;
                             }
@@ -483,13 +483,13 @@ namespace Accessors
 
                             switch (GetRegisterInfoSubIndexType(singleRegister))
                             {
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegistersItemSubIndexType(register, 10);
                                     break;
                                 case HexType.Hex:
                                     SetRegistersItemSubIndexType(register, 16);
                                     break;
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegistersItemSubIndexType(register, 8);
                                     break;
                             }

@@ -157,11 +157,11 @@ namespace BuildMetadataChanges
                     {
                         foreach (var item1 in item.TriggerConditionCollection)
                         {
-                            if (item1.ConditionModel == AddressType.BitAddress)
+                            if (item1.ConditionModel == AddressType.Bit)
                             {
                                 if (CheckAddress(item1.BitAddressInfo)) return true;
                             }
-                            if (item1.ConditionModel == AddressType.WordAddress)
+                            if (item1.ConditionModel == AddressType.Word)
                             {
                                 if (CheckAddress(item1.WordAddressInfo)) return true;
                                 // A word condition may compare against a variable. The B operand

@@ -37,10 +37,10 @@ namespace ConditionValues
             // and no address or value.
             switch (graphicsConditionSettingModel.ConditionModel)
             {
-                case AddressType.BitAddress:
+                case AddressType.Bit:
                     FillGraphicsCondition(components, input, ovci, output, isCache, screenAddress);
                     break;
-                case AddressType.WordAddress:
+                case AddressType.Word:
                     ovci.jXf38mYMRR = AddressBindingFactory.EydeORtg1x(graphicsConditionSettingModel.WordAddressInfo, components, output, isCache, screenAddress);
                     // The comparison value is written in the number type of the word address, so
                     // the same setting yields differently typed values per address.

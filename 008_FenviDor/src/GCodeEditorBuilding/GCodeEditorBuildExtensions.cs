@@ -276,7 +276,7 @@ namespace GCodeEditorBuilding
                                             register.MinAddress = 1u;
                                             register.MaxAddress = 65535u;
                                             register.MainAddressingMode = AddressingModeType.HexadecimalAddress;
-                                            register.MainType = HexType.Decimal;
+                                            register.MainType = HexType.Dec;
                                             register.SubType = HexType.Hex;
                                             register.SubAddrLen = 8u;
                                             register.RealId = Convert.ToUInt32(index);

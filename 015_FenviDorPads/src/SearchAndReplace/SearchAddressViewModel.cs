@@ -341,7 +341,7 @@ namespace FenviDor.Pads.SearchAndReplace
         {
             get
             {
-                return RegInfo != null ? RegInfo.SubIndexType : HexType.HEXA;
+                return RegInfo != null ? RegInfo.SubIndexType : HexType.Hex;
             }
         }
 
@@ -365,7 +365,7 @@ namespace FenviDor.Pads.SearchAndReplace
         {
             get
             {
-                return RegInfo != null ? RegInfo.MainType : HexType.HEXA;
+                return RegInfo != null ? RegInfo.MainType : HexType.Hex;
             }
         }
 
@@ -389,7 +389,7 @@ namespace FenviDor.Pads.SearchAndReplace
         {
             get
             {
-                return RegInfo != null ? RegInfo.SubType : HexType.HEXA;
+                return RegInfo != null ? RegInfo.SubType : HexType.Hex;
             }
         }
 

@@ -213,19 +213,19 @@ namespace FenviDor.Pads.SearchAndReplace
             // Each model is fixed to one address type and one role; the search dialogs edit these
             // instances in place.
             BitAddress = SearchAddressModel.CreateAsChild();
-            BitAddress.AddressType = AddressType.BitAddress;
+            BitAddress.AddressType = AddressType.Bit;
             BitAddress.Mode = SearchOrReplace.Search;
 
             WordAddress = SearchAddressModel.CreateAsChild();
-            WordAddress.AddressType = AddressType.WordAddress;
+            WordAddress.AddressType = AddressType.Word;
             WordAddress.Mode = SearchOrReplace.Search;
 
             BitAddressReplacement = SearchAddressModel.CreateAsChild();
-            BitAddressReplacement.AddressType = AddressType.BitAddress;
+            BitAddressReplacement.AddressType = AddressType.Bit;
             BitAddressReplacement.Mode = SearchOrReplace.Replace;
 
             WordAddressReplacement = SearchAddressModel.CreateAsChild();
-            WordAddressReplacement.AddressType = AddressType.WordAddress;
+            WordAddressReplacement.AddressType = AddressType.Word;
             WordAddressReplacement.Mode = SearchOrReplace.Replace;
 
             // Text search starts covering text library, text labels and component descriptions.

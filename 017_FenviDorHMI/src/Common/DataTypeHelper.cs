@@ -33,15 +33,15 @@ namespace FenviDor.Hmi.Common
             // 64-bit types take 64.
             switch (dataType)
             {
-                case DataType.UInt:
-                case DataType.Int:
+                case DataType.UInt16:
+                case DataType.Int16:
                 case DataType.BCD16:
                 case DataType.String:
                     return 16;
                 case DataType.UInt32:
                 case DataType.Int32:
                 case DataType.BCD32:
-                case DataType.Real:
+                case DataType.Single:
                     return 32;
                 case DataType.Double:
                 case DataType.UInt64:
@@ -72,7 +72,7 @@ namespace FenviDor.Hmi.Common
             {
                 #region WORD
                 // Int and UInt share a budget of 5 digits, the length of 32767 and 65535.
-                case DataType.Int:
+                case DataType.Int16:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Common
                         result = 5 - sub;
                     }
                     break;
-                case DataType.UInt:
+                case DataType.UInt16:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -150,7 +150,7 @@ namespace FenviDor.Hmi.Common
                 #endregion
                 #region Real
                 // Real's minimum integer length is always 1, whatever sub is.
-                case DataType.Real:
+                case DataType.Single:
                     if (len == MinMaxLength.Min)
                     {
                         result = 1;
@@ -232,7 +232,7 @@ namespace FenviDor.Hmi.Common
                 #region Word HEX
                 // HEX and DWORD count hex digits (4 and 8). WordBin and DWORDBin count binary
                 // digits (16 and 32).
-                case DataType.HEX:
+                case DataType.Hex16:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -250,7 +250,7 @@ namespace FenviDor.Hmi.Common
                         result = 4 - sub;
                     }
                     break;
-                case DataType.DWORD:
+                case DataType.Hex32:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Common
                         result = 8 - sub;
                     }
                     break;
-                case DataType.WordBin:
+                case DataType.Binary16:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -286,7 +286,7 @@ namespace FenviDor.Hmi.Common
                         result = 16 - sub;
                     }
                     break;
-                case DataType.DWORDBin:
+                case DataType.Binary32:
                     if (len == MinMaxLength.Min)
                     {
                         result = sub == 0 ? 1 : 0;
@@ -369,19 +369,19 @@ namespace FenviDor.Hmi.Common
             // and 99999999.
             switch (dataType)
             {
-                case DataType.UInt:
-                case DataType.HEX:
-                case DataType.WordBin:
+                case DataType.UInt16:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(65535);
                     break;
-                case DataType.Int:
+                case DataType.Int16:
                     min = Convert.ToInt16(-32768);
                     max = Convert.ToInt16(32767);
                     break;
                 case DataType.UInt32:
-                case DataType.DWORD:
-                case DataType.DWORDBin:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(4294967295);
                     break;
@@ -399,7 +399,7 @@ namespace FenviDor.Hmi.Common
                     break;
                 // Real uses the Int32 limits converted to Single, not Single's own limits.
                 // int.MaxValue rounds to 2147483648 as a float.
-                case DataType.Real:
+                case DataType.Single:
                     min = Convert.ToSingle(int.MinValue);
                     max = Convert.ToSingle(int.MaxValue);
                     break;
@@ -461,11 +461,11 @@ namespace FenviDor.Hmi.Common
                     break;
                 // Signed types mirror the max to get the min, so Int with 3 digits gives
                 // -999..999.
-                case DataType.Int:
+                case DataType.Int16:
                     min = (Int16)(-GetActualValue(((Int16)(-32768)).ToString(), value));
                     max = Convert.ToInt16(GetActualValue(((Int16)(32767)).ToString(), value));
                     break;
-                case DataType.UInt:
+                case DataType.UInt16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(GetActualValue(((UInt16)(65535)).ToString(), value));
                     break;
@@ -479,25 +479,25 @@ namespace FenviDor.Hmi.Common
                     break;
                 // Hex and binary limits use only integerValue. HEX with 2 digits gives 0xFF = 255,
                 // and WordBin with 8 digits gives 255.
-                case DataType.HEX:
+                case DataType.Hex16:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(GetHexValue(((UInt16)(0xffff)).ToString("X"), integerValue, "Hex"));
                     break;
-                case DataType.DWORD:
+                case DataType.Hex32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(GetHexValue(UInt32.MaxValue.ToString("X"), integerValue, "Hex"));
                     break;
-                case DataType.WordBin:
+                case DataType.Binary16:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(GetHexValue(((UInt16)(0xffff)).ToString("X"), integerValue, "Bin"));
                     break;
-                case DataType.DWORDBin:
+                case DataType.Binary32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(GetHexValue(UInt32.MaxValue.ToString("X"), integerValue, "Bin"));
                     break;
                 // Real and Double keep integer and decimal digits apart. Real with 3 integer and 2
                 // decimal digits gives -999.99..999.99.
-                case DataType.Real:
+                case DataType.Single:
                     max = Convert.ToSingle(GetSingleValue("1000000000", integerValue, decimalValue));
                     min = Convert.ToSingle(-GetSingleValue("1000000000", integerValue, decimalValue));
                     break;
@@ -731,21 +731,21 @@ namespace FenviDor.Hmi.Common
             // or out-of-range values. String, Bool and other types return value unchanged.
             switch (dataType)
             {
-                case DataType.UInt:
+                case DataType.UInt16:
                 case DataType.BCD16:
                     return Convert.ToUInt16(value);
-                case DataType.Int:
+                case DataType.Int16:
                     return Convert.ToInt16(value);
                 case DataType.UInt32:
                 case DataType.BCD32:
-                case DataType.HEX:
-                case DataType.DWORD:
-                case DataType.WordBin:
-                case DataType.DWORDBin:
+                case DataType.Hex16:
+                case DataType.Hex32:
+                case DataType.Binary16:
+                case DataType.Binary32:
                     return Convert.ToUInt32(value);
                 case DataType.Int32:
                     return Convert.ToInt32(value);
-                case DataType.Real:
+                case DataType.Single:
                     return Convert.ToSingle(value);
                 case DataType.Double:
                     return Convert.ToDouble(value);
@@ -772,25 +772,25 @@ namespace FenviDor.Hmi.Common
             {
                 switch (dataType)
                 {
-                    case DataType.UInt:
+                    case DataType.UInt16:
                     case DataType.BCD16:
                         enValue = Convert.ToUInt16(value);
                         break;
                     case DataType.UInt32:
                     case DataType.BCD32:
-                    case DataType.HEX:
-                    case DataType.DWORD:
-                    case DataType.WordBin:
-                    case DataType.DWORDBin:
+                    case DataType.Hex16:
+                    case DataType.Hex32:
+                    case DataType.Binary16:
+                    case DataType.Binary32:
                         enValue = Convert.ToUInt32(value);
                         break;
-                    case DataType.Int:
+                    case DataType.Int16:
                         enValue = Convert.ToInt16(value);
                         break;
                     case DataType.Int32:
                         enValue = Convert.ToInt32(value);
                         break;
-                    case DataType.Real:
+                    case DataType.Single:
                         enValue = Convert.ToSingle(value);
                         break;
                     case DataType.String:
@@ -837,7 +837,7 @@ namespace FenviDor.Hmi.Common
             }
             // Real and Double already hold fractions and are rounded with the F format: 3.14159
             // with 2 gives "3.14".
-            if (dataType == DataType.Real || dataType == DataType.Double)
+            if (dataType == DataType.Single || dataType == DataType.Double)
             {
                 return Convert.ToDecimal(limitValue).ToString("F" + DecimalPlace);
             }

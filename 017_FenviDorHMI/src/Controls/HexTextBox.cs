@@ -17,7 +17,7 @@ namespace FenviDor.Hmi.Controls
 	    /// <summary>
 	    /// Decimal is the default, so a box that never sets HexType parses with NumberStyles.Any.
 	    /// </summary>
-	    public static readonly DependencyProperty HexTypeProperty = DependencyProperty.Register("HexType", typeof(HexType), typeof(HexTextBox), new FrameworkPropertyMetadata(HexType.Decimal,
+	    public static readonly DependencyProperty HexTypeProperty = DependencyProperty.Register("HexType", typeof(HexType), typeof(HexTextBox), new FrameworkPropertyMetadata(HexType.Dec,
 	        OnHexTypePropertyChanged));
 	    private static void OnHexTypePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
 	    {
@@ -64,7 +64,7 @@ namespace FenviDor.Hmi.Controls
         /// </summary>
         protected override string ConvertValueToText()
         {
-            if (HexType == HexType.Octonary)
+            if (HexType == HexType.Oct)
             {
                 if (Value != null)
                 {
@@ -83,17 +83,17 @@ namespace FenviDor.Hmi.Controls
         {
             switch (HexType)
             {
-                case HexType.Decimal:
+                case HexType.Dec:
                     SetCurrentValue(FormatStringProperty,String.Empty);
                     SetCurrentValue(ParsingNumberStyleProperty, NumberStyles.Any);
                     SetCurrentValue(TextProperty, ConvertValueToText());
                     break;
-                case HexType.Hexadecimal:
+                case HexType.Hex:
                     SetCurrentValue(FormatStringProperty, "X");
                     SetCurrentValue(ParsingNumberStyleProperty, NumberStyles.HexNumber);
                     SetCurrentValue(TextProperty, ConvertValueToText());
                     break;
-                case HexType.Octonary:
+                case HexType.Oct:
                     SetCurrentValue(FormatStringProperty, String.Empty);
                     SetCurrentValue(ParsingNumberStyleProperty, NumberStyles.Integer);
                     SetCurrentValue(TextProperty, ConvertValueToText());

@@ -78,7 +78,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
         private HmiWindowModel GetSrcCommonWindowModel()
         {
             HmiWindowModel windowModel = null;
-            var windowFileNames = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath,WindowType.Common);
+            var windowFileNames = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath,WindowType.Public);
             if (windowFileNames != null)
             {
                 IList<FileName> windowFileNameList = windowFileNames.ToList();
@@ -93,7 +93,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
 
         private void DeleteLocalCommonWindow()
         {
-            var windowFileNames = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Common);
+            var windowFileNames = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Public);
             if (windowFileNames != null)
             {
                 IList<FileName> windowFileNameList = windowFileNames.ToList();

@@ -113,15 +113,15 @@ namespace FenviDor.Hmi.Models.Formula
             this.Id = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.MainAddressingMode = AddressingModeType.XYZ;
-            this.MainType = HexType.Decimal;
+            this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.Bit);
             this.MinAddress = 0;
             this.RefreshName(FormulaRegisterType.Bit);
             this.SubAddrLen = 4;
             this.SubIndexMax = 0;
             this.SubIndexMin = 0;
-            this.SubIndexType = HexType.Decimal;
-            this.SubType = HexType.Decimal;
+            this.SubIndexType = HexType.Dec;
+            this.SubType = HexType.Dec;
         }
 
         private void InitializeWord()
@@ -132,15 +132,15 @@ namespace FenviDor.Hmi.Models.Formula
             this.Id = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.MainAddressingMode = AddressingModeType.XY;
-            this.MainType = HexType.Decimal;
+            this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.Word);
             this.MinAddress = 0;
             this.RefreshName(FormulaRegisterType.Word);
             this.SubAddrLen = 0;
             this.SubIndexMax = 0;
             this.SubIndexMin = 0;
-            this.SubIndexType = HexType.Decimal;
-            this.SubType = HexType.Decimal;
+            this.SubIndexType = HexType.Dec;
+            this.SubType = HexType.Dec;
         }
 
         /// <summary>
@@ -155,15 +155,15 @@ namespace FenviDor.Hmi.Models.Formula
             this.Id = this._formulaModel.NormalInfo.CurrentFormulaRegId;
             this.RegisterId = this._formulaModel.NormalInfo.CurrentFormulaRegId;
             this.MainAddressingMode = AddressingModeType.XY;
-            this.MainType = HexType.Decimal;
+            this.MainType = HexType.Dec;
             this.MaxAddress = 0;
             this.MinAddress = 0;
             this.RefreshName(FormulaRegisterType.Index);
             this.SubAddrLen = 0;
             this.SubIndexMax = 0;
             this.SubIndexMin = 0;
-            this.SubIndexType = HexType.Decimal;
-            this.SubType = HexType.Decimal;
+            this.SubIndexType = HexType.Dec;
+            this.SubType = HexType.Dec;
         }
 
         /// <summary>
@@ -178,15 +178,15 @@ namespace FenviDor.Hmi.Models.Formula
             this.Id = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.MainAddressingMode = AddressingModeType.XY;
-            this.MainType = HexType.Decimal;
+            this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.WordIndex);
             this.MinAddress = 0;
             this.RefreshName(FormulaRegisterType.WordIndex);
             this.SubAddrLen = 0;
             this.SubIndexMax = 0;
             this.SubIndexMin = 0;
-            this.SubIndexType = HexType.Decimal;
-            this.SubType = HexType.Decimal;
+            this.SubIndexType = HexType.Dec;
+            this.SubType = HexType.Dec;
         }
 
         /// <summary>
@@ -200,15 +200,15 @@ namespace FenviDor.Hmi.Models.Formula
             this.Id = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.MainAddressingMode = AddressingModeType.XYZ;
-            this.MainType = HexType.Decimal;
+            this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.BitIndex);
             this.MinAddress = 0;
             this.RefreshName(FormulaRegisterType.BitIndex);
             this.SubAddrLen = 4;
             this.SubIndexMax = 0;
             this.SubIndexMin = 0;
-            this.SubIndexType = HexType.Decimal;
-            this.SubType = HexType.Decimal;
+            this.SubIndexType = HexType.Dec;
+            this.SubType = HexType.Dec;
         }
 
         private void RefreshMaxAddress(FormulaRegisterType formulaRegisterType)

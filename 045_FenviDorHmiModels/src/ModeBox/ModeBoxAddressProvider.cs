@@ -36,12 +36,12 @@ namespace FenviDor.Hmi.Models.ModeBox
             {
                 // Register triggers expose the word address plus the trigger condition's own
                 // addresses; status triggers expose only the bit address.
-                if (_model.TriggerConditionInfo.Condition == AddressType.Register)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Word)
                 {
                     addresses.Add(_model.WordSmartAddress);
                     addresses.AddRange(new TriggerConditionAddressProvider(_model.TriggerConditionInfo).GetAddresses());
                 }
-                if (_model.TriggerConditionInfo.Condition == AddressType.Status)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Bit)
                 {
                     addresses.Add(_model.BitSmartAddress);
                 }
@@ -58,12 +58,12 @@ namespace FenviDor.Hmi.Models.ModeBox
             var findings = new List<AddressSearchResult>();
             if (_model.DataMode == DataMode.采集模式)
             {
-                if (_model.TriggerConditionInfo.Condition == AddressType.Register)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Word)
                 {
                     findings.AddRange(_model.WordSmartAddress.FindAddress(parentLocation.AppendNew(ModeBoxLocationTable.WordAdd), filter));
                     findings.AddRange(new TriggerConditionAddressProvider(_model.TriggerConditionInfo).FindAddresses(parentLocation.AppendNew(ModeBoxLocationTable.TB), filter));
                 }
-                if (_model.TriggerConditionInfo.Condition == AddressType.Status)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Bit)
                 {
                     findings.AddRange(_model.BitSmartAddress.FindAddress(parentLocation.AppendNew(ModeBoxLocationTable.BitAdd), filter));
                 }

@@ -315,7 +315,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
                 DirectionControlAddress = AddressInfo.CreateAsChild();
                 // The direction control address is fixed to the word type, and the count address
                 // keeps its default type.
-                DirectionControlAddress.AddressType = AddressType.WordAddress;
+                DirectionControlAddress.AddressType = AddressType.Word;
                 DataType = DataTransmissionDataType.Words;
                 RegisterNumberType = DataTransmissionRegisterNumberType.ConstantNumber;
                 NumberVariableAddress = AddressInfo.CreateAsChild();
@@ -535,11 +535,11 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 
 				string errorMessage = StringParser.Parse("${res:FenviDor.HMI.PLCControlProperty.AddressWarning}");
 
-				if (dataType == DataTransmissionDataType.SignleBit && mWeValidateAddress.AddressType == AddressType.WordAddress)
+				if (dataType == DataTransmissionDataType.SignleBit && mWeValidateAddress.AddressType == AddressType.Word)
 				{
 					context.AddErrorResult(errorMessage);
 				}
-				else if (dataType == DataTransmissionDataType.Words && mWeValidateAddress.AddressType == AddressType.BitAddress)
+				else if (dataType == DataTransmissionDataType.Words && mWeValidateAddress.AddressType == AddressType.Bit)
 				{
 					context.AddErrorResult(errorMessage);
 				}

@@ -295,11 +295,11 @@ namespace FenviDor.Components.Parts.QRCodePart
                 TriggerAddress = AddressInfo.CreateAsChild();
                 // The trigger is a single bit, while the content address below is a word range
                 // whose data type is hidden from the user.
-                TriggerAddress.AddressType = Hmi.Address.AddressType.BitAddress;
+                TriggerAddress.AddressType = Hmi.Address.AddressType.Bit;
 
                 CharacterCount = 1024;
                 Address = AddressInfo.CreateAsChild();
-                Address.AddressType = AddressType.WordAddress;
+                Address.AddressType = AddressType.Word;
                 Address.DataTypeIsVisible = false;
                 // 512 words matches the 1024-character default above at two characters per word,
                 // the same value PropertyHasChanged would derive; setters are bypassed here, so it

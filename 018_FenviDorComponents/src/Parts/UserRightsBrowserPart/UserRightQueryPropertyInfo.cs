@@ -138,7 +138,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
 
                 //查询触发偏置，采用位地址
                 this.QueryTriggerBit = AddressInfo.CreateAsChild();
-                this.QueryTriggerBit.AddressType = AddressType.BitAddress;
+                this.QueryTriggerBit.AddressType = AddressType.Bit;
 
                 // Init must run after both addresses exist, because it subscribes to their change
                 // events; with a null address it would throw.

@@ -289,7 +289,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 // For bit searches the sub-address also takes part in the comparison. The inner
                 // !UseWordRegisterAsBit test adds nothing, so the condition reduces to
                 // UseWordRegisterAsBit || register.HasSubAddr.
-                var noSub = AddressType == AddressType.BitAddress
+                var noSub = AddressType == AddressType.Bit
                             && (UseWordRegisterAsBit
                                 || (!UseWordRegisterAsBit && register.HasSubAddr));
 
@@ -437,7 +437,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             }
             else
             {
-                var noSub = AddressType == AddressType.BitAddress
+                var noSub = AddressType == AddressType.Bit
                             && (UseWordRegisterAsBit
                                 || (!UseWordRegisterAsBit && register.HasSubAddr));
 

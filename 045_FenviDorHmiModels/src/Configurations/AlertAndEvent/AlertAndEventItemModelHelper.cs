@@ -525,11 +525,11 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         // Word conditions also store their A and B operands. A constant operand is
                         // written as invariant-culture text, and a variable operand as an address
                         // string. Sub-addresses are stored only for variable operands.
-                        if (condition.ConditionModel == AddressType.WordAddress)
+                        if (condition.ConditionModel == AddressType.Word)
                         {
                             infoModel.FirstConditionA = GetWordConditionMainAddressAStr(condition);
                             infoModel.FirstConditionB = GetWordConditionMainAddressBStr(condition);
-                            if (condition.ConditionModel == AddressType.WordAddress)
+                            if (condition.ConditionModel == AddressType.Word)
                             {
                                 if (condition.ConditionValue.AValue.Type != NumberType.Constant)
                                 {
@@ -544,7 +544,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         infoModel.FirstConditionMainAddress = GetConditionAddressStr(condition);
                         // Exactly one of the bit and word address models is read, depending on
                         // ConditionModel. The other one may be null.
-                        infoModel.FirstConditionSubAddress = condition.ConditionModel == AddressType.BitAddress ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
+                        infoModel.FirstConditionSubAddress = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
                     }
                     else if (i == 1)
                     {
@@ -552,11 +552,11 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         infoModel.SecondConditionAddressType = condition.ConditionModel.ToString();
                         infoModel.SecondDataType = GetConditionDataType(condition);
                         infoModel.SecondConditionLogic = GetConditionLogicStr(condition);
-                        if (condition.ConditionModel == AddressType.WordAddress)
+                        if (condition.ConditionModel == AddressType.Word)
                         {
                             infoModel.SecondConditionA = GetWordConditionMainAddressAStr(condition);
                             infoModel.SecondConditionB = GetWordConditionMainAddressBStr(condition);
-                            if (condition.ConditionModel == AddressType.WordAddress)
+                            if (condition.ConditionModel == AddressType.Word)
                             {
                                 if (condition.ConditionValue.AValue.Type != NumberType.Constant)
                                 {
@@ -569,7 +569,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                             }
                         }
                         infoModel.SecondConditionMainAddress = GetConditionAddressStr(condition);
-                        infoModel.SecondConditionSubAddress = condition.ConditionModel == AddressType.BitAddress ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
+                        infoModel.SecondConditionSubAddress = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
                     }
                     else if (i == 2)
                     {
@@ -577,7 +577,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         infoModel.ThirdConditionAddressType = condition.ConditionModel.ToString();
                         infoModel.ThirdDataType = GetConditionDataType(condition);
                         infoModel.ThirdConditionLogic = GetConditionLogicStr(condition);
-                        if (condition.ConditionModel == AddressType.WordAddress)
+                        if (condition.ConditionModel == AddressType.Word)
                         {
                             infoModel.ThirdConditionA = GetWordConditionMainAddressAStr(condition);
                             infoModel.ThirdConditionB = GetWordConditionMainAddressBStr(condition);
@@ -591,7 +591,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                             }
                         }
                         infoModel.ThirdConditionMainAddress = GetConditionAddressStr(condition);
-                        infoModel.ThirdConditionSubAddress = condition.ConditionModel == AddressType.BitAddress ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
+                        infoModel.ThirdConditionSubAddress = condition.ConditionModel == AddressType.Bit ? condition.BitAddressInfo.SubAddress : condition.WordAddressInfo.SubAddress;
                     }
                 }
                 else
@@ -704,7 +704,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static string GetConditionLogicStr(GraphicsConditionSettingModel condition)
         {
-            if (condition.ConditionModel == AddressType.BitAddress)
+            if (condition.ConditionModel == AddressType.Bit)
             {
                 return condition.IsConditionOn ? "ON" : "OFF";
             }
@@ -722,7 +722,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static string GetConditionAddressStr(GraphicsConditionSettingModel condition)
         {
-            if (condition.ConditionModel == AddressType.BitAddress)
+            if (condition.ConditionModel == AddressType.Bit)
             {
                 return GetAddressStr(condition.BitAddressInfo);
             }
@@ -733,7 +733,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         {
             var dataTypeArr = DataTypeArray;
             int index;
-            if (condition.ConditionModel == AddressType.BitAddress)
+            if (condition.ConditionModel == AddressType.Bit)
             {
                 index = (int)condition.BitAddressInfo.DataType;
             }
@@ -750,7 +750,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static string GetWordConditionMainAddressAStr(GraphicsConditionSettingModel condition)
         {
-            if (condition.ConditionModel != AddressType.WordAddress)
+            if (condition.ConditionModel != AddressType.Word)
             {
                 return string.Empty;
             }
@@ -767,7 +767,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static string GetWordConditionMainAddressBStr(GraphicsConditionSettingModel condition)
         {
-            if (condition.ConditionModel != AddressType.WordAddress || condition.ConditionValue.RelationshipAB == RelationshipType.Null)
+            if (condition.ConditionModel != AddressType.Word || condition.ConditionValue.RelationshipAB == RelationshipType.Null)
             {
                 return string.Empty;
             }
@@ -876,7 +876,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         item.SelectedStringIdAddress = new AddressModel() { UseOffset = info.StringIdAddressUseOffset, Offset = info.StringIdAddressOffset, IndexPosition = info.StringIdAddressIndexPosition };
                         // The string-id address is always a word address, and the sub-address 0 is
                         // passed in.
-                        StringToAddress(info.StringIdAddress, item.SelectedStringIdAddress, AddressType.WordAddress, 0, info.StringIdUseAddressReference, info.StringIdAddressIndexInformation);
+                        StringToAddress(info.StringIdAddress, item.SelectedStringIdAddress, AddressType.Word, 0, info.StringIdUseAddressReference, info.StringIdAddressIndexInformation);
                     }
                     break;
                 case TextUsingType.ProjectLanguage:
@@ -991,7 +991,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 condition.LogicType = (LogicType)Enum.Parse(typeof(LogicType), logic);
             }
             condition.ConditionModel = mainConditionModel;
-            if (condition.ConditionModel == AddressType.BitAddress)
+            if (condition.ConditionModel == AddressType.Bit)
             {
                 condition.BitAddressInfo = new AddressModel();
                 condition.BitAddressInfo.NewSubAddressIndexType = NumberType.Constant;
@@ -1057,7 +1057,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         && condition.ConditionValue.AValue.Variable.DataType != condition.WordAddressInfo.DataType)
                     {
                         condition.ConditionValue.AValue.Variable.DataType = condition.WordAddressInfo.DataType;
-                        if (condition.ConditionValue.AValue.Variable.AddressType == AddressType.WordAddress)
+                        if (condition.ConditionValue.AValue.Variable.AddressType == AddressType.Word)
                         {
                             condition.ConditionValue.AValue.Variable.WordCount = GetWordCount(AddressWidthType.SixteenBitAddress, condition.ConditionValue.AValue.Variable.DataType);
                         }
@@ -1069,7 +1069,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         && condition.ConditionValue.BValue.Variable.DataType != condition.WordAddressInfo.DataType)
                     {
                         condition.ConditionValue.BValue.Variable.DataType = condition.WordAddressInfo.DataType;
-                        if (condition.ConditionValue.BValue.Variable.AddressType == AddressType.WordAddress)
+                        if (condition.ConditionValue.BValue.Variable.AddressType == AddressType.Word)
                         {
                             condition.ConditionValue.BValue.Variable.WordCount = GetWordCount(AddressWidthType.SixteenBitAddress, condition.ConditionValue.BValue.Variable.DataType);
                         }
@@ -1245,7 +1245,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             {
                 actionModel.BitAddress = new AddressModel();
                 actionModel.BitAddress.NewSubAddressIndexType = NumberType.Constant;
-                StringToAddress(bitMainAddress, actionModel.BitAddress, AddressType.BitAddress, bitSubAddress);
+                StringToAddress(bitMainAddress, actionModel.BitAddress, AddressType.Bit, bitSubAddress);
                 if (BitUseReference)
                 {
                     actionModel.BitAddress.UseAddressReference = BitUseReference;
@@ -1260,7 +1260,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 actionModel.WordAddress = new AddressModel();
                 actionModel.WordAddress.NewSubAddressIndexType = NumberType.Constant;
                 actionModel.WordAddress.DataType = StringToDataType(dataType);
-                StringToAddress(wordMainAddress, actionModel.WordAddress, AddressType.WordAddress, wordSubAddress);
+                StringToAddress(wordMainAddress, actionModel.WordAddress, AddressType.Word, wordSubAddress);
                 if (WordUseReference)
                 {
                     actionModel.WordAddress.UseAddressReference = WordUseReference;
@@ -1664,7 +1664,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             {
                 info.Type = NumberType.Variable;
                 info.Variable = new AddressModel();
-                StringToAddress(conditionValue, info.Variable, AddressType.WordAddress, conditionSubAddress);
+                StringToAddress(conditionValue, info.Variable, AddressType.Word, conditionSubAddress);
             }
         }
         #endregion
@@ -1810,13 +1810,13 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             var addrWidth = register.AddressWidth;
             switch (addressType)
             {
-                case AddressType.BitAddress:
+                case AddressType.Bit:
                     if (addrWidth == AddressWidthType.ThirtyTwoBitAddress || addrWidth == AddressWidthType.SixteenBitAddress)
                     {
                         return true;
                     }
                     break;
-                case AddressType.WordAddress:
+                case AddressType.Word:
                     if (addrWidth == AddressWidthType.OneBitAddress)
                     {
                         throw (new InvalidCastException("转换失败"));

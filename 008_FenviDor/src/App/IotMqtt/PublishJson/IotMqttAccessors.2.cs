@@ -388,25 +388,25 @@ namespace App.IotMqtt.PublishJson
                             // index.
                             switch (GetRegisterMainHexType(register))
                             {
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegisterMainType(registerItem, 8);
                                     break;
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegisterMainType(registerItem, 10);
                                     break;
-                                case HexType.Hexadecimal:
+                                case HexType.Hex:
                                     SetRegisterMainType(registerItem, 16);
                                     break;
                             }
                             switch (GetRegisterSubType(register))
                             {
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegisterSubType(registerItem, 8);
                                     break;
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegisterSubType(registerItem, 10);
                                     break;
-                                case HexType.Hexadecimal:
+                                case HexType.Hex:
                                     SetRegisterSubType(registerItem, 16);
                                     break;
                             }
@@ -416,13 +416,13 @@ namespace App.IotMqtt.PublishJson
                             SetRegisterHasSubAddress(registerItem, GetRegisterHasSubAddr(register));
                             switch (GetRegisterSubIndexType(register))
                             {
-                                case HexType.Octal:
+                                case HexType.Oct:
                                     SetRegisterSubIndexType(registerItem, 8);
                                     break;
-                                case HexType.Decimal:
+                                case HexType.Dec:
                                     SetRegisterSubIndexType(registerItem, 10);
                                     break;
-                                case HexType.Hexadecimal:
+                                case HexType.Hex:
                                     SetRegisterSubIndexType(registerItem, 16);
                                     break;
                             }

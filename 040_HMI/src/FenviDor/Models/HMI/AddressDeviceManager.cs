@@ -633,15 +633,15 @@ namespace FenviDor.Models.HMI {
                                                                           HasSubIndex = false,
                                                                           Id = formInfo.NormalInfo.WordAddressRangeId,
                                                                           MainAddressingMode = AddressingModeType.Word,
-                                                                          MainType = HexType.Decimal,
+                                                                          MainType = HexType.Dec,
                                                                           MaxAddress = (uint)(formInfo.NormalInfo.FormulaLength - 1),
                                                                           MinAddress = 0,
                                                                           Name = "RPW_" + formInfo.NormalInfo.Name,
                                                                           SubAddrLen = 0,
                                                                           SubIndexMax = 0,
                                                                           SubIndexMin = 0,
-                                                                          SubIndexType = HexType.Decimal,
-                                                                          SubType = HexType.Decimal
+                                                                          SubIndexType = HexType.Dec,
+                                                                          SubType = HexType.Dec
                                                                       };
                             /* bit reg */
                             RegisterInfo regBit = new RegisterInfo() {
@@ -650,15 +650,15 @@ namespace FenviDor.Models.HMI {
                                                                          HasSubIndex = false,
                                                                          Id = formInfo.NormalInfo.BitAddressRangeId,
                                                                          MainAddressingMode = AddressingModeType.DecimalBit,
-                                                                         MainType = HexType.Decimal,
+                                                                         MainType = HexType.Dec,
                                                                          MaxAddress = (uint)(formInfo.NormalInfo.FormulaLength - 1),
                                                                          MinAddress = 0,
                                                                          Name = "RPB_" + formInfo.NormalInfo.Name,
                                                                          SubAddrLen = 4,
                                                                          SubIndexMax = 0,
                                                                          SubIndexMin = 0,
-                                                                         SubIndexType = HexType.Decimal,
-                                                                         SubType = HexType.Decimal
+                                                                         SubIndexType = HexType.Dec,
+                                                                         SubType = HexType.Dec
                                                                      };
                             /* index reg */
                             RegisterInfo regIndex = new RegisterInfo() {
@@ -667,15 +667,15 @@ namespace FenviDor.Models.HMI {
                                                                            HasSubIndex = false,
                                                                            Id = formInfo.NormalInfo.CurrentFormulaRegId,
                                                                            MainAddressingMode = AddressingModeType.Word,
-                                                                           MainType = HexType.Decimal,
+                                                                           MainType = HexType.Dec,
                                                                            MaxAddress = 0,
                                                                            MinAddress = 0,
                                                                            Name = "RPI_" + formInfo.NormalInfo.Name,
                                                                            SubAddrLen = 0,
                                                                            SubIndexMax = 0,
                                                                            SubIndexMin = 0,
-                                                                           SubIndexType = HexType.Decimal,
-                                                                           SubType = HexType.Decimal
+                                                                           SubIndexType = HexType.Dec,
+                                                                           SubType = HexType.Dec
                                                                        };
 
                             formulaDevice.Registers.Add(regWord);
