@@ -21,10 +21,10 @@ namespace FenviDor.Models.HMI
         /// </summary>
         private void DataPortal_Fetch()
         {
-            this.Items.Add(new NameValuePair(ComparatorType.LessThem, "<"));
-            this.Items.Add(new NameValuePair(ComparatorType.MoreThem, ">"));
-            this.Items.Add(new NameValuePair(ComparatorType.LessThemEqual, "<="));
-            this.Items.Add(new NameValuePair(ComparatorType.GreatherThemEqual, ">="));
+            this.Items.Add(new NameValuePair(ComparatorType.Less, "<"));
+            this.Items.Add(new NameValuePair(ComparatorType.Greater, ">"));
+            this.Items.Add(new NameValuePair(ComparatorType.LessOrEqual, "<="));
+            this.Items.Add(new NameValuePair(ComparatorType.GreaterOrEqual, ">="));
             this.Items.Add(new NameValuePair(ComparatorType.Equal, "=="));
             this.Items.Add(new NameValuePair(ComparatorType.NotEqual, "!="));
         }

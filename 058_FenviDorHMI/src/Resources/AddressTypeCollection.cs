@@ -64,7 +64,7 @@ namespace FenviDor.HMI.Resources
                     return "<";
                 case ComparatorType.LessOrEqual:
                     return "≤";
-                case ComparatorType.NoEqual:
+                case ComparatorType.NotEqual:
                     return "≠";
                 default:
                     return string.Empty;
