@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace FenviDor.Account
@@ -43,5 +44,23 @@ namespace FenviDor.Account
         /// </summary>
         [DataMember(EmitDefaultValue = false, Name = "SelectedDomainKey")]
         public string SelectedDomainKey { get; set; }
+
+        /// <summary>
+        /// 已登录
+        /// </summary>
+        [DataMember(EmitDefaultValue = true, Name = "IsLoggedIn")]
+        public bool IsLoggedIn { get; set; }
+
+        /// <summary>
+        /// 保持登录
+        /// </summary>
+        [DataMember(EmitDefaultValue = true, Name = "KeepLogged")]
+        public bool KeepLogged { get; set; }
+
+        /// <summary>
+        /// 保持登录的到期时间
+        /// </summary>
+        [DataMember(EmitDefaultValue = false, Name = "LongiExpirationTime")]
+        public DateTime LongiExpirationTime { get; set; }
     }
 }
