@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Graphic;

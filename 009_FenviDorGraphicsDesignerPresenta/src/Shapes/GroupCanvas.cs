@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes

@@ -1,20 +1,12 @@
 using FenviDor.HMIWizard;
-using Torvoto.Core.Presentation;
 using FenviDor.Hmi.Models;
-using FenviDor.HMIConfiguration.Library.DataTypeDatabase.DataTypeEntities;
-using FenviDor.HMIConfiguration.Library.DeviceTimeSlice;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Services.Fs;
-using FenviDor.Services.HMI;
-using FenviDor.Essentials.Forms.HMObraFener.Controls.Binding;
 using Microsoft.VisualBasic;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using FenviDor.Essentials.Forms.HMIWizardDesigner.Controls;
-using FenviDor.Services.Query;
-using FenviDor.HMIWizard.Library.DataTypeDatabase;
 using System.Xml.Serialization;
 using System.IO;
 

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using ICSharpCode.Core.Presentation;
 using FenviDor.GraphicsDesigner.Extensions;
-using FenviDor.GraphicsDesigner.Drawing;
 using ICSharpCode.Core;
 
 namespace FenviDor.GraphicsDesigner.Commands

@@ -1,4 +1,3 @@
-using FenviDor.Commands;
 using FenviDor.GraphicsDesigner;
 using ICSharpCode.Core;
 

@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.Globalization;
 using System.Windows.Controls;
 using Torvoto.Obdetor.Commons.Windows.Converters;
-using FenviDor.Components.Library.UserControls;
 
 namespace FenviDor.GraphicsDesigner.Converters
 {

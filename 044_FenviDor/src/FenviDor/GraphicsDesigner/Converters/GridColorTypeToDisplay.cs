@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Globalization;
 using System.Windows.Controls;
 using Torvoto.Obdetor.Commons.Windows.Converters;
-using FenviDor.Components.Library.UserControls;
 using FenviDor.GraphicsDesigner.Settings;
 
 namespace FenviDor.GraphicsDesigner.Converters

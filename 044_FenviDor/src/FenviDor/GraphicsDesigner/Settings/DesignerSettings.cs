@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
-using Torvoto.ComponentModel.Composition;
 using Torvoto.Model;
 using FenviDor.GraphicsDesigner.Extensions.Grid;
-using FenviDor.UI.Studio;
 using ICSharpCode.Core;
 
 namespace FenviDor.GraphicsDesigner.Settings {

@@ -4,7 +4,6 @@ using Torvoto.Annotations;
 using Torvoto.Model;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.HMI;
-using FenviDor.Library.DataBinding.Gallery;
 using FenviDor.Model;
 
 namespace FenviDor.GraphicsDesigner.Binders.Gallery

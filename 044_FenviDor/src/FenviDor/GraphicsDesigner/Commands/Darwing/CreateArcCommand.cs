@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using ICSharpCode.Core.Presentation;
 using FenviDor.GraphicsDesigner.Extensions;
-using FenviDor.GraphicsDesigner.Drawing;
 
 using ICSharpCode.Core;
 using System.Windows;

@@ -1,6 +1,4 @@
 using Torvoto.Core;
-using FenviDor.GraphicsDesigner.Presentation.ViewSelector;
-using FenviDor.Models.Presentation;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
 using ICSharpCode.WpfDesign.Designer.Xaml;

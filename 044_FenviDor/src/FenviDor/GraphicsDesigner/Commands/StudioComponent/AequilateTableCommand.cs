@@ -1,4 +1,3 @@
-using FenviDor.GraphicsDesignerEx.Commands;
 using ICSharpCode.Core;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

@@ -1,4 +1,3 @@
-using FenviDor.GraphicsDesignerEx.Commands;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Services;
