@@ -143,7 +143,7 @@ namespace FenviDor.Components
                     _gradientShow.Visibility = Visibility.Visible;
                     _graphicsFill.Visibility = Visibility.Collapsed;
                     break;
-                case BackgroundFillType.Solid:
+                case BackgroundFillType.SolidColor:
                     _foregroundFillColor.Visibility = Visibility.Collapsed;
                     _gradientType.Visibility = Visibility.Collapsed;
                     _gradientShow.Visibility = Visibility.Collapsed;

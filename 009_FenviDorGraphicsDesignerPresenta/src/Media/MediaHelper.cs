@@ -43,8 +43,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 					case BackgroundFillType.Gradient:
 						backgroundFillType = BackgroundFillType.Gradient;
 						break;
-					case BackgroundFillType.Solid:
-						backgroundFillType = BackgroundFillType.Solid;
+					case BackgroundFillType.SolidColor:
+						backgroundFillType = BackgroundFillType.SolidColor;
 						break;
 					case BackgroundFillType.None:
 						backgroundFillType = BackgroundFillType.None;
@@ -232,7 +232,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 								}
 							}
 							break;
-						case BackgroundFillType.Solid:
+						case BackgroundFillType.SolidColor:
 							retVal._flag = 0x3;
 							break;
 						case BackgroundFillType.None:

@@ -147,7 +147,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         public static readonly DependencyProperty LineTypeProperty = DependencyProperty.Register(
-            "LineType", typeof(DashStyleType), typeof(Channel), new FrameworkPropertyMetadata(DashStyleType.实线));
+            "LineType", typeof(DashStyleType), typeof(Channel), new FrameworkPropertyMetadata(DashStyleType.Solid));
 
         /// <summary>
         /// 连接线样式

@@ -147,7 +147,7 @@ namespace FenviDor.HMI.Window.Designer
                 throw new ArgumentNullException("hmiWindowBackground");
 
             // Any fill mode other than Picture gives Static, whatever ImageSourceType holds.
-            if (hmiWindowBackground.BackgroundFillMode != BackgroundFillType.Picture)
+            if (hmiWindowBackground.BackgroundFillMode != BackgroundFillType.Image)
                 return PictureOriginType.Static;
 
             switch (hmiWindowBackground.ImageSourceType)

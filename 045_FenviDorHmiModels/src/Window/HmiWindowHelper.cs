@@ -472,7 +472,7 @@ namespace FenviDor.Hmi.Models.Window
                             var pieChart = g as IPieChartModel;
                             // A pie chart counts only when its background is a single image taken
                             // from the public image store.
-                            if (pieChart != null && pieChart.BackgroundAndBorder.BackgroundFillMode == BackgroundFillType.SingleImage
+                            if (pieChart != null && pieChart.BackgroundAndBorder.BackgroundFillMode == BackgroundFillType.Image
                                 && pieChart.BackgroundAndBorder.ImageSourceType == ImageSourceType.PublicImage)//存在本地图片才需要记录
                             {
                                 hasPicture = true;
