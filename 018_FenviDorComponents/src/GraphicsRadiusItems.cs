@@ -19,7 +19,7 @@ namespace FenviDor.Components
             // The names are resource keys resolved through Parse, so the shown text follows the
             // current resources.
             Items.Add(new NameValuePair(RadiusType.Line, "${res:FenviDor.Components.GraphicsRadiusItem.Line}".Parse()));
-            Items.Add(new NameValuePair(RadiusType.Fillet, "${res:FenviDor.Components.GraphicsRadiusItem.Fillet}".Parse()));
+            Items.Add(new NameValuePair(RadiusType.Radius, "${res:FenviDor.Components.GraphicsRadiusItem.Fillet}".Parse()));
         }
     }
 }
