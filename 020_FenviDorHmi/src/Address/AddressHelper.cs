@@ -15,12 +15,12 @@ namespace FenviDor.Hmi.Address
     {
         public static uint GetRealRegisterId(uint combinedRegisterId)
         {
-            return combinedRegisterId & 0xFFFF;
+            return RegisterIdentity.FromCombinedRegisterId(combinedRegisterId).Id;
         }
 
         public static AddressWidthType GetAddressWidthType(uint combinedRegisterId)
         {
-            return (AddressWidthType)((combinedRegisterId & 0xFFFF0000) >> 16);
+            return RegisterIdentity.FromCombinedRegisterId(combinedRegisterId).AddressWidthType;
         }
 
         public static uint CombineRegisterId(uint registerId, AddressWidthType addressWidthType)
