@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Hmi.Address;
@@ -219,7 +220,7 @@ namespace FenviDor.Hmi.Models.Address
 
                 // Formula devices have no registers, so only the formula register id is checked.
                 // An empty id and an unknown id give the same error on the Register field.
-                if (device.DeviceType == DeviceType.Formula)
+                if (device.DeviceType == DeviceType.Recipe)
                 {
                     if (_addressModel.FormulaRegisterId.Id.IsEmpty() ||
                         !ruleContext.Services.FormulaService.Exists(_addressModel.FormulaRegisterId.Id))
@@ -244,8 +245,8 @@ namespace FenviDor.Hmi.Models.Address
                         // A bit taken by byte reference must come from a 16- or 32-bit register.
                         if (_addressModel.AddressType == AddressType.Bit && _addressModel.UseByteReference)
                         {
-                            if (register.AddressWidth != AddressWidthType.UInt16 &&
-                                register.AddressWidth != AddressWidthType.UInt32)
+                            if (register.AddressWidth != AddressWidthType.Word &&
+                                register.AddressWidth != AddressWidthType.DWord)
                             {
                                 ruleContext.AddErrorResult(GetUseWordRegisterAsBitInvalidMessage(),
                                     parentLocation.AppendNew(AddressLocationTable.MainAddress));
@@ -283,7 +284,7 @@ namespace FenviDor.Hmi.Models.Address
                             // A literal sub index is range-checked against the register. Otherwise
                             // the index comes from another address, which must be present and is
                             // checked recursively.
-                            if (_addressModel.NewSubAddressIndexType == NumberType.Literal)
+                            if (_addressModel.NewSubAddressIndexType == NumberType.Constant)
                             {
                                 CheckSubAddressIndex(ruleContext, parentLocation, register);
                             }

@@ -1,4 +1,5 @@
 using Csla;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Hmi.Address;
@@ -286,11 +287,11 @@ namespace FenviDor.Hmi.Models.Address
                 {
                     switch (dto.DataType.Value)
                     {
-                        case FenviDor.Models.HMI.DataTypeDto.Word:
-                        case FenviDor.Models.HMI.DataTypeDto.DWord:
+                        case FenviDor.Models.HMI.DataTypeDto.Hex16:
+                        case FenviDor.Models.HMI.DataTypeDto.Hex32:
                         case FenviDor.Models.HMI.DataTypeDto.Int16:
                         case FenviDor.Models.HMI.DataTypeDto.Int32:
-                        case FenviDor.Models.HMI.DataTypeDto.Float:
+                        case FenviDor.Models.HMI.DataTypeDto.Single:
                         case FenviDor.Models.HMI.DataTypeDto.UInt16:
                         case FenviDor.Models.HMI.DataTypeDto.UInt32:
                             if (dto.Raw?.RegisterId != null)

@@ -1,8 +1,10 @@
 using System;
 
+using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Locating;
@@ -78,7 +80,7 @@ namespace FenviDor.Hmi.Models.Address
                 // AddressChecker reports formula errors. An empty, unknown or non-formula device
                 // resolves to false.
                 var device = ((IReadonlyDeviceService)locatingContext.Project.Services.DeviceService).Devices.TryGetValue(_address.DeviceId);
-                if (device == null || device.DeviceType != DeviceType.Formula)
+                if (device == null || device.DeviceType != DeviceType.Recipe)
                 {
                     return false;
                 }
@@ -133,7 +135,7 @@ namespace FenviDor.Hmi.Models.Address
             {
                 // The literal sub index field exists only when the index is not taken from a
                 // reference. NewSubAddressIndex below is the reverse case.
-                if (_address.NewSubAddressIndexType == NumberType.FromReference)
+                if (_address.NewSubAddressIndexType == NumberType.Variable)
                 {
                     return false;
                 }
@@ -143,7 +145,7 @@ namespace FenviDor.Hmi.Models.Address
 
             if (frame == AddressLocationTable.NewSubAddressIndex)
             {
-                if (_address.NewSubAddressIndexType == NumberType.Literal)
+                if (_address.NewSubAddressIndexType == NumberType.Constant)
                 {
                     return false;
                 }

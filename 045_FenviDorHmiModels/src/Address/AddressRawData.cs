@@ -333,11 +333,11 @@ namespace FenviDor.Hmi.Models.Address
         {
             return dataType == DataType.Int32 ||
                    dataType == DataType.UInt32 ||
-                   dataType == DataType.Float ||
-                   dataType == DataType.Long ||
-                   dataType == DataType.ULong ||
+                   dataType == DataType.Single ||
+                   dataType == DataType.Int64 ||
+                   dataType == DataType.UInt64 ||
                    dataType == DataType.Double ||
-                   dataType == DataType.Bcd32 ||
+                   dataType == DataType.BCD32 ||
                    dataType == DataType.Hex32;
         }
 
@@ -385,12 +385,12 @@ namespace FenviDor.Hmi.Models.Address
                     if (dto.Version < 2)
                     {
                         // A version 1 word register used as a bit was stored with 16-bit width and
-                        // is reread as an 8-bit-wide register.
-                        if (dto.UseWordRegisterAsBit && dto.AddressWidth == AddressWidthTypeDto.Word16)
+                        // is reread as a word register.
+                        if (dto.UseWordRegisterAsBit && dto.AddressWidth == AddressWidthTypeDto.Word)
                         {
                             RegisterId = new RegisterIdentity(
-                                AddressHelper.CombineRegisterId(dto.RegisterId.Value, AddressWidthType.Word8),
-                                AddressWidthType.Word8);
+                                AddressHelper.CombineRegisterId(dto.RegisterId.Value, AddressWidthType.Word),
+                                AddressWidthType.Word);
                         }
                         else
                         {
