@@ -30,7 +30,7 @@ namespace FenviDor
         /// </summary>
         public static Task<TResult> Run<TResult>(Func<TResult> function, System.Globalization.CultureInfo culture, System.Globalization.CultureInfo uiCulture)
         {
-            return TaskEx.Run(() =>
+            return Task.Run(() =>
             {
                 var savedCulture = Thread.CurrentThread.CurrentCulture;
                 var savedUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -66,7 +66,7 @@ namespace FenviDor
         /// </summary>
         public static Task Run(Action action, System.Globalization.CultureInfo culture, System.Globalization.CultureInfo uiCulture)
         {
-            return TaskEx.Run(() =>
+            return Task.Run(() =>
             {
                 var savedCulture = Thread.CurrentThread.CurrentCulture;
                 var savedUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -92,7 +92,7 @@ namespace FenviDor
         [NotNull]
         public static Task FromResult()
         {
-            return TaskEx.FromResult<object>(null);
+            return Task.FromResult<object>(null);
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace FenviDor.Project
     using FenviDor.Services.Fs;
     using FenviDor.Hmi.Services;
     using IParent = Torvoto.Core.IParent;
+    using StringParser = FenviDor.Services.Fs.StringParser;
 
     /// <summary>
     /// Root of the recipe subtree: a fixed "create" entry followed by one entry per recipe in the

@@ -8,6 +8,7 @@ namespace FenviDor.Project
 	using FenviDor.Hmi;
 	using FenviDor.Hmi.Device;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 
     /// <summary>
     /// Lists the HMI configurations returned by the application service "GetHMIConfigs".

@@ -6,6 +6,7 @@ namespace FenviDor.Project
     using FenviDor.HMIWizard;
     using FenviDor.Services.Fs;
     using FenviDor.Utility;
+    using StringParser = FenviDor.Services.Fs.StringParser;
 
     /// <summary>
     /// Container for the resource libraries; its children are fixed at build time according to the

@@ -1,6 +1,7 @@
 using FenviDor.Utility;
 using DirectoryName = ICSharpCode.Core.DirectoryName;
 using System.Text;
+using PathName = ICSharpCode.Core.PathName;
 namespace FenviDor.DAL
 {
     /// <summary>

@@ -5,6 +5,7 @@ using System.Xml;
 using FenviDor.Services.Fs;
 using ICSharpCode.Core;
 using LoggingService = FenviDor.Services.Fs.LoggingService;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.Utility
 {

@@ -3,6 +3,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using System.Collections.Generic;
+using BitHelper = Torvoto.BitHelper;
 
 namespace FenviDor.Utility
 {

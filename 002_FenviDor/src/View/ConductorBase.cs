@@ -21,7 +21,6 @@ using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Presentation;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using ICSharpCode.Core;

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using Csla;
 using Csla.Core;
 using Torvoto.Services;
+using Infrastructure = Torvoto.Infrastructure;
 // ReSharper disable once CheckNamespace
 namespace FenviDor.View
 {

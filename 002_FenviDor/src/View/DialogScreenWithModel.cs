@@ -2,6 +2,7 @@ using System.Windows;
 using Torvoto.Presentation.Services;
 using ICSharpCode.Core;
 using Reversible;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.View
 {

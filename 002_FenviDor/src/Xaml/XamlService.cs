@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xaml;
 using System.Xml;
+using FileHelper = Torvoto.FileHelper;
 
 
 namespace FenviDor.Xaml

@@ -22,6 +22,7 @@ using ICSharpCode.Core;
 using Newtonsoft.Json;
 using LoggingService=FenviDor.Services.Fs.LoggingService;
 using Task = System.Threading.Tasks.Task;
+using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.PatchUpdate
 {

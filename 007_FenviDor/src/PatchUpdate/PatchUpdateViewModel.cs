@@ -14,6 +14,9 @@ using System.Linq;
 using System.Net.Http;
 using System.Timers;
 using System.Windows;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.PatchUpdate
 {

@@ -52,6 +52,7 @@ using MessageService = FenviDor.Services.Fs.MessageService;
 using PathName = Torvoto.PathName;
 using StringParser = FenviDor.Services.Fs.StringParser;
 using Window = System.Windows.Window;
+using Infrastructure = Torvoto.Infrastructure;
 
 namespace FenviDor.Project
 {

@@ -7,6 +7,7 @@ using FenviDor.HMI.Formula;
 using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.Services;
 using FenviDor.Services;
+using Infrastructure = Torvoto.Infrastructure;
 
 namespace FenviDor.Project
 {

@@ -93,6 +93,11 @@ namespace Torvoto.Presentation.Services
             Show(null, message, null, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None);
         }
 
+        public void ShowWarning(string message)
+        {
+            Show(null, message, null, MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.None);
+        }
+
         public void ShowHandledException(Exception exception, string message = null)
         {
             Show(null, message ?? (exception == null ? null : exception.Message), null, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None);

@@ -3,6 +3,7 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop;
 using FenviDor.Services.Fs;
 using ICSharpCode.SharpDevelop.Gui;
+using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.AddIn.Commands.Edit
 {

@@ -26,6 +26,7 @@ using StringParser = FenviDor.Services.Fs.StringParser;
 using AccountInformation = FenviDor.Services.Fs.AccountInformation;
 using ProductInformation = FenviDor.Services.Fs.ProductInformation;
 using MacroType = FenviDor.Hmi.Macro.MacroType;
+using Infrastructure = Torvoto.Infrastructure;
 
 namespace FenviDor.AddIn.Commands.StudioMacro
 {

@@ -3,6 +3,8 @@ using FenviDor.Asynchronous;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.AddIn.Commands.StudioTools
 {

@@ -4,6 +4,8 @@ using FenviDor.Services.Fs;
 using FenviDor.Project;
 using FenviDor.Asynchronous;
 using FenviDor.Utility;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.AddIn.Commands.StudioTools
 {

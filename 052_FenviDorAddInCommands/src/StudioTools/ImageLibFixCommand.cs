@@ -13,6 +13,8 @@ using FenviDor.Models.HMI;
 using FenviDor.DAL;
 using System.Drawing.Imaging;
 using System.Drawing;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.AddIn.Commands.StudioTools
 {

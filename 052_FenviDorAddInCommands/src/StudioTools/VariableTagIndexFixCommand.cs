@@ -6,6 +6,8 @@ using System.Configuration;
 using FenviDor.DAL;
 using FenviDor.Workbench;
 using FenviDor.Utility;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.AddIn.Commands.StudioTools
 {

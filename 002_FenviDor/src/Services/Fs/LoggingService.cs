@@ -14,6 +14,11 @@ namespace FenviDor.Services.Fs
             get { return IoC.Resolve<ILoggingService>(); }
         }
 
+        public static bool IsDebugEnabled
+        {
+            get { return Service.IsDebugEnabled; }
+        }
+
         public static void Debug(object message)
         {
             Service.Debug(message);

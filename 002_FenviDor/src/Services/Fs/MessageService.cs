@@ -24,6 +24,11 @@ namespace FenviDor.Services.Fs
             Service.ShowError(message);
         }
 
+        public static void ShowWarning(string message)
+        {
+            Service.ShowWarning(message);
+        }
+
         public static void ShowHandledException(Exception exception, string message = null)
         {
             Service.ShowHandledException(exception, message);

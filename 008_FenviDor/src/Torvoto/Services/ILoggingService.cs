@@ -7,6 +7,8 @@ namespace Torvoto.Services
     /// </summary>
     public interface ILoggingService
     {
+        bool IsDebugEnabled { get; }
+
         void Debug(object message);
 
         void Info(object message);

@@ -11,6 +11,8 @@ namespace Torvoto.Services
 
         void ShowError(string message);
 
+        void ShowWarning(string message);
+
         /// <summary>An error the program has dealt with: shows <paramref name="message"/>, or the exception's message.</summary>
         void ShowHandledException(Exception exception, string message = null);
 

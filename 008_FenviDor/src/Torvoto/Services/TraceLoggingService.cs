@@ -9,6 +9,12 @@ namespace Torvoto.Services
     /// </summary>
     public class TraceLoggingService : ILoggingService
     {
+        /// <summary>Debug entries are written like the others.</summary>
+        public bool IsDebugEnabled
+        {
+            get { return true; }
+        }
+
         public void Debug(object message)
         {
             Write("DEBUG", message, null);

@@ -10,6 +10,7 @@ using System.IO;
 using FenviDor.Services.Fs;
 using NPOI.SS.UserModel;
 using FenviDor.Asynchronous;
+using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.HMI.Controls.PatchUpdate
 {

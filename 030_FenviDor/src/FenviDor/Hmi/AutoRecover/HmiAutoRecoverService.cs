@@ -6,6 +6,7 @@ using Torvoto.Services;
 using FenviDor.Hmi.Project;
 using ProjectPaths;
 using RecoveryInfo;
+using FileHelper = Torvoto.FileHelper;
 
 namespace FenviDor.Hmi.AutoRecover
 {

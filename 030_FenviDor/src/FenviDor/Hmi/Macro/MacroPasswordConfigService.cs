@@ -10,6 +10,7 @@ using FenviDor.Utility;
 using FenviDor.Macro;
 using FenviDor.Hmi.Services;
 using Csla;
+using FileHelper = Torvoto.FileHelper;
 
 namespace FenviDor.Hmi.Macro
 {
