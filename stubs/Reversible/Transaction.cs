@@ -80,6 +80,12 @@ namespace Reversible
             get { return _markedDirty || edits.Count > _cleanCount; }
         }
 
+        /// <summary>The recorded edits; the owner may clear them to drop the history they hold.</summary>
+        public List<Edit> Edits
+        {
+            get { return edits; }
+        }
+
         public bool HasEdits
         {
             get { return edits.Count > 0; }
@@ -194,6 +200,7 @@ namespace Reversible
         /// <summary>Undoes the applied edits newest first, or redoes them all oldest first.</summary>
         public virtual Edit ReverseCore()
         {
+            currentIndex = Math.Min(currentIndex, edits.Count);
             if (currentIndex > 0)
             {
                 for (var i = currentIndex - 1; i >= 0; i--)

@@ -141,9 +141,9 @@ namespace FenviDor.DAL
         }
 
         public static bool UpdateUsageInfo(string projectName,string driverIds,
-            int? controlId,
-            uint? featureFlag,
-            KeyValuePair<int, int>? resource)
+            int? controlId = null,
+            uint? featureFlag = null,
+            KeyValuePair<int, int>? resource = null)
         {
             // Always returns false, whatever was updated.
             const bool result = false;

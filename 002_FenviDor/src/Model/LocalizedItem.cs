@@ -109,7 +109,7 @@ namespace FenviDor.Model
         /// </summary>
         public virtual C Remove(int key)
         {
-            var item = this.FirstOrDefault(x => x.Key == key);
+            var item = this.FirstOrDefault<C>(x => x.Key == key);
             if (item != null) this.Remove(item);
             return item;
         }
@@ -125,7 +125,7 @@ namespace FenviDor.Model
         /// </summary>
         public virtual C GetItemByKey(int key)
         {
-            var item = this.FirstOrDefault(x => x.Key == key);
+            var item = this.FirstOrDefault<C>(x => x.Key == key);
             if (item == null)
             {
                 item = DataPortal.CreateChild<C>();
@@ -137,7 +137,7 @@ namespace FenviDor.Model
 
         public virtual bool ContainsKey(int key)
         {
-            return this.Any(x => x.Key == key);
+            return this.Any<C>(x => x.Key == key);
         }
 
         /// <summary>

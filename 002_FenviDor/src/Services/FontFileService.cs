@@ -8,6 +8,7 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Utility;
 using IOPath = System.IO.Path;
+using FileName = ICSharpCode.Core.FileName;
 
 namespace FenviDor.Services
 {

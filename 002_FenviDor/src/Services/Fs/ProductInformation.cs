@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Media;
 using Torvoto.Infrastructure;
 
 namespace FenviDor.Services.Fs
@@ -56,6 +57,11 @@ namespace FenviDor.Services.Fs
         public static bool IsSupportCloudDownload
         {
             get { return Current.IsSupportCloudDownload; }
+        }
+
+        public static ImageSource DefaultIcon
+        {
+            get { return Current.DefaultIcon; }
         }
 
         public static string SupportOEMID
