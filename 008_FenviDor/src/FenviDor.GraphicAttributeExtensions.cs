@@ -22,10 +22,10 @@ internal static class LinePenMapper
 			case DashStyleType.Dash:
 				style.Flag = 1;
 				break;
-			case DashStyleType.Dashdot:
+			case DashStyleType.DashDot:
 				style.Flag = 2;
 				break;
-			case DashStyleType.Dashdotdot:
+			case DashStyleType.DashDotDot:
 				style.Flag = 3;
 				break;
 			case DashStyleType.Dot:
@@ -63,10 +63,10 @@ internal static class LinePenMapper
 			case DashStyleType.Dash:
 				style.Flag = 1;
 				break;
-			case DashStyleType.Dashdot:
+			case DashStyleType.DashDot:
 				style.Flag = 2;
 				break;
-			case DashStyleType.Dashdotdot:
+			case DashStyleType.DashDotDot:
 				style.Flag = 3;
 				break;
 			case DashStyleType.Dot:
@@ -93,10 +93,10 @@ internal static class LinePenMapper
 			case DashStyleType.Dash:
 				g.Flag |= 1;
 				break;
-			case DashStyleType.Dashdot:
+			case DashStyleType.DashDot:
 				g.Flag |= 2;
 				break;
-			case DashStyleType.Dashdotdot:
+			case DashStyleType.DashDotDot:
 				g.Flag |= 3;
 				break;
 			case DashStyleType.Dot:

@@ -95,7 +95,7 @@ namespace Accessors
 			SetGraphStateBorderColor(graph, "#FF808080");
 			SetGraphStateFill(graph, new FenviDor.Components.GraphicsFillDto());
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
-			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.ImageFill);
+			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
 			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LeftToRightGradient);
 			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
@@ -113,7 +113,7 @@ namespace Accessors
 			SetGraphStateBorderColor(graph, "#FF808080");
 			SetGraphStateFill(graph, new FenviDor.Components.GraphicsFillDto());
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
-			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.ImageFill);
+			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
 			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LeftToRightGradient);
 			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Text;
-using Torvoto.Core.Helpers;
-using Torvoto.Core.Process;
 using FenviDor.Build.IotMqttBuilder;
 using FenviDor.Hmi;
 using System.Runtime.CompilerServices;

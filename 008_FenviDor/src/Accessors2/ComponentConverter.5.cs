@@ -36,7 +36,6 @@ namespace Accessors2 {
     using LocationState;
     using Macros;
     using NumericKeyBoardLayout;
-    using QixiJNLiy03M9qFspoS;
     using SwitchGraphShadow;
     using System;
     using System.Collections.Generic;

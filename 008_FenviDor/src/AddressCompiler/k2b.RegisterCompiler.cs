@@ -17,7 +17,7 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
-using AddressSettings;
+using IAddressInfo = AddressInfos.IAddressInfo;
 using AddressViews;
 using BuildContexts;
 using BuildServices;
@@ -123,7 +123,7 @@ namespace AddressCompiler
             Func<IAddressInfo, int> b,
             object c,
             object f, object g, object i,
-            bool o = false, uint p = 0, AddressWidthType t = AddressWidthType.Width16)
+            bool o = false, uint p = 0, AddressWidthType t = AddressWidthType.Word)
         {
             IRegister w = AddressHelper.GetRegisterRegid((IAddress)a, (IReadonlyDeviceService)c, p, t);
             return BuildVar(new AddressBinding((IWritableAddress)a, (IReadonlyDeviceService)c,
@@ -141,7 +141,7 @@ namespace AddressCompiler
             IRegister p = AddressHelper.GetRegister((IAddress)a, (IReadonlyDeviceService)c);
             return BuildVar(new AddressBinding((IWritableAddress)a, (IReadonlyDeviceService)c,
                 (IReadonlyAddressLabelService)f, (IDeviceTagService)g,
-                (IVariableTagService)i, o, false, 0, AddressWidthType.Width16),
+                (IVariableTagService)i, o, false, 0, AddressWidthType.Word),
                 b, f, i, p.HasSubIndex);
         }
 
@@ -464,13 +464,13 @@ namespace AddressCompiler
                             case AddressWidthType.Bit:
                                 by = 1;
                                 break;
-                            case AddressWidthType.Width16:
+                            case AddressWidthType.Word:
                                 by = 1;
                                 break;
-                            case AddressWidthType.Width32:
+                            case AddressWidthType.DWord:
                                 by = 2;
                                 break;
-                            case AddressWidthType.Width64:
+                            case AddressWidthType.QWord:
                                 by = 4;
                                 break;
                         }
@@ -644,15 +644,15 @@ namespace AddressCompiler
             {
                 switch (width)
                 {
-                    case AddressWidthType.Width16:
+                    case AddressWidthType.Word:
                         size = 2;
                         break;
 
-                    case AddressWidthType.Width32:
+                    case AddressWidthType.DWord:
                         size = 4;
                         break;
 
-                    case AddressWidthType.Width64:
+                    case AddressWidthType.QWord:
                         size = 8;
                         break;
 
@@ -671,15 +671,15 @@ namespace AddressCompiler
                         size = 0;
                         break;
 
-                    case AddressWidthType.Width16:
+                    case AddressWidthType.Word:
                         size = 2;
                         break;
 
-                    case AddressWidthType.Width32:
+                    case AddressWidthType.DWord:
                         size = 4;
                         break;
 
-                    case AddressWidthType.Width64:
+                    case AddressWidthType.QWord:
                         size = 8;
                         break;
 
@@ -764,15 +764,15 @@ namespace AddressCompiler
                     size = 0;
                     break;
 
-                case AddressWidthType.Width16:
+                case AddressWidthType.Word:
                     size = 2;
                     break;
 
-                case AddressWidthType.Width32:
+                case AddressWidthType.DWord:
                     size = 4;
                     break;
 
-                case AddressWidthType.Width64:
+                case AddressWidthType.QWord:
                     size = 8;
                     break;
 

@@ -7,8 +7,6 @@ namespace AddressLabelLookup
     
     using Torvoto.Collection;
     using FenviDor.Hmi.AddressLabel;
-    using FenviDor.Hmi.IdentifierConstraint;
-    using FenviDor.Hmi.Models.AddressLabel;
     using FenviDor.Hmi.Rule;
     using FenviDor.Locating;
     

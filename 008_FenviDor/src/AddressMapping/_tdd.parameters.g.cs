@@ -22,7 +22,7 @@ namespace AddressMapping {
 			SetAddressType(b, GetAddressType(a));
 			b.DataType = ((AddressInfos.IAddressInfo)(a)).DataType;
 			SetGuid(b, GetGuid(a));
-			b.SetFormulaRegisterKey(((AddressInfos.IAddressInfo)(a)).FormulaRegisterKey());
+			b.SetFormulaRegisterKey(((AddressInfos.IAddressInfo)(a)).FormulaKey());
 			SetRegisterId(b, GetRegisterId(a));
 			SetDataLength(b, GetDataLength(a));
 			b.SetRegisterIdentity(((AddressInfos.IAddressInfo)(a)).RegisterRef());

@@ -11,6 +11,7 @@ namespace AddressViews
     using FenviDor.Hmi.FormulaLibrary;
     using System;
     using System.Runtime.CompilerServices;
+    using IAddressInfo = AddressInfos.IAddressInfo;
     using AddressSettings;
     using DeviceTags2;
     using VariableTags;

@@ -10,6 +10,7 @@ namespace AddressWrapping
     using FenviDor.Hmi.Device.Configuration;
     using FenviDor.Hmi.DeviceTag;
     using FenviDor.Hmi.FormulaLibrary;
+    using IAddressInfo = AddressInfos.IAddressInfo;
     using DeviceTags2;
     using VariableTags;
 
@@ -54,7 +55,7 @@ namespace AddressWrapping
         {
             return _registerIdentity;
         }
-        public FormulaRegisterKey? FormulaRegisterId()
+        public FormulaRegisterKey? FormulaKey()
         {
             return new FormulaRegisterKey?(((IAddress)_address).FormulaRegisterId);
         }
@@ -149,7 +150,7 @@ namespace AddressWrapping
             return GetSubAddressIndex(_address);
         }
 
-        public Int32 RegisterCount()
+        public Int32 Decimals()
         {
             return _registerCount;
         }

@@ -5,7 +5,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart;
 using TextBuild;
-using TextLibraries;
 
 namespace AlertEventItems
 {

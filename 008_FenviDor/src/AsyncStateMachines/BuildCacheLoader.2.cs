@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BufferPools;
 using Torvoto;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Device;

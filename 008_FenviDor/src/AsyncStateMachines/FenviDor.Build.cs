@@ -7,7 +7,6 @@ namespace AsyncStateMachines {
 	using BinBuild;
 	using DeviceHosting;
 	using ElapsedTiming;
-	using FormulaResolution;
 	using ProjectBuildSupport;
 	using RuleErrors;
 	using VariableTagBuild;

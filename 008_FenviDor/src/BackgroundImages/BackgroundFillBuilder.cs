@@ -46,7 +46,7 @@ namespace BackgroundImages
             ImgInf info;
             PictureInfo data;
             ImageSourceType sourceType;
-            if (GetBackgroundFillMode(that) != BackgroundFillType.Picture)
+            if (GetBackgroundFillMode(that) != BackgroundFillType.Image)
             {
                 return null;
             }

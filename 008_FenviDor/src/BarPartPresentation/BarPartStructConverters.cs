@@ -12,15 +12,7 @@ using FenviDor.Hmi.Models.Data;
 using Newtonsoft.Json;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Area;
-using FenviDor.HMIConfiguration.Library.Area;
-using FenviDor.HMIConfiguration.Library.Components;
 using FenviDor.GraphicsDesigner.Presentation.Media;
-using FenviDor.HMIConfiguration.Library.Device;
-using FenviDor.Hmi.Models.Components.Others;
-using FenviDor.GraphicsDesigner.Presentation.Composition;
-using FenviDor.Selectives.Library;
-using FenviDor.GraphicsDesigner.Presentation.Composition.Serialization;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 

@@ -80,7 +80,7 @@ namespace BrushFactories
             }
             // A fill type not listed here leaves _flag at 0, but the colours below are still set.
             switch (fillType) {
-                case BackgroundFillType.Solid:
+                case BackgroundFillType.SolidColor:
                     tBrush._flag = 1u;
                     break;
                 case BackgroundFillType.Texture:
@@ -192,8 +192,8 @@ namespace BrushFactories
                     }
                     break;
             }
-            tBrush._pat = ColorHelper.ToColor((fillType == BackgroundFillType.Solid || fillType == BackgroundFillType.Texture) ? backgroundColor : foregroundColor, colorBits, isColorReal);
-            tBrush._bk = ColorHelper.ToColor((fillType == BackgroundFillType.Solid || fillType == BackgroundFillType.Texture) ? foregroundColor : backgroundColor, colorBits, isColorReal);
+            tBrush._pat = ColorHelper.ToColor((fillType == BackgroundFillType.SolidColor || fillType == BackgroundFillType.Texture) ? backgroundColor : foregroundColor, colorBits, isColorReal);
+            tBrush._bk = ColorHelper.ToColor((fillType == BackgroundFillType.SolidColor || fillType == BackgroundFillType.Texture) ? foregroundColor : backgroundColor, colorBits, isColorReal);
             return tBrush;
         }
 

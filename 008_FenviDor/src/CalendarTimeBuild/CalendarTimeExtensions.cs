@@ -9,7 +9,6 @@ using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart;
 using FenviDor.Models.HMI;
 using System.Windows;
 using BuildContexts;
-using BuildErrors;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using FontConversion2;

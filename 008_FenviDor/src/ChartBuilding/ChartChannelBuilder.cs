@@ -9,7 +9,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Channel.ChannelItem;
 using BuildContexts;
 using PenServices;
-using VariableConversion;
 using VariableFactories;
 
 namespace ChartBuilding

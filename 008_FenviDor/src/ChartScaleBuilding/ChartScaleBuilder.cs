@@ -11,7 +11,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Build;
 using BuildContexts;
 using FontConversion2;
-using VariableConversion;
 
 namespace ChartScaleBuilding
 {

@@ -1,6 +1,5 @@
 namespace CollectionContracts
 {
-	using roMJoVAh8AK1Xj5TvXf;
 	using System.Collections.Generic;
 
 	/// <summary>

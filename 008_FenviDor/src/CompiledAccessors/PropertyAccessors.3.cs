@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BuildContexts;
-using BuildIds;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Device;

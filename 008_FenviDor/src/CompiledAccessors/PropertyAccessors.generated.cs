@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using BuildContexts;
-using BuildErrors;
 using DeviceHosting;
 using Torvoto;
 using FenviDor.Build.Common;

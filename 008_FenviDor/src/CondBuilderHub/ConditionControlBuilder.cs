@@ -1,7 +1,5 @@
 using System;
 using FenviDor.Build.Common;
-using FenviDor.Build.Common.Enums;
-using FenviDor.Build.Common.Precast;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;

@@ -1,4 +1,3 @@
-using SHMIBUILD.AST;
 using SharpDevelop=ICSharpCode.SharpDevelop;
 using Core = ICSharpCode.Core;
 using FenviDor.Hmi;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Session;
-using Attachments;
-using ChannelSourceModels;
 using FenviDor.Hmi.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.ConditionControl;
@@ -14,7 +12,6 @@ using FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.HMIWizard.Configurations;
 using Localization;
-using ServiceHosting;
 
 namespace ControlSafetyMapping
 {

@@ -1,5 +1,4 @@
 using System;
-using SHMIBUILD.AST;
 using SharpDevelop = ICSharpCode.SharpDevelop;
 using Core = ICSharpCode.Core;
 using FenviDor.Hmi;

@@ -6,7 +6,7 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models.Components.Common.GuiExport;
 using AddressCompiler;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using BuildContexts;
 using DeviceHosting;
 using DeviceTags2;

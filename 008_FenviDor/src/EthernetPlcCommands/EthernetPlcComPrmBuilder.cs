@@ -11,7 +11,6 @@ using SerialPortConfiguration;
 using System;
 using System.Runtime.CompilerServices;
 using VariableFactories;
-using kcgt134uLF2iu1nIswP;
 
 namespace EthernetPlcCommands
 {

@@ -5,8 +5,6 @@ using FenviDor.Hmi.Font;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using Torvoto.Presentation;
 using FenviDor.Hmi.Models.Device;
-using FenviDor.Hmi.Models.Project;
-using FenviDor.Hmi.Models.Driver;
 using BuildContexts;
 using BuildServices;
 using DeviceHosting;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using BuildContexts;
 using Torvoto.Annotations;
 using Torvoto.Services;

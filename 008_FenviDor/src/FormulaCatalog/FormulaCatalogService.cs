@@ -3,7 +3,6 @@ using Torvoto.Annotations;
 using FenviDor.Build.Services;
 using FenviDor.Hmi;
 using FenviDor.Hmi.FormulaLibrary;
-using FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.Rule;
 using FormulaRegistries;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using AddressCompiler;
+using IAddressInfo = AddressInfos.IAddressInfo;
 using BuildContexts;
 using BuildServices;
 using ConditionControls;

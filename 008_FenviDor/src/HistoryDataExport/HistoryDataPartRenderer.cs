@@ -6,8 +6,6 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
-using FenviDor.Hmi.Models.DesignParam;
-using FenviDor.Hmi.ResourceManagement;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using GraphicExtensions;

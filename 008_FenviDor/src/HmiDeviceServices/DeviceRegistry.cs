@@ -8,7 +8,6 @@ using Torvoto.Services;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
-using FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Device.EthernetConnect;

@@ -1,7 +1,5 @@
 using System;
 using BuildContexts;
-using BuildSources;
-using WindowLib;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet;

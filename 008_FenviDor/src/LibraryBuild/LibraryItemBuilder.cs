@@ -1,5 +1,4 @@
 using System.Linq;
-using BufferPools;
 using BuildContexts;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using App.GraphLibrary.UsedGraphs;
 using App.IotMqtt.PublishJson;
 using App.PictureLibrary;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using AudioBuild;
 using BuildContexts;
 using BuildFonts;

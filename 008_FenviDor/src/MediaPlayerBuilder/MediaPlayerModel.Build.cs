@@ -1,6 +1,5 @@
 using BuildContexts;
 using ConditionControlBuild;
-using DeviceTagContracts;
 using Torvoto.Annotations;
 using Torvoto.Presentation;
 using FenviDor.Build;
@@ -9,8 +8,6 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart;
 using RectHelpers;
-using Rules2;
-using ServiceKind;
 using VariableFactories;
 
 namespace MediaPlayerBuilder

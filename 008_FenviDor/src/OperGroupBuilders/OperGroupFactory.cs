@@ -1,6 +1,5 @@
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
-using Operations;
 
 namespace OperGroupBuilders
 {

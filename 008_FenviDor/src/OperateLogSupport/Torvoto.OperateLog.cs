@@ -2,7 +2,6 @@ namespace OperateLogSupport
 {
     using BrowseModeAccess;
     using BuildContexts;
-    using BuildErrors;
     using ConditionControlBuild;
     using CsvExport;
     using Torvoto;

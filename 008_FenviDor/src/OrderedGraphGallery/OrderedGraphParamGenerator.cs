@@ -7,10 +7,8 @@ using FenviDor.GraphicsDesign;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.HMI;
 
-using FStudio.Hmi.WPFBase.Extensions;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
-using EA3NoiZQowiAlUbrPZP;
 
 namespace OrderedGraphGallery
 {

@@ -1,4 +1,3 @@
-using Converters3;
 using Conversion2;
 using Torvoto;
 using FenviDor.Build.Common.Structs;

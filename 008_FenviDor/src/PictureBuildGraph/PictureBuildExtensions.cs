@@ -1,9 +1,6 @@
 using System;
 using App.Visibility;
 using BuildContexts;
-using BuildErrors;
-using BuildIds;
-using BuildResolvers;
 using DeviceHosting;
 using DynamicGraphBuild;
 using RectHelpers;

@@ -28,15 +28,12 @@ using FenviDor.Hmi.Window;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using BuildContexts;
-using BuildIds;
-using BuildResolvers;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using FontConversion2;
 using Imaging;
 using RectHelpers;
 using TextBuild;
-using TextRendering;
 using VariableFactories;
 using Rect = FenviDor.Build.Common.Structs.Rect;
 // ReSharper disable InconsistentNaming
@@ -157,7 +154,7 @@ namespace PieChartBuilding
 			var bg = obj.BackgroundAndBorder;
 			// In picture mode, an image source that is neither Local nor Library adds no
 			// background item at all.
-			if (bg.BackgroundFillMode == BackgroundFillType.Picture)
+			if (bg.BackgroundFillMode == BackgroundFillType.Image)
 			{
 				var sourceType = bg.ImageSourceType;
 				if (sourceType == ImageSourceType.Local)
@@ -359,7 +356,7 @@ namespace PieChartBuilding
             // foreground color in the back slot. Gradients keep the opposite order.
             bool swapColors = false;
             switch(backgroundAndBorderModel.BackgroundFillMode) {
-                case BackgroundFillType.Solid:
+                case BackgroundFillType.SolidColor:
                     BitHelper.SetBits(ref ary, 0, 4, 1);
                     swapColors = true;
                     break;

@@ -1,5 +1,4 @@
 using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart;
-using FenviDor.Hmi.Models.Parts.Basic;
 using System.Collections.Generic;
 using System.Linq;
 

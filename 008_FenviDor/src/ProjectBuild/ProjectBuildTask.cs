@@ -5,8 +5,6 @@ using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
-using MetadataContainer;
-using ProjectPackager;
 using System;
 using System.Threading.Tasks;
 

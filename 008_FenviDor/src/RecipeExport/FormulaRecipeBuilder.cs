@@ -36,6 +36,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using AddressCompiler;
+using IAddressInfo = AddressInfos.IAddressInfo;
 using AlarmLimits;
 using BuildContexts;
 using Db2CsvExportSettings;

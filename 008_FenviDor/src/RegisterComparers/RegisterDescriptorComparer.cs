@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 
 namespace RegisterComparers
 {

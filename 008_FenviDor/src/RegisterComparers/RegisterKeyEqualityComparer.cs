@@ -3,7 +3,6 @@ namespace RegisterComparers
 	using FenviDor.Hmi.Address;
 	using FenviDor.Hmi.Device.Configuration;
 	using FenviDor.Hmi.FormulaLibrary;
-	using roMJoVAh8AK1Xj5TvXf;
 	using System.Collections.Generic;
 	using System.Runtime.CompilerServices;
 

@@ -8,7 +8,7 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Device;
 using AddressCompiler;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using BuildContexts;
 using DeviceHosting;
 using DeviceTags2;

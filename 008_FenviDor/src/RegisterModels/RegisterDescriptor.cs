@@ -1,4 +1,5 @@
 using System;
+using IAddressInfo = AddressInfos.IAddressInfo;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;

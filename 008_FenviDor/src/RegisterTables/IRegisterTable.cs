@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using AddressInfos;
 using RegistrationItems;
 
 namespace RegisterTables

@@ -1,4 +1,4 @@
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using AddressMapping;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;

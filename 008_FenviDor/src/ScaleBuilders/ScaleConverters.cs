@@ -5,8 +5,6 @@ using Var = FenviDor.Build.Common.Structs.Var;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal;
-using FenviDor.Hmi.Models.Graphicses;
-using FenviDor.GraphicsDesigner.Presentation.Shapes.Scale.Normal;
 using FenviDor.Hmi;
 using FenviDor.Build;
 using BuildContexts;

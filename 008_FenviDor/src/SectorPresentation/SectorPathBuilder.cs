@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BuildContexts;
-using BuildFramework;
 using Torvoto.Annotations;
 using Torvoto.Pie.Graphics;
 using FenviDor.Build.Common;

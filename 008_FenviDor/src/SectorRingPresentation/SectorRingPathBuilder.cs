@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BuildContexts;
-using BuildFramework;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components;

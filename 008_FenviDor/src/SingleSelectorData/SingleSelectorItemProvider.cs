@@ -1,7 +1,6 @@
 using FenviDor.Hmi.FormulaLibrary;
 using System.Collections.Generic;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Configurations.Cultures;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Components;
@@ -12,7 +11,6 @@ using FenviDor.DBModel;
 using System.Linq;
 using System;
 using FenviDor.DAL;
-using FenviDor.Components.Library;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting;

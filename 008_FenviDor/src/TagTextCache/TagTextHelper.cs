@@ -15,11 +15,8 @@ using FenviDor.Hmi.TextLibrary;
 using AnimationScrollMapping;
 using BuildContexts;
 using DeviceHosting;
-using EMMIX9nZPBytBRGREeM;
 using FontConversion2;
 using TextBuild;
-using TextLibraries;
-using TextRendering;
 using Alignment;
 
 namespace TagTextCache

@@ -1,7 +1,5 @@
 using System;
 using BuildContexts;
-using BuildErrors;
-using BuildIdentity;
 using ChannelOffsets;
 using ConditionControlBuild;
 using Conversion2;

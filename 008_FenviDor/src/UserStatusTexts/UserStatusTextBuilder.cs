@@ -7,7 +7,6 @@ namespace UserStatusTexts
     using FenviDor.Hmi.Font;
     using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
     using FenviDor.Hmi.TextLibrary;
-    using TextRendering;
 
     /// <summary>
     /// Collects the user-status messages enabled in the project settings for one language, so their

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using TOoOeOETypH2XvTHNXK;
 using ValueNodes;
 namespace ValueNodeRegistration{internal
 partial

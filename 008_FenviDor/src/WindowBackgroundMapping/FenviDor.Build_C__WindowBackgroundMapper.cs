@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using BrushFactories;
 using BuildContexts;
-using BuildIds;
-using BuildResolvers;
 using Imaging;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
@@ -43,7 +41,7 @@ namespace WindowBackgroundMapping
             var services = ((BuildContext)context).Services;
             // Only picture fills produce image info, and callers get null for every other fill
             // mode.
-            if (model.BackgroundFillMode != BackgroundFillType.Picture)
+            if (model.BackgroundFillMode != BackgroundFillType.Image)
                 return null;
             img = new ImgInf();
             // Bit 0 of _flag marks auto-fit.

@@ -1,4 +1,3 @@
-using Operations;
 using FenviDor.Build.Common.Structs;
 using BuildContexts;
 using BuildServices;

@@ -22,7 +22,7 @@ namespace WindowGraphics
             commands.AddRange(SelectGraphicElements(window.Graphics, scaleXFactor, scaleYFactor));
             // Background pictures are added after the graphic elements, so they come last in the
             // returned list.
-            if (window.WindowBackground.BackgroundFillMode == BackgroundFillType.ImageFill)
+            if (window.WindowBackground.BackgroundFillMode == BackgroundFillType.Image)
             {
                 commands.AddRange(GetBackgroundImages(window));
             }

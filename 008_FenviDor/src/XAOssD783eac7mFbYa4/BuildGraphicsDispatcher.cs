@@ -3,7 +3,6 @@ namespace XAOssD783eac7mFbYa4
     using App.GraphLibrary.Contracts;
     using BuildContexts;
     using CondBuilderHub;
-    using ConditionHelpers;
     using Torvoto;
     using FenviDor.Build;
     using FenviDor.Build.Common;

@@ -4,7 +4,6 @@ namespace httF3ETpUuGntsUdWXF
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using AddressBook;
     using ServiceHost;
     using FenviDor.Hmi.Models.Components.Common.LocalizedLanguage;
     internal static class LocalizedTextExtensions

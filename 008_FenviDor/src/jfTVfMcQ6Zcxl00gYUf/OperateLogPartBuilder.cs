@@ -8,7 +8,6 @@ using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components.Parts.OperateLogPart;
 using LayoutBuild;
-using OperateLogTools;
 
 #endregion
 

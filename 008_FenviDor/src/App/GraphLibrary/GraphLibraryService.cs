@@ -14,7 +14,6 @@ using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Services.Events;
 using FenviDor.Services.Fs;
 using PathUtilities;
 using Reversible;

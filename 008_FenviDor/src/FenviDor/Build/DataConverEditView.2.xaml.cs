@@ -3,14 +3,10 @@ using System.Windows.Controls;
 
 using Microsoft.Win32;
 
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 
 using RdpDataSet = System.Data.DataTable;
 using RdpDataTable = System.Data.DataTable;
 using RdpDataRow = System.Data.DataRow;
-using NPOI.XSSF.Streaming;
 using System.Data;
 
 

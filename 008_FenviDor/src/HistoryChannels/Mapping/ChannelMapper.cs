@@ -8,7 +8,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
-using NumericCharBuild;
 using NumericCharDataType = FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType;
 
 namespace HistoryChannels.Mapping

@@ -4,7 +4,6 @@ using BuildContexts;
 using FenviDor.Hmi.Models.Window.Action;
 using FenviDor.Hmi.Window;
 using ServiceHost;
-using StartupServices;
 namespace Hmi.WindowActions
 {
     /// <summary>

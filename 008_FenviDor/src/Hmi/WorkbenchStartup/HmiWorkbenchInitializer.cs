@@ -6,7 +6,6 @@ using Torvoto.Services;
 using FenviDor.Build.Operations;
 using FenviDor.Hmi.Project;
 using ICSharpCode.SharpDevelop.Gui;
-using lxhwaUJC4QEG7Vf3YP;
 using Unity;
 using Packaging;
 using RebuildOperations;

@@ -5,12 +5,8 @@ using Torvoto.Annotations;
 using System;
 using FenviDor.Hmi.Services;
 using System.Windows.Threading;
-using FenviDor.Hmi.Bus;
 using Caliburn.Micro;
-using FenviDor.Hmi.Event;
-using FenviDor.Hmi.NameConstrain;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Projection;
 using System.Runtime.CompilerServices;
 namespace FenviDor.Build.Adapter
 {

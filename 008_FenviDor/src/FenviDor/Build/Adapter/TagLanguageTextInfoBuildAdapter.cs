@@ -1,7 +1,6 @@
 using FenviDor.Hmi.Models.Components.Parts.Tag;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Font;
-using FenviDor.Projection;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Models.Font;

@@ -4,8 +4,6 @@ using System.Windows;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.HMI;
-using FenviDor.Macro.Library;
-using FenviDor.Macro.Library.StateMachine;
 using GraphStatePublishing;
 
 namespace FenviDor.Build.ModelExtensions

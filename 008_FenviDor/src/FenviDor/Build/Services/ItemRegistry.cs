@@ -4,7 +4,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using System.Linq;
 using AddressCompiler;
-using FenviDor.Hmi.Address;
+using AddressInfos;
 using AddressMapping;
 using BuildContexts;
 using BuildServices;

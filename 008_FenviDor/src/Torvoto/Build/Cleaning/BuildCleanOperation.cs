@@ -5,7 +5,6 @@ using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Build;
 using FenviDor.Build.Operations;
-using QC36f9sCT1VQlVKSQW;
 
 namespace Torvoto.Build.Cleaning {
     /// <summary>

@@ -16,7 +16,6 @@ using FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC;
 using FenviDor.Hmi.Models.Device.EthernetService;
 using FenviDor.Hmi.Models.Device.Service;
 using FenviDor.Utility;
-using Rules2;
 using SerialPortConfiguration;
 using ServiceComParams;
 
