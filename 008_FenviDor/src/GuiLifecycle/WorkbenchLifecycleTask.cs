@@ -14,7 +14,7 @@ using FenviDor.Workbench;
 using ICSharpCode.SharpDevelop.Gui;
 using Unity;
 using Packaging;
-using VymdNC0wgnYa6savce;
+using AppServiceBuild;
 
 namespace GuiLifecycle {
     /// <summary>
@@ -64,10 +64,10 @@ namespace GuiLifecycle {
             e.Project.Services.AddService(typeof (IBuildOperation), this.container.Resolve<BuildOperation>());
             e.Project.Services.AddService(typeof (IRebuildOperation), this.container.Resolve<RebuildOperation>());
             e.Project.Services.AddService(typeof (ICleanOperation), this.container.Resolve<CleanOperation>());
-            e.Project.Services.AddService(typeof (IBuildDownloadOperation), this.container.Resolve<BuildDownloadOperation>());
+            e.Project.Services.AddService(typeof (IDownloadOperation), this.container.Resolve<BuildDownloadOperation>());
             e.Project.Services.AddService(typeof (IPackageOperation), this.container.Resolve<PackageOperation>());
             e.Project.Services.AddService(typeof (IUploadOperation), this.container.Resolve<UploadOperation>());
-            e.Project.Services.AddService(typeof (ISimulationOperation), this.container.Resolve<SimulationOperation>());
+            e.Project.Services.AddService(typeof (ISimulateOperation), this.container.Resolve<SimulationOperation>());
             e.Project.Services.AddService(typeof (ICloudDownloadOperation), this.container.Resolve<CloudDownloadOperation>());
         }
 

@@ -3,7 +3,7 @@ using Torvoto.Annotations;
 using FenviDor.Build.Operations;
 using FenviDor.Workbench;
 using Unity; using Unity.Lifetime;
-using VymdNC0wgnYa6savce;
+using AppServiceBuild;
 using BuildMenu;
 using GuiLifecycle;
 using DecompileOperations;

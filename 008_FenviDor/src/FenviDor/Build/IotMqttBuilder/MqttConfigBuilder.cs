@@ -1,6 +1,4 @@
 using FenviDor.Hmi;
-using FenviDor.Hmi.Builder;
-using FenviDor.Hmi.Sample;
 using FenviDor.Models.HMI;
 using System;
 

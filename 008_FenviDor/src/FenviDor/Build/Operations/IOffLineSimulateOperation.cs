@@ -1,3 +1,4 @@
+using Torvoto;
 using Torvoto.Annotations;
 
 namespace FenviDor.Build.Operations

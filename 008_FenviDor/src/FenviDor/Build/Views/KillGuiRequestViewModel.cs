@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using FenviDor.Library.ViewModels;
 using System.Windows;
 
 namespace FenviDor.Build.Views

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torvoto.Obdetor.Commons.Models.Hmi;
 using Newtonsoft.Json;
 
 namespace FenviDor.Build.IotMqttBuilder.IotMqtt
