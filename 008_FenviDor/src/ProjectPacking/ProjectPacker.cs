@@ -18,7 +18,7 @@ using FenviDor.Build.Common.Services;
 using FenviDor.Build.Views;
 using FenviDor.Hmi;
 using FenviDor.Utility;
-using VymdNC0wgnYa6savce;
+using AppServiceBuild;
 using Fs = FenviDor.Services.Fs;
 
 namespace ProjectPacking
