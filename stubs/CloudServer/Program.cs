@@ -1,6 +1,8 @@
 // Stand-in for the cloud server that the build add-in's cloud download (008, through 017's HttpClientHelper) talks to,
-// run on this machine; the "FBoxServer" setting points at it. Every route asks for a bearer token (sign-in is not
-// rebuilt: any token given is taken) and answers 401 without one.
+// run on this machine; the "FBoxServer" setting points at it. Sign-in is not rebuilt: a refresh token gets a new
+// access token, and every other route takes any bearer token given and answers 401 without one.
+//   GET  /api/firmware/account/refreshtoken?refreshtoken=.. -> {Access_Token, Refresh_Token}
+//   GET  /api/firmware/account/getuser    -> {Id, Name} of <folder>/account.json
 //   GET  /api/firmware/box/getlist        -> the boxes of <folder>/boxes.json, without their "Password"
 //   POST /api/firmware/hmi/verifypassword -> [{SerialNumber, Password}] checked against boxes.json: [{SerialNumber, State}]
 //   POST /api/firmware/file/check         -> of the md5s sent, those the server does not hold yet
@@ -54,6 +56,18 @@ namespace CloudServer
             var request = context.Request;
             var path = request.Url.AbsolutePath;
             Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery);
+            if (request.HttpMethod == "GET" && path == "/api/firmware/account/refreshtoken")
+            {
+                var refreshToken = request.QueryString["refreshtoken"];
+                if (string.IsNullOrEmpty(refreshToken))
+                {
+                    context.Response.StatusCode = 401;
+                    return;
+                }
+                Json(context, new JObject { ["Access_Token"] = Guid.NewGuid().ToString("N"), ["Refresh_Token"] = refreshToken });
+                return;
+            }
+
             var authorization = request.Headers["Authorization"] ?? string.Empty;
             if (!authorization.StartsWith("Bearer ", StringComparison.Ordinal) || authorization.Length == "Bearer ".Length)
             {
@@ -61,7 +75,12 @@ namespace CloudServer
                 return;
             }
 
-            if (request.HttpMethod == "GET" && path == "/api/firmware/box/getlist")
+            if (request.HttpMethod == "GET" && path == "/api/firmware/account/getuser")
+            {
+                var file = Path.Combine(folder, "account.json");
+                Json(context, File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject());
+            }
+            else if (request.HttpMethod == "GET" && path == "/api/firmware/box/getlist")
             {
                 var boxes = ReadBoxes(folder);
                 foreach (var box in boxes.OfType<JObject>())
