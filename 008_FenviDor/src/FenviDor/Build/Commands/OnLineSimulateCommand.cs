@@ -1,16 +1,13 @@
 using System;
 using System.Windows.Input;
-using FenviDor.Codes.CodeCompiler;
 using FenviDor.Hmi.Project;
 using FenviDor.Build.Operations;
 using FenviDor.Project;
 using FenviDor.Hmi;
 using Torvoto.Infrastructure;
-using Torvoto.Services.Daemons;
 using Torvoto.Services;
 using FenviDor.Build.Views;
 using Caliburn.Micro;
-using FenviDor.Build.Simulate.Message;
 using FenviDor.Hmi.Services;
 using Unity;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Input;
-using FenviDor.Codes.CodeCompiler;
 using FenviDor.Hmi.Project;
-using FenviDor.Codes.CodeExternalBuild;
 using FenviDor.Project;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Services;

@@ -1,13 +1,5 @@
 using Caliburn.Micro;
-using FenviDor.Build.ViewModels;
-using FenviDor.Build.ViewModels.CloudDownLoadViewModel;
-using FenviDor.Build.Views.DataType;
-using FenviDor.Build.Views.DataType.Service;
-using FenviDor.GraphicsDesigner.Presentation.Core;
-using FenviDor.HMI.Models;
-using FenviDor.Library;
 using FenviDor.Models;
-using FenviDor.Models.Functions;
 using Unity;
 using System.Windows;
 using System.Windows.Controls;
@@ -15,8 +7,6 @@ using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Timers;
-using FenviDor.Build.Views.Modules.CloudDownLoad;
-using FenviDor.Build.Views.CloudDownLoad.Service;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using Torvoto.Model;
-using Torvoto.Modules.Downloader;
 using FenviDor.Hmi;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.FBox;

@@ -3,36 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using FenviDor.Build.Controls;
 using FenviDor.Build.Services;
 using FenviDor.Hmi.FBox;
-using FenviDor.Infrastructure;
 using FenviDor.Models;
 using FenviDor.View;
-using FPGHelper;
 using ICSharpCode.SharpDevelop.Gui;
 using static FenviDor.Controls.CommonService;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
-using FenviDor.Graph;
-using FenviDor.Graph.Maths;
 using FenviDor.Hmi.Models;
-using FenviDor.Models.Common;
-using FenviDor.Models.IdbModels;
-using FenviDor.Controls;
-using FenviDor.HMIConfiguration.Library.Models;
-using FenviDor.HMIConfiguration.Library.ViewModels;
-using FenviDor.Hmi.Commons;
-using FenviDor.Hmi.MonitorClient;
-using FenviDor.Models.ComponentModel;
-using FenviDor.Models.Enums;
-using FenviDor.Models.Formula;
-using FenviDor.Build.Controls;
-using FenviDor.Build.Views.LoginPopWindow;
-using FenviDor.IdbModels;
-using FenviDor.Library;
 using FenviDor.Models;
-using FenviDor.Models.Common;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

@@ -8,14 +8,12 @@ using System.Threading;
 using System.Windows;
 using System.Xml.Linq;
 using Torvoto;
-using FenviDor.Controls.Dialogs.MessageDialog;
 using FenviDor.Hmi;
 using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Models;
 using FenviDor.Project;
 using FenviDor.Utility;
-using FenviDor.ViewServices;
 using Newtonsoft.Json;
 
 namespace FenviDor.Build.Views.CloudDownLoad

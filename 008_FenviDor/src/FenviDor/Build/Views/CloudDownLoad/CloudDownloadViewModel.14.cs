@@ -14,21 +14,13 @@ using FenviDor.Project;
 using FenviDor.Hmi;
 
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.Project.SecurityCenter;
-using FenviDor.Project.SnapshotManager;
 using FenviDor.Utility;
-using Torvoto.Commands;
 using System.IO;
-using Torvoto.Controls.Dialogs;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
-using FenviDor.Build.Controls;
 using FenviDor.Hmi.FBox;
 using FenviDor.Hmi.Models;
-using FenviDor.HMIWizard.DataService;
-using FenviDor.Models.Cloud;
-using FenviDor.AppWindow;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

@@ -6,7 +6,6 @@ using Caliburn.Micro;
 using ContinuousLinq;
 
 using Torvoto.Core;
-using Torvoto.Core.Presentation;
 using FenviDor.Build.Common;
 using FenviDor.Hmi;
 using FenviDor.Hmi.FBox;

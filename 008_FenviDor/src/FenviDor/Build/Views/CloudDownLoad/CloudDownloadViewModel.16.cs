@@ -9,13 +9,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
     using Caliburn.Micro;
 
-    using Torvoto.Core.Interfaces;
-    using Torvoto.Project;
     using Torvoto.Services;
-    using FenviDor.Build.Common.Models.Downloads;
-    using FenviDor.Common.Interfaces;
-    using FenviDor.Common.Models;
-    using FenviDor.Hmi.Http;
     using FenviDor.Hmi.HttpClientManager;
     using FenviDor.Services;
 

@@ -6,28 +6,10 @@ using Caliburn.Micro;
 using Csla;
 using Torvoto;
 using FenviDor.Hmi;
-using FenviDor.Hmi.BoardManager;
-using FenviDor.Hmi.Commons;
-using FenviDor.Hmi.HmiManager;
 using FenviDor.Hmi.HttpClientManager;
-using FenviDor.Hmi.HttpClientManager.Builders.BoardSninapHmi;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Models.Builder;
-using FenviDor.Hmi.Models.Fmb;
-using FenviDor.Hmi.Models.ProjectStructure;
-using FenviDor.Hmi.Models.ProjectStructure.Language;
-using FenviDor.Hmi.Models.ProjectStructure.Resources;
-using FenviDor.Hmi.Models.Resources;
-using FenviDor.Hmi.Models.Resources.VariableLib;
-using FenviDor.Hmi.Models.Resources.VariableLib.Dtos;
-using FenviDor.Hmi.Models.Resources.VariableLib.Entities;
-using FenviDor.Hmi.Models.Resources.VariableLib.Enums;
 
 
-using FenviDor.Models.Builder.Xml;
-using FenviDor.Models.Formula;
-using FenviDor.Models.Resources.Devices;
-using FenviDor.Models.Serializables;
 using FenviDor.Services;
 using Newtonsoft.Json;
 

@@ -1,7 +1,5 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
-using FenviDor.Build.Common.CloudCheckFile;
-using FenviDor.Build.Common.PackCodesoft;
 using FenviDor.Hmi;
 using FenviDor.Hmi.HttpClientManager;
 using FenviDor.Hmi.Models;

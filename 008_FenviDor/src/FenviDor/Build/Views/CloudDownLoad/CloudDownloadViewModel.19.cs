@@ -1,15 +1,10 @@
 using Caliburn.Micro;
 using ContinuousLinq;
 using Csla;
-using FPGHelper;
-using FPGHelper.Implementation;
 using Torvoto.Obdetor;
-using FenviDor.Build.Component.Diagram;
 using FenviDor.Build.Services;
 using FenviDor.Hmi.Project;
-using FenviDor.Hmi.Sfcs;
 using FenviDor.Models;
-using FenviDor.Models.Extensions;
 using Microsoft.Threading.Tasks;
 using System;
 using System.Collections.Generic;
@@ -19,16 +14,12 @@ using System.Xml.Linq;
 using ICSharpCode.SharpDevelop.Gui;
 using ContinuousLinq.Aggregates;
 using ICSharpCode.Core.Presentation;
-using FenviDor.Hmi.Models.Helpers;
-using FenviDor.Models.Orders;
 using ICSharpCode.SharpDevelop;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using FenviDor.Build;
 using System.Windows.Controls;
 using FenviDor.Hmi.Models;
-using FenviDor.Hmi.Models.Cloud;
-using FenviDor.Models.Extensions.Hardware;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

@@ -4,10 +4,8 @@ using System.Windows;
 using ContinuousLinq.Aggregates;
 using Torvoto.Core;
 using FenviDor.Build.Common;
-using FenviDor.Build.Properties;
 using FenviDor.Build.Views.CloudDownLoad;
 using Caliburn.Micro;
-using FenviDor.Models.Json;
 
 namespace FenviDor.Build.Views.CloudDownLoad
 {

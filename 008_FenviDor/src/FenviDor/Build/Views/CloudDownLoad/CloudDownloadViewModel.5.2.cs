@@ -1,12 +1,8 @@
 using Caliburn.Micro;
 using ContinuousLinq;
 using Torvoto.Core;
-using Torvoto.Core.Presentation;
-using Torvoto.FryderykD.OptionalModel;
-using FenviDor.Build.Models;
 using FenviDor.Build.Services;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.LibraryModel;
 using FenviDor.Project;
 using FenviDor.Wizard;
 using System;

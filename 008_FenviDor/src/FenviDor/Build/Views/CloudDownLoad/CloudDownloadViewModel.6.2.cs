@@ -9,21 +9,12 @@ using System.Security.Cryptography;
 using System.Windows;
 using System.Xml.Linq;
 using Caliburn.Micro;
-using Torvoto.Dtos.ProjectTemplate;
-using Torvoto.Dtos.Snapshot;
 using Torvoto.Services;
-using FenviDor.Build.Common.ViewModels.CloudDownloadVersion;
-using FenviDor.Build.Views.CloudDownLoad.HttpBackgroundServices;
-using FenviDor.BusinessLogic.Rule.Cloud;
-using FenviDor.Common;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Models.FHmiDeviceMock;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
-using FenviDor.Models.HMIClient.CLDGateway;
-using FenviDor.Models.HMIClient.CLDServices;
 
 #endregion
 

@@ -1,13 +1,10 @@
 using Caliburn.Micro;
 using Torvoto;
 using Torvoto.Services;
-using FenviDor.Build.Helpers;
-using FenviDor.Client.Common.Helpers;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Services;
-using FenviDor.Services.Config;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

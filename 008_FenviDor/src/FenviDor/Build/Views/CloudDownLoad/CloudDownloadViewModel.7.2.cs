@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
 using Caliburn.Micro;
-using FPGHelper;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FBox;

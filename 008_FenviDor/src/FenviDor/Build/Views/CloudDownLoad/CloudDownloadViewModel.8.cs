@@ -10,17 +10,8 @@ using Caliburn.Micro;
 using ContinuousLinq;
 using ContinuousLinq.Aggregates;
 using Torvoto.Services;
-using FenviDor.Base.Enum;
-using FenviDor.Base.Model;
-using FenviDor.Build.Common.CloudDownload;
-using FenviDor.Commons;
-using FenviDor.Enums;
 using FenviDor.Hmi.FBox;
 using FenviDor.Models;
-using FenviDor.Models.Enum;
-using FenviDor.Presentation;
-using FenviDor.Repositories;
-using FenviDor.Search;
 using FenviDor.Utility;
 
 #endregion

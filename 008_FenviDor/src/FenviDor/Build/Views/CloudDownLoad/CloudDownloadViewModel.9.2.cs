@@ -8,16 +8,8 @@ using Caliburn.Micro;
 using ContinuousLinq;
 using ContinuousLinq.Aggregates;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Build.Common.DataModels;
-using FenviDor.Build.Dtos;
-using FenviDor.Build.Models;
 using FenviDor.Build.Services;
-using FenviDor.Build.Util.DataSource;
-using FenviDor.Controls;
-using FenviDor.Download;
-using FenviDor.Download.Dtos;
 using FenviDor.Hmi.FBox;
-using FenviDor.Models.Command;
 using FenviDor.Utility;
 
 namespace FenviDor.Build.Views.CloudDownLoad

@@ -6,9 +6,6 @@ using Caliburn.Micro;
 using ContinuousLinq;
 using ContinuousLinq.Aggregates;
 
-using FenviDor.Build.CloudDownload;
-using FenviDor.Build.Services.CloudDownload;
-using FenviDor.Build.Services.GenerateServerUpdatePackage;
 using FenviDor.Hmi.Project;
 
 namespace FenviDor.Build.Views.CloudDownLoad

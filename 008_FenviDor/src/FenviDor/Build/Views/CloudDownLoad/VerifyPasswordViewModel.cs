@@ -11,7 +11,6 @@ namespace FenviDor.Build.Views.CloudDownLoad
 {
     using Caliburn.Micro;
     using FenviDor.View;
-    using FenviDor.Build.Views.LinkNotify;
 
     public class VerifyPasswordViewModel : ScreenBase<object>
     {

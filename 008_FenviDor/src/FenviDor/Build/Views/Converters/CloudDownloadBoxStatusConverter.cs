@@ -1,5 +1,4 @@
 using Torvoto.Obdetor.Commons.Windows.Converters;
-using FenviDor.GraphicsDesigner.Models.Projects;
 using FenviDor.Hmi.FBox;
 using FenviDor.Project;
 using System;

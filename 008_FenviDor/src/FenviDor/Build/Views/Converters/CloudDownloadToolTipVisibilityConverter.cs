@@ -1,7 +1,5 @@
 using Torvoto.Obdetor.Commons.Windows.Converters;
 using FenviDor.Hmi.FBox;
-using FenviDor.Hmi.FBoxTemplates;
-using FenviDor.Main.MS.Cloud;
 using System.Linq;
 using System;
 using System.Windows;
