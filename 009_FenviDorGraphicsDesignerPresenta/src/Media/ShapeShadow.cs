@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Media;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Media
 {

@@ -7,6 +7,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FontConverter = FenviDor.GraphicsDesigner.Presentation.Win32.Struct.FontConverter;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.Hmi;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

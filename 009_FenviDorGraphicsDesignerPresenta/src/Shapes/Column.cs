@@ -1,4 +1,5 @@
 using System.Windows;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -9,18 +9,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
     /// the white shows through the 4-unit gaps between the 12-unit dashes.
     /// </summary>
     public abstract class DefaultShape : FrameworkElementBase {
-        private readonly Rectangle _whiteRect;
-        private readonly Rectangle _blackRect;
+        private readonly System.Windows.Shapes.Rectangle _whiteRect;
+        private readonly System.Windows.Shapes.Rectangle _blackRect;
 
         protected DefaultShape() {
             // A transparent fill, unlike a null one, makes the interior hit-testable; the black
             // rectangle has no fill.
-            _whiteRect = new Rectangle {
+            _whiteRect = new System.Windows.Shapes.Rectangle {
                 StrokeThickness = 1,
                 Stroke = new SolidColorBrush(Colors.White),
                 Fill = new SolidColorBrush(Colors.Transparent)
             };
-            _blackRect = new Rectangle {
+            _blackRect = new System.Windows.Shapes.Rectangle {
                 StrokeThickness = 1,
                 Stroke = new SolidColorBrush(Colors.Black),
                 StrokeDashArray = new DoubleCollection {12, 4}

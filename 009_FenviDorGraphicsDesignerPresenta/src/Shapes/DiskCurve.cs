@@ -14,6 +14,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 
     using TArc = FenviDor.GraphicsDesigner.Presentation.Win32.Struct.TArc;
+    using Torvoto;
 
     /// <summary>
     /// DiskCurve

@@ -26,28 +26,28 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 case RotatePositionType.Center:
                     graphicParam.RotationPoint = new Point(0.5, 0.5);
                     break;
-                case RotatePositionType.Bottom:
+                case RotatePositionType.CenterBottom:
                     graphicParam.RotationPoint = new Point(0.5, 1);
                     break;
-                case RotatePositionType.Top:
+                case RotatePositionType.CenterTop:
                     graphicParam.RotationPoint = new Point(0.5, 0);
                     break;
-                case RotatePositionType.BottomLeft:
+                case RotatePositionType.LeftBottom:
                     graphicParam.RotationPoint = new Point(0, 1);
                     break;
-                case RotatePositionType.Left:
+                case RotatePositionType.LeftCenter:
                     graphicParam.RotationPoint = new Point(0, 0.5);
                     break;
-                case RotatePositionType.TopLeft:
+                case RotatePositionType.LeftTop:
                     graphicParam.RotationPoint = new Point(0, 0);
                     break;
-                case RotatePositionType.BottomRight:
+                case RotatePositionType.RightBottom:
                     graphicParam.RotationPoint = new Point(1, 1);
                     break;
-                case RotatePositionType.Right:
+                case RotatePositionType.RightCenter:
                     graphicParam.RotationPoint = new Point(1, 0.5);
                     break;
-                case RotatePositionType.TopRight:
+                case RotatePositionType.RightTop:
                     graphicParam.RotationPoint = new Point(1, 0);
                     break;
                 // Any rotate position not listed here throws instead of falling back to a default

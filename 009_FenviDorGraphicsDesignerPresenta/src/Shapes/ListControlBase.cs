@@ -15,6 +15,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using DrawingPoint = System.Drawing.Point;
 using DrawingRectangle = System.Drawing.Rectangle;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using Torvoto;
 
 // ReSharper disable once CheckNamespace
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes

@@ -195,7 +195,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         {
             base.OnPropertyChanged(e);
             // Outside buffer drawing mode, size and position changes do not rescale the points.
-            if (DrawingMode != DrawingMode.Buffer)
+            if (DrawingMode != DrawingMode.Resize)
                 return;
 
             if (e.Property == WidthProperty || e.Property == HeightProperty || e.Property == Canvas.TopProperty || e.Property == Canvas.LeftProperty)
@@ -263,7 +263,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 _pointCollection[i] = points[i];
             }
             PointCollectionString = GetPointCollectionString();
-            if (DrawingMode == DrawingMode.Buffer)
+            if (DrawingMode == DrawingMode.Resize)
                 NotifyPropertyChanged(PointCollectionStringProperty.Name);
         }
 

@@ -1,9 +1,10 @@
 using System.Windows;
 using System.Windows.Media;
-using Shapes = System.Windows.Shapes;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
+    using Shapes = System.Windows.Shapes;
+
     /// <summary>
     /// Draws a placeholder frame: a solid white outline under a black 12-on, 4-off dashed outline,
     /// so the frame stays visible on both light and dark backgrounds.

@@ -8,6 +8,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 	/// <summary>

@@ -10,6 +10,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Services;
 using PictureOriginType = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
     /// <summary>

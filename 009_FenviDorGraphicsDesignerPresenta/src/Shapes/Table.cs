@@ -12,6 +12,7 @@ using FenviDor.GraphicsDesigner.Presentation.Win32.Enums;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using ICSharpCode.Core;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -11,7 +11,7 @@ namespace Torvoto.Presentation
         /// <summary>About 2.2e-16: the relative spacing of doubles near 1.</summary>
         private const double Epsilon = 2.2204460492503131e-016;
 
-        public static bool AreClose(double value1, double value2)
+        public static bool AreClose(this double value1, double value2)
         {
             if (value1 == value2)
             {

@@ -10,6 +10,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         CommonBoth,
         SolidLeft,
         SolidRight,
-        SolidBoth
+        SolidBoth,
+        // Closed or open arrow heads at the first, last or both ends, as the shapes pack them (MediaHelper).
+        FirstArrow,
+        LastArrow,
+        BothArrow,
+        FirstOpenArrow,
+        LastOpenArrow,
+        BothOpenArrow
     }
 }

@@ -17,6 +17,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "CommonBoth")] CommonBoth,
         [EnumMember(Value = "SolidLeft")] SolidLeft,
         [EnumMember(Value = "SolidRight")] SolidRight,
-        [EnumMember(Value = "SolidBoth")] SolidBoth
+        [EnumMember(Value = "SolidBoth")] SolidBoth,
+        [EnumMember(Value = "FirstArrow")] FirstArrow,
+        [EnumMember(Value = "LastArrow")] LastArrow,
+        [EnumMember(Value = "BothArrow")] BothArrow,
+        [EnumMember(Value = "FirstOpenArrow")] FirstOpenArrow,
+        [EnumMember(Value = "LastOpenArrow")] LastOpenArrow,
+        [EnumMember(Value = "BothOpenArrow")] BothOpenArrow
     }
 }

@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     {
         /// <summary>
         /// Maps each drawing arrow style to its stored member, one to one. Any value outside the
-        /// six listed throws InvalidCastException. That includes a number cast into the enum. Add a
+        /// listed ones throws InvalidCastException. That includes a number cast into the enum. Add a
         /// case here whenever a member is added.
         /// </summary>
         public static ArrowStyleTypeDto ToDto(this ArrowStyleType arrowStyleType)
@@ -28,6 +28,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return ArrowStyleTypeDto.SolidRight;
                 case ArrowStyleType.SolidBoth:
                     return ArrowStyleTypeDto.SolidBoth;
+                case ArrowStyleType.FirstArrow:
+                    return ArrowStyleTypeDto.FirstArrow;
+                case ArrowStyleType.LastArrow:
+                    return ArrowStyleTypeDto.LastArrow;
+                case ArrowStyleType.BothArrow:
+                    return ArrowStyleTypeDto.BothArrow;
+                case ArrowStyleType.FirstOpenArrow:
+                    return ArrowStyleTypeDto.FirstOpenArrow;
+                case ArrowStyleType.LastOpenArrow:
+                    return ArrowStyleTypeDto.LastOpenArrow;
+                case ArrowStyleType.BothOpenArrow:
+                    return ArrowStyleTypeDto.BothOpenArrow;
                 default:
                     // The message carries the enum type and value, which helps find the unmapped
                     // member.
@@ -55,6 +67,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return ArrowStyleType.SolidRight;
                 case ArrowStyleTypeDto.SolidBoth:
                     return ArrowStyleType.SolidBoth;
+                case ArrowStyleTypeDto.FirstArrow:
+                    return ArrowStyleType.FirstArrow;
+                case ArrowStyleTypeDto.LastArrow:
+                    return ArrowStyleType.LastArrow;
+                case ArrowStyleTypeDto.BothArrow:
+                    return ArrowStyleType.BothArrow;
+                case ArrowStyleTypeDto.FirstOpenArrow:
+                    return ArrowStyleType.FirstOpenArrow;
+                case ArrowStyleTypeDto.LastOpenArrow:
+                    return ArrowStyleType.LastOpenArrow;
+                case ArrowStyleTypeDto.BothOpenArrow:
+                    return ArrowStyleType.BothOpenArrow;
                 default:
                     throw new System.InvalidCastException("unknown type:" + arrowStyleTypeDto.GetType() + "." + arrowStyleTypeDto);
             } // switch

@@ -8,6 +8,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         SolidColor,
         Texture,
         Image,
-        Gradient
+        Gradient,
+        // None: no fill kind chosen (the shapes' attached default and a new window background).
+        None
     }
 }

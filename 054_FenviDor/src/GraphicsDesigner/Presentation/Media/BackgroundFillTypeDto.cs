@@ -14,6 +14,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "SolidColor")] SolidColor,
         [EnumMember(Value = "Texture")] Texture,
         [EnumMember(Value = "Image")] Image,
-        [EnumMember(Value = "Gradient")] Gradient
+        [EnumMember(Value = "Gradient")] Gradient,
+        [EnumMember(Value = "None")] None
     }
 }

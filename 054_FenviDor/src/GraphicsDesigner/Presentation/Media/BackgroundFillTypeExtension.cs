@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public static class BackgroundFillTypeExtension
     {
         /// <summary>
-        /// Converts a fill type to its stored form. Only SolidColor, Texture, Image and Gradient
+        /// Converts a fill type to its stored form. Only SolidColor, Texture, Image, Gradient and None
         /// are mapped. Any other value throws InvalidCastException, so new members need a case here
         /// and in FromDto.
         /// </summary>
@@ -20,13 +20,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 case BackgroundFillType.Texture:return BackgroundFillTypeDto.Texture;
                 case BackgroundFillType.Image:return BackgroundFillTypeDto.Image;
                 case BackgroundFillType.Gradient:return BackgroundFillTypeDto.Gradient;
+                case BackgroundFillType.None:return BackgroundFillTypeDto.None;
                 default :
                     throw new System.InvalidCastException("unknown type:" + backgroundFillType.GetType() + "." + backgroundFillType);
             }// switch
         }
 
         /// <summary>
-        /// Inverse of ToDto. Round-tripping any of the four mapped values returns the same value,
+        /// Inverse of ToDto. Round-tripping any of the five mapped values returns the same value,
         /// and an unlisted value throws.
         /// </summary>
         public static BackgroundFillType FromDto(this BackgroundFillTypeDto backgroundFillTypeDto)
@@ -41,6 +42,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return BackgroundFillType.Image;
                 case BackgroundFillTypeDto.Gradient:
                     return BackgroundFillType.Gradient;
+                case BackgroundFillTypeDto.None:
+                    return BackgroundFillType.None;
                 default:
                     throw new System.InvalidCastException("unknown type:" + backgroundFillTypeDto.GetType() + "." + backgroundFillTypeDto);
             }// switch

@@ -10,6 +10,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         DiagonalUp,
         DiagonalDown,
         CornerRadiation,
-        CenterRadiation
+        CenterRadiation,
+        // The orientations the designer's shapes pack into the runtime brush (MediaHelper).
+        None,
+        Scross,
+        Forward,
+        Backward
     }
 }

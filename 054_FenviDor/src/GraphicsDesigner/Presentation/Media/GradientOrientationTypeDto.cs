@@ -17,6 +17,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "DiagonalUp")] DiagonalUp,
         [EnumMember(Value = "DiagonalDown")] DiagonalDown,
         [EnumMember(Value = "CornerRadiation")] CornerRadiation,
-        [EnumMember(Value = "CenterRadiation")] CenterRadiation
+        [EnumMember(Value = "CenterRadiation")] CenterRadiation,
+        [EnumMember(Value = "None")] None,
+        [EnumMember(Value = "Scross")] Scross,
+        [EnumMember(Value = "Forward")] Forward,
+        [EnumMember(Value = "Backward")] Backward
     }
 }

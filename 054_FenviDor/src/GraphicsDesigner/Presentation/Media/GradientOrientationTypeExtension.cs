@@ -8,8 +8,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public static class GradientOrientationTypeExtension
     {
         /// <summary>
-        /// Converts one of the six gradient orientations, covering linear directions and the two
-        /// radiation kinds. Any other value throws InvalidCastException. Keep this method and
+        /// Converts a gradient orientation: the linear directions, the two radiation kinds and the
+        /// designer shapes' None/Scross/Forward/Backward. Any other value throws InvalidCastException. Keep this method and
         /// FromDto in step so a saved orientation loads back as the same member.
         /// </summary>
         public static GradientOrientationTypeDto ToDto(this GradientOrientationType gradientOrientationType)
@@ -28,6 +28,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientOrientationTypeDto.CornerRadiation;
                 case GradientOrientationType.CenterRadiation:
                     return GradientOrientationTypeDto.CenterRadiation;
+                case GradientOrientationType.None:
+                    return GradientOrientationTypeDto.None;
+                case GradientOrientationType.Scross:
+                    return GradientOrientationTypeDto.Scross;
+                case GradientOrientationType.Forward:
+                    return GradientOrientationTypeDto.Forward;
+                case GradientOrientationType.Backward:
+                    return GradientOrientationTypeDto.Backward;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientOrientationType.GetType() + "." + gradientOrientationType);
             } // switch
@@ -53,6 +61,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientOrientationType.CornerRadiation;
                 case GradientOrientationTypeDto.CenterRadiation:
                     return GradientOrientationType.CenterRadiation;
+                case GradientOrientationTypeDto.None:
+                    return GradientOrientationType.None;
+                case GradientOrientationTypeDto.Scross:
+                    return GradientOrientationType.Scross;
+                case GradientOrientationTypeDto.Forward:
+                    return GradientOrientationType.Forward;
+                case GradientOrientationTypeDto.Backward:
+                    return GradientOrientationType.Backward;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientOrientationTypeDto.GetType() + "." + gradientOrientationTypeDto);
             } // switch

@@ -12,6 +12,15 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         CornerTopLeft,
         CornerTopRight,
         CornerBottomRight,
-        CornerBottomLeft
+        CornerBottomLeft,
+        // The gradient styles the designer's shapes pack into the runtime brush (MediaHelper).
+        AxialGradient,
+        LinearGradient,
+        OctagonGradient,
+        RadialGradient,
+        LongDiamondGradient,
+        FlexDiamondGradient,
+        DiamondGradient,
+        AxialDiamondGradient
     }
 }

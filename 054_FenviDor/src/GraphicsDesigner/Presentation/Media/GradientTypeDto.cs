@@ -19,6 +19,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "CornerTopLeft")] CornerTopLeft,
         [EnumMember(Value = "CornerTopRight")] CornerTopRight,
         [EnumMember(Value = "CornerBottomRight")] CornerBottomRight,
-        [EnumMember(Value = "CornerBottomLeft")] CornerBottomLeft
+        [EnumMember(Value = "CornerBottomLeft")] CornerBottomLeft,
+        [EnumMember(Value = "AxialGradient")] AxialGradient,
+        [EnumMember(Value = "LinearGradient")] LinearGradient,
+        [EnumMember(Value = "OctagonGradient")] OctagonGradient,
+        [EnumMember(Value = "RadialGradient")] RadialGradient,
+        [EnumMember(Value = "LongDiamondGradient")] LongDiamondGradient,
+        [EnumMember(Value = "FlexDiamondGradient")] FlexDiamondGradient,
+        [EnumMember(Value = "DiamondGradient")] DiamondGradient,
+        [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient
     }
 }

@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public static class GradientTypeExtension
     {
         /// <summary>
-        /// Maps the eight gradient types: the two directional, the two end-based and four corners.
+        /// Maps the gradient types: the two directional, the two end-based, four corners and the designer shapes' styles.
         /// The mapping is one to one and name for name. An unlisted value throws
         /// InvalidCastException, so a member added to GradientType without a case here will fail
         /// when saving.
@@ -33,6 +33,22 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientTypeDto.CornerBottomRight;
                 case GradientType.CornerBottomLeft:
                     return GradientTypeDto.CornerBottomLeft;
+                case GradientType.AxialGradient:
+                    return GradientTypeDto.AxialGradient;
+                case GradientType.LinearGradient:
+                    return GradientTypeDto.LinearGradient;
+                case GradientType.OctagonGradient:
+                    return GradientTypeDto.OctagonGradient;
+                case GradientType.RadialGradient:
+                    return GradientTypeDto.RadialGradient;
+                case GradientType.LongDiamondGradient:
+                    return GradientTypeDto.LongDiamondGradient;
+                case GradientType.FlexDiamondGradient:
+                    return GradientTypeDto.FlexDiamondGradient;
+                case GradientType.DiamondGradient:
+                    return GradientTypeDto.DiamondGradient;
+                case GradientType.AxialDiamondGradient:
+                    return GradientTypeDto.AxialDiamondGradient;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientType.GetType() + "." + gradientType);
             } // switch
@@ -62,6 +78,22 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientType.CornerBottomRight;
                 case GradientTypeDto.CornerBottomLeft:
                     return GradientType.CornerBottomLeft;
+                case GradientTypeDto.AxialGradient:
+                    return GradientType.AxialGradient;
+                case GradientTypeDto.LinearGradient:
+                    return GradientType.LinearGradient;
+                case GradientTypeDto.OctagonGradient:
+                    return GradientType.OctagonGradient;
+                case GradientTypeDto.RadialGradient:
+                    return GradientType.RadialGradient;
+                case GradientTypeDto.LongDiamondGradient:
+                    return GradientType.LongDiamondGradient;
+                case GradientTypeDto.FlexDiamondGradient:
+                    return GradientType.FlexDiamondGradient;
+                case GradientTypeDto.DiamondGradient:
+                    return GradientType.DiamondGradient;
+                case GradientTypeDto.AxialDiamondGradient:
+                    return GradientType.AxialDiamondGradient;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientTypeDto.GetType() + "." + gradientTypeDto);
             } // switch

@@ -6,6 +6,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public enum RadiusType
     {
         Line,
-        Radius
+        Radius,
+        // Corner radius in units or in percent, as the shapes pack it (MediaHelper).
+        Absolute,
+        Procent
     }
 }

@@ -9,6 +9,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public enum RadiusTypeDto
     {
         [EnumMember(Value = "Line")] Line,
-        [EnumMember(Value = "Radius")] Radius
+        [EnumMember(Value = "Radius")] Radius,
+        [EnumMember(Value = "Absolute")] Absolute,
+        [EnumMember(Value = "Procent")] Procent
     }
 }

@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     public static class RadiusTypeExtension
     {
         /// <summary>
-        /// Only Line and Radius are mapped. Any other value throws InvalidCastException.
+        /// Line, Radius, Absolute and Procent are mapped. Any other value throws InvalidCastException.
         /// </summary>
         public static RadiusTypeDto ToDto(this RadiusType radiusType)
         {
@@ -16,13 +16,17 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             {
                 case RadiusType.Line:return RadiusTypeDto.Line;
                 case RadiusType.Radius:return RadiusTypeDto.Radius;
+                case RadiusType.Absolute:
+                    return RadiusTypeDto.Absolute;
+                case RadiusType.Procent:
+                    return RadiusTypeDto.Procent;
                 default:
                     throw new System.InvalidCastException("unknown type:" + radiusType.GetType() + "." + radiusType);
             } // switch
         }
 
         /// <summary>
-        /// Inverse of ToDto with the same two cases. Anything else throws.
+        /// Inverse of ToDto with the same cases. Anything else throws.
         /// </summary>
         public static RadiusType FromDto(this RadiusTypeDto radiusTypeDto)
         {
@@ -30,6 +34,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             {
                 case RadiusTypeDto.Line:return RadiusType.Line;
                 case RadiusTypeDto.Radius:return RadiusType.Radius;
+                case RadiusTypeDto.Absolute:
+                    return RadiusType.Absolute;
+                case RadiusTypeDto.Procent:
+                    return RadiusType.Procent;
                 default:
                     throw new System.InvalidCastException("unknown type:" + radiusTypeDto.GetType() + "." + radiusTypeDto);
             } // switch

@@ -1,0 +1,42 @@
+namespace Torvoto.Presentation
+{
+    using System;
+
+    /// <summary>
+    ///     Rounds doubles to the integer widths that the native drawing structs and bitmaps take. The Safe forms
+    ///     clamp to the range of the target type (NaN gives 0) instead of overflowing; the others throw as Convert does.
+    /// </summary>
+    public static class NumberConvertExtensions
+    {
+        public static int SafeRoundToInt32(this double value)
+        {
+            return (int)Clamp(Math.Round(value), int.MinValue, int.MaxValue);
+        }
+
+        public static short SafeRoundToInt16(this double value)
+        {
+            return (short)Clamp(Math.Round(value), short.MinValue, short.MaxValue);
+        }
+
+        public static int RoundToInt32(this double value)
+        {
+            return Convert.ToInt32(value);
+        }
+
+        public static ushort RoundToUInt16(this double value)
+        {
+            return Convert.ToUInt16(value);
+        }
+
+        public static int CeilingToInt32(this double value)
+        {
+            return Convert.ToInt32(Math.Ceiling(value));
+        }
+
+        private static double Clamp(double value, double min, double max)
+        {
+            if (double.IsNaN(value)) return 0;
+            return value < min ? min : value > max ? max : value;
+        }
+    }
+}
