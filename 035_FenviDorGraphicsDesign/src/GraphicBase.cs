@@ -11,8 +11,6 @@ using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons.Windows;
-using FenviDor.GraphicsDesign.Commons;
-using FenviDor.GraphicsDesign.Primitives.Position;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components;
 using FenviDor.Model;

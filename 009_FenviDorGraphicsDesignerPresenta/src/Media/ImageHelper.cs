@@ -11,7 +11,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     using Torvoto.Annotations;
     using Torvoto.Presentation;
     using FenviDor.Hmi.Models.Components;
-    using FenviDor.Hmi.Models.Shapes;
 
     /// <summary>
     /// 图像助手类。

@@ -1,4 +1,3 @@
-using FenviDor.GraphicsDesigner.Presentation.Computing;
 using System.Windows;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes

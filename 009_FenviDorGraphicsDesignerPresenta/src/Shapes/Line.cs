@@ -33,9 +33,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         {
             if (PointColStringChanged)
             {
-                // The point-string notification goes out only in running mode. The flag stays set
+                // The point-string notification goes out only in normal (not editing) mode. The flag stays set
                 // until then.
-                if (DrawingMode == DrawingMode.Runing)
+                if (DrawingMode == DrawingMode.Normal)
                 {
                     NotifyPropertyChanged(PointCollectionStringProperty.Name);
                     PointColStringChanged = false;

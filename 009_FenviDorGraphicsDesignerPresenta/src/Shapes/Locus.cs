@@ -2,8 +2,6 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.Hmi.Common;
-using FenviDor.Hmi.Common.AbstractModels;
-using FenviDor.Hmi.Managed.Shapes.Locus;
 using System.Windows;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes

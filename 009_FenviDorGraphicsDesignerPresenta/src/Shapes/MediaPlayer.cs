@@ -1,13 +1,5 @@
-using Torvoto.Core.Events;
-using FenviDor.GraphicsDesigner.Presentation.Core.MediaPlayer;
-using FenviDor.GraphicsDesigner.Presentation.Core.Models.Media;
-using FenviDor.GraphicsDesigner.Presentation.Core.Text;
-using FenviDor.GraphicsDesigner.Presentation.Events;
-using FenviDor.GraphicsDesigner.Presentation.Win32.Interop.UnmanageWins;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.Hmi.Common;
-using FenviDor.Hmi.Common.AbstractModels;
-using FenviDor.Hmi.Managed;
 using System.Windows;
 using System.Windows.Interop;
 

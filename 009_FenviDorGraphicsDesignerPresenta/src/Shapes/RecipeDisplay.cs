@@ -13,8 +13,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 	using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 	using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 	using FenviDor.Hmi.Font;
-	using FenviDor.Hmi.Shapes;
-	using FenviDor.Hmi.Shapes.Description;
 	/// <summary>
 	/// Definition of RecipeDisplay
 	/// </summary>

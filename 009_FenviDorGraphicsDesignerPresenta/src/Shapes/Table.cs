@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
-using FenviDor.GraphicsDesigner.Presentation.Win32.Enums;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using ICSharpCode.Core;

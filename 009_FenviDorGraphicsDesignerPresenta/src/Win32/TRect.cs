@@ -38,6 +38,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32
             _y2 = ToInt16(y + height - 1d);
         }
 
+        /// <summary>Pixels across, the corners counted in.</summary>
+        public int Width
+        {
+            get { return _x2 - _x1 + 1; }
+        }
+
+        /// <summary>Pixels down, the corners counted in.</summary>
+        public int Height
+        {
+            get { return _y2 - _y1 + 1; }
+        }
+
         public static TRect ConvertFrom(Rect rect)
         {
             return new TRect(rect);

@@ -1,5 +1,4 @@
 using System.Windows;
-using FenviDor.Components.Library;
 using FenviDor.Project;
 using Microsoft.Win32;
 using FenviDor.Components;

@@ -3,7 +3,6 @@ using System.Windows.Media;
 using ICSharpCode.WpfDesign;
 using FenviDor.GraphicsDesigner;
 using Services;
-using ServiceChecks;
 
 namespace ColorServices
 {

@@ -4,7 +4,6 @@ using ICSharpCode.WpfDesign.Designer;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Services;
 using FenviDor.GraphicsDesigner.Operations;
-using FenviDor.Commands;
 using ClipboardCommands;
 using MoveLeftCommands;
 using System.Windows.Input;

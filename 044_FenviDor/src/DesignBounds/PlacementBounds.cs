@@ -14,8 +14,6 @@ namespace DesignBounds
 
     using ICSharpCode.WpfDesign;
 
-    using LayoutTransforms;
-    using MatrixTransforms;
     using RotationLayout;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ICSharpCode.WpfDesign;
-using BoundsHelpers;
 using ItemMoving;
 using ItemPlacement;
 using RectangleOperations;

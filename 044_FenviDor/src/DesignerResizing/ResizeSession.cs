@@ -9,7 +9,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Algorithm;
 using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation;
-using DesignerServices;
 using ElementGeometry;
 using PlacementGeometry;
 using RectangleOperations;

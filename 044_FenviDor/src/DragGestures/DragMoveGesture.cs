@@ -12,7 +12,6 @@ using ICSharpCode.WpfDesign.Designer.Controls;
 using ICSharpCode.WpfDesign.Designer.Services;
 
 using FenviDor.GraphicsDesigner;
-using FenviDor.GraphicsDesigner.PositionableRules;
 using FenviDor.GraphicsDesigner.Services;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Operations;

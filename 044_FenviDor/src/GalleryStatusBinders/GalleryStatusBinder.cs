@@ -1,11 +1,9 @@
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
 using FenviDor.HMI;
-using FenviDor.HMI.Models;
 using FenviDor.Model;
 using System;
 using System.ComponentModel;
-using FenviDor.Library;
 
 namespace GalleryStatusBinders
 {

@@ -16,7 +16,6 @@ using MacroPropertyReset;
 using DeviceAddressBinding;
 using TextLibraryPaste;
 using GraphicLibraryImport;
-using AddressInfoReset;
 using DataSampleReset;
 using AudioPropertyReset;
 

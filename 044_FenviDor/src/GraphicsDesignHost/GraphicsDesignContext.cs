@@ -3,7 +3,6 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesign.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;
-using ServiceWrappers;
 using System;
 using System.Runtime.CompilerServices;
 

@@ -37,13 +37,10 @@ using GraphicsSelectionLocking;
 using GroupGraphics;
 using GroupSelection;
 using HmiProjectAccess;
-using ItemRemoval;
-using Licensing;
 using PlacementHelpers;
 using ProjectContextService;
 using RootGraphics;
 using ScrollTracking;
-using SizeTargets;
 using TextOperationFactories;
 
 

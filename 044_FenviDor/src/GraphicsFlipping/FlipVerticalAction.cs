@@ -13,7 +13,6 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using ICSharpCode.WpfDesign;
-using ImageMagick;
 using PictureOriginType = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType;
 
 namespace GraphicsFlipping

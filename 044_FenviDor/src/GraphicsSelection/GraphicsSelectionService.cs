@@ -8,8 +8,6 @@ using FenviDor.GraphicsDesigner.Services;
 
 using ICSharpCode.WpfDesign;
 
-using ItemSupport;
-using LayoutSupport;
 
 namespace GraphicsSelection
 {

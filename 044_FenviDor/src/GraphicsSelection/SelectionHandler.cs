@@ -7,7 +7,6 @@ using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.Hmi.Locating;
 using GroupGraphicsCommands;
-using LX8RJ96BCqJcVE87BMb;
 
 namespace GraphicsSelection {
   partial class SelectionHandler : IGraphicsSelectionService {

@@ -6,7 +6,6 @@ namespace GroupPlacement
     using PlacementBehaviors;
     using Torvoto.Presentation;
     using FenviDor.GraphicsDesigner;
-    using NwMawxOR9boS1o6fXyJ;
 
     internal abstract class GroupPlacementBase : PlacementBehaviors.PlacementBase
     {

@@ -5,7 +5,6 @@ using System.Windows;
 using ICSharpCode.WpfDesign.Designer.Controls;
 using ICSharpCode.WpfDesign.Adorners;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using FenviDor.GraphicsDesigner.Helpers;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesigner.Extensions;
 

@@ -14,7 +14,6 @@ using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
-using ImageMagick;
 using PictureOriginType = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType;
 
 namespace Mirroring

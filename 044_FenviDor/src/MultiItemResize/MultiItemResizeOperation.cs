@@ -6,7 +6,6 @@ using System;
 using System.Windows;
 using System.Collections.Generic;
 using ICSharpCode.WpfDesign;
-using BoundsHelpers;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 

@@ -3,14 +3,11 @@ using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Adorners;
 using System.Windows;
 using FenviDor.GraphicsDesigner;
-using FenviDor.GraphicsDesigner.Presentation.Core;
-using Torvoto.Presentation.Extensions;
 using ICSharpCode.WpfDesign.Extensions;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesigner.Tools;
 using System.Collections.Generic;
 using FenviDor.GraphicsDesigner.Controls;
-using BoundsHelpers;
 using MatrixHelpers;
 
 namespace MultipleSelectionAdorners

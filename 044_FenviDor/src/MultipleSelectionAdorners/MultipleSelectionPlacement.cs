@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using DesignStateChecks;
 using Torvoto.Services;
 using FenviDor.GraphicsDesigner.Controls;
 using FenviDor.Services;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Adorners;
-using LayoutHelpers;
-using Selection;
-using SelectionBoundsSupport;
 
 namespace MultipleSelectionAdorners
 {

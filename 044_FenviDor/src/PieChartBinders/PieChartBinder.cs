@@ -1,7 +1,6 @@
 using ICSharpCode.WpfDesign;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.PieChartPart;
-using FenviDor.GraphicsDesigner.Abstractions.Components;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;

@@ -17,7 +17,6 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Models.Components.Parts.PieChartPart;
 using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Hmi.TextLibrary;
-using FenviDor.HMI.GraphLibrary.Library;
 
 
 namespace PieChartViewModels

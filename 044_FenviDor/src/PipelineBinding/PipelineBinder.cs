@@ -3,7 +3,6 @@ using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Services;
 using FenviDor.Project;
-using PipelineModels;
 
 namespace PipelineBinding
 {

@@ -18,12 +18,6 @@ namespace ProjectPasting
     using FenviDor.Services;
 
     using DataSampleResetting;
-    using piQuckwU9mGFXrVO3dj;
-    using ptWBZiwfTopOIdikPwV;
-    using slIfoAwPVoK9UG90c6B;
-    using uHS0E8wpeWe6rt7ob0f;
-    using uQHev3wG5RDo0FotEGC;
-    using WccI1rp4em9Y9lnOTCq;
 
     /// <summary>
     /// Prepares pasted graphics for the current project. It rejects clipboard content from another

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using BoundsHelpers;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;

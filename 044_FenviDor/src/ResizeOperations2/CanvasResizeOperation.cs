@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using BoundsHelpers;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;

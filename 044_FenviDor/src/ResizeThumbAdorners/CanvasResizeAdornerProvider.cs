@@ -9,7 +9,6 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Controls;
 using FenviDor.GraphicsDesigner.Operations.Resize;
-using C5o4WhovlB9T7t3W25e;
 using MultipleSelectionAdorners;
 
 namespace ResizeThumbAdorners

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Wfpqu2XWHBIyij2iNmw;
 
 namespace RotateAdorners
 {

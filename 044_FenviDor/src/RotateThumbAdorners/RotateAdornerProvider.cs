@@ -9,7 +9,6 @@ using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Extensions;
 using MatrixHelpers;
 using RotateThumbLayout;
-using SHXeLYWMuYurqeArNuf;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -4,7 +4,6 @@ namespace ServiceLocation
 	using System.Collections.Generic;
     using AddressExtraction;
     using AddressExtractorProviders;
-    using MetadataAccess;
     using Services;
 
     internal abstract class ServiceLocator

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using ICSharpCode.WpfDesign;
-using BoundsHelpers;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Media;

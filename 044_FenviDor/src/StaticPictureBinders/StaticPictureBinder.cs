@@ -2,7 +2,6 @@ using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Library;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart;
 using FenviDor.HMI;
@@ -12,7 +11,6 @@ using Microsoft.Win32;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ContinuousLinq;
-using FenviDor.Library;
 using StaticPictureViewModels;
 
 namespace StaticPictureBinders

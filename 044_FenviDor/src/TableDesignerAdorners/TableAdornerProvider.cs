@@ -15,7 +15,6 @@ using System.Windows.Media;
 using System.Windows.Input;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations;
-using fJjJESQqB394EdjVlIm;
 
 namespace TableDesignerAdorners
 {

@@ -1,10 +1,8 @@
 using Torvoto.Annotations;
-using Torvoto.Core.Services.Serializing;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Priorities;
 using FenviDor.Hmi.TextLibrary;
 using System;
 using System.Runtime.CompilerServices;

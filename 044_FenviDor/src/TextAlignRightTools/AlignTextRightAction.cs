@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using FenviDor.Hmi.Operations;
 using ICSharpCode.WpfDesign;
 using Designer.Core;
 using Services;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using ICSharpCode.WpfDesign;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Operations;
 using FenviDor.GraphicsDesigner.Operations;
 using Designer.Core;
 using Services;

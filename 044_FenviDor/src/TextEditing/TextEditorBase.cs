@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ICSharpCode.WpfDesign;
-using FenviDor.Commands;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using DesignModel;

@@ -1,12 +1,9 @@
 using System;
-using Binders.Switch;
-using Binders.SwitchChange;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.GraphicsDesigner.Operations.Text;
 using FenviDor.Hmi.Configurations.Language;
 using ICSharpCode.WpfDesign;
-using MetadataAccess;
 using SingleSelectorBindings;
 using StaticTextBindings;
 using SwitchPartBindings;

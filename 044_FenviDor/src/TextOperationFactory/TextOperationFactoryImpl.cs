@@ -6,9 +6,7 @@ namespace TextOperationFactory
     using Torvoto.Annotations;
     using Torvoto.Infrastructure;
     using FenviDor.GraphicsDesigner.Operations.Text;
-    using FenviDor.GraphicsDesigner.Operations.Text.Converts;
     using FenviDor.Hmi.Configurations.Language;
-    using FenviDor.GraphicsDesigner.Operations.Text.PvLinks;
 
     /// <summary>
     /// Represents the process of handling text.

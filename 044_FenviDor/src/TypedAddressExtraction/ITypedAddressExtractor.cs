@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FenviDor.Components.DataContexts;
 using ICSharpCode.WpfDesign;
 
 namespace TypedAddressExtraction {

@@ -18,7 +18,6 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Services;
-using SelectionBoundsSupport;
 #endregion
 
 namespace Designer.Gestures

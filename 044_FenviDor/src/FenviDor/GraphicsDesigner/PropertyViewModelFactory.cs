@@ -38,7 +38,6 @@ using FenviDor.Components.Parts.WebCameraPart;
 using FenviDor.Components.Parts.WindowSelectorPart;
 using FenviDor.Components.Parts.XYChartPart;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Platform;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using PipeInfo = FenviDor.Components.Graphicses.PipeInfo;

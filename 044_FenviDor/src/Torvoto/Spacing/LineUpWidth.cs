@@ -6,7 +6,6 @@ using ICSharpCode.WpfDesign.Designer.Extensions;
 using System.Windows;
 using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using App.Placement;
 using Designer.Core;
 using DesignLayout;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner.Algorithm;
-using w6QpJNmthc68UlCmWn;
 
 namespace App.Algorithms.Arcs
 {

@@ -3,7 +3,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Components.Graphicses;
 using FenviDor.HMI;
 using FenviDor.Project;
-using GoBgmSo3ZBjtgVZhxeo;
 
 namespace App.Binders.Pictures
 {

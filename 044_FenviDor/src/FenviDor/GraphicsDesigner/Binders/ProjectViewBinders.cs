@@ -15,11 +15,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 
     using ElbowBinders;
 
-    using FenviDor.GraphicsDesigner.Composites;
     using FenviDor.GraphicsDesigner.Extensions;
-    using FenviDor.GraphicsDesigner.Graphics;
-    using FenviDor.GraphicsDesigner.Graphics.Components;
-    using FenviDor.GraphicsDesigner.Graphics.Controls;
 
     using HistoryDataBinding;
 

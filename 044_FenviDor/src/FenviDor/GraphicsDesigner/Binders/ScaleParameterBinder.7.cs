@@ -7,13 +7,11 @@ using FenviDor.Components.Parts.SlidingPart;
 using  FenviDor.Components.Parts.XYChartPart;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Parts.DataBlockPart;
-using Torvoto.Core.Data;
 using FenviDor.Components.Parts.TrendChartPart;
 using FenviDor.Components.Parts.MeterPart;
 using FenviDor.Components.Parts.BarPart;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.DiskCurvePart;
-using FenviDor.Components.Parts.ScalePart.AxisXPart;
 
 namespace FenviDor.GraphicsDesigner.Binders
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Main.ShapeBinders;
 using FenviDor.Project;
 
 namespace FenviDor.GraphicsDesigner.Binders

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using ICSharpCode.Core;
-using FenviDor.Commands;
 
 namespace FenviDor.GraphicsDesigner.Conditions
 {

@@ -1,5 +1,4 @@
 using ICSharpCode.Core;
-using FenviDor.Commands;
 
 namespace FenviDor.GraphicsDesigner.Conditions
 {

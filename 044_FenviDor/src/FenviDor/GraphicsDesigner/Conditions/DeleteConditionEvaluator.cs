@@ -1,4 +1,3 @@
-using FenviDor.Commands;
 
 using ICSharpCode.Core;
 

@@ -8,8 +8,6 @@ using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesignerAddIn;
-using FenviDor.GraphicsDesigner.Infrastructure;
 
 namespace FenviDor.GraphicsDesigner.Conditions
 {

@@ -4,7 +4,6 @@ using ICSharpCode.Core;
 using FenviDor.GraphicsDesign;
 using ICSharpCode.WpfDesign;
 using FenviDor.Components.Graphicses;
-using FenviDor.GraphicsDesign.GraphicsInfos;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 

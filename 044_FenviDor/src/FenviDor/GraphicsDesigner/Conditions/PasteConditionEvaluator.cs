@@ -1,6 +1,5 @@
 namespace FenviDor.GraphicsDesigner.Conditions
 {
-    using FenviDor.Commands;
     using ICSharpCode.Core;
     using System.Windows;
 

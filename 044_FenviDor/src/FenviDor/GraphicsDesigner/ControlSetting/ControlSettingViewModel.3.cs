@@ -12,19 +12,9 @@ using System.Windows.Controls;
 using FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Services;
-using FenviDor.Models.ServerSettings;
-using FenviDor.Models.Controls;
-using FenviDor.Models.GraphicBases;
 using FenviDor.Models.HMI;
-using FenviDor.Designer.MinaDesign.Design;
 using FenviDor.Components;
 using FenviDor.Components.Parts.NumericCharPart;
-using FenviDor.Hmi.Chip;
-using FenviDor.Components.Parts.NumericCharPart.StrategySupport;
-using FenviDor.Hmi.Extensions;
-using FenviDor.Hmi.Constants;
-using FenviDor.Hmi.Models.DomainModel;
-using FenviDor.Hmi.Chip.Communication.Helpers;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SlidingPart;
 using FenviDor.Components.Parts.SingleSelectorPart;
@@ -32,7 +22,6 @@ using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.WindowSelectorPart;
 using FenviDor.Components.Parts.VideoMediaPart;
-using FenviDor.Hmi.Piece;
 using FenviDor.Components.Parts.RecipePart;
 
 namespace FenviDor.GraphicsDesigner.ControlSetting

@@ -1,17 +1,13 @@
 using Caliburn.Micro;
 
-using FenviDor.Build.IgnoreAssemblys;
 using FenviDor.Components;
-using FenviDor.Components.Attributes;
 using FenviDor.Components.Common;
 using FenviDor.Components.Common.Condition;
 using FenviDor.Components.Parts;
-using FenviDor.GraphicsDesigner.ControlHmiSetting.NumberVariableSelect;
 using FenviDor.Hmi.Address;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 
-using EvnoVan.Hmi.Main;
 
 namespace FenviDor.GraphicsDesigner.ControlSetting
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Controls;
 using Torvoto.Obdetor.Commons.Windows.Converters;
-using FenviDor.Components.Library.UserControls;
 
 namespace FenviDor.GraphicsDesigner.Converters
 {

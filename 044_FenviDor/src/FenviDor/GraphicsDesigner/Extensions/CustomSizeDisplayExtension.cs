@@ -3,7 +3,6 @@ using ICSharpCode.WpfDesign.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using AGItsmwth8oxIhbEdsf;
 
 namespace FenviDor.GraphicsDesigner.Extensions
 {

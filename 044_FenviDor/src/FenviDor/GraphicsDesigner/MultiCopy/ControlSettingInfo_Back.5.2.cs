@@ -11,12 +11,8 @@ using Torvoto.Obdetor.Commons;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Components;
 using FenviDor.Components.Parts;
-using FenviDor.Models.HMI.Adapter;
 using Caliburn.Micro;
 using FenviDor.Hmi.Components;
-using FenviDor.GraphicsDesigner.Messages;
-using FenviDor.Models.HMI.Foundation;
-using FenviDor.Hmi.Properties;
 
 namespace FenviDor.GraphicsDesigner.MultiCopy
 {

@@ -2,7 +2,6 @@ using System.Windows;
 
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.WpfDesign;
-using FenviDor.Commons;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Locating;

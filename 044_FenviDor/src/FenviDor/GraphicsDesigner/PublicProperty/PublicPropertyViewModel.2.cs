@@ -1,8 +1,6 @@
 using System;
 using Caliburn.Micro;
 using ContinuousLinq;
-using FenviDor.Graphic.Properties;
-using FenviDor.GraphicsDesigner.Library.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.ConditionControl;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;

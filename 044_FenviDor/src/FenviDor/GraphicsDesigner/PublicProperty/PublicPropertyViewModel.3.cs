@@ -10,10 +10,8 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
     using ContinuousLinq;
     using Csla.Core;
     using Torvoto.Obdetor.Commons.Collections;
-    using FenviDor.HMI.Formula.Commons;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Components.Parts.DisplaySettingsWithoutPosition;
-    using FenviDor.Hmi.Helpers;
     using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;
     using FenviDor.View;
     using ICSharpCode.SharpDevelop;

@@ -2,37 +2,19 @@ using System;
 using System.Collections.Generic;
 using FenviDor.View;
 using System.Windows;
-using FenviDor.Infrastructure;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutCondition;
-using FenviDor.Components.Parts.DisplaySettingsWithoutCondition;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.DisplaySettingsWithoutPosition;
 using FenviDor.GraphicsDesign;
 using FenviDor.Components.Common.Condition;
-using FenviDor.Components.Parts.DisplaySettingsWithCondition;
-using FenviDor.Components.TextBlocks;
-using FenviDor.Components.Shapes;
-using FenviDor.Components.DataLists;
-using FenviDor.Components.DataWindows;
-using FenviDor.Components.Pictures;
 using ICSharpCode.Core;
 using FenviDor.Hmi.Address;
-using FenviDor.Common.SecurityInfo;
 using Reversible;
 using System.Runtime.CompilerServices;
-using FenviDor.GraphicsDesignFile;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutCondition.TextBlock;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutCondition.Graphics;
 using FenviDor.Models;
-using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutCondition.Picture;
-using FenviDor.Hmi.Display;
-using FenviDor.Hmi.Models.Components.ValueSettings;
-using FenviDor.Hmi.Models.Components.General;
 using FenviDor.Hmi;
-using FenviDor.Hmi.Models.Board;
 
 namespace FenviDor.GraphicsDesigner.PublicProperty
 {

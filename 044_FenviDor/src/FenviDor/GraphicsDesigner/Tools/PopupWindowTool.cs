@@ -2,7 +2,6 @@ using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.PopupWindowPart;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.PopupWindowPart;
-using FenviDor.Hmi.GraphLibrary.Library.Graphicses;
 
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesign.Services;

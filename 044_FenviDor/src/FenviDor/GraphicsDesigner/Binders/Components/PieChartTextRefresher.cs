@@ -2,7 +2,6 @@ using Torvoto.Annotations;
 using FenviDor.Components.Parts.PieChartPart;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Extensions;
 using FenviDor.Hmi.TextLibrary;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components

@@ -2,7 +2,6 @@ using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
 using System;
 using System.Windows;
-using FenviDor.GraphicsDesigner.Presentation.Shapes.Base;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

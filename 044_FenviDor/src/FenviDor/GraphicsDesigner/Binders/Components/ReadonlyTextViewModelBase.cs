@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Torvoto.Annotations;
-using Torvoto.Components.GraphicsDesign;
-using Torvoto.Controls.Primitives;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.GraphicsDesigner.Binders.Text;

@@ -3,7 +3,6 @@ using Torvoto.Annotations;
 using System;
 using System.Windows;
 using FenviDor.Hmi.Components.Text;
-using FenviDor.GraphicsDesigner.Presentation.Shapes.Base;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

@@ -1,6 +1,5 @@
 using Torvoto.Annotations;
 using FenviDor.Components.Text;
-using FenviDor.GraphicsDesigner.Models.Shapes;
 using FenviDor.Models;
 using Caliburn.Micro;
 

@@ -4,7 +4,6 @@ using System.Windows.Data;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Font;
-using FenviDor.Hmi.FontImpl;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Models.HMI;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Csla.Core;
 using System.ComponentModel;
 using System.Windows.Media;
-using FenviDor.HMI.GraphLibrary.Library.Parts;
 using FenviDor.HMI;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Status;

@@ -1,5 +1,4 @@
 using ICSharpCode.Core;
-using B00OIa6LhujxV0BZEZ4;
 
 namespace FenviDor.GraphicsDesigner.Commands.Edit
 {

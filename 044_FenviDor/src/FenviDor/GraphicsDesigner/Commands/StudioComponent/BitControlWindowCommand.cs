@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Torvoto.Core;
-using FenviDor.Hmi.Library.Serialization;
 
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

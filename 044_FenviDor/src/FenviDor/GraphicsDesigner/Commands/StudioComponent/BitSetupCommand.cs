@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using FenviDor.Hmi.Library.Serialization;
 
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

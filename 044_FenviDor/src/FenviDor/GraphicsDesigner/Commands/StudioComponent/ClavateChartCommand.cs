@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 using Torvoto.Core;
-using FenviDor.Hmi.Library.Serialization;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 {

@@ -1,7 +1,5 @@
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using FenviDor.GraphicsDesignerEx.Commands;
-using FenviDor.GraphicsDesignerEx.Domain;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

@@ -1,7 +1,5 @@
-using FenviDor.GraphicsDesignerEx.Commands;
 using ICSharpCode.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesignerEx.Domain;
 using ICSharpCode.WpfDesign;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using Torvoto.Core;
-using FenviDor.Hmi.Library.Serialization;
-using FenviDor.GraphicsDesigner.Studio;
 using FenviDor.GraphicsDesigner.Commands;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 

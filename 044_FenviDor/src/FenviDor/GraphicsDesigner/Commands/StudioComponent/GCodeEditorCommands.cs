@@ -1,6 +1,5 @@
 using FenviDor.Components.Parts.GCodeEditor;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Wpf;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
 using FenviDor.Services;

@@ -1,6 +1,4 @@
 using ICSharpCode.Core;
-using FenviDor.GraphicsDesignerEx.Commands;
-using FenviDor.GraphicsDesignerEx.Domain;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 {

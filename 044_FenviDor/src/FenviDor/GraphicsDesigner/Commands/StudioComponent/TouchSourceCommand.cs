@@ -1,5 +1,3 @@
-using FenviDor.GraphicsDesignerEx.Commands;
-using FenviDor.GraphicsDesignerEx.Domain;
 using ICSharpCode.Core;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 

@@ -1,8 +1,5 @@
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign.Designer.Controls;
-using FenviDor.GraphicsDesignerEx.Commands;
-using FenviDor.GraphicsDesignerEx.Domain;
-using FenviDor.GraphicsDesignerEx.Interfaces;
 using FenviDor.GraphicsDesign;
 using ICSharpCode.WpfDesign;
 using FenviDor.Components.Parts.WebCameraPart;

@@ -264,7 +264,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 			var graphicsBase = ExtendedItem.View as GraphicsBase;
 			if (graphicsBase != null)
 			{
-				graphicsBase.DrawingMode = DrawingMode.Size;
+				graphicsBase.DrawingMode = DrawingMode.Resize;
 			}
 
 			_resizeOperation.Start(resize.Alignment);
@@ -289,7 +289,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 			var graphicsBase = ExtendedItem.View as GraphicsBase;
 			if (graphicsBase != null)
 			{
-				// This runs for both completed and cancelled drags, so the Size mode set at drag
+				// This runs for both completed and cancelled drags, so the Resize mode set at drag
 				// start never stays on.
 				graphicsBase.DrawingMode = DrawingMode.Normal;
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using ICSharpCode.WpfDesign;
-using BoundsHelpers;
 using FenviDor.GraphicsDesigner.Algorithm;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using Torvoto.Presentation;

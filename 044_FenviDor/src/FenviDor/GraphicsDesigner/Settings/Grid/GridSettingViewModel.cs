@@ -1,7 +1,6 @@
 using ICSharpCode.SharpDevelop.Gui;
 using ICSharpCode.SharpDevelop;
 using FenviDor.View;
-using FenviDor.UserActivation;
 using FenviDor.GraphicsDesign;
 using FenviDor.Main;
 using Csla;

@@ -8,8 +8,6 @@ using FenviDor.HMI;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using ContinuousLinq.Reactive;
 using System.Linq.Expressions;
-using FenviDor.Components.Graphicses.StaticPicture;
-using PictureSources;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
 {

@@ -5,9 +5,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
     using ContinuousLinq.Reactive;
     using FenviDor.Hmi.Components.Graphicses.StaticPicture;
     using FenviDor.Model;
-    using FenviDor.Component;
     using System.Linq.Expressions;
-    using FenviDor.HMI.GraphicsDesign;
 
     /// <summary>
     /// Outside code can only read these properties. Only derived classes assign them, and each
