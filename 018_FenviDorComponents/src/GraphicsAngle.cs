@@ -1,6 +1,7 @@
 using System;
 using FenviDor.Model;
 using Csla;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

@@ -3,6 +3,7 @@ using Torvoto.Annotations;
 using FenviDor.Model;
 using FenviDor.Hmi.Components;
 using Csla;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

@@ -2,6 +2,7 @@ using System;
 using FenviDor.Model;
 using Csla;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

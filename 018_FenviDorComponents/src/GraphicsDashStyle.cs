@@ -1,5 +1,6 @@
 using System;
 using Csla;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

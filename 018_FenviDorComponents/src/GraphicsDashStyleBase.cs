@@ -1,9 +1,9 @@
 using System;
 using Csla;
 using FenviDor.GraphicsDesigner.Presentation.Media;
-using FenviDor.GraphicsDesigner.Presentation.Topology.Components;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Model;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

@@ -3,9 +3,10 @@ using Csla;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi.Components;
-using FenviDor.Resources;
+using FenviDor.Model;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Hmi.Models.Components.Graphicses;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

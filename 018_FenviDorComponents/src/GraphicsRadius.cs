@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using System.Xml.Serialization;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

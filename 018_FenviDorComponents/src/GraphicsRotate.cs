@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using System.Xml.Serialization;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Model;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using System.Xml.Serialization;
 using FenviDor.Model;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

@@ -17,6 +17,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting;
 using VisibilityConditionChecker = FenviDor.Hmi.Models.Components.Graphicses.GraphicsVisibilityConditionSetting.GraphiceVisibibiltyConditionCheker;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components
 {

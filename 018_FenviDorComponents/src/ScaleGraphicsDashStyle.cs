@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using ICSharpCode.Core;
 using System;
 using System.Reflection;
+using FenviDor.Components.Graphicses;
 
 
 namespace FenviDor.Components

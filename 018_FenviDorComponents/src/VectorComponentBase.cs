@@ -1,6 +1,7 @@
 using System;
 using Csla;
 using FenviDor.GraphicsDesign;
+using FenviDor.Components.Graphicses;
 
 
 namespace FenviDor.Components

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 
-using AppService;
 
 using Caliburn.Micro;
 
@@ -16,9 +15,7 @@ using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Services;
-using FenviDor.Library;
 using FenviDor.Models.HMI;
 using FenviDor.Services;
 using FenviDor.Services.Fs;

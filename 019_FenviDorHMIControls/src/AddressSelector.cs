@@ -27,7 +27,6 @@ using FenviDor.Project;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Models.Address;
 using AddressType = FenviDor.Hmi.Address.AddressType;
-using IServiceLocator = Torvoto.Infrastructure.IServiceLocator;
 using IoC = Torvoto.Infrastructure.IoC;
 using System.Collections.ObjectModel;
 

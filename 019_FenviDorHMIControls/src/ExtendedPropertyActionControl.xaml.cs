@@ -1,23 +1,12 @@
 using System.Windows;
 using System.Windows.Controls;
-using Torvoto.Controls.DataGrid;
 using FenviDor.Services.Fs;
-using FenviDor.Hmi.SnippetCodeAction;
-using FenviDor.Hmi.Actions.Infos;
 using FenviDor.Hmi;
-using AppService;
 using FenviDor.Hmi.Main;
-using FenviDor.Hmi.Library;
-using FenviDor.Hmi.Library.ExtendedActions;
 using FenviDor.Hmi.Controls;
-using FenviDor.Hmi.Actions.Designer;
-using FenviDor.Hmi.Actions.Cmds;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.DataSamples;
-using FenviDor.GraphicsDesigner.Presentation.Core;
 using Caliburn.Micro;
 using ICSharpCode.Core;
-using FenviDor.Hmi.Editing;
 
 namespace FenviDor.HMI.Controls
 {

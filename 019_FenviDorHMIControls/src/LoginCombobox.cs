@@ -21,7 +21,6 @@ using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using FenviDor.View;
 using ICSharpCode.SharpDevelop.Gui;
-using Microsoft.Runtime.CompilerServices;
 
 namespace FenviDor.HMI.Controls
 {

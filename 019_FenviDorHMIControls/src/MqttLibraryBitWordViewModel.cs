@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using FenviDor.DAL;
-using FenviDor.Library;
 using FenviDor.Models.HMI;
 using System;
 using System.Collections.ObjectModel;

@@ -22,6 +22,7 @@ using FenviDor.Services.Fs;
 using FenviDor.View;
 using System;
 using System.Collections.ObjectModel;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag
 {

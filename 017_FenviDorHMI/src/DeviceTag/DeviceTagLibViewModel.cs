@@ -13,6 +13,7 @@ using FenviDor.View;
 using System.Collections.Generic;
 using IEventAggregator = Torvoto.Services.IEventAggregator;
 using IoC = Torvoto.Infrastructure.IoC;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag
 {

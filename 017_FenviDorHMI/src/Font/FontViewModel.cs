@@ -12,7 +12,6 @@ using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
 using FenviDor.Font;
-using FenviDor.Font.Mono;
 using FenviDor.Hmi.Components.Parts.NumericChar.Message;
 using FenviDor.Hmi.Services;
 using FenviDor.UI;

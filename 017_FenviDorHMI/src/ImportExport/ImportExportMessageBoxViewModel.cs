@@ -6,6 +6,7 @@ using ICSharpCode.SharpDevelop.Project.Commands;
 using Torvoto.Presentation.Services;
 using Torvoto.Annotations;
 using FenviDor.Services.Fs;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.ImportExport
 {

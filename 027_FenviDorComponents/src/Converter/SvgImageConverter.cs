@@ -5,7 +5,6 @@ namespace FenviDor.Components.Converter
     using System.Drawing.Imaging;
     using System.IO;
     using ICSharpCode.Core;
-    using Svg;
 
     public class SvgImageConverter
     {

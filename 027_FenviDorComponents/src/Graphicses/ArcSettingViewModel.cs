@@ -11,7 +11,6 @@ using FenviDor.Components;
 
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Graphicses.Arc;
-using FenviDor.Hmi.Models.Components.Texts.Table;
 
 #endregion
 

@@ -8,7 +8,6 @@ using FenviDor.View;
 using Microsoft.Win32;
 using System.IO;
 using FenviDor.Hmi.DeviceTag.IconCipImport.IconCipHelp;
-using FenviDor.Hmi.Devices;
 
 
 namespace FenviDor.Hmi.DeviceTag.IconCipImport

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using Csla.Xaml;
 using Torvoto.Presentation.Services;
-using FenviDor.GraphicsDesigner.Presentation.Core.Tree;
 using FenviDor.Services.Fs;
 
 

@@ -10,7 +10,6 @@ using CsvHelper.Configuration;
 using Torvoto.Presentation.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.Hmi.DBEncryptDecrypt;
 using Foundation.Service.Solution.Utilities.StructVariableTag;
 using System.Linq;
 using FenviDor.HMIWizard.Configurations;

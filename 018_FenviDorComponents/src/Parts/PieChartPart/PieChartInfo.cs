@@ -6,7 +6,6 @@ namespace FenviDor.Components.Parts.PieChartPart
     using System.Xml.Linq;
     using Csla;
     using Csla.Core;
-    using Dtos;
     using Torvoto.Annotations;
     using Torvoto.Obdetor.Commons.Windows;
     using ICSharpCode.Core;

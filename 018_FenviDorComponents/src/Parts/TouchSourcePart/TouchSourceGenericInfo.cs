@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using AppService;
 using Csla;
 using Csla.Core;
 using Csla.Rules;
@@ -10,7 +9,6 @@ using Torvoto.Annotations;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Components.Parts.TouchSourcePart;
-using FenviDor.Hmi.Interface;
 using FenviDor.Hmi.Reference;
 using FenviDor.Model;
 using FenviDor.Models.HMI;

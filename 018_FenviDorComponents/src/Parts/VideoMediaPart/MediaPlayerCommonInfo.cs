@@ -17,7 +17,6 @@ using System.Xml.Serialization;
 using FenviDor.Model;
 using ICSharpCode.Core;
 using Torvoto.Obdetor.Commons.Media;
-using Microsoft.Windows.Shell;
 using Torvoto.Obdetor.Commons.IO;
 using Torvoto.Presentation.Services;
 using System.Text.RegularExpressions;

@@ -7,7 +7,6 @@ namespace FenviDor.Components.Parts.VideoMediaPart
     using FenviDor.Components.Parts;
     using FenviDor.Components.Parts.SwitchPart;
     using FenviDor.GraphicsDesign;
-    using FenviDor.GraphicsDesigner.Presentation.Core;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
     using FenviDor.Hmi.AddressLabel;

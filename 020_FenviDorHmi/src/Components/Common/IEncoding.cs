@@ -10,12 +10,16 @@ namespace FenviDor.Hmi.Components.Common
     }
 
     /// <summary>
-    /// Keyboard shown for entry; Numeric is zero.
+    /// Keyboard shown for entry; Numeric is zero. The keyboard settings page reads FullKeyboard (read-write
+    /// input), ExPotKey (read-only input) and Recipe.
     /// </summary>
     public enum KeyboardType
     {
         Numeric=0,
         Character,
-        All
+        All,
+        FullKeyboard,
+        ExPotKey,
+        Recipe
     }
 }

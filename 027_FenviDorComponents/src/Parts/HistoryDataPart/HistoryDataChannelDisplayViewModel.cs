@@ -3,13 +3,11 @@ using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Asynchronous;
 using FenviDor.Components.DataSource;
 using FenviDor.HMI;
-using FenviDor.HMI.Components.Parts.HistoryDataConfigPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Locating;
 using FenviDor.View;
 using System;
 using System.Collections.Generic;
@@ -17,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using FStudio.Model.Hmi.Components.Parts.DataConfigPart;
 
 namespace FenviDor.Components.Parts.HistoryDataPart
 {

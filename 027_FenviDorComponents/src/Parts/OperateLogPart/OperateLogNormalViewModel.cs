@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenviDor.Literal;
 using FenviDor.View;
 using Caliburn.Micro;
 using FenviDor.Components.Parts;

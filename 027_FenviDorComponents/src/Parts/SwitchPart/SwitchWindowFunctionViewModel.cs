@@ -2,14 +2,11 @@ using Caliburn.Micro;
 using FenviDor.Components.DataSource;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.WindowFun;
-using FenviDor.Localization;
 using FenviDor.View;
 using ICSharpCode.Core;
-using TorvotoWindowsExtensions;
 using System.Windows;
 using System.Windows.Controls;
 using Torvoto.Core;
-using FenviDor.Localization.Provider;
 using System;
 
 

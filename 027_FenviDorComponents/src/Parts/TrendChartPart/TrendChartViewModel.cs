@@ -4,11 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Csla.Core.FieldManager;
-using Torvoto.ComponentModel.States;
-using Torvoto.Controls.Common;
-using Torvoto.Models.Common;
 using Torvoto.Services;
-using Torvoto.Services.Messaging;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Components.Common;
@@ -21,7 +17,6 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.WizardsCommon.Services;
 using Torvoto.Infrastructure;
 
 namespace FenviDor.Components.Parts.TrendChartPart

@@ -9,10 +9,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using Torvoto.Obdetor.Browsabler;
 using FenviDor.Asynchronous;
 using FenviDor.Components.DataSource;
-using FenviDor.Config;
 using FenviDor.HMI;
 using FenviDor.Hmi.Components.Common.BrowserMode;
 using FenviDor.Hmi.Locating;
@@ -26,7 +24,6 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Project;
 using FenviDor.View;
-using FenviDor.ViewServices;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.UserRightsBrowserPart

@@ -1,8 +1,5 @@
 using ICSharpCode.Core;
-using FStudioMain.Hmi;
-using FenviDor.Components.Library;
 using FenviDor.Hmi.Components.Parts.VideoMediaPart;
-using FenviDor.HMI.Formula.Library.Config;
 using System.Windows;
 
 namespace FenviDor.Components.Parts.VideoMediaPart

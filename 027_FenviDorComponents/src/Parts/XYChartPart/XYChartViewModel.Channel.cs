@@ -3,10 +3,8 @@ namespace FenviDor.Components.Parts.XYChartPart
     using System.Collections.Generic;
     using System.Threading;
     using System.Threading.Tasks;
-    using Base;
     using Torvoto.Services;
     using FenviDor.Asynchronous;
-    using FenviDor.Documents;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Locating;
     using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
@@ -14,7 +12,6 @@ namespace FenviDor.Components.Parts.XYChartPart
     using FenviDor.Locating;
     using View;
     using ICSharpCode.Core;
-    using Models.Laf.Controls.Monitor;
     using FenviDor.Models.HMI;
 
     /// <summary>

@@ -10,6 +10,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Common.ConditionControl;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
+using WordConditionInfo = FenviDor.Hmi.Components.Common.Condition.WordConditionInfo;
 
 namespace FenviDor.Hmi.Components.Common.LogicControlCondition
 {

@@ -10,18 +10,14 @@ using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Components.Common.NotificationSettings;
-using FenviDor.Devices;
 using FenviDor.Hmi.Address;
 
 using FenviDor.Hmi.Device;
-using FenviDor.Hmi.Devices.Information.Serial.OmronHostLink;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.HMI;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Models.HMI.Format;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
 namespace FenviDor.Hmi.Components.Common.NotificationSettings

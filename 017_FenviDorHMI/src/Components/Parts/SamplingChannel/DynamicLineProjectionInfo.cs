@@ -7,7 +7,6 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
     using System;
     using Torvoto.Annotations;
-    using Base;
     using Common.LineMark;
     using Device;
     using Torvoto.Infrastructure;

@@ -7,7 +7,6 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
     using System;
     using System.Linq;
     using Torvoto.Annotations;
-    using Base;
     using Common.LocalizedLanguage;
     using Device;
     using Torvoto.Infrastructure;

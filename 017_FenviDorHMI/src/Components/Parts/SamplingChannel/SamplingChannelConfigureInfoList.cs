@@ -2,7 +2,6 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
     using System;
     using Torvoto.Annotations;
-    using Base;
     using Device;
     using Torvoto.Infrastructure;
     using FenviDor.Hmi.AddressLabel;

@@ -1,6 +1,4 @@
 using FenviDor.HMIWizard;
-using Torvoto.Core.Utilitys;
-using FenviDor.CodeAsset.Sharp;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
 using Newtonsoft.Json;

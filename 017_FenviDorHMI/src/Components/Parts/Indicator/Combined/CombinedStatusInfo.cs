@@ -9,6 +9,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.Indicator;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
+using WordConditionInfo = FenviDor.Hmi.Components.Common.Condition.WordConditionInfo;
 
 namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
 {

@@ -13,6 +13,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.CharSet;
 using FenviDor.Model;
 using ICSharpCode.Core;
+using EncodingInfo = FenviDor.Hmi.Components.Common.Encoding.EncodingInfo;
 
 namespace FenviDor.Hmi.Components.Parts.NumericChar.CharSet
 {

@@ -28,6 +28,7 @@ using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
 using FenviDor.Hmi.Device;
 using FenviDor.Properties;
 using FenviDor.Services.Fs;
+using KeyboardType = FenviDor.Hmi.Components.Common.KeyboardType;
 
 namespace FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard
 {

@@ -9,13 +9,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
     using FenviDor.Locating;
     using FenviDor.Services.Fs;
     using FenviDor.View;
-    using Properties;
     using Reversible;
     using FenviDor.Components.Parts.SwitchPart;
-    using Studio.Parts;
     using Hmi.Components.Parts.SwitchPart;
     using Hmi.Locating;
-    using Tasks;
     using Services;
     using FenviDor.Asynchronous;
     using Locating;

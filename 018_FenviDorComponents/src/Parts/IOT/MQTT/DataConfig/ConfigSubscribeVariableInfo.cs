@@ -1,5 +1,4 @@
 using ICSharpCode.Core;
-using IOT.Common.Events;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -13,7 +12,6 @@ using FenviDor.Model;
 using FenviDor.Services.Fs;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FenviDor.Utils;
 
 namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
 {

@@ -3,7 +3,6 @@ using Csla;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
 using FenviDor.DAL;
 using FenviDor.Hmi.Device;
-using FenviDor.Propertys;
 using ICSharpCode.Core;
 using System;
 using System.Collections.ObjectModel;

@@ -4,7 +4,6 @@ using Torvoto.Core;
 using FenviDor.Components.Parts.IOT.MQTT.ToolInfo;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
-using FenviDor.Interfaces;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using ICSharpCode.Core;

@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-namespace FenviDor.GraphicsDesigner.Components.Commands
+namespace GroupGraphicsCommands
 {
     class MarginOperation : NudgeOperation
     {

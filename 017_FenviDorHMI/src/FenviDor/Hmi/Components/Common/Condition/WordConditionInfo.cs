@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Components.Common.Condition {
             [NotNull] IDeviceService deviceService,
             [NotNull] IAddressLabelService addressLabelService,
             object minimum = null, object maximum = null,
-            DataTypeCase dataTypeCase = DataTypeCase.All,
+            DataTypeCase dataTypeCase = DataTypeCase.Full,
             bool isVariableDataTypeEditable = true) {
             if (data == null) {
                 throw new ArgumentNullException("data");
