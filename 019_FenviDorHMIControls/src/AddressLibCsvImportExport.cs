@@ -9,7 +9,6 @@ using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Services;
-using FenviDor.Hmi.Models.AddressLabel;
 using CsvHelper;
 using FenviDor.Services.Fs;
 using Microsoft.Win32;

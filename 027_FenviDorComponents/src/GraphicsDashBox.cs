@@ -10,6 +10,7 @@ using Torvoto.Controls;
 using FenviDor.Components.Converter;
 using FenviDor.HMI;
 using FenviDor.Services.Fs;
+using FenviDor.GraphicsDesigner.Converters;
 
 namespace FenviDor.Components
 {

@@ -5,7 +5,7 @@ namespace FenviDor.Components
     /// </summary>
     public enum GraphicsDashBoxType
     {
-        ForLine,
-        ForRectangle
+        Line,
+        Border
     }
 }

@@ -4,6 +4,7 @@ using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.TextLibrary;
 using ContinuousLinq;
 using ContinuousLinq.Aggregates;
+using Torvoto;
 
 namespace FenviDor.Components.Text
 {

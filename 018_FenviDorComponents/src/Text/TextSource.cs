@@ -11,6 +11,7 @@ namespace FenviDor.Components.Text
     using FenviDor.Hmi.Configurations.Language;
     using FenviDor.Hmi.Components.Text;
     using FenviDor.Hmi.TextLibrary;
+using Torvoto;
 
     /// <summary>
     ///     文本源。

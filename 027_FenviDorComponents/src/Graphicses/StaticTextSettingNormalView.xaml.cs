@@ -30,7 +30,7 @@ namespace FenviDor.Components.Graphicses
             // The map is built by a lambda, so it is created once the view is loaded and its named
             // controls exist. The text library content frame points to the label, not to the
             // TbTextLibContent box.
-            return this.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
                 () => new System.Collections.Generic.Dictionary<IdentityLocationFrame, FrameworkElement>
                           {
                               { StaticTextLocationTable.Normal.TextLibItem, TextLibIdComboBox },

@@ -62,7 +62,7 @@ namespace FenviDor.Components.Graphicses
             Action<Error> errorCallback)
         {
             // Only the unit address frame can be located. It points to the smart address selector.
-            return this.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this,
                 () => new System.Collections.Generic.Dictionary<IdentityLocationFrame, FrameworkElement>
                           {
                               { TableNormalLocationTable.UnitAddressInfo, smartAddress },

@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using static FenviDor.Hmi.DeviceTag.KEYENCEImport.KEYENCETagHelper;
+using FenviDor.Hmi.DeviceTag.KEYENCEImport.KEYENCETagHelper;
 
 namespace FenviDor.Hmi.DeviceTag.KEYENCEImport
 {

@@ -1,15 +1,8 @@
 using Caliburn.Micro;
 using Foundation.Service.Solution;
-using Foundation.Service.Solution.Utilities.DeviceTagHelper;
-using FenviDor.Interfaces;
-using FenviDor.Publics;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.Xml;
-using Foundation.Core;
-using Foundation.Core.Models;
 using Foundation.Service.Solution.Utilities;
-using Foundation.Studio.Hmi.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,15 +11,12 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows;
-using Foundation.Core.TreeSearchers;
 using FenviDor.Models;
 using Foundation.Service;
 using Foundation.Service.Solution.Utilities.StructVariableTag;
-using FenviDor.Commands;
 using ICSharpCode.Core;
 using FenviDor.Macro;
-using FenviDor.Hmi.Broadcast;
-using static FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
+using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
 using System.Threading;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport

@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using CsvHelper;
 using Torvoto.Presentation.Services;
-using FenviDor.Csla;
 using FenviDor.HMIWizard.VariableTag.Privalix;
 using FenviDor.Models;
 using FenviDor.Services.Fs;
@@ -12,7 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using static FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
+using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
 
 namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport
 {

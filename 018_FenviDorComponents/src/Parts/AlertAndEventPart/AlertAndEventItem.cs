@@ -14,6 +14,7 @@ using Csla.Rules.CommonRules;
 using ICSharpCode.Core;
 using System.Collections.Generic;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using Torvoto;
 
 namespace FenviDor.Components.Parts.AlertAndEventPart
 {

@@ -16,6 +16,7 @@ using FenviDor.Hmi.Reference;
 using FenviDor.Model;
 using FenviDor.Reference;
 using ICSharpCode.Core;
+using Torvoto;
 
 namespace FenviDor.Components.Parts.HistoryDataPart
 {

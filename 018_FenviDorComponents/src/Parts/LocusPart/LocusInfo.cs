@@ -9,22 +9,15 @@ namespace FenviDor.Components.Parts.LocusPart
 
     using Torvoto.Annotations;
     using Torvoto.Obdetor.Commons;
-    using Torvoto.Obdetor.Commons.CslaExtend;
     using Torvoto.Obdetor.Commons.Windows;
     using Torvoto.Services;
-    using FenviDor.Components.Data;
-    using FenviDor.Components.Macro.Primitives;
     using FenviDor.Components.Parts.SwitchPart;
     using FenviDor.GraphicsDesign;
-    using FenviDor.GraphicsDesigner.Presentation.Resources;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Models;
-    using FenviDor.HMIConfiguration.Library.DataPortals;
-    using FenviDor.Macro.Primitives;
     using FenviDor.Models.HMI;
     using FenviDor.Services.Fs;
-    using FenviDor.Subscriptions;
 
     using Csla;
     using Csla.Core;

@@ -14,6 +14,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Project;
 using FenviDor.Model;
 using ICSharpCode.Core;
+using Torvoto;
 
 namespace FenviDor.Components.Parts.PopupWindowPart
 {

@@ -9,7 +9,6 @@ using FenviDor.Components.Rules;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Model;
-using FenviDor.Properties;
 using FenviDor.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.Components.Text;

@@ -19,6 +19,7 @@ using FenviDor.Hmi;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using ICSharpCode.Core;
+using Torvoto;
 
 namespace FenviDor.Components.Parts.TimerPart
 {

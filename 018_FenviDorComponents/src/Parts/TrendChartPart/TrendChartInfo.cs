@@ -13,8 +13,6 @@ using Torvoto.Core;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Obdetor.Commons.Windows;
 using FenviDor.Components.Common;
-using FenviDor.Components.Parts.ExportFile;
-using FenviDor.Components.Parts.Model3PresentationInfos;
 using FenviDor.Components.Parts.SamplingChannel;
 using FenviDor.Components.Parts.TrendChartPart;
 using FenviDor.GraphicsDesign;

@@ -11,6 +11,7 @@ using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Reference;
 using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Model;
+using Torvoto;
 
 namespace FenviDor.Components.Parts.UserRightsBrowserPart
 {

@@ -39,7 +39,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             // selectors, so a frame can target either the group or a single field. The dictionary
             // is built lazily through the lambda, so the named controls are only read once the
             // view has loaded.
-            return this.LocateOnViewLoaded(locatingContext, token, errorCallback, this,()=>new Dictionary<IdentityLocationFrame, FrameworkElement>()
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this,()=>new Dictionary<IdentityLocationFrame, FrameworkElement>()
             {
                 {AlertAndEventLocationTable.SearchControlRegisterAddress,this.SearchByControlRegisterSAS },
                 {AlertAndEventLocationTable.RegisterBitAddress,this.RegisterBitAddress },

@@ -24,7 +24,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
         public Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
         {
             // Only dgMain can be located. A new field needs both a table key and an entry here.
-            return this.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () => new Dictionary<IdentityLocationFrame, FrameworkElement>
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () => new Dictionary<IdentityLocationFrame, FrameworkElement>
                                                                                              {
                                                                                                  {OperateLogNormalLocationTable.dgMain, dgMain},
                                                                                              });

@@ -30,7 +30,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             // The map is built inside a delegate, so the named fields are read only when the
             // helper invokes it, not when Locate is called. LableResource keeps its spelling
             // because it must match the table key.
-            return this.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () => new Dictionary<IdentityLocationFrame, FrameworkElement>
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () => new Dictionary<IdentityLocationFrame, FrameworkElement>
                                                                                              {
                                                                                                  {SwitchChangeWordLocationTable.ErrorAddress, ErrorAddress},
                                                                                                  {SwitchChangeWordLocationTable.LableResource, LableResource}

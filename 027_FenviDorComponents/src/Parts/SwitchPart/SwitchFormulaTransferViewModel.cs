@@ -10,7 +10,6 @@ using FenviDor.Components.DataSource;
 using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.HMI.Formula;
-using FenviDor.Hmi.Variables;
 using ICSharpCode.Core;
 using Torvoto.Core;
 using System.Windows.Controls;

@@ -26,7 +26,7 @@ namespace FenviDor.Components.Parts.TrendChartPart {
     /// loaded.
     /// </summary>
     public Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback) {
-      return this.LocateOnViewLoaded(
+      return LocatingHelper.LocateOnViewLoaded(
         locatingContext,
         token,
         errorCallback,

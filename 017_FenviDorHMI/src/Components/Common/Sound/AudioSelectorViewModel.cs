@@ -12,6 +12,7 @@ using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common;
 using FenviDor.Locating;
+using Torvoto;
 
 #endregion
 

@@ -9,7 +9,7 @@ using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WindowOperSwitchActions;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Services;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
 {

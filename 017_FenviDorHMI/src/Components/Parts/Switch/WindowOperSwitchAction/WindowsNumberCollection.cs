@@ -4,7 +4,7 @@ using Csla;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
 {

@@ -12,7 +12,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.View;
 using FenviDor.Workbench;
 using Reversible;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 using IWindowManager = Caliburn.Micro.IWindowManager;
 
 namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction

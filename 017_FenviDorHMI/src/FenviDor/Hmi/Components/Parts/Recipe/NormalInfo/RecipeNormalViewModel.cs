@@ -19,12 +19,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Csla;
-using Torvoto.Interfaces;
 using FenviDor.Asynchronous;
-using FenviDor.Foundation;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData;
 using FenviDor.Model;
-using FenviDor.Windows.Input;
 
 namespace FenviDor.Hmi.Components.Parts.Recipe.NormalInfo
 {
