@@ -11,6 +11,14 @@ namespace FenviDor.Hmi.Device
         FourG,
         WIFI,
         Ethernet,
-        Disable
+        Disable,
+
+        /// <summary>
+        /// Cloud online plans of Flink2 panels (HMIProjectInfo stores each as a FlexLINK type).
+        /// </summary>
+        NoOnline,
+        BasicOnline,
+        AdvancedOnline,
+        FBoxCooperate
     }
 }

@@ -28,9 +28,17 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.Ethernet;
                 case CloudServiceOnlineType.Disable:
                     return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.Disable;
+                case CloudServiceOnlineType.NoOnline:
+                    return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.NoOnline;
+                case CloudServiceOnlineType.BasicOnline:
+                    return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.BasicOnline;
+                case CloudServiceOnlineType.AdvancedOnline:
+                    return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.AdvancedOnline;
+                case CloudServiceOnlineType.FBoxCooperate:
+                    return global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.FBoxCooperate;
             }
 
-            // Any value outside the four listed members throws; a new link type needs a case in
+            // Any value outside the listed members throws; a new link type needs a case in
             // this method and in FromDto.
             throw new InvalidCastException("unknown type:"
                 + cloudServiceOnlineType.GetType()?.ToString()
@@ -45,8 +53,8 @@ namespace FenviDor.Hmi.Device
         /// <returns>CloudServiceOnlineType.</returns>
         public static CloudServiceOnlineType FromDto(this global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto cloudServiceOnlineTypeDto)
         {
-            // The reverse of ToDto, matching member by member, so FourG, WIFI, Ethernet and
-            // Disable each come back as themselves.
+            // The reverse of ToDto, matching member by member, so each member comes back as
+            // itself.
             switch (cloudServiceOnlineTypeDto)
             {
                 case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.FourG:
@@ -57,6 +65,14 @@ namespace FenviDor.Hmi.Device
                     return CloudServiceOnlineType.Ethernet;
                 case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.Disable:
                     return CloudServiceOnlineType.Disable;
+                case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.NoOnline:
+                    return CloudServiceOnlineType.NoOnline;
+                case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.BasicOnline:
+                    return CloudServiceOnlineType.BasicOnline;
+                case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.AdvancedOnline:
+                    return CloudServiceOnlineType.AdvancedOnline;
+                case global::FenviDor.HMIWizard.CloudServiceOnlineTypeDto.FBoxCooperate:
+                    return CloudServiceOnlineType.FBoxCooperate;
             }
 
             // A stored link type with no case here stops the load with an InvalidCastException

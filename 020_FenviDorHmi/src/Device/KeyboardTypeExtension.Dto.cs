@@ -16,13 +16,17 @@ namespace FenviDor.Hmi.Device
         /// <returns>FenviDor.HMIWizard.KeyboardTypeDto.</returns>
         public static global::FenviDor.HMIWizard.KeyboardTypeDto ToDto(this KeyboardType keyboardType)
         {
-            // EXT and AscII are the only keyboard types converted; names are matched as written.
+            // Each keyboard type converts to the member of the same name.
             switch (keyboardType)
             {
                 case KeyboardType.EXT:
                     return global::FenviDor.HMIWizard.KeyboardTypeDto.EXT;
                 case KeyboardType.AscII:
                     return global::FenviDor.HMIWizard.KeyboardTypeDto.AscII;
+                case KeyboardType.KeyBoard:
+                    return global::FenviDor.HMIWizard.KeyboardTypeDto.KeyBoard;
+                case KeyboardType.None:
+                    return global::FenviDor.HMIWizard.KeyboardTypeDto.None;
             }
 
             // Any other value reaches this throw with the enum type and value in the message.
@@ -47,6 +51,10 @@ namespace FenviDor.Hmi.Device
                     return KeyboardType.EXT;
                 case global::FenviDor.HMIWizard.KeyboardTypeDto.AscII:
                     return KeyboardType.AscII;
+                case global::FenviDor.HMIWizard.KeyboardTypeDto.KeyBoard:
+                    return KeyboardType.KeyBoard;
+                case global::FenviDor.HMIWizard.KeyboardTypeDto.None:
+                    return KeyboardType.None;
             }
 
             // A stored keyboard type with no case raises InvalidCastException rather than picking

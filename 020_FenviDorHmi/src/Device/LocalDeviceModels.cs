@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum KeyboardType {
-    EXT, AscII
+    EXT, AscII, KeyBoard, None
   }
 
   public enum KeyboardPortType {

@@ -159,5 +159,10 @@ namespace FenviDor.Hmi.Services {
         /// </summary>
         [System.ComponentModel.DescriptionAttribute("静态文本(普通视图)")]
         StaticTextSettingNormalView,
+
+        /// <summary>
+        /// 工程设置保存后的预处理
+        /// </summary>
+        AdjustPreProcess,
     }
 }

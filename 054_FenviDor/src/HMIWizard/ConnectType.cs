@@ -41,7 +41,15 @@ namespace FenviDor.HMIWizard
         Ethernet,
 
         [EnumMember(Value = "Disable")]
-        Disable
+        Disable,
+        [EnumMember(Value = "NoOnline")]
+        NoOnline,
+        [EnumMember(Value = "BasicOnline")]
+        BasicOnline,
+        [EnumMember(Value = "AdvancedOnline")]
+        AdvancedOnline,
+        [EnumMember(Value = "FBoxCooperate")]
+        FBoxCooperate
     }
 
     /// <summary>
@@ -172,7 +180,11 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "EXT")]
         EXT,
         [EnumMember(Value = "AscII")]
-        AscII
+        AscII,
+        [EnumMember(Value = "KeyBoard")]
+        KeyBoard,
+        [EnumMember(Value = "None")]
+        None
     }
 
     [DataContract(Name = "ModeType", Namespace = "http://schemas.torvoto.com/fs/model/1")]

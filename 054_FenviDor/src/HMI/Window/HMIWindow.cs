@@ -138,6 +138,14 @@ namespace FenviDor.HMI.Window
         [EnumMember(Value = "DropDown")]
         DropDown,
         [EnumMember(Value = "RightDown")]
-        RightDown
+        RightDown,
+        [EnumMember(Value = "Normal")]
+        Normal,
+        [EnumMember(Value = "Popup")]
+        Popup,
+        [EnumMember(Value = "Help")]
+        Help,
+        [EnumMember(Value = "Library")]
+        Library
     }
 }
