@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Project;
+using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using Torvoto.Collection;
 using Torvoto.Infrastructure;
@@ -17,34 +19,26 @@ namespace FenviDor.Tests.Address
 {
     /// <summary>
     /// A saved new-style address (AddressData), seen through the writable-address adapter as the
-    /// search, check and build code see it: its register resolved on the device and its
-    /// abbreviation.
+    /// search, check and build code see it: its register resolved on the device with its
+    /// abbreviation, and the address search over it and its index address.
     /// </summary>
     public class AddressAdapterTests
     {
         private static readonly Guid DeviceId = Guid.NewGuid();
 
-        [Fact]
-        public void ASavedBitOfAWordRegisterResolvesItsRegisterAndAbbreviation()
+        public AddressAdapterTests()
         {
             // The models subscribe to the event aggregator the program registers; no project is open.
             var container = new UnityContainer();
             container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(new global::Torvoto.Services.EventAggregator());
             container.RegisterInstance<IHmiProjectService>(new NoProject());
             IoC.Initialize(new UnityDependencyResolver(container));
+        }
 
-            var address = new AddressData(new AddressDto
-            {
-                AddressType = AddressTypeDto.Bit,
-                Version = 5,
-                OccupiedWord = 1,
-                AddressLength = 1,
-                Raw = new AddressRawDto
-                {
-                    DeviceId = DeviceId, RegisterId = 5, AddressWidth = AddressWidthTypeDto.Word, UseWordRegisterAsBit = true,
-                    MainAddress = 100, SubAddress = 12, Version = 4, Length = 1,
-                },
-            });
+        [Fact]
+        public void ASavedBitOfAWordRegisterResolvesItsRegisterAndAbbreviation()
+        {
+            var address = new AddressData(Dto(AddressTypeDto.Bit, 100, 12, true));
             var adapter = new NewAddressToWriteableAddressAdapter(address);
             var deviceService = new DeviceService(new Device());
 
@@ -55,6 +49,39 @@ namespace FenviDor.Tests.Address
             adapter.RegisterId = AddressHelper.CombineRegisterId(5, AddressWidthType.DWord);
             Assert.Null(AddressHelper.TryGetRegister(adapter, deviceService));
             Assert.Equal("??", AddressHelper.GetAbbreviation(address, deviceService, null));
+        }
+
+        [Fact]
+        public void AnIndexedAddressIsFoundWithItsIndexAddressUnderTheReferenceFrame()
+        {
+            var dto = Dto(AddressTypeDto.Word, 100, 0, false);
+            dto.UseIndex = true;
+            dto.IndexAddress = Dto(AddressTypeDto.Word, 7, 0, false);
+            var parent = new Location().AppendNew(new IdentityLocationFrame("Variable"));
+
+            var found = new NewAddressToWriteableAddressAdapter(new AddressData(dto)).FindAddress(parent, a => true).ToList();
+
+            Assert.Equal(2, found.Count);
+            Assert.Equal(100u, found[0].Address.MainAddress);
+            Assert.Equal(parent, found[0].Location);
+            Assert.Equal(7u, found[1].Address.MainAddress);
+            Assert.Equal(parent.AppendNew(AddressLocationTable.AddressReference), found[1].Location);
+        }
+
+        private static AddressDto Dto(AddressTypeDto addressType, uint mainAddress, uint subAddress, bool wordAsBit)
+        {
+            return new AddressDto
+            {
+                AddressType = addressType,
+                Version = 5,
+                OccupiedWord = 1,
+                AddressLength = 1,
+                Raw = new AddressRawDto
+                {
+                    DeviceId = DeviceId, RegisterId = 5, AddressWidth = AddressWidthTypeDto.Word, UseWordRegisterAsBit = wordAsBit,
+                    MainAddress = mainAddress, SubAddress = subAddress, Version = 4, Length = 1,
+                },
+            };
         }
 
         private class Device : IDevice, IDeviceConfiguration, IHasRegisters

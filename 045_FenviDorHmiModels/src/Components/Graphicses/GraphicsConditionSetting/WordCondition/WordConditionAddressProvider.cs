@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
             List<IWritableAddress> allAddresses = new List<IWritableAddress>();
             // B takes part only when the relationship is not BasicOperation, so its addresses are
             // left out of the list then.
-            if (_model.RelationshipAB != RelationshipType.BasicOperation){
+            if (_model.RelationshipAB != RelationshipType.None){
                 allAddresses.AddRange(new NumberAddressProvider(_model.BValue).GetAddresses());
 
             }
@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
             List<AddressSearchResult> result = new List<AddressSearchResult>();
             // Same B rule as GetAddresses, so search results match the addresses listed there;
             // each hit's location ends in the number's own frame.
-            if (_model.RelationshipAB != RelationshipType.BasicOperation){
+            if (_model.RelationshipAB != RelationshipType.None){
 
                 result.AddRange(new NumberAddressProvider(_model.BValue).FindAddresses(parentLocation.AppendNew(WordConditionLocationTable.NumberBValue), filter));
 
