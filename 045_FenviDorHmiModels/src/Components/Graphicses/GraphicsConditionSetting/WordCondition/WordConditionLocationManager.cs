@@ -36,7 +36,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
             // B is reachable only when the relationship is not BasicOperation; otherwise false,
             // matching the address provider, which never reports B addresses then.
             if (locationFrame == WordConditionLocationTable.NumberBValue){
-                if (_model.RelationshipAB != RelationshipType.BasicOperation){
+                if (_model.RelationshipAB != RelationshipType.None){
                     NumberLocationManager numberLocationManager = new NumberLocationManager(_model.BValue);
                     return numberLocationManager.TryGetData(locatingContext, getData);
                 }
