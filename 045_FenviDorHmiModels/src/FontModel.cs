@@ -152,7 +152,7 @@ namespace FenviDor.Hmi.Models
         {
             return new FontModel
                        {
-                           FontType = FontType.DynamicFont24x24,
+                           FontType = FontType.Vector,
                            FontName = GetFontName(),
                            FontSize = 16D,
                            FontColor = "#FF000000",
@@ -203,7 +203,7 @@ namespace FenviDor.Hmi.Models
                 // the project's configured font; any other name is kept as stored. The remap
                 // writes into the passed record itself, so the caller's record changes too. A null
                 // FontName on such a record would throw at Equals.
-                if (fontInfoDto.FontType == FontTypeDto.DynamicFont)
+                if (fontInfoDto.FontType == FontTypeDto.Vector)
                 {
                     if (fontInfoDto.FontName.Equals("Microsoft YaHei"))
                     {

@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models
         {
             // With no target set, neither register is reported, even if its flag is on. This rule
             // is shared with the checker and the location manager.
-            if (_model.Target == HistoryDataSaveTarget.None)
+            if (_model.Target == HistoryDataSaveTarget.UnSave)
             {
                 yield break;
             }
@@ -63,7 +63,7 @@ namespace FenviDor.Hmi.Models
         /// <returns>已找到的地址集合。</returns>
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<FenviDor.Hmi.Address.IAddress, bool> filter)
         {
-            if (_model.Target == HistoryDataSaveTarget.None)
+            if (_model.Target == HistoryDataSaveTarget.UnSave)
             {
                 yield break;
             }

@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models
                 // This mirrors the provider's rule: a register that is inactive because there is
                 // no target or its flag is off does not resolve, even though a frame exists for
                 // it.
-                if (_model.Target != HistoryDataSaveTarget.None && _model.IsLeavingsLimit)
+                if (_model.Target != HistoryDataSaveTarget.UnSave && _model.IsLeavingsLimit)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Models
             }
             if (frame == HistoryDataSaveLocationTable.CleanRegister)
             {
-                if (_model.Target != HistoryDataSaveTarget.None && _model.IsCleanRegister)
+                if (_model.Target != HistoryDataSaveTarget.UnSave && _model.IsCleanRegister)
                 {
                     if (!locatingContext.HasFrame)
                     {

@@ -35,6 +35,12 @@ namespace Csla
             return RegisterProperty(new PropertyInfo<P>(MemberName(propertyLambdaExpression), null, relationship));
         }
 
+        protected static PropertyInfo<P> RegisterProperty<P>(Expression<Func<T, P>> propertyLambdaExpression,
+            RelationshipTypes relationship)
+        {
+            return RegisterProperty(new PropertyInfo<P>(MemberName(propertyLambdaExpression), null, relationship));
+        }
+
         protected static PropertyInfo<P> RegisterProperty<P>(Expression<Func<T, object>> propertyLambdaExpression,
             string friendlyName)
         {

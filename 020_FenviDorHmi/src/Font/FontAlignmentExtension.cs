@@ -1,10 +1,14 @@
 using System;
 using System.Windows;
+using FenviDor.Models.HMI;
 
 namespace FenviDor.Hmi.Font
 {
+    using TextAlignment = System.Windows.TextAlignment;
+
     /// <summary>
-    /// Maps font alignments to and from WPF's TextAlignment; Left, Center and Right in both directions.
+    /// Maps font alignments to and from WPF's TextAlignment and the stored form; Left, Center and Right in
+    /// both directions.
     /// </summary>
     public static class FontAlignmentExtension
     {
@@ -35,6 +39,36 @@ namespace FenviDor.Hmi.Font
                     return FontAlignment.Right;
                 default:
                     throw new InvalidCastException("unknown type:" + textAlignment.GetType() + "." + textAlignment);
+            }
+        }
+
+        public static FontAlignmentDto ToDto(this FontAlignment fontAlignment)
+        {
+            switch (fontAlignment)
+            {
+                case FontAlignment.Left:
+                    return FontAlignmentDto.Left;
+                case FontAlignment.Center:
+                    return FontAlignmentDto.Center;
+                case FontAlignment.Right:
+                    return FontAlignmentDto.Right;
+                default:
+                    throw new InvalidCastException("unknown type:" + fontAlignment.GetType() + "." + fontAlignment);
+            }
+        }
+
+        public static FontAlignment FromDto(this FontAlignmentDto fontAlignmentDto)
+        {
+            switch (fontAlignmentDto)
+            {
+                case FontAlignmentDto.Left:
+                    return FontAlignment.Left;
+                case FontAlignmentDto.Center:
+                    return FontAlignment.Center;
+                case FontAlignmentDto.Right:
+                    return FontAlignment.Right;
+                default:
+                    throw new InvalidCastException("unknown type:" + fontAlignmentDto.GetType() + "." + fontAlignmentDto);
             }
         }
     }

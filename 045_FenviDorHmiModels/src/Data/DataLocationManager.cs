@@ -39,9 +39,9 @@ namespace FenviDor.Hmi.Models.Data
             var frame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (frame == DataLocationTable.Address)
             {
-                // The address is reachable only when Type is None; for any other number type the
+                // The address is reachable only when Type is Variable, as DataAddressProvider reports it; for a constant the
                 // path is reported as not found.
-                if (_model.Type == NumberType.None)
+                if (_model.Type == NumberType.Variable)
                 {
                     // With no frames left, the variable itself is the target; otherwise the
                     // remaining frames are resolved inside the address.

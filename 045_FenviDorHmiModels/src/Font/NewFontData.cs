@@ -148,10 +148,10 @@ namespace FenviDor.Hmi.Models.Font
                 // 取得新字体库
                 string libFontName = HmiServices.ProjectService.CurrentProject?.Services.GlobalConfigurationService.GetFontNameByFontLibType();
 
-                // Only ROM fonts named exactly "Microsoft YaHei" are renamed, and only when a
+                // Only vector (library) fonts named exactly "Microsoft YaHei" are renamed, and only when a
                 // current project supplies a library font name. With no project the ?. chain gives
                 // null and the name is kept. A null FontName would throw here.
-                if (dto.FontType == FontTypeDto.FSROM && dto.FontName.Equals("Microsoft YaHei") && !string.IsNullOrEmpty(libFontName))
+                if (dto.FontType == FontTypeDto.Vector && dto.FontName.Equals("Microsoft YaHei") && !string.IsNullOrEmpty(libFontName))
                 {
                     // This changes the incoming dto itself, not just this object.
                     dto.FontName = libFontName;

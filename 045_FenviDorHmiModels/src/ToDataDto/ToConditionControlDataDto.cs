@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
             }
             else
             {
-                conditionControl.EffectiveType = EffectiveTypeDto.Conditional;
+                conditionControl.EffectiveType = EffectiveTypeDto.Condition;
                 conditionControl.EffectiveCondition = new EffectiveConditionDto
                 {
                     IsLogicControl = graphicsVisibilityDto.IsControlLogic,
@@ -98,13 +98,13 @@ namespace FenviDor.Hmi.Models.ToDataDto
 
         private static void SyncWordCondtionLogic(LogicConditionItemDto item, AddressInfoDto wordAddressInfo, WordConditionInfoDto conditionValue)
         {
-            item.LogicCondition = LogicConditionTypeDto.WordLogic;
+            item.LogicCondition = LogicConditionTypeDto.Word;
             item.WordLogic= new WordLogicConditionDto{Address = wordAddressInfo.ToNewAddress(),WordCondition= conditionValue.ToWordConditionDto()};
         }
 
         private static void SyncBitConditonLogic(LogicConditionItemDto item, AddressInfoDto bitAddressInfo,bool isConditionOn)
         {
-            item.LogicCondition = LogicConditionTypeDto.BitLogic;
+            item.LogicCondition = LogicConditionTypeDto.Bit;
             item.BitLogic= new BitLogicConditionDto{BitStatus=isConditionOn?BitStatusTypeDto.On:BitStatusTypeDto.Off,Address= bitAddressInfo.ToNewAddress()};
         }
 
@@ -113,8 +113,8 @@ namespace FenviDor.Hmi.Models.ToDataDto
             // A logic type that is neither null, And nor Or leaves the relation at its default
             // value.
             if (visibilityConditionInfoDto.LogicType == null) item.LogicRelation = RelationshipTypeDto.None;
-            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.And) item.LogicRelation = RelationshipTypeDto.And;
-            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.Or) item.LogicRelation = RelationshipTypeDto.Or;
+            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.AND) item.LogicRelation = RelationshipTypeDto.AND;
+            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.OR) item.LogicRelation = RelationshipTypeDto.OR;
         }
 
         /// <summary>

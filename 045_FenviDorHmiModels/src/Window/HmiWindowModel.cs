@@ -320,10 +320,10 @@ namespace FenviDor.Hmi.Models.Window
             {
                 hMiWindowInfoDto.IsTransparentPng = true;
             }
-            // Files older than version 3 carry no rotation setting, so it is forced to None.
+            // Files older than version 3 carry no rotation setting; they load as horizontal.
             if (hMiWindowInfoDto.Version < 3)
             {
-                hMiWindowInfoDto.WindowRotationType = HMIWindowRotationTypeDto.None;
+                hMiWindowInfoDto.WindowRotationType = HMIWindowRotationTypeDto.Horizontal;
             }
 
             Type = hMiWindowInfoDto.Type.FromDto();

@@ -317,6 +317,12 @@ namespace Csla.Core
             PropertyHasChanged(propertyInfo);
         }
 
+        /// <summary>Sets a property given by its untyped info; the value is converted to the registered type.</summary>
+        protected void SetProperty<P>(IPropertyInfo propertyInfo, P newValue)
+        {
+            SetProperty(propertyInfo, (object)newValue);
+        }
+
         protected void SetProperty(IPropertyInfo propertyInfo, object newValue)
         {
             GenericMethod(nameof(SetProperty), 2, propertyInfo.Type).Invoke(this, new[] { propertyInfo, Convert(propertyInfo, newValue) });
@@ -383,7 +389,8 @@ namespace Csla.Core
         private static MethodInfo GenericMethod(string name, int parameters, Type type)
         {
             return typeof(BusinessBase).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .First(m => m.Name == name && m.IsGenericMethodDefinition && m.GetParameters().Length == parameters)
+                .First(m => m.Name == name && m.IsGenericMethodDefinition && m.GetParameters().Length == parameters
+                            && m.GetParameters()[0].ParameterType.IsGenericType)
                 .MakeGenericMethod(type);
         }
 

@@ -168,6 +168,9 @@ namespace Csla.Rules
         /// <summary>A value the rule sets on the target once it has run.</summary>
         public void AddOutValue(IPropertyInfo property, object value) => OutputPropertyValues[property] = value;
 
+        /// <summary>The value the rule gives its primary property (set on the object once the rule has run).</summary>
+        public void AddOutValue(object value) => AddOutValue(Rule.PrimaryProperty, value);
+
         /// <summary>A context for an inner rule: same target, the inner rule's inputs, results shared with this one.</summary>
         public RuleContext GetChainedContext(IBusinessRule innerRule) => new RuleContext(Target, innerRule, Results, OutputPropertyValues);
 

@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Models.Components.TitleSetting
 			if (!_model.IsNeedCheckRule)
 				return;
 
-			if (_model.Type == TitleSettingType.TextLibrary)
+			if (_model.Type == TitleSettingType.TextLib)
 			{
 				// An empty id gives only the "select an entry" error and returns early, so the
 				// lookup below never runs for it.

@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Variable
             if (identityTag == VariableLocationTable.Variable)
             {
                 // Other variable types hold no address, so the lookup returns false.
-                if (_model.VariableType == VariableType.PlcVariable)
+                if (_model.VariableType == VariableType.Variable)
                 {
                     if (locatingContext.HasFrame == false)
                     {

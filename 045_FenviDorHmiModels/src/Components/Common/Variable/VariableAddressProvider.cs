@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Variable
         /// </summary>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            if (_model.VariableType == VariableType.CompositeAddress)
+            if (_model.VariableType == VariableType.Variable)
             {
                 yield return new NewAddressToWriteableAddressAdapter(_model.Variable);
             }
@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Variable
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var results = new List<AddressSearchResult>();
-            if (_model.VariableType == VariableType.CompositeAddress)
+            if (_model.VariableType == VariableType.Variable)
             {
                 // Results are placed under the "Variable" frame of the parent location.
                 results.AddRange(new NewAddressToWriteableAddressAdapter(_model.Variable).FindAddress(parentLocation.AppendNew(VariableLocationTable.Variable), filter));

@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting
         /// </summary>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            if (_model.VisibilityType == VisibilityType.Expression)
+            if (_model.VisibilityType == VisibilityType.Condition)
             {
                 return new GraphicsVisibilityAddressProvider(_model.VisibilityInfo).GetAddresses();
             }
@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting
         {
             var results = new List<AddressSearchResult>();
 
-            if (_model.VisibilityType == VisibilityType.Expression)
+            if (_model.VisibilityType == VisibilityType.Condition)
             {
                 results.AddRange(
                                 new GraphicsVisibilityAddressProvider(_model.VisibilityInfo).

@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting
 
             // An expression with logic, user level and user permission all turned off is an error
             // at the ConditionOfDisplay location.
-            if (_model.VisibilityType == VisibilityType.Expression)
+            if (_model.VisibilityType == VisibilityType.Condition)
             {
                 if(!_model.VisibilityInfo.IsControlLogic&&
                    !_model.VisibilityInfo.IsControlUserLevel&&

@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.DisplaySetting
             {
                 // Without expression visibility, not found is returned and the remaining frames
                 // are left unread.
-                if (_model.VisibilityType == VisibilityType.Expression)
+                if (_model.VisibilityType == VisibilityType.Condition)
                 {
                     var locationManager = new GraphicsVisibilityLocationManager(_model.VisibilityInfo);
                     return locationManager.TryGetData(locatingContext, getData);

@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
                 return characteristicInfo;
             }
 
-            conditionControlInfo.EffectiveType = EffectiveTypeDto.Conditional;
+            conditionControlInfo.EffectiveType = EffectiveTypeDto.Condition;
             // The three flags are copied as they stand. Each sub-condition below is created only
             // when its flag is set, so a cleared flag leaves that condition null.
             conditionControlInfo.EffectiveCondition = new EffectiveConditionDto()
@@ -154,20 +154,20 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
 
             if (visibilityConditionInfoDto.LogicType == LogicTypeDto.AND)
             {
-                item.LogicRelation = RelationshipTypeDto.And;
+                item.LogicRelation = RelationshipTypeDto.AND;
                 return;
             }
 
             // Any LogicType other than AND or OR leaves LogicRelation at its default.
             if (visibilityConditionInfoDto.LogicType == LogicTypeDto.OR)
             {
-                item.LogicRelation = RelationshipTypeDto.Or;
+                item.LogicRelation = RelationshipTypeDto.OR;
             }
         }
 
         private static void SyncBitConditonLogic(LogicConditionItemDto item, AddressInfoDto bitAddressInfo, bool isConditionOn)
         {
-            item.LogicCondition = LogicConditionTypeDto.BitLogic;
+            item.LogicCondition = LogicConditionTypeDto.Bit;
             item.BitLogic = new BitLogicConditionDto()
             {
                 BitStatus = isConditionOn ? BitStatusTypeDto.On : BitStatusTypeDto.Off,
@@ -178,7 +178,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
         private static void SyncWordCondtionLogic(LogicConditionItemDto item, AddressInfoDto wordAddressInfo,
             WordConditionInfoDto conditionValue)
         {
-            item.LogicCondition = LogicConditionTypeDto.WordLogic;
+            item.LogicCondition = LogicConditionTypeDto.Word;
             item.WordLogic = new WordLogicConditionDto()
             {
                 Address = wordAddressInfo.ToNewAddress(),

@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
             List<IWritableAddress> addresses = new List<IWritableAddress>();
             // The visibility condition addresses count only when enabling is conditional; in any
             // other mode they are ignored even if set.
-            if (_model.EnableType == ControlSettingsEnableType.Conditional)
+            if (_model.EnableType == ControlSettingsEnableType.Condition)
             {
                 addresses.AddRange(new GraphicsVisibilityAddressProvider(_model.VisibilityInfo).GetAddresses());
             }
@@ -72,7 +72,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
             Func<IAddress, bool> filter)
         {
             List<AddressSearchResult> results = new List<AddressSearchResult>();
-            if (_model.EnableType == ControlSettingsEnableType.Conditional)
+            if (_model.EnableType == ControlSettingsEnableType.Condition)
             {
                 results.AddRange(
                     new GraphicsVisibilityAddressProvider(_model.VisibilityInfo).FindAddresses(

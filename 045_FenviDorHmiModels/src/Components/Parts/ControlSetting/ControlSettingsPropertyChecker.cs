@@ -141,7 +141,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
 
         private void CheckControlConditionSettings(IRuleContext ruleContext, Location parentLocation)
         {
-            if (_model.EnableType == ControlSettingsEnableType.Conditional)
+            if (_model.EnableType == ControlSettingsEnableType.Condition)
             {
                 // Conditional enabling needs at least one of logic, user level or permission to be
                 // chosen; the detailed condition check still runs even when none is chosen.

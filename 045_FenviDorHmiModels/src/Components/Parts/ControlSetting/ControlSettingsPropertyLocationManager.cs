@@ -41,14 +41,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
             {
                 // This frame has no data; it resolves only while the "no condition chosen" error
                 // still applies, so a stale error location stops resolving once it is fixed.
-                return _model.EnableType == ControlSettingsEnableType.Conditional
+                return _model.EnableType == ControlSettingsEnableType.Condition
                     && (!_model.VisibilityInfo.IsControlLogic)
                     && (!_model.VisibilityInfo.IsControlUserLevel)
                     && (!_model.VisibilityInfo.IsControlUserPermission);
             }
             if (frame == ControlSettingsPropertyLocationTable.GraphicsVisibilityCondition)
             {
-                return _model.EnableType == ControlSettingsEnableType.Conditional && new GraphicsVisibilityLocationManager(_model.VisibilityInfo).TryGetData(locatingContext, getData);
+                return _model.EnableType == ControlSettingsEnableType.Condition && new GraphicsVisibilityLocationManager(_model.VisibilityInfo).TryGetData(locatingContext, getData);
             }
             if (frame == ControlSettingsPropertyLocationTable.AudioSelecter)
             {

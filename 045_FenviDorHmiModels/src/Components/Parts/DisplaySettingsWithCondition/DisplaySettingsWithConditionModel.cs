@@ -88,9 +88,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
                 var conditionControlDto = displaySettingsWithConditionInfoDto.Settings.ConditionControl;
                 // Any visibility type other than AllTime becomes a condition, with the old flags
                 // copied one to one.
-                if (displaySettingInfoDto.VisibilityType == FenviDor.Components.Graphicses.VisibilityTypeDto.AllTime)
+                if (displaySettingInfoDto.VisibilityType == FenviDor.Components.Graphicses.VisibilityTypeDto.Always)
                 {
-                    conditionControlDto.EffectiveType = EffectiveTypeDto.AllTime;
+                    conditionControlDto.EffectiveType = EffectiveTypeDto.Always;
                 }
                 else
                 {
@@ -185,7 +185,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
                 SyncLogicRelation(displayConditionInfoDto, item);
 
                 // Anything that is not a bit address is treated as a word condition.
-                if (displayConditionInfoDto.ConditionModel == AddressTypeDto.BitAddress)
+                if (displayConditionInfoDto.ConditionModel == AddressTypeDto.Bit)
                 {
                     SyncBitConditonLogic(item, displayConditionInfoDto.BitAddressInfo, displayConditionInfoDto.IsConditionOn);
                 }
@@ -199,7 +199,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
 
         private void SyncWordCondtionLogic(LogicConditionItemDto item, AddressInfoDto wordAddressInfo, WordConditionInfoDto conditionValue)
         {
-            item.LogicCondition = LogicConditionTypeDto.WordLogic;
+            item.LogicCondition = LogicConditionTypeDto.Word;
             item.WordLogic = new WordLogicConditionDto
             {
                 Address = wordAddressInfo.ToNewAddress(),
@@ -209,7 +209,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
 
         private void SyncBitConditonLogic(LogicConditionItemDto item, AddressInfoDto bitAddressInfo, bool isConditionOn)
         {
-            item.LogicCondition = LogicConditionTypeDto.BitLogic;
+            item.LogicCondition = LogicConditionTypeDto.Bit;
             item.BitLogic = new BitLogicConditionDto
             {
                 BitStatus = isConditionOn ? BitStatusTypeDto.On : BitStatusTypeDto.Off,
@@ -227,13 +227,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
             {
                 item.LogicRelation = RelationshipTypeDto.None;
             }
-            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.And)
+            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.AND)
             {
-                item.LogicRelation = RelationshipTypeDto.And;
+                item.LogicRelation = RelationshipTypeDto.AND;
             }
-            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.Or)
+            else if (visibilityConditionInfoDto.LogicType == LogicTypeDto.OR)
             {
-                item.LogicRelation = RelationshipTypeDto.Or;
+                item.LogicRelation = RelationshipTypeDto.OR;
             }
         }
 

@@ -28,9 +28,9 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             List<IWritableAddress> allAddresses = new List<IWritableAddress>();
-            // B takes part only when the relationship is not BasicOperation, so its addresses are
+            // B takes part only when the relationship is not None, so its addresses are
             // left out of the list then.
-            if (_model.RelationshipAB != RelationshipType.BasicOperation){
+            if (_model.RelationshipAB != RelationshipType.None){
                 allAddresses.AddRange(new NumberAddressProvider(_model.BValue).GetAddresses());
 
             }
@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
             List<AddressSearchResult> result = new List<AddressSearchResult>();
             // Same B rule as GetAddresses, so search results match the addresses listed there;
             // each hit's location ends in the number's own frame.
-            if (_model.RelationshipAB != RelationshipType.BasicOperation){
+            if (_model.RelationshipAB != RelationshipType.None){
 
                 result.AddRange(new NumberAddressProvider(_model.BValue).FindAddresses(parentLocation.AppendNew(WordConditionLocationTable.NumberBValue), filter));
 
@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
         }
 
         /// <summary>
-        /// Resolves the address through the location manager, so a B path under BasicOperation
+        /// Resolves the address through the location manager, so a B path under None
         /// resolves to no data.
         /// </summary>
         protected override IAddress ReplaceAddressCore(LocatingContext locatingContext, AddressReplaceOptions options){

@@ -33,10 +33,10 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.Wor
                 return numberLocationManager.TryGetData(locatingContext, getData);
 
             }
-            // B is reachable only when the relationship is not BasicOperation; otherwise false,
+            // B is reachable only when the relationship is not None; otherwise false,
             // matching the address provider, which never reports B addresses then.
             if (locationFrame == WordConditionLocationTable.NumberBValue){
-                if (_model.RelationshipAB != RelationshipType.BasicOperation){
+                if (_model.RelationshipAB != RelationshipType.None){
                     NumberLocationManager numberLocationManager = new NumberLocationManager(_model.BValue);
                     return numberLocationManager.TryGetData(locatingContext, getData);
                 }

@@ -45,13 +45,13 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal
 			// limits use no address.
 			if (this._model.IsUseFlag)
 			{
-				if (this._model.MaxValueType == ScaleValueType.Variable)
+				if (this._model.MaxValueType == ScaleValueType.Variables)
 				{
 					// The address is added even if it is null, so callers may receive null
 					// entries.
 					addresses.Add(this._model.MaxVariablesValue);
 				}
-				if (this._model.MinValueType == ScaleValueType.Variable)
+				if (this._model.MinValueType == ScaleValueType.Variables)
 				{
 					addresses.Add(this._model.MinVariablesValue);
 				}
@@ -68,13 +68,13 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal
 			var addresses = new List<AddressSearchResult>();
 			if (this._model.IsUseFlag)
 			{
-				if (this._model.MaxValueType == ScaleValueType.Variable)
+				if (this._model.MaxValueType == ScaleValueType.Variables)
 				{
 					// Uses the same flag and Variable conditions as GetAddresses, so listing and
 					// searching agree.
 					addresses.AddRange(AddressUtils.FindAddress(this._model.MaxVariablesValue, parentLocation.AppendNew(ScaleNormalLocationTable.MaxVariablesValue), filter));
 				}
-				if (this._model.MinValueType == ScaleValueType.Variable)
+				if (this._model.MinValueType == ScaleValueType.Variables)
 				{
 					addresses.AddRange(AddressUtils.FindAddress(this._model.MinVariablesValue, parentLocation.AppendNew(ScaleNormalLocationTable.MinVariablesValue), filter));
 				}

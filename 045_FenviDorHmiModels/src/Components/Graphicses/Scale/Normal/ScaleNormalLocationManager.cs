@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal
 			}
 			if (identity == ScaleNormalLocationTable.MinVariablesValue)
 			{
-				if (this._model.MinValueType == ScaleValueType.Variable)
+				if (this._model.MinValueType == ScaleValueType.Variables)
 				{
 					// No further frames means the location points at the whole address.
 					if (!locatingContext.HasFrame)
@@ -64,7 +64,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Scale.Normal
 			}
 			if (identity == ScaleNormalLocationTable.MaxVariablesValue)
 			{
-				if (this._model.MaxValueType == ScaleValueType.Variable)
+				if (this._model.MaxValueType == ScaleValueType.Variables)
 				{
 					if (!locatingContext.HasFrame)
 					{
