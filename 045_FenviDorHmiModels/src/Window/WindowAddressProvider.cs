@@ -51,10 +51,10 @@ namespace FenviDor.Hmi.Models.Window
             {
                 switch (action.ExecuteType)
                 {
-                    case HMIWindowExecuteType.BitWrite:
+                    case HMIWindowExecuteType.BitSetting:
                         addresses.Add(action.BitAddress);
                         break;
-                    case HMIWindowExecuteType.WordWrite:
+                    case HMIWindowExecuteType.WordSetting:
                         addresses.Add(action.WordAddress);
                         break;
                 }
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Window
                 parentLocation.AppendNew(
                     HmiWindowHelper.GetLocationFrame(_model));
 
-            if (options.SearchRange == SearchRange.AllFile || options.SearchRange == SearchRange.CurrentFile)
+            if (options.SearchRange == SearchRange.CurrentProject || options.SearchRange == SearchRange.CurrentWindow)
             {
                 List<IHMIWindowActionModel> actions=_model.Actions.ToList();
                 Location properityLocation =
@@ -157,7 +157,7 @@ namespace FenviDor.Hmi.Models.Window
                     }
                 }
             }
-            else if (options.SearchRange == SearchRange.Selected)
+            else if (options.SearchRange == SearchRange.CurrentSelected)
             {
                 Location locationedGraphicLocation =
                     hmiWindowLocation.AppendNew(WindowLocationTable.Graphics);

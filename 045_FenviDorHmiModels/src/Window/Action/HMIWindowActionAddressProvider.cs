@@ -51,16 +51,16 @@ namespace FenviDor.Hmi.Models.Window.Action
         /// <remarks>执行一次位地址或命令码地址</remarks>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            // At most one address is returned. Only the BitSet and CodeCommand types write to an
+            // At most one address is returned. Only the BitSetting and WordSetting types write to an
             // address, and other types return an empty list.
             List<IWritableAddress> list = new List<IWritableAddress>();
             // The address that is used follows ExecuteType. The address for the inactive type is
             // kept but never reported, so it is not checked or replaced.
-            if (_model.ExecuteType == HMIWindowExecuteType.BitSet)
+            if (_model.ExecuteType == HMIWindowExecuteType.BitSetting)
             {
                 list.Add(_model.BitAddress);
             }
-            if (_model.ExecuteType == HMIWindowExecuteType.CodeCommand)
+            if (_model.ExecuteType == HMIWindowExecuteType.WordSetting)
             {
                 list.Add(_model.WordAddress);
             }
@@ -77,11 +77,11 @@ namespace FenviDor.Hmi.Models.Window.Action
             // This mirrors GetAddresses, and its location nodes must match the frames handled by
             // HMIWindowActionLocationManager so that found results can be located again.
             List<AddressSearchResult> list = new List<AddressSearchResult>();
-            if (_model.ExecuteType == HMIWindowExecuteType.BitSet)
+            if (_model.ExecuteType == HMIWindowExecuteType.BitSetting)
             {
                 list.AddRange(AddressUtils.FindAddress(_model.BitAddress, parentLocation.AppendNew(HMIWindowActionLocationTable.BitAddress), filter));
             }
-            if (_model.ExecuteType == HMIWindowExecuteType.CodeCommand)
+            if (_model.ExecuteType == HMIWindowExecuteType.WordSetting)
             {
                 list.AddRange(AddressUtils.FindAddress(_model.WordAddress, parentLocation.AppendNew(HMIWindowActionLocationTable.WordAddress), filter));
             }

@@ -66,7 +66,7 @@ namespace FenviDor.Hmi.Models.Window.Action
                 AddressUtils.Check(searchResult.Address, ruleContext, searchResult.Location);
             }
             //窗口操作执行码动作是调用宏指令
-            if (_model.ExecuteType == HMIWindowExecuteType.CallMacro)
+            if (_model.ExecuteType == HMIWindowExecuteType.ExcuteMacro)
             {
                 // An empty macro id is not reported, so only a reference to a macro that no longer
                 // exists becomes an error.

@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.Models.Window.Action
             {
                 // Returning false means the address exists but is inactive for this ExecuteType.
                 // This is different from an unknown frame, which throws.
-                if (_model.ExecuteType != HMIWindowExecuteType.BitSet)
+                if (_model.ExecuteType != HMIWindowExecuteType.BitSetting)
                 {
                     return false;
                 }
@@ -80,7 +80,7 @@ namespace FenviDor.Hmi.Models.Window.Action
 
             if (frame == HMIWindowActionLocationTable.WordAddress)
             {
-                if (_model.ExecuteType != HMIWindowExecuteType.CodeCommand)
+                if (_model.ExecuteType != HMIWindowExecuteType.WordSetting)
                 {
                     return false;
                 }
@@ -98,7 +98,7 @@ namespace FenviDor.Hmi.Models.Window.Action
             
             if (frame == HMIWindowActionLocationTable.MacroId)
             {
-                if (_model.ExecuteType != HMIWindowExecuteType.CallMacro)
+                if (_model.ExecuteType != HMIWindowExecuteType.ExcuteMacro)
                 {
                     return false;
                 }

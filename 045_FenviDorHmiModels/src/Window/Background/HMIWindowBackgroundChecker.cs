@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models.Window.Background
             }
             // File-sourced images stop here, so the graphic library checks below never apply to
             // them.
-            if (_model.ImageSourceType != ImageSourceType.GraphicLibrary)
+            if (_model.ImageSourceType != ImageSourceType.GraphLib)
             {
                 return;
             }

@@ -432,7 +432,7 @@ namespace FenviDor.HMI.SplashScreen
             _displayType = hmiInfo.DisplayType;
             // On a vertical screen, or when rotation is forced, the given width and height are
             // swapped. For example, 1024 by 600 on Vertical_Left becomes 600 by 1024.
-            if (isRotateScreen || hmiInfo.DisplayType == DisplayType.Vertical_Left || hmiInfo.DisplayType == DisplayType.Vertical_Right)
+            if (isRotateScreen || hmiInfo.DisplayType == DisplayType.Counterclockwise || hmiInfo.DisplayType == DisplayType.Clockwise)
             {
                 int temp = w;
                 w = h;
@@ -441,8 +441,8 @@ namespace FenviDor.HMI.SplashScreen
 
             // A zero means use the screen size, also swapped for vertical screens: an 800 by 480
             // panel turned vertical gives 480 by 800.
-            _displaySizeX = w == 0 ? (hmiInfo.DisplayType == DisplayType.Vertical_Left || hmiInfo.DisplayType == DisplayType.Vertical_Right ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X) : w;
-            _displaySizeY = h == 0 ? (hmiInfo.DisplayType == DisplayType.Vertical_Left || hmiInfo.DisplayType == DisplayType.Vertical_Right ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y) : h;
+            _displaySizeX = w == 0 ? (hmiInfo.DisplayType == DisplayType.Counterclockwise || hmiInfo.DisplayType == DisplayType.Clockwise ? hmiInfo.DisplaySize.Y : hmiInfo.DisplaySize.X) : w;
+            _displaySizeY = h == 0 ? (hmiInfo.DisplayType == DisplayType.Counterclockwise || hmiInfo.DisplayType == DisplayType.Clockwise ? hmiInfo.DisplaySize.X : hmiInfo.DisplaySize.Y) : h;
 
             //初始化图片显示区域容量
             _xMax = _displaySizeX;
@@ -681,7 +681,7 @@ namespace FenviDor.HMI.SplashScreen
                 // enabled.
                 IsSplashScreenEnabled = splashScreenConfigDto.IsSplashScreenEnabled ?? true;
 
-                bool isVertical = _displayType == DisplayType.Vertical_Left || _displayType == DisplayType.Vertical_Right;
+                bool isVertical = _displayType == DisplayType.Counterclockwise || _displayType == DisplayType.Clockwise;
                 HMIProjectInfo hmiInfo = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo");
                 // For a8 and h500s the canvas is always the screen size, and any stored canvas
                 // size is ignored.

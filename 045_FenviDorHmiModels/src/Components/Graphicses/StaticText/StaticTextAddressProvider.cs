@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
             var list = new List<IWritableAddress>();
             // The string-id address counts only when the text takes its value from a variable.
             // Otherwise that address is stored but ignored.
-            if (this._model.NormalInfo.UsingType == StaticTextUsingType.Value && this._model.NormalInfo.StringIdType == VariableType.Variable)
+            if (this._model.NormalInfo.UsingType == StaticTextUsingType.StringTable && this._model.NormalInfo.StringIdType == VariableType.Variable)
             {
                 list.Add(this._model.NormalInfo.SelectedStringIdAddress);
             }

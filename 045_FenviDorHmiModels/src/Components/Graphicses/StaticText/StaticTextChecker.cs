@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
         /// </summary>
         private static void Check(IStaticTextNormalModel normalInfo, IRuleContext ruleContext, Location parentLocation)
         {
-            if (normalInfo.UsingType == StaticTextUsingType.TextLibItem)
+            if (normalInfo.UsingType == StaticTextUsingType.TextLib)
             {
                 // An empty text library id raises no error here.
                 if (!normalInfo.TextLibId.IsEmpty())
@@ -87,7 +87,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 }
             }
 
-            if (normalInfo.UsingType == StaticTextUsingType.DirectDescription)
+            if (normalInfo.UsingType == StaticTextUsingType.Label)
             {
                 if (normalInfo.IsLanguageIndependent)
                 {
@@ -107,7 +107,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 }
             }
 
-            if (normalInfo.UsingType == StaticTextUsingType.StringTableItem)
+            if (normalInfo.UsingType == StaticTextUsingType.StringTable)
             {
                 // The string id is checked only after the table is known to exist, so a missing
                 // table gives one error, not two.

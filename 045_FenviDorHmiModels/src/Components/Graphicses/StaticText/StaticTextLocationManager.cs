@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                     {
                         // A text library location is always accepted. Data is handed out only when
                         // it is the active source.
-                        if (_model.NormalInfo.UsingType == StaticTextUsingType.TextLibItem &&
+                        if (_model.NormalInfo.UsingType == StaticTextUsingType.TextLib &&
                             getData != null)
                         {
                             getData.Invoke(_model.Comment);
@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
 
                     if (identityLocationFrame == StaticTextLocationTable.Normal.TbTextLibContent)
                     {
-                        if (_model.NormalInfo.UsingType == StaticTextUsingType.DirectDescription &&
+                        if (_model.NormalInfo.UsingType == StaticTextUsingType.Label &&
                             getData != null)
                         {
                             getData.Invoke(_model.Comment);
@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                     {
                         // No data is returned for string table content. Only whether that source
                         // is active is reported.
-                        return _model.NormalInfo.UsingType == StaticTextUsingType.StringTableItem;
+                        return _model.NormalInfo.UsingType == StaticTextUsingType.StringTable;
                     }
 
                     throw new NotRecognizedLocationFrameException(identityLocationFrame);

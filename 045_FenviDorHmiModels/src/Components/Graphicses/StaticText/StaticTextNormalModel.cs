@@ -387,9 +387,9 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
 
         public IEnumerable<TextLibraryItemRef> GetTextLibraryItemRefs(Location location)
         {
-            // Only formal text with a non-empty library id counts as a reference. It yields at
+            // Only text from the text library with a non-empty library id counts as a reference. It yields at
             // most one item, located under the Normal text-library entry.
-            if (this.UsingType == StaticTextUsingType.FormalText && !this.TextLibId.IsEmpty())
+            if (this.UsingType == StaticTextUsingType.TextLib && !this.TextLibId.IsEmpty())
                 yield return new TextLibraryItemRef(this.TextLibId, this.TextStatusSN, location.AppendNew(StaticTextLocationTable.Normal.TextLibItem));
         }
     }

@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition
                     ConditionControl = new ConditionControlDto()
                 };
                 var conditionControlDto = displaySettingsWithConditionInfoDto.Settings.ConditionControl;
-                // Any visibility type other than AllTime becomes a condition, with the old flags
+                // Any visibility type other than Always becomes a condition, with the old flags
                 // copied one to one.
                 if (displaySettingInfoDto.VisibilityType == FenviDor.Components.Graphicses.VisibilityTypeDto.Always)
                 {
