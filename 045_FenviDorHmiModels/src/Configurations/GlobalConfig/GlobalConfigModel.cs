@@ -264,9 +264,9 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
         /// <returns></returns>
         public string GetFontNameByFontLibType()
         {
-            // Only Hanbat gets its own face; every other FontLibType value, including BuildIn,
+            // Only HBATANG gets its own face; every other FontLibType value, including Default,
             // falls through to the second font name.
-            if (this.FontLibType == FontLibType.Hanbat)
+            if (this.FontLibType == FontLibType.HBATANG)
                 return "Haansoft Batang";
             else
                 return "Alibaba PuHuiTi";
@@ -465,20 +465,20 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
             }
 
             // Files before version 1 stored only ByteOrder. The word, dword and float orders are
-            // derived from it here: AB maps to 1, 3, 3 and BA maps to 0, 0, 0. Any other ByteOrder
+            // derived from it here: HighFirst maps to 1, 3, 3 and LowFirst maps to 0, 0, 0. Any other ByteOrder
             // value leaves the three orders as they were read.
             if (globalConfigInfoDto.Version < 1)
             {
                 switch (globalConfigInfoDto.ByteOrder)
                 {
-                    case ByteOrderTypeDto.AB:
+                    case ByteOrderTypeDto.HighFirst:
                         {
                             globalConfigInfoDto.WordOrder = 1;
                             globalConfigInfoDto.DWordOrder = 3;
                             globalConfigInfoDto.FloatOrder = 3;
                             break;
                         }
-                    case ByteOrderTypeDto.BA:
+                    case ByteOrderTypeDto.LowFirst:
                         {
                             globalConfigInfoDto.WordOrder = 0;
                             globalConfigInfoDto.DWordOrder = 0;
@@ -499,7 +499,7 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
             // GetFontNameByFontLibType then returns the second font name for them.
             if (globalConfigInfoDto.Version < 4)
             {
-                globalConfigInfoDto.FontLibType = FontLibTypeDto.BuildIn;
+                globalConfigInfoDto.FontLibType = FontLibTypeDto.Default;
             }
 
             // Version 5 added DisableClock. This default may still be overwritten by the version

@@ -78,8 +78,8 @@ namespace FenviDor.Hmi.Models.Window.Action
             if (_model.ExecuteType == HMIWindowExecuteType.SwitchPage)
             {
                 // The target window is checked only when one is set and the switch type is
-                // BottomOrDesignated. Other switch types do not use SwitchPage.
-                if (_model.SwitchPage != Guid.Empty && _model.SwitchPageType == HMIWindowSwitchPageType.BottomOrDesignated)
+                // CustomPage. Other switch types do not use SwitchPage.
+                if (_model.SwitchPage != Guid.Empty && _model.SwitchPageType == HMIWindowSwitchPageType.CustomPage)
                 {
                     if (!ruleContext.Services.WindowService.Exists(_model.SwitchPage))
                     {

@@ -74,7 +74,7 @@ namespace FenviDor.Hmi.Models.Window.Action
             // to the target window before the type is read below.
             if (hMIWindowActionDto.Version < 1)
             {
-                hMIWindowActionDto.SwitchPageType = HMIWindowSwitchPageTypeDto.SwitchToTargetWindow;
+                hMIWindowActionDto.SwitchPageType = HMIWindowSwitchPageTypeDto.CustomPage;
             }
 
             this.ActionType = hMIWindowActionDto.ActionType.FromDto();

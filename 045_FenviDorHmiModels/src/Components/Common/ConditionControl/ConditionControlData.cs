@@ -22,9 +22,9 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
       {
         EffectiveType = controlDto.EffectiveType.FromDto();
 
-        // The effective condition is built only for IfCondition. For other types any stored
+        // The effective condition is built only for Condition. For other types any stored
         // condition is ignored and the property stays null.
-        if (controlDto.EffectiveType == EffectiveTypeDto.IfCondition)
+        if (controlDto.EffectiveType == EffectiveTypeDto.Condition)
           EffectiveCondition = new EffectiveConditionData(controlDto.EffectiveCondition);
       }
     }
@@ -40,9 +40,9 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
         EffectiveType = EffectiveType.ToDto()
       };
 
-      // An IfCondition with no condition object is saved as an empty default DTO, so that loading
+      // A Condition with no condition object is saved as an empty default DTO, so that loading
       // it back has data to construct from.
-      if (EffectiveType == EffectiveType.IfCondition)
+      if (EffectiveType == EffectiveType.Condition)
         dto.EffectiveCondition = EffectiveCondition == null ? new EffectiveConditionDto() : EffectiveCondition.SaveTo();
 
       return dto;

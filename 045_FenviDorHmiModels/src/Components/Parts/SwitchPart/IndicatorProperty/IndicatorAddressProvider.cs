@@ -38,14 +38,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             if(!_model.UseIndicator)return result;
 
 
-            if(_model.DisplayType == IndicatorDisplayType.Register)
+            if(_model.DisplayType == IndicatorDisplayType.RegisterMode)
 			{
 			    // The control types are checked one by one; only one can match a given value.
-			    if(_model.RegisterControlType == RegisterControlType.Bit)
+			    if(_model.RegisterControlType == RegisterControlType.BitRegister)
 			    {
 					GetValue(result,_model.BitAddress);
 			    }
-                if(_model.RegisterControlType == RegisterControlType.Word)
+                if(_model.RegisterControlType == RegisterControlType.WordRegister)
                 {
 					 GetValue(result, _model.WordAddress);
                     // The notification address is added without the same-as-switch check that
@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                         result.AddRange(new StateAddressProvider(item).GetAddresses());
                     }
                 }
-                if(_model.RegisterControlType == RegisterControlType.MultiCombine)
+                if(_model.RegisterControlType == RegisterControlType.MultiBitCombine)
                 {
                     GetValue(result, _model.MultiCombineAddress);
                     if (_model.NotifyInvalidInput) result.Add(_model.InvalidInputNotificationAddress);
@@ -85,13 +85,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             var result=new List<AddressSearchResult>();
             if(_model.UseIndicator)
             {
-                if(_model.DisplayType == IndicatorDisplayType.Register)
+                if(_model.DisplayType == IndicatorDisplayType.RegisterMode)
 			    {
-			        if(_model.RegisterControlType == RegisterControlType.Bit)
+			        if(_model.RegisterControlType == RegisterControlType.BitRegister)
 			        {
                         if(!_model.IsSameAsSwitchAddress)result.AddRange(AddressUtils.FindAddress(_model.BitAddress, parentLocation.AppendNew(IndicatorPropertyLocationTable.BitAddress), filter));
 			        }
-                    if(_model.RegisterControlType == RegisterControlType.Word)
+                    if(_model.RegisterControlType == RegisterControlType.WordRegister)
                     {
                          if(!_model.IsSameAsSwitchAddress)result.AddRange(AddressUtils.FindAddress(_model.WordAddress, parentLocation.AppendNew(IndicatorPropertyLocationTable.WordAddress), filter));
                         if(_model.NotifyInvalidInput)result.AddRange(AddressUtils.FindAddress(_model.InvalidInputNotificationAddress,parentLocation.AppendNew(IndicatorPropertyLocationTable.InvalidInputNotificationAddress),filter));
@@ -106,7 +106,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                             result.AddRange(new StateAddressProvider(item).FindAddresses(itemLocation,filter));
                         }
                     }
-                    if(_model.RegisterControlType == RegisterControlType.MultiCombine)
+                    if(_model.RegisterControlType == RegisterControlType.MultiBitCombine)
                     {
                          if(!_model.IsSameAsSwitchAddress)result.AddRange(AddressUtils.FindAddress(_model.MultiCombineAddress, parentLocation.AppendNew(IndicatorPropertyLocationTable.MultiCombineAddress), filter));
                         if(_model.NotifyInvalidInput)result.AddRange(AddressUtils.FindAddress(_model.InvalidInputNotificationAddress,parentLocation.AppendNew(IndicatorPropertyLocationTable.InvalidInputNotificationAddress),filter));
