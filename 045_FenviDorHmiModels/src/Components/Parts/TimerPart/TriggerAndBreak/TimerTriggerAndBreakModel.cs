@@ -210,7 +210,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
                 }
                 TriggerWordAddress.Save(timerTriggerAndBreakInfoDto.TriggerWordAddress);
             }
-            timerTriggerAndBreakInfoDto.TriggerMode = TriggerMode.ToDto();
+            timerTriggerAndBreakInfoDto.TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerModeExtension.ToDto(TriggerMode);
             timerTriggerAndBreakInfoDto.AutoReset = AutoReset;
             if (TriggerConditionCollection != null)
             {
