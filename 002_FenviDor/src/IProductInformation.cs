@@ -10,6 +10,8 @@ namespace FenviDor
     {
         string ProductName { get; }
 
+        string CompanyName { get; }
+
         /// <summary>
         /// The version as the program shows and stores it (in a project's software version).
         /// </summary>
