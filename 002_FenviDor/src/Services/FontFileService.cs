@@ -9,6 +9,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Utility;
 using IOPath = System.IO.Path;
 using FileName = ICSharpCode.Core.FileName;
+using FenviDor.Hmi.Models.Components.Text;
 
 namespace FenviDor.Services
 {
