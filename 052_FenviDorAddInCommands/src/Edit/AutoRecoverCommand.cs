@@ -4,6 +4,7 @@ using ICSharpCode.SharpDevelop;
 using FenviDor.Services.Fs;
 using ICSharpCode.SharpDevelop.Gui;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using Window = System.Windows.Window;
 
 namespace FenviDor.AddIn.Commands.Edit
 {

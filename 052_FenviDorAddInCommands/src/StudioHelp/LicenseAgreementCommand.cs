@@ -6,6 +6,7 @@ using FenviDor.Options;
 using FenviDor.Project;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
+using File = System.IO.File;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {

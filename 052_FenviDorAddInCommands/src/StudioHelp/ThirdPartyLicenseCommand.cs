@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.IO;
 using ICSharpCode.Core;
 using FenviDor.Services;
+using File = System.IO.File;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {
