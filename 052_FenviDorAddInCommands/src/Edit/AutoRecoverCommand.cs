@@ -4,10 +4,11 @@ using ICSharpCode.SharpDevelop;
 using FenviDor.Services.Fs;
 using ICSharpCode.SharpDevelop.Gui;
 using StringParser = FenviDor.Services.Fs.StringParser;
-using Window = System.Windows.Window;
 
 namespace FenviDor.AddIn.Commands.Edit
 {
+    using Window = System.Windows.Window;
+
     public class AutoRecoverCommand : AbstractMenuCommand
     {
         #region AbstractMenuCommand 成员

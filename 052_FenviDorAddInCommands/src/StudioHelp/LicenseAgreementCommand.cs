@@ -6,10 +6,11 @@ using FenviDor.Options;
 using FenviDor.Project;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
-using File = System.IO.File;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {
+    using File = System.IO.File;
+
     /// <summary>
     /// Extracts the license agreement matching the OEM name or language into the config Help folder
     /// and shows it.

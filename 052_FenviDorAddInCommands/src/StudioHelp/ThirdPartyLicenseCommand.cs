@@ -2,10 +2,11 @@ using System.Diagnostics;
 using System.IO;
 using ICSharpCode.Core;
 using FenviDor.Services;
-using File = System.IO.File;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {
+    using File = System.IO.File;
+
     /// <summary>
     /// Extracts the third-party license page into the config Help folder and opens it with the
     /// default program.

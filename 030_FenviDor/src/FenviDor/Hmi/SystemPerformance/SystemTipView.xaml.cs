@@ -11,6 +11,8 @@ using IWindowManager = Caliburn.Micro.IWindowManager;
 
 namespace FenviDor.Hmi.SystemPerformance
 {
+    using Window = System.Windows.Window;
+
     /// <summary>
     ///  SystemTipView.xaml 的交互逻辑
     /// </summary>
