@@ -7,6 +7,8 @@ using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.AddIn.Commands.Edit
 {
+    using Window = System.Windows.Window;
+
     public class AutoRecoverCommand : AbstractMenuCommand
     {
         #region AbstractMenuCommand 成员
