@@ -433,14 +433,14 @@ namespace AsyncStateMachines
             /// built-in ones. There is one field for each awaited result type: none, bool, bool?
             /// and Task.
             /// </summary>
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter voidAwaiter;
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter<bool> boolAwaiter;
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter<bool?> nullableBoolAwaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter voidAwaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter<bool> boolAwaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter<bool?> nullableBoolAwaiter;
             /// <summary>
             /// Awaiting a Task&lt;Task&gt; gives back the inner Task when the outer one finishes.
             /// The inner task's own work has not necessarily finished at that point.
             /// </summary>
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter<Task> taskAwaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter<Task> taskAwaiter;
         }
     }
 }

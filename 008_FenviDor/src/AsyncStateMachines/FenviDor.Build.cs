@@ -154,7 +154,7 @@ namespace AsyncStateMachines {
 	        public IProgressMonitor progressMonitor;
 	        public bool isConnectInfoMetadatChanged;
 	        public RuleErrorContext ruleContext;
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter Awaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter Awaiter;
 	        /// <summary>
 	        /// State -1 means not started or running, 0 means suspended on the bin-file build, and
 	        /// -2 means finished. The task completes only when RunSteps returns true or throws.
@@ -178,7 +178,7 @@ namespace AsyncStateMachines {
 	            Builder.SetResult(result);
 	        }
 	        private bool RunSteps(int state, BuildCacheLoader owner, ref bool? result) {
-	            Microsoft.Runtime.CompilerServices.TaskAwaiter awaiter;
+	            System.Runtime.CompilerServices.TaskAwaiter awaiter;
 	            if (state != 0) {
 	                ElapsedTimer timer = new ElapsedTimer((ILoggingService) owner.logger, "Copy files finished.");
 	                try {
@@ -208,14 +208,14 @@ namespace AsyncStateMachines {
 	                    // MoveNext takes the else branch and skips regeneration.
 	                    State = 0;
 	                    Awaiter = awaiter;
-	                    Builder.AwaitUnsafeOnCompleted<Microsoft.Runtime.CompilerServices.TaskAwaiter, BuildAsyncStateMachine>(ref awaiter, ref this);
+	                    Builder.AwaitUnsafeOnCompleted<System.Runtime.CompilerServices.TaskAwaiter, BuildAsyncStateMachine>(ref awaiter, ref this);
 	                    return false;
 	                }
 	            } else {
 	                // The stored awaiter is cleared and state reset to -1, so the finally blocks
 	                // further down still dispose their objects after the resume.
 	                awaiter = Awaiter;
-	                Awaiter = default(Microsoft.Runtime.CompilerServices.TaskAwaiter);
+	                Awaiter = default(System.Runtime.CompilerServices.TaskAwaiter);
 	                state = -1;
 	                State = -1;
 	            }

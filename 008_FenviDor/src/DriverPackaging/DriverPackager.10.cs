@@ -384,7 +384,7 @@ namespace DriverPackaging
 
             public ErrorReporting.RuleContext ruleContext;
 
-            private Microsoft.Runtime.CompilerServices.TaskAwaiter awaiter;
+            private System.Runtime.CompilerServices.TaskAwaiter awaiter;
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             void System.Runtime.CompilerServices.IAsyncStateMachine.MoveNext()
@@ -399,7 +399,7 @@ namespace DriverPackaging
                 bool? result = null;
                 try
                 {
-                    Microsoft.Runtime.CompilerServices.TaskAwaiter taskAwaiter = default(Microsoft.Runtime.CompilerServices.TaskAwaiter);
+                    System.Runtime.CompilerServices.TaskAwaiter taskAwaiter = default(System.Runtime.CompilerServices.TaskAwaiter);
                     bool proceed = true;
                     if (currentState != 0)
                     {
@@ -462,7 +462,7 @@ namespace DriverPackaging
                                 // Passing this by reference lets the builder box the struct once.
                                 // Fields written after this point would be lost, so every field is
                                 // set first.
-                                methodBuilder.AwaitUnsafeOnCompleted<Microsoft.Runtime.CompilerServices.TaskAwaiter, DriverPackager.BuildExecutionStateMachine>(ref taskAwaiter, ref this);
+                                methodBuilder.AwaitUnsafeOnCompleted<System.Runtime.CompilerServices.TaskAwaiter, DriverPackager.BuildExecutionStateMachine>(ref taskAwaiter, ref this);
                                 return;
                             }
                         }
@@ -472,7 +472,7 @@ namespace DriverPackaging
                         // The stored awaiter is cleared right after it is read, so the completed
                         // task is not kept alive by the state machine.
                         taskAwaiter = awaiter;
-                        awaiter = default(Microsoft.Runtime.CompilerServices.TaskAwaiter);
+                        awaiter = default(System.Runtime.CompilerServices.TaskAwaiter);
                         currentState = -1;
                         state = -1;
                     }

@@ -21,6 +21,12 @@ namespace FenviDor.Build.Services
         private readonly Dictionary<IAddressInfo, int> _frameAddrToBuildIdMaps;
         private readonly Dictionary<int, LibFrmItem<RegPrm>> _frameIdToAddrMaps;
 
+        public ItemRegistry()
+        {
+            _frameAddrToBuildIdMaps = new Dictionary<IAddressInfo, int>((IEqualityComparer<IAddressInfo>)DescriptorComparer);
+            _frameIdToAddrMaps = new Dictionary<int, LibFrmItem<RegPrm>>();
+        }
+
         public IEnumerable<FrmItemRecord> GetRegisters()
         {
             CheckIsFrozen();
