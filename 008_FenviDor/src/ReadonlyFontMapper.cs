@@ -3,6 +3,7 @@ using System; using System.Collections; using System.Collections.Generic; using 
 using System.Runtime.CompilerServices;
 using BuildContexts;
 using DeviceHosting;
+using Rules2;
 using Torvoto.Presentation;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;

@@ -7,17 +7,22 @@ using System.Data;
 using Newtonsoft.Json;
 
 using FenviDor.Build.Common;
+using FenviDor.Build.Common.Extensions;
 using FenviDor.Build.IotMqttBuilder;
 
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ConnectionConfigDto;
 using FenviDor.IotMqtt.TypeDto;
 using FenviDor.Models;
+using FenviDor.Models.DALCommand;
 using FenviDor.Models.HMI;
 
 using PublishModelClassType = FenviDor.IotMqtt.TypeDto.PublishModelClassTypeDto;
 using FenviDor.Hmi;
+using FenviDor.Models.Enums;
+using FenviDor.Project.Client.CommandBehavior;
 using Unity;
+using FenviDor.ModuleFactoryInterface;
 using RackSizeType = FenviDor.Dtos.RackSizeType;
 using DataType = FenviDor.Hmi.DataType;
 using AddressType = FenviDor.Hmi.Address.AddressType;

@@ -13,6 +13,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig;
+using RecipeRuntime;
 using SchedulerModule;
 using VariableFactories;
 using Rect = FenviDor.Build.Common.Structs.Rect;

@@ -11,6 +11,7 @@ using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig;
 using FenviDor.Hmi.Models.Font;
 using FenviDor.Hmi.Models.Formula;
+using WKFJ66AXZlERFBiB7RS;
 
 namespace Accessors2
 {

@@ -36,6 +36,7 @@ namespace Accessors2 {
     using LocationState;
     using Macros;
     using NumericKeyBoardLayout;
+    using QixiJNLiy03M9qFspoS;
     using SwitchGraphShadow;
     using System;
     using System.Collections.Generic;

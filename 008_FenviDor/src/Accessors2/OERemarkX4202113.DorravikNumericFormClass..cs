@@ -12,6 +12,7 @@ using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components.Common.Variable;
 using FenviDor.Hmi.Models.Components.Common.LocalizedFont;
 using AlarmRangeBuilding;
+using WKFJ66AXZlERFBiB7RS;
 
 namespace Accessors2
 {

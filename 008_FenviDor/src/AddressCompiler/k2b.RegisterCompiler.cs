@@ -17,6 +17,7 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;
+using AddressSettings;
 using IAddressInfo = AddressInfos.IAddressInfo;
 using AddressViews;
 using BuildContexts;
@@ -234,12 +235,12 @@ namespace AddressCompiler
             // base address flags. Example: bit address plus multi-bit gives nCntVal 4, so three
             // slots: main, station, index.
             v0._val = new uint[(int)nCntVal - 1];
-            v0._val[0] = Convert.ToUInt32(b(settings.MainView)); // 基础地址
+            v0._val[0] = Convert.ToUInt32(b(settings.MainView())); // 基础地址
             int j = 0;
             if (settings.IsBitAddress())
             {
                 j = 1;
-                v0._val[j] = Convert.ToUInt32(b(settings.StationView));
+                v0._val[j] = Convert.ToUInt32(b(settings.StationView()));
             }
             int k = j + 1;
             if (settings.IsMultiBit())
@@ -251,19 +252,19 @@ namespace AddressCompiler
                     // With swap on, the index view and the precision take the last two of the
                     // slots reserved by the multi-bit and swap counts, so k is advanced twice
                     // before writing.
-                    v0._val[k - 2] = Convert.ToUInt32(b(settings.IndexView));
+                    v0._val[k - 2] = Convert.ToUInt32(b(settings.IndexView()));
                     v0._val[k - 1] = VarFactory.IntToVar(settings.Precision())._val[0];
                 }
                 else
                 {
-                    v0._val[k - 1] = Convert.ToUInt32(b(settings.IndexView));
+                    v0._val[k - 1] = Convert.ToUInt32(b(settings.IndexView()));
                 }
             }
             if (g && settings.NumberKind() == NumberType.Int)
             {
                 // The sub-index always goes in the last slot, matching bit 28 counted above; both
                 // checks must stay identical or the array size and writes disagree.
-                v0._val[v0._val.Length - 1] = Convert.ToUInt32(b(settings.SubIndexView)); // 下标
+                v0._val[v0._val.Length - 1] = Convert.ToUInt32(b(settings.SubIndexView())); // 下标
             }
             return v0;
         }

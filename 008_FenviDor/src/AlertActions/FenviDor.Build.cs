@@ -6,6 +6,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using LocalizationTables;
+using Operations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,6 +6,7 @@ namespace AlertAndEventBuild2
     using AlertAndEventConversion;
     using AlertEventSearch;
     using BuildContexts;
+    using BuildErrors;
     using ConditionControlBuild;
     using CsvExport;
     using DeviceHosting;

@@ -5,6 +5,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart;
 using TextBuild;
+using TextLibraries;
 
 namespace AlertEventItems
 {

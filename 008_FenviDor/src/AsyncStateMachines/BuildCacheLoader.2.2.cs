@@ -7,8 +7,10 @@ using FenviDor.Hmi.Models.IotPlatformLabel;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Utility;
+using ModelHosting;
 using ProjectBuildSupport;
 using RuleErrors;
+using Rules2;
 
 namespace AsyncStateMachines
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BufferPools;
 using Torvoto;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Device;

@@ -7,6 +7,7 @@ namespace AsyncStateMachines {
 	using BinBuild;
 	using DeviceHosting;
 	using ElapsedTiming;
+	using FormulaResolution;
 	using ProjectBuildSupport;
 	using RuleErrors;
 	using VariableTagBuild;

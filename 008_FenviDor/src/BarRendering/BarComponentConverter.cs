@@ -19,12 +19,14 @@ using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using BarPartRendering;
 using BrushFactories;
 using BuildContexts;
+using BuildErrors;
 using ConditionControlBuild;
 using DeviceHosting;
 using DynamicGraphBuild;
 using FontConversion2;
 using RectHelpers;
 using ScaleInfoBuilding;
+using VariableConversion;
 using VariableFactories;
 
 namespace BarRendering

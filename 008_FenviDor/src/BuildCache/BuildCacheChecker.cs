@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using Converters3;
+using Converters4;
 using Torvoto;
 using FenviDor.Build.Metadata;
 using FenviDor.DAL;

@@ -2,6 +2,7 @@ namespace BuildTasks
 {
     using System;
     using Packaging;
+    using PackageAnalysis;
 
     /// <summary>
     /// Packages one project directory, skipping the work when the analyzer reports no changed

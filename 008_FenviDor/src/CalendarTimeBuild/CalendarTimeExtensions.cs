@@ -9,6 +9,7 @@ using FenviDor.Hmi.Models.Components.Parts.HelpToolsPart;
 using FenviDor.Models.HMI;
 using System.Windows;
 using BuildContexts;
+using BuildErrors;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using FontConversion2;

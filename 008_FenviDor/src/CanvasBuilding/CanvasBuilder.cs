@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using BuildContexts;
+using BuildErrors;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using Torvoto;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BuildContexts;
+using BuildIds;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Device;

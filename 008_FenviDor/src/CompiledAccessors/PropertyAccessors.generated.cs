@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using BuildContexts;
+using BuildErrors;
 using DeviceHosting;
 using Torvoto;
 using FenviDor.Build.Common;

@@ -1,6 +1,7 @@
 namespace ComponentCanvas
 {
 	using System.Windows;
+	using AddressRanges;
 	using App.Chunks;
 	using Torvoto;
 	using Torvoto.Annotations;
@@ -9,6 +10,7 @@ namespace ComponentCanvas
 	using FenviDor.Hmi.Device;
 	using FenviDor.Hmi.Models.Components.Parts.CanvasComponentPart;
 	using GraphicsPositionGeometry;
+	using ServiceHosting;
 
 	internal static class StaticAlgorithms
 	{

@@ -12,6 +12,7 @@ namespace ComponentRendering
 
     using FontItems;
     using BuildContexts;
+    using MetadataResolution;
     using ZIndexOrdering;
     using Hmi.SwitchTagBridge;
     using HmiWindowItems;
@@ -24,6 +25,7 @@ namespace ComponentRendering
     using App.UserRightsBrowser;
     using OperateLogTexts;
     using HistoryDataExport;
+    using AlertEventRendering;
     using App.Graphics.BarParts;
     using MeterLabels;
     using StaticTextGraphicData;

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Session;
+using Attachments;
+using ChannelSourceModels;
 using FenviDor.Hmi.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.ConditionControl;
@@ -12,6 +14,7 @@ using FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.HMIWizard.Configurations;
 using Localization;
+using ServiceHosting;
 
 namespace ControlSafetyMapping
 {

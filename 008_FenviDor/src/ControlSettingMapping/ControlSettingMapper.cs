@@ -1,6 +1,7 @@
 using System;
 using App.Visibility;
 using BuildContexts;
+using Contracts;
 using DeviceHosting;
 using Torvoto;
 using FenviDor.Build.Common;

@@ -6,6 +6,8 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Configurations.DataSample;
+using TextLibraries;
+using u1FLD1kVVoibeGSWTtM;
 using VariableFactories;
 using DataType = FenviDor.Hmi.DataType;
 

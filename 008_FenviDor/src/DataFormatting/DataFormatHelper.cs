@@ -5,6 +5,8 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 using System;
+using TextLibraries;
+using u1FLD1kVVoibeGSWTtM;
 
 namespace DataFormatting
 {

@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using BuildContexts;
+using BuildErrors;
+using BuildIdentifiers;
 using ChannelOffsets;
 using ConditionControlBuild;
 using Conversion2;
@@ -28,6 +30,7 @@ using FenviDor.Locating;
 using FontConversion2;
 using OutputBuilding;
 using RectHelpers;
+using TimeFormatting;
 using VariableFactories;
 using Rect = FenviDor.Build.Common.Structs.Rect;
 using TimeFormat = FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat;

@@ -10,6 +10,7 @@ namespace DriverPackaging
     using FenviDor.Asynchronous;
     using FenviDor.Build;
     using FenviDor.HMI.SplashScreen.Exceptions;
+    using FenviDor.HMIConfiguration.Configuration;
     using FenviDor.HMIWizard.Configurations;
     using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Locating;

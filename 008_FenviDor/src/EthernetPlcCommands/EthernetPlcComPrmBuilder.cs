@@ -11,6 +11,7 @@ using SerialPortConfiguration;
 using System;
 using System.Runtime.CompilerServices;
 using VariableFactories;
+using kcgt134uLF2iu1nIswP;
 
 namespace EthernetPlcCommands
 {

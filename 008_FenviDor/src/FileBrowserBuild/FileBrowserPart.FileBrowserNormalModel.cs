@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BuildContexts;
+using ConfigBase;
 using Torvoto.Annotations;
 using Torvoto.Presentation;
 using FenviDor.Build;

@@ -6,11 +6,17 @@ using Torvoto.Presentation;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
+using PartStyles;
 using BuildContexts;
+using ColorFactories;
+using BorderFactories;
+using HostedContents;
 using PositionGeometry;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using LocationErrors;
+using FileBrowserNormalModels;
 namespace FileBrowserPartSupport
 {
     static class FileBrowserExtensions

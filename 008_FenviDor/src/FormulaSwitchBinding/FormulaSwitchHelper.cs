@@ -9,6 +9,7 @@ using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.Formula;
 using FenviDor.Models.HMI;
+using Ctsv4hSJmipaQ5L5dp;
 using InstructionBuilders;
 using System;
 using System.Collections.Generic;

@@ -5,6 +5,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions;
+using Operations;
 
 namespace FunctionKeyOperMapping
 {

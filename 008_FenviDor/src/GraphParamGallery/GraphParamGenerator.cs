@@ -8,6 +8,8 @@ using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
+using EA3NoiZQowiAlUbrPZP;
+using Rsrc0QuQdAY86a4ytCZ;
 
 namespace GraphParamGallery
 {

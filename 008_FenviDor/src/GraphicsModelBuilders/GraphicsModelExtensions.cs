@@ -1,10 +1,18 @@
 using System;
 using System.Windows;
 using App.Serialization.TitledRecord;
+using ApqtIcgTF64DkexwQvi;
 using BuildContexts;
+using GOwNtNm3apqC4ybCyU4;
+using hL5wftYlPnE5FPlcDR7;
+using K4md0pl6ckwQwDLfJpN;
+using LocationErrors;
 using Net.Sync.Messages;
 using PositionGeometry;
+using QdpSVZJdgToMcdFIGns;
 using ServiceHost;
+using tktpjXm88NteUZhvWOf;
+using XH3lkHmWyhDYGSDvxyw;
 
 namespace GraphicsModelBuilders
 {

@@ -14,6 +14,7 @@ using FenviDor.Workbench;
 using ICSharpCode.SharpDevelop.Gui;
 using Unity;
 using Packaging;
+using VymdNC0wgnYa6savce;
 
 namespace GuiLifecycle {
     /// <summary>

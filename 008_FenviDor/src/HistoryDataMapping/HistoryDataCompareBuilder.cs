@@ -5,6 +5,7 @@ using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Components.Parts.HistoryDataPart;
 using BrowseModeAccess;
 using BuildContexts;
+using BuildErrors;
 using ConditionControlBuild;
 using Conversion2;
 using CsvExport;

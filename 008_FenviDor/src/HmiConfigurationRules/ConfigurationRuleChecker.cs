@@ -4,6 +4,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
 using FenviDor.Locating;
 using FenviDor.Hmi.Models.Configurations;
+using BufferPools;
 using FenviDor.Build.Common.Structs;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
@@ -16,7 +17,9 @@ using AlertAndEventBuild;
 using Torvoto;
 using FenviDor.Build;
 using FenviDor.Hmi.Locating;
+using FenviDor.Hmi.Models.Configurations.UserPermission;
 using BuildContexts;
+using ModelHosting;
 using ConfigurationLoading;
 using BuildCache;
 

@@ -1,5 +1,7 @@
 using System;
 using BuildContexts;
+using BuildSources;
+using WindowLib;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet;

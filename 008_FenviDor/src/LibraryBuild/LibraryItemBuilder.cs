@@ -1,4 +1,5 @@
 using System.Linq;
+using BufferPools;
 using BuildContexts;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;

@@ -17,6 +17,9 @@ using GraphLibraryBuild;
 using ICSharpCode.Core;
 using LibraryBuild;
 using MacroBuild;
+using aGI8JT4HxJddR21vB88;
+using powMmT4KUcLPmcbcvnT;
+using wUFWVo4jEUYlmklH0tM;
 
 namespace LibraryBuilders
 {

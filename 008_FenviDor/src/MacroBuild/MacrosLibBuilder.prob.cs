@@ -1,5 +1,6 @@
 using System;
 using BuildContexts;
+using BuildErrors;
 using Torvoto.Annotations;
 using Torvoto.FsDataException;
 using FenviDor.Build.Common;

@@ -1,5 +1,6 @@
 using BuildContexts;
 using ConditionControlBuild;
+using DeviceTagContracts;
 using Torvoto.Annotations;
 using Torvoto.Presentation;
 using FenviDor.Build;
@@ -8,6 +9,8 @@ using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart;
 using RectHelpers;
+using Rules2;
+using ServiceKind;
 using VariableFactories;
 
 namespace MediaPlayerBuilder

@@ -3,6 +3,7 @@ using BuildServices;
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Common.NotificationSettings;
+using Operations;
 
 namespace Notifications
 {

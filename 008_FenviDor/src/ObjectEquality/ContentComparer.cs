@@ -2,9 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using App.Serialization;
+using KMGBsdBcDy5OLIRwrci;
+using zKaFLxBdnGgNI1bwCKd;
 
 namespace ObjectEquality
 {
+    using GwEuVCKnhnHOnqjHy9b;
 
     /// <summary>
     /// Two text sets are equal only when their language keys match and their font lists match item

@@ -1,5 +1,6 @@
 using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
+using Operations;
 
 namespace OperGroupBuilders
 {

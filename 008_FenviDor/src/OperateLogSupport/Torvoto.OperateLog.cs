@@ -2,6 +2,7 @@ namespace OperateLogSupport
 {
     using BrowseModeAccess;
     using BuildContexts;
+    using BuildErrors;
     using ConditionControlBuild;
     using CsvExport;
     using Torvoto;

@@ -8,6 +8,8 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.OperateLogPart;
 using FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal.OperateLogTable;
 using FenviDor.Hmi.TextLibrary;
+using TextLibraries;
+using u1FLD1kVVoibeGSWTtM;
 
 namespace OperateLogTableItems
 {

@@ -1,3 +1,4 @@
+using Converters3;
 using Conversion2;
 using Torvoto;
 using FenviDor.Build.Common.Structs;

@@ -13,10 +13,15 @@ using FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Models.Components.Parts.PDF;
 using BuildContexts;
+using BuildErrors;
 using ConditionControlBuild;
+using ControlSources;
 using DeviceHosting;
+using DeviceTagContracts;
 using DynamicGraphBuild;
 using RectHelpers;
+using Rules2;
+using ServiceKind;
 using VariableFactories;
 
 namespace PdfViews

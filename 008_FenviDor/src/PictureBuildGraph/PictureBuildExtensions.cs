@@ -1,6 +1,9 @@
 using System;
 using App.Visibility;
 using BuildContexts;
+using BuildErrors;
+using BuildIds;
+using BuildResolvers;
 using DeviceHosting;
 using DynamicGraphBuild;
 using RectHelpers;

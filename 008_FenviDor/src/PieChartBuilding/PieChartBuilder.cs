@@ -28,12 +28,15 @@ using FenviDor.Hmi.Window;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using BuildContexts;
+using BuildIds;
+using BuildResolvers;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using FontConversion2;
 using Imaging;
 using RectHelpers;
 using TextBuild;
+using TextRendering;
 using VariableFactories;
 using Rect = FenviDor.Build.Common.Structs.Rect;
 // ReSharper disable InconsistentNaming

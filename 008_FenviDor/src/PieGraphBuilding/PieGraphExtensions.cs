@@ -17,6 +17,10 @@ using PenServices;
 using RotateBits;
 using RotateConversion;
 using ShadowConversion;
+using caR1EbWDF6htxYOejuh;
+using fxnZ9eAILPhbLI7tRGU;
+using PfPjrIkkS7DunnKi0f8;
+using UsVn6QZlsHx0GNyXWq;
 
 
 namespace PieGraphBuilding

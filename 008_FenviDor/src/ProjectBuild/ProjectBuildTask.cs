@@ -5,6 +5,8 @@ using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
+using MetadataContainer;
+using ProjectPackager;
 using System;
 using System.Threading.Tasks;
 

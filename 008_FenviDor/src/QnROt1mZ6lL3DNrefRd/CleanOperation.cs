@@ -5,6 +5,7 @@ using FenviDor.Build;
 using FenviDor.Build.Operations;
 using System;
 using System.IO;
+using TN8uwa9mqiL2a4BEU6;
 
 namespace QnROt1mZ6lL3DNrefRd
 {

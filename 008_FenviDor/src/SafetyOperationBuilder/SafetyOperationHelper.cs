@@ -13,6 +13,9 @@ using FenviDor.Hmi.Models.Components.Common.Sound;
 using FenviDor.HMIWizard.Configurations;
 using DeviceHosting;
 using BuildContexts;
+using TextLibraries;
+using Contracts;
+using Rules2;
 namespace SafetyOperationBuilder
 {
 	internal static  class SafetyOperationHelper

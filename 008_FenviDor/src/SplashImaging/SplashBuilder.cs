@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using BuildErrors;
+using Converters4;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Core;

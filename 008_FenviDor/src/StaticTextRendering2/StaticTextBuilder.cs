@@ -31,6 +31,7 @@ using FontItems;
 using TextBuilding;
 using MirrorText;
 using BuildContexts;
+using TextParameterHelpers;
 
 namespace StaticTextRendering2
 {

@@ -1,9 +1,13 @@
 using System;
+using AddressBuilding;
+using AddressRanges;
 using Boxing;
+using ChannelSourceModels;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
+using ServiceHosting;
 using DataType = FenviDor.Hmi.DataType;
 
 namespace SwitchActionTranslation

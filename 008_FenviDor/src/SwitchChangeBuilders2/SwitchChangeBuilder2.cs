@@ -24,6 +24,7 @@ using FontConversion2;
 using ShadowBuildHelpers;
 using TagPositionTextConversion;
 using TextBuild;
+using TextLibraries;
 
 namespace SwitchChangeBuilders2
 {

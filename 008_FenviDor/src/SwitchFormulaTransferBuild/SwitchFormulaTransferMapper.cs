@@ -1,8 +1,11 @@
 using System;
 using System.Runtime.CompilerServices;
+using AddressRanges;
 using Boxing;
+using ChannelSourceModels;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer;
+using ServiceHosting;
 
 namespace SwitchFormulaTransferBuild
 {

@@ -4,6 +4,7 @@ using Torvoto.Encoding.Conversion;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.KeyFun;
+using Operations;
 
 namespace SwitchKeyFunctions
 {

@@ -4,6 +4,7 @@ namespace SwitchOperationBuilder {
     using System.Linq;
     using BuildContexts;
     using Conversion2;
+    using Ctsv4hSJmipaQ5L5dp;
     using DeviceHosting;
     using exxqXek8wiVjatJJNHE;
     using VariableFactories;

@@ -15,8 +15,11 @@ using FenviDor.Hmi.TextLibrary;
 using AnimationScrollMapping;
 using BuildContexts;
 using DeviceHosting;
+using EMMIX9nZPBytBRGREeM;
 using FontConversion2;
 using TextBuild;
+using TextLibraries;
+using TextRendering;
 using Alignment;
 
 namespace TagTextCache

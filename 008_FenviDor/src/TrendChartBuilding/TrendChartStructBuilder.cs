@@ -1,5 +1,7 @@
 using System;
 using BuildContexts;
+using BuildErrors;
+using BuildIdentity;
 using ChannelOffsets;
 using ConditionControlBuild;
 using Conversion2;

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using TOoOeOETypH2XvTHNXK;
 using ValueNodes;
 namespace ValueNodeRegistration{internal
 partial

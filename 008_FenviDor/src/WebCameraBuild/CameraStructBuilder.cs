@@ -8,8 +8,12 @@ namespace WebCameraBuild
     using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Media;
+    using AppServices;
     using BuildContexts;
+    using BuildErrors;
     using Conversion2;
+    using Converters3;
+    using Converters4;
     using DeviceHosting;
     using Torvoto;
     using Torvoto.Annotations;

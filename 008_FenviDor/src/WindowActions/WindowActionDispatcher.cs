@@ -5,6 +5,7 @@ using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Models.Window.Action;
 using BuildContexts;
 using BuildServices;
+using Operations;
 
 namespace WindowActions
 {

@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using BrushFactories;
 using BuildContexts;
+using BuildIds;
+using BuildResolvers;
 using Imaging;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;

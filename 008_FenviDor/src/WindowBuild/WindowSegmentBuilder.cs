@@ -17,6 +17,12 @@ namespace WindowBuild
     using FenviDor.Utility;
     using BuildCache;
     using DeviceHosting;
+    using FJH8jClbEd8oDJuhnLq;
+    using kclB9erxn46GupLt6F9;
+    using mL69E7MEsMeATMYAXv;
+    using o24pM4iURMOFpWcCJW;
+    using op7n7KWeyDVfm6278CH;
+    using UsVn6QZlsHx0GNyXWq;
 
     internal class WindowSegmentBuilder 
     {

@@ -1,3 +1,4 @@
+using Operations;
 using FenviDor.Build.Common.Structs;
 using BuildContexts;
 using BuildServices;

@@ -25,6 +25,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Services;
 using GraphicImages;
 using GraphicStrategies;
+using ImageMagick;
 using PathUtilities;
 using PictureBuild;
 using PictureInfos;

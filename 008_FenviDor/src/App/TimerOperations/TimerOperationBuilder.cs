@@ -4,6 +4,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Models.Components.Parts.TimerPart.Function;
+using Operations;
 
 namespace App.TimerOperations
 {

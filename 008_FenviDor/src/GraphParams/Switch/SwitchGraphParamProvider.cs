@@ -7,8 +7,14 @@ using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using GraphParams;
 using Torvoto.Obdetor.Commons;
+using FenviDor.GraphicsDesigner.Presentation.Win32.PartsLibrary.CellPart;
+using FenviDor.GraphicsDesigner.Presentation.Win32.PartsLibrary.SubTitlePart;
 using FenviDor.HMI;
+using FenviDor.HMI.Dto;
+using Shared;
 using TextElement = Shared.TextElement;
+using FenviDor.GraphicsDesigner.Presentation.Win32.PartsLibrary.SwitchPart;
+using FenviDor.GraphicsDesigner.Presentation.Win32.States;
 
 namespace GraphParams.Switch
 {

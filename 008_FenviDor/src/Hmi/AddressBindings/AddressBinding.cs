@@ -24,7 +24,7 @@ namespace Hmi.AddressBindings
         public int? BitCount() => ((FenviDor.Hmi.Address.IAddress)this.wrappedAddress).CombinedBitsCount;
         public AddressInfos.IAddressInfo MainView() => this.mainView;
         public AddressInfos.IAddressInfo StationView() => this.stationView;
-        public AddressInfos.IAddressInfo AddressReferenceView() => this.addressReferenceView;
+        public AddressInfos.IAddressInfo IndexView() => this.addressReferenceView;
         public int Priority() => ((FenviDor.Hmi.Address.IAddress)this.wrappedAddress).WordOffset;
         public bool IsVisible() => ((FenviDor.Hmi.Address.IAddress)this.wrappedAddress).UseTagByteReference;
         public bool IsSwapped() => ((FenviDor.Hmi.Address.IAddress)this.wrappedAddress).UseOffset;

@@ -4,6 +4,7 @@ using BuildContexts;
 using FenviDor.Hmi.Models.Window.Action;
 using FenviDor.Hmi.Window;
 using ServiceHost;
+using StartupServices;
 namespace Hmi.WindowActions
 {
     /// <summary>

@@ -7,13 +7,18 @@ namespace Graphics.Components.Build
     using App.Visibility;
     using BrushFactories;
     using BuildContexts;
+    using BuildErrors;
+    using BuildIds;
+    using BuildResolvers;
     using ConditionControlBuild;
     using DeviceHosting;
     using Imaging;
     using PenServices;
+    using PfPjrIkkS7DunnKi0f8;
     using RectHelpers;
     using RotateConversion;
     using ShadowConversion;
+    using TagBuildFlags;
 
     using Torvoto;
     using Torvoto.Services;

@@ -5,6 +5,7 @@ using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Build;
 using FenviDor.Build.Operations;
+using QC36f9sCT1VQlVKSQW;
 
 namespace Torvoto.Build.Cleaning {
     /// <summary>

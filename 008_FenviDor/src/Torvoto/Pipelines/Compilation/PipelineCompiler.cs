@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using BuildContexts;
+using BuildErrors;
 using BrushFactories;
 using ConditionControlBuild;
 using ConditionConversion;

@@ -16,6 +16,7 @@ using FenviDor.Hmi.Models.Device.EthernetConnect.InternetPLC;
 using FenviDor.Hmi.Models.Device.EthernetService;
 using FenviDor.Hmi.Models.Device.Service;
 using FenviDor.Utility;
+using Rules2;
 using SerialPortConfiguration;
 using ServiceComParams;
 
