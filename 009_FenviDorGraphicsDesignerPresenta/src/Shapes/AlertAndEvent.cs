@@ -1,6 +1,7 @@
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
     using System.Windows;
+    using FenviDor.Components.Parts.AlertAndEventPart;
 
     /// <summary>
     /// Alarm and event list shape; adds only a content overflow setting to the list base.

@@ -14,6 +14,7 @@ using System.Windows.Threading;
 using DrawingPoint = System.Drawing.Point;
 using DrawingRectangle = System.Drawing.Rectangle;
 using Torvoto;
+using FenviDor.Components.Parts.AlertAndEventPart;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -3,6 +3,7 @@ using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using JetBrains.Annotations;
+using FenviDor.GraphicsDesigner.Presentation.Media;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

@@ -5,6 +5,7 @@ using FenviDor.Hmi.Font;
 using FenviDor.Models.HMI;
 using System;
 using System.Windows;
+using Torvoto;
 namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct
 {
 	public static class FontConverter
