@@ -24,7 +24,7 @@ namespace FenviDor.GraphicsDesign
 		/// <summary>
 		/// Графические объекты, содержащиеся в контейнере
 		/// </summary>
-		public static readonly PropertyInfo<GraphicsCollection> GraphicsesProperty = RegisterProperty<GraphicsCollection>(() => Graphicses, relationship: RelationshipTypes.Child);
+		public static readonly PropertyInfo<GraphicsCollection> GraphicsesProperty = RegisterProperty<GraphicsCollection>(c => c.Graphicses, RelationshipTypes.Child);
 		/// <summary>
 		/// Графические объекты, содержащиеся в контейнере
 		/// </summary>

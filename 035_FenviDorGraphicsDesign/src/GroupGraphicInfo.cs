@@ -169,7 +169,7 @@ namespace FenviDor.GraphicsDesign
         /// </summary>
         public override Type ViewType
         {
-            get { return typeof(GroupGraphicView); }
+            get { return typeof(GroupCanvas); }
         }
 
         #endregion

@@ -513,13 +513,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             {
                 switch (ScaleParameterX.TimeLabelFormat)
                 {
-                    case ChartTimeLabelFormat.HoursMinutes:
+                    case ChartTimeLabelFormat.HH_mm:
                         timeIntegerLength = 5;
                         break;
-                    case ChartTimeLabelFormat.HoursMinutesSeconds:
+                    case ChartTimeLabelFormat.HH_mm_ss:
                         timeIntegerLength = 8;
                         break;
-                    case ChartTimeLabelFormat.MinutesSeconds:
+                    case ChartTimeLabelFormat.mm_ss:
                         timeIntegerLength = 5;
                         break;
                     default:

@@ -309,7 +309,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 			{
 				scaleParameter.IsCustomLabels = true;
 
-				scaleParameter.LabelType = ChartCustomLabelType.DataTime;
+				scaleParameter.LabelType = ChartCustomLabelType.DateTime;
 			}
 		}
 	}
