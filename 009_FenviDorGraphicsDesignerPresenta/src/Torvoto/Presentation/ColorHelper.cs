@@ -12,7 +12,7 @@ namespace Torvoto.Presentation
         /// <summary>
         /// A colour given as text ("#FF0000", "#80FF0000", "Red"); null or empty is black.
         /// </summary>
-        public static Color GetColor(string color)
+        public static Color GetColor(this string color)
         {
             if (string.IsNullOrWhiteSpace(color))
             {
