@@ -12,5 +12,11 @@ namespace Torvoto
         {
             return id == Guid.Empty;
         }
+
+        /// <summary>True for any id but the empty one.</summary>
+        public static bool IsNotEmpty(this Guid id)
+        {
+            return id != Guid.Empty;
+        }
     }
 }

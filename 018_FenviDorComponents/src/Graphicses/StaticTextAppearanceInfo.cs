@@ -19,6 +19,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Reference;
 using ICSharpCode.Core;
+using Torvoto;
 
 namespace FenviDor.Components.Graphicses
 {

@@ -5,6 +5,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.Services;
+using Torvoto;
 
 namespace FenviDor.Components.Parts
 {

@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.IO;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.ABCompactImport
 {

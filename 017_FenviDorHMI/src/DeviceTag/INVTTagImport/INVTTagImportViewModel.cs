@@ -8,6 +8,7 @@ using Torvoto.Presentation.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using Microsoft.Win32;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.INVTTagImport
 {

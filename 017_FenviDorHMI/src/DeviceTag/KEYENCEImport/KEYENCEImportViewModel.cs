@@ -9,6 +9,7 @@ using System.Windows;
 using Csla.Xaml;
 using Torvoto.Presentation.Services;
 using FenviDor.Services.Fs;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 
 namespace FenviDor.Hmi.DeviceTag.KEYENCEImport

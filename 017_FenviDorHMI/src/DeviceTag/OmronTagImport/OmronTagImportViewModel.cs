@@ -17,6 +17,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Device;
 using System.Threading;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

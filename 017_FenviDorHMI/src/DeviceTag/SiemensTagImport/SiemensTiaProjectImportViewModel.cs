@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using FenviDor.Hmi.DeviceTag.SiemensTagImport;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.SiemensTagImport
 {

@@ -20,6 +20,7 @@ using Torvoto.Obdetor.Commons.Media;
 using Torvoto.Obdetor.Commons.IO;
 using Torvoto.Presentation.Services;
 using System.Text.RegularExpressions;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 #endregion Using Directives
 

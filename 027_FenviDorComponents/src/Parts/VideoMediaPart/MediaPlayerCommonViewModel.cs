@@ -12,6 +12,7 @@ using System.Windows.Input;
 using Caliburn.Micro;
 using System.Diagnostics;
 using ICSharpCode.Core;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Components.Parts.VideoMediaPart
 {
