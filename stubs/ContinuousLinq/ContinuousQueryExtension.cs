@@ -59,6 +59,11 @@ namespace ContinuousLinq
             return new OrderByQuery<T, TKey>(source, keySelector, false);
         }
 
+        public static ReadOnlyContinuousCollection<T> OrderBy<T, TKey>(this ReadOnlyObservableCollection<T> source, Expression<Func<T, TKey>> keySelector)
+        {
+            return new OrderByQuery<T, TKey>(source, keySelector, false);
+        }
+
         public static ReadOnlyContinuousCollection<T> OrderByDescending<T, TKey>(this ObservableCollection<T> source, Expression<Func<T, TKey>> keySelector)
         {
             return new OrderByQuery<T, TKey>(source, keySelector, true);
