@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Data;
 using FenviDor.Hmi.Window;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI.Window
 {

@@ -18,7 +18,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Project;
 using FenviDor.Utility;
 using FenviDor.Workbench;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI.HMISetting
 {

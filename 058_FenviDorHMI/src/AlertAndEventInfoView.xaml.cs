@@ -5,27 +5,18 @@ using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using FenviDor.Asynchronous;
-using FenviDor.BackgroundService;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
-using FenviDor.HMI.CoreService;
-using FenviDor.HMI.Library.Models;
-using FenviDor.HMI.Models.HMIConfiguration.AlertAndEvent;
 using FenviDor.Locating;
-using FenviDor.Logging;
-using FenviDor.Hmi.Controllers;
 using Xceed.Wpf.Toolkit;
 using System.Threading;
 using Microsoft.Win32;
-using FenviDor.Hmi.Dialogs;
 using Torvoto.Obdetor.Commons;
-using FenviDor.Hmi.Models.Misc;
 using FenviDor;
 using IButtonAlias = FenviDor.IButtonAlias;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
-using FenviDor.Library.Utilities;
 
 
 namespace FenviDor.HMI

@@ -13,30 +13,21 @@ namespace FenviDor.HMI
     using Csla;
     using Csla.Core;
     using FenviDor.Asynchronous;
-    using FenviDor.Hmi.Commands;
     using FenviDor.Hmi.DeviceTag;
     using FenviDor.Hmi.Device.Configuration;
-    using FenviDor.Hmi.InjectionFramework;
     using FenviDor.Hmi.Locating;
     using FenviDor.Hmi.Models.Configurations.DataSample;
     using FenviDor.Hmi.Services;
-    using FenviDor.Hmi.Undo;
-    using FenviDor.Hmi.Extensions;
 
     using ICSharpCode.Core;
 
     using Torvoto.Presentation.Services;
-    using FenviDor.Commands;
-    using FenviDor.Controls;
     using FenviDor.Locating;
-    using FenviDor.Models.Configurations;
     using FenviDor.Models.HMI;
     using FenviDor.Services.Fs;
-    using FenviDor.Undo;
     using FenviDor.View;
     using System.Threading.Tasks;
     using FenviDor.Hmi;
-    using FenviDor.View.Messaging;
 
     /// <summary>
     /// 数据采样通道页面编辑器

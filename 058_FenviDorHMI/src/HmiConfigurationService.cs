@@ -24,6 +24,7 @@ using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Asynchronous;
 using FenviDor.Locating;
 using Location = FenviDor.Locating.Location;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.HMI
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Torvoto.Infrastructure;
 using FenviDor.Models;
 using FenviDor.Services.Fs;
-using FenviDor.Services.Ui;
 using FenviDor.View;
 
 using FenviDor.Models.HMI;
@@ -12,29 +11,21 @@ using Csla;
 using Csla.Core;
 using System.Linq.Expressions;
 using System.Data;
-using FenviDor.Library;
 using FenviDor.Services;
 using System.Text.RegularExpressions;
 using FenviDor.Asynchronous;
 using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Services;
 using System.Windows;
-using FenviDor.Xml;
 using FenviDor.DAL;
-using FenviDor.Hmi.Module;
-using FenviDor.Hmi.Messaging;
 using FenviDor.Hmi.Components.Parts.DbOperation;
-using FenviDor.Hmi.Components.Parts.Trace;
 using Microsoft.Win32;
 using System.IO;
 using FenviDor.Hmi.ImportExport;
-using FenviDor.Csla;
-using FenviDor.Library.Cpt;
 using Newtonsoft.Json;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Locating;
 using FenviDor.Locating;
-using FenviDor.HMIWizard.Library;
 namespace FenviDor.HMI
 {
     /// <summary>

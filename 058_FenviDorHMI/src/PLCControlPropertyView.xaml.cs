@@ -1,6 +1,5 @@
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Configurations.PLCControl;
-using FenviDor.HMIWizard.Library.Controls;
 using FenviDor.Asynchronous;
 using FenviDor.Locating;
 using System;

@@ -5,7 +5,7 @@ using System.Linq;
 using FenviDor.Hmi.TextLibrary;
 using ContinuousLinq;
 using Torvoto.Collection;
-using FenviDor.Hmi.IdentifierConstraint;
+using static FenviDor.Hmi.IdentifierConstraint;
 
 namespace FenviDor.HMI
 {

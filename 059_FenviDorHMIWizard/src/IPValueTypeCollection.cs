@@ -24,8 +24,8 @@ namespace FenviDor.HMIWizard
         /// </summary>
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(IPValueType.Static, "固定"));
-            Items.Add(new NameValuePair(IPValueType.Dynamic, "可变"));
+            Items.Add(new NameValuePair(IPValueType.Fixed, "固定"));
+            Items.Add(new NameValuePair(IPValueType.Variable, "可变"));
         }
     }
 }

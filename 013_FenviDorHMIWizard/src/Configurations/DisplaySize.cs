@@ -8,15 +8,22 @@ namespace FenviDor.HMIWizard.Configurations
     /// </summary>
     public class DisplaySize : IComparable<DisplaySize>, IEquatable<DisplaySize>
     {
+        /// <summary>
+        /// 0×0：向导的分辨率筛选用它表示“全部分辨率”。
+        /// </summary>
+        public DisplaySize()
+        {
+        }
+
         public DisplaySize(int x, int y)
         {
             X = x;
             Y = y;
         }
 
-        public int X { get; private set; }
+        public int X { get; set; }
 
-        public int Y { get; private set; }
+        public int Y { get; set; }
 
         public int Width
         {

@@ -1,9 +1,8 @@
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Hmi.Components.Graphicses;
-using FenviDor.Hmi.IdentifierConstraint;
+using static FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Hmi.Window;
-using FenviDor.Hmi.Components.Shapes;
 using FenviDor.HMI.Window;
 using FenviDor.Project;
 using ICSharpCode.SharpDevelop.Gui;

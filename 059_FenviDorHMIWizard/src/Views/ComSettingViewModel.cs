@@ -182,7 +182,7 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return this._dataModel.Mode == ModeType.MASTER;
+                return this._dataModel.Mode == ModeType.Master;
             }
             set
             {
@@ -195,12 +195,12 @@ namespace FenviDor.HMIWizard.Views
                         _dataModel.DeviceAlias = string.Empty;
                         NotifyOfPropertyChange("DeviceAlias");
                     }
-                    this._dataModel.Mode = ModeType.MASTER;
+                    this._dataModel.Mode = ModeType.Master;
                     _dataModel.IsUsed = true;
                 }
                 else
                 {
-                    this._dataModel.Mode = ModeType.SLAVE;
+                    this._dataModel.Mode = ModeType.Slave;
                 }
                 // A used port lists the PLC configs again for the new mode and selects the first
                 // one, which in turn loads its defaults.
@@ -301,15 +301,15 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (value == StringParser.Parse("${res:FenviDor.HMIWizard.Odd}"))
                 {
-                    this.DataModel.ParityType = ParityType.ODD;
+                    this.DataModel.ParityType = ParityType.Odd;
                 }
                 else if (value == StringParser.Parse("${res:FenviDor.HMIWizard.Even}"))
                 {
-                    this.DataModel.ParityType = ParityType.EVEN;
+                    this.DataModel.ParityType = ParityType.Even;
                 }
                 else if (value == StringParser.Parse("${res:FenviDor.HMIWizard.None}"))
                 {
-                    this.DataModel.ParityType = ParityType.NONE;
+                    this.DataModel.ParityType = ParityType.None;
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace FenviDor.HMIWizard.Views
                     // RETRY only for "retry" in any case; anything else means GIVEUP.
                     DataModel.ErrorMessgeDisplayTime = int.Parse(_settingsHelper.GetApplicationSettingValue("ErrorMessgeDisplayTime"));
                     DataModel.RetryTimes = int.Parse(_settingsHelper.GetApplicationSettingValue("RetryTimes"));
-                    DataModel.RetryType = "retry" == _settingsHelper.GetApplicationSettingValue("RetryType").ToLower() ? RetryType.RETRY : RetryType.GIVEUP;
+                    DataModel.RetryType = "retry" == _settingsHelper.GetApplicationSettingValue("RetryType").ToLower() ? RetryType.Retry : RetryType.Cut;
                     DataModel.HasShiftStartAddress = _defaultSetting.HasShiftStartAddress;
                     DataModel.BaseAddressNo = _defaultSetting.BaseAddressNo;
                     InitWordOrderByManufacture();
@@ -589,13 +589,13 @@ namespace FenviDor.HMIWizard.Views
                 {
                     ((TextBox)_view.textBoxDeviceDeviceAlias).Text = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
                     _dataModel.DeviceAlias = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
-                    this._dataModel.Mode = ModeType.SLAVE;
+                    this._dataModel.Mode = ModeType.Slave;
                     NotifyOfPropertyChange("DeviceAlias");
                     _dataModel.IsUsed = true;
                 }
                 else
                 {
-                    this._dataModel.Mode = ModeType.MASTER;
+                    this._dataModel.Mode = ModeType.Master;
                 }
                 if (_dataModel.IsUsed)
                 {
@@ -713,11 +713,11 @@ namespace FenviDor.HMIWizard.Views
         /// </summary>
         public void ComAdvanceSetting()
         {
-            var wm = Infrastructure.IoC.Resolve<IWindowManager>();
+            var wm = Torvoto.Infrastructure.IoC.Resolve<IWindowManager>();
             // Only a used master port reads the register byte order, taken from the first register
             // of the selected PLC config; in every other case 0 is passed. This assumes a PLC
             // config has been selected and has at least one register.
-            var plcConfig = _dataModel.IsUsed && _dataModel.Mode == ModeType.MASTER ? (int)_selectedSerialPlcConfig.Registers.First().BigEndian : 0;
+            var plcConfig = _dataModel.IsUsed && _dataModel.Mode == ModeType.Master ? (int)_selectedSerialPlcConfig.Registers.First().BigEndian : 0;
             ComAdvanceSettingViewModel vm =new ComAdvanceSettingViewModel(_dataModel,true, plcConfig);
 
 
@@ -785,7 +785,7 @@ namespace FenviDor.HMIWizard.Views
         {
             // Resolves the address device manager and asks it for the local device info of the
             // project that owns this port.
-            var addressDeviceManager = Infrastructure.IoC.Resolve<IAddressDeviceManager>();
+            var addressDeviceManager = Torvoto.Infrastructure.IoC.Resolve<IAddressDeviceManager>();
             return addressDeviceManager.GetLocalDeviceInfoFromHMIProjectInfo(GetHMIProjectInfo(), true);
         }
 
@@ -932,7 +932,7 @@ namespace FenviDor.HMIWizard.Views
                     // The port being edited is skipped, and slave ports on either side are never
                     // counted as duplicates. The Ethernet and Internet lists above are checked
                     // whatever the mode.
-                    if (!portInfo.Equals(_dataModel) && ModeType.SLAVE != _dataModel.Mode && ModeType.SLAVE != portInfo.Mode && portInfo.IsUsed && portInfo.DeviceAlias == deviceAlias)
+                    if (!portInfo.Equals(_dataModel) && ModeType.Slave != _dataModel.Mode && ModeType.Slave != portInfo.Mode && portInfo.IsUsed && portInfo.DeviceAlias == deviceAlias)
                     {
                         return true;
                     }
@@ -994,7 +994,7 @@ namespace FenviDor.HMIWizard.Views
             }
             // Duplicate names matter only for a used non-slave port with a non-empty alias. An
             // empty alias passes here because it is filled in when the view is hidden.
-            if (_dataModel.IsUsed && _dataModel.Mode != ModeType.SLAVE && !string.IsNullOrEmpty(_dataModel.DeviceAlias))
+            if (_dataModel.IsUsed && _dataModel.Mode != ModeType.Slave && !string.IsNullOrEmpty(_dataModel.DeviceAlias))
             {
                 if (CheckDeviceAliasIsExist(_dataModel.DeviceAlias))
                 {

@@ -1126,8 +1126,8 @@ namespace FenviDor.HMIWizard.Views
         private void InitTpTypeBindingData()
         {
             _tpTypeStringDict.Clear();
-            _tpTypeStringDict.Add(TPType.Resistive, "${res:FenviDor.HMIWizard.Res}".Parse());
-            _tpTypeStringDict.Add(TPType.Capacitive, "${res:FenviDor.HMIWizard.Cap}".Parse());
+            _tpTypeStringDict.Add(TPType.Res, "${res:FenviDor.HMIWizard.Res}".Parse());
+            _tpTypeStringDict.Add(TPType.Cap, "${res:FenviDor.HMIWizard.Cap}".Parse());
             _tpTypeStringDict.Add(TPType.NA, "${res:FenviDor.HMIWizard.NA}".Parse());
         }
 

@@ -478,8 +478,8 @@ namespace FenviDor.HMIWizard.Views
 
         public bool AutoIP
         {
-            get { return _dataModel.IPObtainWay == IPObtainWay.Auto; }
-            set { if (value) { _dataModel.IPObtainWay = IPObtainWay.Auto; NotifyOfPropertyChange("IPObtainWay"); } }
+            get { return _dataModel.IPObtainWay == IPObtainWay.Automatic; }
+            set { if (value) { _dataModel.IPObtainWay = IPObtainWay.Automatic; NotifyOfPropertyChange("IPObtainWay"); } }
         }
 
         public bool StaticIP

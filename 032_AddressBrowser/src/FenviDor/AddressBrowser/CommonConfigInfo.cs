@@ -3,7 +3,6 @@ using Csla;
 using FenviDor.Hmi.Address;
 using System.Xml.Linq;
 using FenviDor.Model;
-using FenviDor.Locating.TypeProvider;
 
 namespace FenviDor.AddressBrowser
 {
