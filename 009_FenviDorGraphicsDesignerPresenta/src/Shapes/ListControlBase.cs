@@ -2,11 +2,9 @@ using Torvoto.Obdetor.Commons;
 using Torvoto.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
-using FenviDor.GraphicsDesigner.Presentation.Win32.Common;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.Hmi.Common;
-using FenviDor.Hmi.Common.AbstractModels;
 using System;
 using System.Linq;
 using System.Windows;
@@ -15,6 +13,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using DrawingPoint = System.Drawing.Point;
 using DrawingRectangle = System.Drawing.Rectangle;
+using Torvoto;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {

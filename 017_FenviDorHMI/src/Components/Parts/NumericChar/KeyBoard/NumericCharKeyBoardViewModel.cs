@@ -8,10 +8,7 @@ using Torvoto.Annotations;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
-using FenviDor.Components.Library.Core.Library;
-using FenviDor.Components.Library.Core.Parts;
 using FenviDor.Components.Parts;
-using FenviDor.Addresss;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Common.Keyboard;
@@ -21,13 +18,12 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.Window;
 using FenviDor.Locating;
 using FenviDor.Model;
-using FenviDor.TypeData;
 using FenviDor.View;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.KeySet;
 using FenviDor.Hmi.Device;
-using FenviDor.Properties;
 using FenviDor.Services.Fs;
+using KeyboardType = FenviDor.Hmi.Components.Common.KeyboardType;
 
 namespace FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard
 {
