@@ -20,6 +20,7 @@ using GongSolutions.Wpf.DragDrop;
 using Torvoto.Presentation.Services;
 using FenviDor.Hmi.Models.Macro;
 using System.Windows.Media;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Macro
 {

@@ -143,10 +143,10 @@ namespace FenviDor.Macro
 	        var macroInfoDto = item.SaveToDto();
 	        macroInfoDto.UniqueId = Guid.NewGuid();
 			
-	        if(macroInfoDto.MacroType==MacroTypeDto.Common)
-		        Utility.PerfLog.AddPerfLog($"Copy Common Macro: {id} -> {macroInfoDto.UniqueId}", LogType.Debug);
+	        if(macroInfoDto.MacroType==MacroTypeDto.CommonMacro)
+		        Utility.PerfLog.AddPerfLog($"Copy Common Macro: {id} -> {macroInfoDto.UniqueId}", LogType.PerfLog);
 	        else
-		        Utility.PerfLog.AddPerfLog($"Copy Sub Macro: {id} -> {macroInfoDto.UniqueId}", LogType.Debug);
+		        Utility.PerfLog.AddPerfLog($"Copy Sub Macro: {id} -> {macroInfoDto.UniqueId}", LogType.PerfLog);
 
 	        // "_Copy" is appended at least once and then repeated until the name is unique. For
 	        // example, "A" becomes "A_Copy", or "A_Copy_Copy" if "A_Copy" already exists.

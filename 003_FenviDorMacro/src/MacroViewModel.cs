@@ -568,11 +568,11 @@ namespace FenviDor.Macro
             {
                 if (macro.MacroType == MacroType.CommonMacro)
                 {
-                    PerfLog.AddPerfLog("Create Common Macro: " + macro.UniqueId, LogType.Info);
+                    PerfLog.AddPerfLog("Create Common Macro: " + macro.UniqueId, LogType.PerfLog);
                 }
                 else if (macro.MacroType == MacroType.SubMacro)
                 {
-                    PerfLog.AddPerfLog("Create Sub Macro: " + macro.UniqueId, LogType.Info);
+                    PerfLog.AddPerfLog("Create Sub Macro: " + macro.UniqueId, LogType.PerfLog);
                 }
 
                 macro.Save();
@@ -684,11 +684,11 @@ namespace FenviDor.Macro
             {
                 if (SelMacro.MacroType == MacroType.CommonMacro)
                 {
-                    PerfLog.AddPerfLog("Change Common Macro: " + SelMacro.UniqueId, LogType.Info);
+                    PerfLog.AddPerfLog("Change Common Macro: " + SelMacro.UniqueId, LogType.PerfLog);
                 }
                 else if (SelMacro.MacroType == MacroType.SubMacro)
                 {
-                    PerfLog.AddPerfLog("Change Sub Macro: " + SelMacro.UniqueId, LogType.Info);
+                    PerfLog.AddPerfLog("Change Sub Macro: " + SelMacro.UniqueId, LogType.PerfLog);
                 }
 
                 // OK commits the edit and saves. Any other result rolls the edit back.

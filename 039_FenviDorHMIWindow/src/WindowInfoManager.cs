@@ -19,6 +19,7 @@ using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Gui;
 using FenviDor.DAL;
 using IWorkbench = FenviDor.Workbench.IWorkbench;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Window
 {

@@ -32,6 +32,7 @@ namespace FenviDor.HMI.Formula
     using System.IO;
     using System.Linq;
     using System.Collections.Specialized;
+    using static Torvoto.GuidExtension;
 
     /// <summary>
     /// Keeps the formula registers of a project's formula library in step with its formula list. It

@@ -11,6 +11,7 @@ using System.ComponentModel;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using System.Linq;
 using ICSharpCode.Core;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI.Formula
 {

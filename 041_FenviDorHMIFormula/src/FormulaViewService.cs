@@ -23,6 +23,7 @@ using System.Threading.Tasks;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using Csla;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI.Formula
 {

@@ -32,6 +32,7 @@ using System.IO;
 using FenviDor.Hmi.Components.Common;
 using System.Text.RegularExpressions;
 using HmiDataType = FenviDor.Hmi.DataType;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Formula
 {

@@ -10,6 +10,7 @@ namespace FenviDor.HMI.Formula
     using System.Diagnostics.CodeAnalysis;
     using System.Security;
     using System.Windows;
+    using StringParser = ICSharpCode.Core.StringParser;
 
     /// <summary>
     /// Main recipe settings screen. It can switch to the recipe data editor or open the CSV path

@@ -222,7 +222,7 @@ namespace FenviDor.Macro
                     t.AddErrorResult(StringParser.Parse("${res:HMI_Macro_IllegalName}"));
                 }
                 //Name长度是否超越最大路径限制
-                string currentLocation = AppService.Invoke<string>(AppServices.GetCurrentProjectLocation,
+                string currentLocation = AppService.Invoke<string>("GetCurrentProjectLocation",
                     new object[] { });
                 string macroDir = Path.Combine(currentLocation, Const.MacroRelativeDir);
                 string fileSuffix = Const.MacroFileExtension;
@@ -292,7 +292,7 @@ namespace FenviDor.Macro
             //2012 4/20/初始化类型录入后，从旧版本中读到的宏类型确定为BoardMacro
             if (macroInfoDto.Version < Const.MacroModelMacroTypeIntroduced)
             {
-                macroInfoDto.MacroType = MacroTypeDto.BoardMacro;
+                macroInfoDto.MacroType = MacroTypeDto.CommonMacro;
             }
 
             using (BypassPropertyChecks)
@@ -357,7 +357,7 @@ namespace FenviDor.Macro
 
         private string GetFileName()
         {
-            string projDir = AppService.Invoke<string>(AppServices.GetCurrentProjectLocation, new object[] { });
+            string projDir = AppService.Invoke<string>("GetCurrentProjectLocation", new object[] { });
             string macroDir = Path.Combine(projDir, Const.MacroRelativeDir); //宏文件目录
             string fileName = UniqueId.ToString() + Const.MacroFileExtension; //文件名
             return Path.Combine(macroDir, fileName); //路径+文件名，文件位置

@@ -68,7 +68,7 @@ namespace FenviDor.Macro
         {
             get
             {
-                var macroPasswordInfo = FetchAsChild(MacroType.Macro);
+                var macroPasswordInfo = FetchAsChild(MacroType.CommonMacro);
                 return macroPasswordInfo;
             }
         }
@@ -143,7 +143,7 @@ namespace FenviDor.Macro
 
             string fileName;
 
-            if (type == MacroType.Macro)
+            if (type == MacroType.CommonMacro)
             {
                 fileName = HmiPathManager.Macro.GetMacroProtectingFileName(HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory);
             }
@@ -174,7 +174,7 @@ namespace FenviDor.Macro
 
             string fileName;
 
-            if (type == MacroType.Macro)
+            if (type == MacroType.CommonMacro)
             {
                 fileName = HmiPathManager.Macro.GetMacroProtectingFileName(HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory);
             }

@@ -9,6 +9,7 @@ using Torvoto.Presentation.Services;
 using FenviDor.ComponentLibrary;
 using FenviDor.View;
 using ICSharpCode.Core;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.CombinationBrowser
 {

@@ -128,17 +128,17 @@ namespace FenviDor.HMI.HMISetting
                 switch (TargetDevice.DeviceType)
                 {
                     case DeviceType.Ethernet:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
                         break;
                     case DeviceType.Internet:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Internet);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Internet);
                         break;
                     default:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
                         break;
                 }
             else
-                Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
+                Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ using FenviDor.Hmi;
 
 using FenviDor.View;
 using ICSharpCode.Core;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -30,6 +30,7 @@ using FenviDor.HMIWizard;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Project;
+using static Torvoto.GuidExtension;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -20,6 +20,7 @@ using System.IO;
 using Torvoto.Presentation.Services;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using System.Windows.Input;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -15,6 +15,8 @@ using FenviDor.Locating;
 using FenviDor.Asynchronous;
 using FenviDor.Services.Fs;
 using EthernetHMIInfo = FenviDor.HMIWizard.EthernetHMIInfo;
+using MessageService = Torvoto.Presentation.Services.MessageService;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI.HMISetting
 {

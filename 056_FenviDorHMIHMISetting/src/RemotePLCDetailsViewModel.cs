@@ -17,6 +17,7 @@ using System.Net;
 using System.Windows;
 using EventAggregator = FenviDor.Services.Fs.EventAggregator;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

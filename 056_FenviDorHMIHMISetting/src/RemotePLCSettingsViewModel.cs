@@ -16,6 +16,7 @@ using FenviDor.Hmi.Models.Device.EthernetConnect.EthernetPLC;
 using FenviDor.Locating;
 using FenviDor.Asynchronous;
 using System.Threading;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI.HMISetting
 {

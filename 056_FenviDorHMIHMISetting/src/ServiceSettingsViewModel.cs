@@ -17,6 +17,7 @@ using System.Windows.Input;
 using FenviDor.Hmi.Device;
 using ICSharpCode.Core;
 using StringParser = ICSharpCode.Core.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

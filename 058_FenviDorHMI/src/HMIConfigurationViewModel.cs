@@ -14,6 +14,7 @@ using FenviDor.Locating;
 using FenviDor.Project;
 using FenviDor.View;
 using ICSharpCode.Core;
+using static Torvoto.GuidExtension;
 
 namespace FenviDor.HMI
 {

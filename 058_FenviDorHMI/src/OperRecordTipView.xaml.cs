@@ -20,6 +20,7 @@ using FenviDor.View;
 using ICSharpCode.Core;
 using GraphicTypes = FenviDor.Hmi.GraphicTypes;
 using MessageService = FenviDor.Services.Fs.MessageService;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {

@@ -14,6 +14,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using LoggingService = ICSharpCode.Core.LoggingService;
+using MessageService = Torvoto.Presentation.Services.MessageService;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {

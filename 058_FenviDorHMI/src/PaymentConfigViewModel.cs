@@ -11,6 +11,7 @@ using Csla.Rules;
 using ICSharpCode.Core;
 using System.Windows;
 using System.Windows.Forms;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {

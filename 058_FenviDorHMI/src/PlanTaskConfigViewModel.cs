@@ -15,6 +15,7 @@ using ICSharpCode.Core;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI
 {

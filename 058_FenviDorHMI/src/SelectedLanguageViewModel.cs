@@ -10,6 +10,7 @@ using ICSharpCode.Core;
 using Csla.Core;
 using Linq = System.Linq;
 using FenviDor.View;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI
 {

@@ -8,6 +8,7 @@ using System.Linq;
 using Caliburn.Micro;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {

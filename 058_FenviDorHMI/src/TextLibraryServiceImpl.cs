@@ -6,6 +6,7 @@ using FenviDor.Hmi.TextLibrary;
 using ContinuousLinq;
 using Torvoto.Collection;
 using static FenviDor.Hmi.IdentifierConstraint;
+using static Torvoto.GuidExtension;
 
 namespace FenviDor.HMI
 {

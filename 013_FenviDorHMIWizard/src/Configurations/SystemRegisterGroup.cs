@@ -84,7 +84,7 @@ namespace FenviDor.HMIWizard.Configurations
         /// <returns>A reference to the fetched <see cref="SystemRegisterGroup"/> object.</returns>
         public static SystemRegisterGroup GetSystemRegisterGroup(XElement element)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterGroup(element, lang);
         }
         /// <summary>

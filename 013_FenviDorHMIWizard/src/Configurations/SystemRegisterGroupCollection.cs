@@ -40,7 +40,7 @@ namespace FenviDor.HMIWizard.Configurations
         /// </summary>
         public static SystemRegisterGroupCollection GetSystemRegiseterGroupCollection(SupportType supportType)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterGroupCollection(supportType, lang);
         }
         public static SystemRegisterGroupCollection GetSystemRegisterGroupCollection(SupportType supportType, string lang)

@@ -134,7 +134,7 @@ namespace FenviDor.HMIWizard.Configurations
         /// <returns>A reference to the fetched <see cref="SystemRegisterInfo"/> object.</returns>
         public static SystemRegisterInfo GetSystemRegisterInfo(XElement element)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterInfo(element, lang);
         }
         public static SystemRegisterInfo GetSystemRegisterInfo(XElement element, string lang)

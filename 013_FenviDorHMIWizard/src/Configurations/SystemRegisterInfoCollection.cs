@@ -30,7 +30,7 @@ namespace FenviDor.HMIWizard.Configurations
         /// <returns>A reference to the fetched <see cref="SystemRegisterInfoCollection"/> object.</returns>
         public static SystemRegisterInfoCollection GetSystemRegisterInfoCollection(XElement element)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterInfoCollection(element, lang);
         }
 
@@ -54,7 +54,7 @@ namespace FenviDor.HMIWizard.Configurations
 
         public static SystemRegisterInfoCollection GetSystemRegisterInfoCollection(SupportType supportType)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterInfoCollection(supportType, lang);
         }
 

@@ -28,7 +28,7 @@ namespace FenviDor.HMIWizard.Configurations
         /// <returns>A reference to the fetched <see cref="SystemRegisterItemCollection"/> object.</returns>
         public static SystemRegisterItemCollection GetSystemRegisterItemCollection(XElement element)
         {
-            string lang = Core.AppService.Invoke<string>("GetCurrentLanguage");
+            string lang = Torvoto.Core.AppService.Invoke<string>("GetCurrentLanguage");
             return GetSystemRegisterItemCollection(element, lang);
         }
 

@@ -20,6 +20,8 @@ using ICSharpCode.Core.Presentation;
 using Torvoto.Presentation.Services;
 using Torvoto.Infrastructure;
 using System.Xml;
+using FileName = ICSharpCode.Core.FileName;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Window.CrossProjectCopy
 {

@@ -16,6 +16,7 @@ using FenviDor.Utility;
 using FenviDor.View;
 using StringParser = ICSharpCode.Core.StringParser;
 using FsStringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Window.CrossProjectCopy
 {

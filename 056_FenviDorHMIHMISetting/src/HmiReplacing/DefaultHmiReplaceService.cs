@@ -58,6 +58,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Media;
+using static Torvoto.GuidExtension;
 
 namespace FenviDor.HMI.HMISetting.HmiReplacing
 {

@@ -11,6 +11,7 @@ using System.Windows.Media;
 using Torvoto.Presentation.Services;
 using System;
 using Csla;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMIWizard.Views
 {

@@ -12,6 +12,7 @@ using FenviDor.Project;
 using ICSharpCode.Core;
 using Torvoto.Infrastructure;
 using FenviDor.Models.HMI;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMIWizard.Views
 {

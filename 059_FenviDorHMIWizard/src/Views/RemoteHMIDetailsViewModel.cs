@@ -8,6 +8,7 @@ namespace FenviDor.HMIWizard.Views
     using FenviDor.Models.HMI;
     using FenviDor.View;
     using ICSharpCode.Core;
+    using FenviDor.Services.Fs;
 
     /// <summary>
     /// Edit dialog for one networked panel; the caller acts on the panel only when the dialog

@@ -9,9 +9,11 @@ namespace FenviDor.HMIWizard.Views
     using FenviDor.Models.HMI;
     using FenviDor.View;
     using ICSharpCode.Core;
+    using FenviDor.Services.Fs;
     
     using Cmd = System.Windows.Input.CommandManager;
     using ICommand = System.Windows.Input.ICommand;
+    using MessageService = Torvoto.Presentation.Services.MessageService;
 
     /// <summary>
     /// Lists the project's networked panels and opens add, edit and remove actions on them.

@@ -16,6 +16,7 @@ using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using ICSharpCode.Core;
+using FenviDor.Services.Fs;
 
 #endregion
 

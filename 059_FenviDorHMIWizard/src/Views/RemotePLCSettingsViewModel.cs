@@ -12,9 +12,11 @@ using Torvoto.Presentation.Services;
 using FenviDor.Models.HMI;
 using FenviDor.View;
 using ICSharpCode.Core;
+using FenviDor.Services.Fs;
 using System;
 using FenviDor.HMIWizard.Configurations;
 using System.Windows;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 #endregion
 
 namespace FenviDor.HMIWizard.Views

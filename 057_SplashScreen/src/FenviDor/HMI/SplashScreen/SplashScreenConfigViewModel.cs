@@ -21,6 +21,7 @@ using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Commands;
 using ICSharpCode.SharpDevelop.Gui;
 using IWorkbench = ICSharpCode.SharpDevelop.Gui.IWorkbench;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.SplashScreen
 {
