@@ -18,7 +18,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Project;
 using FenviDor.Utility;
 using FenviDor.Workbench;
-using static FenviDor.Services.Fs;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI.HMISetting
 {
@@ -128,17 +128,17 @@ namespace FenviDor.HMI.HMISetting
                 switch (TargetDevice.DeviceType)
                 {
                     case DeviceType.Ethernet:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
                         break;
                     case DeviceType.Internet:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Internet);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Internet);
                         break;
                     default:
-                        Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
+                        Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
                         break;
                 }
             else
-                Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
+                Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.LocalCom);
         }
 
         /// <summary>
