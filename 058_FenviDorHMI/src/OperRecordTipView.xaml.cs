@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -19,6 +20,7 @@ using FenviDor.View;
 using ICSharpCode.Core;
 using GraphicTypes = FenviDor.Hmi.GraphicTypes;
 using MessageService = FenviDor.Services.Fs.MessageService;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {

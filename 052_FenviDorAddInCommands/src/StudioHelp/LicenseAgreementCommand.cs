@@ -9,6 +9,8 @@ using FenviDor.Services.Fs;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {
+    using File = System.IO.File;
+
     /// <summary>
     /// Extracts the license agreement matching the OEM name or language into the config Help folder
     /// and shows it.

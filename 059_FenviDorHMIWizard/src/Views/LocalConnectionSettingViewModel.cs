@@ -11,6 +11,7 @@ using System.Windows.Media;
 using Torvoto.Presentation.Services;
 using System;
 using Csla;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMIWizard.Views
 {
@@ -478,8 +479,8 @@ namespace FenviDor.HMIWizard.Views
 
         public bool AutoIP
         {
-            get { return _dataModel.IPObtainWay == IPObtainWay.Auto; }
-            set { if (value) { _dataModel.IPObtainWay = IPObtainWay.Auto; NotifyOfPropertyChange("IPObtainWay"); } }
+            get { return _dataModel.IPObtainWay == IPObtainWay.Automatic; }
+            set { if (value) { _dataModel.IPObtainWay = IPObtainWay.Automatic; NotifyOfPropertyChange("IPObtainWay"); } }
         }
 
         public bool StaticIP
