@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
       {
         // The zoom addresses count only when calculation is on and the value comes from a
         // variable, as in the provider.
-        if (!locatingContext.HasFrame && _model.UseCalculate &&_model.ZoomGainValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (!locatingContext.HasFrame && _model.UseCalculate &&_model.ZoomGainValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           if (getData != null)
           {
@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
       }
       if (frame == HistoryDataLocationTable.ZoomOffsetAddress)
       {
-        if (!locatingContext.HasFrame && _model.UseCalculate &&_model.ZoomOffsetValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (!locatingContext.HasFrame && _model.UseCalculate &&_model.ZoomOffsetValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           if (getData != null)
           {

@@ -39,11 +39,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
       {
         // With a value type other than Var the gain is presumably not read from an address, so the
         // address is left out.
-        if (_model.ZoomGainValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (_model.ZoomGainValueType==FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           yield return _model.ZoomGainAddress;
         }
-        if (_model.ZoomOffsetValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (_model.ZoomOffsetValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           yield return _model.ZoomOffsetAddress;
         }
@@ -73,14 +73,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
       }
       if (_model.UseCalculate)
       {
-        if (_model.ZoomGainValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (_model.ZoomGainValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           foreach (var address in AddressUtils.FindAddress(_model.ZoomGainAddress, parentLocation.AppendNew(HistoryDataLocationTable.ZoomGainAddress), filter))
           {
             yield return address;
           }
         }
-        if (_model.ZoomOffsetValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Var)
+        if (_model.ZoomOffsetValueType == FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharValueType.Variable)
         {
           foreach (var address in AddressUtils.FindAddress(_model.ZoomOffsetAddress, parentLocation.AppendNew(HistoryDataLocationTable.ZoomOffsetAddress), filter))
           {
