@@ -10,12 +10,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public class BarStyle
     {
         /// <summary>
-        /// Defaults to the 矩形 shape. Reading back through GetBarShapeStyle casts the stored value
+        /// Defaults to the rectangular (Clavate) shape. Reading back through GetBarShapeStyle casts the stored value
         /// to BarShape.
         /// </summary>
         public static readonly DependencyProperty BarShapeStyleProperty
             = DependencyProperty.RegisterAttached("BarShapeStyle", typeof(BarShape), typeof(BarStyle),
-                                                  new FrameworkPropertyMetadata(BarShape.矩形,
+                                                  new FrameworkPropertyMetadata(BarShape.Clavate,
                                                                                 FrameworkPropertyMetadataOptions.
                                                                                     AffectsRender));
 
@@ -31,12 +31,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
 
         /// <summary>
-        /// Defaults to the 线性填充 fill type. The value is read back by casting to BarType, so only
+        /// Defaults to the linear (Standard) fill type. The value is read back by casting to BarType, so only
         /// BarType values should be stored.
         /// </summary>
         public static readonly DependencyProperty BarTypeStyleProperty
             = DependencyProperty.RegisterAttached("BarTypeStyle", typeof(BarType), typeof(BarStyle),
-                                                  new FrameworkPropertyMetadata(BarType.线性填充,
+                                                  new FrameworkPropertyMetadata(BarType.Standard,
                                                                                 FrameworkPropertyMetadataOptions.
                                                                                     AffectsRender));
 
