@@ -5,6 +5,8 @@ using FenviDor.Services;
 
 namespace FenviDor.AddIn.Commands.StudioHelp
 {
+    using File = System.IO.File;
+
     /// <summary>
     /// Extracts the third-party license page into the config Help folder and opens it with the
     /// default program.
