@@ -48,7 +48,7 @@ namespace FenviDor.HMI.Formula
                         {
                             // A name that cannot be a file name gives way: the recipe takes the
                             // file's name and the file is rewritten in place.
-                            if (name.Contains("/") || name.Contains("\\") || !(Torvoto.FileUtility.IsValidPath(name)))
+                            if (name.Contains("/") || name.Contains("\\") || !(ICSharpCode.Core.FileUtility.IsValidPath(name)))
                             {
                                 uiInfoDto.NormalInfo.Name = Path.GetFileNameWithoutExtension(item);
                                 DataContractSerializerHelper.SaveDto<FormulaInfoDto>(uiInfoDto, item);

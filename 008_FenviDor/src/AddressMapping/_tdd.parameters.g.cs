@@ -208,7 +208,7 @@ namespace AddressMapping {
 		}
 		
 		internal static object GetStringParser() {
-			return FenviDor.Services.Fs.StringParser;
+			return FenviDor.Fs.StringParser;
 		}
 		
 		internal static object ParseString(object a, object b) {
@@ -220,7 +220,7 @@ namespace AddressMapping {
 		}
 		
 		internal static object GetRelativePath(object a, object b) {
-			return Torvoto.FileUtility.GetRelativePath(((string)(a)), ((string)(b)));
+			return ICSharpCode.Core.FileUtility.GetRelativePath(((string)(a)), ((string)(b)));
 		}
 		
 		internal static void SetFileName(object a, object b) {

@@ -14,7 +14,7 @@ namespace ProjectRecovery
 	using ProjectPaths;
 	using RecoveryInfo;
 
-	using FileUtility = Torvoto.FileUtility;
+	using FileUtility = ICSharpCode.Core.FileUtility;
 
 	/// <summary>
 	/// The hmi project's auto recover service.
