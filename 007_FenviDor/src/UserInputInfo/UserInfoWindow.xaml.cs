@@ -1028,7 +1028,7 @@ namespace FenviDor.UserInputInfo
                     proctectFileinfo = new FileInfo(proctectFile);
                 }
 
-                var userProductHelpDir = new DirectoryName(System.IO.Path.Combine(ICSharpCode.Core.PropertyService.ConfigDirectory, "Help"));
+                var userProductHelpDir = new ICSharpCode.Core.DirectoryName(System.IO.Path.Combine(ICSharpCode.Core.PropertyService.ConfigDirectory, "Help"));
                 // The user-side file name picks the 305 policy only for OEM name "305"; every
                 // other value, including an empty one, uses the 306 name. The packaged source
                 // above falls back to "Privacy Policy01" in that case, so the two choices are not
@@ -1059,7 +1059,7 @@ namespace FenviDor.UserInputInfo
                 // on every click until the expected .html name appears in the folder.
                 if (!File.Exists(proctectUserFile) && !string.IsNullOrEmpty(proctectFile))
                 {
-                    DefaultContextualHelpService.UnZip(new FileName(proctectFile), userProductHelpDir);
+                    DefaultContextualHelpService.UnZip(new ICSharpCode.Core.FileName(proctectFile), userProductHelpDir);
                 }
 
                 // This opens the .html file with the shell's default handler. Any failure here or
