@@ -66,19 +66,19 @@ namespace FenviDor.Hmi.Models
             if (graphicsVisibilityConditionInfoDto.Version < 2)
             {
                 // In version 1 and earlier records, an address bound to a tag may carry a
-                // non-default speed; it is forced to Default here. This writes into the passed
+                // non-default speed; it is forced to Normal here. This writes into the passed
                 // record itself.
                 if (graphicsVisibilityConditionInfoDto.BitAddressInfo != null &&
                     !string.IsNullOrEmpty(graphicsVisibilityConditionInfoDto.BitAddressInfo.TagName) &&
-                    graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed != SpeedTypeDto.Default)
+                    graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed != SpeedTypeDto.Normal)
                 {
-                    graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed = SpeedTypeDto.Default;
+                    graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed = SpeedTypeDto.Normal;
                 }
                 if (graphicsVisibilityConditionInfoDto.WordAddressInfo != null &&
                     !string.IsNullOrEmpty(graphicsVisibilityConditionInfoDto.WordAddressInfo.TagName) &&
-                    graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed != SpeedTypeDto.Default)
+                    graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed != SpeedTypeDto.Normal)
                 {
-                    graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed = SpeedTypeDto.Default;
+                    graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed = SpeedTypeDto.Normal;
                 }
             }
             // A missing address leaves the property null rather than creating an empty address, so
@@ -128,12 +128,12 @@ namespace FenviDor.Hmi.Models
             graphicsVisibilityConditionInfoDto.ConditionModel = ConditionModel.ToDto();
             if (BitAddressInfo != null)
             {
-                // Tag-bound addresses are always saved with Default speed, the same rule the load
+                // Tag-bound addresses are always saved with Normal speed, the same rule the load
                 // upgrade applies. This also changes the model's own address, not just the output.
                 if (!string.IsNullOrEmpty(BitAddressInfo.TagName) &&
-                    BitAddressInfo.Speed != SpeedType.Default)
+                    BitAddressInfo.Speed != SpeedType.Normal)
                 {
-                    BitAddressInfo.Speed = SpeedType.Default;
+                    BitAddressInfo.Speed = SpeedType.Normal;
                 }
                 // A null address in the model leaves any old address already in the record
                 // untouched.
@@ -146,9 +146,9 @@ namespace FenviDor.Hmi.Models
             if (WordAddressInfo != null)
             {
                 if (!string.IsNullOrEmpty(WordAddressInfo.TagName) &&
-                    WordAddressInfo.Speed != SpeedType.Default)
+                    WordAddressInfo.Speed != SpeedType.Normal)
                 {
-                    WordAddressInfo.Speed = SpeedType.Default;
+                    WordAddressInfo.Speed = SpeedType.Normal;
                 }
                 if (graphicsVisibilityConditionInfoDto.WordAddressInfo == null)
                 {

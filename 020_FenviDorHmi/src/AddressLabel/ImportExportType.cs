@@ -11,6 +11,7 @@ namespace FenviDor.Hmi.AddressLabel
         FL5,
         SIEMENS,
         XML,
+        Export,
         
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Hmi.AddressLabel
     public static class ImportExportTypeExtension
     {
         /// <summary>
-        /// Only five formats are written out, and this direction never produces C2K.
+        /// Only six formats are written out, and this direction never produces C2K.
         /// </summary>
         public static Dto.ImportExportTypeDto ToDto(this ImportExportType importExportType)
         {
@@ -22,6 +22,8 @@ namespace FenviDor.Hmi.AddressLabel
                     return Dto.ImportExportTypeDto.SIEMENS;
                 case ImportExportType.XML:
                     return Dto.ImportExportTypeDto.XML;
+                case ImportExportType.Export:
+                    return Dto.ImportExportTypeDto.Export;
                 default:
                     throw new InvalidCastException("unknown type:" + importExportType.GetType() + "." + importExportType);
             }
@@ -44,6 +46,8 @@ namespace FenviDor.Hmi.AddressLabel
                     return ImportExportType.SIEMENS;
                 case Dto.ImportExportTypeDto.XML:
                     return ImportExportType.XML;
+                case Dto.ImportExportTypeDto.Export:
+                    return ImportExportType.Export;
                 default:
                     // Any value without a case, including an integer cast to the enum, throws
                     // instead of falling back to a default format.

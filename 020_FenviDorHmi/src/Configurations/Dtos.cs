@@ -533,4 +533,41 @@ namespace FenviDor.Hmi.Configurations
 			}
 		}
 	}
+
+	/// <summary>
+	/// Maps the ON/OFF value that an extended-property action writes to a bit. An unknown value
+	/// throws in either direction.
+	/// </summary>
+	public static class SwitchTypeExtension
+	{
+		public static FenviDor.HMI.SwitchTypeDto ToDto(this SwitchType switchType)
+		{
+			switch (switchType)
+			{
+			case SwitchType.ON:
+				return global::FenviDor.HMI.SwitchTypeDto.ON;
+
+			case SwitchType.OFF:
+				return global::FenviDor.HMI.SwitchTypeDto.OFF;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + switchType.GetType().ToString() + "." + switchType.ToString());
+			}
+		}
+
+		public static SwitchType FromDto(this global::FenviDor.HMI.SwitchTypeDto switchTypeDto)
+		{
+			switch (switchTypeDto)
+			{
+			case global::FenviDor.HMI.SwitchTypeDto.ON:
+				return SwitchType.ON;
+
+			case global::FenviDor.HMI.SwitchTypeDto.OFF:
+				return SwitchType.OFF;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + switchTypeDto.GetType().ToString() + "." + switchTypeDto.ToString());
+			}
+		}
+	}
 }

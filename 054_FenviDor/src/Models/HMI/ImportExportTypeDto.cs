@@ -24,7 +24,13 @@ namespace FenviDor.Models.HMI {
         INOVANCE,
 
         [EnumMember(Value = "XML")]
-        XML
+        XML,
+
+        [EnumMember(Value = "C2K")]
+        C2K,
+
+        [EnumMember(Value = "Export")]
+        Export
 
     }
 

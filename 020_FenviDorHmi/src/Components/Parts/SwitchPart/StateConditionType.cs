@@ -7,6 +7,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
     {
         Range,
 
-        Bit
+        Bit,
+
+        OnLine
     }
 }

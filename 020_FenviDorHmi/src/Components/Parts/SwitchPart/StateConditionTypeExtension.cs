@@ -20,6 +20,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.Bit;
             case StateConditionType.Range:
                 return FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.Range;
+            case StateConditionType.OnLine:
+                return FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.OnLine;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)stateConditionType).GetType()?.ToString() + "." + stateConditionType.ToString());
         }
@@ -34,6 +36,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return StateConditionType.Bit;
             case FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.Range:
                 return StateConditionType.Range;
+            case FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.OnLine:
+                return StateConditionType.OnLine;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)stateConditionTypeDto).GetType()?.ToString() + "." + stateConditionTypeDto.ToString());
         }

@@ -17,6 +17,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
         LongInt = 2,
 
         [ResourceKey("HMI_PLCSetting_Floats")]
-        Float = 4
+        Float = 4,
+
+        String = 8
     }
 }

@@ -21,6 +21,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.Float;
             case TransferDataType.LongInt:
                 return FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.LongInt;
+            case TransferDataType.String:
+                return FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.String;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)transferDataType).GetType()?.ToString() + "." + transferDataType.ToString());
         }
@@ -37,6 +39,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return TransferDataType.Float;
             case FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.LongInt:
                 return TransferDataType.LongInt;
+            case FenviDor.Components.Parts.SwitchPart.TransferDataTypeDto.String:
+                return TransferDataType.String;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)transferDataTypeDto).GetType()?.ToString() + "." + transferDataTypeDto.ToString());
         }

@@ -12,6 +12,8 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "Bit")]
         Bit,
         [EnumMember(Value = "Range")]
-        Range
+        Range,
+        [EnumMember(Value = "OnLine")]
+        OnLine
     }
 }

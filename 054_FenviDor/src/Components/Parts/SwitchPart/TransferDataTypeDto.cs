@@ -17,5 +17,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         LongInt = 1,
         [EnumMember(Value = "Float")]
         Float = 2,
+        [EnumMember(Value = "String")]
+        String = 3,
     }
 }
