@@ -570,4 +570,136 @@ namespace FenviDor.Hmi.Configurations
 			}
 		}
 	}
+
+	/// <summary>
+	/// Maps the date format of printed alarm records by name; the stored order differs, so no member is cast by number.
+	/// </summary>
+	public static class DateFormatTypeExtension
+	{
+		public static FenviDor.HMI.DateFormatTypeDto ToDto(this DateFormatType dateFormatType)
+		{
+			switch (dateFormatType)
+			{
+			case DateFormatType.None:
+				return global::FenviDor.HMI.DateFormatTypeDto.None;
+
+			case DateFormatType.MMDD:
+				return global::FenviDor.HMI.DateFormatTypeDto.MMDD;
+
+			case DateFormatType.DDMM:
+				return global::FenviDor.HMI.DateFormatTypeDto.DDMM;
+
+			case DateFormatType.DD:
+				return global::FenviDor.HMI.DateFormatTypeDto.DD;
+
+			case DateFormatType.DDMMYY:
+				return global::FenviDor.HMI.DateFormatTypeDto.DDMMYY;
+
+			case DateFormatType.MMDDYY:
+				return global::FenviDor.HMI.DateFormatTypeDto.MMDDYY;
+
+			case DateFormatType.YYMMDD:
+				return global::FenviDor.HMI.DateFormatTypeDto.YYMMDD;
+
+			case DateFormatType.YYYYMMDD:
+				return global::FenviDor.HMI.DateFormatTypeDto.YYYYMMDD;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + dateFormatType.GetType().ToString() + "." + dateFormatType.ToString());
+			}
+		}
+
+		public static DateFormatType FromDto(this global::FenviDor.HMI.DateFormatTypeDto dateFormatTypeDto)
+		{
+			switch (dateFormatTypeDto)
+			{
+			case global::FenviDor.HMI.DateFormatTypeDto.None:
+				return DateFormatType.None;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.MMDD:
+				return DateFormatType.MMDD;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.DDMM:
+				return DateFormatType.DDMM;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.DD:
+				return DateFormatType.DD;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.DDMMYY:
+				return DateFormatType.DDMMYY;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.MMDDYY:
+				return DateFormatType.MMDDYY;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.YYMMDD:
+				return DateFormatType.YYMMDD;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.YYYYMMDD:
+				return DateFormatType.YYYYMMDD;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + dateFormatTypeDto.GetType().ToString() + "." + dateFormatTypeDto.ToString());
+			}
+		}
+	}
+
+	/// <summary>
+	/// Maps the time format of printed alarm records by name. An unknown value throws in either direction.
+	/// </summary>
+	public static class TimeFormatTypeExtension
+	{
+		public static FenviDor.HMI.TimeFormatTypeDto ToDto(this TimeFormatType timeFormatType)
+		{
+			switch (timeFormatType)
+			{
+			case TimeFormatType.None:
+				return global::FenviDor.HMI.TimeFormatTypeDto.None;
+
+			case TimeFormatType.HHMM:
+				return global::FenviDor.HMI.TimeFormatTypeDto.HHMM;
+
+			case TimeFormatType.DDHHMM:
+				return global::FenviDor.HMI.TimeFormatTypeDto.DDHHMM;
+
+			case TimeFormatType.MMSS:
+				return global::FenviDor.HMI.TimeFormatTypeDto.MMSS;
+
+			case TimeFormatType.HHMMSS:
+				return global::FenviDor.HMI.TimeFormatTypeDto.HHMMSS;
+
+			case TimeFormatType.HHMMSSmS:
+				return global::FenviDor.HMI.TimeFormatTypeDto.HHMMSSmS;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + timeFormatType.GetType().ToString() + "." + timeFormatType.ToString());
+			}
+		}
+
+		public static TimeFormatType FromDto(this global::FenviDor.HMI.TimeFormatTypeDto timeFormatTypeDto)
+		{
+			switch (timeFormatTypeDto)
+			{
+			case global::FenviDor.HMI.TimeFormatTypeDto.None:
+				return TimeFormatType.None;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto.HHMM:
+				return TimeFormatType.HHMM;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto.DDHHMM:
+				return TimeFormatType.DDHHMM;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto.MMSS:
+				return TimeFormatType.MMSS;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto.HHMMSS:
+				return TimeFormatType.HHMMSS;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto.HHMMSSmS:
+				return TimeFormatType.HHMMSSmS;
+
+			default:
+				throw new System.InvalidCastException("unknown type:" + timeFormatTypeDto.GetType().ToString() + "." + timeFormatTypeDto.ToString());
+			}
+		}
+	}
 }
