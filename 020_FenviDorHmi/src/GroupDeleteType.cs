@@ -7,6 +7,7 @@ namespace FenviDor.Hmi
     {
         AllDelete,
         GroupDelete,
-        SingleDelete
+        SingleDelete,
+        ContinueNext
     }
 }

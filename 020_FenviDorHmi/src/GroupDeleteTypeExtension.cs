@@ -16,6 +16,7 @@ namespace FenviDor.Hmi
                 case GroupDeleteType.AllDelete: return GroupDeleteTypeDto.AllDelete;
                 case GroupDeleteType.GroupDelete: return GroupDeleteTypeDto.GroupDelete;
                 case GroupDeleteType.SingleDelete: return GroupDeleteTypeDto.SingleDelete;
+                case GroupDeleteType.ContinueNext: return GroupDeleteTypeDto.ContinueNext;
                 // Throws InvalidEnumArgumentException, not the InvalidCastException most
                 // converters here use, so callers catching by type must handle both.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteType.GetType(), groupDeleteType));
@@ -29,6 +30,7 @@ namespace FenviDor.Hmi
                 case GroupDeleteTypeDto.AllDelete: return GroupDeleteType.AllDelete;
                 case GroupDeleteTypeDto.GroupDelete: return GroupDeleteType.GroupDelete;
                 case GroupDeleteTypeDto.SingleDelete: return GroupDeleteType.SingleDelete;
+                case GroupDeleteTypeDto.ContinueNext: return GroupDeleteType.ContinueNext;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteTypeDto.GetType(), groupDeleteTypeDto));
             }
         }

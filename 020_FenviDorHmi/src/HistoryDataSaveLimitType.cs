@@ -6,6 +6,7 @@ namespace FenviDor.Hmi
     public enum HistoryDataSaveLimitType
     {
         Days,
-        Items
+        Items,
+        FreeSpace
     }
 }

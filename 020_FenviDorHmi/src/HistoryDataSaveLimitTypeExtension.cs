@@ -14,6 +14,7 @@ namespace FenviDor.Hmi
             {
                 case HistoryDataSaveLimitType.Days: return HistoryDataSaveLimitTypeDto.Days;
                 case HistoryDataSaveLimitType.Items: return HistoryDataSaveLimitTypeDto.Items;
+                case HistoryDataSaveLimitType.FreeSpace: return HistoryDataSaveLimitTypeDto.FreeSpace;
                 // Like GroupDeleteTypeExtension, an unnamed value throws
                 // InvalidEnumArgumentException rather than InvalidCastException.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitType.GetType(), historyDataSaveLimitType));
@@ -26,6 +27,7 @@ namespace FenviDor.Hmi
             {
                 case HistoryDataSaveLimitTypeDto.Days: return HistoryDataSaveLimitType.Days;
                 case HistoryDataSaveLimitTypeDto.Items: return HistoryDataSaveLimitType.Items;
+                case HistoryDataSaveLimitTypeDto.FreeSpace: return HistoryDataSaveLimitType.FreeSpace;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitTypeDto.GetType(), historyDataSaveLimitTypeDto));
             }
         }

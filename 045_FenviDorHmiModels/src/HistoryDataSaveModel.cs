@@ -331,8 +331,8 @@ namespace FenviDor.Hmi.Models
             if (project?.Services.DeviceService.GetLocalDevice()?.TryGetConfiguration()?.IsGimped == true)
             {
                 // This overwrites the record passed in, not just the model, so the caller's record
-                // will also show Internal afterwards.
-                historyDataSaveInfoDto.Target = HistoryDataSaveTargetDto.Internal;
+                // will also show HMI afterwards.
+                historyDataSaveInfoDto.Target = HistoryDataSaveTargetDto.HMI;
             }
 
             this.Target = historyDataSaveInfoDto.Target.FromDto();

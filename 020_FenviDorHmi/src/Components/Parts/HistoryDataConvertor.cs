@@ -27,6 +27,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.SingleFile:
 					return HistoryDataSaveMethodDto.SingleFile;
 
+				case HistoryDataSaveMethod.Custom:
+					return HistoryDataSaveMethodDto.Custom;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -49,6 +52,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.SingleFile:
 					return HistoryDataSaveMethod.SingleFile;
+
+				case HistoryDataSaveMethodDto.Custom:
+					return HistoryDataSaveMethod.Custom;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

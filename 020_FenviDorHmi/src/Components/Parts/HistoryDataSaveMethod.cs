@@ -16,6 +16,8 @@ namespace FenviDor.Hmi.Components.Parts
         /// <summary>
         /// 单一文件形式（覆盖式模式）。
         /// </summary>
-        SingleFile = 1
+        SingleFile = 1,
+
+        Custom = 2
     }
 }

@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         GroupDelete,
 
         [EnumMember(Value = "SingleDelete")]
-        SingleDelete
+        SingleDelete,
+
+        [EnumMember(Value = "ContinueNext")]
+        ContinueNext
 
     }
 }

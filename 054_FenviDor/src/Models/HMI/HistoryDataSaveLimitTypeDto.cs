@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI {
         Days,
 
         [EnumMember(Value = "Items")]
-        Items
+        Items,
+
+        [EnumMember(Value = "FreeSpace")]
+        FreeSpace
 
     }
 

@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI {
         EveryDay,
 
         [EnumMember(Value = "SingleFile")]
-        SingleFile
+        SingleFile,
+
+        [EnumMember(Value = "Custom")]
+        Custom
 
     }
 

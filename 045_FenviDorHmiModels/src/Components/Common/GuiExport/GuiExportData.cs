@@ -328,9 +328,9 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
                         LocationType = Hmi.Components.Parts.CSVExportLocationTypeExtension.FromDto(dto.LocationType);
                         SaveTargetType = Hmi.Components.Parts.CSVSaveTargetTypeExtension.FromDto(dto.SaveTargetType);
                         UseCustomFileName = dto.UseCustomFileName;
-                        // The position address is read only for the Position location type, as in
+                        // The position address is read only for the RegisterLocation location type, as in
                         // SaveTo.
-                        if (dto.LocationType == FenviDor.Components.Parts.CSVExportLocationTypeDto.Position)
+                        if (dto.LocationType == FenviDor.Components.Parts.CSVExportLocationTypeDto.RegisterLocation)
                         {
                             PositionAddress = new AddressData(dto.PositionAddress);
                         }
@@ -396,7 +396,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
                 dto.LocationType = LocationType.ToDto();
                 dto.SaveTargetType = SaveTargetType.ToDto();
                 dto.UseCustomFileName = this.UseCustomFileName;
-                if (LocationType == FenviDor.Hmi.Components.Parts.CSVExportLocationType.Position)
+                if (LocationType == FenviDor.Hmi.Components.Parts.CSVExportLocationType.RegisterLocation)
                 {
                     dto.PositionAddress = PositionAddress.SaveTo();
                 }
