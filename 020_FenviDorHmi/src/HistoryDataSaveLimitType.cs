@@ -7,6 +7,7 @@ namespace FenviDor.Hmi
     {
         Days,
         Items,
-        FreeSpace
+        FreeSpace,
+        All
     }
 }

@@ -15,6 +15,7 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveLimitType.Days: return HistoryDataSaveLimitTypeDto.Days;
                 case HistoryDataSaveLimitType.Items: return HistoryDataSaveLimitTypeDto.Items;
                 case HistoryDataSaveLimitType.FreeSpace: return HistoryDataSaveLimitTypeDto.FreeSpace;
+                case HistoryDataSaveLimitType.All: return HistoryDataSaveLimitTypeDto.All;
                 // Like GroupDeleteTypeExtension, an unnamed value throws
                 // InvalidEnumArgumentException rather than InvalidCastException.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitType.GetType(), historyDataSaveLimitType));
@@ -28,6 +29,7 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveLimitTypeDto.Days: return HistoryDataSaveLimitType.Days;
                 case HistoryDataSaveLimitTypeDto.Items: return HistoryDataSaveLimitType.Items;
                 case HistoryDataSaveLimitTypeDto.FreeSpace: return HistoryDataSaveLimitType.FreeSpace;
+                case HistoryDataSaveLimitTypeDto.All: return HistoryDataSaveLimitType.All;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitTypeDto.GetType(), historyDataSaveLimitTypeDto));
             }
         }

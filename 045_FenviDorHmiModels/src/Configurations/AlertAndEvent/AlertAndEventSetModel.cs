@@ -80,7 +80,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 {
                     if (this.HisDataSaveSet.HistoryDataSaveLimitType == HistoryDataSaveLimitType.All)
                     {
-                        this.HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.MaxItem;
+                        this.HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                         // This cap is applied only when upgrading; current data keeps whatever
                         // limit it was saved with.
                         this.HisDataSaveSet.MaxItems = 10000;

@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         Items,
 
         [EnumMember(Value = "FreeSpace")]
-        FreeSpace
+        FreeSpace,
+
+        [EnumMember(Value = "All")]
+        All
 
     }
 
