@@ -6,6 +6,8 @@ namespace FenviDor.Hmi
     public enum HistoryDataSaveLimitType
     {
         Days,
-        Items
+        Items,
+        FreeSpace,
+        All
     }
 }

@@ -12,7 +12,13 @@ namespace FenviDor.Models.HMI {
         Days,
 
         [EnumMember(Value = "Items")]
-        Items
+        Items,
+
+        [EnumMember(Value = "FreeSpace")]
+        FreeSpace,
+
+        [EnumMember(Value = "All")]
+        All
 
     }
 
