@@ -487,8 +487,8 @@ namespace BuildServices
         {
             if (_fontStyleLibraryService == null)
             {
-                _fontStyleLibraryService = IoC.Resolve<FontStyles.FontStyleLibraryService>();
-                ((FontStyles.FontStyleLibraryService)_fontStyleLibraryService).SetLibraryData((FenviDor.Hmi.Models.FontStyleLibrary.FontStyleLibData)ConfigurationCache.ProjectConfigCache.GetInstance().GetFontStyleLib());
+                _fontStyleLibraryService = IoC.Resolve<FontStyleMapping.FontStyleLibraryService>();
+                ((FontStyleMapping.FontStyleLibraryService)_fontStyleLibraryService).SetLibraryData((FenviDor.Hmi.Models.FontStyleLibrary.FontStyleLibData)ConfigurationCache.ProjectConfigCache.GetInstance().GetFontStyleLib());
             }
 
             return (FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService)_fontStyleLibraryService;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using FenviDor.Hmi.Models.FontStyleLibrary;
 
-namespace FontStyles
+namespace FontStyleMapping
 {
 	internal class FontStyleLibraryService : FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService
 	{

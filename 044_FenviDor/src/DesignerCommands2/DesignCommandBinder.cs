@@ -187,8 +187,8 @@ namespace DesignerCommands2 {
                     Designer.TextLabel.LeftAlignLabelAction.Apply,
                     Designer.TextLabel.LeftAlignLabelAction.CanApply);
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignRightCommand(),
-                    TextAlignment.RightAlignTextAction.Apply,
-                    TextAlignment.RightAlignTextAction.CanApply);
+                    TextLabelAlignment.RightAlignTextAction.Apply,
+                    TextLabelAlignment.RightAlignTextAction.CanApply);
 
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignTopCommand(),
                     TextLabelAlignment.TopAlignLabelsAction.ApplyTo,

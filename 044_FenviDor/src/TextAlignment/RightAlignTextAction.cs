@@ -8,7 +8,7 @@ using Torvoto.Presentation;
 using Designer.Core;
 using Services;
 
-namespace TextAlignment
+namespace TextLabelAlignment
 {
     /// <summary>
     /// Designer command that right-aligns text elements in the selection and clears their left and

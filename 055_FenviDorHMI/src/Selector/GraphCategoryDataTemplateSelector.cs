@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using FenviDor.HMI.GraphLibModel;
 using ICSharpCode.WpfDesign;
 
-namespace FenviDor.HMI.Selector
+namespace FenviDor.HMI
 {
     public class GraphCategoryDataTemplateSelector : DataTemplateSelector
     {

@@ -488,7 +488,7 @@ namespace FenviDor.HMI.SplashScreen
                 }
                 // The image is returned relative to the project directory, for example
                 // HMI\Frame\Startup\Startup.png.
-                savepath = Path.Combine(PathUtilities.MakeRelativePath(ProjectContext.ProjectInformation.ProjectDirectory, dir), "Startup" + Path.GetExtension(ImageDisplayPath));
+                savepath = Path.Combine(Torvoto.Obdetor.Commons.IO.PathUtilities.MakeRelativePath(ProjectContext.ProjectInformation.ProjectDirectory, dir), "Startup" + Path.GetExtension(ImageDisplayPath));
             }
             return savepath;
         }
