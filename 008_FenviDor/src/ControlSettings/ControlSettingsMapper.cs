@@ -1,4 +1,4 @@
-namespace ControlSettings
+namespace ControlSettingMapping
 {
     internal static class ControlSettingsMapper
     {

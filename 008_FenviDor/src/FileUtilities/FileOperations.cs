@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace FileUtilities
+namespace FileManagement
 {
     static class FileOperations
     {

@@ -13,7 +13,7 @@ using FenviDor.Macro;
 using ICSharpCode.Core;
 using IdConstraint = FenviDor.Hmi.IdentifierConstraint;
 
-namespace MacroService
+namespace MacroServices
 {
     internal class MacroRepository : ServiceBase, IReadonlyMacroService
     {

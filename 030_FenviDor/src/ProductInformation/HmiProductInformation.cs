@@ -2,7 +2,7 @@ using Torvoto.Annotations;
 using Torvoto.Resources;
 using FenviDor.Hmi;
 
-namespace ProductInformation
+namespace ProductInfo
 {
     /// <summary>
     /// Contains the information about the Torvoto HmobraFener product.

@@ -9,7 +9,7 @@ namespace DataSampleResetting
     using FenviDor.GraphicsDesign;
     using FenviDor.Hmi.Descriptor;
 
-    using OperationBase;
+    using PasteOperations;
 
     /// <summary>
     /// Clears data-sample links on pasted graphics, since sample Guids from another project have no

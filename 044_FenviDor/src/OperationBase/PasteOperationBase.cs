@@ -1,4 +1,4 @@
-namespace OperationBase
+namespace PasteOperations
 {
     /// <summary>
     /// Subclasses do all their work in ApplyToDescriptors, and Run only calls it.

@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace ViewModelAttachment
+namespace AttachedProperties
 {
 	/// <summary>
 	/// Holds the attached property that carries the view model of an element.
