@@ -11,7 +11,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
 using FenviDor.Hmi.Models.Device;
-using Imaging;
+using GraphicImages;
 
 namespace CompiledAccessors
 {

@@ -1,5 +1,5 @@
 using System;
-using Imaging;
+using GraphicImages;
 
 namespace Gallery
 {

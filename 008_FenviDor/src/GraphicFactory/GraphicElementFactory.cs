@@ -53,7 +53,7 @@ using LayoutBuild;
 using System;
 using System.Collections.Generic;
 
-namespace GraphicFactory
+namespace GraphicFactories
 {
 	/// <summary>
 	/// Maps each GraphicType to a delegate that wraps a graphic model in the builder producing its

@@ -11,7 +11,6 @@ namespace HmiWindowBuilding
     using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Window;
     using GraphicFactories;
-    using GraphicFactory;
 
     /// <summary>
     /// Расширение сборки для модели.

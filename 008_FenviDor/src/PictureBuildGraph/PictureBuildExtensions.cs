@@ -84,7 +84,7 @@ namespace PictureBuildGraph
                 // The build id is derived from all of these values together: image bytes,
                 // transparent color, world width and height, image type and the PNG alpha flag. A
                 // change to any of them goes into the id lookup.
-                var pictureInfo = new Imaging.PictureInfo(
+                var pictureInfo = new GraphicImages.PictureInfo(
                     (byte[]) normalInfo.ImageData,
                     GetModelAlphaColor(picAccess),
                     worldSize.Width,

@@ -33,7 +33,7 @@ using BuildResolvers;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using FontConversion2;
-using Imaging;
+using GraphicImages;
 using RectHelpers;
 using TextBuild;
 using TextRendering;

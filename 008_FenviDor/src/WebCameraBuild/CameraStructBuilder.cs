@@ -27,7 +27,7 @@ namespace WebCameraBuild
     using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Components.Parts.WebCameraPart;
     using FenviDor.Models.HMI;
-    using Imaging;
+    using GraphicImages;
     using RectHelpers;
     using VariableFactories;
 

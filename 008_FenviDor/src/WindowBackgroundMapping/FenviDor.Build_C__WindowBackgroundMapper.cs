@@ -4,7 +4,7 @@ using BrushFactories;
 using BuildContexts;
 using BuildIds;
 using BuildResolvers;
-using Imaging;
+using GraphicImages;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesigner.Presentation.Media;

@@ -18,7 +18,7 @@ using FenviDor.Utility;
 using AddressMapping;
 using BuildContexts;
 using BuildServices;
-using GraphicFactory;
+using GraphicFactories;
 using HistoryDataExport2;
 using WindowBuildHelpers;
 using WindowLookups;

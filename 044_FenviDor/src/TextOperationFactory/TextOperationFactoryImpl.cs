@@ -1,4 +1,4 @@
-namespace TextOperationFactory
+namespace TextOperationFactories
 {
     using System;
     using ICSharpCode.WpfDesign;

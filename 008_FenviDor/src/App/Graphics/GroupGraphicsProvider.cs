@@ -7,7 +7,6 @@ using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Models.Components;
 using GraphicFactories;
-using GraphicFactory;
 using LayoutBuild;
 // ReSharper disable UnusedMember.Global
 

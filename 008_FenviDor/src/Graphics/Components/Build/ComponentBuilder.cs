@@ -12,7 +12,7 @@ namespace Graphics.Components.Build
     using BuildResolvers;
     using ConditionControlBuild;
     using DeviceHosting;
-    using Imaging;
+    using GraphicImages;
     using PenServices;
     using PfPjrIkkS7DunnKi0f8;
     using RectHelpers;
