@@ -118,7 +118,7 @@ namespace FenviDor.HMI.Controls
             base.OnViewLoaded(view);
             // This assumes the view is hosted directly in a Window; any other parent makes this
             // throw.
-            Window window = (view as CreateOrEditOPCUANodeGroupView).Parent as Window;
+            System.Windows.Window window = (view as CreateOrEditOPCUANodeGroupView).Parent as System.Windows.Window;
             window.ResizeMode = ResizeMode.NoResize;
             window.ShowInTaskbar = false;
         }

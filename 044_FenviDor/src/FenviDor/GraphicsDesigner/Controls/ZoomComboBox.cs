@@ -16,7 +16,7 @@ namespace FenviDor.GraphicsDesigner.Controls
         {
 			// Look the style up under the toolbar's combo box key, so this subclass is drawn like
 			// a toolbar combo box.
-			FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(ZoomComboBox), new FrameworkPropertyMetadata(ToolBar.ComboBoxStyleKey));
+			FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(ZoomComboBox), new FrameworkPropertyMetadata(System.Windows.Controls.ToolBar.ComboBoxStyleKey));
         }
         public  ZoomComboBox()
             :base()
