@@ -121,7 +121,7 @@ namespace FenviDor.HMI.Controls
 
 			// This assumes the view is hosted directly in a Window. Any other parent makes window
 			// null, and the next line throws.
-			var window = (view as AddressLabelEditView).Parent as Window;
+			var window = (view as AddressLabelEditView).Parent as System.Windows.Window;
 			window.ResizeMode = ResizeMode.NoResize;
 			window.ShowInTaskbar = false;
 		}

@@ -48,7 +48,7 @@ namespace FenviDor.HMI.Controls
 
 			// Assumes the view is hosted directly as a Window's content; any other parent makes
 			// window null and the next line throws.
-			Window window = (view as AddressSelectorView).Parent as Window;
+			System.Windows.Window window = (view as AddressSelectorView).Parent as System.Windows.Window;
 			window.ResizeMode = ResizeMode.NoResize;
 			window.ShowInTaskbar = false;
 		}
@@ -57,7 +57,7 @@ namespace FenviDor.HMI.Controls
 			base.OnViewLoaded(view);
 
 			var addressSelector = view as AddressSelectorView;
-			var window = addressSelector.Parent as Window;
+			var window = addressSelector.Parent as System.Windows.Window;
 			var owner = window.Owner;
 
 			// When opened from another address dialog, the new window is nudged 20 px right and

@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Controls
         protected override void OnViewAttached(object view, object context)
         {
             base.OnViewAttached(view, context);
-            Window window = (view as FontTemplateView).Parent as Window;
+            System.Windows.Window window = (view as FontTemplateView).Parent as System.Windows.Window;
             window.ResizeMode = System.Windows.ResizeMode.NoResize;
             window.ShowInTaskbar = false;
         }

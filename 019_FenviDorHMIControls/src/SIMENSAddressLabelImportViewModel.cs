@@ -308,7 +308,7 @@ namespace FenviDor.HMI.Controls
             base.OnViewAttached(view, context);
             // The view is expected to sit directly in a Window; otherwise window is null and the
             // next line throws.
-            var window = (view as SIMENSAddressLabelImportView).Parent as Window;
+            var window = (view as SIMENSAddressLabelImportView).Parent as System.Windows.Window;
             window.ResizeMode = ResizeMode.NoResize;
             window.ShowInTaskbar = false;
             DbBlocks.CollectionChanged += DbBlocks_CollectionChanged;

@@ -142,7 +142,7 @@ namespace FenviDor.HMI.Controls
             base.OnViewAttached(view, context);
             // The view must be hosted directly in a Window; otherwise the cast yields null and the
             // next line throws.
-            Window parentWindow = (view as System.Windows.Controls.UserControl).Parent as Window;
+            System.Windows.Window parentWindow = (view as System.Windows.Controls.UserControl).Parent as System.Windows.Window;
             parentWindow.ResizeMode = ResizeMode.NoResize;
             parentWindow.ShowInTaskbar = false;
         }

@@ -61,7 +61,7 @@ namespace FenviDor.HMI.Controls
         {
             base.OnViewLoaded(view);
             // The view must be hosted directly in a Window.
-            Window parentWindow = (view as FrameworkElement).Parent as Window;
+            System.Windows.Window parentWindow = (view as FrameworkElement).Parent as System.Windows.Window;
             parentWindow.ResizeMode = ResizeMode.NoResize;
             parentWindow.ShowInTaskbar = false;
             parentWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;

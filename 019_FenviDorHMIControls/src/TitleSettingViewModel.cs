@@ -446,7 +446,7 @@ namespace FenviDor.HMI.Controls
         {
             base.OnViewLoaded(view);
             // Expects the view to be hosted directly in a Window.
-            var parent = (view as FrameworkElement).Parent as Window;
+            var parent = (view as FrameworkElement).Parent as System.Windows.Window;
             parent.ResizeMode = ResizeMode.NoResize;
             parent.ShowInTaskbar = false;
             parent.WindowStartupLocation = WindowStartupLocation.CenterScreen;

@@ -121,7 +121,7 @@ namespace FenviDor.HMI.HMISetting
             base.OnViewLoaded(view);
             // GetWindow returns null when the view is not hosted in a window, and the next line
             // would then throw.
-            Window window = System.Windows.Window.GetWindow((DependencyObject)view);
+            System.Windows.Window window = System.Windows.Window.GetWindow((DependencyObject)view);
             window.ResizeMode = ResizeMode.NoResize;
         }
 

@@ -235,7 +235,7 @@ public class ExchangeComPortViewModel : DialogScreenBase<HMIProjectInfo>
             var viewModel = new ExchangeComPortViewModel(FsProjectService.CurrentProject.HMIInfo);
             IoC.Get<IWindowManager>().ShowDialog(viewModel);
         }
-        protected override void OnWindowPrepared(Window window)
+        protected override void OnWindowPrepared(System.Windows.Window window)
         {
             base.OnWindowPrepared(window);
             // Fixed width of 600; height follows the content.

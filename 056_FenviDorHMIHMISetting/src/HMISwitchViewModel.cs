@@ -80,7 +80,7 @@ namespace FenviDor.HMI.HMISetting
 
             isInit = true;
             
-            Window window = (view as FrameworkElement).Parent as Window;
+            System.Windows.Window window = (view as FrameworkElement).Parent as System.Windows.Window;
             window.ResizeMode = ResizeMode.NoResize;
             window.ShowInTaskbar = false;
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;

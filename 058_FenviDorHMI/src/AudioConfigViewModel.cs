@@ -111,7 +111,7 @@ namespace FenviDor.HMI
             // Assumes the view is an AudioConfigView hosted directly in a Window; any other host
             // makes these lines throw.
             temView.AddrGrid.SetShowRowIndex(true);
-            Window parentWindow = temView.Parent as Window;
+            System.Windows.Window parentWindow = temView.Parent as System.Windows.Window;
             parentWindow.ResizeMode = ResizeMode.NoResize;
             parentWindow.ShowInTaskbar = false;
             parentWindow.SetCanMinimize(false);

@@ -255,7 +255,7 @@ namespace FenviDor.HMI
             };
             // Assumes the view is hosted directly in a Window; the players are disposed when it
             // closes so their files are released.
-            Window window = (audioFileSelectionView).Parent as Window;
+            System.Windows.Window window = (audioFileSelectionView).Parent as System.Windows.Window;
             window.Closing += (sender, e) =>
             {
                 oldAudioMedia?.Dispose();

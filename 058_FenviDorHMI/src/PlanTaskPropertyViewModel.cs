@@ -111,8 +111,8 @@ namespace FenviDor.HMI
             // This assumes the view is hosted directly in a Window. If the parent is any other
             // type, the cast gives null and the next line throws.
             var planView = view as PlanTaskPropertyView;
-            (planView.Parent as Window).ResizeMode = ResizeMode.NoResize;
-            (planView.Parent as Window).ShowInTaskbar = false;
+            (planView.Parent as System.Windows.Window).ResizeMode = ResizeMode.NoResize;
+            (planView.Parent as System.Windows.Window).ShowInTaskbar = false;
             // SetTBCExcuteInfos depends on this field, so it is only usable after the view has
             // been attached.
             _tbcExcuteInfos = planView.ExcuteInfos;

@@ -246,7 +246,7 @@ namespace FenviDor.HMI
             base.OnViewLoaded(view);
 
             // Assumes the view is hosted directly in a Window.
-            var window = ((Control)view).Parent as Window;
+            var window = ((Control)view).Parent as System.Windows.Window;
             window.ResizeMode = ResizeMode.NoResize;
         }
 

@@ -493,14 +493,14 @@ namespace FenviDor.HMI
 
         protected override void OnWindowSourceInitialized(object sender, EventArgs empty)
         {
-            var helper = new NativeWindowHelper(sender as Window);
+            var helper = new NativeWindowHelper(sender as System.Windows.Window);
             helper.DisableMinimizeButton();
         }
         protected override void OnWindowLoaded(object sender, RoutedEventArgs e)
         {
             base.OnWindowLoaded(sender, e);
-            (sender as Window).ResizeMode = ResizeMode.CanResizeWithGrip;
-            (sender as Window).SizeToContent = SizeToContent.Manual;
+            (sender as System.Windows.Window).ResizeMode = ResizeMode.CanResizeWithGrip;
+            (sender as System.Windows.Window).SizeToContent = SizeToContent.Manual;
         }
 
         public string HelpContextKey => "TextLibConfig";

@@ -126,7 +126,7 @@ namespace FenviDor.HMI
             {
                 // Throws if the view is not hosted directly in a Window, unlike the check made in
                 // AddUserPermissions.
-                var dialog = (e.View as UserPermissionConfigViewDetail).Parent as Window;
+                var dialog = (e.View as UserPermissionConfigViewDetail).Parent as System.Windows.Window;
                 dialog.ResizeMode = ResizeMode.NoResize;
             };
 
@@ -163,7 +163,7 @@ namespace FenviDor.HMI
                 var model1 = e.View as UserPermissionConfigViewDetail;
                 if (model1 == null)
                     return;
-                var modelItem = model1.Parent as Window;
+                var modelItem = model1.Parent as System.Windows.Window;
                 if (modelItem != null)
                     modelItem.ResizeMode = ResizeMode.NoResize;
             };
