@@ -605,7 +605,7 @@ namespace FenviDor.HMI.Window
 
             // Validation errors on the ID field are tracked so the OK button can be disabled while
             // the ID text is invalid.
-            _view.Id.AddHandler(Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
+            _view.Id.AddHandler(System.Windows.Controls.Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
 
             return _view;
         }
@@ -1005,7 +1005,7 @@ namespace FenviDor.HMI.Window
 
             if (View != null)
             {
-                ((CreateWindowView)View).Id.RemoveHandler(Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
+                ((CreateWindowView)View).Id.RemoveHandler(System.Windows.Controls.Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
             }
         }
 

@@ -28,7 +28,7 @@ namespace FenviDor.HMIWizard.Views
             var view = new NetServiceDetailsView();
             // Validation.ErrorEvent bubbles, so one handler on the view root catches errors from
             // every binding with NotifyOnValidationError set.
-            view.AddHandler(Validation.ErrorEvent,
+            view.AddHandler(System.Windows.Controls.Validation.ErrorEvent,
                  new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
             return view;
         }
