@@ -20,7 +20,7 @@ namespace FenviDor.AddIn.Commands
         {
             DefaultStyleKeyProperty.OverrideMetadata(
                 typeof(StateToolBarComboBox),
-                new FrameworkPropertyMetadata(ToolBar.ComboBoxStyleKey));
+                new FrameworkPropertyMetadata(System.Windows.Controls.ToolBar.ComboBoxStyleKey));
         }
 
         public StateToolBarComboBox()

@@ -16,7 +16,7 @@ namespace FenviDor.AddIn.Commands.Edit
         public override void Run()
         {
             // Opens the options tree built from the "/FenviDor/Options" add-in path.
-            var dialog = (Window) new TreeViewOptionsDialog(AddInTree.GetTreeNode("/FenviDor/Options").BuildChildItems<IOptionPanelDescriptor>(null), true);
+            var dialog = (System.Windows.Window) new TreeViewOptionsDialog(AddInTree.GetTreeNode("/FenviDor/Options").BuildChildItems<IOptionPanelDescriptor>(null), true);
             dialog.Title = StringParser.Parse("${res:OptionsDialog.Title}");
             dialog.Owner = WorkbenchSingleton.MainWindow;
             dialog.Icon = ProductInformation.DefaultIcon;

@@ -66,7 +66,7 @@ namespace FenviDor.AddIn.Commands.StudioHelp
 
                 FileInfo extractFileInfo = null;
                 // Without an extracted file there is nothing to compare, so no deletion happens.
-                if (File.Exists(licenseAgreementFile))
+                if (System.IO.File.Exists(licenseAgreementFile))
                 {
                     extractFileInfo = new FileInfo(licenseAgreementFile);
                 }
@@ -84,18 +84,18 @@ namespace FenviDor.AddIn.Commands.StudioHelp
 
                 // Extracts only when the text file is missing, including just after the folder was
                 // deleted.
-                if (!File.Exists(licenseAgreementFile) && !string.IsNullOrEmpty(licenseAgreementFolder))
+                if (!System.IO.File.Exists(licenseAgreementFile) && !string.IsNullOrEmpty(licenseAgreementFolder))
                 {
                     DefaultContextualHelpService.UnZip(new FileName(licenseAgreementFolder),
                         licenseAgreementExtractTo);
                 }
                 //打开前读取文本
-                var viewModel = new LicenseAgreementViewModel(File.ReadAllText(licenseAgreementFile));
+                var viewModel = new LicenseAgreementViewModel(System.IO.File.ReadAllText(licenseAgreementFile));
                 // The text is already read, so the window does not depend on the file.
                 IoC.Resolve<Caliburn.Micro.IWindowManager>().ShowWindow(viewModel, null, ViewSettingsProvider.GetWindowSettings("UpdateInformationView"));
 
                 //最终删除文件
-                File.Delete(licenseAgreementFile);
+                System.IO.File.Delete(licenseAgreementFile);
             }
             catch (System.Exception)
             {

@@ -29,7 +29,7 @@ namespace FenviDor.AddIn.Commands.StudioHelp
                 string thirdPartyLicensesFile = Path.Combine(thirdPartyLicensesExtractTo, "third-party-license.html");
 
                 FileInfo extractFileInfo = null;
-                if (File.Exists(thirdPartyLicensesFile))
+                if (System.IO.File.Exists(thirdPartyLicensesFile))
                 {
                     extractFileInfo = new FileInfo(thirdPartyLicensesFile);
                 }
@@ -45,7 +45,7 @@ namespace FenviDor.AddIn.Commands.StudioHelp
 
                 // Extracts only when the page is missing, including just after the folder was
                 // deleted.
-                if (!File.Exists(thirdPartyLicensesFile) && !string.IsNullOrEmpty(thirdPartyLicensesFolder))
+                if (!System.IO.File.Exists(thirdPartyLicensesFile) && !string.IsNullOrEmpty(thirdPartyLicensesFolder))
                 {
                     DefaultContextualHelpService.UnZip(new FileName(thirdPartyLicensesFolder), thirdPartyLicensesExtractTo);
                 }

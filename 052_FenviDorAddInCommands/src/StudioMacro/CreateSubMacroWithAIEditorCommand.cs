@@ -171,7 +171,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         private void PopupLoginWindow()
         {
             IWindowManager windowManager = IoC.Resolve<IWindowManager>();
-            FenviDor.Account.LoginDto loginDto = File.Exists(LoginData.LoginSettings) ? DataContractSerializerHelper.LoadDto<FenviDor.Account.LoginDto>(LoginData.LoginSettings) : new FenviDor.Account.LoginDto();
+            FenviDor.Account.LoginDto loginDto = System.IO.File.Exists(LoginData.LoginSettings) ? DataContractSerializerHelper.LoadDto<FenviDor.Account.LoginDto>(LoginData.LoginSettings) : new FenviDor.Account.LoginDto();
             LoginPopupViewModel dlg = new LoginPopupViewModel { Model = (IoC.Resolve<LoginInfo>()).Load(new LoginData(loginDto)) };
             LoggingService.Error("CreateSubMacroWithAIEditorCommand===>LoginPopupViewModel");
 
@@ -209,11 +209,11 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 temp.AIToken = aIToken.AIToken;
                 temp.ExpiresTime = aIToken.ExpiresTime;
                 string filePath = AITokenPath;
-                if (File.Exists(filePath))
+                if (System.IO.File.Exists(filePath))
                 {
                     // The old file is removed first; if writing then fails, no token file is left
                     // behind.
-                    File.Delete(filePath);
+                    System.IO.File.Delete(filePath);
                 }
 
                 using (MemoryStream memoryStream = new MemoryStream())

@@ -47,7 +47,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                MessageService.ShowWarning(StringParser.Parse("${res:FenviDor.Project.Macro.CloseNormalEditorFirst}"));
                return;
             }
-            if (!File.Exists(LoginData.LoginSettings))
+            if (!System.IO.File.Exists(LoginData.LoginSettings))
             {
                 PopupLoginWindow();
                 return;
@@ -109,7 +109,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             var winMgr = Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
 
-            var loginData = File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
+            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
             var loginVm = new LoginPopupViewModel
             {
                 Model = Infrastructure.IoC.Resolve<LoginInfo>().Load(new LoginData(loginData))
@@ -142,9 +142,9 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                string filePath = AITokenPath;
                // The old file is deleted before the new one is written. If serialisation or the
                // save then fails, no token file is left, and the error is only logged.
-               if (File.Exists(filePath))
+               if (System.IO.File.Exists(filePath))
                {
-                   File.Delete(filePath);
+                   System.IO.File.Delete(filePath);
                }
                // The XML is serialised to memory, then reloaded into an XmlDocument and saved from
                // there, so the written file is whatever XmlDocument.Save produces rather than the
@@ -306,7 +306,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         // 带重试机制的登录验证
         private static bool EnsureLoggedIn()
         {
-            var loginDto = File.Exists(LoginData.LoginSettings)
+            var loginDto = System.IO.File.Exists(LoginData.LoginSettings)
                 ? LoadDto<LoginDto>(LoginData.LoginSettings)
                 : null;
 
@@ -515,7 +515,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             LoggingService.Error("AI编辑器: 准备弹出登录窗口");
             var winMgr = Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
-            var loginData = File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
+            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
             var loginVm = new LoginPopupViewModel
             {
                 Model = Infrastructure.IoC.Resolve<LoginInfo>().Load(new LoginData(loginData))
@@ -558,9 +558,9 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 token.AIToken = aIToken.AIToken;
                 token.ExpiresTime = aIToken.ExpiresTime;
                 string filePath = AITokenPath;
-                if (File.Exists(filePath))
+                if (System.IO.File.Exists(filePath))
                 {
-                    File.Delete(filePath);
+                    System.IO.File.Delete(filePath);
                 }
                 using (MemoryStream stream = new MemoryStream())
                 {

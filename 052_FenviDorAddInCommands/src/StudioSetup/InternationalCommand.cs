@@ -103,7 +103,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         {
             // A missing settings file yields null, which skips every automatic step and goes
             // straight to the login dialog.
-            var loginInfo = File.Exists(LoginData.LoginSettings)
+            var loginInfo = System.IO.File.Exists(LoginData.LoginSettings)
                 ? DataContractSerializerHelper.LoadDto<LoginDto>(LoginData.LoginSettings)
                 : null;
 
@@ -327,7 +327,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
             LoggingService.Error("PopupLoginWindow: 准备弹出登录窗口");
             var windowManager = IoC.Resolve<IWindowManager>();
             // Without a saved settings file the dialog opens with an empty LoginDto.
-            LoginDto loginDto = File.Exists(LoginData.LoginSettings)
+            LoginDto loginDto = System.IO.File.Exists(LoginData.LoginSettings)
                 ? DataContractSerializerHelper.LoadDto<LoginDto>(LoginData.LoginSettings)
                 : new LoginDto();
             var model = new LoginPopupViewModel()
@@ -446,22 +446,22 @@ namespace FenviDor.AddIn.Commands.StudioSetup
                     string configFilePath = Path.Combine(tempFilePath, @"Global\TextLibConfigInfo.cfg");
                     // The config file is replaced only when a copy already exists in the project;
                     // this never creates one.
-                    if (File.Exists(configFilePath))
+                    if (System.IO.File.Exists(configFilePath))
                     {
                         string targetConfigPath = Path.Combine(projectPath, @"Global\TextLibConfigInfo.cfg");
-                        if (File.Exists(targetConfigPath))
+                        if (System.IO.File.Exists(targetConfigPath))
                         {
-                            File.Copy(configFilePath, targetConfigPath, true);
+                            System.IO.File.Copy(configFilePath, targetConfigPath, true);
                         }
                     }
 
                     LoggingService.Error("复制文本库===>");
                     // 直接复制整个文件
                     string sourceDbFile = Path.Combine(tempFilePath, @"HMI\System\fs2.s3db");
-                    if (File.Exists(sourceDbFile))
+                    if (System.IO.File.Exists(sourceDbFile))
                     {
                         string targetDbFile = Path.Combine(projectPath, @"HMI\System\fs2.s3db");
-                        if (File.Exists(targetDbFile))
+                        if (System.IO.File.Exists(targetDbFile))
                         {
                             // 执行数据库表复制
                             try
@@ -476,7 +476,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
                             }
 
                             // 覆盖原文件
-                            File.Copy(sourceDbFile, targetDbFile, true);
+                            System.IO.File.Copy(sourceDbFile, targetDbFile, true);
                         }
                     }
 
@@ -520,11 +520,11 @@ namespace FenviDor.AddIn.Commands.StudioSetup
             if (global)
             {
                 // 如果传入的是文件路径，直接复制
-                if (File.Exists(sourceDir))
+                if (System.IO.File.Exists(sourceDir))
                 {
                     string fileName = Path.GetFileName(sourceDir);
                     string targetPath = Path.Combine(targetDir, fileName);
-                    File.Copy(sourceDir, targetPath, true);
+                    System.IO.File.Copy(sourceDir, targetPath, true);
                 }
                 return;
             }
@@ -575,9 +575,9 @@ namespace FenviDor.AddIn.Commands.StudioSetup
                 string filePath = AITokenPath;
 
                 //删除原有的授权文件
-                if (File.Exists(filePath))
+                if (System.IO.File.Exists(filePath))
                 {
-                    File.Delete(filePath);
+                    System.IO.File.Delete(filePath);
                 }
 
                 //序列化后保存到filePath

@@ -104,7 +104,7 @@ namespace FenviDor.AddIn.Commands.StudioTools
                                             string savePath = Path.Combine(new string[] { (string)projectPath, "HMI", "Lib", "ImportImage", item.Name + "_" + statue.Name + imageType });
                                             // An existing file gets a new guid added to its name,
                                             // so it is never overwritten.
-                                            if (File.Exists(savePath))
+                                            if (System.IO.File.Exists(savePath))
                                             {
                                                 var guid = Guid.NewGuid();
                                                 savePath = Path.Combine(new string[] { (string)projectPath, "HMI", "Lib", "ImportImage", item.Name + "_" + statue.Name + "_" + guid.ToString() + imageType });

@@ -31,7 +31,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             // The two-way binding writes the new value into GridSettingInfo; OnClick then persists
             // it after base.OnClick has toggled the state.
             SetBinding(IsCheckedProperty, new Binding(GridSettingInfo.IsShowProperty.Name) { Source = GridSettingInfo.Instance, Mode = BindingMode.TwoWay });
@@ -70,7 +70,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             SetBinding(IsCheckedProperty, new Binding(GridSettingInfo.AutoAlignProperty.Name) { Source = GridSettingInfo.Instance, Mode = BindingMode.TwoWay });
             UpdateText();
         }
@@ -150,7 +150,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             SetBinding(IsCheckedProperty, new Binding(settingPropertyName) { Source = GridSettingInfo.Instance, Mode = BindingMode.TwoWay });
             UpdateText();
             Margin = new Thickness(0, 0, 1, 0);
@@ -229,7 +229,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             UpdateStatus();
             UpdateText();
         }
@@ -289,7 +289,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             UpdateStatus();
             UpdateText();
         }
@@ -409,7 +409,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.Height = 16;
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
-            SetResourceReference(StyleProperty, ToolBar.CheckBoxStyleKey);
+            SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
             // The binding source is resolved again from the container rather than taken from the
             // constructor argument, so the two differ if the container returns a new instance per
             // call.

@@ -134,7 +134,7 @@ namespace Designer.Gestures
 				// during it cancels only this drag.
 				dragSource.QueryContinueDrag += OnQueryContinueDrag;
 				// DoDragDrop blocks until the drop completes or is cancelled.
-				var effects = DragDrop.DoDragDrop(dragSource, dataObject, DragDropEffects.Move | DragDropEffects.Copy);
+				var effects = System.Windows.DragDrop.DoDragDrop(dragSource, dataObject, DragDropEffects.Move | DragDropEffects.Copy);
 				dragSource.QueryContinueDrag -= OnQueryContinueDrag;
 			}
 			finally

@@ -117,7 +117,7 @@ namespace Designer.Gestures
 
 				// DoDragDrop blocks until the drop or cancel, so the handler stays attached for
 				// exactly that span.
-				DragDrop.DoDragDrop(x, d, DragDropEffects.Copy | DragDropEffects.Move);
+				System.Windows.DragDrop.DoDragDrop(x, d, DragDropEffects.Copy | DragDropEffects.Move);
 
 				x.QueryContinueDrag -= OnQueryContinueDrag;
 			}
