@@ -13,6 +13,8 @@ namespace FenviDor.Models
         MetadataLoaded = 200,
         LoadingHMIInfo = 300,
         HMIInfoLoaded = 400,
+        // Read by AddressInfo: from here on the devices of the connection info can be resolved.
+        Connected = HMIInfoLoaded,
         LoadingAddressLabels = 500,
         AddressLabelsLoaded = 600,
         LoadingGraphLib = 700,

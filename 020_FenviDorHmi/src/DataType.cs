@@ -20,6 +20,16 @@ namespace FenviDor.Hmi
         Binary32,
         UInt64,
         Int64,
-        Bool
+        Bool,
+        // Read by AddressInfo's word-count switches.
+        Bit,
+        UShort,
+        Real,
+        Int,
+        UInt,
+        Long,
+        ULong,
+        LLong,
+        ULLong
     }
 }

@@ -34,6 +34,15 @@ namespace FenviDor.Hmi
                 case DataType.UInt64: return DataTypeDto.UInt64;
                 case DataType.Int64: return DataTypeDto.Int64;
                 case DataType.Bool: return DataTypeDto.Bool;
+                case DataType.Bit: return DataTypeDto.Bit;
+                case DataType.UShort: return DataTypeDto.UShort;
+                case DataType.Real: return DataTypeDto.Real;
+                case DataType.Int: return DataTypeDto.Int;
+                case DataType.UInt: return DataTypeDto.UInt;
+                case DataType.Long: return DataTypeDto.Long;
+                case DataType.ULong: return DataTypeDto.ULong;
+                case DataType.LLong: return DataTypeDto.LLong;
+                case DataType.ULLong: return DataTypeDto.ULLong;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -58,6 +67,15 @@ namespace FenviDor.Hmi
                 case DataTypeDto.UInt64: return DataType.UInt64;
                 case DataTypeDto.Int64: return DataType.Int64;
                 case DataTypeDto.Bool: return DataType.Bool;
+                case DataTypeDto.Bit: return DataType.Bit;
+                case DataTypeDto.UShort: return DataType.UShort;
+                case DataTypeDto.Real: return DataType.Real;
+                case DataTypeDto.Int: return DataType.Int;
+                case DataTypeDto.UInt: return DataType.UInt;
+                case DataTypeDto.Long: return DataType.Long;
+                case DataTypeDto.ULong: return DataType.ULong;
+                case DataTypeDto.LLong: return DataType.LLong;
+                case DataTypeDto.ULLong: return DataType.ULLong;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

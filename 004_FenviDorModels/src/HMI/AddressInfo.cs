@@ -16,6 +16,7 @@ namespace FenviDor.Models.HMI
     using Torvoto.Core;
     using Torvoto.Services;
     using Torvoto.Annotations;
+    using Torvoto.Infrastructure;
     using FenviDor.Hmi.Models.Address;
     using Services.Fs;
     using FenviDor.Models.HMI.Address;
@@ -735,14 +736,14 @@ namespace FenviDor.Models.HMI
             }
             else if (ReferenceEquals(property, UseByteReferenceProperty))
             {
-                can = ReadProperty(AddressTypeProperty) == AddressType.Register;
+                can = ReadProperty(AddressTypeProperty) == AddressType.Bit;
             }
             else if (ReferenceEquals(property, SubAddressIndexProperty))
             {
                 // The numeric sub-index applies only when the register has a sub-index and the
                 // index is given as a digit. NewSubAddressIndex covers the address case.
                 can = RegInfo != null && RegInfo.HasSubIndex
-                    && ReadProperty(NewSubAddressIndexTypeProperty) == NumberType.Digit;
+                    && ReadProperty(NewSubAddressIndexTypeProperty) == NumberType.Constant;
             }
             else if (ReferenceEquals(property, NewSubAddressIndexProperty))
             {
@@ -754,12 +755,12 @@ namespace FenviDor.Models.HMI
                 var useByteReference = ReadProperty(UseByteReferenceProperty);
                 // A sub-address exists for byte references on registers and for registers that
                 // define one. HasSubAddr reports this same check.
-                can = ReadProperty(AddressTypeProperty) == AddressType.Register
+                can = ReadProperty(AddressTypeProperty) == AddressType.Bit
                     && (useByteReference || (!useByteReference && RegInfo != null && RegInfo.HasSubAddr));
             }
             else if (ReferenceEquals(property, WordCountProperty))
             {
-                can = ReadProperty(AddressLabelIsVisibleProperty) && ReadProperty(AddressTypeProperty) == AddressType.Label
+                can = ReadProperty(AddressLabelIsVisibleProperty) && ReadProperty(AddressTypeProperty) == AddressType.Word
                     && ReadProperty(WordCountIsVisibleProperty);
             }
             else if (ReferenceEquals(property, SpeedProperty))
@@ -774,7 +775,7 @@ namespace FenviDor.Models.HMI
             }
             else if (ReferenceEquals(property, DataTypeProperty))
             {
-                can = ReadProperty(AddressLabelIsVisibleProperty) && ReadProperty(AddressTypeProperty) == AddressType.Label
+                can = ReadProperty(AddressLabelIsVisibleProperty) && ReadProperty(AddressTypeProperty) == AddressType.Word
                     && ReadProperty(DataTypeIsVisibleProperty);
             }
             else if (ReferenceEquals(property, UseAddressReferenceProperty))
@@ -912,7 +913,7 @@ namespace FenviDor.Models.HMI
             BusinessRules.AddRule(new SubAddressRule(SubAddressProperty, AddressTypeProperty, UseByteReferenceProperty));
             BusinessRules.AddRule(new SubAddressIndexRule(SubAddressIndexProperty, NewSubAddressIndexTypeProperty));
             BusinessRules.AddRule(new TagNameRule(TagNameProperty,
-                DeviceIdProperty, AddressTypeProperty, UseTagByteReferenceProperty));
+                new IPropertyInfo[] { DeviceIdProperty, AddressTypeProperty, UseTagByteReferenceProperty }));
             BusinessRules.AddRule(new Dependency(TagNameProperty, DeviceIdProperty));
             BusinessRules.AddRule(new Dependency(UseStationReferenceProperty, StationNOProperty));
             BusinessRules.AddRule(new Dependency(UseStationReferenceProperty, StationAddressProperty));
@@ -1008,7 +1009,7 @@ namespace FenviDor.Models.HMI
 
         public void RefreshRegisters()
         {
-            RefreshRegisters(DeviceInfo, SpecifiedRegisterId, RegisterCollection, AddressType == AddressType.Register && !UseByteReference);
+            RefreshRegisters(DeviceInfo, SpecifiedRegisterId, RegisterCollection, AddressType == AddressType.Bit && !UseByteReference);
         }
 
         private void AddAddressTypeRule()
@@ -1021,11 +1022,11 @@ namespace FenviDor.Models.HMI
                 var info = t.Target as AddressInfo;
                 if (info.DeviceInfo != null && info.RegisterCollection != null)
                 {
-                    if (info.AddressType == AddressType.Register)
+                    if (info.AddressType == AddressType.Bit)
                     {
                         RefreshRegisters(info.DeviceInfo, info.SpecifiedRegisterId, info.RegisterCollection, !info.UseByteReference);
                     }
-                    else if (info.AddressType == AddressType.Label)
+                    else if (info.AddressType == AddressType.Word)
                     {
                         RefreshRegisters(info.DeviceInfo, info.SpecifiedRegisterId, info.RegisterCollection, false);
                     }
@@ -1185,7 +1186,7 @@ namespace FenviDor.Models.HMI
                 var info = (AddressInfo)t.Target;
                 // A byte reference on a tag is meaningless once the device is not a tag device, so
                 // it is switched off.
-                if (info.AddressType == AddressType.Register && !info.IsTagDevice)
+                if (info.AddressType == AddressType.Bit && !info.IsTagDevice)
                 {
                     if (info.UseTagByteReference)
                     {
@@ -1209,11 +1210,11 @@ namespace FenviDor.Models.HMI
                         // Loads the station range enforced by the StationNO setter.
                         info._minStation = info.DeviceInfo.MinStation;
                         info._maxStation = info.DeviceInfo.MaxStation;
-                        if (info.AddressType == AddressType.Register)
+                        if (info.AddressType == AddressType.Bit)
                         {
                             RefreshRegisters(info.DeviceInfo, info.SpecifiedRegisterId, info.RegisterCollection, !info.UseByteReference);
                         }
-                        else if (info.AddressType == AddressType.Label)
+                        else if (info.AddressType == AddressType.Word)
                         {
                             RefreshRegisters(info.DeviceInfo, info.SpecifiedRegisterId, info.RegisterCollection, false);
                         }
@@ -1297,7 +1298,7 @@ namespace FenviDor.Models.HMI
             var rule = new Lambda(UseByteReferenceProperty, t =>
             {
                 var info = t.Target as AddressInfo;
-                if (info.AddressType == AddressType.Register && info.DeviceInfo != null && info.RegisterCollection != null)
+                if (info.AddressType == AddressType.Bit && info.DeviceInfo != null && info.RegisterCollection != null)
                 {
                     RefreshRegisters(info.DeviceInfo, info.SpecifiedRegisterId, info.RegisterCollection, !info.UseByteReference);
                     if (info.RegisterCollection.Count == 0)
@@ -1423,9 +1424,9 @@ namespace FenviDor.Models.HMI
                 }
                 // Reference addresses are always forced to label type, even when
                 // UseAddressReference is off.
-                if (info.AddressReference != null && info.AddressReference.AddressType == AddressType.Register)
+                if (info.AddressReference != null && info.AddressReference.AddressType == AddressType.Bit)
                 {
-                    info.AddressReference.AddressType = AddressType.Label;
+                    info.AddressReference.AddressType = AddressType.Word;
                 }
             });
             BusinessRules.AddRule(rule);
@@ -1636,11 +1637,11 @@ namespace FenviDor.Models.HMI
                 return IoC
                     .Resolve<IAddressDeviceManager>()
                     .GetRegisterInfo(DeviceId, RegisterId,
-                        AddressType == AddressType.Register && !UseByteReference);
+                        AddressType == AddressType.Bit && !UseByteReference);
             }
             if (LocalDeviceInfo != null)
             {
-                if (AddressType == AddressType.Register && !UseByteReference)
+                if (AddressType == AddressType.Bit && !UseByteReference)
                 {
                     return (LocalDeviceInfo.Registers.FirstOrDefault(
                         t => (t.Id == RegisterId && t.AddressWidth == AddressWidthType.Bit)));
@@ -1663,9 +1664,9 @@ namespace FenviDor.Models.HMI
                 if (RegInfo != null)
                 {
                     sb.Append(RegInfo.Name);
-                    sb.Append(AddressType == AddressType.Register && UseByteReference ? ".B" : string.Empty);
+                    sb.Append(AddressType == AddressType.Bit && UseByteReference ? ".B" : string.Empty);
                     sb.Append(RegInfo.HasSubIndex
-                        ? (NewSubAddressIndexType == NumberType.Digit
+                        ? (NewSubAddressIndexType == NumberType.Constant
                             ? AddressHelper.GetAddressHexValue(SubAddressIndex, RegInfo.SubIndexType)
                             : "_" + NewSubAddressIndex.Abbreviation)
                         : string.Empty);
@@ -1682,8 +1683,8 @@ namespace FenviDor.Models.HMI
                 if (RegInfo != null)
                 {
                     sb.Append(AddressHelper.GetAddressHexValue(MainAddress, RegInfo.MainType));
-                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
                 }
                 return sb.ToString();
             }
@@ -2113,17 +2114,17 @@ namespace FenviDor.Models.HMI
                     AddressReference.UpdateAbbreviation();
                 }
                 sb.Append(RegInfo.Name);
-                sb.Append(AddressType == AddressType.Register && UseByteReference ? ".B" : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference ? ".B" : string.Empty);
                 sb.Append(RegInfo.HasSubIndex
-                    ? (NewSubAddressIndexType == NumberType.Digit
+                    ? (NewSubAddressIndexType == NumberType.Constant
                         ? AddressHelper.GetAddressHexValue(SubAddressIndex, RegInfo.SubIndexType)
                         : "_" + NewSubAddressIndex?.Abbreviation)
                     : string.Empty);
                 sb.Append(RegInfo.HasSubIndex ? ":" : string.Empty);
                 sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(AddressReference.Abbreviation) ? "(" : string.Empty);
                 sb.Append(AddressHelper.GetAddressHexValue(MainAddress, RegInfo.MainType));
-                sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
                 sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(AddressReference.Abbreviation) ? "+" : string.Empty);
                 sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(AddressReference.Abbreviation) ? AddressReference.Abbreviation : string.Empty);
                 sb.Append(UseAddressReference && UseOffset && AddressReference != null && !string.IsNullOrEmpty(AddressReference.Abbreviation) ? "+" + Offset.ToString() : string.Empty);
@@ -2199,9 +2200,9 @@ namespace FenviDor.Models.HMI
                         addrRefAbbr = AddressReference.GetTruncatedAbbreviation(maxLabelNameLength);
                     }
                     sb.Append(RegInfo.Name);
-                    sb.Append(AddressType == AddressType.Register && UseByteReference ? ".B" : string.Empty);
+                    sb.Append(AddressType == AddressType.Bit && UseByteReference ? ".B" : string.Empty);
                     sb.Append(RegInfo.HasSubIndex
-                        ? (NewSubAddressIndexType == NumberType.Digit
+                        ? (NewSubAddressIndexType == NumberType.Constant
                             ? AddressHelper.GetAddressHexValue(SubAddressIndex, RegInfo.SubIndexType)
                             : "_" + NewSubAddressIndex.Abbreviation)
                         : string.Empty);
@@ -2209,7 +2210,7 @@ namespace FenviDor.Models.HMI
                     sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(addrRefAbbr)
                         ? "("
                         : string.Empty);
-                    if (AddressType == AddressType.Register)
+                    if (AddressType == AddressType.Bit)
                     {
                         switch (RegInfo.AddressWidth)
                         {
@@ -2217,8 +2218,8 @@ namespace FenviDor.Models.HMI
                                 if (!RegInfo.HasSubAddr)
                                 {
                                     sb.Append(AddressHelper.GetAddressHexValue(MainAddress + n, RegInfo.MainType));
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
                                 }
                                 else
                                 {
@@ -2236,8 +2237,8 @@ namespace FenviDor.Models.HMI
                                         tempMainAddress++;
                                     }
                                     sb.Append(AddressHelper.GetAddressHexValue(tempMainAddress, RegInfo.MainType));
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress, RegInfo.SubType) : string.Empty);
                                 }
                                 break;
                             case AddressWidthType.Word:
@@ -2255,8 +2256,8 @@ namespace FenviDor.Models.HMI
                                     }
 
                                     sb.Append(AddressHelper.GetAddressHexValue(tempMainAddress1, RegInfo.MainType));
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress1, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress1, RegInfo.SubType) : string.Empty);
                                 }
                                 break;
                             case AddressWidthType.DWord:
@@ -2274,8 +2275,8 @@ namespace FenviDor.Models.HMI
                                     }
 
                                     sb.Append(AddressHelper.GetAddressHexValue(tempMainAddress2, RegInfo.MainType));
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                                    sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress2, RegInfo.SubType) : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                                    sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(tempSubAddress2, RegInfo.SubType) : string.Empty);
                                 }
                                 break;
                             default:
@@ -2323,8 +2324,8 @@ namespace FenviDor.Models.HMI
                                                        wordCount * 2 / pointSize * n + (isLast ? (wordCount - 1) : 0));
                         sb.Append(AddressHelper.GetAddressHexValue(tmpAddr, RegInfo.MainType));
 
-                        sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                        sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                        sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                        sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
                     }
                     sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(addrRefAbbr)
                         ? "+"
@@ -2364,7 +2365,7 @@ namespace FenviDor.Models.HMI
                 addr.IsLabelAddress = false;
                 if (RegInfo != null)
                 {
-                    if (AddressType == AddressType.Register)
+                    if (AddressType == AddressType.Bit)
                     {
                         switch (RegInfo.AddressWidth)
                         {
@@ -2386,7 +2387,7 @@ namespace FenviDor.Models.HMI
                                         tempMainAddress++;
                                     }
                                     addr.MainAddress = tempMainAddress;
-                                    if (AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr)
+                                    if (AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr)
                                     {
                                         addr.SubAddress = tempSubAddress;
                                     }
@@ -2404,7 +2405,7 @@ namespace FenviDor.Models.HMI
                                     }
 
                                     addr.MainAddress = tempMainAddress1;
-                                    if (AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr)
+                                    if (AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr)
                                     {
                                         addr.SubAddress = tempSubAddress1;
                                     }
@@ -2422,7 +2423,7 @@ namespace FenviDor.Models.HMI
                                     }
 
                                     addr.MainAddress = tempMainAddress2;
-                                    if (AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr)
+                                    if (AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr)
                                     {
                                         addr.SubAddress = tempSubAddress2;
                                     }
@@ -2605,9 +2606,9 @@ namespace FenviDor.Models.HMI
                                 sb.Append("[");
                             }
                             sb.Append(RegInfo.Name);
-                            sb.Append(AddressType == AddressType.Register && UseByteReference ? ".B" : string.Empty);
+                            sb.Append(AddressType == AddressType.Bit && UseByteReference ? ".B" : string.Empty);
                             sb.Append(RegInfo.HasSubIndex
-                                ? (NewSubAddressIndexType == NumberType.Digit
+                                ? (NewSubAddressIndexType == NumberType.Constant
                                     ? AddressHelper.GetAddressHexValue(SubAddressIndex, RegInfo.SubIndexType)
                                     : "_" + NewSubAddressIndex?.Abbreviation)
                                 : string.Empty);
@@ -2619,8 +2620,8 @@ namespace FenviDor.Models.HMI
                                 AddressHelper.GetAddressHexValue(Convert.ToUInt32(MainAddress + offset),
                                     RegInfo.MainType));
 
-                            sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                            sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                            sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                            sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
 
                             sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(addrRefAbbr)
                                 ? "+" + addrRefAbbr
@@ -2731,9 +2732,9 @@ namespace FenviDor.Models.HMI
                     addrRefAbbr = AddressReference.GetTruncatedAbbreviation(maxLabelNameLength);
                 }
                 sb.Append(RegInfo.Name);
-                sb.Append(AddressType == AddressType.Register && UseByteReference ? ".B" : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference ? ".B" : string.Empty);
                 sb.Append(RegInfo.HasSubIndex
-                    ? (NewSubAddressIndexType == NumberType.Digit
+                    ? (NewSubAddressIndexType == NumberType.Constant
                         ? AddressHelper.GetAddressHexValue(SubAddressIndex, RegInfo.SubIndexType)
                         : "_" + NewSubAddressIndex.Abbreviation)
                     : string.Empty);
@@ -2743,8 +2744,8 @@ namespace FenviDor.Models.HMI
                     : string.Empty);
                 sb.Append(AddressHelper.GetAddressHexValue(MainAddress, RegInfo.MainType));
 
-                sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
-                sb.Append(AddressType == AddressType.Register && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? "." : string.Empty);
+                sb.Append(AddressType == AddressType.Bit && UseByteReference || RegInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(SubAddress, RegInfo.SubType) : string.Empty);
 
                 sb.Append(UseAddressReference && AddressReference != null && !string.IsNullOrEmpty(addrRefAbbr)
                     ? "+"
@@ -2828,8 +2829,8 @@ namespace FenviDor.Models.HMI
             using (BypassPropertyChecks)
             {
                 LoadProperty(IdProperty, Guid.NewGuid());
-                LoadProperty(AddressTypeProperty, AddressType.Label);
-                LoadProperty(NewSubAddressIndexTypeProperty, NumberType.Digit);
+                LoadProperty(AddressTypeProperty, AddressType.Word);
+                LoadProperty(NewSubAddressIndexTypeProperty, NumberType.Constant);
                 LoadDefaultControlState();
             }
             base.Child_Create();
@@ -2907,7 +2908,7 @@ namespace FenviDor.Models.HMI
             }
             if (ReferenceEquals(property, SubAddressIndexProperty))
             {
-                return NewSubAddressIndexType == NumberType.Digit;
+                return NewSubAddressIndexType == NumberType.Constant;
             }
             return base.IsPropertyEffective(property);
         }
@@ -2942,7 +2943,7 @@ namespace FenviDor.Models.HMI
         {
             base.OnDeserialized(context);
 
-            RefreshRegisters(DeviceInfo, SpecifiedRegisterId, RegisterCollection, AddressType == AddressType.Register && !UseByteReference);
+            RefreshRegisters(DeviceInfo, SpecifiedRegisterId, RegisterCollection, AddressType == AddressType.Bit && !UseByteReference);
             RefreshWordCounts(this.WordCountCollection, DataType, RegInfo);
         }
 
@@ -3149,7 +3150,7 @@ namespace FenviDor.Models.HMI
             }
             if (addressInfoDto.Version < 4)
             {
-                addressInfoDto.NewSubAddressIndexType = NumberTypeDto.Digit;
+                addressInfoDto.NewSubAddressIndexType = NumberTypeDto.Constant;
                 addressInfoDto.NewSubAddressIndex = AddressInfoDto.GetWordAddress();
             }
             using (BypassPropertyChecks)
@@ -3547,7 +3548,7 @@ namespace FenviDor.Models.HMI
                 else
                     IsVariableTagDevice = false;
             }
-            catch (ServiceNotFoundException)
+            catch (Torvoto.Services.ServiceNotFoundException)
             {
                 IsVariableTagDevice = false;
             }
@@ -3596,6 +3597,22 @@ namespace FenviDor.Models.HMI
             if (e.PropertyName == "MaxAddress" || e.PropertyName == string.Empty)
             {
                 CheckRulesAndNotifyChanged(MainAddressProperty);
+            }
+        }
+
+        private void SubscribeRegister()
+        {
+            if (_register is INotifyPropertyChanged notifying)
+            {
+                notifying.PropertyChanged += Register_PropertyChanged;
+            }
+        }
+
+        private void UnSubscribeRegister()
+        {
+            if (_register is INotifyPropertyChanged notifying)
+            {
+                notifying.PropertyChanged -= Register_PropertyChanged;
             }
         }
 

@@ -82,9 +82,9 @@ namespace FenviDor.Models.HMI {
             // The library is written first and only then queued for rebuild, so the rebuild sees
             // the saved file.
             DataContractSerializerHelper.SaveDto(SaveTo(), fileName);
-            PerfLog.AddPerfLog("Save AddressLabelLibInfo", type: LogType.BuildDuration);
+            PerfLog.AddPerfLog("Save AddressLabelLibInfo", LogType.PerfLog);
             // 添加到编译队列
-            BuildQueueService.AddBuildItem(BuildItemType.HMI_AddressLabelLibInfos);
+            BuildQueueService.AddBuildItem(BuildItemType.AddressLabelConfig);
         }
 
         private AddressLabelLibInfoDto SaveTo() {

@@ -80,7 +80,7 @@ namespace FenviDor.Models.HMI
             {
                 try
                 {
-                    // An unparsable DefaultDataType falls back to Bit32. A missing attribute
+                    // An unparsable DefaultDataType falls back to Binary32. A missing attribute
                     // leaves the type's default value instead.
                     DefaultDataType =
                         (DataType)
@@ -88,7 +88,7 @@ namespace FenviDor.Models.HMI
                 }
                 catch (Exception)
                 {
-                    DefaultDataType = DataType.Bit32;
+                    DefaultDataType = DataType.Binary32;
                 }
             }
             if (element.Attribute("OpcUaAlias") != null)

@@ -6,6 +6,8 @@ namespace FenviDor.Hmi.Address
     public enum AddressType
     {
         Bit,
-        Word
+        Word,
+        // Read by 004's TagNameRule.
+        Number
     }
 }

@@ -17,6 +17,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Bit;
                 case AddressType.Word:
                     return Dto.AddressTypeDto.Word;
+                case AddressType.Number:
+                    return Dto.AddressTypeDto.Number;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -32,6 +34,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Bit;
                 case Dto.AddressTypeDto.Word:
                     return AddressType.Word;
+                case Dto.AddressTypeDto.Number:
+                    return AddressType.Number;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.FormulaLibrary {
     Index, WordIndex, BitIndex
   }
 
-  public interface IFormulaRegister : IRegister{
+  public interface IFormulaRegister : IRegisterInfo{
     FormulaRegisterKey Key { get; }
   }
 }

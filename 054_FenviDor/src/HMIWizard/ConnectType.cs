@@ -110,7 +110,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Printer")]
         Printer,
         [EnumMember(Value = "Keyboard")]
-        Keyboard
+        Keyboard,
+        [EnumMember(Value = "Control")]
+        Control
     }
 
     /// <summary>

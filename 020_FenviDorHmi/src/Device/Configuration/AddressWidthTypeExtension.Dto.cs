@@ -29,6 +29,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.DWord;
                 case AddressWidthType.QWord:
                     return AddressWidthTypeDto.QWord;
+                case AddressWidthType.Custom:
+                    return AddressWidthTypeDto.Custom;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -57,6 +59,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.DWord;
                 case AddressWidthTypeDto.QWord:
                     return AddressWidthType.QWord;
+                case AddressWidthTypeDto.Custom:
+                    return AddressWidthType.Custom;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.

@@ -45,6 +45,9 @@ namespace FenviDor.Hmi.Device.Configuration
 			case DeviceType.Keyboard:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Keyboard;
 
+			case DeviceType.Control:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.Control;
+
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
 				// message still shows what arrived.
@@ -86,6 +89,9 @@ namespace FenviDor.Hmi.Device.Configuration
 
 			case global::FenviDor.HMIWizard.DeviceTypeDto.Keyboard:
 				return DeviceType.Keyboard;
+
+			case global::FenviDor.HMIWizard.DeviceTypeDto.Control:
+				return DeviceType.Control;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

@@ -32,7 +32,8 @@ namespace FenviDor.Hmi.Device.Configuration {
     COM, EthernetHMI, EthernetPLC, InternetPLC, EthernetService ,
     Recipe,
     Printer,
-    Keyboard
+    Keyboard,
+    Control
   }
 
   public enum AddressingModeType {
@@ -40,14 +41,16 @@ namespace FenviDor.Hmi.Device.Configuration {
         Byte,
         Word,
         DWord,
-        QWord
+        QWord,
+        Double
   }
 
   public enum AddressWidthType {
         Bit,
         Word,
         DWord,
-        QWord
+        QWord,
+        Custom
   }
 
   /// <summary>

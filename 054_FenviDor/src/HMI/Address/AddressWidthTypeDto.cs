@@ -19,5 +19,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(QWord))]
         QWord,
+
+        [EnumMember(Value = nameof(Custom))]
+        Custom,
     }
 }

@@ -24,7 +24,9 @@ namespace FenviDor.Models.HMI {
         INOVANCE,
 
         [EnumMember(Value = "XML")]
-        XML
+        XML,
+        [EnumMember(Value = "C2K")]
+        C2K
 
     }
 

@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI
         Bit,
 
         [EnumMember(Value = nameof(Word))]
-        Word
+        Word,
+
+        [EnumMember(Value = nameof(Number))]
+        Number
     }
 
     /// <summary>
@@ -119,6 +122,33 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bool))]
         Bool,
+
+        [EnumMember(Value = nameof(Bit))]
+        Bit,
+
+        [EnumMember(Value = nameof(UShort))]
+        UShort,
+
+        [EnumMember(Value = nameof(Real))]
+        Real,
+
+        [EnumMember(Value = nameof(Int))]
+        Int,
+
+        [EnumMember(Value = nameof(UInt))]
+        UInt,
+
+        [EnumMember(Value = nameof(Long))]
+        Long,
+
+        [EnumMember(Value = nameof(ULong))]
+        ULong,
+
+        [EnumMember(Value = nameof(LLong))]
+        LLong,
+
+        [EnumMember(Value = nameof(ULLong))]
+        ULLong,
     }
 
     /// <summary>
