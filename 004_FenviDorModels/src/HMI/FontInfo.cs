@@ -5,6 +5,7 @@ using System.Reflection;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
+using ICSharpCode.Core;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
@@ -603,7 +604,7 @@ namespace FenviDor.Models.HMI
                 {
                     // Placeholder 0 is the family name of the missing font, and placeholder 1 is
                     // the service's default font display name.
-                    c.AddWarningResult(FontNameProperty, string.Format(StringParser.Parse("${res:FenviDor.Models.HMI.FontInfo.UnAvaiableFont}"), source.FontName.GetFontFamilyName(), service.DefaultFontDisplayName));
+                    c.AddWarningResult(FontNameProperty, string.Format(StringParser.Parse("${res:FenviDor.Models.HMI.FontInfo.UnAvaiableFont}"), FontHelper.GetFontFamilyName(source.FontName), service.DefaultFontDisplayName));
                 }
             });
             BusinessRules.AddRule(fontNameBusinessRulesLambda);

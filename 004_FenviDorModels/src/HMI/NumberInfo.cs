@@ -128,7 +128,7 @@ namespace FenviDor.Models.HMI
                 Enable = true;
                 // A new number starts as the enabled constant 1 with an empty address; the address
                 // rule only fails once Type is switched to Variable.
-                Type = NumberType.Constat;
+                Type = NumberType.Constant;
                 Constant = 1;
                 Variable = AddressInfo.CreateAsChild();
             }

@@ -5,6 +5,8 @@ namespace FenviDor.Hmi.Font {
     Vector,
     Lattice,
     Graphic,
+    // Read by 004's FontInfo: a font of the project's font library.
+    Library,
   }
 
   public enum FontAlignment {

@@ -19,6 +19,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Lattice;
                 case FontType.Graphic:
                     return FontTypeDto.Graphic;
+                case FontType.Library:
+                    return FontTypeDto.Library;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -35,6 +37,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Lattice;
                 case FontTypeDto.Graphic:
                     return FontType.Graphic;
+                case FontTypeDto.Library:
+                    return FontType.Library;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

@@ -16,7 +16,10 @@ namespace FenviDor.Models.HMI {
         Lattice,
 
         [EnumMember(Value = "Graphic")]
-        Graphic
+        Graphic,
+
+        [EnumMember(Value = "Library")]
+        Library
 
     }
 
