@@ -15,5 +15,7 @@ namespace FenviDor.Models.HMI
         Case7 = 7,
         Case8 = 8,
         Case9 = 9,
+        // Read by 017's NewAddressInfo as its default case.
+        StandardDataType = 10,
     }
 }
