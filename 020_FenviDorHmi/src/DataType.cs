@@ -30,6 +30,22 @@ namespace FenviDor.Hmi
         Long,
         ULong,
         LLong,
-        ULLong
+        ULLong,
+        // Read by 017's NewAddressInfo and 019's AddressSelector.
+        Word,
+        DWord,
+        Float,
+        Hex,
+        Macro,
+        // Read by 004's DataTypeCollection.
+        UDWord,
+        DDWord,
+        UDDWord,
+        LReal,
+        DateTime,
+        HexStr,
+        UWord,
+        Byte,
+        SByte
     }
 }

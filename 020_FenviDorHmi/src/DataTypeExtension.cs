@@ -43,6 +43,20 @@ namespace FenviDor.Hmi
                 case DataType.ULong: return DataTypeDto.ULong;
                 case DataType.LLong: return DataTypeDto.LLong;
                 case DataType.ULLong: return DataTypeDto.ULLong;
+                case DataType.Word: return DataTypeDto.Word;
+                case DataType.DWord: return DataTypeDto.DWord;
+                case DataType.Float: return DataTypeDto.Float;
+                case DataType.Hex: return DataTypeDto.Hex;
+                case DataType.Macro: return DataTypeDto.Macro;
+                case DataType.UDWord: return DataTypeDto.UDWord;
+                case DataType.DDWord: return DataTypeDto.DDWord;
+                case DataType.UDDWord: return DataTypeDto.UDDWord;
+                case DataType.LReal: return DataTypeDto.LReal;
+                case DataType.DateTime: return DataTypeDto.DateTime;
+                case DataType.HexStr: return DataTypeDto.HexStr;
+                case DataType.UWord: return DataTypeDto.UWord;
+                case DataType.Byte: return DataTypeDto.Byte;
+                case DataType.SByte: return DataTypeDto.SByte;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -76,6 +90,20 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ULong: return DataType.ULong;
                 case DataTypeDto.LLong: return DataType.LLong;
                 case DataTypeDto.ULLong: return DataType.ULLong;
+                case DataTypeDto.Word: return DataType.Word;
+                case DataTypeDto.DWord: return DataType.DWord;
+                case DataTypeDto.Float: return DataType.Float;
+                case DataTypeDto.Hex: return DataType.Hex;
+                case DataTypeDto.Macro: return DataType.Macro;
+                case DataTypeDto.UDWord: return DataType.UDWord;
+                case DataTypeDto.DDWord: return DataType.DDWord;
+                case DataTypeDto.UDDWord: return DataType.UDDWord;
+                case DataTypeDto.LReal: return DataType.LReal;
+                case DataTypeDto.DateTime: return DataType.DateTime;
+                case DataTypeDto.HexStr: return DataType.HexStr;
+                case DataTypeDto.UWord: return DataType.UWord;
+                case DataTypeDto.Byte: return DataType.Byte;
+                case DataTypeDto.SByte: return DataType.SByte;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

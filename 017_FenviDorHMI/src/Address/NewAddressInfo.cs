@@ -545,12 +545,12 @@ namespace FenviDor.Hmi.Address
 
                             if (numericCharInfo.NormalData != null)
                             {
-                                if (numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Read ||
-                                    numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Write)
+                                if (numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                                    numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
                                     parentPartType = 2;
 
-                                if (numericCharInfo.NormalData.OperationAttrib == OperationAttrib.ReadNotify ||
-                                    numericCharInfo.NormalData.OperationAttrib == OperationAttrib.WriteNotify)
+                                if (numericCharInfo.NormalData.OperationAttrib == OperationAttrib.CharDisplay ||
+                                    numericCharInfo.NormalData.OperationAttrib == OperationAttrib.CharInput)
                                 {
                                     // Unicode takes one word per character. Otherwise two
                                     // characters share a word, rounded up: 5 characters over 3

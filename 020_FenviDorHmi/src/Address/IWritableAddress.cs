@@ -106,7 +106,9 @@ namespace FenviDor.Hmi.Address
         /// </summary>
         Normal = 0,
         Fast = 1,
-        Slow = 2
+        Slow = 2,
+        // The 100 ms speed 004's AddressInfoExtensions gives a local address.
+        T100ms = 3
     }
 
 

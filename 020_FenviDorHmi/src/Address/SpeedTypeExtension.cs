@@ -19,6 +19,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Fast;
                 case SpeedType.Slow:
                     return Dto.SpeedTypeDto.Slow;
+                case SpeedType.T100ms:
+                    return Dto.SpeedTypeDto.T100ms;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -36,6 +38,8 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Fast;
                 case Dto.SpeedTypeDto.Slow:
                     return SpeedType.Slow;
+                case Dto.SpeedTypeDto.T100ms:
+                    return SpeedType.T100ms;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

@@ -112,7 +112,15 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Keyboard")]
         Keyboard,
         [EnumMember(Value = "Control")]
-        Control
+        Control,
+        [EnumMember(Value = "Device")]
+        Device,
+        [EnumMember(Value = "PLC")]
+        PLC,
+        [EnumMember(Value = "AreaBlock")]
+        AreaBlock,
+        [EnumMember(Value = "PLCModel")]
+        PLCModel
     }
 
     /// <summary>

@@ -31,6 +31,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.QWord;
                 case AddressWidthType.Custom:
                     return AddressWidthTypeDto.Custom;
+                case AddressWidthType.None:
+                    return AddressWidthTypeDto.None;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -61,6 +63,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.QWord;
                 case AddressWidthTypeDto.Custom:
                     return AddressWidthType.Custom;
+                case AddressWidthTypeDto.None:
+                    return AddressWidthType.None;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.

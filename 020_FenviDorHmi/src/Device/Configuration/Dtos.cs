@@ -47,6 +47,14 @@ namespace FenviDor.Hmi.Device.Configuration
 
 			case DeviceType.Control:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Control;
+			case DeviceType.Device:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.Device;
+			case DeviceType.PLC:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.PLC;
+			case DeviceType.AreaBlock:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.AreaBlock;
+			case DeviceType.PLCModel:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -92,6 +100,14 @@ namespace FenviDor.Hmi.Device.Configuration
 
 			case global::FenviDor.HMIWizard.DeviceTypeDto.Control:
 				return DeviceType.Control;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.Device:
+				return DeviceType.Device;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.PLC:
+				return DeviceType.PLC;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.AreaBlock:
+				return DeviceType.AreaBlock;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel:
+				return DeviceType.PLCModel;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

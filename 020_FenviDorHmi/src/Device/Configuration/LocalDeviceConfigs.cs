@@ -33,7 +33,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     Recipe,
     Printer,
     Keyboard,
-    Control
+    Control,
+    // Read by 004's AddressInfoExtensions (the devices an imported label may name).
+    Device, PLC, AreaBlock, PLCModel
   }
 
   public enum AddressingModeType {
@@ -50,7 +52,9 @@ namespace FenviDor.Hmi.Device.Configuration {
         Word,
         DWord,
         QWord,
-        Custom
+        Custom,
+        // The width 017's NewAddressInfo starts from before it finds the register.
+        None
   }
 
   /// <summary>

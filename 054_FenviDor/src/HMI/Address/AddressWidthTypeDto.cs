@@ -22,5 +22,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(Custom))]
         Custom,
+
+        [EnumMember(Value = nameof(None))]
+        None,
     }
 }

@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         Fast,
 
         [EnumMember(Value = "Slow")]
-        Slow
+        Slow,
+
+        [EnumMember(Value = "T100ms")]
+        T100ms
 
     }
 

@@ -149,6 +149,48 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ULLong))]
         ULLong,
+
+        [EnumMember(Value = nameof(Word))]
+        Word,
+
+        [EnumMember(Value = nameof(DWord))]
+        DWord,
+
+        [EnumMember(Value = nameof(Float))]
+        Float,
+
+        [EnumMember(Value = nameof(Hex))]
+        Hex,
+
+        [EnumMember(Value = nameof(Macro))]
+        Macro,
+
+        [EnumMember(Value = nameof(UDWord))]
+        UDWord,
+
+        [EnumMember(Value = nameof(DDWord))]
+        DDWord,
+
+        [EnumMember(Value = nameof(UDDWord))]
+        UDDWord,
+
+        [EnumMember(Value = nameof(LReal))]
+        LReal,
+
+        [EnumMember(Value = nameof(DateTime))]
+        DateTime,
+
+        [EnumMember(Value = nameof(HexStr))]
+        HexStr,
+
+        [EnumMember(Value = nameof(UWord))]
+        UWord,
+
+        [EnumMember(Value = nameof(Byte))]
+        Byte,
+
+        [EnumMember(Value = nameof(SByte))]
+        SByte,
     }
 
     /// <summary>
