@@ -463,7 +463,7 @@ namespace FenviDor.HMI.Controls
             }
             ObservableDictionary<Hmi.NumberType, string> dictionary = new ObservableDictionary<Hmi.NumberType, string>();
             dictionary.Add(Hmi.NumberType.Constant, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}"));
-            dictionary.Add(Hmi.NumberType.Variables, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}"));
+            dictionary.Add(Hmi.NumberType.Variable, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}"));
             NewSubAddressIndexTypes = dictionary;
         }
         private void _autoCompleteBox_Loaded(object sender, RoutedEventArgs e)

@@ -46,6 +46,10 @@ namespace FenviDor.Hmi
         HexStr,
         UWord,
         Byte,
-        SByte
+        SByte,
+        // Read by 004's DataTypeRange.
+        Short,
+        HexNumber,
+        BCD
     }
 }

@@ -57,6 +57,9 @@ namespace FenviDor.Hmi
                 case DataType.UWord: return DataTypeDto.UWord;
                 case DataType.Byte: return DataTypeDto.Byte;
                 case DataType.SByte: return DataTypeDto.SByte;
+                case DataType.Short: return DataTypeDto.Short;
+                case DataType.HexNumber: return DataTypeDto.HexNumber;
+                case DataType.BCD: return DataTypeDto.BCD;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -104,6 +107,9 @@ namespace FenviDor.Hmi
                 case DataTypeDto.UWord: return DataType.UWord;
                 case DataTypeDto.Byte: return DataType.Byte;
                 case DataTypeDto.SByte: return DataType.SByte;
+                case DataTypeDto.Short: return DataType.Short;
+                case DataTypeDto.HexNumber: return DataType.HexNumber;
+                case DataTypeDto.BCD: return DataType.BCD;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -7,6 +7,10 @@ namespace FenviDor.Hmi
     {
         None,
         AND,
-        OR
+        OR,
+        // Read by 004's WordConditionInfo (one value, between two, outside two).
+        Single,
+        BetweenOf,
+        OutOfBound
     }
 }

@@ -22,6 +22,15 @@ namespace FenviDor.Hmi
                 case RelationshipType.OR:
                     return RelationshipTypeDto.OR;
 
+                case RelationshipType.Single:
+                    return RelationshipTypeDto.Single;
+
+                case RelationshipType.BetweenOf:
+                    return RelationshipTypeDto.BetweenOf;
+
+                case RelationshipType.OutOfBound:
+                    return RelationshipTypeDto.OutOfBound;
+
                 default:
                     throw new InvalidCastException("unknown type:" + relationshipType.GetType() + "." + relationshipType.ToString());
             }
@@ -39,8 +48,17 @@ namespace FenviDor.Hmi
                 case RelationshipTypeDto.OR:
                     return RelationshipType.OR;
 
+                case RelationshipTypeDto.Single:
+                    return RelationshipType.Single;
+
+                case RelationshipTypeDto.BetweenOf:
+                    return RelationshipType.BetweenOf;
+
+                case RelationshipTypeDto.OutOfBound:
+                    return RelationshipType.OutOfBound;
+
                 default:
-                    // Reached by any value cast from an integer outside None, AND and OR.
+                    // Reached by any value cast from an integer outside the members above.
                     throw new InvalidCastException("unknown type:" + relationshipTypeDto.GetType() + "." + relationshipTypeDto.ToString());
             }
         }

@@ -7,5 +7,7 @@ namespace FenviDor.Hmi
     {
         OneWordOneCharactor = 0,                //WORD単位1文字
         OneWordTwoCharactors,                   //WORD単位2文字
+        // The encoding 004's OPCUAClientInfo gives a new OPC UA client.
+        Utf8,
     }
 }

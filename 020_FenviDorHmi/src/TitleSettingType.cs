@@ -6,6 +6,8 @@ namespace FenviDor.Hmi
     public enum TitleSettingType
     {
         TextLib,
-        Label
+        Label,
+        // The type 004's TitleSettingInfo starts with.
+        None
     }
 }

@@ -11,5 +11,9 @@ namespace FenviDor.Models.HMI
         Case3 = 3,
         Case4 = 4,
         Case5 = 5,
+        // The local cases 019's AddressSelector opens the label selector with.
+        LocalFormula,
+        LocalOutPut,
+        LocalMemory,
     }
 }

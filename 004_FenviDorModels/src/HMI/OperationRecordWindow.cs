@@ -5,6 +5,7 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.DAL;
 using FenviDor.Model;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.Models.HMI
 {

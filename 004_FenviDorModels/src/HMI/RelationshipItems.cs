@@ -21,8 +21,8 @@ namespace FenviDor.Models.HMI
         private void DataPortal_Fetch()
         {
             this.Items.Add(new NameValuePair(RelationshipType.None, "None"));
-            this.Items.Add(new NameValuePair(RelationshipType.And, "AND"));
-            this.Items.Add(new NameValuePair(RelationshipType.Or, "OR"));
+            this.Items.Add(new NameValuePair(RelationshipType.AND, "AND"));
+            this.Items.Add(new NameValuePair(RelationshipType.OR, "OR"));
         }
     }
 }

@@ -185,7 +185,7 @@ namespace FenviDor.Models.HMI {
                         if (!info.IsReferenced) return;//不是引用对象返回
 
                         //TitleSetting类型为UseLibText时，需要检查，Txt文本引用检查 （左边为文本引用）
-                        if (info.Type == TitleSettingType.UseLibText && info.IsNeedCheckRule)
+                        if (info.Type == TitleSettingType.TextLib && info.IsNeedCheckRule)
                         {
                             // Under UseLibText, an empty Guid means no entry was chosen. It is
                             // reported before any lookup runs.
@@ -245,7 +245,7 @@ namespace FenviDor.Models.HMI {
         {
             //当Type为非UseLibText时，TextLib为无效
            if (property == TextLibIDProperty)
-               return Type == TitleSettingType.UseLibText;
+               return Type == TitleSettingType.TextLib;
             return base.IsPropertyEffective(property);
         }
 

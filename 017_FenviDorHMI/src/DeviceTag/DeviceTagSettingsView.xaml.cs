@@ -139,9 +139,9 @@ namespace FenviDor.Hmi.DeviceTag
                     foreach (var deviceTagItemData in tagItemsData)
                     {
                         currindex++;
-                        // Bit address type X accepts only tags whose member type maps to a Bit
+                        // The Bit address type accepts only tags whose member type maps to a Bit
                         // register. Every other address type accepts only Byte or Word registers.
-                        if (addressType == AddressType.X)
+                        if (addressType == AddressType.Bit)
                         {
                             if (registers.Any(t => t.AddressWidth == AddressWidthType.Bit && t.Name == deviceService.DeviceTagLibraryService.GetDataMemberType(deviceTagItemData.Name, deviceId, deviceTagItemData.Type)))
                             {

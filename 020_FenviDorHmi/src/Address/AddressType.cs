@@ -8,6 +8,9 @@ namespace FenviDor.Hmi.Address
         Bit,
         Word,
         // Read by 004's TagNameRule.
-        Number
+        Number,
+        // Read by 019's AddressSelector (local output and memory addresses).
+        Output,
+        Memory
     }
 }

@@ -19,6 +19,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Word;
                 case AddressType.Number:
                     return Dto.AddressTypeDto.Number;
+                case AddressType.Output:
+                    return Dto.AddressTypeDto.Output;
+                case AddressType.Memory:
+                    return Dto.AddressTypeDto.Memory;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -36,6 +40,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Word;
                 case Dto.AddressTypeDto.Number:
                     return AddressType.Number;
+                case Dto.AddressTypeDto.Output:
+                    return AddressType.Output;
+                case Dto.AddressTypeDto.Memory:
+                    return AddressType.Memory;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

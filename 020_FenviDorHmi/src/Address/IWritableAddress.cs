@@ -108,7 +108,11 @@ namespace FenviDor.Hmi.Address
         Fast = 1,
         Slow = 2,
         // The 100 ms speed 004's AddressInfoExtensions gives a local address.
-        T100ms = 3
+        T100ms = 3,
+        // The three speeds of 004's SpeedCollection pick list.
+        Speed0,
+        Speed1,
+        Speed2
     }
 
 

@@ -21,6 +21,12 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Slow;
                 case SpeedType.T100ms:
                     return Dto.SpeedTypeDto.T100ms;
+                case SpeedType.Speed0:
+                    return Dto.SpeedTypeDto.Speed0;
+                case SpeedType.Speed1:
+                    return Dto.SpeedTypeDto.Speed1;
+                case SpeedType.Speed2:
+                    return Dto.SpeedTypeDto.Speed2;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -40,6 +46,12 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Slow;
                 case Dto.SpeedTypeDto.T100ms:
                     return SpeedType.T100ms;
+                case Dto.SpeedTypeDto.Speed0:
+                    return SpeedType.Speed0;
+                case Dto.SpeedTypeDto.Speed1:
+                    return SpeedType.Speed1;
+                case Dto.SpeedTypeDto.Speed2:
+                    return SpeedType.Speed2;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

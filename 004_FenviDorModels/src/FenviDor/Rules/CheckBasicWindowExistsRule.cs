@@ -71,7 +71,7 @@ namespace FenviDor.Rules
                 return;
             }
 
-            if (!target.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.BasicWindow, guid))
+            if (!target.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, guid))
             {
                 context.AddErrorResult(GetMessage());
             }

@@ -33,6 +33,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.Custom;
                 case AddressWidthType.None:
                     return AddressWidthTypeDto.None;
+                case AddressWidthType.Byte:
+                    return AddressWidthTypeDto.Byte;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -65,6 +67,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.Custom;
                 case AddressWidthTypeDto.None:
                     return AddressWidthType.None;
+                case AddressWidthTypeDto.Byte:
+                    return AddressWidthType.Byte;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.

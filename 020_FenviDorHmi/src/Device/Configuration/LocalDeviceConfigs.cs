@@ -54,7 +54,9 @@ namespace FenviDor.Hmi.Device.Configuration {
         QWord,
         Custom,
         // The width 017's NewAddressInfo starts from before it finds the register.
-        None
+        None,
+        // Read by 017's DeviceTagSettingsView.
+        Byte
   }
 
   /// <summary>

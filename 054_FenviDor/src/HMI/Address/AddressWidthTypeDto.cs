@@ -25,5 +25,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(None))]
         None,
+
+        [EnumMember(Value = nameof(Byte))]
+        Byte,
     }
 }

@@ -15,7 +15,16 @@ namespace FenviDor.Models.HMI {
         AND,
 
         [EnumMember(Value = "OR")]
-        OR
+        OR,
+
+        [EnumMember(Value = "Single")]
+        Single,
+
+        [EnumMember(Value = "BetweenOf")]
+        BetweenOf,
+
+        [EnumMember(Value = "OutOfBound")]
+        OutOfBound
     }
 
 

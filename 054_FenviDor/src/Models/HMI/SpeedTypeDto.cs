@@ -18,7 +18,16 @@ namespace FenviDor.Models.HMI {
         Slow,
 
         [EnumMember(Value = "T100ms")]
-        T100ms
+        T100ms,
+
+        [EnumMember(Value = "Speed0")]
+        Speed0,
+
+        [EnumMember(Value = "Speed1")]
+        Speed1,
+
+        [EnumMember(Value = "Speed2")]
+        Speed2
 
     }
 

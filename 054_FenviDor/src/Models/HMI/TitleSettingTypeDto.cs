@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI {
         TextLib,
 
         [EnumMember(Value = "Label")]
-        Label
+        Label,
+
+        [EnumMember(Value = "None")]
+        None
 
     }
 }

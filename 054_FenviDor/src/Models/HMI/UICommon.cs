@@ -15,7 +15,13 @@ namespace FenviDor.Models.HMI
         Word,
 
         [EnumMember(Value = nameof(Number))]
-        Number
+        Number,
+
+        [EnumMember(Value = nameof(Output))]
+        Output,
+
+        [EnumMember(Value = nameof(Memory))]
+        Memory
     }
 
     /// <summary>
@@ -191,6 +197,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(SByte))]
         SByte,
+
+        [EnumMember(Value = nameof(Short))]
+        Short,
+
+        [EnumMember(Value = nameof(HexNumber))]
+        HexNumber,
+
+        [EnumMember(Value = nameof(BCD))]
+        BCD,
     }
 
     /// <summary>
