@@ -50,6 +50,12 @@ namespace FenviDor.Hmi
         // Read by 004's DataTypeRange.
         Short,
         HexNumber,
-        BCD
+        BCD,
+        // Read by 004's OPCUAAddressSelectorInfo.
+        SignedDecimal,
+        SignedDoubleDecimal,
+        UnsignedDecimal,
+        UnsignedDoubleDecimal,
+        ASCII
     }
 }

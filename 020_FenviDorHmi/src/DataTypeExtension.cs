@@ -60,6 +60,11 @@ namespace FenviDor.Hmi
                 case DataType.Short: return DataTypeDto.Short;
                 case DataType.HexNumber: return DataTypeDto.HexNumber;
                 case DataType.BCD: return DataTypeDto.BCD;
+                case DataType.SignedDecimal: return DataTypeDto.SignedDecimal;
+                case DataType.SignedDoubleDecimal: return DataTypeDto.SignedDoubleDecimal;
+                case DataType.UnsignedDecimal: return DataTypeDto.UnsignedDecimal;
+                case DataType.UnsignedDoubleDecimal: return DataTypeDto.UnsignedDoubleDecimal;
+                case DataType.ASCII: return DataTypeDto.ASCII;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -110,6 +115,11 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Short: return DataType.Short;
                 case DataTypeDto.HexNumber: return DataType.HexNumber;
                 case DataTypeDto.BCD: return DataType.BCD;
+                case DataTypeDto.SignedDecimal: return DataType.SignedDecimal;
+                case DataTypeDto.SignedDoubleDecimal: return DataType.SignedDoubleDecimal;
+                case DataTypeDto.UnsignedDecimal: return DataType.UnsignedDecimal;
+                case DataTypeDto.UnsignedDoubleDecimal: return DataType.UnsignedDoubleDecimal;
+                case DataTypeDto.ASCII: return DataType.ASCII;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

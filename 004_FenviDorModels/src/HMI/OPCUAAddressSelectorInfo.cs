@@ -192,7 +192,7 @@ namespace FenviDor.Models.HMI
         {
             get
             {
-                if (ConditionModel == AddressType.Bool && BitAddressInfo != null)
+                if (ConditionModel == AddressType.Bit && BitAddressInfo != null)
                 {
                     return BitAddressInfo.IsTagDevice;
                 }
@@ -243,7 +243,7 @@ namespace FenviDor.Models.HMI
             // so a word address never keeps a bit type, but any other type the user chose is kept.
             if (property == ConditionModelProperty)
             {
-                if (ConditionModel == AddressType.Bool)
+                if (ConditionModel == AddressType.Bit)
                 {
                     NewDataType = OPCUAAddressDataType.Boolean;
                 }
@@ -338,11 +338,11 @@ namespace FenviDor.Models.HMI
             using (BypassPropertyChecks)
             {
                 BitAddressInfo = AddressInfo.CreateAsChild();
-                BitAddressInfo.AddressType = AddressType.Bool;
+                BitAddressInfo.AddressType = AddressType.Bit;
                 BitAddressInfo.Speed = SpeedType.Medium;
                 BitAddressInfo.SpeedIsVisible = true;
 
-                ConditionModel = AddressType.Bool;
+                ConditionModel = AddressType.Bit;
                 NewDataType = OPCUAAddressDataType.Boolean;
 
                 WordAddressInfo = AddressInfo.CreateAsChild();
@@ -409,7 +409,7 @@ namespace FenviDor.Models.HMI
 
                 // Besides checking, this rule forces the bit address type back to Bool each time
                 // it runs, keeping the child in line with the chosen mode.
-                if (target.ConditionModel == AddressType.Bool)
+                if (target.ConditionModel == AddressType.Bit)
                 {
                     if (target.BitAddressInfo != null)
                     {
@@ -421,7 +421,7 @@ namespace FenviDor.Models.HMI
 
                     if (target.BitAddressInfo != null)
                     {
-                        target.BitAddressInfo.AddressType = AddressType.Bool;
+                        target.BitAddressInfo.AddressType = AddressType.Bit;
                     }
                 }
             });
@@ -523,7 +523,7 @@ namespace FenviDor.Models.HMI
         {
             if (property == BitAddressInfoProperty)
             {
-                return ConditionModel == AddressType.Bool;
+                return ConditionModel == AddressType.Bit;
             }
             else if (property == WordAddressInfoProperty)
             {
@@ -586,7 +586,7 @@ namespace FenviDor.Models.HMI
             var property = BitAddressInfoProperty;
 
             // Every type other than Bool goes to the word address.
-            if (addressType != AddressType.Bool)
+            if (addressType != AddressType.Bit)
             {
                 property = WordAddressInfoProperty;
             }

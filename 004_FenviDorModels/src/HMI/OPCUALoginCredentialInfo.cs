@@ -297,7 +297,7 @@ namespace FenviDor.Models.HMI
                 // The rule reads the target object, not just the checked property, because it
                 // needs Authentication as well.
                 OPCUALoginCredentialInfo loginCredentialInfo = (OPCUALoginCredentialInfo)c.Target;
-                if (loginCredentialInfo.Authentication == ValidationRule.UserName &&
+                if (loginCredentialInfo.Authentication == ValidationRule.AccountPassword &&
                     string.IsNullOrEmpty(loginCredentialInfo.UserName))
                     c.AddErrorResult(UserNameProperty, StringParser.Parse("${res:FenviDor.HMIConfiguration.UserPermissionConfigView.UserNameNull}"));
             }));
@@ -305,7 +305,7 @@ namespace FenviDor.Models.HMI
             BusinessRules.AddRule(new Lambda(PasswordProperty, c =>
             {
                 OPCUALoginCredentialInfo loginCredentialInfo = (OPCUALoginCredentialInfo)c.Target;
-                if (loginCredentialInfo.Authentication == ValidationRule.UserName &&
+                if (loginCredentialInfo.Authentication == ValidationRule.AccountPassword &&
                     string.IsNullOrEmpty(loginCredentialInfo.Password))
                     c.AddErrorResult(PasswordProperty, StringParser.Parse("${res:FenviDor.HMI.UserLevelConfigPassWordValide}"));
             }));
@@ -342,7 +342,7 @@ namespace FenviDor.Models.HMI
                 // 根据认证类型加载相应的认证数据
                 switch (Authentication)
                 {
-                    case ValidationRule.UserName:
+                    case ValidationRule.AccountPassword:
                         UserName = clientInfoDto.UserName;
                         Password = clientInfoDto.Password;
                         break;
@@ -360,9 +360,9 @@ namespace FenviDor.Models.HMI
 
                 SessionName = clientInfoDto.SessionName;
                 UpdateMode = clientInfoDto.UpdateMode.FromDto();
-                // SubscribeInterval is taken only for Subscribe mode, matching Save, which writes
+                // SubscribeInterval is taken only for SubscribeMode, matching Save, which writes
                 // it only in that mode.
-                if (UpdateMode == OPCUAUpdateMode.Subscribe)
+                if (UpdateMode == OPCUAUpdateMode.SubscribeMode)
                     SubscribeInterval = clientInfoDto.SubscribeInterval;
 
                 IsEnableQuantity = clientInfoDto.IsEnableQuantity;
@@ -389,7 +389,7 @@ namespace FenviDor.Models.HMI
             // 根据认证类型保存相应的认证信息
             switch (Authentication)
             {
-                case ValidationRule.UserName:
+                case ValidationRule.AccountPassword:
                     clientInfoDto.UserName = UserName;
                     clientInfoDto.Password = Password;
                     break;
@@ -406,7 +406,7 @@ namespace FenviDor.Models.HMI
             clientInfoDto.SessionName = SessionName;
             clientInfoDto.UpdateMode = UpdateMode.ToDto();
             // In other update modes the DTO's SubscribeInterval is left untouched.
-            if (UpdateMode == OPCUAUpdateMode.Subscribe)
+            if (UpdateMode == OPCUAUpdateMode.SubscribeMode)
                 clientInfoDto.SubscribeInterval = SubscribeInterval;
 
             clientInfoDto.IsEnableQuantity = IsEnableQuantity;

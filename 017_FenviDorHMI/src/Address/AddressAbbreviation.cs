@@ -167,7 +167,7 @@ namespace FenviDor.Hmi.Address
 				{
 					// Recipe addresses are redirected to the first device of the recipe type in
 					// the current project.
-					var cpu = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.配方服务);
+					var cpu = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.Recipe);
 					if (Address.Raw != null)
 					{
 						Address.Raw.DeviceId = cpu.Id;

@@ -112,7 +112,9 @@ namespace FenviDor.Hmi.Address
         // The three speeds of 004's SpeedCollection pick list.
         Speed0,
         Speed1,
-        Speed2
+        Speed2,
+        // The speed 004's OPCUAAddressSelectorInfo gives an OPC UA address.
+        Medium
     }
 
 

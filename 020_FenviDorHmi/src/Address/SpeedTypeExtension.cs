@@ -27,6 +27,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Speed1;
                 case SpeedType.Speed2:
                     return Dto.SpeedTypeDto.Speed2;
+                case SpeedType.Medium:
+                    return Dto.SpeedTypeDto.Medium;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -52,6 +54,8 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Speed1;
                 case Dto.SpeedTypeDto.Speed2:
                     return SpeedType.Speed2;
+                case Dto.SpeedTypeDto.Medium:
+                    return SpeedType.Medium;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

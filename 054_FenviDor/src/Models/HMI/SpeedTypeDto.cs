@@ -27,7 +27,10 @@ namespace FenviDor.Models.HMI {
         Speed1,
 
         [EnumMember(Value = "Speed2")]
-        Speed2
+        Speed2,
+
+        [EnumMember(Value = "Medium")]
+        Medium
 
     }
 

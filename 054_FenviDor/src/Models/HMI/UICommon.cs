@@ -206,6 +206,21 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(BCD))]
         BCD,
+
+        [EnumMember(Value = nameof(SignedDecimal))]
+        SignedDecimal,
+
+        [EnumMember(Value = nameof(SignedDoubleDecimal))]
+        SignedDoubleDecimal,
+
+        [EnumMember(Value = nameof(UnsignedDecimal))]
+        UnsignedDecimal,
+
+        [EnumMember(Value = nameof(UnsignedDoubleDecimal))]
+        UnsignedDoubleDecimal,
+
+        [EnumMember(Value = nameof(ASCII))]
+        ASCII,
     }
 
     /// <summary>
