@@ -56,6 +56,13 @@ namespace FenviDor.Hmi
         SignedDoubleDecimal,
         UnsignedDecimal,
         UnsignedDoubleDecimal,
-        ASCII
+        ASCII,
+        // Read by 004's GraphicsVisibilityConditionInfo.
+        SShort,
+        UDShort,
+        SDShort,
+        SInt,
+        UDLong,
+        SDLong
     }
 }

@@ -65,6 +65,12 @@ namespace FenviDor.Hmi
                 case DataType.UnsignedDecimal: return DataTypeDto.UnsignedDecimal;
                 case DataType.UnsignedDoubleDecimal: return DataTypeDto.UnsignedDoubleDecimal;
                 case DataType.ASCII: return DataTypeDto.ASCII;
+                case DataType.SShort: return DataTypeDto.SShort;
+                case DataType.UDShort: return DataTypeDto.UDShort;
+                case DataType.SDShort: return DataTypeDto.SDShort;
+                case DataType.SInt: return DataTypeDto.SInt;
+                case DataType.UDLong: return DataTypeDto.UDLong;
+                case DataType.SDLong: return DataTypeDto.SDLong;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -120,6 +126,12 @@ namespace FenviDor.Hmi
                 case DataTypeDto.UnsignedDecimal: return DataType.UnsignedDecimal;
                 case DataTypeDto.UnsignedDoubleDecimal: return DataType.UnsignedDoubleDecimal;
                 case DataTypeDto.ASCII: return DataType.ASCII;
+                case DataTypeDto.SShort: return DataType.SShort;
+                case DataTypeDto.UDShort: return DataType.UDShort;
+                case DataTypeDto.SDShort: return DataType.SDShort;
+                case DataTypeDto.SInt: return DataType.SInt;
+                case DataTypeDto.UDLong: return DataType.UDLong;
+                case DataTypeDto.SDLong: return DataType.SDLong;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -6,6 +6,8 @@ namespace FenviDor.Hmi
     public enum LogicType
     {
         AND,
-        OR
+        OR,
+        // The "no logic" first entry of 004's GraphicsVisibilityConditionInfo list.
+        None
     }
 }

@@ -5,7 +5,7 @@ namespace FenviDor.Hmi
     using FenviDor.Models.HMI;
 
     /// <summary>
-    /// Round-trips AND and OR only; RelationshipType, not this one, carries None.
+    /// Round-trips AND, OR and the None that 004's visibility conditions list first.
     /// </summary>
     public static class LogicTypeExtension
     {
@@ -17,6 +17,8 @@ namespace FenviDor.Hmi
 
                 case LogicType.OR:
                     return LogicTypeDto.OR;
+                case LogicType.None:
+                    return LogicTypeDto.None;
 
                 default:
                     // Thrown as InvalidCastException, not ArgumentException; callers catching by
@@ -33,6 +35,8 @@ namespace FenviDor.Hmi
 
                 case LogicTypeDto.OR:
                     return LogicType.OR;
+                case LogicTypeDto.None:
+                    return LogicType.None;
 
                 default:
                     throw new InvalidCastException("unknown type:" + switchTypeDto.GetType() + "." + switchTypeDto.ToString());

@@ -109,7 +109,7 @@ namespace FenviDor.Models.HMI
                     LogicType temp = FenviDor.Hmi.LogicType.None;
                     temp = FenviDor.Hmi.LogicType.None;
                     LogicType add = FenviDor.Hmi.LogicType.None;
-                    add = FenviDor.Hmi.LogicType.And;
+                    add = FenviDor.Hmi.LogicType.AND;
                     _logicTypes.Add(temp);
                     _logicTypes.Add(add);
                 }
@@ -127,7 +127,7 @@ namespace FenviDor.Models.HMI
             {
                 var visibilityConfig = this;
                 if (visibilityConfig.ConditionModel ==
-                    global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+                    global::FenviDor.Hmi.Address.AddressType.Bit)
                 {
                     // Bit mode shows the abbreviation and state, e.g. "X0 ON". It shows empty text
                     // when no address abbreviation is set.
@@ -153,7 +153,7 @@ namespace FenviDor.Models.HMI
                 {
                     aValue = visibilityConfig.ConditionValue.AValue.Constant.ToString();
                 }
-                if(visibilityConfig.ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+                if(visibilityConfig.ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit)
                 {
                     aRegAbbreviation = visibilityConfig.BitAddressInfo.GetRegAbbreviation(0);
                 }
@@ -200,7 +200,7 @@ namespace FenviDor.Models.HMI
         {
             get
             {
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit
                     && BitAddressInfo != null)
                 {
                     return BitAddressInfo.IsTagDevice;
@@ -324,7 +324,7 @@ namespace FenviDor.Models.HMI
                 }
             }
 
-            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit)
             {
                 // True means bit mode and false means word mode. Any other mode leaves the stored
                 // value unchanged.
@@ -346,17 +346,17 @@ namespace FenviDor.Models.HMI
         /// </summary>
         private string ComparatorTypeToSymbol(global::FenviDor.Hmi.ComparatorType type)
         {
-            if (type == global::FenviDor.Hmi.ComparatorType.eq)
+            if (type == global::FenviDor.Hmi.ComparatorType.Equal)
                 return "==";
-            if (type == global::FenviDor.Hmi.ComparatorType.ht)
+            if (type == global::FenviDor.Hmi.ComparatorType.Greater)
                 return ">";
-            if (type == global::FenviDor.Hmi.ComparatorType.hteq)
+            if (type == global::FenviDor.Hmi.ComparatorType.GreaterOrEqual)
                 return ">=";
-            if (type == global::FenviDor.Hmi.ComparatorType.lt)
+            if (type == global::FenviDor.Hmi.ComparatorType.Less)
                 return "<";
-            if (type == global::FenviDor.Hmi.ComparatorType.lteq)
+            if (type == global::FenviDor.Hmi.ComparatorType.LessOrEqual)
                 return "=<";
-			  if (type == global::FenviDor.Hmi.ComparatorType.neq)
+			  if (type == global::FenviDor.Hmi.ComparatorType.NotEqual)
 				  return "!=";
 			  return string.Empty;
         }

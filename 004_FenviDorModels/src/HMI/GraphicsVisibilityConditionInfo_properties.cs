@@ -17,7 +17,7 @@ namespace FenviDor.Models.HMI
         #region Properties
 
         /// <summary>
-        /// Condition type saved from Version 3 on. Older data loads as BitPositiveLogic.
+        /// Condition type saved from Version 3 on. Older data loads as Bit.
         /// </summary>
         public static readonly PropertyInfo<StateConditionType> ConditionTypeProperty
             = RegisterProperty<StateConditionType>(c => c.ConditionType);
@@ -87,11 +87,11 @@ namespace FenviDor.Models.HMI
             using (BypassPropertyChecks)
             {
                 LogicType = null;
-                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+                if (addressType == null || addressType == global::FenviDor.Hmi.Address.AddressType.Bit)
                 { 
                     BitAddressInfo = AddressInfo.CreateAsChild();
-                    BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;
-                    BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+                    BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Bit;
+                    BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
                     BitAddressInfo.SpeedIsVisible = true;
                 }
                 // The word address is built before the condition value, because the operand data
@@ -100,7 +100,7 @@ namespace FenviDor.Models.HMI
                 {
                     WordAddressInfo = AddressInfo.CreateAsChild();
                     WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
-                    WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+                    WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
                     WordAddressInfo.SpeedIsVisible = true;
                 }
                 IsConditionOn = true;
@@ -119,7 +119,7 @@ namespace FenviDor.Models.HMI
                 }
                 ConditionValue.AValue.Variable.DataTypeIsEnabled = false;
                 ConditionValue.BValue.Variable.DataTypeIsEnabled = false;
-                ConditionType = global::FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitPositiveLogic;
+                ConditionType = global::FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit;
                 BitOffset = 0;
             }
             // Runs after the defaults are set, so the base create sees the finished object.
@@ -169,13 +169,13 @@ namespace FenviDor.Models.HMI
             var addressInfoRule = new Csla.Rules.CommonRules.Lambda(BitAddressInfoProperty, t =>
             {
                 var target = t.Target as GraphicsVisibilityConditionInfo;
-                if (target.ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+                if (target.ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit)
                 {
                     if (target.BitAddressInfo == null)
                     {
                         target.BitAddressInfo = AddressInfo.CreateAsChild();
-                        target.BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;
-                        target.BitAddressInfo.Speed = SpeedType.HighSpeed;
+                        target.BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Bit;
+                        target.BitAddressInfo.Speed = SpeedType.Fast;
                         target.BitAddressInfo.SpeedIsVisible = true;
                     }
                     if (target.BitAddressInfo != null && 
@@ -194,7 +194,7 @@ namespace FenviDor.Models.HMI
                     {
                         target.WordAddressInfo = AddressInfo.CreateAsChild();
                         target.WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
-                        target.WordAddressInfo.Speed = SpeedType.HighSpeed;
+                        target.WordAddressInfo.Speed = SpeedType.Fast;
                         target.WordAddressInfo.SpeedIsVisible = true;
                     }
                     if (target.WordAddressInfo != null &&
@@ -265,7 +265,7 @@ namespace FenviDor.Models.HMI
         public override bool IsPropertyEffective(Csla.Core.IPropertyInfo property)
         {
             if (property == BitAddressInfoProperty)
-                return ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;
+                return ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit;
             if (property == WordAddressInfoProperty)
                 return ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word;
             return base.IsPropertyEffective(property);
@@ -296,22 +296,22 @@ namespace FenviDor.Models.HMI
                 throw new ArgumentNullException("graphicsVisibilityConditionInfoDto");
             if (graphicsVisibilityConditionInfoDto.Version < 2)
             {
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress)
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit)
                 {
                     if (graphicsVisibilityConditionInfoDto.BitAddressInfo != null && 
                         !string.IsNullOrEmpty(graphicsVisibilityConditionInfoDto.BitAddressInfo.TagName) &&
-                        graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed != SpeedTypeDto.HighSpeed)
+                        graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed != SpeedTypeDto.Fast)
                     {
-                        graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed = SpeedTypeDto.HighSpeed;
+                        graphicsVisibilityConditionInfoDto.BitAddressInfo.Speed = SpeedTypeDto.Fast;
                     }
                 }
                 if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word)
                 {
                     if (graphicsVisibilityConditionInfoDto.WordAddressInfo != null &&
                         !string.IsNullOrEmpty(graphicsVisibilityConditionInfoDto.WordAddressInfo.TagName) &&
-                        graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed != SpeedTypeDto.HighSpeed)
+                        graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed != SpeedTypeDto.Fast)
                     {
-                        graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed = SpeedTypeDto.HighSpeed;
+                        graphicsVisibilityConditionInfoDto.WordAddressInfo.Speed = SpeedTypeDto.Fast;
                     }
                 }
             }
@@ -324,7 +324,7 @@ namespace FenviDor.Models.HMI
                 ConditionModel = global::FenviDor.Hmi.Address.AddressTypeExtension.FromDto(graphicsVisibilityConditionInfoDto.ConditionModel);
                 // Only the address of the saved mode is read from the dto. The other address gets
                 // a fresh default, so both are always non-null after fetch.
-                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress && graphicsVisibilityConditionInfoDto.BitAddressInfo != null)
+                if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit && graphicsVisibilityConditionInfoDto.BitAddressInfo != null)
                 {
                     BitAddressInfo = AddressInfo.FetchAsChild(graphicsVisibilityConditionInfoDto.BitAddressInfo);
                 }
@@ -350,7 +350,7 @@ namespace FenviDor.Models.HMI
                 // Child_Create.
                 if (graphicsVisibilityConditionInfoDto.Version < 3)
                 {
-                    ConditionType = global::FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitPositiveLogic;
+                    ConditionType = global::FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit;
                 }
                 else
                 {
@@ -378,14 +378,14 @@ namespace FenviDor.Models.HMI
                                                                ? (global::FenviDor.Hmi.LogicTypeExtension.ToDto(LogicType.Value))
                                                                : (LogicTypeDto?)null;
             graphicsVisibilityConditionInfoDto.ConditionModel = global::FenviDor.Hmi.Address.AddressTypeExtension.ToDto(ConditionModel);
-            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress && BitAddressInfo != null)
+            if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Bit && BitAddressInfo != null)
             {
                 // A tagged address is forced to HighSpeed before saving. This also changes this
                 // object, not only the dto.
                 if (!string.IsNullOrEmpty(BitAddressInfo.TagName) && 
-                    BitAddressInfo.Speed != global::FenviDor.Hmi.Address.SpeedType.HighSpeed)
+                    BitAddressInfo.Speed != global::FenviDor.Hmi.Address.SpeedType.Fast)
                 {
-                    BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+                    BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
                 }
                 // The existing dto child is reused when present. Otherwise a new one is made.
                 if (graphicsVisibilityConditionInfoDto.BitAddressInfo == null)
@@ -400,9 +400,9 @@ namespace FenviDor.Models.HMI
             if (ConditionModel == global::FenviDor.Hmi.Address.AddressType.Word && WordAddressInfo != null)
             {
                 if (!string.IsNullOrEmpty(WordAddressInfo.TagName) &&
-                    WordAddressInfo.Speed != global::FenviDor.Hmi.Address.SpeedType.HighSpeed)
+                    WordAddressInfo.Speed != global::FenviDor.Hmi.Address.SpeedType.Fast)
                 {
-                    WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+                    WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
                 }
                 if (graphicsVisibilityConditionInfoDto.WordAddressInfo == null)
                 {
@@ -432,7 +432,7 @@ namespace FenviDor.Models.HMI
         /// </summary>
         public void LoadAddressProperty(global::FenviDor.Hmi.Address.IAddress address, global::FenviDor.Hmi.Address.AddressType addressType)
         {
-            SetProperty(addressType == global::FenviDor.Hmi.Address.AddressType.DiscreteAddress
+            SetProperty(addressType == global::FenviDor.Hmi.Address.AddressType.Bit
                             ? BitAddressInfoProperty
                             : WordAddressInfoProperty, address);
         }
@@ -450,18 +450,18 @@ namespace FenviDor.Models.HMI
                 StopTriggerEvent = true;
                 switch (addressType)
                 {
-                    case AddressType.DiscreteAddress:
+                    case AddressType.Bit:
                         PropertyService.Set("TempAddressType", true);
                         WordAddressInfo = AddressInfo.CreateAsChild();
                         WordAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Word;
-						  WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+						  WordAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
 						  WordAddressInfo.SpeedIsVisible = true;
                         break;
 						  case AddressType.Word:
                         PropertyService.Set("TempAddressType", false);
                         BitAddressInfo = AddressInfo.CreateAsChild();
-                        BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.DiscreteAddress;
-						  BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.HighSpeed;
+                        BitAddressInfo.AddressType = global::FenviDor.Hmi.Address.AddressType.Bit;
+						  BitAddressInfo.Speed = global::FenviDor.Hmi.Address.SpeedType.Fast;
 						  BitAddressInfo.SpeedIsVisible = true;
                         break;
                 }

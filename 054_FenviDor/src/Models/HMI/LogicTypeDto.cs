@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI {
         AND,
 
         [EnumMember(Value = "OR")]
-        OR
+        OR,
+
+        [EnumMember(Value = "None")]
+        None
 
     }
 

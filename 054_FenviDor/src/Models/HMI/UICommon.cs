@@ -221,6 +221,24 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ASCII))]
         ASCII,
+
+        [EnumMember(Value = nameof(SShort))]
+        SShort,
+
+        [EnumMember(Value = nameof(UDShort))]
+        UDShort,
+
+        [EnumMember(Value = nameof(SDShort))]
+        SDShort,
+
+        [EnumMember(Value = nameof(SInt))]
+        SInt,
+
+        [EnumMember(Value = nameof(UDLong))]
+        UDLong,
+
+        [EnumMember(Value = nameof(SDLong))]
+        SDLong,
     }
 
     /// <summary>
