@@ -15,6 +15,8 @@ using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Locating;
 using FenviDor.Model;
+using Torvoto.Helper;
+using CommonRules = Csla.Rules.CommonRules;
 
 
 namespace FenviDor.HMI

@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Models
                     // This writes back into the caller's transfer object, so the caller sees the
                     // filled pinyin name after loading.
                     textItemInfoDto.PinyinName =
-                        Helper.Chinese2PinyinHelper.GetPinyin(textItemInfoDto.Name).Trim().ToString(CultureInfo.InvariantCulture);
+                        Torvoto.Helper.Chinese2PinyinHelper.GetPinyin(textItemInfoDto.Name).Trim().ToString(CultureInfo.InvariantCulture);
                 }
 
             

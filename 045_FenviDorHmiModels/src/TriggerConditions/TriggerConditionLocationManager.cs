@@ -1,5 +1,6 @@
 using System;
 using Torvoto.Annotations;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses.GraphicsConditionSetting.WordCondition;
 using FenviDor.Hmi.Models.Locating;

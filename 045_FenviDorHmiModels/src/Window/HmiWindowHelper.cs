@@ -157,22 +157,22 @@ namespace FenviDor.Hmi.Models.Window
             string typeCode = string.Empty;
             switch (type)
             {
-                case WindowType.Base:
+                case WindowType.Basic:
                     typeCode = "B";
                     break;
                 case WindowType.Public:
                     typeCode = "C";
                     break;
-                case WindowType.Functional:
+                case WindowType.DropDown:
                     typeCode = "D";
                     break;
-                case WindowType.Key:
+                case WindowType.Keyboard:
                     typeCode = "K";
                     break;
                 case WindowType.System:
                     typeCode = "S";
                     break;
-                case WindowType.DownRight:
+                case WindowType.RightDown:
                     typeCode = "R";
                     break;
             }
@@ -195,11 +195,11 @@ namespace FenviDor.Hmi.Models.Window
             {
                 return stringParser.Parse("${res:FenviDor.Components.PublicHMIWindowNode.Name}");
             }
-            if (windowType == WindowType.Functional)
+            if (windowType == WindowType.DropDown)
             {
                 return stringParser.Parse("${res:GlobalConfigInfo.View.DropDownWindowSetting}");
             }
-            if (windowType == WindowType.DownRight)
+            if (windowType == WindowType.RightDown)
             {
                 return stringParser.Parse("${res:GlobalConfigInfo.View.RightDownWindowSetting}");
             }
@@ -260,17 +260,17 @@ namespace FenviDor.Hmi.Models.Window
         {
             switch (windowType)
             {
-                case WindowType.Base:
+                case WindowType.Basic:
                     return windowId;
-                case WindowType.Key:
+                case WindowType.Keyboard:
                     return windowId + 30000;
                 case WindowType.System:
                     return windowId + 40000;
                 case WindowType.Public:
                     return windowId + 50000;
-                case WindowType.Functional:
+                case WindowType.DropDown:
                     return windowId + 50100;
-                case WindowType.DownRight:
+                case WindowType.RightDown:
                     return windowId + 50200;
                 default:
                     throw new InvalidEnumArgumentException("Get build id failed because of wrong window type.", (int)windowType, typeof(WindowType));
@@ -304,15 +304,15 @@ namespace FenviDor.Hmi.Models.Window
         {
             switch (windowType)
             {
-                case WindowType.Base:
+                case WindowType.Basic:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.BaseWindowSetting}");
-                case WindowType.Key:
+                case WindowType.Keyboard:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.KeyWindowSetting}");
                 case WindowType.Public:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.PublicWindowSetting}");
-                case WindowType.Functional:
+                case WindowType.DropDown:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.DropDownWindowSetting}");
-                case WindowType.DownRight:
+                case WindowType.RightDown:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.RightDownWindowSetting}");
                 case WindowType.System:
                     return StringParser.Parse("${res:GlobalConfigInfo.View.SystemWindowSetting}");
@@ -361,7 +361,7 @@ namespace FenviDor.Hmi.Models.Window
                             var singleSelector = g as ISingleSelectorModel;
                             if (singleSelector != null)
                             {
-                                hasDataSample = singleSelector.NormalInfo.DataSourceRootType == DataSourceRootType.DataSample;
+                                hasDataSample = singleSelector.NormalInfo.DataSourceRootType == DataSourceRootType.SamplingHistory;
                             }
                         }
                         else if (g.GraphicType == GraphicTypes.DiskCurve ||
@@ -473,7 +473,7 @@ namespace FenviDor.Hmi.Models.Window
                             // A pie chart counts only when its background is a single image taken
                             // from the public image store.
                             if (pieChart != null && pieChart.BackgroundAndBorder.BackgroundFillMode == BackgroundFillType.Image
-                                && pieChart.BackgroundAndBorder.ImageSourceType == ImageSourceType.PublicImage)//存在本地图片才需要记录
+                                && pieChart.BackgroundAndBorder.ImageSourceType == ImageSourceType.File)//存在本地图片才需要记录
                             {
                                 hasPicture = true;
                             }
@@ -487,7 +487,7 @@ namespace FenviDor.Hmi.Models.Window
                         if (g.GraphicType == GraphicTypes.StaticText)
                         {
                             var staticText = g as IStaticTextModel;
-                            if (staticText != null && staticText.NormalInfo.UsingType == StaticTextUsingType.Library)
+                            if (staticText != null && staticText.NormalInfo.UsingType == StaticTextUsingType.TextLib)
                             {
                                 hasTextLib = true;
                             }
@@ -495,7 +495,7 @@ namespace FenviDor.Hmi.Models.Window
                         else if (g.GraphicType == GraphicTypes.SingleSelector)
                         {
                             var singleSelector = g as ISingleSelectorModel;
-                            if (singleSelector != null && singleSelector.SettingInfo.TextSourceUsingType == SingleSelectorTextSourceType.Library)
+                            if (singleSelector != null && singleSelector.SettingInfo.TextSourceUsingType == SingleSelectorTextSourceType.TextLib)
                             {
                                 hasTextLib = true;
                             }
@@ -503,7 +503,7 @@ namespace FenviDor.Hmi.Models.Window
                         else if (g.GraphicType == GraphicTypes.Switch)
                         {
                             var switchModel = g as ISwitchModel;
-                            if (switchModel != null && switchModel.NewTag.UsingType == TextUsingType.TextLibrary)
+                            if (switchModel != null && switchModel.NewTag.UsingType == TextUsingType.TextLib)
                             {
                                 hasTextLib = true;
                             }
@@ -516,16 +516,16 @@ namespace FenviDor.Hmi.Models.Window
                                 // Only the text source of the active change mode is inspected: bit
                                 // info for Only_Change_Bit and word info for
                                 // Change_Desideratum_Word.
-                                if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Only_Change_Bit)
+                                if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Bit)
                                 {
-                                    if (multipleLamp.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Library)
+                                    if (multipleLamp.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
                                     {
                                         hasTextLib = true;
                                     }
                                 }
-                                else if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Change_Desideratum_Word)
+                                else if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Word)
                                 {
-                                    if (multipleLamp.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Library)
+                                    if (multipleLamp.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
                                     {
                                         hasTextLib = true;
                                     }
@@ -545,7 +545,7 @@ namespace FenviDor.Hmi.Models.Window
                             var move = g as IMoveModel;
                             if (move != null)
                             {
-                                if (move.NewTag.UsingType == TextUsingType.TextLibrary)
+                                if (move.NewTag.UsingType == TextUsingType.TextLib)
                                 {
                                     hasTextLib = true;
                                 }
@@ -580,8 +580,8 @@ namespace FenviDor.Hmi.Models.Window
                             var pieChart = g as IPieChartModel;
                             if (pieChart != null)
                             {
-                                if (pieChart.GraphProperty.ChannelTextUsingType == TextUsingType.TextLibrary
-                                    || pieChart.GraphProperty.TitleTextUsingType == TextUsingType.TextLibrary)
+                                if (pieChart.GraphProperty.ChannelTextUsingType == TextUsingType.TextLib
+                                    || pieChart.GraphProperty.TitleTextUsingType == TextUsingType.TextLib)
                                 {
                                     hasTextLib = true;
                                 }
@@ -598,7 +598,7 @@ namespace FenviDor.Hmi.Models.Window
                             var staticText = g as IStaticTextModel;
                             if (staticText != null)
                             {
-                                if (staticText.NormalInfo.UsingType == StaticTextUsingType.StringValueManagement)
+                                if (staticText.NormalInfo.UsingType == StaticTextUsingType.StringTable)
                                 {
                                     hasStringTable = true;
                                 }
@@ -690,7 +690,7 @@ namespace FenviDor.Hmi.Models.Window
                                     {
                                         foreach (var action in switchModel.SwitchSettings.ActionList)
                                         {
-                                            if (action != null && action.Function == SwitchFunctionType.FunctionKey)
+                                            if (action != null && action.Function == SwitchFunctionType.Macro)
                                             {
                                                 var keyData = action as FunctionKeySwitchActionData;
                                                 if (keyData != null)
@@ -810,7 +810,7 @@ namespace FenviDor.Hmi.Models.Window
                         var singleSelector = g as ISingleSelectorModel;
                         if (singleSelector != null)
                         {
-                            if (singleSelector.NormalInfo.DataSourceRootType == DataSourceRootType.DataSample && singleSelector.NormalInfo.SampleId != null)
+                            if (singleSelector.NormalInfo.DataSourceRootType == DataSourceRootType.SamplingHistory && singleSelector.NormalInfo.SampleId != null)
                             {
                                 DataSampleInfoDAL.InsertDataSampleUsed(singleSelector.NormalInfo.SampleId.ToString(), windowId);
                             }
@@ -1135,7 +1135,7 @@ namespace FenviDor.Hmi.Models.Window
                     addresses.AddRange(new NormalAddressPriovider(multipleLamp.SwitchChangeNormalInfo).GetAddresses());
                     // Word-change addresses are added only in Change_Desideratum_Word mode.
                     // Normal-info addresses are always added.
-                    if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Change_Desideratum_Word)
+                    if (multipleLamp.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Word)
                     {
                         addresses.AddRange(new SwitchChangeWordProvider(multipleLamp.SwitchChangeWordInfo).GetAddresses());
                     }
@@ -1225,26 +1225,26 @@ namespace FenviDor.Hmi.Models.Window
                     // parameters are collected only when the trigger is neither Bit nor Word.
                     // Conditional expressions are reached only when the simulation mode is neither
                     // click nor drag.
-                    if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.Bit)
+                    if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.BitStatus)
                     {
                         addresses.Add(touchSource.GenericSettings.TriggerBitAddress);
                     }
-                    else if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.Word)
+                    else if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.WordValue)
                     {
                         addresses.Add(touchSource.GenericSettings.TriggerWordAddress);
                     }
-                    else if (touchSource.GenericSettings.TouchSimulationMode == TouchSimulationModes.ClickSimulation)
+                    else if (touchSource.GenericSettings.TouchSimulationMode == TouchSimulationModes.SingleTouch)
                     {
                         // Click simulation uses both word parameters, while drag simulation below
                         // uses only the second one.
                         addresses.Add(touchSource.GenericSettings.WordParam1);
                         addresses.Add(touchSource.GenericSettings.WordParam2);
                     }
-                    else if (touchSource.GenericSettings.TouchSimulationMode == TouchSimulationModes.DragSimulation)
+                    else if (touchSource.GenericSettings.TouchSimulationMode == TouchSimulationModes.Swipe)
                     {
                         addresses.Add(touchSource.GenericSettings.WordParam2);
                     }
-                    else if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.Conditional_Expression)
+                    else if (touchSource.GenericSettings.TriggerCondition == TriggerCondition.Condition)
                     {
                         foreach (var condition in touchSource.GenericSettings.TriggerConditions)
                         {
@@ -1562,7 +1562,7 @@ namespace FenviDor.Hmi.Models.Window
             info.SubAddressIndex = address.Raw.SubAddressIndex;
             info.MainAddress = address.Raw.MainAddress;
             info.SubAddress = address.Raw.SubAddress;
-            if (info.AddressType == AddressTypeDto.BitRegister)
+            if (info.AddressType == AddressTypeDto.Bit)
             {
                 // An occupied size of 0 is stored as 1. A bit register sets BitCount and any other
                 // type sets WordCount. For example, OccupiedWord 0 on a word address gives
@@ -1728,9 +1728,9 @@ namespace FenviDor.Hmi.Models.Window
                         // it is. Polygons are not handled here, although GetAddressProvider does
                         // handle them.
                         if (line.DynamicGraphInfo != null && line.DynamicGraphInfo.UseDynamicGraph && line.DynamicGraphInfo.ControlAddress.AddressType ==
-                            AddressType.BitRegister)
+                            AddressType.Bit)
                         {
-                            line.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            line.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1739,9 +1739,9 @@ namespace FenviDor.Hmi.Models.Window
                     var polyline = graphicModel as FenviDor.Hmi.Models.Components.Graphicses.PolyLine.PolyLineModel;
                     if (polyline != null)
                     {
-                        if (polyline.DynamicGraphInfo != null && polyline.DynamicGraphInfo.UseDynamicGraph && polyline.DynamicGraphInfo.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (polyline.DynamicGraphInfo != null && polyline.DynamicGraphInfo.UseDynamicGraph && polyline.DynamicGraphInfo.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            polyline.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            polyline.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1750,9 +1750,9 @@ namespace FenviDor.Hmi.Models.Window
                     var rectangle = graphicModel as FenviDor.Hmi.Models.Components.Graphicses.Rectangle.RectangleModel;
                     if (rectangle != null)
                     {
-                        if (rectangle.DynamicGraphInfo != null && rectangle.DynamicGraphInfo.UseDynamicGraph && rectangle.DynamicGraphInfo.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (rectangle.DynamicGraphInfo != null && rectangle.DynamicGraphInfo.UseDynamicGraph && rectangle.DynamicGraphInfo.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            rectangle.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            rectangle.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1763,9 +1763,9 @@ namespace FenviDor.Hmi.Models.Window
                     {
                         // Ellipse reads the DynamicGraph property, while the other shapes read
                         // DynamicGraphInfo.
-                        if (ellipse.DynamicGraph != null && ellipse.DynamicGraph.UseDynamicGraph && ellipse.DynamicGraph.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (ellipse.DynamicGraph != null && ellipse.DynamicGraph.UseDynamicGraph && ellipse.DynamicGraph.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            ellipse.DynamicGraph.ControlAddress.AddressType = AddressType.ByteRegister;
+                            ellipse.DynamicGraph.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1774,9 +1774,9 @@ namespace FenviDor.Hmi.Models.Window
                     var arc = graphicModel as FenviDor.Hmi.Models.Components.Graphicses.Arc.ArcModel;
                     if (arc != null)
                     {
-                        if (arc.DynamicGraphInfo != null && arc.DynamicGraphInfo.UseDynamicGraph && arc.DynamicGraphInfo.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (arc.DynamicGraphInfo != null && arc.DynamicGraphInfo.UseDynamicGraph && arc.DynamicGraphInfo.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            arc.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            arc.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1785,9 +1785,9 @@ namespace FenviDor.Hmi.Models.Window
                     var sector = graphicModel as FenviDor.Hmi.Models.Components.Graphicses.Sector.SectorModel;
                     if (sector != null)
                     {
-                        if (sector.DynamicGraphInfo != null && sector.DynamicGraphInfo.UseDynamicGraph && sector.DynamicGraphInfo.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (sector.DynamicGraphInfo != null && sector.DynamicGraphInfo.UseDynamicGraph && sector.DynamicGraphInfo.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            sector.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            sector.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }
@@ -1796,9 +1796,9 @@ namespace FenviDor.Hmi.Models.Window
                     var sectorring = graphicModel as FenviDor.Hmi.Models.Components.Graphicses.SectorRing.SectorRingModel;
                     if (sectorring != null)
                     {
-                        if (sectorring.DynamicGraphInfo != null && sectorring.DynamicGraphInfo.UseDynamicGraph && sectorring.DynamicGraphInfo.ControlAddress.AddressType == AddressType.BitRegister)
+                        if (sectorring.DynamicGraphInfo != null && sectorring.DynamicGraphInfo.UseDynamicGraph && sectorring.DynamicGraphInfo.ControlAddress.AddressType == AddressType.Bit)
                         {
-                            sectorring.DynamicGraphInfo.ControlAddress.AddressType = AddressType.ByteRegister;
+                            sectorring.DynamicGraphInfo.ControlAddress.AddressType = AddressType.Word;
                         }
                     }
                 }

@@ -8,7 +8,7 @@ namespace Torvoto.Collection
     /// <summary>
     ///     Items found by their key.
     /// </summary>
-    public interface IKeyBasedReadonlyCollection<TKey, TItem> : IEnumerable<TItem>
+    public interface IKeyBasedReadonlyCollection<TKey, out TItem> : IEnumerable<TItem>
     {
         int Count { get; }
 
@@ -57,6 +57,14 @@ namespace Torvoto.Collection
         public void Add(TItem item)
         {
             this.items.Add(item);
+        }
+
+        public void AddRange(IEnumerable<TItem> range)
+        {
+            foreach (var item in range)
+            {
+                this.items.Add(item);
+            }
         }
 
         public TItem GetValue(TKey key)

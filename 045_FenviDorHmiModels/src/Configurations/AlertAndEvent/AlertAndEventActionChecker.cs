@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 {
                     // Only common windows count as a valid popup target; an ID of another window
                     // type is reported as missing.
-                    if (!ruleContext.Services.WindowService.Exists(WindowType.CommonWindow, _model.WindowId))
+                    if (!ruleContext.Services.WindowService.Exists(WindowType.Public, _model.WindowId))
                     {
                         ruleContext.AddErrorResult(WindowNotExsit, parentLocation.AppendNew(AlertAndEventConfigLocationTable.WindowId));
                     }
@@ -85,7 +85,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 }
                 else
                 {
-                    if (!ruleContext.Services.WindowService.Exists(WindowType.CommonWindow, _model.AttachWindowId))
+                    if (!ruleContext.Services.WindowService.Exists(WindowType.Public, _model.AttachWindowId))
                     {
                         ruleContext.AddErrorResult(WindowNotExsit, parentLocation.AppendNew(AlertAndEventConfigLocationTable.AttachWindowId));
                     }

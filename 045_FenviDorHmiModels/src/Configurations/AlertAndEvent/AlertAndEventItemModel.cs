@@ -190,7 +190,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             // maps to the text library and false to dynamic display.
             if(alertAndEventItemDto.Version < 7)
 		    {
-			alertAndEventItemDto.UsingType = alertAndEventItemDto.IsUseTextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.DynamicDisplay;
+			alertAndEventItemDto.UsingType = alertAndEventItemDto.IsUseTextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.Tag;
 		    }
 
 

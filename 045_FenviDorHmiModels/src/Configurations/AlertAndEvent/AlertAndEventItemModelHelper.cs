@@ -478,7 +478,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static void SetInfoLanguageText(AlertAndEventItemModel itemModel, AlarmAndEventDetailInfo infoModel)
         {
-            if (itemModel.UsingType == TextUsingType.TextLibraryEntry)
+            if (itemModel.UsingType == TextUsingType.TextLib)
             {
                 var textLibraryTexts = HmiServices.ProjectService.CurrentProject.Services.TextLibService.GetLanguageTextsByTextItemGuid(itemModel.TextItemID, itemModel.TextItemStatusID)?.ToList();
                 infoModel.LanguageTextA = textLibraryTexts != null && textLibraryTexts.Count > 0 ? textLibraryTexts[0] : string.Empty;
@@ -709,7 +709,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 return condition.IsConditionOn ? "ON" : "OFF";
             }
             var logicStr = ComparatorTypeToSymbol(condition.ConditionValue.ComparatorA);
-            if (condition.ConditionValue.RelationshipAB != RelationshipType.Null)
+            if (condition.ConditionValue.RelationshipAB != RelationshipType.None)
             {
                 var logicStrB = ComparatorTypeToSymbol(condition.ConditionValue.ComparatorB);
                 logicStr = logicStr + " " + condition.ConditionValue.RelationshipAB.ToString() + " " + logicStrB;
@@ -767,7 +767,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static string GetWordConditionMainAddressBStr(GraphicsConditionSettingModel condition)
         {
-            if (condition.ConditionModel != AddressType.Word || condition.ConditionValue.RelationshipAB == RelationshipType.Null)
+            if (condition.ConditionModel != AddressType.Word || condition.ConditionValue.RelationshipAB == RelationshipType.None)
             {
                 return string.Empty;
             }
@@ -786,17 +786,17 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         {
             switch (type)
             {
-                case ComparatorType.EqualTo:
+                case ComparatorType.Equal:
                     return "==";
-                case ComparatorType.GreaterThan:
+                case ComparatorType.Greater:
                     return ">";
-                case ComparatorType.GreaterThanOrEqualTo:
+                case ComparatorType.GreaterOrEqual:
                     return ">=";
-                case ComparatorType.LessThan:
+                case ComparatorType.Less:
                     return "<";
-                case ComparatorType.LessThanOrEqualTo:
+                case ComparatorType.LessOrEqual:
                     return "=<";
-                case ComparatorType.NotEqualTo:
+                case ComparatorType.NotEqual:
                     return "!=";
             }
             return string.Empty;
@@ -854,17 +854,17 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         private static void SetItemLanaguageTexts(AlertAndEventItemModel item, AlarmAndEventDetailInfo info)
         {
             item.UsingType = info.UsingType;
-            if (item.UsingType == TextUsingType.Invalid)
+            if (item.UsingType == TextUsingType.None)
             {
-                item.UsingType = TextUsingType.ProjectLanguage;
+                item.UsingType = TextUsingType.Tag;
             }
             switch (info.UsingType)
             {
-                case TextUsingType.TextLibraryEntry:
+                case TextUsingType.TextLib:
                     item.TextItemID = info.TextLibId;
                     item.TextItemStatusID = info.TextStatusId;
                     break;
-                case TextUsingType.SharedLanguageText:
+                case TextUsingType.StringTable:
                     item.SelectedStringTableName = StringTableDAL.GetStringTableNameById(info.TableId);
                     item.StringIdType = info.StringIdType;
                     if (info.StringIdType == VariableType.Constant)
@@ -876,10 +876,10 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         item.SelectedStringIdAddress = new AddressModel() { UseOffset = info.StringIdAddressUseOffset, Offset = info.StringIdAddressOffset, IndexPosition = info.StringIdAddressIndexPosition };
                         // The string-id address is always a word address, and the sub-address 0 is
                         // passed in.
-                        StringToAddress(info.StringIdAddress, item.SelectedStringIdAddress, AddressType.Word, 0, info.StringIdUseAddressReference, info.StringIdAddressIndexInformation);
+                        StringToAddress(info.StringIdAddress, (AddressModel)item.SelectedStringIdAddress, AddressType.Word, 0, info.StringIdUseAddressReference, info.StringIdAddressIndexInformation);
                     }
                     break;
-                case TextUsingType.ProjectLanguage:
+                case TextUsingType.Tag:
                 default:
                     // ProjectLanguage always gets exactly eight entries with keys 1 to 8, in the
                     // order of columns A to H.
@@ -1011,9 +1011,9 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                 // logic. A single-comparison row keeps RelationshipAB Null and BValue at constant
                 // 1.
                 condition.ConditionValue = new WordConditionModel();
-                condition.ConditionValue.ComparatorA = ComparatorType.GreaterThan;
-                condition.ConditionValue.ComparatorB = ComparatorType.LessThan;
-                condition.ConditionValue.RelationshipAB = RelationshipType.Null;
+                condition.ConditionValue.ComparatorA = ComparatorType.Greater;
+                condition.ConditionValue.ComparatorB = ComparatorType.Less;
+                condition.ConditionValue.RelationshipAB = RelationshipType.None;
                 condition.ConditionValue.AValue = new NumberModel();
                 condition.ConditionValue.AValue.Enable = true;
                 condition.ConditionValue.AValue.Type = NumberType.Constant;
@@ -1059,7 +1059,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         condition.ConditionValue.AValue.Variable.DataType = condition.WordAddressInfo.DataType;
                         if (condition.ConditionValue.AValue.Variable.AddressType == AddressType.Word)
                         {
-                            condition.ConditionValue.AValue.Variable.WordCount = GetWordCount(AddressWidthType.SixteenBitAddress, condition.ConditionValue.AValue.Variable.DataType);
+                            condition.ConditionValue.AValue.Variable.WordCount = GetWordCount(AddressWidthType.Word, condition.ConditionValue.AValue.Variable.DataType);
                         }
                     }
                     if (condition.ConditionValue.BValue != null
@@ -1071,7 +1071,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         condition.ConditionValue.BValue.Variable.DataType = condition.WordAddressInfo.DataType;
                         if (condition.ConditionValue.BValue.Variable.AddressType == AddressType.Word)
                         {
-                            condition.ConditionValue.BValue.Variable.WordCount = GetWordCount(AddressWidthType.SixteenBitAddress, condition.ConditionValue.BValue.Variable.DataType);
+                            condition.ConditionValue.BValue.Variable.WordCount = GetWordCount(AddressWidthType.Word, condition.ConditionValue.BValue.Variable.DataType);
                         }
                     }
                 }
@@ -1406,7 +1406,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             info.RecoverWordSubAddress = row["RecoverWordSubAddress"] != null ? Convert.ToUInt32(row["RecoverWordSubAddress"]) : 0;
             info.RecoverWordValue = row["RecoverWordValue"] != null ? Convert.ToDouble(row["RecoverWordValue"]) : 0;
             // The stored text must be a TextUsingType name, or parsing throws.
-            info.UsingType = row["TextUsingType"] == null ? TextUsingType.ProjectLanguage : ((TextUsingType)Enum.Parse(typeof(TextUsingType), row["TextUsingType"].ToString()));
+            info.UsingType = row["TextUsingType"] == null ? TextUsingType.Tag : ((TextUsingType)Enum.Parse(typeof(TextUsingType), row["TextUsingType"].ToString()));
             info.TextLibId = row["TextLibId"] == null || string.Empty.Equals(row["TextLibId"].ToString()) ? Guid.Empty : new Guid(row["TextLibId"].ToString());
             info.TextStatusId = row["TextStatusId"] == null || string.Empty.Equals(row["TextStatusId"].ToString()) ? 0 : int.Parse(row["TextStatusId"].ToString());
             info.TableId = row["TableId"] == null || string.Empty.Equals(row["TableId"].ToString()) ? 0 : int.Parse(row["TableId"].ToString());
@@ -1510,7 +1510,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             }
             // Any text not in the table falls back to SingleUnsigned instead of failing. This
             // includes an empty or null column and a misspelled name.
-            return DataType.SingleUnsigned;
+            return DataType.UInt16;
         }
         #endregion
 
@@ -1620,21 +1620,21 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             {
                 throw (new InvalidCastException("转换失败"));
             }
-            else if (conditionLogic.Contains(RelationshipType.And.ToString()))
+            else if (conditionLogic.Contains(RelationshipType.AND.ToString()))
             {
-                string[] tempArr = Regex.Split(conditionLogic, RelationshipType.And.ToString(), RegexOptions.IgnoreCase);
+                string[] tempArr = Regex.Split(conditionLogic, RelationshipType.AND.ToString(), RegexOptions.IgnoreCase);
                 wordCondition.ComparatorA = ValidWordConditionLogic(tempArr[0].Trim());
                 wordCondition.ComparatorB = ValidWordConditionLogic(tempArr[1].Trim());
-                wordCondition.RelationshipAB = RelationshipType.And;
+                wordCondition.RelationshipAB = RelationshipType.AND;
                 StringToVariable(conditionA, conditionASubAddress, wordCondition.AValue);
                 StringToVariable(conditionB, conditionBSubAddress, wordCondition.BValue);
             }
-            else if (conditionLogic.Contains(RelationshipType.Or.ToString()))
+            else if (conditionLogic.Contains(RelationshipType.OR.ToString()))
             {
-                string[] tempArr = Regex.Split(conditionLogic, RelationshipType.Or.ToString(), RegexOptions.IgnoreCase);
+                string[] tempArr = Regex.Split(conditionLogic, RelationshipType.OR.ToString(), RegexOptions.IgnoreCase);
                 wordCondition.ComparatorA = ValidWordConditionLogic(tempArr[0].Trim());
                 wordCondition.ComparatorB = ValidWordConditionLogic(tempArr[1].Trim());
-                wordCondition.RelationshipAB = RelationshipType.Or;
+                wordCondition.RelationshipAB = RelationshipType.OR;
                 StringToVariable(conditionA, conditionASubAddress, wordCondition.AValue);
                 StringToVariable(conditionB, conditionBSubAddress, wordCondition.BValue);
             }
@@ -1696,7 +1696,7 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
                         // Core devices whose short name is one of the listed service names, or the
                         // localized resource for it, are left out. A stored name therefore never
                         // resolves to them.
-                        if (coreInfo.DeviceType == DeviceType.Core)
+                        if (coreInfo.DeviceType == DeviceType.EthernetService)
                         {
                             var devMainName = coreInfo.Name.Split(':')[0];
                             if (devMainName == "服务" || devMainName == "Servicio" || devMainName == "سرویس" || devMainName == "서브" || devMainName == "Service" || devMainName == "Сервисы" || devMainName == "Servis" || devMainName == "Servis" || devMainName == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMIWizard.Service}"))
@@ -1811,13 +1811,13 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
             switch (addressType)
             {
                 case AddressType.Bit:
-                    if (addrWidth == AddressWidthType.ThirtyTwoBitAddress || addrWidth == AddressWidthType.SixteenBitAddress)
+                    if (addrWidth == AddressWidthType.DWord || addrWidth == AddressWidthType.Word)
                     {
                         return true;
                     }
                     break;
                 case AddressType.Word:
-                    if (addrWidth == AddressWidthType.OneBitAddress)
+                    if (addrWidth == AddressWidthType.Bit)
                     {
                         throw (new InvalidCastException("转换失败"));
                     }
@@ -1859,28 +1859,28 @@ namespace FenviDor.Hmi.Models.Configurations.AlertAndEvent
         /// </summary>
         private static ComparatorType ValidWordConditionLogic(string logic)
         {
-            ComparatorType result = ComparatorType.EqualTo;
+            ComparatorType result = ComparatorType.Equal;
             if (logic.Equals("=<")) { logic = "<="; }
             switch (logic)
             {
                 case "<":
-                    result = ComparatorType.LessThan;
+                    result = ComparatorType.Less;
                     break;
                 case ">":
-                    result = ComparatorType.GreaterThan;
+                    result = ComparatorType.Greater;
                     break;
                 case "<=":
                 case "=<":
-                    result = ComparatorType.LessThanOrEqualTo;
+                    result = ComparatorType.LessOrEqual;
                     break;
                 case ">=":
-                    result = ComparatorType.GreaterThanOrEqualTo;
+                    result = ComparatorType.GreaterOrEqual;
                     break;
                 case "==":
-                    result = ComparatorType.EqualTo;
+                    result = ComparatorType.Equal;
                     break;
                 case "!=":
-                    result = ComparatorType.NotEqualTo;
+                    result = ComparatorType.NotEqual;
                     break;
             }
             return result;

@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             // OccupiedWordCount, so that count is copied onto the address before it is loaded.
             if (itemInfoDto.Version < 1)
             {
-                if (itemInfoDto.Address.AddressType == AddressTypeDto.Serial)
+                if (itemInfoDto.Address.AddressType == AddressTypeDto.Word)
                 {
                     // The DTO passed in is changed by this step, so the caller's object keeps the
                     // upgraded value.

@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             if (dto.Version < 1)
             {
                 // This changes the incoming DTO in place, before the type is converted below.
-                dto.AddressType = AddressTypeDto.Serial;
+                dto.AddressType = AddressTypeDto.Word;
             }
 
             EachPipeNum = dto.EachPipeNum;

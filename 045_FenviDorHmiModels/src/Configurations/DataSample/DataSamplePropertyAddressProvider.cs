@@ -57,11 +57,11 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             // The word and bit smart addresses are mutually exclusive. Each is yielded only in
             // history-data mode and only for its own trigger condition type, so at most one of
             // them appears.
-            if (_model.TriggerConditionInfo.Condition == AddressType.WordBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+            if (_model.TriggerConditionInfo.Condition == AddressType.Word && _model.DataSampleMode == DataSampleMode.Trigger)
             {
                 yield return _model.WordSmartAddress;
             }
-            if (_model.TriggerConditionInfo.Condition == AddressType.BitBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+            if (_model.TriggerConditionInfo.Condition == AddressType.Bit && _model.DataSampleMode == DataSampleMode.Trigger)
             {
                 yield return _model.BitSmartAddress;
             }
@@ -133,7 +133,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
                 }
             }
 
-            if (_model.TriggerConditionInfo.Condition == AddressType.WordBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+            if (_model.TriggerConditionInfo.Condition == AddressType.Word && _model.DataSampleMode == DataSampleMode.Trigger)
             {
 
                 foreach (var result in _model.WordSmartAddress.FindAddress(parentLocation.AppendNew(DataSampleConfigLocationTable.WordSmartAddress), filter))
@@ -141,7 +141,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
                     yield return result;
                 }
             }
-            if (_model.TriggerConditionInfo.Condition == AddressType.BitBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+            if (_model.TriggerConditionInfo.Condition == AddressType.Bit && _model.DataSampleMode == DataSampleMode.Trigger)
             {
 
                 foreach (var result in _model.BitSmartAddress.FindAddress(parentLocation.AppendNew(DataSampleConfigLocationTable.BitSmartAddress), filter))

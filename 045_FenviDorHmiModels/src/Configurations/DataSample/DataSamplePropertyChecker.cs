@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             var windowService = ruleContext.Services.WindowService;
             // Only complete windows count as targets. An id that matches some other kind of window
             // is reported as not existing.
-            if (windowService.Exists(WindowType.Complete, _model.EffectiveWindowsId) == false)
+            if (windowService.Exists(WindowType.Basic, _model.EffectiveWindowsId) == false)
             {
                 ruleContext.AddErrorResult(WindowGuidNotExist, parentLocation.AppendNew(DataSampleConfigLocationTable.EffectiveWindowsId));
             }

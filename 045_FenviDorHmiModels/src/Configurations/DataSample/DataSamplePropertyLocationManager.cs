@@ -123,7 +123,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
 
             if (identityLocationFrame == DataSampleConfigLocationTable.WordSmartAddress)
             {
-                if (_model.TriggerConditionInfo.Condition == AddressType.WordBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Word && _model.DataSampleMode == DataSampleMode.Trigger)
                 {
 
                     if (!locatingContext.HasFrame)
@@ -142,7 +142,7 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
 
             if (identityLocationFrame == DataSampleConfigLocationTable.BitSmartAddress)
             {
-                if (_model.TriggerConditionInfo.Condition == AddressType.BitBased && _model.DataSampleMode == DataSampleMode.HistoryData)
+                if (_model.TriggerConditionInfo.Condition == AddressType.Bit && _model.DataSampleMode == DataSampleMode.Trigger)
                 {
 
                     if (!locatingContext.HasFrame)

@@ -238,9 +238,9 @@ namespace FenviDor.Hmi.Models.Configurations.DataSample
             // auto-delete on. This only happens when a history section exists.
             if (dataSamplePropertyInfoDto.Version < 4 &&
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo != null &&
-                dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitTypeDto.MaxDate)
+                dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitTypeDto.Days)
             {
-                dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.MaxNum;
+                dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Items;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.MaxLimit = 7;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.IsAutoDelete = true;
             }

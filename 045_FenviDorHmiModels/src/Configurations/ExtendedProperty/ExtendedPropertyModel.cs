@@ -326,7 +326,7 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 			// the comparison with true fails, and the Dto is left untouched.
 			if (HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice()
 				?.TryGetConfiguration()?.IsGimped == true)
-				extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.Database;
+				extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.HMI;
 			PublicWindowPosition = extendedPropertyInfoDto.PublicWindowPosition.FromDto();
 			IsVectorFont = extendedPropertyInfoDto.IsVectorFont;
 			IsVectorGraphic = extendedPropertyInfoDto.IsVectorGraphic;
@@ -368,12 +368,12 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 			{
 				var historyDataSaveInfoDto = new HistoryDataSaveInfoDto()
 											 {
-												 Target = HistoryDataSaveTargetDto.Database,
+												 Target = HistoryDataSaveTargetDto.HMI,
 												 CleanRegister = AddressInfoDto.GetBitAddress(),
 												 WarningRegister = AddressInfoDto.GetBitAddress()
 											 };
 				HistoryDataSaveInfo = HistoryDataSaveModel.Load(historyDataSaveInfoDto);
-				HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.ItemsLimit;
+				HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
 				HistoryDataSaveInfo.MaxItems = 1000;
 				HistoryDataSaveInfo.IsAutoDelete = true;
 			}
@@ -385,9 +385,9 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 				// are kept as loaded.
 				if (extendedPropertyInfoDto.Version < 8)
 				{
-					if (HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.TimeLimit)
+					if (HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Days)
 					{
-						HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.ItemsLimit;
+						HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
 						HistoryDataSaveInfo.MaxItems = 1000;
 						HistoryDataSaveInfo.IsAutoDelete = true;
 					}
@@ -402,7 +402,7 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 			}
 			if (extendedPropertyInfoDto.Version < 4)
 			{
-				extendedPropertyInfoDto.InitDisplayType = ComponentInitDisplayTypeDto.AlwaysDisplay;
+				extendedPropertyInfoDto.InitDisplayType = ComponentInitDisplayTypeDto.NeverDisplay;
 				extendedPropertyInfoDto.IsShowErrorIcon = false;
 			}
 			IsDefaultSlidingAround = extendedPropertyInfoDto.IsDefaultSlidingAround;
@@ -439,7 +439,7 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 			{//线的图库设置.属性黑白、关闭动画启用
 				ShowEnableCheckDash = true;
 				ShowUserCanChange = false;
-				GraphicsDashBoxType = GraphicsDashBoxType.SetDisplayType;
+				GraphicsDashBoxType = GraphicsDashBoxType.ForLine;
 				if (extendedPropertyInfoDto.LineStyle == null)
 				{
 					ExtendedGraphicsDashStyleDto extendedGraphicsDashStyleDto = new ExtendedGraphicsDashStyleDto();
@@ -484,7 +484,7 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 				// This overrides the device-based setting at the top, which produces the same
 				// target.
 				extendedPropertyInfoDto.IsUseSaveMedium = false;
-				extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.Database;
+				extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.HMI;
 			}
 			// Files below version 13 derive the two display flags from InitDisplayType.
 			// AtLastFalseResult sets IsDisplayFirstStatus; every other value sets IsNeverDisplay.
@@ -492,7 +492,7 @@ namespace FenviDor.Hmi.Models.Configurations.ExtendedProperty
 			// AlwaysDisplay here and ends up with IsNeverDisplay.
 			if (extendedPropertyInfoDto.Version < 13)
 			{
-				if (extendedPropertyInfoDto.InitDisplayType == ComponentInitDisplayTypeDto.AtLastFalseResult)
+				if (extendedPropertyInfoDto.InitDisplayType == ComponentInitDisplayTypeDto.DisplayFirstStatus)
 				{
 					extendedPropertyInfoDto.IsDisplayFirstStatus = true;
 				}

@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
 
     public override IEnumerable<IWritableAddress> GetAddresses()
     {
-      if (_model.ClockSource == ClockSourceType.Register)
+      if (_model.ClockSource == ClockSourceType.ExternalDevice)
         yield return _model.ClockAddress;
 
       if (_model.BuzzerIsEnabled && _model.IsBuzzerReg)
@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
     /// </summary>
     protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
     {
-      if (_model.ClockSource == ClockSourceType.Register)
+      if (_model.ClockSource == ClockSourceType.ExternalDevice)
         foreach (var searchResult in AddressUtils.FindAddress(_model.ClockAddress, parentLocation.AppendNew(GlobalConfigLocationTable.ClockAddress), filter))
           yield return searchResult;
 

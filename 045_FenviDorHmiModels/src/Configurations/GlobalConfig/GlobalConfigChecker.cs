@@ -30,7 +30,7 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
       // still name an existing logic window.
       if (_model.InitWindow == Guid.Empty)
         ruleContext.AddErrorResult(InitWindowEmpty, parentLocation.AppendNew(GlobalConfigLocationTable.InitWindow));
-      else if (!ruleContext.Services.WindowService.Exists(WindowType.LogicWindow, _model.InitWindow))
+      else if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, _model.InitWindow))
         ruleContext.AddErrorResult(InitWindowNotExsit, parentLocation.AppendNew(GlobalConfigLocationTable.InitWindow));
 
       // The macro is checked only while the start-up macro is enabled, so a stale id in a disabled
@@ -45,14 +45,14 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
 
       if (_model.HomeWindowId == Guid.Empty)
         ruleContext.AddErrorResult(HomeWindowEmpty, parentLocation.AppendNew(GlobalConfigLocationTable.HomeWindowId));
-      else if (!ruleContext.Services.WindowService.Exists(WindowType.LogicWindow, _model.HomeWindowId))
+      else if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, _model.HomeWindowId))
         ruleContext.AddErrorResult(HomeWindowNotExsit, parentLocation.AppendNew(GlobalConfigLocationTable.HomeWindowId));
 
       if (_model.ScreensaverIsEnabled)
       {
         if (_model.ScreensaverWindow == Guid.Empty)
           ruleContext.AddErrorResult(ScreensaverWindowEmpty, parentLocation.AppendNew(GlobalConfigLocationTable.ScreensaverWindow));
-        else if (!ruleContext.Services.WindowService.Exists(WindowType.LogicWindow, _model.ScreensaverWindow))
+        else if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, _model.ScreensaverWindow))
           ruleContext.AddErrorResult(ScreensaverWindowNotExsit, parentLocation.AppendNew(GlobalConfigLocationTable.ScreensaverWindow));
       }
 

@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Configurations.GlobalConfig
 
       if (locationFrame == GlobalConfigLocationTable.ClockAddress)
       {
-        if (_model.ClockSource == ClockSourceType.Register)
+        if (_model.ClockSource == ClockSourceType.ExternalDevice)
         {
           // When no frames remain, the address object itself is the target, so it goes straight to
           // getData instead of a nested manager.

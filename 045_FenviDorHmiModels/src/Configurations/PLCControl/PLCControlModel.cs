@@ -317,7 +317,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 if (pLcControlInfoDto.PrintScreenTriggerCondition != null)
                 {
-                    pLcControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.BitTrigger;
+                    pLcControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.BitStatus;
                 }
             }
 

@@ -41,27 +41,27 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             // extension-library calls, and for light, macro and sound actions whose trigger
             // condition is not address-based. When the condition is address-based, its own
             // addresses replace TriggerAddress, so the two sets never both appear for one action.
-            if (this._model.ControlType == PLCControlType.ChangeView ||
-                this._model.ControlType == PLCControlType.PopUpWindow
+            if (this._model.ControlType == PLCControlType.SwitchBasicWindow ||
+                this._model.ControlType == PLCControlType.ReportCurWindowID
                 ||
-                (this._model.ControlType == PLCControlType.BGLight &&
-                 this._model.BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Address)
+                (this._model.ControlType == PLCControlType.BGLightControl &&
+                 this._model.BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Condition)
                 ||
                 (this._model.ControlType == PLCControlType.ProcessMacro &&
-                 this._model.ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Address)
+                 this._model.ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Condition)
                 ||
-                (this._model.ControlType == PLCControlType.Audio &&
-                 this._model.SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Address)
-                || this._model.ControlType == PLCControlType.Script
-                || this._model.ControlType == PLCControlType.ControlExtendLibrary)
+                (this._model.ControlType == PLCControlType.SoundControl &&
+                 this._model.SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Condition)
+                || this._model.ControlType == PLCControlType.PrintScreen
+                || this._model.ControlType == PLCControlType.ForceBuzzer)
             {
                 yield return this._model.TriggerAddress;
             }
 
             // An address-based trigger condition owns its addresses; they come from a condition
             // provider rather than from TriggerAddress.
-            if (this._model.ControlType == PLCControlType.BGLight &&
-                this._model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Address)
+            if (this._model.ControlType == PLCControlType.BGLightControl &&
+                this._model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 foreach (var item in new PLCTriggerConditionAddressProvider(this._model.BGLightControlTriggerCondition).GetAddresses())
                 {
@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             }
 
             if (this._model.ControlType == PLCControlType.ProcessMacro &&
-                this._model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Address)
+                this._model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 foreach (var item in new PLCTriggerConditionAddressProvider(this._model.ProcessMacroTriggerCondition).GetAddresses())
                 {
@@ -78,8 +78,8 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 }
             }
 
-            if (this._model.ControlType == PLCControlType.Audio &&
-                this._model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Address)
+            if (this._model.ControlType == PLCControlType.SoundControl &&
+                this._model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 foreach (var item in new PLCTriggerConditionAddressProvider(this._model.SoundControlTriggerCondition).GetAddresses())
                 {
@@ -89,11 +89,11 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
 
             // A capture-window action always needs its trigger bit. The window address counts only
             // when the window id comes from a variable; with a fixed window it is not reported.
-            if (this._model.ControlType == PLCControlType.CaptureWindow)
+            if (this._model.ControlType == PLCControlType.CaptureScreen)
             {
                 yield return this._model.TriggerBitAddress;
 
-                if (this._model.CaptureWindowIdType == CaptureWindowIdType.AssignVariable)
+                if (this._model.CaptureWindowIdType == CaptureWindowIdType.PlcWindow)
                 {
                     yield return this._model.CaptureWindowAddress;
                 }
@@ -109,19 +109,19 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             System.Func<IAddress, bool> filter)
         {
             if (
-                this._model.ControlType == PLCControlType.ChangeView ||
-                this._model.ControlType == PLCControlType.PopUpWindow
+                this._model.ControlType == PLCControlType.SwitchBasicWindow ||
+                this._model.ControlType == PLCControlType.ReportCurWindowID
                 ||
-                (this._model.ControlType == PLCControlType.BGLight &&
-                 this._model.BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Address)
+                (this._model.ControlType == PLCControlType.BGLightControl &&
+                 this._model.BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Condition)
                 ||
                 (this._model.ControlType == PLCControlType.ProcessMacro &&
-                 this._model.ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Address)
+                 this._model.ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Condition)
                 ||
-                (this._model.ControlType == PLCControlType.Audio &&
-                 this._model.SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Address)
-                || this._model.ControlType == PLCControlType.Script
-                || this._model.ControlType == PLCControlType.ControlExtendLibrary)
+                (this._model.ControlType == PLCControlType.SoundControl &&
+                 this._model.SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Condition)
+                || this._model.ControlType == PLCControlType.PrintScreen
+                || this._model.ControlType == PLCControlType.ForceBuzzer)
             {
                 // Each address gets its own sub-location under parentLocation, so replace can
                 // later resolve the same slot from the search result.
@@ -135,8 +135,8 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 }
             }
 
-            if (this._model.ControlType == PLCControlType.BGLight &&
-                this._model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Address)
+            if (this._model.ControlType == PLCControlType.BGLightControl &&
+                this._model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 // The condition's addresses sit under the condition's own location entry, not
                 // under TriggerAddress.
@@ -150,7 +150,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             }
 
             if (this._model.ControlType == PLCControlType.ProcessMacro &&
-                this._model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Address)
+                this._model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 foreach (
                     var item in new PLCTriggerConditionAddressProvider(this._model.ProcessMacroTriggerCondition)
@@ -161,8 +161,8 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 }
             }
 
-            if (this._model.ControlType == PLCControlType.Audio &&
-                this._model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Address)
+            if (this._model.ControlType == PLCControlType.SoundControl &&
+                this._model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 foreach (
                     var item in new PLCTriggerConditionAddressProvider(this._model.SoundControlTriggerCondition)
@@ -173,7 +173,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                 }
             }
 
-            if (this._model.ControlType == PLCControlType.CaptureWindow)
+            if (this._model.ControlType == PLCControlType.CaptureScreen)
             {
                 foreach (
                     var result in
@@ -184,7 +184,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
                     yield return result;
                 }
 
-                if (this._model.CaptureWindowIdType == CaptureWindowIdType.AssignVariable)
+                if (this._model.CaptureWindowIdType == CaptureWindowIdType.PlcWindow)
                 {
                     foreach (
                         var result in

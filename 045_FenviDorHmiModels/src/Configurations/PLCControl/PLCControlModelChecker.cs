@@ -160,8 +160,8 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             // A fixed window id is checked only when the window is assigned directly. In variable
             // mode the id comes from CaptureWindowAddress, which is validated with the addresses
             // above.
-            if (this._model.ControlType == PLCControlType.CaptureWindow &&
-                this._model.CaptureWindowIdType == CaptureWindowIdType.AssignedWindow)
+            if (this._model.ControlType == PLCControlType.CaptureScreen &&
+                this._model.CaptureWindowIdType == CaptureWindowIdType.SelectedWindow)
             {
                 if (this._model.WindowId == Guid.Empty)
                 {
@@ -176,7 +176,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             }
 
             // Only sound given by id is checked here; other audio types are not validated.
-            if (this._model.ControlType == PLCControlType.Audio && this._model.SelectedAudioType == AudioType.AudioId)
+            if (this._model.ControlType == PLCControlType.SoundControl && this._model.SelectedAudioType == AudioType.SelectAudio)
             {
                 if (this._model.AudioID == Guid.Empty)
                 {

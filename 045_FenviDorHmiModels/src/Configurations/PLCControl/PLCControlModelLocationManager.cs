@@ -45,16 +45,16 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             // carry the addresses.
             if (locationFrame == PLCControlConfigLocationTable.TriggerAddress)
             {
-                if (_model.ControlType == PLCControlType.SimpleGraphics
-                    || _model.ControlType == PLCControlType.OpenWindow
+                if (_model.ControlType == PLCControlType.SwitchBasicWindow
+                    || _model.ControlType == PLCControlType.ReportCurWindowID
                     || (_model.ControlType == PLCControlType.BGLightControl
-                    && !(_model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid))
+                    && !(_model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Condition))
                     || (_model.ControlType == PLCControlType.ProcessMacro
-                    && !(_model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid))
+                    && !(_model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Condition))
                     || (_model.ControlType == PLCControlType.SoundControl
-                    && !(_model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid))
-                    || _model.ControlType == PLCControlType.ColorAlarm
-                    || _model.ControlType == PLCControlType.ColorControl)
+                    && !(_model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Condition))
+                    || _model.ControlType == PLCControlType.PrintScreen
+                    || _model.ControlType == PLCControlType.ForceBuzzer)
                 {
                     // No frames left means the location ends at the address itself, so the whole
                     // address is handed to the callback.
@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             // address branch. In any other state they fall through to the exception at the end.
             if (locationFrame == PLCControlConfigLocationTable.BGLightControlTriggerCondition
                 && _model.ControlType == PLCControlType.BGLightControl
-                && _model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid)
+                && _model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 return new PLCTriggerConditionLocationManager(_model.BGLightControlTriggerCondition).TryGetData(locatingContext, getData);
             }
@@ -98,7 +98,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
 
             if (locationFrame == PLCControlConfigLocationTable.ProcessMacroTriggerCondition
                 && _model.ControlType == PLCControlType.ProcessMacro
-                && _model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid)
+                && _model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 return new PLCTriggerConditionLocationManager(_model.ProcessMacroTriggerCondition).TryGetData(locatingContext, getData);
             }
@@ -110,14 +110,14 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
 
             if (locationFrame == PLCControlConfigLocationTable.SoundControlTriggerCondition
                 && _model.ControlType == PLCControlType.SoundControl
-                && _model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.PLCIsConditionValid)
+                && _model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Condition)
             {
                 return new PLCTriggerConditionLocationManager(_model.SoundControlTriggerCondition).TryGetData(locatingContext, getData);
             }
 
             // The trigger bit address is reachable only for window capture controls.
             if (locationFrame == PLCControlConfigLocationTable.TriggerBitAddress
-                && _model.ControlType == PLCControlType.WindowCapture)
+                && _model.ControlType == PLCControlType.CaptureScreen)
             {
                 if (!locatingContext.HasFrame)
                 {
@@ -132,8 +132,8 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             // The capture window address is used only when the window id comes from the PLC, so
             // other id types make this frame unknown.
             if (locationFrame == PLCControlConfigLocationTable.CaptureWindowAddress
-                && _model.ControlType == PLCControlType.WindowCapture
-                && _model.CaptureWindowIdType == CaptureWindowIdType.Plc)
+                && _model.ControlType == PLCControlType.CaptureScreen
+                && _model.CaptureWindowIdType == CaptureWindowIdType.PlcWindow)
             {
                 if (!locatingContext.HasFrame)
                 {

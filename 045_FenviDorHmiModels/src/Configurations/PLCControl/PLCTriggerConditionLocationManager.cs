@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Configurations.PLCControl
             {
                 // Conditions are reachable only in PLCIsConditionValid mode. In other modes the
                 // frame resolves to false even though it is known.
-                if (_model.Condition == PLCTriggerConditionType.PLCIsConditionValid)
+                if (_model.Condition == PLCTriggerConditionType.Condition)
                 {
                     var index = locatingContext.Dequeue<IndexLocationFrame>().Index;
                     // The index comes from the location's frame and is not range checked here. An

@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             }
             // A start address is reported only for periodic plans; other plan types leave it out
             // even when it is set.
-            if (_model.Model == PlanTaskModelType.PeriodicPlan)
+            if (_model.Model == PlanTaskModelType.Address)
             {
                 yield return _model.StartAddress;
             }
@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
                     yield return addrRes;
                 }
             }
-            if (_model.Model == PlanTaskModelType.PeriodicPlan)
+            if (_model.Model == PlanTaskModelType.Address)
             {
                 foreach (var addrRes in _model.StartAddress.FindAddress(parentLocation.AppendNew(PlanTaskConfigLocationTable.StartAddress), filter))
                 {

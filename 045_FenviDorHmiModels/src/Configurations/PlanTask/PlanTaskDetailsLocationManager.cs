@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.Models.Configurations.PlanTask
             {
                 // The start address applies only to the TimingExecute model type; otherwise the
                 // location does not resolve.
-                if (_model.Model == PlanTaskModelType.TimingExecute)
+                if (_model.Model == PlanTaskModelType.Address)
                 {
                     if (!locatingContext.HasFrame)
                     {

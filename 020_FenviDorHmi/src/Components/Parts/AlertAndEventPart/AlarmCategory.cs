@@ -20,9 +20,13 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
         [ResourceKey("FenviDor.Components.Parts.AlertAndEventPart.AlarmCategory.Statistics")]
         Statistics = 3,
         /// <summary>
-        /// This value combines the History and Statistics views; it is the highest value, 4.
+        /// This value combines the History and Statistics views.
         /// </summary>
         [ResourceKey("FenviDor.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics")]
-        HistoryWithStatistics = 4
+        HistoryWithStatistics = 4,
+        /// <summary>
+        /// No category chosen (the window helper then gathers no query addresses).
+        /// </summary>
+        None = 5
     }
 }

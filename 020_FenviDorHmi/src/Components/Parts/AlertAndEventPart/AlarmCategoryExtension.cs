@@ -27,8 +27,10 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
                     return AlarmCategoryDto.Statistics;
                 case AlarmCategory.HistoryWithStatistics:
                     return AlarmCategoryDto.HistoryWithStatistics;
+                case AlarmCategory.None:
+                    return AlarmCategoryDto.None;
                 default:
-                    // Any value outside the five named members, such as an integer cast into the
+                    // Any value outside the named members, such as an integer cast into the
                     // enum, throws instead of being passed through; the message carries the type
                     // and the value.
                     throw new InvalidCastException("unknown type:" + alarmCategory.GetType() + "." + alarmCategory);
@@ -54,6 +56,8 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
                     return AlarmCategory.Statistics;
                 case AlarmCategoryDto.HistoryWithStatistics:
                     return AlarmCategory.HistoryWithStatistics;
+                case AlarmCategoryDto.None:
+                    return AlarmCategory.None;
                 default:
                     // Unmapped values throw here too, so a newer transfer object with an extra
                     // category fails loudly rather than loading as a default.

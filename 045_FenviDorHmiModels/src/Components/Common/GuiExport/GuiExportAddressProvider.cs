@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
 
                 // Only the Position location type carries a position address. Other types add
                 // nothing here.
-                if (_model.LocationType == Hmi.Components.Parts.CSVExportLocationType.Position)
+                if (_model.LocationType == Hmi.Components.Parts.CSVExportLocationType.RegisterLocation)
                 {
                     addresses.Add(new NewAddressToWriteableAddressAdapter(_model.PositionAddress));
                 }
@@ -96,7 +96,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
 
                 list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.TriggerAddress), parentLocation.AppendNew(GuiExportLocationTable.TriggerAddress), filter));
 
-                if (_model.LocationType == Hmi.Components.Parts.CSVExportLocationType.Position)
+                if (_model.LocationType == Hmi.Components.Parts.CSVExportLocationType.RegisterLocation)
                 {
                     list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.PositionAddress), parentLocation.AppendNew(GuiExportLocationTable.PositionAddress), filter));   
                 }

@@ -32,7 +32,8 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         /// 历史和统计
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "HistoryWithStatistics")]
-        HistoryWithStatistics
-
+        HistoryWithStatistics,
+        [System.Runtime.Serialization.EnumMember(Value = "None")]
+        None
     }
 }
