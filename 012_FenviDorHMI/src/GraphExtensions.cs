@@ -2,6 +2,8 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 using ICSharpCode.Core;
 
 namespace FenviDor.HMI

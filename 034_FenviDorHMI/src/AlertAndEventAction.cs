@@ -324,7 +324,7 @@ namespace FenviDor.HMI
             // events. BitValue starts On and GroupSerialId starts at 1.
             using (BypassPropertyChecks)
             {
-                BitValue = SwitchType.On;
+                BitValue = SwitchType.ON;
                 BitAddress = AddressInfo.CreateAsChild();
                 // The address type is fixed here so a new bit or word address edits as the right
                 // kind. The word rule also re-asserts Word for the word address.
@@ -464,7 +464,7 @@ namespace FenviDor.HMI
                 {
                     return;
                 }
-                else if (!alertAndEventAction.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.HMIWindow, alertAndEventAction.WindowId))
+                else if (!alertAndEventAction.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, alertAndEventAction.WindowId))
                 {
                     t.AddErrorResult(AlertAndEventActionChecker.WindowNotExsit);
                 }
@@ -505,7 +505,7 @@ namespace FenviDor.HMI
                     return;
                 }
 
-                if (!alertAndEventAction.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.HMIWindow, alertAndEventAction.AttachWindowId))
+                if (!alertAndEventAction.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, alertAndEventAction.AttachWindowId))
                 {
                     t.AddErrorResult(AlertAndEventActionChecker.WindowNotExsit);
                 }

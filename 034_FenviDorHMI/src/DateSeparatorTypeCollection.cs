@@ -22,9 +22,9 @@ namespace FenviDor.HMI
         private void DataPortal_Fetch()
         {
             // The three selectable separators; each one replaces the '*' in the date format texts.
-            Items.Add(new NameValuePair(DateSeparatorType.Point, "."));
-            Items.Add(new NameValuePair(DateSeparatorType.FineLine, "-"));
-            Items.Add(new NameValuePair(DateSeparatorType.DiagonalLine, "/"));
+            Items.Add(new NameValuePair(DateSeparatorType.Dot, "."));
+            Items.Add(new NameValuePair(DateSeparatorType.Line, "-"));
+            Items.Add(new NameValuePair(DateSeparatorType.Slash, "/"));
         }
     }
 }

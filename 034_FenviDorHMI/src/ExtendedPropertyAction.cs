@@ -173,7 +173,7 @@ namespace FenviDor.HMI
             using (BypassPropertyChecks)
             {
                 IsEnable = true;
-                BitValue = SwitchType.On;
+                BitValue = SwitchType.ON;
                 BitAddress = AddressInfo.CreateAsChild();
                 BitAddress.AddressType = AddressType.Mst;
                 WordAddress = AddressInfo.CreateAsChild();

@@ -871,11 +871,11 @@ namespace FenviDor.HMI
 				BuzzerIsEnabled = true;
 				BuzzerTime = 50;
 				BuzzerRegAddress = AddressInfo.CreateAsChild();
-				BuzzerRegAddress.AddressType = AddressType.BBoolAddress;
+				BuzzerRegAddress.AddressType = AddressType.Bit;
 
 				SoundIsEnabled = true;
 				SoundRegAddress = AddressInfo.CreateAsChild();
-				SoundRegAddress.AddressType = AddressType.BBoolAddress;
+				SoundRegAddress.AddressType = AddressType.Bit;
         WordOrder = 1;
 				DWordOrder = 3;
 				FloatOrder = 3;
@@ -1099,7 +1099,7 @@ namespace FenviDor.HMI
 						globalConfigInfoDto.QWordOrder = 7;
 						globalConfigInfoDto.DoubleOrder = 7;
 						break;
-					case ByteOrderTypeDto.LowHigh:
+					case ByteOrderTypeDto.LowFirst:
 						globalConfigInfoDto.WordOrder = 0;
 						globalConfigInfoDto.DWordOrder = 0;
 						globalConfigInfoDto.FloatOrder = 0;
@@ -1162,7 +1162,7 @@ namespace FenviDor.HMI
 						globalConfigInfoDto.QWordOrder = 7;
 						globalConfigInfoDto.DoubleOrder = 7;
 						break;
-					case ByteOrderTypeDto.LowHigh:
+					case ByteOrderTypeDto.LowFirst:
 						globalConfigInfoDto.QWordOrder = 0;
 						globalConfigInfoDto.DoubleOrder = 0;
 						break;

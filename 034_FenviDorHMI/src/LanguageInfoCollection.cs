@@ -61,7 +61,7 @@ namespace FenviDor.HMI
 				// The default is language 1 with a zh-CN culture and a 16-point centred TrueType
 				// font.
 				Add(LanguageInfo.GetLanguageInfo(1, new CultureInfo("zh-CN"), FontInfo.FetchAsChild(
-					FontType.TrueType, false, FontModel.GetFontName(), 16.0, false,
+					FontType.Vector, false, FontModel.GetFontName(), 16.0, false,
 					false, false, "#FF000000",
 					FontAlignment.Center, false, 100, 0,
 					0, false, "#FF000000", 0, 0)));

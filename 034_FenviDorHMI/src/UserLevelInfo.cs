@@ -8,6 +8,7 @@ using Torvoto.Annotations;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 

@@ -12,6 +12,7 @@ using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 

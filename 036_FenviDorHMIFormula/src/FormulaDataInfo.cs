@@ -505,7 +505,7 @@ namespace FenviDor.HMI.Formula
             MaxLimit = new VariableData(new VariableDto()
             {
                 Constant = max,
-                VariableType = VariableTypeDto.StaticValue,
+                VariableType = VariableTypeDto.Constant,
                 Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
                 IsConstant = false,
             });
@@ -515,7 +515,7 @@ namespace FenviDor.HMI.Formula
             MinLimit = new VariableData(new VariableDto()
             {
                 Constant = min,
-                VariableType = VariableTypeDto.StaticValue,
+                VariableType = VariableTypeDto.Constant,
                 Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
                 IsConstant = false,
             });
@@ -572,7 +572,7 @@ namespace FenviDor.HMI.Formula
                 MaxLimit = new VariableData(new VariableDto()
                 {
                     Constant = max,
-                    VariableType = VariableTypeDto.StaticValue,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
                     IsConstant = false,
                 });
@@ -580,7 +580,7 @@ namespace FenviDor.HMI.Formula
                 MinLimit = new VariableData(new VariableDto()
                 {
                     Constant = min,
-                    VariableType = VariableTypeDto.StaticValue,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
                     IsConstant = false,
                 });
@@ -885,7 +885,7 @@ namespace FenviDor.HMI.Formula
                     formulaDataInfoDto.MinLimit = new VariableDto()
                     {
                         Constant = min,
-                        VariableType = VariableTypeDto.StaticValue,
+                        VariableType = VariableTypeDto.Constant,
                         Variable =
                             new AddressDto()
                             {
@@ -900,7 +900,7 @@ namespace FenviDor.HMI.Formula
                     formulaDataInfoDto.MaxLimit = new VariableDto()
                     {
                         Constant = max,
-                        VariableType = VariableTypeDto.StaticValue,
+                        VariableType = VariableTypeDto.Constant,
                         Variable =
                             new AddressDto()
                             {
@@ -1022,7 +1022,7 @@ namespace FenviDor.HMI.Formula
                 formulaDataInfoDto.MinLimit = new VariableDto()
                 {
                     Constant = min,
-                    VariableType = VariableTypeDto.StaticValue,
+                    VariableType = VariableTypeDto.Constant,
                     Variable =
                         new AddressDto()
                         {
@@ -1037,7 +1037,7 @@ namespace FenviDor.HMI.Formula
                 formulaDataInfoDto.MaxLimit = new VariableDto()
                 {
                     Constant = max,
-                    VariableType = VariableTypeDto.StaticValue,
+                    VariableType = VariableTypeDto.Constant,
                     Variable =
                         new AddressDto()
                         {
@@ -1405,12 +1405,12 @@ namespace FenviDor.HMI.Formula
                                 // come from the digit counts.
                                 if (recipeVerify.IsNumericalLimit)
                                 {
-                                    if (recipeVerify.MaxVariableType == VariableType.LocalVariable)
+                                    if (recipeVerify.MaxVariableType == VariableType.Variable)
                                     {
                                         GetMinMaxValue(out MinValue, out MaxValue, recipeVerify.IntergerPlace, recipeVerify.DecimalPlace, recipeVerify.DataType);
                                         clientMaxValue = MaxValue;
                                     }
-                                    if (recipeVerify.MinVariableType == VariableType.LocalVariable)
+                                    if (recipeVerify.MinVariableType == VariableType.Variable)
                                     {
 
                                         GetMinMaxValue(out MinValue, out MaxValue, recipeVerify.IntergerPlace, recipeVerify.DecimalPlace, recipeVerify.DataType);
@@ -1487,12 +1487,12 @@ namespace FenviDor.HMI.Formula
                                 object clientMinFloatValue = recipeVerify.MinVariable;
                                 if (recipeVerify.IsNumericalLimit)
                                 {
-                                    if (recipeVerify.MaxVariableType == VariableType.LocalVariable)
+                                    if (recipeVerify.MaxVariableType == VariableType.Variable)
                                     {
                                         GetMinMaxValue(out MinFloatValue, out MaxFloatValue, recipeVerify.IntergerPlace, recipeVerify.DecimalPlace, recipeVerify.DataType);
                                         clientMaxFloatValue = MaxFloatValue;
                                     }
-                                    if (recipeVerify.MinVariableType == VariableType.LocalVariable)
+                                    if (recipeVerify.MinVariableType == VariableType.Variable)
                                     {
 
                                         GetMinMaxValue(out MinFloatValue, out MaxFloatValue, recipeVerify.IntergerPlace, recipeVerify.DecimalPlace, recipeVerify.DataType);

@@ -172,7 +172,7 @@ namespace FenviDor.HMI.Window
                 ExecuteType = executeType;
                 // SwitchPage is only filled for a switch action and a non-empty window id;
                 // otherwise it stays Guid.Empty.
-                if (ExecuteType == HMIWindowExecuteType.SwitchWindow && windowGuid != Guid.Empty)
+                if (ExecuteType == HMIWindowExecuteType.SwitchPage && windowGuid != Guid.Empty)
                 {
                     SwitchPage = windowGuid;
                 }
@@ -199,7 +199,7 @@ namespace FenviDor.HMI.Window
             using (BypassPropertyChecks)
             {
                 // A fresh action defaults to setting a bit ON.
-                SetProperty(ExecuteTypeProperty, HMIWindowExecuteType.OpenBit);
+                SetProperty(ExecuteTypeProperty, HMIWindowExecuteType.BitSetting);
 
                 LoadProperty(BitStageProperty, true);
 
@@ -251,24 +251,24 @@ namespace FenviDor.HMI.Window
         {
             switch (ExecuteType)
             {
-                case HMIWindowExecuteType.OpenBit:
+                case HMIWindowExecuteType.BitSetting:
                     Description = BitAddress.Abbreviation + (BitStage ? " ON" : " OFF");
                     break;
-                case HMIWindowExecuteType.Assign:
+                case HMIWindowExecuteType.WordSetting:
                     // The constant uses double.ToString with the current culture, so the decimal
                     // mark follows the user's locale.
                     Description = WordAddress.Abbreviation + " = " + WordAddressConstant.ToString();
                     break;
-                case HMIWindowExecuteType.ExecMacro:
+                case HMIWindowExecuteType.ExcuteMacro:
                     var macroInfo = AppService.Invoke<MacroInfo>("GetMacroById",MacroId);
                     // An unknown macro id leaves an empty summary rather than a stale name.
                     Description = macroInfo != null ? macroInfo.Name : String.Empty;
                     break;
-                case HMIWindowExecuteType.SwitchWindow:
+                case HMIWindowExecuteType.SwitchPage:
                     var windowNameCollection = HMIWindowNameCollection.Fetch();
                     switch (SwitchPageType)
                     {
-                        case HMIWindowSwitchPageType.Window:
+                        case HMIWindowSwitchPageType.CustomPage:
                             // For a window not found, or with a null name, the previous summary is
                             // left unchanged.
                             if (windowNameCollection.ContainsKey(SwitchPage))
@@ -278,10 +278,10 @@ namespace FenviDor.HMI.Window
                                     Description = item.Value;
                             }
                             break;
-                        case HMIWindowSwitchPageType.Previous:
+                        case HMIWindowSwitchPageType.PreviousPage:
                             Description = "${res:HMIWindowSwitchToPreviousPage}".Parse();
                             break;
-                        case HMIWindowSwitchPageType.Next:
+                        case HMIWindowSwitchPageType.NextPage:
                             Description = "${res:HMIWindowSwitchToNextPage}".Parse();
                             break;
 
@@ -314,7 +314,7 @@ namespace FenviDor.HMI.Window
                                                                        // OnUnReferenced rerun this rule so errors appear
                                                                        // and clear with that state.
                                                                        if(!action.IsReferenced) return;
-                                                                       if(action.ExecuteType == HMIWindowExecuteType.ExecMacro)    
+                                                                       if(action.ExecuteType == HMIWindowExecuteType.ExcuteMacro)    
                                                                        {
                                                                            if (action.MacroId.IsEmpty())
                                                                            {
@@ -397,7 +397,7 @@ namespace FenviDor.HMI.Window
                     var action = (HMIWindowAction)t.Target;
                     // The address is only validated while the action sets a bit; a bad address
                     // under any other type is ignored.
-                    if (action.ExecuteType == HMIWindowExecuteType.OpenBit)
+                    if (action.ExecuteType == HMIWindowExecuteType.BitSetting)
                     {
                         if (!action.BitAddress.IsValid || action.BitAddress.IsEmpty)
                         {
@@ -413,7 +413,7 @@ namespace FenviDor.HMI.Window
                 t =>
                 {
                     var action = (HMIWindowAction)t.Target;
-                    if (action.ExecuteType == HMIWindowExecuteType.Assign)
+                    if (action.ExecuteType == HMIWindowExecuteType.WordSetting)
                     {
                         // Both an unparsable and an empty word address count as unset for an
                         // assign action.
@@ -463,19 +463,19 @@ namespace FenviDor.HMI.Window
         {
             if (property == BitAddressProperty)
             {
-                return ExecuteType == HMIWindowExecuteType.OpenBit;
+                return ExecuteType == HMIWindowExecuteType.BitSetting;
             }
             if (property == WordAddressProperty)
             {
-                return ExecuteType == HMIWindowExecuteType.Assign;
+                return ExecuteType == HMIWindowExecuteType.WordSetting;
             }
             if (property == MacroIdProperty)
             {
-                return ExecuteType == HMIWindowExecuteType.ExecMacro;
+                return ExecuteType == HMIWindowExecuteType.ExcuteMacro;
             }
             if (property == SwitchPageProperty)
             {
-                return ExecuteType == HMIWindowExecuteType.SwitchWindow && SwitchPageType == HMIWindowSwitchPageType.Window;
+                return ExecuteType == HMIWindowExecuteType.SwitchPage && SwitchPageType == HMIWindowSwitchPageType.CustomPage;
             }
             return base.IsPropertyEffective(property);
         }
@@ -580,7 +580,7 @@ namespace FenviDor.HMI.Window
                 var target = (HMIWindowAction)context.Target;
                 // The window lookup is skipped when there is no project, when SwitchPage is empty,
                 // or for Previous and Next; an empty SwitchPage therefore never raises this error.
-                if (target.ProjectContext != null && target.SwitchPage != Guid.Empty && target.SwitchPageType == HMIWindowSwitchPageType.Window)
+                if (target.ProjectContext != null && target.SwitchPage != Guid.Empty && target.SwitchPageType == HMIWindowSwitchPageType.CustomPage)
                 {
                     if (!target.ProjectContext.Services.WindowService.WindowManager.Exists(target.SwitchPage))
                     {

@@ -423,7 +423,7 @@ namespace FenviDor.HMI.Window
             // Only the library Id is stored; Image keeps whatever bytes it had. StatusId is not
             // touched here; the status overload sets it after this call.
             ImageId = graph.Id;
-            ImageSourceType = ImageSourceType.GraphicsLibrary;
+            ImageSourceType = ImageSourceType.GraphLib;
             ImageDescription = graph.Name;
         }
 
@@ -547,7 +547,7 @@ namespace FenviDor.HMI.Window
             if (property == ImageIdProperty)
             {
                 return BackgroundFillMode == BackgroundFillType.Image
-                && ImageSourceType == ImageSourceType.GraphicsLibrary;
+                && ImageSourceType == ImageSourceType.GraphLib;
             }
 
             return base.IsPropertyEffective(property);
@@ -625,7 +625,7 @@ namespace FenviDor.HMI.Window
                 hMIWindowBackgroundDto.ImageId = ImageId;
             }
             else if (BackgroundFillMode == BackgroundFillType.Image
-                     && ImageSourceType == ImageSourceType.GraphicsLibrary)
+                     && ImageSourceType == ImageSourceType.GraphLib)
             {
                 hMIWindowBackgroundDto.ImageDescription = ImageDescription;
                 hMIWindowBackgroundDto.ImageId = ImageId;
@@ -711,7 +711,7 @@ namespace FenviDor.HMI.Window
                     context.AddErrorResult(ImageIdProperty, StringParser.Parse("${res:请选择背景图片。}"));
                 }
 
-                if (robj.ImageSourceType != ImageSourceType.GraphicsLibrary)
+                if (robj.ImageSourceType != ImageSourceType.GraphLib)
                 {
                     return;
                 }

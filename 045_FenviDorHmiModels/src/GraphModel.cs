@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using Torvoto.Annotations;
 using FenviDor.HMI;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 using FenviDor.Utility;
 using ICSharpCode.Core;
 

@@ -9,7 +9,7 @@ namespace FenviDor.Hmi.Models.Device
 {
     /// <summary>
     /// IDevice wrapper over an Ethernet service model. Like InternetPlcDevice, it reports
-    /// DeviceType.InternetPlc.
+    /// DeviceType.InternetPLC.
     /// </summary>
     public class EthernetServiceDevice:IDevice
     {
@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Models.Device
 
         public DeviceType DeviceType
         {
-            get { return DeviceType.InternetPlc; }
+            get { return DeviceType.InternetPLC; }
         }
 
         public IAddress VariableStation

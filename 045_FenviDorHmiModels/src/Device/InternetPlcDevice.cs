@@ -22,7 +22,7 @@ namespace FenviDor.Hmi.Models.Device
 
         public DeviceType DeviceType
         {
-            get { return DeviceType.InternetPlc; }
+            get { return DeviceType.InternetPLC; }
         }
 
         public bool IsVariableStation

@@ -173,7 +173,7 @@ namespace FenviDor.Hmi.Models.Components.Text
     {
       switch (usingType)
       {
-        case TextUsingType.TextLibrary:
+        case TextUsingType.TextLib:
           // An empty library Id means no link, so no lookup is made.
           if (textLibraryId.IsEmpty())
           {

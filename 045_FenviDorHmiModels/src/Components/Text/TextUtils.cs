@@ -184,7 +184,7 @@ namespace FenviDor.Hmi.Models.Components.Text
         tFont._flag |= 8192u;
       }
 
-      if (obj.Orientation == FontOrientation.Vertical)
+      if (obj.Orientation == FontOrientation.TopToBottom)
       {
         tFont._flag |= 16384u;
       }

@@ -82,8 +82,8 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
                 throw new ArgumentNullException("deviceService");
             using (BypassPropertyChecks)
             {
-                LogicRelation = RelationshipType.And;
-                LogicCondition = LogicConditionType.BitCondition;
+                LogicRelation = RelationshipType.AND;
+                LogicCondition = LogicConditionType.Bit;
 
                 BitLogic = new BitLogicConditionData(deviceService);
                 WordLogic = null;
@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
                 LogicCondition = dto.LogicCondition.FromDto();
 
                 // Any value other than BitCondition is treated as a word condition.
-                if (dto.LogicCondition == LogicConditionTypeDto.BitCondition)
+                if (dto.LogicCondition == LogicConditionTypeDto.Bit)
                     BitLogic = new BitLogicConditionData(dto.BitLogic);
                 else
                     WordLogic = new WordLogicConditionData(dto.WordLogic);
@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
                              LogicCondition = LogicCondition.ToDto(),
                          };
 
-            if (LogicCondition == LogicConditionType.BitCondition)
+            if (LogicCondition == LogicConditionType.Bit)
                 data.BitLogic = BitLogic == null ? new BitLogicConditionDto() : BitLogic.SaveTo();
             else
                 data.WordLogic = WordLogic == null ? new WordLogicConditionDto() : WordLogic.SaveTo();

@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
 		/// </summary>
 		public override IEnumerable<IWritableAddress> GetAddresses()
 		{
-			if (_model.KeyMode == KeyMode.Status)
+			if (_model.KeyMode == KeyMode.BitControl)
 			{
 				yield return new NewAddressToWriteableAddressAdapter(_model.BitControlAddress);
 			}
@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
 		{
 			var result = new List<AddressSearchResult>();
 			
-			if (_model.KeyMode == KeyMode.Status)
+			if (_model.KeyMode == KeyMode.BitControl)
 			{
 				result.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.BitControlAddress), parentLocation.AppendNew(KeyBoardConfigLocationTable.BitControlAddress), filter));
 			}

@@ -120,7 +120,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
                 // The bit address is read only in the bound-address mode. In the other mode
                 // BitControlAddress stays null, and any code that reads it must check KeyMode
                 // first.
-                if (dto.KeyMode == KeyModeDto.BindingPositionValue)
+                if (dto.KeyMode == KeyModeDto.BitControl)
                     BitControlAddress = new AddressData(dto.BitControlAddress);
                 UsePopKeyBoard = dto.UsePopKeyBoard.FromDto();
                 // The custom keyboard settings are loaded only when the custom keyboard is chosen.
@@ -148,7 +148,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
             };
             // This repeats the mode check from the constructor. If the address were saved in the
             // wrong mode, SaveTo would be called on a null child.
-            if (KeyMode == KeyMode.BindingPositionValue)
+            if (KeyMode == KeyMode.BitControl)
             {
                 dto.BitControlAddress = BitControlAddress.SaveTo();
             }
@@ -195,7 +195,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
             {
                 // The address only exists in the bound-address mode. In any other mode the lookup
                 // reports not-found rather than handing out a null address.
-                if (_model.KeyMode == KeyMode.BindingPositionValue)
+                if (_model.KeyMode == KeyMode.BitControl)
                 {
                     // This is the last frame, so the adapter wrapping the address itself is the
                     // result.

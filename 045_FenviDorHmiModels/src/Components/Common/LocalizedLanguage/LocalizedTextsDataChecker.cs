@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.Models.Components.Common.LocalizedLanguage
 
 		public void Check(IRuleContext ruleContext, Location parentLocation)
 		{
-			if (_model.UsingType == TextUsingType.UseTextLib)
+			if (_model.UsingType == TextUsingType.TextLib)
 			{
 				// An empty Guid counts as no selection, the same as null.
 				if (_model.LocalizedTextLibId == null || _model.LocalizedTextLibId == Guid.Empty)

@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Models.Components.Common.WordCondition
         /// registered defaults.
         /// </summary>
         public static readonly PropertyInfo<ComparatorType> ComparatorAProperty =
-            RegisterProperty<ComparatorType>(c => c.ComparatorA, "ComparatorA", ComparatorType.GT);
+            RegisterProperty<ComparatorType>(c => c.ComparatorA, "ComparatorA", ComparatorType.Greater);
 
         public static readonly PropertyInfo<ComparatorType> ComparatorBProperty =
             RegisterProperty<ComparatorType>(c => c.ComparatorB);

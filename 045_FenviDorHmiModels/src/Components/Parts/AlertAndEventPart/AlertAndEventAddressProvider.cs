@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             // holds addresses in any other category is left out.
             addressList.AddRange(new AlertAndEventNormalAddressProvider(_model.NormalInfo).GetAddresses());
 
-            if (_model.NormalInfo.AlarmCategory == AlarmCategory.EventQuery)
+            if (_model.NormalInfo.AlarmCategory == AlarmCategory.History)
             {
                 addressList.AddRange(new AlertAndEventQueryAddressProvider(_model.QueryInfo).GetAddresses());
             }
@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             //控件有子控件时候循环调用子控件AddressProvider
             results.AddRange(new AlertAndEventNormalAddressProvider(_model.NormalInfo).FindAddresses(options, parentLocation.AppendNew(AlertAndEventLocationTable.NormalInfo)));
 
-            if (_model.NormalInfo.AlarmCategory == AlarmCategory.EventQuery)
+            if (_model.NormalInfo.AlarmCategory == AlarmCategory.History)
             {
                 results.AddRange(new AlertAndEventQueryAddressProvider(_model.QueryInfo).FindAddresses(options, parentLocation.AppendNew(AlertAndEventLocationTable.QueryInfo)));
             }

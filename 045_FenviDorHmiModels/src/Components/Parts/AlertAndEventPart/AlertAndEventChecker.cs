@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
 
             // The query page is checked for every category except EventHistory, which is a wider
             // set than the EventQuery test used when listing addresses.
-            if (_model.NormalInfo.AlarmCategory != AlarmCategory.EventHistory)
+            if (_model.NormalInfo.AlarmCategory != AlarmCategory.History)
             {
                 new AlertAndEventQueryChecker(_model.QueryInfo).Check(ruleContext, parentLocation.AppendNew(AlertAndEventLocationTable.QueryInfo));
             }

@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                 }
                 // The query page can be located only when the category is not EventHistory, which
                 // matches the checker.
-                if (locatingFrame == AlertAndEventLocationTable.QueryInfo && _model.NormalInfo.AlarmCategory != AlarmCategory.EventHistory)
+                if (locatingFrame == AlertAndEventLocationTable.QueryInfo && _model.NormalInfo.AlarmCategory != AlarmCategory.History)
                 {
                     return new AlertAndEventQueryLocationManager(_model.QueryInfo).TryGetData(locatingContext, getData);
                 }

@@ -40,14 +40,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             // Browse-mode addresses apply to every category except the current information and
             // alarm marquee view; keep this condition matched with the BrowseMode branch of the
             // location manager, or search and replace will reach addresses that cannot be located.
-            if (_model.AlarmCategory != AlarmCategory.InformationAndAlarmCurrent)
+            if (_model.AlarmCategory != AlarmCategory.Marquee)
                 foreach (var address in new BrowserModeAddressProvider(_model.BrowseMode).GetAddresses())
                     yield return address;
 
             // The sort address counts only when statistics analysis sorts by address; in any other
             // mode it is ignored, even when it is set.
-            if (_model.AlarmCategory == AlarmCategory.StatisticsAnalysis &&
-                _model.StatisticsSortType == StatisticsSortType.Address)
+            if (_model.AlarmCategory == AlarmCategory.Statistics &&
+                _model.StatisticsSortType == StatisticsSortType.RegisterControl)
                 yield return _model.StatisticsSortTypeAddress;
         }
 
@@ -65,12 +65,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
 
             // Results from the browse mode are placed under the BrowseMode frame, so the location
             // manager can pass the remaining frames on to BrowserModeLocationManager.
-            if (_model.AlarmCategory != AlarmCategory.InformationAndAlarmCurrent)
+            if (_model.AlarmCategory != AlarmCategory.Marquee)
                 results.AddRange(new BrowserModeAddressProvider(_model.BrowseMode).FindAddresses(
                     parentLocation.AppendNew(AlertAndEventLocationTable.BrowseMode), filter));
 
-            if (_model.AlarmCategory == AlarmCategory.StatisticsAnalysis &&
-                _model.StatisticsSortType == StatisticsSortType.Address)
+            if (_model.AlarmCategory == AlarmCategory.Statistics &&
+                _model.StatisticsSortType == StatisticsSortType.RegisterControl)
                 results.AddRange(AddressUtils.FindAddress(_model.StatisticsSortTypeAddress,
                     parentLocation.AppendNew(AlertAndEventLocationTable.StatisticsSortTypeAddress), filter));
 

@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             // Querying statistics reads the project setting for saving event counts; a missing
             // project, a missing value, a value that is not a boolean, or false all count as not
             // saving and give one error.
-            if (_model.AlarmCategory == AlarmCategory.AlarmStatisticsQuery)
+            if (_model.AlarmCategory == AlarmCategory.HistoryWithStatistics)
             {
                 // With no current project the null-conditional yields null, which the next check
                 // treats as saving disabled.

@@ -85,14 +85,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 // The category test comes first, so the nested manager never sees the context in
                 // the marquee view.
-                return _model.AlarmCategory != AlarmCategory.InformationAndAlarmCurrent &&
+                return _model.AlarmCategory != AlarmCategory.Marquee &&
                 new BrowserModeLocationManager(_model.BrowseMode).TryGetData<object>(locatingContext, getData);
             }
             // If the frame matches but the category or sort type does not, no branch applies and
             // it falls through to the throw below.
             if (frame == AlertAndEventLocationTable.StatisticsSortTypeAddress &&
-                _model.AlarmCategory == AlarmCategory.StatisticsAnalysis &&
-                _model.StatisticsSortType == StatisticsSortType.Address)
+                _model.AlarmCategory == AlarmCategory.Statistics &&
+                _model.StatisticsSortType == StatisticsSortType.RegisterControl)
             {
                 // No frames left means the address itself is the target; otherwise the rest points
                 // inside the address.
@@ -108,7 +108,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             if (frame == AlertAndEventLocationTable.HistoryWithStatistics)
             {
                 // Valid only in statistics query mode, where the checker raises this error.
-                return _model.AlarmCategory == AlarmCategory.AlarmStatisticsQuery;
+                return _model.AlarmCategory == AlarmCategory.HistoryWithStatistics;
             }
 
             throw new NotRecognizedLocationFrameException(frame);
@@ -123,14 +123,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             var cacheType = _model.AlarmCategory;
             switch (cacheType)
             {
-                case AlarmCategory.InformationAndAlarmCurrent:
+                case AlarmCategory.Marquee:
                     return _model.MarqueeEventItems;
                 case AlarmCategory.History:
-                case AlarmCategory.AlarmStatisticsQuery:
+                case AlarmCategory.HistoryWithStatistics:
                     return _model.HistoryEventItems;
-                case AlarmCategory.LatestAlert:
+                case AlarmCategory.Latest:
                     return _model.LatestEventItems;
-                case AlarmCategory.StatisticsAnalysis:
+                case AlarmCategory.Statistics:
                     return _model.StatisticsEventItems;
                 default:
                     // An unknown category throws, so adding a category needs a case here, or

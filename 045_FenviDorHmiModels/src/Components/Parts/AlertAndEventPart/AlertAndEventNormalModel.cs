@@ -184,12 +184,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
     {
         switch (AlarmCategory)
         {
-            case AlarmCategory.Current:
+            case AlarmCategory.Marquee:
                 if (TitleFont.Count == 0 && MarqueeShowTitle)
                     TitleFont.Add(DisplayLanguage, FontModel.Default());
                 return MarqueeShowTitle;
             case AlarmCategory.History:
-            case AlarmCategory.HistoryAndStatistics:
+            case AlarmCategory.HistoryWithStatistics:
                 if (TitleFont.Count == 0 && HistoryShowTitle)
                     TitleFont.Add(DisplayLanguage, FontModel.Default());
                 return HistoryShowTitle;
@@ -215,7 +215,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
     {
         switch (AlarmCategory)
         {
-            case AlarmCategory.Current:
+            case AlarmCategory.Marquee:
                 return MarqueeEventItems;
             case AlarmCategory.History:
                 return HistoryEventItems;
@@ -223,7 +223,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                 return LatestEventItems;
             case AlarmCategory.Statistics:
                 return StatisticsEventItems;
-            case AlarmCategory.HistoryAndStatistics:
+            case AlarmCategory.HistoryWithStatistics:
                 return HistoryWithStatisticsEventItems;
             default:
                 throw new NotSupportedException();

@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             List<IWritableAddress> writableAddressList = new List<IWritableAddress>();
-            if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Effective)
+            if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Condition)
             {
                 writableAddressList.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).GetAddresses());
             }
@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
           System.Func<IAddress, bool> filter)
         {
             List<AddressSearchResult> source = new List<AddressSearchResult>();
-            if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Effective)
+            if (_model.EnableControlSettings.ConditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Condition)
                 source.AddRange(new ConditionControlAddressProvider(_model.EnableControlSettings.ConditionControl).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.EnableControlSettings), filter));
             source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenBeforeAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenBeforeAction), filter));
             source.AddRange(new NotificationSettingsAddressProvider(_model.WrittenAfterAction).FindAddresses(parentLocation.AppendNew((FenviDor.Locating.LocationFrame)ControlSettingsDataLocationTable.WrittenAfterAction), filter));

@@ -57,7 +57,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew
             Hmi.Components.Parts.DisplaySettingsWithCondition.IConditionControlData conditionControl = _model.EnableControlSettings.ConditionControl;
             // The condition's own rules apply only while it is Effective; with any other setting
             // its contents are not checked.
-            if (conditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Effective)
+            if (conditionControl.EffectiveType == Hmi.ConditionControl.EffectiveType.Condition)
             {
                 // An Effective condition needs at least one kind ticked: logic, user level or user
                 // permission.

@@ -145,7 +145,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart
                 diskCurveScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.HHmmss;
                 diskCurveScaleInfoDto.LiveShowDate = false;
                 diskCurveScaleInfoDto.LiveDateFormat = DateFormatTypeDto.YearMonthDay;
-                diskCurveScaleInfoDto.LiveDateSeparator = DateSeparatorDto.Hyphen;
+                diskCurveScaleInfoDto.LiveDateSeparator = DateSeparatorDto.Line;
             }
 
             if (diskCurveScaleInfoDto.Version < 3)
@@ -153,7 +153,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart
                 // Version 2 DTOs lacked date-label layout and time-axis subscale; subscale is
                 // turned on with bisection 1 and length 2.
                 diskCurveScaleInfoDto.DateFormatType = DateFormatTypeDto.HhYyyyMm;
-                diskCurveScaleInfoDto.DateSeparator = DateSeparatorDto.Hyphen;
+                diskCurveScaleInfoDto.DateSeparator = DateSeparatorDto.Line;
                 diskCurveScaleInfoDto.IsUseSubScaleX = true;
                 diskCurveScaleInfoDto.SubScaleBitsectionX = 1;
                 diskCurveScaleInfoDto.SubScaleLengthX = 2;

@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
                 yield return _model.TriggerRegisterAddress;
                 // The register location address counts only when the export path comes from an
                 // address.
-                if (_model.CSVExportLocationType == CSVExportLocationType.Address)
+                if (_model.CSVExportLocationType == CSVExportLocationType.RegisterLocation)
                 {
                     yield return _model.RegisterLocationAddress;
                 }
@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
                 }
                 // A custom file name address needs both the CustomFileName save method and
                 // IsCustomFileName.
-                if (_model.SaveMethod == HistoryDataSaveMethod.CustomFileName && _model.IsCustomFileName)
+                if (_model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
                 {
                     yield return _model.CustomFileNameAddress;
                 }
@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.TriggerRegisterAddress, parentLocation.AppendNew(ExportCSVLocationTable.TriggerRegisterAddress), filter));
             }
-            if (filter(_model.RegisterLocationAddress) && _model.CSVExportLocationType == CSVExportLocationType.Address)
+            if (filter(_model.RegisterLocationAddress) && _model.CSVExportLocationType == CSVExportLocationType.RegisterLocation)
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.RegisterLocationAddress, parentLocation.AppendNew(ExportCSVLocationTable.RegisterLocationAddress), filter));
             }
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.ExportProgressAddress, parentLocation.AppendNew(ExportCSVLocationTable.ExportProgressAddress), filter));
             }
-            if (filter(_model.CustomFileNameAddress) && _model.SaveMethod == HistoryDataSaveMethod.CustomFileName && _model.IsCustomFileName)
+            if (filter(_model.CustomFileNameAddress) && _model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.CustomFileNameAddress, parentLocation.AppendNew(ExportCSVLocationTable.CustomFileNameAddress), filter));
             }

@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             }
             if (identityLocationFrame == ExportCSVLocationTable.RegisterLocationAddress)
             {
-                if (_model.CSVExportLocationType == CSVExportLocationType.Address)
+                if (_model.CSVExportLocationType == CSVExportLocationType.RegisterLocation)
                 {
                     // A register location frame resolves only when it is the last frame; any
                     // frames left after it make the lookup return false.
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             }
             if (identityLocationFrame == ExportCSVLocationTable.CustomFileNameAddress)
             {
-                if (_model.SaveMethod == HistoryDataSaveMethod.CustomFileName && _model.IsCustomFileName)
+                if (_model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
                 {
                     if (getData != null)
                     {

@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             // 触发地址
             yield return _model.TriggerRegisterAddressPDF;
             // 保存位置
-            if (_model.PDFExportLocationType == CSVExportLocationType.CustomFolder)
+            if (_model.PDFExportLocationType == CSVExportLocationType.RegisterLocation)
                 yield return _model.RegisterLocationAddressPDF;
             // 起始目录地址
             if (_model.IsUseSubAddressDirectoryPDF)
@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             if (_model.IsUseProgressRegPDF)
                 yield return _model.ExportProgressAddressPDF;
             // 文件名地址
-            if ((_model.SaveMethodPDF == HistoryDataSaveMethod.SaveInOneFile) && _model.IsCustomFileNamePDF)
+            if ((_model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile) && _model.IsCustomFileNamePDF)
                 yield return _model.CustomFileNameAddressPDF;
         }
 
@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
                 retVal.AddRange(AddressUtils.FindAddress(_model.TriggerRegisterAddressPDF,
                     parentLocation.AppendNew(ExportPDFLocationTable.TriggerRegisterAddressPDF), filter));
             // 保存位置
-            if (filter(_model.RegisterLocationAddressPDF) && _model.PDFExportLocationType == CSVExportLocationType.CustomFolder)
+            if (filter(_model.RegisterLocationAddressPDF) && _model.PDFExportLocationType == CSVExportLocationType.RegisterLocation)
                 retVal.AddRange(AddressUtils.FindAddress(_model.RegisterLocationAddressPDF,
                     parentLocation.AppendNew(ExportPDFLocationTable.RegisterLocationAddressPDF), filter));
             // 起始目录地址
@@ -83,7 +83,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
                 retVal.AddRange(AddressUtils.FindAddress(_model.ExportProgressAddressPDF,
                     parentLocation.AppendNew(ExportPDFLocationTable.ExportProgressAddressPDF), filter));
             // 文件名地址
-            if (filter(_model.CustomFileNameAddressPDF) && ((_model.SaveMethodPDF == HistoryDataSaveMethod.SaveInOneFile)) && _model.IsCustomFileNamePDF)
+            if (filter(_model.CustomFileNameAddressPDF) && ((_model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile)) && _model.IsCustomFileNamePDF)
                 retVal.AddRange(AddressUtils.FindAddress(_model.CustomFileNameAddressPDF,
                     parentLocation.AppendNew(ExportPDFLocationTable.CustomFileNameAddressPDF), filter));
             return retVal;

@@ -130,7 +130,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                                 MinAddress = AddressInfoDto.GetWordAddress(),
                                 ZoomGainAddress = AddressInfoDto.GetWordAddress(),
                                 ZoomOffsetAddress = AddressInfoDto.GetWordAddress(),
-                                DisplayDataType = NumericCharDataTypeDto.INT16
+                                DisplayDataType = NumericCharDataTypeDto.Int16
                             }));
                     }
                     else
@@ -146,7 +146,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                                 MinAddress = AddressInfoDto.GetWordAddress(),
                                 ZoomGainAddress = AddressInfoDto.GetWordAddress(),
                                 ZoomOffsetAddress = AddressInfoDto.GetWordAddress(),
-                                DisplayDataType = NumericCharDataTypeDto.INT16
+                                DisplayDataType = NumericCharDataTypeDto.Int16
                             }));
                     }
                 }

@@ -85,7 +85,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
             // half-built object.
             using (BypassPropertyChecks)
             {
-                ConditionType = StateConditionType.WordCondition;
+                ConditionType = StateConditionType.Range;
                 WordCondition = new WordConditionData(constantA);
             }
         }
@@ -109,10 +109,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
                 // at load rather than yielding an entry with no condition.
                 switch (ConditionType)
                 {
-                    case StateConditionType.WordCondition:
+                    case StateConditionType.Range:
                         WordCondition = new WordConditionData(dto.WordCondition);
                         break;
-                    case StateConditionType.BitCondition:
+                    case StateConditionType.Bit:
                         BitCondition = new BitConditionData(dto.BitCondition);
                         break;
                     default:
@@ -139,10 +139,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
             // NullReferenceException.
             switch (ConditionType)
             {
-                case StateConditionType.WordCondition:
+                case StateConditionType.Range:
                     dto.WordCondition = WordCondition.SaveTo();
                     break;
-                case StateConditionType.BitCondition:
+                case StateConditionType.Bit:
                     dto.BitCondition = BitCondition.SaveTo();
                     break;
                 default:

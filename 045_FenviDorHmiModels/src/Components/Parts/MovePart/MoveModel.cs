@@ -219,7 +219,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                     var tagStatusMaxCount = 1;
                     if (moveInfoDto.Indicator != null && moveInfoDto.Indicator.UseIndicator)
                     {
-                        if (moveInfoDto.Indicator.Usage.DisplayType == IndicatorDisplayTypeDto.AutoLoopIndicator)
+                        if (moveInfoDto.Indicator.Usage.DisplayType == IndicatorDisplayTypeDto.AutoLoopMode)
                         {
                             tagStatusMaxCount = moveInfoDto.Indicator.Usage.AutoLoop.StatusCount;
                         }
@@ -227,11 +227,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                         {
                             switch (moveInfoDto.Indicator.Usage.RegisterControl.ControlType)
                             {
-                                case RegisterControlTypeDto.Word:
+                                case RegisterControlTypeDto.WordRegister:
                                     tagStatusMaxCount = moveInfoDto.Indicator.Usage.RegisterControl.Word.Statuses.Count;
                                     break;
 
-                                case RegisterControlTypeDto.Combined:
+                                case RegisterControlTypeDto.MultiBitCombine:
                                     tagStatusMaxCount = moveInfoDto.Indicator.Usage.RegisterControl.Combined.Statuses.Count;
                                     break;
                             }
@@ -265,7 +265,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                                 tempTagStatus.Items.Add(new TagStatusLanguageDto
                                 {
                                     Font = Font.NewFontDto.Default(),
-                                    HorizontalAlignment = FenviDor.Components.Text.HorizontalAlignmentDto.Middle,
+                                    HorizontalAlignment = FenviDor.Components.Text.HorizontalAlignmentDto.Center,
                                     LanguageId = languageConfig.Id,
                                     Text = string.Empty,
                                     VerticalAlignment = FenviDor.Components.Text.VerticalAlignmentDto.Middle,

@@ -25,7 +25,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
         /// </summary>
         public void Check([NotNull] IRuleContext ruleContext, [NotNull] Location parentLocation)
         {
-            if (_model.TitleTextUsingType == TextUsingType.LibraryReference)
+            if (_model.TitleTextUsingType == TextUsingType.TextLib)
             {
                 // An empty Guid means no entry was picked, and an id the text library does not
                 // hold is treated the same. Both give one error.
@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PieChartPart
 
             // Same rule for the channel text, reported under its own field so locating picks the
             // right one.
-            if (_model.ChannelTextUsingType == TextUsingType.LibraryReference)
+            if (_model.ChannelTextUsingType == TextUsingType.TextLib)
             {
                 if (Guid.Empty.Equals(_model.ChannelTextLibId) || !ruleContext.Services.TextLibraryService.Items.Contains(_model.ChannelTextLibId))
                 {

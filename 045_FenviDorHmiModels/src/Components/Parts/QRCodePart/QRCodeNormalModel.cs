@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
       // whatever the DTO held by default.
       if (qrCodeNormalInfoDto.Version < 1)
       {
-        qrCodeNormalInfoDto.CodeType = CodeTypeDto.Normal;
+        qrCodeNormalInfoDto.CodeType = CodeTypeDto.QRCode;
       }
       TriggerAddress = AddressModel.Load(qrCodeNormalInfoDto.TriggerAddress);
       TriggerMode = qrCodeNormalInfoDto.TriggerMode.FromDto();

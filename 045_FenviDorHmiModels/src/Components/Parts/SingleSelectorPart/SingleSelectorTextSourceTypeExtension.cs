@@ -17,7 +17,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart
                 case SingleSelectorTextSourceType.无:
                     return TextUsingType.RuntimeString;
                 case SingleSelectorTextSourceType.从文本库获取:
-                    return TextUsingType.TextLibrary;
+                    return TextUsingType.TextLib;
                 default:
                     throw new InvalidEnumArgumentException("textSourceUsingType", (int)textSourceUsingType, typeof(SingleSelectorTextSourceType));
             }

@@ -307,12 +307,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                         // other control types leave NewIndicator unset.
                         switch (switchInfoDto.IndicatorProperty.RegisterControlType)
                         {
-                            case RegisterControlTypeDto.Bit:
+                            case RegisterControlTypeDto.BitRegister:
                             case RegisterControlTypeDto.BitWord:
                                 bitFunc = switchInfoDto.SwitchProperty?.ActionList.FirstOrDefault(t => t is SwitchBitFuncInfoDto) as SwitchBitFuncInfoDto;
                                 NewIndicator = new IndicatorData(switchInfoDto.IndicatorProperty.ToIndicator(enableSwitchFunction, bitFunc?.Address));
                                 break;
-                            case RegisterControlTypeDto.Word:
+                            case RegisterControlTypeDto.WordRegister:
                                 var wordFunc = switchInfoDto.SwitchProperty?.ActionList.FirstOrDefault(t => t is SwitchWordFuncInfoDto) as SwitchWordFuncInfoDto;
                                 NewIndicator = new IndicatorData(switchInfoDto.IndicatorProperty.ToIndicator(enableSwitchFunction, wordFunc?.Address));
                                 break;
@@ -584,8 +584,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 // after the colon.
                                 switch (windowOperActionItem.FuncType)
                                 {
-                                    case SwitchWindowFuncType.ShowWindow:
-                                    case SwitchWindowFuncType.CloseWindow:
+                                    case SwitchWindowFuncType.Switch:
+                                    case SwitchWindowFuncType.Close:
                                     case SwitchWindowFuncType.VerticalWindow:
                                         int? result = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(Hmi.Window.WindowType.Window).
                                             FirstOrDefault(p => p.Settings.UniqueId == windowOperActionItem.Window)?.Settings.Id;
@@ -620,10 +620,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                             {
                                 switch (control.ControlType)
                                 {
-                                    case RegisterControlType.Bit:
+                                    case RegisterControlType.BitRegister:
                                         address = control.Bit?.Address;
                                         break;
-                                    case RegisterControlType.Word:
+                                    case RegisterControlType.WordRegister:
                                         address = control.Word?.Address;
                                         break;
                                     case RegisterControlType.BitWord:
@@ -805,8 +805,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchWindowFuncType)
             {
-                case SwitchWindowFuncType.ShowWindow:
-                case SwitchWindowFuncType.CloseWindow:
+                case SwitchWindowFuncType.Switch:
+                case SwitchWindowFuncType.Close:
                 case SwitchWindowFuncType.ShowNumpad:
                 case SwitchWindowFuncType.ShowCalendar:
                 case SwitchWindowFuncType.VerticalWindow:

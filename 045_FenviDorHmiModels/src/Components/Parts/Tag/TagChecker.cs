@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
             }
 
             // The text library id is only checked when the tag takes its text from a library.
-            if (_model.UsingType == TextUsingType.TextLibrary)
+            if (_model.UsingType == TextUsingType.TextLib)
             {
                 // A missing id and an empty Guid are both treated as not set and get the same
                 // empty-id message.

@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                 touchSourceInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto()
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.Rectanle
+                    ComponentType = ComponentTypeDto.Rectangle
                 };
 
             }

@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.VNCClientPart
             {
                 // A fixed value has no address behind it, so the location is accepted as found but
                 // no data is handed to the callback.
-                if (_model.IPAddressType == VariableType.FixedValue)
+                if (_model.IPAddressType == VariableType.Constant)
                     return true;
                 if (!locatingContext.HasFrame)
                 {
@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.VNCClientPart
 
             if (getFrame == VNCClientLocationTable.PortAddressView)
             {
-                if (_model.PortType == VariableType.FixedValue)
+                if (_model.PortType == VariableType.Constant)
                     return true;
                 if (!locatingContext.HasFrame)
                 {
@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.VNCClientPart
 
             if (getFrame == VNCClientLocationTable.PasswordAddressView)
             {
-                if (_model.PasswordType == VariableType.FixedValue)
+                if (_model.PasswordType == VariableType.Constant)
                     return true;
                 if (!locatingContext.HasFrame)
                 {

@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureN
             #endregion
 
             // An unset origin always fails, whatever path or data the model holds.
-            if (_model.PictureOrigin== Hmi.Components.Graphicses.StaticPicture.PictureOriginType.InvalidPictureOrigin)
+            if (_model.PictureOrigin== Hmi.Components.Graphicses.StaticPicture.PictureOriginType.None)
             {
                 ruleContext.AddErrorResult(StringParser.Parse("${res:请从文件或者图库导入图片。}"),
                         parentLocation.AppendNew(StaticPictureLocationTable.StaticPictureNormalLocationTable.StaticPictureBox));
@@ -74,7 +74,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureN
                 }
             }
             // Library pictures get the same file and data checks as file pictures.
-            if (_model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.Library)
+            if (_model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.GraphicsLibrary)
             {
                 var model = _model as StaticPictureNormalModel;
                 if (model != null)

@@ -32,25 +32,25 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureN
                 // the picture box.
                 switch (_model.PictureOrigin)
                 {
-                    case Hmi.Components.Graphicses.StaticPicture.PictureOriginType.InvalidPictureOrigin:
+                    case Hmi.Components.Graphicses.StaticPicture.PictureOriginType.None:
                         {
 
-                            return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.InvalidPictureOrigin;
+                            return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.None;
                         }
                     case Hmi.Components.Graphicses.StaticPicture.PictureOriginType.File:
                         {
 
                             return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.File;
                         }
-                    case Hmi.Components.Graphicses.StaticPicture.PictureOriginType.Library:
+                    case Hmi.Components.Graphicses.StaticPicture.PictureOriginType.GraphicsLibrary:
                         {
 
-                            return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.Library;
+                            return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.GraphicsLibrary;
 
                         }
 
                     default:
-                        return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.InvalidPictureOrigin;
+                        return _model.PictureOrigin == Hmi.Components.Graphicses.StaticPicture.PictureOriginType.None;
                 }
 
             }

@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Scale
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             var addresses = new List<IWritableAddress>();
-            if(_model.IsYAxisScale  && _model.MinMaxType == DataBlockScaleMinMaxType.Variable)
+            if(_model.IsYAxisScale  && _model.MinMaxType == DataBlockScaleMinMaxType.CustomSet)
             {
                 addresses.AddRange(new NumberAddressProvider(_model.Minimum).GetAddresses());
                 addresses.AddRange(new NumberAddressProvider(_model.Maximum).GetAddresses());
@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Scale
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var result = new List<AddressSearchResult>();
-            if (_model.IsYAxisScale && _model.MinMaxType == DataBlockScaleMinMaxType.Variable)
+            if (_model.IsYAxisScale && _model.MinMaxType == DataBlockScaleMinMaxType.CustomSet)
             {
                 result.AddRange(new NumberAddressProvider(_model.Minimum).FindAddresses(parentLocation.AppendNew(DataBlockScaleLocationTable.Minimum), filter));
                 result.AddRange(new NumberAddressProvider(_model.Maximum).FindAddresses(parentLocation.AppendNew(DataBlockScaleLocationTable.Maximum), filter));

@@ -33,11 +33,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Scale
             var  frame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (frame == DataBlockScaleLocationTable.Minimum)
             {
-                return this._model.IsYAxisScale && this._model.MinMaxType == DataBlockScaleMinMaxType.Variable && new NumberLocationManager(_model.Minimum).TryGetData(locatingContext, getData);
+                return this._model.IsYAxisScale && this._model.MinMaxType == DataBlockScaleMinMaxType.CustomSet && new NumberLocationManager(_model.Minimum).TryGetData(locatingContext, getData);
             }
             if (frame == DataBlockScaleLocationTable.Maximum)
             {
-                return this._model.IsYAxisScale && this._model.MinMaxType == DataBlockScaleMinMaxType.Variable && new NumberLocationManager(_model.Maximum).TryGetData(locatingContext, getData);
+                return this._model.IsYAxisScale && this._model.MinMaxType == DataBlockScaleMinMaxType.CustomSet && new NumberLocationManager(_model.Maximum).TryGetData(locatingContext, getData);
             }
             throw new NotRecognizedLocationFrameException(frame);
         }

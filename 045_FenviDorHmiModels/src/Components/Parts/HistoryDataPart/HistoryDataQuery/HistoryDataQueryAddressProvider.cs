@@ -52,13 +52,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             {
                 // The register address only applies when searching by register. The trigger and
                 // register addresses below apply to every search type.
-                if (_model.SearchType == SearchType.ByRegister)
+                if (_model.SearchType == SearchType.Register)
                 {
                     addresses.Add(_model.RegisterAddress);
                 }
                 addresses.Add(_model.SearchRegisterAddress);
                 addresses.Add(_model.SearchTriggerAddress);
-                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.ByRegister && _isKeywordEffective))
+                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.Register && _isKeywordEffective))
                 {
                     addresses.Add(_model.SearchChannelAddress);
                 } 
@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
                 // Each address is found under its own location frame.
                 // HistoryDataQueryLocationManager must resolve the same frames under the same
                 // conditions, or a found address cannot be replaced later.
-                if (_model.SearchType == SearchType.ByRegister)
+                if (_model.SearchType == SearchType.Register)
                 {
                     searchResults.AddRange(AddressUtils.FindAddress(_model.RegisterAddress,
                        parentLocation.AppendNew(HistoryDataLocationTable.RegisterSearchAddress)
@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
                     parentLocation.AppendNew(HistoryDataLocationTable.SearchRegisterAddress)
                     , filter));
 
-                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.ByRegister && _isKeywordEffective) )
+                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.Register && _isKeywordEffective) )
                 {
 
                     // Unlike GetAddresses, a null search channel address is skipped here.

@@ -36,7 +36,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             var locationFrame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (locationFrame == HistoryDataLocationTable.RegisterSearchAddress)
             {
-                if (_model.SearchType == SearchType.ByRegister
+                if (_model.SearchType == SearchType.Register
                     && _model.EnableSearch)
                 {
                     // With no frames left the address itself is the target. It returns true even
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             }
             if (locationFrame == HistoryDataLocationTable.SearchChannelAddress)
             {
-                if ((_model.SearchType == SearchType.SearchChannel || _model.SearchType == SearchType.ByRegister) && _isKeywordEffective)
+                if ((_model.SearchType == SearchType.SearchChannel || _model.SearchType == SearchType.Register) && _isKeywordEffective)
                 {
                     if (!locatingContext.HasFrame)
                     {

@@ -41,11 +41,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterContro
             var addresses = new List<IWritableAddress>();
             // Only the child that matches ControlType is asked for addresses; the others are
             // skipped even when set.
-            if (_model.ControlType == RegisterControlType.Bit)
+            if (_model.ControlType == RegisterControlType.BitRegister)
                 addresses.AddRange(new IndicatorBitAddressProvider(_model.Bit).GetAddresses());
-            if (_model.ControlType == RegisterControlType.Word)
+            if (_model.ControlType == RegisterControlType.WordRegister)
                 addresses.AddRange(new IndicatorWordAddressProvider(_model.Word).GetAddresses());
-            if (_model.ControlType == RegisterControlType.Combined)
+            if (_model.ControlType == RegisterControlType.MultiBitCombine)
                 addresses.AddRange(new IndicatorCombinedAddressProvider(_model.Combined).GetAddresses());
             return addresses;
         }
@@ -57,11 +57,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterContro
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var searchedAddresses = new List<AddressSearchResult>();
-            if (_model.ControlType == RegisterControlType.Bit)
+            if (_model.ControlType == RegisterControlType.BitRegister)
                 searchedAddresses.AddRange(new IndicatorBitAddressProvider(_model.Bit).FindAddresses(parentLocation.AppendNew(IndicatorRegisterControlLocationTable.Bit), filter));
-            if (_model.ControlType == RegisterControlType.Word)
+            if (_model.ControlType == RegisterControlType.WordRegister)
                 searchedAddresses.AddRange(new IndicatorWordAddressProvider(_model.Word).FindAddresses(parentLocation.AppendNew(IndicatorRegisterControlLocationTable.Word), filter));
-            if (_model.ControlType == RegisterControlType.Combined)
+            if (_model.ControlType == RegisterControlType.MultiBitCombine)
                 searchedAddresses.AddRange(new IndicatorCombinedAddressProvider(_model.Combined).FindAddresses(parentLocation.AppendNew(IndicatorRegisterControlLocationTable.Combined), filter));
             return searchedAddresses;
         }

@@ -107,7 +107,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterContro
             // BypassPropertyChecks lets these defaults be assigned during construction without
             // running the business rules.
             using (BypassPropertyChecks) {
-                ControlType = RegisterControlType.Bit;
+                ControlType = RegisterControlType.BitRegister;
                 Bit = new IndicatorBitData(deviceService);
             }
         }
@@ -124,16 +124,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterContro
             using (BypassPropertyChecks) {
                 ControlType = dto.ControlType.FromDto();
                 switch (ControlType) {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         Bit = new IndicatorBitData(dto.Bit);
                         break;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         Word = new IndicatorWordData(dto.Word);
                         break;
-                    case RegisterControlType.Combined:
+                    case RegisterControlType.MultiBitCombine:
                         Combined = new IndicatorCombinedData(dto.Combined);
                         break;
-                    case RegisterControlType.RecipeSelection:
+                    case RegisterControlType.RecipeIndex:
                         RecipeSelectionInfo = new RecipeIndicatorData(dto.RecipeSelectionInfo);
                         break;
                     default:
@@ -150,16 +150,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorRegisterContro
                 ControlType = ControlType.ToDto()
             };
             switch (ControlType) {
-                case RegisterControlType.Bit:
+                case RegisterControlType.BitRegister:
                     dto.Bit = Bit.SaveTo();
                     break;
-                case RegisterControlType.Word:
+                case RegisterControlType.WordRegister:
                     dto.Word = Word.SaveTo();
                     break;
-                case RegisterControlType.Combined:
+                case RegisterControlType.MultiBitCombine:
                     dto.Combined = Combined.SaveTo();
                     break;
-                case RegisterControlType.RecipeSelection:
+                case RegisterControlType.RecipeIndex:
                     dto.RecipeSelectionInfo = RecipeSelectionInfo.SaveTo();
                     break;
                 default:

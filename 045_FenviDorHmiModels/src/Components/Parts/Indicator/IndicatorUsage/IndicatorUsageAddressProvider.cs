@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage
             var addresses = new List<IWritableAddress>();
             // Only the register-driven display has addresses here; in auto-loop mode the result is
             // empty even if RegisterControl is still set.
-            if (_model.DisplayType == IndicatorDisplayType.RegisterControl)
+            if (_model.DisplayType == IndicatorDisplayType.RegisterMode)
                 addresses.AddRange(new IndicatorRegisterControlAddressProvider(_model.RegisterControl).GetAddresses());
             return addresses;
         }
@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage
             // Results are located under the register-control frame, which
             // IndicatorUsageLocationManager expects first when the location is resolved again for
             // replacement.
-            if (_model.DisplayType == IndicatorDisplayType.RegisterControl)
+            if (_model.DisplayType == IndicatorDisplayType.RegisterMode)
                 searchedAddresses.AddRange(new IndicatorRegisterControlAddressProvider(_model.RegisterControl).FindAddresses(parentLocation.AppendNew(IndicatorRegisterControlLocationTable.RigsterControl), filter));
             return searchedAddresses;
         }

@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage
 
             using (BypassPropertyChecks)
             {
-                DisplayType = IndicatorDisplayType.RegisterControl;
+                DisplayType = IndicatorDisplayType.RegisterMode;
                 RegisterControl = new IndicatorRegisterControlData(deviceService);
             }
         }
@@ -98,10 +98,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage
                 DisplayType = dto.DisplayType.FromDto();
                 switch (DisplayType)
                 {
-                    case IndicatorDisplayType.RegisterControl:
+                    case IndicatorDisplayType.RegisterMode:
                         RegisterControl = new IndicatorRegisterControlData(dto.RegisterControl);
                         break;
-                    case IndicatorDisplayType.AutoLoop:
+                    case IndicatorDisplayType.AutoLoopMode:
                         AutoLoop = new AutoLoopData(dto.AutoLoop);
                         break;
                     default:
@@ -122,10 +122,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorUsage
             // assigning that child makes the SaveTo call below throw a NullReferenceException.
             switch (DisplayType)
             {
-                case IndicatorDisplayType.RegisterControl:
+                case IndicatorDisplayType.RegisterMode:
                     dto.RegisterControl = RegisterControl.SaveTo();
                     break;
-                case IndicatorDisplayType.AutoLoop:
+                case IndicatorDisplayType.AutoLoopMode:
                     dto.AutoLoop = AutoLoop.SaveTo();
                     break;
                 default:

@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
         {
             var addresses = new List<IWritableAddress>();
             // Any other condition type yields an empty list.
-            if (_model.ConditionType == StateConditionType.WordCondition)
+            if (_model.ConditionType == StateConditionType.Range)
             {
                 addresses.AddRange((new WordConditionAddressProvider(_model.WordCondition).GetAddresses()));
             }
@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
             Func<IAddress, bool> filter)
         {
             var results = new List<AddressSearchResult>();
-            if (_model.ConditionType == StateConditionType.WordCondition)
+            if (_model.ConditionType == StateConditionType.Range)
             {
                 // Results are placed under the WordCondition frame so WordStatusLocationManager
                 // can resolve them later.

@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
       {
         if (_model.IsUseXAxis)
         {
-          if (_model.XAxisUpperValueType == ScaleValueType.Variable)
+          if (_model.XAxisUpperValueType == ScaleValueType.Variables)
           {
             if (!locatingContext.HasFrame)
             {
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
       {
         if (_model.IsUseXAxis)
         {
-          if (_model.XAxisLowerValueType == ScaleValueType.Variable)
+          if (_model.XAxisLowerValueType == ScaleValueType.Variables)
           {
             if (!locatingContext.HasFrame)
             {
@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         {
           if (_model.IsUseXRatio)
           {
-            if (_model.XInputUpperValueType == ScaleValueType.Variable)
+            if (_model.XInputUpperValueType == ScaleValueType.Variables)
             {
               if (!locatingContext.HasFrame)
               {
@@ -145,7 +145,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         {
           if (_model.IsUseXRatio)
           {
-            if (_model.XInputLowerValueType == ScaleValueType.Variable)
+            if (_model.XInputLowerValueType == ScaleValueType.Variables)
             {
               if (!locatingContext.HasFrame)
               {
@@ -181,7 +181,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
       {
         if (_model.IsUseYAxis)
         {
-          if (_model.YAxisUpperValueType == ScaleValueType.Variable)
+          if (_model.YAxisUpperValueType == ScaleValueType.Variables)
           {
             if (!locatingContext.HasFrame)
             {
@@ -201,7 +201,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
       {
         if (_model.IsUseYAxis)
         {
-          if (_model.YAxisLowerValueType == ScaleValueType.Variable)
+          if (_model.YAxisLowerValueType == ScaleValueType.Variables)
           {
             if (!locatingContext.HasFrame)
             {
@@ -224,7 +224,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         {
           if (_model.IsUseYRatio)
           {
-            if (_model.YInputUpperValueType == ScaleValueType.Variable)
+            if (_model.YInputUpperValueType == ScaleValueType.Variables)
             {
               if (!locatingContext.HasFrame)
               {
@@ -248,7 +248,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart.Normal
         {
           if (_model.IsUseYRatio)
           {
-            if (_model.YInputLowerValueType == ScaleValueType.Variable)
+            if (_model.YInputLowerValueType == ScaleValueType.Variables)
             {
               if (!locatingContext.HasFrame)
               {

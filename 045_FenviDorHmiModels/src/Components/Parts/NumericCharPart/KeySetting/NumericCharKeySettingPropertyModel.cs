@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeySetting
         {
             // In any other key mode the sequence is empty, because the bit address is ignored
             // there.
-            if (_model.KeyMode == KeyMode.BooleanFeedback)
+            if (_model.KeyMode == KeyMode.BitControl)
             {
                 yield return _model.BitControlAddress;
             }
@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeySetting
             var results = new List<AddressSearchResult>();
             // Same key-mode rule as GetAddresses, so search and listing agree on which addresses
             // exist.
-            if (_model.KeyMode == KeyMode.BooleanFeedback)
+            if (_model.KeyMode == KeyMode.BitControl)
             {
                 results.AddRange(_model.BitControlAddress.FindAddress(
                     parentLocation.AppendNew(NumbericKeyLocationTable.BoardTypeBitAddress),
@@ -135,7 +135,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeySetting
             if (identityLocationFrame == NumbericKeyLocationTable.BoardTypeBitAddress)
             {
                 // In any other key mode, a path to the bit address does not resolve.
-                if (_model.KeyMode == KeyMode.BooleanFeedback)
+                if (_model.KeyMode == KeyMode.BitControl)
                 {
                     // When this is the last frame, the bit control address itself is the target,
                     // and it is handed to getData when one is given.

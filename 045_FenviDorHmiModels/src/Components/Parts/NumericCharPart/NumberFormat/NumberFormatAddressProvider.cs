@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 			// computation type.
 			if(_model.IsNumericalComputation)
 			{
-                if(_model.ComputationType == NumericalComputationType.Proportion)
+                if(_model.ComputationType == NumericalComputationType.RatioTransformation)
 				{
 					if(_model.ProportionMinValueType == NumericCharValueType.Variable)
 					{
@@ -64,7 +64,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 					}
 				}
 
-                if(_model.ComputationType == NumericalComputationType.LinearTransform)
+                if(_model.ComputationType == NumericalComputationType.Zoom)
 				{
 					if(_model.ZoomValueType == NumericCharValueType.Variable)
 					{
@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
                 // The logic value is used only by input-only elements; for any other operation
                 // type it is left out.
-                if(_model.ComputationType == NumericalComputationType.Logic && _info.OPAttrib == OperationAttrib.InputOper)
+                if(_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.InputOper)
 				{
 					if(_model.LogicValueType == NumericCharValueType.Variable)
 					{
@@ -117,7 +117,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (_model.IsNumericalComputation)
             {
-                if (_model.ComputationType == NumericalComputationType.Proportion)
+                if (_model.ComputationType == NumericalComputationType.RatioTransformation)
                 {
                     if (_model.ProportionMinValueType == NumericCharValueType.Variable)
                     {
@@ -132,7 +132,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
                     }
                 }
 
-                if (_model.ComputationType == NumericalComputationType.LinearTransform)
+                if (_model.ComputationType == NumericalComputationType.Zoom)
                 {
                     if (_model.ZoomValueType == NumericCharValueType.Variable)
                     {
@@ -147,7 +147,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
                     }
                 }
 
-                if (_model.ComputationType == NumericalComputationType.Logic && _info.OPAttrib == OperationAttrib.InputOper)
+                if (_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.InputOper)
                 {
                     if (_model.LogicValueType == NumericCharValueType.Variable)
                     {

@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 			CheckNumericalComputation(ruleContext, parentLocation);
 			
 			// Macro checks run only when computation is on and set to a user function.
-			if(_model.ComputationType != NumericalComputationType.UserFunction || !_model.IsNumericalComputation)
+			if(_model.ComputationType != NumericalComputationType.SubMacro || !_model.IsNumericalComputation)
 				return;
 
             // The input macro is checked only for input-output elements; the output macro is
@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 			if (!_model.IsNumericalComputation)
 				return;
 
-            if (_model.ComputationType == NumericalComputationType.Proportion)
+            if (_model.ComputationType == NumericalComputationType.RatioTransformation)
 			{
 				CheckProportion(ruleContext, parentLocation);
 			}

@@ -92,7 +92,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.ProportionMinValue)
             {
-                if (_model.ComputationType == NumericalComputationType.Proportion &&
+                if (_model.ComputationType == NumericalComputationType.RatioTransformation &&
                         _model.ProportionMinValueType == NumericCharValueType.Variable)
                 {
                     if (!locatingContext.HasFrame)
@@ -108,7 +108,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.ProportionMaxValueConstant || currIdentity == NumberFormatLocationTable.ProportionMinValueConstant)
             {
-				return _model.ComputationType == NumericalComputationType.Proportion && 
+				return _model.ComputationType == NumericalComputationType.RatioTransformation && 
 						_model.ProportionMinValueType == NumericCharValueType.Constant && 
 						_model.ProportionMaxValueType == NumericCharValueType.Constant && 
 						_model.ProportionMinValueConstant >= _model.ProportionMaxValueConstant;
@@ -116,7 +116,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.ProportionMaxValue)
             {
-                if (_model.ComputationType == NumericalComputationType.Proportion && _model.ProportionMaxValueType == NumericCharValueType.Variable)
+                if (_model.ComputationType == NumericalComputationType.RatioTransformation && _model.ProportionMaxValueType == NumericCharValueType.Variable)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -132,7 +132,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.GainValue)
 			{
-                if (_model.ComputationType == NumericalComputationType.LinearTransform && _model.ZoomValueType == NumericCharValueType.Variable)
+                if (_model.ComputationType == NumericalComputationType.Zoom && _model.ZoomValueType == NumericCharValueType.Variable)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -147,7 +147,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.TheOffset)
 			{
-                if (_model.ComputationType == NumericalComputationType.LinearTransform && _model.OffsetValueType == NumericCharValueType.Variable)
+                if (_model.ComputationType == NumericalComputationType.Zoom && _model.OffsetValueType == NumericCharValueType.Variable)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -169,7 +169,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
                     return false;
                 }
 
-                if (_model.ComputationType == NumericalComputationType.Logic && _model.LogicValueType == NumericCharValueType.Variable)
+                if (_model.ComputationType == NumericalComputationType.LogicOperation && _model.LogicValueType == NumericCharValueType.Variable)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -186,7 +186,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
             // point at is active.
             if (currIdentity == NumberFormatLocationTable.InputMacro)
             {
-				if(_model.IsNumericalComputation && _model.ComputationType == NumericalComputationType.UserFunction)
+				if(_model.IsNumericalComputation && _model.ComputationType == NumericalComputationType.SubMacro)
 				{
 					return true;
 				}
@@ -196,7 +196,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             if (currIdentity == NumberFormatLocationTable.OutputMacro)
             {
-				if (_model.IsNumericalComputation && _model.ComputationType == NumericalComputationType.UserFunction)
+				if (_model.IsNumericalComputation && _model.ComputationType == NumericalComputationType.SubMacro)
 				{
 					return true;
 				}

@@ -55,7 +55,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                 // SubMicro, adds no addresses.
                 switch (model.ComputationType)
                 {
-                    case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Ratio:
+                    case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.RatioTransformation:
                         foreach (var address in new RatioConversionAddressProvider(model.RatioConversion).GetAddresses())
                         {
                             yield return address;
@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                         }
 
                         break;
-                    case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Logic:
+                    case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.LogicOperation:
                         foreach (var address in new LogicOperatorAddressProvider(model.LogicOperator).GetAddresses())
                         {
                             yield return address;
@@ -119,7 +119,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
 	            // with the listed addresses.
 	            switch (model.ComputationType)
 	            {
-	                case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Ratio:
+	                case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.RatioTransformation:
 	                    foreach (var result in new RatioConversionAddressProvider(model.RatioConversion).FindAddresses(numericalOperatorParentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioConversion), filter))
 	                    {
 	                        yield return result;
@@ -133,7 +133,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
 	                    }
 
 	                    break;
-	                case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Logic:
+	                case Hmi.Components.Parts.NumericCharPart.NumericalComputationType.LogicOperation:
 	                    foreach (var result in new LogicOperatorAddressProvider(model.LogicOperator).FindAddresses(numericalOperatorParentLocation.AppendNew(NumericCharNumericSetLocationTable.LogicOperator), filter))
 	                    {
 	                        yield return result;

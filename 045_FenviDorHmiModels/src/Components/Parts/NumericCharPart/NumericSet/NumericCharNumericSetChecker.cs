@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                 var numericOperator = this._model.NumericOperator.NumericOperator;
                 switch (numericOperator.ComputationType)
                 {
-                    case NumericalComputationType.RatioConversion:
+                    case NumericalComputationType.RatioTransformation:
                         // The range can only be compared when both ends are constants; if either
                         // end comes from an address, its value is unknown at design time.
                         if (
@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                             }
                         }
                         break;
-                    case NumericalComputationType.SubMicroConversion:
+                    case NumericalComputationType.SubMacro:
                         // An empty output macro id means no macro is set and is not an error; only
                         // a non-empty id for a missing macro is reported.
                         if (numericOperator.SubMicroConversion.OutputMacro != Guid.Empty)

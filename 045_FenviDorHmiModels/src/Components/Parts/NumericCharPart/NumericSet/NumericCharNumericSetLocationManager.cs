@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                 // A frame is accepted only when the operation is on and its type matches, so a
                 // location saved for a different or disabled operation falls through to the
                 // exception.
-                if (locationFrame == NumericCharNumericSetLocationTable.RatioConversion && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Ratio)
+                if (locationFrame == NumericCharNumericSetLocationTable.RatioConversion && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.RatioTransformation)
                 {
                     var ratioConversionLocationManager = new RatioConversionLocationManager(_model.NumericOperator.NumericOperator.RatioConversion);
                     return ratioConversionLocationManager.TryGetData(locatingContext, getData);
@@ -68,13 +68,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                     return zoomLocationManager.TryGetData(locatingContext, getData);
                 }
 
-                if (locationFrame == NumericCharNumericSetLocationTable.LogicOperator && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.Logic)
+                if (locationFrame == NumericCharNumericSetLocationTable.LogicOperator && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.LogicOperation)
                 {
                     var logicOperatorLocationManager = new LogicOperatorLocationManager(_model.NumericOperator.NumericOperator.LogicOperator);
                     return logicOperatorLocationManager.TryGetData(locatingContext, getData);
                 }
 
-                if (locationFrame == NumericCharNumericSetLocationTable.SubMicro && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.SubMicro)
+                if (locationFrame == NumericCharNumericSetLocationTable.SubMicro && _model.NumericOperator.UseNumericalOperator && _model.NumericOperator.NumericOperator.ComputationType == Hmi.Components.Parts.NumericCharPart.NumericalComputationType.SubMacro)
                 {
                     // SubMicro has no child settings to resolve, so a matching location succeeds
                     // without calling getData.

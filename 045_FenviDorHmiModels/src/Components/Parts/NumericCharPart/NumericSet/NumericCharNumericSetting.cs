@@ -399,7 +399,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
         public NumericOperatorSettingDto SaveTo()
         {
             var dto = new NumericOperatorSettingDto { ComputationType = ComputationType.ToDto() };
-            if (ComputationType == NumericalComputationType.RatioConversion)
+            if (ComputationType == NumericalComputationType.RatioTransformation)
             {
                 dto.RatioConversion = RatioConversion.SaveTo();
             }
@@ -407,15 +407,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
             {
                 dto.Zoom = Zoom.SaveTo();
             }
-            else if (ComputationType == NumericalComputationType.SubMicroConversion)
+            else if (ComputationType == NumericalComputationType.SubMacro)
             {
                 dto.SubMicroConversion = SubMicroConversion.SaveTo();
             }
-            else if (ComputationType == NumericalComputationType.LogicOperator)
+            else if (ComputationType == NumericalComputationType.LogicOperation)
             {
                 dto.LogicOperator = LogicOperator.SaveTo();
             }
-            else if (ComputationType == NumericalComputationType.Offset)
+            else if (ComputationType == NumericalComputationType.Displacement)
             {
                 dto.Offset = Offset.SaveTo();
             }

@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Query
                 list.Add(_model.SearchRegisterAddress);
                 list.Add(_model.TriggerBitAddress);
                 // The register control address only counts for register-preset queries.
-                if (_model.QueryType == OperateLogQueryType.ByRegisterPreset)
+                if (_model.QueryType == OperateLogQueryType.RegisterControl)
                 {
                     list.Add(_model.RegisterControlAddress);
                 }
@@ -63,7 +63,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Query
                     parentLocation.AppendNew(OperateLogQueryLocationTable.SearchRegisterAddress), filter));
                 list.AddRange(_model.TriggerBitAddress.FindAddress(
                     parentLocation.AppendNew(OperateLogQueryLocationTable.TriggerBitAddress), filter));
-                if (_model.QueryType == OperateLogQueryType.ByRegisterPreset)
+                if (_model.QueryType == OperateLogQueryType.RegisterControl)
                 {
                     list.AddRange(_model.RegisterControlAddress.FindAddress(
                         parentLocation.AppendNew(OperateLogQueryLocationTable.RegisterControlAddress),

@@ -84,7 +84,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Query
             {
                 // The register control address is only reachable when search is on and the query
                 // type is register preset, the same condition the address provider uses.
-                if (_model.UseSearchFunction && _model.QueryType == OperateLogQueryType.ByRegisterPreset)
+                if (_model.UseSearchFunction && _model.QueryType == OperateLogQueryType.RegisterControl)
                 {
                     if (!locatingContext.HasFrame)
                     {

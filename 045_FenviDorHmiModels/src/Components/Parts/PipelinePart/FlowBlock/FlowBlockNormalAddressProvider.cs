@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
             var addresses = new List<IWritableAddress>();
             // The flow direction address counts only while speed is address-driven; in constant
             // mode it is kept on the model but skipped.
-            if (_model.SpeedTypes == ValuesType.Address)
+            if (_model.SpeedTypes == ValuesType.Variables)
             {
                 addresses.Add(_model.FlowDirAddress);
             }
@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
         {
             var l = new List<AddressSearchResult>();
             // The filter is checked here before AddressUtils.FindAddress, which also receives it.
-            if (_model.SpeedTypes == ValuesType.Address &&
+            if (_model.SpeedTypes == ValuesType.Variables &&
                 filter(_model.FlowDirAddress))
             {
                 l.AddRange(AddressUtils.FindAddress(_model.FlowDirAddress, parentLocation.AppendNew(FlowBlockNormalLocationTable.FlowDirAddress), filter));

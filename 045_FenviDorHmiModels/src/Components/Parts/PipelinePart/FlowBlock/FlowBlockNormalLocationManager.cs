@@ -49,7 +49,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
             var currentFrame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (currentFrame == FlowBlockNormalLocationTable.FlowDirAddress)
             {
-                if (_model.SpeedTypes == ValuesType.Address)
+                if (_model.SpeedTypes == ValuesType.Variables)
                 {
                     // With no frames left, the address itself is the target; with more, they go
                     // down into the address.

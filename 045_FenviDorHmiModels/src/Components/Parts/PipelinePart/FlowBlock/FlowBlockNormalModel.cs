@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
             // 2 speed mapping below is skipped for it.
             if (flowBlockNormalInfoDto.Version < 1)
             {
-                flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Address;
+                flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Variables;
                 flowBlockNormalInfoDto.IsUseConditionFlow = false;
                 flowBlockNormalInfoDto.TriggerConditions = new List<GraphicsVisibilityConditionInfoDto>();
                 flowBlockNormalInfoDto.Version = 2;
@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
                         flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Constant;
                         break;
                     case StationNoTypeDto.Number:
-                        flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Address;
+                        flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Variables;
                         break;
                 }
             }

@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
                 KeyMode = FenviDor.Components.Parts.NumericCharPart.KeyModeDto.All
             });
             ShowDataConfig = new ShowModelData(new FenviDor.Components.Common.BrowseMode.ShowModelDataDto());
-            DataSourceAddress = new AddressData(new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Constant });
+            DataSourceAddress = new AddressData(new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Number });
             // Stored as a string, so SaveTo writes out the enum's name, "Collapsed".
             CheckbokVisible = Visibility.Collapsed.ToString();
             IsEnterAddress = false;
@@ -126,7 +126,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
                 // DTO.
                 if (dto.DataSourceAddress == null)
                 {
-                    dto.DataSourceAddress = new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Constant };
+                    dto.DataSourceAddress = new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Number };
                 }
                 DataSourceAddress = new AddressData(dto.DataSourceAddress);
                 CheckbokVisible = dto.CheckbokVisible;

@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.Query
             GuiQuery = new GuiQueryData {QureyType = SearchType.Recipe};
             GuiExport = new GuiExportData
             {
-                SaveMethod = HistoryDataSaveMethod.Split,
+                SaveMethod = HistoryDataSaveMethod.EveryDay,
                 SubDir = "CSV_Recipe"
             };
             GuiImport = new GuiImportData();

@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             }
 
             //文本来源是文本库
-            if (_model.SwitchChangeTextSourceUsingType==SwitchChangeTextSourceUsingType.TextLibrary)
+            if (_model.SwitchChangeTextSourceUsingType==SwitchChangeTextSourceUsingType.TextLib)
             {
                 //并且IRuleContext.Services.TextLibraryService.Items中不包含当前文文本库编号。增加报错。 
                 if (!ruleContext.Services.TextLibraryService.Items.Contains(_model.TextLibId))

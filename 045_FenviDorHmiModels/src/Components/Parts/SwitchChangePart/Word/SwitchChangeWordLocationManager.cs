@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
             if (frame==SwitchChangeWordLocationTable.LableResource)
             {
                 // When the source is the text library, this frame does not resolve.
-                if (_model.SwitchChangeTextSourceUsingType==SwitchChangeTextSourceUsingType.TextLibrary)
+                if (_model.SwitchChangeTextSourceUsingType==SwitchChangeTextSourceUsingType.TextLib)
                 {
                     return false;
                 }

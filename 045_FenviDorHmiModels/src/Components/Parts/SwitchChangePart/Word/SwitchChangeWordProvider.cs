@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
         {
             var result = new List<IWritableAddress>();
 
-            if (_model.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.LanguageLibrary)
+            if (_model.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib)
             {
                 if (_model.IsErrorNotice)
                 {
@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var result = new List<AddressSearchResult>();
-            if (_model.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.LanguageLibrary)
+            if (_model.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib)
             {
                 if (_model.IsErrorNotice)
                 {

@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WindowOperSwitchActions
             switch (_model.FuncType)
             {
                 case SwitchWindowFuncType.OpenWindow:
-                case SwitchWindowFuncType.CloseWindow:
+                case SwitchWindowFuncType.Close:
                 case SwitchWindowFuncType.SwitchWindow:
                 {
                     // An empty Guid means no window was chosen. The action returns early, so no

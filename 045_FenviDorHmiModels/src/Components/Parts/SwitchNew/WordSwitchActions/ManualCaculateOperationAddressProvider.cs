@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 
             // Both looping directions keep an upper and a lower limit, so both are listed
             // regardless of the function type.
-            if (_model.LoopDirection == LoopDirectionType.Loop || _model.LoopDirection == LoopDirectionType.Loup)
+            if (_model.LoopDirection == LoopDirectionType.ForwardLoop || _model.LoopDirection == LoopDirectionType.ReverseLoop)
             {
                 foreach (var iWritableAddress in new VariableAddressProvider(_model.UpperLimit).GetAddresses())
                 {
@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             {
                 yield return keyValuePair;
             }
-            if (_model.LoopDirection == LoopDirectionType.Loop || _model.LoopDirection == LoopDirectionType.Loup)
+            if (_model.LoopDirection == LoopDirectionType.ForwardLoop || _model.LoopDirection == LoopDirectionType.ReverseLoop)
             {
                 foreach (var keyValuePair in new VariableAddressProvider(_model.UpperLimit).FindAddresses(parentLocation.AppendNew(WordSwitchActionLocationTable.UpperLimit), filter))
                 {

@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             LoopDirection = dto.LoopDirection.FromDto();
             PluseWith = new VariableData(dto.PluseWith);
             // Looping needs both bounds; e.g. an Up switch with Loop still gets a lower limit.
-            if (LoopDirection == LoopDirectionType.Loup || LoopDirection == LoopDirectionType.Loop)
+            if (LoopDirection == LoopDirectionType.ReverseLoop || LoopDirection == LoopDirectionType.ForwardLoop)
             {
                 UpperLimit = new VariableData(dto.UpperLimit);
                 LowerLimit = new VariableData(dto.LowerLimit);

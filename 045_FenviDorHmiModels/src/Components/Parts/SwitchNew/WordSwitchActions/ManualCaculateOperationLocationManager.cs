@@ -43,7 +43,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             if (obj == WordSwitchActionLocationTable.UpperLowerLimit) {
                 // This frame only reports whether any loop direction is set; no data is passed to
                 // the callback.
-                return _model.LoopDirection != LoopDirectionType.Invalid;
+                return _model.LoopDirection != LoopDirectionType.None;
             }
 
             // An unknown frame is an error rather than a miss, unlike a missing limit.

@@ -51,9 +51,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                 // Limits are compared only when looping is on and both limits are constants; equal
                 // limits count as an error, so the lower limit must be strictly less. For example,
                 // limits 10 and 10 are rejected.
-                if (_model.Usage.AutoCaculate.ManualCaculate.LoopDirection != LoopDirectionType.DontLoop
-                    && _model.Usage.AutoCaculate.ManualCaculate.LowerLimit.VariableType == VariableType.Const
-                    && _model.Usage.AutoCaculate.ManualCaculate.UpperLimit.VariableType == VariableType.Const
+                if (_model.Usage.AutoCaculate.ManualCaculate.LoopDirection != LoopDirectionType.None
+                    && _model.Usage.AutoCaculate.ManualCaculate.LowerLimit.VariableType == VariableType.Constant
+                    && _model.Usage.AutoCaculate.ManualCaculate.UpperLimit.VariableType == VariableType.Constant
                     && Convert.ToDecimal(_model.Usage.AutoCaculate.ManualCaculate.LowerLimit.Constant) >=
                     Convert.ToDecimal(_model.Usage.AutoCaculate.ManualCaculate.UpperLimit.Constant))
                 {
@@ -74,9 +74,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             if (_model.Usage.FuncType == SwitchWordFuncType.CalculateValue ||
                 _model.Usage.FuncType == SwitchWordFuncType.ManualValue)
             {
-                if (_model.Usage.ManualCaculate.LoopDirection != LoopDirectionType.DontLoop
-                    && _model.Usage.ManualCaculate.LowerLimit.VariableType == VariableType.Const
-                    && _model.Usage.ManualCaculate.UpperLimit.VariableType == VariableType.Const
+                if (_model.Usage.ManualCaculate.LoopDirection != LoopDirectionType.None
+                    && _model.Usage.ManualCaculate.LowerLimit.VariableType == VariableType.Constant
+                    && _model.Usage.ManualCaculate.UpperLimit.VariableType == VariableType.Constant
                     && Convert.ToDecimal(_model.Usage.ManualCaculate.LowerLimit.Constant) >=
                     Convert.ToDecimal(_model.Usage.ManualCaculate.UpperLimit.Constant))
                 {
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 
             if (_model.Usage.FuncType == SwitchWordFuncType.SetAscii)
             {
-                if (_model.Usage.ConstSet.ConstSet.VariableType == VariableType.Const)
+                if (_model.Usage.ConstSet.ConstSet.VariableType == VariableType.Constant)
                 {
                     // A constant that is null, or whose text is empty, is an error; a variable
                     // source is not checked here.

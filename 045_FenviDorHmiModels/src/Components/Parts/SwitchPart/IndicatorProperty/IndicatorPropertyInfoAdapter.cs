@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             {
                 // A null Usage or RegisterControl is reported as a bit register, matching the
                 // default branch of StateCount.
-                return IndicatorData.Usage?.RegisterControl?.ControlType ?? RegisterControlType.Bit;
+                return IndicatorData.Usage?.RegisterControl?.ControlType ?? RegisterControlType.BitRegister;
             }
         }
 
@@ -108,11 +108,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                     return IndicatorData.Usage.AutoLoop.StatusCount;
                 switch (IndicatorData.Usage.RegisterControl.ControlType)
                 {
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         // The extra state is added on top of the configured statuses; for example,
                         // three Word statuses give a StateCount of 4.
                         return IndicatorData.Usage.RegisterControl.Word.Statuses.Count + 1;
-                    case RegisterControlType.MultiCombine:
+                    case RegisterControlType.MultiBitCombine:
                         return IndicatorData.Usage.RegisterControl.Combined.Statuses.Count + 1;
                     default:
                         // Bit and any unlisted control type count as two states.
@@ -132,9 +132,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                 // register; the short-circuit order keeps Usage unread when the indicator is
                 // unused.
                 if (!IndicatorData.UseIndicator || IndicatorData.Usage.DisplayType == IndicatorDisplayType.DisplayingSystemState ||
-                    IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.Bit)
+                    IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.BitRegister)
                     return InvalidInputActions.None;
-                if (IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.Word)
+                if (IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.WordRegister)
                     return IndicatorData.Usage.RegisterControl.Word.InvalidInput.Actions;
                 // Every type other than Bit and Word reads the Combined settings.
                 return IndicatorData.Usage.RegisterControl.Combined.InvalidInput.Actions;

@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             var frame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (frame == IndicatorPropertyLocationTable.BitAddress)
             {
-                if (_model.RegisterControlType != RegisterControlType.Bit)
+                if (_model.RegisterControlType != RegisterControlType.BitRegister)
                 {
                     return false;
                 }
@@ -74,7 +74,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             }
             else if (frame == IndicatorPropertyLocationTable.WordAddress)
             {
-                if (_model.RegisterControlType != RegisterControlType.Word)
+                if (_model.RegisterControlType != RegisterControlType.WordRegister)
                 {
                     return false;
                 }
@@ -96,11 +96,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             {
                 // For a Bit register the list stays empty, so any index lookup below throws.
                 List<IStateModel> stateCollection = new List<IStateModel>();
-                if (_model.RegisterControlType == RegisterControlType.Word)
+                if (_model.RegisterControlType == RegisterControlType.WordRegister)
                 {
                     stateCollection = _model.WordStateCollection.ToList();
                 }
-                if (_model.RegisterControlType == RegisterControlType.MultiCombine)
+                if (_model.RegisterControlType == RegisterControlType.MultiBitCombine)
                 {
                     stateCollection = _model.MultiStateCollection.ToList();
                 }
@@ -111,7 +111,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
             }
             else if (frame == IndicatorPropertyLocationTable.MultiCombineAddress)
             {
-                if (_model.RegisterControlType != RegisterControlType.MultiCombine)
+                if (_model.RegisterControlType != RegisterControlType.MultiBitCombine)
                 {
                     return false;
                 }

@@ -157,7 +157,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                     {
                         SyncAddressType(indicatorPropertyInfoDto.WordStateCollection, indicatorPropertyInfoDto.WordAddress.DataType);
                     }
-                    else if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.MultiCombine)
+                    else if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.MultiBitCombine)
                     {
                         SyncAddressType(indicatorPropertyInfoDto.MultiStateCollection, indicatorPropertyInfoDto.MultiCombineAddress.DataType);
                     }
@@ -270,7 +270,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
 				}).ToList();
 			}
 
-			if (MultiStateCollection != null && RegisterControlType.ToDto() == RegisterControlTypeDto.MultiCombine)
+			if (MultiStateCollection != null && RegisterControlType.ToDto() == RegisterControlTypeDto.MultiBitCombine)
 			{
 				indicatorPropertyInfoDto.MultiStateCollection = MultiStateCollection.Select(t =>
 				{
@@ -311,7 +311,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                 WordAddress.Save(indicatorPropertyInfoDto.WordAddress);
 			}
 			
-			if (MultiCombineAddress != null && RegisterControlType.ToDto() == RegisterControlTypeDto.MultiCombine)
+			if (MultiCombineAddress != null && RegisterControlType.ToDto() == RegisterControlTypeDto.MultiBitCombine)
 			{
 				if (indicatorPropertyInfoDto.MultiCombineAddress == null)
 				{

@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.State
             var result=new List<IWritableAddress>();
 
             // Bit-condition states add no address here, even when BitConditionInfo is set.
-            if(_model.ConditionType== StateConditionType.WordRange)
+            if(_model.ConditionType== StateConditionType.Range)
             {
                 // Assumes RangeConditionInfo is not null whenever the condition type is WordRange.
                 result.AddRange(new WordConditionAddressProvider(_model.RangeConditionInfo).GetAddresses());
@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.State
         {
             var result=new List<AddressSearchResult>();
 
-            if(_model.ConditionType== StateConditionType.WordRange)
+            if(_model.ConditionType== StateConditionType.Range)
             {
                 // The wordConditionBox1 frame must match the one StateLocationManager expects, or
                 // replacing an address found here fails.

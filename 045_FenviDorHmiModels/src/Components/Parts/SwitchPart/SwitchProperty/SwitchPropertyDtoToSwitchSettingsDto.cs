@@ -108,9 +108,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 				Function = SwitchFunctionTypeDto.资料传送,
 				IsTransferByTwoWay = oldSetting.IsTransferByTwoWay,
 				IsUseTransportDatatype = oldSetting.IsUseTransportDatatype,
-				SourceAddress = oldSetting.SwitchDataTransferDataType == SwitchDataTransferDataTypeDto.位
+				SourceAddress = oldSetting.SwitchDataTransferDataType == SwitchDataTransferDataTypeDto.Bit
 					? oldSetting.SourceAddressBit.ToNewAddress() : oldSetting.SourceAddressWord.ToNewAddress(),
-				TargetAddress = oldSetting.SwitchDataTransferDataType == SwitchDataTransferDataTypeDto.位
+				TargetAddress = oldSetting.SwitchDataTransferDataType == SwitchDataTransferDataTypeDto.Bit
 					? oldSetting.AimAddressBit.ToNewAddress() : oldSetting.AimAddressWord.ToNewAddress(),
 				TransportDataType = oldSetting.TransportDataType,
 				TransferDataType = oldSetting.SwitchDataTransferDataType,
@@ -287,16 +287,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			if (action.LoopIsEnabled)
 			{
 				manualCaculateOperationDto.UpperLimit = DataInfoDtoToVariableDto(action.UpperLimit);
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.正循环;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.ForwardLoop;
 			}
 			else if (action.ReverseIsEnabled)
 			{
 				manualCaculateOperationDto.UpperLimit = DataInfoDtoToVariableDto(action.UpperLimit);
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.反转;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.ReverseLoop;
 			}
 			else
 			{
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.非递减数据;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.None;
 			}
 			return manualCaculateOperationDto;
 		}
@@ -315,16 +315,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			if (action.LoopIsEnabled)
 			{
 				manualCaculateOperationDto.LowerLimit = DataInfoDtoToVariableDto(action.LowerLimit);
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.正循环;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.ForwardLoop;
 			}
 			else if (action.ReverseIsEnabled)
 			{
 				manualCaculateOperationDto.LowerLimit = DataInfoDtoToVariableDto(action.LowerLimit);
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.反转;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.ReverseLoop;
 			}
 			else
 			{
-				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.非递减数据;
+				manualCaculateOperationDto.LoopDirection = LoopDirectionTypeDto.None;
 			}
 			return manualCaculateOperationDto;
 		}
@@ -348,7 +348,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			SwitchFuncValueTypeDto type = action.LogicValueType;
 			switch (type)
 			{
-				case SwitchFuncValueTypeDto.恒定值:
+				case SwitchFuncValueTypeDto.Constant:
 					return new LogicCaculateOperationDto
 					{
 						LogicMode = action.LogicMode,
@@ -358,7 +358,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 							Constant = action.LogicConstant
 						}
 					};
-				case SwitchFuncValueTypeDto.图素:
+				case SwitchFuncValueTypeDto.Variable:
 					return new LogicCaculateOperationDto
 					{
 						LogicMode = action.LogicMode,
@@ -384,7 +384,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			};
 			switch (action.ASCIIValueType)
 			{
-				case SwitchFuncValueTypeDto.恒定值:
+				case SwitchFuncValueTypeDto.Constant:
 					constSetOperationDto.ConstSet = new VariableDto
 					{
 						VariableType = VariableTypeDto.Constant,
@@ -402,7 +402,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						constSetOperationDto.Encoding.IsExchangedHighAndLowBit = action.IsExChangeHLByte;
 					}
 					break;
-				case SwitchFuncValueTypeDto.图素:
+				case SwitchFuncValueTypeDto.Variable:
 					constSetOperationDto.ConstSet = new VariableDto
 					{
 						VariableType = VariableTypeDto.Variable,

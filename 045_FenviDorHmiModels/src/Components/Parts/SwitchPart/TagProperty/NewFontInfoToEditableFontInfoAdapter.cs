@@ -100,7 +100,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
 
         public FontOrientation Orientation
         {
-            get { return FontOrientation.Horizontal; }
+            get { return FontOrientation.LeftToRight; }
             set {}
         }
 

@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
             {
                 FontColor = "Black",
                 FontName = fontName,
-                FontType=FenviDor.Hmi.Font.FontType.TrueType,
+                FontType=FenviDor.Hmi.Font.FontType.Vector,
                 FontSize = 16,
                 Advanced = new NewFontAdvancedSettingsData()
                 {

@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
         public FontOrientation Orientation
         {
             // Always horizontal; a loaded orientation is dropped.
-            get { return FontOrientation.Horizontal; }
+            get { return FontOrientation.LeftToRight; }
             set { return; }
         }
 

@@ -35,19 +35,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             List<IWritableAddress> list = new List<IWritableAddress>();
-            if (_model.SettingBitAndWord == SettingBitAndWordType.Bit)
+            if (_model.SettingBitAndWord == SettingBitAndWordType.BitSetting)
             {
                 list.Add(_model.BitAddress);
             }
-            else if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+            else if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
             {
-                if (_model.TimerFunctionSetting == TimerFunctionSettingType.TimerValue)
+                if (_model.TimerFunctionSetting == TimerFunctionSettingType.Add)
                 {
                     list.AddRange(new DataAddressProvider(_model.SubtractionValue).GetAddresses());
                     list.AddRange(new DataAddressProvider(_model.MinValue).GetAddresses());
                     list.AddRange(new DataAddressProvider(_model.MaxValue).GetAddresses());
                 }
-                else if (_model.TimerFunctionSetting == TimerFunctionSettingType.MinusTimerValue)
+                else if (_model.TimerFunctionSetting == TimerFunctionSettingType.Minus)
                 {
                     list.AddRange(new DataAddressProvider(_model.MinusSubtractionValue).GetAddresses());
                     list.AddRange(new DataAddressProvider(_model.MinusMinValue).GetAddresses());
@@ -73,19 +73,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             if (!_model.StatusSetting)
                 return results;
 
-            if (_model.SettingBitAndWord == SettingBitAndWordType.Bit)
+            if (_model.SettingBitAndWord == SettingBitAndWordType.BitSetting)
             {
                 results.AddRange(AddressUtils.FindAddress(_model.BitAddress, parentLocation.AppendNew(TimerFunctionLocationTable.BitAddress), filter));
             }
-            else if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+            else if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
             {
-                if (_model.TimerFunctionSetting == TimerFunctionSettingType.TimerValue)
+                if (_model.TimerFunctionSetting == TimerFunctionSettingType.Add)
                 {
                     results.AddRange(new DataAddressProvider(_model.SubtractionValue).FindAddresses(parentLocation.AppendNew(TimerFunctionLocationTable.SubtractionValue), filter));
                     results.AddRange(new DataAddressProvider(_model.MinValue).FindAddresses(parentLocation.AppendNew(TimerFunctionLocationTable.MinValue), filter));
                     results.AddRange(new DataAddressProvider(_model.MaxValue).FindAddresses(parentLocation.AppendNew(TimerFunctionLocationTable.MaxValue), filter));
                 }
-                else if (_model.TimerFunctionSetting == TimerFunctionSettingType.MinusTimerValue)
+                else if (_model.TimerFunctionSetting == TimerFunctionSettingType.Minus)
                 {
                     results.AddRange(new DataAddressProvider(_model.MinusSubtractionValue).FindAddresses(parentLocation.AppendNew(TimerFunctionLocationTable.MinusSubtractionValue), filter));
                     results.AddRange(new DataAddressProvider(_model.MinusMinValue).FindAddresses(parentLocation.AppendNew(TimerFunctionLocationTable.MinusMinValue), filter));

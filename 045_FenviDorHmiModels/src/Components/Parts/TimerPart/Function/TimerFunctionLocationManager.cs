@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
 
             if (identityLocationFrame == TimerFunctionLocationTable.BitAddress)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Bit)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.BitSetting)
                 {
                     if (_model.StatusSetting)
                     {
@@ -66,9 +66,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.SubtractionValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.TimerValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Add)
                     {
                         if (_model.StatusSetting)
                         {
@@ -86,9 +86,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.MinValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.TimerValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Add)
                     {
                         if (_model.StatusSetting)
                         {
@@ -106,9 +106,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.MaxValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.TimerValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Add)
                     {
                         if (_model.StatusSetting)
                         {
@@ -130,9 +130,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             {
                 if (_model.StatusSetting)
                 {
-                    if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                    if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                     {
-                        if (_model.TimerFunctionSetting == TimerFunctionSettingType.MinusTimerValue)
+                        if (_model.TimerFunctionSetting == TimerFunctionSettingType.Minus)
                         {
                             var dataLocationHelper = new DataLocationManager(_model.MinusSubtractionValue);
                             return dataLocationHelper.TryGetData<object>(locatingContext, getData);
@@ -149,9 +149,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.MinusMinValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.MinusTimerValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Minus)
                     {
                         if (_model.StatusSetting)
                         {
@@ -169,9 +169,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.MinusMaxValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.MinusTimerValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Minus)
                     {
                         if (_model.StatusSetting)
                         {
@@ -189,7 +189,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.SettingValue)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
                     if (_model.TimerFunctionSetting == TimerFunctionSettingType.SettingValue)
                     {
@@ -209,7 +209,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             }
             if (identityLocationFrame == TimerFunctionLocationTable.WordAddress)
             {
-                if (_model.SettingBitAndWord == SettingBitAndWordType.Word)
+                if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
                     if (_model.StatusSetting)
                     {

@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
 
             if (frame == TriggerAndBreakLocationTable.TriggerBitAddress)
             {
-                if (_model.TriggerCondition == TriggerCondition.OnBitAddress)
+                if (_model.TriggerCondition == TriggerCondition.BitStatus)
                 {
                     // With no frames left, the address itself is the result and getData receives
                     // it; otherwise the rest of the path is resolved inside the address.
@@ -57,7 +57,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
 
             if (frame == TriggerAndBreakLocationTable.TriggerWordAddress)
             {
-                if (_model.TriggerCondition == TriggerCondition.OnWordAddress)
+                if (_model.TriggerCondition == TriggerCondition.WordValue)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             {
                 // An index frame must follow; an index outside the collection throws instead of
                 // returning false.
-                if (_model.TriggerCondition == TriggerCondition.Graphics && _model.TriggerConditionCollection.Any())
+                if (_model.TriggerCondition == TriggerCondition.Condition && _model.TriggerConditionCollection.Any())
                 {
                     var indexLocationFrame = locatingContext.Dequeue<IndexLocationFrame>();
 
@@ -104,7 +104,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             // the && short-circuits, so otherwise the remaining frames are not consumed.
             if (frame == TriggerAndBreakLocationTable.RepeatFrequency)
             {
-                return _model.CloseCondition == CloseCondition.WithInTime && _model.TriggerCondition != TriggerCondition.UpRise &&
+                return _model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.UpRise &&
                        new NumberLocationManager(_model.RepeatFrequency).TryGetData(locatingContext, getData);
             }
 
@@ -112,7 +112,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             {
                 // Reached by the TriggerConditionCollection frame but reads the close condition
                 // collection.
-                if (_model.CloseCondition == CloseCondition.Graphics && _model.CloseConditionCollection.Any())
+                if (_model.CloseCondition == CloseCondition.Condition && _model.CloseConditionCollection.Any())
                 {
                     var graphicsConditionSettingModels = _model.CloseConditionCollection.ToList();
                     var indexLocationFrame = locatingContext.Dequeue<IndexLocationFrame>();

@@ -40,21 +40,21 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
         {
             var list = new List<IWritableAddress>();
 
-            if (_model.TriggerCondition == TriggerCondition.Bit) list.Add(_model.TriggerBitAddress);
-            if (_model.TriggerCondition == TriggerCondition.Word) list.Add(_model.TriggerWordAddress);
+            if (_model.TriggerCondition == TriggerCondition.BitStatus) list.Add(_model.TriggerBitAddress);
+            if (_model.TriggerCondition == TriggerCondition.WordValue) list.Add(_model.TriggerWordAddress);
             // The status register counts only when it is switched on and set; a null address is
             // skipped rather than added.
             if (_model.StatusRegisterAddress != null && _model.IsStatusRegister) list.Add(_model.StatusRegisterAddress);
-            if (_model.TriggerCondition == TriggerCondition.GraphicsCondition)
+            if (_model.TriggerCondition == TriggerCondition.Condition)
             {
                 foreach (var graphicsConditionModel in _model.TriggerConditionCollection)
                     list.AddRange(new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses());
             }
             // Repeat frequency counts only for a time-sequence close and never with a Bool
             // trigger.
-            if (_model.CloseCondition == CloseCondition.TimeSequence && _model.TriggerCondition != TriggerCondition.Bool)
+            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.Bool)
                 list.AddRange(new NumberAddressProvider(_model.RepeatFrequency).GetAddresses());
-            if (_model.CloseCondition == CloseCondition.GraphicsCondition)
+            if (_model.CloseCondition == CloseCondition.Condition)
             {
                 foreach (var graphicsConditionModel in _model.CloseConditionCollection)
                     list.AddRange(new GraphicsConditionAddressProvider(graphicsConditionModel).GetAddresses());
@@ -70,11 +70,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var results = new List<AddressSearchResult>();
-            if (_model.TriggerCondition == TriggerCondition.Bit)
+            if (_model.TriggerCondition == TriggerCondition.BitStatus)
             {
                 results.AddRange(AddressUtils.FindAddress(_model.TriggerBitAddress, parentLocation.AppendNew(TriggerAndBreakLocationTable.TriggerBitAddress), filter));
             }
-            if (_model.TriggerCondition == TriggerCondition.Word)
+            if (_model.TriggerCondition == TriggerCondition.WordValue)
             {
                 results.AddRange(AddressUtils.FindAddress(_model.TriggerWordAddress, parentLocation.AppendNew(TriggerAndBreakLocationTable.TriggerWordAddress), filter));
             }
@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             {
                 results.AddRange(AddressUtils.FindAddress(_model.StatusRegisterAddress, parentLocation.AppendNew(TriggerAndBreakLocationTable.StatusRegisterAddress), filter));
             }
-            if (_model.TriggerCondition == TriggerCondition.GraphicsCondition)
+            if (_model.TriggerCondition == TriggerCondition.Condition)
             {
                 var triggerConditionLocation = parentLocation.AppendNew(TriggerAndBreakLocationTable.TriggerCondition);
                 // The collection is copied once so that each condition's position gives its index
@@ -95,11 +95,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
                     results.AddRange(new GraphicsConditionAddressProvider(graphicsConditionModel).FindAddresses(triggerConditionLocation.AppendNew(TriggerAndBreakLocationTable.GetIndexLocationFrame(triggerConditions.IndexOf(graphicsConditionModel))), filter));
                 }
             }
-            if (_model.CloseCondition == CloseCondition.TimeSequence && _model.TriggerCondition != TriggerCondition.Bool)
+            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.Bool)
             {
                 results.AddRange(new NumberAddressProvider(_model.RepeatFrequency).FindAddresses(parentLocation.AppendNew(TriggerAndBreakLocationTable.RepeatFrequency), filter));
             }
-            if (_model.CloseCondition == CloseCondition.GraphicsCondition)
+            if (_model.CloseCondition == CloseCondition.Condition)
             {
                 // Close conditions are filed under the TriggerConditionCollection frame, while
                 // trigger conditions use the TriggerCondition frame; resolving a close-condition

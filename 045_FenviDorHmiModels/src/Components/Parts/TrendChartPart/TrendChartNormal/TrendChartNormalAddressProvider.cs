@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 yield return _model.RegisterControlZoom;
             // The time span address counts only when the span is variable and read from a
             // register.
-            if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.寄存器读取)//使用可变间隔，由PLC控制间隔。
+            if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.Variables)//使用可变间隔，由PLC控制间隔。
                 yield return _model.TimeSpanAddress;
             if (_model.UseBrowserReg)
                 yield return _model.BrowserAddress;
@@ -64,7 +64,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
                 result.AddRange(_model.CursorDataArea.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.CursorDataAreaAddress), filter));
             if (_model.IsUseZoom && _model.IsRegisterControlZoom)//缩放功能
                 result.AddRange(_model.RegisterControlZoom.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.ControlZoomAddress), filter));
-            if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.寄存器读取)//使用可变间隔，由PLC控制间隔。
+            if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.Variables)//使用可变间隔，由PLC控制间隔。
                 result.AddRange(_model.TimeSpanAddress.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.TimeSpanAddress), filter));
             if (_model.UseBrowserReg)
                 result.AddRange(_model.BrowserAddress.FindAddress(parentLocation.AppendNew(TrendChartLocationTable.BrowserAddress), filter));

@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
             }
             if (frame == TrendChartLocationTable.TimeSpanAddress)//使用可变间隔，由PLC控制间隔。
             {
-                if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.寄存器读取)
+                if (_model.IsTimeSpan && _model.TimeSpanType == ValuesType.Variables)
                 {
                     if (!locatingContext.HasFrame)
                     {

@@ -184,7 +184,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale
                 {
                     trendChartScaleInfoDto.ShowTime = true;
                 }
-                trendChartScaleInfoDto.DateFormat = DateFormatTypeDto.yy_MM_dd;
+                trendChartScaleInfoDto.DateFormat = DateFormatTypeDto.YYMMDD;
 
                 trendChartScaleInfoDto.DateSeparator = DateSeparatorDto.aa;
             }
@@ -198,7 +198,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale
                 trendChartScaleInfoDto.LiveShowTime = false;
                 trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.hh_mm_ss;
                 trendChartScaleInfoDto.LiveShowDate = false;
-                trendChartScaleInfoDto.LiveDateFormat = DateFormatTypeDto.yyyy_MM_dd;
+                trendChartScaleInfoDto.LiveDateFormat = DateFormatTypeDto.YYYYMMDD;
                 trendChartScaleInfoDto.LiveDateSeparator = DateSeparatorDto.aa;
             }
             #endregion

@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             #region 1. 计数器
 
-            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.VariableWord)
+            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Variable)
             {
                 addressCollection.Add(_model.RegisterCountVariableWord);
             }
@@ -49,13 +49,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             #region 2. 源数据, 源目标地址
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCBit)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Bit)
             {
                 addressCollection.Add(_model.SourceAddressBit);
                 addressCollection.Add(_model.AimAddressBit);
             }
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCWord)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Word)
             {
                 addressCollection.Add(_model.SourceAddressWord);
                 addressCollection.Add(_model.AimAddressWord);
@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             #region 1. 计数器
 
-            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.VariableWord)
+            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Variable)
             {
                 // The filter is tested on the address itself before AddressUtils.FindAddress,
                 // which receives the same filter again.
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             #region 2. 源数据,源目标地址
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCBit)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Bit)
             {
                 if (filter(_model.SourceAddressBit))
                 {
@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                 }
             }
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCWord)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Word)
             {
                 if (filter(_model.SourceAddressWord))
                 {

@@ -40,18 +40,18 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             // The counter address is checked only for a variable word count; a constant count has
             // no address to check.
-            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.VariableWord)
+            if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Variable)
             {
                 new AddressChecker(_model.RegisterCountVariableWord).Check(ruleContext, parentLocation.AppendNew(SwitchDataTransferLocationTable.RegisterCountAddress));
             }
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCBit)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Bit)
             {
                 new AddressChecker(_model.SourceAddressBit).Check(ruleContext, parentLocation.AppendNew(SwitchDataTransferLocationTable.SourceAddressBit));
                 new AddressChecker(_model.AimAddressBit).Check(ruleContext, parentLocation.AppendNew(SwitchDataTransferLocationTable.AimAddressBit));
             }
 
-            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCWord)
+            if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Word)
             {
                 new AddressChecker(_model.SourceAddressWord).Check(ruleContext, parentLocation.AppendNew(SwitchDataTransferLocationTable.SourceAddressWord));
                 new AddressChecker(_model.AimAddressWord).Check(ruleContext, parentLocation.AppendNew(SwitchDataTransferLocationTable.AimAddressWord));

@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             {
                 // A frame naming an address the current settings leave inactive returns false
                 // instead of throwing.
-                if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.VariableWord)
+                if (_model.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Variable)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             if (locationFrame == SwitchDataTransferLocationTable.AimAddressBit)
             {
-                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCBit)
+                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Bit)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -87,7 +87,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             if (locationFrame == SwitchDataTransferLocationTable.AimAddressWord)
             {
-                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCWord)
+                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Word)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -106,7 +106,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             if (locationFrame == SwitchDataTransferLocationTable.SourceAddressBit)
             {
-                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCBit)
+                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Bit)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -125,7 +125,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             if (locationFrame == SwitchDataTransferLocationTable.SourceAddressWord)
             {
-                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.PLCWord)
+                if (_model.SwitchDataTransferDataType == SwitchDataTransferDataType.Word)
                 {
                     if (!locatingContext.HasFrame)
                     {

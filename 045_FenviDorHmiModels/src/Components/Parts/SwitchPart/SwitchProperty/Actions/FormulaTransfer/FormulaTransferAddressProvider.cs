@@ -35,12 +35,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             var addresses = new List<IWritableAddress>();
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCElementToForm)
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
             {
                 addresses.Add(_model.PLCAddress);
             }
 
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormElementToPLCFOrm)
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
             {
                 addresses.Add(_model.PLCSourceAddress);
             }
@@ -61,7 +61,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                                                                               Func<IAddress, bool> filter)
         {
             var addresses = new List<AddressSearchResult>();
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCElementToForm)
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
             {
                 // The frame names used here must match the frames that
                 // SwitchFormulaTransferLocationManager accepts for the same conditions, or
@@ -70,7 +70,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                     PLCAddress), filter));
             }
 
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormElementToPLCFOrm)
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.PLCSourceAddress, parentLocation.AppendNew(SwitchFormulaTransferLocationTable.
                     PLCSourceAddress), filter));

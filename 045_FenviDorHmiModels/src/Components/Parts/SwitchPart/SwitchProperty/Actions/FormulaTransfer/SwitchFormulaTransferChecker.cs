@@ -41,12 +41,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
             // For the controller-to-table direction the recipe is FormulaSourceAddress; the error
             // is placed on that frame so locating leads to it.
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCElementToForm && !ruleContext.Services.FormulaService.Exists(_model.FormulaSourceAddress))
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula && !ruleContext.Services.FormulaService.Exists(_model.FormulaSourceAddress))
             {
                 ruleContext.AddErrorResult(GetMaroFormulaNull(), parentLocation.AppendNew(SwitchFormulaTransferLocationTable.FormulaSourceAddress));
             }
             // For the table-to-controller direction the recipe is FormulaAddress instead.
-            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormElementToPLCFOrm && !ruleContext.Services.FormulaService.Exists(_model.FormulaAddress))
+            if (_model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC && !ruleContext.Services.FormulaService.Exists(_model.FormulaAddress))
             {
                 ruleContext.AddErrorResult(GetMaroFormulaNull(), parentLocation.AppendNew(SwitchFormulaTransferLocationTable.FormulaAddress));
             }

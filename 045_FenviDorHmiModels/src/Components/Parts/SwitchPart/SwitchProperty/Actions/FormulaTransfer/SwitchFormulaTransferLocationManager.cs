@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             var locationFrame = locatingContext.Dequeue<IdentityLocationFrame>();
             if (locationFrame == SwitchFormulaTransferLocationTable.PLCAddress)
             {
-                if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCElementToForm)
+                if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
                 {
                     // With no frames left the whole address is the target; otherwise the rest of
                     // the path points inside the address and is resolved by
@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
             if (locationFrame == SwitchFormulaTransferLocationTable.PLCSourceAddress)
             {
-                if (_model.FormulaTransfer == SwitchFormulaTransferType.FormElementToPLCFOrm)
+                if (_model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -87,7 +87,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             // Recipe frames are leaves: any frames left in the context are not consumed here.
             if (locationFrame == SwitchFormulaTransferLocationTable.FormulaSourceAddress)
             {
-                if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCElementToForm)
+                if (_model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
                 {
                     if (getData != null)
                         getData(_model.FormulaSourceAddress);
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
             if (locationFrame == SwitchFormulaTransferLocationTable.FormulaAddress)
             {
-                if (_model.FormulaTransfer == SwitchFormulaTransferType.FormElementToPLCFOrm)
+                if (_model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
                 {
                     if (getData != null)
                         getData(_model.FormulaAddress);

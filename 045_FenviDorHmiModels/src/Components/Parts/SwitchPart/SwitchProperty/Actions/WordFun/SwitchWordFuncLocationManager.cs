@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             {
                 if (_model.FuncType == SwitchWordFuncType.CharacterConversion)
                 {
-                    if (_model.ASCIIValueType == SwitchFuncValueType.Address)
+                    if (_model.ASCIIValueType == SwitchFuncValueType.Variable)
                     {
                         // With no frames left, the address object itself is the located item and
                         // is handed to getData; otherwise the remaining frames descend into the
@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                     // locate.
                     if (_model.LogicMode != SwitchLogicMode.NotOperation) //表示逻辑非运算时，不生成Logic值的地址
                     {
-                        if (_model.LogicValueType == SwitchFuncValueType.Address)
+                        if (_model.LogicValueType == SwitchFuncValueType.Variable)
                         {
                             if (!locatingContext.HasFrame)
                             {
