@@ -32,5 +32,7 @@ namespace FenviDor.Models
         MonitoringRegistersLoaded = 1700,
         RulesChecked = 2000,
         ProjectLoaded = 100000,
+        // Set by FsProjectService once the project's references are enabled, before ProjectLoaded.
+        HmiProjectLoaded = 3000,
     }
 }

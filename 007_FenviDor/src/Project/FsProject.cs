@@ -28,6 +28,7 @@ using ICSharpCode.Core;
 using File = System.IO.File;
 using DirectoryName = Torvoto.DirectoryName;
 using StringParser = ICSharpCode.Core.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 namespace FenviDor.Project
 {
@@ -399,18 +400,18 @@ namespace FenviDor.Project
 
         private void LoadConnection(IProgressMonitor progressMonitor, double itemCount)
         {
-            FsProjectService.SetProjectState(ProjectState.StartConnectionInfo);
+            FsProjectService.SetProjectState(ProjectState.LoadingHMIInfo);
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingConnectionTaskName}");
             HMIInfo = XmlFileModelBase<HMIProjectInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"HMI\System\ConnectInfo.cfg"));
-            FsProjectService.SetProjectState(ProjectState.EndConnectionInfo);
+            FsProjectService.SetProjectState(ProjectState.HMIInfoLoaded);
         }
 
         private void LoadAddressLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
-            FsProjectService.SetProjectState(ProjectState.StartAddressLib);
+            FsProjectService.SetProjectState(ProjectState.LoadingAddressLabels);
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingAddressLibraryTaskName}");
             AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"Global\AddressLabelLibInfo.cfg"));
-            FsProjectService.SetProjectState(ProjectState.EndAddressLib);
+            FsProjectService.SetProjectState(ProjectState.AddressLabelsLoaded);
         }
 
         private void LoadMonitoringRegister(IProgressMonitor progressMonitor, double itemCount)
@@ -419,7 +420,7 @@ namespace FenviDor.Project
             MonitoringRegister =
                 XmlFileModelBase<MonitoringRegisterConfigInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"HMI\System\MonitoringRegisterConfigInfo.cfg"));
             // Only the end state is reported for this part; no start state is set.
-            FsProjectService.SetProjectState(ProjectState.EndMonitoringRegister);
+            FsProjectService.SetProjectState(ProjectState.MonitoringRegistersLoaded);
         }
 
         private void LoadSplashScreen(IProgressMonitor progressMonitor, double itemCount)
@@ -430,7 +431,7 @@ namespace FenviDor.Project
 
         private void LoadHmiConfig(IProgressMonitor progressMonitor, double itemCount)
         {
-            FsProjectService.SetProjectState(ProjectState.StartRequestConfig);
+            FsProjectService.SetProjectState(ProjectState.LoadingHMIConfigInfo);
             progressMonitor.TaskName = null;
             // The HMI config reports its own detail inside a sub-task worth one step, 1/itemCount
             // of the total. TaskName is cleared first so the previous part's name is not left
@@ -439,7 +440,7 @@ namespace FenviDor.Project
             {
                 HMIConfigInfo = HMIConfigInfo.Load(ProjectDirectory, subProgressMonitor);
             }
-            FsProjectService.SetProjectState(ProjectState.EndRequestConfig);
+            FsProjectService.SetProjectState(ProjectState.HMIConfigInfoLoaded);
         }
 
         private void LoadFormulaLibrary(IProgressMonitor progressMonitor, double itemCount)
@@ -451,33 +452,33 @@ namespace FenviDor.Project
         private void LoadMacroLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingMacroLibraryTaskName}");
-            FsProjectService.SetProjectState(ProjectState.StartMacroLibrary);
+            FsProjectService.SetProjectState(ProjectState.LoadingMacroLib);
             MacroLib = MacroLibInfo.Load(ProjectDirectory);
-            FsProjectService.SetProjectState(ProjectState.EndMacroLibrary);
+            FsProjectService.SetProjectState(ProjectState.MacroLibLoaded);
         }
 
         private void LoadTextLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingTextLibraryTaskName}");
-            FsProjectService.SetProjectState(ProjectState.StartTextLibrary);
+            FsProjectService.SetProjectState(ProjectState.LoadingTextLib);
             TextLib = XmlFileModelBase<TextLibConfigInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"Global\TextLibConfigInfo.cfg"));
-            FsProjectService.SetProjectState(ProjectState.EndTextLibrary);
+            FsProjectService.SetProjectState(ProjectState.TextLibLoaded);
         }
 
         private void LoadAudioLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingAudioLibraryTaskName}");
-            FsProjectService.SetProjectState(ProjectState.StartAudioLibrary);
+            FsProjectService.SetProjectState(ProjectState.LoadingAudioLib);
             AudioLib = XmlFileModelBase<AudioLibInfo>.TryLoadAsChild(GetFileNameRelativeProject(@"HMI\Lib\Audio\Audio.cfg"));
-            FsProjectService.SetProjectState(ProjectState.EndAudioLibrary);
+            FsProjectService.SetProjectState(ProjectState.AudioLibLoaded);
         }
 
         private void LoadGraphicsLibrary(IProgressMonitor progressMonitor, double itemCount)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingGraphicsLibraryTaskName}");
-            FsProjectService.SetProjectState(ProjectState.StartGraphLibrary);
+            FsProjectService.SetProjectState(ProjectState.LoadingGraphLib);
             GraphLib = GraphLibInfo.Load(ProjectDirectory);
-            FsProjectService.SetProjectState(ProjectState.EndGraphLibrary);
+            FsProjectService.SetProjectState(ProjectState.GraphLibLoaded);
         }
 
         private void LoadWatchTable(IProgressMonitor progressMonitor, double itemCount)

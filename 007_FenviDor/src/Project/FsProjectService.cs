@@ -49,6 +49,7 @@ using FileName = Torvoto.FileName;
 using IoC = Torvoto.Infrastructure.IoC;
 using IWindowManager = Caliburn.Micro.IWindowManager;
 using MessageService = FenviDor.Services.Fs.MessageService;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 using PathName = Torvoto.PathName;
 using StringParser = FenviDor.Services.Fs.StringParser;
 using Window = System.Windows.Window;
@@ -222,13 +223,13 @@ namespace FenviDor.Project
             }
 
             ProjectState oldstate = GetProjectState();
-            SetProjectState(ProjectState.ProjectWizardOpening);
+            SetProjectState(ProjectState.CollectingInformation);
             //create project wizard
             IProjectCreateResult result;
             try
             {
                 result = AppService.Invoke<IProjectCreateResult>("CreateProjectWizard", true);
-                SetProjectState(ProjectState.ProjectWizardClosed);
+                SetProjectState(ProjectState.InformationCollected);
             }
             catch
             {
@@ -419,7 +420,7 @@ namespace FenviDor.Project
             ///工程父路径超长度提示用户不能打开工程。
             if (Path.GetDirectoryName(fileName).Length > 90)
             {
-                Presentation.Services.MessageService.Show(null, ICSharpCode.Core.StringParser.Parse("${res:Open_ProjectDirectory_MoreLength}"), ICSharpCode.Core.StringParser.Parse("${res:系统提示}"));
+                Torvoto.Presentation.Services.MessageService.Show(null, ICSharpCode.Core.StringParser.Parse("${res:Open_ProjectDirectory_MoreLength}"), ICSharpCode.Core.StringParser.Parse("${res:系统提示}"));
                 return;
             }
             bool notDecryptProject;
@@ -549,10 +550,10 @@ namespace FenviDor.Project
             catch (FsImageFileInvalidException ex)
             {
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
-                MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_InvalidImageFile}").FormatWith(ex.ImageFilePath));
+                MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_InvalidImageFile}").FormatWith(ex.Message));
                 return;
             }
             catch (FsDllNotFoundException ex)
@@ -567,7 +568,7 @@ namespace FenviDor.Project
             catch (FsProjectFileLostException ex)
             {
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
                 MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileLost}").FormatWith(ex.Path));
@@ -576,7 +577,7 @@ namespace FenviDor.Project
             catch (DeviceConfigurationMissingException ex)
             {
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
                 MessageService.ShowMessage(ex.Message);
@@ -585,16 +586,16 @@ namespace FenviDor.Project
             catch (FsDataErrorException ex)
             {
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
-                MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileDataError}").FormatWith(ex.Path));
+                MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileDataError}").FormatWith(ex.Message));
                 return;
             }
             catch (FsDuplicateDataExcption ex)
             {
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
                 MessageService.ShowMessage(ex.Message);
                 return;
@@ -605,7 +606,7 @@ namespace FenviDor.Project
                 {
                     var businessException = (FsProjectFileLostException)ex.BusinessException;
                     CurrentProject = null;
-                    SetProjectState(ProjectState.NoProjectOpened);
+                    SetProjectState(ProjectState.ProjectNotLoaded);
                     _projectLock.ReleaseLock();
 
                     MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_FileLost}").FormatWith(businessException.Path));
@@ -615,7 +616,7 @@ namespace FenviDor.Project
                 {
                     var businessException = (FsImageFileInvalidException)ex.BusinessException;
                     CurrentProject = null;
-                    SetProjectState(ProjectState.NoProjectOpened);
+                    SetProjectState(ProjectState.ProjectNotLoaded);
                     _projectLock.ReleaseLock();
 
                     MessageService.ShowMessage(StringParser.Parse("${res:ProjectLoading_InvalidImageFile}").FormatWith(businessException.ImageFilePath ?? businessException.Message));
@@ -625,7 +626,7 @@ namespace FenviDor.Project
                 {
                     var businessException = (FsImageFileDamagedException)ex.BusinessException;
                     CurrentProject = null;
-                    SetProjectState(ProjectState.NoProjectOpened);
+                    SetProjectState(ProjectState.ProjectNotLoaded);
                     _projectLock.ReleaseLock();
 
                     MessageService.ShowWarning(StringParser.Parse("${res:ProjectLoading_DamagedImageFile}").FormatWith(businessException.ImageFilePath ?? businessException.Message));
@@ -655,7 +656,7 @@ namespace FenviDor.Project
                     {
                         var businessException2 = (DeviceConfigurationMissingException)businessException.BusinessException;
                         CurrentProject = null;
-                        SetProjectState(ProjectState.NoProjectOpened);
+                        SetProjectState(ProjectState.ProjectNotLoaded);
                         _projectLock.ReleaseLock();
 
                         MessageService.ShowMessage(businessException2.Message);
@@ -664,7 +665,7 @@ namespace FenviDor.Project
                 }
 
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
                 throw;
@@ -684,7 +685,7 @@ namespace FenviDor.Project
                     }
                 }
                 CurrentProject = null;
-                SetProjectState(ProjectState.NoProjectOpened);
+                SetProjectState(ProjectState.ProjectNotLoaded);
                 _projectLock.ReleaseLock();
 
                 throw;
@@ -712,14 +713,14 @@ namespace FenviDor.Project
             {
                 _projectLock.Lock();
 
-                SetProjectState(ProjectState.HmiProjectLoading);
+                SetProjectState(ProjectState.LoadingMetadata);
 
                 CurrentProject = FsProject.Load(fileName, true); //ouch !!! Reeentering !!!
 
                 OnProjectLoading(new FsProjectEventArgs(CurrentProject));
 
 
-                SetProjectState(ProjectState.HmiProjectLoading_FSProjectLoaded);
+                SetProjectState(ProjectState.MetadataLoaded);
 
                 monitor.TaskName = null;
                 using (var taskItemEventMonitor = monitor.CreateSubTask(0.5))
@@ -752,7 +753,7 @@ namespace FenviDor.Project
                 SetProjectState(ProjectState.HmiProjectLoaded);
                 WorkbenchSingleton.Workbench.Title = FsConstants.ProductName + " - " + fileName;
 
-                SetProjectState(ProjectState.Completed);
+                SetProjectState(ProjectState.ProjectLoaded);
 
                 OnProjectLoaded(new FsProjectEventArgs(CurrentProject));//WsV相关绑定工作
                 PropertyService.Set(OPEN_PROGRAM_FIRST, 1);
@@ -846,7 +847,7 @@ namespace FenviDor.Project
                 }
                 catch (ProjectLoadException ex)
                 {
-                    Presentation.Services.MessageService.Show(ex.Message, ICSharpCode.Core.StringParser.Parse("${res:OpenProjectFailedCaption}"));
+                    Torvoto.Presentation.Services.MessageService.Show(ex.Message, ICSharpCode.Core.StringParser.Parse("${res:OpenProjectFailedCaption}"));
                 }
 
             }
@@ -861,7 +862,7 @@ namespace FenviDor.Project
             }
             catch (ProjectLoadException ex)
             {
-                Presentation.Services.MessageService.Show(ex.Message, ICSharpCode.Core.StringParser.Parse("${res:OpenProjectFailedCaption}"));
+                Torvoto.Presentation.Services.MessageService.Show(ex.Message, ICSharpCode.Core.StringParser.Parse("${res:OpenProjectFailedCaption}"));
             }
         }
 
