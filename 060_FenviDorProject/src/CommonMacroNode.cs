@@ -39,7 +39,7 @@ namespace FenviDor.Project
             ClearChildren();
 
             // 新建
-            AddChild(new CreateMacroNode(MacroType.Common));
+            AddChild(new CreateMacroNode(MacroType.CommonMacro));
 
             // Macros are listed by name, always after the create entry, whatever order the source
             // holds.

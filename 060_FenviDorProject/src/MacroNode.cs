@@ -79,7 +79,7 @@ namespace FenviDor.Project
             }
 
             // Groups are built from filtered views of the same collection and shown expanded.
-            var commonNode = new CommonMacroNode(Macros.Where(t => t.MacroType == MacroType.Common));
+            var commonNode = new CommonMacroNode(Macros.Where(t => t.MacroType == MacroType.CommonMacro));
             commonNode.BuildNodes();
             commonNode.Expand();
             AddChild(commonNode);

@@ -27,7 +27,7 @@ namespace FenviDor.Project
         {
             ClearChildren();
 
-            AddChild(new CreateMacroNode(MacroType.Sub));
+            AddChild(new CreateMacroNode(MacroType.SubMacro));
 
             foreach (var info in _subMacros.OrderBy(t => t.Name))
             {

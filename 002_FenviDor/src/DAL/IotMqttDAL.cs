@@ -175,7 +175,7 @@ namespace FenviDor.DAL
                     var sb = new StringBuilder(); //用于批量数据导入
                     #region 发送
 
-                    var function = FunctionTypeDto.Publish;
+                    var function = FunctionTypeDto.Publishmonitorin;
                     //时间戳
                     var name = "torvoto_timestamp";
                     var dataType = "long,string";
@@ -210,8 +210,8 @@ namespace FenviDor.DAL
                     #region 订阅
 
                     // From here on, every row, including the shared section below, is written with
-                    // Function = Subscribe.
-                    function = FunctionTypeDto.Subscribe;
+                    // Function = WriteMonitorin (subscribe).
+                    function = FunctionTypeDto.WriteMonitorin;
                     //时间戳
                     name = "torvoto_timestamp";
                     dataType = "long,string";

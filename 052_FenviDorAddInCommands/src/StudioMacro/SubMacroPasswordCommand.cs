@@ -29,7 +29,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
 			});
 			// Setting the password is left to MacroService, which may in turn change IsUse.
 			itemSetting.Click += (sender, e) => {
-				MacroService.SetMarcoPassword(MacroType.Sub);
+				MacroService.SetMarcoPassword(MacroType.SubMacro);
 			};
 			list.Add(itemSetting);
 			return list;

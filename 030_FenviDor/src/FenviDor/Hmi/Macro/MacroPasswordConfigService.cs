@@ -40,10 +40,10 @@ namespace FenviDor.Hmi.Macro
            if (macro == null || macro.Version < 1)
            {
                macro.Password = MacroEncrypt.Decrypt(macro.Password, MacroEncrypt.PublicKey);
-               MacroPasswordInfo.SaveDto(macro, MacroType.Hmi);
+               MacroPasswordInfo.SaveDto(macro, MacroType.CommonMacro);
 
                macro.Password = MacroEncrypt.Decrypt(macro.Password, MacroEncrypt.PublicKey);
-               MacroPasswordInfo.SaveDto(macro, MacroType.SubHmi);
+               MacroPasswordInfo.SaveDto(macro, MacroType.SubMacro);
            }
        }
        else
@@ -77,17 +77,17 @@ namespace FenviDor.Hmi.Macro
 
         public string Password(MacroType type)
         {
-            return type == MacroType.Hmi ? _password : _subPassword;
+            return type == MacroType.CommonMacro ? _password : _subPassword;
         }
 
         public bool IsUse(MacroType type)
         {
-            return type == MacroType.Hmi ? _isUse : _isSubUse;
+            return type == MacroType.CommonMacro ? _isUse : _isSubUse;
         }
 
         public bool HasVerified(MacroType type)
         {
-            return type == MacroType.Hmi ? _hasVerifieyByMacro : _hasVerifieySubByMacro;
+            return type == MacroType.CommonMacro ? _hasVerifieyByMacro : _hasVerifieySubByMacro;
         }
 
         public bool EncryptePassword(string newEncryptedKey, MacroType type, bool isByUse = true)
@@ -225,7 +225,7 @@ namespace FenviDor.Hmi.Macro
         private void IsUsePassword(MacroType type)
         {
             MacroPasswordInfo password;
-            if (type == MacroType.Hmi)
+            if (type == MacroType.CommonMacro)
             {
                 password = MacroPasswordInfo.Instance;
             }
@@ -250,7 +250,7 @@ namespace FenviDor.Hmi.Macro
 
             this.EncryptePassword(newEncryptedKey, type, this.IsUse(type));
 
-            if (type == MacroType.Hmi)
+            if (type == MacroType.CommonMacro)
             {
                 this._hasVerifieyByMacro = false;
                 this._isUse = password.IsUse;
@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Macro
         private void NotUsePassword(MacroType type)
         {
             MacroPasswordInfo password;
-            if (type == MacroType.Hmi)
+            if (type == MacroType.CommonMacro)
             {
                 password = MacroPasswordInfo.Instance;
             }
@@ -300,7 +300,7 @@ namespace FenviDor.Hmi.Macro
                 this.DecryptePassword(type, true);
             }
 
-            if (type == MacroType.Hmi)
+            if (type == MacroType.CommonMacro)
             {
                 this._hasVerifieyByMacro = false;
                 this._isUse = password.IsUse;
@@ -327,7 +327,7 @@ namespace FenviDor.Hmi.Macro
                 return result;
             }
 
-            if (type == MacroType.Hmi)
+            if (type == MacroType.CommonMacro)
             {
                 this._hasVerifieyByMacro = true;
             }
