@@ -253,8 +253,8 @@ namespace FenviDor.DAL
 
                     #region 共用
 
-                    // function is still Subscribe here, so these two shared variables are stored
-                    // only as Subscribe rows.
+                    // function is still WriteMonitorin (subscribe) here, so these two shared variables are stored
+                    // only as subscribe rows.
                     name = "gy_deviceId";
                     dataType = "string";
                     describe = "${res:iotmqtt.The.id.number.of.the.device.defined.by.the.root.cloud}"; //由根云定义的设备的编号ID
