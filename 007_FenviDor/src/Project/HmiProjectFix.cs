@@ -1,4 +1,5 @@
 using FenviDor.Wizard.Library.Configurations;
+using DirectoryName = Torvoto.DirectoryName;
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using Torvoto.Annotations;
+using DirectoryName = Torvoto.DirectoryName;
 
 namespace FenviDor.Project
 {

@@ -1,4 +1,5 @@
 using Torvoto.Annotations;
+using DirectoryName = Torvoto.DirectoryName;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Window;
