@@ -8,6 +8,8 @@ using FenviDor.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using ICSharpCode.Core;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
+using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.Hmi.Models
 {

@@ -59,7 +59,7 @@ namespace Torvoto.Obdetor.Commons.IO
             // Returns false when the source is shorter than three bytes or does not begin with the
             // UTF-8 preamble.
             var newLine = new byte[4096];
-            var utf8Preamble = Encoding.UTF8.GetPreamble();
+            var utf8Preamble = System.Text.Encoding.UTF8.GetPreamble();
 
             using (var fsSrc = File.OpenRead(srcFile))
             {
@@ -96,7 +96,7 @@ namespace Torvoto.Obdetor.Commons.IO
         public static bool RemoveUtf8Bom(string srcFile)
         {
             var newLine = new byte[4096];
-            var utf8Preamble = Encoding.UTF8.GetPreamble();
+            var utf8Preamble = System.Text.Encoding.UTF8.GetPreamble();
 
             // Rewrites the file in place. Each block is read three bytes ahead of where it is
             // written, so reads always stay ahead of writes and no unread data is overwritten.

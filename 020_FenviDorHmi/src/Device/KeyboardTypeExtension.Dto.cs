@@ -27,6 +27,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.KeyboardTypeDto.KeyBoard;
                 case KeyboardType.None:
                     return global::FenviDor.HMIWizard.KeyboardTypeDto.None;
+                case KeyboardType.USB:
+                    return global::FenviDor.HMIWizard.KeyboardTypeDto.USB;
             }
 
             // Any other value reaches this throw with the enum type and value in the message.
@@ -55,6 +57,8 @@ namespace FenviDor.Hmi.Device
                     return KeyboardType.KeyBoard;
                 case global::FenviDor.HMIWizard.KeyboardTypeDto.None:
                     return KeyboardType.None;
+                case global::FenviDor.HMIWizard.KeyboardTypeDto.USB:
+                    return KeyboardType.USB;
             }
 
             // A stored keyboard type with no case raises InvalidCastException rather than picking

@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum KeyboardType {
-    EXT, AscII, KeyBoard, None
+    EXT, AscII, KeyBoard, None, USB
   }
 
   public enum KeyboardPortType {

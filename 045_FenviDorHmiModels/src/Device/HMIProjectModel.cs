@@ -196,7 +196,7 @@ namespace FenviDor.Hmi.Models.Device
 
                 KeyboardInfo = KeyboardModel.Load(projectInfoDto.KeyboardInfo);
 
-                var kbConfig = Infrastructure.IoC.Resolve<IDeviceConfigurationService>().GetKeyboardConfiguration().First();
+                var kbConfig = Torvoto.Infrastructure.IoC.Resolve<IDeviceConfigurationService>().GetKeyboardConfiguration().First();
                 KeyboardInfo.KeyboardID = kbConfig.ID;
                 KeyboardInfo.KeyboardName = kbConfig.Name;
                 KeyboardInfo.KeyboardType = KeyboardType.USB;

@@ -135,7 +135,7 @@ namespace FenviDor.Hmi.Models.Formula
             {
                 formulaDataInfoDto.MinLimit = new FenviDor.Components.Common.VariableDto()
                 {
-                    VariableType = FenviDor.Components.Common.VariableTypeDto.Simple,
+                    VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                     Constant = 0,
                     IsConstant = true
                 };
@@ -146,7 +146,7 @@ namespace FenviDor.Hmi.Models.Formula
             {
                 formulaDataInfoDto.MaxLimit = new FenviDor.Components.Common.VariableDto()
                 {
-                    VariableType = FenviDor.Components.Common.VariableTypeDto.Simple,
+                    VariableType = FenviDor.Components.Common.VariableTypeDto.Constant,
                     Constant = 0,
                     IsConstant = true
                 };

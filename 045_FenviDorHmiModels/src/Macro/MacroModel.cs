@@ -92,11 +92,11 @@ namespace FenviDor.Hmi.Models.Macro
 
         private void LoadCore(MacroInfoDto macroInfoDto)
         {
-            // DTOs below version 1 carry no macro type, so they are treated as Simple.
+            // DTOs below version 1 carry no macro type, so they are treated as common macros.
             if (macroInfoDto.Version < 1)
             {
                 // 老版本的DTO里面macro没有MacroType信息
-                macroInfoDto.MacroType = MacroTypeDto.Simple;
+                macroInfoDto.MacroType = MacroTypeDto.CommonMacro;
             }
 
             UniqueId = macroInfoDto.UniqueId;

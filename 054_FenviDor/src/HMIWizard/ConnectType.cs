@@ -186,7 +186,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "KeyBoard")]
         KeyBoard,
         [EnumMember(Value = "None")]
-        None
+        None,
+        [EnumMember(Value = "USB")]
+        USB
     }
 
     [DataContract(Name = "ModeType", Namespace = "http://schemas.torvoto.com/fs/model/1")]

@@ -83,7 +83,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             if(Fill != null)
             {
                 if (graphStateInfoDto.Fill == null)
-                    graphStateInfoDto.Fill = new FenviDor.Components.GraphicsFillDto();
+                    graphStateInfoDto.Fill = new FenviDor.Components.Graphicses.GraphicsFillDto();
 
                 Fill.Save(graphStateInfoDto.Fill);
             }
