@@ -5,6 +5,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
+using Size = System.Windows.Size;
 
 namespace GraphStates
 {

@@ -18,7 +18,7 @@ using Macros;
 
 namespace MacroServices
 {
-	class MacroService : IMacroService, IReadonlyMacroService
+	class MacroService : Macros.IMacroService, IReadonlyMacroService
 	{
 		#region 私有字段
 		private Dictionary<Guid, MacroModel> _macroId2MacroModelDict;

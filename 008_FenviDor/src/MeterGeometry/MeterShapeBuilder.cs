@@ -11,6 +11,7 @@ namespace MeterGeometry
     using FenviDor.Hmi;
     using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal;
+    using Arc = FenviDor.Build.Common.Structs.Arc;
 
     /// <summary>
     /// <see cref="MeterNormalModel"/>相关组件的帮助类。

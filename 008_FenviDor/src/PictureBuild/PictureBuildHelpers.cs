@@ -22,6 +22,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;
 using LocationState;
 using PictureInfos;
+using Size = System.Windows.Size;
 namespace PictureBuild
 {
  /// <summary>

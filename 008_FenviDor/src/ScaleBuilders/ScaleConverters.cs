@@ -13,6 +13,7 @@ using PenServices;
 using FontConversion2;
 using VariableFactories;
 using Conversion2;
+using Arc = FenviDor.Build.Common.Structs.Arc;
 
 namespace ScaleBuilders
 {

@@ -10,6 +10,7 @@ using BuildContexts;
 using BuildServices;
 using FontConversion2;
 using PenStyleConversion;
+using Arc = FenviDor.Build.Common.Structs.Arc;
 namespace ScaleDataConversion
 {
     static class ScaleModelExtensions

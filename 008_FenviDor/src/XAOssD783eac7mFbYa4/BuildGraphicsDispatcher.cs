@@ -38,6 +38,7 @@ namespace XAOssD783eac7mFbYa4
     using System.Collections.Generic;
     using System.Windows;
     using Rect = FenviDor.Build.Common.Structs.Rect;
+    using Size = System.Windows.Size;
 
     internal static class BuildGraphicsDispatcher
     {
