@@ -16,6 +16,9 @@ namespace FenviDor.Utility
 		PerfLog, 
 		UserOperationLog, 
 		SQLTraceLog, 
-		PerfAndUserOperationLog
+		PerfAndUserOperationLog,
+		Info,
+		Error,
+		Critical
 	}
 }

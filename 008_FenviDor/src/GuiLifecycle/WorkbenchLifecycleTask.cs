@@ -69,6 +69,7 @@ namespace GuiLifecycle {
             e.Project.Services.AddService(typeof (IUploadOperation), this.container.Resolve<UploadOperation>());
             e.Project.Services.AddService(typeof (ISimulateOperation), this.container.Resolve<SimulationOperation>());
             e.Project.Services.AddService(typeof (ICloudDownloadOperation), this.container.Resolve<CloudDownloadOperation>());
+            e.Project.Services.AddService(typeof (IDecompileOperation), this.container.Resolve<IDecompileOperation>());
         }
 
         /// <summary>

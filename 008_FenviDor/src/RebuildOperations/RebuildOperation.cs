@@ -13,7 +13,6 @@ using Torvoto.Infrastructure;
 using Archiving;
 using AsyncStateMachines;
 using BuildCleanup;
-using Microsoft.Runtime.CompilerServices;
 
 namespace RebuildOperations
 {

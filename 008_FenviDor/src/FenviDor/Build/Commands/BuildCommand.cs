@@ -43,7 +43,7 @@ namespace FenviDor.Build.Commands
                 buildService.Build(fsProject.FileName);
                 return;
             }
-            Services.Fs.MessageService.ShowWarning(Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
+            FenviDor.Services.Fs.MessageService.ShowWarning(FenviDor.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
         }
 
         public bool CanExecute(object parameter)

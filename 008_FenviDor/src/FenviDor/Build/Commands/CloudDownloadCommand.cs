@@ -39,17 +39,17 @@ namespace FenviDor.Build.Commands
                     // OEM "305", and "306" only when GetBrandTypeInfo() returns true, get the Fway
                     // wording, while every other OEM gets the FLink error. Each refusal returns
                     // before the project is saved.
-                    if (Services.Fs.ProductInformation.OemName == "305")
+                    if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_FwayError}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_FwayError}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                         return;
                     }
-                    if (Services.Fs.ProductInformation.OemName == "306" && HMIBrandTypeDAL.GetBrandTypeInfo())
+                    if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && HMIBrandTypeDAL.GetBrandTypeInfo())
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_FwayError}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_FwayError}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                         return;
                     }
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_FLinkError}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_FLinkError}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                     return;
                 }
             }
@@ -59,17 +59,17 @@ namespace FenviDor.Build.Commands
                 {
                     // Same OEM split as above: "305", or "306" with GetBrandTypeInfo() true, get
                     // the Fway model message, and others get the general one.
-                    if (Services.Fs.ProductInformation.OemName == "305")
+                    if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError_Fway}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError_Fway}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                         return;
                     }
-                    if (Services.Fs.ProductInformation.OemName == "306" && HMIBrandTypeDAL.GetBrandTypeInfo())
+                    if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && HMIBrandTypeDAL.GetBrandTypeInfo())
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError_Fway}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError_Fway}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                         return;
                     }
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError}"), Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_HmiModelError}"), FenviDor.Services.Fs.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                     return;
                 }
             }

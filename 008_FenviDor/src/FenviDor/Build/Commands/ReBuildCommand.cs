@@ -41,7 +41,7 @@ namespace FenviDor.Build.Commands
             }
             else
             {
-                Services.Fs.MessageService.ShowWarning(Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
+                FenviDor.Services.Fs.MessageService.ShowWarning(FenviDor.Services.Fs.StringParser.Parse("${res:InsufficientDiskSpace}"));
             }
         }
 

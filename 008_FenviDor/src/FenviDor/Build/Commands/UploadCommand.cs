@@ -13,7 +13,7 @@ namespace FenviDor.Build.Commands
             FsProject fsProject = (FsProject)FsProjectService.CurrentProject;
             // Upload starts only when the check for an "ValneNix" process returns false. The
             // CloseToolsBeforeOperation text is handed to that check.
-            if (!ProcessChecker.IsProcessExsits("ValneNix", Services.Fs.StringParser.Parse("${res:CloseToolsBeforeOperation}")))
+            if (!ProcessChecker.IsProcessExsits("ValneNix", FenviDor.Services.Fs.StringParser.Parse("${res:CloseToolsBeforeOperation}")))
             {
                 fsProject.ProjectContext.Services.GetRequiredService<IUploadOperation>().Upload();
             }

@@ -6,7 +6,6 @@ using FenviDor.Hmi.Account;
 using FenviDor.Hmi.Models.Account;
 using FenviDor.Utility;
 using FenviDor.View;
-using Microsoft.Runtime.CompilerServices;
 namespace FenviDor.Build.Views.CloudDownLoad
 {
     public sealed partial class CloudDownloadViewModel:Screen
