@@ -30,7 +30,7 @@ namespace FenviDor.Build.Views.Converters
             {
                 // Each cellular type accepts signal levels 0 to 4 only. Other levels fall through
                 // to null.
-                case NetworkType.GPRS:
+                case NetworkType.G_2:
                     switch (signal)
                     {
                         case 0: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/2G-0.png");
@@ -40,7 +40,7 @@ namespace FenviDor.Build.Views.Converters
                         case 4: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/2G-4.png");
                     }
                     break;
-                case NetworkType.CDMA_UMTS:
+                case NetworkType.G_3:
                     switch (signal)
                     {
                         case 0: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/3G-0.png");
@@ -50,7 +50,7 @@ namespace FenviDor.Build.Views.Converters
                         case 4: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/3G-4.png");
                     }
                     break;
-                case NetworkType.LTE:
+                case NetworkType.G_4:
                     switch (signal)
                     {
                         case 0: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/4G-0.png");
@@ -61,7 +61,7 @@ namespace FenviDor.Build.Views.Converters
                     }
                     break;
                 // Wi-Fi accepts levels 0 to 3 only, so a level of 4 returns null.
-                case NetworkType.WIFI:
+                case NetworkType.Wifi:
                     switch (signal)
                     {
                         case 0: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Wifi-0.png");
@@ -71,7 +71,7 @@ namespace FenviDor.Build.Views.Converters
                     }
                     break;
                 // Ethernet accepts only levels 0 and 1.
-                case NetworkType.ETHERNET:
+                case NetworkType.Ethernet:
                     switch (signal)
                     {
                         case 0: return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Ehternet-0.png");

@@ -13,11 +13,11 @@ namespace FenviDor.Build.Views.Converters
             switch ((BoxState)value)
             {
                 // Each known state maps to its own image in the FenviDor.Build assembly.
-                case BoxState.Online:
+                case BoxState.UnusageOnline:
                     return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/online.png");
-                case BoxState.UsageOnline:
+                case BoxState.UseageOnline:
                     return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/UseageOnline.png");
-                case BoxState.Unknown:
+                case BoxState.UnKnown:
                     return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/UnKnown.png");
                 case BoxState.Offline:
                     return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/offline.png");
