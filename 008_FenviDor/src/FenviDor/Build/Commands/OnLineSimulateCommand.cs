@@ -32,7 +32,7 @@ namespace FenviDor.Build.Commands
 
             var buildOperation = project.ProjectContext.Services.GetRequiredService<ISimulateOperation>();
             // Flag is set before saving, so it is already true while SaveCurrentProject runs.
-            Models.Window.HmiWindowHelper.isBuildTask = true;
+            FenviDor.Hmi.Models.Window.HmiWindowHelper.isBuildTask = true;
             // Saves first so the simulation reads the project file as it stands on disk.
             FsProjectService.SaveCurrentProject();
             // Marks the run as online before Simulate is called, since Simulate receives only the

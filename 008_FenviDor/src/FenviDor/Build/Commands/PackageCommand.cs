@@ -26,7 +26,7 @@ namespace FenviDor.Build.Commands
 
             var buildOperation = project.ProjectContext.Services.GetRequiredService<Operations.IPackageOperation>();
             // Set before saving, as in the online simulation command.
-            Models.Window.HmiWindowHelper.isBuildTask = true;
+            FenviDor.Hmi.Models.Window.HmiWindowHelper.isBuildTask = true;
             // The package is built from the saved file, so unsaved edits must be written out
             // first.
             FsProjectService.SaveCurrentProject();

@@ -21,7 +21,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             catch(Exception)
             {
                 // Every exception type maps to the same network message.
-                Services.Fs.MessageService.Show(Services.Fs.StringParser.Parse("${res:FenviDor.Network.malfunction.please.try.again.later}"), null);
+                FenviDor.Services.Fs.MessageService.Show(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Network.malfunction.please.try.again.later}"), null);
             }
         }
         #endregion

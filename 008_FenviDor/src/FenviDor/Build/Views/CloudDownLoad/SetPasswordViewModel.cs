@@ -20,7 +20,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         public SetPasswordViewModel()
         {
             // 汉化
-            this.DisplayName = Services.Fs.StringParser.Parse("${res:CloudDownload_InputUnifiedPassword}");
+            this.DisplayName = FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownload_InputUnifiedPassword}");
         }
 
         public void Ok()
