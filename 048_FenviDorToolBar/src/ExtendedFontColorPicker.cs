@@ -1,5 +1,6 @@
 namespace FenviDor.ToolBar
 {
+    using FenviDor.Commands;
     using System;
     using System.Windows;
     using System.Windows.Media;

@@ -1,5 +1,6 @@
 namespace FenviDor.ToolBar
 {
+    using FenviDor.Commands;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;

@@ -1,5 +1,6 @@
 namespace FenviDor.ToolBar
 {
+    using FenviDor.Commands;
     using System.Collections;
     using System.Windows;
     using System.Windows.Controls;

@@ -1,5 +1,6 @@
 namespace FenviDor.ToolBar
 {
+    using FenviDor.Commands;
     using ICSharpCode.Core;
     using ICSharpCode.Core.Presentation;
     using FenviDor.UndoRedo;

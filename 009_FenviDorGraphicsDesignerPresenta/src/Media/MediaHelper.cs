@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 		/// up select the gradient style or texture. When UseBrush is false, _flag stays 0 but both
 		/// colors are still converted.
 		/// </summary>
-		public static TBrush GetTBrushFromFsBrush(FsBrush brush, int colorBits)
+		public static TBrush GetTBrushFromFsBrush(this FsBrush brush, int colorBits)
 		{
 			var retVal = new TBrush();
 
@@ -377,7 +377,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 				colorBits);
 		}
 
-		public static TShadow GetTShadow(DependencyObject obj, int colorBits)
+		public static TShadow GetTShadow(this DependencyObject obj, int colorBits)
 		{
 			return new TShadow(
 				ShapeShadow.GetShadowColor(obj), 

@@ -30,7 +30,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// </summary>
         public static readonly DependencyProperty BarClavateDirectionProperty =
             DependencyProperty.Register("BarClavateDirection", typeof(BarClavateDirection), typeof(Bar),
-                new FrameworkPropertyMetadata(BarClavateDirection.Top,
+                new FrameworkPropertyMetadata(BarClavateDirection.Up,
                     FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -116,14 +116,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// </summary>
         public static readonly DependencyProperty BarFillTypeProperty =
             DependencyProperty.Register("BarFillType", typeof(BackgroundFillType), typeof(Bar),
-                new FrameworkPropertyMetadata(BackgroundFillType.Solid, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(BackgroundFillType.SolidColor, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// 仪表渐变方向
         /// </summary>
         public static readonly DependencyProperty BarGradientOrientationTypeProperty =
             DependencyProperty.Register("BarGradientOrientationType", typeof(GradientOrientationType), typeof(Bar),
-                new FrameworkPropertyMetadata(GradientOrientationType.Transverse, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(GradientOrientationType.Horizontal, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// 仪表渐变类型
@@ -771,7 +771,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         result[1] = Convert.ToInt32((bar.EndAngle + 360 - bar.StartAngle) / 4 * 3);
                     }
                     break;
-                case BarSectorDirection.Counterclockwise:
+                case BarSectorDirection.Anticlockwise:
                     if (bar.EndAngle > bar.StartAngle)
                     {
                         result[0] = Convert.ToInt32((bar.EndAngle - bar.StartAngle) / 4);
@@ -812,7 +812,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         result[1] = Convert.ToInt32((bar.EndAngle + 360 - bar.StartAngle) / 3);
                     }
                     break;
-                case BarSectorDirection.Counterclockwise:
+                case BarSectorDirection.Anticlockwise:
                     if (bar.EndAngle > bar.StartAngle)
                     {
                         result[0] = Convert.ToInt32((bar.EndAngle - bar.StartAngle) / 3 * 2);
@@ -839,11 +839,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             var result = new int[2];
             switch (bar.BarClavateDirection)
             {
-                case BarClavateDirection.Top:
+                case BarClavateDirection.Up:
                     result[0] = Convert.ToInt32(bar.ActualHeight / 4);
                     result[1] = Convert.ToInt32(bar.ActualHeight / 2);
                     break;
-                case BarClavateDirection.Bottom:
+                case BarClavateDirection.Down:
                     result[0] = Convert.ToInt32(bar.ActualHeight / 2);
                     result[1] = Convert.ToInt32(bar.ActualHeight / 4 * 3);
                     break;
@@ -870,11 +870,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             var result = new int[2];
             switch (bar.BarClavateDirection)
             {
-                case BarClavateDirection.Top:
+                case BarClavateDirection.Up:
                     result[0] = Convert.ToInt32(bar.ActualHeight / 3 * 2);
                     result[1] = Convert.ToInt32(bar.ActualHeight);
                     break;
-                case BarClavateDirection.Bottom:
+                case BarClavateDirection.Down:
                     result[0] = 0;
                     result[1] = Convert.ToInt32(bar.ActualHeight / 3);
                     break;

@@ -45,7 +45,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         #endregion
         #region MinValueType Property
 
-        public static readonly DependencyProperty MinValueTypeProperty = DependencyProperty.Register("MinValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Tag, OnMinValueTypePropertyChanged));
+        public static readonly DependencyProperty MinValueTypeProperty = DependencyProperty.Register("MinValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Variables, OnMinValueTypePropertyChanged));
 
         public ValuesType MinValueType
         {
@@ -96,7 +96,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         #endregion
         #region MaxValueType Property
 
-        public static readonly DependencyProperty MaxValueTypeProperty = DependencyProperty.Register("MaxValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Tag, OnMaxValueTypePropertyChanged));
+        public static readonly DependencyProperty MaxValueTypeProperty = DependencyProperty.Register("MaxValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Variables, OnMaxValueTypePropertyChanged));
 
         public ValuesType MaxValueType
         {
@@ -199,7 +199,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         #endregion
         #region LowerValueType Property
 
-        public static readonly DependencyProperty LowerValueTypeProperty = DependencyProperty.Register("LowerValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Tag, OnLowerValueTypePropertyChanged));
+        public static readonly DependencyProperty LowerValueTypeProperty = DependencyProperty.Register("LowerValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Variables, OnLowerValueTypePropertyChanged));
 
         public ValuesType LowerValueType
         {
@@ -267,7 +267,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         #endregion
         #region UpperValueType Property
 
-        public static readonly DependencyProperty UpperValueTypeProperty = DependencyProperty.Register("UpperValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Tag, OnUpperValueTypePropertyChanged));
+        public static readonly DependencyProperty UpperValueTypeProperty = DependencyProperty.Register("UpperValueType", typeof(ValuesType), typeof(Meter), new FrameworkPropertyMetadata(ValuesType.Variables, OnUpperValueTypePropertyChanged));
 
         public ValuesType UpperValueType
         {
@@ -732,8 +732,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
             // A proportional layout is used only when all four value types are Tag. If any one is
             // not Tag, the else branch splits the sweep into equal thirds.
-            if (meter.MinValueType == ValuesType.Tag  && meter.MaxValueType == ValuesType.Tag
-                && meter.LowerValueType == ValuesType.Tag && meter.UpperValueType == ValuesType.Tag) {
+            if (meter.MinValueType == ValuesType.Variables  && meter.MaxValueType == ValuesType.Variables
+                && meter.LowerValueType == ValuesType.Variables && meter.UpperValueType == ValuesType.Variables) {
                 // If MaxValue is not greater than MinValue, all four entries stay 0. The range is
                 // then drawn with no span instead of dividing by zero or a negative span.
                 double bod = meter.MaxValue - meter.MinValue;

@@ -311,10 +311,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 // between them.
                 switch (scaleParameter.DateSeparator)
                 {
-                    case DateSeparatorType.Period:
+                    case DateSeparatorType.Dot:
                         seperator = ".";
                         break;
-                    case DateSeparatorType.Hyphen:
+                    case DateSeparatorType.Line:
                         seperator = "-";
                         break;
                     case DateSeparatorType.Slash:

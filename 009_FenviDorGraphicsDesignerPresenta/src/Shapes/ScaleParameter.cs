@@ -389,7 +389,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             set { SetValue(DateSeparatorProperty, value); }
         }
         public static readonly DependencyProperty DateSeparatorProperty = DependencyProperty.Register
-            (nameof(DateSeparator), typeof(DateSeparatorType), typeof(ScaleParameter), new FrameworkPropertyMetadata(DateSeparatorType.Beam));
+            (nameof(DateSeparator), typeof(DateSeparatorType), typeof(ScaleParameter), new FrameworkPropertyMetadata(DateSeparatorType.Line));
 
         /// <summary>
         /// 是否显示时间
@@ -634,8 +634,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// </summary>
         private uint GetLabelDisplayType()
         {
-            if (MaxValueType == ScaleValueType.Dynamic ||
-                MinValueType == ScaleValueType.Dynamic)
+            if (MaxValueType == ScaleValueType.Variables ||
+                MinValueType == ScaleValueType.Variables)
             {
                 return 1;
             }

@@ -1,4 +1,5 @@
 using System.Windows;
+using Torvoto;
 using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;

@@ -131,10 +131,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
         /// </summary>
         protected override void OnRender(DrawingContext drawingContext) {
             switch (PictureOrigin) {
-                case PictureOriginType.Static:
+                case PictureOriginType.File:
                     RendFromSource(drawingContext);
                     break;
-                case PictureOriginType.Gallery:
+                case PictureOriginType.GraphicsLibrary:
                     RendFromGallery(drawingContext);
                     break;
             }

@@ -206,7 +206,7 @@ namespace Torvoto
         /// <remarks>
         /// Index of bits from 0.
         /// </remarks>
-        public static void SetBits(ref UInt32 dest, Int32 startIndex, Int32 lenght, Int32 value)
+        public static void SetBits(this ref UInt32 dest, Int32 startIndex, Int32 lenght, Int32 value)
         {
             BitHelper.SetBits(ref dest, (UInt32)value, startIndex, 0, lenght);
         }

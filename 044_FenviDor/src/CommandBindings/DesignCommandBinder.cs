@@ -1,3 +1,4 @@
+using FenviDor.Commands;
 using System;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer;

@@ -1,3 +1,4 @@
+using FenviDor.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;

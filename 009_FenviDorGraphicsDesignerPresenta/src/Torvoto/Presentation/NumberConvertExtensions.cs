@@ -1,6 +1,8 @@
 namespace Torvoto.Presentation
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     ///     Rounds doubles to the integer widths that the native drawing structs and bitmaps take. The Safe forms
@@ -21,6 +23,16 @@ namespace Torvoto.Presentation
         public static int RoundToInt32(this double value)
         {
             return Convert.ToInt32(value);
+        }
+
+        public static short RoundToInt16(this double value)
+        {
+            return Convert.ToInt16(value);
+        }
+
+        public static List<uint> RoundToUInt32Collection(this IEnumerable<double> values)
+        {
+            return values.Select(value => Convert.ToUInt32(value)).ToList();
         }
 
         public static ushort RoundToUInt16(this double value)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using Torvoto;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 namespace FenviDor.GraphicsDesigner.Presentation.Win32.Struct

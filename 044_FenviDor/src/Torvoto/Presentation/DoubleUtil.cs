@@ -24,7 +24,7 @@ namespace Torvoto.Presentation
             return -tolerance < delta && tolerance > delta;
         }
 
-        public static bool IsZero(double value)
+        public static bool IsZero(this double value)
         {
             return Math.Abs(value) < 10.0 * Epsilon;
         }

@@ -1,3 +1,4 @@
+using FenviDor.Commands;
 using System.Windows.Controls;
 using ICSharpCode.Core;
 

@@ -1,3 +1,4 @@
+using FenviDor.Commands;
 using ICSharpCode.Core;
 
 namespace FenviDor.GraphicsDesigner.Conditions

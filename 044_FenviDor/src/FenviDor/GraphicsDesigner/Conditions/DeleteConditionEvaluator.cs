@@ -1,4 +1,5 @@
 
+using FenviDor.Commands;
 using ICSharpCode.Core;
 
 using System.Windows;

@@ -1,5 +1,6 @@
 namespace FenviDor.GraphicsDesigner.Conditions
 {
+    using FenviDor.Commands;
     using ICSharpCode.Core;
     using System.Windows;
 

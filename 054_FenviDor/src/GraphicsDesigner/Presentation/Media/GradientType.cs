@@ -21,6 +21,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         LongDiamondGradient,
         FlexDiamondGradient,
         DiamondGradient,
-        AxialDiamondGradient
+        AxialDiamondGradient,
+        JinHouYuan
     }
 }

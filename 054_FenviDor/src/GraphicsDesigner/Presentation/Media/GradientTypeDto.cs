@@ -27,6 +27,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "LongDiamondGradient")] LongDiamondGradient,
         [EnumMember(Value = "FlexDiamondGradient")] FlexDiamondGradient,
         [EnumMember(Value = "DiamondGradient")] DiamondGradient,
-        [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient
+        [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient,
+        [EnumMember(Value = "JinHouYuan")] JinHouYuan
     }
 }

@@ -49,6 +49,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientTypeDto.DiamondGradient;
                 case GradientType.AxialDiamondGradient:
                     return GradientTypeDto.AxialDiamondGradient;
+                case GradientType.JinHouYuan:
+                    return GradientTypeDto.JinHouYuan;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientType.GetType() + "." + gradientType);
             } // switch
@@ -94,6 +96,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientType.DiamondGradient;
                 case GradientTypeDto.AxialDiamondGradient:
                     return GradientType.AxialDiamondGradient;
+                case GradientTypeDto.JinHouYuan:
+                    return GradientType.JinHouYuan;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientTypeDto.GetType() + "." + gradientTypeDto);
             } // switch

@@ -8,6 +8,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Up,
         Down,
         Left,
-        Right
+        Right,
+        SlantingUpRight,
+        SlantingUpLeft,
+        SlantingDownRight,
+        SlantingDownLeft
     }
 }

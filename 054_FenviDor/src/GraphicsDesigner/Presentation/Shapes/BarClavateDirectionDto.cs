@@ -11,6 +11,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Up")] Up,
         [EnumMember(Value = "Down")] Down,
         [EnumMember(Value = "Left")] Left,
-        [EnumMember(Value = "Right")] Right
+        [EnumMember(Value = "Right")] Right,
+        [EnumMember(Value = "SlantingUpRight")] SlantingUpRight,
+        [EnumMember(Value = "SlantingUpLeft")] SlantingUpLeft,
+        [EnumMember(Value = "SlantingDownRight")] SlantingDownRight,
+        [EnumMember(Value = "SlantingDownLeft")] SlantingDownLeft
     }
 }

@@ -25,6 +25,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarClavateDirectionDto.Left;
                 case BarClavateDirection.Right:
                     return BarClavateDirectionDto.Right;
+                case BarClavateDirection.SlantingUpRight:
+                    return BarClavateDirectionDto.SlantingUpRight;
+                case BarClavateDirection.SlantingUpLeft:
+                    return BarClavateDirectionDto.SlantingUpLeft;
+                case BarClavateDirection.SlantingDownRight:
+                    return BarClavateDirectionDto.SlantingDownRight;
+                case BarClavateDirection.SlantingDownLeft:
+                    return BarClavateDirectionDto.SlantingDownLeft;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barClavateDirection.GetType() + "." +
                                                           barClavateDirection);
@@ -47,6 +55,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarClavateDirection.Left;
                 case BarClavateDirectionDto.Right:
                     return BarClavateDirection.Right;
+                case BarClavateDirectionDto.SlantingUpRight:
+                    return BarClavateDirection.SlantingUpRight;
+                case BarClavateDirectionDto.SlantingUpLeft:
+                    return BarClavateDirection.SlantingUpLeft;
+                case BarClavateDirectionDto.SlantingDownRight:
+                    return BarClavateDirection.SlantingDownRight;
+                case BarClavateDirectionDto.SlantingDownLeft:
+                    return BarClavateDirection.SlantingDownLeft;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barClavateDirectionDto.GetType() + "." +
                                                           barClavateDirectionDto);

@@ -6,6 +6,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarSectorDirection
     {
         Clockwise,
-        Anticlockwise
+        Anticlockwise,
+        NpToSp,
+        SpToNp,
+        Forward,
+        Reverse
     }
 }

@@ -9,6 +9,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarSectorDirectionDto
     {
         [EnumMember(Value = "Clockwise")] Clockwise,
-        [EnumMember(Value = "Anticlockwise")] Anticlockwise
+        [EnumMember(Value = "Anticlockwise")] Anticlockwise,
+        [EnumMember(Value = "NpToSp")] NpToSp,
+        [EnumMember(Value = "SpToNp")] SpToNp,
+        [EnumMember(Value = "Forward")] Forward,
+        [EnumMember(Value = "Reverse")] Reverse
     }
 }

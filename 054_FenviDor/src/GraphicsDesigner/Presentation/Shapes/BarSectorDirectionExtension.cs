@@ -21,6 +21,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarSectorDirectionDto.Clockwise;
                 case BarSectorDirection.Anticlockwise:
                     return BarSectorDirectionDto.Anticlockwise;
+                case BarSectorDirection.NpToSp:
+                    return BarSectorDirectionDto.NpToSp;
+                case BarSectorDirection.SpToNp:
+                    return BarSectorDirectionDto.SpToNp;
+                case BarSectorDirection.Forward:
+                    return BarSectorDirectionDto.Forward;
+                case BarSectorDirection.Reverse:
+                    return BarSectorDirectionDto.Reverse;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barSectorDirection.GetType() + "." +
                                                           barSectorDirection);
@@ -38,6 +46,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarSectorDirection.Clockwise;
                 case BarSectorDirectionDto.Anticlockwise:
                     return BarSectorDirection.Anticlockwise;
+                case BarSectorDirectionDto.NpToSp:
+                    return BarSectorDirection.NpToSp;
+                case BarSectorDirectionDto.SpToNp:
+                    return BarSectorDirection.SpToNp;
+                case BarSectorDirectionDto.Forward:
+                    return BarSectorDirection.Forward;
+                case BarSectorDirectionDto.Reverse:
+                    return BarSectorDirection.Reverse;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barSectorDirectionDto.GetType() + "." +
                                                           barSectorDirectionDto);

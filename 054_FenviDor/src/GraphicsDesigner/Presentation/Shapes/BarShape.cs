@@ -6,6 +6,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarShape
     {
         Clavate,
-        Sector
+        Sector,
+        Uniform,
+        OrientationDependent,
+        Fan
     }
 }

@@ -9,6 +9,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarShapeDto
     {
         [EnumMember(Value = "Clavate")] Clavate,
-        [EnumMember(Value = "Sector")] Sector
+        [EnumMember(Value = "Sector")] Sector,
+        [EnumMember(Value = "Uniform")] Uniform,
+        [EnumMember(Value = "OrientationDependent")] OrientationDependent,
+        [EnumMember(Value = "Fan")] Fan
     }
 }

@@ -20,6 +20,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarShapeDto.Clavate;
                 case BarShape.Sector:
                     return BarShapeDto.Sector;
+                case BarShape.Uniform:
+                    return BarShapeDto.Uniform;
+                case BarShape.OrientationDependent:
+                    return BarShapeDto.OrientationDependent;
+                case BarShape.Fan:
+                    return BarShapeDto.Fan;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barShape.GetType() + "." + barShape);
             }
@@ -36,6 +42,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarShape.Clavate;
                 case BarShapeDto.Sector:
                     return BarShape.Sector;
+                case BarShapeDto.Uniform:
+                    return BarShape.Uniform;
+                case BarShapeDto.OrientationDependent:
+                    return BarShape.OrientationDependent;
+                case BarShapeDto.Fan:
+                    return BarShape.Fan;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barShapeDto.GetType() + "." + barShapeDto);
             }

@@ -6,6 +6,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarType
     {
         Standard,
-        Declinational
+        Declinational,
+        Rect,
+        Sector
     }
 }

@@ -9,6 +9,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum BarTypeDto
     {
         [EnumMember(Value = "Standard")] Standard,
-        [EnumMember(Value = "Declinational")] Declinational
+        [EnumMember(Value = "Declinational")] Declinational,
+        [EnumMember(Value = "Rect")] Rect,
+        [EnumMember(Value = "Sector")] Sector
     }
 }

@@ -19,6 +19,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarTypeDto.Standard;
                 case BarType.Declinational:
                     return BarTypeDto.Declinational;
+                case BarType.Rect:
+                    return BarTypeDto.Rect;
+                case BarType.Sector:
+                    return BarTypeDto.Sector;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barType.GetType() + "." + barType);
             }
@@ -35,6 +39,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarType.Standard;
                 case BarTypeDto.Declinational:
                     return BarType.Declinational;
+                case BarTypeDto.Rect:
+                    return BarType.Rect;
+                case BarTypeDto.Sector:
+                    return BarType.Sector;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barTypeDto.GetType() + "." + barTypeDto);
             }

@@ -11,6 +11,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Right,
         Inside,
         Outside,
-        Center
+        Center,
+        InwardInside,
+        OutsideIn,
+        InwardOutside,
+        OutsideOut,
+        InAndOut,
+        OuterCircle
     }
 }

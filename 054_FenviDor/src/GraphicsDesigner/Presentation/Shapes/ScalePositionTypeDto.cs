@@ -14,6 +14,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Right")] Right,
         [EnumMember(Value = "Inside")] Inside,
         [EnumMember(Value = "Outside")] Outside,
-        [EnumMember(Value = "Center")] Center
+        [EnumMember(Value = "Center")] Center,
+        [EnumMember(Value = "InwardInside")] InwardInside,
+        [EnumMember(Value = "OutsideIn")] OutsideIn,
+        [EnumMember(Value = "InwardOutside")] InwardOutside,
+        [EnumMember(Value = "OutsideOut")] OutsideOut,
+        [EnumMember(Value = "InAndOut")] InAndOut,
+        [EnumMember(Value = "OuterCircle")] OuterCircle
     }
 }

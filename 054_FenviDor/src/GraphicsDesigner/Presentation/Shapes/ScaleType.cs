@@ -8,6 +8,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Horizontal,
         Vertical,
         Arc,
-        Circle
+        Circle,
+        LeftUp,
+        RightDown,
+        Semicircle,
+        FastenDownRight
     }
 }

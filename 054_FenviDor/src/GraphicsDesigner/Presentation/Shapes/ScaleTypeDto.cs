@@ -11,6 +11,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Horizontal")] Horizontal,
         [EnumMember(Value = "Vertical")] Vertical,
         [EnumMember(Value = "Arc")] Arc,
-        [EnumMember(Value = "Circle")] Circle
+        [EnumMember(Value = "Circle")] Circle,
+        [EnumMember(Value = "LeftUp")] LeftUp,
+        [EnumMember(Value = "RightDown")] RightDown,
+        [EnumMember(Value = "Semicircle")] Semicircle,
+        [EnumMember(Value = "FastenDownRight")] FastenDownRight
     }
 }

@@ -7,6 +7,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     {
         SelectedRow,
         SelectedColumn,
-        SelectedUnit
+        SelectedUnit,
+        Grid,
+        Tab,
+        All
     }
 }

@@ -10,6 +10,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     {
         [EnumMember(Value = "SelectedRow")] SelectedRow,
         [EnumMember(Value = "SelectedColumn")] SelectedColumn,
-        [EnumMember(Value = "SelectedUnit")] SelectedUnit
+        [EnumMember(Value = "SelectedUnit")] SelectedUnit,
+        [EnumMember(Value = "Grid")] Grid,
+        [EnumMember(Value = "Tab")] Tab,
+        [EnumMember(Value = "All")] All
     }
 }

@@ -207,6 +207,12 @@ public static class ScalePositionTypeExtension {
             ScalePositionType.Inside => ScalePositionTypeDto.Inside,
             ScalePositionType.Outside => ScalePositionTypeDto.Outside,
             ScalePositionType.Center => ScalePositionTypeDto.Center,
+            ScalePositionType.InwardInside => ScalePositionTypeDto.InwardInside,
+            ScalePositionType.OutsideIn => ScalePositionTypeDto.OutsideIn,
+            ScalePositionType.InwardOutside => ScalePositionTypeDto.InwardOutside,
+            ScalePositionType.OutsideOut => ScalePositionTypeDto.OutsideOut,
+            ScalePositionType.InAndOut => ScalePositionTypeDto.InAndOut,
+            ScalePositionType.OuterCircle => ScalePositionTypeDto.OuterCircle,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionType.GetType()?.ToString() + "." + scalePositionType.ToString())
         };
     }
@@ -227,6 +233,12 @@ public static class ScalePositionTypeExtension {
             ScalePositionTypeDto.Inside => ScalePositionType.Inside,
             ScalePositionTypeDto.Outside => ScalePositionType.Outside,
             ScalePositionTypeDto.Center => ScalePositionType.Center,
+            ScalePositionTypeDto.InwardInside => ScalePositionType.InwardInside,
+            ScalePositionTypeDto.OutsideIn => ScalePositionType.OutsideIn,
+            ScalePositionTypeDto.InwardOutside => ScalePositionType.InwardOutside,
+            ScalePositionTypeDto.OutsideOut => ScalePositionType.OutsideOut,
+            ScalePositionTypeDto.InAndOut => ScalePositionType.InAndOut,
+            ScalePositionTypeDto.OuterCircle => ScalePositionType.OuterCircle,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionTypeDto.GetType()?.ToString() + "." + scalePositionTypeDto.ToString())
         };
     }
@@ -249,6 +261,10 @@ public static class ScaleTypeExtension {
             ScaleType.Vertical => ScaleTypeDto.Vertical,
             ScaleType.Arc => ScaleTypeDto.Arc,
             ScaleType.Circle => ScaleTypeDto.Circle,
+            ScaleType.LeftUp => ScaleTypeDto.LeftUp,
+            ScaleType.RightDown => ScaleTypeDto.RightDown,
+            ScaleType.Semicircle => ScaleTypeDto.Semicircle,
+            ScaleType.FastenDownRight => ScaleTypeDto.FastenDownRight,
             _ => throw new System.InvalidCastException("unknown type:" + scaleType.GetType()?.ToString() + "." + scaleType.ToString())
         };
     }
@@ -266,6 +282,10 @@ public static class ScaleTypeExtension {
             ScaleTypeDto.Vertical => ScaleType.Vertical,
             ScaleTypeDto.Arc => ScaleType.Arc,
             ScaleTypeDto.Circle => ScaleType.Circle,
+            ScaleTypeDto.LeftUp => ScaleType.LeftUp,
+            ScaleTypeDto.RightDown => ScaleType.RightDown,
+            ScaleTypeDto.Semicircle => ScaleType.Semicircle,
+            ScaleTypeDto.FastenDownRight => ScaleType.FastenDownRight,
             _ => throw new System.InvalidCastException("unknown type:" + scaleTypeDto.GetType()?.ToString() + "." + scaleTypeDto.ToString())
         };
     }
@@ -495,6 +515,9 @@ public static class TableSelectedTypeExtension {
             TableSelectedType.SelectedRow => TableSelectedTypeDto.SelectedRow,
             TableSelectedType.SelectedColumn => TableSelectedTypeDto.SelectedColumn,
             TableSelectedType.SelectedUnit => TableSelectedTypeDto.SelectedUnit,
+            TableSelectedType.Grid => TableSelectedTypeDto.Grid,
+            TableSelectedType.Tab => TableSelectedTypeDto.Tab,
+            TableSelectedType.All => TableSelectedTypeDto.All,
             _ => throw new System.InvalidCastException("unknown type:" + tableSelectedType.GetType()?.ToString() + "." + tableSelectedType.ToString())
         };
     }
@@ -511,6 +534,9 @@ public static class TableSelectedTypeExtension {
             TableSelectedTypeDto.SelectedRow => TableSelectedType.SelectedRow,
             TableSelectedTypeDto.SelectedColumn => TableSelectedType.SelectedColumn,
             TableSelectedTypeDto.SelectedUnit => TableSelectedType.SelectedUnit,
+            TableSelectedTypeDto.Grid => TableSelectedType.Grid,
+            TableSelectedTypeDto.Tab => TableSelectedType.Tab,
+            TableSelectedTypeDto.All => TableSelectedType.All,
             _ => throw new System.InvalidCastException("unknown type:" + tableSelectedTypeDto.GetType()?.ToString() + "." + tableSelectedTypeDto.ToString())
         };
     }
