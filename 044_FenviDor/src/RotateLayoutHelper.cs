@@ -20,17 +20,17 @@ internal static class RotateLayoutHelper
     {
       case RotatePositionType.Center:
         return new Point(0.5, 0.5);
-      case RotatePositionType.Top:
+      case RotatePositionType.CenterTop:
         return new Point(0.5, 0);
-      case RotatePositionType.Bottom:
+      case RotatePositionType.CenterBottom:
         return new Point(0.5, 1);
-      case RotatePositionType.Left:
+      case RotatePositionType.LeftCenter:
         return new Point(0, 0.5);
       case RotatePositionType.LeftTop:
         return new Point(0, 0);
       case RotatePositionType.LeftBottom:
         return new Point(0, 1);
-      case RotatePositionType.Right:
+      case RotatePositionType.RightCenter:
         return new Point(1, 0.5);
       case RotatePositionType.RightTop:
         return new Point(1, 0);
@@ -49,17 +49,17 @@ internal static class RotateLayoutHelper
     {
       case RotatePositionType.Center:
         return new Point(size.Width / 2.0, size.Height / 2.0);
-      case RotatePositionType.Top:
+      case RotatePositionType.CenterTop:
         return new Point(size.Width / 2.0, 0.0);
-      case RotatePositionType.Bottom:
+      case RotatePositionType.CenterBottom:
         return new Point(size.Width / 2.0, size.Height);
-      case RotatePositionType.Left:
+      case RotatePositionType.LeftCenter:
         return new Point(0.0, size.Height / 2.0);
       case RotatePositionType.LeftTop:
         return new Point(0.0, 0.0);
       case RotatePositionType.LeftBottom:
         return new Point(0.0, size.Height);
-      case RotatePositionType.Right:
+      case RotatePositionType.RightCenter:
         return new Point(size.Width, size.Height / 2.0);
       case RotatePositionType.RightTop:
         return new Point(size.Width, 0.0);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ICSharpCode.WpfDesign;
 using System.Windows;
-using FenviDor.GraphicsDesign.Operations;
 using System.Windows.Controls.Primitives;
 using Csla.Rules;
 using AlignmentFramework;

@@ -80,7 +80,7 @@ namespace GraphicsMirroring
                         var polyline = (PolyLineInfo)graphic;
                         path = polyline.PointCollect;
                         angle = polyline.NormalInfo.Rotate.Angle;
-                        var info = MirrorPointString(path, angle, polyline.Position.X, polyline.Position.Y, polyline.Position.Width, polyline.Position.Height, RotatePositionType.CenterPoint);
+                        var info = MirrorPointString(path, angle, polyline.Position.X, polyline.Position.Y, polyline.Position.Width, polyline.Position.Height, RotatePositionType.Center);
                         polyline.PointCollect = info.Item1;
                         polyline.NormalInfo.Rotate.Angle = info.Item2;
                     }
@@ -100,7 +100,7 @@ namespace GraphicsMirroring
                         var polygon = (PolygonInfo)graphic;
                         path = polygon.PointCollect;
                         angle = polygon.NormalInfo.Rotate.Angle;
-                        var info = MirrorPointString(path, angle, polygon.Position.X, polygon.Position.Y, polygon.Position.Width, polygon.Position.Height, RotatePositionType.CenterPoint);
+                        var info = MirrorPointString(path, angle, polygon.Position.X, polygon.Position.Y, polygon.Position.Width, polygon.Position.Height, RotatePositionType.Center);
                         polygon.PointCollect = info.Item1;
                         polygon.NormalInfo.Rotate.Angle = info.Item2;
                     }
@@ -210,7 +210,7 @@ namespace GraphicsMirroring
                 }
                 else if (polyline != null)
                 {
-                    var polylineinfo = MirrorPointStringAbout(polyline.PointCollect, polyline.NormalInfo.Rotate.Angle, polyline.Position.X, polyline.Position.Y, polyline.Position.Width, polyline.Position.Height, ptMid, RotatePositionType.CenterPoint);
+                    var polylineinfo = MirrorPointStringAbout(polyline.PointCollect, polyline.NormalInfo.Rotate.Angle, polyline.Position.X, polyline.Position.Y, polyline.Position.Width, polyline.Position.Height, ptMid, RotatePositionType.Center);
 
                     polyline.PointCollect = polylineinfo.Item1;
                     polyline.Position.X = 2 * ptMid.X - polyline.Position.X - groupX * 2 - polyline.Position.Width;
@@ -225,7 +225,7 @@ namespace GraphicsMirroring
                 }
                 else if (polygon != null)
                 {
-                    var polygoninfo = MirrorPointStringAbout(polygon.PointCollect, polygon.NormalInfo.Rotate.Angle, polygon.Position.X, polygon.Position.Y, polygon.Position.Width, polygon.Position.Height, ptMid, RotatePositionType.CenterPoint);
+                    var polygoninfo = MirrorPointStringAbout(polygon.PointCollect, polygon.NormalInfo.Rotate.Angle, polygon.Position.X, polygon.Position.Y, polygon.Position.Width, polygon.Position.Height, ptMid, RotatePositionType.Center);
                     polygon.PointCollect = polygoninfo.Item1;
                     polygon.Position.X = 2 * ptMid.X - polygon.Position.X - groupX * 2 - polygon.Position.Width;
                     polygon.NormalInfo.Rotate.Angle = polygoninfo.Item2;
@@ -376,7 +376,7 @@ namespace GraphicsMirroring
         /// <summary>
         /// 以图形自身中心左右镜像点集字符串
         /// </summary>
-        public static Tuple<string, double> MirrorPointString(object pointCollect, double angle, double x, double y, double width, double height, RotatePositionType type = RotatePositionType.CenterPoint)
+        public static Tuple<string, double> MirrorPointString(object pointCollect, double angle, double x, double y, double width, double height, RotatePositionType type = RotatePositionType.Center)
         {
             // The center is the middle of the shape's bounding box, so the points are mirrored in
             // place without shifting the shape.
@@ -387,7 +387,7 @@ namespace GraphicsMirroring
         /// <summary>
         /// 以指定中心点左右镜像点集字符串
         /// </summary>
-        public static Tuple<string, double> MirrorPointStringAbout(object pointCollect, double angle, double x, double y, double width, double height, PointPrint center, RotatePositionType type = RotatePositionType.CenterPoint)
+        public static Tuple<string, double> MirrorPointStringAbout(object pointCollect, double angle, double x, double y, double width, double height, PointPrint center, RotatePositionType type = RotatePositionType.Center)
         {
             var result = "";
             // The point string has the form "x,y x,y ". The trailing space is trimmed so that

@@ -60,7 +60,7 @@ namespace GroupArrangeAdorners
                 case RotatePositionType.LeftCenter:
                 case RotatePositionType.LeftBottom: positionX = glyphWidth; break;
                 case RotatePositionType.CenterTop:
-                case RotatePositionType.CenterCenter:
+                case RotatePositionType.Center:
                 case RotatePositionType.CenterBottom: positionX = width / 2 + glyphWidth; break;
                 case RotatePositionType.RightTop:
                 case RotatePositionType.RightCenter:
@@ -83,7 +83,7 @@ namespace GroupArrangeAdorners
                 case RotatePositionType.RightTop: positionY = glyphWidth; break;
 
                 case RotatePositionType.LeftCenter:
-                case RotatePositionType.CenterCenter:
+                case RotatePositionType.Center:
                 case RotatePositionType.RightCenter: positionY = height / 2 + glyphWidth; break;
 
                 case RotatePositionType.LeftBottom:

@@ -23,19 +23,19 @@ namespace MatrixFactory
             {
             case RotatePositionType.Center:
                 return new Point(0.5,0.5);
-            case RotatePositionType.Bottom:
+            case RotatePositionType.CenterBottom:
                 return new Point(0.5,1);
-            case RotatePositionType.Top:
+            case RotatePositionType.CenterTop:
                 return new Point(0.5,0);
             case RotatePositionType.LeftBottom:
                 return new Point(0,1);
-            case RotatePositionType.Left:
+            case RotatePositionType.LeftCenter:
                 return new Point(0,0.5);
             case RotatePositionType.LeftTop:
                 return new Point(0,0);
             case RotatePositionType.RightBottom:
                 return new Point(1,1);
-            case RotatePositionType.Right:
+            case RotatePositionType.RightCenter:
                 return new Point(1,0.5);
             case RotatePositionType.RightTop:
                 return new Point(1,0);
@@ -52,19 +52,19 @@ namespace MatrixFactory
             {
                 case RotatePositionType.Center:
                     return new Point(size.Width/2,size.Height/2);
-                case RotatePositionType.Bottom:
+                case RotatePositionType.CenterBottom:
                     return new Point(size.Width/2,size.Height);
-                case RotatePositionType.Top:
+                case RotatePositionType.CenterTop:
                     return new Point(size.Width/2,0);
                 case RotatePositionType.LeftBottom:
                     return new Point(0,size.Height);
-                case RotatePositionType.Left:
+                case RotatePositionType.LeftCenter:
                     return new Point(0,size.Height/2);
                 case RotatePositionType.LeftTop:
                     return new Point(0,0);
                 case RotatePositionType.RightBottom:
                     return new Point(size.Width,size.Height);
-                case RotatePositionType.Right:
+                case RotatePositionType.RightCenter:
                     return new Point(size.Width,size.Height/2);
                 case RotatePositionType.RightTop:
                     return new Point(size.Width,0);

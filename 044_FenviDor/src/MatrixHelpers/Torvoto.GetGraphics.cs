@@ -23,31 +23,31 @@ namespace MatrixHelpers
 		public static Point GetRotatePositionRatio(object obj)
 		{
 			switch (ShapeRotate.GetRotatePosition((DependencyObject)obj)) {
-				case RotatePositionType.CENTER:
+				case RotatePositionType.Center:
 					return new Point(0.5, 0.5);
 
-				case RotatePositionType.BOTTOM:
+				case RotatePositionType.CenterBottom:
 					return new Point(0.5, 1);
 
-				case RotatePositionType.TOP:
+				case RotatePositionType.CenterTop:
 					return new Point(0.5, 0);
 
-				case RotatePositionType.LEFTBOTTOM:
+				case RotatePositionType.LeftBottom:
 					return new Point(0, 1);
 
-				case RotatePositionType.LEFTCENTER:
+				case RotatePositionType.LeftCenter:
 					return new Point(0, 0.5);
 
-				case RotatePositionType.LEFTTOP:
+				case RotatePositionType.LeftTop:
 					return new Point(0, 0);
 
-				case RotatePositionType.RIGHTBOTTOM:
+				case RotatePositionType.RightBottom:
 					return new Point(1, 1);
 
-				case RotatePositionType.RIGHTCENTER:
+				case RotatePositionType.RightCenter:
 					return new Point(1, 0.5);
 
-				case RotatePositionType.RIGHTTOP:
+				case RotatePositionType.RightTop:
 					return new Point(1, 0);
 			}
 			// Unlisted positions fall back to the top-left, the same as LEFTTOP.
@@ -62,31 +62,31 @@ namespace MatrixHelpers
 			// This must stay in step with GetRotatePositionRatio. Each case is that ratio
 			// multiplied by finalSize.
 			switch (ShapeRotate.GetRotatePosition((DependencyObject)obj)) {
-				case RotatePositionType.CENTER:
+				case RotatePositionType.Center:
 					return new Point(finalSize.Width / 2, finalSize.Height / 2);
 
-				case RotatePositionType.BOTTOM:
+				case RotatePositionType.CenterBottom:
 					return new Point(finalSize.Width / 2, finalSize.Height);
 
-				case RotatePositionType.TOP:
+				case RotatePositionType.CenterTop:
 					return new Point(finalSize.Width / 2, 0);
 
-				case RotatePositionType.LEFTBOTTOM:
+				case RotatePositionType.LeftBottom:
 					return new Point(0, finalSize.Height);
 
-				case RotatePositionType.LEFTCENTER:
+				case RotatePositionType.LeftCenter:
 					return new Point(0, finalSize.Height / 2);
 
-				case RotatePositionType.LEFTTOP:
+				case RotatePositionType.LeftTop:
 					return new Point(0, 0);
 
-				case RotatePositionType.RIGHTBOTTOM:
+				case RotatePositionType.RightBottom:
 					return new Point(finalSize.Width, finalSize.Height);
 
-				case RotatePositionType.RIGHTCENTER:
+				case RotatePositionType.RightCenter:
 					return new Point(finalSize.Width, finalSize.Height / 2);
 
-				case RotatePositionType.RIGHTTOP:
+				case RotatePositionType.RightTop:
 					return new Point(finalSize.Width, 0);
 			}
 			return new Point(0, 0);

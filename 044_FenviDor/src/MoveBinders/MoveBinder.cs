@@ -3,7 +3,6 @@ using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using FenviDor.Components.Parts.MovePart;
-using FenviDor.Composition;
 using ICSharpCode.WpfDesign;
 using Torvoto.Infrastructure;
 

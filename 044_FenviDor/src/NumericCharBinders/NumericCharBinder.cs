@@ -1,6 +1,5 @@
 using System.Windows;
 using FenviDor.Components;
-using FenviDor.Components.Library;
 using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.HMI;
 using FenviDor.Project;

@@ -65,19 +65,19 @@ namespace RotateAdornerArrange
             // 32 and 12.
             switch (position)
             {
-                case RotatePositionType.TopLeft:
-                case RotatePositionType.TopCenter:
-                case RotatePositionType.TopRight:
+                case RotatePositionType.LeftTop:
+                case RotatePositionType.CenterTop:
+                case RotatePositionType.RightTop:
                     top = offset;
                     break;
-                case RotatePositionType.BottomLeft:
-                case RotatePositionType.BottomCenter:
-                case RotatePositionType.BottomRight:
+                case RotatePositionType.LeftBottom:
+                case RotatePositionType.CenterBottom:
+                case RotatePositionType.RightBottom:
                     top = offset + itemHeight;
                     break;
                 case RotatePositionType.Center:
-                case RotatePositionType.CenterLeft:
-                case RotatePositionType.CenterRight:
+                case RotatePositionType.LeftCenter:
+                case RotatePositionType.RightCenter:
                     top = offset + (itemHeight / 2.0);
                     break;
                 // An unlisted position puts the top at 0 without the offset, so the thumb is not
@@ -103,17 +103,17 @@ namespace RotateAdornerArrange
             // left edge, and for width 100 the three groups give -8, 92 and 42.
             switch (position)
             {
-                case RotatePositionType.TopLeft:
-                case RotatePositionType.CenterLeft:
-                case RotatePositionType.BottomLeft:
+                case RotatePositionType.LeftTop:
+                case RotatePositionType.LeftCenter:
+                case RotatePositionType.LeftBottom:
                     return offset;
-                case RotatePositionType.TopRight:
-                case RotatePositionType.CenterRight:
-                case RotatePositionType.BottomRight:
+                case RotatePositionType.RightTop:
+                case RotatePositionType.RightCenter:
+                case RotatePositionType.RightBottom:
                     return offset + itemWidth;
                 case RotatePositionType.Center:
-                case RotatePositionType.TopCenter:
-                case RotatePositionType.BottomCenter:
+                case RotatePositionType.CenterTop:
+                case RotatePositionType.CenterBottom:
                     return offset + (itemWidth / 2.0);
                 // An unlisted position returns 0 with no offset, as in GetTop.
                 default:

@@ -41,12 +41,12 @@ namespace RotateHandleLayout
                     return point + thumbWidth / 2;
 
                 case RotatePositionType.RightTop:
-                case RotatePositionType.RightMiddle:
+                case RotatePositionType.RightCenter:
                 case RotatePositionType.RightBottom:
                     return point + thumbWidth;
 
                 case RotatePositionType.LeftTop:
-                case RotatePositionType.LeftMiddle:
+                case RotatePositionType.LeftCenter:
                 case RotatePositionType.LeftBottom:
                     return point;
             }
@@ -62,8 +62,8 @@ namespace RotateHandleLayout
                     return pont;
                 // Here too, any position not listed is treated as the middle.
                 default:
-                case RotatePositionType.RightMiddle:
-                case RotatePositionType.LeftMiddle:
+                case RotatePositionType.RightCenter:
+                case RotatePositionType.LeftCenter:
                     return pont + thumbWidth / 2;
                 case RotatePositionType.LeftBottom:
                 case RotatePositionType.RightBottom:

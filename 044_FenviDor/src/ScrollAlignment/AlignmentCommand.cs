@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ICSharpCode.WpfDesign;
 using System.Windows;
-using FenviDor.GraphicsDesign.Operations;
 using System.Windows.Controls.Primitives;
 using Torvoto.Obdetor.Commons.Logging;
 using Csla.Core;

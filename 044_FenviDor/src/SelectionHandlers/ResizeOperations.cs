@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesigner.Presentation.Toolkit.Resizing;
 using FenviDor.GraphicsDesigner.Extensions.Zoom;
 
 

@@ -9,7 +9,6 @@ using FenviDor.GraphicsDesigner;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Locating;
 using FenviDor.Components;
-using FenviDor.Components.Library;
 using App.Placement;
 using ZOrder;
 

@@ -7,7 +7,6 @@ using Reversible;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.Components;
-using FenviDor.Components.Library;
 using App.Placement;
 using ZOrder;
 

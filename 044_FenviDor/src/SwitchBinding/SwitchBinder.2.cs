@@ -4,10 +4,8 @@ using System.Linq;
 namespace SwitchBinding
 {
     using FenviDor.Components.Parts.SwitchPart;
-    using FenviDor.Components.Parts.SwitchPart.TagProperty;
     using FenviDor.GraphicsDesigner;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
-    using FenviDor.GraphicsDesigner.Presentation.Shapes.Components;
     using FenviDor.Hmi.Components.Parts.SwitchPart;
     using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
     using FenviDor.Hmi.Components.Parts.Tag;

@@ -6,7 +6,6 @@ namespace SwitchChangeBinding
     using FenviDor.Components.Parts.SwitchChangePart;
     using FenviDor.GraphicsDesigner;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
-    using FenviDor.GraphicsDesigner.Presentation.Shapes.Components;
     using FenviDor.Hmi.Components.Parts.SwitchChangePart;
     using FenviDor.Hmi.Configurations.Language;
     using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;

@@ -1,12 +1,10 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Components.Graphicses.Shapes;
 using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.TextLibrary;
-using TextGraphicsModel = FenviDor.Components.Graphicses.Shapes.TextGraphicsModel;
 
 namespace TextRefreshers
 {

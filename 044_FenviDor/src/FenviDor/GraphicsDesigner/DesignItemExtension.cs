@@ -11,17 +11,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using FenviDor.GraphicsDesign;
-using FenviDor.GraphicsDesigner.Xml;
 using Torvoto.Core;
 using Torvoto.Presentation;
-using FenviDor.GraphicsDesigner.Presentation.Core.Shapes;
 using FenviDor.Models;
 using ICSharpCode.WpfDesign.Designer.Extensions;
 using ICSharpCode.WpfDesign.Extensions;
 using AttachedProperties;
 using ComponentLocking;
 using GroupGraphicsCommands;
-using Group = FenviDor.GraphicsDesigner.Presentation.Shapes.Group;
 using Line = FenviDor.GraphicsDesigner.Presentation.Shapes.Line;
 
 namespace FenviDor.GraphicsDesigner
@@ -532,35 +529,35 @@ namespace FenviDor.GraphicsDesigner
             // centre here, while GetRotatePositionPoint throws for them.
             switch (ShapeRotate.GetRotatePosition(graphics))
             {
-                case RotatePositionType.TopLeft:
+                case RotatePositionType.LeftTop:
                     dx = leftDelta;
                     dy = topDelta;
                     break;
-                case RotatePositionType.Top:
+                case RotatePositionType.CenterTop:
                     dx = centerXDelta;
                     dy = topDelta;
                     break;
-                case RotatePositionType.BottomLeft:
+                case RotatePositionType.LeftBottom:
                     dx = leftDelta;
                     dy = bottomDelta;
                     break;
-                case RotatePositionType.Left:
+                case RotatePositionType.LeftCenter:
                     dx = leftDelta;
                     dy = centerYDelta;
                     break;
-                case RotatePositionType.Right:
+                case RotatePositionType.RightCenter:
                     dx = rightDelta;
                     dy = centerYDelta;
                     break;
-                case RotatePositionType.TopRight:
+                case RotatePositionType.RightTop:
                     dx = rightDelta;
                     dy = topDelta;
                     break;
-                case RotatePositionType.Bottom:
+                case RotatePositionType.CenterBottom:
                     dx = centerXDelta;
                     dy = bottomDelta;
                     break;
-                case RotatePositionType.BottomRight:
+                case RotatePositionType.RightBottom:
                     dx = rightDelta;
                     dy = bottomDelta;
                     break;
@@ -608,23 +605,23 @@ namespace FenviDor.GraphicsDesigner
             // left to (1, 1) at the bottom right.
             switch (item.GetRotatePosition())
             {
-                case RotatePositionType.TopLeft:
+                case RotatePositionType.LeftTop:
                     return new Point(0d, 0d);
-                case RotatePositionType.Left:
+                case RotatePositionType.LeftCenter:
                     return new Point(0d, 0.5);
-                case RotatePositionType.BottomLeft:
+                case RotatePositionType.LeftBottom:
                     return new Point(0d, 1d);
-                case RotatePositionType.Top:
+                case RotatePositionType.CenterTop:
                     return new Point(0.5, 0d);
                 case RotatePositionType.Center:
                     return new Point(0.5, 0.5);
-                case RotatePositionType.Bottom:
+                case RotatePositionType.CenterBottom:
                     return new Point(0.5, 1d);
-                case RotatePositionType.TopRight:
+                case RotatePositionType.RightTop:
                     return new Point(1d, 0d);
-                case RotatePositionType.Right:
+                case RotatePositionType.RightCenter:
                     return new Point(1d, 0.5);
-                case RotatePositionType.BottomRight:
+                case RotatePositionType.RightBottom:
                     return new Point(1d, 1d);
                 default:
                     // An unlisted position throws here, unlike ComputeRotatedOffset, which treats

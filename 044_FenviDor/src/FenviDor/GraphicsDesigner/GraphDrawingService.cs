@@ -8,7 +8,6 @@ using FenviDor.Services;
 using Torvoto.Core;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Hmi.Components.Parts.ChartPart;
 using TrendChartTool = FenviDor.GraphicsDesigner.Tools.TrendChartTool;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Components.Parts.Indicator;

@@ -316,11 +316,11 @@ namespace FenviDor.GraphicsDesigner
                     xDiff = oldBounds.Right - newBounds.Right;
                     yDiff = oldBounds.Top - newBounds.Top;
                     break;
-                case RotatePositionType.MiddleBottom:
+                case RotatePositionType.CenterBottom:
                     xDiff = ((oldBounds.Left + oldBounds.Right) - newBounds.Left - newBounds.Right) / 2;
                     yDiff = oldBounds.Bottom - newBounds.Bottom;
                     break;
-                case RotatePositionType.MiddleTop:
+                case RotatePositionType.CenterTop:
                     xDiff = ((oldBounds.Left + oldBounds.Right) - newBounds.Left - newBounds.Right) / 2;
                     yDiff = oldBounds.Top - newBounds.Top;
                     break;
@@ -403,11 +403,11 @@ namespace FenviDor.GraphicsDesigner
                     return new Point(0d, 0.5d);
                 case RotatePositionType.LeftBottom:
                     return new Point(0d, 1d);
-                case RotatePositionType.MiddleTop:
+                case RotatePositionType.CenterTop:
                     return new Point(0.5d, 0d);
                 case RotatePositionType.Center:
                     return new Point(0.5d, 0.5d);
-                case RotatePositionType.MiddleBottom:
+                case RotatePositionType.CenterBottom:
                     return new Point(0.5d, 1d);
                 case RotatePositionType.RightTop:
                     return new Point(1d, 0d);

@@ -44,7 +44,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     {
                         // Every recognised type must keep the LeftUp anchor, and one graphic
                         // failing a check disables the command for the whole selection.
-                        if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -56,7 +56,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var pl = g as PolyLineInfo;
                     if (pl != null)
                     {
-                        if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -71,7 +71,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                         // Filled shapes are also rejected when an image fill is active; with
                         // UseFill off, FillType is not consulted.
                         if ((!re.NormalInfo.Fill.UseFill || re.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                            && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -84,7 +84,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (pg != null)
                     {
                         if ((!pg.NormalInfo.Fill.UseFill || pg.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                            && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -97,7 +97,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (el != null)
                     {
                         if ((!el.NormalInfo.Fill.UseFill || el.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                            && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -109,7 +109,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var a = g as ArcInfo;
                     if (a != null)
                     {
-                        if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -122,7 +122,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (s != null)
                     {
                         if ((!s.NormalInfo.Fill.UseFill || s.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && s.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                            && s.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -133,7 +133,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var sr = g as SectorRingInfo;
                     if (sr != null)
                     {
-                        if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -153,7 +153,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                             return false;
                         }
 
-                        if (sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        if (sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                         {
                             count++;
                             continue;
@@ -207,7 +207,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var l = g as LineInfo;
                 if (l != null)
                 {
-                    if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                    if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -218,7 +218,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var pl = g as PolyLineInfo;
                 if (pl != null)
                 {
-                    if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                    if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -230,7 +230,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (re != null)
                 {
                     if ((!re.NormalInfo.Fill.UseFill || re.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -242,7 +242,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (pg != null)
                 {
                     if ((!pg.NormalInfo.Fill.UseFill || pg.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -254,7 +254,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (el != null)
                 {
                     if ((!el.NormalInfo.Fill.UseFill || el.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -265,7 +265,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var a = g as ArcInfo;
                 if (a != null)
                 {
-                    if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                    if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -277,7 +277,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (se != null)
                 {
                     if ((!se.NormalInfo.Fill.UseFill || se.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && se.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        && se.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -287,7 +287,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var sr = g as SectorRingInfo;
                 if (sr != null)
                 {
-                    if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                    if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;
@@ -300,7 +300,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     // Unlike the selection check, the default origin is required however many
                     // graphics there are.
                     if (sp.NormalInfo.PictureOrigin == PictureOriginType.Default
-                        && sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftUp)
+                        && sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;
                         continue;

@@ -7,13 +7,9 @@ using FenviDor.Components;
 using FenviDor.Components.Parts;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.ControlSetting;
-using FenviDor.Hmi.GraphLibrary.Common;
-using FenviDor.Hmi.GraphLibrary.Components;
 using FenviDor.Model;
 using FenviDor.Models;
-using FenviDor.Models.Enums;
 using FenviDor.Models.HMI;
-using FenviDor.Utilities;
 using Newtonsoft.Json;
 
 namespace FenviDor.GraphicsDesigner.MultiCopy

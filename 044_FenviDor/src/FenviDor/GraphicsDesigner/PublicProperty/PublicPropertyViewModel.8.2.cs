@@ -20,7 +20,6 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 	using Components.Parts.RecipePart;
 	using Components.Parts.TouchSourcePart;
 	using Components.Parts.VNCClientPart;
-	using FenviDor.Models.HMI.Monitors;
 	using GraphicsDesign;
 	using HMI;
 	using Hmi.StaticTextLibrary;

@@ -4,7 +4,6 @@ using Torvoto.Obdetor.Commons;
 using FenviDor.Components.Parts.CanvasComponentPart;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using GM = FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicsResourcesManager;
 namespace FenviDor.GraphicsDesigner.Tools
 {
     public class CanvasComponentTool : SettingFirstCreateComponentTool<CanvasComponent>

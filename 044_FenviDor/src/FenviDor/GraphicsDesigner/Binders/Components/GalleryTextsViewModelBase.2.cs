@@ -2,11 +2,9 @@ using ContinuousLinq;
 using Torvoto.Annotations;
 using FenviDor.Components.Text;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
-using FenviDor.GraphicsDesigner.Binders.Services;
 using Torvoto.Infrastructure;
 using Caliburn.Micro;
 using Reversible;
-using Component = FenviDor.Components.Component;
 
 
 namespace FenviDor.GraphicsDesigner.Binders.Components

@@ -7,8 +7,6 @@ using ICSharpCode.WpfDesign;
 using Reversible;
 using FenviDor.GraphicsDesigner.Binders.Text;
 using FenviDor.Components.Text;
-using FenviDor.GraphicsDesigner.Utils;
-using Component = FenviDor.Components.Component;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

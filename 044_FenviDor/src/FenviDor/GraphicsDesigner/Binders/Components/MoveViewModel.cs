@@ -1,6 +1,5 @@
 using FenviDor.Components;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
-using FenviDor.GraphicsDesigner.Binders.Resources;
 using FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components;
@@ -19,9 +18,6 @@ using System.Linq;
 using System.Windows;
 using FenviDor.Components.Parts.MovePart;
 using FenviDor.Components.Text;
-using FenviDor.GraphicsDesigner.Binders.Components.TagChoose;
-using FenviDor.GraphicsDesigner.Binders.TestEasy;
-using FenviDor.GraphicsDesigner.Presentation.Core.Interfaces;
 using FenviDor.Hmi.Models.Components.Parts.Animation;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
 

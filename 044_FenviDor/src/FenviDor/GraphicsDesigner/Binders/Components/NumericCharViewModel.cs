@@ -6,10 +6,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     using System.Windows;
     using Components = FenviDor.Components;
     using FenviDor.Components.Parts.NumericCharPart;
-    using FenviDor.Components.Resources;
-    using FenviDor.Graphicses;
     using FenviDor.GraphicsDesign;
-    using FenviDor.GraphicsDesigner.Binders.CanvasEditor;
     using FenviDor.GraphicsDesigner.Binders.Gallery;
     using FenviDor.GraphicsDesigner.Binders.Text;
     using FenviDor.GraphicsDesigner.Presentation.Shapes;

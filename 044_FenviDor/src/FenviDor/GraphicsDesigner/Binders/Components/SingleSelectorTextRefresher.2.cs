@@ -1,13 +1,11 @@
 using System;
 using Torvoto.Annotations;
-using FenviDor.Components.Graphicses.Shapes;
 using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.Components.Text;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.TextLibrary;
-using TextGraphicsModel = FenviDor.Components.Graphicses.Shapes.TextGraphicsModel;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

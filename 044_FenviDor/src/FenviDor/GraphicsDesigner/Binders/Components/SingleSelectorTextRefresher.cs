@@ -3,7 +3,6 @@ using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.Components.Text;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Extensions;
 using FenviDor.Hmi.TextLibrary;
 using System;
 

@@ -1,12 +1,10 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.Graphicses.Shapes;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.TextLibrary;
-using TextGraphicsModel = FenviDor.Components.Graphicses.Shapes.TextGraphicsModel;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

@@ -3,7 +3,6 @@ using FenviDor.Components.Graphicses;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Graphicses.StaticText;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Extensions;
 using FenviDor.Hmi.TextLibrary;
 using System;
 

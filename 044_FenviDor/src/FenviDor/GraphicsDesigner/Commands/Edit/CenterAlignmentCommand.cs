@@ -1,6 +1,5 @@
 using Torvoto.Core;
 using FenviDor.GraphicsDesigner.Presentation;
-using FenviDor.GraphicsDesigner.Presentation.Services;
 using FenviDor.Hmi.Components.Parts;
 using ICSharpCode.WpfDesign.Designer.Xaml;
 using ICSharpCode.WpfDesign.Designer.Services;
@@ -8,9 +7,6 @@ using ICSharpCode.WpfDesign.Designer.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign;
-using FenviDor.GraphicsDesigner.Presentation.ViewSelector;
-using T2Presentation = FenviDor.Models.Presentation;
-using FenviDor.GraphicsDesigner.Commands.Module;
 
 namespace FenviDor.GraphicsDesigner.Commands.Edit
 {

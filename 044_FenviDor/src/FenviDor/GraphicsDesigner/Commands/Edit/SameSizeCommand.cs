@@ -1,6 +1,5 @@
 namespace FenviDor.GraphicsDesigner.Commands.Edit
 {
-    using FenviDor.GraphicsDesigner.Presentation.UndoRedo;
 
     using ICSharpCode.Core;
 

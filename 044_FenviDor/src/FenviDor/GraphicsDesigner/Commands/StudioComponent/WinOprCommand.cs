@@ -1,10 +1,7 @@
 using FenviDor.GraphicsDesigner.Presentation;
 using Mi = FenviDor.Hmi.Components.Parts;
 using System.Windows;
-using T2Presentation = FenviDor.Models.Presentation;
-using FenviDor.GraphicsDesigner.Commands.Module;
 using FenviDor.Hmi.Components.Parts;
-using FenviDor.GraphicsDesigner.Presentation.Base;
 
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

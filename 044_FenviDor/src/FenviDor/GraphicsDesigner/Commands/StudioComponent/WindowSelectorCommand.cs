@@ -1,7 +1,6 @@
 using FenviDor.GraphicsDesigner.Presentation;
 using Mi = FenviDor.Hmi.Components.Parts;
 using System.Windows;
-using T2Presentation = FenviDor.Models.Presentation;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 {

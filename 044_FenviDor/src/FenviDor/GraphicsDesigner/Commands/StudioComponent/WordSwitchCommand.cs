@@ -1,8 +1,6 @@
 using FenviDor.GraphicsDesigner.Presentation;
 using Mi = FenviDor.Hmi.Components.Parts;
 using System.Windows;
-using T2Presentation = FenviDor.Models.Presentation;
-using FenviDor.GraphicsDesigner.Presentation.Base;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 
 namespace FenviDor.GraphicsDesigner.Commands.StudioComponent

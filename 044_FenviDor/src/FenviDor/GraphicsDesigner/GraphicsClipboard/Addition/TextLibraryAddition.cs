@@ -8,7 +8,6 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
     using Torvoto.Annotations;
     using Torvoto.Collection;
     using FenviDor.Hmi.Descriptor;
-    using FenviDor.Hmi.IdentifierConstraint;
     using FenviDor.Hmi.Project;
     using FenviDor.Hmi.TextLibrary;
 
