@@ -12,8 +12,8 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         public override void Run()
         {
             // Horizontal pipe; CreateVerticalPipelineCommand makes the same call with
-            // PipeType.Vertical, so keep both in step.
-            GraphDrawingService.CreatePipeline(PipeType.Horizontal);
+            // PipeType.PineNS, so keep both in step.
+            GraphDrawingService.CreatePipeline(PipeType.PineEW);
         }
     }
 }

@@ -11,9 +11,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
     {
         public override void Run()
         {
-            // Vertical is the only difference from CreatePipelineCommand, which passes
-            // PipeType.Horizontal to the same call.
-            GraphDrawingService.CreatePipeline(PipeType.Vertical);
+            // PineNS is the only difference from CreatePipelineCommand, which passes
+            // PipeType.PineEW to the same call.
+            GraphDrawingService.CreatePipeline(PipeType.PineNS);
         }
     }
 }
