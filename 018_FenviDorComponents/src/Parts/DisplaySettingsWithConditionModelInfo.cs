@@ -184,7 +184,7 @@ namespace FenviDor.Components.Parts
                 Position = GraphicsPosition.CreateAsChild();
                 var dto = new DisplaySettingsWithoutPositionDto
                 {
-                    ConditionControl = new ConditionControlDto { EffectiveType = EffectiveTypeDto.Unlimitted },
+                    ConditionControl = new ConditionControlDto { EffectiveType = EffectiveTypeDto.Always },
                     CanOutputSettings = canOutputSettings,
                     OutputSettings = canOutputSettings ? new OutputSettingsDto { UseOutput = false } : null
                 };
@@ -237,9 +237,9 @@ namespace FenviDor.Components.Parts
 
                 // Any visibility type other than Unlimitted becomes a Condition. The level,
                 // permission and logic flags are copied over one to one.
-                if (displaySettingInfoDto.VisibilityType == VisibilityTypeDto.Unlimitted)
+                if (displaySettingInfoDto.VisibilityType == VisibilityTypeDto.Always)
                 {
-                    conditionControlDto.EffectiveType = EffectiveTypeDto.Unlimitted;
+                    conditionControlDto.EffectiveType = EffectiveTypeDto.Always;
                 }
                 else
                 {
@@ -392,7 +392,7 @@ namespace FenviDor.Components.Parts
             item.BitLogic = new BitLogicConditionDto
                 {
                     BitStatus =
-                        isConditionOn ? BitStatusTypeDto.Open : BitStatusTypeDto.Closed,
+                        isConditionOn ? BitStatusTypeDto.On : BitStatusTypeDto.Off,
                     Address = bitAddressInfo.ToNewAddress()
                 };
         }
@@ -407,7 +407,7 @@ namespace FenviDor.Components.Parts
         {
             if (visibilityConditionInfoDto.LogicType == null)
             {
-                item.LogicRelation = Models.HMI.RelationshipTypeDto.NotDefined;
+                item.LogicRelation = Models.HMI.RelationshipTypeDto.None;
                 return;
             }
             if (visibilityConditionInfoDto.LogicType == Models.HMI.LogicTypeDto.AND)
