@@ -6,6 +6,7 @@ using System.Reflection;
 using Csla;
 using Csla.Core;
 using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using FenviDor.Hmi.Components.Graphicses.GraphicsVisibilityConditionSetting;
 using FenviDor.Hmi.Components.Graphicses.GraphicsConditionSetting;
 using System.Xml.Serialization;

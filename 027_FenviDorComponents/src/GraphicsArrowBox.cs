@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using System.Windows.Data;
 using FenviDor.Components.Converter;
+using FenviDor.GraphicsDesigner.Converters;
 
 namespace FenviDor.Components
 {

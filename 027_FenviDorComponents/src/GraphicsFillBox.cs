@@ -20,6 +20,7 @@ namespace FenviDor.Components
 
     using GradientType = Torvoto.Controls.GradientType;
     using FillGradientType = FenviDor.GraphicsDesigner.Presentation.Media.GradientType;
+    using FenviDor.GraphicsDesigner.Converters;
 
     [TemplatePart(Name = "PART_Root", Type = typeof(GroupBox))]
     [TemplatePart(Name = "PART_UseFill", Type = typeof(CheckBox))]

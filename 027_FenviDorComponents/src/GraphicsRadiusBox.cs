@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using FenviDor.GraphicsDesigner.Converters;
 
 namespace FenviDor.Components
 {

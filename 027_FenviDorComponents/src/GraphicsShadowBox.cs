@@ -10,6 +10,7 @@ namespace FenviDor.Components
     using Microsoft.Windows.Controls;
     using System.Windows.Data;
     using ColorPicker = Torvoto.Controls.ColorPicker;
+    using FenviDor.GraphicsDesigner.Converters;
  
     /// <summary>
     /// Property panel for a GraphicsShadow: a check box switches the shadow on, and a colour picker

@@ -8,6 +8,7 @@ using FenviDor.Reference;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using FenviDor.Components.Graphicses;
 
 
 

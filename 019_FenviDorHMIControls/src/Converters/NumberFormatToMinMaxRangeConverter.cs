@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Data;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.Parts;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace FenviDor.HMI.Controls.Converters
 {

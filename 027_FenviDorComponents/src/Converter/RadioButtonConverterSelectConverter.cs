@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
 namespace FenviDor.Components.Converter
 {

@@ -11,6 +11,7 @@ using FenviDor.Components;
 
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Graphicses.Arc;
+using FenviDor.Locating;
 
 #endregion
 

@@ -13,6 +13,7 @@ using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using ICSharpCode.Core;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.BarPart {
     /// <summary>

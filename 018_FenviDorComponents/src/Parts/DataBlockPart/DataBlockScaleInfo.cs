@@ -3,6 +3,7 @@ using System.Reflection;
 using Csla;
 using Csla.Core;
 using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.DataBlockPart;
 using FenviDor.Hmi.Number;

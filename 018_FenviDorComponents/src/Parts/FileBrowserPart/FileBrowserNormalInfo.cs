@@ -15,6 +15,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Reference;
+using FenviDor.Hmi.Components.Parts.HelpToolsPart;
 
 namespace FenviDor.Components.Parts.FileBrowserPart {
     /// <summary>

@@ -6,6 +6,7 @@ using FenviDor.Components;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Components.Parts.PipelinePart.Normal;
 using FenviDor.Model;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.PipelinePart
 {

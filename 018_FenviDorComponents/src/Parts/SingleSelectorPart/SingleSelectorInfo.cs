@@ -32,6 +32,7 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
+using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {

@@ -16,6 +16,7 @@ using FenviDor.Hmi.Reference;
 using FenviDor.Models.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.Core;
+using FenviDor.Hmi.Components.Parts.HelpToolsPart;
 
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {

@@ -25,6 +25,7 @@ using FenviDor.Components.Text;
 using FenviDor.Hmi.Components;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Hmi.Address;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.SwitchChangePart
 {

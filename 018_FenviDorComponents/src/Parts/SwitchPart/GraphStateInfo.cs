@@ -13,6 +13,7 @@ using FenviDor.Model;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.SwitchPart {    
     [Serializable]

@@ -51,6 +51,7 @@ using FenviDor.Hmi.Models.Components.Parts.Tag;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
 using FenviDor.Components.Parts;
+using FenviDor.Models.HMI;
 
 // ReSharper disable CompareOfFloatsByEqualityOperator
 

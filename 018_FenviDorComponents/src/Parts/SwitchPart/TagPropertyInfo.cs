@@ -15,6 +15,7 @@ using FenviDor.Model;
 using FenviDor.Hmi.Reference;
 using FenviDor.Reference;
 using ICSharpCode.Core;
+using FenviDor.Components.Graphicses;
 
 
 namespace FenviDor.Components.Parts.SwitchPart

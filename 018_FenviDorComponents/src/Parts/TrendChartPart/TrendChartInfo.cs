@@ -33,6 +33,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using FenviDor.WeakEventManagers;
 using Newtonsoft.Json;
+using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 
 namespace FenviDor.Components.Parts.TrendChartPart
 {

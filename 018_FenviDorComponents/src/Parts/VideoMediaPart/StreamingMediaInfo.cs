@@ -19,6 +19,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
     using System.Windows;
     using System.Windows.Controls;
     using System.Xml.Linq;
+    using FenviDor.Models.HMI;
 
     [Serializable]
     [ResourceKey("流媒体")]

@@ -24,6 +24,7 @@ using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
 using FenviDor.Hmi.Components.Parts.XYChartPart;
 using FenviDor.Hmi.Project;
 using FenviDor.Services.Fs;
+using FenviDor.Models.HMI;
 
 namespace FenviDor.Components.Parts.XYChartPart
 {

@@ -177,7 +177,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
         private void PublishTopicInfoRule()
         {
             //发布MQTT名称
-            var busRule1 = new Rules.CommonRules.Lambda(MQTTNameProperty, rule =>
+            var busRule1 = new Csla.Rules.CommonRules.Lambda(MQTTNameProperty, rule =>
             {
                 // This rule runs whenever MQTTName changes; besides flagging a blank name, it
                 // always publishes an IotPublishMessage with PubSub 0, so the editor hears of
@@ -201,7 +201,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             BusinessRules.AddRule(busRule1);
 
             //组合类型ID
-            var busRule2 = new Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
+            var busRule2 = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
             {
                 if (((ConfigPublishVariableInfo)rule.Target).BinationTypeId == 0)
                 {
@@ -212,7 +212,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             BusinessRules.AddRule(busRule2);
 
             //类型转换属性规则
-            var busRule3 = new Rules.CommonRules.Lambda(AttributeDataProperty, rule =>
+            var busRule3 = new Csla.Rules.CommonRules.Lambda(AttributeDataProperty, rule =>
             {
                 // Changing the data type first resets the digit counts to one integer digit and no
                 // decimals, then keeps the default value only if it still parses for the new type.
@@ -315,7 +315,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             });
             BusinessRules.AddRule(busRule3);
             //组合类型转换
-            var busRule4 = new Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
+            var busRule4 = new Csla.Rules.CommonRules.Lambda(BinationTypeIdProperty, rule =>
             {
                 ConfigPublishVariableInfo configPublish = (ConfigPublishVariableInfo)rule.Target;
                 //发送消息
@@ -329,7 +329,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             BusinessRules.AddRule(busRule4);
 
             //整数位数
-            var busRule5 = new Rules.CommonRules.Lambda(IntergerPlaceProperty, rule =>
+            var busRule5 = new Csla.Rules.CommonRules.Lambda(IntergerPlaceProperty, rule =>
             {
                 // Checks the integer digit count against a range that depends on the data type and
                 // the current decimal count, and fills in blanks with one integer digit and no
@@ -509,7 +509,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             BusinessRules.AddRule(busRule5);
 
             //小数位数
-            var busRule6 = new Rules.CommonRules.Lambda(DecimalPlaceProperty, rule =>
+            var busRule6 = new Csla.Rules.CommonRules.Lambda(DecimalPlaceProperty, rule =>
             {
                 // Mirrors the integer rule: the decimal count is checked against a range derived
                 // from the integer count, so the two counts together stay within the type's total.
@@ -681,7 +681,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig
             BusinessRules.AddRule(busRule6);
 
             //默认值
-            var busRuleDefaultVal = new Rules.CommonRules.Lambda(DefaultValueProperty, rule =>
+            var busRuleDefaultVal = new Csla.Rules.CommonRules.Lambda(DefaultValueProperty, rule =>
             {
                 // The default value is only corrected when no variable is bound, meaning
                 // VariableId is null, empty or "0". A bound variable keeps whatever default it
