@@ -23,7 +23,7 @@ namespace FenviDor.Components.Graphicses
         {
             // This is the only effect offered; the display text is a literal string, not a
             // resource key.
-            Add(new NameValuePair(TransitionEffectsType.FadeInFadeOut, "淡入淡出"));
+            Add(new NameValuePair(TransitionEffectsType.FadeInAndOut, "淡入淡出"));
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using FenviDor.Hmi;
-using FenviDor.Hmi.IdentifierConstraint;
+using static FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Utility;
 
 namespace FenviDor.Components.Parts

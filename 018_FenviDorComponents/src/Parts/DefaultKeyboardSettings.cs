@@ -1,5 +1,5 @@
 using System.IO;
-using FenviDor.Hmi.IdentifierConstraint;
+using static FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Utility;
 
 namespace FenviDor.Components.Parts

@@ -83,7 +83,7 @@ namespace FenviDor.Hmi.TextLibrary
         /// <param name="statusId">状态id</param>
         /// <param name="paramName">参数名称</param>
         /// <exception cref="ArgumentException">id无效抛出参数异常</exception>
-        public static void CheckStatusIdArgument(int statusId, [InvokerParameterName] string paramName)
+        public static void CheckStatusIdArgument(this int statusId, [InvokerParameterName] string paramName)
         {
             if (!IsStatusIdValid(statusId))
             {

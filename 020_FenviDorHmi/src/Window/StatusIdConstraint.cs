@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Window
         /// Use this for argument checks. It throws ArgumentException carrying paramName, e.g. -1
         /// fails and 0 passes.
         /// </summary>
-        public static void CheckStatusIdArgument(int statusId, [InvokerParameterName]string paramName)
+        public static void CheckStatusIdArgument(this int statusId, [InvokerParameterName]string paramName)
         {
             if (IsStatusIdValid(statusId) == false)
             {

@@ -30,15 +30,15 @@ namespace FenviDor.Components.Converter
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var param = parameter.ToString();
-            var num = NumericalComputationType.ProportionalTransformation;
+            var num = NumericalComputationType.RatioTransformation;
 
             switch (value.ToString())
             {
                 case "RatioTransformation":
-                    num = NumericalComputationType.ProportionalTransformation;
+                    num = NumericalComputationType.RatioTransformation;
                     break;
                 case "Zoom":
-                    num = NumericalComputationType.Magnification;
+                    num = NumericalComputationType.Zoom;
                     break;
                 case "LogicOperation":
                     num = NumericalComputationType.LogicOperation;
@@ -47,7 +47,7 @@ namespace FenviDor.Components.Converter
                     num = NumericalComputationType.Displacement;
                     break;
                 case "SubMacro":
-                    num = NumericalComputationType.CallSubMacro;
+                    num = NumericalComputationType.SubMacro;
                     break;
             }
             return num;

@@ -21,9 +21,9 @@ namespace FenviDor.Components.DataSource
         }
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(HistoryDataDateFormat.DDMMYY, "DD*MM*YY"));
-            Items.Add(new NameValuePair(HistoryDataDateFormat.MMDDYY, "MM*DD*YY"));
-            Items.Add(new NameValuePair(HistoryDataDateFormat.YYMMDD, "YY*MM*DD"));
+            Items.Add(new NameValuePair(HistoryDataDateFormat.Date_Month_Year, "DD*MM*YY"));
+            Items.Add(new NameValuePair(HistoryDataDateFormat.Month_Date_Year, "MM*DD*YY"));
+            Items.Add(new NameValuePair(HistoryDataDateFormat.Year_Month_Date, "YY*MM*DD"));
         }
     }
 }

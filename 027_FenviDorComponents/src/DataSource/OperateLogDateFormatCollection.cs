@@ -21,9 +21,9 @@ namespace FenviDor.Components.DataSource
         [UsedImplicitly]
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(DateFormat.DDMMYY, "DD*MM*YY"));
-            Items.Add(new NameValuePair(DateFormat.MMDDYY, "MM*DD*YY"));
-            Items.Add(new NameValuePair(DateFormat.YYMMDD, "YY*MM*DD"));
+            Items.Add(new NameValuePair(DateFormat.Date_Month_Year, "DD*MM*YY"));
+            Items.Add(new NameValuePair(DateFormat.Month_Date_Year, "MM*DD*YY"));
+            Items.Add(new NameValuePair(DateFormat.Year_Month_Date, "YY*MM*DD"));
         }
     }
 }

@@ -21,9 +21,9 @@ namespace FenviDor.Components.DataSource
         [UsedImplicitly]
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TimeFormat.HHMMSS, "HH:MM:SS"));
-            Items.Add(new NameValuePair(TimeFormat.HHMM, "HH:MM"));
-            Items.Add(new NameValuePair(TimeFormat.HHMMSSMS, "HH:MM:SS:MS"));
+            Items.Add(new NameValuePair(TimeFormat.Hour_Min_Second, "HH:MM:SS"));
+            Items.Add(new NameValuePair(TimeFormat.Hour_Min, "HH:MM"));
+            Items.Add(new NameValuePair(TimeFormat.Hour_Min_Second_Millisecond, "HH:MM:SS:MS"));
         }
     }
 }

@@ -19,9 +19,9 @@ namespace FenviDor.Components.DataSource
 
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(HistoryDataTimeFormat.HHMMSS, "HH:MM:SS"));
-            Items.Add(new NameValuePair(HistoryDataTimeFormat.HHMM, "HH:MM"));
-            Items.Add(new NameValuePair(HistoryDataTimeFormat.HHMMSSMS, "HH:MM:SS:MS"));
+            Items.Add(new NameValuePair(HistoryDataTimeFormat.Hour_Min_Second, "HH:MM:SS"));
+            Items.Add(new NameValuePair(HistoryDataTimeFormat.Hour_Min, "HH:MM"));
+            Items.Add(new NameValuePair(HistoryDataTimeFormat.Hour_Min_Sec_MicSec, "HH:MM:SS:MS"));
         }
     }
 }

@@ -19,9 +19,9 @@ namespace FenviDor.Components.DataSource
 
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TrendChartTimeFormat.HHMM, "HH:MM"));
-            Items.Add(new NameValuePair(TrendChartTimeFormat.HHMMSS, "HH:MM:SS"));
-            Items.Add(new NameValuePair(TrendChartTimeFormat.MMSS, "MM:SS"));
+            Items.Add(new NameValuePair(TrendChartTimeFormat.Hour_Min, "HH:MM"));
+            Items.Add(new NameValuePair(TrendChartTimeFormat.Hour_Min_Sec, "HH:MM:SS"));
+            Items.Add(new NameValuePair(TrendChartTimeFormat.Min_Sec, "MM:SS"));
         }
     }
 }

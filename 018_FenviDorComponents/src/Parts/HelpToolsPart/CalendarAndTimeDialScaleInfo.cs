@@ -48,7 +48,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 ScalePropertyInfo.SubScaleParts = 5;
                 ScalePropertyInfo.SubScaleLength = 5;
                 ScalePropertyInfo.Interge = 2;
-                ScalePropertyInfo.ScalePositionType = ScalePositionType.Outset;
+                ScalePropertyInfo.ScalePositionType = ScalePositionType.Outside;
                 ScalePropertyInfo.AxisLength = 12;
             }
             base.Child_Create();

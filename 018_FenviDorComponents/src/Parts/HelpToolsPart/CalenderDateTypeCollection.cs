@@ -26,9 +26,9 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         {
             // Adding entries here widens the choices; each CalenderDateType value should appear
             // once, as the enum is the key.
-            this.Items.Add(new NameValuePair(CalenderDateType.YearMonthData, "YY*MM*DD"));
-            this.Items.Add(new NameValuePair(CalenderDateType.MonthDateYear, "MM*DD*YY"));
-            this.Items.Add(new NameValuePair(CalenderDateType.DateMonthYear, "DD*MM*YY"));
+            this.Items.Add(new NameValuePair(CalenderDateType.YYMMDD, "YY*MM*DD"));
+            this.Items.Add(new NameValuePair(CalenderDateType.MMDDYY, "MM*DD*YY"));
+            this.Items.Add(new NameValuePair(CalenderDateType.DDMMYY, "DD*MM*YY"));
         }
     }
 }

@@ -205,7 +205,7 @@ namespace FenviDor.Components.Parts.QRCodePart
                 // Limits apply per code type and encoding: QrCode allows 512 Unicode or 1024 other
                 // characters, Code128 allows 29 Unicode or 58 other characters. Any other code
                 // type has no limit here, and a count of zero or below is never rejected.
-                if (target.CodeType == Hmi.Components.Parts.QRCodePart.CodeType.QrCode)
+                if (target.CodeType == Hmi.Components.Parts.QRCodePart.CodeType.QRCode)
                 {
                     if (target.UseUnicode && target.CharacterCount > 512)
                     {
@@ -216,7 +216,7 @@ namespace FenviDor.Components.Parts.QRCodePart
                         context.AddErrorResult(QRCodeNormalChecker.GetASCIICountOutOfRangeMessage());
                     }
                 }
-                else if (target.CodeType == Hmi.Components.Parts.QRCodePart.CodeType.Code128)
+                else if (target.CodeType == Hmi.Components.Parts.QRCodePart.CodeType.BarCode)
                 {
                     if (target.UseUnicode && target.CharacterCount > 29)
                     {
@@ -306,7 +306,7 @@ namespace FenviDor.Components.Parts.QRCodePart
                 // is set directly.
                 Address.SetWordCount(512);
 
-                CodeType = Hmi.Components.Parts.QRCodePart.CodeType.QrCode;
+                CodeType = Hmi.Components.Parts.QRCodePart.CodeType.QRCode;
             }
             base.Child_Create();
         }
@@ -335,7 +335,7 @@ namespace FenviDor.Components.Parts.QRCodePart
             // code type new objects also start with.
             if (qrCodeNormalInfoDto.Version < 1)
             {
-                qrCodeNormalInfoDto.CodeType = CodeTypeDto.QrCode;
+                qrCodeNormalInfoDto.CodeType = CodeTypeDto.QRCode;
             }
 
             // Setters are bypassed so loading stored values neither runs rules nor goes through

@@ -75,7 +75,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart {
                 FontInfo = fontInfo;
                 // Every newly created entry is forced to middle-left alignment, overriding
                 // whatever alignment the supplied font carried.
-                FontInfo.Alignment = FenviDor.Hmi.Font.FontAlignment.MiddleLeft;
+                FontInfo.Alignment = FenviDor.Hmi.Font.FontAlignment.Left;
             }
             base.Child_Create();
         }
@@ -101,7 +101,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart {
             {
                 LanguageSN = languageSn;
                 FontInfo = fontInfo;
-                FontInfo.Alignment = FenviDor.Hmi.Font.FontAlignment.MiddleLeft;
+                FontInfo.Alignment = FenviDor.Hmi.Font.FontAlignment.Left;
                 LanguageText = languageText;
             }
             base.Child_Create();

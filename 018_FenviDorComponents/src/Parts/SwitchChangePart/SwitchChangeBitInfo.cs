@@ -27,7 +27,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
     /// and from SwitchChangeBitInfoDto.
     /// </summary>
     [Serializable]
-    public class SwitchChangeBitInfo : XmlModelBase<SwitchChangeBitInfo>, ISwitchChangeBitModel, ILanguageDependentSetting
+    public class SwitchChangeBitInfo : XmlModelBase<SwitchChangeBitInfo>, IObservableSwitchChangeTextModel, ISwitchChangeTextModel, ISwitchChangeBitModel, ILanguageDependentSetting
     {
         public static readonly PropertyInfo<bool> IsLanguageIndependentProperty = RegisterProperty<bool>(c => c.IsLanguageIndependent);
 

@@ -109,7 +109,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 FontInfo = fontInfo;
                 // Mutates the passed FontInfo itself, so the caller's instance also ends up with
                 // Middle alignment.
-                FontInfo.Alignment = FontAlignment.Middle;
+                FontInfo.Alignment = FontAlignment.Center;
                 TagHorizontalPosition = TagHorizontalPositionInfo.CreateAsChild();
                 TagVerticalPosition = TagVerticalPositionInfo.CreateAsChild();
             }
@@ -127,7 +127,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             {
                 LanguageSN = -1;
                 FontInfo = FontInfo.CreateAsChild();
-                FontInfo.Alignment = FontAlignment.Middle;
+                FontInfo.Alignment = FontAlignment.Center;
                 TagHorizontalPosition = TagHorizontalPositionInfo.CreateAsChild();
                 TagVerticalPosition = TagVerticalPositionInfo.CreateAsChild();
             }

@@ -27,7 +27,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
         {
             // The display text is resolved through the resource parser when the list is fetched,
             // so it follows the UI language in effect at that moment.
-            this.Items.Add(new NameValuePair(MouseActionTypes.SingleClick, StringParser.Parse("${res:FenviDor.Components.Parts.MouseActionTypesCollection.SingleClick}")));
+            this.Items.Add(new NameValuePair(MouseActionTypes.Click, StringParser.Parse("${res:FenviDor.Components.Parts.MouseActionTypesCollection.SingleClick}")));
             this.Items.Add(new NameValuePair(MouseActionTypes.DoubleClick, StringParser.Parse("${res:FenviDor.Components.Parts.MouseActionTypesCollection.DoubleClick}")));
         }
     }

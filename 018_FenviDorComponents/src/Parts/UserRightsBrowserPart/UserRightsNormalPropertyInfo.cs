@@ -358,7 +358,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
             {
                 // Both browsing methods start enabled, which satisfies the rule that at least one
                 // must be chosen.
-                MouseActionType = MouseActionTypes.SingleClick;
+                MouseActionType = MouseActionTypes.Click;
                 UseLabel = true;
                 UseScrollBar = true;
                 UseTouchGesture = true;

@@ -588,7 +588,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 // a constant.
                 if (p.MediaSource == MediaSource.URL)
                 {
-                    if (p.URL.Type == StringInfoType.Constant)
+                    if (p.URL.Type == StringInfoType.Fixed)
                     {
                         // Only the length is checked. Any constant of three or more characters
                         // counts as a valid URL, and null or shorter text is an error.
@@ -613,7 +613,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 StreamingMediaNormalInfo p = t.Target as StreamingMediaNormalInfo;
                 if (p.MediaSource == MediaSource.IPAddress)
                 {
-                    if (p.IPAddress.Type == StringInfoType.Constant)
+                    if (p.IPAddress.Type == StringInfoType.Fixed)
                     {
                         if (!regexIPAddress.IsMatch(p.IPAddress.Constant))
                         {
@@ -636,7 +636,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 StreamingMediaNormalInfo p = t.Target as StreamingMediaNormalInfo;
                 if (p.MediaSource == MediaSource.FlexService)
                 {
-                    if (p.FlexServiceNumber.Type == StringInfoType.Constant)
+                    if (p.FlexServiceNumber.Type == StringInfoType.Fixed)
                     {
                         // The pattern requires six to nine digits and nothing else. For example,
                         // the default "123456789" passes, but "12345" and "12345678a" fail.
@@ -662,7 +662,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
 
                 uint v = 0;
 
-                if (p.Port.Type == StringInfoType.Constant)
+                if (p.Port.Type == StringInfoType.Fixed)
                 {
                     // Port must parse as an unsigned integer no greater than 65535. For example,
                     // "8888" passes, while "-1", "65536" and an empty string all fail. Unlike the

@@ -81,7 +81,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             using (BypassPropertyChecks)
             {
                 Enable = true;
-                Type = StringInfoType.Variable;
+                Type = StringInfoType.RegisterSetup;
                 // Variable is never null after creation, which the address rule relies on when it
                 // reads Variable.Abbreviation.
                 Variable = AddressInfo.CreateAsChild();
@@ -126,7 +126,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 StringInfo entity = t.Target as StringInfo;
                 // Only an enabled, address-typed source needs an address; a Constant source passes
                 // with an empty address.
-                if (entity.Enable && entity.Type == StringInfoType.Variable && string.IsNullOrEmpty(entity.Variable.Abbreviation))
+                if (entity.Enable && entity.Type == StringInfoType.RegisterSetup && string.IsNullOrEmpty(entity.Variable.Abbreviation))
                 {
                     t.AddErrorResult(ADDRESS_IS_NOT_EMPTY);
                 }

@@ -15,7 +15,7 @@ namespace FenviDor.Hmi.Configurations.Language
         /// <summary>
         /// Use this for argument checks. It throws ArgumentException carrying paramName.
         /// </summary>
-        public static void CheckLanguageIdArgument(int languageId, [InvokerParameterName]string paramName)
+        public static void CheckLanguageIdArgument(this int languageId, [InvokerParameterName]string paramName)
         {
             if (CheckLanguageId(languageId) == false)
             {

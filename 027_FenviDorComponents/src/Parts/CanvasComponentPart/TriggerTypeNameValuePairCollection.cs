@@ -18,9 +18,9 @@ namespace FenviDor.Components.Parts.CanvasComponentPart
             // OFF to ON, Falling is ON to OFF, and Changed is either way.
             return new Dictionary<TriggerMode, string>
                        {
-                           {TriggerMode.Rising, "OFF -> ON"},
-                           {TriggerMode.Falling, "ON -> OFF"},
-                           {TriggerMode.Changed, "ON <-> OFF"}                           
+                           {TriggerMode.OffToOn, "OFF -> ON"},
+                           {TriggerMode.OnToOff, "ON -> OFF"},
+                           {TriggerMode.OnOff, "ON <-> OFF"}                           
                        };
         }
     }

@@ -23,8 +23,8 @@ namespace FenviDor.Components.Parts.TouchSourcePart
         [UsedImplicitly]
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TriggerCondition.Bit, StringParser.Parse("${res:TriggerCondition.BitStatus}")));
-            Items.Add(new NameValuePair(TriggerCondition.Word, StringParser.Parse("${res:TriggerCondition.WordValue}")));
+            Items.Add(new NameValuePair(TriggerCondition.BitStatus, StringParser.Parse("${res:TriggerCondition.BitStatus}")));
+            Items.Add(new NameValuePair(TriggerCondition.WordValue, StringParser.Parse("${res:TriggerCondition.WordValue}")));
             Items.Add(new NameValuePair(TriggerCondition.Condition, StringParser.Parse("${res:TriggerCondition.Condition}")));
         }
     }

@@ -20,9 +20,9 @@ namespace FenviDor.Components.Parts.IOT.Converter
 		{
 			switch ((SpeedType)value)
 			{
-				case SpeedType.High:
+				case SpeedType.Fast:
 					return "高速";
-				case SpeedType.General:
+				case SpeedType.Normal:
 					return "普通";
 				case SpeedType.Slow:
 					return "低速";
@@ -40,11 +40,11 @@ namespace FenviDor.Components.Parts.IOT.Converter
 		{
 			if ((string)value == "高速")
 			{
-				return SpeedType.High;
+				return SpeedType.Fast;
 			}
 			if ((string)value == "普通")
 			{
-				return SpeedType.General;
+				return SpeedType.Normal;
 			}
 			if ((string)value == "低速")
 			{

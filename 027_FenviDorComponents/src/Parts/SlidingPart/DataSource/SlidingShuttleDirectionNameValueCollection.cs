@@ -47,8 +47,8 @@ namespace FenviDor.Components.Parts.SlidingPart.DataSource
         {
             // Only two rotation senses are listed; the display text comes from resources, so the
             // enum value is what gets stored.
-            Items.Add(new NameValuePair(SlidingShuttleDirection.顺时针, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Clockwise}")));
-            Items.Add(new NameValuePair(SlidingShuttleDirection.逆时针, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Anticlockwise}")));
+            Items.Add(new NameValuePair(SlidingShuttleDirection.Clockwise, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Clockwise}")));
+            Items.Add(new NameValuePair(SlidingShuttleDirection.Anticlockwise, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Anticlockwise}")));
         }
 
         #endregion

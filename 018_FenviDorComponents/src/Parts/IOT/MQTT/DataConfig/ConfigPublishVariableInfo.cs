@@ -7,6 +7,7 @@ using FenviDor.Components.Parts.IOT.MQTT.TypeExtension;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
 using ICSharpCode.Core;
 
 namespace FenviDor.Components.Parts.IOT.MQTT.DataConfig

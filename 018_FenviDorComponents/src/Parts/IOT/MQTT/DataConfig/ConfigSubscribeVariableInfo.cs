@@ -10,6 +10,7 @@ using FenviDor.Components.Parts.IOT.MQTT.TypeExtension;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 
