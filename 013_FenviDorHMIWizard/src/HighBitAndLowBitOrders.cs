@@ -23,14 +23,14 @@ namespace FenviDor.HMIWizard
         {
             switch (addressWidthType)
             {
-                case AddressWidthType.Double:
+                case AddressWidthType.Word:
                     // For every width the list is indexed from 0, so the stored key means
                     // something different for each width.
                     this.Items.Add(new NameValuePair(0, "21"));
                     this.Items.Add(new NameValuePair(1, "12"));
                     break;
 
-                case AddressWidthType.Quadruple:
+                case AddressWidthType.DWord:
                     this.Items.Add(new NameValuePair(0, "4321"));
                     this.Items.Add(new NameValuePair(1, "3412"));
                     this.Items.Add(new NameValuePair(2, "2143"));
@@ -38,7 +38,7 @@ namespace FenviDor.HMIWizard
 
                     break;
 
-                case AddressWidthType.Octuple:
+                case AddressWidthType.QWord:
                     this.Items.Add(new NameValuePair(0, "87654321"));
                     this.Items.Add(new NameValuePair(1, "78563412"));
                     this.Items.Add(new NameValuePair(2, "65872143"));

@@ -464,7 +464,7 @@ namespace FenviDor.HMIWizard
 		{
 			get
 			{
-				if (Mode == ModeType.Service)
+				if (Mode == ModeType.Slave)
 				{
 					if (!UseServiceAddressStation)
 						return ServiceStation.ToString();
@@ -608,7 +608,7 @@ namespace FenviDor.HMIWizard
 					c.AddErrorResult(DeviceAliasProperty, StringParser.Parse("${res:FenviDor.HMIWizard.PortInfo.PleaseEnterDeviceAlias}"));
 				}
 				else if (target.IsUsed
-						 && target.Mode != ModeType.Service
+						 && target.Mode != ModeType.Slave
 						 && target.AllDeviceAliases.Contains(target.DeviceAlias)
 						)
 				{
@@ -627,7 +627,7 @@ namespace FenviDor.HMIWizard
 			var ruleAddressStation = new Lambda(AddressStationProperty, c =>
 			{
 				var target = (PortInfo)c.Target;
-				if (target.IsUsed && target.Mode == ModeType.Client && target.UseAddressStation
+				if (target.IsUsed && target.Mode == ModeType.Master && target.UseAddressStation
 					&& target.AddressStation != null && target.AddressStation.IsEmpty)
 					c.AddErrorResult(AddressStationProperty, StringParser.Parse("${res:FenviDor.HMIWizard.PortInfo.PleaseSelectAnAddress}"));
 			});
@@ -638,7 +638,7 @@ namespace FenviDor.HMIWizard
 			var ruleSericeAddressStation = new Lambda(ServiceAddressStationProperty, c =>
 			{
 				var target = (PortInfo)c.Target;
-				if (target.IsUsed && target.Mode == ModeType.Service && target.UseServiceAddressStation
+				if (target.IsUsed && target.Mode == ModeType.Slave && target.UseServiceAddressStation
 					&& target.ServiceAddressStation != null && target.ServiceAddressStation.IsEmpty)
 					c.AddErrorResult(ServiceAddressStationProperty, StringParser.Parse("${res:FenviDor.HMIWizard.PortInfo.PleaseSelectAnAddress}"));
 			});
@@ -649,7 +649,7 @@ namespace FenviDor.HMIWizard
 			var ruleMode = new Lambda(ModeProperty, c =>
 			{
 				var target = (PortInfo)c.Target;
-				if (target.Mode == ModeType.Service)
+				if (target.Mode == ModeType.Slave)
 					target.DeviceAlias = StringParser.Parse("${res:FenviDor.HMIWizard.Service}");
 			});
 			BusinessRules.AddRule(ruleMode);
@@ -687,7 +687,7 @@ namespace FenviDor.HMIWizard
 		/// </summary>
 		public void ChangeMode(bool? oldIsUsed, ModeType? oldMode, bool? isUsed, ModeType? mode)
 		{
-			if ((oldIsUsed ?? IsUsed) && (oldMode ?? Mode) == ModeType.Client)
+			if ((oldIsUsed ?? IsUsed) && (oldMode ?? Mode) == ModeType.Master)
 			{
 				UpdateAddressesToLocalType(PLCID);
 			}
@@ -1002,9 +1002,9 @@ namespace FenviDor.HMIWizard
 		public override bool IsPropertyEffective(IPropertyInfo property)
 		{
 			if (property == AddressStationProperty)
-				return IsUsed && Mode == ModeType.Client && UseAddressStation;
+				return IsUsed && Mode == ModeType.Master && UseAddressStation;
 			else if (property == ServiceAddressStationProperty)
-				return IsUsed && Mode == ModeType.Service && UseServiceAddressStation;
+				return IsUsed && Mode == ModeType.Slave && UseServiceAddressStation;
 			return base.IsPropertyEffective(property);
 		}
 

@@ -31,7 +31,7 @@ namespace FenviDor.HMIWizard
         /// <summary>
         /// When printing is enabled, the port-conflict rule on Tongxun depends on this flag.
         /// </summary>
-        public static readonly PropertyInfo<bool> IsUsePrintProperty = RegisterProperty<bool>(c => c.IsUsePrint, RelationshipTypes.Private);
+        public static readonly PropertyInfo<bool> IsUsePrintProperty = RegisterProperty<bool>(c => c.IsUsePrint, RelationshipTypes.PrivateField);
         /// <summary>
         /// 是否启用打印
         /// </summary>
@@ -45,7 +45,7 @@ namespace FenviDor.HMIWizard
 
         #region 打印机类型
 
-        public static readonly PropertyInfo<PrinterType> PrinterTypeProperty = RegisterProperty<PrinterType>(c => c.PrinterType, RelationshipTypes.Private);
+        public static readonly PropertyInfo<PrinterType> PrinterTypeProperty = RegisterProperty<PrinterType>(c => c.PrinterType, RelationshipTypes.PrivateField);
         /// <summary>
         /// 打印机类型
         /// </summary>
@@ -59,7 +59,7 @@ namespace FenviDor.HMIWizard
 
         #region 序号
 
-        public static readonly PropertyInfo<int> PrinterNoProperty = RegisterProperty<int>(c => c.PrinterNo, RelationshipTypes.Private);
+        public static readonly PropertyInfo<int> PrinterNoProperty = RegisterProperty<int>(c => c.PrinterNo, RelationshipTypes.PrivateField);
 
         public int PrinterNo
         {
@@ -71,7 +71,7 @@ namespace FenviDor.HMIWizard
 
         #region 序号
 
-        public static readonly PropertyInfo<int> UsBPrinterNoProperty = RegisterProperty<int>(c => c.UsBPrinterNo, RelationshipTypes.Private);
+        public static readonly PropertyInfo<int> UsBPrinterNoProperty = RegisterProperty<int>(c => c.UsBPrinterNo, RelationshipTypes.PrivateField);
 
         public int UsBPrinterNo
         {
@@ -83,7 +83,7 @@ namespace FenviDor.HMIWizard
 
         #region 通讯口
 
-        public static readonly PropertyInfo<string> TongxunProperty = RegisterProperty<string>(c => c.Tongxun, RelationshipTypes.Private);
+        public static readonly PropertyInfo<string> TongxunProperty = RegisterProperty<string>(c => c.Tongxun, RelationshipTypes.PrivateField);
 
         /// <summary>
         /// 通讯口
@@ -98,7 +98,7 @@ namespace FenviDor.HMIWizard
 
         #region 波特
 
-        public static readonly PropertyInfo<int> BoteProperty = RegisterProperty<int>(c => c.Bote, RelationshipTypes.Private);
+        public static readonly PropertyInfo<int> BoteProperty = RegisterProperty<int>(c => c.Bote, RelationshipTypes.PrivateField);
 
         /// <summary>
         /// 波特
@@ -113,7 +113,7 @@ namespace FenviDor.HMIWizard
 
         #region 校验类型
 
-        public static readonly PropertyInfo<ParityType> jiouProperty = RegisterProperty<ParityType>(c => c.jiou, RelationshipTypes.Private);
+        public static readonly PropertyInfo<ParityType> jiouProperty = RegisterProperty<ParityType>(c => c.jiou, RelationshipTypes.PrivateField);
 
         /// <summary>
         /// 校验类型
@@ -128,7 +128,7 @@ namespace FenviDor.HMIWizard
 
         #region 数据位
 
-        public static readonly PropertyInfo<int> DataProperty = RegisterProperty<int>(c => c.Data, RelationshipTypes.Private);
+        public static readonly PropertyInfo<int> DataProperty = RegisterProperty<int>(c => c.Data, RelationshipTypes.PrivateField);
 
         /// <summary>
         /// 数据位
@@ -143,7 +143,7 @@ namespace FenviDor.HMIWizard
 
         #region 停止位
 
-        public static readonly PropertyInfo<int> StopProperty = RegisterProperty<int>(c => c.Stop, RelationshipTypes.Private);
+        public static readonly PropertyInfo<int> StopProperty = RegisterProperty<int>(c => c.Stop, RelationshipTypes.PrivateField);
 
         /// <summary>
         /// 停止位
@@ -250,8 +250,8 @@ namespace FenviDor.HMIWizard
                 if (HmiServices.ProjectService.CurrentProject == null)
                     return;
                 IDeviceService ds = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
-                bool a1 = ds.ObservableDevices.Any(device => device.DeviceType == DeviceType.Serial && device.Name.Contains(info.Tongxun));
-                bool a2 = ds.ObservableDevices.Any(keyboard => keyboard.DeviceType == DeviceType.KeyboardSerial && keyboard.Name.Contains(info.Tongxun));
+                bool a1 = ds.ObservableDevices.Any(device => device.DeviceType == DeviceType.COM && device.Name.Contains(info.Tongxun));
+                bool a2 = ds.ObservableDevices.Any(keyboard => keyboard.DeviceType == DeviceType.Keyboard && keyboard.Name.Contains(info.Tongxun));
                 if (a1 && info.IsUsePrint)
                     t.AddErrorResult(StringParser.Parse("${res:PrinterServiceComUnused}").FormatWith(info.Tongxun));
                 else if (info.IsUsePrint && a2)
@@ -422,9 +422,9 @@ namespace FenviDor.HMIWizard
             switch (printerType)
             {
                 case PrinterType.smallPrint:
-                    return PrinterTypeDto.SmallPrint;
+                    return PrinterTypeDto.smallPrint;
                 case PrinterType.UsbPrint:
-                    return PrinterTypeDto.UsBPrint;
+                    return PrinterTypeDto.UsbPrint;
                 case PrinterType.WebPrint:
                     return PrinterTypeDto.WebPrint;
                 default:
@@ -436,9 +436,9 @@ namespace FenviDor.HMIWizard
         {
             switch (printerTypeDto)
             {
-                case PrinterTypeDto.SmallPrint:
+                case PrinterTypeDto.smallPrint:
                     return PrinterType.smallPrint;
-                case PrinterTypeDto.UsBPrint:
+                case PrinterTypeDto.UsbPrint:
                     return PrinterType.UsbPrint;
                 case PrinterTypeDto.WebPrint:
                     return PrinterType.WebPrint;

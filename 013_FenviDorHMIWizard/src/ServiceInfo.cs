@@ -22,7 +22,7 @@ namespace FenviDor.HMIWizard
         /// Stays null when loaded from a DTO whose list is null. It is created empty only by
         /// Child_Create.
         /// </summary>
-        public static readonly PropertyInfo<EthernetServiceCollection> EthernetServiceInfosProperty = RegisterProperty<EthernetServiceCollection>(c => c.EthernetServiceInfos, RelationshipTypes.Private);
+        public static readonly PropertyInfo<EthernetServiceCollection> EthernetServiceInfosProperty = RegisterProperty<EthernetServiceCollection>(c => c.EthernetServiceInfos, RelationshipTypes.PrivateField);
         /// <summary>
         /// 以太网服务信息集合
         /// </summary>

@@ -225,7 +225,7 @@ namespace FenviDor.Models.HMI
             base.InitializeReferenceRelations(referenceRelations);
             // The address reference counts only under the same Type and IsEnable conditions that
             // the rule and the visibility check use.
-            referenceRelations.Add(new ReferenceRelationInfo(VariableProperty, new[] { TypeProperty, IsEnableProperty }, ReferenceTypes.Address));
+            referenceRelations.Add(new ReferenceRelationInfo(VariableProperty, new IPropertyInfo[] { TypeProperty, IsEnableProperty }, ReferenceTypes.Address));
         }
 
         #endregion

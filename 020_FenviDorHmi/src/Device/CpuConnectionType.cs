@@ -11,5 +11,6 @@ namespace FenviDor.Hmi.Device
         PG,
         OP,
         PC,
+        ByBaseAndSlot,
     }
 }

@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.Device
         /// <returns>FenviDor.HMIWizard.CpuConnectionTypeDto.</returns>
         public static global::FenviDor.HMIWizard.CpuConnectionTypeDto ToDto(this CpuConnectionType cpuConnectionType)
         {
-            // Only PG, OP and PC are converted; each is matched by name so the numbering of the
+            // Each member is converted is matched by name so the numbering of the
             // two enums may differ.
             switch (cpuConnectionType)
             {
@@ -26,6 +26,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.CpuConnectionTypeDto.OP;
                 case CpuConnectionType.PC:
                     return global::FenviDor.HMIWizard.CpuConnectionTypeDto.PC;
+                case CpuConnectionType.ByBaseAndSlot:
+                    return global::FenviDor.HMIWizard.CpuConnectionTypeDto.ByBaseAndSlot;
             }
 
             // Any other value reaches this throw; the message is the enum type name, a dot and the
@@ -52,6 +54,8 @@ namespace FenviDor.Hmi.Device
                     return CpuConnectionType.OP;
                 case global::FenviDor.HMIWizard.CpuConnectionTypeDto.PC:
                     return CpuConnectionType.PC;
+                case global::FenviDor.HMIWizard.CpuConnectionTypeDto.ByBaseAndSlot:
+                    return CpuConnectionType.ByBaseAndSlot;
             }
 
             // An unknown stored link type raises an InvalidCastException instead of being read as

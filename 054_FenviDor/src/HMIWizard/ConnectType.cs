@@ -83,7 +83,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "OP")]
         OP,
         [EnumMember(Value = "PC")]
-        PC
+        PC,
+        [EnumMember(Value = "ByBaseAndSlot")]
+        ByBaseAndSlot
     }
 
     /// <summary>
