@@ -7,6 +7,5 @@ namespace FenviDor.Hmi
     {
         OneWordOneCharactor = 0,                //WORD単位1文字
         OneWordTwoCharactors,                   //WORD単位2文字
-        Utf8,
     }
 }
