@@ -110,8 +110,8 @@ namespace FenviDor.Utility
         /// add user operation log and perflog
         /// </summary>
         /// <param name="message"></param>
-        /// <param name="logType"></param>
-        public static void AddPerfLog(string message, LogType logType)
+        /// <param name="logType">the performance log where the caller names none</param>
+        public static void AddPerfLog(string message, LogType logType = LogType.PerfLog)
         {
             switch (logType)
             {
