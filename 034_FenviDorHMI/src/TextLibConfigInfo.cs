@@ -118,9 +118,9 @@ namespace FenviDor.HMI
         protected override void  Save(string fileName)
         {
             DataContractSerializerHelper.SaveDto(SaveTo(), fileName);
-            PerfLog.AddPerfLog("Save TextLibConfigInfo", LogType.Project);
+            PerfLog.AddPerfLog("Save TextLibConfigInfo", LogType.PerfLog);
 
-            BuildQueueService.AddBuildItem(BuildItemType.TextLibConfigInfo, null, 0);
+            BuildQueueService.AddBuildItem(BuildItemType.TextLibConfig, null, 0);
         }
 
         /// <summary>

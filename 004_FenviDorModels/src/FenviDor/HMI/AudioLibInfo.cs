@@ -90,7 +90,7 @@ namespace FenviDor.HMI
 
             PerfLog.AddPerfLog("Save AudioLibInfo");
 
-            BuildQueueService.AddBuildItem(BuildItemType.AudioLib);
+            BuildQueueService.AddBuildItem(BuildItemType.AudioConfig);
         }
 
         private AudioLibInfoDto SaveTo()
