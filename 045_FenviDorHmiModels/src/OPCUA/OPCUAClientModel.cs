@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.OPCUA
 
         FenviDor.Hmi.StringType FenviDor.Hmi.OPCUA.IOPCUAClientModel.StringType
         {
-            get { return (OPCUA.StringType) StringType; }
+            get { return (FenviDor.Hmi.StringType) StringType; }
         }
 
         public static OPCUAClientModel Load(OPCUAClientInfoDto clientInfoDto)

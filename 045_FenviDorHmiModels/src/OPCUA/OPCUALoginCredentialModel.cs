@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.OPCUA
             Authentication = (Int32) loginCredentialDto.Authentication;
             switch (loginCredentialDto.Authentication)
             {
-                case OPCUAValidationRuleDto.Password:
+                case OPCUAValidationRuleDto.AccountPassword:
                     UserName = loginCredentialDto.UserName;
                     Password = loginCredentialDto.Password;
                     break;
@@ -110,7 +110,7 @@ namespace FenviDor.Hmi.Models.OPCUA
             UpdateMode = (Int32) loginCredentialDto.UpdateMode;
             // The subscribe interval is read only in Subscribe mode; in any other mode it keeps
             // its default of 0.
-            if (UpdateMode == (Int32) OPCUAUpdateMode.Subscribe)
+            if (UpdateMode == (Int32) OPCUAUpdateMode.SubscribeMode)
             {
                 SubscribeInterval = loginCredentialDto.SubscribeInterval;
             }
@@ -133,7 +133,7 @@ namespace FenviDor.Hmi.Models.OPCUA
             // in the DTO.
             switch (loginCredentialDto.Authentication)
             {
-                case OPCUAValidationRuleDto.Password:
+                case OPCUAValidationRuleDto.AccountPassword:
                     loginCredentialDto.UserName = UserName;
                     loginCredentialDto.Password = Password;
                     break;
@@ -150,7 +150,7 @@ namespace FenviDor.Hmi.Models.OPCUA
             loginCredentialDto.SessionName = SessionName;
             loginCredentialDto.UpdateMode = ((OPCUAUpdateMode)UpdateMode).ToDto();
             // In any mode but Subscribe, the interval already in the DTO is left untouched.
-            if (loginCredentialDto.UpdateMode == OPCUAUpdateModeDto.Subscribe)
+            if (loginCredentialDto.UpdateMode == OPCUAUpdateModeDto.SubscribeMode)
             {
                 loginCredentialDto.SubscribeInterval = SubscribeInterval;
             }
