@@ -22,5 +22,11 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(Custom))]
         Custom,
+
+        [EnumMember(Value = nameof(None))]
+        None,
+
+        [EnumMember(Value = nameof(Byte))]
+        Byte,
     }
 }

@@ -15,7 +15,13 @@ namespace FenviDor.Models.HMI
         Word,
 
         [EnumMember(Value = nameof(Number))]
-        Number
+        Number,
+
+        [EnumMember(Value = nameof(Output))]
+        Output,
+
+        [EnumMember(Value = nameof(Memory))]
+        Memory
     }
 
     /// <summary>
@@ -149,6 +155,90 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ULLong))]
         ULLong,
+
+        [EnumMember(Value = nameof(Word))]
+        Word,
+
+        [EnumMember(Value = nameof(DWord))]
+        DWord,
+
+        [EnumMember(Value = nameof(Float))]
+        Float,
+
+        [EnumMember(Value = nameof(Hex))]
+        Hex,
+
+        [EnumMember(Value = nameof(Macro))]
+        Macro,
+
+        [EnumMember(Value = nameof(UDWord))]
+        UDWord,
+
+        [EnumMember(Value = nameof(DDWord))]
+        DDWord,
+
+        [EnumMember(Value = nameof(UDDWord))]
+        UDDWord,
+
+        [EnumMember(Value = nameof(LReal))]
+        LReal,
+
+        [EnumMember(Value = nameof(DateTime))]
+        DateTime,
+
+        [EnumMember(Value = nameof(HexStr))]
+        HexStr,
+
+        [EnumMember(Value = nameof(UWord))]
+        UWord,
+
+        [EnumMember(Value = nameof(Byte))]
+        Byte,
+
+        [EnumMember(Value = nameof(SByte))]
+        SByte,
+
+        [EnumMember(Value = nameof(Short))]
+        Short,
+
+        [EnumMember(Value = nameof(HexNumber))]
+        HexNumber,
+
+        [EnumMember(Value = nameof(BCD))]
+        BCD,
+
+        [EnumMember(Value = nameof(SignedDecimal))]
+        SignedDecimal,
+
+        [EnumMember(Value = nameof(SignedDoubleDecimal))]
+        SignedDoubleDecimal,
+
+        [EnumMember(Value = nameof(UnsignedDecimal))]
+        UnsignedDecimal,
+
+        [EnumMember(Value = nameof(UnsignedDoubleDecimal))]
+        UnsignedDoubleDecimal,
+
+        [EnumMember(Value = nameof(ASCII))]
+        ASCII,
+
+        [EnumMember(Value = nameof(SShort))]
+        SShort,
+
+        [EnumMember(Value = nameof(UDShort))]
+        UDShort,
+
+        [EnumMember(Value = nameof(SDShort))]
+        SDShort,
+
+        [EnumMember(Value = nameof(SInt))]
+        SInt,
+
+        [EnumMember(Value = nameof(UDLong))]
+        UDLong,
+
+        [EnumMember(Value = nameof(SDLong))]
+        SDLong,
     }
 
     /// <summary>
