@@ -28,7 +28,7 @@ namespace Torvoto.Helper
             {
                 return string.Empty;
             }
-            var gb2312 = Encoding.GetEncoding("GB2312");
+            var gb2312 = System.Text.Encoding.GetEncoding("GB2312");
             var sb = new StringBuilder(text.Length);
             foreach (var c in text)
             {
