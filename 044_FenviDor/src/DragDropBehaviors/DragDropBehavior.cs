@@ -4,6 +4,7 @@ using App.DirtyTracking;
 using Designer.DragDrop;
 using ScrollTracking;
 using Torvoto.Services;
+using FenviDor;
 using FenviDor.Services;
 using FenviDor.GraphicsDesigner.Operations;
 using DragDropEffects = System.Windows.DragDropEffects;

@@ -6,6 +6,7 @@ using App.Placement;
 using DesignLayout;
 using Designer.Core;
 using Torvoto.Presentation;
+using FenviDor;
 using FenviDor.Services;
 using ICSharpCode.WpfDesign;
 

@@ -3,6 +3,7 @@ namespace Torvoto.Presentation
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Windows;
 
     /// <summary>
     ///     Rounds doubles to the integer widths that the native drawing structs and bitmaps take. The Safe forms
@@ -23,6 +24,17 @@ namespace Torvoto.Presentation
         public static int RoundToInt32(this double value)
         {
             return Convert.ToInt32(value);
+        }
+
+        public static double Round(double value)
+        {
+            return Math.Round(value);
+        }
+
+        /// <summary>A rectangle with its place and size rounded to whole device units.</summary>
+        public static Rect Round(Rect rect)
+        {
+            return new Rect(Math.Round(rect.X), Math.Round(rect.Y), Math.Round(rect.Width), Math.Round(rect.Height));
         }
 
         public static short RoundToInt16(this double value)

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Input;
 
 using ICSharpCode.WpfDesign;
+using FenviDor;
 using FenviDor.Services;
 
 namespace App.DesignPanel

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using ICSharpCode.WpfDesign;
 
+using FenviDor;
 using FenviDor.Services;
 
 using FenviDor.GraphicsDesigner;
