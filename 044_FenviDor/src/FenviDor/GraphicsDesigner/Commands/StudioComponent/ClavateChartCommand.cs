@@ -11,9 +11,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 	{
 		public override void Run()
 		{
-              // Bar charts go through "Drawing.DrawBar"; the Rectangle bar shape decides how the
+              // Bar charts go through "Drawing.DrawBar"; the Clavate bar shape decides how the
               // new bar is drawn.
-              AppService.Invoke("Drawing.DrawBar", FenviDor.GraphicsDesigner.Presentation.Shapes.BarShape.Rectangle);
+              AppService.Invoke("Drawing.DrawBar", FenviDor.GraphicsDesigner.Presentation.Shapes.BarShape.Clavate);
 		}
 	}
 }
