@@ -25,8 +25,8 @@ namespace BarResizeOperations
 			{
 				throw new ArgumentNullException("graphic");
 			}
-			// Rectangle bars stretch freely; every other bar shape keeps its proportions.
-			if (bar.BarShape != BarShape.Rectangle)
+			// Clavate bars stretch freely; every other bar shape keeps its proportions.
+			if (bar.BarShape != BarShape.Clavate)
 			{
 				newSize = GraphicAlgorithm.GetRestrictSize(newSize, this.GraphicAlgorithm.DragAlignment, 1.0);
 			}

@@ -32,7 +32,7 @@ namespace Torvoto.Presentation
         }
 
         /// <summary>A rectangle with its place and size rounded to whole device units.</summary>
-        public static Rect Round(Rect rect)
+        public static Rect Round(this Rect rect)
         {
             return new Rect(Math.Round(rect.X), Math.Round(rect.Y), Math.Round(rect.Width), Math.Round(rect.Height));
         }
