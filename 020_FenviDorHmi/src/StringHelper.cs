@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace FenviDor
@@ -12,6 +13,15 @@ namespace FenviDor
         public static bool IsNullOrEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// True where the whole text reads as a decimal number, a leading sign and a point allowed (what a value box takes).
+        /// </summary>
+        public static bool IsNumber(this string value)
+        {
+            double number;
+            return double.TryParse(value, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out number);
         }
 
         /// <summary>

@@ -199,7 +199,7 @@ namespace FenviDor.Components.Graphicses
 				// events, so the rules do not react to the defaults being set.
 				using (BypassPropertyChecks)
 				{
-				   RectangleType = RectangleType.NormalRectangle;
+				   RectangleType = RectangleType.Rectangle;
 				   BorderStyle = GraphicsDashStyle.CreateAsChild();
 				   Radius = GraphicsRadius.CreateAsChild();
 				   Position = GraphicsPosition.CreateAsChild();
@@ -350,12 +350,12 @@ namespace FenviDor.Components.Graphicses
 
                                                        switch (model.RectangleType)
                                                        {
-                                                           case RectangleType.NormalRectangle:
+                                                           case RectangleType.Rectangle:
                                                                {
                                                                    model.PreHeight = model.Position.Height;
                                                                    break;
                                                                }
-                                                           case RectangleType.SquareRectangle:
+                                                           case RectangleType.Square:
                                                                {
                                                                    // Save the height before forcing it to the width, so
                                                                    // a later switch away from the square can restore
@@ -451,7 +451,7 @@ namespace FenviDor.Components.Graphicses
 					// height would record a second change inside the restore.
 					if (!Position.IsPropertyReversing(GraphicsPositionBase<GraphicsPosition>.WidthProperty))
 					{
-						if (RectangleType == RectangleType.SquareRectangle)
+						if (RectangleType == RectangleType.Square)
 						{
 						  // A square keeps equal sides: setting the height raises a Height change,
 						  // and the Height branch then copies the same value back to Width, which
@@ -466,7 +466,7 @@ namespace FenviDor.Components.Graphicses
 				{
 					if (!Position.IsPropertyReversing(GraphicsPositionBase<GraphicsPosition>.HeightProperty))
 					{
-						if (RectangleType == RectangleType.SquareRectangle)
+						if (RectangleType == RectangleType.Square)
 						{
 						   Position.Width = Position.Height;
 						   return;

@@ -24,7 +24,7 @@ namespace FenviDor.Components.Converter
             // parameter throws.
             if (parameter.ToString() == "Source")
             { 
-                if (type == DataTransmissionDataConflictDecisionWayType.Source)
+                if (type == DataTransmissionDataConflictDecisionWayType.SourceAddress)
                 {
                     return true;
                 }
@@ -35,7 +35,7 @@ namespace FenviDor.Components.Converter
             }
             else if (parameter.ToString() == "Target")
             {
-                if (type == DataTransmissionDataConflictDecisionWayType.Target)
+                if (type == DataTransmissionDataConflictDecisionWayType.TargetAddress)
                 {
                     return true;
                 }
@@ -70,14 +70,14 @@ namespace FenviDor.Components.Converter
             { //判断第一个radiobutton是否被选中
                 if (selected)
                 {
-                    return DataTransmissionDataConflictDecisionWayType.Source;
+                    return DataTransmissionDataConflictDecisionWayType.SourceAddress;
                 }
             }
             else if (parameter.ToString() == "Target")
             { //判断第二个radiobutton是否被选中
                 if (selected)
                 {
-                    return DataTransmissionDataConflictDecisionWayType.Target;
+                    return DataTransmissionDataConflictDecisionWayType.TargetAddress;
                 }
             }
             // UnsetValue skips the update, so the sibling's uncheck cannot undo the new choice.

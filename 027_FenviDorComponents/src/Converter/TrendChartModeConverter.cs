@@ -18,7 +18,7 @@ namespace FenviDor.Components.Converter
             // the XAML must use these short forms.
             if (parameter.ToString() == "RealTime")
             { //判断第一个radiobutton是否被选中
-                if (radioButtonType == TrendChartModeType.RealTimeMode)
+                if (radioButtonType == TrendChartModeType.RealTime)
                 {
                     return true;
                 }
@@ -29,7 +29,7 @@ namespace FenviDor.Components.Converter
             }
             else if (parameter.ToString() == "History")
             { //判断第二个radiobutton是否被选中
-                if (radioButtonType == TrendChartModeType.HistoryMode)
+                if (radioButtonType == TrendChartModeType.History)
                 {
                     return true;
                 }
@@ -63,14 +63,14 @@ namespace FenviDor.Components.Converter
             { //判断第一个radiobutton是否被选中
                 if (useTheStates)
                 {
-                    return TrendChartModeType.RealTimeMode;
+                    return TrendChartModeType.RealTime;
                 }
             }
             else if (parameter.ToString() == "History")
             { //判断第二个radiobutton是否被选中
                 if (useTheStates)
                 {
-                    return TrendChartModeType.HistoryMode;
+                    return TrendChartModeType.History;
                 }
             }
             // Skipping the update keeps the mode chosen by the other button.

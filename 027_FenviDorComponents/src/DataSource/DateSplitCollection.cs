@@ -21,8 +21,8 @@ namespace FenviDor.Components.DataSource
         private void DataPortal_Fetch()
         {
             Items.Add(new NameValuePair(HistoryDataDateTimeSplit.Slash, "/"));
-            Items.Add(new NameValuePair(HistoryDataDateTimeSplit.ShortLine, "-"));
-            Items.Add(new NameValuePair(HistoryDataDateTimeSplit.Point, "."));
+            Items.Add(new NameValuePair(HistoryDataDateTimeSplit.Line, "-"));
+            Items.Add(new NameValuePair(HistoryDataDateTimeSplit.Dot, "."));
         }
     }
 }

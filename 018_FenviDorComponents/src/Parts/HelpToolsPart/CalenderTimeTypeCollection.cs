@@ -25,8 +25,8 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         private void DataPortal_Fetch()
         {
             // The full pattern shows seconds; the short one drops them.
-            this.Items.Add(new NameValuePair(CalenderTimeType.Time, "HH:MM:SS"));
-            this.Items.Add(new NameValuePair(CalenderTimeType.ShortTime, "HH:MM"));
+            this.Items.Add(new NameValuePair(CalenderTimeType.HHMMSS, "HH:MM:SS"));
+            this.Items.Add(new NameValuePair(CalenderTimeType.HHMM, "HH:MM"));
 
         }
 

@@ -18,6 +18,7 @@ using FenviDor.Hmi.Components.Parts.SwitchChangePart.Bit;
 using FenviDor.Hmi.Project;
 using ICSharpCode.Core;
 using FenviDor.Hmi.Reference;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Components.Parts.SwitchChangePart
 {
@@ -183,7 +184,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             // events before the object is fully built.
             using (BypassPropertyChecks)
             {
-                SwitchChangeTextSourceUsingType = SwitchChangeTextSourceUsingType.FromTextLib;
+                SwitchChangeTextSourceUsingType = SwitchChangeTextSourceUsingType.TextLib;
                 // The language defaults to 1, not 0.
                 Language = 1;
                 IsLableOverRun = true;
@@ -238,7 +239,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                     // Other text sources do not use TextLibId, so its value is left unchecked
                     // whenever the source is not the text library.
-                    if (swcBtInfo.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.FromTextLib)return;
+                    if (swcBtInfo.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib)return;
                     
                     // An empty Guid means no entry was chosen; this case returns before the
                     // project lookup, so it gets only the "select an entry" message.
@@ -287,7 +288,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             // every other case the stored id is kept but treated as not in use.
             if (property == TextLibIdProperty)
             {
-                return SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextLib;                
+                return SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib;                
             }
             
             return base.IsPropertyEffective(property);

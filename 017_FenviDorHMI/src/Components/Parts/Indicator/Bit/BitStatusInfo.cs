@@ -61,7 +61,7 @@ public class BitStatusInfo : DataModelBase<BitStatusInfo, BitStatusData>
         else if (property == BlinkTypeProperty)
         {
             // Choosing a blink type resets the rate: 0 with no blink, otherwise 5.
-            BlinkRate = BlinkType == BlinkType.NoBlink ? 0 : 5;
+            BlinkRate = BlinkType == BlinkType.None ? 0 : 5;
         }
         base.PropertyHasChanged(property);
     }

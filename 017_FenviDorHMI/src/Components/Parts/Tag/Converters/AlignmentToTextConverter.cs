@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using FenviDor.Services.Fs;
+using TagStatusList = FenviDor.Hmi.Models.Components.Parts.Tag.TagStatusDataList;
 
 namespace FenviDor.Hmi.Components.Parts.Tag.Converters
 {

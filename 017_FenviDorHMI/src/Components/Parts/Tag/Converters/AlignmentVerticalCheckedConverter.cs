@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using TagStatusList = FenviDor.Hmi.Models.Components.Parts.Tag.TagStatusDataList;
 
 namespace FenviDor.Hmi.Components.Parts.Tag.Converters
 {

@@ -5,6 +5,7 @@ using System.Windows.Data;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
+using TagStatusList = FenviDor.Hmi.Models.Components.Parts.Tag.TagStatusDataList;
 
 namespace FenviDor.Hmi.Components.Parts.Tag.Converters
 {

@@ -27,11 +27,11 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                     return "==";
                 case ComparatorType.Greater:
                     return ">";
-                case ComparatorType.GreaterEqual:
+                case ComparatorType.GreaterOrEqual:
                     return ">=";
                 case ComparatorType.Less:
                     return "<";
-                case ComparatorType.LessEqual:
+                case ComparatorType.LessOrEqual:
                     return "<=";
                 case ComparatorType.NotEqual:
                     return "!=";
