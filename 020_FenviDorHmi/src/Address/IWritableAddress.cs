@@ -106,7 +106,15 @@ namespace FenviDor.Hmi.Address
         /// </summary>
         Normal = 0,
         Fast = 1,
-        Slow = 2
+        Slow = 2,
+        // The 100 ms speed 004's AddressInfoExtensions gives a local address.
+        T100ms = 3,
+        // The three speeds of 004's SpeedCollection pick list.
+        Speed0,
+        Speed1,
+        Speed2,
+        // The speed 004's OPCUAAddressSelectorInfo gives an OPC UA address.
+        Medium
     }
 
 
