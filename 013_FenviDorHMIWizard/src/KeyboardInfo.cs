@@ -562,7 +562,7 @@ namespace FenviDor.HMIWizard
 
                 var deviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
 
-                var isComPortUsed = deviceService.ObservableDevices.Any(device => device.DeviceType == DeviceType.IoDevice && device.Name.Contains(info.ComPort));
+                var isComPortUsed = deviceService.ObservableDevices.Any(device => device.DeviceType == DeviceType.COM && device.Name.Contains(info.ComPort));
                 var isComPortInPrinter = deviceService.ObservableDevices.Any(printer => printer.DeviceType == DeviceType.Printer && printer.Name.Contains(info.ComPort));
                 // When the keyboard is disabled, nothing is reported, even if the port is in use.
                 if (isComPortUsed&&info.IsUseKeyBoard)

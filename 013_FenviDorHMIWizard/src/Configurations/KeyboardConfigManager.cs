@@ -90,7 +90,7 @@ namespace FenviDor.HMIWizard.Configurations
                 }
 
             //不是串口则结束
-            if (kbConfig.PortType == KeyboardPortType.Normal)
+            if (kbConfig.PortType == KeyboardPortType.USB)
             {
                 return kbConfig;
             }

@@ -28,7 +28,8 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum KeyboardPortType {
-    USB, Serial
+    USB, Serial,
+    None
   }
 
   /// <summary>

@@ -175,7 +175,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Serial")]
         Serial,
         [EnumMember(Value = "USB")]
-        USB
+        USB,
+        [EnumMember(Value = "None")]
+        None
     }
 
     [DataContract(Name = "KeyboardType", Namespace = "http://schemas.torvoto.com/fs/model/1")]

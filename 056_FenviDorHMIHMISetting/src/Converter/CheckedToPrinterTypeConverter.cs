@@ -25,7 +25,7 @@ namespace FenviDor.HMI.HMISetting.Converter
             // parameter throws.
             if (parameter.ToString() == "smallPrint")
             {
-                if (selectType == HMIWizard.PrinterType.SmallPrinter)
+                if (selectType == HMIWizard.PrinterType.smallPrint)
                 {
                     return true;
                 }
@@ -33,7 +33,7 @@ namespace FenviDor.HMI.HMISetting.Converter
             }
             else if (parameter.ToString() == "UsbPrint")
             {
-                if (selectType == HMIWizard.PrinterType.UsbPrinter)
+                if (selectType == HMIWizard.PrinterType.UsbPrint)
                 {
                     return true;
                 }
@@ -41,7 +41,7 @@ namespace FenviDor.HMI.HMISetting.Converter
             }
             else if (parameter.ToString() == "WebPrint")
             {
-                if (selectType == HMIWizard.PrinterType.Printer)
+                if (selectType == HMIWizard.PrinterType.WebPrint)
                 {
                     return true;
                 }
@@ -62,7 +62,7 @@ namespace FenviDor.HMI.HMISetting.Converter
                 if (isSelected.Value)
                 {
 
-                    return HMIWizard.PrinterType.SmallPrinter;
+                    return HMIWizard.PrinterType.smallPrint;
                 }
             }
             else if (parameter.ToString() == "UsbPrint")
@@ -70,14 +70,14 @@ namespace FenviDor.HMI.HMISetting.Converter
                 if (isSelected.Value)
                 {
 
-                    return HMIWizard.PrinterType.UsbPrinter;
+                    return HMIWizard.PrinterType.UsbPrint;
                 }
             }
             else if (parameter.ToString() == "WebPrint")
             {
                 if (isSelected.Value)
                 {          
-                    return HMIWizard.PrinterType.Printer;
+                    return HMIWizard.PrinterType.WebPrint;
                 }
             }
             return System.Windows.DependencyProperty.UnsetValue;
