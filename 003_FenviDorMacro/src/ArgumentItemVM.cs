@@ -135,7 +135,7 @@ namespace FenviDor.Macro
                             }
                             goto case ValueStyle.Const;
                         case ValueStyle.MacroAddress:
-                            if (!(Value is FenviDor.Hmi.Models.Macro.MacroAddressInfo))
+                            if (!(Value is FenviDor.Macro.MacroAddressInfo))
                             {
                                 return StringParser.Parse("${res:请选择一个地址声明}");
                             }

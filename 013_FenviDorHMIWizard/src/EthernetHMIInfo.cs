@@ -79,10 +79,10 @@ namespace FenviDor.HMIWizard
             // the source.
             if (propertyName == HMIAddressSourceProperty.Name)
             {
-                IPAddressInputInfo.IsEnable = HMIAddressSource == HMIAddressSources.AsAddressInput;
-                IPPort.Enable = HMIAddressSource == HMIAddressSources.AsAddressInput;
-                FlexLINKInfo.Enable = HMIAddressSource == HMIAddressSources.AsFlexLINK;
-                FlexLINKPort.Enable = HMIAddressSource == HMIAddressSources.AsFlexLINK;
+                IPAddressInputInfo.IsEnable = HMIAddressSource == HMIAddressSources.IP;
+                IPPort.Enable = HMIAddressSource == HMIAddressSources.IP;
+                FlexLINKInfo.Enable = HMIAddressSource == HMIAddressSources.FlexLink;
+                FlexLINKPort.Enable = HMIAddressSource == HMIAddressSources.FlexLink;
                 // These names are computed properties with no registered PropertyInfo, so bindings
                 // learn of changes only through these explicit notifications.
                 OnPropertyChanged("IPString");
@@ -189,11 +189,11 @@ namespace FenviDor.HMIWizard
                 // In address-input mode this is the IP text or the abbreviation of the register
                 // that holds it; otherwise it shows the link id, so bindings labelled IP also show
                 // the link id in link mode.
-                if (HMIAddressSource == HMIAddressSources.AsAddressInput)
+                if (HMIAddressSource == HMIAddressSources.IP)
                     return IPAddressInputInfo.Type != IPAddressInputType.Fixed
                                ? IPAddressInputInfo.Variable.Abbreviation
                                : IPAddressInputInfo.Fixed;
-                return FlexLINKInfo.Type != NumberType.Fixed ? FlexLINKInfo.Variable.Abbreviation : FlexLINKInfo.Constant;
+                return FlexLINKInfo.Type != NumberType.Constant ? FlexLINKInfo.Variable.Abbreviation : FlexLINKInfo.Constant;
             }
         }
 
@@ -201,8 +201,8 @@ namespace FenviDor.HMIWizard
         {
             get
             {
-                if (HMIAddressSource == HMIAddressSources.AsAddressInput)
-                    return IPPort.Type != NumberType.Fixed
+                if (HMIAddressSource == HMIAddressSources.IP)
+                    return IPPort.Type != NumberType.Constant
                                ? IPPort.Variable.Abbreviation
                                : IPPort.Constant.ToString();
                 // Link mode has no IP port; FlexLINKPort is reported only through FlexLINKString
@@ -229,7 +229,7 @@ namespace FenviDor.HMIWizard
         {
             get
             {
-                return FlexLINKInfo.Type == NumberType.Fixed ? FlexLINKInfo.Constant : FlexLINKInfo.Variable.Abbreviation;
+                return FlexLINKInfo.Type == NumberType.Constant ? FlexLINKInfo.Constant : FlexLINKInfo.Variable.Abbreviation;
             }
         }
 
@@ -358,7 +358,7 @@ namespace FenviDor.HMIWizard
                 // HMIAddressSource is set last so the enable flags it drives in OnPropertyChanged
                 // land on children that already exist; moving it above the child creation would
                 // hit null children.
-                HMIAddressSource = HMIAddressSources.AsAddressInput;
+                HMIAddressSource = HMIAddressSources.IP;
             }
             base.Child_Create();
         }
@@ -510,15 +510,15 @@ namespace FenviDor.HMIWizard
         {
             if (property == FlexLINKInfoProperty)
             {
-                return HMIAddressSource == HMIAddressSources.AsFlexLINK;
+                return HMIAddressSource == HMIAddressSources.FlexLink;
             }
             if (property == IPAddressInputInfoProperty)
             {
-                return HMIAddressSource == HMIAddressSources.AsAddressInput;
+                return HMIAddressSource == HMIAddressSources.IP;
             }
             if (property == IPPortProperty)
             {
-                return HMIAddressSource == HMIAddressSources.AsAddressInput;
+                return HMIAddressSource == HMIAddressSources.IP;
             }
             return base.IsPropertyEffective(property);
         }

@@ -194,7 +194,7 @@ namespace FenviDor.HMIWizard
             {
                 // Literal mode shows the fixed IP or the IP register. Any other source shows the
                 // FlexLINKInfo value, constant or register.
-                if (HMIAddressSource == HMIAddressSources.Literal)
+                if (HMIAddressSource == HMIAddressSources.IP)
                 {
                     if (IPAddressInputInfo.Type == IPAddressInputType.Fixed)
                     {
@@ -221,7 +221,7 @@ namespace FenviDor.HMIWizard
         {
             get
             {
-                if (HMIAddressSource == HMIAddressSources.Literal)
+                if (HMIAddressSource == HMIAddressSources.IP)
                 {
                     if (IPPort.Type == NumberType.Constant)
                     {
@@ -267,10 +267,10 @@ namespace FenviDor.HMIWizard
                 // Only the inputs for the selected source stay editable: literal IP and port, or
                 // register-based ones. FlexLINKPort is switched here, but IsPropertyEffective does
                 // not list it.
-                IPAddressInputInfo.IsEnable = HMIAddressSource == HMIAddressSources.Literal;
-                IPPort.Enable = HMIAddressSource == HMIAddressSources.Literal;
-                FlexLINKInfo.Enable = HMIAddressSource == HMIAddressSources.Variable;
-                FlexLINKPort.Enable = HMIAddressSource == HMIAddressSources.Variable;
+                IPAddressInputInfo.IsEnable = HMIAddressSource == HMIAddressSources.IP;
+                IPPort.Enable = HMIAddressSource == HMIAddressSources.IP;
+                FlexLINKInfo.Enable = HMIAddressSource == HMIAddressSources.FlexLink;
+                FlexLINKPort.Enable = HMIAddressSource == HMIAddressSources.FlexLink;
 
                 // The display strings are computed and have no backing field, so the UI only
                 // updates if they are announced by hand whenever a property they read changes.
@@ -432,7 +432,7 @@ namespace FenviDor.HMIWizard
                 // Changes to HMIAddressSource are what set the Enable flags on the four child
                 // objects. Because checks are bypassed here, those flags are not set from this
                 // default at creation time.
-                HMIAddressSource = HMIAddressSources.Literal;
+                HMIAddressSource = HMIAddressSources.IP;
 
                 AdvanceSetting = PortInfo.CreateAsChild();
             }
@@ -727,9 +727,9 @@ namespace FenviDor.HMIWizard
             if (property == DefaultStationProperty)
                 return !UseAddressStation;
             if (property == FlexLINKInfoProperty)
-                return HMIAddressSource == HMIAddressSources.Variable;
+                return HMIAddressSource == HMIAddressSources.FlexLink;
             if (property == IPAddressInputInfoProperty|| property == IPPortProperty)
-                return HMIAddressSource == HMIAddressSources.Literal;
+                return HMIAddressSource == HMIAddressSources.IP;
             return base.IsPropertyEffective(property);
         }
         #endregion

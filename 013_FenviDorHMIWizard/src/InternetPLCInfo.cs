@@ -259,7 +259,7 @@ namespace FenviDor.HMIWizard
         {
 			get
             {
-				if (IPPort.Type == NumberType.Fixed)
+				if (IPPort.Type == NumberType.Constant)
 					return IPPort.Constant;
 				return IPPort.Variable.Abbreviation;
 			}

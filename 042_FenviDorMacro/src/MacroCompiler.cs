@@ -116,7 +116,7 @@ namespace FenviDor.Macro
             return Torvoto.FileName.Create(uniqueId.ToString("N") + ".so");
         }
 
-        private string OutputDirectory
+        public string OutputDir
         {
             get
             {
@@ -134,13 +134,13 @@ namespace FenviDor.Macro
 
         private string SourceFilePath(IMacroModel macro)
         {
-            return Path.Combine(OutputDirectory, macro.UniqueId.ToString("N") + ".c");
+            return Path.Combine(OutputDir, macro.UniqueId.ToString("N") + ".c");
         }
 
         private string BinaryFilePath(IMacroModel macro)
         {
             string name = _cpuIndex == 0 ? GetWin32BinaryFileName(macro.UniqueId) : GetArmBinaryFileName(macro.UniqueId);
-            return Path.Combine(OutputDirectory, name);
+            return Path.Combine(OutputDir, name);
         }
 
         #endregion
@@ -162,7 +162,7 @@ namespace FenviDor.Macro
                 throw new ArgumentNullException("report");
             }
 
-            Directory.CreateDirectory(OutputDirectory);
+            Directory.CreateDirectory(OutputDir);
             string source = SourceFilePath(macro);
             string binary = BinaryFilePath(macro);
             File.WriteAllText(source, TranslateSource(macro), Encoding.UTF8);
