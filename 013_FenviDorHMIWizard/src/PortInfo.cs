@@ -796,7 +796,7 @@ namespace FenviDor.HMIWizard
 				if (portInfoDto.PLCID == 454)
 				{
 					portInfoDto.CpuSettingEnabled = true;
-					portInfoDto.CpuConnectionType = CpuConnectionTypeDto.ByBaseAndSlot;
+					portInfoDto.CpuConnectionType = CpuConnectionTypeDto.BackPlane;
 					portInfoDto.CpuBase = 0;
 					portInfoDto.CpuSlot = 1;
 				}

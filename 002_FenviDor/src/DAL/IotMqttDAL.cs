@@ -175,7 +175,7 @@ namespace FenviDor.DAL
                     var sb = new StringBuilder(); //用于批量数据导入
                     #region 发送
 
-                    var function = FunctionTypeDto.Publish;
+                    var function = FunctionTypeDto.Publishmonitorin;
                     //时间戳
                     var name = "torvoto_timestamp";
                     var dataType = "long,string";
@@ -210,8 +210,8 @@ namespace FenviDor.DAL
                     #region 订阅
 
                     // From here on, every row, including the shared section below, is written with
-                    // Function = Subscribe.
-                    function = FunctionTypeDto.Subscribe;
+                    // Function = WriteMonitorin (subscribe).
+                    function = FunctionTypeDto.WriteMonitorin;
                     //时间戳
                     name = "torvoto_timestamp";
                     dataType = "long,string";
@@ -253,8 +253,8 @@ namespace FenviDor.DAL
 
                     #region 共用
 
-                    // function is still Subscribe here, so these two shared variables are stored
-                    // only as Subscribe rows.
+                    // function is still WriteMonitorin (subscribe) here, so these two shared variables are stored
+                    // only as subscribe rows.
                     name = "gy_deviceId";
                     dataType = "string";
                     describe = "${res:iotmqtt.The.id.number.of.the.device.defined.by.the.root.cloud}"; //由根云定义的设备的编号ID

@@ -8,6 +8,13 @@ namespace FenviDor.Hmi.Address
         Bit,
         Word,
         // Read by 004's TagNameRule.
-        Number
+        Number,
+        // Read by 019's AddressSelector (local output and memory addresses).
+        Output,
+        Memory,
+        // Read by 013's Ethernet/Internet PLC and HMI models (their IP address and port variables).
+        Direct,
+        R,
+        AcrossDevice
     }
 }

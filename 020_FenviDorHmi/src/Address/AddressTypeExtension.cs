@@ -19,6 +19,16 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Word;
                 case AddressType.Number:
                     return Dto.AddressTypeDto.Number;
+                case AddressType.Output:
+                    return Dto.AddressTypeDto.Output;
+                case AddressType.Memory:
+                    return Dto.AddressTypeDto.Memory;
+                case AddressType.Direct:
+                    return Dto.AddressTypeDto.Direct;
+                case AddressType.R:
+                    return Dto.AddressTypeDto.R;
+                case AddressType.AcrossDevice:
+                    return Dto.AddressTypeDto.AcrossDevice;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -36,6 +46,16 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Word;
                 case Dto.AddressTypeDto.Number:
                     return AddressType.Number;
+                case Dto.AddressTypeDto.Output:
+                    return AddressType.Output;
+                case Dto.AddressTypeDto.Memory:
+                    return AddressType.Memory;
+                case Dto.AddressTypeDto.Direct:
+                    return AddressType.Direct;
+                case Dto.AddressTypeDto.R:
+                    return AddressType.R;
+                case Dto.AddressTypeDto.AcrossDevice:
+                    return AddressType.AcrossDevice;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

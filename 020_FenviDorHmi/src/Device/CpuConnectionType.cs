@@ -11,6 +11,6 @@ namespace FenviDor.Hmi.Device
         PG,
         OP,
         PC,
-        ByBaseAndSlot,
+        BackPlane,
     }
 }

@@ -3,7 +3,7 @@ namespace FenviDor.Hmi.Device
     using System;
 
     /// <summary>
-    /// Class KeyboardPortTypeExtension: KeyboardInfo saves and loads its port type through it, matched by name.
+    /// Converts the keyboard's port type to and from its DTO (KeyboardModel and KeyboardInfo save and load it), member by name.
     /// </summary>
     public static class KeyboardPortTypeExtension
     {

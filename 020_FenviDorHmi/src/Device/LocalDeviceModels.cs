@@ -24,7 +24,7 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum KeyboardType {
-    EXT, AscII, KeyBoard, None
+    EXT, AscII, KeyBoard, None, USB
   }
 
   public enum KeyboardPortType {
@@ -45,7 +45,9 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum ModeType {
-    Master, Slave
+    Master, Slave,
+    // Read by 013's Ethernet and Internet PLC models (the local ports they leave out of the alias list).
+    Serial, HMI
   }
 
   public enum RetryType {

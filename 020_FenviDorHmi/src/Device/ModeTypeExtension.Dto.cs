@@ -16,16 +16,20 @@ namespace FenviDor.Hmi.Device
         /// <returns>FenviDor.HMIWizard.ModeTypeDto.</returns>
         public static global::FenviDor.HMIWizard.ModeTypeDto ToDto(this ModeType modeType)
         {
-            // Master and Slave are the only roles mapped; each is matched by name.
+            // Each role is matched by name.
             switch (modeType)
             {
                 case ModeType.Master:
                     return global::FenviDor.HMIWizard.ModeTypeDto.Master;
                 case ModeType.Slave:
                     return global::FenviDor.HMIWizard.ModeTypeDto.Slave;
+                case ModeType.Serial:
+                    return global::FenviDor.HMIWizard.ModeTypeDto.Serial;
+                case ModeType.HMI:
+                    return global::FenviDor.HMIWizard.ModeTypeDto.HMI;
             }
 
-            // Any value outside the two roles throws, so an unlisted role is never saved silently.
+            // Any value outside the listed roles throws, so an unlisted role is never saved silently.
             throw new InvalidCastException("unknown type:"
                 + modeType.GetType()?.ToString()
                 + "."
@@ -46,6 +50,10 @@ namespace FenviDor.Hmi.Device
                     return ModeType.Master;
                 case global::FenviDor.HMIWizard.ModeTypeDto.Slave:
                     return ModeType.Slave;
+                case global::FenviDor.HMIWizard.ModeTypeDto.Serial:
+                    return ModeType.Serial;
+                case global::FenviDor.HMIWizard.ModeTypeDto.HMI:
+                    return ModeType.HMI;
             }
 
             // An unknown stored role stops the load here rather than being read as Master.

@@ -84,8 +84,8 @@ namespace FenviDor.HMIWizard
         OP,
         [EnumMember(Value = "PC")]
         PC,
-        [EnumMember(Value = "ByBaseAndSlot")]
-        ByBaseAndSlot
+        [EnumMember(Value = "BackPlane")]
+        BackPlane
     }
 
     /// <summary>
@@ -114,7 +114,15 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Keyboard")]
         Keyboard,
         [EnumMember(Value = "Control")]
-        Control
+        Control,
+        [EnumMember(Value = "Device")]
+        Device,
+        [EnumMember(Value = "PLC")]
+        PLC,
+        [EnumMember(Value = "AreaBlock")]
+        AreaBlock,
+        [EnumMember(Value = "PLCModel")]
+        PLCModel
     }
 
     /// <summary>
@@ -190,7 +198,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "KeyBoard")]
         KeyBoard,
         [EnumMember(Value = "None")]
-        None
+        None,
+        [EnumMember(Value = "USB")]
+        USB
     }
 
     [DataContract(Name = "ModeType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
@@ -200,7 +210,13 @@ namespace FenviDor.HMIWizard
         Master,
 
         [EnumMember(Value = "Slave")]
-        Slave
+        Slave,
+
+        [EnumMember(Value = "Serial")]
+        Serial,
+
+        [EnumMember(Value = "HMI")]
+        HMI
     }
 
     /// <summary>
