@@ -63,6 +63,10 @@ namespace FenviDor.Hmi
         SDShort,
         SInt,
         UDLong,
-        SDLong
+        SDLong,
+        // Read by 013's Ethernet/Internet PLC and HMI models (the IP address and port variables).
+        Number,
+        Bool8,
+        W
     }
 }

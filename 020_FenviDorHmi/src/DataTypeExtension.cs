@@ -71,6 +71,9 @@ namespace FenviDor.Hmi
                 case DataType.SInt: return DataTypeDto.SInt;
                 case DataType.UDLong: return DataTypeDto.UDLong;
                 case DataType.SDLong: return DataTypeDto.SDLong;
+                case DataType.Number: return DataTypeDto.Number;
+                case DataType.Bool8: return DataTypeDto.Bool8;
+                case DataType.W: return DataTypeDto.W;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -132,6 +135,9 @@ namespace FenviDor.Hmi
                 case DataTypeDto.SInt: return DataType.SInt;
                 case DataTypeDto.UDLong: return DataType.UDLong;
                 case DataTypeDto.SDLong: return DataType.SDLong;
+                case DataTypeDto.Number: return DataType.Number;
+                case DataTypeDto.Bool8: return DataType.Bool8;
+                case DataTypeDto.W: return DataType.W;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -11,6 +11,10 @@ namespace FenviDor.Hmi.Address
         Number,
         // Read by 019's AddressSelector (local output and memory addresses).
         Output,
-        Memory
+        Memory,
+        // Read by 013's Ethernet/Internet PLC and HMI models (their IP address and port variables).
+        Direct,
+        R,
+        AcrossDevice
     }
 }

@@ -23,6 +23,12 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Output;
                 case AddressType.Memory:
                     return Dto.AddressTypeDto.Memory;
+                case AddressType.Direct:
+                    return Dto.AddressTypeDto.Direct;
+                case AddressType.R:
+                    return Dto.AddressTypeDto.R;
+                case AddressType.AcrossDevice:
+                    return Dto.AddressTypeDto.AcrossDevice;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -44,6 +50,12 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Output;
                 case Dto.AddressTypeDto.Memory:
                     return AddressType.Memory;
+                case Dto.AddressTypeDto.Direct:
+                    return AddressType.Direct;
+                case Dto.AddressTypeDto.R:
+                    return AddressType.R;
+                case Dto.AddressTypeDto.AcrossDevice:
+                    return AddressType.AcrossDevice;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

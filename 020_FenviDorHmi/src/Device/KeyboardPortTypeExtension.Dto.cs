@@ -3,7 +3,7 @@ namespace FenviDor.Hmi.Device
     using System;
 
     /// <summary>
-    /// Converts the keyboard's port type to and from its DTO (KeyboardModel saves and loads it), member by name.
+    /// Converts the keyboard's port type to and from its DTO (KeyboardModel and KeyboardInfo save and load it), member by name.
     /// </summary>
     public static class KeyboardPortTypeExtension
     {
@@ -17,6 +17,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.KeyboardPortTypeDto.USB;
                 case KeyboardPortType.Serial:
                     return global::FenviDor.HMIWizard.KeyboardPortTypeDto.Serial;
+                case KeyboardPortType.None:
+                    return global::FenviDor.HMIWizard.KeyboardPortTypeDto.None;
             }
 
             throw new InvalidCastException("unknown type:"
@@ -33,6 +35,8 @@ namespace FenviDor.Hmi.Device
                     return KeyboardPortType.USB;
                 case global::FenviDor.HMIWizard.KeyboardPortTypeDto.Serial:
                     return KeyboardPortType.Serial;
+                case global::FenviDor.HMIWizard.KeyboardPortTypeDto.None:
+                    return KeyboardPortType.None;
             }
 
             throw new InvalidCastException("unknown type:"

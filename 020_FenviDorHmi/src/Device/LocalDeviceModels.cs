@@ -28,7 +28,8 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum KeyboardPortType {
-    USB, Serial
+    USB, Serial,
+    None
   }
 
   /// <summary>
@@ -44,7 +45,9 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum ModeType {
-    Master, Slave
+    Master, Slave,
+    // Read by 013's Ethernet and Internet PLC models (the local ports they leave out of the alias list).
+    Serial, HMI
   }
 
   public enum RetryType {

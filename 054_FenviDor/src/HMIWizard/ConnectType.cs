@@ -183,7 +183,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Serial")]
         Serial,
         [EnumMember(Value = "USB")]
-        USB
+        USB,
+        [EnumMember(Value = "None")]
+        None
     }
 
     [DataContract(Name = "KeyboardType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
@@ -208,7 +210,13 @@ namespace FenviDor.HMIWizard
         Master,
 
         [EnumMember(Value = "Slave")]
-        Slave
+        Slave,
+
+        [EnumMember(Value = "Serial")]
+        Serial,
+
+        [EnumMember(Value = "HMI")]
+        HMI
     }
 
     /// <summary>

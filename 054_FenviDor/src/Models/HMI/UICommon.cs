@@ -21,7 +21,16 @@ namespace FenviDor.Models.HMI
         Output,
 
         [EnumMember(Value = nameof(Memory))]
-        Memory
+        Memory,
+
+        [EnumMember(Value = nameof(Direct))]
+        Direct,
+
+        [EnumMember(Value = nameof(R))]
+        R,
+
+        [EnumMember(Value = nameof(AcrossDevice))]
+        AcrossDevice
     }
 
     /// <summary>
@@ -239,6 +248,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(SDLong))]
         SDLong,
+
+        [EnumMember(Value = nameof(Number))]
+        Number,
+
+        [EnumMember(Value = nameof(Bool8))]
+        Bool8,
+
+        [EnumMember(Value = nameof(W))]
+        W,
     }
 
     /// <summary>
