@@ -27,17 +27,17 @@ namespace FenviDor.Components.Converter
 			_lastRotatePositionType = (RotatePositionType)values[2];
 			switch (_lastRotatePositionType)
 			{
-				case RotatePositionType.TopLeft:
-				case RotatePositionType.CenterLeft:
-				case RotatePositionType.BottomLeft:
+				case RotatePositionType.LeftTop:
+				case RotatePositionType.LeftCenter:
+				case RotatePositionType.LeftBottom:
 					return (int)(left);
-				case RotatePositionType.TopCenter:
+				case RotatePositionType.CenterTop:
 				case RotatePositionType.Center:
-				case RotatePositionType.BottomCenter:
+				case RotatePositionType.CenterBottom:
 					return (int)(left + _lastWidth / 2);
-				case RotatePositionType.TopRight:
-				case RotatePositionType.CenterRight:
-				case RotatePositionType.BottomRight:
+				case RotatePositionType.RightTop:
+				case RotatePositionType.RightCenter:
+				case RotatePositionType.RightBottom:
 					return (int)(left + _lastWidth);
 				default:
 					return DependencyProperty.UnsetValue;
@@ -58,21 +58,21 @@ namespace FenviDor.Components.Converter
 				var result = (int)value;
 				switch (_lastRotatePositionType)
 				{
-					case RotatePositionType.TopLeft:
-					case RotatePositionType.CenterLeft:
-					case RotatePositionType.BottomLeft:
+					case RotatePositionType.LeftTop:
+					case RotatePositionType.LeftCenter:
+					case RotatePositionType.LeftBottom:
 						backValues[0] = result;
 						break;
-					case RotatePositionType.TopCenter:
+					case RotatePositionType.CenterTop:
 					case RotatePositionType.Center:
-					case RotatePositionType.BottomCenter:
+					case RotatePositionType.CenterBottom:
 						// Example: X 30, width 40 gives left 10. A half width can make the left
 						// edge fractional.
 						backValues[0] = result - _lastWidth / 2;
 						break;
-					case RotatePositionType.TopRight:
-					case RotatePositionType.CenterRight:
-					case RotatePositionType.BottomRight:
+					case RotatePositionType.RightTop:
+					case RotatePositionType.RightCenter:
+					case RotatePositionType.RightBottom:
 						backValues[0] = result - _lastWidth;
 						break;
 					default:

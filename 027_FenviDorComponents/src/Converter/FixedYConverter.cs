@@ -27,17 +27,17 @@ namespace FenviDor.Components.Converter
 			_lastRotatePositionType = (RotatePositionType)values[2];
 			switch (_lastRotatePositionType)
 			{
-				case RotatePositionType.TopLeft:
-				case RotatePositionType.TopCenter:
-				case RotatePositionType.TopRight:
+				case RotatePositionType.LeftTop:
+				case RotatePositionType.CenterTop:
+				case RotatePositionType.RightTop:
 					return (int)(top);
-				case RotatePositionType.CenterLeft:
+				case RotatePositionType.LeftCenter:
 				case RotatePositionType.Center:
-				case RotatePositionType.CenterRight:
+				case RotatePositionType.RightCenter:
 					return (int)(top + _lastHeight / 2);
-				case RotatePositionType.BottomLeft:
-				case RotatePositionType.BottomCenter:
-				case RotatePositionType.BottomRight:
+				case RotatePositionType.LeftBottom:
+				case RotatePositionType.CenterBottom:
+				case RotatePositionType.RightBottom:
 					return (int)(top + _lastHeight);
 				default:
 					return DependencyProperty.UnsetValue;
@@ -58,21 +58,21 @@ namespace FenviDor.Components.Converter
 				var result = (int)value;
 				switch (_lastRotatePositionType)
 				{
-					case RotatePositionType.TopLeft:
-					case RotatePositionType.TopCenter:
-					case RotatePositionType.TopRight:
+					case RotatePositionType.LeftTop:
+					case RotatePositionType.CenterTop:
+					case RotatePositionType.RightTop:
 						backValues[0] = result;
 						break;
-					case RotatePositionType.CenterLeft:
+					case RotatePositionType.LeftCenter:
 					case RotatePositionType.Center:
-					case RotatePositionType.CenterRight:
+					case RotatePositionType.RightCenter:
 						// Example: Y 45, height 50 gives top 20. A half height can make the top
 						// edge fractional.
 						backValues[0] = result - _lastHeight / 2;
 						break;
-					case RotatePositionType.BottomLeft:
-					case RotatePositionType.BottomCenter:
-					case RotatePositionType.BottomRight:
+					case RotatePositionType.LeftBottom:
+					case RotatePositionType.CenterBottom:
+					case RotatePositionType.RightBottom:
 						backValues[0] = result - _lastHeight;
 						break;
 					default:

@@ -12,6 +12,12 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart {
         Keyword,
         Group,
         UserName,
-        Range
+        Range,
+        ByRegisterNameAndDate,
+        ByPeriodDateTime,
+        ByDateTimeRelation,
+        ByDateTimeRelation2,
+        ByAlarmEdge,
+        AreaSearch
     }
 }

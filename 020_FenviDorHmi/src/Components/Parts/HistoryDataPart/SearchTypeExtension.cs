@@ -35,6 +35,18 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.UserName;
                 case SearchType.Range:
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Range;
+                case SearchType.ByRegisterNameAndDate:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByRegisterNameAndDate;
+                case SearchType.ByPeriodDateTime:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByPeriodDateTime;
+                case SearchType.ByDateTimeRelation:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByDateTimeRelation;
+                case SearchType.ByDateTimeRelation2:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByDateTimeRelation2;
+                case SearchType.ByAlarmEdge:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByAlarmEdge;
+                case SearchType.AreaSearch:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.AreaSearch;
             }
             // Any value without a case, such as an integer cast to the enum, ends here. Enum
             // ToString prints an undefined value as its number, so 9 gives "unknown type:" plus
@@ -69,6 +81,18 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return SearchType.UserName;
                 case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Range:
                     return SearchType.Range;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByRegisterNameAndDate:
+                    return SearchType.ByRegisterNameAndDate;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByPeriodDateTime:
+                    return SearchType.ByPeriodDateTime;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByDateTimeRelation:
+                    return SearchType.ByDateTimeRelation;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByDateTimeRelation2:
+                    return SearchType.ByDateTimeRelation2;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByAlarmEdge:
+                    return SearchType.ByAlarmEdge;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.AreaSearch:
+                    return SearchType.AreaSearch;
             }
             // Unknown incoming values throw instead of falling back to a default search mode.
             throw new InvalidCastException("unknown type:" + searchTypeDto.GetType() + "." + searchTypeDto);

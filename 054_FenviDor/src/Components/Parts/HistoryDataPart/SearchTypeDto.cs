@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace FenviDor.Components.Parts.HistoryDataPart
 {
     /// <summary>
-    /// Eight search kinds are stored by name. A field left unset means Date, the zero member.
+    /// Search kinds are stored by name. A field left unset means Date, the zero member.
     /// Adding a member is harmless; renaming or removing one breaks old files.
     /// </summary>
     [DataContract(Name = "SearchType",
@@ -26,5 +26,17 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         UserName,
         [EnumMember(Value = "Range")]
         Range,
+        [EnumMember(Value = "ByRegisterNameAndDate")]
+        ByRegisterNameAndDate,
+        [EnumMember(Value = "ByPeriodDateTime")]
+        ByPeriodDateTime,
+        [EnumMember(Value = "ByDateTimeRelation")]
+        ByDateTimeRelation,
+        [EnumMember(Value = "ByDateTimeRelation2")]
+        ByDateTimeRelation2,
+        [EnumMember(Value = "ByAlarmEdge")]
+        ByAlarmEdge,
+        [EnumMember(Value = "AreaSearch")]
+        AreaSearch,
     }
 }

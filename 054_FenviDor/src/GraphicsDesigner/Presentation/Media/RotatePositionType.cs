@@ -13,6 +13,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         LeftBottom,
         RightTop,
         RightCenter,
-        RightBottom
+        RightBottom,
+        None
     }
 }

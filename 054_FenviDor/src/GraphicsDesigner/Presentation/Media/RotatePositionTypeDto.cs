@@ -19,6 +19,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "LeftBottom")] LeftBottom,
         [EnumMember(Value = "RightTop")] RightTop,
         [EnumMember(Value = "RightCenter")] RightCenter,
-        [EnumMember(Value = "RightBottom")] RightBottom
+        [EnumMember(Value = "RightBottom")] RightBottom,
+        [EnumMember(Value = "None")] None
     }
 }

@@ -35,6 +35,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return RotatePositionTypeDto.RightCenter;
                 case RotatePositionType.RightBottom:
                     return RotatePositionTypeDto.RightBottom;
+                case RotatePositionType.None:
+                    return RotatePositionTypeDto.None;
                 default:
                     throw new System.InvalidCastException("unknown type:" + rotatePositionType.GetType() + "." + rotatePositionType);
             } // switch
@@ -65,6 +67,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return RotatePositionType.RightCenter;
                 case RotatePositionTypeDto.RightBottom:
                     return RotatePositionType.RightBottom;
+                case RotatePositionTypeDto.None:
+                    return RotatePositionType.None;
                 default:
                     throw new System.InvalidCastException("unknown type:" + rotatePositionTypeDto.GetType() + "." + rotatePositionTypeDto);
             } // switch
