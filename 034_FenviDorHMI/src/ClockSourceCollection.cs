@@ -29,8 +29,8 @@ namespace FenviDor.HMI
         {
             // Entries are added in the order they are shown; the display text is resolved from
             // resources when the list is fetched.
-            this.Items.Add(new NameValuePair(ClockSourceType.GPS, StringParser.Parse("${res:FenviDor.HMI.GlobalConfigInfo_ClockSource0}")));
-            this.Items.Add(new NameValuePair(ClockSourceType.RTG, StringParser.Parse("${res:FenviDor.HMI.GlobalConfigInfo_ClockSource1}")));
+            this.Items.Add(new NameValuePair(ClockSourceType.HMIIntrinsicClock, StringParser.Parse("${res:FenviDor.HMI.GlobalConfigInfo_ClockSource0}")));
+            this.Items.Add(new NameValuePair(ClockSourceType.ExternalDevice, StringParser.Parse("${res:FenviDor.HMI.GlobalConfigInfo_ClockSource1}")));
         }
         #endregion
     }

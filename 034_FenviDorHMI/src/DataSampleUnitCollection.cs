@@ -22,8 +22,8 @@ namespace FenviDor.HMI
 		/// </summary>
 		private void DataPortal_Fetch()
 		{
-			this.Items.Add(new NameValuePair(DataSampleUnit.Minute, StringParser.Parse("${res:SampleType.Cycle.MinTimeUnit}")));
-			this.Items.Add(new NameValuePair(DataSampleUnit.Hour, StringParser.Parse("${res:SampleType.Cycle.MaxTimeUnit}")));
+			this.Items.Add(new NameValuePair(DataSampleUnit.Millisecond, StringParser.Parse("${res:SampleType.Cycle.MinTimeUnit}")));
+			this.Items.Add(new NameValuePair(DataSampleUnit.Second, StringParser.Parse("${res:SampleType.Cycle.MaxTimeUnit}")));
 		}
 		#endregion
 	}

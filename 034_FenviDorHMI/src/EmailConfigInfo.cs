@@ -176,7 +176,7 @@ namespace FenviDor.HMI
                 this.SendStatus = AddressInfo.CreateAsChild(AddressInfoDto.GetWordAddress());
                 this.ReturnStatus = AddressInfo.CreateAsChild(AddressInfoDto.GetWordAddress());
                 this.ReceiverItems = ReceiverItemCollection.CreateAsChild();
-                this.ServerVerificationType = ServerVerificationType.Ssl;
+                this.ServerVerificationType = ServerVerificationType.SSL;
                 this.Port = 25;
                 // 初始化默认值，为SendStatus分区一128个字
                 this.SendStatus.SetWordCount(128);

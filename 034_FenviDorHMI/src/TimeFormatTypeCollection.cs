@@ -28,9 +28,9 @@ namespace FenviDor.HMI
         [UsedImplicitly]
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TimeFormatType.Hms, "HH:MM"));
-            Items.Add(new NameValuePair(TimeFormatType.Hmscc, "HH:MM:SS"));
-            Items.Add(new NameValuePair(TimeFormatType.Hmsms, "HH:MM:SS:mS"));
+            Items.Add(new NameValuePair(TimeFormatType.HHMM, "HH:MM"));
+            Items.Add(new NameValuePair(TimeFormatType.HHMMSS, "HH:MM:SS"));
+            Items.Add(new NameValuePair(TimeFormatType.HHMMSSmS, "HH:MM:SS:mS"));
         }
         #endregion
     }

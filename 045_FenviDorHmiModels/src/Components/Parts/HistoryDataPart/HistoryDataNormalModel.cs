@@ -144,7 +144,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
 
                     // Each word of the hidden register holds one bit per column, so the word width
                     // sets how many columns fit in one word.
-                    int wordWidth = AddressHelper.GetRegister(address, fsServiceContainer.DeviceService).AddressWidth == AddressWidthType.Sixteen ? 16 : 32;
+                    int wordWidth = AddressHelper.GetRegister(address, fsServiceContainer.DeviceService).AddressWidth == AddressWidthType.Word ? 16 : 32;
                     // This is a ceiling division: 20 columns on 16-bit words give 2 words, 32
                     // columns on 32-bit words give 1. The count includes only the saved columns,
                     // not the row-number column added below for saves before version 9.

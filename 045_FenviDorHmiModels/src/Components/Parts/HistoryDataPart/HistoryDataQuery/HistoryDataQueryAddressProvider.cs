@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
                 }
                 addresses.Add(_model.SearchRegisterAddress);
                 addresses.Add(_model.SearchTriggerAddress);
-                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.Register && _isKeywordEffective))
+                if (_model.SearchType == SearchType.Keyword || (_model.SearchType == SearchType.Register && _isKeywordEffective))
                 {
                     addresses.Add(_model.SearchChannelAddress);
                 } 
@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
                     parentLocation.AppendNew(HistoryDataLocationTable.SearchRegisterAddress)
                     , filter));
 
-                if (_model.SearchType == SearchType.SearchChannel || (_model.SearchType == SearchType.Register && _isKeywordEffective) )
+                if (_model.SearchType == SearchType.Keyword || (_model.SearchType == SearchType.Register && _isKeywordEffective) )
                 {
 
                     // Unlike GetAddresses, a null search channel address is skipped here.

@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
 
             // This check doesn't look at EnableSearch, so a missing channel address is reported
             // even with search turned off.
-            if (_model.SearchType == SearchType.SearchChannel || _model.SearchType == SearchType.Register)
+            if (_model.SearchType == SearchType.Keyword || _model.SearchType == SearchType.Register)
             {
                 if (_isKeywordEffective && _model.SearchChannelAddress == null)
                 {

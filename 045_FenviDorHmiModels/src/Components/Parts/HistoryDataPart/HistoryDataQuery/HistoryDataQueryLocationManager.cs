@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery
             }
             if (locationFrame == HistoryDataLocationTable.SearchChannelAddress)
             {
-                if ((_model.SearchType == SearchType.SearchChannel || _model.SearchType == SearchType.Register) && _isKeywordEffective)
+                if ((_model.SearchType == SearchType.Keyword || _model.SearchType == SearchType.Register) && _isKeywordEffective)
                 {
                     if (!locatingContext.HasFrame)
                     {
