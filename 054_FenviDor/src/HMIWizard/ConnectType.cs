@@ -83,7 +83,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "OP")]
         OP,
         [EnumMember(Value = "PC")]
-        PC
+        PC,
+        [EnumMember(Value = "BackPlane")]
+        BackPlane
     }
 
     /// <summary>
@@ -112,7 +114,15 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Keyboard")]
         Keyboard,
         [EnumMember(Value = "Control")]
-        Control
+        Control,
+        [EnumMember(Value = "Device")]
+        Device,
+        [EnumMember(Value = "PLC")]
+        PLC,
+        [EnumMember(Value = "AreaBlock")]
+        AreaBlock,
+        [EnumMember(Value = "PLCModel")]
+        PLCModel
     }
 
     /// <summary>
@@ -186,7 +196,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "KeyBoard")]
         KeyBoard,
         [EnumMember(Value = "None")]
-        None
+        None,
+        [EnumMember(Value = "USB")]
+        USB
     }
 
     [DataContract(Name = "ModeType", Namespace = "http://schemas.torvoto.com/fs/model/1")]

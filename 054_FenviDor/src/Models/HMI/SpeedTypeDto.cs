@@ -15,7 +15,22 @@ namespace FenviDor.Models.HMI {
         Fast,
 
         [EnumMember(Value = "Slow")]
-        Slow
+        Slow,
+
+        [EnumMember(Value = "T100ms")]
+        T100ms,
+
+        [EnumMember(Value = "Speed0")]
+        Speed0,
+
+        [EnumMember(Value = "Speed1")]
+        Speed1,
+
+        [EnumMember(Value = "Speed2")]
+        Speed2,
+
+        [EnumMember(Value = "Medium")]
+        Medium
 
     }
 
