@@ -501,15 +501,15 @@ namespace FenviDor.HMI
                 // Child_Fetch.
                 BackgroundColor = "White";
                 IsLoop = false;
-                UrgencyLevelType = UrgencyLevelType.Tips;
-                UsingType = TextUsingType.Text;
+                UrgencyLevelType = UrgencyLevelType.LOW_LEVEL;
+                UsingType = TextUsingType.Tag;
                 StringIdType = VariableType.Constant;
                 SelectedStringIdAddress = AddressInfo.CreateAsChild();
                 // The data type choice of the string id address is hidden for this item; this is
                 // set again after every fetch.
                 SelectedStringIdAddress.DataTypeIsVisible = false;
                 SelectedTableName = "";
-                ConditionType = StateConditionType.Address;
+                ConditionType = StateConditionType.Range;
             }
 
             // Called after the bypass block so the base creation logic sees fully initialised
@@ -589,7 +589,7 @@ namespace FenviDor.HMI
 
                 // Typed text needs a non-empty label for the current LanguageSN; a missing entry
                 // for that language counts as empty.
-                if (item.UsingType == TextUsingType.Text)
+                if (item.UsingType == TextUsingType.Tag)
                 {
                     if (string.IsNullOrEmpty(item.LableTextCollection.GetItemByKey(item.LanguageSN)?.Value))
                     {
@@ -847,7 +847,7 @@ namespace FenviDor.HMI
             {
                 // Before version 7 the text source was a single flag, so only TextLib or Text can
                 // result here; StringTable exists only in files saved at version 7 or later.
-                alertAndEventItemDto.UsingType = alertAndEventItemDto.IsUseTextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.Text;
+                alertAndEventItemDto.UsingType = alertAndEventItemDto.IsUseTextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.Tag;
             }
             // Applied after every version upgrade above so that restoring the fields does not run
             // setter rules or raise change notifications mid-load; rules are re-run when the item

@@ -10,8 +10,6 @@ using StringParser = FenviDor.Services.Fs.StringParser;
 using LoggingService = FenviDor.Services.Fs.LoggingService;
 using FenviDor.Utility;
 using ICSharpCode.Core;
-using LoggingService = FenviDor.Services.Fs.LoggingService;
-using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.Hmi.Models
 {

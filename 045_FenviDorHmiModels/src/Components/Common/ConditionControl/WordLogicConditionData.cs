@@ -66,7 +66,7 @@ namespace FenviDor.Hmi.Models.Components.Common.ConditionControl
         {
             using (BypassPropertyChecks)
             {
-                Address = AddressData.CreateWord(deviceService, DataType.SW, true);
+                Address = AddressData.CreateWord(deviceService, DataType.Int16, true);
                 WordCondition = new WordConditionData(Convert.ToInt16(1));
             }
         }
