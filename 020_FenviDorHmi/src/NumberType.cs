@@ -6,6 +6,7 @@ namespace FenviDor.Hmi
     public enum NumberType
     {
         Variable,
-        Constant
+        Constant,
+        Static
     }
 }

@@ -19,6 +19,9 @@ namespace FenviDor.Hmi
                 case NumberType.Constant:
                     return NumberTypeDto.Constant;
 
+                case NumberType.Static:
+                    return NumberTypeDto.Static;
+
                 default:
                     throw new InvalidCastException("unknown type:" + numberType.GetType() + "." + numberType.ToString());
             }
@@ -32,6 +35,9 @@ namespace FenviDor.Hmi
 
                 case NumberTypeDto.Constant:
                     return NumberType.Constant;
+
+                case NumberTypeDto.Static:
+                    return NumberType.Static;
 
                 default:
                     throw new InvalidCastException("unknown type:" + numberTypeDto.GetType() + "." + numberTypeDto.ToString());

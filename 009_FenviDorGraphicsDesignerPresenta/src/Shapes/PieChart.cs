@@ -885,7 +885,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                         {
                                             UseAlpha = false,
                                             Source = pieChart.Image,
-                                            PictureOrigin = StaticPicture.PictureOriginType.CURING
+                                            PictureOrigin = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.File
                                         },
                                             pieChart.ColorBits);
 

@@ -42,7 +42,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// 图片显示方式：静态 0，外部图库 1，内部图库 2
         /// </summary>
         public static readonly DependencyProperty PictureOriginProperty =
-            DependencyProperty.Register("PictureOrigin", typeof(StaticPicture.PictureOriginType), typeof(StaticText), new FrameworkPropertyMetadata(StaticPicture.PictureOriginType.Static, FrameworkPropertyMetadataOptions.AffectsRender));
+            DependencyProperty.Register("PictureOrigin", typeof(FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType), typeof(StaticText), new FrameworkPropertyMetadata(FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.None, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// 静态图片数据
@@ -118,9 +118,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// <summary>
         /// 获取或设置，图片显示方式：静态 0，外部图库 1，内部图库 2
         /// </summary>
-        public StaticPicture.PictureOriginType PictureOrigin
+        public FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType PictureOrigin
         {
-            get { return (StaticPicture.PictureOriginType)GetValue(PictureOriginProperty); }
+            get { return (FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType)GetValue(PictureOriginProperty); }
             set { SetValue(PictureOriginProperty, value); }
         }
 
@@ -169,7 +169,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
             // PictureOrigin is read after the base handler has run, so a change to PictureOrigin
             // itself is seen with its new value.
-            if (PictureOrigin == StaticPicture.PictureOriginType.InternalGallery)
+            if (PictureOrigin == FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.GraphicsLibrary)
             {
                 if (e.Property == ImageIdProperty || e.Property == StatusIdProperty)
                 {
@@ -278,7 +278,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 // Copies the fill, line and shadow settings into a plain Rectangle shape, so the
                 // shared parser builds the same draw parameters a Rectangle would.
                 DrawPrm drawPrm = PropertiesParser.Parse(
-                    new Rectangle
+                    new Shapes.Rectangle
                     {
                         UseFill = staticText.UseFill, //是否使用填充
                         Width = staticText.ActualWidth,
@@ -321,7 +321,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
                 // An ExternalGallery picture is drawn from the stored Image bytes. When Image is
                 // null, this branch is skipped and no picture is drawn.
-                if (staticText.PictureOrigin == StaticPicture.PictureOriginType.ExternalGallery && staticText.Image != null)
+                if (staticText.PictureOrigin == FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.File && staticText.Image != null)
                 {
                     using (var ms = new MemoryStream(staticText.Image))
                     {
@@ -352,7 +352,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                         {
                                             UseAlpha = staticText.IsPngFile,
                                             Source = staticText.Image,
-                                            PictureOrigin = StaticPicture.PictureOriginType.ExternalGallery
+                                            PictureOrigin = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.File
                                         }, staticText.ColorBits);
 
                                     DrawPic.FGLDrawPic(TRect.ConvertFrom(rt), imgParam, drawPrm, param);
@@ -363,7 +363,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         {
                             // A decode or draw failure is only logged, and the background is left
                             // without a picture rather than breaking rendering.
-                            Services.Fs.LoggingService.Debug("draw image failed." + ex);
+                            FenviDor.Services.Fs.LoggingService.Debug("draw image failed." + ex);
                         }
                     }
 
@@ -372,14 +372,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
                 // In Static mode neither branch runs, and this layer leaves the buffer as
                 // BitmapHelper prepared it.
-                if (staticText.PictureOrigin == StaticPicture.PictureOriginType.InternalGallery)
+                if (staticText.PictureOrigin == FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType.GraphicsLibrary)
                 {
                     if (staticText.GalleryParam != null)
                     {
                         GraphParam[] graphParams = null;
                         // GraphParams is created by this call and disposed here once the gallery
                         // has been drawn.
-                        GalleryFuncParam galleryFuncParam = DrawGallery.GetFGLGalleryFuncParam(rt, staticText.GalleryParam, null, out graphParams);
+                        FGLGalleryFuncParam galleryFuncParam = DrawGallery.GetFGLGalleryFuncParam(rt, staticText.GalleryParam, null, out graphParams);
                         DrawGallery.FGLDrawGallery(galleryFuncParam, param);
 
                         // The array may come back null, so it is checked before disposing.

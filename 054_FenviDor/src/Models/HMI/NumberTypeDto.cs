@@ -12,7 +12,10 @@ namespace FenviDor.Models.HMI {
         Variable,
 
         [EnumMember(Value = "Constant")]
-        Constant
+        Constant,
+
+        [EnumMember(Value = "Static")]
+        Static
 
     }
 }

@@ -17,6 +17,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         InwardOutside,
         OutsideOut,
         InAndOut,
-        OuterCircle
+        OuterCircle,
+        ThreeDimension,
+        BottomLeft,
+        BottomRight,
+        TopRight,
+        TopLeft
     }
 }

@@ -20,6 +20,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "InwardOutside")] InwardOutside,
         [EnumMember(Value = "OutsideOut")] OutsideOut,
         [EnumMember(Value = "InAndOut")] InAndOut,
-        [EnumMember(Value = "OuterCircle")] OuterCircle
+        [EnumMember(Value = "OuterCircle")] OuterCircle,
+        [EnumMember(Value = "ThreeDimension")] ThreeDimension,
+        [EnumMember(Value = "BottomLeft")] BottomLeft,
+        [EnumMember(Value = "BottomRight")] BottomRight,
+        [EnumMember(Value = "TopRight")] TopRight,
+        [EnumMember(Value = "TopLeft")] TopLeft
     }
 }

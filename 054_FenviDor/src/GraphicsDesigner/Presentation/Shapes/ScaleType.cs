@@ -12,6 +12,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         LeftUp,
         RightDown,
         Semicircle,
-        FastenDownRight
+        FastenDownRight,
+        Time,
+        Logarithmic,
+        Linear
     }
 }

@@ -15,6 +15,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "LeftUp")] LeftUp,
         [EnumMember(Value = "RightDown")] RightDown,
         [EnumMember(Value = "Semicircle")] Semicircle,
-        [EnumMember(Value = "FastenDownRight")] FastenDownRight
+        [EnumMember(Value = "FastenDownRight")] FastenDownRight,
+        [EnumMember(Value = "Time")] Time,
+        [EnumMember(Value = "Logarithmic")] Logarithmic,
+        [EnumMember(Value = "Linear")] Linear
     }
 }

@@ -213,6 +213,11 @@ public static class ScalePositionTypeExtension {
             ScalePositionType.OutsideOut => ScalePositionTypeDto.OutsideOut,
             ScalePositionType.InAndOut => ScalePositionTypeDto.InAndOut,
             ScalePositionType.OuterCircle => ScalePositionTypeDto.OuterCircle,
+            ScalePositionType.ThreeDimension => ScalePositionTypeDto.ThreeDimension,
+            ScalePositionType.BottomLeft => ScalePositionTypeDto.BottomLeft,
+            ScalePositionType.BottomRight => ScalePositionTypeDto.BottomRight,
+            ScalePositionType.TopRight => ScalePositionTypeDto.TopRight,
+            ScalePositionType.TopLeft => ScalePositionTypeDto.TopLeft,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionType.GetType()?.ToString() + "." + scalePositionType.ToString())
         };
     }
@@ -239,6 +244,11 @@ public static class ScalePositionTypeExtension {
             ScalePositionTypeDto.OutsideOut => ScalePositionType.OutsideOut,
             ScalePositionTypeDto.InAndOut => ScalePositionType.InAndOut,
             ScalePositionTypeDto.OuterCircle => ScalePositionType.OuterCircle,
+            ScalePositionTypeDto.ThreeDimension => ScalePositionType.ThreeDimension,
+            ScalePositionTypeDto.BottomLeft => ScalePositionType.BottomLeft,
+            ScalePositionTypeDto.BottomRight => ScalePositionType.BottomRight,
+            ScalePositionTypeDto.TopRight => ScalePositionType.TopRight,
+            ScalePositionTypeDto.TopLeft => ScalePositionType.TopLeft,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionTypeDto.GetType()?.ToString() + "." + scalePositionTypeDto.ToString())
         };
     }
@@ -265,6 +275,9 @@ public static class ScaleTypeExtension {
             ScaleType.RightDown => ScaleTypeDto.RightDown,
             ScaleType.Semicircle => ScaleTypeDto.Semicircle,
             ScaleType.FastenDownRight => ScaleTypeDto.FastenDownRight,
+            ScaleType.Time => ScaleTypeDto.Time,
+            ScaleType.Logarithmic => ScaleTypeDto.Logarithmic,
+            ScaleType.Linear => ScaleTypeDto.Linear,
             _ => throw new System.InvalidCastException("unknown type:" + scaleType.GetType()?.ToString() + "." + scaleType.ToString())
         };
     }
@@ -286,6 +299,9 @@ public static class ScaleTypeExtension {
             ScaleTypeDto.RightDown => ScaleType.RightDown,
             ScaleTypeDto.Semicircle => ScaleType.Semicircle,
             ScaleTypeDto.FastenDownRight => ScaleType.FastenDownRight,
+            ScaleTypeDto.Time => ScaleType.Time,
+            ScaleTypeDto.Logarithmic => ScaleType.Logarithmic,
+            ScaleTypeDto.Linear => ScaleType.Linear,
             _ => throw new System.InvalidCastException("unknown type:" + scaleTypeDto.GetType()?.ToString() + "." + scaleTypeDto.ToString())
         };
     }
