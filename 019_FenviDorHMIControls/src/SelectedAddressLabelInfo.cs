@@ -7,7 +7,7 @@ namespace FenviDor.HMI.Controls
 	/// Wraps an address label with a check state so a list can offer it for selection; the label is
 	/// registered as a CSLA child, so its edits and validity roll up into this object.
 	/// </summary>
-	public class SelectedAddressLabelInfo : Model.ModelBase<SelectedAddressLabelInfo>
+	public class SelectedAddressLabelInfo : FenviDor.Model.ModelBase<SelectedAddressLabelInfo>
 	{
 		public static readonly PropertyInfo<bool> IsCheckedProperty =
 			RegisterProperty<bool>(c => c.IsChecked);

@@ -15,5 +15,12 @@ namespace FenviDor.Models.HMI
         LocalFormula,
         LocalOutPut,
         LocalMemory,
+        // The filters of 019's AddressLabelViewModel, in the order its switch reads them.
+        None = Default,
+        OnlyBitType = Case1,
+        OnlyWordType = Case2,
+        OnlyDeviceRWReg = Case3,
+        OnlyWordTypeAndSpecifiedDevice = Case4,
+        OnlyBitTypeAndSpecifiedDevice = Case5,
     }
 }
