@@ -164,7 +164,7 @@ namespace FenviDor.Models.HMI
                 // the current UI language.
                 var message = StringParser.Parse("${res:PLCTriggerCondition.ConditionRequired}");
                 var target = (PLCTriggerConditionInfo)t.Target;
-                if (target.Condition == PLCTriggerConditionType.Conditional && target.ConditionControls.Count == 0)
+                if (target.Condition == PLCTriggerConditionType.Condition && target.ConditionControls.Count == 0)
                 {
                     t.AddErrorResult(message);
                 }
@@ -215,7 +215,7 @@ namespace FenviDor.Models.HMI
                 throw new ArgumentNullException("pLCTriggerConditionInfoDto");
             }
             pLCTriggerConditionInfoDto.Condition = Condition.ToDto();
-            pLCTriggerConditionInfoDto.TriggerMode = TriggerMode.ToDto();
+            pLCTriggerConditionInfoDto.TriggerMode = FenviDor.Hmi.TriggerModeExtension.ToDto(TriggerMode);
             pLCTriggerConditionInfoDto.IsAutoReset = IsAutoReset;
             // A null collection leaves the DTO's existing list untouched rather than clearing it.
             if (ConditionControls != null)

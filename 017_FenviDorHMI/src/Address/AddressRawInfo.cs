@@ -167,7 +167,7 @@ namespace FenviDor.Hmi.Address
                 NewSubAddressIndexType = data.NewSubAddressIndexType;
                 // A main index is only materialised for the Value type; for the Tag type the index
                 // is carried by TagName and NewSubAddressIndex stays unset.
-                if (data.NewSubAddressIndexType == NumberType.Value)
+                if (data.NewSubAddressIndexType == NumberType.Constant)
                 {
                     if (data.NewSubAddressIndex != null)
                         NewSubAddressIndex = _resolver.Resolve<NewAddressInfo>()
@@ -315,7 +315,7 @@ namespace FenviDor.Hmi.Address
             protected override void Execute(RuleContext context)
             {
                 var target = (AddressRawInfo)context.Target;
-                if (target.NewSubAddressIndexType == NumberType.Tag)
+                if (target.NewSubAddressIndexType == NumberType.Variable)
                 {
                     // The numeric index is kept in a field before it is cleared, so switching back
                     // to Value restores the same object instead of building a new default one.

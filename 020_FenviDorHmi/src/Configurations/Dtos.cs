@@ -429,6 +429,9 @@ namespace FenviDor.Hmi.Configurations
                 case PLCTriggerConditionType.Condition:
                     return global::FenviDor.Models.HMI.PLCTriggerConditionTypeDto.Condition;
 
+                case PLCTriggerConditionType.Indifferent:
+                    return global::FenviDor.Models.HMI.PLCTriggerConditionTypeDto.Indifferent;
+
                 default:
                     throw new System.InvalidCastException("unknown type:" + pLCTriggerConditionType.GetType().ToString() + "." + pLCTriggerConditionType.ToString());
             }
@@ -449,6 +452,9 @@ namespace FenviDor.Hmi.Configurations
 
                 case global::FenviDor.Models.HMI.PLCTriggerConditionTypeDto.Condition:
                     return PLCTriggerConditionType.Condition;
+
+                case global::FenviDor.Models.HMI.PLCTriggerConditionTypeDto.Indifferent:
+                    return PLCTriggerConditionType.Indifferent;
 
                 default:
                     throw new System.InvalidCastException("unknown type:" + pLCTriggerConditionTypeDto.GetType().ToString() + "." + pLCTriggerConditionTypeDto.ToString());

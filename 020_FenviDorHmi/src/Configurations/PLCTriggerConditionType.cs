@@ -16,6 +16,8 @@ namespace FenviDor.Hmi.Configurations
         /// <summary>
         /// 条件表达式
         /// </summary>
-        Condition
+        Condition,
+        // The default of a new trigger condition in 004's PLCTriggerConditionInfo.
+        Indifferent
     }
 }

@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         WordValue,
 
         [EnumMember(Value = "Condition")]
-        Condition
+        Condition,
+
+        [EnumMember(Value = "Indifferent")]
+        Indifferent
 
     }
 }
