@@ -34,12 +34,12 @@ namespace FenviDor.HMI.Window
 			AllowRemove = true;
 			// The order of these adds is the order the triggers are listed in; each label is
 			// resolved from its resource key when fetched.
-			Items.Add(new NameValuePair(HMIWindowActionType.WindowInitialize, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.WindowInitialize}")));
-			Items.Add(new NameValuePair(HMIWindowActionType.WindowExit, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.WindowExit}")));
-			Items.Add(new NameValuePair(HMIWindowActionType.SlideTotheLeft, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheLeft}")));
-			Items.Add(new NameValuePair(HMIWindowActionType.SlideTotheRight, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheRight}")));
-			Items.Add(new NameValuePair(HMIWindowActionType.SlideTotheTop, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheTop}")));
-			Items.Add(new NameValuePair(HMIWindowActionType.SlideTotheBottom, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheBottom}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.WindowInit, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.WindowInitialize}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.WindowQuit, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.WindowExit}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.SlideLeft, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheLeft}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.SlideRight, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheRight}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.SlideUp, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheTop}")));
+			Items.Add(new NameValuePair(HMIWindowActionType.SlideDown, StringParser.Parse("${res:FenviDor.HMI.Window.ActionTypeCollection.SlideTotheBottom}")));
 		}
 		
 		public void RemoveItem(HMIWindowActionType key)

@@ -180,10 +180,10 @@ namespace FenviDor.HMI.Window
                 // Both address children are always created, whatever the execute type, so later
                 // rules and Save can read them without null checks on a new object.
                 BitAddress = AddressInfo.CreateAsChild();
-                BitAddress.AddressType = Address.AddressType.Bit;
+                BitAddress.AddressType = Hmi.Address.AddressType.Bit;
 
                 WordAddress = AddressInfo.CreateAsChild();
-                WordAddress.AddressType = Address.AddressType.Word;
+                WordAddress.AddressType = Hmi.Address.AddressType.Word;
 
                 SwitchPageType = switchPageType;
 
@@ -204,10 +204,10 @@ namespace FenviDor.HMI.Window
                 LoadProperty(BitStageProperty, true);
 
                 BitAddress = AddressInfo.CreateAsChild();
-                BitAddress.AddressType = Address.AddressType.Bit;
+                BitAddress.AddressType = Hmi.Address.AddressType.Bit;
 
                 WordAddress = AddressInfo.CreateAsChild();
-                WordAddress.AddressType = Address.AddressType.Word;
+                WordAddress.AddressType = Hmi.Address.AddressType.Word;
 
                 Init();
             }
@@ -500,7 +500,7 @@ namespace FenviDor.HMI.Window
             // writes Version 1.
             if (hMIWindowActionDto.Version < 1)
             {
-                hMIWindowActionDto.SwitchPageType = HMIWindowSwitchPageTypeDto.Window;
+                hMIWindowActionDto.SwitchPageType = HMIWindowSwitchPageTypeDto.CustomPage;
             }
             using (BypassPropertyChecks)
             {

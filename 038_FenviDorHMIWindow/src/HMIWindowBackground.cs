@@ -407,7 +407,7 @@ namespace FenviDor.HMI.Window
                 SetProperty(BackgroundFillModeProperty, BackgroundFillType.None);
                 SetProperty(BackgroundColorProperty, "White");
                 SetProperty(ForegroundColorProperty, "Black");
-                SetProperty(GradientModeProperty, GradientType.Horizontal);
+                SetProperty(GradientModeProperty, GradientType.BackgroundEnds);
                 IsAutoFit = true;
             }
 

@@ -14,13 +14,13 @@ namespace FenviDor.HMI.Window
 		{
 			switch ((HMIWindowExecuteType) value)
 			{
-				case HMIWindowExecuteType.SettingBit:
+				case HMIWindowExecuteType.BitSetting:
 					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.SettingBit}");
-				case HMIWindowExecuteType.SettingConstant:
+				case HMIWindowExecuteType.WordSetting:
 					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.SettingConstant}");
-				case HMIWindowExecuteType.ExecuteMacro:
+				case HMIWindowExecuteType.ExcuteMacro:
 					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.ExecuteMacro}");
-				case HMIWindowExecuteType.FormFeed:
+				case HMIWindowExecuteType.SwitchPage:
 					return StringParser.Parse("${res:FenviDor.HMI.Window.ExcuteTypeToStringConverter.FormFeed}");
 				// Any execute type without a case here shows as an empty string, so a new member
 				// needs its own case and resource key.
