@@ -21,6 +21,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Reference;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi;
+using HMIWindowNameCollection = FenviDor.Components.DataSource.HMIWindowsNameCollection;
 
 namespace FenviDor.HMI.Window
 {

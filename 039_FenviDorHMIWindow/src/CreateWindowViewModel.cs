@@ -52,6 +52,7 @@ using IoC = Caliburn.Micro.IoC;
 using IWindowManager = Caliburn.Micro.IWindowManager;
 using GradientType = FenviDor.GraphicsDesigner.Presentation.Media.GradientType;
 using ControlGradientType = Torvoto.Controls.GradientType;
+using HMIWindowNameCollection = FenviDor.Components.DataSource.HMIWindowsNameCollection;
 
 namespace FenviDor.HMI.Window
 {

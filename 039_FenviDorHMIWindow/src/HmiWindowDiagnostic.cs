@@ -24,7 +24,7 @@ namespace FenviDor.HMI.Window
 
         public TimeSpan Elapsed { get; private set; }
 
-        public HmiWindowDiagnostic(string endMessage) : this(HmiServices.DebugOptions, FenviDor.Services.Fs.LoggingService, endMessage)
+        public HmiWindowDiagnostic(string endMessage) : this(HmiServices.DebugOptions, FenviDor.Fs.LoggingService, endMessage)
         {
         }
 

@@ -16,6 +16,7 @@ using ICSharpCode.Core;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using IoC = Torvoto.Infrastructure.IoC;
+using HMIWindowNameCollection = FenviDor.Components.DataSource.HMIWindowsNameCollection;
 
 namespace FenviDor.HMI
 {

@@ -37,6 +37,7 @@ using FenviDor.HMI.DataSource;
 using FenviDor.Hmi.Models.Configurations.Audio;
 using FenviDor.Hmi.Window;
 using ICSharpCode.Core;
+using HMIWindowNameCollection = FenviDor.Components.DataSource.HMIWindowsNameCollection;
 
 namespace FenviDor.HMI
 {

@@ -38,7 +38,7 @@ namespace FenviDor.Components.DataSource
                         HmiWindowHelper.GetFullName(item, Fs.StringParser)));
             }
             //modal
-            foreach (var x in ws.WindowManager.GetWindows(WindowType.Modal).OrderBy(t => t.Settings.Id))
+            foreach (var x in ws.WindowManager.GetWindows(WindowType.Popup).OrderBy(t => t.Settings.Id))
             {
                 var item = x.Settings;
                 this.Items.Add(
