@@ -19,6 +19,7 @@ namespace FenviDor.Utility
 		PerfAndUserOperationLog,
 		Info,
 		Error,
-		Critical
+		Critical,
+		DEBUG
 	}
 }

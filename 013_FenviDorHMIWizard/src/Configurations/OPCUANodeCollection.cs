@@ -37,7 +37,7 @@ namespace FenviDor.HMIWizard.Configurations
             {
                 // "None" is the placeholder that LoadCSVFileName puts first, so it never reaches
                 // the disk.
-                if (Torvoto.StringExtension.IsNullOrEmpty(name) || name == "None")
+                if (Torvoto.StringExtensions.IsNullOrEmpty(name) || name == "None")
                     return nodes;
                 if (_allNodes.ContainsKey(name))
                 {

@@ -53,7 +53,7 @@ namespace FenviDor.HMIWizard.Configurations
 
                 // The file name is the OEM name plus ".xml" inside the "Custom" folder of the
                 // serial link directory.
-                var dto = fileName.FullPath.LoadDto<OemSerialPlcConfigDto>();
+                var dto = DataContractSerializerHelper.LoadDto<OemSerialPlcConfigDto>(fileName);
                 this.TopmostPlc = dto.Topmost;
             }
         }

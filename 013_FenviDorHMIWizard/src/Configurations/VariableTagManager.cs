@@ -21,6 +21,8 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Torvoto.Obdetor.Commons.Collections;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.HMIWizard.Configurations
 {
@@ -1844,7 +1846,7 @@ namespace FenviDor.HMIWizard.Configurations
             if (!tagDetail.IsArray)
             {
                 var leafNodeInfo = new VariableTagNodeInfo(parentNode.Id, nameSegment, tagDetail.Name, tagDetail.DataType,
-                    addressType, tagDetail.Comments, parentNode.Level + 1, isLeafNode: true);
+                    addressType, tagDetail.Comments, parentNode.Level + 1, true, false, 0, 0, 0);
                 leafNodeList.Add(leafNodeInfo);
             }
             else

@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Components.Converters
                     return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/Struct.png");
                 case VariableTagTypeEnum.StructArray:
                     return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/StructArray.png");
-                case VariableTagTypeEnum.VariableTag:
+                case VariableTagTypeEnum.Tag:
                     return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/VariableTag.png");
                 default:
                     return DependencyProperty.UnsetValue;

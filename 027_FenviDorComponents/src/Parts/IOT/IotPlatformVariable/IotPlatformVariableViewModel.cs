@@ -527,11 +527,11 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
                     //遍历所有添加的点击数据
                     foreach (var item in TagListItems)
                     {
-                        if (item.TagType != VariableTagTypeEnum.Ext)
+                        if (item.TagType != VariableTagTypeEnum.Tag)
                         {
                             // ExpandTagsListItems is a field that RefreshVariableTagListView
                             // appends to. It is replaced with a fresh list before each selected
-                            // non-Ext item, so one item's leaves are not carried into the next
+                            // non-leaf item, so one item's leaves are not carried into the next
                             // item's batches.
                             if (ExpandTagsListItems != null)
                             {
@@ -864,9 +864,9 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
             }
             foreach (var variableTagListItem in listItems)
             {
-                // Ext entries are leaves and are collected. Every other entry is treated as a
+                // Tag entries are leaves and are collected. Every other entry is treated as a
                 // container and expanded recursively.
-                if (variableTagListItem.TagType == VariableTagTypeEnum.Ext)
+                if (variableTagListItem.TagType == VariableTagTypeEnum.Tag)
                 {
                     ExpandTagsListItems.Add(variableTagListItem);
                 }
