@@ -20,6 +20,6 @@ namespace FenviDor.Utility
 		Info,
 		Error,
 		Critical,
-		DEBUG
+		Debug
 	}
 }

@@ -638,7 +638,7 @@ namespace FenviDor.HMIWizard.Configurations
             if (dialog.ShowDialog() != true || string.IsNullOrEmpty(dialog.FileName) || !File.Exists(dialog.FileName))
                 return false;
 
-            PerfLog.AddPerfLog("Import VariableTag:" + deviceId, LogType.DEBUG);
+            PerfLog.AddPerfLog("Import VariableTag:" + deviceId, LogType.Debug);
 
             var port = currentProject.Services.DeviceService.GetPortId(deviceId);
             var uiCsv = Path.Combine(variableTagsDir, string.Format("drv_{0}.csv", port));
