@@ -21,6 +21,8 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Torvoto.Obdetor.Commons.Collections;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.HMIWizard.Configurations
 {
@@ -636,7 +638,7 @@ namespace FenviDor.HMIWizard.Configurations
             if (dialog.ShowDialog() != true || string.IsNullOrEmpty(dialog.FileName) || !File.Exists(dialog.FileName))
                 return false;
 
-            PerfLog.AddPerfLog("Import VariableTag:" + deviceId, LogType.DEBUG);
+            PerfLog.AddPerfLog("Import VariableTag:" + deviceId, LogType.Debug);
 
             var port = currentProject.Services.DeviceService.GetPortId(deviceId);
             var uiCsv = Path.Combine(variableTagsDir, string.Format("drv_{0}.csv", port));
@@ -1844,7 +1846,7 @@ namespace FenviDor.HMIWizard.Configurations
             if (!tagDetail.IsArray)
             {
                 var leafNodeInfo = new VariableTagNodeInfo(parentNode.Id, nameSegment, tagDetail.Name, tagDetail.DataType,
-                    addressType, tagDetail.Comments, parentNode.Level + 1, isLeafNode: true);
+                    addressType, tagDetail.Comments, parentNode.Level + 1, true, false, 0, 0, 0);
                 leafNodeList.Add(leafNodeInfo);
             }
             else
