@@ -143,7 +143,7 @@ namespace FenviDor.Components
         void _radiusType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
 
-            if (this.GraphicsRadius.RadiusType == RadiusType.Angle)
+            if (this.GraphicsRadius.RadiusType == RadiusType.Line)
             {
                 _textBlock.Text = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Themes.RadiusAngle}");
 
@@ -210,9 +210,9 @@ namespace FenviDor.Components
                 {
                     switch ((RadiusType)value)
                     {
-                        case RadiusType.Angle:
+                        case RadiusType.Line:
                             return int.MaxValue;
-                        case RadiusType.R:
+                        case RadiusType.Radius:
                             return 1023;
                     }
                 }

@@ -63,8 +63,8 @@ namespace FenviDor.Components.Graphicses
 		{
 			// Arc and circle scales use the same three values, In, Out and Center, with the same
 			// resource keys.
-			this.Items.Add(new NameValuePair(ScalePositionType.In, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionIn}")));
-			this.Items.Add(new NameValuePair(ScalePositionType.Out, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionOut}")));
+			this.Items.Add(new NameValuePair(ScalePositionType.Inside, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionIn}")));
+			this.Items.Add(new NameValuePair(ScalePositionType.Outside, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionOut}")));
 			this.Items.Add(new NameValuePair(ScalePositionType.Center, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionCenter}")));
 		}
 	}
@@ -80,8 +80,8 @@ namespace FenviDor.Components.Graphicses
 		}
 		private void DataPortal_Fetch()
 		{
-			this.Items.Add(new NameValuePair(ScalePositionType.In, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionIn}")));
-			this.Items.Add(new NameValuePair(ScalePositionType.Out, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionOut}")));
+			this.Items.Add(new NameValuePair(ScalePositionType.Inside, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionIn}")));
+			this.Items.Add(new NameValuePair(ScalePositionType.Outside, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionOut}")));
 			this.Items.Add(new NameValuePair(ScalePositionType.Center, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.PositionCenter}")));
 		}
 	}
@@ -126,7 +126,7 @@ namespace FenviDor.Components.Graphicses
 		{
 			// Constant is added first, so it is the first entry a bound list shows.
 			Items.Add(new NameValuePair(ScaleValueType.Constant,StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}")));
-			Items.Add(new NameValuePair(ScaleValueType.Link, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}")));
+			Items.Add(new NameValuePair(ScaleValueType.Variables, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}")));
 		}
 	}
 	#endregion

@@ -236,7 +236,7 @@ namespace FenviDor.Components.Graphicses
               }
               //横线、竖线来回切换，一次切换完成；禁止多次的来回切换修改
               //订正已经改变的Bound
-              if (lineNormalInfo._lastLineType == LineType.Diagonal)
+              if (lineNormalInfo._lastLineType == LineType.Any)
               {
                   #region 修正为横线哪怕竖线
                   // 记录上次的Bound信息，供还原使用
@@ -277,7 +277,7 @@ namespace FenviDor.Components.Graphicses
                   if (lineNormalInfo._lastLineType == LineType.Horizontal)
                   {
                       #region 由横线修正为斜线
-                      if (lineNormalInfo.LineType == LineType.Diagonal)
+                      if (lineNormalInfo.LineType == LineType.Any)
                       {
                           // Going back to a diagonal restores the exact bounds saved when it left
                           // Diagonal. Any moves or resizes made while straight are discarded.
@@ -302,7 +302,7 @@ namespace FenviDor.Components.Graphicses
                   else if (lineNormalInfo._lastLineType == LineType.Vertical)
                   {
                       #region 由竖线修为正斜线
-                      if (lineNormalInfo.LineType == LineType.Diagonal)
+                      if (lineNormalInfo.LineType == LineType.Any)
                       {
                           lineNormalInfo.Position.X = lineNormalInfo._lastPostionBound.X;
                           lineNormalInfo.Position.Y = lineNormalInfo._lastPostionBound.Y;

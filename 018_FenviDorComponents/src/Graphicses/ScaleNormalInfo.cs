@@ -481,10 +481,10 @@ namespace FenviDor.Components.Graphicses
         {
             switch (ScaleType)
             {
-                case ScaleType.Straight:
+                case ScaleType.Vertical:
                     MainScaleLength = Position.Height;
                     break;
-                case ScaleType.HorizontalLine:
+                case ScaleType.Horizontal:
                     MainScaleLength = Position.Width;
                     break;
             }
@@ -536,14 +536,14 @@ namespace FenviDor.Components.Graphicses
         {
             switch (ScaleType)
             {
-                case ScaleType.Straight:
+                case ScaleType.Vertical:
                     // Sub tick length is rescaled by the ratio new height / previous height, so it
                     // keeps its proportion to the shape. Example: previous height 30, previous sub
                     // length 15, new height 60 gives 60 * 15 / 30 = 30. A previous height of zero
                     // gives an infinite or NaN length.
                     SubScaleLength = Position.Height * _preSubScaleLength / _preHeight;
                     break;
-                case ScaleType.HorizontalLine:
+                case ScaleType.Horizontal:
                     // Same proportional rescale on the width for horizontal scales. Example:
                     // previous width 100, previous sub length 15, new width 200 gives 30.
                     SubScaleLength = Position.Width * _preSubScaleLength / _preWidth;
@@ -633,7 +633,7 @@ namespace FenviDor.Components.Graphicses
                 if (scale == null || scale.IsPropertyReversing(ScaleTypeProperty)) return;
                 switch (scale.ScaleType)
                 {
-                    case ScaleType.Straight:
+                    case ScaleType.Vertical:
                         scale.ScalePositionType = ScalePositionType.Left;
                         // Returning from a circle or arc restores the height saved when the shape
                         // was squared. That height is held in _preHeightForArc.
@@ -643,8 +643,8 @@ namespace FenviDor.Components.Graphicses
                         scale.PreMainScaleLength = scale.MainScaleLength;
                         scale.RefreshMainScaleLength();
                         break;
-                    case ScaleType.HorizontalLine:
-                        scale.ScalePositionType = ScalePositionType.Top;
+                    case ScaleType.Horizontal:
+                        scale.ScalePositionType = ScalePositionType.Up;
                         scale.Position.Height = scale._preHeightForArc;
                         scale.PreMainScaleLength = scale.MainScaleLength;
                         scale.RefreshMainScaleLength();

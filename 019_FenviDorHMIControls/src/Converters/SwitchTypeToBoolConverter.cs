@@ -21,11 +21,11 @@ namespace FenviDor.HMI.Controls.Converters
             var switchType = (SwitchType) value;
             if (parameter.ToString() == "ON")
             {
-                return switchType == SwitchType.COnSOff;
+                return switchType == SwitchType.ON;
             }
             if (parameter.ToString() == "OFF")
             {
-                return switchType != SwitchType.COnSOff;
+                return switchType != SwitchType.ON;
             }
 
             return null;
@@ -39,9 +39,9 @@ namespace FenviDor.HMI.Controls.Converters
                 return null;
 
             if (parameter.ToString() == "ON")
-                return isChecked ? SwitchType.COnSOff : SwitchType.SOnCOff;
+                return isChecked ? SwitchType.ON : SwitchType.OFF;
             if (parameter.ToString() == "OFF")
-                return isChecked ? SwitchType.SOnCOff : SwitchType.COnSOff;
+                return isChecked ? SwitchType.OFF : SwitchType.ON;
 
             return null;
         }

@@ -7,6 +7,7 @@ namespace FenviDor.Hmi.Font {
     Graphic,
     // Read by 004's FontInfo: a font of the project's font library.
     Library,
+    Music,
   }
 
   public enum FontAlignment {

@@ -21,6 +21,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Graphic;
                 case FontType.Library:
                     return FontTypeDto.Library;
+                case FontType.Music:
+                    return FontTypeDto.Music;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -39,6 +41,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Graphic;
                 case FontTypeDto.Library:
                     return FontType.Library;
+                case FontTypeDto.Music:
+                    return FontType.Music;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

@@ -33,9 +33,9 @@ namespace FenviDor.Components.Converter
                 // Each layout offers two edge positions plus Middle, so Middle is always present
                 // and always last.
                 location = new Dictionary<ScalePositionType, string>();
-                location.Add(ScalePositionType.Top, "上");
-                location.Add(ScalePositionType.Bottom, "下");
-                location.Add(ScalePositionType.Middle, "居中");
+                location.Add(ScalePositionType.Up, "上");
+                location.Add(ScalePositionType.Down, "下");
+                location.Add(ScalePositionType.Center, "居中");
                 return location;
             }
            else if(value.ToString()=="RightLeft")
@@ -43,15 +43,15 @@ namespace FenviDor.Components.Converter
                 location = new Dictionary<ScalePositionType, string>();
                 location.Add(ScalePositionType.Left, "左");
                 location.Add(ScalePositionType.Right, "右");
-                location.Add(ScalePositionType.Middle, "居中");
+                location.Add(ScalePositionType.Center, "居中");
                 return location;
             }
            else if (value.ToString() == "Circle")
            {
                location = new Dictionary<ScalePositionType, string>();
                location.Add(ScalePositionType.Inside, "内");
-               location.Add(ScalePositionType.Out, "外");
-               location.Add(ScalePositionType.Middle, "居中");
+               location.Add(ScalePositionType.Outside, "外");
+               location.Add(ScalePositionType.Center, "居中");
                return location;
            }
            else

@@ -15,7 +15,7 @@ namespace FenviDor.Components.Converter
             var returnType = DataTypeCase.Undefined;
             switch (type)
             {
-                  case SwitchWordFuncType.Logical:
+                  case SwitchWordFuncType.Logic:
                     {
                         returnType =  DataTypeCase.bool_bit;
                     }

@@ -32,7 +32,7 @@ namespace FenviDor.Components.Converter
             {
                 return Visibility.Collapsed;
             }
-            if ((SwitchWordFuncType)values[0] == SwitchWordFuncType.Logical)
+            if ((SwitchWordFuncType)values[0] == SwitchWordFuncType.Logic)
             {
                 // values[1] is unboxed only in Logical mode. There it must be a SwitchLogicMode,
                 // or the cast throws.

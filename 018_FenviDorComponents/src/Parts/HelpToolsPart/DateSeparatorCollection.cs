@@ -26,8 +26,8 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         private void DataPortal_Fetch()
         {
             // The value text is the literal character put between date parts.
-            this.Items.Add(new NameValuePair(DateSeparator.Ken, "."));
-            this.Items.Add(new NameValuePair(DateSeparator.Hyphen, "-"));
+            this.Items.Add(new NameValuePair(DateSeparator.Dot, "."));
+            this.Items.Add(new NameValuePair(DateSeparator.Line, "-"));
             this.Items.Add(new NameValuePair(DateSeparator.Slash, "/"));
         }
     }

@@ -130,7 +130,7 @@ namespace FenviDor.Components.Parts.MeterPart
                 // The scale child must be created before its flags are set on the next two lines.
                 ScalePropertyInfo = ScalePropertyInfo.CreateAsChild();
                 ScalePropertyInfo.DisplayScale = true;
-                ScalePropertyInfo.ScalePositionType = ScalePositionType.Cuter;
+                ScalePropertyInfo.ScalePositionType = ScalePositionType.Outside;
             }
             // Called after the defaults so the base can finish child setup on a fully populated
             // object.

@@ -44,7 +44,7 @@ namespace FenviDor.Components.Parts.SwitchPart
   /// </summary>
   public override SwitchFunctionType Function
   {
-   get { return SwitchFunctionType.BitFunction; }
+   get { return SwitchFunctionType.Bit; }
    set { }
   }
 

@@ -41,7 +41,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
         public override FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType Function {
             // This action is always a word function. Assignments are ignored so loaded or bound
             // values cannot change it.
-            get { return FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.WordFunction; }
+            get { return FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Word; }
             set { }
         }
 
@@ -442,8 +442,8 @@ namespace FenviDor.Components.Parts.SwitchPart {
         private void UpdataLowerLimitState() {
             // The lower limit is always used for subtract/decrease. For add/increase it is used
             // only with loop or reverse, and IsPropertyEffective applies the same rule.
-            if (((FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.AddWithLimit || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.IncreaseWithLimit) && (this.LoopIsEnabled || this.ReverseIsEnabled))
-                || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.SubtractWithLimit || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.DecreaseWithLimit) {
+            if (((FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Add || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Increase) && (this.LoopIsEnabled || this.ReverseIsEnabled))
+                || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Subtract || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Decrease) {
                 LowerLimit.Enable = true;
             } else {
                 LowerLimit.Enable = false;
@@ -453,8 +453,8 @@ namespace FenviDor.Components.Parts.SwitchPart {
         private void UpdataUpperLimitState() {
             // This mirrors the lower limit: the upper limit is always used for add/increase, and
             // for subtract/decrease only with loop or reverse.
-            if ((FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.SubtractWithLimit || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.DecreaseWithLimit) && (this.LoopIsEnabled || this.ReverseIsEnabled)
-                || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.AddWithLimit || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.IncreaseWithLimit) {
+            if ((FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Subtract || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Decrease) && (this.LoopIsEnabled || this.ReverseIsEnabled)
+                || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Add || FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Increase) {
                 UpperLimit.Enable = true;
             } else {
                 UpperLimit.Enable = false;
@@ -464,7 +464,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
         private void AddASCIIConstantRule() {
             var rule = new Lambda(ASCIIConstantProperty, t => {
                 SwitchWordFuncInfo item = t.Target as SwitchWordFuncInfo;
-                if (item.FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number && item.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Constant) {
+                if (item.FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII && item.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Constant) {
                     // An empty constant is an error only when ASCII conversion uses a constant
                     // source.
                     if (item.ASCIIConstant == String.Empty) { 
@@ -482,7 +482,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 SwitchWordFuncInfo item = t.Target as SwitchWordFuncInfo;
                 // Reports a missing reference only when the variable exists but has an empty
                 // abbreviation, and only for ASCII conversion from a variable.
-                if (item.FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number && item.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Variable
+                if (item.FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII && item.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Variable
                     && item.ASCIIVariable != null && item.ASCIIVariable.Abbreviation == String.Empty) {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Models.HMI.AddressInfo_AddressReferenceIsRequired}"));
                 }
@@ -507,9 +507,9 @@ namespace FenviDor.Components.Parts.SwitchPart {
             var rule = new Lambda(LowerLimitProperty, t => {
                 SwitchWordFuncInfo item = t.Target as SwitchWordFuncInfo;
                 if (item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Logic
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.BitwiseShift
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ConstantAssignment) {
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Bitwise
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Constant) {
                     // The lower/upper order is checked only when loop or reverse is on. Only then
                     // are both limits in use for the limited add/subtract types.
                     if (item.LoopIsEnabled || item.ReverseIsEnabled) {
@@ -532,9 +532,9 @@ namespace FenviDor.Components.Parts.SwitchPart {
             var rule = new Lambda(UpperLimitProperty, t => {
                 SwitchWordFuncInfo item = t.Target as SwitchWordFuncInfo;
                 if (item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Logic
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.BitwiseShift
-                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ConstantAssignment) {
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Bitwise
+                    && item.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Constant) {
                     if (item.LoopIsEnabled || item.ReverseIsEnabled) {
                         if (item.LowerLimit.Type == NumberType.Constant && item.UpperLimit.Type == NumberType.Constant) {
                             // Same check as the lower-limit rule, attached to UpperLimit so the
@@ -592,7 +592,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 // type.
                 ShortContent = String.Format("{0}", Address.Abbreviation);
                 switch (this.FuncType) {
-                    case SwitchWordFuncType.AddWithLimit:
+                    case SwitchWordFuncType.Add:
                         Content = String.Format("{0} {1} {2} {3}",
                          StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Add}"),
                          add,
@@ -605,7 +605,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                             (LowerLimit.Type == NumberType.Constant ? Convert.ToString(LowerLimit.Constant) : LowerLimit.Variable.Abbreviation));
                         }
                         break;
-                    case SwitchWordFuncType.SubtractWithLimit:
+                    case SwitchWordFuncType.Subtract:
                         Content = String.Format("{0} {1} {2}",
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Subtract}"),
                             add,
@@ -620,7 +620,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                         Content = String.Format("{0} {1}", Content,
                            (LowerLimit.Type == NumberType.Constant ? Convert.ToString(LowerLimit.Constant) : LowerLimit.Variable.Abbreviation));
                         break;
-                    case SwitchWordFuncType.IncreaseWithLimit:
+                    case SwitchWordFuncType.Increase:
                         Content = String.Format("{0} {1} {2} {3}",
                            StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Increase}"),
                            add,
@@ -630,7 +630,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                             Content = String.Format("{0} {1}", Content, (LowerLimit.Type == NumberType.Constant ? Convert.ToString(LowerLimit.Constant) : LowerLimit.Variable.Abbreviation));
                         }
                         break;
-                    case SwitchWordFuncType.DecreaseWithLimit:
+                    case SwitchWordFuncType.Decrease:
                         Content = String.Format("{0} {1} {2}",
                            StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Decrease}"),
                            add, (AddSubtract.Type == NumberType.Constant ? Convert.ToString(AddSubtract.Constant) : AddSubtract.Variable.Abbreviation));
@@ -639,19 +639,19 @@ namespace FenviDor.Components.Parts.SwitchPart {
                         }
                         Content = String.Format("{0} {1}", Content, (LowerLimit.Type == NumberType.Constant ? Convert.ToString(LowerLimit.Constant) : LowerLimit.Variable.Abbreviation));
                         break;
-                    case SwitchWordFuncType.ConstantAssignment:
+                    case SwitchWordFuncType.Constant:
                         Content = String.Format("{0} {1} {2}",
                           StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Constant}"),
                           add,
                           (ConstantValue.Type == NumberType.Constant ? Convert.ToString(ConstantValue.Constant) : ConstantValue.Variable.Abbreviation));
                         break;
-                    case SwitchWordFuncType.Ascii2Number:
+                    case SwitchWordFuncType.ASCII:
                         Content = String.Format("{0} {1} {2}",
                           StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.String}"),
                           add,
                           ((this.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Constant) ? Convert.ToString(this.ASCIIConstant) : this.ASCIIVariable.Abbreviation));
                         break;
-                    case SwitchWordFuncType.BitwiseShift:
+                    case SwitchWordFuncType.Bitwise:
                         Content = String.Format("{0} {1} {2} {3}",
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Bitwise}"),
                             (this.BitwiseMode == SwitchBitwiseMode.LeftShift) ?
@@ -770,7 +770,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
             this.ASCIIVariable.WordCountIsEnabled =  true;
             // For ASCII conversion the target address data type is locked. For every other type it
             // stays editable.
-            this.Address.DataTypeIsEnabled = FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number ? false : true;
+            this.Address.DataTypeIsEnabled = FuncType == Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII ? false : true;
             // Handlers are attached here. Create, fetch and deserialize each call Init, so every
             // instance gets them before edits arrive.
             this.AddSubtract.PropertyChanged += new PropertyChangedEventHandler(AddSubtract_PropertyChanged);
@@ -828,7 +828,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
             // Word count is always locked on the target address. Its data type is locked only for
             // ASCII conversion.
             this.Address.WordCountIsEnabled = false;
-            this.Address.DataTypeIsEnabled = (this.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Ascii2Number);
+            this.Address.DataTypeIsEnabled = (this.FuncType != Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII);
             // A change to the target's data type is pushed to every variable operand.
             if (e.PropertyName == FenviDor.Models.HMI.AddressInfo.DataTypeProperty.Name) {
                 this.UpdateDateType();
@@ -942,10 +942,10 @@ namespace FenviDor.Components.Parts.SwitchPart {
             get {
                 bool isValid = true;
                 switch (this.FuncType) {
-                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.AddWithLimit:
+                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Add:
                         isValid = this.AddSubtract.IsValid;
                         break;
-                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ConstantAssignment:
+                    case Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Constant:
                         isValid = this.ConstantValue.IsValid;
                         break;
                 }
@@ -1025,7 +1025,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
             // An address operand counts only when its function type is active and the variable
             // source is selected. Otherwise its reference is ignored.
             if (property == ASCIIVariableProperty) {
-                return this.FuncType == SwitchWordFuncType.Ascii2Number && this.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Variable;
+                return this.FuncType == SwitchWordFuncType.ASCII && this.ASCIIValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Variable;
             }
             if (property == LogicVariableProperty) {
                 return this.FuncType == SwitchWordFuncType.Logic && this.LogicValueType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFuncValueType.Variable;
@@ -1035,29 +1035,29 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 return true;
             }
             if (property == ConstantValueProperty) {
-                return this.FuncType == SwitchWordFuncType.ConstantAssignment;
+                return this.FuncType == SwitchWordFuncType.Constant;
             }
             if (property == AddSubtractProperty) {
-                return this.FuncType == SwitchWordFuncType.AddWithLimit
-                    || this.FuncType == SwitchWordFuncType.SubtractWithLimit
-                    || this.FuncType == SwitchWordFuncType.IncreaseWithLimit
-                    || this.FuncType == SwitchWordFuncType.DecreaseWithLimit;
+                return this.FuncType == SwitchWordFuncType.Add
+                    || this.FuncType == SwitchWordFuncType.Subtract
+                    || this.FuncType == SwitchWordFuncType.Increase
+                    || this.FuncType == SwitchWordFuncType.Decrease;
             }
             if (property == UpperLimitProperty) {
                 // Add and increase always need an upper bound. Subtract and decrease need one only
                 // when looping or reversing, which matches UpdataUpperLimitState.
-                if (this.FuncType == SwitchWordFuncType.AddWithLimit || this.FuncType == SwitchWordFuncType.IncreaseWithLimit) {
+                if (this.FuncType == SwitchWordFuncType.Add || this.FuncType == SwitchWordFuncType.Increase) {
                     return true;
                 }
-                return (this.FuncType == SwitchWordFuncType.SubtractWithLimit || this.FuncType == SwitchWordFuncType.DecreaseWithLimit) && (this.LoopIsEnabled || this.ReverseIsEnabled);
+                return (this.FuncType == SwitchWordFuncType.Subtract || this.FuncType == SwitchWordFuncType.Decrease) && (this.LoopIsEnabled || this.ReverseIsEnabled);
             }
 
             if (property == LowerLimitProperty) {
                 // Mirrors the upper-limit case and UpdataLowerLimitState.
-                if (this.FuncType == SwitchWordFuncType.SubtractWithLimit || this.FuncType == SwitchWordFuncType.DecreaseWithLimit) {
+                if (this.FuncType == SwitchWordFuncType.Subtract || this.FuncType == SwitchWordFuncType.Decrease) {
                     return true;
                 }
-                return (this.FuncType == SwitchWordFuncType.AddWithLimit || this.FuncType == SwitchWordFuncType.IncreaseWithLimit) && (this.ReverseIsEnabled || this.LoopIsEnabled);
+                return (this.FuncType == SwitchWordFuncType.Add || this.FuncType == SwitchWordFuncType.Increase) && (this.ReverseIsEnabled || this.LoopIsEnabled);
             }
             return base.IsPropertyEffective(property);
         }

@@ -40,7 +40,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             Items.Add(
                 new NameValuePair(SwitchWordFuncType.Constant, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Constant}")));
             Items.Add(
-                new NameValuePair(SwitchWordFuncType.String, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.String}")));
+                new NameValuePair(SwitchWordFuncType.ASCII, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.ASCII}")));
             Items.Add(
                 new NameValuePair(SwitchWordFuncType.Bitwise, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Bitwise}")));
             Items.Add(new NameValuePair(SwitchWordFuncType.Logic, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Logic}")));

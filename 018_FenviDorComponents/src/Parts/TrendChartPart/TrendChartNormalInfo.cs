@@ -456,7 +456,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 IsRefresh = false;
                 AutoRecoverTime = 15;
                 MaxSamples = 10;
-                Direction = TrendChartDirectionType.Forward;
+                Direction = TrendChartDirectionType.LeftToRight;
                 IsDelimitScreen = true;
                 IsScrollBar = true;
                 ScrollBarWidth = 20;

@@ -162,7 +162,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 case DateSeparator.Slash:       //斜杠显示符
                     dateSeparater = "/";
                     break;
-                case DateSeparator.DashLine:   //横杠显示符
+                case DateSeparator.Line:   //横杠显示符
                     dateSeparater = "-";
                     break;
                 case DateSeparator.Dot:       //小数点显示符

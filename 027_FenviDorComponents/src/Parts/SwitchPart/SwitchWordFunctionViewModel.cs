@@ -42,7 +42,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			{
 				// Split forces the ASCII data type and a computed word count; every other function
 				// goes back to Word with the word count locked.
-				if (this.Model.FuncType == SwitchWordFuncType.Split)
+				if (this.Model.FuncType == SwitchWordFuncType.ASCII)
 				{
 					this.Model.Address.DataTypeIsEnabled = true;
 					this.Model.Address.DataType = DataType.ASCII;
@@ -233,7 +233,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			get
 			{
 				return (this.Model.FuncType != SwitchWordFuncType.Add
-						&& this.Model.FuncType != SwitchWordFuncType.AddOne)
+						&& this.Model.FuncType != SwitchWordFuncType.Increase)
 						|| (this.Model.ReverseIsEnabled || this.Model.LoopIsEnabled);
 			}
 		}
@@ -246,7 +246,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			get
 			{
 				return (this.Model.FuncType != SwitchWordFuncType.Subtract
-						&& this.Model.FuncType != SwitchWordFuncType.SubtractOne)
+						&& this.Model.FuncType != SwitchWordFuncType.Decrease)
 						|| (this.Model.ReverseIsEnabled || this.Model.LoopIsEnabled);
 			}
 		}
@@ -278,10 +278,10 @@ namespace FenviDor.Components.Parts.SwitchPart
 				switch (this.Model.FuncType)
 				{
 					case SwitchWordFuncType.Add:
-					case SwitchWordFuncType.AddOne:
+					case SwitchWordFuncType.Increase:
 						return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Add.Label}");
 					case SwitchWordFuncType.Subtract:
-					case SwitchWordFuncType.SubtractOne:
+					case SwitchWordFuncType.Decrease:
 						return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Subtract.Label}");
 					default:
 						return String.Empty;
@@ -374,8 +374,8 @@ namespace FenviDor.Components.Parts.SwitchPart
 		/// </summary>
 		public void DisableSwitchAction()
 		{
-			if (this.Model.FuncType == SwitchWordFuncType.AddOne
-				|| this.Model.FuncType == SwitchWordFuncType.SubtractOne)
+			if (this.Model.FuncType == SwitchWordFuncType.Increase
+				|| this.Model.FuncType == SwitchWordFuncType.Decrease)
 			{
 				this.Model.Action = SwitchActionType.Quit;
 				CanSwitchAction = false;

@@ -19,7 +19,9 @@ namespace FenviDor.Models.HMI {
         Graphic,
 
         [EnumMember(Value = "Library")]
-        Library
+        Library,
+        [EnumMember(Value = "Music")]
+        Music
 
     }
 

@@ -37,6 +37,9 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
         System,
 
         [ResourceKey("FenviDor.Components.Parts.SwitchPart.SwitchFunctionType.Print")]
-        Print
+        Print,
+        SystemKey,
+        UserKey,
+        LanguageKey
     }
 }

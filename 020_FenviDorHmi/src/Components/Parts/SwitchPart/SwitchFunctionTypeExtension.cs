@@ -23,6 +23,9 @@ public static class SwitchFunctionTypeExtension {
             SwitchFunctionType.Macro => SwitchFunctionTypeDto.Macro,
             SwitchFunctionType.System => SwitchFunctionTypeDto.System,
             SwitchFunctionType.Print => SwitchFunctionTypeDto.Print,
+            SwitchFunctionType.SystemKey => SwitchFunctionTypeDto.SystemKey,
+            SwitchFunctionType.UserKey => SwitchFunctionTypeDto.UserKey,
+            SwitchFunctionType.LanguageKey => SwitchFunctionTypeDto.LanguageKey,
             _ => throw new InvalidCastException("unknown type:" + switchFunctionType.GetType() + "." + switchFunctionType)
         };
     }
@@ -42,6 +45,9 @@ public static class SwitchFunctionTypeExtension {
             SwitchFunctionTypeDto.Macro => SwitchFunctionType.Macro,
             SwitchFunctionTypeDto.System => SwitchFunctionType.System,
             SwitchFunctionTypeDto.Print => SwitchFunctionType.Print,
+            SwitchFunctionTypeDto.SystemKey => SwitchFunctionType.SystemKey,
+            SwitchFunctionTypeDto.UserKey => SwitchFunctionType.UserKey,
+            SwitchFunctionTypeDto.LanguageKey => SwitchFunctionType.LanguageKey,
             _ => throw new InvalidCastException("unknown type:" + switchFunctionTypeDto.GetType() + "." +
                                                 switchFunctionTypeDto)
         };

@@ -19,6 +19,10 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         Bitwise,
 
-        Logic
+        Logic,
+        AddrCompare,
+        BitScale,
+        AssignPlus,
+        AssignMinus
     }
 }

@@ -24,6 +24,14 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart {
           return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.Bitwise;
         case SwitchWordFuncType.Logic:
           return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.Logic;
+        case SwitchWordFuncType.AddrCompare:
+          return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AddrCompare;
+        case SwitchWordFuncType.BitScale:
+          return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.BitScale;
+        case SwitchWordFuncType.AssignPlus:
+          return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AssignPlus;
+        case SwitchWordFuncType.AssignMinus:
+          return FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AssignMinus;
         // A value outside the eight named members throws; ToString then shows the bare number,
         // since no name matches it.
         default:
@@ -57,6 +65,14 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart {
           return SwitchWordFuncType.Bitwise;
         case FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.Logic:
           return SwitchWordFuncType.Logic;
+        case FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AddrCompare:
+          return SwitchWordFuncType.AddrCompare;
+        case FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.BitScale:
+          return SwitchWordFuncType.BitScale;
+        case FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AssignPlus:
+          return SwitchWordFuncType.AssignPlus;
+        case FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeDto.AssignMinus:
+          return SwitchWordFuncType.AssignMinus;
         // Unknown saved numbers are rejected rather than mapped to a default action.
         default:
           throw new System.InvalidCastException(

@@ -107,6 +107,8 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
 
 		// 下⇒上
 		DownToUp,
+		Horizontal,
+		Vertical,
 	}
 
 	/// <summary>

@@ -25,6 +25,10 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartDirectionTypeDto.UpToDown;
                 case TrendChartDirectionType.DownToUp:
                     return TrendChartDirectionTypeDto.DownToUp;
+                case TrendChartDirectionType.Horizontal:
+                    return TrendChartDirectionTypeDto.Horizontal;
+                case TrendChartDirectionType.Vertical:
+                    return TrendChartDirectionTypeDto.Vertical;
                 default:
                     // A direction outside these four throws, so a chart is never saved with a
                     // guessed direction.
@@ -51,6 +55,10 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartDirectionType.UpToDown;
                 case TrendChartDirectionTypeDto.DownToUp:
                     return TrendChartDirectionType.DownToUp;
+                case TrendChartDirectionTypeDto.Horizontal:
+                    return TrendChartDirectionType.Horizontal;
+                case TrendChartDirectionTypeDto.Vertical:
+                    return TrendChartDirectionType.Vertical;
                 default:
                     throw new InvalidCastException(
                         "unknown type:" + trendChartDirectionTypeDto.GetType() + "." + trendChartDirectionTypeDto);

@@ -52,5 +52,11 @@ namespace FenviDor.Components.Parts.SwitchPart
         /// </summary>
         [EnumMember(Value = "Print")]
         Print = 8,
+        [EnumMember(Value = "SystemKey")]
+        SystemKey = 9,
+        [EnumMember(Value = "UserKey")]
+        UserKey = 10,
+        [EnumMember(Value = "LanguageKey")]
+        LanguageKey = 11,
     }
 }

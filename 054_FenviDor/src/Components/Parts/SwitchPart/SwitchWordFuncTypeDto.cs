@@ -26,5 +26,13 @@ namespace FenviDor.Components.Parts.SwitchPart
         Bitwise = 6,
         [EnumMember(Value = "Logic")]
         Logic = 7,
+        [EnumMember(Value = "AddrCompare")]
+        AddrCompare = 8,
+        [EnumMember(Value = "BitScale")]
+        BitScale = 9,
+        [EnumMember(Value = "AssignPlus")]
+        AssignPlus = 10,
+        [EnumMember(Value = "AssignMinus")]
+        AssignMinus = 11,
     }
 }

@@ -27,5 +27,9 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// </summary>
         [EnumMember(Value = "DownToUp")]
         DownToUp = 3,
+        [EnumMember(Value = "Horizontal")]
+        Horizontal = 4,
+        [EnumMember(Value = "Vertical")]
+        Vertical = 5,
     }
 }

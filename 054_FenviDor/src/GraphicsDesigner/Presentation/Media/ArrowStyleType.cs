@@ -17,6 +17,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         BothArrow,
         FirstOpenArrow,
         LastOpenArrow,
-        BothOpenArrow
+        BothOpenArrow,
+        North,
+        South,
+        East,
+        West,
+        NorthWest,
+        SouthWest
     }
 }

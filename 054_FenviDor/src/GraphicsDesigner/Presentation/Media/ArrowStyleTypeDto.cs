@@ -23,6 +23,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "BothArrow")] BothArrow,
         [EnumMember(Value = "FirstOpenArrow")] FirstOpenArrow,
         [EnumMember(Value = "LastOpenArrow")] LastOpenArrow,
-        [EnumMember(Value = "BothOpenArrow")] BothOpenArrow
+        [EnumMember(Value = "BothOpenArrow")] BothOpenArrow,
+        [EnumMember(Value = "North")] North,
+        [EnumMember(Value = "South")] South,
+        [EnumMember(Value = "East")] East,
+        [EnumMember(Value = "West")] West,
+        [EnumMember(Value = "NorthWest")] NorthWest,
+        [EnumMember(Value = "SouthWest")] SouthWest
     }
 }

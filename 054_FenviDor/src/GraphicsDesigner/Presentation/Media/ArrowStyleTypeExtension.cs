@@ -40,6 +40,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return ArrowStyleTypeDto.LastOpenArrow;
                 case ArrowStyleType.BothOpenArrow:
                     return ArrowStyleTypeDto.BothOpenArrow;
+                case ArrowStyleType.North:
+                    return ArrowStyleTypeDto.North;
+                case ArrowStyleType.South:
+                    return ArrowStyleTypeDto.South;
+                case ArrowStyleType.East:
+                    return ArrowStyleTypeDto.East;
+                case ArrowStyleType.West:
+                    return ArrowStyleTypeDto.West;
+                case ArrowStyleType.NorthWest:
+                    return ArrowStyleTypeDto.NorthWest;
+                case ArrowStyleType.SouthWest:
+                    return ArrowStyleTypeDto.SouthWest;
                 default:
                     // The message carries the enum type and value, which helps find the unmapped
                     // member.
@@ -79,6 +91,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return ArrowStyleType.LastOpenArrow;
                 case ArrowStyleTypeDto.BothOpenArrow:
                     return ArrowStyleType.BothOpenArrow;
+                case ArrowStyleTypeDto.North:
+                    return ArrowStyleType.North;
+                case ArrowStyleTypeDto.South:
+                    return ArrowStyleType.South;
+                case ArrowStyleTypeDto.East:
+                    return ArrowStyleType.East;
+                case ArrowStyleTypeDto.West:
+                    return ArrowStyleType.West;
+                case ArrowStyleTypeDto.NorthWest:
+                    return ArrowStyleType.NorthWest;
+                case ArrowStyleTypeDto.SouthWest:
+                    return ArrowStyleType.SouthWest;
                 default:
                     throw new System.InvalidCastException("unknown type:" + arrowStyleTypeDto.GetType() + "." + arrowStyleTypeDto);
             } // switch

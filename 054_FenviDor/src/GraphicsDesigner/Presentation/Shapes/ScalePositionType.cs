@@ -17,6 +17,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         InwardOutside,
         OutsideOut,
         InAndOut,
-        OuterCircle
+        OuterCircle,
+        All
     }
 }

@@ -20,6 +20,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "InwardOutside")] InwardOutside,
         [EnumMember(Value = "OutsideOut")] OutsideOut,
         [EnumMember(Value = "InAndOut")] InAndOut,
-        [EnumMember(Value = "OuterCircle")] OuterCircle
+        [EnumMember(Value = "OuterCircle")] OuterCircle,
+        [EnumMember(Value = "All")] All
     }
 }

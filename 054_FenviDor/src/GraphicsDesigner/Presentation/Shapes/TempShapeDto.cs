@@ -213,6 +213,7 @@ public static class ScalePositionTypeExtension {
             ScalePositionType.OutsideOut => ScalePositionTypeDto.OutsideOut,
             ScalePositionType.InAndOut => ScalePositionTypeDto.InAndOut,
             ScalePositionType.OuterCircle => ScalePositionTypeDto.OuterCircle,
+            ScalePositionType.All => ScalePositionTypeDto.All,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionType.GetType()?.ToString() + "." + scalePositionType.ToString())
         };
     }
@@ -239,6 +240,7 @@ public static class ScalePositionTypeExtension {
             ScalePositionTypeDto.OutsideOut => ScalePositionType.OutsideOut,
             ScalePositionTypeDto.InAndOut => ScalePositionType.InAndOut,
             ScalePositionTypeDto.OuterCircle => ScalePositionType.OuterCircle,
+            ScalePositionTypeDto.All => ScalePositionType.All,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionTypeDto.GetType()?.ToString() + "." + scalePositionTypeDto.ToString())
         };
     }

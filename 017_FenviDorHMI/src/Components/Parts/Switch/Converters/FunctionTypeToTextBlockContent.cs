@@ -22,19 +22,19 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
             }
             // The assign and plain forms of an operation share one label. For example, both
             // AssignPlus and Plus show the Add label.
-            if (value.ToString() == SwitchWordFuncType.AssignPlus.ToString() || value.ToString() == SwitchWordFuncType.Plus.ToString())
+            if (value.ToString() == SwitchWordFuncType.AssignPlus.ToString() || value.ToString() == SwitchWordFuncType.Add.ToString())
             {
                 return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Add.Label}");
             }
-            else if (value.ToString() == SwitchWordFuncType.AssignMinus.ToString() || value.ToString() == SwitchWordFuncType.Minus.ToString())
+            else if (value.ToString() == SwitchWordFuncType.AssignMinus.ToString() || value.ToString() == SwitchWordFuncType.Subtract.ToString())
             {
                 return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Subtract.Label}");
             }
-            else if (value.ToString() == SwitchWordFuncType.AssignString.ToString())
+            else if (value.ToString() == SwitchWordFuncType.ASCII.ToString())
             {
                 return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.StringContent.Label}");
             }
-            else if (value.ToString() == SwitchWordFuncType.AssignValue.ToString())
+            else if (value.ToString() == SwitchWordFuncType.Constant.ToString())
             {
                 return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.SettingValue.Label}");
             }

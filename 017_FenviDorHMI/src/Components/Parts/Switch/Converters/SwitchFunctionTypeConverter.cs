@@ -24,18 +24,18 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
                 case SwitchFunctionType.Word:
                     content = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Word}");
                     break;
-                case SwitchFunctionType.Windows:
+                case SwitchFunctionType.Window:
                     content = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Window}");
                     break;
                 // The Key, SystemKey, UserKey and LanguageKey cases all share the same
                 // function-key label.
-                case SwitchFunctionType.Key:
+                case SwitchFunctionType.Keyboard:
                     content = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchPart.SwitchPropertyView.FKeyFunction}");
                     break;
-                case SwitchFunctionType.TransferWord:
+                case SwitchFunctionType.DataTransfer:
                     content =ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.DataTransfer}"); 
                     break;
-                case SwitchFunctionType.FormulaWord:
+                case SwitchFunctionType.FormulaTransfer:
                     content = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.FormulaTransfer}");
                     break;
                 case SwitchFunctionType.SystemKey:

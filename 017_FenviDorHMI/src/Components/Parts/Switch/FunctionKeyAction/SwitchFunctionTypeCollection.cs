@@ -31,9 +31,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
         /// </summary>
         void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(SwitchFunctionType.KeyboardFunction, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.keyBoardFunction}")));
-            Items.Add(new NameValuePair(SwitchFunctionType.MacroFunction, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.MacroAction}")));
-            Items.Add(new NameValuePair(SwitchFunctionType.SystemFunction, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.SystenOperation}")));
+            Items.Add(new NameValuePair(SwitchFunctionType.Keyboard, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.keyBoardFunction}")));
+            Items.Add(new NameValuePair(SwitchFunctionType.Macro, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.MacroAction}")));
+            Items.Add(new NameValuePair(SwitchFunctionType.System, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.SystenOperation}")));
             Items.Add(new NameValuePair(SwitchFunctionType.Print, StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.Print}")));
         }
     }
