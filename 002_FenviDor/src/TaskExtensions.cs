@@ -100,7 +100,7 @@ namespace FenviDor
         /// rethrows that exception.
         /// </summary>
         [NotNull]
-        public static Task FromResult([NotNull]Exception exception)
+        public static Task FromResult([NotNull]this Exception exception)
         {
             if (exception == null)
             {

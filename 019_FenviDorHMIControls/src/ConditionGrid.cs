@@ -18,6 +18,8 @@ using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using ICSharpCode.Core;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 using FenviDor.View;
 
 namespace FenviDor.HMI.Controls
@@ -214,7 +216,7 @@ namespace FenviDor.HMI.Controls
             if (isNew && result.HasValue && result.Value == true)
             {
                 if (GraphicsVisibilityConditionCollection.Count > 1)
-                    info.LogicType = LogicType.And;
+                    info.LogicType = LogicType.AND;
                 SelectedGraphicsVisibilityConditionInfo = info;
             }
             else if (isNew && result.HasValue)

@@ -11,6 +11,10 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         XOR,
 
-        NOT
+        NOT,
+        In,
+        Out,
+        On,
+        Off
     }
 }

@@ -16,6 +16,10 @@ public static class SwitchLogicModeExtension {
             SwitchLogicMode.OR => SwitchLogicModeDto.OR,
             SwitchLogicMode.XOR => SwitchLogicModeDto.XOR,
             SwitchLogicMode.NOT => SwitchLogicModeDto.NOT,
+            SwitchLogicMode.In => SwitchLogicModeDto.In,
+            SwitchLogicMode.Out => SwitchLogicModeDto.Out,
+            SwitchLogicMode.On => SwitchLogicModeDto.On,
+            SwitchLogicMode.Off => SwitchLogicModeDto.Off,
             _ => throw new InvalidCastException("unknown type:" + switchLogicMode.GetType() + "." + switchLogicMode)
         };
     }
@@ -29,6 +33,10 @@ public static class SwitchLogicModeExtension {
             SwitchLogicModeDto.OR => SwitchLogicMode.OR,
             SwitchLogicModeDto.XOR => SwitchLogicMode.XOR,
             SwitchLogicModeDto.NOT => SwitchLogicMode.NOT,
+            SwitchLogicModeDto.In => SwitchLogicMode.In,
+            SwitchLogicModeDto.Out => SwitchLogicMode.Out,
+            SwitchLogicModeDto.On => SwitchLogicMode.On,
+            SwitchLogicModeDto.Off => SwitchLogicMode.Off,
             _ => throw new InvalidCastException("unknown type:" + switchLogicModeDto.GetType() + "." + switchLogicModeDto)
         };
     }

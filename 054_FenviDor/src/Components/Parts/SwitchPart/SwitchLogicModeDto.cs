@@ -18,5 +18,13 @@ namespace FenviDor.Components.Parts.SwitchPart
         XOR = 2,
         [EnumMember(Value = "NOT")]
         NOT = 3,
+        [EnumMember(Value = "In")]
+        In = 4,
+        [EnumMember(Value = "Out")]
+        Out = 5,
+        [EnumMember(Value = "On")]
+        On = 6,
+        [EnumMember(Value = "Off")]
+        Off = 7,
     }
 }
