@@ -8,6 +8,7 @@ namespace FenviDor.Hmi.Font {
     // Read by 004's FontInfo: a font of the project's font library.
     Library,
     Music,
+    Serif,
   }
 
   public enum FontAlignment {

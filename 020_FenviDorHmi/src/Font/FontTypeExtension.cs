@@ -23,6 +23,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Library;
                 case FontType.Music:
                     return FontTypeDto.Music;
+                case FontType.Serif:
+                    return FontTypeDto.Serif;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -43,6 +45,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Library;
                 case FontTypeDto.Music:
                     return FontType.Music;
+                case FontTypeDto.Serif:
+                    return FontType.Serif;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

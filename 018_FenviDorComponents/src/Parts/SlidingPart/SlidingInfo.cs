@@ -383,10 +383,10 @@ namespace FenviDor.Components.Parts.SlidingPart {
                     SlidingScale.ScalePropertyInfo.AxisLength = DisplaySettings.Position.Width/2;
                     SlidingScale.ScalePropertyInfo.ScaleMaxLength =
                         AppService.Invoke<int>("HMI.GetHMIWindowWidth");
-                    if (SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Top &&
-                        SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Bottom)
+                    if (SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Up &&
+                        SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Down)
                     {
-                        SlidingScale.ScalePropertyInfo.ScalePositionType = ScalePositionType.Top;
+                        SlidingScale.ScalePropertyInfo.ScalePositionType = ScalePositionType.Up;
                     }
                 }
                 else if (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Up ||
@@ -411,10 +411,10 @@ namespace FenviDor.Components.Parts.SlidingPart {
 	            SlidingScale.ScalePropertyInfo.AxisLength = DisplaySettings.Position.Width/2;
 	            SlidingScale.ScalePropertyInfo.ScaleMaxLength =
 	                AppService.Invoke<int>("HMI.GetHMIWindowWidth")/2;
-                if (SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Inner &&
-                        SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Outer)
+                if (SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Inside &&
+                        SlidingScale.ScalePropertyInfo.ScalePositionType != ScalePositionType.Outside)
                 {
-                    SlidingScale.ScalePropertyInfo.ScalePositionType = ScalePositionType.Inner;
+                    SlidingScale.ScalePropertyInfo.ScalePositionType = ScalePositionType.Inside;
                 }
             }
 	    }

@@ -21,7 +21,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "Library")]
         Library,
         [EnumMember(Value = "Music")]
-        Music
+        Music,
+        [EnumMember(Value = "Serif")]
+        Serif
 
     }
 
