@@ -898,7 +898,7 @@ namespace FenviDor.Components.Parts.MovePart
 
                 // The variable address is validated only when the bound is set to VariablesValue.
                 // For a constant bound its contents are ignored.
-                if (target.XAxisUpperValueType != ScaleValueType.VariablesValue)
+                if (target.XAxisUpperValueType != ScaleValueType.Variables)
                 {
                     return;
                 }
@@ -927,7 +927,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.XAxisLowerValueType != ScaleValueType.VariablesValue)
+                if (target.XAxisLowerValueType != ScaleValueType.Variables)
                 {
                     return;
                 }
@@ -959,7 +959,7 @@ namespace FenviDor.Components.Parts.MovePart
                 // An input bound address needs two conditions before it is checked: its type must
                 // be VariablesValue and the ratio must be on. If either is false, the rule adds no
                 // result.
-                if (target.XInputUpperValueType != ScaleValueType.VariablesValue || !target.IsUseXRatio)
+                if (target.XInputUpperValueType != ScaleValueType.Variables || !target.IsUseXRatio)
                 {
                     return;
                 }
@@ -988,7 +988,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.XInputLowerValueType != ScaleValueType.VariablesValue || !target.IsUseXRatio)
+                if (target.XInputLowerValueType != ScaleValueType.Variables || !target.IsUseXRatio)
                 {
                     return;
                 }
@@ -1046,7 +1046,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YAxisUpperValueType != ScaleValueType.VariablesValue)
+                if (target.YAxisUpperValueType != ScaleValueType.Variables)
                 {
                     return;
                 }
@@ -1075,7 +1075,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YAxisLowerValueType != ScaleValueType.VariablesValue)
+                if (target.YAxisLowerValueType != ScaleValueType.Variables)
                 {
                     return;
                 }
@@ -1104,7 +1104,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YInputUpperValueType != ScaleValueType.VariablesValue || !target.IsUseYRatio)
+                if (target.YInputUpperValueType != ScaleValueType.Variables || !target.IsUseYRatio)
                 {
                     return;
                 }
@@ -1133,7 +1133,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YInputLowerValueType != ScaleValueType.VariablesValue || !target.IsUseYRatio)
+                if (target.YInputLowerValueType != ScaleValueType.Variables || !target.IsUseYRatio)
                 {
                     return;
                 }
@@ -1164,7 +1164,7 @@ namespace FenviDor.Components.Parts.MovePart
 
                 // Only the upper bound's own type is checked here. When it is ConstantValue, the
                 // comparison uses both stored int constants.
-                if (target.XAxisUpperValueType != ScaleValueType.ConstantValue)
+                if (target.XAxisUpperValueType != ScaleValueType.Constant)
                 {
                     return;
                 }
@@ -1190,7 +1190,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.XAxisLowerValueType != ScaleValueType.ConstantValue)
+                if (target.XAxisLowerValueType != ScaleValueType.Constant)
                 {
                     return;
                 }
@@ -1219,7 +1219,7 @@ namespace FenviDor.Components.Parts.MovePart
                 // The input constants are doubles, compared with the same strict rule, and only
                 // while the ratio is on. Example: upper 10.0 and lower 9.5 passes, and 10.0
                 // against 10.0 fails.
-                if (target.XInputUpperValueType != ScaleValueType.ConstantValue || !target.IsUseXRatio)
+                if (target.XInputUpperValueType != ScaleValueType.Constant || !target.IsUseXRatio)
                 {
                     return;
                 }
@@ -1242,7 +1242,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.XInputLowerValueType != ScaleValueType.ConstantValue || !target.IsUseXRatio)
+                if (target.XInputLowerValueType != ScaleValueType.Constant || !target.IsUseXRatio)
                 {
                     return;
                 }
@@ -1265,7 +1265,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YAxisUpperValueType != ScaleValueType.ConstantValue)
+                if (target.YAxisUpperValueType != ScaleValueType.Constant)
                 {
                     return;
                 }
@@ -1288,7 +1288,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YAxisLowerValueType != ScaleValueType.ConstantValue)
+                if (target.YAxisLowerValueType != ScaleValueType.Constant)
                 {
                     return;
                 }
@@ -1311,7 +1311,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YInputUpperValueType != ScaleValueType.ConstantValue || !target.IsUseYRatio)
+                if (target.YInputUpperValueType != ScaleValueType.Constant || !target.IsUseYRatio)
                 {
                     return;
                 }
@@ -1334,7 +1334,7 @@ namespace FenviDor.Components.Parts.MovePart
                     return;
                 }
 
-                if (target.YInputLowerValueType != ScaleValueType.ConstantValue || !target.IsUseYRatio)
+                if (target.YInputLowerValueType != ScaleValueType.Constant || !target.IsUseYRatio)
                 {
                     return;
                 }
@@ -1420,42 +1420,42 @@ namespace FenviDor.Components.Parts.MovePart
 
             if (XAxisLowerVariablesValueProperty == property)
             {
-                return IsUseXAxis && XAxisLowerValueType == ScaleValueType.VariablesValue;
+                return IsUseXAxis && XAxisLowerValueType == ScaleValueType.Variables;
             }
 
             if (XAxisUpperVariablesValueProperty == property)
             {
-                return IsUseXAxis && XAxisUpperValueType == ScaleValueType.VariablesValue;
+                return IsUseXAxis && XAxisUpperValueType == ScaleValueType.Variables;
             }
 
             if (YAxisLowerVariablesValueProperty == property)
             {
-                return IsUseYAxis && YAxisLowerValueType == ScaleValueType.VariablesValue;
+                return IsUseYAxis && YAxisLowerValueType == ScaleValueType.Variables;
             }
 
             if (YAxisUpperVariablesValueProperty == property)
             {
-                return IsUseYAxis && YAxisUpperValueType == ScaleValueType.VariablesValue;
+                return IsUseYAxis && YAxisUpperValueType == ScaleValueType.Variables;
             }
 
             if (XInputLowerVariablesValueProperty == property)
             {
-                return IsUseXAxis && IsUseXRatio && XInputLowerValueType == ScaleValueType.VariablesValue;
+                return IsUseXAxis && IsUseXRatio && XInputLowerValueType == ScaleValueType.Variables;
             }
 
             if (XInputUpperVariablesValueProperty == property)
             {
-                return IsUseXAxis && IsUseXRatio && XInputUpperValueType == ScaleValueType.VariablesValue;
+                return IsUseXAxis && IsUseXRatio && XInputUpperValueType == ScaleValueType.Variables;
             }
 
             if (YInputLowerVariablesValueProperty == property)
             {
-                return IsUseYAxis && IsUseYRatio && YInputLowerValueType == ScaleValueType.VariablesValue;
+                return IsUseYAxis && IsUseYRatio && YInputLowerValueType == ScaleValueType.Variables;
             }
 
             if (YInputUpperVariablesValueProperty == property)
             {
-                return IsUseYAxis && IsUseYRatio && YInputUpperValueType == ScaleValueType.VariablesValue;
+                return IsUseYAxis && IsUseYRatio && YInputUpperValueType == ScaleValueType.Variables;
             }
 
             // All other properties, including every non-address property here, fall through to the
