@@ -19,7 +19,11 @@ namespace FenviDor.Models.HMI {
         Graphic,
 
         [EnumMember(Value = "Library")]
-        Library
+        Library,
+        [EnumMember(Value = "Music")]
+        Music,
+        [EnumMember(Value = "Serif")]
+        Serif
 
     }
 

@@ -22,6 +22,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         BottomLeft,
         BottomRight,
         TopRight,
-        TopLeft
+        TopLeft,
+        All
     }
 }

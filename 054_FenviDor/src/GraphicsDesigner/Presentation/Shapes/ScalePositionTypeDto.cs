@@ -25,6 +25,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "BottomLeft")] BottomLeft,
         [EnumMember(Value = "BottomRight")] BottomRight,
         [EnumMember(Value = "TopRight")] TopRight,
-        [EnumMember(Value = "TopLeft")] TopLeft
+        [EnumMember(Value = "TopLeft")] TopLeft,
+        [EnumMember(Value = "All")] All
     }
 }

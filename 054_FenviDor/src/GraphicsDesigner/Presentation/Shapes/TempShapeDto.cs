@@ -218,6 +218,7 @@ public static class ScalePositionTypeExtension {
             ScalePositionType.BottomRight => ScalePositionTypeDto.BottomRight,
             ScalePositionType.TopRight => ScalePositionTypeDto.TopRight,
             ScalePositionType.TopLeft => ScalePositionTypeDto.TopLeft,
+            ScalePositionType.All => ScalePositionTypeDto.All,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionType.GetType()?.ToString() + "." + scalePositionType.ToString())
         };
     }
@@ -249,6 +250,7 @@ public static class ScalePositionTypeExtension {
             ScalePositionTypeDto.BottomRight => ScalePositionType.BottomRight,
             ScalePositionTypeDto.TopRight => ScalePositionType.TopRight,
             ScalePositionTypeDto.TopLeft => ScalePositionType.TopLeft,
+            ScalePositionTypeDto.All => ScalePositionType.All,
             _ => throw new System.InvalidCastException("unknown type:" + scalePositionTypeDto.GetType()?.ToString() + "." + scalePositionTypeDto.ToString())
         };
     }
