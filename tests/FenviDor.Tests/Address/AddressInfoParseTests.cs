@@ -33,8 +33,6 @@ namespace FenviDor.Tests.Address
 
         public AddressInfoParseTests()
         {
-            // The address asks AppService for the project state: its service table (ASC.dll) is the one AppServiceTests writes.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FenviDor.Tests.Torvoto.AppServiceTests).TypeHandle);
             var registers = new[] { Register("LW", 255, AddressWidthType.Word), Register("LB", 254, AddressWidthType.Bit) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
                 name == "get_Registers" ? registers

@@ -18,8 +18,6 @@ namespace FenviDor.Tests.Csla
         [Fact]
         public void AClearedReportAddressBreaksTheRuleOfTheGroupThatHoldsIt()
         {
-            // The addresses ask AppService for the project state: its service table (ASC.dll) is the one AppServiceTests writes.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FenviDor.Tests.Torvoto.AppServiceTests).TypeHandle);
             DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
             var address = AddressInfoDto.GetWordAddress();
             address.Abbreviation = "D100";

@@ -1,6 +1,3 @@
-using System;
-using System.Collections.ObjectModel;
-using System.IO;
 using ICSharpCode.Core;
 using Torvoto.Core;
 using Xunit;
@@ -9,21 +6,6 @@ namespace FenviDor.Tests.Torvoto
 {
     public class AppServiceTests
     {
-        static AppServiceTests()
-        {
-            // AppService reads its service table from ASC.dll beside the program, the first time it is used.
-            var configs = new Collection<ServiceConfig>
-            {
-                new ServiceConfig { ServiceName = "GetCurrentLanguage", ServiceTypeName = "FenviDor.LanguageCodeService, FenviDor", MethodName = "GetCurrentLanguage" }
-            };
-            using (var stream = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ASC.dll")))
-            {
-                var archive = Archive.NewForWrite(stream);
-                configs.Serialize<ServiceConfig>(archive);
-                archive.Writer.Flush();
-            }
-        }
-
         [Fact]
         public void InvokesARegisteredServiceByKey()
         {

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Torvoto.Core;
+
+namespace System.Runtime.CompilerServices
+{
+    // net48 does not hold the attribute; the compiler knows it by name.
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
+namespace FenviDor.Tests
+{
+    internal static class ServiceTable
+    {
+        /// <summary>
+        /// AppService reads its service table from ASC.dll beside the program, the first time it is used: the table is
+        /// written when the test assembly loads, before any test can reach AppService.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void Write()
+        {
+            var configs = new Collection<ServiceConfig>
+            {
+                new ServiceConfig { ServiceName = "GetCurrentLanguage", ServiceTypeName = "FenviDor.LanguageCodeService, FenviDor", MethodName = "GetCurrentLanguage" }
+            };
+            using (var stream = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ASC.dll")))
+            {
+                var archive = Archive.NewForWrite(stream);
+                configs.Serialize<ServiceConfig>(archive);
+                archive.Writer.Flush();
+            }
+        }
+    }
+}
