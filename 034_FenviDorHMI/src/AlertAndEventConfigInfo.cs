@@ -81,7 +81,7 @@ namespace FenviDor.HMI
 				AlertAndEventGlobalSet = AlertAndEventSet.CreateAsChild();
 				// New projects use import/export. Files older than version 1 are loaded with it
 				// turned off instead.
-				ImportExportType = ImportExportType.UseImportExport;
+				ImportExportType = ImportExportType.Cfg;
 			}
 
 			base.Child_Create();
@@ -127,7 +127,7 @@ namespace FenviDor.HMI
 			// old files would pick up the DTO's own value instead of NotUseImportExport.
 			if (alertAndEventConfigInfoDto.Version < 1)
 			{
-				alertAndEventConfigInfoDto.ImportExportType = FenviDor.Models.HMI.ImportExportTypeDto.NotUseImportExport;
+				alertAndEventConfigInfoDto.ImportExportType = FenviDor.Models.HMI.ImportExportTypeDto.Export;
 			}
 			using (BypassPropertyChecks)
 			{
@@ -177,8 +177,8 @@ namespace FenviDor.HMI
 
 			// The log entry and the build item are added only after SaveDto returns. If the write
 			// throws, nothing is logged or queued.
-			PerfLog.AddPerfLog("Save AlarmAndEventConfigInfo", LogType.ActionSuccess);
-			BuildQueueService.AddBuildItem(BuildItemType.AlertAndEventExptTable);
+			PerfLog.AddPerfLog("Save AlarmAndEventConfigInfo", LogType.PerfLog);
+			BuildQueueService.AddBuildItem(BuildItemType.AlertAndEvent);
 		}
 
 		/// <summary>

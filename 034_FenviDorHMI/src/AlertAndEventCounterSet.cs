@@ -129,7 +129,7 @@ namespace FenviDor.HMI
                 AccEventCountAddress.DataType = Hmi.DataType.Int32;
                 AccEventCountAddress.DataTypeIsVisible = false;
                 ClearAccEventCountAddress = AddressInfo.CreateAsChild();
-                ClearAccEventCountAddress.AddressType = AddressType.IndirectDirectAddress;
+                ClearAccEventCountAddress.AddressType = AddressType.Direct;
 
                 CurrentAlarmStatusAddress = AddressInfo.CreateAsChild(AddressInfoDto.GetBitAddress());
                 UseGroupStatistic = false;
@@ -225,7 +225,7 @@ namespace FenviDor.HMI
                     // saves keep the type the user chose.
                     if (alertAndEventCounterSetDto.Version < 2)
                     {
-                        ClearAccEventCountAddress.AddressType = AddressType.IndirectDirectAddress;
+                        ClearAccEventCountAddress.AddressType = AddressType.Direct;
                     }
                 }
 

@@ -303,8 +303,8 @@ namespace FenviDor.HMI
             // defaults do not trigger the rules while the object is still being built.
             using (BypassPropertyChecks)
             {
-                TimeFormat = TimeFormatType.HourMinuteSeconds;
-                DateFormat = DateFormatType.YearMonthDay;
+                TimeFormat = TimeFormatType.HHMMSS;
+                DateFormat = DateFormatType.YYYYMMDD;
                 AlarmStateConfirmText = LocalizedLanguageTextCollection.CreateAsChild();
                 AlarmStateResumeText = LocalizedLanguageTextCollection.CreateAsChild();
                 AlarmStateTriggerText = LocalizedLanguageTextCollection.CreateAsChild();

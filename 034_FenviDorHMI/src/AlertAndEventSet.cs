@@ -100,14 +100,14 @@ namespace FenviDor.HMI
                 HisDataSaveSet = HistoryDataSaveInfo.CreateAsChild();
                 // New history settings default both the warning and clean registers to W-type
                 // addresses.
-                HisDataSaveSet.WarningRegister.AddressType = AddressType.W;
-                HisDataSaveSet.CleanRegister.AddressType = AddressType.W;
+                HisDataSaveSet.WarningRegister.AddressType = AddressType.Word;
+                HisDataSaveSet.CleanRegister.AddressType = AddressType.Word;
 
                 EventPrintSet = AlertAndEventPrintSet.CreateAsChild();
                 EventCounterSet = AlertAndEventCounterSet.CreateAsChild();
                 // Set after the other children are created; new settings limit history by item
                 // count.
-                HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.ByQuantity;
+                HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                 EventDisplaySet = AlertAndEventDisplaySet.CreateAsChild();
             }
 
@@ -169,9 +169,9 @@ namespace FenviDor.HMI
                     // 1, so this runs only once per old file.
                     if (alertAndEventSetDto.Version < 1)
                     {
-                        if (HisDataSaveSet.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Unknown)
+                        if (HisDataSaveSet.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Days)
                         {
-                            HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.ByQuantity;
+                            HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                             HisDataSaveSet.MaxItems = 10000;
                         }
                     }

@@ -96,7 +96,7 @@ namespace FenviDor.HMI
             // even counts 2..64 are offered (32 entries), otherwise every count 1..64.
             WordCountCollection = new List<int>();
             if (Address.RegInfo != null &&
-                Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.OnceFourBytes)
+                Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.DWord)
             {
                 for (var m = 2; m <= 64; m += 2)
                 {
@@ -197,7 +197,7 @@ namespace FenviDor.HMI
                         // occupied count, and this outer pass then sets it again to the same
                         // value.
                         WordCount = Address.RegInfo != null &&
-                            Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.OnceFourBytes
+                            Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.DWord
                             ? 2
                             : 1;
                     }
@@ -241,27 +241,27 @@ namespace FenviDor.HMI
             // resized to the stored occupied count.
             switch (ChannelType)
             {
-                case DataType.SAInt:
-                case DataType.SAUInt:
-                case DataType.SAWeekAnd12HoursAndCentGr12MinutesArray:
+                case DataType.Int16:
+                case DataType.UInt16:
+                case DataType.BCD16:
                     WordCount = 1;
                     // Single-word types still take two words each on four-byte addresses, so 5
                     // entries per pipe occupy 10 words there and 5 elsewhere.
                     OccupiedWordCount = Address.RegInfo != null &&
-                                       Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.OnceFourBytes
+                                       Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.DWord
                                        ? 2 * pipeNum
                                        : 1 * pipeNum;
                     break;
-                case DataType.SDInt:
-                case DataType.SDUInt:
-                case DataType.SDWord:
-                case DataType.SDWeekAnd12HoursAndCentGr12Minutes:
+                case DataType.Int32:
+                case DataType.UInt32:
+                case DataType.DWord:
+                case DataType.BCD32:
                     WordCount = 2;
                     OccupiedWordCount = 2 * pipeNum;
                     break;
-                case DataType.SDFloat:
-                case DataType.SDTime:
-                case DataType.SDHourAndCentGr1Second:
+                case DataType.Double:
+                case DataType.Int64:
+                case DataType.UInt64:
                     WordCount = 4;
                     OccupiedWordCount = 4 * pipeNum;
                     break;
@@ -269,7 +269,7 @@ namespace FenviDor.HMI
                     if (WordCountCollection.All(t => t != WordCount))
                     {
                         WordCount = Address.RegInfo != null &&
-                            Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.OnceFourBytes
+                            Address.RegInfo.AddressWidth == Hmi.Device.Configuration.AddressWidthType.DWord
                             ? 2
                             : 1;
                     }

@@ -159,10 +159,10 @@ namespace FenviDor.HMI
             // SaveTo also writes the database rows, so they are updated before the file itself is
             // written.
             DataContractSerializerHelper.SaveDto<DataSampleConfigInfoDto>(SaveTo(), fileName);
-            PerfLog.AddPerfLog("Save DataSampleConfigInfo", LogType.CONFIG);
+            PerfLog.AddPerfLog("Save DataSampleConfigInfo", LogType.PerfLog);
 
             // Every save queues a data-sample rebuild, whether or not anything changed.
-            BuildQueueService.AddBuildItem(BuildItemType.DATASAMPLE, null);
+            BuildQueueService.AddBuildItem(BuildItemType.DataSample, null);
         }
 
         private DataSampleConfigInfoDto SaveTo()

@@ -295,7 +295,7 @@ namespace FenviDor.HMI
                                             temp.IntergerPlace = 4;
                                             temp.DecimalPlace = 0;
                                             temp.DataType = this.ChannelConfigInfo.ChannelInfos[i].ChannelType.ToString();
-                                            if (temp.DataType == DataType.Coilquantiy.ToString() || temp.DataType == DataType.Bit.ToString())
+                                            if (temp.DataType == DataType.Bool.ToString() || temp.DataType == DataType.Bit.ToString())
                                             {
                                                 temp.IntergerPlace = 1;
                                                 temp.DecimalPlace = 0;
@@ -314,7 +314,7 @@ namespace FenviDor.HMI
                                             {
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType = this.ChannelConfigInfo.ChannelInfos[i].ChannelType.ToString();
                                             }
-                                            if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Coilquantiy.ToString() || this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bit.ToString())
+                                            if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bool.ToString() || this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bit.ToString())
                                             {
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].IntergerPlace = 1;
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DecimalPlace = 0;
@@ -324,7 +324,7 @@ namespace FenviDor.HMI
                                             // below.
                                             if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "" && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "yyyy/mm/dd" && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "hh:mm:ss")
                                             {
-                                                if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Coilquantiy.ToString() && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bit.ToString())
+                                                if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bool.ToString() && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bit.ToString())
                                                 {
                                                     // Any type name not matched below keeps Bit. For
                                                     // Bit, every limit from GetMaxMinLength is 0, so a
@@ -362,9 +362,9 @@ namespace FenviDor.HMI
                                                     {
                                                         lfy = DataType.Double;
                                                     }
-                                                    else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Coilquantiy.ToString())
+                                                    else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bool.ToString())
                                                     {
-                                                        lfy = DataType.Coilquantiy;
+                                                        lfy = DataType.Bool;
                                                     }
                                                     else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Hex16.ToString())
                                                     {
@@ -544,11 +544,11 @@ namespace FenviDor.HMI
                                             // For the Inside address type, every column is stored
                                             // as Bit whatever the channel type says, and so gets 1
                                             // integer digit and 0 decimals.
-                                            if (this.NonSerialInfo.AddressType == AddressType.Inside)
+                                            if (this.NonSerialInfo.AddressType == AddressType.Memory)
                                             {   //线圈量1长度1
                                                 temp.DataType = DataType.Bit.ToString();
                                             }
-                                            if (temp.DataType == DataType.Coilquantiy.ToString() || temp.DataType == DataType.Bit.ToString())
+                                            if (temp.DataType == DataType.Bool.ToString() || temp.DataType == DataType.Bit.ToString())
                                             {
                                                 temp.IntergerPlace = 1;
                                                 temp.DecimalPlace = 0;
@@ -566,11 +566,11 @@ namespace FenviDor.HMI
                                             }
                                             // Applied after the type copy above, so the Inside
                                             // override wins over the channel type.
-                                            if (this.NonSerialInfo.AddressType == AddressType.Inside)
+                                            if (this.NonSerialInfo.AddressType == AddressType.Memory)
                                             {   //线圈量1长度1
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType = DataType.Bit.ToString();
                                             }
-                                            if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Coilquantiy.ToString() || this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bit.ToString())
+                                            if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bool.ToString() || this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bit.ToString())
                                             {
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].IntergerPlace = 1;
                                                 this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DecimalPlace = 0;
@@ -580,7 +580,7 @@ namespace FenviDor.HMI
                                             // counts reset to 4 and 0.
                                             if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "" && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "yyyy/mm/dd" && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != "hh:mm:ss")
                                             {
-                                                if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Coilquantiy.ToString() && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bit.ToString())
+                                                if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bool.ToString() && this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType != DataType.Bit.ToString())
                                                 {
                                                     DataType lfy = DataType.Bit;
                                                     if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Int16.ToString())
@@ -615,9 +615,9 @@ namespace FenviDor.HMI
                                                     {
                                                         lfy = DataType.Double;
                                                     }
-                                                    else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Coilquantiy.ToString())
+                                                    else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Bool.ToString())
                                                     {
-                                                        lfy = DataType.Coilquantiy;
+                                                        lfy = DataType.Bool;
                                                     }
                                                     else if (this.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[headerFormatInfo].DataType == DataType.Hex16.ToString())
                                                     {
@@ -783,7 +783,7 @@ namespace FenviDor.HMI
             foreach (var mictureinstrumentChannelInfo in ChannelConfigInfo.ChannelInfos)
             {
                 //线圈量数量固定为1
-                if (mictureinstrumentChannelInfo.ChannelType != DataType.Coilquantiy)
+                if (mictureinstrumentChannelInfo.ChannelType != DataType.Bool)
                     mictureinstrumentChannelInfo.WordCount = mictureinstrumentChannelInfo.ChannelType.GetWordCount();
             }
 

@@ -56,7 +56,7 @@ namespace FenviDor.HMI
                     // DataSampleCycle counts units, so a cycle of 15 in HundredMilliseconds gives
                     // 15 × 0.1 = 1.5 and shows "1.5S", while 15 in Second shows "15S". Every unit
                     // other than HundredMilliseconds is treated as whole seconds.
-                    var unitRate = this.DataSampleUnit == DataSampleUnit.HundredMilliseconds ? 0.1 : 1;
+                    var unitRate = this.DataSampleUnit == DataSampleUnit.Millisecond ? 0.1 : 1;
                     var repeatTime = this.DataSampleCycle * unitRate;
                     return repeatTime + "S";
                 }
@@ -682,10 +682,10 @@ namespace FenviDor.HMI
             if (dataSamplePropertyInfoDto.Version < 4 &&
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo != null &&
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType ==
-                HistoryDataSaveLimitTypeDto.Time)
+                HistoryDataSaveLimitTypeDto.Days)
             {
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType =
-                    HistoryDataSaveLimitTypeDto.File;
+                    HistoryDataSaveLimitTypeDto.Days;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.MaxLimit = 7;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.IsAutoDelete = true;
             }

@@ -175,9 +175,9 @@ namespace FenviDor.HMI
                 IsEnable = true;
                 BitValue = SwitchType.ON;
                 BitAddress = AddressInfo.CreateAsChild();
-                BitAddress.AddressType = AddressType.Mst;
+                BitAddress.AddressType = AddressType.Bit;
                 WordAddress = AddressInfo.CreateAsChild();
-                WordAddress.AddressType = AddressType.Md;
+                WordAddress.AddressType = AddressType.Word;
                 EventsBind();
             }
 

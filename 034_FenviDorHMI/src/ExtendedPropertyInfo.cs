@@ -13,6 +13,7 @@ namespace FenviDor.HMI
     using Csla.Rules.CommonRules;
     using Torvoto.Infrastructure;
     using FenviDor.Components;
+    using FenviDor.Components.Graphicses;
     using FenviDor.GraphicsDesigner.Presentation.Media;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
@@ -1426,7 +1427,7 @@ namespace FenviDor.HMI
                     // The checks stop at the first failure, so one error at a time is shown:
                     // invalid address, then empty abbreviation, then a main address above 65532.
                     // For example, 65532 passes and 65533 fails.
-                    if (model.IsTrialFun && model.TrialLimit == ExtendedPropertyTrialLimitType.TrialDeadline)
+                    if (model.IsTrialFun && model.TrialLimit == ExtendedPropertyTrialLimitType.DateLimit)
                     {
                         if (!model.TrialDeadline.IsValid)
                         {
@@ -1459,7 +1460,7 @@ namespace FenviDor.HMI
 
                     // This is the same check as for the deadline, without the upper address limit.
                     // It applies only when the trial is limited by hours.
-                    if (model.IsTrialFun && model.TrialLimit == ExtendedPropertyTrialLimitType.TrialHour)
+                    if (model.IsTrialFun && model.TrialLimit == ExtendedPropertyTrialLimitType.TimeLimit)
                     {
                         if (!model.TrialHours.IsValid)
                         {
@@ -1488,7 +1489,7 @@ namespace FenviDor.HMI
 
                     // The product ID is checked only when the trial is on and authorization is
                     // done by the HMI. Otherwise any ID is accepted.
-                    if (model.IsTrialFun && model.AuthorizedWay == ExtendedPropertyAuthorizedType.AuthorizedByHMI)
+                    if (model.IsTrialFun && model.AuthorizedWay == ExtendedPropertyAuthorizedType.Code)
                     {
                         // Aggregate starts at true, so an empty ID passes the digit test and is
                         // then rejected by the length test. For example, "1234567A" fails as
@@ -1630,7 +1631,7 @@ namespace FenviDor.HMI
             // “组件的初始显示类型”和“通讯错误组件中显示红色标志?”
             if (extendedPropertyInfoDto.Version < 4)
             {
-                extendedPropertyInfoDto.InitDisplayType = ComponentInitDisplayTypeDto.Original;
+                extendedPropertyInfoDto.InitDisplayType = ComponentInitDisplayTypeDto.NeverDisplay;
                 extendedPropertyInfoDto.IsShowErrorIcon = false;
             }
 
@@ -1694,7 +1695,7 @@ namespace FenviDor.HMI
             {
                 ShowEnableCheckDash = true;
                 ShowUserCanChange = false;
-                GraphicsDashBoxType = GraphicsDashBoxType.Selected;
+                GraphicsDashBoxType = GraphicsDashBoxType.ForLine;
                 if (extendedPropertyInfoDto.LineStyle == null)
                 {
                     GraphicsDashStyleBaseDto dashStyleBaseDto = new GraphicsDashStyleBaseDto
@@ -1736,7 +1737,7 @@ namespace FenviDor.HMI
             if (extendedPropertyInfoDto.Version < 12)
             {
                 extendedPropertyInfoDto.IsUseSaveMedium = false;
-                extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.LocalFileSystem;
+                extendedPropertyInfoDto.SaveTarget = HistoryDataSaveTargetDto.HMI;
             }
 
             // This maps the older single setting onto the newer flags. Defined becomes "display
@@ -1744,7 +1745,7 @@ namespace FenviDor.HMI
             // with InitDisplayType Original loads with IsNeverDisplay true.
             if (extendedPropertyInfoDto.Version < 13)
             {
-                if (extendedPropertyInfoDto.InitDisplayType == ComponentInitDisplayTypeDto.Defined)
+                if (extendedPropertyInfoDto.InitDisplayType == ComponentInitDisplayTypeDto.DisplayFirstStatus)
                 {
                     extendedPropertyInfoDto.IsDisplayFirstStatus = true;
                 }
@@ -1847,14 +1848,14 @@ namespace FenviDor.HMI
                 {
                     var historyDataSaveInfoDto = new HistoryDataSaveInfoDto
                     {
-                        Target = HistoryDataSaveTargetDto.LocalFileSystem,
+                        Target = HistoryDataSaveTargetDto.HMI,
                         CleanRegister = AddressInfoDto.GetBitAddress(),
                         WarningRegister = AddressInfoDto.GetBitAddress(),
                         SubDirectoryName = "LOG",
                     };
 
                     HistoryDataSaveInfo = HistoryDataSaveInfo.FetchAsChild(historyDataSaveInfoDto);
-                    HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.LogCountLimit;
+                    HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                     HistoryDataSaveInfo.MaxItems = 1000;
                     HistoryDataSaveInfo.IsAutoDelete = true;
                 }
@@ -1867,9 +1868,9 @@ namespace FenviDor.HMI
 
                     // Files before version 8 that were saved with no limit receive the same
                     // 1000-item count limit and automatic deletion as the version 2 defaults.
-                    if (extendedPropertyInfoDto.Version < 8 && HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.None)
+                    if (extendedPropertyInfoDto.Version < 8 && HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.All)
                     {
-                        HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.LogCountLimit;
+                        HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                         HistoryDataSaveInfo.MaxItems = 1000;
                         HistoryDataSaveInfo.IsAutoDelete = true;
                     }
@@ -2374,13 +2375,13 @@ namespace FenviDor.HMI
             using (this.BypassPropertyChecks)
             {
                 // 输出窗口的位置。
-                this.PublicWindowPosition = ExtendedPropertyPublicWindowPositionType.Message;
+                this.PublicWindowPosition = ExtendedPropertyPublicWindowPositionType.Up;
 
                 // 试用截止日期。
                 this.TrialDeadline = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
                 // Trial addresses are fixed to BIT with the type selector hidden. Child_Fetch
                 // forces the same values after loading.
-                this.TrialDeadline.DataType = DataType.BIT;
+                this.TrialDeadline.DataType = DataType.Bit;
                 this.TrialDeadline.DataTypeIsVisible = false;
 
                 // 提前提示。
@@ -2388,7 +2389,7 @@ namespace FenviDor.HMI
 
                 // 试用小时数。
                 this.TrialHours = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                this.TrialHours.DataType = DataType.BIT;
+                this.TrialHours.DataType = DataType.Bit;
                 this.TrialHours.DataTypeIsVisible = false;
                 // Only the trial-hours address gets a register count of 1. The deadline address
                 // keeps its own default.
@@ -2420,11 +2421,11 @@ namespace FenviDor.HMI
                 // These history defaults use subdirectory LOG and W registers for cleaning and
                 // warning.
                 this.HistoryDataSaveInfo.SubDirectoryName = "LOG";
-                this.HistoryDataSaveInfo.CleanRegister.AddressType = AddressType.W;
-                this.HistoryDataSaveInfo.WarningRegister.AddressType = AddressType.W;
+                this.HistoryDataSaveInfo.CleanRegister.AddressType = AddressType.Word;
+                this.HistoryDataSaveInfo.WarningRegister.AddressType = AddressType.Word;
 
                 // 组件的初始显示类型。
-                this.InitDisplayType = ComponentInitDisplayType.Original;
+                this.InitDisplayType = ComponentInitDisplayType.NeverDisplay;
 
                 // 记录用户授权成功
                 this.UserLevelSuccessText = LocalizedLanguageTextCollection.CreateAsChild();
@@ -2446,7 +2447,7 @@ namespace FenviDor.HMI
                 // These line defaults are the same as the ones LoadFromDto applies to files before
                 // version 9.
                 ShowUserCanChange = false;
-                GraphicsDashBoxType = GraphicsDashBoxType.Selected;
+                GraphicsDashBoxType = GraphicsDashBoxType.ForLine;
                 this.LineStyle = GraphicsDashStyleInfo.CreateAsChild();
 
                 // sign
@@ -2475,14 +2476,14 @@ namespace FenviDor.HMI
             using (this.BypassPropertyChecks)
             {
                 // 试用截止日期。
-                this.TrialDeadline.DataType = DataType.BIT;
+                this.TrialDeadline.DataType = DataType.Bit;
                 // These lines repeat the Child_Create settings, so a loaded file cannot change the
                 // data type, its visibility, or the register count of TrialHours. Keep both places
                 // in step.
                 this.TrialDeadline.DataTypeIsVisible = false;
 
                 // 试用小时数。
-                this.TrialHours.DataType = DataType.BIT;
+                this.TrialHours.DataType = DataType.Bit;
                 this.TrialHours.DataTypeIsVisible = false;
                 this.TrialHours.RegCount = 1;
 
@@ -2520,7 +2521,7 @@ namespace FenviDor.HMI
             // operation-record settings into this object and stores their data.
             DataContractSerializerHelper.SaveDto(this.SaveTo(), fileName);
             // A performance entry is logged for every save.
-            PerfLog.AddPerfLog("Save ExtendedPropertyConfigInfo", LogType.BasicData);
+            PerfLog.AddPerfLog("Save ExtendedPropertyConfigInfo", LogType.PerfLog);
             // Each save queues an ExtendedProperty build item, whether or not any value changed.
             BuildQueueService.AddBuildItem(BuildItemType.ExtendedProperty);
         }

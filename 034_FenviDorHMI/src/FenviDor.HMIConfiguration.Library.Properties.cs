@@ -139,7 +139,7 @@ namespace FenviDor.HMI
 				// registers.
 				EachPipeNum = 1;
 				ChannelInfos = DataSampleChannelNonSerialItemCollection.CreateAsChild();
-				AddressType = AddressType.GeneralRegister;
+				AddressType = AddressType.Word;
 			}
 			base.Child_Create();
 		}
@@ -167,7 +167,7 @@ namespace FenviDor.HMI
 			// Data saved before version 1 has no register type, so it is read as general register;
 			// this writes into the passed transfer object.
 			if (dto.Version < 1) {
-				dto.AddressType = AddressTypeDto.GeneralRegister;
+				dto.AddressType = AddressTypeDto.Word;
 			}
 			using(BypassPropertyChecks){
 				EachPipeNum = dto.EachPipeNum;

@@ -53,7 +53,7 @@ namespace FenviDor.HMI
                     string.Format(
                         StringParser.Parse("${res:FenviDor.HMI.FontTemplateInfo_DisplayFontDescription}"),
                         FontDescription,
-                        FontType == FontType.Standard
+                        FontType == FontType.Vector
                             ? StringParser.Parse("${res:FenviDor.HMI.FontTemplateInfo_DisplayFontDescription1}")
                             : StringParser.Parse("${res:FenviDor.HMI.FontTemplateInfo_DisplayFontDescription2}"),
                         FontNameCollection.GetFontDisplayName(FontName),
@@ -162,7 +162,7 @@ namespace FenviDor.HMI
                         IFontFileService fontFileService = info.ProjectContext.Services.FontFileService;
                         if (!fontFileService.IsFontAvailable(info.FontName))
                         {
-                            c.AddWarningResult(FontNameProperty, string.Format(StringParser.Parse("${res:FenviDor.Models.HMI.FontInfo.UnAvaiableFont}"), info.FontName.GetFontFamilyName(), fontFileService.DefaultFontDisplayName));
+                            c.AddWarningResult(FontNameProperty, string.Format(StringParser.Parse("${res:FenviDor.Models.HMI.FontInfo.UnAvaiableFont}"), FontHelper.GetFontFamilyName(info.FontName), fontFileService.DefaultFontDisplayName));
                         }
                     }
                     ));

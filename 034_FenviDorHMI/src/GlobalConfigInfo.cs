@@ -503,7 +503,7 @@ namespace FenviDor.HMI
 		/// </summary>
 		public string GetFontNameByFontLibType()
 		{
-			if (FontLibType == FontLibType.HaansoftBatang)
+			if (FontLibType == FontLibType.HBATANG)
 			{
 				return "Haansoft Batang";
 			}
@@ -865,7 +865,7 @@ namespace FenviDor.HMI
 
 				// The clock address is a word address spanning 7 registers.
 				ClockAddress = AddressInfo.CreateAsChild();
-				ClockAddress.AddressType = AddressType.BWordAddress;
+				ClockAddress.AddressType = AddressType.Word;
 				ClockAddress.RegCount = 7;
 
 				BuzzerIsEnabled = true;
@@ -882,7 +882,7 @@ namespace FenviDor.HMI
 				QWordOrder = 7;
 				DoubleOrder = 7;
 				IsBuzzGrade = true;
-				FontLibType = FontLibType.PuHuiTi;
+				FontLibType = FontLibType.Default;
         IsShowAllRow = true;
         IsShowKeyboardValue = true;
 		    HMICodePassword = "123456";
@@ -1007,7 +1007,7 @@ namespace FenviDor.HMI
 		{
 			if (property == ClockAddressProperty)
 			{
-				return ClockSource == ClockSourceType.Address;
+				return ClockSource == ClockSourceType.ExternalDevice;
 			}
 			
 			if (property == BuzzerRegAddressProperty)
@@ -1092,7 +1092,7 @@ namespace FenviDor.HMI
 			{
 			  switch (globalConfigInfoDto.ByteOrder)
 			  {
-					case ByteOrderTypeDto.Normal:
+					case ByteOrderTypeDto.HighFirst:
 						globalConfigInfoDto.WordOrder = 1;
 						globalConfigInfoDto.DWordOrder = 3;
 						globalConfigInfoDto.FloatOrder = 3;
@@ -1120,7 +1120,7 @@ namespace FenviDor.HMI
 
 			if (globalConfigInfoDto.Version < 4)
 			{
-				globalConfigInfoDto.FontLibType = Hmi.FontLibTypeDto.PuHuiTi;
+				globalConfigInfoDto.FontLibType = Hmi.FontLibTypeDto.Default;
 			}
 
 			if (globalConfigInfoDto.Version < 5)
@@ -1158,7 +1158,7 @@ namespace FenviDor.HMI
 			{
 			  switch (globalConfigInfoDto.ByteOrder)
 			  {
-					case ByteOrderTypeDto.Normal:
+					case ByteOrderTypeDto.HighFirst:
 						globalConfigInfoDto.QWordOrder = 7;
 						globalConfigInfoDto.DoubleOrder = 7;
 						break;
@@ -1369,10 +1369,10 @@ namespace FenviDor.HMI
 
       DataContractSerializerHelper.SaveDto(globalConfigInfoDto, fileName);
 
-      PerfLog.AddPerfLog("Save GlobalConfigInfo", LogType.FileAction);
+      PerfLog.AddPerfLog("Save GlobalConfigInfo", LogType.PerfLog);
 
       // Add Hmi build
-      Hmi.Services.BuildQueueService.AddBuildItem(Hmi.Services.BuildItemType.GlobalConfig);
+      Hmi.Services.BuildQueueService.AddBuildItem(Hmi.Services.BuildItemType.Global);
     }
 
 		/// <summary>

@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Locating;
 using FenviDor.Model;
 using FenviDor.Components.Graphicses;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.HMI
 {

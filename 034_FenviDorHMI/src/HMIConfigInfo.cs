@@ -480,7 +480,7 @@ namespace FenviDor.HMI
                 // The notice register is always an internal Word address with its data type
                 // hidden, whatever the stored address carried for these three fields.
                 PaymentConfig.NoticeRegisterAddress = AddressInfo.FetchAsChild(manage.NoticeRegisterAddress);
-                PaymentConfig.NoticeRegisterAddress.AddressType = FenviDor.Hmi.Address.AddressType.Inside;
+                PaymentConfig.NoticeRegisterAddress.AddressType = FenviDor.Hmi.Address.AddressType.Memory;
                 PaymentConfig.NoticeRegisterAddress.DataType = FenviDor.Hmi.DataType.Word;
                 PaymentConfig.NoticeRegisterAddress.DataTypeIsVisible = false;
             }
@@ -515,7 +515,7 @@ namespace FenviDor.HMI
                 if (paydto.NoticeRegisterAddress == null)
                 {
                     paydto.NoticeRegisterAddress = new AddressInfoDto();
-                    paydto.NoticeRegisterAddress.AddressType = AddressTypeDto.Inside;
+                    paydto.NoticeRegisterAddress.AddressType = AddressTypeDto.Memory;
                     paydto.NoticeRegisterAddress.DataType = DataTypeDto.Word;
                     paydto.NoticeRegisterAddress.DataTypeIsVisible = false;
                 }

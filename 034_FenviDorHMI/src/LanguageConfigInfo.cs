@@ -121,9 +121,9 @@ namespace FenviDor.HMI
         {
             DataContractSerializerHelper.SaveDto(SaveTo(), fileName);
 
-            PerfLog.AddPerfLog("Save LanguageConfigInfo", LogType.Hmi);
+            PerfLog.AddPerfLog("Save LanguageConfigInfo", LogType.PerfLog);
 
-            BuildQueueService.AddBuildItem(BuildItemType.System);
+            BuildQueueService.AddBuildItem(BuildItemType.LanguageConfig);
         }
 
         /// <summary>

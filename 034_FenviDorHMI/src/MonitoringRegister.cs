@@ -64,7 +64,7 @@ namespace FenviDor.HMI
                 this.Address = AddressInfo.CreateAsChild();
                 this.Address.DataTypeCase = DataTypeCase.Int16;
                 this.IntegerNumber = 1;
-                if (this.Address.DataType == Hmi.DataType.BYTE)
+                if (this.Address.DataType == Hmi.DataType.Byte)
                 {
                     this.Address.WordCountIsEnabled = true;
                 }
@@ -78,7 +78,7 @@ namespace FenviDor.HMI
             // Fetch and deserialization do not run Child_Create, so the Int16 data type and the
             // BYTE word-count setting are applied again here.
             Address.DataTypeCase = DataTypeCase.Int16;
-	        if (Address.DataType == Hmi.DataType.BYTE)
+	        if (Address.DataType == Hmi.DataType.Byte)
 	        {
 	            this.Address.WordCountIsEnabled = true;
 	        }
@@ -88,7 +88,7 @@ namespace FenviDor.HMI
 	    {
 	        base.OnDeserialized(context);
             Address.DataTypeCase = DataTypeCase.Int16;
-	        if (Address.DataType == Hmi.DataType.BYTE)
+	        if (Address.DataType == Hmi.DataType.Byte)
 	        {
 	            this.Address.WordCountIsEnabled = true;
 	        }

@@ -11,6 +11,7 @@ namespace FenviDor.HMI
     using System.Xml.Serialization;
     using Csla;
     using Torvoto.Obdetor.Commons.Windows;
+    using Torvoto.Obdetor.Commons.Collections;
     using FenviDor.Asynchronous;
     using FenviDor.Cache;
     using FenviDor.DAL;

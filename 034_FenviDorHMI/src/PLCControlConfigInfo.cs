@@ -87,7 +87,7 @@ namespace FenviDor.HMI
            DataContractSerializerHelper.SaveDto(SaveTo(), fileName);
            PerfLog.AddPerfLog(@"Save PLCControlConfigInfo", LogType.Info);
            // Every save queues a rebuild of the ECU configuration, even when nothing has changed.
-           BuildQueueService.AddBuildItem(BuildItemType.EcuConfiguration);
+           BuildQueueService.AddBuildItem(BuildItemType.PlcControl);
        }
 
        private PLCControlConfigInfoDto SaveTo()

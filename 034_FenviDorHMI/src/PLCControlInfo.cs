@@ -377,13 +377,13 @@ namespace FenviDor.HMI
                 // and any other type have no condition and get null, so callers must handle null.
                 switch (ControlType)
                 {
-                    case PLCControlType.BackgroudLightControl:
+                    case PLCControlType.BGLightControl:
                         return BGLightControlTriggerCondition;
-                    case PLCControlType.MacroControl:
+                    case PLCControlType.ProcessMacro:
                         return ProcessMacroTriggerCondition;
                     case PLCControlType.SoundControl:
                         return SoundControlTriggerCondition;
-                    case PLCControlType.PrintControl:
+                    case PLCControlType.PrintScreen:
                         return PrintScreenTriggerCondition;
                     default:
                         return null;
@@ -442,11 +442,11 @@ namespace FenviDor.HMI
                 SoundControlTriggerCondition = PLCTriggerConditionInfo.CreateAsChild();
                 PrintScreenTriggerCondition = PLCTriggerConditionInfo.CreateAsChild();
                 TriggerAddress = AddressInfo.CreateAsChild();
-                TriggerAddress.Speed = SpeedType.HalfSecond;
+                TriggerAddress.Speed = SpeedType.Normal;
                 PrintAddress = AddressInfo.CreateAsChild();
                 // The print address is a word address, unlike the bit trigger address made below.
                 PrintAddress.AddressType = AddressType.Word;
-                PrintAddress.Speed = SpeedType.HalfSecond;
+                PrintAddress.Speed = SpeedType.Normal;
                 // The bit and word addresses come from the same DTO helpers as the version 2
                 // upgrade in Child_Fetch, so new and upgraded entries start out alike.
                 TriggerBitAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetBitAddress());
@@ -495,13 +495,13 @@ namespace FenviDor.HMI
             var businessRule = new Lambda(WindowIdProperty, t =>
                {
                    var info = (PLCControlInfo)t.Target;
-                   if (ProjectContext != null && info.ControlType == PLCControlType.WindowCapture && info.CaptureWindowIdType == CaptureWindowIdType.HistotyWindowAddress)
+                   if (ProjectContext != null && info.ControlType == PLCControlType.CaptureScreen && info.CaptureWindowIdType == CaptureWindowIdType.SelectedWindow)
                    {
                        if (info.WindowId == Guid.Empty)
                        {
                            t.AddErrorResult(PLCControlModelChecker.CaptureWindowCannotBeEmpty);
                        }
-                       else if (!ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Primary, info.WindowId))
+                       else if (!ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, info.WindowId))
                        {
                            t.AddErrorResult(PLCControlModelChecker.CaptureWindowNotExsit);
                        }
@@ -519,7 +519,7 @@ namespace FenviDor.HMI
             var businessRule = new Lambda(CaptureWindowAddressProperty, t =>
             {
                 var info = (PLCControlInfo)t.Target;
-                if (info.ControlType == PLCControlType.WindowCapture && info.CaptureWindowIdType == CaptureWindowIdType.WindowAddress)
+                if (info.ControlType == PLCControlType.CaptureScreen && info.CaptureWindowIdType == CaptureWindowIdType.PlcWindow)
                 {
                     // CaptureWindowAddress is read without a null check; Child_Create and the
                     // version 2 upgrade make sure it is set.
@@ -541,7 +541,7 @@ namespace FenviDor.HMI
             var businessRule = new Lambda(TriggerBitAddressProperty, t =>
                {
                    var info = (PLCControlInfo)t.Target;
-                   if (info.ControlType == PLCControlType.WindowCapture)
+                   if (info.ControlType == PLCControlType.CaptureScreen)
                    {
                        if (string.IsNullOrEmpty(info.TriggerBitAddress.Abbreviation))
                        {
@@ -612,7 +612,7 @@ namespace FenviDor.HMI
                     return;
                 }
 
-                if (info.ControlType == PLCControlType.MacroControl)
+                if (info.ControlType == PLCControlType.ProcessMacro)
                 {
                     if (info.MacroID == Guid.Empty)
                     {
@@ -647,7 +647,7 @@ namespace FenviDor.HMI
                     return;
                 }
 
-                if (info.ControlType == PLCControlType.SoundControl && info.SelectedAudioType == AudioType.Colloection)
+                if (info.ControlType == PLCControlType.SoundControl && info.SelectedAudioType == AudioType.SelectAudio)
                 {
                     if (info.AudioID == Guid.Empty)
                     {
@@ -673,8 +673,8 @@ namespace FenviDor.HMI
             var businessRule = new Lambda(PrintAddressProperty, t =>
             {
                 var info = t.Target as PLCControlInfo;
-                if (info.ControlType == PLCControlType.PrintControl
-                    && info.SelectedPrintWindowSource == PrintWindowSource.Address)
+                if (info.ControlType == PLCControlType.PrintScreen
+                    && info.SelectedPrintWindowSource == PrintWindowSource.ControlByRegister)
                 {
                     if (string.IsNullOrEmpty(info.PrintAddress.Abbreviation))
                     {
@@ -748,8 +748,8 @@ namespace FenviDor.HMI
                     return;
                 }
 
-                if (info.ControlType == PLCControlType.PrintControl
-                    && info.SelectedPrintWindowSource == PrintWindowSource.Window)
+                if (info.ControlType == PLCControlType.PrintScreen
+                    && info.SelectedPrintWindowSource == PrintWindowSource.AppointWindow)
                 {
                     if (info.PrintWindowsId == Guid.Empty)
                     {
@@ -860,11 +860,11 @@ namespace FenviDor.HMI
             // are not tracked as references.
             if (property == AudioIDProperty)
             {
-                return ControlType == PLCControlType.SoundControl && SelectedAudioType == AudioType.Colloection;
+                return ControlType == PLCControlType.SoundControl && SelectedAudioType == AudioType.SelectAudio;
             }
             if (property == MacroIDProperty)
             {
-                return ControlType == PLCControlType.MacroControl;
+                return ControlType == PLCControlType.ProcessMacro;
             }
             // A trigger condition of AfterTimeDelayed needs no trigger address; types with no
             // condition, such as WindowCapture, keep it effective.
@@ -872,14 +872,14 @@ namespace FenviDor.HMI
             {
                 switch (ControlType)
                 {
-                    case PLCControlType.BackgroudLightControl:
-                        return BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.AfterTimeDelayed;
-                    case PLCControlType.PrintControl:
-                        return PrintScreenTriggerCondition.Condition != PLCTriggerConditionType.AfterTimeDelayed;
+                    case PLCControlType.BGLightControl:
+                        return BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                    case PLCControlType.PrintScreen:
+                        return PrintScreenTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
                     case PLCControlType.SoundControl:
-                        return SoundControlTriggerCondition.Condition != PLCTriggerConditionType.AfterTimeDelayed;
-                    case PLCControlType.MacroControl:
-                        return ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.AfterTimeDelayed;
+                        return SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                    case PLCControlType.ProcessMacro:
+                        return ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
                     default:
                         return true;
                 }
@@ -890,19 +890,19 @@ namespace FenviDor.HMI
             }
             if (property == PrintWindowsIdProperty)
             {
-                return ControlType == PLCControlType.PrintControl && SelectedPrintWindowSource == PrintWindowSource.Window;
+                return ControlType == PLCControlType.PrintScreen && SelectedPrintWindowSource == PrintWindowSource.AppointWindow;
             }
             if (property == TriggerBitAddressProperty)
             {
-                return ControlType == PLCControlType.WindowCapture;
+                return ControlType == PLCControlType.CaptureScreen;
             }
             if (property == CaptureWindowAddressProperty)
             {
-                return ControlType == PLCControlType.WindowCapture && CaptureWindowIdType == CaptureWindowIdType.WindowAddress;
+                return ControlType == PLCControlType.CaptureScreen && CaptureWindowIdType == CaptureWindowIdType.PlcWindow;
             }
             if (property == WindowIdProperty)
             {
-                return ControlType == PLCControlType.WindowCapture && CaptureWindowIdType ==  CaptureWindowIdType.HistotyWindowAddress;
+                return ControlType == PLCControlType.CaptureScreen && CaptureWindowIdType ==  CaptureWindowIdType.SelectedWindow;
             }
             return base.IsPropertyEffective(property);
         }
@@ -974,7 +974,7 @@ namespace FenviDor.HMI
             // place, not only this object.
             if (pLCControlInfoDto.Version < 1 && pLCControlInfoDto.PrintScreenTriggerCondition != null)
             {
-                pLCControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.AfterWindowLoaded;
+                pLCControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.Indifferent;
             }
             // Storage written before version 2 has no bit trigger or capture window address, so
             // defaults are put on the DTO first and the copy below never leaves TriggerBitAddress
@@ -1040,7 +1040,7 @@ namespace FenviDor.HMI
                 {
                     TriggerBitAddress = AddressInfo.FetchAsChild(pLCControlInfoDto.TriggerBitAddress);
                 }
-                TriggerMode = pLCControlInfoDto.TriggerMode.FromDto();
+                TriggerMode = FenviDor.Hmi.TriggerModeExtension.FromDto(pLCControlInfoDto.TriggerMode);
                 AutoReset = pLCControlInfoDto.AutoReset;
                 CaptureWindowIdType = pLCControlInfoDto.CaptureWindowIdType.FromDto();
                 ExtendedMemoryType = pLCControlInfoDto.ExtendedMemoryType.FromDto();
@@ -1150,7 +1150,7 @@ namespace FenviDor.HMI
                 }
                 TriggerBitAddress.Save(pLCControlInfoDto.TriggerBitAddress);
             }
-            pLCControlInfoDto.TriggerMode = TriggerMode.ToDto();
+            pLCControlInfoDto.TriggerMode = FenviDor.Hmi.TriggerModeExtension.ToDto(TriggerMode);
             pLCControlInfoDto.AutoReset = AutoReset;
             pLCControlInfoDto.CaptureWindowIdType = CaptureWindowIdType.ToDto();
             pLCControlInfoDto.ExtendedMemoryType = ExtendedMemoryType.ToDto();

@@ -479,7 +479,7 @@ namespace FenviDor.HMI
                 // The payment check defaults to off for the "c200s" runtime (compared ignoring
                 // case) and on for every other runtime. This needs a current HMI wizard project to
                 // exist when the object is created.
-                if (HMIWizardService.GetCurrentHMIInfo().HMIConfig.Runtime.Equals("c200s", StringComparison.OrdinalIgnoreCase))
+                if (AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo").HMIConfig.Runtime.Equals("c200s", StringComparison.OrdinalIgnoreCase))
                 { 
                     IsCheckPayment = false;
                 }
@@ -506,8 +506,8 @@ namespace FenviDor.HMI
                 // A fresh address is always created here, so Save can dereference
                 // NoticeRegisterAddress for new objects.
                 NoticeRegisterAddress = AddressInfo.CreateAsChild();
-                NoticeRegisterAddress.AddressType = AddressType.StandardAddress;
-                NoticeRegisterAddress.DataType = Hmi.DataType.Bit8u;
+                NoticeRegisterAddress.AddressType = AddressType.Word;
+                NoticeRegisterAddress.DataType = Hmi.DataType.Byte;
                 NoticeRegisterAddress.DataTypeIsVisible = false;
             }
             base.Child_Create();

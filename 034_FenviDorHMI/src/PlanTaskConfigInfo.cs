@@ -123,8 +123,8 @@ namespace FenviDor.HMI
             // the build reads the saved tasks.
             PlanTaskConfigInfoDto dto = SaveTo();
             DataContractSerializerHelper.SaveDto(dto, fileName);
-            PerfLog.AddPerfLog("Save PlanTaskConfigInfo", LogType.Trace);
-            BuildQueueService.AddBuildItem(BuildItemType.Plantask);
+            PerfLog.AddPerfLog("Save PlanTaskConfigInfo", LogType.PerfLog);
+            BuildQueueService.AddBuildItem(BuildItemType.PlanTask);
         }
 
         /// <summary>

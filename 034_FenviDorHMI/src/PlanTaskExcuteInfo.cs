@@ -274,13 +274,13 @@ namespace FenviDor.HMI
                 BitAddress = AddressInfo.CreateAsChild();
                 // The bit action targets an auxiliary relay and the word action a data register by
                 // default.
-                BitAddress.AddressType = AddressType.Aux;
+                BitAddress.AddressType = AddressType.Bit;
 
                 ByteAddress = AddressInfo.CreateAsChild();
-                ByteAddress.AddressType = AddressType.DataReg;
+                ByteAddress.AddressType = AddressType.Word;
 
                 SettingValue = DataInfo.CreateAsChild();
-                SettingValue.Variable.AddressType = AddressType.DataReg;
+                SettingValue.Variable.AddressType = AddressType.Word;
                 // The setting value's type follows the word address, so users may not change it
                 // directly.
                 SettingValue.Variable.DataTypeIsEnabled = false;

@@ -206,10 +206,10 @@ namespace FenviDor.HMI
             using (BypassPropertyChecks)
             {
                 EnableAddress = AddressInfo.CreateAsChild();
-                EnableAddress.AddressType = AddressType.BitMemory;
+                EnableAddress.AddressType = AddressType.Bit;
 
                 StartAddress = AddressInfo.CreateAsChild();
-                StartAddress.AddressType = AddressType.WordMemory;
+                StartAddress.AddressType = AddressType.Word;
                 // The start address always spans 9 registers; Child_Fetch forces the same count on
                 // load, so the two values must change together.
                 StartAddress.RegCount = 9;
@@ -275,7 +275,7 @@ namespace FenviDor.HMI
             {
                 var target = (PlanTaskInfo)t.Target;
 
-                if (target.Model == PlanTaskModelType.DeadlineStart)
+                if (target.Model == PlanTaskModelType.AlternateDay)
                 {
                     // Start and end times are compared only in DeadlineStart mode with an end time
                     // set; an equal start and end counts as an error.
@@ -293,7 +293,7 @@ namespace FenviDor.HMI
             {
                 var target = (PlanTaskInfo)t.Target;
 
-                if (target.Model == PlanTaskModelType.DeadlineStart)
+                if (target.Model == PlanTaskModelType.AlternateDay)
                 {
                     // This repeats the start-time rule on the end-time property so the error shows
                     // against whichever of the two the user last edited.
@@ -331,7 +331,7 @@ namespace FenviDor.HMI
 
                 // The start address is required only for External tasks, matching
                 // IsPropertyEffective below.
-                if (target.Model == PlanTaskModelType.External)
+                if (target.Model == PlanTaskModelType.Address)
                 {
                     if (string.IsNullOrEmpty(target.StartAddress.Abbreviation))
                     {
@@ -347,7 +347,7 @@ namespace FenviDor.HMI
             {
                 var target = (PlanTaskInfo)t.Target;
 
-                if (target.Model == PlanTaskModelType.DeadlineStart)
+                if (target.Model == PlanTaskModelType.AlternateDay)
                 {
                     // In DeadlineStart mode a StartDays of zero is rejected; other modes accept
                     // any byte value.
@@ -376,7 +376,7 @@ namespace FenviDor.HMI
             // the relations registered above.
             if (AtEndExcuteInfoProperty == property) return IsSetEndTime;
             if (EnableAddressProperty == property) return IsEnableControl;
-            if (property == StartAddressProperty) return Model == PlanTaskModelType.External;
+            if (property == StartAddressProperty) return Model == PlanTaskModelType.Address;
 
             return base.IsPropertyEffective(property);
         }

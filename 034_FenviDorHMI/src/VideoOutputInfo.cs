@@ -150,17 +150,17 @@ namespace FenviDor.HMI
             using (BypassPropertyChecks)
             {
                 RegisterControl = AddressInfo.CreateAsChild();
-                RegisterControl.AddressType = AddressType.Register;
+                RegisterControl.AddressType = AddressType.Word;
                 
                 ChannelSwitchControl = AddressInfo.CreateAsChild();
-                ChannelSwitchControl.AddressType = AddressType.Register;
+                ChannelSwitchControl.AddressType = AddressType.Word;
 
                 // Default port when PortType is Fixed; the PortRegister address is used instead
                 // when PortType is Registers.
                 PortFixed = 8888;
                 PortRegister = AddressInfo.CreateAsChild();
-                PortRegister.AddressType = AddressType.Register;
-                PortRegister.DataType = DataType.BitPattern;
+                PortRegister.AddressType = AddressType.Word;
+                PortRegister.DataType = DataType.Binary16;
                 // Needs the local device from the IoC container, so creating a new instance fails
                 // if no IAddressDeviceManager is registered.
                 SetPortRegister();

@@ -356,12 +356,12 @@ namespace FenviDor.Models.HMI
                 LeavingsLimit = 128 * 1024;
                 WarningRegister = AddressInfo.CreateAsChild();
                 CleanRegister = AddressInfo.CreateAsChild();
-                Target = HistoryDataSaveTarget.None;
+                Target = HistoryDataSaveTarget.UnSave;
                 MaxMemory = 1000;
                 // Hooks ChildChanged so that edits inside either register re-run the register
                 // rules. Fetched objects do the same through OnFetched.
                 BindEvents();
-                HistoryDataSaveLimitType = HistoryDataSaveLimitType.MaxMemoryItems;
+                HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                 DbOperationData = new DbOperationData(new DbOperationDto());
                 FileManagerData = new FileManagerData(new FileManagerDto());
             }
@@ -425,7 +425,7 @@ namespace FenviDor.Models.HMI
             BusinessRules.AddRule(new Lambda(WarningRegisterProperty, t =>
             {
                 var target = (HistoryDataSaveInfo)t.Target;
-                if (target.Target != HistoryDataSaveTarget.None)
+                if (target.Target != HistoryDataSaveTarget.UnSave)
                 {
                     // This reads WarningRegister.Abbreviation with no null check, so
                     // WarningRegister must never be null here.
@@ -442,7 +442,7 @@ namespace FenviDor.Models.HMI
             BusinessRules.AddRule(new Lambda(CleanRegisterProperty, t =>
             {
                 var target = (HistoryDataSaveInfo)t.Target;
-                if (target.Target != HistoryDataSaveTarget.None)
+                if (target.Target != HistoryDataSaveTarget.UnSave)
                 {
 
                     if (target.IsCleanRegister && string.IsNullOrEmpty(target.CleanRegister.Abbreviation))
@@ -476,11 +476,11 @@ namespace FenviDor.Models.HMI
         {
             if (property == CleanRegisterProperty) // 远程清除
             {
-                return IsCleanRegister && Target != HistoryDataSaveTarget.None;
+                return IsCleanRegister && Target != HistoryDataSaveTarget.UnSave;
             }
             else if (property == WarningRegisterProperty)// 即将装满报警
             {
-                return IsLeavingsLimit && Target != HistoryDataSaveTarget.None;
+                return IsLeavingsLimit && Target != HistoryDataSaveTarget.UnSave;
             }
             else
             {
@@ -514,7 +514,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 2)
             {
-                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.MaxMemoryItems;
+                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Items;
                 historyDataSaveInfoDto.MaxItems = 1000;
             }
             if (historyDataSaveInfoDto.Version < 3)
@@ -529,7 +529,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 5)
             {
-                historyDataSaveInfoDto.DeleteType = GroupDeleteTypeDto.RegisterSpecified;
+                historyDataSaveInfoDto.DeleteType = GroupDeleteTypeDto.GroupDelete;
             }
             if (historyDataSaveInfoDto.Version < 6)
             {
@@ -542,7 +542,7 @@ namespace FenviDor.Models.HMI
             // is then false, so a missing project, device or configuration leaves Target as saved.
             if (HmiServices.ProjectService.CurrentProject?.Services.DeviceService.GetLocalDevice()?.TryGetConfiguration()?.IsGimped == true)
             {
-                historyDataSaveInfoDto.Target = HistoryDataSaveTargetDto.None;
+                historyDataSaveInfoDto.Target = HistoryDataSaveTargetDto.UnSave;
             }
 
             // Loading with checks bypassed keeps rules and change tracking from firing for each

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Linq;
 using Csla.Core;
 using Torvoto.Controls.TreeList;
+using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.DAL;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Components;
