@@ -69,9 +69,9 @@ namespace FenviDor.HMI.SplashScreen
             {
                 // Horizontal and HorizontalInverted panels swap the axes: a DisplaySize of (800,
                 // 480) gives a 480 wide, 800 high area.
-                if ((FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Horizontal)
+                if ((FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Clockwise)
                     ||
-                    (FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.HorizontalInverted))
+                    (FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Counterclockwise))
                 {
                     return FsProjectService.CurrentProject.HMIInfo.DisplaySize.Y;
 
@@ -83,9 +83,9 @@ namespace FenviDor.HMI.SplashScreen
         {
             get
             {
-                if ((FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Horizontal)
+                if ((FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Clockwise)
                     ||
-                    (FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.HorizontalInverted))
+                    (FsProjectService.CurrentProject.HMIInfo.DisplayType == DisplayType.Counterclockwise))
                 {
                     return FsProjectService.CurrentProject.HMIInfo.DisplaySize.X;
                 }
@@ -166,7 +166,7 @@ namespace FenviDor.HMI.SplashScreen
             {
                 OpenFileDialog dlg = new OpenFileDialog();
                 dlg.Filter = StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_ImportImageDialogFilter}");
-                if (dlg.ShowDialog() == DialogResult.OK)
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Model.ImageDisplayPath = dlg.FileName;
                     // The path is set first so OriginalSize works from the newly chosen image.
@@ -195,7 +195,7 @@ namespace FenviDor.HMI.SplashScreen
                 colorDlg.FullOpen = true;
                 // The dialog starts at the current colour, converted from the stored ARGB string.
                 colorDlg.Color = SplashScreenConfig.GetColorFromARGBString(Model.BackgroundColor);
-                if (colorDlg.ShowDialog() == DialogResult.OK)
+                if (colorDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Model.BackgroundColor = SplashScreenConfig.GetARGBStringFromColor(colorDlg.Color);
                     t.Commit();

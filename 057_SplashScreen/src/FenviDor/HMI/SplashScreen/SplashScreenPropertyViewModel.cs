@@ -96,7 +96,7 @@ namespace FenviDor.HMI.SplashScreen
             {
                 var dlg = new OpenFileDialog();
                 dlg.Filter = StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_ImportImageDialogFilter}");
-                if (dlg.ShowDialog() == DialogResult.OK)
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     // An 8-bit image is replaced by a 24-bit copy before it is used.
                     var strNewPath = ImageConvertent(dlg.FileName);
@@ -191,7 +191,7 @@ namespace FenviDor.HMI.SplashScreen
             System.Windows.Forms.ColorDialog colorDlg = new System.Windows.Forms.ColorDialog();
             colorDlg.FullOpen = true;
             colorDlg.Color = SplashScreenConfig.GetColorFromARGBString(Model.BackgroundColor);
-            if (colorDlg.ShowDialog() == DialogResult.OK)
+            if (colorDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 Model.BackgroundColor = SplashScreenConfig.GetARGBStringFromColor(colorDlg.Color);
             }

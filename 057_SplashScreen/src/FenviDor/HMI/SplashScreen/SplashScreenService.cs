@@ -27,7 +27,7 @@ namespace FenviDor.HMI.SplashScreen
             if (windowContent == null)
             {
                 var splashScreenViewContent = new SplashScreenViewContent(viewModel);
-                WorkbenchSingleton.Workbench.ShowView(splashScreenViewContent, true);
+                WorkbenchSingleton.Workbench.ShowView(splashScreenViewContent);
             }
             else
             {
