@@ -4,8 +4,8 @@ using ContinuousLinq;
 using FenviDor.Hmi.Font;
 using FenviDor.Models.HMI;
 using FenviDor.Project;
-using FontTemplateConfigInfo = FenviDor.Models.HMI.FontTemplateConfigInfo;
-using FontTemplateInfo = FenviDor.Models.HMI.FontTemplateInfo;
+using FontTemplateConfigInfo = FenviDor.HMI.FontTemplateConfigInfo;
+using FontTemplateInfo = FenviDor.HMI.FontTemplateInfo;
 using ICSharpCode.Core;
 
 namespace FenviDor.HMI.Controls
