@@ -129,7 +129,7 @@ namespace FenviDor.HMI
                 AccEventCountAddress.DataType = Hmi.DataType.Int32;
                 AccEventCountAddress.DataTypeIsVisible = false;
                 ClearAccEventCountAddress = AddressInfo.CreateAsChild();
-                ClearAccEventCountAddress.AddressType = AddressType.Direct;
+                ClearAccEventCountAddress.AddressType = AddressType.Bit;
 
                 CurrentAlarmStatusAddress = AddressInfo.CreateAsChild(AddressInfoDto.GetBitAddress());
                 UseGroupStatistic = false;
@@ -225,7 +225,7 @@ namespace FenviDor.HMI
                     // saves keep the type the user chose.
                     if (alertAndEventCounterSetDto.Version < 2)
                     {
-                        ClearAccEventCountAddress.AddressType = AddressType.Direct;
+                        ClearAccEventCountAddress.AddressType = AddressType.Bit;
                     }
                 }
 

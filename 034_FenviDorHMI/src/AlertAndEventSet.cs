@@ -169,7 +169,7 @@ namespace FenviDor.HMI
                     // 1, so this runs only once per old file.
                     if (alertAndEventSetDto.Version < 1)
                     {
-                        if (HisDataSaveSet.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Days)
+                        if (HisDataSaveSet.HistoryDataSaveLimitType == HistoryDataSaveLimitType.All)
                         {
                             HisDataSaveSet.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                             HisDataSaveSet.MaxItems = 10000;

@@ -685,7 +685,7 @@ namespace FenviDor.HMI
                 HistoryDataSaveLimitTypeDto.Days)
             {
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.HistoryDataSaveLimitType =
-                    HistoryDataSaveLimitTypeDto.Days;
+                    HistoryDataSaveLimitTypeDto.Items;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.MaxLimit = 7;
                 dataSamplePropertyInfoDto.HistoryDataSaveInfo.IsAutoDelete = true;
             }

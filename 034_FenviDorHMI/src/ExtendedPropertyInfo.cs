@@ -1868,7 +1868,7 @@ namespace FenviDor.HMI
 
                     // Files before version 8 that were saved with no limit receive the same
                     // 1000-item count limit and automatic deletion as the version 2 defaults.
-                    if (extendedPropertyInfoDto.Version < 8 && HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.All)
+                    if (extendedPropertyInfoDto.Version < 8 && HistoryDataSaveInfo.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Days)
                     {
                         HistoryDataSaveInfo.HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
                         HistoryDataSaveInfo.MaxItems = 1000;

@@ -873,13 +873,13 @@ namespace FenviDor.HMI
                 switch (ControlType)
                 {
                     case PLCControlType.BGLightControl:
-                        return BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                        return BGLightControlTriggerCondition.Condition != PLCTriggerConditionType.Condition;
                     case PLCControlType.PrintScreen:
-                        return PrintScreenTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                        return PrintScreenTriggerCondition.Condition != PLCTriggerConditionType.Condition;
                     case PLCControlType.SoundControl:
-                        return SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                        return SoundControlTriggerCondition.Condition != PLCTriggerConditionType.Condition;
                     case PLCControlType.ProcessMacro:
-                        return ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Indifferent;
+                        return ProcessMacroTriggerCondition.Condition != PLCTriggerConditionType.Condition;
                     default:
                         return true;
                 }
@@ -974,7 +974,7 @@ namespace FenviDor.HMI
             // place, not only this object.
             if (pLCControlInfoDto.Version < 1 && pLCControlInfoDto.PrintScreenTriggerCondition != null)
             {
-                pLCControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.Indifferent;
+                pLCControlInfoDto.PrintScreenTriggerCondition.Condition = PLCTriggerConditionTypeDto.BitStatus;
             }
             // Storage written before version 2 has no bit trigger or capture window address, so
             // defaults are put on the DTO first and the copy below never leaves TriggerBitAddress

@@ -361,7 +361,7 @@ namespace FenviDor.Models.HMI
                 // Hooks ChildChanged so that edits inside either register re-run the register
                 // rules. Fetched objects do the same through OnFetched.
                 BindEvents();
-                HistoryDataSaveLimitType = HistoryDataSaveLimitType.Items;
+                HistoryDataSaveLimitType = HistoryDataSaveLimitType.FreeSpace;
                 DbOperationData = new DbOperationData(new DbOperationDto());
                 FileManagerData = new FileManagerData(new FileManagerDto());
             }
@@ -514,7 +514,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 2)
             {
-                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Items;
+                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.FreeSpace;
                 historyDataSaveInfoDto.MaxItems = 1000;
             }
             if (historyDataSaveInfoDto.Version < 3)
@@ -529,7 +529,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 5)
             {
-                historyDataSaveInfoDto.DeleteType = GroupDeleteTypeDto.GroupDelete;
+                historyDataSaveInfoDto.DeleteType = GroupDeleteTypeDto.ContinueNext;
             }
             if (historyDataSaveInfoDto.Version < 6)
             {
