@@ -15,6 +15,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Utility;
 using ICSharpCode.Core;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI
 {

@@ -10,6 +10,12 @@ namespace FenviDor.HMI
     {
         public Guid GraphId { get; private set; }
 
+        public GraphNotFoundException(Guid graphId)
+            : base("Graph " + graphId + " not found.")
+        {
+            GraphId = graphId;
+        }
+
         /// <summary>
         /// Restores GraphId when the exception is deserialized. The "GraphId" key must match the
         /// one written in GetObjectData.

@@ -386,7 +386,7 @@ namespace FenviDor.HMI
             return _continuousGraphics ??
                    (_continuousGraphics =
                        Graphicses.Select(
-                           t => Infrastructure.IoC.Resolve<IVisualFactory>().GetVisual(t)));
+                           t => IoC.Resolve<IVisualFactory>().GetVisual(t)));
         }
 
         /// <summary>

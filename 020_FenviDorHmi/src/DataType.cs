@@ -67,6 +67,10 @@ namespace FenviDor.Hmi
         // Read by 013's Ethernet/Internet PLC and HMI models (the IP address and port variables).
         Number,
         Bool8,
-        W
+        W,
+        // Read by 036's FormulaDataInfoCollection (upgraded recipe columns), beside Bit.
+        BitSign,
+        BCDSign,
+        ThirtyTwoBCDSign
     }
 }

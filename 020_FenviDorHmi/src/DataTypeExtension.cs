@@ -74,6 +74,9 @@ namespace FenviDor.Hmi
                 case DataType.Number: return DataTypeDto.Number;
                 case DataType.Bool8: return DataTypeDto.Bool8;
                 case DataType.W: return DataTypeDto.W;
+                case DataType.BitSign: return DataTypeDto.BitSign;
+                case DataType.BCDSign: return DataTypeDto.BCDSign;
+                case DataType.ThirtyTwoBCDSign: return DataTypeDto.ThirtyTwoBCDSign;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -138,6 +141,9 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Number: return DataType.Number;
                 case DataTypeDto.Bool8: return DataType.Bool8;
                 case DataTypeDto.W: return DataType.W;
+                case DataTypeDto.BitSign: return DataType.BitSign;
+                case DataTypeDto.BCDSign: return DataType.BCDSign;
+                case DataTypeDto.ThirtyTwoBCDSign: return DataType.ThirtyTwoBCDSign;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -506,7 +506,7 @@ namespace FenviDor.HMI.Formula
             {
                 Constant = max,
                 VariableType = VariableTypeDto.Constant,
-                Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
+                Variable = new AddressDto() { AddressType = AddressTypeDto.Word, DataType = this.DataType.ToDto() },
                 IsConstant = false,
             });
             // The default upper bound becomes 9999 instead of the type maximum, and InputMaxValue
@@ -516,7 +516,7 @@ namespace FenviDor.HMI.Formula
             {
                 Constant = min,
                 VariableType = VariableTypeDto.Constant,
-                Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
+                Variable = new AddressDto() { AddressType = AddressTypeDto.Word, DataType = this.DataType.ToDto() },
                 IsConstant = false,
             });
             // For the default UInt16 type the lower bound is UInt16.MinValue, so InputMinValue
@@ -573,7 +573,7 @@ namespace FenviDor.HMI.Formula
                 {
                     Constant = max,
                     VariableType = VariableTypeDto.Constant,
-                    Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
+                    Variable = new AddressDto() { AddressType = AddressTypeDto.Word, DataType = this.DataType.ToDto() },
                     IsConstant = false,
                 });
                 MaxLimit.Constant = "9999";
@@ -581,7 +581,7 @@ namespace FenviDor.HMI.Formula
                 {
                     Constant = min,
                     VariableType = VariableTypeDto.Constant,
-                    Variable = new AddressDto() { AddressType = AddressTypeDto.Local, DataType = this.DataType.ToDto() },
+                    Variable = new AddressDto() { AddressType = AddressTypeDto.Word, DataType = this.DataType.ToDto() },
                     IsConstant = false,
                 });
                 InputMinValue = this.MinLimit.Constant.ToString();
@@ -889,7 +889,7 @@ namespace FenviDor.HMI.Formula
                         Variable =
                             new AddressDto()
                             {
-                                AddressType = AddressTypeDto.Local,
+                                AddressType = AddressTypeDto.Word,
                                 DataType = this.DataType.ToDto(),
                             }
                     };
@@ -904,7 +904,7 @@ namespace FenviDor.HMI.Formula
                         Variable =
                             new AddressDto()
                             {
-                                AddressType = AddressTypeDto.Local,
+                                AddressType = AddressTypeDto.Word,
                                 DataType = this.DataType.ToDto()
                             }
                     };
@@ -1026,7 +1026,7 @@ namespace FenviDor.HMI.Formula
                     Variable =
                         new AddressDto()
                         {
-                            AddressType = AddressTypeDto.Local,
+                            AddressType = AddressTypeDto.Word,
                             DataType = DataType.Int16.ToDto()
                         }
                 };
@@ -1041,7 +1041,7 @@ namespace FenviDor.HMI.Formula
                     Variable =
                         new AddressDto()
                         {
-                            AddressType = AddressTypeDto.Local,
+                            AddressType = AddressTypeDto.Word,
                             DataType = DataType.Int16.ToDto()
                         }
                 };
@@ -1998,8 +1998,8 @@ namespace FenviDor.HMI.Formula
                 case FenviDor.Models.HMI.DataTypeDto.UInt16:
                 case FenviDor.Models.HMI.DataTypeDto.Int16:
                 case FenviDor.Models.HMI.DataTypeDto.Int64:
-                case FenviDor.Models.HMI.DataTypeDto.HexUInt16:
-                case FenviDor.Models.HMI.DataTypeDto.BinUInt16:
+                case FenviDor.Models.HMI.DataTypeDto.Hex16:
+                case FenviDor.Models.HMI.DataTypeDto.Binary16:
                     dataTypeMemory = 1;
                     break;
 
@@ -2007,16 +2007,16 @@ namespace FenviDor.HMI.Formula
                 case FenviDor.Models.HMI.DataTypeDto.Int32:
                 case FenviDor.Models.HMI.DataTypeDto.UInt64:
                 case FenviDor.Models.HMI.DataTypeDto.Real:
-                case FenviDor.Models.HMI.DataTypeDto.HexUInt32:
-                case FenviDor.Models.HMI.DataTypeDto.BinUInt32:
+                case FenviDor.Models.HMI.DataTypeDto.Hex32:
+                case FenviDor.Models.HMI.DataTypeDto.Binary32:
                     dataTypeMemory = 2;
                     break;
                 case FenviDor.Models.HMI.DataTypeDto.LReal:
-                case FenviDor.Models.HMI.DataTypeDto.ULInt:
-                case FenviDor.Models.HMI.DataTypeDto.LInt:
+                case FenviDor.Models.HMI.DataTypeDto.ULLong:
+                case FenviDor.Models.HMI.DataTypeDto.LLong:
                     dataTypeMemory = 4;
                     break;
-                case FenviDor.Models.HMI.DataTypeDto.Date:
+                case FenviDor.Models.HMI.DataTypeDto.DateTime:
                     break;
 
             }

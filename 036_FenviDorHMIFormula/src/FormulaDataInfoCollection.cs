@@ -63,7 +63,7 @@ namespace FenviDor.HMI.Formula
                         VariableType = VariableTypeDto.Constant,
                         Variable = new AddressDto() 
                         { 
-                            AddressType = AddressTypeDto.Data, 
+                            AddressType = AddressTypeDto.Word, 
                             DataType = item.DataType
                         },
                         IsConstant = true
@@ -77,7 +77,7 @@ namespace FenviDor.HMI.Formula
                         VariableType = VariableTypeDto.Constant,
                         Variable = new AddressDto() 
                         { 
-                            AddressType = AddressTypeDto.Data,
+                            AddressType = AddressTypeDto.Word,
                             DataType = item.DataType
                         },
                         IsConstant = true
@@ -175,15 +175,15 @@ namespace FenviDor.HMI.Formula
             max = 9999;
             switch (dataType)
             {
-                case DataTypeDto.SixteenNoSign:
-                case DataTypeDto.ThirtyTwoNoSign:
-                case DataTypeDto.Sixteenbitbcd:
-                case DataTypeDto.ThritytwoBitBCD:
+                case DataTypeDto.UInt16:
+                case DataTypeDto.UInt32:
+                case DataTypeDto.BCD16:
+                case DataTypeDto.BCD32:
                 case DataTypeDto.UInt64:
                     min = 0;
                     break;
-                case DataTypeDto.SixteenSign:
-                case DataTypeDto.ThirtyTwoSign:
+                case DataTypeDto.Int16:
+                case DataTypeDto.Int32:
                 case DataTypeDto.Single:
                 case DataTypeDto.Double:
                 case DataTypeDto.Int64:
@@ -218,22 +218,22 @@ namespace FenviDor.HMI.Formula
             object result;
             switch (dataType)
             {
-                case DataTypeDto.SixteenNoSign:
+                case DataTypeDto.UInt16:
                     result = Convert.ToUInt16(value);
                     break;
-                case DataTypeDto.SixteenSign:
+                case DataTypeDto.Int16:
                     result = Convert.ToInt16(value);
                     break;
-                case DataTypeDto.ThirtyTwoNoSign:
+                case DataTypeDto.UInt32:
                     result = Convert.ToUInt32(value);
                     break;
-                case DataTypeDto.ThirtyTwoSign:
+                case DataTypeDto.Int32:
                     result = Convert.ToInt32(value);
                     break;
-                case DataTypeDto.Sixteenbitbcd:
+                case DataTypeDto.BCD16:
                     result = Convert.ToUInt16(value);
                     break;
-                case DataTypeDto.ThritytwoBitBCD:
+                case DataTypeDto.BCD32:
                     result = Convert.ToUInt32(value);
                     break;
                 case DataTypeDto.Single:

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Formula;
 using FenviDor.Models.HMI;
 using FenviDor.Model;
 using Torvoto.Annotations;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI.Formula
 {
@@ -340,7 +341,7 @@ namespace FenviDor.HMI.Formula
                 {
                     // The command address is always read as INT whatever type the file held; the
                     // DTO itself is changed before it is fetched.
-                    formulaDataPropertyInfoDto.CommandOperationAddress.DataType = DataTypeDto.INT;
+                    formulaDataPropertyInfoDto.CommandOperationAddress.DataType = DataTypeDto.Int;
                     CommandOperationAddress =
                         AddressInfo.FetchAsChild(formulaDataPropertyInfoDto.CommandOperationAddress);
                     CommandOperationAddress.ShowRecipeDevice = false;

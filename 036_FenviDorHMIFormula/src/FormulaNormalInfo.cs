@@ -452,7 +452,7 @@ namespace FenviDor.HMI.Formula
 
                 GuiExport = new GuiExportData(new FenviDor.Components.Common.GuiExport.GuiExportDto());
                 GuiExport.DisplayExportName = "Collapsed";
-                GuiExport.SaveMethod = FenviDor.Hmi.Components.Parts.HistoryDataSaveMethod.Date;
+                GuiExport.SaveMethod = FenviDor.Hmi.Components.Parts.HistoryDataSaveMethod.EveryDay;
                 GuiImport = new GuiImportData(new FenviDor.Components.Common.GuiImport.GuiImportDto());
                 // The handlers are bound inside the bypass block, once all three watched addresses
                 // exist.

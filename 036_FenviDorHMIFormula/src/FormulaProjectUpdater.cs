@@ -31,7 +31,7 @@ namespace FenviDor.HMI.Formula
 			{
 				foreach (var fileName in formulaFileNames)
 				{
-					XmlFileModelBase<FormulaInfo>.FetchAsChild(fileName).Save(true);
+					XmlFileModelBase<FormulaInfo>.FetchAsChild(fileName).SaveToFile(fileName);
 				}
 			}
 

@@ -82,12 +82,12 @@ namespace FenviDor.HMI.Formula
 
 		void InitializeBit()
 		{
-			AddressWidth = Configuration.AddressWidthType.Bit16;
+			AddressWidth = Configuration.AddressWidthType.Bit;
 			HasSubAddr = true;
 			HasSubIndex = false;
 			Id = _formulaInfo.NormalInfo.BitAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.BitAddressRangeId;
-			MainAddressingMode = Configuration.AddressingModeType.BitAddressing;
+			MainAddressingMode = Configuration.AddressingModeType.Bit;
 			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.Bit);
 			MinAddress = 0;
@@ -101,12 +101,12 @@ namespace FenviDor.HMI.Formula
 
 		void InitializeWord()
 		{
-			AddressWidth = Configuration.AddressWidthType.Word16;
+			AddressWidth = Configuration.AddressWidthType.Word;
 			HasSubAddr = false;
 			HasSubIndex = false;
 			Id = _formulaInfo.NormalInfo.WordAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.WordAddressRangeId;
-			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
+			MainAddressingMode = Configuration.AddressingModeType.Word;
 			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.Word);
 			MinAddress = 0;
@@ -120,12 +120,12 @@ namespace FenviDor.HMI.Formula
 
 		void InitializeIndex()
 		{
-			AddressWidth = Configuration.AddressWidthType.Word16;
+			AddressWidth = Configuration.AddressWidthType.Word;
 			HasSubAddr = false;
 			HasSubIndex = false;
 			Id = _formulaInfo.NormalInfo.CurrentFormulaRegId;
 			RegisterId = _formulaInfo.NormalInfo.CurrentFormulaRegId;
-			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
+			MainAddressingMode = Configuration.AddressingModeType.Word;
 			MainType = Configuration.HexType.Dec;
 			// The index register is a single word and its range does not depend on the recipe
 			// size.
@@ -141,14 +141,14 @@ namespace FenviDor.HMI.Formula
 
 		void InitializeWordIndex()
 		{
-			AddressWidth = Configuration.AddressWidthType.Word16;
+			AddressWidth = Configuration.AddressWidthType.Word;
 			HasSubAddr = false;
 			HasSubIndex = false;
 			// Shares the word range id with the Word register. BitIndex likewise shares the bit
 			// range id.
 			Id = _formulaInfo.NormalInfo.WordAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.WordAddressRangeId;
-			MainAddressingMode = Configuration.AddressingModeType.WordAddressing;
+			MainAddressingMode = Configuration.AddressingModeType.Word;
 			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.WordIndex);
 			MinAddress = 0;
@@ -162,12 +162,12 @@ namespace FenviDor.HMI.Formula
 
 		void InitializeBitIndex()
 		{
-			AddressWidth = Configuration.AddressWidthType.Bit16;
+			AddressWidth = Configuration.AddressWidthType.Bit;
 			HasSubAddr = true;
 			HasSubIndex = false;
 			Id = _formulaInfo.NormalInfo.BitAddressRangeId;
 			RegisterId = _formulaInfo.NormalInfo.BitAddressRangeId;
-			MainAddressingMode = Configuration.AddressingModeType.BitAddressing;
+			MainAddressingMode = Configuration.AddressingModeType.Bit;
 			MainType = Configuration.HexType.Dec;
 			RefreshMaxAddress(FormulaRegisterType.BitIndex);
 			MinAddress = 0;

@@ -265,10 +265,10 @@ namespace FenviDor.HMI.Formula
                 MaxLimit = new VariableData(new VariableDto()
                 {
                     Constant = max,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = DataType.ToDto()
                     },
                     IsConstant = false,
@@ -279,10 +279,10 @@ namespace FenviDor.HMI.Formula
                 MinLimit = new VariableData(new VariableDto()
                 {
                     Constant = min,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = DataType.ToDto()
                     },
                     IsConstant = false
@@ -341,10 +341,10 @@ namespace FenviDor.HMI.Formula
                     groupDataInfoDto.MinLimit = new VariableDto()
                     {
                         Constant = min,
-                        VariableType = VariableTypeDto.LocalStatic,
+                        VariableType = VariableTypeDto.Constant,
                         Variable = new AddressDto()
                         {
-                            AddressType = AddressTypeDto.LocalStatic,
+                            AddressType = AddressTypeDto.Word,
                             DataType = DataType.ToDto()
                         }
                     };
@@ -357,10 +357,10 @@ namespace FenviDor.HMI.Formula
                     groupDataInfoDto.MaxLimit = new VariableDto()
                     {
                         Constant = max,
-                        VariableType = VariableTypeDto.LocalStatic,
+                        VariableType = VariableTypeDto.Constant,
                         Variable = new AddressDto()
                         {
-                            AddressType = AddressTypeDto.LocalStatic,
+                            AddressType = AddressTypeDto.Word,
                             DataType = DataType.ToDto()
                         }
                     };
@@ -422,10 +422,10 @@ namespace FenviDor.HMI.Formula
                 groupDataInfoDto.MinLimit = new VariableDto()
                 {
                     Constant = min,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = result.DataType.ToDto()
                     }
                 };
@@ -436,10 +436,10 @@ namespace FenviDor.HMI.Formula
                 groupDataInfoDto.MaxLimit = new VariableDto()
                 {
                     Constant = max,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = result.DataType.ToDto()
                     }
                 };
@@ -477,10 +477,10 @@ namespace FenviDor.HMI.Formula
                 reciptGroupData.MinLimit = new VariableData(new VariableDto()
                 {
                     Constant = min,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = groupDataInfoDto.DataType
                     }
                 });
@@ -492,10 +492,10 @@ namespace FenviDor.HMI.Formula
                 reciptGroupData.MaxLimit = new VariableData(new VariableDto()
                 {
                     Constant = max,
-                    VariableType = VariableTypeDto.LocalStatic,
+                    VariableType = VariableTypeDto.Constant,
                     Variable = new AddressDto()
                     {
-                        AddressType = AddressTypeDto.LocalStatic,
+                        AddressType = AddressTypeDto.Word,
                         DataType = groupDataInfoDto.DataType
                     }
                 });

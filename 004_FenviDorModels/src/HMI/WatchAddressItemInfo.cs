@@ -248,9 +248,9 @@ namespace FenviDor.Models.HMI
                 // other type has it turned off.
                 switch (NewDataType)
                 {
-                    case WatchAddressDataType.INT16:
-                    case WatchAddressDataType.INT32:
-                    case WatchAddressDataType.INT:
+                    case WatchAddressDataType.Int16:
+                    case WatchAddressDataType.Int32:
+                    case WatchAddressDataType.Float:
                         {
                             break;
                         }
@@ -266,10 +266,10 @@ namespace FenviDor.Models.HMI
                 // BCD and bit types show no decimal places, so their decimal count is forced to 0.
                 switch (NewDataType)
                 {
-                    case WatchAddressDataType.BCDCOB:
-                    case WatchAddressDataType.BCDWORD:
-                    case WatchAddressDataType.BON:
-                    case WatchAddressDataType.BOW:
+                    case WatchAddressDataType.BCD32:
+                    case WatchAddressDataType.BCD16:
+                    case WatchAddressDataType.Binary32:
+                    case WatchAddressDataType.Binary16:
                         {
                             DecimalValue = 0;
                             break;
@@ -281,75 +281,75 @@ namespace FenviDor.Models.HMI
                 // REAL uses 4, BYTE uses 1, and DWORD, INT32 and INT use 2.
                 switch (NewDataType)
                 {
-                    case WatchAddressDataType.BYTE:
+                    case WatchAddressDataType.Hex16:
                         {
-                            AddressInfo.DataType = HmiDataType.BYTE;
+                            AddressInfo.DataType = HmiDataType.Byte;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.DWORD:
+                    case WatchAddressDataType.Uint32:
                         {
-                            AddressInfo.DataType = HmiDataType.DWORD;
+                            AddressInfo.DataType = HmiDataType.DWord;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.INT16:
+                    case WatchAddressDataType.Int16:
                         {
-                            AddressInfo.DataType = HmiDataType.INT16;
+                            AddressInfo.DataType = HmiDataType.Int16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.INT32:
+                    case WatchAddressDataType.Int32:
                         {
-                            AddressInfo.DataType = HmiDataType.INT32;
+                            AddressInfo.DataType = HmiDataType.Int32;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BCDWORD:
+                    case WatchAddressDataType.BCD16:
                         {
-                            AddressInfo.DataType = HmiDataType.BCDWODR;
+                            AddressInfo.DataType = HmiDataType.BCD16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.BCDCOB:
+                    case WatchAddressDataType.BCD32:
                         {
-                            AddressInfo.DataType = HmiDataType.BCDCOB;
+                            AddressInfo.DataType = HmiDataType.BCD32;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BON:
+                    case WatchAddressDataType.Binary32:
                         {
-                            AddressInfo.DataType = HmiDataType.BIT;
+                            AddressInfo.DataType = HmiDataType.Bit;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BOW:
+                    case WatchAddressDataType.Binary16:
                         {
-                            AddressInfo.DataType = HmiDataType.BITS16;
+                            AddressInfo.DataType = HmiDataType.Binary16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.INT:
+                    case WatchAddressDataType.Float:
                         {
-                            AddressInfo.DataType = HmiDataType.INT;
+                            AddressInfo.DataType = HmiDataType.Int;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.REAL:
+                    case WatchAddressDataType.Double:
                         {
-                            AddressInfo.DataType = HmiDataType.REAL;
+                            AddressInfo.DataType = HmiDataType.Real;
                             AddressInfo.SetWordCount(4);
                             break;
                         }
-                    case WatchAddressDataType.ASCII:
+                    case WatchAddressDataType.Hex32:
                         {
                             AddressInfo.DataType = HmiDataType.ASCII;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.WORD:
+                    case WatchAddressDataType.Uint16:
                         {
-                            AddressInfo.DataType = HmiDataType.WORD;
+                            AddressInfo.DataType = HmiDataType.Word;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
@@ -366,7 +366,7 @@ namespace FenviDor.Models.HMI
         {
             if (NewDataType == WatchAddressDataType.String)
             {
-                AddressInfo.DataType = HmiDataType.STRING;
+                AddressInfo.DataType = HmiDataType.String;
                 // In Unicode, each character takes one register, so WordCount is used as is.
                 if (IsUnicode)
                 {
@@ -388,75 +388,75 @@ namespace FenviDor.Models.HMI
             {
                 switch (NewDataType)
                 {
-                    case WatchAddressDataType.BYTE:
+                    case WatchAddressDataType.Hex16:
                         {
-                            AddressInfo.DataType = HmiDataType.BYTE;
+                            AddressInfo.DataType = HmiDataType.Byte;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.DWORD:
+                    case WatchAddressDataType.Uint32:
                         {
-                            AddressInfo.DataType = HmiDataType.DWORD;
+                            AddressInfo.DataType = HmiDataType.DWord;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.INT16:
+                    case WatchAddressDataType.Int16:
                         {
-                            AddressInfo.DataType = HmiDataType.INT16;
+                            AddressInfo.DataType = HmiDataType.Int16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.INT32:
+                    case WatchAddressDataType.Int32:
                         {
-                            AddressInfo.DataType = HmiDataType.INT32;
+                            AddressInfo.DataType = HmiDataType.Int32;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BCDWORD:
+                    case WatchAddressDataType.BCD16:
                         {
-                            AddressInfo.DataType = HmiDataType.BCDWODR;
+                            AddressInfo.DataType = HmiDataType.BCD16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.BCDCOB:
+                    case WatchAddressDataType.BCD32:
                         {
-                            AddressInfo.DataType = HmiDataType.BCDCOB;
+                            AddressInfo.DataType = HmiDataType.BCD32;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BON:
+                    case WatchAddressDataType.Binary32:
                         {
-                            AddressInfo.DataType = HmiDataType.BIT;
+                            AddressInfo.DataType = HmiDataType.Bit;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.BOW:
+                    case WatchAddressDataType.Binary16:
                         {
-                            AddressInfo.DataType = HmiDataType.BITS16;
+                            AddressInfo.DataType = HmiDataType.Binary16;
                             AddressInfo.SetWordCount(1);
                             break;
                         }
-                    case WatchAddressDataType.INT:
+                    case WatchAddressDataType.Float:
                         {
-                            AddressInfo.DataType = HmiDataType.INT;
+                            AddressInfo.DataType = HmiDataType.Int;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.REAL:
+                    case WatchAddressDataType.Double:
                         {
-                            AddressInfo.DataType = HmiDataType.REAL;
+                            AddressInfo.DataType = HmiDataType.Real;
                             AddressInfo.SetWordCount(4);
                             break;
                         }
-                    case WatchAddressDataType.ASCII:
+                    case WatchAddressDataType.Hex32:
                         {
                             AddressInfo.DataType = HmiDataType.ASCII;
                             AddressInfo.SetWordCount(2);
                             break;
                         }
-                    case WatchAddressDataType.WORD:
+                    case WatchAddressDataType.Uint16:
                         {
-                            AddressInfo.DataType = HmiDataType.WORD;
+                            AddressInfo.DataType = HmiDataType.Word;
                             AddressInfo.SetWordCount(1);
                             break;
                         }

@@ -41,7 +41,7 @@ namespace FenviDor.Models.HMI
             using (BypassPropertyChecks)
             {
                 this.AddressInfo = AddressInfo.CreateAsChild(AddressInfoDto.GetWordAddress());
-                NewDataType = WatchAddressDataType.WORD;
+                NewDataType = WatchAddressDataType.Uint16;
                 IntegerValue = 4;
                 AddressInfo.DataTypeIsVisible = false;
                 WordCount = 1;
@@ -82,7 +82,7 @@ namespace FenviDor.Models.HMI
             // The address type is corrected before the address is loaded.
             if (watchAddressItemInfoDto.Version < 3 && watchAddressItemInfoDto.NewDataType == WatchAddressDataTypeDto.String)
             {
-                watchAddressItemInfoDto.AddressInfo.DataType = DataTypeDto.STRING;
+                watchAddressItemInfoDto.AddressInfo.DataType = DataTypeDto.String;
             }
 
             using (BypassPropertyChecks)
@@ -126,64 +126,64 @@ namespace FenviDor.Models.HMI
         {
             switch (watchAddressItemInfoDto.DataType)
             {
-                case NumericCharDataTypeDto.BYTE:
+                case NumericCharDataTypeDto.Hex16:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BYTE;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Hex16;
                         break;
                     }
-                case NumericCharDataTypeDto.DWORD:
+                case NumericCharDataTypeDto.Uint32:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.DWORD;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Uint32;
                         break;
                     }
-                case NumericCharDataTypeDto.INT16:
+                case NumericCharDataTypeDto.Int16:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.INT16;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Int16;
                         break;
                     }
-                case NumericCharDataTypeDto.INT32:
+                case NumericCharDataTypeDto.Int32:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.INT32;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Int32;
                         break;
                     }
-                case NumericCharDataTypeDto.BCDWODR:
+                case NumericCharDataTypeDto.BCD16:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BCDWORD;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BCD16;
                         break;
                     }
-                case NumericCharDataTypeDto.BCDCOB:
+                case NumericCharDataTypeDto.BCD32:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BCDCOB;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BCD32;
                         break;
                     }
-                case NumericCharDataTypeDto.BIT:
+                case NumericCharDataTypeDto.Binary32:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BON;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Binary32;
                         break;
                     }
-                case NumericCharDataTypeDto.BITS16:
+                case NumericCharDataTypeDto.Binary16:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.BOW;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Binary16;
                         break;
                     }
-                case NumericCharDataTypeDto.ASCII:
+                case NumericCharDataTypeDto.Hex32:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.ASCII;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Hex32;
                         break;
                     }
-                case NumericCharDataTypeDto.WORD:
+                case NumericCharDataTypeDto.Uint16:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.WORD;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Uint16;
                         break;
                     }
-                case NumericCharDataTypeDto.INT:
+                case NumericCharDataTypeDto.Float:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.INT;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Float;
                         break;
                     }
-                case NumericCharDataTypeDto.REAL:
+                case NumericCharDataTypeDto.Double:
                     {
-                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.REAL;
+                        watchAddressItemInfoDto.NewDataType = WatchAddressDataTypeDto.Double;
                         break;
                     }
             }
@@ -259,90 +259,90 @@ namespace FenviDor.Models.HMI
         {
             switch (watchAddressItemInfoDto.AddressInfo.ToNewAddress().Raw.AddressWidth.Value)
             {
-                case AddressWidthTypeDto.BOOL:
+                case AddressWidthTypeDto.Bit:
                     width = 1;
                     break;
-                case AddressWidthTypeDto.BYTE:
+                case AddressWidthTypeDto.Byte:
                     width = 1;
                     break;
-                case AddressWidthTypeDto.WORD:
+                case AddressWidthTypeDto.Word:
                     width = 2;
                     break;
-                case AddressWidthTypeDto.DWORD:
+                case AddressWidthTypeDto.DWord:
                     width = 4;
                     break;
             }
             switch (NewDataType)
             {
-                case WatchAddressDataType.BYTE:
+                case WatchAddressDataType.Hex16:
                     {
-                        AddressInfo.DataType = HmiDataType.BYTE;
+                        AddressInfo.DataType = HmiDataType.Byte;
                         AddressInfo.SetWordCount(1);
                         break;
                     }
-                case WatchAddressDataType.DWORD:
+                case WatchAddressDataType.Uint32:
                     {
-                        AddressInfo.DataType = HmiDataType.DWORD;
+                        AddressInfo.DataType = HmiDataType.DWord;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.INT16:
+                case WatchAddressDataType.Int16:
                     {
-                        AddressInfo.DataType = HmiDataType.INT16;
+                        AddressInfo.DataType = HmiDataType.Int16;
                         AddressInfo.SetWordCount(1);
                         break;
                     }
-                case WatchAddressDataType.INT32:
+                case WatchAddressDataType.Int32:
                     {
-                        AddressInfo.DataType = HmiDataType.INT32;
+                        AddressInfo.DataType = HmiDataType.Int32;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.BCDWORD:
+                case WatchAddressDataType.BCD16:
                     {
-                        AddressInfo.DataType = HmiDataType.BCDWODR;
+                        AddressInfo.DataType = HmiDataType.BCD16;
                         AddressInfo.SetWordCount(1);
                         break;
                     }
-                case WatchAddressDataType.BCDCOB:
+                case WatchAddressDataType.BCD32:
                     {
-                        AddressInfo.DataType = HmiDataType.BCDCOB;
+                        AddressInfo.DataType = HmiDataType.BCD32;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.BON:
+                case WatchAddressDataType.Binary32:
                     {
-                        AddressInfo.DataType = HmiDataType.BIT;
+                        AddressInfo.DataType = HmiDataType.Bit;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.BOW:
+                case WatchAddressDataType.Binary16:
                     {
-                        AddressInfo.DataType = HmiDataType.BITS16;
+                        AddressInfo.DataType = HmiDataType.Binary16;
                         AddressInfo.SetWordCount(1);
                         break;
                     }
-                case WatchAddressDataType.INT:
+                case WatchAddressDataType.Float:
                     {
-                        AddressInfo.DataType = HmiDataType.INT;
+                        AddressInfo.DataType = HmiDataType.Int;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.REAL:
+                case WatchAddressDataType.Double:
                     {
-                        AddressInfo.DataType = HmiDataType.REAL;
+                        AddressInfo.DataType = HmiDataType.Real;
                         AddressInfo.SetWordCount(4);
                         break;
                     }
-                case WatchAddressDataType.ASCII:
+                case WatchAddressDataType.Hex32:
                     {
                         AddressInfo.DataType = HmiDataType.ASCII;
                         AddressInfo.SetWordCount(2);
                         break;
                     }
-                case WatchAddressDataType.WORD:
+                case WatchAddressDataType.Uint16:
                     {
-                        AddressInfo.DataType = HmiDataType.WORD;
+                        AddressInfo.DataType = HmiDataType.Word;
                         AddressInfo.SetWordCount(1);
                         break;
                     }

@@ -15,6 +15,9 @@ namespace FenviDor.Hmi.Address
         // Read by 013's Ethernet/Internet PLC and HMI models (their IP address and port variables).
         Direct,
         R,
-        AcrossDevice
+        AcrossDevice,
+        // Read by 036's FormulaNormalInfo (a new recipe's external and current-recipe addresses).
+        WriteOnly,
+        Normal
     }
 }

@@ -29,6 +29,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.R;
                 case AddressType.AcrossDevice:
                     return Dto.AddressTypeDto.AcrossDevice;
+                case AddressType.WriteOnly:
+                    return Dto.AddressTypeDto.WriteOnly;
+                case AddressType.Normal:
+                    return Dto.AddressTypeDto.Normal;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -56,6 +60,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.R;
                 case Dto.AddressTypeDto.AcrossDevice:
                     return AddressType.AcrossDevice;
+                case Dto.AddressTypeDto.WriteOnly:
+                    return AddressType.WriteOnly;
+                case Dto.AddressTypeDto.Normal:
+                    return AddressType.Normal;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

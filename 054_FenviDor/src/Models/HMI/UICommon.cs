@@ -30,7 +30,13 @@ namespace FenviDor.Models.HMI
         R,
 
         [EnumMember(Value = nameof(AcrossDevice))]
-        AcrossDevice
+        AcrossDevice,
+
+        [EnumMember(Value = nameof(WriteOnly))]
+        WriteOnly,
+
+        [EnumMember(Value = nameof(Normal))]
+        Normal
     }
 
     /// <summary>
@@ -257,6 +263,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(W))]
         W,
+
+        [EnumMember(Value = nameof(BitSign))]
+        BitSign,
+
+        [EnumMember(Value = nameof(BCDSign))]
+        BCDSign,
+
+        [EnumMember(Value = nameof(ThirtyTwoBCDSign))]
+        ThirtyTwoBCDSign,
     }
 
     /// <summary>

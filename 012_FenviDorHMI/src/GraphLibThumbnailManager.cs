@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using FenviDor.Utility;
+
+namespace FenviDor.HMI
+{
+    /// <summary>
+    /// Keeps a library folder's Thumbnails folder: "&lt;graph&gt;.png" for each graph, "&lt;graph&gt;\&lt;status&gt;.png"
+    /// for each of its states (the library view lists these), and ThumbnailConfigs.xml, which maps a graph's id
+    /// to its file name. The images are blank placeholders of the graph's size: drawing a graph needs the designer.
+    /// </summary>
+    public static class GraphLibThumbnailManager
+    {
+        private const string ThumbnailFolderName = "Thumbnails";
+
+        private const string ConfigFileName = "ThumbnailConfigs.xml";
+
+        /// <summary>
+        /// Writes the thumbnails of every graph of the given shape categories into dir's Thumbnails folder and
+        /// adds the graphs to its index, keeping the entries already there.
+        /// </summary>
+        public static void CreateThumbnailsByFolder(string dir, IEnumerable<GraphCategory> shapes)
+        {
+            var thumbnailDir = new DirectoryInfo(Path.Combine(dir, ThumbnailFolderName));
+            if (!thumbnailDir.Exists)
+            {
+                thumbnailDir.Create();
+            }
+
+            var configPath = Path.Combine(thumbnailDir.FullName, ConfigFileName);
+            var ids = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(configPath) ?? new Dictionary<Guid, string>();
+            foreach (var graph in shapes.SelectMany(shape => shape.Graphs))
+            {
+                CopyGraphCategoryAndCreateThumbnail(graph, thumbnailDir);
+                ids[graph.Id] = Path.GetFileNameWithoutExtension(graph.FileName);
+            }
+            DataContractSerializerHelper.SaveDto(ids, configPath);
+        }
+
+        /// <summary>
+        /// Writes the graph's thumbnail and one image per state, named by the state's index, replacing the
+        /// state images the graph had before.
+        /// </summary>
+        public static void CopyGraphCategoryAndCreateThumbnail(GraphInfo graph, DirectoryInfo thumbnailDir)
+        {
+            if (!thumbnailDir.Exists)
+            {
+                thumbnailDir.Create();
+            }
+
+            var statusDir = new DirectoryInfo(Path.Combine(thumbnailDir.FullName, graph.Name));
+            if (statusDir.Exists)
+            {
+                statusDir.Delete(true);
+            }
+            statusDir.Create();
+
+            SaveBlankImage(Path.Combine(thumbnailDir.FullName, graph.Name + ".png"), graph.Width, graph.Height);
+            if (graph.GraphStatuses == null)
+            {
+                return;
+            }
+            foreach (var status in graph.GraphStatuses)
+            {
+                SaveBlankImage(Path.Combine(statusDir.FullName, status.Index + ".png"), graph.Width, graph.Height);
+            }
+        }
+
+        /// <summary>
+        /// The name under which dir's index, or the index of one of its sub-folders, lists the graph; null where
+        /// none does.
+        /// </summary>
+        public static string GetGraphNameByGraphGuidFromRelateDir(string dir, Guid graphId)
+        {
+            var root = new DirectoryInfo(dir);
+            if (!root.Exists)
+            {
+                return null;
+            }
+
+            foreach (var config in root.GetFiles(ConfigFileName, SearchOption.AllDirectories))
+            {
+                var ids = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(config.FullName);
+                string name;
+                if (ids != null && ids.TryGetValue(graphId, out name))
+                {
+                    return name;
+                }
+            }
+            return null;
+        }
+
+        private static void SaveBlankImage(string fileName, double width, double height)
+        {
+            var pixelWidth = Math.Max(1, (int)Math.Ceiling(width));
+            var pixelHeight = Math.Max(1, (int)Math.Ceiling(height));
+            var stride = pixelWidth * 4;
+            var image = BitmapSource.Create(pixelWidth, pixelHeight, 96, 96, PixelFormats.Bgra32, null,
+                new byte[stride * pixelHeight], stride);
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(image));
+            using (var stream = File.Create(fileName))
+            {
+                encoder.Save(stream);
+            }
+        }
+    }
+}
