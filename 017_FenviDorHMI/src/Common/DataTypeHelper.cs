@@ -73,7 +73,7 @@ namespace FenviDor.Hmi.Common
                 #region WORD
                 // Int and UInt share a budget of 5 digits, the length of 32767 and 65535.
                 case DataType.Int16:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -91,7 +91,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.UInt16:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -112,7 +112,7 @@ namespace FenviDor.Hmi.Common
                 #region DWORD
                 // The 32-bit types get 10 digits, the length of 4294967295.
                 case DataType.UInt32:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -130,7 +130,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.Int32:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -151,7 +151,7 @@ namespace FenviDor.Hmi.Common
                 #region Real
                 // Real's minimum integer length is always 1, whatever sub is.
                 case DataType.Single:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = 1;
                     }
@@ -172,7 +172,7 @@ namespace FenviDor.Hmi.Common
                 #region Long Real
                 // Double gets 19 digits, and its decimal minimum is always 0.
                 case DataType.Double:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = 1;
                     }
@@ -193,7 +193,7 @@ namespace FenviDor.Hmi.Common
                 #region BCD
                 // BCD allows 4 digits per 16 bits and 8 digits per 32 bits.
                 case DataType.BCD16:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -211,7 +211,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.BCD32:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -233,7 +233,7 @@ namespace FenviDor.Hmi.Common
                 // HEX and DWORD count hex digits (4 and 8). WordBin and DWORDBin count binary
                 // digits (16 and 32).
                 case DataType.Hex16:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -251,7 +251,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.Hex32:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -269,7 +269,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.Binary16:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -287,7 +287,7 @@ namespace FenviDor.Hmi.Common
                     }
                     break;
                 case DataType.Binary32:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -308,7 +308,7 @@ namespace FenviDor.Hmi.Common
                 #region ULONG 
                 // Both 64-bit integer types get 19 digits.
                 case DataType.UInt64:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }
@@ -328,7 +328,7 @@ namespace FenviDor.Hmi.Common
                 #endregion
                 #region Long
                 case DataType.Int64:
-                    if (len == MinMaxLength.Min)
+                    if (len == MinMaxLength.MinInt)
                     {
                         result = sub == 0 ? 1 : 0;
                     }

@@ -72,7 +72,7 @@ namespace FenviDor.Hmi.Models.Formula
 
                     // The position address is included only when exporting to a fixed address;
                     // other location types do not use it.
-                    if (_model.Normal.GuiExport.LocationType == CSVExportLocationType.FixedAddress)
+                    if (_model.Normal.GuiExport.LocationType == CSVExportLocationType.RegisterLocation)
                     {
                         yield return
                             new NewAddressToWriteableAddressAdapter(_model.Normal.GuiExport.PositionAddress);
@@ -226,7 +226,7 @@ namespace FenviDor.Hmi.Models.Formula
                         }
                     }
 
-                    if (_model.Normal.GuiExport.LocationType == CSVExportLocationType.FixedAddress)
+                    if (_model.Normal.GuiExport.LocationType == CSVExportLocationType.RegisterLocation)
                     {
                         foreach (var result in AddressUtils.FindAddress(
                             new NewAddressToWriteableAddressAdapter(_model.Normal.GuiExport.PositionAddress),
@@ -286,7 +286,7 @@ namespace FenviDor.Hmi.Models.Formula
         protected override IAddress ReplaceAddressCore(LocatingContext locatingContext,
             AddressReplaceOptions options)
         {
-            return options.Replace<IWritableAddress>(
+            return options.Replace(
                 new FormulaItemLocationManager(_model).GetData<IWritableAddress>(locatingContext));
         }
     }

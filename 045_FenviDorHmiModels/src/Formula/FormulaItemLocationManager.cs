@@ -169,9 +169,9 @@ namespace FenviDor.Hmi.Models.Formula
             }
             else if (frame == GuiExportLocationTable.PositionAddress)
             {
-                // The position address only applies when the export location type is New. With any
+                // The position address only applies when the export location type is RegisterLocation. With any
                 // other location type the branch returns false.
-                if (normalModel.GuiExport.LocationType == FenviDor.Hmi.Components.Parts.CSVExportLocationType.New)
+                if (normalModel.GuiExport.LocationType == FenviDor.Hmi.Components.Parts.CSVExportLocationType.RegisterLocation)
                 {
                     if (!locatingContext.HasFrame)
                     {

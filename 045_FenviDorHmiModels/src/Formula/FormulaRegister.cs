@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Models.Formula
         }
 
         /// <summary>
-        /// Bit registers use XYZ addressing with a 4-digit sub-address and cover every group of the
+        /// Bit registers use bit addressing with a 4-digit sub-address and cover every group of the
         /// recipe.
         /// </summary>
         private void InitializeBit()
@@ -112,7 +112,7 @@ namespace FenviDor.Hmi.Models.Formula
             this.HasSubIndex = false;
             this.Id = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.BitAddressRangeId;
-            this.MainAddressingMode = AddressingModeType.XYZ;
+            this.MainAddressingMode = AddressingModeType.Bit;
             this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.Bit);
             this.MinAddress = 0;
@@ -131,7 +131,7 @@ namespace FenviDor.Hmi.Models.Formula
             this.HasSubIndex = false;
             this.Id = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.WordAddressRangeId;
-            this.MainAddressingMode = AddressingModeType.XY;
+            this.MainAddressingMode = AddressingModeType.Word;
             this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.Word);
             this.MinAddress = 0;
@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Models.Formula
             this.HasSubIndex = false;
             this.Id = this._formulaModel.NormalInfo.CurrentFormulaRegId;
             this.RegisterId = this._formulaModel.NormalInfo.CurrentFormulaRegId;
-            this.MainAddressingMode = AddressingModeType.XY;
+            this.MainAddressingMode = AddressingModeType.Word;
             this.MainType = HexType.Dec;
             this.MaxAddress = 0;
             this.MinAddress = 0;
@@ -177,7 +177,7 @@ namespace FenviDor.Hmi.Models.Formula
             this.HasSubIndex = false;
             this.Id = this._formulaModel.NormalInfo.WordAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.WordAddressRangeId;
-            this.MainAddressingMode = AddressingModeType.XY;
+            this.MainAddressingMode = AddressingModeType.Word;
             this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.WordIndex);
             this.MinAddress = 0;
@@ -199,7 +199,7 @@ namespace FenviDor.Hmi.Models.Formula
             this.HasSubIndex = false;
             this.Id = this._formulaModel.NormalInfo.BitAddressRangeId;
             this.RegisterId = this._formulaModel.NormalInfo.BitAddressRangeId;
-            this.MainAddressingMode = AddressingModeType.XYZ;
+            this.MainAddressingMode = AddressingModeType.Bit;
             this.MainType = HexType.Dec;
             this.RefreshMaxAddress(FormulaRegisterType.BitIndex);
             this.MinAddress = 0;
