@@ -21,7 +21,7 @@ namespace FenviDor.HMI.Formula
     /// 配方信息
     /// </summary>
     [Serializable]
-    public class FormulaInfo : XmlFileModelBase<FormulaInfo>, IFormulaInfo
+    public class FormulaInfo : XmlFileModelBase<FormulaInfo>, IFormulaInfo, IFormulaModel
     {
         #region 属性: 标记
 

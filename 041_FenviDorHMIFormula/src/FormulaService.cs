@@ -273,11 +273,11 @@ namespace FenviDor.HMI.Formula
         {
             // Every formula gets exactly five registers, one per FormulaRegisterType, all keyed by
             // the formula's Id. The removal logic finds them through that Id.
-            var setReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.SetReg), formula);
-            var cumulativeReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.CumulativeReg), formula);
-            var currentReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.CurrentReg), formula);
-            var currentUiReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.CurrentUiReg), formula);
-            var finishedReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.FinishedReg), formula);
+            var setReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Word), formula);
+            var cumulativeReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Bit), formula);
+            var currentReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Index), formula);
+            var currentUiReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.WordIndex), formula);
+            var finishedReg = new MutableFormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.BitIndex), formula);
 
             _formulaRegistersInternal.Add(setReg);
             _formulaRegistersInternal.Add(cumulativeReg);

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using System.Linq;
 using ICSharpCode.Core;
 using StringParser = ICSharpCode.Core.StringParser;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI.Formula
 {
@@ -23,7 +24,7 @@ namespace FenviDor.HMI.Formula
         IHandle<FormulaDataEnableInfo>
     {
         public FormulaViewModel(FormulaInfo model)
-            : base(model, isDeleteCommandAvailable: true, isResetCommandAvailable: true, isAddChildCommandAvailable: true, isCopyCommandAvailable: true)
+            : base(model, true, true, true, true)
         {
             // Undo inside this dialog is kept apart from the caller's transaction.
             IsUndoTransactionIsolated = true;

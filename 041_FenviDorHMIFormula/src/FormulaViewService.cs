@@ -94,8 +94,8 @@ namespace FenviDor.HMI.Formula
                     // The index is advanced only after the recipe is really added, so a cancelled
                     // dialog does not use up an index.
                     formulaService.UpdateNextIndex();
-                    PerfLog.AddPerfLog("Create Formula : " + formula.Id, LogType.HmiOptLog);
-                    BuildQueueService.AddBuildItem(BuildItemType.UpdateFormula);
+                    PerfLog.AddPerfLog("Create Formula : " + formula.Id, LogType.UserOperationLog);
+                    BuildQueueService.AddBuildItem(BuildItemType.Formula);
                     return formula;
                 }
                 return null;
@@ -122,8 +122,8 @@ namespace FenviDor.HMI.Formula
                 if (result == true)
                 {
                     model.Save();
-                    PerfLog.AddPerfLog("Update Formula : " + model.Id, LogType.HmiOptLog);
-                    BuildQueueService.AddBuildItem(BuildItemType.UpdateFormula);
+                    PerfLog.AddPerfLog("Update Formula : " + model.Id, LogType.UserOperationLog);
+                    BuildQueueService.AddBuildItem(BuildItemType.Formula);
                     return model;
                 }
                 return null;
@@ -143,7 +143,7 @@ namespace FenviDor.HMI.Formula
             // The confirmation is shown even for an unknown id; that id only gives false after the
             // user confirms.
             if (
-                Presentation.Services.MessageService.Show(
+                Torvoto.Presentation.Services.MessageService.Show(
                     StringParser.Parse("${res:FenviDor.HMI.Formula.Formula.IsRemove}"),
                     StringParser.Parse("${res:FenviDor.HMI.Formula.Formula.SystemInfo}"),
                     MessageBoxButton.OKCancel,
@@ -157,8 +157,8 @@ namespace FenviDor.HMI.Formula
                 // persisted.
                 formulaLib.Formulas.Remove(formula);
                 formulaLib.Save();
-                PerfLog.AddPerfLog("Remove Formula : " + id, LogType.HmiOptLog);
-                BuildQueueService.AddBuildItem(BuildItemType.UpdateFormula);
+                PerfLog.AddPerfLog("Remove Formula : " + id, LogType.UserOperationLog);
+                BuildQueueService.AddBuildItem(BuildItemType.Formula);
                 return true;
             }
             return false;
