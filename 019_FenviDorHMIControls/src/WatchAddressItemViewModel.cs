@@ -50,19 +50,19 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         private void InitNumerberTypeCollection()
         {
-            NumerberTypeCollection.Add(WatchAddressDataType.INT16, StringParser.Parse("${res:FenviDor.Components.Int16}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.UINT16, StringParser.Parse("${res:FenviDor.Components.Uint16}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.INT32, StringParser.Parse("${res:FenviDor.Components.Int32}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.UINT32, StringParser.Parse("${res:FenviDor.Components.Uint32}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Int16, StringParser.Parse("${res:FenviDor.Components.Int16}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Uint16, StringParser.Parse("${res:FenviDor.Components.Uint16}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Int32, StringParser.Parse("${res:FenviDor.Components.Int32}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Uint32, StringParser.Parse("${res:FenviDor.Components.Uint32}"));
             NumerberTypeCollection.Add(WatchAddressDataType.BCD16, StringParser.Parse("${res:FenviDor.Components.BCD16}"));
             NumerberTypeCollection.Add(WatchAddressDataType.BCD32, StringParser.Parse("${res:FenviDor.Components.BCD32}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.HEX16, StringParser.Parse("${res:FenviDor.Components.Hex16}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.HEX32, StringParser.Parse("${res:FenviDor.Components.Hex32}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.BINARY16, StringParser.Parse("${res:FenviDor.Components.Binary16}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.BINARY32, StringParser.Parse("${res:FenviDor.Components.Binary32}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.FLOAT, StringParser.Parse("${res:FenviDor.Components.Float}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.DOUBLE, StringParser.Parse("${res:FenviDor.Components.Double}"));
-            NumerberTypeCollection.Add(WatchAddressDataType.STRING, StringParser.Parse("${res:WatchAddress_StringDataType}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Hex16, StringParser.Parse("${res:FenviDor.Components.Hex16}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Hex32, StringParser.Parse("${res:FenviDor.Components.Hex32}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Binary16, StringParser.Parse("${res:FenviDor.Components.Binary16}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Binary32, StringParser.Parse("${res:FenviDor.Components.Binary32}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Float, StringParser.Parse("${res:FenviDor.Components.Float}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.Double, StringParser.Parse("${res:FenviDor.Components.Double}"));
+            NumerberTypeCollection.Add(WatchAddressDataType.String, StringParser.Parse("${res:WatchAddress_StringDataType}"));
         }
 
         #endregion
