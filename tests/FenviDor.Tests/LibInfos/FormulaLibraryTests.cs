@@ -44,7 +44,7 @@ namespace FenviDor.Tests.LibInfos
             Assert.Equal(new[] { "Mixing.cfg" }, Directory.GetFiles(recipeDir).Select(Path.GetFileName));
         }
 
-        private class NoProject : IHmiProjectService
+        internal class NoProject : IHmiProjectService
         {
             public IHmiProject CurrentProject { get { return null; } }
             public bool IsProjectClosing { get { return false; } }
