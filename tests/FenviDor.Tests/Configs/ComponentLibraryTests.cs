@@ -21,8 +21,6 @@ namespace FenviDor.Tests.Configs
         public ComponentLibraryTests()
         {
             _library = Path.Combine(_project, ComponentLibInfo.RelativeFileName);
-            // The category names are checked against the open project's library through AppService (none here).
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FenviDor.Tests.Torvoto.AppServiceTests).TypeHandle);
             DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
         }
 

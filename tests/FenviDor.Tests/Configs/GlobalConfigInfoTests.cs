@@ -26,8 +26,6 @@ namespace FenviDor.Tests.Configs
         {
             Directory.CreateDirectory(_dir);
             _file = Path.Combine(_dir, "GlobalConfigInfo.cfg");
-            // The addresses ask AppService for the project state: its service table (ASC.dll) is the one AppServiceTests writes.
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FenviDor.Tests.Torvoto.AppServiceTests).TypeHandle);
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             // No project is open: the address rules skip their register checks.
