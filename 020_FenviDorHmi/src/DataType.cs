@@ -67,6 +67,7 @@ namespace FenviDor.Hmi
         // Read by 013's Ethernet/Internet PLC and HMI models (the IP address and port variables).
         Number,
         Bool8,
-        W
+        W,
+        BitPack
     }
 }

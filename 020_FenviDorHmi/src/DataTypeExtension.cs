@@ -74,6 +74,7 @@ namespace FenviDor.Hmi
                 case DataType.Number: return DataTypeDto.Number;
                 case DataType.Bool8: return DataTypeDto.Bool8;
                 case DataType.W: return DataTypeDto.W;
+                case DataType.BitPack: return DataTypeDto.BitPack;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -138,6 +139,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Number: return DataType.Number;
                 case DataTypeDto.Bool8: return DataType.Bool8;
                 case DataTypeDto.W: return DataType.W;
+                case DataTypeDto.BitPack: return DataType.BitPack;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

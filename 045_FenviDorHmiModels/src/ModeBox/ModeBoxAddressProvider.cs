@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Models.ModeBox
         {
             var addresses = new List<IWritableAddress>();
             // Outside collection mode no address is reported, even if addresses are stored.
-            if (_model.DataMode == DataMode.采集模式)
+            if (_model.DataMode == DataMode.Trigger)
             {
                 // Register triggers expose the word address plus the trigger condition's own
                 // addresses; status triggers expose only the bit address.
@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.ModeBox
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var findings = new List<AddressSearchResult>();
-            if (_model.DataMode == DataMode.采集模式)
+            if (_model.DataMode == DataMode.Trigger)
             {
                 if (_model.TriggerConditionInfo.Condition == AddressType.Word)
                 {

@@ -1,5 +1,6 @@
 using System;
 using Torvoto.Annotations;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.TriggerConditions;
@@ -38,8 +39,8 @@ namespace FenviDor.Hmi.Models.ModeBox
             {
                 // A bit frame only resolves while collection mode is on with a status trigger;
                 // otherwise it reports not found rather than throwing.
-                if (_model.DataMode == DataMode.采集模式
-                    && _model.TriggerConditionInfo.Condition == AddressType.Status)
+                if (_model.DataMode == DataMode.Trigger
+                    && _model.TriggerConditionInfo.Condition == AddressType.Bit)
                 {
                     // No more frames means the whole address is the target.
                     if (!locatingContext.HasFrame)
@@ -59,8 +60,8 @@ namespace FenviDor.Hmi.Models.ModeBox
             {
                 // A word frame resolves only under a register trigger, matching where the provider
                 // emits it.
-                if (_model.DataMode == DataMode.采集模式
-                    && _model.TriggerConditionInfo.Condition == AddressType.Register)
+                if (_model.DataMode == DataMode.Trigger
+                    && _model.TriggerConditionInfo.Condition == AddressType.Word)
                 {
                     if (!locatingContext.HasFrame)
                     {
@@ -79,8 +80,8 @@ namespace FenviDor.Hmi.Models.ModeBox
                 // Trigger frames also need a register trigger; the nested manager is only
                 // consulted when both conditions hold.
                 return
-                    _model.DataMode == DataMode.采集模式
-                    && _model.TriggerConditionInfo.Condition == AddressType.Register
+                    _model.DataMode == DataMode.Trigger
+                    && _model.TriggerConditionInfo.Condition == AddressType.Word
                     && (new TriggerConditionLocationManager(_model.TriggerConditionInfo))
                         .TryGetData(locatingContext, getData);
             }

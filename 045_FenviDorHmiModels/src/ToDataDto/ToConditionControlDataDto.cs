@@ -28,7 +28,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
             bool isAlways = conditionType.Equals("Always", StringComparison.InvariantCultureIgnoreCase);
             if (isAlways)
             {
-                conditionControl.EffectiveType = EffectiveTypeDto.Alway;
+                conditionControl.EffectiveType = EffectiveTypeDto.Always;
             }
             else
             {

@@ -10,13 +10,13 @@ namespace FenviDor.Hmi.Models.ToDataDto
     /// <summary>
     /// 控制设置转换
     /// </summary>
-    public class ToControlSettingsDataDto
+    public static class ToControlSettingsDataDto
     {
         /// <summary>
         /// This maps legacy control settings one to one onto the new format. Each nested group is
         /// always created, even when its features are off.
         /// </summary>
-        public static ControlSettingsDto Converter(ControlSettingsPropertyInfoDto propertyInfoDto)
+        public static ControlSettingsDto Converter(this ControlSettingsPropertyInfoDto propertyInfoDto)
         {
             ControlSettingsDto controlSettings = new ControlSettingsDto
             {
@@ -40,23 +40,23 @@ namespace FenviDor.Hmi.Models.ToDataDto
                 AutoPopupWindow = propertyInfo.IsAutoPopupPasswordWindow,
                 ConditionControl = ToConditionControlDataDto.Converter(propertyInfo.VisibilityInfo, propertyInfo.EnableType.ToString())
             };
-            // Order matters: when no flag is set, the result is disable-when-false. Otherwise the
+            // Order matters: when no flag is set, the result is None. Otherwise the
             // dirty mark wins over disable, and disable wins over hide.
             if (!propertyInfo.IsShowDirtyMark && !propertyInfo.IsHideWhenNotMatch && !propertyInfo.IsDisableWhenNotMatch)
             {
-                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.DisbleWhenFalse;
+                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.None;
             }
             else if (propertyInfo.IsShowDirtyMark)
             {
-                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.DirtyOperationWhenNotValid;
+                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.ShowInvalidMark;
             }
             else if (propertyInfo.IsDisableWhenNotMatch)
             {
-                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.DisableWhenNotValid;
+                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.Disable;
             }
             else if (propertyInfo.IsHideWhenNotMatch)
             {
-                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.HideWhenNotValid;
+                enableControlSettings.InvalidOperationType = InvalidOperationTypeDto.Hidden;
             }
 
             return enableControlSettings;

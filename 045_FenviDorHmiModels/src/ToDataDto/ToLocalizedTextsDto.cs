@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.Models.ToDataDto
             LocalizedTextsDto localized = new LocalizedTextsDto
             {
                 CurrentLanguage = 1,
-                UsingType = dto.Type == TitleSettingTypeDto.Library ? TextUsingTypeDto.Library : TextUsingTypeDto.Temporary,
+                UsingType = dto.Type == TitleSettingTypeDto.TextLib ? TextUsingTypeDto.TextLib : TextUsingTypeDto.Tag,
                 LocalizedTextLibId = dto.TextLibID,
                 LocalizedLanguageList = dto.TitleSettingContentInfos.Select(t => new LocalizedLanguageDto
                     {

@@ -1152,20 +1152,20 @@ namespace FenviDor.Hmi.Models.Window
                 if (numeric != null)
                 {
                     // Which groups are collected depends on the operation attribute. In password
-                    // mode, numeric-set addresses are left out for Input and InputOutput.
+                    // mode, numeric-set addresses are left out for NumericDisplay and NumericInput.
                     switch (numeric.NumericCharNormalData.OperationAttrib)
                     {
-                        case OperationAttrib.Input://输入
+                        case OperationAttrib.NumericDisplay://输入
                             if (!numeric.NumericCharNormalData.IsPassWord)
                                 addresses.AddRange(new NumericCharNumericSetAddressProvider(numeric.NumericCharNumericSetData).GetAddresses());
                             break;
-                        case OperationAttrib.InputOutput://输入输出
+                        case OperationAttrib.NumericInput://输入输出
                             addresses.AddRange(new ControlSettingsDataAddressProvider(numeric.ControlSettingsData).GetAddresses());
                             addresses.AddRange(new NumericCharKeyBoardAddressProvider(numeric.KeyBoardData).GetAddresses());
                             if (!numeric.NumericCharNormalData.IsPassWord)
                                 addresses.AddRange(new NumericCharNumericSetAddressProvider(numeric.NumericCharNumericSetData).GetAddresses());
                             break;
-                        case OperationAttrib.Output://输出
+                        case OperationAttrib.CharInput://输出
                             addresses.AddRange(new ControlSettingsDataAddressProvider(numeric.ControlSettingsData).GetAddresses());
                             addresses.AddRange(new NumericCharKeyBoardAddressProvider(numeric.KeyBoardData).GetAddresses());
                             break;
@@ -1641,8 +1641,8 @@ namespace FenviDor.Hmi.Models.Window
                     if (graph != null)
                     {
                         // A numeric control's comment is synced only when it has an output side,
-                        // meaning InputOutput or Output.
-                        if ((graph.NormalData.OperationAttrib == OperationAttrib.InputOutput || graph.NormalData.OperationAttrib == OperationAttrib.Output) && !string.IsNullOrEmpty(graph.Comment))
+                        // meaning NumericInput or CharInput.
+                        if ((graph.NormalData.OperationAttrib == OperationAttrib.NumericInput || graph.NormalData.OperationAttrib == OperationAttrib.CharInput) && !string.IsNullOrEmpty(graph.Comment))
                         {
                             isComment = true;
                             comment = graph.Comment.ToString();

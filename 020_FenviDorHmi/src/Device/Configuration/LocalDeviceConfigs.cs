@@ -35,7 +35,8 @@ namespace FenviDor.Hmi.Device.Configuration {
     Keyboard,
     Control,
     // Read by 004's AddressInfoExtensions (the devices an imported label may name).
-    Device, PLC, AreaBlock, PLCModel
+    Device, PLC, AreaBlock, PLCModel,
+    Undefined
   }
 
   public enum AddressingModeType {

@@ -34,9 +34,9 @@ namespace FenviDor.Components.Common
         public bool IsConstant { get; set; }
 
         /// <summary>
-        /// The parameter named IsConstant is copied into the IsConstant property of the same name.
+        /// The parameter named IsConstant is copied into the IsConstant property of the same name; left out, the constant is used.
         /// </summary>
-        public static VariableDto Default(bool IsConstant)
+        public static VariableDto Default(bool IsConstant = true)
         {
             // A word address with BCD16 data is set up even when the constant is used, so Variable
             // is never null on a default object.

@@ -257,6 +257,8 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(W))]
         W,
+        [EnumMember(Value = "BitPack")]
+        BitPack,
     }
 
     /// <summary>

@@ -18,6 +18,9 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart {
         ByDateTimeRelation,
         ByDateTimeRelation2,
         ByAlarmEdge,
-        AreaSearch
+        AreaSearch,
+        JobDisplay,
+        MultiSearchCondition,
+        Recipe
     }
 }

@@ -47,6 +47,12 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.ByAlarmEdge;
                 case SearchType.AreaSearch:
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.AreaSearch;
+                case SearchType.JobDisplay:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.JobDisplay;
+                case SearchType.MultiSearchCondition:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.MultiSearchCondition;
+                case SearchType.Recipe:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Recipe;
             }
             // Any value without a case, such as an integer cast to the enum, ends here. Enum
             // ToString prints an undefined value as its number, so 9 gives "unknown type:" plus
@@ -93,6 +99,12 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return SearchType.ByAlarmEdge;
                 case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.AreaSearch:
                     return SearchType.AreaSearch;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.JobDisplay:
+                    return SearchType.JobDisplay;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.MultiSearchCondition:
+                    return SearchType.MultiSearchCondition;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Recipe:
+                    return SearchType.Recipe;
             }
             // Unknown incoming values throw instead of falling back to a default search mode.
             throw new InvalidCastException("unknown type:" + searchTypeDto.GetType() + "." + searchTypeDto);

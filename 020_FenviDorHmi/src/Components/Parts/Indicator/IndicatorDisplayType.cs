@@ -9,6 +9,8 @@ namespace FenviDor.Hmi.Components.Parts.Indicator {
         [ResourceKey("FenviDor.Components.Parts.SwitchPart.IndicatorDisplayType.RegisterMode")]
         RegisterMode,
         [ResourceKey("FenviDor.Components.Parts.SwitchPart.IndicatorDisplayType.AutoLoopMode")]
-        AutoLoopMode
+        AutoLoopMode,
+        FaultStepSelect,
+        DisplayingSystemState
     }
 }

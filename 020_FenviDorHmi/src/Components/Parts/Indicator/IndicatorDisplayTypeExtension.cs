@@ -23,6 +23,10 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     return FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.RegisterMode;
                 case IndicatorDisplayType.AutoLoopMode:
                     return FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.AutoLoopMode;
+                case IndicatorDisplayType.FaultStepSelect:
+                    return FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.FaultStepSelect;
+                case IndicatorDisplayType.DisplayingSystemState:
+                    return FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.DisplayingSystemState;
                 // Any value other than RegisterMode and AutoLoopMode is rejected.
                 default:
                     // The message names the enum type and its ToString text, which is a number
@@ -44,6 +48,10 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     return FenviDor.Hmi.Components.Parts.Indicator.IndicatorDisplayType.RegisterMode;
                 case FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.AutoLoopMode:
                     return FenviDor.Hmi.Components.Parts.Indicator.IndicatorDisplayType.AutoLoopMode;
+                case FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.FaultStepSelect:
+                    return FenviDor.Hmi.Components.Parts.Indicator.IndicatorDisplayType.FaultStepSelect;
+                case FenviDor.Components.Parts.SwitchPart.IndicatorDisplayTypeDto.DisplayingSystemState:
+                    return FenviDor.Hmi.Components.Parts.Indicator.IndicatorDisplayType.DisplayingSystemState;
                 // An unknown stored mode throws InvalidCastException instead of picking a default.
                 default:
                     throw new System.InvalidCastException("unknown type:" + indicatorDisplayTypeDto.GetType() + "." + indicatorDisplayTypeDto.ToString());

@@ -33,6 +33,30 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootTypeDto.AlertAndEventTime;
                 case DataSourceRootType.RecipeGroupName:
                     return DataSourceRootTypeDto.RecipeGroupName;
+                case DataSourceRootType.VariableAddress:
+                    return DataSourceRootTypeDto.VariableAddress;
+                case DataSourceRootType.AliasAddress:
+                    return DataSourceRootTypeDto.AliasAddress;
+                case DataSourceRootType.DynamicVariableAddress:
+                    return DataSourceRootTypeDto.DynamicVariableAddress;
+                case DataSourceRootType.AuthorizedAddress:
+                    return DataSourceRootTypeDto.AuthorizedAddress;
+                case DataSourceRootType.AllNumbersBitAddress:
+                    return DataSourceRootTypeDto.AllNumbersBitAddress;
+                case DataSourceRootType.ObtainSampleColumn:
+                    return DataSourceRootTypeDto.ObtainSampleColumn;
+                case DataSourceRootType.无数据源:
+                    return DataSourceRootTypeDto.无数据源;
+                case DataSourceRootType.绑定字符文本:
+                    return DataSourceRootTypeDto.绑定字符文本;
+                case DataSourceRootType.工程数据库:
+                    return DataSourceRootTypeDto.工程数据库;
+                case DataSourceRootType.绑定字符文本表Text:
+                    return DataSourceRootTypeDto.绑定字符文本表Text;
+                case DataSourceRootType.绑定字符文本表Symbol:
+                    return DataSourceRootTypeDto.绑定字符文本表Symbol;
+                case DataSourceRootType.绑定字符文本表Conditional:
+                    return DataSourceRootTypeDto.绑定字符文本表Conditional;
                 default:
                     // The message carries the enum type name and the value, so an unlisted integer
                     // such as 42 shows up as that number.
@@ -66,6 +90,30 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootType.AlertAndEventTime;
                 case DataSourceRootTypeDto.RecipeGroupName:
                     return DataSourceRootType.RecipeGroupName;
+                case DataSourceRootTypeDto.VariableAddress:
+                    return DataSourceRootType.VariableAddress;
+                case DataSourceRootTypeDto.AliasAddress:
+                    return DataSourceRootType.AliasAddress;
+                case DataSourceRootTypeDto.DynamicVariableAddress:
+                    return DataSourceRootType.DynamicVariableAddress;
+                case DataSourceRootTypeDto.AuthorizedAddress:
+                    return DataSourceRootType.AuthorizedAddress;
+                case DataSourceRootTypeDto.AllNumbersBitAddress:
+                    return DataSourceRootType.AllNumbersBitAddress;
+                case DataSourceRootTypeDto.ObtainSampleColumn:
+                    return DataSourceRootType.ObtainSampleColumn;
+                case DataSourceRootTypeDto.无数据源:
+                    return DataSourceRootType.无数据源;
+                case DataSourceRootTypeDto.绑定字符文本:
+                    return DataSourceRootType.绑定字符文本;
+                case DataSourceRootTypeDto.工程数据库:
+                    return DataSourceRootType.工程数据库;
+                case DataSourceRootTypeDto.绑定字符文本表Text:
+                    return DataSourceRootType.绑定字符文本表Text;
+                case DataSourceRootTypeDto.绑定字符文本表Symbol:
+                    return DataSourceRootType.绑定字符文本表Symbol;
+                case DataSourceRootTypeDto.绑定字符文本表Conditional:
+                    return DataSourceRootType.绑定字符文本表Conditional;
                 // Transfer values from outside, such as a file, that match no listed member end
                 // here and throw rather than falling back to a default kind.
                 default:

@@ -95,5 +95,17 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
         /// </summary>
         [ResourceKey("FenviDor.HMI.Formula.FenviDor.HMI.Formula.FormulaDataViewModel.Recipe.Name")]
         RecipeGroupName = 7,
+        VariableAddress,
+        AliasAddress,
+        DynamicVariableAddress,
+        AuthorizedAddress,
+        AllNumbersBitAddress,
+        ObtainSampleColumn,
+        无数据源,
+        绑定字符文本,
+        工程数据库,
+        绑定字符文本表Text,
+        绑定字符文本表Symbol,
+        绑定字符文本表Conditional
     }
 }

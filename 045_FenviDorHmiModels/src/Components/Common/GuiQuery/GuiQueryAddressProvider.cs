@@ -36,13 +36,13 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiQuery
 				// The mode checks are independent ifs, so exactly the addresses of the current
 				// QureyType are added; an unrecognised mode still yields the trigger and search
 				// addresses.
-				if (_model.QureyType == SearchType.CCSearchMode)
+				if (_model.QureyType == SearchType.JobDisplay)
 					list.Add(new NewAddressToWriteableAddressAdapter(_model.ControlAddress));
 
-				if (_model.QureyType == SearchType.KeyWordSearchMode)
+				if (_model.QureyType == SearchType.Keyword)
 					list.Add(new NewAddressToWriteableAddressAdapter(_model.KeywordSearchAddress));
 
-				if (_model.QureyType == SearchType.ExtensionSearchMode)
+				if (_model.QureyType == SearchType.MultiSearchCondition)
 				{
 					list.Add(new NewAddressToWriteableAddressAdapter(_model.SearchExtensionAddress));
 					list.Add(new NewAddressToWriteableAddressAdapter(_model.ParameterAddress));
@@ -68,13 +68,13 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiQuery
 				// Each address is paired with its own GuiQueryLocationTable entry under
 				// parentLocation; this pairing must match the one GuiQueryLocationManager resolves
 				// during replace.
-				if (_model.QureyType == SearchType.CCSearchMode)
+				if (_model.QureyType == SearchType.JobDisplay)
 					list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.ControlAddress), parentLocation.AppendNew(GuiQueryLocationTable.ControlAddress), filter));
 
-				if (_model.QureyType == SearchType.KeyWordSearchMode)
+				if (_model.QureyType == SearchType.Keyword)
 					list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.KeywordSearchAddress), parentLocation.AppendNew(GuiQueryLocationTable.KeywordSearchAddress), filter));
 
-				if (_model.QureyType == SearchType.ExtensionSearchMode)
+				if (_model.QureyType == SearchType.MultiSearchCondition)
 				{
 					list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.SearchExtensionAddress), parentLocation.AppendNew(GuiQueryLocationTable.SearchExtensionAddress), filter));
 					list.AddRange(AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.ParameterAddress), parentLocation.AppendNew(GuiQueryLocationTable.ParameterAddress), filter));

@@ -142,7 +142,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiQuery
                     {
                         ControlAddress = new AddressData(dto.ControlAddress);
                     }
-                    else if (dto.QueryType == SearchTypeDto.KeywordSearch)
+                    else if (dto.QueryType == SearchTypeDto.Keyword)
                     {
                         KeywordSearchAddress = new AddressData(dto.KeywordSearchAddress);
                     }
@@ -172,7 +172,7 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiQuery
                 {
                     dto.ControlAddress = ControlAddress.SaveTo();
                 }
-                else if (QureyType == SearchType.KeywordSearch)
+                else if (QureyType == SearchType.Keyword)
                 {
                     dto.KeywordSearchAddress = KeywordSearchAddress.SaveTo();
                 }

@@ -128,9 +128,9 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
                 KeyBoardPosition = dto.KeyBoardPosition.FromDto();
                 // The near-key pop position is read only in the outside-around-key mode. In that
                 // mode the assigned X and Y stay 0.
-                if (dto.KeyBoardPosition == SettingKeyPositionDto.OutsideArroundKey)
+                if (dto.KeyBoardPosition == SettingKeyPositionDto.General)
                     KeyPopPosition =dto.KeyPopPosition.FromDto();
-                else if (dto.KeyBoardPosition == SettingKeyPositionDto.AssignedPosition)
+                else if (dto.KeyBoardPosition == SettingKeyPositionDto.Assigned)
                 {
                     // The coordinates are copied as they are, with no range check. Negative or
                     // off-screen values pass through unchanged.
@@ -162,11 +162,11 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
             // Only the fields of the current position mode are written. Values edited under
             // another mode are dropped on save. For example, X=100 is set and the mode is then
             // switched to near-key: the saved record keeps X at its default.
-            if (KeyBoardPosition == SettingKeyPosition.OutsideArroundKey)
+            if (KeyBoardPosition == SettingKeyPosition.General)
             {
                 dto.KeyPopPosition = KeyPopPosition.ToDto();
             }
-            else if (KeyBoardPosition == SettingKeyPosition.AssignedPosition)
+            else if (KeyBoardPosition == SettingKeyPosition.Assigned)
             {
                 dto.AssignedXPosition = AssignedXPosition;
                 dto.AssignedYPosition = AssignedYPosition;

@@ -125,7 +125,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
                 UsePopKeyBoard = dto.UsePopKeyBoard.FromDto();
                 // The custom keyboard settings are loaded only when the custom keyboard is chosen.
                 // Otherwise KeyBoardSetting stays null.
-                if (dto.UsePopKeyBoard == SettingPopKeyDto.UseCustomKeyBoard)
+                if (dto.UsePopKeyBoard == SettingPopKeyDto.Yes)
                     KeyBoardSetting = new KeyBoardSettingData(dto.KeyBoardSetting);
             }
         }
@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Models.Components.Common.Keyboard
             }
             // The keyboard settings are written only in custom mode, because KeyBoardSetting is
             // null in any other mode.
-            if (UsePopKeyBoard == SettingPopKey.UseCustomKeyBoard)
+            if (UsePopKeyBoard == SettingPopKey.Yes)
             {
                 dto.KeyBoardSetting = KeyBoardSetting.SaveTo();
             }

@@ -4,6 +4,7 @@ using Torvoto.Annotations;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Locating;
+using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Common;
 using FenviDor.Hmi.Models.Components.Common.LocationTableForScreen;
 using FenviDor.Hmi.Models.Locating;

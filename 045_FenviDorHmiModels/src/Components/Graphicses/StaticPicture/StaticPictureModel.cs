@@ -94,7 +94,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticPicture
                 // Data older than version 1 has rotation control turned off for vector images. The
                 // dto is changed in place, and NormalInfo and DynamicGraphInfo are assumed
                 // non-null here, unlike in LoadCore.
-                if(staticPictureInfoDto.NormalInfo.PictureOrigin == PictureOriginTypeDto.VectorImage && staticPictureInfoDto.DynamicGraphInfo.IsControlRotate == true)
+                if(staticPictureInfoDto.NormalInfo.PictureOrigin == PictureOriginTypeDto.GraphicsLibrary && staticPictureInfoDto.DynamicGraphInfo.IsControlRotate == true)
                 {
                     staticPictureInfoDto.DynamicGraphInfo.IsControlRotate = false;
                 }

@@ -99,12 +99,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             // visible alarm or event item reports the same shared-text errors again; three visible
             // alarms give three copies.
             foreach (var item in currentAlarmItemList.Where(t =>
-                (t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Alarm
-                 || t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Event)
+                (t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.ConfirmStatus
+                 || t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.TriggerStatus)
                 && t.IsVisible))
             {
                 // Alarm items need the confirm-state and to-confirm texts.
-                if (item.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Alarm)
+                if (item.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.ConfirmStatus)
                 {
                     if (_model.AlarmStateConfirmTextId == Guid.Empty)
                     {
@@ -124,7 +124,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                         parentLocation.AppendNew(AlertAndEventLocationTable.AlarmToConfirmText));
                 }
                 // Event items need the trigger and resume texts.
-                if (item.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Event)
+                if (item.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.TriggerStatus)
                 {
                     if (_model.AlarmStateTriggerTextId == Guid.Empty)
                     {

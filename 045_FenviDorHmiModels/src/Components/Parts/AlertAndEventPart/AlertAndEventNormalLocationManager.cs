@@ -59,26 +59,26 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             if (frame == AlertAndEventLocationTable.AlarmStateTriggerText)
             {
                 return currentAlarmItemList.Any(t =>
-                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Event
+                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.TriggerStatus
                     && t.IsVisible) && !_model.UseLabel;
             }
 
             if (frame == AlertAndEventLocationTable.AlarmToConfirmText)
             {
                 return currentAlarmItemList.Any(t =>
-                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Alarm
+                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.ConfirmStatus
                     && t.IsVisible) && !_model.UseLabel;
             }
             if (frame == AlertAndEventLocationTable.AlarmStateConfirmText)
             {
                 return currentAlarmItemList.Any(t =>
-                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Alarm
+                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.ConfirmStatus
                     && t.IsVisible) && !_model.UseLabel;
             }
             if (frame == AlertAndEventLocationTable.AlarmStateResumeText)
             {
                 return currentAlarmItemList.Any(t =>
-                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.Event
+                    t.AlertAndEventType == GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.TriggerStatus
                     && t.IsVisible) && !_model.UseLabel;
             }
             if (frame == AlertAndEventLocationTable.BrowseMode)

@@ -43,9 +43,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 yield return _model.RegisterBitAddress;
                 yield return _model.SearchRegisterAddress;
-                // The search control register only counts when the search tag type is DB, and only
+                // The search control register only counts when the search tag type is SearchByControlRegister, and only
                 // inside the search function.
-                if (_model.SearchTagType == SearchAlertAndEventQueryType.DB)
+                if (_model.SearchTagType == SearchAlertAndEventQueryType.SearchByControlRegister)
                 {
                     yield return _model.SearchControlRegisterAddress;
                 }
@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
             {
                 results.AddRange(AddressUtils.FindAddress(_model.SearchRegisterAddress, parentLocation.AppendNew(AlertAndEventLocationTable.SearchRegisterAddress), filter));
             }
-            if (_model.UseSearchFunction && _model.SearchTagType == SearchAlertAndEventQueryType.DB)
+            if (_model.UseSearchFunction && _model.SearchTagType == SearchAlertAndEventQueryType.SearchByControlRegister)
             {
                 results.AddRange(AddressUtils.FindAddress(_model.SearchControlRegisterAddress, parentLocation.AppendNew(AlertAndEventLocationTable.SearchControlRegisterAddress), filter));
             }
@@ -174,7 +174,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
 
             if (frame == AlertAndEventLocationTable.SearchControlRegisterAddress)
             {
-                if (_model.UseSearchFunction && _model.SearchTagType == SearchAlertAndEventQueryType.DB)
+                if (_model.UseSearchFunction && _model.SearchTagType == SearchAlertAndEventQueryType.SearchByControlRegister)
                 {
                     // Frames remaining after this one address a piece inside the address, so
                     // resolution continues in the address's own manager.

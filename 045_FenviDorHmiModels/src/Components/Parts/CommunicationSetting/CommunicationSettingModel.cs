@@ -3,6 +3,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSetting
   using System;
   using Torvoto.Annotations;
   using FenviDor.Components;
+  using FenviDor.Components.Graphicses;
   using FenviDor.Components.Parts;
   using FenviDor.Hmi.Components.Graphicses;
   using FenviDor.Hmi.Components.Graphicses.CommunicationSetting;

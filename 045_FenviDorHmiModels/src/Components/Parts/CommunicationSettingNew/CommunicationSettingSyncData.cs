@@ -28,10 +28,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
             };
             ConditionControlDto conditionControlInfo = characteristicInfo.ConditionControl;
 
-            // A legacy ConditionVisibled setting maps to an always-effective control with no
+            // A legacy always-visible setting maps to an always-effective control with no
             // EffectiveCondition at all. Only the other visibility types go on to build
             // conditions.
-            if (communicationInfo.VisibilityType == VisibilityTypeDto.ConditionVisibled)
+            if (communicationInfo.VisibilityType == VisibilityTypeDto.Always)
             {
                 conditionControlInfo.EffectiveType = EffectiveTypeDto.Always;
                 return characteristicInfo;
@@ -145,10 +145,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
         private static void SyncLogicRelation(GraphicsVisibilityConditionInfoDto visibilityConditionInfoDto, LogicConditionItemDto item)
         {
             // A null LogicType marks the first item in the chain and becomes
-            // RelationshipTypeDto.First.
+            // RelationshipTypeDto.None.
             if (visibilityConditionInfoDto.LogicType == null)
             {
-                item.LogicRelation = RelationshipTypeDto.First;
+                item.LogicRelation = RelationshipTypeDto.None;
                 return;
             }
 

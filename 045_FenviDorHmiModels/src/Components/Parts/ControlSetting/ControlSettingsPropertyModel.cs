@@ -3,6 +3,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
   using System;
   using Torvoto.Annotations;
   using FenviDor.Components;
+  using FenviDor.Components.Graphicses;
   using FenviDor.Components.Parts;
   using FenviDor.Hmi.Address;
   using FenviDor.Hmi.Components.Graphicses.GraphicsVisibilityConditionSetting;
@@ -125,13 +126,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.ControlSetting
       }
 
       // Before version 4 the notify action came only from the IsSetOn flags: a set flag maps to
-      // KnownAction and a clear one to LightOnce.
+      // On and a clear one to Off.
       if (controlSettingsPropertyInfoDto.Version < 4)
       {
         controlSettingsPropertyInfoDto.BitNotifyActionBefore =
-          controlSettingsPropertyInfoDto.IsSetOnBefore ? BitNotifyActionTypeDto.KnownAction : BitNotifyActionTypeDto.LightOnce;
+          controlSettingsPropertyInfoDto.IsSetOnBefore ? BitNotifyActionTypeDto.On : BitNotifyActionTypeDto.Off;
         controlSettingsPropertyInfoDto.BitNotifyActionAfter =
-          controlSettingsPropertyInfoDto.IsSetOnAfter ? BitNotifyActionTypeDto.KnownAction : BitNotifyActionTypeDto.LightOnce;
+          controlSettingsPropertyInfoDto.IsSetOnAfter ? BitNotifyActionTypeDto.On : BitNotifyActionTypeDto.Off;
       }
 
       // Pulse widths were added in version 5, so older files get 0.2 for both the before and after

@@ -1,5 +1,6 @@
 using System;
 using Torvoto.Annotations;
+using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.ExportCSV;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Locating;

@@ -157,21 +157,21 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
 
             if (exportCSVInfoDto.SubDirectoryAddress == null)
             {
-                // A missing sub-directory address becomes an indirect address of 16 words, so
+                // A missing sub-directory address becomes a word address of 16 words, so
                 // SubDirectoryAddress is never null after loading.
                 exportCSVInfoDto.SubDirectoryAddress = new AddressInfoDto()
                 {
-                    AddressType = AddressTypeDto.IndirectAddress,
+                    AddressType = AddressTypeDto.Word,
                     WordCount = 16
                 };
             }
             if (exportCSVInfoDto.ExportProgressAddress == null)
             {
-                // A missing progress address becomes an indirect address, so ExportProgressAddress
+                // A missing progress address becomes a word address, so ExportProgressAddress
                 // is never null after loading.
                 exportCSVInfoDto.ExportProgressAddress = new AddressInfoDto()
                 {
-                    AddressType = AddressTypeDto.IndirectAddress
+                    AddressType = AddressTypeDto.Word
                 };
             }
 

@@ -60,9 +60,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             //再評価もこちらを通るので注意
             else if (locationFrame == ExportPDFLocationTable.RegisterLocationAddressPDF)
             {
-                // This resolves only when the location type is REGISTER and this is the last
+                // This resolves only when the location type is RegisterLocation and this is the last
                 // frame. If more frames follow, false is returned.
-                if (_model.PDFExportLocationType == CSVExportLocationType.REGISTER && !locatingContext.HasFrame)
+                if (_model.PDFExportLocationType == CSVExportLocationType.RegisterLocation && !locatingContext.HasFrame)
                 {
                     if (getData != null)
                         getData(_model.RegisterLocationAddressPDF);
@@ -99,9 +99,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             }
             else if (locationFrame == ExportPDFLocationTable.CustomFileNameAddressPDF)
             {
-                // Both conditions must hold: files are saved by register and the custom file name
+                // Both conditions must hold: files are saved by the custom method and the custom file name
                 // option is on.
-                if (_model.SaveMethodPDF == HistoryDataSaveMethod.REGISTER && _model.IsCustomFileNamePDF)
+                if (_model.SaveMethodPDF == HistoryDataSaveMethod.Custom && _model.IsCustomFileNamePDF)
                 {
                     if (getData != null)
                         getData(_model.CustomFileNameAddressPDF);

@@ -92,7 +92,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
                 // always has one to load.
                 exportPDFInfoDto.SubDirectoryAddressPDF = new FenviDor.Models.HMI.AddressInfoDto()
                 {
-                    AddressType = FenviDor.Models.HMI.AddressTypeDto.ST, //字符串类型,如果以后新添加类型的话，却别字符串和位
+                    AddressType = FenviDor.Models.HMI.AddressTypeDto.Word, //字符串类型,如果以后新添加类型的话，却别字符串和位
                     WordCount = 16 //路径最大为255,总共字符为16个单词
                 };
             }
@@ -104,7 +104,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
                 //位地址，在Word写上0位置0，开始进度到1位置正常登记状态
                 exportPDFInfoDto.ExportProgressAddressPDF = new FenviDor.Models.HMI.AddressInfoDto()
                 {
-                    AddressType = FenviDor.Models.HMI.AddressTypeDto.ST
+                    AddressType = FenviDor.Models.HMI.AddressTypeDto.Word
                 };
             }
 

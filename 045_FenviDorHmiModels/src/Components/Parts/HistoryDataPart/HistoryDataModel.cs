@@ -244,7 +244,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                         .FirstOrDefault(t => t.Id == HistoryDataQueryInfo.SearchChannelAddress.DeviceId);
                 // An unknown or undefined device falls back to a shift of 1, the same as a missing
                 // register.
-                if (device is null || device.DeviceType == Device.Configuration.DeviceType.Undefined)
+                if (device is null || device.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.Undefined)
                 {
                     return 1;
                 }
@@ -258,8 +258,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
                     return 1;
                 }
 
-                if (register.AddressWidth is Device.Configuration.AddressWidthType.Bit8
-                    or Device.Configuration.AddressWidthType.Bit16)
+                if (register.AddressWidth is FenviDor.Hmi.Device.Configuration.AddressWidthType.Byte
+                    or FenviDor.Hmi.Device.Configuration.AddressWidthType.Word)
                 {
                     return 1;
                 }

@@ -177,7 +177,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart
             // always stamps version 1, so this runs only once per file.
             if (simpleHistoryDataChannelInfoDto.Version < 1)
             {
-                simpleHistoryDataChannelInfoDto.DisplayDataType = FenviDor.Components.Parts.NumericCharPart.NumericCharDataTypeDto.FloatOneValue;
+                simpleHistoryDataChannelInfoDto.DisplayDataType = FenviDor.Components.Parts.NumericCharPart.NumericCharDataTypeDto.Float;
                 simpleHistoryDataChannelInfoDto.IsDisplayDataType = false;
 
                 simpleHistoryDataChannelInfoDto.IntgerValue = 4;

@@ -673,7 +673,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
             if (this.NormalData != null)
             {
-                if (this.NormalData.OperationAttrib == OperationAttrib.ONLY_INPUT || this.NormalData.OperationAttrib == OperationAttrib.BOTH_MONITOR)
+                if (this.NormalData.OperationAttrib == OperationAttrib.NumericInput || this.NormalData.OperationAttrib == OperationAttrib.CharInput)
                 {
                     var address1String = "";
                     // ReadAddress is dereferenced without a check, so NormalData is expected to
@@ -739,7 +739,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
             if (this.NormalData != null)
             {
-                if (this.NormalData.OperationAttrib == OperationAttrib.ONLY_INPUT || this.NormalData.OperationAttrib == OperationAttrib.BOTH_MONITOR)
+                if (this.NormalData.OperationAttrib == OperationAttrib.NumericInput || this.NormalData.OperationAttrib == OperationAttrib.CharInput)
                 {
                         // Unlike GetDisplayName, formula addresses are not special-cased here and
                         // always go through GetAbbreviation.

@@ -27,9 +27,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                 IsReadAndWriteAddressDifferent = commonDto.IsReadAndWriteAddressDifferent,
                 ReadAddress = commonDto.ReadAddress.ToNewAddress(),
             };
-            // A password data type is set only for ReadOnly or ReadAndWrite with IsPassWord on;
-            // Trigger never gets one, even with IsPassWord set.
-            if (commonDto.OPAttrib == OperationAttribDto.ReadOnly || commonDto.OPAttrib == OperationAttribDto.ReadAndWrite)
+            // A password data type is set only for NumericDisplay or NumericInput with IsPassWord on;
+            // the other modes never get one, even with IsPassWord set.
+            if (commonDto.OPAttrib == OperationAttribDto.NumericDisplay || commonDto.OPAttrib == OperationAttribDto.NumericInput)
             {
                 if (commonDto.IsPassWord)
                     normalData.PasswordDataType = NumericCharDataTypeConverter.ConvertTo(numberFormat.DataType);
@@ -109,7 +109,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                 switch (numberFormat.ComputationType)
                 {
 
-                    case NumericalComputationTypeDto.RatioConversion:
+                    case NumericalComputationTypeDto.RatioTransformation:
                         numericSetting.NumericOperator.NumericOperator.RatioConversion = new RatioConversionDto()
                         {
                             MaxValue = new FenviDor.Components.Common.VariableDto()
@@ -152,7 +152,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                                 },
                             };
                         break;
-                    case NumericalComputationTypeDto.Logic:
+                    case NumericalComputationTypeDto.LogicOperation:
                         numericSetting.NumericOperator.NumericOperator.LogicOperator =
                             new LogicOperatorDto()
                             {
@@ -167,7 +167,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                                 },
                             };
                         break;
-                    case NumericalComputationTypeDto.Offset:
+                    case NumericalComputationTypeDto.Displacement:
                         numericSetting.NumericOperator.NumericOperator.Offset =
                             new OffsetDto()
                             {
@@ -175,7 +175,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                                 OffSetValue = numberFormat.OffSetValue,
                             };
                         break;
-                    case NumericalComputationTypeDto.SubMicroConversion:
+                    case NumericalComputationTypeDto.SubMacro:
                         numericSetting.NumericOperator.NumericOperator.SubMicroConversion = new SubMicroConversionDto()
                         {
                             OutputMacro = numberFormat.OutputMacro,
@@ -183,7 +183,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
                         // An input macro is used only when the component can be written; any other
                         // mode clears it to Guid.Empty and leaves UseInputMicro at its default.
-                        if (commonDto.OPAttrib == OperationAttribDto.ReadAndWrite)
+                        if (commonDto.OPAttrib == OperationAttribDto.NumericInput)
                         {
                             numericSetting.NumericOperator.NumericOperator.SubMicroConversion.UseInputMicro = true;
                             numericSetting.NumericOperator.NumericOperator.SubMicroConversion.InputMacro =
@@ -279,7 +279,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
             {
                 keyBoardConfig.BitControlAddress = keyDto.BitControlAddress.ToNewAddress();
             }
-            if (keyDto.SettingPopKey == SettingPopKeyDto.Using)
+            if (keyDto.SettingPopKey == SettingPopKeyDto.Yes)
             {
                 var keyBoardSettingDto = new FenviDor.Components.Common.KeyBoardSetting.KeyBoardSettingDto()
                 {

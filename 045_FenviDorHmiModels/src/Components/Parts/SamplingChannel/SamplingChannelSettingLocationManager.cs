@@ -35,13 +35,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SamplingChannel
             if (currentFrame == TrendChartLocationTable.ChannelMinmum)
             {
                 locatingContext.Dequeue<IdentityLocationFrame>();
-                return _model.MinValue.VariableType == VariableType.SamplingChannel &&
+                return _model.MinValue.VariableType == VariableType.Variable &&
                     new VariableAddressLocationManager(_model.MinValue).TryGetData(locatingContext, getData);
             }
             if (currentFrame == TrendChartLocationTable.ChannelMaxmum)
             {
                 locatingContext.Dequeue<IdentityLocationFrame>();
-                return _model.MaxValue.VariableType == VariableType.SamplingChannel &&
+                return _model.MaxValue.VariableType == VariableType.Variable &&
                     new VariableAddressLocationManager(_model.MaxValue).TryGetData(locatingContext, getData);
             }
             // This frame is not removed because DynamicLineProjectionLocationManager reads it.

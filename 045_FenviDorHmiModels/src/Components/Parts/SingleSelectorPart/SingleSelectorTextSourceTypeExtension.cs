@@ -14,9 +14,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart
         {
             switch (textSourceUsingType)
             {
-                case SingleSelectorTextSourceType.无:
-                    return TextUsingType.RuntimeString;
-                case SingleSelectorTextSourceType.从文本库获取:
+                case SingleSelectorTextSourceType.Tag:
+                    return TextUsingType.Tag;
+                case SingleSelectorTextSourceType.TextLib:
                     return TextUsingType.TextLib;
                 default:
                     throw new InvalidEnumArgumentException("textSourceUsingType", (int)textSourceUsingType, typeof(SingleSelectorTextSourceType));

@@ -49,11 +49,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
 
         private void LoadCore(IndicatorBitConditionInfoDto indicatorBitConditionInfoDto)
         {
-            // DTOs older than version 1 had their bit address stored without a BSC type. This
-            // marks it as BSC, and it changes the caller's DTO in place.
+            // DTOs older than version 1 had their bit address stored without a Bit type. This
+            // marks it as Bit, and it changes the caller's DTO in place.
             if(indicatorBitConditionInfoDto.Version < 1 && indicatorBitConditionInfoDto.BitAddress != null)
             {
-                indicatorBitConditionInfoDto.BitAddress.AddressType = AddressTypeDto.BSC;
+                indicatorBitConditionInfoDto.BitAddress.AddressType = AddressTypeDto.Bit;
             }
 
             Bit = indicatorBitConditionInfoDto.Bit;

@@ -212,7 +212,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                 switchInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.SwitchComponent
+                    ComponentType = ComponentTypeDto.Switch
                 };
             }
 
@@ -272,7 +272,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 }
                                 // In a multi-language tag the language ids of each status are
                                 // renumbered from 1 in ascending order, e.g. 3, 7 become 1, 2.
-                                if (switchInfoDto.Tag.UsingType == TextUsingTypeDto.ManyLanguage)
+                                if (switchInfoDto.Tag.UsingType == TextUsingTypeDto.Tag)
                                 {
                                     int id = 1;
                                     var commitStatusItems = tempStatus.Items.OrderBy(t => t.LanguageId).ToList();
@@ -308,7 +308,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                         switch (switchInfoDto.IndicatorProperty.RegisterControlType)
                         {
                             case RegisterControlTypeDto.BitRegister:
-                            case RegisterControlTypeDto.BitWord:
+                            case RegisterControlTypeDto.MultiBitCombine:
                                 bitFunc = switchInfoDto.SwitchProperty?.ActionList.FirstOrDefault(t => t is SwitchBitFuncInfoDto) as SwitchBitFuncInfoDto;
                                 NewIndicator = new IndicatorData(switchInfoDto.IndicatorProperty.ToIndicator(enableSwitchFunction, bitFunc?.Address));
                                 break;
@@ -341,11 +341,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                     // Version 0
                     if (switchInfoDto.ControlSettingsProperty.VisibilityInfo != null)
                     {
-                        // Visibility conditions are discarded when the enable type is auto-exclude
+                        // Visibility conditions are discarded when the enable type is Always
                         // or when visibility is not governed by control logic, so only conditions
                         // that can take effect reach the loaded model.
                         if ((switchInfoDto.ControlSettingsProperty.EnableType ==
-                            ControlSettingsEnableTypeDto.AutoExclude) || (!switchInfoDto.ControlSettingsProperty.VisibilityInfo.IsControlLogic))
+                            ControlSettingsEnableTypeDto.Always) || (!switchInfoDto.ControlSettingsProperty.VisibilityInfo.IsControlLogic))
                         {
                             switchInfoDto.ControlSettingsProperty.VisibilityInfo.ConditionCollection?.Clear();
 
@@ -515,7 +515,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                     {
                         switch (switchAction.Function)
                         {
-                            case SwitchFunctionType.TransferRecipe:
+                            case SwitchFunctionType.FormulaTransfer:
                                 var switchActionItem = switchAction as IRecipeTransferSwitchActionData;
                                 // Needs an open project; a recipe not found gives an empty name
                                 // and an empty length in the entry.
@@ -531,7 +531,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 switchTypes.Add(ResourceEnumTextConverter.Instance.Convert(switchAction.Function).ToString());
                                 canDisplayType = true;
                                 break;
-                            case SwitchFunctionType.TransferData:
+                            case SwitchFunctionType.DataTransfer:
                                 var transferDataItem = switchAction as IDataTransferSwitchActionData;
                                 var sourceAddressStr = AddressHelper.GetAbbreviation(transferDataItem.SourceAddress, HmiServices.ProjectService.CurrentProject.Services.DeviceService,
                                     HmiServices.ProjectService.CurrentProject.Services.AddressLabelService);
@@ -540,7 +540,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 // The capacity comes from an address abbreviation when it is an
                                 // address, or null when that address is missing, or from the
                                 // constant otherwise.
-                                var capacityStr = transferDataItem.TransferCapacity.VariableType == Hmi.Components.Common.VariableType.Address
+                                var capacityStr = transferDataItem.TransferCapacity.VariableType == Hmi.Components.Common.VariableType.Variable
                                     ? (transferDataItem.TransferCapacity.Variable != null
                                         ? AddressHelper.GetAbbreviation(transferDataItem.TransferCapacity.Variable, HmiServices.ProjectService.CurrentProject.Services.DeviceService,
                                             HmiServices.ProjectService.CurrentProject.Services.AddressLabelService)
@@ -551,13 +551,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 switchTypes.Add(ResourceEnumTextConverter.Instance.Convert(switchAction.Function).ToString());
                                 canDisplayType = true;
                                 break;
-                            case SwitchFunctionType.SetBit:
+                            case SwitchFunctionType.Bit:
                                 var bitSwitchActionItem = switchAction as IBitSwitchActionData;
                                 addresss.Add(AddressHelper.GetAbbreviation(bitSwitchActionItem.Address, HmiServices.ProjectService.CurrentProject.Services.DeviceService,
                                     HmiServices.ProjectService.CurrentProject.Services.AddressLabelService));
                                 switchTypes.Add(ResourceEnumTextConverter.Instance.Convert(switchAction.Function).ToString());
                                 break;
-                            case SwitchFunctionType.SetWord:
+                            case SwitchFunctionType.Word:
                                 var wordActionItem = switchAction as IWordSwitchActionData;
                                 AddressData addressDatas = wordActionItem.Address as AddressData;
                                 // For a recipe register only the recipe address is shown; the
@@ -576,7 +576,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 switchTypes.Add(ResourceEnumTextConverter.Instance.Convert(switchAction.Function).ToString());
 
                                 break;
-                            case SwitchFunctionType.WindowOper:
+                            case SwitchFunctionType.Window:
                                 var windowOperActionItem = switchAction as IWindowOperSwitchActionData;
                                 string winStr = GetFuncTypeString(windowOperActionItem.FuncType);
                                 // Only show, close and vertical window operations add a window id,
@@ -586,18 +586,18 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                 {
                                     case SwitchWindowFuncType.Switch:
                                     case SwitchWindowFuncType.Close:
-                                    case SwitchWindowFuncType.VerticalWindow:
-                                        int? result = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(Hmi.Window.WindowType.Window).
+                                    case SwitchWindowFuncType.BackHome:
+                                        int? result = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(Hmi.Window.WindowType.Basic).
                                             FirstOrDefault(p => p.Settings.UniqueId == windowOperActionItem.Window)?.Settings.Id;
                                         winStr = $"{winStr}:{result}";
                                         break;
                                 }
                                 indicatorAndTages.Add(winStr);
                                 break;
-                            case SwitchFunctionType.KeyboardOper:
-                            case SwitchFunctionType.MacroOper:
-                            case SwitchFunctionType.SystemInfoOper:
-                            case SwitchFunctionType.PrintOper:
+                            case SwitchFunctionType.Keyboard:
+                            case SwitchFunctionType.Macro:
+                            case SwitchFunctionType.System:
+                            case SwitchFunctionType.Print:
                                 var functionKeySwitchActionData = switchAction as FunctionKeySwitchActionData;
                                 indicatorAndTages.Add(GetContent(functionKeySwitchActionData));
                                 break;
@@ -612,7 +612,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                 {
                     if (NewIndicator.Usage != null)
                     {
-                        if (NewIndicator.Usage.DisplayType == IndicatorDisplayType.Discrete)
+                        if (NewIndicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode)
                         {
                             AddressData address = null;
                             IndicatorRegisterControlData control = NewIndicator.Usage.RegisterControl;
@@ -626,7 +626,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                     case RegisterControlType.WordRegister:
                                         address = control.Word?.Address;
                                         break;
-                                    case RegisterControlType.BitWord:
+                                    case RegisterControlType.MultiBitCombine:
                                         address = control.Combined?.Address;
                                         break;
                                 }
@@ -640,7 +640,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                                     // A recipe address is pointed at the project's recipe device
                                     // before its abbreviation is built; this changes the address
                                     // data itself, and a project without such a device fails here.
-                                    IDevice device = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.Formula);
+                                    IDevice device = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.Recipe);
                                     address.Raw.DeviceId = device.Id;
                                     if (address.RecipeId != Guid.Empty)
                                     {
@@ -702,43 +702,43 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string functionTypeStr = ResourceEnumTextConverter.Instance.Convert(switchFunctionType).ToString();
             switch (switchFunctionType)
             {
-                case SwitchFunctionType.KeyboardOper:
+                case SwitchFunctionType.Keyboard:
                     string keyboardStr = GetKeyboardString(data.KeyboardFunc.KeyboardFuncType);
                     txt = functionTypeStr + " " + keyboardStr;
                     switch (data.KeyboardFunc.KeyboardFuncType)
                     {
-                        case SwitchKeyboardFuncType.DisplayKey:
+                        case SwitchKeyboardFuncType.Unicode:
                             txt = txt + " " + data.KeyboardFunc.Key;
                             break;
-                        case SwitchKeyboardFuncType.CursorFunc:
+                        case SwitchKeyboardFuncType.MoveCursor:
                             string cursorStr = GetCursorString(data.KeyboardFunc.CursorDirection);
                             txt = txt + " " + cursorStr;
                             break;
-                        case SwitchKeyboardFuncType.SelFunc:
+                        case SwitchKeyboardFuncType.SelectText:
                             string textStr = GetTextString(data.KeyboardFunc.TextSelectionType);
                             txt = txt + " " + textStr;
                             break;
-                        case SwitchKeyboardFuncType.EditFunc:
+                        case SwitchKeyboardFuncType.ManipulateText:
                             string editStr = GetManipulateString(data.KeyboardFunc.TextManipulationType);
                             txt = txt + " " + editStr;
                             break;
-                        case SwitchKeyboardFuncType.KeyboardMapping:
+                        case SwitchKeyboardFuncType.MapKeyboard:
                             string mapStr = GetMapString(data.KeyboardFunc.MapKeyboardFunction);
                             txt = txt + " " + mapStr;
                             break;
                     }
 
                     break;
-                case SwitchFunctionType.MacroOper:
+                case SwitchFunctionType.Macro:
                     string macroStr = HmiServices.ProjectService.CurrentProject.Services.MacroService.GetMacroName(data.MacroFunc.Macro);
                     txt = functionTypeStr + " " + macroStr;
                     break;
-                case SwitchFunctionType.SystemInfoOper:
+                case SwitchFunctionType.System:
                     string systemOperStr = ResourceEnumTextConverter.Instance.Convert(data.SystemFunc.SwitchFKeySystemType).ToString();
                     txt = functionTypeStr + " " + systemOperStr;
                     switch (data.SystemFunc.SwitchFKeySystemType)
                     {
-                        case SwitchFKeySystemType.ImportFromOtherDevice:
+                        case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
                             string importStr = string.Empty;
                             switch (data.SystemFunc.ExtendedMemoryPath)
                             {
@@ -754,11 +754,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                             }
                             txt = txt + " " + importStr;
                             break;
-                        case SwitchFKeySystemType.ImportExport:
+                        case SwitchFKeySystemType.ImportExportIsEnabled:
                             string impotExportStr = GetImportString(data.SystemFunc.ImportExportType);
                             txt = txt + " " + impotExportStr;
                             break;
-                        case SwitchFKeySystemType.BackUp:
+                        case SwitchFKeySystemType.SpecifiedFileIsEnabled:
                             string backupOperStr = string.Empty;
                             switch (data.SystemFunc.SpecifiedFilePath)
                             {
@@ -779,7 +779,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
                             break;
                     }
                     break;
-                case SwitchFunctionType.PrintOper:
+                case SwitchFunctionType.Print:
                     // A print orientation not listed leaves the text empty, without the function
                     // name.
                     switch (data.Print.PrintOrientation)
@@ -807,10 +807,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             {
                 case SwitchWindowFuncType.Switch:
                 case SwitchWindowFuncType.Close:
-                case SwitchWindowFuncType.ShowNumpad:
-                case SwitchWindowFuncType.ShowCalendar:
-                case SwitchWindowFuncType.VerticalWindow:
-                case SwitchWindowFuncType.ShowPopup:
+                case SwitchWindowFuncType.Return:
+                case SwitchWindowFuncType.ControlBar:
+                case SwitchWindowFuncType.BackHome:
+                case SwitchWindowFuncType.Popup:
                     // The resource key is built from the enum name, so renaming an enum member
                     // needs a matching resource entry.
                     str = StringParser.Parse("${res:Switch.SwitchWindowFuncType." + switchWindowFuncType.ToString() + "}");
@@ -824,15 +824,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchKeyboardFuncType)
             {
-                case SwitchKeyboardFuncType.DisplayKey:
-                case SwitchKeyboardFuncType.VirtualKey:
-                case SwitchKeyboardFuncType.CursorFunc:
-                case SwitchKeyboardFuncType.SelFunc:
-                case SwitchKeyboardFuncType.EditFunc:
-                case SwitchKeyboardFuncType.PwdInputBox:
-                case SwitchKeyboardFuncType.KeyboardMapping:
-                case SwitchKeyboardFuncType.MapSetting:
-                case SwitchKeyboardFuncType.VirtualKeyboard:
+                case SwitchKeyboardFuncType.Unicode:
+                case SwitchKeyboardFuncType.Return:
+                case SwitchKeyboardFuncType.MoveCursor:
+                case SwitchKeyboardFuncType.SelectText:
+                case SwitchKeyboardFuncType.ManipulateText:
+                case SwitchKeyboardFuncType.Backspace:
+                case SwitchKeyboardFuncType.MapKeyboard:
+                case SwitchKeyboardFuncType.Clear:
+                case SwitchKeyboardFuncType.Cancel:
                     // The key is built from the enum name here too; values not listed give an
                     // empty string.
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchKeyboardFuncType." + switchKeyboardFuncType.ToString() + "}");
@@ -846,14 +846,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchCursorDirection)
             {
-                case SwitchCursorDirection.Left:
-                case SwitchCursorDirection.Right:
-                case SwitchCursorDirection.Up:
-                case SwitchCursorDirection.Down:
-                case SwitchCursorDirection.MostLeft:
-                case SwitchCursorDirection.MostRight:
-                case SwitchCursorDirection.MostUp:
-                case SwitchCursorDirection.MostDown:
+                case SwitchCursorDirection.MoveLeft:
+                case SwitchCursorDirection.MoveRight:
+                case SwitchCursorDirection.MoveUp:
+                case SwitchCursorDirection.MoveDown:
+                case SwitchCursorDirection.BOL:
+                case SwitchCursorDirection.EOL:
+                case SwitchCursorDirection.First:
+                case SwitchCursorDirection.Last:
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchCursorDirection." + switchCursorDirection.ToString() + "}");
                     break;
             }
@@ -865,8 +865,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchTextSelectionType)
             {
-                case SwitchTextSelectionType.SelectOneCharacterLeft:
-                case SwitchTextSelectionType.SelectOneCharacterRight:
+                case SwitchTextSelectionType.Begin:
+                case SwitchTextSelectionType.End:
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchTextSelectionType." + switchTextSelectionType.ToString() + "}");
                     break;
             }
@@ -878,10 +878,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchTextManipulationType)
             {
-                case SwitchTextManipulationType.RemoveTheSelectedCharacter:
-                case SwitchTextManipulationType.InsertByTheWay:
-                case SwitchTextManipulationType.RemoveTheCharacterOnTheLeft:
-                case SwitchTextManipulationType.EmptyTheEnteringCharacterCompletely:
+                case SwitchTextManipulationType.Cut:
+                case SwitchTextManipulationType.Paste:
+                case SwitchTextManipulationType.Copy:
+                case SwitchTextManipulationType.DeleteRow:
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchTextManipulationType." + switchTextManipulationType.ToString() + "}");
                     break;
             }
@@ -892,12 +892,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchMapKeyboardFunction)
             {
-                case SwitchMapKeyboardFunction.CycleDisplayAllKeyboardByTurn:
-                case SwitchMapKeyboardFunction.DisplayOldKeyboard:
-                case SwitchMapKeyboardFunction.NumberAndSymbolKeyboard:
-                case SwitchMapKeyboardFunction.CounterWiseDisplayAllKeyboardByTurn:
-                case SwitchMapKeyboardFunction.InvalidKeyboard:
-                case SwitchMapKeyboardFunction.AlphabetKeyboard:
+                case SwitchMapKeyboardFunction.Forward:
+                case SwitchMapKeyboardFunction.Return:
+                case SwitchMapKeyboardFunction.Upward:
+                case SwitchMapKeyboardFunction.Backward:
+                case SwitchMapKeyboardFunction.Cancel:
+                case SwitchMapKeyboardFunction.Downward:
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchMapKeyboardFunction." + switchMapKeyboardFunction.ToString() + "}");
                     break;
             }
@@ -908,18 +908,18 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             string str = string.Empty;
             switch (switchImportExportType)
             {
-                case SwitchImportExportType.ImportRecipe:
-                case SwitchImportExportType.ExportRecipe:
-                case SwitchImportExportType.ImportUserScreen:
-                case SwitchImportExportType.ExportUserScreen:
+                case SwitchImportExportType.FormulaToHMI:
+                case SwitchImportExportType.HMIToFormula:
+                case SwitchImportExportType.ProjectToHMI:
+                case SwitchImportExportType.HMIToProject:
                     str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView." + switchImportExportType.ToString() + "}");
                     break;
                 // These two values use their own resource keys instead of one built from the enum
                 // name.
-                case SwitchImportExportType.ToRwAndOperateRecipe:
+                case SwitchImportExportType.HMIToRW:
                     str = StringParser.Parse("${res:ExportFromHmiToRw}");
                     break;
-                case SwitchImportExportType.FromRwAndOperateRecipe:
+                case SwitchImportExportType.RWToHMI:
                     str = StringParser.Parse("${res:ImportFromRwToHmi}");
 
                     break;

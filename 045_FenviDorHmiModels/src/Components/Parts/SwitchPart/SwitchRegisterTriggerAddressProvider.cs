@@ -33,13 +33,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// </summary>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            if (_model.TriggerCondition == TriggerCondition.BitOn)
+            if (_model.TriggerCondition == TriggerCondition.BitStatus)
                 yield return new NewAddressToWriteableAddressAdapter(_model.TriggerBitAddress);
 
-            if (_model.TriggerCondition == TriggerCondition.WordEqual)
+            if (_model.TriggerCondition == TriggerCondition.WordValue)
                 yield return new NewAddressToWriteableAddressAdapter(_model.TriggerWordAddress);
 
-            if (_model.TriggerCondition == TriggerCondition.ConditionIsOk)
+            if (_model.TriggerCondition == TriggerCondition.Condition)
             {
                 var provider = new LogicControlConditionAddressProvider(_model.LogicCondition);
                 foreach (var address in provider.GetAddresses())
@@ -53,16 +53,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// </summary>
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, Boolean> filter)
         {
-            if (_model.TriggerCondition == TriggerCondition.BitOn)
+            if (_model.TriggerCondition == TriggerCondition.BitStatus)
                 foreach (var address in AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.TriggerBitAddress), parentLocation.AppendNew(SwitchRegisterTriggerTable.BitStatus), filter))
                     yield return address;
 
-            if (_model.TriggerCondition == TriggerCondition.WordEqual)
+            if (_model.TriggerCondition == TriggerCondition.WordValue)
                 foreach (var address in AddressUtils.FindAddress(new NewAddressToWriteableAddressAdapter(_model.TriggerWordAddress),
                     parentLocation.AppendNew(SwitchRegisterTriggerTable.WordValue), filter))
                     yield return address;
 
-            if (_model.TriggerCondition == TriggerCondition.ConditionIsOk)
+            if (_model.TriggerCondition == TriggerCondition.Condition)
             {
                 // Condition results sit one level deeper, under Condition and then LogicCondition.
                 var location = parentLocation.AppendNew(SwitchRegisterTriggerTable.Condition);

@@ -114,19 +114,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             {
                 TriggerCondition = dto.TriggerCondition.FromDto();
 
-                // Register uses mode, auto reset and the bit address. RegisterWrite uses only the
-                // word address. LogicalControlCondition uses only the logic condition.
-                if(TriggerCondition == TriggerCondition.Register)
+                // BitStatus uses mode, auto reset and the bit address. WordValue uses only the
+                // word address. Condition uses only the logic condition.
+                if(TriggerCondition == TriggerCondition.BitStatus)
                 {
                     TriggerMode = dto.TriggerMode.FromDto();
                     AutoReset = dto.AutoReset;
                     TriggerBitAddress = new AddressData(dto.TriggerBitAddress);
                 }
-                else if (TriggerCondition == TriggerCondition.RegisterWrite)
+                else if (TriggerCondition == TriggerCondition.WordValue)
                 {
                     TriggerWordAddress = new AddressData(dto.TriggerWordAddress);
                 }
-                else if(TriggerCondition == TriggerCondition.LogicalControlCondition)
+                else if(TriggerCondition == TriggerCondition.Condition)
                 {
                     LogicControlCondition = new LogicControlConditionData(dto.LogicConditions);
                 }
@@ -146,19 +146,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
             var result = new FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionInfoDto();
 
             result.TriggerCondition = TriggerCondition.ToDto();
-            if(TriggerCondition == TriggerCondition.Register)
+            if(TriggerCondition == TriggerCondition.BitStatus)
             {
-                result.TriggerMode = TriggerMode.ToDto();
+                result.TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerModeExtension.ToDto(TriggerMode);
                 result.AutoReset = AutoReset;
-                // With Register selected, this assumes TriggerBitAddress was assigned. The same
+                // With BitStatus selected, this assumes TriggerBitAddress was assigned. The same
                 // holds for the word address and the logic condition in their branches.
                 result.TriggerBitAddress = TriggerBitAddress.SaveTo();
             }
-            else if(TriggerCondition == TriggerCondition.RegisterWrite)
+            else if(TriggerCondition == TriggerCondition.WordValue)
             {
                 result.TriggerWordAddress = TriggerWordAddress.SaveTo();
             }
-            else if(TriggerCondition == TriggerCondition.LogicalControlCondition)
+            else if(TriggerCondition == TriggerCondition.Condition)
             {
                 result.LogicConditions = LogicControlCondition.SaveTo();
             }

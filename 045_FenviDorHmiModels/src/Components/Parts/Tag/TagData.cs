@@ -123,7 +123,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Tag
             // changed.
             using (BypassPropertyChecks)
             {
-                UsingType = TextUsingType.Custom;
+                UsingType = TextUsingType.Tag;
                 IsDecisionTagOverflow = true;
                 Statuses = new TagStatusDataList();
                 Animation = new AnimationData();

@@ -38,5 +38,11 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         ByAlarmEdge,
         [EnumMember(Value = "AreaSearch")]
         AreaSearch,
+        [EnumMember(Value = "JobDisplay")]
+        JobDisplay,
+        [EnumMember(Value = "MultiSearchCondition")]
+        MultiSearchCondition,
+        [EnumMember(Value = "Recipe")]
+        Recipe,
     }
 }

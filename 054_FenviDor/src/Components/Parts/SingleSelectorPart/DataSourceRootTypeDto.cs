@@ -27,5 +27,29 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         AlertAndEventTime,
         [EnumMember(Value = "RecipeGroupName")]
         RecipeGroupName,
+        [EnumMember(Value = "VariableAddress")]
+        VariableAddress,
+        [EnumMember(Value = "AliasAddress")]
+        AliasAddress,
+        [EnumMember(Value = "DynamicVariableAddress")]
+        DynamicVariableAddress,
+        [EnumMember(Value = "AuthorizedAddress")]
+        AuthorizedAddress,
+        [EnumMember(Value = "AllNumbersBitAddress")]
+        AllNumbersBitAddress,
+        [EnumMember(Value = "ObtainSampleColumn")]
+        ObtainSampleColumn,
+        [EnumMember(Value = "无数据源")]
+        无数据源,
+        [EnumMember(Value = "绑定字符文本")]
+        绑定字符文本,
+        [EnumMember(Value = "工程数据库")]
+        工程数据库,
+        [EnumMember(Value = "绑定字符文本表Text")]
+        绑定字符文本表Text,
+        [EnumMember(Value = "绑定字符文本表Symbol")]
+        绑定字符文本表Symbol,
+        [EnumMember(Value = "绑定字符文本表Conditional")]
+        绑定字符文本表Conditional,
     }
 }

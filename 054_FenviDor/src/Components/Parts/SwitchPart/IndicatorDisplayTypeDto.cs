@@ -12,6 +12,10 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "RegisterMode")]
         RegisterMode,
         [EnumMember(Value = "AutoLoopMode")]
-        AutoLoopMode
+        AutoLoopMode,
+        [EnumMember(Value = "FaultStepSelect")]
+        FaultStepSelect,
+        [EnumMember(Value = "DisplayingSystemState")]
+        DisplayingSystemState,
     }
 }

@@ -204,7 +204,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorCombined
         private AddressDto GetDefaultBitAddress(IDeviceService deviceService)
         {
             // Raw is set just above, so the null check below always passes here.
-            var ret = new AddressDto {AddressType = AddressTypeDto.Bit, DataType = DataTypeDto.None, Raw = new AddressRawDto()};
+            var ret = new AddressDto {AddressType = AddressTypeDto.Bit, DataType = DataTypeDto.Bit, Raw = new AddressRawDto()};
             // The default address points at the local device and its first bit register; if the
             // device is not IHasRegisters or has no bit registers, RegisterId stays null.
             var deviceId = deviceService.GetLocalDeviceId();

@@ -142,14 +142,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
         }
 
         /// <summary>
-        /// Builds an internal-output Bool address on the local device, pointed at the first
-        /// internal-output register of its configuration.
+        /// Builds a word Bool address on the local device, pointed at the first
+        /// word register of its configuration.
         /// </summary>
         private AddressDto GetDefaultWordAddress(IDeviceService deviceService)
         {
             var newAddressDto = new AddressDto
             {
-                AddressType = AddressTypeDto.InternalOut,
+                AddressType = AddressTypeDto.Word,
                 DataType = DataTypeDto.Bool,
                 Raw = new AddressRawDto()
             };
@@ -164,7 +164,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 // A configuration without registers gives a null RegisterId rather than an error.
                 var localConfig = localDevice.GetConfiguration() as IHasRegisters;
                 var systemRegister =
-                    localConfig?.GetRegisters(FenviDor.Hmi.Address.AddressType.InternalOut)
+                    localConfig?.GetRegisters(FenviDor.Hmi.Address.AddressType.Word)
                         .FirstOrDefault();
                 newAddressDto.Raw.RegisterId = systemRegister?.RegisterId;
             }

@@ -169,10 +169,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 RecipeId = Guid.Empty;
                 RecipeIdDataId = Guid.Empty;
                 // The dataType argument only shapes the address; the indicator's own DataType
-                // always starts as LocalHexadecimal.
-                DataType = DataType.LocalHexadecimal;
+                // always starts as Hex16.
+                DataType = DataType.Hex16;
                 IsNegativeLogic = false;
-                BlinkType = BlinkType.NotBlinking;
+                BlinkType = BlinkType.None;
                 BlinkRate = 0;
                 BitStatusList = new BitStatusDataList();
             }
@@ -234,17 +234,17 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
         }
 
         /// <summary>
-        /// Builds a Localized address with no data type on the local device, pointing at that
-        /// device's first Normal register. RegisterId stays null when the device configuration does
-        /// not implement IHasRegisters or has no Normal registers.
+        /// Builds a Hex16 word address on the local device, pointing at that
+        /// device's first Word register. RegisterId stays null when the device configuration does
+        /// not implement IHasRegisters or has no Word registers.
         /// </summary>
         private AddressDto GetDefaultWordAddress(IDeviceService deviceService)
         {
             var address =
                 new AddressDto
                 {
-                    AddressType = FenviDor.Models.HMI.AddressTypeDto.Localized,
-                    DataType = FenviDor.Models.HMI.DataTypeDto.None,
+                    AddressType = FenviDor.Models.HMI.AddressTypeDto.Word,
+                    DataType = FenviDor.Models.HMI.DataTypeDto.Hex16,
                     Raw = new AddressRawDto()
                 };
 
@@ -256,7 +256,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord
                 // The null-conditional stops at the cast; GetRegisters is only called when the
                 // configuration implements IHasRegisters.
                 var registerToComponentId = (deviceService.Devices.GetValue(localDeviceId).GetConfiguration() as IHasRegisters)
-                                                          ?.GetRegisters(Hmi.Address.AddressType.Normal)
+                                                          ?.GetRegisters(Hmi.Address.AddressType.Word)
                                                           .FirstOrDefault();
                 address.Raw.RegisterId = registerToComponentId == null ? null : (uint?)registerToComponentId.RegisterId;
             }

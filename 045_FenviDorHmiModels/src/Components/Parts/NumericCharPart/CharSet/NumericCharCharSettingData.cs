@@ -38,13 +38,13 @@ public class NumericCharCharSettingData : ReversableBusinessBase<NumericCharChar
     /// Encoding and browse mode are private associations rebuilt from DTOs, not managed CSLA
     /// children.
     /// </summary>
-    public static readonly PropertyInfo<EncodingData> EncodingProperty = RegisterProperty<EncodingData>(c => c.Encoding, RelationshipTypes.PrivateAssociation);
+    public static readonly PropertyInfo<EncodingData> EncodingProperty = RegisterProperty<EncodingData>(c => c.Encoding, RelationshipTypes.None);
     public EncodingData Encoding
     {
         get => GetProperty(EncodingProperty);
         set => SetProperty(EncodingProperty, value);
     }
-    public static readonly PropertyInfo<BrowseModeData> BrowseModeProperty = RegisterProperty<BrowseModeData>(c => c.BrowseMode, RelationshipTypes.PrivateAssociation);
+    public static readonly PropertyInfo<BrowseModeData> BrowseModeProperty = RegisterProperty<BrowseModeData>(c => c.BrowseMode, RelationshipTypes.None);
     public BrowseModeData BrowseMode
     {
         get => GetProperty(BrowseModeProperty);

@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet
         /// </summary>
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
-            if (_model.KeyBoradConfig.KeyMode == KeyMode.Bit)
+            if (_model.KeyBoradConfig.KeyMode == KeyMode.BitControl)
             {
                 yield return new NewAddressToWriteableAddressAdapter(_model.KeyBoradConfig.BitControlAddress);
             }

@@ -20,7 +20,7 @@ public class NumericCharKeyBoardData : ReversableBusinessBase<NumericCharKeyBoar
     /// Private association: the child config object is held as a plain reference, not as a managed
     /// CSLA child.
     /// </summary>
-    public static readonly PropertyInfo<KeyboardConfigData> KeyBoardProperty = RegisterProperty<KeyboardConfigData>(c => c.KeyBoard, RelationshipTypes.PrivateAssociation);
+    public static readonly PropertyInfo<KeyboardConfigData> KeyBoardProperty = RegisterProperty<KeyboardConfigData>(c => c.KeyBoard, RelationshipTypes.None);
     public KeyboardConfigData KeyBoard
     {
         get => GetProperty(KeyBoardProperty);

@@ -338,7 +338,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
             this.PasswordDataType = dto.PasswordDataType.FromDto();
             this.IsReadAndWriteAddressDifferent = dto.IsReadAndWriteAddressDifferent;
             // Input modes get a Word read address; every other mode gets a BitPack one.
-            if (opera == OperationAttrib.In || opera == OperationAttrib.InAndShowOutData)
+            if (opera == OperationAttrib.NumericInput || opera == OperationAttrib.CharInput)
             {
                 // Requires an open current project; HmiServices.ProjectService.CurrentProject must
                 // not be null here.

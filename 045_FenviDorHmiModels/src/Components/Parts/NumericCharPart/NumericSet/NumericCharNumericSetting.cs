@@ -2,6 +2,7 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts.NumericCharNewPart;
+using FenviDor.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.NumericSet;
 using FenviDor.Hmi.Components.Parts.Recipe.RecipeSetting;
@@ -368,7 +369,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
             {
                 ComputationType = dto.ComputationType.FromDto();
 
-                if (dto.ComputationType == NumericalComputationTypeDto.RatioConversion)
+                if (dto.ComputationType == NumericalComputationTypeDto.RatioTransformation)
                 {
                     RatioConversion = new RatioConversionData(dto.RatioConversion);
                 }
@@ -376,15 +377,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet
                 {
                     Zoom = new ZoomData(dto.Zoom);
                 }
-                else if (dto.ComputationType == NumericalComputationTypeDto.SubMicroConversion)
+                else if (dto.ComputationType == NumericalComputationTypeDto.SubMacro)
                 {
                     SubMicroConversion = new SubMicroConversionData(dto.SubMicroConversion);
                 }
-                else if (dto.ComputationType == NumericalComputationTypeDto.LogicOperator)
+                else if (dto.ComputationType == NumericalComputationTypeDto.LogicOperation)
                 {
                     LogicOperator = new LogicOperatorData(dto.LogicOperator);
                 }
-                else if (dto.ComputationType == NumericalComputationTypeDto.Offset)
+                else if (dto.ComputationType == NumericalComputationTypeDto.Displacement)
                 {
                     Offset = new OffsetData(dto.Offset);
                 }

@@ -57,11 +57,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
 
             // For horizontal pipe shapes the flow runs along the control width, so the length is
             // measured against Width.
-            if (_info.PipeDirection == PipelineDirectionType.左 ||
-                _info.PipeDirection == PipelineDirectionType.左右 ||
-                _info.PipeDirection == PipelineDirectionType.右 ||
-                _info.PipeDirection == PipelineDirectionType.上左右 ||
-                _info.PipeDirection == PipelineDirectionType.下左右)
+            if (_info.PipeDirection == PipelineDirectionType.Horizontal ||
+                _info.PipeDirection == PipelineDirectionType.UpperLeft ||
+                _info.PipeDirection == PipelineDirectionType.UpperRight ||
+                _info.PipeDirection == PipelineDirectionType.BottomLeft ||
+                _info.PipeDirection == PipelineDirectionType.BottomRight)
             {
                 //判断流程区域长度大于控件的宽度
                 if (_model.FlowAreaLength > _display.Position.Width)
@@ -75,7 +75,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
 
             // Only the upward direction compares length with Height; directions not named in
             // either list get no length check.
-            if (_info.PipeDirection == PipelineDirectionType.上)
+            if (_info.PipeDirection == PipelineDirectionType.Vertical)
             {
                 if (_model.FlowAreaLength > _display.Position.Height)
                 {
@@ -87,11 +87,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
 
             // The flow area's cross-section has to fit inside the pipe wall, so it is compared
             // with Height minus both wall thicknesses.
-            if (_info.PipeDirection == PipelineDirectionType.左 ||
-                _info.PipeDirection == PipelineDirectionType.左右 ||
-                _info.PipeDirection == PipelineDirectionType.右 ||
-                _info.PipeDirection == PipelineDirectionType.上左右 ||
-                _info.PipeDirection == PipelineDirectionType.下左右)
+            if (_info.PipeDirection == PipelineDirectionType.Horizontal ||
+                _info.PipeDirection == PipelineDirectionType.UpperLeft ||
+                _info.PipeDirection == PipelineDirectionType.UpperRight ||
+                _info.PipeDirection == PipelineDirectionType.BottomLeft ||
+                _info.PipeDirection == PipelineDirectionType.BottomRight)
             {
                 // For example, Height 40 and PipeTickness 5 leave 30, so a FlowAreaWidth of 31 is
                 // reported.
@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
 
             // For the upward pipe the cross-section spans the width, so the same wall deduction
             // applies to Width.
-            if (_info.PipeDirection == PipelineDirectionType.上)
+            if (_info.PipeDirection == PipelineDirectionType.Vertical)
             {
                 if (_model.FlowAreaWidth > _display.Position.Width - _info.PipeTickness*2)
                 {

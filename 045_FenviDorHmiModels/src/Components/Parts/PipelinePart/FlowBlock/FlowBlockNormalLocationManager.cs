@@ -79,11 +79,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
             {
                 // Mirrors the length rule in FlowBlockNormalChecker, so a location exists here
                 // only while that error holds.
-                if (_info.PipeDirection == PipelineDirectionType.左 ||
-                _info.PipeDirection == PipelineDirectionType.左右 ||
-                _info.PipeDirection == PipelineDirectionType.右 ||
-                _info.PipeDirection == PipelineDirectionType.上左右 ||
-                _info.PipeDirection == PipelineDirectionType.下左右)
+                if (_info.PipeDirection == PipelineDirectionType.Horizontal ||
+                _info.PipeDirection == PipelineDirectionType.UpperLeft ||
+                _info.PipeDirection == PipelineDirectionType.UpperRight ||
+                _info.PipeDirection == PipelineDirectionType.BottomLeft ||
+                _info.PipeDirection == PipelineDirectionType.BottomRight)
                 {
                     if (_model.FlowAreaLength > _display.Position.Width)
                     {
@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
                     }
                 }
 
-                if (_info.PipeDirection == PipelineDirectionType.上)
+                if (_info.PipeDirection == PipelineDirectionType.Vertical)
                 {
                     if (_model.FlowAreaLength > _display.Position.Height)
                     {
@@ -113,7 +113,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
             {
                 // Mirrors the checker's width rules; a direction in neither list always reaches
                 // the final getData.
-                if (_info.PipeDirection == PipelineDirectionType.上)
+                if (_info.PipeDirection == PipelineDirectionType.Vertical)
                 {
                     if (_model.FlowAreaWidth > _display.Position.Width - _info.PipeTickness * 2)
                     {
@@ -126,11 +126,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
                     }
                 }
 
-                if (_info.PipeDirection == PipelineDirectionType.左 ||
-                    _info.PipeDirection == PipelineDirectionType.左右 ||
-                    _info.PipeDirection == PipelineDirectionType.右 ||
-                    _info.PipeDirection == PipelineDirectionType.上左右 ||
-                    _info.PipeDirection == PipelineDirectionType.下左右)
+                if (_info.PipeDirection == PipelineDirectionType.Horizontal ||
+                    _info.PipeDirection == PipelineDirectionType.UpperLeft ||
+                    _info.PipeDirection == PipelineDirectionType.UpperRight ||
+                    _info.PipeDirection == PipelineDirectionType.BottomLeft ||
+                    _info.PipeDirection == PipelineDirectionType.BottomRight)
                 {
                     // For horizontal directions a fitting width returns false so the frame counts
                     // as not found.

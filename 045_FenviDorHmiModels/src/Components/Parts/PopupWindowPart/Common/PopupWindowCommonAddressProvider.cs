@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       var addresses = new List<IWritableAddress>();
 
       //窗口类型
-      if (_model.WindowType == PopupWindowType.Virtualization)
+      if (_model.WindowType == PopupWindowType.BitTrigger)
       {
         // 触发位
         addresses.Add(_model.TriggerBit);
@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       }
 
       //窗口类型
-      if (_model.WindowType == PopupWindowType.Interface)
+      if (_model.WindowType == PopupWindowType.WordSetting)
       {
         // 窗口编号
         addresses.Add(_model.PopupWindowID);
@@ -91,7 +91,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       List<AddressSearchResult> results = new List<AddressSearchResult>();
 
       //窗口类型
-      if (_model.WindowType == PopupWindowType.Virtualization)
+      if (_model.WindowType == PopupWindowType.BitTrigger)
       {
         // 触发位
         results.AddRange(AddressUtils.FindAddress(
@@ -111,7 +111,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       }
 
       //窗口类型
-      if (_model.WindowType == PopupWindowType.Interface)
+      if (_model.WindowType == PopupWindowType.WordSetting)
       {
         // 窗口编号
         results.AddRange(AddressUtils.FindAddress(

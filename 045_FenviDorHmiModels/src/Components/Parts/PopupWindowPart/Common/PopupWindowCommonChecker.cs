@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       if (parentLocation == null) throw new ArgumentNullException("parentLocation");
 
       //如果是虚拟窗口并且使用常量窗口编号
-      if (_model.WindowType == PopupWindowType.Virtualization && !_model.IsUseVariableWindowID)
+      if (_model.WindowType == PopupWindowType.BitTrigger && !_model.IsUseVariableWindowID)
       {
         // The error is tied to the Window frame, which the location manager resolves only under
         // this same condition.

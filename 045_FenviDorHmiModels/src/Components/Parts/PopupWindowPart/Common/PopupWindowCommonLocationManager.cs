@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       if (identityLocationFrame == PopupWindowCommonLocationTable.TriggerBit)
       {
         //窗口类型
-        if (_model.WindowType == PopupWindowType.Virtualization)
+        if (_model.WindowType == PopupWindowType.BitTrigger)
         {
           // 触发位
           if (!locatingContext.HasFrame)
@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       if (identityLocationFrame == PopupWindowCommonLocationTable.VariableWindowID)
       {
         // 窗口类型
-        if (_model.WindowType == PopupWindowType.Virtualization)
+        if (_model.WindowType == PopupWindowType.BitTrigger)
         {
           // 如果编号来源于虚拟字
           if (_model.IsUseVariableWindowID)
@@ -100,7 +100,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       if (identityLocationFrame == PopupWindowCommonLocationTable.PopupWindowID)
       {
         //窗口类型
-        if (_model.WindowType == PopupWindowType.Interface)
+        if (_model.WindowType == PopupWindowType.WordSetting)
         {
           // 窗口编号
           if (!locatingContext.HasFrame)
@@ -140,7 +140,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common
       if (identityLocationFrame == PopupWindowCommonLocationTable.Window)
       {
         //窗口类型
-        if (_model.WindowType == PopupWindowType.Virtualization)
+        if (_model.WindowType == PopupWindowType.BitTrigger)
         {
           // 如果编号不来源于虚拟字
           if (!_model.IsUseVariableWindowID)

@@ -94,7 +94,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
             KeyBoardConfig = new KeyboardConfigData(new FenviDor.Components.Common.KeyBoardSetting.KeyBoardConfigDto
             {
                 KeyBoardSetting = new FenviDor.Components.Common.KeyBoardSetting.KeyBoardSettingDto(),
-                KeyMode = FenviDor.Components.Parts.NumericCharPart.KeyModeDto.All
+                KeyMode = FenviDor.Components.Parts.NumericCharPart.KeyModeDto.TouchControl
             });
             ShowDataConfig = new ShowModelData(new FenviDor.Components.Common.BrowseMode.ShowModelDataDto());
             DataSourceAddress = new AddressData(new AddressDto() { AddressType = FenviDor.Models.HMI.AddressTypeDto.Number });

@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
                     _model.ReadAddress.FindAddress(parentLocation.AppendNew(SingleSelectorNormalLocationTable.ReadAddress),
                                                    filter));
             }
-            else if (_model.DataSourceRootType == DataSourceRootType.CurveChartSamplingHistory)
+            else if (_model.DataSourceRootType == DataSourceRootType.SamplingHistory)
             {
                 // For sampling history the read address is reported under the SamplingHistory
                 // frame, not under the ReadAddress frame.

@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
                 AddressUtils.Check(pair.Address, ruleContext, pair.Location);
             }
 
-            if (_model.DataSourceRootType == DataSourceRootType.CurveChartSamplingHistory)
+            if (_model.DataSourceRootType == DataSourceRootType.SamplingHistory)
             {
                 // An empty or missing sample id means no source was chosen. This is reported at
                 // the data-source id under the sampling-history location.

@@ -99,7 +99,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Normal
             // instead of throwing, when the data source type does not match.
             if (identityLocationFrame == SingleSelectorNormalLocationTable.SamplingHistory)
             {
-                if (_model.DataSourceRootType == DataSourceRootType.CurveChartSamplingHistory)
+                if (_model.DataSourceRootType == DataSourceRootType.SamplingHistory)
                 {
                     if (getData != null)
                     {

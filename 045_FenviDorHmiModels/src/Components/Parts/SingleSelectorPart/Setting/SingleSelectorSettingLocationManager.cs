@@ -84,7 +84,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting
 
             if (locationFrame == SingleSelectorSettingLocationTable.LableSource)
             {
-                if (this._model.TextSourceUsingType != SingleSelectorTextSourceType.从文本库获取)
+                if (this._model.TextSourceUsingType != SingleSelectorTextSourceType.TextLib)
                 {
                     return false;
                 }
@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting
                 }
 
                 // Internal data has no external location, so it cannot be located.
-                if (this._model.ProjectDataInfo.Type == NumberType.内部数据)
+                if (this._model.ProjectDataInfo.Type == NumberType.Constant)
                 {
                     return false;
                 }

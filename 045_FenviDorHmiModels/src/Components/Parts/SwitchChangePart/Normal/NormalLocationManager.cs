@@ -1,6 +1,7 @@
 using System;
 using System.Resources;
 using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart.Normal;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;

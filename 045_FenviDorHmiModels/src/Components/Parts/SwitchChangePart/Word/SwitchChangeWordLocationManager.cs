@@ -62,9 +62,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Word
 
             if (frame == SwitchChangeWordLocationTable.ErrorAddress)
             {
-                // The error address applies only when the source is not Current and error notice
+                // The error address applies only when the source is not TextLib and error notice
                 // is on; otherwise the frame does not resolve.
-                if (_model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Current)
+                if (_model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
                 {
                     return false;
                 }

@@ -124,7 +124,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions
             ExecutionCondition = dto.ExecutionCondition.FromDto();
             // Trigger settings stored in the DTO are ignored for any other execution condition, so
             // they are not loaded into the model.
-            if (dto.RegisterTriggerSettings != null && dto.ExecutionCondition == SwitchExecutionConditionTypeDto.TriggerCondition)
+            if (dto.RegisterTriggerSettings != null && dto.ExecutionCondition == SwitchExecutionConditionTypeDto.RegisterTrigger)
             {
                 RegisterTriggerSettings = new SwitchTriggerConditionData(dto.RegisterTriggerSettings);
             }
@@ -141,9 +141,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions
                           Address = Address.SaveTo(),
                           ExecutionCondition = ExecutionCondition.ToDto()
                       };
-            // Same rule as loading: trigger settings are written only for TriggerCondition, so
+            // Same rule as loading: trigger settings are written only for RegisterTrigger, so
             // settings kept in the model under another condition are dropped on save.
-            if (RegisterTriggerSettings != null && ExecutionCondition == SwitchExecutionConditionType.TriggerCondition)
+            if (RegisterTriggerSettings != null && ExecutionCondition == SwitchExecutionConditionType.RegisterTrigger)
             {
                 dto.RegisterTriggerSettings = RegisterTriggerSettings.SaveTo();
             }

@@ -222,16 +222,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
             {
                 // The switch uses the dto enum, not the converted Function, so both must name the
                 // same kinds. An unknown value builds no child at all.
-                case SwitchFunctionTypeDto.KeyboardFunc:
+                case SwitchFunctionTypeDto.Keyboard:
                     KeyboardFunc = new KeyboardFuncActionData(dto.KeyboardFunc);
                     break;
-                case SwitchFunctionTypeDto.MacroFunc:
+                case SwitchFunctionTypeDto.Macro:
                     MacroFunc = new MacroFunActionData(dto.MacroFunc);
                     break;
-                case SwitchFunctionTypeDto.SystemFunc:
+                case SwitchFunctionTypeDto.System:
                     SystemFunc = new SystemFuncActionData(dto.SystemFunc);
                     break;
-                case SwitchFunctionTypeDto.PrintFunc:
+                case SwitchFunctionTypeDto.Print:
                     Print = new PrintFuncActionData(dto.Print);
                     break;
             }
@@ -277,19 +277,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
             // object but reported as not effective.
             if (property == KeyboardFuncProperty)
             {
-                return Function == SwitchFunctionType.KeyboardFunc;
+                return Function == SwitchFunctionType.Keyboard;
             }
             if (property == MacroFuncProperty)
             {
-                return Function == SwitchFunctionType.MacroFunc;
+                return Function == SwitchFunctionType.Macro;
             }
             if (property == SystemFuncProperty)
             {
-                return Function == SwitchFunctionType.SystemFunc;
+                return Function == SwitchFunctionType.System;
             }
             if (property == PrintFuncProperty)
             {
-                return Function == SwitchFunctionType.PrintFunc;
+                return Function == SwitchFunctionType.Print;
             }
 
             // Every other property, including ExecutionCondition and Action, is decided by the

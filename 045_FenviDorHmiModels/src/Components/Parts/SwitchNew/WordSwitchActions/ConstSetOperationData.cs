@@ -57,7 +57,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
         IEncoding IConstSetOperationData.Encoding { get { return Encoding; } }
 
         /// <summary>
-        /// Encoding is created only when the action type is ConstString; for every other type it
+        /// Encoding is created only when the action type is ASCII; for every other type it
         /// stays null, so readers of Encoding must expect null.
         /// </summary>
         public ConstSetOperationData(ConstSetOperationDto dto, SwitchWordFuncTypeDto type)
@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             // The dto must carry ConstSet, since the ConstSet property is marked NotNull and
             // SaveTo calls it without a null check.
             ConstSet = new VariableData(dto.ConstSet);
-            if (type == SwitchWordFuncTypeDto.ConstString)
+            if (type == SwitchWordFuncTypeDto.ASCII)
             {
                 Encoding = new EncodingData(dto.Encoding);
             }

@@ -55,14 +55,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                     yield return iWritableAddress;
                 }
             }
-            else if (_funcType == SwitchWordFuncType.Up || _funcType == SwitchWordFuncType.UpOnce)
+            else if (_funcType == SwitchWordFuncType.Increase || _funcType == SwitchWordFuncType.AssignPlus)
             {
                 foreach (var iWritableAddress in new VariableAddressProvider(_model.UpperLimit).GetAddresses())
                 {
                     yield return iWritableAddress;
                 }
             }
-            else if (_funcType == SwitchWordFuncType.Down || _funcType == SwitchWordFuncType.DownOnce)
+            else if (_funcType == SwitchWordFuncType.Decrease || _funcType == SwitchWordFuncType.AssignMinus)
             {
                 foreach (var iWritableAddress in new VariableAddressProvider(_model.LowerLimit).GetAddresses())
                 {
@@ -94,14 +94,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                     yield return keyValuePair;
                 }
             }
-            else if (_funcType == SwitchWordFuncType.Up || _funcType == SwitchWordFuncType.UpOnce)
+            else if (_funcType == SwitchWordFuncType.Increase || _funcType == SwitchWordFuncType.AssignPlus)
             {
                 foreach (var keyValuePair in new VariableAddressProvider(_model.UpperLimit).FindAddresses(parentLocation.AppendNew(WordSwitchActionLocationTable.UpperLimit), filter))
                 {
                     yield return keyValuePair;
                 }
             }
-            else if (_funcType == SwitchWordFuncType.Down || _funcType == SwitchWordFuncType.DownOnce)
+            else if (_funcType == SwitchWordFuncType.Decrease || _funcType == SwitchWordFuncType.AssignMinus)
             {
                 foreach (var keyValuePair in new VariableAddressProvider(_model.LowerLimit).FindAddresses(parentLocation.AppendNew(WordSwitchActionLocationTable.LowerLimit), filter))
                 {

@@ -75,17 +75,17 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
         {
             LoopDirection = dto.LoopDirection.FromDto();
             PluseWith = new VariableData(dto.PluseWith);
-            // Looping needs both bounds; e.g. an Up switch with Loop still gets a lower limit.
+            // Looping needs both bounds; e.g. an Increase switch with Loop still gets a lower limit.
             if (LoopDirection == LoopDirectionType.ReverseLoop || LoopDirection == LoopDirectionType.ForwardLoop)
             {
                 UpperLimit = new VariableData(dto.UpperLimit);
                 LowerLimit = new VariableData(dto.LowerLimit);
             }
-            else if (type == SwitchWordFuncTypeDto.Up || type == SwitchWordFuncTypeDto.UpOnce)
+            else if (type == SwitchWordFuncTypeDto.Increase || type == SwitchWordFuncTypeDto.AssignPlus)
             {
                 UpperLimit = new VariableData(dto.UpperLimit);
             }
-            else if (type == SwitchWordFuncTypeDto.Down || type == SwitchWordFuncTypeDto.DownOnce)
+            else if (type == SwitchWordFuncTypeDto.Decrease || type == SwitchWordFuncTypeDto.AssignMinus)
             {
                 LowerLimit = new VariableData(dto.LowerLimit);
             }

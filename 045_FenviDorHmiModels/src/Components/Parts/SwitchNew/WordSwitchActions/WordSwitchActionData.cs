@@ -141,7 +141,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 			// The trigger settings are read only when the condition is register-input-true;
 			// otherwise the dto's trigger settings are dropped even if present, and
 			// RegisterTriggerSettings stays at whatever the constructor left.
-			if (dto.RegisterTriggerSettings != null && dto.ExecutionCondition == SwitchExecutionConditionTypeDto.寄存器输入为真)
+			if (dto.RegisterTriggerSettings != null && dto.ExecutionCondition == SwitchExecutionConditionTypeDto.RegisterTrigger)
 			{
 				RegisterTriggerSettings =
 					new SwitchTriggerConditionData(dto.RegisterTriggerSettings);
@@ -161,7 +161,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 			// Mirrors the load rule: trigger settings are written only for the register-input-true
 			// condition, so a saved file never carries trigger data for other conditions and load
 			// and save stay symmetric.
-			if (RegisterTriggerSettings != null && ExecutionCondition == SwitchExecutionConditionType.寄存器输入为真)
+			if (RegisterTriggerSettings != null && ExecutionCondition == SwitchExecutionConditionType.RegisterTrigger)
 			{
 				dto.RegisterTriggerSettings = RegisterTriggerSettings.SaveTo();
 			}
@@ -208,30 +208,30 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 			// address and trigger.
 			switch (usage.FuncType)
 			{
-				case SwitchWordFuncType.十六位加减法:
-				case SwitchWordFuncType.三十二位加减法:
+				case SwitchWordFuncType.Add:
+				case SwitchWordFuncType.Subtract:
 					foreach (var address in new AutoCaculateOperationAddressProvider(usage.AutoCaculate,
 						usage.FuncType).GetAddresses())
 					{
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位赋值:
-				case SwitchWordFuncType.三十二位赋值:
+				case SwitchWordFuncType.Constant:
+				case SwitchWordFuncType.ASCII:
 					foreach (var address in new ConstSetOperationAddressProvider(usage.ConstSet).GetAddresses())
 					{
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位自增一:
+				case SwitchWordFuncType.Logic:
 					foreach (var address in
 						new LogicCaculateOperationAddressProvider(usage.LogicCaculate).GetAddresses())
 					{
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位自定义计算:
-				case SwitchWordFuncType.三十二位自定义计算:
+				case SwitchWordFuncType.Increase:
+				case SwitchWordFuncType.Decrease:
 					foreach (var address in new ManualCaculateOperationAddressProvider(usage.ManualCaculate, usage.FuncType).GetAddresses())
 					{
 						yield return address;
@@ -270,8 +270,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 			// one in GetAddresses, or listing and searching disagree.
 			switch (usage.FuncType)
 			{
-				case SwitchWordFuncType.十六位加减法:
-				case SwitchWordFuncType.三十二位加减法:
+				case SwitchWordFuncType.Add:
+				case SwitchWordFuncType.Subtract:
 					foreach (var address in new AutoCaculateOperationAddressProvider(usage.AutoCaculate,
 						usage.FuncType)
 						.FindAddresses(parentLocation.AppendNew(SwitchSettingsLocationTable.AutoCaculate),
@@ -280,15 +280,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位赋值:
-				case SwitchWordFuncType.三十二位赋值:
+				case SwitchWordFuncType.Constant:
+				case SwitchWordFuncType.ASCII:
 					foreach (var address in new ConstSetOperationAddressProvider(usage.ConstSet).FindAddresses(
 						parentLocation.AppendNew(SwitchSettingsLocationTable.ConstSet), filter))
 					{
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位自增一:
+				case SwitchWordFuncType.Logic:
 					foreach (var address in
 						new LogicCaculateOperationAddressProvider(usage.LogicCaculate)
 						.FindAddresses(parentLocation.AppendNew(SwitchSettingsLocationTable.LogicCaculate),
@@ -297,8 +297,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
 						yield return address;
 					}
 					break;
-				case SwitchWordFuncType.十六位自定义计算:
-				case SwitchWordFuncType.三十二位自定义计算:
+				case SwitchWordFuncType.Increase:
+				case SwitchWordFuncType.Decrease:
 					foreach (var address in
 						new ManualCaculateOperationAddressProvider(usage.ManualCaculate, usage.FuncType)
 							.FindAddresses(parentLocation.AppendNew(SwitchSettingsLocationTable.ManualCaculate),

@@ -98,24 +98,24 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
             {
                 // Both manual kinds share one data object, and the function type is passed on so
                 // it knows which of the two it is.
-                case SwitchWordFuncTypeDto.WordAssain:
-                case SwitchWordFuncTypeDto.IncrementDecrementAssain:
+                case SwitchWordFuncTypeDto.Increase:
+                case SwitchWordFuncTypeDto.Decrease:
                     ManualCaculate = new ManualCaculateOperationData(dto.ManualCaculate, dto.FuncType);
                     break;
-                case SwitchWordFuncTypeDto.AddAssain:
-                case SwitchWordFuncTypeDto.SubAssain:
+                case SwitchWordFuncTypeDto.Add:
+                case SwitchWordFuncTypeDto.Subtract:
                     AutoCaculate = new AutoCaculateOperationData(dto.AutoCaculate, dto.FuncType);
                     break;
-                case SwitchWordFuncTypeDto.ConstSetting:
-                case SwitchWordFuncTypeDto.ListConstSetting:
+                case SwitchWordFuncTypeDto.Constant:
+                case SwitchWordFuncTypeDto.ASCII:
                     ConstSet = new ConstSetOperationData(dto.ConstSet, dto.FuncType);
                     break;
-                // BitCaculate fills the LogicCaculate property and BitOperation fills BitCaculate;
+                // Logic fills the LogicCaculate property and Bitwise fills BitCaculate;
                 // IsPropertyEffective pairs them the same way.
-                case SwitchWordFuncTypeDto.BitCaculate:
+                case SwitchWordFuncTypeDto.Logic:
                     LogicCaculate = new LogicCaculateOperationData(dto.LogicCaculate);
                     break;
-                case SwitchWordFuncTypeDto.BitOperation:
+                case SwitchWordFuncTypeDto.Bitwise:
                     BitCaculate = new BitCaculateOperationData(dto.BitCaculate);
                     break;
                 // A function type with no case here fails the whole load rather than producing an
@@ -151,30 +151,30 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
         {
             if (property == ManualCaculateProperty)
             {
-                return FuncType == SwitchWordFuncType.WordAssain ||
-                       FuncType == SwitchWordFuncType.IncrementDecrementAssain;
+                return FuncType == SwitchWordFuncType.Increase ||
+                       FuncType == SwitchWordFuncType.Decrease;
             }
 
             if (property == AutoCaculateProperty)
             {
-                return FuncType == SwitchWordFuncType.AddAssain ||
-                       FuncType == SwitchWordFuncType.SubAssain;
+                return FuncType == SwitchWordFuncType.Add ||
+                       FuncType == SwitchWordFuncType.Subtract;
             }
 
             if (property == ConstSetProperty)
             {
-                return FuncType == SwitchWordFuncType.ConstSetting ||
-                       FuncType == SwitchWordFuncType.ListConstSetting;
+                return FuncType == SwitchWordFuncType.Constant ||
+                       FuncType == SwitchWordFuncType.ASCII;
             }
 
             if (property == LogicCaculateProperty)
             {
-                return FuncType == SwitchWordFuncType.BitCaculate;
+                return FuncType == SwitchWordFuncType.Logic;
             }
 
             if (property == BitCaculateProperty)
             {
-                return FuncType == SwitchWordFuncType.BitOperation;
+                return FuncType == SwitchWordFuncType.Bitwise;
             }
 
             return base.IsPropertyEffective(property);

@@ -86,12 +86,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			result.ActionList.Add(new RecipeTransferSwitchActionDto
 			{
 				Action = oldSetting.Action,
-				Function = SwitchFunctionTypeDto.配方转储,
+				Function = SwitchFunctionTypeDto.FormulaTransfer,
 				FormulaTransfer = oldSetting.FormulaTransfer,
-				Address = oldSetting.FormulaTransfer == SwitchFormulaTransferTypeDto.写出 ? oldSetting.PLCAddress.ToNewAddress() : oldSetting.PLCSourceAddress.ToNewAddress(),
+				Address = oldSetting.FormulaTransfer == SwitchFormulaTransferTypeDto.FormulaToPLC ? oldSetting.PLCAddress.ToNewAddress() : oldSetting.PLCSourceAddress.ToNewAddress(),
 				IsNotifyAddress = oldSetting.IsNoticeAddress,
 				NotifyAddress = oldSetting.NoticeAddress.ToNewAddress(),
-				RecipeId = oldSetting.FormulaTransfer == SwitchFormulaTransferTypeDto.写出 ? oldSetting.FormulaSourceAddress : oldSetting.FormulaAddress
+				RecipeId = oldSetting.FormulaTransfer == SwitchFormulaTransferTypeDto.FormulaToPLC ? oldSetting.FormulaSourceAddress : oldSetting.FormulaAddress
 			});
 		}
 
@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			var newSetting = new DataTransferSwitchActionDto
 			{
 				Action = oldSetting.Action,
-				Function = SwitchFunctionTypeDto.资料传送,
+				Function = SwitchFunctionTypeDto.DataTransfer,
 				IsTransferByTwoWay = oldSetting.IsTransferByTwoWay,
 				IsUseTransportDatatype = oldSetting.IsUseTransportDatatype,
 				SourceAddress = oldSetting.SwitchDataTransferDataType == SwitchDataTransferDataTypeDto.Bit
@@ -122,7 +122,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			{
 				VariableType =
 					(oldSetting.SwitchDataTransferRegisterCountType ==
-					 SwitchDataTransferRegisterCountTypeDto.常数误差)
+					 SwitchDataTransferRegisterCountTypeDto.Const)
 						? VariableTypeDto.Constant
 						: VariableTypeDto.Variable
 			};
@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			};
 			switch (oldSetting.Function)
 			{
-				case SwitchFunctionTypeDto.系统按键:
+				case SwitchFunctionTypeDto.SystemKey:
 					newSetting.KeyboardFunc = new KeyboardFuncActionDto
 					{
 						CursorDirection = oldSetting.CursorDirection,
@@ -165,13 +165,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						TextSelectionType = oldSetting.TextSelectionType
 					};
 					break;
-				case SwitchFunctionTypeDto.宏功能:
+				case SwitchFunctionTypeDto.Macro:
 					newSetting.MacroFunc = new MacroFunActionDto
 					{
 						Macro = oldSetting.MacroSetting
 					};
 					break;
-				case SwitchFunctionTypeDto.系统功能:
+				case SwitchFunctionTypeDto.System:
 					newSetting.SystemFunc = new SystemFuncActionDto
 					{
 						ExtendedMemoryPath = oldSetting.ExtendedMemoryType,
@@ -183,7 +183,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						SpecifiedFileName = oldSetting.SpecifiedFileName
 					};
 					break;
-				case SwitchFunctionTypeDto.打印:
+				case SwitchFunctionTypeDto.Print:
 					newSetting.Print = new PrintFuncActionDto
 					{
 						PrintOrientation = oldSetting.PrintOrientation
@@ -199,7 +199,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			var newSetting = new WindowOperSwitchActionDto
 			{
 				Action = oldSetting.Action,
-				Function = SwitchFunctionTypeDto.窗口操作,
+				Function = SwitchFunctionTypeDto.Window,
 				FuncType = oldSetting.FuncType,
 				IsAutoPopupPasswordWindow = oldSetting.IsAutoPopupPasswordWindow,
 				Window = oldSetting.Window
@@ -217,7 +217,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			var newSetting = new WordSwitchActionDto
 			{
 				Action = oldSetting.Action,
-				Function = SwitchFunctionTypeDto.字功能,
+				Function = SwitchFunctionTypeDto.Word,
 				Address = oldSetting.Address.ToNewAddress(),
 				Usage = new WordSwitchActionUsageDto
 				{
@@ -226,13 +226,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			};
 			switch (oldSetting.FuncType)
 			{
-				case SwitchWordFuncTypeDto.加:
+				case SwitchWordFuncTypeDto.Add:
 					newSetting.Usage.ManualCaculate = ToAddOrIncreaseManualCaculateDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.减:
+				case SwitchWordFuncTypeDto.Subtract:
 					newSetting.Usage.ManualCaculate = ToSubtractOrDecreaseManualCaculateDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.自动增:
+				case SwitchWordFuncTypeDto.Increase:
 					// Times are scaled by 10 and truncated, e.g. 1.25 becomes 12; auto increase
 					// reuses the manual add limits.
 					newSetting.Usage.AutoCaculate = new AutoCaculateOperationDto
@@ -244,7 +244,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						ManualCaculate = ToAddOrIncreaseManualCaculateDto(oldSetting)
 					};
 					break;
-				case SwitchWordFuncTypeDto.自动减:
+				case SwitchWordFuncTypeDto.Decrease:
 					newSetting.Usage.AutoCaculate = new AutoCaculateOperationDto
 					{
 
@@ -254,19 +254,19 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						ManualCaculate = ToSubtractOrDecreaseManualCaculateDto(oldSetting)
 					};
 					break;
-				case SwitchWordFuncTypeDto.等于设定值:
+				case SwitchWordFuncTypeDto.Constant:
 					newSetting.Usage.ConstSet = new ConstSetOperationDto
 					{
 						ConstSet = DataInfoDtoToVariableDto(oldSetting.ConstantValue)
 					};
 					break;
-				case SwitchWordFuncTypeDto.等于ASCII代码:
+				case SwitchWordFuncTypeDto.ASCII:
 					newSetting.Usage.ConstSet = ToAsciiConstSetDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.位元素运算:
+				case SwitchWordFuncTypeDto.Bitwise:
 					newSetting.Usage.BitCaculate = ToBitCaculateOperationDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.逻辑运算:
+				case SwitchWordFuncTypeDto.Logic:
 					newSetting.Usage.LogicCaculate = ToLogicCaculateOperationDto(oldSetting);
 					break;
 			}
@@ -447,7 +447,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			{
 				Action = oldSetting.Action,
 				FuncType = oldSetting.FuncType,
-				Function = SwitchFunctionTypeDto.位功能,
+				Function = SwitchFunctionTypeDto.Bit,
 				Address = oldSetting.Address.ToNewAddress(),
 				PulseWidth = (int)(oldSetting.PulseWidth * 10)
 			};

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.SwitchPart;

@@ -191,7 +191,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.Function
             {
                 if (_model.SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
-                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.SettingValue)
+                    if (_model.TimerFunctionSetting == TimerFunctionSettingType.Constant)
                     {
                         if (_model.StatusSetting)
                         {

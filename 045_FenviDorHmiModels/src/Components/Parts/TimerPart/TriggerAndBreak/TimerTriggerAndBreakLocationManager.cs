@@ -104,7 +104,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             // the && short-circuits, so otherwise the remaining frames are not consumed.
             if (frame == TriggerAndBreakLocationTable.RepeatFrequency)
             {
-                return _model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.UpRise &&
+                return _model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.BitStatus &&
                        new NumberLocationManager(_model.RepeatFrequency).TryGetData(locatingContext, getData);
             }
 

@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
             }
             // Repeat frequency counts only for a time-sequence close and never with a Bool
             // trigger.
-            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.Bool)
+            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.BitStatus)
                 list.AddRange(new NumberAddressProvider(_model.RepeatFrequency).GetAddresses());
             if (_model.CloseCondition == CloseCondition.Condition)
             {
@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak
                     results.AddRange(new GraphicsConditionAddressProvider(graphicsConditionModel).FindAddresses(triggerConditionLocation.AppendNew(TriggerAndBreakLocationTable.GetIndexLocationFrame(triggerConditions.IndexOf(graphicsConditionModel))), filter));
                 }
             }
-            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.Bool)
+            if (_model.CloseCondition == CloseCondition.ExceedFrequency && _model.TriggerCondition != TriggerCondition.BitStatus)
             {
                 results.AddRange(new NumberAddressProvider(_model.RepeatFrequency).FindAddresses(parentLocation.AppendNew(TriggerAndBreakLocationTable.RepeatFrequency), filter));
             }

@@ -27,11 +27,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Ratio
         /// </summary>
         public override IEnumerable<Hmi.Address.IWritableAddress> GetAddresses()
         {
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.MaxValue).GetAddresses())
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.MaxValue).GetAddresses())
             {
                 yield return item;
             }
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.MinValue).GetAddresses())
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.MinValue).GetAddresses())
             {
                 yield return item;
             }
@@ -44,11 +44,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Ratio
         /// </summary>
         protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
         {
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.MaxValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioMaxValue), filter))
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.MaxValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioMaxValue), filter))
             {
                 yield return item;
             }
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.MinValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioMinValue), filter))
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.MinValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.RatioMinValue), filter))
             {
                 yield return item;
             }

@@ -27,11 +27,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Zoom
         /// </summary>
         public override IEnumerable<Hmi.Address.IWritableAddress> GetAddresses()
         {
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.GainValue).GetAddresses())
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.GainValue).GetAddresses())
             {
                 yield return item;
             }
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.OffsetValue).GetAddresses())
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.OffsetValue).GetAddresses())
             {
                 yield return item;
             }
@@ -44,11 +44,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet.Zoom
         /// </summary>
         protected override IEnumerable<Hmi.SearchAndReplace.Address.AddressSearchResult> FindAddressesCore(FenviDor.Locating.Location parentLocation, Func<Hmi.Address.IAddress, bool> filter)
         {
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.GainValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.GainValue), filter))
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.GainValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.GainValue), filter))
             {
                 yield return item;
             }
-            foreach (var item in new Common.Variable.VariableAddressProvider(_model.OffsetValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.OffsetValue), filter))
+            foreach (var item in new Hmi.Models.Components.Common.Variable.VariableAddressProvider(_model.OffsetValue).FindAddresses(parentLocation.AppendNew(NumericCharNumericSetLocationTable.OffsetValue), filter))
             {
                 yield return item;
             }

@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale.Setting
         public override IEnumerable<IWritableAddress> GetAddresses()
         {
             var addresses = new List<IWritableAddress>();
-            if (_model.ValueSettingMode == ValueSettingMode.LaterAdjustment)
+            if (_model.ValueSettingMode == ValueSettingMode.Current)
             {
                 // Minimum is added before maximum; callers see the addresses in that order.
                 addresses.AddRange(new NumberAddressProvider(_model.CurrentMinimum).GetAddresses());
@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale.Setting
         protected override IEnumerable<AddressSearchResult> FindAddressesCore(Location parentLocation, Func<IAddress, bool> filter)
         {
             var addresses = new List<AddressSearchResult>();
-            if (_model.ValueSettingMode == ValueSettingMode.LaterAdjustment)
+            if (_model.ValueSettingMode == ValueSettingMode.Current)
             {
                 // Each result location adds the frame from ScaleSettingLocationTable, so the same
                 // path can be resolved later by ScaleSettingLocationManager.

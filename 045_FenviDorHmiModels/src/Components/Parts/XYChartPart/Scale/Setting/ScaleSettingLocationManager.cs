@@ -34,12 +34,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart.Scale.Setting
             {
                 // Outside LaterAdjustment mode this reports false without touching CurrentMinimum,
                 // matching the address provider's rule.
-                return _model.ValueSettingMode == ValueSettingMode.LaterAdjustment && new NumberLocationManager(_model.CurrentMinimum).TryGetData<object>(locatingContext, getData);
+                return _model.ValueSettingMode == ValueSettingMode.Current && new NumberLocationManager(_model.CurrentMinimum).TryGetData<object>(locatingContext, getData);
             }
             if (frame == ScaleSettingLocationTable.CurrentMaximum)
             {
                 // Same mode rule for CurrentMaximum.
-                return _model.ValueSettingMode == ValueSettingMode.LaterAdjustment && new NumberLocationManager(_model.CurrentMaximum).TryGetData<object>(locatingContext, getData);
+                return _model.ValueSettingMode == ValueSettingMode.Current && new NumberLocationManager(_model.CurrentMaximum).TryGetData<object>(locatingContext, getData);
             }
             // An unknown frame raises an exception instead of returning false.
             throw new NotRecognizedLocationFrameException(frame);

@@ -116,13 +116,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
 
             // Records below version 2 have the transport data type switched off and set to
-            // UnknowFormatted. For example, a version 1 record loads with IsUseTransportDatatype
+            // Int. For example, a version 1 record loads with IsUseTransportDatatype
             // false.
             if (switchDataTransferInfoDto.Version < 2)
             {
                 //默认是启用该值,必须关闭
                 switchDataTransferInfoDto.IsUseTransportDatatype = false;
-                switchDataTransferInfoDto.TransportDataType = TransferDataTypeDto.UnknowFormatted;
+                switchDataTransferInfoDto.TransportDataType = TransferDataTypeDto.Int;
             }
 
             Action = switchDataTransferInfoDto.Action.FromDto();
