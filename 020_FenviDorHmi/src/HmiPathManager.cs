@@ -443,7 +443,7 @@ namespace FenviDor.Hmi
                 // DirectoryNotFoundException here rather than later.
                 return Directory
                     .EnumerateFiles(
-                    GetWindowRootDirectory((string)projectDirectory),
+                    projectDirectory.CombineDirectory(RelativeRootWindowDirectory),
                     WindowFileSearchPattern,
                     SearchOption.AllDirectories)
                     .Select(t => new FileName(t))
