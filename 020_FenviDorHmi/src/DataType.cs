@@ -71,6 +71,7 @@ namespace FenviDor.Hmi
         // Read by 036's FormulaDataInfoCollection (upgraded recipe columns), beside Bit.
         BitSign,
         BCDSign,
-        ThirtyTwoBCDSign
+        ThirtyTwoBCDSign,
+        BitPack
     }
 }

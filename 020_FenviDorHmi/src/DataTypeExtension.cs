@@ -77,6 +77,7 @@ namespace FenviDor.Hmi
                 case DataType.BitSign: return DataTypeDto.BitSign;
                 case DataType.BCDSign: return DataTypeDto.BCDSign;
                 case DataType.ThirtyTwoBCDSign: return DataTypeDto.ThirtyTwoBCDSign;
+                case DataType.BitPack: return DataTypeDto.BitPack;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -144,6 +145,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.BitSign: return DataType.BitSign;
                 case DataTypeDto.BCDSign: return DataType.BCDSign;
                 case DataTypeDto.ThirtyTwoBCDSign: return DataType.ThirtyTwoBCDSign;
+                case DataTypeDto.BitPack: return DataType.BitPack;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

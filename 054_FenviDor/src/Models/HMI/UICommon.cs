@@ -272,6 +272,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ThirtyTwoBCDSign))]
         ThirtyTwoBCDSign,
+
+        [EnumMember(Value = "BitPack")]
+        BitPack,
     }
 
     /// <summary>
