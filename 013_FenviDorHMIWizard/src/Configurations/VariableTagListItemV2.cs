@@ -3,31 +3,13 @@ namespace FenviDor.HMIWizard.Configurations
     /// <summary>
     /// One cached tag of the new-format tag tables (VariableTagManagerV2): the tags are kept per
     /// parent id, with ParentId naming the struct or array they belong to. AddressType holds the
-    /// address bits (1 bit, 2 word, 3 both) that the address filters match.
+    /// address bits (1 bit, 2 word, 3 both) that the address filters match. The lists the manager
+    /// hands out hold them as plain tag list items.
     /// </summary>
-    public class VariableTagListItemV2
+    public class VariableTagListItemV2 : VariableTagListItem
     {
-        public string Id { get; set; }
         public string ParentId { get; set; }
-        public string OPCUAId { get; set; }
-        public string Name { get; set; }
-        public string FullName { get; set; }
-        public string DataType { get; set; }
-        public bool IsArray { get; set; }
-        public int Start { get; set; }
-        public int End { get; set; }
-        public bool IsLeafNode { get; set; }
-        public string Comments { get; set; }
         public int AddressType { get; set; }
-        public string CfgUUID { get; set; }
-        public string IPAddrA { get; set; }
-        public string IPAaddrB { get; set; }
-        public string ReduFlag { get; set; }
-        public string Index_Z { get; set; }
-        public string BitOffset { get; set; }
-        public string Offset { get; set; }
-        public bool IsSafety { get; set; }
-        public int AccessRight { get; set; }
 
         public VariableTagListItemV2()
         {
@@ -65,11 +47,16 @@ namespace FenviDor.HMIWizard.Configurations
         }
 
         /// <summary>
-        /// Every member is a string or a value, so a member-wise copy shares nothing with the original.
+        /// A copy of the tag's values; the selection (a model property) starts unset.
         /// </summary>
         public VariableTagListItemV2 DeepCopy()
         {
-            return (VariableTagListItemV2)MemberwiseClone();
+            return new VariableTagListItemV2(Id, ParentId, Name, FullName, IsArray, Start, End, Comments, DataType, AddressType)
+            {
+                OPCUAId = OPCUAId, Index = Index, IsLeafNode = IsLeafNode, CfgUUID = CfgUUID, IPAddrA = IPAddrA,
+                IPAaddrB = IPAaddrB, ReduFlag = ReduFlag, Index_Z = Index_Z, BitOffset = BitOffset, Offset = Offset,
+                IsSafety = IsSafety, AccessRight = AccessRight
+            };
         }
     }
 }

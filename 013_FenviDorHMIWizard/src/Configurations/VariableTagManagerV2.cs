@@ -25,6 +25,7 @@ using FenviDor.Asynchronous;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
+using FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp;
 using FenviDor.Hmi.Device.Configuration;
 using LoggingService = ICSharpCode.Core.LoggingService;
 using MessageService = ICSharpCode.Core.MessageService;
@@ -101,7 +102,7 @@ namespace FenviDor.HMIWizard.Configurations
         public bool IsNewVariableTagDriver(int driverId)
         {
             // Only drivers in this list use the new JSON tree storage.
-            return VariableTagUtility.DriverIdOfCodesys.Contains(driverId);
+            return VariableTagUtil.CodeSysDriverIds.Contains(driverId);
         }
 
         /// <summary>
@@ -210,7 +211,7 @@ namespace FenviDor.HMIWizard.Configurations
                 return false;
             }
 
-			PerfLog.AddPerfLog("Import VariableTag V2:" + deviceId.ToString(), LogType.BatchSave);
+			PerfLog.AddPerfLog("Import VariableTag V2:" + deviceId.ToString(), LogType.PerfLog);
 			
 			var bResult = false;
             try
@@ -1406,7 +1407,7 @@ namespace FenviDor.HMIWizard.Configurations
                     if (structTagNode.ArrayDims?.Count > 0)
                     {
                         structVariableTagDic.Add(variableId, new List<VariableTagListItemV2>());
-                        var arrEleNameList = VariableTagUtility.GetMultiDimensionArrayElementNames(structTagNode.ArrayDims);
+                        var arrEleNameList = StructVariableTagUtility.GetMultiDimensionArrayElementNames(structTagNode.ArrayDims);
                         structVariableTagItem.IsArray = true;
                         structVariableTagItem.End = arrEleNameList.Count > 1 ? arrEleNameList.Count - 1 : 0;
 
@@ -1476,7 +1477,7 @@ namespace FenviDor.HMIWizard.Configurations
                             // from GenerateStringArrayStructTagVariableList.
                             if (isStringType)
                             {
-                                var varitem = VariableTagUtility.GetMultiDimensionArrayElementNames(arrayDims);
+                                var varitem = StructVariableTagUtility.GetMultiDimensionArrayElementNames(arrayDims);
                                 tagItem = new VariableTagListItemV2(variableId.ToString(), parentId.ToString(), structTagNode.Name, fullName, true, 0, varitem.Count + arrEnd - arrStart, structTagNode.Comment, structTagNode.DataType, childAddressType);
                                 tagItem.OPCUAId = structTagNode.OPCUAId;
                                 tagItem.CfgUUID = structTagNode.CfgUUID;
@@ -1501,7 +1502,7 @@ namespace FenviDor.HMIWizard.Configurations
                                 // The copy is made so that removing the last dimension leaves the
                                 // node's own ArrayDims untouched.
                                 arrayDimList.RemoveAt(dimIndex - 1);
-                                var arrEleNameList = VariableTagUtility.GetMultiDimensionArrayElementNames(arrayDimList);
+                                var arrEleNameList = StructVariableTagUtility.GetMultiDimensionArrayElementNames(arrayDimList);
                                 tagItem = new VariableTagListItemV2(variableId.ToString(), parentId.ToString(), structTagNode.Name, fullName, true, 0, arrEleNameList.Count > 1 ? arrEleNameList.Count - 1 : 0, structTagNode.Comment);
                                 tagItem.OPCUAId = structTagNode.OPCUAId;
                                 tagItem.CfgUUID = structTagNode.CfgUUID;

@@ -164,5 +164,10 @@ namespace FenviDor.Hmi.Services {
         /// 工程设置保存后的预处理
         /// </summary>
         AdjustPreProcess,
+
+        /// <summary>
+        /// 结构体变量名（保存变量表后）
+        /// </summary>
+        AddVariableTagName,
     }
 }

@@ -14,7 +14,7 @@ namespace FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser
         /// </summary>
         public VariableTagHelper(int driverId)
         {
-            if (VariableTagUtility.DriverIdOfCodesys.Contains(driverId))
+            if (VariableTagUtil.CodeSysDriverIds.Contains(driverId))
             {
                 StructVariableTagParser = new CodesysTagParser();
                 return;
