@@ -240,7 +240,7 @@ namespace FenviDor.Hmi.Address
             BusinessRules.AddRule(new SubAddressRule(SubAddressProperty, AddressTypeProperty, UseWordRegisterAsBitProperty));
             BusinessRules.AddRule(new TagNameRule(
                                       TagNameProperty,
-                                      new[]
+                                      new IPropertyInfo[]
                                       {
                                           DeviceIdProperty,
                                           AddressTypeProperty
@@ -332,7 +332,7 @@ namespace FenviDor.Hmi.Address
                                            AddressData.CreateWord(
                                                target.DeviceService,
                                                DataType.Word,
-                                               isSelected: true),
+                                               true),
                                            target.DeviceService,
                                            target.AddressLabelService,
                                            DataTypeCase.Main);
@@ -362,7 +362,7 @@ namespace FenviDor.Hmi.Address
                                     AddressData.CreateWord(
                                         info.DeviceService,
                                         DataType.Word,
-                                        isSelected: true),
+                                        true),
                                     info.DeviceService,
                                     info.AddressLabelService,
                                     DataTypeCase.Mu));
@@ -453,7 +453,7 @@ namespace FenviDor.Hmi.Address
                 var hasDefaultStation = device as IHasDefaultStation;
                 // Tag devices are treated as having no default station even when they implement
                 // IHasDefaultStation, so they fall to the branch that clears station data.
-                if (hasDefaultStation != null && device.DeviceType != DeviceType.TagDevice)
+                if (hasDefaultStation != null && device.DeviceType != DeviceType.Tag)
                 {
                     if (!hasDefaultStation.IsVariableStation)
                     {
@@ -468,7 +468,7 @@ namespace FenviDor.Hmi.Address
                         // The variable station address is assigned through the property setter
                         // rather than as an out value, so it takes effect immediately instead of
                         // when the rule completes.
-                        info.StationAddress = hasDefaultStation.VariableStation.AddressInfoToNewAddressInfo(
+                        info.StationAddress = AddressInfoToNewAddress.AddressInfoToNewAddressInfo(hasDefaultStation.VariableStation,
                             info.DeviceService,
                             info.AddressLabelService);
                     }
@@ -506,7 +506,7 @@ namespace FenviDor.Hmi.Address
                     target.AddOutValueAndSyncData(context, StationNoProperty, 0);
                     if (hasDefaultStation.IsVariableStation)
                     {
-                        target.StationAddress = hasDefaultStation.VariableStation.AddressInfoToNewAddressInfo(target.DeviceService, target.AddressLabelService);
+                        target.StationAddress = AddressInfoToNewAddress.AddressInfoToNewAddressInfo(hasDefaultStation.VariableStation, target.DeviceService, target.AddressLabelService);
                     }
                     else
                     {
@@ -517,7 +517,7 @@ namespace FenviDor.Hmi.Address
                                 AddressData.CreateWord(
                                     target.DeviceService,
                                     DataType.Word,
-                                    isSelected: true),
+                                    true),
                                 target.DeviceService,
                                 target.AddressLabelService,
                                 DataTypeCase.Mu));
@@ -611,7 +611,7 @@ namespace FenviDor.Hmi.Address
                 // SubAddressIndex, MainAddress and SubAddress are marked as affected so their
                 // rules run again after the register changes, though this rule only outputs the
                 // register instance.
-                AffectedProperties.AddRange(new[] { RegisterInstanceProperty, SubAddressIndexProperty, MainAddressProperty, SubAddressProperty });
+                AffectedProperties.AddRange(new IPropertyInfo[] { RegisterInstanceProperty, SubAddressIndexProperty, MainAddressProperty, SubAddressProperty });
             }
 
             protected override void Execute(RuleContext context)

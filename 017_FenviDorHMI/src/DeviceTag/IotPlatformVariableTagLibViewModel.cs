@@ -17,7 +17,6 @@ using FenviDor.Hmi.DeviceTag.KEYENCEImport;
 using FenviDor.Hmi.DeviceTag.KEYENCEImport.KEYENCETagHelper;
 using FenviDor.Hmi.DeviceTag.OmronTagImport;
 using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
-using FenviDor.Hmi.DeviceTag.OPCUATagImport;
 using FenviDor.Hmi.DeviceTag.SiemensTagImport;
 using FenviDor.Hmi.DeviceTag.SuperConImport;
 using FenviDor.Hmi.DeviceTag.SuperConImport.SuperConHelp;

@@ -36,6 +36,7 @@ using MessageService = ICSharpCode.Core.MessageService;
 using DialogMessageService = Torvoto.Presentation.Services.MessageService;
 using FsMessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.Hmi.DeviceTag
 {

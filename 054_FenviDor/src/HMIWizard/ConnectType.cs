@@ -122,7 +122,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "AreaBlock")]
         AreaBlock,
         [EnumMember(Value = "PLCModel")]
-        PLCModel
+        PLCModel,
+        [EnumMember(Value = "Tag")]
+        Tag
     }
 
     /// <summary>

@@ -274,6 +274,33 @@ namespace Csla.Core
             return CanReadProperty(propertyInfo) ? ReadProperty(propertyInfo) : null;
         }
 
+        /// <summary>A property kept in the caller's own field (RelationshipTypes.PrivateField): its value if it may be read.</summary>
+        protected P GetProperty<P>(PropertyInfo<P> propertyInfo, P field)
+        {
+            return CanReadProperty(propertyInfo) ? field : default(P);
+        }
+
+        /// <summary>
+        /// Sets a property kept in the caller's own field: a changed value is stored there, marks the
+        /// object dirty, runs the property's rules and tells of the change, as SetProperty does.
+        /// </summary>
+        protected void SetProperty<P>(PropertyInfo<P> propertyInfo, ref P field, P newValue)
+        {
+            if (!IsBypassingPropertyChecks && !CanWriteProperty(propertyInfo))
+                throw new System.Security.SecurityException($"Property {propertyInfo.Name} may not be written.");
+            if (Equals(field, newValue))
+                return;
+            if (IsBypassingPropertyChecks)
+            {
+                field = newValue;
+                MarkDirty(true);
+                return;
+            }
+            OnPropertyChanging(propertyInfo);
+            field = newValue;
+            PropertyHasChanged(propertyInfo);
+        }
+
         protected P ReadProperty<P>(PropertyInfo<P> propertyInfo)
         {
             var data = FieldManager.GetFieldData(propertyInfo);

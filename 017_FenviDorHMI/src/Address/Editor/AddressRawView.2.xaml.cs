@@ -5,16 +5,13 @@ using Caliburn.Micro;
 using ContinuousLinq;
 using Torvoto.Annotations;
 using Torvoto.Core;
-using Torvoto.Core.Presentation;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
-using FenviDor.Components.Library.Enumeration;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
-using FenviDor.HMI.Formula.Library;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Services;
@@ -23,7 +20,6 @@ using FenviDor.Models;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using MyBal = FenviDor.Bal;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
@@ -311,7 +307,7 @@ namespace FenviDor.Hmi.Address.Editor
             }
             IDevice device = Model.Device;
 
-            if (device.DeviceType == DeviceType.RecipeDevice)
+            if (device.DeviceType == DeviceType.Recipe)
             {
                 // The recipe list is a live ContinuousLinq query, so it follows later changes to
                 // the recipe configuration. The plain device list below is a one-time snapshot.

@@ -10,7 +10,6 @@ using Caliburn.Micro;
 using Csla;
 using Torvoto.Obdetor.Commons;
 using FenviDor.Models;
-using Message = FenviDor.Services.Fs.Message;
 using MessageBox = System.Windows.MessageBox;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport

@@ -13,6 +13,8 @@ using Foundation.Service.Solution.Utilities.StructVariableTag;
 using ICSharpCode.Core;
 using FenviDor.Macro;
 using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

@@ -18,6 +18,9 @@ using ICSharpCode.Core;
 using FenviDor.Macro;
 using FenviDor.Hmi.DeviceTag.OmronTagImport.OmronTagHelper;
 using System.Threading;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

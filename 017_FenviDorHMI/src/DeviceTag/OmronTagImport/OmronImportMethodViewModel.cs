@@ -10,6 +10,7 @@ using Foundation.Service;
 using Foundation.Service.Solution.Utilities.StructVariableTag;
 using ICSharpCode.Core;
 using FenviDor.Macro;
+using StringParser = FenviDor.Services.Fs.StringParser;
 
 namespace FenviDor.Hmi.DeviceTag.OmronTagImport
 {

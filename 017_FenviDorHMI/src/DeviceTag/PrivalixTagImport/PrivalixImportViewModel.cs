@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using FenviDor.HMIWizard.VariableTag.Privalix.PrivalixModel;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport
 {
@@ -160,7 +161,7 @@ namespace FenviDor.Hmi.DeviceTag.PrivalixTagImport
                         var Goid = new PrivalixHelp.BeckoffTagConer();
                         // The whole TPY file is deserialized as XML into PrivalixTagModel before
                         // any rows exist.
-                        CodeMl = Goid.DeserializeFromXml<PrivalixModel.PrivalixTagModel>(ProjectFileName);
+                        CodeMl = Goid.DeserializeFromXml<PrivalixTagModel>(ProjectFileName);
 
                         // Only the headers and custom types are kept from the conversion result.
                         var (dataVariableHeaders, customTypes, dataVariables) = Goid.ConvertToCustomTypesAndDataVariables(CodeMl);

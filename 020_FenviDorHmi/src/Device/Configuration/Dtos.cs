@@ -55,6 +55,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.AreaBlock;
 			case DeviceType.PLCModel:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel;
+			case DeviceType.Tag:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.Tag;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -108,6 +110,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.AreaBlock;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel:
 				return DeviceType.PLCModel;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.Tag:
+				return DeviceType.Tag;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

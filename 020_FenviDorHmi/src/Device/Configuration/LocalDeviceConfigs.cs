@@ -35,7 +35,10 @@ namespace FenviDor.Hmi.Device.Configuration {
     Keyboard,
     Control,
     // Read by 004's AddressInfoExtensions (the devices an imported label may name).
-    Device, PLC, AreaBlock, PLCModel
+    Device, PLC, AreaBlock, PLCModel,
+    // A device whose addresses are variable tags (read by 008's register builder and 017's
+    // AddressRawInfo).
+    Tag
   }
 
   public enum AddressingModeType {

@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.DeviceTag.ABCompactImport.ABCompactHelp
 
                     ABCompactInfo privalixVarTagModel = new ABCompactInfo();
                     privalixVarTagModel.StringLength = 0;
-                    privalixVarTagModel.ArrayDims = new List<FenviDor.HMIWizard.Configurations.VariableTag.ArrayDimInfo>();
+                    privalixVarTagModel.ArrayDims = new List<FenviDor.HMIWizard.ArrayDimInfo>();
 
                     {
                         #region STEP-2:Save Variable INFO
