@@ -442,7 +442,7 @@ namespace FenviDor.HMI.Controls
             }
             if (addressReplaceOptions.ByRegister)
             {
-                naw.NewAddress.Raw.UseWordRegisterAsBit = addressReplaceOptions.AddressType == AddressType.Bool &&
+                naw.NewAddress.Raw.UseWordRegisterAsBit = addressReplaceOptions.AddressType == AddressType.Bit &&
                                                           addressReplaceOptions.UseWordRegisterAsBit;
 
                 var device = deviceService.Devices.GetValue(addressReplaceOptions.DeviceId.Value);
@@ -451,7 +451,7 @@ namespace FenviDor.HMI.Controls
                 FormulaRegisterKey? formulaRegisterId=null;
                 // SuperPlc devices take a formula register id and other devices take a combined
                 // register id; each branch throws if the id it needs is missing from the options.
-                if(device.DeviceType==DeviceType.SuperPlc)
+                if(device.DeviceType==DeviceType.Recipe)
                 {
                     //虚拟设备存储的寄存器格式是正常格式（不包含位等信息）
                     if(addressReplaceOptions.FormulaRegisterId==null)
@@ -480,7 +480,7 @@ namespace FenviDor.HMI.Controls
                 var register = AddressHelper.GetRegister(device, registerId, formulaRegisterId);
                 // A sub address is only written for Bool addresses, either when a word register is
                 // used as bit or when the register itself has a sub address.
-                var hasSubAddress = (addressReplaceOptions.AddressType == AddressType.Bool &&
+                var hasSubAddress = (addressReplaceOptions.AddressType == AddressType.Bit &&
                                   (addressReplaceOptions.UseWordRegisterAsBit ||
                                    (!addressReplaceOptions.UseWordRegisterAsBit && register.HasSubAddr)));
                 if (!addressReplaceOptions.ByOffset)

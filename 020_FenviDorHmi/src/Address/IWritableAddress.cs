@@ -114,7 +114,9 @@ namespace FenviDor.Hmi.Address
         Speed1,
         Speed2,
         // The speed 004's OPCUAAddressSelectorInfo gives an OPC UA address.
-        Medium
+        Medium,
+        // The speed 019's address label service gives a replaced address that had none.
+        UnLimited
     }
 
 

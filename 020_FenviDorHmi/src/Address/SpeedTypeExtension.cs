@@ -29,6 +29,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Speed2;
                 case SpeedType.Medium:
                     return Dto.SpeedTypeDto.Medium;
+                case SpeedType.UnLimited:
+                    return Dto.SpeedTypeDto.UnLimited;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -56,6 +58,8 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Speed2;
                 case Dto.SpeedTypeDto.Medium:
                     return SpeedType.Medium;
+                case Dto.SpeedTypeDto.UnLimited:
+                    return SpeedType.UnLimited;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

@@ -37,6 +37,14 @@ namespace FenviDor.Hmi.Models.Address
         }
 
         /// <summary>
+        /// Called after the wrapped address was changed in place. Every member reads the wrapped
+        /// address when asked, so there is nothing held here to bring up to date.
+        /// </summary>
+        public void RefreshAddressAdapter()
+        {
+        }
+
+        /// <summary>
         /// Set by address providers whose address length is not checked against its data type.
         /// </summary>
         public bool IgnoreAddressLengthCheck { get; set; }

@@ -30,7 +30,10 @@ namespace FenviDor.Models.HMI {
         Speed2,
 
         [EnumMember(Value = "Medium")]
-        Medium
+        Medium,
+
+        [EnumMember(Value = "UnLimited")]
+        UnLimited
 
     }
 
