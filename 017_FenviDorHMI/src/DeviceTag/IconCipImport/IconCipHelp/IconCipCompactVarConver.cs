@@ -7,7 +7,6 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Configurations.Configuration;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 namespace FenviDor.Hmi.DeviceTag.IconCipImport.IconCipHelp
 {
