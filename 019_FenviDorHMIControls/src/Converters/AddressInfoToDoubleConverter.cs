@@ -31,7 +31,7 @@ namespace FenviDor.HMI.Controls.Converters
             {
                 // Integer types step by 1 and show the integer editor (Int visible, Dou
                 // collapsed).
-                case DataType.SixteenNoSign:
+                case DataType.UInt16:
                     if (type == "Max")
                     {
                         return UInt16.MaxValue;
@@ -56,7 +56,7 @@ namespace FenviDor.HMI.Controls.Converters
                     {
                         return DependencyProperty.UnsetValue;
                     }
-                case DataType.ThirtyTwoNoSign:
+                case DataType.UInt32:
                     if (type == "Max")
                     {
                         return UInt32.MaxValue;
@@ -80,7 +80,7 @@ namespace FenviDor.HMI.Controls.Converters
                     else
                     {
                         return DependencyProperty.UnsetValue;
-                    } case DataType.SixteenSign:
+                    } case DataType.Int16:
                     if (type == "Max")
                     {
                         return short.MaxValue;
@@ -105,7 +105,7 @@ namespace FenviDor.HMI.Controls.Converters
                     {
                         return DependencyProperty.UnsetValue;
                     }
-                case DataType.ThirtyTwoSign:
+                case DataType.Int32:
                     if (type == "Max")
                     {
                         return Int32.MaxValue;
@@ -184,7 +184,7 @@ namespace FenviDor.HMI.Controls.Converters
                     }
                 // BCD holds one decimal digit per 4 bits, so 16 bits reach 9999 and 32 bits reach
                 // 99999999.
-                case DataType.SixteenBitBCD:
+                case DataType.BCD16:
                     if (type == "Max")
                     {
                         return (int)9999;
@@ -209,7 +209,7 @@ namespace FenviDor.HMI.Controls.Converters
                     {
                         return DependencyProperty.UnsetValue;
                     }
-                case DataType.ThritytwoBitBCD:
+                case DataType.BCD32:
                     if (type == "Max")
                     {
                         return (int)99999999;

@@ -23,7 +23,7 @@ namespace FenviDor.HMI.Controls.Converters
 
             if (parameter.ToString() == "Bit")
             {
-                if (address == AddressType.Digital)
+                if (address == AddressType.Bit)
                 {
                     return true;
                 }
@@ -32,7 +32,7 @@ namespace FenviDor.HMI.Controls.Converters
             }
             else if (parameter.ToString() == "Word")
             {
-                if (address == AddressType.Analog)
+                if (address == AddressType.Word)
                 {
                     return true;
 
@@ -59,14 +59,14 @@ namespace FenviDor.HMI.Controls.Converters
                 // isChecked.Value throws if the bound value is null.
                 if (isChecked.Value)
                 {
-                    return AddressType.Digital;
+                    return AddressType.Bit;
                 }
             }
             else if (parameter.ToString() == "Word")
             {
                 if (isChecked.Value)
                 {
-                    return AddressType.Analog;
+                    return AddressType.Word;
                 }
             }
 

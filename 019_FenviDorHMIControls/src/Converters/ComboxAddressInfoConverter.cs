@@ -43,19 +43,19 @@ namespace FenviDor.HMI.Controls.Converters
         {
             switch (addressType)
             {
-                case AddressType.Digital:
+                case AddressType.Bit:
                     // Display names come from resource keys through StringParser, so they follow
                     // the current UI language.
                     DataTypes.Add(DataType.Bool, StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataTypeBool}"));
                     break;
-                case AddressType.Analog:
+                case AddressType.Word:
                     DataTypes = new ObservableDictionary<DataType, string>();
-                    DataTypes.Add(DataType.SixteenNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}"));
-                    DataTypes.Add(DataType.SixteenSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}"));
-                    DataTypes.Add(DataType.ThirtyTwoNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}"));
-                    DataTypes.Add(DataType.ThirtyTwoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}"));
-                    DataTypes.Add(DataType.SixteenBitBCD, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}"));
-                    DataTypes.Add(DataType.ThritytwoBitBCD, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}"));
+                    DataTypes.Add(DataType.UInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}"));
+                    DataTypes.Add(DataType.Int16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}"));
+                    DataTypes.Add(DataType.UInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}"));
+                    DataTypes.Add(DataType.Int32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}"));
+                    DataTypes.Add(DataType.BCD16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}"));
+                    DataTypes.Add(DataType.BCD32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}"));
                     DataTypes.Add(DataType.Single, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}"));
                     DataTypes.Add(DataType.Double, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Double}"));
                     DataTypes.Add(DataType.String, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.String}"));

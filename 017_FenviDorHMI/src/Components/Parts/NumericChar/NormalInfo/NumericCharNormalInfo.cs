@@ -23,7 +23,6 @@ using FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericSet;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Models;
-using Data = FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData.NumericCharNormalData;
 using FenviDor.Hmi.Device;
 using FenviDor.Model;
 using FenviDor.Hmi;
@@ -31,6 +30,8 @@ using FenviDor.Hmi;
 
 namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
 {
+    // Inside the namespace, so that it comes before the namespace FenviDor.Hmi.Data.
+    using Data = FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData.NumericCharNormalData;
     /// <summary>
     /// 数据输入正常
     /// </summary>
