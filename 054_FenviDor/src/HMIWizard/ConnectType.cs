@@ -125,6 +125,8 @@ namespace FenviDor.HMIWizard
         PLCModel,
         [EnumMember(Value = "Undefined")]
         Undefined,
+        [EnumMember(Value = "Tag")]
+        Tag
     }
 
     /// <summary>

@@ -36,7 +36,10 @@ namespace FenviDor.Hmi.Device.Configuration {
     Control,
     // Read by 004's AddressInfoExtensions (the devices an imported label may name).
     Device, PLC, AreaBlock, PLCModel,
-    Undefined
+    Undefined,
+    // A device whose addresses are variable tags (read by 008's register builder and 017's
+    // AddressRawInfo).
+    Tag
   }
 
   public enum AddressingModeType {
