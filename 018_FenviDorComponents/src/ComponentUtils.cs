@@ -26,13 +26,13 @@ namespace FenviDor.Components
                 case ComponentType.Line:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.LineSetting.TITLE_NAME}");
                     break;
-                case ComponentType.Polyline:
+                case ComponentType.PolyLine:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.PolyLineSetting.TITLE_NAME}");
                     break;
                 case ComponentType.Rectangle:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.RectangleSetting.TITLE_NAME}");
                     break;
-                case ComponentType.Ploygon:
+                case ComponentType.Polygon:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.PolygonSetting.TITLE_NAME}");
                     break;
                 case ComponentType.Ellipse:

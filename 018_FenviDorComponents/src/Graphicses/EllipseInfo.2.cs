@@ -14,7 +14,6 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Hmi.Components.Graphicses;
-using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
 using FenviDor.Components;
 using Torvoto.Obdetor.Commons.Windows;
 

@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using FenviDor.Hmi.Components.Graphicses;
-using CustomValidation = FenviDor.Dtos.Helpers.CustomValidation;
 using Torvoto.Obdetor.Commons.Windows;
 
 namespace FenviDor.Components.Graphicses

@@ -432,7 +432,7 @@ namespace FenviDor.Components.Graphicses
             {
                 // Only direction, address and arrow colour get explicit defaults. Speed and arrow
                 // style keep their enum default.
-                PipeFlowDirectionType = PipeFlowDirectionType.Forward;
+                PipeFlowDirectionType = PipeFlowDirectionType.TopLeftToLowerRight;
                 FlowControlAddress = AddressInfo.CreateAsChild();
                 // New flow control addresses start as local addresses, matching the fill colour
                 // address of the pipe.

@@ -175,9 +175,9 @@ namespace FenviDor.Components.Graphicses
                     LampInfo = LampForClosedGraphInfo.CreateAsChild();
                     // The lamp and dynamic children are marked as Config after creation so they
                     // know which kind of owner they belong to.
-                    LampInfo.ComponentType = ComponentType.Config;
+                    LampInfo.ComponentType = ComponentType.Rectangle;
                     DynamicGraphInfo = Graphicses.DynamicGraphInfo.CreateAsChild();
-                    DynamicGraphInfo.ComponentType = ComponentType.Config;
+                    DynamicGraphInfo.ComponentType = ComponentType.Rectangle;
                     DisplayInfo = DisplaySettingInfo.CreateAsChild();        
                 }    
             }
@@ -198,57 +198,57 @@ namespace FenviDor.Components.Graphicses
             // NormalInfo.
             relations.Add(new UIPropertyRelation(GraphicsPosition.WidthProperty, Rectangle.WidthProperty));
             relations.Add(new UIPropertyRelation(GraphicsPosition.HeightProperty, Rectangle.HeightProperty));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, twoWay: true));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, twoWay: true));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, twoWay:true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, isAttachedProperty: true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, isAttachedProperty: true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, isAttachedProperty:true));
 
             //基本图形属性
             relations.Add(new UIPropertyRelation(RectangleNormalInfo.RectangleTypeProperty, Rectangle.RectangleTypeProperty));
             
             relations.Add(new UIPropertyRelation(GraphicsDashStyle.IsLineUsedProperty,
-                ShapeDashStyle.IsLineUsedProperty, twoWay: true));
+                ShapeDashStyle.IsLineUsedProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsDashStyle.LineColorProperty,
-                ShapeDashStyle.LineColorProperty, twoWay: true));
+                ShapeDashStyle.LineColorProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsDashStyle.LineDashStyleProperty,
-                ShapeDashStyle.LineDashStyleProperty, twoWay: true));
+                ShapeDashStyle.LineDashStyleProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsDashStyle.LineWidthProperty,
-                ShapeDashStyle.LineWidthProperty, twoWay: true));
+                ShapeDashStyle.LineWidthProperty, isAttachedProperty: true));
 
             relations.Add(new UIPropertyRelation(GraphicsRadius.RadiusProperty,
-                ShapeRadius.RadiusProperty, twoWay: true));
+                ShapeRadius.RadiusProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsRadius.RadiusTypeProperty,
-                ShapeRadius.RadiusTypeProperty, twoWay: true));
+                ShapeRadius.RadiusTypeProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsRadius.UseRadiusProperty,
-                ShapeRadius.UseRadiusProperty, twoWay: true));
+                ShapeRadius.UseRadiusProperty, isAttachedProperty: true));
 
             relations.Add(new UIPropertyRelation(GraphicsRotate.AngleProperty,
-                ShapeRotate.AngleProperty, twoWay: true));
+                ShapeRotate.AngleProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsRotate.RotatePositionProperty,
-                ShapeRotate.RotatePositionProperty, twoWay: true));
+                ShapeRotate.RotatePositionProperty, isAttachedProperty: true));
 
             relations.Add(new UIPropertyRelation(GraphicsFill.UseFillProperty,
-                ShapeFill.UseFillProperty, twoWay: true));
+                ShapeFill.UseFillProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.ForegroundFillColorProperty,
-                ShapeFill.ForegroundFillColorProperty, twoWay: true));
+                ShapeFill.ForegroundFillColorProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.BackgroundFillColorProperty,
-                ShapeFill.BackgroundFillColorProperty, twoWay: true));
+                ShapeFill.BackgroundFillColorProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.FillTypeProperty,
-                ShapeFill.FillTypeProperty, twoWay: true));
+                ShapeFill.FillTypeProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.GradientOrientationProperty,
-                ShapeFill.GradientOrientationProperty, twoWay: true));
+                ShapeFill.GradientOrientationProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.GradientTypeProperty,
-                ShapeFill.GradientTypeProperty, twoWay: true));
+                ShapeFill.GradientTypeProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsFill.TextureUriProperty,
-                ShapeFill.TextureUriProperty, twoWay: true));
+                ShapeFill.TextureUriProperty, isAttachedProperty: true));
 
             relations.Add(new UIPropertyRelation(GraphicsShadow.UseShadowProperty,
-                ShapeShadow.UseShadowProperty, twoWay: true));
+                ShapeShadow.UseShadowProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsShadow.ShadowColorProperty,
-                ShapeShadow.ShadowColorProperty, twoWay: true));
+                ShapeShadow.ShadowColorProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsShadow.ShadowXProperty,
-                ShapeShadow.ShadowXProperty, twoWay: true));
+                ShapeShadow.ShadowXProperty, isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsShadow.ShadowYProperty,
-                ShapeShadow.ShadowYProperty, twoWay: true));
+                ShapeShadow.ShadowYProperty, isAttachedProperty: true));
 
             // The base relations are added after this class's own relations.
             base.AddUiPropertiesRelation(relations);

@@ -119,11 +119,11 @@ namespace FenviDor.Components.Graphicses
             // X and Y map to the Canvas attached Left and Top, and are flagged critical when
             // flowing from view to model, as is the lock state.
             relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, System.Windows.Controls.Canvas.LeftProperty,
-                isViewToModelCritical: true));
+                isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, System.Windows.Controls.Canvas.TopProperty,
-                isViewToModelCritical: true));
+                isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty,
-                DesignTimeProperties.IsLockedProperty, isViewToModelCritical: true));
+                DesignTimeProperties.IsLockedProperty, isAttachedProperty: true));
 
 
             base.AddUiPropertiesRelation(relations);

@@ -109,9 +109,9 @@ namespace FenviDor.Components.Graphicses
             relations.Add(new UIPropertyRelation(GraphicsPosition.WidthProperty, System.Windows.FrameworkElement.WidthProperty));
             relations.Add(new UIPropertyRelation(GraphicsPosition.HeightProperty, System.Windows.FrameworkElement.HeightProperty));
             relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, System.Windows.Controls.Canvas.LeftProperty,
-                isViewToModelCritical: true));
+                isAttachedProperty: true));
             relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, System.Windows.Controls.Canvas.TopProperty,
-                isViewToModelCritical: true));
+                isAttachedProperty: true));
             base.AddUiPropertiesRelation(relations);
         }
 

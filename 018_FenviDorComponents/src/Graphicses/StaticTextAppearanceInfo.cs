@@ -227,7 +227,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         private void AssertFromFile()
         {
-            if (PictureOrigin != PictureOriginType.FromFile)
+            if (PictureOrigin != PictureOriginType.File)
             {
                 throw new InvalidOperationException("图片来源不是文件。");
             }
@@ -269,7 +269,7 @@ namespace FenviDor.Components.Graphicses
             {
                 var target = t.Target as StaticTextAppearanceInfo;
 
-                if (target.PictureOrigin == PictureOriginType.Empty && target.IsEnableTextImage)
+                if (target.PictureOrigin == PictureOriginType.None && target.IsEnableTextImage)
                 {
                     // This sets the rule owner's property from inside the rule; it drives the
                     // error picture shown in the UI.
@@ -289,7 +289,7 @@ namespace FenviDor.Components.Graphicses
 
                 // PictureMetadata throws unless the origin is FromFile, so the origin must be
                 // tested first; the short-circuit keeps the getter from being reached otherwise.
-                if (target.PictureOrigin != PictureOriginType.FromFile || target.PictureMetadata == null)
+                if (target.PictureOrigin != PictureOriginType.File || target.PictureMetadata == null)
                     return;
 
                 if (!target.IsEnableTextImage)
@@ -326,7 +326,7 @@ namespace FenviDor.Components.Graphicses
                     return;
                 }
 
-                if (target.PictureOrigin != PictureOriginType.UsePictureLibrary)
+                if (target.PictureOrigin != PictureOriginType.GraphicsLibrary)
                 {
                     return;
                 }
@@ -435,7 +435,7 @@ namespace FenviDor.Components.Graphicses
             // effect.
             if (property == GraphIdProperty)
             {
-                return PictureOrigin == PictureOriginType.UsePictureLibrary;
+                return PictureOrigin == PictureOriginType.GraphicsLibrary;
             }
 
             return base.IsPropertyEffective(property);
@@ -490,7 +490,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         private void LoadedFromStream()
         {
-            PictureOrigin = PictureOriginType.FromFile;
+            PictureOrigin = PictureOriginType.File;
             IsAllPictures = true;
         }
 
@@ -504,7 +504,7 @@ namespace FenviDor.Components.Graphicses
         {
             // ImageData is cleared so a library picture does not keep stale file bytes. The
             // imagePath parameter is not used; relativePath is stored instead.
-            PictureOrigin = PictureOriginType.UsePictureLibrary;
+            PictureOrigin = PictureOriginType.GraphicsLibrary;
             ImageData = null;
             GraphId = id;
             StatusIndex = statusId;

@@ -227,22 +227,22 @@ namespace FenviDor.Components.Status
         /// </summary>
         private bool IsBitControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitControl;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister;
         }
 
         private bool IsWordControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordControl;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister;
         }
 
         private bool IsMultiBitControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitsControl;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine;
         }
 
         private bool IsAutoLoopIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoLoop;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoLoopMode;
         }
     }
 }

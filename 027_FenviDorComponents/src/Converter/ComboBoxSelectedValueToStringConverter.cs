@@ -33,10 +33,10 @@ namespace FenviDor.Components.Converter
             var str = "";
             switch (tag)
             {
-                case TableSelectedType.Row:
+                case TableSelectedType.SelectedRow:
                     str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}";
                     break;
-                case TableSelectedType.Column:
+                case TableSelectedType.SelectedColumn:
                     str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
                     break;
                 // Row and column use two registers, index 0 for the row and index 1 for the

@@ -8,13 +8,11 @@ using FenviDor.View;
 using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesign;
 using FenviDor.Locating;
-using FenviDor.HMI.Picture;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticPicture;
 using Caliburn.Micro;
 using ICSharpCode.WpfDesign.Designer;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.Hmi.Pictures;
 using FenviDor.Hmi.Project;
 
 namespace FenviDor.Components.Graphicses

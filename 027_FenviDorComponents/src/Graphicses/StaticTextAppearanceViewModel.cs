@@ -74,7 +74,7 @@ namespace FenviDor.Components.Graphicses
                 {
                     Model.ErrorImageShow = Visibility.Collapsed;
                 }
-                else if (Model.GraphId != Guid.Empty && Model.PictureOrigin == PictureOriginType.GraphLib)
+                else if (Model.GraphId != Guid.Empty && Model.PictureOrigin == PictureOriginType.GraphicsLibrary)
                 {
                     var service = Model.ProjectContext.Services.ProjectGraphLibraryService;
                     if (service.Exists(Model.GraphId))

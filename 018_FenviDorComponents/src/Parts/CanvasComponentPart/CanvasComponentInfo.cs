@@ -79,7 +79,7 @@ namespace FenviDor.Components.Parts.CanvasComponentPart
                 DisplaySettings.Position.Width = 128d;
                 DisplaySettings.Position.Height = 128d;
                 DynamicGraphInfo = DynamicGraphInfo.CreateAsChild();
-                DynamicGraphInfo.ComponentType = FenviDor.Hmi.Components.ComponentType.CanvasComponent;
+                DynamicGraphInfo.ComponentType = FenviDor.Hmi.Components.ComponentType.Canvas;
             }
 
             // Base creation runs after the children exist, since change handling here reads
@@ -138,7 +138,7 @@ namespace FenviDor.Components.Parts.CanvasComponentPart
                 canvasComponentInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto
                     {
                         ControlAddress = AddressInfoDto.GetWordAddress(),
-                        ComponentType = ComponentTypeDto.CanvasComponent
+                        ComponentType = ComponentTypeDto.Canvas
                     };
             }
             using (BypassPropertyChecks)

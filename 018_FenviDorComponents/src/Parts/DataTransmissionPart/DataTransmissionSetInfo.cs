@@ -337,7 +337,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
                 TargetWordAddress.DataTypeIsEnabled = false;
                 TargetWordAddress.DataTypeIsVisible = false;
                 IsUseTransportDatatype = false;
-                TransferDataType = TransferDataType.Int16;
+                TransferDataType = TransferDataType.Int;
             }
             base.Child_Create();
         }
@@ -380,7 +380,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
                 if (target.DataType == DataTransmissionDataType.Words
                     && target.RegisterNumberType == DataTransmissionRegisterNumberType.ConstantNumber
                     && target.IsUseTransportDatatype
-                    && target.TransferDataType != TransferDataType.Int16
+                    && target.TransferDataType != TransferDataType.Int
                     && target.NumberConstant % 2 != 0)
                 {
                     context.AddErrorResult(StringParser.Parse("${res:DataTransmission_Error}"));
@@ -733,7 +733,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 			// once.
 			if (dataTransmissionSetInfoDto.Version < 1)
 			{
-				dataTransmissionSetInfoDto.TransportDataType = SwitchPart.TransferDataTypeDto.Int16;
+				dataTransmissionSetInfoDto.TransportDataType = SwitchPart.TransferDataTypeDto.Int;
 				dataTransmissionSetInfoDto.IsUseTransportDatatype = false;
 			}
 

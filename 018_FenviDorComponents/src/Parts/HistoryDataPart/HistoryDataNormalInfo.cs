@@ -403,7 +403,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 
                         // The column count is divided by the register width, so a 32-bit register
                         // packs twice as many columns per word as a 16-bit one.
-                        int occupiedWidth = AddressHelper.GetRegister(address, serviceContainer.DeviceService).AddressWidth == AddressWidthType.Word16 ? 16 : 32; 
+                        int occupiedWidth = AddressHelper.GetRegister(address, serviceContainer.DeviceService).AddressWidth == AddressWidthType.Word ? 16 : 32; 
 
                         // 历史版本中可能会存在浏览地址不是16bit的 要计算实际占用的字数
                         int wordCount = historyDataNormalInfoDto.HistoryDataTableCollection.Count % occupiedWidth == 0

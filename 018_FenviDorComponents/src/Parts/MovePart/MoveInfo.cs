@@ -289,7 +289,7 @@ namespace FenviDor.Components.Parts.MovePart
                         Usage =
                         new IndicatorUsageData(deviceService)
                         {
-                            RegisterControl = { ControlType = RegisterControlType.Bit, Bit = new IndicatorBitData(deviceService), Word = null, Combined = null }
+                            RegisterControl = { ControlType = RegisterControlType.BitRegister, Bit = new IndicatorBitData(deviceService), Word = null, Combined = null }
                         },
                         UseIndicator = true
                     };
@@ -439,19 +439,19 @@ namespace FenviDor.Components.Parts.MovePart
                     AddressData address = AddressData.CreateBit(services.DeviceService);
                     switch (Indicator.Usage.RegisterControl.ControlType)
                     {
-                        case RegisterControlType.Bit:
+                        case RegisterControlType.BitRegister:
                             if (Indicator.Usage.RegisterControl.Bit != null)
                             {
                                 address = Indicator.Usage.RegisterControl.Bit.Address;
                             }
                             break;
-                        case RegisterControlType.Word:
+                        case RegisterControlType.WordRegister:
                             if (Indicator.Usage.RegisterControl.Word != null)
                             {
                                 address = Indicator.Usage.RegisterControl.Word.Address;
                             }
                             break;
-                        case RegisterControlType.Combined:
+                        case RegisterControlType.MultiBitCombine:
                             if (Indicator.Usage.RegisterControl.Combined != null)
                             {
                                 address = Indicator.Usage.RegisterControl.Combined.Address;
@@ -613,7 +613,7 @@ namespace FenviDor.Components.Parts.MovePart
                         // 有指示器属性时
                         if (moveInfoDto.Indicator != null && moveInfoDto.Indicator.UseIndicator)
                         {
-                            if (moveInfoDto.Indicator.Usage.DisplayType == IndicatorDisplayTypeDto.AutoLoop)
+                            if (moveInfoDto.Indicator.Usage.DisplayType == IndicatorDisplayTypeDto.AutoLoopMode)
                             {
                                 // For auto-loop display the count comes from the loop settings,
                                 // not from any register control.
@@ -623,12 +623,12 @@ namespace FenviDor.Components.Parts.MovePart
                             {
                                 switch (moveInfoDto.Indicator.Usage.RegisterControl.ControlType)
                                 {
-                                    case RegisterControlTypeDto.Bit:
+                                    case RegisterControlTypeDto.BitRegister:
                                         break;
-                                    case RegisterControlTypeDto.Word:
+                                    case RegisterControlTypeDto.WordRegister:
                                         statusCount = moveInfoDto.Indicator.Usage.RegisterControl.Word.Statuses.Count;
                                         break;
-                                    case RegisterControlTypeDto.Combined:
+                                    case RegisterControlTypeDto.MultiBitCombine:
                                         statusCount = moveInfoDto.Indicator.Usage.RegisterControl.Combined.Statuses.Count;
                                         break;
                                     default:

@@ -189,7 +189,7 @@ namespace FenviDor.Components.Parts.QRCodePart
                 qrCodeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto()
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.QrCode,
+                    ComponentType = ComponentTypeDto.QRCode,
                 };
             }
 

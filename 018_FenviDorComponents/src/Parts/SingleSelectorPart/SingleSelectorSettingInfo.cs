@@ -379,25 +379,25 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 					// 1 word at 16 bits, 2 words at 32 bits.
 					if (ItemCount == 0)
 					{
-						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Sixteen)
+						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Word)
 						{
 							EnableControlAddress.WordCount = 1;
 						}
-						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.ThirtyTwo)
+						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.DWord)
 						{
 							EnableControlAddress.WordCount = 2;
 						}
 					}
 					else
 					{
-						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Sixteen)
+						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Word)
 						{
 							// Each 16-bit word holds 16 item enable bits, so the count is rounded
 							// up. For example, 20 items give 20 / 16 = 1 with remainder 4, so 2
 							// words; 16 items give exactly 1 word.
 							EnableControlAddress.WordCount = ItemCount % 16 == 0 ? ItemCount / 16 : ItemCount / 16 + 1;
 						}
-						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.ThirtyTwo)
+						if (EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.DWord)
 						{
 							// A 32-bit register takes two words per 32 items, rounded up to a
 							// whole register. For example, 40 items give (1 + 1) * 2 = 4 words,

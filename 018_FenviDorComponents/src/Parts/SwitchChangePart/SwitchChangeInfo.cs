@@ -168,7 +168,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 				DynamicGraphInfo = DynamicGraphInfo.CreateAsChild();
 				CommunicationSettings = CommunicationSettingInfo.CreateAsChild();
 
-				DynamicGraphInfo.ComponentType = ComponentType.SwitchChangeComponent;
+				DynamicGraphInfo.ComponentType = ComponentType.SwitchChange;
 			}
 			base.Child_Create();
 		}
@@ -499,7 +499,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 				switchChangeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto()
 				{
 					ControlAddress = AddressInfoDto.GetWordAddress(),
-					ComponentType = FenviDor.Components.ComponentTypeDto.SwitchChangeComponent,
+					ComponentType = FenviDor.Components.ComponentTypeDto.SwitchChange,
 				};
 			}
 			#endregion

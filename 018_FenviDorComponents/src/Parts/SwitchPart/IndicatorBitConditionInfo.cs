@@ -249,12 +249,12 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 switch (address.RegInfo.AddressWidth)
                 {
-                    case AddressWidthType.W8:
+                    case AddressWidthType.Byte:
                         break;
-                    case AddressWidthType.W32:
+                    case AddressWidthType.DWord:
                         maxBitForWordRegister = 31;
                         break;
-                    case AddressWidthType.W16:
+                    case AddressWidthType.Word:
                         maxBitForWordRegister = 15;
                         break;
                 }
@@ -427,8 +427,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                     var bitTemp = -1;
                     if ((null != myIndicatorBitCondition.Address.RegInfo))
                     {
-                        if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.W16 &&
-                                               myIndicatorBitCondition.Address.RegInfo.AddressWidth == AddressWidthType.W32)
+                        if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.Word &&
+                                               myIndicatorBitCondition.Address.RegInfo.AddressWidth == AddressWidthType.DWord)
                         {
                             // When the width grows from W16 to W32, a bit chosen in the upper
                             // register of a two-register span moves into the upper half of the
@@ -439,8 +439,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 myIndicatorBitCondition.Bit = 16 + myIndicatorBitCondition.Bit;
                             }
                         }
-                        else if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.W32 &&
-                                                  myIndicatorBitCondition.Address.RegInfo.AddressWidth == AddressWidthType.W16)
+                        else if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.DWord &&
+                                                  myIndicatorBitCondition.Address.RegInfo.AddressWidth == AddressWidthType.Word)
                         {
                             // When the width shrinks from W32 to W16, the bit is split into a
                             // register offset and a bit within 16; for example, bit 19 gives
@@ -449,10 +449,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                             bitTemp = myIndicatorBitCondition.Bit / 16;
                             myIndicatorBitCondition.Bit = myIndicatorBitCondition.Bit % 16;
                         }
-                        else if (myIndicatorBitCondition.LastRegInfoWidth != AddressWidthType.W16 ||
-                                                  myIndicatorBitCondition.Address.RegInfo.AddressWidth != AddressWidthType.W16)
+                        else if (myIndicatorBitCondition.LastRegInfoWidth != AddressWidthType.Word ||
+                                                  myIndicatorBitCondition.Address.RegInfo.AddressWidth != AddressWidthType.Word)
                         {
-                            if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.W32)
+                            if (myIndicatorBitCondition.LastRegInfoWidth == AddressWidthType.DWord)
                             {
                                 var tmp = myIndicatorBitCondition.Address.RegInfo.AddressWidth;
                             }
@@ -555,7 +555,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 // BitAddress counts only when the parent state uses word registers.
                 if (!(Parent is StateInfo stateInfo)) { return false; }
-                if (stateInfo.RegisterType != RegisterControlType.Word) { return false; }
+                if (stateInfo.RegisterType != RegisterControlType.WordRegister) { return false; }
                 return true;
             }
             return base.IsPropertyEffective(property);

@@ -586,8 +586,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             var rule = new Lambda(InvalidInputNotificationAddressProperty, c =>
             {
                 var indicatorPropertyInfo = (IndicatorPropertyInfo)c.Target;
-                if (indicatorPropertyInfo.UseIndicator && indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
-                    indicatorPropertyInfo.RegisterControlType != RegisterControlType.Bit && indicatorPropertyInfo.NotifyInvalidInput &&
+                if (indicatorPropertyInfo.UseIndicator && indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
+                    indicatorPropertyInfo.RegisterControlType != RegisterControlType.BitRegister && indicatorPropertyInfo.NotifyInvalidInput &&
                     indicatorPropertyInfo.InvalidInputNotificationAddress.IsEmpty)
                 {
                     c.AddErrorResult(InvalidInputNotificationAddressProperty, StringParser.Parse("${res:FenviDor.Components.Parts.IndicatorPropertyInfo.AddressCannotBeEmpty}"));
@@ -644,7 +644,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // restores the type last stored by one of the address rules.
                 if (!indicatorPropertyInfo.UseIndicator)
                 {
-                    indicatorPropertyInfo.RegisterControlType = RegisterControlType.Bit;
+                    indicatorPropertyInfo.RegisterControlType = RegisterControlType.BitRegister;
                 }
                 else
                 {
@@ -676,8 +676,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                 //使能指示，单一指示，非切换寄存器相同
                 if (indicatorPropertyInfo.UseIndicator && //明确的说，这一行控制的是是否检验规则
                     indicatorPropertyInfo.BitAddress != null &&
-                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
-                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.Bit &&
+                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
+                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister &&
                     !indicatorPropertyInfo.IsSameAsSwitchAddress)
                 {
                     if (!indicatorPropertyInfo.BitAddress.IsValid)
@@ -709,7 +709,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // checked in place of this object's own addresses.
                 if (indicatorPropertyInfo.UseIndicator && //明确的说，这一行控制的是是否检验规则
                     indicatorPropertyInfo.SwitchAddress != null &&
-                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
+                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
                     indicatorPropertyInfo.IsSameAsSwitchAddress)
                 {
                     if (!indicatorPropertyInfo.SwitchAddress.IsValid)
@@ -765,8 +765,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                 //使能指示，单一指示，字类型，非切换寄存器相同
                 if (indicatorPropertyInfo.UseIndicator && //明确的说，这一行控制的是是否检验规则
                     indicatorPropertyInfo.WordAddress != null &&
-                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
-                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.Word &&
+                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
+                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister &&
                     !indicatorPropertyInfo.IsSameAsSwitchAddress)
                 {
                     if (!indicatorPropertyInfo.WordAddress.IsValid)
@@ -801,8 +801,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                 //使能指示，单一指示，多地址组合类型，非切换寄存器相同
                 if (indicatorPropertyInfo.UseIndicator && //明确的说，这一行控制的是是否检验规则
                     indicatorPropertyInfo.MultiCombineAddress != null &&
-                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
-                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiCombine &&
+                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
+                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine &&
                     !indicatorPropertyInfo.IsSameAsSwitchAddress)
                 {
                     if (!indicatorPropertyInfo.MultiCombineAddress.IsValid)
@@ -832,15 +832,15 @@ namespace FenviDor.Components.Parts.SwitchPart
                 var indicatorPropertyInfo = t.Target as IndicatorPropertyInfo;
                 // State counts and the address pushed to the states apply only in Fixed mode; the
                 // auto-loop collection is never resized here.
-                if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed)
+                if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode)
                 {
                     indicatorPropertyInfo.CurrentCollection.UpdateAddress(indicatorPropertyInfo.CurrentAddress);
                     // Target number of normal states. Bit collections have no error state, so all
                     // entries count; word and combined-bit collections subtract their trailing
                     // error state.
                     var minCount = indicatorPropertyInfo.CurrentCollection.Count -
-                                   (indicatorPropertyInfo.RegisterControlType == RegisterControlType.Bit ? 0 : 1);
-                    if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.Bit &&
+                                   (indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister ? 0 : 1);
+                    if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister &&
                         indicatorPropertyInfo.BitStateCollection != null)
                     {
                         // A bit register always shows exactly two states, whatever the collection
@@ -851,7 +851,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         }
                         
                     }
-                    else if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.Word &&
+                    else if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister &&
                              indicatorPropertyInfo.WordStateCollection != null)
                     {
                         // Word registers need at least two normal states.
@@ -860,7 +860,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             minCount = 2;
                         }
                     }
-                    else if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiCombine &&
+                    else if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine &&
                              indicatorPropertyInfo.MultiStateCollection != null)
                     {
                         if (indicatorPropertyInfo.CurrentCollection.Count < 2)
@@ -893,7 +893,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (indicatorPropertyInfo.CurrentCollection != null)
             {
                 //添加未知的错误状态
-                if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.Word)
+                if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister)
                 {
                     if (
                         !WordStateCollection
@@ -906,7 +906,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         WordStateCollection.Add(stateInfo);
                     }
                 }
-                if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiCombine)
+                if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine)
                 {
                     if (
                         !MultiStateCollection
@@ -919,8 +919,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
 
                 var offset =
-                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Auto ||
-                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.Bit
+                    indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoLoopMode ||
+                    indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister
                         ? 0
                         : 1;
                 // Surplus of normal states over StateCount. In Fixed mode with word or
@@ -928,8 +928,8 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // count (offset 1); e.g. four entries, one of them the error state, with
                 // StateCount 2 give delta 4 - 1 - 2 = 1.
                 var delta = indicatorPropertyInfo.CurrentCollection.Count - offset - indicatorPropertyInfo.StateCount;
-                if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed &&
-                    indicatorPropertyInfo.RegisterControlType != RegisterControlType.Bit)
+                if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode &&
+                    indicatorPropertyInfo.RegisterControlType != RegisterControlType.BitRegister)
                 {
                     // The error state takes the Id it will have after trimming or padding, which
                     // is the count of normal states that will remain: for the example above, 4 - 1
@@ -951,7 +951,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 for (; delta < 0; delta++)
                 {
                     var stateInfo = StateInfo.CreateAsChild(RegisterControlType);
-                    if (RegisterControlType != RegisterControlType.Bit)
+                    if (RegisterControlType != RegisterControlType.BitRegister)
                     {
                         stateInfo.RangeConditionInfo.AValue.Variable.DataType = CurrentAddress.DataType;
                         stateInfo.RangeConditionInfo.BValue.Variable.DataType = CurrentAddress.DataType;
@@ -962,20 +962,20 @@ namespace FenviDor.Components.Parts.SwitchPart
                     stateInfo.Id =
                         indicatorPropertyInfo.CurrentCollection.Count -
                         offset;
-                    if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.Fixed)
+                    if (indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode)
                     {
                         stateInfo.RegisterType = indicatorPropertyInfo.RegisterControlType;
 
-                        if (stateInfo.RegisterType == RegisterControlType.Word)
+                        if (stateInfo.RegisterType == RegisterControlType.WordRegister)
                         {
                             stateInfo.RangeConditionInfo.AValue.Variable.DataTypeIsEnabled = false;
                             stateInfo.RangeConditionInfo.BValue.Variable.DataTypeIsEnabled = false;
                             // A new word state starts as "value <= Id", with the Id as its
                             // constant limit.
                             stateInfo.RangeConditionInfo.AValue.Constant=stateInfo.Id;
-                            stateInfo.RangeConditionInfo.ComparatorA=ComparatorType.LessEqualThan;
+                            stateInfo.RangeConditionInfo.ComparatorA=ComparatorType.LessOrEqual;
                         }
-                        if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiCombine)
+                        if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine)
                         {
                             stateInfo.ConditionType=StateConditionType.Range;
                             switch (indicatorPropertyInfo.MultiCombineAddress.MultiBitCombineDataType)
@@ -998,7 +998,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     // A bit register has only two meaningful states; if both conditions hold the
                     // same bit value, they are reset to false for the first state and true for the
                     // second so the two stay distinct.
-                    if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.Bit &&
+                    if (indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister &&
                         indicatorPropertyInfo.BitStateCollection.Count > 1)
                     {
                         if (indicatorPropertyInfo.BitStateCollection[0].BitConditionInfo.BitState ==
@@ -1049,7 +1049,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     var switchInfo = Parent as SwitchInfo;
                     if (switchInfo != null)
                     {
-                        if (RegisterControlType == RegisterControlType.Word)
+                        if (RegisterControlType == RegisterControlType.WordRegister)
                         {
                             return
                                 switchInfo.SwitchProperty.ActionList.OfType<SwitchWordFuncInfo>()
@@ -1075,17 +1075,17 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 switch (RegisterControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         // With the shared switch register, the result is null when no matching
                         // switch action exists.
                         if (IsSameAsSwitchAddress)
                         { return SwitchAddress; }
                         return BitAddress;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         if (IsSameAsSwitchAddress)
                         { return SwitchAddress; }
                         return WordAddress;
-                    case RegisterControlType.MultiCombine:
+                    case RegisterControlType.MultiBitCombine:
                         if (IsSameAsSwitchAddress)
                         { return SwitchAddress; }
                         return MultiCombineAddress;
@@ -1105,21 +1105,21 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // Fixed mode picks the collection that matches the register type; Auto mode always
                 // uses the auto-loop collection. Any other combination throws, so callers must set
                 // both values to supported ones.
-                if (DisplayType == IndicatorDisplayType.Fixed)
+                if (DisplayType == IndicatorDisplayType.RegisterMode)
                 {
                     switch (RegisterControlType)
                     {
-                        case RegisterControlType.Bit:
+                        case RegisterControlType.BitRegister:
                             return BitStateCollection;
-                        case RegisterControlType.Word:
+                        case RegisterControlType.WordRegister:
                             return WordStateCollection;
-                        case RegisterControlType.MultiCombine:
+                        case RegisterControlType.MultiBitCombine:
                             return MultiStateCollection;
                         default:
                             throw new NotSupportedException();
                     }
                 }
-                if (DisplayType == IndicatorDisplayType.Auto)
+                if (DisplayType == IndicatorDisplayType.AutoLoopMode)
                 {
                     return AutoLoopCollection;
                 }
@@ -1210,43 +1210,43 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             if (property == BitAddressProperty)
             {
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.Bit && !IsSameAsSwitchAddress;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.BitRegister && !IsSameAsSwitchAddress;
             } 
             if (property == WordAddressProperty)
             {
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.Word && !IsSameAsSwitchAddress;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.WordRegister && !IsSameAsSwitchAddress;
             }
             if (property == MultiCombineAddressProperty)
             {
                 // Unlike the bit and word addresses, the combined-bit address stays in effect even
                 // when the switch register is shared.
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.MultiCombine;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.MultiBitCombine;
             }
             if (property == InvalidInputNotificationAddressProperty)
             {
                 // The notification address matters only for word and combined-bit registers in
                 // Fixed mode with notification turned on, which is the same condition its
                 // validation rule checks.
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType != RegisterControlType.Bit && NotifyInvalidInput;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType != RegisterControlType.BitRegister && NotifyInvalidInput;
             }
             if (property == BitStateCollectionProperty)
             {
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.Bit;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.BitRegister;
             }
             if (property == WordStateCollectionProperty)
             {
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.Word;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.WordRegister;
             }
             if (property == MultiStateCollectionProperty)
             {
-                return UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType == RegisterControlType.MultiCombine;
+                return UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType == RegisterControlType.MultiBitCombine;
             }
             return base.IsPropertyEffective(property);
         }
@@ -1310,18 +1310,18 @@ namespace FenviDor.Components.Parts.SwitchPart
                     return base.IsValid;
                 if (!this.UseIndicator)
                     return true;
-                if (DisplayType == IndicatorDisplayType.Fixed)
+                if (DisplayType == IndicatorDisplayType.RegisterMode)
                 {
                     try
                     {
-                        if (RegisterControlType == RegisterControlType.Bit &&
+                        if (RegisterControlType == RegisterControlType.BitRegister &&
                             (!BitAddress.IsValid || !BitStateCollection.IsValid) ||
-                            RegisterControlType == RegisterControlType.Word &&
+                            RegisterControlType == RegisterControlType.WordRegister &&
                             (!WordAddress.IsValid || !WordStateCollection.IsValid) ||
-                            RegisterControlType == RegisterControlType.MultiCombine &&
+                            RegisterControlType == RegisterControlType.MultiBitCombine &&
                             (!MultiCombineAddress.IsValid || !MultiStateCollection.IsValid)||
-                             this.UseIndicator && DisplayType == IndicatorDisplayType.Fixed &&
-                       RegisterControlType != RegisterControlType.Bit && NotifyInvalidInput && !InvalidInputNotificationAddress.IsValid
+                             this.UseIndicator && DisplayType == IndicatorDisplayType.RegisterMode &&
+                       RegisterControlType != RegisterControlType.BitRegister && NotifyInvalidInput && !InvalidInputNotificationAddress.IsValid
                             )
                             return false;
                         return true;
@@ -1413,13 +1413,13 @@ namespace FenviDor.Components.Parts.SwitchPart
             // Files saved before version 1 may hold state limits whose data type disagrees with
             // the address; copy the address data type into every word or combined-bit state before
             // the states are built, since their data type cannot be edited afterwards.
-            if (indicatorPropertyInfoDto.Version < 1 && indicatorPropertyInfoDto.RegisterControlType != RegisterControlTypeDto.Bit)
+            if (indicatorPropertyInfoDto.Version < 1 && indicatorPropertyInfoDto.RegisterControlType != RegisterControlTypeDto.BitRegister)
             {
-                if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.Word)
+                if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.WordRegister)
                 {
                     SyncAddressType(indicatorPropertyInfoDto.WordStateCollection, indicatorPropertyInfoDto.WordAddress.DataType);
                 }
-                else if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.MultiCombine)
+                else if (indicatorPropertyInfoDto.RegisterControlType == RegisterControlTypeDto.MultiBitCombine)
                 {
                     SyncAddressType(indicatorPropertyInfoDto.MultiStateCollection, indicatorPropertyInfoDto.MultiCombineAddress.DataType);
                 }
@@ -1494,7 +1494,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // Only the collections and addresses of the active register type are written; the
             // others keep whatever the DTO already held. The auto-loop collection and the
             // notification address are always written.
-            if (BitStateCollection != null && RegisterControlType == RegisterControlType.Bit)
+            if (BitStateCollection != null && RegisterControlType == RegisterControlType.BitRegister)
             {
                 if (indicatorPropertyInfoDto.BitStateCollection == null)
                 {
@@ -1504,7 +1504,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 BitStateCollection.Save(indicatorPropertyInfoDto.BitStateCollection);
             }
-            if (WordStateCollection != null && RegisterControlType == RegisterControlType.Word)
+            if (WordStateCollection != null && RegisterControlType == RegisterControlType.WordRegister)
             {
                 if (indicatorPropertyInfoDto.WordStateCollection == null)
                 {
@@ -1512,7 +1512,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 WordStateCollection.Save(indicatorPropertyInfoDto.WordStateCollection);
             }
-            if (MultiStateCollection != null && RegisterControlType == RegisterControlType.MultiCombine)
+            if (MultiStateCollection != null && RegisterControlType == RegisterControlType.MultiBitCombine)
             {
                 if (indicatorPropertyInfoDto.MultiStateCollection == null)
                 {
@@ -1528,7 +1528,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 AutoLoopCollection.Save(indicatorPropertyInfoDto.AutoLoopCollection);
             }
-            if (BitAddress != null && RegisterControlType == RegisterControlType.Bit)
+            if (BitAddress != null && RegisterControlType == RegisterControlType.BitRegister)
             {
                 if (indicatorPropertyInfoDto.BitAddress == null)
                 {
@@ -1536,7 +1536,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 BitAddress.Save(indicatorPropertyInfoDto.BitAddress);
             }
-            if (WordAddress != null && RegisterControlType == RegisterControlType.Word)
+            if (WordAddress != null && RegisterControlType == RegisterControlType.WordRegister)
             {
                 if (indicatorPropertyInfoDto.WordAddress == null)
                 {
@@ -1544,7 +1544,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 }
                 WordAddress.Save(indicatorPropertyInfoDto.WordAddress);
             }
-            if (MultiCombineAddress != null && RegisterControlType == RegisterControlType.MultiCombine)
+            if (MultiCombineAddress != null && RegisterControlType == RegisterControlType.MultiBitCombine)
             {
                 if (indicatorPropertyInfoDto.MultiCombineAddress == null)
                 {

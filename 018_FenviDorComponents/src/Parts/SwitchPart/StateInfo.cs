@@ -279,7 +279,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 // Order matters: MultiBit and NoUse take precedence over the condition type; only
                 // in bit mode is the bit index appended to the register name.
-                if (RegisterType == RegisterControlType.MultiBit)
+                if (RegisterType == RegisterControlType.MultiBitCombine)
                 {
                     return StringParser.Parse("${res:FenviDor.Components.Parts.IndicatorPropertyInfo.MultiBitCombineValue}");
                 }
@@ -432,17 +432,17 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             switch (type)
             {
-                case ComparatorType.EqualTo:
+                case ComparatorType.Equal:
                     return "==";
-                case ComparatorType.GreaterThan:
+                case ComparatorType.Greater:
                     return ">";
-                case ComparatorType.GreaterThanOrEqualTo:
+                case ComparatorType.GreaterOrEqual:
                     return ">=";
-                case ComparatorType.LessThan:
+                case ComparatorType.Less:
                     return "<";
-                case ComparatorType.LessThanOrEqualTo:
+                case ComparatorType.LessOrEqual:
                     return "<=";
-                case ComparatorType.NotEqualTo:
+                case ComparatorType.NotEqual:
                     return "!=";
                 default:
                     // Unknown comparators produce an empty operator, leaving only the operand in

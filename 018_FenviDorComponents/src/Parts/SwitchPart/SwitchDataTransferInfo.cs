@@ -261,7 +261,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			Lambda registerCountConstValueRule = new Lambda(RegisterCountConstantProperty, t =>
 			{
 				var target = (SwitchDataTransferInfo)t.Target;
-				if (target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant &&
+				if (target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const &&
 				    target.RegisterCountConstant > 30000.0)
 				{
 					t.AddErrorResult(StringParser.Parse("${res:DataTransmissionOutOfRange}"));					
@@ -299,7 +299,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// transport data type other than WordWord. For example 3 fails and 4 passes. The
 				// cast truncates first, so 3.7 is tested as 3 and fails.
 				if (target.SwitchDataTransferDataType == SwitchDataTransferDataType.Word &&
-				    target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant &&
+				    target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const &&
 					target.IsUseTransportDatatype && target.TransportDataType != TransferDataType.WordWord && (int)target.RegisterCountConstant % 2 != 0)
 				{
 					context.AddErrorResult(StringParser.Parse("${res:DataTransmission_Error}"));					
@@ -454,7 +454,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			using (BypassPropertyChecks)
 			{
 				SwitchDataTransferDataType = SwitchDataTransferDataType.Word;
-				SwitchDataTransferRegisterCountType = SwitchDataTransferRegisterCountType.Constant;
+				SwitchDataTransferRegisterCountType = SwitchDataTransferRegisterCountType.Const;
 				// A count of 1 passes both the 30000 limit and the parity rule, since parity is
 				// only tested when the transport data type is in use.
 				RegisterCountConstant = 1;
@@ -557,10 +557,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                         // Content is: type label, source, target and count, separated by spaces.
                         // The count is either the constant in invariant culture or the variable
                         // word's abbreviation.
-                        Content = str + " " + SourceAddressWord.DeviceAndAbbreviation + sourceString + " " + AimAddressWord.DeviceAndAbbreviation + targetString + " " + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
+                        Content = str + " " + SourceAddressWord.DeviceAndAbbreviation + sourceString + " " + AimAddressWord.DeviceAndAbbreviation + targetString + " " + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
 						// ShortContent is the comma-joined abbreviations of source and target,
 						// then the count, without device or station parts.
-						ShortContent = SourceAddressWord.Abbreviation + "," + AimAddressWord.Abbreviation + "," + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
+						ShortContent = SourceAddressWord.Abbreviation + "," + AimAddressWord.Abbreviation + "," + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
 						break;
 					case SwitchDataTransferDataType.Bit:
 						str = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchPart.SwitchDataTransferInfo.SwitchDataTransferDataTypee_Bit}");
@@ -574,8 +574,8 @@ namespace FenviDor.Components.Parts.SwitchPart
 						    AimAddressBit.StationAddress.UpdateAbbreviation();
 						    targetString = "+" + AimAddressBit.StationAddress.Abbreviation;
 						}
-                        Content = str + " " + SourceAddressBit.DeviceAndAbbreviation + sourceString + " " + AimAddressBit.DeviceAndAbbreviation + targetString + " " + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
-						ShortContent = SourceAddressBit.Abbreviation + "," + AimAddressBit.Abbreviation + "," + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Constant ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
+                        Content = str + " " + SourceAddressBit.DeviceAndAbbreviation + sourceString + " " + AimAddressBit.DeviceAndAbbreviation + targetString + " " + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
+						ShortContent = SourceAddressBit.Abbreviation + "," + AimAddressBit.Abbreviation + "," + (SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const ? Convert.ToString(RegisterCountConstant, CultureInfo.InvariantCulture) : RegisterCountVariableWord.Abbreviation);
 						break;
 				}
 			}

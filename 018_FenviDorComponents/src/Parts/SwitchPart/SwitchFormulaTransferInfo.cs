@@ -484,7 +484,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 
             switch (FormulaTransfer)
             {
-                case SwitchFormulaTransferType.FormulaToPlc:
+                case SwitchFormulaTransferType.FormulaToPLC:
                     // Content is assigned only when both the source recipe and the PLC address are
                     // set and the recipe lookup finds a record; otherwise Content keeps whatever
                     // value it had before this call.
@@ -517,7 +517,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         }
                     }
                     break;
-                case SwitchFormulaTransferType.PlcToFormula:
+                case SwitchFormulaTransferType.PLCToFormula:
                     if (Guid.Empty != FormulaAddress && !string.IsNullOrEmpty(PLCSourceAddress.DeviceAndAbbreviation))
                     {
                         FormulaInfo formulaInfo = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
@@ -588,7 +588,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 t =>
                 {
                     var info = t.Target as SwitchFormulaTransferInfo;
-                    if (info.FormulaTransfer == SwitchFormulaTransferType.FormulaToPlc)
+                    if (info.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
                     {
                         // The address counts as missing only when Abbreviation equals the empty
                         // string exactly. A null Abbreviation does not produce this error.
@@ -609,7 +609,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 t =>
                 {
                     var info = t.Target as SwitchFormulaTransferInfo;
-                    if (info.FormulaTransfer == SwitchFormulaTransferType.PlcToFormula)
+                    if (info.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
                     {
                         if (info.PLCSourceAddress.Abbreviation == string.Empty)
                         {
@@ -662,7 +662,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                     // A source recipe is required only for the recipe to PLC direction. In the
                     // other direction an empty or stale id is never reported.
-                    if (info.FormulaTransfer != SwitchFormulaTransferType.FormulaToPlc)
+                    if (info.FormulaTransfer != SwitchFormulaTransferType.FormulaToPLC)
                     {
                         return;
                     }
@@ -704,7 +704,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         return;
                     }
 
-                    if (info.FormulaTransfer != SwitchFormulaTransferType.PlcToFormula)
+                    if (info.FormulaTransfer != SwitchFormulaTransferType.PLCToFormula)
                     {
                         return;
                     }
@@ -739,14 +739,14 @@ namespace FenviDor.Components.Parts.SwitchPart
             // this action uses. The name-changed handler compares against it.
             switch (FormulaTransfer)
             {
-                case SwitchFormulaTransferType.FormulaToPlc:
+                case SwitchFormulaTransferType.FormulaToPLC:
                     FormulaInfo formulaInfo = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaSourceAddress });
                     if (formulaInfo != null && message.Name == formulaInfo.NormalInfo.Name)
                     {
                         oldName = message.Name;
                     }
                     break;
-                case SwitchFormulaTransferType.PlcToFormula:
+                case SwitchFormulaTransferType.PLCToFormula:
                     FormulaInfo formulaInfo2 = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
                     if (formulaInfo2 != null && message.Name == formulaInfo2.NormalInfo.Name)
                     {
@@ -768,7 +768,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 switch (FormulaTransfer)
                 {
-                    case SwitchFormulaTransferType.FormulaToPlc:
+                    case SwitchFormulaTransferType.FormulaToPLC:
                         FormulaInfo formulaInfo = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaSourceAddress });
                         // The rename is applied only when the recipe's current name still equals
                         // the name captured by the changing message. A rename of some other recipe
@@ -782,7 +782,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             SetContent();
                         }
                         break;
-                    case SwitchFormulaTransferType.PlcToFormula:
+                    case SwitchFormulaTransferType.PLCToFormula:
                         FormulaInfo formulaInfo2 = AppService.Invoke<FormulaInfo>("HMI.GetFormulaById", new object[] { FormulaAddress });
                         if (formulaInfo2 != null && oldName == formulaInfo2.NormalInfo.Name)
                         {
@@ -869,22 +869,22 @@ namespace FenviDor.Components.Parts.SwitchPart
             // address is effective only while notification is enabled.
             if (FormulaSourceAddressProperty == property)
             {
-                return FormulaTransfer == SwitchFormulaTransferType.FormulaToPlc;
+                return FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC;
             }
 
             if (PLCAddressProperty == property)
             {
-                return FormulaTransfer == SwitchFormulaTransferType.FormulaToPlc;
+                return FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC;
             }
 
             if (PLCSourceAddressProperty == property)
             {
-                return FormulaTransfer == SwitchFormulaTransferType.PlcToFormula;
+                return FormulaTransfer == SwitchFormulaTransferType.PLCToFormula;
             }
 
             if (FormulaAddressProperty == property)
             {
-                return FormulaTransfer == SwitchFormulaTransferType.PlcToFormula;
+                return FormulaTransfer == SwitchFormulaTransferType.PLCToFormula;
             }
 
             if (NoticeAddressProperty == property)

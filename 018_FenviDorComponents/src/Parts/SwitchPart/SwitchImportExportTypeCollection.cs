@@ -36,14 +36,14 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             // Items are added in display order, with each export placed just before its matching
             // import.
-            Items.Add(new NameValuePair(SwitchImportExportType.ExportProject, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ProjectToHMI}")));
-            Items.Add(new NameValuePair(SwitchImportExportType.ImportProject, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.HMIToProject}")));
-            Items.Add(new NameValuePair(SwitchImportExportType.ExportFormula, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.FormulaToHMI}")));
-            Items.Add(new NameValuePair(SwitchImportExportType.ImportFormula, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.HMIToFormula}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.ProjectToHMI, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ProjectToHMI}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.HMIToProject, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.HMIToProject}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.FormulaToHMI, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.FormulaToHMI}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.HMIToFormula, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.HMIToFormula}")));
             // These two captions use short resource keys outside the SwitchFKeyFunctionView
             // namespace, so renaming resources has to cover both key styles.
-            Items.Add(new NameValuePair(SwitchImportExportType.ExportFile, StringParser.Parse("${res:ExportFromHmiToRw}")));
-            Items.Add(new NameValuePair(SwitchImportExportType.ImportFile, StringParser.Parse("${res:ImportFromRwToHmi}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.HMIToRW, StringParser.Parse("${res:ExportFromHmiToRw}")));
+            Items.Add(new NameValuePair(SwitchImportExportType.RWToHMI, StringParser.Parse("${res:ImportFromRwToHmi}")));
         }
     }
 }

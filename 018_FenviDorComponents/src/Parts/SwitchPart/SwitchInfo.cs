@@ -16,18 +16,14 @@ using Torvoto.Obdetor.Commons.Windows.Converters;
 using Torvoto.Services;
 using System.Collections.ObjectModel;
 using FenviDor.Components.Graphicses;
-using FenviDor.Components.MacroLibrary;
-using FenviDor.Components.MethodLibrary;
 using FenviDor.Components.Parts.Tag;
 using FenviDor.DAL;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
-using FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicsDesign;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.Definitions;
 using FenviDor.Hmi.Components.Graphicses.DynamicGraph;
 using FenviDor.Hmi.Components.Parts.ControlSetting;
 using FenviDor.Hmi.Components.Parts.DisplaySettingsWithCondition;
@@ -42,11 +38,8 @@ using FenviDor.Hmi.Components.Parts.Tag;
 using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;
-using FenviDor.Hmi.Models.Components.Definitions;
 using FenviDor.Hmi.Models.Components.Parts.Indicator;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew;
-using FenviDor.Hmi.Models.Components.Parts.SwitchNew.MacroActions;
-using FenviDor.Hmi.Models.Components.Parts.SwitchNew.SystemFuncActions;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
@@ -227,7 +220,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
         }
         
-        public static SwitchInfo CreateAsChild(int componentId, bool isIndicator=false,RegisterControlType type= RegisterControlType.Bit)
+        public static SwitchInfo CreateAsChild(int componentId, bool isIndicator=false,RegisterControlType type= RegisterControlType.BitRegister)
         {
             return DataPortal.CreateChild<SwitchInfo>(componentId, isIndicator, type);
         }
@@ -256,7 +249,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     };
                     switch (type)
                     {
-                        case RegisterControlType.Bit:
+                        case RegisterControlType.BitRegister:
                             Indicator.Usage.RegisterControl.Bit=new FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit.IndicatorBitData(deviceService);
                             Indicator.Usage.RegisterControl.Word = null;
                             Indicator.Usage.RegisterControl.Combined = null;
@@ -795,7 +788,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     {
                         switch (control.ControlType)
                         {
-                            case RegisterControlType.Bit:
+                            case RegisterControlType.BitRegister:
                                 addressData = control.Bit?.Address;
                                 break;
                             case RegisterControlType.Word:
@@ -1084,7 +1077,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 if (this.Indicator.Usage?.DisplayType == IndicatorDisplayType.Simple)
                 {
-                    if (this.Indicator.Usage?.RegisterControl?.ControlType == RegisterControlType.Bit)
+                    if (this.Indicator.Usage?.RegisterControl?.ControlType == RegisterControlType.BitRegister)
                     {
                         iconKey = "Icon.FenviDor.BitIndicatorLight";
                     }

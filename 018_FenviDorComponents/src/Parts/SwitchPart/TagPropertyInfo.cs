@@ -221,7 +221,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			{
 				// New labels take their text from the text library and apply overflow decisions by
 				// default, so the text library rule can fail until an entry is chosen.
-				TagTextSourceUsingType = TagTextSourceUsingType.Library;
+				TagTextSourceUsingType = TagTextSourceUsingType.TextLib;
 			    IsDecisionTagOverflow = true;
                 // Every child object is created here, so a newly created instance never has null
                 // children; only a fetch can leave one null.
@@ -282,7 +282,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                 // The text entry is checked only when the text comes from the library; other
                 // source types skip this rule.
-                if (info.TagTextSourceUsingType == TagTextSourceUsingType.Library)
+                if (info.TagTextSourceUsingType == TagTextSourceUsingType.TextLib)
                 {
                     // With an empty Guid no entry has been chosen. The rule stops here, so the
                     // existence lookup never runs with an empty Guid.
@@ -353,7 +353,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // TextLibId applies only when the source is Library, matching the validation rule.
             if (property == TextLibIdProperty)
             {
-                return this.TagTextSourceUsingType == TagTextSourceUsingType.Library;
+                return this.TagTextSourceUsingType == TagTextSourceUsingType.TextLib;
             }
 
             if (property == TagInfosProperty)

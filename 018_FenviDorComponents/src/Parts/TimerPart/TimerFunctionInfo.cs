@@ -634,7 +634,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     // status setting is on, the target is a Word, the mode is Add, and the minimum
                     // is typed BCD. Equal limits pass. Other number types are not range-checked
                     // here.
-                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.Word &&
+                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
                         info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MinValue.Type == NumberType.BCD ))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
@@ -660,7 +660,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     double.TryParse(info.MinusMinValue.Constant, out lowerNumber);
                     // Same test as the add-mode rule, but against the Minus* limits and only in
                     // Subtration mode.
-                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.Word &&
+                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
                         info.TimerFunctionSetting == TimerFunctionSettingType.Subtration && (info.MinusMinValue.Type == NumberType.BCD))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
@@ -686,7 +686,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     double.TryParse(info.MinValue.Constant, out lowerNumber);
                     // Checked on MaxValue with the same conditions as the MinValue rule. The only
                     // difference is that the BCD test is made on the maximum's own type.
-                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.Word &&
+                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
                         info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MaxValue.Type == NumberType.BCD))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
@@ -711,7 +711,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     double.TryParse(info.MinusMinValue.Constant, out lowerNumber);
                     // Subtraction-mode maximum check. It mirrors the add-mode rule, using
                     // MinusMaxValue's type for the BCD test.
-                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.Word &&
+                    if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
                         info.TimerFunctionSetting == TimerFunctionSettingType.Subtration && (info.MinusMaxValue.Type == NumberType.BCD))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
@@ -806,9 +806,9 @@ namespace FenviDor.Components.Parts.TimerPart
             if (property == AudioIDProperty)
                 return IsAudioPlay;
             if (property == BitAddressProperty)
-                return StatusSetting && SettingBitAndWord == SettingBitAndWordType.Bool;
+                return StatusSetting && SettingBitAndWord == SettingBitAndWordType.BitSetting;
             if (property == WordAddressProperty)
-                return StatusSetting && SettingBitAndWord == SettingBitAndWordType.Word;
+                return StatusSetting && SettingBitAndWord == SettingBitAndWordType.WordSetting;
             if (property == MacroSettingProperty)
                 return RunMacro;
             return base.IsPropertyEffective(property);
@@ -826,11 +826,11 @@ namespace FenviDor.Components.Parts.TimerPart
                 var valid = true;
                 if (StatusSetting)
                 {
-                    if (SettingBitAndWord == SettingBitAndWordType.Bool && BitAddress != null)
+                    if (SettingBitAndWord == SettingBitAndWordType.BitSetting && BitAddress != null)
                     {
                         valid = BitAddress.IsValid;
                     }
-                    else if (SettingBitAndWord == SettingBitAndWordType.Word && WordAddress != null)
+                    else if (SettingBitAndWord == SettingBitAndWordType.WordSetting && WordAddress != null)
                     {
                         valid = WordAddress.IsValid;
                     }
@@ -939,7 +939,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 if (StatusSetting)
                 {
                     SettingBitAndWord = timerFunctionInfoDto.SettingBitAndWord.FromDto();
-                    if (SettingBitAndWord == SettingBitAndWordType.Bool)
+                    if (SettingBitAndWord == SettingBitAndWordType.BitSetting)
                     {
                         SettingWay = timerFunctionInfoDto.SettingWay.FromDto();
                         if (timerFunctionInfoDto.BitAddress != null)
@@ -972,7 +972,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         }
                     }
 
-                    if (SettingBitAndWord == SettingBitAndWordType.Word)
+                    if (SettingBitAndWord == SettingBitAndWordType.WordSetting)
                     {
                         if (timerFunctionInfoDto.WordAddress != null)
                         {
@@ -1122,7 +1122,7 @@ namespace FenviDor.Components.Parts.TimerPart
             if (StatusSetting)
             {
                 timerFunctionInfoDto.SettingBitAndWord = SettingBitAndWord.ToDto();
-                if (SettingBitAndWord == SettingBitAndWordType.Bool)
+                if (SettingBitAndWord == SettingBitAndWordType.BitSetting)
                 {
                     timerFunctionInfoDto.SettingWay = SettingWay.ToDto();
                     if (BitAddress != null)
@@ -1136,7 +1136,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         BitAddress.Save(timerFunctionInfoDto.BitAddress);
                     }
                 }
-                else if (SettingBitAndWord == SettingBitAndWordType.Word)
+                else if (SettingBitAndWord == SettingBitAndWordType.WordSetting)
                 {
                     if (WordAddress != null)
                     {

@@ -56,7 +56,7 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 if (this.TimerFunctionInfo.StatusSetting)
                 {
-                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.Bit)
+                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.BitSetting)
                     {
                         return TimerFunctions.SetBit;
                     }
@@ -76,7 +76,7 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 if (this.TimerFunctionInfo.StatusSetting)
                 {
-                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.Bit)
+                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.BitSetting)
                     {
                         switch (this.TimerFunctionInfo.SettingWay)
                         {
@@ -115,7 +115,7 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 if (this.TimerFunctionInfo.StatusSetting)
                 {
-                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.Bit)
+                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.BitSetting)
                     {
                         return this.TimerFunctionInfo.BitAddress.Abbreviation;
                     }
@@ -141,7 +141,7 @@ namespace FenviDor.Components.Parts.TimerPart
                 if (this.TimerFunctionInfo.StatusSetting)
                 {
 
-                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.Bit)
+                    if (this.TimerFunctionInfo.SettingBitAndWord == SettingBitAndWordType.BitSetting)
                     {
                         timerFunctionDescription.AppendFormat(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.SettingBitAndWordType.BitSettingColon}"));
                         timerFunctionDescription.Append(ResourceEnumTextConverter.Value.Convert(this.TimerFunctionInfo.SettingWay));

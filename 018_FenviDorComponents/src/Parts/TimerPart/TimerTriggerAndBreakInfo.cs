@@ -718,7 +718,7 @@ namespace FenviDor.Components.Parts.TimerPart
         var model = t.Target as TimerTriggerAndBreakInfo;
         // The bit address is required only while TriggerCondition is Bit. Under any other
         // condition an empty address is allowed.
-        if (model.TriggerCondition == TriggerCondition.Bit)
+        if (model.TriggerCondition == TriggerCondition.BitStatus)
         {
           // A null address adds no error. Only an assigned address with an empty Abbreviation
           // counts as missing.
@@ -735,7 +735,7 @@ namespace FenviDor.Components.Parts.TimerPart
       {
         var model = t.Target as TimerTriggerAndBreakInfo;
         // The word address is required only while TriggerCondition is Word.
-        if (model.TriggerCondition == TriggerCondition.Word)
+        if (model.TriggerCondition == TriggerCondition.WordValue)
         {
           if (model.TriggerWordAddress == null) return;
 
@@ -820,11 +820,11 @@ namespace FenviDor.Components.Parts.TimerPart
       // falls back to the base behaviour.
       if (ReferenceEquals(property, TriggerBitAddressProperty))
       {
-        return TriggerCondition == TriggerCondition.Bit;
+        return TriggerCondition == TriggerCondition.BitStatus;
       }
       if (ReferenceEquals(property, TriggerWordAddressProperty))
       {
-        return TriggerCondition == TriggerCondition.Word;
+        return TriggerCondition == TriggerCondition.WordValue;
       }
       if (ReferenceEquals(property, StatusRegisterAddressProperty))
       {
@@ -865,7 +865,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         // An address is loaded only if the condition uses it and the DTO holds one. Otherwise a
         // new default child is created, so the property is never null after a fetch.
-        if (TriggerCondition == TriggerCondition.Bit
+        if (TriggerCondition == TriggerCondition.BitStatus
             && (timerTriggerAndBreakInfoDto.TriggerBitAddress != null))
         {
           TriggerBitAddress = AddressInfo.FetchAsChild(timerTriggerAndBreakInfoDto.TriggerBitAddress);
@@ -880,7 +880,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         #region TriggerWordAddress
 
-        if (TriggerCondition == TriggerCondition.Word
+        if (TriggerCondition == TriggerCondition.WordValue
             && (timerTriggerAndBreakInfoDto.TriggerWordAddress != null))
         {
           TriggerWordAddress = AddressInfo.FetchAsChild(timerTriggerAndBreakInfoDto.TriggerWordAddress);
@@ -981,7 +981,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
       // A trigger child is written only while its condition is active. A DTO field for an inactive
       // condition is left as it already was.
-      if (TriggerCondition == TriggerCondition.Bit && TriggerBitAddress != null)
+      if (TriggerCondition == TriggerCondition.BitStatus && TriggerBitAddress != null)
       {
         if (timerTriggerAndBreakInfoDto.TriggerBitAddress == null)
         {
@@ -994,7 +994,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
       #region TriggerWordAddress
 
-      if (TriggerCondition == TriggerCondition.Word
+      if (TriggerCondition == TriggerCondition.WordValue
           && (TriggerWordAddress != null))
       {
         if (timerTriggerAndBreakInfoDto.TriggerWordAddress == null)

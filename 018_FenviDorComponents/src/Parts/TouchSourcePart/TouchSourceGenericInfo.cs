@@ -205,11 +205,11 @@ namespace FenviDor.Components.Parts.TouchSourcePart
         {
             if(property == TriggerBitAddressProperty)
             {
-                return TriggerCondition == TriggerCondition.Bit;
+                return TriggerCondition == TriggerCondition.BitStatus;
             }
             if (property == TriggerWordAddressProperty)
             {
-                return TriggerCondition == TriggerCondition.Word;
+                return TriggerCondition == TriggerCondition.WordValue;
             }
             // WordParam2 applies to both Word and WordBit, while WordParam1 applies to Word only.
             // In WordBit mode only the second parameter must be filled in.

@@ -124,7 +124,7 @@ namespace FenviDor.Components.Parts.TouchSourcePart
                 DynamicGraphInfo = DynamicGraphInfo.CreateAsChild();
                 // The dynamic graph options must know they belong to a touch source; the fetch
                 // path stamps the same type on files saved before version 1.
-                DynamicGraphInfo.ComponentType = ComponentType.TouchSourceComponent;
+                DynamicGraphInfo.ComponentType = ComponentType.TouchSource;
             }
             // Runs after the children exist, so base setup can rely on them.
             base.Child_Create();
@@ -285,7 +285,7 @@ namespace FenviDor.Components.Parts.TouchSourcePart
             if (dto.Version < 1)
             {
                 dto.DynamicGraphInfo = new DynamicGraphInfoDto() { ControlAddress = FenviDor.Models.HMI.AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.TouchSourceComponent };
+                    ComponentType = ComponentTypeDto.TouchSource };
             }
 
             using (BypassPropertyChecks)

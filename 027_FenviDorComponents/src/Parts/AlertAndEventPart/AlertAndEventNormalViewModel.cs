@@ -17,8 +17,6 @@ using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Components.DataSource;
-using FenviDor.Components.Library;
-using FenviDor.Components.Parts.TimeAreaFunction;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Common.BrowserMode;
@@ -32,7 +30,6 @@ using FenviDor.Project;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using FenviDor.Models.HMI;
-using FenviDor.HMITextExplorer;
 
 namespace FenviDor.Components.Parts.AlertAndEventPart
 {

@@ -54,7 +54,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 { TransferDataType.Int, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Ints}")},
                 { TransferDataType.LongInt, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_LongInts}")},
-                { TransferDataType.Real, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Floats}")},
+                { TransferDataType.Float, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Floats}")},
             };
         }
         /// <summary>

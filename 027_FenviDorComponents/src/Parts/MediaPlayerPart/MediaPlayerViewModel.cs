@@ -1,7 +1,6 @@
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
-using FenviDor.Components.Library.ViewModel;
 using FenviDor.Hmi.Components.Parts.MediaPlayerPart;
 using FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart;
 using FenviDor.Hmi.Project;

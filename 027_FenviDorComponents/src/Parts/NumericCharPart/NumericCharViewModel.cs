@@ -9,7 +9,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using Torvoto.Core;
     using Torvoto.Services;
     using FenviDor.Components.Parts.SwitchPart;
-    using FenviDor.Dblibs.Entity;
     using FenviDor.Hmi;
     using FenviDor.HMI;
     using FenviDor.Hmi.Components.Parts.CommunicationSetting;
@@ -25,7 +24,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using FenviDor.Hmi.Services;
     using FenviDor.Hmi.Project;
     using FenviDor.Locating;
-    using FenviDor.Parts.NumericCharComponent.NumericCharSetting;
     using FenviDor.Services.Fs;
     using ICSharpCode.Core;
     using FenviDor.View;

@@ -69,7 +69,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 					Model.SearchRegisterAddress.DataType == DataType.BCD_Bit || Model.SearchRegisterAddress.DataType == DataType.UBCD_Bit)
 				{
 					// An undefined address width is sized the same as 8-bit.
-					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._8Bit || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
+					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
 					{
 						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
 						{
@@ -88,7 +88,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 							Model.SearchRegisterAddress.SetWordCount(1);
 						}
 					}
-					else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._16Bit)
+					else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Word)
 					{
 						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
 						{
@@ -110,7 +110,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 				}
 				else if (Model.SearchRegisterAddress.DataType == DataType.BYTE_String || Model.SearchRegisterAddress.DataType == DataType.Unicode_BIG_String)
 				{
-					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._8Bit || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
+					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
 					{
 						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
 						{
@@ -283,7 +283,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 					string endIndexAbbrevation = Model.SearchRegisterAddress.GetRegAbbreviation(11);
 					var resultRegAbbrevation = string.Format("{0}~{1}", startIndexAbbrevation, endIndexAbbrevation);
 					string registerControlDescription = StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogQuery.SearchRegisterAddress_RegisterControlDescription}");
-					if (Model.SearchRegisterAddress.RegInfo.AddressWidth != AddressWidthType._16Bit)
+					if (Model.SearchRegisterAddress.RegInfo.AddressWidth != AddressWidthType.Word)
 					{
 						return resultRegAbbrevation + registerControlDescription;
 					}

@@ -524,7 +524,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             get
             {
-                if (TagHorizontalAlignmentType.MiddleCenter == TagHorizontalPosition.TagHorizontalAlignmentType)
+                if (TagHorizontalAlignmentType.Center == TagHorizontalPosition.TagHorizontalAlignmentType)
                 {
                     return Visibility.Hidden;
                 }
@@ -620,7 +620,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             get
             {
                 _isHorizontalLeftChecked 
-                    = TagHorizontalPosition.TagHorizontalAlignmentType == TagHorizontalAlignmentType.MiddleLeft;
+                    = TagHorizontalPosition.TagHorizontalAlignmentType == TagHorizontalAlignmentType.Left;
                 return _isHorizontalLeftChecked;
             }
             set
@@ -629,7 +629,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 _isHorizontalLeftChecked = value;
                 if (_isHorizontalLeftChecked)
                 {
-                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.MiddleLeft;
+                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.Left;
                 }
 
                 UpdateTagHorizontal();
@@ -641,7 +641,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             get
             {
                 _isHorizontalCenterChecked 
-                    = TagHorizontalAlignmentType.MiddleCenter == TagHorizontalPosition.TagHorizontalAlignmentType;
+                    = TagHorizontalAlignmentType.Center == TagHorizontalPosition.TagHorizontalAlignmentType;
                 return _isHorizontalCenterChecked;
             }
             set
@@ -649,7 +649,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 _isHorizontalCenterChecked = value;
                 if (_isHorizontalCenterChecked)
                 {
-                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.MiddleCenter;                    
+                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.Center;                    
                 }
 
                 UpdateTagHorizontal();
@@ -662,7 +662,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             get
             {
                 _isHorizontalRightChecked 
-                    = TagHorizontalAlignmentType.MiddleRight == TagHorizontalPosition.TagHorizontalAlignmentType;
+                    = TagHorizontalAlignmentType.Right == TagHorizontalPosition.TagHorizontalAlignmentType;
                 return _isHorizontalRightChecked;
             }
             set
@@ -670,7 +670,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 _isHorizontalRightChecked = value;
                 if (_isHorizontalRightChecked)
                 {
-                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.MiddleRight;                    
+                    TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.Right;                    
                 }
 
                 UpdateTagHorizontal();
@@ -684,9 +684,9 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             {
                 switch (TagHorizontalPosition.TagHorizontalAlignmentType)
                 {
-                    case TagHorizontalAlignmentType.MiddleLeft:
+                    case TagHorizontalAlignmentType.Left:
                         return StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.LeftMargin}");
-                    case TagHorizontalAlignmentType.MiddleRight:
+                    case TagHorizontalAlignmentType.Right:
                         return StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.RightMargin}");
                     default:
                         return String.Empty;
@@ -833,7 +833,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             var tagVerticalAlignmentTypeTemp = TagVerticalPosition.TagVerticalAlignmentType;
             var tagVerticalMarginTemp = TagVerticalPosition.Margin;
 
-            TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.MiddleCenter;
+            TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.Center;
             TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.MiddleCenter;
 
             NotifyOfPropertyChange(() => IsTagUseTypeNone);

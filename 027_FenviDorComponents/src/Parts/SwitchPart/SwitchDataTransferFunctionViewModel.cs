@@ -58,7 +58,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			TransferDataTypes = new ObservableDictionary<TransferDataType, string>
 									{
 										{ TransferDataType.Int, StringParser.Parse("${res:HMI_PLCSetting_Ints}") },
-										{ TransferDataType.Long, StringParser.Parse("${res:HMI_PLCSetting_LongInts}") },
+										{ TransferDataType.LongInt, StringParser.Parse("${res:HMI_PLCSetting_LongInts}") },
 										{ TransferDataType.Float, StringParser.Parse("${res:HMI_PLCSetting_Floats}") }
 									};
 
