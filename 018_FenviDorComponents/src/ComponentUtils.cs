@@ -13,7 +13,7 @@ using ICSharpCode.Core;
 namespace FenviDor.Components
 {
     /// <summary>工具类。</summary>
-    public class ComponentUtils
+    public static class ComponentUtils
     {
         /// <summary>
         /// Returns an empty string for component types that have no localized title listed here.
@@ -121,7 +121,7 @@ namespace FenviDor.Components
         }
 
         /// <summary>取得DrawPrm。</summary>
-        internal static DrawPrm GetDrawPrm([Annotations.NotNull] GraphicsRotate graphicsRotate)
+        internal static DrawPrm GetDrawPrm([Annotations.NotNull] this GraphicsRotate graphicsRotate)
         {
             if (graphicsRotate == null) { throw new System.ArgumentNullException("graphicsRotate"); }
 

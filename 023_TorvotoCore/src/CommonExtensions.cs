@@ -13,5 +13,15 @@ namespace Torvoto
         {
             return System.Math.Max(minimum, System.Math.Min(value, maximum));
         }
+
+        /// <summary>Reads a stream from its current position to its end (a picture loaded from a file or resource).</summary>
+        public static byte[] ReadAllBytes(this System.IO.Stream stream)
+        {
+            using (var buffer = new System.IO.MemoryStream())
+            {
+                stream.CopyTo(buffer);
+                return buffer.ToArray();
+            }
+        }
     }
 }

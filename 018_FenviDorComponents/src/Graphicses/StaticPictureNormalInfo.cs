@@ -12,6 +12,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
+using StaticPictureNormal = FenviDor.Hmi.Components.Graphicses.StaticPicture.StaticPictureNormal;
 using FenviDor.Hmi.Graphic;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Project;
@@ -20,6 +21,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Reference;
 using FenviDor.Services.Fs;
+using Torvoto;
 using ContinuousLinq.Reactive;
 
 namespace FenviDor.Components.Graphicses
@@ -175,7 +177,7 @@ namespace FenviDor.Components.Graphicses
                 var info = c.Target as StaticPictureNormalInfo;
                 if (info == null) throw new ArgumentNullException(nameof(info));
                 if (!info.IsReferenced) return;
-                if (info.PictureOrigin != PictureOriginType.Library) return;
+                if (info.PictureOrigin != PictureOriginType.GraphicsLibrary) return;
                 if (info.GraphId.IsEmpty())
                 {
                     c.AddErrorResult(GraphIdProperty, ICSharpCode.Core.StringParser.Parse("${res:请从图库选择一个图形}"));
@@ -275,7 +277,7 @@ namespace FenviDor.Components.Graphicses
             private void RefreshStatusVectorGraphic()
             {
                 if (_suprressing || _disposed) return;
-                if (Model.PictureOrigin != PictureOriginType.Library || Model.GraphId.IsEmpty() || Model.StatusIndex < 0)
+                if (Model.PictureOrigin != PictureOriginType.GraphicsLibrary || Model.GraphId.IsEmpty() || Model.StatusIndex < 0)
                 {
                     StatusVectorGraphic = null;
                     return;
@@ -306,7 +308,7 @@ namespace FenviDor.Components.Graphicses
 
         public override bool IsPropertyEffective(IPropertyInfo property)
         {
-            if (property == GraphIdProperty) return PictureOrigin == PictureOriginType.Library;
+            if (property == GraphIdProperty) return PictureOrigin == PictureOriginType.GraphicsLibrary;
             return base.IsPropertyEffective(property);
         }
 
@@ -348,7 +350,7 @@ namespace FenviDor.Components.Graphicses
 
         internal void LoadFromGraphLib(Guid id, int statusId)
         {
-            PictureOrigin = PictureOriginType.Library;
+            PictureOrigin = PictureOriginType.GraphicsLibrary;
             ImageData = null;
             if (_isAllPicturesLogic != null) _isAllPicturesLogic.Begin();
             GraphId = id;

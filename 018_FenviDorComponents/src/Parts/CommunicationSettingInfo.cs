@@ -4,6 +4,7 @@ using System.Reflection;
 using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
+using FenviDor.Components.Graphicses;
 using FenviDor.Components.Rules;
 using FenviDor.Hmi.Components.Graphicses;
 using FenviDor.Hmi.Components.Graphicses.CommunicationSetting;
@@ -94,7 +95,7 @@ namespace FenviDor.Components.Parts
         {
             if (property == VisibilityTypeProperty)
             {
-                VisibilityInfo.Enabled = VisibilityType == VisibilityType.Graphics;
+                VisibilityInfo.Enabled = VisibilityType == VisibilityType.Condition;
             }
             base.PropertyHasChanged(property);
         }
@@ -131,7 +132,7 @@ namespace FenviDor.Components.Parts
             if (property == VisibilityInfoProperty)
             {
                 // Condition info is treated as ineffective unless VisibilityType is Graphics.
-                return VisibilityType == VisibilityType.Graphics;
+                return VisibilityType == VisibilityType.Condition;
             }
             return base.IsPropertyEffective(property);
         }

@@ -4,6 +4,7 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Core;
+using FenviDor.Components.Graphicses;
 using FenviDor.Hmi;
 using FenviDor.HMI;
 using FenviDor.Hmi.Address;
@@ -492,8 +493,8 @@ namespace FenviDor.Components.Parts
 
 				LoopValue = 1;
 				KeyId = 0;
-				BitNotifyActionBefore = BitNotifyActionType.SetFalse;
-				BitNotifyActionAfter = BitNotifyActionType.SetFalse;
+				BitNotifyActionBefore = BitNotifyActionType.Off;
+				BitNotifyActionAfter = BitNotifyActionType.Off;
 
 				PulseWidthBefore = 0.2D;
 				PulseWidthAfter = 0.2D;
@@ -676,7 +677,7 @@ namespace FenviDor.Components.Parts
 			{
 				var target = (ControlSettingsPropertyInfo)c.Target;
 				if (target.IsEnabled
-				    && target.EnableType == ControlSettingsEnableType.ControlOpeation
+				    && target.EnableType == ControlSettingsEnableType.Condition
 				    && !target.VisibilityInfo.IsControlLogic
 				    && !target.VisibilityInfo.IsControlUserLevel
 				    && !target.VisibilityInfo.IsControlUserPermission)
@@ -696,7 +697,7 @@ namespace FenviDor.Components.Parts
 			base.PropertyHasChanged(property);
 			if (property == EnableTypeProperty)
 			{
-				VisibilityInfo.Enabled = EnableType == ControlSettingsEnableType.ControlOpeation;
+				VisibilityInfo.Enabled = EnableType == ControlSettingsEnableType.Condition;
 			}
 
 			if (property == IsRecordOperationProperty)
@@ -930,7 +931,7 @@ namespace FenviDor.Components.Parts
 		public override bool IsPropertyEffective(IPropertyInfo property)
 		{
 			if (property == VisibilityInfoProperty)
-				return EnableType == ControlSettingsEnableType.ControlOpeation && IsEnabled;
+				return EnableType == ControlSettingsEnableType.Condition && IsEnabled;
 			if (property == BeforeBitAddressProperty)
 				return IsNoticeBitAddressBefore && IsEnabled;
 			if (property == AfterBitAddressProperty)
@@ -1003,9 +1004,9 @@ namespace FenviDor.Components.Parts
 			if(controlSettingsPropertyInfoDto.Version < 4)
 			{
 				controlSettingsPropertyInfoDto.BitNotifyActionBefore = controlSettingsPropertyInfoDto.IsSetOnBefore ? 
-					BitNotifyActionTypeDto.ResetSwithcState:BitNotifyActionTypeDto.SetFalse;
+					BitNotifyActionTypeDto.On:BitNotifyActionTypeDto.Off;
 				controlSettingsPropertyInfoDto.BitNotifyActionAfter = controlSettingsPropertyInfoDto.IsSetOnAfter ? 
-					BitNotifyActionTypeDto.ResetSwithcState : BitNotifyActionTypeDto.SetFalse;
+					BitNotifyActionTypeDto.On : BitNotifyActionTypeDto.Off;
 			}
 
 			// Before version 5 there was no pulse width, so both sides get the same 0.2 that

@@ -38,7 +38,7 @@ namespace FenviDor.Components.Rules
             // This is an error only when visibility is controlled by graphics conditions and none
             // of logic, user level or user permission is chosen. The other visibility types are
             // never checked.
-            if (model.VisibilityType==VisibilityType.Graphics
+            if (model.VisibilityType==VisibilityType.Condition
                 &&!model.VisibilityInfo.IsControlLogic
                 &&!model.VisibilityInfo.IsControlUserLevel
                 &&!model.VisibilityInfo.IsControlUserPermission

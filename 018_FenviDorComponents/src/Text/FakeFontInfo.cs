@@ -605,6 +605,12 @@ namespace FenviDor.Components.Text
             return Clone();
         }
 
+        /// <summary>Copies the values of another font in, as the setters do: onto this language's own font.</summary>
+        public void Load(IReadonlyFont font)
+        {
+            SetFontValue(t => t.Load(font));
+        }
+
         /// <summary>
         /// Clones whichever font is currently shown, default or own. The result is detached from
         /// this object and from any item.

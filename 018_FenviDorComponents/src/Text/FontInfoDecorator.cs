@@ -316,6 +316,11 @@ namespace FenviDor.Components.Text
             return Clone();
         }
 
+        public void Load(IReadonlyFont font)
+        {
+            Font.Load(font);
+        }
+
         IWritableFont IWritableFont.Clone()
         {
             return Clone();

@@ -4,6 +4,7 @@ namespace FenviDor.Components.Parts {
     /// </summary>
     [System.Flags]
     public enum ControlSettings : uint {
+        None = 0,
         /// <summary>
         /// 按下最小按键时间
         /// </summary>
@@ -20,5 +21,6 @@ namespace FenviDor.Components.Parts {
         /// 允许连续操作最小时间间隔
         /// </summary>
         MinimunOperationInterval = 0x00000008,
+        All = MinimunPressTime | ConfirmBeforeOperation | RecordOperation | MinimunOperationInterval,
     }
 }

@@ -90,7 +90,7 @@ namespace ContinuousLinq.Reactive
         public DependsOnMethod<T> Call(Action<T> method)
         {
             if (method == null) throw new ArgumentNullException("method");
-            var dependsOnMethod = new DependsOnMethod<T>(method);
+            var dependsOnMethod = new DependsOnMethod<T>(this, method);
             lock (_methods) _methods.Add(dependsOnMethod);
             return dependsOnMethod;
         }
@@ -107,12 +107,20 @@ namespace ContinuousLinq.Reactive
     /// <summary>One reaction: a method and the property paths whose changes call it.</summary>
     public sealed class DependsOnMethod<T> where T : ReactiveObject
     {
+        private readonly DependsOn<T> _owner;
         private readonly Action<T> _method;
         private readonly List<LambdaExpression> _paths = new List<LambdaExpression>();
 
-        internal DependsOnMethod(Action<T> method)
+        internal DependsOnMethod(DependsOn<T> owner, Action<T> method)
         {
+            _owner = owner;
             _method = method;
+        }
+
+        /// <summary>Adds the next reaction of the same type (a chain of Call(...).OnChanged(...) pairs).</summary>
+        public DependsOnMethod<T> Call(Action<T> method)
+        {
+            return _owner.Call(method);
         }
 
         public DependsOnMethod<T> OnChanged(Expression<Func<T, object>> propertyPath)

@@ -11,8 +11,6 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Font;
-using Cell = FenviDor.Hmi.Graphicses.ColorFont.Cell;
-using BarSubdivisionFormat = FenviDor.HMI.BarSubdivisionFormat;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
 

@@ -30,7 +30,7 @@ namespace FenviDor.Components.Parts.LocusPart
     /// </summary>
     [Serializable]
     [ResourceKey("轨迹运动元件")]
-    public class LocusInfo : ComponentBase<LocusInfo>, ISwitchInfo,
+    public class LocusInfo : ComponentBase<LocusInfo>, ISwitchInfo, IGraphPropertyable,
         IHandle<AddressLabelChildChangedMessage>, IHandle<AddressLabelNameChangedMessage>
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.SwitchPart
     /// <summary>
     /// 切换动作项接口
     /// </summary>
-    public interface ISwitchActionListItem : Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.ISwitchActionListItemBaseModel
+    public interface ISwitchActionListItem : Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.ISwitchActionListItemBaseModel, Csla.Core.IEditableBusinessObject
     {
         /// <summary>
         /// 切换动作类型
