@@ -816,7 +816,7 @@ public static class HmiProject_DataTypeHelper
     /// <param name="DecimalPlace"></param>
     /// <param name="dataType"></param>
     /// <returns></returns>
-    public static string HmiProject_SetDecimalBit(object limitValue, int DecimalPlace, DataType dataType)
+    public static string HmiProject_SetDecimalBit(this object limitValue, int DecimalPlace, DataType dataType)
     {
         string Content = Convert.ToDecimal(limitValue).ToString();
         // Zero or negative decimal places leave the plain decimal string.

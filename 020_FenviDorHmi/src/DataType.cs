@@ -67,6 +67,10 @@ namespace FenviDor.Hmi
         // Read by 013's Ethernet/Internet PLC and HMI models (the IP address and port variables).
         Number,
         Bool8,
-        W
+        W,
+        // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
+        GB2312,
+        File,
+        PointerGroup
     }
 }

@@ -74,6 +74,9 @@ namespace FenviDor.Hmi
                 case DataType.Number: return DataTypeDto.Number;
                 case DataType.Bool8: return DataTypeDto.Bool8;
                 case DataType.W: return DataTypeDto.W;
+                case DataType.GB2312: return DataTypeDto.GB2312;
+                case DataType.File: return DataTypeDto.File;
+                case DataType.PointerGroup: return DataTypeDto.PointerGroup;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -138,6 +141,9 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Number: return DataType.Number;
                 case DataTypeDto.Bool8: return DataType.Bool8;
                 case DataTypeDto.W: return DataType.W;
+                case DataTypeDto.GB2312: return DataType.GB2312;
+                case DataTypeDto.File: return DataType.File;
+                case DataTypeDto.PointerGroup: return DataType.PointerGroup;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

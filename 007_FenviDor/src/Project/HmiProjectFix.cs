@@ -1,4 +1,3 @@
-using FenviDor.Wizard.Library.Configurations;
 using DirectoryName = Torvoto.DirectoryName;
 using System;
 using System.Linq;
@@ -217,7 +216,7 @@ namespace FenviDor.Project
                 NumericCharModel numericCharModel = graphic as NumericCharModel;
                 if (numericCharModel != null)
                 {
-                    if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.Write || numericCharModel.NormalData.OperationAttrib == OperationAttrib.WriteRead)
+                    if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.NumericInput || numericCharModel.NormalData.OperationAttrib == OperationAttrib.CharInput)
                     {
                         graphicName = ComponentBaseModel.GetComponentNameWithId(graphic.GraphicName, numericCharModel.ComponentId);
                         description = string.Empty;//如果是数值则为空
@@ -305,11 +304,11 @@ namespace FenviDor.Project
                 OperationRecordDAL.UpdateOperationRecordComponent(graphic.UniqueId.ToString(), windowId, true);
                 switch (titleSettingModel.Type)
                 {
-                    case TitleSettingType.SingleText:
+                    case TitleSettingType.TextLib:
                         if (!titleSettingModel.TextLibID.IsEmpty())
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), titleSettingModel.TextLibID);
                         break;
-                    case TitleSettingType.EveryState:
+                    case TitleSettingType.Label:
                         foreach (var tsContent in titleSettingModel.TitleSettingContentInfos)
                         {
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), tsContent.LanguageSN, tsContent.LabelContent);
@@ -322,11 +321,11 @@ namespace FenviDor.Project
                 OperationRecordDAL.UpdateOperationRecordComponent(graphic.UniqueId.ToString(), windowId, true);
                 switch (localizedTextsData.UsingType)
                 {
-                    case Hmi.Components.Text.TextUsingType.SingleText: //单个语言文本
+                    case Hmi.Components.Text.TextUsingType.TextLib: //单个语言文本
                         if (localizedTextsData.LocalizedTextLibId.HasValue && !localizedTextsData.LocalizedTextLibId.Value.IsEmpty())
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), localizedTextsData.LocalizedTextLibId.Value);
                         break;
-                    case Hmi.Components.Text.TextUsingType.MultipleText: //多个语言文本
+                    case Hmi.Components.Text.TextUsingType.None: //多个语言文本
                         foreach (var localizedLanguageData in localizedTextsData.LocalizedLanguageList)
                         {
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), localizedLanguageData.LanguageId, localizedLanguageData.Text);

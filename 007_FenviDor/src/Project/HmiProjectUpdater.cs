@@ -44,7 +44,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.HMI.Window;
 using FenviDor.Models.HMI;
 using FenviDor.Options;
-using FenviDor.Project.Hmi;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using ICSharpCode.Core;
@@ -950,8 +949,8 @@ else
 var numericChar = graphicsItem as NumericCharModel;
 if (numericChar != null)
 {
-if (numericChar.NormalData.OperationAttrib == OperationAttrib.ReadWrite ||
-numericChar.NormalData.OperationAttrib == OperationAttrib.Write)
+if (numericChar.NormalData.OperationAttrib == OperationAttrib.CharInput ||
+numericChar.NormalData.OperationAttrib == OperationAttrib.NumericInput)
 {
 graphicId = ComponentBaseModel.GetComponentNameWithId(graphicsItem.GraphicName, numericChar.ComponentId);
 componentId = string.Empty;
@@ -1196,8 +1195,8 @@ else
 var numericCharDto = graphicsItem as NumericCharInfoDto;
 if (numericCharDto != null)
 {
-if (numericCharDto.NormalData.OperationAttrib == OperationAttribDto.ReadWrite ||
-numericCharDto.NormalData.OperationAttrib == OperationAttribDto.Write)
+if (numericCharDto.NormalData.OperationAttrib == OperationAttribDto.CharInput ||
+numericCharDto.NormalData.OperationAttrib == OperationAttribDto.NumericInput)
 {
 graphicId = ComponentBaseModel.GetComponentNameWithId(graphicsItem.GraphicsName, numericCharDto.ComponentId);
 componentId = string.Empty;
@@ -1511,7 +1510,7 @@ Constant = maxValue,
 VariableType = VariableTypeDto.Constant,
 Variable = new AddressDto
 {
-AddressType = AddressTypeDto.VB,
+AddressType = AddressTypeDto.Word,
 DataType = recipeItem.DataType
 }
 },
@@ -1522,7 +1521,7 @@ Constant = minValue,
 VariableType = VariableTypeDto.Constant,
 Variable = new AddressDto
 {
-AddressType = AddressTypeDto.VB,
+AddressType = AddressTypeDto.Word,
 DataType = recipeItem.DataType
 }
 },
@@ -1602,7 +1601,7 @@ if (recipeInfo != null)
 var formulaDataInfos = recipeInfo.DataProperty.FormulaDataInfos.ToList();
 // Settings whose id matches no formula item or group member are dropped before the rebuild.
 RemoveItemNew(formulaDataInfos, graphics.RecipeSetting.RecipeItemSettingList);
-var recipeDataConfig = new RecipeItemSettingDataList(projectInfo.Services.LanguageConfigurationService);
+var recipeDataConfig = new RecipeItemSettingDataList(projectInfo.Services.LanguageConfigurationService, graphics.RecipeSetting.DisplayFormat);
 var newConfigs = recipeDataConfig.SaveTo();
 foreach (var item in recipeDataConfig.SaveTo())
 {
@@ -2039,7 +2038,7 @@ Constant = maxValue,
 VariableType = VariableTypeDto.Constant,
 Variable = new AddressDto
 {
-AddressType = AddressTypeDto.VB,
+AddressType = AddressTypeDto.Word,
 DataType = recipeItem.DataType
 }
 },
@@ -2050,7 +2049,7 @@ Constant = minValue,
 VariableType = VariableTypeDto.Constant,
 Variable = new AddressDto
 {
-AddressType = AddressTypeDto.VB,
+AddressType = AddressTypeDto.Word,
 DataType = recipeItem.DataType
 }
 },
@@ -2115,7 +2114,7 @@ var recipeInfo = formulaInfo as FormulaInfo;
 if (recipeInfo != null)
 {
 var formulaDataInfos = recipeInfo.DataProperty.FormulaDataInfos.ToList();
-var recipeDataConfig = new RecipeItemSettingDataList(projectInfo.Services.LanguageConfigurationService);
+var recipeDataConfig = new RecipeItemSettingDataList(projectInfo.Services.LanguageConfigurationService, graphics.RecipeSetting.DisplayFormat);
 var newConfigs = recipeDataConfig.SaveTo();
 foreach (var item in recipeDataConfig.SaveTo())
 {
@@ -2132,7 +2131,7 @@ continue;
 }
 // A default row with no match is swapped for an empty INT row with a fresh id, so the row count
 // still equals the number of defaults.
-var newDto = RecipeItemSettingDto.Default(Guid.NewGuid(), "", DataTypeDto.INT, 0, 1, 0, 0, false, null, null, true);
+var newDto = RecipeItemSettingDto.Default(Guid.NewGuid(), "", DataTypeDto.Int, 0, 1, 0, 0, false, null, null, true);
 var removeNewDto = newConfigs.FirstOrDefault(x => x.Id == item.Id && x.DataItemName == item.DataItemName);
 if (removeNewDto != null)
 {
@@ -2343,16 +2342,16 @@ return;
 bool isShortDataType = false;
 switch (address.DataType)
 {
-case DataTypeDto.USHORT:
-case DataTypeDto.SHORT:
-case DataTypeDto.HEX:
+case DataTypeDto.UShort:
+case DataTypeDto.Short:
+case DataTypeDto.Hex:
 isShortDataType = true;
 break;
-case DataTypeDto.BIT:
-case DataTypeDto.BYTE:
-case DataTypeDto.INT:
-case DataTypeDto.FLOAT:
-case DataTypeDto.DATE_TIME:
+case DataTypeDto.Bit:
+case DataTypeDto.Byte:
+case DataTypeDto.Int:
+case DataTypeDto.Float:
+case DataTypeDto.DateTime:
 case DataTypeDto.GB2312:
 case DataTypeDto.String:
 case DataTypeDto.File:
@@ -2365,16 +2364,16 @@ break;
 bool isActualShortDataType = false;
 switch (actualDataType)
 {
-case DataTypeDto.USHORT:
-case DataTypeDto.SHORT:
-case DataTypeDto.HEX:
+case DataTypeDto.UShort:
+case DataTypeDto.Short:
+case DataTypeDto.Hex:
 isActualShortDataType = true;
 break;
-case DataTypeDto.BIT:
-case DataTypeDto.BYTE:
-case DataTypeDto.INT:
-case DataTypeDto.FLOAT:
-case DataTypeDto.DATE_TIME:
+case DataTypeDto.Bit:
+case DataTypeDto.Byte:
+case DataTypeDto.Int:
+case DataTypeDto.Float:
+case DataTypeDto.DateTime:
 case DataTypeDto.GB2312:
 case DataTypeDto.String:
 case DataTypeDto.File:

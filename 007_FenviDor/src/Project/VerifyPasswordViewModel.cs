@@ -22,7 +22,7 @@ namespace FenviDor.Project
 
         public override object GetView(object context = null)
         {
-            _view = new VerifyPasswordView();
+            _view = new VerifyPasswordView(_dir, _callByIsUse);
 
             return _view;
         }

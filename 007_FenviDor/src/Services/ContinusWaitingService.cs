@@ -1,17 +1,18 @@
 using System;
 using FenviDor.Progress;
 using FenviDor.Project;
+using FenviDor.Services.Fs;
 
 namespace FenviDor.Services
 {
     /// <summary>
-    /// Forwards to AsynchronousWaitingWindow; disposing the returned object closes the dialog.
+    /// Forwards to AsynchronousWaitDialog; disposing the returned object closes the dialog.
     /// </summary>
     public class ContinusWaitingService : IContinusWaitingService
     {
         public IDisposable ShowWaitingDialog(string titleName)
         {
-            return AsynchronousWaitingWindow.ShowWaitingDialog(titleName);
+            return AsynchronousWaitDialog.ShowWaitDialog(titleName);
         }
 
         /// <summary>
@@ -19,7 +20,7 @@ namespace FenviDor.Services
         /// </summary>
         public void ShowWaitingDialogForAsyncOperation(string titleName, Action<IDisposable> asyncOperation)
         {
-            AsynchronousWaitingWindow.ShowWaitDialogForAsyncOperation(titleName, asyncOperation);
+            AsynchronousWaitDialog.ShowWaitDialogForAsyncOperation(titleName, asyncOperation);
         }
     }
 }

@@ -33,6 +33,12 @@ namespace Torvoto
             return !Equals(left, right);
         }
 
+        /// <summary>The normalized full path (007's project updater reads it so).</summary>
+        public string FullPath
+        {
+            get { return this.normalizedPath; }
+        }
+
         /// <summary>The folder that holds this file or folder; null for a root.</summary>
         public DirectoryName GetParentDirectory()
         {

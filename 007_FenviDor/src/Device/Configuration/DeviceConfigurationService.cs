@@ -67,7 +67,7 @@ namespace FenviDor.Device.Configuration
             {
                 case HmiDeviceType.Serial:
                     return PLCConfigManager.SerialMasterPLCConfigs.First(config => config.Key.Id == manufacture).Value.ToDictionary(plc => plc.ID, plc => plc.Name);
-                case HmiDeviceType.Ethernet:
+                case HmiDeviceType.EtherNet:
                     return PLCConfigManager.EthernetMasterPLCConfigs.First(config => config.Key.Id == manufacture).Value.ToDictionary(plc => plc.ID, plc => plc.Name);
                 default:
                     throw new InvalidCastException("unknown type:" + deviceType.GetType() + "." + deviceType);
@@ -104,7 +104,7 @@ namespace FenviDor.Device.Configuration
                         //驱动名
                         allHmiDeviceDict.TryGetValue(config.ID, out driverNameOrigin);
 
-                        throw new FsDataException.FsDuplicateDriverException()
+                        throw new Torvoto.FsDataException.FsDuplicateDriverException()
                         {
                             OriginalDriver = driverNameOrigin,
                             DuplicateDriver = driverNameDuplicate
@@ -126,7 +126,7 @@ namespace FenviDor.Device.Configuration
                         //驱动名
                         allHmiDeviceDict.TryGetValue(config.ID, out driverNameOrigin);
 
-                        throw new FsDataException.FsDuplicateDriverException()
+                        throw new Torvoto.FsDataException.FsDuplicateDriverException()
                         {
                             OriginalDriver = driverNameOrigin,
                             DuplicateDriver = driverNameDuplicate
@@ -150,7 +150,7 @@ namespace FenviDor.Device.Configuration
             {
                 case HmiDeviceType.Serial:
                     return ManufacturerCategory.SerialCategory.ToDictionary(serial => serial.Id, serial => serial.Name);
-                case HmiDeviceType.Ethernet:
+                case HmiDeviceType.EtherNet:
                     return ManufacturerCategory.EthernetCategory.ToDictionary(serial => serial.Id, serial => serial.Name);
                 default:
                     throw new InvalidCastException("unknown type:" + deviceType.GetType() + "." + deviceType);

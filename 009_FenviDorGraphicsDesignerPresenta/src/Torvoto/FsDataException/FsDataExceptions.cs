@@ -60,7 +60,7 @@ namespace Torvoto.FsDataException
         }
     }
 
-    /// <summary>An image file is not an image this program can read.</summary>
+    /// <summary>An image file is not an image this program can read; ImageFilePath names it where known.</summary>
     [Serializable]
     public class FsImageFileInvalidException : Exception
     {
@@ -77,9 +77,12 @@ namespace Torvoto.FsDataException
             : base(info, context)
         {
         }
+
+        /// <summary>The invalid image file.</summary>
+        public string ImageFilePath { get; set; }
     }
 
-    /// <summary>An image file cannot be read; ImagePath names it.</summary>
+    /// <summary>An image file cannot be read; ImageFilePath names it.</summary>
     [Serializable]
     public class FsImageFileDamagedException : Exception
     {
@@ -90,7 +93,7 @@ namespace Torvoto.FsDataException
         public FsImageFileDamagedException(string message)
             : base(message)
         {
-            ImagePath = message;
+            ImageFilePath = message;
         }
 
         protected FsImageFileDamagedException(SerializationInfo info, StreamingContext context)
@@ -99,7 +102,7 @@ namespace Torvoto.FsDataException
         }
 
         /// <summary>The damaged image file.</summary>
-        public string ImagePath { get; set; }
+        public string ImageFilePath { get; set; }
     }
 
     /// <summary>A file of the project is missing; Path names it.</summary>

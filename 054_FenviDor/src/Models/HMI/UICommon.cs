@@ -257,6 +257,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(W))]
         W,
+
+        [EnumMember(Value = nameof(GB2312))]
+        GB2312,
+
+        [EnumMember(Value = nameof(File))]
+        File,
+
+        [EnumMember(Value = nameof(PointerGroup))]
+        PointerGroup,
     }
 
     /// <summary>
