@@ -59,7 +59,7 @@ namespace FenviDor.Project
             EthernetHMIInfo.FlexLINKPort.Variable.UpdateAbbreviation();
 
             // 根据 IP 地址来源修改节点显示名称
-            if (EthernetHMIInfo.HMIAddressSource == HMIAddressSources.FlexLINK)
+            if (EthernetHMIInfo.HMIAddressSource == HMIAddressSources.FlexLink)
             {
                 Name = string.Format(StringParser.Parse(@"${res:FenviDor.Project.EthernetHMINameFlexLink}"),
                     EthernetHMIInfo.DeviceAlias,

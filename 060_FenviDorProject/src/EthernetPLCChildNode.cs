@@ -82,7 +82,7 @@ namespace FenviDor.Project
             EthernetPLCInfo.FlexLINKPort.Variable.UpdateAbbreviation();
 
             // 根据 IP 地址来源修改节点显示名称
-            if (EthernetPLCInfo.HMIAddressSource == HMIAddressSources.FlexLINK)
+            if (EthernetPLCInfo.HMIAddressSource == HMIAddressSources.FlexLink)
             {
                 Name = string.Format(ICSharpCode.Core.StringParser.Parse(@"${res:FenviDor.Project.EthernetPLCNameFlexLink}"),
                     EthernetPLCInfo.DeviceAlias,

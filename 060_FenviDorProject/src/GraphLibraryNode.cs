@@ -3,6 +3,7 @@ namespace FenviDor.Project
 	using ICSharpCode.Core;
 	using Torvoto.Core;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 
 	/// <summary>
 	/// Groups the graphic library actions; it is expanded by default when LibraryNode builds it.

@@ -15,7 +15,7 @@ namespace FenviDor.Project
     /// </summary>
     public class HMIConfigNode : TreeNode
     {
-        public IEnumerable<HMIConfigChildNode> HMIConfigChildNodes => Children<HMIConfigChildNode>();
+        public IEnumerable<HMIConfigChildNode> HMIConfigChildNodes => this.Children<HMIConfigChildNode>();
 
         public HMIConfigNode()
         {

@@ -8,6 +8,7 @@ namespace FenviDor.Project
 	using FenviDor.Hmi.Services;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 
 	/// <summary>
 	/// Root of one HMI project; it listens weakly to the project's Name so the project info does
@@ -34,17 +35,17 @@ namespace FenviDor.Project
 		
 		public HMIProjectInfo HMIProjectInfo { get; private set; }
 		
-		public PageNode PageNode => FirstChild<PageNode>();
+		public PageNode PageNode => this.FirstChild<PageNode>();
 		
-		public CommunicationNode CommunicationNode => FirstChild<CommunicationNode>();
+		public CommunicationNode CommunicationNode => this.FirstChild<CommunicationNode>();
 
-        public HMIConfigNode HMIConfigNode => FirstChild<HMIConfigNode>();
+        public HMIConfigNode HMIConfigNode => this.FirstChild<HMIConfigNode>();
 
-	    public LibraryNode LibraryNode => FirstChild<LibraryNode>();
+	    public LibraryNode LibraryNode => this.FirstChild<LibraryNode>();
 
-		public MacroNode MacroNode => FirstChild<MacroNode>();
+		public MacroNode MacroNode => this.FirstChild<MacroNode>();
 
-		public FormulaNode FormulaNode => FirstChild<FormulaNode>();
+		public FormulaNode FormulaNode => this.FirstChild<FormulaNode>();
 		/// <summary>
 		/// Child order here fixes the display order. The typed accessors above return the first
 		/// child of each type, or null before this method runs.

@@ -9,6 +9,7 @@ namespace FenviDor.Project
 	using FenviDor.HMI.HMISetting;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 
 	/// <summary>
 	/// Entry for one networked PLC, showing alias, IP and port, with a context menu action to

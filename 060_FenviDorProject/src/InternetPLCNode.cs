@@ -7,6 +7,7 @@ namespace FenviDor.Project
     using FenviDor.HMI.HMISetting;
     using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 
     /// <summary>
     /// Parent of the networked PLC entries; it rebuilds whenever the PLC collection changes.

@@ -9,6 +9,7 @@ namespace FenviDor.Project
 	using FenviDor.HMI.HMISetting;
 	using FenviDor.HMIWizard;
 	using FenviDor.Services.Fs;
+	using StringParser = FenviDor.Services.Fs.StringParser;
 	using FenviDor.Hmi.Device;
 	using FenviDor.HMIWizard.Configurations;
 
@@ -37,7 +38,7 @@ namespace FenviDor.Project
 
 	    public LocalConnectionInfo LocalConnectionInfo { get; }
 
-		public System.Collections.Generic.IEnumerable<PortNode> PortNodes => Children<PortNode>();
+		public System.Collections.Generic.IEnumerable<PortNode> PortNodes => this.Children<PortNode>();
 
 		public void BuildNodes()
 		{

@@ -19,7 +19,7 @@ namespace FenviDor.Project
             ContextMenu.Add(new MenuNode(){Action = ExchangePort, Caption = StringParser.Parse("${res:HMI_ProjectPad_SwitchPort}")});
             // The replace-controller entry is added only for a used port in Synchronize mode.
             // RefreshContextMenu relies on it being the second menu item.
-            if (info.IsUsed && info.Mode == ModeType.Synchronize)
+            if (info.IsUsed && info.Mode == ModeType.Master)
             ContextMenu.Add(new MenuNode() { Action = ExchangePlc, Caption = StringParser.Parse("${res:FenviDor.HMI.HMISetting.ChangePLCViewModel.DisplayName}") });
             IconKey = "Icon.FenviDor.COM";
             PortInfo = info;
@@ -32,7 +32,7 @@ namespace FenviDor.Project
             var replaceService = IoC.Resolve<IPlcReplaceService>();
             // Rechecks the port state at click time, because the menu can be stale until the
             // property change is handled.
-            if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Synchronize && HmiServices.ProjectService.CurrentProject != null)
+            if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Master && HmiServices.ProjectService.CurrentProject != null)
             {
                 var device = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceByDeviceId(PortInfo.DeviceId);
                 replaceService.OpenPlcReplaceView(device);
@@ -69,11 +69,11 @@ namespace FenviDor.Project
         /// </summary>
         private void RefreshContextMenu()
         {
-            if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Synchronize && ContextMenu.Count < 2)
+            if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Master && ContextMenu.Count < 2)
             {
                 ContextMenu.Add(new MenuNode() { Action = ExchangePlc, Caption = StringParser.Parse("${res:FenviDor.HMI.HMISetting.ChangePLCViewModel.DisplayName}") });
             }
-            else if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Synchronize && ContextMenu.Count == 2)
+            else if (PortInfo.IsUsed && PortInfo.Mode == ModeType.Master && ContextMenu.Count == 2)
             {
                 
             }

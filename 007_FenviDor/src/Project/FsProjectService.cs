@@ -756,6 +756,7 @@ namespace FenviDor.Project
                 SetProjectState(ProjectState.ProjectLoaded);
 
                 OnProjectLoaded(new FsProjectEventArgs(CurrentProject));//WsV相关绑定工作
+                RecentProjects.GetRecentProjects().Add(fileName);
                 PropertyService.Set(OPEN_PROGRAM_FIRST, 1);
                 OnHmiProjectLoaded(new HmiProjectEventArgs(hmiProject));
                 #region [Si] FocusView

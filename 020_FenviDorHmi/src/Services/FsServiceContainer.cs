@@ -279,6 +279,13 @@ namespace FenviDor.Hmi.Services
             get { return GetRequiredService<IVariableTagLibraryService>(); }
         }
 
+        /// <summary>Registered by 017's DeviceStructTagLibraryRegister; read by 060's tree and 013's struct tags.</summary>
+        [NotNull]
+        public IDeviceStructTagLibraryService DeviceStructTagLibraryService
+        {
+            get { return GetRequiredService<IDeviceStructTagLibraryService>(); }
+        }
+
         [NotNull]
         public IDeviceConfigurationService DeviceConfigurationService
         {

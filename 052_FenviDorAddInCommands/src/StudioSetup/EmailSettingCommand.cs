@@ -8,7 +8,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         public override void Run()
         {
             // Opens the configuration view page with this id.
-            Core.AppService.Invoke("OpenHMIConfigurationView", Guid.Parse("8639D256-79E2-4C08-AAAA-B49858ECB583"));
+            Torvoto.Core.AppService.Invoke("OpenHMIConfigurationView", Guid.Parse("8639D256-79E2-4C08-AAAA-B49858ECB583"));
         }
     }
 }

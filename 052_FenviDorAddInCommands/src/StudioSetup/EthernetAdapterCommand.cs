@@ -8,7 +8,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         public override void Run()
         {
             // Opens the communication settings on the Ethernet page.
-            Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
+            Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
         }
     }
 }

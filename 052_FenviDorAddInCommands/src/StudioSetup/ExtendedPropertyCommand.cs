@@ -10,7 +10,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         public override void Run()
         {
             // Opens the configuration view page with this id.
-            Core.AppService.Invoke("OpenHMIConfigurationView", Guid.Parse("E6ABD005-B11E-405C-B9B2-CF26FC1AB847"));
+            Torvoto.Core.AppService.Invoke("OpenHMIConfigurationView", Guid.Parse("E6ABD005-B11E-405C-B9B2-CF26FC1AB847"));
         }
     }
 }

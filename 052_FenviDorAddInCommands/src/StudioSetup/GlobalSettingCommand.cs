@@ -7,7 +7,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         public override void Run()
         {
             // Opens the configuration view page with this id.
-            Core.AppService.Invoke("OpenHMIConfigurationView", System.Guid.Parse("F27D9B36-BF24-4E4F-A72A-0DC1483EA627"));
+            Torvoto.Core.AppService.Invoke("OpenHMIConfigurationView", System.Guid.Parse("F27D9B36-BF24-4E4F-A72A-0DC1483EA627"));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace FenviDor.AddIn.Commands.StudioSetup
         public override void Run()
         {
             // Opens the HMI settings through the app service.
-            Core.AppService.Invoke("HMI.OpenHMISetting");
+            Torvoto.Core.AppService.Invoke("HMI.OpenHMISetting");
         }
     }
 }
