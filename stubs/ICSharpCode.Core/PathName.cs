@@ -26,6 +26,12 @@ namespace ICSharpCode.Core
             return normalizedPath;
         }
 
+        /// <summary>The normalized full path (007's project updater reads it).</summary>
+        public string FullPath
+        {
+            get { return normalizedPath; }
+        }
+
         /// <summary>The folder that holds this path; null for a root.</summary>
         public DirectoryName GetParentDirectory()
         {

@@ -54,7 +54,7 @@ namespace FenviDor.About
                 // The file name is the OEM name itself, with no extension added.
                 System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(PathManager.ApplicationRootDirectory.CombineFile($@"data\resources\Splashes\{name}"));
                 var vEntity = GetSplashVersion();
-                using (Font font = new Font(vEntity.FontName, vEntity.FontSize))
+                using (System.Drawing.Font font = new System.Drawing.Font(vEntity.FontName, vEntity.FontSize))
                 {
                     using (Graphics g1 = Graphics.FromImage(bmp))
                     {
@@ -76,7 +76,7 @@ namespace FenviDor.About
                 string languageCode = cultureOptions.CurrentLanguage.Code;
                 if (!string.IsNullOrWhiteSpace(languageCode))
                 {
-                    FileName imageFileName =
+                    Torvoto.FileName imageFileName =
                         PathManager.DataDirectory.CombineFile(@"resources\Splashes\Studio." + languageCode);
                     if (File.Exists(imageFileName))
                     {
