@@ -66,6 +66,13 @@ namespace FenviDor.Options
             set { PropertyService.Set("EnableAutomationTest", value); }
         }
 
+        /// <summary>Macros are built one after another rather than in parallel (030's macro compilation panel sets it, 008's macro service reads it).</summary>
+        public bool IsMacroSerially
+        {
+            get { return PropertyService.Get("IsMacroSerially", false); }
+            set { PropertyService.Set("IsMacroSerially", value); }
+        }
+
         public bool HideWindowIcon
         {
             get { return PropertyService.Get("HideWindowIcon", false); }
