@@ -72,6 +72,10 @@ namespace FenviDor.Hmi
         BitSign,
         BCDSign,
         ThirtyTwoBCDSign,
-        BitPack
+        BitPack,
+        // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
+        GB2312,
+        File,
+        PointerGroup
     }
 }

@@ -275,6 +275,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = "BitPack")]
         BitPack,
+
+        [EnumMember(Value = nameof(GB2312))]
+        GB2312,
+
+        [EnumMember(Value = nameof(File))]
+        File,
+
+        [EnumMember(Value = nameof(PointerGroup))]
+        PointerGroup,
     }
 
     /// <summary>
