@@ -12,7 +12,17 @@ namespace ICSharpCode.WpfDesign.Designer.Controls
     /// <summary>A resize thumb at one corner or side of the adorned element.</summary>
     public class ResizeThumb : Thumb
     {
+        public static readonly DependencyProperty IsPrimarySelectionProperty =
+            DependencyProperty.Register("IsPrimarySelection", typeof(bool), typeof(ResizeThumb));
+
         public PlacementAlignment Alignment { get; set; }
+
+        /// <summary>Whether the adorned element is the primary selection (its thumbs look different then).</summary>
+        public bool IsPrimarySelection
+        {
+            get { return (bool)GetValue(IsPrimarySelectionProperty); }
+            set { SetValue(IsPrimarySelectionProperty, value); }
+        }
     }
 
     /// <summary>Shows the width of the adorned element.</summary>

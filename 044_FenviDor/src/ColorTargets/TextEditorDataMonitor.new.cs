@@ -29,7 +29,7 @@ namespace ColorTargets
             {
                 IsApplyingColor = true;
 
-                TextBlockHelper.PreviewFontColor2(SelectedItems, Context, toolBarServiceFontColor);
+                TextBlockHelper.PreviewFontColor2(Selection, Context, toolBarServiceFontColor);
             }
             finally
             {
@@ -40,19 +40,19 @@ namespace ColorTargets
         public void AbortChangeGroup()
         {
             // Does nothing when no change group is open, so repeated aborts are harmless.
-            if (_item == null) return;
+            if (_previewChangeGroup == null) return;
 
             try
             {
                 // Set before Abort so handlers that run during the rollback can see it.
                 IsAbortingChangeGroup = true;
-                _item.Abort();
+                _previewChangeGroup.Abort();
             }
             finally
             {
                 IsAbortingChangeGroup = false;
-                _item = null;
-                RemoveHandler(null);
+                _previewChangeGroup = null;
+                Selection = null;
             }
         }
     }

@@ -101,7 +101,7 @@ namespace ComponentLocking
             // Despite the name, this is true when some selected item is still unlocked, which is
             // when Lock has work to do.
             get {
-                return LockTracker.HasUnlockedCount();
+                return LockTracker.HasUnlockedCount;
             }
         }
 
@@ -113,7 +113,7 @@ namespace ComponentLocking
             // Despite the name, this is true when some selected item is locked, which is when
             // Unlock has work to do.
             get {
-                return LockTracker.HasLockedCount();
+                return LockTracker.HasLockedCount;
             }
         }
 
@@ -141,7 +141,7 @@ namespace ComponentLocking
 
                 // Refreshes extensions now so the new lock state shows before the group is
                 // committed.
-                ExtensionRemovalEdits.ExtensionRemovalEdit.Refresh(_designerContext);
+                ExtensionRemovalEdits.ExtensionRemovalEdit.RefreshCanvasResizeAdorner(_designerContext);
 
                 Transaction.Current.AddEdit(new ExtensionRemovalEdits.ExtensionRemovalEdit(_designerContext, false));
 
@@ -168,7 +168,7 @@ namespace ComponentLocking
                     DesignItemExtension.SetAttachedPropertyValue(component, DesignTimeProperties.IsLockedProperty, false);
                 }
 
-                ExtensionRemovalEdits.ExtensionRemovalEdit.Refresh(_designerContext);
+                ExtensionRemovalEdits.ExtensionRemovalEdit.RefreshCanvasResizeAdorner(_designerContext);
 
                 Transaction.Current.AddEdit(new ExtensionRemovalEdits.ExtensionRemovalEdit(_designerContext, false));
 

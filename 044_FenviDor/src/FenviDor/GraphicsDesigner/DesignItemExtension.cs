@@ -55,7 +55,7 @@ namespace FenviDor.GraphicsDesigner
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetDisplayName(this DesignItem item)
         {
-            return item.GetValue<string>(GrapiscModelExtension.DisplayNameProperty);
+            return MatrixFactory.RotationGeometry.GetDisplayName(item);
         }
 
         #endregion Base
@@ -658,7 +658,7 @@ namespace FenviDor.GraphicsDesigner
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static Matrix CreateTransformMatrix(this object item, double width, double height)
         {
-            return MatrixFactory.RotationGeometry.CreateMatrix(item, width, height);
+            return MatrixFactory.RotationGeometry.GetDesignItemMatrix(item, width, height);
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using FenviDor.Services;
 using FenviDor.Services.Fs;
 using FenviDor.Project;
 using DesignItemDragDrop;
+using Torvoto.Presentation;
 using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.GraphicsDesigner.Tools
@@ -36,7 +37,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             using (Torvoto.Infrastructure.IoC.Resolve<IErrorReportService>().Mute)
             {
                 _designContext = designPanel.Context;
-                var rootModel = _designContext.Services.Model().Model as IReferenceAware;
+                var rootModel = _designContext.Services.GetLayoutService().Model as IReferenceAware;
                 if (rootModel == null)
                     throw new ArgumentNullException("rootModel");
 
@@ -120,7 +121,7 @@ namespace FenviDor.GraphicsDesigner.Tools
                 return false;
 
             // Registration and selection happen before the placement is committed.
-            contextRoot.Services.Component().RegisterRootGraphic(graphicModel, item);
+            contextRoot.Services.GetRootGraphicRegistry().RegisterRootGraphic(graphicModel, item);
             contextRoot.Services.Selection.SetSelectedComponents(new[] {item});
             op.Commit();
             return true;
@@ -180,7 +181,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <param name="modelType">器件模型类型</param>
         protected int GenerateComponentId(Type modelType)
         {
-            return _designContext.Services.Model().GenerateId(modelType);
+            return _designContext.Services.GetComponentIdGenerator().GenerateId(modelType);
         }
 
         protected virtual void BeforeShowSetting(object viewModel)
@@ -193,7 +194,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             get
             {
-                return ModelHelper.FirstSelfOrParent<FsProject>(_designContext.Services.Model().Model);
+                return ModelHelper.FirstSelfOrParent<FsProject>(_designContext.Services.GetLayoutService().Model);
             }
         }
 

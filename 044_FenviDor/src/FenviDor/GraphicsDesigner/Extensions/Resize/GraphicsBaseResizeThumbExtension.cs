@@ -252,7 +252,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 
 			ExtablishSizes();
 
-			ServiceContainerExtension.GetContextHandler(Context.Services).AbortEditing();
+			ServiceContainerExtension.GetSerializationService(Context.Services).Start();
 
 			// The operation is created once and reused for every later drag. Start is called again
 			// at the beginning of each drag.
@@ -294,7 +294,7 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 				graphicsBase.DrawingMode = DrawingMode.Normal;
 			}
 
-			ServiceContainerExtension.GetContextHandler(Context.Services).StopEditing();
+			ServiceContainerExtension.GetSerializationService(Context.Services).Stop();
 
 			if (_resizeOperation != null)
 			{
@@ -383,12 +383,12 @@ namespace FenviDor.GraphicsDesigner.Extensions.Resize
 
 		/// <summary>
 		/// Shows the thumbs that the placement behavior allows to resize with, unless the element
-		/// carries an <see cref="ExtensionItem"/>.
+		/// carries a <see cref="DesignerAdorners.ResizeAdornerProvider"/>.
 		/// </summary>
 		private void UpdateThumbsVisibility()
 		{
-			// When an ExtensionItem is attached, visibility is left exactly as it was.
-			if (((DesignItem)ExtendedItem).Extensions.OfType<ExtensionItem>().Count() != 0)
+			// When a ResizeAdornerProvider is attached, visibility is left exactly as it was.
+			if (((DesignItem)ExtendedItem).Extensions.OfType<DesignerAdorners.ResizeAdornerProvider>().Count() != 0)
 				return;
 
 			foreach (var thumb in ResizeThumbs)
