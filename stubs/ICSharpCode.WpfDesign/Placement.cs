@@ -89,7 +89,7 @@ namespace ICSharpCode.WpfDesign
 
         public PlacementType Type { get; private set; }
         public IPlacementBehavior CurrentContainerBehavior { get; private set; }
-        public ICollection<PlacementInformation> PlacedItems { get { return placedItems; } }
+        public IList<PlacementInformation> PlacedItems { get { return placedItems.AsReadOnly(); } }
 
         public static PlacementOperation Start(ICollection<DesignItem> placedItems, PlacementType type)
         {

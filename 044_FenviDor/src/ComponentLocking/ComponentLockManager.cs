@@ -97,24 +97,20 @@ namespace ComponentLocking
         ///     获取一个值指示是否存在未锁定的组件.
         /// </summary>
         /// <value></value>
-        public bool IsGroupSelected {
+        public bool IsGroupSelected() {
             // Despite the name, this is true when some selected item is still unlocked, which is
             // when Lock has work to do.
-            get {
-                return LockTracker.HasUnlockedCount;
-            }
+            return LockTracker.HasUnlockedCount();
         }
 
         /// <summary>
         ///     获取一个值指示是否存在已锁定的组件.
         /// </summary>
         /// <value></value>
-        public bool IsGroupEmpty {
+        public bool IsGroupEmpty() {
             // Despite the name, this is true when some selected item is locked, which is when
             // Unlock has work to do.
-            get {
-                return LockTracker.HasLockedCount;
-            }
+            return LockTracker.HasLockedCount();
         }
 
         #endregion 

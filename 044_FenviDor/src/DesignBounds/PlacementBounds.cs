@@ -498,7 +498,7 @@ namespace DesignBounds
                     Rect newBounds = LayoutHelpers.ComputeTransformedBounds(transformMatrix, eleBounds, renderTransformOrigin, size, renderTransformOffset, newPosition);
                     // 计算敏感框
                     Rect maxBounds = AdjustBoundsForItem(item, newBounds);
-                    transformMatrix = DesignItemExtension.GetResizedTransformMatrix(item, maxBounds.Width, maxBounds.Height);
+                    transformMatrix = DesignItemExtension.CreateTransformMatrix(item, maxBounds.Width, maxBounds.Height);
                     // The resized matrix is conjugated by a translation to the item's bounds, so
                     // its linear part acts about the item's top-left instead of the canvas origin.
                     transformMatrix.TranslatePrepend(-maxBounds.Left, -maxBounds.Top);

@@ -113,10 +113,10 @@ namespace DesignerAdorners
             if (placement == null)
                 throw new ArgumentException("thumb");
 
-            // The view is put into calculating mode for the whole drag. OnDragCompleted sets it
-            // back to None whether the drag is committed or cancelled.
+            // The view is put into resize mode for the whole drag. OnDragCompleted sets it
+            // back to Normal whether the drag is committed or cancelled.
             if (this.ExtendedItem.View is GraphicsBase)
-                (this.ExtendedItem.View as GraphicsBase).DrawingMode = DrawingMode.Calulating;
+                (this.ExtendedItem.View as GraphicsBase).DrawingMode = DrawingMode.Resize;
 
             // The placement's index says which point this drag edits. It is the same index the
             // handle was created with.
@@ -140,7 +140,7 @@ namespace DesignerAdorners
         private void OnDragCompleted(DragDetectionListener o)
         {
             if (this.ExtendedItem.View is GraphicsBase)
-                (this.ExtendedItem.View as GraphicsBase).DrawingMode = DrawingMode.None;
+                (this.ExtendedItem.View as GraphicsBase).DrawingMode = DrawingMode.Normal;
 
             if (o.IsCanceled)
                 EditOperation.Abort();

@@ -410,43 +410,43 @@ namespace DesignerCommands2 {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioCopyCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioCopy;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioCopy;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioCutCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioCut;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioCut;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioPasteCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioPaste;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioPaste;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioDeleteCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioDelete;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioDelete;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioSelectAllCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioSelectAll;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioSelectAll;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioMultiCopyCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioMultiCopy;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioMultiCopy;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioUnSelectAllCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioUnSelectAll;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioUnSelectAll;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioControlSettingCommand() {
-            return Torvoto.
-            Studio.Commands.FenviDorCommands.StudioControlSetting;
+            return FenviDor.
+            Commands.FenviDorCommands.StudioControlSetting;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         object GetStudioRedoCommand() {

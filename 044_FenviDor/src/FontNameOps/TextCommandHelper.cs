@@ -24,7 +24,7 @@ namespace FontNameOps
 
 			var designContext = (DesignContext)context;
 			// Any non-null parameter is accepted and turned into a family name with ToString.
-			designContext.Services.GetBindingService().Preview(parameter.ToString());
+			designContext.Services.GetBindingService().ApplyFontFamily(parameter.ToString());
 		}
 
         public static bool CanExecutePreviewFontName(object context, object parameter)
@@ -41,7 +41,7 @@ namespace FontNameOps
 
 			var designContext = (DesignContext)context;
 			// Cancelling takes no parameter and only undoes the pending font family preview.
-			designContext.Services.GetBindingService().CancelPreview();
+			designContext.Services.GetBindingService().ConfirmPreviewFont();
 		}
 
         public static bool CanExecuteCancelPreviewFontName(object context, object parameter)

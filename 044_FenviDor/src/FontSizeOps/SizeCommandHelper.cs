@@ -24,7 +24,7 @@ namespace FontSizeOps
 			}
 
 			var designContext = (DesignContext)context;
-			designContext.Services.GetFontSizeService().Preview((double)parameter);
+			designContext.Services.GetFontSizeEditor().ApplyFontSize((double)parameter);
 		}
 
         public static bool CanExecutePreviewFontSize(object context, object parameter)
@@ -41,7 +41,7 @@ namespace FontSizeOps
 
 			var designContext = (DesignContext)context;
 			// Cancelling needs no parameter and only reverts the pending size preview.
-			designContext.Services.GetFontSizeService().CancelPreview();
+			designContext.Services.GetFontSizeEditor().ConfirmPreviewFontSize();
 		}
 
         public static bool CanExecuteCancelPreviewFontSize(object context, object parameter)

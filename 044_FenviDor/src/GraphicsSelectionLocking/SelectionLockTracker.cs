@@ -31,74 +31,74 @@ namespace GraphicsSelectionLocking
 
         public bool IsRootSelected { get; private set; }
 
-        public bool IsExactlyOneUnlocked
+        public bool IsExactlyOneUnlocked()
         {
-            get { return selectedItemsCount == 1; }
+            return selectedItemsCount == 1;
         }
 
-        public bool IsOneUnlockedOrLocked
+        public bool IsOneUnlockedOrLocked()
         {
-            get { return selectedItemsCount == 1 || lockedItemCount == 1; }
+            return selectedItemsCount == 1 || lockedItemCount == 1;
         }
 
-        public bool HasUnlocked
+        public bool HasUnlocked()
         {
-            get { return selectedItemsCount >= 1; }
+            return selectedItemsCount >= 1;
         }
 
-        public bool HasUnlockedOrAnyLocked
+        public bool HasUnlockedOrAnyLocked()
         {
-            get { return selectedItemsCount >= 1 || lockedItemCount >= 1; }
+            return selectedItemsCount >= 1 || lockedItemCount >= 1;
         }
 
-        public bool HasMultipleUnlocked
+        public bool HasMultipleUnlocked()
         {
-            get { return selectedItemsCount >= 2; }
+            return selectedItemsCount >= 2;
         }
 
         public bool CanAlign { get; private set; }
 
-        public bool IsOneSelectedAndOneUnlocked
+        public bool IsOneSelectedAndOneUnlocked()
         {
-            get { return groupItemNumber == 1 && selectedItemsCount == 1; }
+            return groupItemNumber == 1 && selectedItemsCount == 1;
         }
 
-        public bool HasUnlockedSelection
+        public bool HasUnlockedSelection()
         {
-            get { return HasUnlocked; }
+            return HasUnlocked();
         }
 
         public bool IsActive { get; set; }
 
-        public bool IsAnyUnlocked
+        public bool IsAnyUnlocked()
         {
-            get { return HasUnlockedOrAnyLocked; }
+            return HasUnlockedOrAnyLocked();
         }
 
-        public bool ShouldRefreshUnlocked
+        public bool ShouldRefreshUnlocked()
         {
-            get { return HasUnlockedOrAnyLocked; }
+            return HasUnlockedOrAnyLocked();
         }
 
-        public bool CanPaste
+        public bool CanPaste()
         {
             // Depends only on the clipboard service, not on the selection counts.
-            get { return (ServiceContainerExtension.GetGraphicsClipboard(((DesignContext)syncRoot).Services) as IGraphicsClipboard).HasGraphics; }
+            return (ServiceContainerExtension.GetGraphicsClipboard(((DesignContext)syncRoot).Services) as IGraphicsClipboard).HasGraphics;
         }
 
-        public bool HasUnlockedAny
+        public bool HasUnlockedAny()
         {
-            get { return HasUnlocked; }
+            return HasUnlocked();
         }
 
-        public bool HasUnlockedCount
+        public bool HasUnlockedCount()
         {
-            get { return selectedItemsCount > 0; }
+            return selectedItemsCount > 0;
         }
 
-        public bool HasLockedCount
+        public bool HasLockedCount()
         {
-            get { return lockedItemCount > 0; }
+            return lockedItemCount > 0;
         }
 
         /// <summary>

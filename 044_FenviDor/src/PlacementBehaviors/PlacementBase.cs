@@ -39,7 +39,7 @@ namespace PlacementBehaviors
             bool result = false;
             // Every item is placed through one operation, so one Commit makes a single undoable
             // step.
-            PlacementOperation op = PlacementOperation.Start(AffectedElements2, PlacementType.Move);
+            PlacementOperation op = PlacementOperation.Start(AffectedElements2(), PlacementType.Move);
             foreach (var placementInformation in op.PlacedItems)
             {
                 Rect bounds = ComputeBounds(placementInformation);

@@ -9,12 +9,9 @@ namespace PrimaryItemPlacement
         /// <summary>
         /// The design context is taken from the primary item, not from the moved items.
         /// </summary>
-        protected override DesignContext Context
+        protected override DesignContext Context()
         {
-            get
-            {
-                return (DesignContext)((DesignItem)PrimaryItem).Context;
-            }
+            return (DesignContext)((DesignItem)PrimaryItem).Context;
         }
 
         protected PrimaryItemPlacementBase(DesignItem primaryItem, ICollection<DesignItem> itemsToMove) : base(itemsToMove)

@@ -61,24 +61,24 @@ namespace PublicPropertyFormatting
                             // A font name of "-1" leaves the font family of every item as it is.
                             if (vm.Model.FontName.ToString() != "-1")
                             {
-                                TextBlockHelper.SetFontFamily(selectedItems, Context, new System.Windows.Media.FontFamily(vm.Model.FontName.ToString()));
+                                TextBlockHelper.SetFontFamily(selectedItems, Context(), new System.Windows.Media.FontFamily(vm.Model.FontName.ToString()));
                             }
 
                             if (!string.IsNullOrEmpty(vm.Model.FontSize))
                             {
-                                TextBlockHelper.SetFontSize2(selectedItems, Context, Convert.ToDouble(vm.Model.FontSize));
+                                TextBlockHelper.SetFontSize2(selectedItems, Context(), Convert.ToDouble(vm.Model.FontSize));
                             }
 
                             // Bold and italic are tri-state: -1 leaves as is, 0 clears, any other
                             // value sets.
                             if ((vm.Model.IsBold) != -1)
                             {
-                                TextBlockHelper.SetBold(selectedItems, Context, ((vm.Model.IsBold) == 0 ? false : true));
+                                TextBlockHelper.SetBold(selectedItems, Context(), ((vm.Model.IsBold) == 0 ? false : true));
                             }
 
                             if ((vm.Model.IsItalic) != -1)
                             {
-                                TextBlockHelper.SetItalic(selectedItems, Context, ((vm.Model.IsItalic) == 0 ? false : true));
+                                TextBlockHelper.SetItalic(selectedItems, Context(), ((vm.Model.IsItalic) == 0 ? false : true));
                             }
 
                             // Colour applies only when it differs from the "Transparent" entry of
@@ -86,7 +86,7 @@ namespace PublicPropertyFormatting
                             if (((vm.AvailableColors.FirstOrDefault(x => x.Name == "Transparent")).Color).ToString() != vm.Model.FontColor.ToString())
                             {
                                 System.Windows.Media.Color colorForeground = (System.Windows.Media.Color)(System.Windows.Media.ColorConverter.ConvertFromString(vm.Model.FontColor.ToString()));
-                                TextBlockHelper.SetFontColor2(selectedItems, Context, colorForeground);
+                                TextBlockHelper.SetFontColor2(selectedItems, Context(), colorForeground);
                             }
 
                             // Alignment 0, 1 and 2 map to Left, Center and Right; other values
@@ -97,19 +97,19 @@ namespace PublicPropertyFormatting
                                 {
                                     case 0:
                                         {
-                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context, System.Windows.TextAlignment.Left);
+                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context(), System.Windows.TextAlignment.Left);
                                             break;
                                         }
 
                                     case 1:
                                         {
-                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context, System.Windows.TextAlignment.Center);
+                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context(), System.Windows.TextAlignment.Center);
                                             break;
                                         }
 
                                     case 2:
                                         {
-                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context, System.Windows.TextAlignment.Right);
+                                            TextBlockHelper.SetTextAlignment2(selectedItems, Context(), System.Windows.TextAlignment.Right);
                                             break;
                                         }
                                 }
@@ -128,7 +128,7 @@ namespace PublicPropertyFormatting
         /// </summary>
         public override void Execute4()
         {
-            if (Context == null)
+            if (Context() == null)
                 return;
 
             RunInGroup(OpenWindow);

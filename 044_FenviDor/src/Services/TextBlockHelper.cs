@@ -144,7 +144,7 @@ namespace Services
             // was read from.
             if (shape != null)
             {
-                var statusId = ServiceContainerExtension.GetStorageService(((DesignItem)item).Services).PQew89Qjj9.Services.StatusService.CurrentStatusId;
+                var statusId = ServiceContainerExtension.GetStorageService(((DesignItem)item).Services).HmiProject.Services.StatusService.CurrentStatusId;
 
                 var tb = new TextBlock();
                 // Only a List of IReadonlyText is recognised. Any other ItemsSource, or no state
@@ -531,7 +531,7 @@ namespace Services
             // TextBlock path.
             var factory = (IHandleTextOperationFactory)designContext.Services.GetService(typeof(IHandleTextOperationFactory));
 
-            var hmiProject = ServiceContainerExtension.GetStorageService(designContext.Services).PQew89Qjj9;
+            var hmiProject = ServiceContainerExtension.GetStorageService(designContext.Services).HmiProject;
 
             foreach (var item in items)
             {
@@ -618,7 +618,7 @@ namespace Services
             // font-style filter, so every item reaches one of the two actions.
             var factory = designContext.Services.GetService<IHandleTextOperationFactory>();
 
-            var hmiProject = ServiceContainerExtension.GetStorageService(designContext.Services).PQew89Qjj9;
+            var hmiProject = ServiceContainerExtension.GetStorageService(designContext.Services).HmiProject;
 
             foreach (var item in items)
             {
@@ -829,7 +829,7 @@ namespace Services
         }
 
         [NotNull]
-        public static ICollection<DesignItem> CollectActiveItems([NotNull] DesignContext context)
+        public static ICollection<DesignItem> GetSelectedItems([NotNull] DesignContext context)
         {
             if (context == null)
             {

@@ -36,12 +36,12 @@ namespace TextAlignmentPlugin
             {
                 try
                 {
-                    foreach (var item in AffectedElements2)
+                    foreach (var item in AffectedElements2())
                         if (item.Parent == null) return true;
                     var result = true;
                     // result holds only the value from the last target the callback visited, so an
                     // earlier change is not reported if the last target needed none.
-                    TextBlockHelper.ApplyToTextItems(AffectedElements2, Context, (target, _) => result = ApplyCenteringTo(target), (t, _) => t.AlignHorizontalCenter());
+                    TextBlockHelper.ApplyToTextItems(AffectedElements2(), Context(), (target, _) => result = ApplyCenteringTo(target), (t, _) => t.AlignHorizontalCenter());
                     return result;
                 }
                 catch { }

@@ -29,7 +29,7 @@ namespace TextLabelAlignment
                 throw new ArgumentNullException("context");
             }
 
-            new TopAlignLabelsAction(TextBlockHelper.GetSelectedTextItems((DesignContext)context)).Execute4();
+            new TopAlignLabelsAction(TextBlockHelper.GetSelectedItems((DesignContext)context)).Execute4();
         }
 
         /// <summary>

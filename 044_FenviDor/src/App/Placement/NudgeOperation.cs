@@ -49,27 +49,24 @@ namespace App.Placement
         }
         #region accessors
 
-        public ICollection<DesignItem> AffectedElements2
+        public ICollection<DesignItem> AffectedElements2()
         {
-            get { return affectedElements; }
+            return affectedElements;
         }
 
         /// <summary>
         /// Without an explicit context, the first affected element supplies it; with neither, this
         /// returns null.
         /// </summary>
-        protected virtual DesignContext Context
+        protected virtual DesignContext Context()
         {
-            get
+            if (item == null && AffectedElements2().Count > 0)
             {
-                if (item == null && AffectedElements2.Count > 0)
-                {
-                    return AffectedElements2.First().Context;
-                }
-                else
-                {
-                    return (DesignContext)item;
-                }
+                return AffectedElements2().First().Context;
+            }
+            else
+            {
+                return (DesignContext)item;
             }
         }
 

@@ -81,7 +81,7 @@ namespace FenviDor.GraphicsDesigner {
         /// 添加到字典中
         /// </summary>
         private void Bind(UIElement view, IDictionary<Guid, IGraphic> graphicDictionary) {
-            var guid = view.GetId();
+            var guid = GrapiscModelExtension.GetId(view);
             var graphic = graphicDictionary[guid];
             viewBinder.Bind(view, graphic);
             // Adding the same element twice throws; the dictionary is the only record Dispose uses

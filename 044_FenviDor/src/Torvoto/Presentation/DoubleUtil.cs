@@ -29,6 +29,24 @@ namespace Torvoto.Presentation
             return Math.Abs(value) < 10.0 * Epsilon;
         }
 
+        /// <summary>Both rectangles' position and size close, as AreClose takes two doubles.</summary>
+        public static bool AreClose(this System.Windows.Rect rect1, System.Windows.Rect rect2)
+        {
+            if (rect1.IsEmpty || rect2.IsEmpty)
+            {
+                return rect1.IsEmpty && rect2.IsEmpty;
+            }
+
+            return AreClose(rect1.X, rect2.X) && AreClose(rect1.Y, rect2.Y)
+                && AreClose(rect1.Width, rect2.Width) && AreClose(rect1.Height, rect2.Height);
+        }
+
+        /// <summary>Both components zero, as IsZero takes a double.</summary>
+        public static bool IsZero(this System.Windows.Vector vector)
+        {
+            return IsZero(vector.X) && IsZero(vector.Y);
+        }
+
         public static bool GreaterThan(double value1, double value2)
         {
             return value1 > value2 && !AreClose(value1, value2);

@@ -3,6 +3,7 @@ using ICSharpCode.WpfDesign.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using ICSharpCode.WpfDesign.Designer.Controls;
+using DisplayAdorners;
 
 namespace FenviDor.GraphicsDesigner.Extensions
 {

@@ -93,7 +93,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         protected int GenerateComponentId(Type modelType)
         {
-            return ServiceContainerExtension.GetIComponentIdProvider(GetGraphicsViewContent().DesignContext.Services).GenerateId(modelType);
+            return ServiceContainerExtension.GetComponentIdGenerator(GetGraphicsViewContent().DesignContext.Services).GenerateId(modelType);
 
         }
     }

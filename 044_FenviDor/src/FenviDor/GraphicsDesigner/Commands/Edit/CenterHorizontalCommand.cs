@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     {
         public override void Run()
         {
-            global::HorizontalCentering.CenterHorizontalOperation.RunCenterHorizontal();
+            global::Alignment.CenterHorizontal.CenterHorizontalBehavior.RunCenterHorizontal();
         }
     }
 }

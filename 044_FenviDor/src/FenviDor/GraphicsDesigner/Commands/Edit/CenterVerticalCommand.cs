@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     {
         public override void Run()
         {
-            global::VerticalCentering.CenterVerticalOperation.RunCenterVertical();
+            global::VerticalCentering.VerticalCenteringAction.ApplyVerticalCentering();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     {
         public override void Run()
         {
-            MoveForwardOperation.ApplyForward();
+            global::Forwarding.BringForwardCommand.ApplyForward();
         }
     }
 }

@@ -114,11 +114,11 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
             {
                 pointsGraphicsBase.ChangeBounds(newBound);
                 ItemToResize.Properties.GetProperty(PointsGraphicsBase.PointCollectionStringProperty).SetValue(pointsGraphicsBase.PointCollectionString);
-                BoundsCalculator.ApplyBounds(Operation, new[] { newBound }, false);
+                DesignBounds.PlacementBounds.ApplyPlacementPositions(Operation, new[] { newBound }, false);
             }
             else
             {
-                BoundsCalculator.ApplyBounds(Operation, new[] { newBound }, true);
+                DesignBounds.PlacementBounds.ApplyPlacementPositions(Operation, new[] { newBound }, true);
             }
         }
 
