@@ -91,7 +91,7 @@ namespace AddressResolution
 
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
-        public FenviDor.Hmi.FormulaLibrary.FormulaRegisterKey? FormulaRegisterId()
+        public FenviDor.Hmi.FormulaLibrary.FormulaRegisterKey? FormulaKey()
         {
             if (_isLabelAddress)
             {
@@ -307,7 +307,7 @@ namespace AddressResolution
         
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
-        public int RegisterCount()
+        public int Decimals()
         {
             return _registerCount;
         }
@@ -366,7 +366,7 @@ namespace AddressResolution
             }
             // Runs after _labelAddress is set, because TargetId and RegisterRef read it for label
             // addresses.
-            FenviDor.Hmi.Device.Configuration.IRegister generateDeviceRegister = FenviDor.Hmi.Address.AddressHelper.GetRegister(TargetId(), RegisterRef(), FormulaRegisterId(), deviceService);
+            FenviDor.Hmi.Device.Configuration.IRegister generateDeviceRegister = FenviDor.Hmi.Address.AddressHelper.GetRegister(TargetId(), RegisterRef(), FormulaKey(), deviceService);
             // An explicit fromCount skips the computed count. The computed count needs a resolved
             // register and dereferences its AddressWidth.
             _registerCount = (fromCount ?? FenviDor.Hmi.Address.AddressHelper.GetRegisterCount(AddressType, generateDeviceRegister.AddressWidth, DataType));

@@ -156,7 +156,11 @@ namespace FenviDor.Hmi.Models.Components
 		/// <summary>
 		/// Gif格式.
 		/// </summary>
-		Gif
+		Gif,
+		/// <summary>
+		/// A picture drawn from a canvas brush (008's GraphicImages.PictureInfo leaves its size out of the hash).
+		/// </summary>
+		CanvasBrush
 	}
 }
 

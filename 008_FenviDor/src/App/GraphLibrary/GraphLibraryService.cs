@@ -15,6 +15,7 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Services;
 using FenviDor.Services.Fs;
+using FenviDor;
 using PathUtilities;
 using Reversible;
 

@@ -35,6 +35,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.None;
                 case AddressWidthType.Byte:
                     return AddressWidthTypeDto.Byte;
+                case AddressWidthType.Auto:
+                    return AddressWidthTypeDto.Auto;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -69,6 +71,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.None;
                 case AddressWidthTypeDto.Byte:
                     return AddressWidthType.Byte;
+                case AddressWidthTypeDto.Auto:
+                    return AddressWidthType.Auto;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.

@@ -56,7 +56,9 @@ namespace FenviDor.Hmi.Device.Configuration {
         // The width 017's NewAddressInfo starts from before it finds the register.
         None,
         // Read by 017's DeviceTagSettingsView.
-        Byte
+        Byte,
+        // The default width of 008's AddressBinding.
+        Auto
   }
 
   /// <summary>

@@ -28,5 +28,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(Byte))]
         Byte,
+
+        [EnumMember(Value = nameof(Auto))]
+        Auto,
     }
 }

@@ -1,0 +1,12 @@
+// Written for the build: Torvoto.Crc32 is declared nowhere in the sources. 008 hashes picture data
+// and names with it (new Crc32().ComputeHash(bytes), printed as hex) to tell pictures apart; the
+// CRC-32 itself is the Crc32.NET package's.
+namespace Torvoto
+{
+    /// <summary>
+    ///     The CRC-32 checksum as a hash algorithm.
+    /// </summary>
+    public class Crc32 : Force.Crc32.Crc32Algorithm
+    {
+    }
+}
