@@ -166,7 +166,7 @@ namespace Accessors2
             var readData = (AddressData)readAddress;
             // BCD types are rewritten to Unsigned16 on the read address only, which changes the
             // element's model in place.
-            if (readData.DataType == DataType.Bcd16 || readData.DataType == DataType.Bcd32)
+            if (readData.DataType == DataType.BCD16 || readData.DataType == DataType.BCD32)
             {
                 readData.DataType = DataType.Unsigned16;
             }

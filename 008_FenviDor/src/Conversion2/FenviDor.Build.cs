@@ -269,7 +269,7 @@ namespace Conversion2 {
                 // with no further encoding.
                 case FenviDor.Hmi.DataType.Bool:
                 case FenviDor.Hmi.DataType.UInt16:
-                case FenviDor.Hmi.DataType.Bcd16:
+                case FenviDor.Hmi.DataType.BCD16:
                 case FenviDor.Hmi.DataType.Hex16:
                     {
                         // Convert throws OverflowException for out-of-range numbers and
@@ -288,7 +288,7 @@ namespace Conversion2 {
                         break;
                     }
                 case FenviDor.Hmi.DataType.UInt32:
-                case FenviDor.Hmi.DataType.Bcd32:
+                case FenviDor.Hmi.DataType.BCD32:
                 case FenviDor.Hmi.DataType.Hex32:
                     {
                         v = ToVarFromUInt32(Convert.ToUInt32(_defaultValue));

@@ -156,7 +156,7 @@ namespace DeviceTags
                 // not returns null.
                 if (dataItem.Length != 3)
                 {
-                    throw new InvalidDataException(Fs.StringParser.Parse("${res:DeviceTag_IllegalDataTypeMemberName}"));
+                    throw new InvalidDataException(FenviDor.Services.Fs.StringParser.Parse("${res:DeviceTag_IllegalDataTypeMemberName}"));
                 }
 
                 string categoryName = dataItem[0];

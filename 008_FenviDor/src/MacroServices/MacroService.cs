@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Torvoto;
 using FileName = Torvoto.FileName;
 using Torvoto.Annotations;
+using FenviDor;
 using FenviDor.Macro;
 using FenviDor.Hmi.Models.Macro;
 using FenviDor.Hmi.Rule;
@@ -79,7 +80,7 @@ namespace MacroServices
 			// A valid id that was never loaded, or was dropped as a duplicate, is rejected here.
 			if (!_macroId2MacroModelDict.ContainsKey(id))
 			{
-				throw new MacroNotExistsException(id);
+				throw new MacroNotExistsException(id.ToString());
 			}
 
 			var macInf = new MacInf {Id = id};
@@ -112,20 +113,20 @@ namespace MacroServices
 			
 			if(!ignoreProtected)
 			{
-				if (macro.MacroType == MacroType.Cpp && _encrypt4CppMacro)
+				if (macro.MacroType == MacroType.CommonMacro && _encrypt4CppMacro)
 				{
 					// This overwrites the model's own SourceCode, so the macro stays decrypted in
 					// memory after the build. Pass ignoreProtected to leave the source untouched.
 					macro.SourceCode = MacroEncrypt.Decrypt(macro.SourceCode, (string)_encryptionKey4CppMacro);
 				}
-				else if(macro.MacroType == MacroType.C && _encrypt4CMacro)
+				else if(macro.MacroType == MacroType.SubMacro && _encrypt4CMacro)
 				{
 					macro.SourceCode = MacroEncrypt.Decrypt(macro.SourceCode, (string)_encryptionKey4CMacro);
 				}
 			}
 			
 			
-			var mc = new MacroCompiler(null, outPutDir, cpuIndex);
+			var mc = new MacroCompiler(null, outPutDir, cpuIndex ?? 0);
 			var compilerMessages = new List<MacroCompiler.CompilerMessage>();
 			string outCCode, outCppCode;
 			mc.Build(macro, compilerMessages.Add, out outCCode, out outCppCode);

@@ -29,7 +29,7 @@ namespace zFI4rB1cnR2B29epqFe
                 switch (dataType)
                 {
                     case DataType.UInt16:
-                    case DataType.Bcd16:
+                    case DataType.BCD16:
                         // Bcd16 shares the UInt16 path, so the constant is stored as its plain
                         // unsigned value here; Convert rounds to nearest with ties to even, so 2.5
                         // becomes 2 and 3.5 becomes 4, and a negative constant or one above 65535
@@ -43,7 +43,7 @@ namespace zFI4rB1cnR2B29epqFe
                         result = (RegisterModels.RegisterDescriptor)BoxInt16(ToInt16Value(GetNumberConstant(model)));
                         break;
                     case DataType.UInt32:
-                    case DataType.Bcd32:
+                    case DataType.BCD32:
                         // Bcd32 shares the UInt32 path; the constant must fall within 0 to
                         // 4294967295 after rounding or the conversion throws.
                         result = (RegisterModels.RegisterDescriptor)BoxUInt32(ToUInt32Value(GetNumberConstant(model)));
@@ -83,7 +83,7 @@ namespace zFI4rB1cnR2B29epqFe
                     switch (dataType)
                     {
                         case DataType.UInt16:
-                        case DataType.Bcd16:
+                        case DataType.BCD16:
                         // Hex and Binary formats are accepted here, unlike in ConvertNumberModel,
                         // and are stored as unsigned 16-bit values.
                         case DataType.Hex16:
@@ -92,7 +92,7 @@ namespace zFI4rB1cnR2B29epqFe
                         case DataType.Int16:
                             return (RegisterModels.RegisterDescriptor)BoxInt16(ToInt16Object(GetVariableConstant(variable)));
                         case DataType.UInt32:
-                        case DataType.Bcd32:
+                        case DataType.BCD32:
                         case DataType.Hex32:
                         case DataType.Binary32:
                             return (RegisterModels.RegisterDescriptor)BoxUInt32(ToUInt32Object(GetVariableConstant(variable)));
@@ -130,14 +130,14 @@ namespace zFI4rB1cnR2B29epqFe
                     switch (dataType)
                     {
                         case DataType.UInt16:
-                        case DataType.Bcd16:
+                        case DataType.BCD16:
                         case DataType.Hex16:
                         case DataType.Binary16:
                             return (RegisterModels.RegisterDescriptor)BoxUInt16(ToUInt16Object(GetVariableConstant(variable)));
                         case DataType.Int16:
                             return (RegisterModels.RegisterDescriptor)BoxInt16(ToInt16Object(GetVariableConstant(variable)));
                         case DataType.UInt32:
-                        case DataType.Bcd32:
+                        case DataType.BCD32:
                         case DataType.Hex32:
                         case DataType.Binary32:
                             return (RegisterModels.RegisterDescriptor)BoxUInt32(ToUInt32Object(GetVariableConstant(variable)));
