@@ -25,9 +25,9 @@ namespace ConditionControlBuilding
         /// <returns></returns>
         public static CondCtrl BuildConditionControl(this object settings, object baseData, object styles, object texts, object variables, object effect)
         {
-            // A None effective type means the part is never condition-controlled, so no condition
+            // An Always effective type means the part is never condition-controlled, so no condition
             // structure is built.
-            if (((ConditionControlData)((EnableControlSettingsData)settings).ConditionControl).EffectiveType != FenviDor.Hmi.ConditionControl.EffectiveType.None)
+            if (((ConditionControlData)((EnableControlSettingsData)settings).ConditionControl).EffectiveType != FenviDor.Hmi.ConditionControl.EffectiveType.Always)
             {
                 return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildPermissionCondition(((ConditionControlData)((EnableControlSettingsData)settings).ConditionControl).EffectiveCondition, baseData, styles, texts, variables, effect);
             }

@@ -15,9 +15,9 @@ namespace ConditionControls
     {
         public static CondCtrl GetVisibilityCondition(this DisplaySettingModel a, object dataSource, object projectService, object addressLabels, object tagLibrary, object sessionCache)
         {
-            // Only a non-Hidden visibility type gets a compiled visibility condition; Hidden
+            // Only a non-Always visibility type gets a compiled visibility condition; Always
             // yields null.
-            if (a.VisibilityType != VisibilityType.Hidden)
+            if (a.VisibilityType != VisibilityType.Always)
             {
                 return ConditionControlBuilder.BuildVisibilityCondition(a.VisibilityInfo, dataSource, projectService, addressLabels, tagLibrary, sessionCache);
             }
@@ -25,9 +25,9 @@ namespace ConditionControls
         }
         public static CondCtrl BuildEffectiveCondition(this DisplaySettingsWithoutPositionData c, object dataSource, object projectService, object addressLabels, object tagLibrary, object sessionCache)
         {
-            // With the effective type Off no permission condition is compiled and null is
+            // With the effective type Always no permission condition is compiled and null is
             // returned.
-            if (c.ConditionControl.EffectiveType != EffectiveType.Off)
+            if (c.ConditionControl.EffectiveType != EffectiveType.Always)
             {
                 return ConditionControlBuilder.BuildPermissionCondition(c.ConditionControl.EffectiveCondition, dataSource, projectService, addressLabels, tagLibrary, sessionCache);
             }

@@ -9,20 +9,20 @@ namespace GraphicRadius
         public static uint EncodeRadius(this object smt)
         {
             uint result = 0;
-            // When rounding is off, or the kind is neither Round nor Chamfer, the result stays 0.
+            // When rounding is off, or the kind is neither Radius (round) nor Line (chamfer), the result stays 0.
             if (GetUseRadius(smt))
             {
                 RadiusType radiusType = GetRadiusType(smt);
-                if (radiusType == RadiusType.Round)
+                if (radiusType == RadiusType.Radius)
                 {
-                    // Round sets bit 8 (256) and Chamfer sets bit 9 (512). The radius sits in bits
+                    // Radius sets bit 8 (256) and Line sets bit 9 (512). The radius sits in bits
                     // 12-21, so a radius of 5 encodes as 256 | (5 << 12) = 20736.
                     result = 256u;
                     // The mask keeps only the low 10 bits, so a radius above 1023 wraps instead of
                     // failing. For example, 1030 is stored as 6.
                     result |= (ToUnsignedInt(GetRadius(smt)) & 0x3FFu) << 12;
                 }
-                else if (radiusType == RadiusType.Chamfer)
+                else if (radiusType == RadiusType.Line)
                 {
                     result = 512u;
                     result |= (ToUnsignedInt(GetRadius(smt)) & 0x3FFu) << 12;

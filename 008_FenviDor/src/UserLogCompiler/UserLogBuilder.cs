@@ -67,7 +67,7 @@ namespace UserLogCompiler
         /// <returns>String解析对象</returns>
         internal static object GetStringParser()
         {
-            return FenviDor.Services.Fs.StringParser;
+            return FenviDor.Fs.StringParser;
         }
 
         /// <summary>

@@ -21,6 +21,11 @@ namespace Torvoto.Presentation
             return (short)Clamp(Math.Round(value), short.MinValue, short.MaxValue);
         }
 
+        public static short SafeCeilingToInt16(this double value)
+        {
+            return (short)Clamp(Math.Ceiling(value), short.MinValue, short.MaxValue);
+        }
+
         public static int RoundToInt32(this double value)
         {
             return Convert.ToInt32(value);
