@@ -71,6 +71,11 @@ namespace FenviDor.Hmi
         // Read by 036's FormulaDataInfoCollection (upgraded recipe columns), beside Bit.
         BitSign,
         BCDSign,
-        ThirtyTwoBCDSign
+        ThirtyTwoBCDSign,
+        BitPack,
+        // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
+        GB2312,
+        File,
+        PointerGroup
     }
 }

@@ -21,11 +21,9 @@ using FenviDor.Hmi.DeviceTag.ABCompactImport;
 using FenviDor.Hmi.DeviceTag.SiemensTagImport;
 using FenviDor.Hmi.DeviceTag.OmronTagImport;
 using FenviDor.Hmi.DeviceTag.KEYENCEImport;
-using FenviDor.Hmi.DeviceTag.OPCUATagImport;
 using FenviDor.Hmi.DeviceTag.SuperConImport;
 using FenviDor.Hmi.Project;
 using FenviDor.HMIWizard.Configurations;
-using FenviDor.HMIWizard.Configurations.Tag;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
@@ -38,6 +36,7 @@ using MessageService = ICSharpCode.Core.MessageService;
 using DialogMessageService = Torvoto.Presentation.Services.MessageService;
 using FsMessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.Hmi.DeviceTag
 {

@@ -272,6 +272,18 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ThirtyTwoBCDSign))]
         ThirtyTwoBCDSign,
+
+        [EnumMember(Value = "BitPack")]
+        BitPack,
+
+        [EnumMember(Value = nameof(GB2312))]
+        GB2312,
+
+        [EnumMember(Value = nameof(File))]
+        File,
+
+        [EnumMember(Value = nameof(PointerGroup))]
+        PointerGroup,
     }
 
     /// <summary>
