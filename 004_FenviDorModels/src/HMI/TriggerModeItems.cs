@@ -38,9 +38,9 @@ namespace FenviDor.Models.HMI {
         {
             // Each mode pairs with the arrow text shown to the user; the order added is the order
             // listed.
-            Add(new NameValuePair(TriggerModeType.RaisingTrigger, "ON<->OFF"));
-            Add(new NameValuePair(TriggerModeType.RuntimeDown, "ON->OFF"));
-            Add(new NameValuePair(TriggerModeType.RuntimeUp, "OFF->ON"));
+            Add(new NameValuePair(TriggerModeType.TwoWay, "ON<->OFF"));
+            Add(new NameValuePair(TriggerModeType.OnToOff, "ON->OFF"));
+            Add(new NameValuePair(TriggerModeType.OffToOn, "OFF->ON"));
         }
 
         #endregion
