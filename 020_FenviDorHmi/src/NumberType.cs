@@ -7,6 +7,8 @@ namespace FenviDor.Hmi
     {
         Variable,
         Constant,
-        Static
+        Static,
+        // The timer's set values and steps start as BCD numbers (018's TimerFunctionInfo).
+        BCD
     }
 }

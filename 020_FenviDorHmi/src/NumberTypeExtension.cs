@@ -22,6 +22,9 @@ namespace FenviDor.Hmi
                 case NumberType.Static:
                     return NumberTypeDto.Static;
 
+                case NumberType.BCD:
+                    return NumberTypeDto.BCD;
+
                 default:
                     throw new InvalidCastException("unknown type:" + numberType.GetType() + "." + numberType.ToString());
             }
@@ -38,6 +41,9 @@ namespace FenviDor.Hmi
 
                 case NumberTypeDto.Static:
                     return NumberType.Static;
+
+                case NumberTypeDto.BCD:
+                    return NumberType.BCD;
 
                 default:
                     throw new InvalidCastException("unknown type:" + numberTypeDto.GetType() + "." + numberTypeDto.ToString());

@@ -316,13 +316,13 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             using (BypassPropertyChecks)
             {
                 BeforeBitAddress = AddressInfo.CreateAsChild();
-                BeforeBitAddress.AddressType = AddressType.B;
+                BeforeBitAddress.AddressType = AddressType.Bit;
                 BeforeWordAddress = AddressInfo.CreateAsChild();
-                BeforeWordAddress.AddressType = AddressType.W;
+                BeforeWordAddress.AddressType = AddressType.Word;
                 AfterBitAddress = AddressInfo.CreateAsChild();
-                AfterBitAddress.AddressType = AddressType.B;
+                AfterBitAddress.AddressType = AddressType.Bit;
                 AfterWordAddress = AddressInfo.CreateAsChild();
-                AfterWordAddress.AddressType = AddressType.W;
+                AfterWordAddress.AddressType = AddressType.Word;
                 // Init runs inside the bypass block, after all four addresses exist, because it
                 // subscribes to each one's PropertyChanged and needs every child to be non-null.
                 Init();

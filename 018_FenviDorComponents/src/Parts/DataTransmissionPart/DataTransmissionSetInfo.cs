@@ -309,15 +309,15 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             // handling run until base.Child_Create.
             using (BypassPropertyChecks)
             {
-                DirectionType = DataTransmissionDirectionType.SingleWay;
-                TransmissionTwoWayType = DataTransmissionTwoWayType.DecideBySignal;
+                DirectionType = DataTransmissionDirectionType.OneWay;
+                TransmissionTwoWayType = DataTransmissionTwoWayType.DataTransmissionDirectionControl;
                 ConflictDecisionWayType = DataTransmissionDataConflictDecisionWayType.WriteWhenReQuireToWait;
                 DirectionControlAddress = AddressInfo.CreateAsChild();
                 // The direction control address is fixed to the word type, and the count address
                 // keeps its default type.
                 DirectionControlAddress.AddressType = AddressType.Word;
-                DataType = DataTransmissionDataType.Words;
-                RegisterNumberType = DataTransmissionRegisterNumberType.ConstantNumber;
+                DataType = DataTransmissionDataType.Word;
+                RegisterNumberType = DataTransmissionRegisterNumberType.Constant;
                 NumberVariableAddress = AddressInfo.CreateAsChild();
                 // The count starts at 1, which is odd. With the default option off, the even-count
                 // rule does not apply.
@@ -377,8 +377,8 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
                 DataTransmissionSetInfo target = (DataTransmissionSetInfo)context.Target;
 
                 //如果取值方式为常量，需要验证取值方式为双字的常量个数有效；如果选择修改传送数据类型且传送类型为双字需要验证取值方式为双字的常量个数有效
-                if (target.DataType == DataTransmissionDataType.Words
-                    && target.RegisterNumberType == DataTransmissionRegisterNumberType.ConstantNumber
+                if (target.DataType == DataTransmissionDataType.Word
+                    && target.RegisterNumberType == DataTransmissionRegisterNumberType.Constant
                     && target.IsUseTransportDatatype
                     && target.TransferDataType != TransferDataType.Int
                     && target.NumberConstant % 2 != 0)
@@ -433,7 +433,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 				// The direction control address is required only for two-way transfer decided by a
 				// signal. The validity error comes first, and the empty-abbreviation error is
 				// reported only for an address that is otherwise valid.
-				if ((target.DirectionType == DataTransmissionDirectionType.TwoWay) && (target.TransmissionTwoWayType == DataTransmissionTwoWayType.DecideBySignal))
+				if ((target.DirectionType == DataTransmissionDirectionType.TwoWay) && (target.TransmissionTwoWayType == DataTransmissionTwoWayType.DataTransmissionDirectionControl))
 				{
 					if (!target.DirectionControlAddress.IsValid)
 					{
@@ -455,7 +455,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 				var target = (DataTransmissionSetInfo)(a.Target);
 				// The count address is checked only when the count comes from a variable. In
 				// constant mode an empty or invalid address is ignored.
-				if (target.RegisterNumberType == DataTransmissionRegisterNumberType.NumberVariables)
+				if (target.RegisterNumberType == DataTransmissionRegisterNumberType.Variable)
 				{
 					if (!target.NumberVariableAddress.IsValid)
 					{
@@ -475,7 +475,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 			var rule = new Lambda(NumberConstantProperty, a =>
 			{
 				var target = (DataTransmissionSetInfo)(a.Target);
-				if (target.RegisterNumberType == DataTransmissionRegisterNumberType.ConstantNumber)
+				if (target.RegisterNumberType == DataTransmissionRegisterNumberType.Constant)
 				{
 					// The upper limit is 30000 and applies only in constant mode. No lower limit
 					// is enforced here.
@@ -535,11 +535,11 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 
 				string errorMessage = StringParser.Parse("${res:FenviDor.HMI.PLCControlProperty.AddressWarning}");
 
-				if (dataType == DataTransmissionDataType.SignleBit && mWeValidateAddress.AddressType == AddressType.Word)
+				if (dataType == DataTransmissionDataType.Bit && mWeValidateAddress.AddressType == AddressType.Word)
 				{
 					context.AddErrorResult(errorMessage);
 				}
-				else if (dataType == DataTransmissionDataType.Words && mWeValidateAddress.AddressType == AddressType.Bit)
+				else if (dataType == DataTransmissionDataType.Word && mWeValidateAddress.AddressType == AddressType.Bit)
 				{
 					context.AddErrorResult(errorMessage);
 				}
@@ -653,27 +653,27 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
 			{
 				// Addresses that are not in effect for the current mode are reported as not
 				// effective but are still kept and saved.
-				return RegisterNumberType == DataTransmissionRegisterNumberType.NumberVariables;
+				return RegisterNumberType == DataTransmissionRegisterNumberType.Variable;
 			}
 
 			if (property == SourceBitAddressProperty)
 			{
-				return DataType == DataTransmissionDataType.SignleBit;
+				return DataType == DataTransmissionDataType.Bit;
 			}
 
 			if (property == SourceWordAddressProperty)
 			{
-				return DataType == DataTransmissionDataType.Words;
+				return DataType == DataTransmissionDataType.Word;
 			}
 
 			if (property == TargetBitAddressProperty)
 			{
-				return DataType == DataTransmissionDataType.SignleBit;
+				return DataType == DataTransmissionDataType.Bit;
 			}
 
 			if (property == TargetWordAddressProperty)
 			{
-				return DataType == DataTransmissionDataType.Words;
+				return DataType == DataTransmissionDataType.Word;
 			}
 			return base.IsPropertyEffective(property);
 		}

@@ -177,7 +177,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 Day.Variable.DataTypeCase = DataTypeCase.MemoryDataType;
                 Font = FontInfo.CreateAsChild();
                 StartupAddress = AddressInfo.CreateAsChild();
-                StartupAddress.AddressType = AddressType.W;
+                StartupAddress.AddressType = AddressType.Word;
                 // Init runs after StartupAddress is assigned on the line above; calling it earlier
                 // would subscribe to a null reference.
                 Init();

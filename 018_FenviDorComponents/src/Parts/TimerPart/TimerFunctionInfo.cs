@@ -335,7 +335,7 @@ namespace FenviDor.Components.Parts.TimerPart
             using (BypassPropertyChecks)
             {
                 BitAddress = AddressInfo.CreateAsChild();
-                BitAddress.AddressType = AddressType.Bool;
+                BitAddress.AddressType = AddressType.Bit;
                 WordAddress = AddressInfo.CreateAsChild();
                 WordAddress.AddressType = AddressType.Word;
                 SettingValue = DataInfo.CreateAsChild();
@@ -661,7 +661,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     // Same test as the add-mode rule, but against the Minus* limits and only in
                     // Subtration mode.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Subtration && (info.MinusMinValue.Type == NumberType.BCD))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMinValue.Type == NumberType.BCD))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -712,7 +712,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     // Subtraction-mode maximum check. It mirrors the add-mode rule, using
                     // MinusMaxValue's type for the BCD test.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Subtration && (info.MinusMaxValue.Type == NumberType.BCD))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMaxValue.Type == NumberType.BCD))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -789,9 +789,9 @@ namespace FenviDor.Components.Parts.TimerPart
             // 添加宏关系
             referenceRelations.Add(new ReferenceRelationInfo(MacroSettingProperty, RunMacroProperty, ReferenceTypes.MacroLib));
             referenceRelations.Add(new ReferenceRelationInfo(BitAddressProperty, 
-                new[] { StatusSettingProperty, SettingBitAndWordProperty }, ReferenceTypes.Address));
+                new IPropertyInfo[] { StatusSettingProperty, SettingBitAndWordProperty }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(WordAddressProperty,
-                new[] { StatusSettingProperty, SettingBitAndWordProperty }, ReferenceTypes.Address));
+                new IPropertyInfo[] { StatusSettingProperty, SettingBitAndWordProperty }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(AudioIDProperty, IsAudioPlayProperty, ReferenceTypes.AudioLib));
 
         }
@@ -947,17 +947,17 @@ namespace FenviDor.Components.Parts.TimerPart
                             BitAddress = AddressInfo.FetchAsChild(timerFunctionInfoDto.BitAddress);
                             // A stored bit address always comes back forced to Bool, whatever type
                             // was saved.
-                            if (BitAddress.AddressType != AddressType.Bool)
+                            if (BitAddress.AddressType != AddressType.Bit)
                             {
-                                BitAddress.AddressType = AddressType.Bool;
+                                BitAddress.AddressType = AddressType.Bit;
                             }
                         }
                         else
                         {
                             BitAddress = AddressInfo.CreateAsChild();
-                            if (BitAddress.AddressType != AddressType.Bool)
+                            if (BitAddress.AddressType != AddressType.Bit)
                             {
-                                BitAddress.AddressType = AddressType.Bool;
+                                BitAddress.AddressType = AddressType.Bit;
                             }
                         }
                     }
@@ -966,9 +966,9 @@ namespace FenviDor.Components.Parts.TimerPart
                         // A Word timer still gets a fresh Bool BitAddress, so switching the target
                         // to Bool later has a valid child to edit.
                         BitAddress = AddressInfo.CreateAsChild();
-                        if (BitAddress.AddressType != AddressType.Bool)
+                        if (BitAddress.AddressType != AddressType.Bit)
                         {
-                            BitAddress.AddressType = AddressType.Bool;
+                            BitAddress.AddressType = AddressType.Bit;
                         }
                     }
 
@@ -984,7 +984,7 @@ namespace FenviDor.Components.Parts.TimerPart
                             WordAddress = AddressInfo.CreateAsChild();
                         }
                         TimerFunctionSetting = timerFunctionInfoDto.TimerFunctionSetting.FromDto();
-                        if (TimerFunctionSetting == TimerFunctionSettingType.Set && timerFunctionInfoDto.SettingValue != null)
+                        if (TimerFunctionSetting == TimerFunctionSettingType.Constant && timerFunctionInfoDto.SettingValue != null)
                         {
                             // Each value is loaded only if it belongs to the saved mode: Set uses
                             // SettingValue, Add uses the step and Max/Min, and Subtration uses the
@@ -1007,7 +1007,7 @@ namespace FenviDor.Components.Parts.TimerPart
                             SubtractionValue = DataInfo.CreateAsChild();
                         }
 
-                        if (TimerFunctionSetting == TimerFunctionSettingType.Subtration && timerFunctionInfoDto.MinusSubtractionValue != null)
+                        if (TimerFunctionSetting == TimerFunctionSettingType.Minus && timerFunctionInfoDto.MinusSubtractionValue != null)
                         {
                             MinusSubtractionValue = DataInfo.FetchAsChild(timerFunctionInfoDto.MinusSubtractionValue);
                         }
@@ -1024,7 +1024,7 @@ namespace FenviDor.Components.Parts.TimerPart
                             MaxValue = DataInfo.CreateAsChild();
                         }
 
-                        if (TimerFunctionSetting == TimerFunctionSettingType.Subtration && timerFunctionInfoDto.MinusMaxValue != null)
+                        if (TimerFunctionSetting == TimerFunctionSettingType.Minus && timerFunctionInfoDto.MinusMaxValue != null)
                         {
                             MinusMaxValue = DataInfo.FetchAsChild(timerFunctionInfoDto.MinusMaxValue);
                         }
@@ -1041,7 +1041,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         {
                             MinValue = DataInfo.CreateAsChild();
                         }
-                        if (TimerFunctionSetting == TimerFunctionSettingType.Subtration && timerFunctionInfoDto.MinusMinValue != null)
+                        if (TimerFunctionSetting == TimerFunctionSettingType.Minus && timerFunctionInfoDto.MinusMinValue != null)
                         {
                             MinusMinValue = DataInfo.FetchAsChild(timerFunctionInfoDto.MinusMinValue);
                         }
@@ -1075,9 +1075,9 @@ namespace FenviDor.Components.Parts.TimerPart
                     // Status setting off. Every child is still created so that Init and the
                     // interface getters never see null.
                     BitAddress = AddressInfo.CreateAsChild();
-                    if (BitAddress.AddressType != AddressType.Bool)
+                    if (BitAddress.AddressType != AddressType.Bit)
                     {
-                        BitAddress.AddressType = AddressType.Bool;
+                        BitAddress.AddressType = AddressType.Bit;
                     }
                     WordAddress = AddressInfo.CreateAsChild();
                     SettingValue = DataInfo.CreateAsChild();
@@ -1147,7 +1147,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         WordAddress.Save(timerFunctionInfoDto.WordAddress);
                     }
                     timerFunctionInfoDto.TimerFunctionSetting = TimerFunctionSetting.ToDto();
-                    if (TimerFunctionSetting == TimerFunctionSettingType.Set)
+                    if (TimerFunctionSetting == TimerFunctionSettingType.Constant)
                     {
                         if (SettingValue != null)
                         {
@@ -1185,7 +1185,7 @@ namespace FenviDor.Components.Parts.TimerPart
                             MinValue.Save(timerFunctionInfoDto.MinValue);
                         }
                     }
-                    else if (TimerFunctionSetting == TimerFunctionSettingType.Subtration)
+                    else if (TimerFunctionSetting == TimerFunctionSettingType.Minus)
                     {
                         if (MinusSubtractionValue != null)
                         {

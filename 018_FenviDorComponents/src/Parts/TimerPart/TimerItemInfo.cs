@@ -82,9 +82,9 @@ namespace FenviDor.Components.Parts.TimerPart
                         {
                             case SettingWayType.CycleSwitch:
                                 return TimerActions.CycleSwitch;
-                            case SettingWayType.SetComponentValue:
+                            case SettingWayType.SetON:
                                 return TimerActions.SetOn;
-                            case SettingWayType.Reset:
+                            case SettingWayType.SetOFF:
                                 return TimerActions.SetOff;
                         }
                     }
@@ -92,11 +92,11 @@ namespace FenviDor.Components.Parts.TimerPart
                     {
                         switch (this.TimerFunctionInfo.TimerFunctionSetting)
                         {
-                            case TimerFunctionSettingType.Addition:
+                            case TimerFunctionSettingType.Add:
                                 return TimerActions.Add;
-                            case TimerFunctionSettingType.Subtraction:
+                            case TimerFunctionSettingType.Minus:
                                 return TimerActions.Subtract;
-                            case TimerFunctionSettingType.SpecifyConstantValue:
+                            case TimerFunctionSettingType.Constant:
                                 return TimerActions.Constant;
                         }
                     }
@@ -205,7 +205,7 @@ namespace FenviDor.Components.Parts.TimerPart
             get
             {
                 timerCloseConditionDescription.Clear();
-                if (this.TimerTriggerAndBreakInfo.CloseCondition == CloseCondition.CloseAfterNumberOfExecutions)
+                if (this.TimerTriggerAndBreakInfo.CloseCondition == CloseCondition.ExceedFrequency)
                 {
                     timerCloseConditionDescription.AppendFormat(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerItemInfo.AfterRanXTimes}"), this.TimerTriggerAndBreakInfo.RepeatFrequency.Constant);
                 }

@@ -552,10 +552,10 @@ namespace FenviDor.Components.Parts.TimerPart
         TriggerWordAddress = AddressInfo.CreateAsChild();
         // The trigger bit, trigger word, repeat variable and status addresses each start with
         // their own AddressType. Fetch rebuilds some of them when they are absent.
-        TriggerBitAddress.AddressType = AddressType.C;
-        TriggerWordAddress.AddressType = AddressType.DI;
+        TriggerBitAddress.AddressType = AddressType.Bit;
+        TriggerWordAddress.AddressType = AddressType.Word;
         RepeatFrequency = NumberInfo.CreateAsChild();
-        RepeatFrequency.Variable.AddressType = AddressType.DI;
+        RepeatFrequency.Variable.AddressType = AddressType.Word;
         TriggerConditionCollection = GraphicsVisibilityConditionCollection.CreateAsChild();
         CloseConditionCollection = GraphicsVisibilityConditionCollection.CreateAsChild();
 
@@ -567,7 +567,7 @@ namespace FenviDor.Components.Parts.TimerPart
         DelayExecutionCycle = DelayExecutionCycleMinimumAndDefaultValue;
 
         StatusRegisterAddress = AddressInfo.CreateAsChild();
-        StatusRegisterAddress.AddressType = AddressType.DI;
+        StatusRegisterAddress.AddressType = AddressType.Word;
         // The status register is always held as a BIT data type. Child_Fetch enforces this again
         // after loading.
         StatusRegisterAddress.DataTypeCase = DataTypeCase.BIT;
@@ -594,7 +594,7 @@ namespace FenviDor.Components.Parts.TimerPart
         // RepeatFrequency is only meant to be edited when the close condition is Repeat, so its
         // Enable flag follows every CloseCondition change. This assumes RepeatFrequency is already
         // assigned, which Child_Create and Child_Fetch both do.
-        RepeatFrequency.Enable = CloseCondition == CloseCondition.Repeat;
+        RepeatFrequency.Enable = CloseCondition == CloseCondition.ExceedFrequency;
       }
       else if (IsStatusRegisterProperty.Name == propertyName)
       {
@@ -769,7 +769,7 @@ namespace FenviDor.Components.Parts.TimerPart
         var model = (TimerTriggerAndBreakInfo)t.Target;
         // At least one graphics condition is required when triggering on graphics. An empty
         // collection under any other condition is not an error.
-        if (model.TriggerCondition == TriggerCondition.Graphics
+        if (model.TriggerCondition == TriggerCondition.Condition
           && model.TriggerConditionCollection.Count == 0)
         {
           t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TriggerAndBreak.ConditionOne}"));
@@ -780,7 +780,7 @@ namespace FenviDor.Components.Parts.TimerPart
       {
         var model = (TimerTriggerAndBreakInfo)t.Target;
         // The same at-least-one rule applies to the close conditions when closing on graphics.
-        if (model.CloseCondition == CloseCondition.Graphics
+        if (model.CloseCondition == CloseCondition.Condition
         && model.CloseConditionCollection.Count == 0)
         {
           t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TriggerAndBreak.ConditionOne}"));
@@ -873,7 +873,7 @@ namespace FenviDor.Components.Parts.TimerPart
         else
         {
           TriggerBitAddress = AddressInfo.CreateAsChild();
-          TriggerBitAddress.AddressType = AddressType.C;
+          TriggerBitAddress.AddressType = AddressType.Bit;
         }
 
         #endregion
@@ -897,7 +897,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         #region TriggerConditionCollection
 
-        if (TriggerCondition == TriggerCondition.Graphics
+        if (TriggerCondition == TriggerCondition.Condition
             && (timerTriggerAndBreakInfoDto.TriggerConditionCollection != null))
         {
           TriggerConditionCollection = GraphicsVisibilityConditionCollection.FetchAsChild(timerTriggerAndBreakInfoDto.TriggerConditionCollection);
@@ -917,7 +917,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         // RepeatFrequency is created fresh when it is not in use, so the Enable update in
         // OnPropertyChanged always has a target.
-        if (CloseCondition == CloseCondition.Repeat
+        if (CloseCondition == CloseCondition.ExceedFrequency
             && (timerTriggerAndBreakInfoDto.RepeatFrequency != null))
         {
           RepeatFrequency = NumberInfo.FetchAsChild(timerTriggerAndBreakInfoDto.RepeatFrequency);
@@ -931,7 +931,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         #region CloseConditionCollection
 
-        if (CloseCondition == CloseCondition.Graphics
+        if (CloseCondition == CloseCondition.Condition
             && (timerTriggerAndBreakInfoDto.CloseConditionCollection != null))
         {
           CloseConditionCollection = GraphicsVisibilityConditionCollection.FetchAsChild(timerTriggerAndBreakInfoDto.CloseConditionCollection);
@@ -1006,12 +1006,12 @@ namespace FenviDor.Components.Parts.TimerPart
 
       #endregion
 
-      timerTriggerAndBreakInfoDto.TriggerMode = TriggerMode.ToDto();
+      timerTriggerAndBreakInfoDto.TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerModeExtension.ToDto(TriggerMode);
       timerTriggerAndBreakInfoDto.AutoReset = AutoReset;
 
       #region TriggerConditionCollection
 
-      if (TriggerCondition == TriggerCondition.Graphics
+      if (TriggerCondition == TriggerCondition.Condition
             && (TriggerConditionCollection != null))
       {
         if (timerTriggerAndBreakInfoDto.TriggerConditionCollection == null)
@@ -1031,7 +1031,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
       // RepeatFrequency is written only when the close condition is Repeat, which mirrors the load
       // path.
-      if (CloseCondition == CloseCondition.Repeat
+      if (CloseCondition == CloseCondition.ExceedFrequency
           && (RepeatFrequency != null))
       {
         if (timerTriggerAndBreakInfoDto.RepeatFrequency == null)
@@ -1045,7 +1045,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
       #region CloseConditionCollection
 
-      if (CloseCondition == CloseCondition.Graphics
+      if (CloseCondition == CloseCondition.Condition
           && (CloseConditionCollection != null))
       {
         if (timerTriggerAndBreakInfoDto.CloseConditionCollection == null)

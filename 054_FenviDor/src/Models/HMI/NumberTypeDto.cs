@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         Constant,
 
         [EnumMember(Value = "Static")]
-        Static
+        Static,
+
+        [EnumMember(Value = "BCD")]
+        BCD
 
     }
 }

@@ -9,6 +9,8 @@ namespace FenviDor.Hmi.Components.Parts.DataTransmissionPart
         /// Decides which side wins when both sides change during a two-way transfer.
         /// </summary>
         SourceAddress = 0,
-        TargetAddress = 1
+        TargetAddress = 1,
+        // The default of a new two-way transfer (018's DataTransmissionSetInfo).
+        WriteWhenReQuireToWait = 2
     }
 }

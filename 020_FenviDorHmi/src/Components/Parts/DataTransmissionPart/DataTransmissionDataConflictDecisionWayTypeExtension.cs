@@ -22,6 +22,8 @@ namespace FenviDor.Hmi.Components.Parts.DataTransmissionPart
                     return FenviDor.Components.Parts.DataTransmissionPart.DataTransmissionDataConflictDecisionWayTypeDto.SourceAddress;
                 case DataTransmissionDataConflictDecisionWayType.TargetAddress:
                     return FenviDor.Components.Parts.DataTransmissionPart.DataTransmissionDataConflictDecisionWayTypeDto.TargetAddress;
+                case DataTransmissionDataConflictDecisionWayType.WriteWhenReQuireToWait:
+                    return FenviDor.Components.Parts.DataTransmissionPart.DataTransmissionDataConflictDecisionWayTypeDto.WriteWhenReQuireToWait;
             }
             // An unmapped value throws, so no side is picked silently as the winner of a conflict.
             throw new InvalidCastException("unknown type:" + dataTransmissionDataConflictDecisionWayType.GetType() + "." + dataTransmissionDataConflictDecisionWayType);
@@ -42,6 +44,8 @@ namespace FenviDor.Hmi.Components.Parts.DataTransmissionPart
                     return DataTransmissionDataConflictDecisionWayType.SourceAddress;
                 case FenviDor.Components.Parts.DataTransmissionPart.DataTransmissionDataConflictDecisionWayTypeDto.TargetAddress:
                     return DataTransmissionDataConflictDecisionWayType.TargetAddress;
+                case FenviDor.Components.Parts.DataTransmissionPart.DataTransmissionDataConflictDecisionWayTypeDto.WriteWhenReQuireToWait:
+                    return DataTransmissionDataConflictDecisionWayType.WriteWhenReQuireToWait;
             }
             // An unknown DTO value throws rather than assuming an address.
             throw new InvalidCastException("unknown type:" + dataTransmissionDataConflictDecisionWayTypeDto.GetType() + "." + dataTransmissionDataConflictDecisionWayTypeDto);

@@ -18,5 +18,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "TargetAddress")]
         TargetAddress,
+        [System.Runtime.Serialization.EnumMember(Value = "WriteWhenReQuireToWait")]
+        WriteWhenReQuireToWait,
     }
 }
