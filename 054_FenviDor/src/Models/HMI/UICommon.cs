@@ -30,7 +30,13 @@ namespace FenviDor.Models.HMI
         R,
 
         [EnumMember(Value = nameof(AcrossDevice))]
-        AcrossDevice
+        AcrossDevice,
+
+        [EnumMember(Value = nameof(WriteOnly))]
+        WriteOnly,
+
+        [EnumMember(Value = nameof(Normal))]
+        Normal
     }
 
     /// <summary>
@@ -257,6 +263,27 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(W))]
         W,
+
+        [EnumMember(Value = nameof(BitSign))]
+        BitSign,
+
+        [EnumMember(Value = nameof(BCDSign))]
+        BCDSign,
+
+        [EnumMember(Value = nameof(ThirtyTwoBCDSign))]
+        ThirtyTwoBCDSign,
+
+        [EnumMember(Value = "BitPack")]
+        BitPack,
+
+        [EnumMember(Value = nameof(GB2312))]
+        GB2312,
+
+        [EnumMember(Value = nameof(File))]
+        File,
+
+        [EnumMember(Value = nameof(PointerGroup))]
+        PointerGroup,
     }
 
     /// <summary>
