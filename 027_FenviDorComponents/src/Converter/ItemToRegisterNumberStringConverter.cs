@@ -25,7 +25,7 @@ namespace FenviDor.Components.Converter
             var model = (DataTransmissionSetInfo)value;
             switch (model.RegisterNumberType)
             {
-                case DataTransmissionRegisterNumberType.VariableAddress:
+                case DataTransmissionRegisterNumberType.Variable:
                     // A VariableAddress entry with no address set throws here.
                     return model.NumberVariableAddress.GetRegAbbreviation(0);
                 case DataTransmissionRegisterNumberType.Constant:

@@ -431,7 +431,7 @@ namespace FenviDor.Components.Parts.MovePart
             {
                 var services = HmiServices.ProjectService.CurrentProject?.Services;
                 if (services != null && Indicator.Usage != null
-                    && Indicator.Usage.DisplayType == IndicatorDisplayType.Normal
+                    && Indicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode
                     && Indicator.Usage.RegisterControl != null)
                 {
                     // Falls back to a fresh bit address when the selected control's data is

@@ -254,12 +254,12 @@ namespace FenviDor.Components.Parts.SwitchPart
                             Indicator.Usage.RegisterControl.Word = null;
                             Indicator.Usage.RegisterControl.Combined = null;
                             break;
-                        case RegisterControlType.Word:
+                        case RegisterControlType.WordRegister:
                             Indicator.Usage.RegisterControl.Bit=null;
                             Indicator.Usage.RegisterControl.Word = new FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord.IndicatorWordData(deviceService,DataType.Short);
                             Indicator.Usage.RegisterControl.Combined = null;
                             break;
-                        case RegisterControlType.Combined:
+                        case RegisterControlType.MultiBitCombine:
                             Indicator.Usage.RegisterControl.Bit=null;
                             Indicator.Usage.RegisterControl.Word = null;
                             Indicator.Usage.RegisterControl.Combined = new FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorCombined.IndicatorCombinedData(deviceService);
@@ -417,13 +417,13 @@ namespace FenviDor.Components.Parts.SwitchPart
             bool useSwitch= switchInfoDto.SwitchSettings?.UseSwitch ?? false;
             switch (switchInfoDto.IndicatorProperty.RegisterControlType)
             {
-                case RegisterControlTypeDto.Bit:
-                case RegisterControlTypeDto.Combined:
+                case RegisterControlTypeDto.BitRegister:
+                case RegisterControlTypeDto.MultiBitCombine:
                     // If SwitchProperty is present but its ActionList is null, this line throws.
                     var indicatorBit = switchInfoDto.SwitchProperty?.ActionList.FirstOrDefault(t => t is SwitchBitFuncInfoDto) as SwitchBitFuncInfoDto;
                     Indicator = new IndicatorData(switchInfoDto.IndicatorProperty.ToIndicator(useSwitch,indicatorBit?.Address));
                     break;
-                case RegisterControlTypeDto.Word:
+                case RegisterControlTypeDto.WordRegister:
                     var indicatorWord = switchInfoDto.SwitchProperty?.ActionList.FirstOrDefault(t => t is SwitchWordFuncInfoDto) as SwitchWordFuncInfoDto;
                     Indicator = new IndicatorData(switchInfoDto.IndicatorProperty.ToIndicator(useSwitch,indicatorWord?.Address));
                     break;
@@ -600,8 +600,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             RecipeFunctionDAL.DelRecipeLogInfo((int)RecipeOperType.BitEditor, WindowId, UniqueId.ToString());
             // The indicator is logged only when it is used in simple display mode on a word
             // register. Bit and combined indicators are never logged.
-            if (Indicator != null&&Indicator.UseIndicator && Indicator.Usage.DisplayType == IndicatorDisplayType.Simple 
-                && Indicator.Usage.RegisterControl.ControlType == RegisterControlType.Word)
+            if (Indicator != null&&Indicator.UseIndicator && Indicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode 
+                && Indicator.Usage.RegisterControl.ControlType == RegisterControlType.WordRegister)
             {
                 var ad = Indicator.Usage.RegisterControl.Word.Address;
                 if (ad.IsFormula)
@@ -780,7 +780,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             }
             if (this.Indicator != null && this.Indicator.UseIndicator && this.Indicator.Usage != null)
             {
-                if (this.Indicator.Usage.DisplayType == IndicatorDisplayType.Simple)
+                if (this.Indicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode)
                 {
                     AddressData addressData = null;
                     var control = this.Indicator.Usage.RegisterControl;
@@ -791,10 +791,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                             case RegisterControlType.BitRegister:
                                 addressData = control.Bit?.Address;
                                 break;
-                            case RegisterControlType.Word:
+                            case RegisterControlType.WordRegister:
                                 addressData = control.Word?.Address;
                                 break;
-                            case RegisterControlType.Combined:
+                            case RegisterControlType.MultiBitCombine:
                                 addressData = control.Combined?.Address;
                                 break;
                             default:
@@ -1075,7 +1075,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             }
             else if (this.Indicator.UseIndicator)
             {
-                if (this.Indicator.Usage?.DisplayType == IndicatorDisplayType.Simple)
+                if (this.Indicator.Usage?.DisplayType == IndicatorDisplayType.RegisterMode)
                 {
                     if (this.Indicator.Usage?.RegisterControl?.ControlType == RegisterControlType.BitRegister)
                     {
