@@ -8,7 +8,7 @@ namespace KeyboardComSettings
 	internal static partial class KeyboardComMapper
 	{
 		/// <summary>
-		/// RS485 sets bit 0 (value 1) and RS422 sets bit 1 (value 2); any other type leaves the
+		/// Two-wire RS485 sets bit 0 (value 1) and four-wire RS485 (RS422) sets bit 1 (value 2); any other type leaves the
 		/// mode at 0.
 		/// </summary>
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
@@ -17,12 +17,12 @@ namespace KeyboardComSettings
 			byte workMode = 0;
 			switch ( GetCommunicationType(keyboard) )
 			{
-				case CommunicationType.RS485:
+				case CommunicationType.RS485_2:
 				{
 					workMode |= 1;
 					break;
 				}
-				case CommunicationType.RS422:
+				case CommunicationType.RS485_4:
 				{
 					workMode |= 2;
 					break;
