@@ -56,7 +56,7 @@ namespace FenviDor.About
                 var vEntity = GetSplashVersion();
                 using (System.Drawing.Font font = new System.Drawing.Font(vEntity.FontName, vEntity.FontSize))
                 {
-                    using (Graphics g1 = Graphics.FromImage(bmp))
+                    using (System.Drawing.Graphics g1 = System.Drawing.Graphics.FromImage(bmp))
                     {
                         var size = System.Windows.Forms.TextRenderer.MeasureText(FullVersion, font);
                         // The version is burned into the bitmap pixels at the configured X and Y,

@@ -693,7 +693,7 @@ namespace Accessors3
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetStringParser()
         {
-            return Fs.StringParser;
+            return FenviDor.Fs.StringParser;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -311,7 +311,7 @@ namespace BuildServices
             if (_languageConfigService == null)
             {
                 _languageConfigService = IoC.Resolve<LanguageConfiguration2.LanguageConfigService>();
-                ((LanguageConfiguration2.LanguageConfigService)_languageConfigService).LoadConfig((FenviDor.Hmi.Models.LanguageConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
+                ((LanguageConfiguration2.LanguageConfigService)_languageConfigService).Initialize((FenviDor.Hmi.Models.LanguageConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetLanguageConfig());
             }
 
             return (LanguageConfiguration.ILanguageDefaults)_languageConfigService;
@@ -355,7 +355,7 @@ namespace BuildServices
             if (_dataSampleManager == null)
             {
                 _dataSampleManager = IoC.Resolve<FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager>();
-                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).LoadConfig((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
+                ((FenviDor.Build.Hmi.Configurations.DataSample.DataSampleManager)_dataSampleManager).SetInfo((FenviDor.Hmi.Models.Configurations.DataSample.DataSampleConfigModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetDataSampleConfig());
             }
 
             return (DataSamples.IDataSampleService)_dataSampleManager;

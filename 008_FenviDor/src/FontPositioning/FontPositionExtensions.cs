@@ -48,7 +48,7 @@ namespace FontPositioning
                 case NumericCharVerticalAlignmentType.Top:
                     txtPrm._flag |= 0;
                     break;
-                case NumericCharVerticalAlignmentType.Middle:
+                case NumericCharVerticalAlignmentType.Center:
                     txtPrm._flag |= 1 << 12;
                     break;
                 case NumericCharVerticalAlignmentType.Bottom:

@@ -29,7 +29,7 @@ namespace KeyboardComSettings
                 return null;
             // Only non-USB ports get serial settings; a USB keyboard falls through to the null
             // return.
-            if (GetPortType(keyboard) != KeyboardPortType.Usb)
+            if (GetPortType(keyboard) != KeyboardPortType.USB)
                 return
                     new ComPrm
                     {

@@ -43,7 +43,7 @@ namespace TextLayoutExtensions
                 case NumericCharVerticalAlignmentType.Bottom:
                     txtPrm._flag |= 8192u;
                     break;
-                case NumericCharVerticalAlignmentType.Middle:
+                case NumericCharVerticalAlignmentType.Center:
                     txtPrm._flag |= 4096u;
                     break;
                 default:

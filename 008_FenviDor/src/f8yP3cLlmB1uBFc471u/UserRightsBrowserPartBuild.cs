@@ -63,7 +63,7 @@ namespace f8yP3cLlmB1uBFc471u
         {
             ScrollInf scroll = null;
             // Any overflow action other than scrolling leaves the result null.
-            if (info.ContentOverflowAction == ContentOverflowAction.Scrolling)
+            if (info.ContentOverflowAction == ContentOverflowAction.Scroll)
             {
                 // Convert.ToUInt32 throws on negative or too-large speed or step values instead of
                 // wrapping them.
