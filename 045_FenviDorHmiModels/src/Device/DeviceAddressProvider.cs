@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Device
                         addresses.Add(dpm.AddressStation);
                     }
 
-                    if (dpm.Mode == ModeType.Service && dpm.UseServiceAddressStation)
+                    if (dpm.Mode == ModeType.Slave && dpm.UseServiceAddressStation)
                     {
                         addresses.Add(dpm.ServiceAddressStation);
                     }
@@ -107,7 +107,7 @@ namespace FenviDor.Hmi.Models.Device
                     }
                 }
 
-                if (port.Mode == ModeType.Service)
+                if (port.Mode == ModeType.Slave)
                 {
                     var l = parentLocation.AppendNew(DeviceLocationTable.GetSerialLocationFrame(port.PortID));
                     if (port.UseServiceAddressStation)

@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Device
                     if(!port.IsUsed)
                         continue;
 
-                    if (port.WorkMode == CommunicationType.NOCOMM)
+                    if (port.WorkMode == CommunicationType.None)
                     {
                         ruleContext.AddErrorResult(
                                   StringParser.Parse("${res:FenviDor.Models.HMI.CommunicationTypeIsRequired}"),

@@ -72,7 +72,7 @@ namespace FenviDor.Hmi.Models.Device
 
                 if (childFrame == ComLocationTable.ServiceAddressStation)
                 {
-                    if (serial.IsUsed && serial.Mode == ModeType.Service && serial.UseServiceAddressStation)
+                    if (serial.IsUsed && serial.Mode == ModeType.Slave && serial.UseServiceAddressStation)
                     {
                         if (!locatingContext.HasFrame)
                         {

@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Device
 
         public Guid Id => this._ethernetHmiModel.DeviceId;
 
-        public DeviceType DeviceType => DeviceType.EthernetHmi;
+        public DeviceType DeviceType => DeviceType.EthernetHMI;
 
         public IDeviceConfiguration TryGetConfiguration()
         {

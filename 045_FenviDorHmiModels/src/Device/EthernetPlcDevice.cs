@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Models.Device
 
         public Guid Id => this._ethernetPLCModel.DeviceId;
 
-        public DeviceType DeviceType => DeviceType.EthernetPlc;
+        public DeviceType DeviceType => DeviceType.EthernetPLC;
 
         public IDeviceConfiguration TryGetConfiguration()
         {

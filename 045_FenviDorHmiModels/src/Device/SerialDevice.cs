@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Models.Device
         public Guid Id { get; }
 
         public DeviceType DeviceType {
-            get { return DeviceType.Serial; }
+            get { return DeviceType.COM; }
         }
         #endregion
         

@@ -4,6 +4,7 @@ using FenviDor.Components.Parts;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 
 namespace FenviDor.Hmi.Models.Components.Parts
 {

@@ -41,7 +41,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
 
         /// <summary>
-        /// Trigger mode lists control and keyboard addresses but never numeric-setting addresses.
+        /// CharInput mode lists control and keyboard addresses but never numeric-setting addresses.
         /// Normal, dynamic-graph, display-condition and communication addresses are always added
         /// last.
         /// </summary>
@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
             switch (_model.NumericCharNormalData.OperationAttrib)
             {
-                case OperationAttrib.ReadOnly:
+                case OperationAttrib.NumericDisplay:
                     if (!_model.NumericCharNormalData.IsPassWord)
                     {
                         // Limits and operators held on the normal data are copied onto the
@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                         addresses.AddRange(new NumericCharNumericSetAddressProvider(_model.NumericCharNumericSetData).GetAddresses());
                     }
                     break;
-                case OperationAttrib.ReadAndWrite:
+                case OperationAttrib.NumericInput:
                     addresses.AddRange(new ControlSettingsDataAddressProvider(_model.ControlSettingsData).GetAddresses());
                     addresses.AddRange(new NumericCharKeyBoardAddressProvider(_model.KeyBoardData).GetAddresses());
                     if (!_model.NumericCharNormalData.IsPassWord)
@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                         addresses.AddRange(new NumericCharNumericSetAddressProvider(_model.NumericCharNumericSetData).GetAddresses());
                     }
                     break;
-                case OperationAttrib.Trigger:
+                case OperationAttrib.CharInput:
                     addresses.AddRange(new ControlSettingsDataAddressProvider(_model.ControlSettingsData).GetAddresses());
                     addresses.AddRange(new NumericCharKeyBoardAddressProvider(_model.KeyBoardData).GetAddresses());
                     break;
@@ -156,7 +156,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
             switch (_model.NumericCharNormalData.OperationAttrib)
             {
-                case OperationAttrib.ReadOnly:
+                case OperationAttrib.NumericDisplay:
                     if (!_model.NumericCharNormalData.IsPassWord)
                     {
                         if (_model.NumericCharNormalData is NumericCharNormalData normalData)
@@ -181,7 +181,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                         searchResults.AddRange(new NumericCharNumericSetAddressProvider(_model.NumericCharNumericSetData).FindAddresses(options, parentLocation.AppendNew(NumericCharLocationTable.NumericCharNumberFormatSetting)));
                     }
                     break;
-                case OperationAttrib.ReadAndWrite:
+                case OperationAttrib.NumericInput:
                     searchResults.AddRange(new NumericCharKeyBoardAddressProvider(_model.KeyBoardData).FindAddresses(options, parentLocation.AppendNew(NumericCharLocationTable.NumericCharKeyboardSetting)));
                     searchResults.AddRange(new ControlSettingsDataAddressProvider(_model.ControlSettingsData).FindAddresses(options, parentLocation.AppendNew(NumericCharLocationTable.NumericCharControlSetting)));
                     if (!_model.NumericCharNormalData.IsPassWord)
@@ -207,7 +207,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
 
                     }
                     break;
-                case OperationAttrib.Trigger:
+                case OperationAttrib.CharInput:
                     searchResults.AddRange(new NumericCharKeyBoardAddressProvider(_model.KeyBoardData).FindAddresses(options, parentLocation.AppendNew(NumericCharLocationTable.NumericCharKeyboardSetting)));
                     searchResults.AddRange(new ControlSettingsDataAddressProvider(_model.ControlSettingsData).FindAddresses(options, parentLocation.AppendNew(NumericCharLocationTable.NumericCharControlSetting)));
                     break;

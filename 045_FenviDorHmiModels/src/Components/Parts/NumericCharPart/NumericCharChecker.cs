@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
             {
                 // In display mode, the number format is checked only when the element is not a
                 // password field.
-                case OperationAttrib.Display:
+                case OperationAttrib.NumericDisplay:
                     // 如果是显示值
                     if (!_model.NumericCharNormalData.IsPassWord)
                     {
@@ -67,7 +67,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     break;
                 // Setting a value adds the control and keyboard tabs to the number-format check
                 // used by display mode.
-                case OperationAttrib.Set:
+                case OperationAttrib.NumericInput:
                     // 如果是显示并设置值
                     new ControlSettingsDataChecker(_model.ControlSettingsData).Check(ruleContext, parentLocation.AppendNew(NumericCharLocationTable.NumericCharControlSetting));
 
@@ -80,7 +80,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     break;
                 // This mode checks the character settings instead of the number format, and
                 // reports them under the keyboard tab location.
-                case OperationAttrib.SetValue:
+                case OperationAttrib.CharInput:
                     // 如果是运算
 
                     new ControlSettingsDataChecker(_model.ControlSettingsData).Check(ruleContext, parentLocation.AppendNew(NumericCharLocationTable.NumericCharControlSetting));
@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart
                     break;
                 // Character mode checks only the character settings, and reports them under the
                 // character tab.
-                case OperationAttrib.CharSet:
+                case OperationAttrib.CharDisplay:
                     // 如果是字符设置
                     new NumericCharCharSettingChecker(_model.NumericCharCharSettingData).Check(ruleContext, parentLocation.AppendNew(NumericCharLocationTable.NumericCharCharSet));
                     break;

@@ -43,31 +43,31 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
         {
             // Each address is listed only when the trigger condition or simulation mode actually
             // uses it, so unused addresses are not reported, searched or replaced.
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByAlwaysFalseBitAndTrueBit)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus)
             {
                 yield return _model.TriggerBitAddress;
             }
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByWordValueBetweenMinAndMax)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue)
             {
                 yield return _model.TriggerWordAddress;
             }
 
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress)
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch)
             {
                 yield return _model.WordParam1;
             }
 
-            // WordParam2 is used by both EachBitOfTargetAddress and SetNthBitOfTargetAddress,
-            // while WordParam1 is used by EachBitOfTargetAddress only.
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress
-                || _model.TouchSimulationMode == TouchSimulationModes.SetNthBitOfTargetAddress)
+            // WordParam2 is used by both SingleTouch and Swipe,
+            // while WordParam1 is used by SingleTouch only.
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch
+                || _model.TouchSimulationMode == TouchSimulationModes.Swipe)
             {
                 yield return _model.WordParam2;
             }
 
             // With an empty TriggerConditions collection this yields nothing more.
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByVisibilityCondition)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.Condition)
             {
                 foreach (var address 
                     in _model.TriggerConditions.SelectMany(
@@ -93,23 +93,23 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
             // addresses that are never listed or checked.
             var result = new List<AddressSearchResult>();
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByAlwaysFalseBitAndTrueBit)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus)
             {
                 result.AddRange(AddressUtils.FindAddress(_model.TriggerBitAddress, parentLocation.AppendNew(TouchSourceLocationTable.TriggerBitAddress), filter));
             }
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByWordValueBetweenMinAndMax)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue)
             {
                 result.AddRange(AddressUtils.FindAddress(_model.TriggerWordAddress, parentLocation.AppendNew(TouchSourceLocationTable.TriggerWordAddress), filter));
             }
 
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress)
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch)
             {
                 result.AddRange(AddressUtils.FindAddress(_model.WordParam1, parentLocation.AppendNew(TouchSourceLocationTable.WordParam1), filter));
             }
 
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress
-                || _model.TouchSimulationMode == TouchSimulationModes.SetNthBitOfTargetAddress)
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch
+                || _model.TouchSimulationMode == TouchSimulationModes.Swipe)
             {
                 result.AddRange(AddressUtils.FindAddress(_model.WordParam2, parentLocation.AppendNew(TouchSourceLocationTable.WordParam2), filter));
             }
@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                 yield return searchResult;
             }
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByVisibilityCondition && _model.TriggerConditions.Any())
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.Condition && _model.TriggerConditions.Any())
             {
                 // The copy supplies each condition's index for its location frame; IndexOf returns
                 // the first match, so a condition model that appears twice gets the first one's

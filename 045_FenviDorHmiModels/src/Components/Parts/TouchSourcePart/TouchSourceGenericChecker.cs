@@ -52,28 +52,28 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
 
             // The same gating as the address provider applies here, so only addresses in use are
             // checked.
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByAlwaysFalseBitAndTrueBit)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus)
             {
                 new AddressChecker(_model.TriggerBitAddress).Check(ruleContext, parentLocation.AppendNew(TouchSourceLocationTable.TriggerBitAddress));
             }
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByWordValueBetweenMinAndMax)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue)
             {
                 new AddressChecker(_model.TriggerWordAddress).Check(ruleContext, parentLocation.AppendNew(TouchSourceLocationTable.TriggerWordAddress));
             }
 
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress)
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch)
             {
                 new AddressChecker(_model.WordParam1).Check(ruleContext, parentLocation.AppendNew(TouchSourceLocationTable.WordParam1));
             }
 
-            if (_model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress
-                || _model.TouchSimulationMode == TouchSimulationModes.SetNthBitOfTargetAddress)
+            if (_model.TouchSimulationMode == TouchSimulationModes.SingleTouch
+                || _model.TouchSimulationMode == TouchSimulationModes.Swipe)
             {
                 new AddressChecker(_model.WordParam2).Check(ruleContext, parentLocation.AppendNew(TouchSourceLocationTable.WordParam2));
             }
 
-            if (_model.TriggerCondition == TimerPart.TriggerCondition.ByVisibilityCondition)
+            if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.Condition)
             {
                 // Visibility triggering with no conditions reports one error on the
                 // TriggerConditions node, and nothing below it is checked.

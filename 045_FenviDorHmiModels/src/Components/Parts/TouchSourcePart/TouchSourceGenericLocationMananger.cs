@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                         getData(_model.TriggerBitAddress);
                     }
 
-                    return _model.TriggerCondition == TimerPart.TriggerCondition.ByAlwaysFalseBitAndTrueBit;
+                    return _model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus;
                 }
 
                 // Frames remain, so resolution continues inside the address.
@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                         getData(_model.TriggerWordAddress);
                     }
 
-                    return _model.TriggerCondition == TimerPart.TriggerCondition.ByWordValueBetweenMinAndMax;
+                    return _model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue;
                 }
 
                 return new AddressLocationManager(_model.TriggerWordAddress).TryGetData(locatingContext, getData);
@@ -91,7 +91,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                         getData(_model.WordParam1);
                     }
 
-                    return _model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress;
+                    return _model.TouchSimulationMode == TouchSimulationModes.SingleTouch;
                 }
 
                 return new AddressLocationManager(_model.WordParam1).TryGetData(locatingContext, getData);
@@ -107,8 +107,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
                     }
 
                     // Same rule as the provider: WordParam2 counts as in use for both bit modes.
-                    return _model.TouchSimulationMode == TouchSimulationModes.EachBitOfTargetAddress
-                           || _model.TouchSimulationMode == TouchSimulationModes.SetNthBitOfTargetAddress;
+                    return _model.TouchSimulationMode == TouchSimulationModes.SingleTouch
+                           || _model.TouchSimulationMode == TouchSimulationModes.Swipe;
                 }
 
                 return new AddressLocationManager(_model.WordParam2).TryGetData(locatingContext, getData);
@@ -118,7 +118,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
             {
                 // The index frame is read only in visibility mode. An index outside the list
                 // throws ArgumentOutOfRangeException from the indexer.
-                if (_model.TriggerCondition == TimerPart.TriggerCondition.ByVisibilityCondition)
+                if (_model.TriggerCondition == Hmi.Components.Parts.TimerPart.TriggerCondition.Condition)
                 {
                     var index = locatingContext.Dequeue<IndexLocationFrame>().Index;
                     return new GraphicsConditionLocationManager(_model.TriggerConditions.ToList()[index]).TryGetData(locatingContext, getData);

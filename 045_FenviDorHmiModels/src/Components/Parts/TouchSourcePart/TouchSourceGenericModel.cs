@@ -119,7 +119,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TouchSourcePart
 
             dto.TriggerCondition = TriggerCondition.ToDto();
 
-            dto.TriggerMode = TriggerMode.ToDto();
+            dto.TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerModeExtension.ToDto(TriggerMode);
 
             // When TriggerConditions is null the dto keeps whatever list it already held.
             if (this.TriggerConditions != null)

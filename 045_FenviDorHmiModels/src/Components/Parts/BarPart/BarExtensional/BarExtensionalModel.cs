@@ -1,6 +1,7 @@
 using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.BarPart;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Hmi.Components.Parts.BarPart.BarExtensional;

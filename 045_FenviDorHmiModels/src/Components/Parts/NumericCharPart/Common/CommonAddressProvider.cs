@@ -31,7 +31,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Common
             List<IWritableAddress> result = new List<IWritableAddress>();
             // The write address counts only for ReadOnly or ReadAndWrite operation with separate
             // read and write addresses; otherwise only the read address is used.
-            if (this._model.OPAttrib == OperationAttrib.ReadOnly || this._model.OPAttrib == OperationAttrib.ReadAndWrite)
+            if (this._model.OPAttrib == OperationAttrib.NumericDisplay || this._model.OPAttrib == OperationAttrib.NumericInput)
             {
                 if (this._model.IsReadAndWriteAddressDifferent)
                 {
@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Common
         protected override IEnumerable<AddressSearchResult> FindAddressesCore([NotNull] Location parentLocation, [NotNull] Func<IAddress, bool> filter)
         {
             List<AddressSearchResult> result = new List<AddressSearchResult>();
-            if (this._model.OPAttrib == OperationAttrib.ReadOnly || this._model.OPAttrib == OperationAttrib.ReadAndWrite)
+            if (this._model.OPAttrib == OperationAttrib.NumericDisplay || this._model.OPAttrib == OperationAttrib.NumericInput)
             {
                 if (this._model.IsReadAndWriteAddressDifferent)
                 {

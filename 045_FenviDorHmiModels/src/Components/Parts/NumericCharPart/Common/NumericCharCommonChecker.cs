@@ -37,7 +37,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Common
 
             // The write address is checked only under the same conditions that make it active in
             // CommonAddressProvider; keep the two rules in step.
-            if (this._model.OPAttrib == OperationAttrib.ReadOnly || this._model.OPAttrib == OperationAttrib.ReadAndWrite)
+            if (this._model.OPAttrib == OperationAttrib.NumericDisplay || this._model.OPAttrib == OperationAttrib.NumericInput)
             {
                 if (this._model.IsReadAndWriteAddressDifferent)
                 {

@@ -63,12 +63,12 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font
             {
                 // The graphical font option is enabled only in display modes, when the text is not
                 // ASCII-only and the font type is TFONT.
-                if (_parent.OPAttrib == OperationAttrib.ONLY_MONITOR ||
-                    _parent.OPAttrib == OperationAttrib.BOTH_MONITOR)
+                if (_parent.OPAttrib == OperationAttrib.NumericDisplay ||
+                    _parent.OPAttrib == OperationAttrib.CharInput)
                 {
                     if (!_parent.IsOnlyASCII)
                     {
-                        return _model.NumericCharFont.FontType == Hmi.Font.FontType.TFONT;
+                        return _model.NumericCharFont.FontType == Hmi.Font.FontType.Vector;
                     }
                 }
                 return false;

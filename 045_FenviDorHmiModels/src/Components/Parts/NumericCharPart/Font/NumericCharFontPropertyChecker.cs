@@ -49,8 +49,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.Font
 
             // The graphical-font rule applies only to elements that show a value, output or
             // input-output, and fires only when the text is not limited to ASCII.
-            if ((_parent.OPAttrib == OperationAttrib.OutputOper || _parent.OPAttrib == OperationAttrib.InputOutputOper) &&
-					_model.NumericCharFont.FontType == FontType.Graphical)
+            if ((_parent.OPAttrib == OperationAttrib.CharInput || _parent.OPAttrib == OperationAttrib.NumericInput) &&
+					_model.NumericCharFont.FontType == FontType.Graphic)
             {
                 if (!_parent.IsOnlyASCII)
                 {

@@ -47,7 +47,7 @@ public class NumericCharFontDataChecker
         // General font-style checks always run, under the FontStyle frame, before the
         // encoding-specific rules.
         checker.Check(ruleContext, parentLocation.AppendNew(NumericCharFontLocationTable.FontStyle));
-        if (_normal.OperationAttrib == OperationAttrib.Char || _normal.OperationAttrib == OperationAttrib.Special)
+        if (_normal.OperationAttrib == OperationAttrib.CharDisplay || _normal.OperationAttrib == OperationAttrib.CharInput)
         {
             // The encoding rules apply only when a plain font is used rather than a font style.
             if (!_model.UseFontStyle)
@@ -111,7 +111,7 @@ public class NumericCharFontDataLocationManager : LocationManager
         {
             if (!_model.UseFontStyle)
             {
-                if (_normal.OperationAttrib == OperationAttrib.Char || _normal.OperationAttrib == OperationAttrib.Special)
+                if (_normal.OperationAttrib == OperationAttrib.CharDisplay || _normal.OperationAttrib == OperationAttrib.CharInput)
                 {
                     if (_charSetting.Encoding.IsUnicode)
                     {
@@ -127,7 +127,7 @@ public class NumericCharFontDataLocationManager : LocationManager
         {
             if (!_model.UseFontStyle)
             {
-                if (_normal.OperationAttrib == OperationAttrib.Char || _normal.OperationAttrib == OperationAttrib.Special)
+                if (_normal.OperationAttrib == OperationAttrib.CharDisplay || _normal.OperationAttrib == OperationAttrib.CharInput)
                 {
                     if (!_charSetting.Encoding.IsOnlyAscii)
                     {

@@ -54,9 +54,9 @@ public class NumericCharKeyBoardChecker
 
         // Keyboard errors apply only when a specific pop-up keyboard must be chosen; other pop-up
         // modes skip straight to the address checks.
-        if (_model.KeyBoradConfig.UsePopKeyBoard == SettingPopKey.SelectPopKeyBoard)
+        if (_model.KeyBoradConfig.UsePopKeyBoard == SettingPopKey.Yes)
         {
-            if (_operationAttrib == OperationAttrib.Char)
+            if (_operationAttrib == OperationAttrib.CharInput)
             {
                 // An empty id means no keyboard was picked, which is reported separately from a
                 // picked keyboard whose window was since deleted.
@@ -78,7 +78,7 @@ public class NumericCharKeyBoardChecker
             }
             // Only the keyboard id matching the operation attribute is checked; Special checks
             // neither id.
-            if (_operationAttrib == OperationAttrib.Number)
+            if (_operationAttrib == OperationAttrib.NumericInput)
             {
                 if (_model.KeyBoradConfig.KeyBoardSetting.NumberKeyBoardId == Guid.Empty)
                 {

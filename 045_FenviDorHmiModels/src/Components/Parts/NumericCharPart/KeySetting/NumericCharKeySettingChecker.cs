@@ -56,7 +56,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeySetting
 
             // The keyboard window is only required when the pop key is set by a bit control
             // address and the setting is enabled; in every other mode KeyWindowId is ignored here.
-            if (this._model.SettingPopKey == SettingPopKey.SetByBitControlAddress && this._model.IsEnabled)
+            if (this._model.SettingPopKey == SettingPopKey.Yes && this._model.IsEnabled)
             {
                 // An empty id means no window was chosen, which is reported with its own message,
                 // separate from a window that is missing.

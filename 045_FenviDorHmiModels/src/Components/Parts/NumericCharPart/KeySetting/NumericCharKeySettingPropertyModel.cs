@@ -130,7 +130,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeySetting
             // only when the model is enabled and the pop-up key is shown.
             if (identityLocationFrame == NumbericKeyLocationTable.KeyboardType)
             {
-                return !locatingContext.HasFrame || (_model.IsEnabled && _model.SettingPopKey == SettingPopKey.Show);
+                return !locatingContext.HasFrame || (_model.IsEnabled && _model.SettingPopKey == SettingPopKey.Yes);
             }
             if (identityLocationFrame == NumbericKeyLocationTable.BoardTypeBitAddress)
             {

@@ -45,8 +45,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NormalData
                     var normalData = addressData != null ? addressData.Parent as NumericCharNormalData : null;
                     if (normalData != null)
                     {
-                        readWrite = normalData.OperationAttrib == OperationAttrib.ReadWrite ||
-                                    normalData.OperationAttrib == OperationAttrib.Writable;
+                        readWrite = normalData.OperationAttrib == OperationAttrib.NumericInput ||
+                                    normalData.OperationAttrib == OperationAttrib.CharInput;
                     }
                 }
 

@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
                 // The logic value is used only by input-only elements; for any other operation
                 // type it is left out.
-                if(_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.InputOper)
+                if(_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.NumericDisplay)
 				{
 					if(_model.LogicValueType == NumericCharValueType.Variable)
 					{
@@ -147,7 +147,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
                     }
                 }
 
-                if (_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.InputOper)
+                if (_model.ComputationType == NumericalComputationType.LogicOperation && _info.OPAttrib == OperationAttrib.NumericDisplay)
                 {
                     if (_model.LogicValueType == NumericCharValueType.Variable)
                     {

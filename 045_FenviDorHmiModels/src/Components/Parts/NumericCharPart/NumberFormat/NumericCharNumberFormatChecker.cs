@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 
             // The input macro is checked only for input-output elements; the output macro is
             // checked for all operation types.
-            if (_info.OPAttrib == OperationAttrib.InputOutputOper)
+            if (_info.OPAttrib == OperationAttrib.NumericInput)
             {
                 // An empty Guid means no macro is chosen and is not an error; only a set Guid
                 // missing from the macro service is reported.
