@@ -13,7 +13,7 @@ using ICSharpCode.Core;
 namespace FenviDor.Components
 {
     /// <summary>工具类。</summary>
-    public class ComponentUtils
+    public static class ComponentUtils
     {
         /// <summary>
         /// Returns an empty string for component types that have no localized title listed here.
@@ -26,13 +26,13 @@ namespace FenviDor.Components
                 case ComponentType.Line:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.LineSetting.TITLE_NAME}");
                     break;
-                case ComponentType.Polyline:
+                case ComponentType.PolyLine:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.PolyLineSetting.TITLE_NAME}");
                     break;
                 case ComponentType.Rectangle:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.RectangleSetting.TITLE_NAME}");
                     break;
-                case ComponentType.Ploygon:
+                case ComponentType.Polygon:
                     result = StringParser.Parse("${res:FenviDor.Components.Graphicses.PolygonSetting.TITLE_NAME}");
                     break;
                 case ComponentType.Ellipse:
@@ -121,7 +121,7 @@ namespace FenviDor.Components
         }
 
         /// <summary>取得DrawPrm。</summary>
-        internal static DrawPrm GetDrawPrm([Annotations.NotNull] GraphicsRotate graphicsRotate)
+        internal static DrawPrm GetDrawPrm([Annotations.NotNull] this GraphicsRotate graphicsRotate)
         {
             if (graphicsRotate == null) { throw new System.ArgumentNullException("graphicsRotate"); }
 

@@ -68,6 +68,14 @@ namespace FenviDor.Hmi
         Number,
         Bool8,
         W,
-        BitPack
+        // Read by 036's FormulaDataInfoCollection (upgraded recipe columns), beside Bit.
+        BitSign,
+        BCDSign,
+        ThirtyTwoBCDSign,
+        BitPack,
+        // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
+        GB2312,
+        File,
+        PointerGroup
     }
 }
