@@ -70,8 +70,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
             //推挽开关量属性
             result.AddRange(new NormalAddressPriovider(_model.SwitchChangeNormalInfo).FindAddresses(options,
                     parentLocation.AppendNew(SwitchChangeLocationTable.SwitchChangeNormalInfo)));
-            // Word info addresses take part in search only for the Pulse switch type.
-            if (_model.SwitchChangeNormalInfo.SwitchChangeType == Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.Pulse)
+            // Word info addresses take part in search only for the Word switch type.
+            if (_model.SwitchChangeNormalInfo.SwitchChangeType == Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.Word)
             {
                 //脉冲开关量
                 result.AddRange(new SwitchChangeWordProvider(_model.SwitchChangeWordInfo).FindAddresses(options,

@@ -218,7 +218,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart
                 switchChangeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.GraphDynamics
+                    ComponentType = ComponentTypeDto.SwitchChange
                 };
             }
 

@@ -1,6 +1,7 @@
 namespace FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.Bit
 {
     using Torvoto.Annotations;
+    using FenviDor.Components.Graphicses;
     using FenviDor.Components;
     using FenviDor.Components.Parts.SwitchChangePart;
     using FenviDor.Hmi.Components;

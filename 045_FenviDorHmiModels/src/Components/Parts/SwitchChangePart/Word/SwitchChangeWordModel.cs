@@ -1,4 +1,5 @@
 using System;
+using FenviDor.Components.Graphicses;
 using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;

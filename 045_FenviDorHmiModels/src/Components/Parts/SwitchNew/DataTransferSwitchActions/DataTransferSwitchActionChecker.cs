@@ -47,11 +47,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.DataTransferSwitchActio
                 addressSearchResult.Address.Check(ruleContext, addressSearchResult.Location, false);
             }
 
-            // The even rule applies only to word transfer with a transport type other than byte
+            // The even rule applies only to word transfer with a transport type other than Int
             // and a constant count; for example a count of 5 is flagged, 6 is not.
             if (_model.TransferDataType == SwitchDataTransferDataType.Word
                 && _model.IsUseTransportDatatype
-                && _model.TransportDataType != TransferDataType.Byte
+                && _model.TransportDataType != TransferDataType.Int
                 && _model.TransferCapacity.VariableType == VariableType.Constant
                 && Convert.ToInt32(_model.TransferCapacity.Constant) % 2 != 0)
             {

@@ -50,11 +50,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
             // and any other value, add no results.
             switch (_model.Function)
             {
-                case SwitchFunctionType.KeyboardFunc:
+                case SwitchFunctionType.Keyboard:
                     // Only the Uniconkey keyboard type needs a key, and an empty string is treated
                     // the same as null. This assumes KeyboardFunc is not null whenever Function is
                     // KeyboardFunc, which the data constructor sets up.
-                    if (_model.KeyboardFunc.KeyboardFuncType == SwitchKeyboardFuncType.Uniconkey &&
+                    if (_model.KeyboardFunc.KeyboardFuncType == SwitchKeyboardFuncType.Unicode &&
                         string.IsNullOrEmpty(_model.KeyboardFunc.Key))
                     {
                         // The location added here must be one that
@@ -65,7 +65,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions
                             parentLocation.AppendNew(SwitchSettingsLocationTable.Keyboard));
                     }
                     break;
-                case SwitchFunctionType.MacroFunc:
+                case SwitchFunctionType.Macro:
                     // An empty Guid means no macro has been chosen. This is reported as a separate
                     // error before the service lookup, so the lookup is never run with an empty
                     // id.

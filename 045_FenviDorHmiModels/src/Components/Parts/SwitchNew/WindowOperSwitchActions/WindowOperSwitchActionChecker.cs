@@ -27,9 +27,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WindowOperSwitchActions
             // Other function types are not checked here.
             switch (_model.FuncType)
             {
-                case SwitchWindowFuncType.OpenWindow:
+                case SwitchWindowFuncType.Popup:
                 case SwitchWindowFuncType.Close:
-                case SwitchWindowFuncType.SwitchWindow:
+                case SwitchWindowFuncType.Switch:
                 {
                     // An empty Guid means no window was chosen. The action returns early, so no
                     // build-cache entry is written.

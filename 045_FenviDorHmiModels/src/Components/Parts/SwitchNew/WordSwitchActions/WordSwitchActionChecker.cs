@@ -39,14 +39,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                               ((result.Address as NewAddressToWriteableAddressAdapter).NewAddress as AddressData)
                               .Parent is WordSwitchActionData &&
                               (((result.Address as NewAddressToWriteableAddressAdapter).NewAddress as AddressData)
-                              .Parent as WordSwitchActionData).Usage.FuncType == SwitchWordFuncType.SetAscii;
+                              .Parent as WordSwitchActionData).Usage.FuncType == SwitchWordFuncType.ASCII;
                 AddressUtils.Check(result.Address, ruleContext, result.Location, isWrite);
             }
 
-            // The auto and manual calculate types read their limits from
+            // The add and subtract types read their limits from
             // Usage.AutoCaculate.ManualCaculate.
-            if (_model.Usage.FuncType == SwitchWordFuncType.AutoCalculateValue ||
-                _model.Usage.FuncType == SwitchWordFuncType.ManualCalculateValue)
+            if (_model.Usage.FuncType == SwitchWordFuncType.Add ||
+                _model.Usage.FuncType == SwitchWordFuncType.Subtract)
             {
                 // Limits are compared only when looping is on and both limits are constants; equal
                 // limits count as an error, so the lower limit must be strictly less. For example,
@@ -69,10 +69,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                 }
             }
 
-            // The calculate-value and manual-value types use Usage.ManualCaculate, with the same
+            // The increase and decrease types use Usage.ManualCaculate, with the same
             // rule as above.
-            if (_model.Usage.FuncType == SwitchWordFuncType.CalculateValue ||
-                _model.Usage.FuncType == SwitchWordFuncType.ManualValue)
+            if (_model.Usage.FuncType == SwitchWordFuncType.Increase ||
+                _model.Usage.FuncType == SwitchWordFuncType.Decrease)
             {
                 if (_model.Usage.ManualCaculate.LoopDirection != LoopDirectionType.None
                     && _model.Usage.ManualCaculate.LowerLimit.VariableType == VariableType.Constant
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                 }
             }
 
-            if (_model.Usage.FuncType == SwitchWordFuncType.SetAscii)
+            if (_model.Usage.FuncType == SwitchWordFuncType.ASCII)
             {
                 if (_model.Usage.ConstSet.ConstSet.VariableType == VariableType.Constant)
                 {

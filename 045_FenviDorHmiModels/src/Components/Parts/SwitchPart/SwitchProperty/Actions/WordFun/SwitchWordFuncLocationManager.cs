@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                 {
                     return new DataLocationManager(_model.LowerLimit).TryGetData(locatingContext, getData);
                 }
-                return (_model.FuncType == SwitchWordFuncType.Increment || _model.FuncType == SwitchWordFuncType.Decrement)
+                return (_model.FuncType == SwitchWordFuncType.Increase || _model.FuncType == SwitchWordFuncType.Decrease)
                     && (_model.LoopIsEnabled || _model.ReverseIsEnabled) && new DataLocationManager(_model.LowerLimit).TryGetData(locatingContext, getData);
             }
             if (frame == SwitchWordFuncLocationTable.UpperLimit)
@@ -61,13 +61,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
                 {
                     return (_model.LoopIsEnabled || _model.ReverseIsEnabled) && new DataLocationManager(_model.UpperLimit).TryGetData(locatingContext, getData);
                 }
-                return (_model.FuncType == SwitchWordFuncType.Increment || _model.FuncType == SwitchWordFuncType.Decrement)
+                return (_model.FuncType == SwitchWordFuncType.Increase || _model.FuncType == SwitchWordFuncType.Decrease)
                     && new DataLocationManager(_model.UpperLimit).TryGetData(locatingContext, getData);
             }
             if(frame == SwitchWordFuncLocationTable.AddSubtract)
             {
                 // The step value is shared by all four arithmetic function types.
-                return (_model.FuncType == SwitchWordFuncType.Add || _model.FuncType == SwitchWordFuncType.Subtract || _model.FuncType == SwitchWordFuncType.Increment || _model.FuncType == SwitchWordFuncType.Decrement)
+                return (_model.FuncType == SwitchWordFuncType.Add || _model.FuncType == SwitchWordFuncType.Subtract || _model.FuncType == SwitchWordFuncType.Increase || _model.FuncType == SwitchWordFuncType.Decrease)
                     && new DataLocationManager(_model.AddSubtract).TryGetData(locatingContext, getData);
             }
             if (frame == SwitchWordFuncLocationTable.ConstantValue)
