@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CommunicationSettingNew
 
             // Only conditional effectiveness needs a chosen condition; other types skip these
             // checks.
-            if (conditionControl.EffectiveType == EffectiveType.Conditional)
+            if (conditionControl.EffectiveType == EffectiveType.Condition)
             {
                 //条件类型
 

@@ -96,7 +96,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
             // Version 0 data has no font type, so the default is used. For example, version 0
             // gives the default font, while version 1 or 2 gives the stored type.
             this.FontType = fileBrowserNormalInfoDto.Version < 1
-                ? FileBrowserFontTypeExtension.FromDto(FileBrowserFontTypeDto.Default)
+                ? FileBrowserFontTypeExtension.FromDto(FileBrowserFontTypeDto.BitmapFont)
                 : FileBrowserFontTypeExtension.FromDto(fileBrowserNormalInfoDto.FontType);
 
             this.FontSize = fileBrowserNormalInfoDto.FontSize;

@@ -116,7 +116,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HelpToolsPart
             // object before the parts are loaded.
             if (calendarAndTimeInfoDto.Version < 1)
             {
-                calendarAndTimeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto { ControlAddress = AddressInfoDto.GetWordAddress(), ComponentType = ComponentTypeDto.DynamicGraph };
+                calendarAndTimeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto { ControlAddress = AddressInfoDto.GetWordAddress(), ComponentType = ComponentTypeDto.CalendarAndTime };
             }
             if (calendarAndTimeInfoDto.CalendarAndTimeNormalInfo != null)
             {

@@ -1,6 +1,7 @@
 using System;
 using Csla;
 using Torvoto.Annotations;
+using FenviDor.Components;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.PipelinePart;

@@ -152,7 +152,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.QRCodePart
         qrCodeNormalInfoDto.TriggerAddress = new AddressInfoDto();
       TriggerAddress.Save(qrCodeNormalInfoDto.TriggerAddress);
 
-      qrCodeNormalInfoDto.TriggerMode = TriggerMode.ToDto();
+      qrCodeNormalInfoDto.TriggerMode = FenviDor.Hmi.Components.Parts.TimerPart.TriggerModeExtension.ToDto(TriggerMode);
       qrCodeNormalInfoDto.IsAutoReset = IsAutoReset;
       qrCodeNormalInfoDto.CharacterCount = CharacterCount;
       qrCodeNormalInfoDto.UseUnicode = UseUnicode;

@@ -21,7 +21,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart
 		/// </summary>
 		public bool UsingAnimation => false;
 
-		public GraphicsAnimationDirectionType AnimationDirectionType => GraphicsAnimationDirectionType.Width;
+		public GraphicsAnimationDirectionType AnimationDirectionType => GraphicsAnimationDirectionType.LeftToRight;
 
 		public SingleSelectorComponentSizeLimiterParameterAdapter([NotNull] SingleSelectorSettingModel singleSelectorSettingInfo)
 		{

@@ -164,7 +164,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumberFormat
 			{
                 // Mirrors the provider: the logic value has a location only for input-only
                 // elements.
-                if (_info.OPAttrib != OperationAttrib.InputOper)
+                if (_info.OPAttrib != OperationAttrib.NumericDisplay)
                 {
                     return false;
                 }

@@ -184,7 +184,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Normal
             {
 
                 operateLogNormalInfoDto.UseBrowserReg = false;
-                operateLogNormalInfoDto.BrowserAddress = new AddressInfoDto { AddressType = AddressTypeDto.LB };
+                operateLogNormalInfoDto.BrowserAddress = new AddressInfoDto { AddressType = AddressTypeDto.Bit };
             }
 
             if (operateLogNormalInfoDto.Version < 2)

@@ -106,7 +106,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.OperateLogPart.Query
                         SubDirectoryPDF = "PDF_EVENT",
                         CustomFileNameAddressPDF = new AddressInfoDto
                         {
-                            DataType = DataTypeDto.C16,
+                            DataType = DataTypeDto.String,
                             DataTypeIsVisible = false,
                             WordCount = 16
                         },

@@ -2,6 +2,7 @@ using System;
 using Csla;
 using Torvoto.Annotations;
 using FenviDor.Components;
+using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Components.Parts.PipelinePart;
 using FenviDor.Hmi.Components.Parts.PipelinePart.Normal;

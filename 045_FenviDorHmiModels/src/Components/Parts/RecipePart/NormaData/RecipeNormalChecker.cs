@@ -45,7 +45,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData
 
 
             // The keyboards are checked only when the pop-up keyboard is turned on.
-            if (_model.KeyBoradConfig.UsePopKeyBoard == FenviDor.Hmi.Components.Parts.NumericCharPart.SettingPopKey.True)
+            if (_model.KeyBoradConfig.UsePopKeyBoard == FenviDor.Hmi.Components.Parts.NumericCharPart.SettingPopKey.Yes)
             {
                 // Guid.Empty means no character keyboard was chosen. Only a chosen id is looked up
                 // among the project's windows.

@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.Setting
                 AddressUtils.Check(searchResult.Address, ruleContext, searchResult.Location);
             }
 
-            if (this._model.TextSourceUsingType == SingleSelectorTextSourceType.从文本库获取 && !ruleContext.Services.TextLibraryService.Items.Contains(this._model.TextLibId))
+            if (this._model.TextSourceUsingType == SingleSelectorTextSourceType.TextLib && !ruleContext.Services.TextLibraryService.Items.Contains(this._model.TextLibId))
             {
                ruleContext.AddErrorResult(ErrorLable(), parentLocation.AppendNew(SingleSelectorSettingLocationTable.LableSource));
             }

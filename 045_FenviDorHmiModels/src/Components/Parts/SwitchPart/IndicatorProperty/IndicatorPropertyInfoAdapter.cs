@@ -133,7 +133,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty
                 // unused.
                 if (!IndicatorData.UseIndicator || IndicatorData.Usage.DisplayType == IndicatorDisplayType.DisplayingSystemState ||
                     IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.BitRegister)
-                    return InvalidInputActions.None;
+                    return InvalidInputActions.KeepCurrentState;
                 if (IndicatorData.Usage.RegisterControl.ControlType == RegisterControlType.WordRegister)
                     return IndicatorData.Usage.RegisterControl.Word.InvalidInput.Actions;
                 // Every type other than Bit and Word reads the Combined settings.

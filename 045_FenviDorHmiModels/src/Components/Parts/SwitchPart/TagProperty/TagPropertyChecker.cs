@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
             }
             // Only labels whose text comes from the text library are checked; every other source
             // passes without any result.
-            if (_model.TagTextSourceUsingType != TagTextSourceUsingType.TextLibrary)
+            if (_model.TagTextSourceUsingType != TagTextSourceUsingType.TextLib)
             {
                 return;
             }

@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
                 }
                 //转换默认的隐藏通道地址。
                 var dataType = !ChannelHiddenAddress.IsLabelAddress ? ChannelHiddenAddress : HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.Labels.First(t => t.Id == ChannelHiddenAddress.AddressLabelId).Address;
-                var m = AddressHelper.GetRegister(dataType, HmiServices.ProjectService.CurrentProject.Services.DeviceService).AddressWidth == AddressWidthType.Bit16 ? 16 : 32;
+                var m = AddressHelper.GetRegister(dataType, HmiServices.ProjectService.CurrentProject.Services.DeviceService).AddressWidth == AddressWidthType.Word ? 16 : 32;
                 var count = DataSourceChannelInfoCollection.First(t => t.DataSourceId == DataSourceSeqId).ChannelItemInfoCollection.Count;
                 // Ceiling division: with 16-bit registers, 20 items need 2 words and 32 items need
                 // 2 words.

@@ -288,7 +288,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal
             // so Load always finds one.
             if (trendChartNormalInfoDto.Version < 4)
             {
-                trendChartNormalInfoDto.TimeSpanType = ValuesTypeDto.Int;
+                trendChartNormalInfoDto.TimeSpanType = ValuesTypeDto.Constant;
                 trendChartNormalInfoDto.TimeSpanAddress = AddressInfoDto.GetWordAddress();
             }
 

@@ -33,7 +33,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
 
             // Only macro keys are checked; every other function type passes with no result,
             // whatever MacroSetting holds.
-            if (_model.Function != SwitchFunctionType.MacroFunction)
+            if (_model.Function != FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Macro)
                 return;
 
             // An unset macro gets its own message, and the return keeps the service lookup from

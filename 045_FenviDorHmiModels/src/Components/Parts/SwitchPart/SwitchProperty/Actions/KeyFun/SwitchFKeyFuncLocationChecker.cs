@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             {
                 // A macro location only resolves while the key is set to the macro function, so
                 // stale locations for a changed key do not land on a hidden setting.
-                if (_model.Function == SwitchFunctionType.MacroFunction)
+                if (_model.Function == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Macro)
                 {
                     return true;
                 }
