@@ -1228,7 +1228,7 @@ namespace FenviDor.HMI.Controls
                 if (_selectedAddressLabel != null)
                 {
                     this.SelectedMqttTagInfo.TagId = _selectedAddressLabel.AddressLabelInfo.Id.ToString();
-                    this.SelectedMqttTagInfo.MonitorInternalTagType = AddressMonitorInternalType.Tag;
+                    this.SelectedMqttTagInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
                     this.SelectedMqttTagInfo.Name = _selectedAddressLabel.AddressLabelInfo.Name;
                 }
             }
@@ -1538,7 +1538,7 @@ namespace FenviDor.HMI.Controls
             // An id that is not among the project devices adds no entries.
             if (device == null)
                 return;
-            if (device.DeviceType == DeviceType.OrderedFormulaCollection)
+            if (device.DeviceType == DeviceType.Recipe)
             {
                 cacheAddressLabels.Where(p => p.AddressInfo.DeviceId == id).ForEach(t =>
                 {

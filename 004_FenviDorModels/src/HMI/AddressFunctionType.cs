@@ -11,5 +11,9 @@ namespace FenviDor.Models.HMI
         Publishmonitorin = 0,
         [Description("写监控点数据")]
         WriteMonitorin = 1,
+        // The internal-variable functions 019's address label view lists (read from the
+        // internal variables' Function column by name).
+        加工模式,
+        工作状态,
     }
 }
