@@ -67,6 +67,15 @@ namespace FenviDor.Hmi
         // Read by 013's Ethernet/Internet PLC and HMI models (the IP address and port variables).
         Number,
         Bool8,
-        W
+        W,
+        // Read by 036's FormulaDataInfoCollection (upgraded recipe columns), beside Bit.
+        BitSign,
+        BCDSign,
+        ThirtyTwoBCDSign,
+        BitPack,
+        // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
+        GB2312,
+        File,
+        PointerGroup
     }
 }

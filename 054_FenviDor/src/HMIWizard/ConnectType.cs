@@ -123,6 +123,8 @@ namespace FenviDor.HMIWizard
         AreaBlock,
         [EnumMember(Value = "PLCModel")]
         PLCModel,
+        [EnumMember(Value = "Undefined")]
+        Undefined,
         [EnumMember(Value = "Tag")]
         Tag
     }

@@ -55,6 +55,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.AreaBlock;
 			case DeviceType.PLCModel:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel;
+			case DeviceType.Undefined:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.Undefined;
 			case DeviceType.Tag:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Tag;
 
@@ -110,6 +112,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.AreaBlock;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.PLCModel:
 				return DeviceType.PLCModel;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.Undefined:
+				return DeviceType.Undefined;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.Tag:
 				return DeviceType.Tag;
 
