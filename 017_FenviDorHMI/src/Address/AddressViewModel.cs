@@ -349,11 +349,11 @@ namespace FenviDor.Hmi.Address
             Speeds = SpeedCollection.Fetch();
             if (IsSpeedVisible)
             {
-                // A visible speed with no value defaults to AnyTime here. Later refreshes default
+                // A visible speed with no value defaults to UnLimited here. Later refreshes default
                 // it to the first entry of Speeds instead.
                 if (!Model.Speed.HasValue)
                 {
-                    Model.Speed = SpeedType.AnyTime;
+                    Model.Speed = SpeedType.UnLimited;
                 }
             }
             DataTypes = DataTypeCollection.Fetch(Model.DataTypeCase);
@@ -577,7 +577,7 @@ namespace FenviDor.Hmi.Address
             }
 
             // Only real device types support a read speed. None and Virtual do not.
-            return device.DeviceType != DeviceType.None && device.DeviceType != DeviceType.Virtual;
+            return device.DeviceType != DeviceType.None && device.DeviceType != DeviceType.Recipe;
         }
 
         public void Handle(AddressLabelSelectedMessage message)

@@ -290,11 +290,11 @@ namespace FenviDor.Hmi.Address
 				// triggers the scroll. A null device id skips it.
 				if (Model.Raw.DeviceId != null)
 				{
-					if (VariableTagManagerV2.Instance.IsNewVariableTagDriver((int)Model.Raw.DeviceId))
+					if (VariableTagManagerV2.Instance.IsNewVariableTagDriver(Model.Raw.DeviceId.Value))
 					{
 						_view?.SetScrollToHorizontal();
 					}
-					else if (VariableTagManager.Instance.IsSiemensVariableTag((int)Model.Raw.DeviceId))
+					else if (VariableTagManager.Instance.IsSiemensVariableTag(Model.Raw.DeviceId.Value))
 					{
 						_view?.SetScrollToHorizontal();
 					}

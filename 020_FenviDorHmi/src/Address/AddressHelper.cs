@@ -355,7 +355,7 @@ namespace FenviDor.Hmi.Address
         /// bases, and the index address in brackets. "??" when the label, device or register is
         /// not there. A recipe address shows its recipe address text.
         /// </summary>
-        public static string GetAbbreviation(INewAddress address, IReadonlyDeviceService deviceService, IReadonlyAddressLabelService addressLabelService,
+        public static string GetAbbreviation(this INewAddress address, IReadonlyDeviceService deviceService, IReadonlyAddressLabelService addressLabelService,
             uint offset = 0, bool isFormula = false, string recipeAddress = "")
         {
             if (isFormula && !string.IsNullOrEmpty(recipeAddress))

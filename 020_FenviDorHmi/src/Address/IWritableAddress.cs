@@ -115,7 +115,8 @@ namespace FenviDor.Hmi.Address
         Speed2,
         // The speed 004's OPCUAAddressSelectorInfo gives an OPC UA address.
         Medium,
-        // The speed 019's address label service gives a replaced address that had none.
+        // The speed 019's address label service and 017's address editor give an address that
+        // has none (the editor names it AnyTime).
         UnLimited
     }
 

@@ -377,13 +377,13 @@ namespace FenviDor.Hmi.Address.Editor
             {
                 case AddressType.Bit:
                     if (Model.UseWordRegisterAsBit)
-                        return addressWidth == AddressWidthType.Bit16 || addressWidth == AddressWidthType.Bit32 ||
-                               addressWidth == AddressWidthType.Float;
-                    return addressWidth == AddressWidthType.Bit1;
+                        return addressWidth == AddressWidthType.Word || addressWidth == AddressWidthType.DWord ||
+                               addressWidth == AddressWidthType.QWord;
+                    return addressWidth == AddressWidthType.Bit;
 
                 case AddressType.Word:
-                    return addressWidth == AddressWidthType.Bit16 || addressWidth == AddressWidthType.Bit32 ||
-                           addressWidth == AddressWidthType.Float;
+                    return addressWidth == AddressWidthType.Word || addressWidth == AddressWidthType.DWord ||
+                           addressWidth == AddressWidthType.QWord;
                 default:
                     throw new InvalidOperationException("Unknown address type " + Model.AddressType);
             }

@@ -22,7 +22,6 @@ using Newtonsoft.Json;
 using FenviDor.Services;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Address;
-using HmiDevice = FenviDor.Hmi.Device.HmiDevice;
 using FenviDor.Hmi.Device;
 
 using Csla;

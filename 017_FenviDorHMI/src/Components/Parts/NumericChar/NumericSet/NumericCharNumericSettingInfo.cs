@@ -21,7 +21,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
     /// </summary>
     public class NumericCharNumericSettingInfo : DataModelBase<NumericCharNumericSettingInfo, NumericCharNumericSettingData>, INumericCharNumericSet
     {
-        private readonly Infrastructure.IDependencyResolver _resolver;
+        private readonly Torvoto.Infrastructure.IDependencyResolver _resolver;
         //Propertyies
         public static readonly PropertyInfo<DataType> DataTypeProperty = RegisterProperty<DataType>(c => c.DataType);
         public DataType DataType
@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         INumericLimitData INumericCharNumericSet.NumericLimit => NumericLimit;
         INumericOperatorData INumericCharNumericSet.NumericOperator => NumericOperator;
 
-        public NumericCharNumericSettingInfo([NotNull] Infrastructure.IDependencyResolver resolver) {
+        public NumericCharNumericSettingInfo([NotNull] Torvoto.Infrastructure.IDependencyResolver resolver) {
             _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
         }
 
