@@ -1,5 +1,4 @@
 using Torvoto.Annotations;
-using Torvoto.Resources;
 using FenviDor.Hmi;
 
 namespace ProductInfo
