@@ -74,6 +74,10 @@ namespace FenviDor.Hmi
                 case DataType.Number: return DataTypeDto.Number;
                 case DataType.Bool8: return DataTypeDto.Bool8;
                 case DataType.W: return DataTypeDto.W;
+                case DataType.BitSign: return DataTypeDto.BitSign;
+                case DataType.BCDSign: return DataTypeDto.BCDSign;
+                case DataType.ThirtyTwoBCDSign: return DataTypeDto.ThirtyTwoBCDSign;
+                case DataType.BitPack: return DataTypeDto.BitPack;
                 case DataType.GB2312: return DataTypeDto.GB2312;
                 case DataType.File: return DataTypeDto.File;
                 case DataType.PointerGroup: return DataTypeDto.PointerGroup;
@@ -141,6 +145,10 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Number: return DataType.Number;
                 case DataTypeDto.Bool8: return DataType.Bool8;
                 case DataTypeDto.W: return DataType.W;
+                case DataTypeDto.BitSign: return DataType.BitSign;
+                case DataTypeDto.BCDSign: return DataType.BCDSign;
+                case DataTypeDto.ThirtyTwoBCDSign: return DataType.ThirtyTwoBCDSign;
+                case DataTypeDto.BitPack: return DataType.BitPack;
                 case DataTypeDto.GB2312: return DataType.GB2312;
                 case DataTypeDto.File: return DataType.File;
                 case DataTypeDto.PointerGroup: return DataType.PointerGroup;

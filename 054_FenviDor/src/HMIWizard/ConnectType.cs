@@ -122,7 +122,11 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "AreaBlock")]
         AreaBlock,
         [EnumMember(Value = "PLCModel")]
-        PLCModel
+        PLCModel,
+        [EnumMember(Value = "Undefined")]
+        Undefined,
+        [EnumMember(Value = "Tag")]
+        Tag
     }
 
     /// <summary>

@@ -35,7 +35,11 @@ namespace FenviDor.Hmi.Device.Configuration {
     Keyboard,
     Control,
     // Read by 004's AddressInfoExtensions (the devices an imported label may name).
-    Device, PLC, AreaBlock, PLCModel
+    Device, PLC, AreaBlock, PLCModel,
+    Undefined,
+    // A device whose addresses are variable tags (read by 008's register builder and 017's
+    // AddressRawInfo).
+    Tag
   }
 
   public enum AddressingModeType {
@@ -56,7 +60,9 @@ namespace FenviDor.Hmi.Device.Configuration {
         // The width 017's NewAddressInfo starts from before it finds the register.
         None,
         // Read by 017's DeviceTagSettingsView.
-        Byte
+        Byte,
+        // The default width of 008's AddressBinding.
+        Auto
   }
 
   /// <summary>
