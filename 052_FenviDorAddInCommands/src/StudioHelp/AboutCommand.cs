@@ -15,7 +15,7 @@ namespace FenviDor.AddIn.Commands.StudioHelp
     {
         public override void Run()
         {
-            System.Windows.Window window = new AboutWindow(ProductInformation, IoC.Resolve<ICultureOptions>());
+            System.Windows.Window window = new AboutWindow(ProductInformation.Current, IoC.Resolve<ICultureOptions>());
             window.Owner = WorkbenchSingleton.MainWindow;
             window.ShowDialog();
         }
