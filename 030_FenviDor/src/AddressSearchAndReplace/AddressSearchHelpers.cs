@@ -41,10 +41,10 @@ namespace AddressSearchAndReplace
                 // Screens are always searched first, whatever the range. Only the window service
                 // receives the unique id; the other services are called without it.
                 container.WindowService.FindAddresses(options, monitor, callback, location.AppendNew(global::FenviDor.Hmi.Locating.RootLocationTable.Windows), UniqueId);
-                // Any range other than WholeProject stops after the screens, so devices,
+                // Any range other than CurrentProject (the whole project) stops after the screens, so devices,
                 // configurations, labels, formulas, macros and watch tables are searched only for
                 // a whole-project search.
-                if (options.SearchRange == global::FenviDor.Hmi.SearchAndReplace.SearchRange.WholeProject)
+                if (options.SearchRange == global::FenviDor.Hmi.SearchAndReplace.SearchRange.CurrentProject)
                 {
                     // From here on the remaining services run with Progress set to NaN, so the
                     // value left by the window search is not carried into the whole-project phase.

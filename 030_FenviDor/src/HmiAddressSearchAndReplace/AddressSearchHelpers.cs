@@ -76,9 +76,9 @@ namespace HmiAddressSearchAndReplace
                 // and ReplaceAll later read to route the hit.
                 services.WindowService.FindAddresses(options, monitor, callback, location.AppendNew(RootLocationTable.Windows), UniqueId);
 
-                // Any range other than All stops after the windows, so none of the other sources
+                // Any range other than CurrentProject (the whole project) stops after the windows, so none of the other sources
                 // are searched.
-                if (options.SearchRange != SearchRange.All)
+                if (options.SearchRange != SearchRange.CurrentProject)
                 {
                     return;
                 }
