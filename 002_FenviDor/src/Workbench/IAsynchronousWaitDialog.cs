@@ -25,5 +25,10 @@ namespace FenviDor.Workbench
         /// close it.
         /// </summary>
         IProgressMonitor ShowWaitDialogForAsyncOperation2(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false);
+
+        /// <summary>
+        /// The number of wait dialogs open now (030's memory clean-up waits until there is none).
+        /// </summary>
+        int ShowDialogCount();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using FenviDor.Asynchronous;
 using FenviDor.Workbench;
@@ -38,12 +39,35 @@ namespace FenviDor.Progress
             WaitWindow.ShowFor(monitor, titleName, allowCancel, topMost, modal, task);
         }
 
+        private static int _openDialogs;
+
+        /// <summary>
+        /// Counts the dialog as open until its monitor is first disposed.
+        /// </summary>
+        private static ProgressMonitor Track(ProgressMonitor monitor)
+        {
+            Interlocked.Increment(ref _openDialogs);
+            EventHandler closed = null;
+            closed = (sender, e) =>
+            {
+                monitor.Disposed -= closed;
+                Interlocked.Decrement(ref _openDialogs);
+            };
+            monitor.Disposed += closed;
+            return monitor;
+        }
+
+        public int ShowDialogCount()
+        {
+            return Volatile.Read(ref _openDialogs);
+        }
+
         /// <summary>
         /// The monitor of work that the caller does; the window closes when the caller disposes it.
         /// </summary>
         public IProgressMonitor ShowWaitDialog(string titleName, bool allowCancel = false, bool topMost = false)
         {
-            var monitor = new ProgressMonitor { TaskName = titleName };
+            var monitor = Track(new ProgressMonitor { TaskName = titleName });
             if (HasApplication)
             {
                 ShowWindow(monitor, titleName, allowCancel, topMost, false, null);
@@ -61,7 +85,7 @@ namespace FenviDor.Progress
 
         public IProgressMonitor ShowWaitDialogForAsyncOperation2(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
         {
-            var monitor = new ProgressMonitor { TaskName = titleName };
+            var monitor = Track(new ProgressMonitor { TaskName = titleName });
             var task = Task.Run(() => asyncOperation(monitor));
             if (HasApplication)
             {
