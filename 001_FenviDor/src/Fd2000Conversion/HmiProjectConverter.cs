@@ -8,7 +8,6 @@ namespace Fd2000Conversion
     using global::Torvoto.Annotations;
     using global::Torvoto.Core;
     using global::FenviDor.Asynchronous;
-    using global::FenviDor.Core;
     using global::FenviDor.Hmi.Device.Configuration;
     using global::FenviDor.Hmi.Transform.Fd2000.Data;
     using global::FenviDor.Workbench;

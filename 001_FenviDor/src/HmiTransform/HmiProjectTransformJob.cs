@@ -13,6 +13,9 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Transform.Fd2000;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Workbench;
+using FenviDor.Hmi.Transform;
+using Fd2000Conversion;
+using ProjectConversion;
 using ICSharpCode.AvalonEdit.Highlighting;
 
 namespace HmiTransform
@@ -79,7 +82,7 @@ namespace HmiTransform
         /// <returns>
         ///   A task represents the asynchronous transform operation.
         /// </returns>
-        public Task TransformAsync(TransformRequest parameter)
+        public Task TransformAsync(ConversionRequest parameter)
         {
             return FenviDor.TaskExtensions.Run(() =>
                 {
@@ -93,14 +96,14 @@ namespace HmiTransform
                     {
                         _loggingService.Error("转换异常。", ex);
                         // The callback only gets the message, not the exception.
-                        parameter.Callback.Invoke(new Error(ex.Message, null));
+                        parameter.ErrorCallback.Invoke(new Error(ex.Message, null));
                     }
                 });
         }
         #endregion
 
         #region Private Methods
-        private void TransformInternal(TransformRequest parameter)
+        private void TransformInternal(ConversionRequest parameter)
         {
             parameter.OutputCategory.AppendLine((RichText)"读取源工程数据。");
             var sourceProject = EvProject.LoadFromFile(parameter.SourceProjectFileName);
@@ -112,7 +115,7 @@ namespace HmiTransform
             var destHmiConfiguration = GetHmiConfiguration(parameter.TargetHmiId);
 
             parameter.OutputCategory.AppendLine((RichText)"读取源HMI配置。");
-            var sourceHmiConfiguration = SelectSourceHmiConfiguration(sourceProject, parameter.GetSourceHmiProjectId());
+            var sourceHmiConfiguration = SelectSourceHmiConfiguration(sourceProject, parameter.GetSourceHmiId());
 
             string sourceProjectFileName = sourceProject.Name;
             // Output goes into a subfolder named after the source project: "out" and "Line1" give
@@ -129,12 +132,12 @@ namespace HmiTransform
             {
                 _loggingService.Error("清空转换目录失败。", ex);
                 // This failure is reported with a fixed message and ends the run without throwing.
-                parameter.Callback.Invoke(new Error("清空转换目录失败。", null));
+                parameter.ErrorCallback.Invoke(new Error("清空转换目录失败。", null));
                 return;
             }
 
-            ExportContext transformationContext = new ExportContext(sourceProject, sourceHmi, parameter.GetSourceHmiProjectId(), sourceHmiConfiguration, destHmiConfiguration, imageRootPath, parameter.ProgressMonitor, parameter.Callback, parameter.OutputCategory);
-            transformationContext.Save();
+            HmiProjectConverter transformationContext = new HmiProjectConverter(sourceProject, sourceHmi, parameter.GetSourceHmiId(), sourceHmiConfiguration, destHmiConfiguration, imageRootPath, parameter.ProgressMonitor, parameter.ErrorCallback, parameter.OutputCategory);
+            transformationContext.BuildLookups();
             int totalStepFinished = 0;
             // Enumerated once, so Count matches the steps that are actually run.
             var transformers = _transformers.ToList();
@@ -145,7 +148,7 @@ namespace HmiTransform
                 new ParallelOptions { MaxDegreeOfParallelism = Environment.ProcessorCount, CancellationToken = parameter.ProgressMonitor.CancellationToken },
                 delegate(IConfigurationEntry transformer)
                 {
-                    transformer.Transform(transformationContext);
+                    transformer.Export(transformationContext);
                     // Steps finish on different threads, so the count must be incremented
                     // atomically. Progress is finished over total: 3 of 4 steps done gives 0.75.
                     int finished = Interlocked.Increment(ref totalStepFinished);
@@ -167,11 +170,11 @@ namespace HmiTransform
             return (IHmiConfiguration)hmiConfig;
         }
 
-        private DeviceInfo SelectSourceHmiConfiguration(EvProject project, int hmiId)
+        private FdConfiguration SelectSourceHmiConfiguration(EvProject project, int hmiId)
         {
             // First throws InvalidOperationException when no HMI has this project id. The catch in
             // TransformAsync reports it.
-            Hmi hmi = project.Hmis.First(t => t.ProjectId == hmiId);
+            var hmi = project.Hmis.First(t => t.ProjectId == hmiId);
             object hmiConfig = _deviceManager.GetDeviceInfo(hmi.SystemId);
             if (hmiConfig == null)
             {
@@ -181,7 +184,7 @@ namespace HmiTransform
                 ex.Data.Add("SourceHmiId", hmi.SystemId);
                 throw ex;
             }
-            return (DeviceInfo)hmiConfig;
+            return (FdConfiguration)hmiConfig;
         }
 
         private readonly IDeviceManager _deviceManager;

@@ -31,7 +31,7 @@ namespace HmiWindowTransform
             _resolver = resolver;
         }
 
-        public void ExportWindow(Window window, ExportContext context, IProgressMonitor progressMonitor)
+        public void Export(Window window, ExportContext context, IProgressMonitor progressMonitor)
         {
             if (window == null)
                 throw new ArgumentNullException(nameof(window));

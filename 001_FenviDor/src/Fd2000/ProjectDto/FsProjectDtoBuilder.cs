@@ -5,7 +5,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Project;
 using Hmi.DtoExport;
-using kLiNoxKO2N2hTCCGvc;
+using Fd2000Conversion;
 
 namespace Fd2000.ProjectDto
 {
@@ -19,7 +19,7 @@ namespace Fd2000.ProjectDto
             this.productInformation = productInformation;
         }
 
-        protected override FsProjectDto CreateDto(ExportContext context)
+        protected override FsProjectDto CreateDto(HmiProjectConverter context)
         {
             // Every converted project gets HMI enabled, language id 1, and the current studio and
             // product versions.
@@ -31,12 +31,12 @@ namespace Fd2000.ProjectDto
             return dto;
         }
 
-        protected override string GetFileName(ExportContext context)
+        protected override string GetFileName(HmiProjectConverter context)
         {
-            EvProject project = context.Project;
+            EvProject project = context.SourceProject;
             // The name depends only on the target directory and project name, so converting the
             // same project into the same folder yields the same file name.
-            return HmiPathManager.GetProjectFileName(context.TargetDirectory, project.Name);
+            return HmiPathManager.GetProjectFileName(context.OutputDirectory, project.Name);
         }
     }
 }

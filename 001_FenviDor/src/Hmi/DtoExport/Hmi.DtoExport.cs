@@ -1,5 +1,7 @@
 using Torvoto.Annotations;
 using FenviDor.Utility;
+using FenviDor.Hmi.Transform;
+using Fd2000Conversion;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
@@ -12,7 +14,7 @@ namespace Hmi.DtoExport
     abstract class DtoExporter<TDto> : IConfigurationEntry where TDto : class
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Export(ExportContext context)
+        public void Export(HmiProjectConverter context)
         {
             if (context == null)
                 throw new ArgumentNullException("context");
@@ -20,7 +22,7 @@ namespace Hmi.DtoExport
             // is resolved.
             DataContractSerializerHelper.SaveDto<TDto>(CreateDto(context),GetFileName(context));
         }
-        protected abstract TDto CreateDto([NotNull] ExportContext context);
-        protected abstract string GetFileName([NotNull] ExportContext context);
+        protected abstract TDto CreateDto([NotNull] HmiProjectConverter context);
+        protected abstract string GetFileName([NotNull] HmiProjectConverter context);
     }
 }

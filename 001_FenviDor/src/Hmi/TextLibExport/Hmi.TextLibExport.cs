@@ -1,4 +1,5 @@
 using Hmi.DtoExport;
+using Fd2000Conversion;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,14 +20,14 @@ namespace Hmi.TextLibExport
     {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override TextLibConfigInfoDto CreateDto(ExportContext context)
+        protected override TextLibConfigInfoDto CreateDto(HmiProjectConverter context)
         {
             #region 参数检查
-            if (context.Hmi.Info == null)
+            if (context.SourceHmi.Info == null)
                 throw new ArgumentNullException("hmiInfo");
             // The cast throws InvalidCastException if ExtInfo is not an HmiExtInfo; only a null
             // reaches the check below.
-            var extInfo = (HmiExtInfo) context.Hmi.Info.ExtInfo;
+            var extInfo = (HmiExtInfo) context.SourceHmi.Info.ExtInfo;
             if (extInfo == null)
                 throw new ArgumentNullException("extInfo");
             var textObjects = ((EvProject) context.SourceProject).TextObjects;
@@ -97,9 +98,9 @@ namespace Hmi.TextLibExport
         }
         #endregion
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override string GetFileName(ExportContext context)
+        protected override string GetFileName(HmiProjectConverter context)
         {
-            return HmiPathManager.GetTextLibraryFileName((string) context.OutputPath);
+            return HmiPathManager.GetTextLibraryFileName((string) context.OutputDirectory);
         }
     }
 

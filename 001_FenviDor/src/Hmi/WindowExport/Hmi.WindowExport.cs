@@ -1,5 +1,7 @@
 using System;
 using Torvoto.Infrastructure;
+using FenviDor.Hmi.Transform;
+using Fd2000Conversion;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
@@ -29,7 +31,7 @@ namespace Hmi.WindowExport
         private sealed class WindowExportState
         {
             public ParallelWindowExporter owner;
-            public ExportContext context;
+            public HmiProjectConverter context;
             public IProgressMonitor progressMonitor;
             public int finished = 0;
             public int total;
@@ -47,7 +49,7 @@ namespace Hmi.WindowExport
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ExportWindows(ExportContext context)
+        public void Export(HmiProjectConverter context)
         {
             WindowExportState state=new WindowExportState()
             {

@@ -22,7 +22,7 @@ namespace FenviDor.Hmi.Transform.Fd2000
             // failed conversion is shown to the user instead of escaping the menu command.
             try
             {
-                Torvoto.Infrastructure.IoC.Resolve<Fd2000TransformHandler>().ExportFd2000();
+                Torvoto.Infrastructure.IoC.Resolve<Fd2000TransformHandler>().Transform();
             }
             catch (Exception exception)
             {
