@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Threading;
+using Fd2000Conversion;
+using FenviDor.Asynchronous;
+using FenviDor.HMI;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Transform;
+using FenviDor.Utility;
+using FenviDor.Workbench;
+using HmiTransform;
+using ProjectConversion;
+using Torvoto.Infrastructure;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Converter
+{
+    /// <summary>A legacy FD2000 project converted by 001's conversion job and its entries.</summary>
+    public class Fd2000ConversionTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "converter-fd2000-" + Guid.NewGuid().ToString("N"));
+        private readonly List<Error> _errors = new List<Error>();
+        private readonly string _project;
+        private readonly string _hmi;
+
+        public Fd2000ConversionTests()
+        {
+            Directory.CreateDirectory(_dir);
+            var container = new UnityContainer();
+            container.RegisterInstance(Fake.Of<IMessageLoop>((name, args) => name == "get_Thread" ? Thread.CurrentThread : null));
+            // The DTO helpers log through the program's logging service.
+            container.RegisterInstance(Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null));
+            IoC.Initialize(new UnityDependencyResolver(container));
+
+            _project = Write("Line1.EV",
+                "<EVProject Name=\"Line1\">" +
+                "<HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info><ExtInfo><TextLibraryLanguage>2</TextLibraryLanguage></ExtInfo></Info></HMI></HMIs>" +
+                "<TextObjects>" +
+                "<LableText Name=\"Alarm\" StateCount=\"2\"><State><Text>Off</Text><Text>Aus</Text></State><State><Text>On</Text><Text>Ein</Text></State></LableText>" +
+                "<LableText Name=\"Pump\" StateCount=\"1\"><State><Text>Pump</Text><Text>Pumpe</Text></State></LableText>" +
+                "</TextObjects></EVProject>");
+            _hmi = Write("HMI1.whe", "<HMI Name=\"Panel\"><Frames><Window ProjectID=\"1\" Name=\"Main\" /></Frames><Macros /></HMI>");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private string Write(string name, string xml)
+        {
+            var path = Path.Combine(_dir, name);
+            File.WriteAllText(path, xml);
+            return path;
+        }
+
+        private void Convert(int knownSystemId)
+        {
+            var device = Fake.Of<FdConfiguration>((name, args) => "FE2070");
+            var devices = Fake.Of<IDeviceManager>((name, args) => (int)args[0] == knownSystemId ? device : null);
+            var target = Fake.Of<IHmiConfiguration>((name, args) => null);
+            var provider = Fake.Of<IHmiConfigurationProvider>((name, args) => name == "TryGetConfig" ? target : null);
+            var configurations = Fake.Of<IDeviceConfigurationService>((name, args) => name == "get_HmiProvider" ? provider : null);
+            var job = new HmiProjectTransformJob(devices, configurations, new global::Torvoto.Services.ResourceStringParser(),
+                Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null),
+                new IConfigurationEntry[] { new global::Hmi.TextLibExport.TextLibExporter() });
+            var request = new ConversionRequest(_project, _hmi, Path.Combine(_dir, "out"), 1, 5,
+                Fake.Of<IProgressMonitor>((name, args) => null), _errors.Add, Fake.Of<IOutputCategory>((name, args) => null));
+
+            job.TransformAsync(request).Wait();
+        }
+
+        [Fact]
+        public void ALegacyProjectBecomesATextLibraryInTheProjectsFolder()
+        {
+            Convert(12);
+
+            Assert.Empty(_errors);
+            var library = DataContractSerializerHelper.LoadDto<TextLibConfigInfoDto>(
+                (string)HmiPathManager.GetTextLibraryFileName(Path.Combine(_dir, "out", "Line1")));
+            Assert.Equal(new[] { "Alarm", "Pump" }, library.TextItemInfos.Select(t => t.Name));
+            var alarm = library.TextItemInfos[0];
+            Assert.Equal(2, alarm.StatusCount);
+            Assert.Equal(new[] { "On", "Ein" }, alarm.TextStatusInfos[1].LanguageTextInfos.Select(t => t.LanguageText));
+            Assert.Equal(new[] { 1, 2 }, alarm.TextStatusInfos[1].LanguageTextInfos.Select(t => t.LanguageSN));
+        }
+
+        [Fact]
+        public void AnHmiOfAnUnknownDeviceIsReportedAndNothingIsWritten()
+        {
+            Convert(99);
+
+            Assert.Single(_errors);
+            Assert.False(Directory.Exists(Path.Combine(_dir, "out")));
+        }
+
+        private class Fake : RealProxy
+        {
+            private readonly Func<string, object[], object> _answer;
+
+            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
+
+            public static T Of<T>(Func<string, object[], object> answer) { return (T)new Fake(typeof(T), answer).GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = _answer(call.MethodName, call.InArgs);
+                if (result == null && returnType.IsValueType && returnType != typeof(void))
+                    result = Activator.CreateInstance(returnType);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
