@@ -7,14 +7,15 @@ using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Models.HMI;
 using FenviDor.Workbench;
 using Hmi.DtoExport;
+using Fd2000Conversion;
 
 namespace LanguageConfig
 {
     internal class HmiLanguageConfigConverter : DtoExporter<LanguageConfigInfoDto>
     {
-        protected override LanguageConfigInfoDto CreateDto(ExportContext context)
+        protected override LanguageConfigInfoDto CreateDto(HmiProjectConverter context)
         {
-            var hmiInfo = context.Hmi.Info;
+            var hmiInfo = context.SourceHmi.Info;
             if (hmiInfo == null)
             {
                 throw new ArgumentNullException("hmiInfo");
@@ -25,7 +26,7 @@ namespace LanguageConfig
                 throw new ArgumentNullException("extInfo");
             }
 
-            var defaultLangFontInfo = ((EvProject) context.Project).DefaultLangFontInfo;
+            var defaultLangFontInfo = ((EvProject) context.SourceProject).DefaultLangFontInfo;
             if (defaultLangFontInfo == null)
             {
                 throw new ArgumentNullException("defaultLangFontInfo");
@@ -52,8 +53,8 @@ namespace LanguageConfig
                 FontInfoDto fontInfo = languageInfo.FontInfo;
                 // A true FontType marks a system font; false marks a vector font.
                 fontInfo.FontType = (font.FontType)
-                             ? FontTypeDto.System
-                             : FontTypeDto.VectorFont;
+                             ? FontTypeDto.Library
+                             : FontTypeDto.Vector;
                 fontInfo.IsItalic = font.VectorFontItalic;
                 fontInfo.IsBold = font.VectorFontBold;
                 fontInfo.FontName = OutputCategoryFactory.GetFontName((string) font.VectorFontName);
@@ -82,9 +83,9 @@ namespace LanguageConfig
             return languageConfigInfo;
         }
 
-        protected override string GetFileName(ExportContext context)
+        protected override string GetFileName(HmiProjectConverter context)
         {
-            var directoryName = new DirectoryName((string) context.DirectoryName);
+            var directoryName = new DirectoryName((string) context.OutputDirectory);
 
             return (string)HmiPathManager.Configurations.GetLanguageConfigFileName(directoryName);
         }

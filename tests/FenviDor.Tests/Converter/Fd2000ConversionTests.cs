@@ -12,10 +12,12 @@ using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Transform;
+using FenviDor.Models.HMI;
 using FenviDor.Utility;
 using FenviDor.Workbench;
 using HmiTransform;
 using ProjectConversion;
+using Torvoto;
 using Torvoto.Infrastructure;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Unity;
@@ -28,6 +30,7 @@ namespace FenviDor.Tests.Converter
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "converter-fd2000-" + Guid.NewGuid().ToString("N"));
         private readonly List<Error> _errors = new List<Error>();
+        private readonly List<string> _output = new List<string>();
         private readonly string _project;
         private readonly string _hmi;
 
@@ -42,7 +45,11 @@ namespace FenviDor.Tests.Converter
 
             _project = Write("Line1.EV",
                 "<EVProject Name=\"Line1\">" +
-                "<HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info><ExtInfo><TextLibraryLanguage>2</TextLibraryLanguage></ExtInfo></Info></HMI></HMIs>" +
+                "<HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info><ExtInfo><DefaultLanguage>1</DefaultLanguage><TextLibraryLanguage>2</TextLibraryLanguage></ExtInfo></Info></HMI></HMIs>" +
+                "<DefaultLangFontInfo>" +
+                "<VectorFont FontType=\"true\" VectorFontName=\"Arial\" VectorFontSize=\"12\" VectorFontColor=\"#a0a0a4\" VectorFontAlign=\"1\" />" +
+                "<VectorFont FontType=\"false\" VectorFontName=\"\" VectorFontSize=\"16\" VectorFontColor=\"blue\" VectorFontBold=\"true\" />" +
+                "</DefaultLangFontInfo>" +
                 "<TextObjects>" +
                 "<LableText Name=\"Alarm\" StateCount=\"2\"><State><Text>Off</Text><Text>Aus</Text></State><State><Text>On</Text><Text>Ein</Text></State></LableText>" +
                 "<LableText Name=\"Pump\" StateCount=\"1\"><State><Text>Pump</Text><Text>Pumpe</Text></State></LableText>" +
@@ -71,15 +78,16 @@ namespace FenviDor.Tests.Converter
             var configurations = Fake.Of<IDeviceConfigurationService>((name, args) => name == "get_HmiProvider" ? provider : null);
             var job = new HmiProjectTransformJob(devices, configurations, new global::Torvoto.Services.ResourceStringParser(),
                 Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null),
-                new IConfigurationEntry[] { new global::Hmi.TextLibExport.TextLibExporter() });
+                new IConfigurationEntry[] { new global::Hmi.TextLibExport.TextLibExporter(), new global::LanguageConfig.HmiLanguageConfigConverter() });
             var request = new ConversionRequest(_project, _hmi, Path.Combine(_dir, "out"), 1, 5,
-                Fake.Of<IProgressMonitor>((name, args) => null), _errors.Add, Fake.Of<IOutputCategory>((name, args) => null));
+                Fake.Of<IProgressMonitor>((name, args) => null), _errors.Add,
+                Fake.Of<IOutputCategory>((name, args) => { lock (_output) _output.Add(args[0].ToString()); return null; }));
 
             job.TransformAsync(request).Wait();
         }
 
         [Fact]
-        public void ALegacyProjectBecomesATextLibraryInTheProjectsFolder()
+        public void ALegacyProjectBecomesATextLibraryAndLanguagesInTheProjectsFolder()
         {
             Convert(12);
 
@@ -91,6 +99,22 @@ namespace FenviDor.Tests.Converter
             Assert.Equal(2, alarm.StatusCount);
             Assert.Equal(new[] { "On", "Ein" }, alarm.TextStatusInfos[1].LanguageTextInfos.Select(t => t.LanguageText));
             Assert.Equal(new[] { 1, 2 }, alarm.TextStatusInfos[1].LanguageTextInfos.Select(t => t.LanguageSN));
+
+            var languages = DataContractSerializerHelper.LoadDto<LanguageConfigInfoDto>(
+                (string)HmiPathManager.Configurations.GetLanguageConfigFileName(new DirectoryName(Path.Combine(_dir, "out", "Line1"))));
+            Assert.Equal(2, languages.DefaultLanguageInfoSN);
+            Assert.Equal(new[] { 1, 2 }, languages.LanguageInfos.Select(l => l.SN));
+            var first = languages.LanguageInfos[0].FontInfo;
+            Assert.Equal(FontTypeDto.Library, first.FontType);
+            Assert.Equal("Arial", first.FontName);
+            Assert.Equal("#FFA0A0A4", first.FontColor);
+            Assert.Equal(FontAlignmentDto.Center, first.Alignment);
+            var second = languages.LanguageInfos[1].FontInfo;
+            Assert.Equal(FontTypeDto.Vector, second.FontType);
+            Assert.Equal(FontInfoDto.Default().FontName, second.FontName);
+            Assert.True(second.IsBold);
+            Assert.Equal("#FF000000", second.FontColor);
+            Assert.Contains(_output, line => line.Contains("\"blue\""));
         }
 
         [Fact]
