@@ -7,6 +7,8 @@ using FenviDor.GraphicsDesign;
 using FenviDor.HMI.Window;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Transform.Fd2000.Data;
+using FenviDor.Hmi.Transform;
+using Fd2000Conversion;
 using FenviDor.Hmi.Window;
 using FenviDor.Utility;
 using FenviDor.Workbench;
@@ -31,7 +33,7 @@ namespace HmiWindowTransform
             _resolver = resolver;
         }
 
-        public void Export(Window window, ExportContext context, IProgressMonitor progressMonitor)
+        public void Export(Window window, HmiProjectConverter context, IProgressMonitor progressMonitor)
         {
             if (window == null)
                 throw new ArgumentNullException(nameof(window));
@@ -41,25 +43,25 @@ namespace HmiWindowTransform
                 throw new ArgumentNullException(nameof(progressMonitor));
             var windows = Transform(window, context);
             DataContractSerializerHelper.SaveDto(windows,
-                (string)HmiPathManager.Windows.GetWindowFileName(new DirectoryName(context.HmiDir),
+                (string)HmiPathManager.Windows.GetWindowFileName(new DirectoryName(context.OutputDirectory),
                     windows.Type.FromDto(), windows.UniqueId));
         }
 
-        HMIWindowInfoDto Transform(Window window, ExportContext context)
+        HMIWindowInfoDto Transform(Window window, HmiProjectConverter context)
         {
             const double hScale = 1.0;
             const double vScale = 1.0;
             var result = HMIWindowInfoDto.Default();
-            result.UniqueId = context.GetGuid(window.ProjectId);
-            result.Id = context.GetHmi3Id(window.ProjectId);
+            result.UniqueId = context.GetWindowGuid(window.ProjectId);
+            result.Id = context.GetWindowCommonId(window.ProjectId);
             result.Type = GetWindowType(window, context);
             result.Name = window.Name;
             // The cast truncates, so 800.7 becomes 800.
             result.Width = (int)(window.Position.Width * hScale);
             result.Height = (int)(window.Position.Height * vScale);
-            result.BottomCascadedWindow = context.GetGuid(window.BackgroundWindow1);
-            result.MiddleCascadedWindow = context.GetGuid(window.BackgroundWindow2);
-            result.TopCascadedWindow = context.GetGuid(window.BackgroundWindow3);
+            result.BottomCascadedWindow = context.GetWindowGuid(window.BackgroundWindow1);
+            result.MiddleCascadedWindow = context.GetWindowGuid(window.BackgroundWindow2);
+            result.TopCascadedWindow = context.GetWindowGuid(window.BackgroundWindow3);
             result.SecurityLevel = ValueHelper.TransformSecurity(window.Security);
             result.SwitchSecurityLevel = window.AutoLowerSecurity;
             result.WindowBorder.BorderThickness = window.Border.Width;
@@ -86,7 +88,7 @@ namespace HmiWindowTransform
         /// <param name="window">窗口转换参数</param>
         /// <param name="context">转换上下文</param>
         /// <returns>Hmi2对应的窗口类型</returns>
-        static HMIWindowTypeDto GetWindowType(Window window, ExportContext context)
+        static HMIWindowTypeDto GetWindowType(Window window, HmiProjectConverter context)
         {
             // Order matters: keyboard pages and ids 3 and 4 become popups even if they also match
             // the common or confirm window id.
@@ -96,9 +98,9 @@ namespace HmiWindowTransform
                 return HMIWindowTypeDto.WindowPopup;
             if (window.ProjectId == 4)
                 return HMIWindowTypeDto.WindowPopup;
-            if (window.ProjectId == context.Fd2000Hmi.Info.ExtInfo.CommonWindow)
+            if (window.ProjectId == context.SourceHmi.Info.ExtInfo.CommonWindow)
                 return HMIWindowTypeDto.WindowCommon; //公共窗口
-            if (window.ProjectId == context.Fd2000Hmi.Info.ExtInfo.ConfirmFrm)
+            if (window.ProjectId == context.SourceHmi.Info.ExtInfo.ConfirmFrm)
                 return HMIWindowTypeDto.WindowModal; //确认键和确认画面
             return HMIWindowTypeDto.WindowNormal; //一般监控窗口
         }
@@ -111,7 +113,7 @@ namespace HmiWindowTransform
             IEnumerable<object> graphics,
             double horizontalScale,
             double verticalScale,
-            ExportContext context)
+            HmiProjectConverter context)
         {
             foreach (var graphic in graphics)
             {
