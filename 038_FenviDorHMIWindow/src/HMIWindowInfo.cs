@@ -36,6 +36,7 @@ namespace FenviDor.HMI.Window
     using FenviDor.Rules;
     using FenviDor.Services;
     using FenviDor.Utility;
+    using Torvoto.Core;
 
     using HMIWizard;
 
@@ -229,7 +230,7 @@ namespace FenviDor.HMI.Window
 
                 // A non-default title type takes per-language text stored on the window; the
                 // default type reads it from the text library.
-                if (this.TitleSettingInfo.Type != TitleSettingType.Default)
+                if (this.TitleSettingInfo.Type != TitleSettingType.TextLib)
                 {
                     var titleSettingContentInfo = this.TitleSettingInfo.TitleSettingContentInfos.FirstOrDefault(o => o.LanguageSN == languageService.SN);
 
@@ -1115,8 +1116,8 @@ namespace FenviDor.HMI.Window
                 // These two display types start horizontal; every other display starts vertical.
                 switch (displayType)
                 {
-                    case DisplayType.TPX6:
-                    case DisplayType.PWS3260i:
+                    case DisplayType.Clockwise:
+                    case DisplayType.Counterclockwise:
                         WindowRotationType = FenviDor.Models.HMI.HMIWindowRotationType.Horizontal;
                         break;
                     default:
@@ -1486,7 +1487,7 @@ namespace FenviDor.HMI.Window
             // produces the DTO.
             if (!UniqueId.IsEmpty())
             {
-                PerfLog.AddPerfLog("Save window: " + UniqueId, LogType.Time);
+                PerfLog.AddPerfLog("Save window: " + UniqueId, LogType.PerfLog);
 
                 // 插入操作记录
                 var operationNo = this.UniqueId.ToString();
@@ -1496,7 +1497,7 @@ namespace FenviDor.HMI.Window
                 OperationRecordDAL.InsertOperationRecordWindow(operationNo, objectLocation, ChineseName, objectType.ToString(), Id);
 
                 //保存编译 cache
-                HmiWindowHelper.SaveBuildCacheWindowInfo(this.UniqueId.ToString(), this.Graphicses.ToList());
+                HmiWindowHelper.SaveBuildCacheWindowInfo(this.UniqueId.ToString(), this.Graphicses.Cast<FenviDor.Hmi.Components.IGraphicModel>().ToList());
 
                 // 清除组态端AllHmiWindowModels缓存
                 var cache = CacheManager.Instance.GetCache("AllHmiWindowModels") as CacheObject<Dictionary<Guid, IHmiWindowModel>>;
@@ -1515,7 +1516,7 @@ namespace FenviDor.HMI.Window
                 if (HmiWindowHelper.isBuildTask == false)
                 {
                     BuildQueueService.AddBuildItem(
-                      BuildItemType.Window, this.UniqueId, 0);
+                      BuildItemType.Windows, this.UniqueId, 0);
                 }
 
                 var windowModelTemp = HmiWindowModel.Load(hmiWindowInfoDto);
@@ -1541,7 +1542,7 @@ namespace FenviDor.HMI.Window
                             // A window new to the build cache gets the path window root\type
                             // directory\UniqueId.wcfg.
                             var windowRootDirectory = HmiPathManager.Windows.GetWindowRootDirectory(HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory);
-                            var windowDirectory = windowModelTemp.Type == WindowType.Common ? "Common" : windowModelTemp.Type.ToString();
+                            var windowDirectory = windowModelTemp.Type == WindowType.Public ? "Common" : windowModelTemp.Type.ToString();
                             var entryPoint = new FileName(Path.Combine(windowRootDirectory, windowDirectory, string.Format("{0}.wcfg", UniqueId)));
                             windowModelTemp.FileName = entryPoint;
                             buildHmiWindowModels2.Add(UniqueId, windowModelTemp);
@@ -1671,7 +1672,7 @@ namespace FenviDor.HMI.Window
                 var width = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetLocalDevice().GetConfiguration().PixelWidth;
                 // Only user-defined positions are checked; X equal to the device pixel width
                 // passes, one more fails.
-                if (thisModel.PopupPosition == HMIWindowPopupPosition.UserDefined && thisModel.PopupX > width)
+                if (thisModel.PopupPosition == HMIWindowPopupPosition.Custom && thisModel.PopupX > width)
                 {
                     c.AddErrorResult(string.Format(Fs.StringParser.Parse("${res:PopupWindowXPosition}"), width));
                 }
@@ -1696,7 +1697,7 @@ namespace FenviDor.HMI.Window
                 }
 
                 var height = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetLocalDevice().GetConfiguration().PixelHeight;
-                if (thisModel.PopupPosition == HMIWindowPopupPosition.UserDefined && thisModel.PopupY > height)
+                if (thisModel.PopupPosition == HMIWindowPopupPosition.Custom && thisModel.PopupY > height)
                 {
                     c.AddErrorResult(string.Format(Fs.StringParser.Parse("${res:PopupWindowYPosition}"), height));
                 }
@@ -1800,7 +1801,7 @@ namespace FenviDor.HMI.Window
                 case WindowType.Normal:
                     MaxIdValue = 30000;
                     break;
-                case WindowType.KeyPad:
+                case WindowType.Keyboard:
                     MaxIdValue = 10000;
                     break;
                 default:
@@ -1854,9 +1855,9 @@ namespace FenviDor.HMI.Window
             {
                 case WindowType.Normal:
                     return windowManager.BasicWindows;
-                case WindowType.KeyPad:
+                case WindowType.Keyboard:
                     return windowManager.KeyboardWindows;
-                case WindowType.Common:
+                case WindowType.Public:
                     return new[] { windowManager.PublicWindow };
                 case WindowType.System:
                     return windowManager.SystemWindows;
@@ -1918,12 +1919,12 @@ namespace FenviDor.HMI.Window
                     thisInfo.OnIdTypeChanged();
                     // Common, DropDown and RightDown windows are never popups; KeyPad windows
                     // always are.
-                    if (thisInfo.Type == WindowType.Common || thisInfo.Type == WindowType.DropDown || thisInfo.Type == WindowType.RightDown)
+                    if (thisInfo.Type == WindowType.Public || thisInfo.Type == WindowType.DropDown || thisInfo.Type == WindowType.RightDown)
                     {
                         t.AddOutValue(IsPopupProperty, false);
                     }
 
-                    if (thisInfo.Type == WindowType.KeyPad)
+                    if (thisInfo.Type == WindowType.Keyboard)
                     {
                         t.AddOutValue(IsPopupProperty, true);
                     }
@@ -2058,7 +2059,7 @@ namespace FenviDor.HMI.Window
             else if (property.Name == IsPopupProperty.Name)
             {
                 // These types have a fixed popup setting, matching the type rule.
-                if (Type == WindowType.Common || Type == WindowType.KeyPad || Type == WindowType.DropDown || Type == WindowType.RightDown)
+                if (Type == WindowType.Public || Type == WindowType.Keyboard || Type == WindowType.DropDown || Type == WindowType.RightDown)
                 {
                     canWriteProperty = false;
                 }
@@ -2078,7 +2079,7 @@ namespace FenviDor.HMI.Window
             else if (property.Name == PopupXProperty.Name || property.Name == PopupYProperty.Name)
             {
                 // Popup X and Y are writable only for a user-defined position.
-                canWriteProperty = PopupPosition == HMIWindowPopupPosition.UserDefined;
+                canWriteProperty = PopupPosition == HMIWindowPopupPosition.Custom;
             }
 
             return canWriteProperty;
@@ -2172,7 +2173,7 @@ namespace FenviDor.HMI.Window
             CheckCascadedWindowRules();
             CheckPopupPositionRule();
             // Handlers attached here are detached in OnUnReferencing; both sides must stay paired.
-            projectContext.Services.WindowService.WindowManager.BasicWindows.CollectionChanged += BasicWindows_CollectionChanged;
+            ((System.Collections.Specialized.INotifyCollectionChanged)projectContext.Services.WindowService.WindowManager.BasicWindows).CollectionChanged += BasicWindows_CollectionChanged;
             projectContext.Services.DeviceService.LocalDeviceChanged += DeviceService_LocalDeviceChanged;
         }
 
@@ -2190,7 +2191,7 @@ namespace FenviDor.HMI.Window
             base.OnUnReferencing(oldProjectContext);
             CheckCascadedWindowRules();
             CheckPopupPositionRule();
-            oldProjectContext.Services.WindowService.WindowManager.BasicWindows.CollectionChanged -= BasicWindows_CollectionChanged; ;
+            ((System.Collections.Specialized.INotifyCollectionChanged)oldProjectContext.Services.WindowService.WindowManager.BasicWindows).CollectionChanged -= BasicWindows_CollectionChanged; ;
             oldProjectContext.Services.DeviceService.LocalDeviceChanged -= DeviceService_LocalDeviceChanged;
         }
 
@@ -2226,7 +2227,7 @@ namespace FenviDor.HMI.Window
             if (property == PopupXProperty || property == PopupYProperty)
             {
                 // Popup X and Y matter only for a popup with a user-defined position.
-                return PopupPosition == HMIWindowPopupPosition.UserDefined &&  IsPopup;
+                return PopupPosition == HMIWindowPopupPosition.Custom &&  IsPopup;
             }
 
             return base.IsPropertyEffective(property);

@@ -53,14 +53,14 @@ namespace FenviDor.HMI.Window
             action.CheckRules();
             this.ActionTypes = ActionTypeCollection.Fetch();
             this.SwitchPages = SwitchPageTypeCollection.Fetch();
-            // This must run after SwitchPages is fetched, because for Special pages the index is
+            // This must run after SwitchPages is fetched, because for custom pages the index is
             // looked up in that list.
             this.CurrentItemIndex = this.GetCurrentIndex();
             this.Model.CheckRules();
         }
 
         /// <summary>
-        /// StartPage and EndPage always map to positions 0 and 1. Special maps to the position of
+        /// PreviousPage and NextPage always map to positions 0 and 1. CustomPage maps to the position of
         /// the entry whose page key equals the model's SwitchPage. If no entry matches,
         /// FirstOrDefault yields 0.
         /// </summary>
@@ -68,11 +68,11 @@ namespace FenviDor.HMI.Window
         {
             switch (this.Model.SwitchPageType)
             {
-                case HMIWindowSwitchPageType.StartPage:
+                case HMIWindowSwitchPageType.PreviousPage:
                     return 0;
-                case HMIWindowSwitchPageType.EndPage:
+                case HMIWindowSwitchPageType.NextPage:
                     return 1;
-                case HMIWindowSwitchPageType.Special:
+                case HMIWindowSwitchPageType.CustomPage:
                     return this.SwitchPages.Where(switchPage => switchPage.Value.Key == this.Model.SwitchPage).Select(switchPage => this.SwitchPages.IndexOf(switchPage)).FirstOrDefault();
                 default:
                     throw new InvalidEnumArgumentException("Invalid Enum Type:" + this.Model.SwitchPageType.ToString());
@@ -103,10 +103,10 @@ namespace FenviDor.HMI.Window
             if(newWindowId != Guid.Empty)
             {
                 // The list is refetched first so that it contains the new window. GetCurrentIndex
-                // searches this list after the model is set to Special with the new id.
+                // searches this list after the model is set to CustomPage with the new id.
                 this.SwitchPages = SwitchPageTypeCollection.Fetch();
                 this.NotifyOfPropertyChange(() => this.SwitchPages);
-                this.Model.SwitchPageType = HMIWindowSwitchPageType.Special;
+                this.Model.SwitchPageType = HMIWindowSwitchPageType.CustomPage;
                 this.Model.SwitchPage = newWindowId;
                 this.CurrentItemIndex = this.GetCurrentIndex();
                 this.NotifyOfPropertyChange(() => this.CurrentItemIndex);

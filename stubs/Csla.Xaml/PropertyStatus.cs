@@ -16,6 +16,10 @@ namespace Csla.Xaml
         public static readonly DependencyProperty PropertyProperty = DependencyProperty.Register(
             "Property", typeof(object), typeof(PropertyStatus), new PropertyMetadata(null, (d, e) => ((PropertyStatus)d).Refresh()));
 
+        /// <summary>The control that edits the property: it shows the same messages as its tooltip.</summary>
+        public static readonly DependencyProperty TargetControlProperty = DependencyProperty.Register(
+            "TargetControl", typeof(FrameworkElement), typeof(PropertyStatus), new PropertyMetadata(null, (d, e) => ((PropertyStatus)d).Refresh()));
+
         private INotifyPropertyChanged _source;
 
         public PropertyStatus()
@@ -29,6 +33,12 @@ namespace Csla.Xaml
         {
             get => GetValue(PropertyProperty);
             set => SetValue(PropertyProperty, value);
+        }
+
+        public FrameworkElement TargetControl
+        {
+            get => (FrameworkElement)GetValue(TargetControlProperty);
+            set => SetValue(TargetControlProperty, value);
         }
 
         /// <summary>The broken rules of the bound property, errors first.</summary>
@@ -66,10 +76,14 @@ namespace Csla.Xaml
             {
                 Visibility = Visibility.Collapsed;
                 ToolTip = null;
+                if (TargetControl != null)
+                    TargetControl.ToolTip = null;
                 return;
             }
             Visibility = Visibility.Visible;
             ToolTip = string.Join("\n", BrokenRules.Select(r => r.Description));
+            if (TargetControl != null)
+                TargetControl.ToolTip = ToolTip;
             Content = new TextBlock
             {
                 Text = RuleSeverity == RuleSeverity.Error ? "!" : "i",

@@ -21,7 +21,7 @@ namespace Torvoto.Presentation
             return (Color)ColorConverter.ConvertFromString(color.Trim());
         }
 
-        public static uint ToColor(string color, int colorBits, bool useBgr)
+        public static uint ToColor(this string color, int colorBits, bool useBgr)
         {
             return GetColor(color).ToColor(colorBits, useBgr);
         }

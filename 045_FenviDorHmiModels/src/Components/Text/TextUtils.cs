@@ -75,7 +75,7 @@ namespace FenviDor.Hmi.Models.Components.Text
       if (isChar)
       {
         // Bit 30 marks a character font.
-        BitHelper.SetBitOn(ref tFont._flag, 30);
+        global::Torvoto.BitHelper.SetBitOn(ref tFont._flag, 30);
       }
 
       return tFont;
@@ -192,7 +192,7 @@ namespace FenviDor.Hmi.Models.Components.Text
       if (obj.IsMonospaced && canMonospaced)
       {
         // The monospaced bit 31 is set only when the font asks for it and the caller allows it.
-        BitHelper.SetBitOn(ref tFont._flag, 31);
+        global::Torvoto.BitHelper.SetBitOn(ref tFont._flag, 31);
       }
 
       // Convert.ToUInt16 throws OverflowException for values outside 0..65535 and rounds fractions
@@ -207,8 +207,8 @@ namespace FenviDor.Hmi.Models.Components.Text
       tFont._rowSpace = System.Convert.ToUInt16(obj.LineSpace);
       tFont._colSpace = System.Convert.ToUInt16(obj.WordSpace);
 
-      tFont._shd._offs._x = System.Convert.ToInt16(obj.ShadowOffsetX);
-      tFont._shd._offs._y = System.Convert.ToInt16(obj.ShadowOffsetY);
+      tFont._shd.Offset._x = System.Convert.ToInt16(obj.ShadowOffsetX);
+      tFont._shd.Offset._y = System.Convert.ToInt16(obj.ShadowOffsetY);
       tFont._shd._c = obj.ShadowColor.ToColor(colorBits, reverseColor);
 
       return tFont;
