@@ -97,7 +97,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// 5 and Top with margin 3 give Thickness(0, 3, 5, 0). Center, a null position or an
         /// unlisted value gives 0 on that axis.
         /// </summary>
-        public static Thickness GetMargin(ITagHorizontalPositionModel horizontal, ITagVerticalPositionModel vertical)
+        public static Thickness GetMargin(this ITagHorizontalPositionModel horizontal, ITagVerticalPositionModel vertical)
         {
             double left = 0;
             double right = 0;
@@ -146,7 +146,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart
         /// dropped. Center resets the margin to 0, so switching to an edge alignment later starts
         /// from 0.
         /// </summary>
-        public static void SetMargin(ITagHorizontalPositionModel horizontal, ITagVerticalPositionModel vertical, Thickness margin)
+        public static void SetMargin(this ITagHorizontalPositionModel horizontal, ITagVerticalPositionModel vertical, Thickness margin)
         {
             if (horizontal != null)
             {
