@@ -10,7 +10,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
     {
         public override void Run()
         {
-            MacroService.OpenMacroLibEditMode(true, Hmi.Macro.MacroType.CXX);
+            MacroService.OpenMacroLibEditMode(true, Hmi.Macro.MacroType.CommonMacro);
         }
     }
 }

@@ -24,6 +24,7 @@ using Csla;
 using IoC = Torvoto.Infrastructure.IoC;
 using MessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.AddIn.Commands.StudioMacro
 {
@@ -48,7 +49,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             get
             {
-                return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.AIEditor;
+                return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.AI;
             }
             // Left empty so the menu framework cannot set the state; only DoOpenWithAIEditor
             // changes it.
@@ -126,7 +127,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                                     SaveAIToken(aIToken);
                                     // Opened only after the token is saved, so the editor can find
                                     // it on disk.
-                                    DoOpenWithAIEditor(MacroType.Macro);
+                                    DoOpenWithAIEditor(MacroType.CommonMacro);
                                 }
                             }
                             catch (Exception ex)
@@ -179,7 +180,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             bool loginresult = windowManager.ShowDialog(dlg, null, WindowManagerSettings.DefaultShowDialogSettings) == true;
             if (loginresult)
             {
-                DoOpenWithAIEditor(MacroType.Macro);
+                DoOpenWithAIEditor(MacroType.CommonMacro);
 
             }
         }
@@ -189,7 +190,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         /// </summary>
         private void DoOpenWithAIEditor(MacroType macroType)
         {
-            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.AIEditor;
+            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.AI;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
             HmiServices.ProjectService.CurrentProject.Services.MacroService.OpenAIMacroLibEditMode(macroType, "");

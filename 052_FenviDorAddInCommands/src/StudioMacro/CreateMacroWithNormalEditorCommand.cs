@@ -42,7 +42,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             MacroEditorSettingInfo.Instance.LastEditorType = Hmi.Macro.MacroEditorType.Normal;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
-            MacroService.OpenMacroLibEditMode(true, Hmi.Macro.MacroType.CXX);
+            MacroService.OpenMacroLibEditMode(true, Hmi.Macro.MacroType.CommonMacro);
         }
     }
 }

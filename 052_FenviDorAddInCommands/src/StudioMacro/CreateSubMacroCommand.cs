@@ -11,7 +11,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
     {
         public override void Run()
         {
-            MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.Module);
+            MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.SubMacro);
         }
     }
 }

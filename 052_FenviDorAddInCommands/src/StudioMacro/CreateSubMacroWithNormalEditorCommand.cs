@@ -16,7 +16,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public override bool IsChecked
         {
             // Checked only while the stored editor type is the normal editor.
-            get { return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.NormalEditor; }
+            get { return MacroEditorSettingInfo.Instance.LastEditorType == Hmi.Macro.MacroEditorType.Normal; }
             set
             {
 
@@ -35,16 +35,16 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             // check marks stay as they were.
             if (ProductInformation.IsOem)
             {
-                FenviDor.Macro.MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.Module);
+                FenviDor.Macro.MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.SubMacro);
                 return;
             }
             // The choice is stored and announced before the library opens, so the check marks are
             // current.
-            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.NormalEditor;
+            MacroEditorSettingInfo.Instance.LastEditorType = Hmi.Macro.MacroEditorType.Normal;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
                 
-            FenviDor.Macro.MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.Module);
+            FenviDor.Macro.MacroService.OpenMacroLibEditMode(true, FenviDor.Hmi.Macro.MacroType.SubMacro);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
     {
         public override void Run()
         {
-            MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.Macro);
+            MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.CommonMacro);
         }
     }
 }

@@ -24,6 +24,7 @@ using Csla;
 using IoC = Torvoto.Infrastructure.IoC;
 using MessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.AddIn.Commands.StudioMacro
 {
@@ -47,7 +48,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             get
             {
-                return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.AIEditor;
+                return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.AI;
             }
             // Left empty so the menu framework cannot set the state; only DoOpenWithAIEditor
             // changes it.
@@ -124,7 +125,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                                     aIToken.ExpiresTime = target;
                                     SaveAIToken(aIToken);
                                     //切换宏编辑器
-                                    DoOpenWithAIEditor(MacroType.Macro);
+                                    DoOpenWithAIEditor(MacroType.CommonMacro);
                                 }
                             }
                             catch (Exception ex)
@@ -177,7 +178,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             bool loginresult = windowManager.ShowDialog(dlg, null, WindowManagerSettings.DefaultShowDialogSettings) == true;
             if (loginresult)
             {
-                DoOpenWithAIEditor(MacroType.Macro);
+                DoOpenWithAIEditor(MacroType.CommonMacro);
 
             }
         }
@@ -187,7 +188,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         /// </summary>
         private void DoOpenWithAIEditor(MacroType macroType)
         {
-            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.AIEditor;
+            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.AI;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
             HmiServices.ProjectService.CurrentProject.Services.MacroService.OpenAIMacroLibEditMode(macroType, "");

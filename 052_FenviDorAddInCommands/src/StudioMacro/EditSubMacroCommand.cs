@@ -10,7 +10,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
     {
         public override void Run()
         {
-            MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.Module);
+            MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.SubMacro);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public override bool IsChecked
         {
             // Checked only while the stored editor type is the normal editor.
-            get { return MacroEditorSettingInfo.Instance.LastEditorType == MacroEditorType.NormalEditor; }
+            get { return MacroEditorSettingInfo.Instance.LastEditorType == Hmi.Macro.MacroEditorType.Normal; }
             set
             {
 
@@ -33,11 +33,11 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                  }
             // The choice is stored and announced before the library opens, so the check marks are
             // current.
-            MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.NormalEditor;
+            MacroEditorSettingInfo.Instance.LastEditorType = Hmi.Macro.MacroEditorType.Normal;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
                 
-            FenviDor.Macro.MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.Module);
+            FenviDor.Macro.MacroService.OpenMacroLib(FenviDor.Hmi.Macro.MacroType.SubMacro);
         }
     }
 }

@@ -270,7 +270,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 if (macroType == MacroType.SubMacro)
                     Macro.MacroService.OpenMacroLib(MacroType.SubMacro);
                 else
-                    Macro.MacroService.OpenMacroLib(MacroType.Macro);
+                    Macro.MacroService.OpenMacroLib(MacroType.CommonMacro);
             }
                
         }
@@ -591,7 +591,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public ICollection BuildItems(Codon codon, object owner)
         {
             return MacroEditorMenuHelper.BuildEditorMenuItems(
-                Hmi.Macro.MacroType.Macro,
+                Hmi.Macro.MacroType.CommonMacro,
                 isCreateMode: true,
                 parentLabelResKey: "${res:XML.MainMenu.StudioMacro.CreateMacro}",
                 iconName: "Icon.FenviDor.CreateMacro");
@@ -606,7 +606,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public ICollection BuildItems(Codon codon, object owner)
         {
             return MacroEditorMenuHelper.BuildEditorMenuItems(
-                Hmi.Macro.MacroType.Macro,
+                Hmi.Macro.MacroType.CommonMacro,
                 isCreateMode: false,
                 parentLabelResKey: "${res:XML.MainMenu.StudioMacro.EditMacro}",
                 iconName: null);
@@ -663,7 +663,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 });
             macroPasswordItem.Click += (sender, e) =>
             {
-                MacroService.SetMarcoPassword(Hmi.Macro.MacroType.Macro);
+                MacroService.SetMarcoPassword(Hmi.Macro.MacroType.CommonMacro);
             };
             items.Add(macroPasswordItem);
             return items;

@@ -22,7 +22,7 @@ namespace FenviDor.AddIn.Commands.StudioTools
                 MessageService.ShowWarning("${res:FenviDor.AddIn.InValidProjectFileName}");
                 return;
             }
-            PerfLog.AddPerfLog("DatabaseOperationRecordComponentFixCommand Run", LogType.Normal);
+            PerfLog.AddPerfLog("DatabaseOperationRecordComponentFixCommand Run", LogType.PerfLog);
             var messageResLabel = StringParser.Parse("${res:XML.MainMenu.StudioTools.FixTools.DatabaseOperationRecordComponentFix}");
             var isSucceeded = false;
             // Each step gets half of the progress bar.

@@ -22,7 +22,7 @@ namespace FenviDor.AddIn.Commands.StudioTools
                 MessageService.ShowWarning("${res:FenviDor.AddIn.InValidProjectFileName}");
                 return;
             }
-            PerfLog.AddPerfLog("DatabaseWindowInfoFixCommand Run", LogType.Normal);
+            PerfLog.AddPerfLog("DatabaseWindowInfoFixCommand Run", LogType.PerfLog);
             var messageResLabel = StringParser.Parse("${res:XML.MainMenu.StudioTools.FixTools.DatabaseWindowInfoFix}");
             using (IProgressMonitor progress = AsynchronousWaitDialog.ShowWaitDialog(messageResLabel, false, false))
             {

@@ -50,7 +50,7 @@ namespace FenviDor.AddIn.Commands.StudioTools
 
             // Open views are saved and closed first so the repair works on the files on disk.
             Services.Fs.Workbench.CloseAllViewsAndSave();
-            PerfLog.AddPerfLog("VariableTagIndexFixCommand Run", LogType.Normal);
+            PerfLog.AddPerfLog("VariableTagIndexFixCommand Run", LogType.PerfLog);
             var messageResLabel = StringParser.Parse("${res:XML.MainMenu.StudioTools.FixTools.VariableTagIndexFix}");
             var isSucceeded = false;
             using (IProgressMonitor progress = AsynchronousWaitDialog.ShowWaitDialog(messageResLabel, false, false))
