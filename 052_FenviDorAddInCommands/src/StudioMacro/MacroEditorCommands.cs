@@ -3,7 +3,7 @@ using FenviDor.Basic;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Account;
 using FenviDor.Macro;
-using FenviDor.Wizard.Interface;
+using FenviDor.Wizard;
 using ICSharpCode.Core;
 using ICSharpCode.Core.Presentation;
 using System;
@@ -118,7 +118,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             // ShowDialog returns a nullable bool; only an explicit true opens the editor. This
             // path skips the AI token request and opens the editor with whatever token file
             // already exists.
-            if (winMgr.ShowDialog(loginVm, null, View.WindowManagerSettings.DefaultShowDialogSettings) == true)
+            if (winMgr.ShowDialog(loginVm, null, FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
                 DoOpenWithAIEditor(MacroType.SubMacro);
             }
@@ -523,7 +523,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             LoggingService.Error("MacroEditorMenuHelper===>LoginPopupViewModel");
             // After the dialog, EnsureLoggedIn returns this result directly, and the AI token is
             // then requested with whatever AccessToken the dialog set.
-            bool result = winMgr.ShowDialog(loginVm, null, View.WindowManagerSettings.DefaultShowDialogSettings) == true;
+            bool result = winMgr.ShowDialog(loginVm, null, FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings) == true;
             LoggingService.Error(string.Format("AI编辑器: 登录窗口关闭, result={0}, HasLoggedIn={1}",
                 result, AccountInformation.HasLoggedIn));
             return result;

@@ -74,7 +74,7 @@ namespace FenviDor.AddIn.Commands.StudioTools
                                 {
                                     // Only imported static pictures in the normal state are
                                     // changed.
-                                    if(graphics.NormalInfo.PictureOrigin == PictureOriginTypeDto.Import)
+                                    if(graphics.NormalInfo.PictureOrigin == PictureOriginTypeDto.File)
                                     {
                                         if (!string.IsNullOrEmpty(graphics.NormalInfo.ImageImportPath))
                                         {
