@@ -3,7 +3,7 @@ using FenviDor.Basic;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Account;
 using FenviDor.Macro;
-using FenviDor.Wizard.Interface;
+using FenviDor.Wizard;
 using ICSharpCode.Core;
 using ICSharpCode.Core.Presentation;
 using System;
@@ -118,7 +118,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             // ShowDialog returns a nullable bool; only an explicit true opens the editor. This
             // path skips the AI token request and opens the editor with whatever token file
             // already exists.
-            if (winMgr.ShowDialog(loginVm, null, View.WindowManagerSettings.DefaultShowDialogSettings) == true)
+            if (winMgr.ShowDialog(loginVm, null, FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
                 DoOpenWithAIEditor(MacroType.SubMacro);
             }
@@ -270,7 +270,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 if (macroType == MacroType.SubMacro)
                     Macro.MacroService.OpenMacroLib(MacroType.SubMacro);
                 else
-                    Macro.MacroService.OpenMacroLib(MacroType.Macro);
+                    Macro.MacroService.OpenMacroLib(MacroType.CommonMacro);
             }
                
         }
@@ -523,7 +523,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             LoggingService.Error("MacroEditorMenuHelper===>LoginPopupViewModel");
             // After the dialog, EnsureLoggedIn returns this result directly, and the AI token is
             // then requested with whatever AccessToken the dialog set.
-            bool result = winMgr.ShowDialog(loginVm, null, View.WindowManagerSettings.DefaultShowDialogSettings) == true;
+            bool result = winMgr.ShowDialog(loginVm, null, FenviDor.View.WindowManagerSettings.DefaultShowDialogSettings) == true;
             LoggingService.Error(string.Format("AI编辑器: 登录窗口关闭, result={0}, HasLoggedIn={1}",
                 result, AccountInformation.HasLoggedIn));
             return result;
@@ -591,7 +591,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public ICollection BuildItems(Codon codon, object owner)
         {
             return MacroEditorMenuHelper.BuildEditorMenuItems(
-                Hmi.Macro.MacroType.Macro,
+                Hmi.Macro.MacroType.CommonMacro,
                 isCreateMode: true,
                 parentLabelResKey: "${res:XML.MainMenu.StudioMacro.CreateMacro}",
                 iconName: "Icon.FenviDor.CreateMacro");
@@ -606,7 +606,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         public ICollection BuildItems(Codon codon, object owner)
         {
             return MacroEditorMenuHelper.BuildEditorMenuItems(
-                Hmi.Macro.MacroType.Macro,
+                Hmi.Macro.MacroType.CommonMacro,
                 isCreateMode: false,
                 parentLabelResKey: "${res:XML.MainMenu.StudioMacro.EditMacro}",
                 iconName: null);
@@ -663,7 +663,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 });
             macroPasswordItem.Click += (sender, e) =>
             {
-                MacroService.SetMarcoPassword(Hmi.Macro.MacroType.Macro);
+                MacroService.SetMarcoPassword(Hmi.Macro.MacroType.CommonMacro);
             };
             items.Add(macroPasswordItem);
             return items;
