@@ -12,7 +12,9 @@ namespace Csla
         Child = 1,
         LazyLoad = 2,
         LazyChild = Child | LazyLoad,
-        PrivateField = 4
+        PrivateField = 4,
+        // Read by 018's StaticTextInfo: a child object that the owner holds in place.
+        EmbeddedContainer = 8
     }
 
     /// <summary>Metadata of one registered property; one static instance per property of a type.</summary>
