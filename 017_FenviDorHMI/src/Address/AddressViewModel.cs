@@ -577,7 +577,7 @@ namespace FenviDor.Hmi.Address
             }
 
             // Only real device types support a read speed. None and Virtual do not.
-            return device.DeviceType != DeviceType.None && device.DeviceType != DeviceType.Recipe;
+            return device.DeviceType != DeviceType.Undefined && device.DeviceType != DeviceType.Recipe;
         }
 
         public void Handle(AddressLabelSelectedMessage message)

@@ -290,10 +290,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // type selector hidden; the write address exists even when it is not in effect, so
                 // Save always has both to write.
                 ReadAddress = AddressInfo.CreateAsChild();
-                ReadAddress.AddressType = FenviDor.Hmi.Address.AddressType.Numeric;
+                ReadAddress.AddressType = FenviDor.Hmi.Address.AddressType.Number;
                 ReadAddress.DataTypeIsVisible = false;
                 WriteAddress = AddressInfo.CreateAsChild();
-                WriteAddress.AddressType = FenviDor.Hmi.Address.AddressType.Numeric;
+                WriteAddress.AddressType = FenviDor.Hmi.Address.AddressType.Number;
                 WriteAddress.DataTypeIsVisible = false;
                 // Tab order and map key both start at 1, and new elements accept ASCII input only
                 // until a user changes it.
@@ -354,7 +354,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             }
             if (property == WriteAddressProperty)
             {
-                return IsReadAndWriteAddressDifferent && (OPAttrib == OperationAttrib.Input || OPAttrib == OperationAttrib.InputOutput);
+                return IsReadAndWriteAddressDifferent && (OPAttrib == OperationAttrib.NumericInput || OPAttrib == OperationAttrib.CharInput);
             }
             return base.IsPropertyEffective(property);
         }

@@ -24,7 +24,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
             // Only the two character modes count. Any other OperationAttrib value returns false
             // here, even when IsNumeric is also false.
-            return info.OPAttrib is OperationAttrib.StaticChar or OperationAttrib.ChangeChar;
+            return info.OPAttrib is OperationAttrib.CharDisplay or OperationAttrib.CharInput;
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
             // Mirrors IsChar for the two numeric modes. The two checks never both return true for
             // one value.
-            return info.OPAttrib is OperationAttrib.Signed or OperationAttrib.UnSigned;
+            return info.OPAttrib is OperationAttrib.NumericDisplay or OperationAttrib.NumericInput;
         }
     }
 }

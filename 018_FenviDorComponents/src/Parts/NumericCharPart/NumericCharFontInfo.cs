@@ -8,7 +8,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using FenviDor.Models.HMI;
 
     /// <summary>
-    /// Font settings for the numeric and character part. Adds a rule that rejects the Gb2312Matrix
+    /// Font settings for the numeric and character part. Adds a rule that rejects the Lattice (GB2312 dot-matrix)
     /// font for character text that may hold non-ASCII characters.
     /// </summary>
     [System.Serializable]
@@ -50,7 +50,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                   }
                   // All three must hold. Numeric modes, or character text limited to ASCII, may
                   // keep the matrix font.
-                  if (ancestor.CommonProperty.IsChar() && ancestor.CommonProperty.IsOnlyASCII == false && info.FontType == FontType.Gb2312Matrix)
+                  if (ancestor.CommonProperty.IsChar() && ancestor.CommonProperty.IsOnlyASCII == false && info.FontType == FontType.Lattice)
                   {
                       t.AddErrorResult(ICSharpCode.Core.StringParser.Parse("${res:NumericChar.NotSupportedGraphicFont}"));
                   }

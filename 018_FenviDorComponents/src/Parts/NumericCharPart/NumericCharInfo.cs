@@ -477,7 +477,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
                 // Both keyboard ids default to the project's keyboard window with the lowest
                 // settings Id. With no project or no keyboard window the id is Guid.Empty.
-                var keyBoardSettings = HmiServices.ProjectService.CurrentProject?.Services.WindowService.WindowManager.GetWindows(WindowType.KeyBoard).OrderBy(t => t.Settings.Id).FirstOrDefault()?.Settings;
+                var keyBoardSettings = HmiServices.ProjectService.CurrentProject?.Services.WindowService.WindowManager.GetWindows(WindowType.Keyboard).OrderBy(t => t.Settings.Id).FirstOrDefault()?.Settings;
 
                 var guid = keyBoardSettings?.UniqueId ?? Guid.Empty;
 
@@ -485,7 +485,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                      KeyBoard = new KeyBoardConfigDto()
                      {
-                         UsePopKeyBoard = SettingPopKeyDto.UsePop,
+                         UsePopKeyBoard = SettingPopKeyDto.Yes,
                          KeyBoardSetting = new KeyBoardSettingDto()
                          {
                              NumberKeyBoardId = guid,
@@ -648,7 +648,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // Input elements show both addresses as "[read,write]" followed by the operation
                 // name. When the two addresses are the same, the read address appears twice.
                 // Display elements show "[read]" followed by the operation name.
-                if (this.NormalData.OperationAttrib == OperationAttrib.NumericInput || this.NormalData.OperationAttrib == OperationAttrib.StringInput)
+                if (this.NormalData.OperationAttrib == OperationAttrib.NumericInput || this.NormalData.OperationAttrib == OperationAttrib.CharInput)
                 {
                     string readAddress = "";
                     // A formula address is shown by its recipe address, or as empty text when that
@@ -762,7 +762,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             if (property == ControlSettingsDataProperty)
             {
                 return this.NormalData.OperationAttrib == OperationAttrib.NumericInput
-                       || this.NormalData.OperationAttrib == OperationAttrib.StringInput;
+                       || this.NormalData.OperationAttrib == OperationAttrib.CharInput;
             }
             else if (property == NumericSetingDataProperty)
             {
@@ -772,13 +772,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
             }
             else if (property == CharSettingDataProperty)
             {
-                return this.NormalData.OperationAttrib == OperationAttrib.StringInput ||
-                       this.NormalData.OperationAttrib == OperationAttrib.StringDisplay;
+                return this.NormalData.OperationAttrib == OperationAttrib.CharInput ||
+                       this.NormalData.OperationAttrib == OperationAttrib.CharDisplay;
             }
             else if (property == KeyBoardDataProperty)
             {
                 return this.NormalData.OperationAttrib == OperationAttrib.NumericInput ||
-                       this.NormalData.OperationAttrib == OperationAttrib.StringInput;
+                       this.NormalData.OperationAttrib == OperationAttrib.CharInput;
             }
             else
             {
@@ -805,10 +805,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case OperationAttrib.NumericInput:
                     IconKey = "Icon.FenviDor.NumericInput";
                     break;
-                case OperationAttrib.StringDisplay:
+                case OperationAttrib.CharDisplay:
                     IconKey = "Icon.FenviDor.TextDisplay";
                     break;
-                case OperationAttrib.StringInput:
+                case OperationAttrib.CharInput:
                     IconKey = "Icon.FenviDor.TextInput";
                     break;
                 default:
@@ -852,7 +852,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 numericCharInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto()
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.Number,
+                    ComponentType = ComponentTypeDto.NumericChar,
                 };
 
             }
@@ -908,7 +908,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             // version 1, that value is the word-address default set at the top of this method.
             if (numericCharInfoDto.Version < 6)
             {
-                numericCharInfoDto.DynamicGraphData = numericCharInfoDto.DynamicGraphInfo.SyncDynamicGraphData();
+                numericCharInfoDto.DynamicGraphData = FenviDor.Hmi.Models.Components.Graphicses.DynamicGraphNew.DynamicGraphSyncData.SyncDynamicGraphData(numericCharInfoDto.DynamicGraphInfo);
             }
 
             // Copies the numeric format fields from NumericSetingData into NormalData, so
@@ -1129,7 +1129,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             // Only input elements are registered for operation recording. Display elements have
             // their record removed, so switching an element from input to display clears its log
             // entry the next time it is saved.
-            if (NormalData.OperationAttrib == OperationAttrib.StringInput || NormalData.OperationAttrib == OperationAttrib.NumericInput)
+            if (NormalData.OperationAttrib == OperationAttrib.CharInput || NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 // The record name is the display name plus the component id. It is empty when
                 // there is no project context.

@@ -416,7 +416,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 }
                 // The window id only matters when the key pops a window and the setting is
                 // enabled; these early returns keep the rule in step with IsPropertyEffective.
-                if (settingPropertyInfo.SettingPopKey != SettingPopKey.PopWindow)
+                if (settingPropertyInfo.SettingPopKey != SettingPopKey.Yes)
                 {
                     return;
                 }
@@ -458,7 +458,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
                 // The write address only matters in touch-to-write mode; in any other mode this
                 // rule adds no error, matching IsPropertyEffective.
-                if (numericCharKeySettingPropertyInfo.KeyMode != KeyMode.TouchToWrite)
+                if (numericCharKeySettingPropertyInfo.KeyMode != KeyMode.TouchControl)
                 {
                     return;
                 }
@@ -503,12 +503,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
         {
             if (property == BitControlAddressProperty)
             {
-                return KeyMode == KeyMode.TouchToWrite;
+                return KeyMode == KeyMode.TouchControl;
             }
 
             if (property == KeyWindowIdProperty)
             {
-                return SettingPopKey == SettingPopKey.PopWindow && IsEnabled;
+                return SettingPopKey == SettingPopKey.Yes && IsEnabled;
             }
 
             return base.IsPropertyEffective(property);

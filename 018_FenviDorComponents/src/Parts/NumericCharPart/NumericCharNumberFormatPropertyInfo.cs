@@ -798,7 +798,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                          throw new ArgumentNullException("info");
                      if (!numFormatInfo.IsReferenced)
                          return;
-                     if (numFormatInfo.ComputationType != NumericalComputationType.SelfDefinedComputation ||
+                     if (numFormatInfo.ComputationType != NumericalComputationType.SubMacro ||
                          !numFormatInfo.IsNumericalComputation || numFormatInfo.IsPassword)
                          return;
                      if ((numFormatInfo.ProjectContext != null) && (!numFormatInfo.OutputMacro.IsEmpty()) && !numFormatInfo.ProjectContext.Services.MacroService.Exists(numFormatInfo.OutputMacro))
@@ -827,8 +827,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                      var owner = numFormatInfo.Parent as NumericCharInfo;
                      if (owner == null)
                          return;
-                     if (numFormatInfo.ComputationType != NumericalComputationType.SelfDefinedComputation ||
-                         !numFormatInfo.IsNumericalComputation || numFormatInfo.IsPassword || owner.CommonProperty.OPAttrib != OperationAttrib.Write)
+                     if (numFormatInfo.ComputationType != NumericalComputationType.SubMacro ||
+                         !numFormatInfo.IsNumericalComputation || numFormatInfo.IsPassword || owner.CommonProperty.OPAttrib != OperationAttrib.NumericInput)
                          return;
                      if ((numFormatInfo.ProjectContext != null) && (!numFormatInfo.InputMacro.IsEmpty()) && !numFormatInfo.ProjectContext.Services.MacroService.Exists(numFormatInfo.InputMacro))
                      {
@@ -849,7 +849,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                                   var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
                                   // The cast is not null-checked here, unlike the macro rules, so
                                   // this rule assumes its target is this class.
-                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalLimit && numFormatInfo.MinValueType == NumericCharValueType.Address)
+                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalLimit && numFormatInfo.MinValueType == NumericCharValueType.Variable)
                                   {
                                       if (string.IsNullOrEmpty(numFormatInfo.MinValueVariable.Abbreviation))
                                       {
@@ -892,7 +892,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                               t =>
                               {
                                   var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
-                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalLimit && numFormatInfo.MaxValueType == NumericCharValueType.Address)
+                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalLimit && numFormatInfo.MaxValueType == NumericCharValueType.Variable)
                                   {
                                       if (string.IsNullOrEmpty(numFormatInfo.MaxValueVariable.Abbreviation))
                                       {
@@ -931,8 +931,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
             var rule = new Lambda(ProportionMinValueVariableProperty, t =>
                 {
                     var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
-                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.ProportionComputation &&
-                        numFormatInfo.ProportionMinValueType == NumericCharValueType.Address)
+                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.RatioTransformation &&
+                        numFormatInfo.ProportionMinValueType == NumericCharValueType.Variable)
                     {
                         if (string.IsNullOrEmpty(numFormatInfo.ProportionMinValueVariable.Abbreviation))
                         {
@@ -952,7 +952,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                                   {
                                       var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
                                       if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation &&
-                                          numFormatInfo.ComputationType == NumericalComputationType.ProportionComputation &&
+                                          numFormatInfo.ComputationType == NumericalComputationType.RatioTransformation &&
                                           numFormatInfo.ProportionMinValueType == NumericCharValueType.Constant &&
                                           numFormatInfo.ProportionMaxValueType == NumericCharValueType.Constant)
                                       {
@@ -975,8 +975,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
             var rule = new Lambda(ProportionMaxValueVariableProperty, t =>
                 {
                     var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
-                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.ProportionComputation &&
-                        numFormatInfo.ProportionMaxValueType == NumericCharValueType.Address)
+                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.RatioTransformation &&
+                        numFormatInfo.ProportionMaxValueType == NumericCharValueType.Variable)
                     {
                         if (string.IsNullOrEmpty(numFormatInfo.ProportionMaxValueVariable.Abbreviation))
                         {
@@ -996,7 +996,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                                   {
                                       var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
                                       if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation &&
-                                          numFormatInfo.ComputationType == NumericalComputationType.ProportionComputation &&
+                                          numFormatInfo.ComputationType == NumericalComputationType.RatioTransformation &&
                                           numFormatInfo.ProportionMinValueType == NumericCharValueType.Constant &&
                                           numFormatInfo.ProportionMaxValueType == NumericCharValueType.Constant)
                                       {
@@ -1018,8 +1018,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                     var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
                     if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation &&
-                        numFormatInfo.ComputationType == NumericalComputationType.ValueOffsetComputation &&
-                        numFormatInfo.ZoomValueType == NumericCharValueType.Address)
+                        numFormatInfo.ComputationType == NumericalComputationType.Displacement &&
+                        numFormatInfo.ZoomValueType == NumericCharValueType.Variable)
                     {
                         if (string.IsNullOrEmpty(numFormatInfo.ZoomValueVariable.Abbreviation))
                         {
@@ -1038,8 +1038,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                               t =>
                               {
                                   var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
-                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.ValueOffsetComputation &&
-                                      numFormatInfo.OffsetValueType == NumericCharValueType.Address)
+                                  if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.Displacement &&
+                                      numFormatInfo.OffsetValueType == NumericCharValueType.Variable)
                                   {
                                       if (string.IsNullOrEmpty(numFormatInfo.OffsetValueVariable.Abbreviation))
                                       {
@@ -1058,8 +1058,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
             var rule = new Lambda(LogicValueVariableProperty, t =>
                 {
                     var numFormatInfo = t.Target as NumericCharNumberFormatPropertyInfo;
-                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.LogicChoiseComputation &&
-                        numFormatInfo.LogicValueType == NumericCharValueType.Address)
+                    if (!numFormatInfo.IsPassword && numFormatInfo.IsNumericalComputation && numFormatInfo.ComputationType == NumericalComputationType.LogicOperation &&
+                        numFormatInfo.LogicValueType == NumericCharValueType.Variable)
                     {
                         if (string.IsNullOrEmpty(numFormatInfo.LogicValueVariable.Abbreviation))
                         {
@@ -1116,13 +1116,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
             //下限数值是否有效
             if (property == MinValueVariableProperty)
             {
-                return (!IsPassword && IsNumericalLimit && MinValueType == NumericCharValueType.Address);
+                return (!IsPassword && IsNumericalLimit && MinValueType == NumericCharValueType.Variable);
             }
 
             //上限数值是否有效
             if (property == MaxValueVariableProperty)
             {
-                return (!IsPassword && IsNumericalLimit && MaxValueType == NumericCharValueType.Address);
+                return (!IsPassword && IsNumericalLimit && MaxValueType == NumericCharValueType.Variable);
             }
 
             //比例运算的地址是否有效
@@ -1130,15 +1130,15 @@ namespace FenviDor.Components.Parts.NumericCharPart
             if (property == ProportionMinValueVariableProperty)
             {
                 return (!IsPassword && IsNumericalComputation &&
-                        ComputationType == NumericalComputationType.ProportionComputation &&
-                           ProportionMinValueType == NumericCharValueType.Address);
+                        ComputationType == NumericalComputationType.RatioTransformation &&
+                           ProportionMinValueType == NumericCharValueType.Variable);
             }
             //上限
             if (property == ProportionMaxValueVariableProperty)
             {
                 return (!IsPassword && IsNumericalComputation &&
-                        ComputationType == NumericalComputationType.ProportionComputation &&
-                           ProportionMaxValueType == NumericCharValueType.Address);
+                        ComputationType == NumericalComputationType.RatioTransformation &&
+                           ProportionMaxValueType == NumericCharValueType.Variable);
             }
 
             //数值偏移量的地址是否有效
@@ -1146,22 +1146,22 @@ namespace FenviDor.Components.Parts.NumericCharPart
             if (property == ZoomValueVariableProperty)
             {
                 return (!IsPassword && IsNumericalComputation &&
-                        ComputationType == NumericalComputationType.ValueOffsetComputation &&
-                           ZoomValueType == NumericCharValueType.Address);
+                        ComputationType == NumericalComputationType.Displacement &&
+                           ZoomValueType == NumericCharValueType.Variable);
             }
             //偏移量
             if (property == OffsetValueVariableProperty)
             {
                 return (!IsPassword && IsNumericalComputation &&
-                        ComputationType == NumericalComputationType.ValueOffsetComputation &&
-                           OffsetValueType == NumericCharValueType.Address);
+                        ComputationType == NumericalComputationType.Displacement &&
+                           OffsetValueType == NumericCharValueType.Variable);
             }
             //数值逻辑判断的变量地址
             if (property == LogicValueVariableProperty)
             {
                 return (!IsPassword && IsNumericalComputation &&
-                        ComputationType == NumericalComputationType.LogicChoiseComputation &&
-                           LogicValueType == NumericCharValueType.Address);
+                        ComputationType == NumericalComputationType.LogicOperation &&
+                           LogicValueType == NumericCharValueType.Variable);
             }
 
             // Every other property falls back to the base class.

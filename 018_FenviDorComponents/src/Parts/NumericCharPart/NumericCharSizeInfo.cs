@@ -53,7 +53,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             NumericCharVerticalAlignmentType alignType = this._numericCharInfo.FontData.FontPostion.VerticalAlignmentType;
             // Same rule as the horizontal case: only Top or Down alignment adds the vertical
             // margin.
-            if (alignType == NumericCharVerticalAlignmentType.Top || alignType == NumericCharVerticalAlignmentType.Down)
+            if (alignType == NumericCharVerticalAlignmentType.Top || alignType == NumericCharVerticalAlignmentType.Bottom)
             {
                 VerticalMargin = this._numericCharInfo.FontData.FontPostion.VerticalMargin;
             }

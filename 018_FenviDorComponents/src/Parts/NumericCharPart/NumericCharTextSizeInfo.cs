@@ -49,7 +49,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 // Sizes within DoubleUtil tolerance count as equal. This stops repeated change
                 // events from small floating-point differences.
-                if (Presentation.DoubleUtil.AreClose(this._minWidth, value))
+                if (Torvoto.Presentation.DoubleUtil.AreClose(this._minWidth, value))
                 {
                     return;
                 }
@@ -64,7 +64,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             get => this._minHeight;
             set
             {
-                if (Presentation.DoubleUtil.AreClose(this._minHeight, value))
+                if (Torvoto.Presentation.DoubleUtil.AreClose(this._minHeight, value))
                 {
                     return;
                 }
@@ -104,14 +104,14 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
             // For any mode other than the four named, MinWidth and MinHeight stay at 0 until a
             // calculator raises an event.
-            if (this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.Signed
-                || this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.UnSigned)
+            if (this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericDisplay
+                || this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericInput)
             {
                 this.MinWidth = this._numericSizeInfo.MinWidth;
                 this.MinHeight = this._numericSizeInfo.MinHeight;
             }
-            else if (this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.StaticChar
-                     || this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.ChangeChar)
+            else if (this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay
+                     || this._numericCharInfo.NormalData.OperationAttrib == Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharInput)
             {
                 this.MinWidth = this._charSizeInfo.MinWidth;
                 this.MinHeight = this._charSizeInfo.MinHeight;

@@ -178,8 +178,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                     // Mode, password flag or password data type changes only affect sizing for
                     // numeric modes.
-                    if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Signed ||
-                        this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.UnSigned)
+                    if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                        this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
                     {
                         this.RefreshPassWordSize();//因为密码是*号,需要根据中英文间距，是否加粗什么的改
                         this.RefreshMinNumSize();
@@ -228,8 +228,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         /// </summary>
         private void RefreshMinNumSize()
         {
-            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Signed ||
-                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.UnSigned)
+            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 // In password mode the size comes from RefreshPassWordSize, so glyph sizes are not
                 // needed.
@@ -366,8 +366,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         /// </summary>
         private void RefreshMinNumericSize()
         {
-            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Signed ||
-                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.UnSigned)
+            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 if (this._numericCharInfo.NormalData.IsPassWord)
                 {
@@ -507,8 +507,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         }
         private void RefreshPassWordSize()
         {
-            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.Signed ||
-                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.UnSigned)
+            if (this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                this._numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 if (this._numericCharInfo.NormalData.IsPassWord)
                 {

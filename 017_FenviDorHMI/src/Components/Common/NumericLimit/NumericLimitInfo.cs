@@ -362,7 +362,7 @@ namespace FenviDor.Hmi.Components.Common.NumericLimit
                     {
                         var val = target._preMinLimit.Constant;
                         target._preMinLimit.DataType = dataType.Value;
-                        if (target._preMinLimit.VariableType == VariableType.Address)
+                        if (target._preMinLimit.VariableType == VariableType.Variable)
                         {
                             target._preMinLimit.Variable.DataType = dataType;
                         }
@@ -377,7 +377,7 @@ namespace FenviDor.Hmi.Components.Common.NumericLimit
                     {
                         var val = target._preMaxLimit.Constant;
                         target._preMaxLimit.DataType = dataType.Value;
-                        if (target._preMaxLimit.VariableType == VariableType.Address)
+                        if (target._preMaxLimit.VariableType == VariableType.Variable)
                         {
                             target._preMaxLimit.Variable.DataType = dataType;
                         }

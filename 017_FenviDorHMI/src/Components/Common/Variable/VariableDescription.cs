@@ -102,7 +102,7 @@ namespace FenviDor.Hmi.Components.Common.Variable
                             return Binding.DoNothing;
                         return null;
 
-                    case VariableType.Address:
+                    case VariableType.Variable:
                         // Each new address gets a freshly resolved AddressAbbreviation,
                         // initialized from that address.
                         if (values[1] != null)
@@ -138,7 +138,7 @@ namespace FenviDor.Hmi.Components.Common.Variable
                         // it.
                         return values[1]?.ToString() ?? Binding.DoNothing;
 
-                    case VariableType.Address:
+                    case VariableType.Variable:
                         // A missing address abbreviation shows as empty text.
                         return values[2]?.ToString() ?? string.Empty;
 

@@ -21,9 +21,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
         }
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(NumericalLogicType.And, "AND"));
-            Items.Add(new NameValuePair(NumericalLogicType.Or, "OR"));
-            Items.Add(new NameValuePair(NumericalLogicType.Xor, "XOR"));
+            Items.Add(new NameValuePair(NumericalLogicType.AND, "AND"));
+            Items.Add(new NameValuePair(NumericalLogicType.OR, "OR"));
+            Items.Add(new NameValuePair(NumericalLogicType.XOR, "XOR"));
         }
     }
 }
