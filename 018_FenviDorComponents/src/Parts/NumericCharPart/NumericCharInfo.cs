@@ -445,13 +445,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
                 #region 新数据
 
-                // New elements start with the condition control marked invalid, which means no
+                // New elements start with the condition control marked Always, which means no
                 // condition is in effect.
                 this.CommunicationSettingData = new CommunicationSettingData(new CommunicationSettingDto
                 {
                     ConditionControl = new ConditionControlDto()
                     {
-                        EffectiveType = EffectiveTypeDto.Invalid
+                        EffectiveType = EffectiveTypeDto.Always
                     }
                 });
 
