@@ -59,9 +59,9 @@ namespace ConditionApplying
         /// </summary>
         static void ApplyRelationship(FenviDor.Hmi.RelationshipType type, object condLogics)
         {
-            if (type == FenviDor.Hmi.RelationshipType.And)
+            if (type == FenviDor.Hmi.RelationshipType.AND)
                 (condLogics as FenviDor.Build.Common.Structs.CondLogic)._flag |= 32u;
-            if (type == FenviDor.Hmi.RelationshipType.Or)
+            if (type == FenviDor.Hmi.RelationshipType.OR)
                 (condLogics as FenviDor.Build.Common.Structs.CondLogic)._flag |= 64u;
         }
 

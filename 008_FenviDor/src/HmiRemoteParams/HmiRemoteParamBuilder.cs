@@ -21,14 +21,14 @@ namespace HmiRemoteParams
             // Flag 0 marks a fixed IP and port, and flag 1 marks a FlexLINK variable. Any other
             // address source leaves Flag, Ip, Port and Lnk unassigned. Panels get no byte-order
             // bits.
-            if (addressSource == HMIAddressSources.IPAddress)
+            if (addressSource == HMIAddressSources.IP)
             {
                 SetHmiFlag(prm, 0u);
                 SetHmiIp(prm, ResolveHmiIpAddress(GetHmiIpAddressInputInfo(model), arg1, arg2, arg3, arg4, arg5));
                 // The port is converted as a Word, so it must fit in 16 bits.
                 SetHmiPort(prm, ResolveHmiIpPort(GetHmiIpPort(model), DataType.Word, arg1, arg2, arg3, arg4, arg5));
             }
-            else if (addressSource == HMIAddressSources.FlexLINK)
+            else if (addressSource == HMIAddressSources.FlexLink)
             {
                 SetHmiFlag(prm, 1u);
                 // The link is converted as a DWord, unlike the Word-sized port.

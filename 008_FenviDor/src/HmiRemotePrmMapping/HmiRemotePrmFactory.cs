@@ -24,7 +24,7 @@ namespace HmiRemotePrmMapping
             // only the address source.
             RemotePrm remote = new RemotePrm();
             var remoteType = ((EthernetHMIModel)a).HMIAddressSource;
-            if (remoteType == HMIAddressSources.IPAddress)
+            if (remoteType == HMIAddressSources.IP)
             {
                 remote.Flag = 0;
                 remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
@@ -32,7 +32,7 @@ namespace HmiRemotePrmMapping
                 // DataValueConverter.ToVariable.
                 remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Constant, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
-            else if (remoteType == HMIAddressSources.FlexLINK)
+            else if (remoteType == HMIAddressSources.FlexLink)
             {
                 remote.Flag = 1;
                 remote.Lnk = (Var)DataValueConverter.ToVariable(((EthernetHMIModel)a).FlexLINKInfo, DataType.String, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);

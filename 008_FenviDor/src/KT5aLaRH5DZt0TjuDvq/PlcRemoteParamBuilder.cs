@@ -24,13 +24,13 @@ namespace KT5aLaRH5DZt0TjuDvq
             // Flag is assigned outright here, not OR-ed, so this step must come before the order
             // bits below or it would wipe them. Any other address source leaves Flag, Ip, Port and
             // Lnk unassigned, and the order bits are then OR-ed onto the new record's own Flag.
-            if (addressSource == HMIAddressSources.IPAddress)
+            if (addressSource == HMIAddressSources.IP)
             {
                 SetPlcFlag(prm, 0u);
                 SetPlcIp(prm, ResolvePlcIpAddress(GetPlcIpAddressInputInfo(model), arg1, arg2, arg3, arg4, arg5));
                 SetPlcPort(prm, ResolvePlcIpPort(GetPlcIpPort(model), DataType.Word, arg1, arg2, arg3, arg4, arg5));
             }
-            else if (addressSource == HMIAddressSources.FlexLINK)
+            else if (addressSource == HMIAddressSources.FlexLink)
             {
                 SetPlcFlag(prm, 1u);
                 // The link goes through the same converter as the port, but as a DWord.

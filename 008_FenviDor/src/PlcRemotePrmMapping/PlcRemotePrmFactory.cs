@@ -23,13 +23,13 @@ namespace PlcRemotePrmMapping
             // Bit 0 of Flag is the address source and the order bits are OR-ed above it.
             RemotePrm remote = new RemotePrm();
             var remoteType = ((EthernetPLCModel)a).HMIAddressSource;
-            if (remoteType == HMIAddressSources.IPAddress)
+            if (remoteType == HMIAddressSources.IP)
             {
                 remote.Flag = 0;
                 remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetPLCModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
                 remote.Port = (Var)DataValueConverter.ToVariable(((EthernetPLCModel)a).IPPort, DataType.Constant, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
-            else if (remoteType == HMIAddressSources.FlexLINK)
+            else if (remoteType == HMIAddressSources.FlexLink)
             {
                 // A link id replaces the address, so Ip and Port stay unset in this mode.
                 remote.Flag = 1;

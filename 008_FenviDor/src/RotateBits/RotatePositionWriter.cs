@@ -18,7 +18,7 @@ namespace RotateBits
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 1);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 1);
 					break;
-				case RotatePositionType.MiddleTop:
+				case RotatePositionType.CenterTop:
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 1);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 0);
 					break;
@@ -26,7 +26,7 @@ namespace RotateBits
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 1);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 2);
 					break;
-				case RotatePositionType.LeftMiddle:
+				case RotatePositionType.LeftCenter:
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 0);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 1);
 					break;
@@ -34,7 +34,7 @@ namespace RotateBits
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 0);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 0);
 					break;
-				case RotatePositionType.RightMiddle:
+				case RotatePositionType.RightCenter:
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 0);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 2);
 					break;
@@ -42,7 +42,7 @@ namespace RotateBits
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 2);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 1);
 					break;
-				case RotatePositionType.MiddleBottom:
+				case RotatePositionType.CenterBottom:
 					Torvoto.BitHelper.SetBits(ref value, 16, 3, 2);
 					Torvoto.BitHelper.SetBits(ref value, 20, 3, 0);
 					break;

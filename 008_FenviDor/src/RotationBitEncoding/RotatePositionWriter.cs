@@ -16,7 +16,7 @@ namespace RotationBitEncoding
           BitHelper.SetBits(ref bits, 16, 3, 0);
           BitHelper.SetBits(ref bits, 20, 3, 0);
           break;
-        case RotatePositionType.TopCenter:
+        case RotatePositionType.CenterTop:
           BitHelper.SetBits(ref bits, 16, 3, 1);
           BitHelper.SetBits(ref bits, 20, 3, 0);
           break;
@@ -24,7 +24,7 @@ namespace RotationBitEncoding
           BitHelper.SetBits(ref bits, 16, 3, 2);
           BitHelper.SetBits(ref bits, 20, 3, 0);
           break;
-        case RotatePositionType.Right:
+        case RotatePositionType.RightCenter:
           BitHelper.SetBits(ref bits, 16, 3, 2);
           BitHelper.SetBits(ref bits, 20, 3, 1);
           break;
@@ -32,7 +32,7 @@ namespace RotationBitEncoding
           BitHelper.SetBits(ref bits, 16, 3, 2);
           BitHelper.SetBits(ref bits, 20, 3, 2);
           break;
-        case RotatePositionType.BottomCenter:
+        case RotatePositionType.CenterBottom:
           BitHelper.SetBits(ref bits, 16, 3, 1);
           BitHelper.SetBits(ref bits, 20, 3, 2);
           break;
@@ -40,7 +40,7 @@ namespace RotationBitEncoding
           BitHelper.SetBits(ref bits, 16, 3, 0);
           BitHelper.SetBits(ref bits, 20, 3, 2);
           break;
-        case RotatePositionType.Left:
+        case RotatePositionType.LeftCenter:
           BitHelper.SetBits(ref bits, 16, 3, 0);
           BitHelper.SetBits(ref bits, 20, 3, 1);
           break;

@@ -8,10 +8,10 @@ namespace TXIAgk7n9yrDjv9tsnQ {
       TxtPrm c = new TxtPrm();
       // Unlisted alignments add no bit, the same as left.
       switch(b) {
-        case FontAlignment.LEFT: c._flag |= 0u; break;
+        case FontAlignment.Left: c._flag |= 0u; break;
         // Center and right use distinct bits; at most one is added here.
-        case FontAlignment.CENTER: c._flag |= 256u; break;
-        case FontAlignment.RIGHT: c._flag |= 512u; break;
+        case FontAlignment.Center: c._flag |= 256u; break;
+        case FontAlignment.Right: c._flag |= 512u; break;
       }
       return c;
     }

@@ -25,12 +25,12 @@ namespace TagPositionTextConversion {
 			// The vertical bits are ORed onto the horizontal ones, so both alignments share one
 			// field. For example, Center plus Middle gives 256 | 4096 = 4352.
 			switch (verticalAlignment) {
-			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Start:
+			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Top:
 				break;
-			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Middle:
+			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Center:
 				txtPrm._flag |= 4096;
 				break;
-			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.End:
+			case FenviDor.Hmi.Components.Parts.SwitchPart.TagVerticalAlignmentType.Bottom:
 				txtPrm._flag |= 8192;
 				break;
 			default:
