@@ -20,23 +20,23 @@ namespace Arrows
             {
                 switch (((GraphicsArrowModel)arrow).ArrowStyle)
                 {
-                    case ArrowStyleType.LeftArrow:
+                    case ArrowStyleType.CommonLeft:
                         data = 0x01;
                         break;
-                    case ArrowStyleType.RightArrow:
+                    case ArrowStyleType.CommonRight:
                         data = 0x10;
                         break;
                     // Double styles are the OR of both ends: 0x01 | 0x10 = 0x11.
-                    case ArrowStyleType.DoubleArrows:
+                    case ArrowStyleType.CommonBoth:
                         data = 0x11;
                         break;
-                    case ArrowStyleType.LeftTriangle:
+                    case ArrowStyleType.SolidLeft:
                         data = 0x02;
                         break;
-                    case ArrowStyleType.RightTriangle:
+                    case ArrowStyleType.SolidRight:
                         data = 0x20;
                         break;
-                    case ArrowStyleType.DoubleTriangles:
+                    case ArrowStyleType.SolidBoth:
                         data = 0x22;
                         break;
                     default:
@@ -59,24 +59,24 @@ namespace Arrows
             {
                 switch (((GraphicsArrow)arrow).ArrowStyle)
                 {
-                    case ArrowStyleType.LeftArrow:
+                    case ArrowStyleType.CommonLeft:
                         data = 1 << 22;
                         break;
-                    case ArrowStyleType.RightArrow:
+                    case ArrowStyleType.CommonRight:
                         data = 1 << 25;
                         break;
                     // (1 << 22) | (1 << 25) = 0x02400000.
-                    case ArrowStyleType.DoubleArrows:
+                    case ArrowStyleType.CommonBoth:
                         data = 1 << 22;
                         data |= 1 << 25;
                         break;
-                    case ArrowStyleType.LeftTriangle:
+                    case ArrowStyleType.SolidLeft:
                         data = 1 << 23;
                         break;
-                    case ArrowStyleType.RightTriangle:
+                    case ArrowStyleType.SolidRight:
                         data = 1 << 26;
                         break;
-                    case ArrowStyleType.DoubleTriangles:
+                    case ArrowStyleType.SolidBoth:
                         data = 1 << 23;
                         data |= 1 << 26;
                         break;

@@ -23,17 +23,17 @@ namespace GraphicsArrowFlags {
             // Start uses bits 1 (hollow) and 2 (solid), end uses 16 and 32, so Both is 1|16 = 17
             // and BothSolid is 2|32 = 34.
             switch (style) {
-                case ArrowStyleType.Start:
+                case ArrowStyleType.CommonLeft:
                     return 1;
-                case ArrowStyleType.End:
+                case ArrowStyleType.CommonRight:
                     return 16;
-                case ArrowStyleType.Both:
+                case ArrowStyleType.CommonBoth:
                     return 17;
-                case ArrowStyleType.StartSolid:
+                case ArrowStyleType.SolidLeft:
                     return 2;
-                case ArrowStyleType.EndSolid:
+                case ArrowStyleType.SolidRight:
                     return 32;
-                case ArrowStyleType.BothSolid:
+                case ArrowStyleType.SolidBoth:
                     return 34;
                 default:
                     throw new System.InvalidOperationException(string.Concat("未知的数据类型：", style.ToString()));
@@ -50,17 +50,17 @@ namespace GraphicsArrowFlags {
             // Same mapping in higher bits: start 1<<22 (hollow) and 1<<23 (solid), end 1<<25 and
             // 1<<26.
             switch (style) {
-                case ArrowStyleType.Start:
+                case ArrowStyleType.CommonLeft:
                     return 4194304;
-                case ArrowStyleType.End:
+                case ArrowStyleType.CommonRight:
                     return 33554432;
-                case ArrowStyleType.Both:
+                case ArrowStyleType.CommonBoth:
                     return (4194304 | 33554432);
-                case ArrowStyleType.StartSolid:
+                case ArrowStyleType.SolidLeft:
                     return 8388608;
-                case ArrowStyleType.EndSolid:
+                case ArrowStyleType.SolidRight:
                     return 67108864;
-                case ArrowStyleType.BothSolid:
+                case ArrowStyleType.SolidBoth:
                     return (8388608 | 67108864);
                 default:
                     throw new System.InvalidOperationException(string.Concat("未知的数据类型：", style.ToString()));

@@ -14,12 +14,12 @@ namespace Numerics
                 return r;
             switch (model.RadiusType)
             {
-                case RadiusType.AllRadius:
+                case RadiusType.Radius:
                     {
                         r = 0x100u;
                         break;
                     }
-                case RadiusType.OneAngle:
+                case RadiusType.Line:
                     {
                         r = 0x200u;
                         break;

@@ -16,11 +16,11 @@ namespace RadiusConverters
             if (GetUseRadius(a))
             {
                 var radiusType = GetRadiusType(a);
-                // Only Rectangle (bit 8) and EvenRectangle (bit 9) are encoded; any other type
+                // Only Radius (bit 8) and Line (bit 9) are encoded; any other type
                 // returns 0 and carries no radius bits.
-                if (radiusType == FenviDor.GraphicsDesigner.Presentation.Media.RadiusType.Rectangle)
+                if (radiusType == FenviDor.GraphicsDesigner.Presentation.Media.RadiusType.Radius)
                     border |= 256;
-                else if (radiusType == FenviDor.GraphicsDesigner.Presentation.Media.RadiusType.EvenRectangle)
+                else if (radiusType == FenviDor.GraphicsDesigner.Presentation.Media.RadiusType.Line)
                     border |= 512;
                 else
                     return border;
