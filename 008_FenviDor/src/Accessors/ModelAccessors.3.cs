@@ -93,7 +93,7 @@ namespace Accessors
 			var graph = new FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto();
 
 			SetGraphStateBorderColor(graph, "#FF808080");
-			SetGraphStateFill(graph, new FenviDor.Components.GraphicsFillDto());
+			SetGraphStateFill(graph, new FenviDor.Components.Graphicses.GraphicsFillDto());
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
@@ -111,7 +111,7 @@ namespace Accessors
 			graph = new FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto();
 
 			SetGraphStateBorderColor(graph, "#FF808080");
-			SetGraphStateFill(graph, new FenviDor.Components.GraphicsFillDto());
+			SetGraphStateFill(graph, new FenviDor.Components.Graphicses.GraphicsFillDto());
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");

@@ -78,7 +78,7 @@ namespace Accessors
             // it gets no explicit state index.
             FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto graphState = new FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto();
             SetGraphStateBorderColor(graphState, "#FF808080");
-            SetGraphStateFill(graphState, new FenviDor.Components.GraphicsFillDto());
+            SetGraphStateFill(graphState, new FenviDor.Components.Graphicses.GraphicsFillDto());
             SetFillBackgroundColor(GetGraphStateFill(graphState), "#FFC0C0C0");
             SetGraphicsFillType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Texture);
             SetGraphicsFillForegroundColor(GetGraphStateFill(graphState), "#FFFFFFFF");
@@ -91,7 +91,7 @@ namespace Accessors
 
             graphState = new FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto();
             SetGraphStateBorderColor(graphState, "#00000000");
-            SetGraphStateFill(graphState, new FenviDor.Components.GraphicsFillDto());
+            SetGraphStateFill(graphState, new FenviDor.Components.Graphicses.GraphicsFillDto());
             SetFillBackgroundColor(GetGraphStateFill(graphState), "Black");
             SetFillBackgroundColor(GetGraphStateFill(graphState), "White");
             SetFillBackgroundColor(GetGraphStateFill(graphState), "Vertical");

@@ -303,7 +303,7 @@ namespace Accessors
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetGraphStateFill(object target, object value)
         {
-            ((FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto)target).Fill = (FenviDor.Components.GraphicsFillDto)value;
+            ((FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto)target).Fill = (FenviDor.Components.Graphicses.GraphicsFillDto)value;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetGraphStateFill(object source)
@@ -313,12 +313,12 @@ namespace Accessors
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillBackgroundColor(object target, object value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).BackgroundFillColor = (string)value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).BackgroundFillColor = (string)value;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillTextureUri(object target, object value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).TextureUri = (string)value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).TextureUri = (string)value;
         }
         /// <summary>
         /// UseFill is independent of BackgroundFillColor and TextureUri. Setting those does not
@@ -327,7 +327,7 @@ namespace Accessors
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillUseFill(object target, bool value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).UseFill = value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).UseFill = value;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetGraphStateShadowColor(object target, object value)

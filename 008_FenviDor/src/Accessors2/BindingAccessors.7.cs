@@ -310,7 +310,7 @@ namespace Accessors2
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetGraphFill(object target, object value)
         {
-            ((FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto)target).Fill = (FenviDor.Components.GraphicsFillDto)value;
+            ((FenviDor.Components.Parts.SwitchPart.GraphStateInfoDto)target).Fill = (FenviDor.Components.Graphicses.GraphicsFillDto)value;
         }
 
         /// <summary>
@@ -327,13 +327,13 @@ namespace Accessors2
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillBackgroundColor(object target, object value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).BackgroundFillColor = (string)value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).BackgroundFillColor = (string)value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillTextureUri(object target, object value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).TextureUri = (string)value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).TextureUri = (string)value;
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace Accessors2
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetFillUseFill(object target, bool value)
         {
-            ((FenviDor.Components.GraphicsFillDto)target).UseFill = value;
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)target).UseFill = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
