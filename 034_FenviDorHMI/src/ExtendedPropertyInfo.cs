@@ -2410,6 +2410,9 @@ namespace FenviDor.HMI
                 // 授权操作。
                 this.AuthorizedAction = ExtendedPropertyAction.CreateAsChild();
 
+                // sign (before EventBind, which listens to it)
+                this.SignAddress = CharAddressInfo.CreateAsChild();
+
                 // 设置光口读写寄存器的来源。
                 this.SetPortRegister();
 
@@ -2449,9 +2452,6 @@ namespace FenviDor.HMI
                 ShowUserCanChange = false;
                 GraphicsDashBoxType = GraphicsDashBoxType.ForLine;
                 this.LineStyle = GraphicsDashStyleInfo.CreateAsChild();
-
-                // sign
-                this.SignAddress = CharAddressInfo.CreateAsChild();
             }
 
             // The base call comes after every default is set, so whatever it does sees a complete
