@@ -147,6 +147,7 @@ namespace FenviDor.Tests.Configs
         private class NoWaitDialog : IAsynchronousWaitDialog
         {
             public IProgressMonitor ShowWaitDialog(string titleName, bool allowCancel = false, bool topMost = false) { return new ProgressMonitor(); }
+            public int ShowDialogCount() { return 0; }
             public void ShowWaitDialogForAsyncOperation(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false) { asyncOperation(new ProgressMonitor()); }
             public IProgressMonitor ShowWaitDialogForAsyncOperation2(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
             {
