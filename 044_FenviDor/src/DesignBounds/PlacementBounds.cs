@@ -515,7 +515,7 @@ namespace DesignBounds
                         MoveItems(new[] { item }, new[] { newBounds });
                     }
 
-                    maxBounds = MatrixExtensions.TransformRect(transformMatrix, maxBounds);
+                    maxBounds = MatrixBounds.MatrixRectExtensions.TransformBounds(transformMatrix, maxBounds);
                     // Rect.Union with an empty rect yields the other rect, so maxRect starts from
                     // the first element's bounds.
                     maxRect.Union(maxBounds);

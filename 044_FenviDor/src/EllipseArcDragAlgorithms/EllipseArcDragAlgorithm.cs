@@ -214,7 +214,7 @@ namespace EllipseArcDragAlgorithms
             #endregion
             // The origin bound is anchored at the point opposite the dragged handle, so that side
             // stays fixed while the shape resizes.
-            newOriginBound = GetNewBound
+            newOriginBound = GraphicAlgorithm.GetNewBound
                 (
                     GraphicBound,
                     PlacementAlignmentExtensions.GetOppositeAlignmentPoint(DragAlignment),

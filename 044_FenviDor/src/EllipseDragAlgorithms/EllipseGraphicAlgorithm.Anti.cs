@@ -9,6 +9,11 @@ namespace EllipseDragAlgorithms
 {
     class EllipseResizeAlgorithm : EllipseGraphicAlgorithm
     {
+        public EllipseResizeAlgorithm(Rect ellipseBound, Rect graphicBound, double startAngle, double endAngle, ICSharpCode.WpfDesign.PlacementAlignment dragAlignment, FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicParam param)
+            : base(ellipseBound, graphicBound, startAngle, endAngle, dragAlignment, param)
+        {
+        }
+
         // Root found by the last polynomial solve, reused as the next starting guess.
         private double lastRoot;
 

@@ -14,6 +14,11 @@ namespace EllipseDragResizing
     /// </summary>
     internal class EllipseDragResizeAlgorithm : EllipseGraphicAlgorithm
     {
+        public EllipseDragResizeAlgorithm(Rect ellipseBound, Rect graphicBound, double startAngle, double endAngle, ICSharpCode.WpfDesign.PlacementAlignment dragAlignment, FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicParam param)
+            : base(ellipseBound, graphicBound, startAngle, endAngle, dragAlignment, param)
+        {
+        }
+
         /// <summary>
         /// This field holds the last polynomial root between calls. A NaN value means no usable
         /// estimate yet, and the next two-quadrant drag then reseeds it from the size.

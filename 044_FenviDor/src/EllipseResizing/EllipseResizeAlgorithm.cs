@@ -13,6 +13,11 @@ namespace EllipseResizing
 
     class EllipseResizeAlgorithm : EllipseGraphicAlgorithm
     {
+        public EllipseResizeAlgorithm(Rect ellipseBound, Rect graphicBound, double startAngle, double endAngle, ICSharpCode.WpfDesign.PlacementAlignment dragAlignment, FenviDor.GraphicsDesigner.Presentation.Shapes.GraphicParam param)
+            : base(ellipseBound, graphicBound, startAngle, endAngle, dragAlignment, param)
+        {
+        }
+
         private double lastRoot;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

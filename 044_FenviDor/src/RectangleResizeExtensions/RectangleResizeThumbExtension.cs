@@ -3,7 +3,6 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using RectangleResize;
 
 namespace RectangleResizeExtensions
 {

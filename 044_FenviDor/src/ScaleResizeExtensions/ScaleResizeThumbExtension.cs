@@ -2,7 +2,6 @@ using ICSharpCode.WpfDesign.Extensions;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using Presentation = FenviDor.GraphicsDesigner.Presentation;
 using FenviDor.GraphicsDesigner.Extensions.Resize;
-using ScalingOperations;
 
 namespace ScaleResizeExtensions
 {

@@ -51,6 +51,16 @@ namespace FenviDor.GraphicsDesigner.Algorithm
 		protected double EndTanSquared;
 		protected double StartCotSquared;
 		protected double EndCotSquared;
+		// The drag algorithms of EllipseDragResizing and EllipseArcDragAlgorithms read these values under longer names.
+		protected int MidQuadrant => HalfTurn;
+		protected double StartTangent => StartTan;
+		protected double EndTangent => EndTan;
+		protected double StartCotangent => StartCot;
+		protected double EndCotangent => EndCot;
+		protected double StartTangentSquared => StartTanSquared;
+		protected double EndTangentSquared => EndTanSquared;
+		protected double StartCotangentSquared => StartCotSquared;
+		protected double EndCotangentSquared => EndCotSquared;
 
 		private void CalculateCoefficients()
 		{

@@ -15,6 +15,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         FastenDownRight,
         Time,
         Logarithmic,
-        Linear
+        Linear,
+        Free
     }
 }

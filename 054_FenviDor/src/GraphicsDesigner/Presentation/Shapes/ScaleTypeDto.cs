@@ -18,6 +18,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "FastenDownRight")] FastenDownRight,
         [EnumMember(Value = "Time")] Time,
         [EnumMember(Value = "Logarithmic")] Logarithmic,
-        [EnumMember(Value = "Linear")] Linear
+        [EnumMember(Value = "Linear")] Linear,
+        [EnumMember(Value = "Free")] Free
     }
 }

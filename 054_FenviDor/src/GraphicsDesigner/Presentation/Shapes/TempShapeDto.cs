@@ -280,6 +280,7 @@ public static class ScaleTypeExtension {
             ScaleType.Time => ScaleTypeDto.Time,
             ScaleType.Logarithmic => ScaleTypeDto.Logarithmic,
             ScaleType.Linear => ScaleTypeDto.Linear,
+            ScaleType.Free => ScaleTypeDto.Free,
             _ => throw new System.InvalidCastException("unknown type:" + scaleType.GetType()?.ToString() + "." + scaleType.ToString())
         };
     }
@@ -304,6 +305,7 @@ public static class ScaleTypeExtension {
             ScaleTypeDto.Time => ScaleType.Time,
             ScaleTypeDto.Logarithmic => ScaleType.Logarithmic,
             ScaleTypeDto.Linear => ScaleType.Linear,
+            ScaleTypeDto.Free => ScaleType.Free,
             _ => throw new System.InvalidCastException("unknown type:" + scaleTypeDto.GetType()?.ToString() + "." + scaleTypeDto.ToString())
         };
     }

@@ -27,7 +27,7 @@ namespace FenviDor.GraphicsDesigner.Operations.Resize
             // Rectangle throws here.
             if (rect.RectangleType != RectangleType.Rectangle)
             {
-                newSize = newSize.GetRestrictSize(GraphicAlgorithm.DragAlignment, 1.0);
+                newSize = GraphicAlgorithm.GetRestrictSize(newSize, GraphicAlgorithm.DragAlignment, 1.0);
             }
         }
     }
