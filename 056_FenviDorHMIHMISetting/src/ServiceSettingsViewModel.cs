@@ -271,7 +271,7 @@ namespace FenviDor.HMI.HMISetting
                 {
                     // A serial service is not removed from a collection; its port is switched out
                     // of use instead.
-                    port.ChangeMode(use: false);
+                    port.ChangeMode(null, null, isUsed: false, mode: null);
 					_projectInfo.Drivers--;
 					NotifyOfPropertyChange(() => IsOverDriverLimit);
 					return true;

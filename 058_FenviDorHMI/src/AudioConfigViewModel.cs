@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Torvoto.Presentation.Services;
 using FenviDor.HMIConfiguration;
 using FenviDor.HMI.Resources.AudioLibResource.Helper;
-using FenviDor.HMI.Resources.Helper;
 using FenviDor.Project;
 using FenviDor.View;
 using ICSharpCode.Core;

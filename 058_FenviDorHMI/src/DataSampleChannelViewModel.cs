@@ -9,6 +9,7 @@ namespace FenviDor.HMI
     using System.Threading;
     using System.Windows;
     using System.Windows.Controls;
+    using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 
     using Csla;
     using Csla.Core;

@@ -11,12 +11,8 @@ using Caliburn.Micro;
 using ContinuousLinq;
 using Torvoto;
 using Torvoto.Annotations;
-using Torvoto.ArgumentChecking;
-using Torvoto.Obdetor.Commons.Predicates;
 using Torvoto.Infrastructure;
-using Torvoto.Presentation.Controls;
 using Torvoto.Presentation.Services;
-using Torvoto.Scripting.Modules;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;
@@ -28,9 +24,7 @@ using FenviDor.Hmi.ImportExport;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.Controls;
 using FenviDor.Model;
-using FenviDor.Model.TextLib;
 using FenviDor.Project;
-using FenviDor.Resources;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using FenviDor.View;
@@ -38,7 +32,7 @@ using ICSharpCode.Core;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using StringTableInfoCollection = FenviDor.Model.TextLib.StringTableInfoCollection;
+using StringTableInfoCollection = FenviDor.HMI.StringTableInfoCollection;
 using StringParser = ICSharpCode.Core.StringParser;
 using IoC = Torvoto.Infrastructure.IoC;
 
@@ -193,9 +187,9 @@ namespace FenviDor.HMI
         /// </summary>
         public bool IsOpen { get; set; }
 
-        private ReadOnlyContinuousCollection<SelectedLanguageItem> _displayLanguages;
+        private ReadOnlyContinuousCollection<LanguageItem> _displayLanguages;
         [NotNull]
-        public ReadOnlyContinuousCollection<SelectedLanguageItem> DisplayLanguages
+        public ReadOnlyContinuousCollection<LanguageItem> DisplayLanguages
         {
             get { return _displayLanguages; }
             private set
@@ -1508,10 +1502,10 @@ namespace FenviDor.HMI
             // include SN -1.
             if (selectedLanguageInfos == null || selectedLanguageInfos.Count == 0 /*显示全部选项*/ || selectedLanguageInfos.Count >= availableILanguageConfigItems.Count)
             {
-                DisplayLanguages = availableILanguageConfigItems.Select(t => new SelectedLanguageItem(t.Id, t.Culture));
+                DisplayLanguages = availableILanguageConfigItems.Select(t => new LanguageItem(t.Id, t.Culture));
                 return;
             }
-            DisplayLanguages = selectedLanguageInfos.Select(t => new SelectedLanguageItem(t.LanguageSN, GetLanguageCultureInfo(t.LanguageSN)));
+            DisplayLanguages = selectedLanguageInfos.Select(t => new LanguageItem(t.LanguageSN, GetLanguageCultureInfo(t.LanguageSN)));
         }
 
         private CultureInfo GetLanguageCultureInfo(int languageSn)

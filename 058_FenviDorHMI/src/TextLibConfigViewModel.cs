@@ -9,21 +9,15 @@ using Caliburn.Micro;
 using Csla.Core;
 using ContinuousLinq;
 using Torvoto.Annotations;
-using Torvoto.Core.Presentation.Controls.UserInputs;
 using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Obdetor.Commons.Windows.Interop;
 using Torvoto.Infrastructure;
-using Torvoto.Presentation.Converters;
-using Torvoto.Presentation.Images;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Commands;
-using FenviDor.Dialog;
 using FenviDor.Hmi.Configurations.Language;
-using FenviDor.Hmi.Configurations.Text;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
-using FenviDor.Library;
 using FenviDor.Model;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
@@ -49,10 +43,10 @@ namespace FenviDor.HMI
 
         private bool _isChanged;
 
-        private ReadOnlyContinuousCollection<SelectedLanguageItem> _displayLanguages;
+        private ReadOnlyContinuousCollection<LanguageItem> _displayLanguages;
 
         [NotNull]
-        public ReadOnlyContinuousCollection<SelectedLanguageItem> DisplayLanguages
+        public ReadOnlyContinuousCollection<LanguageItem> DisplayLanguages
         {
             get { return _displayLanguages; }
             private set
@@ -322,19 +316,19 @@ namespace FenviDor.HMI
             var baseResults = languageInfos.Select(t => t as ILanguageConfigItem);
             if (Model.IsDisplayAll)
             {
-                DisplayLanguages = baseResults.Select(t => new SelectedLanguageItem(t.Id, t.Culture));
+                DisplayLanguages = baseResults.Select(t => new LanguageItem(t.Id, t.Culture));
             }
             else if (_selectedLanguageInfos.Count == 0)
             {
-                DisplayLanguages = baseResults.Select(t => new SelectedLanguageItem(t.Id, t.Culture));
+                DisplayLanguages = baseResults.Select(t => new LanguageItem(t.Id, t.Culture));
             }
             else
             {
-                var temp = baseResults.Select(t => new SelectedLanguageItem(t.Id, t.Culture));
+                var temp = baseResults.Select(t => new LanguageItem(t.Id, t.Culture));
                 // The user's selection is applied only when it has fewer entries than the
                 // available languages. Otherwise every language is shown.
                 DisplayLanguages = temp.Count > _selectedLanguageInfos.Count
-                    ? _selectedLanguageInfos.Where(t => t.IsSelected).Select(t => new SelectedLanguageItem(t.LanguageSN, GetLanguageCultureInfo(t.LanguageSN, _languageConfigItems)))
+                    ? _selectedLanguageInfos.Where(t => t.IsSelected).Select(t => new LanguageItem(t.LanguageSN, GetLanguageCultureInfo(t.LanguageSN, _languageConfigItems)))
                     : temp;
             }
         }

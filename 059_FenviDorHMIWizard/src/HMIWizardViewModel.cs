@@ -813,6 +813,44 @@ namespace FenviDor.HMIWizard
 
         public IConfigViewModel ParentViewModel { get; set; }
 
+        /// <summary>
+        /// The wizard's data is valid when every step's is.
+        /// </summary>
+        public bool ValidDataModel()
+        {
+            return _configViewModelDictionary.Values.All(t => t.ValidDataModel());
+        }
+
+        /// <summary>
+        /// A step asks the wizard to show one of its objects (a port whose settings are wrong):
+        /// the object's node is selected in the tree, which brings up its step.
+        /// </summary>
+        public void ActionChangedEventInvoked(object currentObject, ActionType actionType)
+        {
+            if (actionType == ActionType.SELECT && _view != null && currentObject != null)
+            {
+                SelectTreeNode(_view.treeView, currentObject);
+            }
+        }
+
+        private static bool SelectTreeNode(ItemsControl parent, object bindingObject)
+        {
+            foreach (var item in parent.Items)
+            {
+                var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (container == null)
+                    continue;
+                if ((item as TreeItem)?.BindingObject == bindingObject)
+                {
+                    container.IsSelected = true;
+                    return true;
+                }
+                if (SelectTreeNode(container, bindingObject))
+                    return true;
+            }
+            return false;
+        }
+
         private void AddConfigStepViewModel(ConfigStepEnum step, IConfigViewModel viewModel)
         {
             // A step that is already registered keeps its first view model, and later ones are

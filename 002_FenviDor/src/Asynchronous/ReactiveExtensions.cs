@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
@@ -43,6 +44,17 @@ namespace FenviDor.Asynchronous
         }
 
         /// <summary>
+        /// The same for an operation that takes a cancellation token instead of a monitor: it runs
+        /// with no wait dialog and nothing to cancel it.
+        /// </summary>
+        public static IObservable<T> CreateObservable<T>(this Func<CancellationToken, Action<T>, Task> operation)
+        {
+            if (operation == null) throw new ArgumentNullException("operation");
+
+            return CreateObservable<T>((monitor, callback) => operation(CancellationToken.None, callback), null);
+        }
+
+        /// <summary>
         /// Hands each notification to the UI thread's message loop, in order.
         /// </summary>
         public static IObservable<T> ObserveOnUiThread<T>(this IObservable<T> source)
@@ -79,6 +91,17 @@ namespace FenviDor.Asynchronous
                 {
                     if (onCompleted != null) onCompleted();
                 }));
+        }
+
+        /// <summary>
+        /// Subscribes with a handler for each value, for the exception that stops the sequence and
+        /// for its end.
+        /// </summary>
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
+        {
+            if (source == null) throw new ArgumentNullException("source");
+
+            return source.Subscribe(new Observer<T>(onNext, onError, onCompleted));
         }
 
         private sealed class Observable<T> : IObservable<T>

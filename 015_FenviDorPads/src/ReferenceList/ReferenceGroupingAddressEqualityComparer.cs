@@ -66,9 +66,9 @@ namespace FenviDor.Pads.ReferenceList
                 }
                 // The integer address parts are mixed in directly, each one shifting the running
                 // value by another factor of 397.
-                v = (v*397)^obj.SubAddressIndex;
-                v = (v*397)^obj.MainAddress;
-                v = (v*397)^obj.SubAddress;
+                v = (v*397)^(int)obj.SubAddressIndex;
+                v = (v*397)^(int)obj.MainAddress;
+                v = (v*397)^(int)obj.SubAddress;
                 v = (v*397)^obj.UseAddressReference.GetHashCode();
                 v = (v*397)^(obj.AddressReference != null ? obj.AddressReference.GetHashCode() : 0);
 
