@@ -18,7 +18,7 @@ namespace FenviDor.HMI.HMISetting
 
         public Guid Id => _id;
 
-        public DeviceType DeviceType => DeviceType.PrinterDevice;
+        public DeviceType DeviceType => DeviceType.Printer;
 
         public IDeviceConfiguration TryGetConfiguration()
         {

@@ -26,6 +26,7 @@ namespace FenviDor.HMI
     using FenviDor.Locating;
     using FenviDor.Models.HMI;
     using FenviDor.Services.Fs;
+    using StringParser = FenviDor.Services.Fs.StringParser;
     using FenviDor.View;
     using System.Threading.Tasks;
     using FenviDor.Hmi;
@@ -511,7 +512,7 @@ namespace FenviDor.HMI
             if (this._dataSamplePropertyInfo.StartingAddress.RegInfo != null)
             {
                 is8Bit = this._dataSamplePropertyInfo.StartingAddress.RegInfo.AddressWidth ==
-                         AddressWidthType.Width8Bit;
+                         AddressWidthType.Byte;
             }
             foreach (var item in this.Model.ChannelInfos)
             {

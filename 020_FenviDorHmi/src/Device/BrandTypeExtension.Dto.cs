@@ -23,7 +23,7 @@ namespace FenviDor.Hmi.Device
                 case BrandType.TORVOTO:
                     return global::FenviDor.HMIWizard.BrandTypeDto.TORVOTO;
                 case BrandType.DALVATO:
-                    return global::FenviDor.HMIWizard.BrandTypeDto.DALVATO;
+                    return global::FenviDor.HMIWizard.BrandTypeDto.FLEXEMATIC;
             }
 
             // GetType never returns null on an enum value, so the message always names the enum
@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Device
             {
                 case global::FenviDor.HMIWizard.BrandTypeDto.TORVOTO:
                     return BrandType.TORVOTO;
-                case global::FenviDor.HMIWizard.BrandTypeDto.DALVATO:
+                case global::FenviDor.HMIWizard.BrandTypeDto.FLEXEMATIC:
                     return BrandType.DALVATO;
             }
 

@@ -19,7 +19,7 @@ namespace FenviDor.HMI.HMISetting.Converter
             {
                 return true;
             }
-            if (brandType == BrandType.FLEXEMATIC && textValue.Equals("FLEXEMATIC"))
+            if (brandType == BrandType.DALVATO && textValue.Equals("FLEXEMATIC"))
             {
                 return true;
             }
@@ -37,7 +37,7 @@ namespace FenviDor.HMI.HMISetting.Converter
             }
             if (textValue && text.Equals("FLEXEMATIC"))
             {
-                return BrandType.FLEXEMATIC;
+                return BrandType.DALVATO;
             }
             return null;
         }

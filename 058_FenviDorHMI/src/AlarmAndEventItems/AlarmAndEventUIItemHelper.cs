@@ -5,6 +5,7 @@ using FenviDor.Utility;
 using FenviDor.DAL;
 using FenviDor.Hmi.Services;
 using FenviDor.Asynchronous;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI.AlarmAndEventItems
 {

@@ -34,7 +34,7 @@ namespace FenviDor.HMI.Converters
             {
                 // Millisecond units are scaled by 0.1, so a cycle of 5 shows as "0.5S" and a cycle
                 // of 5 in seconds as "5S".
-                return (cycle * (unit == DataSampleUnit.MillSecond ? 0.1 : 1)) + "S";
+                return (cycle * (unit == DataSampleUnit.Millisecond ? 0.1 : 1)) + "S";
             }
             // A bit condition shows the sampled address itself, any other condition the trigger
             // address.

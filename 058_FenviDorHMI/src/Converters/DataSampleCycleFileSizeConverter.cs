@@ -32,7 +32,7 @@ namespace FenviDor.HMI.Converters
             var channelItems = values[4] as DataSampleChannelNonSerialItemCollection;
             // Intervals in ms are used as they are, and any other unit is multiplied by 0.1. An
             // interval of 0 divides by zero and gives an infinite double.
-            double cycleTime = unit == DataSampleUnit.ms ? interval : interval * 0.1;
+            double cycleTime = unit == DataSampleUnit.Millisecond ? interval : interval * 0.1;
             if (everything)
             {
                 //((上次采样日期文件长度(4500) + (一天总采样点数(1/采样周期(ms) * 60 * 60 * 24) * (函数名长度(26 + 数据长度(每个函数占两个字))))) / 一MByte(1024 * 1024)

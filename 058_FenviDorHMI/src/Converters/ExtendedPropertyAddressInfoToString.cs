@@ -22,7 +22,7 @@ namespace FenviDor.HMI.Converters
             if (!(value is AddressInfo addressInfo)) return string.Empty;
 
             // 如果地址类型为寄存器，则获取缩写名称
-            if (addressInfo.AddressType == AddressType.Reg)
+            if (addressInfo.AddressType == AddressType.Word)
             {
                 // The range runs from offset 0 to offset 4 of the register; an empty start
                 // abbreviation drops the whole range.
