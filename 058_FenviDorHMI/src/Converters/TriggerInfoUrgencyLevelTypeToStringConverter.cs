@@ -17,13 +17,13 @@ namespace FenviDor.HMI.Converters
             string res = string.Empty;
             switch ((UrgencyLevelType)value)
             {
-                case UrgencyLevelType.High:
+                case UrgencyLevelType.HIGH_LEVEL:
                     res = StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_High}");
                     break;
-                case UrgencyLevelType.Low:
+                case UrgencyLevelType.LOW_LEVEL:
                     res = StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Low}");
                     break;
-                case UrgencyLevelType.Normal:
+                case UrgencyLevelType.NORMAL_LEVEL:
                     res = StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Normal}");
                     // An undefined level shows an empty string.
                     break;

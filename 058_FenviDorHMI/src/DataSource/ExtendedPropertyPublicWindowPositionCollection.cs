@@ -25,8 +25,8 @@ namespace FenviDor.HMI.DataSource
         public void DataPortal_Fetch()
         {
             // The list order sets the drop-down order, so the down position is listed first.
-            Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.DownFixedSize, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionDown}")));
-            Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.UpFixedSize, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionUp}")));
+            Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.Down, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionDown}")));
+            Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.Up, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionUp}")));
         }
     }
 }

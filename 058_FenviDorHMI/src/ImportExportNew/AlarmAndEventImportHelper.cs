@@ -177,9 +177,9 @@ namespace FenviDor.HMI.ImportExportNew
             switch (addressType)
             {
                 case AddressType.Bit:
-                    return addrWidth == AddressWidthType.TwoWord || addrWidth == AddressWidthType.OneWord;
+                    return addrWidth == AddressWidthType.DWord || addrWidth == AddressWidthType.Word;
                 case AddressType.Word:
-                    if (addrWidth == AddressWidthType.OneBit)
+                    if (addrWidth == AddressWidthType.Bit)
                         throw new InvalidCastException("转换失败");
                     break;
             }

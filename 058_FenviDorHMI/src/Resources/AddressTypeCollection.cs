@@ -89,12 +89,12 @@ namespace FenviDor.HMI.Resources
         {
             switch (type)
             {
-                case TriggerModeType.L2H:
+                case TriggerModeType.OffToOn:
                     // L2H is shown as OFF to ON, and H2L as the reverse.
                     return "OFF -> ON";
-                case TriggerModeType.H2L:
+                case TriggerModeType.OnToOff:
                     return "ON -> OFF";
-                case TriggerModeType.H2LAndL2H:
+                case TriggerModeType.TwoWay:
                     return "ON <-> OFF";
                 default:
                     return string.Empty;

@@ -35,10 +35,10 @@ namespace FenviDor.HMI.Resources
         private void DataPortal_Fetch()
         {
             // The order here, High to Low, is the order selection lists show.
-            Items.Add(new NameValuePair(UrgencyLevelType.High, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_High}")));
+            Items.Add(new NameValuePair(UrgencyLevelType.HIGH_LEVEL, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_High}")));
             // Middle is labelled with the "_Normal" resource key.
-            Items.Add(new NameValuePair(UrgencyLevelType.Middle, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Normal}")));
-            Items.Add(new NameValuePair(UrgencyLevelType.Low, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Low}")));
+            Items.Add(new NameValuePair(UrgencyLevelType.NORMAL_LEVEL, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Normal}")));
+            Items.Add(new NameValuePair(UrgencyLevelType.LOW_LEVEL, StringParser.Parse("${res:FenviDor.HMI.UrgencyLevelTypeCollection_Low}")));
         }
         #endregion
     }

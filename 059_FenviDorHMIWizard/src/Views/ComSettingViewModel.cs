@@ -616,11 +616,11 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return DataModel.UseAddressStation ? StationNoType.Address : StationNoType.Default;
+                return DataModel.UseAddressStation ? StationNoType.Variable : StationNoType.Constant;
             }
             set
             {
-                DataModel.UseAddressStation = value == StationNoType.Address;
+                DataModel.UseAddressStation = value == StationNoType.Variable;
                 // Only the first switch to address mode sets AddressStation to null and back, so
                 // that its change notifications fire once.
                 if (DataModel.UseAddressStation && firstSelectUseAddr)
@@ -640,11 +640,11 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return DataModel.UseServiceAddressStation ? StationNoType.Address : StationNoType.Default;
+                return DataModel.UseServiceAddressStation ? StationNoType.Variable : StationNoType.Constant;
             }
             set
             {
-                DataModel.UseServiceAddressStation = value == StationNoType.Address;
+                DataModel.UseServiceAddressStation = value == StationNoType.Variable;
                 // Same one-time null-and-restore as for AddressStation, here for the service
                 // address.
                 if (DataModel.UseServiceAddressStation && firstSelectServiceUseAddr)
