@@ -15,7 +15,6 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Window;
 using FenviDor.Services.Fs;
 
-using Address = FenviDor.Hmi.Address.Address;
 using IAddress = FenviDor.Hmi.Address.IAddress;
 using IWritableAddress = FenviDor.Hmi.Address.IWritableAddress;
 using IAddressLabel = FenviDor.Hmi.AddressLabel.IAddressLabel;
