@@ -2,6 +2,9 @@ using System;
 using System.Linq;
 using FenviDor.Models.HMI;
 using FenviDor.Pads.ReferenceList;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.Editors
@@ -12,10 +15,15 @@ namespace FenviDor.Tests.Editors
     /// </summary>
     public class ReferenceGroupingTests
     {
-        private static AddressInfo WordAddress(uint main, Guid device)
+        public ReferenceGroupingTests()
+        {
+            // Addresses are models: they take the event aggregator from the container, as the add-in registers it.
+            DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
+        }
+
+        private static AddressInfo WordAddress(uint main)
         {
             var dto = AddressInfoDto.GetWordAddress();
-            dto.DeviceId = device;
             dto.RegisterId = 3;
             dto.MainAddress = main;
             return AddressInfo.FetchAsChild(dto);
@@ -24,10 +32,9 @@ namespace FenviDor.Tests.Editors
         [Fact]
         public void ReferencesToOneAddressFallIntoOneGroup()
         {
-            var device = Guid.NewGuid();
-            var one = WordAddress(100, device);
-            var same = WordAddress(100, device);
-            var other = WordAddress(101, device);
+            var one = WordAddress(100);
+            var same = WordAddress(100);
+            var other = WordAddress(101);
 
             var groups = new[] { one, other, same }
                 .GroupBy(a => a, new ReferenceGroupingAddressEqualityComparer())
