@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Xml.Serialization;
 using FenviDor.Hmi.Macro;
+using FenviDor.Utility;
 using ICSharpCode.Core;
 
 namespace FenviDor.Macro
@@ -44,8 +44,7 @@ namespace FenviDor.Macro
             var directory = Path.GetDirectoryName(FilePath);
             if (!string.IsNullOrEmpty(directory))
                 Directory.CreateDirectory(directory);
-            using (var stream = File.Create(FilePath))
-                new XmlSerializer(typeof(MacroEditorSettingInfo)).Serialize(stream, this);
+            XMLConvertUtil.SerializeToFile(this, FilePath);
         }
 
         /// <summary>Reads the setting from <see cref="FilePath"/>; a missing or unreadable file gives the default.</summary>
@@ -54,8 +53,7 @@ namespace FenviDor.Macro
             try
             {
                 if (File.Exists(FilePath))
-                    using (var stream = File.OpenRead(FilePath))
-                        return (MacroEditorSettingInfo)new XmlSerializer(typeof(MacroEditorSettingInfo)).Deserialize(stream);
+                    return (MacroEditorSettingInfo)XMLConvertUtil.Deserialize(typeof(MacroEditorSettingInfo), File.ReadAllText(FilePath));
             }
             catch (InvalidOperationException ex)
             {
