@@ -36,7 +36,9 @@ namespace PathUtilities
         [NotNull]
         public static DirectoryName DirectoryFromPath(object value)
         {
-            return new DirectoryName((string)FontCache.FontCacheBuilder.GetFontsDirectory(value));
+            // FontCacheBuilder.GetFontsDirectory's own path (the bin folder's Fonts), named here so that the paths
+            // don't wait on the font builder and the renderers it calls.
+            return BinDirectory(value).CombineDirectory("Fonts");
         }
 
         [NotNull]

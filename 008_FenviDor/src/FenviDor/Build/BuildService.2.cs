@@ -4,6 +4,7 @@ using ConfigRules;
 using ConfigurationCache;
 using DeviceHosting;
 using ErrorReporting;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;

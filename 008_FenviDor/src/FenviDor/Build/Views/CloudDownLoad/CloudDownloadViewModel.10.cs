@@ -12,7 +12,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
     {
         private async Task LoginAsync()
         {
-            if(!Services.Fs.AccountInformation.HasLoggedIn)
+            if(!FenviDor.Services.Fs.AccountInformation.HasLoggedIn)
             {
                 IWindowManager manager = Torvoto.Infrastructure.IoC.Resolve<IWindowManager>();
                 // Saved settings prefill the popup when the file exists; otherwise it opens blank.
@@ -29,7 +29,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 if (result == true) { return; }
 
                 // An unconfirmed dialog leaves the account logged out.
-                Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
+                FenviDor.Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
             }
         }
 
@@ -43,7 +43,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             {
                 // Every exception from InitializeAsync is shown as a network failure instead of
                 // reaching the caller.
-                Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:FenviDor.Network.malfunction.please.try.again.later}"), null);
+                FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Network.malfunction.please.try.again.later}"), null);
             }
         }
     }

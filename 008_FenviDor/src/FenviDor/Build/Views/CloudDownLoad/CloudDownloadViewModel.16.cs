@@ -34,7 +34,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 return await HttpClientHelper.TryPostAsyncByToken<object>(
                     "/api/firmware/hmi/download",
                     downloadSnapshot,
-                    Services.Fs.AccountInformation.AccessToken);
+                    FenviDor.Services.Fs.AccountInformation.AccessToken);
             }
             catch (HttpResponseException ex)
             {
@@ -42,16 +42,16 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // code, including a 401 that is then retried.
                 this.IsDownloading = false;
                 this.IsDownloadFailed = true;
-                this.ProgressBarContent = Services.Fs.StringParser.Parse("${res:CloudDownLoad_TransferFailed}");
+                this.ProgressBarContent = FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownLoad_TransferFailed}");
 
                 if (ex.Code == 401)
                 {
-                    Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
+                    FenviDor.Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
                     await this.SaveAsync();
                     // HasLoggedIn is read again after SaveAsync, and the request is repeated only
                     // when it reports a login. Each later 401 clears the login and reaches this
                     // check again.
-                    if (Services.Fs.AccountInformation.HasLoggedIn)
+                    if (FenviDor.Services.Fs.AccountInformation.HasLoggedIn)
                     {
                         // The retry reads AccessToken again, so it uses whatever token is present
                         // after SaveAsync.
@@ -63,67 +63,67 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
                 if (ex.Code == 403)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_Unauthorized}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_Unauthorized}"), null);
                     return null;
                 }
 
                 if (ex.Code == 500)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_ServerBroken}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_ServerBroken}"), null);
                     return null;
                 }
 
                 if (ex.Code == 100000)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_BadRequest}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_BadRequest}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130001)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_JsonNotExsist}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_JsonNotExsist}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130002)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_PasswordError}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_PasswordError}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130003)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_JsonFormatError}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_JsonFormatError}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130004)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_SnapshotNotExsist}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_SnapshotNotExsist}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130005)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_DeviceOffline}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_DeviceOffline}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130006)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_DeviceUnusageOnline}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_DeviceUnusageOnline}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130007)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_DeviceRemoved}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_DeviceRemoved}"), null);
                     return null;
                 }
 
                 if (ex.Code == 130008)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_DeviceUpdating}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_DeviceUpdating}"), null);
                     return null;
                 }
 
@@ -132,13 +132,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // continuously" message is shown.
                 if (hasLoadedSettings)
                 {
-                    Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
+                    FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
                     hasLoadedSettings = false;
                     // Returns boxed false here, whereas every recognized code above returns null.
                     return false;
                 }
 
-                Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
+                FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
                 return false;
             }
         }
@@ -161,7 +161,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         md5,
                         this.downloadMap[md5],
                         string.Empty,
-                        Services.Fs.AccountInformation.AccessToken);
+                        FenviDor.Services.Fs.AccountInformation.AccessToken);
                 }
                 catch (HttpResponseException ex)
                 {
@@ -171,14 +171,14 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     {
                         this.IsDownloading = false;
                         this.IsDownloadFailed = true;
-                        this.ProgressBarContent = Services.Fs.StringParser.Parse("${res:CloudDownLoad_TransferFailed}");
+                        this.ProgressBarContent = FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownLoad_TransferFailed}");
                     }
 
                     if (ex.Code == 401)
                     {
-                        Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
+                        FenviDor.Services.Fs.AccountInformation.SetLoginState(false, string.Empty, string.Empty);
                         await this.SaveAsync();
-                        if (Services.Fs.AccountInformation.HasLoggedIn)
+                        if (FenviDor.Services.Fs.AccountInformation.HasLoggedIn)
                         {
                             // This second attempt runs outside the try block, so an exception from
                             // it leaves the method without reaching the code checks below.
@@ -187,7 +187,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                                 md5,
                                 this.downloadMap[md5],
                                 string.Empty,
-                                Services.Fs.AccountInformation.AccessToken);
+                                FenviDor.Services.Fs.AccountInformation.AccessToken);
                         }
                         else
                         {
@@ -198,27 +198,27 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     }
                     else if (ex.Code == 403)
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_Unauthorized}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_Unauthorized}"), null);
                         isUpload = false;
                     }
                     else if (ex.Code == 500)
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_ServerBroken}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_ServerBroken}"), null);
                         isUpload = false;
                     }
                     else if (ex.Code == 100000)
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_BadRequest}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_BadRequest}"), null);
                         isUpload = false;
                     }
                     else if (ex.Code == 120000)
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_FileExsits}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_FileExsits}"), null);
                         isUpload = false;
                     }
                     else if (ex.Code == 120001)
                     {
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:ServerError_BucketIllegal}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:ServerError_BucketIllegal}"), null);
                         isUpload = false;
                     }
                     else
@@ -228,19 +228,19 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         // later one shows the "failed continuously" message instead.
                         if (hasLoadedSettings)
                         {
-                            Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
+                            FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
                             hasLoadedSettings = false;
                             return false;
                         }
 
-                        Services.Fs.MessageService.ShowMessage(Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
+                        FenviDor.Services.Fs.MessageService.ShowMessage(FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
                         return false;
                     }
                 }
 
                 // This also runs after handled failures, so the text names the file just
                 // attempted, whether or not it was uploaded.
-                this.ProgressBarContent = Services.Fs.StringParser.Parse("${res:CloudDownLoad_Downloading}").FormatWith(Path.GetFileName(this.downloadMap[md5]));
+                this.ProgressBarContent = FenviDor.Services.Fs.StringParser.Parse("${res:CloudDownLoad_Downloading}").FormatWith(Path.GetFileName(this.downloadMap[md5]));
             }
 
             return isUpload;
