@@ -1,4 +1,4 @@
-using Archiving;
+using ProjectPacking;
 using Converters4;
 using Torvoto;
 using Torvoto.Annotations;
@@ -85,7 +85,7 @@ namespace BuildCleanup
             try
             {
                 //激活输出面板
-                PackingUtility.ActivateOutputPad(this._buildMessageService);
+                ProjectPacker.ActivateOutputPad(this._buildMessageService);
             }
             catch (Exception)
             {

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Archiving;
+using ProjectPacking;
 using AsyncStateMachines;
 using Converters4;
 using Torvoto;
@@ -117,7 +117,7 @@ namespace Packaging
 			buildMessageService.Clear();
 			try
 			{
-				PackingUtility.ActivateOutputPad(buildMessageService);
+				ProjectPacker.ActivateOutputPad(buildMessageService);
 			}
 			catch (Exception)
 			{
@@ -166,7 +166,7 @@ namespace Packaging
 
 		async Task PackageAsync(FileName projectFileName, PackageToDiskViewModel packageToDiskViewModel, [NotNull] IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback)
 		{
-			if (!PackingUtility.TryStartGui(errorCallback))
+			if (!ProjectPacker.TryStartGui(errorCallback))
 			{
 				return;
 			}
@@ -462,7 +462,7 @@ namespace Packaging
 				var destFile = Path.Combine(packageToDiskViewModel.Model.FolderPath, packageToDiskViewModel.Model.FileName);
 				// ".fpg" is appended unless the name already ends with it.
 				var destFName = destFile.EndsWith(".fpg") ? new FileName(destFile) : new FileName(destFile + ".fpg");
-				PackingUtility.ExportProjectFiles(projectDirectory, destFName, fileSystem, stringParser, versionInfo);
+				ProjectPacker.PackDirectoryTreeIncremental(projectDirectory, destFName, fileSystem, stringParser, versionInfo);
 
 				return true;
 			}
@@ -704,7 +704,7 @@ namespace Packaging
 			{
 				string destFile = saveDialog.FileName;
 				// ".zip" is appended unless the chosen name already ends with it.
-				PackingUtility.ExportProjectArchive(projectDirectory, destFile.EndsWith(".zip") ? new FileName(destFile) : new FileName(destFile + ".zip"), fileSystem, stringParser, versionInfo);
+				ProjectPacker.PackDirectoryTree(projectDirectory, destFile.EndsWith(".zip") ? new FileName(destFile) : new FileName(destFile + ".zip"), fileSystem, stringParser, versionInfo);
 				return true;
 			}
 			catch (Exception ex)

@@ -10,7 +10,7 @@ using FenviDor.Build.Operations;
 using FenviDor.Project;
 using FenviDor.Workbench;
 using Torvoto.Infrastructure;
-using Archiving;
+using ProjectPacking;
 using AsyncStateMachines;
 using BuildCleanup;
 
@@ -97,7 +97,7 @@ namespace RebuildOperations
             try
             {
                 // If the output pad cannot be activated, the user is told and no rebuild starts.
-                PackingUtility.ActivateOutputPad(_buildMessageService);
+                ProjectPacker.ActivateOutputPad(_buildMessageService);
             }
             catch (Exception)
             {

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using Archiving;
+using ProjectPacking;
 using AsyncStateMachines;
 using Caliburn.Micro;
 using Converters4;
@@ -128,7 +128,7 @@ namespace Simulation
             IsSimulating = true;
 
             string errorMessage;
-            if (!PackingUtility.CanStartGui(out errorMessage))
+            if (!ProjectPacker.CanOpenGui(out errorMessage))
             {
                 // CanStartGui can fail without giving a message. In that case it returns quietly,
                 // with no error box.
@@ -153,7 +153,7 @@ namespace Simulation
             buildMessageService.Clear();
             try
             {
-                PackingUtility.ActivateOutputPad(buildMessageService);
+                ProjectPacker.ActivateOutputPad(buildMessageService);
             }
             catch (Exception)
             {
@@ -215,7 +215,7 @@ namespace Simulation
 
             // This path is written into the UserPrjDat element.
             FileName userProjectFile = (FileName)PathResolver.ylU011LYD7((string)projectDirectory);
-            PackingUtility.StartGui(
+            ProjectPacker.StartGui(
                 BuildProjectConfig(projectDirectory, projectModel, hmiConfiguration, (string)userProjectFile, buildOptions.EnableSimulatorDebugModel, IsOnLine),
                 BuildPlcDriverXml(projectDirectory, IsOnLine, buildOptions.EnableSimulatorDebugModel),
                 errorCallback);

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Archiving;
+using ProjectPacking;
 using AsyncStateMachines;
 using Build.Packaging;
 using Torvoto;
@@ -133,7 +133,7 @@ namespace App.Downloads
             this.buildMessageService.Clear();
             try
             {
-                PackingUtility.ActivateOutputPad(this.buildMessageService);
+                ProjectPacker.ActivateOutputPad(this.buildMessageService);
             }
             catch (Exception)
             {
@@ -172,7 +172,7 @@ namespace App.Downloads
         private async Task DownloadAsync(FileName projectFileName, [NotNull] IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback)
         {
             // If the GUI cannot be started, the download stops before any build work.
-            if (!PackingUtility.TryStartGui(errorCallback))
+            if (!ProjectPacker.TryStartGui(errorCallback))
             {
                 return;
             }

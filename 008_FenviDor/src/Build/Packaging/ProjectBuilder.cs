@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 
-using Archiving;
+using ProjectPacking;
 
 using Torvoto;
 using Torvoto.Annotations;
@@ -39,7 +39,7 @@ namespace Build.Packaging
             Asynchronous.Error error = null;
             try
             {
-                await PackingUtility.PackProjectAsync(projectDirectory, decompilePassword, fileSystem, stringParser);
+                await ProjectPacker.UncompileProjectAsync(projectDirectory, decompilePassword, fileSystem, stringParser);
             }
             catch (Exception ex)
             {
@@ -76,7 +76,7 @@ namespace Build.Packaging
         {
             try
             {
-                PackingUtility.PackProject(projectDirectory, decompilePassword, fileSystem, stringParser);
+                ProjectPacker.UncompileProject(projectDirectory, decompilePassword, fileSystem, stringParser);
                 return null;
             }
             catch (Exception ex)
@@ -107,7 +107,7 @@ namespace Build.Packaging
 
             try
             {
-                PackingUtility.PackDirectory(projectDirectory);
+                ProjectPacker.PackProject(projectDirectory);
                 return null;
             }
             catch (InvalidOperationException ex)
@@ -167,7 +167,7 @@ namespace Build.Packaging
                 }
 
                 Utility.PerfLog.StartPerfLog("编译完成，OpenValneNix，参数为：" + commandLine, 0);
-                PackingUtility.RunValneNixProcess(commandLine);
+                ProjectPacker.RunValneNixProcess(commandLine);
                 // Only reached when the tool returns normally, so a failed run leaves no end
                 // entry.
                 Utility.PerfLog.EndPerfLog("编译完成，OpenValneNix，参数为：" + commandLine);

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 
-using Archiving;
+using ProjectPacking;
 using Torvoto.Presentation.Services;
 using FenviDor.Build.Operations;
 using FenviDor.Hmi.Models.Window;
@@ -21,7 +21,7 @@ namespace FenviDor.Build.Commands
             string text1;
             // If the refusal comes with a null message, the command returns without showing
             // anything.
-            if (!PackingUtility.CanStartGui(out text1))
+            if (!ProjectPacker.CanOpenGui(out text1))
             {
                 if (text1 != null)
                 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using Archiving;
+using ProjectPacking;
 using Torvoto.Presentation.Services;
 using FenviDor.Build.Operations;
 using FenviDor.Hmi.Models.Window;
@@ -18,7 +18,7 @@ namespace FenviDor.Build.Commands
         public void Execute(object parameter)
         {
             string message;
-            if (!PackingUtility.CanStartGui(out message))
+            if (!ProjectPacker.CanOpenGui(out message))
             {
                 // A null message means the packing check failed without anything to tell the user,
                 // so it returns silently.

@@ -155,7 +155,7 @@ namespace FenviDor.Build.Operations
 			// Ensure the output pad is visible before building so the error message could be shown.
 			try
 			{
-				Archiving.PackingUtility.ActivateOutputPad(_buildMessageService);
+				ProjectPacking.ProjectPacker.ActivateOutputPad(_buildMessageService);
 			}
 			catch (Exception)
 			{
@@ -192,7 +192,7 @@ namespace FenviDor.Build.Operations
 		private async Task<bool> CompileProject(FileName projectFileName, [NotNull] IProgressMonitor progressMonitor,
 												 [NotNull] Action<Error> errorCallback)
 		{
-			if (!Archiving.PackingUtility.TryStartGui(errorCallback))
+			if (!ProjectPacking.ProjectPacker.TryStartGui(errorCallback))
 				return false;
 
 			// The build is reported as 80% of the overall progress through a subtask.
