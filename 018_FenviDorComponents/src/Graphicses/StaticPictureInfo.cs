@@ -13,6 +13,7 @@ using Csla.Core;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using Shapes = FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components;
@@ -356,7 +357,7 @@ namespace FenviDor.Components.Graphicses
         {
             // Imported images are copied into HMI/Lib/ImportImage under the project directory, so
             // the project keeps working if the source file is moved or deleted.
-            var imagePath = Path.Combine((string)(PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory,
+            var imagePath = Path.Combine((string)(Torvoto.PathName)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory,
                 "HMI", "Lib", "ImportImage");
 
             // CreateDirectory also creates any missing parent folders, so HMI and Lib need not
@@ -453,7 +454,7 @@ namespace FenviDor.Components.Graphicses
             // built. Save always writes Version 1, so this runs at most once per element.
             if (staticPictureInfoDto.Version < 1 //版本为默认值0
                 && staticPictureInfoDto.NormalInfo != null
-                && staticPictureInfoDto.NormalInfo.PictureOrigin == PictureOriginTypeDto.Dynamic //使用动态图片
+                && staticPictureInfoDto.NormalInfo.PictureOrigin == PictureOriginTypeDto.GraphicsLibrary //使用动态图片
                 && staticPictureInfoDto.DynamicGraphInfo != null
                 && staticPictureInfoDto.DynamicGraphInfo.IsControlRotate) //同时控制旋转
             {
