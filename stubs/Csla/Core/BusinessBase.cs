@@ -555,8 +555,9 @@ namespace Csla.Core
             BusinessRules.CheckRules();
         }
 
-        protected virtual void DataPortal_Insert() { throw new NotSupportedException("DataPortal_Insert is not implemented."); }
-        protected virtual void DataPortal_Update() { throw new NotSupportedException("DataPortal_Update is not implemented."); }
+        /// <summary>Default insert and update: nothing to store here; a root that overrides them calls these first (FsProject).</summary>
+        protected virtual void DataPortal_Insert() { }
+        protected virtual void DataPortal_Update() { }
         protected virtual void DataPortal_DeleteSelf() { throw new NotSupportedException("DataPortal_DeleteSelf is not implemented."); }
 
         protected virtual void DataPortal_OnDataPortalInvoke(DataPortalEventArgs e) { }
