@@ -31,6 +31,7 @@ namespace FenviDor.Tests.Configs
     public class HmiConfigSetTests : IDisposable
     {
         private static HMIProjectInfo _panel;
+        private static bool _stringsWritten;
 
         private readonly string _project = Path.Combine(Path.GetTempPath(), "configs-set-" + Guid.NewGuid().ToString("N"));
 
@@ -48,20 +49,10 @@ namespace FenviDor.Tests.Configs
             container.RegisterInstance<IHmiProjectService>(new NoOpenProject());
             container.RegisterInstance<IAddressDeviceManager>(new PanelOnly());
             container.RegisterInstance<IAsynchronousWaitDialog>(new NoWaitDialog());
-            // Messages that the models format with a number.
-            using (var writer = new ResourceWriter(Path.Combine(_project, "ConfigSetStrings.resources")))
-            {
-                writer.AddResource("ValidStringMaxLength", "At most {0} characters.");
-                writer.AddResource("MaxLengthRuleMessage", "At most {0} characters.");
-                writer.AddResource("HMI.PasswordLevel", "Level {0}");
-            }
-            ResourceService.RegisterNeutralStrings(ResourceManager.CreateFileBasedResourceManager("ConfigSetStrings", _project, null));
             // Only the panel's model is read here. The wizard takes it from the device index through the product's OEM
             // information, a WPF-bound interface that Mono can't load, and a new panel reads the printer list beside the
             // program: the model is handed in as that lookup would.
-            var model = HMIConfig.Load(XElement.Parse("<HMIType ID=\"7\" Name=\"P7\" SeriesName=\"P\" Runtime=\"c100\" />"), new AllPanels());
-            _panel = (HMIProjectInfo)Activator.CreateInstance(typeof(HMIProjectInfo), true);
-            typeof(HMIProjectInfo).GetField("hmiConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_panel, model);
+            OpenPanel("<HMIType ID=\"7\" Name=\"P7\" SeriesName=\"P\" Runtime=\"c100\" />");
 
             GlobalConfigInfo.TryLoadAsChild(File("GlobalConfigInfo")).Save();
             LanguageConfigInfo.TryLoadAsChild(File("LanguageConfigInfo")).Save();
@@ -76,6 +67,28 @@ namespace FenviDor.Tests.Configs
             ExtendedPropertyInfo.TryLoadAsChild(File("ExtendedPropertyInfo")).Save();
             MonitoringRegisterConfigInfo.TryLoadAsChild(File("MonitoringRegisterConfigInfo")).Save();
             Assert.True(DALInit.InitDBFile(_project));
+        }
+
+        /// <summary>Makes the panel of the given model (an HMIType element of the device index) the open project's.</summary>
+        internal static HMIProjectInfo OpenPanel(string hmiType)
+        {
+            // Messages that the models format with a number (written once: the resource manager holds the file).
+            var strings = AppDomain.CurrentDomain.BaseDirectory;
+            if (!_stringsWritten)
+            {
+                using (var writer = new ResourceWriter(Path.Combine(strings, "ConfigSetStrings.resources")))
+                {
+                    writer.AddResource("ValidStringMaxLength", "At most {0} characters.");
+                    writer.AddResource("MaxLengthRuleMessage", "At most {0} characters.");
+                    writer.AddResource("HMI.PasswordLevel", "Level {0}");
+                }
+                ResourceService.RegisterNeutralStrings(ResourceManager.CreateFileBasedResourceManager("ConfigSetStrings", strings, null));
+                _stringsWritten = true;
+            }
+            var model = HMIConfig.Load(XElement.Parse(hmiType), new AllPanels());
+            _panel = (HMIProjectInfo)Activator.CreateInstance(typeof(HMIProjectInfo), true);
+            typeof(HMIProjectInfo).GetField("hmiConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_panel, model);
+            return _panel;
         }
 
         public void Dispose()
@@ -120,7 +133,7 @@ namespace FenviDor.Tests.Configs
             return file;
         }
 
-        private class NoOpenProject : IHmiProjectService
+        internal class NoOpenProject : IHmiProjectService
         {
             public IHmiProject CurrentProject { get { return null; } }
             public bool IsProjectClosing { get { return false; } }
