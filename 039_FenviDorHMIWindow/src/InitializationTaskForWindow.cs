@@ -78,7 +78,7 @@ namespace FenviDor.HMI.Window
         {
             // A new shadow service per project load, attached before it is published so consumers
             // never see it unattached.
-            var windowShadowService = new WindowShadowService(e.Project, FenviDor.Services.Fs.LoggingService);
+            var windowShadowService = new WindowShadowService(e.Project, Fs.LoggingService);
             windowShadowService.Attach();
             e.Project.ProjectContext.Services.AddService(typeof(IWindowShadowService), windowShadowService);
         }
@@ -88,7 +88,7 @@ namespace FenviDor.HMI.Window
             // Uses the current project rather than the sender, so this relies on
             // LocalDeviceChanged being unsubscribed when the project closes.
             IHmiProject project = _hmiProjectService.CurrentProject;
-            IHmiConfiguration configuration = e.Device.GetConfiguration();
+            IHmiConfiguration configuration = e.LocalDevice.GetConfiguration();
             if (configuration.TpType == TPType.Regional)
             {
                 this.EnsureLoad(project);

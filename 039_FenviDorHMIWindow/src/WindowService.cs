@@ -106,6 +106,7 @@ namespace FenviDor.HMI.Window
             {
                 this.CurrentWindow = ((HMIWindowViewContent)activeViewContent).Model.UniqueId;
             }
+            Caliburn.Micro.IoC.Get<Caliburn.Micro.IEventAggregator>().Publish(new ActiveContentChangedEventArg(activeViewContent));
 
         }
 

@@ -20,7 +20,9 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum TPType {
-    Res, Cap, NA
+    Res, Cap, NA,
+    /// <summary>A panel with the drop-down screen region (InitializationTaskForWindow); read by name from the device index.</summary>
+    Regional
   }
 
   public enum KeyboardType {

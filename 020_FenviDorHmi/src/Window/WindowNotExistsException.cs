@@ -28,6 +28,14 @@ namespace FenviDor.Hmi.Window
         }
 
         /// <summary>
+        /// The window of the id is not there (the window services throw it with the id they looked up).
+        /// </summary>
+        public WindowNotExistsException(Guid windowId)
+            : base("The window " + windowId + " does not exist.")
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="WindowNotExistsException"/> class. 
         /// </summary>
         /// <param name="message">

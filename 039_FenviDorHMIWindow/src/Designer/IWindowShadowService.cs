@@ -8,5 +8,8 @@ namespace FenviDor.HMI.Window.Designer
     public interface IWindowShadowService
     {
         IWindowShadowResult GetWindowShadow(Guid windowId);
+
+        /// <summary>Drops every shadow when the project closes (InitializationTaskForWindow).</summary>
+        void Detach();
     }
 }

@@ -67,7 +67,7 @@ namespace FenviDor.HMI.Window.Designer {
             // GetWindowShadow first checks that the service is attached.
             _shadows = new Dictionary<Guid, WindowShadow>();
             _shadowRefs = new Dictionary<Guid, int>();
-            _windowService.WindowManager.BasicWindows.CollectionChanged += BasicWindows_CollectionChanged;
+            ((INotifyCollectionChanged)_windowService.WindowManager.BasicWindows).CollectionChanged += BasicWindows_CollectionChanged;
         }
 
         protected override void DetachCore() {
@@ -75,7 +75,7 @@ namespace FenviDor.HMI.Window.Designer {
             DisposeAllWindows();
             _shadows = null;
             _shadowRefs = null;
-            _windowService.WindowManager.BasicWindows.CollectionChanged -= BasicWindows_CollectionChanged;
+            ((INotifyCollectionChanged)_windowService.WindowManager.BasicWindows).CollectionChanged -= BasicWindows_CollectionChanged;
         }
 
         private void BasicWindows_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
