@@ -20,7 +20,6 @@ using FenviDor.GraphicsDesigner;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Commands;
 using FenviDor.GraphicsDesigner.Conditions;
-using FenviDor.GraphicsDesigner.Models.Tables;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Services;
 using FenviDor.HMI.Designer;
