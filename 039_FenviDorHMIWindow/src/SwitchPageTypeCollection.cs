@@ -39,7 +39,7 @@ namespace FenviDor.HMI.Window
                 return;
             }
 
-            foreach (var window in project.Services.WindowService.WindowManager.GetWindows(WindowType.Normal).OrderBy(w => w.Settings.Id))
+            foreach (var window in project.Services.WindowService.WindowManager.GetWindows(WindowType.Basic).OrderBy(w => w.Settings.Id))
             {
                 Items.Add(new NameValuePair(HMIWindowSwitchPageType.CustomPage,
                     new KeyValuePair<Guid, string>(window.Settings.UniqueId, HmiWindowHelper.GetFullName(window.Settings, Fs.StringParser))));

@@ -59,13 +59,16 @@ namespace FenviDor.HMI.Window.Designer
 
         private void UpdateShadows()
         {
-            var publicWindow = _project.ProjectContext.Services.WindowService.WindowManager.PublicWindow;
+            var windows = _project.ProjectContext.Services.WindowService.WindowManager;
+            var publicWindow = windows.PublicWindow;
             Show(nameof(PublicWindowShadow), _options.ShowPublicWindowShadow && Window.Type == WindowType.Basic && publicWindow != null
                 ? publicWindow.Settings.UniqueId : Guid.Empty);
             var background = _options.ShowBackgroundWindowShadow;
-            Show(nameof(BottomCascadedWindowShadow), background ? Window.BottomCascadedWindow : Guid.Empty);
-            Show(nameof(MiddleCascadedWindowShadow), background ? Window.MiddleCascadedWindow : Guid.Empty);
-            Show(nameof(TopCascadedWindowShadow), background ? Window.TopCascadedWindow : Guid.Empty);
+            // A cascaded window is a basic window; one since deleted shows nothing (the window's rules report it).
+            Func<Guid, Guid> basic = id => background && id != Guid.Empty && windows.Exists(WindowType.Basic, id) ? id : Guid.Empty;
+            Show(nameof(BottomCascadedWindowShadow), basic(Window.BottomCascadedWindow));
+            Show(nameof(MiddleCascadedWindowShadow), basic(Window.MiddleCascadedWindow));
+            Show(nameof(TopCascadedWindowShadow), basic(Window.TopCascadedWindow));
         }
 
         /// <summary>Holds the shadow of the window of the id under the name (none for an empty id or the window itself).</summary>
