@@ -637,6 +637,11 @@ namespace FenviDor.HMI.Controls
         /// <summary>
         /// 是否是英威腾设备
         /// </summary>
+        public void CleanDeviceStructTagCache(int? port)
+        {
+            StructTagCache.CleanDeviceStructTagCache(port);
+        }
+
         public bool IsINVTDeviceXML(Guid deviceId)
         {
             var deviceService = HmiServices.ProjectService.CurrentProject?.Services.DeviceService;

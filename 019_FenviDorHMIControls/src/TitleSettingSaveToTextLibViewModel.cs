@@ -50,7 +50,7 @@ namespace FenviDor.HMI.Controls
             // A non-empty reply is an error message. It is shown and the dialog stays open.
             if (NameUsedByThisTextLib != string.Empty)
             {
-                MessageService.Show(NameUsedByThisTextLib, "", MessageBoxButton.OK, MessageBoxImage.Error);
+                Torvoto.Presentation.Services.MessageService.Show(NameUsedByThisTextLib, "", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             

@@ -13,7 +13,7 @@ namespace FenviDor.Utility
     {
         private static readonly bool _enableLog;
 
-        public static TDto LoadDto<TDto>(string fileName) where TDto : class
+        public static TDto LoadDto<TDto>(this string fileName) where TDto : class
         {
             TDto dto = null;
             try

@@ -16,6 +16,7 @@ using FenviDor.Hmi.Device.Configuration;
 using Csla;
 using Microsoft.Win32;
 using DirectoryName = Torvoto.DirectoryName;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMIWizard.Configurations
 {
@@ -537,11 +538,11 @@ namespace FenviDor.HMIWizard.Configurations
 
 						csvWriter.WriteField(item.Id);
 						csvWriter.WriteField(item.Name);
-						string dataType;
-						int arrayLength;
-						// The cached DataType carries the bracket suffix added in LoadStructTags.
-						// It goes through TryGetArrayIndex before the type column is written.
-						StringHelper.TryGetArrayIndex(tag == null ? string.Empty : tag.DataType, out arrayLength, out dataType);
+						// The cached DataType carries the bracket suffix added in LoadStructTags
+						// ("[Start,End]", or "[0]" when End is 0); it is cut off before the type
+						// column is written.
+						string dataType = tag == null ? string.Empty
+							: tag.IsArray && tag.End >= 0 ? tag.DataType.Substring(0, tag.DataType.LastIndexOf('[')) : tag.DataType;
 						csvWriter.WriteField(dataType);
 						csvWriter.WriteField(tag == null || !tag.IsArray ? 0 : 1);
 						csvWriter.WriteField(tag == null ? 0 : tag.Start);

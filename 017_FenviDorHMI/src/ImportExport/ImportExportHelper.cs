@@ -186,7 +186,7 @@ namespace FenviDor.Hmi.ImportExport
             var result = new List<string>();
             foreach (var name in nameList)
             {
-                result.Add(Torvoto.StringExtension.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportTagName}"), name.Trim()));
+                result.Add(FenviDor.StringFormatExtensions.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportTagName}"), name.Trim()));
             }
             result.Add(FenviDor.Services.Fs.StringParser.Parse("${res:ImportIsOverride}"));
             return result;
@@ -206,9 +206,9 @@ namespace FenviDor.Hmi.ImportExport
             List<string> stringList = new List<string>();
             // The three counts share the first line; failure details follow only when at least one
             // item failed.
-            stringList.Add(Torvoto.StringExtension.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportSuccessCount}"), importCount)
-                               + Torvoto.StringExtension.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportIgnoreCount}"), ignoreCount)
-                               + Torvoto.StringExtension.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportFailedCount}"), failedList.Count));
+            stringList.Add(FenviDor.StringFormatExtensions.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportSuccessCount}"), importCount)
+                               + FenviDor.StringFormatExtensions.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportIgnoreCount}"), ignoreCount)
+                               + FenviDor.StringFormatExtensions.FormatWith(FenviDor.Services.Fs.StringParser.Parse("${res:ImportFailedCount}"), failedList.Count));
             result = stringList;
             if (failedList.Count > 0)
             {

@@ -222,7 +222,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     item.AddressInfo.DeviceId = curInfo.Id;
 
                     //判断当前需要导入的变量是否已经存在,如果存在就放弃
-                    if (result == EnumAddressLableMsgBoxResult.Dismiss && !resLabels.
+                    if (result == EnumAddressLableMsgBoxResult.Skip && !resLabels.
                         Any(t => t.Name.Equals(item.Name)))
                     {
                         ++dismissCount;
@@ -384,6 +384,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     // here before it can appear in the import report.
                     throw new InvalidCastException("unknown type:" + deviceType.GetType() + "." + deviceType.ToString());
             }
+        }
+
+        /// <summary>
+        /// This format carries no RTU settings (those come with FL5 tags): nothing to import, as for SIEMENS.
+        /// </summary>
+        public AddressLabelsWithRTUInfo ImportWithRTU(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null)
+        {
+            return null;
         }
 
         /// <summary>

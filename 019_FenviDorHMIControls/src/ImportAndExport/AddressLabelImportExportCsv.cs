@@ -914,6 +914,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
         }
 
         /// <summary>
+        /// This format carries no RTU settings (those come with FL5 tags): nothing to import, as for SIEMENS.
+        /// </summary>
+        public AddressLabelsWithRTUInfo ImportWithRTU(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Only picks the file. Returns an empty string on cancel. LoadFromData does the import.
         /// </summary>
         public string ImportNew(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null, bool IsMqttLabel = false)

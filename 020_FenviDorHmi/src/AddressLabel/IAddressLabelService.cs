@@ -90,5 +90,10 @@ namespace FenviDor.Hmi.AddressLabel
         
        bool IsInovanceDevice(Guid id);
         bool IsINVTDeviceXML(Guid id);
+
+        /// <summary>
+        /// Drops the struct tags cached for a device port (all ports when null), after its tag files change.
+        /// </summary>
+        void CleanDeviceStructTagCache(int? port);
     }
 }

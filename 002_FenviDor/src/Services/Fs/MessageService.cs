@@ -19,6 +19,14 @@ namespace FenviDor.Services.Fs
             Service.ShowMessage(message, caption);
         }
 
+        /// <summary>
+        /// Shows a message whose text is the parsed format string filled with the items (013's tag-file cleanup).
+        /// </summary>
+        public static void ShowMessageFormatted(string formatString, string caption, params object[] formatItems)
+        {
+            ShowMessage(string.Format(StringParser.Parse(formatString), formatItems), caption);
+        }
+
         public static void ShowError(string message)
         {
             Service.ShowError(message);

@@ -209,7 +209,7 @@ namespace FenviDor.Hmi.DeviceTag.SuperConImport
                 // SuperConVariableTagTreeNode after the dialog closes with true.
                 SuperConVariableTagTreeNode = DataVariableHeader.Where(x => x.IsSelected).ToList();
             }
-            MessageService.Show(StringParser.Parse("${res:TextLibrary_Import_Successful}"));
+            Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:TextLibrary_Import_Successful}"));
             TryClose(true);
         }
 

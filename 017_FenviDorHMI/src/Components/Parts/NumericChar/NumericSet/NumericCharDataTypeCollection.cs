@@ -24,9 +24,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         private void DataPortal_Fetch()
         {
             Items.Add(new NameValuePair(DataType.Int16, StringParser.Parse(LanguageResource.FenviDor_Components_Int16)));
-            Items.Add(new NameValuePair(DataType.Uint16, StringParser.Parse(LanguageResource.FenviDor_Components_Uint16)));
+            Items.Add(new NameValuePair(DataType.UInt16, StringParser.Parse(LanguageResource.FenviDor_Components_Uint16)));
             Items.Add(new NameValuePair(DataType.Int32, StringParser.Parse(LanguageResource.FenviDor_Components_Int32)));
-            Items.Add(new NameValuePair(DataType.Uint32, StringParser.Parse(LanguageResource.FenviDor_Components_Uint32)));
+            Items.Add(new NameValuePair(DataType.UInt32, StringParser.Parse(LanguageResource.FenviDor_Components_Uint32)));
             Items.Add(new NameValuePair(DataType.BCD16, StringParser.Parse(LanguageResource.FenviDor_Components_BCD16)));
             Items.Add(new NameValuePair(DataType.BCD32, StringParser.Parse(LanguageResource.FenviDor_Components_BCD32)));
             Items.Add(new NameValuePair(DataType.Hex16, StringParser.Parse(LanguageResource.FenviDor_Components_Hex16)));
