@@ -97,7 +97,7 @@ namespace FenviDor.HMI.Controls
             foreach (SystemRegisterGroup @group in _regGroupCollection)
             {
                 SystemRegisterTreeNode node = new SystemRegisterTreeNode();
-                node.NodeType = SystemRegisterTreeNodeType.Group;
+                node.NodeType = SystemRegisterTreeNodeType.Branch;
                 node.Name = @group.Name;
                 node.Description = @group.Description;
                 foreach (SystemRegisterInfo regInfo in @group.SystemRegisterInfos)
@@ -105,7 +105,7 @@ namespace FenviDor.HMI.Controls
                     if (regInfo.AddressWidth == _addressWidth)
                     {
                         SystemRegisterTreeNode subNode = new SystemRegisterTreeNode();
-                        subNode.NodeType = SystemRegisterTreeNodeType.RegInfo;
+                        subNode.NodeType = SystemRegisterTreeNodeType.Leaf;
                         subNode.Name = regInfo.Name;
                         subNode.Description = regInfo.Description;
                         subNode.RegInfo = regInfo;
@@ -122,7 +122,7 @@ namespace FenviDor.HMI.Controls
                 if (regInfo.AddressWidth == _addressWidth)
                 {
                     SystemRegisterTreeNode subNode = new SystemRegisterTreeNode();
-                    subNode.NodeType = SystemRegisterTreeNodeType.RegInfo;
+                    subNode.NodeType = SystemRegisterTreeNodeType.Leaf;
                     subNode.Name = regInfo.Name;
                     subNode.Description = regInfo.Description;
                     subNode.RegInfo = regInfo;
@@ -179,7 +179,7 @@ namespace FenviDor.HMI.Controls
             }
             else
             {
-                if (node.NodeType == SystemRegisterTreeNodeType.Group)
+                if (node.NodeType == SystemRegisterTreeNodeType.Branch)
                 {
                     return false;
                 }

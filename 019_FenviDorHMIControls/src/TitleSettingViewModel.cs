@@ -205,7 +205,7 @@ namespace FenviDor.HMI.Controls
 
         /// <summary>
         /// Refreshes the stored label of every language row from entry 0 of the linked library item
-        /// when the title type is Text. Rows with no matching language, or with no library text for
+        /// when the title type is TextLib. Rows with no matching language, or with no library text for
         /// their language, keep their existing content.
         /// </summary>
         private void UpdateTitleSettingContentInfos()
@@ -220,7 +220,7 @@ namespace FenviDor.HMI.Controls
                     {
                         CopyFontInfo(titleSettingContentInfo.FontInfo, languageInfo.FontInfo);
                     }
-                    if (Model.Type == TitleSettingType.Text)
+                    if (Model.Type == TitleSettingType.TextLib)
                     {
                         TextItemInfo textItemInfo = null;
                         if (Model.TextLibID!=Guid.Empty)
@@ -310,7 +310,7 @@ namespace FenviDor.HMI.Controls
         public void UpdateCurrentLanguageTextInfo()
         {
             LanguageTextInfo languageTextInfo = null;
-            if (Model.Type != TitleSettingType.Text)
+            if (Model.Type != TitleSettingType.TextLib)
             {
                 CurrentLanguageTextInfo = null;
                 return;
@@ -362,7 +362,7 @@ namespace FenviDor.HMI.Controls
                 titleSettingContentInfo.LabelContent = labelText;
             }
 
-            MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.Controls.TitleSetting.CopyTextToAllLanguages.Message}"), String.Empty, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.Controls.TitleSetting.CopyTextToAllLanguages.Message}"), String.Empty, MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace FenviDor.HMI.Controls
                 CopyFontInfo(titleSettingContentInfo.FontInfo, CurrentContentInfo.FontInfo);
             }
 
-            MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.Controls.TitleSetting.CopyStateToAllLanguages.Message}"), String.Empty, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.Controls.TitleSetting.CopyStateToAllLanguages.Message}"), String.Empty, MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
         /// <summary>

@@ -17,6 +17,9 @@ using FenviDor.View;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {
+    // The report dialog's answer (017); 019's enum of the same name and members in FenviDor.HMI.Controls would hide it.
+    using EnumAddressLableMsgBoxResult = FenviDor.Hmi.ImportExport.EnumAddressLableMsgBoxResult;
+
     /// <summary>
     /// Exports a project's tag library to a .cfg file and imports one back, mapping each tag onto a
     /// current device. Tags on recipe devices are skipped both ways.
