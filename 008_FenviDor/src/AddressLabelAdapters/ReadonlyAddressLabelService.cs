@@ -6,7 +6,7 @@ using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Build.Common;
-using FenviDor.Hmi.IdentifierConstraint;
+using static FenviDor.Hmi.IdentifierConstraint;
 using Torvoto.Collection;
 using Torvoto.Annotations;
 namespace AddressLabelAdapters

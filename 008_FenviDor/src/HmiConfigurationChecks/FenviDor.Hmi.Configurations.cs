@@ -25,7 +25,7 @@ namespace HmiConfigurationChecks
     /// Holds the nine configuration sections of one project and checks them under a shared
     /// location, one child location per section.
     /// </summary>
-    internal class HmiConfigurationChecker : RuleCheckerBase
+    internal class HmiConfigurationChecker : FenviDor.Hmi.Models.Rule.IChecker
     {
         /// <summary>
         /// Properties can only be set through Configure, which never accepts null, so once
