@@ -221,7 +221,7 @@ namespace HistoryDataExport2
 						xmlModel.CSVExportLocationType = (int)csvInfo.CSVExportLocationType;
 						// A fixed location stores the save target; any other location type reads
 						// the target from a register.
-						if (csvInfo.CSVExportLocationType == CSVExportLocationType.Fixed)
+						if (csvInfo.CSVExportLocationType == CSVExportLocationType.ExportLocation)
 						{
 							xmlModel.SaveTarget = (int)csvInfo.SaveTarget;
 						}
@@ -273,7 +273,7 @@ namespace HistoryDataExport2
 						xmlModel.TriggerRegisterAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._trig, currentWindow);
 						xmlModel.PDFExportLocationType = (int)pdfInfo.PDFExportLocationType;
 						// PDF location uses the CSV location type enum for its comparison.
-						if (pdfInfo.PDFExportLocationType == CSVExportLocationType.Fixed)
+						if (pdfInfo.PDFExportLocationType == CSVExportLocationType.ExportLocation)
 						{
 							xmlModel.SaveTargetPDF = (int)pdfInfo.SaveTargetPDF;
 						}
@@ -445,7 +445,7 @@ namespace HistoryDataExport2
 							columnInfo.IsZoomOffsetValueConstant = channel.ZoomOffsetValueType == NumericCharValueType.Constant;
 							if (channel.ZoomOffsetValueType == NumericCharValueType.Constant)
 							{
-								columnInfo.ZoomOffsetValueConstant = channel.ZoomOffsetValueConstant;
+								columnInfo.ZoomOffsetValueConstant = channel.ZoomOffsetConstant;
 							}
 							else
 							{

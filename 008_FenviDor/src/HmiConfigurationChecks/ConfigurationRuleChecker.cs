@@ -85,7 +85,7 @@ namespace HmiConfigurationChecks
         public void CheckLayout(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigStudio;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.Global;
             // Each start name must match its end call exactly, or the timing pair is not closed.
             PerfLog.StartPerfLog("GlobalConfigChecker.Check_3_6_1", 2);
             var checker = new GlobalConfigChecker(Global);
@@ -100,7 +100,7 @@ namespace HmiConfigurationChecks
         public void CheckAlarm(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigProjectExtend;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.ExtendedProperty;
             PerfLog.StartPerfLog("ExtendedPropertyChecker.Check_3_6_2", 2);
             var checker = new ExtendedPropertyChecker(ExtendedPropertyConfig);
             checker.Check(context, GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.ExtendedProperty));
@@ -114,7 +114,7 @@ namespace HmiConfigurationChecks
         public void CheckScript(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigPlanTask;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.PlanTask;
             PerfLog.StartPerfLog("PlanTaskConfigChecker.Check_3_6_3", 2);
             var checker = new PlanTaskConfigChecker(PlanTaskConfig);
             checker.Check(context, GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.PlanTask));
@@ -128,7 +128,7 @@ namespace HmiConfigurationChecks
         public void CheckFormula(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigDataSample;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.DataSample;
             PerfLog.StartPerfLog("DataSampleConfigChecker.Check_3_6_4", 2);
             var checker = new DataSampleConfigChecker(DataSampleConfig);
             checker.Check(context, GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.DataSample));
@@ -142,7 +142,7 @@ namespace HmiConfigurationChecks
         public void CheckCommunication(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigPLCControl;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.PlcControl;
             PerfLog.StartPerfLog("PLCControlConfigChecker.Check_3_6_5", 2);
             var checker = new PLCControlConfigChecker(PlcControlConfig);
             checker.Check(context, GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.PLCControl));
@@ -193,7 +193,7 @@ namespace HmiConfigurationChecks
         public void CheckMacros(IRuleContext context)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigEmail;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.EmailConfigModel;
             PerfLog.StartPerfLog("EmailConfigChecker.Check_3_6_7", 2);
             var checker = new EmailConfigChecker(EmailConfig);
             checker.Check(context, GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.Email));
@@ -208,7 +208,7 @@ namespace HmiConfigurationChecks
         private void CheckAlertAndEventConfig(IRuleContext context, bool forceGenerate)
         {
             var build = BuildService.Instance;
-            build.GetHmiContext().CurrentItemKind = BuildItemType.ConfigAlertAndEvent;
+            build.GetHmiContext().CurrentItemKind = BuildItemType.AlertAndEvent;
             PerfLog.StartPerfLog("AlertAndEventConfigChecker.Check_3_6_6", 2);
             var checker = new AlertAndEventConfigChecker(AlertAndEventConfig);
             var location = GetConfigurationsRoot().AppendNew(HmiConfigurationLocationTable.AlertAndEvent);

@@ -179,13 +179,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:Do not pass literals as localized parameters")]
         public static ImageFontData GetImageFont(char c, string fontName, TFont font)
         {
-            ArgumentCheck.IsNotEmpty(fontName, "fontName");
+            Torvoto.ArgumentCheck.IsNotEmpty(fontName, "fontName");
 
             // The service is fetched lazily on first use unless it has already been set through
             // the public field.
             if(fontFileServiceObj == null)
             {
-                fontFileServiceObj = FenviDor.Services.Fs.FontFileService;
+                fontFileServiceObj = FenviDor.Fs.FontFileService;
             }
 
             var ttfFile = fontFileServiceObj.GetFontFile(fontName);
