@@ -160,7 +160,11 @@ namespace FenviDor.Hmi.Models.Components
 		/// <summary>
 		/// A picture drawn from a canvas brush (008's GraphicImages.PictureInfo leaves its size out of the hash).
 		/// </summary>
-		CanvasBrush
+		CanvasBrush,
+		/// <summary>
+		/// An SVG picture (008's PictureDescriptor and Imaging.PictureInfo leave its size out of the hash).
+		/// </summary>
+		Svg
 	}
 }
 
