@@ -20,6 +20,7 @@ using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Project;
 using Reversible;
+using static FenviDor.Hmi.IdentifierConstraint;
 
 namespace HmiDeviceServices
 {
