@@ -23,7 +23,7 @@ namespace FenviDor.HMI.Controls
 		/// address.
 		/// </summary>
 		public AddressLabelEditViewModel(AddressLabelInfo label, bool isCreate)
-			: base(label, autoBeginEdit: true, beginEditOnModelChanged: true, autoApply: true)
+			: base(label, handleUndo: true)
 		{
 			if (isCreate)
 			{

@@ -47,13 +47,13 @@ namespace FenviDor.HMI.HMISetting
     public class NetPLCDetailsViewModel : FenviDor.View.DialogScreenBase<InternetPLCInfo>
 	{
         readonly HMIProjectInfo hmi = null;
-        private readonly Presentation.Services.IMessageService _msg;
+        private readonly Torvoto.Presentation.Services.IMessageService _msg;
         private readonly IStationNoReplaceService _stationNoReplaceService;
 		public NetPLCDetailsViewModel(InternetPLCInfo newnet, HMIProjectInfo hmi)
-            : this(newnet, hmi, Infrastructure.IoC.Resolve<Presentation.Services.IMessageService>(),Infrastructure.IoC.Resolve<IStationNoReplaceService>())
+            : this(newnet, hmi, Infrastructure.IoC.Resolve<Torvoto.Presentation.Services.IMessageService>(),Infrastructure.IoC.Resolve<IStationNoReplaceService>())
 		{
 		}
-        public NetPLCDetailsViewModel(InternetPLCInfo newnet, HMIProjectInfo hmi, Presentation.Services.IMessageService msg, IStationNoReplaceService stationNoReplaceService)
+        public NetPLCDetailsViewModel(InternetPLCInfo newnet, HMIProjectInfo hmi, Torvoto.Presentation.Services.IMessageService msg, IStationNoReplaceService stationNoReplaceService)
 		{
 			this.DisplayName = StringParser.Parse("${res:FenviDor.HMIWizard.NetworkPLC}");
 

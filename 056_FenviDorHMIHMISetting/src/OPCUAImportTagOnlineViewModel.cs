@@ -223,7 +223,7 @@ namespace FenviDor.HMI.HMISetting
             // Imports whatever tree is shown, using the device id and the PLC id given when the
             // dialog was opened.
             VariableTagManagerV2.Instance.OPCUAVariableTagInit(_deviceId, this.PLCID, this.VariableTagNode);
-            PerfLog.AddPerfLog("Import OPC UA Tags:" + _deviceId.ToString(), LogType.CODE_TRACE);
+            PerfLog.AddPerfLog("Import OPC UA Tags:" + _deviceId.ToString(), LogType.Debug);
             MessageService.Show("${res:Hmi.Mqtt.ImportSuccess}".Parse());
         }
 

@@ -40,6 +40,8 @@ using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 using StringParser = FenviDor.Services.Fs.StringParser;
 using MessageService = ICSharpCode.Core.MessageService;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
+using FileName = ICSharpCode.Core.FileName;
 
 namespace FenviDor.Hmi.DeviceTag
 {
