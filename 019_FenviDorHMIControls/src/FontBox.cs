@@ -169,7 +169,7 @@ namespace FenviDor.HMI.Controls
                     "IsInHmiConfigurationView",
                     typeof(bool),
                     typeof(FontBox),
-                     new FrameworkPropertyMetadata(Boxes.False));
+                     new FrameworkPropertyMetadata(Torvoto.Boxes.False));
 
         #endregion
 

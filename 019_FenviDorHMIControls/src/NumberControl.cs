@@ -39,7 +39,7 @@ namespace FenviDor.HMI.Controls
         private Panel _VariableGroupPanel;
 
         public static readonly DependencyProperty IsSourceChangingProperty = DependencyProperty.Register(
-            "IsSourceChanging", typeof(Boolean), typeof(NumberControl), new FrameworkPropertyMetadata(Boxes.False));
+            "IsSourceChanging", typeof(Boolean), typeof(NumberControl), new FrameworkPropertyMetadata(Torvoto.Boxes.False));
 
         public static readonly DependencyProperty NumberInfoProperty = DependencyProperty.Register(
             "NumberInfo", typeof(NumberInfo), typeof(NumberControl), new UIPropertyMetadata());
