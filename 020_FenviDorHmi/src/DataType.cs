@@ -76,6 +76,15 @@ namespace FenviDor.Hmi
         // Read by 007's project updater (string-like recipe data) and data-type helper (word counts).
         GB2312,
         File,
-        PointerGroup
+        PointerGroup,
+        // Read by 017's NumericLimitInfo (an enum value's limits are kept as Int16).
+        Enum,
+        // Read by 017's numeric-operator pages (SignedReal, UnsignedReal, Char, None) and VariableInfo (FParameter, NumericChar).
+        SignedReal,
+        UnsignedReal,
+        Char,
+        None,
+        FParameter,
+        NumericChar
     }
 }

@@ -81,6 +81,13 @@ namespace FenviDor.Hmi
                 case DataType.GB2312: return DataTypeDto.GB2312;
                 case DataType.File: return DataTypeDto.File;
                 case DataType.PointerGroup: return DataTypeDto.PointerGroup;
+                case DataType.Enum: return DataTypeDto.Enum;
+                case DataType.SignedReal: return DataTypeDto.SignedReal;
+                case DataType.UnsignedReal: return DataTypeDto.UnsignedReal;
+                case DataType.Char: return DataTypeDto.Char;
+                case DataType.None: return DataTypeDto.None;
+                case DataType.FParameter: return DataTypeDto.FParameter;
+                case DataType.NumericChar: return DataTypeDto.NumericChar;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -152,6 +159,13 @@ namespace FenviDor.Hmi
                 case DataTypeDto.GB2312: return DataType.GB2312;
                 case DataTypeDto.File: return DataType.File;
                 case DataTypeDto.PointerGroup: return DataType.PointerGroup;
+                case DataTypeDto.Enum: return DataType.Enum;
+                case DataTypeDto.SignedReal: return DataType.SignedReal;
+                case DataTypeDto.UnsignedReal: return DataType.UnsignedReal;
+                case DataTypeDto.Char: return DataType.Char;
+                case DataTypeDto.None: return DataType.None;
+                case DataTypeDto.FParameter: return DataType.FParameter;
+                case DataTypeDto.NumericChar: return DataType.NumericChar;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

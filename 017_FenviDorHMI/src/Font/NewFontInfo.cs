@@ -174,7 +174,7 @@ namespace FenviDor.Hmi.Font
                     {
                         return;
                     }
-                    if (!numericCharInfo2.CharSettingData.Encoding.IsOnlyAscii && info.FontType == FontType.GraphicFontType)
+                    if (!numericCharInfo2.CharSettingData.Encoding.IsOnlyAscii && info.FontType == FontType.Graphic)
                     {
                         t.AddErrorResult(FenviDor.Services.Fs.StringParser.Parse("${res:NumericChar.NotSupportedGraphicFont}"));
                     }

@@ -18,6 +18,10 @@ namespace FenviDor.Hmi.Address
         AcrossDevice,
         // Read by 036's FormulaNormalInfo (a new recipe's external and current-recipe addresses).
         WriteOnly,
-        Normal
+        Normal,
+        // Written by 017's NumericLimitInfo (the address of a constant limit).
+        Const,
+        // Written by 017's RecipeSettingInfo (the address of a recipe item's constant limit).
+        RetentiveMemory
     }
 }

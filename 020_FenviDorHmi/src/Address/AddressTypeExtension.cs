@@ -33,6 +33,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.WriteOnly;
                 case AddressType.Normal:
                     return Dto.AddressTypeDto.Normal;
+                case AddressType.Const:
+                    return Dto.AddressTypeDto.Const;
+                case AddressType.RetentiveMemory:
+                    return Dto.AddressTypeDto.RetentiveMemory;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -64,6 +68,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.WriteOnly;
                 case Dto.AddressTypeDto.Normal:
                     return AddressType.Normal;
+                case Dto.AddressTypeDto.Const:
+                    return AddressType.Const;
+                case Dto.AddressTypeDto.RetentiveMemory:
+                    return AddressType.RetentiveMemory;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

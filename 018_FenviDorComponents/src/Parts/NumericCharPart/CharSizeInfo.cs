@@ -150,13 +150,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 if (e.PropertyChangedArgs != null)
                 {
                     // An empty PropertyName means "all properties changed". Character size is
-                    // recomputed only in the two WYSIWYG modes.
+                    // recomputed only in the two character modes.
                     if (e.PropertyChangedArgs.PropertyName == string.Empty ||
                         e.PropertyChangedArgs.PropertyName == NumericCharNormalData.OperationAttribProperty.Name ||
                         e.PropertyChangedArgs.PropertyName == NumericCharNormalData.IsPassWordProperty.Name)
                     {
-                        if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.所见即所得十六进制数据 ||
-                            _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.所见即所得十进制数据)
+                        if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.CharDisplay ||
+                            _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.CharInput)
                         {
                             RefreshMinCharSize();
                             RefreshMinSize();
@@ -197,12 +197,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
         #region 刷新
 
         /// <summary>
-        /// In node-status and sync-QR modes the minimum size is left untouched.
+        /// In the numeric modes the minimum size is left untouched.
         /// </summary>
         private void RefreshMinSize()
         {
-            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.节点状态 ||
-                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.同步QR码)
+            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 return;
             }
@@ -222,8 +222,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
         private void RefreshMinCharSize()
         {
-            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.节点状态 ||
-                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.同步QR码)
+            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 return;
             }
@@ -267,8 +267,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
         private double GetVerticalScrollbarWith()
         {
-            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.节点状态 ||
-                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.同步QR码)
+            if (_numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                _numericCharInfo.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 return 0;
             }

@@ -318,7 +318,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // A new setting always starts with an address of write-word type, so the address
                 // rule has an object to inspect even before one is picked.
                 BitControlAddress = AddressInfo.CreateAsChild();
-                BitControlAddress.AddressType = AddressType.WriteWord;
+                BitControlAddress.AddressType = AddressType.Word;
                 KeyPopPosition = KeyPopPosition.Default;
                 // Input order and group start at 1 rather than the default 0.
                 InputOrder = 1;
@@ -491,8 +491,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
             // The address counts as a reference only as KeyMode decides, and the window id only as
             // IsEnabled and SettingPopKey decide, matching IsPropertyEffective.
             referenceRelations.Add(new ReferenceRelationInfo(BitControlAddressProperty, KeyModeProperty, ReferenceTypes.Address));
-            referenceRelations.Add(new ReferenceRelationInfo(KeyWindowIdProperty, IsEnabledProperty,
-                                                             ReferenceTypes.HMIWindow, SettingPopKeyProperty));
+            referenceRelations.Add(new ReferenceRelationInfo(KeyWindowIdProperty, new Csla.Core.IPropertyInfo[] { IsEnabledProperty, SettingPopKeyProperty },
+                                                             ReferenceTypes.HMIWindow));
         }
 
         /// <summary>

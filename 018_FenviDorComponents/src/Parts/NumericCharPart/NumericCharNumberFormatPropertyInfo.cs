@@ -603,7 +603,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // digits, red and blue limit colours, proportion range 0 to 100, zoom 1 and no
                 // macros.
                 IsNumericalLimit = true;
-                DataType = NumericCharDataType.Integer;
+                DataType = NumericCharDataType.Int16;
                 MaxValueConstant = 9999d;
                 MinValueVariable = AddressInfo.CreateAsChild();
                 MinValueVariable.DataTypeIsEnabled = false;

@@ -240,26 +240,25 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
                 switch (this._numericCharInfo.NormalData.DataType)
                 {
-                    case DataType.BitWithoutMsb:
-                    case DataType.BitWithMsb:
-                    case DataType.Bte:
-                    case DataType.Word:
-                    case DataType.DWord:
-                    case DataType.SingleFloat:
-                    case DataType.ByteSignedDecimal:
-                    case DataType.WordSignedDecimal:
-                    case DataType.DWordSignedDecimal:
-                    case DataType.WordSignedBCD:
-                    case DataType.WordSignedHexadecimal:
-                    case DataType.DWordSignedHexadecimal:
+                    case DataType.Int16:
+                    case DataType.UInt16:
+                    case DataType.Int32:
+                    case DataType.UInt32:
+                    case DataType.Int64:
+                    case DataType.UInt64:
+                    case DataType.Float:
+                    case DataType.Single:
+                    case DataType.Double:
+                    case DataType.BCD16:
+                    case DataType.BCD32:
                         this.GetSignedNumMaxSize();
                         break;
-                    case DataType.HexByte:
-                    case DataType.HexWord:
+                    case DataType.Hex16:
+                    case DataType.Hex32:
                         this.GetHexMaxSize();
                         break;
-                    case DataType.BinByte:
-                    case DataType.BinWord:
+                    case DataType.Binary16:
+                    case DataType.Binary32:
                         this.GetBinMaxSize();
                         break;
                     default:
@@ -378,26 +377,25 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // sign but no decimals. Hex and binary reserve neither.
                 switch (this._numericCharInfo.NormalData.DataType)
                 {
-                    case DataType.BitWithoutMsb:
-                    case DataType.WordSignedBCD:      //有符号BCD
-                    case DataType.ByteSignedDecimal:
-                    case DataType.WordSignedDecimal:
-                    case DataType.SingleFloat:
-                    case DataType.WordSignedHexadecimal:
-                    case DataType.DWordSignedHexadecimal:
+                    case DataType.Int16:
+                    case DataType.Int32:
+                    case DataType.Int64:
+                    case DataType.Float:
+                    case DataType.Single:
+                    case DataType.Double:
                         this.RefreshMinSize(true, true, this._numericCharInfo.NormalData.IsScientificNotation, this._numericCharInfo.NormalData.ScientificMantissa);
                         break;
-                    case DataType.Bte:
-                    case DataType.Word:
-                    case DataType.DWord:
-                    case DataType.BitWithMsb:
-                    case DataType.DWordSignedDecimal:
+                    case DataType.UInt16:
+                    case DataType.UInt32:
+                    case DataType.UInt64:
+                    case DataType.BCD16:
+                    case DataType.BCD32:
                         this.RefreshMinSize(true, false, this._numericCharInfo.NormalData.IsScientificNotation, this._numericCharInfo.NormalData.ScientificMantissa);
                         break;
-                    case DataType.HexByte:
-                    case DataType.HexWord:
-                    case DataType.BinByte:
-                    case DataType.BinWord:
+                    case DataType.Hex16:
+                    case DataType.Hex32:
+                    case DataType.Binary16:
+                    case DataType.Binary32:
                         this.RefreshMinSize(false, false, this._numericCharInfo.NormalData.IsScientificNotation, this._numericCharInfo.NormalData.ScientificMantissa);
                         break;
                     default:
@@ -433,12 +431,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 switch (this._numericCharInfo.NormalData.DataType)
                 {
-                    case DataType.DWord:
-                    case DataType.BitWithMsb:
-                    case DataType.HexByte:
-                    case DataType.HexWord:
-                    case DataType.BinByte:
-                    case DataType.BinWord:
+                    case DataType.BCD16:
+                    case DataType.BCD32:
+                    case DataType.Hex16:
+                    case DataType.Hex32:
+                    case DataType.Binary16:
+                    case DataType.Binary32:
                         return;
                     default:
                         string scientificStr = ConvertToCustomScientificNotation(this._numericCharInfo.NormalData.DataType, scientificMantissa);
@@ -467,16 +465,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
             string result = "1.";
             switch (dataType)
             {
-                case DataType.BitWithoutMsb:
-                case DataType.WordSignedBCD:      //有符号BCD
-                case DataType.ByteSignedDecimal:
-                case DataType.WordSignedDecimal:
-                case DataType.WordSignedHexadecimal:
+                case DataType.Int16:
+                case DataType.Int32:
+                case DataType.Int64:
+                case DataType.Float:
+                case DataType.Single:
+                case DataType.Double:
                     prefix = "-";
-                    break;
-                case DataType.Bte:
-                    break;
-                case DataType.DWordSignedHexadecimal:
                     break;
                 default:
                     break;
@@ -512,16 +507,16 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (this._numericCharInfo.NormalData.IsPassWord)
                 {
-                    // The mask length depends on the password data type: 5 stars for Bte and 10
-                    // for Word. Any other type throws.
+                    // The mask length depends on the password data type: 5 stars for UInt16 and 10
+                    // for UInt32. Any other type throws.
                     switch (this._numericCharInfo.NormalData.PasswordDataType)
                     {
-                        case DataType.Bte:
+                        case DataType.UInt16:
                             {
                                 this.RefreshMinSize("*****");
                                 break;
                             }
-                        case DataType.Word:
+                        case DataType.UInt32:
                             {
                                 this.RefreshMinSize("**********");
                                 break;

@@ -36,7 +36,13 @@ namespace FenviDor.Models.HMI
         WriteOnly,
 
         [EnumMember(Value = nameof(Normal))]
-        Normal
+        Normal,
+
+        [EnumMember(Value = nameof(Const))]
+        Const,
+
+        [EnumMember(Value = nameof(RetentiveMemory))]
+        RetentiveMemory
     }
 
     /// <summary>
@@ -284,6 +290,27 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(PointerGroup))]
         PointerGroup,
+
+        [EnumMember(Value = nameof(Enum))]
+        Enum,
+
+        [EnumMember(Value = nameof(SignedReal))]
+        SignedReal,
+
+        [EnumMember(Value = nameof(UnsignedReal))]
+        UnsignedReal,
+
+        [EnumMember(Value = nameof(Char))]
+        Char,
+
+        [EnumMember(Value = nameof(None))]
+        None,
+
+        [EnumMember(Value = nameof(FParameter))]
+        FParameter,
+
+        [EnumMember(Value = nameof(NumericChar))]
+        NumericChar,
     }
 
     /// <summary>

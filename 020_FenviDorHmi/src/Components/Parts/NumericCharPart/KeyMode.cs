@@ -4,6 +4,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     /// </summary>
     public enum KeyMode {
         TouchControl,
-        BitControl
+        BitControl,
+        // Written by 018's NumericCharInfo as a new element's key mode.
+        Front
     }
 }

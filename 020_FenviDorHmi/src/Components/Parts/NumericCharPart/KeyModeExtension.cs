@@ -22,6 +22,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                 case KeyMode.BitControl:
                     return KeyModeDto.BitControl;
 
+                case KeyMode.Front:
+                    return KeyModeDto.Front;
+
                 default:
                     throw new InvalidCastException("unknown type:" + keyMode.GetType()
                         + "." + keyMode);
@@ -40,6 +43,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
 
                 case KeyModeDto.BitControl:
                     return KeyMode.BitControl;
+                case KeyModeDto.Front:
+                    return KeyMode.Front;
                 default:
                     throw new InvalidCastException("unknown type:" + keyModeDto.GetType()
                         + "." + keyModeDto);

@@ -5,6 +5,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     public enum NumericalLogicType {
         AND,
         OR,
-        XOR
+        XOR,
+        // Written by 017's NumericOperatorSettingInfo as a new logic operator's type.
+        Source
     }
 }

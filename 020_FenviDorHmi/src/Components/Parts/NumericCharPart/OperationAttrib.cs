@@ -13,6 +13,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay")]
         CharDisplay,
         [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharInput")]
-        CharInput
+        CharInput,
+        // Read by 017's NewFontInfo, whose font rules exempt these two modes.
+        Const,
+        Pointer
     }
 }

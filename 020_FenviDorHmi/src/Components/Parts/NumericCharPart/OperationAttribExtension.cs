@@ -28,6 +28,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.CharDisplay;
                 case OperationAttrib.CharInput:
                     return OperationAttribDto.CharInput;
+                case OperationAttrib.Const:
+                    return OperationAttribDto.Const;
+                case OperationAttrib.Pointer:
+                    return OperationAttribDto.Pointer;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -54,6 +58,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay;
                 case OperationAttribDto.CharInput:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharInput;
+                case OperationAttribDto.Const:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const;
+                case OperationAttribDto.Pointer:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

@@ -5,6 +5,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     public enum SettingKeyPosition {
         Auto,
         General,
-        Assigned
+        Assigned,
+        // Written by 018's NumericCharInfo as a new element's keyboard position.
+        Fixed
     }
 }

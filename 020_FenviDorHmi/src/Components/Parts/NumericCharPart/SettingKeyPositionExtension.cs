@@ -26,6 +26,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return SettingKeyPositionDto.General;
                 case SettingKeyPosition.Assigned:
                     return SettingKeyPositionDto.Assigned;
+                case SettingKeyPosition.Fixed:
+                    return SettingKeyPositionDto.Fixed;
                 // Any other value is rejected instead of falling back to Auto.
                 default:
                     // The message holds the enum type and the value's ToString text, which is a
@@ -49,6 +51,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.General;
                 case SettingKeyPositionDto.Assigned:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Assigned;
+                case SettingKeyPositionDto.Fixed:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Fixed;
                 // An unknown stored setting throws InvalidCastException.
                 default:
                     throw new System.InvalidCastException("unknown type:" + settingKeyPositionDto.GetType() + "." + settingKeyPositionDto.ToString());

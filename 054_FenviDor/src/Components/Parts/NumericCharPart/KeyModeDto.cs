@@ -13,5 +13,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
         TouchControl,
         [EnumMember(Value = "BitControl")]
         BitControl,
+        [EnumMember(Value = "Front")]
+        Front,
     }
 }

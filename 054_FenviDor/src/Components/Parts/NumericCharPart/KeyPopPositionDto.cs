@@ -29,5 +29,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Right_Center,
         [EnumMember(Value = "Right_Down")]
         Right_Down,
+        [EnumMember(Value = "Default")]
+        Default,
     }
 }

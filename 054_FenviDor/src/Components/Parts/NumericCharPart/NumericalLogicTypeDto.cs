@@ -15,5 +15,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
         OR,
         [EnumMember(Value = "XOR")]
         XOR,
+        [EnumMember(Value = "Source")]
+        Source,
     }
 }

@@ -18,5 +18,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
         CharDisplay,
         [EnumMember(Value = "CharInput")]
         CharInput,
+        [EnumMember(Value = "Const")]
+        Const,
+        [EnumMember(Value = "Pointer")]
+        Pointer,
     }
 }

@@ -15,6 +15,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         General,
         [EnumMember(Value = "Assigned")]
         Assigned,
+        [EnumMember(Value = "Fixed")]
+        Fixed,
     }
 
 }

@@ -348,9 +348,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 PasswordDataType = data.PasswordDataType;
                 IsReadAndWriteAddressDifferent = data.IsReadAndWriteAddressDifferent;
                 ReadAddress = _resolver.Resolve<NewAddressInfo>().Load(data.ReadAddress, deviceService, addressLabelService,DataTypeCase.BitOrWordExtend);
-                // A Double password occupies two words, so the read address is widened to match
+                // A UInt32 password occupies two words, so the read address is widened to match
                 // the stored password type.
-                if (data.IsPassWord && data.PasswordDataType == DataType.Double)
+                if (data.IsPassWord && data.PasswordDataType == DataType.UInt32)
                 {
                     ReadAddress.OccupiedWord = 2;
                 }
@@ -413,7 +413,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                     // In numeric modes the write address takes the read data type, and the
                     // character word count is cleared. In character modes only the character word
                     // count is kept in step with the read size.
-                    if (OperationAttrib == OperationAttrib.Write || OperationAttrib == OperationAttrib.Read)
+                    if (OperationAttrib == OperationAttrib.NumericDisplay || OperationAttrib == OperationAttrib.NumericInput)
                     {
                         WriteAddress.DataType = ReadAddress.DataType.Value;
                         WriteAddress.CharInputWordCount = 0;
@@ -435,27 +435,26 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             }
             else if (property == OperationAttribProperty)
             {
-                // In ReadAndWrite and Write modes this element uses one address for both reading
-                // and writing, so the separate write address is switched off. That assignment
+                // The display modes only read, so the separate write address is switched off. That assignment
                 // re-enters this method through the IsReadAndWriteAddressDifferent branch.
-                if (OperationAttrib == OperationAttrib.ReadAndWrite || OperationAttrib == OperationAttrib.Write)
+                if (OperationAttrib == OperationAttrib.CharDisplay || OperationAttrib == OperationAttrib.NumericDisplay)
                 {
                     IsReadAndWriteAddressDifferent = false;
                 }
 
-                if (OperationAttrib == OperationAttrib.Write || OperationAttrib == OperationAttrib.Read)
+                if (OperationAttrib == OperationAttrib.NumericDisplay || OperationAttrib == OperationAttrib.NumericInput)
                 {
                     // Word counts and data types are reset only when leaving a character mode
-                    // (ReadAndWrite or WriteAndRead) for a numeric one (Write or Read). Switching
+                    // (CharDisplay or CharInput) for a numeric one (NumericDisplay or NumericInput). Switching
                     // between the two numeric modes leaves the address sizes as they are.
-                    if (_preOperationAttrib == OperationAttrib.ReadAndWrite || _preOperationAttrib == OperationAttrib.WriteAndRead)
+                    if (_preOperationAttrib == OperationAttrib.CharDisplay || _preOperationAttrib == OperationAttrib.CharInput)
                     {
                         InitOccupiedWord();
                         UpdateAddressDataType();
                     }
                 }
 
-                if (OperationAttrib == OperationAttrib.Write || OperationAttrib == OperationAttrib.Read)
+                if (OperationAttrib == OperationAttrib.NumericDisplay || OperationAttrib == OperationAttrib.NumericInput)
                 {
                     // Numeric modes do not use a character word count, and the data type is locked
                     // on both addresses.
@@ -468,8 +467,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                     }
                 }
 
-                if (OperationAttrib == OperationAttrib.ReadAndWrite
-                    || OperationAttrib == OperationAttrib.WriteAndRead)
+                if (OperationAttrib == OperationAttrib.CharDisplay
+                    || OperationAttrib == OperationAttrib.CharInput)
                 {
                     //必须放在地址VisIsNumericChar赋值之后
                     UpdateAddressOccupiedWords();
@@ -483,7 +482,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                      || property == PasswordDataTypeProperty)
             {
                 //2021-4-15 19:49:16参考监控组态不支持密码开启后，对可写入情况做区分
-                if (OperationAttrib == OperationAttrib.Write || OperationAttrib == OperationAttrib.Read)
+                if (OperationAttrib == OperationAttrib.NumericDisplay || OperationAttrib == OperationAttrib.NumericInput)
                 {
                     UpdateAddressDataType();
                 }

@@ -100,7 +100,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
                 IsShowPlus = data.IsShowPlus;
                 IsLeadZero = data.IsLeadZero;
                 // Limits are loaded after DataType is set because they are built for that type.
-                NumericLimit = _resolver.Resolve<NumericLimitInfo>().Load(data.NumericLimit, deviceService, addressLabelService, DataType, PrimaryType.Save);
+                NumericLimit = _resolver.Resolve<NumericLimitInfo>().Load(data.NumericLimit, deviceService, addressLabelService, DataType, DataTypeCase.NumericLimit);
                 NumericOperator = _resolver.Resolve<NumericOperatorInfo>().Load(data.NumericOperator, deviceService, addressLabelService);
                 IsShowZero = data.IsShowZero;
             }

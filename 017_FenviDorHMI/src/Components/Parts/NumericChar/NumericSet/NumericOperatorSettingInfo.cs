@@ -121,7 +121,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                 // switches to them.
                 switch (data.ComputationType)
                 {
-                    case NumericalComputationType.Ratio:
+                    case NumericalComputationType.RatioTransformation:
                         RatioConversion = _resolver.Resolve<RatioConversionInfo>()
                             .Load(data.RatioConversion, deviceService,addressLabelService);
                         break;
@@ -129,15 +129,15 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                         Zoom = _resolver.Resolve<ZoomInfo>()
                             .Load(data.Zoom, deviceService,addressLabelService);
                         break;
-                    case NumericalComputationType.SubMicroConversion:
+                    case NumericalComputationType.SubMacro:
                         SubMicroConversion = _resolver.Resolve<SubMicroConversionInfo>()
                             .Load(data.SubMicroConversion);
                         break;
-                    case NumericalComputationType.Logic:
+                    case NumericalComputationType.LogicOperation:
                         LogicOperator = _resolver.Resolve<LogicOperatorInfo>()
                             .Load(data.LogicOperator, deviceService,addressLabelService);
                         break;
-                    case NumericalComputationType.Offset:
+                    case NumericalComputationType.Displacement:
                         Offset = _resolver.Resolve<OffsetInfo>()
                             .Load(data.Offset);
                         break;
@@ -191,7 +191,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
         {
             switch (ComputationType)
             {
-                case NumericalComputationType.Ratio:
+                case NumericalComputationType.RatioTransformation:
                         // Default range is the constant 0 to 100.
                         if (_preRatioConversion == null) {
                             _preRatioConversion = _resolver.Resolve<RatioConversionInfo>()
@@ -230,7 +230,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                         }
                         Zoom = _preZoom;
                     break;
-                case NumericalComputationType.Logic:
+                case NumericalComputationType.LogicOperation:
                         if (_preLogicOperator == null) {
                             // Default logic type is Source with a constant 0 operand.
                             _preLogicOperator = _resolver.Resolve<LogicOperatorInfo>()
@@ -245,7 +245,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                         }
                         LogicOperator = _preLogicOperator;
                     break;
-                case NumericalComputationType.Offset:
+                case NumericalComputationType.Displacement:
                         // Offset is assigned inline from the cache or a fresh empty dto, so a new
                         // default is never written back to _preOffset here; it is stashed only
                         // when the mode leaves Offset.
@@ -254,7 +254,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                                     new OffsetData(new OffsetDto() { })
                             );
                     break;
-                case NumericalComputationType.SubMicroConversion:
+                case NumericalComputationType.SubMacro:
                         if (_preSubMicroConversion == null) {
                             // Both macros start as Guid.Empty.
                             _preSubMicroConversion = _resolver.Resolve<SubMicroConversionInfo>().Load(new SubMicroConversionData(new SubMicroConversionDto()
@@ -279,7 +279,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
             {
                 switch (_preComputationType)
                 {
-                    case NumericalComputationType.Ratio:
+                    case NumericalComputationType.RatioTransformation:
                         _preRatioConversion = RatioConversion;
                         RatioConversion = null;
                         break;
@@ -287,15 +287,15 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                         _preZoom = Zoom;
                         Zoom = null;
                         break;
-                    case NumericalComputationType.Logic:
+                    case NumericalComputationType.LogicOperation:
                         _preLogicOperator = LogicOperator;
                         LogicOperator = null;
                         break;
-                    case NumericalComputationType.Offset:
+                    case NumericalComputationType.Displacement:
                         _preOffset = Offset;
                         Offset = null;
                         break;
-                    case NumericalComputationType.SubMicroConversion:
+                    case NumericalComputationType.SubMacro:
                         _preSubMicroConversion = SubMicroConversion;
                         SubMicroConversion = null;
                         break;

@@ -156,7 +156,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         {
             switch (Model.ComputationType)
             {
-                case NumericalComputationType.Ratio:
+                case NumericalComputationType.RatioTransformation:
                     RatioConversionView = _resolver.Resolve<RatioConversionViewModel>();
                     RatioConversionView.Model = (Model.RatioConversion);
                     ActivateItem(RatioConversionView);
@@ -166,21 +166,21 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
                     ZoomView.Model = Model.Zoom;
                     ActivateItem(ZoomView);
                     break;
-                case NumericalComputationType.SubMicro:
+                case NumericalComputationType.SubMacro:
                     SubMicroConversionView = _resolver.Resolve<SubMicroConversionViewModel>();
                     SubMicroConversionView.Model = Model.SubMicroConversion;
                     // SubMicro needs to know whether the part is an input, so OperationAttrib must
                     // be set before this runs.
-                    SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.Input;
+                    SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.NumericInput;
                     ActivateItem(SubMicroConversionView);
                     break;
-                case NumericalComputationType.Logic:
+                case NumericalComputationType.LogicOperation:
                     LogicOperatorView = _resolver.Resolve<LogicOperatorViewModel>();
                     LogicOperatorView.Model = Model.LogicOperator;
                     LogicOperatorView.DataType = DataType;
                     ActivateItem(LogicOperatorView);
                     break;
-                case NumericalComputationType.Offset:
+                case NumericalComputationType.Displacement:
                     OffsetView = _resolver.Resolve<OffsetViewModel>();
                     OffsetView.Model = Model.Offset;
                     OffsetView.DataType = DataType;
@@ -232,7 +232,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         {
             SubMicroConversionView = _resolver.Resolve<SubMicroConversionViewModel>();
             SubMicroConversionView.Model = Model.SubMicroConversion;
-            SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.Input;
+            SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.NumericInput;
             ActivateItem(SubMicroConversionView);
         }
 
@@ -251,18 +251,18 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             {
                 // Ratio and Zoom are not kept for the data types excluded by IsNotBitOrHex, so the
                 // type is forced to Logic and its view is built.
-                if (!IsNotBitOrHex && (Model.ComputationType == NumericalComputationType.Ratio | Model.ComputationType == NumericalComputationType.Zoom))
+                if (!IsNotBitOrHex && (Model.ComputationType == NumericalComputationType.RatioTransformation | Model.ComputationType == NumericalComputationType.Zoom))
                 {
-                    Model.ComputationType = NumericalComputationType.Logic;
+                    Model.ComputationType = NumericalComputationType.LogicOperation;
                     Logic();
                 }
             }
             else if (e.PropertyName == "DataType")
             {
                 // Char cannot keep Logic or Offset, so it falls back to Ratio.
-                if (DataType == DataType.Char && (Model.ComputationType == NumericalComputationType.Logic | Model.ComputationType == NumericalComputationType.Offset))
+                if (DataType == DataType.Char && (Model.ComputationType == NumericalComputationType.LogicOperation | Model.ComputationType == NumericalComputationType.Displacement))
                 {
-                    Model.ComputationType = NumericalComputationType.Ratio;
+                    Model.ComputationType = NumericalComputationType.RatioTransformation;
                     Ratio();
                 }
                 // Children built earlier stay in their properties, so they get the new DataType
@@ -280,14 +280,14 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             {
                 // An input part cannot use Logic or Offset, so it falls back to Ratio as with
                 // Char.
-                if (OperationAttrib == OperationAttrib.Input && (Model.ComputationType == NumericalComputationType.Logic | Model.ComputationType == NumericalComputationType.Offset))
+                if (OperationAttrib == OperationAttrib.NumericInput && (Model.ComputationType == NumericalComputationType.LogicOperation | Model.ComputationType == NumericalComputationType.Displacement))
                 {
-                    Model.ComputationType = NumericalComputationType.Ratio;
+                    Model.ComputationType = NumericalComputationType.RatioTransformation;
                     Ratio();
                 }
                 if (SubMicroConversionView != null)
                 {
-                    SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.Input;
+                    SubMicroConversionView.IsNumericIput = OperationAttrib == OperationAttrib.NumericInput;
                 }
             }
         }

@@ -232,7 +232,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                 this.LocalizedLanguageList = this._resolver.Resolve<LocalizedLanguageInfoList>().Load(data.LocalizedLanguageList);
                 // Uses this.DataType, so DataType must already be assigned above; moving this line
                 // earlier would pass the default type.
-                this.NumericLimit = this._resolver.Resolve<NumericLimitInfo>().Load(data.NumericLimit,deviceService,addressLabelService, this.DataType);
+                this.NumericLimit = this._resolver.Resolve<NumericLimitInfo>().Load(data.NumericLimit,deviceService,addressLabelService, this.DataType, FenviDor.Models.HMI.DataTypeCase.NumericLimit);
 
             }
 

@@ -504,8 +504,8 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                 // formula holds.
                                                 switch (groupData.GroupFormulaData[k].DataType)
                                                 {
-                                                    case Hmi.DataType.STRING:
-                                                    case Hmi.DataType.BIT:
+                                                    case Hmi.DataType.String:
+                                                    case Hmi.DataType.Bit:
                                                         recipeItem.IntergerPlace = 0;
                                                         recipeItem.DecimalPlace = 0;
                                                         recipeItem.IsLeadZero = false;
@@ -577,8 +577,8 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                         recipeItem.IsLeadZero = formulaDataInfo.IsLeadZero;
                                         switch (formulaDataInfo.DataType)
                                         {
-                                            case Hmi.DataType.STRING:
-                                            case Hmi.DataType.BIT:
+                                            case Hmi.DataType.String:
+                                            case Hmi.DataType.Bit:
                                                 recipeItem.IntergerPlace = 0;
                                                 recipeItem.DecimalPlace = 0;
                                                 recipeItem.IsLeadZero = false;
@@ -673,7 +673,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
             if (!item.IsUse || !item.NumericLimit.UseLimit)
                 return;
 
-            if (item.DataType == DataType.STRING || item.DataType == DataType.BIT)
+            if (item.DataType == DataType.String || item.DataType == DataType.Bit)
             {
                 item.NumericLimit.UseLimit = false;
                 return;
@@ -741,9 +741,9 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
         /// </summary>
         public void UpdateMaxMinLength(RecipeItemSettingInfo item)
         {
-            if (item.DataType == DataType.STRING || item.DataType == DataType.BIT)
+            if (item.DataType == DataType.String || item.DataType == DataType.Bit)
                 return;
-            var max = DataTypeHelper.DataTypeToMinMaxLength(MinMaxLength.MaxInt, item.DataType);
+            var max = DataTypeHelper.DataTypeToMinMaxLength(MinMaxLength.MaxInt, item.DataType, 0);
             if (item.IntergerPlace + item.DecimalPlace > max)
             {
                 item.IntergerPlace = max;
@@ -910,12 +910,12 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                                 // A constant limit is stored as text scaled by the
                                                                 // decimal places; a limit bound to an address is
                                                                 // shown as "N/A".
-                                                                if(dataGroup.GroupFormulaData[i].MaxLimit.VariableType == VariableType.None)
+                                                                if(dataGroup.GroupFormulaData[i].MaxLimit.VariableType == VariableType.Constant)
                                                                     dataGroup.GroupFormulaData[i].InputMaxValue = dataGroup.GroupFormulaData[i].MaxLimit.Constant.SetDecimalBit(recipeItem.DecimalPlace, recipeItem.DataType);
                                                                 else
                                                                     dataGroup.GroupFormulaData[i].InputMaxValue = "N/A";
 
-                                                                if(dataGroup.GroupFormulaData[i].MinLimit.VariableType == VariableType.None)
+                                                                if(dataGroup.GroupFormulaData[i].MinLimit.VariableType == VariableType.Constant)
                                                                     dataGroup.GroupFormulaData[i].InputMinValue = dataGroup.GroupFormulaData[i].MinLimit.Constant.SetDecimalBit(recipeItem.DecimalPlace, recipeItem.DataType);
                                                                 else
                                                                     dataGroup.GroupFormulaData[i].InputMinValue = "N/A";
@@ -982,12 +982,12 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                         fData.MaxLimit = recipeItem.NumericLimit.MaxLimit.Data;
                                                         fData.MinLimit = recipeItem.NumericLimit.MinLimit.Data;
 
-                                                        if(fData.MaxLimit.VariableType == VariableType.None)
+                                                        if(fData.MaxLimit.VariableType == VariableType.Constant)
                                                             fData.InputMaxValue = fData.MaxLimit.Constant.SetDecimalBit(recipeItem.DecimalPlace, recipeItem.DataType);
                                                         else
                                                             fData.InputMaxValue = "N/A";
 
-                                                        if(fData.MinLimit.VariableType == VariableType.None)
+                                                        if(fData.MinLimit.VariableType == VariableType.Constant)
                                                             fData.InputMinValue = fData.MinLimit.Constant.SetDecimalBit(recipeItem.DecimalPlace, recipeItem.DataType);
                                                         else
                                                             fData.InputMinValue = "N/A";
@@ -1020,7 +1020,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                         MaxLimit = new VariableDto()
                                                         {
                                                             Constant = max,
-                                                            VariableType = VariableTypeDto.None,
+                                                            VariableType = VariableTypeDto.Constant,
                                                             Variable = new AddressDto
                                                             {
                                                                 AddressType = AddressTypeDto.RetentiveMemory,
@@ -1031,7 +1031,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
                                                         MinLimit = new VariableDto()
                                                         {
                                                             Constant = min,
-                                                            VariableType = VariableTypeDto.None,
+                                                            VariableType = VariableTypeDto.Constant,
                                                             Variable = new AddressDto
                                                             {
                                                                 AddressType = AddressTypeDto.RetentiveMemory,

@@ -59,9 +59,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
             using (BypassPropertyChecks)
             {
                 LogicType = data.LogicType;
-                // The operand always loads as I16 here. The view model later retypes it from the
+                // The operand always loads as Int16 here. The view model later retypes it from the
                 // part's data type.
-                LogicValue = _resolver.Resolve<VariableInfo>().Load(data.LogicValue, Hmi.DataType.I16, deviceService, addressLabelService);
+                LogicValue = _resolver.Resolve<VariableInfo>().Load(data.LogicValue, Hmi.DataType.Int16, deviceService, addressLabelService);
             }
             return this;
         }

@@ -101,13 +101,13 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
                 object minValue ,maxValue;
                 var value = Model.LogicValue.Constant;
 
-                // 16-bit part types use LcdI16 with 4 digits, and the range comes from
+                // 16-bit part types use BCD16 with 4 digits, and the range comes from
                 // DataTypeHelper.
-                if (DataType == Hmi.DataType.UInt16 || DataType == Hmi.DataType.I16 || DataType == Hmi.DataType.Id16 ||
-                    DataType == Hmi.DataType.LcdI16 || DataType == Hmi.DataType.LcdUInt16)
+                if (DataType == Hmi.DataType.UInt16 || DataType == Hmi.DataType.Int16 || DataType == Hmi.DataType.Hex16 ||
+                    DataType == Hmi.DataType.BCD16 || DataType == Hmi.DataType.Binary16)
                 {
-                    Model.LogicValue.DataType = Hmi.DataType.LcdI16;
-                    DataTypeHelper.GetMinMaxValue(out minValue, out maxValue, 4, 0, Hmi.DataType.LcdI16);
+                    Model.LogicValue.DataType = Hmi.DataType.BCD16;
+                    DataTypeHelper.GetMinMaxValue(out minValue, out maxValue, 4, 0, Hmi.DataType.BCD16);
                     Model.LogicValue.Maximum = maxValue;
                     Model.LogicValue.Minimum = minValue;
                     // A constant above the 16-bit maximum is clamped to it rather than rejected.
@@ -121,13 +121,13 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Logic
                         Model.LogicValue.Constant = Convert.ToUInt32(value);
                     }
                 }
-                else if (DataType == Hmi.DataType.UInt32 || DataType == Hmi.DataType.I32 || DataType == Hmi.DataType.LcdI32 ||
-                    DataType == Hmi.DataType.Id32 || DataType == Hmi.DataType.LcdUInt32)
+                else if (DataType == Hmi.DataType.UInt32 || DataType == Hmi.DataType.Int32 || DataType == Hmi.DataType.BCD32 ||
+                    DataType == Hmi.DataType.Hex32 || DataType == Hmi.DataType.Binary32)
                 {
-                    // 32-bit types use LcdI32 with 8 digits. Here the constant is only converted
+                    // 32-bit types use BCD32 with 8 digits. Here the constant is only converted
                     // to uint, not compared with the range.
-                    Model.LogicValue.DataType = Hmi.DataType.LcdI32;
-                    DataTypeHelper.GetMinMaxValue(out minValue, out maxValue, 8, 0, Hmi.DataType.LcdI32);
+                    Model.LogicValue.DataType = Hmi.DataType.BCD32;
+                    DataTypeHelper.GetMinMaxValue(out minValue, out maxValue, 8, 0, Hmi.DataType.BCD32);
                     Model.LogicValue.Maximum = maxValue;
                     Model.LogicValue.Minimum = minValue;
                     Model.LogicValue.Constant = Convert.ToUInt32(value);

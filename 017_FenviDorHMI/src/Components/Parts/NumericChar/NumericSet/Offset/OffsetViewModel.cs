@@ -76,8 +76,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Offset
         /// </summary>
         private void SetMaximum()
         {
-            if (DataType == Hmi.DataType.UInt16 || DataType == Hmi.DataType.I16 ||DataType == Hmi.DataType.Id16||
-                DataType == Hmi.DataType.LcdI16 || DataType == Hmi.DataType.LcdUInt16)
+            if (DataType == Hmi.DataType.UInt16 || DataType == Hmi.DataType.Int16 ||DataType == Hmi.DataType.Hex16||
+                DataType == Hmi.DataType.BCD16 || DataType == Hmi.DataType.Binary16)
             {
                 Maximum = 15;
                 // Model can still be null at this point. An offset of 20 drops to 15 when
@@ -87,8 +87,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Offset
                     Model.OffSetValue = Maximum;
                 }
             }
-            else if (DataType == Hmi.DataType.UInt32 || DataType == Hmi.DataType.I32 ||DataType == Hmi.DataType.LcdI32 ||
-                DataType == Hmi.DataType.Id32 || DataType == Hmi.DataType.LcdUInt32)
+            else if (DataType == Hmi.DataType.UInt32 || DataType == Hmi.DataType.Int32 ||DataType == Hmi.DataType.BCD32 ||
+                DataType == Hmi.DataType.Hex32 || DataType == Hmi.DataType.Binary32)
             {
                 Maximum = 31;
             }

@@ -185,9 +185,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Ratio
             {
                 var data = (RatioConversionInfo)t.Target;
 
-                // The comparison applies only when both bounds have the VariableType InVariable.
+                // The comparison applies only when both bounds have the VariableType Constant.
                 // Other combinations raise no error here.
-                if (data.MaxValue.VariableType == Components.Common.VariableType.InVariable && data.MinValue.VariableType == Components.Common.VariableType.InVariable &&
+                if (data.MaxValue.VariableType == Components.Common.VariableType.Constant && data.MinValue.VariableType == Components.Common.VariableType.Constant &&
                     System.Convert.ToDecimal(data.MinValue.Constant) >= System.Convert.ToDecimal(data.MaxValue.Constant))
                 {
                     t.AddErrorResult(Fs.StringParser.Parse("${res:FenviDor.Components.Parts.NumericCharNumberFormat.MaxThanMin}"));

@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.SubMicro
             {
                  new KeyValuePair<Guid, string>(Guid.Empty, StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.NoUse}"))
             }.AsReadOnly();
-            var groupMacros = Project.FsProjectService.CurrentProject.MacroLib.Macros.Where(t => t.MacroType == MacroType.Group).Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
+            var groupMacros = Project.FsProjectService.CurrentProject.MacroLib.Macros.Where(t => t.MacroType == MacroType.SubMacro).Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
             // Concat on a continuous collection keeps SubMacros in step with the macro library as
             // group macros are added or removed.
             SubMacros = emptyMacros.Concat(groupMacros);
@@ -86,10 +86,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.SubMicro
             if (SubMacros.Count > 1)
             {
                 HmiServices.ProjectService.CurrentProject.Services.MacroService.EditMacroInfoById(SubMacros[1].Key,
-                    MacroType.Group);
+                    MacroType.SubMacro);
                 return;
             }
-            HmiServices.ProjectService.CurrentProject.Services.MacroService.OpenMacroLibEditMode(MacroType.Group);
+            HmiServices.ProjectService.CurrentProject.Services.MacroService.OpenMacroLibEditMode(MacroType.SubMacro);
         }
 
         #region ILocator members

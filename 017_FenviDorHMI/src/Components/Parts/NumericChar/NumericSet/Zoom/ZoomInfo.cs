@@ -86,15 +86,15 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Zoom
             using (BypassPropertyChecks)
             {
                 // A value bound to a variable keeps that variable's data type, falling back to
-                // Float32 when it has none; constants and addresses always load as Float32.
+                // Float when it has none; constants and addresses always load as Float.
                 GainValue = _resolver.Resolve<VariableInfo>().Load(data.GainValue,
                     data.GainValue?.VariableType == VariableType.Variable
-                        ? data.GainValue.Variable.DataType ?? DataType.Float32
-                        : DataType.Float32, deviceService, addressLabelService);
+                        ? data.GainValue.Variable.DataType ?? DataType.Float
+                        : DataType.Float, deviceService, addressLabelService);
                 OffsetValue = _resolver.Resolve<VariableInfo>().Load(data.OffsetValue,
                     data.OffsetValue?.VariableType == VariableType.Variable
-                        ? data.OffsetValue.Variable.DataType ?? DataType.Float32
-                        : DataType.Float32, deviceService, addressLabelService);
+                        ? data.OffsetValue.Variable.DataType ?? DataType.Float
+                        : DataType.Float, deviceService, addressLabelService);
             }
             return this;
         }
@@ -104,15 +104,15 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.Zoom
         /// </summary>
         public void InitNumericLimitDataType()
         {
-            // The same bounds are used for both values and are applied only to address-type
+            // The same bounds are used for both values and are applied only to constant
             // values; other kinds keep the limits they already have.
             DataTypeHelper.GetMinMaxValue(out object min, out object max, 5, 0, DataType.Int);
-            if (GainValue.VariableType == VariableType.Address)
+            if (GainValue.VariableType == VariableType.Constant)
             {
                 GainValue.Maximum = Convert.ToSingle(max);
                 GainValue.Minimum = Convert.ToSingle(min);
             }
-            if (OffsetValue.VariableType == VariableType.Address)
+            if (OffsetValue.VariableType == VariableType.Constant)
             {
                 OffsetValue.Maximum = Convert.ToSingle(max);
                 OffsetValue.Minimum = Convert.ToSingle(min);
