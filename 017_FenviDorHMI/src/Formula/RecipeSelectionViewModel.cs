@@ -6,7 +6,6 @@ using ICSharpCode.Core;
 using System.Windows;
 using Caliburn.Micro;
 using Torvoto.Obdetor.Commons;
-using Torvoto.Obdetor.Services;
 using FenviDor.Components.Parts.RecipePart;
 using FenviDor.HMI.Formula;
 using FenviDor.Hmi.FormulaLibrary;
@@ -15,7 +14,6 @@ using FenviDor.Models.HMI;
 using FenviDor.Project;
 using FenviDor.View;
 using FenviDor.Workbench;
-using FenviDor.CsharpDocView;
 
 namespace FenviDor.Hmi.Formula
 {

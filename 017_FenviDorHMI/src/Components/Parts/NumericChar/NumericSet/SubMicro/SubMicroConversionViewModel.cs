@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet.SubMicro
             {
                  new KeyValuePair<Guid, string>(Guid.Empty, StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.NoUse}"))
             }.AsReadOnly();
-            var groupMacros = Project.FsProjectService.CurrentProject.MacroLib.Macros.Where(t => t.MacroType == MacroType.SubMacro).Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
+            var groupMacros = FenviDor.Project.FsProjectService.CurrentProject.MacroLib.Macros.Where(t => t.MacroType == MacroType.SubMacro).Select(t => new KeyValuePair<Guid, string>(t.UniqueId, t.Name));
             // Concat on a continuous collection keeps SubMacros in step with the macro library as
             // group macros are added or removed.
             SubMacros = emptyMacros.Concat(groupMacros);

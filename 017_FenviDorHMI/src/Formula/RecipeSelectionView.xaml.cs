@@ -1,0 +1,14 @@
+namespace FenviDor.Hmi.Formula
+{
+    /// <summary>
+    /// View of RecipeSelectionViewModel (plainest form, written from the view model): the recipe
+    /// library, the selected recipe's data, and OK/Cancel.
+    /// </summary>
+    public partial class RecipeSelectionView
+    {
+        public RecipeSelectionView()
+        {
+            InitializeComponent();
+        }
+    }
+}
