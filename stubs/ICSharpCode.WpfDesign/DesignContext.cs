@@ -186,6 +186,12 @@ namespace ICSharpCode.WpfDesign
         public abstract DesignItem GetModel(DependencyObject view);
     }
 
+    /// <summary>A settings view model that is handed the design item it edits before its dialog opens.</summary>
+    public interface ObraFenerAware
+    {
+        void SetDesignItem(DesignItem designItem);
+    }
+
     /// <summary>The panel that shows the design surface and takes the mouse (the host's design panel).</summary>
     public interface ObraFenPanel : IInputElement
     {

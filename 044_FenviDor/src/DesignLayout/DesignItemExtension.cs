@@ -312,7 +312,7 @@ namespace DesignLayout
                 {
                     selectedDItemBounds.Offset(-unionBounds.Left, -unionBounds.Top);
                 }
-                var renderPoint = MatrixFactory.RotationGeometry.UeNhRmOHg7(ele);
+                var renderPoint = MatrixFactory.RotationGeometry.GetRelativeRotateOrigin(ele);
                 var scaleSize = new Size
                 {
                     Width = ele.ActualWidth * xRatio,
@@ -326,7 +326,7 @@ namespace DesignLayout
                 modifiedValue.Offset(selectedDItemBounds.Left, selectedDItemBounds.Top);
                 modifiedValue.X *= xRatio;
                 modifiedValue.Y *= yRatio;
-                var resultBounds = MatrixFactory.RotationGeometry.PTHhXmxRkN(rt, selectedDItemBounds,
+                var resultBounds = MatrixFactory.RotationGeometry.ArrangeRect(rt, selectedDItemBounds,
                     renderPoint, scaleSize, oldRenderPoint, modifiedValue);
                 var dealBounds = ArrangeItemInRect(selectedDItem, resultBounds);
                 rt = FenviDor.GraphicsDesigner.DesignItemExtension.CreateTransformMatrix(selectedDItem, dealBounds.Width, dealBounds.Height);
@@ -343,7 +343,7 @@ namespace DesignLayout
                     resultBounds.Offset(bounds.Left, bounds.Top);
                     MoveItems(new[] { selectedDItem }, new[] { resultBounds });
                 }
-                dealBounds = Uah2y8BdlAenCyBAZE.RectTransformExtensions.TransformBounds(rt, dealBounds);
+                dealBounds = MatrixBounds.MatrixRectExtensions.TransformBounds(rt, dealBounds);
 
                 // The returned rectangle is the union of every item's transformed bounds. Items
                 // whose view is not a FrameworkElement are skipped and add nothing to it.

@@ -19,20 +19,20 @@ namespace MultipleSelectionAdorners
             ServiceContainer services = panel.AdornedDesignItem.Services;
             // With fewer than two unlocked items selected, the thumb gets an empty rect so it
             // neither shows nor takes space.
-            if (!services.GetSelectionLockTracker().HasMultipleUnlocked())
+            if (!ServiceContainerExtension.GetCoreService(services).HasMultipleUnlocked())
             {
                 adorner.Arrange(new Rect(0, 0, 0, 0));
                 return;
             }
 
-            ICollection<DesignItem> selectedItems = services.GetKeyboardHandler().GetSelectedItems();
+            ICollection<DesignItem> selectedItems = ServiceContainerExtension.GetRootService(services).GetSelectedItems();
 
             CustomResizeThumb thumb = adorner as CustomResizeThumb;
             if (thumb == null) throw new ArgumentNullException("thumb");
 
             try
             {
-                Rect ribbonRect = BoundsCalculator.GetBoundingRect(selectedItems);
+                Rect ribbonRect = DesignLayout.LayoutExtensions.GetUnionBounds(selectedItems);
 
                 // The rect comes back relative to the selection bounds and is placed by the
                 // thumb's alignment; the shift below moves it onto the selection.

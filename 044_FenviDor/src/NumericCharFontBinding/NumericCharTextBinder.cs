@@ -166,7 +166,7 @@ namespace NumericCharFontBinding
             try
             {
                 this._isUpdatingDataHorizontalAlignment = true;
-                this.FontData.FontPostion.HorizontalAlignmentType = NumericCharLayoutExtensions.ToNumericHorizontalAlignment(this.FontTextInfo.HorizontalAlignment);
+                this.FontData.FontPostion.HorizontalAlignmentType = NumericCharLayoutExtensions.ToNumericCharHorizontalAlignment(this.FontTextInfo.HorizontalAlignment);
             }
             finally
             {
@@ -202,7 +202,7 @@ namespace NumericCharFontBinding
             try
             {
                 this._isUpdatingDataVerticalAlignment = true;
-                this.FontData.FontPostion.VerticalAlignmentType = NumericCharLayoutExtensions.ToNumericVerticalAlignment(this.FontTextInfo.VerticalAlignment);
+                this.FontData.FontPostion.VerticalAlignmentType = NumericCharLayoutExtensions.ToNumericCharVerticalAlignment(this.FontTextInfo.VerticalAlignment);
             }
             finally
             {
@@ -220,7 +220,7 @@ namespace NumericCharFontBinding
             try
             {
                 this._isUpdatingViewMargin = true;
-                this.FontTextInfo.Margin = NumericCharLayoutExtensions.GetFontMargin(this.FontData.FontPostion);
+                this.FontTextInfo.Margin = NumericCharLayoutExtensions.GetFontPositionMargin(this.FontData.FontPostion);
             }
             finally
             {
@@ -238,7 +238,7 @@ namespace NumericCharFontBinding
             try
             {
                 this._isUpdatingDataMargin = true;
-                NumericCharLayoutExtensions.SetFontMargin(this.FontData.FontPostion, this.FontTextInfo.Margin);
+                NumericCharLayoutExtensions.SetFontPositionMargin(this.FontData.FontPostion, this.FontTextInfo.Margin);
             }
             finally
             {

@@ -270,7 +270,7 @@ namespace FenviDor.GraphicsDesigner.Operations
 
         static IDictionary<string, object> TryRestoreSettings(object viewModel)
         {
-            var settings = Torvoto.Infrastructure.IoC.Resolve<IViewSettingsProvider>().GetWindowSettings(ImmutableKeyAttribute.GetKeyFromObject(viewModel));
+            var settings = Torvoto.Infrastructure.IoC.Resolve<IViewSettingsProvider>().GetWindowSettings(Torvoto.ImmutableKeyAttribute.GetKeyFromObject(viewModel));
 
             if (settings != null)
             {
@@ -372,7 +372,7 @@ namespace FenviDor.GraphicsDesigner.Operations
             // error.
             if (locator == null)
             {
-                return TaskEx.FromResult<object>(null);
+                return Task.FromResult<object>(null);
             }
 
             // The dialog is opened later through the message loop, so the load handler below can
