@@ -85,6 +85,8 @@ namespace FenviDor.Hmi
         Char,
         None,
         FParameter,
-        NumericChar
+        NumericChar,
+        // Read by 044's NumericCharTextInfo (shown as "0", like Bool).
+        Image
     }
 }

@@ -88,6 +88,7 @@ namespace FenviDor.Hmi
                 case DataType.None: return DataTypeDto.None;
                 case DataType.FParameter: return DataTypeDto.FParameter;
                 case DataType.NumericChar: return DataTypeDto.NumericChar;
+                case DataType.Image: return DataTypeDto.Image;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -166,6 +167,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.None: return DataType.None;
                 case DataTypeDto.FParameter: return DataType.FParameter;
                 case DataTypeDto.NumericChar: return DataType.NumericChar;
+                case DataTypeDto.Image: return DataType.Image;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -311,6 +311,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(NumericChar))]
         NumericChar,
+
+        [EnumMember(Value = nameof(Image))]
+        Image,
     }
 
     /// <summary>

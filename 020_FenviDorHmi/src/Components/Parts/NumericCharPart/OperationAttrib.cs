@@ -16,6 +16,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         CharInput,
         // Read by 017's NewFontInfo, whose font rules exempt these two modes.
         Const,
-        Pointer
+        Pointer,
+        // Read by 044's NumericCharViewModel: the modes whose text block uses the character setting.
+        Plus,
+        Dynamic
     }
 }

@@ -32,6 +32,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.Const;
                 case OperationAttrib.Pointer:
                     return OperationAttribDto.Pointer;
+                case OperationAttrib.Plus:
+                    return OperationAttribDto.Plus;
+                case OperationAttrib.Dynamic:
+                    return OperationAttribDto.Dynamic;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -62,6 +66,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Const;
                 case OperationAttribDto.Pointer:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Pointer;
+                case OperationAttribDto.Plus:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Plus;
+                case OperationAttribDto.Dynamic:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Dynamic;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

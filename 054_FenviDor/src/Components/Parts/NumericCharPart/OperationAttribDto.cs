@@ -22,5 +22,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Const,
         [EnumMember(Value = "Pointer")]
         Pointer,
+        [EnumMember(Value = "Plus")]
+        Plus,
+        [EnumMember(Value = "Dynamic")]
+        Dynamic,
     }
 }

@@ -124,12 +124,12 @@ namespace FenviDor.GraphicsDesigner.Binders.Text {
                     if (numericCharInfo.NormalData.IsPassWord || !numericCharInfo.NormalData.IsScientificNotation)
                         return;
                     switch (numericCharInfo.NormalData.DataType) {
-                        case DataType.Bcd16:
-                        case DataType.Bcd32:
+                        case DataType.BCD16:
+                        case DataType.BCD32:
                         case DataType.Hex16:
                         case DataType.Hex32:
-                        case DataType.Bin16:
-                        case DataType.Bin32:
+                        case DataType.Binary16:
+                        case DataType.Binary32:
                             return;
                         default:
                             Text = ConvertToCustomScientificNotation(numericCharInfo.NormalData.DataType, numericCharInfo.NormalData.ScientificMantissa);
@@ -156,8 +156,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Text {
             switch (dataType) {
                 case DataType.Int16:
                 case DataType.Int32:
-                case DataType.Real32:
-                case DataType.Real64:
+                case DataType.Single:
+                case DataType.Double:
                 case DataType.Int64:
                     methodTag = "-";
                     break;
@@ -212,10 +212,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Text {
             //密码显示为对应类型
             if (numericCharInfo.NormalData.IsPassWord) {
                 switch (numericCharInfo.NormalData.PasswordDataType) {
-                    case DataType.Uint16:
+                    case DataType.UInt16:
                         Text = "*****";
                         return;
-                    case DataType.Uint32:
+                    case DataType.UInt32:
                         Text = "**********";
                         return;
                 }
@@ -229,22 +229,22 @@ namespace FenviDor.GraphicsDesigner.Binders.Text {
                 case DataType.Image:
                     Text = "0";
                     return;
-                case DataType.Uint16:
-                case DataType.Uint32:
-                case DataType.Bcd16:
-                case DataType.Bcd32:
-                case DataType.Uint64:
+                case DataType.UInt16:
+                case DataType.UInt32:
+                case DataType.BCD16:
+                case DataType.BCD32:
+                case DataType.UInt64:
                     Text = NumericTextHelper.GetNumericUnsignedText(numericCharInfo.NormalData.IsLeadZero, numericCharInfo.NormalData.IsShowPlus, numericCharInfo.NormalData.IntegerValue, numericCharInfo.NormalData.DecimalValue);
                     break;
                 case DataType.Int16:
                 case DataType.Int32:
-                case DataType.Real32:
-                case DataType.Real64:
+                case DataType.Single:
+                case DataType.Double:
                 case DataType.Int64:
                     Text = NumericTextHelper.GetNumericSignedText(numericCharInfo.NormalData.IsLeadZero, numericCharInfo.NormalData.IntegerValue, numericCharInfo.NormalData.DecimalValue);
                     break;
-                case DataType.Bin16:
-                case DataType.Bin32:
+                case DataType.Binary16:
+                case DataType.Binary32:
                     Text = NumericTextHelper.GetNumericBinText(numericCharInfo.NormalData.IsLeadZero, numericCharInfo.NormalData.IntegerValue);
                     break;
                 case DataType.Hex16:
