@@ -32,7 +32,8 @@ namespace FenviDor.HMI
             }
 
             var configPath = Path.Combine(thumbnailDir.FullName, ConfigFileName);
-            var ids = DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(configPath) ?? new Dictionary<Guid, string>();
+            // A new project has no list yet (LoadDto reports a missing file as an error).
+            var ids = (File.Exists(configPath) ? DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(configPath) : null) ?? new Dictionary<Guid, string>();
             foreach (var graph in shapes.SelectMany(shape => shape.Graphs))
             {
                 CopyGraphCategoryAndCreateThumbnail(graph, thumbnailDir);

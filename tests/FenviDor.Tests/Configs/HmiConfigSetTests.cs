@@ -30,9 +30,9 @@ namespace FenviDor.Tests.Configs
     [Collection("IDE host")]
     public class HmiConfigSetTests : IDisposable
     {
-        private static HMIProjectInfo _panel;
+        internal static HMIProjectInfo _panel;
 
-        private readonly string _project = Path.Combine(Path.GetTempPath(), "configs-set-" + Guid.NewGuid().ToString("N"));
+        internal readonly string _project = Path.Combine(Path.GetTempPath(), "configs-set-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>Served to AppService as "GetCurrentHMIInfo" (ServiceTable): the open project's panel.</summary>
         public static HMIProjectInfo CurrentHmiInfo()
@@ -157,7 +157,7 @@ namespace FenviDor.Tests.Configs
             }
         }
 
-        private class AllPanels : IHmiConfigStrategy
+        internal class AllPanels : IHmiConfigStrategy
         {
             public bool CanPresent(int id) { return true; }
             public bool IsNeedsMapName(int id) { return false; }

@@ -40,7 +40,7 @@ namespace FenviDor.Tests.Operations
             Assert.Equal(new[] { "FileDecrypt en" }, File.ReadAllLines(log));
         }
 
-        private sealed class Culture : ICultureOptions
+        internal sealed class Culture : ICultureOptions
         {
             public Culture(CultureLanguage language)
             {
