@@ -87,5 +87,28 @@ namespace FenviDor.Hmi.FormulaLibrary
         {
             return !left.Equals(right);
         }
+
+        /// <summary>
+        /// The register's name for a recipe of that name: its kind's prefix before the recipe's name, as the recipe's
+        /// registers name themselves (036's MutableFormulaRegister).
+        /// </summary>
+        public string GetFormulaRegisterName(string formulaName)
+        {
+            switch (RegisterType)
+            {
+                case FormulaRegisterType.Bit:
+                    return "RPB_" + formulaName;
+                case FormulaRegisterType.Word:
+                    return "RPW_" + formulaName;
+                case FormulaRegisterType.BitIndex:
+                    return "RPBI_" + formulaName;
+                case FormulaRegisterType.Index:
+                    return "RPI_" + formulaName;
+                case FormulaRegisterType.WordIndex:
+                    return "RPWI_" + formulaName;
+                default:
+                    throw new System.ComponentModel.InvalidEnumArgumentException("RegisterType", (int)RegisterType, typeof(FormulaRegisterType));
+            }
+        }
     }
 }
