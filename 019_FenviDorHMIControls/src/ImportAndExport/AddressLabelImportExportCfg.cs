@@ -17,6 +17,9 @@ using FenviDor.View;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {
+    // The report dialog's answer (017); 019's enum of the same name and members in FenviDor.HMI.Controls would hide it.
+    using EnumAddressLableMsgBoxResult = FenviDor.Hmi.ImportExport.EnumAddressLableMsgBoxResult;
+
     /// <summary>
     /// Exports a project's tag library to a .cfg file and imports one back, mapping each tag onto a
     /// current device. Tags on recipe devices are skipped both ways.
@@ -222,7 +225,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     item.AddressInfo.DeviceId = curInfo.Id;
 
                     //判断当前需要导入的变量是否已经存在,如果存在就放弃
-                    if (result == EnumAddressLableMsgBoxResult.Dismiss && !resLabels.
+                    if (result == EnumAddressLableMsgBoxResult.Skip && !resLabels.
                         Any(t => t.Name.Equals(item.Name)))
                     {
                         ++dismissCount;
@@ -384,6 +387,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     // here before it can appear in the import report.
                     throw new InvalidCastException("unknown type:" + deviceType.GetType() + "." + deviceType.ToString());
             }
+        }
+
+        /// <summary>
+        /// This format carries no RTU settings (those come with FL5 tags): nothing to import, as for SIEMENS.
+        /// </summary>
+        public AddressLabelsWithRTUInfo ImportWithRTU(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null)
+        {
+            return null;
         }
 
         /// <summary>
