@@ -13,5 +13,10 @@ namespace FenviDor.Services.Fs
         {
             get { return IoC.Resolve<IWorkbench>().MainWindow; }
         }
+
+        public static void CloseAllViewsAndSave()
+        {
+            IoC.Resolve<IWorkbench>().CloseAllViewsAndSave();
+        }
     }
 }
