@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Formula
         public static FormulaInfo CreateFormula()
         {
             var formulaService = FsProjectService.CurrentProject.ProjectContext.Services.FormulaService;
-            var formula = FormulaInfo.CreateAsChild((uint) formulaService.NextIndex);
+            var formula = FormulaInfo.CreateAsChild((int) formulaService.NextIndex);
             //修改方剂的标识属性
             formula.IsRecipe = true;
             var formulaLibInfo = FsProjectService.CurrentProject.FormulaLib;

@@ -835,10 +835,10 @@ namespace FenviDor.HMI.Formula
                             Type type = null;
                             switch (item.DataType)
                             {
-                                case DataType.Int8:
+                                case DataType.SByte:
                                     type = typeof(decimal);
                                     break;
-                                case DataType.UInt8:
+                                case DataType.Byte:
                                     type = typeof(decimal);
                                     break;
                                 case DataType.Int16:
@@ -903,10 +903,10 @@ namespace FenviDor.HMI.Formula
                         Type type = null;
                         switch (item.DataType)
                         {
-                            case DataType.Int8:
+                            case DataType.SByte:
                                 type = typeof(decimal);
                                 break;
-                            case DataType.UInt8:
+                            case DataType.Byte:
                                 type = typeof(decimal);
                                 break;
                             case DataType.Int16:
@@ -1331,8 +1331,8 @@ namespace FenviDor.HMI.Formula
                             case DataType.String:
                             case DataType.Bool:
                                 break;
-                            case DataType.Int8:
-                            case DataType.UInt8:
+                            case DataType.SByte:
+                            case DataType.Byte:
                             case DataType.Int16:
                             case DataType.UInt16:
                             case DataType.Int32:

@@ -442,7 +442,7 @@ namespace FenviDor.HMI.Formula
         }
 
         /// <summary>
-        /// Per-type raw bounds, ignoring digit counts. String and SingleFloat give empty strings,
+        /// Per-type raw bounds, ignoring digit counts. String and Bool give empty strings,
         /// and so does any type not listed.
         /// </summary>
         private void GetMaxMinValue(out object min, out object max, DataType dataType)
@@ -451,43 +451,43 @@ namespace FenviDor.HMI.Formula
             max = string.Empty;
             switch (dataType)
             {
-                case DataType.Bit:
-                case DataType.Word:
-                case DataType.Byte:
+                case DataType.UInt16:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     {
                         min = (UInt16)0;
                         max = (UInt16)65535;
                         break;
                     }
-                case DataType.Integer:
+                case DataType.Int16:
                     {
                         min = (Int16)(-32768);
                         max = (Int16)(32767);
                         break;
                     }
-                case DataType.DoubleWord:
-                case DataType.DoubleByte:
-                case DataType.DoubleBit:
+                case DataType.UInt32:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     {
                         min = (UInt32)0;
                         max = (UInt32)4294967295;
                         break;
                     }
-                case DataType.LongInteger:
+                case DataType.Int32:
                     {
                         min = (Int32)(-2147483648);
                         max = (Int32)2147483647;
                         break;
                     }
-                case DataType.BCD:
+                case DataType.BCD16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(9999);
                     break;
-                case DataType.DoubleBCD:
+                case DataType.BCD32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(99999999);
                     break;
-                case DataType.Float:
+                case DataType.Single:
                     min = Convert.ToSingle(Int32.MinValue);
                     max = Convert.ToSingle(Int32.MaxValue);
                     break;
@@ -500,15 +500,15 @@ namespace FenviDor.HMI.Formula
                     min = Convert.ToDouble(10000000000000000000);
                     max = Convert.ToDouble(10000000000000000000);
                     break;
-                case DataType.Long:
+                case DataType.UInt64:
                     min = (UInt64)0;
                     max = (UInt64)18446744073709551615;
                     break;
-                case DataType.SingleLong:
+                case DataType.Int64:
                     min = (Int64)(-9223372036854775808);
                     max = (Int64)9223372036854775807;
                     break;
-                case DataType.SingleFloat:
+                case DataType.Bool:
                     min = string.Empty;
                     max = string.Empty;
                     break;

@@ -794,7 +794,7 @@ namespace FenviDor.HMI.Formula
                                         if (firstFormula.Any())
                                         {
                                             var dataType = firstFormula.FirstOrDefault().DataType;
-                                            if (dataType != HmiDataType.BOOL && dataType != HmiDataType.String)
+                                            if (dataType != HmiDataType.Bool && dataType != HmiDataType.String)
                                             {
                                                 // A constant upper limit caps the incremented value
                                                 // at InputMaxValue, so copying a row that is already
@@ -1085,8 +1085,8 @@ namespace FenviDor.HMI.Formula
                                     switch (formulaDataModel.DataType)
                                     {
                                         //导入数据范围
-                                        case HmiDataType.REAL:
-                                        case HmiDataType.LREAL:
+                                        case HmiDataType.Single:
+                                        case HmiDataType.Double:
                                             object maxvalue = formulaDataModel.InputMaxValue;
                                             object minvalue = formulaDataModel.InputMinValue;
                                             // Without a numerical limit, the range comes from the
@@ -1157,18 +1157,18 @@ namespace FenviDor.HMI.Formula
                                             }
                                             break;
 
-                                        case HmiDataType.INT:
-                                        case HmiDataType.UINT:
-                                        case HmiDataType.DINT:
-                                        case HmiDataType.UDINT:
-                                        case HmiDataType.LINT:
-                                        case HmiDataType.ULINT:
-                                        case HmiDataType.SINT:
-                                        case HmiDataType.USINT:
-                                        case HmiDataType.BYTE:
-                                        case HmiDataType.WORD:
-                                        case HmiDataType.DWORD:
-                                        case HmiDataType.LWORD:
+                                        case HmiDataType.Int16:
+                                        case HmiDataType.UInt16:
+                                        case HmiDataType.Int32:
+                                        case HmiDataType.UInt32:
+                                        case HmiDataType.Int64:
+                                        case HmiDataType.UInt64:
+                                        case HmiDataType.BCD16:
+                                        case HmiDataType.BCD32:
+                                        case HmiDataType.Binary16:
+                                        case HmiDataType.Hex16:
+                                        case HmiDataType.Hex32:
+                                        case HmiDataType.Binary32:
                                             object maxvalueR = formulaDataModel.InputMaxValue;
                                             object minvalueR = formulaDataModel.InputMinValue;
                                             if (formulaDataModel.IsNumericalLimit == false)
@@ -1230,7 +1230,7 @@ namespace FenviDor.HMI.Formula
                                             }
                                             break;
 
-                                        case HmiDataType.BOOL:
+                                        case HmiDataType.Bool:
                                             bool tof;
                                             if (!Boolean.TryParse(data, out tof))
                                             {
@@ -1934,20 +1934,20 @@ namespace FenviDor.HMI.Formula
                         }
                         switch (formulaDataModel.DataType)
                         {
-                            case HmiDataType.INT:
-                            case HmiDataType.UINT:
-                            case HmiDataType.DINT:
-                            case HmiDataType.UDINT:
-                            case HmiDataType.LINT:
-                            case HmiDataType.ULINT:
-                            case HmiDataType.REAL:
-                            case HmiDataType.LREAL:
-                            case HmiDataType.SINT:
-                            case HmiDataType.USINT:
-                            case HmiDataType.BYTE:
-                            case HmiDataType.WORD:
-                            case HmiDataType.DWORD:
-                            case HmiDataType.LWORD:
+                            case HmiDataType.Int16:
+                            case HmiDataType.UInt16:
+                            case HmiDataType.Int32:
+                            case HmiDataType.UInt32:
+                            case HmiDataType.Int64:
+                            case HmiDataType.UInt64:
+                            case HmiDataType.Single:
+                            case HmiDataType.Double:
+                            case HmiDataType.BCD16:
+                            case HmiDataType.BCD32:
+                            case HmiDataType.Binary16:
+                            case HmiDataType.Hex16:
+                            case HmiDataType.Hex32:
+                            case HmiDataType.Binary32:
                                 object maxvalue = formulaDataModel.InputMaxValue;
                                 object minvalue = formulaDataModel.InputMinValue;
                                 // An InputMaxValue or InputMinValue that cannot be converted to a
@@ -2006,13 +2006,13 @@ namespace FenviDor.HMI.Formula
                                 }
                                 if (textBox.Text.Contains("."))
                                 {
-                                    // With DecimalPlace 0, REAL and LREAL reject any digits after
+                                    // With DecimalPlace 0, Single and Double reject any digits after
                                     // the point. Integer types reject any value that contains a
                                     // point.
                                     if (formulaDataModel.DecimalPlace <= 0)
                                     {
                                         //小数设置为0时，只能输入整型，不能输入小数变量值
-                                        if (formulaDataModel.DataType == HmiDataType.REAL || formulaDataModel.DataType == HmiDataType.LREAL)
+                                        if (formulaDataModel.DataType == HmiDataType.Single || formulaDataModel.DataType == HmiDataType.Double)
                                         {
                                             if (textBox.Text.Split('.')[1].Length > formulaDataModel.DecimalPlace)
                                             {
@@ -2069,7 +2069,7 @@ namespace FenviDor.HMI.Formula
                                 }
                                 break;
 
-                            case HmiDataType.BOOL:
+                            case HmiDataType.Bool:
                                 bool tof;
                                 if (!Boolean.TryParse(textBox.Text, out tof))
                                 {

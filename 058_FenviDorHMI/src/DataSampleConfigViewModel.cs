@@ -18,6 +18,8 @@ using FenviDor.Locating;
 
 using ICSharpCode.Core;
 using System.Threading.Tasks;
+using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 
 
 namespace FenviDor.HMI

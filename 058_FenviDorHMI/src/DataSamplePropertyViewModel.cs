@@ -40,14 +40,14 @@ namespace FenviDor.HMI
         /// </summary>
         public bool DataSampleModeCycle {
             get {
-                if (Model.DataSampleMode == DataSampleMode.Cycles) {
+                if (Model.DataSampleMode == DataSampleMode.Cycle) {
                     return true;
                 }
                 return false;
             }
             set {
                 if (value) {
-                    Model.DataSampleMode = DataSampleMode.Cycles;
+                    Model.DataSampleMode = DataSampleMode.Cycle;
                 }
             }
         }

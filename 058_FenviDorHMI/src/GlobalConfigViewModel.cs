@@ -71,8 +71,8 @@ namespace FenviDor.HMI
             Model.CheckRules();
             FontLibrary = new ObservableDictionary<FontLibType, string>
             {
-                { FontLibType.DefaultXHei, StringParser.Parse("${res:FontLibType_Default}") },
-                { FontLibType.LiBian, StringParser.Parse("${res:FontLibType_HBATANG}") }
+                { FontLibType.Default, StringParser.Parse("${res:FontLibType_Default}") },
+                { FontLibType.HBATANG, StringParser.Parse("${res:FontLibType_HBATANG}") }
             };
         }
 

@@ -88,7 +88,7 @@ namespace FenviDor.HMI
         {
             // Resolves the sign address and database operation parts once the view is loaded, so
             // locating can navigate to them.
-            return LocatingHelper.LocateOnViewLoaded(locationContext: locatingContext, cancellationToken: token, errorCallback: errorCallback, frameworkElement: this, lFramesAndViewPartsResolver: () =>
+            return LocatingHelper.LocateOnViewLoaded(locatingContext, token, errorCallback, this, () =>
             {
                 var viewParts = new Dictionary<IdentityLocationFrame, FrameworkElement>
                 {

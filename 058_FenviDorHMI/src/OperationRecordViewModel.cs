@@ -239,7 +239,7 @@ namespace FenviDor.HMI
               // Item1 is the message shown to the user, Item2 tells whether the import succeeded,
               // and Item3 holds a reference log; Item4 and Item5 are not read here.
               Tuple<string, bool, string, int, int> importMessage;
-            var fileNameDialog = FileDialogHelper.OpenFileDialog(openfilename:"*.xls",openfilefilter:"excel files|*.xls;*.xlsx");
+            var fileNameDialog = FileDialogHelper.OpenFileDialog("*.xls","excel files|*.xls;*.xlsx");
             var result = fileNameDialog.ShowDialog();
             if ((result == true) && !string.IsNullOrEmpty(fileNameDialog.FileName) && File.Exists(fileNameDialog.FileName))
             {

@@ -161,7 +161,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                return Model.Model == PlanTaskModelType.SelfSpecifyDay;
+                return Model.Model == PlanTaskModelType.SelectedDays;
             }
             set
             {
@@ -170,7 +170,7 @@ namespace FenviDor.HMI
                 // enabled states follow the new mode.
                 if (value)
                 {
-                    Model.Model = PlanTaskModelType.SelfSpecifyDay;
+                    Model.Model = PlanTaskModelType.SelectedDays;
                     Model.CheckRules();
                     Model.Refresh();
                 }
@@ -394,7 +394,7 @@ namespace FenviDor.HMI
             get
             {
                 // The end-day check boxes are disabled in selected-weekday mode.
-                return Model.Model != PlanTaskModelType.SelfSpecifyDay;
+                return Model.Model != PlanTaskModelType.SelectedDays;
             }
         }
 
@@ -416,9 +416,9 @@ namespace FenviDor.HMI
             {
                 // ToDictionary throws an ArgumentException if two windows share the same UniqueId.
                 return
-                   Model.ProjectContext.Services.WindowService.WindowManager.GetWindows(Hmi.Window.WindowType.HmiWindow)
+                   Model.ProjectContext.Services.WindowService.WindowManager.GetWindows(Hmi.Window.WindowType.Basic)
                        .OrderBy(t => t.Settings.Id)
-                       .ToDictionary(w => w.Settings.UniqueId, w => Hmi.Models.Window.HmiWindowHelper.GetFullName(w.Settings, Services.Fs.StringParser));
+                       .ToDictionary(w => w.Settings.UniqueId, w => Hmi.Models.Window.HmiWindowHelper.GetFullName(w.Settings, new Torvoto.Services.ResourceStringParser()));
             }
 
         }
@@ -820,7 +820,7 @@ namespace FenviDor.HMI
             {
                 // The end-write section is hidden only when the mode is selected weekdays and no
                 // end time is set.
-                return (Model.Model == PlanTaskModelType.SelfSpecifyDay && !Model.IsSetEndTime) ? Visibility.Hidden : Visibility.Visible;
+                return (Model.Model == PlanTaskModelType.SelectedDays && !Model.IsSetEndTime) ? Visibility.Hidden : Visibility.Visible;
             }
         }
 

@@ -34,6 +34,7 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using StringTableInfoCollection = FenviDor.HMI.StringTableInfoCollection;
 using StringParser = ICSharpCode.Core.StringParser;
+using MessageService = FenviDor.Services.Fs.MessageService;
 using IoC = Torvoto.Infrastructure.IoC;
 
 // ReSharper disable once CheckNamespace
@@ -1447,7 +1448,7 @@ namespace FenviDor.HMI
             {
                 // A rebuild is queued only when something was written or deleted. Saving with no
                 // changes does not trigger a build.
-                BuildQueueService.AddBuildItem(BuildItemType.UpdateStringTable); // 更新字符串表的同时触发编译
+                BuildQueueService.AddBuildItem(BuildItemType.StringTableConfigChange); // 更新字符串表的同时触发编译
             }
 
             base.OK();

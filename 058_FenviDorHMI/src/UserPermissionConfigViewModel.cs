@@ -226,7 +226,7 @@ namespace FenviDor.HMI
             }
 
             // Any change queues this configuration for rebuilding.
-            BuildQueueService.AddBuildItem(BuildItemType.UserPermissionConfig);
+            BuildQueueService.AddBuildItem(BuildItemType.UserPermissionsChange);
         }
 
         private void CommandOperationAddress_PropertyChanged(object sender,

@@ -180,8 +180,8 @@ namespace FenviDor.HMIWizard
 
             FileName fileNameTemp;
 
-            if (displayType == FenviDor.Hmi.Device.DisplayType.Horizontal ||
-                displayType == FenviDor.Hmi.Device.DisplayType.HorizontalExtendTouch)
+            if (displayType == FenviDor.Hmi.Device.DisplayType.Normal ||
+                displayType == FenviDor.Hmi.Device.DisplayType.Reverse)
             {
                 fileNameTemp = PathManager.HmiTemplateDirectory.CombineFile(hmiName + ".tpl");
                 fileName = PathManager.HmiTemplateDirectory.CombineDirectory(_cultureOptions.CurrentLanguage.Code).CombineFile(hmiName + ".tpl");
@@ -407,8 +407,8 @@ namespace FenviDor.HMIWizard
         {
             FileName oldstartupImageFileName;
             
-            if (displayType == FenviDor.Hmi.Device.DisplayType.Horizontal ||
-                displayType == FenviDor.Hmi.Device.DisplayType.HorizontalExtendTouch)
+            if (displayType == FenviDor.Hmi.Device.DisplayType.Normal ||
+                displayType == FenviDor.Hmi.Device.DisplayType.Reverse)
             {
                 oldstartupImageFileName = PathManager.HmiTemplateDirectory
                 .CombineDirectory("Custom")
@@ -518,7 +518,7 @@ namespace FenviDor.HMIWizard
                 var startupNewDir = HmiPathManager.Windows.GetStartupDirectory(targetProjectDir);
                 if (_fileSystem.DirectoryExists(startupNewDir))
                 {
-                    _fileSystem.ClearOrCreateDirectory(startupNewDir, Services.Fs.StringParser);
+                    _fileSystem.ClearOrCreateDirectory(startupNewDir, new ResourceStringParser());
                 }
 
             }

@@ -765,7 +765,7 @@ namespace FenviDor.HMIWizard
                         var childIndex1 = 100;
                         foreach (var portInfo in _dataModel.LocalConnectionInfo.Ports)
                         {
-                            if (portInfo.IsUsed && portInfo.Mode == ModeType.Service)
+                            if (portInfo.IsUsed && portInfo.Mode == ModeType.Slave)
                             {
                                 servTreeItem.Children.Add(new TreeItem { Id = childIndex1 + 1, Name = portInfo.PortName + ":" + portInfo.DeviceAlias + ":" + portInfo.PLCName, BindingObject = portInfo, Children = new List<TreeItem>() });
                             }

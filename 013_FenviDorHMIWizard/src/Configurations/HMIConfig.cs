@@ -51,6 +51,19 @@ namespace FenviDor.HMIWizard.Configurations
 
         public string SubType { get; private set; }
 
+        /// <summary>
+        /// 名称与子类型，设备型号下拉框按它筛选。
+        /// </summary>
+        public string NameSubType
+        {
+            get { return string.IsNullOrEmpty(SubType) ? (Name ?? string.Empty) : Name + " " + SubType; }
+        }
+
+        /// <summary>
+        /// 配置中 SupportHmi 的值（没有时为空串），设备型号下拉框也按它筛选。
+        /// </summary>
+        public string SupportHmi { get; private set; }
+
         public string AppType { get; private set; }
 
         public string CpuType { get; private set; }
@@ -220,6 +233,7 @@ namespace FenviDor.HMIWizard.Configurations
             config.Description = Read(element, "Description");
             config.SeriesName = Read(element, "SeriesName");
             config.SubType = Read(element, "SubType");
+            config.SupportHmi = Read(element, "SupportHmi") ?? string.Empty;
             config.AppType = Read(element, "AppType");
             config.CpuType = Read(element, "CpuType");
             config.MainBoxPID = Read(element, "MainBoxPID");

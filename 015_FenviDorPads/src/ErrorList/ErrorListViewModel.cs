@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Input;
 using FenviDor.Project;
 using FenviDor.Services;
+using FenviDor.Workbench;
 
 #endregion
 

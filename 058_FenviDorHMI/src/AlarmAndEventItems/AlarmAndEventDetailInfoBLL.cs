@@ -364,7 +364,7 @@ namespace FenviDor.HMI.AlarmAndEventItems
             info.RecoverWordValue = row["RecoverWordValue"] == null ? 0 : Convert.ToDouble(row["RecoverWordValue"]);
             // Enum.Parse matches the stored text against the TextUsingType member names, or a
             // numeric string. Any other text throws and stops the mapping of this row.
-            info.UsingType = row["TextUsingType"] == null ? TextUsingType.Text : (TextUsingType)Enum.Parse(typeof(TextUsingType), row["TextUsingType"].ToString());
+            info.UsingType = row["TextUsingType"] == null ? TextUsingType.TextLib : (TextUsingType)Enum.Parse(typeof(TextUsingType), row["TextUsingType"].ToString());
             // An empty string maps to Guid.Empty. Any other text that is not a valid Guid throws
             // FormatException.
             info.TextLibId = row["TextLibId"] == null || string.Empty.Equals(row["TextLibId"].ToString()) ? Guid.Empty : new Guid(row["TextLibId"].ToString());
@@ -372,9 +372,9 @@ namespace FenviDor.HMI.AlarmAndEventItems
             // example, "3" gives 3 and "3.0" throws.
             info.TextStatusId = row["TextStatusId"] == null || string.Empty.Equals(row["TextStatusId"].ToString()) ? 0 : int.Parse(row["TextStatusId"].ToString());
             info.TableId = row["TableId"] == null || string.Empty.Equals(row["TableId"].ToString()) ? 0 : int.Parse(row["TableId"].ToString());
-            // An empty value falls back to VariableType.DirectValue. Other text must name a
+            // An empty value falls back to VariableType.Constant. Other text must name a
             // VariableType member.
-            info.StringIdType = row["StringIdType"] == null || string.Empty.Equals(row["StringIdType"].ToString()) ? VariableType.DirectValue : (VariableType)Enum.Parse(typeof(VariableType), row["StringIdType"].ToString());
+            info.StringIdType = row["StringIdType"] == null || string.Empty.Equals(row["StringIdType"].ToString()) ? VariableType.Constant : (VariableType)Enum.Parse(typeof(VariableType), row["StringIdType"].ToString());
             info.StringId = row["StringId"] == null || string.Empty.Equals(row["StringId"].ToString()) ? 0 : int.Parse(row["StringId"].ToString());
             // These two fields keep a null-conditional read with no "" fallback, unlike the string
             // fields around them.

@@ -26,7 +26,7 @@ namespace FenviDor.HMI.Converters
                 AddressInfo address1 = (AddressInfo)values[3];
 
                 // 图形触发处理
-                if (triggerInfo != null && triggerInfo.Condition == PLCTriggerConditionType.ExTrigger && triggerInfo.ConditionControls.Count > 0)
+                if (triggerInfo != null && triggerInfo.Condition == PLCTriggerConditionType.Condition && triggerInfo.ConditionControls.Count > 0)
                 {
                     var trigger = triggerInfo.ConditionControls[0];
                     switch (trigger.ConditionModel)
@@ -44,7 +44,7 @@ namespace FenviDor.HMI.Converters
                     // show blank.
                     return string.Empty;
                 }
-                else if (controlType == PLCControlType.JumpPrj)
+                else if (controlType == PLCControlType.SwitchBasicWindow)
                 {
                     if (address1 != null)
                     {

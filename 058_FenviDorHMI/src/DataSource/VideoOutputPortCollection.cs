@@ -25,8 +25,8 @@ namespace FenviDor.HMI.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
-            Add(new NameValuePair(VideoOutputPortType.RegisterSet, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortFixed}")));
-            Add(new NameValuePair(VideoOutputPortType.RegisterGet, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortRegister}")));
+            Add(new NameValuePair(VideoOutputPortType.Fixed, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortFixed}")));
+            Add(new NameValuePair(VideoOutputPortType.Registers, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortRegister}")));
         }
     }
 }

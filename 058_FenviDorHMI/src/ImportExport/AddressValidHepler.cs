@@ -124,7 +124,7 @@ namespace FenviDor.HMI.ImportExport
             var coreInfoList = addresses.Select(address => GetCurrentCoreInfo(projectInfos, exportedCoreInfos, address));
             foreach (var coreInfo in coreInfoList.Where(c => c != null))
             {
-                if (coreInfo?.DeviceType == DeviceType.MemoryDevice)
+                if (coreInfo?.DeviceType == DeviceType.Recipe)
                     return true;
             }
 
@@ -174,23 +174,23 @@ namespace FenviDor.HMI.ImportExport
         {
 	        switch (deviceType)
 	        {
-					case Hmi.Device.Configuration.DeviceType.Com:
+					case Hmi.Device.Configuration.DeviceType.COM:
 						return StringParser.Parse("${res:DeviceType_COM}");
-					case Hmi.Device.Configuration.DeviceType.EthernetTcp:
+					case Hmi.Device.Configuration.DeviceType.EthernetHMI:
 						return StringParser.Parse("${res:DeviceType_EthernetHMI}");
-					case Hmi.Device.Configuration.DeviceType.Ethernet:
+					case Hmi.Device.Configuration.DeviceType.EthernetPLC:
 						return StringParser.Parse("${res:DeviceType_EthernetPLC}");
 					case Hmi.Device.Configuration.DeviceType.EthernetService:
 						return StringParser.Parse("${res:DeviceType_EthernetService}");
-					case Hmi.Device.Configuration.DeviceType.Internet:
+					case Hmi.Device.Configuration.DeviceType.InternetPLC:
 						return StringParser.Parse("${res:DeviceType_InternetPLC}");
-					case Hmi.Device.Configuration.DeviceType.MemoryDevice:
+					case Hmi.Device.Configuration.DeviceType.Recipe:
 						return StringParser.Parse("${res:DeviceType_Recipe}");
 					case Hmi.Device.Configuration.DeviceType.Local:
 						return StringParser.Parse("${res:DeviceType_Local}");
 					case Hmi.Device.Configuration.DeviceType.Printer:
 						return StringParser.Parse("${res:DeviceType_Printer}");
-					case Hmi.Device.Configuration.DeviceType.LtKeyboard:
+					case Hmi.Device.Configuration.DeviceType.Keyboard:
 						return StringParser.Parse("${res:DeviceType_Keyboard}");
 	        }
 

@@ -183,11 +183,11 @@ namespace FenviDor.HMI.ImportExport
         private static void ValidTextLib(AlertAndEventItem info)
         {
             var service = HmiServices.ProjectService.CurrentProject.Services.TextLibraryService;
-            if (info.UsingType == TextUsingType.Text)
+            if (info.UsingType == TextUsingType.TextLib)
             {
                 if (!service.IsItemExists(info.TextItemID))
                 {
-                    info.UsingType = TextUsingType.FixedText;
+                    info.UsingType = TextUsingType.None;
                 }
             }
         }

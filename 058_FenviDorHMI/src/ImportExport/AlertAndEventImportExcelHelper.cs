@@ -476,10 +476,10 @@ namespace FenviDor.HMI.ImportExport {
                     model.SubAddress = CellToUInt(row, 10);
                     model.BlockAddressIndex = CellToUInt(row, 11);
                     model.IndexAddressOffset = CellToInt(row, 12, short.MinValue, short.MaxValue);
-                    if (model.ConditionMode == AddressType.Digital.ToString()) {
+                    if (model.ConditionMode == AddressType.Bit.ToString()) {
                         model.BitCondition = CellToString(row, 4, Enum.GetNames(typeof(StatusType)));
                         model.IsBitIndex = CellToString(row, 5, Enum.GetNames(typeof(ConfirmType)));
-                    } else if (model.ConditionMode == AddressType.Analog.ToString()) {
+                    } else if (model.ConditionMode == AddressType.Word.ToString()) {
                         model.IsConstantA = CellToString(row, 13, Enum.GetNames(typeof(ConfirmType)));
                         if (model.IsConstantA == ConfirmType.Yes.ToString()) {
                             model.ConstantA = CellToInt(row, 14, 0);
@@ -492,7 +492,7 @@ namespace FenviDor.HMI.ImportExport {
                         }
                         model.Logic = CellToString(row, 22, Enum.GetNames(typeof(RelationshipType)));
                         // The B operand is read only for the two range relationships.
-                        if (model.Logic == RelationshipType.GreaterThanAndLessThan.ToString() || model.Logic == RelationshipType.GreaterThanOrLessThan.ToString()) {
+                        if (model.Logic == RelationshipType.BetweenOf.ToString() || model.Logic == RelationshipType.OutOfBound.ToString()) {
                             model.IsConstantB = CellToString(row, 23, Enum.GetNames(typeof(ConfirmType)));
                             if (model.IsConstantB == ConfirmType.Yes.ToString()) {
                                 model.ConstantB = CellToInt(row, 24, 0);
@@ -653,20 +653,20 @@ namespace FenviDor.HMI.ImportExport {
                         // condition lands at a lower index than conditionIndex.
                         if (!String.IsNullOrEmpty(model.Type)) {
                             var data = GraphicsVisibilityConditionInfo.CreateAsChild();
-                            if (model.ConditionMode == AddressType.Digital.ToString()) {
+                            if (model.ConditionMode == AddressType.Bit.ToString()) {
                                 // The mode is set opposite to the row's mode on purpose.
                                 // SetTriggerConditionAddressInfo sees the mismatch and then
                                 // initialises the right address type.
-                                data.ConditionModel = AddressType.Analog;
+                                data.ConditionModel = AddressType.Word;
                                 SetTriggerConditionAddressInfo(data, model);
                             } else {
-                                data.ConditionModel = AddressType.Digital;
+                                data.ConditionModel = AddressType.Bit;
                                 if (model.IsConstantA == ConfirmType.No.ToString()) {
                                     // Likewise, the operand type is set opposite so the setter
                                     // switches it to Variable and initialises its address.
                                     data.ConditionValue.AValue.Type = NumberType.Constant;
                                 }
-                                if (model.Logic != RelationshipType.NoRelationship.ToString()) {
+                                if (model.Logic != RelationshipType.None.ToString()) {
                                     if (model.IsConstantB == ConfirmType.No.ToString()) {
                                         data.ConditionValue.BValue.Type = NumberType.Constant;
                                     }
@@ -760,10 +760,10 @@ namespace FenviDor.HMI.ImportExport {
             var projectService = HmiServices.ProjectService.CurrentProject?.Services;
             info.LogicType = !String.IsNullOrEmpty(entity.Type) ?
                 (LogicType)Enum.Parse(typeof(LogicType), entity.Type) : (LogicType?)null;
-            if (entity.ConditionMode == AddressType.Digital.ToString()) {
-                if (info.ConditionModel != AddressType.Digital) {
+            if (entity.ConditionMode == AddressType.Bit.ToString()) {
+                if (info.ConditionModel != AddressType.Bit) {
                     info.ConditionModel = (AddressType)Enum.Parse(typeof(AddressType), entity.ConditionMode);
-                    info.BitAddressInfo.InitLocalAddress(projectService.DeviceService, AddressType.Digital);
+                    info.BitAddressInfo.InitLocalAddress(projectService.DeviceService, AddressType.Bit);
                 }
                 info.IsConditionOn = entity.BitCondition == StatusType.ON.ToString();
                 // Label-bound addresses keep their label. Only literal addresses take the station
@@ -787,9 +787,9 @@ namespace FenviDor.HMI.ImportExport {
                     }
                 }
             } else {
-                if (info.ConditionModel != AddressType.Analog) {
+                if (info.ConditionModel != AddressType.Word) {
                     info.ConditionModel = (AddressType)Enum.Parse(typeof(AddressType), entity.ConditionMode);
-                    info.WordAddressInfo.InitLocalAddress(projectService.DeviceService, AddressType.Analog);
+                    info.WordAddressInfo.InitLocalAddress(projectService.DeviceService, AddressType.Word);
                 }
                 if (!info.WordAddressInfo.IsLabelAddress) {
                     if (entity.Station != null) {
@@ -817,7 +817,7 @@ namespace FenviDor.HMI.ImportExport {
                 } else {
                     if (info.ConditionValue.AValue.Type != NumberType.Variable) {
                         info.ConditionValue.AValue.Type = NumberType.Variable;
-                        info.ConditionValue.AValue.Variable.InitLocalAddress(projectService.DeviceService, AddressType.Analog);
+                        info.ConditionValue.AValue.Variable.InitLocalAddress(projectService.DeviceService, AddressType.Word);
                     }
                     var variable = info.ConditionValue.AValue.Variable;
                     if (!variable.IsLabelAddress) {
@@ -840,7 +840,7 @@ namespace FenviDor.HMI.ImportExport {
                 }
                 info.ConditionValue.RelationshipAB = (RelationshipType)Enum.Parse(typeof(RelationshipType), entity.Logic);
                 // With no relationship, the B operand is left as it was.
-                if (info.ConditionValue.RelationshipAB == RelationshipType.NoRelationship) {
+                if (info.ConditionValue.RelationshipAB == RelationshipType.None) {
                     return;
                 }
                 if (entity.IsConstantB == ConfirmType.Yes.ToString()) {
@@ -851,7 +851,7 @@ namespace FenviDor.HMI.ImportExport {
                 } else if (entity.IsConstantB == ConfirmType.No.ToString()) {
                     if (info.ConditionValue.BValue.Type != NumberType.Variable) {
                         info.ConditionValue.BValue.Type = NumberType.Variable;
-                        info.ConditionValue.BValue.Variable.InitLocalAddress(projectService.DeviceService, AddressType.Analog);
+                        info.ConditionValue.BValue.Variable.InitLocalAddress(projectService.DeviceService, AddressType.Word);
                     }
                     var variable = info.ConditionValue.BValue.Variable;
                     if (!variable.IsLabelAddress) {
@@ -872,7 +872,7 @@ namespace FenviDor.HMI.ImportExport {
                         }
                     }
                 } else {
-                    info.ConditionValue.RelationshipAB = RelationshipType.NoRelationship;
+                    info.ConditionValue.RelationshipAB = RelationshipType.None;
                 }
             }
         }
@@ -881,7 +881,7 @@ namespace FenviDor.HMI.ImportExport {
             if (entity.IsBitAddress == ConfirmType.Yes.ToString()) {
                 if (!action.IsBitAddr) {
                     action.IsBitAddr = true;
-                    action.BitAddress = CreateAddressInfo(AddressType.Digital);
+                    action.BitAddress = CreateAddressInfo(AddressType.Bit);
                 }
                 // The StatusType text from the sheet is parsed as SwitchType, so the member names
                 // of the two enums must match.
@@ -910,7 +910,7 @@ namespace FenviDor.HMI.ImportExport {
             if (entity.IsWordAddress == ConfirmType.Yes.ToString()) {
                 if (!action.IsWordAddr) {
                     action.IsWordAddr = entity.IsWordAddress == ConfirmType.Yes.ToString();
-                    action.WordAddress = CreateAddressInfo(AddressType.Analog);
+                    action.WordAddress = CreateAddressInfo(AddressType.Word);
                 }
                 if (entity.WordCondition != null) {
                     action.WordValue = entity.WordCondition.Value;

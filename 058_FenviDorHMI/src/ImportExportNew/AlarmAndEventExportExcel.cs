@@ -139,13 +139,13 @@ namespace FenviDor.HMI.ImportExportNew
             {
                 devices =
                     HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().Where(
-                        p => p.DeviceType != Hmi.Device.Configuration.DeviceType.DeviceServer && autoIds.All(t => t.DeviceId != p.Id)).ToList();
+                        p => p.DeviceType != Hmi.Device.Configuration.DeviceType.EthernetService && autoIds.All(t => t.DeviceId != p.Id)).ToList();
             }
             else
             {
                 devices =
                     HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().Where(
-                        p => p.DeviceType != Hmi.Device.Configuration.DeviceType.DeviceServer).ToList();
+                        p => p.DeviceType != Hmi.Device.Configuration.DeviceType.EthernetService).ToList();
             }
             // Rows 0 and 1, plus the "$" row and the group title row, make 4. With 3 devices this
             // gives 7: group titles in row 6, column titles in row 7, data from row 8. The

@@ -105,7 +105,7 @@ namespace FenviDor.HMI.ImportExportNew
                 foreach (var address in AddressValidHepler.GetItemAddress(items[i]))
                 {
                     if (deviceCoreInfos.Any(p =>
-                        p.Id == address.DeviceId && p.DeviceType == DeviceType.RecipeDevice))
+                        p.Id == address.DeviceId && p.DeviceType == DeviceType.Recipe))
                     {
                         items.RemoveAt(i);
                         ignoreCount++;

@@ -200,7 +200,7 @@ namespace FenviDor.HMI.ImportExportNew
                     var dto = dtoArray.First(t => t.Id == address.DeviceId);
                     // The recipe branch appends to the previous reason while the other branch
                     // replaces it, so a recipe reason can carry text from an earlier device.
-                    failedReason = dto.DeviceType == DeviceTypeDto.RecipeDevice
+                    failedReason = dto.DeviceType == DeviceTypeDto.Recipe
                         ? failedReason + "${res:AddressLabel_Import_RecipeDevice}".Parse()
                         : "${res:AddressLabel_Import_AddDevice}".Parse()
                             .FormatWith(AddressValidHepler

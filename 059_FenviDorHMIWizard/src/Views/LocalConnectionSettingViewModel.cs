@@ -74,13 +74,13 @@ namespace FenviDor.HMIWizard.Views
             // overwrite whatever LocalConnectionInfo.CreateAsChild set.
             IPObtainWay = IPObtainWay.Static;
 
-            IPType = IPValueType.Manual;
+            IPType = IPValueType.Fixed;
 
-            SubnetMaskType = IPValueType.Manual;
+            SubnetMaskType = IPValueType.Fixed;
 
-            GateWayType = IPValueType.Manual;
+            GateWayType = IPValueType.Fixed;
 
-            DNS1Type = IPValueType.Manual;
+            DNS1Type = IPValueType.Fixed;
         }
         #endregion
 
@@ -589,11 +589,11 @@ namespace FenviDor.HMIWizard.Views
                 var hwvm = this.ParentViewModel as HMIWizardViewModel;
                 if (CurrentHmiConfig.IsSupportFlink)
                 {
-                    return hwvm.DataModel.FLink != FLinkOption.NONE;
+                    return hwvm.DataModel.FLink != (int)FlexLINKType.NONE;
                 }
                 if (CurrentHmiConfig.IsSupportFlink2)
                 {
-                    return hwvm.DataModel.FLink != FLinkOption.NONE;
+                    return hwvm.DataModel.FLink != (int)FlexLINKType.NONE;
                 }
                 return CurrentHmiConfig.Lan;
                 

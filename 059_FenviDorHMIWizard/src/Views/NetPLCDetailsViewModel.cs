@@ -136,11 +136,11 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return Model.UseAddressStation ? StationNoType.AddressStation : StationNoType.Station;
+                return Model.UseAddressStation ? StationNoType.Variable : StationNoType.Constant;
             }
             set
             {
-                Model.UseAddressStation = value == StationNoType.AddressStation;
+                Model.UseAddressStation = value == StationNoType.Variable;
             }
         }
 
@@ -271,7 +271,7 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return StringParser.Parse("${res:FenviDor.HMIWizard.DefaultDeviceAlias}") + DeviceAliasHelper.GetDeviceAlias(hmi);
+                return StringParser.Parse("${res:FenviDor.HMIWizard.DefaultDeviceAlias}") + FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmi);
             }
         }
 
@@ -329,7 +329,7 @@ namespace FenviDor.HMIWizard.Views
                 Model.AdvanceSetting.ErrorMessgeDisplayTime = int.Parse(Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "ErrorMessgeDisplayTime" }));
                 Model.AdvanceSetting.RetryTimes = int.Parse(Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "RetryTimes" }));
                 // Any value other than "retry" (case-insensitive) means Abandon.
-                Model.AdvanceSetting.RetryType = (Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "RetryType" }).ToLowerInvariant() == "retry") ? RetryType.Retry : RetryType.Abandon;
+                Model.AdvanceSetting.RetryType = (Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "RetryType" }).ToLowerInvariant() == "retry") ? RetryType.Retry : RetryType.Cut;
                 InitWordOrderByManufacture();
                 Model.AdvanceSetting.RTSPA = SelectedPLC.EthernetSetting.RTSAP;
                 Model.AdvanceSetting.LTSPA = SelectedPLC.EthernetSetting.LTSAP;

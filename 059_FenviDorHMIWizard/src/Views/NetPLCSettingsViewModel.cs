@@ -141,7 +141,7 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (string.IsNullOrWhiteSpace(item.DeviceAlias))
                 {
-                    item.DeviceAlias = DeviceAliasHelper.GetDeviceAlias(hmi);
+                    item.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmi);
                 }
             }
             OnUserCausedModelChanged();
@@ -168,7 +168,7 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (string.IsNullOrWhiteSpace(tcpInfo.DeviceAlias))
                 {
-                    tcpInfo.DeviceAlias = DeviceAliasHelper.GetDeviceAlias(hmi);
+                    tcpInfo.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmi);
                 }
             }
             else

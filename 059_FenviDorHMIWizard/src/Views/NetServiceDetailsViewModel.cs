@@ -97,7 +97,7 @@ namespace FenviDor.HMIWizard.Views
         /// </summary>
         public StationNoType StationNoType
         {
-            get { return this.Model.UseVariableAsSlaveDeviceNo ? StationNoType.Variable : StationNoType.Explicit; }
+            get { return this.Model.UseVariableAsSlaveDeviceNo ? StationNoType.Variable : StationNoType.Constant; }
             set { this.Model.UseVariableAsSlaveDeviceNo = value == StationNoType.Variable; }
         }
 

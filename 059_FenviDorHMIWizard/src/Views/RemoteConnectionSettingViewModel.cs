@@ -979,13 +979,13 @@ namespace FenviDor.HMIWizard.Views
             _modelValidMessage = string.Empty;
             // IP uniqueness is checked only when both entries use a user-set, fixed address.
             // Variable or otherwise sourced addresses are never compared.
-            if (_ethernetHMIInfo.HMIAddressSource == HMIAddressSources.SetByUser &&
+            if (_ethernetHMIInfo.HMIAddressSource == HMIAddressSources.IP &&
                 _ethernetHMIInfo.IPAddressInputInfo.Type == IPAddressInputType.Fixed)
             {
                 foreach (EthernetHMIInfo item in _dataModel.EthernetHMIInfos)
                 {
                     if (!item.Equals(_ethernetHMIInfo) &&
-                        item.HMIAddressSource == HMIAddressSources.SetByUser &&
+                        item.HMIAddressSource == HMIAddressSources.IP &&
                         item.DeviceId != _ethernetHMIInfo.DeviceId &&
                         item.IPAddressInputInfo.Type == IPAddressInputType.Fixed &&
                         item.IPAddressInputInfo.Fixed == _ethernetHMIInfo.IPAddressInputInfo.Fixed)
@@ -1065,13 +1065,13 @@ namespace FenviDor.HMIWizard.Views
             }
             _modelValidMessage = string.Empty;
             //设备的IP地址与COM端口不能重复
-            if (_ethernetPLCInfo.HMIAddressSource == HMIAddressSources.SetByUser &&
+            if (_ethernetPLCInfo.HMIAddressSource == HMIAddressSources.IP &&
                 _ethernetPLCInfo.IPAddressInputInfo.Type == IPAddressInputType.Fixed)
             {
                 foreach (EthernetPLCInfo item in _dataModel.EthernetPLCInfos)
                 {
                     if (item.DeviceId != _ethernetPLCInfo.DeviceId &&
-                        _ethernetPLCInfo.HMIAddressSource == HMIAddressSources.SetByUser &&
+                        _ethernetPLCInfo.HMIAddressSource == HMIAddressSources.IP &&
                         item.COMPortName == _ethernetPLCInfo.COMPortName &&
                         item.IPAddressInputInfo.Type == IPAddressInputType.Fixed &&
                         _ethernetPLCInfo.IPAddressInputInfo.Fixed == item.IPAddressInputInfo.Fixed)
@@ -1249,7 +1249,7 @@ namespace FenviDor.HMIWizard.Views
             // The retry setting is case-insensitive. Any value other than "retry" means no retry.
             emptyModel.AdvanceSetting.RetryType = "retry" == _settingsHelper.GetApplicationSettingValue("RetryType").ToLower()
                                                              ? RetryType.Retry
-                                                             : RetryType.NoRetry;
+                                                             : RetryType.Cut;
 
             emptyModel.AdvanceSetting.BitsBrokeInterval = _defaultEthernetSetting == null ? 0 : _defaultEthernetSetting.BitsBrokeInterval;
             emptyModel.IPAddressInputInfo.Fixed = _settingsHelper.GetApplicationSettingValue("InternetPlcIP");

@@ -106,7 +106,7 @@ namespace FenviDor.HMIWizard.Views
             get
             {
                 // Shown alias is the localized prefix followed by the project's next alias value.
-                return "${res:FenviDor.HMIWizard.DefaultDeviceAlias}".Parse() + this.hmi.GetDeviceAlias();
+                return "${res:FenviDor.HMIWizard.DefaultDeviceAlias}".Parse() + FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(this.hmi);
             }
         }
     }

@@ -62,7 +62,7 @@ namespace FenviDor.HMIWizard.Views
             // The local device info is resolved once and shared by every address field.
             if (this.localAddressDeviceInfo == null)
             {
-                this.localAddressDeviceInfo =IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfoFromHMIProjectInfo(this.hmi);
+                this.localAddressDeviceInfo =Torvoto.Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfoFromHMIProjectInfo(this.hmi);
             }
             // Address fields are tied to the local device's register named "RW"; if no register
             // has that name, FirstOrDefault returns null and .Id throws.
@@ -179,7 +179,7 @@ namespace FenviDor.HMIWizard.Views
             // leaves it as is.
             if (res == true && string.IsNullOrWhiteSpace(item.DeviceAlias))// if a success edit and the Device Alias still null
             {
-                item.DeviceAlias = this.hmi.GetDeviceAlias();
+                item.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(this.hmi);
             }
             this.OnUserCausedModelChanged();
         }
@@ -214,7 +214,7 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (string.IsNullOrWhiteSpace(newInfo.DeviceAlias))
                 {
-                    newInfo.DeviceAlias = this.hmi.GetDeviceAlias();
+                    newInfo.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(this.hmi);
                 }
             }
             else

@@ -137,13 +137,13 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (Model.UseAddressStation)
                 {
-                    return StationNoType.AddressSpecified;
+                    return StationNoType.Variable;
                 }
 
-                return StationNoType.Fixed;
+                return StationNoType.Constant;
             }
 
-            set { Model.UseAddressStation = value == StationNoType.AddressSpecified; }
+            set { Model.UseAddressStation = value == StationNoType.Variable; }
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace FenviDor.HMIWizard.Views
                     AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType")
                         .ToLowerInvariant()
                         ? RetryType.Retry
-                        : RetryType.Abort;
+                        : RetryType.Cut;
                 Model.AdvanceSetting.HasShiftStartAddress = SelectedPLC.SerialSetting.HasShiftStartAddress;
                 Model.AdvanceSetting.BaseAddressNo = SelectedPLC.SerialSetting.BaseAddressNo;
                 InitWordOrderByManufacture();
@@ -293,7 +293,7 @@ namespace FenviDor.HMIWizard.Views
         {
             get
             {
-                return "${res:FenviDor.HMIWizard.DefaultDeviceAlias}".Parse() + DeviceAliasHelper.GetDeviceAlias(hmiInfo);
+                return "${res:FenviDor.HMIWizard.DefaultDeviceAlias}".Parse() + FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmiInfo);
             }
         }
         #endregion

@@ -160,7 +160,7 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (string.IsNullOrWhiteSpace(item.DeviceAlias))
                 {
-                    item.DeviceAlias = DeviceAliasHelper.GetDeviceAlias(hmi);
+                    item.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmi);
                 }
             }
 
@@ -196,7 +196,7 @@ namespace FenviDor.HMIWizard.Views
             {
                 if (string.IsNullOrWhiteSpace(item.DeviceAlias))
                 {
-                    item.DeviceAlias = DeviceAliasHelper.GetDeviceAlias(hmi);
+                    item.DeviceAlias = FenviDor.HMI.HMISetting.DeviceAliasHelper.GetDeviceAlias(hmi);
                 }
             }
             else
