@@ -19,7 +19,7 @@ using FenviDor.Locating;
 using ICSharpCode.Core;
 using System.Threading.Tasks;
 using StringParser = FenviDor.Services.Fs.StringParser;
-using MessageService = FenviDor.Services.Fs.MessageService;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 
 namespace FenviDor.HMI

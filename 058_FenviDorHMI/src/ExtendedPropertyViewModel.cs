@@ -50,7 +50,7 @@ namespace FenviDor.HMI
             this.IsGimpedHmi = isGimped ?? false;
             if (this.IsGimpedHmi)
             {
-                this.Model.SaveTarget = HistoryDataSaveTarget.None;
+                this.Model.SaveTarget = HistoryDataSaveTarget.UnSave;
             }
         }
 

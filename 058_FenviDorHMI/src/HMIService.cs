@@ -91,6 +91,16 @@ namespace FenviDor.HMI
         }
 
         /// <summary>
+        /// Publishes the change as the message the sampling channels refresh on (a
+        /// DataSampleChannelCollectionChangedMessage); nothing in the designer calls it yet.
+        /// </summary>
+        public void NotifyDataSampleChanged(Guid deviceId)
+        {
+            Torvoto.Infrastructure.IoC.Resolve<Torvoto.Services.IEventAggregator>().Publish(
+                new FenviDor.Hmi.Models.Components.Parts.SamplingChannel.DataSampleChannelCollectionChangedMessage { DataSampleId = deviceId });
+        }
+
+        /// <summary>
         /// Static and registered by name so callers can look samples up without an instance.
         /// </summary>
         [Service("FenviDor.HMI.GetDataSampleInfoById")]

@@ -28,7 +28,7 @@ namespace FenviDor.HMI
             {
                 throw new ArgumentNullException("hmiProject");
             }
-            var service = Infrastructure.IoC.Resolve<UserPermissionService>();
+            var service = Torvoto.Infrastructure.IoC.Resolve<UserPermissionService>();
             service.Attach(project.HMIConfigInfo.UserPermissionConfigInfo);
             serviceContainer.AddService(typeof(IUserPermissionService), service);
         }

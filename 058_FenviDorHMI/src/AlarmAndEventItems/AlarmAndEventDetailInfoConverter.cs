@@ -82,14 +82,14 @@ namespace FenviDor.HMI.AlarmAndEventItems
             // are ignored, even if they hold data.
             switch (info.UsingType)
             {
-                case TextUsingType.TextLibraryItem:
+                case TextUsingType.TextLib:
                     item.TextItemID = info.TextLibId;
                     item.TextItemStatusID = info.TextStatusId;
                     break;
-                case TextUsingType.StringLibraryTable:
+                case TextUsingType.StringTable:
                     item.SelectedStringTableName = FenviDor.DAL.StringTableDAL.GetStringTableNameById(info.TableId);
                     item.StringIdType = info.StringIdType;
-                    if (info.StringIdType == VariableType.Static)
+                    if (info.StringIdType == VariableType.Constant)
                         item.SelectedStringId = info.StringId;
                     else
                     {
@@ -273,15 +273,15 @@ namespace FenviDor.HMI.AlarmAndEventItems
             // to "Range".
             if (ConditionType == "Bit")
             {
-                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitByDevice;
+                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit;
             }
             else if (ConditionType == "Range")
             {
-                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.RealRangeByDevice;
+                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Range;
             }
             else
             {
-                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.RealRangeByDevice;
+                trigger.ConditionType = FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Range;
             }
             trigger.BitOffset = BitOffset;
             trigger.IsNegativeLogic = IsNegativeLogic;
@@ -611,11 +611,11 @@ namespace FenviDor.HMI.AlarmAndEventItems
             {
                 case ComparatorType.Equal: return "==";
                 case ComparatorType.Greater: return ">";
-                case ComparatorType.GreaterEqual: return ">=";
-                case ComparatorType.Lower: return "<";
+                case ComparatorType.GreaterOrEqual: return ">=";
+                case ComparatorType.Less: return "<";
                 // The symbol is written as "=<", not "<=". The reader must accept exactly this
                 // text, so changing it breaks records already saved.
-                case ComparatorType.LowerEqual: return "=<";
+                case ComparatorType.LessOrEqual: return "=<";
                 case ComparatorType.NotEqual: return "!=";
             }
 
@@ -630,7 +630,7 @@ namespace FenviDor.HMI.AlarmAndEventItems
             // An empty color on save means no background. The reader switches UseBackground on
             // only for a non-empty color.
             infoModel.BackgroundColor = item.UseBackground ? item.BackgroundColor : string.Empty;
-            if (item.UsingType == TextUsingType.TextLibraryItem)
+            if (item.UsingType == TextUsingType.TextLib)
             {
                 infoModel.TextLibId = item.TextItemID;
                 infoModel.TextStatusId = item.TextItemStatusID;
@@ -647,11 +647,11 @@ namespace FenviDor.HMI.AlarmAndEventItems
                 infoModel.LanguageTextG = texts != null && texts.Count > 6 ? texts[6] : string.Empty;
                 infoModel.LanguageTextH = texts != null && texts.Count > 7 ? texts[7] : string.Empty;
             }
-            else if (item.UsingType == TextUsingType.StringLibraryTable)
+            else if (item.UsingType == TextUsingType.StringTable)
             {
                 infoModel.TableId = FenviDor.DAL.StringTableDAL.GetStringTableIdByName(item.SelectedStringTableName);
                 infoModel.StringIdType = item.StringIdType;
-                if (item.StringIdType == VariableType.Static)
+                if (item.StringIdType == VariableType.Constant)
                     infoModel.StringId = item.SelectedStringId;
                 else
                 {
@@ -764,10 +764,10 @@ namespace FenviDor.HMI.AlarmAndEventItems
                     }
                     switch (trigger.ConditionType)
                     {
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit:
                             infoModel.FirstConditionType = "Bit";
                             break;
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.RealRangeByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Range:
                             infoModel.FirstConditionType = "Range";
                             break;
                         default:
@@ -835,10 +835,10 @@ namespace FenviDor.HMI.AlarmAndEventItems
                     }
                     switch (trigger.ConditionType)
                     {
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit:
                             infoModel.SecondConditionType = "Bit";
                             break;
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.RealRangeByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Range:
                             infoModel.SecondConditionType = "Range";
                             break;
                         default:
@@ -903,10 +903,10 @@ namespace FenviDor.HMI.AlarmAndEventItems
                     }
                     switch (trigger.ConditionType)
                     {
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.BitByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Bit:
                             infoModel.ThirdConditionType = "Bit";
                             break;
-                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.RealRangeByDevice:
+                        case FenviDor.Hmi.Components.Parts.SwitchPart.StateConditionType.Range:
                             infoModel.ThirdConditionType = "Range";
                             break;
                         default:
@@ -1226,24 +1226,24 @@ namespace FenviDor.HMI.AlarmAndEventItems
             // the exact casing of RelationshipType.ToString() is recognised as a two-comparator
             // condition. For example, ">= And =<" gives ComparatorA ">=", ComparatorB "=<" and
             // RelationshipAB And.
-            if (conditionLogic.Contains(RelationshipType.And.ToString()))
+            if (conditionLogic.Contains(RelationshipType.AND.ToString()))
             {
                 // Regex.Split treats the relationship name as a pattern. The parts are trimmed, so
                 // the spaces written by GetConditionLogicStr do not matter.
-                string[] logicArry = System.Text.RegularExpressions.Regex.Split(conditionLogic, RelationshipType.And.ToString(), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                string[] logicArry = System.Text.RegularExpressions.Regex.Split(conditionLogic, RelationshipType.AND.ToString(), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 wordCondition.ComparatorA = AlarmAndEventImportHelper.ValidWordConditionLogic(logicArry[0].Trim());
                 wordCondition.ComparatorB = AlarmAndEventImportHelper.ValidWordConditionLogic(logicArry[1].Trim());
-                wordCondition.RelationshipAB = RelationshipType.And;
+                wordCondition.RelationshipAB = RelationshipType.AND;
 
                 StringToVariable(conditionA, conditionASubAddress, wordCondition.AValue);
                 StringToVariable(conditionB, conditionBSubAddress, wordCondition.BValue);
             }
-            else if (conditionLogic.Contains(RelationshipType.Or.ToString()))
+            else if (conditionLogic.Contains(RelationshipType.OR.ToString()))
             {
-                string[] logicArry = System.Text.RegularExpressions.Regex.Split(conditionLogic, RelationshipType.Or.ToString(), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                string[] logicArry = System.Text.RegularExpressions.Regex.Split(conditionLogic, RelationshipType.OR.ToString(), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 wordCondition.ComparatorA = AlarmAndEventImportHelper.ValidWordConditionLogic(logicArry[0].Trim());
                 wordCondition.ComparatorB = AlarmAndEventImportHelper.ValidWordConditionLogic(logicArry[1].Trim());
-                wordCondition.RelationshipAB = RelationshipType.Or;
+                wordCondition.RelationshipAB = RelationshipType.OR;
 
                 StringToVariable(conditionA, conditionASubAddress, wordCondition.AValue);
                 StringToVariable(conditionB, conditionBSubAddress, wordCondition.BValue);

@@ -34,7 +34,7 @@ namespace FenviDor.HMI.Converters
             switch (planTaskModelType)
             {
                 // 日计划
-                case PlanTaskModelType.DailyPlan:
+                case PlanTaskModelType.SelectedDays:
 
                     // 一天内有效
                     if (isDailyCycleChecked)
@@ -46,12 +46,12 @@ namespace FenviDor.HMI.Converters
                     break;
 
                 // 单次计划
-                case PlanTaskModelType.SingleModel:
+                case PlanTaskModelType.AlternateDay:
                     returnValue = endTime.ToLongTimeString();
                     break;
 
                 // 生产计划
-                case PlanTaskModelType.ProductionPlan:
+                case PlanTaskModelType.Address:
                     // A production plan shows register offsets 5 and 7 joined by "-", so the
                     // address must be non-null here.
                     returnValue = addressInfo.GetRegAbbreviation(5);

@@ -26,18 +26,18 @@ namespace FenviDor.HMI.Converters
             switch (planTaskModelType)
             {
                 // 日计划
-                case PlanTaskModelType.DailyPlan:
+                case PlanTaskModelType.SelectedDays:
                     // Daily and single plans show fixed localized texts and ignore the address.
                     returnValue = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_SelectedDays}");
                     break;
 
                 // 单次计划
-                case PlanTaskModelType.SingleModel:
+                case PlanTaskModelType.AlternateDay:
                     returnValue = StringParser.Parse("${res:FenviDor.HMIConfiguration.PlanTaskPropertyView_AlternateDay}");
                     break;
 
                 // 生产计划
-                case PlanTaskModelType.ProductionPlan:
+                case PlanTaskModelType.Address:
                     // A production plan shows the address abbreviation; a null address throws
                     // here.
                     returnValue = addressInfo.Abbreviation;

@@ -30,14 +30,14 @@ namespace FenviDor.HMI.Converters
             switch (planTaskModelType)
             {
                 // 日计划
-                case PlanTaskModelType.DailyPlan:
+                case PlanTaskModelType.SelectedDays:
                 // 单次计划
-                case PlanTaskModelType.SingleModel:
+                case PlanTaskModelType.AlternateDay:
                     returnValue = startTime.ToLongTimeString();
                     break;
 
                 // 生产计划 显示的是生产时间 实际上为 开始小时-开始分钟
-                case PlanTaskModelType.ProductionPlan:
+                case PlanTaskModelType.Address:
                     // Register offsets 1 and 3 supply the hour and minute parts, joined by "-";
                     // the address must be non-null.
                     returnValue = addressInfo.GetRegAbbreviation(1);

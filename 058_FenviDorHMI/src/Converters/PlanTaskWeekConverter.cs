@@ -27,15 +27,15 @@ namespace FenviDor.HMI.Converters
             Models.HMI.AddressInfo info = values[3] as Models.HMI.AddressInfo;
             switch (modelType)
             {
-                case PlanTaskModelType.WeekModel:
+                case PlanTaskModelType.SelectedDays:
                     // Week mode passes 0 as the end byte, so only StartDays decides which days are
                     // listed.
                     conversionResult = GetWeekString(StartDays, 0, ",");
                     break;
-                case PlanTaskModelType.AlternateDayWeekModel:
+                case PlanTaskModelType.AlternateDay:
                     conversionResult = GetAlternateDayWeekString(StartDays, EndDays, "～");
                     break;
-                case PlanTaskModelType.ProcessAddressModel:
+                case PlanTaskModelType.Address:
                     // Any model type not matched here leaves the result as an empty string.
                     conversionResult = info.GetRegAbbreviation(4);
                     break;

@@ -117,9 +117,9 @@ namespace FenviDor.HMI.ImportExportNew
                 AEInfo.RecoverWordMainAddress = row.GetCell(79) != null ? row.GetCell(79).ToString() : "";
                 AEInfo.RecoverWordSubAddress = (UInt32.TryParse(row.GetCell(80).ToString(), out var tmpRecoverWordSubAddress) ? tmpRecoverWordSubAddress : 0);
                 AEInfo.RecoverWordValue = Double.TryParse(row.GetCell(81).ToString(), out var tmpRecoverWordValue) ? tmpRecoverWordValue : 0;
-                // A missing cell falls back to Dynamic, but a present cell whose text names no
+                // A missing cell falls back to Tag, but a present cell whose text names no
                 // TextUsingType member makes Enum.Parse throw.
-                AEInfo.UsingType = row.GetCell(82) != null ? AlarmAndEventImportHelper.CellToEnum<Hmi.Components.Text.TextUsingType>(row.GetCell(82)) : Hmi.Components.Text.TextUsingType.Dynamic;
+                AEInfo.UsingType = row.GetCell(82) != null ? AlarmAndEventImportHelper.CellToEnum<Hmi.Components.Text.TextUsingType>(row.GetCell(82)) : Hmi.Components.Text.TextUsingType.Tag;
                 // Guid.Parse throws on malformed text, so a non-empty cell must hold a well-formed
                 // Guid.
                 AEInfo.TextLibId = row.GetCell(83) != null ? Guid.Parse(row.GetCell(83).ToString()) : Guid.Empty;
@@ -127,7 +127,7 @@ namespace FenviDor.HMI.ImportExportNew
                 // rejected.
                 AEInfo.TextStatusId = Convert.ToInt32(row.GetCell(84).ToString());
                 AEInfo.TableId = Convert.ToInt32(row.GetCell(85).ToString());
-                AEInfo.StringIdType = row.GetCell(86) != null ? AlarmAndEventImportHelper.CellToEnum<Hmi.Components.Common.VariableType>(row.GetCell(86)) : Hmi.Components.Common.VariableType.Address;
+                AEInfo.StringIdType = row.GetCell(86) != null ? AlarmAndEventImportHelper.CellToEnum<Hmi.Components.Common.VariableType>(row.GetCell(86)) : Hmi.Components.Common.VariableType.Variable;
                 AEInfo.StringId = Convert.ToInt32(row.GetCell(87).ToString());
                 AEInfo.StringIdAddress = row.GetCell(88) != null ? row.GetCell(88).ToString() : "";
                 AEInfo.BackgroundColor = row.GetCell(89) != null ? row.GetCell(89).ToString() : "";
