@@ -39,7 +39,7 @@ namespace FenviDor.HMI.HMISetting
             _fileSystem = fileSystem ?? throw new ArgumentNullException(nameof(fileSystem));
             _deviceService = deviceService ?? throw new ArgumentNullException(nameof(deviceService));
             // Only None, LocalCom, Internet and Ethernet devices are offered as targets.
-            ObservableDevices = deviceService.ObservableDevices.Where(t => t.DeviceType == DeviceType.None || t.DeviceType == DeviceType.LocalCom || t.DeviceType == DeviceType.Internet || t.DeviceType == DeviceType.Ethernet);
+            ObservableDevices = deviceService.ObservableDevices.Where(t => t.DeviceType == DeviceType.Undefined || t.DeviceType == DeviceType.COM || t.DeviceType == DeviceType.InternetPLC || t.DeviceType == DeviceType.EthernetPLC);
             var plcId = deviceService.GetPLCIdByDeviceId(defaultDevice.Id);
             var alias = deviceService.GetDeviceAliasByDeviceId(defaultDevice.Id);
             // A device with no PLC id is recorded as 0, and CanOK stays false for it.
@@ -56,7 +56,7 @@ namespace FenviDor.HMI.HMISetting
             // fallbacks are available even when the target has none of its own.
             TargetRegisters =((IHasRegisters)_deviceService.GetLocalDevice().GetConfiguration()).Registers.ToObservableCollection();
             // A target of type None contributes no registers beyond the local ones.
-            if (TargetDevice == null || TargetDevice.DeviceType == DeviceType.None) return;
+            if (TargetDevice == null || TargetDevice.DeviceType == DeviceType.Undefined) return;
             var configuration = TargetDevice.GetConfiguration();
             var registers = (configuration as IHasRegisters)?.Registers;
             if (registers != null)
@@ -127,10 +127,10 @@ namespace FenviDor.HMI.HMISetting
             if (TargetDevice != null)
                 switch (TargetDevice.DeviceType)
                 {
-                    case DeviceType.Ethernet:
+                    case DeviceType.EthernetPLC:
                         Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Ethernet);
                         break;
-                    case DeviceType.Internet:
+                    case DeviceType.InternetPLC:
                         Torvoto.Core.AppService.Invoke("HMI.OpenCommunicationSetting", CommunicationSettingType.Internet);
                         break;
                     default:
@@ -200,13 +200,13 @@ namespace FenviDor.HMI.HMISetting
                         // here.
                         switch (comDevice.DeviceType)
                         {
-                            case DeviceType.Internet:
+                            case DeviceType.InternetPLC:
                                 _deviceService.RemoveInternetPlcDevice(comDevice.Id);
                                 break;
-                            case DeviceType.Ethernet:
+                            case DeviceType.EthernetPLC:
                                 _deviceService.RemoveEthernetPlcDevice(comDevice.Id);
                                 break;
-                            case DeviceType.LocalCom:
+                            case DeviceType.COM:
                                 _deviceService.RemoveComDevice(comDevice.Id);
                                 break;
                         }

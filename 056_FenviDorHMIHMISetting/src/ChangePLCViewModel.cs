@@ -207,7 +207,7 @@ namespace FenviDor.HMI.HMISetting
                 {
                     // First() can't throw here, because TargetRegisters always starts with the
                     // local LB and LW registers.
-                    target = x.AddressWidth != AddressWidthType.bit
+                    target = x.AddressWidth != AddressWidthType.Bit
                                              ? (tregs.First(t => t.Name == "LW"))
                                              : (tregs.First(t => t.Name == "LB"));
                 }

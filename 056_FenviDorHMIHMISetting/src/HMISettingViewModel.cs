@@ -136,8 +136,8 @@ namespace FenviDor.HMI.HMISetting
             {
                 // Only a change between the Normal/Reverse group and the Rotate90/Rotate180 group
                 // rotates the splash screen; a change within one group leaves it as it is.
-                if (((preDisplayType == DisplayType.Normal || preDisplayType == DisplayType.Reverse) && (Model.DisplayType == DisplayType.Rotate90 || Model.DisplayType == DisplayType.Rotate180))
-                    || ((preDisplayType == DisplayType.Rotate90 || preDisplayType == DisplayType.Rotate180) && (Model.DisplayType == DisplayType.Normal || Model.DisplayType == DisplayType.Reverse)))
+                if (((preDisplayType == DisplayType.Normal || preDisplayType == DisplayType.Reverse) && (Model.DisplayType == DisplayType.Clockwise || Model.DisplayType == DisplayType.Counterclockwise))
+                    || ((preDisplayType == DisplayType.Clockwise || preDisplayType == DisplayType.Counterclockwise) && (Model.DisplayType == DisplayType.Normal || Model.DisplayType == DisplayType.Reverse)))
                 {
                     FsProjectService.CurrentProject.ProjectContext.Services.SplashScreenService.RotateScreen();
                 }
@@ -638,9 +638,9 @@ namespace FenviDor.HMI.HMISetting
         {
             switch (pDisplayType)
             {
-                case DisplayType.Rotate90:
+                case DisplayType.Clockwise:
                     return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Clockwise_A.png", UriKind.Relative));
-                case DisplayType.Rotate180:
+                case DisplayType.Counterclockwise:
                     return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Counterclockwise_A.png", UriKind.Relative));
                 case DisplayType.Reverse:
                     return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Reverse_A.png", UriKind.Relative));

@@ -150,8 +150,8 @@ namespace FenviDor.HMI.HMISetting
         {
             // Two-way mapping over a single flag: address station when UseAddressStation is true,
             // fixed station otherwise.
-            get { return Model.UseAddressStation ? StationNoType.AddressStationNo : StationNoType.FixedStationNo; }
-            set { Model.UseAddressStation = value == StationNoType.AddressStationNo; }
+            get { return Model.UseAddressStation ? StationNoType.Variable : StationNoType.Constant; }
+            set { Model.UseAddressStation = value == StationNoType.Variable; }
         }
 
         /// <summary>
@@ -283,12 +283,12 @@ namespace FenviDor.HMI.HMISetting
                 Model.AdvanceSetting.RetryTimes = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue",
                    nameof(Model.AdvanceSetting.RetryTimes)));
 
-                // Only the value "retry" (in any letter case) gives Basic; any other value gives
-                // Last.
+                // Only the value "retry" (in any letter case) gives Retry; any other value gives
+                // Cut.
                 Model.AdvanceSetting.RetryType = "retry" == AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue",
                    nameof(Model.AdvanceSetting.RetryType)).ToLowerInvariant()
-                        ? RetryType.Basic
-                        : RetryType.Last;
+                        ? RetryType.Retry
+                        : RetryType.Cut;
 
                 //set word order by PLC
                 InitWordOrderByManufacture();

@@ -15,6 +15,22 @@ namespace FenviDor.HMI
             DisplayName = StringParser.Parse("${res:FenviDor.HMI.FontTemplateConfig_Name}");
         }
 
+        private int _selectedIndex;
+
+        /// <summary>
+        /// The font template row selected in the list; the service that opens these settings at a template sets it
+        /// before the dialog opens.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+            set
+            {
+                _selectedIndex = value;
+                NotifyOfPropertyChange(() => SelectedIndex);
+            }
+        }
+
         protected override object CreateView()
         {
             return new FontTemplateConfigView();

@@ -20,7 +20,9 @@ namespace FenviDor.Hmi.Device {
   }
 
   public enum TPType {
-    Res, Cap, NA
+    Res, Cap, NA,
+    // A simulated panel (read by 058's ExtendedPropertyViewModel, which then shows no operation tips).
+    SimulatorType
   }
 
   public enum KeyboardType {

@@ -328,7 +328,7 @@ namespace FenviDor.HMIWizard.Views
                 // missing or non-numeric value makes int.Parse throw.
                 Model.AdvanceSetting.ErrorMessgeDisplayTime = int.Parse(Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "ErrorMessgeDisplayTime" }));
                 Model.AdvanceSetting.RetryTimes = int.Parse(Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "RetryTimes" }));
-                // Any value other than "retry" (case-insensitive) means Abandon.
+                // Any value other than "retry" (case-insensitive) means Cut.
                 Model.AdvanceSetting.RetryType = (Torvoto.Core.AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", new object[] { "RetryType" }).ToLowerInvariant() == "retry") ? RetryType.Retry : RetryType.Cut;
                 InitWordOrderByManufacture();
                 Model.AdvanceSetting.RTSPA = SelectedPLC.EthernetSetting.RTSAP;

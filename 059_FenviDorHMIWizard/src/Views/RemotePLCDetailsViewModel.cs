@@ -242,7 +242,7 @@ namespace FenviDor.HMIWizard.Views
         /// <summary>
         /// Overwrites any user-made advanced settings with the model's defaults. Error display time
         /// and retry count must be integer strings or Int32.Parse throws; any RetryType other than
-        /// "retry", in any case, gives Abort.
+        /// "retry", in any case, gives Cut.
         /// </summary>
         private void ResetAdvancedDefaultSettings()
         {
