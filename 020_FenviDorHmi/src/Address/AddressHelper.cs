@@ -157,7 +157,7 @@ namespace FenviDor.Hmi.Address
         /// <summary>
         /// An address value as the register writes it: octal, decimal or upper-case hexadecimal.
         /// </summary>
-        public static string GetAddressHexValue(uint value, HexType hexType)
+        public static string GetAddressHexValue(this uint value, HexType hexType)
         {
             switch (hexType)
             {

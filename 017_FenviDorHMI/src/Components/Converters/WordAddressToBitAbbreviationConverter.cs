@@ -66,7 +66,7 @@ namespace FenviDor.Hmi.Components.Converters
                 return stb.Append(device.Name).Append(".").Append(raw.TagName).ToString();
             }
 
-            var register = raw.TryGetRegister(services.DeviceService);
+            var register = AddressHelper.TryGetRegister(new FenviDor.Hmi.Models.Address.NewAddressToWriteableAddressAdapter(addressInfo), services.DeviceService);
 
             // "??" marks a register the device no longer defines, so the binding still shows
             // something.
