@@ -56,6 +56,7 @@ int FGLDrawListEx(void **strs, int nRow, int nCol, void **brhs, void *prm, void 
 int FGLDrawList4Pic(void **itms, int nRow, int nCol, void *prm, void *dsp) { (void)itms; (void)nRow; (void)nCol; (void)prm; (void)dsp; return 1; }
 int FGLDrawMeterRange(TRect rt, const int *pos, void *prm, void *scl, void *dsp) { (void)rt; (void)pos; (void)prm; (void)scl; (void)dsp; return 1; }
 int FGLDrawMeter(TPoint axisPt, int angle, void *prm, void *dsp) { (void)axisPt; (void)angle; (void)prm; (void)dsp; return 1; }
+int FGLDrawText(TRect rt, const uint16_t *text, void *ft, void *dsp, int flag) { (void)rt; (void)text; (void)ft; (void)dsp; (void)flag; return 1; }
 
 /* bounds: the given rectangle */
 TRect FGLGetDstRect(TRect srcRt, void *prm) { (void)prm; return srcRt; }

@@ -80,7 +80,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <returns>文本大小。</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1816:CallGCSuppressFinalizeCorrectly")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
-        public static Size GetTextSize(string text, [NotNull]FontParameter fontParameter)
+        public static Size GetTextSize(this string text, [NotNull]FontParameter fontParameter)
         {
             if (fontParameter == null)
             {
@@ -128,7 +128,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <param name="dsp">绘图数据。</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
         public static void DrawText(
-            string text,
+            this string text,
             [NotNull] FontParameter fontParameter,
             Rect rt,
             DspBuf dsp)
@@ -262,7 +262,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// </summary>
         /// <param name="text">文本。</param>
         /// <returns>镜像文本。</returns>
-        public static bool ContainsMirrorTexts(string text)
+        public static bool ContainsMirrorTexts(this string text)
         {
             if (string.IsNullOrEmpty(text))
             {

@@ -52,7 +52,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 throw new ArgumentNullException(nameof(font));
             }
 
-            return GetTextSize(text, new TFont
+            return GetTextSize(text, ToTFont(font));
+        }
+
+        static TFont ToTFont(Build.Common.Structs.TFont font)
+        {
+            return new TFont
             {
                 _flag = font._flag,
                 _id = font._id,
@@ -63,7 +68,33 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 _colSpace = font._colSpace,
                 _res = font._res,
                 _shd = new TShadow { _offs = new TPoint { _x = font._shd.Offset._x, _y = font._shd.Offset._y }, _c = font._shd._c },
-            });
+            };
+        }
+
+        /// <summary>Draws with a font in the build's layout (045's TextUtils.GetFont gives one).</summary>
+        public static void DrawText(TRect rt, string text, Build.Common.Structs.TFont font, DspBuf dsp, int flag)
+        {
+            if (font == null)
+            {
+                throw new ArgumentNullException(nameof(font));
+            }
+
+            DrawText(rt, text, ToTFont(font), dsp, flag);
+        }
+
+        /// <summary>
+        /// Draws <paramref name="text"/> with <paramref name="font"/> into <paramref name="dsp"/>, laid out in
+        /// <paramref name="rt"/>; the native renderer does the drawing. TextHelper's callers pass 0 as
+        /// <paramref name="flag"/>.
+        /// </summary>
+        public static void DrawText(TRect rt, string text, TFont font, DspBuf dsp, int flag)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+
+            TextNativeMethods.FGLDrawText(rt, text, ref font, ref dsp, flag);
         }
 
         public static Size GetTextSize(string text, TFont font)

@@ -23,7 +23,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 			 "StateAttribType",
 			 typeof(StateAttribType),
 			 typeof(SingleSelector),
-			 new FrameworkPropertyMetadata(StateAttribType.Listing, FrameworkPropertyMetadataOptions.AffectsRender)
+			 new FrameworkPropertyMetadata(StateAttribType.ListingAndCheckBox, FrameworkPropertyMetadataOptions.AffectsRender)
 		);
 
 		/// <summary>
@@ -267,18 +267,18 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 							                                                             shadow,
 							                                                             out graphParams);
 						if (param != null) {
-							rt = param.FGLGetGalleryRect().ConvertTo();
+							rt = DrawGallery.FGLGetGalleryRect(param).ConvertTo();
 						}
 					}
 					// Popup with a PopupType other than Up or Down draws nothing; only an unknown
 					// StateAttribType throws.
 					switch (StateAttribType) {
 						//Listing与CheckBox(list与checkbox)
-						case StateAttribType.Listing:
+						case StateAttribType.ListingAndCheckBox:
 							DrawListingAndCheckBox(drawingContext, rt, param);
 							break;
 						//Popup
-						case StateAttribType.Popup:
+						case StateAttribType.DropDownListing:
 							if (PopupType == PopupType.Up) {
 								DrawPopupUp(drawingContext, rt, param);
 							}
@@ -360,7 +360,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 
 		private void DrawPopupDownPart2(DrawingContext drawingContext, double selectedItemHeight, int scrollBarWidth, FGLGalleryFuncParam param) {
 			//绘制背景
-			var gRect = param != null ? param.FGLGetGalleryRect().ConvertTo() : new Rect(0, 0, ActualWidth, ActualHeight);
+			var gRect = param != null ? DrawGallery.FGLGetGalleryRect(param).ConvertTo() : new Rect(0, 0, ActualWidth, ActualHeight);
 
 			// The background starts below the selected item strip and stops short of the scroll
 			// bar. For example, with a 100x120 gallery rect, an 18-high strip and a 12-wide bar,
@@ -485,7 +485,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 			// Popup-down layout puts a double button at the top beside the selected strip and the
 			// bar below it. Other layouts put the bar at the top with a single button at the
 			// bottom.
-			if (StateAttribType == StateAttribType.Popup && PopupType == PopupType.Down) {
+			if (StateAttribType == StateAttribType.DropDownListing && PopupType == PopupType.Down) {
 				var scrollButtonPrm = new ScrollButtonPrm();
 				BitHelper.SetBits(ref scrollButtonPrm._flag, 0, 4, (int)ComboBitNo.Scroll__Double);
 				scrollButtonPrm._rt = TRect.ConvertFrom(new Rect(startPointX, 1,
@@ -524,7 +524,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 				rect.Height = GetTextSize(state.LocalizedContent, state.Font).Height;
 				// In popup-down mode the first item appears twice: once in the top strip and again
 				// as the first list row below it.
-				if (StateAttribType == StateAttribType.Popup && PopupType == PopupType.Down && index == 0) {
+				if (StateAttribType == StateAttribType.DropDownListing && PopupType == PopupType.Down && index == 0) {
 					//绘制已经选中的文本，当它在上面的时候
 					DrawText(state.LocalizedContent, state.Font, rect, dsp);
 					rect.Y += rect.Height;

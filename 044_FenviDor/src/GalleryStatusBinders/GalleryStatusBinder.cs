@@ -17,6 +17,20 @@ namespace GalleryStatusBinders
 		public GraphStatusInfo StatusInfo => (GraphStatusInfo) ((StatusGalleryNotifier) _value).StatusInfo;
 		public GraphStateInfo GraphState { get; private set; }
 
+		/// <summary>
+		/// Follows status <paramref name="stateIndex"/> of <paramref name="graph"/> (looked up again in the current
+		/// project's graphics library, so a relinked graph is followed) and the per-state settings
+		/// <paramref name="graphState"/>; any change of either raises GalleryChanged.
+		/// </summary>
+		public GalleryStatusBinder(GraphLibInfo graphLib, GraphInfo graph, int stateIndex, GraphStateInfo graphState)
+		{
+			if (graph == null) throw new ArgumentNullException("graph");
+			if (graphState == null) throw new ArgumentNullException("graphState");
+			_value = new StatusGalleryNotifier(new ObservableGraphInfo(graph.Id), stateIndex);
+			GraphState = graphState;
+			BindListen();
+		}
+
 	    private void BindListen()
 		{
 			((GalleryNotifierBase) _value).GalleryChanged += OnGalleryInfoPropertyChanged;

@@ -15,5 +15,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions
             [Out, Optional, MarshalAs(UnmanagedType.LPArray)] UInt16[] infs	// 返回的字模信息，依次为 
             // 宽，高，字模大小，字模矩阵宽度，字模矩阵高度
         );
+
+        // Draws a string with a font into a display buffer, laid out in rt (TextUtils.DrawText's native half).
+        [DllImport("FGL.dll", CallingConvention = CallingConvention.Cdecl)]
+        internal static extern int FGLDrawText(TRect rt, [MarshalAs(UnmanagedType.LPWStr)] string text, ref TFont ft, ref DspBuf dsp, int flag);
     }
 }

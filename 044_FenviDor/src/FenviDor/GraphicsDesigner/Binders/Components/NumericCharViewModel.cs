@@ -25,6 +25,24 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         private GraphPropertyGalleryInfo galleryInfo;
         private readonly NumericCharSizeRestriction numericCharSizeRestriction;
 
+        /// <summary>
+        /// Binds the view to the model: the text through its text binder, the size limits, the
+        /// background graph drawn from <paramref name="graphLib"/> in its own chosen state, and the
+        /// handlers that Dispose takes off again.
+        /// </summary>
+        public NumericCharViewModel(NumericChar view, NumericCharInfo model, FenviDor.HMI.GraphLibInfo graphLib)
+            : base(view, model)
+        {
+            this.textBinder = new NumericCharTextBinder(model);
+            this.numericCharSizeRestriction = new NumericCharSizeRestriction(model);
+            this.GalleryInfo = new GraphPropertyGalleryInfo(model.GraphicsesProperty, graphLib,
+                FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+            model.NormalData.PropertyChanged += this.OnNumericCharDataChanged;
+            model.FontData.FontWithStyle.PropertyChanged += this.OnDataInfodChanged;
+            view.Loaded += this.OnNumericCharLoaded;
+            Bind();
+        }
+
         public GraphPropertyGalleryInfo GalleryInfo
         {
             get

@@ -79,6 +79,19 @@ namespace FenviDor.GraphicsDesigner.Binders.Gallery
                 .OnChanged((StatusGalleryNotifier t) => t.GraphInfo);
         }
 
+        /// <summary>
+        /// Follows the status numbered <paramref name="index"/> of the graph that
+        /// <paramref name="observableGraphInfo"/> holds.
+        /// </summary>
+        public StatusGalleryNotifier([NotNull] ObservableGraphInfo observableGraphInfo, int index)
+        {
+            if (observableGraphInfo == null) throw new ArgumentNullException("observableGraphInfo");
+            m_Index = index;
+            ObservableGraphInfo = observableGraphInfo;
+            GraphInfo = observableGraphInfo.GraphInfo;
+            UpdateStatusInfo();
+        }
+
         private void UpdateStatusInfo()
         {
             // SingleOrDefault throws if two statuses share m_Index; yields null when none match or
