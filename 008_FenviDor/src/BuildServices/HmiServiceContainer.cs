@@ -483,7 +483,7 @@ namespace BuildServices
         /// 获取按字体样式库加载的字体样式服务。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService FontStyleService()
+        public FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService FontStyleLibraryService()
         {
             if (_fontStyleLibraryService == null)
             {

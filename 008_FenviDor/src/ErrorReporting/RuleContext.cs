@@ -24,6 +24,7 @@ using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.AddressLabel;
 using Torvoto.Services;
 using BuildContexts;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace ErrorReporting
 {

@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.Models.WatchAddressTable
     [Serializable]
     public class WatchAddressTableModel : ModelBaseModel, IWatchAddressTableModel
     {
-        public List<WatchAddressItemModel> WatchAddressItems { get; set; }
+        public List<WatchAddressItemInfo> WatchAddressItems { get; set; }
 
         [NotNull]
         public static WatchAddressTableModel Load([NotNull] FileName fileName)
@@ -29,7 +29,7 @@ namespace FenviDor.Hmi.Models.WatchAddressTable
             // A missing file gives an empty table rather than an error.
             if (!File.Exists(fileName))
             {
-                return new WatchAddressTableModel() { WatchAddressItems = new List<WatchAddressItemModel>() };
+                return new WatchAddressTableModel() { WatchAddressItems = new List<WatchAddressItemInfo>() };
             }
             return Load(DataContractSerializerHelper.LoadDto<WatchAddressTableInfoDto>(fileName));
         }
@@ -58,7 +58,7 @@ namespace FenviDor.Hmi.Models.WatchAddressTable
                 // Word counts are adjusted in the records before the item models are built from
                 // them.
                 CalDtoSearchRegWordCount(dto.WatchAddressItems);
-                WatchAddressItems = dto.WatchAddressItems.Select(WatchAddressItemModel.Load).ToList();
+                WatchAddressItems = dto.WatchAddressItems.Select(WatchAddressItemInfo.FetchAsChild).ToList();
             }
         }
 
@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Models.WatchAddressTable
 
             if (WatchAddressItems != null)
             {
-                dto.WatchAddressItems = WatchAddressItems.Select(t => t.Save()).ToList();
+                dto.WatchAddressItems = WatchAddressItems.Select(t => { var item = new WatchAddressItemInfoDto(); t.Save(item); return item; }).ToList();
             }
 
             return dto;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Locating;
 using FenviDor.Hmi.Services;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
+using Torvoto;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Device.EthernetService;

@@ -48,7 +48,7 @@ namespace FenviDor.Build.Commands
 
         public bool CanExecute(object parameter)
         {
-            var hmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
+            var hmiProject = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
             if (hmiProject == null)
             {
                 return false;

@@ -21,7 +21,7 @@ namespace FenviDor.Build.Commands
         public bool CanExecute(object parameter)
         {
             // With no open project, the command stays disabled.
-            var hmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
+            var hmiProject = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
             if (hmiProject == null)
             {
                 return false;

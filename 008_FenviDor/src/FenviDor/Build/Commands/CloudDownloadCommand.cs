@@ -100,7 +100,7 @@ namespace FenviDor.Build.Commands
         /// <returns></returns>
         public bool CanExecute(object parameter)
         {
-            var currentHmiProject = Hmi.Services.HmiServices.ProjectService.CurrentProject;
+            var currentHmiProject = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
             if (currentHmiProject == null)
             {
                 return false;

@@ -20,7 +20,7 @@ namespace FenviDor.Build.WatchAddressTable
 		/// Both fields are null until Inititalize runs; every member but Inititalize throws before
 		/// then.
 		/// </summary>
-		private List<WatchAddressItemModel>		items;
+		private List<FenviDor.Models.HMI.WatchAddressItemInfo>		items;
 		private WatchAddressTableModel			tableModel;
 
 		public	void	Inititalize
