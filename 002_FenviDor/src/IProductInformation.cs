@@ -17,6 +17,8 @@ namespace FenviDor
         /// </summary>
         string FullVersion { get; }
 
+        ImageSource DefaultIcon { get; }
+
         /// <summary>
         /// True for a branded build; OemName then names the brand.
         /// </summary>
@@ -41,20 +43,5 @@ namespace FenviDor
         /// The brands (OEM names, comma separated) whose projects this build opens; null for none.
         /// </summary>
         string SupportOEMID { get; }
-    }
-
-    /// <summary>
-    /// The product's icon. It stays off IProductInformation, so that the product's information also loads where WPF does
-    /// not run (the tests under Mono). The build ships no icon art: windows keep the host's default icon.
-    /// </summary>
-    public static class ProductInformationExtensions
-    {
-        extension(IProductInformation productInformation)
-        {
-            public ImageSource DefaultIcon
-            {
-                get { return null; }
-            }
-        }
     }
 }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using ICSharpCode.SharpDevelop;
 using Torvoto.Infrastructure.EnterpriseLibrary;
+using Unity;
 
 namespace FenviDorHost
 {
@@ -23,7 +24,15 @@ namespace FenviDorHost
             string folder = Path.GetFullPath(args[0]);
             string manifest = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviDor.addin");
 
-            DependencyResolverStartup.Start();
+            var container = DependencyResolverStartup.Start();
+            try
+            {
+                RegisterProductInformation(container);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("product information not registered: " + Describe(e));
+            }
             AddInHost.StepFailed += (id, e) => Console.Error.WriteLine("start-up step " + id + " failed: " + Describe(e));
             var addIn = AddInHost.Load(manifest);
             var failed = AddInHost.Start();
@@ -67,6 +76,12 @@ namespace FenviDorHost
                 Console.Error.WriteLine(args[1] + " failed: " + Describe(e));
                 return 1;
             }
+        }
+
+        /// <summary>What the host program hands the add-in. Apart, as its type names WPF, which a run without it lacks.</summary>
+        static void RegisterProductInformation(IUnityContainer container)
+        {
+            container.RegisterInstance<FenviDor.IProductInformation>(new HostProductInformation());
         }
 
         /// <summary>The error behind the wrappers; says so where it is WPF that could not be loaded.</summary>
