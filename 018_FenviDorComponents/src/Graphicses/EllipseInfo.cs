@@ -194,7 +194,7 @@ namespace FenviDor.Components.Graphicses
 
             // Enum.Parse is case-sensitive and throws ArgumentException on an unknown name. The UI
             // value must therefore carry an exact member name of the model enum.
-            if (relation.UIProperty == Ellipse.EllipseTypeProperty) { this.NormalInfo.EllipseType = (EllipseType)Enum.Parse(typeof(EllipseType), value.ToString()); return; }
+            if (relation.UIProperty == Ellipse.EllipseTypeProperty) { this.NormalInfo.EllipseType = (FenviDor.Hmi.Components.Graphicses.EllipseType)Enum.Parse(typeof(FenviDor.Hmi.Components.Graphicses.EllipseType), value.ToString()); return; }
             if (relation.UIProperty == ShapeDashStyle.IsLineUsedProperty) { this.NormalInfo.BorderStyle.IsLineUsed = Boolean.Parse(value.ToString()); return; }
             if (relation.UIProperty == ShapeDashStyle.LineColorProperty) { this.NormalInfo.BorderStyle.LineColor = value.ToString(); return; }
             if (relation.UIProperty == ShapeDashStyle.LineDashStyleProperty) { this.NormalInfo.BorderStyle.LineDashStyle = (DashStyleType)Enum.Parse(typeof(DashStyleType), value.ToString()); return; }

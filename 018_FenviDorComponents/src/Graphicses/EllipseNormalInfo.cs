@@ -128,7 +128,7 @@ namespace FenviDor.Components.Graphicses
             // running early could reach a child that is still null.
             using (BypassPropertyChecks)
             {
-                EllipseType = EllipseType.Common;
+                EllipseType = EllipseType.Ellipse;
                 BorderStyle = GraphicsDashStyle.CreateAsChild();
                 Position = GraphicsPosition.CreateAsChild();
                 Rotate = GraphicsRotate.CreateAsChild();
@@ -141,7 +141,7 @@ namespace FenviDor.Components.Graphicses
                 Init();
 
                 // Seeds the restore value with the starting height, so a restore before any switch
-                // to Ellipse has a value to use.
+                // to Circle has a value to use.
                 _preHeight = Position.Height;
 
             }
@@ -199,14 +199,14 @@ namespace FenviDor.Components.Graphicses
         {
             base.OnChildChanged(e);
 
-            // Keeps width and height equal while EllipseType is Ellipse. Edits made by an undo are
+            // Keeps width and height equal while EllipseType is Circle. Edits made by an undo are
             // let through unchanged, so that reversing one side does not overwrite the other.
             if (e.ChildObject != null && e.ChildObject == Position && e.PropertyChangedArgs != null)
             {
                 //若是长宽或等于变换引发，而非由高变换引发，并且类型为“圆形”，那么让高与宽等高
                 if (e.PropertyChangedArgs.PropertyName == GraphicsPosition.WidthProperty.Name)
                 {
-                    if (!Position.IsPropertyReversing(GraphicsPosition.WidthProperty) && EllipseType == EllipseType.Ellipse)
+                    if (!Position.IsPropertyReversing(GraphicsPosition.WidthProperty) && EllipseType == EllipseType.Circle)
                     {
                         // Setting Height raises another child change for Height, which copies the
                         // width back. Because both values are already equal, the chain stops
@@ -217,7 +217,7 @@ namespace FenviDor.Components.Graphicses
                 }
                 else if (e.PropertyChangedArgs.PropertyName == GraphicsPosition.HeightProperty.Name)
                 {
-                    if (!Position.IsPropertyReversing(GraphicsPosition.HeightProperty) && EllipseType == EllipseType.Ellipse)
+                    if (!Position.IsPropertyReversing(GraphicsPosition.HeightProperty) && EllipseType == EllipseType.Circle)
                     {
                         Position.Width = Position.Height;
                         return;
@@ -299,9 +299,9 @@ namespace FenviDor.Components.Graphicses
 
                 switch (target.EllipseType)
                 {
-                    case EllipseType.Common:
-                        break;
                     case EllipseType.Ellipse:
+                        break;
+                    case EllipseType.Circle:
                         // Saves the current height before squaring the shape, so that a later type
                         // change can return to it. For example, a 100 × 40 shape becomes 100 × 100
                         // and 40 is kept.
@@ -309,8 +309,8 @@ namespace FenviDor.Components.Graphicses
                         target.Position.Height = target.Position.Width;
                         
                         break;
-                    // Any type other than Common and Ellipse gets the height saved at the last
-                    // switch to Ellipse. Switching to Common leaves the size as it is.
+                    // Any type other than Ellipse and Circle gets the height saved at the last
+                    // switch to Circle. Switching to Ellipse leaves the size as it is.
                     default:
                         target.Position.Height = target._preHeight;
                         break;
@@ -339,7 +339,7 @@ namespace FenviDor.Components.Graphicses
             // A child missing from the DTO leaves the property at its current value.
             using (BypassPropertyChecks)
             {
-                // The type is loaded with rules bypassed, so a stored Ellipse type does not reset
+                // The type is loaded with rules bypassed, so a stored Circle type does not reset
                 // the height.
                 EllipseType = ellipseNormalInfoDto.EllipseType.FromDto();
 

@@ -148,7 +148,7 @@ namespace FenviDor.Components.Graphicses
             using (BypassPropertyChecks)
             {
                 ControlAddress = AddressInfo.CreateAsChild();
-                ControlAddress.AddressType = AddressType.X;
+                ControlAddress.AddressType = AddressType.Bit;
                 Color = GraphicsHelper.GetColorName(100);
                 // Init must run on every path that produces an instance (create, fetch,
                 // deserialize), because event subscriptions are not serialized and would be lost

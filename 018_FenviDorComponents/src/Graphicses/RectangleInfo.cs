@@ -289,7 +289,7 @@ namespace FenviDor.Components.Graphicses
             //基本图形属性
             else if (relation.UIProperty == Rectangle.RectangleTypeProperty)
             {
-                NormalInfo.RectangleType = (RectangleType)Enum.Parse(typeof(RectangleType), value.ToString());
+                NormalInfo.RectangleType = (FenviDor.Hmi.Components.Graphicses.RectangleType)Enum.Parse(typeof(FenviDor.Hmi.Components.Graphicses.RectangleType), value.ToString());
             }
             else if (relation.UIProperty == ShapeDashStyle.IsLineUsedProperty)
             {

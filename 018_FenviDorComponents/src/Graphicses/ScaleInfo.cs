@@ -248,7 +248,7 @@ namespace FenviDor.Components.Graphicses
                 case ScaleType.Arc:
                     key = "Icon.FenviDor.ArcScale";
                     break;
-                case ScaleType.Round:
+                case ScaleType.Circle:
                     key = "Icon.FenviDor.RoundScale";
                     break;
                 default:

@@ -329,6 +329,12 @@ namespace FenviDor.Components.Graphicses
 			get { return SelectedStringIdAddress; }
 		}
 
+		/// <summary>
+		/// Set by LampAddressValueColorItemInfo when a value colour is added to this text's lamp while its settings are
+		/// open; nothing reads or saves it yet.
+		/// </summary>
+		public bool IsVisable { get; set; }
+
 		#endregion
 
 		#region 构造
@@ -430,7 +436,7 @@ namespace FenviDor.Components.Graphicses
 			BusinessRules.AddRule(new Lambda(StringIdTypeProperty, t =>
 			{
 				var itemInfo = t.Target as StaticTextNormalInfo;
-				if (itemInfo.UsingType == StaticTextUsingType.StringTable && itemInfo.StringIdType == VariableType.DevicePosition)
+				if (itemInfo.UsingType == StaticTextUsingType.StringTable && itemInfo.StringIdType == VariableType.Variable)
 				{
 					itemInfo.SelectedStringIdAddress.DataTypeIsVisible = false;
 					// The address is read on the line above before this null check, so

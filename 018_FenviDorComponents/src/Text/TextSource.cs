@@ -149,18 +149,18 @@ using Torvoto;
         }
 
         /// <summary>
-        /// Register and variable text modes get no provider here, so their Text is empty. A library
+        /// String-table and None modes get no provider here, so their Text is empty. A library
         /// reference with an empty id or a negative status id also gets no provider.
         /// </summary>
         private void RefreshTextProvider()
         {
             switch(this.TextModel.UsingType)
             {
-                case TextUsingType.UsingLabelText:
+                case TextUsingType.Tag:
                     this.Source = new LabelTextSource(this._languageId, this.TextModel.Items);
 
                     break;
-                case TextUsingType.UsingTextLibrary:
+                case TextUsingType.TextLib:
                     if(this.TextModel.TextLibraryId.IsEmpty() || this.TextModel.TextLibraryStatusId < 0)
                     {
                         this.Source = null;
@@ -171,11 +171,11 @@ using Torvoto;
                     }
 
                     break;
-                case TextUsingType.UsingRegister:
+                case TextUsingType.StringTable:
                     this.Source = null;
 
                     break;
-                case TextUsingType.UsingVariableText:
+                case TextUsingType.None:
                     this.Source = null;
 
                     break;
@@ -219,7 +219,7 @@ using Torvoto;
             }
 
             // Outside library mode, id edits do not rebuild the provider.
-            if(this.TextModel.UsingType == TextUsingType.UsingTextLibrary)
+            if(this.TextModel.UsingType == TextUsingType.TextLib)
             {
                 this.RefreshTextProvider();
             }

@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.Models.Font
                 string fontStyleName = this._model.FontStyleName;
 
                 // 取得字体风格库服务对象
-                IFontStyleLibraryServices service = ruleContext.Services.FontStyleLibraryService;
+                FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService service = ruleContext.Services.FontStyleLibraryService;
 
                 // 判断是否存在该字体风格
                 if (!service.IsFontStyleExsist(fontStyleName))

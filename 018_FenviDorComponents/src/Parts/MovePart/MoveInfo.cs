@@ -554,7 +554,7 @@ namespace FenviDor.Components.Parts.MovePart
             {
                 if (moveInfoDto.IndicatorProperty != null)
                 {
-                    moveInfoDto.Indicator = moveInfoDto.IndicatorProperty.ToIndicator();
+                    moveInfoDto.Indicator = moveInfoDto.IndicatorProperty.ToIndicator(false, null);
                 }
                 if (moveInfoDto.TagProperty != null)
                 {
@@ -708,7 +708,7 @@ namespace FenviDor.Components.Parts.MovePart
 
                 // In multilingual mode the language items are renumbered 1, 2, 3… in their current
                 // LanguageId order, which overwrites the stored language ids.
-                if (moveInfoDto.Tag.UsingType == FenviDor.Components.Text.TextUsingTypeDto.MultilingualMode)
+                if (moveInfoDto.Tag.UsingType == FenviDor.Components.Text.TextUsingTypeDto.Tag)
                 {
                     int count = 1;
                     foreach (TagStatusLanguageDto temp2 in tempStatus.Items.OrderBy(t => t.LanguageId).ToList())

@@ -453,7 +453,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // For multi-language tags, each status's items are renumbered to language ids
                 // starting at 1, in the order of their old language ids. For example, 3 and 7
                 // become 1 and 2.
-                if (switchInfoDto.Tag.UsingType==Components.Text.TextUsingTypeDto.Multiple)
+                if (switchInfoDto.Tag.UsingType==Components.Text.TextUsingTypeDto.Tag)
                 {
                     int langId = 1;
                     foreach (var itemDto in tempStatus.Items.OrderBy(t=>t.LanguageId))

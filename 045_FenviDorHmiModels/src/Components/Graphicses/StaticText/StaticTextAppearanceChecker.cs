@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 var m = _model as StaticTextAppearanceModel;
                 if (m != null)
                 {
-                    if (m.PictureOrigin == PictureOriginType.Import)
+                    if (m.PictureOrigin == PictureOriginType.File)
                     {
                         // An empty path and a path with no file on disk both count as missing.
                         // File.Exists also returns false for an invalid or inaccessible path.
@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                             return;
                         }
                     }
-                    else if (m.PictureOrigin == PictureOriginType.Storage)
+                    else if (m.PictureOrigin == PictureOriginType.GraphicsLibrary)
                     {
                         // A gallery picture counts as missing only when no id is set. The id is
                         // not looked up here.

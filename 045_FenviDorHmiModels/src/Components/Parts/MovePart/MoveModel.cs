@@ -155,7 +155,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
 
                         // In multi-language mode, language ids are renumbered from 1 in the order
                         // of the old ids. For example, 3 and 7 become 1 and 2.
-                        if (moveInfoDto.Tag.UsingType == TextUsingTypeDto.MultiLanguage)
+                        if (moveInfoDto.Tag.UsingType == TextUsingTypeDto.Tag)
                         {
                             var langId = 1;
                             foreach (var langStatus in tempStatus.Items.OrderBy(t => t.LanguageId))
