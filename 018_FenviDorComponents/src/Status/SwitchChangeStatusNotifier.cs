@@ -115,26 +115,26 @@ namespace FenviDor.Components.Status
                 return;
             }
 
-            // A new word-info object only matters in word-address mode. In Current mode the
+            // A new word-info object only matters in word-address mode. In Bit mode the
             // existing CurrentStatusNotifier is kept.
-            if (SwitchChange.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.FromWordAddress)
+            if (SwitchChange.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Word)
             {
                 StatusChangedNotifier = new WordSwitchChangeStatusNotifier(SwitchChange.SwitchChangeWordInfo);
             }
         }
 
         /// <summary>
-        /// This picks the status source from the switch type. Any enum value other than Current or
-        /// FromWordAddress throws, so a new switch type needs a case here.
+        /// This picks the status source from the switch type. Any enum value other than Bit or
+        /// Word throws, so a new switch type needs a case here.
         /// </summary>
         private void RefreshStatusChangedNotifier()
         {
             switch (SwitchChange.SwitchChangeNormalInfo.SwitchChangeType)
             {
-                case SwitchChangeType.Current:
+                case SwitchChangeType.Bit:
                     StatusChangedNotifier = new CurrentStatusNotifier();
                     break;
-                case SwitchChangeType.FromWordAddress:
+                case SwitchChangeType.Word:
                     StatusChangedNotifier = new WordSwitchChangeStatusNotifier(SwitchChange.SwitchChangeWordInfo);
                     break;
                 default:

@@ -140,11 +140,11 @@ namespace FenviDor.Components.Status
             }
             switch (SwitchChangeWordInfo.SwitchChangeIllegalInputType)
             {
-                case SwitchChangeIllegalInputType.Zero:
-                    // In Zero mode the result is the States count itself, not 0.
+                case SwitchChangeIllegalInputType.ShowErrorState:
+                    // In ShowErrorState mode the result is the States count itself, not 0.
                     return states;
-                case SwitchChangeIllegalInputType.HoldOn:
-                    // HoldOn returns the last computed StatusId, so the shown state stays put
+                case SwitchChangeIllegalInputType.KeepCurrentState:
+                    // KeepCurrentState returns the last computed StatusId, so the shown state stays put
                     // while the input is out of range. During construction this is the field's
                     // initial 0.
                     return StatusId;

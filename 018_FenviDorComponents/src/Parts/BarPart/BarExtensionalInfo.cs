@@ -573,8 +573,8 @@ namespace FenviDor.Components.Parts.BarPart {
             // The defaults are assigned inside the suspended scope, so the rules do not run
             // against an object whose children are only partly built. For example, TopBound exists
             // before BottomBound has been assigned.
-            this.RunPropertyCheckActionInSuspendState(
-                scopedPropertyCheckManager => {
+            using (BypassPropertyChecks)
+                {
                     UseBorderColor = true;
                     UseBackground = true;
                     // Each child is created before any of its members is set, because lines like
@@ -612,7 +612,7 @@ namespace FenviDor.Components.Parts.BarPart {
                     BlockValue.Variable.DataTypeIsEnabled = false;
                     BlockErrorValue.Variable.DataTypeIsEnabled = false;
                 }
-            );
+
             // The base call comes after the defaults are in place.
             base.Child_Create();
         }
@@ -658,11 +658,11 @@ namespace FenviDor.Components.Parts.BarPart {
             var lowerLimitRule = new Lambda(BottomBoundProperty, t => {
                 var barExtensionInfo = t.Target as BarExtensionalInfo;
                 // The limits are compared only when the alarm is enabled and both bounds are of
-                // NumberType.Double; any other type skips the check. The test is >=, so equal
+                // NumberType.Constant; any other type skips the check. The test is >=, so equal
                 // limits also fail: bottom 50 and top 50 is an error.
                 if (barExtensionInfo.AlarmAtBound &&
-                    barExtensionInfo.BottomBound.Type == NumberType.Double &&
-                    barExtensionInfo.TopBound.Type == NumberType.Double &&
+                    barExtensionInfo.BottomBound.Type == NumberType.Constant &&
+                    barExtensionInfo.TopBound.Type == NumberType.Constant &&
                     double.Parse(barExtensionInfo.BottomBound.Constant) >= double.Parse(barExtensionInfo.TopBound.Constant)) {
                     t.AddErrorResult(LowerLimit_Must_Less_Then_UpperLimit);
                 }
@@ -673,8 +673,8 @@ namespace FenviDor.Components.Parts.BarPart {
             var upperLimitRule = new Lambda(TopBoundProperty, t => {
                 var barExtensionInfo = t.Target as BarExtensionalInfo;
                 if (barExtensionInfo.AlarmAtBound &&
-                    barExtensionInfo.BottomBound.Type == NumberType.Double &&
-                    barExtensionInfo.TopBound.Type == NumberType.Double &&
+                    barExtensionInfo.BottomBound.Type == NumberType.Constant &&
+                    barExtensionInfo.TopBound.Type == NumberType.Constant &&
                     double.Parse(barExtensionInfo.BottomBound.Constant) >= double.Parse(barExtensionInfo.TopBound.Constant)) {
                     t.AddErrorResult(LowerLimit_Must_Less_Then_UpperLimit);
                 }

@@ -305,13 +305,13 @@ namespace FenviDor.Components.Parts.BarPart
                 throw new ArgumentNullException("barGenericInfoDto");
             }
             // Saves from before version 2 may lack OriginVariable, so one is built here before any
-            // child is fetched. Only a clavate bar copies its old fixed Origin into the constant;
+            // child is fetched. Only a sector bar copies its old fixed Origin into the constant;
             // other bar types keep the default. This writes into the DTO the caller passed in.
             if (barGenericInfoDto.Version < 2 && barGenericInfoDto.OriginVariable == null)
             {
                 //老的数据，补值
                 barGenericInfoDto.OriginVariable = NumberInfoDto.Default();
-                if (barGenericInfoDto.BarType == BarTypeDto.Clavate)
+                if (barGenericInfoDto.BarType == BarTypeDto.Sector)
                 {
                     barGenericInfoDto.OriginVariable.Constant = barGenericInfoDto.Origin;
                 }

@@ -256,10 +256,10 @@ namespace FenviDor.Components.Parts.BarPart
 
                         // A horizontal bar allows only a Top or Bottom scale. Any other position
                         // falls back to Top.
-                        if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Top &&
-                            BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Bottom)
+                        if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Up &&
+                            BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Down)
                         {
-                            BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.Top;
+                            BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.Up;
                         }
                     }
                     else if (Generic.ClavateDirection == BarClavateDirection.Up ||
@@ -288,10 +288,10 @@ namespace FenviDor.Components.Parts.BarPart
 
                 // A sector allows only the two quarter positions. Any other position falls back to
                 // Bottom_Right_Quarter.
-                if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Bottom_Right_Quarter &&
-                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Top_Left_Quarter)
+                if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.BottomRight &&
+                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.TopLeft)
                 {
-                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.Bottom_Right_Quarter;
+                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.BottomRight;
                 }
             }
         }

@@ -73,7 +73,7 @@ namespace FenviDor.Components.Parts.BarPart
             {
                 // A new scale defaults to an 8-point black TrueType font.
                 FontInfo = FontInfo.CreateAsChild();
-                FontInfo.FontType = FontType.TrueType;
+                FontInfo.FontType = FontType.Vector;
                 FontInfo.FontSize = 8;
                 FontInfo.FontColor = "Black";
 

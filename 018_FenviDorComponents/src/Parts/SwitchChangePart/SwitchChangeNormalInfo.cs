@@ -174,14 +174,14 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 // Switching the type later then needs no new child, and Init can attach handlers
                 // to each one.
                 ReadWordAddress = AddressInfo.CreateAsChild();
-                ((ISubAddressInfo)ReadWordAddress).AddressType = Hmi.Address.AddressType.Word;
+                ReadWordAddress.AddressType = Hmi.Address.AddressType.Word;
                 WriteWordAddress = AddressInfo.CreateAsChild();
-                ((ISubAddressInfo)WriteWordAddress).AddressType = Hmi.Address.AddressType.Word;
+                WriteWordAddress.AddressType = Hmi.Address.AddressType.Word;
 
                 ReadBitAddress = AddressInfo.CreateAsChild();
-                ((ISubAddressInfo)ReadBitAddress).AddressType = Hmi.Address.AddressType.Bit;
+                ReadBitAddress.AddressType = Hmi.Address.AddressType.Bit;
                 WriteBitAddress = AddressInfo.CreateAsChild();
-                ((ISubAddressInfo)WriteBitAddress).AddressType = Hmi.Address.AddressType.Bit;
+                WriteBitAddress.AddressType = Hmi.Address.AddressType.Bit;
 
                 // Tab order and mapped key both start at 1.
                 TabOrder = 1;

@@ -526,7 +526,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 GraphicsAnimation = GraphicsAnimation.CreateAsChild();
                 ErrorAddress = AddressInfo.CreateAsChild();
                 // A new error address starts as a bit address.
-                ErrorAddress.AddressType = AddressType.Bits;
+                ErrorAddress.AddressType = AddressType.Bit;
                 FontInfo = FontInfo.CreateAsChild();
                 TagHorizontalPosition = TagHorizontalPositionInfo.CreateAsChild();
                 TagVerticalPosition = TagVerticalPositionInfo.CreateAsChild();

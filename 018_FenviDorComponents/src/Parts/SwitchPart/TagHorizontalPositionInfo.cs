@@ -64,9 +64,9 @@ namespace FenviDor.Components.Parts.SwitchPart
             // runs rules nor marks it dirty.
             using (BypassPropertyChecks)
             {
-                // New horizontal labels default to Around alignment; Margin keeps its default of
+                // New horizontal labels default to Center alignment; Margin keeps its default of
                 // 0.
-                TagHorizontalAlignmentType = TagHorizontalAlignmentType.Around;
+                TagHorizontalAlignmentType = TagHorizontalAlignmentType.Center;
             }
             base.Child_Create();
         }
