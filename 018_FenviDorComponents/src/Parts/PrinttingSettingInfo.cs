@@ -178,7 +178,7 @@ namespace FenviDor.Components.Parts
             BusinessRules.AddRule(new Dependency(UsePrinttingProperty, TriggerAddressProperty));
             // The address is checked only in relation to UsePrintting, so a disabled print may
             // keep an unset address.
-            BusinessRules.AddRule(new CheckAddressValidRule(TriggerAddressProperty, UsePrinttingProperty));
+            BusinessRules.AddRule(new CheckAddressValidRule(TriggerAddressProperty, new[] { UsePrinttingProperty }));
             
             BusinessRules.AddRule(new Dependency(UsePrinttingProperty, HeaderWindowProperty));
             BusinessRules.AddRule(new Dependency(IsPrintHeaderProperty, HeaderWindowProperty));

@@ -250,14 +250,14 @@ namespace FenviDor.Components.Text
         /// </summary>
         private bool UsingHorizontalAnimation()
         {
-            return this.Parameter.UsingAnimation && (this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.ToLeft ||
-                                                     this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.ToRight);
+            return this.Parameter.UsingAnimation && (this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.RightToLeft ||
+                                                     this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.LeftToRight);
         }
 
         private bool UsingVerticalAnimation()
         {
-            return this.Parameter.UsingAnimation && (this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.ToDown ||
-                                                     this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.ToUp);
+            return this.Parameter.UsingAnimation && (this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.TopToBottom ||
+                                                     this.Parameter.AnimationDirectionType == GraphicsAnimationDirectionType.BottomToTop);
         }
 
         public void Dispose()

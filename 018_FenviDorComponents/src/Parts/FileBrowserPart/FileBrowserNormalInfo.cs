@@ -36,9 +36,9 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
         }
 
         [NotNull]
-        public static FileBrowserNormalInfo CreateAsChild(FileBrowserFontType fontType = FileBrowserFontType.Normal,
+        public static FileBrowserNormalInfo CreateAsChild(FileBrowserFontType fontType = FileBrowserFontType.BitmapFont,
             string fontColor = "#FF000000", bool isInitExtensionNames = true) {
-            // The arguments reach Child_Create in this order. By default the font is Normal, the
+            // The arguments reach Child_Create in this order. By default the font is BitmapFont, the
             // color is opaque black in ARGB hex, and the extension list is seeded.
             return DataPortal.CreateChild<FileBrowserNormalInfo>(fontType, fontColor, isInitExtensionNames);
         }

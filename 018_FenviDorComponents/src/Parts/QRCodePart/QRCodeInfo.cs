@@ -119,13 +119,13 @@ namespace FenviDor.Components.Parts.QRCodePart
         {
             if (e.PropertyName == "Width")
             {
-                // AztecCode is exempt from the square rule, so width and height may differ for it.
-                if (NormalInfo.CodeType == CodeType.AztecCode)
+                // A bar code is exempt from the square rule, so width and height may differ for it.
+                if (NormalInfo.CodeType == CodeType.BarCode)
                 {
                     return;
                 }
 
-                // For every code type except AztecCode the part is kept square: a width change
+                // For every code type except BarCode the part is kept square: a width change
                 // copies into height. Setting Height raises this handler again with "Height", but
                 // the sizes then match, so the guard stops the recursion. Example: Width 100 to
                 // 150 gives Height 150, then the Height event sees 150 - 150 = 0 and does nothing.
@@ -139,7 +139,7 @@ namespace FenviDor.Components.Parts.QRCodePart
             }
             else if (e.PropertyName == "Height")
             {
-                if (NormalInfo.CodeType == CodeType.AztecCode)
+                if (NormalInfo.CodeType == CodeType.BarCode)
                 {
                     return;
                 }
