@@ -65,7 +65,7 @@ namespace FenviDor.Components.Parts
                 // Each address starts as an empty child. The address rules below then report an
                 // error until an address is entered, once the matching feature is turned on.
                 this.TriggerRegisterAddress = AddressInfo.CreateAsChild();
-                this.TriggerRegisterAddress.AddressType = AddressType.IO;
+                this.TriggerRegisterAddress.AddressType = AddressType.Bit;
 
                 this.RegisterLocationAddress = AddressInfo.CreateAsChild();
                 // The data type of the location address is fixed, so the editor cannot change it.
@@ -145,13 +145,13 @@ namespace FenviDor.Components.Parts
             this.BusinessRules.AddRule(new Dependency(IsExportCSVProperty, TriggerRegisterAddressProperty));
             this.AddTriggerRegisterAddressRule();
 
-            // The location address is needed only when exporting with the ReadOnly location type.
+            // The location address is needed only when exporting with the RegisterLocation location type.
             // Both switches are listed so that changing either one rechecks it.
             this.BusinessRules.AddRule(new Dependency(IsExportCSVProperty, CSVExportLocationTypeProperty, RegisterLocationAddressProperty));
             this.BusinessRules.AddRule(new Dependency(CSVExportLocationTypeProperty, RegisterLocationAddressProperty));
             this.AddRegisterLocationAddressRule();
 
-            // The custom file name address depends on three switches: export on, CustomSuffix save
+            // The custom file name address depends on three switches: export on, Custom save
             // method and IsCustomFileName. Each switch has its own dependency chain down to the
             // address.
             this.BusinessRules.AddRule(new Dependency(IsExportCSVProperty, SaveMethodProperty, IsCustomFileNameProperty, CustomFileNameAddressProperty));
@@ -239,9 +239,9 @@ namespace FenviDor.Components.Parts
             Lambda rule = new Lambda(RegisterLocationAddressProperty, t =>
             {
                 var exportCSVInfo = (ExportCSVInfo)t.Target;
-                // Only the ReadOnly location type reads the location from a register. Other
+                // Only the RegisterLocation location type reads the location from a register. Other
                 // location types leave this address unchecked.
-                if (exportCSVInfo.IsExportCSV && exportCSVInfo.CSVExportLocationType == CSVExportLocationType.ReadOnly && string.IsNullOrEmpty(exportCSVInfo.RegisterLocationAddress.Abbreviation))
+                if (exportCSVInfo.IsExportCSV && exportCSVInfo.CSVExportLocationType == CSVExportLocationType.RegisterLocation && string.IsNullOrEmpty(exportCSVInfo.RegisterLocationAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.Error_Address}"));
                 }
@@ -259,7 +259,7 @@ namespace FenviDor.Components.Parts
                 var exportCSVInfo = (ExportCSVInfo)t.Target;
                 // Required only when all three switches are on. Turning any one of them off leaves
                 // an empty address valid.
-                if (exportCSVInfo.IsExportCSV && exportCSVInfo.SaveMethod == HistoryDataSaveMethod.CustomSuffix && exportCSVInfo.IsCustomFileName && string.IsNullOrEmpty(exportCSVInfo.CustomFileNameAddress.Abbreviation))
+                if (exportCSVInfo.IsExportCSV && exportCSVInfo.SaveMethod == HistoryDataSaveMethod.Custom && exportCSVInfo.IsCustomFileName && string.IsNullOrEmpty(exportCSVInfo.CustomFileNameAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.Error_Address}"));
                 }
@@ -334,16 +334,16 @@ namespace FenviDor.Components.Parts
 
             if (property == RegisterLocationAddressProperty)
             {
-                // ReadOnly is the only location type that uses the location address, the same
+                // RegisterLocation is the only location type that uses the location address, the same
                 // condition as its rule.
-                return this.IsExportCSV && this.CSVExportLocationType == CSVExportLocationType.ReadOnly;
+                return this.IsExportCSV && this.CSVExportLocationType == CSVExportLocationType.RegisterLocation;
             }
 
             if (property == CustomFileNameAddressProperty)
             {
-                // IsCustomFileName only matters with the CustomSuffix save method, so both must
+                // IsCustomFileName only matters with the Custom save method, so both must
                 // hold as well as export.
-                return this.IsExportCSV && this.SaveMethod == HistoryDataSaveMethod.CustomSuffix && IsCustomFileName;
+                return this.IsExportCSV && this.SaveMethod == HistoryDataSaveMethod.Custom && IsCustomFileName;
             }
 
             if (property == ExportProgressAddressProperty)

@@ -465,14 +465,14 @@ namespace FenviDor.Components.Parts
         private void AddRegisterLocationAddressRule()
         {
             // The location address is required only when export is on and the location type is
-            // Address; other location types need no address.
+            // RegisterLocation; other location types need no address.
             var registerLocationRule = new Csla.Rules.CommonRules.Lambda(RegisterLocationAddressPDFProperty,
                                                                           t =>
                                                                           {
                                                                               var target = t.Target as ExportPDFInfo;
 
                                                                               if (target.IsExportPDF &&
-                                                                                  (target.PDFExportLocationType == CSVExportLocationType.Address) &&
+                                                                                  (target.PDFExportLocationType == CSVExportLocationType.RegisterLocation) &&
                                                                                   (string.IsNullOrEmpty(target.RegisterLocationAddressPDF.Abbreviation)))
                                                                               {
                                                                                   t.AddErrorResult(
@@ -490,7 +490,7 @@ namespace FenviDor.Components.Parts
         private void AddCustomFileNameAddressRule()
         {
             // The file-name address is required only when export is on, the save method is
-            // Separate and a custom name is chosen. This same three-part condition appears in
+            // Custom and a custom name is chosen. This same three-part condition appears in
             // IsPropertyEffective and in the reference relation.
             var customFileNameAddressRule = new Csla.Rules.CommonRules.Lambda(CustomFileNameAddressPDFProperty,
                                                                                t =>
@@ -498,7 +498,7 @@ namespace FenviDor.Components.Parts
                                                                                    var target = t.Target as ExportPDFInfo;
 
                                                                                    if (target.IsExportPDF &&
-                                                                                       (target.SaveMethodPDF == HistoryDataSaveMethod.Separate) &&
+                                                                                       (target.SaveMethodPDF == HistoryDataSaveMethod.Custom) &&
                                                                                        (target.IsCustomFileNamePDF) &&
                                                                                        (string.IsNullOrEmpty(target.CustomFileNameAddressPDF.Abbreviation)))
                                                                                    {
@@ -621,8 +621,8 @@ namespace FenviDor.Components.Parts
 
         /// <summary>
         /// An address counts as in effect only under the same conditions its validation rule uses.
-        /// For example, with export on, the location type set to Address and the save method
-        /// Separate but no custom name, the location address is in effect and the file-name address
+        /// For example, with export on, the location type set to RegisterLocation and the save method
+        /// Custom but no custom name, the location address is in effect and the file-name address
         /// is not.
         /// </summary>
         public override bool IsPropertyEffective(IPropertyInfo property)
@@ -635,13 +635,13 @@ namespace FenviDor.Components.Parts
             if (property == RegisterLocationAddressPDFProperty)
             {
                 return IsExportPDF &&
-                        (PDFExportLocationType == CSVExportLocationType.Address);
+                        (PDFExportLocationType == CSVExportLocationType.RegisterLocation);
             }
 
             if (property == CustomFileNameAddressPDFProperty)
             {
                 return IsExportPDF &&
-                        (SaveMethodPDF == HistoryDataSaveMethod.Separate) &&
+                        (SaveMethodPDF == HistoryDataSaveMethod.Custom) &&
                         IsCustomFileNamePDF;
             }
 
