@@ -66,6 +66,99 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             });
         }
 
+        public static TRect DrawText(TRect rt, string text, Build.Common.Structs.TFont font, DspBuf dsp, int flags)
+        {
+            if (font == null)
+            {
+                throw new ArgumentNullException(nameof(font));
+            }
+
+            return DrawText(rt, text, new TFont
+            {
+                _flag = font._flag,
+                _id = font._id,
+                _size = font._size,
+                _brh = new TBrush { _flag = font._brh._flag, _pat = font._brh._pat, _bk = font._brh._bk },
+                _sclVal = font._sclVal,
+                _rowSpace = font._rowSpace,
+                _colSpace = font._colSpace,
+                _res = font._res,
+                _shd = new TShadow { _offs = new TPoint { _x = font._shd.Offset._x, _y = font._shd.Offset._y }, _c = font._shd._c },
+            }, dsp, flags);
+        }
+
+        /// <summary>
+        /// Draws a text into the display buffer inside <paramref name="rt"/>: its lines are split and measured as
+        /// <see cref="GetTextSize(string, TFont)"/> does, the block is centred vertically in the rectangle and each
+        /// line is placed by the alignment bits of the font's flag or of <paramref name="flags"/> (16 centre,
+        /// 32 right, else left). FGL.dll has no text call that the wrapper declares: each glyph it loads is copied
+        /// into the buffer in the brush colour, its matrix read as one coverage byte a pixel. Under the library's
+        /// stand-in no glyph is loaded, so nothing is drawn; the rectangle the text takes is returned.
+        /// </summary>
+        public static TRect DrawText(TRect rt, string text, TFont font, DspBuf dsp, int flags)
+        {
+            var lines = (text ?? string.Empty).Replace("\r\n", "\n").Split('\n');
+            var size = GetTextSize(text, font);
+            var align = ((uint)flags | font._flag) & 48u;
+            var top = rt._y1 + (int)Math.Floor((rt.Height - size.Height) / 2);
+            var placed = new TRect(rt._x1 + ((align & 16u) != 0 ? Math.Floor((rt.Width - size.Width) / 2) : (align & 32u) != 0 ? rt.Width - size.Width : 0), top, size.Width, size.Height);
+            var y = top;
+            foreach (var line in lines)
+            {
+                var lineSize = GetTextSize(line, font);
+                var x = rt._x1 + (int)((align & 16u) != 0 ? Math.Floor((rt.Width - lineSize.Width) / 2) : (align & 32u) != 0 ? rt.Width - lineSize.Width : 0);
+                foreach (var c in line)
+                {
+                    x += DrawGlyph(c, x, y, font, dsp, rt) + font._colSpace;
+                }
+
+                y += (int)lineSize.Height + font._rowSpace;
+            }
+
+            return placed;
+        }
+
+        private static int DrawGlyph(char c, int x, int y, TFont font, DspBuf dsp, TRect clip)
+        {
+            string fontFile;
+            lock (SyncRoot)
+            {
+                fontFile = font._id > 0 && font._id <= FontFiles.Count ? FontFiles[font._id - 1] : null;
+            }
+
+            IntPtr glyph;
+            var infos = new ushort[16];
+            if (fontFile == null || TextNativeMethods.FGLLoadFontInfo4Char(fontFile, c, ref font, out glyph, infos) == 0)
+            {
+                return 0;
+            }
+
+            int bytes = (dsp._colorBits + 7) / 8;
+            if (glyph != IntPtr.Zero && dsp._buf != IntPtr.Zero && bytes > 0 && bytes <= 4)
+            {
+                var matrix = new byte[infos[3] * infos[4]];
+                System.Runtime.InteropServices.Marshal.Copy(glyph, matrix, 0, matrix.Length);
+                var pixel = BitConverter.GetBytes(font._brh._pat);
+                for (int row = 0; row < infos[4]; row++)
+                {
+                    for (int col = 0; col < infos[3]; col++)
+                    {
+                        int px = x + col, py = y + row;
+                        if (matrix[row * infos[3] + col] == 0 || px < clip._x1 || px > clip._x2 || py < clip._y1 || py > clip._y2
+                            || px < dsp._rt._x1 || px > dsp._rt._x2 || py < dsp._rt._y1 || py > dsp._rt._y2)
+                        {
+                            continue;
+                        }
+
+                        var offset = ((py - dsp._rt._y1) * dsp._rt.Width + (px - dsp._rt._x1)) * bytes;
+                        System.Runtime.InteropServices.Marshal.Copy(pixel, 0, dsp._buf + offset, bytes);
+                    }
+                }
+            }
+
+            return infos[0];
+        }
+
         public static Size GetTextSize(string text, TFont font)
         {
             string fontFile;
