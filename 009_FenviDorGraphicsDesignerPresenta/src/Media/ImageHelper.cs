@@ -168,7 +168,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             return temp;
         }
 
-        public static byte[] GetPixels(BitmapSource source)
+        public static byte[] GetPixels(this BitmapSource source)
         {
             var stride = source.PixelWidth * ((source.Format.BitsPerPixel + 7) / 8);
             var pixels = new byte[stride * source.PixelHeight];

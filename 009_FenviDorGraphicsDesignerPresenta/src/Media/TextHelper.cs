@@ -80,7 +80,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <returns>文本大小。</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1816:CallGCSuppressFinalizeCorrectly")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
-        public static Size GetTextSize(string text, [NotNull]FontParameter fontParameter)
+        public static Size GetTextSize(this string text, [NotNull]FontParameter fontParameter)
         {
             if (fontParameter == null)
             {
@@ -128,7 +128,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <param name="dsp">绘图数据。</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
         public static void DrawText(
-            string text,
+            this string text,
             [NotNull] FontParameter fontParameter,
             Rect rt,
             DspBuf dsp)
@@ -262,7 +262,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// </summary>
         /// <param name="text">文本。</param>
         /// <returns>镜像文本。</returns>
-        public static bool ContainsMirrorTexts(string text)
+        public static bool ContainsMirrorTexts(this string text)
         {
             if (string.IsNullOrEmpty(text))
             {
@@ -281,7 +281,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <returns>源图片。</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         [NotNull]
-        public static BitmapSource GetTextImage(FormattedText formattedText, Brush backgroundBrush = null)
+        public static BitmapSource GetTextImage(this FormattedText formattedText, Brush backgroundBrush = null)
         {
             var drawingVisual = new DrawingVisual();
 
@@ -332,7 +332,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <param name="isAdditionalSpace">是否留额外的空间显示。</param>
         /// <param name="additionalSpace">额外的空间，单位：像素。</param>
         /// <returns>源图片。</returns>
-        public static DspBufSource GetTextBitmap(string text, FontParameter font, bool isAdditionalSpace = false, int additionalSpace = 0)
+        public static DspBufSource GetTextBitmap(this string text, FontParameter font, bool isAdditionalSpace = false, int additionalSpace = 0)
         {
             var textSize = GetTextSize(text, font);
 
