@@ -281,7 +281,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <returns>源图片。</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         [NotNull]
-        public static BitmapSource GetTextImage(FormattedText formattedText, Brush backgroundBrush = null)
+        public static BitmapSource GetTextImage(this FormattedText formattedText, Brush backgroundBrush = null)
         {
             var drawingVisual = new DrawingVisual();
 
@@ -332,7 +332,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         /// <param name="isAdditionalSpace">是否留额外的空间显示。</param>
         /// <param name="additionalSpace">额外的空间，单位：像素。</param>
         /// <returns>源图片。</returns>
-        public static DspBufSource GetTextBitmap(string text, FontParameter font, bool isAdditionalSpace = false, int additionalSpace = 0)
+        public static DspBufSource GetTextBitmap(this string text, FontParameter font, bool isAdditionalSpace = false, int additionalSpace = 0)
         {
             var textSize = GetTextSize(text, font);
 
