@@ -22,7 +22,9 @@ namespace FenviDor.Hmi.Device {
   public enum TPType {
     Res, Cap, NA,
     /// <summary>A panel with the drop-down screen region (InitializationTaskForWindow); read by name from the device index.</summary>
-    Regional
+    Regional,
+    // A simulated panel (read by 058's ExtendedPropertyViewModel, which then shows no operation tips).
+    SimulatorType
   }
 
   public enum KeyboardType {

@@ -13,6 +13,12 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay")]
         CharDisplay,
         [ResourceKey("FenviDor.Components.Parts.NumericCharPart.OperationAttrib.CharInput")]
-        CharInput
+        CharInput,
+        // Read by 017's NewFontInfo, whose font rules exempt these two modes.
+        Const,
+        Pointer,
+        // Read by 044's NumericCharViewModel: the modes whose text block uses the character setting.
+        Plus,
+        Dynamic
     }
 }

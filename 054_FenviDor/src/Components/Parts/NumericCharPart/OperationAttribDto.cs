@@ -18,5 +18,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
         CharDisplay,
         [EnumMember(Value = "CharInput")]
         CharInput,
+        [EnumMember(Value = "Const")]
+        Const,
+        [EnumMember(Value = "Pointer")]
+        Pointer,
+        [EnumMember(Value = "Plus")]
+        Plus,
+        [EnumMember(Value = "Dynamic")]
+        Dynamic,
     }
 }
