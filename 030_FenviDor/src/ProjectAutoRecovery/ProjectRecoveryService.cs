@@ -54,11 +54,11 @@ namespace ProjectAutoRecovery
         {
             // Returns without setting _checkedForRecovery, so a later Recover call throws instead
             // of reading a null dictionary.
-            if (!Directory.Exists(RecoveryPaths.AutoRecoverDirectory))
+            if (!Directory.Exists((string)RecoveryPaths.AutoRecoverDirectory))
                 return false;
 
             // Materialized first so the dictionary can be sized by the number of directories.
-            List<string> list = Enumerable.ToList(Directory.EnumerateDirectories(RecoveryPaths.AutoRecoverDirectory));
+            List<string> list = Enumerable.ToList(Directory.EnumerateDirectories((string)RecoveryPaths.AutoRecoverDirectory));
 
             _recoverManagers = new Dictionary<string, AutoRecoverManager>(list.Count);
 
@@ -120,7 +120,7 @@ namespace ProjectAutoRecovery
 
         private bool PromptRecover(AutoRecoverManager projectRecover)
         {
-            RecoverInformation information = projectRecover.RecoverInformation;
+            RecoverInformation information = projectRecover.Config;
             RecoveringInformationViewModel recoverViewModel = new RecoveringInformationViewModel(information.ProjectName, information.ProjectLocation, information.SavedTime);
             recoverViewModel.DisplayName = this._stringParser.Parse("${res:AutoRecover_RecoverViewTitle}");
             _windowManager.ShowDialog(recoverViewModel, null, (IDictionary<string, object>)WindowManagerSettings.GetNoResizeFixedWidthDialogSettings(400.0));
@@ -164,8 +164,8 @@ namespace ProjectAutoRecovery
 
         private bool BackupOriginalProject(AutoRecoverManager projectRecover, out string backupPath)
         {
-            RecoverInformation information = projectRecover.RecoverInformation;
-            backupPath = Path.Combine(RecoveryPaths.BackupDirectory, RecoveryPaths.CreateOriginalBackupName(information.ProjectName));
+            RecoverInformation information = projectRecover.Config;
+            backupPath = Path.Combine((string)RecoveryPaths.BackupDirectory, RecoveryPaths.CreateOriginalBackupName(information.ProjectName));
             try
             {
                 projectRecover.BackupProject(backupPath);
@@ -186,8 +186,8 @@ namespace ProjectAutoRecovery
         {
             try
             {
-                RecoverInformation information = projectRecover.RecoverInformation;
-                string newProjectRecordFileName = Path.Combine(RecoveryPaths.BackupDirectory, RecoveryPaths.CreateRecoveredBackupName(information.ProjectName));
+                RecoverInformation information = projectRecover.Config;
+                string newProjectRecordFileName = Path.Combine((string)RecoveryPaths.BackupDirectory, RecoveryPaths.CreateRecoveredBackupName(information.ProjectName));
                 projectRecover.ExportRecoverData(newProjectRecordFileName);
                 return true;
             }
@@ -210,7 +210,7 @@ namespace ProjectAutoRecovery
         /// </summary>
         private void LoadRecoveredProject(AutoRecoverManager projectRecover)
         {
-            RecoverInformation information = projectRecover.RecoverInformation;
+            RecoverInformation information = projectRecover.Config;
             try
             {
                 this._projectService.LoadProject(information.ProjectLocation, information.ProjectName);

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
-using FenviDor.Library.Project;
 using FenviDor.Workbench;
 using HmiAutoRecoverStatuses;
 using Unity;
