@@ -65,7 +65,7 @@ namespace FenviDor.Models.Rules
             {
                 return;
             }
-            if (!referencable.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.HmiWindow, windowId))
+            if (!referencable.ProjectContext.Services.WindowService.WindowManager.Exists(WindowType.Basic, windowId))
             {
                 context.AddErrorResult(PrinttingSettingChecker.WindowNotExsit);
             }

@@ -2,6 +2,7 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Font;
+using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
@@ -81,7 +82,7 @@ namespace FenviDor.Hmi.Models.Font
                 string fontStyleName = this._model.FontStyleName;
 
                 // 取得字体风格库服务对象
-                IFontStyleLibraryServices service = ruleContext.Services.FontStyleLibraryService;
+                IReadonlyFontStyleLibraryService service = ruleContext.Services.FontStyleLibraryService;
 
                 // 判断是否存在该字体风格
                 if (!service.IsFontStyleExsist(fontStyleName))

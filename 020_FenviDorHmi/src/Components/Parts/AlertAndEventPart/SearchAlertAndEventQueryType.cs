@@ -14,6 +14,10 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
         SearchByNumber = 3,
         SearchByLevel = 4,
         SearchByControlRegister = 5,
-        SearchByGroup = 6
+        SearchByGroup = 6,
+        // The register-count cases of 045's AlertAndEventModel and AlertAndEventQueryModel (3, 12 and 12 registers).
+        NormalSearch = 7,
+        RollingNormalSearch = 8,
+        RollingPromoteAlarmSearch = 9
     }
 }

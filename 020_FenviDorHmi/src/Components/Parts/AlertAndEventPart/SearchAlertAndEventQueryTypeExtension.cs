@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
         public static SearchAlertAndEventQueryTypeDto ToDto(
             this SearchAlertAndEventQueryType searchAlertAndEventQueryType)
         {
-            // Seven search modes map by name; the order of cases carries no meaning, since each
+            // The search modes map by name; the order of cases carries no meaning, since each
             // value matches exactly one case.
             switch (searchAlertAndEventQueryType)
             {
@@ -32,8 +32,14 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
                     return SearchAlertAndEventQueryTypeDto.SearchByControlRegister;
                 case SearchAlertAndEventQueryType.SearchByGroup:
                     return SearchAlertAndEventQueryTypeDto.SearchByGroup;
+                case SearchAlertAndEventQueryType.NormalSearch:
+                    return SearchAlertAndEventQueryTypeDto.NormalSearch;
+                case SearchAlertAndEventQueryType.RollingNormalSearch:
+                    return SearchAlertAndEventQueryTypeDto.RollingNormalSearch;
+                case SearchAlertAndEventQueryType.RollingPromoteAlarmSearch:
+                    return SearchAlertAndEventQueryTypeDto.RollingPromoteAlarmSearch;
                 default:
-                    // Values outside the seven listed, including combined or cast integers, are
+                    // Values outside those listed, including combined or cast integers, are
                     // not accepted and throw with the type and value in the message.
                     throw new InvalidCastException("unknown type:" + searchAlertAndEventQueryType.GetType() + "." +
                                                    searchAlertAndEventQueryType);
@@ -64,6 +70,12 @@ namespace FenviDor.Hmi.Components.Parts.AlertAndEventPart
                     return SearchAlertAndEventQueryType.SearchByControlRegister;
                 case SearchAlertAndEventQueryTypeDto.SearchByGroup:
                     return SearchAlertAndEventQueryType.SearchByGroup;
+                case SearchAlertAndEventQueryTypeDto.NormalSearch:
+                    return SearchAlertAndEventQueryType.NormalSearch;
+                case SearchAlertAndEventQueryTypeDto.RollingNormalSearch:
+                    return SearchAlertAndEventQueryType.RollingNormalSearch;
+                case SearchAlertAndEventQueryTypeDto.RollingPromoteAlarmSearch:
+                    return SearchAlertAndEventQueryType.RollingPromoteAlarmSearch;
                 default:
                     // A transfer value with no matching domain member throws rather than silently
                     // choosing a search mode.

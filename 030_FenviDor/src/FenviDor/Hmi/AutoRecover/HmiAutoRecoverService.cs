@@ -91,7 +91,7 @@ namespace FenviDor.Hmi.AutoRecover
 
             // The recovery information is written once at attach, so a file exists even before the
             // first timer tick.
-            recoverInformation.SaveToFile(recoverFilePath);
+            recoverInformation.Save(recoverFilePath);
 
             autoRecoverSchema = recoverInformation;
 
@@ -147,7 +147,7 @@ namespace FenviDor.Hmi.AutoRecover
                 var result = false;
                 try
                 {
-                    autoRecoverSchema.SaveToFile(recoverFilePath);
+                    autoRecoverSchema.Save(recoverFilePath);
                     result = true;
                 }
                 catch (Exception e)

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using Torvoto;
 using Torvoto.FsDataException;
+using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
@@ -321,7 +322,7 @@ namespace FenviDor.Models.HMI {
             AddressDeviceInfo rtn = new AddressDeviceInfo();
             rtn.DeviceId = hmiInfo.DeviceId;
             rtn.Name = StringParser.Parse("${res:LOCAL:[本地寄存器]}");
-            rtn.DeviceType = DeviceType.CURRENT;
+            rtn.DeviceType = DeviceType.Local;
             rtn.IsLocalDevice = true;
 
             // Registers are copied into the device's own list, so adding to the device list does
@@ -350,7 +351,7 @@ namespace FenviDor.Models.HMI {
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:本地}")
                             + item.PortName + ":" + item.PLCName
                             + "]";
-                dev.DeviceType = DeviceType.LOCAL;
+                dev.DeviceType = DeviceType.COM;
                 dev.DefaultStation = item.DefaultStation;
                 dev.UseAddressStation = item.UseAddressStation;
                 dev.AddressStation = item.AddressStation;
@@ -389,7 +390,7 @@ namespace FenviDor.Models.HMI {
                 // an HMIID absent from that table throws KeyNotFoundException.
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:远程HMI}") + ":" + hmiIdNameDictionary[item.HMIID]
                             + "]";
-                dev.DeviceType = DeviceType.ETHERNETHMI;
+                dev.DeviceType = DeviceType.EthernetHMI;
                 foreach (var register in HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == item.HMIID)
                         .Registers)
                 {
@@ -419,7 +420,7 @@ namespace FenviDor.Models.HMI {
                             + item.PLCName + "]";
                 // Remote PLCs reached through another panel use serial driver configs, while
                 // internet PLCs below use Ethernet driver configs.
-                dev.DeviceType = DeviceType.ETHERNETPLCSERIAL;
+                dev.DeviceType = DeviceType.EthernetPLC;
                 dev.DefaultStation = item.DefaultStation;
                 dev.UseAddressStation = item.UseAddressStation;
                 dev.AddressStation = item.AddressOfStationNo;
@@ -457,7 +458,7 @@ namespace FenviDor.Models.HMI {
                 // KeyNotFoundException. A null PLCID maps to the -1 placeholder.
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:网络PLC}") + ":" + EthernetPLCConfigsDictionary[item.PLCID ?? -1].Name
                             + "]";
-                dev.DeviceType = DeviceType.ETHERNETPLCDIRECT;
+                dev.DeviceType = DeviceType.InternetPLC;
                 dev.DefaultStation = item.DefaultStation;
                 dev.UseAddressStation = item.UseAddressStation;
                 dev.AddressStation = item.AddressOfStationNo;
@@ -622,13 +623,13 @@ namespace FenviDor.Models.HMI {
                         formulaDevice.DeviceId = AddressModel.RecipeDeviceId;
 
                         formulaDevice.Name = StringParser.Parse("${res:RECIPE:[配方寄存器]}");
-                        formulaDevice.DeviceType = DeviceType.FORMULA;
+                        formulaDevice.DeviceType = DeviceType.Recipe;
                         // Each recipe contributes three registers, in the order word, bit, index,
                         // each carrying that recipe's own range ID.
                         foreach (FormulaInfo formInfo in FsProjectService.CurrentProject.FormulaLib.Formulas) {
                             /* word reg */
                             RegisterInfo regWord = new RegisterInfo() {
-                                                                          AddressWidth = AddressWidthType.WORD,
+                                                                          AddressWidth = AddressWidthType.Word,
                                                                           HasSubAddr = false,
                                                                           HasSubIndex = false,
                                                                           Id = formInfo.NormalInfo.WordAddressRangeId,
@@ -645,11 +646,11 @@ namespace FenviDor.Models.HMI {
                                                                       };
                             /* bit reg */
                             RegisterInfo regBit = new RegisterInfo() {
-                                                                         AddressWidth = AddressWidthType.BIT,
+                                                                         AddressWidth = AddressWidthType.Bit,
                                                                          HasSubAddr = true,
                                                                          HasSubIndex = false,
                                                                          Id = formInfo.NormalInfo.BitAddressRangeId,
-                                                                         MainAddressingMode = AddressingModeType.DecimalBit,
+                                                                         MainAddressingMode = AddressingModeType.Bit,
                                                                          MainType = HexType.Dec,
                                                                          MaxAddress = (uint)(formInfo.NormalInfo.FormulaLength - 1),
                                                                          MinAddress = 0,
@@ -662,7 +663,7 @@ namespace FenviDor.Models.HMI {
                                                                      };
                             /* index reg */
                             RegisterInfo regIndex = new RegisterInfo() {
-                                                                           AddressWidth = AddressWidthType.WORD,
+                                                                           AddressWidth = AddressWidthType.Word,
                                                                            HasSubAddr = false,
                                                                            HasSubIndex = false,
                                                                            Id = formInfo.NormalInfo.CurrentFormulaRegId,
@@ -714,7 +715,7 @@ namespace FenviDor.Models.HMI {
             AddressDeviceInfo localDevice = new AddressDeviceInfo();
             localDevice.DeviceId = nowHmi.DeviceId;
             localDevice.Name = StringParser.Parse("${res:LOCAL:[本地寄存器]}");
-            localDevice.DeviceType = DeviceType.CURRENT;
+            localDevice.DeviceType = DeviceType.Local;
             localDevice.IsLocalDevice = true;
 
             var localHmiConfig = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == nowHmi.ID);
@@ -742,7 +743,7 @@ namespace FenviDor.Models.HMI {
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:本地}")
                             + item.PortName + ":" + item.PLCName
                             + "]";
-                dev.DeviceType = DeviceType.LOCAL;
+                dev.DeviceType = DeviceType.COM;
                 dev.DefaultStation = item.DefaultStation;
                 dev.UseAddressStation = item.UseAddressStation;
                 dev.AddressStation = item.AddressStation;
@@ -770,7 +771,7 @@ namespace FenviDor.Models.HMI {
                 dev.DeviceId = item.DeviceId;
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:远程HMI}") + ":" + hmiIdNameDictionary[item.HMIID]
                             + "]";
-                dev.DeviceType = DeviceType.ETHERNETHMI;
+                dev.DeviceType = DeviceType.EthernetHMI;
                 // A missing HMI config yields a device with no registers rather than an exception.
                 var registers = HMIConfigCollection.Instance.FirstOrDefault(t => t.ID == item.HMIID)?.Registers;
                 if (registers != null) {
@@ -788,7 +789,7 @@ namespace FenviDor.Models.HMI {
                 dev.DeviceId = item.DeviceId;
                 dev.Name = item.DeviceAlias + ":[" + StringParser.Parse("${res:远程PLC}") + ":" + item.COMPortName + ":"
                             + item.PLCName + "]";
-                dev.DeviceType = DeviceType.ETHERNETPLCSERIAL;
+                dev.DeviceType = DeviceType.EthernetPLC;
                 dev.DefaultStation = item.DefaultStation;
                 dev.UseAddressStation = item.UseAddressStation;
                 dev.AddressStation = item.AddressOfStationNo;
@@ -806,7 +807,7 @@ namespace FenviDor.Models.HMI {
 
             /* internet plc devices */
             foreach (var item in nowHmi.EthernetConnectionInfo.InternetPLCInfos) {
-                var dev = new AddressDeviceInfo() {DeviceId = item.DeviceId, DeviceType = DeviceType.ETHERNETPLCDIRECT, DefaultStation = item.DefaultStation, UseAddressStation = item.UseAddressStation, AddressStation = item.AddressOfStationNo};
+                var dev = new AddressDeviceInfo() {DeviceId = item.DeviceId, DeviceType = DeviceType.InternetPLC, DefaultStation = item.DefaultStation, UseAddressStation = item.UseAddressStation, AddressStation = item.AddressOfStationNo};
 
                 // In this path an unknown driver is reported as a
                 // DeviceConfigurationMissingException naming the PLC, before the name lookup is
@@ -906,10 +907,10 @@ namespace FenviDor.Models.HMI {
                 // A true flag matches only BIT registers. A false flag accepts BYTE, WORD or
                 // DWORD, and the first match in register order wins.
                 if (bitORword) {
-                    rtn = rtnDevice.Registers.FirstOrDefault(t => t.Id == registerId && t.AddressWidth == AddressWidthType.BIT);
+                    rtn = rtnDevice.Registers.FirstOrDefault(t => t.Id == registerId && t.AddressWidth == AddressWidthType.Bit);
                 }
                 else {
-                    rtn = rtnDevice.Registers.FirstOrDefault(t => t.Id == registerId && (t.AddressWidth == AddressWidthType.BYTE || t.AddressWidth == AddressWidthType.WORD || t.AddressWidth == AddressWidthType.DWORD));
+                    rtn = rtnDevice.Registers.FirstOrDefault(t => t.Id == registerId && (t.AddressWidth == AddressWidthType.Byte || t.AddressWidth == AddressWidthType.Word || t.AddressWidth == AddressWidthType.DWord));
                 }
             }
 
@@ -948,7 +949,7 @@ namespace FenviDor.Models.HMI {
                 localDevice = new AddressDeviceInfo();
                 localDevice.DeviceId = nowHmi.DeviceId;
                 localDevice.Name = StringParser.Parse("${res:LOCAL:[本地寄存器]}");
-                localDevice.DeviceType = DeviceType.CURRENT;
+                localDevice.DeviceType = DeviceType.Local;
                 localDevice.IsLocalDevice = true;
 
                 foreach (var item in nowHmi.HMIConfig.Registers) {

@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                 var m = _model as StaticTextAppearanceModel;
                 if (m != null)
                 {
-                    if (m.PictureOrigin == PictureOriginType.Import)
+                    if (m.PictureOrigin == PictureOriginType.File)
                     {
                         // An empty path and a path with no file on disk both count as missing.
                         // File.Exists also returns false for an invalid or inaccessible path.
@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                             return;
                         }
                     }
-                    else if (m.PictureOrigin == PictureOriginType.Storage)
+                    else if (m.PictureOrigin == PictureOriginType.GraphicsLibrary)
                     {
                         // A gallery picture counts as missing only when no id is set. The id is
                         // not looked up here.
@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                     }
                     else
                     {
-                        // Any origin other than Import or Storage is an error, because the picture
+                        // Any origin other than File or GraphicsLibrary is an error, because the picture
                         // then has no source.
                         ruleContext.AddErrorResult(
                             StringParser.Parse("${res:请从文件或者图库导入图片。}"),

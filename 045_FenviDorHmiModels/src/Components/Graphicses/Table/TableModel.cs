@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Table
             {
                 this.ControlSettingInfo = ControlSettingsPropertyModel.Load(tableInfoDto.ControlSettingInfo);
             }
-            this.LoadCore((ComponentBaseInfoDto)tableInfoDto);
+            this.LoadCore((FenviDor.Components.ComponentBaseDto)tableInfoDto);
 
         }
 
@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.Table
                 }
                 this.ControlSettingInfo.Save(tableInfoDto.ControlSettingInfo);
             }
-            this.Save((ComponentBaseInfoDto)tableInfoDto);
+            this.Save((FenviDor.Components.ComponentBaseDto)tableInfoDto);
 
             return tableInfoDto;
         }

@@ -179,10 +179,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                 case AddressWidthTypeDto.Word:
                     size = 1;
                     break;
-                case AddressWidthTypeDto.DoubleWord:
+                case AddressWidthTypeDto.DWord:
                     size = 2;
                     break;
-                case AddressWidthTypeDto.QuadWord:
+                case AddressWidthTypeDto.QWord:
                     size = 4;
                     break;
             }

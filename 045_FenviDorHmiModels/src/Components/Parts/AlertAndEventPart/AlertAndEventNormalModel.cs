@@ -258,7 +258,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         // Version 0 files had no browse register, so a word address is supplied. The version 5
         // step relies on this when it reads BrowserAddress.
         alertAndEventNormalInfoDto.BrowserAddress = new AddressInfoDto
-          { AddressType = AddressTypeDto.WordAddress };
+          { AddressType = AddressTypeDto.Word };
         // Default "to confirm" text is stored under language key 1 only. Other languages stay
         // empty until edited.
         alertAndEventNormalInfoDto.AlarmToConfirmText = new Dictionary<int, string>
@@ -289,7 +289,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         // order, and sort type read from a word address.
         alertAndEventNormalInfoDto.StatisticsShowTitle = true;
         alertAndEventNormalInfoDto.StatisticsEventItems = new List<AlertAndEventItemDto>();
-        alertAndEventNormalInfoDto.StatisticsSortType = StatisticsSortTypeDto.SerialNumber;
+        alertAndEventNormalInfoDto.StatisticsSortType = StatisticsSortTypeDto.SerialNo;
         alertAndEventNormalInfoDto.StatisticsSortDirection = SortDirectionDto.Descending;
         alertAndEventNormalInfoDto.StatisticsSortTypeAddress = AddressInfoDto.GetWordAddress();
       }
@@ -367,7 +367,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
           // screens look unchanged until the column is switched on.
           var dto = AlertAndEventItemModel.Load(new AlertAndEventItemDto
                                                     {
-                                                      AlertAndEventType = AlertAndEventTypesDto.HistoryStatistics,
+                                                      AlertAndEventType = AlertAndEventTypesDto.RowNo,
                                                       TitleDescription =
                                                         new Dictionary<Int32, String>
                                                             {
@@ -388,7 +388,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         {
           var dto = AlertAndEventItemModel.Load(new AlertAndEventItemDto
                                                     {
-                                                      AlertAndEventType = AlertAndEventTypesDto.HistoryStatistics,
+                                                      AlertAndEventType = AlertAndEventTypesDto.RowNo,
                                                       TitleDescription =
                                                         new Dictionary<Int32, String>
                                                             {
@@ -410,7 +410,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         {
           var dto = AlertAndEventItemModel.Load(new AlertAndEventItemDto
                                                     {
-                                                      AlertAndEventType = AlertAndEventTypesDto.HistoryStatistics,
+                                                      AlertAndEventType = AlertAndEventTypesDto.RowNo,
                                                       TitleDescription =
                                                         new Dictionary<Int32, String>
                                                             {
@@ -431,7 +431,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         {
           var dto = AlertAndEventItemModel.Load(new AlertAndEventItemDto
                                                     {
-                                                      AlertAndEventType = AlertAndEventTypesDto.HistoryStatistics,
+                                                      AlertAndEventType = AlertAndEventTypesDto.RowNo,
                                                       TitleDescription =
                                                         new Dictionary<Int32, String>
                                                             {
@@ -461,7 +461,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         {
           var dto = AlertAndEventItemModel.Load(new AlertAndEventItemDto
           {
-            AlertAndEventType = AlertAndEventTypesDto.HistoryStatistics,
+            AlertAndEventType = AlertAndEventTypesDto.RowNo,
             TitleDescription =
               new Dictionary<Int32, String>
                             {
@@ -495,27 +495,27 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
       var historyConfirmMethod = alertAndEventNormalInfoDto.HistoryEventItems.FirstOrDefault(t => t.AlertAndEventType == AlertAndEventTypesDto.ConfirmMethod);
       if (historyConfirmMethod != null)
         historyConfirmMethod.AlertAndEventType = AlertAndEventTypesDto.ConfirmationType;
-      var item1 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmationPerson };
+      var item1 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmStatus };
       if (item1.TitleDescription == null)
         item1.TitleDescription = new Dictionary<int, string>();
       item1.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmStatus}"));
       alertAndEventNormalInfoDto.HistoryEventItems.Add(item1);
-      var item2 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmationEffectiveDate };
+      var item2 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreDate };
       if (item2.TitleDescription == null)
         item2.TitleDescription = new Dictionary<int, string>();
       item2.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreDate}"));
       alertAndEventNormalInfoDto.HistoryEventItems.Add(item2);
-      var item3 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmationEffectiveTime };
+      var item3 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.RestoreTime };
       if (item3.TitleDescription == null)
         item3.TitleDescription = new Dictionary<int, string>();
       item3.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.RestoreTime}"));
       alertAndEventNormalInfoDto.HistoryEventItems.Add(item3);
-      var item4 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmationDate };
+      var item4 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmDate };
       if (item4.TitleDescription == null)
         item4.TitleDescription = new Dictionary<int, string>();
       item4.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmDate}"));
       alertAndEventNormalInfoDto.HistoryEventItems.Add(item4);
-      var item5 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmationTime };
+      var item5 = new AlertAndEventItemDto { IsVisible = false, AlertAndEventType = AlertAndEventTypesDto.ConfirmTime };
       if (item5.TitleDescription == null)
         item5.TitleDescription = new Dictionary<int, string>();
       item5.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmTime}"));
@@ -627,7 +627,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
     {
       // Confirmation status is judged by the ConfirmationPerson column, one of the hidden columns
       // the version 1 upgrade appends. It reads as disabled until a user makes it visible.
-      var item = GetCurrentEventItems().FirstOrDefault(x => x.AlertAndEventType == AlertAndEventTypes.ConfirmationPerson);
+      var item = GetCurrentEventItems().FirstOrDefault(x => x.AlertAndEventType == AlertAndEventTypes.ConfirmStatus);
       return item != null && item.IsVisible;
     }
     #endregion

@@ -182,7 +182,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
                     SubDirectoryPDF = "PDF_EVENT",
                     CustomFileNameAddressPDF = new FenviDor.Models.HMI.AddressInfoDto
                     {
-                        DataType = FenviDor.Models.HMI.DataTypeDto.STR,
+                        DataType = FenviDor.Models.HMI.DataTypeDto.String,
                         DataTypeIsVisible = false,
                         WordCount = 16
                     },
@@ -239,18 +239,18 @@ namespace FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart
         /// </param>
         private void SetDtoSearchRegWordCount(AlertAndEventQueryInfoDto alertAndEventQueryInfoDto)
         {
-            // Register count and word count are always set to the same value: 3 for Type, 12 for
-            // either date-time range, and 1 for every other search type.
+            // Register count and word count are always set to the same value: 3 for NormalSearch, 12 for
+            // either rolling search, and 1 for every other search type.
             switch (alertAndEventQueryInfoDto.SearchTagType)
             {
-                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.Type:
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.NormalSearch:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 3;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 3;
                     break;
 
-                // 检索方式设为DateTimeToWidth or DateTimeToWidth2时，寄存器数=12
-                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth:
-                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.DateTimeToWidth2:
+                // 检索方式设为RollingNormalSearch or RollingPromoteAlarmSearch时，寄存器数=12
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.RollingNormalSearch:
+                case FenviDor.Components.Parts.AlertAndEventPart.SearchAlertAndEventQueryTypeDto.RollingPromoteAlarmSearch:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 12;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 12;
                     break;

@@ -2,6 +2,7 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Components;
 using FenviDor.Components.Graphicses;
+using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.CanvasComponentPart;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Address;
@@ -28,7 +29,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CanvasComponentPart
     {
         public override GraphicType GraphicType
         {
-            get { return FenviDor.Components.GraphicTypes.CanvasComponent; }
+            get { return FenviDor.Hmi.GraphicTypes.CanvasComponent; }
         }
 
         /// <summary>
@@ -60,7 +61,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.CanvasComponentPart
                 canvasComponentInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto()
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.DynamicGraphCanvasComponent
+                    ComponentType = ComponentTypeDto.Canvas
                 };
             }
             // DisplaySettings must load before NormalInfo, because the address length is derived

@@ -53,7 +53,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             if (!_model.IsExportPDF)
                 return;
 
-            IAddressProvider provider = new ExportPDFAddressProvider(_model);
+            AddressProvider provider = new ExportPDFAddressProvider(_model);
             foreach (AddressSearchResult result in provider.GetAddresses(parentLocation))
             {
                 // Each address is checked at the location it was listed with, so a rule finding

@@ -76,7 +76,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
                 this.NormalInfo = FileBrowserNormalModel.Load(fileBrowserInfoDto.NormalInfo);
 
             if (fileBrowserInfoDto.DisplaySettings is not null)
-                this.DisplaySettings = DisplaySettingsWithConditionModel.Load(fileBrowserInfoDto.DisplaySettings, isChartDisplayType: false);
+                this.DisplaySettings = DisplaySettingsWithConditionModel.Load(fileBrowserInfoDto.DisplaySettings, false);
 
             // Common component data is loaded after this component's own parts.
             base.LoadCore(fileBrowserInfoDto);

@@ -51,7 +51,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.HistoryDataPart {
             IEnumerable<IHistoryDataTableModel> collection = _model.HistoryDataTableCollection;
 
             List<IHistoryDataTableModel> historyChannelCollection =
-                    collection.Where(p => p.HistoryDataTableType == HistoryDataTableTypes.Normal).ToList();
+                    collection.Where(p => p.HistoryDataTableType == HistoryDataTableTypes.Channel).ToList();
 
             // Channel consistency can only be checked against the open project's sample data;
             // without a project it is reported as a missing data source instead.

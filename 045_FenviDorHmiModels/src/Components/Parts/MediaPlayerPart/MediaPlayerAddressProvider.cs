@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart
 
         public IAddress ReplaceAddress(LocatingContext locatingContext, AddressReplaceOptions options)
         {
-            return options.Replace<IWritableAddress>(new MediaPlayerLocationManager(_model)
+            return options.Replace(new MediaPlayerLocationManager(_model)
                 .GetData<IWritableAddress>(locatingContext));
         }
 

@@ -6,6 +6,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Configurations.DataSample;
+using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
@@ -190,11 +191,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SamplingChannel
                     min = int.MinValue;
                     max = int.MaxValue;
                     break;
-                case DataType.BCD4:
+                case DataType.BCD16:
                     min = (ushort)0;
                     max = 9999;
                     break;
-                case DataType.BCD8:
+                case DataType.BCD32:
                     min = (ushort)0;
                     max = 99999999;
                     break;

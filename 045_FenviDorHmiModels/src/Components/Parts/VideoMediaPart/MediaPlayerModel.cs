@@ -1,5 +1,6 @@
 using System;
 using Torvoto.Annotations;
+using FenviDor.Components.Parts;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.VideoMediaPart;
 using FenviDor.GraphicsDesign;

@@ -43,5 +43,11 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "SearchByGroup")]
         SearchByGroup,
+        [System.Runtime.Serialization.EnumMember(Value = "NormalSearch")]
+        NormalSearch,
+        [System.Runtime.Serialization.EnumMember(Value = "RollingNormalSearch")]
+        RollingNormalSearch,
+        [System.Runtime.Serialization.EnumMember(Value = "RollingPromoteAlarmSearch")]
+        RollingPromoteAlarmSearch,
     }
 }

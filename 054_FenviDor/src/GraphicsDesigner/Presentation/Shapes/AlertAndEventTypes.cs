@@ -21,6 +21,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         RestoreTime = 111,
         ConfirmDate = 112,
         ConfirmTime = 113,
-        ContinuedTime = 114
+        ContinuedTime = 114,
+        // Column types of older files that 045's AlertAndEventNormalModel upgrades (ConfirmMethod becomes ConfirmationType).
+        ConfirmMethod = 115,
+        ConfirmationType = 116
     }
 }

@@ -32,6 +32,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "RestoreTime")] RestoreTime = 111,
         [EnumMember(Value = "ConfirmDate")] ConfirmDate = 112,
         [EnumMember(Value = "ConfirmTime")] ConfirmTime = 113,
-        [EnumMember(Value = "ContinuedTime")] ContinuedTime = 114
+        [EnumMember(Value = "ContinuedTime")] ContinuedTime = 114,
+        [EnumMember(Value = "ConfirmMethod")] ConfirmMethod = 115,
+        [EnumMember(Value = "ConfirmationType")] ConfirmationType = 116
     }
 }

@@ -53,6 +53,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypesDto.ConfirmTime;
                 case AlertAndEventTypes.ContinuedTime:
                     return AlertAndEventTypesDto.ContinuedTime;
+                case AlertAndEventTypes.ConfirmMethod:
+                    return AlertAndEventTypesDto.ConfirmMethod;
+                case AlertAndEventTypes.ConfirmationType:
+                    return AlertAndEventTypesDto.ConfirmationType;
                 default:
                     // The message joins the enum type name and the unmapped value to identify the
                     // missing case.
@@ -104,6 +108,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypes.ConfirmTime;
                 case AlertAndEventTypesDto.ContinuedTime:
                     return AlertAndEventTypes.ContinuedTime;
+                case AlertAndEventTypesDto.ConfirmMethod:
+                    return AlertAndEventTypes.ConfirmMethod;
+                case AlertAndEventTypesDto.ConfirmationType:
+                    return AlertAndEventTypes.ConfirmationType;
                 default:
                     throw new System.InvalidCastException("unknown type:" + alertAndEventTypesDto.GetType() + "." +
                                                           alertAndEventTypesDto);

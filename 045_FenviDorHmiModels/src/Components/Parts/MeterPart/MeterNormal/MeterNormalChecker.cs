@@ -39,7 +39,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal
             foreach (var root in adapter.GetAddresses(parentLocation))
             {
                 // The check is not prompt; it runs as part of a full project check.
-                root.Address.Check(ruleContext, root.Location, isPromptly: false);
+                root.Address.Check(ruleContext, root.Location);
             }
         }
 

@@ -66,16 +66,16 @@ namespace FenviDor.Hmi.Models.Components.Parts.PipelinePart.FlowBlock
                 flowBlockNormalInfoDto.TriggerConditions = new List<GraphicsVisibilityConditionInfoDto>();
                 flowBlockNormalInfoDto.Version = 2;
             }
-            // Version 1 stored SpeedType as StationNoTypeDto; Address maps to Constant and Number
-            // to Address, reversed on purpose, and other values leave SpeedTypes as it was.
+            // Version 1 stored SpeedType as StationNoTypeDto; Variable (an address) maps to Constant and Constant (a number)
+            // to Variables, reversed on purpose, and other values leave SpeedTypes as it was.
             if (flowBlockNormalInfoDto.Version < 2)
             {
                 switch (flowBlockNormalInfoDto.SpeedType)
                 {
-                    case StationNoTypeDto.Address:
+                    case StationNoTypeDto.Variable:
                         flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Constant;
                         break;
-                    case StationNoTypeDto.Number:
+                    case StationNoTypeDto.Constant:
                         flowBlockNormalInfoDto.SpeedTypes = ValuesTypeDto.Variables;
                         break;
                 }

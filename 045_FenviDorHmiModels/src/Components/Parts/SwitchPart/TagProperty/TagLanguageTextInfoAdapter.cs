@@ -70,9 +70,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty
                 // used, or the default font when none is set.
                 if (TagStatusLanguage.FontStyleInfo.UseFontStyle)
                 {
-                    tempNewFontData =
+                    tempNewFontData = INewFontInfoToNewFontData.ToNewFontData(
                         HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(
-                            TagStatusLanguage.FontStyleInfo.FontStyleName).ToNewFontData();
+                            TagStatusLanguage.FontStyleInfo.FontStyleName));
                 }
                 else
                 {

@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
             // Disabled channels are not checked at all.
             if (_model.IsUse)
             {
-                if (_model.Maximun.Type == NumberType.Negative)
+                if (_model.Maximun.Type == NumberType.Constant)
                 {
                     // A constant limit below zero is illegal for BCD and unsigned types. The
                     // constant must parse as a number, or double.Parse throws.
@@ -71,7 +71,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
                     }
                 }
 
-                if (_model.Minimun.Type == NumberType.Negative)
+                if (_model.Minimun.Type == NumberType.Constant)
                 {
                     if ((_model.DataType.Equals(BCD16DataTypeToString) || _model.DataType.Equals(BCD32DataTypeToString) || _model.DataType.Equals(UINT16DataTypeToString) || _model.DataType.Equals(UINT32DataTypeToString)) && double.Parse(_model.Minimun.Constant) < 0)
                     {
@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartChannel
                 }
 
                 // Equal constants fail too: a minimum of 5 with a maximum of 5 is reported.
-                if (_model.Minimun.Type == NumberType.Negative && _model.Maximun.Type == NumberType.Negative)
+                if (_model.Minimun.Type == NumberType.Constant && _model.Maximun.Type == NumberType.Constant)
                 {
                     if (double.Parse(_model.Minimun.Constant) >= double.Parse(_model.Maximun.Constant))
                     {
