@@ -2,7 +2,6 @@ using System;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Font;
-using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
@@ -82,7 +81,7 @@ namespace FenviDor.Hmi.Models.Font
                 string fontStyleName = this._model.FontStyleName;
 
                 // 取得字体风格库服务对象
-                IReadonlyFontStyleLibraryService service = ruleContext.Services.FontStyleLibraryService;
+                FenviDor.Hmi.FontStyleLibrary.IReadonlyFontStyleLibraryService service = ruleContext.Services.FontStyleLibraryService;
 
                 // 判断是否存在该字体风格
                 if (!service.IsFontStyleExsist(fontStyleName))
