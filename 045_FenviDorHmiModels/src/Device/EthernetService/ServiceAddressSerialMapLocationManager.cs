@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.Models.Device.EthernetService
         {
             try
             {
-                PathName prj = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                ICSharpCode.Core.PathName prj = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
                 return Path.Combine(prj, relativeFileNam);
             }
             catch (Exception)

@@ -136,7 +136,7 @@ namespace FenviDor.Hmi.Models.Device.Service
         {
             try
             {
-                PathName prj = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+                ICSharpCode.Core.PathName prj = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
                 return Path.Combine(prj, relativeFileNam);
             }
             catch (Exception)
