@@ -72,11 +72,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
             if (frame == SwitchWordFuncLocationTable.ConstantValue)
             {
-                return _model.FuncType == SwitchWordFuncType.ConstantValue && new DataLocationManager(_model.ConstantValue).TryGetData(locatingContext, getData);
+                return _model.FuncType == SwitchWordFuncType.Constant && new DataLocationManager(_model.ConstantValue).TryGetData(locatingContext, getData);
             }
             if (frame == SwitchWordFuncLocationTable.ASCIIValueAddress)
             {
-                if (_model.FuncType == SwitchWordFuncType.CharacterConversion)
+                if (_model.FuncType == SwitchWordFuncType.ASCII)
                 {
                     if (_model.ASCIIValueType == SwitchFuncValueType.Variable)
                     {
@@ -99,11 +99,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions
             }
             if (frame == SwitchWordFuncLocationTable.LogicValueAddress)
             {
-                if (_model.FuncType == SwitchWordFuncType.BitTransfer)
+                if (_model.FuncType == SwitchWordFuncType.Logic)
                 {
                     // Logical NOT takes no second operand, so no logic-value address exists to
                     // locate.
-                    if (_model.LogicMode != SwitchLogicMode.NotOperation) //表示逻辑非运算时，不生成Logic值的地址
+                    if (_model.LogicMode != SwitchLogicMode.NOT) //表示逻辑非运算时，不生成Logic值的地址
                     {
                         if (_model.LogicValueType == SwitchFuncValueType.Variable)
                         {
