@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses.StaticText
                     }
                     else
                     {
-                        // Any origin other than Import or Storage is an error, because the picture
+                        // Any origin other than File or GraphicsLibrary is an error, because the picture
                         // then has no source.
                         ruleContext.AddErrorResult(
                             StringParser.Parse("${res:请从文件或者图库导入图片。}"),
