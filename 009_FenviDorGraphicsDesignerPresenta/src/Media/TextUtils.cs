@@ -52,18 +52,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 throw new ArgumentNullException(nameof(font));
             }
 
-            return GetTextSize(text, new TFont
-            {
-                _flag = font._flag,
-                _id = font._id,
-                _size = font._size,
-                _brh = new TBrush { _flag = font._brh._flag, _pat = font._brh._pat, _bk = font._brh._bk },
-                _sclVal = font._sclVal,
-                _rowSpace = font._rowSpace,
-                _colSpace = font._colSpace,
-                _res = font._res,
-                _shd = new TShadow { _offs = new TPoint { _x = font._shd.Offset._x, _y = font._shd.Offset._y }, _c = font._shd._c },
-            });
+            return GetTextSize(text, ToFglFont(font));
         }
 
         public static TRect DrawText(TRect rt, string text, Build.Common.Structs.TFont font, DspBuf dsp, int flags)
@@ -73,7 +62,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 throw new ArgumentNullException(nameof(font));
             }
 
-            return DrawText(rt, text, new TFont
+            return DrawText(rt, text, ToFglFont(font), dsp, flags);
+        }
+
+        /// <summary>The build's font record as the drawing library takes it.</summary>
+        private static TFont ToFglFont(Build.Common.Structs.TFont font)
+        {
+            return new TFont
             {
                 _flag = font._flag,
                 _id = font._id,
@@ -84,7 +79,22 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 _colSpace = font._colSpace,
                 _res = font._res,
                 _shd = new TShadow { _offs = new TPoint { _x = font._shd.Offset._x, _y = font._shd.Offset._y }, _c = font._shd._c },
-            }, dsp, flags);
+            };
+        }
+
+        /// <summary>The file of a font id given by GetFontId; null for none.</summary>
+        private static string FontFileOf(TFont font)
+        {
+            lock (SyncRoot)
+            {
+                return font._id > 0 && font._id <= FontFiles.Count ? FontFiles[font._id - 1] : null;
+            }
+        }
+
+        /// <summary>How far right of the rectangle's left edge a width starts under the alignment bits (16 centre, 32 right).</summary>
+        private static double AlignedOffset(double areaWidth, double width, uint align)
+        {
+            return (align & 16u) != 0 ? Math.Floor((areaWidth - width) / 2) : (align & 32u) != 0 ? areaWidth - width : 0;
         }
 
         /// <summary>
@@ -101,15 +111,16 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             var size = GetTextSize(text, font);
             var align = ((uint)flags | font._flag) & 48u;
             var top = rt._y1 + (int)Math.Floor((rt.Height - size.Height) / 2);
-            var placed = new TRect(rt._x1 + ((align & 16u) != 0 ? Math.Floor((rt.Width - size.Width) / 2) : (align & 32u) != 0 ? rt.Width - size.Width : 0), top, size.Width, size.Height);
+            var placed = new TRect(rt._x1 + AlignedOffset(rt.Width, size.Width, align), top, size.Width, size.Height);
+            var fontFile = FontFileOf(font);
             var y = top;
             foreach (var line in lines)
             {
                 var lineSize = GetTextSize(line, font);
-                var x = rt._x1 + (int)((align & 16u) != 0 ? Math.Floor((rt.Width - lineSize.Width) / 2) : (align & 32u) != 0 ? rt.Width - lineSize.Width : 0);
+                var x = rt._x1 + (int)AlignedOffset(rt.Width, lineSize.Width, align);
                 foreach (var c in line)
                 {
-                    x += DrawGlyph(c, x, y, font, dsp, rt) + font._colSpace;
+                    x += DrawGlyph(c, x, y, fontFile, font, dsp, rt) + font._colSpace;
                 }
 
                 y += (int)lineSize.Height + font._rowSpace;
@@ -118,14 +129,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             return placed;
         }
 
-        private static int DrawGlyph(char c, int x, int y, TFont font, DspBuf dsp, TRect clip)
+        private static int DrawGlyph(char c, int x, int y, string fontFile, TFont font, DspBuf dsp, TRect clip)
         {
-            string fontFile;
-            lock (SyncRoot)
-            {
-                fontFile = font._id > 0 && font._id <= FontFiles.Count ? FontFiles[font._id - 1] : null;
-            }
-
             IntPtr glyph;
             var infos = new ushort[16];
             if (fontFile == null || TextNativeMethods.FGLLoadFontInfo4Char(fontFile, c, ref font, out glyph, infos) == 0)
@@ -161,11 +166,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 
         public static Size GetTextSize(string text, TFont font)
         {
-            string fontFile;
-            lock (SyncRoot)
-            {
-                fontFile = font._id > 0 && font._id <= FontFiles.Count ? FontFiles[font._id - 1] : null;
-            }
+            var fontFile = FontFileOf(font);
 
             double width = 0;
             double height = 0;
