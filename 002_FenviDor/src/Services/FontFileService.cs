@@ -10,6 +10,7 @@ using FenviDor.Utility;
 using IOPath = System.IO.Path;
 using FileName = ICSharpCode.Core.FileName;
 using FenviDor.Hmi.Models.Components.Text;
+using TextUtils = FenviDor.Hmi.Models.Components.Text.TextUtils;
 
 namespace FenviDor.Services
 {

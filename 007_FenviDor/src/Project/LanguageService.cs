@@ -16,7 +16,7 @@ namespace FenviDor.Project
         /// <summary>
         /// Raised when the current language changes.
         /// </summary>
-        public static event EventHandler CurrentLanguageChanged;
+        public static event EventHandler<CurrentLanguageChangedEventArgs> CurrentLanguageChanged;
 
         /// <summary>
         /// Raised when the languages change: a project was loaded or closed.
@@ -82,7 +82,7 @@ namespace FenviDor.Project
                 return;
             }
             project.SetCurrentLanguageId(sn);
-            CurrentLanguageChanged?.Invoke(null, EventArgs.Empty);
+            CurrentLanguageChanged?.Invoke(null, new CurrentLanguageChangedEventArgs(CurrentLanguage));
         }
 
         /// <summary>
@@ -97,8 +97,26 @@ namespace FenviDor.Project
         private static void OnProjectChanged()
         {
             LanguageChanged?.Invoke(null, EventArgs.Empty);
-            CurrentLanguageChanged?.Invoke(null, EventArgs.Empty);
+            // A closed project leaves no current language to go to.
+            var language = CurrentLanguage;
+            if (language != null)
+            {
+                CurrentLanguageChanged?.Invoke(null, new CurrentLanguageChangedEventArgs(language));
+            }
         }
+    }
+
+    /// <summary>
+    /// The language that became the current one.
+    /// </summary>
+    public class CurrentLanguageChangedEventArgs : EventArgs
+    {
+        public CurrentLanguageChangedEventArgs(LanguageInfo newValue)
+        {
+            NewValue = newValue;
+        }
+
+        public LanguageInfo NewValue { get; private set; }
     }
 
     /// <summary>
