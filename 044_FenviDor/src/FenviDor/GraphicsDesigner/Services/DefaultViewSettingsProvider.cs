@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Xml.Linq;
+using DirectoryName = ICSharpCode.Core.DirectoryName;
 
 using Torvoto.Annotations;
 using Torvoto.Services;
