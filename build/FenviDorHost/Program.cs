@@ -25,6 +25,7 @@ namespace FenviDorHost
             string manifest = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviDor.addin");
 
             var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<FenviDor.Options.ICultureOptions>(new HostCultureOptions());
             try
             {
                 RegisterProductInformation(container);

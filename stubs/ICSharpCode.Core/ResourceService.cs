@@ -17,8 +17,17 @@ namespace ICSharpCode.Core
         public static string Language
         {
             get { return language ?? CultureInfo.CurrentUICulture.Name; }
-            set { language = value; }
+            set
+            {
+                if (value == Language)
+                    return;
+                language = value;
+                LanguageChanged?.Invoke(null, EventArgs.Empty);
+            }
         }
+
+        /// <summary>Raised after the host's UI language is set to another one.</summary>
+        public static event EventHandler LanguageChanged;
 
         /// <summary>Registers an add-in's string table; later tables come first.</summary>
         public static void RegisterNeutralStrings(ResourceManager stringManager)
