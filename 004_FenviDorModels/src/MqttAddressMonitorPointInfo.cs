@@ -495,20 +495,20 @@ namespace FenviDor.Models
 
                         switch (model.DataType)
                         {
-                            case DataType.SINT:
+                            case DataType.SInt:
                             case DataType.USINT:
-                            case DataType.INT:
-                            case DataType.UINT:
+                            case DataType.Int:
+                            case DataType.UInt:
                             case DataType.BCD:
-                            case DataType.DINT:
+                            case DataType.Int32:
                             case DataType.UDINT:
-                            case DataType.LWORD:
-                            case DataType.FLOAT:
-                            case DataType.LINT:
-                            case DataType.WORD:
-                            case DataType.DWORD:
+                            case DataType.UInt64:
+                            case DataType.Float:
+                            case DataType.Int64:
+                            case DataType.Word:
+                            case DataType.DWord:
                             case DataType.TIME:
-                            case DataType.REAL:
+                            case DataType.Real:
                                 // With the invariant culture the separator is always '.'. For
                                 // example, 0.125 gives index 1 and 5 - 1 - 1 = 3 decimals, which
                                 // fails when DecimalPlace is 2.
@@ -524,7 +524,7 @@ namespace FenviDor.Models
                                             "${res:iotmqtt.The.The.data.is.illegal.please.check.the.decimal.places}"));
                                 }
                                 break;
-                            case DataType.BOOL:
+                            case DataType.Bool:
                             case DataType.String:
                                 break;
                         }
@@ -616,7 +616,7 @@ namespace FenviDor.Models
                 VariableAddress.AddressType = AddressType.Default;
                 // DataType is first set to SINT only so it can be copied onto the address; it is
                 // then overwritten with String further down.
-                DataType = DataType.SINT;
+                DataType = DataType.SInt;
                 VariableAddress.DataType = DataType;
                 VariableAddress.WordCountIsVisible = false;
                 VariableAddress.DataTypeIsVisible = false;
@@ -761,23 +761,23 @@ namespace FenviDor.Models
             // strings.
             switch (dataType)
             {
-                case DataType.SINT:
+                case DataType.SInt:
                 case DataType.USINT:
-                case DataType.WORD:
+                case DataType.Word:
                     min = (ushort)0;
                     max = (ushort)65535;
                     break;
-                case DataType.INT:
+                case DataType.Int:
                     min = (short)-32768;
                     max = (short)32767;
                     break;
-                case DataType.UINT:
-                case DataType.DWORD:
+                case DataType.UInt:
+                case DataType.DWord:
                 case DataType.TIME:
                     min = (uint)0;
                     max = uint.MaxValue;
                     break;
-                case DataType.DINT:
+                case DataType.Int32:
                     min = int.MinValue;
                     max = int.MaxValue;
                     break;
@@ -789,23 +789,23 @@ namespace FenviDor.Models
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(99999999);
                     break;
-                case DataType.FLOAT:
+                case DataType.Float:
                     min = Convert.ToSingle(int.MinValue);
                     max = Convert.ToSingle(int.MaxValue);
                     break;
-                case DataType.BOOL:
+                case DataType.Bool:
                     min = string.Empty;
                     max = string.Empty;
                     break;
-                case DataType.REAL:
+                case DataType.Real:
                     min = -Convert.ToDouble(1e19);
                     max = Convert.ToDouble(1e19);
                     break;
-                case DataType.LWORD:
+                case DataType.UInt64:
                     min = (ulong)0;
                     max = ulong.MaxValue;
                     break;
-                case DataType.LINT:
+                case DataType.Int64:
                     min = long.MinValue;
                     max = long.MaxValue;
                     break;

@@ -87,6 +87,14 @@ namespace FenviDor.Hmi
         FParameter,
         NumericChar,
         // Read by 044's NumericCharTextInfo (shown as "0", like Bool).
-        Image
+        Image,
+        // Read by 004's MQTT monitor points (USINT, UDINT, TIME) and monitor-point model (QWord, EWord, QDWord, EDWord).
+        USINT,
+        UDINT,
+        TIME,
+        QWord,
+        EWord,
+        QDWord,
+        EDWord
     }
 }

@@ -89,6 +89,13 @@ namespace FenviDor.Hmi
                 case DataType.FParameter: return DataTypeDto.FParameter;
                 case DataType.NumericChar: return DataTypeDto.NumericChar;
                 case DataType.Image: return DataTypeDto.Image;
+                case DataType.USINT: return DataTypeDto.USINT;
+                case DataType.UDINT: return DataTypeDto.UDINT;
+                case DataType.TIME: return DataTypeDto.TIME;
+                case DataType.QWord: return DataTypeDto.QWord;
+                case DataType.EWord: return DataTypeDto.EWord;
+                case DataType.QDWord: return DataTypeDto.QDWord;
+                case DataType.EDWord: return DataTypeDto.EDWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -168,6 +175,13 @@ namespace FenviDor.Hmi
                 case DataTypeDto.FParameter: return DataType.FParameter;
                 case DataTypeDto.NumericChar: return DataType.NumericChar;
                 case DataTypeDto.Image: return DataType.Image;
+                case DataTypeDto.USINT: return DataType.USINT;
+                case DataTypeDto.UDINT: return DataType.UDINT;
+                case DataTypeDto.TIME: return DataType.TIME;
+                case DataTypeDto.QWord: return DataType.QWord;
+                case DataTypeDto.EWord: return DataType.EWord;
+                case DataTypeDto.QDWord: return DataType.QDWord;
+                case DataTypeDto.EDWord: return DataType.EDWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -33,7 +33,7 @@ namespace FenviDor.Models.HMI
         {
             // Insertion order is display order: the point-second unit comes before the
             // whole-second unit.
-            this.Items.Add(new NameValuePair(DataSampleUnit.PointSecond, StringParser.Parse(FenviDor.Hmi.Properties.Resources.CSDataSampleUnitCollectionGg)));
+            this.Items.Add(new NameValuePair(DataSampleUnit.Millisecond, StringParser.Parse(FenviDor.Hmi.Properties.Resources.CSDataSampleUnitCollectionGg)));
             this.Items.Add(new NameValuePair(DataSampleUnit.Second, StringParser.Parse(FenviDor.Hmi.Properties.Resources.CSDataSampleUnitCollectionMiao)));
 
         }

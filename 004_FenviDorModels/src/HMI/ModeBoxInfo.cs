@@ -211,7 +211,7 @@ namespace FenviDor.Models.HMI
                 // The bit address is required only when the trigger is bit-based and the mode is
                 // smart data.
                 if(input.TriggerConditionInfo.Condition == AddressType.Bit &&
-                    input.DataMode == DataMode.SmartData && string.IsNullOrEmpty(input.BitSmartAddress.Abbreviation))
+                    input.DataMode == DataMode.Trigger && string.IsNullOrEmpty(input.BitSmartAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.AddressIsRequired}"));
                 }
@@ -222,7 +222,7 @@ namespace FenviDor.Models.HMI
                 // The word address is required only when the trigger is word-based and the mode is
                 // smart data; the bit and word rules never both fail at once.
                 if(input.TriggerConditionInfo.Condition == AddressType.Word &&
-                    input.DataMode == DataMode.SmartData && string.IsNullOrEmpty(input.WordSmartAddress.Abbreviation))
+                    input.DataMode == DataMode.Trigger && string.IsNullOrEmpty(input.WordSmartAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.AddressIsRequired}"));
                 }
@@ -240,8 +240,8 @@ namespace FenviDor.Models.HMI
             // on or off each time DataMode changes.
             if(propertyName == DataModeProperty.Name)
             {
-                TriggerConditionInfo.WordCondition.AValue.Enable = DataMode == DataMode.SmartData;
-                TriggerConditionInfo.WordCondition.BValue.Enable = DataMode == DataMode.SmartData;
+                TriggerConditionInfo.WordCondition.AValue.Enable = DataMode == DataMode.Trigger;
+                TriggerConditionInfo.WordCondition.BValue.Enable = DataMode == DataMode.Trigger;
             }
         }
 
@@ -345,9 +345,9 @@ namespace FenviDor.Models.HMI
             // Each address counts as referenced only under the DataMode and trigger condition that
             // make it effective.
             referenceRelations.Add(new ReferenceRelationInfo(BitSmartAddressProperty,
-                new[] { DataModeProperty, TriggerConditionInfoProperty }, ReferenceTypes.Address));
+                new IPropertyInfo[] { DataModeProperty, TriggerConditionInfoProperty }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(WordSmartAddressProperty,
-                new[] { DataModeProperty, TriggerConditionInfoProperty }, ReferenceTypes.Address));
+                new IPropertyInfo[] { DataModeProperty, TriggerConditionInfoProperty }, ReferenceTypes.Address));
         }
 
         #endregion
@@ -360,11 +360,11 @@ namespace FenviDor.Models.HMI
             // shown.
             if(BitSmartAddressProperty == property)
             {
-                return DataMode == DataMode.SmartData && TriggerConditionInfo.Condition == AddressType.Bit;
+                return DataMode == DataMode.Trigger && TriggerConditionInfo.Condition == AddressType.Bit;
             }
             else if(WordSmartAddressProperty == property)
             {
-                return DataMode == DataMode.SmartData && TriggerConditionInfo.Condition == AddressType.Word;
+                return DataMode == DataMode.Trigger && TriggerConditionInfo.Condition == AddressType.Word;
             }
             
             return base.IsPropertyEffective(property);
@@ -422,7 +422,7 @@ namespace FenviDor.Models.HMI
 
             modeBoxInfoDto.DataMode = DataMode.ToDto();
             modeBoxInfoDto.DataSampleCycle = DataSampleCycle;
-            modeBoxInfoDto.DataSampleUnit = DataSampleUnit.ToDto();
+            modeBoxInfoDto.DataSampleUnit = FenviDor.Hmi.DataSampleUnitExtension.ToDto(DataSampleUnit);
             if(BitSmartAddress != null)
             {
                 if(modeBoxInfoDto.BitSmartAddress == null)

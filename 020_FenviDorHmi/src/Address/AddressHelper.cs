@@ -8,6 +8,7 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Services;
 
 namespace FenviDor.Hmi.Address
 {
@@ -192,6 +193,19 @@ namespace FenviDor.Hmi.Address
         /// The main-address range of the search running in the search pad.
         /// </summary>
         public static SearchRangeModel _searchRangeModel = new SearchRangeModel();
+
+        /// <summary>
+        /// The ids of the open project's variable-tag devices (DeviceService.VariableTagDevices), which
+        /// the G-code editor's and the web camera's addresses leave out: those devices hold named tags,
+        /// not registers, and the MQTT monitor points refuse them the same way. Empty when no project
+        /// is open.
+        /// </summary>
+        public static List<Guid> NeedIgnoredDevice()
+        {
+            var project = HmiServices.ProjectService.CurrentProject;
+            var devices = project == null ? null : project.Services.DeviceService.VariableTagDevices;
+            return devices == null ? new List<Guid>() : devices.Select(device => device.Id).ToList();
+        }
 
         private static IDevice TryGetDevice(Guid deviceId, IReadonlyDeviceService deviceService)
         {

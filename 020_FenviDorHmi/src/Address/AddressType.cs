@@ -22,6 +22,10 @@ namespace FenviDor.Hmi.Address
         // Written by 017's NumericLimitInfo (the address of a constant limit).
         Const,
         // Written by 017's RecipeSettingInfo (the address of a recipe item's constant limit).
-        RetentiveMemory
+        RetentiveMemory,
+        // Read by 004's MQTT monitor points (Default, Real) and monitor-point model (Tag).
+        Default,
+        Real,
+        Tag
     }
 }

@@ -37,6 +37,12 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Const;
                 case AddressType.RetentiveMemory:
                     return Dto.AddressTypeDto.RetentiveMemory;
+                case AddressType.Default:
+                    return Dto.AddressTypeDto.Default;
+                case AddressType.Real:
+                    return Dto.AddressTypeDto.Real;
+                case AddressType.Tag:
+                    return Dto.AddressTypeDto.Tag;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -72,6 +78,12 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Const;
                 case Dto.AddressTypeDto.RetentiveMemory:
                     return AddressType.RetentiveMemory;
+                case Dto.AddressTypeDto.Default:
+                    return AddressType.Default;
+                case Dto.AddressTypeDto.Real:
+                    return AddressType.Real;
+                case Dto.AddressTypeDto.Tag:
+                    return AddressType.Tag;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

@@ -12,6 +12,8 @@ namespace FenviDor.Hmi.Configurations
         DDMMYY,
         MMDDYY,
         YYMMDD,
-        YYYYMMDD
+        YYYYMMDD,
+        // Read by 045's DiskCurveScaleModel (the date-label layout of a version-2 file).
+        HhYyyyMm
     }
 }

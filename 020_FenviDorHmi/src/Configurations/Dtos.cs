@@ -610,6 +610,9 @@ namespace FenviDor.Hmi.Configurations
 			case DateFormatType.YYYYMMDD:
 				return global::FenviDor.HMI.DateFormatTypeDto.YYYYMMDD;
 
+			case DateFormatType.HhYyyyMm:
+				return global::FenviDor.HMI.DateFormatTypeDto.HhYyyyMm;
+
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatType.GetType().ToString() + "." + dateFormatType.ToString());
 			}
@@ -642,6 +645,9 @@ namespace FenviDor.Hmi.Configurations
 
 			case global::FenviDor.HMI.DateFormatTypeDto.YYYYMMDD:
 				return DateFormatType.YYYYMMDD;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.HhYyyyMm:
+				return DateFormatType.HhYyyyMm;
 
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatTypeDto.GetType().ToString() + "." + dateFormatTypeDto.ToString());

@@ -202,8 +202,8 @@ namespace FenviDor.Hmi.Models.Components
         /// </summary>
         private static bool UsingHorizontalAnimation(IComponentSizeLimiterParameter parameter)
             => parameter.UsingAnimation &&
-                (parameter.AnimationDirectionType == GraphicsAnimationDirectionType.East ||
-                    parameter.AnimationDirectionType == GraphicsAnimationDirectionType.West);
+                (parameter.AnimationDirectionType == GraphicsAnimationDirectionType.LeftToRight ||
+                    parameter.AnimationDirectionType == GraphicsAnimationDirectionType.RightToLeft);
 
         /// <summary>
         /// Only North and South count as vertical. Any other direction leaves both axes treated as
@@ -211,8 +211,8 @@ namespace FenviDor.Hmi.Models.Components
         /// </summary>
         private static bool UsingVerticalAnimation(IComponentSizeLimiterParameter parameter)
             => parameter.UsingAnimation &&
-                (parameter.AnimationDirectionType == GraphicsAnimationDirectionType.South ||
-                    parameter.AnimationDirectionType == GraphicsAnimationDirectionType.North);
+                (parameter.AnimationDirectionType == GraphicsAnimationDirectionType.TopToBottom ||
+                    parameter.AnimationDirectionType == GraphicsAnimationDirectionType.BottomToTop);
 
         /// <summary>
         /// プロパティが変更された時に呼び出されます。

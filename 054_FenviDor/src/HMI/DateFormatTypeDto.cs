@@ -15,6 +15,7 @@ namespace FenviDor.HMI
         [EnumMember(Value = "DD")] DD,
         [EnumMember(Value = "DDMMYY")] DDMMYY,
         [EnumMember(Value = "MMDDYY")] MMDDYY,
-        [EnumMember(Value = "YYMMDD")] YYMMDD
+        [EnumMember(Value = "YYMMDD")] YYMMDD,
+        [EnumMember(Value = "HhYyyyMm")] HhYyyyMm
     }
 }

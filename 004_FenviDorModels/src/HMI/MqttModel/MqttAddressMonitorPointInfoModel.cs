@@ -153,7 +153,7 @@ namespace FenviDor.Models.HMI.MqttModel
             VariableAddress.UseStationReferenceIsVisible = false;
             VariableAddress.UseAddressReference = false;
             VariableAddress.AddressLabelIsVisible = false;
-            DataType = DataType.AsciiString;
+            DataType = DataType.ASCII;
             DecimalPlace = 0;
             IntergerPlace = 4;
             StringLength = 1;
@@ -205,11 +205,11 @@ namespace FenviDor.Models.HMI.MqttModel
                     max = int.MaxValue;
                     break;
                 // BCD limits by digit count: 4 digits up to 9999, 8 digits up to 99999999.
-                case DataType.BDC16:
+                case DataType.BCD16:
                     min = Convert.ToUInt16(0);
                     max = Convert.ToUInt16(9999);
                     break;
-                case DataType.BDC32:
+                case DataType.BCD32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(99999999);
                     break;
@@ -236,7 +236,7 @@ namespace FenviDor.Models.HMI.MqttModel
                     min = Int64.MinValue;
                     max = Int64.MaxValue;
                     break;
-                case DataType.AsciiString:
+                case DataType.ASCII:
                     min = string.Empty;
                     max = string.Empty;
                     break;

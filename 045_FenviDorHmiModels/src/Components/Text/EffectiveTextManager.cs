@@ -54,7 +54,7 @@ namespace FenviDor.Hmi.Models.Components.Text
     /// <exception cref="System.InvalidOperationException">如果在Languages中不能求到languageId代表的语言。对于IReadonlyLanguageConfigService对象没有此异常存在的可能。</exception>
     /// <returns>一个只读文本对象。</returns>
     public static IReadonlyText GetReadonlyText(
-      IReadonlyTextModel textModel,
+      this IReadonlyTextModel textModel,
       int languageId,
       IReadonlyLanguageConfigService languageConfigurationService,
       IReadonlyTextLibraryService textLibraryService)
@@ -114,7 +114,7 @@ namespace FenviDor.Hmi.Models.Components.Text
 
       // Static text is read from string tables, not from GetText. If the model is not a
       // StaticTextWritableTextModelAdapter, text stays empty.
-      if (textModel.UsingType == TextUsingType.StaticText)
+      if (textModel.UsingType == TextUsingType.StringTable)
       {
         var staticTextTextModel = textModel as StaticTextWritableTextModelAdapter;
 
@@ -122,7 +122,7 @@ namespace FenviDor.Hmi.Models.Components.Text
         {
           // An unnamed string Id selects that exact entry; any other Id type takes the table's
           // first entry for the language.
-          if (staticTextTextModel.StringIdType == VariableType.UnnamedVariable)
+          if (staticTextTextModel.StringIdType == VariableType.Constant)
           {
             text = StringTableDAL.GetStringTableContentDetail(staticTextTextModel.StringTableName, staticTextTextModel.StringId, languageConfigItem.Id);
           }
@@ -136,7 +136,7 @@ namespace FenviDor.Hmi.Models.Components.Text
       {
         // Only the usage type, library status and Id, language and item matter here. The
         // string-table arguments are passed as null or zero and GetText does not read them.
-        text = GetText(textModel.UsingType, textModel.TextLibraryStatusId, textModel.TextLibraryId, languageConfigItem.Id, textLibraryService, item,null, VariableType.UnnamedVariable, 0, null);
+        text = GetText(textModel.UsingType, textModel.TextLibraryStatusId, textModel.TextLibraryId, languageConfigItem.Id, textLibraryService, item,null, VariableType.Constant, 0, null);
       }
 
       // A missing item or a null item font falls back to the language font. ReadonlyText rejects a
@@ -185,15 +185,15 @@ namespace FenviDor.Hmi.Models.Components.Text
             return string.Empty;
           }
           return result.Text;
-        case TextUsingType.Item:
+        case TextUsingType.None:
           if (textModelItem == null)
           {
             return string.Empty;
           }
           return textModelItem.Text;
-        case TextUsingType.Custom:
+        case TextUsingType.Tag:
           return string.Empty;
-        case TextUsingType.StaticText:
+        case TextUsingType.StringTable:
           return string.Empty;
         // An unknown enum value fails loudly instead of giving empty text.
         default:
@@ -209,7 +209,7 @@ namespace FenviDor.Hmi.Models.Components.Text
       return new Size(textSizes.Max(t => t.Width), textSizes.Max(t => t.Height));
     }
 
-    public static System.Windows.Size GetMaxTextSizeWithPosition(IReadonlyTextModel textModel, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
+    public static System.Windows.Size GetMaxTextSizeWithPosition(this IReadonlyTextModel textModel, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
     {
       // textSizes is lazy, so each Max below enumerates it again and measures every text twice. An
       // empty sequence makes Max throw.
@@ -225,7 +225,7 @@ namespace FenviDor.Hmi.Models.Components.Text
     /// <param name="languageConfigurationService">语言配置服务。</param>
     /// <param name="textLibraryService">文本库服务。</param>
     /// <returns>一个宽度和高度。</returns>
-    public static System.Windows.Size GetMaxTextSizeWithPosition(System.Collections.Generic.IEnumerable<IReadonlyTextModel> textModels, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
+    public static System.Windows.Size GetMaxTextSizeWithPosition(this System.Collections.Generic.IEnumerable<IReadonlyTextModel> textModels, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
     {
       // Flattens every language of every model into one sequence. An empty result makes Max throw.
       System.Collections.Generic.IEnumerable<System.Windows.Size> textSizes = textModels.SelectMany(t => GetReadonlyTexts(t, languageConfigurationService, textLibraryService)).Select(GetTextSizeWithPosition);
@@ -241,7 +241,7 @@ namespace FenviDor.Hmi.Models.Components.Text
     /// <param name="languageConfigurationService">语言配置服务。</param>
     /// <param name="textLibraryService">文本库服务。</param>
     /// <returns>一个宽度和高度。</returns>
-    public static System.Windows.Size GetMaxTextSizeWithPosition(System.Collections.Generic.IEnumerable<IReadonlyTextModel> textModels, int lanaguageId, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
+    public static System.Windows.Size GetMaxTextSizeWithPosition(this System.Collections.Generic.IEnumerable<IReadonlyTextModel> textModels, int lanaguageId, IReadonlyLanguageConfigService languageConfigurationService, IReadonlyTextLibraryService textLibraryService)
     {
       if (textModels == null)
       {
@@ -283,7 +283,7 @@ namespace FenviDor.Hmi.Models.Components.Text
       return TextUtils.GetTextSize(text.Text, text.Font);
     }
 
-    public static System.Windows.Size GetTextSizeWithPosition(IReadonlyText text)
+    public static System.Windows.Size GetTextSizeWithPosition(this IReadonlyText text)
     {
       if (text == null)
       {

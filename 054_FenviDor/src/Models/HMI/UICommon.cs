@@ -42,7 +42,16 @@ namespace FenviDor.Models.HMI
         Const,
 
         [EnumMember(Value = nameof(RetentiveMemory))]
-        RetentiveMemory
+        RetentiveMemory,
+
+        [EnumMember(Value = nameof(Default))]
+        Default,
+
+        [EnumMember(Value = nameof(Real))]
+        Real,
+
+        [EnumMember(Value = nameof(Tag))]
+        Tag
     }
 
     /// <summary>
@@ -314,6 +323,27 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Image))]
         Image,
+
+        [EnumMember(Value = nameof(USINT))]
+        USINT,
+
+        [EnumMember(Value = nameof(UDINT))]
+        UDINT,
+
+        [EnumMember(Value = nameof(TIME))]
+        TIME,
+
+        [EnumMember(Value = nameof(QWord))]
+        QWord,
+
+        [EnumMember(Value = nameof(EWord))]
+        EWord,
+
+        [EnumMember(Value = nameof(QDWord))]
+        QDWord,
+
+        [EnumMember(Value = nameof(EDWord))]
+        EDWord,
     }
 
     /// <summary>

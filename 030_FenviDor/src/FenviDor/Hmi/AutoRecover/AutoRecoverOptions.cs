@@ -8,7 +8,7 @@ namespace FenviDor.Hmi.AutoRecover
     /// </summary>
     public class AutoRecoverOptions : IAutoRecoverOptions
     {
-        private readonly Properties properties;
+        private readonly ICSharpCode.Core.Properties properties;
 
         public bool UseAutoRecover
         {
@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.AutoRecover
         {
             // A new empty Properties is used when none is stored under this name yet; all setters
             // write into this instance.
-            this.properties = PropertyService.Get<Properties>("Hmi.AutoRecover", new Properties());
+            this.properties = PropertyService.Get<ICSharpCode.Core.Properties>("Hmi.AutoRecover", new ICSharpCode.Core.Properties());
         }
     }
 }

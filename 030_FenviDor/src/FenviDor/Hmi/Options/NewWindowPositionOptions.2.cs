@@ -5,7 +5,7 @@ namespace FenviDor.Hmi.Options
 {
 	public class NewWindowPositionOptions : INewWindowPositionOptions
 	{
-		private readonly Properties settingsProperty = ICSharpCode.Core.PropertyService.Get<ICSharpCode.Core.Properties>("NewWindowPositionOptions", new ICSharpCode.Core.Properties());
+		private readonly ICSharpCode.Core.Properties settingsProperty = ICSharpCode.Core.PropertyService.Get<ICSharpCode.Core.Properties>("NewWindowPositionOptions", new ICSharpCode.Core.Properties());
 
 		public int NewWindowPosition
 		{

@@ -142,9 +142,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.DiskCurvePart
                 diskCurveScaleInfoDto.LiveFontInfo = FontInfoDto.Default();
                 diskCurveScaleInfoDto.LiveFontInfo.FontSize = 8;
                 diskCurveScaleInfoDto.LiveShowTime = false;
-                diskCurveScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.HHmmss;
+                diskCurveScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.Hour_Min_Sec;
                 diskCurveScaleInfoDto.LiveShowDate = false;
-                diskCurveScaleInfoDto.LiveDateFormat = DateFormatTypeDto.YearMonthDay;
+                diskCurveScaleInfoDto.LiveDateFormat = DateFormatTypeDto.YYYYMMDD;
                 diskCurveScaleInfoDto.LiveDateSeparator = DateSeparatorDto.Line;
             }
 

@@ -264,11 +264,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.MovePart
                             {
                                 tempTagStatus.Items.Add(new TagStatusLanguageDto
                                 {
-                                    Font = Font.NewFontDto.Default(),
+                                    Font = global::FenviDor.Font.NewFontDto.Default(),
                                     HorizontalAlignment = FenviDor.Components.Text.HorizontalAlignmentDto.Center,
                                     LanguageId = languageConfig.Id,
                                     Text = string.Empty,
-                                    VerticalAlignment = FenviDor.Components.Text.VerticalAlignmentDto.Middle,
+                                    VerticalAlignment = FenviDor.Components.Text.VerticalAlignmentDto.Center,
                                     Margin = new FenviDor.Components.Text.ThicknessDto()
                                 });
                             }

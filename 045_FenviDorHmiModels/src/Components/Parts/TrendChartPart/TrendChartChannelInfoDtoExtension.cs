@@ -63,7 +63,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
                 {
                     // An InternalMemory limit carries no index, so any converted address is
                     // dropped and only the type and constant remain.
-                    if (minDto.VariableType == VariableTypeDto.InternalMemory && minDto.Variable != null)
+                    if (minDto.VariableType == VariableTypeDto.Constant && minDto.Variable != null)
                     {
                         minDto.Variable = null;
                     }
@@ -72,7 +72,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
                 VariableDto maxDto = dto.ChannelSetting?.MaxValue;
                 if (maxDto != null)
                 {
-                    if (maxDto.VariableType == VariableTypeDto.InternalMemory && maxDto.Variable != null)
+                    if (maxDto.VariableType == VariableTypeDto.Constant && maxDto.Variable != null)
                     {
                         maxDto.Variable = null;
                     }

@@ -170,11 +170,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
 
             switch (trendChartChannelInfoDto.CursorMoveType)
             {
-                case CursorMoveTypeDto.ChangeDisplayCursorValue:
-                    this.CursorMoveType = CursorMoveType.ChangeDisplayCursorValue;
+                case CursorMoveTypeDto.Flow:
+                    this.CursorMoveType = CursorMoveType.Flow;
                     break;
-                case CursorMoveTypeDto.ChangeDisplayChannelValue:
-                    this.CursorMoveType = CursorMoveType.ChangeDisplayChannelValue;
+                case CursorMoveTypeDto.Fixed:
+                    this.CursorMoveType = CursorMoveType.Fixed;
                     break;
             }
 

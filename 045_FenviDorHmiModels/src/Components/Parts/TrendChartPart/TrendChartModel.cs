@@ -121,14 +121,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
                 // Query types with no case here keep the default search type of the new DTO.
                 switch (trendChartInfoDto.TrendChartQueryInfo.QueryType)
                 {
-                    case TrendChartQueryTypeDto.IntervalTime:   // 按时间段查询： 按时间段查询的历史数据  
-                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.IntervalTime;
+                    case TrendChartQueryTypeDto.Time:   // 按时间段查询： 按时间段查询的历史数据  
+                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.Time;
                         break;
-                    case TrendChartQueryTypeDto.SingleCycle:    // 按周期查询：按周期查询的历史数据
-                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.SingleCycle;
+                    case TrendChartQueryTypeDto.Order:    // 按周期查询：按周期查询的历史数据
+                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.Order;
                         break;
-                    case TrendChartQueryTypeDto.ChangeWithRegister: // 按地址切换查询：按地址切换计算查询
-                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.ChangeWithRegister;
+                    case TrendChartQueryTypeDto.RegisterControl: // 按地址切换查询：按地址切换计算查询
+                        trendChartInfoDto.HistoryDataQueryInfo.SearchType = SearchTypeDto.Register;
                         // Only the register-switch mode carries a control address, so only this
                         // case copies it.
                         trendChartInfoDto.HistoryDataQueryInfo.RegisterAddress = trendChartInfoDto.TrendChartQueryInfo.RegisterControlMode;
@@ -191,14 +191,14 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart
                 foreach (SamplingChannelConfigureDto dto in trendChartInfoDto.SamplingChannel.Configures)
                 {
                     var minimum = dto.ChannelSetting?.MinValue;
-                    if (minimum != null && minimum.VariableType == VariableTypeDto.String &&
+                    if (minimum != null && minimum.VariableType == VariableTypeDto.Constant &&
                         minimum.Variable != null)
                     {
                         minimum.Variable = null;
                     }
 
                     var maximum = dto.ChannelSetting?.MaxValue;
-                    if (maximum != null && maximum.VariableType == VariableTypeDto.String &&
+                    if (maximum != null && maximum.VariableType == VariableTypeDto.Constant &&
                         maximum.Variable != null)
                     {
                         maximum.Variable = null;

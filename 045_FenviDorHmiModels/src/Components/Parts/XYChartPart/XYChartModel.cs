@@ -88,15 +88,15 @@ namespace FenviDor.Hmi.Models.Components.Parts.XYChartPart
 					{
 						switch (channel.DataType)
 						{
-							case DataTypeDto.BINARY:
+							case DataTypeDto.Binary16:
 							case DataTypeDto.BCD:
-							case DataTypeDto.WORD:
+							case DataTypeDto.Word:
 								channelCursorCount += 2;//デフォルト計算方法に変更
 								break;
-							case DataTypeDto.DWORD:
-							case DataTypeDto.DBCD:
-							case DataTypeDto.REAL32:
-							case DataTypeDto.LWORD:
+							case DataTypeDto.DWord:
+							case DataTypeDto.BCD32:
+							case DataTypeDto.Single:
+							case DataTypeDto.UInt64:
 								channelCursorCount += 4;
 								break;
 							default:

@@ -6,6 +6,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum StateAttribType
     {
         ListingAndCheckBox,
-        DropDownListing
+        DropDownListing,
+        // Read by 045's ComponentSizeLimtFactory (the selector's text and graphics states).
+        Text,
+        Graphics
     }
 }

@@ -9,6 +9,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum StateAttribTypeDto
     {
         [EnumMember(Value = "ListingAndCheckBox")] ListingAndCheckBox,
-        [EnumMember(Value = "DropDownListing")] DropDownListing
+        [EnumMember(Value = "DropDownListing")] DropDownListing,
+        [EnumMember(Value = "Text")] Text,
+        [EnumMember(Value = "Graphics")] Graphics
     }
 }

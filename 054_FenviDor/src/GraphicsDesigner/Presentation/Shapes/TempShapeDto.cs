@@ -500,6 +500,8 @@ public static class StateAttribTypeExtension {
         return stateAttribType switch {
             StateAttribType.ListingAndCheckBox => StateAttribTypeDto.ListingAndCheckBox,
             StateAttribType.DropDownListing => StateAttribTypeDto.DropDownListing,
+            StateAttribType.Text => StateAttribTypeDto.Text,
+            StateAttribType.Graphics => StateAttribTypeDto.Graphics,
             _ => throw new System.InvalidCastException("unknown type:" + stateAttribType.GetType()?.ToString() + "." + stateAttribType.ToString())
         };
     }
@@ -515,6 +517,8 @@ public static class StateAttribTypeExtension {
         return stateAttribTypeDto switch {
             StateAttribTypeDto.ListingAndCheckBox => StateAttribType.ListingAndCheckBox,
             StateAttribTypeDto.DropDownListing => StateAttribType.DropDownListing,
+            StateAttribTypeDto.Text => StateAttribType.Text,
+            StateAttribTypeDto.Graphics => StateAttribType.Graphics,
             _ => throw new System.InvalidCastException("unknown type:" + stateAttribTypeDto.GetType()?.ToString() + "." + stateAttribTypeDto.ToString())
         };
     }

@@ -180,13 +180,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale
             // time shown by default, and every old file gets a fixed date format and separator.
             if (trendChartScaleInfoDto.Version < 1)
             {
-                if (trendChartScaleInfoDto.XScaleValueType == TrendChartXScaleValueTypeDto.Time)
+                if (trendChartScaleInfoDto.XScaleValueType == TrendChartXScaleValueTypeDto.UseTime)
                 {
                     trendChartScaleInfoDto.ShowTime = true;
                 }
                 trendChartScaleInfoDto.DateFormat = DateFormatTypeDto.YYMMDD;
 
-                trendChartScaleInfoDto.DateSeparator = DateSeparatorDto.aa;
+                trendChartScaleInfoDto.DateSeparator = DateSeparatorDto.Line;
             }
             // Files before version 2 had no live display settings. They get defaults with
             // everything hidden and an 8 point font.
@@ -196,10 +196,10 @@ namespace FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale
                 trendChartScaleInfoDto.LiveFontInfo = FontInfoDto.Default();
                 trendChartScaleInfoDto.LiveFontInfo.FontSize = 8;
                 trendChartScaleInfoDto.LiveShowTime = false;
-                trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.hh_mm_ss;
+                trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.Hour_Min_Sec;
                 trendChartScaleInfoDto.LiveShowDate = false;
                 trendChartScaleInfoDto.LiveDateFormat = DateFormatTypeDto.YYYYMMDD;
-                trendChartScaleInfoDto.LiveDateSeparator = DateSeparatorDto.aa;
+                trendChartScaleInfoDto.LiveDateSeparator = DateSeparatorDto.Line;
             }
             #endregion
 
