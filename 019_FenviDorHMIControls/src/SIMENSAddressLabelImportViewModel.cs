@@ -1,6 +1,8 @@
 using DotNetSiemensPLCToolBoxLibrary.DataTypes.Blocks.Step7V5;
 using DotNetSiemensPLCToolBoxLibrary.DataTypes.Blocks.Step7V5.Excep;
 using Torvoto.Presentation.Services;
+using Torvoto.Obdetor.Commons.Collections;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 using FenviDor.HMI.Controls.ImportAndExport;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device.Configuration;
@@ -579,10 +581,10 @@ namespace FenviDor.HMI.Controls
                 if (IsClearOriginalLabel)
                 {
                     // Clearing drops every existing general label, so later name lookups can only
-                    // match labels already added during this parse. The result is forced to Ignore
+                    // match labels already added during this parse. The result is forced to Skip
                     // with the full parsed list, so no general label is skipped as a duplicate.
                     finalIgnoreRepeatLabelList.RemoveAll(t => originalGeneralLabels.Contains(t));
-                    result = EnumAddressLableMsgBoxResult.Ignore;
+                    result = EnumAddressLableMsgBoxResult.Skip;
                     resLabels = siemensAddressLabels;
                     // 已导入的DB块被删掉（后来的覆盖前面的）
                     var deletedDbBlocks = originalDbBlocks.Where(x => importedDbBlockNumbers.Contains((int)x.AddressInfo.SubAddressIndex));
@@ -602,10 +604,10 @@ namespace FenviDor.HMI.Controls
                         for (int n = 0; n < siemensAddressLabels.Count; n++)
                         {
                             var currentLabel = siemensAddressLabels[n];
-                            // In Ignore mode, any parsed name that matched an existing label is
+                            // In Skip mode, any parsed name that matched an existing label is
                             // skipped here. The resLabels check compares after Trim only, while
                             // the duplicate test in IsShowOverrideMsgBox also ignores case.
-                            if (result == EnumAddressLableMsgBoxResult.Ignore
+                            if (result == EnumAddressLableMsgBoxResult.Skip
                                 && !resLabels.Any(t => t.Name.Trim().Equals(currentLabel.Name.Trim())))
                             {
                                 ignoredNum++;
@@ -662,7 +664,7 @@ namespace FenviDor.HMI.Controls
                             }
                             else
                             {
-                                if (dbResult == EnumAddressLableMsgBoxResult.Ignore && !dbResLabels.Any(t => t.Name.Trim().Equals(currentDbLabel.Name.Trim())))
+                                if (dbResult == EnumAddressLableMsgBoxResult.Skip && !dbResLabels.Any(t => t.Name.Trim().Equals(currentDbLabel.Name.Trim())))
                                 {
                                     ignoredNum++;
                                     ignoreRepeatLabelList.Add(currentDbLabel.Name.Trim());
@@ -916,11 +918,11 @@ namespace FenviDor.HMI.Controls
             resLabels = new List<SIEMENSAddressLabel>();
 
             List<string> equalLabel = new List<string>(); // 相同标签
-            // With no existing labels, resLabels is returned empty. Callers only read it in Ignore
+            // With no existing labels, resLabels is returned empty. Callers only read it in Skip
             // mode, so this does not drop labels.
             if (srcLabels.Length == 0)
             {
-                return EnumAddressLableMsgBoxResult.None;
+                return EnumAddressLableMsgBoxResult.Unknow;
             }
 
             // 创建进度窗口
@@ -948,13 +950,13 @@ namespace FenviDor.HMI.Controls
 
             if (equalLabel.Count <= 0)
             {
-                return EnumAddressLableMsgBoxResult.None;
+                return EnumAddressLableMsgBoxResult.Unknow;
             }
             else
             {
                 if (!IsOverrideDuplicateLabel)
                 {
-                    return EnumAddressLableMsgBoxResult.Ignore;
+                    return EnumAddressLableMsgBoxResult.Skip;
                 }
                 else
                 {

@@ -35,6 +35,8 @@ using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {
+    using EnumAddressLableMsgBoxResult = FenviDor.Hmi.ImportExport.EnumAddressLableMsgBoxResult;
+
     /// <summary>
     /// Exports project address labels to the CSV column layout of SimpleAddressLabel and imports
     /// them back. Imports validate each row, report failures by file line, and merge the rows into
@@ -58,8 +60,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             // This check must run before GetBody. GetBody dereferences the device lookup without a
             // null test.
             if (!CheckDeviceIsExist(services, enumerable)) return;
-            var fileName = FilePathHelper.GetDefaultExportPath("_TagLib_");
-            var saveDialog = FileDialogHelper.SaveFileDialog(fileName, "*.csv",fileType:"csv files|*.csv");
+            var fileName = FilePathHelper.GetDefaultExportPath("_TagLib_", ".csv");
+            var saveDialog = FileDialogHelper.SaveFileDialog(fileName, "*.csv", "csv files|*.csv");
             saveDialog.InitialDirectory = FilePathHelper.GetProjectDirectory();
             if (saveDialog.ShowDialog() != true || string.IsNullOrEmpty(saveDialog.FileName)) return;
             var fileInfos = new FileInfo(saveDialog.FileName).Directory?.GetFiles("*.csv");
@@ -137,7 +139,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 msg.Add("${res:AddressLabelLib_ExportIgnoreCount}".Parse().FormatWith(ignore));
 
             var windowManager = IoC.Get<IWindowManager>();
-            var viewModel = new ImportExportMessageBoxViewModel(msg, saveDialog.FileName);
+            var viewModel = new ImportExportMessageBoxViewModel(msg, saveDialog.FileName, true);
             windowManager.ShowDialog(viewModel, settings: WindowManagerSettings.DefaultShowDialogSettings);
         }
 
@@ -211,10 +213,10 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             tagInfo.IsUseStationNoIndex = addressInfo.UseStationReference.ToString();
             tagInfo.MainAddress = addressInfo.MainAddress.ToString();
             tagInfo.SubAddress = addressInfo.SubAddress.ToString();
-            // BlockAddress is only written for the Hex index type. The Decimal type is what marks
+            // BlockAddress is only written for a constant block index. A variable index is what marks
             // the block index as used, which is the inverse mapping applied on import.
-            tagInfo.BlockAddress = addressInfo.NewSubAddressIndexType == NumberType.Hex ? addressInfo.SubAddressIndex.ToString() : string.Empty;
-            tagInfo.IsUseBlockAddressIndex = (addressInfo.NewSubAddressIndexType == NumberType.Decimal).ToString();
+            tagInfo.BlockAddress = addressInfo.NewSubAddressIndexType == NumberType.Constant ? addressInfo.SubAddressIndex.ToString() : string.Empty;
+            tagInfo.IsUseBlockAddressIndex = (addressInfo.NewSubAddressIndexType == NumberType.Variable).ToString();
             tagInfo.UseWordAsBit = addressInfo.UseByteReference.ToString();
             // The value "0" stands for the local device. IsSupportAddress depends on this value
             // when importing.
@@ -281,7 +283,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
         private static Tuple<int?, uint, IDevice, ILocalDevice, AddressWidthType> GetAddressInfo(FsServiceContainer services, IWritableAddress rawAddress)
         {
             var plcId = services.DeviceService.GetPLCIdByDeviceId(rawAddress.DeviceId);
-            var registerId = rawAddress.RegisterId.GetRealRegisterId();
+            var registerId = AddressHelper.GetRealRegisterId(rawAddress.RegisterId);
             var device = services.DeviceService.GetDeviceByDeviceId(rawAddress.DeviceId);
             var localDevice = ((IReadonlyDeviceService)services.DeviceService).GetLocalDevice();
             var regType = rawAddress.RegisterId.GetAddressWidthType();
@@ -322,7 +324,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
 
         public IEnumerable<IAddressLabel> Import(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null, bool IsMqttLabel=false)
         {
-            var dialog = FileDialogHelper.OpenFileDialog("*.csv");
+            var dialog = FileDialogHelper.OpenFileDialog("*.csv", "csv files|*.csv");
             if (dialog.ShowDialog() != true || string.IsNullOrEmpty(dialog.FileName) || !File.Exists(dialog.FileName))
                 return null;
 
@@ -491,7 +493,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 var rows = ImportExportHelper.ReadCsvFileRows<SimpleAddressLabel>(fileName);
                 var resActionType = IsShowOverrideMsgBox(enumerable, rows, out var overrideLabels);
                 // Break means the user cancelled at the duplicate prompt. Nothing is imported.
-                if (resActionType == EnumAddressLableMsgBoxResult.Break) return null;
+                if (resActionType == EnumAddressLableMsgBoxResult.Cancel) return null;
                 using (var service = AsynchronousWaitDialog.ShowWaitDialog("${res:HmiConfig_TextLibImporting}".Parse(), false, false))
                 using (var progress = service.CreateSubTask(1))
                 {
@@ -499,7 +501,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     {
                         // With Covered, only rows outside the duplicate set are imported. Those
                         // are the rows in overrideLabels, and the others are counted as ignored.
-                        if (resActionType == EnumAddressLableMsgBoxResult.Covered &&
+                        if (resActionType == EnumAddressLableMsgBoxResult.Skip &&
                              !overrideLabels.Any(t => t.LabelName.Trim().Equals(rows[i].LabelName.Trim()))) { ingore++; continue; }
                         if (string.IsNullOrEmpty(rows[i].LabelName.Trim()))
                         {
@@ -609,13 +611,13 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             {
                 var rows = ImportExportHelper.ReadCsvFileRows<SimpleAddressLabel>(fileName);
                 var resActionType = IsShowOverrideMsgBox(enumerable, rows, out var overrideLabels);
-                if (resActionType == EnumAddressLableMsgBoxResult.Break) return null;
+                if (resActionType == EnumAddressLableMsgBoxResult.Cancel) return null;
                 using (var service = AsynchronousWaitDialog.ShowWaitDialog("${res:HmiConfig_TextLibImporting}".Parse(), false, false))
                 using (var progress = service.CreateSubTask(1))
                 {
                     for (var i = 0; i < rows.Count; ++i)
                     {
-                        if (resActionType == EnumAddressLableMsgBoxResult.Covered &&
+                        if (resActionType == EnumAddressLableMsgBoxResult.Skip &&
                              !overrideLabels.Any(t => t.LabelName.Trim().Equals(rows[i].LabelName.Trim()))) { ingore++; continue; }
                         if (string.IsNullOrEmpty(rows[i].LabelName.Trim()))
                         {
@@ -735,8 +737,8 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             addressInfo.StationAddress.AddressType = AddressType.Local;
             addressInfo.NewSubAddressIndex.AddressType = AddressType.Local;
             // This is the inverse of the export mapping: the "use block index" flag true maps to
-            // Decimal.
-            addressInfo.NewSubAddressIndexType = Convert.ToBoolean(srcInfo.IsUseBlockAddressIndex) ? NumberType.Decimal : NumberType.Hex;
+            // Variable.
+            addressInfo.NewSubAddressIndexType = Convert.ToBoolean(srcInfo.IsUseBlockAddressIndex) ? NumberType.Variable : NumberType.Constant;
             try
             {
                 // A null result means the fields do not resolve to an address. errMsg is a
@@ -809,7 +811,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
         private static EnumAddressLableMsgBoxResult IsShowOverrideMsgBox(AddressLabelInfo[] srcLabels, IEnumerable<SimpleAddressLabel> tagLabels, out List<SimpleAddressLabel> resLabels)
         {
             resLabels = new List<SimpleAddressLabel>(); var failedList = new List<string>();
-            if (srcLabels.Length == 0) return EnumAddressLableMsgBoxResult.Cover;
+            if (srcLabels.Length == 0) return EnumAddressLableMsgBoxResult.Override;
             using (var service = AsynchronousWaitDialog.ShowWaitDialog("${res:HmiConfig_TextLibChecking}".Parse(), false, false))
             using (var progress = service.CreateSubTask(1))
             {
@@ -840,7 +842,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                     progress.Progress = (double)i / count;
                 }
             }
-            if (failedList.Count <= 0) return EnumAddressLableMsgBoxResult.Cover;
+            if (failedList.Count <= 0) return EnumAddressLableMsgBoxResult.Override;
             var msg = ImportExportHelper.GetImportReportMessage(failedList).ToList();
             var windowManager = IoC.Get<IWindowManager>();
             var viewModel = new ImportExportMessageBoxViewModel(msg, true);
@@ -926,7 +928,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
         /// </summary>
         public string ImportNew(IEnumerable<AddressLabelInfo> source, Guid? deviceId = null, bool IsMqttLabel = false)
         {
-            var dialog = FileDialogHelper.OpenFileDialog("*.csv");
+            var dialog = FileDialogHelper.OpenFileDialog("*.csv", "csv files|*.csv");
             if (dialog.ShowDialog() != true || string.IsNullOrEmpty(dialog.FileName) || !File.Exists(dialog.FileName))
                 return "";
             return dialog.FileName;
@@ -1144,13 +1146,13 @@ namespace FenviDor.HMI.Controls.ImportAndExport
             {
                 var rows = ImportExportHelper.ReadCsvFileRows<SimpleAddressLabel>(fileName);
                 var resActionType = IsShowOverrideMsgBox(enumerable, rows, out var overrideLabels);
-                if (resActionType == EnumAddressLableMsgBoxResult.Break) return null;
+                if (resActionType == EnumAddressLableMsgBoxResult.Cancel) return null;
                 using (var service = AsynchronousWaitDialog.ShowWaitDialog("${res:HmiConfig_TextLibImporting}".Parse(), false, false))
                 using (var progress = service.CreateSubTask(1))
                 {
                     for (var i = 0; i < rows.Count; ++i)
                     {
-                        if (resActionType == EnumAddressLableMsgBoxResult.Covered &&
+                        if (resActionType == EnumAddressLableMsgBoxResult.Skip &&
                              !overrideLabels.Any(t => t.LabelName.Trim().Equals(rows[i].LabelName.Trim()))) { ingore++; continue; }
                         if (string.IsNullOrEmpty(rows[i].LabelName.Trim()))
                         {

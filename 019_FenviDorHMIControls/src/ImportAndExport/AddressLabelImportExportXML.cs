@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.AddressLabel;
-using FenviDor.Hmi.Connection;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.DeviceTag.INVTTagImport;
@@ -12,10 +11,7 @@ using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
-using FenviDor.HMIConfiguration.Library;
-using FenviDor.Models.Helpers;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Log;
 using FenviDor.Services.Fs;
 using FenviDor.View;
 using Microsoft.Win32;
@@ -37,6 +33,9 @@ using Xceed.Wpf.Toolkit;
 
 namespace FenviDor.HMI.Controls.ImportAndExport
 {
+    using EnumAddressLableMsgBoxResult = FenviDor.Hmi.ImportExport.EnumAddressLableMsgBoxResult;
+    using MessageService = Torvoto.Presentation.Services.MessageService;
+
     /// <summary>
     /// xml文件导入-导出
     /// </summary>
@@ -120,7 +119,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 List<XMLAddressLabelModel> data = GetXMLInfo(fileName);
                 List<XMLAddressLabelModel> resXmlInfo;
                 var resType = IsShowOverrideMsgBox(srcLabels, data, out resXmlInfo);
-                if (resType == EnumAddressLableMsgBoxResult.Cancle)
+                if (resType == EnumAddressLableMsgBoxResult.Cancel)
                 {
                     return null;
                 }
@@ -211,7 +210,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 {
                     result2 = data.Count - failedList.Count;
                 }
-                var uniqueResultStringList = ImportExportHelper.GetImportReportMessage(successedCount: result2, overwrittenCounted: overriedCount, resultStringList: failedList).Distinct().ToList();
+                var uniqueResultStringList = ImportExportHelper.GetImportReportMessage(result2, overriedCount, failedList).Distinct().ToList();
                 var windowManager = IoC.Get<IWindowManager>();
                 var view = new ImportExportMessageBoxViewModel(uniqueResultStringList);
                 windowManager.ShowDialog(view, null, WindowManagerSettings.DefaultShowDialogSettings);
@@ -305,7 +304,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
         /// <summary>
         /// Splits the XML entries into those whose name is new (returned in resLabels) and those
         /// that clash with an existing label, matched case-insensitively after trimming. Asks the
-        /// user what to do only when a clash exists; otherwise returns DirectImport.
+        /// user what to do only when a clash exists; otherwise returns Override (every entry imported).
         /// </summary>
         private static EnumAddressLableMsgBoxResult IsShowOverrideMsgBox(AddressLabelInfo[] srcLabels, List<XMLAddressLabelModel> settings, out List<XMLAddressLabelModel> resLabels)
         {
@@ -340,7 +339,7 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                 windowManager.ShowDialog(resMessageBox, null, WindowManagerSettings.DefaultShowDialogSettings);
                 return resMessageBox.Result;
             }
-            return EnumAddressLableMsgBoxResult.DirectImport;
+            return EnumAddressLableMsgBoxResult.Override;
         }
 
         #endregion

@@ -22,6 +22,8 @@ namespace FenviDor.Hmi.Address
         // Written by 017's NumericLimitInfo (the address of a constant limit).
         Const,
         // Written by 017's RecipeSettingInfo (the address of a recipe item's constant limit).
-        RetentiveMemory
+        RetentiveMemory,
+        // Written by 019's CSV tag import (a label's station and block-index addresses before they are read).
+        Local
     }
 }

@@ -37,6 +37,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Const;
                 case AddressType.RetentiveMemory:
                     return Dto.AddressTypeDto.RetentiveMemory;
+                case AddressType.Local:
+                    return Dto.AddressTypeDto.Local;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -72,6 +74,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Const;
                 case Dto.AddressTypeDto.RetentiveMemory:
                     return AddressType.RetentiveMemory;
+                case Dto.AddressTypeDto.Local:
+                    return AddressType.Local;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

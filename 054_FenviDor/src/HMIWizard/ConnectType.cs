@@ -126,7 +126,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Undefined")]
         Undefined,
         [EnumMember(Value = "Tag")]
-        Tag
+        Tag,
+        [EnumMember(Value = "Modbus")]
+        Modbus
     }
 
     /// <summary>

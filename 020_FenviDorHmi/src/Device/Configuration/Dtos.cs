@@ -59,6 +59,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Undefined;
 			case DeviceType.Tag:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Tag;
+			case DeviceType.Modbus:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.Modbus;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -116,6 +118,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.Undefined;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.Tag:
 				return DeviceType.Tag;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.Modbus:
+				return DeviceType.Modbus;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

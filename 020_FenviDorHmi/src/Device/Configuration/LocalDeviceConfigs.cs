@@ -39,7 +39,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     Undefined,
     // A device whose addresses are variable tags (read by 008's register builder and 017's
     // AddressRawInfo).
-    Tag
+    Tag,
+    // Read by 019's CSV tag export (labels on Modbus devices are skipped).
+    Modbus
   }
 
   public enum AddressingModeType {

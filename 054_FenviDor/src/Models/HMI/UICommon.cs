@@ -42,7 +42,10 @@ namespace FenviDor.Models.HMI
         Const,
 
         [EnumMember(Value = nameof(RetentiveMemory))]
-        RetentiveMemory
+        RetentiveMemory,
+
+        [EnumMember(Value = nameof(Local))]
+        Local
     }
 
     /// <summary>

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenviDor.Hmi.DeviceTag.PrivalixTagImport.PrivalixHelp;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Services;
+using Microsoft.VisualBasic.FileIO;
 
 namespace FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser
 {
@@ -147,6 +151,84 @@ namespace FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser
       }
 
       return new VariableTagNode(name, iecName, stringLength, dims, comment);
+    }
+
+    /// <summary>
+    /// Reads a comma-separated tag export into its rows of fields (quoted fields allowed). Lines
+    /// that start with '#' are the export's marker line and are skipped, so row 0 is the header.
+    /// </summary>
+    public static List<string[]> TextFieldParserTag(string fileName)
+    {
+      var rows = new List<string[]>();
+      using (var parser = new TextFieldParser(fileName, System.Text.Encoding.Default, true))
+      {
+        parser.TextFieldType = FieldType.Delimited;
+        parser.SetDelimiters(",");
+        parser.HasFieldsEnclosedInQuotes = true;
+        parser.CommentTokens = new[] { "#" };
+        while (!parser.EndOfData)
+          rows.Add(parser.ReadFields());
+      }
+      return rows;
+    }
+
+    /// <summary>
+    /// Turns a PLC programming tool's variable export (row 0 the header; name at column 0, type
+    /// at 2, address "REGISTER NUMBER" at 5) into rows of the tag library's CSV columns (head) for
+    /// the device: the register's width from the device's register list, the number read as
+    /// decimal, else as hex. tagArrs is the empty row each row starts from.
+    /// </summary>
+    public static List<string[]> ImportFieldParserTag(string fileName, string[] tagArrs, string[] head, IObservableDevice device)
+    {
+      return ImportFieldVEICHIVC5ParserTag(fileName, tagArrs, head, device, null);
+    }
+
+    /// <summary>
+    /// As ImportFieldParserTag, for the drive family whose export has the same columns; code is
+    /// the family the caller found ("8270" serial, "8276" Ethernet). An AccessRight column, where
+    /// head has one, gets 0.
+    /// </summary>
+    public static List<string[]> ImportFieldVEICHIVC5ParserTag(string fileName, string[] tagArrs, string[] head, IObservableDevice device, string code)
+    {
+      var services = HmiServices.ProjectService.CurrentProject.Services;
+      var registers = (device.GetConfiguration() as IHasRegisters)?.Registers.ToList() ?? new List<IRegister>();
+      var plcId = services.DeviceService.GetPLCIdByDeviceId(device.Id);
+      var result = new List<string[]>();
+      var rows = TextFieldParserTag(fileName);
+      for (var i = 1; i < rows.Count; i++)
+      {
+        var fields = rows[i];
+        var address = fields[5].Trim().Split(' ');
+        var register = registers.First(r => string.Equals(r.Name, address[0], StringComparison.OrdinalIgnoreCase));
+        uint mainAddress;
+        if (!uint.TryParse(address[1], out mainAddress))
+          mainAddress = Convert.ToUInt32(address[1], 16);
+        var isBit = string.Equals(fields[2].Trim(), "bool", StringComparison.OrdinalIgnoreCase);
+        var row = (string[])tagArrs.Clone();
+        void Set(string column, string value)
+        {
+          var index = Array.IndexOf(head, column);
+          if (index >= 0)
+            row[index] = value;
+        }
+        Set("Sn", string.Empty);
+        Set("LabelName", fields[0].Trim());
+        Set("DeviceAlias", device.Name);
+        Set("RegName", register.Name);
+        Set("RegisterTypes", (isBit ? AddressWidthType.Bit : register.AddressWidth).ToString());
+        Set("StationNo", "0");
+        Set("IsUseStationNoIndex", bool.FalseString);
+        Set("MainAddress", mainAddress.ToString());
+        Set("SubAddress", "0");
+        Set("BlockAddress", string.Empty);
+        Set("IsUseBlockAddressIndex", bool.FalseString);
+        Set("UseWordAsBit", bool.FalseString);
+        Set("PlcId", plcId?.ToString() ?? "0");
+        Set("Version", "1");
+        Set("AccessRight", "0");
+        result.Add(row);
+      }
+      return result;
     }
   }
 }
