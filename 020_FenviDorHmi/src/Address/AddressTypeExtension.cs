@@ -37,6 +37,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Const;
                 case AddressType.RetentiveMemory:
                     return Dto.AddressTypeDto.RetentiveMemory;
+                case AddressType.Local:
+                    return Dto.AddressTypeDto.Local;
                 case AddressType.Default:
                     return Dto.AddressTypeDto.Default;
                 case AddressType.Real:
@@ -78,6 +80,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Const;
                 case Dto.AddressTypeDto.RetentiveMemory:
                     return AddressType.RetentiveMemory;
+                case Dto.AddressTypeDto.Local:
+                    return AddressType.Local;
                 case Dto.AddressTypeDto.Default:
                     return AddressType.Default;
                 case Dto.AddressTypeDto.Real:

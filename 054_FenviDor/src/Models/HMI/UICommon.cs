@@ -44,6 +44,9 @@ namespace FenviDor.Models.HMI
         [EnumMember(Value = nameof(RetentiveMemory))]
         RetentiveMemory,
 
+        [EnumMember(Value = nameof(Local))]
+        Local,
+
         [EnumMember(Value = nameof(Default))]
         Default,
 
