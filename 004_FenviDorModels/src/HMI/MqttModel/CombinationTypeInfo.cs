@@ -2,6 +2,7 @@ using System;
 using Newtonsoft.Json.Linq;
 using Csla;
 using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using ICSharpCode.Core;
 using FenviDor.Model;
 
