@@ -209,67 +209,67 @@ namespace FenviDor.Build
                 case BuildItemType.Reset:
                     Reset();
                     break;
-                case BuildItemType.Project:
+                case BuildItemType.ConnectInfo:
                     // For a full project build the cached metadata and images are deleted before
                     // the check, so nothing from the previous build is left behind.
                     DeleteMetadatasDirectory();
                     DeleteImageDirectories();
                     ProjectCheckBuildHandler();
                     break;
-                case BuildItemType.Layout:
+                case BuildItemType.Global:
                     LayoutBuildHandler();
                     break;
-                case BuildItemType.Alarm:
+                case BuildItemType.ExtendedProperty:
                     AlarmBuildHandler();
                     break;
-                case BuildItemType.Communication:
+                case BuildItemType.PlcControl:
                     CommunicationBuildHandler();
                     break;
-                case BuildItemType.Device:
+                case BuildItemType.AlertAndEvent:
                     DeviceBuildHandler();
                     break;
-                case BuildItemType.Script:
+                case BuildItemType.PlanTask:
                     ScriptBuildHandler();
                     break;
-                case BuildItemType.Formula:
+                case BuildItemType.DataSample:
                     FormulaBuildHandler();
                     break;
-                case BuildItemType.Macro:
+                case BuildItemType.EmailConfigModel:
                     MacroBuildHandler();
                     break;
-                case BuildItemType.WindowUpdate:
+                case BuildItemType.Windows:
                     WindowUpdateBuildHandler(buildItem.UniqueId);
                     break;
-                case BuildItemType.TextLibrary:
+                case BuildItemType.TextLibConfig:
                     TextLibraryBuildHandler();
                     break;
-                case BuildItemType.AddressLabel:
+                case BuildItemType.AddressLabelConfig:
                     AddressLabelBuildHandler();
                     break;
-                case BuildItemType.Audio:
+                case BuildItemType.AudioConfig:
                     AudioBuildHandler();
                     break;
-                case BuildItemType.ProjectSettings:
+                case BuildItemType.Formula:
                     ProjectSettingsBuildHandler();
                     break;
-                case BuildItemType.StringTableChange:
+                case BuildItemType.StringTableConfigChange:
                     // A string table change only clears the used-string cache; no module check
                     // runs.
                     UsefulExtension.UsedStringTableDic.Clear();
                     break;
-                case BuildItemType.UserPermission:
+                case BuildItemType.UserPermissionsChange:
                     HmiServiceContainer.Instance().ResetUserPermissionService();
                     // Permission, font style and address table title changes set
                     // IsModifyPublicBuild so the shared build output is marked as modified.
                     ResetRulePermissions();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.FontStyleDelete:
+                case BuildItemType.FontStyleChange:
                     HmiServiceContainer.Instance().ResetFontStyleLibrary();
                     ResetRuleFontStyle();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.AddressTableTitleAttributes:
+                case BuildItemType.AddVariableTagName:
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
                 default:
@@ -293,10 +293,10 @@ namespace FenviDor.Build
 
         public void CheckAndBuildWindow()
         {
-            GetHmiContext().CurrentItemKind = BuildItemType.WindowUpdate;
+            GetHmiContext().CurrentItemKind = BuildItemType.Windows;
             if (GetSubCpuContext() != null)
             {
-                GetSubCpuContext().CurrentItemKind = BuildItemType.WindowUpdate;
+                GetSubCpuContext().CurrentItemKind = BuildItemType.Windows;
             }
             // Module errors are cleared before all windows are checked again; the false argument
             // is passed the same way in every call in this class.
@@ -318,7 +318,7 @@ namespace FenviDor.Build
             {
                 description = null;
             }
-            else if (GetHmiContext().CurrentItemKind is BuildItemType.WindowUpdate)
+            else if (GetHmiContext().CurrentItemKind is BuildItemType.Windows)
             {
                 guid = GetHmiContext().CurrentWindow;
                 description = guid.ToString();
@@ -365,14 +365,14 @@ namespace FenviDor.Build
         }
 
         #region Build Method
-        private IWindowLookup GetWindowLookup()
+        private WindowServices.WindowService GetWindowLookup()
         {
-            return (IWindowLookup)GetHmiContext().Services.WindowManager();
+            return (WindowServices.WindowService)GetHmiContext().Services.WindowManager();
         }
 
-        private IConfigRules GetConfigRules()
+        private HmiConfigurationChecks.ConfigurationRuleChecker GetConfigRules()
         {
-            return (IConfigRules)GetHmiContext().Services.ConfigurationStore();
+            return (HmiConfigurationChecks.ConfigurationRuleChecker)GetHmiContext().Services.ConfigurationStore();
         }
 
         /// <summary>
@@ -452,33 +452,33 @@ namespace FenviDor.Build
             // Reset runs Init again, so the contexts marked on the next line are the newly created
             // ones.
             Reset();
-            MarkContexts(BuildItemType.Project, Guid.Empty);
+            MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
             ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
         }
 
         private void WindowUpdateBuildHandler(Guid windowId)
         {
             // The window id is stored in both contexts, where GetBuildItemLabel reads it back.
-            MarkContexts(BuildItemType.WindowUpdate, windowId);
+            MarkContexts(BuildItemType.Windows, windowId);
             GetModuleErrors().ClearModuleError(false);
             GetWindowLookup().CheckAndBuildWindow(windowId, IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
         private void LayoutBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Layout);
+            PrepareModuleCheck(BuildItemType.Global);
             GetConfigRules().CheckLayout(GetModuleErrors());
         }
 
         private void AlarmBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Alarm);
+            PrepareModuleCheck(BuildItemType.ExtendedProperty);
             GetConfigRules().CheckAlarm(GetModuleErrors());
         }
 
         private void CommunicationBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Communication);
+            PrepareModuleCheck(BuildItemType.PlcControl);
             GetConfigRules().CheckCommunication(GetModuleErrors());
         }
 
@@ -487,25 +487,25 @@ namespace FenviDor.Build
         /// </summary>
         private void DeviceBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Device);
+            PrepareModuleCheck(BuildItemType.AlertAndEvent);
             GetConfigRules().CheckContexts(GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
         private void ScriptBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Script);
+            PrepareModuleCheck(BuildItemType.PlanTask);
             GetConfigRules().CheckScript(GetModuleErrors());
         }
 
         private void FormulaBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Formula);
+            PrepareModuleCheck(BuildItemType.DataSample);
             GetConfigRules().CheckFormula(GetModuleErrors());
         }
 
         private void MacroBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Macro);
+            PrepareModuleCheck(BuildItemType.EmailConfigModel);
             GetConfigRules().CheckMacros(GetModuleErrors());
         }
 
@@ -515,19 +515,19 @@ namespace FenviDor.Build
         /// </summary>
         private void TextLibraryBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.TextLibrary, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.TextLibConfig, Guid.Empty);
             GetHmiContext().Services.RefreshTextLibrary();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.TextLibrary, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.TextLibConfig, Guid.Empty);
                 GetSubCpuContext().Services.RefreshTextLibrary();
             }
         }
 
         private void AddressLabelBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.AddressLabel, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
             GetHmiContext().Services.ResetAddressLabelService();
             // The address label, audio and settings handlers refresh the error context's services
             // once, for the main HMI context only.
@@ -535,33 +535,33 @@ namespace FenviDor.Build
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabel, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
                 GetSubCpuContext().Services.ResetAddressLabelService();
             }
         }
 
         private void AudioBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.Audio, Guid.Empty);
-            GetHmiContext().Services.ResetTargets();
+            MarkContext(GetHmiContext(), BuildItemType.AudioConfig, Guid.Empty);
+            GetHmiContext().Services.ResetAudioLibraryService();
             GetModuleErrors().Services.RefreshAudioService();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.Audio, Guid.Empty);
-                GetSubCpuContext().Services.ResetTargets();
+                MarkContext(GetSubCpuContext(), BuildItemType.AudioConfig, Guid.Empty);
+                GetSubCpuContext().Services.ResetAudioLibraryService();
             }
         }
 
         private void ProjectSettingsBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.ProjectSettings, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.Formula, Guid.Empty);
             GetHmiContext().Services.RefreshProjectSettings();
             GetModuleErrors().Services.RefreshFormulaService();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.ProjectSettings, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.Formula, Guid.Empty);
                 GetSubCpuContext().Services.RefreshProjectSettings();
             }
         }
