@@ -51,7 +51,7 @@ namespace AsyncStateMachines
 
                 #region 装置
 
-                buildContext.SetBuildItemKind(BuildItemType.Device);
+                buildContext.SetBuildItemKind(BuildItemType.ConnectInfo);
 
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
 
@@ -79,7 +79,7 @@ namespace AsyncStateMachines
 
                 #region WatchAddressTable関連
 
-                buildContext.SetBuildItemKind(BuildItemType.AddressLabel);
+                buildContext.SetBuildItemKind(BuildItemType.AddressLabelConfig);
 
                 PerfLog.StartPerfLog("AddressLabelService.Check_3_4", 1);
 
@@ -90,7 +90,7 @@ namespace AsyncStateMachines
                 PerfLog.EndPerfLog("AddressLabelService.Check_3_4");
                 progressMonitor.Progress = 0.4;
 
-                buildContext.SetBuildItemKind(BuildItemType.WatchAddressTable);
+                buildContext.SetBuildItemKind(BuildItemType.WatchAddressTableService);
 
                 PerfLog.StartPerfLog("WatchAddressTableService.Check_3_5", 1);
 
@@ -130,7 +130,7 @@ namespace AsyncStateMachines
                 // is awaited; the others run synchronously.
                 if (!isHmiGimped)
                 {
-                    buildContext.SetBuildItemKind(BuildItemType.Macro);
+                    buildContext.SetBuildItemKind(BuildItemType.Marco);
 
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
 

@@ -54,7 +54,7 @@ namespace DriverPackaging
                 PerfLog.EndPerfLog("AddrMapService().Check_3_1");
                 progressMonitor.Progress = 0.1;
 
-                buildContext.CurrentItemKind = BuildItemType.Device;
+                buildContext.CurrentItemKind = BuildItemType.ConnectInfo;
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
                 buildContext.Services.HmiProjectService().Check(ruleContext);
                 PerfLog.EndPerfLog("DeviceService.Check_3_2");
@@ -66,13 +66,13 @@ namespace DriverPackaging
                 PerfLog.EndPerfLog("FormulaService.Check_3_3");
                 progressMonitor.Progress = 0.3;
 
-                buildContext.CurrentItemKind = BuildItemType.AddressLabel;
+                buildContext.CurrentItemKind = BuildItemType.AddressLabelConfig;
                 PerfLog.StartPerfLog("AddressLabelService.Check_3_4", 1);
                 CheckAddressLabel(GetAddressLabelService(GetProjectServices(GetCurrentProject(GetProjectService()))), ruleContext, AppendNewLocation(location, RootLocationTable.AddressLabelLibrary));
                 PerfLog.EndPerfLog("AddressLabelService.Check_3_4");
                 progressMonitor.Progress = 0.4;
 
-                buildContext.CurrentItemKind = BuildItemType.WatchAddressTable;
+                buildContext.CurrentItemKind = BuildItemType.WatchAddressTableService;
                 PerfLog.StartPerfLog("WatchAddressTableService.Check_3_5", 1);
                 CheckWatchAddressTableBuild(GetSourceItems(buildContext.Services), ruleContext, AppendNewLocation(location, RootLocationTable.WatchAddressTable));
                 PerfLog.EndPerfLog("WatchAddressTableService.Check_3_5");
@@ -97,7 +97,7 @@ namespace DriverPackaging
                 // Macro checks are skipped when isHmiGimped is true, but progress still ends at 1.
                 if (!isHmiGimped)
                 {
-                    buildContext.CurrentItemKind = BuildItemType.Macro;
+                    buildContext.CurrentItemKind = BuildItemType.Marco;
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
                     await ((IMacroService)GetMacroService(buildContext.Services)).Check(ruleContext, (Location)AppendNewLocation(location, RootLocationTable.Macro), false, false);
                     PerfLog.EndPerfLog("MacroService.Check_3_8");
