@@ -66,7 +66,7 @@ namespace BuildOperations
             // early return leaves it true, and nothing shown here resets it.
             this.IsBuilding = true;
 
-            ElapsedTimeLogger diagnostic = null;
+            ElapsedTimer diagnostic = null;
 
             try
             {
@@ -81,7 +81,7 @@ namespace BuildOperations
 
             // The timer starts only after the output pad is up, so the reported duration covers
             // the build alone and not the packaging preparation.
-            diagnostic = new ElapsedTimeLogger(
+            diagnostic = new ElapsedTimer(
                 this.loggingService,
                 "Build completed.");
 

@@ -406,7 +406,7 @@ namespace DriverPackaging
                         bool copied;
                         // The timer logs its message when disposed, so the copy's elapsed time is
                         // measured across TryBuildCore.
-                        ElapsedTiming.ElapsedTimeLogger copyTimer = new ElapsedTiming.ElapsedTimeLogger((Torvoto.Services.ILoggingService)packager.logger, "Copy files finished.");
+                        ElapsedTiming.ElapsedTimer copyTimer = new ElapsedTiming.ElapsedTimer((Torvoto.Services.ILoggingService)packager.logger, "Copy files finished.");
                         try
                         {
                             StartPerfLog("CopyFiles_4", 0);

@@ -92,7 +92,7 @@ namespace DriverPackaging {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object InvokeBuildServiceQuery(object a) { return ((FenviDor.Build.BuildService)a).GetModuleErrors();}
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object GetStringParser() { return FenviDor.Services.Fs.StringParser;}
+        internal static object GetStringParser() { return FenviDor.Fs.StringParser;}
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetHmiConfigName(object a) { return ((FenviDor.HMIWizard.Configurations.HMIConfig)a).Name;}
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -10,8 +10,8 @@ namespace FenviDor.Build.Views
     using Caliburn.Micro;
     using System.Runtime.CompilerServices;
     using ICSharpCode.SharpDevelop.Gui;
-    using DeviceHosting;
-    using ProjectBuildSupport;
+    using BuildServices;
+    using BuildPipeline;
     using MessageBox = System.Windows.Forms.MessageBox;
 
     public sealed class ClearMemoryViewModel : Screen
@@ -132,17 +132,17 @@ namespace FenviDor.Build.Views
                 {
                     CacheManager.Instance.Optimize();
 
-                    StudioServiceContainer.GetInstance().Reset();
+                    HmiServiceContainer.Instance().Reset();
 
                     BuildService service = BuildService.Instance;
-                    ((BuildProjectController)service.GetPrimaryContainer()).Services.Reset();
+                    service.GetHmiContext().Services.Reset();
 
-                    object secondary = service.GetSecondaryContainer();
+                    ProjectBuildContext secondary = service.GetSubCpuContext();
 
                     // The secondary container may be absent, and only an existing one is reset.
                     if (secondary != null)
                     {
-                        ((BuildProjectController)secondary).Services.Reset();
+                        secondary.Services.Reset();
                     }
                 }
 
