@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using BuildAutomation;
-using BuildHelpers;
+using DriverPackaging;
+using ProjectPacking;
 using Caliburn.Micro;
 using Torvoto;
 using Torvoto.Annotations;
@@ -25,7 +25,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Options;
 using FenviDor.View;
 using FenviDor.Workbench;
-using PathHelpers;
+using PathUtilities;
 
 namespace BuildSimulation
 {

@@ -5,7 +5,7 @@ namespace DriverPackaging
 {
     internal partial class DriverPackager
     {
-        private partial struct BuildChecksStateMachine : System.Runtime.CompilerServices.IAsyncStateMachine
+        private partial struct BuildChecksStateMachine
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static object InvokeBuildSource(object container)

@@ -10,7 +10,6 @@ namespace DriverPackaging
     using FenviDor.Asynchronous;
     using FenviDor.Build;
     using FenviDor.HMI.SplashScreen.Exceptions;
-    using FenviDor.HMIConfiguration.Configuration;
     using FenviDor.HMIWizard.Configurations;
     using FenviDor.Hmi.Device;
     using FenviDor.Hmi.Locating;

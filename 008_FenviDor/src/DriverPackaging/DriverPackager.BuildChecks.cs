@@ -62,31 +62,31 @@ namespace DriverPackaging
 
                 buildContext.CurrentItemKind = BuildItemType.Formula;
                 PerfLog.StartPerfLog("FormulaService.Check_3_3", 1);
-                CheckRuleForLocation(InvokeBuildSource(buildContext.Services), ruleContext, AppendNewLocation(location, RootLocationTable.Formula));
+                BuildChecksStateMachine.CheckRuleForLocation(BuildChecksStateMachine.InvokeBuildSource(buildContext.Services), ruleContext, BuildChecksStateMachine.AppendNewLocation(location, RootLocationTable.Formula));
                 PerfLog.EndPerfLog("FormulaService.Check_3_3");
                 progressMonitor.Progress = 0.3;
 
                 buildContext.CurrentItemKind = BuildItemType.AddressLabelConfig;
                 PerfLog.StartPerfLog("AddressLabelService.Check_3_4", 1);
-                CheckAddressLabel(GetAddressLabelService(GetProjectServices(GetCurrentProject(GetProjectService()))), ruleContext, AppendNewLocation(location, RootLocationTable.AddressLabelLibrary));
+                BuildChecksStateMachine.CheckAddressLabel(BuildChecksStateMachine.GetAddressLabelService(BuildChecksStateMachine.GetProjectServices(BuildChecksStateMachine.GetCurrentProject(BuildChecksStateMachine.GetProjectService()))), ruleContext, BuildChecksStateMachine.AppendNewLocation(location, RootLocationTable.AddressLabelLibrary));
                 PerfLog.EndPerfLog("AddressLabelService.Check_3_4");
                 progressMonitor.Progress = 0.4;
 
                 buildContext.CurrentItemKind = BuildItemType.WatchAddressTableService;
                 PerfLog.StartPerfLog("WatchAddressTableService.Check_3_5", 1);
-                CheckWatchAddressTableBuild(GetSourceItems(buildContext.Services), ruleContext, AppendNewLocation(location, RootLocationTable.WatchAddressTable));
+                BuildChecksStateMachine.CheckWatchAddressTableBuild(BuildChecksStateMachine.GetSourceItems(buildContext.Services), ruleContext, BuildChecksStateMachine.AppendNewLocation(location, RootLocationTable.WatchAddressTable));
                 PerfLog.EndPerfLog("WatchAddressTableService.Check_3_5");
                 progressMonitor.Progress = 0.5;
 
                 // The configuration and IoT label steps leave CurrentItemKind unchanged, so it
                 // still reads WatchAddressTable while they run.
                 PerfLog.StartPerfLog("ConfigurationsService.Check_3_6", 1);
-                ((IConfigRules)GetSourceTag(buildContext.Services)).Check(ruleContext);
+                ((IConfigRules)BuildChecksStateMachine.GetSourceTag(buildContext.Services)).Check(ruleContext);
                 PerfLog.EndPerfLog("ConfigurationsService.Check_3_6");
                 progressMonitor.Progress = 0.6;
 
                 PerfLog.StartPerfLog("IotPlatformLabelLib.Check_3_4", 1);
-                CheckIotPlatformLabel(new IotPlatformLabelChecker(), ruleContext, AppendNewLocation(location, RootLocationTable.IotPlatformLabelLib));
+                BuildChecksStateMachine.CheckIotPlatformLabel(new IotPlatformLabelChecker(), ruleContext, BuildChecksStateMachine.AppendNewLocation(location, RootLocationTable.IotPlatformLabelLib));
                 PerfLog.EndPerfLog("IotPlatformLabelLib.Check_3_4");
                 progressMonitor.Progress = 0.7;
 
@@ -99,7 +99,7 @@ namespace DriverPackaging
                 {
                     buildContext.CurrentItemKind = BuildItemType.Marco;
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
-                    await ((IMacroService)GetMacroService(buildContext.Services)).Check(ruleContext, (Location)AppendNewLocation(location, RootLocationTable.Macro), false, false);
+                    await ((IMacroService)BuildChecksStateMachine.GetMacroPasswordService(buildContext.Services)).Check(ruleContext, (Location)BuildChecksStateMachine.AppendNewLocation(location, RootLocationTable.Macro), false, false);
                     PerfLog.EndPerfLog("MacroService.Check_3_8");
                 }
 
@@ -109,7 +109,7 @@ namespace DriverPackaging
             {
                 // The failure is logged and rethrown unchanged, so RunBuildAsync never reaches its
                 // error check for this run.
-                LogError(logger, "Build check failed.", ex);
+                BuildChecksStateMachine.LogError(logger, "Build check failed.", ex);
                 throw;
             }
         }
