@@ -82,7 +82,7 @@ namespace DownloadOperations
             // When OemName is "307" the build mode is forced via ApplyBuildModeSettings(false) and
             // no check is made; otherwise a false ResolveBuildMode ends the download before any
             // output is cleared or IsDownloading is set.
-            if (Fs.ProductInformation.OemName == "307")
+            if (FenviDor.Fs.ProductInformation.OemName == "307")
             {
                 ((IDependencyResolver)dependencyResolver).Resolve<DriverPackager>().ApplyBuildModeSettings(false);
             }

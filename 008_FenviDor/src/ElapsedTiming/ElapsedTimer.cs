@@ -49,6 +49,14 @@ namespace ElapsedTiming {
             Elapsed = GetElapsedTime(_stopwatch);
             WriteDebug(_loggingService, FormatMessage(_name, "Elapsed:", GetElapsedTime(_stopwatch).ToString()));
         }
+
+        /// <summary>
+        /// The time measured so far, while the timer still runs (Elapsed is set only by Dispose).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TimeSpan Duration() {
+            return GetElapsedTime(_stopwatch);
+        }
         #endregion
 
         #region Helpers

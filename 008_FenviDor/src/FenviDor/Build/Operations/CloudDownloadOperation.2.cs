@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Caliburn.Micro;
 using DriverPackaging;
+using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
