@@ -54,7 +54,7 @@ namespace DriverPackaging
             // The queue is emptied first and then drained, so pending background work cannot write
             // into bin folders that this build is about to clean. The wait blocks the calling
             // thread in one-second steps and has no timeout.
-            BuildQueueService.ClearBuildQueue(false);
+            BuildQueueService.Clear(false);
             UsageInfoService.ClearUsageInfoForBuild();
             while (BuildQueueService.HasTask || BuildQueueService.IsBusy)
             {
