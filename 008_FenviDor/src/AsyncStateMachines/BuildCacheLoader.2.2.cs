@@ -51,7 +51,7 @@ namespace AsyncStateMachines
 
                 #region 装置
 
-                buildContext.SetBuildItemKind(BuildItemType.ConnectInfo);
+                buildContext.SetBuildItemKind(BuildItemType.Device);
 
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
 

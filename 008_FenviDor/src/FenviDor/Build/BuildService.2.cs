@@ -209,32 +209,32 @@ namespace FenviDor.Build
                 case BuildItemType.Reset:
                     Reset();
                     break;
-                case BuildItemType.ConnectInfo:
+                case BuildItemType.Project:
                     // For a full project build the cached metadata and images are deleted before
                     // the check, so nothing from the previous build is left behind.
                     DeleteMetadatasDirectory();
                     DeleteImageDirectories();
                     ProjectCheckBuildHandler();
                     break;
-                case BuildItemType.Global:
+                case BuildItemType.Layout:
                     LayoutBuildHandler();
                     break;
-                case BuildItemType.ExtendedProperty:
+                case BuildItemType.AlertAndEvent:
                     AlarmBuildHandler();
                     break;
-                case BuildItemType.PlcControl:
+                case BuildItemType.Communication:
                     CommunicationBuildHandler();
                     break;
-                case BuildItemType.AlertAndEvent:
+                case BuildItemType.Device:
                     DeviceBuildHandler();
                     break;
-                case BuildItemType.PlanTask:
+                case BuildItemType.Script:
                     ScriptBuildHandler();
                     break;
-                case BuildItemType.DataSample:
+                case BuildItemType.Formula:
                     FormulaBuildHandler();
                     break;
-                case BuildItemType.EmailConfigModel:
+                case BuildItemType.Marco:
                     MacroBuildHandler();
                     break;
                 case BuildItemType.Windows:
@@ -249,7 +249,7 @@ namespace FenviDor.Build
                 case BuildItemType.AudioConfig:
                     AudioBuildHandler();
                     break;
-                case BuildItemType.Formula:
+                case BuildItemType.ProjectSettings:
                     ProjectSettingsBuildHandler();
                     break;
                 case BuildItemType.StringTableConfigChange:
@@ -264,12 +264,12 @@ namespace FenviDor.Build
                     ResetRulePermissions();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.FontStyleChange:
+                case BuildItemType.FontStyleDelete:
                     HmiServiceContainer.Instance().ResetFontStyleLibrary();
                     ResetRuleFontStyle();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.AddVariableTagName:
+                case BuildItemType.AddressTableTitleAttributes:
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
                 default:
@@ -452,7 +452,7 @@ namespace FenviDor.Build
             // Reset runs Init again, so the contexts marked on the next line are the newly created
             // ones.
             Reset();
-            MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
+            MarkContexts(BuildItemType.Project, Guid.Empty);
             ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
         }
 
@@ -466,19 +466,19 @@ namespace FenviDor.Build
 
         private void LayoutBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Global);
+            PrepareModuleCheck(BuildItemType.Layout);
             GetConfigRules().CheckLayout(GetModuleErrors());
         }
 
         private void AlarmBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.ExtendedProperty);
+            PrepareModuleCheck(BuildItemType.AlertAndEvent);
             GetConfigRules().CheckAlarm(GetModuleErrors());
         }
 
         private void CommunicationBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.PlcControl);
+            PrepareModuleCheck(BuildItemType.Communication);
             GetConfigRules().CheckCommunication(GetModuleErrors());
         }
 
@@ -487,25 +487,25 @@ namespace FenviDor.Build
         /// </summary>
         private void DeviceBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.AlertAndEvent);
+            PrepareModuleCheck(BuildItemType.Device);
             GetConfigRules().CheckContexts(GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
         private void ScriptBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.PlanTask);
+            PrepareModuleCheck(BuildItemType.Script);
             GetConfigRules().CheckScript(GetModuleErrors());
         }
 
         private void FormulaBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.DataSample);
+            PrepareModuleCheck(BuildItemType.Formula);
             GetConfigRules().CheckFormula(GetModuleErrors());
         }
 
         private void MacroBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.EmailConfigModel);
+            PrepareModuleCheck(BuildItemType.Marco);
             GetConfigRules().CheckMacros(GetModuleErrors());
         }
 
@@ -555,13 +555,13 @@ namespace FenviDor.Build
 
         private void ProjectSettingsBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.Formula, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.ProjectSettings, Guid.Empty);
             GetHmiContext().Services.RefreshProjectSettings();
             GetModuleErrors().Services.RefreshFormulaService();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.Formula, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.ProjectSettings, Guid.Empty);
                 GetSubCpuContext().Services.RefreshProjectSettings();
             }
         }
