@@ -219,7 +219,7 @@ namespace FenviDor.Build
                 case BuildItemType.Layout:
                     LayoutBuildHandler();
                     break;
-                case BuildItemType.Alarm:
+                case BuildItemType.AlertAndEvent:
                     AlarmBuildHandler();
                     break;
                 case BuildItemType.Communication:
@@ -234,30 +234,30 @@ namespace FenviDor.Build
                 case BuildItemType.Formula:
                     FormulaBuildHandler();
                     break;
-                case BuildItemType.Macro:
+                case BuildItemType.Marco:
                     MacroBuildHandler();
                     break;
-                case BuildItemType.WindowUpdate:
+                case BuildItemType.Windows:
                     WindowUpdateBuildHandler(buildItem.UniqueId);
                     break;
-                case BuildItemType.TextLibrary:
+                case BuildItemType.TextLibConfig:
                     TextLibraryBuildHandler();
                     break;
-                case BuildItemType.AddressLabel:
+                case BuildItemType.AddressLabelConfig:
                     AddressLabelBuildHandler();
                     break;
-                case BuildItemType.Audio:
+                case BuildItemType.AudioConfig:
                     AudioBuildHandler();
                     break;
                 case BuildItemType.ProjectSettings:
                     ProjectSettingsBuildHandler();
                     break;
-                case BuildItemType.StringTableChange:
+                case BuildItemType.StringTableConfigChange:
                     // A string table change only clears the used-string cache; no module check
                     // runs.
                     UsefulExtension.UsedStringTableDic.Clear();
                     break;
-                case BuildItemType.UserPermission:
+                case BuildItemType.UserPermissionsChange:
                     HmiServiceContainer.Instance().ResetUserPermissionService();
                     // Permission, font style and address table title changes set
                     // IsModifyPublicBuild so the shared build output is marked as modified.
@@ -293,10 +293,10 @@ namespace FenviDor.Build
 
         public void CheckAndBuildWindow()
         {
-            GetHmiContext().CurrentItemKind = BuildItemType.WindowUpdate;
+            GetHmiContext().CurrentItemKind = BuildItemType.Windows;
             if (GetSubCpuContext() != null)
             {
-                GetSubCpuContext().CurrentItemKind = BuildItemType.WindowUpdate;
+                GetSubCpuContext().CurrentItemKind = BuildItemType.Windows;
             }
             // Module errors are cleared before all windows are checked again; the false argument
             // is passed the same way in every call in this class.
@@ -318,7 +318,7 @@ namespace FenviDor.Build
             {
                 description = null;
             }
-            else if (GetHmiContext().CurrentItemKind is BuildItemType.WindowUpdate)
+            else if (GetHmiContext().CurrentItemKind is BuildItemType.Windows)
             {
                 guid = GetHmiContext().CurrentWindow;
                 description = guid.ToString();
@@ -365,14 +365,14 @@ namespace FenviDor.Build
         }
 
         #region Build Method
-        private IWindowLookup GetWindowLookup()
+        private WindowServices.WindowService GetWindowLookup()
         {
-            return (IWindowLookup)GetHmiContext().Services.WindowManager();
+            return (WindowServices.WindowService)GetHmiContext().Services.WindowManager();
         }
 
-        private IConfigRules GetConfigRules()
+        private HmiConfigurationChecks.ConfigurationRuleChecker GetConfigRules()
         {
-            return (IConfigRules)GetHmiContext().Services.ConfigurationStore();
+            return (HmiConfigurationChecks.ConfigurationRuleChecker)GetHmiContext().Services.ConfigurationStore();
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace FenviDor.Build
         private void WindowUpdateBuildHandler(Guid windowId)
         {
             // The window id is stored in both contexts, where GetBuildItemLabel reads it back.
-            MarkContexts(BuildItemType.WindowUpdate, windowId);
+            MarkContexts(BuildItemType.Windows, windowId);
             GetModuleErrors().ClearModuleError(false);
             GetWindowLookup().CheckAndBuildWindow(windowId, IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
@@ -472,7 +472,7 @@ namespace FenviDor.Build
 
         private void AlarmBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Alarm);
+            PrepareModuleCheck(BuildItemType.AlertAndEvent);
             GetConfigRules().CheckAlarm(GetModuleErrors());
         }
 
@@ -505,7 +505,7 @@ namespace FenviDor.Build
 
         private void MacroBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Macro);
+            PrepareModuleCheck(BuildItemType.Marco);
             GetConfigRules().CheckMacros(GetModuleErrors());
         }
 
@@ -515,19 +515,19 @@ namespace FenviDor.Build
         /// </summary>
         private void TextLibraryBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.TextLibrary, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.TextLibConfig, Guid.Empty);
             GetHmiContext().Services.RefreshTextLibrary();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.TextLibrary, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.TextLibConfig, Guid.Empty);
                 GetSubCpuContext().Services.RefreshTextLibrary();
             }
         }
 
         private void AddressLabelBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.AddressLabel, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
             GetHmiContext().Services.ResetAddressLabelService();
             // The address label, audio and settings handlers refresh the error context's services
             // once, for the main HMI context only.
@@ -535,21 +535,21 @@ namespace FenviDor.Build
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabel, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.AddressLabelConfig, Guid.Empty);
                 GetSubCpuContext().Services.ResetAddressLabelService();
             }
         }
 
         private void AudioBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.Audio, Guid.Empty);
-            GetHmiContext().Services.ResetTargets();
+            MarkContext(GetHmiContext(), BuildItemType.AudioConfig, Guid.Empty);
+            GetHmiContext().Services.ResetAudioLibraryService();
             GetModuleErrors().Services.RefreshAudioService();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.Audio, Guid.Empty);
-                GetSubCpuContext().Services.ResetTargets();
+                MarkContext(GetSubCpuContext(), BuildItemType.AudioConfig, Guid.Empty);
+                GetSubCpuContext().Services.ResetAudioLibraryService();
             }
         }
 
