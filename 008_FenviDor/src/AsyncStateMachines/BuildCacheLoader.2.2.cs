@@ -51,7 +51,7 @@ namespace AsyncStateMachines
 
                 #region 装置
 
-                buildContext.SetBuildItemKind(BuildItemType.Device);
+                buildContext.SetBuildItemKind(BuildItemType.ConnectInfo);
 
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
 

@@ -54,7 +54,7 @@ namespace DriverPackaging
                 PerfLog.EndPerfLog("AddrMapService().Check_3_1");
                 progressMonitor.Progress = 0.1;
 
-                buildContext.CurrentItemKind = BuildItemType.Device;
+                buildContext.CurrentItemKind = BuildItemType.ConnectInfo;
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
                 buildContext.Services.HmiProjectService().Check(ruleContext);
                 PerfLog.EndPerfLog("DeviceService.Check_3_2");

@@ -169,45 +169,5 @@ namespace FenviDor.Hmi.Services {
         /// 结构体变量名（保存变量表后）
         /// </summary>
         AddVariableTagName,
-
-        /// <summary>
-        /// Whole project: metadata and images deleted, the device check run again
-        /// </summary>
-        Project,
-
-        /// <summary>
-        /// Global settings check
-        /// </summary>
-        Layout,
-
-        /// <summary>
-        /// PLC control settings check
-        /// </summary>
-        Communication,
-
-        /// <summary>
-        /// Device check step of a build; in the background queue, the alarm and event check with the event sets built
-        /// </summary>
-        Device,
-
-        /// <summary>
-        /// Plan-task settings check
-        /// </summary>
-        Script,
-
-        /// <summary>
-        /// Project settings and formula services refreshed
-        /// </summary>
-        ProjectSettings,
-
-        /// <summary>
-        /// Font style library reset
-        /// </summary>
-        FontStyleDelete,
-
-        /// <summary>
-        /// Address table titles: the shared build output marked as modified
-        /// </summary>
-        AddressTableTitleAttributes,
     }
 }

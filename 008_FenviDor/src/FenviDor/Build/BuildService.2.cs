@@ -209,32 +209,32 @@ namespace FenviDor.Build
                 case BuildItemType.Reset:
                     Reset();
                     break;
-                case BuildItemType.Project:
+                case BuildItemType.ConnectInfo:
                     // For a full project build the cached metadata and images are deleted before
                     // the check, so nothing from the previous build is left behind.
                     DeleteMetadatasDirectory();
                     DeleteImageDirectories();
                     ProjectCheckBuildHandler();
                     break;
-                case BuildItemType.Layout:
+                case BuildItemType.Global:
                     LayoutBuildHandler();
                     break;
-                case BuildItemType.AlertAndEvent:
+                case BuildItemType.ExtendedProperty:
                     AlarmBuildHandler();
                     break;
-                case BuildItemType.Communication:
+                case BuildItemType.PlcControl:
                     CommunicationBuildHandler();
                     break;
-                case BuildItemType.Device:
+                case BuildItemType.AlertAndEvent:
                     DeviceBuildHandler();
                     break;
-                case BuildItemType.Script:
+                case BuildItemType.PlanTask:
                     ScriptBuildHandler();
                     break;
-                case BuildItemType.Formula:
+                case BuildItemType.DataSample:
                     FormulaBuildHandler();
                     break;
-                case BuildItemType.Marco:
+                case BuildItemType.EmailConfigModel:
                     MacroBuildHandler();
                     break;
                 case BuildItemType.Windows:
@@ -249,7 +249,7 @@ namespace FenviDor.Build
                 case BuildItemType.AudioConfig:
                     AudioBuildHandler();
                     break;
-                case BuildItemType.ProjectSettings:
+                case BuildItemType.Formula:
                     ProjectSettingsBuildHandler();
                     break;
                 case BuildItemType.StringTableConfigChange:
@@ -264,12 +264,12 @@ namespace FenviDor.Build
                     ResetRulePermissions();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.FontStyleDelete:
+                case BuildItemType.FontStyleChange:
                     HmiServiceContainer.Instance().ResetFontStyleLibrary();
                     ResetRuleFontStyle();
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
-                case BuildItemType.AddressTableTitleAttributes:
+                case BuildItemType.AddVariableTagName:
                     FsProjectService.IsModifyPublicBuild = true;
                     break;
                 default:
@@ -452,7 +452,7 @@ namespace FenviDor.Build
             // Reset runs Init again, so the contexts marked on the next line are the newly created
             // ones.
             Reset();
-            MarkContexts(BuildItemType.Project, Guid.Empty);
+            MarkContexts(BuildItemType.ConnectInfo, Guid.Empty);
             ((IDeviceModelService)GetHmiContext().Services.HmiProjectService()).Check(GetModuleErrors());
         }
 
@@ -466,19 +466,19 @@ namespace FenviDor.Build
 
         private void LayoutBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Layout);
+            PrepareModuleCheck(BuildItemType.Global);
             GetConfigRules().CheckLayout(GetModuleErrors());
         }
 
         private void AlarmBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.AlertAndEvent);
+            PrepareModuleCheck(BuildItemType.ExtendedProperty);
             GetConfigRules().CheckAlarm(GetModuleErrors());
         }
 
         private void CommunicationBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Communication);
+            PrepareModuleCheck(BuildItemType.PlcControl);
             GetConfigRules().CheckCommunication(GetModuleErrors());
         }
 
@@ -487,25 +487,25 @@ namespace FenviDor.Build
         /// </summary>
         private void DeviceBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Device);
+            PrepareModuleCheck(BuildItemType.AlertAndEvent);
             GetConfigRules().CheckContexts(GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
         private void ScriptBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Script);
+            PrepareModuleCheck(BuildItemType.PlanTask);
             GetConfigRules().CheckScript(GetModuleErrors());
         }
 
         private void FormulaBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Formula);
+            PrepareModuleCheck(BuildItemType.DataSample);
             GetConfigRules().CheckFormula(GetModuleErrors());
         }
 
         private void MacroBuildHandler()
         {
-            PrepareModuleCheck(BuildItemType.Marco);
+            PrepareModuleCheck(BuildItemType.EmailConfigModel);
             GetConfigRules().CheckMacros(GetModuleErrors());
         }
 
@@ -555,13 +555,13 @@ namespace FenviDor.Build
 
         private void ProjectSettingsBuildHandler()
         {
-            MarkContext(GetHmiContext(), BuildItemType.ProjectSettings, Guid.Empty);
+            MarkContext(GetHmiContext(), BuildItemType.Formula, Guid.Empty);
             GetHmiContext().Services.RefreshProjectSettings();
             GetModuleErrors().Services.RefreshFormulaService();
 
             if (GetSubCpuContext() != null)
             {
-                MarkContext(GetSubCpuContext(), BuildItemType.ProjectSettings, Guid.Empty);
+                MarkContext(GetSubCpuContext(), BuildItemType.Formula, Guid.Empty);
                 GetSubCpuContext().Services.RefreshProjectSettings();
             }
         }
