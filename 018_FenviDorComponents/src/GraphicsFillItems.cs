@@ -27,7 +27,7 @@ namespace FenviDor.Components
             // Items are added in display order; a new fill type must be added here too, with its
             // own resource key, or it won't be offered.
             Items.Add(new NameValuePair(BackgroundFillType.SolidColor, StringParser.Parse("${res:FenviDor.Components.GraphicsFillTypeItem.SolidColor}")));
-            Items.Add(new NameValuePair(BackgroundFillType.Pattern, StringParser.Parse("${res:FenviDor.Components.GraphicsFillTypeItem.Pattern}")));
+            Items.Add(new NameValuePair(BackgroundFillType.Texture, StringParser.Parse("${res:FenviDor.Components.GraphicsFillTypeItem.Pattern}")));
             Items.Add(new NameValuePair(BackgroundFillType.Gradient, StringParser.Parse("${res:FenviDor.Components.GraphicsFillTypeItem.Gradient}")));
         }
     }

@@ -130,10 +130,10 @@ namespace FenviDor.Components.Graphicses
                 Diameter = 22;
                 Thickness = 1;
                 ChangeableFillColor = "White";
-                // A new pipe always starts with an address object set to a local address. Its
+                // A new pipe always starts with an address object set to a word address. Its
                 // abbreviation is filled in later.
                 FillColorChangeableAddress = AddressInfo.CreateAsChild();
-                FillColorChangeableAddress.AddressType = AddressType.LocalAddress;
+                FillColorChangeableAddress.AddressType = AddressType.Word;
                 PipeFlowEffect = PipeFlowEffectInfo.CreateAsChild();
                 Init();
             }
@@ -434,9 +434,9 @@ namespace FenviDor.Components.Graphicses
                 // style keep their enum default.
                 PipeFlowDirectionType = PipeFlowDirectionType.TopLeftToLowerRight;
                 FlowControlAddress = AddressInfo.CreateAsChild();
-                // New flow control addresses start as local addresses, matching the fill colour
+                // New flow control addresses start as word addresses, matching the fill colour
                 // address of the pipe.
-                FlowControlAddress.AddressType = AddressType.LocalAddress;
+                FlowControlAddress.AddressType = AddressType.Word;
                 ArrowColor = "White";
                 Init();
             }

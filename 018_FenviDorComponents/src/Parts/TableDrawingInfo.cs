@@ -228,11 +228,11 @@ namespace FenviDor.Components.Parts
                 TitleBackgroundColor = "Black";
                 OutlineBorderSize = 1;
                 OutlineBorderColor = "Black";
-                OutlineBorderDashStyle = DashStyleType.Rectangle;
+                OutlineBorderDashStyle = DashStyleType.Solid;
 
                 SplitlineColor = "Black";
                 SplitlineSize = 1;
-                SplitlineDashStyle = DashStyleType.Rectangle;
+                SplitlineDashStyle = DashStyleType.Solid;
 
                 PrinttingSettingInfo = PrinttingSettingInfo.CreateAsChild();
 

@@ -285,9 +285,9 @@ namespace FenviDor.Components.Parts.HelpToolsPart {
             using (BypassPropertyChecks) {
                 BuzzerDuration = 1;
                 NotifyBitAddress = AddressInfo.CreateAsChild();
-                // A new bit address starts as InputX; the word address keeps the default that
+                // A new bit address starts as Bit; the word address keeps the default that
                 // AddressInfo gives it.
-                NotifyBitAddress.AddressType = Hmi.Address.AddressType.InputX;
+                NotifyBitAddress.AddressType = Hmi.Address.AddressType.Bit;
                 NotifyWordAddress = AddressInfo.CreateAsChild();
                 
             }

@@ -573,7 +573,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				string title = string.Empty;
 				switch(HistoryDataTableType)
 				{
-					case HistoryDataTableTypes.RowNum:
+					case HistoryDataTableTypes.RowNo:
 						title = RowNo;
 						break;
 					case HistoryDataTableTypes.Series:

@@ -53,23 +53,23 @@ namespace FenviDor.Components.Parts.MeterPart
                 // angles unchanged.
                 switch (value)
                 {
-                    // Semicircle starts and ends at 270, which is also the default set in
+                    // RoundHandsUp starts and ends at 270, which is also the default set in
                     // Child_Create.
-                    case DialType.Semicircle:
+                    case DialType.RoundHandsUp:
                         this.StartingAngle = 270;
                         this.EndAngle = 270;
                         break;
-                    case DialType.UpSemicircle:
+                    case DialType.RoundHandsDown:
                         this.StartingAngle = 90;
                         this.EndAngle = 90;
                         break;
-                    // Circular is the only preset whose start and end angles differ by a full 180
+                    // OnTheSemicircle is the only preset whose start and end angles differ by a full 180
                     // degrees.
-                    case DialType.Circular:
+                    case DialType.OnTheSemicircle:
                         this.StartingAngle = 180;
                         this.EndAngle = 360;
                         break;
-                    case DialType.OneThirdCircle:
+                    case DialType.LowerSemiCircle:
                         this.StartingAngle = 0;
                         this.EndAngle = 180;
                         break;
@@ -640,33 +640,33 @@ namespace FenviDor.Components.Parts.MeterPart
             // no min-below-max error fires while Max is still 0.
             using (this.BypassPropertyChecks)
             {
-                // These match the Semicircle preset. DialSetting is not assigned here, so its
+                // These match the RoundHandsUp preset. DialSetting is not assigned here, so its
                 // setter does not run.
                 this.StartingAngle = 270;
                 this.EndAngle = 270;
 
                 this.MinVariablesValue = AddressInfo.CreateAsChild();
-                this.MinVariablesValue.AddressType = AddressType.Variables;
+                this.MinVariablesValue.AddressType = AddressType.Word;
                 // MinConstantValue keeps its default of 0, giving a default range of 0 to 100. Max
                 // must be set before the band values below, because they are computed from it.
                 this.MaxConstantValue = 100;
                 this.MaxVariablesValue = AddressInfo.CreateAsChild();
-                this.MaxVariablesValue.AddressType = AddressType.Variables;
+                this.MaxVariablesValue.AddressType = AddressType.Word;
                 // The low band limit sits 20% into the range. With 0 to 100 that is 0 + 100 * 0.2
                 // = 20.
                 this.LowerConstantValue = this.MinConstantValue + (this.MaxConstantValue - this.MinConstantValue) * 0.2;
                 this.LowerVariablesValue = AddressInfo.CreateAsChild();
-                this.LowerVariablesValue.AddressType = AddressType.Variables;
+                this.LowerVariablesValue.AddressType = AddressType.Word;
                 // The high band limit sits 80% into the range. With 0 to 100 that is 80, which
                 // keeps lower below upper.
                 this.UpperConstantValue = this.MinConstantValue + (this.MaxConstantValue - this.MinConstantValue) * 0.8;
                 this.UpperVariablesValue = AddressInfo.CreateAsChild();
-                this.UpperVariablesValue.AddressType = AddressType.Variables;
+                this.UpperVariablesValue.AddressType = AddressType.Word;
 
                 // Every address child is created up front and starts as a variable address, even
                 // when the matching value type is a constant.
                 this.ReadAddress = AddressInfo.CreateAsChild();
-                this.ReadAddress.AddressType = AddressType.Variables;
+                this.ReadAddress.AddressType = AddressType.Word;
                 this.PartialWidth = 10;
                 this.NormalZoneColor = "Green";
                 this.LowerColor = "Blue";

@@ -51,7 +51,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
             operateLogTable.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}"));
             Add(operateLogTable);
 
-            operateLogTable = OperateLogTableInfo.CreateAsChild(OperateLogTypes.Number);
+            operateLogTable = OperateLogTableInfo.CreateAsChild(OperateLogTypes.SequenceId);
             operateLogTable.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventNormalInfo.EventIndex}"));
             Add(operateLogTable);
            
@@ -67,7 +67,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
             operateLogTable.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_UserName}"));
             Add(operateLogTable);
 
-            operateLogTable = OperateLogTableInfo.CreateAsChild(OperateLogTypes.OperateLog);
+            operateLogTable = OperateLogTableInfo.CreateAsChild(OperateLogTypes.OperLog);
             operateLogTable.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_OperateLog}"));
             Add(operateLogTable);
 

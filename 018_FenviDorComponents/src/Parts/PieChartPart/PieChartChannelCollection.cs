@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Csla;
 using FenviDor.Model;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.Components.Parts.PieChartPart
 {

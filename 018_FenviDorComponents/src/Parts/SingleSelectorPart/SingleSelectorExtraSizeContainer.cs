@@ -59,11 +59,11 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 		{
 			switch (Model.NormalInfo.StateAttribType)
 			{
-				case StateAttribType.ListingAndCheckbox:
+				case StateAttribType.ListingAndCheckBox:
 					ExtraSizeContainer = new ListingAndCheckBoxExtraSizeAdapter(Model.NormalInfo);
 					return;
 					
-				case StateAttribType.DropDown:
+				case StateAttribType.DropDownListing:
 					ExtraSizeContainer = new DropDownListingExtraSizeAdapter(Model);
 					return;
 			}

@@ -387,10 +387,10 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             // selector kind needs a case here. NormalInfo must not be null when this runs.
             switch (NormalInfo.StateAttribType)
             {
-                case StateAttribType.ListBox:
+                case StateAttribType.ListingAndCheckBox:
                     iconKey = "Icon.FenviDor.ListBox";
                     break;
-                case StateAttribType.DropList:
+                case StateAttribType.DropDownListing:
                     iconKey = "Icon.FenviDor.DropList";
                     break;
                 default:

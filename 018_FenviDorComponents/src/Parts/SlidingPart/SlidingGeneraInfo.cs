@@ -298,7 +298,7 @@ namespace FenviDor.Components.Parts.SlidingPart
             {
                 // Defaults for a new slider: left-to-right, constant range 0 to 100, end angle
                 // 360, scale and step 1.
-                SlidingDirection = SlidingSlidingDirection.Lefttoright;
+                SlidingDirection = SlidingSlidingDirection.Right;
                 
                 // Minimun and Maximun must both exist before Init runs, since Init subscribes to
                 // their events without a null check.

@@ -224,7 +224,7 @@ namespace FenviDor.Components.Parts.SlidingPart {
 		    {
 		        BackgroundGraph = GraphPropertyInfo.CreateAsChild();
                 SliderGraph = GraphPropertyInfo.CreateAsChild();
-                DisplaySettings = DisplaySettingsWithConditionModelInfo.CreateAsChild(canSelectPointShapeType: false);
+                DisplaySettings = DisplaySettingsWithConditionModelInfo.CreateAsChild();
 		        // Default control size is 150 by 50.
 		        DisplaySettings.Position.Width = 150;
 		        DisplaySettings.Position.Height = 50;
@@ -271,7 +271,7 @@ namespace FenviDor.Components.Parts.SlidingPart {
 	    void Position_PropertyChanging(object sender, PropertyChangingEventArgs e)
 	    {
             //判断是否是反转数据。
-	        if (SlidingGenera.Type == SlidingType.Linear && !Transaction.IsReversing)
+	        if (SlidingGenera.Type == SlidingType.Sliding && !Transaction.IsReversing)
 	        {
 	            if (e.PropertyName == GraphicsPositionBase<GraphicsPosition>.HeightProperty.Name)
 	            {
@@ -296,7 +296,7 @@ namespace FenviDor.Components.Parts.SlidingPart {
 	    /// </summary>
 	    void Position_PropertyChanged(object sender, PropertyChangedEventArgs e)
 	    {
-	        if(SlidingGenera.Type == SlidingType.Linear)
+	        if(SlidingGenera.Type == SlidingType.Sliding)
             {
                 if (e.PropertyName == GraphicsPositionBase<GraphicsPosition>.HeightProperty.Name)
                 {
@@ -329,8 +329,8 @@ namespace FenviDor.Components.Parts.SlidingPart {
                         // This mirrors the height case. For an up or down slider the width runs
                         // across the track and keeps its proportion. For a left or right slider
                         // the background takes the full control width.
-                        BackgroundGraph.GraphWidth = (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Up
-                       || SlidingGenera.SlidingDirection == SlidingSlidingDirection.Down)
+                        BackgroundGraph.GraphWidth = (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Top
+                       || SlidingGenera.SlidingDirection == SlidingSlidingDirection.Bottom)
                            ? _bWidthRatio*DisplaySettings.Position.Width
                            : DisplaySettings.Position.Width;
                     }
@@ -375,7 +375,7 @@ namespace FenviDor.Components.Parts.SlidingPart {
 	    /// </summary>
 	    void ReSetScaleInfo()
 	    {
-	        if (SlidingGenera.Type == SlidingType.Linear)
+	        if (SlidingGenera.Type == SlidingType.Sliding)
             {
                 if (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Left ||
                     SlidingGenera.SlidingDirection == SlidingSlidingDirection.Right)
@@ -389,8 +389,8 @@ namespace FenviDor.Components.Parts.SlidingPart {
                         SlidingScale.ScalePropertyInfo.ScalePositionType = ScalePositionType.Up;
                     }
                 }
-                else if (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Up ||
-                         SlidingGenera.SlidingDirection == SlidingSlidingDirection.Down)
+                else if (SlidingGenera.SlidingDirection == SlidingSlidingDirection.Top ||
+                         SlidingGenera.SlidingDirection == SlidingSlidingDirection.Bottom)
                 {
                     SlidingScale.ScalePropertyInfo.AxisLength = DisplaySettings.Position.Height/2;
                     SlidingScale.ScalePropertyInfo.ScaleMaxLength =
@@ -569,7 +569,7 @@ namespace FenviDor.Components.Parts.SlidingPart {
                 slidingInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto
                 {
                     ControlAddress = AddressInfoDto.GetWordAddress(),
-                    ComponentType = ComponentTypeDto.NumericalValue
+                    ComponentType = ComponentTypeDto.NumericChar
                 };
             }
             // Each child is only replaced when the saved data contains it. A missing section

@@ -535,8 +535,8 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (null == BitAddress)
             {
                 BitAddress = AddressInfo.CreateAsChild();
-                BitAddress.AddressType = AddressType.Internal;
-                // A new BitAddress defaults to an internal address with byte referencing.
+                BitAddress.AddressType = AddressType.Bit;
+                // A new BitAddress defaults to a bit address with byte referencing.
                 BitAddress.UseByteReference = true;
             }
         }
@@ -594,7 +594,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // always writes version 1, so this conversion applies only to older data.
             if (indicatorBitConditionInfoDto.Version < 1 && indicatorBitConditionInfoDto.BitAddress != null)
             {
-                indicatorBitConditionInfoDto.BitAddress.AddressType = FenviDor.Models.HMI.AddressTypeDto.Internal;
+                indicatorBitConditionInfoDto.BitAddress.AddressType = FenviDor.Models.HMI.AddressTypeDto.Bit;
             }
 
             // Values are loaded with checks bypassed so the rules and change handlers do not clamp

@@ -10,6 +10,7 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto;
+using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Annotations;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions;

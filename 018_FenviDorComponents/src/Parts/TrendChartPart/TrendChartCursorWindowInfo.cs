@@ -264,7 +264,7 @@ RegisterProperty<AddressInfo>(c => c.CursorDataArea, relationship: RelationshipT
                 CursorVisibility.AddressType = AddressType.Bit;
                 CursorColor = "Red";
                 CursorDataArea = AddressInfo.CreateAsChild();
-                CursorDataArea.AddressType = AddressType.Reg;
+                CursorDataArea.AddressType = AddressType.Word;
                 // By default the data-area address spans 7 registers.
                 CursorDataArea.RegCount = 7;
                 UseWindowInfo = false;

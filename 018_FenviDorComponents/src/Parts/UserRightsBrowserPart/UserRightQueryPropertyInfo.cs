@@ -133,7 +133,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
                 this.QueryRegister = AddressInfo.CreateAsChild();
                 // The result register is an analog address, and its data type is fixed to Int32
                 // here and again after every fetch.
-                this.QueryRegister.AddressType = AddressType.AnalogAddress;
+                this.QueryRegister.AddressType = AddressType.Word;
                 this.QueryRegister.DataTypeCase = DataTypeCase.Int32;
 
                 //查询触发偏置，采用位地址

@@ -39,14 +39,14 @@ namespace FenviDor.Components.Parts.MeterPart
             // Min and max address types are locked so they can only follow the read address.
             Model.MinVariablesValue.DataTypeIsEnabled = false;
             Model.MaxVariablesValue.DataTypeIsEnabled = false;
-            IsCustomedArc = Model.DialSetting == DialType.CustomedArc;
+            IsCustomedArc = Model.DialSetting == DialType.ArcFromSet;
         }
 
         private void Model_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == MeterNormalInfo.DialSettingProperty.Name)
             {
-                IsCustomedArc = Model.DialSetting == DialType.CustomedArc;
+                IsCustomedArc = Model.DialSetting == DialType.ArcFromSet;
             }
             if (e.PropertyName == MeterNormalInfo.DisplayRangeOfScaleProperty.Name)
             {
