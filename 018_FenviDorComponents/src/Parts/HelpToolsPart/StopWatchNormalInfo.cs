@@ -140,15 +140,15 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 // Each address child is created before Init runs, because Init subscribes to
                 // PropertyChanged on all three and would fail on a missing child.
                 StartStopAddress = AddressInfo.CreateAsChild();
-                StartStopAddress.AddressType = AddressType.Variable;
+                StartStopAddress.AddressType = AddressType.Bit;
 
                 ResetAddress = AddressInfo.CreateAsChild();
-                ResetAddress.AddressType = AddressType.Variable;
+                ResetAddress.AddressType = AddressType.Bit;
 
                 ResultAddress = AddressInfo.CreateAsChild();
-                // The result address is a register while start/stop and reset are variables; the
+                // The result address is a word while start/stop and reset are bits; the
                 // result rule only checks it when IsResultAddress is true.
-                ResultAddress.AddressType = AddressType.Register;
+                ResultAddress.AddressType = AddressType.Word;
 
                 // The word count is hidden for the result address only; the other two addresses
                 // keep the default visibility.

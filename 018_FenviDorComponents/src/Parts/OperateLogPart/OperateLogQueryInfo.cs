@@ -100,11 +100,11 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 // The control and search addresses hold words and the trigger holds a bit. The
                 // address type is fixed here and is not exposed for change, because the setters
                 // are private.
-                RegisterControlAddress.AddressType = AddressType.BindWordRegister;
+                RegisterControlAddress.AddressType = AddressType.Word;
                 TriggerBitAddress = AddressInfo.CreateAsChild();
-                TriggerBitAddress.AddressType = AddressType.BindBitRegister;
+                TriggerBitAddress.AddressType = AddressType.Bit;
                 SearchRegisterAddress = AddressInfo.CreateAsChild();
-                SearchRegisterAddress.AddressType = AddressType.BindWordRegister;
+                SearchRegisterAddress.AddressType = AddressType.Word;
                 ExportCSVInfo = ExportCSVInfo.CreateAsChild();
                 ExportPDFInfo = ExportPDFInfo.CreateAsChild();
             }
@@ -164,7 +164,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                   var target = t.Target as OperateLogQueryInfo;
                   // The control address is needed only for a control-bit query with search
                   // enabled. In every other state an empty control address is accepted.
-                  if (target.UseSearchFunction && target.QueryType == OperateLogQueryType.ControlBitQuery && string.IsNullOrEmpty(target.RegisterControlAddress.Abbreviation))
+                  if (target.UseSearchFunction && target.QueryType == OperateLogQueryType.RegisterControl && string.IsNullOrEmpty(target.RegisterControlAddress.Abbreviation))
                   {
                       t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.ErrorResult_Address_Cannot_Be_Empty}"));
                   }
@@ -236,7 +236,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
         {
             if (property == RegisterControlAddressProperty)
             {
-                return UseSearchFunction && QueryType == OperateLogQueryType.ControlBitQuery;
+                return UseSearchFunction && QueryType == OperateLogQueryType.RegisterControl;
             }
             if (property == TriggerBitAddressProperty)
             {
@@ -282,7 +282,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                      SubDirectoryPDF = "PDF_EVENT",
                      CustomFileNameAddressPDF = new AddressInfoDto
                      {
-                         DataType = FenviDor.Models.HMI.DataTypeDto.CstringLine,
+                         DataType = FenviDor.Models.HMI.DataTypeDto.String,
                          DataTypeIsVisible = false,
                          WordCount = 16
                      },

@@ -194,7 +194,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
             if (CommonInfo != null
                 && HmiServices.ProjectService.CurrentProject != null)
             {
-                if (CommonInfo.WindowType == PopupWindowType.BitControlWindow)
+                if (CommonInfo.WindowType == PopupWindowType.BitTrigger)
                 {
 
                     // Bit windows show the trigger and the target as "[trigger,target]type". The
@@ -293,10 +293,10 @@ namespace FenviDor.Components.Parts.PopupWindowPart
             var key = string.Empty;
             switch (CommonInfo.WindowType)
             {
-                case PopupWindowType.BitControlWindow:
+                case PopupWindowType.BitTrigger:
                     key = "Icon.FenviDor.BitControlWindow";
                     break;
-                case PopupWindowType.WordControlWindow:
+                case PopupWindowType.WordSetting:
                     key = "Icon.FenviDor.WordControlWindow";
                     break;
                 default:

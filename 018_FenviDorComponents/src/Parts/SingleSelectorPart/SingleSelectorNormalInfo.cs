@@ -350,7 +350,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				AuthorizedReadWriteAddress = AddressInfo.CreateAsChild();
 				AuthorizedReadWriteAddress.AddressType = AddressType.Word;
 				WriteControlAddress = AddressInfo.CreateAsChild();
-				WriteControlAddress.AddressType = AddressType.Discrete;
+				WriteControlAddress.AddressType = AddressType.Bit;
 				//这个是读写授权地址，与 内部按钮地址节约，只需要选择设备即可
 				AuthorizedReadWriteAddress.UseAddressReferenceIsVisible = false;
                 TabOrder = 1;
@@ -535,7 +535,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 if (this.WriteControlAddress == null)
                 {
                     this.WriteControlAddress = AddressInfo.CreateAsChild();
-                    this.WriteControlAddress.AddressType = AddressType.Discrete;
+                    this.WriteControlAddress.AddressType = AddressType.Bit;
                 }
 
                 SampleId = singleSelectorNormalInfoDto.SampleId;

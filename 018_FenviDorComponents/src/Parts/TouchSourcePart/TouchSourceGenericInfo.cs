@@ -242,16 +242,16 @@ namespace FenviDor.Components.Parts.TouchSourcePart
                 // New bit trigger addresses start as input relays and the word addresses as data
                 // registers. The user still has to enter a value, since an empty address fails the
                 // rules once it applies.
-                TriggerBitAddress.AddressType = AddressType.InputRelay;
+                TriggerBitAddress.AddressType = AddressType.Bit;
 
                 TriggerWordAddress = AddressInfo.CreateAsChild();
-                TriggerWordAddress.AddressType = AddressType.DataRegister;
+                TriggerWordAddress.AddressType = AddressType.Word;
 
                 WordParam1 = AddressInfo.CreateAsChild();
-                WordParam1.AddressType = AddressType.DataRegister;
+                WordParam1.AddressType = AddressType.Word;
 
                 WordParam2 = AddressInfo.CreateAsChild();
-                WordParam2.AddressType = AddressType.DataRegister;
+                WordParam2.AddressType = AddressType.Word;
             }
 
             // The base create runs after the children exist, so any rule it triggers sees non-null

@@ -341,11 +341,11 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 PlayControlAddress = AddressInfo.CreateAsChild();
                 PlayControlAddress.AddressType = AddressType.Bit;
                 PlayTimeAddress = AddressInfo.CreateAsChild();
-                PlayTimeAddress.AddressType = AddressType.Int16;
+                PlayTimeAddress.AddressType = AddressType.Word;
                 RemainingTimeAddress = AddressInfo.CreateAsChild();
-                RemainingTimeAddress.AddressType = AddressType.Int16;
+                RemainingTimeAddress.AddressType = AddressType.Word;
                 JumpToTimeAddress = AddressInfo.CreateAsChild();
-                JumpToTimeAddress.AddressType = AddressType.Int16;
+                JumpToTimeAddress.AddressType = AddressType.Word;
                 FullscreenControlBitAddress = AddressInfo.CreateAsChild();
                 FullscreenControlBitAddress.AddressType = AddressType.Bit;
 
