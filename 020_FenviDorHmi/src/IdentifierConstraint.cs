@@ -46,6 +46,12 @@ namespace FenviDor.Hmi
             public static void CheckIdArgument(Guid id, string parameterName) { CheckGuid(id, parameterName); }
         }
 
+        // Read by 008's FormulaCatalogService (a recipe's id).
+        public static class Formula
+        {
+            public static void CheckIdArgument(Guid id, string parameterName) { CheckGuid(id, parameterName); }
+        }
+
         public static class AddressLabel
         {
             public static void CheckIdArgument(Guid id, string parameterName) { CheckGuid(id, parameterName); }

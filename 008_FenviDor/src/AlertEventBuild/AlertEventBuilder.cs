@@ -107,10 +107,10 @@ namespace AlertEventBuild
                     case DateSeparatorType.Slash:
                         sepChar = '/';
                         break;
-                    case DateSeparatorType.Dash:
+                    case DateSeparatorType.Line:
                         sepChar = '-';
                         break;
-                    case DateSeparatorType.Point:
+                    case DateSeparatorType.Dot:
                         sepChar = '.';
                         break;
                 }

@@ -181,7 +181,7 @@ namespace BuildServices
                 // Loading depends on the formula service, which is created and loaded first if
                 // needed.
                 _deviceRegistry = IoC.Resolve<HmiDeviceServices.DeviceRegistry>();
-                ((HmiDeviceServices.DeviceRegistry)_deviceRegistry).Load((FenviDor.Hmi.Models.Device.HMIProjectModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetHmiProject(), ProjectSettingsService());
+                ((HmiDeviceServices.DeviceRegistry)_deviceRegistry).Load((FenviDor.Hmi.Models.Device.HMIProjectModel)ConfigurationCache.ProjectConfigCache.GetInstance().GetHmiProject(), (FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService)ProjectSettingsService());
             }
 
             return (DeviceHosting.IDeviceModelService)_deviceRegistry;
@@ -210,7 +210,7 @@ namespace BuildServices
             if (_macroService == null)
             {
                 _macroService = IoC.Resolve<MacroServices.MacroService>();
-                ((MacroServices.MacroService)_macroService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetMacros(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetMacroPasswordInfo(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetSecondaryMacroPasswordInfo());
+                ((MacroServices.MacroService)_macroService).Initialize(ConfigurationCache.ProjectConfigCache.GetInstance().GetMacros(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetMacroPasswordInfo(), (FenviDor.Macro.MacroPasswordInfoDto)ConfigurationCache.ProjectConfigCache.GetInstance().GetSubMacroPasswordInfo());
             }
 
             return (Macros.IMacroService)_macroService;

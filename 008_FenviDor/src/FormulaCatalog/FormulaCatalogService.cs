@@ -22,7 +22,7 @@ namespace FormulaCatalog
 
         public Dictionary<Guid, FormulaModel> FormulasById;
 
-        private readonly List<Guid> formulaOrder;
+        private readonly List<Guid> formulaOrder = new List<Guid>();
 
         private List<IFormulaRegister> formulaRegisters;
         public IEnumerable<IFormulaRegister> FormulaRegisters { get { return formulaRegisters; } }
@@ -38,7 +38,7 @@ namespace FormulaCatalog
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean Exists(Guid id)
         {
-            Formula.CheckIdArgument(id, nameof(id));
+            IdentifierConstraint.Formula.CheckIdArgument(id, nameof(id));
             return FormulasById.ContainsKey(id);
         }
 
@@ -53,23 +53,23 @@ namespace FormulaCatalog
 
             FormulasById = formulas.ToDictionary(t => t.Id, t => t);
 
-            // Each formula gets five registers.
+            // Each formula gets the five registers that the recipe library makes for it (041's FormulaService).
             formulaRegisters = new List<IFormulaRegister>(FormulasById.Count * 5);
 
             foreach (var formula in FormulasById.Values)
             {
-                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Value), formula));
-                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Formula), formula));
-                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Expression), formula));
-                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Exception), formula));
-                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Huxin), formula));
+                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Word), formula));
+                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Bit), formula));
+                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.WordIndex), formula));
+                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.BitIndex), formula));
+                formulaRegisters.Add(new FormulaRegister(new FormulaRegisterKey(formula.Id, FormulaRegisterType.Index), formula));
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UInt16 GetFormulaRegisterId(FormulaRegisterKey key)
         {
-            // Addresses are handed out only after the service is frozen.
+            // Addresses are handed out only until the service is frozen.
             CheckIsFrozen();
 
             // 公式ID从1开始
@@ -78,23 +78,24 @@ namespace FormulaCatalog
             var id = FormulaRegisterBaseAddress + (formulaId - 1u) * 2u /*2 == count of formula registers for per formula only value and formula*/
                      + GetRegisterOffset(key.RegisterType);
             // The address is the base plus two per formula number plus the type offset. For
-            // example, formula 3 as Huxin gives 10000 + (3 - 1) * 2 + 1 = 10005, and as Value it
+            // example, formula 3 as Index gives 10000 + (3 - 1) * 2 + 1 = 10005, and as Word it
             // gives 10004.
             return (ushort) id;
         }
 
         private static int GetRegisterOffset(FormulaRegisterType a)
         {
-            // Value, Formula, Expression and Exception share offset 0. Only Huxin takes the second
-            // address of the pair.
+            // The word and bit registers (and their index forms) share the formula's range start, offset 0;
+            // Index, its current-formula register, takes the second address of the pair (041 gives it the range
+            // start + 1, and 045's FormulaRegister reads it from CurrentFormulaRegId).
             switch (a)
             {
-                case FormulaRegisterType.Value:
-                case FormulaRegisterType.Formula:
-                case FormulaRegisterType.Expression:
-                case FormulaRegisterType.Exception:
+                case FormulaRegisterType.Word:
+                case FormulaRegisterType.Bit:
+                case FormulaRegisterType.WordIndex:
+                case FormulaRegisterType.BitIndex:
                     return 0;
-                case FormulaRegisterType.Huxin:
+                case FormulaRegisterType.Index:
                     return 1;
                 default:
                     throw new InvalidOperationException("unknown FormulaRegisterType " + a.ToString());
@@ -112,7 +113,7 @@ namespace FormulaCatalog
         [MethodImpl(MethodImplOptions.NoInlining)]
         private UInt32 ResolveFormulaNumber(Guid id)
         {
-            Formula.CheckIdArgument(id, nameof(id));
+            IdentifierConstraint.Formula.CheckIdArgument(id, nameof(id));
 
             // The number is the id's position in dictionary order plus one. That order is the
             // Index order set in LoadFormulas.

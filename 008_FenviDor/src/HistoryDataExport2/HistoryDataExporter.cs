@@ -498,7 +498,7 @@ namespace HistoryDataExport2
 							continue;
 						}
 
-						var regPrm = currentWindow.Services.RegisterTable().GetRegParam((int)variable._val[i], currentWindow);
+						var regPrm = ((FenviDor.Build.Services.ItemRegistry)currentWindow.Services.RegisterTableService()).GetRegParam((int)variable._val[i], currentWindow);
 						// When the register table has no entry, that slot of VarArray stays null
 						// instead of being dropped, so positions keep matching _val.
 						if (regPrm != null)

@@ -75,7 +75,7 @@ namespace WindowMetadata
         /// </summary>
         public void ApplyMetadata([NotNull] IBuildContext buildContext)
         {
-            _binPath = buildContext.BinPath;
+            _binPath = buildContext.ProjectDirectory;
             ((IVariableTagService)buildContext.Services.SessionCache()).SetVariableTagsCache(GetVariableTagMetadata());
             ((IRegisterTable)buildContext.Services.RegisterTableService()).SetRegisters(GetLibRegMetadata());
             ((IHmiResourceService)buildContext.Services.DataLibraryService()).SetNameLists(GetLibFontMetadata("LibTtfMetadata.dat"), GetLibFontMetadata("LibPcfMetadata.dat"));

@@ -223,19 +223,19 @@ namespace Torvoto.Encoding.Conversion
             // may throw on null or out-of-range data for the chosen width.
             switch(type)
             {
-                case DataType.NumShort:
+                case DataType.Int16:
                 {
                     return ShortToVar(Convert.ToInt16(data));
                 }
-                case DataType.NumUShort:
+                case DataType.UInt16:
                 {
                     return UShortToVar(Convert.ToUInt16(data));
                 }
-                case DataType.NumBCD16:
+                case DataType.BCD16:
                 {
                     return UShortToVar(Convert.ToUInt16(data));
                 }
-                case DataType.NumHex16:
+                case DataType.Hex16:
                 {
                     return UShortToVar(Convert.ToUInt16(data));
                 }
@@ -243,43 +243,42 @@ namespace Torvoto.Encoding.Conversion
                 {
                     return UShortToVar(Convert.ToUInt16(data));
                 }
-                case DataType.NumInt:
+                case DataType.Int32:
                 {
                     return IntToVar(Convert.ToInt32(data));
                 }
-                case DataType.NumUInt:
+                case DataType.UInt32:
                 {
                     return UIntToVar(Convert.ToUInt32(data));
                 }
-                case DataType.NumBCD32:
+                case DataType.BCD32:
                 {
                     return UIntToVar(Convert.ToUInt32(data));
                 }
-                case DataType.NumHex32:
+                case DataType.Hex32:
                 {
                     return UIntToVar(Convert.ToUInt32(data));
                 }
-                case DataType.NumFloat:
+                case DataType.Single:
                 {
                     return FloatToVar(Convert.ToSingle(data));
                 }
-                case DataType.NumDouble:
+                case DataType.Double:
                 {
                     return DoubleToVar(Convert.ToDouble(data));
                 }
-                case DataType.NumLong:
+                case DataType.Int64:
                 {
                     return LongToVar(Convert.ToInt64(data));
                 }
-                case DataType.NumULong:
+                case DataType.UInt64:
                 {
                     return ULongToVar(Convert.ToUInt64(data));
                 }
                 // Text types are rejected here. Strings must go through StringToVar, which needs
                 // the encoding and swap options this method lacks.
                 case DataType.ASCII:
-                case DataType.Text_256:
-                case DataType.Text_512:
+                case DataType.String:
                 {
                     throw new InvalidOperationException("DataType异常" + type);
                 }
