@@ -17,6 +17,7 @@ using FenviDor.Hmi.Models.Address;
 using System.Collections;
 using PathUtilities;
 using AddressMapping;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace BuildMetadataChanges
 {
@@ -182,11 +183,11 @@ namespace BuildMetadataChanges
                     }
                     // Items are not tied to a window, so these checks pass Guid.Empty and any
                     // change to the shared library counts.
-                    if (item.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.TextOrImage)
+                    if (item.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.TextLib)
                     {
                         if (CheckTextLibraryChanged(Guid.Empty)) return true;
                     }
-                    if (item.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.Multiple)
+                    if (item.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.StringTable)
                     {
                         if (CheckStringTableChanged(Guid.Empty)) return true;
                     }
