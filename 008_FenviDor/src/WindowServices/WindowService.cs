@@ -26,6 +26,7 @@ using FenviDor.Locating;
 using FenviDor.Project;
 using FenviDor.Services;
 using FenviDor.Utility;
+using Fs = FenviDor.Services.Fs;
 using GraphicStrategies;
 using HmiResources;
 using PictureTagging;
@@ -98,7 +99,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         else
         {
             // The type is found by probing the folders in a fixed order, and the first folder
-            // holding the file wins. If none holds it, BasicWindow is assumed, the file check
+            // holding the file wins. If none holds it, Basic is assumed, the file check
             // fails, and null is returned.
             WindowType windowType = GetWindowType(id);
             FileName windowFile = GetWindowFileName(id, windowType);
@@ -143,10 +144,10 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
             // An id with no record is an error here, not a zero result.
             throw new InvalidOperationException(string.Format("窗口不存在，窗口UniqueId:{0}", id.ToString()));
         }
-        // An empty type string means BasicWindow. A name that is not a WindowType makes Enum.Parse
+        // An empty type string means Basic. A name that is not a WindowType makes Enum.Parse
         // throw.
         WindowType windowType = string.IsNullOrEmpty(windowsInfo.WindowType)
-            ? WindowType.BasicWindow
+            ? WindowType.Basic
             : (WindowType)Enum.Parse(typeof(WindowType), windowsInfo.WindowType);
         return GetWindowBuildIdByType(windowType, windowsInfo.OrderId);
     }
@@ -177,31 +178,31 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
         int num;
         switch (type)
         {
-            case WindowType.BasicWindow:
+            case WindowType.Basic:
                 num = windowId;
                 break;
-            case WindowType.Common:
+            case WindowType.Public:
                 num = windowId + 50000;
                 break;
-            case WindowType.RootWindow:
+            case WindowType.Keyboard:
                 num = windowId + 30000;
                 break;
-            case WindowType.QuickConfig:
+            case WindowType.System:
                 num = windowId + 40000;
                 break;
-            case WindowType.Dialog:
+            case WindowType.DropDown:
                 num = windowId + 50100;
                 break;
-            case WindowType.ScreenConfig:
+            case WindowType.RightDown:
                 num = windowId + 50200;
                 break;
             default:
                 num = 0;
                 break;
         }
-        // Each window type is offset into its own build-number range. For an id of 7: BasicWindow
-        // gives 7, RootWindow 30007, QuickConfig 40007, Common 50007, Dialog 50107 and
-        // ScreenConfig 50207. An unknown type gives 0. Convert.ToUInt32 throws OverflowException
+        // Each window type is offset into its own build-number range. For an id of 7: Basic
+        // gives 7, Keyboard 30007, System 40007, Public 50007, DropDown 50107 and
+        // RightDown 50207 (045's HmiWindowHelper.GetBuildId). An unknown type gives 0. Convert.ToUInt32 throws OverflowException
         // if the sum is negative.
         return Convert.ToUInt32(num);
     }
@@ -224,12 +225,12 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
     {
         IdentifierConstraint.Windows.CheckIdArgument(id, "id");
         // Types are probed in the same order as GetWindowType and stop at the first file found.
-        return Exists(WindowType.BasicWindow, id)
-            || Exists(WindowType.Common, id)
-            || Exists(WindowType.RootWindow, id)
-            || Exists(WindowType.QuickConfig, id)
-            || Exists(WindowType.Dialog, id)
-            || Exists(WindowType.ScreenConfig, id);
+        return Exists(WindowType.Basic, id)
+            || Exists(WindowType.Public, id)
+            || Exists(WindowType.Keyboard, id)
+            || Exists(WindowType.System, id)
+            || Exists(WindowType.DropDown, id)
+            || Exists(WindowType.RightDown, id);
     }
 
     /// <inheritdoc/>
@@ -325,7 +326,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
             // cameras nested in groups of Common windows. At 309 it is added to the top-level
             // count.
             webCameraCount = 0;
-            foreach (HmiWindowModel window in windows.Where(x => x.Type == WindowType.Common))
+            foreach (HmiWindowModel window in windows.Where(x => x.Type == WindowType.Public))
             {
                 ((GraphicContainerBaseModel)window).Graphics.ForEach(g =>
                 {
@@ -380,7 +381,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
             {
                 // Any camera in a non-Common window is an error as soon as the Common windows of
                 // the current batch hold at least one camera, top-level or nested.
-                if (window.Type != WindowType.Common)
+                if (window.Type != WindowType.Public)
                 {
                     ((GraphicContainerBaseModel)window).Graphics.ForEach(g =>
                     {
@@ -666,7 +667,7 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
     private FileName GetWindowFileName(Guid id, WindowType windowType)
     {
         // Each type's files live in a folder named after the type, as "<id>.wcfg".
-        string folder = windowType == WindowType.Common ? "Common" : windowType.ToString();
+        string folder = windowType == WindowType.Public ? "Common" : windowType.ToString();
         if (id == Guid.Empty)
         {
             // Guid.Empty yields a null file name, not a path.
@@ -801,34 +802,34 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
 
     private WindowType GetWindowType(Guid id)
     {
-        WindowType windowType = WindowType.BasicWindow;
+        WindowType windowType = WindowType.Basic;
         if (Guid.Empty.Equals(id))
         {
             return windowType;
         }
-        if (Exists(WindowType.BasicWindow, id))
+        if (Exists(WindowType.Basic, id))
         {
-            return WindowType.BasicWindow;
+            return WindowType.Basic;
         }
-        if (Exists(WindowType.Common, id))
+        if (Exists(WindowType.Public, id))
         {
-            return WindowType.Common;
+            return WindowType.Public;
         }
-        if (Exists(WindowType.RootWindow, id))
+        if (Exists(WindowType.Keyboard, id))
         {
-            return WindowType.RootWindow;
+            return WindowType.Keyboard;
         }
-        if (Exists(WindowType.QuickConfig, id))
+        if (Exists(WindowType.System, id))
         {
-            return WindowType.QuickConfig;
+            return WindowType.System;
         }
-        if (Exists(WindowType.Dialog, id))
+        if (Exists(WindowType.DropDown, id))
         {
-            return WindowType.Dialog;
+            return WindowType.DropDown;
         }
-        if (Exists(WindowType.ScreenConfig, id))
+        if (Exists(WindowType.RightDown, id))
         {
-            return WindowType.ScreenConfig;
+            return WindowType.RightDown;
         }
         return windowType;
     }
