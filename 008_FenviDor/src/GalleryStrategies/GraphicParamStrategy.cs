@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using ArcGraphParams;
 using EllipseGraphParams;
+using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
@@ -35,17 +36,17 @@ namespace GalleryStrategies
         private static readonly Dictionary<Type, GraphicParamStrategy> Strategies = new Dictionary
             <Type, GraphicParamStrategy>
         {
-            {typeof(HmiLibrary), new StatusGraphStrategy()},
+            {typeof(GraphStatusInfo), new StatusGraphStrategy()},
             {typeof(GroupGraphicInfo), new GroupGraphStrategy()},
-            {typeof(FillGraphicInfo), new LineParamSource()},
-            {typeof(HmiGallery), new PolyLineParamGenerator()},
-            {typeof(RectangleGraphicInfo), new RectangleParamGenerator()},
-            {typeof(LineGraphicInfo), new PolygonParamSource()},
-            {typeof(PreInstalledGraphicInfo), new EllipseGraphParamProvider()},
-            {typeof(SwitchGraphicInfo), new ArcGraphParamProvider()},
-            {typeof(HmiGalleries), new SectorGraphParamProvider()},
-            {typeof(DynamicTextGraphicInfo), new SectorRingGraphParamProvider()},
-            {typeof(PictureGraphicInfo), new SwitchParamProvider()}
+            {typeof(LineInfo), new LineParamSource()},
+            {typeof(PolyLineInfo), new PolyLineParamGenerator()},
+            {typeof(RectangleInfo), new RectangleParamGenerator()},
+            {typeof(PolygonInfo), new PolygonParamSource()},
+            {typeof(EllipseInfo), new EllipseGraphParamProvider()},
+            {typeof(ArcInfo), new ArcGraphParamProvider()},
+            {typeof(SectorInfo), new SectorGraphParamProvider()},
+            {typeof(SectorRingInfo), new SectorRingGraphParamProvider()},
+            {typeof(StaticPictureInfo), new SwitchParamProvider()}
         };
 
         /// <summary>

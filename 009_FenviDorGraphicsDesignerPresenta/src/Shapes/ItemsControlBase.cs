@@ -4,6 +4,11 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Markup;
+using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.GraphicsDesigner.Presentation.Win32;
+using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
+using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
+using FenviDor.Hmi.Font;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
@@ -63,6 +68,37 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnItemPropertyChanged((T)sender, e);
+        }
+
+        /// <summary>
+        /// Draws a text holding mirror (right-to-left) script, which the native glyph copy can't shape: WPF lays
+        /// it out, its 32-bit image is copied into a buffer and drawn into <paramref name="rt"/>, centred vertically
+        /// and placed by the font's alignment, as the glyph path places a line. Only the part inside the
+        /// rectangle is drawn.
+        /// </summary>
+        protected static void DrawArbicText(string text, FontParameter font, Rect rt, DspBuf dsp)
+        {
+            if (string.IsNullOrEmpty(text) || rt.IsEmpty)
+            {
+                return;
+            }
+            var image = font.GetFormattedText(text).GetTextImage();
+            var pixels = image.GetPixels();
+            var width = System.Math.Min(image.PixelWidth, (int)rt.Width);
+            var height = System.Math.Min(image.PixelHeight, (int)rt.Height);
+            var x = font.Alignment == FontAlignment.Center ? (rt.Width - width) / 2 : font.Alignment == FontAlignment.Right ? rt.Width - width : 0;
+            using (var source = new DspBufSource(pixels.Length, new TRect(0, 0, image.PixelWidth, image.PixelHeight), 32))
+            {
+                System.Runtime.InteropServices.Marshal.Copy(pixels, 0, source.Pointer, pixels.Length);
+                DrawPic.FGLDrawPic(new TRect(rt.X + System.Math.Floor(x), rt.Y + System.Math.Floor((rt.Height - height) / 2), width, height), source.DspBuf, new DrawPrm(), dsp);
+            }
+        }
+
+        /// <summary>As <see cref="DrawArbicText(string, FontParameter, Rect, DspBuf)"/>, into a buffer of the given colour depth.</summary>
+        protected static void DrawArbicText(string text, FontParameter font, Rect rt, DspBuf dsp, int colorBits)
+        {
+            dsp._colorBits = colorBits;
+            DrawArbicText(text, font, rt, dsp);
         }
     }
 }

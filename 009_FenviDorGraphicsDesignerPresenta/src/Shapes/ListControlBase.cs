@@ -549,7 +549,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         {
             ScrollBarPrm scrollBarPrm = new ScrollBarPrm();
             AlertAndEvent overflower = this as AlertAndEvent;
-            Boolean isShowBoth = overflower == null || overflower.ContentOverflowAction == ContentOverflowActions.ScrollbarBoth;
+            Boolean isShowBoth = overflower == null || overflower.ContentOverflowAction == ContentOverflowActions.Scroll;
             if (isHorizontal) //水平方向滚动条
             {
                 if (isShowBoth)

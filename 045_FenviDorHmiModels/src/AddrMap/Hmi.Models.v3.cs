@@ -164,7 +164,14 @@ namespace FenviDor.Hmi.Models.Components
 		/// <summary>
 		/// An SVG picture (008's PictureDescriptor and Imaging.PictureInfo leave its size out of the hash).
 		/// </summary>
-		Svg
+		Svg,
+		/// <summary>
+		/// The device pixel formats 009's ImageHelper converts a picture to (RGB565 and None it refuses).
+		/// </summary>
+		RGB565,
+		RGB16,
+		YUV422,
+		None
 	}
 }
 

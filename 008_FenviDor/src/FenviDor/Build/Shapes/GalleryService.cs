@@ -61,7 +61,7 @@ namespace FenviDor.Build.Shapes {
             if (radius != null && radius.UseRadius) {
                 // Radius and arrow settings are OR-ed into the shared flags, so both can be set at
                 // once.
-                drawPrm._flag |= d80nmqIlSmDA3GolQwG.RadiusFlagsExtensions.GetRadiusFlags(radius);
+                drawPrm._flag |= RadiusConverters.RadiusFlagsExtensions.GetRadiusFlags(radius);
             }
             // Rotation has no enable switch: any rotate object, even an unrotated one, marks
             // rotation as in use.
