@@ -253,7 +253,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 "BackgroundFillMode",
             typeof(BackgroundFillType),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata(BackgroundFillType.Solid,
+                new FrameworkPropertyMetadata(BackgroundFillType.SolidColor,
                     FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 "GradientOrientation",
                 typeof(GradientOrientationType),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata(GradientOrientationType.HORIZONTAL,
+                new FrameworkPropertyMetadata(GradientOrientationType.Horizontal,
                     FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -446,7 +446,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 "ImageSourceType",
                 typeof(ImageSourceType),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata(ImageSourceType.HardImage,
+                new FrameworkPropertyMetadata(ImageSourceType.File,
                     FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -614,7 +614,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                  "ChannelTextUsingType",
                  typeof(TextUsingType),
                  typeof(PieChart),
-                 new FrameworkPropertyMetadata(TextUsingType.Static,
+                 new FrameworkPropertyMetadata(TextUsingType.None,
                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                  "TitleTextUsingType",
                  typeof(TextUsingType),
                  typeof(PieChart),
-                 new FrameworkPropertyMetadata(TextUsingType.Static,
+                 new FrameworkPropertyMetadata(TextUsingType.None,
                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -783,7 +783,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             base.OnPropertyChanged(e);
             // Gallery images are reloaded only while the source type is Gallery and only when the
             // image or status id changes. Other properties skip this callback.
-            if (ImageSourceType == ImageSourceType.Gallery)
+            if (ImageSourceType == ImageSourceType.GraphLib)
             {
                 if ((e.Property == ImageIdProperty || e.Property == StatusIdProperty))
                 {
@@ -858,7 +858,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 {
                     // A HardImage with no bytes, or a Gallery with no GalleryParam, draws nothing
                     // and leaves the background layer empty.
-                    if (pieChart.ImageSourceType == ImageSourceType.HardImage && pieChart.Image != null)
+                    if (pieChart.ImageSourceType == ImageSourceType.File && pieChart.Image != null)
                     {
                         using (var ms = new MemoryStream(pieChart.Image))
                         {
@@ -899,7 +899,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                             }
                         }
                     }
-                    else if (pieChart.ImageSourceType == ImageSourceType.Gallery && pieChart.GalleryParam != null)
+                    else if (pieChart.ImageSourceType == ImageSourceType.GraphLib && pieChart.GalleryParam != null)
                     {
                         GraphParam[] galleryBackgroundParam;
                         var galleryParam = DrawGallery.GetFGLGalleryFuncParam(rt, pieChart.GalleryParam, null,

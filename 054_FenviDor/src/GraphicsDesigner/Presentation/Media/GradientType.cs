@@ -22,6 +22,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         FlexDiamondGradient,
         DiamondGradient,
         AxialDiamondGradient,
-        JinHouYuan
+        JinHouYuan,
+        // The pie chart's default gradient (no pairing among the members above).
+        AllGradual
     }
 }

@@ -28,6 +28,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "FlexDiamondGradient")] FlexDiamondGradient,
         [EnumMember(Value = "DiamondGradient")] DiamondGradient,
         [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient,
-        [EnumMember(Value = "JinHouYuan")] JinHouYuan
+        [EnumMember(Value = "JinHouYuan")] JinHouYuan,
+        [EnumMember(Value = "AllGradual")] AllGradual
     }
 }

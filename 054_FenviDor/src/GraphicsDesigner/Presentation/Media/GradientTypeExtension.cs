@@ -51,6 +51,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientTypeDto.AxialDiamondGradient;
                 case GradientType.JinHouYuan:
                     return GradientTypeDto.JinHouYuan;
+                case GradientType.AllGradual:
+                    return GradientTypeDto.AllGradual;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientType.GetType() + "." + gradientType);
             } // switch
@@ -98,6 +100,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientType.AxialDiamondGradient;
                 case GradientTypeDto.JinHouYuan:
                     return GradientType.JinHouYuan;
+                case GradientTypeDto.AllGradual:
+                    return GradientType.AllGradual;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientTypeDto.GetType() + "." + gradientTypeDto);
             } // switch
