@@ -13,12 +13,11 @@ using FenviDor.Hmi.Address;
 using Torvoto.Controls;
 using System.Windows;
 using System.Windows.Controls;
-using FenviDor.HMI.ViewModels;
+using FenviDor.HMI.Resources;
 using Csla;
 using FenviDor.Model;
 using Torvoto.Core;
 using FenviDor.Locating;
-using FenviDor.Locating.TypeProvider;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using System.Windows.Input;
 using Torvoto.Infrastructure;
@@ -355,8 +354,8 @@ namespace FenviDor.AddressBrowser
                 throw new Exception("RefreshRegisterCollection Failed at AddressBrowserViewModel");
             }
 
-            // The last argument selects input registers when the address type is Input.
-            AddressInfo.RefreshRegisters(dev, RegisterCollection, AddrConditionInfo.AddressType == AddressType.Input);
+            // The last argument selects bit registers when the address type is Bit.
+            AddressInfo.RefreshRegisters(dev, RegisterCollection, AddrConditionInfo.AddressType == AddressType.Bit);
 
             // Selecting the first register replaces any restored RegisterID, including the one
             // just loaded from settings.
