@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using Torvoto.Infrastructure;
 
@@ -33,13 +33,13 @@ namespace FenviDor.AddressBrowser.DataSource
         }
 
         /// <summary>
-        /// The project's address labels whose address is under the condition.
+        /// The open project's address labels whose address is under the condition.
         /// </summary>
         public static IEnumerable<AddressLabelInfo> AddressLabels
         {
             get
             {
-                return IoC.Resolve<IAddressLabelService>().Labels
+                return HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.Labels
                     .Select(AddressLabelInfo.FetchAsChild)
                     .Where(label => label.AddressInfo != null && IsInCondition(label.AddressInfo));
             }
