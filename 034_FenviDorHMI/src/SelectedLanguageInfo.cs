@@ -43,6 +43,23 @@ namespace FenviDor.HMI
             set { SetProperty(LanguageSNProperty, value); }
         }
 
+        /// <summary>
+        /// A new entry for the language with this serial number (-1: the default language row).
+        /// </summary>
+        public static SelectedLanguageInfo CreateAsChild(int languageSN)
+        {
+            return DataPortal.CreateChild<SelectedLanguageInfo>(languageSN);
+        }
+
+        [UsedImplicitly, Obfuscation]
+        private void Child_Create(int languageSN)
+        {
+            using(BypassPropertyChecks)
+            {
+                LanguageSN = languageSN;
+            }
+        }
+
         public static SelectedLanguageInfo FetchAsChild(SelectedLanguageInfoDto selectedLanguageInfoDto)
         {
             // The data portal calls Child_Fetch with this transfer object, so a null argument

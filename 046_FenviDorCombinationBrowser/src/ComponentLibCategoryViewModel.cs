@@ -15,6 +15,7 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Caliburn.Micro;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.CombinationBrowser
 {

@@ -13,6 +13,7 @@ using FenviDor.View;
 using ICSharpCode.Core;
 
 using Keyboard = System.Windows.Input.Keyboard;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI
 {
@@ -196,7 +197,7 @@ namespace FenviDor.HMI
 
             dlg.InitialDirectory = _audioLib.LastPath;
             dlg.Filter = "Media files (*.mp3;*.wav)|*.mp3;*.wav";
-            if (dlg.ShowDialog() != DialogResult.OK)
+            if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }
@@ -218,7 +219,7 @@ namespace FenviDor.HMI
                 Filter = "Media files (*.mp3;*.wav)|*.mp3;*.wav",
                 InitialDirectory = AudioPathHelper.GetProjectAudioFilePath()
             };
-            if (dlg.ShowDialog() != DialogResult.OK)
+            if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }
@@ -260,7 +261,7 @@ namespace FenviDor.HMI
             dlg.CheckPathExists = true;
             dlg.FileName = Path.GetFileNameWithoutExtension(SelectedItem.FileName);
             dlg.Title = StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_ExportAudio}");
-            if (dlg.ShowDialog() != DialogResult.OK)
+            if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }

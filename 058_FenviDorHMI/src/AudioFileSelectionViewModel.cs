@@ -19,6 +19,7 @@ using FenviDor.View;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
 using NPOI.SS.Formula.Functions;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI
 {

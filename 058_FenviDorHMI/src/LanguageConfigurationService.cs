@@ -74,7 +74,7 @@ namespace FenviDor.HMI
         {
             var languageConfigInfo = this._languageConfigInfo;
             culture = culture ?? new CultureInfo(1033);
-            font = font ?? FontInfo.FetchAsChild(FontType.WindowsApi, windowsFamilyName: FontModel.GetFontName());
+            font = font ?? FontModel.Default();
             var fontInfo = font as FontInfo ?? FontInfo.CreateAsChild(font);
             // The id is count + 1, so removing a language can make a new id repeat an existing
             // one.

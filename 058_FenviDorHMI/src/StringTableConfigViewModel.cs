@@ -13,6 +13,7 @@ using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Presentation.Services;
+using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;
@@ -34,8 +35,9 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using StringTableInfoCollection = FenviDor.HMI.StringTableInfoCollection;
 using StringParser = ICSharpCode.Core.StringParser;
-using MessageService = FenviDor.Services.Fs.MessageService;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 using IoC = Torvoto.Infrastructure.IoC;
+using FileName = ICSharpCode.Core.FileName;
 
 // ReSharper disable once CheckNamespace
 namespace FenviDor.HMI

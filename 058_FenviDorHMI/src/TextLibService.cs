@@ -1,4 +1,5 @@
 using Torvoto.Core;
+using Torvoto.Helper;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.TextLibrary;
 using ICSharpCode.Core;

@@ -197,6 +197,11 @@ namespace Caliburn.Micro
                 case "$view": root = source; break;
                 case "$datacontext": root = source.DataContext; break;
                 default:
+                    if (MessageBinder.SpecialValues.TryGetValue(head, out var special))
+                    {
+                        root = special(new ActionExecutionContext { Source = source, EventArgs = eventArgs });
+                        break;
+                    }
                     root = source.FindName(head) ?? FindInScope(source, head);
                     if (root == null)
                     {

@@ -7,6 +7,7 @@ using Csla;
 using Csla.Core;
 using Torvoto.Annotations;
 using FenviDor.Asynchronous;
+using FenviDor.ComponentLibrary;
 using FenviDor.DAL;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.DeviceTag;
@@ -122,6 +123,15 @@ namespace FenviDor.Project
         {
             get { return GetProperty(AudioLibProperty); }
             private set { LoadProperty(AudioLibProperty, value); }
+        }
+
+        public static readonly PropertyInfo<ComponentLibInfo> ComponentLibProperty = RegisterProperty<ComponentLibInfo>(c => c.ComponentLib);
+
+        /// <summary>The project's component library (HMI\Lib\Components), which saves itself.</summary>
+        public ComponentLibInfo ComponentLib
+        {
+            get { return GetProperty(ComponentLibProperty); }
+            private set { LoadProperty(ComponentLibProperty, value); }
         }
 
         public static readonly PropertyInfo<MacroLibInfo> MacroLibProperty = RegisterProperty<MacroLibInfo>(c => c.MacroLib);
@@ -385,6 +395,7 @@ namespace FenviDor.Project
             yield return LoadConnection;
             yield return LoadAddressLibrary;
             yield return LoadGraphicsLibrary;
+            yield return LoadComponentLibrary;
             yield return LoadAudioLibrary;
             yield return LoadTextLibrary;
             yield return LoadMacroLibrary;
@@ -479,6 +490,11 @@ namespace FenviDor.Project
             FsProjectService.SetProjectState(ProjectState.LoadingGraphLib);
             GraphLib = GraphLibInfo.Load(ProjectDirectory);
             FsProjectService.SetProjectState(ProjectState.GraphLibLoaded);
+        }
+
+        private void LoadComponentLibrary(IProgressMonitor progressMonitor, double itemCount)
+        {
+            ComponentLib = ComponentLibInfo.Load(ProjectDirectory);
         }
 
         private void LoadWatchTable(IProgressMonitor progressMonitor, double itemCount)

@@ -11,6 +11,8 @@ namespace FenviDor.HMI.Resources.AudioLibResource.Helper
     using ICSharpCode.Core;
     using System.Windows;
     using Torvoto.Presentation.Services;
+    using MessageService = Torvoto.Presentation.Services.MessageService;
+    using PathManager = FenviDor.PathManager;
 
     /// <summary>
     /// 音频库文件过滤类
