@@ -42,7 +42,7 @@ namespace FenviDor.HMI.DataSource
 
                 IWindowSettings winSetting = window.Settings;
 
-                Add(new NameValuePair(winSetting.UniqueId, HmiWindowHelper.GetFullName(winSetting, StringParser.Parse)));
+                Add(new NameValuePair(winSetting.UniqueId, HmiWindowHelper.GetFullName(winSetting, Fs.StringParser)));
             }
         }
 
