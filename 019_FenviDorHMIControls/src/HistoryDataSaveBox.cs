@@ -538,8 +538,8 @@ namespace FenviDor.HMI.Controls
 
         private void CacheActionSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // A missing selection shows the auto-delete checkbox. Delete hides it with Hidden,
-            // which keeps its space. Warning shows it, and any other action leaves it as it was.
+            // A missing selection shows the auto-delete checkbox. DeleteOldRecord hides it with Hidden,
+            // which keeps its space. Discard shows it, and any other action leaves it as it was.
             var item = _cbxCacheAction.SelectedItem as NameValueListBase<HistoryDataCacheAction, string>.NameValuePair;
             if (item == null)
             {
@@ -547,11 +547,11 @@ namespace FenviDor.HMI.Controls
                 return;
             }
 
-            if (item.Key == HistoryDataCacheAction.Delete)
+            if (item.Key == HistoryDataCacheAction.DeleteOldRecord)
             {
                 _chbAutoDelete.Visibility = Visibility.Hidden;
             }
-            else if (item.Key == HistoryDataCacheAction.Warning)
+            else if (item.Key == HistoryDataCacheAction.Discard)
             {
                 _chbAutoDelete.Visibility = Visibility.Visible;
             }
