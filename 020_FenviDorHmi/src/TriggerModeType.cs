@@ -7,6 +7,8 @@ namespace FenviDor.Hmi
     {
         TwoWay,
         OnToOff,
-        OffToOn
+        OffToOn,
+        // Read by 019's BitConditionBox: a level trigger (no auto-reset).
+        Stable
     }
 }

@@ -30,6 +30,11 @@ namespace FenviDor.Hmi
                         return TriggerModeTypeDto.OffToOn;
                     }
 
+                case TriggerModeType.Stable:
+                    {
+                        return TriggerModeTypeDto.Stable;
+                    }
+
                 default:
                     {
                         throw new System.InvalidCastException("unknown type:" + triggerModeType.GetType() + "." + triggerModeType);
@@ -58,6 +63,11 @@ namespace FenviDor.Hmi
                 case TriggerModeTypeDto.OffToOn:
                     {
                         return TriggerModeType.OffToOn;
+                    }
+
+                case TriggerModeTypeDto.Stable:
+                    {
+                        return TriggerModeType.Stable;
                     }
 
                 default:

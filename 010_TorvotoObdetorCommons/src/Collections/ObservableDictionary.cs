@@ -15,6 +15,16 @@ namespace Torvoto.Obdetor.Commons.Collections
         private readonly List<KeyValuePair<TKey, TValue>> entries = new List<KeyValuePair<TKey, TValue>>();
         private readonly IEqualityComparer<TKey> comparer = EqualityComparer<TKey>.Default;
 
+        public ObservableDictionary()
+        {
+        }
+
+        /// <summary>A copy of the given entries, in their order; later changes to either don't reach the other.</summary>
+        public ObservableDictionary(IDictionary<TKey, TValue> dictionary)
+        {
+            this.entries.AddRange(dictionary);
+        }
+
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         public event PropertyChangedEventHandler PropertyChanged;

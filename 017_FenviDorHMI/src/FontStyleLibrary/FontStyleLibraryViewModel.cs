@@ -135,7 +135,7 @@ namespace FenviDor.Hmi.FontStyleLibrary
         private void AddBuildFontItem()
         {
             // Queued after every accepted change so font resources get rebuilt.
-            BuildQueueService.AddBuildItem(BuildItemType.FontViewFontItem);
+            BuildQueueService.AddBuildItem(BuildItemType.FontStyleChange);
         }
 
         public void New()

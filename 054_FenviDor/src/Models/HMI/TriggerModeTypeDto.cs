@@ -15,6 +15,9 @@ namespace FenviDor.Models.HMI {
         OnToOff,
 
         [EnumMember(Value = "OffToOn")]
-        OffToOn
+        OffToOn,
+
+        [EnumMember(Value = "Stable")]
+        Stable
     }
 }
