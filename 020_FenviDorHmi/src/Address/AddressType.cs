@@ -24,6 +24,10 @@ namespace FenviDor.Hmi.Address
         // Written by 017's RecipeSettingInfo (the address of a recipe item's constant limit).
         RetentiveMemory,
         // Written by 019's CSV tag import (a label's station and block-index addresses before they are read).
-        Local
+        Local,
+        // Read by 004's MQTT monitor points (Default, Real) and monitor-point model (Tag).
+        Default,
+        Real,
+        Tag
     }
 }
