@@ -393,7 +393,7 @@ namespace FenviDor.Components.Parts.CanvasComponentPart {
                 DelayCycle = canvasComponentNormalInfoDto.DelayCycle;
                 IsTriggerRefresh = canvasComponentNormalInfoDto.IsTriggerRefresh;
                 TriggerAddress = AddressInfo.FetchAsChild(canvasComponentNormalInfoDto.TriggerAddress);
-                TriggerMode = TriggerModeExtension.FromDto(canvasComponentNormalInfoDto.TriggerMode);
+                TriggerMode = FenviDor.Hmi.TriggerModeExtension.FromDto(canvasComponentNormalInfoDto.TriggerMode);
                 IsAutoReset = canvasComponentNormalInfoDto.IsAutoReset;
                 // Must follow the Address fetch above, because it writes into the newly loaded
                 // Address.
@@ -426,7 +426,7 @@ namespace FenviDor.Components.Parts.CanvasComponentPart {
             TriggerAddress.Save(canvasComponentNormalInfoDto.TriggerAddress);
 
             // AddressLength is not written to the DTO.
-            canvasComponentNormalInfoDto.TriggerMode = TriggerMode.ToDto();
+            canvasComponentNormalInfoDto.TriggerMode = FenviDor.Hmi.TriggerModeExtension.ToDto(TriggerMode);
             canvasComponentNormalInfoDto.IsSingleColor = IsSingleColor;
             canvasComponentNormalInfoDto.IsMixtureColor = IsMixtureColor;
             canvasComponentNormalInfoDto.CanvasColor = CanvasColor;
