@@ -165,7 +165,7 @@ namespace FenviDor.Components.Graphicses
                         // Yes imports it as an extra entry.
                         if (Model.ImportedImages.Where(i => i.FileName == file).Count() > 0)
                         {
-                            if (MessageService.Show(string.Format(StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.ImpAlertInfo}"), file), StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.ImpAlertTitle}"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No) == MessageBoxResult.No)
+                            if (Torvoto.Presentation.Services.MessageService.Show(string.Format(StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.ImpAlertInfo}"), file), StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.ImpAlertTitle}"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No) == MessageBoxResult.No)
                             {
                                 continue;
                             }
@@ -187,7 +187,7 @@ namespace FenviDor.Components.Graphicses
                     catch (Exception)
                     {
 
-                        MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_ImportImageException}"), StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_MessageBoxCaption}"), MessageBoxButton.OK, MessageBoxImage.Warning);
+                        Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_ImportImageException}"), StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenPropertyViewModel_MessageBoxCaption}"), MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
             }
@@ -226,7 +226,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         public void btnDeleteImp()
         {
-            if (MessageService.Show(StringParser.Parse("${res:FenviDor.HMIConfiguration.DataSampleViewModel_DeleteWarning}"), StringParser.Parse("${res:FenviDor.Components.Parts.LocusCommonPropertyInfo.Delete}"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No) == MessageBoxResult.Yes)
+            if (Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.HMIConfiguration.DataSampleViewModel_DeleteWarning}"), StringParser.Parse("${res:FenviDor.Components.Parts.LocusCommonPropertyInfo.Delete}"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No) == MessageBoxResult.Yes)
             {
                 if (SelectedImage != null)
                 {

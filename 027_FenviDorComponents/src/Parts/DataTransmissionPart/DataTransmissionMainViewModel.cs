@@ -85,7 +85,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
         public void ClearItems()
         {
             // Cancel is the default button, so dismissing the box never clears the list.
-            if (MessageService.Show(ClearItemsMessage, "", MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) == MessageBoxResult.OK)
+            if (Torvoto.Presentation.Services.MessageService.Show(ClearItemsMessage, "", MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) == MessageBoxResult.OK)
             {
                 Model.DataTransmission.Clear();
             }
@@ -120,7 +120,7 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
         {
             // Cancel is the default; only OK removes. Removing an item that is not in the list
             // does nothing.
-            if (MessageService.Show(RemoveItemMessage, "", MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) == MessageBoxResult.OK)
+            if (Torvoto.Presentation.Services.MessageService.Show(RemoveItemMessage, "", MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) == MessageBoxResult.OK)
             {
                 Model.DataTransmission.Remove(item);
             }

@@ -63,7 +63,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // are affected.
             if (!Model.ToCurrentProject || Model.ToCurrentProject &&
                 MessageBoxResult.OK ==
-                MessageService.Show(StringParser.Parse("${res:ComponentGraphTab.GraphConflictViewModel.GraphOverwriteConfirm}"),
+                Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:ComponentGraphTab.GraphConflictViewModel.GraphOverwriteConfirm}"),
                     StringParser.Parse("${res:FenviDor.HMI.HMISetting.Warning}"),
                     MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel))
             {

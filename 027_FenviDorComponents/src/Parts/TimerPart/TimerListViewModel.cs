@@ -71,7 +71,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         public void ClearTimerList()
         {
-            if (MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.ClearConfirmation}"),
+            if (Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.ClearConfirmation}"),
                                         StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.Clear}"),
                                         MessageBoxButton.YesNo, MessageBoxImage.Asterisk, MessageBoxResult.No, false) == MessageBoxResult.Yes)
             {
@@ -89,7 +89,7 @@ namespace FenviDor.Components.Parts.TimerPart
 
         public void RemoveTimer(TimerItemInfo item)
         {
-            if (MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.RemoveConfirmation}"),
+            if (Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.RemoveConfirmation}"),
                                         StringParser.Parse("${res:FenviDor.Components.Parts.TimerPart.TimerListViewModel.Remove}"),
                                         MessageBoxButton.YesNo, MessageBoxImage.Asterisk, MessageBoxResult.No, false) == MessageBoxResult.Yes)
             {
