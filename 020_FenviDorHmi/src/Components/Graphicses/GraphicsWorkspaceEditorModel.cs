@@ -50,7 +50,9 @@ namespace FenviDor.Hmi.Components.Graphicses
     public enum SliderSwitchType
     {
         Click=0,
-        Auto
+        Auto,
+        // Written by 018's SliderNormalInfo (a new slider's default).
+        Slide
     }
 
     public enum StaticTextLabelLeftRightPosition

@@ -13,13 +13,15 @@ namespace FenviDor.Hmi.Components.Graphicses
         /// </summary>
         public static SliderSwitchTypeDto ToDto(this SliderSwitchType sliderSwitchType)
         {
-            // Click and Auto map by name; the switch accepts no other mode.
+            // Click, Auto and Slide map by name; the switch accepts no other mode.
             switch (sliderSwitchType)
             {
                 case SliderSwitchType.Click:
                     return SliderSwitchTypeDto.Click;
                 case SliderSwitchType.Auto:
                     return SliderSwitchTypeDto.Auto;
+                case SliderSwitchType.Slide:
+                    return SliderSwitchTypeDto.Slide;
                 default:
                     // Unknown switch modes throw instead of defaulting to Click.
                     throw new InvalidCastException("unknown type:" + sliderSwitchType.GetType() + "." + sliderSwitchType);
@@ -38,6 +40,8 @@ namespace FenviDor.Hmi.Components.Graphicses
                     return SliderSwitchType.Click;
                 case SliderSwitchTypeDto.Auto:
                     return SliderSwitchType.Auto;
+                case SliderSwitchTypeDto.Slide:
+                    return SliderSwitchType.Slide;
                 default:
                     throw new InvalidCastException("unknown type:" + sliderSwitchTypeDto.GetType() + "." +
                                                    sliderSwitchTypeDto);

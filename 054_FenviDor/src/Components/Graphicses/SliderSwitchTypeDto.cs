@@ -17,7 +17,10 @@ namespace FenviDor.Components.Graphicses
         /// 触发切换
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "Auto")]
-        Auto
+        Auto,
+
+        [System.Runtime.Serialization.EnumMember(Value = "Slide")]
+        Slide
 
     }
 }
