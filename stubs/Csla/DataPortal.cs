@@ -132,7 +132,7 @@ namespace Csla
                     target?.MarkAsChild();
                 if (operation == DataPortalOperations.Create)
                     target?.MarkNew();
-                method?.Invoke(obj, args);
+                method?.Invoke(obj, IsParamArray(method?.GetParameters()) && !(args.Length == 1 && args[0] is object[]) ? new object[] { args } : args);
                 if (operation == DataPortalOperations.Fetch)
                     target?.MarkOld();
                 target?.OnInvokeComplete(e, child);
@@ -145,6 +145,11 @@ namespace Csla
             }
             return obj;
         }
+
+        /// <summary>A method whose one parameter is params object[] takes any arguments.</summary>
+        private static bool IsParamArray(ParameterInfo[] parameters) =>
+            parameters != null && parameters.Length == 1 && parameters[0].ParameterType == typeof(object[])
+            && parameters[0].IsDefined(typeof(ParamArrayAttribute), false);
 
         /// <summary>The most derived method of that name whose parameters take the arguments.</summary>
         private static MethodInfo FindMethod(Type type, string name, object[] args)
@@ -163,6 +168,8 @@ namespace Csla
 
         private static bool Accepts(ParameterInfo[] parameters, object[] args)
         {
+            if (IsParamArray(parameters))
+                return true;
             if (parameters.Length != args.Length)
                 return false;
             for (var i = 0; i < args.Length; i++)
@@ -176,6 +183,8 @@ namespace Csla
 
         private static int Distance(ParameterInfo[] parameters, object[] args)
         {
+            if (IsParamArray(parameters) && !(args.Length == 1 && args[0] is object[]))
+                return int.MaxValue;
             var d = 0;
             for (var i = 0; i < args.Length; i++)
                 if (args[i] != null)
