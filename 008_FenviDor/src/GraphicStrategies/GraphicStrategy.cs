@@ -46,9 +46,9 @@ namespace GraphicStrategies
         {
             Strategies = new Dictionary<Type, GraphicStrategy>
                          {
-                             {typeof (PrGLFYUxmnfNloK41bN.PrGLFYUxmnfNloK41bNxHMtanrCJ7TM6ib5wK), new WindowGraphics.WindowGraphicsProvider()},
-                             {typeof (PrGLFYUxmnfNloK41bN.PrGLFYUxmnfNloK41bNOhd7vuGgRsmujb6f679), new GroupGraphics.GroupGraphicProvider()},
-                             {typeof (sw3AW0GBaL4m8i6E3lCK.sw3AW0GBaL4m8i6E3We5hg1Uv9myQsqPeu2swN), new StaticPictures.StaticPictureProvider()},
+                             {typeof (FenviDor.Hmi.Models.Window.HmiWindowModel), new WindowGraphics.WindowGraphicsProvider()},
+                             {typeof (FenviDor.Hmi.Models.Components.GroupGraphicModel), new GroupGraphics.GroupGraphicProvider()},
+                             {typeof (FenviDor.Hmi.Models.Components.Graphicses.StaticPicture.StaticPictureModel), new StaticPictures.StaticPictureProvider()},
                          };
         }
 
