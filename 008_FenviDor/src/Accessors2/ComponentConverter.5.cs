@@ -380,7 +380,7 @@ namespace Accessors2 {
         internal static object GetRecordSource(object services) {
             // Each of these service getters casts to HmiServiceContainer and returns the service
             // the container gives. Nothing is cached here.
-            return ((HmiServiceContainer)services).DSmsQIQ7GR();
+            return ((HmiServiceContainer)services).RegisterTableService();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

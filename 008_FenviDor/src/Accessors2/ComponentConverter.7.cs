@@ -7,7 +7,7 @@ namespace Accessors2
         {
             // Forwards all six arguments unchanged and in the same order, and returns whatever
             // that call returns.
-            return VariableFactories.TagVariableFactory.MxwZidWs0w(
+            return VariableFactories.TagVariableFactory.BuildAddressValue(
             obj, obj1, obj2, obj3, obj4, obj5);
         }
 

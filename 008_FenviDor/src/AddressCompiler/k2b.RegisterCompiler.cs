@@ -108,8 +108,8 @@ namespace AddressCompiler
         public static Var BuildVarFromAddress(this object a, object b)
         {
             var services = (HmiServiceContainer)((IBuildContext)b).Services;
-            object c = MxwZidWs0w(a,
-                services.DSmsQIQ7GR(),
+            object c = BuildAddressValue(a,
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
@@ -347,7 +347,7 @@ namespace AddressCompiler
             var deviceService = (IReadonlyDeviceService)b;
             var p = new RegPrm();
             IDevice t = deviceService.Devices.GetValue(address.TargetId());
-            IRegister w = AddressHelper.GetRegister(t, address.RegisterRef(), address.rVGP6Ecli6());
+            IRegister w = AddressHelper.GetRegister(t, address.RegisterRef(), address.FormulaKey());
 
             ApplyRegisterFlags(a, p, t);
             ApplyDeviceRegister(a, t, p, b);
@@ -596,7 +596,7 @@ namespace AddressCompiler
 
             if (((IDevice)c).DeviceType == DeviceType.SystemParam)
             {
-                FormulaRegisterKey key = address.rVGP6Ecli6().Value;
+                FormulaRegisterKey key = address.FormulaKey().Value;
                 if (key.RegisterType == FormulaRegisterType.System || key.RegisterType == FormulaRegisterType.AdditionalSystem)
                 {
                     BitHelper.SetBitOn(ref regPrm._flag, 31); // 只读
@@ -821,7 +821,7 @@ namespace AddressCompiler
             var address = (IAddressInfo)a;
             if (((IDevice)c).DeviceType == DeviceType.SystemParam)
             {
-                return ((IFormulaRegistry)b).GetFormulaRegisterId(address.rVGP6Ecli6().Value);
+                return ((IFormulaRegistry)b).GetFormulaRegisterId(address.FormulaKey().Value);
             }
             return Convert.ToUInt16(address.RegisterRef().Value.Id);
         }

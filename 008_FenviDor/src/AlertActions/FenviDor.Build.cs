@@ -72,11 +72,11 @@ namespace AlertActions
                 ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(macroOperation);
             }
             if (action.IsBitAddr) {
-                Oper bitOperation = OperationFactory.BuildSwitchOperation(action.BitAddress, action.BitValue, GetServices(buildContext).DSmsQIQ7GR(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
+                Oper bitOperation = OperationFactory.BuildSwitchOperation(action.BitAddress, action.BitValue, GetServices(buildContext).RegisterTableService(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
                 ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(bitOperation);
             }
             if (action.IsWordAddr) {
-                Oper wordOperation = OperationFactory.BuildDataTypeOperation(action.WordAddress, (object)action.WordValue, GetServices(buildContext).DSmsQIQ7GR(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
+                Oper wordOperation = OperationFactory.BuildDataTypeOperation(action.WordAddress, (object)action.WordValue, GetServices(buildContext).RegisterTableService(), GetServices(buildContext).HmiProjectService(), GetServices(buildContext).AddressLabelService(), GetServices(buildContext).DeviceTagLibraryService(), GetServices(buildContext).SessionCache());
                 ((ReferenceList<Oper>)eventAction._ops._ops).References.Add(wordOperation);
             }
             if (action.IsPopupWindow) {
@@ -155,7 +155,7 @@ namespace EventCounters
         }
 
         private static Var CreateVar(object address, object buildContext) {
-            return (Var)RegisterCompiler.MxwZidWs0w(address, ((IBuildContext)buildContext).Services.DSmsQIQ7GR(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
+            return (Var)RegisterCompiler.BuildAddressValue(address, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
         }
     }
 }

@@ -231,18 +231,18 @@ namespace AlertEventBuild
             {
                 // Each counter variable is compiled only when its switch is on; otherwise the
                 // field keeps its default value.
-                btd._nowItms = AddressCompiler.RegisterCompiler.MxwZidWs0w(alertAndEventCounterSetModel.CurEventCountAddress,
-                    context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                btd._nowItms = AddressCompiler.RegisterCompiler.BuildAddressValue(alertAndEventCounterSetModel.CurEventCountAddress,
+                    context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             if (alertAndEventCounterSetModel.IsReportAccEventCount)
             {
-                btd._totalItms = AddressCompiler.RegisterCompiler.MxwZidWs0w(alertAndEventCounterSetModel.AccEventCountAddress,
-                    context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                btd._totalItms = AddressCompiler.RegisterCompiler.BuildAddressValue(alertAndEventCounterSetModel.AccEventCountAddress,
+                    context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             if (alertAndEventCounterSetModel.IsClearAccEventCount)
             {
-                btd._clear = AddressCompiler.RegisterCompiler.MxwZidWs0w(alertAndEventCounterSetModel.ClearAccEventCountAddress,
-                    context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                btd._clear = AddressCompiler.RegisterCompiler.BuildAddressValue(alertAndEventCounterSetModel.ClearAccEventCountAddress,
+                    context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             //YPCQBFH7显示 包括当前累计数据均包括在单独统计内
             if (alertAndEventCounterSetModel.IsShowCurrentAlarmStatus)
@@ -250,8 +250,8 @@ namespace AlertEventBuild
                 // 65536 is bit 16 of _exFmt, set directly here; other bits in this field go
                 // through BitHelper.SetBitOn.
                 btd._exFmt |= 65536;
-                btd._nowStatus = AddressCompiler.RegisterCompiler.MxwZidWs0w(alertAndEventCounterSetModel.CurrentAlarmStatusAddress,
-                    context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                btd._nowStatus = AddressCompiler.RegisterCompiler.BuildAddressValue(alertAndEventCounterSetModel.CurrentAlarmStatusAddress,
+                    context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             SingleAlertAndEventStatisticsSetModel singleAlertAndEventStatisticsSetModel =
                 (SingleAlertAndEventStatisticsSetModel)alertAndEventCounterSetModel.SingleAlertAndEventStatistics;
@@ -263,19 +263,19 @@ namespace AlertEventBuild
                 BitHelper.SetBitOn(ref btd._exFmt, 19);
                 if (singleAlertAndEventStatisticsSetModel.UseTriggerTimes)
                 {
-                    btd._totalCount = AddressCompiler.RegisterCompiler.MxwZidWs0w(singleAlertAndEventStatisticsSetModel.TriggerTimesAddress,
-                        context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                    btd._totalCount = AddressCompiler.RegisterCompiler.BuildAddressValue(singleAlertAndEventStatisticsSetModel.TriggerTimesAddress,
+                        context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
                 }
                 if (singleAlertAndEventStatisticsSetModel.UseContinuedTime)
                 {
-                    btd._totalTime = AddressCompiler.RegisterCompiler.MxwZidWs0w(singleAlertAndEventStatisticsSetModel.ContinuedTimeAddress,
-                        context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                    btd._totalTime = AddressCompiler.RegisterCompiler.BuildAddressValue(singleAlertAndEventStatisticsSetModel.ContinuedTimeAddress,
+                        context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
                 }
 
                 if (singleAlertAndEventStatisticsSetModel.IsClearRecords)
                 {
-                    btd._clearTotal = AddressCompiler.RegisterCompiler.MxwZidWs0w(singleAlertAndEventStatisticsSetModel.ClearRecordsAddress,
-                        context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                    btd._clearTotal = AddressCompiler.RegisterCompiler.BuildAddressValue(singleAlertAndEventStatisticsSetModel.ClearRecordsAddress,
+                        context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
                 }
             }
             // Bit 20 follows the history store's SaveEventCount setting, not the counter settings.

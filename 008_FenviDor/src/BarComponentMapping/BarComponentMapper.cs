@@ -65,16 +65,16 @@ namespace BarComponentMapping
                 // The font is compiled only when the percentage is shown. Otherwise a default
                 // TFont is written, and the scale's font setting is ignored.
                 bar._ft = barModel.BarScaleAndMarkInfo.IsShowPercentage ? FontMapper.BuildTFont(barModel.BarScaleAndMarkInfo.FontInfo, context) : new TFont(); // 若是不显示标尺刻度单位，标尺刻度属性中的“字体选择”属性不编译，使用默认值进行编译
-                bar._read = RegisterCompiler.MxwZidWs0w(barModel.Generic.ReadAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                bar._read = RegisterCompiler.BuildAddressValue(barModel.Generic.ReadAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 // 原点值{整数/实数}[读取数据变量]
-                bar._orgPos = barModel.Generic.BarType == BarType.Differentiator ? VariableConverter.ConvertNumberModel(barModel.Generic.OriginVariable, barModel.Generic.ReadAddress.DataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
+                bar._orgPos = barModel.Generic.BarType == BarType.Differentiator ? VariableConverter.ConvertNumberModel(barModel.Generic.OriginVariable, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
 
                 // 值域下限值{整数/实数}[读取数据变量]
-                bar._minVal = VariableConverter.ConvertNumberModel(barModel.Generic.Minimun, barModel.Generic.ReadAddress.DataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                bar._minVal = VariableConverter.ConvertNumberModel(barModel.Generic.Minimun, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 // 值域最大值{整数/实数}[读取数据变量]
-                bar._maxVal = VariableConverter.ConvertNumberModel(barModel.Generic.Maximun, barModel.Generic.ReadAddress.DataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                bar._maxVal = VariableConverter.ConvertNumberModel(barModel.Generic.Maximun, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 // Alm
                 bar._alm = BarPartStructConverters.ToAlarmRange(barModel.Extensional, context);
@@ -85,19 +85,19 @@ namespace BarComponentMapping
                 bar._scl = barModel.BuildScaleInf(context);
 
                 // 显示/闪烁控制
-                bar._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(barModel.DisplaySettings.Settings, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                bar._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(barModel.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 // Dynamic_Graph_Control
                 if (barModel.DynamicGraphInfo != null && barModel.DynamicGraphInfo.UseDynamicGraph)
                 {
                     // This is left unset when there is no dynamic-graph info or when it is turned
                     // off.
-                    bar._dyna = DynaGraphBuilder.BuildDynaGraph(barModel.DynamicGraphInfo, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    bar._dyna = DynaGraphBuilder.BuildDynaGraph(barModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 // Rebuilds the display/blink condition with the same inputs as the earlier
                 // assignment, so the value set here is the one returned.
-                bar._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(barModel.DisplaySettings.Settings, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                bar._dspCtrl = ConditionControlExtensions.BuildEffectiveCondition(barModel.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 return bar;
             }

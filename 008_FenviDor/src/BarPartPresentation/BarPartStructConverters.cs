@@ -218,7 +218,7 @@ namespace BarPartPresentation
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetScaleMin(object a)
         {
-            return ((BuildServices.HmiServiceContainer)a).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer)a).RegisterTableService();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -71,7 +71,7 @@ namespace CalendarTimeBuilder
                     // Bit 31 marks a dynamic graph on the clock record, and the graph is built
                     // from the same DynamicGraphInfo that CreateTextEdit uses for the text edit.
                     BitHelper.SetBitOn(ref cmpClockEdit._clkFlg, 31);
-                    cmpClockEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    cmpClockEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
 
                 // The time-source bits are ORed into _clkFlg after bit 31 may have been set:
@@ -87,7 +87,7 @@ namespace CalendarTimeBuilder
                         // Only RegisterTime resolves an address into _source. The other sources
                         // leave _source at its default.
                         AddressInfo source = (AddressInfo)AddressInfo.FetchAsChild(obj.CalendarAndTimeNormalInfo.TimeSourceRegisterAddress);
-                        cmpClockEdit._source = (Var)source.ToAddress(buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                        cmpClockEdit._source = (Var)source.ToAddress(buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
                     case CalenderTimeSourceType.BuildInSupport:
                         cmpClockEdit._clkFlg |= 1u;
@@ -131,7 +131,7 @@ namespace CalendarTimeBuilder
             txtEdit._brwsWd = 0;
             txtEdit._dspCtrl =
                 (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(((CalendarAndTimeModel)model).DisplaySettings.Settings,
-                    ((IBuildContext)buildContext).Services.DSmsQIQ7GR(),
+                    ((IBuildContext)buildContext).Services.RegisterTableService(),
                     ((IBuildContext)buildContext).Services.HmiProjectService(),
                     ((IBuildContext)buildContext).Services.AddressLabelService(),
                     ((IBuildContext)buildContext).Services.DeviceTagLibraryService(),
@@ -141,7 +141,7 @@ namespace CalendarTimeBuilder
                 // The text edit gets its own bit 31 and dyna control, separate from the clock
                 // record's copy.
                 BitHelper.SetBitOn(ref txtEdit._flag, 31);
-                txtEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.DSmsQIQ7GR(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
+                txtEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
             txtEdit._gId = GraphShadowExtensions.ResolveBuildId(((CalendarAndTimeModel)model).GraphProperty,
                 ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),

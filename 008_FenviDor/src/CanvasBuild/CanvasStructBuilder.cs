@@ -51,7 +51,7 @@ namespace CanvasBuild
                         // The bounds are shifted by the vector a, so the position is relative to
                         // whatever offset the caller passes.
                         graph._rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a);
-                        graph._dsp = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                        graph._dsp = ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     }
 
                     TCloseGraph closeGraph;
@@ -128,10 +128,10 @@ namespace CanvasBuild
                         break;
                     }
 
-                    res._trig._x = RegisterCompiler.MxwZidWs0w(obj.NormalInfo.TriggerAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    res._trig._x = RegisterCompiler.BuildAddressValue(obj.NormalInfo.TriggerAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
 
-                res._read = RegisterCompiler.MxwZidWs0w(obj.NormalInfo.Address, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                res._read = RegisterCompiler.BuildAddressValue(obj.NormalInfo.Address, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 // The read address is compiled like any other register, then the four bits
                 // starting at bit 12 of its flag are cleared.
                 BitHelper.SetBits(ref res._read._flag, 12, 4, 0);
@@ -141,7 +141,7 @@ namespace CanvasBuild
                     // Bit 31 of the canvas flag marks that a dynamic graph is attached; it is ORed
                     // on top of the 0 or 1 colour flag.
                     BitHelper.SetBitOn(ref res._cvsFlg, 31);
-                    res._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    res._graph._graph._dyna = DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
 
                 // The end log is only written on success; a failed build leaves the perf entry

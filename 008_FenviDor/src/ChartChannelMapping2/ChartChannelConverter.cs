@@ -117,7 +117,7 @@ namespace ChartChannelMapping2
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetDeviceId(object a)
 		{
-			return ((HmiServiceContainer)a).DSmsQIQ7GR();
+			return ((HmiServiceContainer)a).RegisterTableService();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -147,7 +147,7 @@ namespace ChartChannelMapping2
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object CreateVar(object a, object b, object c, object deviceArgument, object labelArgument, object cacheArgument)
 		{
-			return RegisterCompiler.MxwZidWs0w(a, b, c, deviceArgument, labelArgument, cacheArgument);
+			return RegisterCompiler.BuildAddressValue(a, b, c, deviceArgument, labelArgument, cacheArgument);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -61,10 +61,10 @@ namespace ChartChannels
                 : 0);
 
             SetDataType(((VariableData)setting.MinValue).Variable, dataType);
-            result._lmts1[0] = (Var)VariableConverter.ConvertAddressVariable(setting.MinValue, dataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._lmts1[0] = (Var)VariableConverter.ConvertAddressVariable(setting.MinValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             SetDataType(((VariableData)setting.MaxValue).Variable, dataType);
-            result._lmts1[1] = (Var)VariableConverter.ConvertAddressVariable(setting.MaxValue, dataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._lmts1[1] = (Var)VariableConverter.ConvertAddressVariable(setting.MaxValue, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             if (setting.IsLineMark)
             {
@@ -75,7 +75,7 @@ namespace ChartChannels
                     (ushort)lineMark.Width,
                     Torvoto.Presentation.ColorHelper.ToColor((string)lineMark.Color, device.ColorBits, BuildService.Instance.qMXG9nprgx()));
                 result._penColor = (Var)(projection.UseDynamicLineColor
-                    ? RegisterCompiler.tLFZMMXjVV(projection.DynamicLineColorAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                    ? RegisterCompiler.tLFZMMXjVV(projection.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
                     : (object)VarFactory.IntToVar(0));
             }
             else
@@ -91,8 +91,8 @@ namespace ChartChannels
                 SetDataType(statistic.MaxValue, dataType);
                 ((AddressData)statistic.MinValue).DataType = dataType;
                 ((AddressData)statistic.MaxValue).DataType = dataType;
-                result._min = RegisterCompiler.tLFZMMXjVV(statistic.MinValue, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
-                result._max = RegisterCompiler.tLFZMMXjVV(statistic.MaxValue, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                result._min = RegisterCompiler.tLFZMMXjVV(statistic.MinValue, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                result._max = RegisterCompiler.tLFZMMXjVV(statistic.MaxValue, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
             }
 
             bool hasText = false;

@@ -110,7 +110,7 @@ namespace CsvExportBuilder
 					headerIndex++;
 				}
 				var services = context.Services;
-				Var sample = RegisterCompiler.tLFZMMXjVV (property.NewStartingAddress, services.DSmsQIQ7GR (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache (), false);
+				Var sample = RegisterCompiler.tLFZMMXjVV (property.NewStartingAddress, services.RegisterTableService (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache (), false);
 				// Clears the four-bit field starting at bit 12 of the serial start address before
 				// it is stored as the sample variable.
 				BitHelper.SetBits (ref sample._flag, 12, 4, 0u);
@@ -188,7 +188,7 @@ namespace CsvExportBuilder
 
 		private static Var CreateVar (object address, IBuildContext context) {
 			var services = context.Services;
-			return (Var) RegisterCompiler.MxwZidWs0w (address, services.DSmsQIQ7GR (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache ());
+			return (Var) RegisterCompiler.BuildAddressValue (address, services.RegisterTableService (), services.HmiProjectService (), services.AddressLabelService (), services.DeviceTagLibraryService (), services.SessionCache ());
 		}
 
 		private static TimeFmt CreateTimeFormat (List<CSVHeaderFormatModel> headers) {

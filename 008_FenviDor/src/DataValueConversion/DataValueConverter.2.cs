@@ -170,7 +170,7 @@ namespace DataValueConversion
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static internal object ResolveValue(object a, object b, object c, object f, object g, object i)
 		{
-			return AddressCompiler.RegisterCompiler.MxwZidWs0w(a, b, c, f, g, i);
+			return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
 		}
 	}
 }

@@ -541,7 +541,7 @@ return ((BuildContexts.IBuildContext)a).Services;
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object GetDataSource(object a)
 {
-return ((BuildServices.HmiServiceContainer)a).DSmsQIQ7GR();
+return ((BuildServices.HmiServiceContainer)a).RegisterTableService();
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object GetYAxisInfo(object a)
@@ -566,7 +566,7 @@ return ((BuildServices.HmiServiceContainer)a).SessionCache();
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object CreateVar(object a, object b, object c, object f, object g, object i)
 {
-return AddressCompiler.RegisterCompiler.MxwZidWs0w(a, b, c, f, g, i);
+return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static bool IsStartPositionVar(object a)

@@ -37,7 +37,7 @@ namespace FileBrowserBuild2 {
                     Torvoto.BitHelper.SetBitOn(ref tCmpFileLst._fileFlg, 2);
                 } else if (obj.NormalInfo.IsOutputAddress) {
                     Torvoto.BitHelper.SetBitOn(ref tCmpFileLst._fileFlg, 0);
-                    tCmpFileLst._fileName = RegisterCompiler.tLFZMMXjVV(obj.NormalInfo.OutputAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache(), false);
+                    tCmpFileLst._fileName = RegisterCompiler.tLFZMMXjVV(obj.NormalInfo.OutputAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache(), false);
                 }
                 bool b = false;
                 if (!obj.NormalInfo.IsFileOperationAddress || obj.NormalInfo.FileOperationAddress == null) {
@@ -72,7 +72,7 @@ namespace FileBrowserBuild2 {
                     // Each derived address gets a fresh id, so the four registers stay distinct
                     // from the saved source address.
                     y.Id = Guid.NewGuid();
-                    tCmpFileLst._ops[w] = (Var)RegisterCompiler.MxwZidWs0w(y, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    tCmpFileLst._ops[w] = (Var)RegisterCompiler.BuildAddressValue(y, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     b = true;
                 }
                 // Bit 1 is set only after at least one operation register was compiled. Without a
@@ -111,7 +111,7 @@ namespace FileBrowserBuild2 {
             tCmpList._rt._x2 -= 20;
             tCmpList._rt._y2 -= 20;
             tCmpList._brwsWd = 20;
-            tCmpList._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+            tCmpList._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
             FileBrowserBuilder.BuildFontLists(obj.NormalInfo, tCmpList, buildContext);
             tCmpList._title = FileBrowserBuilder.CreateListItemOffsetTable(obj.NormalInfo, buildContext);
             tCmpList._time = FileBrowserBuilder.BuildTimeFormat(obj.NormalInfo);

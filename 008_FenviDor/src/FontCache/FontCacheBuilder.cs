@@ -168,7 +168,7 @@ namespace FontCache
                     // The cache key joins character, italic, bold, font name and size with "-",
                     // e.g. "A-False-True-<font>-16". Underline and scaling are not part of the
                     // key, so the first image stored for a key is the one kept.
-                    string text = item.Character().ToString() + "-" + item.IsItalic().ToString() + "-" + item.IsBold().ToString() + "-" + item.FontName().ToString() + "-" + item.Size().ToString();
+                    string text = item.Character.ToString() + "-" + item.IsItalic.ToString() + "-" + item.IsBold.ToString() + "-" + item.FontName.ToString() + "-" + item.Size.ToString();
 
                     // BuildCacheDAL._imageFontKeysImage is static and shared. An image is added
                     // only once per key, and later duplicates are skipped.
@@ -187,7 +187,7 @@ namespace FontCache
             // Y, X get X=1 and Y=2. Ids set earlier by SetNameLists or GetFontId are kept.
             foreach (FontDescriptor item in textImageDatas)
             {
-                if (!m_pcfFontAndId.ContainsKey(item.FontName())) { m_pcfFontAndId.Add(item.FontName(), (ushort)(m_pcfFontAndId.Count + 1)); }
+                if (!m_pcfFontAndId.ContainsKey(item.FontName)) { m_pcfFontAndId.Add(item.FontName, (ushort)(m_pcfFontAndId.Count + 1)); }
             }
         }
 
@@ -202,7 +202,7 @@ namespace FontCache
             // Only raster fonts are handled here. Texts are grouped by font according to
             // FontEqualityComparer, so equal font settings share one glyph set.
             IEnumerable<IGrouping<IReadonlyFont, string>> iEnumerable = textData
-                .Where(t => t.GetFont().FontType == FontType.Raster)
+                .Where(t => t.GetFont().FontType == FontType.Lattice)
                 .GroupBy(t => (IReadonlyFont)t.GetFont(), t => t.Text, new FontEqualityComparer());
 
             var imageDatas = new List<FontDescriptor>();
@@ -229,7 +229,7 @@ namespace FontCache
                     else
                     {
                         FontDescriptor iTextImageData = new FontDescriptor(
-                            ((IBuildContext)m_buildContext).Services.kSge0x7lHI().bkcI0Jcu3k(item),
+                            ((IBuildContext)m_buildContext).Services.TextLibraryContext().GetOrAssignMirror(item),
                             key.FontName, (ushort)key.FontSize,
                             key.IsItalic, key.IsBold, key.IsUnderline,
                             key.HorizontalScalingIsEnabled, key.HorizontalScaling,
@@ -549,7 +549,7 @@ namespace FontCache
             ushort result = 0;
             switch (fontType)
             {
-                case FontType.Raster:
+                case FontType.Lattice:
                     if (m_pcfFontAndId.ContainsKey(fontName))
                     {
                         result = m_pcfFontAndId[fontName];
@@ -642,7 +642,7 @@ namespace FontCache
         /// 代替外部引用字段
         /// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object ReadContextPath(object a) { return ((IBuildContext)a).WRmqgVsa0E; }
+		internal static object ReadContextPath(object a) { return ((IBuildContext)a).ProjectDirectory; }
 
         /// <summary>
         /// 代替外部引用字段

@@ -4,6 +4,7 @@ using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Components;
 using Torvoto;
+using FenviDor;
 namespace GraphicStrategies
 {
     /// <summary>

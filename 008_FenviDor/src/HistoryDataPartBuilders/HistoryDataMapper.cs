@@ -430,7 +430,7 @@ internal static class HistoryDataMapper
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static object GetDataSource(object services)
     {
-        return ((HmiServiceContainer)services).DSmsQIQ7GR();
+        return ((HmiServiceContainer)services).RegisterTableService();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -474,7 +474,7 @@ internal static class HistoryDataMapper
     internal static object CreatePauseVar(object address, object first, object second, object third,
         object fourth, object fifth)
     {
-        return RegisterCompiler.MxwZidWs0w(address, first, second, third, fourth, fifth);
+        return RegisterCompiler.BuildAddressValue(address, first, second, third, fourth, fifth);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,11 +51,11 @@ namespace HistoryQueryHelpers
                 case SearchType.SpecifyRegister:
                     // Only this mode fills _mode; for the other modes it keeps whatever value a
                     // new SerchCtrl starts with.
-                    ctrl._mode = RegisterCompiler.MxwZidWs0w(me.RegisterAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    ctrl._mode = RegisterCompiler.BuildAddressValue(me.RegisterAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     if (me.IsKeywordEffective)
                     {
                         ctrl._flag |= ChannelParameterFlag;
-                        ctrl._prm = RegisterCompiler.MxwZidWs0w(me.SearchChannelAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                        ctrl._prm = RegisterCompiler.BuildAddressValue(me.SearchChannelAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     }
                     break;
                 // A triggered search always carries the channel parameter, unlike SpecifyRegister,
@@ -63,7 +63,7 @@ namespace HistoryQueryHelpers
                 case SearchType.Triggered:
                     ctrl._flag |= TriggeredFlag;
                     ctrl._flag |= ChannelParameterFlag;
-                    ctrl._prm = RegisterCompiler.MxwZidWs0w(me.SearchChannelAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    ctrl._prm = RegisterCompiler.BuildAddressValue(me.SearchChannelAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     break;
                 default:
                     // A SearchType value outside the handled cases stops the build instead of
@@ -76,8 +76,8 @@ namespace HistoryQueryHelpers
             if (me.CalculateAvg) ctrl._flag |= AvgFlag;
             // The trigger and search registers are compiled for every mode, so each address is
             // compiled even when the mode does not read it.
-            ctrl._trig = RegisterCompiler.MxwZidWs0w(me.SearchTriggerAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
-            ctrl._serch = RegisterCompiler.MxwZidWs0w(me.SearchRegisterAddress, buildContext.Services.DSmsQIQ7GR(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+            ctrl._trig = RegisterCompiler.BuildAddressValue(me.SearchTriggerAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+            ctrl._serch = RegisterCompiler.BuildAddressValue(me.SearchRegisterAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
             return ctrl;
         }
     }

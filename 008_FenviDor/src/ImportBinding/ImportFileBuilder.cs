@@ -107,7 +107,7 @@ namespace ImportBinding
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetDataStore(object a)
         {
-            return ((HmiServiceContainer)a).DSmsQIQ7GR();
+            return ((HmiServiceContainer)a).RegisterTableService();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -33,7 +33,7 @@ namespace LampControlMapping
             if (model.IsChangeColor)
                 node._flag |= 0x02;
 
-            node._ctl = (Var)RegisterCompiler.MxwZidWs0w(model.ControlAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            node._ctl = (Var)RegisterCompiler.BuildAddressValue(model.ControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             // The interval stays 0 unless flashing, whatever Frequency holds.
             node._flshTm = model.IsFlicker ? Convert.ToUInt32(model.Frequency) : 0;
             // The colour is converted for the local device's colour depth only when colour change

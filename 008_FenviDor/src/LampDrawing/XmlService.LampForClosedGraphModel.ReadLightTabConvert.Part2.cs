@@ -53,7 +53,7 @@ namespace LampDrawing
 
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
 		internal static object GetSourceAddress(object services)
-		=> ((HmiServiceContainer) services).DSmsQIQ7GR();
+		=> ((HmiServiceContainer) services).RegisterTableService();
 
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
 		internal static object GetDataAddress(object services)
@@ -72,7 +72,7 @@ namespace LampDrawing
 		/// </summary>
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
 		internal static object CreateVariable(object address, object source, object host, object data, object secondary, object tertiary)
-		=> RegisterCompiler.MxwZidWs0w(address, source, host, data, secondary, tertiary);
+		=> RegisterCompiler.BuildAddressValue(address, source, host, data, secondary, tertiary);
 
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
 		internal static int GetFrequency(object model)

@@ -31,7 +31,7 @@ namespace LocusComponents
             locus._button = BuildButton(locusModel, buildContext, offset);
             var commonProperty = (LocusCommonPropertyModel)((LocusModel)locusModel).LocusCommonProperty;
             var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            locus._lcsVal = (Var)RegisterCompiler.MxwZidWs0w(commonProperty.ReadAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            locus._lcsVal = (Var)RegisterCompiler.BuildAddressValue(commonProperty.ReadAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             // The point count must be set before FillPoints, which sizes the point array from it.
             locus._nPts = (uint)commonProperty.LocusPositionItemInfos.Count;
             FillPoints(locusModel, locus);
@@ -49,7 +49,7 @@ namespace LocusComponents
             {
                 _rt = (Rect)PositionExtensions.GetBoundsOffset(displaySettings.Position, offset),
                 _dspPrm = IndicatorDspBuilder.BuildDspPrm(model.IndicatorProperty, model.TagProperty, model.GraphProperty, ((IReadonlyGraphicPosition)displaySettings.Position).GetSize(), buildContext, null),
-                _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
             };
         }
 

@@ -65,7 +65,7 @@ namespace MediaPlayerBuildSupport
             if (string.Equals(runtime, "a8", StringComparison.OrdinalIgnoreCase))
             {
                 var duplicated = System.IO.Path.Combine(
-                    (string) (PathName) PathProvider.BinDirectory((string) buildContext.WRmqgVsa0E), "mplayer");
+                    (string) (PathName) PathProvider.BinDirectory((string) buildContext.ProjectDirectory), "mplayer");
                 // An existing copy is never overwritten, so File.Copy cannot fail on an existing
                 // target here.
                 if (System.IO.File.Exists(duplicated))

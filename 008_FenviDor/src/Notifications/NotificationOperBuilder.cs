@@ -34,7 +34,7 @@ namespace Notifications
                 // a value of 15 becomes 1.5.
                 operGrp._ops.References.Add((Oper) OperationFactory.BuildBitNotifyActionOperation(
                     bitNotification.Address, bitNotification.NotifyAction,
-                    services.DSmsQIQ7GR(),
+                    services.RegisterTableService(),
                     bitNotification.PulseInterval * 0.1,
                     services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache()
@@ -47,7 +47,7 @@ namespace Notifications
                 operGrp._ops.References.Add((Oper) OperationFactory.BuildNullableDataTypeOperation(
                     wordNotification.Address,
                     wordNotification.WordValue,
-                    services.DSmsQIQ7GR(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),

@@ -99,7 +99,7 @@ namespace PdfViewBuilding {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetRenderContext(object a) {
-            return ((BuildServices.HmiServiceContainer)a).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer)a).RegisterTableService();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetAddressLabelService(object a) {
@@ -171,7 +171,7 @@ namespace PdfViewBuilding {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateComponent(object a, object b, object c, object f, object g, object i) {
-            return AddressCompiler.RegisterCompiler.MxwZidWs0w(a, b, c, f, g, i);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetTotalPageAddress(object a) {

@@ -102,7 +102,7 @@ namespace PictureBuild
     return null;
    }
    HmiServiceContainer services=GetServices(buildContext);
-   return (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph(dynamicGraphInfo,services.DSmsQIQ7GR(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
+   return (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph(dynamicGraphInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
   }
 
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -117,7 +117,7 @@ namespace PictureBuild
     if(displaySetting.VisibilityType!=VisibilityType.None)
     {
      HmiServiceContainer services=GetServices(buildContext);
-     return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(displaySetting.VisibilityInfo,services.DSmsQIQ7GR(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
+     return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(displaySetting.VisibilityInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
     }
     return null;
    }

@@ -112,7 +112,7 @@ namespace QueryBinding
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetQueryDataStore(object a)
         {
-            return ((HmiServiceContainer)a).DSmsQIQ7GR();
+            return ((HmiServiceContainer)a).RegisterTableService();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

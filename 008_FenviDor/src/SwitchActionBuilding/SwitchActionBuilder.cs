@@ -486,15 +486,15 @@ namespace SwitchActionBuilding
             // carry only their flag with no address.
             if (settings.TriggerCondition == (TriggerCondition)0)
             {
-                trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerBitAddress, context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
+                trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerBitAddress, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
             }
             else if (settings.TriggerCondition == (TriggerCondition)1)
             {
-                trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerWordAddress, context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
+                trigger._x = AddressCompiler.RegisterCompiler.tLFZMMXjVV(settings.TriggerWordAddress, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache(), false);
             }
             if (settings.TriggerCondition == (TriggerCondition)2)
             {
-                trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTabFromItems(settings.LogicControlCondition.LogicConditionItems, context.Services.DSmsQIQ7GR(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+                trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTabFromItems(settings.LogicControlCondition.LogicConditionItems, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
             return trigger;
         }

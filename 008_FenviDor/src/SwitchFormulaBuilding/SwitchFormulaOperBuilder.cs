@@ -108,7 +108,7 @@ namespace SwitchFormulaBuilding
             global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining
         )] internal static object GetPlcAddress(object a) => ((global::FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer.SwitchFormulaTransferModel)a).PLCAddress;
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object GetSourceDataType(object a) => ((global::BuildServices.HmiServiceContainer)a).DSmsQIQ7GR();
+        internal static object GetSourceDataType(object a) => ((global::BuildServices.HmiServiceContainer)a).RegisterTableService();
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetSourceIndex(object a) => ((global::BuildServices.HmiServiceContainer)a).HmiProjectService();
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -129,7 +129,7 @@ namespace SwitchFormulaBuilding
             object f,
             object g,
             object i
-        ) => global::AddressCompiler.RegisterCompiler.MxwZidWs0w(a, b, c, f, g, i);
+        ) => global::AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         [global::System.Runtime.CompilerServices.MethodImpl(
             global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining
         )] internal static global::System.Guid GetFormulaAddress(object a) => ((global::FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty.Actions.FormulaTransfer.SwitchFormulaTransferModel)a).FormulaAddress;

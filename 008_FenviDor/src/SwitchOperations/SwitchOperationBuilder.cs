@@ -637,7 +637,7 @@ namespace SwitchOperations
 
         internal static object GetDataService(object a)
         {
-            return ((BuildServices.HmiServiceContainer) a).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer) a).RegisterTableService();
         }
 
         internal static object GetConfigService(object a)

@@ -83,7 +83,7 @@ namespace SwitchTransfer {
             return ((BuildContexts.IBuildContext)context).Services;
         }
         internal static object ReadFirstSlotDetails(object services) {
-            return ((BuildServices.HmiServiceContainer)services).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer)services).RegisterTableService();
         }
         internal static object ReadSecondSlotDetails(object services) {
             return ((BuildServices.HmiServiceContainer)services).HmiProjectService();

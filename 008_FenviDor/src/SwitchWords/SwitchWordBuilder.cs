@@ -315,7 +315,7 @@ namespace SwitchWords
         {
             // Returns an object from the service container. Callers pass it in the dataService
             // position of CreateVar, CreateTypedVar and the factory call.
-            return ((BuildServices.HmiServiceContainer)services).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer)services).RegisterTableService();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -438,7 +438,7 @@ namespace SwitchWords
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateVar(object address, object dataService, object projectService, object labelService, object tagLibraryService, object sessionCache)
         {
-            return AddressCompiler.RegisterCompiler.MxwZidWs0w(address, dataService, projectService, labelService, tagLibraryService, sessionCache);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(address, dataService, projectService, labelService, tagLibraryService, sessionCache);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -235,7 +235,7 @@ namespace TimerPartHelpers
         /// </summary>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetPrimaryValue(object services) {
-            return ((global::BuildServices.HmiServiceContainer)(services)).DSmsQIQ7GR();
+            return ((global::BuildServices.HmiServiceContainer)(services)).RegisterTableService();
         }
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -260,7 +260,7 @@ namespace TimerPartHelpers
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateVar(object address, object primary, object secondary, object tertiary, object quaternary, object quinary) {
-            return global::AddressCompiler.RegisterCompiler.MxwZidWs0w(address, primary, secondary, tertiary, quaternary, quinary);
+            return global::AddressCompiler.RegisterCompiler.BuildAddressValue(address, primary, secondary, tertiary, quaternary, quinary);
         }
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

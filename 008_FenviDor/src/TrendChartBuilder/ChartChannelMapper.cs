@@ -47,8 +47,8 @@ namespace TrendChartBuilder
                 result._nodeColor = model.IsDotMark ? ColorHelper.ToColor(model.DotMarkColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx()) : (uint)0;
                 // _lmts1[0] and _lmts1[1] hold the lower and upper value limits of the channel.
                 // Each limit is converted to the data type of its own bound variable.
-                result._lmts1[0] = (Var)DataValueConverter.ToVariable(model.Minimun, model.Minimun.Variable.DataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                result._lmts1[1] = (Var)DataValueConverter.ToVariable(model.Maximun, model.Maximun.Variable.DataType, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._lmts1[0] = (Var)DataValueConverter.ToVariable(model.Minimun, model.Minimun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._lmts1[1] = (Var)DataValueConverter.ToVariable(model.Maximun, model.Maximun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 //折线
                 if(model.IsLine)
@@ -65,7 +65,7 @@ namespace TrendChartBuilder
 
                 if(model.UseDynamicLineColor == true)
                 {
-                    result._penColor = (Var)RegisterCompiler.MxwZidWs0w(model.DynamicLineColorAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._penColor = (Var)RegisterCompiler.BuildAddressValue(model.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 else
                 {
@@ -79,8 +79,8 @@ namespace TrendChartBuilder
                     // Bit 6 marks the channel as having statistics. Without it, _min and _max keep
                     // whatever values a new ChartChnPrm starts with.
                     BitHelper.SetBitOn(ref result._flag, 6);
-                    result._min = (Var)RegisterCompiler.MxwZidWs0w(model.MinValueAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                    result._max = (Var)RegisterCompiler.MxwZidWs0w(model.MaxValueAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._min = (Var)RegisterCompiler.BuildAddressValue(model.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._max = (Var)RegisterCompiler.BuildAddressValue(model.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
             return result;

@@ -359,9 +359,9 @@ namespace TrendChartCursorUi
         {
             var services = GetServices(service);
 
-            return (Var)RegisterCompiler.MxwZidWs0w(
+            return (Var)RegisterCompiler.BuildAddressValue(
                 address,
-                services.DSmsQIQ7GR(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),

@@ -373,8 +373,8 @@ namespace TrendChartScaleBuild
                 if (trendChartScaleModel.YScaleValueType == TrendChartYScaleValueType.NormalScale)
                 {
                     //  上下限
-                    dataScaleInf._lmts[0] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.I4, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                    dataScaleInf._lmts[1] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.I4, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[0] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.I4, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[1] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.I4, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
 

@@ -217,7 +217,7 @@ namespace TriggerConditionCompiler
         {
             // The same container is asked again on every call, so a single build queries each
             // service several times.
-            return ((BuildServices.HmiServiceContainer)service).DSmsQIQ7GR();
+            return ((BuildServices.HmiServiceContainer)service).RegisterTableService();
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace TriggerConditionCompiler
         {
             // The six arguments are passed on in the order given, so swapping two of them mixes up
             // the converters.
-            return AddressCompiler.RegisterCompiler.MxwZidWs0w(address, coreConv, cmnSymTypConv, cnfIDConv, cmnSymIDConv, cmnSymConv);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(address, coreConv, cmnSymTypConv, cnfIDConv, cmnSymIDConv, cmnSymConv);
         }
 
         /// <summary>

@@ -408,7 +408,7 @@ namespace WindowBuildHelpers
             Structs.TCmpLibFrm i = new Structs.TCmpLibFrm();
             try
             {
-                IEnumerator<Tuple<uint, StructBase>> j = ((JTl3AIucgUfKVKxOgp.IGraphicElementFactory)c).CreateElement((IGraphicModel)a).YIrq9Tdph0(default(System.Windows.Vector), (BuildContexts.IBuildContext)b).GetEnumerator();
+                IEnumerator<Tuple<uint, StructBase>> j = ((GraphicFactories.IGraphicElementFactory)c).CreateElement((IGraphicModel)a).CollectBuildItems(default(System.Windows.Vector), (BuildContexts.IBuildContext)b).GetEnumerator();
                 try
                 {
                     while (MoveNextEnumerator(j))

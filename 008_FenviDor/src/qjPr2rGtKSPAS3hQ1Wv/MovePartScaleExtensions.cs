@@ -101,7 +101,7 @@ namespace qjPr2rGtKSPAS3hQ1Wv {
 
         private static Var CompileAddress(AddressModel address, object context) {
             var services = ((IBuildContext)context).Services;
-            return (Var)RegisterCompiler.MxwZidWs0w(address, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }
 }

@@ -74,7 +74,7 @@ namespace syIZl96FrPx60FrCHrS
                 if (popupWindow.IsUseVariableWindowID)
                 {
                     HmiServiceContainer services = context.Services;
-                    return RegisterCompiler.MxwZidWs0w(popupWindow.VariableWindowID, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    return RegisterCompiler.BuildAddressValue(popupWindow.VariableWindowID, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
                 // A fixed number is mapped to its build id and wrapped as a constant variable.
                 return Torvoto.Encoding.Conversion.VarFactory.UIntToVar(context.Services.WindowManager().GetWindowBuildId(popupWindow.PopupWindowNumber));
@@ -82,7 +82,7 @@ namespace syIZl96FrPx60FrCHrS
             if (windowType == PopupWindowType.Map)
             {
                 HmiServiceContainer services = context.Services;
-                return RegisterCompiler.MxwZidWs0w(popupWindow.PopupWindowID, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                return RegisterCompiler.BuildAddressValue(popupWindow.PopupWindowID, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             // Any window type other than General or Map cannot be built and stops the build.
             throw new InvalidOperationException("弹出窗口类型异常:" + popupWindow.WindowType.ToString());
@@ -102,7 +102,7 @@ namespace syIZl96FrPx60FrCHrS
             // Flag 16 or 32 chooses popup on or off; exactly one is always set.
             condTrig._flag |= (uint)(popupWindow.IsPopupOn ? 16 : 32);
             HmiServiceContainer services = context.Services;
-            condTrig._x = RegisterCompiler.MxwZidWs0w(popupWindow.TriggerBit, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            condTrig._x = RegisterCompiler.BuildAddressValue(popupWindow.TriggerBit, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return condTrig;
         }
     }

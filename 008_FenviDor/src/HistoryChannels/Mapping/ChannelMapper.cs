@@ -39,9 +39,9 @@ namespace HistoryChannels.Mapping
             if (o.UseStatistics)
             {
                 var services = (HmiServiceContainer)((IBuildContext)context).Services;
-                value._min = (Var)RegisterCompiler.MxwZidWs0w(o.MinAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._avg = (Var)RegisterCompiler.MxwZidWs0w(o.AvgAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._max = (Var)RegisterCompiler.MxwZidWs0w(o.MaxAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._min = (Var)RegisterCompiler.BuildAddressValue(o.MinAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._avg = (Var)RegisterCompiler.BuildAddressValue(o.AvgAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._max = (Var)RegisterCompiler.BuildAddressValue(o.MaxAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return value;
         }
@@ -53,8 +53,8 @@ namespace HistoryChannels.Mapping
             // Slot 0 holds the gain and slot 1 the offset, both built as doubles from either a
             // constant or an address.
             var value = new DataCalc() { _flag = 1 };
-            value._prm[0] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            value._prm[1] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[0] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[1] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return value;
         }
 
@@ -82,8 +82,8 @@ namespace HistoryChannels.Mapping
             // limits are built in the channel's own data type.
             if (o.DataType != DataType.Bool)
             {
-                value._lower = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._upper = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._lower = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._upper = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             // The device's colour depth is read here, so each limit colour below is converted to

@@ -69,7 +69,7 @@ namespace Torvoto.Pie.Graphics
                     // shape as always visible.
                     i._graph._graph._dsp = (CondCtrl)(display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.None
                         ? null
-                        : ConditionControlBuilder.BuildVisibilityCondition(display.VisibilityInfo, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                        : ConditionControlBuilder.BuildVisibilityCondition(display.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                 }
                 if (sector.LampInfo != null)
                 {
@@ -85,7 +85,7 @@ namespace Torvoto.Pie.Graphics
                 }
                 if (sector.DynamicGraphInfo != null)
                 {
-                    i._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(sector.DynamicGraphInfo, services.DSmsQIQ7GR(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    i._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(sector.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // Rotation bits are written into the animation flags only when an animation
                     // record was actually built.
                     if ((object)i._graph._graph._dyna != null)

@@ -1,0 +1,32 @@
+using System;
+using FenviDor.Build.Common.Structs;
+using IAddressInfo = AddressInfos.IAddressInfo;
+using RegisterTables;
+
+namespace AddressCompiler
+{
+    /// <summary>
+    /// The members of RegisterCompiler that its callers use and that are declared nowhere, written from the callers:
+    /// they hand an address, the build's register table (HmiServiceContainer.RegisterTableService(), as PortModelExtensions
+    /// passes it) and the device, label, device-tag and variable-tag services, in the order CreateVarFromAddress takes them.
+    /// </summary>
+    internal static partial class RegisterCompiler
+    {
+        /// <summary>
+        /// The variable of an address, its register id taken from the register table.
+        /// </summary>
+        public static Var BuildAddressValue(this object a, object b, object c, object f, object g, object i)
+        {
+            return tLFZMMXjVV(a, b, c, f, g, i, false);
+        }
+
+        /// <summary>
+        /// As <see cref="BuildAddressValue"/>, o passed on as CreateVarFromAddress's last argument (the callers pass false,
+        /// as FormulaRecipeBuilder does to CreateVarFromAddress).
+        /// </summary>
+        public static Var tLFZMMXjVV(this object a, object b, object c, object f, object g, object i, bool o)
+        {
+            return CreateVarFromAddress(a, new Func<IAddressInfo, int>(((IRegisterTable)b).IndexOf), c, f, g, i, o);
+        }
+    }
+}
