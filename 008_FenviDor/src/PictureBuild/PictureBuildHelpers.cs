@@ -52,7 +52,7 @@ namespace PictureBuild
       _graph=new TCmpGraph
       {
        _rt=(FenviDor.Build.Common.Structs.Rect)GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
-       _rot=(TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
+       _rot=(FenviDor.Build.Common.Structs.TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
        _dsp=BuildCondCtrl(staticPicture,buildContext),
        _dyna=BuildDynaGraphCtrl(staticPicture,buildContext)
       }
@@ -70,7 +70,7 @@ namespace PictureBuild
     pic._id=((IPictureInfoService)services.LogService()).GetBuildId(info);
     if(normal.Shadow.UseShadow)
     {
-     pic._graph._shd=(TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
+     pic._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
     }
     // The rotation position is folded into the dynamic flag only when a dynamic graph exists, so
     // this must run after _dyna is built.
@@ -144,7 +144,7 @@ namespace PictureBuild
       _graph=new TCmpGraph
       {
        _rt=(FenviDor.Build.Common.Structs.Rect)GraphicsLayout.PositionExtensions.GetBoundsOffset(normal.Position,offset),
-       _rot=(TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
+       _rot=(FenviDor.Build.Common.Structs.TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(normal.Rotate),
        _dsp=BuildCondCtrl(staticPicture,buildContext),
        _dyna=BuildDynaGraphCtrl(staticPicture,buildContext)
       }
@@ -156,7 +156,7 @@ namespace PictureBuild
     gallery._id=((IUsedGraphService)services.MacroManager()).GetBuildId(normal.GraphId,normal.Position.GetSize(),null);
     if(normal.Shadow.UseShadow)
     {
-     gallery._graph._shd=(TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
+     gallery._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
     }
     // A gallery origin never keeps a status index of -1; it is clamped to 0 so the record always
     // selects a state, while other origins keep -1 as given.
