@@ -43,7 +43,7 @@ namespace HmiWindowGraphics
 			if (info.ShowTitleBar)
 			{
 				var type = info.TitleSettingInfo.Type;
-				if (type == TitleSettingType.Text)
+				if (type == TitleSettingType.Label)
 				{
 					foreach (var item in info.TitleSettingInfo.TitleSettingContentInfos)
 					{
@@ -51,7 +51,7 @@ namespace HmiWindowGraphics
 						yield return data;
 					}
 				}
-				else if (type == TitleSettingType.TextLibrary)
+				else if (type == TitleSettingType.TextLib)
 				{
 					foreach (var item in info.TitleSettingInfo.TitleSettingContentInfos)
 					{

@@ -48,7 +48,7 @@ namespace WindowBuildHelpers
             // them. A title type other than Text or TextLibrary yields an empty sequence.
             TitleSettingModel titleSetting = (TitleSettingModel)GetTitleSettingInfo(info);
             TitleSettingType type = GetTitleSettingType(titleSetting);
-            if (type == TitleSettingType.TextLibrary)
+            if (type == TitleSettingType.TextLib)
             {
                 // TextLibID must name an existing library entry. When it doesn't, the build stops
                 // with InvalidOperationException instead of producing blank titles.
@@ -74,7 +74,7 @@ namespace WindowBuildHelpers
                     yield return new FontItems.FontText((IReadonlyFont)GetContentFont(content), (object)text != null ? (string)text.Text : string.Empty);
                 }
             }
-            else if (type == TitleSettingType.Text)
+            else if (type == TitleSettingType.Label)
             {
                 // In plain Text mode each content item supplies its own label, and the text
                 // library is not consulted.
@@ -180,9 +180,9 @@ namespace WindowBuildHelpers
             // In Text mode the string comes from a text-library item built out of the title
             // settings. In TextLibrary mode it is read by the library Guid. Any other type leaves
             // _str unset, while fonts are still added.
-            if (type == TitleSettingType.Text)
+            if (type == TitleSettingType.Label)
                 c._str = ((TextLibrary.ITextLibraryAccess)GetTextLibrary(GetServices(b))).GetTStr((Structs.TxtLibItm)FindTextLibItem(GetTitleSettingInfo(a), b));
-            else if (type == TitleSettingType.TextLibrary)
+            else if (type == TitleSettingType.TextLib)
                 c._str = (Structs.TStr)GetTStr3(GetTextLibrary(GetServices(b)), GetTextLibId(GetTitleSettingInfo(a)));
 
             // The enumerator is walked by hand and disposed in the finally block, which matches a
@@ -258,14 +258,14 @@ namespace WindowBuildHelpers
                     c._x1 = ToShort((i - GetWidth(a)) / 2d + b.X);
                     c._y1 = ToShort((o - GetHeight(a)) / 2d + b.Y);
                 }
-                else if (p == HMIWindowPopupPosition.Normal)
+                else if (p == HMIWindowPopupPosition.Custom)
                 {
                     c._x1 = ToShort(GetPopupX(a) + b.X);
                     c._y1 = ToShort(GetPopupY(a) + b.Y);
                 }
                 else
                 {
-                    // Only Center and Normal are handled. Any other position value stops the
+                    // Only Center and Custom are handled. Any other position value stops the
                     // build.
                     throw new InvalidOperationException((string)ConcatStrings("弹出位置异常:", GetPopupPosition(a).ToString()));
                 }
@@ -298,10 +298,10 @@ namespace WindowBuildHelpers
                 // but still gets its operation table.
                 switch (n.Key)
                 {
-                    case HMIWindowActionType.Open:
+                    case HMIWindowActionType.WindowInit:
                         l._flag |= 257u;
                         break;
-                    case HMIWindowActionType.Close:
+                    case HMIWindowActionType.WindowQuit:
                         l._flag |= 258u;
                         break;
                     case HMIWindowActionType.SlideUp:
@@ -351,8 +351,8 @@ namespace WindowBuildHelpers
         }
 
         /// <summary>
-        /// Normal moves to the next Element window, StepAround moves to the previous one, and
-        /// IndustryWindowJump goes to the window named by the action's Guid. Any other value throws
+        /// NextPage moves to the next Element window, PreviousPage moves to the previous one, and
+        /// CustomPage goes to the window named by the action's Guid. Any other value throws
         /// InvalidEnumArgumentException.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -360,13 +360,13 @@ namespace WindowBuildHelpers
         {
             switch (GetSwitchPageType(b))
             {
-                case HMIWindowSwitchPageType.Normal:
+                case HMIWindowSwitchPageType.NextPage:
                     ((ReferenceList<Structs.Oper>)c).References.Add((Structs.Oper)CreateNextPageOper(a, d, b, e));
                     break;
-                case HMIWindowSwitchPageType.StepAround:
+                case HMIWindowSwitchPageType.PreviousPage:
                     ((ReferenceList<Structs.Oper>)c).References.Add((Structs.Oper)CreatePrevPageOper(a, d, b, e));
                     break;
-                case HMIWindowSwitchPageType.IndustryWindowJump:
+                case HMIWindowSwitchPageType.CustomPage:
                     ((ReferenceList<Structs.Oper>)c).References.Add((Structs.Oper)CreateOper(b, a, GetWindowBuildId4(GetWindowRegistry(GetServices(a)), GetSwitchPageGuid(b))));
                     break;
                 default:
