@@ -29,7 +29,7 @@ namespace AlertEventBuild
             try
             {
                 AlertAndEventConfigModel alertAndEventConfigModel = (AlertAndEventConfigModel)buildContext.Services.ConfigurationStore()
-                    .Mh5PIvorrd;
+                    .AlertAndEventConfig;
 
                 // _exFmt is filled before bit 18 and the later bits are set; building it after
                 // them would erase those bits.
@@ -67,8 +67,8 @@ namespace AlertEventBuild
                 // exception pointing at the alert-and-event configuration tab. The original
                 // exception is not kept.
                 LocationState.LocationFrames hmiModelBuildException = new LocationState.LocationFrames();
-                hmiModelBuildException.set_TabItemLocationFrame(HmiConfigurationLocationTable.AlertAndEvent);
-                hmiModelBuildException.yARVi8QTTE(RootLocationTable.Configurations);
+                hmiModelBuildException.TabItemLocationFrame = HmiConfigurationLocationTable.AlertAndEvent;
+                hmiModelBuildException.IdentityLocationFrame = RootLocationTable.Configurations;
                 throw hmiModelBuildException;
             }
         }

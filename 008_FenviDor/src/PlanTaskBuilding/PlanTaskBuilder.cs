@@ -33,7 +33,7 @@ namespace PlanTaskBuilding
 			{
 				LocationFrames location = new LocationFrames();
 				location.TabItemLocationFrame = HmiConfigurationLocationTable.PlanTask;
-				location.yARVi8QTTE(RootLocationTable.Configurations);
+				location.IdentityLocationFrame = RootLocationTable.Configurations;
 				throw location;
 			}
 		}

@@ -32,7 +32,7 @@ namespace PlcControlBuilding
 			{
 				LocationFrames location = new LocationFrames();
 				location.TabItemLocationFrame = HmiConfigurationLocationTable.PLCControl;
-				location.yARVi8QTTE(RootLocationTable.Configurations);
+				location.IdentityLocationFrame = RootLocationTable.Configurations;
 				throw location;
 			}
 		}

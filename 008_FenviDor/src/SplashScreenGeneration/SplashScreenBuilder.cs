@@ -175,7 +175,7 @@ namespace SplashScreenGeneration
                 // Any failure is rethrown as a location exception that points at the splash
                 // screen, and the original exception is discarded.
                 LocationFrames exception = new LocationFrames();
-                exception.yARVi8QTTE((IdentityLocationFrame)RootLocationTable.SplashScreen);
+                exception.IdentityLocationFrame = (IdentityLocationFrame)RootLocationTable.SplashScreen;
                 throw exception;
                 }
             }
@@ -422,7 +422,7 @@ namespace SplashScreenGeneration
                     }
                 }
             LocationFrames exception = new LocationFrames();
-            exception.yARVi8QTTE((IdentityLocationFrame)RootLocationTable.SplashScreen);
+            exception.IdentityLocationFrame = (IdentityLocationFrame)RootLocationTable.SplashScreen;
             throw exception;
             }
 
