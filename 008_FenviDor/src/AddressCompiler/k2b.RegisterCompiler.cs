@@ -154,7 +154,7 @@ namespace AddressCompiler
             bool o;
             // The sub-index flag comes from the out value of the view model, not from a register
             // lookup.
-            return BuildVar(new AddressViewModel((INewAddress)a, (IReadonlyDeviceService)c,
+            return BuildVar(new AddressViews.AddressViewModel((INewAddress)a, (IReadonlyDeviceService)c,
                 (IReadonlyAddressLabelService)f, (IDeviceTagService)g,
                 (IVariableTagService)i, out o, false, default(MultiBitCombineDataType?), default(int?), false),
                 b, f, i, o);
@@ -330,7 +330,7 @@ namespace AddressCompiler
                     break;
 
                 case DataType.String:
-                case DataType.Boolean:
+                case DataType.Bool:
                     break;
 
                 default:
@@ -485,7 +485,7 @@ namespace AddressCompiler
                         case DataType.BCD16:
                         case DataType.Hex16:
                         case DataType.Binary16:
-                        case DataType.Boolean:
+                        case DataType.Bool:
                             size = 1;
                             break;
 
