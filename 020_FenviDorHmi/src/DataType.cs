@@ -95,6 +95,10 @@ namespace FenviDor.Hmi
         QWord,
         EWord,
         QDWord,
-        EDWord
+        EDWord,
+        // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
+        Sum,
+        // Read by 017's FileManagerSettingInfo: the variable file name's word address.
+        HexBcd
     }
 }

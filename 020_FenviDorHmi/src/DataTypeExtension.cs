@@ -96,6 +96,8 @@ namespace FenviDor.Hmi
                 case DataType.EWord: return DataTypeDto.EWord;
                 case DataType.QDWord: return DataTypeDto.QDWord;
                 case DataType.EDWord: return DataTypeDto.EDWord;
+                case DataType.Sum: return DataTypeDto.Sum;
+                case DataType.HexBcd: return DataTypeDto.HexBcd;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -182,6 +184,8 @@ namespace FenviDor.Hmi
                 case DataTypeDto.EWord: return DataType.EWord;
                 case DataTypeDto.QDWord: return DataType.QDWord;
                 case DataTypeDto.EDWord: return DataType.EDWord;
+                case DataTypeDto.Sum: return DataType.Sum;
+                case DataTypeDto.HexBcd: return DataType.HexBcd;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

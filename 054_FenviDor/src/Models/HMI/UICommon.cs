@@ -347,6 +347,12 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(EDWord))]
         EDWord,
+
+        [EnumMember(Value = nameof(Sum))]
+        Sum,
+
+        [EnumMember(Value = nameof(HexBcd))]
+        HexBcd,
     }
 
     /// <summary>

@@ -119,7 +119,7 @@ namespace FenviDor.Hmi.Components.Common.BrowserMode
                 {
                     var kept = isPage ? target._prePageAddress : target._preHiddenAddress;
                     target.AddOutValueAndSyncData(context, _address, kept ??
-                        target.LoadWord(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true)));
+                        target.LoadWord(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true)));
                 }
                 else if (!on && current != null)
                 {

@@ -226,16 +226,16 @@ namespace FenviDor.Hmi.Components.Common.Condition
 
         private void OnRelationshipChanged()
         {
-            // NoRelationship closes and drops B; Equal and NotEqual build a new B view; any other
-            // value keeps B unchanged.
+            // None closes and drops B; AND and OR (the relations with a B, as WordConditionInfo's
+            // rule has it) build a new B view; any other value keeps B unchanged.
             switch (this.Model.Relationship)
             {
-                case RelationshipType.NoRelationship:
+                case RelationshipType.None:
                     this.DeactivateItem(this.VariableBView, true);
                     this.VariableBView = null;
                     return;
-                case RelationshipType.Equal:
-                case RelationshipType.NotEqual:
+                case RelationshipType.AND:
+                case RelationshipType.OR:
                     break;
                 default:
                     return;

@@ -128,7 +128,7 @@ namespace FenviDor.Hmi.Components.Common.GuiExport
 
         private NewAddressInfo NewWord(DataTypeCase dataTypeCase)
         {
-            return LoadAddress(AddressData.CreateWord(DeviceService, Hmi.DataType.LocalWord, true), dataTypeCase);
+            return LoadAddress(AddressData.CreateWord(DeviceService, Hmi.DataType.Word, true), dataTypeCase);
         }
 
         protected override void AddBusinessRules()

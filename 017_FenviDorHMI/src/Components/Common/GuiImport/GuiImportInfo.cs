@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Components.Common.GuiImport
                     target.AddOutValueAndSyncData(context, TriggerAddressProperty, target._preTriggerAddress ??
                         target.LoadAddress(AddressData.CreateBit(target.DeviceService), DataTypeCase.LocalBit));
                     target.AddOutValueAndSyncData(context, PathAddressProperty, target._prePathAddress ??
-                        target.LoadAddress(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), DataTypeCase.LocalString));
+                        target.LoadAddress(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), DataTypeCase.LocalString));
                 }
                 else
                 {
@@ -166,7 +166,7 @@ namespace FenviDor.Hmi.Components.Common.GuiImport
                 if (target.UseProgress)
                 {
                     target.AddOutValueAndSyncData(context, ProgressAddressProperty, target._preProgressAddress ??
-                        target.LoadAddress(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), DataTypeCase.LocalWord));
+                        target.LoadAddress(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), DataTypeCase.LocalWord));
                 }
                 else
                 {

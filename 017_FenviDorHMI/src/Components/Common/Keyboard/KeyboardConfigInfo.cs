@@ -114,14 +114,14 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
             using (BypassPropertyChecks)
             {
                 KeyMode = data.KeyMode;
-                if (KeyMode == KeyMode.UsingBitController)
+                if (KeyMode == KeyMode.BitControl)
                 {
                     BitControlAddress =
                       _resolver.Resolve<NewAddressInfo>().Load(data.BitControlAddress, deviceService, addressLabelService);
                 }
 
                 UsePopKeyBoard = data.UsePopKeyBoard;
-                if (UsePopKeyBoard == SettingPopKey.Use)
+                if (UsePopKeyBoard == SettingPopKey.Yes)
                 {
                     // The false flag means no G-code default is applied while loading; a stored
                     // char keyboard id is used as it is.
@@ -164,7 +164,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
             {
                 var target = (KeyboardConfigInfo)context.Target;
 
-                if (target.KeyMode != KeyMode.UsingBitController)
+                if (target.KeyMode != KeyMode.BitControl)
                 {
                     target.AddOutValueAndSyncData(context, BitControlAddressProperty, null);
                     return;
@@ -200,7 +200,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
             {
                 var target = (KeyboardConfigInfo)context.Target;
 
-                if (target.UsePopKeyBoard != SettingPopKey.Use)
+                if (target.UsePopKeyBoard != SettingPopKey.Yes)
                 {
                     // Saved before clearing. After this the property is null, but the saved
                     // instance still holds its Data.

@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Components.Common.LogicControlCondition
                 return;
             }
 
-            if (this.Model.LogicCondition == LogicConditionType.BitCondition)
+            if (this.Model.LogicCondition == LogicConditionType.Bit)
             {
                 this.BitLogicCondition = this._resolver.Resolve<BitLogicConditionSettingViewModel>();
                 // A missing sub-condition is created with defaults, so switching type never binds

@@ -108,8 +108,8 @@ namespace FenviDor.Hmi.Components.Common.LogicControlCondition
             // the first item, which always holds None, shows no relation.
             RelationshipTypes = new ObservableDictionary<RelationshipType, string>
             {
-                {RelationshipType.And, "AND"},
-                {RelationshipType.Or, "OR"}
+                {RelationshipType.AND, "AND"},
+                {RelationshipType.OR, "OR"}
             };
         }
 

@@ -25,7 +25,6 @@ using FenviDor.Hmi.Address;
 
 using Csla;
 using FenviDor.Hmi.Formula;
-using HmiDevice = FenviDor.Hmi.Device.HmiDevice;
 using FenviDor.Components.Parts;
 
 namespace FenviDor.Hmi.Components.Common.NotificationSettings

@@ -11,6 +11,7 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FenviDor.Components.Common.NotificationSettings;
 using FenviDor.Hmi.Address;
+using FenviDor.Hmi.AddressLabel;
 
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Address;

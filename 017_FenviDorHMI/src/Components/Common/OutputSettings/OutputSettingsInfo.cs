@@ -123,7 +123,7 @@ namespace FenviDor.Hmi.Components.Common.OutputSettings
                     // On enable, the usage kept from the last disable is restored. If none was
                     // kept, a new usage is built with a WORD output address.
                     target.AddOutValueAndSyncData(context, UsageProperty, target._preUsage ?? target._resolver.Resolve<OutputSettingsUsageInfo>().Load(new OutputSettingsUsageData {
-                        OutputAddress = AddressData.CreateWord(target.DeviceService, DataType.WORD, true)
+                        OutputAddress = AddressData.CreateWord(target.DeviceService, DataType.Word, true)
                     }, target.DeviceService, target.AddressLabelService));
                     return;
                 }

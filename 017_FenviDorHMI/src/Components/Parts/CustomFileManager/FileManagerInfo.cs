@@ -129,7 +129,7 @@ namespace FenviDor.Hmi.Components.Parts.CustomFileManager
                                 new FileManagerSettingData()
                                 {
                                     TriggerAddress = AddressData.CreateBit(target.DeviceService),
-                                    TriggerType = TriggerType.OffToOn,
+                                    TriggerType = TriggerType.OffOn,
                                     UseVariableFileName = false,
                                 },
                                 target.DeviceService, target.AddressLabelService));

@@ -18,9 +18,9 @@ namespace FenviDor.Hmi.Components.Parts.CustomFileManager
         /// </summary>
         void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TriggerType.OnToOff, "ON -> OFF"));
-            Items.Add(new NameValuePair(TriggerType.OffToOn, "OFF -> ON"));
-            Items.Add(new NameValuePair(TriggerType.OffToOnWhenOn, "OFF <-> ON"));
+            Items.Add(new NameValuePair(TriggerType.OnOff, "ON -> OFF"));
+            Items.Add(new NameValuePair(TriggerType.OffOn, "OFF -> ON"));
+            Items.Add(new NameValuePair(TriggerType.TwoWay, "OFF <-> ON"));
         }
     }
 }

@@ -144,7 +144,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                 ControlType = data.ControlType;
                 switch (data.ControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         // Bit mode hides the address data-type selector, while Word mode shows it.
                         data.Bit.Address.IsDataTypeVisibility = false;
                         Bit = _resolver.Resolve<IndicatorBitInfo>().Load(data.Bit, deviceService, addressLabelService, eventAggregator, _IsSameAsSwitchAddressShow);
@@ -152,16 +152,16 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         // child instead of creating an empty one.
                         _preBit = Bit;
                         break;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         data.Word.Address.IsDataTypeVisibility = true;
                         Word = _resolver.Resolve<IndicatorWordInfo>().Load(data.Word, deviceService, addressLabelService, eventAggregator, _IsSameAsSwitchAddressShow);
                         _preWord = Word;
                         break;
-                    case RegisterControlType.Combined:
+                    case RegisterControlType.MultiBitCombine:
                         Combined = _resolver.Resolve<IndicatorCombinedInfo>().Load(data.Combined, deviceService, addressLabelService, eventAggregator, _IsSameAsSwitchAddressShow);
                         _preCombined = Combined;
                         break;
-                    case RegisterControlType.RecipeSelection:
+                    case RegisterControlType.RecipeIndex:
                         RecipeSelectionInfo = _resolver.Resolve<RecipeIndicatorInfo>().Load(data.RecipeSelectionInfo, deviceService, addressLabelService, eventAggregator);
                         _recipeIndicator = RecipeSelectionInfo;
                         break;
@@ -222,7 +222,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                 var target = (IndicatorRegisterControlInfo)context.Target;
                 switch (target.ControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         // The ?? keeps an earlier stash when the current child is already null, so
                         // a value is never overwritten with null by switching through a mode that
                         // never had one.
@@ -236,7 +236,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         target.AddOutValueAndSyncData(context, CombinedProperty, (IndicatorCombinedInfo)null);
                         target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
                         break;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         target._preBit = target.Bit ?? target._preBit;
                         target._preCombined = target.Combined ?? target._preCombined;
                         target._recipeIndicator = target.RecipeSelectionInfo ?? target._recipeIndicator;
@@ -246,7 +246,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         target.AddOutValueAndSyncData(context, CombinedProperty, (IndicatorCombinedInfo)null);
                         target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
                         break;
-                    case RegisterControlType.Combined:
+                    case RegisterControlType.MultiBitCombine:
                         target._preBit = target.Bit ?? target._preBit;
                         target._preWord = target.Word ?? target._preWord;
                         target._recipeIndicator = target.RecipeSelectionInfo ?? target._recipeIndicator;
@@ -255,7 +255,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         target.AddOutValueAndSyncData(context, WordProperty, (IndicatorWordInfo)null);
                         target.AddOutValueAndSyncData(context, RecipeSelectionInfoProperty, (RecipeIndicatorInfo)null);
                         break;
-                    case RegisterControlType.RecipeSelection:
+                    case RegisterControlType.RecipeIndex:
                         target._preBit = target.Bit ?? target._preBit;
                         target._preCombined = target.Combined ?? target._preCombined;
                         target._preWord = target.Word ?? target._preWord;
@@ -281,16 +281,16 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
         {
             switch (ControlType)
             {
-                case RegisterControlType.Bit:
+                case RegisterControlType.BitRegister:
                     Bit?.Handle(message);
                     break;
-                case RegisterControlType.Word:
+                case RegisterControlType.WordRegister:
                     Word?.Handle(message);
                     break;
-                case RegisterControlType.Combined:
+                case RegisterControlType.MultiBitCombine:
                     Combined?.Handle(message);
                     break;
-                case RegisterControlType.RecipeSelection:
+                case RegisterControlType.RecipeIndex:
                     RecipeSelectionInfo?.Handle(message);
                     break;
             }

@@ -137,14 +137,14 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
             // the editor always binds to the model's current child for the active mode.
             switch (Model.ControlType)
             {
-                case RegisterControlType.Bit:
+                case RegisterControlType.BitRegister:
                     IndicatorBitView = _resolver.Resolve<IndicatorBitViewModel>();
                     IndicatorBitView.Model = Model.Bit;
                     ActivateItem(IndicatorBitView);
                     // Bit mode always reports two states.
                     Model.EventAggregator.Publish(new TagStatusCountChangedMessage() { StatusCount = 2 });
                     break;
-                case RegisterControlType.Word:
+                case RegisterControlType.WordRegister:
                     IndicatorWordView = _resolver.Resolve<IndicatorWordViewModel>();
                     IndicatorWordView.Model = Model.Word;
                     ActivateItem(IndicatorWordView);
@@ -152,7 +152,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     // publish 4.
                     Model.EventAggregator.Publish(new TagStatusCountChangedMessage() { StatusCount = Model.Word.Statuses.Count + 1 });
                     break;
-                case RegisterControlType.Combined:
+                case RegisterControlType.MultiBitCombine:
                     IndicatorCombinedView = _resolver.Resolve<IndicatorCombinedViewModel>();
                     IndicatorCombinedView.Model = Model.Combined;
                     ActivateItem(IndicatorCombinedView);
@@ -161,7 +161,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         Model.EventAggregator.Publish(new TagStatusCountChangedMessage() { StatusCount = Model.Combined.Statuses.Count + 1 });
                     }
                     break;
-                case RegisterControlType.RecipeSelection:
+                case RegisterControlType.RecipeIndex:
                     RecipeContorIInfoViewModel = _resolver.Resolve<RecipeContorIInfoViewModel>();
                     RecipeContorIInfoViewModel.Model = Model.RecipeSelectionInfo;
                     ActivateItem(RecipeContorIInfoViewModel);

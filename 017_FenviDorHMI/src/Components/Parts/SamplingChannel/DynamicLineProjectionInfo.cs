@@ -14,7 +14,6 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
     using FenviDor.Hmi.AddressLabel;
     using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
     using FenviDor.Model;
-    using Graphics;
     using Models.Address;
     using FenviDor.Models.HMI;
     using Rules;

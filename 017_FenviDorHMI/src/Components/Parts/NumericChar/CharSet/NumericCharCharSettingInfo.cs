@@ -6,6 +6,7 @@ using Csla.Rules.CommonRules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Common.BrowserMode;
 using FenviDor.Hmi.Components.Common.Encoding;
 using FenviDor.Hmi.Components.Parts.NumericCharPart.CharSet;

@@ -15,8 +15,6 @@ using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using Csla;
-using DataPropertyDataInfo = FenviDor.Components.Parts.HistoryDataPart.DataPropertyDataInfo;
-using IDataPropertyData = FenviDor.Hmi.Components.Parts.HistoryDataPart.IDataPropertyData;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.FormulaLibrary;
 

@@ -135,8 +135,8 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                         // With None, a VariableB that still exists has not been cleared yet, so
                         // the old description is kept until VariableB becomes null.
                         return variableInfo != null ? Binding.DoNothing : null;
-                    case RelationshipType.And:
-                    case RelationshipType.Or:
+                    case RelationshipType.AND:
+                    case RelationshipType.OR:
                         // With And or Or but no VariableB yet, the current value is kept. Once
                         // VariableB exists, each conversion resolves a new description.
                         return variableInfo == null ? Binding.DoNothing : 

@@ -174,7 +174,7 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                                   minimum, maximum, dataTypeCase,
                                   isVariableDataTypeEditable, "");
                 // Only constant operands carry a Constant that needs unboxing to itemDataType.
-                if (VariableA.VariableType == VariableType.SetValue) {
+                if (VariableA.VariableType == VariableType.Constant) {
                     VariableA.Constant =
                         DataTypeHelper.UnBoxingValueByDataType(
                             itemDataType, VariableA.Constant);
@@ -187,7 +187,7 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                                   deviceService, addressLabelService, 
                                   minimum, maximum, dataTypeCase, isVariableDataTypeEditable, "")
                      : null;
-                if (VariableB != null && VariableB.VariableType == VariableType.SetValue) {
+                if (VariableB != null && VariableB.VariableType == VariableType.Constant) {
                     VariableB.Constant =
                         DataTypeHelper.UnBoxingValueByDataType(
                             itemDataType, VariableB.Constant);
@@ -291,8 +291,8 @@ namespace FenviDor.Hmi.Components.Common.Condition {
                         info.AddOutValueAndSyncData(context, VariableBProperty,
                                                     null);
                         break;
-                    case RelationshipType.And:
-                    case RelationshipType.Or:
+                    case RelationshipType.AND:
+                    case RelationshipType.OR:
                         info.AddOutValueAndSyncData(context,
                                                     VariableBProperty, GetVariableB(info));
                         break;

@@ -102,12 +102,12 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
 
                 switch (DisplayType)
                 {
-                    case IndicatorDisplayType.RegisterControl:
+                    case IndicatorDisplayType.RegisterMode:
                         RegisterControl = _resolver.Resolve<IndicatorRegisterControlInfo>().Load(data.RegisterControl, deviceService, addressLabelService, _eventAggregator, IsSameAsSwitchAddressShow);
                         // Seeds the cache so that switching away and back keeps this loaded child.
                         _preRegisterControl = RegisterControl;
                         break;
-                    case IndicatorDisplayType.AutoLoop:
+                    case IndicatorDisplayType.AutoLoopMode:
                         AutoLoop = _resolver.Resolve<AutoLoopInfo>().Load(data.AutoLoop, eventAggregator);
                         _preAutoLoop = AutoLoop;
                         break;
@@ -153,7 +153,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
 
                 switch (conrtol.DisplayType)
                 {
-                    case IndicatorDisplayType.RegisterControl:
+                    case IndicatorDisplayType.RegisterMode:
                         // Reuses the cached child, or builds one from default data on the first
                         // switch.
                         conrtol.AddOutValueAndSyncData(context, RegisterControlProperty, conrtol._preRegisterControl ?? conrtol._resolver.Resolve<IndicatorRegisterControlInfo>().Load(new IndicatorRegisterControlData(conrtol.DeviceService), conrtol.DeviceService, conrtol.AddressLabelService, conrtol._eventAggregator));
@@ -162,7 +162,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                         conrtol._preAutoLoop = conrtol.AutoLoop;
                         conrtol.AddOutValueAndSyncData(context, AutoLoopProperty, null);
                         break;
-                    case IndicatorDisplayType.AutoLoop:
+                    case IndicatorDisplayType.AutoLoopMode:
                         // Cache the current register control before clearing it so the next switch
                         // back restores it.
                         conrtol._preRegisterControl = conrtol.RegisterControl;

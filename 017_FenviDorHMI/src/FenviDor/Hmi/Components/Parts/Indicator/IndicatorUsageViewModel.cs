@@ -75,19 +75,19 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
         {
             switch (Model.DisplayType)
             {
-                case IndicatorDisplayType.RegisterControl:
+                case IndicatorDisplayType.RegisterMode:
                     IndicatorRegisterControlView = _resolver.Resolve<IndicatorRegisterControlViewModel>();
                     IndicatorRegisterControlView.Model = Model.RegisterControl;
                     switch (Model.RegisterControl.ControlType)
                     {
-                        case RegisterControlType.Bit:
+                        case RegisterControlType.BitRegister:
                             if (_isInitialized)
                             {
                                 // A bit control always counts two states.
                                 _eventAggregator.Publish(new TagStatusCountChangedMessage { StatusCount = 2 });
                             }
                             break;
-                        case RegisterControlType.Word:
+                        case RegisterControlType.WordRegister:
                             if (_isInitialized)
                             {
                                 // One more than the number of word statuses. For example, 3
@@ -95,7 +95,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                                 _eventAggregator.Publish(new TagStatusCountChangedMessage { StatusCount = Model.RegisterControl.Word.Statuses.Count + 1 });
                             }
                             break;
-                        case RegisterControlType.Combined:
+                        case RegisterControlType.MultiBitCombine:
                             if (_isInitialized)
                             {
                                 _eventAggregator.Publish(new TagStatusCountChangedMessage { StatusCount = Model.RegisterControl.Combined.Statuses.Count + 1 });
@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     ActivateItem(IndicatorRegisterControlView);
 
                     break;
-                case IndicatorDisplayType.AutoLoop:
+                case IndicatorDisplayType.AutoLoopMode:
                     var autoLoopView = _resolver.Resolve<AutoLoopViewModel>();
                     autoLoopView.Model = Model.AutoLoop;
 

@@ -107,7 +107,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
         {
             // RegisterControl is null in auto-loop mode, so only the register-control case can
             // take the message.
-            if (Model == null || Model.UseIndicator == false || Model.Usage.DisplayType == IndicatorDisplayType.AutoLoop) return;
+            if (Model == null || Model.UseIndicator == false || Model.Usage.DisplayType == IndicatorDisplayType.AutoLoopMode) return;
 
             // only register control type need to handle
             Model.Usage.RegisterControl.Handle(message);
@@ -123,15 +123,15 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
             {
                 if (Model.UseIndicator == false) return "BitIndicator";
 
-                if (Model.Usage.DisplayType == IndicatorDisplayType.AutoLoop) return "AutoLoopIndicator";
+                if (Model.Usage.DisplayType == IndicatorDisplayType.AutoLoopMode) return "AutoLoopIndicator";
 
                 switch (Model.Usage.RegisterControl.ControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         return "BitIndicator";
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         return "WordIndicator";
-                    case RegisterControlType.Combined:
+                    case RegisterControlType.MultiBitCombine:
                         return "MultiBitIndicator";
                     default:
                         return null;

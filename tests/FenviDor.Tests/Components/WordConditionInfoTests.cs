@@ -1,0 +1,78 @@
+using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using FenviDor.Components.Common;
+using FenviDor.Hmi;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Common.Condition;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Components.Common.WordCondition;
+using FenviDor.Models.HMI;
+using WordConditionInfo = FenviDor.Hmi.Components.Common.Condition.WordConditionInfo;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Components
+{
+    /// <summary>
+    /// A word condition (017's WordConditionInfo: operand A, and operand B joined by AND/OR) as an element's
+    /// condition page loads it from its stored form and saves it back.
+    /// </summary>
+    [Collection("IDE host")]
+    public class WordConditionInfoTests
+    {
+        [Fact]
+        public void ASecondOperandIsDroppedWithTheRelationAndComesBackWithItsEdit()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            var data = new WordConditionData(new WordConditionDto
+            {
+                ComparatorA = ComparatorTypeDto.GreaterOrEqual,
+                ComparatorB = ComparatorTypeDto.Less,
+                Relationship = RelationshipTypeDto.AND,
+                VariableA = new VariableDto { VariableType = VariableTypeDto.Constant, Constant = 10 },
+                VariableB = new VariableDto { VariableType = VariableTypeDto.Constant, Constant = 20 },
+            });
+
+            var condition = container.Resolve<WordConditionInfo>()
+                .Load(data, DataType.Int16, Fake.Of<IDeviceService>(), Fake.Of<IAddressLabelService>());
+
+            Assert.Equal((short)10, condition.VariableA.Constant);
+            Assert.Equal((short)20, condition.VariableB.Constant);
+
+            condition.VariableB.Constant = (short)25;
+            condition.Relationship = RelationshipType.None;
+            var saved = data.SaveTo();
+            Assert.Equal(RelationshipTypeDto.None, saved.Relationship);
+            Assert.Null(saved.VariableB);
+
+            condition.Relationship = RelationshipType.OR;
+            saved = data.SaveTo();
+            Assert.Equal(RelationshipTypeDto.OR, saved.Relationship);
+            Assert.Equal(ComparatorTypeDto.GreaterOrEqual, saved.ComparatorA);
+            Assert.Equal(ComparatorTypeDto.Less, saved.ComparatorB);
+            Assert.Equal(10, Convert.ToInt32(saved.VariableA.Constant));
+            Assert.Equal(25, Convert.ToInt32(saved.VariableB.Constant));
+        }
+
+        /// <summary>An interface whose members all give default values (no project is open).</summary>
+        private class Fake : RealProxy
+        {
+            private Fake(Type type) : base(type) { }
+
+            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
