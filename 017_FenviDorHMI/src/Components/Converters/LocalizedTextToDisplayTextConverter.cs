@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Components.Converters
                 return string.Empty;
             }
 
-            if (localizedTextInfo.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.Library)
+            if (localizedTextInfo.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.TextLib)
             {
                 // For library texts the id comes from the info itself, not from a bound value.
                 var id = localizedTextInfo.LocalizedTextLibId ?? Guid.Empty;

@@ -22,8 +22,8 @@ namespace FenviDor.Hmi.Components.Converters
         {
             // Direct unboxing cast, so a null or unset value throws here instead of collapsing.
             var notifyType = (BitNotifyActionType)value;
-            return notifyType == BitNotifyActionType.DownPulse
-                || notifyType == BitNotifyActionType.UpPulse
+            return notifyType == BitNotifyActionType.OnPulse
+                || notifyType == BitNotifyActionType.OffPulse
                 ? Visibility.Visible
                 : Visibility.Collapsed;
         }

@@ -24,5 +24,8 @@ namespace FenviDor.Hmi.Components.Text
         ///     按字位取文本（多国语言）
         /// </summary>
         StringTable = 3,
+
+        // Read by 017's LocalizedTextsInfo: a text typed in for each language.
+        LocalizedLanguageList = 4,
     }
 }

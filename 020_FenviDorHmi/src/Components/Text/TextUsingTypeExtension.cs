@@ -84,6 +84,9 @@ namespace FenviDor.Hmi.Components.Text
 				case TextUsingTypeDto.StringTable:
 					return TextUsingType.StringTable;
 
+				case TextUsingTypeDto.LocalizedLanguageList:
+					return TextUsingType.LocalizedLanguageList;
+
 				// The exception names StaticTextUsingType as the enum type even though the
 				// argument is a TextUsingTypeDto.
 				default:
@@ -99,7 +102,7 @@ namespace FenviDor.Hmi.Components.Text
 		/// <returns>Instance of UsingType dto.</returns>
 		public static TextUsingTypeDto ToDto(this TextUsingType usingType)
 		{
-			// All four members map one to one, so ToDto and FromDto are inverses for every defined
+			// All members map one to one, so ToDto and FromDto are inverses for every defined
 			// value.
 			switch (usingType) {
 				case TextUsingType.TextLib:
@@ -113,6 +116,9 @@ namespace FenviDor.Hmi.Components.Text
 
 				case TextUsingType.StringTable:
 					return TextUsingTypeDto.StringTable;
+
+				case TextUsingType.LocalizedLanguageList:
+					return TextUsingTypeDto.LocalizedLanguageList;
 
 				default:
 					throw new InvalidEnumArgumentException(

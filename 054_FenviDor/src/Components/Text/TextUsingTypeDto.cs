@@ -14,6 +14,7 @@ namespace FenviDor.Components.Text
         [EnumMember(Value = "TextLib")] TextLib,
         [EnumMember(Value = "Tag")] Tag,
         [EnumMember(Value = "None")] None,
-        [EnumMember(Value = "StringTable")] StringTable
+        [EnumMember(Value = "StringTable")] StringTable,
+        [EnumMember(Value = "LocalizedLanguageList")] LocalizedLanguageList
     }
 }

@@ -5,6 +5,7 @@ using Csla.Rules;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Common;
+using FenviDor.Components.Common.Condition;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.ConditionControl;
 using FenviDor.Hmi.Device;

@@ -47,7 +47,7 @@ namespace FenviDor.Hmi.Components.Common.LogicControlCondition
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);
-            (Parent as LogicControlConditionInfo)?.Parent?.As<EffectiveConditionInfo>()?.NofityLogicControlConditionChanged();
+            ((Parent as LogicControlConditionInfo)?.Parent as EffectiveConditionInfo)?.NofityLogicControlConditionChanged();
         }
     }
 }

@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
 
                 switch (conditionType)
                 {
-                    case StateConditionType.Word:
+                    case StateConditionType.Range:
                         var wordCondition = values[1] as WordConditionInfo;
                         if (wordCondition != null)
                             return _resolver.Resolve<WordConditionDescription>().Initialize(wordCondition);

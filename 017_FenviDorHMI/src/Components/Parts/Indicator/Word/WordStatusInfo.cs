@@ -138,7 +138,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
                 // InvalidEnumArgumentException.
                 switch (ConditionType)
                 {
-                    case StateConditionType.Word:
+                    case StateConditionType.Range:
                         WordCondition = _resolver.Resolve<WordConditionInfo>().Load(
                             data.WordCondition, dataType, deviceService, addressLabelService);
                         _preWordCondition = WordCondition;
@@ -167,7 +167,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
             {
                 switch (ConditionType)
                 {
-                    case StateConditionType.Word:
+                    case StateConditionType.Range:
                         // Save the outgoing condition before nulling it, otherwise
                         // GetBitCondition/GetWordCondition could not restore it later.
                         _preBitCondition = BitCondition;
@@ -190,7 +190,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
             {
                 switch (ConditionType)
                 {
-                    case StateConditionType.Word:
+                    case StateConditionType.Range:
                         // Assumes the active condition is non-null, which holds once Load has run
                         // and ConditionType switches keep one side populated.
                         WordCondition.DataType = DataType;

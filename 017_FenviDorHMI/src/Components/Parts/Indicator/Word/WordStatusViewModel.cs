@@ -57,7 +57,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
         {
             switch (Model.ConditionType)
             {
-                case Components.Parts.SwitchPart.StateConditionType.Word:
+                case Components.Parts.SwitchPart.StateConditionType.Range:
                     ActivateItem(_resolver.Resolve<WordConditionViewModel>().Action(c => c.Model = Model.WordCondition)
                         );
                     break;

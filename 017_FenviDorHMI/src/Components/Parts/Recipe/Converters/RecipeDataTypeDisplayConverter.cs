@@ -58,9 +58,9 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.Converters
                     return StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}");
                 case DataType.String:
                     return StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.String}");
-                case DataType.Uint16:
+                case DataType.UInt16:
                     return StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}");
-                case DataType.Uint32:
+                case DataType.UInt32:
                     return StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}");
                 default:
                     return string.Empty;
