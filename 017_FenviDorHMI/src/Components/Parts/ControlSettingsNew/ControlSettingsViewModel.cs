@@ -210,7 +210,7 @@ namespace FenviDor.Hmi.Components.Parts.ControlSettingsNew
             }
             catch (Exception)
             {
-                throw new FsDataException.FsDataErrorException(StringParser.Parse("${res:DriveNotFoundException}"));
+                throw new Torvoto.FsDataException.FsDataErrorException(StringParser.Parse("${res:DriveNotFoundException}"));
             }
 
             DisplayName = StringParser.Parse("${res:FenviDor.Components.Part.ControlSettingsPropertyView.ControlSetting}");

@@ -216,11 +216,11 @@ namespace FenviDor.Hmi.Components.Parts.DynamicGraph
             AddressHelper.GetAbbreviation(ControlAddress,
                 DeviceService,
                 AddressLabelService,
-                ControlAddress.Offset?.Id ?? 0,
+                (uint)ControlAddress.Offset,
                 false,
                 DataType.Word.ToString().Replace("O", string.Empty));
             // Default when the label is missing or unknown, or the raw address has no register.
-            var addressWidthType = AddressWidthType.Word16;
+            var addressWidthType = AddressWidthType.Word;
             if (ControlAddress.IsLabelAddress)
             {
                 if (ControlAddress.AddressLabelId != null)
