@@ -30,6 +30,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.Custom:
 					return HistoryDataSaveMethodDto.Custom;
 
+				case HistoryDataSaveMethod.Auto:
+					return HistoryDataSaveMethodDto.Auto;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -55,6 +58,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.Custom:
 					return HistoryDataSaveMethod.Custom;
+
+				case HistoryDataSaveMethodDto.Auto:
+					return HistoryDataSaveMethod.Auto;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -18,6 +18,8 @@ namespace FenviDor.Hmi.Components.Parts
         /// </summary>
         SingleFile = 1,
 
-        Custom = 2
+        Custom = 2,
+        // Written by 017's DbOperationInfo: a new export of a database operation saves on its own.
+        Auto = 3
     }
 }

@@ -15,7 +15,10 @@ namespace FenviDor.Models.HMI {
         SingleFile,
 
         [EnumMember(Value = "Custom")]
-        Custom
+        Custom,
+
+        [EnumMember(Value = "Auto")]
+        Auto
 
     }
 

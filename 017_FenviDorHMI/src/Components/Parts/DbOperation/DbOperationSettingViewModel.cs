@@ -101,12 +101,12 @@ namespace FenviDor.Hmi.Components.Parts.DbOperation
             // Both child editors work on the live model objects, so edits show at once and are
             // undone only through the transaction or Reload.
             GuiImportView = _resolver.Resolve<GuiImportViewModel>();
-            GuiImportView.ElementType = Common.GuiElementType.DbOperationData;
+            GuiImportView.ElementType = Common.GuiElementType.DbOperation;
             GuiImportView.Model = Model.GuiImport;
             GuiImportView.ActivateWith(this);
 
             GuiExportView = _resolver.Resolve<GuiExportViewModel>();
-            GuiExportView.ElementType= Common.GuiElementType.DbOperationData;
+            GuiExportView.ElementType= Common.GuiElementType.DbOperation;
             GuiExportView.Model = Model.GuiExport;
             GuiExportView.ActivateWith(this);
             // The transaction begins only after the child editors are set up, so setup changes are

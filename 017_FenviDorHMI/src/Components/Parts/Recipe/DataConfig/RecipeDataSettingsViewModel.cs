@@ -637,7 +637,7 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
 				// An empty recipe id is never synced. Otherwise the user must confirm before the
 				// data version is refreshed.
 				if (!Model.RecipeId.Value.IsEmpty()
-					&& MessageService.AskQuestion(ICSharpCode.Core.StringParser.Parse("${res:Recipe.DataConfig.RecipeDataSettingsView.AsyncRecipeSettingConfirm}"), ICSharpCode.Core.StringParser.Parse("${res:MessageBox_CaptionTip}")))
+					&& FenviDor.Services.Fs.MessageService.AskQuestion(ICSharpCode.Core.StringParser.Parse("${res:Recipe.DataConfig.RecipeDataSettingsView.AsyncRecipeSettingConfirm}"), ICSharpCode.Core.StringParser.Parse("${res:MessageBox_CaptionTip}")))
 				{
 					// The formula info returned by the refresh is kept for later use. The button
 					// visibility is then re-evaluated because the version has changed.
