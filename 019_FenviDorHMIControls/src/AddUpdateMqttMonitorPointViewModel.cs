@@ -41,8 +41,8 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         private int tagId;
         /// <summary>
-        /// Device data type remembered while the address type is SysReg, so switching back to
-        /// Device can restore it.
+        /// Word data type remembered while the address type is Bit, so switching back to
+        /// Word can restore it.
         /// </summary>
         private DataType _dataType;
 
@@ -201,9 +201,9 @@ namespace FenviDor.HMI.Controls
             {
                 // Both branches hide the same address editor options and reset
                 // UseAddressReference; only the address type and the data type handling differ.
-                if (Model.AddressType == AddressType.Device)
+                if (Model.AddressType == AddressType.Word)
                 {
-                    Model.VariableAddress.AddressType = (AddressType)AddressType.Device;
+                    Model.VariableAddress.AddressType = (AddressType)AddressType.Word;
                     Model.VariableAddress.DataTypeIsVisible = false;
                     Model.VariableAddress.WordCountIsVisible = false;
                     Model.VariableAddress.SpeedIsVisible = false;
@@ -213,14 +213,14 @@ namespace FenviDor.HMI.Controls
                     Model.VariableAddress.UseAddressReference = false;
                     Model.VariableAddress.AddressLabelIsVisible = false;
                     GetDaratypes(Model.VariableAddress.AddressType);
-                    // Restores the type remembered when the point last switched to SysReg. If the
-                    // point starts as Device, _dataType is still the default value.
+                    // Restores the type remembered when the point last switched to Bit. If the
+                    // point starts as Word, _dataType is still the default value.
                     Model.DataType = _dataType;
                     _dataType = Model.DataType;
                 }
                 else
                 {
-                    Model.VariableAddress.AddressType = (AddressType)AddressType.SysReg;
+                    Model.VariableAddress.AddressType = (AddressType)AddressType.Bit;
                     Model.VariableAddress.DataTypeIsVisible = false;
                     Model.VariableAddress.WordCountIsVisible = false;
                     Model.VariableAddress.SpeedIsVisible = false;
@@ -230,11 +230,11 @@ namespace FenviDor.HMI.Controls
                     Model.VariableAddress.UseAddressReference = false;
                     Model.VariableAddress.AddressLabelIsVisible = false;
                     GetDaratypes(Model.VariableAddress.AddressType);
-                    // Remembers the Device type before forcing Bool. Setting Int16 first makes the
+                    // Remembers the Word type before forcing Bool. Setting Int16 first makes the
                     // final Bool assignment a real change even when the type is already Bool.
                     _dataType = Model.DataType;
-                    Model.DataType = DataType.DataTypeInt16;
-                    Model.DataType = DataType.DataTypeBool;
+                    Model.DataType = DataType.Int16;
+                    Model.DataType = DataType.Bool;
                 }
             }
             if (e.PropertyName == "IntergerPlace" || e.PropertyName == "DecimalPlace" || e.PropertyName == "DataType" || e.PropertyName == "Conversion")
@@ -243,7 +243,7 @@ namespace FenviDor.HMI.Controls
                 {
                     // With != on both sides this condition is true for every data type, so the
                     // limits are recomputed whenever Conversion is 1.
-                    if (Model.DataType != DataType.DataTypeString || Model.DataType != DataType.DataTypeBool)
+                    if (Model.DataType != DataType.String || Model.DataType != DataType.Bool)
                     {
                         object min;
                         object max;
@@ -285,14 +285,14 @@ namespace FenviDor.HMI.Controls
         /// </summary>
         private void ShowHide()
         {
-            if (Model.DataType == DataType.DataTypeString || Model.DataType == DataType.DataTypeBool)
+            if (Model.DataType == DataType.String || Model.DataType == DataType.Bool)
             {
                 UnitVisibility = Visibility.Collapsed.ToString();
                 DecimalMaxMinVisibility = Visibility.Collapsed.ToString();
                 GainOffsetValueVisibility = Visibility.Collapsed.ToString();
                 // An encoding that is not in EncodeSource falls back to Unicode so the combo box
                 // always has a valid selection.
-                if (Model.DataType == DataType.DataTypeString && EncodeSource.FirstOrDefault(x => x == Model.Encode) == null)
+                if (Model.DataType == DataType.String && EncodeSource.FirstOrDefault(x => x == Model.Encode) == null)
                 {
                     Model.Encode = "Unicode";
                 }
@@ -319,7 +319,7 @@ namespace FenviDor.HMI.Controls
         }
 
         /// <summary>
-        /// SysReg only offers Bool, and Device offers the numeric, BCD, float and string types. Any
+        /// Bit only offers Bool, and Word offers the numeric, BCD, float and string types. Any
         /// other address type leaves the list empty.
         /// </summary>
         private void GetDaratypes(AddressType addressType)
@@ -327,19 +327,19 @@ namespace FenviDor.HMI.Controls
             DataTypes = new ObservableDictionary<DataType, string>();
             switch (addressType)
             {
-                case AddressType.SysReg:
-                    DataTypes.Add(DataType.DataTypeBool, StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataTypeBool}"));
+                case AddressType.Bit:
+                    DataTypes.Add(DataType.Bool, StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataTypeBool}"));
                     break;
-                case AddressType.Device:
+                case AddressType.Word:
                     DataTypes = new ObservableDictionary<DataType, string>();
-                    DataTypes.Add(DataType.DataTypeUInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}"));
-                    DataTypes.Add(DataType.DataTypeInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}"));
-                    DataTypes.Add(DataType.DataTypeUInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}"));
-                    DataTypes.Add(DataType.DataTypeInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}"));
-                    DataTypes.Add(DataType.DataTypeBCD16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}"));
-                    DataTypes.Add(DataType.DataTypeBCD32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}"));
-                    DataTypes.Add(DataType.DataTypeFloat, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}"));
-                    DataTypes.Add(DataType.DataTypeString, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.String}"));
+                    DataTypes.Add(DataType.UInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}"));
+                    DataTypes.Add(DataType.Int16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}"));
+                    DataTypes.Add(DataType.UInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}"));
+                    DataTypes.Add(DataType.Int32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}"));
+                    DataTypes.Add(DataType.BCD16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}"));
+                    DataTypes.Add(DataType.BCD32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}"));
+                    DataTypes.Add(DataType.Single, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}"));
+                    DataTypes.Add(DataType.String, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.String}"));
                     break;
             }
         }
@@ -373,7 +373,7 @@ namespace FenviDor.HMI.Controls
             ProportionShowMessageVisibility = Visibility.Collapsed.ToString();
             if (Model.Conversion == 1)
             {
-                if (Model.DataType != DataType.DataTypeString || Model.DataType != DataType.DataTypeBool)
+                if (Model.DataType != DataType.String || Model.DataType != DataType.Bool)
                 {
                     if (string.IsNullOrEmpty(Model.MinValue))
                         Model.MinValue = "0";
@@ -420,12 +420,12 @@ namespace FenviDor.HMI.Controls
             if (string.IsNullOrWhiteSpace(Model.GroupName)) return false;
             switch (Model.AddressType)
             {
-                case AddressType.SysReg:
+                case AddressType.Bit:
                     break;
-                case AddressType.Device:
+                case AddressType.Word:
                     // This relies on the order of the DataType enum: only types that come before
                     // Bool, other than String, are numeric here.
-                    if (Model.DataType < DataType.DataTypeBool && Model.DataType != DataType.DataTypeString)
+                    if (Model.DataType < DataType.Bool && Model.DataType != DataType.String)
                     {
                         // The invariant culture keeps '.' as the separator. For example, with
                         // DeadZone 0.125 and DecimalPlace 2 there are 3 fraction digits, so the

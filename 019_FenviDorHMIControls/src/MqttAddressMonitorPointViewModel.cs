@@ -78,18 +78,18 @@ namespace FenviDor.HMI.Controls
             if (intVariaDisplay == 0)
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.System).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Publishmonitorin).ToObservableCollection();
             }
             else if (intVariaDisplay == 1)
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
             }
             else if (intVariaDisplay == 2)
             {
                 InternalVariableVisibility = Visibility.Collapsed.ToString();
                 MonitorPointVariableVisibility = Visibility.Collapsed.ToString();
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
                 
             }
             if (time)
@@ -481,7 +481,7 @@ namespace FenviDor.HMI.Controls
                 var windowManager = IoC.Get<IWindowManager>();
                 mqttAddressMonitorPointInfo.TagId = 0;
                 if (mqttAddressMonitorPointInfo.AddressType == AddressType.Bit)
-                { mqttAddressMonitorPointInfo.DataType = DataType.BOOL; }
+                { mqttAddressMonitorPointInfo.DataType = DataType.Bool; }
                 AddUpdateMqttMonitorPointViewModel viewModel =
                    new AddUpdateMqttMonitorPointViewModel(mqttAddressMonitorPointInfo);
                 windowManager.ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
@@ -1016,7 +1016,7 @@ namespace FenviDor.HMI.Controls
                 }
                 else
                 {
-                    timeFormatInfo.TimeZone = TimeFormatInfo.TimeZoneType.GMT;
+                    timeFormatInfo.TimeZone = TimeFormatInfo.TimeZoneType.Shanghai;
                 }
                 timeFormatInfo.Describe = row["Describe"].ToString();
                 timeFormatInfo.IsSystem = Convert.ToBoolean(row["IsSystem"].ToString());
@@ -1040,18 +1040,18 @@ namespace FenviDor.HMI.Controls
             if (IntVariaDisplay == 0)
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.System).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Publishmonitorin).ToObservableCollection();
             }
             else if (IntVariaDisplay == 1)
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
             }
             else if (IntVariaDisplay == 2)
             {
                 InternalVariableVisibility = Visibility.Collapsed.ToString();
                 MonitorPointVariableVisibility = Visibility.Collapsed.ToString();
-                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
             }
         }
         /// <summary>
@@ -1106,7 +1106,7 @@ namespace FenviDor.HMI.Controls
                     }
                     else
                     {
-                        modeltemp.DataType = DataType.SHORT;
+                        modeltemp.DataType = DataType.Short;
                     }
                     modeltemp.DecimalPlace = Convert.ToInt32(row["DecimalPlace"].ToString());
                     modeltemp.IntergerPlace = Convert.ToInt32(row["IntergerPlace"].ToString());
@@ -1140,18 +1140,18 @@ namespace FenviDor.HMI.Controls
                 if (IntVariaDisplay == 0)
                 {
                     InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.System).ToObservableCollection();
+                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Publishmonitorin).ToObservableCollection();
                 }
                 else if (IntVariaDisplay == 1)
                 {
                     InternalVariableVisibility = Visibility.Visible.ToString();//特殊变量
-                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
                 }
                 else if (IntVariaDisplay == 2)
                 {
                     InternalVariableVisibility = Visibility.Collapsed.ToString();
                     MonitorPointVariableVisibility = Visibility.Collapsed.ToString();
-                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.Custom).ToObservableCollection();
+                    InternalVariableData = InternalVariableData.Where(x => x.Function == AddressFunctionType.WriteMonitorin).ToObservableCollection();
                 }
             }
         }
@@ -1282,7 +1282,7 @@ namespace FenviDor.HMI.Controls
             var device = service.DeviceService.Devices.TryGetValue(id);
             if (device == null) return;
 
-            if (device.DeviceType == DeviceType.BlockGroup)//寄存器组类型
+            if (device.DeviceType == DeviceType.Recipe)//寄存器组类型
             {
 
                 MonitorPointInfo.Where(x => x.VariableAddress.DeviceId == id).ForEach(t =>
@@ -1662,9 +1662,9 @@ namespace FenviDor.HMI.Controls
                 switch (addressType)
                 {
                     case AddressType.Bit:
-                        return width == AddressWidthType.Word16 || width == AddressWidthType.Word32;
+                        return width == AddressWidthType.Word || width == AddressWidthType.DWord;
                     case AddressType.Word:
-                        if (width == AddressWidthType.Bit16)
+                        if (width == AddressWidthType.Bit)
                         {
                             throw new InvalidCastException("转换失败");
                         }

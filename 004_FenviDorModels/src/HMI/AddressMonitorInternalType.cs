@@ -11,5 +11,8 @@ namespace FenviDor.Models.HMI
         Monitor = 0,
         [Description("内部变量")]
         Internal = 1,
+        // Written by 018's MQTT connection (Write) and data configuration (Bit), which save them as they are.
+        Write,
+        Bit,
     }
 }

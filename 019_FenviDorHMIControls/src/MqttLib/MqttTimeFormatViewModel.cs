@@ -150,7 +150,7 @@ namespace FenviDor.HMI.Controls.MqttLib
                 
 
             
-            // Stays "UTC" for any zone value not listed below. LocalTime is stored as the zone
+            // Stays "UTC" for any zone value not listed below. Shanghai is stored as the zone
             // name "Shanghai".
             string timeZone = "UTC";
             switch (Model.TimeZone)
@@ -158,7 +158,7 @@ namespace FenviDor.HMI.Controls.MqttLib
                 case TimeFormatInfo.TimeZoneType.UTC:
                     timeZone = "UTC";
                     break;
-                case TimeFormatInfo.TimeZoneType.LocalTime:
+                case TimeFormatInfo.TimeZoneType.Shanghai:
                     timeZone = "Shanghai";
                     break;
                 default:

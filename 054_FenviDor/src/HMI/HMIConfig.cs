@@ -9,7 +9,9 @@ namespace FenviDor.Hmi
     public enum AddressMonitorInternalTypeDto
     {
         Monitor,
-        Internal
+        Internal,
+        Write,
+        Bit
     }
 
     /// <summary>

@@ -126,12 +126,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             formulaNormalInfoDto.ConfigId = ConfigId;
             if (formulaNormalInfoDto.ConnectionConfigNormalDto == null)
             {
-                formulaNormalInfoDto.ConnectionConfigNormalDto = new ConnectionConfigDto.ConnectionConfigNormalDto();
+                formulaNormalInfoDto.ConnectionConfigNormalDto = new FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto();
             }
             ConnectionConfigNormal.Save(formulaNormalInfoDto.ConnectionConfigNormalDto);
             if (formulaNormalInfoDto.ConnectionConfigTimeFormatDto == null)
             {
-                formulaNormalInfoDto.ConnectionConfigTimeFormatDto = new ConnectionConfigDto.ConnectionConfigTimeFormatDto();
+                formulaNormalInfoDto.ConnectionConfigTimeFormatDto = new FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigTimeFormatDto();
             }
             ConnectionConfigTimeFormat.Save(formulaNormalInfoDto.ConnectionConfigTimeFormatDto);
         }

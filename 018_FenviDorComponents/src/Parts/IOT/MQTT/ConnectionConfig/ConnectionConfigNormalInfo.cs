@@ -619,7 +619,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig
 
             #region --上送值类型
             // A change to VariableType reruns the UseCustomString and CustomString rules, because
-            // the custom string is checked only for the String type.
+            // the custom string is checked only for the Constant type.
             this.BusinessRules.AddRule(new Dependency(VariableTypeProperty, UseCustomStringProperty, CustomStringProperty));
             // Turning UseCustomString on or off reruns the CustomString rule, so an empty custom
             // string is flagged or cleared at once.
@@ -627,7 +627,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig
             var customStringRule = new Lambda(CustomStringProperty, target =>
             {
                 var dt = (ConnectionConfigNormalInfo)target.Target;
-                if (dt.VariableType == VariableType.String)
+                if (dt.VariableType == VariableType.Constant)
                 {
                     // The && short-circuits, so CustomString is read and trimmed only when
                     // UseCustomString is set.
@@ -770,7 +770,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig
                 TagId = 0;
                 TagName = "";
                 AddressMonitor = AddressMonitorInternalType.Write;
-                VariableType = VariableType.String;
+                VariableType = VariableType.Constant;
                 UseDeviceSN = true;
                 UseCustomString = false;
                 MaxStringLength = 2;

@@ -279,16 +279,16 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                 TagName = "";
                 AnotherName = "";
                 StationNumber = "";
-                // New points default to XWX with register name LW; the child address is set to the
-                // same XWX type further down.
-                AddressType = AddressType.XWX;
+                // New points default to Word with register name LW; the child address is set to the
+                // same Word type further down.
+                AddressType = AddressType.Word;
                 RegInfoName = "LW";
                 AddressMain = "";
                 Describe = "";
                 // AddressInfo must exist before any rule runs, because the address rule reads it
                 // without a null check.
                 AddressInfo = AddressInfo.CreateAsChild();
-                AddressInfo.AddressType = AddressType.XWX;
+                AddressInfo.AddressType = AddressType.Word;
             }
             // call base class
             base.Child_Create();

@@ -159,8 +159,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ToolInfo
             using (BypassPropertyChecks)
             {
                 JsonContent = "";
-                // New objects start on LB.
-                AddressType = AddressType.LB;
+                // New objects start on Bit (the LB register).
+                AddressType = AddressType.Bit;
 
                 // AddressInfoData must never be null, because the address-type rule reads it
                 // without a null check.
