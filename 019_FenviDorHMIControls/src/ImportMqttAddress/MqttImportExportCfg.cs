@@ -147,17 +147,17 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             }
             catch (FileFormatException)
             {
-                Presentation.Services.MessageService.Show(StringParser.Parse("${res:FileFormatException}"), StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
+                Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FileFormatException}"), StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
                 return null;
             }
             catch (InvalidDataException exception)
             {
-                Presentation.Services.MessageService.Show(exception.Message, StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
+                Torvoto.Presentation.Services.MessageService.Show(exception.Message, StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
                 return null;
             }
             catch (Exception)
             {
-                Presentation.Services.MessageService.Show(StringParser.Parse("${res:FileFormatException}"), StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
+                Torvoto.Presentation.Services.MessageService.Show(StringParser.Parse("${res:FileFormatException}"), StringParser.Parse("${res:TextLib.View.DeleteTextItem.Hint}"));
                 return null;
             }
         }
@@ -221,7 +221,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             // and Yes is returned.
             if (HmiServices.ProjectService.CurrentProject == null)
             {
-                return EnumAddressLableMsgBoxResult.Yes;
+                return EnumAddressLableMsgBoxResult.Override;
             }
             var coreInfos = HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetDeviceCoreInfos().ToList();
             List<MqttAddressMonitorPointInfoDto> srcLabels;
@@ -258,7 +258,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                 // are kept (srcLabels holds the non-duplicates); duplicates are counted as
                 // dismissed. Yes keeps everything. The device id is remapped before this check, so
                 // kept entries already point at a current project device.
-                if (result == EnumAddressLableMsgBoxResult.No && !srcLabels.Any(t => t.Name.Trim().Equals(item.Name.Trim())))
+                if (result == EnumAddressLableMsgBoxResult.Skip && !srcLabels.Any(t => t.Name.Trim().Equals(item.Name.Trim())))
                 {
                     dismissCount++;
                     continue;
@@ -320,7 +320,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                 IoC.Get<IWindowManager>().ShowDialog(msgBoxViewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
                 return msgBoxViewModel.Result;
             }
-            return EnumAddressLableMsgBoxResult.Yes;
+            return EnumAddressLableMsgBoxResult.Override;
         }
         /// <summary>
         /// Lists each repeated name and ends with the override question whose answer decides the

@@ -249,10 +249,10 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             tagInfo.IsUseStationNoIndex = addressInfo.UseStationReference.ToString();
             tagInfo.MainAddress = addressInfo.MainAddress.ToString();
             tagInfo.SubAddress = addressInfo.SubAddress.ToString();
-            // BlockAddress holds a number only for 关联地址. For 整数索引 it is empty and the block
+            // BlockAddress holds a number only for a Constant index. For a Variable index it is empty and the block
             // columns carry the address instead.
-            tagInfo.BlockAddress = addressInfo.NewSubAddressIndexType == NumberType.关联地址 ? addressInfo.SubAddressIndex.ToString() : string.Empty;
-            tagInfo.IsUseBlockAddressIndex = addressInfo.NewSubAddressIndexType == NumberType.整数索引 ? "True" : "False";
+            tagInfo.BlockAddress = addressInfo.NewSubAddressIndexType == NumberType.Constant ? addressInfo.SubAddressIndex.ToString() : string.Empty;
+            tagInfo.IsUseBlockAddressIndex = addressInfo.NewSubAddressIndexType == NumberType.Variable ? "True" : "False";
             tagInfo.UseWordAsBit = addressInfo.UseByteReference.ToString();
             // A tag without a PLC id is written as PlcId "0", which import reads as the local
             // register area.
@@ -288,7 +288,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                     break;
                 case AddressType.Word:
                     //字符串先给个默认值，不然excel读取空的时候会默认为0
-                    if (srcInfo.DataType == DataType.STR)
+                    if (srcInfo.DataType == DataType.String)
                     {
                         tagInfo.DecimalPlace = "0";
                         tagInfo.IntergerPlace = "4";
@@ -328,7 +328,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
         /// </summary>
         private static Tuple<int?, uint, IDevice, ILocalDevice, AddressWidthType> GetAddressInfo(FsServiceContainer services, IWritableAddress rawAddress)
         {
-            return Tuple.Create(services.DeviceService.GetPLCIdByDeviceId(rawAddress.DeviceId), rawAddress.RegisterId.GetRealRegisterId(),
+            return Tuple.Create(services.DeviceService.GetPLCIdByDeviceId(rawAddress.DeviceId), AddressHelper.GetRealRegisterId(rawAddress.RegisterId),
                 services.DeviceService.GetDeviceByDeviceId(rawAddress.DeviceId), services.DeviceService.GetLocalDevice(), rawAddress.RegisterId.GetAddressWidthType());
         }
 
@@ -453,7 +453,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
 
             try
             {
-                var tagLabels = fileName.ReadCsvFileRows<MqttSimpleAddressLabel>();
+                var tagLabels = ImportExportHelper.ReadCsvFileRows<MqttSimpleAddressLabel>(fileName);
                 // Runs before the import loop. Cancel stops the whole import. Override limits the
                 // loop to rows whose names are in resLabels. Add imports every row.
                 var showOverrideMsgBoxType =
@@ -605,7 +605,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
 
             try
             {
-                var tagLabels = fileName.ReadCsvFileRows<MqttSimpleAddressLabel>();
+                var tagLabels = ImportExportHelper.ReadCsvFileRows<MqttSimpleAddressLabel>(fileName);
                 // Same pre-check as in LoadFromData, against the same project tags.
                 var showOverrideMsgBoxType =
                         IsShowOverrideMsgBox(srcLabels.ToList(), tagLabels, out var resLabels);
@@ -733,7 +733,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             // With no project tags nothing can clash, so the checking dialog is not shown and
             // every row is added.
             if (srcLabels.Count == 0)
-                return EnumAddressLableMsgBoxResult.Add;
+                return EnumAddressLableMsgBoxResult.Override;
             using (var monitor = AsynchronousWaitDialog.ShowWaitDialog(StringParser.Parse("${res:HmiConfig_TextLibChecking}")))
             using (var subTaskMonitor = monitor.CreateSubTask(1))
             {
@@ -757,7 +757,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             }
             // No clashes means no question is asked. The caller gets Add and resLabels holds every
             // row.
-            if (failedList.Count <= 0) return EnumAddressLableMsgBoxResult.Add;
+            if (failedList.Count <= 0) return EnumAddressLableMsgBoxResult.Override;
             var message = ImportExportHelper.GetImportReportMessage(failedList);
             var wm = IoC.Get<IWindowManager>();
             var vm = new ImportExportMessageBoxViewModel(message, true);
@@ -874,7 +874,7 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
                     break;
                 case AddressType.Word:
                     //字符串先给个默认值，不然excel读取空的时候会默认为0
-                    if (tagInfo.DataType == DataType.STR)
+                    if (tagInfo.DataType == DataType.String)
                     {
                         tagInfo.DecimalPlace = 0;
                         tagInfo.IntergerPlace = 4;
@@ -931,11 +931,11 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
             {
                 addressInfo.NewSubAddressIndex.AddressType = AddressType.Word;
             }
-            // An integer block index maps to 整数索引. Otherwise the block number is a 关联地址, matching
+            // An integer block index maps to Variable. Otherwise the block number is a Constant, matching
             // how Export writes IsUseBlockAddressIndex.
             addressInfo.NewSubAddressIndexType = Convert.ToBoolean(srcInfo.IsUseBlockAddressIndex)
-                ? NumberType.整数索引
-                : NumberType.关联地址;
+                ? NumberType.Variable
+                : NumberType.Constant;
 
             try
             {
@@ -1042,75 +1042,76 @@ namespace FenviDor.HMI.Controls.ImportMqttAddress
 
         /// <summary>
         /// Maps a localised data type name back to its enum value, so a file written under another
-        /// UI language may not match. Unknown text becomes INT16.
+        /// UI language may not match. Each name is read back as the type that DataType.ToDataTypeString
+        /// writes under it. Unknown text becomes Int16.
         /// </summary>
         private static DataType ToDataTypeString(string dataType)
         {
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType0}"))
             {
-                return DataType.INT16;
+                return DataType.UInt16;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType1}"))
             {
-                return DataType.UINT16;
+                return DataType.Int16;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType2}"))
             {
-                return DataType.INT32;
+                return DataType.UInt32;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType3}"))
             {
-                return DataType.UINT32;
+                return DataType.Int32;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType4}"))
             {
-                return DataType.FLOAT;
+                return DataType.BCD16;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType5}"))
             {
-                return DataType.DOUBLE;
+                return DataType.BCD32;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType6}"))
             {
-                return DataType.INT64;
+                return DataType.Single;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType7}"))
             {
-                return DataType.UINT64;
+                return DataType.Double;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType8}"))
             {
-                return DataType.STR;
+                return DataType.String;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType9}"))
             {
-                return DataType.BIN;
+                return DataType.Hex16;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType10}"))
             {
-                return DataType.BCD;
+                return DataType.Hex32;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType11}"))
             {
-                return DataType.AINT;
+                return DataType.Binary16;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType12}"))
             {
-                return DataType.AUDINT;
+                return DataType.Binary32;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType13}"))
             {
-                return DataType.AREAL;
+                return DataType.UInt64;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType14}"))
             {
-                return DataType.ADINT;
+                return DataType.Int64;
             }
             if (dataType == ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataTypeBool}"))
             {
-                return DataType.BOOL;
+                return DataType.Bool;
             }
-            return DataType.INT16;
+            return DataType.Int16;
         }
     }
 }

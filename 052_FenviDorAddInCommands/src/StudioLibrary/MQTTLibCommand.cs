@@ -13,7 +13,7 @@ namespace FenviDor.AddIn.Commands.StudioLibrary
     {
         public override void Run()
         {
-            var vm = new MqttAddressMonitorPointViewModel(-1, 0, false, 0, false, true, true, -1, "");
+            var vm = new MqttAddressMonitorPointViewModel(-1, 0, false, 0, false, true, true);
             IoC.Get<IWindowManager>().ShowDialog(vm, null, ViewSettingsProvider.GetWindowSettings("AddressLabelLibView"));
         }
     }

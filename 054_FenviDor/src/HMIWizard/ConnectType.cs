@@ -128,7 +128,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Tag")]
         Tag,
         [EnumMember(Value = "Modbus")]
-        Modbus
+        Modbus,
+        [EnumMember(Value = "IOTHubDevice")]
+        IOTHubDevice
     }
 
     /// <summary>

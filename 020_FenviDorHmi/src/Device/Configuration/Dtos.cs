@@ -61,6 +61,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Tag;
 			case DeviceType.Modbus:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Modbus;
+			case DeviceType.IOTHubDevice:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.IOTHubDevice;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -120,6 +122,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.Tag;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.Modbus:
 				return DeviceType.Modbus;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.IOTHubDevice:
+				return DeviceType.IOTHubDevice;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

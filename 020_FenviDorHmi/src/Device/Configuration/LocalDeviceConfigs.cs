@@ -41,7 +41,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // AddressRawInfo).
     Tag,
     // Read by 019's CSV tag export (labels on Modbus devices are skipped).
-    Modbus
+    Modbus,
+    // Read by 019's MQTT monitor-point CSV export (points on IoT hub devices are skipped).
+    IOTHubDevice
   }
 
   public enum AddressingModeType {
