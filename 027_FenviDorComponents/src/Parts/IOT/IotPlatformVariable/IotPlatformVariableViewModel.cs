@@ -25,6 +25,7 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
     using FenviDor.Project;
     using FenviDor.Services.Fs;
     using FenviDor.View;
+    using Torvoto.Obdetor.Commons.Collections;
 
     
     public class IotPlatformVariableViewModel : FenviDor.View.ScreenBase<IotPlatformVariableInfo>
@@ -856,7 +857,7 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable
             {
                 // The older driver looks up children by tag Id and device Id. The V2 driver looks
                 // them up from the located tree node.
-                listItems = VariableTagManager.Instance.GetVariableTagListByParentId(tagId, SelectedDevice?.Id);
+                listItems = VariableTagManager.Instance.GetVariableTagListByParentId(tagId, SelectedDevice?.Id, null);
             }
             else
             {

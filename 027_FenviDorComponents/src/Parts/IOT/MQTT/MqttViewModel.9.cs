@@ -271,7 +271,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         /// Restores certificate folders from iotmqtt/Export/&lt;Id&gt; into the project folder for
         /// the imported connection.
         /// </summary>
-        private void ImportCerFile(ConnectionConfigDto.ConnectionConfigNormalDto importNormalInfo)
+        private void ImportCerFile(FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto importNormalInfo)
         {
 
             string projectCertPath = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", importNormalInfo.Id.ToString());

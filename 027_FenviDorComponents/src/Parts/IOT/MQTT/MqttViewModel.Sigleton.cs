@@ -68,11 +68,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 timeFormat.Name = row["Name"].ToString();
                 timeFormat.TimeFormat = row["TimeFormat"].ToString();
                 // Only the exact text "UTC" maps to UTC; any other value, including an empty one,
-                // is treated as local time.
+                // is treated as the Shanghai zone.
                 if (row["TimeZone"].ToString() == "UTC")
                     timeFormat.TimeZone = TimeZoneType.UTC;
                 else
-                    timeFormat.TimeZone = TimeZoneType.Local;
+                    timeFormat.TimeZone = TimeZoneType.Shanghai;
                 timeFormat.Describe = row["Describe"].ToString();
                 // Convert.ToBoolean on a string accepts only "True" or "False" (any case); any
                 // other text throws FormatException.

@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Windows;
+using FenviDor.View;
 
 namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
 {
