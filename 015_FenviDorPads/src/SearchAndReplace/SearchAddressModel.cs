@@ -245,13 +245,13 @@ namespace FenviDor.Pads.SearchAndReplace
                             registerInfo = IoC.Resolve<IAddressDeviceManager>().GetRegisterInfo(
                             model.DeviceId,
                             model.RegisterId ?? 0,
-                            model.AddressType == AddressType.PLC && !model.UseByteReference);
+                            model.AddressType == AddressType.Bit && !model.UseByteReference);
                         }
 
-                        // Sub addresses count only for PLC addresses, either in byte reference or
+                        // Sub addresses count only for bit addresses, either in byte reference or
                         // when the register has a sub address. Otherwise equal main addresses are
                         // a valid range, whatever the sub values are.
-                        var hasSubAddr = model.AddressType == AddressType.PLC && (model.UseByteReference || (!model.UseByteReference && registerInfo != null && registerInfo.HasSubAddr));
+                        var hasSubAddr = model.AddressType == AddressType.Bit && (model.UseByteReference || (!model.UseByteReference && registerInfo != null && registerInfo.HasSubAddr));
                         var subAddressOfUpper = (long)model.SubAddressOfUpper - (int)model.SubAddressOfLower;
 
                         if (mainAddressOfUpper < 0 || ((hasSubAddr && mainAddressOfUpper == 0) && subAddressOfUpper < 0))
@@ -297,19 +297,19 @@ namespace FenviDor.Pads.SearchAndReplace
                             registerInfo = IoC.Resolve<IAddressDeviceManager>().GetRegisterInfo(
                             model.DeviceId,
                             model.RegisterId ?? 0,
-                            model.AddressType == AddressType.PLC && !model.UseByteReference);
+                            model.AddressType == AddressType.Bit && !model.UseByteReference);
                         }
                         if (registerInfo != null)
                         {
                             addressString.Append(registerInfo.Name);
-                            // The ".B" marker and the dotted sub address appear for PLC byte
+                            // The ".B" marker and the dotted sub address appear for bit byte
                             // reference, or for a register that has a sub address.
-                            addressString.Append(model.AddressType == AddressType.PLC && model.UseByteReference ? ".B" : string.Empty);
+                            addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference ? ".B" : string.Empty);
                             addressString.Append(registerInfo.HasSubIndex ? global::FenviDor.Hmi.Address.AddressHelper.GetAddressHexValue(model.SubAddressIndex, registerInfo.SubIndexType) : string.Empty);
                             addressString.Append(registerInfo.HasSubIndex ? ":" : string.Empty);
                             addressString.Append(AddressHelper.GetAddressHexValue(model.MainAddressOfLower, registerInfo.MainType));
-                            addressString.Append(model.AddressType == AddressType.PLC && model.UseByteReference || registerInfo.HasSubAddr ? "." : string.Empty);
-                            addressString.Append(model.AddressType == AddressType.PLC && model.UseByteReference || registerInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(model.SubAddressOfLower, registerInfo.SubType) : string.Empty);
+                            addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference || registerInfo.HasSubAddr ? "." : string.Empty);
+                            addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference || registerInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(model.SubAddressOfLower, registerInfo.SubType) : string.Empty);
                             useAddress = true;
                             // The upper bound is shown only in Search mode; in Replace mode only
                             // the lower address appears, even when UseRange is set.
@@ -317,8 +317,8 @@ namespace FenviDor.Pads.SearchAndReplace
                             {
                                 addressString.Append("~");
                                 addressString.Append(AddressHelper.GetAddressHexValue(model.MainAddressOfUpper, registerInfo.MainType));
-                                addressString.Append(model.AddressType == AddressType.PLC && model.UseByteReference || registerInfo.HasSubAddr ? "." : string.Empty);
-                                addressString.Append(model.AddressType == AddressType.PLC && model.UseByteReference || registerInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(model.SubAddressOfUpper, registerInfo.SubType) : string.Empty);
+                                addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference || registerInfo.HasSubAddr ? "." : string.Empty);
+                                addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference || registerInfo.HasSubAddr ? AddressHelper.GetAddressHexValue(model.SubAddressOfUpper, registerInfo.SubType) : string.Empty);
                             }
                         }
                     }

@@ -10,6 +10,7 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Models.Formula;
 using FenviDor.Hmi.Models.Macro;

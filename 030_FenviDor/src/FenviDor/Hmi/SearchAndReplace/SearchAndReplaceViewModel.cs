@@ -15,7 +15,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.SearchAndReplace.Address;
-using FenviDor.Library;
 using FenviDor.Locating;
 using FenviDor.Pads;
 using FenviDor.Utility;
@@ -298,14 +297,14 @@ namespace FenviDor.Hmi.SearchAndReplace
 
 			var dict = new ObservableDictionary<SearchRange, string>
 				{
-					{SearchRange.AllProject,FenviDor.Services.Fs.StringParser.Parse("${res:SearchRange_AllProject}") },
+					{SearchRange.CurrentProject,FenviDor.Services.Fs.StringParser.Parse("${res:SearchRange_AllProject}") },
 					{SearchRange.CurrentWindow,FenviDor.Services.Fs.StringParser.Parse("${res:SearchRange_CurrentWindow}") },
 					{SearchRange.CurrentSelected,FenviDor.Services.Fs.StringParser.Parse("${res:SearchRange_CurrentSelected}") }
 				};
 
 			SearchRanges = dict;
 			// This is set after CurrentView so the initial range also reaches the view.
-			SearchRange = SearchRange.AllProject;
+			SearchRange = SearchRange.CurrentProject;
 
 			Results = new ObservableCollection<SearchResultItem>();
 		}
@@ -490,7 +489,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 			if (CurrentView.CanReplaceItem(SelectedResult.Location))
 			{
 				var newTarget = CurrentView.Replace(SelectedResult.Location);
-				PerfLog.AddPerfLog(string.Format("Replace Address: {0} -> {1}", SelectedResult.Target, newTarget), LogType.Business);
+				PerfLog.AddPerfLog(string.Format("Replace Address: {0} -> {1}", SelectedResult.Target, newTarget), LogType.UserOperationLog);
 				SelectedResult.Target = newTarget;
 				if (CanFindNext)
 				{
@@ -553,7 +552,7 @@ namespace FenviDor.Hmi.SearchAndReplace
 
 					Results[parameter.Index].Target = target;
 				});
-				PerfLog.AddPerfLog(string.Format("Replace All Address: {0} -> {1}", oldTarget, newTarget), LogType.Business);
+				PerfLog.AddPerfLog(string.Format("Replace All Address: {0} -> {1}", oldTarget, newTarget), LogType.UserOperationLog);
 				// Excluded items are removed only once all replacements are written. For example,
 				// with hits 0..3 and hit 1 invalid, hits 0, 2 and 3 are written first, and only
 				// then is hit 1 removed.

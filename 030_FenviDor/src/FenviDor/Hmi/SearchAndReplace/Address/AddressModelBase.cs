@@ -198,7 +198,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 	    }
 
         [NonSerialized, NotUndoable]
-        private readonly SpeedCollection speeds = new SpeedCollection();
+        private readonly SpeedCollection speeds = SpeedCollection.Fetch();
         [NotNull]
         public SpeedCollection Speeds
         {
@@ -329,7 +329,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 return;
             }
 
-            if (Device.DeviceType == DeviceType.FormulaSystem)
+            if (Device.DeviceType == DeviceType.Recipe)
             {
                 IRecipeDevice recipeDevice = (IRecipeDevice)Device;
                 // ContinuousLinq view that follows additions and removals in ObservableRegisters.
@@ -356,7 +356,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
             Registers = new ObservableCollection<RegisterItem>(
                 configuration.Registers
                     .Where(r => CheckRegisterAddressWidthType(r.AddressWidth))
-                    .Select(t => new RegisterItem(t.GetRegisterId(), t.Name))
+                    .Select(t => new RegisterItem(new RegisterIdentity(t.RegisterId, t.AddressWidth), t.Name))
                 );
             if (Registers.Count > 0)
                 RegisterId = Registers[0].Id;
@@ -366,7 +366,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
         }
 
         /// <summary>
-        /// Bool without word-as-bit accepts only Bit registers. Bool with word-as-bit and Numeric
+        /// Bit without word-as-bit accepts only Bit registers. Bit with word-as-bit and Word
         /// both accept Word and DWord. Any other AddressType throws, and because this runs from the
         /// setter, it throws out of that setter.
         /// </summary>
@@ -374,11 +374,11 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
         {
             switch (AddressType)
             {
-                case AddressType.Bool:
+                case AddressType.Bit:
                     if (!UseWordRegisterAsBit)
                         return addressWidthType == AddressWidthType.Bit;
                     return addressWidthType == AddressWidthType.DWord || addressWidthType == AddressWidthType.Word;
-                case AddressType.Numeric:
+                case AddressType.Word:
                     return addressWidthType == AddressWidthType.DWord || addressWidthType == AddressWidthType.Word;
                 default:
                     throw new InvalidOperationException("Unknown address type " + AddressType);
@@ -393,7 +393,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 return;
             }
 
-            if (Device.DeviceType != DeviceType.FormulaSystem)
+            if (Device.DeviceType != DeviceType.Recipe)
             {
                 if (RegisterId == null)
                 {
@@ -440,7 +440,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 t =>
                 {
                     var address = (AddressModelBase<T>)t.Target;
-                    if (address.Device == null ||address.Device.DeviceType == DeviceType.FormulaSystem)
+                    if (address.Device == null ||address.Device.DeviceType == DeviceType.Recipe)
                         return;
 
                     var registerId = address.RegisterId;
@@ -458,7 +458,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 {
                     var address = (AddressModelBase<T>)t.Target;
                     var registerId = address.FormulaRegisterId;
-                    if (address.Device == null || address.Device.DeviceType != DeviceType.FormulaSystem || registerId != null)
+                    if (address.Device == null || address.Device.DeviceType != DeviceType.Recipe || registerId != null)
                         return;
 
                     t.AddErrorResult(AddressChecker.GetRegisterCanNotEmptyMessage());

@@ -3,9 +3,17 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 
 namespace FenviDor.Hmi.SearchAndReplace.Address {
-    [Serializable]
     public partial class AddressSearchModel : AddressModelBase<AddressSearchModel> {
         private partial class ChainedPropertyRule : PropertyRule {
+            /// <summary>
+            /// Runs <paramref name="innerRule"/> (in a context of its own inputs) when <paramref name="primaryProperty"/> is checked.
+            /// </summary>
+            public ChainedPropertyRule(Csla.Core.IPropertyInfo primaryProperty, IBusinessRule innerRule) : base(primaryProperty) {
+                InnerRule = innerRule;
+            }
+
+            private IBusinessRule InnerRule { get; }
+
             protected override void Execute(RuleContext context) {
                 var address = (AddressSearchModel)context.Target;
                 // Outside range mode the inner rule never runs, so single-address searches skip

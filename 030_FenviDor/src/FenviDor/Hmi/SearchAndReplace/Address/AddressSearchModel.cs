@@ -227,8 +227,8 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			options.SubAddressOfUpper = writableAddress.SubAddress;
 
 			options.AddressLabelService = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService;
-			// The search range is always Current, whatever range the caller is using.
-			options.SearchRange = SearchRange.Current;
+			// The search range is always the current window, whatever range the caller is using.
+			options.SearchRange = SearchRange.CurrentWindow;
 
 			return options;
 		}

@@ -354,13 +354,13 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
                 tagAddressType = Model.Search.AddressType;
                 // An index below zero means the tag name carries none, and it is passed to the
                 // dialog as null.
-                Torvoto.StringHelper.TryGetArrayIndex(Model.Search.TagName,out index,out mainTagName);
+                FenviDor.StringHelper.TryGetArrayIndex(Model.Search.TagName,out index,out mainTagName);
             }
             else if (type == SearchAndReplaceType.Replace)
             {
                 deviceId = Model.Replace.DeviceId.Value;
                 tagAddressType = Model.Replace.AddressType;
-                Torvoto.StringHelper.TryGetArrayIndex(Model.Replace.TagName,out index,out mainTagName);
+                FenviDor.StringHelper.TryGetArrayIndex(Model.Replace.TagName,out index,out mainTagName);
             }
             else
             {
@@ -408,7 +408,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			var options = this.Model.Search.ToOptionsFindAddressTranslation(writableAddress);
 			// The graphic must implement IGraphicModel; its UniqueId scopes the search. Results
 			// keep their raw address as well.
-			return AddressSearchHelpers.FindAddressTranslation(this.hmiProject, options, monitor,
+			return AddressSearchHelpers.FindWindowAddresses(this.hmiProject, options, monitor,
 				result => callback(new SearchResult(result.Location, FormatAddress(result.Address), result.Address)), ((IGraphicModel)graphic).UniqueId);
 		}
 
@@ -418,7 +418,7 @@ namespace FenviDor.Hmi.SearchAndReplace.Address
 			// Same search with no source address; results carry only the formatted address.
 			IWritableAddress writableAddress = null;
 			var options = this.Model.Search.ToOptionsFindAddressTranslation(writableAddress);
-			return AddressSearchHelpers.FindAddressTranslation(this.hmiProject, options, monitor,
+			return AddressSearchHelpers.FindWindowAddresses(this.hmiProject, options, monitor,
 				result => callback(new SearchResult(result.Location, FormatAddress(result.Address))), ((IGraphicModel)graphic).UniqueId);
 		}
 		#endregion
