@@ -200,19 +200,19 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 {
                                     newFilePath = string.Format("{0}\\{1}.wcfg", filepathnew, oldDataTable.Rows[0]["WindowId"]);
                                     //基本画面不能覆盖
-                                    if (windowModel.Type.Equals(WindowType.BasicWindow))
+                                    if (windowModel.Type.Equals(WindowType.Basic))
                                     {
                                         hasBasicExist = true;
                                     }
                                     //右下角弹出窗
-                                    else if (windowModel.Type.Equals(WindowType.RightDownPopupWindow))
+                                    else if (windowModel.Type.Equals(WindowType.RightDown))
                                     {
                                         //直接CP，
                                         File.Copy(filepathOld, newFilePath, true);
                                         FenviDor.DAL.OperationRecordDAL.DeleteRightDownComponent();
                                     }
                                     //下拉窗
-                                    else if (windowModel.Type.Equals(WindowType.DropDownPopupWindow))
+                                    else if (windowModel.Type.Equals(WindowType.DropDown))
                                     {
                                         //直接CP，
                                         File.Copy(filepathOld, newFilePath, true);
@@ -306,11 +306,11 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                         //开启触发条件
                                                         switch (newTimer.TimerTriggerAndBreakInfo.TriggerCondition)
                                                         {
-                                                            case TriggerCondition.Bit:
+                                                            case TriggerCondition.BitStatus:
                                                                 if (newTimer.TimerTriggerAndBreakInfo.TriggerBitAddress.Abbreviation != t.TimerTriggerAndBreakInfo.TriggerBitAddress.Abbreviation)
                                                                     return false;
                                                                 break;
-                                                            case TriggerCondition.Word:
+                                                            case TriggerCondition.WordValue:
                                                                 if (newTimer.TimerTriggerAndBreakInfo.TriggerWordAddress.Abbreviation != t.TimerTriggerAndBreakInfo.TriggerWordAddress.Abbreviation)
                                                                     return false;
                                                                 break;
@@ -414,14 +414,14 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                             {
                                                                 switch (newTimer.TimerFunctionInfo.SettingBitAndWord)
                                                                 {
-                                                                    case SettingBitAndWordType.Bit:
+                                                                    case SettingBitAndWordType.BitSetting:
                                                                         if (newTimer.TimerFunctionInfo.SettingWay != t.TimerFunctionInfo.SettingWay
                                                                             || newTimer.TimerFunctionInfo.BitAddress.Abbreviation != t.TimerFunctionInfo.BitAddress.Abbreviation)
                                                                         {
                                                                             return false;
                                                                         }
                                                                         break;
-                                                                    case SettingBitAndWordType.Word:
+                                                                    case SettingBitAndWordType.WordSetting:
                                                                         if (newTimer.TimerFunctionInfo.TimerFunctionSetting != t.TimerFunctionInfo.TimerFunctionSetting
                                                                         || newTimer.TimerFunctionInfo.WordAddress != t.TimerFunctionInfo.WordAddress)
                                                                         {
@@ -523,7 +523,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         {
                                             switch (td.ExecuteType)
                                             {
-                                                case HMIWindowExecuteType.Bit:
+                                                case HMIWindowExecuteType.BitSetting:
                                                     if (td.BitAddress != null)
                                                     {
                                                         if (!devicesId.Contains(td.BitAddress.DeviceId))
@@ -532,7 +532,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                         }
                                                     }
                                                     break;
-                                                case HMIWindowExecuteType.Word:
+                                                case HMIWindowExecuteType.WordSetting:
 
                                                     if (td.WordAddress != null)
                                                     {
@@ -562,7 +562,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             if (popup != null)
                                             {
                                                 //HMILED panel关闭浮动窗口和系统设置浮动窗口 不能插到系统弹出窗口里 
-                                                if (windowModel.Type.Equals(WindowType.StandardWindow) && popup.CommonInfo.WindowType == PopupWindowType.TriggerBitPopup && popup.CommonInfo.TriggerBit.Abbreviation == "SRWR.B0.2")
+                                                if (windowModel.Type.Equals(WindowType.StandardWindow) && popup.CommonInfo.WindowType == PopupWindowType.BitTrigger && popup.CommonInfo.TriggerBit.Abbreviation == "SRWR.B0.2")
                                                     continue;
                                                 // Popups with the same window type and the same
                                                 // trigger-bit address count as the same control.
@@ -576,11 +576,11 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                     {
                                                         switch (popup.CommonInfo.WindowType)
                                                         {
-                                                            case PopupWindowType.TriggerBitPopup:
+                                                            case PopupWindowType.BitTrigger:
                                                                 if (newPopup.CommonInfo.TriggerBit.Abbreviation == popup.CommonInfo.TriggerBit.Abbreviation)
                                                                     result = true;
                                                                 break;
-                                                            case PopupWindowType.TriggerWordPopup:
+                                                            case PopupWindowType.WordSetting:
                                                                 break;
                                                         }
                                                     }
@@ -608,7 +608,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                                     break;
                                                                 case TouchSimulationModes.Word:
                                                                     if (newTouchSource.GenericSettings.TriggerConditions.Count == touchSource.GenericSettings.TriggerConditions.Count
-                                                                    && newTouchSource.GenericSettings.TriggerCondition == touchSource.GenericSettings.TriggerCondition && touchSource.GenericSettings.TriggerCondition == TriggerCondition.Bit
+                                                                    && newTouchSource.GenericSettings.TriggerCondition == touchSource.GenericSettings.TriggerCondition && touchSource.GenericSettings.TriggerCondition == TriggerCondition.BitStatus
                                                                     && newTouchSource.GenericSettings.TriggerBitAddress.Abbreviation == touchSource.GenericSettings.TriggerBitAddress.Abbreviation
                                                                     )
                                                                     {
@@ -1109,8 +1109,8 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         // name fragment that depends on the target model. If no
                                         // collected window name contains it, the Key is
                                         // Guid.Empty.
-                                        if ((currentWindowType == WindowType.DropDownPopupWindow ||
-                                            currentWindowType == WindowType.RightDownPopupWindow))
+                                        if ((currentWindowType == WindowType.DropDown ||
+                                            currentWindowType == WindowType.RightDown))
                                         {
                                             //下拉窗和右下角弹出窗中的跳转指向设置画面
                                             if (test4.FuncType == SwitchWindowFuncType.JumpBack)
@@ -1179,7 +1179,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         {
                                             case RegisterControlType.None:
                                                 break;
-                                            case RegisterControlType.Bit:
+                                            case RegisterControlType.BitRegister:
 
                                                 if (regControl.Bit != null && regControl.Bit.Address != null && regControl.Bit.Address.Raw != null)
                                                 {
@@ -1190,7 +1190,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                 }
 
                                                 break;
-                                            case RegisterControlType.Word:
+                                            case RegisterControlType.WordRegister:
 
                                                 if (regControl.Word != null && regControl.Word.Address != null && regControl.Word.Address.Raw != null)
                                                 {
@@ -1201,7 +1201,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                 }
 
                                                 break;
-                                            case RegisterControlType.Combined:
+                                            case RegisterControlType.MultiBitCombine:
 
                                                 if (regControl.Combined != null && regControl.Combined.Address != null && regControl.Combined.Address.Raw != null)
                                                 {
@@ -1223,20 +1223,20 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                     {
                                         case RegisterControlType.None:
                                             break;
-                                        case RegisterControlType.Bit:
+                                        case RegisterControlType.BitRegister:
                                             if (switchModel.Indicator.BitAddress != null && !devicesId.Contains(switchModel.Indicator.BitAddress.DeviceId))
                                             {
                                                 switchModel.Indicator.BitAddress.DeviceId = deviceLocalInfo.Id;
                                             }
                                             break;
-                                        case RegisterControlType.Word:
+                                        case RegisterControlType.WordRegister:
                                             if (switchModel.Indicator.WordAddress != null && !devicesId.Contains(switchModel.Indicator.WordAddress.DeviceId))
                                             {
                                                 switchModel.Indicator.WordAddress.DeviceId = deviceLocalInfo.Id;
                                             }
 
                                             break;
-                                        case RegisterControlType.Combined:
+                                        case RegisterControlType.MultiBitCombine:
                                             if (switchModel.Indicator.MultiCombineAddress != null && !devicesId.Contains(switchModel.Indicator.MultiCombineAddress.DeviceId))
                                             {
                                                 switchModel.Indicator.MultiCombineAddress.DeviceId = deviceLocalInfo.Id;
@@ -1767,10 +1767,10 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                     {
                                         switch (touchSourceModel.GenericSettings.TriggerCondition)
                                         {
-                                            case TriggerCondition.Bit:
+                                            case TriggerCondition.BitStatus:
 
                                                 break;
-                                            case TriggerCondition.Word:
+                                            case TriggerCondition.WordValue:
 
                                                 break;
                                             case TriggerCondition.Condition:
