@@ -337,7 +337,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -369,7 +369,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -404,7 +404,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -437,7 +437,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -466,7 +466,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -496,7 +496,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -534,7 +534,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                         {
                             ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                         }
-                        if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                        if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                         {
                             ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                         }
@@ -727,7 +727,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             target.SetStationAddress(AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress()));
 
             // 修改后的地址是本机系统地址没有间接地址
-            target.NewSubAddressIndexType = NumberType.Value;
+            target.NewSubAddressIndexType = NumberType.Constant;
         }
 
         /// <summary>
@@ -759,7 +759,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                 newAddress.Raw.UseStationAddress = false;
 
                 // 修改后的地址是本机系统地址没有间接地址
-                newAddress.Raw.NewSubAddressIndexType = NumberType.Value;
+                newAddress.Raw.NewSubAddressIndexType = NumberType.Constant;
             }
         }
 
