@@ -248,7 +248,7 @@ namespace FenviDor.Pads.SearchAndReplace
                             model.AddressType == AddressType.Bit && !model.UseByteReference);
                         }
 
-                        // Sub addresses count only for PLC addresses, either in byte reference or
+                        // Sub addresses count only for bit addresses, either in byte reference or
                         // when the register has a sub address. Otherwise equal main addresses are
                         // a valid range, whatever the sub values are.
                         var hasSubAddr = model.AddressType == AddressType.Bit && (model.UseByteReference || (!model.UseByteReference && registerInfo != null && registerInfo.HasSubAddr));
@@ -302,7 +302,7 @@ namespace FenviDor.Pads.SearchAndReplace
                         if (registerInfo != null)
                         {
                             addressString.Append(registerInfo.Name);
-                            // The ".B" marker and the dotted sub address appear for PLC byte
+                            // The ".B" marker and the dotted sub address appear for bit byte
                             // reference, or for a register that has a sub address.
                             addressString.Append(model.AddressType == AddressType.Bit && model.UseByteReference ? ".B" : string.Empty);
                             addressString.Append(registerInfo.HasSubIndex ? global::FenviDor.Hmi.Address.AddressHelper.GetAddressHexValue(model.SubAddressIndex, registerInfo.SubIndexType) : string.Empty);

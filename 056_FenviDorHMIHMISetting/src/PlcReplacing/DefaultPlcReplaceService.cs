@@ -10,6 +10,7 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Macro;
 using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Formula;
@@ -336,7 +337,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -368,7 +369,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -403,7 +404,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -436,7 +437,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -465,7 +466,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -495,7 +496,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                     }
-                    if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                    if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                     {
                         ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                     }
@@ -533,7 +534,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                         {
                             ReplacePlcCoreNew(project, mappings, sourceDevice, address.StationAddress as IWritableAddress, targetDevice);
                         }
-                        if (address.NewSubAddressIndexType == NumberType.Address && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
+                        if (address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null && address.NewSubAddressIndex.DeviceId == sourceDevice.Id)
                         {
                             ReplacePlcCoreNew(project, mappings, sourceDevice, address.NewSubAddressIndex as IWritableAddress, targetDevice);
                         }
@@ -726,7 +727,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             target.SetStationAddress(AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress()));
 
             // 修改后的地址是本机系统地址没有间接地址
-            target.NewSubAddressIndexType = NumberType.Value;
+            target.NewSubAddressIndexType = NumberType.Constant;
         }
 
         /// <summary>
@@ -758,7 +759,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                 newAddress.Raw.UseStationAddress = false;
 
                 // 修改后的地址是本机系统地址没有间接地址
-                newAddress.Raw.NewSubAddressIndexType = NumberType.Value;
+                newAddress.Raw.NewSubAddressIndexType = NumberType.Constant;
             }
         }
 
