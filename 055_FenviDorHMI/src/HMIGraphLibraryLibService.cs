@@ -290,7 +290,7 @@ namespace FenviDor.HMI
         public GraphMetaData ShowSelectGraphDialog(GraphLibraryDialogType graphLibraryDialogType = GraphLibraryDialogType.All, string defaultGraphCategory = null)
         {
             GraphMetaData graph =null;
-            var viewModel = new GraphLibViewModelNew(GraphLibType.Project);
+            var viewModel = new GraphLibViewModelNew(GraphLibType.ProjectLib);
             if (IoC.Get<IWindowManager>().ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
                 graph = viewModel.CurrentGraph;

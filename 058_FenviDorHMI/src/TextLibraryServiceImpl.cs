@@ -216,7 +216,7 @@ namespace FenviDor.HMI
 
             Items = new KeyBasedShadowCollection<Guid, ITextLibraryItem>(ObservableItems,
                 item => item.Id,
-                TextLibrary.CheckIdArgument,
+                FenviDor.Hmi.IdentifierConstraint.TextLibrary.CheckIdArgument,
                 guid => $"Can not find text library of id:{guid}");
         }
 

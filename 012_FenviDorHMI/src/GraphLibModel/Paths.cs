@@ -33,7 +33,11 @@ namespace FenviDor.HMI.GraphLibModel
         /// <summary>
         /// 组件图库
         /// </summary>
-        ComponentLib
+        ComponentLib,
+        // The graph library dialogs' other kinds (HMIGraphLibraryLibService, GraphLibViewModelNew): without the project root.
+        SystemGraphLib,
+        Normal,
+        Example
     }
 
     public enum DisplayType

@@ -11,9 +11,9 @@ namespace FenviDor.HMI.Converters
         {
             // Value must be a boxed GraphLibType; any other type throws an invalid cast.
             var res = (GraphLibType) value;
-            // Select and Part show "SelectAndExit" and hide "Import"; every other lib type does
+            // The picture and component selections show "SelectAndExit" and hide "Import"; every other lib type does
             // the opposite.
-            if (res == GraphLibType.Select || res == GraphLibType.Part)
+            if (res == GraphLibType.SelectPictureLib || res == GraphLibType.ComponentLib)
             {
                 if (parameter?.ToString() == "SelectAndExit")
                 {

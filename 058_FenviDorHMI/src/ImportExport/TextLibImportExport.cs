@@ -18,6 +18,7 @@ using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using Torvoto.Helper;
 using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.ImportExport
@@ -82,7 +83,7 @@ namespace FenviDor.HMI.ImportExport
             var windowsManager = IoC.Get<IWindowManager>();
 
             var list = new List<string> {StringParser.Parse("${res:TextLib_ExportSuccessCount}").FormatWith(textItemInfos.Count)};
-            ImportExportMessageBoxViewModel viewModel = new ImportExportMessageBoxViewModel(list, saveDialog.FileName);
+            ImportExportMessageBoxViewModel viewModel = new ImportExportMessageBoxViewModel(list, saveDialog.FileName, false);
             windowsManager.ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
         }
         /// <summary>
@@ -209,11 +210,11 @@ namespace FenviDor.HMI.ImportExport
                                 {
                                     var viewModel = new ImportExportMessageBoxViewModel(resultList, true);
                                     windowsManager.ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
-                                    // OverAll removes the repeated names from the result, so only
-                                    // new entries are imported. NoAll cancels the whole import.
+                                    // Skip removes the repeated names from the result, so only
+                                    // new entries are imported. Cancel cancels the whole import.
                                     // Any other result returns every entry, and existing ones are
                                     // overwritten.
-                                    if (viewModel.Result == EnumAddressLableMsgBoxResult.OverAll)
+                                    if (viewModel.Result == EnumAddressLableMsgBoxResult.Skip)
                                     {
                                         foreach (var name in _repeatNames)
                                         {
@@ -222,7 +223,7 @@ namespace FenviDor.HMI.ImportExport
                                         _repeatNames.Clear();
                                         return textItemList;
                                     }
-                                    if(viewModel.Result==EnumAddressLableMsgBoxResult.NoAll)
+                                    if(viewModel.Result==EnumAddressLableMsgBoxResult.Cancel)
                                         return null;
                                 }
                                 else

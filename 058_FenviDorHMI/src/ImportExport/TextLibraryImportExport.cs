@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Caliburn.Micro;
 using CsvHelper;
+using Torvoto.Helper;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.FsDataException;
@@ -284,10 +285,10 @@ namespace FenviDor.HMI.ImportExport
             {
                 var dataContext = new ImportExportMessageBoxViewModel(importReportMessage, true);
                 wm.ShowDialog(dataContext, settings: WindowManagerSettings.DefaultShowDialogSettings);
-                // Accept keeps the existing item ids for overwritten items so references to them
+                // Override keeps the existing item ids for overwritten items so references to them
                 // stay intact; Cancel keeps only new items; AcceptAll clears both lists so nothing
                 // is imported.
-                if (dataContext.Result == EnumAddressLableMsgBoxResult.Accept)
+                if (dataContext.Result == EnumAddressLableMsgBoxResult.Override)
                 {
                     foreach (var addr in ignoreList)
                     {                       
