@@ -309,7 +309,7 @@ namespace FenviDor.HMI
             // so no further navigation is needed.
             if (locatingContext.CurrentFrame is IdentityLocationFrame)
             {
-                return TaskExtensions.FromResult();
+                return FenviDor.TaskExtensions.FromResult();
             }
 
             // Frames are dequeued in order: the channel index first, then the identity that names
