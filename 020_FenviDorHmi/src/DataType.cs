@@ -95,6 +95,24 @@ namespace FenviDor.Hmi
         QWord,
         EWord,
         QDWord,
-        EDWord
+        EDWord,
+        // Read by 019's NumberControl (its default) and 008's FunctionKeyOperMapper.
+        Decimal,
+        // Read by 019's DataInputBox and NumericState (the number box's digit and range rules).
+        UD,
+        DD,
+        UW,
+        DW,
+        UL,
+        DL,
+        LONG,
+        ULONG,
+        L,
+        REAL,
+        ULL,
+        LL,
+        I,
+        F,
+        E
     }
 }

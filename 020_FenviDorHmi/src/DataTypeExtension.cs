@@ -96,6 +96,22 @@ namespace FenviDor.Hmi
                 case DataType.EWord: return DataTypeDto.EWord;
                 case DataType.QDWord: return DataTypeDto.QDWord;
                 case DataType.EDWord: return DataTypeDto.EDWord;
+                case DataType.Decimal: return DataTypeDto.Decimal;
+                case DataType.UD: return DataTypeDto.UD;
+                case DataType.DD: return DataTypeDto.DD;
+                case DataType.UW: return DataTypeDto.UW;
+                case DataType.DW: return DataTypeDto.DW;
+                case DataType.UL: return DataTypeDto.UL;
+                case DataType.DL: return DataTypeDto.DL;
+                case DataType.LONG: return DataTypeDto.LONG;
+                case DataType.ULONG: return DataTypeDto.ULONG;
+                case DataType.L: return DataTypeDto.L;
+                case DataType.REAL: return DataTypeDto.REAL;
+                case DataType.ULL: return DataTypeDto.ULL;
+                case DataType.LL: return DataTypeDto.LL;
+                case DataType.I: return DataTypeDto.I;
+                case DataType.F: return DataTypeDto.F;
+                case DataType.E: return DataTypeDto.E;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -182,6 +198,22 @@ namespace FenviDor.Hmi
                 case DataTypeDto.EWord: return DataType.EWord;
                 case DataTypeDto.QDWord: return DataType.QDWord;
                 case DataTypeDto.EDWord: return DataType.EDWord;
+                case DataTypeDto.Decimal: return DataType.Decimal;
+                case DataTypeDto.UD: return DataType.UD;
+                case DataTypeDto.DD: return DataType.DD;
+                case DataTypeDto.UW: return DataType.UW;
+                case DataTypeDto.DW: return DataType.DW;
+                case DataTypeDto.UL: return DataType.UL;
+                case DataTypeDto.DL: return DataType.DL;
+                case DataTypeDto.LONG: return DataType.LONG;
+                case DataTypeDto.ULONG: return DataType.ULONG;
+                case DataTypeDto.L: return DataType.L;
+                case DataTypeDto.REAL: return DataType.REAL;
+                case DataTypeDto.ULL: return DataType.ULL;
+                case DataTypeDto.LL: return DataType.LL;
+                case DataTypeDto.I: return DataType.I;
+                case DataTypeDto.F: return DataType.F;
+                case DataTypeDto.E: return DataType.E;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

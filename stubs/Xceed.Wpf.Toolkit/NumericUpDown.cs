@@ -153,6 +153,12 @@ namespace Microsoft.Windows.Controls
             get { return (string)GetValue(FormatStringProperty); }
             set { SetValue(FormatStringProperty, value); }
         }
+
+        /// <summary>Enables the spinner buttons again for the current value and range.</summary>
+        public void UpdateValidSpinDirection()
+        {
+            SetValidSpinDirection();
+        }
     }
 
     /// <summary>The up-down box of a numeric type T: parsing, range clamping and stepping through the given functions.</summary>

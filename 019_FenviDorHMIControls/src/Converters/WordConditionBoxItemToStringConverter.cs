@@ -21,10 +21,10 @@ namespace FenviDor.HMI.Controls.Converters
             {
                 switch ((NumberType)values[0])
                 {
-                    case NumberType.Integer:
+                    case NumberType.Variable:
                         return string.Format(format, (string)values[1]);
 
-                    case NumberType.Real:
+                    case NumberType.Constant:
                         // The double is formatted with the current thread culture, not the binding
                         // culture.
                         return string.Format(format, ((double)values[2]).ToString());

@@ -347,6 +347,54 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(EDWord))]
         EDWord,
+
+        [EnumMember(Value = nameof(Decimal))]
+        Decimal,
+
+        [EnumMember(Value = nameof(UD))]
+        UD,
+
+        [EnumMember(Value = nameof(DD))]
+        DD,
+
+        [EnumMember(Value = nameof(UW))]
+        UW,
+
+        [EnumMember(Value = nameof(DW))]
+        DW,
+
+        [EnumMember(Value = nameof(UL))]
+        UL,
+
+        [EnumMember(Value = nameof(DL))]
+        DL,
+
+        [EnumMember(Value = nameof(LONG))]
+        LONG,
+
+        [EnumMember(Value = nameof(ULONG))]
+        ULONG,
+
+        [EnumMember(Value = nameof(L))]
+        L,
+
+        [EnumMember(Value = nameof(REAL))]
+        REAL,
+
+        [EnumMember(Value = nameof(ULL))]
+        ULL,
+
+        [EnumMember(Value = nameof(LL))]
+        LL,
+
+        [EnumMember(Value = nameof(I))]
+        I,
+
+        [EnumMember(Value = nameof(F))]
+        F,
+
+        [EnumMember(Value = nameof(E))]
+        E,
     }
 
     /// <summary>
