@@ -28,27 +28,27 @@ namespace FenviDor.HMI.Controls.Converters
             // Any value that matches no DataType shows as an empty string.
             string result = "";
 
-            if (value.ToString() == DataType.SixteenNoSign.ToString())
+            if (value.ToString() == DataType.UInt16.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}");
             }
-            else if (value.ToString() == DataType.SixteenSign.ToString())
+            else if (value.ToString() == DataType.Int16.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}");
             }
-            else if (value.ToString() == DataType.ThirtyTwoNoSign.ToString())
+            else if (value.ToString() == DataType.UInt32.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}");
             }
-            else if (value.ToString() == DataType.ThirtyTwoSign.ToString())
+            else if (value.ToString() == DataType.Int32.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}");
             }
-            else if (value.ToString() == DataType.Sixteenbitbcd.ToString())
+            else if (value.ToString() == DataType.BCD16.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}");
             }
-            else if (value.ToString() == DataType.ThritytwoBitBCD.ToString())
+            else if (value.ToString() == DataType.BCD32.ToString())
             {
                 result = StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}");
             }

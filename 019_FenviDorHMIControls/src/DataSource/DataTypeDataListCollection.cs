@@ -46,12 +46,12 @@ namespace FenviDor.HMI.Controls.DataSource
         {
             // Hex16, Hex32, Binary16 and Binary32 are not offered here, although
             // DataTypeStringConverter can display them.
-            Items.Add(new NameValuePair(DataType.SixteenNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}")));
-            Items.Add(new NameValuePair(DataType.SixteenSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}")));
-            Items.Add(new NameValuePair(DataType.ThirtyTwoNoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}")));
-            Items.Add(new NameValuePair(DataType.ThirtyTwoSign, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}")));
-            Items.Add(new NameValuePair(DataType.Sixteenbitbcd, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}")));
-            Items.Add(new NameValuePair(DataType.ThritytwoBitBCD, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}")));
+            Items.Add(new NameValuePair(DataType.UInt16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenNoSign}")));
+            Items.Add(new NameValuePair(DataType.Int16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.SixteenSign}")));
+            Items.Add(new NameValuePair(DataType.UInt32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoNoSign}")));
+            Items.Add(new NameValuePair(DataType.Int32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThirtyTwoSign}")));
+            Items.Add(new NameValuePair(DataType.BCD16, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Sixteenbitbcd}")));
+            Items.Add(new NameValuePair(DataType.BCD32, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.ThritytwoBitBCD}")));
             Items.Add(new NameValuePair(DataType.Single, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Single}")));
             Items.Add(new NameValuePair(DataType.Double, StringParser.Parse("${res:FenviDor.HMI.Formula.DataTypeInfo.Double}")));
             Items.Add(new NameValuePair(DataType.UInt64, StringParser.Parse("${res:FenviDor.Components.UInt64}")));
