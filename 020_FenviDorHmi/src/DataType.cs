@@ -113,6 +113,10 @@ namespace FenviDor.Hmi
         LL,
         I,
         F,
-        E
+        E,
+        // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
+        Sum,
+        // Read by 017's FileManagerSettingInfo: the variable file name's word address.
+        HexBcd
     }
 }

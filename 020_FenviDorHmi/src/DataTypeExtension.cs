@@ -112,6 +112,8 @@ namespace FenviDor.Hmi
                 case DataType.I: return DataTypeDto.I;
                 case DataType.F: return DataTypeDto.F;
                 case DataType.E: return DataTypeDto.E;
+                case DataType.Sum: return DataTypeDto.Sum;
+                case DataType.HexBcd: return DataTypeDto.HexBcd;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -214,6 +216,8 @@ namespace FenviDor.Hmi
                 case DataTypeDto.I: return DataType.I;
                 case DataTypeDto.F: return DataType.F;
                 case DataTypeDto.E: return DataType.E;
+                case DataTypeDto.Sum: return DataType.Sum;
+                case DataTypeDto.HexBcd: return DataType.HexBcd;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

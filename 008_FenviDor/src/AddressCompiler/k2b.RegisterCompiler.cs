@@ -108,8 +108,8 @@ namespace AddressCompiler
         public static Var BuildVarFromAddress(this object a, object b)
         {
             var services = (HmiServiceContainer)((IBuildContext)b).Services;
-            object c = MxwZidWs0w(a,
-                services.DSmsQIQ7GR(),
+            object c = BuildAddressValue(a,
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
@@ -154,7 +154,7 @@ namespace AddressCompiler
             bool o;
             // The sub-index flag comes from the out value of the view model, not from a register
             // lookup.
-            return BuildVar(new AddressViewModel((INewAddress)a, (IReadonlyDeviceService)c,
+            return BuildVar(new AddressViews.AddressViewModel((INewAddress)a, (IReadonlyDeviceService)c,
                 (IReadonlyAddressLabelService)f, (IDeviceTagService)g,
                 (IVariableTagService)i, out o, false, default(MultiBitCombineDataType?), default(int?), false),
                 b, f, i, o);
@@ -330,7 +330,7 @@ namespace AddressCompiler
                     break;
 
                 case DataType.String:
-                case DataType.Boolean:
+                case DataType.Bool:
                     break;
 
                 default:
@@ -347,7 +347,7 @@ namespace AddressCompiler
             var deviceService = (IReadonlyDeviceService)b;
             var p = new RegPrm();
             IDevice t = deviceService.Devices.GetValue(address.TargetId());
-            IRegister w = AddressHelper.GetRegister(t, address.RegisterRef(), address.rVGP6Ecli6());
+            IRegister w = AddressHelper.GetRegister(t, address.RegisterRef(), address.FormulaKey());
 
             ApplyRegisterFlags(a, p, t);
             ApplyDeviceRegister(a, t, p, b);
@@ -485,7 +485,7 @@ namespace AddressCompiler
                         case DataType.BCD16:
                         case DataType.Hex16:
                         case DataType.Binary16:
-                        case DataType.Boolean:
+                        case DataType.Bool:
                             size = 1;
                             break;
 
@@ -596,7 +596,7 @@ namespace AddressCompiler
 
             if (((IDevice)c).DeviceType == DeviceType.SystemParam)
             {
-                FormulaRegisterKey key = address.rVGP6Ecli6().Value;
+                FormulaRegisterKey key = address.FormulaKey().Value;
                 if (key.RegisterType == FormulaRegisterType.System || key.RegisterType == FormulaRegisterType.AdditionalSystem)
                 {
                     BitHelper.SetBitOn(ref regPrm._flag, 31); // 只读
@@ -821,7 +821,7 @@ namespace AddressCompiler
             var address = (IAddressInfo)a;
             if (((IDevice)c).DeviceType == DeviceType.SystemParam)
             {
-                return ((IFormulaRegistry)b).GetFormulaRegisterId(address.rVGP6Ecli6().Value);
+                return ((IFormulaRegistry)b).GetFormulaRegisterId(address.FormulaKey().Value);
             }
             return Convert.ToUInt16(address.RegisterRef().Value.Id);
         }

@@ -395,6 +395,12 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(E))]
         E,
+
+        [EnumMember(Value = nameof(Sum))]
+        Sum,
+
+        [EnumMember(Value = nameof(HexBcd))]
+        HexBcd,
     }
 
     /// <summary>
