@@ -96,6 +96,24 @@ namespace FenviDor.Hmi
         EWord,
         QDWord,
         EDWord,
+        // Read by 019's NumberControl (its default) and 008's FunctionKeyOperMapper.
+        Decimal,
+        // Read by 019's DataInputBox and NumericState (the number box's digit and range rules).
+        UD,
+        DD,
+        UW,
+        DW,
+        UL,
+        DL,
+        LONG,
+        ULONG,
+        L,
+        REAL,
+        ULL,
+        LL,
+        I,
+        F,
+        E,
         // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
         Sum,
         // Read by 017's FileManagerSettingInfo: the variable file name's word address.
