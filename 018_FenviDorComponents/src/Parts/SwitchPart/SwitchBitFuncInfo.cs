@@ -210,7 +210,7 @@ namespace FenviDor.Components.Parts.SwitchPart
    {
     PulseWidth = 0.2;
     Address = AddressInfo.CreateAsChild();
-    Address.AddressType = AddressTypeEnum.GlobalRegister;
+    Address.AddressType = AddressTypeEnum.Direct;
     Address.DeviceId = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo").DeviceId;
     SetContent();
    }
@@ -267,10 +267,10 @@ namespace FenviDor.Components.Parts.SwitchPart
 
    switch (clone.Address.AddressType)
    {
-    case AddressTypeEnum.GlobalRegister:
+    case AddressTypeEnum.Direct:
      AddressInfo.RefreshRegisters(clone.Address.DeviceInfo, clone.Address.SpecifiedRegisterId, clone.Address.RegisterCollection, !clone.Address.UseByteReference);
      break;
-    case AddressTypeEnum.DeviceShare:
+    case AddressTypeEnum.Tag:
      AddressInfo.RefreshRegisters(clone.Address.DeviceInfo, clone.Address.SpecifiedRegisterId, clone.Address.RegisterCollection, false);
      break;
    }

@@ -13,6 +13,7 @@ using System.ComponentModel;
 using Torvoto;
 using Torvoto.Core;
 using FenviDor.Hmi.Reference;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

@@ -654,7 +654,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                     case SwitchWordFuncType.Bitwise:
                         Content = String.Format("{0} {1} {2} {3}",
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFuncType.Bitwise}"),
-                            (this.BitwiseMode == SwitchBitwiseMode.LeftShift) ?
+                            (this.BitwiseMode == SwitchBitwiseMode.Add) ?
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Add.RadioButton}") :
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Subtract.RadioButton}"),
                             add,
@@ -725,14 +725,14 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 ConstantValue = DataInfo.CreateAsChild();
                 this.ConstantValue.Constant = "0";
                 this.ASCIIVariable = AddressInfo.CreateAsChild();
-                this.ASCIIVariable.AddressType = FenviDor.Hmi.Address.AddressType.Label;
+                this.ASCIIVariable.AddressType = FenviDor.Hmi.Address.AddressType.Tag;
                 this.BitwiseDigit = 1;
                 // By default all 16 low bits are set, shown as "FFFF".
                 this.LogicConstant = 0XFFFF;
                 this.LogicVariable = AddressInfo.CreateAsChild();
-                this.LogicVariable.AddressType = FenviDor.Hmi.Address.AddressType.Label;
+                this.LogicVariable.AddressType = FenviDor.Hmi.Address.AddressType.Tag;
                 this.Address = AddressInfo.CreateAsChild();
-                this.Address.AddressType = FenviDor.Hmi.Address.AddressType.Label;
+                this.Address.AddressType = FenviDor.Hmi.Address.AddressType.Tag;
                 // A new action targets the device of the HMI that is currently open.
                 this.Address.DeviceId = Torvoto.Core.AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]).DeviceId;
                 Init();
@@ -762,10 +762,10 @@ namespace FenviDor.Components.Parts.SwitchPart {
         }
 
         private void Init() {
-            // The data type is switched on only to set BYTE_ARRAY and is then switched off, so the
+            // The data type is switched on only to set ASCII and is then switched off, so the
             // ASCII variable keeps that type.
             this.ASCIIVariable.DataTypeIsEnabled = true;
-            this.ASCIIVariable.DataType = FenviDor.Hmi.DataType.BYTE_ARRAY;
+            this.ASCIIVariable.DataType = FenviDor.Hmi.DataType.ASCII;
             this.ASCIIVariable.DataTypeIsEnabled = false;
             this.ASCIIVariable.WordCountIsEnabled =  true;
             // For ASCII conversion the target address data type is locked. For every other type it
@@ -1071,7 +1071,7 @@ namespace FenviDor.Components.Parts.SwitchPart {
                 // Direct addresses rebuild the clone's register list, honouring UseByteReference.
                 // Label addresses pass false, so the selected register is left unchanged.
                 FenviDor.Models.HMI.AddressInfo.RefreshRegisters(clone.Address.DeviceInfo, clone.Address.SpecifiedRegisterId, clone.Address.RegisterCollection, !clone.Address.UseByteReference);
-            } else if (clone.Address.AddressType == AddressType.Label) { //调用RefreshRegisters方法但不改变寄存器
+            } else if (clone.Address.AddressType == AddressType.Tag) { //调用RefreshRegisters方法但不改变寄存器
                 FenviDor.Models.HMI.AddressInfo.RefreshRegisters(clone.Address.DeviceInfo, clone.Address.SpecifiedRegisterId, clone.Address.RegisterCollection, false);
             }
             // Rebuilds the clone's word-count choices from its own data type and register width,

@@ -11,6 +11,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         Paste,
 
-        DeleteRow
+        DeleteRow,
+
+        GCodeFileOperation
     }
 }
