@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using FenviDor.GraphicsDesign;
+using Torvoto;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 
 namespace FenviDor.Components {

@@ -1,5 +1,6 @@
 using Csla.Xaml;
 using FenviDor.GraphicsDesign;
+using Torvoto;
 using Xceed.Wpf.Toolkit;
 using Xceed.Wpf.Toolkit.Primitives;
 using System;
@@ -187,9 +188,9 @@ namespace FenviDor.Components
                 _height = this.GetTemplateChild("PART_Height") as IntegerUpDown;
                 _heightPropertyStatus = this.GetTemplateChild("PART_HeightPropertyStatus") as PropertyStatus;
                 _positionText = this.GetTemplateChild("PART_PositionText") as TextBlock;
-                // The caption reads as a position for a Rect and as a point for any other position
+                // The caption reads as a position for a Position and as a point for any other position
                 // type.
-                if (GraphicsPositionType == GraphicsPositionType.Rect)
+                if (GraphicsPositionType == GraphicsPositionType.Position)
                 {
                     _positionText.Text = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Themes.LocatedPosition}");
                 }
