@@ -68,8 +68,7 @@ namespace FenviDor.Tests.Windows
         }
 
         /// <summary>
-        /// The windows here hold no graphics: the mappers are only looked up. The program's are not built yet (052's
-        /// registry names GraphicsMapper, declared nowhere; 045's GraphicModelMapper waits on models of its own).
+        /// The windows here hold no graphics: the mappers are only looked up, never called.
         /// </summary>
         private class NoGraphics : IGraphicsMapper, IGraphicModelMapper
         {
