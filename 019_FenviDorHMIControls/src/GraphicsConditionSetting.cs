@@ -162,13 +162,13 @@ namespace FenviDor.HMI.Controls
 
                 case DataType.Int:
                 case DataType.UInt:
-                case DataType.DInt:
+                case DataType.Int32:
                 case DataType.DWord:
                     return 32;
 
-                case DataType.LInt:
+                case DataType.Int64:
                 case DataType.LWord:
-                case DataType.ULInt:
+                case DataType.UInt64:
                     return 64;
                 case DataType.Reversible:
                     return 2;
@@ -226,7 +226,7 @@ namespace FenviDor.HMI.Controls
         {
             // This is deferred until the control has loaded, because template children may not
             // exist yet. It enters BitMode without transitions only when radBitMode is checked.
-            View.ExecuteOnLoad(this, (sender, args) =>
+            Caliburn.Micro.View.ExecuteOnLoad(this, (sender, args) =>
                                          {
                                              var radBitMode = GetTemplateChild("radBitMode") as RadioButton;
                                              if (radBitMode != null && radBitMode.IsChecked.Value)

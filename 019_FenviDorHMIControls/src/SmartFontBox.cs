@@ -122,7 +122,7 @@ namespace FenviDor.HMI.Controls
                 {
                     Source = this,
                     Mode = BindingMode.TwoWay,
-                    Converter = new BooleanToVisibilityConverterReverse()
+                    Converter = new Torvoto.Obdetor.Commons.Windows.Converters.InverseBooleanVisibilityConverter()
                 });
             // Hides the picker's null option, so a font colour can only be set to a real colour.
             this._ColorPicker.NullOperationVisibility = Visibility.Collapsed;

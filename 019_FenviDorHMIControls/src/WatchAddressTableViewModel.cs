@@ -37,7 +37,7 @@ namespace FenviDor.HMI.Controls
         #region Constructors and Destructors
 
         public WatchAddressTableViewModel([NotNull] WatchAddressTableInfo model,bool isSelecetExitValid=false)
-            : base(model, isViewCached: true, canCloseViewWhileEditing: true, showApplyButton: true)
+            : base(model)
         {
             if (model == null)
             {

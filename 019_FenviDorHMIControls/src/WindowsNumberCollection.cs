@@ -34,9 +34,9 @@ namespace FenviDor.HMI.Controls
         #region Public Methods
 
         /// <summary>
-        /// Lists Information windows unless another type is given.
+        /// Lists basic windows unless another type is given.
         /// </summary>
-        public static WindowsNumberCollection Fetch(WindowType type=WindowType.Information)
+        public static WindowsNumberCollection Fetch(WindowType type=WindowType.Basic)
         {
             return DataPortal.Fetch<WindowsNumberCollection>(type);
         }

@@ -117,6 +117,9 @@ namespace FenviDor.Hmi
         // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
         Sum,
         // Read by 017's FileManagerSettingInfo: the variable file name's word address.
-        HexBcd
+        HexBcd,
+        // Read by 019's GraphicsConditionSetting (a word address's bit count: 64 and 2).
+        LWord,
+        Reversible
     }
 }

@@ -114,6 +114,8 @@ namespace FenviDor.Hmi
                 case DataType.E: return DataTypeDto.E;
                 case DataType.Sum: return DataTypeDto.Sum;
                 case DataType.HexBcd: return DataTypeDto.HexBcd;
+                case DataType.LWord: return DataTypeDto.LWord;
+                case DataType.Reversible: return DataTypeDto.Reversible;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -218,6 +220,8 @@ namespace FenviDor.Hmi
                 case DataTypeDto.E: return DataType.E;
                 case DataTypeDto.Sum: return DataType.Sum;
                 case DataTypeDto.HexBcd: return DataType.HexBcd;
+                case DataTypeDto.LWord: return DataType.LWord;
+                case DataTypeDto.Reversible: return DataType.Reversible;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

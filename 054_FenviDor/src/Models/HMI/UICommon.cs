@@ -401,6 +401,12 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(HexBcd))]
         HexBcd,
+
+        [EnumMember(Value = nameof(LWord))]
+        LWord,
+
+        [EnumMember(Value = nameof(Reversible))]
+        Reversible,
     }
 
     /// <summary>
