@@ -38,21 +38,21 @@ namespace GraphicsFillBrushes
             // A LeftCross orientation turns each plain gradient type into its Cross form before
             // the flag switch, so only the LeftCross branch there tests the Cross types; a type
             // with no Cross form, or one already Cross, stays as it is.
-            if (orientation == GradientOrientationType.LeftCross)
+            if (orientation == GradientOrientationType.Scross)
             {
                 switch (gradientType)
                 {
-                    case GradientType.Linear:
-                        gradientType = GradientType.LinearCross;
+                    case GradientType.LinearGradient:
+                        gradientType = GradientType.LongDiamondGradient;
                         break;
-                    case GradientType.Rectangle:
-                        gradientType = GradientType.RectangleCross;
+                    case GradientType.RadialGradient:
+                        gradientType = GradientType.FlexDiamondGradient;
                         break;
-                    case GradientType.Radial:
-                        gradientType = GradientType.RadialCross;
+                    case GradientType.AxialGradient:
+                        gradientType = GradientType.AxialDiamondGradient;
                         break;
-                    case GradientType.Conical:
-                        gradientType = GradientType.ConicalCross;
+                    case GradientType.OctagonGradient:
+                        gradientType = GradientType.DiamondGradient;
                         break;
                 }
             }
@@ -71,17 +71,17 @@ namespace GraphicsFillBrushes
             // listed leaves _flag at zero.
             switch (fillType)
             {
-                case BackgroundFillType.Color:
+                case BackgroundFillType.None:
                     brush._flag = 1u;
                     break;
-                case BackgroundFillType.Pattern:
+                case BackgroundFillType.Texture:
                     brush._flag = 1u;
                     // The pattern index is stored one higher so that zero in bits 8 and up stays
                     // free; for example index 4 gives 1 | (5 << 8) = 0x501. ToUnsigned throws
                     // OverflowException if the index plus one is negative.
                     brush._flag |= ToUnsigned(GetTextureIndexOf(textureUri) + 1) << 8;
                     break;
-                case BackgroundFillType.Image:
+                case BackgroundFillType.SolidColor:
                     brush._flag = 3u;
                     break;
                 case BackgroundFillType.Gradient:
@@ -91,98 +91,98 @@ namespace GraphicsFillBrushes
                     // pair with no case here, such as RightCross with Radial, keeps only the kind.
                     switch (orientation)
                     {
-                        case GradientOrientationType.None:
+                        case GradientOrientationType.Forward:
                             switch (gradientType)
                             {
-                                case GradientType.Linear:
+                                case GradientType.LinearGradient:
                                     brush._flag |= 256u;
                                     break;
-                                case GradientType.Rectangle:
+                                case GradientType.RadialGradient:
                                     brush._flag |= 0u;
                                     break;
-                                case GradientType.Radial:
+                                case GradientType.AxialGradient:
                                     brush._flag |= 512u;
                                     break;
-                                case GradientType.Conical:
+                                case GradientType.OctagonGradient:
                                     brush._flag |= 768u;
+                                    break;
+                            }
+                            break;
+                        case GradientOrientationType.Backward:
+                            switch (gradientType)
+                            {
+                                case GradientType.LinearGradient:
+                                    brush._flag |= 1280u;
+                                    break;
+                                case GradientType.RadialGradient:
+                                    brush._flag |= 1024u;
+                                    break;
+                                case GradientType.AxialGradient:
+                                    brush._flag |= 1536u;
+                                    break;
+                                case GradientType.OctagonGradient:
+                                    brush._flag |= 1792u;
                                     break;
                             }
                             break;
                         case GradientOrientationType.Horizontal:
                             switch (gradientType)
                             {
-                                case GradientType.Linear:
-                                    brush._flag |= 1280u;
+                                case GradientType.LinearGradient:
+                                    brush._flag |= 3328u;
                                     break;
-                                case GradientType.Rectangle:
-                                    brush._flag |= 1024u;
+                                case GradientType.RadialGradient:
+                                    brush._flag |= 3072u;
                                     break;
-                                case GradientType.Radial:
-                                    brush._flag |= 1536u;
+                                case GradientType.AxialGradient:
+                                    brush._flag |= 3840u;
                                     break;
-                                case GradientType.Conical:
-                                    brush._flag |= 1792u;
+                                case GradientType.OctagonGradient:
+                                    brush._flag |= 3584u;
                                     break;
                             }
                             break;
                         case GradientOrientationType.Vertical:
                             switch (gradientType)
                             {
-                                case GradientType.Linear:
-                                    brush._flag |= 3328u;
-                                    break;
-                                case GradientType.Rectangle:
-                                    brush._flag |= 3072u;
-                                    break;
-                                case GradientType.Radial:
-                                    brush._flag |= 3840u;
-                                    break;
-                                case GradientType.Conical:
-                                    brush._flag |= 3584u;
-                                    break;
-                            }
-                            break;
-                        case GradientOrientationType.Center:
-                            switch (gradientType)
-                            {
-                                case GradientType.Linear:
+                                case GradientType.LinearGradient:
                                     brush._flag |= 4096u;
                                     break;
-                                case GradientType.Rectangle:
+                                case GradientType.RadialGradient:
                                     brush._flag |= 4352u;
                                     break;
-                                case GradientType.Radial:
+                                case GradientType.AxialGradient:
                                     brush._flag |= 4864u;
                                     break;
-                                case GradientType.Conical:
+                                case GradientType.OctagonGradient:
                                     brush._flag |= 4608u;
                                     break;
                             }
                             break;
-                        case GradientOrientationType.LeftCross:
+                        case GradientOrientationType.Scross:
                             switch (gradientType)
                             {
-                                case GradientType.LinearCross:
+                                case GradientType.LongDiamondGradient:
                                     brush._flag |= 2304u;
                                     break;
-                                case GradientType.RectangleCross:
+                                case GradientType.FlexDiamondGradient:
                                     brush._flag |= 2560u;
                                     break;
-                                case GradientType.RadialCross:
+                                case GradientType.AxialDiamondGradient:
                                     brush._flag |= 2816u;
                                     break;
-                                case GradientType.ConicalCross:
+                                case GradientType.DiamondGradient:
                                     brush._flag |= 2048u;
                                     break;
                             }
                             break;
-                        case GradientOrientationType.RightCross:
+                        case GradientOrientationType.None:
                             switch (gradientType)
                             {
-                                case GradientType.Linear:
+                                case GradientType.LinearGradient:
                                     brush._flag |= 5376u;
                                     break;
-                                case GradientType.Rectangle:
+                                case GradientType.RadialGradient:
                                     brush._flag |= 5120u;
                                     break;
                             }
@@ -192,7 +192,7 @@ namespace GraphicsFillBrushes
             }
             // Colour and pattern fills store the background colour in _pat and the foreground in
             // _bk; every other fill kind swaps the two.
-            bool colorFill = fillType == BackgroundFillType.Color || fillType == BackgroundFillType.Pattern;
+            bool colorFill = fillType == BackgroundFillType.None || fillType == BackgroundFillType.Texture;
             brush._pat = ParseColor(colorFill ? backgroundColor : foregroundColor, colorBits, option);
             brush._bk = ParseColor(colorFill ? foregroundColor : backgroundColor, colorBits, option);
             return brush;
