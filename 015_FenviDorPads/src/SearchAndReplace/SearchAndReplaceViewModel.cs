@@ -12,6 +12,7 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.SearchAndReplace;
+using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Project;

@@ -130,7 +130,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "Modbus")]
         Modbus,
         [EnumMember(Value = "IOTHubDevice")]
-        IOTHubDevice
+        IOTHubDevice,
+        [EnumMember(Value = "File")]
+        File
     }
 
     /// <summary>

@@ -63,6 +63,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.Modbus;
 			case DeviceType.IOTHubDevice:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.IOTHubDevice;
+			case DeviceType.File:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.File;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -124,6 +126,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.Modbus;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.IOTHubDevice:
 				return DeviceType.IOTHubDevice;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.File:
+				return DeviceType.File;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

@@ -43,7 +43,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // Read by 019's CSV tag export (labels on Modbus devices are skipped).
     Modbus,
     // Read by 019's MQTT monitor-point CSV export (points on IoT hub devices are skipped).
-    IOTHubDevice
+    IOTHubDevice,
+    // A file device (no station number), read by 015's address search dialog.
+    File
   }
 
   public enum AddressingModeType {
