@@ -54,7 +54,7 @@ namespace StaticPictures
             }
             // Width and height are the on-screen size times the scale, e.g. 120 wide at scaleX 0.5
             // gives 60.
-            return new TaggedPicture((byte[])normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel, graphic);
+            return new TaggedPicture(new GraphicImages.PictureInfo((byte[])normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel), graphic);
         }
     }
 }

@@ -125,7 +125,7 @@ namespace TextBuilding
                 // Any value other than Left, Right or Center, such as Stretch, throws
                 // InvalidEnumArgumentException instead of producing a record.
                 default:
-                    throw new System.ComponentModel.InvalidEnumArgumentException("position.HorizontalAlignment", (int)GetHorizontalAlignment(position), GetTypeFromHandle(GetTypeHandle(16778810)));
+                    throw new System.ComponentModel.InvalidEnumArgumentException("position.HorizontalAlignment", (int)GetHorizontalAlignment(position), typeof(System.Windows.HorizontalAlignment));
             }
 
             switch (GetVerticalAlignment(position))
@@ -158,7 +158,7 @@ namespace TextBuilding
                 // Any value other than Top, Bottom or Center, such as Stretch, throws
                 // InvalidEnumArgumentException.
                 default:
-                    throw new System.ComponentModel.InvalidEnumArgumentException("position.VerticalAlignment", (int)GetVerticalAlignment(position), GetTypeFromHandle(GetTypeHandle(16778812)));
+                    throw new System.ComponentModel.InvalidEnumArgumentException("position.VerticalAlignment", (int)GetVerticalAlignment(position), typeof(System.Windows.VerticalAlignment));
             }
 
             return txtPrm;
@@ -248,12 +248,6 @@ namespace TextBuilding
             // Convert.ToUInt16 rounds to the nearest even integer: 12.5 gives 12 and 13.5 gives
             // 14. A negative margin or one above 65535 throws OverflowException.
             return Convert.ToUInt16(value);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static RuntimeTypeHandle GetTypeHandle(int token)
-        {
-            return MetadataResolution.MetadataTokenResolver.GetTypeHandle(token);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

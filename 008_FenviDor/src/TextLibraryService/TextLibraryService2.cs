@@ -307,7 +307,7 @@ namespace TextLibraryService
 			    stringTableItem = stringTablesByName[tableId];
 			}
 
-			var itemInfo = varType == default(VariableType) ? VarFactory.IntToVar(dispersedId) : RegisterCompiler.WriteInitialValueAddressData(Address, module.Services.DataTypeService(), module.Services.HmiProjectService(), module.Services.AddressLabelService(), module.Services.DeviceTagLibraryService(), module.Services.SessionCache());
+			var itemInfo = varType == default(VariableType) ? VarFactory.IntToVar(dispersedId) : RegisterCompiler.BuildAddressValue(Address, module.Services.RegisterTableService(), module.Services.HmiProjectService(), module.Services.AddressLabelService(), module.Services.DeviceTagLibraryService(), module.Services.SessionCache());
 
             return MergeDatas(stringTableItem, itemInfo, IsWord, tableId, varType, dispersedId);
         }
@@ -320,7 +320,7 @@ namespace TextLibraryService
 		{
 			List<StringTableEntry> stringTableItem = CollectionStringTable(module, tableId);
 
-		    var itemInfo = varType == default(VariableType) ? VarFactory.IntToVar(dispersedId) : RegisterCompiler.WriteAbsoluteInitialValueAddressData(Address, module.Services.DataTypeService(), module.Services.HmiProjectService(), module.Services.AddressLabelService(), module.Services.DeviceTagLibraryService(), module.Services.SessionCache(), false);
+		    var itemInfo = varType == default(VariableType) ? VarFactory.IntToVar(dispersedId) : RegisterCompiler.BuildAddressValue(Address, module.Services.RegisterTableService(), module.Services.HmiProjectService(), module.Services.AddressLabelService(), module.Services.DeviceTagLibraryService(), module.Services.SessionCache());
             return MergeDatas(stringTableItem, itemInfo, false, tableId, varType, dispersedId);
         }
 

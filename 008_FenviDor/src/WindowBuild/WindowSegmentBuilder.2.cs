@@ -228,7 +228,7 @@ namespace WindowBuild
 
             if (wndPrm != null)
             {
-                PerfLog.AddPerfLog(str + " use cache", LogType.None);
+                PerfLog.AddPerfLog(str + " use cache", LogType.PerfLog);
                 // Existing entries are kept; only missing keys are added.
                 var cache = buildContext.CurrentSubCPUIndex.HasValue ? CachedWindows : CachedPrograms;
                 if (!cache.ContainsKey(key))
