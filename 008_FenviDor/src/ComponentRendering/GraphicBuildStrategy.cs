@@ -12,7 +12,6 @@ namespace ComponentRendering
 
     using FontItems;
     using BuildContexts;
-    using MetadataResolution;
     using ZIndexOrdering;
     using Hmi.SwitchTagBridge;
     using HmiWindowItems;
@@ -25,7 +24,6 @@ namespace ComponentRendering
     using App.UserRightsBrowser;
     using OperateLogTexts;
     using HistoryDataExport;
-    using AlertEventRendering;
     using App.Graphics.BarParts;
     using MeterLabels;
     using StaticTextGraphicData;
@@ -56,34 +54,34 @@ namespace ComponentRendering
         private static readonly Dictionary<Type, GraphicBuildStrategy> Strategies = new Dictionary
             <Type, GraphicBuildStrategy>
                 {
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777687)), new SwitchTagPropertyProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777615)), new WindowItemProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777619)), new ZIndexGraphicStrategy() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777699)), new SwitchChangeTextBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777420)), new NumericCharSegmentProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777692)), new ScaleDataProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777691)), new MoveTagPropertyBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777693)), new LocusTagDataSource() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777694)), new PopupTitleBarProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777697)), new UserRightsBrowserBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777696)), new OperateLogTextBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777689)), new HistoryDataPartRenderer() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777695)), new AlertEventTextRenderer() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777688)), new BarPartRenderer() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777690)), new MeterLabelBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777686)), new StaticTextDataProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777700)), new TrendChartPartGenerator() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777701)), new XYChartLabelProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777702)), new ScaleLabelProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777703)), new SlidingDataProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777704)), new SingleSelectorItemProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777705)), new FileBrowserLabelProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777707)), new EmptyGraphicDataProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777711)), new CalendarPartRenderer() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777710)), new DiskCurveLabelProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777714)), new RecipeItemBuilder() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777717)), new PieChartTextProvider() },
-                    { Type.GetTypeFromHandle(MetadataTokenResolver.GetTypeHandle(16777719)), new GraphicFontProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchModel), new SwitchTagPropertyProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Window.HmiWindowModel), new WindowItemProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.GroupGraphicModel), new ZIndexGraphicStrategy() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeModel), new SwitchChangeTextBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericCharModel), new NumericCharSegmentProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Graphicses.Scale.ScaleModel), new ScaleDataProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.MovePart.MoveModel), new MoveTagPropertyBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.LocusPart.LocusModel), new LocusTagDataSource() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.PopupWindowModel), new PopupTitleBarProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.UserRightsBrowserModel), new UserRightsBrowserBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.OperateLogPart.OperateLogModel), new OperateLogTextBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataModel), new HistoryDataPartRenderer() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart.AlertAndEventModel), new AlertEventTextRenderer() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.BarPart.BarModel), new BarPartRenderer() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterModel), new MeterLabelBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextModel), new StaticTextDataProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartModel), new TrendChartPartGenerator() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.XYChartPart.XYChartModel), new XYChartLabelProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockModel), new ScaleLabelProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.SlidingPart.SlidingModel), new SlidingDataProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.SingleSelectorModel), new SingleSelectorItemProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.FileBrowserPart.FileBrowserModel), new FileBrowserLabelProvider() },
+                    // EmptyGraphicDataProvider casts to nothing, so no type keys it here; a graphic without an entry yields nothing, as it would.
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.HelpToolsPart.CalendarAndTimeModel), new CalendarPartRenderer() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.DiskCurveModel), new DiskCurveLabelProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.RecipePart.RecipeDisplayModel), new RecipeItemBuilder() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.PieChartPart.PieChartModel), new PieChartTextProvider() },
+                    { typeof(global::FenviDor.Hmi.Models.Components.Parts.GCodeEditor.GCodeEditorModel), new GraphicFontProvider() },
                 };
         #endregion
 

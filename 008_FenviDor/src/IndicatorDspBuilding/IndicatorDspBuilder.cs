@@ -1,6 +1,7 @@
 namespace IndicatorDspBuilding
 {
 	using System; using System.Linq; using System.Windows; using AddressCompiler; using BuildContexts; using BuildServices; using FenviDor.Build.Common.Structs; using FenviDor.Hmi.Components.Parts.Indicator; using FenviDor.Hmi.Components.Parts.SwitchPart; using FenviDor.Hmi.Models.Components.Parts.SwitchPart; using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty; using FenviDor.Hmi.Models.Components.Parts.SwitchPart.IndicatorProperty; using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty; using SwitchGraphShadow; using SwitchStateBuilding; using TagTextCache; using AddressModel = FenviDor.Hmi.Models.Address.AddressModel;
+	using Size = System.Windows.Size;
 	internal static class IndicatorDspBuilder
 	{
 		public static DspPrm BuildDspPrm(this object self, object tagProperty, object graphProperty, Size size, object context, AddressModel viewTriggerAddressModel = null)

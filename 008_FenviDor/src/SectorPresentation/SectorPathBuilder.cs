@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BuildContexts;
+using LayoutBuild;
 using Torvoto.Annotations;
 using Torvoto.Pie.Graphics;
 using FenviDor.Build.Common;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using Size = System.Windows.Size;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;

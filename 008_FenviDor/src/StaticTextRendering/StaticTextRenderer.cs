@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 using System.Windows;
 using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Components.Data.References;
 using FenviDor.Hmi.Models.Components.Graphicses.StaticText;
 using LayoutBuild;
 using BuildContexts;

@@ -29,6 +29,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using Size = System.Windows.Size;
 
 namespace SwitchChangeBuilders
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using Size = System.Windows.Size;
 using Torvoto;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.ModelExtensions;

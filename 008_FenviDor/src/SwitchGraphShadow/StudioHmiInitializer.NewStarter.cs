@@ -2,6 +2,7 @@ namespace SwitchGraphShadow
 {
     using System.Linq;
     using System.Windows;
+    using Size = System.Windows.Size;
     using App.GraphLibrary.Contracts;
     using BuildContexts;
     using Torvoto.Presentation;

@@ -4,6 +4,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using StateBuilderHost;
 using System.Linq;
 using System.Windows;
+using Size = System.Windows.Size;
 
 namespace App.GraphStates
 {

@@ -3,6 +3,7 @@ namespace Graphics.Components.Build
     using System;
     using System.Collections.Generic;
     using System.Windows;
+    using Size = System.Windows.Size;
 
     using App.Visibility;
     using BrushFactories;
