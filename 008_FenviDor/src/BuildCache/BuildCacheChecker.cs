@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Converters3;
-using Converters4;
 using Torvoto;
 using FenviDor.Build.Metadata;
 using FenviDor.DAL;

@@ -10,7 +10,6 @@ namespace ComputeHelpers
     using FenviDor.Hmi.Components.Parts;
     using FenviDor.Hmi.Models.Components;
     using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
-    using Operations;
     using StringTables;
     using TitleTextBuilding;
 

@@ -1,7 +1,6 @@
 using System;
 using App.Visibility;
 using BuildContexts;
-using Contracts;
 using DeviceHosting;
 using Torvoto;
 using FenviDor.Build.Common;

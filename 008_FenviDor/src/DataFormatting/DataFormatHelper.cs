@@ -5,8 +5,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Models.Configurations.DataSample;
 using System;
-using TextLibraries;
-using u1FLD1kVVoibeGSWTtM;
 
 namespace DataFormatting
 {

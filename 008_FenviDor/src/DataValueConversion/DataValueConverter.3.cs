@@ -2,7 +2,6 @@ namespace DataValueConversion
 {
 	using System;
 	using System.Linq;
-	using Microsoft.Threading.Tasks;
 	using System.Runtime.CompilerServices;
 	using System.Windows;
 	

@@ -6,7 +6,6 @@ namespace DeviceBuildFlags
     using System.Linq;
     using System.Xml;
     using System.Xml.Linq;
-    using DeviceTagContracts;
     using Torvoto.Annotations;
     using FenviDor.Build.Services;
     using FenviDor.Hmi.Device.Configuration;

@@ -5,7 +5,6 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Models.Components.Parts.ElbowPart;
 using BuildContexts;
-using BuildErrors;
 using ConditionControlBuild;
 using DynamicGraphBuild;
 using RectHelpers;

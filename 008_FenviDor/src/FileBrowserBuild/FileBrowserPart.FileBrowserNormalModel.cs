@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using BuildContexts;
-using ConfigBase;
 using Torvoto.Annotations;
 using Torvoto.Presentation;
 using FenviDor.Build;

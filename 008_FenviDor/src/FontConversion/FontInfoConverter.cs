@@ -10,8 +10,6 @@ using FenviDor.Hmi.FontStyleLibrary;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Models.Device;
 using FenviDor.Hmi.Models.Font;
-using HmHm53giFyo1w4AZHL3;
-using Rules2;
 using System;
 
 namespace FontConversion

@@ -4,13 +4,8 @@ namespace GraphLibraryBuild
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using BuildResolvers;
-    using GraphLibraryItems;
     using BuildContexts;
     using DeviceHosting;
-    using BufferPools;
-    using ContextBuilders;
-    using BuildSettings;
     using App.GraphStates;
     using FenviDor.Models;
     using FenviDor.Hmi.Models;

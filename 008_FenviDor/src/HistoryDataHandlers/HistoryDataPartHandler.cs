@@ -15,13 +15,8 @@ using FenviDor.Hmi.Models.Configurations.DataSample;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Utility;
-using BufferPools;
 using BuildContexts;
 using DeviceHosting;
-using ServiceKind;
-using WindowLib;
-using qfFAeNVR3EgJ95wWN8p;
-using viABxegYJfUMba1lQdd;
 
 namespace HistoryDataHandlers
 {

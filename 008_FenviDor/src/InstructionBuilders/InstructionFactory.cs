@@ -16,7 +16,6 @@ using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.TransmissionSet;
 using FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak;
 using FenviDor.Hmi.Models.Data;
 using VariableFactories;
-using WindowLib;
 
 namespace InstructionBuilders
 {

@@ -1,6 +1,5 @@
 using System;
 using BuildContexts;
-using BuildErrors;
 using Torvoto.Annotations;
 using Torvoto.FsDataException;
 using FenviDor.Build.Common;

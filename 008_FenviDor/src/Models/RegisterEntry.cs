@@ -2,7 +2,6 @@ namespace Models
 {
     using System;
     using System.Runtime.CompilerServices;
-    using ItemSources;
 
     /// <summary>
     /// This holds the data of one register entry. Because it is Serializable, every field travels

@@ -22,7 +22,6 @@ using DeviceHosting;
 using FontConversion2;
 using ShadowBuildHelpers;
 using TextBuild;
-using TextLibraries;
 using Text = FenviDor.Build.Common.Structs.Text;
 
 namespace ShapeStates

@@ -31,7 +31,6 @@ using FontItems;
 using TextBuilding;
 using MirrorText;
 using BuildContexts;
-using TextParameterHelpers;
 
 namespace StaticTextRendering2
 {

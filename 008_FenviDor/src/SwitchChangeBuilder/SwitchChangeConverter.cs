@@ -18,7 +18,6 @@ using ShadowBuildHelpers;
 using SwitchChangeBuilders2;
 using TagPositionTextConversion;
 using TextBuild;
-using TextLibraries;
 using Text = FenviDor.Build.Common.Structs.Text;
 
 namespace SwitchChangeBuilder

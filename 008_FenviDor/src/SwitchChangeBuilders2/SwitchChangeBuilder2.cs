@@ -24,7 +24,6 @@ using FontConversion2;
 using ShadowBuildHelpers;
 using TagPositionTextConversion;
 using TextBuild;
-using TextLibraries;
 
 namespace SwitchChangeBuilders2
 {

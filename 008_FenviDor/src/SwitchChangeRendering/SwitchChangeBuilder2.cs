@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using BuildContexts;
-using Components2;
 using Torvoto.Annotations;
 using FenviDor.Build.Common;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;

@@ -15,11 +15,9 @@ using FenviDor.Hmi.TextLibrary;
 using AnimationScrollMapping;
 using BuildContexts;
 using DeviceHosting;
-using EMMIX9nZPBytBRGREeM;
 using FontConversion2;
+using FontItems;
 using TextBuild;
-using TextLibraries;
-using TextRendering;
 using Alignment;
 
 namespace TagTextCache

@@ -11,8 +11,6 @@ namespace TextBuild
     using BuildContexts;
     using DeviceHosting;
     using FontConversion2;
-    using Recoding;
-    using TextLibraries;
 
     internal static class TextBuildHelper
     {

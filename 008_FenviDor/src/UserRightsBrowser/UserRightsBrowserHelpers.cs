@@ -1,24 +1,13 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using HSC1V3TZ6r8tRgkrmlv;
-using qt81fs9s33eVJ5nF6To;
 using FenviDor.Locating;
 using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Hmi.Models.Components;
-using RAkxxvhOwKXqHoi7Klo;
-using m3ItRP8uaBLk7bvUj7S;
-using iHXbPQ1UWtUfeYq465;
-using s9g641kOjde4m1CNda;
-using SwePGSuRPY2Ey2MIeSt;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
-using IAJmmhqZIF6FrveOeD;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
-using hCnVHxnWbc60JLGOpEZ;
-using bfbUHX85jtE3yfQOQTQ;
 using UserRightsQuery;
-using tPyfHbv4DowpZxYQZaH;
 
 namespace UserRightsBrowser
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using BuildContextModels;
 using FenviDor.Hmi.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart;
 using Hmi.BrowseModeBindings;
-using LocationErrors;
 
 namespace UserRightsBrowserAdapters
 {

@@ -5,7 +5,6 @@ using AddressAccess;
 using BuildContexts;
 using Conversion2;
 using DeviceHosting;
-using DeviceTagContracts;
 using Torvoto.Infrastructure;
 using Torvoto.Services;
 using FenviDor.Build.Common.Structs;
@@ -19,9 +18,7 @@ using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
-using ItemSources;
 using Models;
-using Rules2;
 
 namespace VariableFactories
 {

@@ -3,7 +3,6 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;
-using FenviDor.Hmi.DeviceTag.OPCUATagImport;
 using FenviDor.Hmi.Models.VariableTag;
 using FenviDor.Hmi.Services;
 using FenviDor.HMIWizard.Configurations;

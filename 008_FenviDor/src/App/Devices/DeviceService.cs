@@ -17,7 +17,6 @@ using FenviDor.Hmi.Models.Device.EthernetService;
 using FenviDor.Hmi.Rule;
 using FenviDor.Locating;
 using FenviDor.Project;
-using Rules2;
 
 namespace App.Devices
 {

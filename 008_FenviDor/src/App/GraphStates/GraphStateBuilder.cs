@@ -1,7 +1,6 @@
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
-using StateBuilderHost;
 using System.Linq;
 using System.Windows;
 using Size = System.Windows.Size;

@@ -25,7 +25,6 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Services;
 using GraphicImages;
 using GraphicStrategies;
-using ImageMagick;
 using PathUtilities;
 using PictureBuild;
 using PictureInfos;

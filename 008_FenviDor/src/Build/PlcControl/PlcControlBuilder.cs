@@ -1,6 +1,5 @@
 using System;
 using BuildContexts;
-using BuildErrors;
 using Torvoto.Annotations;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Locating;

@@ -9,9 +9,6 @@ using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.IdentifierConstraint;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
-using MPuBTVSYnUcB23sWbjE;
-using RoL40US07xl70de0Md9;
-using dRBpS57n0rekHUF7cI4;
 namespace GraphLibrary.Services
 {
     /// <summary>

@@ -8,7 +8,6 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using FenviDor.HMI;
-using ugiKCJSRE7bQUeV2HS8;
 namespace Graphics.Gallery
 {
     class ZOrderedParamProvider : GraphParamProviderBase

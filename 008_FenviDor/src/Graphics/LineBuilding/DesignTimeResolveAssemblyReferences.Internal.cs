@@ -1,13 +1,11 @@
 namespace Graphics.LineBuilding
 {
     using BrushFactories;
-    using ChannelSourceModels;
     using FenviDor.Build.Shapes;
     using FenviDor.GraphicsDesigner.Presentation.Win32;
     using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
     using GraphicsPositionGeometry;
     using ReferenceSerialization;
-    using ServiceHosting;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -10,7 +10,6 @@ using FenviDor.Hmi.Models.Components.Graphicses.Table.Normal;
 using FenviDor.Hmi.Models.Components.Graphicses.Table;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
 using BuildContexts;
-using BuildErrors;
 using ConditionControlBuild;
 using ControlSettingMapping;
 using DeviceHosting;

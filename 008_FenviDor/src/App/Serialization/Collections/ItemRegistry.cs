@@ -1,5 +1,4 @@
 using ListSerializers;
-using rbHGuGUtqFZr3wB3ciR;
 
 
 

@@ -1,5 +1,3 @@
-using r09we4jXo2OWgDEOCWD;
-using veW21TU42ZbumAvBG2p;
 
 
 

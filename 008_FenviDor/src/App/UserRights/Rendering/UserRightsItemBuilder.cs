@@ -9,9 +9,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using TextLibraries;
 
-using u1FLD1kVVoibeGSWTtM;
 
 namespace App.UserRights.Rendering {
     /// <summary>

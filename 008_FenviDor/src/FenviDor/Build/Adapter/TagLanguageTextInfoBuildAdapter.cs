@@ -53,7 +53,7 @@ namespace FenviDor.Build.Adapter
                 // project's font style library and converted to new font data, so writes to it may
                 // not reach the stored entry. Otherwise the stored font is wrapped directly. This
                 // getter needs an open current project whenever UseFontStyle is true.
-                return new TagTextFontInfoBuildAdapter(this.TagStatusLanguage.FontStyleInfo.UseFontStyle ? (HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(this.TagStatusLanguage.FontStyleInfo.FontStyleName).ToNewFontData()) : (this.TagStatusLanguage.FontStyleInfo.Font));
+                return new TagTextFontInfoBuildAdapter(this.TagStatusLanguage.FontStyleInfo.UseFontStyle ? (INewFontInfoToNewFontData.ToNewFontData(HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.GetNewFontByFontStyleName(this.TagStatusLanguage.FontStyleInfo.FontStyleName))) : (this.TagStatusLanguage.FontStyleInfo.Font));
             }
         }
 

@@ -63,7 +63,7 @@ namespace FenviDor.Build.Adapter
                         FontName =
                             HmiServices.ProjectService.CurrentProject?.Services.GlobalConfigurationService
                                 .GetFontNameByFontLibType(),
-                        FontType = FontType.VectorFont,
+                        FontType = FontType.Vector,
                         FontSize = 16,
                         Advanced = new NewFontAdvancedSettingsData
                         {

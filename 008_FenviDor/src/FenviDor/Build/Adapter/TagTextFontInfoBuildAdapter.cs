@@ -100,7 +100,7 @@ namespace FenviDor.Build.Adapter
     public FontOrientation Orientation
     {
       // Always reports horizontal; values written here are discarded.
-      get { return FontOrientation.Horizontal; }
+      get { return FontOrientation.LeftToRight; }
       set { }
     }
 

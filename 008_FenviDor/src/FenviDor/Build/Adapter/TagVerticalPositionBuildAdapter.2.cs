@@ -17,7 +17,7 @@ namespace FenviDor.Build.Adapter
                     return TagVerticalAlignmentType.Top;
                 return TagStatusLanguage.VerticalAlignment == System.Windows.VerticalAlignment.Bottom
                     ? TagVerticalAlignmentType.Bottom
-                    : TagVerticalAlignmentType.Middle;
+                    : TagVerticalAlignmentType.Center;
             }
 
             set

@@ -8,18 +8,13 @@ namespace Graphics.Components.Build
     using App.Visibility;
     using BrushFactories;
     using BuildContexts;
-    using BuildErrors;
-    using BuildIds;
-    using BuildResolvers;
     using ConditionControlBuild;
     using DeviceHosting;
     using GraphicImages;
     using PenServices;
-    using PfPjrIkkS7DunnKi0f8;
     using RectHelpers;
     using RotateConversion;
     using ShadowConversion;
-    using TagBuildFlags;
 
     using Torvoto;
     using Torvoto.Services;

@@ -7,8 +7,6 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Presentation.Win32;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
-using PbC6PC2YU9KFHVgqEaU;
-using ugiKCJSRE7bQUeV2HS8;
 namespace Graphics.Gallery.Iterators
 {
     class YieldingParamProvider : GraphParamProviderBase

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CxbgjN28bHHV2HBHuhy;
-using q3Ijvh3CPaJYJ1Yl6oy;
 using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using ServiceHost;
