@@ -2,7 +2,7 @@ namespace BuildOperations
 {
     using System;
     using System.Threading.Tasks;
-    using DriverPackaging;
+    using AsyncStateMachines;
     using ElapsedTiming;
     using Torvoto;
     using Torvoto.Annotations;
@@ -55,8 +55,8 @@ namespace BuildOperations
             // The driver packager is resolved afresh on each call. Both preparation steps must
             // finish before the build starts, because the build reads the bin path and the build
             // mode settings.
-            this.dependencyResolver.Resolve<DriverPackager>().RetryClearBinPath();
-            this.dependencyResolver.Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+            this.dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
+            this.dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
 
             // Messages are cleared before the pad is activated, so the pad never shows output left
             // over from an earlier build.
@@ -129,7 +129,7 @@ namespace BuildOperations
             // through Build.
             this.IsBuilding = true;
 
-            return this.dependencyResolver.Resolve<DriverPackager>().BuildProjectAsync(projectFileName, monitor, action);
+            return this.dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, monitor, action);
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using DriverPackaging;
+using AsyncStateMachines;
 using ProjectPacking;
 using Caliburn.Micro;
 using Torvoto;
@@ -122,8 +122,8 @@ namespace BuildSimulation
 
             // The driver packager is prepared before the busy flag is set, so an exception here
             // leaves IsSimulating false and a retry is possible.
-            this.dependencyResolver.Resolve<DriverPackager>().RetryClearBinPath();
-            this.dependencyResolver.Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+            this.dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
+            this.dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
 
             // Set before any dialog is shown, so a second call made while the clear dialog is open
             // is rejected by the check above. Every early return below must reset it, or later
@@ -211,7 +211,7 @@ namespace BuildSimulation
 
             // The simulator starts only when the build reports success; on failure the build has
             // already passed its errors to errorCallback.
-            if (await this.dependencyResolver.Resolve<DriverPackager>().BuildProjectAsync(projectFileName, progressMonitor, errorCallback))
+            if (await this.dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, progressMonitor, errorCallback))
             {
                 // The firmware file written by the build is handed to the simulator as the project
                 // data file.

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using DriverPackaging;
+using AsyncStateMachines;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
@@ -84,14 +84,14 @@ namespace DownloadOperations
             // output is cleared or IsDownloading is set.
             if (FenviDor.Fs.ProductInformation.OemName == "307")
             {
-                ((IDependencyResolver)dependencyResolver).Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+                ((IDependencyResolver)dependencyResolver).Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
             }
-            else if (!((IDependencyResolver)dependencyResolver).Resolve<DriverPackager>().ResolveBuildMode())
+            else if (!((IDependencyResolver)dependencyResolver).Resolve<BuildCacheLoader>().ResolveBuildMode())
             {
                 return;
             }
 
-            ((IDependencyResolver)dependencyResolver).Resolve<DriverPackager>().RetryClearBinPath();
+            ((IDependencyResolver)dependencyResolver).Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
             // IsDownloading is set before the pane is prepared; if activating the output pad fails
             // and the method returns, it stays true because only the subscription's completion
@@ -133,7 +133,7 @@ namespace DownloadOperations
             IProgressMonitor progressMonitorFor8Part = progressMonitor.CreateSubTask(0.8);
             // A false result means the build failed and has already reported through
             // errorCallback, so unpacking is skipped.
-            if (!await ((IDependencyResolver)dependencyResolver).Resolve<DriverPackager>()
+            if (!await ((IDependencyResolver)dependencyResolver).Resolve<BuildCacheLoader>()
                                                                  .BuildProjectAsync(projectFileName, progressMonitorFor8Part, errorCallback))
                 return;
 

@@ -24,7 +24,7 @@ using FenviDor.Utility;
 using FenviDor.View;
 using FenviDor.Workbench;
 using Microsoft.Win32;
-using DriverPackaging;
+using AsyncStateMachines;
 using PackageInitialization;
 using PathUtilities;
 using ProjectDecompiling;
@@ -98,13 +98,13 @@ namespace Packaging
 			// and aborts packaging if that fails.
 			if (productInformation.OemName == "307")
 			{
-				_dependencyResolver.Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+				_dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
 			}
-			else if (!_dependencyResolver.Resolve<DriverPackager>().ResolveBuildMode())
+			else if (!_dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
 			{
 				return;
 			}
-			_dependencyResolver.Resolve<DriverPackager>().RetryClearBinPath();
+			_dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
 			IsPackaging = true;
 
@@ -173,7 +173,7 @@ namespace Packaging
 
 			// A failed build clears _buildSucceeded, so the completion handler in Package shows no
 			// finish dialog even though no error was reported here.
-			if (!await _dependencyResolver.Resolve<DriverPackager>().BuildProjectAsync(projectFileName, progressMonitor.CreateSubTask(0.8), errorCallback))
+			if (!await _dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(projectFileName, progressMonitor.CreateSubTask(0.8), errorCallback))
 			{
 				_buildSucceeded = false;
 				return;

@@ -17,9 +17,9 @@ namespace StaticPictures
         public override IEnumerable<TaggedPicture> GetGraphicElements(IGraphicModel graphic, double scaleX = 1, double scaleY = 1)
         {
             StaticPictureModel picture = GraphicModelExtensions.CastTo<StaticPictureModel>(graphic);
-            // Only pictures whose origin is FullRadio carry image data to gather; other origins
-            // yield nothing.
-            if (((StaticPictureNormalModel)picture.NormalInfo).PictureOrigin != PictureOriginType.FullRadio)
+            // Only pictures imported from a file carry image data to gather (the static picture's
+            // builder builds those alone); other origins yield nothing.
+            if (((StaticPictureNormalModel)picture.NormalInfo).PictureOrigin != PictureOriginType.File)
             {
                 yield break;
             }

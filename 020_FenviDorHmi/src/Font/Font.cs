@@ -9,6 +9,8 @@ namespace FenviDor.Hmi.Font {
     Library,
     Music,
     Serif,
+    // Read by 008's FontCacheBuilder: a text font with no font file, whose font id is 0.
+    CodeText,
   }
 
   public enum FontAlignment {

@@ -122,7 +122,7 @@ namespace FenviDor.Build
             _moduleErrors = value;
         }
 
-        internal bool IsUsingBgrFor16()
+        internal bool UseBgrForCurrentModel()
         {
             // Sub-CPU settings apply when the build mode id is 2 on a compatible model, or when a
             // sub-CPU build is flagged; the sub context must then exist, as Init creates it only

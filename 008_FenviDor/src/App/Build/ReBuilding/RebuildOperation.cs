@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 
 using CleanOperations;
-using DriverPackaging;
+using AsyncStateMachines;
 using Torvoto;
 using FenviDor.Asynchronous;
 using FenviDor.Build;
@@ -79,8 +79,8 @@ namespace App.Build.ReBuilding
             }
             // The bin path is cleared and build mode settings applied before the flags below are
             // set, so the build starts from these settings.
-            _dependencyResolver.Resolve<DriverPackager>().RetryClearBinPath();
-            _dependencyResolver.Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+            _dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
+            _dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
             UsefulExtension.UsedStringTableDic.Clear();
             IsReBuilding = true;
             FsProjectService.IsExecuteClear = true;
@@ -136,7 +136,7 @@ namespace App.Build.ReBuilding
                 errorCallback(new Error(exception: ex));
                 return;
             }
-            await _dependencyResolver.Resolve<DriverPackager>().BuildProjectAsync(fileName, progressMonitor, errorCallback);
+            await _dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(fileName, progressMonitor, errorCallback);
         }
     }
 }

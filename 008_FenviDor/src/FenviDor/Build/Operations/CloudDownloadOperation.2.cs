@@ -4,7 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Caliburn.Micro;
-using DriverPackaging;
+using AsyncStateMachines;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
@@ -83,11 +83,11 @@ namespace FenviDor.Build.Operations
             // pick a build mode, and declining cancels the download before any state changes.
             if (Services.Fs.ProductInformation.OemName == "307")
             {
-                dependencyResolver.Resolve<DriverPackager>().ApplyBuildModeSettings(false);
+                dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
             }
             else
             {
-                if (!dependencyResolver.Resolve<DriverPackager>().ResolveBuildMode())
+                if (!dependencyResolver.Resolve<BuildCacheLoader>().ResolveBuildMode())
                 {
                     return;
                 }
@@ -95,7 +95,7 @@ namespace FenviDor.Build.Operations
 
             // The bin folder is cleared before the downloading flag is set, so an early return
             // above leaves IsCloudDownloading false.
-            dependencyResolver.Resolve<DriverPackager>().RetryClearBinPath();
+            dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
             IsCloudDownloading = true;
             buildMessageService.Clear();
 
@@ -144,7 +144,7 @@ namespace FenviDor.Build.Operations
                 return false;
             }
 
-            bool built = await dependencyResolver.Resolve<DriverPackager>().BuildProjectAsync(sourceFileName, progressMonitor.CreateSubTask(0.8), errorCallback);
+            bool built = await dependencyResolver.Resolve<BuildCacheLoader>().BuildProjectAsync(sourceFileName, progressMonitor.CreateSubTask(0.8), errorCallback);
             if (!built)
             {
                 return false;
