@@ -3,8 +3,12 @@ using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Core;
 using Torvoto.Infrastructure;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Macro;
+using FenviDor.Hmi.Mqtt;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.HMISetting;
 using FenviDor.Macro;
@@ -53,7 +57,7 @@ namespace FenviDor.Hmi
             AssemblySource.Instance.Add(typeof(HmiInitializationTask).Assembly);
             AssemblySource.Instance.Add(typeof(FenviDor.HMI.Controls.AddressLabelServiceImpl).Assembly);
             AssemblySource.Instance.Add(typeof(FenviDor.HMI.Formula.FormulaService).Assembly);
-            AssemblySource.Instance.Add(typeof(SplashScreen.Library.SplashScreen).Assembly);
+            AssemblySource.Instance.Add(typeof(FenviDor.HMI.SplashScreen.SplashScreenService).Assembly);
             // Handlers are attached here rather than in the constructor, so no project event
             // reaches this task before Execute runs; a second Execute call would attach each
             // handler twice.
@@ -93,11 +97,11 @@ namespace FenviDor.Hmi
             var formulaService = new FenviDor.HMI.Formula.FormulaService(e.Project.FormulaLib, Torvoto.Infrastructure.IoC.Resolve<FenviDor.HMI.Formula.IFormulaViewService>(), e.Project.ProjectDirectory);
             e.ProjectContext.Services.AddService(typeof(FormulaLibrary.IFormulaService), formulaService);
             e.ProjectContext.Services.AddService(typeof(IDeviceService), new DeviceService(e.Project.HMIInfo, HmiServices.DeviceConfigurationService, formulaService, Fs.StringParser));
-            e.ProjectContext.Services.AddService(typeof(IAddressLabelService), new FenviDor.HMI.Controls.AddressLabelServiceImpl(e.Project.AddressLabelLib, FenviDor.Services.Fs.EventAggregator));
+            e.ProjectContext.Services.AddService(typeof(IAddressLabelService), new FenviDor.HMI.Controls.AddressLabelServiceImpl(e.Project.AddressLabelLib, Fs.EventAggregator));
             e.ProjectContext.Services.AddService(typeof(IMacroService), new MacroServiceImpl(e.Project.MacroLib));
-            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.LanguageConfiguration.ILanguageConfigurationService), new FenviDor.HMI.LanguageConfigurationService(e.Project.HMIConfigInfo.LanguageConfigInfo));
-            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.TextLibraryManagement.ITextLibraryService), new FenviDor.HMI.TextLibraryServiceImpl(e.Project.TextLib));
-            e.ProjectContext.Services.AddService(typeof(FenviDor.HMI.MqttLib.IMqttService), new Mqtt.MqttService());
+            e.ProjectContext.Services.AddService(typeof(FenviDor.Hmi.Configurations.Language.ILanguageConfigurationService), new FenviDor.HMI.LanguageConfigurationService(e.Project.HMIConfigInfo.LanguageConfigInfo));
+            e.ProjectContext.Services.AddService(typeof(FenviDor.Hmi.TextLibrary.ITextLibraryService), new FenviDor.HMI.TextLibraryServiceImpl(e.Project.TextLib));
+            e.ProjectContext.Services.AddService(typeof(IMqttService), new Mqtt.MqttService());
         }
     }
 }
