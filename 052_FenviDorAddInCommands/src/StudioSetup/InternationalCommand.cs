@@ -30,6 +30,7 @@ using FenviDor.Hmi.Services;
 using IoC = Torvoto.Infrastructure.IoC;
 using MessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 
 namespace FenviDor.AddIn.Commands.StudioSetup
 {
