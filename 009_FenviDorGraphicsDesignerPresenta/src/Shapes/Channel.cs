@@ -95,7 +95,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// throws there, but only while IsDrawDot is true.
         /// </summary>
         public static readonly DependencyProperty DotTypeProperty = DependencyProperty.Register(
-            "DotType", typeof(PointType), typeof(Channel), new FrameworkPropertyMetadata(PointType.空心圆形));
+            "DotType", typeof(PointType), typeof(Channel), new FrameworkPropertyMetadata(PointType.Round));
 
         /// <summary>
         /// 标记点的类型
@@ -214,7 +214,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
         public static readonly DependencyProperty MinimunTypeProperty =
             DependencyProperty.Register("MinimunType", typeof(NumberType), typeof(Channel),
-                                            new FrameworkPropertyMetadata(NumberType.整形,
+                                            new FrameworkPropertyMetadata(NumberType.Variable,
                                                                           FrameworkPropertyMetadataOptions.
                                                                               AffectsRender));
 
@@ -245,7 +245,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
         public static readonly DependencyProperty MaximunTypeProperty =
             DependencyProperty.Register("MaximunType", typeof(NumberType), typeof(Channel),
-                                            new FrameworkPropertyMetadata(NumberType.整形,
+                                            new FrameworkPropertyMetadata(NumberType.Variable,
                                                                           FrameworkPropertyMetadataOptions.
                                                                               AffectsRender));
 
@@ -286,16 +286,16 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 // bits and is what the native side sees whenever no shape bits are set.
                 switch (this.DotType)
                 {
-                    case PointType.空心三角形:
+                    case PointType.Triangle:
                         refChnDspPrm._flag |= (uint)0x0100;
                         break;
                     case PointType.空心五边形:
                         refChnDspPrm._flag |= (uint)0x0500;
                         break;
-                    case PointType.空心矩形:
+                    case PointType.Rectangle:
                         refChnDspPrm._flag |= (uint)0x0200;
                         break;
-                    case PointType.空心圆形:
+                    case PointType.Round:
                         refChnDspPrm._flag |= (uint)0x0000;
                         break;
                     case PointType.空心星形:
@@ -304,7 +304,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     case PointType.空心六边形:
                         refChnDspPrm._flag |= (uint)0x0400;
                         break;
-                    case PointType.实心三角形:
+                    case PointType.SolidTriangle:
                         refChnDspPrm._flag |= (uint)0x0300;
                         break;
                     case PointType.实心醒目三角形:

@@ -29,7 +29,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// A change of Direction re-coerces BlockDirection and recomputes RotateAngle, so both stay
         /// consistent with the pipe's orientation.
         /// </summary>
-        public static readonly DependencyProperty DirectionProperty =DependencyProperty.Register("Direction",typeof(PipelineDirectionType),typeof(Pipeline),new FrameworkPropertyMetadata(PipelineDirectionType.LeftToRight,OnDirectionPropertyChanged));
+        public static readonly DependencyProperty DirectionProperty =DependencyProperty.Register("Direction",typeof(PipelineDirectionType),typeof(Pipeline),new FrameworkPropertyMetadata(PipelineDirectionType.Horizontal,OnDirectionPropertyChanged));
         
         public static readonly DependencyProperty FlowRegionLengthProperty =DependencyProperty.Register("FlowRegionLength",typeof(double),typeof(Pipeline),new FrameworkPropertyMetadata(0.0));
        
@@ -45,7 +45,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// The coerce callback keeps block flow on the pipe's axis: horizontal and diagonal pipes
         /// allow only left/right flow, and a TopToDown pipe allows only up/down flow.
         /// </summary>
-        public static readonly DependencyProperty BlockDirectionProperty =DependencyProperty.Register("BlockDirection",typeof(FlowBlockDirectionType),typeof(Pipeline),new FrameworkPropertyMetadata(FlowBlockDirectionType.LeftToRight,OnBlockDirectionPropertyChanged,CoerceBlockDirection));
+        public static readonly DependencyProperty BlockDirectionProperty =DependencyProperty.Register("BlockDirection",typeof(FlowBlockDirectionType),typeof(Pipeline),new FrameworkPropertyMetadata(FlowBlockDirectionType.Right,OnBlockDirectionPropertyChanged,CoerceBlockDirection));
         
         public static readonly DependencyProperty UseBlockAnimationProperty =DependencyProperty.Register("UseBlockAnimation",typeof(bool),typeof(Pipeline),new FrameworkPropertyMetadata(Torvoto.Boxes.True,OnUseBlockAnimationPropertyChanged));
         
@@ -129,14 +129,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             var value = ( FlowBlockDirectionType ) baseValue;
             // Diagonal pipes are treated as horizontal because RefreshAngel rotates them, so their
             // blocks still move along X before the rotation.
-            if ((pipeline.Direction == PipelineDirectionType.LeftToRight || pipeline.Direction == PipelineDirectionType.LeftDownToRightUp||pipeline.Direction==PipelineDirectionType.LeftUpToRightDown||pipeline.Direction==PipelineDirectionType.RightDownToLeftUp||pipeline.Direction==PipelineDirectionType.RightUpToLeftDown)
-                && (value != FlowBlockDirectionType.LeftToRight && value != FlowBlockDirectionType.RightToLeft))
+            if ((pipeline.Direction == PipelineDirectionType.Horizontal || pipeline.Direction == PipelineDirectionType.BottomLeft||pipeline.Direction==PipelineDirectionType.UpperLeft||pipeline.Direction==PipelineDirectionType.BottomRight||pipeline.Direction==PipelineDirectionType.UpperRight)
+                && (value != FlowBlockDirectionType.Right && value != FlowBlockDirectionType.Left))
             {
-                return FlowBlockDirectionType.LeftToRight;
+                return FlowBlockDirectionType.Right;
             }
-            if ((pipeline.Direction == PipelineDirectionType.TopToDown) && (value != FlowBlockDirectionType.TopToDown && value != FlowBlockDirectionType.DownToTop))
+            if ((pipeline.Direction == PipelineDirectionType.Vertical) && (value != FlowBlockDirectionType.Down && value != FlowBlockDirectionType.Up))
             {
-                return FlowBlockDirectionType.TopToDown;
+                return FlowBlockDirectionType.Down;
             }
             return baseValue;
         }
@@ -225,16 +225,16 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         {
             switch (Direction)
             {
-                case PipelineDirectionType.LeftUpToRightDown:
+                case PipelineDirectionType.UpperLeft:
                     RotateAngle = 45;
                     break;
-                case PipelineDirectionType.LeftDownToRightUp:
+                case PipelineDirectionType.BottomLeft:
                     RotateAngle = 135;
                     break;
-                case PipelineDirectionType.RightDownToLeftUp:
+                case PipelineDirectionType.BottomRight:
                     RotateAngle = 225;
                     break;
-                case PipelineDirectionType.RightUpToLeftDown:
+                case PipelineDirectionType.UpperRight:
                     RotateAngle = 315;
                     break;
                 default:
@@ -268,12 +268,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 
             switch (BlockDirection)
             {
-                case FlowBlockDirectionType.LeftToRight:
-                case FlowBlockDirectionType.RightToLeft:
+                case FlowBlockDirectionType.Right:
+                case FlowBlockDirectionType.Left:
                     _blockBrush.Transform.BeginAnimation(TranslateTransform.XProperty, animation);
                     break;
-                case FlowBlockDirectionType.TopToDown:
-                case FlowBlockDirectionType.DownToTop:
+                case FlowBlockDirectionType.Down:
+                case FlowBlockDirectionType.Up:
                     _blockBrush.Transform.BeginAnimation(TranslateTransform.YProperty, animation);
                     break;
                 // Unknown directions leave both axes stopped. GetDoubleAnimation has already
@@ -292,8 +292,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         {
             switch (BlockDirection)
             {
-                case FlowBlockDirectionType.LeftToRight:
-                case FlowBlockDirectionType.TopToDown:
+                case FlowBlockDirectionType.Right:
+                case FlowBlockDirectionType.Down:
                     return new DoubleAnimation
                     {
                         From = 0,
@@ -302,8 +302,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         Duration = TimeSpan.FromSeconds(1.5)
                     };
 
-                case FlowBlockDirectionType.RightToLeft:
-                case FlowBlockDirectionType.DownToTop:
+                case FlowBlockDirectionType.Left:
+                case FlowBlockDirectionType.Up:
                     return new DoubleAnimation
                     {
                         RepeatBehavior = RepeatBehavior.Forever,

@@ -17,6 +17,16 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         ThreeHorizontal,
         OneVertical,
         UpArrow,
-        DownArrow
+        DownArrow,
+        // The curve markers 009's Channel sends to the native chart (no pairing among the members above).
+        空心五边形,
+        空心星形,
+        空心六边形,
+        实心醒目三角形,
+        实心醒目圆形,
+        实心醒目星形,
+        实心醒目五边,
+        实心时钟指针,
+        实心醒目六边
     }
 }

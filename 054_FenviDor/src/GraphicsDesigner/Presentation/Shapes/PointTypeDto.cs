@@ -24,6 +24,15 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "ThreeHorizontal")] ThreeHorizontal,
         [EnumMember(Value = "OneVertical")] OneVertical,
         [EnumMember(Value = "UpArrow")] UpArrow,
-        [EnumMember(Value = "DownArrow")] DownArrow
+        [EnumMember(Value = "DownArrow")] DownArrow,
+        [EnumMember(Value = "空心五边形")] 空心五边形,
+        [EnumMember(Value = "空心星形")] 空心星形,
+        [EnumMember(Value = "空心六边形")] 空心六边形,
+        [EnumMember(Value = "实心醒目三角形")] 实心醒目三角形,
+        [EnumMember(Value = "实心醒目圆形")] 实心醒目圆形,
+        [EnumMember(Value = "实心醒目星形")] 实心醒目星形,
+        [EnumMember(Value = "实心醒目五边")] 实心醒目五边,
+        [EnumMember(Value = "实心时钟指针")] 实心时钟指针,
+        [EnumMember(Value = "实心醒目六边")] 实心醒目六边
     }
 }

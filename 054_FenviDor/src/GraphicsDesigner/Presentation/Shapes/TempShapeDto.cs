@@ -102,7 +102,7 @@ public static class PointTypeExtension {
     /// <param name="pointType">runtime object</param>
     /// <returns>dto</returns>
     public static PointTypeDto ToDto(this PointType pointType) {
-        // All thirteen point shapes are matched by name, so members can be renumbered in either
+        // All point shapes are matched by name, so members can be renumbered in either
         // enum without changing the result. A shape added to PointType and not listed here makes
         // ToDto throw whenever an element using that shape is saved.
         return pointType switch {
@@ -119,6 +119,15 @@ public static class PointTypeExtension {
             PointType.OneVertical => PointTypeDto.OneVertical,
             PointType.UpArrow => PointTypeDto.UpArrow,
             PointType.DownArrow => PointTypeDto.DownArrow,
+            PointType.空心五边形 => PointTypeDto.空心五边形,
+            PointType.空心星形 => PointTypeDto.空心星形,
+            PointType.空心六边形 => PointTypeDto.空心六边形,
+            PointType.实心醒目三角形 => PointTypeDto.实心醒目三角形,
+            PointType.实心醒目圆形 => PointTypeDto.实心醒目圆形,
+            PointType.实心醒目星形 => PointTypeDto.实心醒目星形,
+            PointType.实心醒目五边 => PointTypeDto.实心醒目五边,
+            PointType.实心时钟指针 => PointTypeDto.实心时钟指针,
+            PointType.实心醒目六边 => PointTypeDto.实心醒目六边,
             _ => throw new System.InvalidCastException("unknown type:" + pointType.GetType()?.ToString() + "." + pointType.ToString())
         };
     }
@@ -129,7 +138,7 @@ public static class PointTypeExtension {
     /// <param name="pointTypeDto">dto</param>
     /// <returns>runtime object</returns>
     public static PointType FromDto(this PointTypeDto pointTypeDto) {
-        // This must list the same thirteen names as ToDto so that every stored shape converts
+        // This must list the same names as ToDto so that every stored shape converts
         // back. A numeric value with no PointTypeDto name throws InvalidCastException. It does not
         // fall back to a default shape.
         return pointTypeDto switch {
@@ -146,6 +155,15 @@ public static class PointTypeExtension {
             PointTypeDto.OneVertical => PointType.OneVertical,
             PointTypeDto.UpArrow => PointType.UpArrow,
             PointTypeDto.DownArrow => PointType.DownArrow,
+            PointTypeDto.空心五边形 => PointType.空心五边形,
+            PointTypeDto.空心星形 => PointType.空心星形,
+            PointTypeDto.空心六边形 => PointType.空心六边形,
+            PointTypeDto.实心醒目三角形 => PointType.实心醒目三角形,
+            PointTypeDto.实心醒目圆形 => PointType.实心醒目圆形,
+            PointTypeDto.实心醒目星形 => PointType.实心醒目星形,
+            PointTypeDto.实心醒目五边 => PointType.实心醒目五边,
+            PointTypeDto.实心时钟指针 => PointType.实心时钟指针,
+            PointTypeDto.实心醒目六边 => PointType.实心醒目六边,
             _ => throw new System.InvalidCastException("unknown type:" + pointTypeDto.GetType()?.ToString() + "." + pointTypeDto.ToString())
         };
     }
