@@ -117,6 +117,13 @@ namespace FenviDor.Hmi
         // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
         Sum,
         // Read by 017's FileManagerSettingInfo: the variable file name's word address.
-        HexBcd
+        HexBcd,
+        // Read by 058's data-sample page (a channel's CSV column limits).
+        Binary,
+        BinaryInverse,
+        BitMask,
+        ByteStream,
+        YMD,
+        HMS
     }
 }

@@ -114,6 +114,12 @@ namespace FenviDor.Hmi
                 case DataType.E: return DataTypeDto.E;
                 case DataType.Sum: return DataTypeDto.Sum;
                 case DataType.HexBcd: return DataTypeDto.HexBcd;
+                case DataType.Binary: return DataTypeDto.Binary;
+                case DataType.BinaryInverse: return DataTypeDto.BinaryInverse;
+                case DataType.BitMask: return DataTypeDto.BitMask;
+                case DataType.ByteStream: return DataTypeDto.ByteStream;
+                case DataType.YMD: return DataTypeDto.YMD;
+                case DataType.HMS: return DataTypeDto.HMS;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -218,6 +224,12 @@ namespace FenviDor.Hmi
                 case DataTypeDto.E: return DataType.E;
                 case DataTypeDto.Sum: return DataType.Sum;
                 case DataTypeDto.HexBcd: return DataType.HexBcd;
+                case DataTypeDto.Binary: return DataType.Binary;
+                case DataTypeDto.BinaryInverse: return DataType.BinaryInverse;
+                case DataTypeDto.BitMask: return DataType.BitMask;
+                case DataTypeDto.ByteStream: return DataType.ByteStream;
+                case DataTypeDto.YMD: return DataType.YMD;
+                case DataTypeDto.HMS: return DataType.HMS;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -8,6 +8,8 @@ namespace FenviDor.Hmi
         AllDelete,
         GroupDelete,
         SingleDelete,
-        ContinueNext
+        ContinueNext,
+        // Read by 058's alarm-and-event page (the saved-history limit it re-checks).
+        ByPercentage
     }
 }

@@ -17,6 +17,7 @@ namespace FenviDor.Hmi
                 case GroupDeleteType.GroupDelete: return GroupDeleteTypeDto.GroupDelete;
                 case GroupDeleteType.SingleDelete: return GroupDeleteTypeDto.SingleDelete;
                 case GroupDeleteType.ContinueNext: return GroupDeleteTypeDto.ContinueNext;
+                case GroupDeleteType.ByPercentage: return GroupDeleteTypeDto.ByPercentage;
                 // Throws InvalidEnumArgumentException, not the InvalidCastException most
                 // converters here use, so callers catching by type must handle both.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteType.GetType(), groupDeleteType));
@@ -31,6 +32,7 @@ namespace FenviDor.Hmi
                 case GroupDeleteTypeDto.GroupDelete: return GroupDeleteType.GroupDelete;
                 case GroupDeleteTypeDto.SingleDelete: return GroupDeleteType.SingleDelete;
                 case GroupDeleteTypeDto.ContinueNext: return GroupDeleteType.ContinueNext;
+                case GroupDeleteTypeDto.ByPercentage: return GroupDeleteType.ByPercentage;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteTypeDto.GetType(), groupDeleteTypeDto));
             }
         }

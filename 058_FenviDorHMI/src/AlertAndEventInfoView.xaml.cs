@@ -14,7 +14,6 @@ using System.Threading;
 using Microsoft.Win32;
 using Torvoto.Obdetor.Commons;
 using FenviDor;
-using IButtonAlias = FenviDor.IButtonAlias;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
 
@@ -46,7 +45,7 @@ namespace FenviDor.HMI
         {
             // The lookup is built lazily through the lambda, so the named controls are read only
             // when the locate runs on the loaded view, not when this method is called.
-            return this.LocateOnViewLoaded(locatingContext,
+            return LocatingHelper.LocateOnViewLoaded(locatingContext,
                 token,
                 errorCallback,
                 this,

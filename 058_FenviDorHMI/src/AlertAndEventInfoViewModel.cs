@@ -31,6 +31,7 @@ using FenviDor.HMI.ImportExport;
 using FenviDor.HMI.ImportExport.Models;
 using FenviDor.HMI.ImportExportNew;
 using FenviDor.HMI.Resources;
+using AlertAndEventResource = FenviDor.HMI.Resources.AlertAndEventResource;
 using FenviDor.Locating;
 using FenviDor.Project;
 using FenviDor.Services.Fs;
@@ -310,7 +311,7 @@ namespace FenviDor.HMI
             // saved.
             if (Model != null && Model.AlertAndEventGlobalSet != null && Model.AlertAndEventGlobalSet.HisDataSaveSet != null)
             {
-                if (Model.AlertAndEventGlobalSet.HisDataSaveSet.Target != HistoryDataSaveTarget.DoNotSave)
+                if (Model.AlertAndEventGlobalSet.HisDataSaveSet.Target != HistoryDataSaveTarget.UnSave)
                 {
                     if (Model.AlertAndEventGlobalSet.HisDataSaveSet.DeleteType == GroupDeleteType.ByPercentage)
                     {
@@ -627,7 +628,7 @@ namespace FenviDor.HMI
             // While the item dialog is open, word addresses use the "a" display mode. This is set
             // back to "c" after the dialog closes, whatever the result.
             PropertyService.Set("WordAddressDisplay", "a");
-            var itemInfo = AlertAndEventItem.CreateAsChild(SelectedGroupId, isDefaultSelected: true);
+            var itemInfo = AlertAndEventItem.CreateAsChild(SelectedGroupId, isSelectRange: true);
             if (Model.ProjectContext != null)
             {
                 itemInfo.EnableReference(Model.ProjectContext);
@@ -669,7 +670,7 @@ namespace FenviDor.HMI
             PropertyService.Set(ISTAGCHANGE, 1);
             PropertyService.Set(ISTAddressTypeVIS, 1);
             PropertyService.Set("WordAddressDisplay", "a");
-            var itemInfo = AlertAndEventItem.CreateAsChild(SelectedGroupId, isDefaultSelected: true);
+            var itemInfo = AlertAndEventItem.CreateAsChild(SelectedGroupId, isSelectRange: true);
             if (Model.ProjectContext != null)
             {
                 itemInfo.EnableReference(Model.ProjectContext);

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 using System.Collections.Generic;
-using CacheManager=FenviDor.Hmi.Models.Configurations.Conditions.CacheManager;
-using CommonAlert = FenviDor.Hmi.Models.Configurations.AlertAndEvent.CommonAlert;
 using FenviDor.HMIConfiguration;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using FenviDor.HMI.Controls;

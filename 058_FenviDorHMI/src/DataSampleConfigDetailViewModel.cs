@@ -309,27 +309,27 @@ namespace FenviDor.HMI
                                             // none of the listed types. GetMaxMinLength returns 0
                                             // for String.
                                             DataType dataType = DataType.String;
-                                            if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Sbyte.ToString()) dataType = DataType.Sbyte;
+                                            if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.SByte.ToString()) dataType = DataType.SByte;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Short.ToString()) dataType = DataType.Short;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Int.ToString()) dataType = DataType.Int;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Uint.ToString()) dataType = DataType.Uint;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.UInt.ToString()) dataType = DataType.UInt;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Float.ToString()) dataType = DataType.Float;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Double.ToString()) dataType = DataType.Double;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BinaryInverse.ToString()) dataType = DataType.BinaryInverse;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Binary.ToString()) dataType = DataType.Binary;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Bool.ToString()) dataType = DataType.Bool;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BitMask.ToString()) dataType = DataType.BitMask;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Bcd.ToString()) dataType = DataType.Bcd;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BCD.ToString()) dataType = DataType.BCD;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.ByteStream.ToString()) dataType = DataType.ByteStream;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.YMD.ToString()) dataType = DataType.YMD;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.HMS.ToString()) dataType = DataType.HMS;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Ulong.ToString()) dataType = DataType.Ulong;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.ULong.ToString()) dataType = DataType.ULong;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.String.ToString()) dataType = DataType.String;
                                             // The integer limits depend on the current
                                             // DecimalPlace, because the total digit budget is
                                             // shared between the two parts.
-                                            int minIntegerPlace = GetMaxMinLength(MinMaxLength.MinIntegerPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
-                                            int maxIntegerPlace = GetMaxMinLength(MinMaxLength.MaxIntegerPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
+                                            int minIntegerPlace = GetMaxMinLength(MinMaxLength.MinInt, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
+                                            int maxIntegerPlace = GetMaxMinLength(MinMaxLength.MaxInt, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
                                             // A value outside the range is reset to the default 4
                                             // rather than clamped to the nearest bound.
                                             if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace < minIntegerPlace)
@@ -347,8 +347,8 @@ namespace FenviDor.HMI
                                             // decimal digits gives a max of 8−2=6, so the integer
                                             // place is reset to 4. The decimal max then becomes
                                             // 8−4=4, and 2 stays.
-                                            int minDecimalPlace = GetMaxMinLength(MinMaxLength.MinDecimalPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
-                                            int maxDecimalPlace = GetMaxMinLength(MinMaxLength.MaxDecimalPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
+                                            int minDecimalPlace = GetMaxMinLength(MinMaxLength.MinDec, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
+                                            int maxDecimalPlace = GetMaxMinLength(MinMaxLength.MaxDec, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
                                             if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace < minDecimalPlace)
                                             {
                                                 // A decimal place outside its range falls back to 0.
@@ -481,9 +481,9 @@ namespace FenviDor.HMI
 
                                     csvHeaderFormatInfo.DataType = this.Model.NonSerialInfo.ChannelInfos[i].ChannelType.ToString();
 
-                                    // For the Shadow address type, every header is String,
+                                    // For the Memory address type, every header is String,
                                     // whatever the channel type.
-                                    if (this.Model.NonSerialInfo.AddressType == FenviDor.Hmi.Address.AddressType.Shadow)
+                                    if (this.Model.NonSerialInfo.AddressType == FenviDor.Hmi.Address.AddressType.Memory)
                                     {
                                         csvHeaderFormatInfo.DataType = DataType.String.ToString();
                                     }
@@ -505,9 +505,9 @@ namespace FenviDor.HMI
                                         this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType = this.Model.NonSerialInfo.ChannelInfos[i].ChannelType.ToString();
                                     }
 
-                                    // Shadow overrides the type update above, so existing headers
+                                    // Memory overrides the type update above, so existing headers
                                     // are also forced back to String.
-                                    if (this.Model.NonSerialInfo.AddressType == FenviDor.Hmi.Address.AddressType.Shadow)
+                                    if (this.Model.NonSerialInfo.AddressType == FenviDor.Hmi.Address.AddressType.Memory)
                                     {
                                         this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType = DataType.String.ToString();
                                     }
@@ -526,24 +526,24 @@ namespace FenviDor.HMI
                                            this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType != DataType.String.ToString())
                                         {
                                             DataType dataType = DataType.String;
-                                            if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Sbyte.ToString()) dataType = DataType.Sbyte;
+                                            if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.SByte.ToString()) dataType = DataType.SByte;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Short.ToString()) dataType = DataType.Short;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Int.ToString()) dataType = DataType.Int;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Uint.ToString()) dataType = DataType.Uint;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.UInt.ToString()) dataType = DataType.UInt;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Float.ToString()) dataType = DataType.Float;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Double.ToString()) dataType = DataType.Double;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BinaryInverse.ToString()) dataType = DataType.BinaryInverse;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Binary.ToString()) dataType = DataType.Binary;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Bool.ToString()) dataType = DataType.Bool;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BitMask.ToString()) dataType = DataType.BitMask;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Bcd.ToString()) dataType = DataType.Bcd;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.BCD.ToString()) dataType = DataType.BCD;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.ByteStream.ToString()) dataType = DataType.ByteStream;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.YMD.ToString()) dataType = DataType.YMD;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.HMS.ToString()) dataType = DataType.HMS;
-                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.Ulong.ToString()) dataType = DataType.Ulong;
+                                            else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.ULong.ToString()) dataType = DataType.ULong;
                                             else if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DataType == DataType.String.ToString()) dataType = DataType.String;
-                                            int minIntegerPlace = GetMaxMinLength(MinMaxLength.MinIntegerPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
-                                            int maxIntegerPlace = GetMaxMinLength(MinMaxLength.MaxIntegerPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
+                                            int minIntegerPlace = GetMaxMinLength(MinMaxLength.MinInt, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
+                                            int maxIntegerPlace = GetMaxMinLength(MinMaxLength.MaxInt, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace);
                                             if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace < minIntegerPlace)
                                             {
                                                 this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace = 4;
@@ -553,8 +553,8 @@ namespace FenviDor.HMI
                                                 this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace = 4;
                                             }
 
-                                            int minDecimalPlace = GetMaxMinLength(MinMaxLength.MinDecimalPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
-                                            int maxDecimalPlace = GetMaxMinLength(MinMaxLength.MaxDecimalPlace, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
+                                            int minDecimalPlace = GetMaxMinLength(MinMaxLength.MinDec, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
+                                            int maxDecimalPlace = GetMaxMinLength(MinMaxLength.MaxDec, dataType, this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].IntergerPlace);
                                             if (this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace < minDecimalPlace)
                                             {
                                                 this.Model.PropertyInfo.CSVVHeaderFormatInfos.CSVHeaderFormatInfos[index].DecimalPlace = 0;
@@ -668,22 +668,22 @@ namespace FenviDor.HMI
             {
                 case DataType.Float:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 4 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 4 - sub;
@@ -692,46 +692,46 @@ namespace FenviDor.HMI
                     break;
                 case DataType.Double:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 8 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 8 - sub;
 
                     }
                     break;
-                case DataType.Sbyte:
+                case DataType.SByte:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 5 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 5 - sub;
@@ -740,46 +740,46 @@ namespace FenviDor.HMI
                     break;
                 case DataType.Int:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 10 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 10 - sub;
 
                     }
                     break;
-                case DataType.Uint:
+                case DataType.UInt:
 
-                    if (para == MinMaxLength.MinIntegerPlace) 
+                    if (para == MinMaxLength.MinInt) 
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 10 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 10 - sub;
@@ -788,45 +788,45 @@ namespace FenviDor.HMI
                     break;
                 case DataType.Short:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 5 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 5 - sub;
                     }
                     break;
-                case DataType.Ulong:
+                case DataType.ULong:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 19 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 19 - sub;
@@ -837,22 +837,22 @@ namespace FenviDor.HMI
 
                     // For BinaryInverse and Binary, the integer part needs at least one digit
                     // whatever the decimal count.
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = 1;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 10 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 10 - sub;
@@ -861,23 +861,23 @@ namespace FenviDor.HMI
                     break;
                 case DataType.Binary:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = 1;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 19 - sub;
                     }
                     // For Binary, the decimal minimum is always 0.
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 19 - sub;
@@ -886,46 +886,46 @@ namespace FenviDor.HMI
                     break;
                 case DataType.BitMask:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 4 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 4 - sub;
 
                     }
                     break;
-                case DataType.Bcd:
+                case DataType.BCD:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 8 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 8 - sub;
@@ -934,22 +934,22 @@ namespace FenviDor.HMI
                     break;
                 case DataType.ByteStream:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 16 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 16 - sub;
@@ -958,22 +958,22 @@ namespace FenviDor.HMI
                     break;
                 case DataType.YMD:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 32 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 32 - sub;
@@ -982,22 +982,22 @@ namespace FenviDor.HMI
                     break;
                 case DataType.HMS:
 
-                    if (para == MinMaxLength.MinIntegerPlace)
+                    if (para == MinMaxLength.MinInt)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxIntegerPlace)
+                    if (para == MinMaxLength.MaxInt)
                     {
                         //最大
                         val = 19 - sub;
                     }
-                    if (para == MinMaxLength.MinDecimalPlace)
+                    if (para == MinMaxLength.MinDec)
                     {
                         //最小
                         val = sub == 0 ? 1 : 0;
                     }
-                    if (para == MinMaxLength.MaxDecimalPlace)
+                    if (para == MinMaxLength.MaxDec)
                     {
                         //小数最大
                         val = 19 - sub;

@@ -21,7 +21,6 @@ using FenviDor.Project;
 using FenviDor.Services;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using Label = FenviDor.Hmi.Address.Label;
 using Csla.Core;
 using System.Threading.Tasks;
 using System.Threading;

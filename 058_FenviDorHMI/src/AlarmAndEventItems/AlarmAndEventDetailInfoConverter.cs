@@ -1376,24 +1376,7 @@ namespace FenviDor.HMI.AlarmAndEventItems
             target.DeviceAndAbbreviation = addressInfo.DeviceAndAbbreviation;
             target.RegCount = addressInfo.RegCount;
             target.FomulaId = addressInfo.FormulaRegisterId.Id;
-            switch (addressInfo.FormulaRegisterId.RegisterType)
-            {
-                case FormulaRegisterType.Undefined:
-                    target.FormulaRegisterType = FormulaRegisterTypeDto.Undefined;
-                    break;
-                case FormulaRegisterType.Logical:
-                    target.FormulaRegisterType = FormulaRegisterTypeDto.Logical;
-                    break;
-                case FormulaRegisterType.Real:
-                    target.FormulaRegisterType = FormulaRegisterTypeDto.Real;
-                    break;
-                case FormulaRegisterType.String:
-                    target.FormulaRegisterType = FormulaRegisterTypeDto.String;
-                    break;
-                case FormulaRegisterType.Virtual:
-                    target.FormulaRegisterType = FormulaRegisterTypeDto.Virtual;
-                    break;
-            }
+            target.FormulaRegisterType = addressInfo.FormulaRegisterId.RegisterType.ToDto();
             target.TagName = addressInfo.TagName;
             target.UseOffset = addressInfo.UseOffset;
             target.Offset = addressInfo.Offset;

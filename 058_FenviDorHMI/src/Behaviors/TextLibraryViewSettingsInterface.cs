@@ -25,4 +25,13 @@ namespace FenviDor.HMI.Behaviors
         bool RemoveRowHeight(Guid itemId, int statusId);
     }
 
+    // The text library's view settings as a whole: loaded from and saved to the settings file
+    // (TextLibraryViewSettings implements it beside the two interfaces above).
+    public interface ITextLibraryViewSettings
+    {
+        void Load(string settingsFileName);
+
+        void Save(string settingsFileName);
+    }
+
 }

@@ -34,8 +34,8 @@ namespace FenviDor.HMI.DataSource
                 // binding pick "no window".
                 Add(new NameValuePair(Guid.Empty, string.Empty));
             }
-            var winLayer = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(WindowType.WindowLayer);
-            // Only windows of type WindowLayer are listed, sorted by their numeric Id. Each is
+            var winLayer = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(WindowType.Basic);
+            // Only basic windows are listed, sorted by their numeric Id. Each is
             // keyed by its UniqueId.
             foreach (var window in winLayer.OrderBy(t => t.Settings.Id))
             {

@@ -27,7 +27,7 @@ namespace FenviDor.HMI.ImportExportNew
                 // The group-text usage type is set only when the first language text is non-empty;
                 // otherwise UsingType keeps its default.
                 if (!String.IsNullOrEmpty(dbModel.LanguageTextA)) dbModel.UsingType =
-                    FenviDor.Hmi.Components.Text.TextUsingType.AlarmAndEventGroupTextUsingType;
+                    FenviDor.Hmi.Components.Text.TextUsingType.Tag;
 
                 dbModel.LanguageTextB = row.GetCell(2) == null ? "" : row.GetCell(2).ToString();
 

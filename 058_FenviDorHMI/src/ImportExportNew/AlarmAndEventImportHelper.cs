@@ -3,6 +3,7 @@ using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using NPOI.SS.UserModel;
@@ -60,7 +61,7 @@ namespace FenviDor.HMI.ImportExportNew
         /// </summary>
         /// <param name="strInput">输入的字符串</param>
         /// <returns>字符串对应的声明数据类型</returns>
-        public static DataType StringToDataType(string strInput)
+        public static DataType StringToDataType(this string strInput)
         {
             // Unlike CellToDataType, unknown or null text quietly falls back to UInt16 instead of
             // throwing.
@@ -106,7 +107,7 @@ namespace FenviDor.HMI.ImportExportNew
         /// <typeparam name="T">枚举类型，调用时指定</typeparam>
         /// <param name="strInput">输入的字符串</param>
         /// <returns>字符串对应的枚举</returns>
-        public static T StringToEnum<T>(string strInput)
+        public static T StringToEnum<T>(this string strInput)
         {
             return (T)Enum.Parse(typeof(T), strInput);
         }
@@ -161,6 +162,26 @@ namespace FenviDor.HMI.ImportExportNew
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Finds the register of this name on the device (a recipe device's recipe registers, else the
+        /// device's registers) and gives its id combined with its address width, as addresses store it.
+        /// </summary>
+        public static bool TryGetRegisterId(Guid deviceId, string name, AddressType addressType, out uint id, out bool isUseWordResgisterAsBit)
+        {
+            id = 0;
+            isUseWordResgisterAsBit = false;
+            var device = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.TryGetValue(deviceId);
+            var registers = device?.DeviceType == DeviceType.Recipe
+                ? (device.GetConfiguration() as IRecipeConfiguration)?.Registers.Cast<IRegister>()
+                : (device?.GetConfiguration() as IHasRegisters)?.Registers;
+            var register = registers?.FirstOrDefault(p => p.Name == name);
+            if (register == null)
+                return false;
+            id = AddressHelper.CombineRegisterId(register.RegisterId, register.AddressWidth);
+            isUseWordResgisterAsBit = IsUseWordResgisterAsBit(register, addressType);
+            return true;
         }
 
         /// <summary>

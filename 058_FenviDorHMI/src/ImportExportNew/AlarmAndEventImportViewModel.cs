@@ -44,8 +44,8 @@ namespace FenviDor.HMI.ImportExportNew
                         FilePath = dlgCfg.FileName;
                     }
                     break;
-                case FileType.Csv:
-                    // The Csv type browses Excel workbooks, not .csv files.
+                case FileType.Excel:
+                    // The Excel type browses workbooks (the filter names them csv files).
                     var dlgExcel = FileDialogHelper.OpenFileDialog("*.xls", "csv files|*.xls;*.xlsx");
                     if (dlgExcel.ShowDialog() == true && (!string.IsNullOrEmpty(dlgExcel.FileName) && File.Exists(dlgExcel.FileName)))
                     {

@@ -18,7 +18,10 @@ namespace FenviDor.Models.HMI {
         SingleDelete,
 
         [EnumMember(Value = "ContinueNext")]
-        ContinueNext
+        ContinueNext,
+
+        [EnumMember(Value = "ByPercentage")]
+        ByPercentage
 
     }
 }

@@ -401,6 +401,24 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(HexBcd))]
         HexBcd,
+
+        [EnumMember(Value = nameof(Binary))]
+        Binary,
+
+        [EnumMember(Value = nameof(BinaryInverse))]
+        BinaryInverse,
+
+        [EnumMember(Value = nameof(BitMask))]
+        BitMask,
+
+        [EnumMember(Value = nameof(ByteStream))]
+        ByteStream,
+
+        [EnumMember(Value = nameof(YMD))]
+        YMD,
+
+        [EnumMember(Value = nameof(HMS))]
+        HMS,
     }
 
     /// <summary>
