@@ -116,6 +116,12 @@ namespace FenviDor.Hmi
                 case DataType.HexBcd: return DataTypeDto.HexBcd;
                 case DataType.LWord: return DataTypeDto.LWord;
                 case DataType.Reversible: return DataTypeDto.Reversible;
+                case DataType.Binary: return DataTypeDto.Binary;
+                case DataType.BinaryInverse: return DataTypeDto.BinaryInverse;
+                case DataType.BitMask: return DataTypeDto.BitMask;
+                case DataType.ByteStream: return DataTypeDto.ByteStream;
+                case DataType.YMD: return DataTypeDto.YMD;
+                case DataType.HMS: return DataTypeDto.HMS;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -222,6 +228,12 @@ namespace FenviDor.Hmi
                 case DataTypeDto.HexBcd: return DataType.HexBcd;
                 case DataTypeDto.LWord: return DataType.LWord;
                 case DataTypeDto.Reversible: return DataType.Reversible;
+                case DataTypeDto.Binary: return DataType.Binary;
+                case DataTypeDto.BinaryInverse: return DataType.BinaryInverse;
+                case DataTypeDto.BitMask: return DataType.BitMask;
+                case DataTypeDto.ByteStream: return DataType.ByteStream;
+                case DataTypeDto.YMD: return DataType.YMD;
+                case DataTypeDto.HMS: return DataType.HMS;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }
