@@ -6,6 +6,7 @@ using FenviDor.HMI;
 using FenviDor.Hmi;
 using Hmi.DtoExport;
 using Hmi.OutputMessages;
+using Fd2000Conversion;
 namespace HmiConfigTransform {
     internal class HmiConfigTransformer : DtoExporter<GlobalConfigInfoDto> {
         private readonly IStringParser _stringParser;
@@ -13,9 +14,9 @@ namespace HmiConfigTransform {
             if (stringParser == null) throw new ArgumentNullException("stringParser");
             this._stringParser = stringParser;
         }
-        protected override GlobalConfigInfoDto CreateDto(ExportContext context) {
+        protected override GlobalConfigInfoDto CreateDto(HmiProjectConverter context) {
             // Casts throw if the context holds another project type.
-            FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo hmiInfo = (FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo)((FenviDor.Hmi.Transform.Fd2000.Data.Hmi)context.IHEVpV8ACW).Info;
+            FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo hmiInfo = (FenviDor.Hmi.Transform.Fd2000.Data.HmiInfo)((FenviDor.Hmi.Transform.Fd2000.Data.Hmi)context.SourceHmi).Info;
             if (hmiInfo == null) throw new ArgumentNullException("hmiInfo");
             FenviDor.Hmi.Transform.Fd2000.Data.HmiExtInfo extInfo = (FenviDor.Hmi.Transform.Fd2000.Data.HmiExtInfo)hmiInfo.ExtInfo;
             if (extInfo == null) throw new ArgumentNullException("extInfo");
@@ -44,7 +45,7 @@ namespace HmiConfigTransform {
             // reported.
             configInfo.ScreensaverWindow = OutputMessageExtensions.GetIdAndReport(context, extInfo.ScreenSaverFrame, ServiceExtensions.Format(_stringParser, "${res:Trans_FD2000_ScreenSaverFrameMissing}", new object[]{extInfo.ScreenSaverFrame}));
             configInfo.ReturnToOriginalScreenIsEnabled = extInfo.ReturnOrigWnd;
-            configInfo.ClockSource = !extInfo.ExternalRtc ? ClockSourceTypeDto.Internal : ClockSourceTypeDto.External;
+            configInfo.ClockSource = !extInfo.ExternalRtc ? ClockSourceTypeDto.HMIIntrinsicClock : ClockSourceTypeDto.ExternalDevice;
             configInfo.BuzzerIsEnabled = extInfo.Beep;
             configInfo.ScrollBarWidth = new System.Nullable<int>(extInfo.SysScrollWidth);
             // Reuses the id resolved for InitWindow, so a missing start screen is reported only
@@ -52,8 +53,8 @@ namespace HmiConfigTransform {
             configInfo.HomeWindowId = configInfo.InitWindow;
             return configInfo;
         }
-        protected override string GetFileName(ExportContext context) {
-            return (string)HmiPathManager.Configurations.GetGlobalConfigFileName(new DirectoryName((string)context.ImoVgNHi6w));
+        protected override string GetFileName(HmiProjectConverter context) {
+            return (string)HmiPathManager.Configurations.GetGlobalConfigFileName(new DirectoryName((string)context.OutputDirectory));
         }
     }
 }

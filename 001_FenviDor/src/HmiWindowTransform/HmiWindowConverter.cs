@@ -12,6 +12,7 @@ using Fd2000Conversion;
 using FenviDor.Hmi.Window;
 using FenviDor.Utility;
 using FenviDor.Workbench;
+using PositionConversion;
 using System;
 using System.Collections.Generic;
 
@@ -62,7 +63,7 @@ namespace HmiWindowTransform
             result.BottomCascadedWindow = context.GetWindowGuid(window.BackgroundWindow1);
             result.MiddleCascadedWindow = context.GetWindowGuid(window.BackgroundWindow2);
             result.TopCascadedWindow = context.GetWindowGuid(window.BackgroundWindow3);
-            result.SecurityLevel = ValueHelper.TransformSecurity(window.Security);
+            result.SecurityLevel = PositionConverter.ResolveCode(window.Security);
             result.SwitchSecurityLevel = window.AutoLowerSecurity;
             result.WindowBorder.BorderThickness = window.Border.Width;
             result.WindowBorder.BorderColor = OutputCategoryFactory.GetColor(window.Border.Color, context.OutputCategory);
@@ -71,8 +72,8 @@ namespace HmiWindowTransform
             if (window.UseTexture)
                 result.WindowBackground.BackgroundColor = OutputCategoryFactory.GetColor(window.PatternColor, context.OutputCategory);
             result.WindowBackground.ImageSourceType = ImageSourceTypeDto.Texture;
-            result.WindowBackground.Opacity = ValueHelper.TransformTransparent(window.Transparent);
-            result.PopupPosition = HMIWindowPopupPositionDto.TopLeft;
+            result.WindowBackground.Opacity = PositionConverter.ResolveLevel(window.Transparent);
+            result.PopupPosition = HMIWindowPopupPositionDto.Custom;
             // This is an ordinal, case-sensitive match, so only exactly "yes" sets it; "Yes" or
             // null gives false.
             result.IsMonopolistic = string.Equals(window.Monopoly, "yes");
@@ -90,19 +91,19 @@ namespace HmiWindowTransform
         /// <returns>Hmi2对应的窗口类型</returns>
         static HMIWindowTypeDto GetWindowType(Window window, HmiProjectConverter context)
         {
-            // Order matters: keyboard pages and ids 3 and 4 become popups even if they also match
+            // Order matters: keyboard pages and ids 3 and 4 become keyboard windows even if they also match
             // the common or confirm window id.
             if (window.KeyboardPage)
-                return HMIWindowTypeDto.WindowPopup;
+                return HMIWindowTypeDto.Keyboard;
             if (window.ProjectId == 3)
-                return HMIWindowTypeDto.WindowPopup;
+                return HMIWindowTypeDto.Keyboard;
             if (window.ProjectId == 4)
-                return HMIWindowTypeDto.WindowPopup;
+                return HMIWindowTypeDto.Keyboard;
             if (window.ProjectId == context.SourceHmi.Info.ExtInfo.CommonWindow)
-                return HMIWindowTypeDto.WindowCommon; //公共窗口
+                return HMIWindowTypeDto.Public; //公共窗口
             if (window.ProjectId == context.SourceHmi.Info.ExtInfo.ConfirmFrm)
-                return HMIWindowTypeDto.WindowModal; //确认键和确认画面
-            return HMIWindowTypeDto.WindowNormal; //一般监控窗口
+                return HMIWindowTypeDto.System; //确认键和确认画面
+            return HMIWindowTypeDto.Basic; //一般监控窗口
         }
 
         /// <summary>
@@ -152,7 +153,7 @@ namespace HmiWindowTransform
                             temp.ComponentId = _lastComponentId;
 
                             temp.GraphicsPosition =
-                                ValueHelper.TransformToGraphicsPosition((PositionWithLockStatus)group.Position, horizontalScale, verticalScale);
+                                PositionConverter.ToScaledLockedGraphicsPosition(group.Position, horizontalScale, verticalScale);
 
                             {
                                 // This recurses, so groups nested to any depth are flattened into

@@ -14,5 +14,8 @@ namespace FenviDor.Hmi.Window
         /// 图库
         /// </summary>
         GraphLib,
+
+        // A textured background with no picture (001's importer sets it for legacy windows).
+        Texture,
     }
 }

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Window
         /// </summary>
         public static FlxImageSourceTypeDto ToDto(this FlxImageSourceType imageSourceType)
         {
-            // Only File and GraphLib sources are mapped. The aliases distinguish the editor enum
+            // Every source kind is mapped by name. The aliases distinguish the editor enum
             // from the DTO in the differently cased HMI namespace.
             switch (imageSourceType)
             {
@@ -26,6 +26,11 @@ namespace FenviDor.Hmi.Window
                 case FlxImageSourceType.GraphLib:
                 {
                     return FlxImageSourceTypeDto.GraphLib;
+                }
+
+                case FlxImageSourceType.Texture:
+                {
+                    return FlxImageSourceTypeDto.Texture;
                 }
 
                 default:
@@ -51,6 +56,11 @@ namespace FenviDor.Hmi.Window
                 case FlxImageSourceTypeDto.GraphLib:
                 {
                     return FlxImageSourceType.GraphLib;
+                }
+
+                case FlxImageSourceTypeDto.Texture:
+                {
+                    return FlxImageSourceType.Texture;
                 }
 
                 default:

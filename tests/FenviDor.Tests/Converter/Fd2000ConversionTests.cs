@@ -11,6 +11,8 @@ using FenviDor.Asynchronous;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device.Configuration;
+using FenviDor.HMI.Window;
+using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Transform;
 using FenviDor.Models.HMI;
 using FenviDor.Utility;
@@ -69,7 +71,7 @@ namespace FenviDor.Tests.Converter
             return path;
         }
 
-        private void Convert(int knownSystemId)
+        private void Convert(int knownSystemId, params IConfigurationEntry[] entries)
         {
             var device = Fake.Of<FdConfiguration>((name, args) => "FE2070");
             var devices = Fake.Of<IDeviceManager>((name, args) => (int)args[0] == knownSystemId ? device : null);
@@ -78,9 +80,11 @@ namespace FenviDor.Tests.Converter
             var configurations = Fake.Of<IDeviceConfigurationService>((name, args) => name == "get_HmiProvider" ? provider : null);
             var job = new HmiProjectTransformJob(devices, configurations, new global::Torvoto.Services.ResourceStringParser(),
                 Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null),
-                new IConfigurationEntry[] { new global::Hmi.TextLibExport.TextLibExporter(), new global::LanguageConfig.HmiLanguageConfigConverter() });
+                entries.Length != 0 ? entries : new IConfigurationEntry[] { new global::Hmi.TextLibExport.TextLibExporter(), new global::LanguageConfig.HmiLanguageConfigConverter() });
+            IProgressMonitor monitor = null;
+            monitor = Fake.Of<IProgressMonitor>((name, args) => name == "CreateSubTask" ? monitor : null);
             var request = new ConversionRequest(_project, _hmi, Path.Combine(_dir, "out"), 1, 5,
-                Fake.Of<IProgressMonitor>((name, args) => null), _errors.Add,
+                monitor, _errors.Add,
                 Fake.Of<IOutputCategory>((name, args) => { lock (_output) _output.Add(args[0].ToString()); return null; }));
 
             job.TransformAsync(request).Wait();
@@ -124,6 +128,45 @@ namespace FenviDor.Tests.Converter
 
             Assert.Single(_errors);
             Assert.False(Directory.Exists(Path.Combine(_dir, "out")));
+        }
+
+        [Fact]
+        public void LegacyWindowsBecomeWindowFilesOfTheirKindAndTheStartWindowIsItsFirst()
+        {
+            Write("Line1.EV", "<EVProject Name=\"Line1\"><HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info><ExtInfo>" +
+                "<DefaultWindow>1</DefaultWindow><CommonWindow>2</CommonWindow></ExtInfo></Info></HMI></HMIs></EVProject>");
+            Write("HMI1.whe", "<HMI Name=\"Panel\"><Frames>" +
+                "<Window ProjectID=\"1\" Name=\"Main\" Security=\"0\" Transparent=\"3\"><Position><Width>800</Width><Height>480</Height></Position>" +
+                "<Border Width=\"2\" Color=\"#ff0000\" /><Parts /></Window>" +
+                "<Window ProjectID=\"2\" Name=\"Shared\"><Position><Width>800</Width><Height>60</Height></Position>" +
+                "<Border Width=\"0\" Color=\"#000000\" /><Parts /></Window>" +
+                "</Frames><Macros /></HMI>");
+            var container = new UnityContainer();
+            var resolver = new UnityDependencyResolver(container);
+            container.RegisterType<ILayoutService, global::HmiWindowTransform.HmiWindowConverter>();
+
+            Convert(12, new global::Hmi.WindowExport.ParallelWindowExporter(resolver),
+                new global::HmiConfigTransform.HmiConfigTransformer(Fake.Of<global::Torvoto.Services.IStringParser>((name, args) => "no window {0}")));
+
+            Assert.Empty(_errors);
+            var folder = new DirectoryName(Path.Combine(_dir, "out", "Line1"));
+            var windows = HmiPathManager.Windows.GetWindowFileNames(folder)
+                .Select(f => DataContractSerializerHelper.LoadDto<HMIWindowInfoDto>((string)f)).OrderBy(w => w.Name).ToList();
+            Assert.Equal(new[] { "Main", "Shared" }, windows.Select(w => w.Name));
+            var main = windows[0];
+            Assert.Equal(HMIWindowTypeDto.Basic, main.Type);
+            Assert.Equal(480, main.Height);
+            Assert.Equal(80, main.WindowBackground.Opacity);
+            Assert.Equal(2, main.SecurityLevel);
+            Assert.Equal(2, main.WindowBorder.BorderThickness);
+            Assert.Equal(HMIWindowTypeDto.Public, windows[1].Type);
+            Assert.Single(HmiPathManager.Windows.GetWindowFileNames(folder, WindowType.Public));
+            var config = DataContractSerializerHelper.LoadDto<GlobalConfigInfoDto>(
+                (string)HmiPathManager.Configurations.GetGlobalConfigFileName(folder));
+            Assert.Equal(main.UniqueId, config.InitWindow);
+            // The legacy project names no screensaver frame: reported, left empty.
+            Assert.Equal(Guid.Empty, config.ScreensaverWindow);
+            Assert.Contains("no window 0", _output);
         }
 
         private class Fake : RealProxy

@@ -3,7 +3,7 @@ using Torvoto;
 using Torvoto.Annotations;
 using FenviDor.Workbench;
 using ICSharpCode.AvalonEdit.Highlighting;
-using kLiNoxKO2N2hTCCGvc;
+using Fd2000Conversion;
 
 namespace Hmi.OutputMessages
 {
@@ -37,11 +37,11 @@ namespace Hmi.OutputMessages
 		/// <param name="transformationContext">转换上下文。</param>
 		/// <param name="line">行。</param>
 		/// <param name="remark">日志描述。</param>
-		public static Guid GetIdAndReport([NotNull]this ExportContext transformationContext
+		public static Guid GetIdAndReport([NotNull]this HmiProjectConverter transformationContext
 			, int line, object remark)
 		{
 			if (transformationContext == null) throw new ArgumentNullException("transformationContext");
-			var id = transformationContext.GetId(line);
+			var id = transformationContext.GetWindowGuid(line);
 
 			// The empty id is still returned, so callers must test it. remark has to be a string
 			// or null, or the cast throws.
@@ -57,12 +57,12 @@ namespace Hmi.OutputMessages
 		/// <param name="transformationContext">转换上下文。</param>
 		/// <param name="line">行。</param>
 		/// <param name="remark">日志描述。</param>
-		public static Guid GetSecondaryIdAndReport([NotNull]this ExportContext transformationContext
+		public static Guid GetSecondaryIdAndReport([NotNull]this HmiProjectConverter transformationContext
 			, int line, object remark)
 		{
 			if (transformationContext == null) throw new ArgumentNullException("transformationContext");
-			// Same as GetIdAndReport, except that the id comes from GetIdNoTwice.
-			var id = transformationContext.GetIdNoTwice(line);
+			// Same as GetIdAndReport, except that the id is a macro's.
+			var id = transformationContext.GetMacroGuid(line);
 
 			if (id.IsEmpty())
 				transformationContext.OutputCategory.AppendLine((RichText)(string)remark);

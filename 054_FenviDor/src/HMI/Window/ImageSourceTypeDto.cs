@@ -12,6 +12,8 @@ namespace FenviDor.HMI.Window
         [EnumMember(Value = "File")]
         File,
         [EnumMember(Value = "GraphLib")]
-        GraphLib
+        GraphLib,
+        [EnumMember(Value = "Texture")]
+        Texture
     }
 }

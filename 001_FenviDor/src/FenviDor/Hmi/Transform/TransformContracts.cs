@@ -1,8 +1,10 @@
 // The importer's own contracts, declared nowhere in the sources: written from their callers
-// (HmiProjectTransformJob, DtoExporter, ParallelWindowExporter, UnityRegister) with the members they call.
+// (HmiProjectTransformJob, DtoExporter, ParallelWindowExporter, UnityRegister, HmiWindowConverter) with the members they call.
 using System.Threading.Tasks;
 using Fd2000Conversion;
 using FenviDor.Asynchronous;
+using FenviDor.GraphicsDesign;
+using FenviDor.Hmi.Transform.Fd2000.Data;
 using ProjectConversion;
 
 namespace FenviDor.Hmi.Transform
@@ -37,5 +39,22 @@ namespace FenviDor.Hmi.Transform
     internal interface ILayoutService
     {
         void Export(global::FenviDor.Hmi.Transform.Fd2000.Data.Window window, HmiProjectConverter context, IProgressMonitor progressMonitor);
+    }
+
+    /// <summary>
+    ///     Converts a legacy part of one type into a graphic; registered under that part type's name,
+    ///     a window's parts of a type with no converter are left out.
+    /// </summary>
+    internal abstract class PartGraphicsBase
+    {
+        public abstract GraphicsBaseDto Transform(Part part, HmiProjectConverter context);
+    }
+
+    /// <summary>
+    ///     Converts a legacy drawing of one type into a graphic; registered under that drawing type's name.
+    /// </summary>
+    internal abstract class DrawHandler
+    {
+        public abstract GraphicsBaseDto Transform(Draw draw, HmiProjectConverter context);
     }
 }
