@@ -28,6 +28,10 @@ namespace FenviDor.AddIn.Commands
             // Services are registered first because the later initialisers and the workbench tasks
             // resolve them from the container.
             RegisterServices(IoC.Resolve<IUnityContainer>());
+            foreach (var initializationTask in IoC.ResolveAll<IInitializationTask>())
+            {
+                initializationTask.Execute();
+            }
             InitCustomStyles();
             InitDefaultFonts();
 
