@@ -12,7 +12,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.SearchAndReplace;
-using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Locating;
 using FenviDor.Models.HMI;
 using FenviDor.Project;
@@ -473,7 +472,7 @@ namespace FenviDor.Pads.SearchAndReplace
                     .ObserveOnUiThread();
 
                 r.Subscribe(result => textSearchResults.Add(new TextSearchResultImpl(result)),
-                    exception => { FsServices.MessageService.ShowException(exception); },
+                    exception => { ICSharpCode.Core.MessageService.ShowException(exception); },
                     () =>
                     {
                         // Replace flags depend on the result count, so they are raised only once
