@@ -117,6 +117,16 @@ namespace FenviDor.Hmi
         // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
         Sum,
         // Read by 017's FileManagerSettingInfo: the variable file name's word address.
-        HexBcd
+        HexBcd,
+        // Read by 019's GraphicsConditionSetting (a word address's bit count: 64 and 2).
+        LWord,
+        Reversible,
+        // Read by 058's data-sample page (a channel's CSV column limits).
+        Binary,
+        BinaryInverse,
+        BitMask,
+        ByteStream,
+        YMD,
+        HMS
     }
 }

@@ -401,6 +401,30 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(HexBcd))]
         HexBcd,
+
+        [EnumMember(Value = nameof(LWord))]
+        LWord,
+
+        [EnumMember(Value = nameof(Reversible))]
+        Reversible,
+
+        [EnumMember(Value = nameof(Binary))]
+        Binary,
+
+        [EnumMember(Value = nameof(BinaryInverse))]
+        BinaryInverse,
+
+        [EnumMember(Value = nameof(BitMask))]
+        BitMask,
+
+        [EnumMember(Value = nameof(ByteStream))]
+        ByteStream,
+
+        [EnumMember(Value = nameof(YMD))]
+        YMD,
+
+        [EnumMember(Value = nameof(HMS))]
+        HMS,
     }
 
     /// <summary>

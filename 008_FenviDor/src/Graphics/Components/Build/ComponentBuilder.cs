@@ -3,22 +3,18 @@ namespace Graphics.Components.Build
     using System;
     using System.Collections.Generic;
     using System.Windows;
+    using Size = System.Windows.Size;
 
     using App.Visibility;
     using BrushFactories;
     using BuildContexts;
-    using BuildErrors;
-    using BuildIds;
-    using BuildResolvers;
     using ConditionControlBuild;
     using DeviceHosting;
     using GraphicImages;
     using PenServices;
-    using PfPjrIkkS7DunnKi0f8;
     using RectHelpers;
     using RotateConversion;
     using ShadowConversion;
-    using TagBuildFlags;
 
     using Torvoto;
     using Torvoto.Services;
