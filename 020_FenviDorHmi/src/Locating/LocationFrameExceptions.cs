@@ -29,6 +29,11 @@ namespace FenviDor.Locating
             : base(message)
         {
         }
+
+        public NotExpectedLocationFrameException(Type expectedFrameType, object expectedFrame)
+            : base(string.Format("A {0} '{1}' was expected here.", expectedFrameType.Name, expectedFrame))
+        {
+        }
     }
 
     /// <summary>
