@@ -6,6 +6,9 @@ namespace FenviDor.Hmi
     public enum MultiBitCombineDataType
     {
         UnsignedNum,
-        SignedNum
+        SignedNum,
+        // The encodings 018's indicator and 017's combined indicator read.
+        Binary,
+        Bcd
     }
 }

@@ -19,6 +19,12 @@ namespace FenviDor.Hmi
                 case MultiBitCombineDataType.SignedNum:
                     return MultiBitCombineDataTypeDto.SignedNum;
 
+                case MultiBitCombineDataType.Binary:
+                    return MultiBitCombineDataTypeDto.Binary;
+
+                case MultiBitCombineDataType.Bcd:
+                    return MultiBitCombineDataTypeDto.Bcd;
+
                 default:
                     // An undefined numeric value, such as one cast from an int, prints as its
                     // number in this message.
@@ -34,6 +40,12 @@ namespace FenviDor.Hmi
 
                 case MultiBitCombineDataTypeDto.SignedNum:
                     return MultiBitCombineDataType.SignedNum;
+
+                case MultiBitCombineDataTypeDto.Binary:
+                    return MultiBitCombineDataType.Binary;
+
+                case MultiBitCombineDataTypeDto.Bcd:
+                    return MultiBitCombineDataType.Bcd;
 
                 default:
                     throw new InvalidCastException("unknown type:" + multiBitCombineDataTypeDto.GetType() + "." + multiBitCombineDataTypeDto.ToString());

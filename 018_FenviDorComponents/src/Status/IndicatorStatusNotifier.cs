@@ -198,10 +198,10 @@ namespace FenviDor.Components.Status
                 var invalidInputAction = this._indicatorPropertyInfo.InvalidInputAction;
                 switch(invalidInputAction)
                 {
-                    case InvalidInputActions.Max:
+                    case InvalidInputActions.ShowErrorState:
                         return maxStatus;
 
-                    case InvalidInputActions.Ignore:
+                    case InvalidInputActions.KeepCurrentState:
                         // Returns the last published value, so the StatusId setter sees no change
                         // and raises nothing.
                         return this.StatusId;
@@ -227,17 +227,17 @@ namespace FenviDor.Components.Status
         /// </summary>
         private bool IsBitControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.BitRegister;
         }
 
         private bool IsWordControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.WordRegister;
         }
 
         private bool IsMultiBitControlIndicator()
         {
-            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.AutoIndex && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine;
+            return this._indicatorPropertyInfo.UseIndicator && this._indicatorPropertyInfo.DisplayType == IndicatorDisplayType.RegisterMode && this._indicatorPropertyInfo.RegisterControlType == RegisterControlType.MultiBitCombine;
         }
 
         private bool IsAutoLoopIndicator()

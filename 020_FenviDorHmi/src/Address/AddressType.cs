@@ -28,6 +28,9 @@ namespace FenviDor.Hmi.Address
         // Read by 004's MQTT monitor points (Default, Real) and monitor-point model (Tag).
         Default,
         Real,
-        Tag
+        Tag,
+        // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
+        PlcHardwareAddress,
+        NoticeHardwareAddress
     }
 }

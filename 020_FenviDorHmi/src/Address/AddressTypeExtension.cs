@@ -45,6 +45,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Real;
                 case AddressType.Tag:
                     return Dto.AddressTypeDto.Tag;
+                case AddressType.PlcHardwareAddress:
+                    return Dto.AddressTypeDto.PlcHardwareAddress;
+                case AddressType.NoticeHardwareAddress:
+                    return Dto.AddressTypeDto.NoticeHardwareAddress;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -88,6 +92,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Real;
                 case Dto.AddressTypeDto.Tag:
                     return AddressType.Tag;
+                case Dto.AddressTypeDto.PlcHardwareAddress:
+                    return AddressType.PlcHardwareAddress;
+                case Dto.AddressTypeDto.NoticeHardwareAddress:
+                    return AddressType.NoticeHardwareAddress;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

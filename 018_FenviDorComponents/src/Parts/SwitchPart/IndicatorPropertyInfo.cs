@@ -25,6 +25,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.IndicatorProperty;
 using FenviDor.Hmi.Components.Parts.SwitchPart.State;
 using FenviDor.Components.Status;
 using FenviDor.Hmi;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {
@@ -1169,37 +1170,37 @@ namespace FenviDor.Components.Parts.SwitchPart
             // with it make it active; the bit address also depends on whether the switch register
             // is shared.
             referenceRelations.Add(new ReferenceRelationInfo(BitAddressProperty,
-                new[]
+                new IPropertyInfo[]
                 {
                     UseIndicatorProperty, DisplayTypeProperty, RegisterControlTypeProperty,
                     IsSameAsSwitchAddressProperty
                 }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(WordAddressProperty,
-                new[]
+                new IPropertyInfo[]
                 {
                     UseIndicatorProperty, DisplayTypeProperty,
                     RegisterControlTypeProperty
                 }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(MultiCombineAddressProperty,
-                new[]
+                new IPropertyInfo[]
                 {
                     UseIndicatorProperty, DisplayTypeProperty,
                     RegisterControlTypeProperty
                 }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(InvalidInputNotificationAddressProperty,
-    new[]
+    new IPropertyInfo[]
                 {
                     UseIndicatorProperty, DisplayTypeProperty,
                     RegisterControlTypeProperty, NotifyInvalidInputProperty
                 }, ReferenceTypes.Address));
             referenceRelations.Add(new ReferenceRelationInfo(BitStateCollectionProperty,
-                new[]
+                new IPropertyInfo[]
                     { UseIndicatorProperty, DisplayTypeProperty, RegisterControlTypeProperty }, null));
             referenceRelations.Add(new ReferenceRelationInfo(WordStateCollectionProperty,
-                new[]
+                new IPropertyInfo[]
                     { UseIndicatorProperty, DisplayTypeProperty, RegisterControlTypeProperty }, null));
             referenceRelations.Add(new ReferenceRelationInfo(MultiStateCollectionProperty,
-                new[]
+                new IPropertyInfo[]
                     { UseIndicatorProperty, DisplayTypeProperty, RegisterControlTypeProperty }, null));
         }
 

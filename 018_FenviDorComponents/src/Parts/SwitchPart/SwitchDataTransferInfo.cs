@@ -300,7 +300,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// cast truncates first, so 3.7 is tested as 3 and fails.
 				if (target.SwitchDataTransferDataType == SwitchDataTransferDataType.Word &&
 				    target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const &&
-					target.IsUseTransportDatatype && target.TransportDataType != TransferDataType.WordWord && (int)target.RegisterCountConstant % 2 != 0)
+					target.IsUseTransportDatatype && target.TransportDataType != TransferDataType.Int && (int)target.RegisterCountConstant % 2 != 0)
 				{
 					context.AddErrorResult(StringParser.Parse("${res:DataTransmission_Error}"));					
 				}
@@ -458,7 +458,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// A count of 1 passes both the 30000 limit and the parity rule, since parity is
 				// only tested when the transport data type is in use.
 				RegisterCountConstant = 1;
-				TransportDataType = TransferDataType.WordWord;
+				TransportDataType = TransferDataType.Int;
 				IsUseTransportDatatype = false;
 				//数据传送信息的寄存器需要自定义属性，在生成对象时初始化
 				RegisterCountVariableWord = AddressInfo.CreateAsChild();
@@ -715,7 +715,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			//在4.6.3中进行传送数据类型的属性，在老文件版本中无该属性
 			if (switchDataTransferInfoDto.Version < 2)
 			{
-				switchDataTransferInfoDto.TransportDataType = TransferDataTypeDto.None;
+				switchDataTransferInfoDto.TransportDataType = TransferDataTypeDto.Int;
 				switchDataTransferInfoDto.IsUseTransportDatatype = false;
 			}
 

@@ -679,7 +679,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // have a matching entry in HMIConfigCollection. First throws InvalidOperationException
             // when none matches, and the property assignment then fails after its value is already
             // stored. The Keys result is not read later in this method.
-            var languages = HMIConfigCollection.Instance.First(t => t.ID == AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo").ID).Keys;
+            var languages = HMIConfigCollection.Instance.First(t => t.ID == AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo").ID).KeyCount;
             // Each branch builds a text of the form "<function label> <setting label>
             // [<sub-setting label>]" from parsed resources, so the text follows the current UI
             // language.
@@ -826,19 +826,19 @@ namespace FenviDor.Components.Parts.SwitchPart
                 case SwitchFunctionType.System:
                     // System types are tested in order. A type not handled in this chain leaves
                     // Content as it was, and the copy into ShortContent below still runs.
-                    if (this.SwitchFKeySystemType == SwitchFKeySystemType.TouchCalibration)
+                    if (this.SwitchFKeySystemType == SwitchFKeySystemType.TouchCalibrationIsEnabled)
                     {
                         var sb = new StringBuilder();
                         sb.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.System}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.TouchCalibration}")));
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearEvents)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearEventsIsEnabled)
                     {
                         var sb = new StringBuilder();
                         sb.Append(String.Format("{0} {1}", StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.System}"), StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ClearEvents}")));
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearAllFormula)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearAllFormulaIsEnabled)
                     {
                         var sb = new StringBuilder();
                         // These three labels are parsed with the Fs StringParser and short
@@ -847,19 +847,19 @@ namespace FenviDor.Components.Parts.SwitchPart
                         sb.Append(String.Format("{0} {1}", FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.System}"), FenviDor.Services.Fs.StringParser.Parse("${res:ClearAllFormula}")));
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearRw)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearRwIsEnabled)
                     {
                         var sb = new StringBuilder();
                         sb.Append(String.Format("{0} {1}", FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.System}"), FenviDor.Services.Fs.StringParser.Parse("${res:ClearRw}")));
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearAllHistoryData)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ClearAllHistoryDataIsEnabled)
                     {
                         var sb = new StringBuilder();
                         sb.Append(String.Format("{0} {1}", FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Components.Converter.SwitchFunctionTypeConverter.System}"), FenviDor.Services.Fs.StringParser.Parse("${res:ClearAllHistoryData}")));
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ImExport)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ImportExportIsEnabled)
                     {
                         var sb = new StringBuilder();
                         // Only the function label and a space are written before the direction
@@ -882,7 +882,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         }
                         this.Content = sb.ToString();
                     }
-                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ExtendedMemory)
+                    else if (this.SwitchFKeySystemType == SwitchFKeySystemType.ExtendedMemoryIsEnabled)
                     {
                         var sb = new StringBuilder();
                         // ExtendedMemory and Screenshot build the same text: the ScreenshotsTo
@@ -980,7 +980,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // With the remaining keyboard settings left at their defaults, this describes the
                 // default keyboard type.
                 Function = SwitchFunctionType.Keyboard;
-                SwitchFKeySystemType = SwitchFKeySystemType.TouchCalibration;
+                SwitchFKeySystemType = SwitchFKeySystemType.TouchCalibrationIsEnabled;
                 // The print defaults are a scaling of 1 and every print option enabled, with the
                 // position centred on the object.
                 PrintScaling = 1;

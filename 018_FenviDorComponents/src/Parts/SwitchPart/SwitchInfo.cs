@@ -382,7 +382,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     // conditions therefore never reach the model.
                     if (switchInfoDto.ControlSettingsProperty.VisibilityInfo != null)
                     {
-                        if (switchInfoDto.ControlSettingsProperty.EnableType == ControlSettingsEnableTypeDto.None
+                        if (switchInfoDto.ControlSettingsProperty.EnableType == ControlSettingsEnableTypeDto.Always
                             || switchInfoDto.ControlSettingsProperty.VisibilityInfo.IsControlLogic == false)
                         {
                             switchInfoDto.ControlSettingsProperty.VisibilityInfo.ConditionCollection?.Clear();
@@ -651,7 +651,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 {
                     switch (action.Function)
                     {
-                        case SwitchFunctionType.Recipe:
+                        case SwitchFunctionType.FormulaTransfer:
                             var recipeAction = action as IRecipeTransferSwitchActionData;
                             var recipeName =
                                 HmiServices
@@ -708,7 +708,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             strKeyValue.Add(ResourceEnumTextConverter.Instance.Convert(action.Function).ToString());
                             isFormula = true;
                             break;
-                        case SwitchFunctionType.BitSetup:
+                        case SwitchFunctionType.Bit:
                             var bitAdjaction = action as IBitSwitchActionData;
                             var tempBitAddress = bitAdjaction.Address as AddressData;
                             if (tempBitAddress != null && tempBitAddress.IsFormula)
@@ -723,7 +723,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 strKeyValue.Add(ResourceEnumTextConverter.Instance.Convert(action.Function).ToString());
                             }
                             break;
-                        case SwitchFunctionType.WordSetup:
+                        case SwitchFunctionType.Word:
                             var wordAdjaction = action as IWordSwitchActionData;
                             var tempAddress = wordAdjaction.Address as AddressData;
                             if (tempAddress != null && tempAddress.IsFormula)
@@ -746,16 +746,16 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 strKeyValue.Add(ResourceEnumTextConverter.Instance.Convert(action.Function).ToString());
                             }
                             break;
-                        case SwitchFunctionType.WindowOperation:
+                        case SwitchFunctionType.Window:
                             var wind = action as IWindowOperSwitchActionData;
                             var comboBoxFuncType = SwitchWindowFuncTypeCollection.Fetch().FirstOrDefault(p => p.Key == wind.FuncType).Value;
                             switch (wind.FuncType)
                             {
-                                case SwitchWindowFuncType.OpenWindow:
-                                case SwitchWindowFuncType.ReplaceWindow:
-                                case SwitchWindowFuncType.OpenModalDialog:
+                                case SwitchWindowFuncType.Switch:
+                                case SwitchWindowFuncType.Close:
+                                case SwitchWindowFuncType.BackHome:
                                     var windowID = HmiServices.ProjectService.CurrentProject.Services.WindowService
-                                                              .WindowManager.GetWindows(FenviDor.Hmi.Window.WindowType.Window)
+                                                              .WindowManager.GetWindows(FenviDor.Hmi.Window.WindowType.Basic)
                                                               .FirstOrDefault(p => p.Settings.UniqueId == wind.Window)
                                                               ?.Settings.Id;
                                     // Window open and replace actions, and modal dialogs, append
@@ -766,10 +766,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                             }
                             strKeyboardFunValue.Add(comboBoxFuncType);
                             break;
-                        case SwitchFunctionType.KeyboardFunction:
-                        case SwitchFunctionType.MacroProgram:
-                        case SwitchFunctionType.FunctionKey:
-                        case SwitchFunctionType.PrintFunction:
+                        case SwitchFunctionType.Keyboard:
+                        case SwitchFunctionType.Macro:
+                        case SwitchFunctionType.System:
+                        case SwitchFunctionType.Print:
                             var keyBoardAction = action as FenviDor.Hmi.Models.Components.Parts.SwitchNew.FunctionKeyActions.FunctionKeySwitchActionData;
                             strKeyboardFunValue.Add(GetContent (keyBoardAction));
                             break;
@@ -809,7 +809,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         {
                             var faceplateType = HmiServices.ProjectService.CurrentProject.Services.DeviceService
                                            .Devices
-                                           .FirstOrDefault(x => x.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.FormulaRecipe);
+                                           .FirstOrDefault(x => x.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe);
 
                             // For a recipe address, the raw address is re-pointed at the recipe
                             // device and the recipe register, so the abbreviation shows the recipe
@@ -821,14 +821,14 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                                 if (addressData.RecipeId != Guid.Empty)
                                 {
-                                    var key = new Hmi.FormulaLibrary.FormulaRegisterKey(addressData.RecipeId, Hmi.FormulaLibrary.FormulaRegisterType.Normal);
+                                    var key = new Hmi.FormulaLibrary.FormulaRegisterKey(addressData.RecipeId, Hmi.FormulaLibrary.FormulaRegisterType.Word);
                                     addressData.Raw.FormulaRegisterId = key;
 
                                     // MainAddress is the number after the last underscore in
                                     // RecipeAddress. For example, "R_3_15" gives 15. A non-numeric
                                     // tail throws.
                                     addressData.Raw.MainAddress = Convert.ToUInt32(addressData.RecipeAddress.Split('_').LastOrDefault());
-                                    var fr = ProjectContext.Services.FormulaService.FormulaRegisters.FirstOrDefault(x => x.Key.Id == addressData.RecipeId && x.Key.RegisterType == Hmi.FormulaLibrary.FormulaRegisterType.Normal);
+                                    var fr = ProjectContext.Services.FormulaService.FormulaRegisters.FirstOrDefault(x => x.Key.Id == addressData.RecipeId && x.Key.RegisterType == Hmi.FormulaLibrary.FormulaRegisterType.Word);
                                     addressData.Raw.RegisterId = new FenviDor.Hmi.Device.Configuration.RegisterIdentity(fr.RegisterId, fr.AddressWidth);
                                 }
                             }
@@ -887,7 +887,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                               .ToString();
             switch (funtype)
             {
-                case SwitchFunctionType.KeyboardFunction:
+                case SwitchFunctionType.Keyboard:
                     string str =
                         SwitchKeyboardFuncTypeCollection.Fetch()
                                                         .FirstOrDefault(
@@ -897,10 +897,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                     strValue = funstr + " " + str;
                     switch (data.KeyboardFunc.KeyboardFuncType)
                     {
-                        case SwitchKeyboardFuncType.Key:
+                        case SwitchKeyboardFuncType.Unicode:
                             strValue += " " + data.KeyboardFunc.Key;
                             break;
-                        case SwitchKeyboardFuncType.MoveTheCursor:
+                        case SwitchKeyboardFuncType.MoveCursor:
                             string str1 =
                                 SwitchCursorDirectionCollection.Fetch()
                                                                .FirstOrDefault(
@@ -919,7 +919,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                                                  ?.Value;
                             strValue += " " + str2;
                             break;
-                        case SwitchKeyboardFuncType.EditTheText:
+                        case SwitchKeyboardFuncType.ManipulateText:
                             string str3 =
                                 SwitchTextManipulationTypeCollection.Fetch()
                                                                     .FirstOrDefault(
@@ -942,11 +942,11 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                     }
                     break;
-                case SwitchFunctionType.MacroProgram:
+                case SwitchFunctionType.Macro:
                     string strMacro =HmiServices.ProjectService.CurrentProject.Services.MacroService.GetMacroName(data.MacroFunc.Macro);
                     strValue = funstr + " " + strMacro;
                     break;
-                case SwitchFunctionType.FunctionKey:
+                case SwitchFunctionType.System:
                     string strFun =
                         Torvoto.Obdetor.Commons.Windows.Converters.ResourceEnumTextConverter.Instance.Convert
                             (data.SystemFunc.SwitchFKeySystemType).ToString();
@@ -954,17 +954,17 @@ namespace FenviDor.Components.Parts.SwitchPart
 
                     switch (data.SystemFunc.SwitchFKeySystemType)
                     {
-                        case SwitchFKeySystemType.ExpandMemoryBackup:
+                        case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
                             string str35 = string.Empty;
                             switch (data.SystemFunc.ExtendedMemoryPath)
                             {
-                                case SwitchExtendedMemoryType.Usb1:
+                                case SwitchExtendedMemoryType.USB1:
                                     str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
                                     break;
-                                case SwitchExtendedMemoryType.Usb2:
+                                case SwitchExtendedMemoryType.USB2:
                                     str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
                                     break;
-                                case SwitchExtendedMemoryType.PcCard:
+                                case SwitchExtendedMemoryType.SD:
                                     str35 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
                                     break;
                                 default:
@@ -972,7 +972,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             }
                             strValue += " " + str35;
                             break;
-                        case SwitchFKeySystemType.ImportExport:
+                        case SwitchFKeySystemType.ImportExportIsEnabled:
 
                             string res49 =
                                 SwitchImportExportTypeCollection.Fetch()
@@ -982,20 +982,20 @@ namespace FenviDor.Components.Parts.SwitchPart
                                                                     data.SystemFunc.ImportExportType)?.Value;
                             strValue += " " + res49;
                             break;
-                        case SwitchFKeySystemType.YlfCopy:
+                        case SwitchFKeySystemType.SpecifiedFileIsEnabled:
                             string str8 = string.Empty;
                             switch (data.SystemFunc.SpecifiedFilePath)
                             {
-                                case SwitchSpecifiedFileType.Usb1:
+                                case SwitchSpecifiedFileType.USB1:
                                     str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}");
                                     break;
-                                case SwitchSpecifiedFileType.Usb2:
+                                case SwitchSpecifiedFileType.USB2:
                                     str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}");
                                     break;
-                                case SwitchSpecifiedFileType.PcCard:
+                                case SwitchSpecifiedFileType.SD:
                                     str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}");
                                     break;
-                                case SwitchSpecifiedFileType.Hmi:
+                                case SwitchSpecifiedFileType.HMI:
                                     str8 = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.VedioMediaPart.MediaFileSources.HMI}");
                                     break;
                                 default:
@@ -1008,7 +1008,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     }
 
                     break;
-                case SwitchFunctionType.PrintFunction:
+                case SwitchFunctionType.Print:
                     switch (data.Print.PrintOrientation)
                     {
                         case SwitchPrintOrientation.Horizontal:
@@ -1130,7 +1130,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (SwitchSettings.ActionList != null)
             {
                 return
-                    SwitchSettings.ActionList.Where(p => p.Function == SwitchFunctionType.WindowOperation)
+                    SwitchSettings.ActionList.Where(p => p.Function == SwitchFunctionType.Window)
                                                .OfType<IWindowOperSwitchActionData>()
                                                .Select(w => w.Window);
             }
@@ -1176,7 +1176,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             return GraphicPosition;
         }
 
-        public override Type ViewType => typeof(Switch);
+        public override Type ViewType => typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.Switch);
 
         protected override XElement GetViewXamlNode()
         {

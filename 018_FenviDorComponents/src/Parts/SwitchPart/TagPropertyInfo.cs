@@ -359,7 +359,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (property == TagInfosProperty)
             {
                 // Per-state labels apply for every source type except Decision.
-                return this.TagTextSourceUsingType != TagTextSourceUsingType.Decision;
+                return this.TagTextSourceUsingType != TagTextSourceUsingType.None;
             }
 
             return base.IsPropertyEffective(property);

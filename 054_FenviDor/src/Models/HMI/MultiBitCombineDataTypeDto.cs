@@ -12,7 +12,9 @@ namespace FenviDor.Models.HMI {
         UnsignedNum,
 
         [EnumMember(Value = "SignedNum")]
-        SignedNum
+        SignedNum,
+        [EnumMember(Value = "Binary")] Binary,
+        [EnumMember(Value = "Bcd")] Bcd
 
     }
 }

@@ -54,7 +54,13 @@ namespace FenviDor.Models.HMI
         Real,
 
         [EnumMember(Value = nameof(Tag))]
-        Tag
+        Tag,
+
+        [EnumMember(Value = nameof(PlcHardwareAddress))]
+        PlcHardwareAddress,
+
+        [EnumMember(Value = nameof(NoticeHardwareAddress))]
+        NoticeHardwareAddress
     }
 
     /// <summary>

@@ -13,6 +13,9 @@ namespace FenviDor.Hmi.Components.Parts.Indicator {
         [ResourceKey("FenviDor.Components.Parts.SwitchPart.RegisterControlType.MultiBitCombine")]
         MultiBitCombine,
         [ResourceKey("FenviDor.Models.HMI.DataTypeItem_Use_Recipe_Index")]
-        RecipeIndex
+        RecipeIndex,
+        // Read by 018's indicator states (NoUse keeps a state in bit mode; BitString names a bit of a register).
+        NoUse,
+        BitString
     }
 }

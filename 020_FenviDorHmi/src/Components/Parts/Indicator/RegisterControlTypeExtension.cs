@@ -29,6 +29,10 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     return FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.MultiBitCombine;
                 case RegisterControlType.RecipeIndex:
                     return FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.RecipeIndex;
+                case RegisterControlType.NoUse:
+                    return FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.NoUse;
+                case RegisterControlType.BitString:
+                    return FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.BitString;
                 // Any value outside the four names is rejected, including an integer cast to the
                 // enum.
                 default:
@@ -55,6 +59,10 @@ namespace FenviDor.Hmi.Components.Parts.Indicator
                     return FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.MultiBitCombine;
                 case FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.RecipeIndex:
                     return FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.RecipeIndex;
+                case FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.NoUse:
+                    return FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.NoUse;
+                case FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.BitString:
+                    return FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.BitString;
                 // An unknown stored control kind stops the conversion here instead of falling back
                 // to BitRegister.
                 default:

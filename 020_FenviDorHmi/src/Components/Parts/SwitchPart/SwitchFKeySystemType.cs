@@ -34,5 +34,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         [ResourceKey("FenviDor.Components.Parts.SwitchFKeyFunctionView.SpecifiedFile")]
         SpecifiedFileIsEnabled,
+        // Read by 018's function-key action (its text is the extended-memory one).
+        Screenshot,
     }
 }

@@ -22,6 +22,7 @@ public static class SwitchFKeySystemTypeExtension {
             SwitchFKeySystemType.ClearRwIsEnabled => SwitchFKeySystemTypeDto.ClearRwIsEnabled,
             SwitchFKeySystemType.ClearAllHistoryDataIsEnabled => SwitchFKeySystemTypeDto.ClearAllHistoryDataIsEnabled,
             SwitchFKeySystemType.SpecifiedFileIsEnabled => SwitchFKeySystemTypeDto.SpecifiedFileIsEnabled,
+            SwitchFKeySystemType.Screenshot => SwitchFKeySystemTypeDto.Screenshot,
             _ => throw new InvalidCastException("unknown type:" + switchFKeySystemType.GetType() + "." + switchFKeySystemType)
         };
     }
@@ -40,6 +41,7 @@ public static class SwitchFKeySystemTypeExtension {
             SwitchFKeySystemTypeDto.ClearRwIsEnabled => SwitchFKeySystemType.ClearRwIsEnabled,
             SwitchFKeySystemTypeDto.ClearAllHistoryDataIsEnabled => SwitchFKeySystemType.ClearAllHistoryDataIsEnabled,
             SwitchFKeySystemTypeDto.SpecifiedFileIsEnabled => SwitchFKeySystemType.SpecifiedFileIsEnabled,
+            SwitchFKeySystemTypeDto.Screenshot => SwitchFKeySystemType.Screenshot,
             _ => throw new InvalidCastException("unknown type:" + switchFKeySystemTypeDto.GetType() + "." + switchFKeySystemTypeDto)
         };
     }

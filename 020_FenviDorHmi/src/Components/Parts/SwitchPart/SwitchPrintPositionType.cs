@@ -7,6 +7,9 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
     {
         CurrentPage,
 
-        NextPage
+        NextPage,
+
+        // The default of 018's function-key print action.
+        ObjectCenter
     }
 }

@@ -15,6 +15,7 @@ public static class SwitchPrintPositionTypeExtension {
         return switchPrintPositionType switch {
             SwitchPrintPositionType.CurrentPage => SwitchPrintPositionTypeDto.CurrentPage,
             SwitchPrintPositionType.NextPage => SwitchPrintPositionTypeDto.NextPage,
+            SwitchPrintPositionType.ObjectCenter => SwitchPrintPositionTypeDto.ObjectCenter,
             _ => throw new InvalidCastException("unknown type:" + switchPrintPositionType.GetType() + "." + switchPrintPositionType)
         };
     }
@@ -26,6 +27,7 @@ public static class SwitchPrintPositionTypeExtension {
         return switchPrintPositionTypeDto switch {
             SwitchPrintPositionTypeDto.CurrentPage => SwitchPrintPositionType.CurrentPage,
             SwitchPrintPositionTypeDto.NextPage => SwitchPrintPositionType.NextPage,
+            SwitchPrintPositionTypeDto.ObjectCenter => SwitchPrintPositionType.ObjectCenter,
             _ => throw new InvalidCastException("unknown type:" + switchPrintPositionTypeDto.GetType() + "." +
                                                 switchPrintPositionTypeDto)
         };

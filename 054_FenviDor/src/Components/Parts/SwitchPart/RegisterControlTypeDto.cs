@@ -17,6 +17,10 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "MultiBitCombine")]
         MultiBitCombine,
         [EnumMember(Value = "RecipeIndex")]
-        RecipeIndex
+        RecipeIndex,
+        [EnumMember(Value = "NoUse")]
+        NoUse,
+        [EnumMember(Value = "BitString")]
+        BitString
     }
 }

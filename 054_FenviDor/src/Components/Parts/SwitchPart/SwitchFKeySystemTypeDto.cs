@@ -27,5 +27,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         ClearAllHistoryDataIsEnabled = 6,
         [EnumMember(Value = "SpecifiedFileIsEnabled")]
         SpecifiedFileIsEnabled = 7,
+        [EnumMember(Value = "Screenshot")]
+        Screenshot = 8,
     }
 }

@@ -14,5 +14,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         CurrentPage = 0,
         [EnumMember(Value = "NextPage")]
         NextPage = 1,
+        [EnumMember(Value = "ObjectCenter")]
+        ObjectCenter = 2,
     }
 }
