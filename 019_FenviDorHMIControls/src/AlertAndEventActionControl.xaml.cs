@@ -142,7 +142,7 @@ namespace FenviDor.HMI.Controls
 		{
 			get
 			{
-				return FenviDor.HMI.EmailContactGroupCollection.Fetch();
+				return FenviDor.HMI.Controls.EmailContactGroupCollection.Fetch();
 			}
 		}
 

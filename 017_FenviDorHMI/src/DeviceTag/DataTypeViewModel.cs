@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.DeviceTag
         private void AddRightButton ()
         {
             SelectedNode.ContextMenu.Clear ();
-            if ( SelectedNode.NodeType == NodeType.Category && !SelectedNode.IsPreDefined )
+            if ( SelectedNode.NodeType == NodeType.Root && !SelectedNode.IsPreDefined )
             {
                 SelectedNode.ContextMenu.Add ( new MenuNode
                 {

@@ -140,7 +140,7 @@ namespace FenviDor.Hmi.DeviceTag
         /// </summary>
         public void AddDevice()
         {
-            var viewModel= new DeviceTagManufacturerViewModel(_hmiProject, HmiDeviceType.SerialPort);
+            var viewModel= new DeviceTagManufacturerViewModel(_hmiProject, HmiDeviceType.Serial);
             if(_windowManager.ShowDialog(viewModel,null,WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
                 if (viewModel.Model == null) return;
@@ -225,7 +225,7 @@ namespace FenviDor.Hmi.DeviceTag
             {
                 if (
                     MessageService.Show(
-                        ReceiptMessage(SelectedCategoryNode.DeviceType == HmiDeviceType.SerialPort ? SerialPort() : NetworkPort()),
+                        ReceiptMessage(SelectedCategoryNode.DeviceType == HmiDeviceType.Serial ? SerialPort() : NetworkPort()),
                         Warning(), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Asterisk) ==
                     System.Windows.MessageBoxResult.Yes)
                 {

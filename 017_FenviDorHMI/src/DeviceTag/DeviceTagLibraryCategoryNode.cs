@@ -50,7 +50,7 @@ namespace FenviDor.Hmi.DeviceTag
                     Name = StringParser.Parse("${res:FenviDor.HMIWizard.SerialPort}"),
                     NodeType = NodeType.Root,
                     IsExpanded = true,
-                    DeviceType = HmiDeviceType.DirectConnection,
+                    DeviceType = HmiDeviceType.Serial,
                 };
 
                 var networkRootNode = new DeviceTagLibraryCategoryNode(_project)
@@ -62,7 +62,7 @@ namespace FenviDor.Hmi.DeviceTag
                     Name = StringParser.Parse("${res:FenviDor.HMIWizard.NetworkPort}"),
                     NodeType = NodeType.Root,
                     IsExpanded = true,
-                    DeviceType = HmiDeviceType.EthernetNetwork,
+                    DeviceType = HmiDeviceType.EtherNet,
                 };
 
                 // Both roots are added even when no category fills them, so the tree always shows
@@ -77,7 +77,7 @@ namespace FenviDor.Hmi.DeviceTag
                     foreach (var device in category.Tags)
                     {
                         // Categories of any other device type add no nodes at all.
-                        if (category.DeviceType == HmiDeviceType.EthernetNetwork)
+                        if (category.DeviceType == HmiDeviceType.EtherNet)
                         {
                             networkRootNode.AddChild(new DeviceTagLibraryCategoryNode(_project)
                             {
@@ -87,7 +87,7 @@ namespace FenviDor.Hmi.DeviceTag
                                 DeviceType = category.DeviceType,
                             });
                         }
-                        if (category.DeviceType == HmiDeviceType.DirectConnection)
+                        if (category.DeviceType == HmiDeviceType.Serial)
                         {
                             deviceRootNode.AddChild(new DeviceTagLibraryCategoryNode(_project)
                             {

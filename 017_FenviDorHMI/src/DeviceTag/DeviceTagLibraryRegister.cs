@@ -26,7 +26,7 @@ namespace FenviDor.Hmi.DeviceTag
             var service = IoC.Resolve<DeviceTagLibraryService>();
             // Attached to the project's stored library data and the shared event aggregator before
             // registering, so consumers never get a detached service.
-            service.Attach(project.DeviceTagLibraryData, FenviDor.Services.Fs.EventAggregator);
+            service.Attach(project.DeviceTagLibraryData, FenviDor.Fs.EventAggregator);
 
             serviceContainer.AddService(typeof(IDeviceTagLibraryService), service);
         }

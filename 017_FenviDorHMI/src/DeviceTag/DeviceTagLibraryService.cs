@@ -14,6 +14,7 @@ using FenviDor.Services.Fs;
 using Torvoto.Infrastructure;
 using System.Linq;
 using FenviDor.Project;
+using Torvoto;
 
 namespace FenviDor.Hmi.DeviceTag
 {

@@ -39,11 +39,11 @@ namespace FenviDor.Hmi.DeviceTag
             Model.SelectPlc = Plcs.First().Key;
             switch (deviceType)
             {
-                case HmiDeviceType.SerialPort:
+                case HmiDeviceType.Serial:
                     _lastSerialPlc = Model.SelectPlc;
                     _lastSerialManufacturer = Model.SelectedManufacturer;
                     break;
-                case HmiDeviceType.Ethernet:
+                case HmiDeviceType.EtherNet:
                     _lastEtherNetPlc = Model.SelectPlc;
                     _lastEtherNetManufacturer = Model.SelectedManufacturer;
                     break;
@@ -93,7 +93,7 @@ namespace FenviDor.Hmi.DeviceTag
                 Manufacturers = _project.Services.DeviceConfigurationService.GetManufacturers(Model.DeviceType);
                 switch(Model.DeviceType)
                 {
-                    case HmiDeviceType.SerialPort:
+                    case HmiDeviceType.Serial:
                         Model.SelectedManufacturer = string.IsNullOrEmpty(_lastSerialManufacturer)
                             ? Manufacturers.First().Key
                             : _lastSerialManufacturer;
@@ -103,7 +103,7 @@ namespace FenviDor.Hmi.DeviceTag
                         // never chosen.
                         Model.SelectPlc = _lastSerialPlc == -1 ? Plcs.First().Key : _lastSerialPlc;
                         break;
-                    case HmiDeviceType.Ethernet:
+                    case HmiDeviceType.EtherNet:
                         Model.SelectedManufacturer = string.IsNullOrEmpty(_lastEtherNetManufacturer)
                             ? Manufacturers.First().Key
                             : _lastEtherNetManufacturer;
@@ -121,13 +121,13 @@ namespace FenviDor.Hmi.DeviceTag
                 SetDefaultPlcs();
                 switch (Model.DeviceType)
                 {
-                    case HmiDeviceType.SerialPort:
+                    case HmiDeviceType.Serial:
                         _lastSerialManufacturer = Model.SelectedManufacturer;
                         // A new manufacturer always resets the device to the blank entry, not to
                         // the remembered device.
                         Model.SelectPlc = Plcs.First().Key;
                         break;
-                    case HmiDeviceType.Ethernet:
+                    case HmiDeviceType.EtherNet:
                         _lastEtherNetManufacturer = Model.SelectedManufacturer;
                         Model.SelectPlc = Plcs.First().Key;
                         break;
@@ -138,10 +138,10 @@ namespace FenviDor.Hmi.DeviceTag
                 if (_deviceTypeChanged) return;
                 switch (Model.DeviceType)
                 {
-                    case HmiDeviceType.SerialPort:
+                    case HmiDeviceType.Serial:
                         _lastSerialPlc = Model.SelectPlc;
                         break;
-                    case HmiDeviceType.Ethernet:
+                    case HmiDeviceType.EtherNet:
                         _lastEtherNetPlc = Model.SelectPlc;
                         break;
                 }

@@ -17,7 +17,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
     FenviDor.View.ConductorWithModel<object, WordSwitchActionUsageInfo>.Collection.OneActive,
     ILocator
   {
-    readonly Infrastructure.IDependencyResolver _resolver;
+    readonly Torvoto.Infrastructure.IDependencyResolver _resolver;
 
     public DataType? CurrentDataType { get; set; }
 
@@ -88,7 +88,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 
     public FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection SwitchWordFuncTypeCollection { get; private set; }
 
-    public WordSwitchActionUsageViewModel(Infrastructure.IDependencyResolver resolver)
+    public WordSwitchActionUsageViewModel(Torvoto.Infrastructure.IDependencyResolver resolver)
     {
       _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
     }
