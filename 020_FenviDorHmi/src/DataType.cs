@@ -118,6 +118,9 @@ namespace FenviDor.Hmi
         Sum,
         // Read by 017's FileManagerSettingInfo: the variable file name's word address.
         HexBcd,
+        // Read by 019's GraphicsConditionSetting (a word address's bit count: 64 and 2).
+        LWord,
+        Reversible,
         // Read by 058's data-sample page (a channel's CSV column limits).
         Binary,
         BinaryInverse,

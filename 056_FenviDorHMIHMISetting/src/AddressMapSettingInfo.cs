@@ -3,6 +3,7 @@ namespace FenviDor.HMI.HMISetting {
     using System.ComponentModel;
     using Csla;
     using Csla.Rules;
+    using CommonRules = Csla.Rules.CommonRules;
     using Torvoto.Annotations;
     using Torvoto.Infrastructure;
     using FenviDor.Hmi;

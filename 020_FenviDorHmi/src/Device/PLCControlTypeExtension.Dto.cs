@@ -36,6 +36,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMI.PLCControlTypeDto.ForceBuzzer;
                 case PLCControlType.CaptureScreen:
                     return global::FenviDor.HMI.PLCControlTypeDto.CaptureScreen;
+                case PLCControlType.DateTimeCorrection:
+                    return global::FenviDor.HMI.PLCControlTypeDto.DateTimeCorrection;
             }
 
             // Any command not listed above throws; a new command must be added to both switches,
@@ -73,6 +75,8 @@ namespace FenviDor.Hmi.Device
                     return PLCControlType.ForceBuzzer;
                 case global::FenviDor.HMI.PLCControlTypeDto.CaptureScreen:
                     return PLCControlType.CaptureScreen;
+                case global::FenviDor.HMI.PLCControlTypeDto.DateTimeCorrection:
+                    return PLCControlType.DateTimeCorrection;
             }
 
             // A stored command with no case ends the load with an InvalidCastException naming the

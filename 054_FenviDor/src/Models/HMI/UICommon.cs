@@ -402,6 +402,12 @@ namespace FenviDor.Models.HMI
         [EnumMember(Value = nameof(HexBcd))]
         HexBcd,
 
+        [EnumMember(Value = nameof(LWord))]
+        LWord,
+
+        [EnumMember(Value = nameof(Reversible))]
+        Reversible,
+
         [EnumMember(Value = nameof(Binary))]
         Binary,
 
