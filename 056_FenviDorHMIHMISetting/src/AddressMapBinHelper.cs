@@ -44,7 +44,7 @@ namespace FenviDor.HMI.HMISetting {
                 .Where(t => this.GetDeviceId(t.MapAddress) != t.MapAddress.DeviceService.GetLocalDeviceId())
                 .Select(p => this.GetDeviceId(p.MapAddress))
                 .Distinct();
-            var count = mapList.Count;
+            var count = mapList.Count();
 
             // Convert.ToUInt16 throws OverflowException above 65535 instead of wrapping.
             mapHead.PortAmout = Convert.ToUInt16(count);

@@ -37,11 +37,11 @@ namespace FenviDor.HMI.HMISetting
                 {
                     OPCUASecurityPolicy.None,
 
-                    OPCUASecurityPolicy.basic128Rsa15,
-                    OPCUASecurityPolicy.basic256,
-                    OPCUASecurityPolicy.basic256Sha256,
-                    OPCUASecurityPolicy.aes128_sha256_RsaOaep,
-                    OPCUASecurityPolicy.aes256_sha256_RsaPss
+                    OPCUASecurityPolicy.Basic128Rsa15,
+                    OPCUASecurityPolicy.Basic256,
+                    OPCUASecurityPolicy.Basic256Sha256,
+                    OPCUASecurityPolicy.Aes128Sha256RsaOaep,
+                    OPCUASecurityPolicy.Aes256Sha256RsaPss
                 };
             }
         }

@@ -16,7 +16,9 @@ namespace FenviDor.Hmi.Device {
     SoundControl,
     PrintScreen,
     ForceBuzzer,
-    CaptureScreen
+    CaptureScreen,
+    // Read by 058's PLC control page (its trigger address is always a word).
+    DateTimeCorrection
   }
 
   public enum TPType {

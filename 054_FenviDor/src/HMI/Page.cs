@@ -45,7 +45,10 @@ namespace FenviDor.HMI
         ForceBuzzer,
 
         [EnumMember(Value = nameof(CaptureScreen))]
-        CaptureScreen
+        CaptureScreen,
+
+        [EnumMember(Value = nameof(DateTimeCorrection))]
+        DateTimeCorrection
     }
 
     /// <summary>
