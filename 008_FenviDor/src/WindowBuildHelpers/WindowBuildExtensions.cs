@@ -326,7 +326,7 @@ namespace WindowBuildHelpers
 
         /// <summary>
         /// `j` is this window's own build id and is the default target of generated operations. `k`
-        /// is the window's index among Element windows, found by its unique id, and the page-switch
+        /// is the window's index among basic windows, found by its unique id, and the page-switch
         /// helpers use it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -334,7 +334,7 @@ namespace WindowBuildHelpers
         {
             Structs.OperOffsTab i = new Structs.OperOffsTab();
             uint j = ((BuildContexts.IBuildContext)b).Services.WindowManager().GetWindowBuildIdV2(((HmiWindowModel)a).Type, ((HmiWindowModel)a).Id);
-            int k = ((BuildContexts.IBuildContext)b).Services.WindowManager().GetWindowIndexByWindowTypeAndUniqueId(WindowType.Element, ((GraphicBaseModel)a).UniqueId);
+            int k = ((BuildContexts.IBuildContext)b).Services.WindowManager().GetWindowIndexByWindowTypeAndUniqueId(WindowType.Basic, ((GraphicBaseModel)a).UniqueId);
             foreach (HMIWindowActionModel n in c)
             {
                 // Non-page-switch actions are always emitted.
@@ -342,7 +342,7 @@ namespace WindowBuildHelpers
                 {
                     ((ReferenceList<Structs.Oper>)i).References.Add((Structs.Oper)WindowActions.WindowActionDispatcher.ExecuteWindowAction(n, b, j));
                 }
-                else if (((HmiWindowModel)a).Type == WindowType.Element && ((BuildContexts.IBuildContext)b).Services.Qile3w9K0N().IsDefaultSlidingAround)
+                else if (((HmiWindowModel)a).Type == WindowType.Basic && ((BuildContexts.IBuildContext)b).Services.ExtendedPropertyService().IsDefaultSlidingAround)
                 {
                     AddSlidingPageOper(b, n, i, k, j);
                 }
@@ -351,7 +351,7 @@ namespace WindowBuildHelpers
         }
 
         /// <summary>
-        /// NextPage moves to the next Element window, PreviousPage moves to the previous one, and
+        /// NextPage moves to the next basic window, PreviousPage moves to the previous one, and
         /// CustomPage goes to the window named by the action's Guid. Any other value throws
         /// InvalidEnumArgumentException.
         /// </summary>
@@ -375,17 +375,17 @@ namespace WindowBuildHelpers
         }
 
         /// <summary>
-        /// At the last Element index the operation targets the current window. Example: with 5
-        /// Element windows and b = 4, the target is `d`.
+        /// At the last basic-window index the operation targets the current window. Example: with 5
+        /// basic windows and b = 4, the target is `d`.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static Structs.Oper BuildNextPageOper(object a, int b, object c, uint d)
         {
-            if (b == GetWindowCount(GetWindowRegistry(GetServices(a)), WindowType.Element) - 1)
+            if (b == GetWindowCount(GetWindowRegistry(GetServices(a)), WindowType.Basic) - 1)
                 return (Structs.Oper)CreateOper(c, a, d);
             // If the next window's id is greater than 29000, the target is the window at index b
             // instead of b+1.
-            uint e = GetWindowIdAt(GetWindowRegistry(GetServices(a)), WindowType.Element, b + 1) > 29000 ? GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Element, b) : GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Element, b + 1);
+            uint e = GetWindowIdAt(GetWindowRegistry(GetServices(a)), WindowType.Basic, b + 1) > 29000 ? GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Basic, b) : GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Basic, b + 1);
             return (Structs.Oper)CreateOper(c, a, e);
         }
 
@@ -394,7 +394,7 @@ namespace WindowBuildHelpers
         {
             // At index 0 there is no previous window, so the operation targets the current window.
             if (b == 0) return (Structs.Oper)CreateOper(c, a, d);
-            uint e = GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Element, b - 1);
+            uint e = GetWindowBuildIdAt(GetWindowRegistry(GetServices(a)), WindowType.Basic, b - 1);
             return (Structs.Oper)CreateOper(c, a, e);
         }
 
@@ -653,7 +653,7 @@ namespace WindowBuildHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool IsBuildServiceActive(object a)
         {
-            return ((FenviDor.Build.BuildService)a).qMXG9nprgx();
+            return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -731,7 +731,7 @@ namespace WindowBuildHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetExceptionLocation(object a)
         {
-            return ((LocationState.LocationFrames)a).ComponentLocationFrame();
+            return ((LocationState.LocationFrames)a).ComponentLocationFrame;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -803,7 +803,7 @@ namespace WindowBuildHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object FindTextLibItem(object a, object b)
         {
-            return TitleTextBuilding.TitleTextBuilder.BuildTextLibItem(a, b);
+            return TitleTextBuilding.TitleTextBuilder.BuildTextLibItem((FenviDor.Hmi.Models.TitleSettingModel)a, (BuildContexts.IBuildContext)b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -953,7 +953,7 @@ namespace WindowBuildHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateTimerItem(object a, object b)
         {
-            return spVFpk73nLV8ea7evY2.TimerCompareBuilder.BuildTimerCompare(a, b);
+            return App.TimerCompare.TimerCompareBuilder.BuildTimerCompare((FenviDor.Hmi.Models.Components.Parts.TimerPart.TimerItemModel)a, (BuildContexts.IBuildContext)b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -32,9 +32,10 @@ namespace WindowGraphics
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static IEnumerable<TaggedPicture> GetBackgroundImages(HmiWindowModel window)
         {
-            // Only a dynamic image source gives a background picture here; any other source type
-            // yields nothing, even in image-fill mode.
-            if (window.WindowBackground.ImageSourceType == ImageSourceType.Dynamic)
+            // Only an image from a file (the background's stored image, whose picture metadata only a
+            // file source has) gives a background picture here; any other source type yields nothing,
+            // even in image-fill mode.
+            if (window.WindowBackground.ImageSourceType == ImageSourceType.File)
             {
                 var picture = CreateBackgroundImage(window);
                 if (picture != null)
