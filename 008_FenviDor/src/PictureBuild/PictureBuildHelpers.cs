@@ -70,7 +70,7 @@ namespace PictureBuild
     pic._id=((IPictureInfoService)services.LogService()).GetBuildId(info);
     if(normal.Shadow.UseShadow)
     {
-     pic._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
+     pic._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
     }
     // The rotation position is folded into the dynamic flag only when a dynamic graph exists, so
     // this must run after _dyna is built.
@@ -102,7 +102,7 @@ namespace PictureBuild
     return null;
    }
    HmiServiceContainer services=GetServices(buildContext);
-   return (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph(dynamicGraphInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
+   return (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)dynamicGraphInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
   }
 
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -110,11 +110,11 @@ namespace PictureBuild
   private static CondCtrl BuildCondCtrl(object staticPicture,object buildContext)
   {
    var displaySetting=((StaticPictureModel)staticPicture).DisplaySetting;
-   // No condition record is built when display settings are absent or visibility is None; the
+   // No condition record is built when display settings are absent or always visible; the
    // record then has a null condition.
    if(displaySetting!=null)
    {
-    if(displaySetting.VisibilityType!=VisibilityType.None)
+    if(displaySetting.VisibilityType!=VisibilityType.Always)
     {
      HmiServiceContainer services=GetServices(buildContext);
      return (CondCtrl)CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(displaySetting.VisibilityInfo,services.RegisterTableService(),services.HmiProjectService(),services.AddressLabelService(),services.DeviceTagLibraryService(),services.SessionCache());
@@ -156,11 +156,11 @@ namespace PictureBuild
     gallery._id=((IUsedGraphService)services.MacroManager()).GetBuildId(normal.GraphId,normal.Position.GetSize(),null);
     if(normal.Shadow.UseShadow)
     {
-     gallery._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.qMXG9nprgx());
+     gallery._graph._shd=(FenviDor.Build.Common.Structs.TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(normal.Shadow,device.ColorBits,BuildService.Instance.UseBgrForCurrentModel());
     }
-    // A gallery origin never keeps a status index of -1; it is clamped to 0 so the record always
+    // A graphics-library origin never keeps a status index of -1; it is clamped to 0 so the record always
     // selects a state, while other origins keep -1 as given.
-    if(normal.PictureOrigin==PictureOriginType.Gallery && gallery._iState==-1)
+    if(normal.PictureOrigin==PictureOriginType.GraphicsLibrary && gallery._iState==-1)
     {
      gallery._iState=0;
     }
@@ -181,7 +181,7 @@ namespace PictureBuild
   {
    StaticPictureInfo info=(StaticPictureInfo)staticPictureInfo;
    return new Tuple<GraphicsType,IGraphParamGenerator>(
-    GraphicsType.Picture,
+    GraphicsType.StaticPicture,
     new PictureGraphItem(
      GalleryService.CreateDrawPrm(null,null,info.NormalInfo.Shadow,null,info.NormalInfo.Rotate,null,null,false,false),
      GraphicsLayout.PositionExtensions.GetNativeRectOffset(info.NormalInfo.Position,offset),
