@@ -638,7 +638,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#FFEBEBEB"),
@@ -653,9 +653,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#a46244"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightUp,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalUp,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -663,13 +663,13 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						LineColor = ConvertColorFromString("#636e72"),
 						LineWidth = 1,
 						Margin = new Thickness(30, 125, 20, 10),
-						DrawingMode = FenviDor.Hmi.Shapes.DrawingMode.Drawing,
+						DrawingMode = FenviDor.GraphicsDesigner.Presentation.Shapes.DrawingMode.Drawing,
 						Opacity = 10
 					}, this.ColorBits);
 					DrawRect.FGLDrawRect(innerRect, prm, dsp);
 
 					var fp = new FontParameter();
-					fp.Alignment = FontAlignment.VerticalCenter;
+					fp.Alignment = FontAlignment.Center;
 					fp.FontColor = ConvertColorFromString("#FF000000");
 					fp.FontName = "Alibaba PuHuiTi";
 					fp.FontSize = 16;
@@ -706,7 +706,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -721,9 +721,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#FFFFFFFF"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightDown,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalDown,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -763,7 +763,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -778,9 +778,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#FFFFFFFF"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightDown,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalDown,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -820,7 +820,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -835,9 +835,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#FFFFFFFF"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightDown,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalDown,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -878,7 +878,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -893,9 +893,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#FFFFFFFF"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightDown,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalDown,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -936,7 +936,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var rectWidth = 45;
 					var rectHeight = 45;
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -951,9 +951,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						Height = innerRect.Height,
 						ForegroundFillColor = ConvertColorFromString("#FFFFFFFF"),
 						BackgroundFillColor = ConvertColorFromString("#FFEBEBEB"),
-						GradientType = GradientType.Radial,
-						GradientOrientation = GradientOrientationType.RightDown,
-						FillType = BackgroundFillType.TextureFill,
+						GradientType = GradientType.RadialGradient,
+						GradientOrientation = GradientOrientationType.DiagonalDown,
+						FillType = BackgroundFillType.Texture,
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,
 						TextureUri = "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png",
@@ -992,7 +992,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 					var innerRect = new Rect(rectX, rectY, rectWidth, rectHeight);
 					// LineWidth 0 keeps the status box without a visible border, unlike the
 					// buttons.
-					var prm = PropertiesParser.Parse(new FenviDor.Hmi.Shapes.Rectangle()
+					var prm = PropertiesParser.Parse(new FenviDor.GraphicsDesigner.Presentation.Shapes.Rectangle()
 					{
 						UseFill = true,
 						ShadowColor = ConvertColorFromString("#Black"),
@@ -1005,7 +1005,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 						MinHeight = 50,
 						Width = innerRect.Width,
 						Height = innerRect.Height,
-						GradientType = GradientType.Radial,
+						GradientType = GradientType.RadialGradient,
 
 						HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
 						VerticalAlignment = System.Windows.VerticalAlignment.Center,

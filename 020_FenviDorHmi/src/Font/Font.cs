@@ -9,6 +9,8 @@ namespace FenviDor.Hmi.Font {
     Library,
     Music,
     Serif,
+    // 009's recipe display sets it on its button captions.
+    Bold,
   }
 
   public enum FontAlignment {

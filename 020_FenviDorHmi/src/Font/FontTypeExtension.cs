@@ -25,6 +25,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Music;
                 case FontType.Serif:
                     return FontTypeDto.Serif;
+                case FontType.Bold:
+                    return FontTypeDto.Bold;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -47,6 +49,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Music;
                 case FontTypeDto.Serif:
                     return FontType.Serif;
+                case FontTypeDto.Bold:
+                    return FontType.Bold;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

@@ -23,7 +23,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "Music")]
         Music,
         [EnumMember(Value = "Serif")]
-        Serif
+        Serif,
+        [EnumMember(Value = "Bold")]
+        Bold
 
     }
 
