@@ -25,6 +25,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Music;
                 case FontType.Serif:
                     return FontTypeDto.Serif;
+                case FontType.CodeText:
+                    return FontTypeDto.CodeText;
                 case FontType.Bold:
                     return FontTypeDto.Bold;
                 default:
@@ -49,6 +51,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Music;
                 case FontTypeDto.Serif:
                     return FontType.Serif;
+                case FontTypeDto.CodeText:
+                    return FontType.CodeText;
                 case FontTypeDto.Bold:
                     return FontType.Bold;
                 default:

@@ -24,6 +24,8 @@ namespace FenviDor.Models.HMI {
         Music,
         [EnumMember(Value = "Serif")]
         Serif,
+        [EnumMember(Value = "CodeText")]
+        CodeText,
         [EnumMember(Value = "Bold")]
         Bold
 
