@@ -27,6 +27,8 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Serif;
                 case FontType.CodeText:
                     return FontTypeDto.CodeText;
+                case FontType.Bold:
+                    return FontTypeDto.Bold;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -51,6 +53,8 @@ namespace FenviDor.Hmi.Font
                     return FontType.Serif;
                 case FontTypeDto.CodeText:
                     return FontType.CodeText;
+                case FontTypeDto.Bold:
+                    return FontType.Bold;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

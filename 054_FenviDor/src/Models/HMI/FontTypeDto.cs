@@ -25,7 +25,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "Serif")]
         Serif,
         [EnumMember(Value = "CodeText")]
-        CodeText
+        CodeText,
+        [EnumMember(Value = "Bold")]
+        Bold
 
     }
 
