@@ -6,6 +6,7 @@ using FenviDor.Hmi.Models.Components.Common.GuiQuery;
 using AddressCompiler;
 using FenviDor.Hmi.Address;
 using AddressInfos;
+using IAddressInfo = AddressInfos.IAddressInfo;
 using BuildServices;
 using System;
 using System.Runtime.CompilerServices;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Size = System.Windows.Size;
+using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;
