@@ -13,7 +13,7 @@ namespace TitleSettingsBuilder
         /// <summary>
         /// 标题文本库分析
         /// </summary>
-        public static System.Collections.Generic.IEnumerable<TextRendering.FontText> EnumerateTitleFonts(this object title, object context)
+        public static System.Collections.Generic.IEnumerable<FontItems.FontText> EnumerateTitleFonts(this object title, object context)
         {
             FenviDor.Hmi.Models.TitleSettingModel info = (FenviDor.Hmi.Models.TitleSettingModel)title;
             BuildContexts.BuildContext buildContext = (BuildContexts.BuildContext)context;
@@ -45,11 +45,11 @@ namespace TitleSettingsBuilder
                         // Without a per-language setting, the language's own font is used.
                         if (item == null)
                         {
-                            yield return new TextRendering.FontText((FenviDor.Hmi.Font.IReadonlyFont)languageInfo.Font, labContent);
+                            yield return new FontItems.FontText((FenviDor.Hmi.Font.IReadonlyFont)languageInfo.Font, labContent);
                         }
                         else
                         {
-                            yield return new TextRendering.FontText(item.FontInfo, labContent);
+                            yield return new FontItems.FontText(item.FontInfo, labContent);
                         }
                     }
                     break;
@@ -59,7 +59,7 @@ namespace TitleSettingsBuilder
                     foreach (var item in info.TitleSettingContentInfos)
                     {
                         string labContent = item.LabelContent;
-                        yield return new TextRendering.FontText(item.FontInfo, labContent);
+                        yield return new FontItems.FontText(item.FontInfo, labContent);
                     }
                     break;
                 default:
