@@ -15,7 +15,7 @@ using VariableFactories;
 
 namespace PopupWindowBuilders
 {
-    internal static class PopupWindowBuilder
+    internal static partial class PopupWindowBuilder
     {
         public static WinCtrBar BuildTitleBar(this object window, object context)
         {

@@ -95,7 +95,7 @@ namespace PopupWindowBuilders
     /// <summary>
     /// Turns a popup-window component into its runtime parameter record.
     /// </summary>
-    internal static class PopupWindowBuilder
+    internal static partial class PopupWindowBuilder
     {
         /// <summary>
         /// The component must be a PopupWindowModel and the context an IBuildContext. Otherwise the
