@@ -7,7 +7,7 @@ using FenviDor.Hmi.Models.Data;
 
 namespace DataValueConversion
 {
-	static class DataValueConverter
+	static partial class DataValueConverter
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Var ToVariable(this object model, DataType dataType, object arg1, object arg2, object arg3, object arg4, object arg5)

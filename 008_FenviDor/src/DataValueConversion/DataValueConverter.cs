@@ -5,7 +5,7 @@ using System;
 
 namespace DataValueConversion
 {
-    internal static class DataValueConverter
+    internal static partial class DataValueConverter
     {
         public static Var ConvertConstantToVar(this DataInfoBaseModel cModel, DataType dataType, object constInt16, object constInt32, object constInt64, object constFloat, object constDouble)
         {
