@@ -31,6 +31,7 @@ using FenviDor.HMI.DataSource;
 using FenviDor.Hmi.Window;
 using ICSharpCode.Core;
 using HMIWindowNameCollection = FenviDor.Components.DataSource.HMIWindowsNameCollection;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.HMI
 {
@@ -52,7 +53,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                if (Model.ControlType == PLCControlType.SwitchControl)
+                if (Model.ControlType == PLCControlType.SwitchBasicWindow)
                     return Visibility.Visible;
                 return Visibility.Hidden;
             }
@@ -72,7 +73,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                if (Model.ControlType == PLCControlType.BackGroundBrightnessControl)
+                if (Model.ControlType == PLCControlType.BGLightControl)
                     return Visibility.Visible;
                 return Visibility.Hidden;
             }
@@ -82,7 +83,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                if (Model.ControlType == PLCControlType.ProcessMacroControl)
+                if (Model.ControlType == PLCControlType.ProcessMacro)
                     return Visibility.Visible;
                 return Visibility.Hidden;
             }
@@ -112,74 +113,74 @@ namespace FenviDor.HMI
 
         public bool IsBgLightOn
         {
-            get { return Model.BGLightDisplayType == BGLightDisplay.O_N; }
+            get { return Model.BGLightDisplayType == BGLightDisplay.On; }
             set
             {
                 // These paired radio-button flags only ever set the model when checked. The
                 // unchecking side of a group is ignored, so the partner's true value decides the
                 // model.
                 if (value)
-                    Model.BGLightDisplayType = BGLightDisplay.O_N;
+                    Model.BGLightDisplayType = BGLightDisplay.On;
             }
         }
 
         public bool IsBgLightOff
         {
-            get { return Model.BGLightDisplayType == BGLightDisplay.O_F_F; }
+            get { return Model.BGLightDisplayType == BGLightDisplay.Off; }
             set
             {
                 if (value)
-                    Model.BGLightDisplayType = BGLightDisplay.O_F_F;
+                    Model.BGLightDisplayType = BGLightDisplay.Off;
             }
         }
 
         public bool IsBgLightMinBrightness
         {
-            get { return Model.BGLightDisplayType == BGLightDisplay.MIN; }
+            get { return Model.BGLightDisplayType == BGLightDisplay.MinBrightness; }
             set
             {
                 if (value)
-                    Model.BGLightDisplayType = BGLightDisplay.MIN;
+                    Model.BGLightDisplayType = BGLightDisplay.MinBrightness;
             }
         }
 
         public bool IsUseBuzzer
         {
-            get { return Model.SelectedAudioType == AudioType.HBelling; }
+            get { return Model.SelectedAudioType == AudioType.Buzzer; }
             set
             {
                 if (value)
-                    Model.SelectedAudioType = AudioType.HBelling;
+                    Model.SelectedAudioType = AudioType.Buzzer;
             }
         }
 
         public bool IsUseSelectAudio
         {
-            get { return Model.SelectedAudioType == AudioType.Audio; }
+            get { return Model.SelectedAudioType == AudioType.SelectAudio; }
             set
             {
                 if (value)
-                    Model.SelectedAudioType = AudioType.Audio;
+                    Model.SelectedAudioType = AudioType.SelectAudio;
             }
         }
 
         public bool IsPrintCurrentPage
         {
-            get { return Model.SelectedPrintPageType == PrintPageType.Current; }
+            get { return Model.SelectedPrintPageType == PrintPageType.CurrentPage; }
             set
             {
                 if (value)
-                    Model.SelectedPrintPageType = PrintPageType.Current;
+                    Model.SelectedPrintPageType = PrintPageType.CurrentPage;
             }
         }
 
         public bool IsPrintChangePage
         {
-            get { return Model.SelectedPrintPageType == PrintPageType.Change; }
+            get { return Model.SelectedPrintPageType == PrintPageType.ChangePage; }
             set
             {
                if (value)
-                    Model.SelectedPrintPageType = PrintPageType.Change;
+                    Model.SelectedPrintPageType = PrintPageType.ChangePage;
             }
         }
 
@@ -266,7 +267,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                if (Model.SelectedPrintWindowSource == PrintWindowSource.AppointWindowAddress)
+                if (Model.SelectedPrintWindowSource == PrintWindowSource.AppointWindow)
                     return Visibility.Visible;
                 return Visibility.Hidden;
             }
@@ -276,7 +277,7 @@ namespace FenviDor.HMI
         {
             get
             {
-                if (Model.SelectedPrintWindowSource == PrintWindowSource.CurrentWindowControlIDRegisterAddress)
+                if (Model.SelectedPrintWindowSource == PrintWindowSource.ControlByRegister)
                     return Visibility.Visible;
                 return Visibility.Hidden;
             }
@@ -362,7 +363,7 @@ namespace FenviDor.HMI
             ShowTriggerAddress = GetTriggerAddressVisibility();
 
             InitSwitchExtendedMemoryTypeCollection();
-            WindowsCollection = WindowsNumberCollection.Fetch(WindowType.Standard);
+            WindowsCollection = WindowsNumberCollection.Fetch(WindowType.Basic);
             InitTriggerModeCollection();
         }
 
@@ -377,7 +378,7 @@ namespace FenviDor.HMI
             // constructor does.
             TriggerModeCollection.Add(TriggerMode.OnToOff, "ON -> OFF");
             TriggerModeCollection.Add(TriggerMode.OffToOn, "OFF -> ON");
-            TriggerModeCollection.Add(TriggerMode.Pulse, "ON <-> OFF");
+            TriggerModeCollection.Add(TriggerMode.OnOff, "ON <-> OFF");
         }
 
         private void InitSwitchExtendedMemoryTypeCollection()
@@ -406,7 +407,7 @@ namespace FenviDor.HMI
             {
                 if (config.ID == FsProjectService.CurrentProject.HMIInfo.ID && config.HasSDCard)
                 {
-                    ExtendedMemoryTypeCollection.Add(SwitchExtendedMemoryType.SDCard, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}"));
+                    ExtendedMemoryTypeCollection.Add(SwitchExtendedMemoryType.SD, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.SD}"));
                 }
             }
         }
@@ -446,9 +447,9 @@ namespace FenviDor.HMI
             // condition would carry over and hide the trigger address for the new type.
             if (e.PropertyName == PLCControlInfo.ControlTypeProperty.Name)
             {
-                Model.BGLightControlTriggerCondition.Condition = PLCTriggerConditionType.Trigger;
-                Model.ProcessMacroTriggerCondition.Condition = PLCTriggerConditionType.Trigger;
-                Model.SoundControlTriggerCondition.Condition = PLCTriggerConditionType.Trigger;
+                Model.BGLightControlTriggerCondition.Condition = PLCTriggerConditionType.Indifferent;
+                Model.ProcessMacroTriggerCondition.Condition = PLCTriggerConditionType.Indifferent;
+                Model.SoundControlTriggerCondition.Condition = PLCTriggerConditionType.Indifferent;
                 SetTriggerAddressDataType();
             }
 
@@ -498,21 +499,21 @@ namespace FenviDor.HMI
         {
             switch (Model.ControlType)
             {
-                case PLCControlType.BackGroundBrightnessControl:
+                case PLCControlType.BGLightControl:
                     return getAddressTypeByTriggerCondition(Model.BGLightControlTriggerCondition);
                 case PLCControlType.PrintScreen:
                     return getAddressTypeByTriggerCondition(Model.PrintScreenTriggerCondition);
-                case PLCControlType.ProcessMacroControl:
+                case PLCControlType.ProcessMacro:
                     return getAddressTypeByTriggerCondition(Model.ProcessMacroTriggerCondition);
                 case PLCControlType.ReportCurWindowID:
                     return Visibility.Visible;
                 case PLCControlType.SoundControl:
                     return getAddressTypeByTriggerCondition(Model.SoundControlTriggerCondition);
-                case PLCControlType.SwitchControl:
+                case PLCControlType.SwitchBasicWindow:
                     return Visibility.Visible;
                 case PLCControlType.DateTimeCorrection:
                     return Visibility.Visible;
-                case PLCControlType.WindowCapture:
+                case PLCControlType.CaptureScreen:
                     return Visibility.Hidden;
                 default:
                     return Visibility.Visible;
@@ -521,7 +522,7 @@ namespace FenviDor.HMI
 
         private Visibility getAddressTypeByTriggerCondition(PLCTriggerConditionInfo conditionInfo)
         {
-            if (conditionInfo.Condition == PLCTriggerConditionType.Always)
+            if (conditionInfo.Condition == PLCTriggerConditionType.Condition)
                 return Visibility.Hidden;
 
             return Visibility.Visible;
@@ -537,26 +538,26 @@ namespace FenviDor.HMI
             Model.TriggerAddress.IsLabelAddress = false;
             switch (Model.ControlType)
             {
-                case PLCControlType.BackGroundBrightnessControl:
-                    if (Model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Trigger)
-                        Model.TriggerAddress.AddressType = AddressType.Internal;
+                case PLCControlType.BGLightControl:
+                    if (Model.BGLightControlTriggerCondition.Condition == PLCTriggerConditionType.Indifferent)
+                        Model.TriggerAddress.AddressType = AddressType.Word;
                     break;
                 // PrintScreen keeps the bit address set above under either condition; the branch
                 // only states it explicitly.
                 case PLCControlType.PrintScreen:
-                    if (Model.PrintScreenTriggerCondition.Condition == PLCTriggerConditionType.Trigger)
+                    if (Model.PrintScreenTriggerCondition.Condition == PLCTriggerConditionType.Indifferent)
                         Model.TriggerAddress.AddressType = AddressType.Bit;
                     break;
-                case PLCControlType.ProcessMacroControl:
-                    if (Model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Trigger)
-                        Model.TriggerAddress.AddressType = AddressType.Internal;
+                case PLCControlType.ProcessMacro:
+                    if (Model.ProcessMacroTriggerCondition.Condition == PLCTriggerConditionType.Indifferent)
+                        Model.TriggerAddress.AddressType = AddressType.Word;
                     break;
                 case PLCControlType.SoundControl:
-                    if (Model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Trigger)
-                        Model.TriggerAddress.AddressType = AddressType.Internal;
+                    if (Model.SoundControlTriggerCondition.Condition == PLCTriggerConditionType.Indifferent)
+                        Model.TriggerAddress.AddressType = AddressType.Word;
                     break;
                 case PLCControlType.DateTimeCorrection:
-                    Model.TriggerAddress.AddressType = AddressType.Internal;
+                    Model.TriggerAddress.AddressType = AddressType.Word;
                     break;
                 default:
                     break;
@@ -648,7 +649,7 @@ namespace FenviDor.HMI
             Guid newwin = HmiServices.ProjectService.CurrentProject?.Services.WindowService.CreateBasicWindow()??Guid.Empty;
             if (newwin != Guid.Empty)
             {
-                WindowsCollection = WindowsNumberCollection.Fetch(WindowType.Standard);
+                WindowsCollection = WindowsNumberCollection.Fetch(WindowType.Basic);
                 this.NotifyOfPropertyChange(() => this.WindowsCollection);
                 Model.WindowId = newwin;
                 NotifyOfPropertyChange(() => this.Model.WindowId);
