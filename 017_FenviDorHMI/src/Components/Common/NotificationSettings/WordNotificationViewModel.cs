@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Components.Common.NotificationSettings
             }
 
             // An unknown frame completes quietly here, whereas the parent editor throws for one.
-            return Studio.TaskExtensions.FromResult();
+            return FenviDor.TaskExtensions.FromResult();
         }
     }
 }

@@ -286,7 +286,7 @@ namespace FenviDor.Hmi.Components.Common.Sound
             }
 
             var locationFrame = locatingContext.Peek<IdentityLocationFrame>();
-            if (locationFrame == LocationTableForScreen.AudioSelectorLocationTable.AudioId)
+            if (locationFrame == FenviDor.Hmi.Models.Components.Common.LocationTableForScreen.AudioSelectorLocationTable.AudioId)
             {
                 return LocatingHelper.LocateOnViewAttached(locatingContext, token, errorCallback, this);
             }

@@ -561,7 +561,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             }
 
             // Frames that match no branch finish with an already-completed task.
-            return Studio.TaskExtensions.FromResult();
+            return FenviDor.TaskExtensions.FromResult();
         }
 
         #region 配方绑定OnInitialize
