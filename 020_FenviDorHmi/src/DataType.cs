@@ -120,6 +120,13 @@ namespace FenviDor.Hmi
         HexBcd,
         // Read by 019's GraphicsConditionSetting (a word address's bit count: 64 and 2).
         LWord,
-        Reversible
+        Reversible,
+        // Read by 058's data-sample page (a channel's CSV column limits).
+        Binary,
+        BinaryInverse,
+        BitMask,
+        ByteStream,
+        YMD,
+        HMS
     }
 }

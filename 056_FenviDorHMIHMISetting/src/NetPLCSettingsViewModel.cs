@@ -27,6 +27,7 @@ using Newtonsoft.Json;
 
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using StringParser = ICSharpCode.Core.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.HMISetting
 {

@@ -13,6 +13,8 @@ namespace FenviDor.HMI.HMISetting {
     using DAL;
     using Torvoto;
     using Torvoto.Annotations;
+    using Torvoto.Core;
+    using Torvoto.Obdetor.Commons;
     using FenviDor.Asynchronous;
     using FenviDor.Hmi;
     using FenviDor.Hmi.Address;
@@ -88,14 +90,14 @@ namespace FenviDor.HMI.HMISetting {
 
         public StationNoType StationNoType
         {
-            get { return Model.UseAddressStation ? StationNoType.DeviceAdress : StationNoType.Fixed; }
-            set { Model.UseAddressStation = value == StationNoType.DeviceAdress; }
+            get { return Model.UseAddressStation ? StationNoType.Variable : StationNoType.Constant; }
+            set { Model.UseAddressStation = value == StationNoType.Variable; }
         }
 
         public StationNoType ServiceStationNoType
         {
-            get { return Model.UseServiceAddressStation ? StationNoType.DeviceAdress : StationNoType.Fixed; }
-            set { Model.UseServiceAddressStation = value == StationNoType.DeviceAdress; }
+            get { return Model.UseServiceAddressStation ? StationNoType.Variable : StationNoType.Constant; }
+            set { Model.UseServiceAddressStation = value == StationNoType.Variable; }
         }
 
         public bool IsSlaveChecked
@@ -109,7 +111,7 @@ namespace FenviDor.HMI.HMISetting {
                 // A port whose device is still referenced by address labels cannot change mode.
                 // The request is turned into a no-op and the radio buttons are re-notified below,
                 // so the view goes back to the current state.
-                if (Services.HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService.IsAddressLabelIdExistInDevice(this.Model.DeviceId) ?? false)
+                if (HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService.IsAddressLabelIdExistInDevice(this.Model.DeviceId) ?? false)
                 {
                     Torvoto.Presentation.Services.MessageService.Show(ICSharpCode.Core.StringParser.Parse(@"${res:FenviDor.HMI.HMISetting.ServiceSettingsViewModel.AddressLabelLinkToPLCNotification}"));
                     value = false;
@@ -327,7 +329,7 @@ namespace FenviDor.HMI.HMISetting {
             }
             set
             {
-                if (Services.HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService.IsAddressLabelIdExistInDevice(this.Model.DeviceId) ?? false)
+                if (HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService.IsAddressLabelIdExistInDevice(this.Model.DeviceId) ?? false)
                 {
                     Torvoto.Presentation.Services.MessageService.Show(ICSharpCode.Core.StringParser.Parse(@"${res:FenviDor.HMI.HMISetting.ServiceSettingsViewModel.AddressLabelLinkToPLCNotification}"));
                     value = false;
@@ -488,8 +490,8 @@ namespace FenviDor.HMI.HMISetting {
                     {
                         Model.PLCID = value.ID;
                         Model.PLCName = value.Name;
-                        Model.IsSupportVariableTag = Services.HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(value.ID);
-                        Model.IsSupportFL5Tag = Services.HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(this.Model.DeviceId);
+                        Model.IsSupportVariableTag = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(value.ID);
+                        Model.IsSupportFL5Tag = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(this.Model.DeviceId);
                         ResetPLCSettings();
                         ResetComSettings();
                         ResetAdvancedComSettings();
@@ -689,7 +691,7 @@ namespace FenviDor.HMI.HMISetting {
 
         private string GetFileNameRelativeProject(string relativeFileName, Guid deviceId)
         {
-            var projectPath = (string)Services.HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
+            var projectPath = (string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
             // The device id is appended directly to the relative path, giving for example
             // Serial<guid>.cfg under HMI\System\AddrMap in the project directory.
             var fileName = Path.Combine(projectPath, relativeFileName + deviceId + ".cfg");
@@ -909,11 +911,11 @@ namespace FenviDor.HMI.HMISetting {
             Model.CommunicationInterval = SelectedPLC.SerialSetting.CommunicationInterval;
             // These three values come from the wizard's global settings, not from the device.
             // int.Parse throws if a stored value is missing or not a number. Any retry type other
-            // than "retry" (in any case) means Start.
+            // than "retry" (in any case) means Cut.
             Model.ErrorMessgeDisplayTime = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
             Model.RetryTimes = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
             Model.RetryType = string.Equals("retry", AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType"), StringComparison.InvariantCultureIgnoreCase) ?
-                RetryType.Retry : RetryType.Start;
+                RetryType.Retry : RetryType.Cut;
 
             if (Model.IsUsed && Model.Mode == ModeType.Master)
             {
@@ -995,8 +997,8 @@ namespace FenviDor.HMI.HMISetting {
         public void ImportAddressTag()
         {
             var currentAddressLabelLibInfo = FsProjectService.CurrentProject.AddressLabelLib;
-            string libFilePath = Path.Combine((string)Services.HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Global\\AddressLabelLibInfo.cfg");
-            var importData = new AddressLibImportExportFactory(ImportExportType.CliclForm).ImportExport.ImportWithRTU(currentAddressLabelLibInfo.AddressLabels, this.Model.DeviceId);
+            string libFilePath = Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Global\\AddressLabelLibInfo.cfg");
+            var importData = new AddressLibImportExportFactory(ImportExportType.FL5).ImportExport.ImportWithRTU(currentAddressLabelLibInfo.AddressLabels, this.Model.DeviceId);
             // A cancelled or empty import returns before anything is changed.
             if (importData != null && importData.AddressLabels != null)
             {
@@ -1031,7 +1033,7 @@ namespace FenviDor.HMI.HMISetting {
                         // The address label service is rebuilt around the reloaded library, so
                         // later lookups such as IsAddressLabelIdExistInDevice see the imported
                         // labels.
-                        Services.HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FsProjectService.CurrentProject.AddressLabelLib, EventAggregator));
+                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FsProjectService.CurrentProject.AddressLabelLib, EventAggregator));
                     }
                     catch (Exception)
                     {
@@ -1079,7 +1081,7 @@ namespace FenviDor.HMI.HMISetting {
         public void AddrMap()
         {
             var wm = Caliburn.Micro.IoC.Get<IWindowManager>();
-            var vm = DependencyResolver.Resolve<AddressMapViewModel>();
+            var vm = IoC.Resolve<AddressMapViewModel>();
             vm.Type = AddrMapType.Serial;
             vm.DeviceId = this.Model.DeviceId;
             vm.SelectedPLC = this.SelectedPLC;

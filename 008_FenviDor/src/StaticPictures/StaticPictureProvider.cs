@@ -17,9 +17,9 @@ namespace StaticPictures
         public override IEnumerable<TaggedPicture> GetGraphicElements(IGraphicModel graphic, double scaleX = 1, double scaleY = 1)
         {
             StaticPictureModel picture = GraphicModelExtensions.CastTo<StaticPictureModel>(graphic);
-            // Only pictures whose origin is FullRadio carry image data to gather; other origins
-            // yield nothing.
-            if (((StaticPictureNormalModel)picture.NormalInfo).PictureOrigin != PictureOriginType.FullRadio)
+            // Only pictures imported from a file carry image data to gather (the static picture's
+            // builder builds those alone); other origins yield nothing.
+            if (((StaticPictureNormalModel)picture.NormalInfo).PictureOrigin != PictureOriginType.File)
             {
                 yield break;
             }
@@ -54,7 +54,7 @@ namespace StaticPictures
             }
             // Width and height are the on-screen size times the scale, e.g. 120 wide at scaleX 0.5
             // gives 60.
-            return new TaggedPicture((byte[])normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel, graphic);
+            return new TaggedPicture(new GraphicImages.PictureInfo((byte[])normalInfo.ImageData, PictureBuildHelpers.GetPictureModelAlphaColor(graphic), normalInfo.Position.Width * scaleX, normalInfo.Position.Height * scaleY, metadata.ImageType, normalInfo.AlphaColor.IsUsePngAlphaChannel), graphic);
         }
     }
 }

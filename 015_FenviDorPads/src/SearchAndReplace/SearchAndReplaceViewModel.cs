@@ -472,7 +472,7 @@ namespace FenviDor.Pads.SearchAndReplace
                     .ObserveOnUiThread();
 
                 r.Subscribe(result => textSearchResults.Add(new TextSearchResultImpl(result)),
-                    exception => { FsServices.MessageService.ShowException(exception); },
+                    exception => { ICSharpCode.Core.MessageService.ShowException(exception); },
                     () =>
                     {
                         // Replace flags depend on the result count, so they are raised only once

@@ -54,7 +54,13 @@ namespace FenviDor.Models.HMI
         Real,
 
         [EnumMember(Value = nameof(Tag))]
-        Tag
+        Tag,
+
+        [EnumMember(Value = nameof(PlcHardwareAddress))]
+        PlcHardwareAddress,
+
+        [EnumMember(Value = nameof(NoticeHardwareAddress))]
+        NoticeHardwareAddress
     }
 
     /// <summary>
@@ -407,6 +413,24 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Reversible))]
         Reversible,
+
+        [EnumMember(Value = nameof(Binary))]
+        Binary,
+
+        [EnumMember(Value = nameof(BinaryInverse))]
+        BinaryInverse,
+
+        [EnumMember(Value = nameof(BitMask))]
+        BitMask,
+
+        [EnumMember(Value = nameof(ByteStream))]
+        ByteStream,
+
+        [EnumMember(Value = nameof(YMD))]
+        YMD,
+
+        [EnumMember(Value = nameof(HMS))]
+        HMS,
     }
 
     /// <summary>
