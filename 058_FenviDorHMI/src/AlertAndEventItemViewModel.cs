@@ -286,7 +286,7 @@ namespace FenviDor.HMI
         public void OpenTextLib()
         {
             TextItemInfo info;
-            if (Model.UsingType == TextUsingType.TextLibrary && !Model.TextItemID.IsEmpty())
+            if (Model.UsingType == TextUsingType.TextLib && !Model.TextItemID.IsEmpty())
             {
                 info = TextLibService.OpenTextLibAndReturnUserSelected(TextLibService.GetTextItemInfoById(Model.TextItemID));
             }
@@ -302,7 +302,7 @@ namespace FenviDor.HMI
             {
                 Model.TextItemID = info.Id;
             }
-            if (Model.UsingType == TextUsingType.TextLibrary)
+            if (Model.UsingType == TextUsingType.TextLib)
             {
                 NotifyOfPropertyChange(() => TextItemsList);
                 NotifyOfPropertyChange(() => TextItemStatusList);
