@@ -296,7 +296,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 			{
 				var target = (SwitchDataTransferInfo)context.Target;
 				// An odd count is an error only for word transfers with a constant count and a
-				// transport data type other than WordWord. For example 3 fails and 4 passes. The
+				// transport data type other than Int (one word each). For example 3 fails and 4 passes. The
 				// cast truncates first, so 3.7 is tested as 3 and fails.
 				if (target.SwitchDataTransferDataType == SwitchDataTransferDataType.Word &&
 				    target.SwitchDataTransferRegisterCountType == SwitchDataTransferRegisterCountType.Const &&
