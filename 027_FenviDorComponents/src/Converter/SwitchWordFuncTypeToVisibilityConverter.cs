@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using FenviDor.Hmi.Components.Parts;
+using SwitchPart = FenviDor.Hmi.Components.Parts.SwitchPart;
 
 namespace FenviDor.Components.Converter
 {

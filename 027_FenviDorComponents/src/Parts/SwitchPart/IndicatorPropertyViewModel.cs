@@ -20,7 +20,6 @@ using FenviDor.Services.Fs;
 using FenviDor.View;
 using Csla.Core;
 using FenviDor.WeakEventManagers;
-using Binding = FenviDor.Hmi.Models.Binding;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

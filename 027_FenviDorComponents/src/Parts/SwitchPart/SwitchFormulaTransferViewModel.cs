@@ -10,6 +10,7 @@ using FenviDor.Components.DataSource;
 using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.HMI.Formula;
+using FormulaCollection = FenviDor.Components.DataSource.FormulaCollection;
 using ICSharpCode.Core;
 using Torvoto.Core;
 using System.Windows.Controls;
