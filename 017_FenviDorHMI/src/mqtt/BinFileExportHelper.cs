@@ -13,6 +13,8 @@ using System.Linq;
 
 namespace FenviDor.Hmi.Mqtt
 {
+    using DataType = FenviDor.Hmi.Models.Mqtt.DataType;
+
     /// <summary>
     /// Writes the fixed-size MQTT binary files. ExportCon must run before ExportItemsDat, which
     /// looks up register strings by position. ExportItemsDat must run before ExportItemsStr, which
@@ -92,7 +94,7 @@ namespace FenviDor.Hmi.Mqtt
                 uint id = 2147483648;
                 foreach (var data in dataList)
                 {
-                    if (data.DataType == DataType.STR)
+                    if (data.DataType == DataType.String)
                     {
                         GetStringItem(writer, id, data);
                     }
@@ -166,14 +168,14 @@ namespace FenviDor.Hmi.Mqtt
             var devType = GetDeviceType(data.Address);
             // For a fixed device, string items use 0xff for the connection and station numbers,
             // while numeric items use 0.
-            if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Fixed)
+            if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Local)
             {
                 item.ConnType = 0xff;
                 item.ConnNo = 0xff;
                 item.StationNo = 0xff;
                 item.DeviceId = 0;
             }
-            else if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Private)
+            else if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.COM)
             {
                 item.ConnType = 0;
                 // The address's device must exist in the local ports, otherwise port is null here.
@@ -223,14 +225,14 @@ namespace FenviDor.Hmi.Mqtt
 
             // For a fixed device, numeric items use ConnType 0xff with zero connection and station
             // numbers.
-            if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Fixed)
+            if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Local)
             {
                 item.ConnType = 0xff;
                 item.ConnNo = 0;
                 item.StationNo = 0;
                 item.DeviceId = 0;
             }
-            else if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.Private)
+            else if (devType == FenviDor.Hmi.Device.Configuration.DeviceType.COM)
             {
                 item.ConnType = 0;
                 var port =

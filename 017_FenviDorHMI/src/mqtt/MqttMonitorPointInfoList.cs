@@ -3,13 +3,10 @@ using Csla;
 using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Checker;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Services;
 using FenviDor.HMI.mqtt;
-using FenviDor.HMI.Utility;
 using FenviDor.Model;
-using FenviDor.Model.RunTime;
 using FenviDor.Services.Fs;
 using FenviDor.Hmi.Models.Mqtt;
 

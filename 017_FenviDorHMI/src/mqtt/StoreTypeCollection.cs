@@ -20,9 +20,9 @@ namespace FenviDor.Hmi.Mqtt
 
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(StoreType.Private, "无"));
-            Items.Add(new NameValuePair(StoreType.SD, "SD卡"));
-            Items.Add(new NameValuePair(StoreType.U, "U盘"));
+            Items.Add(new NameValuePair(StoreType.None, "无"));
+            Items.Add(new NameValuePair(StoreType.Sd, "SD卡"));
+            Items.Add(new NameValuePair(StoreType.Usb, "U盘"));
         }
     }
 }

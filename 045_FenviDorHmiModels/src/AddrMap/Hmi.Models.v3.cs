@@ -701,7 +701,11 @@ namespace FenviDor.Hmi.Models.Mqtt
 		/// <summary>
 		/// 字符串。
 		/// </summary>
-		String = 30
+		String = 30,
+		// Offered by 017's MQTT data type list (a byte, unsigned and signed 8-bit integers).
+		BYTE,
+		UINT8,
+		INT8
 	}
 
 	/// <summary>

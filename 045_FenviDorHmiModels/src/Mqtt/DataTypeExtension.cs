@@ -50,6 +50,12 @@ namespace FenviDor.Hmi.Models.Mqtt
                     return DataTypeDto.Double;
                 case DataType.String:
                     return DataTypeDto.String;
+                case DataType.BYTE:
+                    return DataTypeDto.BYTE;
+                case DataType.UINT8:
+                    return DataTypeDto.UINT8;
+                case DataType.INT8:
+                    return DataTypeDto.INT8;
                 default:
                     // Any value without a case, such as a member added to DataType later without a
                     // case here, fails at run time with InvalidCastException rather than being
@@ -100,6 +106,12 @@ namespace FenviDor.Hmi.Models.Mqtt
                     return DataType.Double;
                 case DataTypeDto.String:
                     return DataType.String;
+                case DataTypeDto.BYTE:
+                    return DataType.BYTE;
+                case DataTypeDto.UINT8:
+                    return DataType.UINT8;
+                case DataTypeDto.INT8:
+                    return DataType.INT8;
                 default:
                     // Same rule as ToDto: a stored value with no case fails loading instead of
                     // being guessed.

@@ -74,7 +74,16 @@ namespace FenviDor.Mqtt {
         /// check with Enum.IsDefined.
         /// </summary>
         [EnumMember(Value = "String")]
-        String = 0x1E
+        String = 0x1E,
+
+        [EnumMember(Value = "BYTE")]
+        BYTE = 0x1F,
+
+        [EnumMember(Value = "UINT8")]
+        UINT8 = 0x20,
+
+        [EnumMember(Value = "INT8")]
+        INT8 = 0x21
 
     }
 }

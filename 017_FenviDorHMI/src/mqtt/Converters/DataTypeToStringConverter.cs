@@ -5,6 +5,8 @@ using FenviDor.Hmi.Models.Mqtt;
 
 namespace FenviDor.Hmi.Mqtt.Converters
 {
+    using DataType = FenviDor.Hmi.Models.Mqtt.DataType;
+
     /// <summary>
     /// 数据类型 to 字符串
     /// </summary>

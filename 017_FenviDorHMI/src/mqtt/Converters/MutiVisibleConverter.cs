@@ -34,9 +34,9 @@ namespace FenviDor.Hmi.Mqtt.Converters
             // Hex.
             if (parameter.ToString() == "DecimalBit")
             {
-                return p == AddressType.bitPLC && d != DataType.Hex ? Visibility.Visible : Visibility.Collapsed;
+                return p == AddressType.Bit && d != DataType.Hex ? Visibility.Visible : Visibility.Collapsed;
             }
-            return p == AddressType.bitPLC && d == DataType.Hex ? Visibility.Visible : Visibility.Collapsed;
+            return p == AddressType.Bit && d == DataType.Hex ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
