@@ -17,7 +17,7 @@ namespace FenviDor.Hmi.Mqtt
             var mqttConfigViewModel = IoC.Resolve<MqttConfigViewModel>();
             // Uses the window settings stored under "MqttView" for the dialog, and blocks until
             // the dialog closes.
-            IoC.Resolve<IWindowManager>().ShowDialog(mqttConfigViewModel, settings: ((IViewSettingsProvider)FenviDor.Services.Fs.ViewSettingsProvider).GetWindowSettings("MqttView"));
+            IoC.Resolve<IWindowManager>().ShowDialog(mqttConfigViewModel, settings: FenviDor.Services.Fs.ViewSettingsProvider.GetWindowSettings("MqttView"));
         }
 
         /// <summary>

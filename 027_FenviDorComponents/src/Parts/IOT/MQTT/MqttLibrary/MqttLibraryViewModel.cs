@@ -97,12 +97,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
             if (intVariaDisplay == 0)//先显示内部变量
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();
-                Model.InternalVariableData = Model.InternalVariableData.Where(x => x.Function == FunctionType.MQTT_SvrConnection).ToObservableCollection();
+                Model.InternalVariableData = Model.InternalVariableData.Where(x => x.Function == FunctionType.WriteMonitorin).ToObservableCollection();
             }
             else if (intVariaDisplay == 1)//先显示Mqtt_Pub消息
             {
                 InternalVariableVisibility = Visibility.Visible.ToString();
-                Model.InternalVariableData = Model.InternalVariableData.Where(x => x.Function == FunctionType.MQTT_PubRtData).ToObservableCollection();
+                Model.InternalVariableData = Model.InternalVariableData.Where(x => x.Function == FunctionType.Publishmonitorin).ToObservableCollection();
             }
 
             MultipleOkVisibility = Visibility.Collapsed.ToString();
@@ -263,8 +263,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                 ms.TagName = tagName;
                 ms.AnotherName = anotherName;
                 ms.StationNumber = stationNumber;
-                AddressType addType = AddressType.Variable;
-                // Falls back to Variable only when parsing fails. TryParse sets the out value to
+                AddressType addType = AddressType.Bit;
+                // Falls back to Bit only when parsing fails. TryParse sets the out value to
                 // default(AddressType) on failure.
                 Enum.TryParse(addressType, out addType);
                 ms.AddressType = addType;
@@ -923,17 +923,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
 
                     MonitorPointExportHelpDto monitorPoint = new MonitorPointExportHelpDto();
                     monitorPoint.Id = id;
-                    AddressType addType = AddressType.Variable;
+                    AddressType addType = AddressType.Bit;
                     Enum.TryParse(addressType, out addType);
                     // Maps the stored enum to the DTO enum. Any other value leaves the DTO at its
                     // default address type.
                     switch (addType)
                     {
-                        case AddressType.Register:
-                            monitorPoint.AddressType = AddressTypeDto.Register;
+                        case AddressType.Word:
+                            monitorPoint.AddressType = AddressTypeDto.Word;
                             break;
-                        case AddressType.Variable:
-                            monitorPoint.AddressType = AddressTypeDto.Variable;
+                        case AddressType.Bit:
+                            monitorPoint.AddressType = AddressTypeDto.Bit;
                             break;
                         default:
                             break;
@@ -1132,7 +1132,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                     result = Tuple.Create(false, StringParser.Parse("${res:iotmqtt.library.Address.device.abnormality}"));
                     return result;
                 }
-                if (addressInfo.AddressType != AddressTypeDto.Register && addressInfo.AddressType != AddressTypeDto.Variable)
+                if (addressInfo.AddressType != AddressTypeDto.Word && addressInfo.AddressType != AddressTypeDto.Bit)
                 {
                     result = Tuple.Create(false, StringParser.Parse("${res:iotmqtt.library.Address.type.error}"));
                     return result;
@@ -1200,12 +1200,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                             var addressType = service.DeviceTagLibraryService.GetAddressTypeByTagName(addressInfo.TagName, plcId.Value);
                             // Word/bit agreement rule: a Register address needs a Word tag, and a
                             // Variable address must not use a Word tag.
-                            if (addressInfo.AddressType == AddressTypeDto.Register && addressType != AddressWidthType.Word)
+                            if (addressInfo.AddressType == AddressTypeDto.Word && addressType != AddressWidthType.Word)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:WordTagInvalid}"));
                                 return result;
                             }
-                            if (addressInfo.AddressType == AddressTypeDto.Variable && addressType == AddressWidthType.Word)
+                            if (addressInfo.AddressType == AddressTypeDto.Bit && addressType == AddressWidthType.Word)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:BitTagInvalid}"));
                                 return result;
@@ -1236,12 +1236,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                             }
 
                             var addressType = service.VariableTagLibraryService.GetAddressTypeByTagName(addressInfo.TagName, device.Id);
-                            if (addressInfo.AddressType == AddressTypeDto.Register && addressType != AddressWidthType.Word)
+                            if (addressInfo.AddressType == AddressTypeDto.Word && addressType != AddressWidthType.Word)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:WordTagInvalid}"));
                                 return result;
                             }
-                            if (addressInfo.AddressType == AddressTypeDto.Variable && addressType == AddressWidthType.Word)
+                            if (addressInfo.AddressType == AddressTypeDto.Bit && addressType == AddressWidthType.Word)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:BitTagInvalid}"));
                                 return result;
@@ -1268,9 +1268,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.MqttLibrary
                         }
                         // A word register used as a byte reference must point to a Variable (bit)
                         // address.
-                        if (addressInfo.AddressType == AddressTypeDto.Register && addressInfo.UseByteReference)
+                        if (addressInfo.AddressType == AddressTypeDto.Word && addressInfo.UseByteReference)
                         {
-                            if (addressInfo.AddressReference.AddressType != AddressTypeDto.Variable)
+                            if (addressInfo.AddressReference.AddressType != AddressTypeDto.Bit)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:UseWordRegisterAsBitInvalid}"));
                                 return result;
