@@ -118,25 +118,25 @@ namespace AlertEventBuild
                 // An unmatched format leaves 0, meaning no date code.
                 switch (alertAndEventPrintSetModel.DateFormat)
                 {
-                    case DateFormatType.YMD_Dot:
+                    case DateFormatType.MMDD:
                         evtPrtPrm._time._flag |= 5;
                         break;
-                    case DateFormatType.DMY_Slash:
+                    case DateFormatType.DDMM:
                         evtPrtPrm._time._flag |= 4;
                         break;
-                    case DateFormatType.MDY_Slash:
+                    case DateFormatType.DD:
                         evtPrtPrm._time._flag |= 6;
                         break;
-                    case DateFormatType.YMD_Dash:
+                    case DateFormatType.YYMMDD:
                         evtPrtPrm._time._flag |= 1;
                         break;
-                    case DateFormatType.MD:
+                    case DateFormatType.MMDDYY:
                         evtPrtPrm._time._flag |= 2;
                         break;
-                    case DateFormatType.DM:
+                    case DateFormatType.DDMMYY:
                         evtPrtPrm._time._flag |= 3;
                         break;
-                    case DateFormatType.YMD:
+                    case DateFormatType.YYYYMMDD:
                         evtPrtPrm._time._flag |= 7;
                         break;
                 }
@@ -146,23 +146,23 @@ namespace AlertEventBuild
                 if (alertAndEventPrintSetModel.IsPrintTime)
                 {
                     // The time code lives in bits 4 to 6 (16, 32, 48, 64), so it never overlaps
-                    // the date code. For example, YMD_Dash with HMS gives 1 | 64 = 65. An
+                    // the date code. For example, YYMMDD with HHMMSS gives 1 | 64 = 65. An
                     // unmatched format adds nothing.
                     switch (alertAndEventPrintSetModel.TimeFormat)
                     {
-                        case TimeFormatType.HM:
+                        case TimeFormatType.HHMM:
                             evtPrtPrm._time._flag |= 32;
                             break;
-                        case TimeFormatType.HMS:
+                        case TimeFormatType.HHMMSS:
                         case TimeFormatType._24HMS:
                             evtPrtPrm._time._flag |= 64;
                             break;
-                        case TimeFormatType.HMS_MS:
+                        case TimeFormatType.HHMMSSmS:
                             evtPrtPrm._time._flag |= 16;
                             break;
-                        // HMS and _24HMS share one time code, so the runtime prints both the same
+                        // HHMMSS and _24HMS share one time code, so the runtime prints both the same
                         // way.
-                        case TimeFormatType.MS_MS:
+                        case TimeFormatType.MMSS:
                             evtPrtPrm._time._flag |= 48;
                             break;
                     }

@@ -8,8 +8,8 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Utility;
 using ModelHosting;
-using ProjectBuildSupport;
-using RuleErrors;
+using BuildPipeline;
+using ErrorReporting;
 using Rules2;
 
 namespace AsyncStateMachines
@@ -21,7 +21,7 @@ namespace AsyncStateMachines
         /// </summary>
         /// <param name="progressMonitor">ProgressMonitor</param>
         /// <returns>Task</returns>
-        private async Task GenerateDeviceModelsAsync(BuildProjectController buildContext, IProgressMonitor progressMonitor, RuleErrorContext ruleContext, bool isHmiGimped)
+        private async Task GenerateDeviceModelsAsync(ProjectBuildContext buildContext, IProgressMonitor progressMonitor, RuleContext ruleContext, bool isHmiGimped)
         {
             // A rule violation does not end the sequence, because it is only recorded in
             // ruleContext; only an exception stops the later sections.
@@ -33,7 +33,7 @@ namespace AsyncStateMachines
 
                 #region アドレスマップ
 
-                buildContext.SetBuildItemKind(BuildItemType.AddrMap);
+                buildContext.CurrentItemKind = BuildItemType.AddrMap;
 
                 // Each Start key is repeated exactly in the matching EndPerfLog call. If the check
                 // throws, EndPerfLog is skipped and control goes to the catch.
@@ -51,12 +51,12 @@ namespace AsyncStateMachines
 
                 #region 装置
 
-                buildContext.SetBuildItemKind(BuildItemType.ConnectInfo);
+                buildContext.CurrentItemKind = BuildItemType.ConnectInfo;
 
                 PerfLog.StartPerfLog("DeviceService.Check_3_2", 1);
 
                 // 装置のチェック
-                ((IModelHolder)CheckRulesStateMachine.GetRelatedLocation(CheckRulesStateMachine.GetContextServices(buildContext))).Check(ruleContext);
+                ((DeviceHosting.IDeviceModelService)CheckRulesStateMachine.GetRelatedLocation(CheckRulesStateMachine.GetContextServices(buildContext))).Check(ruleContext);
 
                 PerfLog.EndPerfLog("DeviceService.Check_3_2");
                 progressMonitor.Progress = 0.2;
@@ -65,7 +65,7 @@ namespace AsyncStateMachines
 
                 #region フォーミュラ
 
-                buildContext.SetBuildItemKind(BuildItemType.Formula);
+                buildContext.CurrentItemKind = BuildItemType.Formula;
 
                 PerfLog.StartPerfLog("FormulaService.Check_3_3", 1);
 
@@ -79,7 +79,7 @@ namespace AsyncStateMachines
 
                 #region WatchAddressTable関連
 
-                buildContext.SetBuildItemKind(BuildItemType.AddressLabelConfig);
+                buildContext.CurrentItemKind = BuildItemType.AddressLabelConfig;
 
                 PerfLog.StartPerfLog("AddressLabelService.Check_3_4", 1);
 
@@ -90,7 +90,7 @@ namespace AsyncStateMachines
                 PerfLog.EndPerfLog("AddressLabelService.Check_3_4");
                 progressMonitor.Progress = 0.4;
 
-                buildContext.SetBuildItemKind(BuildItemType.WatchAddressTableService);
+                buildContext.CurrentItemKind = BuildItemType.WatchAddressTableService;
 
                 PerfLog.StartPerfLog("WatchAddressTableService.Check_3_5", 1);
 
@@ -107,7 +107,7 @@ namespace AsyncStateMachines
                 PerfLog.StartPerfLog("ConfigurationsService.Check_3_6", 1);
 
                 // コンフィグレーションのチェック
-                ((ModelHolder)CheckRulesStateMachine.GetActiveItems(CheckRulesStateMachine.GetContextServices(buildContext))).Check(ruleContext);
+                ((ConfigRules.IConfigRules)CheckRulesStateMachine.GetActiveItems(CheckRulesStateMachine.GetContextServices(buildContext))).Check(ruleContext);
 
                 PerfLog.EndPerfLog("ConfigurationsService.Check_3_6");
                 progressMonitor.Progress = 0.6;
@@ -130,7 +130,7 @@ namespace AsyncStateMachines
                 // is awaited; the others run synchronously.
                 if (!isHmiGimped)
                 {
-                    buildContext.SetBuildItemKind(BuildItemType.Marco);
+                    buildContext.CurrentItemKind = BuildItemType.Marco;
 
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
 

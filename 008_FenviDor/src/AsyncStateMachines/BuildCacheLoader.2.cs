@@ -19,7 +19,7 @@ namespace AsyncStateMachines
         /// Writes a tag CSV, and an .ag file where one exists, for each networked controller. The
         /// total tag count is then checked against the panel's limit.
         /// </summary>
-        private void ExportVariableTags(BuildContexts.BuildContext context, Torvoto.DirectoryName targetDirectory)
+        private void ExportVariableTags(BuildPipeline.ProjectBuildContext context, Torvoto.DirectoryName targetDirectory)
         {
             DirectoryName buildDirectory = (DirectoryName)GetPrimaryProperty(context);
             ((AudioRegistry)ResolveDefaultProvider()).hUaXJ0wjYt(((kcgt134uLF2iu1nIswP.ControlSource)GetSecondaryItem(GetServices(context))).GetVariableTagsCache());

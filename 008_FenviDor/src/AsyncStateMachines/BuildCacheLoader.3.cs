@@ -3,7 +3,7 @@ namespace AsyncStateMachines
     internal partial class BuildCacheLoader
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ExportEthernetDrivers(FenviDor.Hmi.Models.Device.EthernetConnect.EthernetConnectionModel model, BuildContexts.BuildContext context)
+        private void ExportEthernetDrivers(FenviDor.Hmi.Models.Device.EthernetConnect.EthernetConnectionModel model, BuildPipeline.ProjectBuildContext context)
         {
             // The Lib folder is deleted and recreated, so it starts empty on every export and
             // holds no libraries left over from an earlier build.
@@ -103,7 +103,7 @@ namespace AsyncStateMachines
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ExportLocalDrivers(FenviDor.Hmi.Models.Device.LocalConnectionModel model, BuildContexts.BuildContext context)
+        private void ExportLocalDrivers(FenviDor.Hmi.Models.Device.LocalConnectionModel model, BuildPipeline.ProjectBuildContext context)
         {
             Torvoto.DirectoryName buildDirectory = (Torvoto.DirectoryName)GetPrimaryProperty(context);
             foreach (FenviDor.Hmi.Models.Device.PortModel port in model.Ports)

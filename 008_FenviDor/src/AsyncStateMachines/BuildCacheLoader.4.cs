@@ -11,8 +11,8 @@ using FenviDor.Hmi.Models.Device;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Project;
 using FenviDor.View;
-using ProjectBuildSupport;
-using RuleErrors;
+using BuildPipeline;
+using ErrorReporting;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -71,7 +71,7 @@ namespace AsyncStateMachines
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Task<bool?> ValidateBuildAsync(BuildProjectController buildContext, IProgressMonitor progressMonitor, Action<Error> errorCallback, bool isConnectInfoMetadatChanged, RuleErrorContext ruleContext)
+        private Task<bool?> ValidateBuildAsync(ProjectBuildContext buildContext, IProgressMonitor progressMonitor, Action<Error> errorCallback, bool isConnectInfoMetadatChanged, RuleContext ruleContext)
         {
             BuildAsyncStateMachine stateMachine = default(BuildAsyncStateMachine);
             stateMachine.Owner = this;
@@ -120,7 +120,7 @@ namespace AsyncStateMachines
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Task RunRulesAsync(RuleErrorContext ruleContext)
+        private Task RunRulesAsync(RuleContext ruleContext)
         {
             AsyncRelay stateMachine = default(AsyncRelay);
             stateMachine.Builder = CreateAsyncTaskBuilder();

@@ -242,7 +242,7 @@ namespace AsyncStateMachines
 
         internal static object GetPrimaryProperty(object a)
         {
-            return ((BuildContexts.BuildContext)a).PrimaryProperty;
+            return ((BuildPipeline.ProjectBuildContext)a).PrimaryProperty;
         }
 
         internal static object ToPathString(object a)
@@ -265,17 +265,17 @@ namespace AsyncStateMachines
 
         internal static object GetServices(object a)
         {
-            return ((BuildContexts.BuildContext)a).Services;
+            return ((BuildPipeline.ProjectBuildContext)a).Services;
         }
 
         internal static object GetAdapterTarget(object a)
         {
-            return ((DeviceHosting.StudioServiceContainer)a).GetHmiProjectBuilder();
+            return ((BuildServices.HmiServiceContainer)a).HmiProjectService();
         }
 
         internal static object GetModel(object a)
         {
-            return ((Rules2.IModelHolder)a).Model;
+            return ((DeviceHosting.IDeviceModelService)a).Model;
         }
 
         internal static object GetLocalConnectionInfo(object a)
@@ -350,7 +350,7 @@ namespace AsyncStateMachines
 
         internal static ushort GetPortIdFor(object a, System.Guid b)
         {
-            return ((Rules2.IModelHolder)a).GetPortId(b);
+            return ((DeviceHosting.IDeviceModelService)a).GetPortId(b);
         }
 
         internal static object CombinePaths(object a, object b)

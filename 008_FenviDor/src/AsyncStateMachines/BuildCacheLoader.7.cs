@@ -361,8 +361,8 @@ namespace AsyncStateMachines
             /// Both fields are set by the creator and read only when ExecuteAsync runs, so a change
             /// made before that call changes what gets checked.
             /// </summary>
-            public RuleErrors.RuleErrorContext ruleContext;
-            public ProjectBuildSupport.BuildProjectController subCpuBuildContext;
+            public ErrorReporting.RuleContext ruleContext;
+            public BuildPipeline.ProjectBuildContext subCpuBuildContext;
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal async Task ExecuteAsync()
@@ -378,7 +378,7 @@ namespace AsyncStateMachines
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static object GetServices(object a)
             {
-                return ((ProjectBuildSupport.BuildProjectController) a).Services;
+                return ((BuildPipeline.ProjectBuildContext) a).Services;
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -424,7 +424,7 @@ namespace AsyncStateMachines
             private IAnalyticsMonitorTrackedFeature analyticsFeature;
             private object result;
             private int step;
-            private ProjectBuildSupport.BuildProjectController subCpuContext;
+            private BuildPipeline.ProjectBuildContext subCpuContext;
             private bool hasErrors;
             private DirectoryName sourceDirectory;
             private DirectoryName targetDirectory;

@@ -97,7 +97,7 @@ namespace AsyncStateMachines
 					StartPerfLog2("buildContext.InitializeAsync_2", 0);
 					// Preparation is reported as 0.1 of the progress and the project check as 0.2.
 					await PrepareBuildAsync((IProgressMonitor)CreateSubTask2(progressMonitor, 0.1));
-					ProjectBuildSupport.BuildProjectController subCpuContext = (ProjectBuildSupport.BuildProjectController)GetBuildServiceContainer(GetBuildServiceInstance2());
+					BuildPipeline.ProjectBuildContext subCpuContext = (BuildPipeline.ProjectBuildContext)GetBuildServiceContainer(GetBuildServiceInstance2());
 					EndPerfLog2("buildContext.InitializeAsync_2");
 
 					SetTaskName(progressMonitor, ParseString2(configTemplate, "${res:Build_ValidatingTaskName}"));
@@ -113,7 +113,7 @@ namespace AsyncStateMachines
 					ReportStatus(stepTracker);
 
 					StartPerfLog2("CheckAsync_3", 0);
-					context.ruleContext = (RuleErrors.RuleErrorContext)GetBuildTargetName(GetBuildServiceInstance2());
+					context.ruleContext = (ErrorReporting.RuleContext)GetBuildTargetName(GetBuildServiceInstance2());
 					PrepareForBuild2(GetErrorContextServices(context.ruleContext));
 					context.ruleContext.ClearModuleError(true);
 					bool checkResult = await BuildProjectInternalAsync(subCpuContext, context.ruleContext, (IProgressMonitor)CreateSubTask2(progressMonitor, 0.2), errorCallback, hasErrors);
@@ -177,7 +177,7 @@ namespace AsyncStateMachines
 						// early return or an exception.
 						try
 						{
-							context.subCpuBuildContext = (ProjectBuildSupport.BuildProjectController)GetBuildOutputDir(GetBuildServiceInstance2());
+							context.subCpuBuildContext = (BuildPipeline.ProjectBuildContext)GetBuildOutputDir(GetBuildServiceInstance2());
 							Converters4.PathResolver.SetCpuIndex(0, null);
 							ClearOrCreateDirectoryAt(fileService, CreateDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext))), configTemplate);
 							targetDirectory = (DirectoryName)ToDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)));

@@ -2,15 +2,15 @@ using System;
 using System.Threading.Tasks;
 using FenviDor.Asynchronous;
 using FenviDor.Build;
-using ProjectBuildSupport;
-using RuleErrors;
+using BuildPipeline;
+using ErrorReporting;
 
 namespace AsyncStateMachines
 {
     internal partial class BuildCacheLoader
     {
         private async Task<bool> Build(
-            BuildProjectController buildContext, IProgressMonitor progressMonitor, RuleErrorContext ruleContext,
+            ProjectBuildContext buildContext, IProgressMonitor progressMonitor, RuleContext ruleContext,
             bool isHmiGimped)
         {
             var This = this;

@@ -18,8 +18,8 @@ using FenviDor.Hmi.Models.Device.Service;
 using FenviDor.Hmi.Models.Window;
 using FenviDor.Services;
 using FenviDor.Workbench;
-using ProjectBuildSupport;
-using RuleErrors;
+using BuildPipeline;
+using ErrorReporting;
 using Location = FenviDor.Locating.Location;
 
 namespace AsyncStateMachines
@@ -148,14 +148,14 @@ namespace AsyncStateMachines
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private bool TryGenerateProject(Action<Error> errorCallback, BuildProjectController buildContext)
+    private bool TryGenerateProject(Action<Error> errorCallback, ProjectBuildContext buildContext)
     {
       try
       {
         // Device files are written before the global settings, so an IOException while writing
         // devices means the global settings file is never written.
         this.GenerateDeviceModels(buildContext);
-        this.ExportGlobalConfig(buildContext.Services.vEDwgJYKW4().Global, buildContext.ProjectDirectory());
+        this.ExportGlobalConfig(buildContext.Services.ConfigurationStore().Global, buildContext.GetProjectDirectory());
       }
       catch (IOException ex)
       {
@@ -169,7 +169,7 @@ namespace AsyncStateMachines
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     [System.Runtime.CompilerServices.AsyncStateMachine(typeof (BuildCacheLoader.BuildInternalState))]
-    private Task<bool> BuildProjectInternalAsync(BuildProjectController buildContext, RuleErrorContext ruleContext, IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback, bool isHmiGimped = false)
+    private Task<bool> BuildProjectInternalAsync(ProjectBuildContext buildContext, RuleContext ruleContext, IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback, bool isHmiGimped = false)
     {
       BuildCacheLoader.BuildInternalState stateMachine = new BuildCacheLoader.BuildInternalState();
       stateMachine.Owner = this;
@@ -186,7 +186,7 @@ namespace AsyncStateMachines
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     [System.Runtime.CompilerServices.AsyncStateMachine(typeof (BuildCacheLoader.CheckRulesStateMachine))]
-    private Task GenerateDeviceModelsAsync(BuildProjectController buildContext, IProgressMonitor progressMonitor, RuleErrorContext ruleContext, bool isHmiGimped = false)
+    private Task GenerateDeviceModelsAsync(ProjectBuildContext buildContext, IProgressMonitor progressMonitor, RuleContext ruleContext, bool isHmiGimped = false)
     {
       BuildCacheLoader.CheckRulesStateMachine stateMachine = new BuildCacheLoader.CheckRulesStateMachine();
       stateMachine.Owner = this;
@@ -204,7 +204,7 @@ namespace AsyncStateMachines
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private void GenerateDeviceModels(BuildContexts.BuildContext compiler)
+    private void GenerateDeviceModels(BuildPipeline.ProjectBuildContext compiler)
     {
       DirectoryName directory = (DirectoryName) ConvertViaHelper(ToPathString(GetPrimaryProperty(compiler)));
       // The output directory is prepared before any export writes into it; reordering this would

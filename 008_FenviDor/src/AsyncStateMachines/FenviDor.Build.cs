@@ -8,8 +8,8 @@ namespace AsyncStateMachines {
 	using DeviceHosting;
 	using ElapsedTiming;
 	using FormulaResolution;
-	using ProjectBuildSupport;
-	using RuleErrors;
+	using BuildPipeline;
+	using ErrorReporting;
 	using VariableTagBuild;
 	using Torvoto.Infrastructure;
 	using Torvoto.Services;
@@ -32,19 +32,19 @@ namespace AsyncStateMachines {
             /// InvalidCastException.
             /// </summary>
             internal static object GetContextServices(object a) {
-                return ((BuildProjectController) a).Services;
+                return ((ProjectBuildContext) a).Services;
             }
             internal static object GetRelatedLocation(object a) {
-                return ((StudioServiceContainer) a).GetHmiProjectBuilder();
+                return ((BuildServices.HmiServiceContainer) a).HmiProjectService();
             }
             internal static object GetCurrentLocation(object a) {
-                return ((StudioServiceContainer) a).GetDeviceTagService();
+                return ((BuildServices.HmiServiceContainer) a).ProjectSettingsService();
             }
             internal static object AppendNewLocation(object a, object b) {
                 return ((Location) a).AppendNew((LocationFrame) b);
             }
             internal static void CheckLocationRule(object a, object b, object c) {
-                ((IFormulaResolver) a).Check((IRuleContext) b, (Location) c);
+                ((FormulaRegistries.IFormulaRegistry) a).Check((IRuleContext) b, (Location) c);
             }
             internal static object GetProjectService() {
                 return FenviDor.Hmi.Services.HmiServices.ProjectService;
@@ -62,13 +62,13 @@ namespace AsyncStateMachines {
                 ((IReadonlyAddressLabelService) a).Check((IRuleContext) b, (Location) c);
             }
             internal static object GetRegisteredNames(object a) {
-                return ((StudioServiceContainer) a).GetWatchAddressTableBuilder();
+                return ((BuildServices.HmiServiceContainer) a).WatchAddressTableBuilder();
             }
             internal static void CheckWatchAddressTable(object a, object b, object c) {
                 ((IWatchAddressTableBuildService) a).Check((IRuleContext) b, (Location) c);
             }
             internal static object GetActiveItems(object a) {
-                return ((StudioServiceContainer) a).GetProjectSettings();
+                return ((BuildServices.HmiServiceContainer) a).ConfigurationStore();
             }
             internal static void CheckIotPlatformLabel(object a, object b, object c) {
                 ((IotPlatformLabelChecker) a).Check((IRuleContext) b, (Location) c);
@@ -151,10 +151,10 @@ namespace AsyncStateMachines {
 	        public AsyncTaskMethodBuilder<bool?> Builder;
 	        public BuildCacheLoader Owner;
 	        public Action<FenviDor.Asynchronous.Error> errorCallback;
-	        public BuildProjectController buildContext;
+	        public ProjectBuildContext buildContext;
 	        public IProgressMonitor progressMonitor;
 	        public bool isConnectInfoMetadatChanged;
-	        public RuleErrorContext ruleContext;
+	        public RuleContext ruleContext;
             private System.Runtime.CompilerServices.TaskAwaiter Awaiter;
 	        /// <summary>
 	        /// State -1 means not started or running, 0 means suspended on the bin-file build, and

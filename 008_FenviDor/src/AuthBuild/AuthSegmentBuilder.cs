@@ -60,7 +60,7 @@ namespace AuthBuild
         }
         internal static object GetSegmentSource(object a)
         {
-            return ((ConfigRules.IConfigRules)a).xawPgifUO4;
+            return ((ConfigRules.IConfigRules)a).UserPermissionConfig;
         }
         internal static object ResolveSegment(object a, object b)
         {

@@ -3,6 +3,8 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
+using FenviDor.Hmi.Models.Configurations.PlanTask;
+using FenviDor.Hmi.Models.Configurations.PLCControl;
 using FenviDor.Hmi.Rule;
 
 namespace ConfigRules
@@ -20,6 +22,12 @@ namespace ConfigRules
         AlertAndEventConfigModel AlertAndEventConfig { get; }
 
         UserPermissionConfigModel UserPermissionConfig { get; }
+
+        UserLevelConfigModel UserLevelConfig { get; }
+
+        PlanTaskConfigModel PlanTaskConfig { get; }
+
+        PLCControlConfigModel PlcControlConfig { get; }
 
         void Check(IRuleContext context);
 

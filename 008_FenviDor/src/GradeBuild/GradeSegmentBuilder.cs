@@ -60,7 +60,7 @@ namespace GradeBuild
         }
         internal static object GetGradeSegmentSource(object a)
         {
-            return ((ConfigRules.IConfigRules)a).LfAPHSFsPh;
+            return ((ConfigRules.IConfigRules)a).UserLevelConfig;
         }
         internal static object ResolveGradeSegment(object a, object b)
         {

@@ -22,6 +22,7 @@ using FenviDor.HMIWizard.Configurations;
 using LocationState;
 using PathUtilities;
 using Color = System.Drawing.Color;
+using Graphics = System.Drawing.Graphics;
 using Image = System.Drawing.Image;
 using Rectangle = System.Drawing.Rectangle;
 
@@ -86,7 +87,7 @@ namespace SplashScreenGeneration
                     DisplayType display = localDevice.DisplayType;
                     switch (display)
                         {
-                        case DisplayType.HorizontalReverse:
+                        case DisplayType.Reverse:
                             // Mirrors the position for a panel mounted upside down. For example,
                             // on an 800x480 screen a 100x50 logo at (10,20) moves to x =
                             // 800-10-100 = 690 and y = 480-20-50 = 410. Every case reads
@@ -94,17 +95,17 @@ namespace SplashScreenGeneration
                             x = width - splashScreen.X - splashScreen.Width;
                             y = height - splashScreen.Y - splashScreen.Height;
                             break;
-                        case DisplayType.Vertical:
+                        case DisplayType.Clockwise:
                             // A 90-degree turn: the logo's Y and height set the device x, and its
                             // X becomes the device y.
                             x = width - splashScreen.Y - splashScreen.Height;
                             y = splashScreen.X;
                             break;
-                        case DisplayType.Horizontal:
+                        case DisplayType.Normal:
                             x = splashScreen.X;
                             y = splashScreen.Y;
                             break;
-                        case DisplayType.VerticalReverse:
+                        case DisplayType.Counterclockwise:
                             x = splashScreen.Y;
                             y = height - splashScreen.X - splashScreen.Width;
                             break;
@@ -124,7 +125,7 @@ namespace SplashScreenGeneration
                     else
                         {
                         HMIProjectInfo info = AppService.Invoke<HMIProjectInfo>("GetCurrentHMIInfo", new object[0]);
-                        bool isVertical = localDevice.DisplayType == DisplayType.Vertical || localDevice.DisplayType == DisplayType.VerticalReverse;
+                        bool isVertical = localDevice.DisplayType == DisplayType.Clockwise || localDevice.DisplayType == DisplayType.Counterclockwise;
                         width = isVertical ? info.DisplaySize.Y : info.DisplaySize.X;
                         height = isVertical ? info.DisplaySize.X : info.DisplaySize.Y;
                         if (info.HMIConfig.LogoDefault != null)
@@ -287,8 +288,8 @@ namespace SplashScreenGeneration
                     // The logo has already been rotated for vertical displays, so width and height
                     // swap here to match the rotated image. For example, a 200x100 target on a
                     // Vertical display is written as 100 wide and 200 high.
-                    short maxWidth = (_localDevice.DisplayType == DisplayType.VerticalReverse || _localDevice.DisplayType == DisplayType.Vertical) ? targetHeight : targetWidth;
-                    short maxHeight = (_localDevice.DisplayType == DisplayType.VerticalReverse || _localDevice.DisplayType == DisplayType.Vertical) ? targetWidth : targetHeight;
+                    short maxWidth = (_localDevice.DisplayType == DisplayType.Counterclockwise || _localDevice.DisplayType == DisplayType.Clockwise) ? targetHeight : targetWidth;
+                    short maxHeight = (_localDevice.DisplayType == DisplayType.Counterclockwise || _localDevice.DisplayType == DisplayType.Clockwise) ? targetWidth : targetHeight;
                     System.Drawing.Imaging.PixelFormat pixelFormat = ToDevicePixelFormat(deviceColorBitDepth, grLogo.PixelFormat);
 
                     ImageHeader splashHeader = new ImageHeader()
@@ -342,17 +343,17 @@ namespace SplashScreenGeneration
             {
             switch (device)
                 {
-                case DisplayType.HorizontalReverse:
+                case DisplayType.Reverse:
                     {
                     image.RotateFlip(RotateFlipType.Rotate180FlipNone);
                     break;
                     }
-                case DisplayType.Vertical:
+                case DisplayType.Clockwise:
                     {
                     image.RotateFlip(RotateFlipType.Rotate90FlipNone);
                     break;
                     }
-                case DisplayType.VerticalReverse:
+                case DisplayType.Counterclockwise:
                     {
                     image.RotateFlip(RotateFlipType.Rotate270FlipNone);
                     break;

@@ -682,6 +682,9 @@ namespace FenviDor.Hmi.Configurations
 			case TimeFormatType.HHMMSSmS:
 				return global::FenviDor.HMI.TimeFormatTypeDto.HHMMSSmS;
 
+			case TimeFormatType._24HMS:
+				return global::FenviDor.HMI.TimeFormatTypeDto._24HMS;
+
 			default:
 				throw new System.InvalidCastException("unknown type:" + timeFormatType.GetType().ToString() + "." + timeFormatType.ToString());
 			}
@@ -708,6 +711,9 @@ namespace FenviDor.Hmi.Configurations
 
 			case global::FenviDor.HMI.TimeFormatTypeDto.HHMMSSmS:
 				return TimeFormatType.HHMMSSmS;
+
+			case global::FenviDor.HMI.TimeFormatTypeDto._24HMS:
+				return TimeFormatType._24HMS;
 
 			default:
 				throw new System.InvalidCastException("unknown type:" + timeFormatTypeDto.GetType().ToString() + "." + timeFormatTypeDto.ToString());

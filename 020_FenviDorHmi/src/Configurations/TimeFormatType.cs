@@ -28,6 +28,10 @@ namespace FenviDor.Hmi.Configurations
         /// <summary>
         /// 时分秒毫秒
         /// </summary>
-        HHMMSSmS
+        HHMMSSmS,
+        /// <summary>
+        /// 24小时制时分秒
+        /// </summary>
+        _24HMS
     }
 }

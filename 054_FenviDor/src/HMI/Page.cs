@@ -140,7 +140,10 @@ namespace FenviDor.HMI
         HHMMSSmS,
 
         [EnumMember(Value = "MMSS")]
-        MMSS
+        MMSS,
+
+        [EnumMember(Value = "_24HMS")]
+        _24HMS
     }
 
     /// <summary>
