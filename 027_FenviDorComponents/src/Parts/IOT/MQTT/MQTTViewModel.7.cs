@@ -179,22 +179,22 @@ namespace FenviDor.Components.Parts.IOT.MQTT {
                 // Any address type other than "Bit" or "Word" is treated as Bit.
                 switch(row["AddressType"].ToString()) {
                     case "Bit":
-                        data.AddressType = Address.AddressType.Bit;
+                        data.AddressType = Hmi.Address.AddressType.Bit;
                         break;
                     case "Word":
-                        data.AddressType = Address.AddressType.Word;
+                        data.AddressType = Hmi.Address.AddressType.Word;
                         break;
                     default:
-                        data.AddressType = Address.AddressType.Bit;
+                        data.AddressType = Hmi.Address.AddressType.Bit;
                         break;
                 }
 
                 var dataType = row["DataType"].ToString();
-                // A DataType string that names no enum member becomes DataType.Uint.
+                // A DataType string that names no enum member becomes DataType.UInt.
                 if(dataTypeDic.ContainsKey(dataType)) {
                     data.DataType = dataTypeDic[dataType];
                 }else {
-                    data.DataType = DataType.Uint;
+                    data.DataType = DataType.UInt;
                 }
                 // Convert.ToInt32 on an empty or non-numeric cell throws FormatException. These
                 // numeric columns must therefore hold values in every row.

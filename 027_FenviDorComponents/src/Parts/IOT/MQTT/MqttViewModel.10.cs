@@ -71,7 +71,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 var addData = new ConfigureConnectionDto();
                
                 addData.ConfigId = Guid.Parse(ConfigId);
-                addData.ConnectionConfigNormalDto = new ConnectionConfigDto.ConnectionConfigNormalDto();
+                addData.ConnectionConfigNormalDto = new FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto();
                 // Saving the selected connection into a fresh DTO gives an in-memory copy of its
                 // settings; everything below edits this copy, not the selected item.
                 ConnectionConfigNormal.ConnectionConfigNormal.Save(addData.ConnectionConfigNormalDto);
@@ -90,7 +90,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 var DtIotMqttConfigConnection = IotMqttDAL.GetIotMqttConfigConnectionByName(addData.ConnectionConfigNormalDto.FileName, 0);
                 foreach (DataRow dr in DtIotMqttConfigConnection.Rows)
                 {
-                    var ConnectionConfigNormalData = JsonConvert.DeserializeObject<ConnectionConfigDto.ConnectionConfigNormalDto>(dr["ConfigNormal"].ToString());
+                    var ConnectionConfigNormalData = JsonConvert.DeserializeObject<FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto>(dr["ConfigNormal"].ToString());
                     // Contains also matches longer names that share this stem, such as
                     // "Pump_copyA", and each of them reserves at least 0.
                     if (ConnectionConfigNormalData.FileName.Contains(addData.ConnectionConfigNormalDto.FileName))
@@ -126,7 +126,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 // The copy is saved with the connection switch turned off, so it does not become
                 // active alongside the source until someone enables it.
                 addData.ConnectionConfigNormalDto.IsEnableSetConn = false;
-                addData.ConnectionConfigTimeFormatDto = new ConnectionConfigDto.ConnectionConfigTimeFormatDto();
+                addData.ConnectionConfigTimeFormatDto = new FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigTimeFormatDto();
                 ConnectionConfigNormal.ConnectionConfigTimeFormat.Save(addData.ConnectionConfigTimeFormatDto);
                 // The time-format settings get their own Id so the copy does not share the
                 // source's time-format record.

@@ -171,7 +171,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
             // Only SSL connections carry certificate folders. For other methods the export folders
             // are still created and left empty.
-            if (this.ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.Ssl)
+            if (this.ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
             {
                 string targetDirectoryPath = sourceExportNewPath; //要粘贴的目录 
                 // Throws if the connection's certificate folder does not exist, because
@@ -181,7 +181,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 {
                     string name = Path.GetFileName(item);   //获取文件夹名称
 
-                    if (this.ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.Ssl)
+                    if (this.ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                     {
                         // A subfolder is copied when its name equals the ToString of ClientSecure,
                         // CASecure or Secretkey. Folders with other names are skipped, and
@@ -298,7 +298,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
 
 
-            if (importNormalInfo.ConnectMethodDto == ConnectTypeDto.Ssl)
+            if (importNormalInfo.ConnectMethodDto == ConnectTypeDto.TCPThicken)
             {
                 string targetDirectoryPath = projectCertPath; //要粘贴的目录 
                 string[] directories = Directory.GetDirectories(sourceExportNewPath, "*", SearchOption.TopDirectoryOnly);  //读取当前文件下的文件夹名称  客户端 or 服务端                  
@@ -306,7 +306,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 {
                     string name = Path.GetFileName(item);   //获取文件夹名称
 
-                    if (importNormalInfo.ConnectMethodDto == ConnectTypeDto.Ssl)
+                    if (importNormalInfo.ConnectMethodDto == ConnectTypeDto.TCPThicken)
                     {
                         // Uses the same name matching as export, so only folders named after the
                         // imported ClientSecure, CASecure or Secretkey values come across.

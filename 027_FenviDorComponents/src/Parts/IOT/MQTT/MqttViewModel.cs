@@ -81,7 +81,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             if (dtGetConnect.Rows.Count > 0)
                             {
                                 var connConnit =
-                                    Newtonsoft.Json.JsonConvert.DeserializeObject<ConnectionConfigDto.ConnectionConfigNormalDto>(
+                                    Newtonsoft.Json.JsonConvert.DeserializeObject<FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto>(
                                         dtGetConnect.Rows[0]["ConfigNormal"].ToString());
                                 j = j + 1;
                                 var item = new DataConfigureDto
@@ -90,7 +90,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     ConfigId = Guid.Parse(drGet["ConfigId"].ToString()),
                                     ConnId = Convert.ToInt32(drGet["ConnectId"].ToString()),
                                     DataConfigureNormalDto =
-                                        Newtonsoft.Json.JsonConvert.DeserializeObject<DataConfigDto.DataConfigureNormalDto>(
+                                        Newtonsoft.Json.JsonConvert.DeserializeObject<FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto>(
                                             drGet["DataConfigNormal"].ToString()),
                                 };
                                 var write = DataConfigureInfo.FetchAsChild(item, j);
@@ -336,14 +336,14 @@ MessageBoxButton.OKCancel, MessageBoxImage.Asterisk, MessageBoxResult.Cancel, fa
                     IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
                     IotMqttDAL.DeletetMqttTimeFormatUse(ConnectionConfigNormal.Id);
                     //删除保存证书的文件。
-                    if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.SSL)
+                    if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                     {
                         // Certificates live under ProjectDirectory/iotmqtt/<inner connection Id>,
                         // and only SSL connections have such a folder.
                         var path = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", ConnectionConfigNormal.ConnectionConfigNormal.Id.ToString());
                         try
                         {
-                            if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.SSL)
+                            if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                             {
                                 if (Directory.Exists(path))
                                 {
