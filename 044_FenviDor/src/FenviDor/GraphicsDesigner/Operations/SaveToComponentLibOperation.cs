@@ -9,6 +9,7 @@ using FenviDor.ComponentLibrary;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Interfaces;
 using FenviDor.Project;
+using DesignLayout;
 using System.Collections.Generic;
 
 namespace FenviDor.GraphicsDesigner.Operations
@@ -33,7 +34,7 @@ namespace FenviDor.GraphicsDesigner.Operations
                 var context=designItems.First().Context;
 			    // The union rectangle sets the component's size and is the origin for the child
 			    // positions.
-			    var rect=GeometryHelper.GetUnionRect(designItems);
+			    var rect=designItems.GetUnionBounds();
 			    var graphicses=CreateGraphicses(rect,context,designItems);
 			    ComponentInfo info=ComponentInfo.CreateAsChild();
                 info.Name=result.ComponentName;
@@ -62,7 +63,7 @@ namespace FenviDor.GraphicsDesigner.Operations
 			var graphicsProvider = ServiceContainerExtension.GetGraphicsProvider(((DesignContext)context).Services);
 			foreach (var item in designItems)
 			{
-				var itemR = GeometryHelper.GetRect(item);
+				var itemR = item.GetDesignItemBounds();
 				var g = ((ICloneable)graphicsProvider.GetGraphic(item)).Clone() as IGraphic;
 				// Positions are made relative to the union's top-left corner. An item at (120,50)
 				// in a union starting at (100,40) is stored at (20,10).
