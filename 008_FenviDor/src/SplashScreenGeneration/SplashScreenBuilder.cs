@@ -22,7 +22,6 @@ using FenviDor.HMIWizard.Configurations;
 using LocationState;
 using PathUtilities;
 using Color = System.Drawing.Color;
-using Graphics = System.Drawing.Graphics;
 using Image = System.Drawing.Image;
 using Rectangle = System.Drawing.Rectangle;
 
@@ -196,7 +195,7 @@ namespace SplashScreenGeneration
         private static Bitmap ComposeImage(Image bgImage, Image builderImage, int x, int y, System.Drawing.Imaging.PixelFormat pixelFormat)
             {
             var returnBitmap = new Bitmap(bgImage.Width, bgImage.Height, pixelFormat);
-            using(var graphics = Graphics.FromImage(returnBitmap))
+            using(var graphics = System.Drawing.Graphics.FromImage(returnBitmap))
                 {
                 graphics.Clear(Color.White);
                 graphics.DrawImage(bgImage, 0, 0, bgImage.Width, bgImage.Height);
@@ -208,7 +207,7 @@ namespace SplashScreenGeneration
         private static Bitmap ResizeImage(Image imgToResize, int x, int y)
             {
             Bitmap b = new Bitmap(x, y);
-            using(Graphics g = Graphics.FromImage(b))
+            using(System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b))
                 {
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 g.DrawImage(imgToResize, new Rectangle(0, 0, x, y), new Rectangle(0, 0, imgToResize.Width, imgToResize.Height), GraphicsUnit.Pixel);
@@ -228,7 +227,7 @@ namespace SplashScreenGeneration
             {
             Bitmap gr = new Bitmap(devWidth, devHeight);
             // The Graphics object created here is not disposed.
-            Graphics.FromImage(gr).Clear(backgroundColor);
+            System.Drawing.Graphics.FromImage(gr).Clear(backgroundColor);
             using (Image grLogo = Image.FromFile((string)imageFile))
                 {
                     Bitmap dstLogo = ResizeImage(grLogo, targetWidth, targetHeight);
@@ -310,7 +309,7 @@ namespace SplashScreenGeneration
                     using (var deviceBitmap = new Bitmap((int)maxWidth, (int)maxHeight, pixelFormat))
                         {
                         Rectangle rectangle = new Rectangle(0, 0, deviceBitmap.Width, deviceBitmap.Height);
-                        using (Graphics graphics = Graphics.FromImage(deviceBitmap))
+                        using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(deviceBitmap))
                             {
                             // Stretches the whole logo to fill the target rectangle, and the
                             // aspect ratio is not preserved.

@@ -6,6 +6,7 @@ namespace FenviDor.Build.Views
     using FenviDor.Cache;
     using FenviDor.Services;
     using FenviDor.UndoRedo;
+    using Reversible;
     using ContinuousLinq.WeakEvents;
     using Caliburn.Micro;
     using System.Runtime.CompilerServices;
