@@ -10,6 +10,7 @@ using FenviDor.HMI.Controls;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Graphicses;
 using FenviDor.Locating;
+using GraphicsVisibilityConditionSetting = FenviDor.Hmi.Models.Components.Graphicses.GraphicsVisibilityConditionSetting;
 
 namespace FenviDor.Components
 {

@@ -206,7 +206,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             if (Model.RegisterControlType == RegisterControlType.Bit &&
                 switchPropertyInfo != null &&
                 switchPropertyInfo.SwitchFunctionIsEnabled &&
-                switchPropertyInfo.ActionList.Safely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1)
+                switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1)
             )
             {
                 IsSameAsSwitchVisible = true;
@@ -214,7 +214,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             else if (Model.RegisterControlType == RegisterControlType.Word &&
                      switchPropertyInfo != null &&
                      switchPropertyInfo.SwitchFunctionIsEnabled &&
-                     switchPropertyInfo.ActionList.Safely(x => x.OfType<SwitchWordFuncInfo>().Count() >= 1)
+                     switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchWordFuncInfo>().Count() >= 1)
             )
             {
                 IsSameAsSwitchVisible = true;
@@ -222,7 +222,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             else if (Model.RegisterControlType == RegisterControlType.MultiBit &&
                      switchPropertyInfo != null && switchPropertyInfo.SwitchFunctionIsEnabled)
             {
-                IsSameAsSwitchVisible = switchPropertyInfo.ActionList.Safely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1);
+                IsSameAsSwitchVisible = switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1);
             }
             else
             {
