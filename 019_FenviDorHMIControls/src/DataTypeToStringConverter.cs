@@ -27,13 +27,13 @@ namespace FenviDor.HMI.Controls
             {
                 case DataType.Binary:        
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType0}");
-                case DataType.Int8:
+                case DataType.SByte:
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType1}");
                 case DataType.Int16:
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType2}");
                 case DataType.Int32:
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType3}");
-                    case DataType.UInt8:
+                    case DataType.Byte:
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType4}");
                 case DataType.UInt16:
                     return StringParser.Parse("${res:FenviDor.Models.HMI.DataTypeItem_DataType5}");

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows;
 using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Services;
@@ -36,7 +37,7 @@ namespace FenviDor.HMI.Controls.Converters
 
             // Only a Digital address not in byte mode gets bit registers; every other case gets
             // the non-bit registers.
-            if(addressType == AddressType.Digital && isByte == false)
+            if(addressType == AddressType.Bit && isByte == false)
             {
                 return formulaRegisters.Where(t => t.AddressWidth == AddressWidthType.Bit);
             }

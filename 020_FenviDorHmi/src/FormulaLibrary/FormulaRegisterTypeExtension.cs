@@ -22,6 +22,8 @@ namespace FenviDor.Hmi.FormulaLibrary
                     return FormulaRegisterTypeDto.WordIndex;
                 case FormulaRegisterType.BitIndex:
                     return FormulaRegisterTypeDto.BitIndex;
+                case FormulaRegisterType.FormulaData:
+                    return FormulaRegisterTypeDto.FormulaData;
                 default:
                     throw new System.InvalidCastException("unknown type:" + formulaRegisterType.GetType() + "." + formulaRegisterType);
             }
@@ -41,6 +43,8 @@ namespace FenviDor.Hmi.FormulaLibrary
                     return FormulaRegisterType.WordIndex;
                 case FormulaRegisterTypeDto.BitIndex:
                     return FormulaRegisterType.BitIndex;
+                case FormulaRegisterTypeDto.FormulaData:
+                    return FormulaRegisterType.FormulaData;
                 default:
                     throw new System.InvalidCastException("unknown type:" + formulaRegisterTypeDto.GetType() + "." + formulaRegisterTypeDto);
             }

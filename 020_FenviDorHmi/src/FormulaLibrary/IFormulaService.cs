@@ -11,7 +11,9 @@ namespace FenviDor.Hmi.FormulaLibrary {
   /// </summary>
   public enum FormulaRegisterType {
     Word, Bit,
-    Index, WordIndex, BitIndex
+    Index, WordIndex, BitIndex,
+    // The recipe's data register that 017's recipe and word indicators point an address at.
+    FormulaData
   }
 
   public interface IFormulaRegister : IRegisterInfo{

@@ -22,12 +22,12 @@ namespace FenviDor.Hmi.Components.Converters
             var type = (GuiElementType)value;
             switch (type)
             {
-                case GuiElementType.Component:
+                case GuiElementType.Recipe:
                     // The parameter is compared by its string form and case-sensitively, so only
                     // the exact text "db" selects the data view.
                     if (parameter != null && parameter.ToString() == "db") { return Visibility.Collapsed; }
                     return Visibility.Visible;
-                case GuiElementType.Data:
+                case GuiElementType.DbOperation:
                     if (parameter != null && parameter.ToString() == "db") { return Visibility.Visible; }
                     return Visibility.Collapsed;
             }

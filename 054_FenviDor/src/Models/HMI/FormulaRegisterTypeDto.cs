@@ -22,7 +22,10 @@ namespace FenviDor.Models.HMI {
         WordIndex,
 
         [EnumMember(Value = "BitIndex")]
-        BitIndex
+        BitIndex,
+
+        [EnumMember(Value = "FormulaData")]
+        FormulaData
 
     }
 

@@ -195,13 +195,13 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                     var unrollTo = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.UnSaveTo}");
                     switch(DataSampleInfo.PropertyInfo.HistoryDataSaveInfo.Target)
                     {
-                        case HistoryDataSaveTarget.Hmi:
+                        case HistoryDataSaveTarget.HMI:
                             return saveTo + "HMI";
 
-                        case HistoryDataSaveTarget.NoSave:
+                        case HistoryDataSaveTarget.UnSave:
                             return unrollTo;
 
-                        case HistoryDataSaveTarget.SdCard:
+                        case HistoryDataSaveTarget.SD:
                             return saveTo + "SD";
 
                         // Targets not listed above show an empty string rather than null; null
@@ -225,7 +225,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 // When saving to the HMI, the number shown is MaxMemory; for any other target it
                 // is MaxLimit. MaxItemsDisplayName follows the same split for its label.
                 return DataSampleInfo?.PropertyInfo?.HistoryDataSaveInfo.Target ==
-                       HistoryDataSaveTarget.Hmi
+                       HistoryDataSaveTarget.HMI
                        ? DataSampleInfo?.PropertyInfo?.HistoryDataSaveInfo.MaxMemory.ToString(CultureInfo.InvariantCulture)
                        : DataSampleInfo?.PropertyInfo?.HistoryDataSaveInfo.MaxLimit.ToString(CultureInfo.InvariantCulture);
             }
@@ -240,7 +240,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
             get
             {
                 return DataSampleInfo?.PropertyInfo?.HistoryDataSaveInfo.Target ==
-                       HistoryDataSaveTarget.Hmi
+                       HistoryDataSaveTarget.HMI
                            ? StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.MaxItems}")
                            : StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.MaxItemsDisplayName}");
             }

@@ -172,13 +172,13 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
             var id = (this.Data.Parent?.Parent as SamplingChannelData)?.SampleId ?? Guid.Empty;
             if (id == Guid.Empty)
             {
-                return DataType.Unknown;
+                return DataType.None;
             }
             
             IDataSampleModel model = HmiServices.ProjectService.CurrentProject?.Services.DataSampleService.GetDataSampleInfoByDataSampleId(id);
             if (model is null)
             {
-                return DataType.Unknown;
+                return DataType.None;
             }
             // The sample keeps separate serial and non-serial channel lists; UseSerialAddress
             // picks which one Id indexes.
@@ -189,10 +189,10 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
             return model.PropertyInfo.UseSerialAddress
                 ? serialChannelInfo.Length >= this.Id
                     ? serialChannelInfo[this.Id - 1].ChannelType
-                    : DataType.Unknown
+                    : DataType.None
                 : commonChannelInfo.Length >= this.Id
                     ? commonChannelInfo[this.Id - 1].ChannelType
-                    : DataType.Unknown;
+                    : DataType.None;
         }
 
         /// <summary>

@@ -313,7 +313,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 // An existing address is kept. Otherwise a new signed-int word address is created
                 // on the device.
                 target.AddOutValueAndSyncData(context, ChannelHiddenAddressProperty,
-                    target.ChannelHiddenAddress ?? target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, DataType.Default, true), target.DeviceService, target.AddressLabelService, DataTypeCase.SignedInt));
+                    target.ChannelHiddenAddress ?? target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, DataType.Int16, true), target.DeviceService, target.AddressLabelService, DataTypeCase.SignedInt));
             }
         }
         #endregion

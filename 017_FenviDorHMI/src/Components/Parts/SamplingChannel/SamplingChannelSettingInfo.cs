@@ -17,7 +17,6 @@ using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
 using FenviDor.Models.HMI;
-using FenviDor.Models.Infrastructure;
 
 namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 {
@@ -216,7 +215,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
 
             // Raw address edits count only when both bounds are addresses, because the
             // duplicate-address check applies only in that case.
-            if (this.MinValue.VariableType == VariableType.Address && this.MaxValue.VariableType == VariableType.Address)
+            if (this.MinValue.VariableType == VariableType.Variable && this.MaxValue.VariableType == VariableType.Variable)
             {
                 if (ReferenceEquals(e.ChildObject, this.MinValue.Variable.Raw) || ReferenceEquals(e.ChildObject, this.MaxValue.Variable.Raw))
                 {
@@ -244,9 +243,9 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 // fallback. This lets the rule run before a project is open.
                 var deviceService = HmiServices.ProjectService.CurrentProject?.Services.DeviceService ?? DeviceService;
                 var addressLabelService = HmiServices.ProjectService.CurrentProject?.Services.AddressLabelService ?? AddressLabelService;
-                if (target.MinValue.VariableType == VariableType.Address && target.MaxValue.VariableType == VariableType.Address)
+                if (target.MinValue.VariableType == VariableType.Variable && target.MaxValue.VariableType == VariableType.Variable)
                 {
-                    if (target.MinValue.VariableType == VariableType.Address && target.MaxValue.VariableType == VariableType.Address
+                    if (target.MinValue.VariableType == VariableType.Variable && target.MaxValue.VariableType == VariableType.Variable
                     && target.MinValue.Variable.IsValid && target.MaxValue.Variable.IsValid)
                     {
                         var minStr = target.MinValue.Variable?.GetAbbreviation(deviceService, addressLabelService, 0, false, string.Empty);

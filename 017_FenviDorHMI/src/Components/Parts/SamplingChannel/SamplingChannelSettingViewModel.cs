@@ -5,14 +5,12 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Common.DotMark;
-using FenviDor.Hmi.Components.Common.Message;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Common.DotMarkSetting;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
-using FenviDor.Hmi.Models.ObjectData;
 using FenviDor.Locating;
 using FenviDor.View;
 using System;
@@ -217,7 +215,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                     {
                         // The default is written into the model, so turning the mark on changes
                         // the saved data even if nothing is edited.
-                        Model.DotMarkSetting = _resolver.Resolve<DotMarkSettingInfo>().Load(new DotMarkSettingData(new FenviDor.Components.Common.DotMarkSetting.DotMarkSettingDto() { Size = 10, PointType = GraphicsDesigner.Presentation.Shapes.PointTypeDto.Circle, Color = "Blue" }));
+                        Model.DotMarkSetting = _resolver.Resolve<DotMarkSettingInfo>().Load(new DotMarkSettingData(new FenviDor.Components.Common.DotMarkSetting.DotMarkSettingDto() { Size = 10, PointType = GraphicsDesigner.Presentation.Shapes.PointTypeDto.SolidRound, Color = "Blue" }));
                     }
                     DotMarkView.Model = Model.DotMarkSetting;
                     ActivateItem(DotMarkView);
@@ -226,7 +224,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
                 {
                     if (Model.DotMarkSetting == null)
                     {
-                        Model.DotMarkSetting = _resolver.Resolve<DotMarkSettingInfo>().Load(new DotMarkSettingData(new FenviDor.Components.Common.DotMarkSetting.DotMarkSettingDto() { Size = 10, PointType = GraphicsDesigner.Presentation.Shapes.PointTypeDto.Circle, Color = "Blue" }));
+                        Model.DotMarkSetting = _resolver.Resolve<DotMarkSettingInfo>().Load(new DotMarkSettingData(new FenviDor.Components.Common.DotMarkSetting.DotMarkSettingDto() { Size = 10, PointType = GraphicsDesigner.Presentation.Shapes.PointTypeDto.SolidRound, Color = "Blue" }));
                     }
                     DotMarkView.Model = Model.DotMarkSetting;
 

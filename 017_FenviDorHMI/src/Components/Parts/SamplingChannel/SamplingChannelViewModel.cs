@@ -1,18 +1,12 @@
 using Csla;
-using Torvoto.Asynchronous;
 using Torvoto.Infrastructure;
-using Torvoto.Runtime;
 using Torvoto.Services;
 using FenviDor.Asynchronous;
 using FenviDor.Components.Common;
 using FenviDor.Components.Parts.SamplingChannel;
-using FenviDor.Hmi.Commands;
 using FenviDor.Hmi.Components.Common.DataSample;
 using FenviDor.Hmi.Components.Parts.SamplingChannel.Message;
-using FenviDor.Hmi.Configurations.Devices;
 using FenviDor.Hmi.Locating;
-using FenviDor.Hmi.Models.Broadcasters;
-using FenviDor.Hmi.Models.Components.Common.VariableIdentifies;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Services;
@@ -52,7 +46,7 @@ namespace FenviDor.Hmi.Components.Parts.SamplingChannel
         /// </summary>
         public string ValidationErrorMessages
         {
-            get { return this.Model.GetValidationErrorMessages(); }
+            get { return ModelHelper.GetValidationErrorMessages(this.Model); }
         }
 
         /// <summary>

@@ -1,3 +1,8 @@
+using System.Linq;
+using FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions;
+using FenviDor.Hmi.Services;
+using FenviDor.Models.HMI;
+using FenviDor.Services.Fs;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Annotations;

@@ -1,3 +1,4 @@
+using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorBit;
 using System;
 using System.Collections.Generic;
 using System.Threading;

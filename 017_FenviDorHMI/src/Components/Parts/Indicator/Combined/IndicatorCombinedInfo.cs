@@ -268,7 +268,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
                     // count.
                     return (uint)0;
                 }
-                case MultiBitCombineDataType.Hex:
+                case MultiBitCombineDataType.SignedNum:
                 {
                     return (int)-(Math.Pow(2, BitCount) / 2);
                 }
@@ -293,7 +293,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
                     //无符号数 从0开始计数
                     return (uint)(Math.Pow(2, BitCount) - 1);
                 }
-                case MultiBitCombineDataType.Hex:
+                case MultiBitCombineDataType.SignedNum:
                 {
                     return (int)((Math.Pow(2, BitCount) / 2) - 1);
                 }
@@ -316,7 +316,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
                 {
                     return FenviDor.Hmi.DataType.UInt;
                 }
-                case MultiBitCombineDataType.Hex:
+                case MultiBitCombineDataType.SignedNum:
                 {
                     return FenviDor.Hmi.DataType.Int;
                 }
@@ -339,7 +339,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
                 {
                     return DataTypeCase.Word;
                 }
-                case MultiBitCombineDataType.Hex:
+                case MultiBitCombineDataType.SignedNum:
                 {
                     return DataTypeCase.Bit;
                 }

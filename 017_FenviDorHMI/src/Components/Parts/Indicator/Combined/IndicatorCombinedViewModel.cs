@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Models.Components.Parts.Indicator;
+using FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorCombined;
 using System;
 using System.ComponentModel;
 using System.Threading;

@@ -359,7 +359,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
             // device, folDevice is null and the lines below throw.
             var folDevice =
                 FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
-                    x => x.DeviceType == DeviceType.Item);
+                    x => x.DeviceType == DeviceType.Recipe);
             Model.Address.DataType = Model.DataType;
             Model.Address.Raw.DeviceId = folDevice.Id;
             var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.FormulaData);
@@ -454,7 +454,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                 Model.Address.RecipeAddress = Model.RecipeAddress;
                 var currDevice =
                      FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
-                    x => x.DeviceType == DeviceType.Item);
+                    x => x.DeviceType == DeviceType.Recipe);
                 Model.Address.Raw.DeviceId = currDevice.Id;//注入(默认选择虚拟寄存器)
                 var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.FormulaData);
                 Model.Address.Raw.DeviceId = currDevice.Id; //注入(默认选择虚拟寄存器)

@@ -193,13 +193,13 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
                 {
                     Model.Address.IsFormula = true;
                     Model.Address.RecipeId = newAddressInfo.RecipeId;
-                    var deviceId = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.InternalDevice);
+                    var deviceId = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.Recipe);
                     if (deviceId != null)
                     {
                         Model.Address.Raw.DeviceId = deviceId.Id;
                         var register = new FormulaRegisterKey(
                             newAddressInfo.RecipeId,
-                            FormulaRegisterType.通用);
+                            FormulaRegisterType.FormulaData);
                         Model.Address.Raw.DeviceId = deviceId.Id;
                         // DataType.Value throws if the new address info carries no data type.
                         FormulaDataType = newAddressInfo.DataType.Value;
@@ -637,7 +637,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
                                 lastAddress = newDataInfo.AddressRawNumber;
                                 if (disContinNumber == 0)
                                 {
-                                    newDataInfo.AddressName = dataInfo.Address.GetRegAbbreviation();
+                                    newDataInfo.AddressName = dataInfo.Address.GetRegAbbreviation(0);
                                 }
                                 else
                                 {

@@ -28,17 +28,17 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
         {
             // Needs an open project. There is no null check here.
             var hmiWindowService = HmiServices.ProjectService.CurrentProject.Services.WindowService;
-            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.NormalWindow).OrderBy(t => t.Settings.Id))
+            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.Normal).OrderBy(t => t.Settings.Id))
             {
                 var settings = item.Settings;
-                Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, StringParser)));
+                Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, Fs.StringParser)));
             }
 
             //pop up
-            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.PopupWindow).OrderBy(t => t.Settings.Id))
+            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.Popup).OrderBy(t => t.Settings.Id))
             {
                 var settings = item.Settings;
-                Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, StringParser)));
+                Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, Fs.StringParser)));
             }
         }
     }

@@ -23,13 +23,13 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // 0. 是否是TextLibType or LoaclType
-            var type = values[0] != DependencyProperty.UnsetValue ? (TextUsingType)values[0] : TextUsingType.Local;
+            var type = values[0] != DependencyProperty.UnsetValue ? (TextUsingType)values[0] : TextUsingType.LocalizedLanguageList;
             _displayLanguageId = values[4] != DependencyProperty.UnsetValue ? (int)values[4] : 0;
             var currentIndex = values[5] != DependencyProperty.UnsetValue ? (int)values[5] : 0;
             _statusId = values[6] != DependencyProperty.UnsetValue ? (int)values[6] : 0;
             switch (type)
             {
-                case TextUsingType.TextLibrary:
+                case TextUsingType.TextLib:
                     {
                         var textManager = HmiServices.ProjectService.CurrentProject?.Services.TextLibService;
                         // A null or unset item id becomes Guid.Empty and then goes through the
@@ -46,7 +46,7 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
                         // Returns null if there is no text in the display language.
                         return text?.Text;
                     }
-                case TextUsingType.Local:
+                case TextUsingType.LocalizedLanguageList:
                     {
                         _statuses = values[3] as TagStatusList;
                         // Local lookup keys on currentIndex, not on slot 6. An unknown index gives

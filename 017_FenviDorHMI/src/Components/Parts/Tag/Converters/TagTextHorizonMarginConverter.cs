@@ -18,7 +18,7 @@ namespace FenviDor.Hmi.Components.Parts.Tag.Converters
         private int _displayLanguage;
         private NewThicknessInfo _thickness;
         private int _statusId;
-        private NewThicknessInfo _languageStatusThickness;
+        private FenviDor.Hmi.Models.Components.Parts.Tag.NewThicknessData _languageStatusThickness;
 
         /// <summary>
         /// Fields store the margin objects read here, and ConvertBack changes those same objects.

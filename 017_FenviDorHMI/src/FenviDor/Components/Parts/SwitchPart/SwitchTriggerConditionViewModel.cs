@@ -14,7 +14,6 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
-using FenviDor.Components.Parts.SwitchPart.RotarySwitchPart;
 using FenviDor.Hmi.Components.Common.LogicControlCondition;
 using FenviDor.Hmi.Components.Parts.TimerPart;
 using System.ComponentModel;
@@ -194,11 +193,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             throw new NotRecognizedLocationFrameException(current);
         }
 
-        public SwitchTriggerConditionList TriggerConditionList
+        public FenviDor.Components.Parts.TouchSourcePart.TouchSourceTriggerConditionList TriggerConditionList
         {
             get
             {
-                return SwitchTriggerConditionList.TriggerConditionList;
+                return FenviDor.Components.Parts.TouchSourcePart.TouchSourceTriggerConditionList.TriggerConditionList;
             }
         }
     }

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace FenviDor.Hmi.Components.Common.DotMark
+{
+    public partial class DotMarkSettingView : UserControl
+    {
+        public DotMarkSettingView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Torvoto.Infrastructure
+{
+    /// <summary>
+    /// Runs a set-up action on an object and hands the object on, as 017's indicator word-state
+    /// editor does with the condition editors it resolves (declared nowhere; written from that caller).
+    /// </summary>
+    public static class ActionExtensions
+    {
+        public static T Action<T>(this T target, Action<T> action)
+        {
+            action(target);
+            return target;
+        }
+    }
+}
