@@ -127,6 +127,8 @@ namespace FenviDor.Hmi
         BitMask,
         ByteStream,
         YMD,
-        HMS
+        HMS,
+        // Read by 058's monitoring-register page (shows decimal places beside Bit).
+        Bits
     }
 }

@@ -122,6 +122,7 @@ namespace FenviDor.Hmi
                 case DataType.ByteStream: return DataTypeDto.ByteStream;
                 case DataType.YMD: return DataTypeDto.YMD;
                 case DataType.HMS: return DataTypeDto.HMS;
+                case DataType.Bits: return DataTypeDto.Bits;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -234,6 +235,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ByteStream: return DataType.ByteStream;
                 case DataTypeDto.YMD: return DataType.YMD;
                 case DataTypeDto.HMS: return DataType.HMS;
+                case DataTypeDto.Bits: return DataType.Bits;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

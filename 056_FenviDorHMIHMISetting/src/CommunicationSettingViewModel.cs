@@ -20,7 +20,6 @@ using FenviDor.Services;
 using FenviDor.Utility;
 using FenviDor.AddrMap;
 using System.IO;
-using FlexFlashCursor = FenviDor.Hmi.Utility.Cursors.FlexFlashCursor;
 using FenviDor.Hmi.Models.Configurations;
 using FenviDor.Hmi.Models.Configurations.AlertAndEvent;
 using FenviDor.Models;

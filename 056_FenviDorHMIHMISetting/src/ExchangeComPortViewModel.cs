@@ -183,7 +183,7 @@ public class ExchangeComPortViewModel : DialogScreenBase<HMIProjectInfo>
 
         public override void OK()
         {
-            PerfLog.AddPerfLog("ExchangeComPort", LogType.ExchangeComPort);
+            PerfLog.AddPerfLog("ExchangeComPort", LogType.UserOperationLog);
             // Snapshot of the new order as (PortID, PortName) pairs. Position i in this array is
             // assigned to the port at position i in the model.
             var portPairs = TargetPorts.Select(x => new {x.PortID, x.PortName}).ToArray();

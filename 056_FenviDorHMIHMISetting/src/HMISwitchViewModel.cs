@@ -662,7 +662,7 @@ namespace FenviDor.HMI.HMISetting
                     // A keyboard on a communication port counts as a used port even when no
                     // connection lists it. It is added once, only if the name is not already
                     // present.
-                    if (project.KeyboardInfo.PortType == KeyboardPortType.Communication && (from x in allUsedCOMPorts
+                    if (project.KeyboardInfo.PortType == KeyboardPortType.Serial && (from x in allUsedCOMPorts
                                                                                             where x.PortName.Equals(keyboardComPort)
                                                                                             select x).Count<PortInfo>() == 0)
                     {
@@ -673,7 +673,7 @@ namespace FenviDor.HMI.HMISetting
                     }
                     string printerComPort = project.PrinterInfo?.Tongxun;
                     // The same rule applies to a COM printer, but only while printing is enabled.
-                    if (project.PrinterInfo.IsUsePrint && project.PrinterInfo.PrinterType == PrinterType.Com && (from x in allUsedCOMPorts
+                    if (project.PrinterInfo.IsUsePrint && project.PrinterInfo.PrinterType == PrinterType.smallPrint && (from x in allUsedCOMPorts
                                                                                                                  where x.PortName.Equals(printerComPort)
                                                                                                                  select x).Count<PortInfo>() == 0)
                     {
@@ -772,7 +772,7 @@ namespace FenviDor.HMI.HMISetting
                     needRestart = true;
                 }
             }
-            PerfLog.AddPerfLog(string.Format("Switch HMI: {0} -> {1}", base.Model.ID, this._dataModel.ID), LogType.Important);
+            PerfLog.AddPerfLog(string.Format("Switch HMI: {0} -> {1}", base.Model.ID, this._dataModel.ID), LogType.UserOperationLog);
             using (IProgressMonitor progressMonitor = AsynchronousWaitDialog.ShowWaitDialog(FenviDor.Services.Fs.StringParser.Parse("${res:Progress.ReplaceHmi}")))
             {
                 // The chosen brand is persisted before the replacement runs.

@@ -651,7 +651,7 @@ namespace FenviDor.HMI.HMISetting {
                 // preferred. If none has it, the first manufacturer is used, for example when the
                 // port is new or in slave mode.
                 SelectedManufacturer = PLCConfigManager.SerialMasterPLCConfigs.Where(c =>
-                                                                                     c.Value.Any(x => x.ID == this.Model.PLCID)).ToArray().FirstOrDefault().NullSafely(x => x.Key)
+                                                                                     c.Value.Any(x => x.ID == this.Model.PLCID)).ToArray().FirstOrDefault().Key
                     ?? PLCConfigManager.SerialMasterPLCConfigs.Select(x => x.Key).FirstOrDefault();
                 NotifyOfPropertyChange(() => PLCConfigs);
                 NotifyOfPropertyChange(() => SelectedPLC);

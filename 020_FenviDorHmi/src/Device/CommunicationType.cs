@@ -21,6 +21,9 @@ namespace FenviDor.Hmi.Device
         /// <summary>
         /// None has no resource key and the value 4, after the serial and CAN options.
         /// </summary>
-        None = 4
+        None = 4,
+
+        // The work mode 056's ExchangeComPortViewModel falls a port back to when its new port lacks the old mode.
+        USB
     }
 }

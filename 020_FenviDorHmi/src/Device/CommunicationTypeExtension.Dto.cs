@@ -30,6 +30,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.CommunicationTypeDto.CAN;
                 case CommunicationType.None:
                     return global::FenviDor.HMIWizard.CommunicationTypeDto.None;
+                case CommunicationType.USB:
+                    return global::FenviDor.HMIWizard.CommunicationTypeDto.USB;
             }
 
             // Thrown for any value not listed, for example an integer cast to the enum; both
@@ -61,6 +63,8 @@ namespace FenviDor.Hmi.Device
                     return CommunicationType.CAN;
                 case global::FenviDor.HMIWizard.CommunicationTypeDto.None:
                     return CommunicationType.None;
+                case global::FenviDor.HMIWizard.CommunicationTypeDto.USB:
+                    return CommunicationType.USB;
             }
 
             // A stored line type outside the five cases ends the load here rather than picking a

@@ -72,7 +72,9 @@ namespace FenviDor.HMIWizard
         /// therefore RS232.
         /// </summary>
         [EnumMember(Value = "None")]
-        None
+        None,
+        [EnumMember(Value = "USB")]
+        USB
     }
 
     [DataContract(Name = "CpuConnectionType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
@@ -132,7 +134,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "IOTHubDevice")]
         IOTHubDevice,
         [EnumMember(Value = "File")]
-        File
+        File,
+        [EnumMember(Value = "VirtualDevice")]
+        VirtualDevice
     }
 
     /// <summary>

@@ -19,6 +19,8 @@ using FenviDor.HMIWizard;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
+using FenviDor.Hmi.ImportExport;
+using FenviDor.Hmi.Components.Text;
 using FenviDor.Utility;
 using Microsoft.Win32;
 using AddressInfo = FenviDor.Models.HMI.AddressInfo;
@@ -134,7 +136,7 @@ namespace FenviDor.HMI.ImportExport
                 // list distinct
                 var msgList = GetImportReportMessage(successedList.Count, ignoreCounter, failedList, exportedDtos.DeviceCoreInfos).Distinct().ToList();
                 var windowManager = IoC.Get<IWindowManager>();
-                var msgBox = new AddressLableMessageBoxViewModel(msgList);
+                var msgBox = new ImportExportMessageBoxViewModel(msgList);
                 windowManager.ShowDialog(msgBox, settings: WindowManagerSettings.DefaultShowDialogSettings);
                 return result;
             }
@@ -270,7 +272,7 @@ namespace FenviDor.HMI.ImportExport
         {
             switch (deviceType)
             {
-                case DeviceType.Com:
+                case DeviceType.COM:
                     return StringParser.Parse("${res:DeviceType_COM}");
                 case DeviceType.EthernetHMI:
                     return StringParser.Parse("${res:DeviceType_EthernetHMI}");
@@ -372,7 +374,7 @@ namespace FenviDor.HMI.ImportExport
                 msgList.Add(StringParser.Parse("${res:AddressLabelLib_ExportIgnoreCount}").FormatWith(ignoreCount));
             }
             var windowManager = IoC.Get<IWindowManager>();
-            var msgBox = new AddressLableMessageBoxViewModel(msgList, saveDialog.FileName, true);
+            var msgBox = new ImportExportMessageBoxViewModel(msgList, saveDialog.FileName, true);
             windowManager.ShowDialog(msgBox, settings: WindowManagerSettings.DefaultShowDialogSettings);
         }
 
@@ -441,12 +443,12 @@ namespace FenviDor.HMI.ImportExport
                 // Label addresses are replaced by the addresses they stand for, so the file holds
                 // concrete addresses. These conditions are changed in place on the live items
                 // before they are stored.
-                if (triggerCondition.ConditionModel == AddressType.BitMemory)
+                if (triggerCondition.ConditionModel == AddressType.Bit)
                 {
                     SetLabelAddressToNormalAddress(triggerCondition, triggerCondition.BitAddressInfo);
                 }
 
-                if (triggerCondition.ConditionModel == AddressType.WordMemory)
+                if (triggerCondition.ConditionModel == AddressType.Word)
                 {
                     SetLabelAddressToNormalAddress(triggerCondition, triggerCondition.WordAddressInfo);
 
@@ -513,7 +515,7 @@ namespace FenviDor.HMI.ImportExport
             {
                 // With the text library in use, label texts are overwritten in place with the
                 // library text before export.
-                if (alertandeventitem.IsUseTextLib && HmiServices.ProjectService.CurrentProject != null)
+                if (alertandeventitem.UsingType == TextUsingType.TextLib && HmiServices.ProjectService.CurrentProject != null)
                 {
                     var texts = HmiServices.ProjectService.CurrentProject.Services.TextLibService.GetLanguageTextsByTextItemGuid(alertandeventitem.TextItemID, alertandeventitem.TextItemStatusID).ToList();
                     // Text library languages are matched by position: the text at index i fills

@@ -20,6 +20,8 @@ using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.View;
+using FenviDor.Hmi.ImportExport;
+using FenviDor.Hmi.Components.Text;
 
 namespace FenviDor.HMI.ImportExport
 {
@@ -146,7 +148,7 @@ namespace FenviDor.HMI.ImportExport
             }
 
             var wm = IoC.Get<IWindowManager>();
-            wm.ShowDialog(new AddressLableMessageBoxViewModel(message, saveDialog.FileName, false), settings: WindowManagerSettings.DefaultShowDialogSettings);
+            wm.ShowDialog(new ImportExportMessageBoxViewModel(message, saveDialog.FileName, false), settings: WindowManagerSettings.DefaultShowDialogSettings);
         }
 
         private static SimpleAlertAndEventItem GetTitle()
@@ -257,7 +259,7 @@ namespace FenviDor.HMI.ImportExport
             // failure, such as a missing entry, writes an empty string.
             try
             {
-                item.LanguageTextA = alertAndEventItem.IsUseTextLib ? services.TextLibService.GetLanguageTextsByTextItemGuid(alertAndEventItem.TextItemID, alertAndEventItem.TextItemStatusID).ToList()[0] : alertAndEventItem.LableTextCollection[0].Value;
+                item.LanguageTextA = alertAndEventItem.UsingType == TextUsingType.TextLib ? services.TextLibService.GetLanguageTextsByTextItemGuid(alertAndEventItem.TextItemID, alertAndEventItem.TextItemStatusID).ToList()[0] : alertAndEventItem.LableTextCollection[0].Value;
             }
             catch (Exception)
             {
@@ -266,7 +268,7 @@ namespace FenviDor.HMI.ImportExport
 
             try
             {
-                item.LanguageTextB = alertAndEventItem.IsUseTextLib ? services.TextLibService.GetLanguageTextsByTextItemGuid(alertAndEventItem.TextItemID, alertAndEventItem.TextItemStatusID).ToList()[1] : alertAndEventItem.LableTextCollection[1].Value;
+                item.LanguageTextB = alertAndEventItem.UsingType == TextUsingType.TextLib ? services.TextLibService.GetLanguageTextsByTextItemGuid(alertAndEventItem.TextItemID, alertAndEventItem.TextItemStatusID).ToList()[1] : alertAndEventItem.LableTextCollection[1].Value;
             }
             catch (Exception)
             {
@@ -510,7 +512,7 @@ namespace FenviDor.HMI.ImportExport
         private static Tuple<int?, uint, IDevice, ILocalDevice, AddressWidthType> GetAddressInfo(FsServiceContainer services, IWritableAddress rawAddress)
         {
             var plcId = services.DeviceService.GetPLCIdByDeviceId(rawAddress.DeviceId);
-            var registerId = rawAddress.RegisterId.GetRealRegisterId();
+            var registerId = AddressHelper.GetRealRegisterId(rawAddress.RegisterId);
             var device = services.DeviceService.GetDeviceByDeviceId(rawAddress.DeviceId);
             var local = services.DeviceService.GetLocalDevice();
             var itemCsvTemp = Tuple.Create(plcId, registerId, device, local, rawAddress.RegisterId.GetAddressWidthType());
@@ -703,7 +705,7 @@ namespace FenviDor.HMI.ImportExport
                 // reason are shown once.
                 var importResult = GetImportReportMessage(items.Count, failedList).Distinct().ToList();
                 var wm = IoC.Get<IWindowManager>();
-                wm.ShowDialog(new AddressLableMessageBoxViewModel(importResult), settings: WindowManagerSettings.DefaultShowDialogSettings);
+                wm.ShowDialog(new ImportExportMessageBoxViewModel(importResult), settings: WindowManagerSettings.DefaultShowDialogSettings);
                 return items;
             }
             catch (FileFormatException)

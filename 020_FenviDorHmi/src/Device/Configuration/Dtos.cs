@@ -65,6 +65,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.IOTHubDevice;
 			case DeviceType.File:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.File;
+			case DeviceType.VirtualDevice:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.VirtualDevice;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -128,6 +130,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.IOTHubDevice;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.File:
 				return DeviceType.File;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.VirtualDevice:
+				return DeviceType.VirtualDevice;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

@@ -45,7 +45,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // Read by 019's MQTT monitor-point CSV export (points on IoT hub devices are skipped).
     IOTHubDevice,
     // A file device (no station number), read by 015's address search dialog.
-    File
+    File,
+    // Read by 058's alarm CSV export (items on a virtual device are skipped, as ignored).
+    VirtualDevice
   }
 
   public enum AddressingModeType {

@@ -431,6 +431,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(HMS))]
         HMS,
+
+        [EnumMember(Value = nameof(Bits))]
+        Bits,
     }
 
     /// <summary>

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace FenviDor.HMI.HMISetting
+{
+    /// <summary>
+    /// Plain view of ChangePLCNewViewModel (its view shipped nowhere).
+    /// </summary>
+    public partial class ChangePLCNewView : UserControl
+    {
+        public ChangePLCNewView()
+        {
+            InitializeComponent();
+        }
+    }
+}

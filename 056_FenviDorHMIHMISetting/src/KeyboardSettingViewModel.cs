@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using FenviDor.Asynchronous;
+using FenviDor.Hmi.Locating;
+using FenviDor.HMIWizard;
+using FenviDor.View;
+
+namespace FenviDor.HMI.HMISetting
+{
+    /// <summary>
+    /// Declared nowhere; written from CommunicationSettingViewModel (its keyboard tab, made from the
+    /// project's KeyboardInfo) and KeyboardSettingView (its Reset default button), in the form of
+    /// the printer tab beside it.
+    /// </summary>
+    public class KeyboardSettingViewModel : ScreenBase<KeyboardInfo>
+    {
+        public KeyboardSettingViewModel(KeyboardInfo model)
+        {
+            DisplayName = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMI.HMISetting.Keyboard}");
+            Model = model;
+        }
+
+        /// <summary>
+        /// Puts back the line settings of the chosen keyboard's configuration; nothing changes when
+        /// the keyboard has none.
+        /// </summary>
+        public void ResetDefault()
+        {
+            var config = Model.KeyboardConfigs.FirstOrDefault(t => t.ID == Model.KeyboardID);
+            if (config == null)
+            {
+                return;
+            }
+            Model.WorkMode = config.WorkMode;
+            Model.Baud = config.Baud;
+            Model.DataBits = config.DataBits;
+            Model.StopBits = config.StopBits;
+            Model.Parity = config.ParityType;
+        }
+
+        protected override object CreateView()
+        {
+            return new KeyboardSettingView();
+        }
+
+        public override Task Locate(LocatingContext locatingContext, CancellationToken token, Action<Error> errorCallback)
+        {
+            return TaskExtensions.FromResult();
+        }
+    }
+}
