@@ -18,10 +18,10 @@ namespace FenviDor.HMI.Converters
             // not listed here throw ArgumentOutOfRangeException.
             switch ((GraphicsDashBoxType)value)
             {
-                case GraphicsDashBoxType.WarringRectangle:
+                case GraphicsDashBoxType.ForLine:
                     conventionValue = StringParser.Parse("${res:GraphicsDashBox.UseLineCheckBox.FocusLine}");
                     break;
-                case GraphicsDashBoxType.CircleRectangle:
+                case GraphicsDashBoxType.ForRectangle:
                     conventionValue = StringParser.Parse("${res:GraphicsDashBox.UserBorderCheck.Border}");
                     break;
                 default:
@@ -36,9 +36,9 @@ namespace FenviDor.HMI.Converters
             // becomes CircleRectangle. A null value throws.
             if (value.ToString().Equals(StringParser.Parse("${res:GraphicsDashBox.UseLineCheckBox.FocusLine}")))
             {
-               return GraphicsDashBoxType.WarringRectangle;
+               return GraphicsDashBoxType.ForLine;
             }
-            return GraphicsDashBoxType.CircleRectangle;
+            return GraphicsDashBoxType.ForRectangle;
         }
     }
 }

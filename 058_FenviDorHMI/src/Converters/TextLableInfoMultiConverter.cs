@@ -40,7 +40,7 @@ namespace FenviDor.HMI.Converters
                 if (langInfo == null) return DependencyProperty.UnsetValue;
                 return langInfo.LanguageText;
             }
-            else if (UsingType == TextUsingType.InPut)
+            else if (UsingType == TextUsingType.Tag)
             {
                 LableTextCollection TextInfos = values[3] as LableTextCollection;
                 if (TextInfos == null) return DependencyProperty.UnsetValue;
@@ -49,11 +49,11 @@ namespace FenviDor.HMI.Converters
                 // field clears.
                 return languageText == null ? string.Empty : languageText.Value;
             }
-            else if (UsingType == TextUsingType.Alarm)
+            else if (UsingType == TextUsingType.StringTable)
             {
                 FenviDor.Hmi.Components.Common.VariableType variableType = (FenviDor.Hmi.Components.Common.VariableType)values[6];
 
-                if (variableType == FenviDor.Hmi.Components.Common.VariableType.Fixed) //固定
+                if (variableType == FenviDor.Hmi.Components.Common.VariableType.Constant) //固定
                 {
                     string AlarmDataBaseName = values[5] == null ? null : values[5].ToString();
                     int InfoNo;
