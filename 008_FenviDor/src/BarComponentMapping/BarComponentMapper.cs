@@ -60,7 +60,7 @@ namespace BarComponentMapping
                 bar._bkGrd = BarPartStructConverters.ToBackgroundBrush(barModel.Extensional, localDevice);
 
                 //  棒图框规格
-                bar._bar = BrushConverter.CreateBuildBrush(barModel.Extensional.GraphicsFill, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx(), null);
+                bar._bar = BrushConverter.CreateBuildBrush(barModel.Extensional.GraphicsFill, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), null);
 
                 // The font is compiled only when the percentage is shown. Otherwise a default
                 // TFont is written, and the scale's font setting is ignored.

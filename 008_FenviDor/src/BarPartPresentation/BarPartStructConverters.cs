@@ -149,7 +149,7 @@ namespace BarPartPresentation
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool IsBuildSessionActive(object a)
         {
-            return ((FenviDor.Build.BuildService)a).qMXG9nprgx();
+            return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
         }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -73,8 +73,8 @@ namespace CanvasBuild
                 {
                     // Colours are converted to the panel's colour depth, so one model colour can
                     // give different values on different devices.
-                    res._graph._brh._bk = ColorHelper.ToColor(obj.NormalInfo.CanvasColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx());
-                    res._graph._brh._pat = ColorHelper.ToColor(obj.NormalInfo.PenColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx());
+                    res._graph._brh._bk = ColorHelper.ToColor(obj.NormalInfo.CanvasColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+                    res._graph._brh._pat = ColorHelper.ToColor(obj.NormalInfo.PenColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                     res._cvsFlg = 0u;
                 }
 

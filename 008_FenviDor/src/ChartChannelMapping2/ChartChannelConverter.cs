@@ -201,7 +201,7 @@ namespace ChartChannelMapping2
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool IsBuildEnabled(object a)
 		{
-			return ((BuildService)a).qMXG9nprgx();
+			return ((BuildService)a).UseBgrForCurrentModel();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -57,7 +57,7 @@ namespace ChartChannels
 
             var setting = (SamplingChannelSettingData)channel.ChannelSetting;
             result._nodeColor = (uint)(setting.IsDotMark
-                ? (int)Torvoto.Presentation.ColorHelper.ToColor((string)((DotMarkSettingData)setting.DotMarkSetting).Color, device.ColorBits, BuildService.Instance.qMXG9nprgx())
+                ? (int)Torvoto.Presentation.ColorHelper.ToColor((string)((DotMarkSettingData)setting.DotMarkSetting).Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 : 0);
 
             SetDataType(((VariableData)setting.MinValue).Variable, dataType);
@@ -73,7 +73,7 @@ namespace ChartChannels
                 result._pen = (TPen)PenExtensions.CreatePenFromStyle(
                     lineMark.DashStyleType,
                     (ushort)lineMark.Width,
-                    Torvoto.Presentation.ColorHelper.ToColor((string)lineMark.Color, device.ColorBits, BuildService.Instance.qMXG9nprgx()));
+                    Torvoto.Presentation.ColorHelper.ToColor((string)lineMark.Color, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 result._penColor = (Var)(projection.UseDynamicLineColor
                     ? RegisterCompiler.tLFZMMXjVV(projection.DynamicLineColorAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
                     : (object)VarFactory.IntToVar(0));

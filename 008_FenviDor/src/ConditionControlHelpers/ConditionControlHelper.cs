@@ -25,7 +25,7 @@ namespace ConditionControlHelpers
         /// <param name="checkPassword">パスワードチェック処理</param>
         /// <param name="getMessage">利用者に通知する文字列生成処理</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static CondCtrl CreateVisibilityCondition(this CommunicationSettingModel model, IsTDBAndNotEquals isTDBAndNotEquals, CheckPermission checkPermission, CheckCondition checkCondition, CheckPassword checkPassword, GetMessage getMessage)
+        public static CondCtrl CreateVisibilityCondition(this CommunicationSettingModel model, object isTDBAndNotEquals, object checkPermission, object checkCondition, object checkPassword, object getMessage)
         {
             // Only VisibilityType.NeverVisible short-circuits to null, so callers must handle a
             // null CondCtrl. Every other visibility type builds a record from VisibilityInfo with
@@ -44,7 +44,7 @@ namespace ConditionControlHelpers
         /// <param name="checkPassword">パスワードチェック処理</param>
         /// <param name="getMessage">利用者に通知する文字列生成処理</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static CondCtrl ToCondCtrl(this CommunicationSettingData model, IsTDBAndNotEquals isTDBAndNotEquals, CheckPermission checkPermission, CheckCondition checkCondition, CheckPassword checkPassword, GetMessage getMessage)
+        public static CondCtrl ToCondCtrl(this CommunicationSettingData model, object isTDBAndNotEquals, object checkPermission, object checkCondition, object checkPassword, object getMessage)
         {
             // Only EffectiveType.Disenabled yields null; every other effective type builds a
             // record from EffectiveCondition through BuildPermissionCondition. Both model and

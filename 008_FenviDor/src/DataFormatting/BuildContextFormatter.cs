@@ -62,7 +62,7 @@ namespace DataFormatting
             // words put 6 << 16 (393216) into the flag. Any other address type stores 1 << 16.
             info._flag |= (uint)(addressType == AddressType.Word ? item.WordCount * 2 << 16 : 65536);
 
-            var textLibrary = (LocalizedStringHost.ITextLibraryAccess)services.TextLibraryService();
+            var textLibrary = (global::TextLibrary.ITextLibraryAccess)services.TextLibraryService();
             info._str = textLibrary.GetTStr((TxtLibItm)LanguageKeyHost.LocalizationTableBuilder.FindTextItem(item.Comment, services.TextLibraryContext()));
 
             info._smp = VarFactory.RegisterCompiler.CreateSampleInfo(

@@ -907,7 +907,7 @@ return FenviDor.Build.BuildService.Instance;
 internal static bool CheckBuildService(object a)
 {
 // The result is passed as the third argument of every ColorHelper.ToColor call in this file.
-return ((FenviDor.Build.BuildService)a).qMXG9nprgx();
+return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static uint ToColor(object a, int b, bool c)

@@ -117,7 +117,7 @@ namespace FileBrowserBuild2 {
             tCmpList._time = FileBrowserBuilder.BuildTimeFormat(obj.NormalInfo);
             // The grid brush background and pattern are both fixed to white and converted to the
             // local device's colour depth.
-            tCmpList._tab = new ListTableInf() {_gridBrh = {_flag = 1, _bk = ColorHelper.ToColor("White", localDevice.ColorBits, BuildService.Instance.qMXG9nprgx()), _pat = ColorHelper.ToColor("White", localDevice.ColorBits, BuildService.Instance.qMXG9nprgx())}};
+            tCmpList._tab = new ListTableInf() {_gridBrh = {_flag = 1, _bk = ColorHelper.ToColor("White", localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _pat = ColorHelper.ToColor("White", localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel())}};
             return tCmpList;
         }
     }

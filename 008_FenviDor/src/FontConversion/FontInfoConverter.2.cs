@@ -72,7 +72,7 @@ namespace FontConversion
 			}
 
 			FenviDor.Hmi.Font.FontType p = f.FontType;
-			if (p == FenviDor.Hmi.Font.FontType.Tdf)
+			if (p == FenviDor.Hmi.Font.FontType.Vector)
 			{
 				c._flag |= 256u;
 			}
@@ -84,7 +84,7 @@ namespace FontConversion
 			{
 				c._flag |= 8192u;
 			}
-			if (f.Orientation == FontOrientation.Vertical)
+			if (f.Orientation == FontOrientation.TopToBottom)
 			{
 				c._flag |= 16384u;
 			}
@@ -96,7 +96,7 @@ namespace FontConversion
 
 			int g = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
 			c._brh._flag = 1u;
-			bool i = ((BuildService)BuildService.Instance).IsColorConversionEnabled();
+			bool i = ((BuildService)BuildService.Instance).UseBgrForCurrentModel();
 			c._brh._pat = ColorHelper.ToColor(f.FontColor, g, i);
 			// The pattern and background both take the font colour.
 			c._brh._bk = ColorHelper.ToColor(f.FontColor, g, i);

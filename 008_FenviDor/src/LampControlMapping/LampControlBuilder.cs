@@ -44,7 +44,7 @@ namespace LampControlMapping
                 {
                     _c = ColorHelper.ToColor(model.Color,
                                              localDevice.ColorBits,
-                                             FenviDor.Build.BuildService.Instance.qMXG9nprgx())
+                                             FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel())
                 };
             }
             else

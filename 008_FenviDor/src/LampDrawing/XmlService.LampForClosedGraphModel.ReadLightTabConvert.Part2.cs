@@ -97,6 +97,6 @@ namespace LampDrawing
 		internal static object GetBuildService() => BuildService.Instance;
 
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
-		internal static bool IsBuildServiceReady(object buildService) => ((BuildService) buildService).qMXG9nprgx();
+		internal static bool IsBuildServiceReady(object buildService) => ((BuildService) buildService).UseBgrForCurrentModel();
 	}
 }

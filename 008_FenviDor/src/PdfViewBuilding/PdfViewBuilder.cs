@@ -155,7 +155,7 @@ namespace PdfViewBuilding {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool IsBuildComplete(object a) {
-            return ((FenviDor.Build.BuildService)a).qMXG9nprgx();
+            return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static uint ToColor(object a, int b, bool c) {

@@ -63,7 +63,7 @@ namespace PieBuilders
                         _graph = new TCmpGraph()
                         {
                             _rt = (Rect)PositionExtensions.GetBoundsOffset(model.NormalInfo.Position, vector),
-                            _pen = PenExtensions.BuildBorderPen(model.NormalInfo.BorderStyle, localDevice.ColorBits, BuildService.Instance.IsAutoTransPen, graphState),
+                            _pen = PenExtensions.BuildBorderPen(model.NormalInfo.BorderStyle, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphState),
                             _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(model.NormalInfo.Rotate)
                         }
                     }
@@ -103,12 +103,12 @@ namespace PieBuilders
                     }
                 }
 
-                result._graph._brh = BrushConverter.CreateBuildBrush(model.NormalInfo.Fill, localDevice.ColorBits, BuildService.Instance.IsAutoTransPen, graphState);
+                result._graph._brh = BrushConverter.CreateBuildBrush(model.NormalInfo.Fill, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphState);
                 // A shadow is only emitted for filled shapes; with UseFill off, _shd keeps its
                 // default value.
                 if (model.NormalInfo.Fill.UseFill)
                 {
-                    result._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(model.NormalInfo.Shadow, localDevice.ColorBits, BuildService.Instance.IsAutoTransPen);
+                    result._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(model.NormalInfo.Shadow, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 // Convert.ToUInt16 throws OverflowException for a negative angle or one above

@@ -168,7 +168,7 @@ namespace SplashScreenGeneration
                 // The coordinates and sizes are narrowed to short to fit the header fields, so
                 // values above 32767 would wrap.
                 Build(width, height, (byte)localDevice.ColorBits, Path.Combine((string)(PathName)projectDirectory, (string)splashScreen.ImagePath),
-                    (short)x, (short)y, (short)maxWidth, (short)maxHeight, color, splashScreen.IsEnabled, outputFile, BuildService.Instance.qMXG9nprgx());
+                    (short)x, (short)y, (short)maxWidth, (short)maxHeight, color, splashScreen.IsEnabled, outputFile, BuildService.Instance.UseBgrForCurrentModel());
                 }
             catch(Exception)
                 {

@@ -75,7 +75,7 @@ namespace TableRendering
         [MethodImpl(MethodImplOptions.NoInlining)]internal static object ReadTableBackgroundColor(object a) { return ((TableDrawingModel)a).TableBackgroundColor; }
         [MethodImpl(MethodImplOptions.NoInlining)]internal static int ReadColorBits(object a) { return ((ILocalDevice)a).ColorBits; }
         [MethodImpl(MethodImplOptions.NoInlining)]internal static object GetBuildService() { return BuildService.Instance; }
-        [MethodImpl(MethodImplOptions.NoInlining)]internal static bool IsBuildServiceActive(object a) { return ((BuildService)a).qMXG9nprgx(); }
+        [MethodImpl(MethodImplOptions.NoInlining)]internal static bool IsBuildServiceActive(object a) { return ((BuildService)a).UseBgrForCurrentModel(); }
         [MethodImpl(MethodImplOptions.NoInlining)]internal static uint ConvertToColor(object a, int b, bool c) { return ColorHelper.ToColor((string)a, b, c); }
         [MethodImpl(MethodImplOptions.NoInlining)]internal static object ReadTitleBackgroundColor(object a) { return ((TableDrawingModel)a).TitleBackgroundColor; }
         [MethodImpl(MethodImplOptions.NoInlining)]internal static DashStyleType ReadOutlineBorderDashStyle(object a) { return ((TableDrawingModel)a).OutlineBorderDashStyle; }

@@ -44,7 +44,7 @@ namespace TrendChartBuilder
                 ApplyChannelFlags(settings: model, result: result, isDrawEnvelope: isDrawEnvelope);
                 result._iChs = (uint)model.Id;
                 // When there is no marker, the node colour is written as 0.
-                result._nodeColor = model.IsDotMark ? ColorHelper.ToColor(model.DotMarkColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx()) : (uint)0;
+                result._nodeColor = model.IsDotMark ? ColorHelper.ToColor(model.DotMarkColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()) : (uint)0;
                 // _lmts1[0] and _lmts1[1] hold the lower and upper value limits of the channel.
                 // Each limit is converted to the data type of its own bound variable.
                 result._lmts1[0] = (Var)DataValueConverter.ToVariable(model.Minimun, model.Minimun.Variable.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
@@ -54,7 +54,7 @@ namespace TrendChartBuilder
                 if(model.IsLine)
                 {
                     //曲线线性类型
-                    result._pen = (TPen)PenExtensions.CreatePenFromStyle(model.LineType, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx()));
+                    result._pen = (TPen)PenExtensions.CreatePenFromStyle(model.LineType, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 }
                 else
                 {

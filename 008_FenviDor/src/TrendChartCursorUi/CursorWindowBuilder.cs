@@ -69,7 +69,7 @@ namespace TrendChartCursorUi
             {
                 _c = ColorHelper.ToColor(
                     ((TrendChartNormalModel)thisObj).CursorColor,
-                    dev.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                    dev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1
             };
@@ -149,7 +149,7 @@ namespace TrendChartCursorUi
             {
                 _c = ColorHelper.ToColor(
                     ((TrendChartCursorWindowModel)thisObj).CursorColor,
-                    dev.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                    dev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1
             };
@@ -481,10 +481,10 @@ namespace TrendChartCursorUi
                     _flag = 1u,
                     _bk =
                               ColorHelper.ToColor(
-                          fc, localDev.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                          fc, localDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                     _pat =
                               ColorHelper.ToColor(
-                          fc, localDev.ColorBits, BuildService.Instance.qMXG9nprgx())
+                          fc, localDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 };
             }
             else
@@ -494,10 +494,10 @@ namespace TrendChartCursorUi
                     _flag = 1u,
                     _bk =
                               ColorHelper.ToColor(
-                          item.FontColor, localDev.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                          item.FontColor, localDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                     _pat =
                       ColorHelper.ToColor(
-                      item.FontColor, localDev.ColorBits, BuildService.Instance.qMXG9nprgx())
+                      item.FontColor, localDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 };
             }
 

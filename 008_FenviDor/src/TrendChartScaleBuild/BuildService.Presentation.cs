@@ -45,9 +45,9 @@ namespace TrendChartScaleBuild
                     {
                         _flag = 1,
                         _bk = ColorHelper.ToColor(trendChartScaleModel.BackgroundColor,
-                            device.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                            device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                         _pat = ColorHelper.ToColor(trendChartScaleModel.BackgroundColor,
-                            device.ColorBits, BuildService.Instance.qMXG9nprgx())
+                            device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                     };
                 }
                 if (trendChartScaleModel.IsScaleAeraColor)
@@ -57,9 +57,9 @@ namespace TrendChartScaleBuild
                     {
                         _flag = 1,
                         _bk = ColorHelper.ToColor(trendChartScaleModel.ScaleAeraColor,
-                            device.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                            device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                         _pat = ColorHelper.ToColor(trendChartScaleModel.ScaleAeraColor,
-                            device.ColorBits, BuildService.Instance.qMXG9nprgx())
+                            device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                     };
                 }
             }
@@ -305,7 +305,7 @@ namespace TrendChartScaleBuild
             else
                 throw new InvalidOperationException("方向未定义:" + direction);
 
-            scaleInf._pen = new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.ScaleXColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 1, _width = 1 };
+            scaleInf._pen = new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.ScaleXColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 };
 
             scaleInf._nDivs1 = (uint)trendChartScaleModel.MainScaleBisectionX;
             scaleInf._len1 = (uint)trendChartScaleModel.MainScaleLengthX;
@@ -323,8 +323,8 @@ namespace TrendChartScaleBuild
 
             // The first grid pen (style 1) and the second (style 3) share the grid colour; with
             // the grid off both pens stay at their defaults instead of being left null.
-            scaleInf._gridPens[0] = trendChartScaleModel.IsXShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.XGridColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 1, _width = 1 } : new TPen();
-            scaleInf._gridPens[1] = trendChartScaleModel.IsXShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.XGridColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 3, _width = 1 } : new TPen();
+            scaleInf._gridPens[0] = trendChartScaleModel.IsXShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.XGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 } : new TPen();
+            scaleInf._gridPens[1] = trendChartScaleModel.IsXShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.XGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 3, _width = 1 } : new TPen();
 
             // Only a time axis showing both time and date gets this field set to 1, so the runtime
             // can lay out a two-part label; in every other case the field keeps its default.
@@ -421,7 +421,7 @@ namespace TrendChartScaleBuild
 
             ILocalDevice device = (ILocalDevice)((IBuildContext)buildContext).Services.HmiProjectService().GetLocalDevice();
 
-            scaleInf._pen = new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.ScaleYColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 1, _width = 1 };
+            scaleInf._pen = new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.ScaleYColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 };
 
             scaleInf._nDivs1 = (uint)trendChartScaleModel.MainScaleBisectionY;
             scaleInf._len1 = (uint)trendChartScaleModel.MainScaleLengthY;
@@ -436,8 +436,8 @@ namespace TrendChartScaleBuild
             // 设置对应的字体和颜色
             scaleInf._ft = trendChartScaleModel.IsUseFlagY ? (TFont)FontMapper.BuildTFont(trendChartScaleModel.FontInfoY, buildContext) : new TFont();
 
-            scaleInf._gridPens[0] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 1, _width = 1 } : new TPen();
-            scaleInf._gridPens[1] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()), _flag = 3, _width = 1 } : new TPen();
+            scaleInf._gridPens[0] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 } : new TPen();
+            scaleInf._gridPens[1] = trendChartScaleModel.IsYShowGrid ? new TPen() { _c = ColorHelper.ToColor(trendChartScaleModel.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 3, _width = 1 } : new TPen();
 
             return scaleInf;
         }

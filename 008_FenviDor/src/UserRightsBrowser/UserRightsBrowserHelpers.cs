@@ -7,7 +7,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal;
 using FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart;
 using FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition;
-using UserRightsQuery;
+using UserRightsQuerying;
 
 namespace UserRightsBrowser
 {
@@ -186,7 +186,7 @@ namespace UserRightsBrowser
         [MethodImpl (MethodImplOptions . NoInlining )]
         internal static object ResolveQueryValue (object queryInfo , object context )
         {
-            return UserRightQueryMapper . Map (queryInfo , context );
+            return UserRightQueryMapper . BuildSearchControl (queryInfo , context );
         }
 
         [MethodImpl (MethodImplOptions . NoInlining )]

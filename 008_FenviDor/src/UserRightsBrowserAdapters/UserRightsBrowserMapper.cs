@@ -327,7 +327,7 @@ namespace UserRightsBrowserAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetSearchControl(object a, object b)
         {
-            return UserRightQueryMapper.CreateSearchControl(a, b);
+            return UserRightQueryMapper.BuildSearchControl(a, b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -56,8 +56,8 @@ namespace syIZl96FrPx60FrCHrS
             bar._titleBrh = new TBrush()
             {
                 _flag = 1u,
-                _bk = ColorHelper.ToColor(popupWindow.Title.BackgroundColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx()),
-                _pat = ColorHelper.ToColor(popupWindow.Title.BackgroundColor, localDevice.ColorBits, BuildService.Instance.qMXG9nprgx())
+                _bk = ColorHelper.ToColor(popupWindow.Title.BackgroundColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(popupWindow.Title.BackgroundColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
             return bar;
         }

@@ -86,25 +86,25 @@ namespace App.Metering
 				{
 					_flag = 1,
 					_width = 1,
-					_c = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.qMXG9nprgx())
+					_c = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_meterBrh = new TBrush
 				{
 					_flag = 1u,
-					_bk = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.qMXG9nprgx()),
-					_pat = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.qMXG9nprgx())
+					_bk = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+					_pat = ColorHelper.ToColor((string)model.NeedleColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_axisPen = new TPen
 				{
 					_flag = 1,
 					_width = 1,
-					_c = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.qMXG9nprgx())
+					_c = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				},
 				_axisBrh = new TBrush
 				{
 					_flag = 1u,
-					_bk = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.qMXG9nprgx()),
-					_pat = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.qMXG9nprgx())
+					_bk = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+					_pat = ColorHelper.ToColor((string)model.NeedleAxisColor, local.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
 				}
 			};
 		}

@@ -26,11 +26,11 @@ namespace App.Visibility
         /// <returns></returns>
         public static CondCtrl BuildVisibilityCondition(
             this GraphicsVisibilityModel graphicsVisibilityModel,
-            ReferenceList<TypeStamp> typeStamps,
-            IReferenceList<Ref> refrences,
-            IReferenceList<float> FloatIdents,
-            IReferenceList<double> DoubleIdents,
-            IReferenceList<string> StringIdents)
+            object typeStamps,
+            object refrences,
+            object FloatIdents,
+            object DoubleIdents,
+            object StringIdents)
         {
             CondCtrl condCtrl = new CondCtrl();
 
@@ -74,11 +74,11 @@ namespace App.Visibility
         /// <returns></returns>
         public static CondCtrl BuildEffectiveCondition(
             this EffectiveConditionData effectiveConditionData,
-            ReferenceList<TypeStamp> typeStamps,
-            IReferenceList<Ref> refrences,
-            IReferenceList<float> floatIdents,
-            IReferenceList<double> doubleIdents,
-            IReferenceList<string> StringIdents)
+            object typeStamps,
+            object refrences,
+            object floatIdents,
+            object doubleIdents,
+            object StringIdents)
         {
             var condCtrl = new CondCtrl();
             if (effectiveConditionData.IsUserLevel)

@@ -96,8 +96,8 @@ namespace HistoryChannels.Mapping
                 value._lowBrh = new TBrush()
                 {
                     _flag = 1,
-                    _bk = ColorHelper.ToColor(o.LowerLimitColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()),
-                    _pat = ColorHelper.ToColor(o.LowerLimitColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                    _bk = ColorHelper.ToColor(o.LowerLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(o.LowerLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
 
@@ -107,8 +107,8 @@ namespace HistoryChannels.Mapping
                 value._upBrh = new TBrush()
                 {
                     _flag = 1,
-                    _bk = ColorHelper.ToColor(o.UpperLimitColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()),
-                    _pat = ColorHelper.ToColor(o.UpperLimitColor, device.ColorBits, BuildService.Instance.qMXG9nprgx()),
+                    _bk = ColorHelper.ToColor(o.UpperLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(o.UpperLimitColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
             return value;

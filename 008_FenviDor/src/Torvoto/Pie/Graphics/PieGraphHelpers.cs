@@ -57,7 +57,7 @@ namespace Torvoto.Pie.Graphics
                         _graph = new TCmpGraph
                         {
                             _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(normal.Position, c),
-                            _pen = PenExtensions.BuildBorderPen(normal.BorderStyle, g.ColorBits, BuildService.Instance.qMXG9nprgx(), f),
+                            _pen = PenExtensions.BuildBorderPen(normal.BorderStyle, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f),
                             _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normal.Rotate)
                         }
                     }
@@ -93,12 +93,12 @@ namespace Torvoto.Pie.Graphics
                         RotationBitEncoder.EncodeRotation(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
                     }
                 }
-                i._graph._brh = BrushConverter.CreateBuildBrush(normal.Fill, g.ColorBits, BuildService.Instance.qMXG9nprgx(), f);
+                i._graph._brh = BrushConverter.CreateBuildBrush(normal.Fill, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f);
                 // A shadow record is produced only when fill is enabled; the brush itself is built
                 // either way.
                 if (((GraphicsFillModel)normal.Fill).UseFill)
                 {
-                    i._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(normal.Shadow, g.ColorBits, BuildService.Instance.qMXG9nprgx());
+                    i._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(normal.Shadow, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
                 // Convert.ToUInt16 throws OverflowException for a start angle below 0 or above
                 // 65535 (and for a fractional one after rounding out of range); the catch below
