@@ -188,7 +188,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// so TriggerWordAddress is never loaded from null.
 				if (data.TriggerWordAddress == null)
 				{
-					data.TriggerWordAddress = AddressData.CreateWord(deviceService);
+					data.TriggerWordAddress = AddressData.CreateWord(deviceService, FenviDor.Hmi.DataType.Int16, true);
 				}
 
 				TriggerWordAddress = _resolver.Resolve<NewAddressInfo>().Load(data.TriggerWordAddress, deviceService, addressLabelService, DataTypeCase.ReadWrite);
@@ -197,7 +197,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// An empty condition is filled in on the data so LogicControlCondition is not null
 				// after loading, even though the property allows null.
 				if (data.LogicControlCondition == null)
-					data.LogicControlCondition = new LogicControlConditionData();
+					data.LogicControlCondition = new LogicControlConditionData(new FenviDor.Components.Common.Condition.LogicControlConditionDto { LogicConditionItems = new System.Collections.Generic.List<FenviDor.Components.Common.Condition.LogicConditionItemDto>() });
 
 
 				LogicControlCondition = _resolver.Resolve<LogicControlConditionInfo>().Load(data.LogicControlCondition, deviceService, addressLabelService);
@@ -297,7 +297,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 
 				// Only TriggerCondition.Any needs condition items; null, a null list or a count of
 				// zero is then an error. Other trigger conditions accept an empty list.
-				if (m.TriggerCondition == TriggerCondition.Any)
+				if (m.TriggerCondition == TriggerCondition.Condition)
 				{
 					if (m.LogicControlCondition == null || m.LogicControlCondition.LogicConditionItems == null || m.LogicControlCondition.LogicConditionItems.Count == 0)
 					{
