@@ -65,7 +65,7 @@ namespace FenviDor.HMI.Behaviors
             row.DetailsVisibility = System.Windows.Visibility.Visible;
             // Column index 1 is the cell that gets focus and editing. The cell must be focused
             // before BeginEdit so the edit opens on it.
-            var cell = this.AssociatedObject.GetCell(row,1);
+            var cell = Torvoto.Obdetor.Commons.Windows.Behaviors.DataGridKeyDownMoveFocusBehavior.GetCell(this.AssociatedObject, row.GetIndex(), 1, out _);
             if (cell == null)
                 return;
             if (!cell.IsFocused)

@@ -70,7 +70,7 @@ namespace FenviDor.HMI.Behaviors
             var descriptor = DependencyPropertyDescriptor.FromProperty(DataGridRow.HeightProperty, typeof(DataGridCellsPresenter));
 
             // 通过DataGridRow的子元素及树获取可视化对象获取设置的DataGridCellsPresenter对象
-            var dataGridCellsPresenter = VisualService.GetDesendentChild<DataGridCellsPresenter>(row);
+            var dataGridCellsPresenter = Torvoto.Obdetor.Commons.Windows.VisualTreeExtensions.GetVisualChild<DataGridCellsPresenter>(row);
 
             // 如果获取得到的DataGridCellsPresenter对象不为空
             if (dataGridCellsPresenter != null)
@@ -120,7 +120,7 @@ namespace FenviDor.HMI.Behaviors
             // 通过获取DataGridRow对象属性Height获取其有一个DataGridCellsPresenter对象的DependencyPropertyDescriptor对象
             var row = sender as DataGridRow;
             var descriptor = DependencyPropertyDescriptor.FromProperty(DataGridRow.HeightProperty, typeof(DataGridCellsPresenter));
-            var dataGridCellsPresenter = VisualService.GetDesendentChild<DataGridCellsPresenter>(row);
+            var dataGridCellsPresenter = Torvoto.Obdetor.Commons.Windows.VisualTreeExtensions.GetVisualChild<DataGridCellsPresenter>(row);
             // 不为空时移除当更改DataGridCellsPresenter对象属性Height的值时会调用OnDataGridCellsPresenterHeightChanged方法
             if (dataGridCellsPresenter != null)
             {
