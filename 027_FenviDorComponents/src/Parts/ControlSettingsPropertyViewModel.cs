@@ -138,8 +138,8 @@ namespace FenviDor.Components.Parts
             {
                 var SelectedLanguageInfo = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
 
-                // If the type is not DLT, the text is stored on the model for each language.
-                if (Model.OperationMsg.Type != TitleSettingType.DLT)
+                // If the type is not TextLib, the text is stored on the model for each language.
+                if (Model.OperationMsg.Type != TitleSettingType.TextLib)
                 {
                     var selectedItem = Model.OperationMsg.TitleSettingContentInfos.FirstOrDefault(o => o.LanguageSN == SelectedLanguageInfo.SN);
                     return selectedItem != null ? selectedItem.LabelContent : "";
