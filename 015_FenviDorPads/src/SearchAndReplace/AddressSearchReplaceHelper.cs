@@ -18,29 +18,37 @@ namespace FenviDor.Pads.SearchAndReplace
             var services = HmiServices.ProjectService.CurrentProject.Services;
             var options = new AddressSearchOptions
             {
-                AddressType = model.AddressType,
-                ByRegister = model.UseAddress,
-                UseWordRegisterAsBit = model.UseByteReference,
-                ByStation = model.StationNOIsEnabled,
-                StationNo = model.StationNO,
-                SubAddressIndex = model.SubAddressIndex,
-                BySpeed = model.SpeedIsEnabled,
-                Speed = model.Speed,
                 ByRange = model.UseRange,
                 MainAddressOfLower = model.MainAddressOfLower,
                 SubAddressOfLower = model.SubAddressOfLower,
                 MainAddressOfUpper = model.MainAddressOfUpper,
                 SubAddressOfUpper = model.SubAddressOfUpper,
-                DeviceService = services.DeviceService,
-                DeviceTagService = services.DeviceTagLibraryService,
-                VariableTagService = services.VariableTagLibraryService,
                 AddressLabelService = services.AddressLabelService,
             };
-            AddressSearchOptionsBase selection = options;
-            selection.DeviceId = model.DeviceId;
-            selection.RegisterId = model.RegisterId.HasValue ? RegisterIdentity.FromCombinedRegisterId(model.RegisterId.Value) : (RegisterIdentity?)null;
-            selection.FormulaRegisterId = model.FormulaRegisterId;
+            SetSelection(options, model, services);
             return options.IsMatch(address);
+        }
+
+        /// <summary>
+        /// Puts the model's address kind, device, register, station and speed, and the project's device and
+        /// tag services, into search or replace options (the pad's search and 052's replace context share it).
+        /// </summary>
+        public static void SetSelection(AddressSearchOptionsBase options, SearchAddressModel model, FsServiceContainer services)
+        {
+            options.AddressType = model.AddressType;
+            options.ByRegister = model.UseAddress;
+            options.UseWordRegisterAsBit = model.UseByteReference;
+            options.ByStation = model.StationNOIsEnabled;
+            options.StationNo = model.StationNO;
+            options.SubAddressIndex = model.SubAddressIndex;
+            options.BySpeed = model.SpeedIsEnabled;
+            options.Speed = model.Speed;
+            options.DeviceService = services.DeviceService;
+            options.DeviceTagService = services.DeviceTagLibraryService;
+            options.VariableTagService = services.VariableTagLibraryService;
+            options.DeviceId = model.DeviceId;
+            options.RegisterId = model.RegisterId.HasValue ? RegisterIdentity.FromCombinedRegisterId(model.RegisterId.Value) : (RegisterIdentity?)null;
+            options.FormulaRegisterId = model.FormulaRegisterId;
         }
     }
 }

@@ -3,7 +3,6 @@
 // The picked address is put into 020's AddressReplaceOptions, as 030's address replace model does, and the
 // options rewrite the address.
 using System;
-using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.SearchAndReplace.Address;
 using FenviDor.Models.HMI;
 using FenviDor.Pads.SearchAndReplace;
@@ -50,27 +49,12 @@ namespace FenviDor.AddIn.Implementation.Replacement.Address
                     return false;
                 }
 
-                var services = _fsProject.ProjectContext.Services;
                 var options = new AddressReplaceOptions
                 {
-                    AddressType = searchAddressModel.AddressType,
-                    ByRegister = searchAddressModel.UseAddress,
-                    UseWordRegisterAsBit = searchAddressModel.UseByteReference,
-                    ByStation = searchAddressModel.StationNOIsEnabled,
-                    StationNo = searchAddressModel.StationNO,
-                    SubAddressIndex = searchAddressModel.SubAddressIndex,
-                    BySpeed = searchAddressModel.SpeedIsEnabled,
-                    Speed = searchAddressModel.Speed,
                     MainAddress = searchAddressModel.MainAddressOfLower,
                     SubAddress = searchAddressModel.SubAddressOfLower,
-                    DeviceService = services.DeviceService,
-                    DeviceTagService = services.DeviceTagLibraryService,
-                    VariableTagService = services.VariableTagLibraryService,
                 };
-                AddressSearchOptionsBase selection = options;
-                selection.DeviceId = searchAddressModel.DeviceId;
-                selection.RegisterId = searchAddressModel.RegisterId.HasValue ? RegisterIdentity.FromCombinedRegisterId(searchAddressModel.RegisterId.Value) : (RegisterIdentity?)null;
-                selection.FormulaRegisterId = searchAddressModel.FormulaRegisterId;
+                AddressSearchReplaceHelper.SetSelection(options, searchAddressModel, _fsProject.ProjectContext.Services);
                 var before = addressInfo.Clone();
                 options.Replace(addressInfo);
                 return !AddressInfo.ValueEquals(before, addressInfo);
