@@ -129,6 +129,8 @@ namespace FenviDor.Hmi
         YMD,
         HMS,
         // Read by 058's monitoring-register page (shows decimal places beside Bit).
-        Bits
+        Bits,
+        // Read by 027's MQTT dialog
+        STRUCT
     }
 }

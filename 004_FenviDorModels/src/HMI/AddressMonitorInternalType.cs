@@ -14,5 +14,10 @@ namespace FenviDor.Models.HMI
         // Written by 018's MQTT connection (Write) and data configuration (Bit), which save them as they are.
         Write,
         Bit,
+        // Read by 027's MQTT dialog
+        Blue,
+        Variable,
+        String,
+        RawPlcValue
     }
 }

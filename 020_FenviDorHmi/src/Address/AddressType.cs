@@ -31,6 +31,17 @@ namespace FenviDor.Hmi.Address
         Tag,
         // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
         PlcHardwareAddress,
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+        // Read by 027's MQTT dialog
+        Auto,
+        Variable,
+        AddressOnly,
+        Global,
+        JumpStation,
+        FromStation,
+        VariableAddress,
+        DeviceAddress,
+        ExpressionType,
+        Device
     }
 }

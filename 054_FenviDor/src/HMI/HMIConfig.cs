@@ -11,7 +11,12 @@ namespace FenviDor.Hmi
         Monitor,
         Internal,
         Write,
-        Bit
+        Bit,
+        // Read by 027's MQTT dialog
+        Blue,
+        Variable,
+        String,
+        RawPlcValue
     }
 
     /// <summary>

@@ -42,7 +42,100 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "Hex_code")]
         Hex_code,
         [EnumMember(Value = "Bin_code")]
-        Bin_code
+        Bin_code,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = "YC")]
+        YC,
+        [EnumMember(Value = "YX")]
+        YX,
+        [EnumMember(Value = "ZhengXing")]
+        ZhengXing,
+        [EnumMember(Value = "FuDianXing")]
+        FuDianXing,
+        [EnumMember(Value = "LeiJiLiang")]
+        LeiJiLiang,
+        [EnumMember(Value = "ZiFuChuan")]
+        ZiFuChuan,
+        [EnumMember(Value = "Comb")]
+        Comb,
+        [EnumMember(Value = "Byte")]
+        Byte,
+        [EnumMember(Value = "WORD")]
+        WORD,
+        [EnumMember(Value = "Time")]
+        Time,
+        [EnumMember(Value = "UInt16")]
+        UInt16,
+        [EnumMember(Value = "UInt64")]
+        UInt64,
+        [EnumMember(Value = "REAL")]
+        REAL,
+        [EnumMember(Value = "DINT")]
+        DINT,
+        [EnumMember(Value = "BOOL_ARRAY")]
+        BOOL_ARRAY,
+        [EnumMember(Value = "INT_ARRAY")]
+        INT_ARRAY,
+        [EnumMember(Value = "DINT_ARRAY")]
+        DINT_ARRAY,
+        [EnumMember(Value = "SINT_ARRAY")]
+        SINT_ARRAY,
+        [EnumMember(Value = "Int16")]
+        Int16,
+        [EnumMember(Value = "Char")]
+        Char,
+        [EnumMember(Value = "TreeData")]
+        TreeData,
+        [EnumMember(Value = "ListData")]
+        ListData,
+        [EnumMember(Value = "ByteData")]
+        ByteData,
+        [EnumMember(Value = "CharData")]
+        CharData,
+        [EnumMember(Value = "ShortData")]
+        ShortData,
+        [EnumMember(Value = "UShortData")]
+        UShortData,
+        [EnumMember(Value = "BinData")]
+        BinData,
+        [EnumMember(Value = "Json数组")]
+        Json数组,
+        [EnumMember(Value = "自定义数组")]
+        自定义数组,
+        [EnumMember(Value = "字符数组")]
+        字符数组,
+        [EnumMember(Value = "二进制数组")]
+        二进制数组,
+        [EnumMember(Value = "Condition")]
+        Condition,
+        [EnumMember(Value = "IntegerTypeID")]
+        IntegerTypeID,
+        [EnumMember(Value = "BooleanTypeID")]
+        BooleanTypeID,
+        [EnumMember(Value = "DecimalTypeID")]
+        DecimalTypeID,
+        [EnumMember(Value = "GuidTypeID")]
+        GuidTypeID,
+        [EnumMember(Value = "DateTimeTypeID")]
+        DateTimeTypeID,
+        [EnumMember(Value = "ArrayTypeID")]
+        ArrayTypeID,
+        [EnumMember(Value = "StringTypeID")]
+        StringTypeID,
+        [EnumMember(Value = "TimeSpanTypeID")]
+        TimeSpanTypeID,
+        [EnumMember(Value = "NumericTypeID")]
+        NumericTypeID,
+        [EnumMember(Value = "CollectionTypeID")]
+        CollectionTypeID,
+        [EnumMember(Value = "DictionaryTypeID")]
+        DictionaryTypeID,
+        [EnumMember(Value = "StructureTypeID")]
+        StructureTypeID,
+        [EnumMember(Value = "Decimal")]
+        Decimal,
+        [EnumMember(Value = "DateTime")]
+        DateTime
     }
 
     /// <summary>
@@ -84,7 +177,14 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "Publishmonitorin")]
         Publishmonitorin,
         [EnumMember(Value = "WriteMonitorin")]
-        WriteMonitorin
+        WriteMonitorin,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = "MonitorPoint")]
+        MonitorPoint,
+        [EnumMember(Value = "InternalVariable")]
+        InternalVariable,
+        [EnumMember(Value = "OperationClient")]
+        OperationClient
     }
 
     public enum MonitorInternalTypeDto
@@ -93,7 +193,26 @@ namespace FenviDor.IotMqtt.TypeDto
         Monitor,
 
         [EnumMember(Value = "Internal")]
-        Internal
+        Internal,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = "ComType")]
+        ComType,
+        [EnumMember(Value = "Variable")]
+        Variable,
+        [EnumMember(Value = "Default")]
+        Default,
+        [EnumMember(Value = "存储器")]
+        存储器,
+        [EnumMember(Value = "IOT变量")]
+        IOT变量,
+        [EnumMember(Value = "HMI变量")]
+        HMI变量,
+        [EnumMember(Value = "Local")]
+        Local,
+        [EnumMember(Value = "KeepMonitor")]
+        KeepMonitor,
+        [EnumMember(Value = "TextMonitor")]
+        TextMonitor
     }
 
     public enum MqttStorageTypeDto
@@ -136,7 +255,22 @@ namespace FenviDor.IotMqtt.TypeDto
         ChangePush,
         [Description("变量变化推送")]
         [EnumMember(Value = "VariableChangePush")]
-        VariableChangePush
+        VariableChangePush,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = "MonitorPointPush")]
+        MonitorPointPush,
+        [EnumMember(Value = "CycleAndChange")]
+        CycleAndChange,
+        [EnumMember(Value = "PushStrategy")]
+        PushStrategy,
+        [EnumMember(Value = "OnDemandPush")]
+        OnDemandPush,
+        [EnumMember(Value = "PushCycleOff")]
+        PushCycleOff,
+        [EnumMember(Value = "Immediately")]
+        Immediately,
+        [EnumMember(Value = "ChangedTrigger")]
+        ChangedTrigger
     }
 
     /// <summary>
@@ -179,7 +313,12 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "UTC")]
         UTC,
         [EnumMember(Value = "Shanghai")]
-        Shanghai
+        Shanghai,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = "Time24Hour")]
+        Time24Hour,
+        [EnumMember(Value = "Time12Hour")]
+        Time12Hour
     }
 
     /// <summary>

@@ -60,7 +60,28 @@ namespace FenviDor.Models.HMI
         PlcHardwareAddress,
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = nameof(Auto))]
+        Auto,
+        [EnumMember(Value = nameof(Variable))]
+        Variable,
+        [EnumMember(Value = nameof(AddressOnly))]
+        AddressOnly,
+        [EnumMember(Value = nameof(Global))]
+        Global,
+        [EnumMember(Value = nameof(JumpStation))]
+        JumpStation,
+        [EnumMember(Value = nameof(FromStation))]
+        FromStation,
+        [EnumMember(Value = nameof(VariableAddress))]
+        VariableAddress,
+        [EnumMember(Value = nameof(DeviceAddress))]
+        DeviceAddress,
+        [EnumMember(Value = nameof(ExpressionType))]
+        ExpressionType,
+        [EnumMember(Value = nameof(Device))]
+        Device
     }
 
     /// <summary>
@@ -434,6 +455,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bits))]
         Bits,
+        // Read by 027's MQTT dialog
+        [EnumMember(Value = nameof(STRUCT))]
+        STRUCT
     }
 
     /// <summary>

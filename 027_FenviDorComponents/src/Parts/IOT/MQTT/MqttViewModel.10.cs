@@ -207,11 +207,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         // Subscribe entries are forced to data-change with no cycle, no push
                         // strategy and no tag, whatever the source held, because these push
                         // settings do not apply to receiving.
-                        if (subscribeData.FunctionDto == FunctionTypeDto.Subscribe)
+                        if (subscribeData.FunctionDto == FunctionTypeDto.WriteMonitorin)
                         {
                             subscribeData.PushStrategy = false;
-                            subscribeData.PushMethodDto = PushCycleTypeDto.DataChange;
-                            subscribeData.TimiUnitDto = TimiUnitTypeDto.MilliSeconds;
+                            subscribeData.PushMethodDto = PushCycleTypeDto.ChangePush;
+                            subscribeData.TimiUnitDto = TimiUnitTypeDto.ms;
                             subscribeData.PushCycleTime = "0";
        
                             subscribeData.TagId = 0;
@@ -280,7 +280,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         
                         // Publish and subscribe entries keep their details in different tables, so
                         // each branch copies its own row and links.
-                        if (subscribeData.FunctionDto == FunctionTypeDto.Publish)
+                        if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin)
                         {
                             if (addconnectionresult)
                             {
@@ -295,7 +295,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(dtMonitorPointUseData.Rows[0]["Id"]));
                                 // A data-level monitor link is recreated only for publish entries
                                 // that have a push strategy and use cycle-and-change.
-                                if (subscribeData.FunctionDto == FunctionTypeDto.Publish && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
+                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
                                 {
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(addDataConfigSubscribe.ConnId, newIotMqttDataSubscribeId, subscribeData.TagId);
                                 }
@@ -481,7 +481,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 DataTable dtMonitorPointUseData = IotMqttDAL.GetIotMqttMonitorPointUseData(newIotMqttDataSubscribeId);
                                 if (dtMonitorPointUseData.Rows.Count > 0)
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(dtMonitorPointUseData.Rows[0]["Id"]));
-                                if (subscribeData.FunctionDto == FunctionTypeDto.Publish && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
+                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
                                 {
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(addDataConfigSubscribe.ConnId, newIotMqttDataSubscribeId, subscribeData.TagId);
                                 }
@@ -680,7 +680,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     string newCertificateDir = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", newConnId);
                     // This reads the connection selected after the reload, which is normally the
                     // copy, so its connect method and secure Ids decide what is copied.
-                    if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.Certificate)
+                    if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                     {
                         string destinationPath = newCertificateDir;
                       
@@ -690,7 +690,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             SearchOption.TopDirectoryOnly))
                         {
                             string directoryName = Path.GetFileName(directory);
-                            if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.Certificate)
+                            if (ConnectionConfigNormal.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                             {
                                 // A subfolder is copied only when its name equals one of the
                                 // client, CA or secret-key Ids, so unrelated folders stay behind.

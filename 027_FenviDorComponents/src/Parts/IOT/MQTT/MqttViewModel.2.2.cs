@@ -25,6 +25,7 @@ using Brushes = System.Windows.Media.Brushes;
 using Application = System.Windows.Application;
 using Point = System.Windows.Point;
 using IoC = Torvoto.Infrastructure.IoC;
+using CombinationTypeInfo = FenviDor.Components.Parts.IOT.MQTT.DataConfig.CombinationTypeInfo;
 
 // ReSharper disable once CheckNamespace
 namespace FenviDor.Components.Parts.IOT.MQTT
@@ -87,7 +88,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             #endregion
 
             // 编辑Publish的各项配置
-            if (dataConfig.DataConfigureNormalInfo.Function == FunctionType.Publish)
+            if (dataConfig.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
             {
                 #region 获取 ConfigPublishInfoData
 
@@ -116,7 +117,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     else
                     {
-                        dataConfig.ConfigPublishInfoData.VariableType = VariableType.AddressVariable;
+                        dataConfig.ConfigPublishInfoData.VariableType = VariableType.Variable;
                     }
                     dataConfig.ConfigPublishInfoData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
@@ -184,7 +185,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             switch (item.MoniInterType)
                             {
                                 // 如果存储的是点监测,还需要判断如果数据类型不匹配,则要进行设置
-                                case MonitorInternalType.PointMonitor:
+                                case MonitorInternalType.Monitor:
                                     // 当前绑定点值的监测点信息
                                     FenviDor.Models.HMI.MqttModel.MqttAddressMonitorPointInfoModel mqttAddressMonitorPointInfo = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
 
@@ -247,7 +248,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     else
                     {
-                        dataConfig.ConfigPublishInfoData.CacheVariableType = VariableType.AddressVariable;
+                        dataConfig.ConfigPublishInfoData.CacheVariableType = VariableType.Variable;
                     }
                     dataConfig.ConfigPublishInfoData.CacheMaxStringLength = Convert.ToInt32(dt.Rows[0]["CacheMaxStringLength"].ToString());
 
@@ -320,7 +321,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     if (dt.Rows[0]["VariableType"].ToString() == "Constant")
                         dataConfig.ConfigSubscribeData.VariableType = VariableType.Constant;
                     else
-                        dataConfig.ConfigSubscribeData.VariableType = VariableType.AddressVariable;
+                        dataConfig.ConfigSubscribeData.VariableType = VariableType.Variable;
                     dataConfig.ConfigSubscribeData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
                     AddressInfo taholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
@@ -365,7 +366,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             switch (item.MoniInterType)
                             {
                                 // 如果存储的是点监测,还需要判断如果数据类型不匹配,则要进行设置
-                                case MonitorInternalType.PointMonitor:
+                                case MonitorInternalType.Monitor:
                                     var mqttAddressMonitorPointInfo = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                                     if (mqttAddressMonitorPointInfo != null)
                                     {
@@ -424,7 +425,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     else
                     {
-                        dataConfig.ConfigSubscribeData.CacheVariableType = VariableType.AddressVariable;
+                        dataConfig.ConfigSubscribeData.CacheVariableType = VariableType.Variable;
                     }
                     dataConfig.ConfigSubscribeData.CacheMaxStringLength = Convert.ToInt32(dt.Rows[0]["CacheMaxStringLength"].ToString());
 

@@ -6,6 +6,7 @@ using System.Data;
 using Newtonsoft.Json;
 using Torvoto.Obdetor.Commons.Windows.Commands;
 using Torvoto.Presentation.Services;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 using FenviDor.Asynchronous;
 using FenviDor.DAL;
 using FenviDor.Hmi.Components.Common;
@@ -21,6 +22,7 @@ using System.Windows.Input;
 using FenviDor.Components.Parts.IOT.MQTT.DataView;
 using Caliburn.Micro;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.Components.Parts.IOT.MQTT
 {
@@ -314,14 +316,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             // returned row is read.
                             switch (dtoinfo.DataConfigureNormalDto.FunctionDto)
                             {
-                                case FunctionTypeDto.Publish:
+                                case FunctionTypeDto.Publishmonitorin:
                                     var dtbPublish = IotMqttDAL.GetPublishByDataConfigId(dtoinfo.Id);
                                     if (dtbPublish.Rows.Count > 0)
                                     {
                                         childCount = Convert.ToInt32(dtbPublish.Rows[0]["VariablesCount"]);
                                     }
                                     break;
-                                case FunctionTypeDto.Subscribe:
+                                case FunctionTypeDto.WriteMonitorin:
                                     var dtbPubSubscribe = IotMqttDAL.GetSubscribeByDataConfigId(dtoinfo.Id);
                                     if (dtbPubSubscribe.Rows.Count > 0)
                                     {
@@ -383,17 +385,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             dataConfigureInfo.DataConfigureNormalInfo.ConnName = this.ConnectionConfigNormal.ConnectionConfigNormal.FileName;
             dataConfigureInfo.CombinationTypeDatas = new ObservableCollection<CombinationTypeInfo>();
             dataConfigureInfo.ConfigPublishInfoData.Topic= "";
-            dataConfigureInfo.ConfigPublishInfoData.VariableType = VariableType.VarDevice;
+            dataConfigureInfo.ConfigPublishInfoData.VariableType = VariableType.Variable;
             // The topic defaults to the DeviceID only for device variables. Otherwise it stays
             // empty.
-            if (this.ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.VarDevice)
+            if (this.ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.Variable)
             {
                 dataConfigureInfo.ConfigPublishInfoData.Topic = this.ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
             }
 
             dataConfigureInfo.ConfigSubscribeData.Topic = "";
-            dataConfigureInfo.ConfigSubscribeData.VariableType = VariableType.VarDevice;
-            if (this.ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.VarDevice)
+            dataConfigureInfo.ConfigSubscribeData.VariableType = VariableType.Variable;
+            if (this.ConnectionConfigNormal.ConnectionConfigNormal.VariableType == VariableType.Variable)
             {
                 dataConfigureInfo.ConfigSubscribeData.Topic = this.ConnectionConfigNormal.ConnectionConfigNormal.DeviceID;
             }

@@ -99,7 +99,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
             // Only publish entries read the publish table; every other function reads the
             // subscribe table.
-            if (dataInfo.DataConfigureNormalInfo.Function == FunctionType.Pushlish)
+            if (dataInfo.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
             {
                 DataTable ConfigPublish = IotMqttDAL.GetPublishByDataConfigId(dataInfo.Id);
                 // Only the first row is used. With no row, the entry keeps whatever publish data
@@ -138,7 +138,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     // literal null.
                     AddressInfo variableTypeAddress = AddressInfo.CreateAsChild();
                     variableTypeAddress = AddressInfo.CreateAsChild();
-                    variableTypeAddress.AddressType = AddressType.Integer;
+                    variableTypeAddress.AddressType = AddressType.Word;
                     variableTypeAddress.AddressLabelIsVisible = false;
                     variableTypeAddress.DataTypeIsVisible = false;
                     variableTypeAddress.SpeedIsVisible = false;
@@ -163,7 +163,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (fromJson == null)
                         {
                             variableTypeAddress = AddressInfo.CreateAsChild();
-                            variableTypeAddress.AddressType = AddressType.Integer;
+                            variableTypeAddress.AddressType = AddressType.Word;
                             variableTypeAddress.AddressLabelIsVisible = false;
                             variableTypeAddress.DataTypeIsVisible = false;
                             variableTypeAddress.SpeedIsVisible = false;
@@ -209,28 +209,28 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         {
                             switch (item.MoniInterType)
                             {
-                                case MonitorInternalType.MonitorPoint:
+                                case MonitorInternalType.Monitor:
                                     // The match is by string form of TagId. If no point matches,
                                     // the type is left as stored.
                                     var addressVariableInfo =
                                         MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                                     if (addressVariableInfo != null)
                                     {
-                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bool)
+                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                         {
                                             if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                             {
                                                 item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                             }
                                         }
-                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Integer)
+                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                         {
-                                            if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Integer)
+                                            if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
                                                 item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                         }
                                     }
                                     break;
-                                case MonitorInternalType.InternalVariable:
+                                case MonitorInternalType.Internal:
                                     if (item.AttributeData != AttributeDataType.String && item.AttributeData != AttributeDataType.Long)
                                     {
                                         item.AttributeData = AttributeDataType.Long;
@@ -263,7 +263,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     //加载传送地址 传送地址的类型都默认为整数 不可为空
                     AddressInfo CacheVariableTypeAddress = AddressInfo.CreateAsChild();
                     CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                    CacheVariableTypeAddress.AddressType = AddressType.Integer;
+                    CacheVariableTypeAddress.AddressType = AddressType.Word;
                     CacheVariableTypeAddress.AddressLabelIsVisible = false;
                     CacheVariableTypeAddress.DataTypeIsVisible = false;
                     CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -285,7 +285,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (fromJson == null)
                         {
                             CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                            CacheVariableTypeAddress.AddressType = AddressType.Integer;
+                            CacheVariableTypeAddress.AddressType = AddressType.Word;
                             CacheVariableTypeAddress.AddressLabelIsVisible = false;
                             CacheVariableTypeAddress.DataTypeIsVisible = false;
                             CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -337,7 +337,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     dataInfo.ConfigSubscribeData.MaxStringLength = Convert.ToInt32(configSubscribe.Rows[0]["MaxStringLength"].ToString());
                     //加载传送地址 传送地址的类型都默认为整数 不可为空
                     AddressInfo variableTypeAddress = AddressInfo.CreateAsChild();
-                    variableTypeAddress.AddressType = AddressType.Integer;
+                    variableTypeAddress.AddressType = AddressType.Word;
                     variableTypeAddress.AddressLabelIsVisible = false;
                     variableTypeAddress.DataTypeIsVisible = false;
                     variableTypeAddress.SpeedIsVisible = false;
@@ -373,26 +373,26 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         {
                             switch (item.MoniInterType)
                             {
-                                case MonitorInternalType.MonitorPoint:
+                                case MonitorInternalType.Monitor:
                                     var addressVariableInfo =
                                         MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                                     if (addressVariableInfo != null)
                                     {
-                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bool)
+                                        if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                         {
                                             if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                             {
                                                 item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                             }
                                         }
-                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Integer)
+                                        else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                         {
-                                            if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Integer)
+                                            if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
                                                 item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                         }
                                     }
                                     break;
-                                case MonitorInternalType.InternalVariable:
+                                case MonitorInternalType.Internal:
                                     if (item.AttributeData != AttributeDataType.String && item.AttributeData != AttributeDataType.Long)
                                     {
                                         item.AttributeData = AttributeDataType.Long;
@@ -421,7 +421,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         Convert.ToInt32(configSubscribe.Rows[0]["CacheMaxStringLength"].ToString());
                     //加载传送地址 传送地址的类型都默认为整数 不可为空
                     AddressInfo CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                    CacheVariableTypeAddress.AddressType = AddressType.Integer;
+                    CacheVariableTypeAddress.AddressType = AddressType.Word;
                     CacheVariableTypeAddress.AddressLabelIsVisible = false;
                     CacheVariableTypeAddress.DataTypeIsVisible = false;
                     CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -443,7 +443,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (fromJson == null)
                         {
                             CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                            CacheVariableTypeAddress.AddressType = AddressType.Integer;
+                            CacheVariableTypeAddress.AddressType = AddressType.Word;
                             CacheVariableTypeAddress.AddressLabelIsVisible = false;
                             CacheVariableTypeAddress.DataTypeIsVisible = false;
                             CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -526,26 +526,26 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 {
                     switch (item.MoniInterType)
                     {
-                        case MonitorInternalType.MonitorPoint:
+                        case MonitorInternalType.Monitor:
                             var addressVariableInfo =
                                 MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                             if (addressVariableInfo != null)
                             {
-                                if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bool)
+                                if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Bit)
                                 {
                                     if (item.AttributeData != AttributeDataType.Boolean && item.AttributeData != AttributeDataType.String)
                                     {
                                         item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                     }
                                 }
-                                else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Integer)
+                                else if ((addressVariableInfo as MqttAddressMonitorPointInfoModel).AddressType == FenviDor.Hmi.Address.AddressType.Word)
                                 {
-                                    if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Integer)
+                                    if (item.AttributeData == AttributeDataType.Boolean || item.AttributeData == AttributeDataType.String || item.AttributeData == AttributeDataType.Condition || item.AttributeData == AttributeDataType.Int)
                                         item.AttributeData = GetDataTypeSync(((addressVariableInfo as MqttAddressMonitorPointInfoModel).DataType));
                                 }
                             }
                             break;
-                        case MonitorInternalType.InternalVariable:
+                        case MonitorInternalType.Internal:
                             if (item.AttributeData != AttributeDataType.String && item.AttributeData != AttributeDataType.Long)
                             {
                                 item.AttributeData = AttributeDataType.Long;

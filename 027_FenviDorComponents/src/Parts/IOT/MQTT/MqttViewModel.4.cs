@@ -47,7 +47,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     switch (item.MoniInterType)
                     {
                         //常规变量
-                        case MonitorInternalType.PlcMonitorData:
+                        case MonitorInternalType.Monitor:
                             // If no monitor point matches the tag id, the item's type is not
                             // changed.
                             MqttAddressMonitorPointInfoModel deviceAddressModule = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
@@ -80,7 +80,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             }
                             break;
                         //辅助变量
-                        case MonitorInternalType.AuxiliaryMonitorData:
+                        case MonitorInternalType.Internal:
                             // Auxiliary variables may only be array or numeric. Any other type is
                             // reset to numeric.
                             if (item.AttributeData == AttributeDataType.ArrayTypeID
@@ -116,37 +116,37 @@ namespace FenviDor.Components.Parts.IOT.MQTT
             var newValueTypeId = AttributeDataType.IntegerTypeID;
             switch (dataType)
             {
-                case DataType.BOOL:
+                case DataType.Bool:
                     newValueTypeId = AttributeDataType.BooleanTypeID;
                     break;
-                case DataType.BYTE:
+                case DataType.Byte:
                     newValueTypeId = AttributeDataType.IntegerTypeID;
                     break;
-                case DataType.WORD:
+                case DataType.Word:
                     newValueTypeId = AttributeDataType.BooleanTypeID;
                     break;
-                case DataType.DWORD:
+                case DataType.DWord:
                     newValueTypeId = AttributeDataType.IntegerTypeID;
                     break;
-                case DataType.LWORD:
+                case DataType.LWord:
                     newValueTypeId = AttributeDataType.DecimalTypeID;
                     break;
-                case DataType.LREAL:
+                case DataType.LReal:
                     newValueTypeId = AttributeDataType.DecimalTypeID;
                     break;
-                case DataType.SINT:
+                case DataType.SInt:
                     newValueTypeId = AttributeDataType.GuidTypeID;
                     break;
-                case DataType.INT:
+                case DataType.Int:
                     newValueTypeId = AttributeDataType.DateTimeTypeID;
                     break;
-                case DataType.DINT:
+                case DataType.Int32:
                     newValueTypeId = AttributeDataType.ArrayTypeID;
                     break;
-                case DataType.LINT:
+                case DataType.Int64:
                     newValueTypeId = AttributeDataType.StringTypeID;
                     break;
-                case DataType.STRING:
+                case DataType.String:
                     newValueTypeId = AttributeDataType.StringTypeID;
                     break;
                 case DataType.TIME:
@@ -158,7 +158,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 case DataType.USINT:
                     newValueTypeId = AttributeDataType.NumericTypeID;
                     break;
-                case DataType.UINT:
+                case DataType.UInt:
                     newValueTypeId = AttributeDataType.NumericTypeID;
                     break;
                 case DataType.STRUCT:
@@ -298,7 +298,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         isSuccess = IotMqttDAL.AddDataConfiguration(IotMqtt.ConfigId.ToString(), IotMqtt.ConnId.ToString(), str2, null, null, null, null);
 
                         #region 发布数据
-                        if (IotMqttData.FunctionDto == FunctionTypeDto.Publish)
+                        if (IotMqttData.FunctionDto == FunctionTypeDto.Publishmonitorin)
                         {
                             if (isSuccess)
                             {
@@ -354,7 +354,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     }
                                     else
                                     {
-                                        m.VariableType = VariableTypeDto.Address;
+                                        m.VariableType = VariableTypeDto.Variable;
                                     }
                                     m.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
@@ -396,7 +396,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     }
                                     else
                                     {
-                                        m.CacheVariableType = VariableTypeDto.Address;
+                                        m.CacheVariableType = VariableTypeDto.Variable;
                                     }
                                     m.CacheMaxStringLength = Convert.ToInt32(dt.Rows[0]["CacheMaxStringLength"].ToString());
 
@@ -487,7 +487,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(monitorDataConfigUse.Rows[0]["Id"]));
                                 }
 
-                                if (IotMqttData.FunctionDto == FunctionTypeDto.Publish && IotMqttData.PushStrategy && IotMqttData.PushMethodDto == PushCycleTypeDto.PushStrategy)
+                                if (IotMqttData.FunctionDto == FunctionTypeDto.Publishmonitorin && IotMqttData.PushStrategy && IotMqttData.PushMethodDto == PushCycleTypeDto.PushStrategy)
                                 {
 
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(dataConfig.ConnId, newDataConfigId, IotMqttData.TagId);
@@ -515,7 +515,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     }
                                     else
                                     {
-                                        m.VariableType = VariableTypeDto.Address;
+                                        m.VariableType = VariableTypeDto.Variable;
                                     }
                                     m.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
@@ -554,7 +554,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     }
                                     else
                                     {
-                                        m.CacheVariableType = VariableTypeDto.Address;
+                                        m.CacheVariableType = VariableTypeDto.Variable;
                                     }
                                     m.CacheMaxStringLength = Convert.ToInt32(dt.Rows[0]["CacheMaxStringLength"].ToString());
 

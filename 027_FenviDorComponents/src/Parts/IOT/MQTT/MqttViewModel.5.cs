@@ -12,6 +12,8 @@ using System.IO;
 using Microsoft.Win32;
 
 using Fs = FenviDor.Services.Fs;
+using Address = FenviDor.Hmi.Address;
+using Infrastructure = Torvoto.Infrastructure;
 using FenviDor.Components.Common;
 
 
@@ -416,7 +418,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         {
                                             mqttInfo.ConnectionConfigNormal.TagId = 0;
                                             mqttInfo.ConnectionConfigNormal.TagName = "";
-                                            mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.DataChangedPush;
+                                            mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.ChangePush;
                                         }
                                         else
                                         {
@@ -444,14 +446,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                 switch (mqttInfo.ConnectionConfigNormal.VariableType)
                                 {
-                                    case Components.Common.VariableTypeDto.CustomStringType:
+                                    case Components.Common.VariableTypeDto.Constant:
                                         if (mqttInfo.ConnectionConfigNormal.UseCustomString)
                                         {
                                             mqttInfo.ConnectionConfigNormal.CustomString = mqttInfo.ConnectionConfigNormal.CustomString.Trim();
                                         }
 
                                         break;
-                                    case Components.Common.VariableTypeDto.DeviceAddressType:
+                                    case Components.Common.VariableTypeDto.Variable:
                                         break;
                                 }
 
@@ -459,10 +461,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                 switch (mqttInfo.ConnectionConfigNormal.PushMethodDto)
                                 {
-                                    case PushCycleTypeDto.TimedPush:
+                                    case PushCycleTypeDto.PeriodicPush:
                                         mqttInfo.ConnectionConfigNormal.PushCycleTime = mqttInfo.ConnectionConfigNormal.PushCycleTime.Trim();
                                         break;
-                                    case PushCycleTypeDto.DataChangedPush:
+                                    case PushCycleTypeDto.ChangePush:
                                         break;
                                     case PushCycleTypeDto.OnDemandPush:
                                         break;
@@ -500,7 +502,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     var windowManager = IoC.Get<IWindowManager>();
                                     var dlg = new ImportExportMessageBoxViewModel(concentration, true);
                                     windowManager.ShowDialog(dlg, null, WindowManagerSettings.DefaultShowDialogSettings);
-                                    if (dlg.Result == EnumAddressLableMsgBoxResult.Continue)
+                                    if (dlg.Result == EnumAddressLableMsgBoxResult.Override)
                                     {
                                         DAL.IotMqttDAL.DeleteMqttConfigConnection(connInfo.Id);
                                         // Only rows of the InternalVariable function are removed
@@ -512,7 +514,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // A certificate connection keeps its files in a folder
                                         // under the project named by the connection Id, so the
                                         // folder is removed together with the connection.
-                                        if (connInfo.ConnectionConfigNormal.ConnectMethod == ConnectType.Certificate)//连接方式为：证书
+                                        if (connInfo.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)//连接方式为：证书
                                         {
                                             string earPath = Path.Combine(Projects.HMIConfigInfo.ProjectDirectory, "iotmqtt", connInfo.ConnectionConfigNormal.Id.ToString());
                                             // If deleting the certificate folder fails, the
@@ -520,7 +522,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             // import carries on.
                                             try
                                             {
-                                                if (connInfo.ConnectionConfigNormal.ConnectMethod == ConnectType.Certificate)
+                                                if (connInfo.ConnectionConfigNormal.ConnectMethod == ConnectType.TCPThicken)
                                                 {
                                                     if (System.IO.Directory.Exists(earPath))
                                                     {
@@ -570,14 +572,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     var windowManager = IoC.Get<IWindowManager>();
                                     var dlg = new ImportExportMessageBoxViewModel(concentration, true);
                                     windowManager.ShowDialog(dlg, null, WindowManagerSettings.DefaultShowDialogSettings);
-                                    if (dlg.Result == EnumAddressLableMsgBoxResult.Continue)
+                                    if (dlg.Result == EnumAddressLableMsgBoxResult.Override)
                                     {
                                         // DeviceID is always rebuilt from the imported options, so
                                         // any value stored in the file is discarded.
                                         mqttInfo.ConnectionConfigNormal.DeviceID = "";
                                         switch (mqttInfo.ConnectionConfigNormal.VariableType)
                                         {
-                                            case Components.Common.VariableTypeDto.CustomStringType:
+                                            case Components.Common.VariableTypeDto.Constant:
                                                 // With a custom string, DeviceID is "$sn" when the
                                                 // device serial number is used, followed by the
                                                 // custom string if one is enabled. For example, SN
@@ -593,7 +595,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
 
                                                 break;
-                                            case Components.Common.VariableTypeDto.DeviceAddressType:
+                                            case Components.Common.VariableTypeDto.Variable:
                                                 // With a device address, DeviceID is the address
                                                 // abbreviation wrapped in braces, and the address is
                                                 // moved onto the local device so that an address
@@ -631,7 +633,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 {
                                                     mqttInfo.ConnectionConfigNormal.TagId = 0;
                                                     mqttInfo.ConnectionConfigNormal.TagName = "";
-                                                    mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.DataChangedPush;
+                                                    mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.ChangePush;
                                                 }
                                                 else
                                                 {
@@ -865,7 +867,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     mqttInfo.ConnectionConfigNormal.DeviceID = "";
                                     switch (mqttInfo.ConnectionConfigNormal.VariableType)
                                     {
-                                        case Components.Common.VariableTypeDto.CustomStringType:
+                                        case Components.Common.VariableTypeDto.Constant:
                                             if (mqttInfo.ConnectionConfigNormal.UseDeviceSN)
                                             {
                                                 mqttInfo.ConnectionConfigNormal.DeviceID = "$sn";
@@ -876,7 +878,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             }
 
                                             break;
-                                        case Components.Common.VariableTypeDto.DeviceAddressType:
+                                        case Components.Common.VariableTypeDto.Variable:
                                             mqttInfo.ConnectionConfigNormal.DeviceID = "{" + mqttInfo.ConnectionConfigNormal.VariableTypeAddress.Abbreviation + "}";
 
                                             var addressDevice = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfo();
@@ -900,7 +902,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             {
                                                 mqttInfo.ConnectionConfigNormal.TagId = 0;
                                                 mqttInfo.ConnectionConfigNormal.TagName = "";
-                                                mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.DataChangedPush;
+                                                mqttInfo.ConnectionConfigNormal.PushMethodDto = PushCycleTypeDto.ChangePush;
                                             }
                                             else
                                             {
@@ -1206,7 +1208,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             #region 参数核对
                                             if (item.ConfigNormal.PushStrategy)
                                             {
-                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.TimedPush)
+                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.PeriodicPush)
                                                 {
                                                     item.ConfigNormal.PushCycleTime = item.ConfigNormal.PushCycleTime.Trim();
                                                 }
@@ -1223,13 +1225,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     {
                                                         item.ConfigNormal.TagId = 0;
                                                         item.ConfigNormal.TagName = "";
-                                                        item.ConfigNormal.PushMethodDto = PushCycleTypeDto.DataChangedPush;
+                                                        item.ConfigNormal.PushMethodDto = PushCycleTypeDto.ChangePush;
                                                     }
                                                     else
                                                     {
                                                         item.ConfigNormal.TagName = p.Name;
                                                         item.ConfigNormal.TagId = p.TagId;
-                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.MonitorPoint;
+                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.Monitor;
                                                         reIsAddressMonitor = true;
                                                     }
                                                 }
@@ -1239,12 +1241,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     {
                                                         item.ConfigNormal.TagName = p.Name;
                                                         item.ConfigNormal.TagId = p.TagId;
-                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.MonitorPoint;
+                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.Monitor;
                                                         reIsAddressMonitor = true;
                                                     }
                                                     else
                                                     {
-                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.MonitorPoint;
+                                                        item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.Monitor;
                                                         reIsAddressMonitor = true;
                                                     }
                                                 }
@@ -1296,7 +1298,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                                 else
                                                 {
-                                                    item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.MonitorPoint;
+                                                    item.ConfigNormal.AddressMonitorDto = AddressMonitorInternalTypeDto.Monitor;
                                                 }
                                                 var ConfigNormalValue = JsonConvert.SerializeObject(item.ConfigNormal);
                                                 // An update is keyed by item.NormalId taken from the
@@ -1432,7 +1434,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     // name. With no match, VariableId becomes "0" and
                                                     // TagName is cleared, which leaves the variable
                                                     // unbound.
-                                                    if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                    if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                     {
                                                         //点关联数据统一
                                                         var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == itemPub.VariableId));
@@ -1532,7 +1534,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                             continue;
                                                         }
 
-                                                        if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                        if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             //点关联数据统一
                                                             var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == itemPub.VariableId));
@@ -1572,7 +1574,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         // the helper, so the types in use can be tracked per
                                                         // publish row.
                                                         lstUseBinationTypeId.Add(itemPub.BinationTypeId);
-                                                        if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                        if (itemPub.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             lstUseMonitorPointId.Add(itemPub.VariableId);
                                                         }
@@ -1683,7 +1685,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     // saved without them.
                                                     subscribeitem.MQTTName = subscribeitem.MQTTName.Trim();
 
-                                                    if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                    if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                     {
                                                         //点关联数据统一
                                                         var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == subscribeitem.VariableId));
@@ -1773,7 +1775,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                             continue;
                                                         }
 
-                                                        if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                        if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             //点关联数据统一
                                                             var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId.ToString() == subscribeitem.VariableId));
@@ -1803,7 +1805,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         }
 
                                                         lstSubscribeUseBinationTypeId.Add(subscribeitem.BinationTypeId);
-                                                        if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                                                        if (subscribeitem.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                                                         {
                                                             lstSubscribeUseMonitorPointId.Add(subscribeitem.VariableId);
                                                         }

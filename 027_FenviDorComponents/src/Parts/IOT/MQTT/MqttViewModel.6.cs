@@ -97,7 +97,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 if (item.Id != Guid.Empty)
                 {
                     // 内置监控点
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
                         // Id match is tried first, then a name match, so a renamed point or a
                         // re-created point with a new id can still be rebound.
@@ -131,7 +131,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     binTypeId.Add(item.BinationTypeId);
                     // Only monitoring-point bindings add a variable id; internal-variable bindings
                     // add a type id but no variable id.
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
                         varTagId.Add(item.VariableId);
                     }
@@ -156,7 +156,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 if (item.Id != Guid.Empty)
                 {
                     // 内置监控点
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
 
                         var variableTag = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
@@ -199,7 +199,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 if (item.Id != Guid.Empty)
                 {
                     // 内置监控点
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
                         var variableTag = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                         if (variableTag == null)
@@ -224,7 +224,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         }
                     }
                     binTypeId.Add(item.BinationTypeId);
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
                         varTagId.Add(item.VariableId);
                     }
@@ -251,7 +251,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     // Trim throws if MQTTName is null; the exception is not caught here.
                     item.MQTTName = item.MQTTName.Trim();
                     // 内置监控点
-                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.MonitorPoint)
+                    if (item.MoniInterTypeDto == MonitorInternalTypeDto.Monitor)
                     {
                         var variableTag = MonitorPointInfo.FirstOrDefault(x => x.TagId.ToString() == item.VariableId);
                         if (variableTag == null)
@@ -377,12 +377,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             var tagAddressType = services.DeviceTagLibraryService.GetAddressTypeByTagName(addressInfo.TagName, plcDeviceId.Value);
                             // The check is inverted from what the names suggest: a Word address
                             // needs a Bool1 tag, and a Bit address needs a non-Bool1 tag.
-                            if (addressInfo.AddressType == AddressTypeDto.Word && tagAddressType != AddressWidthType.Bool1)
+                            if (addressInfo.AddressType == AddressTypeDto.Word && tagAddressType != AddressWidthType.Bit)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:WordTagInvalid}"));
                                 return result;
                             }
-                            if (addressInfo.AddressType == AddressTypeDto.Bit && tagAddressType == AddressWidthType.Bool1)
+                            if (addressInfo.AddressType == AddressTypeDto.Bit && tagAddressType == AddressWidthType.Bit)
                             {
                                 result = Tuple.Create(false, Fs.StringParser.Parse("${res:BitTagInvalid}"));
                                 return result;
@@ -416,12 +416,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 }
 
                                 var tagAddressType = services.VariableTagLibraryService.GetAddressTypeByTagName(addressInfo.TagName, deviceInfo.Id);
-                                if (addressInfo.AddressType == AddressTypeDto.Word && tagAddressType != AddressWidthType.Bool1)
+                                if (addressInfo.AddressType == AddressTypeDto.Word && tagAddressType != AddressWidthType.Bit)
                                 {
                                     result = Tuple.Create(false, Fs.StringParser.Parse("${res:WordTagInvalid}"));
                                     return result;
                                 }
-                                if (addressInfo.AddressType == AddressTypeDto.Bit && tagAddressType == AddressWidthType.Bool1)
+                                if (addressInfo.AddressType == AddressTypeDto.Bit && tagAddressType == AddressWidthType.Bit)
                                 {
                                     result = Tuple.Create(false, Fs.StringParser.Parse("${res:BitTagInvalid}"));
                                     return result;
@@ -431,7 +431,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     // This runs after the tag checks whether or not a PLC id was found; formula
                     // devices need an existing formula, all others a non-zero register.
-                    if (deviceInfo.DeviceType == DeviceType.Formula)
+                    if (deviceInfo.DeviceType == DeviceType.Recipe)
                     {
                         if (addressInfo.FomulaId == Guid.Empty || !services.FormulaService.Exists(addressInfo.FomulaId))
                         {
@@ -493,13 +493,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 //属性错误
                 switch (variable.AttributeType)
                 {
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                     case AttributeDataTypeDto.Int16:
-                    case AttributeDataTypeDto.Uint16:
-                    case AttributeDataTypeDto.Int32:
-                    case AttributeDataTypeDto.Uint32:
-                    case AttributeDataTypeDto.Int64:
-                    case AttributeDataTypeDto.Uint64:
+                    case AttributeDataTypeDto.UInt16:
+                    case AttributeDataTypeDto.Int:
+                    case AttributeDataTypeDto.Uint:
+                    case AttributeDataTypeDto.Long:
+                    case AttributeDataTypeDto.UInt64:
                     case AttributeDataTypeDto.Float:
                     case AttributeDataTypeDto.Double:
                     case AttributeDataTypeDto.Decimal:
@@ -528,7 +528,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 var find = false;
                 switch (variable.MonitorInternalType)
                 {
-                    case MonitorInternalTypeDto.MonitorPoint:
+                    case MonitorInternalTypeDto.Monitor:
                         //绑订存在的监控点
                         if (!string.IsNullOrEmpty(variable.VariableId))
                         {
@@ -542,7 +542,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             }
                         }
                         break;
-                    case MonitorInternalTypeDto.InternalVariable:
+                    case MonitorInternalTypeDto.Internal:
                         //绑订存在的内置变量
                         if (!string.IsNullOrEmpty(variable.VariableId))
                         {
@@ -609,13 +609,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 //属性错误
                 switch (subscribeData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                     case AttributeDataTypeDto.Int16:
-                    case AttributeDataTypeDto.Uint16:
-                    case AttributeDataTypeDto.Int32:
-                    case AttributeDataTypeDto.Uint32:
-                    case AttributeDataTypeDto.Int64:
-                    case AttributeDataTypeDto.Uint64:
+                    case AttributeDataTypeDto.UInt16:
+                    case AttributeDataTypeDto.Int:
+                    case AttributeDataTypeDto.Uint:
+                    case AttributeDataTypeDto.Long:
+                    case AttributeDataTypeDto.UInt64:
                     case AttributeDataTypeDto.Float:
                     case AttributeDataTypeDto.Double:
                     case AttributeDataTypeDto.Decimal:
@@ -643,7 +643,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 var find = false;
                 switch (subscribeData.MonitorInternalType)
                 {
-                    case MonitorInternalTypeDto.MonitorPoint:
+                    case MonitorInternalTypeDto.Monitor:
                         //绑订存在的监控点
                         if (!string.IsNullOrWhiteSpace(subscribeData.VariableId))
                         {
@@ -655,7 +655,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             }
                         }
                         break;
-                    case MonitorInternalTypeDto.InternalVariable:
+                    case MonitorInternalTypeDto.Internal:
                         //绑订存在的内置变量
                         if (!string.IsNullOrWhiteSpace(subscribeData.VariableId))
                         {

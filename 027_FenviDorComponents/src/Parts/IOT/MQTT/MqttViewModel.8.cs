@@ -207,7 +207,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             {
                                                 switch (pubs.MonitorInternalType)
                                                 {
-                                                    case MonitorInternalTypeDto.MonitorPoint:
+                                                    case MonitorInternalTypeDto.Monitor:
                                                         // Inside the switch, continue skips to the next
                                                         // entry, so a leaf with no ID or an unknown monitor
                                                         // point keeps whatever TagName it already had.
@@ -219,7 +219,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         if (mpoint == null) continue;
                                                         pubs.TagName = mpoint.Name;
                                                         break;
-                                                    case MonitorInternalTypeDto.InternalVariable:
+                                                    case MonitorInternalTypeDto.Internal:
                                                         if (!String.IsNullOrEmpty(pubs.VariableId))
                                                         {
                                                             var add = InternalVariableData.FirstOrDefault(x => x.Id.ToString() == pubs.VariableId);
@@ -358,7 +358,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             {
                                                 switch (subs.MonitorInternalType)
                                                 {
-                                                    case MonitorInternalTypeDto.MonitorPoint:
+                                                    case MonitorInternalTypeDto.Monitor:
                                                         // Inside the switch, continue moves to the next
                                                         // entry, leaving this entry's TagName as it is.
                                                         if (String.IsNullOrEmpty(subs.VariableId)) continue;
@@ -366,7 +366,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         if (mpoint == null) continue;
                                                         subs.TagName = mpoint.Name;
                                                         break;
-                                                    case MonitorInternalTypeDto.InternalVariable:
+                                                    case MonitorInternalTypeDto.Internal:
                                                         if (!String.IsNullOrEmpty(subs.VariableId))
                                                         {
                                                             var add = InternalVariableData.FirstOrDefault(x => x.Id.ToString() == subs.VariableId);
@@ -542,7 +542,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                 {
                     switch (pubs.MonitorInternalType)
                     {
-                        case MonitorInternalTypeDto.MonitorPoint:
+                        case MonitorInternalTypeDto.Monitor:
                             // Here continue skips to the next sibling, leaving this leaf's stored
                             // TagName unchanged.
                             if (String.IsNullOrEmpty(pubs.VariableId)) continue;
@@ -552,7 +552,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             if (mpoint == null) continue;
                             pubs.TagName = mpoint.Name;
                             break;
-                        case MonitorInternalTypeDto.InternalVariable:
+                        case MonitorInternalTypeDto.Internal:
                             if (!String.IsNullOrEmpty(pubs.VariableId))
                             {
                                 // Internal variables are matched by their ID in string form. An

@@ -12,5 +12,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Publishmonitorin,
         [System.ComponentModel.Description("写监控点数据")]
         WriteMonitorin,
+        // Read by 027's MQTT dialog
+        MonitorPoint,
+        InternalVariable,
+        OperationClient
     }
 }

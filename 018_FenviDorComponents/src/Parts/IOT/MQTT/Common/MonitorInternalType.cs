@@ -12,5 +12,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Monitor,
         [System.ComponentModel.Description("内部变量")]
         Internal,
+        // Read by 027's MQTT dialog
+        ComType,
+        Variable,
+        Default,
+        存储器,
+        IOT变量,
+        HMI变量,
+        Local,
+        KeepMonitor,
+        TextMonitor
     }
 }

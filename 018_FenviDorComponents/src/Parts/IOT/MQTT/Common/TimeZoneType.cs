@@ -12,5 +12,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         UTC,
         [System.ComponentModel.Description("Asia/Shanghai")]
         Shanghai,
+        // Read by 027's MQTT dialog
+        Time24Hour,
+        Time12Hour
     }
 }

@@ -272,6 +272,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
                 case PushCycleType.VariableChangePush:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
+                case PushCycleType.MonitorPointPush:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush;
+                case PushCycleType.CycleAndChange:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange;
+                case PushCycleType.PushStrategy:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy;
+                case PushCycleType.OnDemandPush:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush;
+                case PushCycleType.PushCycleOff:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff;
+                case PushCycleType.Immediately:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately;
+                case PushCycleType.ChangedTrigger:
+                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger;
                 default:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
             }
@@ -298,6 +312,20 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return PushCycleType.ChangePush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
                     return PushCycleType.VariableChangePush;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush:
+                    return PushCycleType.MonitorPointPush;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange:
+                    return PushCycleType.CycleAndChange;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy:
+                    return PushCycleType.PushStrategy;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush:
+                    return PushCycleType.OnDemandPush;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff:
+                    return PushCycleType.PushCycleOff;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately:
+                    return PushCycleType.Immediately;
+                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger:
+                    return PushCycleType.ChangedTrigger;
                 default:
                     return PushCycleType.PeriodicPush;
             }
@@ -552,6 +580,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
                 case TimeZoneType.Shanghai:
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai;
+                case TimeZoneType.Time24Hour:
+                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time24Hour;
+                case TimeZoneType.Time12Hour:
+                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time12Hour;
                 default:
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
             }
@@ -576,6 +608,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return TimeZoneType.UTC;
                 case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai:
                     return TimeZoneType.Shanghai;
+                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time24Hour:
+                    return TimeZoneType.Time24Hour;
+                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time12Hour:
+                    return TimeZoneType.Time12Hour;
                 default:
                     return TimeZoneType.UTC;
             }
@@ -598,6 +634,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
                 case FunctionType.WriteMonitorin:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin;
+                case FunctionType.MonitorPoint:
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.MonitorPoint;
+                case FunctionType.InternalVariable:
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable;
+                case FunctionType.OperationClient:
+                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient;
                 default:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
             }
@@ -622,6 +664,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FunctionType.Publishmonitorin;
                 case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.WriteMonitorin:
                     return FunctionType.WriteMonitorin;
+                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.MonitorPoint:
+                    return FunctionType.MonitorPoint;
+                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable:
+                    return FunctionType.InternalVariable;
+                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient:
+                    return FunctionType.OperationClient;
                 default:
                     return FunctionType.Publishmonitorin;
             }
@@ -667,6 +715,98 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.Hex_code;
                 case AttributeDataType.Bin_code:
                     return AttributeDataTypeDto.Bin_code;
+                case AttributeDataType.YC:
+                    return AttributeDataTypeDto.YC;
+                case AttributeDataType.YX:
+                    return AttributeDataTypeDto.YX;
+                case AttributeDataType.ZhengXing:
+                    return AttributeDataTypeDto.ZhengXing;
+                case AttributeDataType.FuDianXing:
+                    return AttributeDataTypeDto.FuDianXing;
+                case AttributeDataType.LeiJiLiang:
+                    return AttributeDataTypeDto.LeiJiLiang;
+                case AttributeDataType.ZiFuChuan:
+                    return AttributeDataTypeDto.ZiFuChuan;
+                case AttributeDataType.Comb:
+                    return AttributeDataTypeDto.Comb;
+                case AttributeDataType.Byte:
+                    return AttributeDataTypeDto.Byte;
+                case AttributeDataType.WORD:
+                    return AttributeDataTypeDto.WORD;
+                case AttributeDataType.Time:
+                    return AttributeDataTypeDto.Time;
+                case AttributeDataType.UInt16:
+                    return AttributeDataTypeDto.UInt16;
+                case AttributeDataType.UInt64:
+                    return AttributeDataTypeDto.UInt64;
+                case AttributeDataType.REAL:
+                    return AttributeDataTypeDto.REAL;
+                case AttributeDataType.DINT:
+                    return AttributeDataTypeDto.DINT;
+                case AttributeDataType.BOOL_ARRAY:
+                    return AttributeDataTypeDto.BOOL_ARRAY;
+                case AttributeDataType.INT_ARRAY:
+                    return AttributeDataTypeDto.INT_ARRAY;
+                case AttributeDataType.DINT_ARRAY:
+                    return AttributeDataTypeDto.DINT_ARRAY;
+                case AttributeDataType.SINT_ARRAY:
+                    return AttributeDataTypeDto.SINT_ARRAY;
+                case AttributeDataType.Int16:
+                    return AttributeDataTypeDto.Int16;
+                case AttributeDataType.Char:
+                    return AttributeDataTypeDto.Char;
+                case AttributeDataType.TreeData:
+                    return AttributeDataTypeDto.TreeData;
+                case AttributeDataType.ListData:
+                    return AttributeDataTypeDto.ListData;
+                case AttributeDataType.ByteData:
+                    return AttributeDataTypeDto.ByteData;
+                case AttributeDataType.CharData:
+                    return AttributeDataTypeDto.CharData;
+                case AttributeDataType.ShortData:
+                    return AttributeDataTypeDto.ShortData;
+                case AttributeDataType.UShortData:
+                    return AttributeDataTypeDto.UShortData;
+                case AttributeDataType.BinData:
+                    return AttributeDataTypeDto.BinData;
+                case AttributeDataType.Json数组:
+                    return AttributeDataTypeDto.Json数组;
+                case AttributeDataType.自定义数组:
+                    return AttributeDataTypeDto.自定义数组;
+                case AttributeDataType.字符数组:
+                    return AttributeDataTypeDto.字符数组;
+                case AttributeDataType.二进制数组:
+                    return AttributeDataTypeDto.二进制数组;
+                case AttributeDataType.Condition:
+                    return AttributeDataTypeDto.Condition;
+                case AttributeDataType.IntegerTypeID:
+                    return AttributeDataTypeDto.IntegerTypeID;
+                case AttributeDataType.BooleanTypeID:
+                    return AttributeDataTypeDto.BooleanTypeID;
+                case AttributeDataType.DecimalTypeID:
+                    return AttributeDataTypeDto.DecimalTypeID;
+                case AttributeDataType.GuidTypeID:
+                    return AttributeDataTypeDto.GuidTypeID;
+                case AttributeDataType.DateTimeTypeID:
+                    return AttributeDataTypeDto.DateTimeTypeID;
+                case AttributeDataType.ArrayTypeID:
+                    return AttributeDataTypeDto.ArrayTypeID;
+                case AttributeDataType.StringTypeID:
+                    return AttributeDataTypeDto.StringTypeID;
+                case AttributeDataType.TimeSpanTypeID:
+                    return AttributeDataTypeDto.TimeSpanTypeID;
+                case AttributeDataType.NumericTypeID:
+                    return AttributeDataTypeDto.NumericTypeID;
+                case AttributeDataType.CollectionTypeID:
+                    return AttributeDataTypeDto.CollectionTypeID;
+                case AttributeDataType.DictionaryTypeID:
+                    return AttributeDataTypeDto.DictionaryTypeID;
+                case AttributeDataType.StructureTypeID:
+                    return AttributeDataTypeDto.StructureTypeID;
+                case AttributeDataType.Decimal:
+                    return AttributeDataTypeDto.Decimal;
+                case AttributeDataType.DateTime:
+                    return AttributeDataTypeDto.DateTime;
                 default:
                     return AttributeDataTypeDto.Int;
             }
@@ -712,6 +852,98 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.Hex_code;
                 case AttributeDataTypeDto.Bin_code:
                     return AttributeDataType.Bin_code;
+                case AttributeDataTypeDto.YC:
+                    return AttributeDataType.YC;
+                case AttributeDataTypeDto.YX:
+                    return AttributeDataType.YX;
+                case AttributeDataTypeDto.ZhengXing:
+                    return AttributeDataType.ZhengXing;
+                case AttributeDataTypeDto.FuDianXing:
+                    return AttributeDataType.FuDianXing;
+                case AttributeDataTypeDto.LeiJiLiang:
+                    return AttributeDataType.LeiJiLiang;
+                case AttributeDataTypeDto.ZiFuChuan:
+                    return AttributeDataType.ZiFuChuan;
+                case AttributeDataTypeDto.Comb:
+                    return AttributeDataType.Comb;
+                case AttributeDataTypeDto.Byte:
+                    return AttributeDataType.Byte;
+                case AttributeDataTypeDto.WORD:
+                    return AttributeDataType.WORD;
+                case AttributeDataTypeDto.Time:
+                    return AttributeDataType.Time;
+                case AttributeDataTypeDto.UInt16:
+                    return AttributeDataType.UInt16;
+                case AttributeDataTypeDto.UInt64:
+                    return AttributeDataType.UInt64;
+                case AttributeDataTypeDto.REAL:
+                    return AttributeDataType.REAL;
+                case AttributeDataTypeDto.DINT:
+                    return AttributeDataType.DINT;
+                case AttributeDataTypeDto.BOOL_ARRAY:
+                    return AttributeDataType.BOOL_ARRAY;
+                case AttributeDataTypeDto.INT_ARRAY:
+                    return AttributeDataType.INT_ARRAY;
+                case AttributeDataTypeDto.DINT_ARRAY:
+                    return AttributeDataType.DINT_ARRAY;
+                case AttributeDataTypeDto.SINT_ARRAY:
+                    return AttributeDataType.SINT_ARRAY;
+                case AttributeDataTypeDto.Int16:
+                    return AttributeDataType.Int16;
+                case AttributeDataTypeDto.Char:
+                    return AttributeDataType.Char;
+                case AttributeDataTypeDto.TreeData:
+                    return AttributeDataType.TreeData;
+                case AttributeDataTypeDto.ListData:
+                    return AttributeDataType.ListData;
+                case AttributeDataTypeDto.ByteData:
+                    return AttributeDataType.ByteData;
+                case AttributeDataTypeDto.CharData:
+                    return AttributeDataType.CharData;
+                case AttributeDataTypeDto.ShortData:
+                    return AttributeDataType.ShortData;
+                case AttributeDataTypeDto.UShortData:
+                    return AttributeDataType.UShortData;
+                case AttributeDataTypeDto.BinData:
+                    return AttributeDataType.BinData;
+                case AttributeDataTypeDto.Json数组:
+                    return AttributeDataType.Json数组;
+                case AttributeDataTypeDto.自定义数组:
+                    return AttributeDataType.自定义数组;
+                case AttributeDataTypeDto.字符数组:
+                    return AttributeDataType.字符数组;
+                case AttributeDataTypeDto.二进制数组:
+                    return AttributeDataType.二进制数组;
+                case AttributeDataTypeDto.Condition:
+                    return AttributeDataType.Condition;
+                case AttributeDataTypeDto.IntegerTypeID:
+                    return AttributeDataType.IntegerTypeID;
+                case AttributeDataTypeDto.BooleanTypeID:
+                    return AttributeDataType.BooleanTypeID;
+                case AttributeDataTypeDto.DecimalTypeID:
+                    return AttributeDataType.DecimalTypeID;
+                case AttributeDataTypeDto.GuidTypeID:
+                    return AttributeDataType.GuidTypeID;
+                case AttributeDataTypeDto.DateTimeTypeID:
+                    return AttributeDataType.DateTimeTypeID;
+                case AttributeDataTypeDto.ArrayTypeID:
+                    return AttributeDataType.ArrayTypeID;
+                case AttributeDataTypeDto.StringTypeID:
+                    return AttributeDataType.StringTypeID;
+                case AttributeDataTypeDto.TimeSpanTypeID:
+                    return AttributeDataType.TimeSpanTypeID;
+                case AttributeDataTypeDto.NumericTypeID:
+                    return AttributeDataType.NumericTypeID;
+                case AttributeDataTypeDto.CollectionTypeID:
+                    return AttributeDataType.CollectionTypeID;
+                case AttributeDataTypeDto.DictionaryTypeID:
+                    return AttributeDataType.DictionaryTypeID;
+                case AttributeDataTypeDto.StructureTypeID:
+                    return AttributeDataType.StructureTypeID;
+                case AttributeDataTypeDto.Decimal:
+                    return AttributeDataType.Decimal;
+                case AttributeDataTypeDto.DateTime:
+                    return AttributeDataType.DateTime;
                 default:
                     return AttributeDataType.Int;
             }
@@ -735,6 +967,24 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
                 case MonitorInternalType.Internal:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal;
+                case MonitorInternalType.ComType:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType;
+                case MonitorInternalType.Variable:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable;
+                case MonitorInternalType.Default:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default;
+                case MonitorInternalType.存储器:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器;
+                case MonitorInternalType.IOT变量:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量;
+                case MonitorInternalType.HMI变量:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量;
+                case MonitorInternalType.Local:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local;
+                case MonitorInternalType.KeepMonitor:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor;
+                case MonitorInternalType.TextMonitor:
+                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor;
                 default:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
             }
@@ -760,6 +1010,24 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return MonitorInternalType.Monitor;
                 case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal:
                     return MonitorInternalType.Internal;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType:
+                    return MonitorInternalType.ComType;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable:
+                    return MonitorInternalType.Variable;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default:
+                    return MonitorInternalType.Default;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器:
+                    return MonitorInternalType.存储器;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量:
+                    return MonitorInternalType.IOT变量;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量:
+                    return MonitorInternalType.HMI变量;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local:
+                    return MonitorInternalType.Local;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor:
+                    return MonitorInternalType.KeepMonitor;
+                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor:
+                    return MonitorInternalType.TextMonitor;
                 default:
                     return MonitorInternalType.Monitor;
             }

@@ -47,7 +47,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             if (e.PropertyChangedArgs.PropertyName == "Function")
             {
                 // Any function other than Publish is treated as the subscribe side.
-                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publish)
+                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
                 {
                     Model.ConfigPublishInfoData.PublishInfoDataNotify();
                 }
@@ -61,7 +61,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // whichever side is active.
             if (e.PropertyChangedArgs.PropertyName == "VariableType")
             {
-                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publish)
+                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
                 {
                     Model.ConfigPublishInfoData.PublishInfoDataNotify();
 
@@ -153,7 +153,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // publish notification is raised here.
             if (e.PropertyChangedArgs.PropertyName == "CacheVariableType")
             {
-                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publish)
+                if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
                 {
 
                     if (Model.ConfigPublishInfoData.CacheVariableTypeAddress == null ||
@@ -248,23 +248,23 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
             // StringParser resolves the ${res:...} key to the resource text for the current
             // language.
-            FunctionTypes.Add(FunctionType.Publish, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.data.configuration.Publish monitoring point data}"));
+            FunctionTypes.Add(FunctionType.Publishmonitorin, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.data.configuration.Publish monitoring point data}"));
 
-            FunctionTypes.Add(FunctionType.Subscribe, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.data.configuration.Write.monitoring.point.data}"));
+            FunctionTypes.Add(FunctionType.WriteMonitorin, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.data.configuration.Write.monitoring.point.data}"));
 
             PushCycleTypes = new Dictionary<PushCycleType, string>();
             
-            PushCycleTypes.Add(PushCycleType.Timed, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Periodic.push}"));
+            PushCycleTypes.Add(PushCycleType.PeriodicPush, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Periodic.push}"));
 
-            PushCycleTypes.Add(PushCycleType.Variable, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Change.Push}"));
+            PushCycleTypes.Add(PushCycleType.ChangePush, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Change.Push}"));
 
-            PushCycleTypes.Add(PushCycleType.TimedAndVariable, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Variable.Change.Push}"));
+            PushCycleTypes.Add(PushCycleType.VariableChangePush, ICSharpCode.Core.StringParser.Parse("${res:iotmqtt.Variable.Change.Push}"));
            
 
             TimiUnitTypes = new Dictionary<TimiUnitType, string>();
             // Time unit labels are fixed text and are not localized.
-            TimiUnitTypes.Add(TimiUnitType.S, "s");
-            TimiUnitTypes.Add(TimiUnitType.MS, "ms");
+            TimiUnitTypes.Add(TimiUnitType.s, "s");
+            TimiUnitTypes.Add(TimiUnitType.ms, "ms");
 
             // Keys are display descriptions and values are enum member names. A member without a
             // DescriptionAttribute maps its own name to itself. Two members with the same

@@ -83,13 +83,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     {
                         switch (Model.DataConfigureNormalInfo.PushMethod)
                         {
-                            case PushCycleType.CyclePush:
+                            case PushCycleType.PeriodicPush:
                                 Model.DataConfigureNormalInfo.PushCycleTime = Model.DataConfigureNormalInfo.PushCycleTime.Trim();
                                 break;
                         }
                     }
 
-                    if (Model.DataConfigureNormalInfo.Function == FunctionType.PublishData)
+                    if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
                     {
                         //检查属性名称是否重名
                         GetCheckPubData(Model.ConfigPublishInfoData.ConfigPublishVariableData, ref name);
@@ -131,12 +131,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         Model.DataConfigureNormalInfo.Id = Guid.NewGuid();
                         dataConfigureDto.DataConfigureNormalDto = new DataConfigureNormalDto();
                         //如果数据功能是订阅的话
-                        if (Model.DataConfigureNormalInfo.Function == FunctionType.SubscribeData)
+                        if (Model.DataConfigureNormalInfo.Function == FunctionType.WriteMonitorin)
                         {
                             //清除保存的数据推送策略
                             Model.DataConfigureNormalInfo.PushStrategy = false;
-                            Model.DataConfigureNormalInfo.PushMethod = PushCycleType.CyclePush;
-                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.Second;
+                            Model.DataConfigureNormalInfo.PushMethod = PushCycleType.PeriodicPush;
+                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.s;
                             Model.DataConfigureNormalInfo.TagId = 0;
                             Model.DataConfigureNormalInfo.AddressMonitor = AddressMonitorInternalType.Blue;
                         }
@@ -170,7 +170,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                         // A monitor-point use is recorded only for publishing with a push strategy
                         // and the monitor-point method. Subscriptions never record one.
-                        if (Model.DataConfigureNormalInfo.Function == FunctionType.PublishData && Model.DataConfigureNormalInfo.PushStrategy &&
+                        if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
                             dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.MonitorPointPush)
                         {
                             IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
@@ -199,12 +199,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
                         // In the edit path this reset runs after Save. It changes only the model,
                         // not the JSON being written below.
-                        if (Model.DataConfigureNormalInfo.Function == FunctionType.SubscribeData)
+                        if (Model.DataConfigureNormalInfo.Function == FunctionType.WriteMonitorin)
                         {
                             Model.DataConfigureNormalInfo.PushStrategy = false;
-                            Model.DataConfigureNormalInfo.PushMethod = PushCycleType.CyclePush;
-                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.Second;
-                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.Second;
+                            Model.DataConfigureNormalInfo.PushMethod = PushCycleType.PeriodicPush;
+                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.s;
+                            Model.DataConfigureNormalInfo.TimiUnit = TimiUnitType.s;
                             Model.DataConfigureNormalInfo.TagId = 0;
                             Model.DataConfigureNormalInfo.AddressMonitor = AddressMonitorInternalType.Blue;
                         }
@@ -220,7 +220,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         {
                             IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(iotMqttMonitorPointUseTable.Rows[0]["Id"]));
                         }
-                        if (Model.DataConfigureNormalInfo.Function == FunctionType.PublishData && Model.DataConfigureNormalInfo.PushStrategy &&
+                        if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
                             dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.MonitorPointPush)
                         {
                             IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
@@ -241,12 +241,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     List<MqttAttbultKeyValues> mqAddressAttbuiltKeyValue = new List<MqttAttbultKeyValues>();
                     // This re-adds the monitor-point use after the bulk delete. The check uses the
                     // model's PushMethod, not the DTO's.
-                    if (Model.DataConfigureNormalInfo.Function == FunctionType.PublishData && Model.DataConfigureNormalInfo.PushStrategy &&
+                    if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
                         Model.DataConfigureNormalInfo.PushMethod == PushCycleType.MonitorPointPush)
                     {
                         IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
                     }
-                    if (Model.DataConfigureNormalInfo.Function == FunctionType.PublishData)
+                    if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
                     {
                         //如果功能类型是发布名称的时候Do()
                         ConfigPublishDto s = new ConfigPublishDto();
@@ -370,7 +370,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             }
                         }
                     }
-                    if (Model.DataConfigureNormalInfo.Function == FunctionType.SubscribeData)
+                    if (Model.DataConfigureNormalInfo.Function == FunctionType.WriteMonitorin)
                     {
                         //如果功能类型是订阅名称的时候Do()
                         ConfigSubscribeDto s = new ConfigSubscribeDto();

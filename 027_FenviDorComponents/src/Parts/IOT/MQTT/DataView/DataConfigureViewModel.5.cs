@@ -8,6 +8,7 @@ using System.Windows;
 using Caliburn.Micro;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
+using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.DAL;
 using FenviDor.IotMqtt.DataConfigDto;
 using FenviDor.View;

@@ -215,7 +215,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     case AttributeDataType.ZiFuChuan:
                         jsonBuilder.Append("\"" + item.MQTTName + "\":\"\"");
                         break;
-                    case AttributeDataType.Bool:
+                    case AttributeDataType.Boolean:
                         jsonBuilder.Append("\"" + item.MQTTName + "\":\"false\"");
                         break;
                     case AttributeDataType.Array:
@@ -351,7 +351,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 jsonBuilder.Append("\"" + item.MQTTName + "\":\"\"");
                             }
                             break;
-                        case AttributeDataType.Bool:
+                        case AttributeDataType.Boolean:
                             if (_isarrs)
                             {
                                 jsonBuilder.Append("\"false\"");
@@ -548,7 +548,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         configPublishVariableInfo.DefaultValue = "0.1";
                         break;
                     case JTokenType.Boolean:
-                        configPublishVariableInfo.AttributeData = AttributeDataType.Bool;
+                        configPublishVariableInfo.AttributeData = AttributeDataType.Boolean;
                         configPublishVariableInfo.DefaultValue = false.ToString();
                         break;
 

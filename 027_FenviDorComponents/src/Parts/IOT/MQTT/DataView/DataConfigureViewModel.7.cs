@@ -217,7 +217,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             if (message != null)
             {
                 // Any PubSub value other than 发布 updates the subscribe-side description.
-                if (message.PubSub == PubSubType.发布)
+                if (message.PubSub == 0)
                 {
                     if (combinationTypes.Any())
                     {

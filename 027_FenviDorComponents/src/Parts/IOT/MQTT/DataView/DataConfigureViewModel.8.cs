@@ -139,10 +139,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             // Boolean and String keep the places they already had.
                             switch (_configPublishVariableInfo.AttributeData)
                             {
-                                case AttributeDataType.Integer:
+                                case AttributeDataType.Int:
                                 case AttributeDataType.Byte:
                                 case AttributeDataType.UInt16:
-                                case AttributeDataType.UInt32:
+                                case AttributeDataType.Uint:
                                 case AttributeDataType.Float:
                                 case AttributeDataType.Double:
                                 case AttributeDataType.Long:
@@ -200,7 +200,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
         /// </summary>
         private AttributeDataType GetDataTypeSync(Hmi.DataType dataType)
         {
-            AttributeDataType attributeDataType = AttributeDataType.Integer;
+            AttributeDataType attributeDataType = AttributeDataType.Int;
             switch (dataType)
             {
                 case Hmi.DataType.Int16:
@@ -208,23 +208,23 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     break;
 
                 case Hmi.DataType.Int:
-                    attributeDataType = AttributeDataType.Integer;
+                    attributeDataType = AttributeDataType.Int;
                     break;
 
                 case Hmi.DataType.UInt16:
                     attributeDataType = AttributeDataType.UInt16;
                     break;
 
-                case Hmi.DataType.Bcd16:
-                    attributeDataType = AttributeDataType.Integer;
+                case Hmi.DataType.BCD16:
+                    attributeDataType = AttributeDataType.Int;
                     break;
 
                 case Hmi.DataType.Int32:
-                    attributeDataType = AttributeDataType.UInt32;
+                    attributeDataType = AttributeDataType.Uint;
                     break;
 
                 case Hmi.DataType.UInt32:
-                    attributeDataType = AttributeDataType.UInt32;
+                    attributeDataType = AttributeDataType.Uint;
                     break;
 
                 case Hmi.DataType.Float:
@@ -251,7 +251,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     attributeDataType = AttributeDataType.UInt64;
                     break;
 
-                case Hmi.DataType.Bcd32:
+                case Hmi.DataType.BCD32:
                     attributeDataType = AttributeDataType.UInt64;
                     break;
 
@@ -259,11 +259,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     attributeDataType = AttributeDataType.Byte;
                     break;
 
-                case Hmi.DataType.UInt8:
+                case Hmi.DataType.Byte:
                     attributeDataType = AttributeDataType.Byte;
                     break;
 
-                case Hmi.DataType.Boolean:
+                case Hmi.DataType.Bool:
                     attributeDataType = AttributeDataType.Boolean;
                     break;
                 default:
@@ -367,10 +367,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
                             switch (_configSubscribeVariableInfo.AttributeData)
                             {
-                                case AttributeDataType.Integer:
+                                case AttributeDataType.Int:
                                 case AttributeDataType.Byte:
                                 case AttributeDataType.UInt16:
-                                case AttributeDataType.UInt32:
+                                case AttributeDataType.Uint:
                                 case AttributeDataType.Float:
                                 case AttributeDataType.Double:
                                 case AttributeDataType.Long:
@@ -449,7 +449,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             case AttributeDataType.UInt16:
                                 break;
 
-                            case AttributeDataType.UInt32:
+                            case AttributeDataType.Uint:
                                 break;
 
                             case AttributeDataType.Long:
@@ -464,7 +464,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             case AttributeDataType.UInt64:
                                 break;
 
-                            case AttributeDataType.Integer:
+                            case AttributeDataType.Int:
                                 break;
 
                             case AttributeDataType.Array:
@@ -486,10 +486,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         // the defaults of a new child.
                         switch (configPublishVariable.AttributeData)
                         {
-                            case AttributeDataType.Integer:
+                            case AttributeDataType.Int:
                             case AttributeDataType.Byte:
                             case AttributeDataType.UInt16:
-                            case AttributeDataType.UInt32:
+                            case AttributeDataType.Uint:
                             case AttributeDataType.Float:
                             case AttributeDataType.Double:
                             case AttributeDataType.Long:
@@ -557,10 +557,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         // As for publish, only numeric rows copy the tag's places.
                         switch (configSubscribeVariableInfo.AttributeData)
                         {
-                            case AttributeDataType.Integer:
+                            case AttributeDataType.Int:
                             case AttributeDataType.Byte:
                             case AttributeDataType.UInt16:
-                            case AttributeDataType.UInt32:
+                            case AttributeDataType.Uint:
                             case AttributeDataType.Float:
                             case AttributeDataType.Double:
                             case AttributeDataType.Long:

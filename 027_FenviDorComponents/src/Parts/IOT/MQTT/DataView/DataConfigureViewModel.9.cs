@@ -379,10 +379,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 return false;
             }
             //推送方式
-            if (Model.DataConfigureNormalInfo.Function == FunctionType.PUBLISH && Model.DataConfigureNormalInfo.PushStrategy)
+            if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy)
             {
                 //周期
-                if (Model.DataConfigureNormalInfo.PushMethod == PushCycleType.Cycle)
+                if (Model.DataConfigureNormalInfo.PushMethod == PushCycleType.PeriodicPush)
                 {
                     // The cycle time is checked only when publishing with a push strategy in Cycle
                     // mode. Trim runs before the blank test, so a null PushCycleTime throws here
@@ -412,7 +412,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     }
                 }
                 //值变化
-                if (Model.DataConfigureNormalInfo.PushMethod == PushCycleType.VariableChange && Model.DataConfigureNormalInfo.TagId == 0)
+                if (Model.DataConfigureNormalInfo.PushMethod == PushCycleType.VariableChangePush && Model.DataConfigureNormalInfo.TagId == 0)
                 {
                     return false;
                 }
@@ -420,9 +420,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
             #region 发布
             //发布
-            if (Model.DataConfigureNormalInfo.Function == FunctionType.PUBLISH)
+            if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin)
             {
-                if (Model.ConfigPublishInfoData.VariableType == VariableType.External)
+                if (Model.ConfigPublishInfoData.VariableType == VariableType.Constant)
                 {
                     // External sources need a topic of 1 to 200 characters. The blank test uses
                     // the trimmed text but the length test uses the untrimmed text.
@@ -475,7 +475,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
                 //启用离线缓存
                 if (IsEnableOfflineCache &&
-                    Model.ConfigPublishInfoData.CacheVariableType == VariableType.Internal)
+                    Model.ConfigPublishInfoData.CacheVariableType == VariableType.Variable)
                 {
                     if (Model.ConfigPublishInfoData.CacheVariableTypeAddress == null ||
                            Model.ConfigPublishInfoData.CacheVariableTypeAddress.DeviceId == Guid.Empty)
@@ -488,9 +488,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             #endregion 发布
             #region 订阅
             //订阅
-            if (Model.DataConfigureNormalInfo.Function == FunctionType.SUBLISH)
+            if (Model.DataConfigureNormalInfo.Function == FunctionType.WriteMonitorin)
             {
-                if (Model.ConfigSubscribeData.VariableType == VariableType.External)
+                if (Model.ConfigSubscribeData.VariableType == VariableType.Constant)
                 {
                     if (string.IsNullOrEmpty(Model.ConfigSubscribeData.Topic.Trim()))
                     {
@@ -548,7 +548,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
                 //启用离线缓存
                 if (IsEnableOfflineCache &&
-                    Model.ConfigSubscribeData.CacheVariableType == VariableType.Internal)
+                    Model.ConfigSubscribeData.CacheVariableType == VariableType.Variable)
                 {
                     if (Model.ConfigSubscribeData.CacheVariableTypeAddress == null ||
                            Model.ConfigSubscribeData.CacheVariableTypeAddress.DeviceId == Guid.Empty)
@@ -579,7 +579,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // default and always pass, although DataTypeToMinMaxLength has INT16 bounds.
             switch (attributeData)
             {
-                case AttributeDataType.FLOAT:
+                case AttributeDataType.Float:
                     // A blank count is treated as 0 decimals and 1 integer digit, so an untouched
                     // row passes. A non-numeric, non-blank string makes Convert.ToInt32 throw
                     // instead of returning false.
@@ -591,15 +591,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     // is checked against the other. Example for FLOAT with 2 decimals: integer
                     // digits must be 0 to 8, and with 3 integer digits the decimals must be 0 to
                     // 7.
-                    var min = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
-                    var max = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
+                    var min = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var max = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
                     if (Convert.ToInt32(intergerPlace) < min || Convert.ToInt32(intergerPlace) > max)
                     {
                         return false;
                     }
 
-                    min = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
-                    max = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
+                    min = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    max = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
                     if (Convert.ToInt32(decimalPlace) < min || Convert.ToInt32(decimalPlace) > max)
                     {
                         return false;
@@ -608,62 +608,62 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 case AttributeDataType.REAL:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min1 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
-                    var max1 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
+                    var min1 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var max1 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
                     if (Convert.ToInt32(intergerPlace) < min1 || Convert.ToInt32(intergerPlace) > max1)
                     {
                         return false;
                     }
-                    min1 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
-                    max1 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
+                    min1 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    max1 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
                     if (Convert.ToInt32(decimalPlace) < min1 || Convert.ToInt32(decimalPlace) > max1)
                     {
                         return false;
                     }
                     break;
-                case AttributeDataType.UINT16:
+                case AttributeDataType.UInt16:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min2 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
-                    var max2 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
+                    var min2 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var max2 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
                     if (Convert.ToInt32(intergerPlace) < min2 || Convert.ToInt32(intergerPlace) > max2)
                     {
                         return false;
                     }
-                    min2 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
-                    max2 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
+                    min2 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    max2 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
                     if (Convert.ToInt32(decimalPlace) < min2 || Convert.ToInt32(decimalPlace) > max2)
                     {
                         return false;
                     }
                     break;
-                case AttributeDataType.UINT32:
+                case AttributeDataType.Uint:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min3 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
-                    var max3 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
+                    var min3 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var max3 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
                     if (Convert.ToInt32(intergerPlace) < min3 || Convert.ToInt32(intergerPlace) > max3)
                     {
                         return false;
                     }
-                    min3 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
-                    max3 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
+                    min3 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    max3 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
                     if (Convert.ToInt32(decimalPlace) < min3 || Convert.ToInt32(decimalPlace) > max3)
                     {
                         return false;
                     }
                     break;
-                case AttributeDataType.INT32:
+                case AttributeDataType.Int:
                     if (string.IsNullOrWhiteSpace(decimalPlace)) { decimalPlace = "0"; }
                     if (string.IsNullOrWhiteSpace(intergerPlace)) { intergerPlace = "1"; }
-                    var min5 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
-                    var max5 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(decimalPlace));
+                    var min5 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(decimalPlace));
+                    var max5 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(decimalPlace));
                     if (Convert.ToInt32(intergerPlace) < min5 || Convert.ToInt32(intergerPlace) > max5)
                     {
                         return false;
                     }
-                    min5 = DataTypeToMinMaxLength(MinMaxLength.MinOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
-                    max5 = DataTypeToMinMaxLength(MinMaxLength.MaxOtherPlace, attributeData, Convert.ToInt32(intergerPlace));
+                    min5 = DataTypeToMinMaxLength(MinMaxLength.MinDec, attributeData, Convert.ToInt32(intergerPlace));
+                    max5 = DataTypeToMinMaxLength(MinMaxLength.MaxDec, attributeData, Convert.ToInt32(intergerPlace));
                     if (Convert.ToInt32(decimalPlace) < min5 || Convert.ToInt32(decimalPlace) > max5)
                     {
                         return false;
@@ -687,8 +687,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
             switch (type)
             {
-                case AttributeDataType.FLOAT:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                case AttributeDataType.Float:
+                    if (temp == MinMaxLength.MinInt)
                     {
                         // When the other field has at least one digit this field may be 0,
                         // otherwise it needs at least 1. Example: FLOAT with 0 decimals needs 1 to
@@ -696,7 +696,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         value = sub != 0 ? 0 : 1;
                     }
 
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         // The total digit budget is 10 for FLOAT, UINT16 and UINT32, 4 for INT16,
                         // and 19 for REAL and INT32. The maximum for one field is that budget
@@ -705,115 +705,115 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         value = 10 - sub;
                     }
 
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
 
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 10 - sub;
                     }
                     break;
-                case AttributeDataType.INT16:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                case AttributeDataType.Int16:
+                    if (temp == MinMaxLength.MinInt)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         value = 4 - sub;
                     }
 
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 4 - sub;
                     }
                     break;
-                case AttributeDataType.UINT16:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                case AttributeDataType.UInt16:
+                    if (temp == MinMaxLength.MinInt)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         value = 10 - sub;
                     }
 
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 10 - sub;
                     }
                     break;
-                case AttributeDataType.UINT32:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                case AttributeDataType.Uint:
+                    if (temp == MinMaxLength.MinInt)
                     {
                         // For UINT32 and REAL the minimum integer place is a fixed value and does
                         // not depend on sub, unlike the other types.
                         value = 1;
                     }
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         value = 10 - sub;
                     }
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 10 - sub;
                     }
                     break;
                 case AttributeDataType.REAL:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                    if (temp == MinMaxLength.MinInt)
                     {
                         value = 1;
                     }
 
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         value = 19 - sub;
                     }
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         // REAL lets the other field be 0 even when sub is 0, so it has no "at
                         // least one digit" rule.
                         value = 0;
                     }
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 19 - sub;
                     }
                     break;
-                case AttributeDataType.STRING:
+                case AttributeDataType.String:
                     value = 0;
                     // Unlisted types, STRING included, get 0 from every bound.
                     // IntergerPlaceDecimalPlace never checks STRING, so its digit counts pass
                     // unchecked.
                     break;
-                case AttributeDataType.INT32:
-                    if (temp == MinMaxLength.MinIntegerPlace)
+                case AttributeDataType.Int:
+                    if (temp == MinMaxLength.MinInt)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxIntegerPlace)
+                    if (temp == MinMaxLength.MaxInt)
                     {
                         value = 19 - sub;
                     }
-                    if (temp == MinMaxLength.MinOtherPlace)
+                    if (temp == MinMaxLength.MinDec)
                     {
                         value = sub != 0 ? 0 : 1;
                     }
-                    if (temp == MinMaxLength.MaxOtherPlace)
+                    if (temp == MinMaxLength.MaxDec)
                     {
                         value = 19 - sub;
                     }

@@ -4,6 +4,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
 
     using FenviDor.Components.Parts.IOT.MQTT.Common;
     using FenviDor.Components.Parts.IOT.MQTT.DataConfig;
+    using CombinationTypeInfo = FenviDor.Components.Parts.IOT.MQTT.DataConfig.CombinationTypeInfo;
     using ContinuousLinq;
     using FenviDor.DAL;
     using FenviDor.HMI.Controls;
@@ -285,17 +286,17 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
         /// </summary>
         private object get_default_value(AttributeDataType type) {
             switch (type) {
-                case AttributeDataType.BOOL:
+                case AttributeDataType.Boolean:
                     return -129;
                 case AttributeDataType.DINT:
                     return 4294967296;
-                case AttributeDataType.INT:
+                case AttributeDataType.Int:
                     return 256;
-                case AttributeDataType.FLOAT:
+                case AttributeDataType.Float:
                     return 0.100000001;
-                case AttributeDataType.DOUBLE:
+                case AttributeDataType.Double:
                     return 0.200000001;
-                case AttributeDataType.STRING:
+                case AttributeDataType.String:
                     return "";
                 case AttributeDataType.BOOL_ARRAY:
                     return false;
@@ -318,11 +319,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
             JObject Object_Json = new JObject();
 
             foreach (PublishSubscribJsonData item in publishSubscribJsons) {
-                if (item.AttributeData == AttributeDataType.OBJECT) {
+                if (item.AttributeData == AttributeDataType.Object) {
                     // Here a nested container is stored as a real token. Deeper levels store it as
                     // text instead.
                     Object_Json[item.MQTTName] = (dynamic)this.children_to_json_converter(item.PublishJsonDatas, item.AttributeData, item.MQTTName);
-                } else if (item.AttributeData == AttributeDataType.ARRAY) {
+                } else if (item.AttributeData == AttributeDataType.Array) {
                     Object_Json[item.MQTTName] = (dynamic)this.children_to_json_converter(item.PublishJsonDatas, item.AttributeData, item.MQTTName);
                 } else {
                     // dynamic lets the runtime choose JToken's implicit conversion for the boxed
@@ -346,10 +347,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
             #region
             try {
                 Object_Json = null;
-                if (type == AttributeDataType.OBJECT) {
+                if (type == AttributeDataType.Object) {
                     Object_Json = new JObject();
                 }
-                else if (type == AttributeDataType.ARRAY) {
+                else if (type == AttributeDataType.Array) {
                     Object_Json = new JArray();
                 }
 
@@ -360,10 +361,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
 
                 for (int j = 0; j < items.Count; j++) {
                     PublishSubscribJsonData item = items[j];
-                    if (item.AttributeData == AttributeDataType.OBJECT || item.AttributeData == AttributeDataType.ARRAY) {
+                    if (item.AttributeData == AttributeDataType.Object || item.AttributeData == AttributeDataType.Array) {
 
                         string itemKey = key;
-                        if (item.AttributeData == AttributeDataType.OBJECT) {
+                        if (item.AttributeData == AttributeDataType.Object) {
                             // Object children are keyed by position and array children by
                             // MQTTName. The key only travels down the recursion.
                             itemKey = key + "|" + j.ToString();
@@ -374,22 +375,22 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView {
 
 
                         object data = this.children_to_json_converter(item.PublishJsonDatas, item.AttributeData, itemKey);
-                        if (type == AttributeDataType.OBJECT) {
+                        if (type == AttributeDataType.Object) {
                             // Inside an object, a nested object or array is stored as its compact
                             // JSON text, not as a nested token. Example: a child object holding
                             // INT b becomes the string "{\"b\":256}".
                             Object_Json[item.MQTTName] = (data as JToken).ToString(Formatting.None);
                         }
-                        else if (type == AttributeDataType.ARRAY) {
+                        else if (type == AttributeDataType.Array) {
                             (Object_Json as JArray).Add(data);
                         }
                     }
                     else {
-                        if (type == AttributeDataType.OBJECT) {
+                        if (type == AttributeDataType.Object) {
                             dynamic obj = this.get_default_value(item.AttributeData);
                             Object_Json[item.MQTTName] = obj;
                         }
-                        else if (type == AttributeDataType.ARRAY) {
+                        else if (type == AttributeDataType.Array) {
                             // Array elements have no key. Only the sample value for the element's
                             // type is appended.
                             object obj = this.get_default_value(item.AttributeData);

@@ -253,7 +253,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Array:
                         {
-                            itemData.AttributeData = AttributeDataType.Arrays;
+                            itemData.AttributeData = AttributeDataType.Array;
                             parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                             var childArray = (JArray)item;
                             GetArray(childArray, itemData);
@@ -276,7 +276,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Float:
                         {
-                            itemData.AttributeData = AttributeDataType.Single;
+                            itemData.AttributeData = AttributeDataType.Float;
                             parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                             break;
                         }
@@ -350,7 +350,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Array:
                         {
-                            itemData.AttributeData = AttributeDataType.Arrays;
+                            itemData.AttributeData = AttributeDataType.Array;
                             parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                             var childArray = (JArray)item;
                             GetArray(childArray, itemData);
@@ -374,7 +374,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Float:
                         {
-                            itemData.AttributeData = AttributeDataType.Single;
+                            itemData.AttributeData = AttributeDataType.Float;
                             parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                             break;
                         }
@@ -448,7 +448,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     }
                 case JTokenType.Array:
                     {
-                        itemData.AttributeData = AttributeDataType.Arrays;
+                        itemData.AttributeData = AttributeDataType.Array;
                         itemData.MQTTName = key;
                         parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                         var childArray = (JArray)valu;
@@ -463,7 +463,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     }
                 case JTokenType.Float:
                     {
-                        itemData.AttributeData = AttributeDataType.Single;
+                        itemData.AttributeData = AttributeDataType.Float;
                         parentVariableInfo.ConfigPublishArrarData.Add(itemData);
                         break;
                     }
@@ -553,7 +553,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Array:
                         {
-                            itemData.AttributeData = AttributeDataType.Arrays;
+                            itemData.AttributeData = AttributeDataType.Array;
                             if (itemData.ConfigPublishArrarData == null || itemData.ConfigPublishArrarData.Count < 0)
                             {
                                 itemData.ConfigPublishArrarData = new ObservableCollection<ConfigPublishVariableInfo>();
@@ -595,7 +595,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         }
                     case JTokenType.Float:
                         {
-                            itemData.AttributeData = AttributeDataType.Single;
+                            itemData.AttributeData = AttributeDataType.Float;
                             itemData.DefaultValue = "0.1";
                             break;
                         }
@@ -657,7 +657,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 {
 
                     ConfigPublishVariableInfo saveModel = GeConfigPublishVariableInfo();
-                    saveModel.AttributeData = AttributeDataType.Arrays;
+                    saveModel.AttributeData = AttributeDataType.Array;
                     saveModel.MQTTName = key;
                     var observableCollection = new ObservableCollection<ConfigPublishVariableInfo>();
                     // Array elements are named after the key plus the index. For example,
@@ -721,7 +721,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             {
 
                 ConfigPublishVariableInfo saveModel = GeConfigPublishVariableInfo();
-                saveModel.AttributeData = AttributeDataType.Arrays;
+                saveModel.AttributeData = AttributeDataType.Array;
                 saveModel.MQTTName = key;
                 var observableCollection = new ObservableCollection<ConfigPublishVariableInfo>();
                 for (int i = 0; i < (jsonObj as JArray).Count(); i++)
@@ -760,15 +760,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             }
             else if (intValue == "4294967296")
             {
-                return AttributeDataType.Int64;
+                return AttributeDataType.Long;
             }
             else if (intValue == "256")
             {
-                return AttributeDataType.Int32;
+                return AttributeDataType.Int;
             }
             else if (intValue == "0.100000001")
             {
-                return AttributeDataType.Single;
+                return AttributeDataType.Float;
             }
             else if (intValue == "0.200000001")
             {
@@ -804,7 +804,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 }
                 else if (value >= int.MinValue && value <= int.MaxValue)
                 {
-                    return AttributeDataType.Int32;
+                    return AttributeDataType.Int;
                 }
                 else
                 {

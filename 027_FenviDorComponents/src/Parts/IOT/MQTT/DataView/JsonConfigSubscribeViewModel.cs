@@ -197,7 +197,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 switch (value.Type)
                 {
                     case JTokenType.Float:  // 浮动型(长度没有确定)
-                        variableInfo.AttributeData = AttributeDataType.FloatData;
+                        variableInfo.AttributeData = AttributeDataType.Float;
                         variableInfo.DefaultValue = "0.1";
                         break;
                     case JTokenType.Object:  // 对象
@@ -267,7 +267,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         variableInfo.DefaultValue = "";
                         break;
                     case JTokenType.Boolean: // bool类型
-                        variableInfo.AttributeData = AttributeDataType.BoolData;
+                        variableInfo.AttributeData = AttributeDataType.Boolean;
                         variableInfo.DefaultValue = false.ToString();
                         break;
                     default:
@@ -433,7 +433,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // uint 中括号
             if (intValue == "4294967296")
             {
-                return AttributeDataType.UintData;
+                return AttributeDataType.Uint;
             }
             // short 中括号
             if (intValue == "256")
@@ -443,12 +443,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // float  小括号
             if (intValue == "0.100000001")
             {
-                return AttributeDataType.FloatData;
+                return AttributeDataType.Float;
             }
             // double 中括号
             if (intValue == "0.200000001")
             {
-                return AttributeDataType.DoubleData;
+                return AttributeDataType.Double;
             }
             // ushort 中括号
             if (intValue == "255")
@@ -458,12 +458,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // uint16 中括号
             if (intValue == "1111")
             {
-                return AttributeDataType.Uint16;
+                return AttributeDataType.UInt16;
             }
             // bool 
             if (intValue.ToLower() == "true" || intValue.ToLower() == "false")
             {
-                return AttributeDataType.BoolData;
+                return AttributeDataType.Boolean;
             }
             if (intValue == "FFFF")
             {
@@ -488,7 +488,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 {
                     return AttributeDataType.ShortData;
                 }
-                return AttributeDataType.DoubleData;
+                return AttributeDataType.Double;
             }
             return AttributeDataType.CharData;
         }

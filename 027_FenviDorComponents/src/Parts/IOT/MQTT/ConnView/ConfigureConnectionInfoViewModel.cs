@@ -1,0 +1,60 @@
+using FenviDor.DAL;
+using FenviDor.IotMqtt.ConnectionConfigDto;
+using FenviDor.View;
+
+using ICSharpCode.Core;
+
+using Newtonsoft.Json;
+
+namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
+{
+	/// <summary>
+	/// The dialog MqttViewModel opens to add a connection (id 0) or edit one (declared nowhere; written
+	/// from those two callers). Ok stores the connection's general and time-format settings as two JSON
+	/// columns of the project database, as the connection list's own update does; the list reloads
+	/// from there after the dialog closes.
+	/// </summary>
+	public class ConfigureConnectionInfoViewModel : ScreenBase<ConfigureConnectionInfo>
+	{
+		private readonly string configId;
+
+		private readonly int id;
+
+		public ConfigureConnectionInfoViewModel(ConfigureConnectionInfo connection, string configId, int id)
+		{
+			this.Model = connection;
+			this.configId = configId;
+			this.id = id;
+			this.DisplayName = StringParser.Parse("${res:iotmqtt.mqtt.configuration}");
+		}
+
+		protected override object CreateView()
+		{
+			return new ConnNormalConfigView();
+		}
+
+		public void Ok()
+		{
+			var normal = new ConnectionConfigNormalDto();
+			this.Model.ConnectionConfigNormal.Save(normal);
+			var timeFormat = new ConnectionConfigTimeFormatDto();
+			this.Model.ConnectionConfigTimeFormat.Save(timeFormat);
+			string normalJson = JsonConvert.SerializeObject(normal);
+			string timeFormatJson = JsonConvert.SerializeObject(timeFormat);
+			if (this.id == 0)
+			{
+				IotMqttDAL.AddIotMqttConfigConnection(this.configId, normalJson, null, timeFormatJson);
+			}
+			else
+			{
+				IotMqttDAL.UpdIotMqttConfigConnection(this.id, normalJson, null, timeFormatJson);
+			}
+			this.TryClose(true);
+		}
+
+		public void Cancel()
+		{
+			this.TryClose(false);
+		}
+	}
+}
