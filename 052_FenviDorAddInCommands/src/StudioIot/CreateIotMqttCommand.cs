@@ -7,6 +7,8 @@ using Caliburn.Micro;
 using FenviDor.IotMqtt;
 using FenviDor.View;
 using ICSharpCode.Core;
+using ConnectionConfigDto = FenviDor.IotMqtt.ConnectionConfigDto;
+using DataConfigDto = FenviDor.IotMqtt.DataConfigDto;
 
 namespace FenviDor.AddIn.Commands.StudioIot
 {
@@ -51,12 +53,10 @@ namespace FenviDor.AddIn.Commands.StudioIot
                                 ConnectionConfigTimeFormatDto =
                                     JsonConvert
                                         .DeserializeObject<ConnectionConfigDto.ConnectionConfigTimeFormatDto>(
-                                            row["ConfigTimeFormat"].ToString()),
-                                ControlSettingInfoDto =
-                                    JsonConvert.DeserializeObject<ConnectionConfigDto.ControlSettingInfoDto>(row["ControlSetting"].ToString())
+                                            row["ConfigTimeFormat"].ToString())
                             };
-                            // Null parts are replaced with defaults so the dialog always has all
-                            // three sections to bind to.
+                            // Null parts are replaced with defaults so the dialog always has both
+                            // sections to bind to.
                             if (connInfo.ConnectionConfigNormalDto == null)
                             {
                                 connInfo.ConnectionConfigNormalDto = new ConnectionConfigDto.ConnectionConfigNormalDto();
@@ -64,10 +64,6 @@ namespace FenviDor.AddIn.Commands.StudioIot
                             if (connInfo.ConnectionConfigTimeFormatDto == null)
                             {
                                 connInfo.ConnectionConfigTimeFormatDto = new ConnectionConfigDto.ConnectionConfigTimeFormatDto();
-                            }
-                            if (connInfo.ControlSettingInfoDto == null)
-                            {
-                                connInfo.ControlSettingInfoDto = new ConnectionConfigDto.ControlSettingInfoDto();
                             }
                             ConfigureConnectionInfo configureConnectionInfo = ConfigureConnectionInfo.FetchAsChild(connInfo);
                             mqttCenterInfo.ConfigureConnection.Add(configureConnectionInfo);
