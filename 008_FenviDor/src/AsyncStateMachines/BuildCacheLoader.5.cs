@@ -38,9 +38,9 @@ namespace AsyncStateMachines
 				// the first one seen is kept. The value is null when the entry itself is null.
 				if (!deviceIdInfoDict.ContainsKey(GetDeviceGuid(deviceCoreInfo).ToString()))
 					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? (int?)null : GetDeviceId(deviceCoreInfo));
-				// Every device goes into the id map, but only BlackBoard devices also record their
+				// Every device goes into the id map, but only PLC devices also record their
 				// alias in DataTypeNames.
-				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.BlackBoard)
+				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.PLC)
 					continue;
 				if (!VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
 					VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));
@@ -63,8 +63,8 @@ namespace AsyncStateMachines
 			ClearGuidNullableIntMap(FenviDor.Project.FsProjectService.PLCIdDicCache);
 			ClearIntList(FenviDor.Hmi.DeviceTag.DeviceTagLibraryService.TagDeviceList);
 			ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
-			ClearGraphicPositionMap(WindowBuildFlags.ButtonBuilder.GraphicPositions);
-			WindowBuildFlags.ButtonBuilder.IsCacheEnabled = true;
+			ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
+			FenviDor.Bindings.ModelAccessHelper.IsLoaded = true;
 			ClearSwitchTagStateMap(TagTextCache.TagTextHelper.StateCache);
 			ClearSwitchTagTextMap(TagTextCache.TagTextHelper.LanguageTextCache);
 			ClearTStrMap(TagTextCache.TagTextHelper.StrCache);
@@ -79,7 +79,7 @@ namespace AsyncStateMachines
 			// SharedState is assigned before IsReady is set, so the flag never reports ready
 			// without a service in place.
 			AddressResolution.PropertyAccessors.SharedState = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearUintMap(AddressResolution.PropertyAccessors.OffsetCache);
+			ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
 			AddressResolution.PropertyAccessors.IsReady = true;
 			ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
 			IndicatorDisplayBuild.DisplayParamBuilder.UseCache = true;
@@ -114,9 +114,9 @@ namespace AsyncStateMachines
 			FenviDor.Hmi.Address.AddressHelper.variableTagLibraryServiceObj = (FenviDor.Hmi.DeviceTag.IVariableTagLibraryService)GetVariableTagLibraryService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 
 			project = GetCurrentProject(GetHmiProjectService());
-			VariableFactories.RegisterAddressBuilder.TagLibraryCache = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearTStrMap(TagBuildFlags.TagBuildState.TextCache);
-			TagBuildFlags.TagBuildState.IsReady = true;
+			AddressCompiler.RegisterCompiler.CachedServices = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+			ClearTStrMap(StaticTextRendering2.StaticTextBuilder.TextCache);
+			StaticTextRendering2.StaticTextBuilder.CacheEnabled = true;
 
 			ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
@@ -131,16 +131,16 @@ namespace AsyncStateMachines
 
 			project = GetCurrentProject(GetHmiProjectService());
 			FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet.NumericCharKeyBoardChecker.hmiWindowServiceObj = (FenviDor.Hmi.Window.IHmiWindowService)(project != null ? GetWindowService(GetHmiProjectServices(project)) : null);
-			ClearStringMap(AlertEventTextRendering.AlertAndEventTextProvider.TextCache);
+			ClearStringMap(ComponentRendering.AlertEventTextRenderer.TextCache);
 			// Both offset tables are emptied together, so one never outlives the other between
 			// builds.
 			ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic);
 			ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic2);
-			ClearStringListMap(TextLibraryCache.TextLibraryService.stringTableCache);
+			ClearStringListMap(TextLibraryService.TextLibraryService2.stringTablesByName);
 			// Main-CPU and sub-CPU window parameters are both emptied, so neither table carries
 			// entries over from the previous build.
-			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.MainCpuParameters);
-			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.SubCpuParameters);
+			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedPrograms);
+			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedWindows);
 
 			FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 			FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._variableTagLibraryServiceObj = (FenviDor.Hmi.DeviceTag.IVariableTagLibraryService)GetVariableTagLibraryService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));

@@ -22,8 +22,8 @@ namespace AsyncStateMachines
         /// <summary>
         /// Clears cached tables, resets build flags and drops static service references so the next
         /// build reads fresh project data. Service references are only set to null here, not
-        /// disposed. Caches are cleared next to the flag that goes with them, e.g. GraphicPositions
-        /// with IsCacheReady and StrCache/ResultCache with CacheEnabled.
+        /// disposed. Caches are cleared next to the flag that goes with them, e.g. GraphicPositionCache
+        /// with IsLoaded and StrCache/ResultCache with CacheEnabled.
         /// </summary>
         private void ResetBuildState()
         {
@@ -36,8 +36,8 @@ namespace AsyncStateMachines
             FenviDor.Project.FsProjectService.IsStartBuildWindows = false;
             ClearIntList(FenviDor.Hmi.DeviceTag.DeviceTagLibraryService.TagDeviceList);
             ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
-            ClearGraphicPositionMap(WindowBuildFlags.ButtonBuilder.GraphicPositions);
-            WindowBuildFlags.ButtonBuilder.IsCacheReady = false;
+            ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
+            FenviDor.Bindings.ModelAccessHelper.IsLoaded = false;
             ClearSwitchTagStateMap(TagTextCache.TagTextHelper.StateCache);
             ClearSwitchTagTextMap(TagTextCache.TagTextHelper.LanguageTextCache);
             ClearTStrMap(TagTextCache.TagTextHelper.StrCache);
@@ -46,7 +46,7 @@ namespace AsyncStateMachines
             ClearComponentSizeLimitMap(Graphics.Components.Build.ComponentBuilder.componentSizeLimits);
             Graphics.Components.Build.ComponentBuilder.isCacheInitialized = false;
             AddressResolution.PropertyAccessors.SharedState = null;
-            ClearUintMap(AddressResolution.PropertyAccessors.OffsetMap);
+            ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
             AddressResolution.PropertyAccessors.IsReady = false;
             ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
             IndicatorDisplayBuild.DisplayParamBuilder.UseCache = false;
@@ -63,9 +63,9 @@ namespace AsyncStateMachines
             FenviDor.Hmi.Address.AddressHelper.currentProjectObj = null;
             FenviDor.Hmi.Address.AddressHelper.deviceTagLibraryServiceObj = null;
             FenviDor.Hmi.Address.AddressHelper.variableTagLibraryServiceObj = null;
-            VariableFactories.RegisterAddressBuilder.TagLibraryCache = null;
-            ClearTStrMap(TagBuildFlags.TagBuildState.TagStringMap);
-            TagBuildFlags.TagBuildState.IsInitialized = false;
+            AddressCompiler.RegisterCompiler.CachedServices = null;
+            ClearTStrMap(StaticTextRendering2.StaticTextBuilder.TextCache);
+            StaticTextRendering2.StaticTextBuilder.CacheEnabled = false;
             ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = null;
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = null;
@@ -96,12 +96,12 @@ namespace AsyncStateMachines
                 ClearNullableIntValues(plcCoreInfos.GetCacheObject());
             }
 
-            ClearStringMap(AlertEventTextRendering.AlertAndEventTextProvider.TextCache);
+            ClearStringMap(ComponentRendering.AlertEventTextRenderer.TextCache);
             ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic);
             ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic2);
-            ClearStringListMap(TextLibraryCache.TextLibraryService.stringTableCache);
-            ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.MainCpuParameters);
-            ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.SubCpuParameters);
+            ClearStringListMap(TextLibraryService.TextLibraryService2.stringTablesByName);
+            ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedPrograms);
+            ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedWindows);
             FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._deviceServiceObj = null;
             FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._variableTagLibraryServiceObj = null;
         }

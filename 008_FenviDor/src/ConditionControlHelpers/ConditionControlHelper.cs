@@ -27,10 +27,10 @@ namespace ConditionControlHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static CondCtrl CreateVisibilityCondition(this CommunicationSettingModel model, object isTDBAndNotEquals, object checkPermission, object checkCondition, object checkPassword, object getMessage)
         {
-            // Only VisibilityType.NeverVisible short-circuits to null, so callers must handle a
+            // Only VisibilityType.Always short-circuits to null, so callers must handle a
             // null CondCtrl. Every other visibility type builds a record from VisibilityInfo with
             // the same five delegates. A null model throws NullReferenceException here.
-            return model.VisibilityType == VisibilityType.NeverVisible ? null :
+            return model.VisibilityType == VisibilityType.Always ? null :
                 ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo, isTDBAndNotEquals, checkPermission, checkCondition, checkPassword, getMessage);
         }
         /// <summary>
@@ -46,11 +46,11 @@ namespace ConditionControlHelpers
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static CondCtrl ToCondCtrl(this CommunicationSettingData model, object isTDBAndNotEquals, object checkPermission, object checkCondition, object checkPassword, object getMessage)
         {
-            // Only EffectiveType.Disenabled yields null; every other effective type builds a
+            // Only EffectiveType.Always yields null; every other effective type builds a
             // record from EffectiveCondition through BuildPermissionCondition. Both model and
             // model.ConditionControl must be non-null, or the property read throws
             // NullReferenceException before any delegate is used.
-            return model.ConditionControl.EffectiveType == EffectiveType.Disenabled ? null :
+            return model.ConditionControl.EffectiveType == EffectiveType.Always ? null :
                 ConditionControlBuilder.BuildPermissionCondition(model.ConditionControl.EffectiveCondition, isTDBAndNotEquals, checkPermission, checkCondition, checkPassword, getMessage);
         }
     }

@@ -27,7 +27,7 @@ namespace CsvExport
 
                 // Bits 0-3 of _flag hold the storage target only for external export; None leaves
                 // them at 0, and an unknown value fails the build.
-                if (exportCSVModel.CSVExportLocationType == CSVExportLocationType.External)
+                if (exportCSVModel.CSVExportLocationType == CSVExportLocationType.ExportLocation)
                 {
                     switch (exportCSVModel.SaveTarget)
                     {
@@ -54,7 +54,7 @@ namespace CsvExport
                     case HistoryDataSaveMethod.AppendCSVFile:
                         BitHelper.SetBits(ref db2_csv._flag, 8, 3, 0);
                         break;
-                    case HistoryDataSaveMethod.EachCSVFile:
+                    case HistoryDataSaveMethod.Custom:
                         BitHelper.SetBits(ref db2_csv._flag, 8, 3, 1);
                         break;
                     default:
@@ -84,7 +84,7 @@ namespace CsvExport
 
                 db2_csv._trig = (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.TriggerRegisterAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc);
 
-                db2_csv._target = exportCSVModel.CSVExportLocationType == CSVExportLocationType.Internal ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.RegisterLocationAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+                db2_csv._target = exportCSVModel.CSVExportLocationType == CSVExportLocationType.RegisterLocation ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.RegisterLocationAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
 
                 // A fixed subfolder is trimmed before conversion, so leading or trailing spaces
                 // never reach the runtime.
@@ -92,7 +92,7 @@ namespace CsvExport
 
                 // A register-based file name applies only to one-file-per-export mode; append mode
                 // always leaves _csvName null.
-                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.EachCSVFile && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.Custom && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
             }
 
             return db2_csv;

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VariableTags;
+using AddressViewModel = AddressViews.AddressViewModel;
 
 namespace FenviDor.Build
 {
@@ -60,7 +61,7 @@ namespace FenviDor.Build
 
             foreach (var p in tcp)
             {
-                var d = ComPortMapper.VfNSCurn1P(p, port.GetPortId(p.DeviceId), services);
+                var d = ComPortMapper.GetComPrmEx(p, port.GetPortId(p.DeviceId), services);
 
                 string type = fileName + "tcp_" + port.GetPortId(p.DeviceId) + ".con";
                 Export(d, type);

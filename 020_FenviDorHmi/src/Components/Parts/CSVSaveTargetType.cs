@@ -13,6 +13,11 @@ namespace FenviDor.Hmi.Components.Parts
         SD,
         USB1,
         USB2,
-        USB3
+        USB3,
+        // Read by 008's CsvExportBuilder2 (another vocabulary of the save target; no plain pairing).
+        None,
+        File,
+        MemoryCardFile,
+        USBMemoryFile
     }
 }

@@ -33,6 +33,18 @@ namespace FenviDor.Hmi.Components.Parts
 				case CSVSaveTargetType.USB3:
 					return CSVSaveTargetTypeDto.USB3;
 
+				case CSVSaveTargetType.None:
+					return CSVSaveTargetTypeDto.None;
+
+				case CSVSaveTargetType.File:
+					return CSVSaveTargetTypeDto.File;
+
+				case CSVSaveTargetType.MemoryCardFile:
+					return CSVSaveTargetTypeDto.MemoryCardFile;
+
+				case CSVSaveTargetType.USBMemoryFile:
+					return CSVSaveTargetTypeDto.USBMemoryFile;
+
 				// An undefined target, for example a device number beyond USB3, throws instead of
 				// picking another drive.
 				default:
@@ -65,6 +77,18 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case CSVSaveTargetTypeDto.USB3:
 					return CSVSaveTargetType.USB3;
+
+				case CSVSaveTargetTypeDto.None:
+					return CSVSaveTargetType.None;
+
+				case CSVSaveTargetTypeDto.File:
+					return CSVSaveTargetType.File;
+
+				case CSVSaveTargetTypeDto.MemoryCardFile:
+					return CSVSaveTargetType.MemoryCardFile;
+
+				case CSVSaveTargetTypeDto.USBMemoryFile:
+					return CSVSaveTargetType.USBMemoryFile;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -33,6 +33,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.Auto:
 					return HistoryDataSaveMethodDto.Auto;
 
+				case HistoryDataSaveMethod.AppendCSVFile:
+					return HistoryDataSaveMethodDto.AppendCSVFile;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -61,6 +64,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.Auto:
 					return HistoryDataSaveMethod.Auto;
+
+				case HistoryDataSaveMethodDto.AppendCSVFile:
+					return HistoryDataSaveMethod.AppendCSVFile;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

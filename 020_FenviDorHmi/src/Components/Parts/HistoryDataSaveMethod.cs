@@ -20,6 +20,8 @@ namespace FenviDor.Hmi.Components.Parts
 
         Custom = 2,
         // Written by 017's DbOperationInfo: a new export of a database operation saves on its own.
-        Auto = 3
+        Auto = 3,
+        // Read by 008's CsvExportBuilder2: every export appended to one CSV file.
+        AppendCSVFile = 4
     }
 }

@@ -33,5 +33,13 @@ namespace FenviDor.Components.Parts
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "USB3")]
         USB3,
+        [System.Runtime.Serialization.EnumMember(Value = "None")]
+        None,
+        [System.Runtime.Serialization.EnumMember(Value = "File")]
+        File,
+        [System.Runtime.Serialization.EnumMember(Value = "MemoryCardFile")]
+        MemoryCardFile,
+        [System.Runtime.Serialization.EnumMember(Value = "USBMemoryFile")]
+        USBMemoryFile,
     }
 }

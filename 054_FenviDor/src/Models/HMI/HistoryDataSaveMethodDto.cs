@@ -18,7 +18,9 @@ namespace FenviDor.Models.HMI {
         Custom,
 
         [EnumMember(Value = "Auto")]
-        Auto
+        Auto,
+        [EnumMember(Value = "AppendCSVFile")]
+        AppendCSVFile
 
     }
 
