@@ -135,7 +135,7 @@ namespace AsyncStateMachines
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
 
                     // マクロのチェック
-                    await ((IMacInfoProvider)CheckRulesStateMachine.GetPendingItems(CheckRulesStateMachine.GetContextServices(buildContext)))
+                    await ((Macros.IMacroService)CheckRulesStateMachine.GetPendingItems(CheckRulesStateMachine.GetContextServices(buildContext)))
                         .Check(ruleContext, (Location)CheckRulesStateMachine.AppendNewLocation(location, RootLocationTable.Macro), false, false);
 
                     PerfLog.EndPerfLog("MacroService.Check_3_8");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BufferPools;
 using Torvoto;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Device;
@@ -22,7 +21,7 @@ namespace AsyncStateMachines
         private void ExportVariableTags(BuildPipeline.ProjectBuildContext context, Torvoto.DirectoryName targetDirectory)
         {
             DirectoryName buildDirectory = (DirectoryName)GetPrimaryProperty(context);
-            ((AudioRegistry)ResolveDefaultProvider()).hUaXJ0wjYt(((kcgt134uLF2iu1nIswP.ControlSource)GetSecondaryItem(GetServices(context))).GetVariableTagsCache());
+            ((WindowMetadata.WindowMetadataManager)ResolveDefaultProvider()).SaveVariableTagMetadata(((VariableTags.IVariableTagService)GetSecondaryItem(GetServices(context))).GetVariableTagsCache());
             object model = GetModel(GetAdapterTarget(GetServices(context)));
             // Running total of generated tags across all exported controllers. Skipped controllers
             // add nothing.

@@ -28,10 +28,10 @@ namespace AsyncStateMachines
 			var deviceService = (IDeviceService)(project != null ? GetDeviceService(GetHmiProjectServices(project)) : null);
 			IEnumerable<IDeviceCoreInfo> deviceCoreInfoList = deviceService.GetDeviceCoreInfos();
 			var deviceIdInfoDict = new Dictionary<string, int?>();
-			// DataTypeNames and GeneratedTagItems are emptied before the loop so the loop below
+			// csvFilePaths and tagItemsByDevice are emptied before the loop so the loop below
 			// refills them from the current project only.
-			ClearGuidNameMap(VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames);
-			ClearVariableTagItemMap(VariableTagBuild.VariableTagBuildLibraryService.GeneratedTagItems);
+			ClearGuidNameMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths);
+			ClearVariableTagItemMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.tagItemsByDevice);
 			foreach (var deviceCoreInfo in deviceCoreInfoList)
 			{
 				// Devices are keyed by their GUID string, so when two devices share a GUID only
@@ -39,11 +39,11 @@ namespace AsyncStateMachines
 				if (!deviceIdInfoDict.ContainsKey(GetDeviceGuid(deviceCoreInfo).ToString()))
 					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? (int?)null : GetDeviceId(deviceCoreInfo));
 				// Every device goes into the id map, but only PLC devices also record their
-				// alias in DataTypeNames.
+				// alias in csvFilePaths.
 				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.PLC)
 					continue;
-				if (!VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
-					VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));
+				if (!VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
+					VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));
 			}
 			// The id map is stored only after the loop, so the cache never holds a partly filled
 			// table.
@@ -121,7 +121,7 @@ namespace AsyncStateMachines
 			ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = (FenviDor.Hmi.AddressLabel.IAddressLabelService)GetAddressLabelService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
-			VariableTagBuild.VariableTagBuildLibraryService.DeviceService = GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
+			VariableTagBuildLibrary.VariableTagBuildLibraryService.deviceService = (IReadonlyDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 
 			project = GetCurrentProject(GetHmiProjectService());
 			FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextChecker.fsServiceContainerObj = (FenviDor.Hmi.Services.FsServiceContainer)(project != null ? GetHmiProjectServices(project) : null);

@@ -69,7 +69,7 @@ namespace AsyncStateMachines
             ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = null;
             FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = null;
-            VariableTagBuild.VariableTagBuildLibraryService.DeviceService = null;
+            VariableTagBuildLibrary.VariableTagBuildLibraryService.deviceService = null;
             FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextChecker.fsServiceContainerObj = null;
             FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew.ControlSettingsDataChecker.hmiProjectObj = null;
             FenviDor.Hmi.Models.Components.Parts.ControlSettingsNew.ControlSettingsDataChecker.deviceServiceObj = null;
@@ -305,12 +305,12 @@ namespace AsyncStateMachines
 
         internal static object ResolveDefaultProvider()
         {
-            return BufferPools.AudioRegistry.GetDefaultProvider();
+            return WindowMetadata.WindowMetadataManager.GetInstance();
         }
 
         internal static object GetSecondaryItem(object a)
         {
-            return ((DeviceHosting.StudioServiceContainer)a).GetTagLibraryUpdater();
+            return ((BuildServices.HmiServiceContainer)a).SessionCache();
         }
 
         internal static object ConvertToTarget(object a)

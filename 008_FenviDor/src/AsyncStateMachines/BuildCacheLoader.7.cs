@@ -367,12 +367,12 @@ namespace AsyncStateMachines
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal async Task ExecuteAsync()
             {
-                // The service from the sub-controller build is cast to IMacInfoProvider. A service
+                // The service from the sub-controller build is cast to IMacroService. A service
                 // that does not implement it throws InvalidCastException, and a null one throws
                 // NullReferenceException before Check runs. The location passed in starts from an
                 // empty Location with the Macro root frame appended. Any exception from Check
                 // surfaces from the awaited task.
-                await ((MacroChecking.IMacInfoProvider) GetProjectFromHost(GetServices(subCpuBuildContext))).Check(ruleContext, (FenviDor.Locating.Location) AppendLocation(new FenviDor.Locating.Location(), FenviDor.Hmi.Locating.RootLocationTable.Macro), true, true);
+                await ((Macros.IMacroService) GetProjectFromHost(GetServices(subCpuBuildContext))).Check(ruleContext, (FenviDor.Locating.Location) AppendLocation(new FenviDor.Locating.Location(), FenviDor.Hmi.Locating.RootLocationTable.Macro), true, true);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -386,7 +386,7 @@ namespace AsyncStateMachines
             {
                 // Despite its name, this returns the container's macro password service, not a
                 // project.
-                return ((DeviceHosting.StudioServiceContainer) a).GetMacroPasswordService();
+                return ((BuildServices.HmiServiceContainer) a).MacroPasswordService();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -398,7 +398,7 @@ namespace AsyncStateMachines
         }
 
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
-        private partial struct BoolAsyncStateMachine : System.Runtime.CompilerServices.IAsyncStateMachine
+        private partial struct BoolAsyncStateMachine
         {
             /// <summary>
             /// Records where the machine stopped, so the next resume continues at the matching

@@ -26,7 +26,7 @@ namespace AsyncStateMachines
 		/// Returns true when the build succeeds or nothing has changed, and false on any failure;
 		/// errorCallback is handed to validation and to locating the faulty item.
 		/// </summary>
-		public async Task<bool> BuildAsync(FileName projectFileName, IProgressMonitor progressMonitor, Action errorCallback)
+		public async Task<bool> BuildAsync(FileName projectFileName, IProgressMonitor progressMonitor, Action<Error> errorCallback)
 		{
 			// A failed check in an earlier build leaves the output folder suspect, so it is
 			// cleared and the flag reset before anything else runs.

@@ -26,14 +26,14 @@ namespace AsyncStateMachines
 {
   internal partial class BuildCacheLoader
   {
-    private readonly object buildMessageService;
-    private readonly object configTemplate;
-    private readonly object fileService;
-    private readonly object dependencyResolver;
-    private readonly object errorPad;
-    private readonly object logger;
-    private readonly object deviceConfigurationService;
-    private readonly object analyticsMonitor;
+    private readonly IBuildMessageService buildMessageService;
+    private readonly IStringParser configTemplate;
+    private readonly IFileSystem fileService;
+    private readonly IDependencyResolver dependencyResolver;
+    private readonly IErrorPad errorPad;
+    private readonly ILoggingService logger;
+    private readonly IDeviceConfigurationService deviceConfigurationService;
+    private readonly IAnalyticsMonitor analyticsMonitor;
     private int driverIndex = 4096;
     private readonly object agFileDirectory = "HMI\\System\\AgFileDir";
     private readonly object marker = "AUMEXELF";
@@ -68,20 +68,8 @@ namespace AsyncStateMachines
       [NotNull] IProgressMonitor progressMonitor,
       [NotNull] Action<Error> errorCallback)
     {
-      BuildCacheLoader.BoolAsyncStateMachine stateMachine = new BuildCacheLoader.BoolAsyncStateMachine();
-      stateMachine.owner = this;
-      stateMachine.projectFileName = projectFileName;
-      stateMachine.progressMonitor = progressMonitor;
-      stateMachine.errorCallback = errorCallback;
-      stateMachine.TaskBuilder = AsyncTaskMethodBuilder<bool>.Create();
-      // State -1 marks the machine as not yet started. Start runs it on the calling thread until
-      // its first incomplete await.
-      stateMachine.state = -1;
-      AsyncTaskMethodBuilder<bool> taskBuilder = stateMachine.TaskBuilder;
-      taskBuilder.Start<BuildCacheLoader.BoolAsyncStateMachine>(ref stateMachine);
-      // The caller gets the builder's task, which completes with the machine's bool result or
-      // carries its exception.
-      return stateMachine.TaskBuilder.Task;
+      // The body is BuildAsync (the readable rendering of this entry's state machine).
+      return this.BuildAsync(projectFileName, progressMonitor, errorCallback);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -168,39 +156,10 @@ namespace AsyncStateMachines
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    [System.Runtime.CompilerServices.AsyncStateMachine(typeof (BuildCacheLoader.BuildInternalState))]
     private Task<bool> BuildProjectInternalAsync(ProjectBuildContext buildContext, RuleContext ruleContext, IProgressMonitor progressMonitor, [NotNull] Action<Error> errorCallback, bool isHmiGimped = false)
     {
-      BuildCacheLoader.BuildInternalState stateMachine = new BuildCacheLoader.BuildInternalState();
-      stateMachine.Owner = this;
-      stateMachine.buildContext = buildContext;
-      stateMachine.ruleContext = ruleContext;
-      stateMachine.progressMonitor = progressMonitor;
-      stateMachine.isHmiGimped = isHmiGimped;
-      stateMachine.Builder = AsyncTaskMethodBuilder<bool>.Create();
-      stateMachine.State = -1;
-      AsyncTaskMethodBuilder<bool> builder = stateMachine.Builder;
-      builder.Start<BuildCacheLoader.BuildInternalState>(ref stateMachine);
-      return stateMachine.Builder.Task;
-    }
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    [System.Runtime.CompilerServices.AsyncStateMachine(typeof (BuildCacheLoader.CheckRulesStateMachine))]
-    private Task GenerateDeviceModelsAsync(ProjectBuildContext buildContext, IProgressMonitor progressMonitor, RuleContext ruleContext, bool isHmiGimped = false)
-    {
-      BuildCacheLoader.CheckRulesStateMachine stateMachine = new BuildCacheLoader.CheckRulesStateMachine();
-      stateMachine.Owner = this;
-      stateMachine.buildContext = buildContext;
-      stateMachine.progressMonitor = progressMonitor;
-      stateMachine.ruleContext = ruleContext;
-      stateMachine.isHmiGimped = isHmiGimped;
-      // This builder produces a plain Task, so completion carries no result, only success or the
-      // exception raised.
-      stateMachine.Builder = CreateAsyncTaskBuilder();
-      stateMachine.State = -1;
-      AsyncTaskMethodBuilder builder = stateMachine.Builder;
-      builder.Start<BuildCacheLoader.CheckRulesStateMachine>(ref stateMachine);
-      return stateMachine.Builder.Task;
+      // The body is Build (the readable rendering of this state machine).
+      return this.Build(buildContext, progressMonitor, ruleContext, isHmiGimped);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

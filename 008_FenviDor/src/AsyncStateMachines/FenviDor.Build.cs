@@ -10,7 +10,7 @@ namespace AsyncStateMachines {
 	using FormulaResolution;
 	using BuildPipeline;
 	using ErrorReporting;
-	using VariableTagBuild;
+	using VariableTagBuildLibrary;
 	using Torvoto.Infrastructure;
 	using Torvoto.Services;
 	using FenviDor.Asynchronous;
@@ -26,7 +26,7 @@ namespace AsyncStateMachines {
 	using FenviDor.Locating;
 
 	internal partial class BuildCacheLoader {
-	    private partial struct CheckRulesStateMachine : IAsyncStateMachine {
+	    private partial struct CheckRulesStateMachine {
             /// <summary>
             /// These helpers cast their object arguments, and a mismatched type throws
             /// InvalidCastException.
@@ -74,7 +74,7 @@ namespace AsyncStateMachines {
                 ((IotPlatformLabelChecker) a).Check((IRuleContext) b, (Location) c);
             }
             internal static object GetPendingItems(object a) {
-                return ((StudioServiceContainer) a).GetMacroPasswordService();
+                return ((BuildServices.HmiServiceContainer) a).MacroPasswordService();
             }
             internal static void LogError(object a, object b, object c) {
                 ((ILoggingService) a).Error(b, (Exception) c);
@@ -90,7 +90,7 @@ namespace AsyncStateMachines {
             }
             internal void RemoveBuildTags() {
                 IotPlatformVariableInfoDAL.DelIotPlatformVariableInfo();
-                IotPlatformVariableInfoDAL.BulkInsertBuildTagNeedToRemoveSql(VariableTagBuildLibraryService.GeneratedTagItems, VariableTagBuildLibraryService.UsedTagNames);
+                IotPlatformVariableInfoDAL.BulkInsertBuildTagNeedToRemoveSql(VariableTagBuildLibraryService.tagItemsByDevice, VariableTagBuildLibraryService.tagNamesByPosition);
             }
             [AsyncStateMachine(typeof(BuildStarterStateMachine))]
             internal Task BuildWindowAsync() {

@@ -143,9 +143,9 @@ namespace DownloadOperations
             if (task.Result)
             {
                 // The perf log entry started here is ended only inside the success branch, so it
-                // stays open when GetLatestModifyTime returns false.
+                // stays open when CreatePackage returns false.
                 PerfLog.StartPerfLog("打开ValneNix", 0);
-                if (((IDependencyResolver)dependencyResolver).Resolve<PackageService>().GetLatestModifyTime(buildDirectory, errorCallback))
+                if (((IDependencyResolver)dependencyResolver).Resolve<PackageService>().CreatePackage(buildDirectory, errorCallback))
                 {
                     progressMonitor.Progress = 100;
                     LaunchValneNix(buildDirectory, errorCallback);

@@ -93,7 +93,7 @@ namespace Packaging
 		{
 			if(projectFileName == null) {throw new ArgumentNullException("projectFileName");}
 
-			var productInformation = Fs.ProductInformation;
+			var productInformation = Fs.ProductInformation.Current;
 			// For this OEM the build mode is applied directly; any other OEM must first resolve it
 			// and aborts packaging if that fails.
 			if (productInformation.OemName == "307")
@@ -179,7 +179,7 @@ namespace Packaging
 				return;
 			}
 
-			PerfLog.AddPerfLog("Package Start", LogType.Force);
+			PerfLog.AddPerfLog("Package Start", LogType.Critical);
 
 			_buildMessageService.AppendLine(_stringParser.Parse("${res:Build_PackageProject}"));
 
@@ -202,7 +202,7 @@ namespace Packaging
 					PerfLog.EndPerfLog("PackageAsync().Decompile");
 
 					PerfLog.StartPerfLog("PackageAsync().Package", 0);
-					if (!_dependencyResolver.Resolve<PackageService>().zOqDgaivMo(projectPath, errorCallback))
+					if (!_dependencyResolver.Resolve<PackageService>().CreatePackage(projectPath, errorCallback))
 					{
 						PerfLog.EndPerfLog("PackageAsync().Package");
 						return;
@@ -248,7 +248,7 @@ namespace Packaging
 			}
 			_buildMessageService.AppendLine(string.Format(_stringParser.Parse("${res:Build_FinishPackage}"), viewModel.Model.FolderPath));
 
-			PerfLog.AddPerfLog("Package Finish", LogType.Force);
+			PerfLog.AddPerfLog("Package Finish", LogType.Critical);
         }
 
 		private void DeleteDllFileInMacroModelHmi(string macroModelHmiDirectory)

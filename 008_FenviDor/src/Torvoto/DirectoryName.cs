@@ -40,5 +40,11 @@ namespace Torvoto
         {
             return new DirectoryName(Path.Combine(this, directoryName));
         }
+
+        /// <summary>This folder's own name, the last part of its path (the packagers copy a setup folder under it).</summary>
+        public string GetDirectoryEntryName()
+        {
+            return Path.GetFileName(((string)this).TrimEnd('\\', '/'));
+        }
     }
 }

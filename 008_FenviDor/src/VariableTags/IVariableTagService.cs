@@ -12,6 +12,8 @@ namespace VariableTags
     {
         void SetVariableTagsCache(Dictionary<Guid, Dictionary<string, VariableTagItemCsvData>> variableTagsCache);
 
+        Dictionary<Guid, Dictionary<string, VariableTagItemCsvData>> GetVariableTagsCache();
+
         int GenerateVariableTagCsv(Guid deviceId, string filePath, AddressType addressType, int uiValFlag);
 
         int GetVariableTagIdByName(string name, Guid devId);

@@ -39,6 +39,7 @@ namespace FenviDor.Build
     using FenviDor.Utility;
 
     using Newtonsoft.Json;
+    using AddressViewModel = AddressViews.AddressViewModel;
 
     public class AddrMapService
     {
@@ -493,19 +494,19 @@ namespace FenviDor.Build
             var regType = Convert.ToByte(width);
             switch (register.MainAddressingMode)
             {
-                case AddressingModeType.Decimal:
+                case AddressingModeType.Bit:
                     regType |= 0;
                     break;
-                case AddressingModeType.Octal:
+                case AddressingModeType.Byte:
                     regType |= 16;
                     break;
-                case AddressingModeType.Hexadecimal:
+                case AddressingModeType.Word:
                     regType |= 32;
                     break;
-                case AddressingModeType.DecimalOctal:
+                case AddressingModeType.DWord:
                     regType |= 64;
                     break;
-                case AddressingModeType.DecimalHexadecimal:
+                case AddressingModeType.QWord:
                     regType |= 128;
                     break;
                 default:
@@ -542,7 +543,7 @@ namespace FenviDor.Build
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
                 services.SessionCache(),
-                ((IAddressInfo)viewModel.MainView()).IsReadOnly());
+                ((AddressInfos.IAddressInfo)viewModel.MainView()).IsReadOnly());
 
             return new FenviDor.Build.AddrMap.Reg
             {

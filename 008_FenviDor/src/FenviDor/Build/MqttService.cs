@@ -161,7 +161,7 @@ namespace FenviDor.Build
             var services = context.Services;
             bool addressFlag;
             AddressViewModel addressView = new AddressViewModel(bitAddress, (IReadonlyDeviceService)services.HmiProjectService(), (IReadonlyAddressLabelService)services.AddressLabelService(), (IDeviceTagService)services.DeviceTagLibraryService(), (IVariableTagService)services.SessionCache(), out addressFlag, false, null, null, false);
-            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), ((IAddressInfo)addressView.MainView()).IsReadOnly());
+            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), ((AddressInfos.IAddressInfo)addressView.MainView()).IsReadOnly());
             return GetReg(
                 res);
         }

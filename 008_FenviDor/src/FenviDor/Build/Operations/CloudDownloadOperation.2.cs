@@ -81,7 +81,7 @@ namespace FenviDor.Build.Operations
 
             // For OEM "307" the build-mode settings are applied directly; for others the user must
             // pick a build mode, and declining cancels the download before any state changes.
-            if (Services.Fs.ProductInformation.OemName == "307")
+            if (FenviDor.Services.Fs.ProductInformation.OemName == "307")
             {
                 dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
             }
@@ -159,7 +159,7 @@ namespace FenviDor.Build.Operations
                 return false;
             }
 
-            if (!dependencyResolver.Resolve<PackageService>().Package(directoryName, errorCallback))
+            if (!dependencyResolver.Resolve<PackageService>().CreatePackage(directoryName, errorCallback))
             {
                 return false;
             }
@@ -211,7 +211,7 @@ namespace FenviDor.Build.Operations
 
             // With a session already open, the stored refresh token is tried first; otherwise the
             // login dialog is shown. The cloud download dialog opens only after a confirmed login.
-            if (Services.Fs.AccountInformation.HasLoggedIn)
+            if (FenviDor.Services.Fs.AccountInformation.HasLoggedIn)
             {
                 if (await ReLoginAsync(loginDto.RefreshToken, wm, vm))
                 {
@@ -246,7 +246,7 @@ namespace FenviDor.Build.Operations
                 // The user lookup uses the fresh access token, so it must follow the refresh.
                 var user = await HttpClientHelper.TryGetAsyncByToken<UserDto>("/api/firmware/account/getuser", tokenRefresher.Access_Token);
 
-                Services.Fs.AccountInformation.SetLoginState(true, tokenRefresher.Access_Token, user.Name);
+                FenviDor.Services.Fs.AccountInformation.SetLoginState(true, tokenRefresher.Access_Token, user.Name);
                 return true;
             }
             catch
