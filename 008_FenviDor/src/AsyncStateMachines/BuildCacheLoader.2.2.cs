@@ -7,10 +7,8 @@ using FenviDor.Hmi.Models.IotPlatformLabel;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Utility;
-using ModelHosting;
 using BuildPipeline;
 using ErrorReporting;
-using Rules2;
 
 namespace AsyncStateMachines
 {

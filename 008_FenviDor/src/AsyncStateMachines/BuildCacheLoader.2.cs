@@ -96,7 +96,7 @@ namespace AsyncStateMachines
             PrinterConfig printerConfig = ((IEnumerable<PrinterConfig>)GetPrinterConfigInstance()).FirstOrDefault(new Func<PrinterConfig, bool>(state.IsSamePrinterDriver));
             if (printerConfig == null)
             {
-                BuildErrors.LocatedBuildException exception = new BuildErrors.LocatedBuildException();
+                LocationState.LocationFrames exception = new LocationState.LocationFrames();
                 VisitTabItemLocation(exception, FenviDor.Hmi.Models.Device.DeviceLocationTable.PrinterSetting);
                 VisitIdentityLocation(exception, FenviDor.Hmi.Locating.RootLocationTable.Devices);
                 throw exception;
@@ -122,7 +122,7 @@ namespace AsyncStateMachines
                 IPlcConfiguration plcConfiguration = (IPlcConfiguration)GetEthernetServicePlcConfig(GetDeviceConfigurationService(), GetEthernetPlcId(ethernetServiceInfo));
                 if (plcConfiguration == null)
                 {
-                    BuildErrors.LocatedBuildException exception = new BuildErrors.LocatedBuildException();
+                    LocationState.LocationFrames exception = new LocationState.LocationFrames();
                     VisitTabItemLocation(exception, FenviDor.Hmi.Models.Device.DeviceLocationTable.ServiceSetting);
                     VisitIdentityLocation(exception, FenviDor.Hmi.Locating.RootLocationTable.Devices);
                     throw exception;

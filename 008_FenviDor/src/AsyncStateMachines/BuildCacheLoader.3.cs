@@ -39,7 +39,7 @@ namespace AsyncStateMachines
                 // InternetPLC tab under Devices.
                 if (plcConfiguration == null)
                 {
-                    BuildErrors.LocatedBuildException error = new BuildErrors.LocatedBuildException();
+                    LocationState.LocationFrames error = new LocationState.LocationFrames();
                     VisitTabItemLocation(error, FenviDor.Hmi.Models.Device.DeviceLocationTable.InternetPLC);
                     VisitIdentityLocation(error, FenviDor.Hmi.Locating.RootLocationTable.Devices);
                     throw error;
@@ -122,7 +122,7 @@ namespace AsyncStateMachines
                     FenviDor.Hmi.Device.Configuration.IPlcConfiguration plcConfiguration = (FenviDor.Hmi.Device.Configuration.IPlcConfiguration)GetSerialPlcConfig(deviceConfigurationService, GetPortPlcId(port));
                     if (plcConfiguration == null)
                     {
-                        BuildErrors.LocatedBuildException error = new BuildErrors.LocatedBuildException();
+                        LocationState.LocationFrames error = new LocationState.LocationFrames();
                         VisitIdentityLocation(error, FenviDor.Hmi.Locating.RootLocationTable.Devices);
                         InvokeHelperVoid(GetPortId4(port), error);
                         throw error;
@@ -146,7 +146,7 @@ namespace AsyncStateMachines
                     FenviDor.Hmi.Device.Configuration.IPlcConfiguration slaveConfiguration = (FenviDor.Hmi.Device.Configuration.IPlcConfiguration)GetSlaveSerialPlcConfig(deviceConfigurationService, GetPortPlcId(port));
                     if (slaveConfiguration == null)
                     {
-                        BuildErrors.LocatedBuildException error = new BuildErrors.LocatedBuildException();
+                        LocationState.LocationFrames error = new LocationState.LocationFrames();
                         VisitIdentityLocation(error, FenviDor.Hmi.Locating.RootLocationTable.Devices);
                         InvokeHelperVoid(GetPortId4(port), error);
                         throw error;

@@ -148,7 +148,7 @@ namespace AsyncStateMachines
 
         internal static object GetInnerObject(object a)
         {
-            return ((BuildErrors.LocatedBuildException)a).GetInnerObject();
+            return ((LocationState.LocationFrames)a).IdentityLocationFrame;
         }
 
         internal static bool AreIdentityFramesEqual(object a, object b)
@@ -161,7 +161,7 @@ namespace AsyncStateMachines
 
         internal static object ExtractValue(object a)
         {
-            return ((BuildErrors.LocatedBuildException)a).ExtractValue();
+            return ((LocationState.LocationFrames)a).ComponentLocationFrame;
         }
 
         internal static bool AreComponentFramesDifferent(object a, object b)
@@ -178,12 +178,12 @@ namespace AsyncStateMachines
 
         internal static object GetBoxedValue(object a)
         {
-            return ((BuildErrors.LocatedBuildException)a).GetBoxedValue();
+            return ((LocationState.LocationFrames)a).WindowLocationFrame;
         }
 
         internal static object GetWrappedItem(object a)
         {
-            return ((BuildErrors.LocatedBuildException)a).GetWrappedItem();
+            return ((LocationState.LocationFrames)a).TabItemLocationFrame;
         }
 
         internal static bool AreTabItemFramesDifferent(object a, object b)

@@ -270,7 +270,7 @@ namespace AsyncStateMachines
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void ClearItemSequenceMap(object a)
         {
-            ((Dictionary<String, IEnumerable<TextRendering.FontText>>) a).Clear();
+            ((Dictionary<String, IEnumerable<FontItems.FontText>>) a).Clear();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -346,7 +346,7 @@ namespace AsyncStateMachines
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void ClearStringListMap(object a)
         {
-            ((Dictionary<String, List<TextLibraryCache.TextLibraryService.StringTableEntry>>) a).Clear();
+            ((Dictionary<String, List<TextLibraryService.TextLibraryService2.StringTableEntry>>) a).Clear();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -420,7 +420,7 @@ namespace AsyncStateMachines
             private BuildCallContext context;
             public Action<Error> errorCallback;
             private HMIConfig hmiConfig;
-            private PackageFinder.BuildStepTracker stepTracker;
+            private ProjectMetadata.ProjectMetadataManager stepTracker;
             private IAnalyticsMonitorTrackedFeature analyticsFeature;
             private object result;
             private int step;

@@ -69,7 +69,7 @@ namespace AsyncStateMachines
 			buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.Start}"));
 
 			StartPerfLog2("buildFileManager.AnyFileChanged_1", 0);
-			PackageFinder.BuildStepTracker stepTracker = ((IDependencyResolver)dependencyResolver).Resolve<PackageFinder.BuildStepTracker>();
+			ProjectMetadata.ProjectMetadataManager stepTracker = ((IDependencyResolver)dependencyResolver).Resolve<ProjectMetadata.ProjectMetadataManager>();
 			stepTracker.Initialize((DirectoryName)GetParentDirectory2(projectFileName));
 			// The up-to-date path returns before the try, so neither the finally block nor the
 			// feature tracking runs. The address map is still exported.
@@ -331,7 +331,7 @@ namespace AsyncStateMachines
 					buildMessageService.AppendLine((string)GetExceptionMessage(exception));
 					return false;
 				}
-				catch (BuildErrors.LocatedBuildException exception)
+				catch (LocationState.LocationFrames exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
 					buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.NotFinish}"));

@@ -110,7 +110,7 @@ namespace AsyncStateMachines
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    private string GetLocationErrorMessage(BuildErrors.LocatedBuildException codeManagerOperator)
+    private string GetLocationErrorMessage(LocationState.LocationFrames codeManagerOperator)
     {
       // The message resource is chosen by the root frame. Window failures name the window, and
       // also the component when one is present; global settings failures describe the item.

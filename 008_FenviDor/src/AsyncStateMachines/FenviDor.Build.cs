@@ -7,7 +7,6 @@ namespace AsyncStateMachines {
 	using BinBuild;
 	using DeviceHosting;
 	using ElapsedTiming;
-	using FormulaResolution;
 	using BuildPipeline;
 	using ErrorReporting;
 	using VariableTagBuildLibrary;
