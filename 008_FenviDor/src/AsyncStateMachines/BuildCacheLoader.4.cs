@@ -33,7 +33,7 @@ namespace AsyncStateMachines
             // errors, and the original exception is not attached.
             try
             {
-                if (GetKeyboardPortType(filter.keyboardModel) == KeyboardPortType.NoKeyboard)
+                if (GetKeyboardPortType(filter.keyboardModel) == KeyboardPortType.None)
                 {
                     return;
                 }
@@ -66,7 +66,7 @@ namespace AsyncStateMachines
             }
             catch (Exception)
             {
-                throw new DeviceConfigurationMissingException((string)ConcatThreeStrings("Keyboard driver: ", filter.keyboardModel.Name, " not found."));
+                throw new DeviceConfigurationMissingException((string)ConcatThreeStrings("Keyboard driver: ", filter.keyboardModel.DriverName, " not found."));
             }
         }
 

@@ -49,11 +49,11 @@ namespace AsyncStateMachines
 				PauseThread(1000);
 			}
 
-			object currentHmiInfo = GetCurrentHmiInfo2();
-			HMIConfig hmiConfig = currentHmiInfo == null ? null : (HMIConfig)GetHmiConfig3(currentHmiInfo);
+			object currentHmiInfo = GetCurrentHmiInfo();
+			HMIConfig hmiConfig = currentHmiInfo == null ? null : (HMIConfig)GetHmiConfig2(currentHmiInfo);
 			// The compatible model is set only when the HMI config lists at least one sub CPU.
 			// Missing HMI info or a null list counts as none.
-			if (hmiConfig != null && hmiConfig.SubCPUs != null && GetSubCpuCount2(hmiConfig.SubCPUs) > 0)
+			if (hmiConfig != null && hmiConfig.SubCPUs != null && GetSubCpuCount(hmiConfig.SubCPUs) > 0)
 			{
 				FsProjectService.IsProjectCompatibleModel = true;
 			}
@@ -66,7 +66,7 @@ namespace AsyncStateMachines
 			AddPerfLog2("Build Start", LogType.Info);
 			StartPerfLog2("Build Start Log==>", 1);
 			ClearErrorPad(errorPad);
-			buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.Start}"));
+			buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Start}"));
 
 			StartPerfLog2("buildFileManager.AnyFileChanged_1", 0);
 			ProjectMetadata.ProjectMetadataManager stepTracker = ((IDependencyResolver)dependencyResolver).Resolve<ProjectMetadata.ProjectMetadataManager>();
@@ -76,8 +76,8 @@ namespace AsyncStateMachines
 			if (!IsRecompileBuild2() && !HasChangedMetadataFiles(stepTracker) && FsProjectService.IsSameBiuldModel)
 			{
 				new AddrMapService().Export();
-				buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build_Output_BuildUpToDate}"));
-				buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.Finish}"));
+				buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build_Output_BuildUpToDate}"));
+				buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Finish}"));
 				return true;
 			}
 			// The recompile request is cleared only after the skip check. A pending recompile
@@ -100,13 +100,13 @@ namespace AsyncStateMachines
 					BuildPipeline.ProjectBuildContext subCpuContext = (BuildPipeline.ProjectBuildContext)GetBuildServiceContainer(GetBuildServiceInstance2());
 					EndPerfLog2("buildContext.InitializeAsync_2");
 
-					SetTaskName(progressMonitor, ParseString2(configTemplate, "${res:Build_ValidatingTaskName}"));
+					SetTaskName(progressMonitor, ParseString(configTemplate, "${res:Build_ValidatingTaskName}"));
 					bool hasErrors = IsDeviceGimped2(GetHmiProjectFromContext(GetBuildContextServices(subCpuContext)), GetHmiProjectId(GetModel2(GetProjectSettings(GetBuildContextServices(subCpuContext)))));
 					// The macro warning is shown only when validation flagged the device and the
 					// device list uses macros. hasErrors also blocks the macro run further down.
 					if (hasErrors && HasMacroFlag(GetDeviceList(GetBuildContextServices(subCpuContext))))
 					{
-						AddWarningResult2(GetBuildTargetName(GetBuildServiceInstance2()), ParseString2(configTemplate, "${res:Build_UnsupportMacroHint}"), new Location());
+						AddWarningResult2(GetBuildTargetName(GetBuildServiceInstance2()), ParseString(configTemplate, "${res:Build_UnsupportMacroHint}"), new Location());
 						RefreshErrors2(GetBuildTargetName(GetBuildServiceInstance2()));
 					}
 					RunExternalInitializer();
@@ -129,7 +129,7 @@ namespace AsyncStateMachines
 					await RunRulesAsync(context.ruleContext);
 					if (HasErrors(context.ruleContext))
 					{
-						buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.NotFinish}"));
+						buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.NotFinish}"));
 						RefreshErrors2(context.ruleContext);
 						BringErrorPadToFront(errorPad);
 						return false;
@@ -146,7 +146,7 @@ namespace AsyncStateMachines
 						return validateResult.Value;
 					}
 
-					DirectoryName sourceDirectory = (DirectoryName)UnwrapPathHelper(ToPathString2(GetBuildContextInfo(subCpuContext)));
+					DirectoryName sourceDirectory = (DirectoryName)UnwrapPathHelper(ToPathString(GetBuildContextInfo(subCpuContext)));
 					DirectoryName targetDirectory = null;
 					try
 					{
@@ -155,7 +155,7 @@ namespace AsyncStateMachines
 						if (FsProjectService.ProjectBuildModeId != 0)
 						{
 							GetBuildOutputDir(GetBuildServiceInstance2());
-							DirectoryName subbinDirectory = new DirectoryName((string)CombinePaths2(ToPathString2(GetBuildContextInfo(subCpuContext)), "Subbin"));
+							DirectoryName subbinDirectory = new DirectoryName((string)CombinePaths(ToPathString(GetBuildContextInfo(subCpuContext)), "Subbin"));
 							if (DirectoryExists2(fileService, subbinDirectory))
 							{
 								DeleteDirectory2(fileService, subbinDirectory, false);
@@ -179,8 +179,8 @@ namespace AsyncStateMachines
 						{
 							context.subCpuBuildContext = (BuildPipeline.ProjectBuildContext)GetBuildOutputDir(GetBuildServiceInstance2());
 							Converters4.PathResolver.SetCpuIndex(0, null);
-							ClearOrCreateDirectoryAt(fileService, CreateDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext))), configTemplate);
-							targetDirectory = (DirectoryName)ToDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)));
+							ClearOrCreateDirectoryAt(fileService, CreateDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext))), configTemplate);
+							targetDirectory = (DirectoryName)ToDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)));
 
 							StartPerfLog2("MacroService.Check_7", 0);
 							// Macros run only when neither the rule check nor the device
@@ -188,7 +188,7 @@ namespace AsyncStateMachines
 							if (!HasErrors(context.ruleContext) && !hasErrors)
 							{
 								context.ruleContext.CurrentSubCPUIndex = 0;
-								SetOutputDir(context.ruleContext, CombinePaths2(ToPathString2(CreateDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)))), "Macro"));
+								SetOutputDir(context.ruleContext, CombinePaths(ToPathString(CreateDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)))), "Macro"));
 								await FenviDor.TaskExtensions.Run<Task>(context.ExecuteAsync);
 							}
 							EndPerfLog2("MacroService.Check_7");
@@ -200,8 +200,8 @@ namespace AsyncStateMachines
 							// copies the main output.
 							if (GetAdjustedColor(GetHelperServices(GetCurrentHelperInstance())) == 24)
 							{
-								DirectoryName subCpuBin = new DirectoryName((string)CombinePaths2(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)), "Bin"));
-								DirectoryName subCpuBinOut = (DirectoryName)CreateDirectoryName(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)));
+								DirectoryName subCpuBin = new DirectoryName((string)CombinePaths(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)), "Bin"));
+								DirectoryName subCpuBinOut = (DirectoryName)CreateDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)));
 								if (DirectoryExists2(fileService, subCpuBin))
 								{
 									if (!DirectoryExists2(fileService, subCpuBinOut))
@@ -215,14 +215,14 @@ namespace AsyncStateMachines
 										// An empty runtime name keeps mplayer. Any name other than
 										// "a8", compared case-insensitively, removes it.
 										string mplayerPlugInName = string.Empty;
-										if (hmiConfig != null && hmiConfig.SubCPUs != null && GetSubCpuCount2(hmiConfig.SubCPUs) > 0)
+										if (hmiConfig != null && hmiConfig.SubCPUs != null && GetSubCpuCount(hmiConfig.SubCPUs) > 0)
 										{
 											mplayerPlugInName = (string)GetRuntime(hmiConfig.SubCPUs[0]);
 										}
 
 										if (!IsNullOrEmptyString2(mplayerPlugInName) && !StringEquals("a8", mplayerPlugInName, StringComparison.OrdinalIgnoreCase))
 										{
-											string mplayerPath = (string)CombinePaths2(ToPathString2(subCpuBinOut), "mplayer");
+											string mplayerPath = (string)CombinePaths(ToPathString(subCpuBinOut), "mplayer");
 											if (FileExists2(mplayerPath))
 											{
 												DeleteFile(mplayerPath);
@@ -252,7 +252,7 @@ namespace AsyncStateMachines
 								// nothing is copied.
 								if (DirectoryExists2(fileService, sourceDirectory))
 								{
-									DirectoryName destPath = (DirectoryName)UnwrapPathHelper(ToPathString2(GetBuildContextInfo(context.subCpuBuildContext)));
+									DirectoryName destPath = (DirectoryName)UnwrapPathHelper(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)));
 									if (!DirectoryExists2(fileService, destPath))
 									{
 										CreateDirectory2(fileService, destPath);
@@ -273,7 +273,7 @@ namespace AsyncStateMachines
 					// leaves no record.
 					SaveStepTracker(stepTracker);
 					ExportVariableTags(subCpuContext, targetDirectory);
-					buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.Finish}"));
+					buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Finish}"));
 					Converters3.BuildLog.IsLogging = false;
 					Converters3.BuildLog.IsDetailLogging = false;
 					EndFeatureTracking(analyticsFeature);
@@ -299,7 +299,7 @@ namespace AsyncStateMachines
 				catch (ImportImageException exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
-					buildMessageService.AppendLine((string)ParseString2(GetStringParser(), "${res:SplashScreenImageSizeError}"));
+					buildMessageService.AppendLine((string)ParseString(GetStringParser(), "${res:SplashScreenImageSizeError}"));
 					// Opens the splash screen settings so the image size can be corrected.
 					AppService.Invoke<IViewContent>("OpenConfigSplashScreen", new object[0]);
 					return false;
@@ -307,7 +307,7 @@ namespace AsyncStateMachines
 				catch (CultureNotFoundException exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
-					buildMessageService.AppendLine((string)ConcatStrings2("LCID='", exception.InvalidCultureId.ToString(), ParseString2(GetStringParser(), "${res:CultureNotFound}")));
+					buildMessageService.AppendLine((string)ConcatStrings2("LCID='", exception.InvalidCultureId.ToString(), ParseString(GetStringParser(), "${res:CultureNotFound}")));
 					// Opens the HMI configuration view at the page given by this id, where the
 					// language setting can be changed.
 					AppService.Invoke<IViewContent>("OpenHMIConfigurationView", new object[] { new Guid("3872b68c-2e31-4cd0-9c56-6718b7835ce5") });
@@ -316,13 +316,13 @@ namespace AsyncStateMachines
 				catch (FsProjectFileLostException exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
-					buildMessageService.AppendLine((string)FormatWith2(ParseString2(GetStringParser(), "${res:ProjectBuilding_FileLost}"), new object[] { GetLostFilePath(exception) }));
+					buildMessageService.AppendLine((string)FormatWith2(ParseString(GetStringParser(), "${res:ProjectBuilding_FileLost}"), new object[] { GetLostFilePath(exception) }));
 					return false;
 				}
 				catch (FsImageFileInvalidException exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
-					buildMessageService.AppendLine((string)FormatWith2(ParseString2(GetStringParser(), "${res:Building_InvalidImageFile}"), new object[] { GetImageFilePath(exception) }));
+					buildMessageService.AppendLine((string)FormatWith2(ParseString(GetStringParser(), "${res:Building_InvalidImageFile}"), new object[] { GetImageFilePath(exception) }));
 					return false;
 				}
 				catch (FsDuplicateDataExcption exception)
@@ -334,12 +334,12 @@ namespace AsyncStateMachines
 				catch (LocationState.LocationFrames exception)
 				{
 					LogError2(logger, "Build Failed.", exception);
-					buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build.Output.NotFinish}"));
+					buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.NotFinish}"));
 					// Errors located in the splash screen only print a message and do not try to
 					// navigate.
 					if (AreLocationFramesEqual(GetFrameLocation(exception), FenviDor.Hmi.Locating.RootLocationTable.SplashScreen))
 					{
-						buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:SplashScreen_PictureException}"));
+						buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:SplashScreen_PictureException}"));
 						return false;
 					}
 					buildMessageService.AppendLine(GetLocationErrorMessage(exception));
@@ -351,7 +351,7 @@ namespace AsyncStateMachines
 						return false;
 					}
 
-					object currentProject = GetCurrentProject2(GetProjectService());
+					object currentProject = GetCurrentProject(GetProjectService());
 					// Without an open project the build still fails, but no navigation takes
 					// place.
 					Task tfLocate = currentProject == null
@@ -366,7 +366,7 @@ namespace AsyncStateMachines
 				catch (Exception exception)
 				{
 					LogError2(logger, "Unexpected build error.", exception);
-					buildMessageService.AppendLine((string)ParseString2(configTemplate, "${res:Build_BuildFailed}"));
+					buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build_BuildFailed}"));
 					return false;
 				}
 			}
