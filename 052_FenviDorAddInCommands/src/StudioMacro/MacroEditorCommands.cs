@@ -52,7 +52,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 PopupLoginWindow();
                 return;
             }
-            var loginDto= LoadDto<LoginDto>(LoginData.LoginSettings);
+            var loginDto= LoginData.LoginSettings.LoadDto<LoginDto>();
             if (loginDto is null || !loginDto.IsLoggedIn)
             {
                 PopupLoginWindow();
@@ -109,7 +109,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             var winMgr = Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
 
-            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
+            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoginData.LoginSettings.LoadDto<LoginDto>() : new LoginDto();
             var loginVm = new LoginPopupViewModel
             {
                 Model = Infrastructure.IoC.Resolve<LoginInfo>().Load(new LoginData(loginData))
@@ -307,7 +307,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         private static bool EnsureLoggedIn()
         {
             var loginDto = System.IO.File.Exists(LoginData.LoginSettings)
-                ? LoadDto<LoginDto>(LoginData.LoginSettings)
+                ? LoginData.LoginSettings.LoadDto<LoginDto>()
                 : null;
 
             LoggingService.Error(string.Format("AI编辑器 EnsureLoggedIn: dto={0}, IsLoggedIn={1}, ",
@@ -515,7 +515,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
         {
             LoggingService.Error("AI编辑器: 准备弹出登录窗口");
             var winMgr = Infrastructure.IoC.Resolve<Caliburn.Micro.IWindowManager>();
-            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoadDto<LoginDto>(LoginData.LoginSettings) : new LoginDto();
+            var loginData = System.IO.File.Exists(LoginData.LoginSettings) ? LoginData.LoginSettings.LoadDto<LoginDto>() : new LoginDto();
             var loginVm = new LoginPopupViewModel
             {
                 Model = Infrastructure.IoC.Resolve<LoginInfo>().Load(new LoginData(loginData))
