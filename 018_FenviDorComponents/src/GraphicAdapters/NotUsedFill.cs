@@ -55,9 +55,9 @@ namespace FenviDor.Components.GraphicAdapters
         /// </summary>
         public BackgroundFillType FillType
         {
-            // The fixed values here, Transparent, VerticalDown, Solid and index 0, are what
+            // The fixed values here, None, Vertical, Solid and index 0, are what
             // bindings show for a shape with no fill.
-            get { return BackgroundFillType.Transparent; }
+            get { return BackgroundFillType.None; }
             set { }
         }
 
@@ -66,7 +66,7 @@ namespace FenviDor.Components.GraphicAdapters
         /// </summary>
         public GradientOrientationType GradientOrientation
         {
-            get { return GradientOrientationType.VerticalDown; }
+            get { return GradientOrientationType.Vertical; }
             set { }
         }
 

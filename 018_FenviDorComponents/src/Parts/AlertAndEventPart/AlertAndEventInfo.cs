@@ -507,17 +507,17 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                 // The query settings apply only to the Emergency5Alarm and AllAlarm categories.
                 // With any other category the query group is reported as not in effect. This reads
                 // NormalInfo without a null check, so NormalInfo must already be loaded.
-                return NormalInfo.AlarmCategory == AlarmCategory.Emergency5Alarm || NormalInfo.AlarmCategory == AlarmCategory.AllAlarm;
+                return NormalInfo.AlarmCategory == AlarmCategory.History || NormalInfo.AlarmCategory == AlarmCategory.HistoryWithStatistics;
             }
             if (property == TableDrawingProperty)
             {
                 // Table drawing applies to Emergency5Alarm, RealTimeEvent, RealTimeAlarm and
                 // AllAlarm. For any other category it is reported as not in effect.
-                return NormalInfo.AlarmCategory == AlarmCategory.Emergency5Alarm ||
-                    NormalInfo.AlarmCategory == AlarmCategory.RealTimeEvent ||
-                     NormalInfo.AlarmCategory == AlarmCategory.RealTimeAlarm
+                return NormalInfo.AlarmCategory == AlarmCategory.History ||
+                    NormalInfo.AlarmCategory == AlarmCategory.Latest ||
+                     NormalInfo.AlarmCategory == AlarmCategory.Statistics
                      || NormalInfo.AlarmCategory ==
-                     AlarmCategory.Emergency5Alarm || NormalInfo.AlarmCategory == AlarmCategory.AllAlarm;
+                     AlarmCategory.History || NormalInfo.AlarmCategory == AlarmCategory.HistoryWithStatistics;
             }
             return base.IsPropertyEffective(property);
         }

@@ -298,9 +298,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                 // Files saved before version 1 may still carry ControlMenuPasswordKeyboard; it is
                 // mapped to ControlMenuPasswordLogOn before the type is read at line 280, so older
                 // projects load with the current kind. This mutates the passed DTO.
-                if (alertAndEventItemDto.Version < 1 && alertAndEventItemDto.AlertAndEventType == AlertAndEventTypesDto.ControlMenuPasswordKeyboard)
+                if (alertAndEventItemDto.Version < 1 && alertAndEventItemDto.AlertAndEventType == AlertAndEventTypesDto.ConfirmMethod)
                 {
-                    alertAndEventItemDto.AlertAndEventType = AlertAndEventTypesDto.ControlMenuPasswordLogOn;
+                    alertAndEventItemDto.AlertAndEventType = AlertAndEventTypesDto.ConfirmationType;
                 }
 
                 // IsEnabled is not read from or written to the DTO, so it keeps its default after

@@ -30,7 +30,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             switch (alarmCategory)
             {
                 case AlarmCategory.History:
-                case AlarmCategory.Recent:
+                case AlarmCategory.HistoryWithStatistics:
                     alertAndEventItemList = alertAndEventTypesEnums.Where(t => 
                     t != AlertAndEventTypes.TriggerStatus
                     && t != AlertAndEventTypes.ConfirmStatus
@@ -47,12 +47,12 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                              return alertAndEventItem;
                          });
                     break;
-                // The Current category keeps the status, restore and confirm columns but drops
-                // RecoverCount and ContinuedTime.
+                // The Latest category keeps the status, restore and confirm columns but drops
+                // EventOccurCount and ContinuedTime.
                 case AlarmCategory.
-                Current:
+                Latest:
                     alertAndEventItemList = alertAndEventTypesEnums.Where(t => 
-                    t != AlertAndEventTypes.RecoverCount
+                    t != AlertAndEventTypes.EventOccurCount
                     && t != AlertAndEventTypes.ContinuedTime).Select(x =>
                          {
                              var alertAndEventItem = AlertAndEventItem.CreateAsChild();
@@ -62,9 +62,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                              return alertAndEventItem;
                          });
                     break;
-                // ConfirmDate is listed twice; the second test has no further effect. Confirmed
-                // also drops the two Grid occurrence columns, which History and Recent keep.
-                case AlarmCategory.Confirmed:
+                // ConfirmDate is listed twice; the second test has no further effect. Marquee
+                // also drops the two occurrence columns, which History and HistoryWithStatistics keep.
+                case AlarmCategory.Marquee:
                     alertAndEventItemList =
                         alertAndEventTypesEnums.Where(t =>
                             t != AlertAndEventTypes.TriggerStatus
@@ -72,8 +72,8 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                             && t != AlertAndEventTypes.RestoreDate
                             && t != AlertAndEventTypes.RestoreTime
                             && t != AlertAndEventTypes.ConfirmDate
-                            && t != AlertAndEventTypes.EventOccurDateGrid
-                            && t != AlertAndEventTypes.EventOccurTimeGrid
+                            && t != AlertAndEventTypes.EventOccurDate
+                            && t != AlertAndEventTypes.EventOccurTime
                             && t != AlertAndEventTypes.ConfirmDate
                             && t != AlertAndEventTypes.ConfirmTime).Select(x =>
                          {
@@ -84,9 +84,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                              return alertAndEventItem;
                          });
                     break;
-                // Reservation applies no per-category filter, so every type except
+                // Statistics applies no per-category filter, so every type except
                 // MultiColumnContinuedTime becomes a visible column.
-                case AlarmCategory.Reservation:
+                case AlarmCategory.Statistics:
                     alertAndEventItemList = alertAndEventTypesEnums.Select(x =>
                          {
                              var alertAndEventItem = AlertAndEventItem.CreateAsChild();
@@ -115,22 +115,22 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                 case AlertAndEventTypes.RowNo:
                     item.TitleDescription.Add(1, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.RowNo}"));
                     break;
-                case AlertAndEventTypes.SerialNo:
+                case AlertAndEventTypes.EventIndex:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:序号}"));
                     break;
-                case AlertAndEventTypes.AlertId:
+                case AlertAndEventTypes.EventNo:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:编号}"));
                     break;
-                case AlertAndEventTypes.AlertGroup:
+                case AlertAndEventTypes.EventGroup:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:组别}"));
                     break;
-                case AlertAndEventTypes.AlertLevel:
+                case AlertAndEventTypes.EventLevel:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:级别}"));
                     break;
-                case AlertAndEventTypes.EventOccurDateGrid:
+                case AlertAndEventTypes.EventOccurDate:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.EventOccurDate}"));
                     break;
-                case AlertAndEventTypes.EventOccurTimeGrid:
+                case AlertAndEventTypes.EventOccurTime:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.AlertAndEventTypes.EventOccurTime}"));
                     break;
                 case AlertAndEventTypes.TriggerStatus:
@@ -139,10 +139,10 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                 case AlertAndEventTypes.ConfirmStatus:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:AlertAndEventType.ConfirmStatus}"));
                     break;
-                case AlertAndEventTypes.RecoverCount:
+                case AlertAndEventTypes.EventOccurCount:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:计数}"));
                     break;
-                case AlertAndEventTypes.AlertContent:
+                case AlertAndEventTypes.EventContent:
                     item.TitleDescription.Add(1, StringParser.Parse("${res:内容}"));
                     break;
                 case AlertAndEventTypes.RestoreDate:
@@ -169,7 +169,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         /// </summary>
         public void MergeFrom(AlertAndEventItemCollection lastEventItems)
         {
-            lastEventItems.ForEach(x =>
+            lastEventItems.ToList().ForEach(x =>
             {
                 var item = this.FirstOrDefault(t => t.AlertAndEventType == x.AlertAndEventType);
                 if (item == null) return;
@@ -192,9 +192,8 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
 			}
 			var list = alertAndEventItemDtoList as IList<AlertAndEventItemDto> ?? alertAndEventItemDtoList.ToList();
             // Only the first DTO's Version is checked, so a version-0 first entry sends the whole
-            // list down the old-format path. An empty list throws here, because index 0 does not
-            // exist.
-            if (list.ToList()[0].Version == 0)
+            // list down the old-format path. An empty list loads as an empty collection.
+            if (list.Count > 0 && list[0].Version == 0)
             {
                 SyncOldVersion(list);
                 return;
@@ -214,9 +213,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             foreach (var dto in alertAndEventItemDtos)
             {
                 Add(AlertAndEventItem.FetchAsChild(dto));
-                // The ConfirmStatus column goes right after RenewCount, so it sits next to that
+                // The ConfirmStatus column goes right after EventOccurCount, so it sits next to that
                 // column in the upgraded order.
-                if (dto.AlertAndEventType == AlertAndEventTypesDto.RenewCount)
+                if (dto.AlertAndEventType == AlertAndEventTypesDto.EventOccurCount)
                 {
                     var alertAndEventItem = AlertAndEventItem.CreateAsChild();
                     alertAndEventItem.IsVisible = false;

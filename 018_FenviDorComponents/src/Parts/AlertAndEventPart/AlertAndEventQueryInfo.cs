@@ -302,11 +302,11 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             {
                 var target = (AlertAndEventQueryInfo) t.Target;
 
-                // This address is required only when search is on and the type is Comprehensive,
+                // This address is required only when search is on and the type is SearchByControlRegister,
                 // the same condition IsPropertyEffective uses. A null or empty abbreviation counts
                 // as unset.
                 if (target.UseSearchFunction 
-                    && target.SearchTagType == SearchAlertAndEventQueryType.Comprehensive 
+                    && target.SearchTagType == SearchAlertAndEventQueryType.SearchByControlRegister 
                     && string.IsNullOrEmpty(target.SearchControlRegisterAddress.Abbreviation))
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.Error_Address}"));
             }));
@@ -381,7 +381,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             // These conditions match the rule conditions, so an address the rules never require is
             // reported as not effective.
             if (property == SearchControlRegisterAddressProperty)
-                return UseSearchFunction && SearchTagType == SearchAlertAndEventQueryType.Comprehensive;
+                return UseSearchFunction && SearchTagType == SearchAlertAndEventQueryType.SearchByControlRegister;
 
             if (property == RegisterBitAddressProperty)
                 return UseSearchFunction;
@@ -431,7 +431,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                     SubDirectoryPDF = "PDF_EVENT",
                     CustomFileNameAddressPDF = new AddressInfoDto()
                     {
-                        DataType = DataTypeDto.AsciiString,
+                        DataType = DataTypeDto.String,
                         DataTypeIsVisible = false,
                         WordCount = 16,
                     },
@@ -488,18 +488,18 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         //设置模型因查询类型而改变的查询条件寄存器步长
         private void SetModelSearchRegWordCount()
         {
-            // The step depends on the query type. RegisterTrigger needs 3 words, SystemTime and
-            // Comprehensive need 12, and any other type needs 1. RegCount and the word count are
+            // The step depends on the query type. NormalSearch needs 3 words, the two rolling searches
+            // need 12, and any other type needs 1. RegCount and the word count are
             // always set equal.
             switch (SearchTagType)
             {
-                case SearchAlertAndEventQueryType.RegisterTrigger:
+                case SearchAlertAndEventQueryType.NormalSearch:
                     SearchRegisterAddress.RegCount = 3;
                     SearchRegisterAddress.SetWordCount(3);
                     break;
 
-                case SearchAlertAndEventQueryType.SystemTime:
-                case SearchAlertAndEventQueryType.Comprehensive:
+                case SearchAlertAndEventQueryType.RollingNormalSearch:
+                case SearchAlertAndEventQueryType.RollingPromoteAlarmSearch:
                     SearchRegisterAddress.RegCount = 12;
                     SearchRegisterAddress.SetWordCount(12);
                     break;
@@ -518,13 +518,13 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             // two switches must be changed together.
             switch (alertAndEventQueryInfoDto.SearchTagType)
             {
-                case SearchAlertAndEventQueryTypeDto.RegisterTrigger:
+                case SearchAlertAndEventQueryTypeDto.NormalSearch:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 3;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 3;
                     break;
 
-                case SearchAlertAndEventQueryTypeDto.SystemTime:
-                case SearchAlertAndEventQueryTypeDto.Comprehensive:
+                case SearchAlertAndEventQueryTypeDto.RollingNormalSearch:
+                case SearchAlertAndEventQueryTypeDto.RollingPromoteAlarmSearch:
                     alertAndEventQueryInfoDto.SearchRegisterAddress.RegCount = 12;
                     alertAndEventQueryInfoDto.SearchRegisterAddress.WordCount = 12;
                     break;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using FenviDor.Asynchronous;
 using ICSharpCode.WpfDesign.Designer.Services;
 using FenviDor.View;
 using Caliburn.Micro;

@@ -24,6 +24,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         AxialDiamondGradient,
         JinHouYuan,
         // The pie chart's default gradient (no pairing among the members above).
-        AllGradual
+        AllGradual,
+        // The gradient a shape with no fill reports (018's NotUsedFill).
+        Solid
     }
 }

@@ -29,6 +29,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "DiamondGradient")] DiamondGradient,
         [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient,
         [EnumMember(Value = "JinHouYuan")] JinHouYuan,
-        [EnumMember(Value = "AllGradual")] AllGradual
+        [EnumMember(Value = "AllGradual")] AllGradual,
+        [EnumMember(Value = "Solid")] Solid
     }
 }

@@ -53,6 +53,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientTypeDto.JinHouYuan;
                 case GradientType.AllGradual:
                     return GradientTypeDto.AllGradual;
+                case GradientType.Solid:
+                    return GradientTypeDto.Solid;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientType.GetType() + "." + gradientType);
             } // switch
@@ -102,6 +104,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientType.JinHouYuan;
                 case GradientTypeDto.AllGradual:
                     return GradientType.AllGradual;
+                case GradientTypeDto.Solid:
+                    return GradientType.Solid;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientTypeDto.GetType() + "." + gradientTypeDto);
             } // switch

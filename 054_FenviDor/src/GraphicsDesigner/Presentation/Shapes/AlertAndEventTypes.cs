@@ -24,6 +24,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         ContinuedTime = 114,
         // Column types of older files that 045's AlertAndEventNormalModel upgrades (ConfirmMethod becomes ConfirmationType).
         ConfirmMethod = 115,
-        ConfirmationType = 116
+        ConfirmationType = 116,
+        MultiColumnContinuedTime = 117
     }
 }

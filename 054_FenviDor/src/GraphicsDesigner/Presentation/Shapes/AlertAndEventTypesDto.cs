@@ -34,6 +34,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "ConfirmTime")] ConfirmTime = 113,
         [EnumMember(Value = "ContinuedTime")] ContinuedTime = 114,
         [EnumMember(Value = "ConfirmMethod")] ConfirmMethod = 115,
-        [EnumMember(Value = "ConfirmationType")] ConfirmationType = 116
+        [EnumMember(Value = "ConfirmationType")] ConfirmationType = 116,
+        [EnumMember(Value = "MultiColumnContinuedTime")] MultiColumnContinuedTime = 117
     }
 }

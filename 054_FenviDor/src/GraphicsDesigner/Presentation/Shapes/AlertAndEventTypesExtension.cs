@@ -57,6 +57,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypesDto.ConfirmMethod;
                 case AlertAndEventTypes.ConfirmationType:
                     return AlertAndEventTypesDto.ConfirmationType;
+                case AlertAndEventTypes.MultiColumnContinuedTime:
+                    return AlertAndEventTypesDto.MultiColumnContinuedTime;
                 default:
                     // The message joins the enum type name and the unmapped value to identify the
                     // missing case.
@@ -112,6 +114,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypes.ConfirmMethod;
                 case AlertAndEventTypesDto.ConfirmationType:
                     return AlertAndEventTypes.ConfirmationType;
+                case AlertAndEventTypesDto.MultiColumnContinuedTime:
+                    return AlertAndEventTypes.MultiColumnContinuedTime;
                 default:
                     throw new System.InvalidCastException("unknown type:" + alertAndEventTypesDto.GetType() + "." +
                                                           alertAndEventTypesDto);
