@@ -5,9 +5,6 @@ using Torvoto.Annotations;
 using Torvoto.Infrastructure;
 using Torvoto.Presentation.Services;
 using FenviDor.Asynchronous;
-using FenviDor.Errors;
-using FenviDor.HMI.dictionary_local_word;
-using FenviDor.HMI.Formula.Library;
 using FenviDor.HMIWizard;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Device.Configuration;
@@ -16,14 +13,11 @@ using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Mqtt;
 using FenviDor.Hmi.Mqtt;
 using FenviDor.Hmi.Mqtt.JsonData;
-using FenviDor.Models.Basic;
 using FenviDor.Mqtt;
 using FenviDor.Project;
-using FenviDor.Services.Dialog;
 using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using FenviDor.View;
-using FenviDor.Views.Dialog;
 using ICSharpCode.Core;
 using ICSharpCode.SharpDevelop.Gui;
 using Newtonsoft.Json;
@@ -35,8 +29,8 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Forms;
 using DataType = FenviDor.Hmi.Models.Mqtt.DataType;
-using MessageBox = FenviDor.Views.Dialog.MessageBox;
 using StringParser = FenviDor.Services.Fs.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.mqtt
 {
@@ -414,8 +408,8 @@ namespace FenviDor.HMI.mqtt
                 var type = _binHelper.GetDeviceType(address.Data);
                 // Only these three device types may be monitored; the first point that fails stops
                 // the check with a message.
-                if (type != DeviceType.线控器_服务器 && type != DeviceType.线控器_从站
-                    && type != DeviceType.整机 )
+                if (type != DeviceType.InternetPLC && type != DeviceType.COM
+                    && type != DeviceType.Local )
                 {
                     ShowMessage(StringParser.Parse("${res:Hmi.Mqtt.AddressTip}"));
                     return false;
@@ -429,7 +423,7 @@ namespace FenviDor.HMI.mqtt
                     {
                         // The device needs a constant IP address and port and no address station;
                         // otherwise the check fails.
-                        if (hmiinfo.IPAddressInputInfo.Type != IPAddressInputType.常数 || hmiinfo.IPPort.Type != NumberType.常数 
+                        if (hmiinfo.IPAddressInputInfo.Type != IPAddressInputType.Fixed || hmiinfo.IPPort.Type != NumberType.Constant 
                             || hmiinfo.UseAddressStation)
                         {
                             ShowMessage(StringParser.Parse("${res:Hmi.Mqtt.IpTip}"));
