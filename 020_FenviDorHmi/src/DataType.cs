@@ -129,6 +129,8 @@ namespace FenviDor.Hmi
         YMD,
         HMS,
         // Read by 058's monitoring-register page (shows decimal places beside Bit).
-        Bits
+        Bits,
+        // The broad type 017's word notification reads a value as while its address has none.
+        ByteWordDWordReal
     }
 }

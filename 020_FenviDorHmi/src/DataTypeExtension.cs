@@ -123,6 +123,7 @@ namespace FenviDor.Hmi
                 case DataType.YMD: return DataTypeDto.YMD;
                 case DataType.HMS: return DataTypeDto.HMS;
                 case DataType.Bits: return DataTypeDto.Bits;
+                case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -236,6 +237,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.YMD: return DataType.YMD;
                 case DataTypeDto.HMS: return DataType.HMS;
                 case DataTypeDto.Bits: return DataType.Bits;
+                case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -31,6 +31,8 @@ namespace FenviDor.Hmi.Address
         Tag,
         // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
         PlcHardwareAddress,
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+        // Read by 017's struct tag library (an angle takes word registers only).
+        Angle
     }
 }

@@ -21,7 +21,7 @@ namespace FenviDor.Hmi.Components.Converters
                 return DependencyProperty.UnsetValue;
             }
 
-            return languageItem.Name;
+            return languageItem.Culture.DisplayName;
         }
     }
 }

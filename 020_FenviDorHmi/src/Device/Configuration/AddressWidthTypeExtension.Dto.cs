@@ -37,6 +37,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.Byte;
                 case AddressWidthType.Auto:
                     return AddressWidthTypeDto.Auto;
+                case AddressWidthType.Float:
+                    return AddressWidthTypeDto.Float;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -73,6 +75,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.Byte;
                 case AddressWidthTypeDto.Auto:
                     return AddressWidthType.Auto;
+                case AddressWidthTypeDto.Float:
+                    return AddressWidthType.Float;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.

@@ -70,7 +70,9 @@ namespace FenviDor.Hmi.Device.Configuration {
         // Read by 017's DeviceTagSettingsView.
         Byte,
         // The default width of 008's AddressBinding.
-        Auto
+        Auto,
+        // Read by 017's struct tag library (float registers, beside DWord ones).
+        Float
   }
 
   /// <summary>

@@ -31,5 +31,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(Auto))]
         Auto,
+
+        [EnumMember(Value = nameof(Float))]
+        Float,
     }
 }

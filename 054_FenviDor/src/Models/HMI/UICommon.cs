@@ -60,7 +60,10 @@ namespace FenviDor.Models.HMI
         PlcHardwareAddress,
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+
+        [EnumMember(Value = nameof(Angle))]
+        Angle
     }
 
     /// <summary>
@@ -434,6 +437,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bits))]
         Bits,
+
+        [EnumMember(Value = nameof(ByteWordDWordReal))]
+        ByteWordDWordReal,
     }
 
     /// <summary>

@@ -13,6 +13,7 @@ using FenviDor.Hmi.Components.Text;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Locating;
+using FenviDor.Hmi.Properties;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.Locating;

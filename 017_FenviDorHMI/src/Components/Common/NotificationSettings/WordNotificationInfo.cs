@@ -65,15 +65,15 @@ namespace FenviDor.Hmi.Components.Common.NotificationSettings
             // the object as edited.
             using (BypassPropertyChecks)
             {
-                // Only word, bit or real addresses are accepted, enums are allowed, and the
-                // address list is restricted.
+                // Only word, bit or real addresses are accepted; the data type stays editable and
+                // the index shown, as in the bit notification.
                 Address = _resolver.Resolve<NewAddressInfo>().Load(
                     data.Address,
                     deviceService,
                     addressLabelService,
                     DataTypeCase.WordBitReal,
-                    isAllowedEnum: true,
-                    isRestricted: true
+                    true,
+                    true
                 );
                 // Without a data type on the address, the value is unboxed as the broad
                 // ByteWordDWordReal type.

@@ -9,6 +9,7 @@ using FenviDor.Hmi.Components.Common.BrowserMode;
 using FenviDor.Hmi.Components.Common.Keyboard;
 using FenviDor.Hmi.Components.Parts.Recipe.Normal;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData;
 using FenviDor.Hmi.Services;
 using FenviDor.Model;
