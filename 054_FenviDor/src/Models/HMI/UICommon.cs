@@ -81,7 +81,10 @@ namespace FenviDor.Models.HMI
         [EnumMember(Value = nameof(ExpressionType))]
         ExpressionType,
         [EnumMember(Value = nameof(Device))]
-        Device
+        Device,
+
+        [EnumMember(Value = nameof(Angle))]
+        Angle
     }
 
     /// <summary>
@@ -457,7 +460,10 @@ namespace FenviDor.Models.HMI
         Bits,
         // Read by 027's MQTT dialog
         [EnumMember(Value = nameof(STRUCT))]
-        STRUCT
+        STRUCT,
+
+        [EnumMember(Value = nameof(ByteWordDWordReal))]
+        ByteWordDWordReal,
     }
 
     /// <summary>
