@@ -109,7 +109,7 @@ namespace FenviDor.HMI
             var projectDirectory = HmiServices.ProjectService.CurrentProject?.ProjectInformation.ProjectDirectory;
             // With no open project the path is built on an empty root, giving the relative
             // "HMI\Lib\Graphics".
-            var curProjPath = projectDirectory != null ? (string)(PathName)projectDirectory : string.Empty;
+            var curProjPath = projectDirectory != null ? (string)(ICSharpCode.Core.PathName)projectDirectory : string.Empty;
             _currentProjectGraphDir = Path.Combine(curProjPath, @"HMI\Lib\Graphics");
         }
 
@@ -173,10 +173,10 @@ namespace FenviDor.HMI
                 {
                     ActualName = sDirectory.Name,
                     FsvgDir = sDirectory.FullName,
-                    DisplayName = CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.SystemLib
+                    DisplayName = CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.System
                         ? languageService.GetSystemGrpahName(dirPath, sDirectory.Name)
                         : sDirectory.Name,
-                    DisplayType = GraphLibModel.DisplayType.Category,
+                    DisplayType = GraphLibModel.DisplayType.Dir,
                     DirType = CurrentSelectedNode.Model.CategoryType
                 });
             }
@@ -189,10 +189,10 @@ namespace FenviDor.HMI
                 {
                     ActualName = file.Name.Replace(".fsvg", ""),
                     FsvgDir = file.FullName,
-                    DisplayName = CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.SystemLib
+                    DisplayName = CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.System
                         ? languageService.GetSystemGrpahName(dirPath, file.Name.Replace(".fsvg", ""))
                         : file.Name.Replace(".fsvg", ""),
-                    DisplayType = GraphLibModel.DisplayType.Item,
+                    DisplayType = GraphLibModel.DisplayType.File,
                     ImagePath = $@"{file.FullName.Replace(file.Name, @"Thumbnails\")}{file.Name.Replace("fsvg", "png")}",
                     DirType = CurrentSelectedNode.Model.CategoryType
                 });
@@ -205,7 +205,7 @@ namespace FenviDor.HMI
         {
             if (metaData != null)
             {
-                if (metaData.DisplayType == GraphLibModel.DisplayType.Category)
+                if (metaData.DisplayType == GraphLibModel.DisplayType.Dir)
                 {
                     foreach (var temp in CurrentSelectedNode.Children)
                     {
@@ -251,7 +251,7 @@ namespace FenviDor.HMI
         {
             // Categories have no states; returning null rather than an empty collection leaves the
             // status list unbound.
-            if (CurrentGraph == null || CurrentGraph.DisplayType == GraphLibModel.DisplayType.Category)
+            if (CurrentGraph == null || CurrentGraph.DisplayType == GraphLibModel.DisplayType.Dir)
             {
                 return null;
             }
@@ -291,7 +291,7 @@ namespace FenviDor.HMI
                 {
                     ActualName = file.Name.Replace(".png", ""),
                     DisplayName = $@"{StringParser.Parse("${res:FenviDor.HMI.GraphStatusCollection_Status}")}{statusIndex.ToString()}",
-                    DisplayType = GraphLibModel.DisplayType.Item,
+                    DisplayType = GraphLibModel.DisplayType.File,
                     ImagePath = file.FullName,
                     FsvgDir = file.FullName.Replace(@"Thumbnails\", "").Replace(@"\" + file.Name, "") + ".fsvg",
                 };
@@ -367,11 +367,11 @@ namespace FenviDor.HMI
             }
         }
 
-        public bool CanAddCategroyNode => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.FavoritesLib &&
-                                          CurrentSelectedNode?.Model.NodeType == GraphLibModel.NodeType.Category;
+        public bool CanAddCategroyNode => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.Favorites &&
+                                          CurrentSelectedNode?.Model.NodeType == GraphLibModel.NodeType.Root;
 
-        public bool CanRenameCategroyNode => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.FavoritesLib &&
-                                             CurrentSelectedNode?.Model.NodeType == GraphLibModel.NodeType.SubCategory;
+        public bool CanRenameCategroyNode => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.Favorites &&
+                                             CurrentSelectedNode?.Model.NodeType == GraphLibModel.NodeType.Sub;
 
         public bool CanDeleteCategroyNode => CanRenameCategroyNode;
 
@@ -471,7 +471,7 @@ namespace FenviDor.HMI
                     ActualName = conditionViewModel.Model.Name,
                     DirType = displayType,
                     DisplayName = conditionViewModel.Model.Name,
-                    DisplayType = GraphLibModel.DisplayType.Item,
+                    DisplayType = GraphLibModel.DisplayType.File,
                     ImagePath = Path.Combine(curPathString, "Thumbnails", conditionViewModel.Model.Name + ".png"),
                     FsvgDir = curPathString + "\\" + conditionViewModel.Model.Name + ".fsvg",
                 });
@@ -521,14 +521,14 @@ namespace FenviDor.HMI
             Torvoto.Infrastructure.IoC.Resolve<IGraphLibraryViewService>().CloseGraph(graph.Id);
         }
 
-        public bool CanAddGraph => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.CurrentProjectLib;
+        public bool CanAddGraph => CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.CurrentProject;
 
         public bool CanEditGraph => CanAddGraph;
 
-        public bool CanRenameGraph => (CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.CurrentProjectLib
-                                      || CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.FavoritesLib
-                                      || CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.ProjectLib)
-                                      && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.Item;
+        public bool CanRenameGraph => (CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.CurrentProject
+                                      || CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.Favorites
+                                      || CurrentSelectedNode?.Model.CategoryType == GraphLibModel.GraphLibCategoryType.Custom)
+                                      && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.File;
 
         public bool CanDeleteGraph => CanRenameGraph;
 
@@ -537,7 +537,7 @@ namespace FenviDor.HMI
         /// <summary>
         /// Only an item, never a category, can be picked and returned to the caller.
         /// </summary>
-        public bool CanSelectAndExit => CurrentGraph != null && CurrentGraph.DisplayType == GraphLibModel.DisplayType.Item;
+        public bool CanSelectAndExit => CurrentGraph != null && CurrentGraph.DisplayType == GraphLibModel.DisplayType.File;
 
         public void SelectAndExit()
         {
@@ -583,14 +583,14 @@ namespace FenviDor.HMI
         /// Import is offered only for items, and not when the current-project library itself is
         /// selected.
         /// </summary>
-        public bool CanImportToCurrentProjectCategory => (CurrentSelectedNode == null || CurrentSelectedNode.Model?.CategoryType != GraphLibModel.GraphLibCategoryType.CurrentProjectLib)
-                                                   && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.Item;
+        public bool CanImportToCurrentProjectCategory => (CurrentSelectedNode == null || CurrentSelectedNode.Model?.CategoryType != GraphLibModel.GraphLibCategoryType.CurrentProject)
+                                                   && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.File;
 
         /// <summary>
         /// Adding to favourites is offered only for items outside the favourites library.
         /// </summary>
-        public bool CanAddToFavoritesCategory => (CurrentSelectedNode == null || CurrentSelectedNode.Model?.CategoryType != GraphLibModel.GraphLibCategoryType.FavoritesLib)
-                                                 && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.Item;
+        public bool CanAddToFavoritesCategory => (CurrentSelectedNode == null || CurrentSelectedNode.Model?.CategoryType != GraphLibModel.GraphLibCategoryType.Favorites)
+                                                 && CurrentGraph?.DisplayType == GraphLibModel.DisplayType.File;
 
 
         #endregion

@@ -205,7 +205,7 @@ namespace FenviDor.HMI
             GraphInfo graphInfo = null;
             // The project directory may be null when no project is open; the cast and Path.Combine
             // then decide what happens.
-            var viewModel = new Components.Parts.SwitchPart.GraphCreateViewModel(Path.Combine((string)(PathName)HmiServices.ProjectService.CurrentProject?.ProjectInformation.ProjectDirectory,"HMI\\Lib\\Graphics"));
+            var viewModel = new Components.Parts.SwitchPart.GraphCreateViewModel(Path.Combine((string)(ICSharpCode.Core.PathName)HmiServices.ProjectService.CurrentProject?.ProjectInformation.ProjectDirectory,"HMI\\Lib\\Graphics"));
             if (IoC.Get<IWindowManager>().ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
                 graphInfo = viewModel.Graph;
@@ -320,20 +320,20 @@ namespace FenviDor.HMI
             if (oldGraph == null) throw new ArgumentNullException("oldGraph");
             if (newGraph == null) throw new ArgumentNullException("newGraph");
 
-            // With no OK, or a solution other than Rename or Ignored, the result stays Duplicated.
-            GraphConflictResult graphResult = new GraphConflictResult(GraphConflictHandleType.Duplicated);
+            // With no OK, or a solution other than Rename or Ignored, the result stays NoChanges.
+            GraphConflictResult graphResult = new GraphConflictResult(GraphConflictHandleType.NoChanges);
             Components.Parts.SwitchPart.GraphConflictParameter parameter =
                 new Components.Parts.SwitchPart.GraphConflictParameter(newGraph, oldGraph, oldGraphName){ ToCurrentProject = true };
             var viewModel = new Components.Parts.SwitchPart.GraphConflictViewModel(parameter);
             if(IoC.Get<IWindowManager>().ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
-                if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.Rename)
+                if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.RenameSource)
                 {
                     graphResult = new GraphConflictResult(GraphConflictHandleType.Rename, parameter.NewName);
                 }
-                if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.Ignored)
+                if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.AbortSource)
                 {
-                    graphResult = new GraphConflictResult(GraphConflictHandleType.Igored);
+                    graphResult = new GraphConflictResult(GraphConflictHandleType.NoChanges);
                 }
             }
             return graphResult;

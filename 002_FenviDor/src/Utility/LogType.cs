@@ -20,6 +20,8 @@ namespace FenviDor.Utility
 		Info,
 		Error,
 		Critical,
-		Debug
+		Debug,
+		// GraphLibViewModelNew logs a graph deletion under this kind; AddPerfLog writes none for it.
+		ProjectUI
 	}
 }
