@@ -52,7 +52,7 @@ namespace AsyncStateMachines
         internal static int GetSubCpuCount(object a)
         {
             // Returns 0 for an empty collection. A null argument throws NullReferenceException.
-            return ((Collection<SubCPU>) a).Count;
+            return ((System.Collections.ICollection) a).Count;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -178,7 +178,7 @@ namespace AsyncStateMachines
 						try
 						{
 							context.subCpuBuildContext = (BuildPipeline.ProjectBuildContext)GetBuildOutputDir(GetBuildServiceInstance2());
-							Converters4.PathResolver.SetCpuIndex(0, null);
+							PathUtilities.PathProvider.SetSubIndices(0, null);
 							ClearOrCreateDirectoryAt(fileService, CreateDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext))), configTemplate);
 							targetDirectory = (DirectoryName)ToDirectoryName(ToPathString(GetBuildContextInfo(context.subCpuBuildContext)));
 
@@ -264,7 +264,7 @@ namespace AsyncStateMachines
 						finally
 						{
 							SetIsBuildingForSubCpu(GetBuildServiceInstance2(), false);
-							Converters4.PathResolver.SetCpuIndex(null, null);
+							PathUtilities.PathProvider.SetSubIndices(null, null);
 						}
 					}
 
