@@ -122,13 +122,9 @@ namespace AsyncStateMachines
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Task RunRulesAsync(RuleContext ruleContext)
         {
-            AsyncRelay stateMachine = default(AsyncRelay);
-            stateMachine.Builder = CreateAsyncTaskBuilder();
-            stateMachine.State = -1;
-
-            AsyncTaskMethodBuilder builder = stateMachine.Builder;
-            builder.Start(ref stateMachine);
-            return stateMachine.Builder.Task;
+            // The machine takes nothing but its builder: it is BuildStarter's, which checks and builds the
+            // windows through the build service.
+            return BuildStarter.Instance.BuildWindowAsync();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -161,6 +161,12 @@ namespace AsyncStateMachines
         internal static int GetPortId4(object a) { return ((PortModel)a).PortID; }
         internal static void InvokeHelperVoid(int a, object b) { SetComPortLocation(a, b); }
 
+        // The open project (DriverPackager's GetCurrentProject() and GetHmiInfo) and the tag library's CSV export.
+        internal static object GetCurrentProject() { return FenviDor.Project.FsProjectService.CurrentProject; }
+        internal static object GetProjectHmiInfo(object a) { return ((FenviDor.Project.FsProject)a).HMIInfo; }
+        internal static object GetProjectService() { return FenviDor.Hmi.Services.HmiServices.ProjectService; }
+        internal static int InvokeGenerateVariableTagCsv(object a, Guid b, string c, FenviDor.Hmi.Address.AddressType f, int g) { return ((VariableTags.IVariableTagService)a).GenerateVariableTagCsv(b, c, f, g); }
+
         // Device, driver and settings models.
         internal static object GetDeviceConfigName(object a) { return ((FenviDor.Hmi.Device.Configuration.IDeviceConfiguration)a).Name; }
         internal static object GetManufacturerDir(object a) { return ((ManufacturerConfig)a).Dir; }
