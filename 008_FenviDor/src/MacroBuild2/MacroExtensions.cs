@@ -30,9 +30,9 @@ namespace MacroBuild2
         {
             var p = new MacPrm();
             SetMacPrmId(p, GetMacroModelId(a));
-            // b must implement IMacInfoProvider. The record stores the binary's file name without
+            // b must implement IMacroService. The record stores the binary's file name without
             // its extension.
-            SetMacPrmFileName(p, GetFileNameWithoutExtension2(((s6ygHolDOoQ12rgiOME.IMacInfoProvider)b).GetWin32BinaryFileName((MacroModel)a)));
+            SetMacPrmFileName(p, GetFileNameWithoutExtension2(((Macros.IMacroService)b).GetWin32BinaryFileName((MacroModel)a)));
 
             // Addresses are numbered from 1 in collection order, and each number is written back
             // into its address model, so the source model is changed. For example, three addresses
@@ -120,7 +120,7 @@ namespace MacroBuild2
 
         internal static object ResolveVar(object a, object b, object c, object f, object g, object i)
         {
-            return VariableFactories.RegisterAddressBuilder.lYUmE9O2fx(a, b, c, f, g, i);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
 
         internal static object GetWordAddress(object a)
