@@ -42,6 +42,8 @@ namespace FenviDor.Hmi.Address
         VariableAddress,
         DeviceAddress,
         ExpressionType,
-        Device
+        Device,
+        // Read by 017's struct tag library (an angle takes word registers only).
+        Angle
     }
 }

@@ -69,6 +69,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.ExpressionType;
                 case AddressType.Device:
                     return Dto.AddressTypeDto.Device;
+                case AddressType.Angle:
+                    return Dto.AddressTypeDto.Angle;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -136,6 +138,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.ExpressionType;
                 case Dto.AddressTypeDto.Device:
                     return AddressType.Device;
+                case Dto.AddressTypeDto.Angle:
+                    return AddressType.Angle;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }
