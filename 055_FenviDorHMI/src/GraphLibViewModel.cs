@@ -24,6 +24,7 @@ using Caliburn.Micro;
 using System.Collections.Generic;
 using FenviDor.HMI.Window;
 using MessageService = Torvoto.Presentation.Services.MessageService;
+using IChild = Torvoto.Core.IChild;
 
 namespace FenviDor.HMI
 {
@@ -40,7 +41,7 @@ namespace FenviDor.HMI
 
         private static string _currentWorkingFolder;
 
-        public GraphLibViewModel(bool isReadOnly, string defaultGraphCategory = null) : this(isReadOnly, GraphLibraryDialogType.ShowAll, defaultGraphCategory) { }
+        public GraphLibViewModel(bool isReadOnly, string defaultGraphCategory = null) : this(isReadOnly, GraphLibraryDialogType.All, defaultGraphCategory) { }
 
         public GraphLibViewModel(bool isReadOnly, GraphLibraryDialogType graphLibraryDialogType, string defaultGraphCategory = null)
             : this(isReadOnly, graphLibraryDialogType, Torvoto.Infrastructure.IoC.Resolve<IGraphLibraryViewService>(), HmiServices.GraphicsLibraryOptions, defaultGraphCategory)
@@ -337,7 +338,7 @@ namespace FenviDor.HMI
             for (int i = 0; i < CurrentCategoryNode.Model.ChildCategories.Count; i++)
             {
                 GraphCategory category = CurrentCategoryNode.Model.ChildCategories[i];
-                if (category.Type == GraphCategoryType.Vector || category.Type == GraphCategoryType.Picture)
+                if (category.Type == GraphCategoryType.SystemShape || category.Type == GraphCategoryType.ProjectShape)
                 {
                     CurrentShapeIndex = i;
                     return;
@@ -353,8 +354,8 @@ namespace FenviDor.HMI
         {
             if (category != null) //展开并选择特定的分类
             {
-                if (category.Type == GraphCategoryType.SubCategory || category.Type == GraphCategoryType.GraphSubCategory ||
-                    category.Type == GraphCategoryType.IconLibraryNear)
+                if (category.Type == GraphCategoryType.SystemSub || category.Type == GraphCategoryType.FavoritesSub ||
+                    category.Type == GraphCategoryType.CustomSub)
                 {
                     foreach (var child in CurrentCategoryNode.Children)
                     {
@@ -380,7 +381,7 @@ namespace FenviDor.HMI
             {
                 // Subcategory entries carry no graphs to preview. Only Vector and Picture shapes
                 // select their first graph.
-                if (CurrentShape.Type == GraphCategoryType.Vector || CurrentShape.Type == GraphCategoryType.Picture)
+                if (CurrentShape.Type == GraphCategoryType.SystemShape || CurrentShape.Type == GraphCategoryType.ProjectShape)
                 {
                     if (CurrentShape.Graphs.Count > 0)
                     {
@@ -438,8 +439,8 @@ namespace FenviDor.HMI
                         if (item is GraphCategory)
                         {
                             GraphCategory category = item as GraphCategory;
-                            if (category.Type == GraphCategoryType.Picture ||
-                                category.Type == GraphCategoryType.Vector)
+                            if (category.Type == GraphCategoryType.ProjectShape ||
+                                category.Type == GraphCategoryType.SystemShape)
                             {
                                 // The three branches cover the three ways of having at least one
                                 // box ticked. Colour-only keeps colour-changeable shapes,
@@ -502,7 +503,7 @@ namespace FenviDor.HMI
                 return !_isReadOnly
                     && CurrentCategoryNode != null
                     && CurrentCategoryNode.Model != null
-                    && CurrentCategoryNode.Model.Type == GraphCategoryType.GraphRoot;
+                    && CurrentCategoryNode.Model.Type == GraphCategoryType.Favorites;
             }
         }
 
@@ -553,8 +554,8 @@ namespace FenviDor.HMI
                 return !_isReadOnly
                     && CurrentCategoryNode != null
                     && CurrentCategoryNode.Model != null
-                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.GraphSubCategory ||
-                        CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryNear);
+                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.FavoritesSub ||
+                        CurrentCategoryNode.Model.Type == GraphCategoryType.CustomSub);
             }
         }
 
@@ -569,8 +570,8 @@ namespace FenviDor.HMI
             {
                 return !_isReadOnly
                     && CurrentShape != null &&
-                     (CurrentShape.Type == GraphCategoryType.GraphSubCategory ||
-                        CurrentShape.Type == GraphCategoryType.IconLibraryNear);
+                     (CurrentShape.Type == GraphCategoryType.FavoritesSub ||
+                        CurrentShape.Type == GraphCategoryType.CustomSub);
             }
         }
 
@@ -636,8 +637,8 @@ namespace FenviDor.HMI
                 return !_isReadOnly
                     && CurrentCategoryNode != null
                     && CurrentCategoryNode.Model != null
-                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.GraphSubCategory ||
-                        CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryNear);
+                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.FavoritesSub ||
+                        CurrentCategoryNode.Model.Type == GraphCategoryType.CustomSub);
             }
         }
 
@@ -652,8 +653,8 @@ namespace FenviDor.HMI
             {
                 return !_isReadOnly
                     && CurrentShape != null &&
-                     (CurrentShape.Type == GraphCategoryType.GraphSubCategory ||
-                        CurrentShape.Type == GraphCategoryType.IconLibraryNear);
+                     (CurrentShape.Type == GraphCategoryType.FavoritesSub ||
+                        CurrentShape.Type == GraphCategoryType.CustomSub);
             }
         }
 
@@ -678,7 +679,7 @@ namespace FenviDor.HMI
                 return !_isReadOnly
                        && CurrentCategoryNode != null
                        && CurrentCategoryNode.Model != null
-                       && CurrentCategoryNode.Model.Type == GraphCategoryType.Project;
+                       && CurrentCategoryNode.Model.Type == GraphCategoryType.CurrentProject;
             }
         }
 
@@ -722,11 +723,11 @@ namespace FenviDor.HMI
                 if (!_isReadOnly &&
                     CurrentCategoryNode != null &&
                     CurrentCategoryNode.Model != null &&
-                    (CurrentCategoryNode.Model.Type == GraphCategoryType.GraphRoot ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.GraphSubCategory ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.Project ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryFar ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryNear))
+                    (CurrentCategoryNode.Model.Type == GraphCategoryType.Favorites ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.FavoritesSub ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.CurrentProject ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.Custom ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.CustomSub))
                 {
                     return CurrentGraph != null;
                 }
@@ -758,7 +759,7 @@ namespace FenviDor.HMI
                         // If the list is now empty, the index is 0 and this branch reads element
                         // -1.
                         var category = CurrentCategoryNode.Model.ChildCategories[index - 1];
-                        if (category.Type == GraphCategoryType.Picture)
+                        if (category.Type == GraphCategoryType.ProjectShape)
                         {
                             CurrentShapeIndex = index - 1;
                             CurrentShape = category;
@@ -779,11 +780,11 @@ namespace FenviDor.HMI
                 if (!_isReadOnly &&
                     CurrentCategoryNode != null &&
                     CurrentCategoryNode.Model != null &&
-                    (CurrentCategoryNode.Model.Type == GraphCategoryType.GraphRoot ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.GraphSubCategory ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.Project ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryFar ||
-                    CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryNear))
+                    (CurrentCategoryNode.Model.Type == GraphCategoryType.Favorites ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.FavoritesSub ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.CurrentProject ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.Custom ||
+                    CurrentCategoryNode.Model.Type == GraphCategoryType.CustomSub))
                 {
                     return CurrentGraph != null;
                 }
@@ -807,7 +808,7 @@ namespace FenviDor.HMI
                     && CurrentCategoryNode != null
                     && CurrentCategoryNode.Model != null
                     && CurrentGraph != null
-                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.Project ||
+                    && (CurrentCategoryNode.Model.Type == GraphCategoryType.CurrentProject ||
                        _graphicsLibraryOptions.IsGraphicsLibraryAdmin);
             }
         }
@@ -862,7 +863,7 @@ namespace FenviDor.HMI
             {
                 return CurrentCategoryNode != null &&
                         CurrentCategoryNode.Model != null &&
-                        CurrentCategoryNode.Model.Type != GraphCategoryType.Project &&
+                        CurrentCategoryNode.Model.Type != GraphCategoryType.CurrentProject &&
                         CurrentGraph != null;
             }
         }
@@ -879,10 +880,10 @@ namespace FenviDor.HMI
             {
                 if (CurrentCategoryNode != null && CurrentCategoryNode.Model != null)
                 {
-                    if (CurrentCategoryNode.Model.Type == GraphCategoryType.SubCategory ||
-                        CurrentCategoryNode.Model.Type == GraphCategoryType.Project ||
-                        CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryNear ||
-                        CurrentCategoryNode.Model.Type == GraphCategoryType.IconLibraryFar)
+                    if (CurrentCategoryNode.Model.Type == GraphCategoryType.SystemSub ||
+                        CurrentCategoryNode.Model.Type == GraphCategoryType.CurrentProject ||
+                        CurrentCategoryNode.Model.Type == GraphCategoryType.CustomSub ||
+                        CurrentCategoryNode.Model.Type == GraphCategoryType.Custom)
                     {
                         return CurrentGraph != null;
                     }
@@ -969,8 +970,8 @@ namespace FenviDor.HMI
                 // The && binds tighter than ||. A drop is rejected when the node is neither the
                 // favourites root nor one of its subfolders, when the data is not a GraphCategory,
                 // or when the target is the shape's current parent.
-                if (treeNode == null || (treeNode.Model.Type != GraphCategoryType.GraphRoot &&
-                    treeNode.Model.Type != GraphCategoryType.GraphSubCategory ||
+                if (treeNode == null || (treeNode.Model.Type != GraphCategoryType.Favorites &&
+                    treeNode.Model.Type != GraphCategoryType.FavoritesSub ||
                     (category == null || category.ParentCategory == treeNode.Model))) //限定类型和参数不能为空和拖至初始位置
                 {
                     e.Effects = DragDropEffects.None;
@@ -994,8 +995,8 @@ namespace FenviDor.HMI
                 GraphTreeNode treeNode = sender.DataContext as GraphTreeNode;
                 if (treeNode != null)
                 {
-                    if (treeNode.Model.Type == GraphCategoryType.GraphRoot ||
-                        treeNode.Model.Type == GraphCategoryType.GraphSubCategory)
+                    if (treeNode.Model.Type == GraphCategoryType.Favorites ||
+                        treeNode.Model.Type == GraphCategoryType.FavoritesSub)
                     {
                         if (category != null && category.ParentCategory != treeNode.Model)  //拖至目标TreeNode上
                         {
@@ -1044,7 +1045,7 @@ namespace FenviDor.HMI
             {
                 if (_currentProjectCategoryNode == null)
                 {
-                    _currentProjectCategoryNode = FindChildGraphTreeNode(RootCategoryNode, GraphCategoryType.Project);
+                    _currentProjectCategoryNode = FindChildGraphTreeNode(RootCategoryNode, GraphCategoryType.CurrentProject);
                 }
                 return _currentProjectCategoryNode;
             }
@@ -1058,7 +1059,7 @@ namespace FenviDor.HMI
             {
                 if (_favoritesCategoryNode == null)
                 {
-                    _favoritesCategoryNode = FindChildGraphTreeNode(RootCategoryNode, GraphCategoryType.GraphRoot);
+                    _favoritesCategoryNode = FindChildGraphTreeNode(RootCategoryNode, GraphCategoryType.Favorites);
                 }
                 return _favoritesCategoryNode;
             }

@@ -33,7 +33,7 @@ namespace FenviDor.HMI
 
             // Graph, sub-graph and project categories are never shown as children, so a Project
             // node appears only when it is the node passed in directly.
-            foreach (var item in category.ChildCategories.Where(item => item.Type != GraphCategoryType.GraphType && item.Type != GraphCategoryType.SubGraph && item.Type != GraphCategoryType.Project)
+            foreach (var item in category.ChildCategories.Where(item => item.Type != GraphCategoryType.SystemShape && item.Type != GraphCategoryType.ProjectShape && item.Type != GraphCategoryType.CurrentProject)
                 .Where(item => CandNodeBeAdded(item, graphLibraryDialogType)))
                 AddChild(GetGraphTreeNode(item, graphLibraryDialogType));
         }
@@ -47,7 +47,7 @@ namespace FenviDor.HMI
         {
             switch (rootCategory.Type)
             {
-                // UserGraphLib and SubDir reuse the system library icons; any other type leaves
+                // Custom and CustomSub reuse the system library icons; any other type leaves
                 // the icon hidden.
                 case GraphCategoryType.System:
                     IconWidth = 16;
@@ -55,37 +55,37 @@ namespace FenviDor.HMI
                     IconKey = "Icon.FenviDor.SystemGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.SysChild:
+                case GraphCategoryType.SystemSub:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.SystemSubGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.Favorite:
+                case GraphCategoryType.Favorites:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.FavoritesGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.ProjectChild:
+                case GraphCategoryType.FavoritesSub:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.ProjectSubGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.Project:
+                case GraphCategoryType.CurrentProject:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.CurrentProjectGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.UserGraphLib:
+                case GraphCategoryType.Custom:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.SystemGraphLib.16x16";
                     ShowIcon = true;
                     break;
-                case GraphCategoryType.SubDir:
+                case GraphCategoryType.CustomSub:
                     IconWidth = 16;
                     IconHeight = 16;
                     IconKey = "Icon.FenviDor.SystemSubGraphLib.16x16";
@@ -105,18 +105,18 @@ namespace FenviDor.HMI
             switch (graphCategory.Type)
             {
                 case GraphCategoryType.System:
-                case GraphCategoryType.SysChild:
+                case GraphCategoryType.SystemSub:
                     // Every bit of the flag must be present, so a combined value such as
                     // SystemGraphLib with FavoritesGraphLib passes both this test and the
                     // favorites test.
-                    return (graphLibraryDialogType & GraphLibraryDialogType.SystemGraphLib) == GraphLibraryDialogType.SystemGraphLib;
-                case GraphCategoryType.Favorite:
-                case GraphCategoryType.ProjectChild:
-                    return (graphLibraryDialogType & GraphLibraryDialogType.FavoritesGraphLib) == GraphLibraryDialogType.FavoritesGraphLib;
-                case GraphCategoryType.Project:
-                    return (graphLibraryDialogType & GraphLibraryDialogType.CurrentProjectGraphLib) == GraphLibraryDialogType.CurrentProjectGraphLib;
-                case GraphCategoryType.UserGraphLib:
-                case GraphCategoryType.SubDir:
+                    return (graphLibraryDialogType & GraphLibraryDialogType.System) == GraphLibraryDialogType.System;
+                case GraphCategoryType.Favorites:
+                case GraphCategoryType.FavoritesSub:
+                    return (graphLibraryDialogType & GraphLibraryDialogType.Favorites) == GraphLibraryDialogType.Favorites;
+                case GraphCategoryType.CurrentProject:
+                    return (graphLibraryDialogType & GraphLibraryDialogType.Project) == GraphLibraryDialogType.Project;
+                case GraphCategoryType.Custom:
+                case GraphCategoryType.CustomSub:
                     return true;
                 default:
                     return false;
@@ -130,25 +130,25 @@ namespace FenviDor.HMI
                 case GraphCategoryType.Root:
                     Name = StringParser.Parse("${res:FenviDor.HMI.GraphCategory_RootNode}");
                     break;
-                case GraphCategoryType.Project:
+                case GraphCategoryType.CurrentProject:
                     Name = StringParser.Parse("${res:当前工程图库}");
                     break;
-                case GraphCategoryType.Favorite:
+                case GraphCategoryType.Favorites:
                     Name = StringParser.Parse("${res:FenviDor.HMI.GraphCategory_FavoritesNode}");
                     break;
                 case GraphCategoryType.System:
                     Name = StringParser.Parse("${res:FenviDor.HMI.GraphCategory_SystemNode}");
                     break;
-                case GraphCategoryType.ProjectChild:
+                case GraphCategoryType.FavoritesSub:
                     Name = Model.Name;
                     break;
-                case GraphCategoryType.SysChild:
+                case GraphCategoryType.SystemSub:
                     // System sub-categories are translated through the language service for the
                     // current culture; project and user categories keep their stored names.
-                    Name = Infrastructure.IoC.Resolve<IGraphLibraryLanguageService>().GetSystemCategoryName(Model.Name, CultureOptions.CurrentLanguage.Code);
+                    Name = Torvoto.Infrastructure.IoC.Resolve<IGraphLibraryLanguageService>().GetSystemCategoryName(Model.Name, CultureOptions.CurrentLanguage.Code);
                     break;
-                case GraphCategoryType.UserGraphLib:
-                case GraphCategoryType.SubDir:
+                case GraphCategoryType.Custom:
+                case GraphCategoryType.CustomSub:
                     Name = Model.Name;
                     break;
                 default:
