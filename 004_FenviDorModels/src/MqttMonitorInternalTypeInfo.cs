@@ -11,8 +11,5 @@ namespace FenviDor.Models
         Monitor = 0,
         [Description("内部变量")]
         Internal = 1,
-        // Read by 027's MQTT dialog
-        IOT变量,
-        HMI变量
     }
 }

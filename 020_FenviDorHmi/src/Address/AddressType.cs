@@ -32,16 +32,8 @@ namespace FenviDor.Hmi.Address
         // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
         PlcHardwareAddress,
         NoticeHardwareAddress,
-        // Read by 027's MQTT dialog
-        Auto,
-        Variable,
-        AddressOnly,
-        Global,
-        JumpStation,
+        // Read by 027's MQTT dialog (a monitor point's kind in two of its versions' type checks)
         FromStation,
-        VariableAddress,
-        DeviceAddress,
-        ExpressionType,
-        Device
+        DeviceAddress
     }
 }

@@ -49,26 +49,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.PlcHardwareAddress;
                 case AddressType.NoticeHardwareAddress:
                     return Dto.AddressTypeDto.NoticeHardwareAddress;
-                case AddressType.Auto:
-                    return Dto.AddressTypeDto.Auto;
-                case AddressType.Variable:
-                    return Dto.AddressTypeDto.Variable;
-                case AddressType.AddressOnly:
-                    return Dto.AddressTypeDto.AddressOnly;
-                case AddressType.Global:
-                    return Dto.AddressTypeDto.Global;
-                case AddressType.JumpStation:
-                    return Dto.AddressTypeDto.JumpStation;
                 case AddressType.FromStation:
                     return Dto.AddressTypeDto.FromStation;
-                case AddressType.VariableAddress:
-                    return Dto.AddressTypeDto.VariableAddress;
                 case AddressType.DeviceAddress:
                     return Dto.AddressTypeDto.DeviceAddress;
-                case AddressType.ExpressionType:
-                    return Dto.AddressTypeDto.ExpressionType;
-                case AddressType.Device:
-                    return Dto.AddressTypeDto.Device;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -116,26 +100,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.PlcHardwareAddress;
                 case Dto.AddressTypeDto.NoticeHardwareAddress:
                     return AddressType.NoticeHardwareAddress;
-                case Dto.AddressTypeDto.Auto:
-                    return AddressType.Auto;
-                case Dto.AddressTypeDto.Variable:
-                    return AddressType.Variable;
-                case Dto.AddressTypeDto.AddressOnly:
-                    return AddressType.AddressOnly;
-                case Dto.AddressTypeDto.Global:
-                    return AddressType.Global;
-                case Dto.AddressTypeDto.JumpStation:
-                    return AddressType.JumpStation;
                 case Dto.AddressTypeDto.FromStation:
                     return AddressType.FromStation;
-                case Dto.AddressTypeDto.VariableAddress:
-                    return AddressType.VariableAddress;
                 case Dto.AddressTypeDto.DeviceAddress:
                     return AddressType.DeviceAddress;
-                case Dto.AddressTypeDto.ExpressionType:
-                    return AddressType.ExpressionType;
-                case Dto.AddressTypeDto.Device:
-                    return AddressType.Device;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

@@ -182,9 +182,7 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "MonitorPoint")]
         MonitorPoint,
         [EnumMember(Value = "InternalVariable")]
-        InternalVariable,
-        [EnumMember(Value = "OperationClient")]
-        OperationClient
+        InternalVariable
     }
 
     public enum MonitorInternalTypeDto
@@ -195,22 +193,6 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "Internal")]
         Internal,
         // Read by 027's MQTT dialog
-        [EnumMember(Value = "ComType")]
-        ComType,
-        [EnumMember(Value = "Variable")]
-        Variable,
-        [EnumMember(Value = "Default")]
-        Default,
-        [EnumMember(Value = "存储器")]
-        存储器,
-        [EnumMember(Value = "IOT变量")]
-        IOT变量,
-        [EnumMember(Value = "HMI变量")]
-        HMI变量,
-        [EnumMember(Value = "Local")]
-        Local,
-        [EnumMember(Value = "KeepMonitor")]
-        KeepMonitor,
         [EnumMember(Value = "TextMonitor")]
         TextMonitor
     }
@@ -257,20 +239,10 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "VariableChangePush")]
         VariableChangePush,
         // Read by 027's MQTT dialog
-        [EnumMember(Value = "MonitorPointPush")]
-        MonitorPointPush,
-        [EnumMember(Value = "CycleAndChange")]
-        CycleAndChange,
-        [EnumMember(Value = "PushStrategy")]
-        PushStrategy,
-        [EnumMember(Value = "OnDemandPush")]
-        OnDemandPush,
         [EnumMember(Value = "PushCycleOff")]
         PushCycleOff,
         [EnumMember(Value = "Immediately")]
-        Immediately,
-        [EnumMember(Value = "ChangedTrigger")]
-        ChangedTrigger
+        Immediately
     }
 
     /// <summary>

@@ -62,26 +62,10 @@ namespace FenviDor.Models.HMI
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
         NoticeHardwareAddress,
         // Read by 027's MQTT dialog
-        [EnumMember(Value = nameof(Auto))]
-        Auto,
-        [EnumMember(Value = nameof(Variable))]
-        Variable,
-        [EnumMember(Value = nameof(AddressOnly))]
-        AddressOnly,
-        [EnumMember(Value = nameof(Global))]
-        Global,
-        [EnumMember(Value = nameof(JumpStation))]
-        JumpStation,
         [EnumMember(Value = nameof(FromStation))]
         FromStation,
-        [EnumMember(Value = nameof(VariableAddress))]
-        VariableAddress,
         [EnumMember(Value = nameof(DeviceAddress))]
         DeviceAddress,
-        [EnumMember(Value = nameof(ExpressionType))]
-        ExpressionType,
-        [EnumMember(Value = nameof(Device))]
-        Device
     }
 
     /// <summary>

@@ -135,7 +135,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                 // The monitoring tag is kept only for the cycle-and-change push method; any other
                 // method clears it so no stale tag link is carried over.
-                if (addData.ConnectionConfigNormalDto.PushMethodDto != PushCycleTypeDto.CycleAndChange)
+                if (addData.ConnectionConfigNormalDto.PushMethodDto != PushCycleTypeDto.VariableChangePush)
                 {
                     addData.ConnectionConfigNormalDto.TagId = 0;
                 }
@@ -171,7 +171,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         IotMqttDAL.DeleteMonitorPointUseByConnId(ConnectionConfigNormal.Id, 1);
                     // A connection-level monitor link exists only for cycle-and-change, matching
                     // the tag rule applied before the insert.
-                    if (addData.ConnectionConfigNormalDto.PushMethodDto == PushCycleTypeDto.CycleAndChange)
+                    if (addData.ConnectionConfigNormalDto.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                         IotMqttDAL.AddMonitorPointUseByConnId(ConnectionConfigNormal.Id, addData.ConnectionConfigNormalDto.TagId);
 
                     // The time-format link is cleared and rewritten so the new connection points
@@ -194,7 +194,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         var subscribeData = JsonConvert.DeserializeObject<DataConfigureNormalDto>(dr["DataConfigNormal"].ToString());
                         // The same tag rule as the connection applies to each data entry: the tag
                         // is kept only for cycle-and-change.
-                        if (subscribeData.PushMethodDto != PushCycleTypeDto.CycleAndChange)
+                        if (subscribeData.PushMethodDto != PushCycleTypeDto.VariableChangePush)
                         {
                             subscribeData.TagId = 0;
                         }
@@ -295,7 +295,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(dtMonitorPointUseData.Rows[0]["Id"]));
                                 // A data-level monitor link is recreated only for publish entries
                                 // that have a push strategy and use cycle-and-change.
-                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
+                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                 {
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(addDataConfigSubscribe.ConnId, newIotMqttDataSubscribeId, subscribeData.TagId);
                                 }
@@ -327,7 +327,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (VariableTypeAddressinfo == null)
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;
@@ -375,7 +375,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(publishdt.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;
@@ -407,7 +407,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (publishdt.Rows[0]["CacheVariableTypeAddress"].ToString() == null)
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;
@@ -481,7 +481,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 DataTable dtMonitorPointUseData = IotMqttDAL.GetIotMqttMonitorPointUseData(newIotMqttDataSubscribeId);
                                 if (dtMonitorPointUseData.Rows.Count > 0)
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(dtMonitorPointUseData.Rows[0]["Id"]));
-                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.CycleAndChange)
+                                if (subscribeData.FunctionDto == FunctionTypeDto.Publishmonitorin && subscribeData.PushStrategy && subscribeData.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                 {
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(addDataConfigSubscribe.ConnId, newIotMqttDataSubscribeId, subscribeData.TagId);
                                 }
@@ -509,7 +509,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (VariableTypeAddressinfo == null)
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;
@@ -551,7 +551,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(dtsub.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;
@@ -582,7 +582,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (dtsub.Rows[0]["CacheVariableTypeAddress"].ToString() == null)
                                     {
                                         AddressInfo address = AddressInfo.CreateAsChild();
-                                        address.AddressType = AddressType.Global;
+                                        address.AddressType = AddressType.Word;
                                         address.AddressLabelIsVisible = false;
                                         address.DataTypeIsVisible = false;
                                         address.SpeedIsVisible = false;

@@ -121,12 +121,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     dataConfig.ConfigPublishInfoData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
-                    // Default address for the variable topic: an internal (JumpStation) address
+                    // Default address for the variable topic: a word address
                     // with every optional field of the address editor hidden. It is tied to the
                     // local device.
                     AddressInfo info = AddressInfo.CreateAsChild();
                     info = AddressInfo.CreateAsChild();
-                    info.AddressType = AddressType.JumpStation;
+                    info.AddressType = AddressType.Word;
                     info.AddressLabelIsVisible = false;
                     info.DataTypeIsVisible = false;
                     info.SpeedIsVisible = false;
@@ -148,7 +148,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             info = AddressInfo.CreateAsChild();
-                            info.AddressType = AddressType.JumpStation;
+                            info.AddressType = AddressType.Word;
                             info.AddressLabelIsVisible = false;
                             info.DataTypeIsVisible = false;
                             info.SpeedIsVisible = false;
@@ -209,7 +209,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                                 break;
                                             // 内部变量也
-                                            case AddressType.JumpStation:
+                                            case AddressType.Word:
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
@@ -256,7 +256,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     // variable address above. The final assignment after the branches wins.
                     AddressInfo cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
                     cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    cacheTaholdingages.AddressType = AddressType.JumpStation;
+                    cacheTaholdingages.AddressType = AddressType.Word;
                     cacheTaholdingages.AddressLabelIsVisible = false;
                     cacheTaholdingages.DataTypeIsVisible = false;
                     cacheTaholdingages.SpeedIsVisible = false;
@@ -276,7 +276,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             cacheTaholdingages = AddressInfo.CreateAsChild();
-                            cacheTaholdingages.AddressType = AddressType.JumpStation;
+                            cacheTaholdingages.AddressType = AddressType.Word;
                             cacheTaholdingages.AddressLabelIsVisible = false;
                             cacheTaholdingages.DataTypeIsVisible = false;
                             cacheTaholdingages.SpeedIsVisible = false;
@@ -325,7 +325,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     dataConfig.ConfigSubscribeData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
                     AddressInfo taholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    taholdingages.AddressType = AddressType.JumpStation;
+                    taholdingages.AddressType = AddressType.Word;
                     taholdingages.AddressLabelIsVisible = false;
                     taholdingages.DataTypeIsVisible = false;
                     taholdingages.SpeedIsVisible = false;
@@ -387,7 +387,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                                 break;
                                             // 内部变量也
-                                            case AddressType.JumpStation:
+                                            case AddressType.Word:
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
@@ -431,7 +431,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                     AddressInfo cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
                     cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    cacheTaholdingages.AddressType = AddressType.JumpStation;
+                    cacheTaholdingages.AddressType = AddressType.Word;
                     cacheTaholdingages.AddressLabelIsVisible = false;
                     cacheTaholdingages.DataTypeIsVisible = false;
                     cacheTaholdingages.SpeedIsVisible = false;
@@ -454,7 +454,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             cacheTaholdingages = AddressInfo.CreateAsChild();
-                            cacheTaholdingages.AddressType = AddressType.JumpStation;
+                            cacheTaholdingages.AddressType = AddressType.Word;
                             cacheTaholdingages.AddressLabelIsVisible = false;
                             cacheTaholdingages.DataTypeIsVisible = false;
                             cacheTaholdingages.SpeedIsVisible = false;

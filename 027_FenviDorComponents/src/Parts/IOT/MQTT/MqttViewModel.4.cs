@@ -66,7 +66,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         }
                                         break;
                                     //标签
-                                    case AddressType.VariableAddress:
+                                    case AddressType.Word:
                                         //只对数组和集合进行转换
                                         if (item.AttributeData == AttributeDataType.ArrayTypeID
                                             || item.AttributeData == AttributeDataType.CollectionTypeID
@@ -279,7 +279,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         // A copied configuration keeps the linked tag only for strategy push.
                         // Otherwise TagId is reset to 0. For strategy push, the address monitor
                         // mode is forced to the raw PLC value.
-                        if (IotMqttData.PushMethodDto != PushCycleTypeDto.PushStrategy)
+                        if (IotMqttData.PushMethodDto != PushCycleTypeDto.VariableChangePush)
                         {
                             IotMqttData.TagId = 0;
                         }
@@ -317,7 +317,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 }
 
                                 //策略推送
-                                if (IotMqttData.PushMethodDto == PushCycleTypeDto.PushStrategy)
+                                if (IotMqttData.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                 {
                                     // For strategy push, the copy is linked to the same trigger
                                     // tag on the same connection.
@@ -365,7 +365,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(dt.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo _data = AddressInfo.CreateAsChild();
-                                        _data.AddressType = AddressType.VariableAddress;
+                                        _data.AddressType = AddressType.Word;
                                         _data.AddressLabelIsVisible = false;
                                         _data.DataTypeIsVisible = false;
                                         _data.SpeedIsVisible = false;
@@ -404,7 +404,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(dt.Rows[0]["CacheVariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo _data = AddressInfo.CreateAsChild();
-                                        _data.AddressType = AddressType.VariableAddress;
+                                        _data.AddressType = AddressType.Word;
                                         _data.AddressLabelIsVisible = false;
                                         _data.DataTypeIsVisible = false;
                                         _data.SpeedIsVisible = false;
@@ -487,7 +487,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(monitorDataConfigUse.Rows[0]["Id"]));
                                 }
 
-                                if (IotMqttData.FunctionDto == FunctionTypeDto.Publishmonitorin && IotMqttData.PushStrategy && IotMqttData.PushMethodDto == PushCycleTypeDto.PushStrategy)
+                                if (IotMqttData.FunctionDto == FunctionTypeDto.Publishmonitorin && IotMqttData.PushStrategy && IotMqttData.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                 {
 
                                     IotMqttDAL.AddMonitorPointUseByDataConfigId(dataConfig.ConnId, newDataConfigId, IotMqttData.TagId);
@@ -523,7 +523,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(dt.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo _data = AddressInfo.CreateAsChild();
-                                        _data.AddressType = AddressType.VariableAddress;
+                                        _data.AddressType = AddressType.Word;
                                         _data.AddressLabelIsVisible = false;
                                         _data.DataTypeIsVisible = false;
                                         _data.SpeedIsVisible = false;
@@ -562,7 +562,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(dt.Rows[0]["CacheVariableTypeAddress"].ToString()))
                                     {
                                         AddressInfo _data = AddressInfo.CreateAsChild();
-                                        _data.AddressType = AddressType.VariableAddress;
+                                        _data.AddressType = AddressType.Word;
                                         _data.AddressLabelIsVisible = false;
                                         _data.DataTypeIsVisible = false;
                                         _data.SpeedIsVisible = false;

@@ -398,7 +398,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 // matched against this project's points, first by TagId and then
                                 // by name. If neither matches, the connection quietly falls back
                                 // to data-changed push instead of failing the import.
-                                if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                 {
                                     if (mqttInfo.ConnectionConfigNormal.TagId == 0)
                                     {
@@ -466,7 +466,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         break;
                                     case PushCycleTypeDto.ChangePush:
                                         break;
-                                    case PushCycleTypeDto.OnDemandPush:
+                                    case PushCycleTypeDto.VariableChangePush:
                                         break;
                                 }
 
@@ -622,7 +622,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         // there changes only the in-memory object and the link
                                         // rows, not this stored JSON.
                                         var connInfoValue = JsonConvert.SerializeObject(mqttInfo.ConnectionConfigNormal);
-                                        if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                        if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                         {
                                             var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId));
 
@@ -833,7 +833,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(mqttInfo.Id, (int)FunctionType.MonitorPoint);
                                             }
 
-                                            if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                            if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                             {
                                                 if (IsAddressMonitor == true)
                                                 {
@@ -891,7 +891,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                     #region 参数格式化
                                     var connInfoValue = JsonConvert.SerializeObject(mqttInfo.ConnectionConfigNormal);
-                                    if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                    if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                     {
                                         var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == mqttInfo.ConnectionConfigNormal.TagId));
 
@@ -1094,7 +1094,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(exportConfigId, (int)FunctionType.MonitorPoint);
                                         }
 
-                                        if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                        if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                         {
                                             if (IsAddressMonitor == true)
                                             {
@@ -1214,7 +1214,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                             }
 
-                                            if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                            if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                             {
                                                 var p = MonitorPointInfo.FirstOrDefault((Func<MqttAddressMonitorPointInfoModel, bool>)((x) => x.TagId == item.ConfigNormal.TagId));
 
@@ -1275,7 +1275,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     DAL.IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(monitorPointDt.Rows[0]["Id"]));
                                                 }
 
-                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                                 {
                                                     if (reIsAddressMonitor == true)
                                                     {
@@ -1291,7 +1291,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // When updating, a non-on-demand entry has its TagId
                                                 // reset to 0 so that no stale point link is stored
                                                 // with it.
-                                                if (item.ConfigNormal.PushMethodDto != PushCycleTypeDto.OnDemandPush)
+                                                if (item.ConfigNormal.PushMethodDto != PushCycleTypeDto.VariableChangePush)
                                                 {
                                                     item.ConfigNormal.TagId = 0;
                                                     reIsAddressMonitor = false;
@@ -1316,7 +1316,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     DAL.IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(monitorPointDt.Rows[0]["Id"]));
                                                 }
 
-                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                                if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                                 {
                                                     if (reIsAddressMonitor == true)
                                                     {
@@ -1340,7 +1340,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             // The on-demand point link is written again after the
                                             // bulk delete just above, which would otherwise remove
                                             // the link added a few lines earlier.
-                                            if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.OnDemandPush)
+                                            if (item.ConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                                             {
                                                 if (reIsAddressMonitor == true)
                                                 {
@@ -1350,7 +1350,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             #endregion
                                             #region 存储发布和订阅
                                             //存取发布配置
-                                            if (item.ConfigNormal.FunctionDto == FunctionTypeDto.OperationClient)
+                                            if (item.ConfigNormal.FunctionDto == FunctionTypeDto.Publishmonitorin)
                                             {
                                                 #region 组织发布基础数据
                                                 ConfigPublishDto configPublishDto = new ConfigPublishDto();
@@ -1372,7 +1372,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 if (configPublishDto.VariableTypeAddress == null)
                                                 {
                                                     var dtoAddress = AddressInfo.CreateAsChild();
-                                                    dtoAddress.AddressType = Address.AddressType.Device;
+                                                    dtoAddress.AddressType = Address.AddressType.Word;
                                                     dtoAddress.AddressLabelIsVisible = false;
                                                     dtoAddress.DataTypeIsVisible = false;
                                                     dtoAddress.SpeedIsVisible = false;
@@ -1490,7 +1490,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 if (configPublishDto.CacheVariableTypeAddress == null)
                                                 {
                                                     var dtoAddress = AddressInfo.CreateAsChild();
-                                                    dtoAddress.AddressType = Address.AddressType.Device;
+                                                    dtoAddress.AddressType = Address.AddressType.Word;
                                                     dtoAddress.AddressLabelIsVisible = false;
                                                     dtoAddress.DataTypeIsVisible = false;
                                                     dtoAddress.SpeedIsVisible = false;
@@ -1632,7 +1632,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 if (configSubscribeDto.VariableTypeAddress == null)
                                                 {
                                                     var dtoAddress = AddressInfo.CreateAsChild();
-                                                    dtoAddress.AddressType = Address.AddressType.Device;
+                                                    dtoAddress.AddressType = Address.AddressType.Word;
                                                     dtoAddress.AddressLabelIsVisible = false;
                                                     dtoAddress.DataTypeIsVisible = false;
                                                     dtoAddress.SpeedIsVisible = false;
@@ -1731,7 +1731,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 if (configSubscribeDto.CacheVariableTypeAddress == null)
                                                 {
                                                     var dtoAddress = AddressInfo.CreateAsChild();
-                                                    dtoAddress.AddressType = Address.AddressType.Device;
+                                                    dtoAddress.AddressType = Address.AddressType.Word;
                                                     dtoAddress.AddressLabelIsVisible = false;
                                                     dtoAddress.DataTypeIsVisible = false;
                                                     dtoAddress.SpeedIsVisible = false;

@@ -86,7 +86,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                             // A change trigger keeps its tag ID and also stores the tag's readable
                             // name. If the tag no longer exists, both are cleared so the file
                             // never points at a missing tag.
-                            case PushCycleTypeDto.ChangedTrigger:
+                            case PushCycleTypeDto.VariableChangePush:
                                 var mpoint = MonitorPointInfo.FirstOrDefault(x => x.TagId == configNormal.TagId);
                                 if (mpoint != null)
                                 {
@@ -137,7 +137,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         configNormalDto.TagId = 0;
                                         configNormalDto.TagName = "";
                                         break;
-                                    case PushCycleTypeDto.ChangedTrigger:
+                                    case PushCycleTypeDto.VariableChangePush:
                                         var vm = MonitorPointInfo.FirstOrDefault(x => x.TagId == configNormalDto.TagId);
                                         if (vm != null)
                                         {
@@ -252,7 +252,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (String.IsNullOrEmpty(publishdata.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         var arg = AddressInfo.CreateAsChild();
-                                        arg.AddressType = AddressType.ExpressionType;
+                                        arg.AddressType = AddressType.Word;
                                         arg.AddressLabelIsVisible = false;
                                         arg.DataTypeIsVisible = false;
                                         arg.SpeedIsVisible = false;
@@ -306,7 +306,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(publishdata.Rows[0]["CacheVariableTypeAddress"].ToString()))
                                     {
                                         var arg = AddressInfo.CreateAsChild();
-                                        arg.AddressType = AddressType.ExpressionType;
+                                        arg.AddressType = AddressType.Word;
                                         arg.AddressLabelIsVisible = false;
                                         arg.DataTypeIsVisible = false;
                                         arg.SpeedIsVisible = false;
@@ -397,7 +397,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(subscribedata.Rows[0]["VariableTypeAddress"].ToString()))
                                     {
                                         var arg = AddressInfo.CreateAsChild();
-                                        arg.AddressType = AddressType.ExpressionType;
+                                        arg.AddressType = AddressType.Word;
                                         arg.AddressLabelIsVisible = false;
                                         arg.DataTypeIsVisible = false;
                                         arg.SpeedIsVisible = false;
@@ -447,7 +447,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     if (string.IsNullOrEmpty(subscribedata.Rows[0]["CacheVariableTypeAddress"].ToString()))
                                     {
                                         var arg = AddressInfo.CreateAsChild();
-                                        arg.AddressType = AddressType.ExpressionType;
+                                        arg.AddressType = AddressType.Word;
                                         arg.AddressLabelIsVisible = false;
                                         arg.DataTypeIsVisible = false;
                                         arg.SpeedIsVisible = false;

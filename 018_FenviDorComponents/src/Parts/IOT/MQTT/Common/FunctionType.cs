@@ -14,7 +14,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         WriteMonitorin,
         // Read by 027's MQTT dialog
         MonitorPoint,
-        InternalVariable,
-        OperationClient
+        InternalVariable
     }
 }

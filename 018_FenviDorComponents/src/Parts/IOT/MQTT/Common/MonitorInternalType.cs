@@ -13,14 +13,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         [System.ComponentModel.Description("内部变量")]
         Internal,
         // Read by 027's MQTT dialog
-        ComType,
-        Variable,
-        Default,
-        存储器,
-        IOT变量,
-        HMI变量,
-        Local,
-        KeepMonitor,
         TextMonitor
     }
 }

@@ -15,12 +15,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         [System.ComponentModel.Description("变量变化推送")]
         VariableChangePush,
         // Read by 027's MQTT dialog
-        MonitorPointPush,
-        CycleAndChange,
-        PushStrategy,
-        OnDemandPush,
         PushCycleOff,
-        Immediately,
-        ChangedTrigger
+        Immediately
     }
 }

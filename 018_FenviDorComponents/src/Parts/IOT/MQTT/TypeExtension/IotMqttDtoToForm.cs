@@ -272,20 +272,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
                 case PushCycleType.VariableChangePush:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
-                case PushCycleType.MonitorPointPush:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush;
-                case PushCycleType.CycleAndChange:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange;
-                case PushCycleType.PushStrategy:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy;
-                case PushCycleType.OnDemandPush:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush;
                 case PushCycleType.PushCycleOff:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff;
                 case PushCycleType.Immediately:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately;
-                case PushCycleType.ChangedTrigger:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger;
                 default:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
             }
@@ -312,20 +302,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return PushCycleType.ChangePush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
                     return PushCycleType.VariableChangePush;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush:
-                    return PushCycleType.MonitorPointPush;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange:
-                    return PushCycleType.CycleAndChange;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy:
-                    return PushCycleType.PushStrategy;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush:
-                    return PushCycleType.OnDemandPush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff:
                     return PushCycleType.PushCycleOff;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately:
                     return PushCycleType.Immediately;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger:
-                    return PushCycleType.ChangedTrigger;
                 default:
                     return PushCycleType.PeriodicPush;
             }
@@ -638,8 +618,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.MonitorPoint;
                 case FunctionType.InternalVariable:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable;
-                case FunctionType.OperationClient:
-                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient;
                 default:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
             }
@@ -668,8 +646,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FunctionType.MonitorPoint;
                 case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable:
                     return FunctionType.InternalVariable;
-                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient:
-                    return FunctionType.OperationClient;
                 default:
                     return FunctionType.Publishmonitorin;
             }
@@ -967,22 +943,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
                 case MonitorInternalType.Internal:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal;
-                case MonitorInternalType.ComType:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType;
-                case MonitorInternalType.Variable:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable;
-                case MonitorInternalType.Default:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default;
-                case MonitorInternalType.存储器:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器;
-                case MonitorInternalType.IOT变量:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量;
-                case MonitorInternalType.HMI变量:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量;
-                case MonitorInternalType.Local:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local;
-                case MonitorInternalType.KeepMonitor:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor;
                 case MonitorInternalType.TextMonitor:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor;
                 default:
@@ -1010,22 +970,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return MonitorInternalType.Monitor;
                 case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal:
                     return MonitorInternalType.Internal;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType:
-                    return MonitorInternalType.ComType;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable:
-                    return MonitorInternalType.Variable;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default:
-                    return MonitorInternalType.Default;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器:
-                    return MonitorInternalType.存储器;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量:
-                    return MonitorInternalType.IOT变量;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量:
-                    return MonitorInternalType.HMI变量;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local:
-                    return MonitorInternalType.Local;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor:
-                    return MonitorInternalType.KeepMonitor;
                 case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor:
                     return MonitorInternalType.TextMonitor;
                 default:

@@ -284,7 +284,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.Id = Guid.NewGuid();
                 // Auto address type with every optional editor field hidden, so the user only
                 // picks the register on the local device.
-                this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.SpeedIsVisible = false;
@@ -308,7 +308,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.DeviceId = Guid.Empty;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigPublishInfoData.VariableTypeAddress.SpeedIsVisible = false;
@@ -325,7 +325,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             {
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -342,7 +342,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.DeviceId = Guid.Empty;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigPublishInfoData.CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -359,7 +359,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             {
                 this.Model.ConfigSubscribeData.VariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigSubscribeData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigSubscribeData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.SpeedIsVisible = false;
@@ -376,7 +376,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 this.Model.ConfigSubscribeData.VariableTypeAddress.DeviceId = Guid.Empty;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigSubscribeData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigSubscribeData.VariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigSubscribeData.VariableTypeAddress.SpeedIsVisible = false;
@@ -393,7 +393,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             {
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -410,7 +410,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.DeviceId = Guid.Empty;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.DeviceId = deviceInfo.DeviceId;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.Id = Guid.NewGuid();
-                this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Auto;
+                this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = Hmi.Address.AddressType.Word;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                 this.Model.ConfigSubscribeData.CacheVariableTypeAddress.SpeedIsVisible = false;

@@ -74,7 +74,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         // The new address is created as a child so it belongs to the publish data
                         // object. It is then limited to the variable address type.
                         Model.ConfigPublishInfoData.VariableTypeAddress = AddressInfo.CreateAsChild();
-                        Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Variable;
+                        Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                         // These fields do not apply to a plain local variable address, so they are
                         // hidden in the address editor.
@@ -118,7 +118,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                            Model.ConfigSubscribeData.VariableTypeAddress.DeviceId == Guid.Empty)
                     {
                         Model.ConfigSubscribeData.VariableTypeAddress = AddressInfo.CreateAsChild();
-                        Model.ConfigSubscribeData.VariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Variable;
+                        Model.ConfigSubscribeData.VariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                         Model.ConfigSubscribeData.VariableTypeAddress.AddressLabelIsVisible = false;
                         Model.ConfigSubscribeData.VariableTypeAddress.DataTypeIsVisible = false;
@@ -160,7 +160,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                            Model.ConfigPublishInfoData.CacheVariableTypeAddress.DeviceId == Guid.Empty)
                     {
                         Model.ConfigPublishInfoData.CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                        Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Variable;
+                        Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                         Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                         Model.ConfigPublishInfoData.CacheVariableTypeAddress.DataTypeIsVisible = false;
@@ -196,7 +196,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                            Model.ConfigSubscribeData.CacheVariableTypeAddress.DeviceId == Guid.Empty)
                     {
                         Model.ConfigSubscribeData.CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                        Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Variable;
+                        Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                         Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                         Model.ConfigSubscribeData.CacheVariableTypeAddress.DataTypeIsVisible = false;

@@ -144,7 +144,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         // Only one push target is kept. A monitor-point push stores TagId and
                         // zeroes AddressMonitorDto. Every other method zeroes TagId.
                         if (dataConfigureDto.DataConfigureNormalDto.PushMethodDto !=
-                            PushCycleTypeDto.MonitorPointPush)
+                            PushCycleTypeDto.VariableChangePush)
                         {
 
                             dataConfigureDto.DataConfigureNormalDto.TagId = 0;
@@ -171,7 +171,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         // A monitor-point use is recorded only for publishing with a push strategy
                         // and the monitor-point method. Subscriptions never record one.
                         if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
-                            dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.MonitorPointPush)
+                            dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                         {
                             IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
                         }
@@ -185,7 +185,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         dataConfigureDto.DataConfigureNormalDto = new DataConfigureNormalDto();
                         Model.DataConfigureNormalInfo.Save(dataConfigureDto.DataConfigureNormalDto);
                         if (dataConfigureDto.DataConfigureNormalDto.PushMethodDto !=
-                            PushCycleTypeDto.MonitorPointPush)
+                            PushCycleTypeDto.VariableChangePush)
                         {
 
                             dataConfigureDto.DataConfigureNormalDto.TagId = 0;
@@ -221,7 +221,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             IotMqttDAL.DeleteMonitorPointUse(Convert.ToInt32(iotMqttMonitorPointUseTable.Rows[0]["Id"]));
                         }
                         if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
-                            dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.MonitorPointPush)
+                            dataConfigureDto.DataConfigureNormalDto.PushMethodDto == PushCycleTypeDto.VariableChangePush)
                         {
                             IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
                         }
@@ -242,7 +242,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     // This re-adds the monitor-point use after the bulk delete. The check uses the
                     // model's PushMethod, not the DTO's.
                     if (Model.DataConfigureNormalInfo.Function == FunctionType.Publishmonitorin && Model.DataConfigureNormalInfo.PushStrategy &&
-                        Model.DataConfigureNormalInfo.PushMethod == PushCycleType.MonitorPointPush)
+                        Model.DataConfigureNormalInfo.PushMethod == PushCycleType.VariableChangePush)
                     {
                         IotMqttDAL.AddMonitorPointUseByDataConfigId(Model.ConnId, p, Model.DataConfigureNormalInfo.TagId);
                     }
@@ -271,7 +271,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         if (Model.ConfigPublishInfoData.VariableTypeAddress == null)
                         {
                             Model.ConfigPublishInfoData.VariableTypeAddress = AddressInfo.CreateAsChild();
-                            Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = AddressType.AddressOnly;
+                            Model.ConfigPublishInfoData.VariableTypeAddress.AddressType = AddressType.Word;
                             Model.ConfigPublishInfoData.VariableTypeAddress.AddressLabelIsVisible = false;
                             Model.ConfigPublishInfoData.VariableTypeAddress.DataTypeIsVisible = false;
                             Model.ConfigPublishInfoData.VariableTypeAddress.SpeedIsVisible = false;
@@ -304,7 +304,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         if (Model.ConfigPublishInfoData.CacheVariableTypeAddress == null)
                         {
                             Model.ConfigPublishInfoData.CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                            Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = AddressType.AddressOnly;
+                            Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressType = AddressType.Word;
                             Model.ConfigPublishInfoData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                             Model.ConfigPublishInfoData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                             Model.ConfigPublishInfoData.CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -345,7 +345,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                         ValueId = tt.BinationTypeId.ToString()
                                     };
                                     mqTypeAttbuiltKeyValue.Add(variableTypeAttbult);
-                                    if (tt.MoniInterType == MonitorInternalType.ComType)
+                                    if (tt.MoniInterType == MonitorInternalType.Monitor)
                                     {
                                         // An empty variable id is normalized to "0", which means
                                         // unbound. An unbound variable gets no address-use record.
@@ -392,7 +392,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         if (Model.ConfigSubscribeData.VariableTypeAddress == null)
                         {
                             Model.ConfigSubscribeData.VariableTypeAddress = AddressInfo.CreateAsChild();
-                            Model.ConfigSubscribeData.VariableTypeAddress.AddressType = AddressType.AddressOnly;
+                            Model.ConfigSubscribeData.VariableTypeAddress.AddressType = AddressType.Word;
                             Model.ConfigSubscribeData.VariableTypeAddress.AddressLabelIsVisible = false;
                             Model.ConfigSubscribeData.VariableTypeAddress.DataTypeIsVisible = false;
                             Model.ConfigSubscribeData.VariableTypeAddress.SpeedIsVisible = false;
@@ -418,7 +418,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         if (Model.ConfigSubscribeData.CacheVariableTypeAddress == null)
                         {
                             Model.ConfigSubscribeData.CacheVariableTypeAddress = AddressInfo.CreateAsChild();
-                            Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = AddressType.AddressOnly;
+                            Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressType = AddressType.Word;
                             Model.ConfigSubscribeData.CacheVariableTypeAddress.AddressLabelIsVisible = false;
                             Model.ConfigSubscribeData.CacheVariableTypeAddress.DataTypeIsVisible = false;
                             Model.ConfigSubscribeData.CacheVariableTypeAddress.SpeedIsVisible = false;
@@ -460,7 +460,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                         ValueId = dd.BinationTypeId.ToString()
                                     };
                                     mqTypeAttbuiltKeyValue.Add(variableTypeAttbult);
-                                    if (dd.MoniInterType == MonitorInternalType.ComType)
+                                    if (dd.MoniInterType == MonitorInternalType.Monitor)
                                     {
                                         if (string.IsNullOrEmpty(dd.VariableId))
                                             dd.VariableId = "0";

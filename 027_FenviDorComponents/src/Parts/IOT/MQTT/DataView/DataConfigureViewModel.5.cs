@@ -130,7 +130,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 mqttAttbult.PubSubType = 1;
                 mqttAttbult.ValueId = item.BinationTypeId.ToString();
                 binTypeId.Add(mqttAttbult);
-                if (item.MoniInterType == MonitorInternalType.Variable)
+                if (item.MoniInterType == MonitorInternalType.Monitor)
                 {
                     // A variable-type row with no variable id is stored and sent as "0". This
                     // changes the item itself, not only the collected value.
@@ -165,7 +165,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 mqttAttbult.PubSubType = 2;
                 mqttAttbult.ValueId = item.BinationTypeId.ToString();
                 binTypeId.Add(mqttAttbult);
-                if (item.MoniInterType == MonitorInternalType.Variable)
+                if (item.MoniInterType == MonitorInternalType.Monitor)
                 {
                     if (string.IsNullOrEmpty(item.VariableId))
                         item.VariableId = "0";

@@ -101,7 +101,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 item.VariableId = historyitem.VariableId;
 
                 //当前不开放确定,用默认试试
-                item.MoniInterType = MonitorInternalType.Default;
+                item.MoniInterType = MonitorInternalType.Internal;
 
                 // Children are restored only beneath a parent whose name matched.
                 foreach (ConfigPublishVariableInfo childitem in item.ConfigPublishArrarData)
@@ -472,7 +472,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 configPublishVariableInfo.Id = Guid.NewGuid();
                 configPublishVariableInfo.MQTTName = item.Name;
                 configPublishVariableInfo.ConnId = this.connId;
-                configPublishVariableInfo.MoniInterType = MonitorInternalType.Default;
+                configPublishVariableInfo.MoniInterType = MonitorInternalType.Internal;
                 // The first combination type is the default. If there are none, BinationTypeId
                 // keeps its initial value.
                 if (CombinationTypes.Any())
@@ -526,7 +526,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             // that element's properties.
                             configPublishArray.MQTTName = configPublishVariableInfo.MQTTName + string.Format("_{0}", i);
                             configPublishArray.ConnId = this.connId;
-                            configPublishArray.MoniInterType = MonitorInternalType.Default;
+                            configPublishArray.MoniInterType = MonitorInternalType.Internal;
                             if (CombinationTypes.Any())
                             {
                                 configPublishArray.BinationTypeId = CombinationTypes.FirstOrDefault().Id;
@@ -698,7 +698,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
         {
             ConfigPublishVariableInfo configPublishVariableInfo = ConfigPublishVariableInfo.CreateAsChild();
             configPublishVariableInfo.Id = Guid.NewGuid();
-            configPublishVariableInfo.MoniInterType = MonitorInternalType.Default;
+            configPublishVariableInfo.MoniInterType = MonitorInternalType.Internal;
             if (CombinationTypes.Any())
             {
                 configPublishVariableInfo.BinationTypeId = CombinationTypes.FirstOrDefault().Id;

@@ -104,7 +104,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         var info = ConfigPublishVariableInfo.CreateAsChild();
                         info.Id = Guid.NewGuid();
                         info.ConnId = connId;
-                        info.MoniInterType = MonitorInternalType.存储器;
+                        info.MoniInterType = MonitorInternalType.Internal;
                         // This first pick is always overwritten a few lines down by the system
                         // "KV" combination, so the new row ends up with KV either way.
                         if (CombinationTypes.Any())
@@ -153,7 +153,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     var info = ConfigPublishVariableInfo.CreateAsChild();
                     info.Id = Guid.NewGuid();
                     info.ConnId = connId;
-                    info.MoniInterType = MonitorInternalType.存储器;
+                    info.MoniInterType = MonitorInternalType.Internal;
                     if (CombinationTypes.Any())
                     {
                         info.BinationTypeId = CombinationTypes.FirstOrDefault().Id;
@@ -407,7 +407,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
         {
             var info = ConfigSubscribeVariableInfo.CreateAsChild();
             info.Id = Guid.NewGuid();
-            info.MoniInterType = MonitorInternalType.存储器;
+            info.MoniInterType = MonitorInternalType.Internal;
             info.ConnId = ConnId;
             if (CombinationTypes.Any())
             {

@@ -37,7 +37,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         ConfigSubscribeVariableInfo configSubscribeVariableInfo = ConfigSubscribeVariableInfo.CreateAsChild();
                         configSubscribeVariableInfo.Id = Guid.NewGuid();
                         configSubscribeVariableInfo.ConnId = this.ConnId;
-                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.IOT变量;
+                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Monitor;
                         // When the list has entries the first combination type is used, but the
                         // "KV" system type found below replaces it.
                         if (this.CombinationTypes.Any())
@@ -85,7 +85,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     ConfigSubscribeVariableInfo configSubscribeVariableInfo = ConfigSubscribeVariableInfo.CreateAsChild();
                     configSubscribeVariableInfo.Id = Guid.NewGuid();
                     configSubscribeVariableInfo.ConnId = this.ConnId;
-                    configSubscribeVariableInfo.MoniInterType = MonitorInternalType.IOT变量;
+                    configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Monitor;
                     if (this.CombinationTypes.Any())
                     {
                         configSubscribeVariableInfo.BinationTypeId = this.CombinationTypes.FirstOrDefault().Id;
@@ -131,8 +131,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     _configPublishVariableInfo.TagName = mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.Name.ToString();
                     switch (mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.MonitorInternalTagType)
                     {
-                        case MqttMonitorInternalTypeInfo.IOT变量:
-                            _configPublishVariableInfo.MoniInterType = MonitorInternalType.IOT变量;
+                        case MqttMonitorInternalTypeInfo.Monitor:
+                            _configPublishVariableInfo.MoniInterType = MonitorInternalType.Monitor;
                             _configPublishVariableInfo.AttributeData = GetDataTypeSync(mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.DataTypes);
 
                             // Only numeric types take the integer and decimal places of the tag.
@@ -154,8 +154,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
 
                             break;
 
-                        case MqttMonitorInternalTypeInfo.HMI变量:
-                            _configPublishVariableInfo.MoniInterType = MonitorInternalType.HMI变量;
+                        case MqttMonitorInternalTypeInfo.Internal:
+                            _configPublishVariableInfo.MoniInterType = MonitorInternalType.Internal;
                             // HMI variables are always bound as String, whatever type they have on
                             // the panel.
                             _configPublishVariableInfo.AttributeData = AttributeDataType.String;
@@ -284,7 +284,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             //关联类型
             switch (moniInterType)
             {
-                case MonitorInternalType.IOT变量://关联创建IOT变量
+                case MonitorInternalType.Monitor://关联创建IOT变量
                     if (string.IsNullOrEmpty(variableId))
                         break;
                     if (variableId == "0")
@@ -335,7 +335,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     // full list below.
                     break;
 
-                case MonitorInternalType.HMI变量://关联创建HMI变量
+                case MonitorInternalType.Internal://关联创建HMI变量
                     return AttributeDataTypes;
 
                 default:
@@ -361,8 +361,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     _configSubscribeVariableInfo.TagName = mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.Name;
                     switch (mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.MonitorInternalTagType)
                     {
-                        case MqttMonitorInternalTypeInfo.IOT变量:
-                            _configSubscribeVariableInfo.MoniInterType = MonitorInternalType.IOT变量;
+                        case MqttMonitorInternalTypeInfo.Monitor:
+                            _configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Monitor;
                             _configSubscribeVariableInfo.AttributeData = GetDataTypeSync(mqttAddressMonitorPointViewModel.SelectedMqttTagInfo.DataTypes);
 
                             switch (_configSubscribeVariableInfo.AttributeData)
@@ -381,8 +381,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             }
                             break;
 
-                        case MqttMonitorInternalTypeInfo.HMI变量:
-                            _configSubscribeVariableInfo.MoniInterType = MonitorInternalType.HMI变量;
+                        case MqttMonitorInternalTypeInfo.Internal:
+                            _configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Internal;
                             _configSubscribeVariableInfo.AttributeData = AttributeDataType.String;
                             break;
 
@@ -474,7 +474,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 break;
                         }
 
-                        configPublishVariable.MoniInterType = MonitorInternalType.IOT变量;
+                        configPublishVariable.MoniInterType = MonitorInternalType.Monitor;
                         configPublishVariable.VariableId = item.TagId.ToString();
                         configPublishVariable.TagName = item.Name.ToString();
                         configPublishVariable.BinationTypeId = mqttAddressMonitorPointViewModel.BinationTypeId;
@@ -511,7 +511,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         configPublishVariable.Id = Guid.NewGuid();
                         // HMI variables are always created as String rows.
                         configPublishVariable.AttributeData = AttributeDataType.String;
-                        configPublishVariable.MoniInterType = MonitorInternalType.HMI变量;
+                        configPublishVariable.MoniInterType = MonitorInternalType.Internal;
                         configPublishVariable.VariableId = item.Id.ToString();
                         configPublishVariable.TagName = item.Name.ToString();
                         configPublishVariable.BinationTypeId = mqttAddressMonitorPointViewModel.BinationTypeId;
@@ -547,7 +547,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         configSubscribeVariableInfo.Id = Guid.NewGuid();
                         configSubscribeVariableInfo.ConnId = this.ConnId;
                         configSubscribeVariableInfo.AttributeData = GetDataTypeSync(item.DataType);
-                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.IOT变量;
+                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Monitor;
                         configSubscribeVariableInfo.VariableId = item.TagId.ToString();
                         configSubscribeVariableInfo.BinationTypeId = mqttAddressMonitorPointViewModel.BinationTypeId;
                         if (mqttAddressMonitorPointViewModel.IsChecked)
@@ -579,7 +579,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         ConfigSubscribeVariableInfo configSubscribeVariableInfo = ConfigSubscribeVariableInfo.CreateAsChild();
                         configSubscribeVariableInfo.Id = Guid.NewGuid();
                         configSubscribeVariableInfo.AttributeData = AttributeDataType.String;
-                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.HMI变量;
+                        configSubscribeVariableInfo.MoniInterType = MonitorInternalType.Internal;
                         configSubscribeVariableInfo.VariableId = item.Id.ToString();
                         configSubscribeVariableInfo.BinationTypeId = mqttAddressMonitorPointViewModel.BinationTypeId;
                         if (mqttAddressMonitorPointViewModel.IsChecked)

@@ -225,7 +225,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 var itemData = ConfigPublishVariableInfo.CreateAsChild();
                 itemData.Id = Guid.NewGuid();
                 itemData.ConnId = ConnId;
-                itemData.MoniInterType = MonitorInternalType.Local;
+                itemData.MoniInterType = MonitorInternalType.Internal;
                 itemData.IntergerPlace = "4";
                 itemData.DecimalPlace = "0";
                 itemData.MQTTName = parentVariableInfo.MQTTName + string.Format("_{0}", 0);
@@ -321,7 +321,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 var itemData = ConfigPublishVariableInfo.CreateAsChild();
                 itemData.Id = Guid.NewGuid();
                 itemData.ConnId = ConnId;
-                itemData.MoniInterType = MonitorInternalType.Local;
+                itemData.MoniInterType = MonitorInternalType.Internal;
                 itemData.IntergerPlace = "4";
                 itemData.DecimalPlace = "0";
                 itemData.MQTTName = parentVariableInfo.MQTTName + string.Format("_{0}", count);
@@ -415,7 +415,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             var itemData = ConfigPublishVariableInfo.CreateAsChild();
             itemData.Id = Guid.NewGuid();
             itemData.ConnId = ConnId;
-            itemData.MoniInterType = MonitorInternalType.Local;
+            itemData.MoniInterType = MonitorInternalType.Internal;
             itemData.IntergerPlace = "4";
             itemData.DecimalPlace = "0";
             itemData.MQTTName = parentVariableInfo.MQTTName + string.Format("_{0}", 0);
@@ -512,7 +512,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 itemData.Id = Guid.NewGuid();
                 itemData.MQTTName = prop.Name;
                 itemData.ConnId = ConnId;
-                itemData.MoniInterType = MonitorInternalType.Local;
+                itemData.MoniInterType = MonitorInternalType.Internal;
                 itemData.IntergerPlace = "4";
                 itemData.DecimalPlace = "0";
                 if (CombinationTypes.Any())
@@ -561,7 +561,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             var model = ConfigPublishVariableInfo.CreateAsChild();
                             model.Id = Guid.NewGuid();
                             model.ConnId = ConnId;
-                            model.MoniInterType = MonitorInternalType.Local;
+                            model.MoniInterType = MonitorInternalType.Internal;
                             model.IntergerPlace = "4";
                             model.DecimalPlace = "0";
                             if (CombinationTypes.Any())
@@ -827,7 +827,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             var itemData = ConfigPublishVariableInfo.CreateAsChild();
             itemData.Id = Guid.NewGuid();
             itemData.ConnId = ConnId;
-            itemData.MoniInterType = MonitorInternalType.Local;
+            itemData.MoniInterType = MonitorInternalType.Internal;
             itemData.IntergerPlace = "4";
             itemData.DecimalPlace = "0";
             if (CombinationTypes.Any())

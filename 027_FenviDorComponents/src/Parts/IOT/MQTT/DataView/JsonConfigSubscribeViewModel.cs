@@ -180,7 +180,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 variableInfo.Id = Guid.NewGuid();
                 variableInfo.MQTTName = jProperty.Name;
                 variableInfo.ConnId = ConnId;
-                variableInfo.MoniInterType = MonitorInternalType.KeepMonitor;// 默认
+                variableInfo.MoniInterType = MonitorInternalType.Internal;// 默认
                 variableInfo.IntergerPlace = "4";
                 variableInfo.DecimalPlace = "0";
 
@@ -220,7 +220,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         ConfigSubscribeVariableInfo variableArrInfo = ConfigSubscribeVariableInfo.CreateAsChild();
                         variableArrInfo.Id = Guid.NewGuid();
                         variableArrInfo.ConnId = ConnId;
-                        variableArrInfo.MoniInterType = MonitorInternalType.KeepMonitor;// 默认
+                        variableArrInfo.MoniInterType = MonitorInternalType.Internal;// 默认
                         variableArrInfo.IntergerPlace = "4";
                         variableArrInfo.DecimalPlace = "0";
 
@@ -502,7 +502,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             ConfigSubscribeVariableInfo variableInfo = ConfigSubscribeVariableInfo.CreateAsChild();
             variableInfo.Id = Guid.NewGuid();
             variableInfo.ConnId = ConnId;
-            variableInfo.MoniInterType = MonitorInternalType.KeepMonitor;// 默认
+            variableInfo.MoniInterType = MonitorInternalType.Internal;// 默认
             variableInfo.IntergerPlace = "4";
             variableInfo.DecimalPlace = "0";
 
