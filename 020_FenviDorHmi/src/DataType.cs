@@ -130,7 +130,7 @@ namespace FenviDor.Hmi
         HMS,
         // Read by 058's monitoring-register page (shows decimal places beside Bit).
         Bits,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         STRUCT
     }
 }

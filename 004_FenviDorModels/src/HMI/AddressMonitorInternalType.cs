@@ -14,7 +14,7 @@ namespace FenviDor.Models.HMI
         // Written by 018's MQTT connection (Write) and data configuration (Bit), which save them as they are.
         Write,
         Bit,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         Blue,
         Variable,
         String,

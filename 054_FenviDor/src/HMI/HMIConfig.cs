@@ -12,7 +12,7 @@ namespace FenviDor.Hmi
         Internal,
         Write,
         Bit,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         Blue,
         Variable,
         String,

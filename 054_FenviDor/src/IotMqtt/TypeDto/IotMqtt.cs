@@ -43,7 +43,7 @@ namespace FenviDor.IotMqtt.TypeDto
         Hex_code,
         [EnumMember(Value = "Bin_code")]
         Bin_code,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "YC")]
         YC,
         [EnumMember(Value = "YX")]
@@ -84,18 +84,6 @@ namespace FenviDor.IotMqtt.TypeDto
         Int16,
         [EnumMember(Value = "Char")]
         Char,
-        [EnumMember(Value = "TreeData")]
-        TreeData,
-        [EnumMember(Value = "ListData")]
-        ListData,
-        [EnumMember(Value = "ByteData")]
-        ByteData,
-        [EnumMember(Value = "CharData")]
-        CharData,
-        [EnumMember(Value = "ShortData")]
-        ShortData,
-        [EnumMember(Value = "UShortData")]
-        UShortData,
         [EnumMember(Value = "BinData")]
         BinData,
         [EnumMember(Value = "Json数组")]
@@ -108,20 +96,8 @@ namespace FenviDor.IotMqtt.TypeDto
         二进制数组,
         [EnumMember(Value = "Condition")]
         Condition,
-        [EnumMember(Value = "IntegerTypeID")]
-        IntegerTypeID,
-        [EnumMember(Value = "BooleanTypeID")]
-        BooleanTypeID,
-        [EnumMember(Value = "DecimalTypeID")]
-        DecimalTypeID,
         [EnumMember(Value = "GuidTypeID")]
         GuidTypeID,
-        [EnumMember(Value = "DateTimeTypeID")]
-        DateTimeTypeID,
-        [EnumMember(Value = "ArrayTypeID")]
-        ArrayTypeID,
-        [EnumMember(Value = "StringTypeID")]
-        StringTypeID,
         [EnumMember(Value = "TimeSpanTypeID")]
         TimeSpanTypeID,
         [EnumMember(Value = "NumericTypeID")]
@@ -178,7 +154,7 @@ namespace FenviDor.IotMqtt.TypeDto
         Publishmonitorin,
         [EnumMember(Value = "WriteMonitorin")]
         WriteMonitorin,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "MonitorPoint")]
         MonitorPoint,
         [EnumMember(Value = "InternalVariable")]
@@ -192,7 +168,7 @@ namespace FenviDor.IotMqtt.TypeDto
 
         [EnumMember(Value = "Internal")]
         Internal,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "TextMonitor")]
         TextMonitor
     }
@@ -238,7 +214,7 @@ namespace FenviDor.IotMqtt.TypeDto
         [Description("变量变化推送")]
         [EnumMember(Value = "VariableChangePush")]
         VariableChangePush,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "PushCycleOff")]
         PushCycleOff,
         [EnumMember(Value = "Immediately")]
@@ -286,7 +262,7 @@ namespace FenviDor.IotMqtt.TypeDto
         UTC,
         [EnumMember(Value = "Shanghai")]
         Shanghai,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "Time24Hour")]
         Time24Hour,
         [EnumMember(Value = "Time12Hour")]

@@ -61,7 +61,7 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
         NoticeHardwareAddress,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(FromStation))]
         FromStation,
         [EnumMember(Value = nameof(DeviceAddress))]
@@ -439,7 +439,7 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bits))]
         Bits,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(STRUCT))]
         STRUCT
     }

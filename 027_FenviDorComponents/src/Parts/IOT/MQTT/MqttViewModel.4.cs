@@ -60,7 +60,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     case AddressType.DeviceAddress:
                                         //数组和集合不进行转换
                                         if (item.AttributeData != AttributeDataType.CollectionTypeID
-                                            && item.AttributeData != AttributeDataType.ArrayTypeID)
+                                            && item.AttributeData != AttributeDataType.Array)
                                         {
                                             item.AttributeData = GetDataTypeSync(deviceAddressModule.DataType);
                                         }
@@ -68,7 +68,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     //标签
                                     case AddressType.Word:
                                         //只对数组和集合进行转换
-                                        if (item.AttributeData == AttributeDataType.ArrayTypeID
+                                        if (item.AttributeData == AttributeDataType.Array
                                             || item.AttributeData == AttributeDataType.CollectionTypeID
                                             || item.AttributeData == AttributeDataType.DictionaryTypeID
                                             || item.AttributeData == AttributeDataType.StructureTypeID)
@@ -83,7 +83,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         case MonitorInternalType.Internal:
                             // Auxiliary variables may only be array or numeric. Any other type is
                             // reset to numeric.
-                            if (item.AttributeData == AttributeDataType.ArrayTypeID
+                            if (item.AttributeData == AttributeDataType.Array
                                 || item.AttributeData == AttributeDataType.NumericTypeID)
                             {
                             }
@@ -113,41 +113,41 @@ namespace FenviDor.Components.Parts.IOT.MQTT
         AttributeDataType GetDataTypeSync(DataType dataType)
         {
             // Data types not listed below fall back to IntegerTypeID.
-            var newValueTypeId = AttributeDataType.IntegerTypeID;
+            var newValueTypeId = AttributeDataType.Int;
             switch (dataType)
             {
                 case DataType.Bool:
-                    newValueTypeId = AttributeDataType.BooleanTypeID;
+                    newValueTypeId = AttributeDataType.Boolean;
                     break;
                 case DataType.Byte:
-                    newValueTypeId = AttributeDataType.IntegerTypeID;
+                    newValueTypeId = AttributeDataType.Int;
                     break;
                 case DataType.Word:
-                    newValueTypeId = AttributeDataType.BooleanTypeID;
+                    newValueTypeId = AttributeDataType.Boolean;
                     break;
                 case DataType.DWord:
-                    newValueTypeId = AttributeDataType.IntegerTypeID;
+                    newValueTypeId = AttributeDataType.Int;
                     break;
                 case DataType.LWord:
-                    newValueTypeId = AttributeDataType.DecimalTypeID;
+                    newValueTypeId = AttributeDataType.Decimal;
                     break;
                 case DataType.LReal:
-                    newValueTypeId = AttributeDataType.DecimalTypeID;
+                    newValueTypeId = AttributeDataType.Decimal;
                     break;
                 case DataType.SInt:
                     newValueTypeId = AttributeDataType.GuidTypeID;
                     break;
                 case DataType.Int:
-                    newValueTypeId = AttributeDataType.DateTimeTypeID;
+                    newValueTypeId = AttributeDataType.DateTime;
                     break;
                 case DataType.Int32:
-                    newValueTypeId = AttributeDataType.ArrayTypeID;
+                    newValueTypeId = AttributeDataType.Array;
                     break;
                 case DataType.Int64:
-                    newValueTypeId = AttributeDataType.StringTypeID;
+                    newValueTypeId = AttributeDataType.String;
                     break;
                 case DataType.String:
-                    newValueTypeId = AttributeDataType.StringTypeID;
+                    newValueTypeId = AttributeDataType.String;
                     break;
                 case DataType.TIME:
                     newValueTypeId = AttributeDataType.TimeSpanTypeID;

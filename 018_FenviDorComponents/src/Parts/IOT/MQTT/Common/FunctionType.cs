@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Publishmonitorin,
         [System.ComponentModel.Description("写监控点数据")]
         WriteMonitorin,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         MonitorPoint,
         InternalVariable
     }

@@ -12,7 +12,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Monitor,
         [System.ComponentModel.Description("内部变量")]
         Internal,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         TextMonitor
     }
 }

@@ -731,18 +731,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.Int16;
                 case AttributeDataType.Char:
                     return AttributeDataTypeDto.Char;
-                case AttributeDataType.TreeData:
-                    return AttributeDataTypeDto.TreeData;
-                case AttributeDataType.ListData:
-                    return AttributeDataTypeDto.ListData;
-                case AttributeDataType.ByteData:
-                    return AttributeDataTypeDto.ByteData;
-                case AttributeDataType.CharData:
-                    return AttributeDataTypeDto.CharData;
-                case AttributeDataType.ShortData:
-                    return AttributeDataTypeDto.ShortData;
-                case AttributeDataType.UShortData:
-                    return AttributeDataTypeDto.UShortData;
                 case AttributeDataType.BinData:
                     return AttributeDataTypeDto.BinData;
                 case AttributeDataType.Json数组:
@@ -755,20 +743,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.二进制数组;
                 case AttributeDataType.Condition:
                     return AttributeDataTypeDto.Condition;
-                case AttributeDataType.IntegerTypeID:
-                    return AttributeDataTypeDto.IntegerTypeID;
-                case AttributeDataType.BooleanTypeID:
-                    return AttributeDataTypeDto.BooleanTypeID;
-                case AttributeDataType.DecimalTypeID:
-                    return AttributeDataTypeDto.DecimalTypeID;
                 case AttributeDataType.GuidTypeID:
                     return AttributeDataTypeDto.GuidTypeID;
-                case AttributeDataType.DateTimeTypeID:
-                    return AttributeDataTypeDto.DateTimeTypeID;
-                case AttributeDataType.ArrayTypeID:
-                    return AttributeDataTypeDto.ArrayTypeID;
-                case AttributeDataType.StringTypeID:
-                    return AttributeDataTypeDto.StringTypeID;
                 case AttributeDataType.TimeSpanTypeID:
                     return AttributeDataTypeDto.TimeSpanTypeID;
                 case AttributeDataType.NumericTypeID:
@@ -868,18 +844,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.Int16;
                 case AttributeDataTypeDto.Char:
                     return AttributeDataType.Char;
-                case AttributeDataTypeDto.TreeData:
-                    return AttributeDataType.TreeData;
-                case AttributeDataTypeDto.ListData:
-                    return AttributeDataType.ListData;
-                case AttributeDataTypeDto.ByteData:
-                    return AttributeDataType.ByteData;
-                case AttributeDataTypeDto.CharData:
-                    return AttributeDataType.CharData;
-                case AttributeDataTypeDto.ShortData:
-                    return AttributeDataType.ShortData;
-                case AttributeDataTypeDto.UShortData:
-                    return AttributeDataType.UShortData;
                 case AttributeDataTypeDto.BinData:
                     return AttributeDataType.BinData;
                 case AttributeDataTypeDto.Json数组:
@@ -892,20 +856,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.二进制数组;
                 case AttributeDataTypeDto.Condition:
                     return AttributeDataType.Condition;
-                case AttributeDataTypeDto.IntegerTypeID:
-                    return AttributeDataType.IntegerTypeID;
-                case AttributeDataTypeDto.BooleanTypeID:
-                    return AttributeDataType.BooleanTypeID;
-                case AttributeDataTypeDto.DecimalTypeID:
-                    return AttributeDataType.DecimalTypeID;
                 case AttributeDataTypeDto.GuidTypeID:
                     return AttributeDataType.GuidTypeID;
-                case AttributeDataTypeDto.DateTimeTypeID:
-                    return AttributeDataType.DateTimeTypeID;
-                case AttributeDataTypeDto.ArrayTypeID:
-                    return AttributeDataType.ArrayTypeID;
-                case AttributeDataTypeDto.StringTypeID:
-                    return AttributeDataType.StringTypeID;
                 case AttributeDataTypeDto.TimeSpanTypeID:
                     return AttributeDataType.TimeSpanTypeID;
                 case AttributeDataTypeDto.NumericTypeID:

@@ -201,14 +201,14 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         variableInfo.DefaultValue = "0.1";
                         break;
                     case JTokenType.Object:  // 对象
-                        variableInfo.AttributeData = AttributeDataType.TreeData;
+                        variableInfo.AttributeData = AttributeDataType.Object;
                         // Recurses on a fresh parse of the nested object, so the child variables
                         // attach under variableInfo.
                         var jObject = JObject.Parse(value.ToString());
                         ParseJObject(jObject, variableInfo);
                         break;
                     case JTokenType.Array: // 数组
-                        variableInfo.AttributeData = AttributeDataType.ListData;
+                        variableInfo.AttributeData = AttributeDataType.Array;
                         // 判断是否有子元素
                         if (variableInfo.ConfigSubscribeArrarData == null || variableInfo.ConfigSubscribeArrarData.Count < 0)
                         {
@@ -232,7 +232,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                             variableArrInfo.BinationTypeName = type.Name;
                         }
                         variableArrInfo.MQTTName = variableInfo.MQTTName + string.Format("_{0}", 0);
-                        variableArrInfo.AttributeData = AttributeDataType.TreeData;
+                        variableArrInfo.AttributeData = AttributeDataType.Object;
                         variableArrInfo.ConfigSubscribeArrarData = new ObservableCollection<ConfigSubscribeVariableInfo>();
                         int count = ((System.Collections.Generic.IEnumerable<JToken>)value).Count<JToken>();
                         for (int m = 0; m < count; m++)
@@ -246,7 +246,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         break;
                     case JTokenType.Integer: // 整数类型
                         // JSON integers default to ByteData with default "0", whatever their size.
-                        variableInfo.AttributeData = AttributeDataType.ByteData;
+                        variableInfo.AttributeData = AttributeDataType.Byte;
                         variableInfo.DefaultValue = "0";
                         break;
                     case JTokenType.None:
@@ -263,7 +263,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     case JTokenType.TimeSpan:
                         // Strings, nulls and the other non-numeric token kinds all become CharData
                         // with an empty default.
-                        variableInfo.AttributeData = AttributeDataType.CharData;
+                        variableInfo.AttributeData = AttributeDataType.String;
                         variableInfo.DefaultValue = "";
                         break;
                     case JTokenType.Boolean: // bool类型
@@ -325,7 +325,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     {
                         // 构建
                         ConfigSubscribeVariableInfo variableInfo = GeConfigPublishVariableInfo();
-                        variableInfo.AttributeData = AttributeDataType.ListData;
+                        variableInfo.AttributeData = AttributeDataType.Array;
                         variableInfo.MQTTName = key;
                         var variableArrr = new ObservableCollection<ConfigSubscribeVariableInfo>();
                         // Array children are named by index. For example, key "p" with two
@@ -369,7 +369,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             if (jObject != null)
             {
                 ConfigSubscribeVariableInfo variableInfo = GeConfigPublishVariableInfo();
-                variableInfo.AttributeData = AttributeDataType.TreeData;
+                variableInfo.AttributeData = AttributeDataType.Object;
                 variableInfo.MQTTName = key;
                 foreach (JProperty jProperty in jObject.Properties())//遍历连接节点下对象
                 {
@@ -387,7 +387,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 if (jArray != null)
                 {
                     ConfigSubscribeVariableInfo variableInfo = GeConfigPublishVariableInfo();
-                    variableInfo.AttributeData = AttributeDataType.ListData;
+                    variableInfo.AttributeData = AttributeDataType.Array;
                     variableInfo.MQTTName = key;
                     var variableArrr = new ObservableCollection<ConfigSubscribeVariableInfo>();
                     int count = ((System.Collections.Generic.IEnumerable<JToken>)jArray).Count<JToken>();
@@ -428,7 +428,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // byte 小括号
             if (intValue == "-129") // byte
             {
-                return AttributeDataType.ByteData;
+                return AttributeDataType.Byte;
             }
             // uint 中括号
             if (intValue == "4294967296")
@@ -438,7 +438,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // short 中括号
             if (intValue == "256")
             {
-                return AttributeDataType.ShortData;
+                return AttributeDataType.Int16;
             }
             // float  小括号
             if (intValue == "0.100000001")
@@ -453,7 +453,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
             // ushort 中括号
             if (intValue == "255")
             {
-                return AttributeDataType.UShortData;
+                return AttributeDataType.UInt16;
             }
             // uint16 中括号
             if (intValue == "1111")
@@ -482,15 +482,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 // Fractions follow the same rules, so "2.5" gives ByteData.
                 if (intNumber >= 0 && intNumber <= uint.MaxValue)
                 {
-                    return AttributeDataType.ByteData;
+                    return AttributeDataType.Byte;
                 }
                 if (intNumber >= int.MinValue && intNumber <= int.MaxValue)
                 {
-                    return AttributeDataType.ShortData;
+                    return AttributeDataType.Int16;
                 }
                 return AttributeDataType.Double;
             }
-            return AttributeDataType.CharData;
+            return AttributeDataType.String;
         }
 
         /// <summary>
