@@ -1,5 +1,8 @@
+using System.Linq;
+
 using FenviDor.DAL;
 using FenviDor.IotMqtt.ConnectionConfigDto;
+using FenviDor.IotMqtt.TypeDto;
 using FenviDor.View;
 
 using ICSharpCode.Core;
@@ -11,8 +14,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
 	/// <summary>
 	/// The dialog MqttViewModel opens to add a connection (id 0) or edit one (declared nowhere; written
 	/// from those two callers). Ok stores the connection's general and time-format settings as two JSON
-	/// columns of the project database, as the connection list's own update does; the list reloads
-	/// from there after the dialog closes.
+	/// columns of the project database, as the connection list's own update does, with the links the
+	/// copy command writes; the list reloads from there after the dialog closes.
 	/// </summary>
 	public class ConfigureConnectionInfoViewModel : ScreenBase<ConfigureConnectionInfo>
 	{
@@ -41,13 +44,29 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
 			this.Model.ConnectionConfigTimeFormat.Save(timeFormat);
 			string normalJson = JsonConvert.SerializeObject(normal);
 			string timeFormatJson = JsonConvert.SerializeObject(timeFormat);
-			if (this.id == 0)
+			int connId = this.id;
+			if (connId == 0)
 			{
 				IotMqttDAL.AddIotMqttConfigConnection(this.configId, normalJson, null, timeFormatJson);
+				connId = IotMqttDAL.GetIotMqttConfigConnectionMaxId();
 			}
 			else
 			{
-				IotMqttDAL.UpdIotMqttConfigConnection(this.id, normalJson, null, timeFormatJson);
+				IotMqttDAL.UpdIotMqttConfigConnection(connId, normalJson, null, timeFormatJson);
+			}
+
+			// The connection's own links (its trigger point and its time format) are rewritten as the
+			// copy and import commands write them; the data configurations' links stay.
+			IotMqttDAL.DeleteMonitorPointUseByConnId(connId, 0);
+			if (normal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
+			{
+				IotMqttDAL.AddMonitorPointUseByConnId(connId, normal.TagId);
+			}
+			IotMqttDAL.DeletetMqttTimeFormatUse(connId);
+			var firstTimeFormat = timeFormat.TimeFormatInfoCollectionDtos?.FirstOrDefault();
+			if (firstTimeFormat != null)
+			{
+				IotMqttDAL.AddMqttTimeFormatUse(firstTimeFormat.TimeId, connId);
 			}
 			this.TryClose(true);
 		}
