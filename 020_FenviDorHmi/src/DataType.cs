@@ -131,6 +131,8 @@ namespace FenviDor.Hmi
         // Read by 058's monitoring-register page (shows decimal places beside Bit).
         Bits,
         // Read by 027's MQTT dialog (other versions' names with no plain pairing).
-        STRUCT
+        STRUCT,
+        // The broad type 017's word notification reads a value as while its address has none.
+        ByteWordDWordReal
     }
 }

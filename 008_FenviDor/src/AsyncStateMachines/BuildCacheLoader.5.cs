@@ -28,22 +28,22 @@ namespace AsyncStateMachines
 			var deviceService = (IDeviceService)(project != null ? GetDeviceService(GetHmiProjectServices(project)) : null);
 			IEnumerable<IDeviceCoreInfo> deviceCoreInfoList = deviceService.GetDeviceCoreInfos();
 			var deviceIdInfoDict = new Dictionary<string, int?>();
-			// DataTypeNames and GeneratedTagItems are emptied before the loop so the loop below
+			// csvFilePaths and tagItemsByDevice are emptied before the loop so the loop below
 			// refills them from the current project only.
-			ClearGuidNameMap(VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames);
-			ClearVariableTagItemMap(VariableTagBuild.VariableTagBuildLibraryService.GeneratedTagItems);
+			ClearGuidNameMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths);
+			ClearVariableTagItemMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.tagItemsByDevice);
 			foreach (var deviceCoreInfo in deviceCoreInfoList)
 			{
 				// Devices are keyed by their GUID string, so when two devices share a GUID only
 				// the first one seen is kept. The value is null when the entry itself is null.
 				if (!deviceIdInfoDict.ContainsKey(GetDeviceGuid(deviceCoreInfo).ToString()))
 					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? (int?)null : GetDeviceId(deviceCoreInfo));
-				// Every device goes into the id map, but only BlackBoard devices also record their
-				// alias in DataTypeNames.
-				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.BlackBoard)
+				// Every device goes into the id map, but only PLC devices also record their
+				// alias in csvFilePaths.
+				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.PLC)
 					continue;
-				if (!VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
-					VariableTagBuild.VariableTagBuildLibraryService.DataTypeNames.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));
+				if (!VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
+					VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));
 			}
 			// The id map is stored only after the loop, so the cache never holds a partly filled
 			// table.
@@ -63,8 +63,8 @@ namespace AsyncStateMachines
 			ClearGuidNullableIntMap(FenviDor.Project.FsProjectService.PLCIdDicCache);
 			ClearIntList(FenviDor.Hmi.DeviceTag.DeviceTagLibraryService.TagDeviceList);
 			ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
-			ClearGraphicPositionMap(WindowBuildFlags.ButtonBuilder.GraphicPositions);
-			WindowBuildFlags.ButtonBuilder.IsCacheEnabled = true;
+			ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
+			FenviDor.Bindings.ModelAccessHelper.IsLoaded = true;
 			ClearSwitchTagStateMap(TagTextCache.TagTextHelper.StateCache);
 			ClearSwitchTagTextMap(TagTextCache.TagTextHelper.LanguageTextCache);
 			ClearTStrMap(TagTextCache.TagTextHelper.StrCache);
@@ -79,7 +79,7 @@ namespace AsyncStateMachines
 			// SharedState is assigned before IsReady is set, so the flag never reports ready
 			// without a service in place.
 			AddressResolution.PropertyAccessors.SharedState = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearUintMap(AddressResolution.PropertyAccessors.OffsetCache);
+			ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
 			AddressResolution.PropertyAccessors.IsReady = true;
 			ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
 			IndicatorDisplayBuild.DisplayParamBuilder.UseCache = true;
@@ -114,14 +114,14 @@ namespace AsyncStateMachines
 			FenviDor.Hmi.Address.AddressHelper.variableTagLibraryServiceObj = (FenviDor.Hmi.DeviceTag.IVariableTagLibraryService)GetVariableTagLibraryService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 
 			project = GetCurrentProject(GetHmiProjectService());
-			VariableFactories.RegisterAddressBuilder.TagLibraryCache = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearTStrMap(TagBuildFlags.TagBuildState.TextCache);
-			TagBuildFlags.TagBuildState.IsReady = true;
+			AddressCompiler.RegisterCompiler.CachedServices = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+			ClearTStrMap(StaticTextRendering2.StaticTextBuilder.TextCache);
+			StaticTextRendering2.StaticTextBuilder.CacheEnabled = true;
 
 			ClearDeviceInfoMap(FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.DeviceCoreInfoDic);
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 			FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModelHelper.addressLabelServiceObj = (FenviDor.Hmi.AddressLabel.IAddressLabelService)GetAddressLabelService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
-			VariableTagBuild.VariableTagBuildLibraryService.DeviceService = GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
+			VariableTagBuildLibrary.VariableTagBuildLibraryService.deviceService = (IReadonlyDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 
 			project = GetCurrentProject(GetHmiProjectService());
 			FenviDor.Hmi.Models.Components.Graphicses.StaticText.StaticTextChecker.fsServiceContainerObj = (FenviDor.Hmi.Services.FsServiceContainer)(project != null ? GetHmiProjectServices(project) : null);
@@ -131,16 +131,16 @@ namespace AsyncStateMachines
 
 			project = GetCurrentProject(GetHmiProjectService());
 			FenviDor.Hmi.Models.Components.Parts.NumericCharPart.KeyBoardSet.NumericCharKeyBoardChecker.hmiWindowServiceObj = (FenviDor.Hmi.Window.IHmiWindowService)(project != null ? GetWindowService(GetHmiProjectServices(project)) : null);
-			ClearStringMap(AlertEventTextRendering.AlertAndEventTextProvider.TextCache);
+			ClearStringMap(ComponentRendering.AlertEventTextRenderer.TextCache);
 			// Both offset tables are emptied together, so one never outlives the other between
 			// builds.
 			ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic);
 			ClearUintMap(FenviDor.Build.Common.UsefulExtension.OffsetValueDic2);
-			ClearStringListMap(TextLibraryCache.TextLibraryService.stringTableCache);
+			ClearStringListMap(TextLibraryService.TextLibraryService2.stringTablesByName);
 			// Main-CPU and sub-CPU window parameters are both emptied, so neither table carries
 			// entries over from the previous build.
-			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.MainCpuParameters);
-			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.SubCpuParameters);
+			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedPrograms);
+			ClearWndPrmMap(WindowBuild.WindowSegmentBuilder.CachedWindows);
 
 			FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._deviceServiceObj = (IDeviceService)GetDeviceService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));
 			FenviDor.Hmi.Models.IotPlatformLabel.IotPlatformLabelChecker._variableTagLibraryServiceObj = (FenviDor.Hmi.DeviceTag.IVariableTagLibraryService)GetVariableTagLibraryService(GetHmiProjectServices(GetCurrentProject(GetHmiProjectService())));

@@ -34,6 +34,8 @@ namespace FenviDor.Hmi.Address
         NoticeHardwareAddress,
         // Read by 027's MQTT dialog (a monitor point's kind in two of its versions' type checks)
         FromStation,
-        DeviceAddress
+        DeviceAddress,
+        // Read by 017's struct tag library (an angle takes word registers only).
+        Angle
     }
 }

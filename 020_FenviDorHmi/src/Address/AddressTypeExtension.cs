@@ -53,6 +53,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.FromStation;
                 case AddressType.DeviceAddress:
                     return Dto.AddressTypeDto.DeviceAddress;
+                case AddressType.Angle:
+                    return Dto.AddressTypeDto.Angle;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -104,6 +106,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.FromStation;
                 case Dto.AddressTypeDto.DeviceAddress:
                     return AddressType.DeviceAddress;
+                case Dto.AddressTypeDto.Angle:
+                    return AddressType.Angle;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

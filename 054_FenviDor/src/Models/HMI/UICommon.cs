@@ -66,6 +66,9 @@ namespace FenviDor.Models.HMI
         FromStation,
         [EnumMember(Value = nameof(DeviceAddress))]
         DeviceAddress,
+
+        [EnumMember(Value = nameof(Angle))]
+        Angle
     }
 
     /// <summary>
@@ -441,7 +444,10 @@ namespace FenviDor.Models.HMI
         Bits,
         // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(STRUCT))]
-        STRUCT
+        STRUCT,
+
+        [EnumMember(Value = nameof(ByteWordDWordReal))]
+        ByteWordDWordReal,
     }
 
     /// <summary>
