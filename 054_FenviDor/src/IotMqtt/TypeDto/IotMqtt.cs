@@ -48,14 +48,8 @@ namespace FenviDor.IotMqtt.TypeDto
         YC,
         [EnumMember(Value = "YX")]
         YX,
-        [EnumMember(Value = "ZhengXing")]
-        ZhengXing,
-        [EnumMember(Value = "FuDianXing")]
-        FuDianXing,
         [EnumMember(Value = "LeiJiLiang")]
         LeiJiLiang,
-        [EnumMember(Value = "ZiFuChuan")]
-        ZiFuChuan,
         [EnumMember(Value = "Comb")]
         Comb,
         [EnumMember(Value = "Byte")]
@@ -86,8 +80,6 @@ namespace FenviDor.IotMqtt.TypeDto
         Char,
         [EnumMember(Value = "BinData")]
         BinData,
-        [EnumMember(Value = "Json数组")]
-        Json数组,
         [EnumMember(Value = "自定义数组")]
         自定义数组,
         [EnumMember(Value = "字符数组")]

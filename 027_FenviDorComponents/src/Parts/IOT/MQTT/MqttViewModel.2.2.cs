@@ -200,7 +200,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 参数监测点值类型非数组数组时判断是否是数组数据类型
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.自定义数组: 
                                                         break;
                                                     default:
@@ -213,7 +213,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.字符数组:
                                                     case AttributeDataType.自定义数组:
                                                     case AttributeDataType.二进制数组:
@@ -229,7 +229,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 case MonitorInternalType.TextMonitor:
                                     // Text monitors only allow a character array or a JSON array.
                                     // Anything else falls back to a character array.
-                                    if (item.AttributeData != AttributeDataType.字符数组 && item.AttributeData != AttributeDataType.Json数组)
+                                    if (item.AttributeData != AttributeDataType.字符数组 && item.AttributeData != AttributeDataType.Array)
                                         item.AttributeData = AttributeDataType.字符数组;
                                     break;
                             }
@@ -378,7 +378,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 参数监测点值类型非数组数组时判断是否是数组数据类型
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.自定义数组: 
                                                         break;
                                                     default:
@@ -391,7 +391,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.字符数组:
                                                     case AttributeDataType.自定义数组:
                                                     case AttributeDataType.二进制数组:
@@ -405,7 +405,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     break;
                                 // 文本监测
                                 case MonitorInternalType.TextMonitor:
-                                    if (item.AttributeData != AttributeDataType.Json数组 && item.AttributeData != AttributeDataType.字符数组)
+                                    if (item.AttributeData != AttributeDataType.Array && item.AttributeData != AttributeDataType.字符数组)
                                         item.AttributeData = AttributeDataType.字符数组;
                                     break;
                             }

@@ -42,10 +42,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         YC,
         YX,
-        ZhengXing,
-        FuDianXing,
         LeiJiLiang,
-        ZiFuChuan,
         Comb,
         Byte,
         WORD,
@@ -61,7 +58,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Int16,
         Char,
         BinData,
-        Json数组,
         自定义数组,
         字符数组,
         二进制数组,

@@ -695,14 +695,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.YC;
                 case AttributeDataType.YX:
                     return AttributeDataTypeDto.YX;
-                case AttributeDataType.ZhengXing:
-                    return AttributeDataTypeDto.ZhengXing;
-                case AttributeDataType.FuDianXing:
-                    return AttributeDataTypeDto.FuDianXing;
                 case AttributeDataType.LeiJiLiang:
                     return AttributeDataTypeDto.LeiJiLiang;
-                case AttributeDataType.ZiFuChuan:
-                    return AttributeDataTypeDto.ZiFuChuan;
                 case AttributeDataType.Comb:
                     return AttributeDataTypeDto.Comb;
                 case AttributeDataType.Byte:
@@ -733,8 +727,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.Char;
                 case AttributeDataType.BinData:
                     return AttributeDataTypeDto.BinData;
-                case AttributeDataType.Json数组:
-                    return AttributeDataTypeDto.Json数组;
                 case AttributeDataType.自定义数组:
                     return AttributeDataTypeDto.自定义数组;
                 case AttributeDataType.字符数组:
@@ -808,14 +800,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.YC;
                 case AttributeDataTypeDto.YX:
                     return AttributeDataType.YX;
-                case AttributeDataTypeDto.ZhengXing:
-                    return AttributeDataType.ZhengXing;
-                case AttributeDataTypeDto.FuDianXing:
-                    return AttributeDataType.FuDianXing;
                 case AttributeDataTypeDto.LeiJiLiang:
                     return AttributeDataType.LeiJiLiang;
-                case AttributeDataTypeDto.ZiFuChuan:
-                    return AttributeDataType.ZiFuChuan;
                 case AttributeDataTypeDto.Comb:
                     return AttributeDataType.Comb;
                 case AttributeDataTypeDto.Byte:
@@ -846,8 +832,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.Char;
                 case AttributeDataTypeDto.BinData:
                     return AttributeDataType.BinData;
-                case AttributeDataTypeDto.Json数组:
-                    return AttributeDataType.Json数组;
                 case AttributeDataTypeDto.自定义数组:
                     return AttributeDataType.自定义数组;
                 case AttributeDataTypeDto.字符数组:

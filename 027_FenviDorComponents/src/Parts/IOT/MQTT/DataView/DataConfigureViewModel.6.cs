@@ -207,12 +207,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                 {
                     case AttributeDataType.YC:
                     case AttributeDataType.YX:
-                    case AttributeDataType.ZhengXing:
-                    case AttributeDataType.FuDianXing:
+                    case AttributeDataType.Int:
+                    case AttributeDataType.Float:
                     case AttributeDataType.LeiJiLiang:
                         jsonBuilder.Append("\"" + item.MQTTName + "\":0");
                         break;
-                    case AttributeDataType.ZiFuChuan:
+                    case AttributeDataType.String:
                         jsonBuilder.Append("\"" + item.MQTTName + "\":\"\"");
                         break;
                     case AttributeDataType.Boolean:
@@ -311,7 +311,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 jsonBuilder.Append("\"" + item.MQTTName + "\":4294967296");
                             }
                             break;
-                        case AttributeDataType.ZhengXing:
+                        case AttributeDataType.Int:
                             if (_isarrs)
                             {
                                 jsonBuilder.Append("256");
@@ -321,7 +321,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 jsonBuilder.Append("\"" + item.MQTTName + "\":256");
                             }
                             break;
-                        case AttributeDataType.FuDianXing:
+                        case AttributeDataType.Float:
                             if (_isarrs)
                             {
                                 jsonBuilder.Append("0.100000001");
@@ -341,7 +341,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                                 jsonBuilder.Append("\"" + item.MQTTName + "\":0.200000001");
                             }
                             break;
-                        case AttributeDataType.ZiFuChuan:
+                        case AttributeDataType.String:
                             if (_isarrs)
                             {
                                 jsonBuilder.Append("\"\"");
@@ -497,7 +497,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                     case JTokenType.Property:
                     case JTokenType.Null:
                     case JTokenType.Undefined:
-                        configPublishVariableInfo.AttributeData = AttributeDataType.ZiFuChuan;
+                        configPublishVariableInfo.AttributeData = AttributeDataType.String;
                         configPublishVariableInfo.DefaultValue = "";
                         break;
                     case JTokenType.Object:
@@ -544,7 +544,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.DataView
                         configPublishVariableInfo.DefaultValue = "0";
                         break;
                     case JTokenType.Float:
-                        configPublishVariableInfo.AttributeData = AttributeDataType.FuDianXing;
+                        configPublishVariableInfo.AttributeData = AttributeDataType.Float;
                         configPublishVariableInfo.DefaultValue = "0.1";
                         break;
                     case JTokenType.Boolean:
