@@ -43,19 +43,13 @@ namespace FenviDor.IotMqtt.TypeDto
         Hex_code,
         [EnumMember(Value = "Bin_code")]
         Bin_code,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "YC")]
         YC,
         [EnumMember(Value = "YX")]
         YX,
-        [EnumMember(Value = "ZhengXing")]
-        ZhengXing,
-        [EnumMember(Value = "FuDianXing")]
-        FuDianXing,
         [EnumMember(Value = "LeiJiLiang")]
         LeiJiLiang,
-        [EnumMember(Value = "ZiFuChuan")]
-        ZiFuChuan,
         [EnumMember(Value = "Comb")]
         Comb,
         [EnumMember(Value = "Byte")]
@@ -84,22 +78,8 @@ namespace FenviDor.IotMqtt.TypeDto
         Int16,
         [EnumMember(Value = "Char")]
         Char,
-        [EnumMember(Value = "TreeData")]
-        TreeData,
-        [EnumMember(Value = "ListData")]
-        ListData,
-        [EnumMember(Value = "ByteData")]
-        ByteData,
-        [EnumMember(Value = "CharData")]
-        CharData,
-        [EnumMember(Value = "ShortData")]
-        ShortData,
-        [EnumMember(Value = "UShortData")]
-        UShortData,
         [EnumMember(Value = "BinData")]
         BinData,
-        [EnumMember(Value = "Json数组")]
-        Json数组,
         [EnumMember(Value = "自定义数组")]
         自定义数组,
         [EnumMember(Value = "字符数组")]
@@ -108,20 +88,8 @@ namespace FenviDor.IotMqtt.TypeDto
         二进制数组,
         [EnumMember(Value = "Condition")]
         Condition,
-        [EnumMember(Value = "IntegerTypeID")]
-        IntegerTypeID,
-        [EnumMember(Value = "BooleanTypeID")]
-        BooleanTypeID,
-        [EnumMember(Value = "DecimalTypeID")]
-        DecimalTypeID,
         [EnumMember(Value = "GuidTypeID")]
         GuidTypeID,
-        [EnumMember(Value = "DateTimeTypeID")]
-        DateTimeTypeID,
-        [EnumMember(Value = "ArrayTypeID")]
-        ArrayTypeID,
-        [EnumMember(Value = "StringTypeID")]
-        StringTypeID,
         [EnumMember(Value = "TimeSpanTypeID")]
         TimeSpanTypeID,
         [EnumMember(Value = "NumericTypeID")]
@@ -178,13 +146,11 @@ namespace FenviDor.IotMqtt.TypeDto
         Publishmonitorin,
         [EnumMember(Value = "WriteMonitorin")]
         WriteMonitorin,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "MonitorPoint")]
         MonitorPoint,
         [EnumMember(Value = "InternalVariable")]
-        InternalVariable,
-        [EnumMember(Value = "OperationClient")]
-        OperationClient
+        InternalVariable
     }
 
     public enum MonitorInternalTypeDto
@@ -194,23 +160,7 @@ namespace FenviDor.IotMqtt.TypeDto
 
         [EnumMember(Value = "Internal")]
         Internal,
-        // Read by 027's MQTT dialog
-        [EnumMember(Value = "ComType")]
-        ComType,
-        [EnumMember(Value = "Variable")]
-        Variable,
-        [EnumMember(Value = "Default")]
-        Default,
-        [EnumMember(Value = "存储器")]
-        存储器,
-        [EnumMember(Value = "IOT变量")]
-        IOT变量,
-        [EnumMember(Value = "HMI变量")]
-        HMI变量,
-        [EnumMember(Value = "Local")]
-        Local,
-        [EnumMember(Value = "KeepMonitor")]
-        KeepMonitor,
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "TextMonitor")]
         TextMonitor
     }
@@ -256,21 +206,11 @@ namespace FenviDor.IotMqtt.TypeDto
         [Description("变量变化推送")]
         [EnumMember(Value = "VariableChangePush")]
         VariableChangePush,
-        // Read by 027's MQTT dialog
-        [EnumMember(Value = "MonitorPointPush")]
-        MonitorPointPush,
-        [EnumMember(Value = "CycleAndChange")]
-        CycleAndChange,
-        [EnumMember(Value = "PushStrategy")]
-        PushStrategy,
-        [EnumMember(Value = "OnDemandPush")]
-        OnDemandPush,
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "PushCycleOff")]
         PushCycleOff,
         [EnumMember(Value = "Immediately")]
-        Immediately,
-        [EnumMember(Value = "ChangedTrigger")]
-        ChangedTrigger
+        Immediately
     }
 
     /// <summary>
@@ -314,7 +254,7 @@ namespace FenviDor.IotMqtt.TypeDto
         UTC,
         [EnumMember(Value = "Shanghai")]
         Shanghai,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = "Time24Hour")]
         Time24Hour,
         [EnumMember(Value = "Time12Hour")]

@@ -61,27 +61,11 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
         NoticeHardwareAddress,
-        // Read by 027's MQTT dialog
-        [EnumMember(Value = nameof(Auto))]
-        Auto,
-        [EnumMember(Value = nameof(Variable))]
-        Variable,
-        [EnumMember(Value = nameof(AddressOnly))]
-        AddressOnly,
-        [EnumMember(Value = nameof(Global))]
-        Global,
-        [EnumMember(Value = nameof(JumpStation))]
-        JumpStation,
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(FromStation))]
         FromStation,
-        [EnumMember(Value = nameof(VariableAddress))]
-        VariableAddress,
         [EnumMember(Value = nameof(DeviceAddress))]
         DeviceAddress,
-        [EnumMember(Value = nameof(ExpressionType))]
-        ExpressionType,
-        [EnumMember(Value = nameof(Device))]
-        Device,
 
         [EnumMember(Value = nameof(Angle))]
         Angle
@@ -458,7 +442,7 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bits))]
         Bits,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(STRUCT))]
         STRUCT,
 

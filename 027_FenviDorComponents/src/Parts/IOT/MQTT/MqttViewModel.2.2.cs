@@ -121,12 +121,12 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     }
                     dataConfig.ConfigPublishInfoData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
-                    // Default address for the variable topic: an internal (JumpStation) address
+                    // Default address for the variable topic: a word address
                     // with every optional field of the address editor hidden. It is tied to the
                     // local device.
                     AddressInfo info = AddressInfo.CreateAsChild();
                     info = AddressInfo.CreateAsChild();
-                    info.AddressType = AddressType.JumpStation;
+                    info.AddressType = AddressType.Word;
                     info.AddressLabelIsVisible = false;
                     info.DataTypeIsVisible = false;
                     info.SpeedIsVisible = false;
@@ -148,7 +148,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             info = AddressInfo.CreateAsChild();
-                            info.AddressType = AddressType.JumpStation;
+                            info.AddressType = AddressType.Word;
                             info.AddressLabelIsVisible = false;
                             info.DataTypeIsVisible = false;
                             info.SpeedIsVisible = false;
@@ -200,7 +200,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 参数监测点值类型非数组数组时判断是否是数组数据类型
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.自定义数组: 
                                                         break;
                                                     default:
@@ -209,11 +209,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                                 break;
                                             // 内部变量也
-                                            case AddressType.JumpStation:
+                                            case AddressType.Word:
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.字符数组:
                                                     case AttributeDataType.自定义数组:
                                                     case AttributeDataType.二进制数组:
@@ -229,7 +229,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 case MonitorInternalType.TextMonitor:
                                     // Text monitors only allow a character array or a JSON array.
                                     // Anything else falls back to a character array.
-                                    if (item.AttributeData != AttributeDataType.字符数组 && item.AttributeData != AttributeDataType.Json数组)
+                                    if (item.AttributeData != AttributeDataType.字符数组 && item.AttributeData != AttributeDataType.Array)
                                         item.AttributeData = AttributeDataType.字符数组;
                                     break;
                             }
@@ -256,7 +256,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     // variable address above. The final assignment after the branches wins.
                     AddressInfo cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
                     cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    cacheTaholdingages.AddressType = AddressType.JumpStation;
+                    cacheTaholdingages.AddressType = AddressType.Word;
                     cacheTaholdingages.AddressLabelIsVisible = false;
                     cacheTaholdingages.DataTypeIsVisible = false;
                     cacheTaholdingages.SpeedIsVisible = false;
@@ -276,7 +276,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             cacheTaholdingages = AddressInfo.CreateAsChild();
-                            cacheTaholdingages.AddressType = AddressType.JumpStation;
+                            cacheTaholdingages.AddressType = AddressType.Word;
                             cacheTaholdingages.AddressLabelIsVisible = false;
                             cacheTaholdingages.DataTypeIsVisible = false;
                             cacheTaholdingages.SpeedIsVisible = false;
@@ -325,7 +325,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                     dataConfig.ConfigSubscribeData.MaxStringLength = Convert.ToInt32(dt.Rows[0]["MaxStringLength"].ToString());
 
                     AddressInfo taholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    taholdingages.AddressType = AddressType.JumpStation;
+                    taholdingages.AddressType = AddressType.Word;
                     taholdingages.AddressLabelIsVisible = false;
                     taholdingages.DataTypeIsVisible = false;
                     taholdingages.SpeedIsVisible = false;
@@ -378,7 +378,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 // 参数监测点值类型非数组数组时判断是否是数组数据类型
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.自定义数组: 
                                                         break;
                                                     default:
@@ -387,11 +387,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 }
                                                 break;
                                             // 内部变量也
-                                            case AddressType.JumpStation:
+                                            case AddressType.Word:
                                                 // 内部变量值类型为数组数据类型时按监测点数据类型设置
                                                 switch (item.AttributeData)
                                                 {
-                                                    case AttributeDataType.Json数组:
+                                                    case AttributeDataType.Array:
                                                     case AttributeDataType.字符数组:
                                                     case AttributeDataType.自定义数组:
                                                     case AttributeDataType.二进制数组:
@@ -405,7 +405,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                     break;
                                 // 文本监测
                                 case MonitorInternalType.TextMonitor:
-                                    if (item.AttributeData != AttributeDataType.Json数组 && item.AttributeData != AttributeDataType.字符数组)
+                                    if (item.AttributeData != AttributeDataType.Array && item.AttributeData != AttributeDataType.字符数组)
                                         item.AttributeData = AttributeDataType.字符数组;
                                     break;
                             }
@@ -431,7 +431,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                     AddressInfo cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
                     cacheTaholdingages = FenviDor.Models.HMI.AddressInfo.CreateAsChild();
-                    cacheTaholdingages.AddressType = AddressType.JumpStation;
+                    cacheTaholdingages.AddressType = AddressType.Word;
                     cacheTaholdingages.AddressLabelIsVisible = false;
                     cacheTaholdingages.DataTypeIsVisible = false;
                     cacheTaholdingages.SpeedIsVisible = false;
@@ -454,7 +454,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         if (model == null)
                         {
                             cacheTaholdingages = AddressInfo.CreateAsChild();
-                            cacheTaholdingages.AddressType = AddressType.JumpStation;
+                            cacheTaholdingages.AddressType = AddressType.Word;
                             cacheTaholdingages.AddressLabelIsVisible = false;
                             cacheTaholdingages.DataTypeIsVisible = false;
                             cacheTaholdingages.SpeedIsVisible = false;

@@ -272,20 +272,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
                 case PushCycleType.VariableChangePush:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
-                case PushCycleType.MonitorPointPush:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush;
-                case PushCycleType.CycleAndChange:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange;
-                case PushCycleType.PushStrategy:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy;
-                case PushCycleType.OnDemandPush:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush;
                 case PushCycleType.PushCycleOff:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff;
                 case PushCycleType.Immediately:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately;
-                case PushCycleType.ChangedTrigger:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger;
                 default:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
             }
@@ -312,20 +302,10 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return PushCycleType.ChangePush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
                     return PushCycleType.VariableChangePush;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.MonitorPointPush:
-                    return PushCycleType.MonitorPointPush;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.CycleAndChange:
-                    return PushCycleType.CycleAndChange;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushStrategy:
-                    return PushCycleType.PushStrategy;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.OnDemandPush:
-                    return PushCycleType.OnDemandPush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff:
                     return PushCycleType.PushCycleOff;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately:
                     return PushCycleType.Immediately;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangedTrigger:
-                    return PushCycleType.ChangedTrigger;
                 default:
                     return PushCycleType.PeriodicPush;
             }
@@ -638,8 +618,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.MonitorPoint;
                 case FunctionType.InternalVariable:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable;
-                case FunctionType.OperationClient:
-                    return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient;
                 default:
                     return FenviDor.IotMqtt.TypeDto.FunctionTypeDto.Publishmonitorin;
             }
@@ -668,8 +646,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FunctionType.MonitorPoint;
                 case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.InternalVariable:
                     return FunctionType.InternalVariable;
-                case FenviDor.IotMqtt.TypeDto.FunctionTypeDto.OperationClient:
-                    return FunctionType.OperationClient;
                 default:
                     return FunctionType.Publishmonitorin;
             }
@@ -719,14 +695,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.YC;
                 case AttributeDataType.YX:
                     return AttributeDataTypeDto.YX;
-                case AttributeDataType.ZhengXing:
-                    return AttributeDataTypeDto.ZhengXing;
-                case AttributeDataType.FuDianXing:
-                    return AttributeDataTypeDto.FuDianXing;
                 case AttributeDataType.LeiJiLiang:
                     return AttributeDataTypeDto.LeiJiLiang;
-                case AttributeDataType.ZiFuChuan:
-                    return AttributeDataTypeDto.ZiFuChuan;
                 case AttributeDataType.Comb:
                     return AttributeDataTypeDto.Comb;
                 case AttributeDataType.Byte:
@@ -755,22 +725,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.Int16;
                 case AttributeDataType.Char:
                     return AttributeDataTypeDto.Char;
-                case AttributeDataType.TreeData:
-                    return AttributeDataTypeDto.TreeData;
-                case AttributeDataType.ListData:
-                    return AttributeDataTypeDto.ListData;
-                case AttributeDataType.ByteData:
-                    return AttributeDataTypeDto.ByteData;
-                case AttributeDataType.CharData:
-                    return AttributeDataTypeDto.CharData;
-                case AttributeDataType.ShortData:
-                    return AttributeDataTypeDto.ShortData;
-                case AttributeDataType.UShortData:
-                    return AttributeDataTypeDto.UShortData;
                 case AttributeDataType.BinData:
                     return AttributeDataTypeDto.BinData;
-                case AttributeDataType.Json数组:
-                    return AttributeDataTypeDto.Json数组;
                 case AttributeDataType.自定义数组:
                     return AttributeDataTypeDto.自定义数组;
                 case AttributeDataType.字符数组:
@@ -779,20 +735,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataTypeDto.二进制数组;
                 case AttributeDataType.Condition:
                     return AttributeDataTypeDto.Condition;
-                case AttributeDataType.IntegerTypeID:
-                    return AttributeDataTypeDto.IntegerTypeID;
-                case AttributeDataType.BooleanTypeID:
-                    return AttributeDataTypeDto.BooleanTypeID;
-                case AttributeDataType.DecimalTypeID:
-                    return AttributeDataTypeDto.DecimalTypeID;
                 case AttributeDataType.GuidTypeID:
                     return AttributeDataTypeDto.GuidTypeID;
-                case AttributeDataType.DateTimeTypeID:
-                    return AttributeDataTypeDto.DateTimeTypeID;
-                case AttributeDataType.ArrayTypeID:
-                    return AttributeDataTypeDto.ArrayTypeID;
-                case AttributeDataType.StringTypeID:
-                    return AttributeDataTypeDto.StringTypeID;
                 case AttributeDataType.TimeSpanTypeID:
                     return AttributeDataTypeDto.TimeSpanTypeID;
                 case AttributeDataType.NumericTypeID:
@@ -856,14 +800,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.YC;
                 case AttributeDataTypeDto.YX:
                     return AttributeDataType.YX;
-                case AttributeDataTypeDto.ZhengXing:
-                    return AttributeDataType.ZhengXing;
-                case AttributeDataTypeDto.FuDianXing:
-                    return AttributeDataType.FuDianXing;
                 case AttributeDataTypeDto.LeiJiLiang:
                     return AttributeDataType.LeiJiLiang;
-                case AttributeDataTypeDto.ZiFuChuan:
-                    return AttributeDataType.ZiFuChuan;
                 case AttributeDataTypeDto.Comb:
                     return AttributeDataType.Comb;
                 case AttributeDataTypeDto.Byte:
@@ -892,22 +830,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.Int16;
                 case AttributeDataTypeDto.Char:
                     return AttributeDataType.Char;
-                case AttributeDataTypeDto.TreeData:
-                    return AttributeDataType.TreeData;
-                case AttributeDataTypeDto.ListData:
-                    return AttributeDataType.ListData;
-                case AttributeDataTypeDto.ByteData:
-                    return AttributeDataType.ByteData;
-                case AttributeDataTypeDto.CharData:
-                    return AttributeDataType.CharData;
-                case AttributeDataTypeDto.ShortData:
-                    return AttributeDataType.ShortData;
-                case AttributeDataTypeDto.UShortData:
-                    return AttributeDataType.UShortData;
                 case AttributeDataTypeDto.BinData:
                     return AttributeDataType.BinData;
-                case AttributeDataTypeDto.Json数组:
-                    return AttributeDataType.Json数组;
                 case AttributeDataTypeDto.自定义数组:
                     return AttributeDataType.自定义数组;
                 case AttributeDataTypeDto.字符数组:
@@ -916,20 +840,8 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return AttributeDataType.二进制数组;
                 case AttributeDataTypeDto.Condition:
                     return AttributeDataType.Condition;
-                case AttributeDataTypeDto.IntegerTypeID:
-                    return AttributeDataType.IntegerTypeID;
-                case AttributeDataTypeDto.BooleanTypeID:
-                    return AttributeDataType.BooleanTypeID;
-                case AttributeDataTypeDto.DecimalTypeID:
-                    return AttributeDataType.DecimalTypeID;
                 case AttributeDataTypeDto.GuidTypeID:
                     return AttributeDataType.GuidTypeID;
-                case AttributeDataTypeDto.DateTimeTypeID:
-                    return AttributeDataType.DateTimeTypeID;
-                case AttributeDataTypeDto.ArrayTypeID:
-                    return AttributeDataType.ArrayTypeID;
-                case AttributeDataTypeDto.StringTypeID:
-                    return AttributeDataType.StringTypeID;
                 case AttributeDataTypeDto.TimeSpanTypeID:
                     return AttributeDataType.TimeSpanTypeID;
                 case AttributeDataTypeDto.NumericTypeID:
@@ -967,22 +879,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Monitor;
                 case MonitorInternalType.Internal:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal;
-                case MonitorInternalType.ComType:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType;
-                case MonitorInternalType.Variable:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable;
-                case MonitorInternalType.Default:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default;
-                case MonitorInternalType.存储器:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器;
-                case MonitorInternalType.IOT变量:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量;
-                case MonitorInternalType.HMI变量:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量;
-                case MonitorInternalType.Local:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local;
-                case MonitorInternalType.KeepMonitor:
-                    return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor;
                 case MonitorInternalType.TextMonitor:
                     return FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor;
                 default:
@@ -1010,22 +906,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return MonitorInternalType.Monitor;
                 case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Internal:
                     return MonitorInternalType.Internal;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.ComType:
-                    return MonitorInternalType.ComType;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Variable:
-                    return MonitorInternalType.Variable;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Default:
-                    return MonitorInternalType.Default;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.存储器:
-                    return MonitorInternalType.存储器;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.IOT变量:
-                    return MonitorInternalType.IOT变量;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.HMI变量:
-                    return MonitorInternalType.HMI变量;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.Local:
-                    return MonitorInternalType.Local;
-                case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.KeepMonitor:
-                    return MonitorInternalType.KeepMonitor;
                 case FenviDor.IotMqtt.TypeDto.MonitorInternalTypeDto.TextMonitor:
                     return MonitorInternalType.TextMonitor;
                 default:
