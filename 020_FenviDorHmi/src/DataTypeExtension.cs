@@ -123,6 +123,8 @@ namespace FenviDor.Hmi
                 case DataType.YMD: return DataTypeDto.YMD;
                 case DataType.HMS: return DataTypeDto.HMS;
                 case DataType.Bits: return DataTypeDto.Bits;
+                case DataType.STRUCT: return DataTypeDto.STRUCT;
+                case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -236,6 +238,8 @@ namespace FenviDor.Hmi
                 case DataTypeDto.YMD: return DataType.YMD;
                 case DataTypeDto.HMS: return DataType.HMS;
                 case DataTypeDto.Bits: return DataType.Bits;
+                case DataTypeDto.STRUCT: return DataType.STRUCT;
+                case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -7,10 +7,8 @@ using FenviDor.Hmi.Models.IotPlatformLabel;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.Utility;
-using ModelHosting;
 using BuildPipeline;
 using ErrorReporting;
-using Rules2;
 
 namespace AsyncStateMachines
 {
@@ -135,7 +133,7 @@ namespace AsyncStateMachines
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
 
                     // マクロのチェック
-                    await ((IMacInfoProvider)CheckRulesStateMachine.GetPendingItems(CheckRulesStateMachine.GetContextServices(buildContext)))
+                    await ((Macros.IMacroService)CheckRulesStateMachine.GetPendingItems(CheckRulesStateMachine.GetContextServices(buildContext)))
                         .Check(ruleContext, (Location)CheckRulesStateMachine.AppendNewLocation(location, RootLocationTable.Macro), false, false);
 
                     PerfLog.EndPerfLog("MacroService.Check_3_8");

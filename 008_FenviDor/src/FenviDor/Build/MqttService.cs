@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VariableTags;
+using AddressViewModel = AddressViews.AddressViewModel;
 
 namespace FenviDor.Build
 {
@@ -60,7 +61,7 @@ namespace FenviDor.Build
 
             foreach (var p in tcp)
             {
-                var d = ComPortMapper.VfNSCurn1P(p, port.GetPortId(p.DeviceId), services);
+                var d = ComPortMapper.GetComPrmEx(p, port.GetPortId(p.DeviceId), services);
 
                 string type = fileName + "tcp_" + port.GetPortId(p.DeviceId) + ".con";
                 Export(d, type);
@@ -160,7 +161,7 @@ namespace FenviDor.Build
             var services = context.Services;
             bool addressFlag;
             AddressViewModel addressView = new AddressViewModel(bitAddress, (IReadonlyDeviceService)services.HmiProjectService(), (IReadonlyAddressLabelService)services.AddressLabelService(), (IDeviceTagService)services.DeviceTagLibraryService(), (IVariableTagService)services.SessionCache(), out addressFlag, false, null, null, false);
-            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), ((IAddressInfo)addressView.MainView()).IsReadOnly());
+            var res = RegisterCompiler.BuildRegPrm(addressView.MainView(), services.HmiProjectService(), services.ProjectSettingsService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), ((AddressInfos.IAddressInfo)addressView.MainView()).IsReadOnly());
             return GetReg(
                 res);
         }
