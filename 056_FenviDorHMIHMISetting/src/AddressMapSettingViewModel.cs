@@ -34,7 +34,7 @@ public sealed class AddressMapSettingViewModel : ConductorDialog<object, Address
             // Order choices are fetched once for the word width and once for the double-word
             // width, and are not changed by a type switch.
             WordOrders = HighBitAndLowBitOrders.Fetch(AddressWidthType.Word);
-            DWordOrders = HighBitAndLowBitOrders.Fetch(AddressWidthType.DoubleWord);
+            DWordOrders = HighBitAndLowBitOrders.Fetch(AddressWidthType.DWord);
             SelectedPLC = selectedPLC;
         }
 
@@ -198,10 +198,10 @@ public sealed class AddressMapSettingViewModel : ConductorDialog<object, Address
                 AddressView.IsDataTypeVisibility = false;
                 AddressView.Model.ShowIndex = false;
                 ActivateItem(AddressView);
-                if (Model.AddressType == AddressType.Bool)
+                if (Model.AddressType == AddressType.Bit)
                 {
                     Description = StringParser.Parse("${res:HmiSetting.BitCount}");
-                    Registers = SelectedPLC.Registers.Where(t => RegisterFilter(t.AddressWidth, AddressType.Bool)).ToObservableCollection();
+                    Registers = SelectedPLC.Registers.Where(t => RegisterFilter(t.AddressWidth, AddressType.Bit)).ToObservableCollection();
                     SelectedRegister = Registers.FirstOrDefault();
                     return;
                 }
@@ -249,10 +249,10 @@ public sealed class AddressMapSettingViewModel : ConductorDialog<object, Address
 
             switch (type)
             {
-                case AddressType.Bool:
+                case AddressType.Bit:
                     return addressWidth == AddressWidthType.Bit;
                 case AddressType.Word:
-                    return addressWidth == AddressWidthType.DoubleWord || addressWidth == AddressWidthType.Word;
+                    return addressWidth == AddressWidthType.DWord || addressWidth == AddressWidthType.Word;
                 default:
                     throw new InvalidOperationException($"Unknown address type {type.ToString()}");
             }

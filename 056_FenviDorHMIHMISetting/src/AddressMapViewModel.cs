@@ -26,6 +26,7 @@ using FenviDor.Hmi.Address;
 using System.Linq.Expressions;
 using FenviDor.Models.HMI;
 using StringParser = ICSharpCode.Core.StringParser;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 #pragma warning disable 618
 
 namespace FenviDor.HMI.HMISetting
@@ -137,12 +138,12 @@ namespace FenviDor.HMI.HMISetting
             // register list.
             var vm = new AddressMapSettingViewModel(SelectedPLC);
 
-            // New entries start as M addresses, so only 48-bit registers are offered; First throws
+            // New entries start as bit addresses, so only bit registers are offered; First throws
             // if the controller has none.
-            vm.Registers = SelectedPLC.Registers.Where(t => RegisterFilter(t.AddressWidth, AddressType.M)).ToObservableCollection();
+            vm.Registers = SelectedPLC.Registers.Where(t => RegisterFilter(t.AddressWidth, AddressType.Bit)).ToObservableCollection();
             var addr = _resolver.Resolve<AddressMapSettingInfo>().Load(new Hmi.Models.AddrMap.AddressMapSettingData
             {
-                AddressType = AddressType.M,
+                AddressType = AddressType.Bit,
                 ReadWriteType = Hmi.Models.AddrMap.ReadWriteType.ReadAndWrite,
                 MainAddress = 1,
                 Length = 1,
@@ -187,14 +188,14 @@ namespace FenviDor.HMI.HMISetting
                 return false;
             }
 
-            // M addresses match 48-bit registers and R addresses match 32-bit or 16-bit registers;
+            // Bit addresses match bit registers and word addresses match double-word or word registers;
             // any other type throws.
             switch (type)
             {
-                case Hmi.Address.AddressType.M:
-                    return addressWidth == AddressWidthType._48Bit;
-                case Hmi.Address.AddressType.R:
-                    return addressWidth == AddressWidthType._32Bit || addressWidth == AddressWidthType._16Bit;
+                case Hmi.Address.AddressType.Bit:
+                    return addressWidth == AddressWidthType.Bit;
+                case Hmi.Address.AddressType.Word:
+                    return addressWidth == AddressWidthType.DWord || addressWidth == AddressWidthType.Word;
                 default:
                     throw new InvalidOperationException("Unknown address type " + type);
             }

@@ -261,7 +261,7 @@ namespace FenviDor.HMI.HMISetting
                     // The empty map file is written only when the driver requires an address map
                     // and the user has not enabled one. It overwrites any existing file with the
                     // same name.
-                    if (plcconfig.AddrMap == AddrMapThreeTypesEnum.UseAddrMap && !ethernetServiceInfo.UseAddrMap)
+                    if (plcconfig.AddrMap == 1 && !ethernetServiceInfo.UseAddrMap)
                     {
                         // 当且仅当 需要使用地址映射但是没勾 生成文件
                         var filename = GetFileNameRelativeProject(EthernetFileName, ethernetServiceInfo.DeviceId.ToString());
@@ -277,7 +277,7 @@ namespace FenviDor.HMI.HMISetting
                 {
                     var plcconfig = PLCConfigManager.SerialSlavePLCConfigs.FirstOrDefault(x => x.ID == port.PLCID) ?? PLCConfigManager.SerialSlavePLCConfigs.First();
 
-                    if (plcconfig.AddrMap == AddrMapThreeTypesEnum.UseAddrMap && !port.UseAddrMap)
+                    if (plcconfig.AddrMap == 1 && !port.UseAddrMap)
                     {
                         // 当且仅当 需要使用地址映射但是没勾 生成文件
                         var filename = GetFileNameRelativeProject(SerialFileName, port.DeviceId.ToString());

@@ -184,7 +184,7 @@ namespace FenviDor.HMI.HMISetting
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable2.Id, observable2.Name, configuration.Id, DeviceType.Serial, observable2.Name);
+				yield return new DeviceCoreInfo(observable2.Id, observable2.Name, configuration.Id, DeviceType.COM, observable2.Name);
 			}
 			foreach (IObservableDevice observable3 in this.GetEthernetHmiDevices())
 			{
@@ -193,7 +193,7 @@ namespace FenviDor.HMI.HMISetting
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable3.Id, observable3.Name, configuration2.Id, DeviceType.EthernetMonitor, observable3.Name);
+				yield return new DeviceCoreInfo(observable3.Id, observable3.Name, configuration2.Id, DeviceType.EthernetHMI, observable3.Name);
 			}
 			foreach (IObservableDevice observable4 in this.GetEthernetPlcDevices())
 			{
@@ -202,7 +202,7 @@ namespace FenviDor.HMI.HMISetting
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable4.Id, observable4.Name, configuration3.Id, DeviceType.EthernetPlc, observable4.Name);
+				yield return new DeviceCoreInfo(observable4.Id, observable4.Name, configuration3.Id, DeviceType.EthernetPLC, observable4.Name);
 			}
 			foreach (IObservableDevice observable5 in this.GetInternetPlcDevices())
 			{
@@ -211,7 +211,7 @@ namespace FenviDor.HMI.HMISetting
 				{
 					continue;
 				}
-				yield return new DeviceCoreInfo(observable5.Id, observable5.Name, configuration4.Id, DeviceType.InternetPlc, observable5.Name);
+				yield return new DeviceCoreInfo(observable5.Id, observable5.Name, configuration4.Id, DeviceType.InternetPLC, observable5.Name);
 			}
 			foreach (IObservableDevice observable6 in this.GetRecipeDevices())
 			{
@@ -346,7 +346,7 @@ namespace FenviDor.HMI.HMISetting
 			// removed, so its settings stay in the project.
 			PortInfo serialPortInfo = this._hmiProjectInfo.LocalConnectionInfo.Ports.First((PortInfo t) => t.DeviceId == deviceId);
 			serialPortInfo.IsUsed = false;
-            this._hmiProjectInfo.Save(true);
+            this._hmiProjectInfo.Save();
         }
 
 		public void RemoveInternetPlcDevice(Guid deviceId)
@@ -354,7 +354,7 @@ namespace FenviDor.HMI.HMISetting
 			// First throws if the id is not an internet controller.
 			HMIWizard.InternetPLCInfo internetPLCInfo = this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.First((HMIWizard.InternetPLCInfo t) => t.DeviceId == deviceId);
 			this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.Remove(internetPLCInfo);
-            this._hmiProjectInfo.Save(true);
+            this._hmiProjectInfo.Save();
             // Removing an internet controller shifts the 4096-based ids of every entry after it,
             // so the cache is cleared and rebuilt on the next lookup.
             this._portIds.Clear();
@@ -365,7 +365,7 @@ namespace FenviDor.HMI.HMISetting
 			// First throws if the id is not an Ethernet controller.
 			HMIWizard.EthernetPLCInfo ethernetPLCInfo = this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.First((HMIWizard.EthernetPLCInfo t) => t.DeviceId == deviceId);
 			this._hmiProjectInfo.EthernetConnectionInfo.EthernetPLCInfos.Remove(ethernetPLCInfo);
-            this._hmiProjectInfo.Save(true);
+            this._hmiProjectInfo.Save();
         }
 
 		/// <summary>
@@ -527,7 +527,7 @@ namespace FenviDor.HMI.HMISetting
 		private ReadOnlyContinuousCollection<IObservableDevice> GetMasterSerialDevices()
 		{
 			return (from p in this._hmiProjectInfo.LocalConnectionInfo.Ports
-				where p.IsUsed && !p.DeviceId.IsEmpty() && p.Mode == PortMode.Master
+				where p.IsUsed && !p.DeviceId.IsEmpty() && p.Mode == ModeType.Master
 				select p).Select((PortInfo p) => new ObservableSerialDevice(p, p.DeviceId, this._deviceConfigurationService, this._stringParser) as IObservableDevice);
 		}
 
@@ -535,7 +535,7 @@ namespace FenviDor.HMI.HMISetting
 		{
 			var variableTagDevices =
 				(from p in this._hmiProjectInfo.LocalConnectionInfo.Ports
-				 where p.IsUsed && !p.DeviceId.IsEmpty() && p.Mode == PortMode.Master && p.IsSupportVariableTag
+				 where p.IsUsed && !p.DeviceId.IsEmpty() && p.Mode == ModeType.Master && p.IsSupportVariableTag
 				 select p).Select((PortInfo p) => new ObservableSerialDevice(p, p.DeviceId, this._deviceConfigurationService, this._stringParser) as IObservableDevice);
 
 			var ethDevices = this._hmiProjectInfo.EthernetConnectionInfo.InternetPLCInfos.Where((p => p.IsSupportVariableTag))
@@ -672,7 +672,7 @@ namespace FenviDor.HMI.HMISetting
 
 		private static bool IsDeviceForAddress(DeviceType deviceType)
 		{
-			return deviceType.Equals(DeviceType.Serial) || deviceType.Equals(DeviceType.EthernetMonitor) || deviceType.Equals(DeviceType.EthernetPlc) || deviceType.Equals(DeviceType.InternetPlc) || deviceType.Equals(DeviceType.Recipe) || deviceType.Equals(DeviceType.OPC) || deviceType.Equals(DeviceType.Local);
+			return deviceType.Equals(DeviceType.COM) || deviceType.Equals(DeviceType.EthernetHMI) || deviceType.Equals(DeviceType.EthernetPLC) || deviceType.Equals(DeviceType.InternetPLC) || deviceType.Equals(DeviceType.Recipe) || deviceType.Equals(DeviceType.OPC) || deviceType.Equals(DeviceType.Local);
 		}
 
 		public bool IsVariableTagDevice(Guid id)

@@ -50,7 +50,7 @@ namespace FenviDor.HMI.HMISetting
         private readonly Torvoto.Presentation.Services.IMessageService _msg;
         private readonly IStationNoReplaceService _stationNoReplaceService;
 		public NetPLCDetailsViewModel(InternetPLCInfo newnet, HMIProjectInfo hmi)
-            : this(newnet, hmi, Infrastructure.IoC.Resolve<Torvoto.Presentation.Services.IMessageService>(),Infrastructure.IoC.Resolve<IStationNoReplaceService>())
+            : this(newnet, hmi, Torvoto.Infrastructure.IoC.Resolve<Torvoto.Presentation.Services.IMessageService>(),Torvoto.Infrastructure.IoC.Resolve<IStationNoReplaceService>())
 		{
 		}
         public NetPLCDetailsViewModel(InternetPLCInfo newnet, HMIProjectInfo hmi, Torvoto.Presentation.Services.IMessageService msg, IStationNoReplaceService stationNoReplaceService)
@@ -77,14 +77,14 @@ namespace FenviDor.HMI.HMISetting
         private void InitAddressProperties()
         {
             InternetPLCInfo model = this.Model;
-            var deviceInfo = Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfoFromHMIProjectInfo(hmi, false);
+            var deviceInfo = Torvoto.Infrastructure.IoC.Resolve<IAddressDeviceManager>().GetLocalDeviceInfoFromHMIProjectInfo(hmi, false);
             // Looks up the id of the register named "RW" on the local device. It falls back to 0
             // when no such register exists or the device info is null.
             uint id = deviceInfo.NullSafely(n => n.Registers.Where(x => x.Name == "RW").Select(x =>x.Id).FirstOrDefault());
             {
                 //设备的IP地址Control部分
                 var addressInfo = model.IPAddressInputInfo.Variable;
-                addressInfo.AddressType = AddressType.ReadWrite;
+                addressInfo.AddressType = AddressType.AcrossDevice;
                 addressInfo.LocalDeviceInfo = deviceInfo;
                 addressInfo.SpecifiedRegisterId = id;
                 addressInfo.DataTypeIsEnabled = true;
@@ -101,7 +101,7 @@ namespace FenviDor.HMI.HMISetting
             {
                 //IP端口
                 var addressInfo = model.IPPort.Variable;
-                addressInfo.AddressType = AddressType.ReadWrite;
+                addressInfo.AddressType = AddressType.AcrossDevice;
                 addressInfo.LocalDeviceInfo = deviceInfo;
                 addressInfo.SpecifiedRegisterId = id;
                 addressInfo.DataTypeIsEnabled = true;
@@ -164,7 +164,7 @@ namespace FenviDor.HMI.HMISetting
                 {
                     return false;
                 }
-                return Services.HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(Model.DeviceId) || Services.HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsSIEMENSDevice(Model.DeviceId);
+                return HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(Model.DeviceId) || HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsSIEMENSDevice(Model.DeviceId);
             }
         }
 
@@ -244,7 +244,7 @@ namespace FenviDor.HMI.HMISetting
                        // The endpoint URL is refreshed before closing only for OPC UA client
                        // devices whose IP and port are both constants. When either one comes from
                        // an address, the stored URL stays as it is.
-                       if (IsNotOpcUaClient == false && Model.IPAddressInputInfo.Type == IPAddressInputType.Constant && Model.IPPort.Type == NumberType.Constant)
+                       if (IsNotOpcUaClient == false && Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed && Model.IPPort.Type == NumberType.Constant)
                        {
                            var url = GetOPCUAServerUrl();
                            if (Model.UAClientInfo.LoginCredentialInfo.EndpointUrl != url)
@@ -275,7 +275,7 @@ namespace FenviDor.HMI.HMISetting
 			{
                 if (this.Model.UseAddressStation)
 				{
-					return StationNoType.Address;
+					return StationNoType.Variable;
 				}
 				else
 				{
@@ -284,7 +284,7 @@ namespace FenviDor.HMI.HMISetting
 			}
 			set
 			{
-				this.Model.UseAddressStation = value == StationNoType.Address;
+				this.Model.UseAddressStation = value == StationNoType.Variable;
 			}
 		}
 
@@ -412,9 +412,9 @@ namespace FenviDor.HMI.HMISetting
                         //设备通信参数的配置
                         Model.PLCID = value.ID;
                         Model.PLCName = value.Name;
-                        Model.IsSupportVariableTag = Services.HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(value.ID);
+                        Model.IsSupportVariableTag = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(value.ID);
                         //设置标签设置是否支持
-                        Model.IsSupportFL5Tag = Services.HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(Model.DeviceId);
+                        Model.IsSupportFL5Tag = HmiServices.ProjectService.CurrentProject.Services.AddressLabelService.IsFL5Device(Model.DeviceId);
                         //仅对高级设置做修改
                         {//IP、端口
                          //高级设置同步更新
@@ -494,7 +494,7 @@ namespace FenviDor.HMI.HMISetting
             }
 
             // SelectedPLC must not be null here. CanShowAdvancedSettings guards this method.
-            Core.AppService.Invoke("HMIWizard.ShowAdvancedComSettings", Model.AdvanceSetting, SelectedPLC.EthernetSetting, true,sp);
+            Torvoto.Core.AppService.Invoke("HMIWizard.ShowAdvancedComSettings", Model.AdvanceSetting, SelectedPLC.EthernetSetting, true,sp);
         }
 
 
@@ -525,11 +525,11 @@ namespace FenviDor.HMI.HMISetting
                 // Int32.Parse throws if a stored value is missing or not numeric. RetryType counts
                 // as Retry only when the text is "retry", ignoring case; anything else means
                 // Cancel.
-                Model.AdvanceSetting.ErrorMessgeDisplayTime = Int32.Parse(Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
-                Model.AdvanceSetting.RetryTimes = Int32.Parse(Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
-                Model.AdvanceSetting.RetryType = ("retry" == Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant()
+                Model.AdvanceSetting.ErrorMessgeDisplayTime = Int32.Parse(Torvoto.Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
+                Model.AdvanceSetting.RetryTimes = Int32.Parse(Torvoto.Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
+                Model.AdvanceSetting.RetryType = ("retry" == Torvoto.Core.AppService.Invoke<String>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant()
                     ? FenviDor.Hmi.Device.RetryType.Retry
-                    : FenviDor.Hmi.Device.RetryType.Cancel);
+                    : FenviDor.Hmi.Device.RetryType.Cut);
                 //根据厂商类型初始化字节排序
                 InitWordOrderByManufacture();
                 Model.AdvanceSetting.LTSPA = SelectedPLC.EthernetSetting.LTSAP;
@@ -716,7 +716,7 @@ namespace FenviDor.HMI.HMISetting
                         IoC.Get<IWindowManager>().ShowDialog(importMethodResult);
                         // Closing the method chooser without a choice matches neither branch, so
                         // nothing is imported. The comment cleanup after the branches still runs.
-                        if (importMethodResult.ImportMethod == ImportMethodType.LocalFileImport)
+                        if (importMethodResult.ImportMethod == ImportMethodType.File)
                         {
                             OmronTagImportViewModel omronTagImport = new OmronTagImportViewModel(Model.DeviceId);//本地文件导入变量标签
                             bool? result31 = IoC.Get<IWindowManager>().ShowDialog(omronTagImport);
@@ -738,14 +738,14 @@ namespace FenviDor.HMI.HMISetting
                                 VariableTagManagerV2.Instance.SaveVariableChanges();
                             }
                         }
-                        else if (importMethodResult.ImportMethod == ImportMethodType.ContentImport)
+                        else if (importMethodResult.ImportMethod == ImportMethodType.Context)
                         {
                             //变量标签内容导入
                             OmronContentImportViewModel omronContentImport = new OmronContentImportViewModel(Model.DeviceId);
                             bool? result33 = IoC.Get<IWindowManager>().ShowDialog(omronContentImport);
                             // result33 from the content dialog is replaced. Only the ImportResType
                             // of that dialog decides which path runs.
-                            if (omronContentImport.ImportResType == ContentImportResType.FullSaveImport)
+                            if (omronContentImport.ImportResType == ContentImportResType.FileOpen)
                             {
                                 //本地文件导入变量标签
                                 var omronTagImport = new OmronTagImportViewModel(Model.DeviceId);
@@ -768,9 +768,9 @@ namespace FenviDor.HMI.HMISetting
                                     VariableTagManagerV2.Instance.SaveVariableChanges();
                                 }
                             }
-                            else if (omronContentImport.ImportResType == ContentImportResType.DIYImport)
+                            else if (omronContentImport.ImportResType == ContentImportResType.Ok)
                             {
-                                if (omronContentImport.FinishImportVm.FinishResType == FinishResType.DIYFullSaveImport)
+                                if (omronContentImport.FinishImportVm.FinishResType == FinishResType.FileOpen)
                                 {
                                     //本地文件导入变量标签
                                     var omronTagImport = new OmronTagImportViewModel(Model.DeviceId);
@@ -793,7 +793,7 @@ namespace FenviDor.HMI.HMISetting
                                         VariableTagManagerV2.Instance.SaveVariableChanges();
                                     }
                                 }
-                                else if (omronContentImport.FinishImportVm.FinishResType == FinishResType.DIYCoverImport)
+                                else if (omronContentImport.FinishImportVm.FinishResType == FinishResType.Import)
                                 {
                                     List<VariableTagNode> omronTagNodes = new List<VariableTagNode>();
                                     foreach (var item in omronContentImport.FinishImportVm.OmronTagInfoVariableTagTreeNode)
@@ -964,8 +964,8 @@ namespace FenviDor.HMI.HMISetting
         public void ImportAddressTag()
         {
             var addressLabelLibInfo = FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib;
-            var filePath = Path.Combine(Services.HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Global\\AddressLabelLibInfo.cfg");
-            var importExportType = this.Model.IsSupportFL5Tag ? ImportExportType.FLNetOnly : ImportExportType.NoFLNet;
+            var filePath = Path.Combine(HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Global\\AddressLabelLibInfo.cfg");
+            var importExportType = this.Model.IsSupportFL5Tag ? FenviDor.Hmi.AddressLabel.ImportExportType.FL5 : FenviDor.Hmi.AddressLabel.ImportExportType.SIEMENS;
             var factory = new AddressLibImportExportFactory(importExportType);
             var deleteInfos = addressLabelLibInfo.AddressLabels.Where(addressLabelItem => addressLabelItem.AddressInfo.DeviceId == Model.DeviceId).ToList();
             // The importer receives the device's current labels before anything is removed. A null
@@ -1007,7 +1007,7 @@ namespace FenviDor.HMI.HMISetting
                         // replaced with one built on that new instance. Later lookups then see the
                         // imported labels and not the old object.
                         FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib = XmlFileModelBase<AddressLabelLibInfo>.TryLoadAsChild(filePath);
-                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib, FenviDor.Services.Fs.EventAggregator));
+                        HmiServices.ProjectService.CurrentProject.Services.ReplaceService(typeof(FenviDor.Hmi.AddressLabel.IAddressLabelService), new AddressLabelServiceImpl(FenviDor.Project.FsProjectService.CurrentProject.AddressLabelLib, Fs.EventAggregator));
                     }
                     catch (Exception)
                     {
@@ -1027,7 +1027,7 @@ namespace FenviDor.HMI.HMISetting
                 return;
             }
             //重新设置成常量
-            Model.IPAddressInputInfo.Type = IPAddressInputType.Constant;
+            Model.IPAddressInputInfo.Type = IPAddressInputType.Fixed;
             Model.IPPort.Type = NumberType.Constant;
             //然后重新设置参数值
             Model.IPAddressInputInfo.Fixed = SelectedPLC.EthernetSetting.IP;
@@ -1049,7 +1049,7 @@ namespace FenviDor.HMI.HMISetting
             base.OnViewOpened();
             // SelectedPLC must not be null when the view opens. ID is dereferenced here without a
             // check.
-            this.Model.IsSupportVariableTag = Services.HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(this.SelectedPLC.ID);
+            this.Model.IsSupportVariableTag = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.IsVariableTagDevice(this.SelectedPLC.ID);
             // The handler is attached on open and detached on close. Reopening the view then never
             // registers it twice.
             Model.PropertyChanged += Model_PropertyChanged;
@@ -1070,7 +1070,7 @@ namespace FenviDor.HMI.HMISetting
             // rewrites the OPC UA endpoint URL.
             if (e.PropertyName == "IPAddressInputInfo" || e.PropertyName == "IPPort" || e.PropertyName == "IPString")
             {
-                if (Model.IPAddressInputInfo.Type == IPAddressInputType.Constant && Model.IPPort.Type == NumberType.Constant)
+                if (Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed && Model.IPPort.Type == NumberType.Constant)
                 {
                     NetChangeMsg = "";
                     if (Model.UAClientInfo != null)
@@ -1078,7 +1078,7 @@ namespace FenviDor.HMI.HMISetting
                         Model.UAClientInfo.LoginCredentialInfo.EndpointUrl = GetOPCUAServerUrl();
                     }
                 }
-                else if (Model.IPAddressInputInfo.Type == IPAddressInputType.Address && Model.IPPort.Type == NumberType.Address)
+                else if (Model.IPAddressInputInfo.Type == IPAddressInputType.Variable && Model.IPPort.Type == NumberType.Variable)
                 {
                     NetChangeMsg = "";
                 }
@@ -1225,7 +1225,7 @@ namespace FenviDor.HMI.HMISetting
             // A clone is edited so that cancelling the dialog leaves the stored credentials
             // untouched. With constant IP and port, the clone gets a freshly built URL.
             var clone = Model.UAClientInfo.LoginCredentialInfo.Clone();
-            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Constant && Model.IPPort.Type == NumberType.Constant)
+            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed && Model.IPPort.Type == NumberType.Constant)
             {
                 clone.EndpointUrl = GetOPCUAServerUrl();
             }
@@ -1243,7 +1243,7 @@ namespace FenviDor.HMI.HMISetting
 
         private string GetOPCUAServerUrl()
         {
-            var iP = Model.IPAddressInputInfo.Type == IPAddressInputType.Constant ? Model.IPAddressInputInfo.Fixed : SelectedPLC.EthernetSetting.IP;
+            var iP = Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed ? Model.IPAddressInputInfo.Fixed : SelectedPLC.EthernetSetting.IP;
             var port = Model.IPPort.Type == NumberType.Constant ? Model.IPPort.Constant : SelectedPLC.EthernetSetting.Port.ToString();
             return string.Format("opc.tcp://{0}:{1}", iP, port);
         }
@@ -1255,12 +1255,12 @@ namespace FenviDor.HMI.HMISetting
         private string GetServerParaOnline()
         {
             string endPointUrl = Model.UAClientInfo.LoginCredentialInfo.EndpointUrl; //URL格式如下，opc.tcp://127.0.0.1:.*/
-            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Constant && Model.IPPort.Type == NumberType.Constant)
+            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed && Model.IPPort.Type == NumberType.Constant)
             {
                 endPointUrl = GetOPCUAServerUrl();
             }
             StringBuilder serverPara = new StringBuilder("0 ");//标志先后顺序
-            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Constant && Model.IPPort.Type == NumberType.Constant)
+            if (Model.IPAddressInputInfo.Type == IPAddressInputType.Fixed && Model.IPPort.Type == NumberType.Constant)
             {
                 serverPara.Append(GetOPCUAServerUrl());
             }
@@ -1280,7 +1280,7 @@ namespace FenviDor.HMI.HMISetting
             }
             serverPara.Append(" ").Append(Model.UAClientInfo.LoginCredentialInfo.IsEnableQuantity);
 
-            if (Model.UAClientInfo.LoginCredentialInfo.Authentication == OPCUAValidationRule.UserName)
+            if (Model.UAClientInfo.LoginCredentialInfo.Authentication == OPCUAValidationRule.AccountPassword)
             {
                 if (!string.IsNullOrEmpty(Model.UAClientInfo.LoginCredentialInfo.UserName))
                 {

@@ -48,7 +48,7 @@ namespace FenviDor.HMI.HMISetting
             NetServiceDetailsView ns = new NetServiceDetailsView();
             // Binding validation errors bubble up to the view root; hooking them here lets the
             // view model track whether any field is currently invalid.
-            ns.AddHandler(Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
+            ns.AddHandler(System.Windows.Controls.Validation.ErrorEvent, new EventHandler<ValidationErrorEventArgs>(OnViewValidationError));
             return ns;
         }
 
@@ -163,9 +163,9 @@ namespace FenviDor.HMI.HMISetting
 
         public StationNoType StationNoType
         {
-            get => Model.UseVariableAsSlaveDeviceNo ? StationNoType.Address : StationNoType.CurrentValue;
+            get => Model.UseVariableAsSlaveDeviceNo ? StationNoType.Variable : StationNoType.Constant;
 
-            set => Model.UseVariableAsSlaveDeviceNo = value == StationNoType.Address;
+            set => Model.UseVariableAsSlaveDeviceNo = value == StationNoType.Variable;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace FenviDor.HMI.HMISetting
         {
             // Only source-station PLCs take the word order from their first register (which must
             // exist); all others pass 0.
-            int wordOrder = SelectedPLC.Mode == ModeType.Source_Station ? SelectedPLC.Registers.First().BigEndian : 0;
+            int wordOrder = SelectedPLC.Mode == ModeType.Source_Station ? (int)SelectedPLC.Registers.First().BigEndian : 0;
             // Advanced settings are created lazily and seeded from the PLC's Ethernet defaults on
             // first open.
             if (Model.AdvanceSetting == null)
@@ -223,7 +223,7 @@ namespace FenviDor.HMI.HMISetting
                 dataModel.CommunicationInterval = defaultSettings.CommunicationInterval;
                 dataModel.ErrorMessgeDisplayTime = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
                 dataModel.RetryTimes = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
-                dataModel.RetryType = AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant() == "retry" ? RetryType.Retry : RetryType.QueueIn;
+                dataModel.RetryType = AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant() == "retry" ? RetryType.Retry : RetryType.Cut;
                 dataModel.WordOrder = defaultSettings.WordOrder;
                 dataModel.DWordOrder = defaultSettings.DWordOrder;
                 dataModel.FloatOrder = defaultSettings.FloatOrder;
@@ -256,7 +256,7 @@ namespace FenviDor.HMI.HMISetting
                 Model.AdvanceSetting.CommunicationInterval = SelectedPLC.EthernetSetting.CommunicationInterval;
                 Model.AdvanceSetting.ErrorMessgeDisplayTime = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "ErrorMessgeDisplayTime"));
                 Model.AdvanceSetting.RetryTimes = int.Parse(AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryTimes"));
-                Model.AdvanceSetting.RetryType = AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant() == "retry" ? RetryType.Retry : RetryType.QueueIn;
+                Model.AdvanceSetting.RetryType = AppService.Invoke<string>("HMIWizard.GetHMIWizardSettingsValue", "RetryType").ToLowerInvariant() == "retry" ? RetryType.Retry : RetryType.Cut;
                 InitWordOrderByManufacture();
                 Model.AdvanceSetting.LTSPA = SelectedPLC.EthernetSetting.LTSAP;
                 Model.AdvanceSetting.RTSPA = SelectedPLC.EthernetSetting.RTSAP;
@@ -293,7 +293,7 @@ namespace FenviDor.HMI.HMISetting
         public void AddrMap()
         {
             var winMgr = IoC.Get<IWindowManager>();
-            var addrMapView =DependencyResolver.Resolve<AddressMapViewModel>();
+            var addrMapView =Torvoto.Infrastructure.IoC.Resolve<AddressMapViewModel>();
             addrMapView.Type = FenviDor.HMI.HMISetting.AddrMap.AddrMapType.Ethernet;
             addrMapView.DeviceId = Model.DeviceId;
             addrMapView.SelectedPLC = SelectedPLC;

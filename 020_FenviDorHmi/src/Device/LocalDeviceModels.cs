@@ -53,7 +53,10 @@ namespace FenviDor.Hmi.Device {
   public enum ModeType {
     Master, Slave,
     // Read by 013's Ethernet and Internet PLC models (the local ports they leave out of the alias list).
-    Serial, HMI
+    Serial, HMI,
+    // A driver mode of the controller catalogue (read by 056's NetServiceDetailsViewModel: the
+    // word order of its first register).
+    Source_Station
   }
 
   public enum RetryType {

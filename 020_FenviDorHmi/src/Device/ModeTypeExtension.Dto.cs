@@ -27,6 +27,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMIWizard.ModeTypeDto.Serial;
                 case ModeType.HMI:
                     return global::FenviDor.HMIWizard.ModeTypeDto.HMI;
+                case ModeType.Source_Station:
+                    return global::FenviDor.HMIWizard.ModeTypeDto.Source_Station;
             }
 
             // Any value outside the listed roles throws, so an unlisted role is never saved silently.
@@ -54,6 +56,8 @@ namespace FenviDor.Hmi.Device
                     return ModeType.Serial;
                 case global::FenviDor.HMIWizard.ModeTypeDto.HMI:
                     return ModeType.HMI;
+                case global::FenviDor.HMIWizard.ModeTypeDto.Source_Station:
+                    return ModeType.Source_Station;
             }
 
             // An unknown stored role stops the load here rather than being read as Master.

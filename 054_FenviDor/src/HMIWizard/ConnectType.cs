@@ -136,7 +136,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "File")]
         File,
         [EnumMember(Value = "VirtualDevice")]
-        VirtualDevice
+        VirtualDevice,
+        [EnumMember(Value = "OPC")]
+        OPC
     }
 
     /// <summary>
@@ -230,7 +232,10 @@ namespace FenviDor.HMIWizard
         Serial,
 
         [EnumMember(Value = "HMI")]
-        HMI
+        HMI,
+
+        [EnumMember(Value = "Source_Station")]
+        Source_Station
     }
 
     /// <summary>

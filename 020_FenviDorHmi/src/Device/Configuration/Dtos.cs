@@ -67,6 +67,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.File;
 			case DeviceType.VirtualDevice:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.VirtualDevice;
+			case DeviceType.OPC:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.OPC;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -132,6 +134,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.File;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.VirtualDevice:
 				return DeviceType.VirtualDevice;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.OPC:
+				return DeviceType.OPC;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

@@ -47,7 +47,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // A file device (no station number), read by 015's address search dialog.
     File,
     // Read by 058's alarm CSV export (items on a virtual device are skipped, as ignored).
-    VirtualDevice
+    VirtualDevice,
+    // Offered for addressing by 056's DeviceService (the devices an address may name).
+    OPC
   }
 
   public enum AddressingModeType {
