@@ -131,6 +131,8 @@ namespace FenviDor.Hmi
         // Read by 058's monitoring-register page (shows decimal places beside Bit).
         Bits,
         // The broad type 017's word notification reads a value as while its address has none.
-        ByteWordDWordReal
+        ByteWordDWordReal,
+        // A word of reversed byte order that 017's query settings turn back into a plain word.
+        ReverseLocalWord
     }
 }

@@ -124,6 +124,7 @@ namespace FenviDor.Hmi
                 case DataType.HMS: return DataTypeDto.HMS;
                 case DataType.Bits: return DataTypeDto.Bits;
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
+                case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -238,6 +239,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.HMS: return DataType.HMS;
                 case DataTypeDto.Bits: return DataType.Bits;
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
+                case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

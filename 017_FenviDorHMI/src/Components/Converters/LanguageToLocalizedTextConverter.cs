@@ -48,7 +48,7 @@ namespace FenviDor.Hmi.Components.Converters
 
             _lastLanguageItem = languageCulture;
 
-            if (localizedTextsInfo.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.Library)
+            if (localizedTextsInfo.UsingType == FenviDor.Hmi.Components.Text.TextUsingType.TextLib)
             {
                 // A missing id becomes Guid.Empty, which then fails the exists check and shows
                 // empty.
@@ -81,7 +81,7 @@ namespace FenviDor.Hmi.Components.Converters
                 return returnValue;
             }
             // Only custom texts are editable here. Library texts are never written back.
-            if (_lastLocalizedTextsInfo.UsingType != FenviDor.Hmi.Components.Text.TextUsingType.Custom || _lastLocalizedTextsInfo.LocalizedLanguageList == null)
+            if (_lastLocalizedTextsInfo.UsingType != FenviDor.Hmi.Components.Text.TextUsingType.LocalizedLanguageList || _lastLocalizedTextsInfo.LocalizedLanguageList == null)
             {
                 return returnValue;
             }
@@ -89,9 +89,9 @@ namespace FenviDor.Hmi.Components.Converters
             if (_lastLocalizedTextsInfo.LocalizedLanguageList.All(t => t.LanguageId != _lastLanguageItem.Id))
             {
                 // Creates an empty entry for a language not yet in the list, so the first edit has
-                // somewhere to go. A null language id is stored as 1.
-                _lastLocalizedTextsInfo.LocalizedLanguageList.Add(Infrastructure.IoC.Resolve<LocalizedLanguageInfo>()
-                    .Load(new FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData(new LocalizedLanguageDto { LanguageId = _lastLanguageItem.Id ?? 1, Text = string.Empty })));
+                // somewhere to go.
+                _lastLocalizedTextsInfo.LocalizedLanguageList.Add(Torvoto.Infrastructure.IoC.Resolve<LocalizedLanguageInfo>()
+                    .Load(new FenviDor.Hmi.Models.Components.Common.LocalizedLanguage.LocalizedLanguageData(new LocalizedLanguageDto { LanguageId = _lastLanguageItem.Id, Text = string.Empty })));
             }
 
             var textInfo = _lastLocalizedTextsInfo.LocalizedLanguageList?.FirstOrDefault(t => t.LanguageId == _lastLanguageItem.Id);

@@ -35,7 +35,7 @@ namespace FenviDor.Hmi.Components.Converters
             var wordContionCondition = values[2] as WordLogicConditionInfo;
             // The condition type picks which of the two bound infos is used; a null match gives an
             // empty string.
-            if (conditionType == LogicConditionType.BitContileCondition)
+            if (conditionType == LogicConditionType.Bit)
             {
                 if (bitContileCondition == null) { return string.Empty; }
 
@@ -44,7 +44,7 @@ namespace FenviDor.Hmi.Components.Converters
                         services.DeviceService,
                         services.AddressLabelService)
                     + " "
-                    + (bitContileCondition.BitStatus == BitStatusType.ON ? "ON" : "OFF");
+                    + (bitContileCondition.BitStatus == BitStatusType.On ? "ON" : "OFF");
             }
 
             if (wordContionCondition == null) { return string.Empty; }
@@ -69,7 +69,7 @@ namespace FenviDor.Hmi.Components.Converters
             string cmportionBStr;
             // Unary conditions have no second operand, so B's value and comparator stay empty and
             // are never read.
-            if (wordContionCondition.WordCondition.Relationship == RelationshipType.Unary)
+            if (wordContionCondition.WordCondition.Relationship == RelationshipType.None)
             {
                 wordBStr = string.Empty;
                 cmportionBStr = string.Empty;
@@ -86,7 +86,7 @@ namespace FenviDor.Hmi.Components.Converters
 
             // Both comparisons repeat the condition address, e.g. "D0 > 5 And D0 < 9"; the unary
             // form keeps a trailing space.
-            return wordContionCondition.WordCondition.Relationship != RelationshipType.Unary
+            return wordContionCondition.WordCondition.Relationship != RelationshipType.None
                 ? $"{conditionAddress} {cmportionAStr} {wordAStr} {relastionshipStr} {conditionAddress} {cmportionBStr} {wordBStr}"
                 : $"{conditionAddress} {cmportionAStr} {wordAStr} ";
         }

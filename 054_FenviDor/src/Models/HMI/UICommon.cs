@@ -440,6 +440,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ByteWordDWordReal))]
         ByteWordDWordReal,
+
+        [EnumMember(Value = nameof(ReverseLocalWord))]
+        ReverseLocalWord,
     }
 
     /// <summary>

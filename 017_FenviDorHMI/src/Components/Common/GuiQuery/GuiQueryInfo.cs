@@ -155,7 +155,7 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
                 if (data.UseQuery)
                 {
                     // 当类型为 ID 增加控制地址
-                    if (QureyType == SearchType.ByDBId)
+                    if (QureyType == SearchType.JobDisplay)
                     {
                         // A control address is used only by the database-id type. It is never
                         // cleared or restored by the rules below.
@@ -166,16 +166,16 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 
 
                     // 搜索地址和关键字SQL
-                    var searchAddressCase = QureyType == SearchType.ByField || QureyType == SearchType.ProcSubRecipeByParameter ? DataTypeCase.LocalString : DataTypeCase.LocalWord;
+                    var searchAddressCase = QureyType == SearchType.Keyword || QureyType == SearchType.MultiSearchCondition ? DataTypeCase.LocalString : DataTypeCase.LocalWord;
                     SearchAddress = _resolver.Resolve<NewAddressInfo>().Load(data.SearchAddress, deviceService, addressLabelService, searchAddressCase, true, true);
 
-                    if (QureyType == SearchType.ByField)
+                    if (QureyType == SearchType.Keyword)
                     {
                         KeywordSearchAddress = _resolver.Resolve<NewAddressInfo>().Load(data.KeywordSearchAddress, deviceService, addressLabelService, DataTypeCase.LocalWord, true, true);
                     }
 
                     // 当类型为配方子配方时需要子配方名和参数
-                    if (QureyType == SearchType.ProcSubRecipeByParameter)
+                    if (QureyType == SearchType.MultiSearchCondition)
                     {
                         SearchExtensionAddress = _resolver.Resolve<NewAddressInfo>().Load(data.SearchExtensionAddress, deviceService, addressLabelService, DataTypeCase.LocalString, true, true);
 
@@ -242,19 +242,19 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 					target.AddOutValueAndSyncData(context, TriggerAddressProperty, target._preTriggerAddress??
 						target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateBit(target.DeviceService), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBit, true, true));
 					target.AddOutValueAndSyncData(context, SearchAddressProperty, target._preSearchAddress??
-                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
-					if (target.QureyType == SearchType.ByField)
+                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
+					if (target.QureyType == SearchType.Keyword)
 					{
 						target.AddOutValueAndSyncData(context, KeywordSearchAddressProperty, target._preKeywordSearchAddress??
 							target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWordAsBit(target.DeviceService), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalWord, true, true));
 					}
 
-					if (target.QureyType == SearchType.ProcSubRecipeByParameter)
+					if (target.QureyType == SearchType.MultiSearchCondition)
 					{
 						target.AddOutValueAndSyncData(context, SearchExtensionAddressProperty, target._preSearchExtensionAddress??
-                            target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
+                            target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
                         target.AddOutValueAndSyncData(context, ParameterAddressProperty, target._preParameterAddress??
-							target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBits, false, true));
+							target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBits, false, true));
 						// 子配方参数地址不能改data-type
 						target.ParameterAddress.IsDataTypeEditable = false;
 					}
@@ -299,7 +299,7 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 			{
 				GuiQueryInfo target = (GuiQueryInfo)context.Target;
 
-				if (target.QureyType == SearchType.ByField)
+				if (target.QureyType == SearchType.Keyword)
 				{
 					target.AddOutValueAndSyncData(context, KeywordSearchAddressProperty, target._preKeywordSearchAddress ??
                         target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWordAsBit(target.DeviceService), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalWord, true, true));
@@ -319,12 +319,12 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 					target._preKeywordSearchAddress = target.KeywordSearchAddress;
 					target.AddOutValueAndSyncData(context, KeywordSearchAddressProperty, null);
 				}
-				if (target.QureyType == SearchType.ProcSubRecipeByParameter)
+				if (target.QureyType == SearchType.MultiSearchCondition)
 				{
 					target.AddOutValueAndSyncData(context, SearchExtensionAddressProperty, target._preSearchExtensionAddress ??
-                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
+                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalString, true, true));
 					target.AddOutValueAndSyncData(context, ParameterAddressProperty, target._preParameterAddress ??
-						target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.LocalWord, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBits, false, true));
+						target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true), target.DeviceService, target.AddressLabelService, DataTypeCase.LocalBits, false, true));
 				}
 				else
 				{
@@ -339,14 +339,14 @@ namespace FenviDor.Hmi.Components.Common.GuiQuery
 				}
 
                 //如果类型为配方SQL
-                if (target.QureyType == SearchType.ProcSql)
+                if (target.QureyType == SearchType.Recipe)
                 {
                     target.SearchAddress.DataTypeCase = DataTypeCase.LocalWord;
                     // A word search address keeps its width but loses the reversed byte order.
                     // LocalWord is the only word type set here.
                     if (target.SearchAddress.DataType == Hmi.DataType.ReverseLocalWord)
                     {
-                        target.SearchAddress.DataType = Hmi.DataType.LocalWord;
+                        target.SearchAddress.DataType = Hmi.DataType.Word;
                     }
                 }
                 else
