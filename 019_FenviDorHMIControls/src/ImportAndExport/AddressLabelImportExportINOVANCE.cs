@@ -8,6 +8,7 @@ using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Models.AddressLabel;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Device;
@@ -97,21 +98,20 @@ namespace FenviDor.HMI.Controls.ImportAndExport
 
                             node.AddressInfo = new AddressInfoDto();
                             node.AddressInfo.Id = Guid.NewGuid();
-                            // The register's width decides the label width: 32-bit becomes LOC,
-                            // everything else INT. A register name missing from the device throws
-                            // here.
+                            // A 16- or 32-bit register gives a word address either way (the width is
+                            // the register's). A register name missing from the device throws here.
                             switch (plcConfiguration.Registers
                                 .FirstOrDefault(x => x.Name == addRessType)
                                 .AddressWidth)
                             {
-                                case AddressWidthType.W32:
-                                    node.AddressInfo.AddressType = AddressTypeDto.LOC;
+                                case AddressWidthType.DWord:
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
-                                case AddressWidthType.W16:
-                                    node.AddressInfo.AddressType = AddressTypeDto.INT;
+                                case AddressWidthType.Word:
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
                                 default:
-                                    node.AddressInfo.AddressType = AddressTypeDto.INT;
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
                             }
                             node.AddressInfo.IsLabelAddress = true;
@@ -135,16 +135,16 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                             switch (dataType)
                             {
                                 case "bool":
-                                    node.AddressInfo.DataType = DataTypeDto.bit;
+                                    node.AddressInfo.DataType = DataTypeDto.Bit;
                                     break;
                                 case "int16":
-                                    node.AddressInfo.DataType = DataTypeDto.int16;
+                                    node.AddressInfo.DataType = DataTypeDto.Int16;
                                     break;
                                 case "int32":
-                                    node.AddressInfo.DataType = DataTypeDto.int32;
+                                    node.AddressInfo.DataType = DataTypeDto.Int32;
                                     break;
                                 case "float":
-                                    node.AddressInfo.DataType = DataTypeDto.single;
+                                    node.AddressInfo.DataType = DataTypeDto.Single;
                                     break;
                                 default:
                                     break;
@@ -346,14 +346,14 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                                 .FirstOrDefault(x => x.Name == addRessType)
                                 .AddressWidth)
                             {
-                                case AddressWidthType.W32:
-                                    node.AddressInfo.AddressType = AddressTypeDto.LOC;
+                                case AddressWidthType.DWord:
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
-                                case AddressWidthType.W16:
-                                    node.AddressInfo.AddressType = AddressTypeDto.INT;
+                                case AddressWidthType.Word:
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
                                 default:
-                                    node.AddressInfo.AddressType = AddressTypeDto.INT;
+                                    node.AddressInfo.AddressType = AddressTypeDto.Word;
                                     break;
                             }
                             node.AddressInfo.IsLabelAddress = true;
@@ -371,16 +371,16 @@ namespace FenviDor.HMI.Controls.ImportAndExport
                             switch (dataType)
                             {
                                 case "bool":
-                                    node.AddressInfo.DataType = DataTypeDto.bit;
+                                    node.AddressInfo.DataType = DataTypeDto.Bit;
                                     break;
                                 case "int16":
-                                    node.AddressInfo.DataType = DataTypeDto.int16;
+                                    node.AddressInfo.DataType = DataTypeDto.Int16;
                                     break;
                                 case "int32":
-                                    node.AddressInfo.DataType = DataTypeDto.int32;
+                                    node.AddressInfo.DataType = DataTypeDto.Int32;
                                     break;
                                 case "float":
-                                    node.AddressInfo.DataType = DataTypeDto.single;
+                                    node.AddressInfo.DataType = DataTypeDto.Single;
                                     break;
                                 default:
                                     break;

@@ -20,6 +20,7 @@ namespace FenviDor.Hmi.Components.Common.GuiExport
     {
         private readonly IDependencyResolver _resolver;
         private GuiElementType _elementType;
+        private bool _canExportByDay = true;
         private SmartAddressViewModel _triggerAddressView;
         private SmartAddressViewModel _positionAddressView;
         private SmartAddressViewModel _subDirAddressView;
@@ -40,6 +41,18 @@ namespace FenviDor.Hmi.Components.Common.GuiExport
                 if (value == _elementType) return;
                 _elementType = value;
                 NotifyOfPropertyChange(() => ElementType);
+            }
+        }
+
+        /// <summary>Whether the page offers exporting by day; the recipe query page turns it off.</summary>
+        public bool CanExportByDay
+        {
+            get { return _canExportByDay; }
+            set
+            {
+                if (value == _canExportByDay) return;
+                _canExportByDay = value;
+                NotifyOfPropertyChange(() => CanExportByDay);
             }
         }
 

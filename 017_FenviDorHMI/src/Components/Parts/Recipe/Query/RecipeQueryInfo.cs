@@ -106,18 +106,18 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.Query
         }
 
         /// <summary>
-        /// Extension and parameter addresses only matter for keyword text run queries.
+        /// Extension and parameter addresses only matter for multi-condition (sub-recipe) queries.
         /// </summary>
         public void UpdateSearchExtensionAddressOccupiedWord(IFormulaInfo formula)
         {
-            if (GuiQuery.QureyType == SearchType.KeywordTextRunDataRecords)
+            if (GuiQuery.QureyType == SearchType.MultiSearchCondition)
             {
                 UpdateAddressOccupiedWord(formula, GuiQuery.SearchExtensionAddress);
             }
         }
         public void UpdateParameterAddressOccupiedWord(IFormulaInfo formula)
         {
-            if (GuiQuery.QureyType == SearchType.KeywordTextRunDataRecords)
+            if (GuiQuery.QureyType == SearchType.MultiSearchCondition)
             {
                 UpdateAddressOccupiedWord(formula, GuiQuery.ParameterAddress);
             }
@@ -127,8 +127,8 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.Query
             if (!(Data.Parent is RecipeDisplayInfo parent)) return;
             if (formula == null || !GuiQuery.UseQuery) return;
             // Double-word types take two words per value; an address with no data type counts as
-            // BWord.
-            var wordSize = AddressRawData.IsDoubleWordType(addressInfo.DataType ?? DataType.BWord) ? 2 : 1;
+            // Word.
+            var wordSize = AddressRawData.IsDoubleWordType(addressInfo.DataType ?? DataType.Word) ? 2 : 1;
             // One entry of the item setting list is excluded from the item count.
             var itemCount = parent.RecipeSetting.RecipeItemSettingList.Count - 1;
             var dataCount = itemCount * 2;
@@ -141,9 +141,9 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.Query
 
         public void UpdateKeywordSearchAddressOccupiedWord(IFormulaInfo formula)
         {
-            if (formula == null || GuiQuery == null || !GuiQuery.UseQuery || GuiQuery.QureyType != SearchType.KeywordRecords)
+            if (formula == null || GuiQuery == null || !GuiQuery.UseQuery || GuiQuery.QureyType != SearchType.Keyword)
                 return;
-            var wordSize = AddressRawData.IsDoubleWordType(GuiQuery.SearchAddress.DataType ?? DataType.BWord) ? 2 : 1;
+            var wordSize = AddressRawData.IsDoubleWordType(GuiQuery.SearchAddress.DataType ?? DataType.Word) ? 2 : 1;
             // Data groups count their GroupLength and other entries count 1, so entries 1, group
             // of 4, 1 give 6 values, or 12 words for double words.
             var formulaCount = formula.DataProperty.FormulaDataInfos.Sum(formulaDataInfo => formulaDataInfo.IsDataGroup ? formulaDataInfo.GroupLength : 1) * wordSize;
