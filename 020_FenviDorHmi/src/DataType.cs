@@ -133,6 +133,8 @@ namespace FenviDor.Hmi
         // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         STRUCT,
         // The broad type 017's word notification reads a value as while its address has none.
-        ByteWordDWordReal
+        ByteWordDWordReal,
+        // A word of reversed byte order that 017's query settings turn back into a plain word.
+        ReverseLocalWord
     }
 }
