@@ -9,6 +9,8 @@ namespace FenviDor.Hmi
         SignedNum,
         // The encodings 018's indicator and 017's combined indicator read.
         Binary,
-        Bcd
+        Bcd,
+        // 008's RegisterCompiler writes kind code 2 for it (1 for the others).
+        BitCombine
     }
 }

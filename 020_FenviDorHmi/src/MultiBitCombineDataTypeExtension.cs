@@ -25,6 +25,9 @@ namespace FenviDor.Hmi
                 case MultiBitCombineDataType.Bcd:
                     return MultiBitCombineDataTypeDto.Bcd;
 
+                case MultiBitCombineDataType.BitCombine:
+                    return MultiBitCombineDataTypeDto.BitCombine;
+
                 default:
                     // An undefined numeric value, such as one cast from an int, prints as its
                     // number in this message.
@@ -46,6 +49,9 @@ namespace FenviDor.Hmi
 
                 case MultiBitCombineDataTypeDto.Bcd:
                     return MultiBitCombineDataType.Bcd;
+
+                case MultiBitCombineDataTypeDto.BitCombine:
+                    return MultiBitCombineDataType.BitCombine;
 
                 default:
                     throw new InvalidCastException("unknown type:" + multiBitCombineDataTypeDto.GetType() + "." + multiBitCombineDataTypeDto.ToString());

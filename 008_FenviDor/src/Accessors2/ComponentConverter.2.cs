@@ -175,7 +175,7 @@ namespace Accessors2
 
             // Any address that misses the tag-defined path is compiled directly by the register
             // compiler.
-            Var compiled = AddressCompiler.RegisterCompiler.CompileVariable(readAddress, GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services), false);
+            Var compiled = AddressCompiler.RegisterCompiler.BuildAddressValue(readAddress, GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services), false);
             BitHelper.SetBits(ref compiled._flag, 12, 4, 0);
             return compiled;
         }

@@ -392,7 +392,7 @@ namespace Accessors3
 
         internal static object CreateVar(object address, object a, object b, object c, object d, object e)
         {
-            return RegisterCompiler.CreateVar(address, a, b, c, d, e);
+            return RegisterCompiler.BuildAddressValue(address, a, b, c, d, e);
         }
 
         internal static object GetXdgValue(object container)

@@ -13,11 +13,11 @@ namespace AddressCompiler
     internal static partial class RegisterCompiler
     {
         /// <summary>
-        /// The variable of an address, its register id taken from the register table.
+        /// The variable of an address, its register id taken from the register table; o as in <see cref="tLFZMMXjVV"/>.
         /// </summary>
-        public static Var BuildAddressValue(this object a, object b, object c, object f, object g, object i)
+        public static Var BuildAddressValue(this object a, object b, object c, object f, object g, object i, bool o = false)
         {
-            return tLFZMMXjVV(a, b, c, f, g, i, false);
+            return tLFZMMXjVV(a, b, c, f, g, i, o);
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace AddressCompiler
                     v0._flag |= 1u << 27;
                 }
             }
-            if (g && settings.NumberKind() == NumberType.Int)
+            if (g && settings.NumberKind() == NumberType.Variable)
             {
                 nCntVal++;
                 v0._flag |= 1u << 28; // 下标地址
@@ -260,7 +260,7 @@ namespace AddressCompiler
                     v0._val[k - 1] = Convert.ToUInt32(b(settings.IndexView()));
                 }
             }
-            if (g && settings.NumberKind() == NumberType.Int)
+            if (g && settings.NumberKind() == NumberType.Variable)
             {
                 // The sub-index always goes in the last slot, matching bit 28 counted above; both
                 // checks must stay identical or the array size and writes disagree.
@@ -408,7 +408,7 @@ namespace AddressCompiler
 
             if (!isVariableTag)
             {
-                p._width = Convert.ToUInt16(address.Giofo8XQ3L());
+                p._width = Convert.ToUInt16(address.Length());
             }
             else if (string.IsNullOrEmpty(label) && address.RegisterRef().Value.Id == AddressHelper.GCodeValue)
             {
@@ -429,7 +429,7 @@ namespace AddressCompiler
 
                 if (address.IsHidden())
                 {
-                    p._width = Convert.ToUInt16(address.Giofo8XQ3L());
+                    p._width = Convert.ToUInt16(address.Length());
                 }
                 else
                 {
@@ -505,7 +505,7 @@ namespace AddressCompiler
                             break;
 
                         case DataType.String:
-                            size = address.Giofo8XQ3L();
+                            size = address.Length();
                             break;
                     }
                     // Width is the data size in words divided by the register unit, rounded up.
@@ -578,23 +578,23 @@ namespace AddressCompiler
             {
                 switch (speedType.Value)
                 {
-                    case SpeedType.NormalSpeed:
+                    case SpeedType.Normal:
                         regPrm._flag |= 3u << 16;
                         break;
 
-                    case SpeedType.HighSpeed:
+                    case SpeedType.Slow:
                         regPrm._flag |= 1u << 16;
                         break;
 
-                    case SpeedType.SuperSpeed:
-                        // Each speed writes a different pattern in bits 16 to 19; NormalSpeed sets
+                    case SpeedType.Fast:
+                        // Each speed writes a different pattern in bits 16 to 19; Normal sets
                         // both bits 16 and 17.
                         regPrm._flag |= (1u << 17) | (1u << 19);
                         break;
                 }
             }
 
-            if (((IDevice)c).DeviceType == DeviceType.SystemParam)
+            if (((IDevice)c).DeviceType == DeviceType.Recipe)
             {
                 FormulaRegisterKey key = address.FormulaKey().Value;
                 if (key.RegisterType == FormulaRegisterType.System || key.RegisterType == FormulaRegisterType.AdditionalSystem)
@@ -610,21 +610,21 @@ namespace AddressCompiler
             var regPrm = (RegPrm)c;
             DeviceType g = ((IDevice)b).DeviceType;
 
-            if (g == DeviceType.RemoteHmi || g == DeviceType.Ethernet)
+            if (g == DeviceType.EthernetHMI || g == DeviceType.EthernetPLC)
             {
                 regPrm._serverId = ((IDeviceModelService)f).GetRemoteId(address.TargetId());
             }
 
-            if (g == DeviceType.Local || g == DeviceType.SystemParam || g == DeviceType.RemoteHmi)
+            if (g == DeviceType.Local || g == DeviceType.Recipe || g == DeviceType.EthernetHMI)
             {
                 // 255 marks a device with no physical port.
                 regPrm._portNo = 255;
             }
-            else if (g == DeviceType.Serial || g == DeviceType.Usb)
+            else if (g == DeviceType.COM || g == DeviceType.InternetPLC)
             {
                 regPrm._portNo = ((IDeviceModelService)f).GetPortId(address.TargetId());
             }
-            else if (g == DeviceType.Ethernet)
+            else if (g == DeviceType.EthernetPLC)
             {
                 var i = (IEthernetPlcDevice)b;
                 regPrm._portNo = Convert.ToUInt16(i.ComPortId);
@@ -819,7 +819,7 @@ namespace AddressCompiler
         private static ushort ResolveRegId(object a, object b, object c)
         {
             var address = (IAddressInfo)a;
-            if (((IDevice)c).DeviceType == DeviceType.SystemParam)
+            if (((IDevice)c).DeviceType == DeviceType.Recipe)
             {
                 return ((IFormulaRegistry)b).GetFormulaRegisterId(address.FormulaKey().Value);
             }

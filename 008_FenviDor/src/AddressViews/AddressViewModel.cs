@@ -16,6 +16,7 @@ namespace AddressViews
     using DeviceTags2;
     using VariableTags;
     using HmiDataType = FenviDor.Hmi.DataType;
+    using AddressData = FenviDor.Hmi.Models.Address.AddressData;
 
     /// <summary>
     /// Representation of a PLC Address which consists of a device ID and raw address string.
@@ -120,7 +121,7 @@ namespace AddressViews
                 {
                     if (address.DataType.HasValue)
                     {
-                        resolvedAddress.DataType = address.DataType;
+                        ((AddressData)resolvedAddress).DataType = address.DataType;
                     }
                 }
 
@@ -187,7 +188,7 @@ namespace AddressViews
             // A sub-index resolver is created only when the target register supports sub-indexes
             // and the sub-index is given as an index address; a numeric sub-index leaves
             // SubIndexView null.
-            subIndexAddress = (resolvedAddress.Raw != null && hasSubIndex && resolvedAddress.Raw.NewSubAddressIndexType == NumberType.Index)
+            subIndexAddress = (resolvedAddress.Raw != null && hasSubIndex && resolvedAddress.Raw.NewSubAddressIndexType == NumberType.Variable)
                 ? new AddressRegisterResolver(
                     resolvedAddress.Raw.NewSubAddressIndex,
                     deviceService,
@@ -470,7 +471,7 @@ namespace AddressViews
             // Without raw data and without a usable label, decimal is assumed.
             if (GetRaw(this.sourceAddress) == null)
             {
-                return NumberType.Decimal;
+                return NumberType.Constant;
             }
 
             return GetNewSubAddressIndexType(GetRaw(this.sourceAddress));
@@ -506,14 +507,14 @@ namespace AddressViews
             {
                 case HmiDataType.UInt:
                 case HmiDataType.Int:
-                    address.DataType = HmiDataType.Int;
+                    ((AddressData)address).DataType = HmiDataType.Int;
                     break;
                 case HmiDataType.ULong:
                 case HmiDataType.Long:
-                    address.DataType = HmiDataType.Long;
+                    ((AddressData)address).DataType = HmiDataType.Long;
                     break;
                 default:
-                    address.DataType = HmiDataType.Short;
+                    ((AddressData)address).DataType = HmiDataType.Short;
                     break;
             }
         }

@@ -149,7 +149,7 @@ namespace AlarmLimits
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object ResolveDataSource(object services)
         {
-            return ((BuildServices.HmiServiceContainer)(services)).VariableService();
+            return ((BuildServices.HmiServiceContainer)(services)).RegisterTableService();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object ResolveSecondaryData(object services)

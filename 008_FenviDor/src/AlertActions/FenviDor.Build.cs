@@ -54,9 +54,9 @@ namespace AlertActions
                 Torvoto.BitHelper.SetBitOn(ref mail._flag, 0);
             }
             else {
-                mail._title = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.p1XSwehijc(action.EmailTitle, GetServices(buildContext).TextLibraryContext()));
+                mail._title = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.ToSingleTextLibItem(action.EmailTitle, GetServices(buildContext).TextLibraryContext()));
             }
-            mail._content = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.vFZS8K9HIx(action.EmailContent, GetServices(buildContext).TextLibraryContext(), GetServices(buildContext).LanguageService()));
+            mail._content = ((ITextLibraryAccess)GetServices(buildContext).TextLibraryService()).GetTStr((TxtLibItm)LocalizationTableBuilder.ToAllLanguagesTextLibItem(action.EmailContent, GetServices(buildContext).TextLibraryContext(), GetServices(buildContext).LanguageService()));
             return mail;
         }
 

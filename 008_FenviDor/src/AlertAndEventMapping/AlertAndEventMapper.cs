@@ -276,7 +276,7 @@ namespace AlertAndEventMapping
             // default. The matching 0x100 flag is set in ApplyListFlags from the same setting.
             if (GetUsePageReg(GetBrowseMode(GetNormalInfo(a))) != false)
             {
-                f._brws = global::AddressCompiler.RegisterCompiler.CompileRegister(
+                f._brws = global::AddressCompiler.RegisterCompiler.BuildAddressValue(
                     GetPageAddress(GetBrowseMode(GetNormalInfo(a))),
                     GetFirstService(GetServices(b)),
                     GetSecondService(GetServices(b)),
@@ -668,7 +668,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetFirstService(object a)
         {
-            return ((global::BuildServices.HmiServiceContainer)a).VariableService();
+            return ((global::BuildServices.HmiServiceContainer)a).RegisterTableService();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -701,7 +701,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateVar(object a, object b, object c, object f, object g, object i)
         {
-            return global::AddressCompiler.RegisterCompiler.CompileVar(a, b, c, f, g, i);
+            return global::AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

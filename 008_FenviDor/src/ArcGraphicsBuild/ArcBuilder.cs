@@ -43,7 +43,7 @@ namespace ArcGraphicsBuild
                     _graph = new TCmpGraph
                     {
                         _rt = (Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, rt_offset),
-                        _pen = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits, FenviDor.Build.BuildService.Instance.IsReady(), stateModel),
+                        _pen = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits, FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel(), stateModel),
                         _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                     }
                 };
@@ -56,7 +56,7 @@ namespace ArcGraphicsBuild
                     // A visibility type of 0 leaves the display condition null, and no visibility
                     // condition is built.
                     graph._graph._dsp = (CondCtrl)(visible == 0 ? null :
-                       ConditionControlBuilder.BuildVisibilityCondition(displaySettingModel.VisibilityInfo, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                       ConditionControlBuilder.BuildVisibilityCondition(displaySettingModel.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                 }
                 if (arcModel.LampInfo != null)
                 {
@@ -64,7 +64,7 @@ namespace ArcGraphicsBuild
                 }
                 if (arcModel.DynamicGraphInfo != null)
                 {
-                    graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(arcModel.DynamicGraphInfo, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(arcModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // The rotation bits are written into the dynamic flag only when a dynamic
                     // control was actually built.
                     if (graph._graph._dyna != null)

@@ -191,7 +191,7 @@ namespace BackgroundImages
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool IsBuildReady(object that) {
-            return ((BuildService)that).IsBuildReady();
+            return ((BuildService)that).UseBgrForCurrentModel();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

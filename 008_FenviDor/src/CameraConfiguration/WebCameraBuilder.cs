@@ -289,7 +289,7 @@ namespace CameraConfiguration {
         /// and screenshot addresses resolve the same way as the register fields.
         /// </summary>
         private static Var CompileVar(AddressModel address, HmiServiceContainer services) {
-            return (Var)RegisterCompiler.Compile(address, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }
 }

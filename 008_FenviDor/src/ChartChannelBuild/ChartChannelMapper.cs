@@ -37,11 +37,11 @@ namespace ChartChannelBuild
             {
                 BitHelper.SetBitOn(ref reg._flag, 0);   //从_var1,_var2取值
             }
-            reg._var1 = RegisterCompiler.Compile(model.XNewAddress, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), true);
+            reg._var1 = RegisterCompiler.BuildAddressValue(model.XNewAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), true);
             // The Y address is compiled only when UseYAddress is set, so an unused Y address is
             // never compiled.
             reg._var2 = model.UseYAddress
-                ? RegisterCompiler.Compile(model.YNewAddress, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), true)
+                ? RegisterCompiler.BuildAddressValue(model.YNewAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), true)
                 : null;
 
             return reg;
@@ -64,10 +64,10 @@ namespace ChartChannelBuild
             prm._pen = model.UseDrawLine ? (Common.Structs.TPen)PenExtensions.CreatePenFromStyle(model.LineDashStyle, (ushort)model.LineWidth, ColorHelper.ToColor(model.LineColor, localdev.ColorBits, BuildService.Instance.IsLittleEndianDevice())) : new Common.Structs.TPen(); //线条
             // Index 0 holds the minimum and index 1 the maximum. All four limits are converted
             // with the one channel DataType, so X and Y share a value type.
-            prm._lmts1[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMinimum, model.DataType, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts1[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMaximum, model.DataType, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts2[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMinimum, model.DataType, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
-            prm._lmts2[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMaximum, model.DataType, services.ModelService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts1[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts1[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.XMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts2[0] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMinimum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
+            prm._lmts2[1] = (Common.Structs.Var)VariableConverter.ConvertNumberModel(model.YMaximum, model.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());  //两个测点的物理量上下限
             return prm;
         }
 

@@ -105,11 +105,11 @@ namespace ChartStyling
                 var services = (cfg as IBuildContext).Services;
                 // 最小值
                 info._lmts[0] = VariableConverter.ConvertNumberModel(model.CurrentMinimum, (DataType)3,
-                    services.VariableService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
                 // 最大值
                 info._lmts[1] = VariableConverter.ConvertNumberModel(model.CurrentMaximum, (DataType)3,
-                    services.VariableService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
             }
             return info;

@@ -32,14 +32,14 @@ namespace ComponentGenerators {
                     _bk = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.EnableCustomPaletteSettings), 
                     _pat = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.EnableCustomPaletteSettings)}, 
                 _rt = ((FenviDor.Build.Common.Structs.Rect)(GraphicsLayout.PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a))), 
-                _fileName = AddressCompiler.RegisterCompiler.CompileAddress(obj.NormalSettings.PathAddress, c, f, g, i, o, false), 
-                _control = AddressCompiler.RegisterCompiler.CompileAddress(obj.NormalSettings.ControlAddress, c, f, g, i, o, false), 
+                _fileName = AddressCompiler.RegisterCompiler.BuildAddressValue(obj.NormalSettings.PathAddress, c, f, g, i, o, false), 
+                _control = AddressCompiler.RegisterCompiler.BuildAddressValue(obj.NormalSettings.ControlAddress, c, f, g, i, o, false), 
                 _dspCtrl = ((FenviDor.Build.Common.Structs.CondCtrl)(ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, c, f, g, i, o)))};
             // _flag bit 0 marks the status address as present; without UseStatus, _status keeps
             // its default and the bit stays clear.
             if (obj.NormalSettings.UseStatus) {
                 p._flag |= 1u;
-                p._status = AddressCompiler.RegisterCompiler.CompileAddress(obj.NormalSettings.StatusAddress, c, f, g, i, o, false);
+                p._status = AddressCompiler.RegisterCompiler.BuildAddressValue(obj.NormalSettings.StatusAddress, c, f, g, i, o, false);
             }
             return p;
         }

@@ -128,14 +128,14 @@ namespace ComputeHelpers
         private static Oper CreateBitOper(object address, BitNotifyActionType action, double pulseWidth, object wst)
         {
             var services = GetServices(wst);
-            return (Oper)OperationFactory.BuildBitNotifyOperation(address, action, services.OperandTableService(), pulseWidth,
+            return (Oper)OperationFactory.BuildBitNotifyOperation(address, action, services.RegisterTableService(), pulseWidth,
                                                                    services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static Oper CreateWordOper(object address, double writeValue, object wst)
         {
             var services = GetServices(wst);
-            return (Oper)OperationFactory.BuildDataTypeOperation(address, writeValue, services.OperandTableService(),
+            return (Oper)OperationFactory.BuildDataTypeOperation(address, writeValue, services.RegisterTableService(),
                                                                   services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
     }

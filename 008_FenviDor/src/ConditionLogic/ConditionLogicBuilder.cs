@@ -46,7 +46,7 @@ namespace ConditionLogic
                     ApplyGraphicsBitCondition(model, condLogic, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
                     break;
                 case AddressType.Word:
-                    condLogic._x = RegisterCompiler.ToVar(model.WordAddressInfo, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
+                    condLogic._x = RegisterCompiler.BuildAddressValue(model.WordAddressInfo, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
                     WordConditionCompiler.ApplyWordCondition(model.ConditionValue, condLogic, model.WordAddressInfo.DataType, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
                     break;
             }
@@ -69,7 +69,7 @@ namespace ConditionLogic
             // 1280 is 0x500. It is OR-ed in next to the link bit, so the 4 or 8 set by the caller
             // is kept.
             condLogic._flag |= 1280u;
-            condLogic._x = RegisterCompiler.ToVar(item.BitAddressInfo, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
+            condLogic._x = RegisterCompiler.BuildAddressValue(item.BitAddressInfo, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
 
             // This switch has no default: Binary is stored as a signed short, and any data type
             // not listed leaves _a unassigned while _x is already set.
@@ -140,7 +140,7 @@ namespace ConditionLogic
                     // carries only the AND/OR flag.
                     result._x = logicItem.WordLogic == null
                         ? null
-                        : RegisterCompiler.ToAddressVar(logicItem.WordLogic.Address, appInformation, address, dataGetter, converJudgeContainsAddress, settings, false);
+                        : RegisterCompiler.BuildAddressValue(logicItem.WordLogic.Address, appInformation, address, dataGetter, converJudgeContainsAddress, settings, false);
                     if (logicItem.WordLogic != null)
                     {
                         WordLogicConditionData wordLogic = logicItem.WordLogic;
@@ -172,7 +172,7 @@ namespace ConditionLogic
                 return;
             }
 
-            condLogic._x = RegisterCompiler.ToAddressVar(bitLogic.Address, appInformation, address, dataGetter, converJudgeContainsAddress, settings, false);
+            condLogic._x = RegisterCompiler.BuildAddressValue(bitLogic.Address, appInformation, address, dataGetter, converJudgeContainsAddress, settings, false);
 
             switch (bitLogic.Address.DataType)
             {

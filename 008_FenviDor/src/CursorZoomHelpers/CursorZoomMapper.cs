@@ -32,8 +32,8 @@ namespace CursorZoomHelpers
                 vernier = new VernierInf();
                 // Both the visibility and the output-area variables are compiled through the same
                 // service set, so a cursor always carries both bindings together.
-                vernier._dspCtrl = RegisterCompiler.CreateVar(model.CursorVisibility, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                vernier._output = RegisterCompiler.CreateVar(model.CursorDataArea, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                vernier._dspCtrl = RegisterCompiler.BuildAddressValue(model.CursorVisibility, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                vernier._output = RegisterCompiler.BuildAddressValue(model.CursorDataArea, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 // The cursor line style and width are fixed here; only the colour comes from the
                 // designer, converted to the local device's colour depth.
                 vernier._pen = new TPen
@@ -75,7 +75,7 @@ namespace CursorZoomHelpers
                     zoom._flag |= (uint)ZoomCtrl.EBit._useZoomVal;
 
                     var services = context.Services;
-                    zoom._zoomVal = RegisterCompiler.CreateVar(model.RegisterControlZoom, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    zoom._zoomVal = RegisterCompiler.BuildAddressValue(model.RegisterControlZoom, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
             else
@@ -100,7 +100,7 @@ namespace CursorZoomHelpers
             if (model.IsStopControl)
             {
                 var services = context.Services;
-                return RegisterCompiler.CreateVar(model.StopControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                return RegisterCompiler.BuildAddressValue(model.StopControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return null;
         }
@@ -117,7 +117,7 @@ namespace CursorZoomHelpers
             if (model.IsClearControl)
             {
                 var services = context.Services;
-                return RegisterCompiler.CreateVar(model.ClearControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                return RegisterCompiler.BuildAddressValue(model.ClearControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return null;
         }

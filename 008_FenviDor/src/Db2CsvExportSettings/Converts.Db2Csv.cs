@@ -79,7 +79,7 @@ namespace Db2CsvExportSettings
                     // Bit 12 marks progress reporting. _percent is resolved only when this bit is
                     // set, so the two stay consistent.
                     BitHelper.SetBits(ref csvInfoStruct._flag, 12, 1, 1);//是否使用导出进度
-                    csvInfoStruct._percent = RegisterCompiler.CreateVarFromRegisterTable(exportData.ProgressAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false);
+                    csvInfoStruct._percent = RegisterCompiler.BuildAddressValue(exportData.ProgressAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false);
                 }
                 if (exportData.UsePassword)   //使用密码
                 {
@@ -100,16 +100,16 @@ namespace Db2CsvExportSettings
                     csvInfoStruct._pswdStr = string.Empty;
                 }
                 // The trigger address is always resolved, whatever the location or options.
-                csvInfoStruct._trig = RegisterCompiler.CreateVarFromRegisterTable(exportData.TriggerAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false);  //标签地址
+                csvInfoStruct._trig = RegisterCompiler.BuildAddressValue(exportData.TriggerAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false);  //标签地址
                 // Only PushTo export has a destination address. Any other location leaves _target
                 // null.
-                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.PushTo ? RegisterCompiler.CreateVarFromRegisterTable(exportData.PositionAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;  //存储地址
+                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.PushTo ? RegisterCompiler.BuildAddressValue(exportData.PositionAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;  //存储地址
                 // The subfolder is either read from a register at run time or is the fixed SubDir
                 // text with surrounding whitespace removed. SubDir must be non-null when
                 // UseRegSubDir is false.
-                csvInfoStruct._subDir = exportData.UseRegSubDir ? RegisterCompiler.CreateVarFromRegisterTable(exportData.SubDirAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : VarFactory.StringToVar(exportData.SubDir.Trim(), false, false);
+                csvInfoStruct._subDir = exportData.UseRegSubDir ? RegisterCompiler.BuildAddressValue(exportData.SubDirAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : VarFactory.StringToVar(exportData.SubDir.Trim(), false, false);
                 // Null means no custom name is stored for the file.
-                csvInfoStruct._csvName = exportData.UseCustomFileName ? RegisterCompiler.CreateVarFromRegisterTable(exportData.CustomFileNameAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;
+                csvInfoStruct._csvName = exportData.UseCustomFileName ? RegisterCompiler.BuildAddressValue(exportData.CustomFileNameAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;
             }
             return csvInfoStruct;
         }

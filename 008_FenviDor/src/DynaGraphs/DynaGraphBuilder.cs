@@ -28,7 +28,7 @@ namespace DynaGraphs
                 dynaGraphCtrl._flag |= 4u;
             }
             // The control address is compiled even when no flag bit is set.
-            dynaGraphCtrl._ctl = RegisterCompiler.CompileAddress(obj.ControlAddress, dataSource, projectService, addressLabels, tagLibrary, sessionCache);
+            dynaGraphCtrl._ctl = RegisterCompiler.BuildAddressValue(obj.ControlAddress, dataSource, projectService, addressLabels, tagLibrary, sessionCache);
 
             return dynaGraphCtrl;
         }

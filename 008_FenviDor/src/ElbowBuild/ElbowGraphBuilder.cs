@@ -34,7 +34,7 @@ namespace ElbowBuild
                             _rt = PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a), 
                             _dsp = ConditionControlExtensions.BuildEffectiveCondition(   
                                 obj.DisplaySettings.Settings,
-                                buildContext.Services.DataSourceService(), 
+                                buildContext.Services.RegisterTableService(), 
                                 buildContext.Services.HmiProjectService(), 
                                 buildContext.Services.AddressLabelService(), 
                                 buildContext.Services.DeviceTagLibraryService(), 
@@ -56,7 +56,7 @@ namespace ElbowBuild
                 }
                 // Without dynamic graph use, _dyna stays unset.
                 if(obj.DynamicGraphInfo.UseDynamicGraph)
-                    ctl._graph._graph._dyna = obj.DynamicGraphInfo.BuildDynaGraph(buildContext.Services.DataSourceService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                    ctl._graph._graph._dyna = obj.DynamicGraphInfo.BuildDynaGraph(buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 return ctl;
             }
             catch (Exception)

@@ -43,7 +43,7 @@ namespace EthernetSegmentFactories
             if (((EthernetServiceModel)a).UseVariableAsSlaveDeviceNo)
             {
                 var services = (HmiServiceContainer)((IBuildContext)modeAndServices).Services;
-                pm._serverId = (Var)RegisterCompiler.CompileAddress(((EthernetServiceModel)a).AddressOfStationNo,
+                pm._serverId = (Var)RegisterCompiler.BuildAddressValue(((EthernetServiceModel)a).AddressOfStationNo,
                                                    services.RegisterTable(),
                                                    services.HmiProjectService(),
                                                    services.AddressLabelService(),

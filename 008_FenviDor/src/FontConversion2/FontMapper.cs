@@ -85,7 +85,7 @@ namespace FontConversion2
             itf._shd._offset._y = Convert.ToInt16(att.ShadowOffsetY);
 
             int adjustedColor = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
-            bool isBuildReady = BuildService.Instance.IsBuildReady();
+            bool isBuildReady = BuildService.Instance.UseBgrForCurrentModel();
             itf._shd._c = ColorHelper.ToColor(att.ShadowColor, adjustedColor, isBuildReady);
 
             itf._brh._bk = ColorHelper.ToColor(att.FontColor, adjustedColor, isBuildReady);

@@ -76,7 +76,7 @@ namespace GCodeEditorBuild
                             cmd._trig = new CondTrig
                             {
                                 _flag = 16u,
-                                _x = RegisterCompiler.CompileBitAddress(
+                                _x = RegisterCompiler.BuildAddressValue(
                                     obj.KeyBoardData.KeyBoard.BitControlAddress,
                                     services.RegisterTable(),
                                     services.HmiProjectService(),
@@ -110,15 +110,15 @@ namespace GCodeEditorBuild
                     cmd._bkGrd = new TBrush
                     {
                         _flag = 1,
-                        _bk = ColorHelper.ToColor(obj.ExtendedPropertiesModel.BackgroundColor, defBitCounts, BuildService.Instance.ShouldNotMapColor),
-                        _pat = ColorHelper.ToColor(obj.ExtendedPropertiesModel.BackgroundColor, defBitCounts, BuildService.Instance.ShouldNotMapColor)
+                        _bk = ColorHelper.ToColor(obj.ExtendedPropertiesModel.BackgroundColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel()),
+                        _pat = ColorHelper.ToColor(obj.ExtendedPropertiesModel.BackgroundColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel())
                     };
 
                     cmd._editRow = new TBrush
                     {
                         _flag = 1,
-                        _bk = ColorHelper.ToColor(obj.ExtendedPropertiesModel.RowBackgroundColor, defBitCounts, BuildService.Instance.ShouldNotMapColor),
-                        _pat = ColorHelper.ToColor(obj.ExtendedPropertiesModel.RowBackgroundColor, defBitCounts, BuildService.Instance.ShouldNotMapColor)
+                        _bk = ColorHelper.ToColor(obj.ExtendedPropertiesModel.RowBackgroundColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel()),
+                        _pat = ColorHelper.ToColor(obj.ExtendedPropertiesModel.RowBackgroundColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel())
                     };
 
                     // Line width is 1 when the outer frame is on and 0 when it is off, which hides
@@ -126,7 +126,7 @@ namespace GCodeEditorBuild
                     cmd._frmPen = (TPen)PenExtensions.CreatePenFromStyle(
                         obj.ExtendedPropertiesModel.OutlineBorderDashStyle,
                         (ushort)(obj.ExtendedPropertiesModel.UseOuterFrame ? 1 : 0),
-                        ColorHelper.ToColor(obj.ExtendedPropertiesModel.OutlineBorderColor, defBitCounts, BuildService.Instance.ShouldNotMapColor));
+                        ColorHelper.ToColor(obj.ExtendedPropertiesModel.OutlineBorderColor, defBitCounts, BuildService.Instance.UseBgrForCurrentModel()));
 
                     cmd._inFile = BuildInputFile(obj.ExtendedPropertiesModel, buildContext);
                     cmd._outFile = BuildDb2Csv(obj.ExtendedPropertiesModel, buildContext);
@@ -535,7 +535,7 @@ namespace GCodeEditorBuild
         private static Var BuildVar(object address, IBuildContext buildContext)
         {
             var services = (HmiServiceContainer)buildContext.Services;
-            return (Var)RegisterCompiler.Compile(
+            return (Var)RegisterCompiler.BuildAddressValue(
                 address,
                 services.RegisterTable(),
                 services.HmiProjectService(),

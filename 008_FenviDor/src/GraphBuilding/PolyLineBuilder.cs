@@ -76,7 +76,7 @@ namespace GraphBuilding
                      // Visibility is compiled only when display settings exist and a visibility
                      // type is chosen; otherwise _dsp keeps its default value.
                      var visibilityInfo = (CondCtrl)ConditionControlBuilder.BuildVisibilityCondition((model as PolyLineModel).DisplayInfo.VisibilityInfo
-                         , services.DeviceService()
+                         , services.RegisterTableService()
                          , services.HmiProjectService()
                          , services.AddressLabelService()
                          , services.DeviceTagLibraryService()
@@ -94,7 +94,7 @@ namespace GraphBuilding
                  if ((model as PolyLineModel).DynamicGraphInfo != null)
                  {
                      cmpLine._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph((model as PolyLineModel).DynamicGraphInfo
-                         , services.DeviceService()
+                         , services.RegisterTableService()
                          , services.HmiProjectService()
                          , services.AddressLabelService()
                          , services.DeviceTagLibraryService()

@@ -202,6 +202,26 @@ namespace GraphicFactories
 		}
 
 		/// <summary>
+		/// The build items of the given graphics in their order, each graphic built by the factory's creator for
+		/// its type at the container's offset (the window's and the group's builders call it).
+		/// </summary>
+		public static IEnumerable<Tuple<uint, FenviDor.Build.Common.StructBase>> CollectAllItems(IEnumerable<IGraphicModel> graphics, System.Windows.Vector offset, BuildContexts.IBuildContext buildContext, object factory)
+		{
+			foreach (IGraphicModel graphic in graphics)
+			{
+				foreach (Tuple<uint, FenviDor.Build.Common.StructBase> item in ((GraphicFactories.IGraphicElementFactory)factory).CreateElement(graphic).CollectBuildItems(offset, buildContext))
+				{
+					yield return item;
+				}
+			}
+		}
+
+		public static IEnumerable<Tuple<uint, FenviDor.Build.Common.StructBase>> BuildGraphics(IEnumerable<IGraphicModel> graphics, System.Windows.Vector offset, BuildContexts.IBuildContext buildContext, object factory)
+		{
+			return CollectAllItems(graphics, offset, buildContext, factory);
+		}
+
+		/// <summary>
 		/// Passes this factory on instead of the shared instance, so nested graphics resolve
 		/// against the same set of creators as their parent.
 		/// </summary>

@@ -116,9 +116,9 @@ namespace HistoryDataStore
             // The warning register is compiled only together with the free-space limit. Otherwise
             // _notify stays null.
             store._notify = model.IsLeavingsLimit && bEnableSubDir
-                ? RegisterCompiler.CompileVar(
+                ? RegisterCompiler.BuildAddressValue(
                     model.WarningRegister,
-                    context.Services.DeviceService(),
+                    context.Services.RegisterTableService(),
                     context.Services.HmiProjectService(),
                     context.Services.AddressLabelService(),
                     context.Services.DeviceTagLibraryService(),
@@ -126,9 +126,9 @@ namespace HistoryDataStore
                 : null;
 
             store._clear = model.IsCleanRegister && bEnableSubDir
-                ? RegisterCompiler.CompileVar(
+                ? RegisterCompiler.BuildAddressValue(
                     model.CleanRegister,
-                    context.Services.DeviceService(),
+                    context.Services.RegisterTableService(),
                     context.Services.HmiProjectService(),
                     context.Services.AddressLabelService(),
                     context.Services.DeviceTagLibraryService(),

@@ -310,7 +310,7 @@ namespace IndicatorBuilder
         private static Var CreateVar(object address, IBuildContext context)
         {
             var services = (HmiServiceContainer)context.Services;
-            return RegisterCompiler.CompileVar(address, services.TagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+            return RegisterCompiler.BuildAddressValue(address, services.TagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
         }
 
         private static void ApplyCondition(object condition, CondLogic condLogic, DataType dataType, IBuildContext context)

@@ -105,7 +105,7 @@ namespace IndicatorDspBuilding
 				return null;
 			}
 			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
-			return (Var)RegisterCompiler.CreateVariable(indicator.InvalidInputNotificationAddress, services.AddressConvertor(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			return (Var)RegisterCompiler.BuildAddressValue(indicator.InvalidInputNotificationAddress, services.AddressConvertor(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 
 		public static StateItmOffsTab BuildStateOffsets(this object self, object tagProperty, object graphProperty, object context, AddressModel viewTriggerAddressModel = null)

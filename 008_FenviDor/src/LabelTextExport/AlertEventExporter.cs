@@ -46,7 +46,7 @@ namespace LabelTextExport
 			log._flag = flag;
 			log._trig = new CondCtrl
 			{
-				_logic = ConditionLogicExtensions.ToCondLogicOffsTab(itemModel.TriggerConditionCollection, buildContext.Services.TriggerLogicService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())
+				_logic = ConditionLogicExtensions.ToCondLogicOffsTab(itemModel.TriggerConditionCollection, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())
 			};
 			ApplyEventText(itemModel, displaySet, log, buildContext);
 			log.Snd = itemModel.BuildSoundInfo(buildContext);
@@ -54,11 +54,11 @@ namespace LabelTextExport
 			if (itemModel.UseBackground)
 			{
 				BitHelper.SetBitOn(ref log._flag, 16);
-				log._bottom = ColorHelper.ToColor(itemModel.BackgroundColor, localDevice.ColorBits, BuildService.Instance.IsReady());
+				log._bottom = ColorHelper.ToColor(itemModel.BackgroundColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
 			}
 			// Placeholder positions are only written for custom text that names at least one known
 			// watch variable. Bit 17 marks that _datInf is present.
-			if (itemModel.UsingType != TextUsingType.Custom || !ContainsWatchName(itemModel, buildContext))
+			if (itemModel.UsingType != TextUsingType.LocalizedLanguageList || !ContainsWatchName(itemModel, buildContext))
 				return log;
 			BitHelper.SetBitOn(ref log._flag, 17);
 			log._datInf = new EvtDatInfOffsTab();
@@ -91,13 +91,13 @@ namespace LabelTextExport
 		{
 			switch (itemModel.UrgencyLevelType)
 			{
-				case UrgencyLevelType.Normal:
+				case UrgencyLevelType.LOW_LEVEL:
 				default:
 					break;
-				case UrgencyLevelType.Urgent:
+				case UrgencyLevelType.NORMAL_LEVEL:
 					flags |= 256u;
 					break;
-				case UrgencyLevelType.VeryUrgent:
+				case UrgencyLevelType.HIGH_LEVEL:
 					flags |= 512u;
 					break;
 			}
@@ -108,12 +108,12 @@ namespace LabelTextExport
 			var textLibrary = buildContext.Services.TextLibraryService();
 			switch (itemModel.UsingType)
 			{
-				case TextUsingType.TextLibrary:
+				case TextUsingType.TextLib:
 					log._str = itemModel.IsLanguageIndependent
 						? textLibrary.GetLanguageIndependentTStr(itemModel.TextItemID, itemModel.TextItemStatusID, buildContext, !displaySet.IsMultilineDisplay)
 						: textLibrary.GetTStr(itemModel.TextItemID, itemModel.TextItemStatusID, !displaySet.IsMultilineDisplay);
 					return;
-				case TextUsingType.Custom:
+				case TextUsingType.LocalizedLanguageList:
 					log._str = itemModel.IsLanguageIndependent
 						? textLibrary.GetTStr(itemModel.BuildFirstTextLibItem(buildContext.Services.TextLibraryContext(), buildContext, displaySet.IsMultilineDisplay))
 						: textLibrary.GetTStr(itemModel.BuildTextLibItem(buildContext.Services.TextLibraryContext(), buildContext, displaySet.IsMultilineDisplay));

@@ -135,7 +135,7 @@ namespace MacroBuild
 
         internal static object CreateVar(object a, object b, object c, object f, object g, object i)
         {
-            return AddressCompiler.RegisterCompiler.CompileVar(a, b, c, f, g, i);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
 
         internal static object GetWordAddress(object a)

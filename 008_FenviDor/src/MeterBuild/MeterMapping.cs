@@ -192,7 +192,7 @@ namespace MeterBuild
 
         internal static object CreateReadVar(object a, object b, object c, object f, object g, object i)
         {
-            return AddressCompiler.RegisterCompiler.CompileVar(a, b, c, f, g, i);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
 
         internal static object CreateMinVar(object a, object b)

@@ -48,20 +48,20 @@ namespace MeterGeometry
             sr._lowBrh = new TBrush
             {
                 _flag   = 1u,
-                _bk  = ColorHelper.ToColor(that.LowerColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode()),
-                _pat = ColorHelper.ToColor(that.LowerColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode())
+                _bk  = ColorHelper.ToColor(that.LowerColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(that.LowerColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
             sr._upBrh = new TBrush
             {
                 _flag   = 1u,
-                _bk  = ColorHelper.ToColor(that.UpperColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode()),
-                _pat = ColorHelper.ToColor(that.UpperColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode())
+                _bk  = ColorHelper.ToColor(that.UpperColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(that.UpperColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
             sr._normBrh = new TBrush
             {
                 _flag   = 1u,
-                _bk  = ColorHelper.ToColor(that.NormalZoneColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode()),
-                _pat = ColorHelper.ToColor(that.NormalZoneColor, fDev.ColorBits, BuildService.Instance.IsInDesignMode())
+                _bk  = ColorHelper.ToColor(that.NormalZoneColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(that.NormalZoneColor, fDev.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
 
             sr._ringWidth  = that.PartialWidth;
@@ -122,7 +122,7 @@ namespace MeterGeometry
                 case ValuesType.Constant:
                     return (Var)VarFactory.ObjectToVar(dataType, constantValue);
                 case ValuesType.Variables:
-                    return (Var)RegisterCompiler.Compile(vars, data.Services.VariableService(), data.Services.HmiProjectService(), data.Services.AddressLabelService(), data.Services.DeviceTagLibraryService(), data.Services.SessionCache());
+                    return (Var)RegisterCompiler.BuildAddressValue(vars, data.Services.RegisterTableService(), data.Services.HmiProjectService(), data.Services.AddressLabelService(), data.Services.DeviceTagLibraryService(), data.Services.SessionCache());
                 default:
                     throw new InvalidOperationException("仪表最大/最小数值类型数据异常：" + valueType);
             }

@@ -56,7 +56,7 @@ namespace OperateLogQuery
                 case OperateLogQueryType.RegisterControl:
                     // RegisterControl leaves the flag at 0 and instead takes the query mode from
                     // the configured register.
-                    structOfDataQueryFunctionSetting._mode = RegisterCompiler.ConvertConfigAddressToVar(model.RegisterControlAddress,
+                    structOfDataQueryFunctionSetting._mode = RegisterCompiler.BuildAddressValue(model.RegisterControlAddress,
                         services.OperationRegisterService(),
                         services.HmiProjectService(),
                         services.AddressLabelService(),
@@ -69,14 +69,14 @@ namespace OperateLogQuery
 
             // The trigger and search registers are converted for every query type, with the
             // services in the same order as above.
-            structOfDataQueryFunctionSetting._trig = RegisterCompiler.ConvertConfigAddressToVar(model.TriggerBitAddress,
+            structOfDataQueryFunctionSetting._trig = RegisterCompiler.BuildAddressValue(model.TriggerBitAddress,
                 services.OperationRegisterService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
                 services.SessionCache());
 
-            structOfDataQueryFunctionSetting._serch = RegisterCompiler.ConvertConfigAddressToVar(model.SearchRegisterAddress,
+            structOfDataQueryFunctionSetting._serch = RegisterCompiler.BuildAddressValue(model.SearchRegisterAddress,
                 services.OperationRegisterService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),

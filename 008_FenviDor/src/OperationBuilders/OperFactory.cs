@@ -24,7 +24,7 @@ namespace OperationBuilders
             return new Oper
             {
                 _flag = 2,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
         }
 
@@ -35,7 +35,7 @@ namespace OperationBuilders
             Oper oper = new Oper
             {
                 _flag = 6,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
 
             // The double is cast to uint, so the fraction is cut off, e.g. 3.9 becomes 3. Negative
@@ -52,7 +52,7 @@ namespace OperationBuilders
             return new Oper
             {
                 _flag = 1,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
         }
 
@@ -63,7 +63,7 @@ namespace OperationBuilders
             Oper oper = new Oper
             {
                 _flag = 5,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
 
             // Same conversion as the expression record: the value is truncated to uint before it
@@ -80,7 +80,7 @@ namespace OperationBuilders
             return new Oper
             {
                 _flag = 4,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
         }
 
@@ -91,7 +91,7 @@ namespace OperationBuilders
             return new Oper
             {
                 _flag = 3,
-                _obj = RegisterCompiler.Compile(source, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
+                _obj = RegisterCompiler.BuildAddressValue(source, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false)
             };
         }
 

@@ -96,7 +96,7 @@ namespace PieChartBuild
 			// charts at the same time would mix their values.
 			currentRect = (Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
 			currentDisplayCondition = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
-				services.FontService(), services.HmiProjectService(), services.AddressLabelService(),
+				services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
 				services.DeviceTagLibraryService(), services.SessionCache());
 			// The device colour depth comes from this local device. ToDeviceColor depends on it,
 			// so it has to be set before any colour is converted.
@@ -104,7 +104,7 @@ namespace PieChartBuild
 
 			TCmpGroup group = new TCmpGroup { _rt = currentRect, _cmps = BuildComponents(obj, buildContext, offset), _dspCtrl = currentDisplayCondition };
 			group._dyna = (DynaGraphCtrl)(obj.DynamicGraphInfo.UseDynamicGraph
-				? DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, services.FontService(), services.HmiProjectService(),
+				? DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(),
 					services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
 				: null);
 
@@ -344,7 +344,7 @@ namespace PieChartBuild
 					                             _ang2 = (ushort)normalModel.EndAngle
 				                             },
 				                      _scale = normalModel.SecterWidth,
-				                      _read = (Var)RegisterCompiler.CreateVariable(percentageAddress, services.FontService(), services.HmiProjectService(),
+				                      _read = (Var)RegisterCompiler.BuildAddressValue(percentageAddress, services.RegisterTableService(), services.HmiProjectService(),
 					                      services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
 				                      _dspCtrl = currentDisplayCondition
 			                      };
@@ -415,7 +415,7 @@ namespace PieChartBuild
 				// The write address is scaled per channel in the same way as the read address.
 				presentationPercentageAddress.WordCount = presentationPercentageAddress.WordCount * normalModel.ChannelNum;
 				result._outputPercent =
-					(Var)RegisterCompiler.CreateVariable(presentationPercentageAddress, services.FontService(), services.HmiProjectService(),
+					(Var)RegisterCompiler.BuildAddressValue(presentationPercentageAddress, services.RegisterTableService(), services.HmiProjectService(),
 						services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 			}
 

@@ -58,7 +58,7 @@ namespace PipelineBuild
                         {
                             _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, vector),
                             _dsp = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings,
-                                            buildContext.Services.ComponentService(),
+                                            buildContext.Services.RegisterTableService(),
                                             buildContext.Services.HmiProjectService(),
                                             buildContext.Services.AddressLabelService(),
                                             buildContext.Services.DeviceTagLibraryService(),
@@ -125,8 +125,8 @@ namespace PipelineBuild
                         break;
                     //速度アドレス指定
                     case ValuesType.AddressSpecified:
-                        cmpPart._read = (Var)RegisterCompiler.CompileVar(((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).FlowDirAddress,
-                            buildContext.Services.ComponentService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
+                        cmpPart._read = (Var)RegisterCompiler.BuildAddressValue(((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).FlowDirAddress,
+                            buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
                             buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
                 }
@@ -140,7 +140,7 @@ namespace PipelineBuild
                     var tc = ((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).TriggerConditions;
                     cmpPart._flowCtrl = new CondCtrl()
                     {
-                        _logic = ConditionLogicExtensions.ToCondLogicOffsTab(tc, buildContext.Services.ComponentService(), buildContext.Services.HmiProjectService(),
+                        _logic = ConditionLogicExtensions.ToCondLogicOffsTab(tc, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(),
                             buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache()),
                     };
                 }
@@ -152,7 +152,7 @@ namespace PipelineBuild
                     // direction code and the condition-flow bit.
                     Torvoto.BitHelper.SetBitOn(ref cmpPart._pipeFlg, 31);
                     cmpPart._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(obj.DynamicGraphInfo,
-                        buildContext.Services.ComponentService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
+                        buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
                         buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                 }
 

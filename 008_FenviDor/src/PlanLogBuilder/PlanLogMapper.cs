@@ -89,9 +89,9 @@ namespace PlanLogBuilder
         private static Var CreateVar(object address, object buildContext)
         {
             var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
-            return (Var)RegisterCompiler.Compile(
+            return (Var)RegisterCompiler.BuildAddressValue(
                 address,
-                services.DeviceService(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),

@@ -61,14 +61,14 @@ namespace PlcControlBuilder {
                     // WriteWindowNumber uses 0. None of them use a user-defined trigger condition.
                     rRes._trig = new CondTrig {
                         _flag = 1U,
-                        _x = RegisterCompiler.CreateVar(pClt.TriggerAddress, pCtx.Services.VariableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
+                        _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
                 case PLCControlType.WriteWindowNumber:
                     rFlag |= 0x01U;
                     rRes._trig = new CondTrig {
                         _flag = 0U,
-                        _x = RegisterCompiler.CreateVar(pClt.TriggerAddress, pCtx.Services.VariableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
+                        _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
                 case PLCControlType.SetBackLight:
@@ -98,14 +98,14 @@ namespace PlcControlBuilder {
                     rFlag |= 0x06U;
                     rRes._trig = new CondTrig {
                         _flag = 1U,
-                        _x = RegisterCompiler.CreateVar(pClt.TriggerAddress, pCtx.Services.VariableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
+                        _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
                 case PLCControlType.ScreenCapture:
                     rFlag |= 0x08U;
                     rRes._trig = new CondTrig {
                         _flag = ToTriggerFlags(pClt.TriggerMode),
-                        _x = RegisterCompiler.CreateVar(pClt.TriggerBitAddress, pCtx.Services.VariableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
+                        _x = RegisterCompiler.BuildAddressValue(pClt.TriggerBitAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     if (pClt.AutoReset) {
                         // 128 (0x80) sits above the level bits 0x10–0x30 from ToTriggerFlags. For
@@ -191,7 +191,7 @@ namespace PlcControlBuilder {
             // CurrentWindow leaves _no unset. Its 0x10 flag from GetScreenFlags is what identifies
             // it.
             if (pClt.CaptureWindowIdType == CaptureWindowIdType.Address) {
-                rPrt._no = RegisterCompiler.CreateVar(pClt.CaptureWindowAddress, pCtx.Services.VariableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache());
+                rPrt._no = RegisterCompiler.BuildAddressValue(pClt.CaptureWindowAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache());
             } else if (pClt.CaptureWindowIdType == CaptureWindowIdType.SpecifiedWindow) {
                 rPrt._no = VarFactory.UIntToVar(Convert.ToUInt32(pCtx.Services.WindowManager().GetWindowBuildId(pClt.WindowId)));
             }

@@ -82,7 +82,7 @@ namespace PlcTriggerConditions
 		private static Var CreateVariable(object address, object buildContext)
 		{
 			var services = GetServices(buildContext);
-			return (Var)RegisterCompiler.CompileVariable(address, services.ModuleFactory(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			return (Var)RegisterCompiler.BuildAddressValue(address, services.ModuleFactory(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace PreUseAccess
 			ExtendedPropertyTrialLimitType trialLimit = model.TrialLimit;
 			if (trialLimit == ExtendedPropertyTrialLimitType.LimitDate)
 			{
-				result.EndUse = RegisterCompiler.Compile(model.TrialDeadline, p, r, b, o, d2);
+				result.EndUse = RegisterCompiler.BuildAddressValue(model.TrialDeadline, p, r, b, o, d2);
 				result.RemindTime = Convert.ToUInt32(model.RemindDate);
 			}
 			else if (trialLimit == ExtendedPropertyTrialLimitType.LimitTime)
@@ -32,7 +32,7 @@ namespace PreUseAccess
 				// Bit 0 marks the trial end as counted in hours rather than a date. Any other
 				// limit type leaves EndUse and RemindTime unset.
 				result.Flag |= 1u;
-				result.EndUse = RegisterCompiler.Compile(model.TrialHours, p, r, b, o, d2);
+				result.EndUse = RegisterCompiler.BuildAddressValue(model.TrialHours, p, r, b, o, d2);
 				result.RemindTime = Convert.ToUInt32(model.RemindHours);
 			}
 			ExtendedPropertyAuthorizedType authorizedWay = model.AuthorizedWay;

@@ -124,9 +124,9 @@ namespace QrCodeBuilding
                         throw new InvalidEnumArgumentException();
                 }
 
-                tmp._trig._x = (Var)RegisterCompiler.Compile(normalInfo.TriggerAddress, dataPool, project, addressLabels, tagLibrary, sessionCache);
+                tmp._trig._x = (Var)RegisterCompiler.BuildAddressValue(normalInfo.TriggerAddress, dataPool, project, addressLabels, tagLibrary, sessionCache);
 
-                tmp._read = (Var)RegisterCompiler.Compile(normalInfo.Address, dataPool, project, addressLabels, tagLibrary, sessionCache);
+                tmp._read = (Var)RegisterCompiler.BuildAddressValue(normalInfo.Address, dataPool, project, addressLabels, tagLibrary, sessionCache);
                 // Clears the 4-bit field at bit 12 of the compiled data address, whatever the
                 // address compiler put there.
                 Torvoto.BitHelper.SetBits(ref tmp._read._flag, 12, 4, 0);

@@ -89,7 +89,7 @@ namespace RecipeTransferSwitchBuilder
             // RecipeId means the recipe is chosen at runtime through Address.
             if (((RecipeTransferSwitchActionData)selfValue).RecipeId == Guid.Empty)
             {
-                result._prm[0] = AddressCompiler.RegisterCompiler.CompileAddress(
+                result._prm[0] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).Address,
                                         services.TagValueService(),
                                         services.HmiProjectService(),
@@ -111,7 +111,7 @@ namespace RecipeTransferSwitchBuilder
             if (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterUpload
                 || ((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterDownload)
             {
-                result._prm[1] = AddressCompiler.RegisterCompiler.CompileAddress(
+                result._prm[1] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).Address,
                                         services.TagValueService(),
                                         services.HmiProjectService(),
@@ -125,7 +125,7 @@ namespace RecipeTransferSwitchBuilder
             // that slot keeps whatever value Oper gives it.
             if (((RecipeTransferSwitchActionData)selfValue).IsNotifyAddress)
             {
-                result._prm[2] = AddressCompiler.RegisterCompiler.CompileAddress(
+                result._prm[2] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).NotifyAddress,
                                         services.TagValueService(),
                                         services.HmiProjectService(),

@@ -383,7 +383,7 @@ namespace ScaleDataConversion
 
         internal static object GetBoundDataName(object a)
         {
-            return ((HmiServiceContainer)a).VariableService();
+            return ((HmiServiceContainer)a).RegisterTableService();
         }
 
         internal static object GetSourceMinimum(object a)
@@ -403,7 +403,7 @@ namespace ScaleDataConversion
 
         internal static object CreateVariableScaleVar(object a, object b, object c, object f, object g, object i)
         {
-            return AddressCompiler.RegisterCompiler.Compile(a, b, c, f, g, i);
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(a, b, c, f, g, i);
         }
 
         internal static object CreateConstantScaleVar(DataType a, object b)

@@ -164,7 +164,7 @@ namespace ScaleDrawing
 
         internal static bool IsBuildReady(object a)
         {
-            return ((FenviDor.Build.BuildService)a).IsBuildReady();
+            return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
         }
 
         internal static object CreatePen(object a, int b, bool c)

@@ -33,7 +33,7 @@ namespace ScaleRendering
                 v._flag |= 1u;
                 // The colour is reduced to the device's colour depth, so the same model colour can
                 // encode differently on different panels.
-                uint color = ColorHelper.ToColor(m.BackgroundColor, device.ColorBits, BuildService.Instance.WpfColor());
+                uint color = ColorHelper.ToColor(m.BackgroundColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 // Background and pattern share one colour, so the brush fills with a single solid
                 // colour.
                 v._bkgrdBrh = new TBrush()
@@ -47,7 +47,7 @@ namespace ScaleRendering
             if (m.IsScaleAeraColor)
             {
                 v._flag |= 2u;
-                uint color = ColorHelper.ToColor(m.ScaleAeraColor, device.ColorBits, BuildService.Instance.WpfColor());
+                uint color = ColorHelper.ToColor(m.ScaleAeraColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 v._scaleBrh = new TBrush()
                 {
                     _flag = 1u,
@@ -168,7 +168,7 @@ namespace ScaleRendering
             // shown.
             v._pen = new TPen()
             {
-                _c = ColorHelper.ToColor(m.XAxisColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.XAxisColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1,
             };
@@ -186,13 +186,13 @@ namespace ScaleRendering
             // off, both stay default pens.
             v._gridPens[0] = m.IsXShowGird ? new TPen()
             {
-                _c = ColorHelper.ToColor(m.XGridColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.XGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1,
             } : new TPen();
             v._gridPens[1] = m.IsXShowGird ? new TPen()
             {
-                _c = ColorHelper.ToColor(m.XGridColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.XGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 3,
                 _width = 1,
             } : new TPen();
@@ -235,7 +235,7 @@ namespace ScaleRendering
 
             scaleInfo._pen = new TPen()
             {
-                _c = ColorHelper.ToColor(m.YAxisColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.YAxisColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1,
             };
@@ -256,13 +256,13 @@ namespace ScaleRendering
             scaleInfo._ft = m.IsYMark ? (TFont)FontConversion2.FontMapper.BuildTFont(m.YFontInfo, context) : new TFont();
             scaleInfo._gridPens[0] = m.IsYShowGird ? new TPen()
             {
-                _c = ColorHelper.ToColor(m.YGridColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1,
             } : new TPen();
             scaleInfo._gridPens[1] = m.IsYShowGird ? new TPen()
             {
-                _c = ColorHelper.ToColor(m.YGridColor, device.ColorBits, BuildService.Instance.WpfColor()),
+                _c = ColorHelper.ToColor(m.YGridColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 3,
                 _width = 1,
             } : new TPen();

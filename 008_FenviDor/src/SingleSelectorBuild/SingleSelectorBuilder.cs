@@ -791,7 +791,7 @@ namespace SingleSelectorBuild
     internal static object CreateVar(
       object a, object b, object c, object f, object g, object i)
     {
-      return RegisterCompiler.CompileVar(
+      return RegisterCompiler.BuildAddressValue(
         a, b, c, f, g, i);
     }
 

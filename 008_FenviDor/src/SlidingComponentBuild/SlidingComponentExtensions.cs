@@ -127,7 +127,7 @@ namespace SlidingComponentBuild
 						: new FenviDor.Build.Common.Structs.TShadow());
 
 				bitCmpSlide._read =
-					AddressCompiler.RegisterCompiler.Compile(
+					AddressCompiler.RegisterCompiler.BuildAddressValue(
 						GetNewReadAddress(
 							GetSlidingGenera(
 								base_)),
@@ -149,7 +149,7 @@ namespace SlidingComponentBuild
 					IsDiffBetweenTwoUsed(
 						GetSlidingGenera(
 							base_))
-					? AddressCompiler.RegisterCompiler.Compile(
+					? AddressCompiler.RegisterCompiler.BuildAddressValue(
 						GetNewWriteAddress(
 							GetSlidingGenera(
 								base_)),
@@ -164,7 +164,7 @@ namespace SlidingComponentBuild
 						GetFormatBinding(
 							GetServices(session)),
 						false)
-					: AddressCompiler.RegisterCompiler.Compile(
+					: AddressCompiler.RegisterCompiler.BuildAddressValue(
 						GetNewReadAddress(
 							GetSlidingGenera(
 								base_)),

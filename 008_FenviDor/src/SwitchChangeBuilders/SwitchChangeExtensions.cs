@@ -333,7 +333,7 @@ namespace SwitchChangeBuilders
         private static Var CreateVariable(object address, IBuildContext context)
         {
             var services = context.Services;
-            return (Var)RegisterCompiler.CompileVariable(address, services.DeviceConfigService(),
+            return (Var)RegisterCompiler.BuildAddressValue(address, services.DeviceConfigService(),
                 services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(),
                 services.SessionCache());
         }

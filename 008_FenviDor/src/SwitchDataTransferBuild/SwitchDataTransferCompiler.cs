@@ -149,7 +149,7 @@ internal static object ReadTagDataType(object services){return ((BuildServices.H
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static object ReadTagBit(object services){return ((BuildServices.HmiServiceContainer)services).SessionCache();}
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-internal static object CreateTransferVariable(object address,object tagName,object tagType,object tagAddress,object tagDataType,object tagBit){return AddressCompiler.RegisterCompiler.BuildVarFromTag(address, tagName, tagType, tagAddress, tagDataType, tagBit);}
+internal static object CreateTransferVariable(object address,object tagName,object tagType,object tagAddress,object tagDataType,object tagBit){return AddressCompiler.RegisterCompiler.BuildAddressValue(address, tagName, tagType, tagAddress, tagDataType, tagBit);}
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static object ConcatStrings(object first,object second){return (((string)first)+((string)second));}
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

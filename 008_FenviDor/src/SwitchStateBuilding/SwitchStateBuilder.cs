@@ -88,7 +88,7 @@ namespace SwitchStateBuilding
 
         private static Var CreateVariable(AddressModel address, HmiServiceContainer services)
         {
-            return (Var)RegisterCompiler.CreateVariable(address, services.AddressService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static void ApplyRegisterCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
@@ -100,7 +100,7 @@ namespace SwitchStateBuilding
             // The word width is fixed at 32 bits here: an unsigned multi-bit combination compares
             // as UInt32 and every other setting compares as Int32, whatever the address's own data
             // type is.
-            WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.MultiBitCombineDataType == MultiBitCombineDataType.Unsigned ? DataType.UInt32 : DataType.Int32, services.AddressService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.MultiBitCombineDataType == MultiBitCombineDataType.Unsigned ? DataType.UInt32 : DataType.Int32, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static void ApplyBitStateCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
@@ -113,7 +113,7 @@ namespace SwitchStateBuilding
                 case StateConditionType.Register:
                     // Unlike the text branch, the comparison here uses the address's declared data
                     // type directly.
-                    WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.DataType, services.AddressService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     break;
                 case StateConditionType.Bit:
                     IndicatorBitConditionModel bitConditionModel = stateModel.BitConditionInfo as IndicatorBitConditionModel;

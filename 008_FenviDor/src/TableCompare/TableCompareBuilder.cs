@@ -51,19 +51,19 @@ namespace TableCompare
                 cmpTableData._bkGrd = new TBrush
                 {
                     _flag = 1u,
-                    _bk = ColorHelper.ToColor(((TableModel)component).NormalInfo.BackgroundColor, localDevice.ColorBits, BuildService.Instance.IsColorReversed()),
-                    _pat = ColorHelper.ToColor(((TableModel)component).NormalInfo.BackgroundColor, localDevice.ColorBits, BuildService.Instance.IsColorReversed())
+                    _bk = ColorHelper.ToColor(((TableModel)component).NormalInfo.BackgroundColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(((TableModel)component).NormalInfo.BackgroundColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 };
                 // Convert.ToUInt16 throws OverflowException for a negative border size or one
                 // above 65535, and the catch below turns that into a location report.
                 cmpTableData._frm = PenExtensions.CreatePenFromStyle(
                     ((TableModel)component).NormalInfo.OutlineBorderDashStyle,
                     Convert.ToUInt16(((TableModel)component).NormalInfo.OutlineBorderSize),
-                    ColorHelper.ToColor(((TableModel)component).NormalInfo.OutlineBorderColor, localDevice.ColorBits, BuildService.Instance.IsColorReversed()));
+                    ColorHelper.ToColor(((TableModel)component).NormalInfo.OutlineBorderColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 cmpTableData._split = PenExtensions.CreatePenFromStyle(
                     ((TableModel)component).NormalInfo.SplitlineDashStyle,
                     Convert.ToUInt16(((TableModel)component).NormalInfo.SplitlineSize),
-                    ColorHelper.ToColor(((TableModel)component).NormalInfo.SplitlineColor, localDevice.ColorBits, BuildService.Instance.IsColorReversed()));
+                    ColorHelper.ToColor(((TableModel)component).NormalInfo.SplitlineColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()));
                 // Convert.ToUInt32 throws on a negative count, which is likewise reported through
                 // the catch.
                 cmpTableData._rows = Convert.ToUInt32(((TableModel)component).NormalInfo.RowCount);
@@ -87,7 +87,7 @@ namespace TableCompare
                     cmpTableData._notify[1] = ControlSettingsBuilder.BuildAfterOperGroup(((TableModel)component).ControlSettingInfo, buildData);
                     cmpTableData._enbCtrl = ControlSettingsBuilder.BuildCondCtrl(
                         ((TableModel)component).ControlSettingInfo,
-                        services.VariableService(),
+                        services.RegisterTableService(),
                         services.HmiProjectService(),
                         services.AddressLabelService(),
                         services.DeviceTagLibraryService(),
@@ -97,7 +97,7 @@ namespace TableCompare
                 // The visibility condition is built for every table, selectable or not.
                 cmpTableData._dspCtrl = ConditionControlExtensions.GetVisibilityCondition(
                     ((TableModel)component).DisplaySettingInfo,
-                    services.VariableService(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),

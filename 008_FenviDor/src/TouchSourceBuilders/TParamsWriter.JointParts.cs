@@ -58,19 +58,19 @@ namespace TouchSourceBuilders
                         // Slot 0 is only filled in coordinate mode. Every other mode leaves it
                         // untouched.
                         param._prms[0] =
-                            (Var)(RegisterCompiler.GenerateOperandElement(model.GenericSettings.WordParam1, services.VariableService(), services.HmiProjectService(),
+                            (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam1, services.RegisterTableService(), services.HmiProjectService(),
                                 services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                     }
                     // Slot 1 is filled for every simulation mode except None.
                     param._prms[1] =
-                        (Var)(RegisterCompiler.GenerateOperandElement(model.GenericSettings.WordParam2, services.VariableService(), services.HmiProjectService(),
+                        (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam2, services.RegisterTableService(), services.HmiProjectService(),
                             services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                 }
 
                 if (model.DynamicGraphInfo != null && model.DynamicGraphInfo.UseDynamicGraph)
                 {
                     param._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(
-                        model.DynamicGraphInfo, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                        model.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 return param;
@@ -113,9 +113,9 @@ namespace PopupWindowBuilders
                     _winId = (Var)PopupCommonInfoConverter.BuildPopupVariable(model.CommonInfo, context),
                     _ctrBar = (WinCtrBar)PopupCommonInfoConverter.BuildTitleBar(model.CommonInfo, context),
                     _trig = (CondTrig)PopupCommonInfoConverter.BuildTriggerCondition(model.CommonInfo, context),
-                    _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
-                    _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.GenerateOperandElement(model.CommonInfo.PositionAddress, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
-                    _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.GenerateOperandElement(model.CommonInfo.SizeAddress, services.VariableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                    _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
+                    _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
+                    _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
                 };
             }
             catch (System.Exception)

@@ -80,18 +80,18 @@ namespace TriggerConditionMapping
             // leave it at its default.
             if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Not)
             {
-                trigger._x = (Var) RegisterCompiler.ToVar(((TouchSourceGenericModel) touchSourceGenericModel).TriggerBitAddress, ((IBuildContext) context).Services.GetVarsContext(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
+                trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerBitAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
             else if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Rise)
             {
-                trigger._x = (Var) RegisterCompiler.ToVar(((TouchSourceGenericModel) touchSourceGenericModel).TriggerWordAddress, ((IBuildContext) context).Services.GetVarsContext(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
+                trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerWordAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
 
             // Only Fall builds _logic from TriggerConditions; every other condition leaves it at
             // its default.
             if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Fall)
             {
-                trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(((TouchSourceGenericModel) touchSourceGenericModel).TriggerConditions, ((IBuildContext) context).Services.GetVarsContext(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
+                trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(((TouchSourceGenericModel) touchSourceGenericModel).TriggerConditions, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
 
             return trigger;

@@ -31,7 +31,7 @@ namespace VariableValueConversion
             {
                 // Any Constant value is ignored on this path; only the referenced variable and the
                 // pass-through arguments matter.
-                result = (Var)RegisterCompiler.CompileNumberVariable(((NumberModel)source).Variable, arg1, arg2, arg3, arg4, arg5);
+                result = (Var)RegisterCompiler.BuildAddressValue(((NumberModel)source).Variable, arg1, arg2, arg3, arg4, arg5);
             }
             else if (numberType == NumberType.Constant)
             {
@@ -136,7 +136,7 @@ namespace VariableValueConversion
             {
                 // The reference is compiled with whatever data type it already carries; dataType
                 // is not applied to it.
-                return RegisterCompiler.CompileAddress(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
+                return RegisterCompiler.BuildAddressValue(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
             }
             else
             {
@@ -200,7 +200,7 @@ namespace VariableValueConversion
 
             // Reached only for a Variable reference, after its address has been stamped with the
             // requested data type; the Constant branch returns earlier and the other kinds throw.
-            return RegisterCompiler.CompileAddress(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
+            return RegisterCompiler.BuildAddressValue(((VariableData)source).Variable, arg1, arg2, arg3, arg4, arg5, false);
         }
     }
 }

@@ -51,17 +51,17 @@ namespace VncViewerBuild
             return new TCmpVncViewer
             {
                 _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a),
-                _ctrl = RegisterCompiler.MakeFrom(obj.NormalSettings.StartAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
+                _ctrl = RegisterCompiler.BuildAddressValue(obj.NormalSettings.StartAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
                 _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, registerTable, deviceModel, addressLabelService, deviceTags, variableTags),
                 _ip = (Var)(obj.NormalSettings.IPAddressType == VariableType.Const
                     ? VarFactory.UIntToVar(UsefulExtension.GetIpValue(obj.NormalSettings.IPAddressText.ToString()))
-                    : RegisterCompiler.MakeFrom(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
                 _port = (Var)(obj.NormalSettings.PortType == VariableType.Const
                     ? VarFactory.UIntToVar(obj.NormalSettings.PortNum)
-                    : RegisterCompiler.MakeFrom(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
                 _pswd = (Var)(obj.NormalSettings.PasswordType == VariableType.Const
                     ? (String.IsNullOrEmpty(obj.NormalSettings.PasswordText) ? null : VarFactory.StringToVar(obj.NormalSettings.PasswordText, false, false))
-                    : RegisterCompiler.MakeFrom(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false))
+                    : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false))
             };
         }
     }

@@ -66,7 +66,7 @@ namespace WindowActions
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetDataSource(object that) {
-            return ((HmiServiceContainer)that).DataSourceService();
+            return ((HmiServiceContainer)that).RegisterTableService();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

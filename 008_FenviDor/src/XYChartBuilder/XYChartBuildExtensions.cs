@@ -36,11 +36,11 @@ namespace XYChartBuilder
                     _lst = BuildChartPart(nmodel, cpurParser, resolution),
                     _time = ModeBoxConverter.ToMilliseconds(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo),
                     _trig = (CondTrig)ModeBoxConverter.BuildCondTrig(((XYChartModel)nmodel).NormalInfo.ModeBoxInfo, cpurParser),
-                    _nSmps = (Var)DataValueConverter.ToVariable(((XYChartModel)nmodel).NormalInfo.DataPoint, DataType.Bool, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
+                    _nSmps = (Var)DataValueConverter.ToVariable(((XYChartModel)nmodel).NormalInfo.DataPoint, DataType.Bool, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache())
                 };
                 // The clear variable is built only when the clean control is enabled; otherwise it
                 // is null, and the address is not converted at all.
-                item._clear = (Var)(((XYChartModel)nmodel).NormalInfo.UseCleanControl ? RegisterCompiler.ToBoolVar(((XYChartModel)nmodel).NormalInfo.CleanControlAddress, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
+                item._clear = (Var)(((XYChartModel)nmodel).NormalInfo.UseCleanControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.CleanControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
                 item._chReg = (ChartChnRegOffsTab)ChannelOffsetTableBuilder.BuildRegOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
                 item._chInf = (ChartChnPrmOffsTab)ChannelOffsetTableBuilder.BuildPrmOffsetTable(((XYChartModel)nmodel).ChannelInfo, cpurParser);
                 // Slot 0 of the scale array holds the X axis and slot 1 the Y axis, so this order
@@ -85,8 +85,8 @@ namespace XYChartBuilder
             item._vernier = (VernierInf)VernierInfoFactory.ToVernierInfo(((XYChartModel)nmodel).NormalInfo, cpurParser);
             var services = (HmiServiceContainer)((IBuildContext)cpurParser).Services;
             var settings = ((XYChartModel)nmodel).DisplaySettings.Settings;
-            item._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(settings, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            item._pause = (Var)(((XYChartModel)nmodel).NormalInfo.UsePauseControl ? RegisterCompiler.ToBoolVar(((XYChartModel)nmodel).NormalInfo.PauseControlAddress, services.DataSourceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
+            item._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            item._pause = (Var)(((XYChartModel)nmodel).NormalInfo.UsePauseControl ? RegisterCompiler.BuildAddressValue(((XYChartModel)nmodel).NormalInfo.PauseControlAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null);
             // Output is compiled only when output settings are allowed, present and switched on;
             // otherwise bit 30 stays clear and _output keeps its default.
             if (settings.CanOutputSettings

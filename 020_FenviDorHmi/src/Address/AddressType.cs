@@ -31,6 +31,8 @@ namespace FenviDor.Hmi.Address
         Tag,
         // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
         PlcHardwareAddress,
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+        // Read by 008's AddressViewModel (a macro label keeps the data type chosen on its source).
+        Macro
     }
 }

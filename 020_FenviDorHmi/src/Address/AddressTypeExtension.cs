@@ -49,6 +49,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.PlcHardwareAddress;
                 case AddressType.NoticeHardwareAddress:
                     return Dto.AddressTypeDto.NoticeHardwareAddress;
+                case AddressType.Macro:
+                    return Dto.AddressTypeDto.Macro;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -96,6 +98,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.PlcHardwareAddress;
                 case Dto.AddressTypeDto.NoticeHardwareAddress:
                     return AddressType.NoticeHardwareAddress;
+                case Dto.AddressTypeDto.Macro:
+                    return AddressType.Macro;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

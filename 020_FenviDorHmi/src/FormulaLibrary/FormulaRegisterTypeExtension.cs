@@ -24,6 +24,10 @@ namespace FenviDor.Hmi.FormulaLibrary
                     return FormulaRegisterTypeDto.BitIndex;
                 case FormulaRegisterType.FormulaData:
                     return FormulaRegisterTypeDto.FormulaData;
+                case FormulaRegisterType.System:
+                    return FormulaRegisterTypeDto.System;
+                case FormulaRegisterType.AdditionalSystem:
+                    return FormulaRegisterTypeDto.AdditionalSystem;
                 default:
                     throw new System.InvalidCastException("unknown type:" + formulaRegisterType.GetType() + "." + formulaRegisterType);
             }
@@ -45,6 +49,10 @@ namespace FenviDor.Hmi.FormulaLibrary
                     return FormulaRegisterType.BitIndex;
                 case FormulaRegisterTypeDto.FormulaData:
                     return FormulaRegisterType.FormulaData;
+                case FormulaRegisterTypeDto.System:
+                    return FormulaRegisterType.System;
+                case FormulaRegisterTypeDto.AdditionalSystem:
+                    return FormulaRegisterType.AdditionalSystem;
                 default:
                     throw new System.InvalidCastException("unknown type:" + formulaRegisterTypeDto.GetType() + "." + formulaRegisterTypeDto);
             }

@@ -13,7 +13,9 @@ namespace FenviDor.Hmi.FormulaLibrary {
     Word, Bit,
     Index, WordIndex, BitIndex,
     // The recipe's data register that 017's recipe and word indicators point an address at.
-    FormulaData
+    FormulaData,
+    // The system registers 008's RegisterCompiler marks read-only.
+    System, AdditionalSystem
   }
 
   public interface IFormulaRegister : IRegisterInfo{

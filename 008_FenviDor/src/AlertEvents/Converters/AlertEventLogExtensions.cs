@@ -24,7 +24,7 @@ namespace AlertEvents.Converters
             var table = new EvtLogOffsTab();
             foreach (var alertAndEventModel in alertAndEventModels)
             {
-                table.References.Add(AlertEventExporter.BuildEventLog(alertAndEventModel, exportArgs, buildContext));
+                table.References.Add(AlertEventExporter.BuildEventLog(alertAndEventModel, (AlertAndEventDisplaySetModel)exportArgs, (BuildContexts.IBuildContext)buildContext));
             }
 
             return table;

@@ -87,7 +87,7 @@ namespace App.TrendChart
                     }
                     else
                     {
-                        result._timeSpan = (Var)RegisterCompiler.CompileVar(normal.TimeSpanAddress, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                        result._timeSpan = (Var)RegisterCompiler.BuildAddressValue(normal.TimeSpanAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     }
                 }
 
@@ -109,7 +109,7 @@ namespace App.TrendChart
                 if (normal.IsTimeSpan && normal.UseBrowserReg)
                 {
                     Torvoto.BitHelper.SetBitOn(ref result._trdFlg, 7);
-                    result._brws = (Var)RegisterCompiler.CompileVar(normal.BrowserAddress, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._brws = (Var)RegisterCompiler.BuildAddressValue(normal.BrowserAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (normal.DisplayType == TrendChartDisplayType.History)
@@ -117,7 +117,7 @@ namespace App.TrendChart
                     Torvoto.BitHelper.SetBitOn(ref result._trdFlg, 8);
                     result._historyMode = new HistoryMode()
                     {
-                        _fileNo = RegisterCompiler.CompileBitAddress(normal.HistoryFileAddress, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false),
+                        _fileNo = RegisterCompiler.BuildAddressValue(normal.HistoryFileAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false),
                     };
                 }
 
@@ -287,13 +287,13 @@ namespace App.TrendChart
             result._bkgrd = (ChartBkGrdInf)TrendChartScaleBuilder.BuildBackgroundInfo(model.TrendChartScaleInfo, context);
             result._vernier = CursorWindowBuilder.BuildVernierWindowInfo(model.TrendChartCursorWindow, context, displaySettings.Position, offset);
             result._zoom = (ZoomCtrl)CursorWindowBuilder.BuildZoomInfo(normal, context);
-            result._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            result._pause = (Var)RegisterCompiler.CompileVar(normal.PauseAddress, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            result._pause = (Var)RegisterCompiler.BuildAddressValue(normal.PauseAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             if (samplingChannel.UseHiddenReg)
             {
                 result._flag |= 1048576u;
-                result._hideChn = RegisterCompiler.CompileBitAddress(samplingChannel.ChannelHiddenAddress, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                result._hideChn = RegisterCompiler.BuildAddressValue(samplingChannel.ChannelHiddenAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
                 // Clears four bits from bit 12 in the compiled hidden-channel address flag.
                 Torvoto.BitHelper.SetBits(ref result._hideChn._flag, 12, 4, 0);
             }
@@ -301,14 +301,14 @@ namespace App.TrendChart
             if (((ExportCSVModel)historyQuery.ExportCSVInfo).IsExportCSV)
             {
                 result._flag |= 524288u;
-                result._loadCsv = (Db2Csv)CsvExportBuilder2.BuildCsvExportConfig(historyQuery.ExportCSVInfo, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._loadCsv = (Db2Csv)CsvExportBuilder2.BuildCsvExportConfig(historyQuery.ExportCSVInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             if (((ExportPDFModel)historyQuery.ExportPDFInfo).IsExportPDF)
             {
                 result._flag |= 4194304u;
                 // The PDF settings are stored in the same Db2Csv type as the CSV settings.
-                result._loadPdf = (Db2Csv)PdfExportSettingsBuilder.BuildPdfExportSettings(historyQuery.ExportPDFInfo, services.DeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                result._loadPdf = (Db2Csv)PdfExportSettingsBuilder.BuildPdfExportSettings(historyQuery.ExportPDFInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             if (normal.IsRefresh)

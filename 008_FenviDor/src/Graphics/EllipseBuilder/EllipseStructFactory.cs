@@ -192,7 +192,7 @@ namespace Graphics.EllipseBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool IsBuildActive(object buildService)
 		{
-			return ((FenviDor.Build.BuildService)buildService).IsBuildActive();
+			return ((FenviDor.Build.BuildService)buildService).UseBgrForCurrentModel();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -30,16 +30,16 @@ namespace Vernier.Chart
                 var services = (HmiServiceContainer)((IBuildContext)context).Services;
                 var device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
                 inf = new VernierInf();
-                inf._dspCtrl = (Var)RegisterCompiler.Compile(m.CursorVisibilityAddress,
-                                     services.AddressService(),
+                inf._dspCtrl = (Var)RegisterCompiler.BuildAddressValue(m.CursorVisibilityAddress,
+                                     services.RegisterTableService(),
                                      services.HmiProjectService(),
                                      services.AddressLabelService(),
                                      services.DeviceTagLibraryService(),
                                      services.SessionCache());
 				// The compiled coordinate address becomes the cursor's output value; it is
 				// compiled with the same services as the visibility address.
-				inf._output = (Var)RegisterCompiler.Compile(m.CursorCoordinateAddress,
-									 services.AddressService(),
+				inf._output = (Var)RegisterCompiler.BuildAddressValue(m.CursorCoordinateAddress,
+									 services.RegisterTableService(),
 									 services.HmiProjectService(),
 									 services.AddressLabelService(),
 									 services.DeviceTagLibraryService(),

@@ -25,7 +25,13 @@ namespace FenviDor.Models.HMI {
         BitIndex,
 
         [EnumMember(Value = "FormulaData")]
-        FormulaData
+        FormulaData,
+
+        [EnumMember(Value = "System")]
+        System,
+
+        [EnumMember(Value = "AdditionalSystem")]
+        AdditionalSystem
 
     }
 

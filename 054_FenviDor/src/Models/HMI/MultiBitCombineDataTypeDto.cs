@@ -14,7 +14,8 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "SignedNum")]
         SignedNum,
         [EnumMember(Value = "Binary")] Binary,
-        [EnumMember(Value = "Bcd")] Bcd
+        [EnumMember(Value = "Bcd")] Bcd,
+        [EnumMember(Value = "BitCombine")] BitCombine
 
     }
 }

@@ -60,7 +60,10 @@ namespace FenviDor.Models.HMI
         PlcHardwareAddress,
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
-        NoticeHardwareAddress
+        NoticeHardwareAddress,
+
+        [EnumMember(Value = nameof(Macro))]
+        Macro
     }
 
     /// <summary>

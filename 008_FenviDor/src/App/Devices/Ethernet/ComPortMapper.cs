@@ -88,7 +88,7 @@ namespace App.Devices.Ethernet
         private static Var CreateVar(object variable, object context)
         {
             var services = GetServices(context);
-            return (Var)RegisterCompiler.CreateVar(
+            return (Var)RegisterCompiler.BuildAddressValue(
                 variable,
                 services.DeviceBlock(),
                 services.HmiProjectService(),

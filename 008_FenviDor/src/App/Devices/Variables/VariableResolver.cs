@@ -23,7 +23,7 @@ namespace App.Devices.Variables
             if (type == IPAddressInputType.Fixed)
                 result = (Var)VarFactory.UIntToVar(UsefulExtension.GetIpValue((string)ipInput.Fixed));
             else if (type == IPAddressInputType.Variable)
-                result = (Var)RegisterCompiler.CreateVar(ipInput.Variable, deviceBlock, projectService, addressLabelService, tagLibraryService, sessionCache);
+                result = (Var)RegisterCompiler.BuildAddressValue(ipInput.Variable, deviceBlock, projectService, addressLabelService, tagLibraryService, sessionCache);
 
             return result;
         }

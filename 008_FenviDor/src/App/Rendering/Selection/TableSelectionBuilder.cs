@@ -80,7 +80,7 @@ namespace App.Rendering.Selection
             var services = context.Services;
             // The output variable is compiled from the table's unit address after the mode and
             // brush are set.
-            sel._outVal = RegisterCompiler.CompileVar(model.UnitAddressInfo, services.DeviceTagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            sel._outVal = RegisterCompiler.BuildAddressValue(model.UnitAddressInfo, services.DeviceTagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return sel;
         }
     }
