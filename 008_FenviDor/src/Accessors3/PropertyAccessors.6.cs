@@ -266,7 +266,7 @@ namespace Accessors3
 
         internal static object GetSettingsValue(object container)
         {
-            return ((HmiServiceContainer)container).SettingsService();
+            return ((HmiServiceContainer)container).RegisterTableService();
         }
 
         internal static object GetVvgValue(object container)

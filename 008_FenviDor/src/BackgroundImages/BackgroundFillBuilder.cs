@@ -58,21 +58,21 @@ namespace BackgroundImages
                 info._flag |= 1u;
             }
             sourceType = GetImageSourceType(that);
-            // The image source kind goes into the 3-bit field at bit 4. It is 0 for Alarm and 1
-            // for Value, so with auto-fit on the flag becomes 0x01 for Alarm and 0x11 for Value.
-            if (sourceType == ImageSourceType.Alarm)
+            // The image source kind goes into the 3-bit field at bit 4. It is 0 for File and 1
+            // for GraphLib, so with auto-fit on the flag becomes 0x01 for File and 0x11 for GraphLib.
+            if (sourceType == ImageSourceType.File)
             {
                 Torvoto.BitHelper.SetBits(ref info._flag, 4, 3, 0);
-                // Alarm images are built from the raw bytes stored in the model, using the
+                // File images are built from the raw bytes stored in the model, using the
                 // requested size and the image type from the picture metadata.
                 data = new PictureInfo(((Byte[])GetImage(that)), null, Size.Width, Size.Height, GetImageType(GetImageMetadata(that)), false);
                 info._id = ((IPictureInfoService)GetPictureBuilder(GetDeviceServices(Services))).GetBuildId(data);
             } else
-            if (sourceType == ImageSourceType.Value)
+            if (sourceType == ImageSourceType.GraphLib)
             {
                 Torvoto.BitHelper.SetBits(ref info._flag, 4, 3, 1);
-                // Value images are looked up by the image Guid at the requested size. The status
-                // id is stored with them, and only in this branch, so Alarm images keep the
+                // GraphLib images are looked up by the image Guid at the requested size. The status
+                // id is stored with them, and only in this branch, so File images keep the
                 // default _iState.
                 info._id = ((IUsedGraphService)GetImageBuilder(GetDeviceServices(Services))).GetBuildId(GetImageId(that), Size, null);
                 info._iState = GetStatusId(that);

@@ -29,7 +29,7 @@ namespace ConditionControlBuild
             // null obj fails when its properties are read.
             var setting = (DisplaySettingModel)obj;
             // If visibility switching is off, no condition is built and the caller gets null.
-            if (setting.VisibilityType == VisibilityType.NotUseChangeVisibility)
+            if (setting.VisibilityType == VisibilityType.Always)
             {
                 return null;
             }
@@ -54,7 +54,7 @@ namespace ConditionControlBuild
             // ConditionControl throws before the type check.
             var conditionControl = ((DisplaySettingsWithoutPositionData)obj).ConditionControl;
             // If conditional switching is off, this returns null instead of an empty condition.
-            if (conditionControl.EffectiveType == EffectiveType.NotUseConditionalSwitch)
+            if (conditionControl.EffectiveType == EffectiveType.Always)
             {
                 return null;
             }

@@ -31,7 +31,7 @@ namespace ConditionLogic
 
             // Flag 8 marks an OR link and flag 4 an AND link. Every value other than Or is treated
             // as AND.
-            if (model.LogicType == LogicType.Or)
+            if (model.LogicType == LogicType.OR)
             {
                 condLogic._flag |= 8u;
             }
@@ -76,7 +76,7 @@ namespace ConditionLogic
             switch (item.BitAddressInfo.DataType)
             {
                 case DataType.UInt16:
-                case DataType.BcdInt16:
+                case DataType.BCD16:
                     condLogic._a = VarFactory.UShortToVar(Convert.ToUInt16(item.IsConditionOn ? 1 : 0));
                     break;
                 case DataType.Int16:
@@ -84,7 +84,7 @@ namespace ConditionLogic
                     condLogic._a = VarFactory.ShortToVar(Convert.ToInt16(item.IsConditionOn ? 1 : 0));
                     break;
                 case DataType.UInt32:
-                case DataType.BcdInt32:
+                case DataType.BCD32:
                     condLogic._a = VarFactory.UIntToVar(Convert.ToUInt32(item.IsConditionOn ? 1 : 0));
                     break;
                 case DataType.Int32:
@@ -115,11 +115,11 @@ namespace ConditionLogic
             LogicConditionItemData logicItem = (LogicConditionItemData)item;
             CondLogic result = new CondLogic();
 
-            if (logicItem.LogicRelation == RelationshipType.And)
+            if (logicItem.LogicRelation == RelationshipType.AND)
             {
                 result._flag |= 4u;
             }
-            else if (logicItem.LogicRelation == RelationshipType.Or)
+            else if (logicItem.LogicRelation == RelationshipType.OR)
             {
                 result._flag |= 8u;
             }
@@ -132,10 +132,10 @@ namespace ConditionLogic
 
             switch (logicItem.LogicCondition)
             {
-                case LogicConditionType.BitLogic:
+                case LogicConditionType.Bit:
                     ApplyBitCondition(logicItem, result, appInformation, address, dataGetter, converJudgeContainsAddress, settings);
                     break;
-                case LogicConditionType.WordLogic:
+                case LogicConditionType.Word:
                     // A missing WordLogic leaves _x null and skips the comparison, so the record
                     // carries only the AND/OR flag.
                     result._x = logicItem.WordLogic == null
@@ -177,29 +177,29 @@ namespace ConditionLogic
             switch (bitLogic.Address.DataType)
             {
                 case DataType.Int32:
-                    // Convert turns true into 1 and false into 0, so BitOn stores 1 and anything
+                    // Convert turns true into 1 and false into 0, so On stores 1 and anything
                     // else stores 0, for example 1.0f for a Float address.
-                    condLogic._a = VarFactory.IntToVar(Convert.ToInt32(bitLogic.BitStatus == BitStatusType.BitOn));
+                    condLogic._a = VarFactory.IntToVar(Convert.ToInt32(bitLogic.BitStatus == BitStatusType.On));
                     break;
                 case DataType.Double:
-                    condLogic._a = VarFactory.DoubleToVar(Convert.ToDouble(bitLogic.BitStatus == BitStatusType.BitOn));
+                    condLogic._a = VarFactory.DoubleToVar(Convert.ToDouble(bitLogic.BitStatus == BitStatusType.On));
                     break;
                 case DataType.Float:
-                    condLogic._a = VarFactory.FloatToVar(Convert.ToSingle(bitLogic.BitStatus == BitStatusType.BitOn));
+                    condLogic._a = VarFactory.FloatToVar(Convert.ToSingle(bitLogic.BitStatus == BitStatusType.On));
                     break;
                 case DataType.UInt16:
-                case DataType.BcdInt16:
-                    condLogic._a = VarFactory.UShortToVar(Convert.ToUInt16(bitLogic.BitStatus == BitStatusType.BitOn));
+                case DataType.BCD16:
+                    condLogic._a = VarFactory.UShortToVar(Convert.ToUInt16(bitLogic.BitStatus == BitStatusType.On));
                     break;
                 case DataType.UInt32:
-                case DataType.BcdInt32:
-                    condLogic._a = VarFactory.UIntToVar(Convert.ToUInt32(bitLogic.BitStatus == BitStatusType.BitOn));
+                case DataType.BCD32:
+                    condLogic._a = VarFactory.UIntToVar(Convert.ToUInt32(bitLogic.BitStatus == BitStatusType.On));
                     break;
                 case DataType.Int16:
                 // Int16 and every unlisted data type fall back to a signed short, unlike the
                 // graphics path, which leaves _a unset.
                 default:
-                    condLogic._a = VarFactory.ShortToVar(Convert.ToInt16(bitLogic.BitStatus == BitStatusType.BitOn));
+                    condLogic._a = VarFactory.ShortToVar(Convert.ToInt16(bitLogic.BitStatus == BitStatusType.On));
                     break;
             }
         }

@@ -47,10 +47,10 @@ namespace CustomFileBuilding
             trig._flag |= Convert.ToUInt32(fileSetting.IsAutoReset && fileSetting.TriggerType != TriggerType.Address? (1 << 7):0); 
             // The trigger address is compiled for every trigger type, including ones that may not
             // read it.
-            trig._x = RegisterCompiler.BuildAddressValue(fileSetting.TriggerAddress, s.ConnectionService(), s.HmiProjectService(), s.AddressLabelService(), s.DeviceTagLibraryService(), s.SessionCache(), false);
+            trig._x = RegisterCompiler.BuildAddressValue(fileSetting.TriggerAddress, s.RegisterTableService(), s.HmiProjectService(), s.AddressLabelService(), s.DeviceTagLibraryService(), s.SessionCache(), false);
             if (fileSetting.UseVariableFileName)
             {
-                file._fileName = RegisterCompiler.BuildAddressValue(fileSetting.FileNameAddress, s.ConnectionService(), s.HmiProjectService(), s.AddressLabelService(), s.DeviceTagLibraryService(), s.SessionCache(), false);
+                file._fileName = RegisterCompiler.BuildAddressValue(fileSetting.FileNameAddress, s.RegisterTableService(), s.HmiProjectService(), s.AddressLabelService(), s.DeviceTagLibraryService(), s.SessionCache(), false);
             }
             else
             {

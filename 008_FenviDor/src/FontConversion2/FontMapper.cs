@@ -31,30 +31,30 @@ namespace FontConversion2
 
             switch (att.Alignment)
             {
-                case FontAlignment.LT:
-                    // Left alignment and GBK add no bits, so a record with neither bit 16 nor 32
-                    // set reads as left-aligned, and one without bit 256 as GBK.
+                case FontAlignment.Left:
+                    // Left alignment and lattice fonts add no bits, so a record with neither bit 16 nor 32
+                    // set reads as left-aligned, and one without bit 256 as a lattice font.
                     itf._flag = itf._flag | 0u;
                     break;
-                case FontAlignment.CT:
+                case FontAlignment.Center:
                     itf._flag = itf._flag | 16u;
                     break;
-                case FontAlignment.RT:
+                case FontAlignment.Right:
                     itf._flag = itf._flag | 32u;
                     break;
             }
 
             switch (att.FontType)
             {
-                case FontType.GBK:
+                case FontType.Lattice:
                     itf._flag = itf._flag | 0u;
                     break;
-                case FontType.SHX:
+                case FontType.Vector:
                     itf._flag = itf._flag | 256u;
                     break;
             }
 
-            if (att.Orientation == FontOrientation.Horizontal)
+            if (att.Orientation == FontOrientation.TopToBottom)
             {
                 itf._flag = itf._flag | 16384u;
             }
@@ -81,8 +81,8 @@ namespace FontConversion2
 
             // Shadow offsets are written even when bit 8192 is off; Convert.ToInt16 throws outside
             // -32768..32767.
-            itf._shd._offset._x = Convert.ToInt16(att.ShadowOffsetX);
-            itf._shd._offset._y = Convert.ToInt16(att.ShadowOffsetY);
+            itf._shd.Offset._x = Convert.ToInt16(att.ShadowOffsetX);
+            itf._shd.Offset._y = Convert.ToInt16(att.ShadowOffsetY);
 
             int adjustedColor = ((HMIProjectModel)((IDeviceModelService)services.HmiProjectService()).Model).AdjustedColor;
             bool isBuildReady = BuildService.Instance.UseBgrForCurrentModel();

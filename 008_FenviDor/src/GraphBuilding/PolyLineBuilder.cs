@@ -25,6 +25,7 @@ using CondBuilderHub;
 using LampControlMapping;
 using DynaGraphs;
 using LocationState;
+using TRotate = FenviDor.Build.Common.Structs.TRotate;
 
 namespace GraphBuilding
 {
@@ -58,7 +59,7 @@ namespace GraphBuilding
                          _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, moveToGraph),
                          //笔
                          _pen = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits,
-                         BuildService.Instance.CanBuild(), graphState),
+                         BuildService.Instance.UseBgrForCurrentModel(), graphState),
                          _rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                      }
                  };
@@ -71,7 +72,7 @@ namespace GraphBuilding
                  }
                 
                  //如果显示设置不为空并且有可见类型
-                 if ((model as PolyLineModel).DisplayInfo != null&&(model as PolyLineModel).DisplayInfo.VisibilityType != VisibilityType.Unknown)
+                 if ((model as PolyLineModel).DisplayInfo != null&&(model as PolyLineModel).DisplayInfo.VisibilityType != VisibilityType.Always)
                  {
                      // Visibility is compiled only when display settings exist and a visibility
                      // type is chosen; otherwise _dsp keeps its default value.
@@ -149,7 +150,7 @@ namespace GraphBuilding
             }
             // Polylines are previewed as MultiLine graphics even though the drawing item is a
             // PolygonGraphItem.
-            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.MultiLine, item);
+            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.PolyLineOrLine, item);
 
         }
     }

@@ -17,6 +17,8 @@ using FenviDor.Hmi.Models.Components.Graphicses.Line;
 using FenviDor.Hmi.Models.Components.Graphicses.Rectangle;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using LocationState;
+using TRotate = FenviDor.Build.Common.Structs.TRotate;
+using TShadow = FenviDor.Build.Common.Structs.TShadow;
 
 namespace GraphicsConversion
 {
@@ -51,7 +53,7 @@ namespace GraphicsConversion
                                         new TCmpGraph()
                                         {
                                             _rt = GraphicsLayout.PositionExtensions.GetBoundsOffset(((RectangleModel)aRect).NormalInfo.Position, worldOrigin),
-                                            _pen = PenStyleConversion.PenExtensions.BuildBorderPen(((RectangleModel)aRect).NormalInfo.BorderStyle, hmiRscDevice.ColorBits, BuildService.Instance.GetIsPerspective(), graphStateInfo),
+                                            _pen = PenStyleConversion.PenExtensions.BuildBorderPen(((RectangleModel)aRect).NormalInfo.BorderStyle, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphStateInfo),
                                             _rot = (TRotate)RotateConverters.RotateFlagsExtensions.ToRotateStruct(((RectangleModel)aRect).NormalInfo.Rotate)
                                         },
                                 }
@@ -61,9 +63,9 @@ namespace GraphicsConversion
                 {
                     // VisibilityType.None leaves the display condition null. Any other type builds
                     // the condition from the visibility info and the project services.
-                    result._graph._graph._dsp = (CondCtrl)(((RectangleModel)aRect).DisplayInfo.VisibilityType == VisibilityType.None ? null
+                    result._graph._graph._dsp = (CondCtrl)(((RectangleModel)aRect).DisplayInfo.VisibilityType == VisibilityType.Always ? null
                                                 : CondBuilderHub.ConditionControlBuilder.BuildVisibilityCondition(((RectangleModel)aRect).DisplayInfo.VisibilityInfo,
-                                                               services.SettingsService(),
+                                                               services.RegisterTableService(),
                                                                services.HmiProjectService(),
                                                                services.AddressLabelService(),
                                                                services.DeviceTagLibraryService(),
@@ -86,7 +88,7 @@ namespace GraphicsConversion
                 {
                     result._graph._graph._dyna = (DynaGraphCtrl)DynaGraphs.DynaGraphBuilder.BuildDynaGraph(
                         ((RectangleModel)aRect).DynamicGraphInfo,
-                        services.SettingsService(),
+                        services.RegisterTableService(),
                         services.HmiProjectService(),
                         services.AddressLabelService(),
                         services.DeviceTagLibraryService(),
@@ -109,8 +111,8 @@ namespace GraphicsConversion
                 // is written with neither of them.
                 if (((RectangleModel)aRect).NormalInfo.Fill.UseFill)
                 {
-                    result._graph._brh = GraphicsFillBrushes.BrushConverter.CreateBuildBrush(((RectangleModel)aRect).NormalInfo.Fill, hmiRscDevice.ColorBits, BuildService.Instance.GetIsPerspective(), graphStateInfo);
-                    result._graph._shd = (TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(((RectangleModel)aRect).NormalInfo.Shadow, hmiRscDevice.ColorBits, BuildService.Instance.GetIsPerspective());
+                    result._graph._brh = GraphicsFillBrushes.BrushConverter.CreateBuildBrush(((RectangleModel)aRect).NormalInfo.Fill, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), graphStateInfo);
+                    result._graph._shd = (TShadow)ShadowFactories.ShadowExtensions.ToShadowStruct(((RectangleModel)aRect).NormalInfo.Shadow, hmiRscDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 // Corner radius flags are set on the outer record whatever the fill, lamp or

@@ -51,7 +51,7 @@ namespace LineGraphicsBuild
                                                             _flag  = ArrowStyleExtensions.GetArrowModelFlags(normalInfo.GraphicsArrow),
                                                             _rt    = (Structs.Rect)PositionExtensions.GetBoundsOffset(normalInfo.Position, offset),
                                                             _pen   = PenExtensions.BuildBorderPen(normalInfo.BorderStyle, localDevice.ColorBits,
-                                                                                      BuildService.Instance.IsBuildEnabled(),
+                                                                                      BuildService.Instance.UseBgrForCurrentModel(),
                                                                                       graphState),
                                                             _rot   = (Structs.TRotate)RotateFlagsExtensions.ToRotateStruct(normalInfo.Rotate)
                                                     }
@@ -74,12 +74,12 @@ namespace LineGraphicsBuild
                     // type builds one from the project services.
                     cmp._graph._dsp = displayInfo.VisibilityType == VisibilityType.Always ?
                         null :
-                        (Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(displayInfo.VisibilityInfo, services.SourceInfoService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                        (Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(displayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
 
                 if (null != lineModel.DynamicGraphInfo)
                 {
-                    cmp._graph._dyna = (Structs.DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(lineModel.DynamicGraphInfo, services.SourceInfoService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    cmp._graph._dyna = (Structs.DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(lineModel.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     // Rotation bits are written into the animation flags only when an animation
                     // block was actually built.
                     if (null != cmp._graph._dyna)

@@ -28,7 +28,7 @@ namespace LocalizedTextLibrary
             // throw InvalidCastException.
             var usingType = ((LocalizedTextsData)info).UsingType;
 
-            if (usingType == TextUsingType.TextLibrary)
+            if (usingType == TextUsingType.TextLib)
             {
                 Guid? localizedTextId = ((LocalizedTextsData)info).LocalizedTextLibId;
 
@@ -58,7 +58,7 @@ namespace LocalizedTextLibrary
                     yield return languageText != null ? new Tuple<string, int>(languageText.Text, languageText.LanguageId) : new Tuple<string, int>(string.Empty, 0);
                 }
             }
-            else if (usingType == TextUsingType.LocalizedLanguage)
+            else if (usingType == TextUsingType.LocalizedLanguageList)
             {
                 // A null list yields an empty sequence rather than failing.
                 if (((LocalizedTextsData)info).LocalizedLanguageList != null)

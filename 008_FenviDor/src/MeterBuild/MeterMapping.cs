@@ -167,7 +167,7 @@ namespace MeterBuild
 
         internal static object GetServiceItemOne(object a)
         {
-            return ((BuildServices.HmiServiceContainer)a).ConnectionService();
+            return ((BuildServices.HmiServiceContainer)a).RegisterTableService();
         }
 
         internal static object GetServiceItemTwo(object a)

@@ -167,7 +167,7 @@ namespace NoticeOperationBuilders
         /// <param name="services"></param>
         /// <returns></returns>
         private static object GetSourceKey(object services) =>
-            ((HmiServiceContainer)services).DataTransmissionService();
+            ((HmiServiceContainer)services).RegisterTableService();
 
         /// <summary>
         /// プロジェクトサービス

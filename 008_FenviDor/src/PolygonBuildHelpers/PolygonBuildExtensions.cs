@@ -191,7 +191,7 @@ namespace PolygonBuildHelpers
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal static bool IsBuildEnabled(object a)
     {
-      return ((FenviDor.Build.BuildService)a).IsBuildEnabled();
+      return ((FenviDor.Build.BuildService)a).UseBgrForCurrentModel();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

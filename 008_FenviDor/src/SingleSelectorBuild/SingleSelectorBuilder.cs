@@ -756,7 +756,7 @@ namespace SingleSelectorBuild
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static object GetPrimaryRef(object a)
     {
-      return ((HmiServiceContainer)a).ConnectionService();
+      return ((HmiServiceContainer)a).RegisterTableService();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

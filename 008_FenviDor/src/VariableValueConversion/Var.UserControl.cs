@@ -39,7 +39,7 @@ namespace VariableValueConversion
                 // simply stays null.
                 switch (dataType)
                 {
-                    case DataType.Bcd16:
+                    case DataType.BCD16:
                     case DataType.Word:
                         // BCD types go through the same unsigned conversion as Word; the constant
                         // is taken as the plain number, with no BCD encoding done here.
@@ -50,11 +50,11 @@ namespace VariableValueConversion
                     case DataType.Int:
                         result = (Var)VarFactory.ShortToVar(Convert.ToInt16(((NumberModel)source).Constant));
                         break;
-                    case DataType.Bcd32:
-                    case DataType.Dword:
+                    case DataType.BCD32:
+                    case DataType.DWord:
                         result = (Var)VarFactory.UIntToVar(Convert.ToUInt32(((NumberModel)source).Constant));
                         break;
-                    case DataType.Dint:
+                    case DataType.Int32:
                         result = (Var)VarFactory.IntToVar(Convert.ToInt32(((NumberModel)source).Constant));
                         break;
                     case DataType.Real:
@@ -62,15 +62,15 @@ namespace VariableValueConversion
                         // 0.100000001.
                         result = (Var)VarFactory.FloatToVar(Convert.ToSingle(((NumberModel)source).Constant));
                         break;
-                    case DataType.Lreal:
+                    case DataType.LReal:
                         result = (Var)VarFactory.DoubleToVar(Convert.ToDouble(((NumberModel)source).Constant));
                         break;
-                    case DataType.Lword:
+                    case DataType.LWord:
                         // Unsigned conversions reject negative constants: Convert.ToUInt64(-1)
                         // throws OverflowException rather than giving 0xFFFFFFFFFFFFFFFF.
                         result = (Var)VarFactory.ULongToVar(Convert.ToUInt64(((NumberModel)source).Constant));
                         break;
-                    case DataType.Lint:
+                    case DataType.Int64:
                         result = (Var)VarFactory.LongToVar(Convert.ToInt64(((NumberModel)source).Constant));
                         break;
                 }
@@ -96,21 +96,21 @@ namespace VariableValueConversion
                 {
                     case DataType.Int:
                         return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
-                    case DataType.Dint:
+                    case DataType.Int32:
                         return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
-                    case DataType.Bcd16:
+                    case DataType.BCD16:
                     case DataType.Word:
                         return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
-                    case DataType.Bcd32:
-                    case DataType.Dword:
+                    case DataType.BCD32:
+                    case DataType.DWord:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
-                    case DataType.Lint:
+                    case DataType.Int64:
                         return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
-                    case DataType.Lword:
+                    case DataType.LWord:
                         return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
                     case DataType.Real:
                         return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
-                    case DataType.Lreal:
+                    case DataType.LReal:
                         return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
@@ -122,7 +122,7 @@ namespace VariableValueConversion
                         // Only the String type passes the two flags on to the factory; every
                         // numeric type ignores them.
                         return (Var)VarFactory.StringToVar(Convert.ToString(((VariableData)source).Constant), firstFlag, secondFlag);
-                    case DataType.Date:
+                    case DataType.YMD:
                         // Date is converted through Int16, so a constant above 32767 throws
                         // OverflowException instead of wrapping.
                         return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
@@ -156,19 +156,19 @@ namespace VariableValueConversion
             {
                 switch (dataType)
                 {
-                    case DataType.Bcd16:
+                    case DataType.BCD16:
                     case DataType.Word:
                         return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.Int:
                         return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
-                    case DataType.Bcd32:
-                    case DataType.Dword:
+                    case DataType.BCD32:
+                    case DataType.DWord:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
-                    case DataType.Dint:
+                    case DataType.Int32:
                         return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
                     case DataType.Real:
                         return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
-                    case DataType.Lreal:
+                    case DataType.LReal:
                         return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
@@ -176,11 +176,11 @@ namespace VariableValueConversion
                     case DataType.Hex32:
                     case DataType.Binary32:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
-                    case DataType.Lword:
+                    case DataType.LWord:
                         return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
-                    case DataType.Lint:
+                    case DataType.Int64:
                         return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
-                    case DataType.Date:
+                    case DataType.YMD:
                         // Date is built as an unsigned 16-bit value here, while
                         // ConvertVariableData builds it as a signed Int16, so the same constant
                         // can convert in one method and overflow in the other.

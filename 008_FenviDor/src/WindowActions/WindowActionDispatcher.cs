@@ -22,15 +22,15 @@ namespace WindowActions
             {
                 // The bit and word cases take the same five services in the same order. They are
                 // fetched again from the context for each argument rather than once.
-                case HMIWindowExecuteType.SwitchPageBySetBit:
+                case HMIWindowExecuteType.BitSetting:
                     return (Oper)InvokeBitOper(GetBitAddress(that), GetBitStage(that), GetDataSource(GetServices(Services)), GetLocalStore(GetServices(Services)), GetRemoteStore(GetServices(Services)), GetTagCollection(GetServices(Services)), GetEventLog(GetServices(Services)));
-                case HMIWindowExecuteType.SwitchPageByCallMacro:
+                case HMIWindowExecuteType.ExcuteMacro:
                     return (Oper)GetMacroOper(GetMacroId(that));
-                case HMIWindowExecuteType.SwitchPageDirectly:
+                case HMIWindowExecuteType.SwitchPage:
                     // Direct switching pairs the model's target page Guid with the caller's page
                     // number.
                     return (Oper)GetPageOper(GetSwitchPage(that), SwitchPage);
-                case HMIWindowExecuteType.SwitchPageByWord:
+                case HMIWindowExecuteType.WordSetting:
                     // The word case passes the word address and its constant, a double, in place
                     // of the bit address and stage.
                     return (Oper)InvokeWordOper(GetWordAddress(that), GetWordAddressConstant(that), GetDataSource(GetServices(Services)), GetLocalStore(GetServices(Services)), GetRemoteStore(GetServices(Services)), GetTagCollection(GetServices(Services)), GetEventLog(GetServices(Services)));

@@ -26,7 +26,9 @@ namespace FenviDor.Hmi.Device {
     /// <summary>A panel with the drop-down screen region (InitializationTaskForWindow); read by name from the device index.</summary>
     Regional,
     // A simulated panel (read by 058's ExtendedPropertyViewModel, which then shows no operation tips).
-    SimulatorType
+    SimulatorType,
+    // The panel kind whose window effects 008's window builder writes (flag bits 8 and 9).
+    TKD
   }
 
   public enum KeyboardType {

@@ -19,6 +19,8 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using System.Runtime.CompilerServices;
 using FenviDor.Build.Common.Structs;
+using TRotate = FenviDor.Build.Common.Structs.TRotate;
+using TShadow = FenviDor.Build.Common.Structs.TShadow;
 
 
 namespace Graphics.EllipseBuilder
@@ -63,7 +65,7 @@ namespace Graphics.EllipseBuilder
 					// A Normal visibility type stores no condition at all; any other type builds
 					// one from the visibility info and the build services. With no display setting
 					// the field is left unset.
-					result._graph._graph._dsp = (GetVisibilityType(GetDisplaySetting(ellipse)) == FenviDor.Hmi.Components.Graphicses.VisibilityType.Normal) ? null : (CondCtrl)CreateVisibilityCondition(GetVisibilityInfo(GetDisplaySetting(ellipse)), GetSourceAddress(GetServices(buildContext)), GetDeviceHandle(GetServices(buildContext)), GetAddressLabelService(GetServices(buildContext)), GetTertiaryAddress(GetServices(buildContext)), GetQuaternaryAddress(GetServices(buildContext)));
+					result._graph._graph._dsp = (GetVisibilityType(GetDisplaySetting(ellipse)) == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always) ? null : (CondCtrl)CreateVisibilityCondition(GetVisibilityInfo(GetDisplaySetting(ellipse)), GetSourceAddress(GetServices(buildContext)), GetDeviceHandle(GetServices(buildContext)), GetAddressLabelService(GetServices(buildContext)), GetTertiaryAddress(GetServices(buildContext)), GetQuaternaryAddress(GetServices(buildContext)));
 				}
 				if (GetLampInfo(ellipse) != null)
 				{
@@ -228,7 +230,7 @@ namespace Graphics.EllipseBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetSourceAddress(object services)
 		{
-			return ((BuildServices.HmiServiceContainer)services).SourceAddressService();
+			return ((BuildServices.HmiServiceContainer)services).RegisterTableService();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

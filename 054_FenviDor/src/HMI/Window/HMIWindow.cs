@@ -43,7 +43,11 @@ namespace FenviDor.HMI.Window
         [EnumMember(Value = "SlowIn")]
         SlowIn,
         [EnumMember(Value = "SlowOut")]
-        SlowOut
+        SlowOut,
+        [EnumMember(Value = "LocatingAppearance")]
+        LocatingAppearance,
+        [EnumMember(Value = "PreviewLocatingAppearance")]
+        PreviewLocatingAppearance
     }
 
     [DataContract(Name = "HMIWindowExecuteType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
