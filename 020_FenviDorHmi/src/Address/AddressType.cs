@@ -36,6 +36,8 @@ namespace FenviDor.Hmi.Address
         FromStation,
         DeviceAddress,
         // Read by 017's struct tag library (an angle takes word registers only).
-        Angle
+        Angle,
+        // Read by 008's AddressViewModel (a macro label keeps the data type chosen on its source).
+        Macro
     }
 }

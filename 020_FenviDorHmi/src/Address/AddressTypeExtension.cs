@@ -55,6 +55,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.DeviceAddress;
                 case AddressType.Angle:
                     return Dto.AddressTypeDto.Angle;
+                case AddressType.Macro:
+                    return Dto.AddressTypeDto.Macro;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -108,6 +110,8 @@ namespace FenviDor.Hmi.Address
                     return AddressType.DeviceAddress;
                 case Dto.AddressTypeDto.Angle:
                     return AddressType.Angle;
+                case Dto.AddressTypeDto.Macro:
+                    return AddressType.Macro;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

@@ -68,7 +68,10 @@ namespace FenviDor.Models.HMI
         DeviceAddress,
 
         [EnumMember(Value = nameof(Angle))]
-        Angle
+        Angle,
+
+        [EnumMember(Value = nameof(Macro))]
+        Macro
     }
 
     /// <summary>
