@@ -26,7 +26,9 @@ namespace FenviDor.Hmi.Device {
     /// <summary>A panel with the drop-down screen region (InitializationTaskForWindow); read by name from the device index.</summary>
     Regional,
     // A simulated panel (read by 058's ExtendedPropertyViewModel, which then shows no operation tips).
-    SimulatorType
+    SimulatorType,
+    // The panel kind whose window effects 008's window builder writes (flag bits 8 and 9).
+    TKD
   }
 
   public enum KeyboardType {
@@ -53,7 +55,10 @@ namespace FenviDor.Hmi.Device {
   public enum ModeType {
     Master, Slave,
     // Read by 013's Ethernet and Internet PLC models (the local ports they leave out of the alias list).
-    Serial, HMI
+    Serial, HMI,
+    // A driver mode of the controller catalogue (read by 056's NetServiceDetailsViewModel: the
+    // word order of its first register).
+    Source_Station
   }
 
   public enum RetryType {
