@@ -175,15 +175,15 @@ namespace FenviDor.HMI
                     {
                         switch (conflictPara.Solution)
                         {
-                            case GraphConflictSolution.Replace:
+                            case GraphConflictSolution.CopySourceToDest:
                                 // Replace overwrites the existing graphic in place and returns it
                                 // as the result instead of making a copy.
                                 item.Graphs[0].ReplaceAndSave(_graph);
                                 Graph = item.Graphs[0];
                                 break;
-                            case GraphConflictSolution.Rename:
+                            case GraphConflictSolution.RenameSource:
                                 break;
-                            case GraphConflictSolution.Skip:
+                            case GraphConflictSolution.AbortSource:
                                 break;
                             case GraphConflictSolution.Retry:
                                 break;
