@@ -13,8 +13,8 @@ namespace FenviDor.Hmi.Options
     {
         bool UsePipelineBlockAnimation { get; }
 
-        bool ShowPublicWindowShadow { get; }
+        bool ShowPublicWindowShadow { get; set; }
 
-        bool ShowBackgroundWindowShadow { get; }
+        bool ShowBackgroundWindowShadow { get; set; }
     }
 }

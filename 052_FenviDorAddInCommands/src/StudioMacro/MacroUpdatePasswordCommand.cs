@@ -37,7 +37,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             updateMacroPasswordMenuItem.Click +=
                 (sender, e) =>
                 {
-                    MacroService.UpdateMacroPassword();
+                    MacroService.SetMarcoPassword(FenviDor.Hmi.Macro.MacroType.CommonMacro);
                 };
 
             builds.Add(updateMacroPasswordMenuItem);

@@ -36,7 +36,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
                 (sender, e) =>
                 {
                     // Runs after the checkable item has toggled IsChecked, and with it IsUse.
-                    MacroService.IsUseMacroPassword();
+                    MacroService.SetMarcoPassword(FenviDor.Hmi.Macro.MacroType.CommonMacro);
                 };
 
             builds.Add(useMacroPasswordMenuItem);
