@@ -152,7 +152,7 @@ namespace GraphicsConversion
         public static Tuple<GraphicsType, IGraphParamGenerator> CreateRectGraphItem(this object aRect, Vector worldOrigin,object defaultStyleInfo)
         {
             var rect = (RectangleInfo)aRect;
-            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.GraphicsType_Rect,
+            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Rectangle,
                                 new RectGraphItem(GalleryService.CreateDrawPrm(rect.NormalInfo.Fill, rect.NormalInfo.BorderStyle, rect.NormalInfo.Shadow, rect.NormalInfo.Radius, rect.NormalInfo.Rotate, null,
                                 (GraphStateInfo)defaultStyleInfo, rect.NormalInfo.BorderStyle.LineCanChanged, rect.NormalInfo.Fill.FillCanChanged),
                              GraphicsLayout.PositionExtensions.GetNativeRectOffset(rect.NormalInfo.Position, worldOrigin)));

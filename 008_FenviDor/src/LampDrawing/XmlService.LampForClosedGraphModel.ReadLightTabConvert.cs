@@ -20,7 +20,7 @@ namespace LampDrawing
 		(
 		 this object model,
 		 object buildContext,
-		 DataType dataType = DataType.qWord
+		 DataType dataType = DataType.QWord
 		)
 		{
 			var localDevice = (ILocalDevice) GetLocalDevice16

@@ -73,8 +73,8 @@ namespace PieBuilders
                 {
                     // NotVisible stores a null condition instead of building one; any other
                     // visibility type builds the condition from VisibilityInfo.
-                    result._graph._graph._dsp = (CondCtrl)(model.DisplayInfo.VisibilityType == VisibilityType.NotVisible ? null :
-                        ConditionControlBuilder.BuildVisibilityCondition(model.DisplayInfo.VisibilityInfo, services.GraphicsService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
+                    result._graph._graph._dsp = (CondCtrl)(model.DisplayInfo.VisibilityType == VisibilityType.Always ? null :
+                        ConditionControlBuilder.BuildVisibilityCondition(model.DisplayInfo.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                 }
 
                 if (model.LampInfo != null)
@@ -93,7 +93,7 @@ namespace PieBuilders
 
                 if (model.DynamicGraphInfo != null)
                 {
-                    result._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo, services.GraphicsService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    result._graph._graph._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                     if (result._graph._graph._dyna != null)
                     {
                         // Rotation position bits are packed into the dynamic graph's flag only

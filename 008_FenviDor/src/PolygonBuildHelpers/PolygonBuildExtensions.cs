@@ -39,7 +39,7 @@ namespace PolygonBuildHelpers
         {
           // A VisibilityType of None stores a null condition, meaning the shape is always shown.
           // Without DisplayInfo, _dsp is never assigned and keeps its default.
-          result._graph._graph._dsp = (FenviDor.Build.Common.Structs.CondCtrl)(GetVisibilityType(GetDisplayInfo(polygon)) == FenviDor.Hmi.Components.Graphicses.VisibilityType.None ? null : CreateDisplayCondition(GetVisibilityInfo(GetDisplayInfo(polygon)), GetAddressTable(GetServices(buildContext)), GetDeviceService(GetServices(buildContext)), GetTagTable(GetServices(buildContext)), GetValueSource(GetServices(buildContext)), GetFormatSource(GetServices(buildContext))));
+          result._graph._graph._dsp = (FenviDor.Build.Common.Structs.CondCtrl)(GetVisibilityType(GetDisplayInfo(polygon)) == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always ? null : CreateDisplayCondition(GetVisibilityInfo(GetDisplayInfo(polygon)), GetAddressTable(GetServices(buildContext)), GetDeviceService(GetServices(buildContext)), GetTagTable(GetServices(buildContext)), GetValueSource(GetServices(buildContext)), GetFormatSource(GetServices(buildContext))));
         }
 
         if (GetLampInfo(polygon) != null)
@@ -227,7 +227,7 @@ namespace PolygonBuildHelpers
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal static object GetAddressTable(object a)
     {
-      return ((BuildServices.HmiServiceContainer)a).AddressTable();
+      return ((BuildServices.HmiServiceContainer)a).RegisterTableService();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -28,6 +28,8 @@ using PenStyleConversion;
 using RotateConverters;
 using RotationEncoding;
 using ShadowFactories;
+using TRotate = FenviDor.Build.Common.Structs.TRotate;
+using TShadow = FenviDor.Build.Common.Structs.TShadow;
 
 namespace Torvoto.Pie.Graphics
 {
@@ -67,7 +69,7 @@ namespace Torvoto.Pie.Graphics
                     DisplaySettingModel display = (DisplaySettingModel)sector.DisplayInfo;
                     // Visibility type None leaves the condition null, so the runtime treats the
                     // shape as always visible.
-                    i._graph._graph._dsp = (CondCtrl)(display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.None
+                    i._graph._graph._dsp = (CondCtrl)(display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always
                         ? null
                         : ConditionControlBuilder.BuildVisibilityCondition(display.VisibilityInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                 }
