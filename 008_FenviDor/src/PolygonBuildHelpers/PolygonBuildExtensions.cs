@@ -293,7 +293,7 @@ namespace PolygonBuildHelpers
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal static object CreateDynaGraphControl(object a, object b, object c, object f, object g, object i)
     {
-      return DynaGraphs.DynaGraphBuilder.BuildDynaGraph(a, b, c, f, g, i);
+      return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)a, b, c, f, g, i);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

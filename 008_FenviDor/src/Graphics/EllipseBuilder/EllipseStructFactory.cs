@@ -296,7 +296,7 @@ namespace Graphics.EllipseBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object CreateDynaGraphCtrl(object dynamicGraph, object sourceAddress, object deviceHandle, object addressLabels, object tagLibrary, object sessionCache)
 		{
-			return DynaGraphs.DynaGraphBuilder.BuildDynaGraph(dynamicGraph, sourceAddress, deviceHandle, addressLabels, tagLibrary, sessionCache);
+			return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)dynamicGraph, sourceAddress, deviceHandle, addressLabels, tagLibrary, sessionCache);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
