@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Caliburn.Micro;
 using Torvoto.Annotations;
+using FenviDor.Hmi;
 using FenviDor.Hmi.Common;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
@@ -391,7 +392,7 @@ namespace FenviDor.HMI.ImportExport
                     Id = alertAndEventItem.Id.ToString()
                 };
                 //判断当文本库引用还是用户自定义
-                if (alertAndEventItem.UsingType == TextUsingType.Referenced)
+                if (alertAndEventItem.UsingType == TextUsingType.TextLib)
                 {
                     //文本库
                     var list = HmiServices.ProjectService.CurrentProject.Services.TextLibService.GetLanguageTextsByTextItemGuid(alertAndEventItem.TextItemID, alertAndEventItem.TextItemStatusID)?.ToList();
@@ -491,7 +492,7 @@ namespace FenviDor.HMI.ImportExport
             var result = new AlertAndEventActionInfo();
             // The macro and popup window cells are empty unless the action uses them.
             result.Macro = action.IsMacro ? HmiServices.ProjectService.CurrentProject.Services.MacroService.GetMacroName(action.MacroID) : string.Empty;
-            result.PopupWindow = action.IsPopupWindow ? WindowsNumberCollection.Fetch(WindowType.HmiWindow).Value(action.WindowId) : string.Empty;
+            result.PopupWindow = action.IsPopupWindow ? WindowsNumberCollection.Fetch(WindowType.Basic).Value(action.WindowId) : string.Empty;
             result.IsBitAddress = action.IsBitAddr ? "Yes" : "No";
             if (action.IsBitAddr)
             {
