@@ -125,6 +125,7 @@ namespace FenviDor.Hmi
                 case DataType.Bits: return DataTypeDto.Bits;
                 case DataType.STRUCT: return DataTypeDto.STRUCT;
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
+                case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -240,6 +241,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.Bits: return DataType.Bits;
                 case DataTypeDto.STRUCT: return DataType.STRUCT;
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
+                case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

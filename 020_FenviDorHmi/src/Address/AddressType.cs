@@ -32,18 +32,12 @@ namespace FenviDor.Hmi.Address
         // Read by 018's recipe-transfer switch action (its PLC and notice addresses).
         PlcHardwareAddress,
         NoticeHardwareAddress,
-        // Read by 027's MQTT dialog
-        Auto,
-        Variable,
-        AddressOnly,
-        Global,
-        JumpStation,
+        // Read by 027's MQTT dialog (a monitor point's kind in two of its versions' type checks)
         FromStation,
-        VariableAddress,
         DeviceAddress,
-        ExpressionType,
-        Device,
         // Read by 017's struct tag library (an angle takes word registers only).
-        Angle
+        Angle,
+        // Read by 008's AddressViewModel (a macro label keeps the data type chosen on its source).
+        Macro
     }
 }

@@ -61,30 +61,17 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(NoticeHardwareAddress))]
         NoticeHardwareAddress,
-        // Read by 027's MQTT dialog
-        [EnumMember(Value = nameof(Auto))]
-        Auto,
-        [EnumMember(Value = nameof(Variable))]
-        Variable,
-        [EnumMember(Value = nameof(AddressOnly))]
-        AddressOnly,
-        [EnumMember(Value = nameof(Global))]
-        Global,
-        [EnumMember(Value = nameof(JumpStation))]
-        JumpStation,
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(FromStation))]
         FromStation,
-        [EnumMember(Value = nameof(VariableAddress))]
-        VariableAddress,
         [EnumMember(Value = nameof(DeviceAddress))]
         DeviceAddress,
-        [EnumMember(Value = nameof(ExpressionType))]
-        ExpressionType,
-        [EnumMember(Value = nameof(Device))]
-        Device,
 
         [EnumMember(Value = nameof(Angle))]
-        Angle
+        Angle,
+
+        [EnumMember(Value = nameof(Macro))]
+        Macro
     }
 
     /// <summary>
@@ -458,12 +445,15 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bits))]
         Bits,
-        // Read by 027's MQTT dialog
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         [EnumMember(Value = nameof(STRUCT))]
         STRUCT,
 
         [EnumMember(Value = nameof(ByteWordDWordReal))]
         ByteWordDWordReal,
+
+        [EnumMember(Value = nameof(ReverseLocalWord))]
+        ReverseLocalWord,
     }
 
     /// <summary>
