@@ -27,17 +27,17 @@ namespace FenviDor.Components.DataSource
         {
             var models =
                 HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(
-                    WindowType.HmiWindow)
+                    WindowType.Basic)
                     .OrderBy(t => t.Settings.Id);
 
             foreach (IWindowInformation model in models)
             {
                 IWindowSettings settings = model.Settings;
 
-                // The full name is built with StringParser.Parse so resource placeholders in it
+                // The full name is built with the program's string parser so resource placeholders in it
                 // resolve to localized text.
                 Items.Add(new NameValuePair(settings.UniqueId,
-                    settings.GetFullName(StringParser.Parse)));
+                    settings.GetFullName(Fs.StringParser)));
             }
         }
     }

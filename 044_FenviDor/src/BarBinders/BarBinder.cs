@@ -1,4 +1,5 @@
 using BarViewModels;
+using BarViewModel = BarViewModels.BarViewModel;
 using FenviDor.Components.Parts.BarPart;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;

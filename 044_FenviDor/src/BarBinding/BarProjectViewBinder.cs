@@ -1,5 +1,6 @@
 using System.Windows;
 using BarViewModels;
+using BarViewModel = BarViewModels.BarViewModel;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.Project;

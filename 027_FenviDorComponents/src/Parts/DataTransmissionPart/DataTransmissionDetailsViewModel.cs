@@ -4,6 +4,7 @@ using FenviDor.View;
 using FenviDor.Model;
 using FenviDor.Locating;
 using FenviDor.Services.Fs;
+using StringParser = FenviDor.Services.Fs.StringParser;
 using Caliburn.Micro;
 using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart;
 using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.Notice;

@@ -9,6 +9,7 @@ using System.Windows;
 using FenviDor.Models;
 using Csla.Core;
 using Torvoto.Presentation.Services;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 using FenviDor.Components;
 
 namespace FenviDor.Components.Parts.LocusPart

@@ -29,6 +29,7 @@ using FenviDor.HMI;
 using FenviDor.Project;
 using FenviDor.View;
 using MessageService = Torvoto.Presentation.Services.MessageService;
+using BindingLanguageInfo = FenviDor.Components.Parts.SwitchChangePart.BindingLanguageInfo;
 
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {

@@ -25,7 +25,7 @@ namespace FenviDor.Components.Parts.MeterPart.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
-            this.Items.Add(new NameValuePair(ValuesType.Const, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}")));
+            this.Items.Add(new NameValuePair(ValuesType.Constant, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}")));
             this.Items.Add(new NameValuePair(ValuesType.Variables, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}")));
         }
     }
