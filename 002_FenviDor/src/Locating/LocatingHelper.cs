@@ -141,7 +141,7 @@ namespace FenviDor.Locating
         }
 
         public static Task LocateOnViewAttached(
-            [NotNull] LocatingContext locatingContext,
+            [NotNull] this LocatingContext locatingContext,
             CancellationToken token,
             [NotNull] Action<Error> errorCallback,
             [NotNull] object viewModel)

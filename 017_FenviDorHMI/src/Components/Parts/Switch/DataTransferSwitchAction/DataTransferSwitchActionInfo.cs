@@ -391,9 +391,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
                 else
                 {
                     target.AddOutValueAndSyncData(context, SourceAddressProperty,
-                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService), target.DeviceService, target.AddressLabelService, DataTypeCase.Bit, true, true));
+                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, DataType.Word), target.DeviceService, target.AddressLabelService, DataTypeCase.Bit, true, true));
                     target.AddOutValueAndSyncData(context, TargetAddressProperty,
-                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService), target.DeviceService, target.AddressLabelService, DataTypeCase.Bit, true, true));
+                        target._resolver.Resolve<NewAddressInfo>().Load(AddressData.CreateWord(target.DeviceService, DataType.Word), target.DeviceService, target.AddressLabelService, DataTypeCase.Bit, true, true));
                 }
             }
         }

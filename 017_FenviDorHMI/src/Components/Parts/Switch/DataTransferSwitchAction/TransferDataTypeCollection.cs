@@ -30,8 +30,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.DataTransferSwitchAction
         /// </summary>
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(TransferDataType.Word, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Ints}")));
-            Items.Add(new NameValuePair(TransferDataType.DWord, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_LongInts}")));
+            Items.Add(new NameValuePair(TransferDataType.Int, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Ints}")));
+            Items.Add(new NameValuePair(TransferDataType.LongInt, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_LongInts}")));
             Items.Add(new NameValuePair(TransferDataType.Float, ICSharpCode.Core.StringParser.Parse("${res:HMI_PLCSetting_Floats}")));
         }
     }

@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
           KeyboardFuncActionView.Model = Model.KeyboardFunc;
           ActivateItem(KeyboardFuncActionView);
           break;
-        case SwitchFunctionType.RunMacro:
+        case SwitchFunctionType.Macro:
           MacroSelectorView = _resolver.Resolve<FenviDor.Hmi.Components.Common.Macro.MacroSelectorViewModel>();
           MacroSelectorView.SelectedMacro = Model.MacroFunc.Macro;
           // The macro selector has no model of its own, so its selection is copied back into the
@@ -130,7 +130,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
         {
           // The handler is removed only on OK while the function is still RunMacro. Selectors made
           // earlier for other switches keep theirs.
-          if (Model?.Function == SwitchFunctionType.RunMacro && MacroSelectorView != null)
+          if (Model?.Function == SwitchFunctionType.Macro && MacroSelectorView != null)
             MacroSelectorView.PropertyChanged -= MacroSelectorView_PropertyChanged;
           _transaction.Commit();
         }

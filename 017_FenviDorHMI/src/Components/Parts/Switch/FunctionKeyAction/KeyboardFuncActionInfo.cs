@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
 
       // Values are copied with property checks bypassed, so no rule runs on a half-loaded object.
       // The rules are then run once over the complete state below.
-      using (((DataModelBase<KeyboardFuncActionInfo,KeyboardFuncActionData>) this).BypassPropertyChecks)
+      using (BypassPropertyChecks)
       {
         KeyboardFuncType = data.KeyboardFuncType;
         Key = data.Key;
@@ -105,7 +105,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
     }
 
     /// <summary>
-    /// A key is required only when the function type is KeyboardFunc. For any other type the key is
+    /// A key is required only when the function type is Unicode. For any other type the key is
     /// ignored and never reported.
     /// </summary>
     private class KeyRule : PropertyRule
@@ -123,7 +123,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
       {
         
                 var target = (KeyboardFuncActionInfo) context.Target;
-                if (target.KeyboardFuncType != SwitchKeyboardFuncType.KeyboardFunc)
+                if (target.KeyboardFuncType != SwitchKeyboardFuncType.Unicode)
                     return;
 
                 // Null and the empty string both count as no key chosen.

@@ -38,16 +38,16 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
         private void DataPortal_Fetch()
         {
             
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.TouchCalibration, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.TouchCalibration}")));
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ImportExport, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ImportExport}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.TouchCalibrationIsEnabled, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.TouchCalibration}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ImportExportIsEnabled, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ImportExport}")));
                 
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ExtendedMemory, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ExtendedMemory}")));
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearEvents, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ClearEvents}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ExtendedMemoryIsEnabled, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ExtendedMemory}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearEventsIsEnabled, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.ClearEvents}")));
             // These three use short resource keys, unlike the entries above.
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearAllFormulas,StringParser.Parse("${res:ClearAllFormula}") ));
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearRw, StringParser.Parse("${res:ClearRw}")));
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearAllHistoryData, StringParser.Parse("${res:ClearAllHistoryData}")));
-            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.SpecifiedFile, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.SpecifiedFile}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearAllFormulaIsEnabled,StringParser.Parse("${res:ClearAllFormula}") ));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearRwIsEnabled, StringParser.Parse("${res:ClearRw}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.ClearAllHistoryDataIsEnabled, StringParser.Parse("${res:ClearAllHistoryData}")));
+            Items.Add(new NameValuePair(SwitchPart.SwitchFKeySystemType.SpecifiedFileIsEnabled, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.SpecifiedFile}")));
         }
         #endregion 
     }

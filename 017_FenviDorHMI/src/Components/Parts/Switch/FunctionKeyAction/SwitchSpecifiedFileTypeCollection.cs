@@ -52,7 +52,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction
             }
             // Panel storage is always added, so the list is never empty, even for a panel with no
             // USB port or SD card.
-            Items.Add(new NameValuePair(SwitchSpecifiedFileType.CommonFile, StringParser.Parse("${res:FenviDor.Components.Parts.VedioMediaPart.MediaFileSources.HMI}")));
+            Items.Add(new NameValuePair(SwitchSpecifiedFileType.HMI, StringParser.Parse("${res:FenviDor.Components.Parts.VedioMediaPart.MediaFileSources.HMI}")));
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
             protected override void Execute(RuleContext context)
             {
                 var target = (WindowOperSwitchActionInfo)context.Target;
-                if (target.FuncType != SwitchWindowFuncType.PopUp
+                if (target.FuncType != SwitchWindowFuncType.Popup
                     && target.FuncType != SwitchWindowFuncType.Close)
                 {
                     return;
@@ -147,17 +147,17 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
         public string GetContent()
         {
             // Summary text is the function name. PopUp and Close add the target window name, and
-            // GoHome adds the home window name. A window missing from the lookup adds only a
+            // BackHome adds the home window name. A window missing from the lookup adds only a
             // trailing space.
             string content = FenviDor.Components.Parts.SwitchPart.SwitchWindowFuncTypeCollection.Fetch().FirstOrDefault(p => p.Key == FuncType)?.Value;
             switch (FuncType)
             {
-                case SwitchWindowFuncType.PopUp:
+                case SwitchWindowFuncType.Popup:
                 case SwitchWindowFuncType.Close:
                     var windowName = WindowsNumberCollection.Fetch().FirstOrDefault(p => p.Key == Window)?.Value;
                     content += $" {windowName}";
                     break;
-                case SwitchWindowFuncType.GoHome:
+                case SwitchWindowFuncType.BackHome:
                     // The home window id comes from the project configuration, not from this
                     // model's Window.
                     var homeId = HmiServices.ProjectService.CurrentProject.Services.GlobalConfigurationService.HomeWindowId;

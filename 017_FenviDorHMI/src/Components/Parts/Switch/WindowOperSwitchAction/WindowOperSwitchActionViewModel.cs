@@ -59,7 +59,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
             }
 
             if (e.PropertyName == WindowOperSwitchActionInfo.FuncTypeProperty.Name &&
-                Model.FuncType == SwitchWindowFuncType.Home)
+                Model.FuncType == SwitchWindowFuncType.BackHome)
             {
                 Model.Window = services.GlobalConfigurationService.HomeWindowId;
             }
@@ -84,7 +84,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
 
             // Repeats the Home rule on load, because no property change fires for a value that was
             // already Home when the dialog opened.
-            if (Model.FuncType == SwitchWindowFuncType.Home)
+            if (Model.FuncType == SwitchWindowFuncType.BackHome)
             {
                 Model.Window = services.GlobalConfigurationService.HomeWindowId;
             }

@@ -13,7 +13,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
 namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 {
     /// <summary>
-    /// Editable model for setting a constant or a string. Encoding is loaded only for StringSetting
+    /// Editable model for setting a constant or a string. Encoding is loaded only for ASCII
     /// and otherwise stays null.
     /// </summary>
     public class ConstSetOperationInfo : DataModelBase<ConstSetOperationInfo, ConstSetOperationData>
@@ -79,7 +79,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                     null, null, FenviDor.Models.HMI.DataTypeCase.CONSTANT,false,"");
                 // For non-string types Encoding is left as it was, which is null on a fresh
                 // instance.
-                if (type== SwitchWordFuncType.StringSetting)
+                if (type== SwitchWordFuncType.ASCII)
                 {
                     Encoding = _resolver.Resolve<EncodingInfo>().Load(data.Encoding);
                     // Keeps the reference to the encoding that was loaded.

@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             EncodingView = _resolver.Resolve<EncodingViewModel>();
             // Turns off the ASCII option in the encoding editor for this screen.
             EncodingView.IsShowAscii = false;
-            // Model.Encoding is null unless the model was loaded as StringSetting.
+            // Model.Encoding is null unless the model was loaded as ASCII.
             EncodingView.Model = Model.Encoding;
             ActivateItem(EncodingView);
             // Runs after both children are set up so the initial word count uses the loaded
@@ -125,12 +125,12 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         }
 
         /// <summary>
-        /// Only StringSetting changes anything. It writes the occupied-word count into the address
+        /// Only ASCII changes anything. It writes the occupied-word count into the address
         /// of the grandparent WordSwitchActionInfo.
         /// </summary>
         public void SetWordCount()
         {
-            if (FuncType == SwitchWordFuncType.StringSetting)
+            if (FuncType == SwitchWordFuncType.ASCII)
             {
                 if (Model.ConstSet == null)
                     return;
