@@ -78,9 +78,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch
                     {
                         Add(_resolver.Resolve<DataTransferSwitchActionInfo>().Load(d as DataTransferSwitchActionData, deviceService, addressLabelService));
                     }
-                    else if (d is FormulaTransferSwitchActionData)
+                    else if (d is RecipeTransferSwitchActionData)
                     {
-                        Add(_resolver.Resolve<FormulaTransferSwitchActionInfo>().Load(d as FormulaTransferSwitchActionData, deviceService, addressLabelService));
+                        Add(_resolver.Resolve<RecipeTransferSwitchActionInfo>().Load(d as RecipeTransferSwitchActionData, deviceService, addressLabelService));
                     }
                     else if (d is RecipeTransferSwitchActionData)
                     {

@@ -115,12 +115,12 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
               KeyboardFunc = _resolver.Resolve<KeyboardFuncActionInfo>().Load(data.KeyboardFunc);
             }
             break;
-          case SwitchFunctionType.MacroFun:
+          case SwitchFunctionType.Macro:
             if (data.MacroFunc != null) {
               MacroFunc = _resolver.Resolve<MacroFunActionInfo>().Load(data.MacroFunc);
             }
             break;
-          case SwitchFunctionType.SystemFunc:
+          case SwitchFunctionType.System:
             if (data.SystemFunc != null) {
               SystemFunc = _resolver.Resolve<SystemFuncActionInfo>().Load(data.SystemFunc);
             }
@@ -186,7 +186,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
             target.AddOutValueAndSyncData(context, SystemFuncProperty, null);
             target.AddOutValueAndSyncData(context, PrintFuncProperty, null);
             break;
-          case SwitchFunctionType.MacroFun:
+          case SwitchFunctionType.Macro:
             target.AddOutValueAndSyncData(context, MacroFuncProperty, target._preMacroFun
                       ?? target._resolver.Resolve<MacroFunActionInfo>().Load(
                            new MacroFunActionData(MacroFunActionDto.Default()))
@@ -200,7 +200,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
             target.AddOutValueAndSyncData(context, SystemFuncProperty, null);
             target.AddOutValueAndSyncData(context, PrintFuncProperty, null);
             break;
-          case SwitchFunctionType.SystemFunc:
+          case SwitchFunctionType.System:
             target.AddOutValueAndSyncData(context, SystemFuncProperty, target._preSystemFun
                       ?? target._resolver.Resolve<SystemFuncActionInfo>().Load(
                            new SystemFuncActionData(SystemFuncActionDto.Default()))
@@ -265,28 +265,28 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
 
           // Key types not listed here add nothing beyond the type name.
           switch (KeyboardFunc.KeyboardFuncType) {
-            case SwitchKeyboardFuncType.SingleKey:
+            case SwitchKeyboardFuncType.Unicode:
               contentStr = contentStr + " " + KeyboardFunc.Key;
               break;
-            case SwitchKeyboardFuncType.CursorDirectionKeys:
+            case SwitchKeyboardFuncType.MoveCursor:
               var cursorStr = FenviDor.Components.Parts.SwitchPart.SwitchCursorDirectionCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.CursorDirection)?.Value;
 
               contentStr = contentStr + " " + cursorStr;
               break;
-            case SwitchKeyboardFuncType.TextSelectionKeys:
+            case SwitchKeyboardFuncType.SelectText:
               var textSelectStr = FenviDor.Components.Parts.SwitchPart.SwitchTextSelectionTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.TextSelectionType)?.Value;
 
               contentStr = contentStr + " " + textSelectStr;
               break;
-            case SwitchKeyboardFuncType.TextManipulationKeys:
+            case SwitchKeyboardFuncType.ManipulateText:
               var txtManipulateStr = FenviDor.Components.Parts.SwitchPart.SwitchTextManipulationTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.TextManipulationType)?.Value;
 
               contentStr = contentStr + " " + txtManipulateStr;
               break;
-            case SwitchKeyboardFuncType.KatakanaHiraganaKeys:
+            case SwitchKeyboardFuncType.MapKeyboard:
               var katakanaHiraganaMapStr = FenviDor.Components.Parts.SwitchPart.SwitchMapKeyboardFunctionCollection
                 .Fetch().FirstOrDefault(p => p.Key == KeyboardFunc.MapKeyboardFunction)?.Value;
 
@@ -294,14 +294,14 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
               break;
           }
           break;
-        case SwitchFunctionType.MacroFun:
+        case SwitchFunctionType.Macro:
           // Reads the macro name from the current project's macro service, so the summary depends
           // on the open project.
           var macroStr = HmiServices.ProjectService.CurrentProject.Services.MacroService.GetMacroName(MacroFunc.Macro);
 
           contentStr = funcTypeStr + " " + macroStr;
           break;
-        case SwitchFunctionType.SystemFunc:
+        case SwitchFunctionType.System:
           var systemTypeStr = SwitchFKeySystemTypeCollection.Fetch()
             .FirstOrDefault(p => p.Key == SystemFunc.SwitchFKeySystemType)?.Value;
 
@@ -310,19 +310,19 @@ namespace FenviDor.Hmi.Components.Parts.Switch.FunctionKeyAction {
           // Only these system types add a detail. For other types the text stops at the system
           // type name.
           switch (SystemFunc.SwitchFKeySystemType) {
-            case SwitchFKeySystemType.ExtendedMemory:
+            case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
               var extendedMemoryStr = SwitchExtendedMemoryTypeCollection.Fetch()
                 .FirstOrDefault(p => p.Key == SystemFunc.ExtendedMemoryPath)?.Value;
 
               contentStr = contentStr + " " + extendedMemoryStr;
               break;
-            case SwitchFKeySystemType.ImportExportFiles:
+            case SwitchFKeySystemType.ImportExportIsEnabled:
               var importExportFilesStr = FenviDor.Components.Parts.SwitchPart.SwitchImportExportTypeCollection
                 .Fetch().FirstOrDefault(p => p.Key == SystemFunc.ImportExportType)?.Value;
 
               contentStr = contentStr + " " + importExportFilesStr;
               break;
-            case SwitchFKeySystemType.SpecifyFile:
+            case SwitchFKeySystemType.SpecifiedFileIsEnabled:
               var specifiedFileStr = SwitchSpecifiedFileTypeCollection.Fetch()
                 .FirstOrDefault(p => p.Key == SystemFunc.SpecifiedFilePath)?.Value;
 
