@@ -27,6 +27,7 @@ namespace FenviDor.Tests
             var configs = new Collection<ServiceConfig>
             {
                 new ServiceConfig { ServiceName = "GetCurrentLanguage", ServiceTypeName = "FenviDor.LanguageCodeService, FenviDor", MethodName = "GetCurrentLanguage" },
+                new ServiceConfig { ServiceName = "ProjectService.GetProjectState", ServiceTypeName = "FenviDor.Project.FsProjectService, FenviDor", MethodName = "GetProjectState" },
                 new ServiceConfig { ServiceName = "GetCurrentHMIInfo", ServiceTypeName = "FenviDor.Tests.Configs.HmiConfigSetTests, FenviDor.Tests", MethodName = "CurrentHmiInfo" }
             };
             using (var stream = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ASC.dll")))

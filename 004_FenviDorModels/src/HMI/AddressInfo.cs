@@ -2974,6 +2974,15 @@ namespace FenviDor.Models.HMI
             UnSubscribeRegister();
         }
 
+        /// <summary>
+        /// A recipe address's text follows its recipe's name (AddressFormulaSyncBehavior).
+        /// </summary>
+        protected override void AttachBehaviors()
+        {
+            base.AttachBehaviors();
+            AddBehavior(new AddressFormulaSyncBehavior(this));
+        }
+
         private void Devices_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             // Move is left out because reordering devices does not change whether this address's
