@@ -24,6 +24,7 @@ namespace FenviDorHost
             string folder = Path.GetFullPath(args[0]);
             string manifest = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviDor.addin");
 
+            ServiceTable.Write(typeof(Torvoto.Core.AppService).Assembly, AppDomain.CurrentDomain.BaseDirectory);
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<FenviDor.Options.ICultureOptions>(new HostCultureOptions());
             try
