@@ -6,6 +6,12 @@ namespace Reversible
     {
         public abstract Edit Reverse();
 
+        /// <summary>The edit's display name; an edit that has one overrides it.</summary>
+        public virtual string Name
+        {
+            get { return string.Empty; }
+        }
+
         /// <summary>Takes <paramref name="other"/>, recorded right after this edit, into this edit; false when it can't.</summary>
         public virtual bool MergeWith(Edit other)
         {

@@ -18,6 +18,7 @@ using FenviDor.Hmi.Components;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Services;
 using System.Diagnostics;
+using Switch = FenviDor.GraphicsDesigner.Presentation.Shapes.Switch;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
