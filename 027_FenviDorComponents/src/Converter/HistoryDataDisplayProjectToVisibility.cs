@@ -17,9 +17,9 @@ namespace FenviDor.Components.Converter
             var type = (HistoryDataTableTypes)value;
             switch (type)
             {
-                case HistoryDataTableTypes.DATE:
+                case HistoryDataTableTypes.Date:
                     return Visibility.Hidden;
-                case HistoryDataTableTypes.TIME:
+                case HistoryDataTableTypes.Time:
                     return Visibility.Hidden;
                 case HistoryDataTableTypes.TEXT:
                     return Visibility.Hidden;

@@ -139,38 +139,38 @@ namespace FenviDor.Components.Converter
                 }               
                 else if (paraStr == "HexMax")
                 {
-                    if (type == NumericCharDataType.Hex_16bit)
+                    if (type == NumericCharDataType.Hex16)
                     {
                         result =  65535;
                     }
-                    if (type == NumericCharDataType.Hex_32bit)
+                    if (type == NumericCharDataType.Hex32)
                     {
                         result =  4294967295;
                     }
-                    if (type == NumericCharDataType.Binary_16bit)
+                    if (type == NumericCharDataType.Binary16)
                     {
                         result = 65535;
                     }
-                    if (type == NumericCharDataType.Binary_32bit)
+                    if (type == NumericCharDataType.Binary32)
                     {
                         result = 4294967295;
                     }
                 }
                 else if (paraStr == "HexMin")
                 {
-                    if (type == NumericCharDataType.Hex_16bit)
+                    if (type == NumericCharDataType.Hex16)
                     {
                         result = -65535;
                     }
-                    if (type == NumericCharDataType.Hex_32bit)
+                    if (type == NumericCharDataType.Hex32)
                     {
                         result = -4294967295;
                     }
-                    if (type == NumericCharDataType.Binary_16bit)
+                    if (type == NumericCharDataType.Binary16)
                     {
                         result = -65535;
                     }
-                    if (type == NumericCharDataType.Binary_32bit)
+                    if (type == NumericCharDataType.Binary32)
                     {
                         result = -4294967295;
                     }

@@ -31,10 +31,10 @@ namespace FenviDor.Components.Converter
                         case NumericCharDataType.FixedPoint_16bit_Dec_Symbol:
                         case NumericCharDataType.FixedPoint_32bit_Dec_NoSymbol:
                         case NumericCharDataType.FixedPoint_32bit_Dec_Symbol:
-                        case NumericCharDataType.Hex_16bit:
-                        case NumericCharDataType.Hex_32bit:
-                        case NumericCharDataType.Binary_16bit:
-                        case NumericCharDataType.Binary_32bit:
+                        case NumericCharDataType.Hex16:
+                        case NumericCharDataType.Hex32:
+                        case NumericCharDataType.Binary16:
+                        case NumericCharDataType.Binary32:
                             // Integer, hex and binary types all display with no decimals.
                             result = "F0";
                             break;

@@ -18,7 +18,7 @@ namespace FenviDor.Components.Converter
 				case OperateLogTypes.RowNo:
 					// The row-number column reuses the history table's row-number resource.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}");
-				case OperateLogTypes.Index:
+				case OperateLogTypes.RowNo:
 					// The index column reuses the alert-and-event index resource.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventNormalInfo.EventIndex}");
 				case OperateLogTypes.Date:
@@ -27,7 +27,7 @@ namespace FenviDor.Components.Converter
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_Time}");
 				case OperateLogTypes.UserName:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_UserName}");
-				case OperateLogTypes.OperateLog:
+				case OperateLogTypes.OperLog:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_OperateLog}");
 				case OperateLogTypes.WindowNo:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_WindowNo}");

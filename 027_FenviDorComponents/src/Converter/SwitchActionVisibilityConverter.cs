@@ -22,8 +22,8 @@ namespace FenviDor.Components.Converter
                     switch (funcType)     
                     {
                         case SwitchWindowFuncType.Switch:
-                        case SwitchWindowFuncType.PopWindow:
-                        case SwitchWindowFuncType.CloseWindow:
+                        case SwitchWindowFuncType.Popup:
+                        case SwitchWindowFuncType.Close:
                         case SwitchWindowFuncType.CloseCurWidow:
                         case SwitchWindowFuncType.Addr_BitScale:
                             visibility = Visibility.Visible;

@@ -18,8 +18,8 @@ namespace FenviDor.Components.Converter
                 switch (type)
                 {
                     case SwitchWindowFuncType.Switch:
-                    case SwitchWindowFuncType.PopWindow:
-                    case SwitchWindowFuncType.CloseWindow:
+                    case SwitchWindowFuncType.Popup:
+                    case SwitchWindowFuncType.Close:
                     case SwitchWindowFuncType.CloseCurWidow:
                         // The window-switching types keep the default Visible.
                         break;

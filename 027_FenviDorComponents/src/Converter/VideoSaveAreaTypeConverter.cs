@@ -26,7 +26,7 @@ namespace FenviDor.Components.Converter
             {
                 // Comparison is done on the underlying integers, so any value with the same number
                 // counts as a match.
-                if ((int)btnValue == (int)VideoSaveAreaType.Sd)
+                if ((int)btnValue == (int)VideoSaveAreaType.SD)
                 {
                     return true;
                 }
@@ -34,7 +34,7 @@ namespace FenviDor.Components.Converter
             }
             else if (parameter.ToString() == "USB1")
             {
-                if ((int)btnValue == (int)VideoSaveAreaType.Usb1)
+                if ((int)btnValue == (int)VideoSaveAreaType.USB1)
                 {
                     return true;
                 }
@@ -42,7 +42,7 @@ namespace FenviDor.Components.Converter
             }
             else if(parameter.ToString()=="USB2")
             {
-                if((int)btnValue==(int)VideoSaveAreaType.Usb2)
+                if((int)btnValue==(int)VideoSaveAreaType.USB2)
                 {
                     return true;
                 }
@@ -50,7 +50,7 @@ namespace FenviDor.Components.Converter
             }
             else if(parameter.ToString()=="USB3")
             {
-                if((int)btnValue==(int)VideoSaveAreaType.Usb3)
+                if((int)btnValue==(int)VideoSaveAreaType.USB3)
                 {
                     return true;
                 }
@@ -58,7 +58,7 @@ namespace FenviDor.Components.Converter
             }
             else if(parameter.ToString()=="USB4")
             {
-                if((int)btnValue==(int)VideoSaveAreaType.Usb4)
+                if((int)btnValue==(int)VideoSaveAreaType.USB4)
                 {
                     return true;
                 }
@@ -78,35 +78,35 @@ namespace FenviDor.Components.Converter
             {
                 if ((bool)IsChecked)
                 {
-                    return VideoSaveAreaType.Sd;
+                    return VideoSaveAreaType.SD;
                 }
             }
             else if(parameter.ToString() == "USB1")
             {
                 if ((bool)IsChecked)
                 {
-                    return VideoSaveAreaType.Usb1;
+                    return VideoSaveAreaType.USB1;
                 }
             }
             else if(parameter.ToString() == "USB2")
             {
                 if ((bool)IsChecked)
                 {
-                    return VideoSaveAreaType.Usb2;
+                    return VideoSaveAreaType.USB2;
                 }
             }
             else if (parameter.ToString() == "USB3")
             {
                 if ((bool)IsChecked)
                 {
-                    return VideoSaveAreaType.Usb3;
+                    return VideoSaveAreaType.USB3;
                 }
             }
             else if (parameter.ToString() == "USB4")
             {
                 if ((bool)IsChecked)
                 {
-                    return VideoSaveAreaType.Usb4;
+                    return VideoSaveAreaType.USB4;
                 }
             }
 

@@ -25,7 +25,7 @@ namespace FenviDor.Components.DataSource
         {
             var models =
                 HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager.GetWindows(
-                    WindowType.KeyboardWindow)
+                    WindowType.Keyboard)
                     .OrderBy(t => t.Settings.Id);
 
 

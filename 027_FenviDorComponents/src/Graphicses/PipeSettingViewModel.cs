@@ -20,7 +20,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         private readonly List<ArrowStyleClass> _ArrowStyleList = new List<ArrowStyleClass>
         {
-            new ArrowStyleClass{ArrowStyleContent = "》》》》",ArrowStyleType = PipeFlowArrowStyleType.大箭头}
+            new ArrowStyleClass{ArrowStyleContent = "》》》》",ArrowStyleType = PipeFlowArrowStyleType.Arrow}
         };
         #endregion
 

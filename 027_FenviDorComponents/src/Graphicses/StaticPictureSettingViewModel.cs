@@ -36,7 +36,7 @@ namespace FenviDor.Components.Graphicses
             {
                 // Rotation is offered only when IsAllPictures is set and the picture does not come
                 // from the graphic library.
-                this._dynamicGraphWithControlViewModel = new DynamicGraphViewModel(this.Model.DynamicGraphInfo, true) { CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicLibrary };
+                this._dynamicGraphWithControlViewModel = new DynamicGraphViewModel(this.Model.DynamicGraphInfo, true) { CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicsLibrary };
                 this.Items.Add(this._dynamicGraphWithControlViewModel);
                 this.Items.Add(new DisplaySettingViewModel(this.Model.DisplaySetting));
             }
@@ -70,17 +70,17 @@ namespace FenviDor.Components.Graphicses
             }
             if (e.PropertyName == string.Empty || e.PropertyName == StaticPictureNormalInfo.IsAllPicturesProperty.Name)
             {
-                this._dynamicGraphWithControlViewModel.CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicLibrary;
+                this._dynamicGraphWithControlViewModel.CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicsLibrary;
             }
             if (e.PropertyName == string.Empty || e.PropertyName == StaticPictureNormalInfo.PictureOriginProperty.Name)
             {
                 // Switching to a graphic library picture clears any rotation control already set,
                 // since rotation cannot be offered for that origin.
-                if (this.Model.NormalInfo.PictureOrigin == PictureOriginType.GraphicLibrary && this.Model.DynamicGraphInfo.IsControlRotate)
+                if (this.Model.NormalInfo.PictureOrigin == PictureOriginType.GraphicsLibrary && this.Model.DynamicGraphInfo.IsControlRotate)
                 {
                     this.Model.DynamicGraphInfo.IsControlRotate = false;
                 }
-                this._dynamicGraphWithControlViewModel.CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicLibrary;
+                this._dynamicGraphWithControlViewModel.CanRotate = this.Model.NormalInfo.IsAllPictures && this.Model.NormalInfo.PictureOrigin != PictureOriginType.GraphicsLibrary;
             }
         }
         

@@ -602,7 +602,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 	            LiveFontInfo = FontInfo.CreateAsChild();
 	            LiveFontInfo.FontSize = 8d;
 	            LiveShowTime = false;
-	            LiveTimeFormat = TrendChartTimeFormat.HHmmss;
+	            LiveTimeFormat = TrendChartTimeFormat.Hour_Min_Sec;
 	            LiveShowDate = false;
 	            LiveDateFormat = DateFormatType.Short;
 	            LiveDateSeparator = DateSeparatorType.SquigglyLine;
@@ -665,7 +665,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 				// 实时显示时间
 				diskCurveScaleInfoDto.LiveShowTime = false;
 				// 实时时间格式
-				diskCurveScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.HHmmss;
+				diskCurveScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.Hour_Min_Sec;
 				// 实时显示日期
 				diskCurveScaleInfoDto.LiveShowDate = false;
 				// 实时显示日期格式

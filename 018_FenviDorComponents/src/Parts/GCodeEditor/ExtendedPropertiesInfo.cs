@@ -409,7 +409,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
         var info = t.Target as ExtendedPropertiesInfo;
         // The position address is required only when saving is on and LocationType is Register.
         // Any other location type leaves it unchecked.
-        if (info.UseFileSaveAs && info.LocationType == CSVExportLocationType.Register)
+        if (info.UseFileSaveAs && info.LocationType == CSVExportLocationType.RegisterLocation)
         {
           if (info.PositionAddress == null
             || info.PositionAddress.DeviceId == Guid.Empty

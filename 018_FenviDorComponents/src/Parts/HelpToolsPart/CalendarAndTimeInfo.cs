@@ -229,7 +229,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             var dateSeparatorChar = '\0';
             switch (CalendarAndTimeNormalInfo.DateSeparator)
             {
-                case DateSeparator.Dots:
+                case DateSeparator.Dot:
                     dateSeparatorChar = '.';
                     break;
                 case DateSeparator.HyphenAndHyphen:

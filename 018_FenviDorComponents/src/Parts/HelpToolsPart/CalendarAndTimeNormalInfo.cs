@@ -567,7 +567,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 HourPinWidth = 4;
                 MinutePinWidth = 4;
                 SecondPinWidth = 4;
-                CalenderTimeSourceSelect = CalenderTimeSourceType.System;
+                CalenderTimeSourceSelect = CalenderTimeSourceType.SystemTime;
                 // A register address object is created even though the default source is the
                 // system clock. The address rule and Save can then rely on it being non-null. It
                 // is fixed as a writable UInt16 whose data type is hidden from the user.

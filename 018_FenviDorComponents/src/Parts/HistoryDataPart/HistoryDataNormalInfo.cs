@@ -922,8 +922,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 IsUseDisplayTitle = true;
                 IsUseLable = true;
                 IsUseFontFit = true;
-                HistoryDataSortOrder = HistoryDataSortOrder.Increment;
-                HistoryDataDateFormat = HistoryDataDateFormat.YearMonthDay;
+                HistoryDataSortOrder = HistoryDataSortOrder.Ascending;
+                HistoryDataDateFormat = HistoryDataDateFormat.Year_Month_Date;
                 RowSpace = 5;
                 ColumnSpace = 10;
                 HistoryDataTableCollection = HistoryDataTableCollection.CreateAsChild();

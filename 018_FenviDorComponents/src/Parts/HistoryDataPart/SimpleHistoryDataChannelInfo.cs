@@ -354,7 +354,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 										   // The address is required only when calculation is on
 										   // and the offset comes from an address. Without that,
 										   // the default empty address is allowed.
-										   if (thisModel.UseCalculate == true && thisModel.ZoomOffsetValueType == NumericCharValueType.Address && string.IsNullOrEmpty(thisModel.ZoomOffsetAddress.Abbreviation))
+										   if (thisModel.UseCalculate == true && thisModel.ZoomOffsetValueType == NumericCharValueType.Variable && string.IsNullOrEmpty(thisModel.ZoomOffsetAddress.Abbreviation))
 										   {
 											   t.AddErrorResult(AddressChecker.GetAddressReferenceIsRequired());
 										   }
@@ -371,7 +371,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 										   var thisModel = (SimpleHistoryDataChannelInfo)t.Target;
 										   // The same rule as the offset address applies, gated by
 										   // the gain value type.
-										   if (thisModel.UseCalculate == true && thisModel.ZoomGainValueType == NumericCharValueType.Address && string.IsNullOrEmpty(thisModel.ZoomGainAddress.Abbreviation))
+										   if (thisModel.UseCalculate == true && thisModel.ZoomGainValueType == NumericCharValueType.Variable && string.IsNullOrEmpty(thisModel.ZoomGainAddress.Abbreviation))
 										   {
 											   t.AddErrorResult(AddressChecker.GetAddressReferenceIsRequired());
 										   }
@@ -388,7 +388,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 										   var thisModel = (SimpleHistoryDataChannelInfo)t.Target;
 										   // String channels have no numeric limits, so a missing
 										   // limit address is ignored for them.
-										   if (thisModel.DataType != DataType.String && thisModel.MinValueType == NumericCharValueType.Address &&
+										   if (thisModel.DataType != DataType.String && thisModel.MinValueType == NumericCharValueType.Variable &&
 											   string.IsNullOrEmpty(thisModel.MinValueAddress.Abbreviation))
 										   {
 											   t.AddErrorResult(AddressChecker.GetAddressReferenceIsRequired());
@@ -404,7 +404,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 									   t =>
 									   {
 										   var thisModel = (SimpleHistoryDataChannelInfo)t.Target;
-										   if (thisModel.DataType != DataType.String && thisModel.MaxValueType == NumericCharValueType.Address &&
+										   if (thisModel.DataType != DataType.String && thisModel.MaxValueType == NumericCharValueType.Variable &&
 											   string.IsNullOrEmpty(thisModel.MaxValueAddress.Abbreviation))
 										   {
 											   t.AddErrorResult(AddressChecker.GetAddressReferenceIsRequired());
@@ -573,7 +573,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				{
 					if (UseCalculate)
 					{
-						return ZoomGainValueType == NumericCharValueType.Address;
+						return ZoomGainValueType == NumericCharValueType.Variable;
 					}
 				}
 				return false;
@@ -584,7 +584,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				{
 					if (UseCalculate)
 					{
-						return ZoomOffsetValueType == NumericCharValueType.Address;
+						return ZoomOffsetValueType == NumericCharValueType.Variable;
 					}
 				}
 				return false;

@@ -272,7 +272,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 IsUseFontFit = true;
 
                 //记录的先后顺序等
-                SortOrder = SortOrder.NewestFirst;
+                SortOrder = SortOrder.Descending;
                 //默认时间格式设置
                 TimeFormat = TimeFormat.AMOr24;
                 //上下行距默认5像素
@@ -370,7 +370,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 operateLogNormalInfoDto.TableCollection.Insert(0,new OperateLogTableInfoDto
                 {
                     IsUse = false,
-                    OperateLogType = OperateLogTypesDto.Index,
+                    OperateLogType = OperateLogTypesDto.RowNo,
                     TitleDescribeCollection =
                         new Dictionary<int, string>() { { 1, StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}") } }
                 });

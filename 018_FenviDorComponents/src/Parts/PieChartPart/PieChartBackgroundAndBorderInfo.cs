@@ -479,7 +479,7 @@ namespace FenviDor.Components.Parts.PieChartPart
             // Only the library id, source type and name are kept; Image keeps whatever bytes it
             // held before.
             ImageId = graph.Id;
-            ImageSourceType = ImageSourceType.PictureLibrary;
+            ImageSourceType = ImageSourceType.GraphLib;
             ImageDescription = graph.Name;
         }
     }

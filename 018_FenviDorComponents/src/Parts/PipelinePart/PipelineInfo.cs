@@ -299,12 +299,12 @@ namespace FenviDor.Components.Parts.PipelinePart
                         // vertical case swaps them.
                         FlowBlockSettings = FlowBlockNormalInfo.CreateAsChild(height, width);
                         PipelineSettings = PipelineNormalInfo.CreateAsChild(dirType, height);
-                        FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.LeftToRight;
+                        FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.Right;
                         break;
                     case PipelineDirectionType.VerticalPipeline:
                         FlowBlockSettings = FlowBlockNormalInfo.CreateAsChild(width, height);
                         PipelineSettings = PipelineNormalInfo.CreateAsChild(dirType, width);
-                        FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.UpToDown;
+                        FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.Down;
                         break;
                 }
                 // The same icon key is used for every direction, vertical included.

@@ -540,7 +540,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				var target = t.Target as SingleSelectorSettingInfo;
 				if (target == null) throw new ArgumentNullException("info");
 
-				if (target.TextSourceUsingType != SingleSelectorTextSourceType.UseTextLib)
+				if (target.TextSourceUsingType != SingleSelectorTextSourceType.TextLib)
 					return;
 
 				// Without a project reference there is no ProjectContext to look the text item up
@@ -605,7 +605,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 		{
 			if (property == TextLibIdProperty)
 			{
-				return TextSourceUsingType == SingleSelectorTextSourceType.UseTextLib &&
+				return TextSourceUsingType == SingleSelectorTextSourceType.TextLib &&
 				       CurrentDataSourceRootType != DataSourceRootType.MultiLanguageComponent;
 			}
 

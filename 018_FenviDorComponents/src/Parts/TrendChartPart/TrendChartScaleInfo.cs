@@ -647,14 +647,14 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 // Only Minimum gets an explicit constant, 0; Maximum keeps whatever NumberInfo
                 // creates by default.
                 Maximum = NumberInfo.CreateAsChild();
-                TimeScaleFormat = TrendChartTimeFormat.HourMinute;
+                TimeScaleFormat = TrendChartTimeFormat.Hour_Min;
 
                 DateFormat = DateFormatType.YYYY_MM_DD2;
                 DateSeparator = DateSeparatorType.Dash;
 
                 LiveFontInfo = FontInfo.CreateAsChild();
                 LiveFontInfo.FontSize = 8;
-                LiveTimeFormat = TrendChartTimeFormat.HourMinute;
+                LiveTimeFormat = TrendChartTimeFormat.Hour_Min;
 
                 LiveDateFormat = DateFormatType.YYYYMMDD1;
                 LiveDateSeparator = DateSeparatorType.Dash;
@@ -965,7 +965,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 trendChartScaleInfoDto.LiveFontInfo = FontInfoDto.Default();
                 trendChartScaleInfoDto.LiveFontInfo.FontSize = 8;
                 trendChartScaleInfoDto.LiveShowTime = false;
-                trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.HourMinute;
+                trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.Hour_Min;
                 trendChartScaleInfoDto.LiveShowDate = false;
                 trendChartScaleInfoDto.LiveDateFormat = FenviDor.HMI.DateFormatTypeDto.YYYYMMDD1;
                 trendChartScaleInfoDto.LiveDateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;

@@ -417,7 +417,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                     case MediaSource.IPAddress:
                         this.IPAddress.Enable = true;
                         break;
-                    case MediaSource.FlexService:
+                    case MediaSource.FlexServiceNumber:
                         this.FlexServiceNumber.Enable = true;
                         break;
                 }
@@ -452,7 +452,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 // 媒体来源类型是IP地址时 IP地址有效性
                 this.CheckRulesAndNotifyChanged(IPAddressProperty);
             }
-            else if (e.ChildObject == this.FlexServiceNumber && this.MediaSource == MediaSource.FlexService)
+            else if (e.ChildObject == this.FlexServiceNumber && this.MediaSource == MediaSource.FlexServiceNumber)
             {
                 // 媒体来源类型是FlexService时 FlexService号码有效性
                 this.CheckRulesAndNotifyChanged(FlexServiceNumberProperty);
@@ -634,7 +634,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             Csla.Rules.CommonRules.Lambda flexServiceNumberRule = new Csla.Rules.CommonRules.Lambda(FlexServiceNumberProperty, t =>
             {
                 StreamingMediaNormalInfo p = t.Target as StreamingMediaNormalInfo;
-                if (p.MediaSource == MediaSource.FlexService)
+                if (p.MediaSource == MediaSource.FlexServiceNumber)
                 {
                     if (p.FlexServiceNumber.Type == StringInfoType.Fixed)
                     {

@@ -112,9 +112,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
 
             // The insertion order here is the order in which the sort choices are offered.
             var statisticsSortTypes = new ObservableDictionary<StatisticsSortType, string>();
-            statisticsSortTypes.Add(StatisticsSortType.TotalCount, StringParser.Parse("${res:AlarmSortByTotalCount}"));
+            statisticsSortTypes.Add(StatisticsSortType.TriggerTimes, StringParser.Parse("${res:AlarmSortByTotalCount}"));
             statisticsSortTypes.Add(StatisticsSortType.ContinuedTime, StringParser.Parse("${res:AlarmSortByContinuedTime}"));
-            statisticsSortTypes.Add(StatisticsSortType.SerailNo, StringParser.Parse("${res:AlarmSortBySerailNo}"));
+            statisticsSortTypes.Add(StatisticsSortType.SerialNo, StringParser.Parse("${res:AlarmSortBySerailNo}"));
             statisticsSortTypes.Add(StatisticsSortType.RegisterControl, StringParser.Parse("${res:AlarmSortByRegisterControl}"));
 
             StatisticsSortTypes = statisticsSortTypes;

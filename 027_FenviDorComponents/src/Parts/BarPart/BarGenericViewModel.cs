@@ -144,10 +144,10 @@ namespace FenviDor.Components.Parts.BarPart
                 case BarShape.PieChart:
                     switch (Model.SectorDirection)
                     {
-                        case BarSectorDirection.ClockWise:
+                        case BarSectorDirection.Clockwise:
                             BarViewModel.Model.BarScaleAndMarkInfo.ScalePropertyInfo.IsReverse = false;
                             break;
-                        case BarSectorDirection.CounterClockWise:
+                        case BarSectorDirection.Anticlockwise:
                             BarViewModel.Model.BarScaleAndMarkInfo.ScalePropertyInfo.IsReverse = true;
                             break;
                         default:

@@ -262,11 +262,11 @@ namespace FenviDor.Components.Parts.FileBrowserPart
         {
             switch (Model.FontType)
             {
-                case FileBrowserFontType.Bitmap:
+                case FileBrowserFontType.BitmapFont:
                     FontSizes = BitmapFontSizeCollection;
                     _defaultValue = 16;
                     break;
-                case FileBrowserFontType.Vector:
+                case FileBrowserFontType.VectorFont:
                     FontSizes = VectorFontSizeCollection;
                     _defaultValue = 24;
                     break;
@@ -281,11 +281,11 @@ namespace FenviDor.Components.Parts.FileBrowserPart
         {
             switch (Model.FontType)
             {
-                case FileBrowserFontType.Bitmap:
+                case FileBrowserFontType.BitmapFont:
                     FontSizes = BitmapFontSizeCollection;
                     _defaultValue = 16;
                     break;
-                case FileBrowserFontType.Vector:
+                case FileBrowserFontType.VectorFont:
                     // Switching to vector asks for confirmation; on cancel the type is set back to
                     // bitmap, which raises FontType again and runs this method for the bitmap
                     // case.
@@ -296,7 +296,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart
                     }
                     else
                     {
-                        Model.FontType = FileBrowserFontType.Bitmap;
+                        Model.FontType = FileBrowserFontType.BitmapFont;
                     }
                     break;
             }

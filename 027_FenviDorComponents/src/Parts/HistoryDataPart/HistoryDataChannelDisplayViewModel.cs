@@ -133,10 +133,10 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             Model = model;
 
             var dic = new ObservableDictionary<NumericCharDataType, string>();
-            dic.Add(NumericCharDataType.WORD, "${res:FenviDor.Components.Binary16}".Parse());
-            dic.Add(NumericCharDataType.DWORD, "${res:FenviDor.Components.Binary32}".Parse());
-            dic.Add(NumericCharDataType.HEX16, "${res:FenviDor.Components.Hex16}".Parse());
-            dic.Add(NumericCharDataType.HEX32, "${res:FenviDor.Components.Hex32}".Parse());
+            dic.Add(NumericCharDataType.Uint16, "${res:FenviDor.Components.Binary16}".Parse());
+            dic.Add(NumericCharDataType.Uint32, "${res:FenviDor.Components.Binary32}".Parse());
+            dic.Add(NumericCharDataType.Hex16, "${res:FenviDor.Components.Hex16}".Parse());
+            dic.Add(NumericCharDataType.Hex32, "${res:FenviDor.Components.Hex32}".Parse());
             NumericCharDataTypeCollection = dic;
             // Setting the page index loads the first page at once, so Model has to be assigned
             // before this line.

@@ -182,19 +182,19 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Daord:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
-                    case NumericCharDataType.INT:
+                    case NumericCharDataType.Int16:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("32768", length: 5, isMinus: true, floatCount: floatCount) : defaultMin;
                         break;
-                    case NumericCharDataType.WORD:
+                    case NumericCharDataType.Uint16:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
-                    case NumericCharDataType.DINT:
+                    case NumericCharDataType.Int32:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("2147483648", length: 10, isMinus: true,
                                 floatCount: floatCount)
                             : defaultMin;
                         break;
-                    case NumericCharDataType.DWORD:
+                    case NumericCharDataType.Uint32:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
                     case NumericCharDataType.NUM_INT:
@@ -206,8 +206,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                         throw new ArgumentException("FenviDor.Components.Parts.NumericCharPart.NumericCharDataType.Double");
                     case NumericCharDataType.BCD:
                     case NumericCharDataType.BIN8:
-                    case NumericCharDataType.BIN16:
-                    case NumericCharDataType.BIN32:
+                    case NumericCharDataType.Binary16:
+                    case NumericCharDataType.Binary32:
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -226,11 +226,11 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (Model.IsNumericalLimit)
                 {
-                    if (Model.DataType == NumericCharDataType.INT)
+                    if (Model.DataType == NumericCharDataType.Int16)
                     {
                         Model.MinValueConstant = Model.MinValueConstant < -32768.0 ? 0 : Model.MinValueConstant;
                     }
-                    else if (Model.DataType == NumericCharDataType.DINT)
+                    else if (Model.DataType == NumericCharDataType.Int32)
                     {
                         Model.MinValueConstant = Model.MinValueConstant < -2147483648.0 ? 0 : Model.MinValueConstant;
                     }
@@ -283,30 +283,30 @@ namespace FenviDor.Components.Parts.NumericCharPart
                             ? NumberFormatToDoubleFormatConverter.GetNum("99999999", length: 8, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.INT:
+                    case NumericCharDataType.Int16:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("32767", length: 5, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.WORD:
+                    case NumericCharDataType.Uint16:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("65535", length: 5, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.DINT:
+                    case NumericCharDataType.Int32:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("2147483647", length: 10, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.DWORD:
+                    case NumericCharDataType.Uint32:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("4294967295", length: 10, floatCount: floatCount)
                             : defaultMax;
                         break;
                     case NumericCharDataType.BCD:
                     case NumericCharDataType.BIN8:
-                    case NumericCharDataType.BIN16:
-                    case NumericCharDataType.BIN32:
+                    case NumericCharDataType.Binary16:
+                    case NumericCharDataType.Binary32:
                         result = defaultMax;
                         break;
                     case NumericCharDataType.NUM_INT:
@@ -334,19 +334,19 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Waord:
                         offsetMaximum = 15;
                         break;
-                    case NumericCharDataType.WORD:
+                    case NumericCharDataType.Uint16:
                         offsetMaximum = 15;
                         break;
-                    case NumericCharDataType.DWORD:
+                    case NumericCharDataType.Uint32:
                         offsetMaximum = 31;
                         break;
                     case NumericCharDataType.Daord:
                         offsetMaximum = 31;
                         break;
-                    case NumericCharDataType.INT:
+                    case NumericCharDataType.Int16:
                         offsetMaximum = 15;
                         break;
-                    case NumericCharDataType.DINT:
+                    case NumericCharDataType.Int32:
                         offsetMaximum = 31;
                         break;
                     case NumericCharDataType.NUM_INT:
@@ -358,10 +358,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.BIN8:
                         offsetMaximum = 31;
                         break;
-                    case NumericCharDataType.BIN16:
+                    case NumericCharDataType.Binary16:
                         offsetMaximum = 15;
                         break;
-                    case NumericCharDataType.BIN32:
+                    case NumericCharDataType.Binary32:
                         offsetMaximum = 31;
                         break;
                     case NumericCharDataType.Double:
@@ -387,19 +387,19 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Waord:
                         result = 65535;
                         break;
-                    case NumericCharDataType.WORD:
+                    case NumericCharDataType.Uint16:
                         result = 65535;
                         break;
-                    case NumericCharDataType.DWORD:
+                    case NumericCharDataType.Uint32:
                         result = uint.MaxValue;
                         break;
                     case NumericCharDataType.Daord:
                         result = uint.MaxValue;
                         break;
-                    case NumericCharDataType.INT:
+                    case NumericCharDataType.Int16:
                         result = 65535;
                         break;
-                    case NumericCharDataType.DINT:
+                    case NumericCharDataType.Int32:
                         result = uint.MaxValue;
                         break;
                     case NumericCharDataType.NUM_INT:
@@ -411,10 +411,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.BIN8:
                         result = uint.MaxValue;
                         break;
-                    case NumericCharDataType.BIN16:
+                    case NumericCharDataType.Binary16:
                         result = 65535;
                         break;
-                    case NumericCharDataType.BIN32:
+                    case NumericCharDataType.Binary32:
                         result = uint.MaxValue;
                         break;
                     case NumericCharDataType.Double:
@@ -471,8 +471,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                                     break;
                             }
                             break;
-                        case NumericCharDataType.BIN16:
-                        case NumericCharDataType.BIN32:
+                        case NumericCharDataType.Binary16:
+                        case NumericCharDataType.Binary32:
                             result = Math.Pow(2, Model.IntegerValue) - 1;
                             break;
                         default:
@@ -515,8 +515,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 var numericCharInfo = Model.Parent as NumericCharInfo;
                 if (numericCharInfo != null && numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.Monitoring)
                 {
-                    if (Model.DataType == NumericCharDataType.BIN16
-                        || Model.DataType == NumericCharDataType.BIN32
+                    if (Model.DataType == NumericCharDataType.Binary16
+                        || Model.DataType == NumericCharDataType.Binary32
                         || Model.DataType == NumericCharDataType.BCD
                         || Model.DataType == NumericCharDataType.BIN8)
                     {
@@ -542,8 +542,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 if (numericCharInfo != null)
                     if (numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.Monitoring || numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.ReadOnly)
                     {
-                        if (Model.DataType == NumericCharDataType.BIN16
-                            || Model.DataType == NumericCharDataType.BIN32
+                        if (Model.DataType == NumericCharDataType.Binary16
+                            || Model.DataType == NumericCharDataType.Binary32
                             || Model.DataType == NumericCharDataType.BCD
                             || Model.DataType == NumericCharDataType.BIN8)
                         {
@@ -563,12 +563,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
             get
             {
                 bool returnValue = true;
-                if (Model.DataType == NumericCharDataType.WORD
-                    || Model.DataType == NumericCharDataType.DWORD
+                if (Model.DataType == NumericCharDataType.Uint16
+                    || Model.DataType == NumericCharDataType.Uint32
                        || Model.DataType == NumericCharDataType.Waord
                     || Model.DataType == NumericCharDataType.Daord
-                    || Model.DataType == NumericCharDataType.BIN16
-                    || Model.DataType == NumericCharDataType.BIN32
+                    || Model.DataType == NumericCharDataType.Binary16
+                    || Model.DataType == NumericCharDataType.Binary32
                     || Model.DataType == NumericCharDataType.BCD
                     || Model.DataType == NumericCharDataType.BIN8)
                 {
@@ -663,8 +663,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     // BCD and BIN types take their range from Minimum and Maximum. These depend on
                     // IntegerValue alone, and Minimum always returns 0. Other types use the
                     // digit-based DoubleUpDown limits.
-                    if (Model.DataType == NumericCharDataType.BIN16
-                        || Model.DataType == NumericCharDataType.BIN32
+                    if (Model.DataType == NumericCharDataType.Binary16
+                        || Model.DataType == NumericCharDataType.Binary32
                         || Model.DataType == NumericCharDataType.BCD
                         || Model.DataType == NumericCharDataType.BIN8)
                     {
@@ -697,8 +697,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     {
                         case NumericCharDataType.BCD:
                         case NumericCharDataType.BIN8:
-                        case NumericCharDataType.BIN16:
-                        case NumericCharDataType.BIN32:
+                        case NumericCharDataType.Binary16:
+                        case NumericCharDataType.Binary32:
                             Model.ComputationType = NumericalComputationType.Logic;
                             break;
                         default:
@@ -719,19 +719,19 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // recompute limits, computation type and digit counts for the new password state.
                 // WORD and DWORD each take the other as the temporary value. Any other type is
                 // replaced by WORD.
-                if (Model.DataType == NumericCharDataType.DWORD)
+                if (Model.DataType == NumericCharDataType.Uint32)
                 {
-                    Model.DataType = NumericCharDataType.WORD;
-                    Model.DataType = NumericCharDataType.DWORD;
+                    Model.DataType = NumericCharDataType.Uint16;
+                    Model.DataType = NumericCharDataType.Uint32;
                 }
-                else if (Model.DataType == NumericCharDataType.WORD)
+                else if (Model.DataType == NumericCharDataType.Uint16)
                 {
-                    Model.DataType = NumericCharDataType.DWORD;
-                    Model.DataType = NumericCharDataType.WORD;
+                    Model.DataType = NumericCharDataType.Uint32;
+                    Model.DataType = NumericCharDataType.Uint16;
                 }
                 else
                 {
-                    Model.DataType = NumericCharDataType.WORD;
+                    Model.DataType = NumericCharDataType.Uint16;
                 }
             }
             if (e.PropertyName == NumericCharNumberFormatPropertyInfo.DataTypeProperty.Name)
@@ -785,16 +785,16 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Daord:
                     result = 0;
                     break;
-                case NumericCharDataType.INT:
+                case NumericCharDataType.Int16:
                     result = -32768;
                     break;
-                case NumericCharDataType.WORD:
+                case NumericCharDataType.Uint16:
                     result = 0;
                     break;
-                case NumericCharDataType.DINT:
+                case NumericCharDataType.Int32:
                     result = -2147483648;
                     break;
-                case NumericCharDataType.DWORD:
+                case NumericCharDataType.Uint32:
                     result = 0;
                     break;
                 case NumericCharDataType.BCD:
@@ -803,10 +803,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.BIN8:
                     result = 0;
                     break;
-                case NumericCharDataType.BIN16:
+                case NumericCharDataType.Binary16:
                     result = 0;
                     break;
-                case NumericCharDataType.BIN32:
+                case NumericCharDataType.Binary32:
                     result = 0;
                     break;
                 case NumericCharDataType.NUM_INT:
@@ -832,16 +832,16 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Daord:
                     result = 99999999;
                     break;
-                case NumericCharDataType.INT:
+                case NumericCharDataType.Int16:
                     result = 32767;
                     break;
-                case NumericCharDataType.WORD:
+                case NumericCharDataType.Uint16:
                     result = 65535;
                     break;
-                case NumericCharDataType.DINT:
+                case NumericCharDataType.Int32:
                     result = 2147483647;
                     break;
-                case NumericCharDataType.DWORD:
+                case NumericCharDataType.Uint32:
                     result = 4294967295;
                     break;
                 case NumericCharDataType.BCD:
@@ -850,10 +850,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.BIN8:
                     result = 4294967295;
                     break;
-                case NumericCharDataType.BIN16:
+                case NumericCharDataType.Binary16:
                     result = 65535;
                     break;
-                case NumericCharDataType.BIN32:
+                case NumericCharDataType.Binary32:
                     result = 4294967295;
                     break;
                 case NumericCharDataType.NUM_INT:

@@ -115,10 +115,10 @@ namespace FenviDor.Components.Parts.NumericCharPart {
       double i = Math.Round(middle - v, (int)NumberFormat.DecimalValue);
 
       int iLength;
-      if (NumberFormat.DataType == NumericCharDataType.Double || NumberFormat.DataType == NumericCharDataType.Single ||
-          NumberFormat.DataType == NumericCharDataType.Decimal || NumberFormat.DataType == NumericCharDataType.UInt32 ||
-          NumberFormat.DataType == NumericCharDataType.UInt16 || NumberFormat.DataType == NumericCharDataType.Bcd32 ||
-          NumberFormat.DataType == NumericCharDataType.Bcd16 || NumberFormat.DataType == NumericCharDataType.Byte)
+      if (NumberFormat.DataType == NumericCharDataType.Double || NumberFormat.DataType == NumericCharDataType.Float ||
+          NumberFormat.DataType == NumericCharDataType.Decimal || NumberFormat.DataType == NumericCharDataType.Uint32 ||
+          NumberFormat.DataType == NumericCharDataType.Uint16 || NumberFormat.DataType == NumericCharDataType.BCD32 ||
+          NumberFormat.DataType == NumericCharDataType.BCD16 || NumberFormat.DataType == NumericCharDataType.Byte)
         iLength = v.ToString(CultureInfo.InvariantCulture).Length;
       else
         iLength = Math.Abs(v).ToString(CultureInfo.InvariantCulture).Length;

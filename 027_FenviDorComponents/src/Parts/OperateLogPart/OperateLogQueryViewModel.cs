@@ -71,15 +71,15 @@ namespace FenviDor.Components.Parts.OperateLogPart
 					// An undefined address width is sized the same as 8-bit.
 					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
 					{
-						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
+						if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 						{
 							Model.SearchRegisterAddress.SetWordCount(3 * 4);
 						}
-						else if (Model.QueryType == OperateLogQueryType.Date)
+						else if (Model.QueryType == OperateLogQueryType.ByDate)
 						{
 							Model.SearchRegisterAddress.SetWordCount(3);
 						}
-						else if (Model.QueryType == OperateLogQueryType.TimeRange)
+						else if (Model.QueryType == OperateLogQueryType.ByTimeRange)
 						{
 							Model.SearchRegisterAddress.SetWordCount(2 * 4);
 						}
@@ -90,15 +90,15 @@ namespace FenviDor.Components.Parts.OperateLogPart
 					}
 					else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Word)
 					{
-						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
+						if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 						{
 							Model.SearchRegisterAddress.SetWordCount(6 * 4);
 						}
-						else if (Model.QueryType == OperateLogQueryType.Date)
+						else if (Model.QueryType == OperateLogQueryType.ByDate)
 						{
 							Model.SearchRegisterAddress.SetWordCount(6);
 						}
-						else if (Model.QueryType == OperateLogQueryType.TimeRange)
+						else if (Model.QueryType == OperateLogQueryType.ByTimeRange)
 						{
 							Model.SearchRegisterAddress.SetWordCount(4 * 4);
 						}
@@ -112,15 +112,15 @@ namespace FenviDor.Components.Parts.OperateLogPart
 				{
 					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
 					{
-						if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
+						if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 						{
 							Model.SearchRegisterAddress.SetWordCount(6 * 2 * 4);
 						}
-						else if (Model.QueryType == OperateLogQueryType.Date)
+						else if (Model.QueryType == OperateLogQueryType.ByDate)
 						{
 							Model.SearchRegisterAddress.SetWordCount(6 * 2);
 						}
-						else if (Model.QueryType == OperateLogQueryType.TimeRange)
+						else if (Model.QueryType == OperateLogQueryType.ByTimeRange)
 						{
 							Model.SearchRegisterAddress.SetWordCount(4 * 2 * 4);
 						}
@@ -130,15 +130,15 @@ namespace FenviDor.Components.Parts.OperateLogPart
 						}
 					}
 				}
-				else if (Model.QueryType == OperateLogQueryType.UserName || Model.QueryType == OperateLogQueryType.CustomString)
+				else if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 				{
 					Model.SearchRegisterAddress.SetWordCount(3 * 2 * 4);
 				}
-				else if (Model.QueryType == OperateLogQueryType.Date)
+				else if (Model.QueryType == OperateLogQueryType.ByDate)
 				{
 					Model.SearchRegisterAddress.SetWordCount(3 * 2);
 				}
-				else if (Model.QueryType == OperateLogQueryType.TimeRange)
+				else if (Model.QueryType == OperateLogQueryType.ByTimeRange)
 				{
 					Model.SearchRegisterAddress.SetWordCount(2 * 2 * 4);
 				}

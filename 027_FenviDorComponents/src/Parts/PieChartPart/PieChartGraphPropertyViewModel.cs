@@ -141,7 +141,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         }
 
         public void OpenChannelTextLib() {
-            var textItemInfo = Model.ChannelTextUsingType == TextUsingType.Library && !Model.ChannelTextLibId.IsEmpty() ?
+            var textItemInfo = Model.ChannelTextUsingType == TextUsingType.TextLib && !Model.ChannelTextLibId.IsEmpty() ?
                 TextLibService.OpenTextLibAndReturnUserSelected(TextLibService.GetTextItemInfoById(Model.ChannelTextLibId)) : TextLibService.OpenTextLibAndReturnUserSelected();
             if (textItemInfo != null) {
                 // Setting Guid.Empty first forces two change notifications, so choosing the same
@@ -152,7 +152,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         }
 
         public void OpenTitleTextLib() {
-            var textItemInfo = Model.TitleTextUsingType == TextUsingType.Library && !Model.TitleTextLibId.IsEmpty() ?
+            var textItemInfo = Model.TitleTextUsingType == TextUsingType.TextLib && !Model.TitleTextLibId.IsEmpty() ?
                 TextLibService.OpenTextLibAndReturnUserSelected(TextLibService.GetTextItemInfoById(Model.TitleTextLibId)) : TextLibService.OpenTextLibAndReturnUserSelected();
             if (textItemInfo != null) {
                 // Same reset as for the channel id, so reselecting the same library entry still
@@ -181,7 +181,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
 
         public void CopyChannelTextToAllStatus() {
             if (Model.ChannelCollection.Count > 0) {
-                Model.ChannelCollection.ForEach(item => {
+                Model.ChannelCollection.ToList().ForEach(item => {
                     if (item.ChannelText.ContainsKey(Model.Language)) {
                         item.ChannelText.GetItemByKey(Model.Language).Value = CurrentChannel;
                         return;
@@ -203,7 +203,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         public void CopyChannelTextToAll() {
             if (Model.ChannelCollection.Count > 0) {
                 string channelText = CurrentChannel;
-                Model.ChannelCollection.ForEach(item => {
+                Model.ChannelCollection.ToList().ForEach(item => {
                     CopyChannelTextToAllLanguage(item, channelText);
                 });
             }
@@ -263,7 +263,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
                 if (refreshChannel) {
                     if (Model.ChannelTextUsingType == TextUsingType.Custom) {
                         CurrentChannel = SelectedStateInfo.ChannelText.GetItemByKey(Model.Language).Value;
-                    } else if (Model.ChannelTextUsingType == TextUsingType.Library) {
+                    } else if (Model.ChannelTextUsingType == TextUsingType.TextLib) {
                         // An empty library id leaves the current text as it was rather than
                         // clearing it.
                         if (!Guid.Empty.Equals(Model.ChannelTextLibId)) {
@@ -284,7 +284,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
                 if (refreshTitle) {
                     if (Model.TitleTextUsingType == TextUsingType.Custom) {
                         CurrentTitle = Model.TitleText.GetItemByKey(Model.Language).Value;
-                    } else if (Model.TitleTextUsingType == TextUsingType.Library) {
+                    } else if (Model.TitleTextUsingType == TextUsingType.TextLib) {
                         if (!Guid.Empty.Equals(Model.TitleTextLibId)) {
                             TextItemInfo textItem = TextLibService.GetTextItemInfoById(Model.TitleTextLibId);
                             if (textItem != null && textItem.StatusCount > 0) {
@@ -328,7 +328,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
             }
 
             AdjustList(Model.TitleText);
-            Model.ChannelCollection.ForEach(item => {
+            Model.ChannelCollection.ToList().ForEach(item => {
                 // New languages get the channel id as their default text, so channel 2 shows "2".
                 AdjustList(item.ChannelText, item.ChannelId.ToString());
             });

@@ -101,7 +101,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                                  "${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}".Parse()
                              },
                              {
-                                 ValuesType.Variable,
+                                 ValuesType.Variables,
                                  "${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}".Parse()
                              }
                          };
@@ -141,29 +141,29 @@ namespace FenviDor.Components.Parts.PipelinePart
                     FlowDirectionCollection =
                         new Dictionary<FlowBlockDirectionType, string>
                         {
-                            {FlowBlockDirectionType.FromLeftToRight, "${res:FlowBlockFromLeftToRight}".Parse()},
-                            {FlowBlockDirectionType.FromRightToLeft, "${res:FlowBlockFromRightToLeft}".Parse()}
+                            {FlowBlockDirectionType.Right, "${res:FlowBlockFromLeftToRight}".Parse()},
+                            {FlowBlockDirectionType.Left, "${res:FlowBlockFromRightToLeft}".Parse()}
                         };
 
                     // A vertical direction left over from an earlier pipe setting is replaced with
                     // left-to-right, so the selected value is always one of the listed keys.
-                    if (!(this.Model.FlowBlockDirection == FlowBlockDirectionType.FromRightToLeft ||
-                          this.Model.FlowBlockDirection == FlowBlockDirectionType.FromLeftToRight))
-                        this.Model.FlowBlockDirection = FlowBlockDirectionType.FromLeftToRight;
+                    if (!(this.Model.FlowBlockDirection == FlowBlockDirectionType.Left ||
+                          this.Model.FlowBlockDirection == FlowBlockDirectionType.Right))
+                        this.Model.FlowBlockDirection = FlowBlockDirectionType.Right;
                     break;
                 case PipelineDirectionType.UtD_ALL:
                     // Only UtD_ALL is treated as vertical, and it allows only up and down flow.
                     FlowDirectionCollection =
                         new Dictionary<FlowBlockDirectionType, string>
                         {
-                            {FlowBlockDirectionType.FromDownToUp, "${res:FlowBlockFromDownToUp}".Parse()},
-                            {FlowBlockDirectionType.FromUpToDown, "${res:FlowBlockFromUpToDown}".Parse()}
+                            {FlowBlockDirectionType.Up, "${res:FlowBlockFromDownToUp}".Parse()},
+                            {FlowBlockDirectionType.Down, "${res:FlowBlockFromUpToDown}".Parse()}
                         };
 
                     // A leftover horizontal direction falls back to up-to-down.
-                    if (!(this.Model.FlowBlockDirection == FlowBlockDirectionType.FromDownToUp ||
-                          this.Model.FlowBlockDirection == FlowBlockDirectionType.FromUpToDown))
-                        this.Model.FlowBlockDirection = FlowBlockDirectionType.FromUpToDown;
+                    if (!(this.Model.FlowBlockDirection == FlowBlockDirectionType.Up ||
+                          this.Model.FlowBlockDirection == FlowBlockDirectionType.Down))
+                        this.Model.FlowBlockDirection = FlowBlockDirectionType.Down;
                     break;
                 default:
                     throw new InvalidEnumArgumentException("Pipe direction type invalid");

@@ -123,14 +123,14 @@ namespace FenviDor.Components.Parts.SlidingPart
             {
                 this.BackgroundGraphViewModel.Model.GraphHeight = this._displaySettingsWithConditionViewModel.Model.Position.Height;
                 this.BackgroundGraphViewModel.Model.GraphWidth = this._displaySettingsWithConditionViewModel.Model.Position.Width;
-                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.左 ||
-                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.右)
+                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Left ||
+                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Right)
                 {
                     this.SliderGraphViewModel.Model.GraphHeight = this._displaySettingsWithConditionViewModel.Model.Position.Height;
                     this.SliderGraphViewModel.Model.GraphWidth = this._displaySettingsWithConditionViewModel.Model.Position.Width / 5.0;
                 }
-                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.上 ||
-                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.下)
+                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Top ||
+                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Bottom)
                 {
                     this.SliderGraphViewModel.Model.GraphHeight = this._displaySettingsWithConditionViewModel.Model.Position.Height / 5.0;
                     this.SliderGraphViewModel.Model.GraphWidth = this._displaySettingsWithConditionViewModel.Model.Position.Width;
@@ -155,8 +155,8 @@ namespace FenviDor.Components.Parts.SlidingPart
         {
             if (this.Model.SlidingGenera.Type == SlidingType.线性)
             {
-                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.左 ||
-                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.右)
+                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Left ||
+                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Right)
                 {
                     // A left/right slider shows its scale above or below, so UpDown is set and
                     // LeftRight cleared.
@@ -179,8 +179,8 @@ namespace FenviDor.Components.Parts.SlidingPart
                     this.SliderGraphViewModel.GraphHeightVisibility = Visibility.Visible;
                     this.SliderGraphViewModel.GraphWidthVisibility = Visibility.Visible;
                 }
-                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.上 ||
-                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.下)
+                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Top ||
+                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Bottom)
                 {
                     // An up/down slider shows its scale beside it, so LeftRight is set.
                     _scaleVm.LeftRight = true;
@@ -308,8 +308,8 @@ namespace FenviDor.Components.Parts.SlidingPart
             {
                 // Only the cross-axis size of the background is kept within the control: height
                 // for left/right, width for up/down.
-                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.左 ||
-                        this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.右)
+                if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Left ||
+                        this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Right)
                 {
                     if (e.PropertyName == GraphPropertyInfo.GraphHeightProperty.Name)
                     {
@@ -317,8 +317,8 @@ namespace FenviDor.Components.Parts.SlidingPart
                             this._displaySettingsWithConditionViewModel.Model.Position.Height = this.BackgroundGraphViewModel.Model.GraphHeight;
                     }
                 }
-                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.上 ||
-                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.下)
+                else if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Top ||
+                    this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Bottom)
                 {
                     if (e.PropertyName == GraphPropertyInfo.GraphWidthProperty.Name)
                     {

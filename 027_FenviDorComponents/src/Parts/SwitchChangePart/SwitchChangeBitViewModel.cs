@@ -203,7 +203,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             Name = _languageColumnHelper.GetLanguageName(languageInfo),
                             LanguageInfo = languageInfo
                         };
-                    itemSource.LanguageInfo.FontInfo.Alignment = FontAlignment.MiddleCenter;
+                    itemSource.LanguageInfo.FontInfo.Alignment = FontAlignment.Center;
                     result.Add(itemSource);
                 }
                 return result;
@@ -309,7 +309,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     stateInfo.Value = index.ToString();
                     stateInfo.Content = "";
                     stateInfo.FontInfo = FontInfo.CreateAsChild();
-                    stateInfo.FontInfo.Alignment = FontAlignment.MiddleCenter;
+                    stateInfo.FontInfo.Alignment = FontAlignment.Center;
                     StateInfos.Add(stateInfo);
 
                     // This reads Model.SwitchChangeStateInfos directly, so it expects the
@@ -480,7 +480,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                 if (_fontInfo == null)
                 {
                     _fontInfo = FontInfo.CreateAsChild();
-                    _fontInfo.Alignment = FontAlignment.MiddleCenter;
+                    _fontInfo.Alignment = FontAlignment.Center;
                 }
                 return _fontInfo;
             }
@@ -536,7 +536,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             get
             {
-                if (TagVerticalAlignmentType.MiddleCenter == TagVerticalPosition.TagVerticalAlignmentType)
+                if (TagVerticalAlignmentType.Center == TagVerticalPosition.TagVerticalAlignmentType)
                 {
                     return Visibility.Hidden;
                 }
@@ -552,7 +552,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             get
             {
-                if (TagVerticalAlignmentType.TopCenter != TagVerticalPosition.TagVerticalAlignmentType)
+                if (TagVerticalAlignmentType.Top != TagVerticalPosition.TagVerticalAlignmentType)
                 {
                     return false;
                 }
@@ -564,7 +564,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                 if (_isVerticalTopChecked)
                 {
-                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.TopCenter;
+                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.Top;
                 }
 
                 UpdateTagVertical();
@@ -575,7 +575,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             get
             {
-                if (TagVerticalAlignmentType.MiddleCenter != TagVerticalPosition.TagVerticalAlignmentType)
+                if (TagVerticalAlignmentType.Center != TagVerticalPosition.TagVerticalAlignmentType)
                 {
                     return false;
                 }
@@ -587,7 +587,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                 if (_isVerticalCenterChecked)
                 {
-                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.MiddleCenter;
+                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.Center;
                 }
 
                 UpdateTagVertical();
@@ -599,7 +599,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             get
             {
                 _isVerticalBottomChecked 
-                    = TagVerticalAlignmentType.BottomCenter == TagVerticalPosition.TagVerticalAlignmentType;
+                    = TagVerticalAlignmentType.Bottom == TagVerticalPosition.TagVerticalAlignmentType;
                 return _isVerticalBottomChecked;
             }
             set
@@ -608,7 +608,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                 if (_isVerticalBottomChecked)
                 {
-                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.BottomCenter;
+                    TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.Bottom;
                 }
 
                 UpdateTagVertical();
@@ -700,9 +700,9 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             {
                 switch (TagVerticalPosition.TagVerticalAlignmentType)
                 {
-                    case TagVerticalAlignmentType.TopCenter:
+                    case TagVerticalAlignmentType.Top:
                         return StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.TopMargin}");
-                    case TagVerticalAlignmentType.BottomCenter:
+                    case TagVerticalAlignmentType.Bottom:
                         return StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.BottomMargin}");
                     default:
                         return String.Empty;
@@ -834,7 +834,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             var tagVerticalMarginTemp = TagVerticalPosition.Margin;
 
             TagHorizontalPosition.TagHorizontalAlignmentType = TagHorizontalAlignmentType.Center;
-            TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.MiddleCenter;
+            TagVerticalPosition.TagVerticalAlignmentType = TagVerticalAlignmentType.Center;
 
             NotifyOfPropertyChange(() => IsTagUseTypeNone);
             UpdateTagVertical();

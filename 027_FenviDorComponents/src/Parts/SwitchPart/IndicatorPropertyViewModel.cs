@@ -143,7 +143,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             get
             {
-                if (Model.RegisterControlType == RegisterControlType.Bit)
+                if (Model.RegisterControlType == RegisterControlType.BitRegister)
                 {
                     // Positive logic means the first bit state is off; an empty collection counts
                     // as positive.
@@ -156,7 +156,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // In bit mode this assumes at least two bit states; index 1 is read before any write.
             set
             {
-                if (Model.RegisterControlType == RegisterControlType.Bit)
+                if (Model.RegisterControlType == RegisterControlType.BitRegister)
                 {
                     if (Model.BitStateCollection[1].BitConditionInfo.BitState == value)
                     {
@@ -203,7 +203,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             // The option shows only when the switch is enabled and has an action of the matching
             // kind: a bit action for bit or multi-bit, a word action for word.
-            if (Model.RegisterControlType == RegisterControlType.Bit &&
+            if (Model.RegisterControlType == RegisterControlType.BitRegister &&
                 switchPropertyInfo != null &&
                 switchPropertyInfo.SwitchFunctionIsEnabled &&
                 switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1)
@@ -211,7 +211,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 IsSameAsSwitchVisible = true;
             }
-            else if (Model.RegisterControlType == RegisterControlType.Word &&
+            else if (Model.RegisterControlType == RegisterControlType.WordRegister &&
                      switchPropertyInfo != null &&
                      switchPropertyInfo.SwitchFunctionIsEnabled &&
                      switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchWordFuncInfo>().Count() >= 1)
@@ -219,7 +219,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 IsSameAsSwitchVisible = true;
             }
-            else if (Model.RegisterControlType == RegisterControlType.MultiBit &&
+            else if (Model.RegisterControlType == RegisterControlType.MultiBitCombine &&
                      switchPropertyInfo != null && switchPropertyInfo.SwitchFunctionIsEnabled)
             {
                 IsSameAsSwitchVisible = switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1);
@@ -246,7 +246,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // of a different kind, the data type is left as it is.
                 switch (Model.RegisterControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         if (switchPropertyInfo != null && switchPropertyInfo.ActionList != null &&
                             switchPropertyInfo.ActionList.Count > 0)
                         {
@@ -258,7 +258,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             }
                         }
                         break;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         if (switchPropertyInfo != null && switchPropertyInfo.ActionList != null &&
                             switchPropertyInfo.ActionList.Count > 0)
                         {
@@ -423,7 +423,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             var view = GetView() as IIndicatorPropertyView;
             if (view != null)
             {
-                if (message.Type == TagTextSourceUsingType.TextLibrary)
+                if (message.Type == TagTextSourceUsingType.TextLib)
                 {
                     view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.TextLibContent}");
                 }
@@ -466,7 +466,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         private void CalculateWordConditionBoxConstantValue()
         {
             // Only multi-bit has a bounded range; other types leave the box effectively unlimited.
-            if (Model.RegisterControlType != RegisterControlType.MultiBit)
+            if (Model.RegisterControlType != RegisterControlType.MultiBitCombine)
             {
                 WordConditionBoxMinimun = double.MinValue;
                 WordConditionBoxMaximun = double.MaxValue;
@@ -577,11 +577,11 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // key.
                 switch (Model.RegisterControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         return "BitIndicator";
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         return "WordIndicator";
-                    case RegisterControlType.MultiBit:
+                    case RegisterControlType.MultiBitCombine:
                         return "MultiBitIndicator";
                     default:
                         return null;
@@ -610,7 +610,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 locatingContext.Dequeue<IdentityLocationFrame>();
 
                 var indexLocationFrame = locatingContext.Dequeue<IndexLocationFrame>();
-                if (Model.RegisterControlType == RegisterControlType.Word)
+                if (Model.RegisterControlType == RegisterControlType.WordRegister)
                 {
                     // An index past the end leaves the selection unchanged instead of failing; bit
                     // mode never selects by index.
@@ -619,7 +619,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         SelectedStateInfo = Model.WordStateCollection[indexLocationFrame.Index];
                     }
                 }
-                else if (Model.RegisterControlType == RegisterControlType.MultiBit)
+                else if (Model.RegisterControlType == RegisterControlType.MultiBitCombine)
                 {
                     if (Model.MultiStateCollection.Count > indexLocationFrame.Index)
                     {

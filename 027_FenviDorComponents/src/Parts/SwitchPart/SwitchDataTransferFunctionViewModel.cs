@@ -175,7 +175,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 				// computed result, which starts as false.
 				switch (Model.SwitchDataTransferDataType)
 				{
-					case SwitchDataTransferDataType.WordToWord:
+					case SwitchDataTransferDataType.Word:
 						// WordToWord checks only the word addresses, leaving unused bit addresses
 						// free to stay invalid; BitToBit mirrors this.
 						_canOKAction = Model.IsRegisterCountVariableWordValid &&
@@ -183,7 +183,7 @@ namespace FenviDor.Components.Parts.SwitchPart
 							Model.SourceAddressWord.IsValid &&
 							Model.AimAddressWord.IsValid;
 						break;
-					case SwitchDataTransferDataType.BitToBit:
+					case SwitchDataTransferDataType.Bit:
 						_canOKAction = Model.IsRegisterCountVariableWordValid &&
 							Model.RegisterCountVariableWord.IsValid &&
 							Model.SourceAddressBit.IsValid &&

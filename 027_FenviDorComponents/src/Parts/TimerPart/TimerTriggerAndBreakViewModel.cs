@@ -99,13 +99,13 @@ namespace FenviDor.Components.Parts.TimerPart
                         // in the combo box.
                         switch (mode)
                         {
-                            case TriggerMode.Transform2On:
+                            case TriggerMode.OffToOn:
                                 temp.Text = "OFF -> ON";
                                 break;
-                            case TriggerMode.Transform2Off:
+                            case TriggerMode.OnToOff:
                                 temp.Text = "ON -> OFF";
                                 break;
-                            case TriggerMode.AnyChange:
+                            case TriggerMode.OnOff:
                                 temp.Text = "ON <-> OFF";
                                 break;
                         }

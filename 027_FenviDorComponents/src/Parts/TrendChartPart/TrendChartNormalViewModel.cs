@@ -26,7 +26,6 @@ namespace FenviDor.Components.Parts.TrendChartPart
     using FenviDor.View;
     using Hmi.Components.Parts.TrendChartPart;
     using Hmi.Locating;
-    using HmiLibrary = FenviDor.Hmi.Services.Monads.HmiLibrary;
 
 
     /// <summary>

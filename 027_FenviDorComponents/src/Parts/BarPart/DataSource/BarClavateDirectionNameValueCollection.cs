@@ -38,16 +38,16 @@ namespace FenviDor.Components.Parts.BarPart.DataSource
         {
             // Item order here is the order shown in the list: up, down, left, right.
             this.Items.Add(
-                new NameValuePair(BarClavateDirection.BarUp, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Up}")));
+                new NameValuePair(BarClavateDirection.Up, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Up}")));
 
             this.Items.Add(
-                new NameValuePair(BarClavateDirection.BarDown, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Down}")));
+                new NameValuePair(BarClavateDirection.Down, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Down}")));
 
             this.Items.Add(
-                new NameValuePair(BarClavateDirection.BarLeft, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Left}")));
+                new NameValuePair(BarClavateDirection.Left, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Left}")));
 
             this.Items.Add(
-               new NameValuePair(BarClavateDirection.BarRight, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Right}")));
+               new NameValuePair(BarClavateDirection.Right, StringParser.Parse("${res:FenviDor.Components.Parts.BarPart.BarGeneric.BarClavateDirection.Right}")));
         }
     }
 }

@@ -47,10 +47,10 @@ namespace FenviDor.Components.Parts.SlidingPart.DataSource
         {
             // The four directions in display order. ReSetScaleInfo treats left/right and up/down
             // as pairs, so any new value would get no scale setup there.
-            Items.Add(new NameValuePair(SlidingSlidingDirection.上, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top}")));
-            Items.Add(new NameValuePair(SlidingSlidingDirection.下, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom}")));
-            Items.Add(new NameValuePair(SlidingSlidingDirection.左, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left}")));
-            Items.Add(new NameValuePair(SlidingSlidingDirection.右, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right}")));
+            Items.Add(new NameValuePair(SlidingSlidingDirection.Top, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top}")));
+            Items.Add(new NameValuePair(SlidingSlidingDirection.Bottom, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom}")));
+            Items.Add(new NameValuePair(SlidingSlidingDirection.Left, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left}")));
+            Items.Add(new NameValuePair(SlidingSlidingDirection.Right, StringParser.Parse("${res:FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right}")));
         }
 
         #endregion

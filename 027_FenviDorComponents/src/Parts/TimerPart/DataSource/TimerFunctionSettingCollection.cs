@@ -25,7 +25,7 @@ namespace FenviDor.Components.Parts.TimerPart.DataSource
         void DataPortal_Fetch()
         {
             Items.Add(new NameValuePair(TimerFunctionSettingType.Add, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.TimerFunctionSettingCollection.Add}")));
-            Items.Add(new NameValuePair(TimerFunctionSettingType.Subtract, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.TimerFunctionSettingCollection.Subtract}")));
+            Items.Add(new NameValuePair(TimerFunctionSettingType.Minus, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.TimerFunctionSettingCollection.Subtract}")));
             Items.Add(new NameValuePair(TimerFunctionSettingType.Constant, FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.TimerFunctionSettingCollection.Constant}")));
         }
     }
