@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using FenviDor.Components.Common.GuiQuery;
+using FenviDor.Components.Parts.HistoryDataPart;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Common.GuiQuery;
+using FenviDor.Hmi.Components.Parts.HistoryDataPart;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Models.Components.Common.GuiQuery;
+using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Services;
+using FenviDor.Models.HMI;
+using FenviDor.Services;
+using Torvoto.Collection;
+using Torvoto.Infrastructure;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Controls
+{
+    /// <summary>
+    /// 017's query settings (GuiQueryInfo) over the record 045's GuiQueryData saves: the query kind decides which
+    /// addresses the settings hold and the record keeps.
+    /// </summary>
+    public class GuiQueryInfoTests
+    {
+        private static readonly Guid PanelId = Guid.NewGuid();
+
+        [Fact]
+        public void AKeywordQueryTurnedIntoAMultiConditionOneSavesItsExtensionAndParameterAddressesInsteadOfTheKeyword()
+        {
+            var registers = new[] { Register("LW", 255, AddressWidthType.Word) };
+            var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
+                name == "get_Registers" ? registers
+                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
+                : name == "RegisterExists" ? registers.Any(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
+                : (object)null);
+            var panel = Fake.Of<ILocalDevice>((name, args) =>
+                name == "get_Id" ? PanelId : name.EndsWith("GetConfiguration") ? configuration : (object)null);
+            var devices = new KeyBasedCollection<Guid, IDevice>(new IDevice[] { panel }, d => d.Id, (k, n) => { }, k => "not found");
+            var deviceService = Fake.Of<IDeviceService>((name, args) =>
+                name == "GetLocalDeviceId" ? PanelId
+                : name == "GetLocalDevice" ? panel
+                : name == "get_Devices" ? devices
+                : name == "Exists" ? (object)((Guid)args[0] == PanelId)
+                : null);
+            var container = new UnityContainer();
+            var resolver = new UnityDependencyResolver(container);
+            var events = new global::Torvoto.Services.EventAggregator();
+            container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(events);
+            container.RegisterInstance<global::Torvoto.Services.IStringParser>(new global::Torvoto.Services.ResourceStringParser());
+            var services = new FsServiceContainerProvider(new ServiceMap(deviceService));
+            var information = Fake.Of<IHmiProjectInformation>((name, args) =>
+                name == "get_ProjectDirectory" ? new global::Torvoto.DirectoryName(System.IO.Path.GetTempPath()) : null);
+            var project = Fake.Of<IHmiProject>((name, args) =>
+                name == "get_Services" ? services : name == "get_ProjectInformation" ? information : null);
+            container.RegisterInstance(Fake.Of<IHmiProjectService>((name, args) => name == "get_CurrentProject" ? project : null));
+            IoC.Initialize(resolver);
+            // As the configuration start-up task does when a project opens.
+            FenviDor.HMIWizard.Configurations.VariableTagManager.Instance.Initial();
+
+            var data = new GuiQueryData(new GuiQueryDto
+            {
+                UseQuery = true,
+                QueryType = SearchTypeDto.Keyword,
+                TriggerAddress = Word(10),
+                SearchAddress = Word(20),
+                KeywordSearchAddress = Word(30),
+            });
+            var query = resolver.Resolve<GuiQueryInfo>().Load(data, events, deviceService, Fake.Of<IAddressLabelService>(null));
+            Assert.Equal(30u, query.KeywordSearchAddress.Raw.MainAddress);
+            Assert.Null(query.SearchExtensionAddress);
+
+            query.QureyType = SearchType.MultiSearchCondition;
+
+            Assert.Null(query.KeywordSearchAddress);
+            var saved = data.SaveTo();
+            Assert.Equal(SearchTypeDto.MultiSearchCondition, saved.QueryType);
+            Assert.Null(saved.KeywordSearchAddress);
+            Assert.NotNull(saved.SearchExtensionAddress);
+            Assert.NotNull(saved.ParameterAddress);
+            Assert.Equal(20u, saved.SearchAddress.Raw.MainAddress);
+        }
+
+        private static AddressDto Word(uint mainAddress)
+        {
+            return new AddressDto
+            {
+                AddressType = AddressTypeDto.Word,
+                Version = 5,
+                OccupiedWord = 1,
+                AddressLength = 1,
+                Raw = new AddressRawDto
+                {
+                    DeviceId = PanelId, RegisterId = 255, AddressWidth = AddressWidthTypeDto.Word,
+                    MainAddress = mainAddress, Version = 4, Length = 1,
+                },
+            };
+        }
+
+        private static IRegister Register(string name, uint id, AddressWidthType width)
+        {
+            return Fake.Of<IRegister>((member, args) =>
+                member == "get_Name" ? name
+                : member == "get_RegisterId" ? id
+                : member == "get_AddressWidth" ? width
+                : member == "get_MaxAddress" ? 9999u
+                : (object)null);
+        }
+
+        /// <summary>The project's services: the device service given, an answer-nothing one for every other.</summary>
+        private class ServiceMap : IServiceProvider
+        {
+            private readonly IDeviceService _deviceService;
+            public ServiceMap(IDeviceService deviceService) { _deviceService = deviceService; }
+            public object GetService(Type serviceType)
+            {
+                return serviceType == typeof(IDeviceService) ? _deviceService : serviceType.IsInterface ? Fake.Of(serviceType, null) : null;
+            }
+        }
+
+        /// <summary>An interface answered by a function of the member's name and arguments; default values otherwise.</summary>
+        private class Fake : RealProxy
+        {
+            private readonly Func<string, object[], object> _answer;
+            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
+            public static T Of<T>(Func<string, object[], object> answer) { return (T)Of(typeof(T), answer); }
+            public static object Of(Type type, Func<string, object[], object> answer) { return new Fake(type, answer).GetTransparentProxy(); }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = _answer?.Invoke(call.MethodName, call.InArgs);
+                if (result == null && returnType.IsValueType && returnType != typeof(void))
+                    result = Activator.CreateInstance(returnType);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
