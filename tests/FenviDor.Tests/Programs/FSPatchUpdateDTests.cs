@@ -17,11 +17,14 @@ namespace FenviDor.Tests.Programs
         private readonly string root = MonoProcess.NewFolder();
         private readonly List<Process> processes = new List<Process>();
 
-        [Fact]
-        public void TheServiceAppliesTheNewestPatchOfItsVersionAndRollsItBack()
+        /// <summary>The services of both editions (066's FSPatchUpdateD; 065's FSPatchUpdate, on 066's helpers).</summary>
+        [Theory]
+        [InlineData("FSPatchUpdateD.exe", "FStudio-Development2")]
+        [InlineData("FSPatchUpdate.exe", "FStudio2")]
+        public void TheServiceAppliesTheNewestPatchOfItsVersionAndRollsItBack(string program, string roaming)
         {
             var bin = Path.Combine(root, "FStudio", "bin");
-            var exe = MonoProcess.CopyProgram("FSPatchUpdateD.exe", bin, "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll",
+            var exe = MonoProcess.CopyProgram(program, bin, "FSPatchUpdateD.exe", "Newtonsoft.Json.dll", "ICSharpCode.SharpZipLib.dll",
                 "System.Buffers.dll", "System.Memory.dll", "System.Numerics.Vectors.dll", "System.Runtime.CompilerServices.Unsafe.dll");
             var app = Path.Combine(bin, "App.dll");
             File.WriteAllText(app, "installed");
@@ -32,7 +35,7 @@ namespace FenviDor.Tests.Programs
                 Directory.CreateDirectory(key);
                 File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"InstallVersion\" type=\"string\">2.8.1.0</value></values>");
             }
-            var product2 = Path.Combine(root, "AppData", "Torvoto", "FStudio-Development2");
+            var product2 = Path.Combine(root, "AppData", "Torvoto", roaming);
             Directory.CreateDirectory(product2);
             Directory.CreateDirectory(Path.Combine(root, "Windows"));
             File.WriteAllText(Path.Combine(root, "Windows", "PathRoaming.txt"), Path.Combine(root, "AppData") + "\r\n");
@@ -46,7 +49,7 @@ namespace FenviDor.Tests.Programs
             Start(Path.Combine(MonoProcess.TestBin, "PatchUpdateServer.exe"), port + " \"" + patches + "\"", "listening");
             var config = File.ReadAllText(exe + ".config").Replace("localhost:8086", "localhost:" + port).Replace("\"900000\"", "\"1000\"");
             File.WriteAllText(exe + ".config", config);
-            var service = new ProcessStartInfo("mono-service", $"--debug \"-d:{bin}\" \"-l:{Path.Combine(root, "service.lock")}\" FSPatchUpdateD.exe") { UseShellExecute = false };
+            var service = new ProcessStartInfo("mono-service", $"--debug \"-d:{bin}\" \"-l:{Path.Combine(root, "service.lock")}\" {program}") { UseShellExecute = false };
             service.EnvironmentVariables["SystemRoot"] = Path.Combine(root, "Windows");
             service.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(root, "registry");
             processes.Add(Process.Start(service));
