@@ -242,7 +242,7 @@ namespace AsyncStateMachines
 
         internal static object GetPrimaryProperty(object a)
         {
-            return ((BuildPipeline.ProjectBuildContext)a).PrimaryProperty;
+            return ((BuildPipeline.ProjectBuildContext)a).ProjectDirectory;
         }
 
         internal static object ToPathString(object a)
@@ -255,7 +255,7 @@ namespace AsyncStateMachines
 
         internal static object ConvertViaHelper(object a)
         {
-            return Converters4.PathResolver.Convert(a);
+            return PathUtilities.PathProvider.DeviceDirectory(a);
         }
 
         internal static void RecreateDirectory(object a, object b, object c)
@@ -315,7 +315,7 @@ namespace AsyncStateMachines
 
         internal static object ConvertToTarget(object a)
         {
-            return Converters4.PathResolver.ConvertToTarget(a);
+            return PathUtilities.PathProvider.EthernetDeviceDirectory(a);
         }
 
         internal static object GetInternetPlcConfig(object a, int b)

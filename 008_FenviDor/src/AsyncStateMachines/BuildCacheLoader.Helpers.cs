@@ -131,6 +131,8 @@ namespace AsyncStateMachines
         // The selected bin folder of a project folder (the sub CPU's once PathProvider.SetSubIndices selects it).
         internal static object UnwrapPathHelper(object a) { return PathUtilities.PathProvider.BinDirectory(a); }
         internal static object CreateDirectoryName(object a) { return PathUtilities.PathProvider.BinDirectory(a); }
+        // The sub CPU's Ethernet driver folder (where ExportVariableTags copies drv_N.csv), taken while SetSubIndices(0) holds.
+        internal static object ToDirectoryName(object a) { return PathUtilities.PathProvider.EthernetDeviceDirectory(a); }
 
         // The build queue, the project's flags and the usage records (DriverPackager: BuildQueueService,
         // FsProjectService.IsModifyPublicBuild, GC.Collect between the steps).
@@ -207,5 +209,20 @@ namespace AsyncStateMachines
         internal static int GetMaxStructTag(object a) { return ((HMIConfig)a).MaxStructTag; }
         internal static bool IsUploadEnabled(object a) { return ((FenviDor.Hmi.Models.Configurations.GlobalConfig.GlobalConfigModel)a).UploadIsEnabled; }
         internal static bool IsDecompileEnabled(object a) { return ((FenviDor.Hmi.Models.Configurations.GlobalConfig.GlobalConfigModel)a).DecompileIsEnabled; }
+
+        // The restricted-device and macro checks (MacroLibraryBuilder's calls: the device configuration service's
+        // IsDeviceGimped with the project model's ID; DriverPackager asks the macro project's HasMacro).
+        internal static object GetHmiProjectFromContext(object a) { return ((BuildServices.HmiServiceContainer)a).DeviceConfigurationService(); }
+        internal static object GetProjectSettings(object a) { return ((BuildServices.HmiServiceContainer)a).HmiProjectService(); }
+        internal static object GetModel2(object a) { return ((DeviceHosting.IDeviceModelService)a).Model; }
+        internal static int GetHmiProjectId(object a) { return ((HMIProjectModel)a).ID; }
+        internal static bool IsDeviceGimped2(object a, int b) { return ((FenviDor.Hmi.Device.Configuration.IDeviceConfigurationService)a).IsDeviceGimped(b); }
+        internal static object GetDeviceList(object a) { return ((BuildServices.HmiServiceContainer)a).MacroPasswordService(); }
+        internal static bool HasMacroFlag(object a) { return ((MacroServices.MacroService)a).HasMacro; }
+
+        // The project's colour depth (ProjectBinaryBuilder reads the same from the project config cache).
+        internal static object GetCurrentHelperInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
+        internal static object GetHelperServices(object a) { return ((ConfigurationCache.ProjectConfigCache)a).GetHmiProject(); }
+        internal static int GetAdjustedColor(object a) { return ((HMIProjectModel)a).AdjustedColor; }
     }
 }
