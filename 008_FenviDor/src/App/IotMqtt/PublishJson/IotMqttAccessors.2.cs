@@ -506,15 +506,15 @@ namespace App.IotMqtt.PublishJson
                     // left unset.
                     switch (GetConnectionPushMethod(normalDto))
                     {
-                        case PushCycleTypeDto.Time:
+                        case PushCycleTypeDto.PeriodicPush:
                             SetServerConfigPubMode(serverConfig, "interval");
                             SetServerConfigVariable(serverConfig, null);
                             switch (GetConnectionTimeUnit(normalDto))
                             {
-                                case TimiUnitTypeDto.Second:
+                                case TimiUnitTypeDto.s:
                                     SetServerConfigPubInterval(serverConfig, ParseInt(GetConnectionPushCycleTime(normalDto)) * 1000);
                                     break;
-                                case TimiUnitTypeDto.Millisecond:
+                                case TimiUnitTypeDto.ms:
                                     SetServerConfigPubInterval(serverConfig, ParseInt(GetConnectionPushCycleTime(normalDto)));
                                     break;
                             }
@@ -524,7 +524,7 @@ namespace App.IotMqtt.PublishJson
                             SetServerConfigPubInterval(serverConfig, 5000);
                             SetServerConfigVariable(serverConfig, null);
                             break;
-                        case PushCycleTypeDto.VariableValueChanged:
+                        case PushCycleTypeDto.VariableChangePush:
                             SetServerConfigPubMode(serverConfig, "valueChanged");
                             SetServerConfigPubInterval(serverConfig, 0);
                             var builders = monitorPoints.FirstOrDefault(serverEntry.MatchesConnectionTag);
@@ -734,18 +734,18 @@ namespace App.IotMqtt.PublishJson
                         dataConfig.dataConfigure = JsonConvert.DeserializeObject<DataConfigureNormalDto>(commandRow["DataConfigNormal"].ToString());
                         string functionName = "";
                         var functionType = GetFunctionDto(dataConfig.dataConfigure);
-                        if (functionType == FunctionTypeDto.PublishFunc)
+                        if (functionType == FunctionTypeDto.Publishmonitorin)
                         {
                             functionName = "PushMonitorData";
                         }
-                        else if (functionType == FunctionTypeDto.WriteFunc)
+                        else if (functionType == FunctionTypeDto.WriteMonitorin)
                         {
                             functionName = "WriteItem";
                         }
                         string pubConfig = null;
                         string subConfig = null;
 
-                        if (GetFunctionDto(dataConfig.dataConfigure) == FunctionTypeDto.PublishFunc)
+                        if (GetFunctionDto(dataConfig.dataConfigure) == FunctionTypeDto.Publishmonitorin)
                         {
                             var dataConfigurePubs = (DataTable)LoadPublishByDataConfigId(dataConfigId);
                             if (dataConfigurePubs.Rows.Count > 0)
@@ -928,18 +928,18 @@ namespace App.IotMqtt.PublishJson
                         // pub_way is only filled for publish functions that have their own push
                         // strategy. In every other case it stays empty, which leaves "pub_way":,
                         // with no value in the command text.
-                        if (GetFunctionDto(dataConfig.dataConfigure) == FunctionTypeDto.PublishFunc && GetPushStrategy(dataConfig.dataConfigure))
+                        if (GetFunctionDto(dataConfig.dataConfigure) == FunctionTypeDto.Publishmonitorin && GetPushStrategy(dataConfig.dataConfigure))
                         {
                             switch (GetPushMethod(dataConfig.dataConfigure))
                             {
-                                case PushCycleTypeDto.Time:
+                                case PushCycleTypeDto.PeriodicPush:
                                     variableTime = "interval";
                                     var timeUnit = GetTimiUnit(dataConfig.dataConfigure);
-                                    if (timeUnit == TimiUnitTypeDto.Second)
+                                    if (timeUnit == TimiUnitTypeDto.s)
                                     {
                                         pubInterval = ParseInt(GetPushCycleTime(dataConfig.dataConfigure)) * 1000;
                                     }
-                                    else if (timeUnit == TimiUnitTypeDto.Millisecond)
+                                    else if (timeUnit == TimiUnitTypeDto.ms)
                                     {
                                         pubInterval = ParseInt(GetPushCycleTime(dataConfig.dataConfigure));
                                     }
@@ -949,7 +949,7 @@ namespace App.IotMqtt.PublishJson
                                     variableTime = "change";
                                     pubFormatInfo = (string)ConcatThree("{\"pub_mode\":\"", variableTime, "\",\"pub_interval\": 5000}");
                                     break;
-                                case PushCycleTypeDto.VariableValueChanged:
+                                case PushCycleTypeDto.VariableChangePush:
                                     variableTime = "valueChanged";
                                     var mqttMonitorRow = monitorPoints.FirstOrDefault(dataConfig.MatchesDataConfigure);
                                     if (mqttMonitorRow != null)

@@ -73,13 +73,13 @@ namespace App.IotMqtt.PublishJson
                 // returns.
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.Long:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.UnsignedInteger:
+                    case AttributeDataTypeDto.Uint:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.String:
@@ -94,13 +94,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DecimalPlace = 0;
                         break;
                 }
@@ -192,7 +192,7 @@ namespace App.IotMqtt.PublishJson
                             objType = "define_attri";
                         }
                         break;
-                    case MonitorInternalTypeDto.Variable:
+                    case MonitorInternalTypeDto.Internal:
                         // Variables are matched on InternalVariableId. When none matches, the
                         // field falls back to "define_attri", just as an unmatched monitor point
                         // does.
@@ -217,13 +217,13 @@ namespace App.IotMqtt.PublishJson
                 bool isNoValue = false;
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         attributeType = "integer";
                         break;
                     case AttributeDataTypeDto.Long:
                         attributeType = "long";
                         break;
-                    case AttributeDataTypeDto.UnsignedInteger:
+                    case AttributeDataTypeDto.Uint:
                         attributeType = "unsigned_integer";
                         break;
                     case AttributeDataTypeDto.Float:
@@ -253,13 +253,13 @@ namespace App.IotMqtt.PublishJson
                         stringBuilder.Append(objectMqttJson);
                         isNoValue = true;
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         attributeType = "bcd_code";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         attributeType = "hex_code";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         attributeType = "bin_code";
                         break;
                 }
@@ -281,9 +281,9 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Boolean:
                         modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
                         break;
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
-                    case AttributeDataTypeDto.UnsignedInteger:
+                    case AttributeDataTypeDto.Uint:
                     case AttributeDataTypeDto.Float:
                     case AttributeDataTypeDto.Double:
                         modelData.DefaultValue = modelData.DefaultValue;
@@ -294,13 +294,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DefaultValue = "\"\"";
                         break;
                 }
@@ -369,7 +369,7 @@ namespace App.IotMqtt.PublishJson
                         break;
                     // A field bound to an internal variable is always forced to Long unless it is
                     // already String or Long. This means Boolean, Array and Object are replaced.
-                    case MonitorInternalTypeDto.Variable:
+                    case MonitorInternalTypeDto.Internal:
                         if (item.AttributeType != AttributeDataTypeDto.String && item.AttributeType != AttributeDataTypeDto.Long)
                         {
                             item.AttributeType = AttributeDataTypeDto.Long;
@@ -416,7 +416,7 @@ namespace App.IotMqtt.PublishJson
                             }
                         }
                         break;
-                    case MonitorInternalTypeDto.Variable:
+                    case MonitorInternalTypeDto.Internal:
                         if (item.AttributeType != AttributeDataTypeDto.String && item.AttributeType != AttributeDataTypeDto.Long)
                         {
                             item.AttributeType = AttributeDataTypeDto.Long;
@@ -435,29 +435,29 @@ namespace App.IotMqtt.PublishJson
         private AttributeDataTypeDto GetAttributeType(DataType datatype)
         {
             // Data types that the switch does not list map to Integer.
-            AttributeDataTypeDto attributeType = AttributeDataTypeDto.Integer;
+            AttributeDataTypeDto attributeType = AttributeDataTypeDto.Int;
             switch (datatype)
             {
                 // Unsigned register types (Word, DWord) map to UnsignedInteger, and signed ones
                 // map to Integer. QWord and SignedLong both map to Long, so 64-bit signedness is
                 // not kept.
                 case DataType.Word:
-                    attributeType = AttributeDataTypeDto.UnsignedInteger;
+                    attributeType = AttributeDataTypeDto.Uint;
                     break;
                 case DataType.SignedShort:
-                    attributeType = AttributeDataTypeDto.Integer;
+                    attributeType = AttributeDataTypeDto.Int;
                     break;
                 case DataType.DWord:
-                    attributeType = AttributeDataTypeDto.UnsignedInteger;
+                    attributeType = AttributeDataTypeDto.Uint;
                     break;
                 case DataType.SignedInt:
-                    attributeType = AttributeDataTypeDto.Integer;
+                    attributeType = AttributeDataTypeDto.Int;
                     break;
                 case DataType.BCD16:
-                    attributeType = AttributeDataTypeDto.BcdCode;
+                    attributeType = AttributeDataTypeDto.Bcd_code;
                     break;
                 case DataType.BCD32:
-                    attributeType = AttributeDataTypeDto.BcdCode;
+                    attributeType = AttributeDataTypeDto.Bcd_code;
                     break;
                 case DataType.Float:
                     attributeType = AttributeDataTypeDto.Float;
@@ -469,16 +469,16 @@ namespace App.IotMqtt.PublishJson
                     attributeType = AttributeDataTypeDto.String;
                     break;
                 case DataType.Hex16:
-                    attributeType = AttributeDataTypeDto.HexCode;
+                    attributeType = AttributeDataTypeDto.Hex_code;
                     break;
                 case DataType.Hex32:
-                    attributeType = AttributeDataTypeDto.HexCode;
+                    attributeType = AttributeDataTypeDto.Hex_code;
                     break;
                 case DataType.Bin16:
-                    attributeType = AttributeDataTypeDto.BinCode;
+                    attributeType = AttributeDataTypeDto.Bin_code;
                     break;
                 case DataType.Bin32:
-                    attributeType = AttributeDataTypeDto.BinCode;
+                    attributeType = AttributeDataTypeDto.Bin_code;
                     break;
                 case DataType.QWord:
                     attributeType = AttributeDataTypeDto.Long;

@@ -40,19 +40,19 @@ namespace App.IotMqtt.PublishJson
                 // DecimalPlace. decimal_point below is read after this reset.
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.Long:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.String:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.Array:
@@ -61,13 +61,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DecimalPlace = 0;
                         break;
                 }
@@ -85,7 +85,7 @@ namespace App.IotMqtt.PublishJson
                 }
                 switch (modelData.MonitorInternalType)
                 {
-                    case MonitorInternalTypeDto.MonitorPoint:
+                    case MonitorInternalTypeDto.Monitor:
                         // monitorPoints must be assigned before this runs, because FirstOrDefault
                         // throws on a null source. When no point matches, the attribute is written
                         // as "define_attri" with empty relate_name, item_id and unit.
@@ -181,13 +181,13 @@ namespace App.IotMqtt.PublishJson
                 bool combe_typeValue = false;
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         value_typeValue = "integer";
                         break;
                     case AttributeDataTypeDto.Long:
                         value_typeValue = "long";
                         break;
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                         value_typeValue = "unsigned_integer";
                         break;
                     case AttributeDataTypeDto.Float:
@@ -199,7 +199,7 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.String:
                         value_typeValue = "string";
                         break;
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         value_typeValue = "boolean";
                         break;
                     case AttributeDataTypeDto.Array:
@@ -218,13 +218,13 @@ namespace App.IotMqtt.PublishJson
                         isS = true;
                         stringBuilder.Append(objectJson);
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         value_typeValue = "bcd_code";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         value_typeValue = "hex_code";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         value_typeValue = "bin_code";
                         break;
                 }
@@ -244,12 +244,12 @@ namespace App.IotMqtt.PublishJson
                 switch (modelData.AttributeType)
                 {
                     case AttributeDataTypeDto.String:
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
                         break;
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                     case AttributeDataTypeDto.Float:
                     case AttributeDataTypeDto.Double:
                         modelData.DefaultValue = modelData.DefaultValue;
@@ -260,13 +260,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DefaultValue = "\"\"";
                         break;
                 }
@@ -330,19 +330,19 @@ namespace App.IotMqtt.PublishJson
                 // DecimalPlace, and the change is written to the caller's object.
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.Long:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.String:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         modelData.DecimalPlace = 0;
                         break;
                     case AttributeDataTypeDto.Array:
@@ -351,13 +351,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DecimalPlace = 0;
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DecimalPlace = 0;
                         break;
                 }
@@ -375,7 +375,7 @@ namespace App.IotMqtt.PublishJson
                 }
                 switch (modelData.MonitorInternalType)
                 {
-                    case MonitorInternalTypeDto.MonitorPoint:
+                    case MonitorInternalTypeDto.Monitor:
                         // Needs monitorPoints assigned. When no point matches, the attribute is
                         // emitted as "define_attri".
                         MonitorPointBuilderInfo monitorPoint = monitorPoints.FirstOrDefault(filter.MatchesMonitorVariable);
@@ -467,13 +467,13 @@ namespace App.IotMqtt.PublishJson
                 bool combe_typeValue = false;
                 switch (modelData.AttributeType)
                 {
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                         value_typeValue = "integer";
                         break;
                     case AttributeDataTypeDto.Long:
                         value_typeValue = "long";
                         break;
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                         value_typeValue = "unsigned_integer";
                         break;
                     case AttributeDataTypeDto.Float:
@@ -485,7 +485,7 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.String:
                         value_typeValue = "string";
                         break;
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         value_typeValue = "boolean";
                         break;
                     case AttributeDataTypeDto.Array:
@@ -504,13 +504,13 @@ namespace App.IotMqtt.PublishJson
                         stringBuilder.Append("{" + tex.TrimEnd(',') + "}");
                         combe_typeValue = true;
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         value_typeValue = "bcd_code";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         value_typeValue = "hex_code";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         value_typeValue = "bin_code";
                         break;
                 }
@@ -526,12 +526,12 @@ namespace App.IotMqtt.PublishJson
                 switch (modelData.AttributeType)
                 {
                     case AttributeDataTypeDto.String:
-                    case AttributeDataTypeDto.Bool:
+                    case AttributeDataTypeDto.Boolean:
                         modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
                         break;
-                    case AttributeDataTypeDto.Integer:
+                    case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
-                    case AttributeDataTypeDto.UnsignedInt:
+                    case AttributeDataTypeDto.Uint:
                     case AttributeDataTypeDto.Float:
                     case AttributeDataTypeDto.Double:
                         modelData.DefaultValue = modelData.DefaultValue;
@@ -542,13 +542,13 @@ namespace App.IotMqtt.PublishJson
                     case AttributeDataTypeDto.Object:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BcdCode:
+                    case AttributeDataTypeDto.Bcd_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.HexCode:
+                    case AttributeDataTypeDto.Hex_code:
                         modelData.DefaultValue = "\"\"";
                         break;
-                    case AttributeDataTypeDto.BinCode:
+                    case AttributeDataTypeDto.Bin_code:
                         modelData.DefaultValue = "\"\"";
                         break;
                 }
