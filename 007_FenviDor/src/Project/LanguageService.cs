@@ -61,6 +61,15 @@ namespace FenviDor.Project
             }
         }
 
+        /// <summary>
+        /// The current language, as the callers of AppService's "GetCurrentLanguageInfo" ask for it.
+        /// </summary>
+        [Torvoto.Core.Service("GetCurrentLanguageInfo")]
+        public static LanguageInfo GetCurrentLanguageInfo()
+        {
+            return CurrentLanguage;
+        }
+
         private static IEnumerable<LanguageInfo> Languages
         {
             get
