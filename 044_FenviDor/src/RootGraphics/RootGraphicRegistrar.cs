@@ -12,6 +12,17 @@ namespace RootGraphics
         readonly object layerService;
 
         /// <summary>
+        /// Registers into <paramref name="graphicContainer"/>; the z-order comes from
+        /// <paramref name="layerService"/>.
+        /// </summary>
+        public RootGraphicRegistrar(FenviDor.GraphicsDesign.IGraphicContainer graphicContainer, FenviDor.GraphicsDesign.IGraphicsProvider provider, FenviDor.GraphicsDesign.IGraphicsStorage storage, FenviDor.GraphicsDesign.IGraphicBinder binder, FenviDor.GraphicsDesign.IGraphicsLayerService layerService)
+            : base(provider, storage, binder)
+        {
+            this.graphicContainer = graphicContainer;
+            this.layerService = layerService;
+        }
+
+        /// <summary>
         /// Name.
         /// </summary>
         protected override string GetAddEditName()
