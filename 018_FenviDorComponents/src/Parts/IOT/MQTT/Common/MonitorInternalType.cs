@@ -12,15 +12,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         Monitor,
         [System.ComponentModel.Description("内部变量")]
         Internal,
-        // Read by 027's MQTT dialog
-        ComType,
-        Variable,
-        Default,
-        存储器,
-        IOT变量,
-        HMI变量,
-        Local,
-        KeepMonitor,
+        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
         TextMonitor
     }
 }
