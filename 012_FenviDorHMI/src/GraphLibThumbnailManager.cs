@@ -95,6 +95,17 @@ namespace FenviDor.HMI
             return null;
         }
 
+        /// <summary>
+        /// The library's default graph: the first, by name, that the index of dir's Thumbnails folder lists;
+        /// Guid.Empty where the library has none.
+        /// </summary>
+        public static Guid GetDefaultId(string dir)
+        {
+            var configPath = Path.Combine(dir, ThumbnailFolderName, ConfigFileName);
+            var ids = File.Exists(configPath) ? DataContractSerializerHelper.LoadDto<Dictionary<Guid, string>>(configPath) : null;
+            return ids == null ? Guid.Empty : ids.OrderBy(t => t.Value, StringComparer.OrdinalIgnoreCase).Select(t => t.Key).FirstOrDefault();
+        }
+
         private static void SaveBlankImage(string fileName, double width, double height)
         {
             var pixelWidth = Math.Max(1, (int)Math.Ceiling(width));

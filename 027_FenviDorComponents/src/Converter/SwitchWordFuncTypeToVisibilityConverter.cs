@@ -46,7 +46,7 @@ namespace FenviDor.Components.Converter
                     }
                 // The remaining types each show only the field with their own parameter name. An
                 // empty parameter collapses them.
-                case SwitchPart.SwitchWordFuncType.ConvertASCII:
+                case SwitchPart.SwitchWordFuncType.ASCII:
                     if (strParameter == "ASCII")
                     {
                         return Visibility.Visible;
@@ -56,7 +56,7 @@ namespace FenviDor.Components.Converter
                         return Visibility.Collapsed;
                     }
 
-                case SwitchPart.SwitchWordFuncType.ConstantTransfer:
+                case SwitchPart.SwitchWordFuncType.Constant:
                     if (strParameter == "Constant")
                     {
                         return Visibility.Visible;
@@ -65,7 +65,7 @@ namespace FenviDor.Components.Converter
                     {
                         return Visibility.Collapsed;
                     }
-                case SwitchPart.SwitchWordFuncType.BitwiseTransfer:
+                case SwitchPart.SwitchWordFuncType.Bitwise:
                     if (strParameter == "Bitwise")
                     {
                         return Visibility.Visible;
@@ -74,7 +74,7 @@ namespace FenviDor.Components.Converter
                     {
                         return Visibility.Collapsed;
                     }
-                case SwitchPart.SwitchWordFuncType.LogicTransfer:
+                case SwitchPart.SwitchWordFuncType.Logic:
                     if (strParameter == "Logic")
                     {
                         return Visibility.Visible;

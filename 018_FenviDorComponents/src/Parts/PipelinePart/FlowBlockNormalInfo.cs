@@ -368,7 +368,7 @@ namespace FenviDor.Components.Parts.PipelinePart
             // SpeedType mapping.
             if (flowBlockNormalInfoDto.Version < 1)
             {
-                flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.VariableValue;
+                flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.Variables;
                 flowBlockNormalInfoDto.IsUseConditionFlow = false;
                 flowBlockNormalInfoDto.TriggerConditions = new List<GraphicsVisibilityConditionInfoDto>();
                 flowBlockNormalInfoDto.Version = 2;
@@ -381,10 +381,10 @@ namespace FenviDor.Components.Parts.PipelinePart
                 switch (flowBlockNormalInfoDto.SpeedType)
                 {
                     case StationNoTypeDto.Constant:
-                        flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.ConstantValue;
+                        flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.Constant;
                         break;
                     case StationNoTypeDto.Variable:
-                        flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.VariableValue;
+                        flowBlockNormalInfoDto.SpeedTypes = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.Variables;
                         break;
                 }
             }

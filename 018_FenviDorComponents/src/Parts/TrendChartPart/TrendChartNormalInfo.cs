@@ -636,7 +636,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 // The time span address is only required when the time span is on and its type is
                 // Address. A fixed value needs no address.
                 if (target.IsTimeSpan &&
-                    target.TimeSpanType == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Address && string.IsNullOrEmpty(target.TimeSpanAddress.Abbreviation))
+                    target.TimeSpanType == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables && string.IsNullOrEmpty(target.TimeSpanAddress.Abbreviation))
                 {
                     //"地址为空"
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.TrendChartPart.TrendChartNormalView.AddressNull}")); 
@@ -835,7 +835,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
             if (property == TimeSpanAddressProperty)
             {
-                return IsTimeSpan && TimeSpanType == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Address;
+                return IsTimeSpan && TimeSpanType == FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Variables;
             }
             if (property == BrowserAddressProperty)
             {

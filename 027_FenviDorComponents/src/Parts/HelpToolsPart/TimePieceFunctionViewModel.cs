@@ -20,7 +20,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             DisplayName = DISPLAY_NAME;
             Model = info;
 
-            WindowsNumberCollection = WindowsNumberCollection.Fetch();
+            WindowsNumberCollection = FenviDor.Components.DataSource.WindowsNumberCollection.Fetch();
         }
         
         public FenviDor.Components.DataSource.WindowsNumberCollection WindowsNumberCollection { get; private set; }

@@ -476,12 +476,12 @@ namespace FenviDor.Components.Parts.SwitchPart
                 var multiBitCombineDataType = Model.MultiCombineAddress.MultiBitCombineDataType;
                 switch (multiBitCombineDataType)
                 {
-                    case FenviDor.Hmi.MultiBitCombineDataType.Unsigned:
+                    case FenviDor.Hmi.MultiBitCombineDataType.UnsignedNum:
                         WordConditionBoxMinimun = 0;
                         // N combined bits unsigned give 0 to 2^N - 1, e.g. 4 bits give 0 to 15.
                         WordConditionBoxMaximun = Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) - 1;
                         break;
-                    case FenviDor.Hmi.MultiBitCombineDataType.Signed:
+                    case FenviDor.Hmi.MultiBitCombineDataType.SignedNum:
                         // Signed two's-complement range, e.g. 4 bits give -8 to 7.
                         WordConditionBoxMinimun = -Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) / 2;
                         WordConditionBoxMaximun = Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) / 2 - 1;
@@ -500,7 +500,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     multiBitCombineDataType = Model.MultiCombineAddress.MultiBitCombineDataType;
                     switch (multiBitCombineDataType)
                     {
-                        case FenviDor.Hmi.MultiBitCombineDataType.Unsigned:
+                        case FenviDor.Hmi.MultiBitCombineDataType.UnsignedNum:
                             if (item.RangeConditionInfo.AValue.Type == NumberType.Constant)
                             {
                                 if (item.RangeConditionInfo.AValue.Constant < WordConditionBoxMinimun)
@@ -526,7 +526,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 item.RangeConditionInfo.BValue.Variable.DataType = DataType.Unsigned;
                             }
                             break;
-                        case FenviDor.Hmi.MultiBitCombineDataType.Signed:
+                        case FenviDor.Hmi.MultiBitCombineDataType.SignedNum:
                             if (item.RangeConditionInfo.AValue.Type == NumberType.Constant)
                             {
                                 if (item.RangeConditionInfo.AValue.Constant < WordConditionBoxMinimun)
