@@ -511,7 +511,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.AValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Unsigned;
+                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.UInt16;
                             }
                             if (item.RangeConditionInfo.BValue.Type == NumberType.Constant)
                             {
@@ -523,7 +523,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.BValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Unsigned;
+                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.UInt16;
                             }
                             break;
                         case FenviDor.Hmi.MultiBitCombineDataType.SignedNum:
@@ -537,7 +537,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.AValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Signed;
+                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Int16;
                             }
                             if (item.RangeConditionInfo.BValue.Type == NumberType.Constant)
                             {
@@ -549,7 +549,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.BValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Signed;
+                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Int16;
                             }
                             break;
                     }
