@@ -43,12 +43,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // no limit here.
                 if (FsProjectService.IsUsedVariableTags > 1024 && avac == 1000)
                 {
-                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
+                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
                     return;
                 }
                 if (FsProjectService.IsUsedVariableTags > 3024 && avac == 3000)
                 {
-                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
+                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
                     return;
                 }
 
@@ -145,7 +145,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fcs"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "fcs"), null);
                                 return;
                             }
                         }
@@ -162,7 +162,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fds"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "fds"), null);
                                 return;
                             }
                         }
@@ -179,7 +179,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fgui"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "fgui"), null);
                                 return;
                             }
                         }
@@ -196,7 +196,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "floader"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "floader"), null);
                                 return;
                             }
                         }
@@ -213,7 +213,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fupg"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "fupg"), null);
                                 return;
                             }
                         }
@@ -230,7 +230,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "fble"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "fble"), null);
                                 return;
                             }
                         }
@@ -247,7 +247,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             else
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "realfplayerdemo"), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "realfplayerdemo"), null);
                                 return;
                             }
                         }
@@ -297,7 +297,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         }
                         else
                         {
-                            IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownload_FirmwareNotFound}"), "Setup"), null);
+                            Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownload_FirmwareNotFound}"), "Setup"), null);
                             return;
                         }
                     }
@@ -323,7 +323,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         // default and ends the whole run.
                         if (targetSeriesId != projectSeriesId)
                         {
-                            if (MessageDialog.Show(string.Format(GetResource("${res:FPGCloudDownload_SeriesUnmatch}"), string.IsNullOrEmpty(targetFirmwareId) ? targetPID.ToString() : targetFirmwareId, string.IsNullOrEmpty(projectFirmwareId) ? projectPID.ToString() : projectFirmwareId), GetResource("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
+                            if (MessageDialog.Show(string.Format(Fs.StringParser.Parse("${res:FPGCloudDownload_SeriesUnmatch}"), string.IsNullOrEmpty(targetFirmwareId) ? targetPID.ToString() : targetFirmwareId, string.IsNullOrEmpty(projectFirmwareId) ? projectPID.ToString() : projectFirmwareId), Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
                             {
                                 return;
                             }
@@ -336,7 +336,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         IsDownloading = true;
                         DirectoryName projectDirectory = hmiProject.Project.Directory;
                         string backupFolder = Path.Combine(projectDirectory.ToString(), "Bin_Backup");
-                        ProgressBarContent = GetResource("${res:CloudDownLoad_Backup}");
+                        ProgressBarContent = Fs.StringParser.Parse("${res:CloudDownLoad_Backup}");
                         if (Directory.Exists(backupFolder))
                         {
                             try
@@ -347,13 +347,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                             catch (Exception)
                             {
-                                IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:CloudDownLoad_ManualDeleteFolder}"), new object[] { backupFolder }), null);
+                                Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:CloudDownLoad_ManualDeleteFolder}"), new object[] { backupFolder }), null);
                             }
                         }
                         // Backs up the sub-CPU bin folder when one was chosen, even in other build
                         // modes where firmware went into "bin".
                         ClusterService.DirectoryCopy(Path.Combine(projectDirectory.ToString(), binFolder), backupFolder);
-                        ProgressBarContent = GetResource("${res:CloudDownLoad_Checking}");
+                        ProgressBarContent = Fs.StringParser.Parse("${res:CloudDownLoad_Checking}");
 
                         var settings = new ProjectSnapshotModel();
                         // The settings are cloned so the snapshot keeps the values as they are at
@@ -411,7 +411,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     }
                     else
                     {
-                        IoC.Get<IStatusBarMessageService>().Update(string.Format(GetResource("${res:FPGCloudDownload_UnknowModel}"), targetFirmwareId), null);
+                        Fs.MessageService.ShowMessage(string.Format(Fs.StringParser.Parse("${res:FPGCloudDownload_UnknowModel}"), targetFirmwareId), null);
                         return;
                     }
                 }
@@ -432,7 +432,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
                 if (!IsDownloadFailed)
                 {
-                    ProgressBarContent = GetResource("${res:CloudDownLoad_TransferFinished}");
+                    ProgressBarContent = Fs.StringParser.Parse("${res:CloudDownLoad_TransferFinished}");
                     isInitialized = true;
                 }
                 //强制关闭
@@ -448,12 +448,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // further failure shows the "failed continuously" message instead.
                 if (isInitialized)
                 {
-                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
+                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.clondDown.Cloud.download.failed.Please.try.again}"), null);
                     isInitialized = false;
                 }
                 else
                 {
-                    IoC.Get<IStatusBarMessageService>().Update(GetResource("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
+                    Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:FenviDor.clondDown.The.cloud.download.has.failed.continuously.Please}"), null);
                 }
             }
         }

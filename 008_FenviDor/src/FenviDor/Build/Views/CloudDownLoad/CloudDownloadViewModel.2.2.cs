@@ -72,7 +72,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             {
                 // False when the current tab's list is null or has nothing checked, so the user
                 // cannot go on without a selection.
-                return IsCurrentTabAllList ? (Boxes != null && Boxes.Any(p => p.IsChecked)) : (RecentBoxes != null && RecentBoxes.Any(p => p.IsChecked));
+                return IsCurrentTabAllList ? (Boxes != null && Boxes.Any(p => p.IsSelected)) : (RecentBoxes != null && RecentBoxes.Any(p => p.IsSelected));
             }
             set
             {
@@ -225,7 +225,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         public List<OptionalBoxInfo> CheckedItems
         {
             // Throws if Boxes is null, unlike CanGoToNext, which guards against it.
-            get { return Boxes.Where(p => p.IsChecked).ToList(); }
+            get { return Boxes.Where(p => p.IsSelected).ToList(); }
         }
 
         public int SupportPID

@@ -77,7 +77,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // selected.
                 if (FsProjectService.ProjectBuildModeId == 1)
                 {
-                    if (item.OptionalBox.HmiProductId != SupportPID)
+                    if (item.Box.HmiProductId != SupportPID)
                         item.IsSelected = false;
                     continue;
                 }
@@ -88,14 +88,14 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // throws here.
                 if (hmiCfg != null && hmiCfg.SubCPUs != null && hmiCfg.SubCPUs.Count > 0)
                 {
-                    var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.OptionalBox.HmiProductId);
-                    if (item.OptionalBox.HmiProductId != SupportPID && !IsAnyPid)
+                    var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.Box.HmiProductId);
+                    if (item.Box.HmiProductId != SupportPID && !IsAnyPid)
                         item.IsSelected = false;
                     continue;
                 }
 
                 // With no sub-CPU list, only an exact SupportPID match may stay selected.
-                if (item.OptionalBox.HmiProductId != SupportPID)
+                if (item.Box.HmiProductId != SupportPID)
                     item.IsSelected = false;
             }
         }
@@ -117,7 +117,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
                     if (FsProjectService.ProjectBuildModeId == 1)
                     {
-                        if (item.OptionalBox.HmiProductId != SupportPID)
+                        if (item.Box.HmiProductId != SupportPID)
                             item.IsSelected = false;
                         continue;
                     }
@@ -125,13 +125,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     HMIConfig hmiCfg = FenviDor.WizardService.Insatance.FindHMIConfig(SupportPID);
                     if (hmiCfg != null && hmiCfg.SubCPUs != null && hmiCfg.SubCPUs.Count > 0)
                     {
-                        var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.OptionalBox.HmiProductId);
-                        if (item.OptionalBox.HmiProductId != SupportPID && !IsAnyPid)
+                        var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.Box.HmiProductId);
+                        if (item.Box.HmiProductId != SupportPID && !IsAnyPid)
                             item.IsSelected = false;
                         continue;
                     }
 
-                    if (item.OptionalBox.HmiProductId != SupportPID)
+                    if (item.Box.HmiProductId != SupportPID)
                         item.IsSelected = false;
                 }
             }
