@@ -234,10 +234,10 @@ namespace ComponentRendering
             string text = null;
             switch (hmiItem.UsingType)
             {
-                case TextUsingType.TextLibrary:
+                case TextUsingType.TextLib:
                     text = GetLibraryText(buildContext, languageSn, statusId, hmiItem.TextItemID);
                     break;
-                case TextUsingType.Label:
+                case TextUsingType.Tag:
                     text = FindLableText(hmiItem, languageSn);
                     break;
                 case TextUsingType.StringTable:

@@ -117,7 +117,7 @@ namespace GraphicsConversion
 
                 // Corner radius flags are set on the outer record whatever the fill, lamp or
                 // dynamic settings are.
-                result._rtFlg = RadiusConversion.RadiusFlagsExtensions.GetRadiusFlags(((RectangleModel)aRect).NormalInfo.Radius);
+                result._rtFlg = RadiusConverters.RadiusFlagsExtensions.GetRadiusFlags(((RectangleModel)aRect).NormalInfo.Radius);
 
                 return result;
             }

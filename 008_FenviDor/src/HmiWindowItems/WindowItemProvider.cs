@@ -40,11 +40,11 @@ namespace HmiWindowItems
             {
                 // A component frame is set only when the error came from a child component;
                 // otherwise the error is marked as coming from the window's normal properties tab.
-                if (e.ComponentLocationFrame() == null)
+                if (e.ComponentLocationFrame == null)
                 {
-                    e.set_TabItemLocationFrame(WindowLocationTable.ProperitesTable.Normal);
+                    e.TabItemLocationFrame = WindowLocationTable.ProperitesTable.Normal;
                 }
-                e.set_WindowLocationFrame(HmiWindowHelper.GetLocationFrame(window));
+                e.WindowLocationFrame = HmiWindowHelper.GetLocationFrame(window);
                 // Rethrowing with "throw e" resets the stack trace to this method; the location
                 // frames set above are the data callers rely on.
                 throw e;
@@ -66,7 +66,7 @@ namespace HmiWindowItems
                 TitleSettingType type = info.TitleSettingInfo.Type;
                 switch (type)
                 {
-                    case TitleSettingType.Default:
+                    case TitleSettingType.Label:
                         {
                             foreach (TitleSettingContentModel item in info.TitleSettingInfo.TitleSettingContentInfos)
                             {
@@ -74,7 +74,7 @@ namespace HmiWindowItems
                             }
                         }
                         break;
-                    case TitleSettingType.TextLibrary:
+                    case TitleSettingType.TextLib:
                         {
                             foreach (TitleSettingContentModel item in info.TitleSettingInfo.TitleSettingContentInfos)
                             {

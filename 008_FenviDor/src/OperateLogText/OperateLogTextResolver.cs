@@ -82,7 +82,7 @@ namespace OperateLogText
 
             // With language text on, a table is built from the multilingual titles and its entry
             // is used; otherwise the shared text-library item named by TitleDescribeID is used.
-            structOfListItem._str = (TStr)(useLanguageText ? textLibrary.GetTStr(LocalizationTableBuilder.GetTStr(model.TitleDescribeCollection, services.TextLibraryContext(), services.LanguageService())) :
+            structOfListItem._str = (TStr)(useLanguageText ? textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(model.TitleDescribeCollection, services.TextLibraryContext(), services.LanguageService())) :
                 textLibrary.GetTStr(model.TitleDescribeID));
             return structOfListItem;
         }

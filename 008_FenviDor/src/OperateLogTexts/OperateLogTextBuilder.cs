@@ -109,7 +109,7 @@ namespace OperateLogTexts {
             // rights is still empty while the query runs, because AddRange only fills it after
             // enumerating, so the rights.All check never filters anything. Descriptions shared by
             // several permissions are all kept and sorted by SN.
-            rights.AddRange(((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfigManager).UserPermissionInfos
+            rights.AddRange(((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos
                 .SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN)))
                 .OrderBy(t => t.SN));
 
@@ -117,11 +117,11 @@ namespace OperateLogTexts {
                 yield return new FontText(fontInfo.Value, userPermissionEx.Description);
             }
 
-            foreach (var userPermission in ((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfigManager).UserPermissionInfos) {
+            foreach (var userPermission in ((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos) {
                 yield return new FontText(fontInfo.Value, userPermission.Name);
             }
 
-            var config = (ExtendedPropertyModel)((IConfigRules)buildContext.Services.ConfigurationStore()).ExtendedPropertyManager;
+            var config = (ExtendedPropertyModel)((IConfigRules)buildContext.Services.ConfigurationStore()).ExtendedPropertyConfig;
 
             // User log texts are added only when user info and level-change records are both on.
             // Login and logout messages therefore never appear on their own.

@@ -145,10 +145,10 @@ namespace PieBuilders
                 _ang2 = Convert.ToInt16(((SectorRingInfo)info).NormalInfo.Angle.EndAngle)
             };
 
-            // TW_UT_PIE selects the pie drawing routine, and the line and fill "can change" flags
+            // SectorOrSectorRing selects the pie drawing routine, and the line and fill "can change" flags
             // are passed so the preview follows the same style options.
             return new Tuple<GraphicsType, IGraphParamGenerator>(
-                GraphicsType.TW_UT_PIE,
+                GraphicsType.SectorOrSectorRing,
                 new PieGraphItem(
                     GalleryService.CreateDrawPrm(((SectorRingInfo)info).NormalInfo.Fill, ((SectorRingInfo)info).NormalInfo.BorderStyle,
                         ((SectorRingInfo)info).NormalInfo.Shadow, null,

@@ -105,13 +105,13 @@ namespace SwitchChangeRendering
             // without overlap. For example, centre and bottom give 256 | 4096 = 4352.
             switch (tag_hp.TagHorizontalAlignmentType)
             {
-                case TagHorizontalAlignmentType.LeftAligned:
+                case TagHorizontalAlignmentType.Left:
                     txtPrm._flag |= 0u;
                     break;
-                case TagHorizontalAlignmentType.CentreAligned:
+                case TagHorizontalAlignmentType.Center:
                     txtPrm._flag |= 256u;
                     break;
-                case TagHorizontalAlignmentType.RightAligned:
+                case TagHorizontalAlignmentType.Right:
                     txtPrm._flag |= 512u;
                     break;
                 default:
@@ -119,13 +119,13 @@ namespace SwitchChangeRendering
             }
             switch (tag_vp.TagVerticalAlignmentType)
             {
-                case TagVerticalAlignmentType.TopAligned:
+                case TagVerticalAlignmentType.Top:
                     txtPrm._flag |= 0u;
                     break;
-                case TagVerticalAlignmentType.BottomAligned:
+                case TagVerticalAlignmentType.Bottom:
                     txtPrm._flag |= 4096u;
                     break;
-                case TagVerticalAlignmentType.CentreAligned:
+                case TagVerticalAlignmentType.Center:
                     txtPrm._flag |= 8192u;
                     break;
                 default:

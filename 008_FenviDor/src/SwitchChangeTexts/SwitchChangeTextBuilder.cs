@@ -30,19 +30,19 @@ namespace SwitchChangeTexts
         {
             // Any model that is not a switch-change model fails here, before the type is read.
             var model = 
-                GraphicExtensions.GraphicModelExtensions.CastTo<SwitchChangeModel>(
+                global::GraphicExtensions.GraphicModelExtensions.CastTo<SwitchChangeModel>(
                     target);
 
             switch (model.SwitchChangeNormalInfo.SwitchChangeType)
             {
                 case 
-                    SwitchChangeType.FlagSwitchChange: 
+                    SwitchChangeType.Bit: 
                     return this.BuildBitTexts(
                         model.SwitchChangeBitInfo, 
                         buildContext);
 
                 case 
-                    SwitchChangeType.WordSwitchChange: 
+                    SwitchChangeType.Word: 
                     return this.BuildWordTexts(
                         model.SwitchChangeWordInfo, 
                         buildContext);

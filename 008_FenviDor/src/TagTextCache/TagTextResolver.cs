@@ -279,7 +279,7 @@ namespace TagTextCache
                 case TagVerticalAlignmentType.Top:
                     TxtPrm._flag |= 0;
                     break;
-                case TagVerticalAlignmentType.Middle:
+                case TagVerticalAlignmentType.Center:
                     TxtPrm._flag |= 4096;
                     break;
                 case TagVerticalAlignmentType.Bottom:

@@ -43,16 +43,16 @@ namespace App.TimerOperations
 
 			switch (model.SettingBitAndWord)
 			{
-				case SettingBitAndWordType.Bit:
+				case SettingBitAndWordType.BitSetting:
 					switch (model.SettingWay)
 					{
-						case SettingWayType.SetOn:
+						case SettingWayType.SetON:
 							references.Add(OperationFactory.BuildAddressReadOperation(model.BitAddress, context));
 							break;
-						case SettingWayType.SetOff:
+						case SettingWayType.SetOFF:
 							references.Add(OperationFactory.BuildAddressOperationTwo(model.BitAddress, context));
 							break;
-						case SettingWayType.Invert:
+						case SettingWayType.CycleSwitch:
 							references.Add(OperationFactory.BuildAddressOperationThree(model.BitAddress, context));
 							break;
 						default:
@@ -62,12 +62,12 @@ namespace App.TimerOperations
 					}
 					break;
 
-				case SettingBitAndWordType.Word:
+				case SettingBitAndWordType.WordSetting:
 					switch (model.TimerFunctionSetting)
 					{
-						// Plus and Minus share one builder; the flag selects direction and each
+						// Add and Minus share one builder; the flag selects direction and each
 						// reads its own circular, reverse, step, max and min fields.
-						case TimerFunctionSettingType.Plus:
+						case TimerFunctionSettingType.Add:
 							references.Add(OperationFactory.BuildFlaggedOperation(
 								model.WordAddress,
 								true,
@@ -89,7 +89,7 @@ namespace App.TimerOperations
 								model.MinusMinValue,
 								context));
 							break;
-						case TimerFunctionSettingType.SetValue:
+						case TimerFunctionSettingType.Constant:
 							references.Add(OperationFactory.BuildNumberOperation(model.WordAddress, model.SettingValue, context));
 							break;
 						default:

@@ -23,7 +23,7 @@ namespace App.Rendering.TagText
                 case TagHorizontalAlignmentType.Left:
                     txtPrm._flag |= (uint)TxtDrawFlag.TXDF_HLEFT;
                     break;
-                case TagHorizontalAlignmentType.Middle:
+                case TagHorizontalAlignmentType.Center:
                     txtPrm._flag |= (uint)TxtDrawFlag.TXDF_HCENTER;
                     break;
                 case TagHorizontalAlignmentType.Right:
@@ -38,7 +38,7 @@ namespace App.Rendering.TagText
                 case TagVerticalAlignmentType.Bottom:
                     txtPrm._flag |= (uint)TxtDrawFlag.TXDF_VBOTTM;
                     break;
-                case TagVerticalAlignmentType.Middle:
+                case TagVerticalAlignmentType.Center:
                     txtPrm._flag |= (uint)TxtDrawFlag.TXDF_VCENTER;
                     break;
                 case TagVerticalAlignmentType.Top:

@@ -133,7 +133,7 @@ namespace Torvoto.Pie.Graphics
             {
                 _ang1 = Convert.ToInt16(((SectorInfo)a).NormalInfo.Angle.StartAngle), _ang2 = Convert.ToInt16(((SectorInfo)a).NormalInfo.Angle.EndAngle)
             };
-            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Pie,
+            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.SectorOrSectorRing,
                 new PieGraphItem(GalleryService.CreateDrawPrm(((SectorInfo)a).NormalInfo.Fill, ((SectorInfo)a).NormalInfo.BorderStyle, ((SectorInfo)a).NormalInfo.Shadow, null,
                     ((SectorInfo)a).NormalInfo.Rotate, null, (GraphStateInfo)c, ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)((SectorInfo)a).NormalInfo.BorderStyle).LineCanChanged, ((SectorInfo)a).NormalInfo.Fill.FillCanChanged), PositionExtensions.GetNativeRectOffset(((SectorInfo)a).NormalInfo.Position, b), f, 0));
         }
