@@ -70,7 +70,7 @@ namespace Db2CsvExportSettings
                         // Writing 0 explicitly keeps the choice visible even though a fresh record
                         // already has 0 there.
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
-                    case HistoryDataSaveMethod.Additional:
+                    case HistoryDataSaveMethod.AppendCSVFile:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }
@@ -152,7 +152,7 @@ namespace Db2CsvExportSettings
                 {
                     case HistoryDataSaveMethod.Overwrite:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
-                    case HistoryDataSaveMethod.Additional:
+                    case HistoryDataSaveMethod.AppendCSVFile:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }

@@ -113,8 +113,8 @@ namespace HistoryDataExport {
             // else the language's default font.
             return ((IBuildContext)context).Services.LanguageService().Languages.Select(languageInfo => new
 
-                            LanguageFontPair<IReadonlyLanguageConfigItem, FontModel>(languageInfo,
-                                info.HistoryDataNormalInfo.TableFontCollection.ContainsKey(languageInfo.Id) ? info.HistoryDataNormalInfo.TableFontCollection[languageInfo.Id] : null))
+                            { languageInfo, existItem =
+                                info.HistoryDataNormalInfo.TableFontCollection.ContainsKey(languageInfo.Id) ? info.HistoryDataNormalInfo.TableFontCollection[languageInfo.Id] : null })
 
                     .Select(existItem => null != (object)existItem.existItem ?
                             new FontText(existItem.existItem, text) :

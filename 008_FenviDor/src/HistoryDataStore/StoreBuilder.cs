@@ -71,7 +71,7 @@ namespace HistoryDataStore
             }
 
             HistoryDataCacheAction cache = model.CacheAction;
-            if (cache == HistoryDataCacheAction.Overwrite)
+            if (cache == HistoryDataCacheAction.DeleteOldRecord)
             {
                 // The auto-delete bit 11 (2048) applies only to overwrite caching with an enabled
                 // target.
@@ -80,7 +80,7 @@ namespace HistoryDataStore
                     flag |= 2048u;
                 }
             }
-            else if (cache == HistoryDataCacheAction.Suspend)
+            else if (cache == HistoryDataCacheAction.Discard)
             {
                 // Suspend caching sets bit 12 (4096), the same bit auto-suspend sets on a Close
                 // target.

@@ -10,6 +10,7 @@ using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Components.Parts.DataTransmissionPart;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Models.Components.Parts.DataTransmissionPart.TransmissionSet;
 using FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak;
 using FenviDor.Hmi.Models.Data;
@@ -331,7 +332,7 @@ namespace Operations
         /// <summary>
         /// Transfers data (code 1793): _prm[0] the element count (a variable or a constant), _prm[1] the source and
         /// _prm[2] the target; the transfer type's kind and width go into both operands' flags, bit 24 marks the
-        /// reverse direction.
+        /// second direction (TwoWay).
         /// </summary>
         public static Oper BuildDataTransmissionOperation(object transmissionSet, object context)
         {
@@ -361,11 +362,11 @@ namespace Operations
                 {
                     switch (setModel.TransferDataType)
                     {
-                        case TransferDataType.UInt16:
+                        case TransferDataType.Int:
                             kind = 1;
                             width = 16;
                             break;
-                        case TransferDataType.UInt32:
+                        case TransferDataType.LongInt:
                             kind = 1;
                             width = 32;
                             break;
@@ -398,7 +399,7 @@ namespace Operations
                 throw new InvalidOperationException(string.Concat("DataTransmissionDataType 数据异常", setModel.DataType.ToString()));
             }
 
-            if (setModel.DirectionType == DataTransmissionDirectionType.Reverse)
+            if (setModel.DirectionType == DataTransmissionDirectionType.TwoWay)
             {
                 BitHelper.SetBitOn(ref result._flag, 24);
             }

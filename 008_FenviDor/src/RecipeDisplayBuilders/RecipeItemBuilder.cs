@@ -138,7 +138,7 @@ namespace RecipeDisplayBuilders
 					// String and Ascii items drop digit counts and leading zeros, and their
 					// NumericLimit is left as it was. Only numeric items take the limits built
 					// from the formula.
-					if (recipeItemSetting.DataType == DataType.String || recipeItemSetting.DataType == DataType.Ascii)
+					if (recipeItemSetting.DataType == DataType.String || recipeItemSetting.DataType == DataType.ASCII)
 					{
 						recipeItemSetting.IntergerPlace = 0;
 						recipeItemSetting.DecimalPlace = 0;
