@@ -67,7 +67,7 @@ namespace FontCache
         /// <summary>
         /// 全部文本的标志
         /// </summary>
-        public static readonly object AllTextMarker;
+        public static readonly string AllTextMarker;
 
         /// <summary>
         /// 存储工程用到的字库（如 宋体、宋体.ttf）

@@ -46,16 +46,16 @@ namespace NumericCharPartProviders
             }
             var valueFontInfoGen = new NewFontInfoToEditableFontInfoAdapter(fontInfo);
 
-            // Calendar and clock take a fixed character set; any attribute other than the four
+            // Numeric display and input take a fixed character set; any attribute other than the four
             // checked here yields nothing.
-            if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.CALENDAR ||
-                numericCharModel.NormalData.OperationAttrib == OperationAttrib.CLOCK)
+            if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.NumericDisplay ||
+                numericCharModel.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 yield return new FontText(valueFontInfoGen, "0123456789ABCDEFabcdef+.-:/*%");
             }
 
-            if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.NORMAL ||
-                numericCharModel.NormalData.OperationAttrib == OperationAttrib.LIST)
+            if (numericCharModel.NormalData.OperationAttrib == OperationAttrib.CharDisplay ||
+                numericCharModel.NormalData.OperationAttrib == OperationAttrib.CharInput)
             {
                 // Only ASCII encodings get a bounded charset; any other encoding asks the cache
                 // for all text through its marker.
