@@ -48,7 +48,7 @@ namespace SingleSelectorTextBuilder
 				((SingleSelectorStateModel) stateModel).CorrespondingValue);
 			// The shadow is built even when the flag is clear, so it is always attempted
 			// regardless of UseShadowEffects.
-			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow(shadowEffectModel, buildContext);
+			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
 			return result;
 		}
 
@@ -67,7 +67,7 @@ namespace SingleSelectorTextBuilder
 			}
 
 			result._txt = stateModel.ResolveText(settingModel, buildContext);
-			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow(shadowEffectModel, buildContext);
+			result._shd = (TShadow) ShadowBuildHelpers2.BuildShadow((GraphStateModel) shadowEffectModel, (IBuildContext) buildContext);
 			return result;
 		}
 
@@ -135,16 +135,16 @@ namespace SingleSelectorTextBuilder
 				}
 			}
 
-			// If the source type is neither TextLibrary nor UserDefined, _str is left unset while
+			// If the source type is neither TextLib nor Tag, _str is left unset while
 			// fonts and parameters are still filled.
 			SingleSelectorTextSourceType sourceType = ((ISingleSelectorSettingModel) settingModel).TextSourceUsingType;
-			if (sourceType == SingleSelectorTextSourceType.TextLibrary)
+			if (sourceType == SingleSelectorTextSourceType.TextLib)
 			{
 				result._str = ((ITextLibraryAccess) GetServices(buildContext).TextLibraryService())
 					.GetTStr(((ISingleSelectorSettingModel) settingModel).TextLibId,
 						((SingleSelectorStateModel) stateModel).Id, false);
 			}
-			else if (sourceType == SingleSelectorTextSourceType.UserDefined)
+			else if (sourceType == SingleSelectorTextSourceType.Tag)
 			{
 				// Custom entries are packed in their stored order, not in the configured language
 				// order used for fonts above.
@@ -175,7 +175,7 @@ namespace SingleSelectorTextBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static Text BuildLanguageIndependentText(this object stateModel, object buildContext, object settingModel)
 		{
-			return TextStructBuilder.GetMaximumLanguageText(
+			return TextStructBuilder.BuildText(
 				stateModel.CreateReadonlyText(settingModel,
 					(IReadonlyLanguageConfigService) GetServices(buildContext).LanguageService(),
 					(IReadonlyTextLibraryService) GetServices(buildContext).TextLibraryService()),

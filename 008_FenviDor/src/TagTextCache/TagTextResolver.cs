@@ -93,10 +93,10 @@ namespace TagTextCache
             {
                 switch (((ITagPropertyModel)a).TagTextSourceUsingType)
                 {
-                    case TagTextSourceUsingType.UsingTextLibrary:
+                    case TagTextSourceUsingType.TextLib:
                         fontInfos.AddRange(EnumerateFontsFromLibrary(((ITagPropertyModel)a).TextLibId, (IBuildContext)b, iReadonlyText));
                         break;
-                    case TagTextSourceUsingType.UsingUniversalText:
+                    case TagTextSourceUsingType.Tag:
                         fontInfos.AddRange(FontInfoCollector(iReadonlyText.LanguageTextInfos));
                         break;
                 }
@@ -149,7 +149,7 @@ namespace TagTextCache
             TagTextSourceUsingType usingType = ((ITagPropertyModel)a).TagTextSourceUsingType;
             // Only the two text-source modes carry scroll data. Every other mode returns null
             // before the animation is inspected.
-            if (usingType != TagTextSourceUsingType.UsingTextLibrary && usingType != TagTextSourceUsingType.UsingUniversalText)
+            if (usingType != TagTextSourceUsingType.TextLib && usingType != TagTextSourceUsingType.Tag)
             {
                 return null;
             }
@@ -303,11 +303,11 @@ namespace TagTextCache
             switch (((ITagPropertyModel)a).TagTextSourceUsingType)
             {
                 // Plain text mode gets an empty TStr. Its content is carried elsewhere.
-                case TagTextSourceUsingType.UsingText:
+                case TagTextSourceUsingType.None:
                     return new TStr();
-                case TagTextSourceUsingType.UsingTextLibrary:
+                case TagTextSourceUsingType.TextLib:
                     return ((ITextLibraryAccess)((HmiServiceContainer)((IBuildContext)b).Services).TextLibraryService()).GetTStr(((ITagPropertyModel)a).TextLibId, stateId, false);
-                case TagTextSourceUsingType.UsingUniversalText:
+                case TagTextSourceUsingType.Tag:
                     // Universal text is converted from the state's language entries, passed in as
                     // c, which may be null when no state matched.
                     return ((ITextLibraryAccess)((HmiServiceContainer)((IBuildContext)b).Services).TextLibraryService()).GetTStr((TxtLibItm)TagLanguageConverter.BuildLanguageStrings(c, b));
