@@ -19,7 +19,7 @@ using LampControlMapping;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
+using RotationBitEncoding;
 using Structs = FenviDor.Build.Common.Structs;
 
 namespace LineGraphicsBuild
@@ -83,7 +83,7 @@ namespace LineGraphicsBuild
                     // Rotation bits are written into the animation flags only when an animation
                     // block was actually built.
                     if (null != cmp._graph._dyna)
-                        RotationBitEncoder.EncodeRotation(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
+                        RotatePositionWriter.EncodeRotatePosition(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
                 }
                 if (null != lineModel.LampInfo)
                 {

@@ -21,7 +21,7 @@ using LampDrawing;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
+using RotationBitEncoding;
 using ShadowFactories;
 using GraphicsType = FenviDor.GraphicsDesigner.Presentation.Win32.GraphicsType;
 using TArc = FenviDor.GraphicsDesigner.Presentation.Win32.Struct.TArc;
@@ -99,7 +99,7 @@ namespace PieBuilders
                         // Rotation position bits are packed into the dynamic graph's flag only
                         // when a dynamic graph was actually produced, since the encoder writes
                         // into that object's field.
-                        RotationBitEncoder.EncodeRotation(model.NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
+                        RotatePositionWriter.EncodeRotatePosition(model.NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
                     }
                 }
 

@@ -26,7 +26,7 @@ using LampDrawing;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
+using RotationBitEncoding;
 using ShadowFactories;
 using TRotate = FenviDor.Build.Common.Structs.TRotate;
 using TShadow = FenviDor.Build.Common.Structs.TShadow;
@@ -92,7 +92,7 @@ namespace Torvoto.Pie.Graphics
                     // record was actually built.
                     if ((object)i._graph._graph._dyna != null)
                     {
-                        RotationBitEncoder.EncodeRotation(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
+                        RotatePositionWriter.EncodeRotatePosition(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
                     }
                 }
                 i._graph._brh = BrushConverter.CreateBuildBrush(normal.Fill, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f);
