@@ -7,6 +7,11 @@ namespace AddressMapping {
 	internal static class AddressMapper {
 		
 		/// <summary>
+		/// Set by a part builder for the build in progress; the packaging pass clears it after one build.
+		/// </summary>
+		public static bool TraceEnabled { get; set; }
+		
+		/// <summary>
 		/// 将数值转换为单精度浮点数，并返回其按位表示的整数。
 		/// </summary>
 		public static int DoubleToInt(double a) {

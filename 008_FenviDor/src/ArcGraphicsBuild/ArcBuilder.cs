@@ -13,7 +13,6 @@ using LampControlMapping;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
 
 namespace ArcGraphicsBuild
 {
@@ -69,7 +68,7 @@ namespace ArcGraphicsBuild
                     // control was actually built.
                     if (graph._graph._dyna != null)
                     {
-                        RotationBitEncoder.EncodeRotation(normalInfo.Rotate.RotatePosition, ref graph._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(normalInfo.Rotate.RotatePosition, ref graph._graph._dyna._flag);
                     }
                 }
                 // Convert.ToUInt16 throws on negative or fractional-overflowing angles above

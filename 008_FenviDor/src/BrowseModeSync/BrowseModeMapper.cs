@@ -13,7 +13,7 @@ namespace BrowseModeSync
         {
             var mode = (BrowseModeData)data;
             var cmpv = (TCmpList)cmpList;
-            var services = (ServiceLocator.HmiServiceContainer)((IBuildContext)context).Services;
+            var services = (BuildServices.HmiServiceContainer)((IBuildContext)context).Services;
 
             // Flags are set before the area and register changes; a failed address compile leaves
             // the flags already written.
@@ -28,14 +28,14 @@ namespace BrowseModeSync
             }
             if (mode.UsePageReg)
             {
-                cmpv._brws = RegisterCompiler.SARectToRect(mode.PageAddress, services.ProjectDeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                cmpv._brws = RegisterCompiler.BuildAddressValue(mode.PageAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
             }
             // The width is stored even when no scroll bar is used, so the field always holds the
             // configured value.
             cmpv._brwsWd = Convert.ToUInt32(mode.ScrollBarWidth);
             if (mode.UseHiddenReg)
             {
-                cmpv._hideCol = RegisterCompiler.SARectToRect(mode.HiddenAddress, services.ProjectDeviceService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+                cmpv._hideCol = RegisterCompiler.BuildAddressValue(mode.HiddenAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
                 // Clears the four bits starting at bit 12 of the compiled hidden-column flag,
                 // overwriting whatever the compiler put there.
                 Torvoto.BitHelper.SetBits(ref cmpv._hideCol._flag, 12, 4, 0);

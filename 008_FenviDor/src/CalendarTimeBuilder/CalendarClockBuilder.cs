@@ -79,10 +79,10 @@ namespace CalendarTimeBuilder
                 // source adds nothing.
                 switch (calenderTimeSourceType)
                 {
-                    case CalenderTimeSourceType.LocalTime:
+                    case CalenderTimeSourceType.SystemTime:
                         cmpClockEdit._clkFlg |= 0u;
                         break;
-                    case CalenderTimeSourceType.RegisterTime:
+                    case CalenderTimeSourceType.AddressTime:
                         cmpClockEdit._clkFlg |= 2u;
                         // Only RegisterTime resolves an address into _source. The other sources
                         // leave _source at its default.
@@ -161,8 +161,8 @@ namespace CalendarTimeBuilder
             c = s switch
             {
                 DateSeparator.Slash => '/',
-                DateSeparator.Minus => '-',
-                DateSeparator.Point => '.',
+                DateSeparator.Line => '-',
+                DateSeparator.Dot => '.',
                 _ => '\0',
             };
             // Only the text before the first space is taken as the date; with the separator unset,
@@ -244,17 +244,17 @@ namespace CalendarTimeBuilder
             if (normalInfo.ShowDate)
             {
                 CalenderDateType calenderDateType = normalInfo.CalenderDateType;
-                if (calenderDateType == CalenderDateType.Day)
+                if (calenderDateType == CalenderDateType.DDMMYY)
                 {
-                    // Date order uses the low two bits: Day 3, Month 2, Year 1. Any other type
+                    // Date order uses the low two bits: DDMMYY 3, MMDDYY 2, YYMMDD 1. Any other type
                     // throws, and the catch above converts that throw.
                     timeFmt._flag |= 3;
                 }
-                else if (calenderDateType == CalenderDateType.Month)
+                else if (calenderDateType == CalenderDateType.MMDDYY)
                 {
                     timeFmt._flag |= 2;
                 }
-                else if (calenderDateType == CalenderDateType.Year)
+                else if (calenderDateType == CalenderDateType.YYMMDD)
                 {
                     timeFmt._flag |= 1;
                 }
@@ -271,10 +271,10 @@ namespace CalendarTimeBuilder
                         // GetDateParts splits on.
                         timeFmt._sepChar = 47;
                         break;
-                    case DateSeparator.Minus:
+                    case DateSeparator.Line:
                         timeFmt._sepChar = 45;
                         break;
-                    case DateSeparator.Point:
+                    case DateSeparator.Dot:
                         timeFmt._sepChar = 46;
                         break;
                     default:

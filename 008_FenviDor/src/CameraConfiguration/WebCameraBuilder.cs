@@ -203,15 +203,15 @@ namespace CameraConfiguration {
                         // Storage targets map to root 0, 1 and 2. Any other target leaves _root
                         // unset.
                         switch (_opentype) {
-                            case HistoryDataSaveTarget.HmiStorage: {
+                            case HistoryDataSaveTarget.HMI: {
                                 raw._screenshotFile._root = (Var)VarFactory.IntToVar(0);
                                 break;
                             }
-                            case HistoryDataSaveTarget.UsbDevice: {
+                            case HistoryDataSaveTarget.USB1: {
                                 raw._screenshotFile._root = (Var)VarFactory.IntToVar(1);
                                 break;
                             }
-                            case HistoryDataSaveTarget.SdCmpStorage: {
+                            case HistoryDataSaveTarget.SD: {
                                 raw._screenshotFile._root = (Var)VarFactory.IntToVar(2);
                                 break;
                             }
@@ -225,7 +225,7 @@ namespace CameraConfiguration {
                 #endregion
 
                 //检测Lib文件夹是否存在，如果不存在，则创建
-                var lib = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)buildContext.OutputPath), "Lib");
+                var lib = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)buildContext.ProjectDirectory), "Lib");
                 // This runs on every build that has normal settings. CreateDirectory is skipped
                 // when the folder is already there.
                 if (!Directory.Exists(lib)) {

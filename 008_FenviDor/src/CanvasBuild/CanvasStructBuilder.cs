@@ -105,7 +105,7 @@ namespace CanvasBuild
                         // A trigger mode outside the three handled values fails the whole canvas
                         // build instead of emitting a trigger with no mode bits.
                         throw new InvalidEnumArgumentException();
-                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.Trigger:
+                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OffToOn:
                         res._trig._flag |= 16u;
                         if (obj.NormalInfo.IsAutoReset)
                         {
@@ -113,12 +113,12 @@ namespace CanvasBuild
                         }
 
                         break;
-                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.TriggerAndOther:
-                        // 48 sets both the 16 bit used by Trigger and the 32 bit used by
-                        // SingleTrigger; auto reset (bit 7) is never set for this mode.
+                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnOff:
+                        // 48 sets both the 16 bit used by OffToOn and the 32 bit used by
+                        // OnToOff; auto reset (bit 7) is never set for this mode.
                         res._trig._flag |= 48u;
                         break;
-                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.SingleTrigger:
+                    case FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnToOff:
                         res._trig._flag |= 32u;
                         if (obj.NormalInfo.IsAutoReset)
                         {

@@ -22,15 +22,15 @@ namespace ComponentGenerators {
             i = ((DeviceTags2.IDeviceTagService)(buildContext.Services.DeviceTagLibraryService()));
             o = ((VariableTags.IVariableTagService)(buildContext.Services.SessionCache()));
             b = ((FenviDor.Hmi.Device.ILocalDevice)(((FenviDor.Hmi.Device.IReadonlyDeviceService)(buildContext.Services.HmiProjectService())).GetLocalDevice()));
-            c = ((RegisterTables.IRegisterTable)(buildContext.Services.GetDisplayModule()));
+            c = ((RegisterTables.IRegisterTable)(buildContext.Services.RegisterTableService()));
             f = ((DeviceHosting.IDeviceModelService)(buildContext.Services.HmiProjectService()));
             // _bk and _pat both take the background colour, so the brush draws in a single colour,
             // converted to the device's colour depth.
             p = new FenviDor.Build.Common.Structs.TCmpMPlayer {
                 _bkGrd = new FenviDor.Build.Common.Structs.TBrush {
                     _flag = ((uint)(1)), 
-                    _bk = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.EnableCustomPaletteSettings), 
-                    _pat = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.EnableCustomPaletteSettings)}, 
+                    _bk = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel()), 
+                    _pat = Torvoto.Presentation.ColorHelper.ToColor(obj.NormalSettings.BackgroundColor, b.ColorBits, FenviDor.Build.BuildService.Instance.UseBgrForCurrentModel())}, 
                 _rt = ((FenviDor.Build.Common.Structs.Rect)(GraphicsLayout.PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a))), 
                 _fileName = AddressCompiler.RegisterCompiler.BuildAddressValue(obj.NormalSettings.PathAddress, c, f, g, i, o, false), 
                 _control = AddressCompiler.RegisterCompiler.BuildAddressValue(obj.NormalSettings.ControlAddress, c, f, g, i, o, false), 

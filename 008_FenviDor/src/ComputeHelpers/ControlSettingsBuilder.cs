@@ -4,6 +4,7 @@ namespace ComputeHelpers
     using AudioInfos;
     using BuildContexts;
     using BuildServices;
+    using Operations;
     using CondBuilderHub;
     using FenviDor.Build.Common;
     using FenviDor.Build.Common.Structs;
@@ -30,9 +31,9 @@ namespace ComputeHelpers
             // The password popup flag is set only when the visibility settings control by user
             // level or user permission; auto popup alone leaves it off.
             if ((visibility.IsControlUserLevel || visibility.IsControlUserPermission) && model.IsAutoPopupPasswordWindow) op._flag |= 16u;
-            // The lost focus and disable on mismatch flags are kept only for the Backgournd enable
+            // The lost focus and disable on mismatch flags are kept only for the Condition enable
             // type; with any other enable type they are dropped even if checked.
-            if (model.EnableType == ControlSettingsEnableType.Backgournd)
+            if (model.EnableType == ControlSettingsEnableType.Condition)
             {
                 if (model.IsLostFocusWhenNotMatch) op._flag |= 64u;
                 if (model.IsDisableWhenNotMatch) op._flag |= 128u;
@@ -51,7 +52,7 @@ namespace ComputeHelpers
             op._minOperTm = Convert.ToUInt16(model.MinInterval);
 
             //接触メッセージ
-            op._opStr = model.IsRecordOperation ? (TStr)TitleTextBuilder.ResolveTitleText(model.OperationMsg, wst) : null;
+            op._opStr = model.IsRecordOperation ? (TStr)TitleTextBuilder.ResolveTitleText(model.OperationMsg, (IBuildContext)wst) : null;
             //効果音
             op._snd = (!model.PlaySound) ? null : new SndInf() { aud = (AudioInf)((IAudioInfoService)GetServices(wst).AudioLibraryService()).GetAudioInf(model.AudioToPlay) };
 
@@ -106,7 +107,7 @@ namespace ComputeHelpers
             var model = (ControlSettingsPropertyModel)dgvb;
             // When the enable type is None, no condition is built and null is returned, so the
             // caller must accept a missing condition.
-            return (model.EnableType != ControlSettingsEnableType.None) ? (FenviDor.Build.Common.Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo,tsi,bpo,wg,ac,af) : null;
+            return (model.EnableType != ControlSettingsEnableType.Always) ? (FenviDor.Build.Common.Structs.CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(model.VisibilityInfo,tsi,bpo,wg,ac,af) : null;
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using FenviDor.Hmi.Components.Parts.FileBrowserPart;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Font;
 using FenviDor.Hmi.Models.Components.Parts.FileBrowserPart;
+using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 
 namespace FileBrowserBuild
 {
@@ -40,19 +41,19 @@ namespace FileBrowserBuild
 				FileBrowserFontType fontType = info.FontType;
 				// Only the lattice font looks up a font id, from the default font name. A font
 				// type other than vector or lattice keeps the TFont defaults.
-				if (fontType == FileBrowserFontType.Vector)
+				if (fontType == FileBrowserFontType.VectorFont)
 				{
 					font._flag = 256u;
 				}
-				else if (fontType == FileBrowserFontType.Lattice)
+				else if (fontType == FileBrowserFontType.BitmapFont)
 				{
 					font._flag = 0u;
-					font._id = services.DataLibraryService().GetFontId(services.LanguageService().DefaultFontName, FontType.Normal);
+					font._id = services.DataLibraryService().GetFontId(services.LanguageService().DefaultFontName, FontType.Lattice);
 				}
 				font._brh._flag = 1u;
 				// Pattern and background both take the font colour.
-				font._brh._pat = ColorHelper.ToColor(info.FontColor, localDevice.ColorBits, BuildService.Instance.IsServiceReady());
-				font._brh._bk = ColorHelper.ToColor(info.FontColor, localDevice.ColorBits, BuildService.Instance.IsServiceReady());
+				font._brh._pat = ColorHelper.ToColor(info.FontColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
+				font._brh._bk = ColorHelper.ToColor(info.FontColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
 				font._size = (ushort)info.FontSize;
 				cmpList.ColumnFonts.Add(font);
 				cmpList.TitleFonts.Add(font);
@@ -72,13 +73,13 @@ namespace FileBrowserBuild
 			// rather than giving a half-built format.
 			switch (b)
 			{
-			case DateFormat.YMD:
+			case DateFormat.YYMMDD:
 				a._flag |= 1u;
 				break;
-			case DateFormat.MDY:
+			case DateFormat.MMDDYY:
 				a._flag |= 2u;
 				break;
-			case DateFormat.DMY:
+			case DateFormat.DDMMYY:
 				a._flag |= 3u;
 				break;
 			default:

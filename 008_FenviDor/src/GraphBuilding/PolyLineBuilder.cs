@@ -20,7 +20,6 @@ using GraphicsArrowHelpers;
 using GraphicsLayout;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
 using CondBuilderHub;
 using LampControlMapping;
 using DynaGraphs;
@@ -105,7 +104,7 @@ namespace GraphBuilding
                          // The rotation pivot is folded into the animation flags only when a
                          // dynamic record was actually built, so a null result from the builder
                          // leaves the static graph without animation and skips this step.
-                         RotationBitEncoder.EncodeRotation(normalInfo.Rotate.RotatePosition, ref cmpLine._graph._dyna._flag);
+                         RotateBits.RotatePositionWriter.WriteRotatePosition(normalInfo.Rotate.RotatePosition, ref cmpLine._graph._dyna._flag);
                      }
                  }
                  return cmpLine;

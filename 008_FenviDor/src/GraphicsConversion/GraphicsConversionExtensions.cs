@@ -98,7 +98,7 @@ namespace GraphicsConversion
                     {
                         // Rotation bits are written into the dynamic flag only when a dynamic
                         // record was built, because the flag lives on that record.
-                        RotationEncoding.RotationBitEncoder.EncodeRotation(((RectangleModel)aRect).NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(((RectangleModel)aRect).NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
                         if (((RectangleModel)aRect).NormalInfo.RectangleType == RectangleType.DashLine)
                         {
                             // Bit 8 of the dynamic flag is set only for dashed rectangles. Solid
@@ -117,7 +117,7 @@ namespace GraphicsConversion
 
                 // Corner radius flags are set on the outer record whatever the fill, lamp or
                 // dynamic settings are.
-                result._rtFlg = RadiusConversion.RadiusFlagsExtensions.GetRadiusFlags(((RectangleModel)aRect).NormalInfo.Radius);
+                result._rtFlg = Numerics.RadiusConverter.GetRadiusFlags(((RectangleModel)aRect).NormalInfo.Radius);
 
                 return result;
             }

@@ -19,7 +19,6 @@ using LampControlMapping;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
 using Structs = FenviDor.Build.Common.Structs;
 
 namespace LineGraphicsBuild
@@ -83,7 +82,7 @@ namespace LineGraphicsBuild
                     // Rotation bits are written into the animation flags only when an animation
                     // block was actually built.
                     if (null != cmp._graph._dyna)
-                        RotationBitEncoder.EncodeRotation(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
                 }
                 if (null != lineModel.LampInfo)
                 {
@@ -131,28 +130,28 @@ namespace LineGraphicsBuild
                 return new System.Windows.Point[2];
             }
 
-            if (lineType == LineType.Normal)
+            if (lineType == LineType.Any)
             {
                 System.Windows.Point pt1_ = pts[0];
                 System.Windows.Point pt2_ = pts[1];
 
                 return FenviDor.GraphicsDesigner.Presentation.Utils.GetPointsForPolyLine(new System.Windows.Point[] { pt1_, pt2_ }).ToArray();
             }
-            else if (lineType == LineType.Mix)
+            else if (lineType == LineType.Horizontal)
             {
                 System.Windows.Point pt1_ = pts[0];
                 System.Windows.Point pt2_ = pts[1];
-                // Mix keeps only the vertical midpoint: both ends move onto the same Y, e.g.
+                // Horizontal keeps only the vertical midpoint: both ends move onto the same Y, e.g.
                 // (0,10) and (40,30) become (0,20) and (40,20), a horizontal segment.
                 double midY_ = (pt1_.Y + pt2_.Y) / 2;
 
                 return FenviDor.GraphicsDesigner.Presentation.Utils.GetPointsForPolyLine(new System.Windows.Point[] { new System.Windows.Point(pt1_.X, midY_), new System.Windows.Point(pt2_.X, midY_) }).ToArray();
             }
-            else if (lineType == LineType.Oblique)
+            else if (lineType == LineType.Vertical)
             {
                 System.Windows.Point pt1_ = pts[0];
                 System.Windows.Point pt2_ = pts[1];
-                // Oblique keeps only the horizontal midpoint: (0,10) and (40,30) become (20,10)
+                // Vertical keeps only the horizontal midpoint: (0,10) and (40,30) become (20,10)
                 // and (20,30), a vertical segment.
                 double midX_ = (pt1_.X + pt2_.X) / 2;
 

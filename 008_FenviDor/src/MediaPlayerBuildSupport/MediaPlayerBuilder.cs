@@ -34,7 +34,7 @@ namespace MediaPlayerBuildSupport
             Build(buildContext);
             yield return
                 new Tuple<uint, StructBase>(2562u,
-                    HvPBbn6lTujSutrClaU.MediaPlayerBuilder.CreateMediaPlayerStruct(_model, buildContext, offset));
+                    ComponentGenerators.MediaPlayerBuilder.CreateMediaPlayerStruct(_model, buildContext, offset));
         }
 
         private void Build([NotNull]IBuildContext buildContext)
@@ -45,7 +45,7 @@ namespace MediaPlayerBuildSupport
                 return;
 
             string runtime;
-            System.Collections.ObjectModel.Collection<SubCPU> subCpUs = hmiConfig.SubCPUs;
+            System.Collections.ObjectModel.Collection<FenviDor.Hmi.Device.Configuration.ISubCPUConfiguration> subCpUs = hmiConfig.SubCPUs;
 
             if (buildContext.CurrentSubCPUIndex != null && subCpUs.Count > 0)
             {

@@ -152,7 +152,7 @@ namespace MeterBuild
 
         internal static object GetArc(object a)
         {
-            return MeterGeometry.MeterShapeBuilder.CreateArc(a);
+            return MeterGeometry.MeterShapeBuilder.ToArc((FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal.MeterNormalModel)a);
         }
 
         internal static object GetReadAddress(object a)
@@ -197,17 +197,17 @@ namespace MeterBuild
 
         internal static object CreateMinVar(object a, object b)
         {
-            return MeterGeometry.MeterShapeBuilder.CreateMinValue(a, b);
+            return MeterGeometry.MeterShapeBuilder.CreateMinValue((FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal.MeterNormalModel)a, (BuildContexts.IBuildContext)b);
         }
 
         internal static object CreateMaxVar(object a, object b)
         {
-            return MeterGeometry.MeterShapeBuilder.CreateMaxValue(a, b);
+            return MeterGeometry.MeterShapeBuilder.CreateMaxValue((FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal.MeterNormalModel)a, (BuildContexts.IBuildContext)b);
         }
 
         internal static object CreateScaleRange(object a, object b)
         {
-            return MeterGeometry.MeterShapeBuilder.CreateScaleRange(a, b);
+            return MeterGeometry.MeterShapeBuilder.CreateScaleRange((FenviDor.Hmi.Models.Components.Parts.MeterPart.MeterNormal.MeterNormalModel)a, (BuildContexts.IBuildContext)b);
         }
 
         internal static object CreateMeterShape(object a, object b)
@@ -222,12 +222,12 @@ namespace MeterBuild
 
         internal static object CreateCondCtrl(object a, object b, object c, object f, object g, object i)
         {
-            return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+            return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
         }
 
         internal static object CreateDynaGraphCtrl(object a, object b, object c, object f, object g, object i)
         {
-            return DynaGraphs.DynaGraphBuilder.BuildDynaGraph(a, b, c, f, g, i);
+            return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)a, b, c, f, g, i);
         }
 
         internal static object GetLocationFrame2(object a)

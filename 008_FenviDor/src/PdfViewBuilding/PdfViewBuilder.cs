@@ -203,7 +203,7 @@ namespace PdfViewBuilding {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateConditionCtrl(object a, object b, object c, object f, object g, object i) {
-            return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+            return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetDynamicGraphInfo(object a) {
@@ -217,7 +217,7 @@ namespace PdfViewBuilding {
         internal static object CreateDynaGraph(object a, object b, object c, object f, object g, object i) {
             // Builds the dynamic graph record from the model's dynamic graph info and the same
             // five services.
-            return DynaGraphs.DynaGraphBuilder.BuildDynaGraph(a, b, c, f, g, i);
+            return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)a, b, c, f, g, i);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetComponentFrame(object a) {

@@ -76,7 +76,7 @@ namespace PictureBuild
     // this must run after _dyna is built.
     if((object)pic._graph._graph._dyna!=null)
     {
-     RotationEncoding.RotationBitEncoder.EncodeRotation(normal.Rotate.RotatePosition,ref pic._graph._graph._dyna._flag);
+     RotateBits.RotatePositionWriter.WriteRotatePosition(normal.Rotate.RotatePosition,ref pic._graph._graph._dyna._flag);
     }
     return pic;
    }

@@ -21,7 +21,6 @@ using LampDrawing;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
 using ShadowFactories;
 using GraphicsType = FenviDor.GraphicsDesigner.Presentation.Win32.GraphicsType;
 using TArc = FenviDor.GraphicsDesigner.Presentation.Win32.Struct.TArc;
@@ -99,7 +98,7 @@ namespace PieBuilders
                         // Rotation position bits are packed into the dynamic graph's flag only
                         // when a dynamic graph was actually produced, since the encoder writes
                         // into that object's field.
-                        RotationBitEncoder.EncodeRotation(model.NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(model.NormalInfo.Rotate.RotatePosition, ref result._graph._graph._dyna._flag);
                     }
                 }
 
@@ -145,10 +144,10 @@ namespace PieBuilders
                 _ang2 = Convert.ToInt16(((SectorRingInfo)info).NormalInfo.Angle.EndAngle)
             };
 
-            // TW_UT_PIE selects the pie drawing routine, and the line and fill "can change" flags
+            // SectorOrSectorRing selects the pie drawing routine, and the line and fill "can change" flags
             // are passed so the preview follows the same style options.
             return new Tuple<GraphicsType, IGraphParamGenerator>(
-                GraphicsType.TW_UT_PIE,
+                GraphicsType.SectorOrSectorRing,
                 new PieGraphItem(
                     GalleryService.CreateDrawPrm(((SectorRingInfo)info).NormalInfo.Fill, ((SectorRingInfo)info).NormalInfo.BorderStyle,
                         ((SectorRingInfo)info).NormalInfo.Shadow, null,

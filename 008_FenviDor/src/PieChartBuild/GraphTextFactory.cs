@@ -678,7 +678,7 @@ namespace PieChartBuild
 		private static uint ToDeviceColor(object color)
 		{
 			// Colours are converted to the local device's colour depth.
-			return ColorHelper.ToColor((string)color, localDevice.ColorBits, ((BuildService)BuildService.Instance).IsServiceReady());
+			return ColorHelper.ToColor((string)color, localDevice.ColorBits, ((BuildService)BuildService.Instance).UseBgrForCurrentModel());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -70,14 +70,14 @@ namespace PipelineBuild
 
                 //フロー色
                 if (obj.PipelineSettings.Fill.UseFill)
-                    cmpPart._graph._brh = BrushConverter.CreateBuildBrush(obj.PipelineSettings.Fill, device.ColorBits, BuildService.Instance.CheckAlpha(), null);
+                    cmpPart._graph._brh = BrushConverter.CreateBuildBrush(obj.PipelineSettings.Fill, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), null);
 
                 //パイプの向き
                 switch (obj.PipelineSettings.PipeDirection)
                 {
                     // For a vertical pipe the block's height is the flow block width and its width
                     // is the flow area width, and the diameter is the element's width.
-                    case PipelineDirectionType.Downstraight:
+                    case PipelineDirectionType.Vertical:
                         // Convert.ToInt16 and ToUInt16 throw OverflowException when a value falls
                         // outside the target range, for example a negative width into UInt16.
                         cmpPart._szFlow._ht = Convert.ToInt16(obj.FlowBlockSettings.FlowBlockWidth);
@@ -87,11 +87,11 @@ namespace PipelineBuild
 
                     // Horizontal and elbow pipes keep the block's width along the pipe, and their
                     // diameter is the element's height.
-                    case PipelineDirectionType.Straight:
-                    case PipelineDirectionType.Lefttop:
-                    case PipelineDirectionType.Rightup:
-                    case PipelineDirectionType.Rightdown:
-                    case PipelineDirectionType.Leftdown:
+                    case PipelineDirectionType.Horizontal:
+                    case PipelineDirectionType.UpperLeft:
+                    case PipelineDirectionType.UpperRight:
+                    case PipelineDirectionType.BottomRight:
+                    case PipelineDirectionType.BottomLeft:
                         cmpPart._szFlow._ht = Convert.ToInt16(obj.FlowBlockSettings.FlowAreaWidth);
                         cmpPart._szFlow._wd = Convert.ToInt16(obj.FlowBlockSettings.FlowBlockWidth);
                         cmpPart._diameter = Convert.ToUInt16(obj.DisplaySettings.Position.Height);
@@ -104,7 +104,7 @@ namespace PipelineBuild
 
                 //パイプ地本体
                 cmpPart._frmWid = Convert.ToUInt16(obj.PipelineSettings.PipeTickness);
-                cmpPart._frmColor = Torvoto.Presentation.ColorHelper.ToColor(obj.PipelineSettings.PipeBorderColor, device.ColorBits, BuildService.Instance.CheckAlpha());
+                cmpPart._frmColor = Torvoto.Presentation.ColorHelper.ToColor(obj.PipelineSettings.PipeBorderColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
 
                 // The shadow is computed only when a graph is used; otherwise _gId and _shd keep
                 // their defaults.
@@ -121,11 +121,11 @@ namespace PipelineBuild
                     case ValuesType.Constant:
                         // The cast assumes the flow block settings are the normal model; any other
                         // model throws and is reported through the catch below.
-                        cmpPart._read = (Var)VarFactory.IntToVar(((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).ConstantSpeed);
+                        cmpPart._read = (Var)VarFactory.IntToVar(((FlowBlockNormalModel)obj.FlowBlockSettings).ConstantSpeed);
                         break;
                     //速度アドレス指定
-                    case ValuesType.AddressSpecified:
-                        cmpPart._read = (Var)RegisterCompiler.BuildAddressValue(((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).FlowDirAddress,
+                    case ValuesType.Variables:
+                        cmpPart._read = (Var)RegisterCompiler.BuildAddressValue(((FlowBlockNormalModel)obj.FlowBlockSettings).FlowDirAddress,
                             buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(),
                             buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
@@ -137,7 +137,7 @@ namespace PipelineBuild
                     // Bit 16 marks that flow is gated by the trigger conditions. It is ORed onto
                     // the direction code, which only uses the low bits (0 to 3).
                     Torvoto.BitHelper.SetBitOn(ref cmpPart._pipeFlg, 16);
-                    var tc = ((FlowBlock.FlowBlockNormalModel)obj.FlowBlockSettings).TriggerConditions;
+                    var tc = ((FlowBlockNormalModel)obj.FlowBlockSettings).TriggerConditions;
                     cmpPart._flowCtrl = new CondCtrl()
                     {
                         _logic = ConditionLogicExtensions.ToCondLogicOffsTab(tc, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(),
@@ -160,18 +160,18 @@ namespace PipelineBuild
                 switch (obj.PipelineSettings.PipeDirection)
                 {
                     // The elbow angle is ORed into the upper 16 bits of the rotate flag, so a
-                    // Lefttop elbow adds 135 << 16 = 8847360. Straight and vertical pipes leave
+                    // UpperLeft elbow adds 135 << 16 = 8847360. Straight and vertical pipes leave
                     // the flag at its default.
-                    case PipelineDirectionType.Lefttop:
+                    case PipelineDirectionType.UpperLeft:
                         cmpPart._graph._graph._rot._flag |= 135u << 16;
                         break;
-                    case PipelineDirectionType.Rightup:
+                    case PipelineDirectionType.UpperRight:
                         cmpPart._graph._graph._rot._flag |= 45u << 16;
                         break;
-                    case PipelineDirectionType.Rightdown:
+                    case PipelineDirectionType.BottomRight:
                         cmpPart._graph._graph._rot._flag |= 225u << 16;
                         break;
-                    case PipelineDirectionType.Leftdown:
+                    case PipelineDirectionType.BottomLeft:
                         cmpPart._graph._graph._rot._flag |= 315u << 16;
                         break;
                 }

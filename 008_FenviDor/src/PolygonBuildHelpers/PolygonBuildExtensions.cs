@@ -68,7 +68,7 @@ namespace PolygonBuildHelpers
             // The rotate position is packed into the dynamic graph's own flag word, passed by
             // reference. This only happens when a dynamic graph was actually built, since the
             // builder may return null.
-            RotationEncoding.RotationBitEncoder.EncodeRotation(GetRotatePosition(GetRotate(GetNormalInfo(polygon))), ref result._graph._graph._dyna._flag);
+            RotateBits.RotatePositionWriter.WriteRotatePosition(GetRotatePosition(GetRotate(GetNormalInfo(polygon))), ref result._graph._graph._dyna._flag);
           }
         }
 

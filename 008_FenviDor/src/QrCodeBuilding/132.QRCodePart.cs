@@ -36,7 +36,7 @@ namespace QrCodeBuilding
                 // The cast throws if the context does not carry an HmiServiceContainer, which also
                 // ends up in the location report.
                 var services = (HmiServiceContainer)buildContext.Services;
-                var dataPool = services.DataPoolManager();
+                var dataPool = services.RegisterTableService();
                 var project = services.HmiProjectService();
                 var addressLabels = services.AddressLabelService();
                 var tagLibrary = services.DeviceTagLibraryService();
@@ -84,21 +84,21 @@ namespace QrCodeBuilding
                     Torvoto.BitHelper.SetBitOn(ref tmp._qrFlg, 31);
                 }
 
-                // Only Type2 writes the code-type field (4 bits from bit 8, value 1); any other
+                // Only BarCode writes the code-type field (4 bits from bit 8, value 1); any other
                 // code type leaves it at 0.
-                if (normalInfo.CodeType == CodeType.Type2)
+                if (normalInfo.CodeType == CodeType.BarCode)
                 {
                     Torvoto.BitHelper.SetBits(ref tmp._qrFlg, 8, 4, 1);
                 }
 
                 tmp._trig = new CondTrig();
 
-                // The edge mode goes in bits 4-5 of the trigger flag: 16 is level (1), 32 rising
-                // (2), 48 falling (3). Auto reset (bit 7) is only honoured for level and rising;
-                // falling never sets it.
+                // The edge mode goes in bits 4-5 of the trigger flag: 16 is OffToOn (1), 32 OnToOff
+                // (2), 48 OnOff (3). Auto reset (bit 7) is only honoured for OffToOn and OnToOff;
+                // OnOff never sets it.
                 switch (normalInfo.TriggerMode)
                 {
-                    case TriggerMode.LEVEL:
+                    case TriggerMode.OffToOn:
                         tmp._trig._flag |= 16u;
                         if (normalInfo.IsAutoReset)
                         {
@@ -106,7 +106,7 @@ namespace QrCodeBuilding
                         }
                         break;
 
-                    case TriggerMode.RISING:
+                    case TriggerMode.OnToOff:
                         tmp._trig._flag |= 32u;
                         if (normalInfo.IsAutoReset)
                         {
@@ -114,7 +114,7 @@ namespace QrCodeBuilding
                         }
                         break;
 
-                    case TriggerMode.FALLING:
+                    case TriggerMode.OnOff:
                         tmp._trig._flag |= 48u;
                         break;
 

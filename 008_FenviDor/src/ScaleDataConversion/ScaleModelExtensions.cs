@@ -46,7 +46,7 @@ namespace ScaleDataConversion
             // Convert.ToUInt16, which rounds and throws OverflowException for negative or
             // out-of-range angles. A full circle is always 0..360; linear scales get an
             // all-default Arc.
-            return ( GetScaleType(a)==ScaleType.Arc)? new Arc{_ang1=ToUInt16FromDouble(GetStartAngle(GetGraphicsAngle(a))),_ang2=ToUInt16FromDouble(GetEndAngle(GetGraphicsAngle(a)))}: (( GetScaleType(a)==ScaleType.FullCircle)? new Arc(){_ang1=0,_ang2=360}: new Arc());
+            return ( GetScaleType(a)==ScaleType.Arc)? new Arc{_ang1=ToUInt16FromDouble(GetStartAngle(GetGraphicsAngle(a))),_ang2=ToUInt16FromDouble(GetEndAngle(GetGraphicsAngle(a)))}: (( GetScaleType(a)==ScaleType.Circle)? new Arc(){_ang1=0,_ang2=360}: new Arc());
         }
         public static Var ToMinValueVar(this object a,object b)
         {
@@ -122,10 +122,10 @@ namespace ScaleDataConversion
                             ((ScaleInf)b)._flag |= (uint)(1 << 8);
                             switch (GetScalePositionType(a))
                             {
-                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Top:
+                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Up:
                                     ((ScaleInf)b)._flag |= (uint)(0 << 11);
                                 return;
-                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Bottom:
+                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Down:
                                     ((ScaleInf)b)._flag |= (uint)(1 << 11);
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Center:
@@ -134,17 +134,17 @@ namespace ScaleDataConversion
                                 default:
                                     throw new InvalidOperationException("ScalePositionType数据异常:" + GetScalePositionType(a));
                             }
-                        // Arc and FullCircle share the same layout bits (8 and 9); ToArc is what
+                        // Arc and Circle share the same layout bits (8 and 9); ToArc is what
                         // tells them apart.
                         case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Arc:
-                        case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.FullCircle:
+                        case FenviDor.GraphicsDesigner.Presentation.Shapes.ScaleType.Circle:
                             ((ScaleInf)b)._flag |= (uint)(((1 << 8) | (1 << 9)));
                             switch (GetScalePositionType(a))
                             {
-                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Outer:
+                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Outside:
                                     ((ScaleInf)b)._flag |= (uint)(0 << 11);
                                 return;
-                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Inner:
+                                case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Inside:
                                     ((ScaleInf)b)._flag |= (uint)(1 << 11);
                                 return;
                                 case FenviDor.GraphicsDesigner.Presentation.Shapes.ScalePositionType.Center:
@@ -169,14 +169,14 @@ namespace ScaleDataConversion
         /// </summary>
         static Var CreateScaleVar(ScaleValueType a,DataType b,double c,object f,object g)
         {
-            if (a==ScaleValueType.FixedValue)
+            if (a==ScaleValueType.Constant)
             {
 
                 return ((Var)(CreateConstantScaleVar(b, (object)c)));
             }
             else
             {
-                if(a==ScaleValueType.VariablesValue)
+                if(a==ScaleValueType.Variables)
                 {
                     return ((Var)(CreateVariableScaleVar(f,GetBoundDataName(GetServices(g)),GetBoundDevices(GetServices(g)),GetSourceMinimum(GetServices(g)),GetSourceMaximum(GetServices(g)),GetSourceScale(GetServices(g)))));
                 }
@@ -220,7 +220,7 @@ namespace ScaleDataConversion
 
         internal static bool IsBuildServiceRunning(object a)
         {
-            return ((BuildService)a).IsRunning();
+            return ((BuildService)a).UseBgrForCurrentModel();
         }
 
         internal static object CreateDeviceValue(object a, int b, bool c)

@@ -21,9 +21,9 @@ namespace ShadowBuildHelpers
 
             if (s != null && s.UseShadowEffects)
             {
-                shadow.Offset.X = short.Parse(s.ShadowOffsetX);
-                shadow.Offset.Y = short.Parse(s.ShadowOffsetY);
-                shadow.Color = s.ShadowColor.ToColor(device.ColorBits, BuildService.Instance.GetIsBackgroundDark());
+                shadow.Offset._x = short.Parse(s.ShadowOffsetX);
+                shadow.Offset._y = short.Parse(s.ShadowOffsetY);
+                shadow._c = s.ShadowColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
             }
 
             return shadow;

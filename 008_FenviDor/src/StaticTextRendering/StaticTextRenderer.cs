@@ -72,7 +72,7 @@ namespace StaticTextRendering
             if (_model.StaticTextAppearanceInfo != null && _model.StaticTextAppearanceInfo.IsEnableAppearance)
             {
                 yield return new Tuple<uint, StructBase>(RectTag,
-                    StaticComponentStructs.BuildRect(_model, buildContext, offset, null));
+                    XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildRect(_model, buildContext, offset, null));
 
                 // The image is only considered after the rectangle has been yielded, so the output
                 // order stays rectangle, then image, then text.
@@ -80,18 +80,18 @@ namespace StaticTextRendering
                 {
                     // Picture and gallery exclude each other; for any other origin value no image
                     // record is yielded, without an error.
-                    if (_model.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.ImageAddress)
+                    if (_model.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.File)
                     {
                         // The picture is sized from the constrained size of the element position,
                         // while the gallery builder below takes no explicit size.
                         yield return new Tuple<uint, StructBase>(PictureTag,
-                            StaticComponentStructs.BuildPicture(_model, buildContext,
+                            XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildPicture(_model, buildContext,
                                 PositionExtensions.GetConstrainedSize(_model.NormalInfo.Position), offset));
                     }
-                    else if (_model.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.LabelAddress)
+                    else if (_model.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.GraphicsLibrary)
                     {
                         yield return new Tuple<uint, StructBase>(GalleryTag,
-                            StaticComponentStructs.BuildGallery(_model, buildContext, offset));
+                            XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildGallery(_model, buildContext, offset));
                     }
                 }
             }
@@ -99,7 +99,7 @@ namespace StaticTextRendering
             // Always emitted last, whatever the appearance settings, so the text record follows
             // any rectangle or image and every element yields at least this one record.
             yield return new Tuple<uint, StructBase>(TextTag,
-                StaticComponentStructs.BuildTextComponent(_model, buildContext, offset));
+                XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.BuildTextComponent(_model, buildContext, offset));
         }
     }
 }

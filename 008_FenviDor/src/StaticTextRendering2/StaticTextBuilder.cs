@@ -85,11 +85,11 @@ namespace StaticTextRendering2
         /// </summary>
         private static TStr GetStaticTextNormalStructs(this object a, object buildContext)
         {
-            if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.String)
+            if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.Label)
             {
                 return ResolveLibraryTStr(a, buildContext);
             }
-            else if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.Option)
+            else if (((StaticTextNormalModel)a).UsingType == StaticTextUsingType.TextLib)
             {
                 return ((ITextLibraryAccess)((IBuildContext)buildContext).Services.TextLibraryService()).GetTStr(((StaticTextNormalModel)a).TextLibId, ((StaticTextNormalModel)a).TextStatusSN, false);
             }
@@ -153,7 +153,7 @@ namespace StaticTextRendering2
                     // default parameters.
                     if (((StaticTextNormalModel)a).AllowSetLabelPosition)
                     {
-                        textStructs.TxtPrms.Add((TxtPrm)(dataItemInfo != null ? CreateTxtPrm(dataItemInfo.Position) : TxtPrmFactory.CreateDefault()));
+                        textStructs.TxtPrms.Add((TxtPrm)(dataItemInfo != null ? CreateTxtPrm(dataItemInfo.Position) : TxtPrm.Default()));
                     }
                     else
                     {
@@ -195,7 +195,7 @@ namespace StaticTextRendering2
         {
             switch (info.UsingType)
             {
-                case StaticTextUsingType.Option:
+                case StaticTextUsingType.TextLib:
                     foreach (IReadonlyLanguageConfigItem item in ((IReadonlyLanguageConfigService)buildContext.Services.LanguageService()).Languages)
                     {
                         StaticTextContentModel content = info.StaticTextContentInfos.SingleOrDefault(t => t.LanguageSN == item.Id);
@@ -216,7 +216,7 @@ namespace StaticTextRendering2
                         }
                     }
                     break;
-                case StaticTextUsingType.String:
+                case StaticTextUsingType.Label:
                     foreach (StaticTextContentModel content in info.StaticTextContentInfos)
                     {
                         yield return new FontText(new NewFontInfoToEditableFontInfoAdapter(GetFontInfo(content.FontStyleInfo, buildContext)), content.LabelContent);
@@ -366,7 +366,7 @@ namespace StaticTextRendering2
                 case StaticTextLabelLeftRightPosition.Right:
                     result._flag |= 512u;
                     break;
-                case StaticTextLabelLeftRightPosition.Middle:
+                case StaticTextLabelLeftRightPosition.Center:
                     result._flag |= 256u;
                     break;
                 default:

@@ -26,10 +26,10 @@ namespace SwitchGraphGallery
             var source = CastGraphic<StaticPictureInfo>(graphic);
             switch (source.NormalInfo.PictureOrigin)
             {
-                // Only Origin3 pictures produce a generator. Every other origin falls through the
+                // Only File pictures (drawn from their image data) produce a generator. Every other origin falls through the
                 // switch, so the sequence ends empty and the caller gets no entries rather than an
                 // error.
-                case PictureOriginType.Origin3:
+                case PictureOriginType.File:
                     // This yields at most one item, with the picture placed at the given offset.
                     yield return
                         PictureBuildHelpers.CreatePictureGraphItem(source, offset);

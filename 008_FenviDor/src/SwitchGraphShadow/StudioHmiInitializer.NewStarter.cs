@@ -54,9 +54,9 @@ namespace SwitchGraphShadow
 
                     // short.Parse throws on empty or non-numeric text and on values outside
                     // -32768..32767.
-                    shadow.Offset.X = short.Parse(s.ShadowOffsetX);
-                    shadow.Offset.Y = short.Parse(s.ShadowOffsetY);
-                    shadow.Color = s.ShadowColor.ToColor(device.ColorBits, service.GetIsBackgroundDark());
+                    shadow.Offset._x = short.Parse(s.ShadowOffsetX);
+                    shadow.Offset._y = short.Parse(s.ShadowOffsetY);
+                    shadow._c = s.ShadowColor.ToColor(device.ColorBits, service.UseBgrForCurrentModel());
                 }
             }
 

@@ -147,7 +147,7 @@ namespace TableCompare
 
             // The dirty-mark and hide bits are written only when enabling depends on a matching
             // condition; for other enable types both stay clear.
-            if (component.ControlSettingInfo.EnableType == ControlSettingsEnableType.WhenConditionIsMatch)
+            if (component.ControlSettingInfo.EnableType == ControlSettingsEnableType.Condition)
             {
                 if (component.ControlSettingInfo.IsShowDirtyMark)
                 {

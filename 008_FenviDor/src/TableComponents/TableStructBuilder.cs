@@ -29,7 +29,7 @@ namespace TableComponents
         {
           // Yields exactly one record per call; the cast fails if the builder returns something
           // other than a StructBase.
-          yield return  new Tuple<uint, StructBase>(1027, (StructBase)TableCompareBuilder.BuildTable(rollingTable, buildContext, offset));
+          yield return  new Tuple<uint, StructBase>(1027, (StructBase)TableCompareBuilder.BuildTableCompileData(rollingTable, buildContext, offset));
         }
     }
 }

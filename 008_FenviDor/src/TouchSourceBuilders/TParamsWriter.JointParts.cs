@@ -110,9 +110,9 @@ namespace PopupWindowBuilders
                 return new TCmpPopWin
                 {
                     _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
-                    _winId = (Var)PopupCommonInfoConverter.BuildPopupVariable(model.CommonInfo, context),
-                    _ctrBar = (WinCtrBar)PopupCommonInfoConverter.BuildTitleBar(model.CommonInfo, context),
-                    _trig = (CondTrig)PopupCommonInfoConverter.BuildTriggerCondition(model.CommonInfo, context),
+                    _winId = (Var)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, context),
+                    _ctrBar = (WinCtrBar)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, context),
+                    _trig = (CondTrig)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, context),
                     _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
                     _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
                     _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,

@@ -42,15 +42,15 @@ namespace TriggerConditionCompiler
 
             if (addressType == AddressType.Bit)
             {
-                // The edge bits come first: 0x30 for 触发为OFF, 0x20 for rising edge, 0x10 for
+                // The edge bits come first: 0x30 for TwoWay, 0x20 for rising edge, 0x10 for
                 // falling edge, and 0 for any other trigger mode.
                 result._flag |= GetTriggerFlags(model);
-                // Bit 0x80 is set only when auto reverse is on and the mode is not 触发为OFF. For
-                // example, auto reverse with rising edge gives 0x20 | 0x80 = 0xA0, while 触发为OFF
+                // Bit 0x80 is set only when auto reverse is on and the mode is not TwoWay. For
+                // example, auto reverse with rising edge gives 0x20 | 0x80 = 0xA0, while TwoWay
                 // with auto reverse stays at 0x30.
                 result._flag |= ConvertToUInt32(
                     IsAutoReverse(GetBitCondition(model)) &&
-                    GetTriggerMode(GetBitCondition(model)) != TriggerModeType.触发为OFF ? 0x80 : 0);
+                    GetTriggerMode(GetBitCondition(model)) != TriggerModeType.TwoWay ? 0x80 : 0);
 
                 var services = GetServices(buildContext);
                 // In the bit path the address is compiled straight into _x; no condition logic
@@ -124,13 +124,13 @@ namespace TriggerConditionCompiler
             // not listed here leaves the flag at 0.
             switch (GetTriggerMode(GetBitCondition(model)))
             {
-                case TriggerModeType.触发为OFF:
+                case TriggerModeType.TwoWay:
                     flag |= 0x30u;
                     break;
-                case TriggerModeType.上升沿:
+                case TriggerModeType.OffToOn:
                     flag |= 0x20u;
                     break;
-                case TriggerModeType.下降沿:
+                case TriggerModeType.OnToOff:
                     flag |= 0x10u;
                     break;
             }

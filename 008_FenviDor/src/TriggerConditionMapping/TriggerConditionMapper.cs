@@ -25,49 +25,49 @@ namespace TriggerConditionMapping
 
             switch (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition)
             {
-                case TriggerCondition.Not:
-                    // Condition Not has code 0, so only the mode and auto-reset bits can appear in
+                case TriggerCondition.BitStatus:
+                    // Condition BitStatus has code 0, so only the mode and auto-reset bits can appear in
                     // the flag.
                     trigger._flag |= 0;
                     switch (((TouchSourceGenericModel) touchSourceGenericModel).TriggerMode)
                     {
-                        case TriggerMode.On:
+                        case TriggerMode.OffToOn:
                             trigger._flag |= 16;
-                            // For example, On with AutoReset gives 16 | 128 = 144.
+                            // For example, OffToOn with AutoReset gives 16 | 128 = 144.
                             if (((TouchSourceGenericModel) touchSourceGenericModel).AutoReset == true)
                                 Torvoto.BitHelper.SetBitOn(ref trigger._flag, 7);
                             break;
 
-                        case TriggerMode.OnOff:
+                        case TriggerMode.OnToOff:
                             trigger._flag |= 32;
                             if (((TouchSourceGenericModel) touchSourceGenericModel).AutoReset == true)
                                 Torvoto.BitHelper.SetBitOn(ref trigger._flag, 7);
                             break;
 
-                        // Step never sets the auto-reset bit, whatever AutoReset holds.
-                        case TriggerMode.Step:
+                        // OnOff never sets the auto-reset bit, whatever AutoReset holds.
+                        case TriggerMode.OnOff:
                             trigger._flag |= 48;
                             break;
 
                         default:
-                            // Throws for any mode other than On, OnOff or Step.
+                            // Throws for any mode other than OffToOn, OnToOff or OnOff.
                             throw new ArgumentOutOfRangeException();
                     }
                     break;
 
-                case TriggerCondition.Rise:
+                case TriggerCondition.WordValue:
                     trigger._flag |= 1;
                     break;
 
-                case TriggerCondition.Fall:
+                case TriggerCondition.Condition:
                     trigger._flag |= 2;
                     break;
 
-                case TriggerCondition.RiseFall:
+                case TriggerCondition.WindowsOpened:
                     trigger._flag |= 3;
                     break;
 
-                case TriggerCondition.RiseWord:
+                case TriggerCondition.WindowsClosed:
                     trigger._flag |= 4;
                     break;
 
@@ -76,20 +76,20 @@ namespace TriggerConditionMapping
                     throw new ArgumentOutOfRangeException();
             }
 
-            // Only Not (bit address) and Rise (word address) resolve _x; the other conditions
+            // Only BitStatus (bit address) and WordValue (word address) resolve _x; the other conditions
             // leave it at its default.
-            if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Not)
+            if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.BitStatus)
             {
                 trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerBitAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
-            else if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Rise)
+            else if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.WordValue)
             {
                 trigger._x = (Var) RegisterCompiler.BuildAddressValue(((TouchSourceGenericModel) touchSourceGenericModel).TriggerWordAddress, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }
 
-            // Only Fall builds _logic from TriggerConditions; every other condition leaves it at
+            // Only Condition builds _logic from TriggerConditions; every other condition leaves it at
             // its default.
-            if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Fall)
+            if (((TouchSourceGenericModel) touchSourceGenericModel).TriggerCondition == TriggerCondition.Condition)
             {
                 trigger._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(((TouchSourceGenericModel) touchSourceGenericModel).TriggerConditions, ((IBuildContext) context).Services.RegisterTableService(), ((IBuildContext) context).Services.HmiProjectService(), ((IBuildContext) context).Services.AddressLabelService(), ((IBuildContext) context).Services.DeviceTagLibraryService(), ((IBuildContext) context).Services.SessionCache());
             }

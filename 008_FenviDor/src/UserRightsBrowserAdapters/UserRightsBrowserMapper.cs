@@ -115,7 +115,7 @@ namespace UserRightsBrowserAdapters
             ApplyBrowseMode(GetBrowseMode(GetNormalProperty(a)), f, b);
             f._rowSpace = ToUnsignedInt(GetRowSpacing(GetNormalProperty(a)));
             f._colSpace = ToUnsignedInt(GetColumnSpacing(GetNormalProperty(a)));
-            CompareListBuilder.AppendFonts(GetNormalProperty(a), f, (IBuildContext)b);
+            f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.AppendFonts((UserRightsNormalPropertyModel)GetNormalProperty(a), f, (IBuildContext)b);
             f._inf = (global::FenviDor.Build.Common.Structs.ScrollInf)GetScrollInfo(GetNormalProperty(a));
             f._title = (global::FenviDor.Build.Common.Structs.ListItmInfOffsTab)CreateTitleInfo(GetNormalProperty(a), b);
             f._tab = (global::FenviDor.Build.Common.Structs.ListTableInf)GetTableInfo(GetTableDrawing(a), b);
@@ -297,13 +297,13 @@ namespace UserRightsBrowserAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetScrollInfo(object a)
         {
-            return CompareListBuilder.CreateScrollInfo(a);
+            return f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.CreateScrollInfo((UserRightsNormalPropertyModel)a);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateTitleInfo(object a, object b)
         {
-            return CompareListBuilder.CreateListItems(a, b);
+            return f8yP3cLlmB1uBFc471u.UserRightsBrowserPartBuild.CreateListItems((UserRightsNormalPropertyModel)a, (IBuildContext)b);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -339,7 +339,7 @@ namespace UserRightsBrowserAdapters
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetFirstCondition(object a)
         {
-            return ((HmiServiceContainer)a).FormulaService();
+            return ((HmiServiceContainer)a).RegisterTableService();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -375,7 +375,7 @@ namespace UserRightsBrowserAdapters
             object g,
             object i)
         {
-            return ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+            return ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -53,13 +53,13 @@ namespace VncViewerBuild
                 _rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, a),
                 _ctrl = RegisterCompiler.BuildAddressValue(obj.NormalSettings.StartAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false),
                 _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(obj.DisplaySettings.Settings, registerTable, deviceModel, addressLabelService, deviceTags, variableTags),
-                _ip = (Var)(obj.NormalSettings.IPAddressType == VariableType.Const
+                _ip = (Var)(obj.NormalSettings.IPAddressType == VariableType.Constant
                     ? VarFactory.UIntToVar(UsefulExtension.GetIpValue(obj.NormalSettings.IPAddressText.ToString()))
                     : RegisterCompiler.BuildAddressValue(obj.NormalSettings.IPAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
-                _port = (Var)(obj.NormalSettings.PortType == VariableType.Const
+                _port = (Var)(obj.NormalSettings.PortType == VariableType.Constant
                     ? VarFactory.UIntToVar(obj.NormalSettings.PortNum)
                     : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PortAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false)),
-                _pswd = (Var)(obj.NormalSettings.PasswordType == VariableType.Const
+                _pswd = (Var)(obj.NormalSettings.PasswordType == VariableType.Constant
                     ? (String.IsNullOrEmpty(obj.NormalSettings.PasswordText) ? null : VarFactory.StringToVar(obj.NormalSettings.PasswordText, false, false))
                     : RegisterCompiler.BuildAddressValue(obj.NormalSettings.PasswordAddress, registerTable, deviceModel, addressLabelService, deviceTags, variableTags, false))
             };

@@ -3,6 +3,7 @@ namespace XAOssD783eac7mFbYa4
     using App.GraphLibrary.Contracts;
     using BuildContexts;
     using CondBuilderHub;
+    using ConditionControls;
     using Torvoto;
     using FenviDor.Build;
     using FenviDor.Build.Common;
@@ -141,7 +142,7 @@ namespace XAOssD783eac7mFbYa4
             graph._rot = (TRotate)RotateFlagsExtensions.ToRotateStruct(statictext_.NormalInfo.Rotate);
             graph._dsp = (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
                 statictext_.DisplaySettingInfo,
-                context_.Services.DisplayCondService(),
+                context_.Services.RegisterTableService(),
                 context_.Services.HmiProjectService(),
                 context_.Services.AddressLabelService(),
                 context_.Services.DeviceTagLibraryService(),
@@ -287,9 +288,9 @@ namespace XAOssD783eac7mFbYa4
                 // The gallery id depends on both the graph id and the constrained size, so the
                 // same graph at two sizes gets different ids.
                 result._id = ((IUsedGraphService)context.Services.MacroManager()).GetBuildId(owner.StaticTextAppearanceInfo.GraphId, PositionExtensions.GetConstrainedSize((IReadonlyGraphicPosition)owner.NormalInfo.Position), null);
-                if (owner.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.SwitchGallery)
+                if (owner.StaticTextAppearanceInfo.PictureOrigin == PictureOriginType.GraphicsLibrary)
                 {
-                    // Only for switch galleries, a status index of -1 (none chosen) is mapped to
+                    // Only for graphics-library pictures, a status index of -1 (none chosen) is mapped to
                     // the first state so the panel has a valid index.
                     if (result._iState == -1)
                     {
@@ -331,20 +332,20 @@ namespace XAOssD783eac7mFbYa4
                         _graph = new TCmpGraph
                         {
                             _rt = (Rect)PositionExtensions.GetBoundsOffset(((StaticTextModel)item).NormalInfo.Position, moveOffset),
-                            _pen = PenExtensions.BuildBorderPen(((StaticTextModel)item).StaticTextAppearanceInfo.BorderStyle, device.ColorBits, BuildService.Instance.IsUseStudio(), state),
+                            _pen = PenExtensions.BuildBorderPen(((StaticTextModel)item).StaticTextAppearanceInfo.BorderStyle, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), state),
                             _rot = CreateDefaultRotate()
                         }
                     }
                 };
-                // With no display setting _dsp stays unset. A Disable visibility type gives null,
+                // With no display setting _dsp stays unset. An Always visibility type gives null,
                 // meaning always shown.
                 if (((StaticTextModel)item).DisplaySettingInfo != null)
                 {
                     var displaySetting = (DisplaySettingModel)((StaticTextModel)item).DisplaySettingInfo;
                     var services = ((IBuildContext)buildContext).Services;
-                    tCmpRect._graph._graph._dsp = (displaySetting.VisibilityType == VisibilityType.Disable) ? null : (CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(
+                    tCmpRect._graph._graph._dsp = (displaySetting.VisibilityType == VisibilityType.Always) ? null : (CondCtrl)ConditionControlBuilder.BuildVisibilityCondition(
                         displaySetting.VisibilityInfo,
-                        services.DisplayCondService(),
+                        services.RegisterTableService(),
                         services.HmiProjectService(),
                         services.AddressLabelService(),
                         services.DeviceTagLibraryService(),
@@ -365,8 +366,8 @@ namespace XAOssD783eac7mFbYa4
                 // neither brush nor shadow.
                 if (((StaticTextModel)item).StaticTextAppearanceInfo.Fill.UseFill)
                 {
-                    tCmpRect._graph._brh = BrushConverter.CreateBuildBrush(((StaticTextModel)item).StaticTextAppearanceInfo.Fill, device.ColorBits, BuildService.Instance.IsUseStudio(), state);
-                    tCmpRect._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(((StaticTextModel)item).StaticTextAppearanceInfo.Shadow, device.ColorBits, BuildService.Instance.IsUseStudio());
+                    tCmpRect._graph._brh = BrushConverter.CreateBuildBrush(((StaticTextModel)item).StaticTextAppearanceInfo.Fill, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), state);
+                    tCmpRect._graph._shd = (TShadow)ShadowExtensions.ToShadowStruct(((StaticTextModel)item).StaticTextAppearanceInfo.Shadow, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel());
                 }
 
                 return tCmpRect;
@@ -382,7 +383,7 @@ namespace XAOssD783eac7mFbYa4
         }
 
         /// <summary>
-        /// Returns null for a missing display setting or a Disable visibility type. Otherwise it
+        /// Returns null for a missing display setting or an Always visibility type. Otherwise it
         /// builds the visibility condition from DisplaySettingInfo.
         /// </summary>
         static CondCtrl BuildDspCtrl(object item, object context)
@@ -391,12 +392,12 @@ namespace XAOssD783eac7mFbYa4
             if (item_.DisplaySetting != null)
             {
                 var visibilityCommonModel_ = (IVisiblitySettingModel)item_.DisplaySetting;
-                if (visibilityCommonModel_.VisibilityType != VisibilityType.Disable)
+                if (visibilityCommonModel_.VisibilityType != VisibilityType.Always)
                 {
                     var context_ = (IBuildContext)context;
                     return (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
                         item_.DisplaySettingInfo,
-                        context_.Services.DisplayCondService(),
+                        context_.Services.RegisterTableService(),
                         context_.Services.HmiProjectService(),
                         context_.Services.AddressLabelService(),
                         context_.Services.DeviceTagLibraryService(),

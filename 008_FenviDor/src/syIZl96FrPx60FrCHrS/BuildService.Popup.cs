@@ -42,7 +42,7 @@ namespace syIZl96FrPx60FrCHrS
             // Bit 2 marks a visible caption. Bits 1, 2 and 4 are set independently, so a bar can
             // have a title with no close button.
             bar._flag |= 2u;
-            bar._caption = TitleTextBuilder.RSCYK3jajg(popupWindow.Title, context);
+            bar._caption = TitleTextBuilder.GetText(popupWindow.Title, context);
             if (!popupWindow.Title.IsUseBackgroundColor)
             {
                 return bar;
@@ -69,7 +69,7 @@ namespace syIZl96FrPx60FrCHrS
         public static Var BuildPopupVariable(this PopupWindowCommonModel popupWindow, IBuildContext context)
         {
             PopupWindowType windowType = popupWindow.WindowType;
-            if (windowType == PopupWindowType.General)
+            if (windowType == PopupWindowType.BitTrigger)
             {
                 if (popupWindow.IsUseVariableWindowID)
                 {
@@ -79,12 +79,12 @@ namespace syIZl96FrPx60FrCHrS
                 // A fixed number is mapped to its build id and wrapped as a constant variable.
                 return Torvoto.Encoding.Conversion.VarFactory.UIntToVar(context.Services.WindowManager().GetWindowBuildId(popupWindow.PopupWindowNumber));
             }
-            if (windowType == PopupWindowType.Map)
+            if (windowType == PopupWindowType.WordSetting)
             {
                 HmiServiceContainer services = context.Services;
                 return RegisterCompiler.BuildAddressValue(popupWindow.PopupWindowID, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
-            // Any window type other than General or Map cannot be built and stops the build.
+            // Any window type other than BitTrigger or WordSetting cannot be built and stops the build.
             throw new InvalidOperationException("弹出窗口类型异常:" + popupWindow.WindowType.ToString());
         }
 
@@ -93,8 +93,8 @@ namespace syIZl96FrPx60FrCHrS
         /// </summary>
         public static CondTrig BuildTriggerCondition(this PopupWindowCommonModel popupWindow, IBuildContext context)
         {
-            // Only General windows have a trigger; Map windows return null.
-            if (popupWindow.WindowType != PopupWindowType.General)
+            // Only BitTrigger windows have a trigger; WordSetting windows return null.
+            if (popupWindow.WindowType != PopupWindowType.BitTrigger)
             {
                 return null;
             }

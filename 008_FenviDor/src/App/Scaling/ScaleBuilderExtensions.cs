@@ -60,7 +60,7 @@ namespace App.Scaling
                 _rot = new TRotate(),
                 _dsp = (CondCtrl)ConditionControlExtensions.GetVisibilityCondition(
                     ((ScaleModel)scale).DisplaySetting,
-                    services.DataService(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),

@@ -25,20 +25,20 @@ namespace App.StaticPictures
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems
             (Vector offset, IBuildContext buildContext)
         {
-            // Only Center and TopLeft origins yield an item; any other PictureOrigin value makes
+            // Only File and GraphicsLibrary origins yield an item; any other PictureOrigin value makes
             // the sequence empty, so nothing is built for that picture.
             switch (pictureModel.NormalInfo.PictureOrigin)
             {
-                case PictureOriginType.Center:
-                    // Centred pictures are sized to the element's position, so BuildPicture
+                case PictureOriginType.File:
+                    // File pictures are sized to the element's position, so BuildPicture
                     // receives that size as well as the offset.
                     yield return new Tuple<uint, StructBase>(270u, (StructBase)PictureBuildHelpers.BuildPicture(pictureModel, buildContext, 
                         pictureModel.NormalInfo.Position.GetSize(), offset));
                     break;
-                case PictureOriginType.TopLeft:
-                    // Top-left pictures carry no size here and are placed purely at the given
+                case PictureOriginType.GraphicsLibrary:
+                    // Graphics-library pictures carry no size here and are placed purely at the given
                     // offset.
-                    yield return new Tuple<uint, StructBase>(271u, (StructBase)PictureBuildHelpers.BuildPictureAtOffset(pictureModel, buildContext, 
+                    yield return new Tuple<uint, StructBase>(271u, (StructBase)PictureBuildHelpers.BuildGallery(pictureModel, buildContext, 
                         offset));
                     break;
             }

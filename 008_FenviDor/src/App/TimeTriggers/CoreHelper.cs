@@ -2,7 +2,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Models.Components.Parts.MeterPart;
 using System;
 using D = FenviDor.Hmi.DataMode;
-using U = FenviDor.Hmi.DataSampleUnit;
+using U = FenviDor.Hmi.Configurations.DataSampleUnit;
 using A = FenviDor.Hmi.Address.AddressType;
 using FenviDor.Build;
 using M = FenviDor.Hmi.Models.ModeBox.ModeBoxModel;

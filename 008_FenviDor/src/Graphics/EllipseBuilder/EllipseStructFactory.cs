@@ -92,7 +92,7 @@ namespace Graphics.EllipseBuilder
 						// Rotation position is encoded into the animation flag only when an
 						// animation control was built; a null result from the dynamic graph
 						// builder leaves no flag to write.
-						RotationEncoding.RotationBitEncoder.EncodeRotation(GetRotatePosition(GetRotate(GetNormalInfo(ellipse))), ref result._graph._graph._dyna._flag);
+						RotateBits.RotatePositionWriter.WriteRotatePosition(GetRotatePosition(GetRotate(GetNormalInfo(ellipse))), ref result._graph._graph._dyna._flag);
 						if (GetEllipseType(GetNormalInfo(ellipse)) == FenviDor.Hmi.Components.Graphicses.EllipseType.Circle)
 						{
 							// Bit 256 in the animation flag is set only when the ellipse type is

@@ -44,7 +44,8 @@ namespace FenviDor.Hmi.Components.Graphicses
     public enum RectangleType
     {
         Rectangle=0,
-        Square
+        Square,
+        DashLine
     }
 
     public enum SliderSwitchType

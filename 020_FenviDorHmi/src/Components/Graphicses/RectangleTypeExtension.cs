@@ -21,6 +21,8 @@ namespace FenviDor.Hmi.Components.Graphicses
                     return RectangleTypeDto.Rectangle;
                 case RectangleType.Square:
                     return RectangleTypeDto.Square;
+                case RectangleType.DashLine:
+                    return RectangleTypeDto.DashLine;
                 default:
                     // Any other value throws instead of defaulting to Rectangle.
                     throw new InvalidCastException("unknown type:" + rectangleType.GetType() + "." + rectangleType);
@@ -39,6 +41,8 @@ namespace FenviDor.Hmi.Components.Graphicses
                     return RectangleType.Rectangle;
                 case RectangleTypeDto.Square:
                     return RectangleType.Square;
+                case RectangleTypeDto.DashLine:
+                    return RectangleType.DashLine;
                 default:
                     throw new InvalidCastException("unknown type:" + rectangleTypeDto.GetType() + "." + rectangleTypeDto);
             }

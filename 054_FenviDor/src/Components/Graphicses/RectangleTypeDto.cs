@@ -18,5 +18,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         [System.Runtime.Serialization.EnumMember(Value = "Square")]
         Square,
+        [System.Runtime.Serialization.EnumMember(Value = "DashLine")]
+        DashLine,
     }
 }

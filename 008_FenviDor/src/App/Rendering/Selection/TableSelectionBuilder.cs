@@ -73,14 +73,14 @@ namespace App.Rendering.Selection
             sel._selBrh = new TBrush()
             {
                 _flag = 1,
-                _bk = ColorHelper.ToColor(model.SelectedColor, device.ColorBits, buildService.IsXor()),
-                _pat = ColorHelper.ToColor(model.SelectedColor, device.ColorBits, buildService.IsXor())
+                _bk = ColorHelper.ToColor(model.SelectedColor, device.ColorBits, buildService.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(model.SelectedColor, device.ColorBits, buildService.UseBgrForCurrentModel())
             };
 
             var services = context.Services;
             // The output variable is compiled from the table's unit address after the mode and
             // brush are set.
-            sel._outVal = RegisterCompiler.BuildAddressValue(model.UnitAddressInfo, services.DeviceTagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            sel._outVal = RegisterCompiler.BuildAddressValue(model.UnitAddressInfo, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return sel;
         }
     }

@@ -26,7 +26,6 @@ using LampDrawing;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationEncoding;
 using ShadowFactories;
 using TRotate = FenviDor.Build.Common.Structs.TRotate;
 using TShadow = FenviDor.Build.Common.Structs.TShadow;
@@ -92,7 +91,7 @@ namespace Torvoto.Pie.Graphics
                     // record was actually built.
                     if ((object)i._graph._graph._dyna != null)
                     {
-                        RotationBitEncoder.EncodeRotation(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(((GraphicsRotateModel)normal.Rotate).RotatePosition, ref i._graph._graph._dyna._flag);
                     }
                 }
                 i._graph._brh = BrushConverter.CreateBuildBrush(normal.Fill, g.ColorBits, BuildService.Instance.UseBgrForCurrentModel(), f);
@@ -133,7 +132,7 @@ namespace Torvoto.Pie.Graphics
             {
                 _ang1 = Convert.ToInt16(((SectorInfo)a).NormalInfo.Angle.StartAngle), _ang2 = Convert.ToInt16(((SectorInfo)a).NormalInfo.Angle.EndAngle)
             };
-            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.Pie,
+            return new Tuple<GraphicsType, IGraphParamGenerator>(GraphicsType.SectorOrSectorRing,
                 new PieGraphItem(GalleryService.CreateDrawPrm(((SectorInfo)a).NormalInfo.Fill, ((SectorInfo)a).NormalInfo.BorderStyle, ((SectorInfo)a).NormalInfo.Shadow, null,
                     ((SectorInfo)a).NormalInfo.Rotate, null, (GraphStateInfo)c, ((FenviDor.Components.GraphicsDashStyleBase<FenviDor.Components.GraphicsDashStyle>)((SectorInfo)a).NormalInfo.BorderStyle).LineCanChanged, ((SectorInfo)a).NormalInfo.Fill.FillCanChanged), PositionExtensions.GetNativeRectOffset(((SectorInfo)a).NormalInfo.Position, b), f, 0));
         }
