@@ -19,7 +19,6 @@ using LampControlMapping;
 using LocationState;
 using PenStyleConversion;
 using RotateConverters;
-using RotationBitEncoding;
 using Structs = FenviDor.Build.Common.Structs;
 
 namespace LineGraphicsBuild
@@ -83,7 +82,7 @@ namespace LineGraphicsBuild
                     // Rotation bits are written into the animation flags only when an animation
                     // block was actually built.
                     if (null != cmp._graph._dyna)
-                        RotatePositionWriter.EncodeRotatePosition(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
+                        RotateBits.RotatePositionWriter.WriteRotatePosition(((GraphicsRotateModel)normalInfo.Rotate).RotatePosition, ref cmp._graph._dyna._flag);
                 }
                 if (null != lineModel.LampInfo)
                 {
