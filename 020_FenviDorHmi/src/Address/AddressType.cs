@@ -38,6 +38,9 @@ namespace FenviDor.Hmi.Address
         // Read by 017's struct tag library (an angle takes word registers only).
         Angle,
         // Read by 008's AddressViewModel (a macro label keeps the data type chosen on its source).
-        Macro
+        Macro,
+        // Written by 018's G-code editor (its path/text-name registers and its file operation and download addresses).
+        SystemVariable,
+        IoAddress
     }
 }

@@ -57,6 +57,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.Angle;
                 case AddressType.Macro:
                     return Dto.AddressTypeDto.Macro;
+                case AddressType.SystemVariable:
+                    return Dto.AddressTypeDto.SystemVariable;
+                case AddressType.IoAddress:
+                    return Dto.AddressTypeDto.IoAddress;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -112,6 +116,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.Angle;
                 case Dto.AddressTypeDto.Macro:
                     return AddressType.Macro;
+                case Dto.AddressTypeDto.SystemVariable:
+                    return AddressType.SystemVariable;
+                case Dto.AddressTypeDto.IoAddress:
+                    return AddressType.IoAddress;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

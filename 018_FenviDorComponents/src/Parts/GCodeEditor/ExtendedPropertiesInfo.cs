@@ -546,15 +546,15 @@ namespace FenviDor.Components.Parts.GCodeEditor
         // until a feature is enabled.
         this.UseOpenFile = false;
         this.TriggerAddress = AddressInfo.CreateAsChild();
-        // Trigger addresses start as type S, while path, position, subfolder, progress and
-        // file-name addresses start as type D.
-        this.TriggerAddress.AddressType = AddressType.S;
+        // Trigger addresses start as bit addresses, while path, position, subfolder, progress and
+        // file-name addresses start as word addresses.
+        this.TriggerAddress.AddressType = AddressType.Bit;
         this.PathAddress = AddressInfo.CreateAsChild();
-        this.PathAddress.AddressType = AddressType.D;
+        this.PathAddress.AddressType = AddressType.Word;
 
         this.UseFileSaveAs = false;
         this.TriggerSaveAsAddress = AddressInfo.CreateAsChild();
-        this.TriggerSaveAsAddress.AddressType = AddressType.S;
+        this.TriggerSaveAsAddress.AddressType = AddressType.Bit;
         // LocationType starts at the enum's default value. Because the position rule requires
         // LocationType to be Register, whether this default needs an address depends on that
         // enum's definition.
@@ -562,22 +562,22 @@ namespace FenviDor.Components.Parts.GCodeEditor
         this.SaveTargetType = CSVSaveTargetType.Server;
         
         this.PositionAddress = AddressInfo.CreateAsChild();
-        this.PositionAddress.AddressType = AddressType.D;
+        this.PositionAddress.AddressType = AddressType.Word;
         this.UseRegSubDir = false;
         this.SubDir = "";
         this.SubDirAddress = AddressInfo.CreateAsChild();
-        this.SubDirAddress.AddressType = AddressType.D;
+        this.SubDirAddress.AddressType = AddressType.Word;
         // The subfolder name is read from a block of 16 words, not a single register.
         this.SubDirAddress.SetWordCount(16);
 
         this.UseProgress = false;
         this.ProgressAddress = AddressInfo.CreateAsChild();
-        this.ProgressAddress.AddressType = AddressType.D;
+        this.ProgressAddress.AddressType = AddressType.Word;
 
         this.SaveMethod = HistoryDataSaveMethod.Once;
         this.UseCustomFileName = false;
         this.CustomFileNameAddress = AddressInfo.CreateAsChild();
-        this.CustomFileNameAddress.AddressType = AddressType.D;
+        this.CustomFileNameAddress.AddressType = AddressType.Word;
         // The custom file name is also read from a 16-word block.
         this.CustomFileNameAddress.SetWordCount(16);
         this.UsePassword = false;

@@ -153,7 +153,7 @@ public static readonly PropertyInfo<DisplaySettingsWithConditionModelInfo> Displ
                 {
                     KeyBoard = new KeyBoardSetting.KeyBoardConfigDto
                     {
-                        UsePopKeyBoard = SettingPopKeyDto.PopDefaultKeyBoard,
+                        UsePopKeyBoard = SettingPopKeyDto.Yes,
                         KeyBoardSetting = new KeyBoardSetting.KeyBoardSettingDto
                         {
                             NumberKeyBoardId = keyboardUniqueId,
@@ -243,7 +243,7 @@ public static readonly PropertyInfo<DisplaySettingsWithConditionModelInfo> Displ
                 // the keyboard window with settings Id 6, so a widget created before that window
                 // existed picks it up on its next save. This mutates the live model, not just the
                 // saved dto.
-                if (this.KeyBoardData.KeyBoard.UsePopKeyBoard == SettingPopKey.PopDefaultKeyBoard
+                if (this.KeyBoardData.KeyBoard.UsePopKeyBoard == SettingPopKey.Yes
                     && this.KeyBoardData.KeyBoard.KeyBoardSetting.CharKeyBoardId == Guid.Empty)
                 {
                     // Same lookup as in Child_Create; if it still finds nothing, the id stays

@@ -18,6 +18,8 @@ namespace FenviDor.Hmi.Components.Parts
         None,
         File,
         MemoryCardFile,
-        USBMemoryFile
+        USBMemoryFile,
+        // Written by 018's G-code editor's save-as settings as a new element's target.
+        Server
     }
 }

@@ -45,6 +45,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case CSVSaveTargetType.USBMemoryFile:
 					return CSVSaveTargetTypeDto.USBMemoryFile;
 
+				case CSVSaveTargetType.Server:
+					return CSVSaveTargetTypeDto.Server;
+
 				// An undefined target, for example a device number beyond USB3, throws instead of
 				// picking another drive.
 				default:
@@ -89,6 +92,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case CSVSaveTargetTypeDto.USBMemoryFile:
 					return CSVSaveTargetType.USBMemoryFile;
+
+				case CSVSaveTargetTypeDto.Server:
+					return CSVSaveTargetType.Server;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -36,6 +36,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.AppendCSVFile:
 					return HistoryDataSaveMethodDto.AppendCSVFile;
 
+				case HistoryDataSaveMethod.Once:
+					return HistoryDataSaveMethodDto.Once;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -67,6 +70,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.AppendCSVFile:
 					return HistoryDataSaveMethod.AppendCSVFile;
+
+				case HistoryDataSaveMethodDto.Once:
+					return HistoryDataSaveMethod.Once;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -22,6 +22,8 @@ namespace FenviDor.Hmi.Components.Parts
         // Written by 017's DbOperationInfo: a new export of a database operation saves on its own.
         Auto = 3,
         // Read by 008's CsvExportBuilder2: every export appended to one CSV file.
-        AppendCSVFile = 4
+        AppendCSVFile = 4,
+        // Written by 018's G-code editor's save-as settings as a new element's save method.
+        Once = 5
     }
 }

@@ -41,5 +41,7 @@ namespace FenviDor.Components.Parts
         MemoryCardFile,
         [System.Runtime.Serialization.EnumMember(Value = "USBMemoryFile")]
         USBMemoryFile,
+        [System.Runtime.Serialization.EnumMember(Value = "Server")]
+        Server,
     }
 }

@@ -20,7 +20,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "Auto")]
         Auto,
         [EnumMember(Value = "AppendCSVFile")]
-        AppendCSVFile
+        AppendCSVFile,
+        [EnumMember(Value = "Once")]
+        Once
 
     }
 

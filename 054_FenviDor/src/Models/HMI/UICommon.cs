@@ -71,7 +71,13 @@ namespace FenviDor.Models.HMI
         Angle,
 
         [EnumMember(Value = nameof(Macro))]
-        Macro
+        Macro,
+
+        [EnumMember(Value = nameof(SystemVariable))]
+        SystemVariable,
+
+        [EnumMember(Value = nameof(IoAddress))]
+        IoAddress
     }
 
     /// <summary>

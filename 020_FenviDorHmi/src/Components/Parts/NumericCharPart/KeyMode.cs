@@ -6,6 +6,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         TouchControl,
         BitControl,
         // Written by 018's NumericCharInfo as a new element's key mode.
-        Front
+        Front,
+        // Written by 018's G-code editor as a new element's key mode.
+        PositiveAndNegative
     }
 }

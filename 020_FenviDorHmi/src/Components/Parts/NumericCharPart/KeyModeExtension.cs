@@ -25,6 +25,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                 case KeyMode.Front:
                     return KeyModeDto.Front;
 
+                case KeyMode.PositiveAndNegative:
+                    return KeyModeDto.PositiveAndNegative;
+
                 default:
                     throw new InvalidCastException("unknown type:" + keyMode.GetType()
                         + "." + keyMode);
@@ -45,6 +48,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return KeyMode.BitControl;
                 case KeyModeDto.Front:
                     return KeyMode.Front;
+                case KeyModeDto.PositiveAndNegative:
+                    return KeyMode.PositiveAndNegative;
                 default:
                     throw new InvalidCastException("unknown type:" + keyModeDto.GetType()
                         + "." + keyModeDto);

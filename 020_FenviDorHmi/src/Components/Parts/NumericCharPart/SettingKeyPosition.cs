@@ -7,6 +7,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         General,
         Assigned,
         // Written by 018's NumericCharInfo as a new element's keyboard position.
-        Fixed
+        Fixed,
+        // Written by 018's G-code editor as a new element's keyboard position.
+        BelowLine
     }
 }

@@ -28,6 +28,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return SettingKeyPositionDto.Assigned;
                 case SettingKeyPosition.Fixed:
                     return SettingKeyPositionDto.Fixed;
+                case SettingKeyPosition.BelowLine:
+                    return SettingKeyPositionDto.BelowLine;
                 // Any other value is rejected instead of falling back to Auto.
                 default:
                     // The message holds the enum type and the value's ToString text, which is a
@@ -53,6 +55,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Assigned;
                 case SettingKeyPositionDto.Fixed:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Fixed;
+                case SettingKeyPositionDto.BelowLine:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.BelowLine;
                 // An unknown stored setting throws InvalidCastException.
                 default:
                     throw new System.InvalidCastException("unknown type:" + settingKeyPositionDto.GetType() + "." + settingKeyPositionDto.ToString());

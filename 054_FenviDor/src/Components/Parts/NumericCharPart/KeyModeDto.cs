@@ -15,5 +15,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
         BitControl,
         [EnumMember(Value = "Front")]
         Front,
+        [EnumMember(Value = "PositiveAndNegative")]
+        PositiveAndNegative,
     }
 }

@@ -17,6 +17,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Assigned,
         [EnumMember(Value = "Fixed")]
         Fixed,
+        [EnumMember(Value = "BelowLine")]
+        BelowLine,
     }
 
 }
