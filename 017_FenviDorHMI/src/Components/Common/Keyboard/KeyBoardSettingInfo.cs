@@ -78,7 +78,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 
         /// <summary>
         /// Only the position fields that belong to the chosen position mode are copied. For
-        /// example, with Assign the X and Y values keep their defaults.
+        /// example, with General the X and Y values keep their defaults.
         /// </summary>
         public KeyBoardSettingInfo Load([NotNull] KeyBoardSettingData data, bool isGCode = false)
         {
@@ -87,21 +87,21 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
             using (BypassPropertyChecks)
             {
                 KeyBoardPosition = data.KeyBoardPosition;
-                if (KeyBoardPosition == SettingKeyPosition.Assign)
+                if (KeyBoardPosition == SettingKeyPosition.General)
                 {
                     KeyPopPosition = data.KeyPopPosition;
                 }
-                else if (KeyBoardPosition == SettingKeyPosition.UserDesigned)
+                else if (KeyBoardPosition == SettingKeyPosition.Assigned)
                 {
                     AssignedXPosition = data.AssignedXPosition;
                     AssignedYPosition = data.AssignedYPosition;
                 }
 
-                // Sub-screens are sorted by Settings.Id. The window with Id 6 is taken as the
+                // Keyboard windows are sorted by Settings.Id. The window with Id 6 is taken as the
                 // G-code keyboard, and if no such window exists its guid stays Guid.Empty. If
                 // there is no current project, windows is null and the FirstOrDefault calls after
                 // this line throw.
-                var windows =HmiServices.ProjectService.CurrentProject?.Services.WindowService.WindowManager.GetWindows(Window.WindowType.SubScreen).OrderBy(t => t.Settings.Id);
+                var windows =HmiServices.ProjectService.CurrentProject?.Services.WindowService.WindowManager.GetWindows(Window.WindowType.Keyboard).OrderBy(t => t.Settings.Id);
                 var gCodeKeyBoard = windows.FirstOrDefault(p=>p.Settings.Id== 6)?.Settings;
                 var firstWindows = windows.FirstOrDefault()?.Settings;
                 var gCodeKeyBoardGuid = gCodeKeyBoard != null ?  gCodeKeyBoard.UniqueId : Guid.Empty;
@@ -159,7 +159,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                 var numkeyboard = (config.Parent as NumericCharKeyBoardInfo)?.Data?.Parent as NumericCharInfo;
 
                 if (numkeyboard != null &&
-                    numkeyboard.NormalData.OperationAttrib != OperationAttrib.ValueNumeric)
+                    numkeyboard.NormalData.OperationAttrib != OperationAttrib.NumericInput)
                 {
                     return;
                 }
@@ -171,7 +171,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 
                 // An empty id is reported once as "select a keyboard". The existence check after
                 // this block runs only when no such error returned first.
-                if (config.UsePopKeyBoard == SettingPopKey.Use)
+                if (config.UsePopKeyBoard == SettingPopKey.Yes)
                 {
                     if (target.NumberKeyBoardId == Guid.Empty)
                     {
@@ -210,14 +210,14 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 
                 // Numeric parts skip this rule; NumberKeyBoardIdRule covers them.
                 if (numkeyboard != null &&
-                    numkeyboard.NormalData.OperationAttrib != OperationAttrib.ValueChar)
+                    numkeyboard.NormalData.OperationAttrib != OperationAttrib.CharInput)
                 {
                     return;
                 }
 
                 if ((config.Parent as NumericCharKeyBoardInfo)?.Data?.Parent is FenviDor.Components.Parts.GCodeEditor.GCodeEditorInfo)
                 {
-                    if (config.UsePopKeyBoard == SettingPopKey.Use)
+                    if (config.UsePopKeyBoard == SettingPopKey.Yes)
                     {
                         if (target.CharKeyBoardId == Guid.Empty)
                         {
@@ -234,7 +234,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                 }
                 else
                 {
-                    if (config.UsePopKeyBoard == SettingPopKey.Use)
+                    if (config.UsePopKeyBoard == SettingPopKey.Yes)
                     {
                         if (target.CharKeyBoardId == Guid.Empty)
                         {

@@ -19,6 +19,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Pointer,
         // Read by 044's NumericCharViewModel: the modes whose text block uses the character setting.
         Plus,
-        Dynamic
+        Dynamic,
+        // Read by 017's NumericCharKeyBoardViewModel: the modes that show the keyboard settings.
+        ReadWrite,
+        ReadOnly
     }
 }

@@ -36,6 +36,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.Plus;
                 case OperationAttrib.Dynamic:
                     return OperationAttribDto.Dynamic;
+                case OperationAttrib.ReadWrite:
+                    return OperationAttribDto.ReadWrite;
+                case OperationAttrib.ReadOnly:
+                    return OperationAttribDto.ReadOnly;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -70,6 +74,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Plus;
                 case OperationAttribDto.Dynamic:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.Dynamic;
+                case OperationAttribDto.ReadWrite:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ReadWrite;
+                case OperationAttribDto.ReadOnly:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ReadOnly;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

@@ -26,5 +26,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Plus,
         [EnumMember(Value = "Dynamic")]
         Dynamic,
+        [EnumMember(Value = "ReadWrite")]
+        ReadWrite,
+        [EnumMember(Value = "ReadOnly")]
+        ReadOnly,
     }
 }

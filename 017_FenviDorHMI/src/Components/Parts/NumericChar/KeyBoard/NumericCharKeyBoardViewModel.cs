@@ -233,7 +233,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard
             // stored window ids stay unchanged.
             if (firstKeyboardWindow == null)
             {
-                Model.KeyBoard.UsePopKeyBoard = SettingPopKey.None;
+                Model.KeyBoard.UsePopKeyBoard = SettingPopKey.No;
                 return;
             }
             // Both ids are computed with the same isNumberEdit, so the character and number
