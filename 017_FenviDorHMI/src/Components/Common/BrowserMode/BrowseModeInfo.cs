@@ -35,6 +35,11 @@ namespace FenviDor.Hmi.Components.Common.BrowserMode
         private NewAddressInfo _prePageAddress;
         private NewAddressInfo _preHiddenAddress;
 
+        /// <summary>
+        /// Raised when a hidden-column register is put in, so open recipe screens size it to their items.
+        /// </summary>
+        public static event EventHandler<HiddenAddressLengthChangedArgs> HiddenAddressLengthChanged;
+
         public IDeviceService DeviceService { get; private set; }
 
         public IAddressLabelService AddressLabelService { get; private set; }
@@ -120,6 +125,8 @@ namespace FenviDor.Hmi.Components.Common.BrowserMode
                     var kept = isPage ? target._prePageAddress : target._preHiddenAddress;
                     target.AddOutValueAndSyncData(context, _address, kept ??
                         target.LoadWord(AddressData.CreateWord(target.DeviceService, Hmi.DataType.Word, true)));
+                    if (!isPage)
+                        HiddenAddressLengthChanged?.Invoke(target, new HiddenAddressLengthChangedArgs());
                 }
                 else if (!on && current != null)
                 {
