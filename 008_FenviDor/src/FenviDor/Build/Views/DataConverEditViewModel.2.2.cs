@@ -91,13 +91,13 @@ namespace FenviDor.Build.Views
             }
 
             // String and Boolean fields have no computed range, so they return early.
-            if (GetDataType(itemSource) == DataType.String || GetDataType(itemSource) == DataType.Boolean)
+            if (GetDataType(itemSource) == DataType.String || GetDataType(itemSource) == DataType.Bool)
             {
                 DataTypeCountent = StringParser.Parse("${res:FenviDor.HMIControls.AddressLabel.DataType}") + "='" + GetDataType(itemSource).ToString() + "'";
 
                 MaxMinValueCountent = "";
 
-                if (GetDataType(itemSource) == DataType.Boolean)
+                if (GetDataType(itemSource) == DataType.Bool)
                 {
                     IntergerDecimalCountent = StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.HistoryDataNormalView.Integer}") + "='1'," + StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.HistoryDataNormalView.Decimal}") + " = '0' ";
 

@@ -215,7 +215,7 @@ namespace FenviDor.Build.Views
                                                         readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadUInt64();
                                                         break;
                                                     // BCD转换
-                                                    case DataType.Bcd16:
+                                                    case DataType.BCD16:
                                                         if (reader.PeekChar() == -1)
                                                         {
                                                             readValue = 0;
@@ -230,7 +230,7 @@ namespace FenviDor.Build.Views
                                                                         (packByteFor16[0] >> 4) * 10 + (packByteFor16[0] & 15);
                                                         }
                                                         break;
-                                                    case DataType.Bcd32:
+                                                    case DataType.BCD32:
                                                         if (reader.PeekChar() == -1)
                                                         {
                                                             readValue = 0;
@@ -281,7 +281,7 @@ namespace FenviDor.Build.Views
                                                 }
 
                                                 // 小数还原
-                                                bool isNumber = readType <= DataType.Bcd32 ||
+                                                bool isNumber = readType <= DataType.BCD32 ||
                                                                 (readType >= DataType.Hex16 && readType <= DataType.UInt64);
                                                 // Integer fields are stored unscaled, and
                                                 // DecimalPlace says how many trailing digits are

@@ -152,10 +152,10 @@ public partial class DataConverEditViewModel : Screen
                                         break;
                                     // BCD values are read as hexadecimal so that each decimal
                                     // digit lands in its own nibble: "1234" is written as 0x1234.
-                                    case DataType.Bcd16:
+                                    case DataType.BCD16:
                                         writer.Write(Convert.ToUInt16(value, 16));
                                         break;
-                                    case DataType.Bcd32:
+                                    case DataType.BCD32:
                                         writer.Write(Convert.ToUInt32(value, 16));
                                         break;
                                     case DataType.Float:
