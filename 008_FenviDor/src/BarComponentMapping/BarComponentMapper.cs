@@ -51,7 +51,7 @@ namespace BarComponentMapping
                 bar._arc = barModel.BuildArc();
 
                 //  棒图形状为圆弧的时候，旋转角度为圆弧角度范围（整数），否者为0
-                bar._scale = barModel.Generic.BarShape == BarShape.Circle ? Convert.ToInt32(barModel.Generic.Angle.Scale) : 0;
+                bar._scale = barModel.Generic.BarShape == BarShape.Sector ? Convert.ToInt32(barModel.Generic.Angle.Scale) : 0;
 
                 //  棒图框边颜色
                 bar._frm = BarPartStructConverters.ToBorderPen(barModel.Extensional, localDevice);
@@ -68,7 +68,7 @@ namespace BarComponentMapping
                 bar._read = RegisterCompiler.BuildAddressValue(barModel.Generic.ReadAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
                 // 原点值{整数/实数}[读取数据变量]
-                bar._orgPos = barModel.Generic.BarType == BarType.Differentiator ? VariableConverter.ConvertNumberModel(barModel.Generic.OriginVariable, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
+                bar._orgPos = barModel.Generic.BarType == BarType.Declinational ? VariableConverter.ConvertNumberModel(barModel.Generic.OriginVariable, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null;
 
                 // 值域下限值{整数/实数}[读取数据变量]
                 bar._minVal = VariableConverter.ConvertNumberModel(barModel.Generic.Minimun, barModel.Generic.ReadAddress.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
@@ -119,7 +119,7 @@ namespace BarComponentMapping
         /// </summary>
         private static Arc BuildArc(this BarModel barModel)
         {
-            if (barModel.Generic.BarShape == BarShape.Circle)
+            if (barModel.Generic.BarShape == BarShape.Sector)
             {
                 return new Arc()
                 {
@@ -143,37 +143,37 @@ namespace BarComponentMapping
             BarShape barShape = barModel.Generic.BarShape;
             switch (barShape)
             {
-                case BarShape.Rectangle:
+                case BarShape.Clavate:
                     {
                         BarClavateDirection clavateDirection = barModel.Generic.ClavateDirection;
 
                         switch (clavateDirection)
                         {
-                            case BarClavateDirection.LeftToRight:
+                            case BarClavateDirection.Right:
 
-                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Hor, false);
+                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Horizontal, false);
 
-                            case BarClavateDirection.RightToLeft:
+                            case BarClavateDirection.Left:
 
-                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Hor, true);
+                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Horizontal, true);
 
-                            case BarClavateDirection.UpToDown:
+                            case BarClavateDirection.Down:
 
-                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Vat, false);
+                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Vertical, false);
 
-                            case BarClavateDirection.DownToUp:
+                            case BarClavateDirection.Up:
 
-                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Vat, true);
+                                return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Vertical, true);
                             default:
 
                                 throw new InvalidOperationException("ClavateDirection方向数据异常:" + barModel.Generic.ClavateDirection.ToString());
                         }
                     }
-                case BarShape.Circle:
+                case BarShape.Sector:
                     {
                         // For a circular bar, every sector direction other than clockwise
                         // left-to-right is treated as reversed.
-                        return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.ByAngle, barModel.Generic.SectorDirection != BarSectorDirection.LeftToRight_ClockWise);
+                        return ScaleHelper.BuildScaleInfo(barModel.BarScaleAndMarkInfo.ScalePropertyInfo, context, ScaleType.Arc, barModel.Generic.SectorDirection != BarSectorDirection.Clockwise);
                     }
                 default:
                     // The message reports BarType, although the value that failed the check is
@@ -194,37 +194,37 @@ namespace BarComponentMapping
 
             switch (barModel.Generic.BarShape)
             {
-                case BarShape.Rectangle:
+                case BarShape.Clavate:
                     switch (barModel.Generic.ClavateDirection)
                     {
-                        case BarClavateDirection.RightToLeft:
+                        case BarClavateDirection.Left:
                             // ORing zero leaves the flags unchanged. Right-to-left is the all-zero
                             // direction code, so the case exists only to avoid falling into the
                             // throw.
                             flags |= 0b00000000000000000000000000000000;
                             break;
-                        case BarClavateDirection.LeftToRight:
+                        case BarClavateDirection.Right:
                             flags |= 0b00000000000000000000000000010000;
                             break;
-                        case BarClavateDirection.DownToUp:
+                        case BarClavateDirection.Up:
                             flags |= 0b00000000000000000000000000100000;
                             break;
-                        case BarClavateDirection.UpToDown:
+                        case BarClavateDirection.Down:
                             flags |= 0b00000000000000000000000000110000;
                             break;
                         default:
                             throw new InvalidOperationException("ClavateDirection方向数据异常:" + barModel.Generic.ClavateDirection.ToString());
                     }
                     break;
-                case BarShape.Circle:
+                case BarShape.Sector:
                     flags |= 0b00000000000000000000000000000001;
 
                     switch (barModel.Generic.SectorDirection)
                     {
-                        case BarSectorDirection.LeftToRight_ClockWise:
+                        case BarSectorDirection.Clockwise:
                             flags |= 0x0040;
                             break;
-                        case BarSectorDirection.LeftToRight_AntiClockWise:
+                        case BarSectorDirection.Anticlockwise:
                             // 0x50 combines 0x40 with the 0x10 bit that rectangles use for
                             // left-to-right, so the runtime must read bit 0 before it interprets
                             // bits 4–6.
@@ -240,12 +240,12 @@ namespace BarComponentMapping
 
             switch (barModel.Generic.BarType)
             {
-                case FenviDor.GraphicsDesigner.Presentation.Shapes.BarType.Indicator:
+                case FenviDor.GraphicsDesigner.Presentation.Shapes.BarType.Standard:
                     // Indicator is the zero code. A differentiator adds 0x100, for example a
                     // circular anticlockwise differentiator gives 0x1 | 0x50 | 0x100 = 0x151.
                     flags |= 0b00000000000000000000000000000000;
                     break;
-                case FenviDor.GraphicsDesigner.Presentation.Shapes.BarType.Differentiator:
+                case FenviDor.GraphicsDesigner.Presentation.Shapes.BarType.Declinational:
                     flags |= 0x0100;
                     break;
                 default:

@@ -39,8 +39,8 @@ namespace ChartStyling
                 info._bkgrdBrh = new TBrush()
                 {
                     _flag = 1,
-                    _bk = ColorHelper.ToColor(model.BackgroundColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
-                    _pat = ColorHelper.ToColor(model.BackgroundColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
+                    _bk = ColorHelper.ToColor(model.BackgroundColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(model.BackgroundColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
             if (model.IsScaleAeraColor)
@@ -49,8 +49,8 @@ namespace ChartStyling
                 info._scaleBrh = new TBrush()
                 {
                     _flag = 1,
-                    _bk = ColorHelper.ToColor(model.ScaleAeraColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
-                    _pat = ColorHelper.ToColor(model.ScaleAeraColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
+                    _bk = ColorHelper.ToColor(model.ScaleAeraColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(model.ScaleAeraColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 };
             }
             return info;
@@ -75,19 +75,19 @@ namespace ChartStyling
             ScaleSettingModel model = (ScaleSettingModel)setting;
             DataScaleInf info = new DataScaleInf();
             // Mode bits are set only when value marks are shown; otherwise _flag stays 0, which
-            // reads the same as Grid mode with channel 0.
+            // reads the same as ReferenceChannel mode with channel 0.
             if (model.UseMark)
             {
                 switch (model.ValueSettingMode)
                 {
-                    case ValueSettingMode.Grid:
-                        // Bits 0-2 of _flag hold the value mode (0 for Grid, 1 for Scale), and
+                    case ValueSettingMode.ReferenceChannel:
+                        // Bits 0-2 of _flag hold the value mode (0 for ReferenceChannel, 1 for Current), and
                         // bits 24-31 hold the reference channel index, so that index must fit in 8
                         // bits.
                         BitHelper.SetBits(ref info._flag, 0, 3, 0);
                         BitHelper.SetBits(ref info._flag, 24, 8, model.ReferenceChannelIndex);
                         break;
-                    case ValueSettingMode.Scale:
+                    case ValueSettingMode.Current:
                         BitHelper.SetBits(ref info._flag, 0, 3, 1);
                         break;
                     default:
@@ -99,8 +99,8 @@ namespace ChartStyling
             // The tick layout is filled in whether or not value marks are used; unused fields are
             // zeroed below so the runtime receives a complete structure.
             info._scl = scale(model, isHoz, cfg);
-            // Limits are written only in Scale mode; in Grid mode _lmts stays at its default.
-            if (model.ValueSettingMode == ValueSettingMode.Scale)
+            // Limits are written only in Current mode; in ReferenceChannel mode _lmts stays at its default.
+            if (model.ValueSettingMode == ValueSettingMode.Current)
             {
                 var services = (cfg as IBuildContext).Services;
                 // 最小值
@@ -132,7 +132,7 @@ namespace ChartStyling
             BitHelper.SetBit(ref t._flag, 11, isHoz ? 1u : 0u);
             t._pen = new TPen()
             {
-                _c = ColorHelper.ToColor(model.ScaleColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
+                _c = ColorHelper.ToColor(model.ScaleColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1
             };
@@ -151,13 +151,13 @@ namespace ChartStyling
             // off, both are default pens.
             t._gridPens[0] = model.UseGrid ? new TPen()
             {
-                _c = ColorHelper.ToColor(model.LineColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
+                _c = ColorHelper.ToColor(model.LineColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 1,
                 _width = 1
             } : new TPen();
             t._gridPens[1] = model.UseGrid ? new TPen()
             {
-                _c = ColorHelper.ToColor(model.LineColor, hardware.ColorBits, BuildService.Instance.ColorReverse),
+                _c = ColorHelper.ToColor(model.LineColor, hardware.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                 _flag = 3,
                 _width = 1
             } : new TPen();

@@ -32,13 +32,13 @@ namespace CursorZoomHelpers
                 vernier = new VernierInf();
                 // Both the visibility and the output-area variables are compiled through the same
                 // service set, so a cursor always carries both bindings together.
-                vernier._dspCtrl = RegisterCompiler.BuildAddressValue(model.CursorVisibility, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                vernier._output = RegisterCompiler.BuildAddressValue(model.CursorDataArea, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                vernier._dspCtrl = RegisterCompiler.BuildAddressValue(model.CursorVisibility, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                vernier._output = RegisterCompiler.BuildAddressValue(model.CursorDataArea, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 // The cursor line style and width are fixed here; only the colour comes from the
                 // designer, converted to the local device's colour depth.
                 vernier._pen = new TPen
                 {
-                    _c = ColorHelper.ToColor(model.CursorColor, localDevice.ColorBits, BuildService.Instance.IsBuildRunning()),
+                    _c = ColorHelper.ToColor(model.CursorColor, localDevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
                     _flag = 1, // - 線（スタイル）固定
                     _width = 1, // - 太さ
                 };
@@ -75,7 +75,7 @@ namespace CursorZoomHelpers
                     zoom._flag |= (uint)ZoomCtrl.EBit._useZoomVal;
 
                     var services = context.Services;
-                    zoom._zoomVal = RegisterCompiler.BuildAddressValue(model.RegisterControlZoom, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    zoom._zoomVal = RegisterCompiler.BuildAddressValue(model.RegisterControlZoom, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
             else
@@ -100,7 +100,7 @@ namespace CursorZoomHelpers
             if (model.IsStopControl)
             {
                 var services = context.Services;
-                return RegisterCompiler.BuildAddressValue(model.StopControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                return RegisterCompiler.BuildAddressValue(model.StopControl, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return null;
         }
@@ -117,7 +117,7 @@ namespace CursorZoomHelpers
             if (model.IsClearControl)
             {
                 var services = context.Services;
-                return RegisterCompiler.BuildAddressValue(model.ClearControl, services.VarNameService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                return RegisterCompiler.BuildAddressValue(model.ClearControl, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
             return null;
         }

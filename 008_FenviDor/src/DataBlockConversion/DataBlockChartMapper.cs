@@ -12,6 +12,7 @@ using LocationState;
 using OutputControlBuilder;
 using ScaleRendering;
 
+using Structs							= FenviDor.Build.Common.Structs;
 using BitHelper							= Torvoto.BitHelper;
 using HmiDataBlock					= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.DataBlockModel;
 using HmiDataBlockNormal			= FenviDor.Hmi.Models.Components.Parts.DataBlockPart.Normal.DataBlockNormalModel;
@@ -43,7 +44,7 @@ namespace DataBlockConversion
 
 					_time		= ModeBoxConverter.ToMilliseconds (normalInfo.ModeBoxInfo),
 					_trig		= (Structs.CondTrig)ModeBoxConverter.BuildCondTrig (normalInfo.ModeBoxInfo, context),
-					_clear		= (Structs.Var)CursorZoomMapper.BuildClearControl (normalInfo, context),
+					_clear		= (Structs.Var)CursorZoomMapper.BuildClearControl (normalInfo, (IBuildContext)context),
 
 					_chReg		= (Structs.ChartChnRegOffsTab)ChannelOffsetBuilder.BuildRegisterOffsetTable (model.DataBlockChannelInfo, context),
 					_chInf		= (Structs.ChartChnPrmOffsTab)ChannelOffsetBuilder.BuildParameterOffsetTable (model.DataBlockChannelInfo, context),
@@ -120,20 +121,20 @@ namespace DataBlockConversion
 			r._nDsps = (uint)normalInfo.SamplesCount;
 
 			r._bkgrd = (Structs.ChartBkGrdInf)ScaleBuilderExtensions.BuildChartBackground (model.DataBlockScaleInfo, context);
-			r._vernier = (Structs.VernierInf)CursorZoomMapper.BuildVernierInfo (normalInfo, context);
-			r._zoom	= (Structs.ZoomCtrl)CursorZoomMapper.BuildZoomControl (normalInfo, context);
+			r._vernier = (Structs.VernierInf)CursorZoomMapper.BuildVernierInfo (normalInfo, (IBuildContext)context);
+			r._zoom	= (Structs.ZoomCtrl)CursorZoomMapper.BuildZoomControl (normalInfo, (IBuildContext)context);
 
 			var services = (HmiServiceContainer)((IBuildContext)context).Services;
 			r._dspCtrl = (Structs.CondCtrl)ConditionControlExtensions.BuildEffectiveCondition (
 					displaySettings.Settings,
-					services.SignalSourceService (),
+					services.RegisterTableService (),
 					services.HmiProjectService (),
 					services.AddressLabelService (),
 					services.DeviceTagLibraryService (),
 					services.SessionCache ()
 				);
 
-			r._pause = (Structs.Var)CursorZoomMapper.BuildStopControl (normalInfo, context);
+			r._pause = (Structs.Var)CursorZoomMapper.BuildStopControl (normalInfo, (IBuildContext)context);
 
 			var outputSource = (DisplaySettingsWithoutPositionData)displaySettings.Settings;
 			// Output is built only when output is allowed, the settings are present and output is

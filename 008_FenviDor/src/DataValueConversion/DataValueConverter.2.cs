@@ -12,16 +12,16 @@ namespace DataValueConversion
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Var ToVariable(this object model, DataType dataType, object arg1, object arg2, object arg3, object arg4, object arg5)
 		{
-			// Number goes to tag resolution through the address compiler, Pointer goes to parsing
+			// Variable goes to tag resolution through the address compiler, Constant goes to parsing
 			// the constant text, and any other kind throws.
 			NumberType numberType = GetNumberType(model);
-			if (numberType == NumberType.Number)
+			if (numberType == NumberType.Variable)
 			{
 				// The five extra arguments are passed through unchanged for the address compiler
 				// to use.
 				return (Var)ResolveValue(GetVariable(model), arg1, arg2, arg3, arg4, arg5);
 			}
-			if (numberType != NumberType.Pointer)
+			if (numberType != NumberType.Constant)
 			{
 				throw new InvalidOperationException((string)JoinText("NumberType数据异常", GetNumberType(model).ToString()));
 			}
@@ -47,8 +47,8 @@ namespace DataValueConversion
 				short.TryParse((string)GetConstant(model), out value);
 				return (Var)BoxShort(value);
 			}
-			// UDInt and UInt share the same unsigned 32-bit parse.
-			case DataType.UDInt:
+			// UInt32 and UInt share the same unsigned 32-bit parse.
+			case DataType.UInt32:
 			case DataType.UInt:
 			{
 				uint value;
@@ -79,9 +79,9 @@ namespace DataValueConversion
 				ulong.TryParse((string)GetConstant(model), out value);
 				return (Var)BoxULong(value);
 			}
-			case DataType.DInt:
+			case DataType.Int32:
 			{
-				// DInt is parsed as a signed 64-bit value here.
+				// Int32 is parsed as a signed 64-bit value here.
 				long value;
 				long.TryParse((string)GetConstant(model), out value);
 				return (Var)BoxLong(value);

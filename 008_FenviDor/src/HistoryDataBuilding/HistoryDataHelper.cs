@@ -36,7 +36,7 @@ namespace HistoryDataBuilding
                     case FontAlignment.Left:
                         info._flag |= 1u;
                         break;
-                    case FontAlignment.Centre:
+                    case FontAlignment.Center:
                         info._flag |= 0u;
                         break;
                     case FontAlignment.Right:
@@ -224,8 +224,8 @@ namespace HistoryDataBuilding
             listItmInf._brh = new TBrush()
             {
                 _flag = 1,
-                _bk = ColorHelper.ToColor(hm.FontColor, device.ColorBits, BuildService.Instance.IsMonochromeHmi()),
-                _pat = ColorHelper.ToColor(hm.FontColor, device.ColorBits, BuildService.Instance.IsMonochromeHmi())
+                _bk = ColorHelper.ToColor(hm.FontColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ColorHelper.ToColor(hm.FontColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
 
             return listItmInf;

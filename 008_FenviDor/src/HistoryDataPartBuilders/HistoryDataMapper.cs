@@ -179,9 +179,9 @@ internal static class HistoryDataMapper
         switch (sortOrder)
         {
             // Ascending time order is the default and leaves bit 11 clear.
-            case HistoryDataSortOrder.TimeAscending:
+            case HistoryDataSortOrder.Ascending:
                 break;
-            case HistoryDataSortOrder.TimeDescending:
+            case HistoryDataSortOrder.Descending:
                 // Bit 11 (0x800) selects newest-first ordering.
                 list._flag |= 0x800;
                 break;
@@ -418,7 +418,7 @@ internal static class HistoryDataMapper
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static object LoadSearchControl(object queryInfo, object context)
     {
-        return HistoryQueryBuilder.BuildSearchControl(queryInfo, context);
+        return HistoryQueryBuilder.BuildSearchControl((FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.HistoryDataQuery.HistoryDataQueryModel)queryInfo, (BuildContexts.IBuildContext)context);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -461,7 +461,7 @@ internal static class HistoryDataMapper
     internal static object CreateCondControl(object settings, object first, object second, object third,
         object fourth, object fifth)
     {
-        return ConditionControlExtensions.BuildEffectiveCondition(settings, first, second, third, fourth, fifth);
+        return ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)settings, first, second, third, fourth, fifth);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -487,7 +487,7 @@ internal static class HistoryDataMapper
     internal static object CreateCsvExporter(object exportInfo, object first, object second, object third,
         object fourth, object fifth)
     {
-        return CsvExportBuilder2.BuildCsvExportConfig(exportInfo, first, second, third, fourth, fifth);
+        return CsvExportBuilder2.BuildCsvExportConfig((FenviDor.Hmi.Models.Components.Parts.ExportCSV.ExportCSVModel)exportInfo, first, second, third, fourth, fifth);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

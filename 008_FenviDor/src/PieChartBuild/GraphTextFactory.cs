@@ -41,6 +41,7 @@ using GraphicsLayout;
 using PictureInfos;
 using TextBuilding;
 using Rect = FenviDor.Build.Common.Structs.Rect;
+using Arc = FenviDor.Build.Common.Structs.Arc;
 using Size = System.Windows.Size;
 
 namespace PieChartBuild
@@ -130,7 +131,7 @@ namespace PieChartBuild
 			{
 				switch (obj.BackgroundAndBorder.ImageSourceType)
 				{
-					case ImageSourceType.Picture:
+					case ImageSourceType.File:
 						TCmpPic tCmpPic =
 							new TCmpPic()
 							{
@@ -154,7 +155,7 @@ namespace PieChartBuild
 						tCmpPic._id = ((IPictureInfoService)services.LogService()).GetBuildId(pictureInfo);
 						result.Items.Add(new LibFrmItem<StructBase>(PictureItemType, tCmpPic));
 						break;
-					case ImageSourceType.Gallery:
+					case ImageSourceType.GraphLib:
 						TCmpGallery tCmpGallery =
 							new TCmpGallery()
 							{
@@ -214,7 +215,7 @@ namespace PieChartBuild
 			// Each legend row is a colour dot followed by its text. The row height is taken from
 			// the measured channel text, so the step computed above only places the title. Rows
 			// stack downward because gap grows by each row's height.
-			obj.GraphProperty.ChannelCollection.ForEach(item =>
+			obj.GraphProperty.ChannelCollection.ToList().ForEach(item =>
 														{
 															var font = new FontParameter();
 															font.FontName = obj.GraphProperty.ChannelFontInfo.FontName;
@@ -628,7 +629,7 @@ namespace PieChartBuild
 				{
 					result._txt.Fonts.Add(FontMapper.BuildTFont(font, buildContext));
 					result._txt.TxtPrms.Add(new TxtPrm());
-					if (textSourceType == TextUsingType.UseWritten)
+					if (textSourceType == TextUsingType.LocalizedLanguageList)
 					{
 						// A language missing from the written texts gets an empty string, which
 						// keeps the string table aligned with the language list.
@@ -638,10 +639,10 @@ namespace PieChartBuild
 				}
 				switch (textSourceType)
 				{
-					case TextUsingType.UseLibrary:
+					case TextUsingType.TextLib:
 						result._txt._str = buildContext.Services.TextLibraryService().GetTStr(textLibId, textLibItemId, false);
 						break;
-					case TextUsingType.UseWritten:
+					case TextUsingType.LocalizedLanguageList:
 						result._txt._str = buildContext.Services.TextLibraryService().GetTStr(langStrTcmp);
 						break;
 					default:
@@ -727,7 +728,7 @@ namespace PieChartBuild
 		{
 			if (info.IsUseDisplayTitle)
 			{
-				if (info.TitleTextUsingType == TextUsingType.UseLibrary)
+				if (info.TitleTextUsingType == TextUsingType.TextLib)
 				{
 					foreach (IReadonlyLanguageConfigItem languageItem in buildContext.Services.LanguageService().Languages)
 					{
@@ -740,7 +741,7 @@ namespace PieChartBuild
 						}
 					}
 				}
-				else if (info.TitleTextUsingType == TextUsingType.UseWritten)
+				else if (info.TitleTextUsingType == TextUsingType.LocalizedLanguageList)
 				{
 					foreach (string text in info.TitleText.Values)
 					{
@@ -749,7 +750,7 @@ namespace PieChartBuild
 				}
 			}
 
-			if (info.ChannelTextUsingType == TextUsingType.UseLibrary)
+			if (info.ChannelTextUsingType == TextUsingType.TextLib)
 			{
 				foreach (IReadonlyLanguageConfigItem languageItem in buildContext.Services.LanguageService().Languages)
 				{
@@ -763,7 +764,7 @@ namespace PieChartBuild
 					}
 				}
 			}
-			else if (info.ChannelTextUsingType == TextUsingType.UseWritten)
+			else if (info.ChannelTextUsingType == TextUsingType.LocalizedLanguageList)
 			{
 				foreach (IPieChartChannelItem item in info.ChannelCollection)
 				{

@@ -88,14 +88,14 @@ namespace ScaleDrawing
 
             switch (scaleType)
             {
-                case ScaleType.NormalDirection:
+                case ScaleType.Vertical:
                     break;
-                case ScaleType.Mid:
+                case ScaleType.Horizontal:
                     info._flag |= 256u;
                     break;
-                case ScaleType.Center:
-                    // 768 is 256 | 512, so Center also carries the Mid bit; a test for bit 256
-                    // alone is true for both Mid and Center.
+                case ScaleType.Arc:
+                    // 768 is 256 | 512, so Arc also carries the Horizontal bit; a test for bit 256
+                    // alone is true for both Horizontal and Arc.
                     info._flag |= 768u;
                     break;
                 default:

@@ -111,7 +111,7 @@ namespace ScaleRendering
                 v._lmts[0] = (Var)VariableValueConversion.VariableConverter.ConvertNumberModel(
                     m.Minimum,
                     m.Minimum.Variable.DataType,
-                    services.DeviceDataSource(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),
@@ -119,7 +119,7 @@ namespace ScaleRendering
                 v._lmts[1] = (Var)VariableValueConversion.VariableConverter.ConvertNumberModel(
                     m.Maximum,
                     m.Maximum.Variable.DataType,
-                    services.DeviceDataSource(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),

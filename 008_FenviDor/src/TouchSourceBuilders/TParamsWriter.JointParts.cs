@@ -49,19 +49,19 @@ namespace TouchSourceBuilders
                     BitHelper.SetBitOn(ref param._flag, 31);
                 }
 
-                // With mode None, neither parameter slot is resolved, so the word parameters need
+                // With mode Zoom, neither parameter slot is resolved, so the word parameters need
                 // no valid address.
-                if (model.GenericSettings.TouchSimulationMode != TouchSimulationModes.None)
+                if (model.GenericSettings.TouchSimulationMode != TouchSimulationModes.Zoom)
                 {
-                    if (model.GenericSettings.TouchSimulationMode == TouchSimulationModes.Coordinate)
+                    if (model.GenericSettings.TouchSimulationMode == TouchSimulationModes.SingleTouch)
                     {
-                        // Slot 0 is only filled in coordinate mode. Every other mode leaves it
+                        // Slot 0 is only filled in SingleTouch mode. Every other mode leaves it
                         // untouched.
                         param._prms[0] =
                             (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam1, services.RegisterTableService(), services.HmiProjectService(),
                                 services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
                     }
-                    // Slot 1 is filled for every simulation mode except None.
+                    // Slot 1 is filled for every simulation mode except Zoom.
                     param._prms[1] =
                         (Var)(RegisterCompiler.BuildAddressValue(model.GenericSettings.WordParam2, services.RegisterTableService(), services.HmiProjectService(),
                             services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()));
@@ -110,9 +110,9 @@ namespace PopupWindowBuilders
                 return new TCmpPopWin
                 {
                     _rt = (Rect)PositionExtensions.GetBoundsOffset(model.DisplaySettings.Position, offset),
-                    _winId = (Var)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, context),
-                    _ctrBar = (WinCtrBar)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, context),
-                    _trig = (CondTrig)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, context),
+                    _winId = (Var)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildPopupVariable(model.CommonInfo, (IBuildContext)context),
+                    _ctrBar = (WinCtrBar)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTitleBar(model.CommonInfo, (IBuildContext)context),
+                    _trig = (CondTrig)syIZl96FrPx60FrCHrS.PopupWindowBuildExtensions.BuildTriggerCondition(model.CommonInfo, (IBuildContext)context),
                     _dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()),
                     _pos = model.CommonInfo.IsCanChangePosition ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.PositionAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,
                     _sz = model.CommonInfo.IsCanChangeSize ? (Var)RegisterCompiler.BuildAddressValue(model.CommonInfo.SizeAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache()) : null,

@@ -78,15 +78,15 @@ namespace UserRightsBrowserAdapters
                 // 1.
                 flags |= 0u;
             }
-            else if (mouseAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.MouseActionTypes.MouseWheel)
+            else if (mouseAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.MouseActionTypes.Click)
             {
-                // With detail view on and MouseWheel, the flags come to 1 | 2 = 3; with
+                // With detail view on and Click, the flags come to 1 | 2 = 3; with
                 // DoubleClick they stay 1.
                 flags |= 2u;
             }
             else
             {
-                // Only DoubleClick and MouseWheel are accepted; any other mouse action stops the
+                // Only DoubleClick and Click are accepted; any other mouse action stops the
                 // build, but only when detail view is on, because the early return skips this
                 // check otherwise.
                 throw new InvalidOperationException(ConcatStrings("鼠标事件类型异常:", GetMouseActionType(GetNormalProperty(a)).ToString()));
@@ -142,18 +142,18 @@ namespace UserRightsBrowserAdapters
             }
 
             global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.ContentOverflowAction overflowAction = GetContentOverflowAction(GetNormalProperty(a));
-            if (overflowAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.ContentOverflowAction.FillCell)
+            if (overflowAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.ContentOverflowAction.Cutoff)
             {
                 list._flag |= 0;
             }
-            else if (overflowAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.ContentOverflowAction.FitContent)
+            else if (overflowAction == global::FenviDor.Hmi.Components.Parts.UserRightsBrowserPart.ContentOverflowAction.Scroll)
             {
-                // FitContent sets bit 16 (65536 = 0x10000); FillCell leaves that bit clear.
+                // Scroll sets bit 16 (65536 = 0x10000); Cutoff leaves that bit clear.
                 list._flag |= 65536;
             }
             else
             {
-                // Only FillCell and FitContent are accepted; any other overflow action fails the
+                // Only Cutoff and Scroll are accepted; any other overflow action fails the
                 // build, and the LocationFrames wrapper in BuildUserRightsList then reports it.
                 throw new InvalidOperationException(ConcatStrings("内容超出表格动作类型异常:", GetContentOverflowAction(GetNormalProperty(a)).ToString()));
             }

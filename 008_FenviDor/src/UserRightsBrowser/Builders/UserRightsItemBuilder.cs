@@ -57,7 +57,7 @@ namespace UserRightsBrowser.Builders
             // With labels, the per-language titles are first turned into a localization table;
             // otherwise the item points at an existing text-library entry by its id.
             listItmInf._str = withlable
-                ? (TStr)textLibrary.GetTStr(LocalizationTableBuilder.Build(@this.TitleDescribeCollection, buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService()))
+                ? (TStr)textLibrary.GetTStr(LocalizationTableBuilder.ToTextLibItem(@this.TitleDescribeCollection, buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService()))
                 : (TStr)textLibrary.GetTStr(@this.TitleDescriptionId);
 
             return listItmInf;

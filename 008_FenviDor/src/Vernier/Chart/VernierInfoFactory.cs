@@ -48,7 +48,7 @@ namespace Vernier.Chart
 				// colour can compile differently on devices with different colour depth.
 				inf._pen = new TPen()
 								{
-                                    _c = Color.ToColor(m.CursorColor, device.ColorBits, BuildService.Instance.QParaSimStateColorIsSuccess()),
+                                    _c = Color.ToColor(m.CursorColor, device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
 									_flag = 1, //（1 为实线 0为虚线）
 									_width = 1 //画笔笔宽度
 				};
