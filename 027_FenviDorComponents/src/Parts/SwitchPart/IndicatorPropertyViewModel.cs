@@ -143,7 +143,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             get
             {
-                if (Model.RegisterControlType == RegisterControlType.Bit)
+                if (Model.RegisterControlType == RegisterControlType.BitRegister)
                 {
                     // Positive logic means the first bit state is off; an empty collection counts
                     // as positive.
@@ -156,7 +156,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             // In bit mode this assumes at least two bit states; index 1 is read before any write.
             set
             {
-                if (Model.RegisterControlType == RegisterControlType.Bit)
+                if (Model.RegisterControlType == RegisterControlType.BitRegister)
                 {
                     if (Model.BitStateCollection[1].BitConditionInfo.BitState == value)
                     {
@@ -203,7 +203,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         {
             // The option shows only when the switch is enabled and has an action of the matching
             // kind: a bit action for bit or multi-bit, a word action for word.
-            if (Model.RegisterControlType == RegisterControlType.Bit &&
+            if (Model.RegisterControlType == RegisterControlType.BitRegister &&
                 switchPropertyInfo != null &&
                 switchPropertyInfo.SwitchFunctionIsEnabled &&
                 switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1)
@@ -211,7 +211,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 IsSameAsSwitchVisible = true;
             }
-            else if (Model.RegisterControlType == RegisterControlType.Word &&
+            else if (Model.RegisterControlType == RegisterControlType.WordRegister &&
                      switchPropertyInfo != null &&
                      switchPropertyInfo.SwitchFunctionIsEnabled &&
                      switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchWordFuncInfo>().Count() >= 1)
@@ -219,7 +219,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 IsSameAsSwitchVisible = true;
             }
-            else if (Model.RegisterControlType == RegisterControlType.MultiBit &&
+            else if (Model.RegisterControlType == RegisterControlType.MultiBitCombine &&
                      switchPropertyInfo != null && switchPropertyInfo.SwitchFunctionIsEnabled)
             {
                 IsSameAsSwitchVisible = switchPropertyInfo.ActionList.NullSafely(x => x.OfType<SwitchBitFuncInfo>().Count() >= 1);
@@ -246,7 +246,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // of a different kind, the data type is left as it is.
                 switch (Model.RegisterControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         if (switchPropertyInfo != null && switchPropertyInfo.ActionList != null &&
                             switchPropertyInfo.ActionList.Count > 0)
                         {
@@ -258,7 +258,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             }
                         }
                         break;
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         if (switchPropertyInfo != null && switchPropertyInfo.ActionList != null &&
                             switchPropertyInfo.ActionList.Count > 0)
                         {
@@ -423,7 +423,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             var view = GetView() as IIndicatorPropertyView;
             if (view != null)
             {
-                if (message.Type == TagTextSourceUsingType.TextLibrary)
+                if (message.Type == TagTextSourceUsingType.TextLib)
                 {
                     view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.TextLibContent}");
                 }
@@ -466,7 +466,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         private void CalculateWordConditionBoxConstantValue()
         {
             // Only multi-bit has a bounded range; other types leave the box effectively unlimited.
-            if (Model.RegisterControlType != RegisterControlType.MultiBit)
+            if (Model.RegisterControlType != RegisterControlType.MultiBitCombine)
             {
                 WordConditionBoxMinimun = double.MinValue;
                 WordConditionBoxMaximun = double.MaxValue;
@@ -476,12 +476,12 @@ namespace FenviDor.Components.Parts.SwitchPart
                 var multiBitCombineDataType = Model.MultiCombineAddress.MultiBitCombineDataType;
                 switch (multiBitCombineDataType)
                 {
-                    case FenviDor.Hmi.MultiBitCombineDataType.Unsigned:
+                    case FenviDor.Hmi.MultiBitCombineDataType.UnsignedNum:
                         WordConditionBoxMinimun = 0;
                         // N combined bits unsigned give 0 to 2^N - 1, e.g. 4 bits give 0 to 15.
                         WordConditionBoxMaximun = Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) - 1;
                         break;
-                    case FenviDor.Hmi.MultiBitCombineDataType.Signed:
+                    case FenviDor.Hmi.MultiBitCombineDataType.SignedNum:
                         // Signed two's-complement range, e.g. 4 bits give -8 to 7.
                         WordConditionBoxMinimun = -Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) / 2;
                         WordConditionBoxMaximun = Math.Pow(2, Model.MultiCombineAddress.CombinedBitsCount) / 2 - 1;
@@ -500,7 +500,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                     multiBitCombineDataType = Model.MultiCombineAddress.MultiBitCombineDataType;
                     switch (multiBitCombineDataType)
                     {
-                        case FenviDor.Hmi.MultiBitCombineDataType.Unsigned:
+                        case FenviDor.Hmi.MultiBitCombineDataType.UnsignedNum:
                             if (item.RangeConditionInfo.AValue.Type == NumberType.Constant)
                             {
                                 if (item.RangeConditionInfo.AValue.Constant < WordConditionBoxMinimun)
@@ -511,7 +511,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.AValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Unsigned;
+                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.UInt16;
                             }
                             if (item.RangeConditionInfo.BValue.Type == NumberType.Constant)
                             {
@@ -523,10 +523,10 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.BValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Unsigned;
+                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.UInt16;
                             }
                             break;
-                        case FenviDor.Hmi.MultiBitCombineDataType.Signed:
+                        case FenviDor.Hmi.MultiBitCombineDataType.SignedNum:
                             if (item.RangeConditionInfo.AValue.Type == NumberType.Constant)
                             {
                                 if (item.RangeConditionInfo.AValue.Constant < WordConditionBoxMinimun)
@@ -537,7 +537,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.AValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Signed;
+                                item.RangeConditionInfo.AValue.Variable.DataType = DataType.Int16;
                             }
                             if (item.RangeConditionInfo.BValue.Type == NumberType.Constant)
                             {
@@ -549,7 +549,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 {
                                     item.RangeConditionInfo.BValue.Constant = WordConditionBoxMaximun;
                                 }
-                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Signed;
+                                item.RangeConditionInfo.BValue.Variable.DataType = DataType.Int16;
                             }
                             break;
                     }
@@ -577,11 +577,11 @@ namespace FenviDor.Components.Parts.SwitchPart
                 // key.
                 switch (Model.RegisterControlType)
                 {
-                    case RegisterControlType.Bit:
+                    case RegisterControlType.BitRegister:
                         return "BitIndicator";
-                    case RegisterControlType.Word:
+                    case RegisterControlType.WordRegister:
                         return "WordIndicator";
-                    case RegisterControlType.MultiBit:
+                    case RegisterControlType.MultiBitCombine:
                         return "MultiBitIndicator";
                     default:
                         return null;
@@ -610,7 +610,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                 locatingContext.Dequeue<IdentityLocationFrame>();
 
                 var indexLocationFrame = locatingContext.Dequeue<IndexLocationFrame>();
-                if (Model.RegisterControlType == RegisterControlType.Word)
+                if (Model.RegisterControlType == RegisterControlType.WordRegister)
                 {
                     // An index past the end leaves the selection unchanged instead of failing; bit
                     // mode never selects by index.
@@ -619,7 +619,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                         SelectedStateInfo = Model.WordStateCollection[indexLocationFrame.Index];
                     }
                 }
-                else if (Model.RegisterControlType == RegisterControlType.MultiBit)
+                else if (Model.RegisterControlType == RegisterControlType.MultiBitCombine)
                 {
                     if (Model.MultiStateCollection.Count > indexLocationFrame.Index)
                     {
