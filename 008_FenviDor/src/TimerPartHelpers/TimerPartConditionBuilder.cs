@@ -21,25 +21,25 @@ namespace TimerPartHelpers
             // throws ArgumentOutOfRangeException before any other field is set.
             switch ((GetTriggerCondition(model)))
             {
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.NoCondition:
-                    // OR-ing zero leaves _flag at 0, so NoCondition is encoded by the absence of
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus:
+                    // OR-ing zero leaves _flag at 0, so BitStatus is encoded by the absence of
                     // bits.
                     condTrig._flag |= 0U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnRisingEdge:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue:
                     condTrig._flag |= 1U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnFallingEdge:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.Condition:
                     condTrig._flag |= 2U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnBothEdges:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.WindowsOpened:
                     condTrig._flag |= 3U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnStatus:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.WindowsClosed:
                     condTrig._flag |= 4U;
                     break;
 
@@ -48,14 +48,14 @@ namespace TimerPartHelpers
             }
             // The trigger mode and auto reset are written only when there is no trigger condition;
             // for any other condition they are ignored.
-            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.NoCondition))
+            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus))
             {
                 switch ((GetTriggerMode(model)))
                 {
-                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnStatus:
+                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OffToOn:
                         // Mode values sit at bits 4 and 5 (16, 32, 48), clear of the condition
-                        // code in bits 0 to 2, so both fit in one flag. For example, OnOnce with
-                        // NoCondition gives 0 | 32 = 32.
+                        // code in bits 0 to 2, so both fit in one flag. For example, OnToOff with
+                        // BitStatus gives 0 | 32 = 32.
                         condTrig._flag |= 16U;
                         if (GetAutoReset(model))
                         {
@@ -65,7 +65,7 @@ namespace TimerPartHelpers
                         }
                         break;
 
-                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnOnce:
+                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnToOff:
                         condTrig._flag |= 32U;
                         if (GetAutoReset(model))
                         {
@@ -73,7 +73,7 @@ namespace TimerPartHelpers
                         }
                         break;
 
-                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.BeforeOnStatus:
+                    case global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerMode.OnOff:
                         // BeforeOnStatus never sets the auto reset bit, whatever AutoReset holds.
                         condTrig._flag |= 48U;
                         break;
@@ -83,9 +83,9 @@ namespace TimerPartHelpers
                 }
             }
 
-            // NoCondition watches the trigger bit address and OnRisingEdge watches the trigger
+            // BitStatus watches the trigger bit address and WordValue watches the trigger
             // word address. For the other conditions _x keeps its default value.
-            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.NoCondition))
+            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.BitStatus))
             {
                 condTrig._x =
                     ((global::FenviDor.Build.Common.Structs.Var)(CreateVar(
@@ -96,7 +96,7 @@ namespace TimerPartHelpers
                                 GetQuaternaryValue(GetServices(context)), 
                                 GetQuinaryValue(GetServices(context)))));
             }
-            else if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnRisingEdge))
+            else if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.WordValue))
             {
                 condTrig._x =
                     ((global::FenviDor.Build.Common.Structs.Var)(CreateVar(
@@ -108,9 +108,9 @@ namespace TimerPartHelpers
                                 GetQuinaryValue(GetServices(context)))));
             }
 
-            // Only OnFallingEdge fills _logic, built from the trigger condition collection; every
+            // Only Condition fills _logic, built from the trigger condition collection; every
             // other condition leaves it at its default.
-            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.OnFallingEdge))
+            if ((GetTriggerCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.TriggerCondition.Condition))
             {
                 condTrig._logic =
                     ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(
@@ -140,19 +140,19 @@ namespace TimerPartHelpers
             // An unknown close condition throws before any field is filled.
             switch ((GetCloseCondition(model)))
             {
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.NoCondition:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.WindowsClose:
                     endCond._flag |= 0U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.EndForTimeout:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.InsufficientCondition:
                     endCond._flag |= 1U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.EndForTrigger:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.ExceedFrequency:
                     endCond._flag |= 2U;
                     break;
 
-                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.EndForTimeoutOrTrigger:
+                case global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.Condition:
                     endCond._flag |= 3U;
                     break;
 
@@ -160,9 +160,9 @@ namespace TimerPartHelpers
                     throw new global::System.ArgumentOutOfRangeException();
             }
             // For timeout-or-trigger, the nested trigger gets a fixed _flag of 2, the same code
-            // BuildTriggerCondition writes for OnFallingEdge, and its _logic comes from the close
+            // BuildTriggerCondition writes for Condition, and its _logic comes from the close
             // condition collection.
-            if ((GetCloseCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.EndForTimeoutOrTrigger))
+            if ((GetCloseCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.Condition))
             {
                 endCond._trig =
                     new global::FenviDor.Build.Common.Structs.CondTrig
@@ -180,9 +180,9 @@ namespace TimerPartHelpers
                                     GetQuinaryValue(GetServices(context)))
                     };
             }
-            // The repeat count is converted only for EndForTrigger, using the default DataType.
+            // The repeat count is converted only for ExceedFrequency, using the default DataType.
             // For other close conditions _nReps keeps its default value.
-            if ((GetCloseCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.EndForTrigger))
+            if ((GetCloseCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.ExceedFrequency))
             {
                 endCond._nReps =
                     ((global::FenviDor.Build.Common.Structs.Var)(CreateTypedVar(
