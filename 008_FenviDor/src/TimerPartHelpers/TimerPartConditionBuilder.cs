@@ -159,7 +159,7 @@ namespace TimerPartHelpers
                 default:
                     throw new global::System.ArgumentOutOfRangeException();
             }
-            // For timeout-or-trigger, the nested trigger gets a fixed _flag of 2, the same code
+            // For Condition, the nested trigger gets a fixed _flag of 2, the same code
             // BuildTriggerCondition writes for Condition, and its _logic comes from the close
             // condition collection.
             if ((GetCloseCondition(model) == global::FenviDor.Hmi.Components.Parts.TimerPart.CloseCondition.Condition))
