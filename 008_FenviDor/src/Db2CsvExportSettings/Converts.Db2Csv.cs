@@ -46,7 +46,7 @@ namespace Db2CsvExportSettings
                 csvInfoStruct = new Db2Csv();
                 // The storage-target bits are written only for on-device export. For other
                 // locations bits 0-3 stay at their default, which reads the same as SD.
-                if (exportData.LocationType == CSVExportLocationType.OnDevice)  //导出地点是触摸屏本机
+                if (exportData.LocationType == CSVExportLocationType.ExportLocation)  //导出地点是触摸屏本机
                 {
                     var targetType = exportData.SaveTargetType;
                     switch (targetType)
@@ -56,7 +56,7 @@ namespace Db2CsvExportSettings
                         case CSVSaveTargetType.SD: break;
                         case CSVSaveTargetType.USB1: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 1); break;
                         case CSVSaveTargetType.USB2: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 2); break;
-                        case CSVSaveTargetType.CompactFlash: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 3); break;
+                        case CSVSaveTargetType.MemoryCardFile: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 3); break;
                         // An unknown enum value fails the build instead of quietly falling back to
                         // SD.
                         default: throw new InvalidOperationException($"未知的SaveTarget类型:{exportData.SaveTargetType.ToString()}");
@@ -70,7 +70,7 @@ namespace Db2CsvExportSettings
                         // Writing 0 explicitly keeps the choice visible even though a fresh record
                         // already has 0 there.
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
-                    case HistoryDataSaveMethod.AppendCSVFile:
+                    case HistoryDataSaveMethod.Additional:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }
@@ -101,9 +101,9 @@ namespace Db2CsvExportSettings
                 }
                 // The trigger address is always resolved, whatever the location or options.
                 csvInfoStruct._trig = RegisterCompiler.BuildAddressValue(exportData.TriggerAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false);  //标签地址
-                // Only PushTo export has a destination address. Any other location leaves _target
+                // Only RegisterLocation export has a destination address. Any other location leaves _target
                 // null.
-                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.PushTo ? RegisterCompiler.BuildAddressValue(exportData.PositionAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;  //存储地址
+                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.BuildAddressValue(exportData.PositionAddress, registerTable, deviceModelService, addressLabelService, deviceTagService, variableTagService, false) : null;  //存储地址
                 // The subfolder is either read from a register at run time or is the fixed SubDir
                 // text with surrounding whitespace removed. SubDir must be non-null when
                 // UseRegSubDir is false.
@@ -135,7 +135,7 @@ namespace Db2CsvExportSettings
             if (exportData.UseExport)      //使用了导出到csv功能
             {
                 csvInfoStruct = new Db2Csv();
-                if (exportData.LocationType == CSVExportLocationType.OnDevice)  //导出地点是触摸屏本机
+                if (exportData.LocationType == CSVExportLocationType.ExportLocation)  //导出地点是触摸屏本机
                 {
                     var targetType = exportData.SaveTargetType;
                     switch (targetType)
@@ -143,7 +143,7 @@ namespace Db2CsvExportSettings
                         case CSVSaveTargetType.SD: break;
                         case CSVSaveTargetType.USB1: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 1); break;
                         case CSVSaveTargetType.USB2: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 2); break;
-                        case CSVSaveTargetType.CompactFlash: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 3); break;
+                        case CSVSaveTargetType.MemoryCardFile: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 3); break;
                         default: throw new InvalidOperationException($"未知的SaveTarget类型:{exportData.SaveTargetType.ToString()}");
                     }
                 }
@@ -152,7 +152,7 @@ namespace Db2CsvExportSettings
                 {
                     case HistoryDataSaveMethod.Overwrite:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
-                    case HistoryDataSaveMethod.AppendCSVFile:
+                    case HistoryDataSaveMethod.Additional:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }
@@ -176,7 +176,7 @@ namespace Db2CsvExportSettings
                     csvInfoStruct._pswdStr = string.Empty;
                 }
                 csvInfoStruct._trig = RegisterCompiler.CreateVarForNewAddress(exportData.TriggerAddress, funcGetPLCName, deviceModelService, addressLabelService, deviceTagService, variableTagService);  //标签地址
-                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.PushTo ? RegisterCompiler.CreateVarForNewAddress(exportData.PositionAddress, funcGetPLCName, deviceModelService, addressLabelService, deviceTagService, variableTagService) : null;  //存储地址
+                csvInfoStruct._target = exportData.LocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.CreateVarForNewAddress(exportData.PositionAddress, funcGetPLCName, deviceModelService, addressLabelService, deviceTagService, variableTagService) : null;  //存储地址
                 csvInfoStruct._subDir = exportData.UseRegSubDir ? RegisterCompiler.CreateVarForNewAddress(exportData.SubDirAddress, funcGetPLCName, deviceModelService, addressLabelService, deviceTagService, variableTagService) : VarFactory.StringToVar(exportData.SubDir.Trim(), false, false);
                 csvInfoStruct._csvName = exportData.UseCustomFileName ? RegisterCompiler.CreateVarForNewAddress(exportData.CustomFileNameAddress, funcGetPLCName, deviceModelService, addressLabelService, deviceTagService, variableTagService) : null;
             }
