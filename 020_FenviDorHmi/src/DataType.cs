@@ -135,6 +135,8 @@ namespace FenviDor.Hmi
         // The broad type 017's word notification reads a value as while its address has none.
         ByteWordDWordReal,
         // A word of reversed byte order that 017's query settings turn back into a plain word.
-        ReverseLocalWord
+        ReverseLocalWord,
+        // The type 008's trigger-condition builder gives a word condition's compare value ("stored edit value").
+        存储编辑值
     }
 }

@@ -126,6 +126,7 @@ namespace FenviDor.Hmi
                 case DataType.STRUCT: return DataTypeDto.STRUCT;
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
+                case DataType.存储编辑值: return DataTypeDto.存储编辑值;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -242,6 +243,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.STRUCT: return DataType.STRUCT;
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
+                case DataTypeDto.存储编辑值: return DataType.存储编辑值;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -87,7 +87,7 @@ namespace CalendarTimeBuilder
                         // Only RegisterTime resolves an address into _source. The other sources
                         // leave _source at its default.
                         AddressInfo source = (AddressInfo)AddressInfo.FetchAsChild(obj.CalendarAndTimeNormalInfo.TimeSourceRegisterAddress);
-                        cmpClockEdit._source = (Var)source.ToAddress(buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
+                        cmpClockEdit._source = (Var)RegisterCompiler.BuildAddressValue(source, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
                     case CalenderTimeSourceType.BuildInSupport:
                         cmpClockEdit._clkFlg |= 1u;

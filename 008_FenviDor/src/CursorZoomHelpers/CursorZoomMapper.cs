@@ -65,14 +65,14 @@ namespace CursorZoomHelpers
                 // zoom can be enabled independently or together.
                 if (model.IsTwoTouchZoom)
                 {
-                    zoom._flag |= (uint)ZoomCtrl.EBit._use2TouchZoom;
+                    zoom._flag |= 1u;
                 }
 
                 if (model.IsRegisterControlZoom)
                 {
                     // The register flag and the zoom value variable are set as a pair; _zoomVal is
                     // left unset whenever this flag is off.
-                    zoom._flag |= (uint)ZoomCtrl.EBit._useZoomVal;
+                    zoom._flag |= 2u;
 
                     var services = context.Services;
                     zoom._zoomVal = RegisterCompiler.BuildAddressValue(model.RegisterControlZoom, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());

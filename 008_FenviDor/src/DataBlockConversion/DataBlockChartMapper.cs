@@ -74,13 +74,13 @@ namespace DataBlockConversion
 
 			var dir = ((HmiDataBlockNormal)((HmiDataBlock)dataBlock).DataBlockNormalInfo).Direction;
 
-			if (DataBlockDirectionType.Left == dir)
+			if (DataBlockDirectionType.LeftToRight == dir)
 				flag |= 3;
-			else if (DataBlockDirectionType.Right == dir)
+			else if (DataBlockDirectionType.RightToLeft == dir)
 				flag |= 10;
-			else if (DataBlockDirectionType.Up == dir)
+			else if (DataBlockDirectionType.DownToUp == dir)
 				flag |= 13;
-			else if (DataBlockDirectionType.Down == dir)
+			else if (DataBlockDirectionType.UpToDown == dir)
 				flag |= 4;
 			else
 				throw new InvalidOperationException ("方向未定义:" + dir.ToString ());

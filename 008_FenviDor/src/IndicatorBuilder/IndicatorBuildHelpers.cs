@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using Size = System.Windows.Size;
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;
@@ -214,8 +215,8 @@ namespace IndicatorBuilder
 
             var textSource = tagInfo.TagTextSourceUsingType;
             // The animation bit is added whether or not the indicator itself is used, but only for
-            // the TagText and TextLibrary sources.
-            if (textSource == TagTextSourceUsingType.TagText || textSource == TagTextSourceUsingType.TextLibrary)
+            // the Tag and TextLib sources.
+            if (textSource == TagTextSourceUsingType.Tag || textSource == TagTextSourceUsingType.TextLib)
             {
                 if (((IReadonlyGraphicsAnimation)tagInfo.GraphicsAnimation).IsUsedAnimation)
                 {
@@ -234,7 +235,7 @@ namespace IndicatorBuilder
         {
             switch (notify.Actions)
             {
-                case InvalidInputActions.LastValue:
+                case InvalidInputActions.KeepCurrentState:
                     flag |= 256u;
                     break;
                 case InvalidInputActions.Clear:
@@ -546,12 +547,12 @@ namespace IndicatorBuilder
             var condLogic = new CondLogic { _x = CreateVar(wordAddress, context) };
             switch (wordStatus.ConditionType)
             {
-                case StateConditionType.WholeWord:
+                case StateConditionType.Range:
                     // The cast assumes an AddressData with a DataType value. A null DataType
                     // throws InvalidOperationException from .Value.
                     ApplyCondition(wordStatus.WordCondition, condLogic, ((AddressData)wordAddress).DataType.Value, context);
                     break;
-                case StateConditionType.PartBit:
+                case StateConditionType.Bit:
                     var bitCondition = (BitConditionData)wordStatus.BitCondition;
                     // The code is shifted into bits 8 to 15. Positive logic gives 7 << 8 = 1792,
                     // and negative logic gives 8 << 8 = 2048.

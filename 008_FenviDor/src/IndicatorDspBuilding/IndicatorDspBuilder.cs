@@ -11,7 +11,7 @@ namespace IndicatorDspBuilding
 			GraphPropertyModel graph = (GraphPropertyModel)graphProperty;
 			// No parameters are produced when the indicator is off, pictures are off and the label
 			// uses plain display text. Callers must handle null.
-			if (!indicator.UseIndicator && tag.TagTextSourceUsingType == TagTextSourceUsingType.DisplayText && !graph.UseGraph)
+			if (!indicator.UseIndicator && tag.TagTextSourceUsingType == TagTextSourceUsingType.None && !graph.UseGraph)
 			{
 				return null;
 			}
@@ -76,7 +76,7 @@ namespace IndicatorDspBuilding
 				}
 			}
 			TagTextSourceUsingType tagTextSourceUsingType = tag.TagTextSourceUsingType;
-			if ((tagTextSourceUsingType == TagTextSourceUsingType.Text || tagTextSourceUsingType == TagTextSourceUsingType.TextLibrary) && tag.GraphicsAnimation.IsUsedAnimation)
+			if ((tagTextSourceUsingType == TagTextSourceUsingType.Tag || tagTextSourceUsingType == TagTextSourceUsingType.TextLib) && tag.GraphicsAnimation.IsUsedAnimation)
 			{
 				num |= 4096u;
 			}

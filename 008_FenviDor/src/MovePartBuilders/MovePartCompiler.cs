@@ -37,12 +37,12 @@ namespace MovePartBuilders
 
                 var normalInfo = ((MoveModel) movePart).MovePartNormalInfo;
 
-                m._posVals[0] = (Var) MovePartNormalConverters.ToXAxisVar(normalInfo, buildContext);
-                m._posVals[1] = (Var) MovePartNormalConverters.ToYAxisVar(normalInfo, buildContext);
+                m._posVals[0] = (Var) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.ToXAxisVar(normalInfo, buildContext);
+                m._posVals[1] = (Var) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.ToYAxisVar(normalInfo, buildContext);
 
-                m._lmts[0] = (ScaleLmt) MovePartNormalConverters.BuildScaleLimits(normalInfo, buildContext);
+                m._lmts[0] = (ScaleLmt) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.BuildScaleLimits(normalInfo, buildContext);
                 // Index 0 holds the X axis and index 1 the Y axis, the same order as _posVals.
-                m._lmts[1] = (ScaleLmt) MovePartNormalConverters.BuildScaleLimitsYFirst(normalInfo, buildContext);
+                m._lmts[1] = (ScaleLmt) qjPr2rGtKSPAS3hQ1Wv.MovePartScaleExtensions.BuildScaleLimitsYFirst(normalInfo, buildContext);
 
                 return m;
             }
@@ -86,7 +86,7 @@ namespace MovePartBuilders
 
             var tCmpButton = new TCmpButton
             {
-                _rt = PositionExtensions.ToRectForRectF(buttonLocation, location)
+                _rt = PositionExtensions.GetBoundsOffset(buttonLocation, location)
             };
 
             // The display properties are sized to the constrained size of the same position that
@@ -94,7 +94,7 @@ namespace MovePartBuilders
             tCmpButton._dspPrm = IndicatorBuildHelpers.ToPropertyInfo(((MoveModel) movePart).NewIndicator, new TagPropertyInfoBuildAdapter((TagData) ((MoveModel) movePart).NewTag), ((MoveModel) movePart).GraphProperty, PositionExtensions.GetConstrainedSize(buttonLocation), buildContext, null);
 
             var services = (HmiServiceContainer) ((IBuildContext) buildContext).Services;
-            tCmpButton._dspCtrl = (CondCtrl) ConditionControlExtensions.BuildEffectiveCondition(((MoveModel) movePart).DisplaySettings.Settings, services.VariableTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            tCmpButton._dspCtrl = (CondCtrl) ConditionControlExtensions.BuildEffectiveCondition(((MoveModel) movePart).DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 
             return tCmpButton;
         }

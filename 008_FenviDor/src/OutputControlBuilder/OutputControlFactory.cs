@@ -32,9 +32,9 @@ namespace OutputControlBuilder
 
             // The address is resolved only after both early returns, so a missing usage never
             // reaches the register compiler.
-            result._ctl = RegisterCompiler.CreateOutputControl(
+            result._ctl = RegisterCompiler.BuildAddressValue(
                    obj.Usage.OutputAddress,
-                   buildContext.Services.PrimaryEndpoint(),
+                   buildContext.Services.RegisterTableService(),
                    buildContext.Services.HmiProjectService(),
                    buildContext.Services.AddressLabelService(),
                    buildContext.Services.DeviceTagLibraryService(),

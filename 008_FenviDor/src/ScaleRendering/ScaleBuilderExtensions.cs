@@ -85,13 +85,13 @@ namespace ScaleRendering
             DataScaleInf v = new DataScaleInf();
             switch (m.MinMaxType)
             {
-                case DataBlockScaleMinMaxType.AutoRange:
+                case DataBlockScaleMinMaxType.UseExist:
                     // Automatic range clears bit 0 and puts the channel id in bits 24 to 31 of the
                     // flag word, so the runtime takes the limits from that channel's data.
                     BitHelper.SetBitOff(ref v._flag, 0);
                     BitHelper.SetBits(ref v._flag, 24, 8, (uint)m.ChannelId);
                     break;
-                case DataBlockScaleMinMaxType.FixedRange:
+                case DataBlockScaleMinMaxType.CustomSet:
                     BitHelper.SetBitOn(ref v._flag, 0);
                     break;
                 default:
@@ -103,7 +103,7 @@ namespace ScaleRendering
             v._scl = BuildYScale(m, context, direction);
             // Limits are filled only for a fixed range; with an automatic range _lmts keeps its
             // default entries.
-            if (m.MinMaxType == DataBlockScaleMinMaxType.FixedRange)
+            if (m.MinMaxType == DataBlockScaleMinMaxType.CustomSet)
             {
                 var services = ((IBuildContext)context).Services;
                 // Slot 0 holds the minimum and slot 1 the maximum, each converted with its own
@@ -146,19 +146,19 @@ namespace ScaleRendering
             // axis.
             switch (direct)
             {
-                case DataBlockDirectionType.Left:
+                case DataBlockDirectionType.LeftToRight:
                     BitHelper.SetBit(ref v._flag, 8, 0u);
                     BitHelper.SetBit(ref v._flag, 11, 1u);
                     break;
-                case DataBlockDirectionType.Right:
+                case DataBlockDirectionType.RightToLeft:
                     BitHelper.SetBit(ref v._flag, 8, 0u);
                     BitHelper.SetBit(ref v._flag, 11, 0u);
                     break;
-                case DataBlockDirectionType.Bottom:
+                case DataBlockDirectionType.UpToDown:
                     BitHelper.SetBit(ref v._flag, 8, 1u);
                     BitHelper.SetBit(ref v._flag, 11, 0u);
                     break;
-                case DataBlockDirectionType.Top:
+                case DataBlockDirectionType.DownToUp:
                     BitHelper.SetBit(ref v._flag, 8, 1u);
                     break;
                 default:
@@ -208,24 +208,24 @@ namespace ScaleRendering
             BitHelper.SetBitOn(ref scaleInfo._flag, 1);
             if (m.IsYAxisSubScale) scaleInfo._flag |= 4u;
             if (m.IsYMark) scaleInfo._flag |= 8u;
-            // Bit 4 is set only when the value axis is built for the Left direction.
-            if (direct == DataBlockDirectionType.Left) BitHelper.SetBitOn(ref scaleInfo._flag, 4);
+            // Bit 4 is set only when the value axis is built for the LeftToRight direction.
+            if (direct == DataBlockDirectionType.LeftToRight) BitHelper.SetBitOn(ref scaleInfo._flag, 4);
             if (m.IsYShowGird) scaleInfo._flag |= 32u;
             switch (direct)
             {
-                case DataBlockDirectionType.Left:
+                case DataBlockDirectionType.LeftToRight:
                     BitHelper.SetBit(ref scaleInfo._flag, 8, 1u);
                     BitHelper.SetBit(ref scaleInfo._flag, 11, 0u);
                     break;
-                case DataBlockDirectionType.Right:
+                case DataBlockDirectionType.RightToLeft:
                     BitHelper.SetBit(ref scaleInfo._flag, 8, 1u);
                     BitHelper.SetBit(ref scaleInfo._flag, 11, 1u);
                     break;
-                case DataBlockDirectionType.Bottom:
+                case DataBlockDirectionType.UpToDown:
                     BitHelper.SetBit(ref scaleInfo._flag, 8, 0u);
                     BitHelper.SetBit(ref scaleInfo._flag, 11, 0u);
                     break;
-                case DataBlockDirectionType.Top:
+                case DataBlockDirectionType.DownToUp:
                     BitHelper.SetBit(ref scaleInfo._flag, 8, 0u);
                     BitHelper.SetBit(ref scaleInfo._flag, 11, 1u);
                     break;

@@ -100,7 +100,7 @@ namespace SwitchStateBuilding
             // The word width is fixed at 32 bits here: an unsigned multi-bit combination compares
             // as UInt32 and every other setting compares as Int32, whatever the address's own data
             // type is.
-            WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.MultiBitCombineDataType == MultiBitCombineDataType.Unsigned ? DataType.UInt32 : DataType.Int32, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.MultiBitCombineDataType == MultiBitCombineDataType.UnsignedNum ? DataType.UInt32 : DataType.Int32, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         private static void ApplyBitStateCondition(StateModel stateModel, AddressModel address, IBuildContext context, CondLogic cond)
@@ -110,7 +110,7 @@ namespace SwitchStateBuilding
             cond._x = CreateVariable(address, services);
             switch (stateModel.ConditionType)
             {
-                case StateConditionType.Register:
+                case StateConditionType.Range:
                     // Unlike the text branch, the comparison here uses the address's declared data
                     // type directly.
                     WordConditionCompiler.ApplyWordCondition(stateModel.RangeConditionInfo, cond, address.DataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
@@ -146,11 +146,11 @@ namespace SwitchStateBuilding
             switch (address.DataType)
             {
                 case DataType.UInt16:
-                case DataType.Bcd16:
+                case DataType.BCD16:
                     cond._a = (Var)VarFactory.UShortToVar(Convert.ToUInt16((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
                     break;
                 case DataType.UInt32:
-                case DataType.Bcd32:
+                case DataType.BCD32:
                     cond._a = (Var)VarFactory.UIntToVar(Convert.ToUInt32((stateModel.BitConditionInfo as IndicatorBitConditionModel).BitState ? 1 : 0));
                     break;
                 case DataType.Int16:

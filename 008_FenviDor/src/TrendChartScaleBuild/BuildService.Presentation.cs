@@ -190,7 +190,7 @@ namespace TrendChartScaleBuild
                         case DateSeparator.Slash:
                             sepChar = '/';
                             break;
-                        case DateSeparator.Point:
+                        case DateSeparator.Dot:
                             sepChar = '.';
                             break;
                     }

@@ -92,7 +92,7 @@ namespace qjPr2rGtKSPAS3hQ1Wv {
             switch (valueType) {
             case ScaleValueType.Constant:
                 return (Var)VarFactory.ObjectToVar(dataType, constantValue);
-            case ScaleValueType.Variable:
+            case ScaleValueType.Variables:
                 return CompileAddress((AddressModel)variableValue, context);
             default:
                 throw new InvalidOperationException(string.Concat("ScaleValueType数据异常", valueType.ToString()));

@@ -212,7 +212,7 @@ namespace App.TrendChart
                     case DateSeparatorType.Slash:
                         separator = '/';
                         break;
-                    case DateSeparatorType.Dash:
+                    case DateSeparatorType.Line:
                         separator = '-';
                         break;
                 }

@@ -454,6 +454,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(ReverseLocalWord))]
         ReverseLocalWord,
+
+        [EnumMember(Value = nameof(存储编辑值))]
+        存储编辑值,
     }
 
     /// <summary>
