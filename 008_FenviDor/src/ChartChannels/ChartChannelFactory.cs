@@ -119,7 +119,7 @@ namespace ChartChannels
             return result;
         }
 
-        private static string GetLocalizedText(HmiServiceContainer services, Collection<LocalizedLanguageData> texts)
+        private static TStr GetLocalizedText(HmiServiceContainer services, Collection<LocalizedLanguageData> texts)
         {
             var table = new Dictionary<int, string>();
             foreach (var text in texts)
@@ -128,7 +128,7 @@ namespace ChartChannels
             }
 
             return ((ITextLibraryAccess)services.TextLibraryService()).GetTStr(
-                LocalizationTableBuilder.WmLS3Ylg61(table, services.TextLibraryContext(), services.LanguageService()));
+                LocalizationTableBuilder.ToTextLibItem(table, services.TextLibraryContext(), services.LanguageService()));
         }
 
         private static void SetDataType(object address, DataType dataType)

@@ -224,7 +224,7 @@ namespace CsvExportBuilder
 			Dictionary<int, string> texts = new Dictionary<int, string> ();
 			foreach (IReadonlyLanguageConfigItem language in services.LanguageService ().Languages)
 				texts.Add (language.Id, text);
-			return services.TextLibraryService ().GetTStr (LocalizationTableBuilder.WmLS3Ylg61 (texts, services.TextLibraryContext (), services.LanguageService ()));
+			return services.TextLibraryService ().GetTStr (LocalizationTableBuilder.ToTextLibItem(texts, services.TextLibraryContext (), services.LanguageService ()));
 		}
 	}
 }

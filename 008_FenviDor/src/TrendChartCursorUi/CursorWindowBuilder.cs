@@ -308,7 +308,7 @@ namespace TrendChartCursorUi
                     }
                 }
 
-                var timeName = LocalizationTableBuilder.WmLS3Ylg61(localDic,
+                var timeName = LocalizationTableBuilder.ToTextLibItem(localDic,
                     GetServices(service).TextLibraryContext(),
                     GetServices(service).LanguageService());
 
@@ -454,7 +454,7 @@ namespace TrendChartCursorUi
             {
                 columnInf._str =
                   textService.GetTStr(
-                      LocalizationTableBuilder.WmLS3Ylg61(item.LocalizedLanguageList,
+                      LocalizationTableBuilder.ToTextLibItem(item.LocalizedLanguageList,
                           GetServices(service).TextLibraryContext(),
                           GetServices(service).LanguageService()));
             }

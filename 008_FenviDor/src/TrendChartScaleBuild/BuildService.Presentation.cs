@@ -91,10 +91,10 @@ namespace TrendChartScaleBuild
                     var xScaleValueType = trendChartScaleModel.XScaleValueType;
                     switch (xScaleValueType)
                     {
-                        case TrendChartXScaleValueType.TimeScale:
+                        case TrendChartXScaleValueType.UseTime:
                             timeScaleInf._flag |= 1;
                             break;
-                        case TrendChartXScaleValueType.DataScale:
+                        case TrendChartXScaleValueType.UsePoint:
                             break;
                         default:
                             throw new InvalidOperationException("未知的X轴刻度类型" + trendChartScaleModel.XScaleValueType);
@@ -114,7 +114,7 @@ namespace TrendChartScaleBuild
         private static TimeFmt MakeTimeFmt(TrendChartScaleModel tRendModel)
         {
             TimeFmt timeFmt = null;
-            if (tRendModel.IsUseFlagX && tRendModel.XScaleValueType == TrendChartXScaleValueType.TimeScale)
+            if (tRendModel.IsUseFlagX && tRendModel.XScaleValueType == TrendChartXScaleValueType.UseTime)
             {
                 timeFmt = new TimeFmt();
 
@@ -130,7 +130,7 @@ namespace TrendChartScaleBuild
                         case TrendChartTimeFormat.S:
                             timeFmt._flag |= 64;
                             break;
-                        case TrendChartTimeFormat.HM:
+                        case TrendChartTimeFormat.Hour_Min:
                             timeFmt._flag |= 32;
                             break;
                         default:
@@ -211,19 +211,19 @@ namespace TrendChartScaleBuild
             uint textLen = 0;
             if (model.IsUseFlagX)
             {
-                if (model.XScaleValueType == TrendChartXScaleValueType.DataScale)
+                if (model.XScaleValueType == TrendChartXScaleValueType.UsePoint)
                 {
                     // A data axis always gets ten characters for its labels.
                     textLen = 10;
                 }
-                else if (model.XScaleValueType == TrendChartXScaleValueType.TimeScale)
+                else if (model.XScaleValueType == TrendChartXScaleValueType.UseTime)
                 {
                     uint timeLen = 0;
                     if (model.ShowTime)
                     {
                         switch (model.TimeScaleFormat)
                         {
-                            case TrendChartTimeFormat.HM:
+                            case TrendChartTimeFormat.Hour_Min:
                                 timeLen = 5;
                                 break;
                             case TrendChartTimeFormat.MS:
@@ -328,7 +328,7 @@ namespace TrendChartScaleBuild
 
             // Only a time axis showing both time and date gets this field set to 1, so the runtime
             // can lay out a two-part label; in every other case the field keeps its default.
-            if (trendChartScaleModel.XScaleValueType == TrendChartXScaleValueType.TimeScale && trendChartScaleModel.ShowTime && trendChartScaleModel.ShowDate)
+            if (trendChartScaleModel.XScaleValueType == TrendChartXScaleValueType.UseTime && trendChartScaleModel.ShowTime && trendChartScaleModel.ShowDate)
                 BitHelper.SetBits(ref scaleInf._flag, 16, 2, 1);
 
             return scaleInf;

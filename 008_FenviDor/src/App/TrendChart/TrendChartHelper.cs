@@ -73,9 +73,9 @@ namespace App.TrendChart
                 result._chInf = SamplingChannelMapper.BuildChartChannelParams(samplingChannel, context, sampleId.Value, false);
 
                 TrendChartScaleModel trendChartScaleModel = (TrendChartScaleModel)model.TrendChartScaleInfo;
-                result._sclTime = (TimeScaleInf)TrendChartScaleBuilder.BuildTimeScaleInfo(trendChartScaleModel, context, normal.Direction);
-                result._sclData = (DataScaleInf)TrendChartScaleBuilder.BuildDataScaleInfo(trendChartScaleModel, context, normal.Direction);
-                result._sch = (SerchCtrl)HistoryQueryBuilder.BuildSearchControl(model.HistoryDataQueryInfo, context);
+                result._sclTime = (TimeScaleInf)TrendChartScaleBuilder.MakeTimeScaleInf(trendChartScaleModel, context, normal.Direction);
+                result._sclData = (DataScaleInf)TrendChartScaleBuilder.MakeDataScaleInf(trendChartScaleModel, context, normal.Direction);
+                result._sch = (SerchCtrl)HistoryQueryBuilder.BuildSearchControl(model.HistoryDataQueryInfo, (BuildContexts.IBuildContext)context);
 
                 // The span is either a fixed integer or a value read at run time from the compiled
                 // address, depending on TimeSpanType.
@@ -151,13 +151,13 @@ namespace App.TrendChart
             {
                 switch (timeFormat)
                 {
-                    case TrendChartTimeFormat.HourMinute:
+                    case TrendChartTimeFormat.Hour_Min:
                         format._flag |= 32u;
                         break;
-                    case TrendChartTimeFormat.HourMinuteSecond:
+                    case TrendChartTimeFormat.Hour_Min_Sec:
                         format._flag |= 16u;
                         break;
-                    case TrendChartTimeFormat.MinuteSecond:
+                    case TrendChartTimeFormat.Min_Sec:
                         format._flag |= 64u;
                         break;
                     // An unknown time format fails the build, but an unknown date format below
@@ -284,7 +284,7 @@ namespace App.TrendChart
             {
                 result._nDsps = (uint)normal.MaxSamples;
             }
-            result._bkgrd = (ChartBkGrdInf)TrendChartScaleBuilder.BuildBackgroundInfo(model.TrendChartScaleInfo, context);
+            result._bkgrd = (ChartBkGrdInf)TrendChartScaleBuilder.MakeBkGround(model.TrendChartScaleInfo, context);
             result._vernier = CursorWindowBuilder.BuildVernierWindowInfo(model.TrendChartCursorWindow, context, displaySettings.Position, offset);
             result._zoom = (ZoomCtrl)CursorWindowBuilder.BuildZoomInfo(normal, context);
             result._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(displaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
