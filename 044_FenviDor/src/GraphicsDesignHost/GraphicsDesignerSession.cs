@@ -137,12 +137,12 @@ namespace GraphicsDesignHost
             context.Services.AddService(typeof(SelectionHelper), new SelectionHelper(context));
             context.Services.AddService(typeof(ComponentLockManager), new ComponentLockManager(context));
             context.Services.AddService(typeof(SelectionTracker), new SelectionTracker(context.Services.Selection));
-            context.Services.AddService(typeof(GroupSelectionService), new GroupSelectionService(context.Services.Selection));
+            context.Services.AddService(typeof(IGroupSelectionService), new GroupSelectionService(context.Services.Selection));
             context.Services.AddService(typeof(GhostRectangleFactory), new GhostRectangleFactory(context.Services.Component));
             context.Services.AddService(typeof(ItemRemover), new ItemRemover());
             context.Services.AddService(typeof(SelectionHandler), new SelectionHandler(context));
             context.Services.AddService(typeof(GraphicsClipboardService), _dependencyResolver.Resolve<GraphicsClipboardService>());
-            context.Services.AddService(typeof(RectanglePlacement), new RectanglePlacement(context));
+            context.Services.AddService(typeof(RectangleGestures.IRectangleGesture), new RectanglePlacement(context));
             context.Services.AddService(typeof(GraphicModelHolder), new GraphicModelHolder(_rootInfo));
             context.Services.AddService(typeof(ProjectAccessor), new ProjectAccessor());
             context.Services.AddService(typeof(ProjectContextProvider), new ProjectContextProvider());
@@ -198,12 +198,12 @@ namespace GraphicsDesignHost
             context.Services.AddService(typeof(IGraphicBinder), _graphicBinder);
 
             var layerService = new GraphicsLayerService(designMap, context);
-            context.Services.AddService(typeof(GraphicsLayerService), layerService);
-            context.Services.AddService(typeof(RootGraphicRegistrar),
+            context.Services.AddService(typeof(IGraphicsLayerService), layerService);
+            context.Services.AddService(typeof(IRootGraphicRegistry),
                 new RootGraphicRegistrar(_rootInfo, designMap, designMap, _graphicBinder, layerService));
-            context.Services.AddService(typeof(GroupGraphicRegistry),
+            context.Services.AddService(typeof(IGroupGraphicRegistry),
                 new GroupGraphicRegistry(designMap, designMap, _graphicBinder));
-            context.Services.AddService(typeof(ComponentIdGenerator), new ComponentIdGenerator(designMap));
+            context.Services.AddService(typeof(IComponentIdGenerator), new ComponentIdGenerator(designMap));
 
             _scrollViewerBehavior = new ScrollViewerBehavior(designSurface.ZoomControl);
             _scrollViewerBehavior.Refresh();
