@@ -36,6 +36,12 @@ namespace FenviDorHost
                     MethodName = method.Name
                 });
             }
+            Save(configs, folder);
+        }
+
+        /// <summary>Writes the table as AppService reads it: ASC.dll in the folder, an archive of the entries.</summary>
+        public static void Save(Collection<ServiceConfig> configs, string folder)
+        {
             using (var stream = File.Create(Path.Combine(folder, "ASC.dll")))
             {
                 var archive = Archive.NewForWrite(stream);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Runtime.CompilerServices;
 using Torvoto.Core;
 
@@ -30,12 +29,7 @@ namespace FenviDor.Tests
                 new ServiceConfig { ServiceName = "ProjectService.GetProjectState", ServiceTypeName = "FenviDor.Project.FsProjectService, FenviDor", MethodName = "GetProjectState" },
                 new ServiceConfig { ServiceName = "GetCurrentHMIInfo", ServiceTypeName = "FenviDor.Tests.Configs.HmiConfigSetTests, FenviDor.Tests", MethodName = "CurrentHmiInfo" }
             };
-            using (var stream = File.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ASC.dll")))
-            {
-                var archive = Archive.NewForWrite(stream);
-                configs.Serialize<ServiceConfig>(archive);
-                archive.Writer.Flush();
-            }
+            FenviDorHost.ServiceTable.Save(configs, AppDomain.CurrentDomain.BaseDirectory);
         }
     }
 }
