@@ -10,6 +10,9 @@ namespace FenviDor.Hmi
         SingleDelete,
         ContinueNext,
         // Read by 058's alarm-and-event page (the saved-history limit it re-checks).
-        ByPercentage
+        ByPercentage,
+        None,
+        Day,
+        AllTime
     }
 }

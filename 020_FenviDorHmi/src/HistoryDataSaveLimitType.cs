@@ -8,6 +8,8 @@ namespace FenviDor.Hmi
         Days,
         Items,
         FreeSpace,
-        All
+        All,
+        ByCapacity,
+        ByTime
     }
 }

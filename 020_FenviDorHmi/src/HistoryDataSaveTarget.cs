@@ -10,6 +10,10 @@ namespace FenviDor.Hmi
         SD,
         USB1,
         USB2,
-        USB3
+        USB3,
+        DBOnly,
+        FileOnly,
+        Both,
+        External
     }
 }

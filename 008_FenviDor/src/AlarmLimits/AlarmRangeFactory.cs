@@ -209,7 +209,7 @@ namespace AlarmLimits
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool CheckBuildServiceFlag(object buildService)
         {
-            return ((FenviDor.Build.BuildService)(buildService)).UseAlternateColorFormat();
+            return ((FenviDor.Build.BuildService)(buildService)).UseBgrForCurrentModel();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static uint ToColorValue(object color, int colorBits, bool flag)

@@ -54,14 +54,14 @@ namespace CalendarTimeBuilder
 
                 CalenderClocksType calenderClocksType = obj.CalendarAndTimeNormalInfo.CalenderClocksType;
 
-                // Only Local fills zone, format and text edit; ServerAssign takes the stub path,
+                // Only NumberCalender fills zone, format and text edit; TableClocks takes the stub path,
                 // and any other value leaves the record with none of these set.
-                if (calenderClocksType == CalenderClocksType.Local)
+                if (calenderClocksType == CalenderClocksType.NumberCalender)
                 {
                     ApplyClockZone(cmpClockEdit, obj, buildContext, offset);
                 }
 
-                else if (calenderClocksType == CalenderClocksType.ServerAssign)
+                else if (calenderClocksType == CalenderClocksType.TableClocks)
                 {
                     ApplyClockStub(cmpClockEdit, obj);
                 }
@@ -75,7 +75,7 @@ namespace CalendarTimeBuilder
                 }
 
                 // The time-source bits are ORed into _clkFlg after bit 31 may have been set:
-                // LocalTime adds 0, BuildInSupport adds 1 and RegisterTime adds 2. An unlisted
+                // SystemTime adds 0, PaymentTime adds 1 and AddressTime adds 2. An unlisted
                 // source adds nothing.
                 switch (calenderTimeSourceType)
                 {
@@ -89,7 +89,7 @@ namespace CalendarTimeBuilder
                         AddressInfo source = (AddressInfo)AddressInfo.FetchAsChild(obj.CalendarAndTimeNormalInfo.TimeSourceRegisterAddress);
                         cmpClockEdit._source = (Var)RegisterCompiler.BuildAddressValue(source, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                         break;
-                    case CalenderTimeSourceType.BuildInSupport:
+                    case CalenderTimeSourceType.PaymentTime:
                         cmpClockEdit._clkFlg |= 1u;
                         break;
                 }
@@ -118,6 +118,16 @@ namespace CalendarTimeBuilder
             ((TCmpClockEdit)clockEdit)._clkFlg |= 0u;
             ((TCmpClockEdit)clockEdit)._zone.tz_minuteswes = (int)timeZoneInfo.BaseUtcOffset.TotalMinutes;
             return;
+        }
+
+        /// <summary>
+        /// The dial clock's path (declared nowhere; written from its one caller). The clock record holds only
+        /// the digital clock's text edit, zone and format, and no field of a dial, so the dial clock leaves
+        /// them at the record's defaults; its time source and dynamic graph are filled by the caller.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void ApplyClockStub(object clockEdit, object model)
+        {
         }
 
         /// <summary>
@@ -300,11 +310,11 @@ namespace CalendarTimeBuilder
             if (normalInfo.ShowTime)
             {
                 calenderTimeType = normalInfo.CalenderTimeType;
-                if (calenderTimeType == CalenderTimeType.Hour24)
+                if (calenderTimeType == CalenderTimeType.HHMMSS)
                 {
                     timeFmt._flag |= 16;
                 }
-                else if (calenderTimeType == CalenderTimeType.Hour12)
+                else if (calenderTimeType == CalenderTimeType.HHMM)
                 {
                     timeFmt._flag |= 32;
                 }

@@ -147,23 +147,23 @@ namespace ComponentRendering
             int endGroup = info.NormalInfo.DisplayGroupEnd;
             switch (item.AlertAndEventType)
             {
-                case AlertAndEventTypes.Group:
+                case AlertAndEventTypes.EventGroup:
                     return GetGroupFontTexts(buildContext, beginGroup, endGroup, font, languageSn, info.NormalInfo.IsLanguageIndependent);
-                case AlertAndEventTypes.AlarmStatus:
+                case AlertAndEventTypes.TriggerStatus:
                 case AlertAndEventTypes.EventStatus:
                 case AlertAndEventTypes.ConfirmStatus:
                     return GetStatusFontTexts(buildContext, info, font, languageSn, info.NormalInfo.IsLanguageIndependent);
-                case AlertAndEventTypes.SerialNumber:
-                case AlertAndEventTypes.TriggerDate:
-                case AlertAndEventTypes.TriggerTime:
-                case AlertAndEventTypes.ResumeDate:
-                case AlertAndEventTypes.ResumeTime:
+                case AlertAndEventTypes.RowNo:
+                case AlertAndEventTypes.EventOccurDate:
+                case AlertAndEventTypes.EventOccurTime:
+                case AlertAndEventTypes.RestoreDate:
+                case AlertAndEventTypes.RestoreTime:
                 case AlertAndEventTypes.ConfirmDate:
                 case AlertAndEventTypes.ConfirmTime:
-                case AlertAndEventTypes.TriggerCount:
-                case AlertAndEventTypes.Level:
-                case AlertAndEventTypes.Duration:
-                case AlertAndEventTypes.AlarmId:
+                case AlertAndEventTypes.EventOccurCount:
+                case AlertAndEventTypes.EventLevel:
+                case AlertAndEventTypes.ContinuedTime:
+                case AlertAndEventTypes.EventNo:
                 case AlertAndEventTypes.TriggerValue:
                 case AlertAndEventTypes.ResumeValue:
                     // Numeric and date/time columns show values known only at runtime, so this

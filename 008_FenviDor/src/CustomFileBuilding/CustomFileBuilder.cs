@@ -42,9 +42,9 @@ namespace CustomFileBuilding
             // Mode bits from GetTriggerMode occupy bits 4 and 5; auto reset below uses bit 7, so
             // the two never overlap.
             trig._flag |= ((uint)GetTriggerMode(fileSetting)); 
-            // Auto reset is set only for non-Address triggers, e.g. Condition with auto reset
+            // Auto reset is set only for one-edge triggers, e.g. OnOff with auto reset
             // gives 16 | 128 = 144.
-            trig._flag |= Convert.ToUInt32(fileSetting.IsAutoReset && fileSetting.TriggerType != TriggerType.Address? (1 << 7):0); 
+            trig._flag |= Convert.ToUInt32(fileSetting.IsAutoReset && fileSetting.TriggerType != TriggerType.TwoWay? (1 << 7):0); 
             // The trigger address is compiled for every trigger type, including ones that may not
             // read it.
             trig._x = RegisterCompiler.BuildAddressValue(fileSetting.TriggerAddress, s.RegisterTableService(), s.HmiProjectService(), s.AddressLabelService(), s.DeviceTagLibraryService(), s.SessionCache(), false);
@@ -73,7 +73,7 @@ namespace CustomFileBuilding
 
 
         /// <summary>
-        /// Condition sets bit 4 (16), Address sets bits 4 and 5 (48), ConditionControl sets bit 5
+        /// OnOff (falling edge) sets bit 4 (16), TwoWay sets bits 4 and 5 (48), OffOn (rising edge) sets bit 5
         /// (32); any other type gives 0.
         /// </summary>
         static uint GetTriggerMode(FileManagerSettingData fileSetting)
@@ -81,13 +81,13 @@ namespace CustomFileBuilding
             uint ret = 0; 
             switch (fileSetting.TriggerType)
             {
-                case TriggerType.Condition:
+                case TriggerType.OnOff:
                     ret |= 16;
                     break;
-                case TriggerType.Address:
+                case TriggerType.TwoWay:
                     ret |= (1 << 4) | (1 << 5) ;
                     break;
-                case TriggerType.ConditionControl:
+                case TriggerType.OffOn:
                     ret |= (1 << 5) ;
                     break;
                 default:

@@ -28,7 +28,7 @@ namespace FileBrowserRendering
             {
                 // File names are not known at build time, so the app language font is requested
                 // with every character rather than a fixed set.
-                case FileBrowserFontType.TorvotoHmiAppLanguageFont:
+                case FileBrowserFontType.BitmapFont:
                     {
                         var fontInfo = CreateDefaultFontInfo();
                         // AllTextMarker stands for the whole character set, not literal text to
@@ -41,12 +41,12 @@ namespace FileBrowserRendering
 
         /// <summary>
         /// Only the font name is set, taken from the default font family of the font file service;
-        /// other font fields keep what FontData starts with.
+        /// other font fields keep what a new FontInfo starts with.
         /// </summary>
         private static IFontInfo CreateDefaultFontInfo()
         {
-            var fontData = new FontData();
-            fontData.FontName = Fs.FontFileService.DefaultFontFamily.Source;
+            var fontData = FenviDor.Models.HMI.FontInfo.CreateAsChild();
+            fontData.FontName = FenviDor.Services.Fs.FontFileService.DefaultFontFamily.Source;
             return fontData;
         }
     }

@@ -24,18 +24,18 @@ namespace GraphicsAnimationHelpers
 
             switch(((IReadonlyGraphicsAnimation)a).AnimationDirectionType)
             {
-                // Direction codes 0 to 3 are ORed into a flag that starts at zero, so Auto leaves
+                // Direction codes 0 to 3 (as AnimationInfoConverter writes them) are ORed into a flag that starts at zero, so LeftToRight leaves
                 // it at 0.
-                case GraphicsAnimationDirectionType.Auto:
+                case GraphicsAnimationDirectionType.LeftToRight:
                     data._flag |= 0u;
                     break;
-                case GraphicsAnimationDirectionType.Left:
+                case GraphicsAnimationDirectionType.RightToLeft:
                     data._flag |= 1u;
                     break;
-                case GraphicsAnimationDirectionType.Right:
+                case GraphicsAnimationDirectionType.TopToBottom:
                     data._flag |= 2u;
                     break;
-                case GraphicsAnimationDirectionType.Custom:
+                case GraphicsAnimationDirectionType.BottomToTop:
                     data._flag |= 3u;
                     break;
                 default:

@@ -98,7 +98,7 @@ namespace HistoryDataExport {
             if ((int)tableType >= 0 && (int)tableType <= 3) {
                 result.AddRange(BuildDataTexts(info, "0123456789ABCDEFabcdef+.-:/*%", context));
             }
-            else if (tableType == HistoryDataTableTypes.Alphabeta) {
+            else if (tableType == HistoryDataTableTypes.RowNo) {
                 result.AddRange(BuildDataTexts(info, GetAsciiCharset(), context));
             }
 

@@ -54,11 +54,11 @@ namespace HistoryDataStore
 
             SetTargetFlag(model, ref flag);
 
-            // A Close target returns here with only bit 8 (256) added, plus bit 12 (4096) for
+            // An UnSave target returns here with only bit 8 (256) added, plus bit 12 (4096) for
             // auto-suspend unless isDeWindow is set. The DB and file-manager bits set above are
             // kept, but the subfolder, registers, free-space limit, time limit and CSV bit are
             // never filled.
-            if (model.Target == HistoryDataSaveTarget.Close)
+            if (model.Target == HistoryDataSaveTarget.UnSave)
             {
                 store._flag = flag;
                 store._flag |= 256u;
@@ -82,7 +82,7 @@ namespace HistoryDataStore
             }
             else if (cache == HistoryDataCacheAction.Discard)
             {
-                // Suspend caching sets bit 12 (4096), the same bit auto-suspend sets on a Close
+                // Suspend caching sets bit 12 (4096), the same bit auto-suspend sets on an UnSave
                 // target.
                 flag |= 4096u;
             }
@@ -96,7 +96,7 @@ namespace HistoryDataStore
                 ? (model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByCapacity ? model.MaxLimit : (uint)model.MaxItems)
                 : (uint)model.MaxMemory;
 
-            // Time-limited saving reuses bit 8 (256), the same bit the Close branch sets.
+            // Time-limited saving reuses bit 8 (256), the same bit the UnSave branch sets.
             if (bEnableSubDir && model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByTime)
             {
                 store._flag |= 256u;
@@ -155,7 +155,7 @@ namespace HistoryDataStore
         {
             switch (model.Target)
             {
-                case HistoryDataSaveTarget.Close:
+                case HistoryDataSaveTarget.UnSave:
                     break;
                 case HistoryDataSaveTarget.DBOnly:
                     flag |= 1u;
@@ -181,7 +181,7 @@ namespace HistoryDataStore
         {
             switch (model.Target)
             {
-                case HistoryDataSaveTarget.Close:
+                case HistoryDataSaveTarget.UnSave:
                     return false;
                 case HistoryDataSaveTarget.DBOnly:
                 case HistoryDataSaveTarget.FileOnly:

@@ -11,6 +11,7 @@ using BuildServices;
 using System;
 using System.Runtime.CompilerServices;
 using BuildContexts;
+using Bootstrap2;
 
 namespace ImportBinding
 {

@@ -451,113 +451,113 @@ namespace PieChartBuild
 					break;
 				case BackgroundFillType.Gradient:
 					BitHelper.SetBits(ref brushFlag, 0, 4, 2);
-					// Gradient codes come in groups of four per corner direction, from 0 to 15.
-					// Horizontal gradients use 16 to 19 and vertical ones use 20 and 21. Any
+					// Gradient codes are MediaHelper's: groups of four for Forward, Backward, Scross
+					// and Horizontal, from 0 to 15; Vertical uses 16 to 19 and None 20 and 21. Any
 					// pairing not listed leaves the code at 0.
 					switch (backgroundAndBorderModel.GradientOrientation)
 					{
-						case GradientOrientationType.UpRight:
+						case GradientOrientationType.Forward:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Solid:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 1);
 									break;
-								case GradientType.RandomColor:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 0);
 									break;
-								case GradientType.Linear:
+								case GradientType.AxialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 2);
 									break;
-								case GradientType.Radiation:
+								case GradientType.OctagonGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 3);
 									break;
 								default:
 									break;
 							}
 							break;
-						case GradientOrientationType.UpLeft:
+						case GradientOrientationType.Backward:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Solid:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 5);
 									break;
-								case GradientType.RandomColor:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 4);
 									break;
-								case GradientType.Linear:
+								case GradientType.AxialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 6);
 									break;
-								case GradientType.Radiation:
+								case GradientType.OctagonGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 7);
 									break;
 								default:
 									break;
 							}
 							break;
-						case GradientOrientationType.BelowRight:
+						case GradientOrientationType.Scross:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Solid:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 9);
 									break;
-								case GradientType.RandomColor:
+								case GradientType.OctagonGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 8);
 									break;
-								case GradientType.Linear:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 10);
 									break;
-								case GradientType.Radiation:
+								case GradientType.AxialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 11);
 									break;
 								default:
 									break;
 							}
 							break;
-						case GradientOrientationType.BelowLeft:
+						case GradientOrientationType.Horizontal:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Solid:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 13);
 									break;
-								case GradientType.RandomColor:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 12);
 									break;
-								case GradientType.Linear:
+								case GradientType.OctagonGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 14);
 									break;
-								case GradientType.Radiation:
+								case GradientType.AxialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 15);
 									break;
 								default:
 									break;
 							}
 							break;
-						case GradientOrientationType.AlongHori:
+						case GradientOrientationType.Vertical:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Cone:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 17);
 									break;
-								case GradientType.Pyramid:
+								case GradientType.OctagonGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 18);
 									break;
-								case GradientType.Diamond:
+								case GradientType.AxialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 19);
 									break;
-								case GradientType.Ring:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 16);
 									break;
 								default:
 									break;
 							}
 							break;
-						case GradientOrientationType.AlongVert:
+						case GradientOrientationType.None:
 							switch (backgroundAndBorderModel.GradientMode)
 							{
-								case GradientType.Solid:
+								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 21);
 									break;
-								case GradientType.RandomColor:
+								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 20);
 									break;
 								default:

@@ -78,7 +78,7 @@ namespace RecipeDisplayBuilders
 							Constant = minLimit,
 							Variable = new AddressDto
 							{
-								AddressType = AddressTypeDto.Hmi,
+								AddressType = AddressTypeDto.Word,
 							},
 						},
 						MaxLimit = new VariableDto
@@ -87,7 +87,7 @@ namespace RecipeDisplayBuilders
 							Constant = maxLimit,
 							Variable = new AddressDto
 							{
-								AddressType = AddressTypeDto.Hmi,
+								AddressType = AddressTypeDto.Word,
 							},
 						},
 						OverflowMinColor = "Blue",

@@ -50,7 +50,7 @@ namespace SingleSelectorData
             SingleSelectorModel selectorModel = model.CastTo<SingleSelectorModel>();
        
             //优先判断数据源的区别
-            if (selectorModel.NormalInfo.DataSourceRootType == DataSourceRootType.NoAddress)
+            if (selectorModel.NormalInfo.DataSourceRootType == DataSourceRootType.无数据源)
             {
                 List<FontText> list = new List<FontText>();
 
@@ -69,7 +69,7 @@ namespace SingleSelectorData
             
                 return list;
             }
-            else if (selectorModel.NormalInfo.DataSourceRootType == DataSourceRootType.UserPermission)
+            else if (selectorModel.NormalInfo.DataSourceRootType == DataSourceRootType.UserPurview)
             {
                 List<FontText> list = new List<FontText>();
                 // Permission names all use the font of the first language text of the first state;
@@ -88,7 +88,7 @@ namespace SingleSelectorData
                 return list;
 
             }
-            else if(selectorModel.NormalInfo.DataSourceRootType==DataSourceRootType.Recipe)
+            else if(selectorModel.NormalInfo.DataSourceRootType==DataSourceRootType.RecipeGroupName)
             {
 
                 // Without an entered address the recipe is fixed by RecipeId; an empty Guid yields
@@ -114,7 +114,7 @@ namespace SingleSelectorData
                 else
                 {
                     var variableGroup = buildContext.Services.ProjectSettingsService();
-                    var variableGroupService = variableGroup?.FormulaRegisters
+                    var variableGroupService = ((FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService)variableGroup)?.FormulaRegisters
                       .GroupBy(x => x.Key.Id);
                     // The recipe data is read by RecipeId for each register group, so the same
                     // texts are added once per group; duplicates stay in the list.
@@ -191,7 +191,7 @@ namespace SingleSelectorData
             #region 直接指定
             // State texts are collected for every project language, so a selector with 3 states
             // and 2 languages adds up to 6 texts, plus any disabled texts.
-            if (textSourceType == SingleSelectorTextSourceType.SingleSelectorState)
+            if (textSourceType == SingleSelectorTextSourceType.TextLib)
             {
                 //选择下拉列表框
                 foreach (var stateItem in selectorModel.SettingInfo.SingleSelectorStateInfos)
@@ -232,7 +232,7 @@ namespace SingleSelectorData
             #endregion
 
             #region 使用消息内容
-            else if (textSourceType == SingleSelectorTextSourceType.Message)
+            else if (textSourceType == SingleSelectorTextSourceType.Tag)
             {
           
                 // Message texts are taken straight from the non-empty language texts of all

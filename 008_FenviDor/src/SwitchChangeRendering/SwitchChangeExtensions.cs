@@ -33,7 +33,7 @@ namespace SwitchChangeRendering
             object b,
             // IBuildContext
             object c,
-            DataType f = DataType.Unsigned)
+            DataType f = DataType.UInt16)
         {
             var stateItmOffsTab = new StateItmOffsTab();
             foreach (var stateInfo in ((SwitchChangeBitModel)a).SwitchChangeStateInfos)
@@ -57,14 +57,14 @@ namespace SwitchChangeRendering
             var wgtAct = new WgtAct(){_ops = new OperGrps(){_ops = new OperOffsTab()}};
             var ac = ((SwitchChangeBitModel)a).ActionType;
             var st = ((SwitchChangeBitModel)a).SwitchType;
-            // The action flag takes bit 0 for Writeable and bit 1 for ShowMenu; any other action
+            // The action flag takes bit 0 for Down (press) and bit 1 for Up (release); any other action
             // type throws, so the record never leaves with a zero action flag.
             switch (ac)
             {
-                case ActionType.Writeable:
+                case ActionType.Down:
                     wgtAct._flag |= 1u;
                     break;
-                case ActionType.ShowMenu:
+                case ActionType.Up:
                     wgtAct._flag |= 2u;
                     break;
                 default:
@@ -72,17 +72,17 @@ namespace SwitchChangeRendering
             }
 
             var operations = ((ReferenceList<Oper>)wgtAct._ops._ops).References;
-            // Exactly one operation is added, and its flag is the switch kind as a code: 1 OnOff,
-            // 2 Momentary, 3 Latched, 4 Reset.
+            // Exactly one operation is added, and its flag is the switch kind as a code: 1 Open,
+            // 2 Close, 3 Not, 4 Reset.
             switch (st)
             {
-                case SwitchType.OnOff:
+                case SwitchType.Open:
                     operations.Add(new Oper{_flag = 1u});
                     break;
-                case SwitchType.Momentary:
+                case SwitchType.Close:
                     operations.Add(new Oper{_flag = 2u});
                     break;
-                case SwitchType.Latched:
+                case SwitchType.Not:
                     operations.Add(new Oper{_flag = 3u});
                     break;
                 case SwitchType.Reset:
@@ -156,10 +156,10 @@ namespace SwitchChangeRendering
             }
 
             stateItm._txt = Text(a, b_swb, f_ctx);
-            // The state value is converted with the caller's data type, which defaults to Unsigned
+            // The state value is converted with the caller's data type, which defaults to UInt16
             // when none is given.
             stateItm._stateVal = (Var)VarFactory.ObjectToVar(t, ((SwitchChangeStateModel)a).Value);
-            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow(c_gs, f_ctx);
+            stateItm._shd = (TShadow)ShadowBuildHelpers2.BuildShadow((GraphStateModel)c_gs, (IBuildContext)f_ctx);
             return stateItm;
         }
 
@@ -224,8 +224,8 @@ namespace SwitchChangeRendering
             object c)
         {
             // The state's Id selects which entry the adapter exposes, and the null passes no extra
-            // option to ToText.
-            return TextStructBuilder.ToText(b.AsReadonlyText(((SwitchChangeStateModel)a).Id, c), (IBuildContext)c, null);
+            // option to BuildText.
+            return TextStructBuilder.BuildText(b.AsReadonlyText(((SwitchChangeStateModel)a).Id, c), (IBuildContext)c, null);
         }
 
         [NotNull]
@@ -265,14 +265,14 @@ namespace SwitchChangeRendering
             object c)
         {
             switch (((SwitchChangeBitModel)b).SwitchChangeTextSourceUsingType){
-                case SwitchChangeTextSourceUsingType.UseIndependentTxlib:
-                    // With an independent text library the string record is left empty.
+                case SwitchChangeTextSourceUsingType.None:
+                    // With no text source the string record is left empty.
                     return new TStr();
-                case SwitchChangeTextSourceUsingType.UseSpecifiedTextLib:
+                case SwitchChangeTextSourceUsingType.Tag:
                     // Unlike the per-language loop above, this follows the order of the state's
                     // own LanguageTextInfos rather than the configured language list.
                     return ((ITextLibraryAccess)((IBuildContext)c).Services.TextLibraryService()).GetTStr(TxtLibItm(((SwitchChangeStateModel)a).LanguageTextInfos, c));
-                case SwitchChangeTextSourceUsingType.UseSharedTxlib:
+                case SwitchChangeTextSourceUsingType.TextLib:
                     return ((ITextLibraryAccess)((IBuildContext)c).Services.TextLibraryService()).GetTStr(
                         ((SwitchChangeBitModel)b).TextLibId,
                         ((SwitchChangeStateModel)a).Id,

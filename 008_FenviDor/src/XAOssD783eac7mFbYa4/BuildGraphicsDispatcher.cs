@@ -174,16 +174,16 @@ namespace XAOssD783eac7mFbYa4
                 // the normal-settings section.
                 switch (_animation.AnimationDirectionType)
                 {
-                    case GraphicsAnimationDirectionType.None:
+                    case GraphicsAnimationDirectionType.TopToBottom:
                         scroll._flag = (scroll._flag | 2);
                         break;
-                    case GraphicsAnimationDirectionType.Left:
+                    case GraphicsAnimationDirectionType.BottomToTop:
                         scroll._flag = (scroll._flag | 3);
                         break;
-                    case GraphicsAnimationDirectionType.Right:
+                    case GraphicsAnimationDirectionType.RightToLeft:
                         scroll._flag = (scroll._flag | 1);
                         break;
-                    case GraphicsAnimationDirectionType.TransferRight:
+                    case GraphicsAnimationDirectionType.LeftToRight:
                         scroll._flag = (scroll._flag | 0);
                         break;
                     default:

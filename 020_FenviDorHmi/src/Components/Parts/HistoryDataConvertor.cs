@@ -38,6 +38,10 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethod.Once:
 					return HistoryDataSaveMethodDto.Once;
+				case HistoryDataSaveMethod.Overwrite:
+					return HistoryDataSaveMethodDto.Overwrite;
+				case HistoryDataSaveMethod.Additional:
+					return HistoryDataSaveMethodDto.Additional;
 
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
@@ -73,6 +77,10 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.Once:
 					return HistoryDataSaveMethod.Once;
+				case HistoryDataSaveMethodDto.Overwrite:
+					return HistoryDataSaveMethod.Overwrite;
+				case HistoryDataSaveMethodDto.Additional:
+					return HistoryDataSaveMethod.Additional;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -21,7 +21,13 @@ namespace FenviDor.Models.HMI {
         ContinueNext,
 
         [EnumMember(Value = "ByPercentage")]
-        ByPercentage
+        ByPercentage,
+        [EnumMember(Value = "None")]
+        None,
+        [EnumMember(Value = "Day")]
+        Day,
+        [EnumMember(Value = "AllTime")]
+        AllTime
 
     }
 }

@@ -18,7 +18,11 @@ namespace FenviDor.Models.HMI {
         FreeSpace,
 
         [EnumMember(Value = "All")]
-        All
+        All,
+        [EnumMember(Value = "ByCapacity")]
+        ByCapacity,
+        [EnumMember(Value = "ByTime")]
+        ByTime
 
     }
 

@@ -22,7 +22,11 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "AppendCSVFile")]
         AppendCSVFile,
         [EnumMember(Value = "Once")]
-        Once
+        Once,
+        [EnumMember(Value = "Overwrite")]
+        Overwrite,
+        [EnumMember(Value = "Additional")]
+        Additional
 
     }
 

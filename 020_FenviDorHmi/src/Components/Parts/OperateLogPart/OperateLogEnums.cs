@@ -85,7 +85,19 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 		ControlName,
 
 		Address,
-		WindowName
+		WindowName,
+		User,
+		All,
+		Device,
+		RecipeSet,
+		ParamSet,
+		FileLink,
+		Sample,
+		Alarm,
+		AlarmShield,
+		FileSave,
+		AlarmWarning,
+		AlarmAffect
 	}
 	#endregion
 }

@@ -53,6 +53,30 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case OperateLogTypes.WindowName:
                     return OperateLogTypesDto.WindowName;
+                case OperateLogTypes.User:
+                    return OperateLogTypesDto.User;
+                case OperateLogTypes.All:
+                    return OperateLogTypesDto.All;
+                case OperateLogTypes.Device:
+                    return OperateLogTypesDto.Device;
+                case OperateLogTypes.RecipeSet:
+                    return OperateLogTypesDto.RecipeSet;
+                case OperateLogTypes.ParamSet:
+                    return OperateLogTypesDto.ParamSet;
+                case OperateLogTypes.FileLink:
+                    return OperateLogTypesDto.FileLink;
+                case OperateLogTypes.Sample:
+                    return OperateLogTypesDto.Sample;
+                case OperateLogTypes.Alarm:
+                    return OperateLogTypesDto.Alarm;
+                case OperateLogTypes.AlarmShield:
+                    return OperateLogTypesDto.AlarmShield;
+                case OperateLogTypes.FileSave:
+                    return OperateLogTypesDto.FileSave;
+                case OperateLogTypes.AlarmWarning:
+                    return OperateLogTypesDto.AlarmWarning;
+                case OperateLogTypes.AlarmAffect:
+                    return OperateLogTypesDto.AlarmAffect;
 
                 default:
                     // The message reports the enum type and the value, so an unmatched value shows
@@ -105,6 +129,30 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case OperateLogTypesDto.WindowName:
                     return OperateLogTypes.WindowName;
+                case OperateLogTypesDto.User:
+                    return OperateLogTypes.User;
+                case OperateLogTypesDto.All:
+                    return OperateLogTypes.All;
+                case OperateLogTypesDto.Device:
+                    return OperateLogTypes.Device;
+                case OperateLogTypesDto.RecipeSet:
+                    return OperateLogTypes.RecipeSet;
+                case OperateLogTypesDto.ParamSet:
+                    return OperateLogTypes.ParamSet;
+                case OperateLogTypesDto.FileLink:
+                    return OperateLogTypes.FileLink;
+                case OperateLogTypesDto.Sample:
+                    return OperateLogTypes.Sample;
+                case OperateLogTypesDto.Alarm:
+                    return OperateLogTypes.Alarm;
+                case OperateLogTypesDto.AlarmShield:
+                    return OperateLogTypes.AlarmShield;
+                case OperateLogTypesDto.FileSave:
+                    return OperateLogTypes.FileSave;
+                case OperateLogTypesDto.AlarmWarning:
+                    return OperateLogTypes.AlarmWarning;
+                case OperateLogTypesDto.AlarmAffect:
+                    return OperateLogTypes.AlarmAffect;
 
                 default:
                     // Unknown transfer values throw InvalidCastException instead of being dropped.

@@ -66,6 +66,10 @@ namespace FenviDor.Hmi.Components.Parts.UserRightsBrowserPart {
 		/// <summary>
 		///     ログアウト
 		/// </summary>
-		Logout
+		Logout,
+		UserDefined,
+		Low,
+		Middle,
+		High
 	}
 }

@@ -25,6 +25,14 @@ namespace FenviDor.Hmi.Components.Parts.UserRightsBrowserPart
 					return UserRightsTypesDto.Permissions;
 				case UserRightsTypes.Logout:
 					return UserRightsTypesDto.Logout;
+				case UserRightsTypes.UserDefined:
+					return UserRightsTypesDto.UserDefined;
+				case UserRightsTypes.Low:
+					return UserRightsTypesDto.Low;
+				case UserRightsTypes.Middle:
+					return UserRightsTypesDto.Middle;
+				case UserRightsTypes.High:
+					return UserRightsTypesDto.High;
 				default:
 					// An item with no case here, such as a newly added member, throws instead of
 					// being dropped.
@@ -51,6 +59,14 @@ namespace FenviDor.Hmi.Components.Parts.UserRightsBrowserPart
 					return UserRightsTypes.Permissions;
 				case UserRightsTypesDto.Logout:
 					return UserRightsTypes.Logout;
+				case UserRightsTypesDto.UserDefined:
+					return UserRightsTypes.UserDefined;
+				case UserRightsTypesDto.Low:
+					return UserRightsTypes.Low;
+				case UserRightsTypesDto.Middle:
+					return UserRightsTypes.Middle;
+				case UserRightsTypesDto.High:
+					return UserRightsTypes.High;
 				default:
 					throw new InvalidCastException(
 						"unknown type:" + userRightsTypesDto.GetType() + "." + userRightsTypesDto);

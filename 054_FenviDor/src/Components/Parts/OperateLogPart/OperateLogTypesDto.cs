@@ -35,5 +35,29 @@ namespace FenviDor.Components.Parts.OperateLogPart
         Address,
         [EnumMember(Value = "WindowName")]
         WindowName,
+        [EnumMember(Value = "User")]
+        User,
+        [EnumMember(Value = "All")]
+        All,
+        [EnumMember(Value = "Device")]
+        Device,
+        [EnumMember(Value = "RecipeSet")]
+        RecipeSet,
+        [EnumMember(Value = "ParamSet")]
+        ParamSet,
+        [EnumMember(Value = "FileLink")]
+        FileLink,
+        [EnumMember(Value = "Sample")]
+        Sample,
+        [EnumMember(Value = "Alarm")]
+        Alarm,
+        [EnumMember(Value = "AlarmShield")]
+        AlarmShield,
+        [EnumMember(Value = "FileSave")]
+        FileSave,
+        [EnumMember(Value = "AlarmWarning")]
+        AlarmWarning,
+        [EnumMember(Value = "AlarmAffect")]
+        AlarmAffect
     }
 }

@@ -32,5 +32,13 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
         /// </summary>
         [EnumMember(Value = "Editable")]
         Editable = 4,
+        [EnumMember(Value = "UserDefined")]
+        UserDefined,
+        [EnumMember(Value = "Low")]
+        Low,
+        [EnumMember(Value = "Middle")]
+        Middle,
+        [EnumMember(Value = "High")]
+        High
     }
 }

@@ -25,6 +25,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         // Column types of older files that 045's AlertAndEventNormalModel upgrades (ConfirmMethod becomes ConfirmationType).
         ConfirmMethod = 115,
         ConfirmationType = 116,
-        MultiColumnContinuedTime = 117
+        MultiColumnContinuedTime = 117,
+        TriggerValue,
+        ResumeValue
     }
 }

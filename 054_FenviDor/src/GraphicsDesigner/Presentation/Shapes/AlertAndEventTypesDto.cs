@@ -35,6 +35,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "ContinuedTime")] ContinuedTime = 114,
         [EnumMember(Value = "ConfirmMethod")] ConfirmMethod = 115,
         [EnumMember(Value = "ConfirmationType")] ConfirmationType = 116,
-        [EnumMember(Value = "MultiColumnContinuedTime")] MultiColumnContinuedTime = 117
+        [EnumMember(Value = "MultiColumnContinuedTime")] MultiColumnContinuedTime = 117,
+        [EnumMember(Value = "TriggerValue")] TriggerValue,
+        [EnumMember(Value = "ResumeValue")] ResumeValue
     }
 }

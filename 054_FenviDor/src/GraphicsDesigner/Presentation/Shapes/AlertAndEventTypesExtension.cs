@@ -59,6 +59,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypesDto.ConfirmationType;
                 case AlertAndEventTypes.MultiColumnContinuedTime:
                     return AlertAndEventTypesDto.MultiColumnContinuedTime;
+                case AlertAndEventTypes.TriggerValue:
+                    return AlertAndEventTypesDto.TriggerValue;
+                case AlertAndEventTypes.ResumeValue:
+                    return AlertAndEventTypesDto.ResumeValue;
                 default:
                     // The message joins the enum type name and the unmapped value to identify the
                     // missing case.
@@ -116,6 +120,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return AlertAndEventTypes.ConfirmationType;
                 case AlertAndEventTypesDto.MultiColumnContinuedTime:
                     return AlertAndEventTypes.MultiColumnContinuedTime;
+                case AlertAndEventTypesDto.TriggerValue:
+                    return AlertAndEventTypes.TriggerValue;
+                case AlertAndEventTypesDto.ResumeValue:
+                    return AlertAndEventTypes.ResumeValue;
                 default:
                     throw new System.InvalidCastException("unknown type:" + alertAndEventTypesDto.GetType() + "." +
                                                           alertAndEventTypesDto);

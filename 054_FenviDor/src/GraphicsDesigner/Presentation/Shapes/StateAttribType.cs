@@ -9,6 +9,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         DropDownListing,
         // Read by 045's ComponentSizeLimtFactory (the selector's text and graphics states).
         Text,
-        Graphics
+        Graphics,
+        Bit
     }
 }

@@ -11,6 +11,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "ListingAndCheckBox")] ListingAndCheckBox,
         [EnumMember(Value = "DropDownListing")] DropDownListing,
         [EnumMember(Value = "Text")] Text,
-        [EnumMember(Value = "Graphics")] Graphics
+        [EnumMember(Value = "Graphics")] Graphics,
+        [EnumMember(Value = "Bit")] Bit
     }
 }

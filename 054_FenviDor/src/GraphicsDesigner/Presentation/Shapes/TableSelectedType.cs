@@ -10,6 +10,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         SelectedUnit,
         Grid,
         Tab,
-        All
+        All,
+        None,
+        Single
     }
 }

@@ -13,6 +13,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "SelectedUnit")] SelectedUnit,
         [EnumMember(Value = "Grid")] Grid,
         [EnumMember(Value = "Tab")] Tab,
-        [EnumMember(Value = "All")] All
+        [EnumMember(Value = "All")] All,
+        [EnumMember(Value = "None")] None,
+        [EnumMember(Value = "Single")] Single
     }
 }

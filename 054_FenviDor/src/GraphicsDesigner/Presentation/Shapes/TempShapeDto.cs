@@ -520,6 +520,7 @@ public static class StateAttribTypeExtension {
             StateAttribType.DropDownListing => StateAttribTypeDto.DropDownListing,
             StateAttribType.Text => StateAttribTypeDto.Text,
             StateAttribType.Graphics => StateAttribTypeDto.Graphics,
+            StateAttribType.Bit => StateAttribTypeDto.Bit,
             _ => throw new System.InvalidCastException("unknown type:" + stateAttribType.GetType()?.ToString() + "." + stateAttribType.ToString())
         };
     }
@@ -537,6 +538,7 @@ public static class StateAttribTypeExtension {
             StateAttribTypeDto.DropDownListing => StateAttribType.DropDownListing,
             StateAttribTypeDto.Text => StateAttribType.Text,
             StateAttribTypeDto.Graphics => StateAttribType.Graphics,
+            StateAttribTypeDto.Bit => StateAttribType.Bit,
             _ => throw new System.InvalidCastException("unknown type:" + stateAttribTypeDto.GetType()?.ToString() + "." + stateAttribTypeDto.ToString())
         };
     }
@@ -560,6 +562,8 @@ public static class TableSelectedTypeExtension {
             TableSelectedType.Grid => TableSelectedTypeDto.Grid,
             TableSelectedType.Tab => TableSelectedTypeDto.Tab,
             TableSelectedType.All => TableSelectedTypeDto.All,
+            TableSelectedType.None => TableSelectedTypeDto.None,
+            TableSelectedType.Single => TableSelectedTypeDto.Single,
             _ => throw new System.InvalidCastException("unknown type:" + tableSelectedType.GetType()?.ToString() + "." + tableSelectedType.ToString())
         };
     }
@@ -579,6 +583,8 @@ public static class TableSelectedTypeExtension {
             TableSelectedTypeDto.Grid => TableSelectedType.Grid,
             TableSelectedTypeDto.Tab => TableSelectedType.Tab,
             TableSelectedTypeDto.All => TableSelectedType.All,
+            TableSelectedTypeDto.None => TableSelectedType.None,
+            TableSelectedTypeDto.Single => TableSelectedType.Single,
             _ => throw new System.InvalidCastException("unknown type:" + tableSelectedTypeDto.GetType()?.ToString() + "." + tableSelectedTypeDto.ToString())
         };
     }
