@@ -1,8 +1,7 @@
 namespace OperateLogSupport
 {
-    using BrowseModeAccess;
+    using BrowseModeSync;
     using BuildContexts;
-    using BuildErrors;
     using ConditionControlBuild;
     using CsvExport;
     using Torvoto;
@@ -16,14 +15,13 @@ namespace OperateLogSupport
     using System;
     using System.Windows;
     using TableStyling;
-    using VariableFactories;
 
     internal static class OperateLogExtensions
     {
         /// <summary>
         /// Wraps the compare list in the runtime log-list structure and times the build.
         /// </summary>
-        public static TCmpLogLst BuildOperateLog(this OperateLogModel model, BuildContext context, Vector offset)
+        public static TCmpLogLst BuildOperateLog(this OperateLogModel model, IBuildContext context, Vector offset)
         {
             try
             {
@@ -37,14 +35,14 @@ namespace OperateLogSupport
             }
             catch (Exception)
             {
-                var error = new LocatedBuildException();
-                error.SetLocationFrameInfo(model.GetLocationFrame());
-                error.SetErrorMainPoint(OperateLogLocationTable.OperateLogNormalModel);
+                var error = new LocationState.LocationFrames();
+                error.ComponentLocationFrame = model.GetLocationFrame();
+                error.TabItemLocationFrame = OperateLogLocationTable.OperateLogNormalModel;
                 throw error;
             }
         }
 
-        public static TCmpList BuildCompareList(this OperateLogModel model, BuildContext context, Vector offset)
+        public static TCmpList BuildCompareList(this OperateLogModel model, IBuildContext context, Vector offset)
         {
             var list = new TCmpList();
 
@@ -54,22 +52,22 @@ namespace OperateLogSupport
             // same condition.
             if (model.OperateLogNormalInfo.UseBrowserReg)
             {
-                list._brws = RegisterAddressBuilder.CreateVar(model.OperateLogNormalInfo.BrowserAddress, context.Services.GetTempStore(), context.Services.GetHmiProjectBuilder(), context.Services.GetAddressLabelService(), context.Services.GetGroupInfo(), context.Services.GetTagLibraryUpdater());
+                list._brws = AddressCompiler.RegisterCompiler.BuildAddressValue(model.OperateLogNormalInfo.BrowserAddress, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
             }
 
             list._rt = LayoutExtensions.GetBoundsWithOffset(model.DisplaySettings.Position, offset);
-            BrowseModeMapper.ApplyBrowseModeLayout(model.OperateLogNormalInfo.BrowseMode, list, context);
+            BrowseModeMapper.ApplyBrowseMode(model.OperateLogNormalInfo.BrowseMode, list, context);
             // A negative spacing throws OverflowException from Convert.ToUInt32.
             list._rowSpace = Convert.ToUInt32(model.OperateLogNormalInfo.RowSpace);
             list._colSpace = Convert.ToUInt32(model.OperateLogNormalInfo.ColumnSpace);
-            OperateLogConverter.FillFontLists(model.OperateLogNormalInfo, list, context);
-            list._time = OperateLogConverter.BuildTimeFormat(model.OperateLogNormalInfo);
-            list._title = OperateLogConverter.BuildItemInfoList(model.OperateLogNormalInfo, context);
-            list._tab = TableStyleBuilder.BuildTableStyle(model.TableDrawingInfo, context);
-            list._sch = OperateLogQueryMapper.CreateSearchControl(model.OperateLogQuery, context);
-            list._dspCtrl = ConditionControlBuilder.BuildEffectiveCondition(model.DisplaySettings.Settings, context.Services.GetTempStore(), context.Services.GetHmiProjectBuilder(), context.Services.GetAddressLabelService(), context.Services.GetGroupInfo(), context.Services.GetTagLibraryUpdater());
-            list._loadCsv = CsvExportMapper.CreateCsvOptions(model.OperateLogQuery.ExportCSVInfo, context.Services.GetTempStore(), context.Services.GetHmiProjectBuilder(), context.Services.GetAddressLabelService(), context.Services.GetGroupInfo(), context.Services.GetTagLibraryUpdater());
-            list._loadPdf = PdfExportBuilder.BuildExportOptions(model.OperateLogQuery.ExportPDFInfo, context.Services.GetTempStore(), context.Services.GetHmiProjectBuilder(), context.Services.GetAddressLabelService(), context.Services.GetGroupInfo(), context.Services.GetTagLibraryUpdater());
+            OperateLogBuildExtensions.FillTableFonts(model.OperateLogNormalInfo, list, context);
+            list._time = OperateLogBuildExtensions.BuildTimeFmt(model.OperateLogNormalInfo);
+            list._title = OperateLogBuildExtensions.BuildItemInfoTable(model.OperateLogNormalInfo, context);
+            list._tab = TableRendering.TableDrawingConverter.CreateTableInfo(model.TableDrawingInfo, context);
+            list._sch = OperateLogQuery.OperateLogQueryBuilder.BuildOperateLogQuery(model.OperateLogQuery, context);
+            list._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+            list._loadCsv = CsvExportBuilder2.BuildCsvExportConfig(model.OperateLogQuery.ExportCSVInfo, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
+            list._loadPdf = PdfExportSettings.PdfExportSettingsBuilder.BuildPdfExportSettings(model.OperateLogQuery.ExportPDFInfo, context.Services.RegisterTableService(), context.Services.HmiProjectService(), context.Services.AddressLabelService(), context.Services.DeviceTagLibraryService(), context.Services.SessionCache());
 
             if (model.OperateLogNormalInfo.BrowseMode.ShowCheckBox)
             {
@@ -95,11 +93,11 @@ namespace OperateLogSupport
 
             switch (model.OperateLogNormalInfo.SortOrder)
             {
-                case FenviDor.Hmi.Components.Parts.OperateLogPart.SortOrder.Asc:
+                case FenviDor.Hmi.Components.Parts.OperateLogPart.SortOrder.Ascending:
                     // Ascending sets no bit: it is the absence of 0x00000800.
                     list._flag |= 0x00000000;
                     break;
-                case FenviDor.Hmi.Components.Parts.OperateLogPart.SortOrder.Desc:
+                case FenviDor.Hmi.Components.Parts.OperateLogPart.SortOrder.Descending:
                     list._flag |= 0x00000800;
                     break;
                 default:

@@ -30,7 +30,7 @@ namespace jfTVfMcQ6Zcxl00gYUf
 
         public IEnumerable<Tuple<uint, StructBase>> CollectBuildItems(Vector offset, IBuildContext buildContext)
         {
-            var rv = (StructBase) OperateLogSupport.BuildOperateLog(this._model, buildContext, offset);
+            var rv = (StructBase) OperateLogSupport.OperateLogExtensions.BuildOperateLog((OperateLogModel)this._model, buildContext, offset);
             yield return new Tuple<uint, StructBase>(0x603, rv);
         }
     }
