@@ -19,5 +19,7 @@ namespace HmiResources
         ushort GetFontId(string fontName, FontType fontType);
 
         void ClearCaches();
+
+        void LoadTags(IEnumerable<FontItems.FontText> textDatas);
     }
 }

@@ -25,7 +25,7 @@ namespace OperateLogExport {
                 // Only enabled table entries become items, so the item count can be smaller than
                 // TableCollection.
                 if (!((OperateLogTableModel)tableModel).IsUse) continue;
-                table.References.Add((ListItmInf)OperateLogTextResolver.BuildOperateLogItem(tableModel, ((OperateLogNormalModel)model).IsUseLable, context));
+                table.References.Add((ListItmInf)OperateLogTextResolver.BuildOperateLogItem(tableModel, ((OperateLogNormalModel)model).IsUseLable, (IBuildContext)context));
             }
             return table;
         }
@@ -81,13 +81,13 @@ namespace OperateLogExport {
             TimeFmt format = default(TimeFmt);
             format = new TimeFmt();
             // Date mode sits in the low two bits (1, 2 or 3), time mode in bits 4 and 5 (16, 32 or
-            // 48) and four-digit year in bit 8, so for example YYYYMMDD with HHMMSS and a
+            // 48) and four-digit year in bit 8, so for example Year_Month_Date with Hour_Min_Second and a
             // four-digit year gives 1 | 32 | 256 = 289.
             switch (((OperateLogNormalModel)model).DateFormat) {
-            case DateFormat.YYYYMMDD:
+            case DateFormat.Year_Month_Date:
                 format._flag |= 1;
                 break;
-            case DateFormat.MMDDYY:
+            case DateFormat.Month_Date_Year:
                 format._flag |= 2;
                 break;
             case DateFormat.NotDisplay:
@@ -98,10 +98,10 @@ namespace OperateLogExport {
                 throw new InvalidOperationException("日期格式类型异常:" + ((OperateLogNormalModel)model).DateFormat);
             }
             switch (((OperateLogNormalModel)model).TimeFormat) {
-            case TimeFormat.HHMM:
+            case TimeFormat.Hour_Min:
                 format._flag |= 16;
                 break;
-            case TimeFormat.HHMMSS:
+            case TimeFormat.Hour_Min_Second:
                 format._flag |= 32;
                 break;
             case TimeFormat.NotDisplay:
@@ -115,13 +115,13 @@ namespace OperateLogExport {
             }
             // The separator is stored as a single ASCII byte.
             switch (((OperateLogNormalModel)model).DateTimeSplit) {
-            case DateTimeSplit.Backslash:
+            case DateTimeSplit.Slash:
                 format._sepChar = (byte)'/';
                 break;
-            case DateTimeSplit.Wrap:
+            case DateTimeSplit.Dot:
                 format._sepChar = (byte)'.';
                 break;
-            case DateTimeSplit.Separate:
+            case DateTimeSplit.Line:
                 format._sepChar = (byte)'-';
                 break;
             default:

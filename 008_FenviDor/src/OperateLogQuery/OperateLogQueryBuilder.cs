@@ -39,25 +39,25 @@ namespace OperateLogQuery
 
             switch (model.QueryType)
             {
-                case OperateLogQueryType.History:
-                    // The flag starts at zero on a new SerchCtrl, so History leaves it at 0 and
+                case OperateLogQueryType.ByDate:
+                    // The flag starts at zero on a new SerchCtrl, so ByDate leaves it at 0 and
                     // each case sets one code, not combined bits.
                     structOfDataQueryFunctionSetting._flag |= 0u;
                     break;
-                case OperateLogQueryType.Real:
+                case OperateLogQueryType.ByTimeRange:
                     structOfDataQueryFunctionSetting._flag |= 1u;
                     break;
-                case OperateLogQueryType.File:
+                case OperateLogQueryType.ByOrder:
                     structOfDataQueryFunctionSetting._flag |= 2u;
                     break;
-                case OperateLogQueryType.RealTrend:
+                case OperateLogQueryType.ByUsername:
                     structOfDataQueryFunctionSetting._flag |= 3u;
                     break;
                 case OperateLogQueryType.RegisterControl:
                     // RegisterControl leaves the flag at 0 and instead takes the query mode from
                     // the configured register.
                     structOfDataQueryFunctionSetting._mode = RegisterCompiler.BuildAddressValue(model.RegisterControlAddress,
-                        services.OperationRegisterService(),
+                        services.RegisterTableService(),
                         services.HmiProjectService(),
                         services.AddressLabelService(),
                         services.DeviceTagLibraryService(),
@@ -70,14 +70,14 @@ namespace OperateLogQuery
             // The trigger and search registers are converted for every query type, with the
             // services in the same order as above.
             structOfDataQueryFunctionSetting._trig = RegisterCompiler.BuildAddressValue(model.TriggerBitAddress,
-                services.OperationRegisterService(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
                 services.SessionCache());
 
             structOfDataQueryFunctionSetting._serch = RegisterCompiler.BuildAddressValue(model.SearchRegisterAddress,
-                services.OperationRegisterService(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),

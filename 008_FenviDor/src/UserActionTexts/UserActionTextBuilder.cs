@@ -175,7 +175,7 @@ return ((BuildServices.HmiServiceContainer)services).ConfigurationStore();
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 internal static object GetExtendedModel(object configRules)
 {
-return ((ConfigRules.IConfigRules)configRules).ExtendedProperty;
+return ((ConfigRules.IConfigRules)configRules).ExtendedPropertyConfig;
 }
 
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

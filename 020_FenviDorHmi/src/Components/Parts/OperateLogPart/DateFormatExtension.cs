@@ -24,6 +24,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case DateFormat.Year_Month_Date:
                     return DateFormatDto.Year_Month_Date;
+                case DateFormat.NotDisplay:
+                    return DateFormatDto.NotDisplay;
 
                 default:
                     throw new InvalidCastException("unknown type:" + dateFormat.GetType()
@@ -46,6 +48,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
                     return DateFormat.Month_Date_Year;
                 case DateFormatDto.Year_Month_Date:
                     return DateFormat.Year_Month_Date;
+                case DateFormatDto.NotDisplay:
+                    return DateFormat.NotDisplay;
 
                 default:
                     throw new InvalidCastException("unknown type:" + dateFormatDto.GetType()

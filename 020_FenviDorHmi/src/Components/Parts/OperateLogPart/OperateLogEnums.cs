@@ -31,7 +31,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
 		Month_Date_Year = 1,
 
-		Year_Month_Date = 2
+		Year_Month_Date = 2,
+		NotDisplay
 	}
 	#endregion
 
@@ -53,7 +54,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
 		Hour_Min_Second = 1,
 
-		Hour_Min = 2
+		Hour_Min = 2,
+		NotDisplay
 	}
 	#endregion
 

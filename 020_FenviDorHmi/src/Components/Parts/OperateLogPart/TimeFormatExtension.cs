@@ -25,6 +25,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case TimeFormat.Hour_Min:
                     return TimeFormatDto.Hour_Min;
+                case TimeFormat.NotDisplay:
+                    return TimeFormatDto.NotDisplay;
 
                 default:
                     throw new InvalidCastException("unknown type:" + timeFormat.GetType()
@@ -48,6 +50,8 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case TimeFormatDto.Hour_Min:
                     return TimeFormat.Hour_Min;
+                case TimeFormatDto.NotDisplay:
+                    return TimeFormat.NotDisplay;
 
                 default:
                     throw new InvalidCastException("unknown type:" + timeFormatDto.GetType()

@@ -16,5 +16,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
         Month_Date_Year,
         [EnumMember(Value = "Year_Month_Date")]
         Year_Month_Date,
+        [EnumMember(Value = "NotDisplay")]
+        NotDisplay
     }
 }

@@ -16,6 +16,8 @@ namespace FenviDor.Components.Parts.OperateLogPart
         Hour_Min_Second,
         [EnumMember(Value = "Hour_Min")]
         Hour_Min,
+        [EnumMember(Value = "NotDisplay")]
+        NotDisplay
 
     }
 }
