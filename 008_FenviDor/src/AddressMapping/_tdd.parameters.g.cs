@@ -12,6 +12,22 @@ namespace AddressMapping {
 		public static bool TraceEnabled { get; set; }
 		
 		/// <summary>
+		/// Set with AllowOverwrite by the function-key and switch-key builders when they build a specified-file
+		/// operation (each clears it first unless AllowOverwrite is set); the packaging pass then copies the PDF
+		/// library (libhpdf.so), as it does when ShowDiagnostics is set.
+		/// </summary>
+		public static bool UseFastPath { get; set; }
+		
+		public static bool AllowOverwrite { get; set; }
+		
+		public static bool ShowDiagnostics { get; set; }
+		
+		/// <summary>
+		/// Cleared with AllowOverwrite when a build succeeds.
+		/// </summary>
+		public static bool RetryOnFailure { get; set; }
+		
+		/// <summary>
 		/// 将数值转换为单精度浮点数，并返回其按位表示的整数。
 		/// </summary>
 		public static int DoubleToInt(double a) {

@@ -18,9 +18,9 @@ namespace AsyncStateMachines
             {
                 CreateDirectoryAndGet(libDirectory);
             }
-            // libhpdf.so is copied into Lib only when either of these build-log flags is set. It
+            // libhpdf.so is copied into Lib only when either of these AddressMapper flags is set. It
             // is not overwritten, which is fine because Lib was just emptied.
-            if (Converters3.BuildLog.mU3hf8QB0t || Converters3.BuildLog.M03h4Qoklo)
+            if (AddressMapping.AddressMapper.ShowDiagnostics || AddressMapping.AddressMapper.UseFastPath)
             {
                 Torvoto.FileName pdfLibrary = (Torvoto.FileName)CombineFileName(GetLibDirectory(), "libhpdf.so");
                 InvokeCopyFile(fileService, pdfLibrary, new Torvoto.FileName((string)CombinePaths(libDirectory, "libhpdf.so")), false);
@@ -95,10 +95,10 @@ namespace AsyncStateMachines
                 // export instead of skipping that PLC.
                 driverIndex++;
             }
-            if (Converters3.BuildLog.H8nhBtRu31)
+            if (AddressMapping.AddressMapper.TraceEnabled)
             {
                 // The flag is cleared once all Ethernet drivers have been exported.
-                Converters3.BuildLog.H8nhBtRu31 = false;
+                AddressMapping.AddressMapper.TraceEnabled = false;
             }
         }
 

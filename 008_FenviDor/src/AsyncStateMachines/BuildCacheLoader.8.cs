@@ -274,8 +274,8 @@ namespace AsyncStateMachines
 					SaveStepTracker(stepTracker);
 					ExportVariableTags(subCpuContext, targetDirectory);
 					buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Finish}"));
-					Converters3.BuildLog.IsLogging = false;
-					Converters3.BuildLog.IsDetailLogging = false;
+					AddressMapping.AddressMapper.AllowOverwrite = false;
+					AddressMapping.AddressMapper.RetryOnFailure = false;
 					EndFeatureTracking(analyticsFeature);
 					FsProjectService.IsStartBuildProject = false;
 					HmiWindowHelper.isBuildTask = false;

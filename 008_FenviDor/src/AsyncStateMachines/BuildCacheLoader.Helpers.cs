@@ -224,5 +224,11 @@ namespace AsyncStateMachines
         internal static object GetCurrentHelperInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
         internal static object GetHelperServices(object a) { return ((ConfigurationCache.ProjectConfigCache)a).GetHmiProject(); }
         internal static int GetAdjustedColor(object a) { return ((HMIProjectModel)a).AdjustedColor; }
+
+        // After the picture result is dropped (DriverPackager's ReportUniquePictureResult: IsServiceReady,
+        // GetSharedInstance, ResetInstance): the order-id change flag is reset and the project config cache cleared.
+        internal static bool IsEnabledByBridge() { return BuildMetadataChanges.ProjectChangeDetector.ResetOrderIdChanged(); }
+        internal static object GetServiceInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
+        internal static void ResetService(object a) { ((ConfigurationCache.ProjectConfigCache)a).Reset(); }
     }
 }
