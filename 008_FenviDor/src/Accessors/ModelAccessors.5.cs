@@ -265,10 +265,10 @@ namespace Accessors
                 switch (dataType)
                 {
                     case DataType.Int:
-                    case DataType.Dint:
+                    case DataType.Int32:
                     case DataType.Float:
                     case DataType.Double:
-                    case DataType.Lint:
+                    case DataType.Int64:
                         // These types get one more integer digit than configured, so 5 places
                         // encode as 6.
                         lstChnPrm._nInts = (uint)(obj.IntergerPlace + 1);

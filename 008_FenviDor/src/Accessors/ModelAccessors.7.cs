@@ -96,7 +96,7 @@ namespace Accessors
 
             // so GUI can know it should calculate result by it's self or write to string
             item._str = (TStr)(calculateString
-                ? ((ITextLibraryAccess)GetWrappedValue2(GetServices(context))).GetTStr(LocalizationTableBuilder.SelectText(languageDictionary,
+                ? ((ITextLibraryAccess)GetWrappedValue2(GetServices(context))).GetTStr(LocalizationTableBuilder.ToTextLibItem(languageDictionary,
                     GetWrappedKey(GetServices(context)), ReadSource(GetServices(context))))
                 : GetLocalizedString(GetWrappedValue2(GetServices(context)), GetItemGuid(itemBuildInfo)));
 
@@ -214,7 +214,7 @@ namespace Accessors
 
                         var controlSettings = GetControlSettings(itemBuildInfo);
                         var titleSettingModel = new TitleSettingModel();
-                        SetTitleType(titleSettingModel, TitleSettingType.Text);
+                        SetTitleType(titleSettingModel, TitleSettingType.Label);
                         titleSettingModel.TitleSettingContentInfos = new List<TitleSettingContentModel>();
                         // A fresh text-type title replaces any previous operation message, so the
                         // content list is rebuilt on each build.

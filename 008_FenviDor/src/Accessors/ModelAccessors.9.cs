@@ -20,6 +20,8 @@ using FenviDor.Hmi.Models.Components.Parts.RecipePart.NormaData;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Models.HMI;
 using System;
+using TriggerModeDto = FenviDor.Components.Parts.TimerPart.TriggerModeDto;
+using GraphicsFillDto = FenviDor.Components.Graphicses.GraphicsFillDto;
 
 namespace Accessors
 {

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Models.Components.Parts.RecipePart;
 using FenviDor.Hmi.Models.Components.Parts.RecipePart.DataConfig;
 using FenviDor.HMI.Formula;
 using FenviDor.Models.HMI;
+using Rect = FenviDor.Build.Common.Structs.Rect;
 namespace Accessors
 {
     /// <summary>
@@ -99,7 +100,7 @@ namespace Accessors
 					// recipeId.Value throws InvalidOperationException when no recipe is set, so
 					// any enabled function button requires a recipe id. The same holds for the
 					// other function buttons.
-					TCmpButton btnAdd = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, addAddress, "增加", SwitchFormulaTransferTypeDto.AddFormula, recipeId.Value, null);
+					TCmpButton btnAdd = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, addAddress, "增加", SwitchFormulaTransferTypeDto.Add, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnAdd));
 				}
 
@@ -108,7 +109,7 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto deleteAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					TCmpButton btnDel = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, deleteAddress, "删除", SwitchFormulaTransferTypeDto.DeleteFormula, recipeId.Value, null);
+					TCmpButton btnDel = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, deleteAddress, "删除", SwitchFormulaTransferTypeDto.DeleteARow, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnDel));
 				}
 
@@ -117,7 +118,7 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto copyAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					TCmpButton btnCopy = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, copyAddress, "复制", SwitchFormulaTransferTypeDto.CopyFormula, recipeId.Value, null);
+					TCmpButton btnCopy = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, copyAddress, "复制", SwitchFormulaTransferTypeDto.Copy, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnCopy));
 				}
 
@@ -126,7 +127,7 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto saveAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					TCmpButton btnSave = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, saveAddress, "保存", SwitchFormulaTransferTypeDto.SaveFormula, recipeId.Value, null);
+					TCmpButton btnSave = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, saveAddress, "保存", SwitchFormulaTransferTypeDto.Save, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnSave));
 				}
 
@@ -135,7 +136,7 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto downloadAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					TCmpButton btnDown = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, downloadAddress, "下载", SwitchFormulaTransferTypeDto.DownloadFormula, recipeId.Value, null);
+					TCmpButton btnDown = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, downloadAddress, "下载", SwitchFormulaTransferTypeDto.Download, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnDown));
 				}
 
@@ -144,7 +145,7 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto uploadAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					TCmpButton btnUp = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, uploadAddress, "上传", SwitchFormulaTransferTypeDto.UploadFormula, recipeId.Value, null);
+					TCmpButton btnUp = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, uploadAddress, "上传", SwitchFormulaTransferTypeDto.Upload, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnUp));
 				}
 
@@ -170,7 +171,7 @@ namespace Accessors
 					// The prompt gets a clone of the formula's status address, not the instance
 					// held in statusAddress.
 					SaveAddressInfo(statusAddress.Clone(), promptAddress);
-					TCmpButton statusPrompt = CreateStatusPrompt(obj, buildContext, a, offsetX, offsetY, promptAddress, "状态提示");
+					TCmpButton statusPrompt = CreateRecipeButton(obj, buildContext, a, offsetX, offsetY, promptAddress, "状态提示");
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, statusPrompt));
 				}
 			}

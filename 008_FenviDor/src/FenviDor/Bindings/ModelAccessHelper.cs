@@ -54,7 +54,7 @@ namespace FenviDor.Bindings
             var settings = model.ControlSettingsProperty;
             // Flag bits 256 (dirty mark) and 512 (hide on mismatch) are set only for the Bit
             // enable type. They are OR-ed in and never cleared, so bits set earlier survive.
-            if (settings.EnableType == ControlSettingsEnableType.Bit)
+            if (settings.EnableType == ControlSettingsEnableType.Condition)
             {
                 if (settings.IsShowDirtyMark)
                 {
@@ -68,7 +68,7 @@ namespace FenviDor.Bindings
             if (model.DynamicGraphInfo.UseDynamicGraph)
             {
                 // Bit 31 is set when a dynamic graph is used, whatever the enable type.
-                BitHelper.SetBitOn(ref button._flag, 31);
+                Torvoto.BitHelper.SetBitOn(ref button._flag, 31);
             }
         }
 
@@ -145,7 +145,7 @@ namespace FenviDor.Bindings
                         // This replaces any existing operation message, so a repeated build does
                         // not pile up content entries.
                         TitleSettingModel operationMsg = new TitleSettingModel();
-                        operationMsg.Type = TitleSettingType.Custom;
+                        operationMsg.Type = TitleSettingType.Label;
                         operationMsg.TitleSettingContentInfos = new List<TitleSettingContentModel>();
                         settings.OperationMsg = operationMsg;
 
