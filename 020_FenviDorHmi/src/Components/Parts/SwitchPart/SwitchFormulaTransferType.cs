@@ -47,6 +47,10 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         DeleteARow,
 
-        DeleteAll
+        DeleteAll,
+
+        Add,
+
+        Save
     }
 }

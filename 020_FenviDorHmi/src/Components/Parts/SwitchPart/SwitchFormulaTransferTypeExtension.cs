@@ -33,12 +33,14 @@ public static class SwitchFormulaTransferTypeExtension {
             SwitchFormulaTransferType.Download => SwitchFormulaTransferTypeDto.Download,
             SwitchFormulaTransferType.DeleteARow => SwitchFormulaTransferTypeDto.DeleteARow,
             SwitchFormulaTransferType.DeleteAll => SwitchFormulaTransferTypeDto.DeleteAll,
+            SwitchFormulaTransferType.Add => SwitchFormulaTransferTypeDto.Add,
+            SwitchFormulaTransferType.Save => SwitchFormulaTransferTypeDto.Save,
             _ => throw new InvalidCastException("unknown type:" + switchFormulaTransferType.GetType() + "." + switchFormulaTransferType)
         };
     }
 
     /// <summary>
-    /// Reverse of ToDto; both directions must list the same seventeen members so that a value
+    /// Reverse of ToDto; both directions must list the same members so that a value
     /// written out comes back as the same member.
     /// </summary>
     public static SwitchFormulaTransferType FromDto(this SwitchFormulaTransferTypeDto switchFormulaTransferTypeDto) {
@@ -60,6 +62,8 @@ public static class SwitchFormulaTransferTypeExtension {
             SwitchFormulaTransferTypeDto.Download => SwitchFormulaTransferType.Download,
             SwitchFormulaTransferTypeDto.DeleteARow => SwitchFormulaTransferType.DeleteARow,
             SwitchFormulaTransferTypeDto.DeleteAll => SwitchFormulaTransferType.DeleteAll,
+            SwitchFormulaTransferTypeDto.Add => SwitchFormulaTransferType.Add,
+            SwitchFormulaTransferTypeDto.Save => SwitchFormulaTransferType.Save,
             _ => throw new InvalidCastException("unknown type:" + switchFormulaTransferTypeDto.GetType() + "." +
                                                 switchFormulaTransferTypeDto)
         };

@@ -50,5 +50,10 @@ namespace FenviDor.Components.Parts.SwitchPart
         DeleteARow = 15,
         [EnumMember(Value = "DeleteAll")]
         DeleteAll = 16,
+        // The recipe table's add and save function buttons (008's recipe group).
+        [EnumMember(Value = "Add")]
+        Add = 17,
+        [EnumMember(Value = "Save")]
+        Save = 18,
     }
 }
