@@ -21,7 +21,9 @@ namespace Accessors
     /// The helpers the recipe group's builders call and no half of the class declares, written from
     /// their callers. Each reads or calls what the other rendering of the recipe builder
     /// (Accessors2.BindingAccessors) reads or calls at the same place; the build services are this
-    /// rendering's HmiServiceContainer, in the order the condition builders take them.
+    /// rendering's HmiServiceContainer, in the order the condition builders take them, and the
+    /// display condition is built as the HmiServiceContainer builders beside it build theirs
+    /// (ConditionControlExtensions).
     /// </summary>
     internal static partial class ModelAccessors
     {
@@ -43,7 +45,7 @@ namespace Accessors
         internal static object GetLocalizedString(object textLibrary, Guid id) => ((TextLibrary.ITextLibraryAccess)textLibrary).GetTStr(id);
 
         internal static object RunPipelineStep(object settings, object tempStore, object projectBuilder, object addressLabels, object tagService, object sessionCache)
-            => ConditionControlBuild.ConditionControlBuilder.BuildEffectiveCondition(settings, tempStore, projectBuilder, addressLabels, tagService, sessionCache);
+            => ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)settings, tempStore, projectBuilder, addressLabels, tagService, sessionCache);
         internal static object GetDisplaySettings(object recipe) => ((RecipeDisplayModel)recipe).DisplaySettings;
         internal static object GetConditionSettings(object displaySettings) => ((DisplaySettingsWithConditionModel)displaySettings).Settings;
         internal static object GetPosition(object displaySettings) => ((DisplaySettingsWithConditionModel)displaySettings).Position;

@@ -77,7 +77,7 @@ namespace FenviDor.Bindings
             button._enbCtrl = ComputeHelpers.ControlSettingsBuilder.BuildCondCtrl(controlSettings,
                 services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
-            button._dspCtrl = ConditionControlBuild.ConditionControlBuilder.BuildEffectiveCondition(model.DisplaySettings.Settings,
+            button._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings,
                 services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
             button._acts = SwitchActionBuilding.SwitchActionBuilder.BuildOperationTable(model.SwitchSettings, context);
