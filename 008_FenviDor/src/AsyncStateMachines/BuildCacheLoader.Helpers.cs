@@ -230,5 +230,28 @@ namespace AsyncStateMachines
         internal static bool IsEnabledByBridge() { return BuildMetadataChanges.ProjectChangeDetector.ResetOrderIdChanged(); }
         internal static object GetServiceInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
         internal static void ResetService(object a) { ((ConfigurationCache.ProjectConfigCache)a).Reset(); }
+
+        /// <summary>
+        /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same
+        /// place (0.1 of the progress, before the project check), only posts two progress texts and returns, also
+        /// when the build is cancelled; those texts go through monitor members that this IProgressMonitor does not
+        /// declare, so the machine completes at once.
+        /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
+        private struct BuildCacheStateMachine : System.Runtime.CompilerServices.IAsyncStateMachine
+        {
+            public int State;
+            public System.Runtime.CompilerServices.AsyncTaskMethodBuilder Builder;
+            public IProgressMonitor progressMonitor;
+            void System.Runtime.CompilerServices.IAsyncStateMachine.MoveNext()
+            {
+                State = -2;
+                Builder.SetResult();
+            }
+            void System.Runtime.CompilerServices.IAsyncStateMachine.SetStateMachine(System.Runtime.CompilerServices.IAsyncStateMachine stateMachine)
+            {
+                Builder.SetStateMachine(stateMachine);
+            }
+        }
     }
 }
