@@ -231,6 +231,14 @@ namespace AsyncStateMachines
         internal static object GetServiceInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
         internal static void ResetService(object a) { ((ConfigurationCache.ProjectConfigCache)a).Reset(); }
 
+        // Before the rules run (DriverPackager: metadataManager.Process(), declared nowhere): the change detector that
+        // the window build and the alarm checks read (IsMetadataChanged, ShouldRebuildWindow, HasAlertChanges) takes
+        // the changed files of this build's metadata manager; its Initialize is called nowhere else.
+        internal static void ReportStatus(object a) { BuildMetadataChanges.ProjectChangeDetector.Initialize(a); }
+        // The rule services drop their cached libraries before the check (DriverPackager: ruleContext.Services.PrepareForBuild()).
+        internal static object GetErrorContextServices(object a) { return ((ErrorReporting.RuleContext)a).Services; }
+        internal static void PrepareForBuild2(object a) { ((FenviDor.Hmi.Rule.RuleServiceContainer)a).PrepareForBuild(); }
+
         /// <summary>
         /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same
         /// place (0.1 of the progress, before the project check), only posts two progress texts and returns, also
