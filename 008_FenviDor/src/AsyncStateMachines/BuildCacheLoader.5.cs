@@ -65,24 +65,24 @@ namespace AsyncStateMachines
 			ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
 			ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
 			FenviDor.Bindings.ModelAccessHelper.IsLoaded = true;
-			ClearSwitchTagStateMap(TagTextCache.TagTextHelper.StateCache);
-			ClearSwitchTagTextMap(TagTextCache.TagTextHelper.LanguageTextCache);
-			ClearTStrMap(TagTextCache.TagTextHelper.StrCache);
-			ClearItemSequenceMap(TagTextCache.TagTextHelper.ResultCache);
-			TagTextCache.TagTextHelper.CacheEnabled = true;
-			ClearComponentSizeLimitMap(Graphics.Components.Build.ComponentBuilder.componentSizeLimits);
-			Graphics.Components.Build.ComponentBuilder.isCacheInitialized = true;
+			ClearSwitchTagStateMap(TagTextCache.TagTextResolver.StateCache);
+			ClearSwitchTagTextMap(TagTextCache.TagTextResolver.LanguageTextCache);
+			ClearTStrMap(TagTextCache.TagTextResolver.TStrCache);
+			ClearItemSequenceMap(TagTextCache.TagTextResolver.ResultCache);
+			TagTextCache.TagTextResolver.IsCacheEnabled = true;
+			ClearComponentSizeLimitMap(XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.ComponentSizeCache);
+			XAOssD783eac7mFbYa4.BuildGraphicsDispatcher.IsCacheReady = true;
 
 			// The current project is read again before each service lookup. When no project is
 			// open, the guarded assignments store null instead of a service.
 			project = GetCurrentProject(GetHmiProjectService());
-			// SharedState is assigned before IsReady is set, so the flag never reports ready
+			// LastSource is assigned before IsInitialized is set, so the flag never reports ready
 			// without a service in place.
-			AddressResolution.PropertyAccessors.SharedState = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
-			AddressResolution.PropertyAccessors.IsReady = true;
-			ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
-			IndicatorDisplayBuild.DisplayParamBuilder.UseCache = true;
+			Accessors2.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+			ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
+			Accessors2.ComponentConverter.IsInitialized = true;
+			ClearUintMap(IndicatorBuilder.IndicatorBuildHelpers.GroupIds);
+			IndicatorBuilder.IndicatorBuildHelpers.IsBuildPending = true;
 
 			// This font service is fetched without the project. The project's own font service is
 			// the one assigned further down, at NewFontWithFontStyleChecker.

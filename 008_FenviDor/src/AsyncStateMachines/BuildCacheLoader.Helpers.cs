@@ -239,6 +239,20 @@ namespace AsyncStateMachines
         internal static object GetErrorContextServices(object a) { return ((ErrorReporting.RuleContext)a).Services; }
         internal static void PrepareForBuild2(object a) { ((FenviDor.Hmi.Rule.RuleServiceContainer)a).PrepareForBuild(); }
 
+        // The bin step (DriverPackager: the project directory from the build context, as a path): the image is
+        // written to the project's bin\fshmi.bin, the file the simulator opens.
+        internal static object InvokeServiceHost(object a) { return ((BuildPipeline.ProjectBuildContext)a).ProjectDirectory; }
+        internal static object ConvertToPathString(object a) { return (string)(Torvoto.PathName)a; }
+        internal static object ReturnLookupValue(object a) { return PathUtilities.PathProvider.HmiFirmwareFile(a); }
+        // The wait for the macro compiles (MacroService.Check sets IsMacroBuilding while they run).
+        internal static object GetHostServices(object a) { return ((BuildServices.HmiServiceContainer)a).MacroPasswordService(); }
+        internal static bool GetMacroBuildingState(object a) { return ((MacroServices.MacroService)a).IsMacroBuilding; }
+        // After the address map: the history-data service writes its windows' list to HistoryDataInfo.xml in the
+        // selected bin folder (IHistoryDataService.Export is called nowhere else).
+        internal static object GetBuildStatus(object a) { return ((BuildServices.HmiServiceContainer)a).ProjectLoader(); }
+        internal static object ResolveSelectedItem(object a) { return PathUtilities.PathProvider.BinDirectory(a); }
+        internal static void AddEntry(object a, object b) { ((HistoryDataExport2.IHistoryDataService)a).Export((string)b); }
+
         /// <summary>
         /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same
         /// place (0.1 of the progress, before the project check), only posts two progress texts and returns, also

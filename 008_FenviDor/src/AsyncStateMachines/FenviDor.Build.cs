@@ -199,7 +199,7 @@ namespace AsyncStateMachines {
 	                    }
 	                }
 	                LogPerfStart("be.StartAsync_5", 0);
-	                BinFileBuilder binFileBuilder = ((IDependencyResolver) owner.dependencyResolver).Resolve<BinFileBuilder>();
+	                HmiBinaryBuild.ProjectBinaryBuilder binFileBuilder = ((IDependencyResolver) owner.dependencyResolver).Resolve<HmiBinaryBuild.ProjectBinaryBuilder>();
 	                Torvoto.FileName projectFile = (Torvoto.FileName) ReturnLookupValue(ConvertToPathString(InvokeServiceHost(buildContext)));
 	                // The bin build reports into a sub-task weighted 0.6 of the caller's monitor.
 	                awaiter = GetTaskAwaiter(binFileBuilder.BuildAsync(buildContext, (string) ConvertToPathString(projectFile), (IProgressMonitor) CreateSubTask4(progressMonitor, 0.6), isConnectInfoMetadatChanged));

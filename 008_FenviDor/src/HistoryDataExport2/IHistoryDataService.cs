@@ -19,5 +19,7 @@ namespace HistoryDataExport2
         void ApplyHistoryData(IBuildContext currentWindow, HistoryDataModel historyDataModel, TCmpDatLst xmlStruct);
 
         void ClearAll();
+
+        void Export(string xmlFilePath);
     }
 }

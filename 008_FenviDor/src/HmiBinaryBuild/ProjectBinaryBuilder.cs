@@ -57,11 +57,11 @@ namespace HmiBinaryBuild
                 {
                     // The main binary is written before the per-device binaries; a failure in
                     // Build skips every device file.
-                    using (new ElapsedTimeLogger(_loggingService, "Build to bin file finished."))
+                    using (new ElapsedTimer(_loggingService, "Build to bin file finished."))
                     {
                         Build(buildContext, outputFileName, progressMonitor,isNeedRebuild);
                     }
-                    using (new ElapsedTimeLogger(_loggingService, "Build to device bin file finished."))
+                    using (new ElapsedTimer(_loggingService, "Build to device bin file finished."))
                     {
                         BuildSub(buildContext, progressMonitor);
                     }
@@ -100,7 +100,7 @@ namespace HmiBinaryBuild
                 // Progress starts each device at its fraction of the whole, i/subcount.
                 using (var subprogressMonitor = progressMonitor.CreateSubTask(i / (double)subcount))
                 {
-                    using (new ElapsedTimeLogger(_loggingService, "Write to the bin file finished."))
+                    using (new ElapsedTimer(_loggingService, "Write to the bin file finished."))
                     {
                         FenviDor.Build.Common.Structs.DeviceLabelStartSeg st = new FenviDor.Build.Common.Structs.DeviceLabelStartSeg();
                         ConvertDeviceTagToDeviceLabelStartSeg(st, devicetags[i]);
@@ -185,7 +185,7 @@ namespace HmiBinaryBuild
 
             if (resbuildSegTab)
             {
-                using (new ElapsedTimeLogger(_loggingService, "Build the SegTab finished."))
+                using (new ElapsedTimer(_loggingService, "Build the SegTab finished."))
                 {
                     // The rebuild takes 80% of the progress range and writing takes the remaining
                     // 20%.
@@ -258,14 +258,14 @@ namespace HmiBinaryBuild
 
             using (var absStartSegProgressMonitor = progressMonitor.CreateSubTask(0.2))
             {
-                using (new ElapsedTimeLogger(_loggingService, "Write to the bin file finished."))
+                using (new ElapsedTimer(_loggingService, "Write to the bin file finished."))
                 {
                     using (var output = File.Open(fileName, FileMode.Create))
                     {
                         StartSegWriter.WriteStartSegWithProgress(startSeg, output, absStartSegProgressMonitor);
                     }
                 }
-                using (new ElapsedTimeLogger(_loggingService, "Generate the logo file finished."))
+                using (new ElapsedTimer(_loggingService, "Generate the logo file finished."))
                 {
                     try
                     {

@@ -102,7 +102,7 @@ namespace LibraryBuildSupport
             libSeg._libImg = this._dependencyResolver.Resolve<GraphLibBuilder>().Build(buildContext, out usedGraphKeys);
             PerfLog.EndPerfLog("GraphicsLibraryBuilder_5_12_2");
 
-            using (new ElapsedTimeLogger(this._loggingService, "Build libPic finished."))
+            using (new ElapsedTimer(this._loggingService, "Build libPic finished."))
             {
                 PerfLog.StartPerfLog("PictureBuilder_5_12_3", 2);
                 // Only the used graph keys are passed, so pictures depend on the graphics result;

@@ -161,7 +161,7 @@ namespace App.Segments
             PerfLog.EndPerfLog("RemoteSegBuilder_5_9");
 
             // WndSeg
-            using (new ElapsedTimeLogger(_loggingService, "Build the WndSeg finished."))
+            using (new ElapsedTimer(_loggingService, "Build the WndSeg finished."))
             {
                 buildContext.CurrentItemKind = BuildItemType.Window;
                 PerfLog.StartPerfLog("WndSegBuilder_5_10", 1);
@@ -187,7 +187,7 @@ namespace App.Segments
             buildContext.CurrentItemKind = BuildItemType.Library;
 
             // LibSeg
-            using (new ElapsedTimeLogger(_loggingService, "Build the LibSeg finished."))
+            using (new ElapsedTimer(_loggingService, "Build the LibSeg finished."))
             {
                 // Library messages are filed under Launch, replacing the Library kind set just
                 // before this block.
