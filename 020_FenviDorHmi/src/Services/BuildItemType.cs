@@ -169,5 +169,15 @@ namespace FenviDor.Hmi.Services {
         /// 结构体变量名（保存变量表后）
         /// </summary>
         AddVariableTagName,
+
+        /// <summary>
+        /// Set by 008's StartSegmentBuilder while the segment table and the system and language segments are built.
+        /// </summary>
+        SegTab,
+
+        /// <summary>
+        /// Set by 008's StartSegmentBuilder while the library segment and the last system-segment check run.
+        /// </summary>
+        Launch,
     }
 }

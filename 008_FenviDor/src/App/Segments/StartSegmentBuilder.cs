@@ -88,7 +88,7 @@ namespace App.Segments
                 langSegBuilder.Build((ILanguageDefaults)buildContext.Services.LanguageService());
             PerfLog.EndPerfLog("LangSegBuilder_5_2");
 
-            buildContext.CurrentItemKind = BuildItemType.Plc;
+            buildContext.CurrentItemKind = BuildItemType.PlcControl;
 
             // PlcCtrSeg
             PerfLog.StartPerfLog("PlcCtrSegBuilder_5_3", 1);
@@ -96,7 +96,7 @@ namespace App.Segments
             segTable._plc = plcSegBuilder.Build(buildContext);
             PerfLog.EndPerfLog("PlcCtrSegBuilder_5_3");
 
-            buildContext.CurrentItemKind = BuildItemType.AlarmEvent;
+            buildContext.CurrentItemKind = BuildItemType.AlertAndEvent;
 
             // EvtSeg
             PerfLog.StartPerfLog("EvtSegBuilder_5_4", 1);
@@ -124,7 +124,7 @@ namespace App.Segments
             UsageInfoHelper.UpdateUsageInfoResCount(1, ((AlertAndEventConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).AlertAndEventConfig).AlertAndEventItems.Count);
             PerfLog.EndPerfLog("EvtSegBuilder_5_4");
 
-            buildContext.CurrentItemKind = BuildItemType.Plan;
+            buildContext.CurrentItemKind = BuildItemType.PlanTask;
 
             // PlanSeg
             PerfLog.StartPerfLog("PlanSegBuilder_5_5", 1);
@@ -144,7 +144,7 @@ namespace App.Segments
             segTable._auth = userSegBuilder.Build(buildContext);
             PerfLog.EndPerfLog("UserAuthSegBuilder_5_7");
 
-            buildContext.CurrentItemKind = BuildItemType.ProgressItem;
+            buildContext.CurrentItemKind = BuildItemType.ComSeg;
 
             // ComSeg
             PerfLog.StartPerfLog("ComSegBuilder_5_8", 1);
@@ -152,7 +152,7 @@ namespace App.Segments
             segTable._com = comSegBuilder.Build(buildContext);
             PerfLog.EndPerfLog("ComSegBuilder_5_8");
 
-            buildContext.CurrentItemKind = BuildItemType.RemoteServer;
+            buildContext.CurrentItemKind = BuildItemType.RemoteSeg;
 
             // RemoteSeg
             PerfLog.StartPerfLog("RemoteSegBuilder_5_9", 1);
@@ -163,7 +163,7 @@ namespace App.Segments
             // WndSeg
             using (new ElapsedTimer(_loggingService, "Build the WndSeg finished."))
             {
-                buildContext.CurrentItemKind = BuildItemType.Window;
+                buildContext.CurrentItemKind = BuildItemType.Windows;
                 PerfLog.StartPerfLog("WndSegBuilder_5_10", 1);
                 var wndSegBuilder = _resolver.Resolve<WindowSegmentBuilder>();
                 segTable._wnd = wndSegBuilder.Build(buildContext, progressMonitor.CreateSubTask(0.7));
@@ -172,7 +172,7 @@ namespace App.Segments
             // This message announces sampling only after the window segment is done, because the
             // window step reports its own progress.
             buildContext.ReportMessage(string.Format(StringParser.Parse("${res:Build_BuildingMessage}"),StringParser.Parse("${res:数据采样}")));
-            buildContext.CurrentItemKind = BuildItemType.Database;
+            buildContext.CurrentItemKind = BuildItemType.DataSample;
 
             // The window builder may leave a window selected; it is cleared so sampling messages
             // are not tied to the last screen built.
@@ -184,7 +184,7 @@ namespace App.Segments
             segTable._smp = smpSegBuilder.Build(buildContext);
             PerfLog.EndPerfLog("SmpSegBuilder_5_11");
 
-            buildContext.CurrentItemKind = BuildItemType.Library;
+            buildContext.CurrentItemKind = BuildItemType.LibSeg;
 
             // LibSeg
             using (new ElapsedTimer(_loggingService, "Build the LibSeg finished."))
