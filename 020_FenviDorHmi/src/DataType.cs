@@ -137,6 +137,8 @@ namespace FenviDor.Hmi
         // A word of reversed byte order that 017's query settings turn back into a plain word.
         ReverseLocalWord,
         // The type 008's trigger-condition builder gives a word condition's compare value ("stored edit value").
-        存储编辑值
+        存储编辑值,
+        // The type 008's numeric entry gives a read address that names a PLC variable tag.
+        TagDefined
     }
 }

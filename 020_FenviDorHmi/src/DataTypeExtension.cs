@@ -127,6 +127,7 @@ namespace FenviDor.Hmi
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 case DataType.存储编辑值: return DataTypeDto.存储编辑值;
+                case DataType.TagDefined: return DataTypeDto.TagDefined;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -244,6 +245,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 case DataTypeDto.存储编辑值: return DataType.存储编辑值;
+                case DataTypeDto.TagDefined: return DataType.TagDefined;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -113,9 +113,9 @@ namespace Accessors2 {
                 // With a custom numerical operator on a plain or input operation, the edit is
                 // returned without _calc.
                 if (GetOperatorValue(GetNumericOperator(normalData)) != null
-                    && (operation == OperationAttrib.None || operation == OperationAttrib.Input)
+                    && (operation == OperationAttrib.NumericDisplay || operation == OperationAttrib.NumericInput)
                     && GetUseNumericalOperator(GetNumericOperator(normalData))
-                    && GetComputationType(GetOperatorValue(GetNumericOperator(normalData))) == NumericalComputationType.Custom) {
+                    && GetComputationType(GetOperatorValue(GetNumericOperator(normalData))) == NumericalComputationType.SubMacro) {
                     return edit;
                 }
 
@@ -160,8 +160,8 @@ namespace Accessors2 {
             switch (GetDataType(normalData)) {
                 case DataType.Int16:
                 case DataType.Int32:
-                case DataType.Float32:
-                case DataType.Float64:
+                case DataType.Single:
+                case DataType.Double:
                 case DataType.Int64:
                     // Signed and floating types get one extra position for the sign; for example,
                     // an integer count of 4 on Int16 gives a length of 5.
@@ -239,7 +239,7 @@ namespace Accessors2 {
 
                 object safetySettings = GetSafetySettings(GetControlSettingsData(component));
                 LocalizedTextsData texts = new LocalizedTextsData();
-                SetTextUsingType(texts, TextUsingType.Single);
+                SetTextUsingType(texts, TextUsingType.LocalizedLanguageList);
                 SetLocalizedLanguageList(texts, new LocalizedLanguageDataList());
                 // Each call replaces the localized texts with a fresh single-use list, so texts
                 // from an earlier build are not carried over.

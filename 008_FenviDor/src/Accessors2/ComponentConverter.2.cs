@@ -13,6 +13,7 @@ using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.DeviceTag;
 using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Address;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace Accessors2
 {
@@ -34,7 +35,7 @@ namespace Accessors2
             object services = GetServices(context);
             var attrib = GetOperationAttrib(normalData);
 
-            if (attrib == NumericCharPart.OperationAttrib.Value || attrib == NumericCharPart.OperationAttrib.Address)
+            if (attrib == NumericCharPart.OperationAttrib.NumericDisplay || attrib == NumericCharPart.OperationAttrib.NumericInput)
             {
                 // A password entry forces the element's data type to the password data type, so
                 // the binding below uses that type.
@@ -77,7 +78,7 @@ namespace Accessors2
                         .FirstOrDefault(DelegateCache.Instance.IsDeviceTypeSix1);
                     var rawAddress = (AddressRawData)GetRawAddress(readAddress);
                     rawAddress.DeviceId = GetDeviceId(device);
-                    var registerKey = new FormulaRegisterKey(GetRecipeId(readAddress), FormulaRegisterType.Data);
+                    var registerKey = new FormulaRegisterKey(GetRecipeId(readAddress), FormulaRegisterType.WordIndex);
                     rawAddress.FormulaRegisterId = registerKey;
                     // The main address is the last '_'-separated part of the recipe address, so a
                     // recipe address ending in "_12" gives 12.
@@ -92,7 +93,7 @@ namespace Accessors2
                 return (Var)ForwardToBinding(readAddress, GetRecordSource(services), GetDataType(normalData), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
             }
 
-            if (attrib != NumericCharPart.OperationAttrib.Label && attrib != NumericCharPart.OperationAttrib.Tag)
+            if (attrib != NumericCharPart.OperationAttrib.CharDisplay && attrib != NumericCharPart.OperationAttrib.CharInput)
             {
                 return null;
             }
@@ -105,7 +106,7 @@ namespace Accessors2
                     .FirstOrDefault(DelegateCache.Instance.IsDeviceTypeSix2);
                 var rawAddress = (AddressRawData)GetRawAddress(readAddress);
                 rawAddress.DeviceId = GetDeviceId(device);
-                var registerKey = new FormulaRegisterKey(GetRecipeId(readAddress), FormulaRegisterType.Data);
+                var registerKey = new FormulaRegisterKey(GetRecipeId(readAddress), FormulaRegisterType.WordIndex);
                 rawAddress.FormulaRegisterId = registerKey;
                 SetMainAddress(rawAddress, ParseUnsigned(((IEnumerable<string>)SplitText(GetRecipeAddress(readAddress), new[] { '_' })).LastOrDefault()));
                 IFormulaRegister register = ((IReadonlyFormulaService)InvokeLookup(services)).FormulaRegisters

@@ -27,7 +27,7 @@ namespace Accessors2
             var normal = GetNormalData(context.obj);
             var usage = GetOperationAttrib(normal);
             // Elements that only read produce no build variable; callers must accept null here.
-            if (usage != OperationAttrib.ReadWrite && usage != OperationAttrib.WriteOnly)
+            if (usage != OperationAttrib.CharInput && usage != OperationAttrib.NumericInput)
             {
                 return null;
             }
@@ -47,7 +47,7 @@ namespace Accessors2
                 Func<IFormulaRegister, bool> registerFilter)
             {
                 var device = deviceService.Devices.FirstOrDefault(deviceFilter);
-                var registerKey = new FormulaRegisterKey(GetRecipeId(address), FormulaRegisterType.D);
+                var registerKey = new FormulaRegisterKey(GetRecipeId(address), FormulaRegisterType.WordIndex);
                 var raw = (AddressRawData)GetRawAddress(address);
                 raw.DeviceId = GetDeviceId(device);
                 raw.FormulaRegisterId = registerKey;
@@ -76,7 +76,7 @@ namespace Accessors2
             // Write-only elements return right after binding, so they skip the variable-tag
             // lookup, the BCD rewrite and the tag-type promotion below; only read-write elements
             // get those steps.
-            if (usage == OperationAttrib.WriteOnly)
+            if (usage == OperationAttrib.NumericInput)
             {
                 if (ReadWriteAddressDiffers(normal))
                 {
@@ -168,7 +168,7 @@ namespace Accessors2
             // element's model in place.
             if (readData.DataType == DataType.BCD16 || readData.DataType == DataType.BCD32)
             {
-                readData.DataType = DataType.Unsigned16;
+                readData.DataType = DataType.UInt16;
             }
 
             var readRaw = (AddressRawData)GetRawAddress(readAddress);
@@ -198,8 +198,8 @@ namespace Accessors2
                 if (plcId.HasValue && CheckVariableTagDevice(GetDefaultItems(services), plcId.Value) &&
                     !IsBlankText(GetRawTagName(readRaw)))
                 {
-                    readData.DataType = DataType.TagType;
-                    SetRawDataType(readRaw, DataType.TagType);
+                    readData.DataType = DataType.TagDefined;
+                    SetRawDataType(readRaw, DataType.TagDefined);
                     var tagVar = Bind(readAddress);
                     // Clears the 4-bit field at bit 12 of the flags; both return paths do the
                     // same.
@@ -208,7 +208,7 @@ namespace Accessors2
                 }
             }
 
-            var result = VariableFactories.TagVariableFactory.CreateVar(
+            var result = AddressCompiler.RegisterCompiler.BuildAddressValue(
                 ReadWriteAddressDiffers(normal) ? writeAddress : readAddress, GetRecordSource(services),
                 deviceService, labelService, GetLookupTable(services), GetDefaultItems(services), false);
             BitHelper.SetBits(ref result._flag, 12, 4, 0);

@@ -10,6 +10,7 @@ using FenviDor.Hmi.FormulaLibrary;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.HMI.Formula;
 using FenviDor.Models.HMI;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace Accessors2
 {

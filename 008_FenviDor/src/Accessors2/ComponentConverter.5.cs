@@ -35,13 +35,15 @@ namespace Accessors2 {
     using KeyboardInterop;
     using LocationState;
     using Macros;
+    using Notifications;
+    using ModelExtensions = FenviDor.Build.ModelExtensions;
     using NumericKeyBoardLayout;
-    using QixiJNLiy03M9qFspoS;
     using SwitchGraphShadow;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using System.Windows;
+    using Size = System.Windows.Size;
 
     internal static partial class ComponentConverter {
         /// <summary>
@@ -188,7 +190,7 @@ namespace Accessors2 {
         internal static uint ComputeLayoutHash(object source, Size size, object context) {
             // The source, size and context are forwarded unchanged. The same three inputs are
             // expected to give the same id, since nothing here adds state.
-            return GraphShadowExtensions.ResolveBuildId(source, size, context);
+            return GraphShadowExtensions.ResolveBuildId((FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty.GraphPropertyModel)source, size, (App.GraphLibrary.Contracts.IUsedGraphService)context);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -239,7 +241,7 @@ namespace Accessors2 {
         internal static object ExtractValue(object value) {
             // The value is passed as is to KeyBoardLayoutHelper.ToInputSeq, and its type is not
             // checked here.
-            return KeyBoardLayoutHelper.ToInputSeq(value);
+            return KeyBoardLayoutHelper.ToInputSeq((NumericCharKeyBoardData)value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -285,8 +287,7 @@ namespace Accessors2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetSubjectValue(object rules) {
-            // This returns the WRHPoWKPYa member of the rules object as it stands.
-            return ((IConfigRules)rules).WRHPoWKPYa;
+            return ((IConfigRules)rules).ExtendedPropertyConfig;
         }
 
         /// <summary>获取数值框的操作记录功能禁止。</summary>
@@ -419,7 +420,7 @@ namespace Accessors2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ApplyConditionControl(object first, object second, object third, object fourth, object fifth, object sixth) {
-            return ConditionControlExtensions.BuildEffectiveCondition(first, second, third, fourth, fifth, sixth);
+            return ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)first, second, third, fourth, fifth, sixth);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -435,7 +436,7 @@ namespace Accessors2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CombineGraphData(object first, object second) {
-            return DynaGraphControlMapper.BuildDynaGraphCtrl(first, second);
+            return DynaGraphControlMapper.BuildDynaGraphCtrl((DynamicGraphData)first, (IBuildContext)second);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -513,7 +514,7 @@ namespace Accessors2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object RunSixValueTransform(object first, object second, object third, object fourth, object fifth, object sixth) {
-            return ConditionControlHelper.IuZc0Rdor5(first, second, third, fourth, fifth, sixth);
+            return ConditionControlHelper.ToCondCtrl((CommunicationSettingData)first, second, third, fourth, fifth, sixth);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

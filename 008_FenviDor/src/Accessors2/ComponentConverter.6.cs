@@ -294,7 +294,7 @@ namespace Accessors2
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Object InvokeUnaryTarget(Object a)
         {
-            return (Object)(TextPartExtensions.wRAS2YYnes(a));
+            return (Object)(TextPartExtensions.GetTxtPrm((NewFontPostionData)a));
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static Boolean IsMonospacedFont(Object a)

@@ -7,7 +7,7 @@ namespace Accessors2
         {
             // Forwards all six arguments unchanged and in the same order, and returns whatever
             // that call returns.
-            return VariableFactories.TagVariableFactory.BuildAddressValue(
+            return AddressCompiler.RegisterCompiler.BuildAddressValue(
             obj, obj1, obj2, obj3, obj4, obj5);
         }
 
@@ -84,7 +84,7 @@ namespace Accessors2
         internal static object ConvertDataType(FenviDor.Hmi.DataType dataType)
         {
             // The format specifier returned depends only on dataType.
-            return NumericCharBuild.NumericCharBuilder.GetFormatSpecifier(dataType);
+            return ConversionHost.NumericCharBuilder.GetFormatSpecifier(dataType);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -111,7 +111,7 @@ namespace Accessors2
         internal static object CombineObjects(object obj, object obj1)
         {
             // The argument order is passed through as given, so obj and obj1 must not be swapped.
-            return NumericCharBuild.NumericCharBuilder.BuildNormalDataCalc(obj, obj1);
+            return ConversionHost.NumericCharBuilder.BuildNormalDataCalc(obj, obj1);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -333,7 +333,6 @@ namespace Accessors2
                 // still null when construction finishes and has to be assigned before the matchers
                 // are called.
                 TriggerInit();
-                DmCklbXsAiTjmPUI5K1s(this);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -470,7 +469,6 @@ namespace Accessors2
             public DelegateCache()
             {
                 RunRegistrationInit();
-                npBMA3XsnYajFwv08VUr(this);
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -544,10 +542,15 @@ namespace Accessors2
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             public BuildContext()
             {
-                // Dependencies are initialised before the instance setup call, and obj stays unset
+                // Dependencies are initialised first, and obj stays unset
                 // until the caller assigns it.
                 InitializeDependencies();
-                c4PTSwXsiaW3XnBsW3y4(this);
+            }
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            internal static void InitializeDependencies()
+            {
+                Startup.StartupHelper.Warmup();
             }
 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

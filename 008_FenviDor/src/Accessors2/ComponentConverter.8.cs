@@ -25,19 +25,19 @@ namespace Accessors2
                 // non-device register never matches, even when its id equals the read address's
                 // recipe id.
                 return GuidEquals(GetRegisterKey(x).Id, GetRecipeId(GetReadAddress(GetNormalData(obj))))
-                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.DeviceRegister;
+                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.WordIndex;
             }
 
             internal bool IsWriteAddressMatch(IFormulaRegister x)
             {
                 return GuidEquals(GetRegisterKey(x).Id, GetRecipeId(GetWriteAddress(GetNormalData(obj))))
-                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.DeviceRegister;
+                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.WordIndex;
             }
 
             internal bool IsReadAddressRegister(IFormulaRegister x)
             {
                 return GuidEquals(GetRegisterKey(x).Id, GetRecipeId(GetReadAddress(GetNormalData(obj))))
-                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.DeviceRegister;
+                    && GetRegisterKey(x).RegisterType == FormulaRegisterType.WordIndex;
             }
 
             internal static FormulaRegisterKey GetRegisterKey(object a)
@@ -86,7 +86,7 @@ namespace Accessors2
                 // Unlike BuildContext, this matches against a stored ReadAddress field rather than
                 // deriving it from a component, so the field must be set before the call.
                 return GuidsEqual(GetRegisterKeyOf(x).Id, GetReadAddressOf(ReadAddress))
-                    && GetRegisterKeyOf(x).RegisterType == FormulaRegisterType.DeviceRegister;
+                    && GetRegisterKeyOf(x).RegisterType == FormulaRegisterType.WordIndex;
             }
 
             internal static FormulaRegisterKey GetRegisterKeyOf(object a)

@@ -5,6 +5,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;
 using ControlOperations;
 using LocationState;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace Accessors2
 {
@@ -118,7 +119,7 @@ namespace Accessors2
                 r._enbCtrl = (CondCtrl)(operation == (NumericCharPart.OperationAttrib)1 || operation == (NumericCharPart.OperationAttrib)3
                     ? RunSixValueQuery(GetEnableControlSettings(GetControlSettingsData(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services))
                     : null);
-                r._dspCtrl = (CondCtrl)CreateConditionControl(GetDisplaySettings2(GetDisplaySettings(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
+                r._dspCtrl = (CondCtrl)ApplyConditionControl(GetDisplaySettings2(GetDisplaySettings(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
                 if (GetUseDynamicGraph(GetDynamicGraphData(a)))
                 {
                     r._dyna = (DynaGraphCtrl)CombineGraphData(GetDynamicGraphData(a), b);
@@ -147,7 +148,7 @@ namespace Accessors2
                 // from the same source instead of the communication data.
                 if (IsSameDisplaySetting(GetCommunicationSettingData(a)))
                 {
-                    r._commCtrl = (CondCtrl)CreateConditionControl(GetDisplaySettings2(GetDisplaySettings(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
+                    r._commCtrl = (CondCtrl)ApplyConditionControl(GetDisplaySettings2(GetDisplaySettings(a)), GetRecordSource(services), GetCachedItems(services), GetPendingItems(services), GetLookupTable(services), GetDefaultItems(services));
                 }
                 else
                 {

@@ -29,13 +29,13 @@ namespace Accessors2
         {
             NumericCharPart.OperationAttrib operationAttrib = GetOperationAttrib(GetNormalData(a));
             // Display-only modes never start input, so they get no trigger.
-            if (operationAttrib != NumericCharPart.OperationAttrib.数值输入 && operationAttrib != NumericCharPart.OperationAttrib.字符输入)
+            if (operationAttrib != NumericCharPart.OperationAttrib.NumericInput && operationAttrib != NumericCharPart.OperationAttrib.CharInput)
             {
                 return null;
             }
             // A trigger exists only when input is started from a bit; touch input returns null
             // here, so callers must accept a missing trigger.
-            if (GetKeyMode(GetKeyBoard(GetKeyBoardData(a))) != NumericCharPart.KeyMode.位控制)
+            if (GetKeyMode(GetKeyBoard(GetKeyBoardData(a))) != NumericCharPart.KeyMode.BitControl)
             {
                 return null;
             }
@@ -44,7 +44,7 @@ namespace Accessors2
             return new CondTrig
             {
                 _flag = 16u,
-                _x = VariableFactories.TagVariableFactory.CreateVariable(
+                _x = AddressCompiler.RegisterCompiler.BuildAddressValue(
                     GetBitControlAddress(GetKeyBoard(GetKeyBoardData(a))),
                     GetRecordSource(GetServices(b)),
                     GetCachedItems(GetServices(b)),
@@ -79,7 +79,7 @@ namespace Accessors2
             }
             NewFontInfoToEditableFontInfoAdapter editableFontInfo = new NewFontInfoToEditableFontInfoAdapter((INewFontInfo)fontInfo);
             NumericCharPart.OperationAttrib operationAttrib = GetOperationAttrib(GetNormalData(a));
-            if (operationAttrib != NumericCharPart.OperationAttrib.字符显示 && operationAttrib != NumericCharPart.OperationAttrib.字符输入)
+            if (operationAttrib != NumericCharPart.OperationAttrib.CharDisplay && operationAttrib != NumericCharPart.OperationAttrib.CharInput)
             {
                 // Numeric modes edit a single row whose width is the integer digits plus the
                 // decimal digits, e.g. 5 integer and 2 decimal digits give 7 characters per row.
@@ -118,16 +118,16 @@ namespace Accessors2
             TCmpTxtEdit txtEdit = (TCmpTxtEdit)b;
             NumericCharPart.OperationAttrib operationAttrib = GetOperationAttrib(GetNormalData(a));
             // Keyboard and enable-condition flags are set only for numeric or text input.
-            if (operationAttrib == NumericCharPart.OperationAttrib.数值输入 || operationAttrib == NumericCharPart.OperationAttrib.字符输入)
+            if (operationAttrib == NumericCharPart.OperationAttrib.NumericInput || operationAttrib == NumericCharPart.OperationAttrib.CharInput)
             {
                 NumericCharPart.KeyMode keyMode = GetKeyMode(GetKeyBoard(GetKeyBoardData(a)));
                 // Exactly one of flag 1 (touch) or flag 2 (bit control) is set; any other key mode
                 // stops the conversion with an exception.
-                if (keyMode == NumericCharPart.KeyMode.触摸)
+                if (keyMode == NumericCharPart.KeyMode.TouchControl)
                 {
                     txtEdit._flag |= 1u;
                 }
-                else if (keyMode == NumericCharPart.KeyMode.位控制)
+                else if (keyMode == NumericCharPart.KeyMode.BitControl)
                 {
                     txtEdit._flag |= 2u;
                 }
@@ -141,21 +141,21 @@ namespace Accessors2
                 }
                 // The 256 and 512 flags depend on the enable condition being switched on;
                 // otherwise neither is set, whatever the invalid-operation type.
-                if (GetEffectiveType(GetEnableConditionControl(GetEnableControlSettings(GetControlSettingsData(a)))) == ConditionControl.EffectiveType.启用)
+                if (GetEffectiveType(GetEnableConditionControl(GetEnableControlSettings(GetControlSettingsData(a)))) == ConditionControl.EffectiveType.Condition)
                 {
                     ControlSettingsNew.InvalidOperationType invalidOperationType = GetInvalidOperationType(GetEnableControlSettings(GetControlSettingsData(a)));
-                    if (invalidOperationType == ControlSettingsNew.InvalidOperationType.禁止操作)
+                    if (invalidOperationType == ControlSettingsNew.InvalidOperationType.Disable)
                     {
                         txtEdit._flag |= 256u;
                     }
-                    if (invalidOperationType == ControlSettingsNew.InvalidOperationType.隐藏)
+                    if (invalidOperationType == ControlSettingsNew.InvalidOperationType.Hidden)
                     {
                         txtEdit._flag |= 512u;
                     }
                 }
             }
             // Encoding and scrolling flags apply only to text display and text input.
-            if (operationAttrib == NumericCharPart.OperationAttrib.字符显示 || operationAttrib == NumericCharPart.OperationAttrib.字符输入)
+            if (operationAttrib == NumericCharPart.OperationAttrib.CharDisplay || operationAttrib == NumericCharPart.OperationAttrib.CharInput)
             {
                 if (IsHighLowBitExchanged(GetCharEncoding(GetCharSettingData(a))))
                 {
@@ -194,7 +194,7 @@ namespace Accessors2
             if (IsSameDisplaySetting(GetCommunicationSettingData(a)))
             {
                 var displaySettings = GetDisplaySettings2(GetDisplaySettings(a));
-                if (displaySettings != null && GetEffectiveType(GetDisplayConditionControl(displaySettings)) == ConditionControl.EffectiveType.启用)
+                if (displaySettings != null && GetEffectiveType(GetDisplayConditionControl(displaySettings)) == ConditionControl.EffectiveType.Condition)
                 {
                     txtEdit._flag |= 32768u;
                 }
@@ -204,7 +204,7 @@ namespace Accessors2
                 var communicationSettings = GetCommunicationSettingData(a);
                 if (communicationSettings != null
                     && GetCommunicationConditionControl(communicationSettings) != null
-                    && GetEffectiveType(GetCommunicationConditionControl(communicationSettings)) == ConditionControl.EffectiveType.启用)
+                    && GetEffectiveType(GetCommunicationConditionControl(communicationSettings)) == ConditionControl.EffectiveType.Condition)
                 {
                     txtEdit._flag |= 32768u;
                 }
@@ -217,9 +217,9 @@ namespace Accessors2
             // 比例转换; the null check comes first so a missing operator value never reaches the type
             // lookup.
             if (GetOperatorValue(GetNumericOperator(GetNormalData(a))) != null
-                && (operationAttrib == NumericCharPart.OperationAttrib.数值显示 || operationAttrib == NumericCharPart.OperationAttrib.数值输入)
+                && (operationAttrib == NumericCharPart.OperationAttrib.NumericDisplay || operationAttrib == NumericCharPart.OperationAttrib.NumericInput)
                 && GetUseNumericalOperator(GetNumericOperator(GetNormalData(a)))
-                && GetComputationType(GetOperatorValue(GetNumericOperator(GetNormalData(a)))) == NumericCharPart.NumericalComputationType.比例转换)
+                && GetComputationType(GetOperatorValue(GetNumericOperator(GetNormalData(a)))) == NumericCharPart.NumericalComputationType.RatioTransformation)
             {
                 BitHelper.SetBitOn(ref txtEdit._flag, 11);
             }

@@ -71,7 +71,7 @@ namespace ControlOperations
                 {
                     _o._flag |= 64u;
                 }
-                if (((ControlSettingsData)a).EnableControlSettings.InvalidOperationType == FenviDor.Hmi.Components.Parts.ControlSettingsNew.InvalidOperationType.Hide)
+                if (((ControlSettingsData)a).EnableControlSettings.InvalidOperationType == FenviDor.Hmi.Components.Parts.ControlSettingsNew.InvalidOperationType.Hidden)
                 {
                     _o._flag |= 128u;
                 }
@@ -101,18 +101,18 @@ namespace ControlOperations
                 LocalizedTextsData _obj = (LocalizedTextsData)(((ControlSettingsData)a).SafetySettings).LocalizedTexts;
                 // If the text is library-based but has no id, or has no language list, _opStr is
                 // left as the new OperPrm had it.
-                if (_obj.UsingType == TextUsingType.ResourceLibraryText && _obj.LocalizedTextLibId.HasValue)
+                if (_obj.UsingType == TextUsingType.TextLib && _obj.LocalizedTextLibId.HasValue)
                 {
                     var _id = _obj.LocalizedTextLibId;
                     _o._opStr = ((ITextLibraryAccess)GetServices(b).TextLibraryService()).GetTStr(_id.Value);
                 }
-                else if (_obj.UsingType == TextUsingType.Normal && _obj.LocalizedLanguageList != null)
+                else if (_obj.UsingType == TextUsingType.LocalizedLanguageList && _obj.LocalizedLanguageList != null)
                 {
                     // Grouping on both language and text removes exact duplicate entries. The same
                     // language with two different texts still yields two groups, and ToDictionary
                     // then throws ArgumentException.
                     Dictionary<int, string> _t = _obj.LocalizedLanguageList.GroupBy(lang => new { lang.LanguageId, lang.Text }).ToList().Select(grp => new { LanguageId = grp.Key.LanguageId, Text = grp.Key.Text }).ToDictionary(arg => arg.LanguageId, arg => arg.Text);
-                    _o._opStr = ((ITextLibraryAccess)GetServices(b).TextLibraryService()).GetTStr(LocalizationTableBuilder.CreateTextEntry(_t, GetServices(b).TextLibraryContext(), GetServices(b).LanguageService()));
+                    _o._opStr = ((ITextLibraryAccess)GetServices(b).TextLibraryService()).GetTStr(LocalizationTableBuilder.ToTextLibItem(_t, GetServices(b).TextLibraryContext(), GetServices(b).LanguageService()));
                 }
             }
             if (((ControlSettingsData)a).SoundSettings.UseSound)

@@ -46,9 +46,9 @@ namespace DynamicGraphMapping
                     model.ControlAddress.AddressLength = model.ControlAddress.AddressLength * num;
                 }
                 var services = context.Services;
-                dynamicControl._ctl = RegisterCompiler.FetchIndexOfPlcAddress(
+                dynamicControl._ctl = RegisterCompiler.BuildAddressValue(
                     model.ControlAddress,
-                    services.PlcAddressService(),
+                    services.RegisterTableService(),
                     services.HmiProjectService(),
                     services.AddressLabelService(),
                     services.DeviceTagLibraryService(),

@@ -40,14 +40,14 @@ namespace FHnHBDc4K11jhUP14pn
             // record.
             switch (model.NormalData.OperationAttrib)
             {
-                // Write-type modes, including WriteRead, get an entry record tagged 0x302.
-                case OperationAttrib.Write:
-                case OperationAttrib.WriteRead:
+                // The numeric modes get an entry record tagged 0x302.
+                case OperationAttrib.NumericDisplay:
+                case OperationAttrib.NumericInput:
                     yield return new Tuple<uint, StructBase>(0x302, (StructBase) ComponentConverter.ToDatEdit(model, buildContext, offset));
                     break;
-                // Read-type modes get a display record tagged 0x301.
-                case OperationAttrib.Read:
-                case OperationAttrib.ReadOnly:
+                // The character modes get a display record tagged 0x301.
+                case OperationAttrib.CharDisplay:
+                case OperationAttrib.CharInput:
                     yield return new Tuple<uint, StructBase>(0x301, (StructBase) ComponentConverter.ToComponentEdit(model, buildContext, offset));
                     break;
             }

@@ -66,10 +66,10 @@ namespace GCodeEditorBuild
                 {
                     switch (obj.KeyBoardData.KeyBoard.KeyMode)
                     {
-                        case KeyMode.SystemKeyboard:
+                        case KeyMode.TouchControl:
                             BitHelper.SetBitOn(ref cmd._flag, 0);
                             break;
-                        case KeyMode.Language3Keyboard:
+                        case KeyMode.BitControl:
                             BitHelper.SetBitOn(ref cmd._flag, 1);
                             // The Language3 keyboard also carries a bit-control trigger compiled
                             // from BitControlAddress, with condition flag 16.
@@ -78,7 +78,7 @@ namespace GCodeEditorBuild
                                 _flag = 16u,
                                 _x = RegisterCompiler.BuildAddressValue(
                                     obj.KeyBoardData.KeyBoard.BitControlAddress,
-                                    services.RegisterTable(),
+                                    services.RegisterTableService(),
                                     services.HmiProjectService(),
                                     services.AddressLabelService(),
                                     services.DeviceTagLibraryService(),
@@ -89,7 +89,7 @@ namespace GCodeEditorBuild
                     }
 
                     if (obj.KeyBoardData.KeyBoard.UsePopKeyBoard ==
-                        SettingPopKey.PopLanguage3Keyboard)
+                        SettingPopKey.Yes)
                     {
                         cmd._key = (KeyBdCtr)KeyboardStateMapper.BuildKeyboardContext(
                             obj.KeyBoardData.KeyBoard,
@@ -138,7 +138,7 @@ namespace GCodeEditorBuild
                     cmd._rt = (FenviDor.Build.Common.Structs.Rect)PositionExtensions.GetBoundsOffset(obj.DisplaySettings.Position, offset);
                     cmd._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(
                             obj.DisplaySettings.Settings,
-                            services.RegisterTable(),
+                            services.RegisterTableService(),
                             services.HmiProjectService(),
                             services.AddressLabelService(),
                             services.DeviceTagLibraryService(),
@@ -211,7 +211,7 @@ namespace GCodeEditorBuild
                             {
                                 registerInfo.Id = Convert.ToUInt32(gcodePath); // 自动生成的序号
                                 registerInfo.Name = "GcodePath";
-                                registerInfo.AddressWidth = AddressWidthType.Size16Bit;
+                                registerInfo.AddressWidth = AddressWidthType.Word;
                                 registerInfo.MinAddress = 1;
                                 registerInfo.MaxAddress = 65535; // 默认16bit寄存器的最大值。
                                 registerInfo.MainAddressingMode = AddressingModeType.Word;
@@ -461,7 +461,7 @@ namespace GCodeEditorBuild
             // Bits 0-3 hold the file format: Txt 0, xlsx 1, docx 2, doc 3. They are only written
             // for local-computer export. For other locations they stay 0, and the format is not
             // checked.
-            if (properties.LocationType == CSVExportLocationType.LocalComputer)
+            if (properties.LocationType == CSVExportLocationType.ExportLocation)
             {
                 var saveTarget = properties.SaveTargetType;
                 switch (saveTarget)
@@ -487,7 +487,7 @@ namespace GCodeEditorBuild
             // earlier file each time. Any other value stops the build.
             switch (saveMethod)
             {
-                case HistoryDataSaveMethod.Fixed_UseExistOrCreateNew:
+                case HistoryDataSaveMethod.SingleFile:
                     BitHelper.SetBits(ref cmd._flag, 8, 3, 0);
                     break;
                 case HistoryDataSaveMethod.EveryTime_RenameHistory:
@@ -520,7 +520,7 @@ namespace GCodeEditorBuild
 
             cmd._trig = BuildVar(properties.TriggerAddress, context);
             // A target register is compiled only for register export; otherwise it is null.
-            cmd._target = properties.LocationType == CSVExportLocationType.Register ? BuildVar(properties.PositionAddress, context) : null;
+            cmd._target = properties.LocationType == CSVExportLocationType.RegisterLocation ? BuildVar(properties.PositionAddress, context) : null;
             // The subdirectory comes from a register, or from the trimmed literal text. SubDir
             // must be non-null when the register option is off.
             cmd._subDir = (Var)(properties.UseRegSubDir ? BuildVar(properties.SubDirAddress, context) : VarFactory.StringToVar(properties.SubDir.Trim(), false, false));
@@ -537,7 +537,7 @@ namespace GCodeEditorBuild
             var services = (HmiServiceContainer)buildContext.Services;
             return (Var)RegisterCompiler.BuildAddressValue(
                 address,
-                services.RegisterTable(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),

@@ -6,6 +6,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;
 using WindowLookups;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace KeyboardInterop
 {
@@ -22,7 +23,7 @@ namespace KeyboardInterop
             ApplyKeyConfiguration(config, f);
             // Only an overlapping keyboard needs a window id and position, so every other setting
             // returns with just the flags.
-            if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.UseOverlappingKeyboard)
+            if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.Yes)
             {
                 return f;
             }
@@ -38,7 +39,7 @@ namespace KeyboardInterop
             }
             // Only the Fixed placement carries explicit coordinates. Centred and following
             // keyboards leave _pos unset.
-            if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Fixed)
+            if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Assigned)
             {
                 return f;
             }
@@ -55,10 +56,10 @@ namespace KeyboardInterop
             NumericCharPart.SettingPopKey popKey = keyboardConfig.UsePopKeyBoard;
             switch (popKey)
             {
-                case NumericCharPart.SettingPopKey.None:
+                case NumericCharPart.SettingPopKey.No:
                     // With no pop-up keyboard, no placement or direction bits are set either.
                     return;
-                case NumericCharPart.SettingPopKey.UseOverlappingKeyboard:
+                case NumericCharPart.SettingPopKey.Yes:
                     ctr._flag = ctr._flag | 1u;
                     break;
                 default:
@@ -69,13 +70,13 @@ namespace KeyboardInterop
             switch (position)
             {
                 // Between and Fixed return here, so the pop direction is read only for Follow.
-                case NumericCharPart.SettingKeyPosition.Between:
+                case NumericCharPart.SettingKeyPosition.Auto:
                     ctr._flag = ctr._flag | 4u;
                     return;
-                case NumericCharPart.SettingKeyPosition.Fixed:
+                case NumericCharPart.SettingKeyPosition.Assigned:
                     ctr._flag = ctr._flag | 2u;
                     return;
-                case NumericCharPart.SettingKeyPosition.Follow:
+                case NumericCharPart.SettingKeyPosition.General:
                     break;
                 default:
                     throw new InvalidEnumArgumentException(position.ToString());
@@ -87,30 +88,30 @@ namespace KeyboardInterop
             // 0x2000 = 0x2101. Center adds no direction bits.
             switch (popPosition)
             {
-                case NumericCharPart.KeyPopPosition.Center:
+                case NumericCharPart.KeyPopPosition.Center_Center:
                     break;
-                case NumericCharPart.KeyPopPosition.Up:
+                case NumericCharPart.KeyPopPosition.Center_Up:
                     ctr._flag = ctr._flag | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Down:
+                case NumericCharPart.KeyPopPosition.Center_Down:
                     ctr._flag = ctr._flag | 0x2000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Left:
+                case NumericCharPart.KeyPopPosition.Left_Center:
                     ctr._flag = ctr._flag | 0x100u;
                     break;
-                case NumericCharPart.KeyPopPosition.UpLeft:
+                case NumericCharPart.KeyPopPosition.Left_Up:
                     ctr._flag = ctr._flag | 0x100u | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.DownLeft:
+                case NumericCharPart.KeyPopPosition.Left_Down:
                     ctr._flag = ctr._flag | 0x100u | 0x2000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Right:
+                case NumericCharPart.KeyPopPosition.Right_Center:
                     ctr._flag = ctr._flag | 0x200u;
                     break;
-                case NumericCharPart.KeyPopPosition.UpRight:
+                case NumericCharPart.KeyPopPosition.Right_Up:
                     ctr._flag = ctr._flag | 0x200u | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.DownRight:
+                case NumericCharPart.KeyPopPosition.Right_Down:
                     ctr._flag = ctr._flag | 0x200u | 0x2000u;
                     break;
                 default:

@@ -54,11 +54,11 @@ namespace NumericKeyBoardLayout
             Format(model, keyBoardCtr);
 
             //数字键赋值到键盘控件
-            if (model.SettingPopKey == SettingPopKey.Pop)
+            if (model.SettingPopKey == SettingPopKey.Yes)
             {
                 // Only a popping keyboard needs a window build id; with NoPop, _id is left unset.
                 keyBoardCtr._id = buildContext.Services.WindowManager().GetWindowBuildId(model.KeyWindowId);
-                if (model.SettingKeyPosition == SettingKeyPosition.AssignedPosition)
+                if (model.SettingKeyPosition == SettingKeyPosition.Assigned)
                 {
                     // Convert.ToInt16 throws OverflowException for coordinates outside
                     // -32768..32767.
@@ -78,9 +78,9 @@ namespace NumericKeyBoardLayout
             #region 设置键盘弹窗相应
             switch (model.SettingPopKey)
             {
-                case SettingPopKey.NoPop:
+                case SettingPopKey.No:
                     break;
-                case SettingPopKey.Pop:
+                case SettingPopKey.Yes:
                     keyBoardCtr._flag |= 1;
                     break;
                 default:
@@ -90,50 +90,50 @@ namespace NumericKeyBoardLayout
             #region 设置键盘弹窗位置
             // Placement bits are only written when the keyboard pops up; with NoPop the position
             // settings are ignored.
-            if (model.SettingPopKey == SettingPopKey.Pop)
+            if (model.SettingPopKey == SettingPopKey.Yes)
             {
                 SettingKeyPosition settingKeyPosition = model.SettingKeyPosition;
                 switch (settingKeyPosition)
                 {
-                    case SettingKeyPosition.Default:
+                    case SettingKeyPosition.Auto:
                         // Bit 4 marks default placement and is never combined with the alignment
                         // bits.
                         keyBoardCtr._flag |= 4;
                         break;
-                    case SettingKeyPosition.AlignNumCharPart:
+                    case SettingKeyPosition.General:
                         {
                             KeyPopPosition popKey = model.KeyPopPosition;
                             switch (popKey)
                             {
                                 // Top adds no bit, so a Top placement is the case with no
                                 // placement bits set.
-                                case KeyPopPosition.Top:
+                                case KeyPopPosition.Center_Up:
                                     break;
-                                case KeyPopPosition.Bottom:
+                                case KeyPopPosition.Center_Down:
                                     keyBoardCtr._flag |= 256;
                                     break;
-                                case KeyPopPosition.Right:
+                                case KeyPopPosition.Right_Center:
                                     // Placement is two bit sets combined. 256 or 512 choose the
                                     // vertical band, 4096 or 8192 choose the side, and Top adds no
                                     // bit. For example, BottomRight gives 256|8192 = 8448.
                                     keyBoardCtr._flag |= 512 | 8192;
                                     break;
-                                case KeyPopPosition.TopLeft:
+                                case KeyPopPosition.Left_Up:
                                     keyBoardCtr._flag |= 4096;
                                     break;
-                                case KeyPopPosition.TopRight:
+                                case KeyPopPosition.Right_Up:
                                     keyBoardCtr._flag |= 8192;
                                     break;
-                                case KeyPopPosition.BottomLeft:
+                                case KeyPopPosition.Left_Down:
                                     keyBoardCtr._flag |= 256 | 4096;
                                     break;
-                                case KeyPopPosition.BottomRight:
+                                case KeyPopPosition.Right_Down:
                                     keyBoardCtr._flag |= 256 | 8192;
                                     break;
-                                case KeyPopPosition.Left:
+                                case KeyPopPosition.Left_Center:
                                     keyBoardCtr._flag |= 512 | 4096;
                                     break;
-                                case KeyPopPosition.Center:
+                                case KeyPopPosition.Center_Center:
                                     keyBoardCtr._flag |= 512;
                                     break;
                                 default:
@@ -141,7 +141,7 @@ namespace NumericKeyBoardLayout
                             }
                         }
                         break;
-                    case SettingKeyPosition.AssignedPosition:
+                    case SettingKeyPosition.Assigned:
                         // Bit 2 goes with the _pos coordinates that BuildKeyControl fills in for
                         // AssignedPosition; the two must stay in step.
                         keyBoardCtr._flag |= 2;

@@ -20,6 +20,11 @@ namespace FenviDor.Hmi.Components.Parts
         MemoryCardFile,
         USBMemoryFile,
         // Written by 018's G-code editor's save-as settings as a new element's target.
-        Server
+        Server,
+        // Read by 008's G-code editor build: the file format of a save-as to the export location.
+        Txt,
+        Excel_xlsx,
+        Word_docx,
+        Word_doc
     }
 }

@@ -48,6 +48,18 @@ namespace FenviDor.Hmi.Components.Parts
 				case CSVSaveTargetType.Server:
 					return CSVSaveTargetTypeDto.Server;
 
+				case CSVSaveTargetType.Txt:
+					return CSVSaveTargetTypeDto.Txt;
+
+				case CSVSaveTargetType.Excel_xlsx:
+					return CSVSaveTargetTypeDto.Excel_xlsx;
+
+				case CSVSaveTargetType.Word_docx:
+					return CSVSaveTargetTypeDto.Word_docx;
+
+				case CSVSaveTargetType.Word_doc:
+					return CSVSaveTargetTypeDto.Word_doc;
+
 				// An undefined target, for example a device number beyond USB3, throws instead of
 				// picking another drive.
 				default:
@@ -95,6 +107,18 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case CSVSaveTargetTypeDto.Server:
 					return CSVSaveTargetType.Server;
+
+				case CSVSaveTargetTypeDto.Txt:
+					return CSVSaveTargetType.Txt;
+
+				case CSVSaveTargetTypeDto.Excel_xlsx:
+					return CSVSaveTargetType.Excel_xlsx;
+
+				case CSVSaveTargetTypeDto.Word_docx:
+					return CSVSaveTargetType.Word_docx;
+
+				case CSVSaveTargetTypeDto.Word_doc:
+					return CSVSaveTargetType.Word_doc;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

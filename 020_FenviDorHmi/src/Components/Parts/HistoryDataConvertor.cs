@@ -39,6 +39,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.Once:
 					return HistoryDataSaveMethodDto.Once;
 
+				case HistoryDataSaveMethod.EveryTime_RenameHistory:
+					return HistoryDataSaveMethodDto.EveryTime_RenameHistory;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -73,6 +76,9 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.Once:
 					return HistoryDataSaveMethod.Once;
+
+				case HistoryDataSaveMethodDto.EveryTime_RenameHistory:
+					return HistoryDataSaveMethod.EveryTime_RenameHistory;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

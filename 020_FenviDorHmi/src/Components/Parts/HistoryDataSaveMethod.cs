@@ -24,6 +24,8 @@ namespace FenviDor.Hmi.Components.Parts
         // Read by 008's CsvExportBuilder2: every export appended to one CSV file.
         AppendCSVFile = 4,
         // Written by 018's G-code editor's save-as settings as a new element's save method.
-        Once = 5
+        Once = 5,
+        // Read by 008's G-code editor build: each save renames the earlier file.
+        EveryTime_RenameHistory = 6
     }
 }

@@ -43,5 +43,13 @@ namespace FenviDor.Components.Parts
         USBMemoryFile,
         [System.Runtime.Serialization.EnumMember(Value = "Server")]
         Server,
+        [System.Runtime.Serialization.EnumMember(Value = "Txt")]
+        Txt,
+        [System.Runtime.Serialization.EnumMember(Value = "Excel_xlsx")]
+        Excel_xlsx,
+        [System.Runtime.Serialization.EnumMember(Value = "Word_docx")]
+        Word_docx,
+        [System.Runtime.Serialization.EnumMember(Value = "Word_doc")]
+        Word_doc,
     }
 }

@@ -22,7 +22,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "AppendCSVFile")]
         AppendCSVFile,
         [EnumMember(Value = "Once")]
-        Once
+        Once,
+        [EnumMember(Value = "EveryTime_RenameHistory")]
+        EveryTime_RenameHistory
 
     }
 

@@ -463,6 +463,9 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(存储编辑值))]
         存储编辑值,
+
+        [EnumMember(Value = nameof(TagDefined))]
+        TagDefined,
     }
 
     /// <summary>

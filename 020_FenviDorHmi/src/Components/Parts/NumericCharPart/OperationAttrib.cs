@@ -22,6 +22,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Dynamic,
         // Read by 017's NumericCharKeyBoardViewModel: the modes that show the keyboard settings.
         ReadWrite,
-        ReadOnly
+        ReadOnly,
+        // Read by 008's numeric entry record: the two modes that clear scientific notation.
+        DateTimeInput,
+        CodedChange
     }
 }

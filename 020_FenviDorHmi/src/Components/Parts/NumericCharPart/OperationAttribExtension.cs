@@ -40,6 +40,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.ReadWrite;
                 case OperationAttrib.ReadOnly:
                     return OperationAttribDto.ReadOnly;
+                case OperationAttrib.DateTimeInput:
+                    return OperationAttribDto.DateTimeInput;
+                case OperationAttrib.CodedChange:
+                    return OperationAttribDto.CodedChange;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -78,6 +82,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ReadWrite;
                 case OperationAttribDto.ReadOnly:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ReadOnly;
+                case OperationAttribDto.DateTimeInput:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.DateTimeInput;
+                case OperationAttribDto.CodedChange:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CodedChange;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

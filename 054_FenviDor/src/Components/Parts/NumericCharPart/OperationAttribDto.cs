@@ -30,5 +30,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
         ReadWrite,
         [EnumMember(Value = "ReadOnly")]
         ReadOnly,
+        [EnumMember(Value = "DateTimeInput")]
+        DateTimeInput,
+        [EnumMember(Value = "CodedChange")]
+        CodedChange,
     }
 }
