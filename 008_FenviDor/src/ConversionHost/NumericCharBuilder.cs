@@ -2,8 +2,7 @@ using System;
 using System.ComponentModel;
 using BuildContexts;
 using Conversion2;
-using DeviceHosting;
-using VariableFactories;
+using BuildServices;
 using Torvoto.Presentation;
 using FenviDor.Build;
 using FenviDor.Build.Common.Structs;
@@ -38,14 +37,14 @@ namespace ConversionHost
             {
                 return null;
             }
-            StudioServiceContainer services = GetServices(context);
+            HmiServiceContainer services = GetServices(context);
             // The device's colour depth and the model's byte order decide how the limit colours
             // are encoded.
-            ILocalDevice device = (ILocalDevice)((IReadonlyDeviceService)services.GetHmiProjectBuilder()).GetLocalDevice();
+            ILocalDevice device = (ILocalDevice)((IReadonlyDeviceService)services.HmiProjectService()).GetLocalDevice();
             AlarmRange range = new AlarmRange();
             range._flag |= GetAlarmFlags(model);
-            range._lower = ConvertNumericCharVar(model.MinValueType, model.DataType, model.MinValueConstant, model.MinValueVariable, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.GetProjectService(), services.GetTagLibraryUpdater());
-            range._upper = ConvertNumericCharVar(model.MaxValueType, model.DataType, model.MaxValueConstant, model.MaxValueVariable, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.GetProjectService(), services.GetTagLibraryUpdater());
+            range._lower = ConvertNumericCharVar(model.MinValueType, model.DataType, model.MinValueConstant, model.MinValueVariable, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            range._upper = ConvertNumericCharVar(model.MaxValueType, model.DataType, model.MaxValueConstant, model.MaxValueVariable, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             // A brush is built only for an enabled limit. A disabled limit keeps its default
             // brush, and its bit stays clear in _flag.
             if (model.IsLowerLowerLimit)
@@ -103,7 +102,7 @@ namespace ConversionHost
         /// <summary>
         /// Returns null when no numerical operator is used, and callers must handle that. Ratio and
         /// zoom fill _prm[0] and _prm[1] (min/max or gain/offset), while logic and offset fill only
-        /// _prm[0]. None returns a record with flags 0 and no parameters set.
+        /// _prm[0]. SubMacro returns a record with flags 0 and no parameters set.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static DataCalc BuildDataCalc(this object setting, object context)
@@ -122,7 +121,7 @@ namespace ConversionHost
             DataType dataType;
             switch (operatorSetting.ComputationType)
             {
-                case NumericalComputationType.RatioConversion:
+                case NumericalComputationType.RatioTransformation:
                     RatioConversionData ratio = (RatioConversionData)operatorSetting.RatioConversion;
                     dataType = DataType.Float;
                     // A constant is always encoded as Float. A variable keeps the data type of its
@@ -155,7 +154,7 @@ namespace ConversionHost
                     }
                     calc._prm[1] = ConvertVariable(zoom.OffsetValue, dataType, context);
                     break;
-                case NumericalComputationType.LogicOperator:
+                case NumericalComputationType.LogicOperation:
                     LogicOperatorData logic = (LogicOperatorData)operatorSetting.LogicOperator;
                     // The logic mask defaults to UInt32 for a constant. A variable uses the data
                     // type of its address.
@@ -166,7 +165,7 @@ namespace ConversionHost
                     }
                     calc._prm[0] = ConvertVariable(logic.LogicValue, dataType, context);
                     break;
-                case NumericalComputationType.Offset:
+                case NumericalComputationType.Displacement:
                     // The shift amount is a byte but is stored in the element's own value type, so
                     // the parameter matches the width of the shifted operand. A shift of 3 on an
                     // Int32 element is stored as Int32 3.
@@ -204,7 +203,7 @@ namespace ConversionHost
                             throw new InvalidEnumArgumentException("unknown type:" + valueType.GetType().ToString() + "." + valueType.ToString());
                     }
                     break;
-                case NumericalComputationType.None:
+                case NumericalComputationType.SubMacro:
                     break;
                 default:
                     // Every computation kind must be handled here and in GetFlags, otherwise the
@@ -235,7 +234,7 @@ namespace ConversionHost
             DataType dataType;
             switch (operatorSetting.ComputationType)
             {
-                case NumericalComputationType.RatioConversion:
+                case NumericalComputationType.RatioTransformation:
                     RatioConversionData ratio = (RatioConversionData)operatorSetting.RatioConversion;
                     dataType = DataType.Float;
                     if (((VariableData)ratio.MinValue).VariableType == VariableType.Variable)
@@ -265,7 +264,7 @@ namespace ConversionHost
                     }
                     calc._prm[1] = ConvertVariable(zoom.OffsetValue, dataType, context);
                     break;
-                case NumericalComputationType.LogicOperator:
+                case NumericalComputationType.LogicOperation:
                     LogicOperatorData logic = (LogicOperatorData)operatorSetting.LogicOperator;
                     dataType = DataType.UInt32;
                     if (((VariableData)logic.LogicValue).VariableType == VariableType.Variable)
@@ -274,7 +273,7 @@ namespace ConversionHost
                     }
                     calc._prm[0] = ConvertVariable(logic.LogicValue, dataType, context);
                     break;
-                case NumericalComputationType.Offset:
+                case NumericalComputationType.Displacement:
                     byte offset = ((OffsetData)operatorSetting.Offset).OffSetValue;
                     DataType valueType = normalData.DataType;
                     switch (valueType)
@@ -307,7 +306,7 @@ namespace ConversionHost
                             throw new InvalidEnumArgumentException("unknown type:" + valueType.GetType().ToString() + "." + valueType.ToString());
                     }
                     break;
-                case NumericalComputationType.None:
+                case NumericalComputationType.SubMacro:
                     break;
                 default:
                     throw new InvalidOperationException("ComputationType数据异常:" + operatorSetting.ComputationType.ToString());
@@ -318,7 +317,7 @@ namespace ConversionHost
         /// <summary>
         /// Computation kind goes in the low bits (ratio 0, zoom 1, logic 2, offset 3). The logic
         /// operator adds 16 for Or or 32 for Xor, and a right shift adds 256. For example, Xor
-        /// gives 2|32 = 34 and a right shift gives 3|256 = 259. None also yields 0, the same as
+        /// gives 2|32 = 34 and a right shift gives 3|256 = 259. SubMacro also yields 0, the same as
         /// ratio, so the two differ only in which parameters are filled.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -328,33 +327,33 @@ namespace ConversionHost
             uint flags = 0u;
             switch (operatorSetting.ComputationType)
             {
-                case NumericalComputationType.RatioConversion:
+                case NumericalComputationType.RatioTransformation:
                     flags |= 0u;
                     break;
                 case NumericalComputationType.Zoom:
                     flags |= 1u;
                     break;
-                case NumericalComputationType.LogicOperator:
+                case NumericalComputationType.LogicOperation:
                     flags |= 2u;
                     // The logic operator is read only for the logic kind. Its parameter is set
                     // separately in BuildDataCalc and BuildNormalDataCalc.
                     NumericalLogicType logicType = ((LogicOperatorData)operatorSetting.LogicOperator).LogicType;
                     switch (logicType)
                     {
-                        case NumericalLogicType.And:
+                        case NumericalLogicType.AND:
                             flags |= 0u;
                             break;
-                        case NumericalLogicType.Or:
+                        case NumericalLogicType.OR:
                             flags |= 16u;
                             break;
-                        case NumericalLogicType.Xor:
+                        case NumericalLogicType.XOR:
                             flags |= 32u;
                             break;
                         default:
                             throw new InvalidOperationException("LogicType数据异常:" + logicType.ToString());
                     }
                     break;
-                case NumericalComputationType.Offset:
+                case NumericalComputationType.Displacement:
                     flags |= 3u;
                     // The shift direction lives in the flags, while the amount goes into _prm[0].
                     OffSetType offsetType = ((OffsetData)operatorSetting.Offset).OffSetValueType;
@@ -370,7 +369,7 @@ namespace ConversionHost
                             throw new InvalidOperationException("移位方向数据异常:" + offsetType.ToString());
                     }
                     break;
-                case NumericalComputationType.None:
+                case NumericalComputationType.SubMacro:
                     break;
                 default:
                     throw new InvalidOperationException("ComputationType数据异常:" + operatorSetting.ComputationType.ToString());
@@ -394,10 +393,10 @@ namespace ConversionHost
                 case NumericCharValueType.Constant:
                     switch (dataType)
                     {
-                        case NumericCharDataType.UInt16:
+                        case NumericCharDataType.Uint16:
                             result = (Var)ValueConverter2.ToVarFromUInt16(Convert.ToUInt16(constant));
                             break;
-                        case NumericCharDataType.UInt32:
+                        case NumericCharDataType.Uint32:
                             result = (Var)ValueConverter2.ToVarFromUInt32(Convert.ToUInt32(constant));
                             break;
                         case NumericCharDataType.Int16:
@@ -437,7 +436,7 @@ namespace ConversionHost
                 case NumericCharValueType.Variable:
                     // Variable bounds are built as register addresses from the supplied project
                     // services, so the panel reads them at run time.
-                    return (Var)RegisterAddressBuilder.Build(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
+                    return (Var)AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
                 default:
                     throw new InvalidOperationException("数字字符的数值类型数据异常:" + valueType.ToString());
             }
@@ -505,7 +504,7 @@ namespace ConversionHost
                     break;
                 case NumericCharValueType.Variable:
                     ((AddressModel)variable).DataType = dataType;
-                    return (Var)RegisterAddressBuilder.Build(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
+                    return (Var)AddressCompiler.RegisterCompiler.BuildAddressValue(variable, tempStore, projectBuilder, addressLabelService, projectService, tagLibraryUpdater);
                 default:
                     throw new InvalidOperationException("数字字符的数值类型数据异常:" + valueType.ToString());
             }
@@ -558,22 +557,21 @@ namespace ConversionHost
         }
 
         /// <summary>
-        /// The context must be a BuildContext whose Services is a StudioServiceContainer, otherwise
-        /// the cast throws.
+        /// The context must be an IBuildContext, otherwise the cast throws.
         /// </summary>
-        private static StudioServiceContainer GetServices(object context)
+        private static HmiServiceContainer GetServices(object context)
         {
-            return (StudioServiceContainer)((BuildContext)context).Services;
+            return ((IBuildContext)context).Services;
         }
 
         /// <summary>
         /// Services are looked up from the context on every call, so each parameter is resolved
         /// against the same build state as the element.
         /// </summary>
-        private static object ConvertVariable(object value, DataType dataType, object context)
+        private static Var ConvertVariable(object value, DataType dataType, object context)
         {
-            StudioServiceContainer services = GetServices(context);
-            return VariableConverter.ConvertVariableValue(value, dataType, services.GetTempStore(), services.GetHmiProjectBuilder(), services.GetAddressLabelService(), services.GetProjectService(), services.GetTagLibraryUpdater(), false, false);
+            HmiServiceContainer services = GetServices(context);
+            return VariableValueConversion.VariableConverter.ConvertVariableData(value, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false, false);
         }
     }
 }
