@@ -239,8 +239,7 @@ namespace Accessors2 {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ExtractValue(object value) {
-            // The value is passed as is to KeyBoardLayoutHelper.ToInputSeq, and its type is not
-            // checked here.
+            // The value must be the keyboard data; any other type throws InvalidCastException.
             return KeyBoardLayoutHelper.ToInputSeq((NumericCharKeyBoardData)value);
         }
 

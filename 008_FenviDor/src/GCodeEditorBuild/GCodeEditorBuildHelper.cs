@@ -58,7 +58,7 @@ namespace GCodeEditorBuild
                 var defBitCounts = (int)localDevice.ColorBits;
                 var cmd = new TCmpGcodeEdit();
                 // Bits 24-31 of _flag hold the refresh value. The SetBitOn calls below use the low
-                // bits (0 system keyboard, 1 Language3 keyboard, 2 line numbers), so they don't
+                // bits (0 touch keyboard, 1 bit-controlled keyboard, 2 line numbers), so they don't
                 // clash.
                 BitHelper.SetBits(ref cmd._flag, 24, 8, obj.ExtendedPropertiesModel.RefreshRegValue);
 
@@ -71,7 +71,7 @@ namespace GCodeEditorBuild
                             break;
                         case KeyMode.BitControl:
                             BitHelper.SetBitOn(ref cmd._flag, 1);
-                            // The Language3 keyboard also carries a bit-control trigger compiled
+                            // The bit-controlled keyboard also carries a trigger compiled
                             // from BitControlAddress, with condition flag 16.
                             cmd._trig = new CondTrig
                             {

@@ -21,7 +21,7 @@ namespace KeyboardInterop
             KeyboardConfigData keyboardConfig = (KeyboardConfigData)config;
             KeyBdCtr f = new KeyBdCtr();
             ApplyKeyConfiguration(config, f);
-            // Only an overlapping keyboard needs a window id and position, so every other setting
+            // Only a pop-up keyboard needs a window id and position, so every other setting
             // returns with just the flags.
             if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.Yes)
             {
@@ -37,7 +37,7 @@ namespace KeyboardInterop
             catch
             {
             }
-            // Only the Fixed placement carries explicit coordinates. Centred and following
+            // Only the Assigned placement carries explicit coordinates. Auto and General
             // keyboards leave _pos unset.
             if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Assigned)
             {
@@ -69,7 +69,7 @@ namespace KeyboardInterop
             NumericCharPart.SettingKeyPosition position = keyboardConfig.KeyBoardSetting.KeyBoardPosition;
             switch (position)
             {
-                // Between and Fixed return here, so the pop direction is read only for Follow.
+                // Auto and Assigned return here, so the pop direction is read only for General.
                 case NumericCharPart.SettingKeyPosition.Auto:
                     ctr._flag = ctr._flag | 4u;
                     return;
@@ -84,7 +84,7 @@ namespace KeyboardInterop
 
             NumericCharPart.KeyPopPosition popPosition = keyboardConfig.KeyBoardSetting.KeyPopPosition;
             // Direction bits combine: 0x100 left, 0x200 right, 0x1000 up, 0x2000 down. For
-            // example, an overlapping keyboard that follows the input down-left gets 0x1 | 0x100 |
+            // example, a pop-up keyboard that follows the input down-left gets 0x1 | 0x100 |
             // 0x2000 = 0x2101. Center adds no direction bits.
             switch (popPosition)
             {

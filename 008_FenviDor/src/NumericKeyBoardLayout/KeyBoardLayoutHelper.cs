@@ -56,7 +56,7 @@ namespace NumericKeyBoardLayout
             //数字键赋值到键盘控件
             if (model.SettingPopKey == SettingPopKey.Yes)
             {
-                // Only a popping keyboard needs a window build id; with NoPop, _id is left unset.
+                // Only a popping keyboard needs a window build id; with No, _id is left unset.
                 keyBoardCtr._id = buildContext.Services.WindowManager().GetWindowBuildId(model.KeyWindowId);
                 if (model.SettingKeyPosition == SettingKeyPosition.Assigned)
                 {
@@ -88,7 +88,7 @@ namespace NumericKeyBoardLayout
             }
             #endregion
             #region 设置键盘弹窗位置
-            // Placement bits are only written when the keyboard pops up; with NoPop the position
+            // Placement bits are only written when the keyboard pops up; with No the position
             // settings are ignored.
             if (model.SettingPopKey == SettingPopKey.Yes)
             {
@@ -105,7 +105,7 @@ namespace NumericKeyBoardLayout
                             KeyPopPosition popKey = model.KeyPopPosition;
                             switch (popKey)
                             {
-                                // Top adds no bit, so a Top placement is the case with no
+                                // Center_Up adds no bit, so it is the case with no
                                 // placement bits set.
                                 case KeyPopPosition.Center_Up:
                                     break;
@@ -114,8 +114,8 @@ namespace NumericKeyBoardLayout
                                     break;
                                 case KeyPopPosition.Right_Center:
                                     // Placement is two bit sets combined. 256 or 512 choose the
-                                    // vertical band, 4096 or 8192 choose the side, and Top adds no
-                                    // bit. For example, BottomRight gives 256|8192 = 8448.
+                                    // vertical band, 4096 or 8192 choose the side, and Center_Up adds no
+                                    // bit. For example, Right_Down gives 256|8192 = 8448.
                                     keyBoardCtr._flag |= 512 | 8192;
                                     break;
                                 case KeyPopPosition.Left_Up:
@@ -143,7 +143,7 @@ namespace NumericKeyBoardLayout
                         break;
                     case SettingKeyPosition.Assigned:
                         // Bit 2 goes with the _pos coordinates that BuildKeyControl fills in for
-                        // AssignedPosition; the two must stay in step.
+                        // Assigned; the two must stay in step.
                         keyBoardCtr._flag |= 2;
                         break;
                     default:
