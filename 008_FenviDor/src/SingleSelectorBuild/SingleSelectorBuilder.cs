@@ -955,7 +955,7 @@ namespace SingleSelectorBuild
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static object GetExtendedProperty(object a)
     {
-      return ((IConfigRules)a).ExtendedProperty;
+      return ((IConfigRules)a).ExtendedPropertyConfig;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

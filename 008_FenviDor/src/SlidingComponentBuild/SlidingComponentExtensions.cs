@@ -1005,7 +1005,7 @@ namespace SlidingComponentBuild
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetWindowId(object rules)
 		{
-			return ((ConfigRules.IConfigRules)rules).ExtendedProperty;
+			return ((ConfigRules.IConfigRules)rules).ExtendedPropertyConfig;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

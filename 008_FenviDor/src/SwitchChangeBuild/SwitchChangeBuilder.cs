@@ -91,19 +91,19 @@ namespace SwitchChangeBuild
         private static Text BuildLanguageIndependentText(SwitchChangeStateModel stateInfo, SwitchChangeWordModel target, IBuildContext context)
         {
             var readonlyText = (FenviDor.Hmi.Components.Text.IReadonlyText)SwitchChangeExtensions.AsReadonlyText(target, stateInfo.Id, context);
-            return TextStructBuilder.GetDependentText(readonlyText, context, null);
+            return TextStructBuilder.BuildText(readonlyText, context, null);
         }
 
         private static TStr BuildStringSource(SwitchChangeStateModel stateInfo, SwitchChangeWordModel target, IBuildContext context)
         {
             switch (target.SwitchChangeTextSourceUsingType)
             {
-                case SwitchChangeTextSourceUsingType.NoUsed:
+                case SwitchChangeTextSourceUsingType.None:
                     // With no text source, an empty string structure is emitted rather than null.
                     return new TStr();
-                case SwitchChangeTextSourceUsingType.UsedLocal:
+                case SwitchChangeTextSourceUsingType.Tag:
                     return ((ITextLibraryAccess)context.Services.TextLibraryService()).GetTStr(stateInfo.LanguageTextInfos.ToTxtLibItm(context));
-                case SwitchChangeTextSourceUsingType.UsedExternal:
+                case SwitchChangeTextSourceUsingType.TextLib:
                     // External text is looked up by the library Id and the state Id, so state Ids
                     // must match the library entries.
                     return ((ITextLibraryAccess)context.Services.TextLibraryService()).GetTStr(target.TextLibId, stateInfo.Id, false);

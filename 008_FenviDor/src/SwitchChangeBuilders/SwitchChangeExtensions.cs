@@ -15,6 +15,7 @@ using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components;
+using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Utility;
@@ -141,10 +142,10 @@ namespace SwitchChangeBuilders
 
             switch (wordInfo.SwitchWordType)
             {
-                case SwitchWordType.Normal:
+                case SwitchWordType.Add:
                     info |= 0x00000000;
                     break;
-                case SwitchWordType.WriteAfterConfirmation:
+                case SwitchWordType.Subtract:
                     info |= 0x00010000;
                     break;
                 default:
@@ -153,10 +154,10 @@ namespace SwitchChangeBuilders
 
             switch (wordInfo.ActionType)
             {
-                case ActionType.Set:
+                case ActionType.Down:
                     info |= 0x00100000;
                     break;
-                case ActionType.Reset:
+                case ActionType.Up:
                     info |= 0x00200000;
                     break;
                 default:
@@ -184,16 +185,16 @@ namespace SwitchChangeBuilders
             var bitInfo = switchChange.SwitchChangeBitInfo;
             switch (bitInfo.SwitchType)
             {
-                case SwitchType.Normal:
+                case SwitchType.Open:
                     info |= 0x00000000;
                     break;
-                case SwitchType.WriteAfterConfirmation:
+                case SwitchType.Close:
                     info |= 0x00010000;
                     break;
-                case SwitchType.OneTimeInterlockedCancellable:
+                case SwitchType.Not:
                     info |= 0x00020000;
                     break;
-                case SwitchType.OneTimeInterlockedNotCancellable:
+                case SwitchType.Reset:
                     info |= 0x00030000;
                     break;
                 default:
@@ -202,10 +203,10 @@ namespace SwitchChangeBuilders
 
             switch (bitInfo.ActionType)
             {
-                case ActionType.Set:
+                case ActionType.Down:
                     info |= 0x00100000;
                     break;
-                case ActionType.Reset:
+                case ActionType.Up:
                     info |= 0x00200000;
                     break;
                 default:
@@ -226,10 +227,10 @@ namespace SwitchChangeBuilders
 
             switch (wordInfo.SwitchChangeIllegalInputType)
             {
-                case SwitchChangeIllegalInputType.Ignore:
+                case SwitchChangeIllegalInputType.ShowErrorState:
                     dspInfo._flag |= 0x100;
                     break;
-                case SwitchChangeIllegalInputType.Restore:
+                case SwitchChangeIllegalInputType.KeepCurrentState:
                     dspInfo._flag |= 0x200;
                     break;
                 default:
@@ -252,13 +253,13 @@ namespace SwitchChangeBuilders
             dspInfo._gId = GraphShadowExtensions.ResolveBuildId(switchChange.GraphProperty,
                 switchChange.DisplaySettings.Position.GetSize(), context.Services.MacroManager());
 
-            dspInfo._state = (StateItmOffsTab)SwitchChangeBuilder.BuildStateItems(wordInfo,
+            dspInfo._state = (StateItmOffsTab)SwitchChangeBuild.SwitchChangeBuilder.BuildStateItems(wordInfo,
                 switchChange.SwitchChangeNormalInfo.ReadWordAddress.DataType, switchChange.GraphProperty, context);
 
             // An error address is compiled only when error notice is on and the text does not come
             // from the text library; otherwise _error stays null.
             dspInfo._error = wordInfo.IsErrorNotice &&
-                             wordInfo.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLibrary
+                             wordInfo.SwitchChangeTextSourceUsingType != SwitchChangeTextSourceUsingType.TextLib
                 ? CreateVariable(wordInfo.ErrorAddress, context)
                 : null;
             dspInfo._scroll = (ScrollInf)AnimationDirectionExtensions.GetScrollInfo(wordInfo.GraphicsAnimation);
@@ -282,7 +283,7 @@ namespace SwitchChangeBuilders
             dspInfo._gId = GraphShadowExtensions.ResolveBuildId(switchChange.GraphProperty, btnSize,
                 context.Services.MacroManager());
 
-            dspInfo._state = SwitchChangeRendering.SwitchChangeExtensions.BuildBitStateItems(bitInfo,
+            dspInfo._state = SwitchChangeRendering.SwitchChangeExtensions.GetStateItmOffsTab(bitInfo,
                 switchChange.GraphProperty, context, switchChange.SwitchChangeNormalInfo.ReadBitAddress.DataType);
 
             dspInfo._scroll = (ScrollInf)AnimationDirectionExtensions.GetScrollInfo(bitInfo.GraphicsAnimation);
@@ -333,7 +334,7 @@ namespace SwitchChangeBuilders
         private static Var CreateVariable(object address, IBuildContext context)
         {
             var services = context.Services;
-            return (Var)RegisterCompiler.BuildAddressValue(address, services.DeviceConfigService(),
+            return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(),
                 services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(),
                 services.SessionCache());
         }
@@ -357,7 +358,7 @@ namespace SwitchChangeBuilders
             SetCmpSwitch(switchChange, btnInfo);
 
             var position = switchChange.GetPositionRect(context);
-            btnInfo._rt = PositionExtensions.ToCompileRect(position, vector);
+            btnInfo._rt = PositionExtensions.ToRect(position, vector);
 
             // A key ID of zero means no key is assigned, so the lookup is skipped, keeping _keyId
             // at zero.
@@ -377,7 +378,7 @@ namespace SwitchChangeBuilders
             var datInfo = new TObjOffsTab();
             // When operation recording is disabled for the whole project, the component's record
             // flag is forced off before the operation parameters are built from it.
-            if (!services.ConfigurationStore().ExtendedProperty.IsOperationRecordDisable)
+            if (!services.ConfigurationStore().ExtendedPropertyConfig.IsOperationRecordDisable)
             {
                 ExportOperationInfo(switchChange, context, out isNeedProtection, out datInfo);
             }
@@ -405,12 +406,12 @@ namespace SwitchChangeBuilders
             btnInfo._notify[1] = ControlSettingsBuilder.BuildAfterOperGroup(controlSettings, context);
 
             btnInfo._enbCtrl = (CondCtrl)ControlSettingsBuilder.BuildCondCtrl(controlSettings,
-                services.DeviceConfigService(), services.HmiProjectService(), services.AddressLabelService(),
+                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
 
             btnInfo._dspCtrl = (CondCtrl)ConditionControlExtensions.BuildEffectiveCondition(
                 switchChange.DisplaySettings.Settings,
-                services.DeviceConfigService(), services.HmiProjectService(), services.AddressLabelService(),
+                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
 
             // Switch buttons carry no action list.
@@ -421,13 +422,13 @@ namespace SwitchChangeBuilders
             if (switchChange.DynamicGraphInfo.UseDynamicGraph)
             {
                 btnInfo._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(switchChange.DynamicGraphInfo,
-                    services.DeviceConfigService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                     services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             btnInfo._commCtrl = (CondCtrl)ConditionControlHelper.CreateVisibilityCondition(
                 switchChange.CommunicationSettings,
-                services.DeviceConfigService(), services.HmiProjectService(), services.AddressLabelService(),
+                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
                 services.DeviceTagLibraryService(), services.SessionCache());
 
             // Protection and data-table bits are set after BuildOperParam, because that call
@@ -546,7 +547,7 @@ namespace SwitchChangeBuilders
         {
             var descItm = switchChange.ControlSettingsProperty;
             // The dirty-mark and hide-on-mismatch flags apply only when the enable type is Key.
-            if (descItm.EnableType == ControlSettingsEnableType.Key)
+            if (descItm.EnableType == ControlSettingsEnableType.Condition)
             {
                 if (descItm.IsShowDirtyMark)
                 {
@@ -565,7 +566,7 @@ namespace SwitchChangeBuilders
             }
 
             // Bit 15 marks a button that is hidden by its communication settings.
-            if (switchChange.CommunicationSettings.VisibilityType == VisibilityType.Hidden)
+            if (switchChange.CommunicationSettings.VisibilityType == VisibilityType.Condition)
             {
                 BitHelper.SetBitOn(ref commBtn._flag, 15);
             }
@@ -574,7 +575,7 @@ namespace SwitchChangeBuilders
         private static GraphicPosition GetPositionRect(this SwitchChangeModel switchChange, IBuildContext context)
         {
             var position = switchChange.DisplaySettings.Position;
-            var sizeLimit = ComponentSizeLimtFactory.CreateForSwitchChange(switchChange.GetSwitchChangeTextModel(),
+            var sizeLimit = ComponentSizeLimtFactory.CreateForSwitchChange(GetSwitchChangeTextModel(switchChange),
                 context.Services.LanguageService(), context.Services.TextLibraryService());
 
             return new GraphicPosition
@@ -649,7 +650,7 @@ namespace SwitchChangeBuilders
 
                     controlSettings.OperationMsg = new TitleSettingModel
                     {
-                        Type = TitleSettingType.Continuous,
+                        Type = TitleSettingType.Label,
                         TitleSettingContentInfos = new List<TitleSettingContentModel>()
                     };
                     // Overwritten on every pass by BuildOperationRecords, so each content entry

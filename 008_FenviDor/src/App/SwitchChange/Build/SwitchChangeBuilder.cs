@@ -48,13 +48,13 @@ namespace App.SwitchChange.Build
             switch (((SwitchChangeNormalModel)FModel.SwitchChangeNormalInfo).SwitchChangeType)
             {
                 // Normal mode builds a bit switch, record type 517.
-                case SwitchChangeType.Normal:
+                case SwitchChangeType.Bit:
                     yield return new Tuple<uint, StructBase>(
                         517u,
                         SwitchChangeExtensions.BuildBitSwitch(FModel, buildContext, offset));
                     break;
                 // Unipolar mode builds a word switch, record type 514.
-                case SwitchChangeType.Unipolar:
+                case SwitchChangeType.Word:
                     yield return new Tuple<uint, StructBase>(
                         514u,
                         SwitchChangeExtensions.BuildWordSwitch(FModel, buildContext, offset));

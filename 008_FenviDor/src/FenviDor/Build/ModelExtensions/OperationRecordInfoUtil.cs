@@ -28,17 +28,17 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoActionName(SwitchBitFuncType switchBitFuncType) {
             switch (switchBitFuncType) {
-                case SwitchBitFuncType.Set:
+                case SwitchBitFuncType.On:
                     return "Set ON";
-                case SwitchBitFuncType.Reset:
+                case SwitchBitFuncType.Off:
                     return "Set OFF";
-                case SwitchBitFuncType.Invert:
+                case SwitchBitFuncType.Switch:
                     return "Inverse";
-                case SwitchBitFuncType.Toggle:
+                case SwitchBitFuncType.Reset:
                     return "Reset";
-                case SwitchBitFuncType.SingleTrigger:
+                case SwitchBitFuncType.OnPulse:
                     return "On Pulse";
-                case SwitchBitFuncType.InversePulse:
+                case SwitchBitFuncType.OffPulse:
                     return "Off Pulse";
                 default:
                     return null;
@@ -51,9 +51,9 @@ namespace FenviDor.Build.ModelExtensions {
                     return "Add Value";
                 case SwitchWordFuncType.Subtract:
                     return "Subtract Value";
-                case SwitchWordFuncType.BitCaculate:
+                case SwitchWordFuncType.Bitwise:
                     return "Set up figures By bit";
-                case SwitchWordFuncType.Copy:
+                case SwitchWordFuncType.Constant:
                     return "Set up constants";
                 case SwitchWordFuncType.Logic:
                     return "Logic Operation";
@@ -61,7 +61,7 @@ namespace FenviDor.Build.ModelExtensions {
                     return "Increase Value";
                 case SwitchWordFuncType.Decrease:
                     return "Decrease Value";
-                case SwitchWordFuncType.StringWrite:
+                case SwitchWordFuncType.ASCII:
                     return "Set up Character String";
                 default:
                     return null;
@@ -70,17 +70,17 @@ namespace FenviDor.Build.ModelExtensions {
 
         public static string GetSwitchInfoActionName(SwitchWindowFuncType switchWindowFuncType) {
             switch (switchWindowFuncType) {
-                case SwitchWindowFuncType.SwitchWindow:
+                case SwitchWindowFuncType.Switch:
                     return "Switch window";
-                case SwitchWindowFuncType.OpenPop:
+                case SwitchWindowFuncType.Popup:
                     return "Popup window";
-                case SwitchWindowFuncType.Back:
+                case SwitchWindowFuncType.Return:
                     return "Return to previous window";
-                case SwitchWindowFuncType.ControlPop:
+                case SwitchWindowFuncType.ControlBar:
                     return "Control Popup window";
-                case SwitchWindowFuncType.ClosePop:
+                case SwitchWindowFuncType.Close:
                     return "Close Popup window";
-                case SwitchWindowFuncType.ReturnMain:
+                case SwitchWindowFuncType.BackHome:
                     return "Return to main window";
                 default:
                     return null;
@@ -89,7 +89,7 @@ namespace FenviDor.Build.ModelExtensions {
 
         public static string GetSwitchInfoActionName(SwitchKeyboardFuncType switchKeyboardFuncType) {
             switch (switchKeyboardFuncType) {
-                case SwitchKeyboardFuncType.Back:
+                case SwitchKeyboardFuncType.Backspace:
                     return "Oper Backspace";
                 case SwitchKeyboardFuncType.Cancel:
                     return "Oper Cancel";
@@ -97,15 +97,15 @@ namespace FenviDor.Build.ModelExtensions {
                     return "Oper Clear";
                 case SwitchKeyboardFuncType.Return:
                     return "Oper Return";
-                case SwitchKeyboardFuncType.Cursor:
+                case SwitchKeyboardFuncType.MoveCursor:
                     return "Move Cursor";
                 case SwitchKeyboardFuncType.SelectText:
                     return "Select Text";
-                case SwitchKeyboardFuncType.Text:
+                case SwitchKeyboardFuncType.ManipulateText:
                     return "Oper Text";
                 case SwitchKeyboardFuncType.Unicode:
                     return "Oper UNICODE key";
-                case SwitchKeyboardFuncType.KeyboardMapping:
+                case SwitchKeyboardFuncType.MapKeyboard:
                     return "Oper Keyboard mapping";
                 default:
                     return null;
@@ -118,41 +118,41 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoActionName(SwitchFKeySystemType switchFKeySystemType, SwitchImportExportType switchImportExportType) {
             switch (switchFKeySystemType) {
-                case SwitchFKeySystemType.EventClear:
+                case SwitchFKeySystemType.ClearEventsIsEnabled:
                     return "Clear Event";
-                case SwitchFKeySystemType.RecipeClear:
+                case SwitchFKeySystemType.ClearAllFormulaIsEnabled:
                     return "Clear all recipe";
-                case SwitchFKeySystemType.Print:
+                case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
                     return "Print Screen to USB/SD ";
-                case SwitchFKeySystemType.TouchPanelCalibration:
+                case SwitchFKeySystemType.TouchCalibrationIsEnabled:
                     return "Jump to touch panel calibration";
-                case SwitchFKeySystemType.HistoryClear:
+                case SwitchFKeySystemType.ClearAllHistoryDataIsEnabled:
                     return "Clear all history data";
-                case SwitchFKeySystemType.RwClear:
+                case SwitchFKeySystemType.ClearRwIsEnabled:
                     return "Clear RW";
                 case SwitchFKeySystemType.DataExportPdf:
                     return "Export PDF to USB/SD/HMI";
-                case SwitchFKeySystemType.ImportExportProject:
+                case SwitchFKeySystemType.ImportExportIsEnabled:
                     // An import/export value not listed here yields null even though the outer
                     // type matched.
                     switch (switchImportExportType) {
-                        case SwitchImportExportType.ExportProject:
+                        case SwitchImportExportType.HMIToProject:
                             return "Export Project from HMI";
-                        case SwitchImportExportType.ImportProject:
+                        case SwitchImportExportType.ProjectToHMI:
                             return "Import Project to HMI";
 
 
-                        case SwitchImportExportType.RecipeImport:
+                        case SwitchImportExportType.FormulaToHMI:
                             return "Import Recipe to HMI";
 
 
-                        case SwitchImportExportType.RecipeExport:
+                        case SwitchImportExportType.HMIToFormula:
                             return "Export Recipe from HMI";
-                        case SwitchImportExportType.RwImport:
+                        case SwitchImportExportType.RWToHMI:
                             return "Import RW data to HMI";
 
 
-                        case SwitchImportExportType.RwExport:
+                        case SwitchImportExportType.HMIToRW:
                             return "Export RW data from HMI";
                         default:
                             return null;
@@ -166,13 +166,13 @@ namespace FenviDor.Build.ModelExtensions {
 
         public static string GetSwitchInfoActionName(SwitchFunctionType switchFunctionType) {
             switch (switchFunctionType) {
-                case SwitchFunctionType.DataTransferStart:
+                case SwitchFunctionType.DataTransfer:
                     return "Start DataTransfer";
-                case SwitchFunctionType.RecipeTransferStart:
+                case SwitchFunctionType.FormulaTransfer:
                     return "Start Recipe Transfer";
-                case SwitchFunctionType.ScreenCapture:
+                case SwitchFunctionType.Print:
                     return "Print Screen";
-                case SwitchFunctionType.InvokeMacro:
+                case SwitchFunctionType.Macro:
                     return "Oper macro";
                 default:
                     return null;
@@ -189,17 +189,17 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoInfoName(SwitchBitFuncType switchBitFuncType) {
             switch (switchBitFuncType) {
-                case SwitchBitFuncType.Set:
+                case SwitchBitFuncType.On:
                     return "bit set ON";
-                case SwitchBitFuncType.Reset:
+                case SwitchBitFuncType.Off:
                     return "bit set OFF";
-                case SwitchBitFuncType.Invert:
+                case SwitchBitFuncType.Switch:
                     return "Bit set inverse";
-                case SwitchBitFuncType.Toggle:
+                case SwitchBitFuncType.Reset:
                     return "Bit set Reset";
-                case SwitchBitFuncType.SingleTrigger:
+                case SwitchBitFuncType.OnPulse:
                     return "Bit set On pulse";
-                case SwitchBitFuncType.InversePulse:
+                case SwitchBitFuncType.OffPulse:
                     return "Bit set Off pulse";
                 default:
                     return null;
@@ -225,10 +225,10 @@ namespace FenviDor.Build.ModelExtensions {
                     return "Start Word add ";
                 case SwitchWordFuncType.Decrease:
                     return "Start Word subtract ";
-                case SwitchWordFuncType.Copy:
+                case SwitchWordFuncType.Constant:
                 case SwitchWordFuncType.Logic:
                     return "write ";
-                case SwitchWordFuncType.StringWrite: {
+                case SwitchWordFuncType.ASCII: {
                     var info = "write ";
                     var constSet = usage.ConstSet;
                     // The constant is appended only when the constant set holds a literal
@@ -239,7 +239,7 @@ namespace FenviDor.Build.ModelExtensions {
                     return info;
                 }
                 // A missing BitCaculate gives null for the whole entry rather than a partial text.
-                case SwitchWordFuncType.BitCaculate: {
+                case SwitchWordFuncType.Bitwise: {
                     var bit = usage.BitCaculate;
                     if (bit == null)
                         return null;
@@ -247,9 +247,9 @@ namespace FenviDor.Build.ModelExtensions {
                     // Only the two modes below get a prefix. For any other mode info stays null,
                     // and null concatenates as empty, so the result is just the digit, e.g. "3";
                     // Src1Add2 with digit 3 gives "Add bit 3".
-                    if (bit.BitwiseMode == SwitchBitwiseMode.Src1Add2)
+                    if (bit.BitwiseMode == SwitchBitwiseMode.Add)
                         info = "Add bit ";
-                    else if (bit.BitwiseMode == SwitchBitwiseMode.Src1Subtract2)
+                    else if (bit.BitwiseMode == SwitchBitwiseMode.Subtract)
                         info = "Subtract bit ";
                     return info + bit.BitwiseDigit;
                 }
@@ -265,15 +265,15 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoInfoName(SwitchWindowFuncType switchWindowFuncType, int winId) {
             switch (switchWindowFuncType) {
-                case SwitchWindowFuncType.OpenPop:
+                case SwitchWindowFuncType.Popup:
                     return "Popup win ";
-                case SwitchWindowFuncType.Back:
+                case SwitchWindowFuncType.Return:
                     return "Return to previous window ";
-                case SwitchWindowFuncType.ControlPop:
+                case SwitchWindowFuncType.ControlBar:
                     return "Popup window move";
-                case SwitchWindowFuncType.ClosePop:
+                case SwitchWindowFuncType.Close:
                     return "close win " + winId;
-                case SwitchWindowFuncType.ReturnMain:
+                case SwitchWindowFuncType.BackHome:
                     return "Return to HOME ";
                 default:
                     return null;
@@ -285,7 +285,7 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoInfoName(SwitchKeyboardFuncType switchKeyboardFuncType, string key) {
             switch (switchKeyboardFuncType) {
-                case SwitchKeyboardFuncType.Back:
+                case SwitchKeyboardFuncType.Backspace:
                     return "Key Backspace";
                 case SwitchKeyboardFuncType.Cancel:
                     return "Key Cancel";
@@ -293,11 +293,11 @@ namespace FenviDor.Build.ModelExtensions {
                     return "Key Clear";
                 case SwitchKeyboardFuncType.Return:
                     return "Key Return";
-                case SwitchKeyboardFuncType.Cursor:
+                case SwitchKeyboardFuncType.MoveCursor:
                     return "Key Move Cursor";
                 case SwitchKeyboardFuncType.SelectText:
                     return "Key Select text";
-                case SwitchKeyboardFuncType.Text:
+                case SwitchKeyboardFuncType.ManipulateText:
                     return "Key Text operation";
                 case SwitchKeyboardFuncType.Unicode:
                     var info = "Key UNICODE ";
@@ -309,7 +309,7 @@ namespace FenviDor.Build.ModelExtensions {
 
                     }
                     return info;
-                case SwitchKeyboardFuncType.KeyboardMapping:
+                case SwitchKeyboardFuncType.MapKeyboard:
                     return "Key Mapping Keyboard";
                 default:
                     return null;
@@ -323,33 +323,33 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchInfoInfoName(SwitchFKeySystemType switchFKeySystemType, SwitchImportExportType switchImportExportType) {
             switch (switchFKeySystemType) {
-                case SwitchFKeySystemType.EventClear:
+                case SwitchFKeySystemType.ClearEventsIsEnabled:
                     return "event clear";
-                case SwitchFKeySystemType.RecipeClear:
+                case SwitchFKeySystemType.ClearAllFormulaIsEnabled:
                     return "recipe clear";
-                case SwitchFKeySystemType.Print:
+                case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
                     return "Print Screen to USB/SD";
-                case SwitchFKeySystemType.TouchPanelCalibration:
+                case SwitchFKeySystemType.TouchCalibrationIsEnabled:
                     return "Jump to touch panel calibration";
-                case SwitchFKeySystemType.HistoryClear:
+                case SwitchFKeySystemType.ClearAllHistoryDataIsEnabled:
                     return "all history data clear";
-                case SwitchFKeySystemType.RwClear:
+                case SwitchFKeySystemType.ClearRwIsEnabled:
                     return "RW clear";
                 case SwitchFKeySystemType.DataExportPdf:
                     return "Export PDF to USB/SD/HMI ";
-                case SwitchFKeySystemType.ImportExportProject:
+                case SwitchFKeySystemType.ImportExportIsEnabled:
                     switch (switchImportExportType) {
-                        case SwitchImportExportType.ImportProject:
+                        case SwitchImportExportType.ProjectToHMI:
                             return "Import Project to HMI";
-                        case SwitchImportExportType.ExportProject:
+                        case SwitchImportExportType.HMIToProject:
                             return "Export Project from HMI";
-                        case SwitchImportExportType.RecipeExport:
+                        case SwitchImportExportType.HMIToFormula:
                             return "Export Recipe from HMI";
-                        case SwitchImportExportType.RecipeImport:
+                        case SwitchImportExportType.FormulaToHMI:
                             return "Import Recipe to HMI";
-                        case SwitchImportExportType.RwExport:
+                        case SwitchImportExportType.HMIToRW:
                             return "Export RW data from HMI";
-                        case SwitchImportExportType.RwImport:
+                        case SwitchImportExportType.RWToHMI:
                             return "Import RW data to HMI";
                         default:
                             return null;
@@ -361,13 +361,13 @@ namespace FenviDor.Build.ModelExtensions {
 
         public static string GetSwitchInfoInfoName(SwitchFunctionType switchFunctionType) {
             switch (switchFunctionType) {
-                case SwitchFunctionType.DataTransferStart:
+                case SwitchFunctionType.DataTransfer:
                     return "Data Transfer start";
-                case SwitchFunctionType.RecipeTransferStart:
+                case SwitchFunctionType.FormulaTransfer:
                     return "Recipe Transfer start";
-                case SwitchFunctionType.ScreenCapture:
+                case SwitchFunctionType.Print:
                     return "Print Screen";
-                case SwitchFunctionType.InvokeMacro:
+                case SwitchFunctionType.Macro:
                     return "Oper macro";
                 default:
                     return null;
@@ -391,13 +391,13 @@ namespace FenviDor.Build.ModelExtensions {
 
         public static string GetSwitchChangeInfoActionName(SwitchType switchType) {
             switch (switchType) {
-                case SwitchType.Set:
+                case SwitchType.Open:
                     return "Toggle Set ON";
-                case SwitchType.Reset:
+                case SwitchType.Close:
                     return "Toggle Set OFF";
-                case SwitchType.Invert:
+                case SwitchType.Not:
                     return "Toggle Inverse";
-                case SwitchType.Toggle:
+                case SwitchType.Reset:
                     return "Toggle Reset";
                 default:
                     return null;
@@ -424,12 +424,12 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSwitchChangeInfoInfoName(SwitchType switchType) {
             switch (switchType) {
-                case SwitchType.Set:
+                case SwitchType.Open:
                     return "bit set ON";
-                case SwitchType.Reset:
+                case SwitchType.Close:
                     return "bit set OFF";
-                case SwitchType.Invert:
-                case SwitchType.Toggle:
+                case SwitchType.Not:
+                case SwitchType.Reset:
                     return "bit set ";
                 default:
                     return null;
@@ -456,14 +456,14 @@ namespace FenviDor.Build.ModelExtensions {
         /// methods below split the same way.
         /// </summary>
         public static string GetNumericCharInfoWidgeName(int componentId, OperationAttrib operationAttrib) {
-            return $"{(operationAttrib == OperationAttrib.Numeric ? "NE" : "AE")} {componentId}";
+            return $"{(operationAttrib == OperationAttrib.NumericInput ? "NE" : "AE")} {componentId}";
         }
         #region 数字字符输入操作
 
         #region ActionName
 
         public static string GetNumericCharInfoActionName(OperationAttrib operationAttrib) {
-            return operationAttrib == OperationAttrib.Numeric ? "Set Numeric" : "Set String";
+            return operationAttrib == OperationAttrib.NumericInput ? "Set Numeric" : "Set String";
         }
 
         #endregion
@@ -471,7 +471,7 @@ namespace FenviDor.Build.ModelExtensions {
         #region InfoName
 
         public static string GetNumericCharInfoInfoName(OperationAttrib operationAttrib) {
-            return operationAttrib == OperationAttrib.Numeric ? "Numeric set" : "String set";
+            return operationAttrib == OperationAttrib.NumericInput ? "Numeric set" : "String set";
         }
 
         #endregion
@@ -493,14 +493,14 @@ namespace FenviDor.Build.ModelExtensions {
         /// </summary>
         public static string GetSingleSelectorInfoActionName(DataSourceRootType dataSourceRootType) {
             switch (dataSourceRootType) {
-                case DataSourceRootType.AlarmDynamicText:
-                case DataSourceRootType.EventDynamicText:
+                case DataSourceRootType.ComponentSetting:
+                case DataSourceRootType.绑定字符文本:
                     return "Change Status";
-                case DataSourceRootType.UserDynamicText:
+                case DataSourceRootType.UserName:
                     return "Change User Name";
-                case DataSourceRootType.Sample:
+                case DataSourceRootType.SamplingHistory:
                     return "Change Sample file";
-                case DataSourceRootType.TimeSwitch:
+                case DataSourceRootType.AlertAndEventTime:
                     return "Change Alarm and Event Time";
                 default:
                     return null;
@@ -519,15 +519,15 @@ namespace FenviDor.Build.ModelExtensions {
             var res = "Change ";
 
             switch (dataSourceRootType) {
-                case DataSourceRootType.AlarmDynamicText:
-                case DataSourceRootType.EventDynamicText:
+                case DataSourceRootType.ComponentSetting:
+                case DataSourceRootType.绑定字符文本:
                     return res;
-                case DataSourceRootType.UserDynamicText:
+                case DataSourceRootType.UserName:
                     return "Change User Name ";
 
-                case DataSourceRootType.Sample:
+                case DataSourceRootType.SamplingHistory:
                     return "Change file ";
-                case DataSourceRootType.TimeSwitch:
+                case DataSourceRootType.AlertAndEventTime:
                     return "Change time ";
                 default:
                     return null;
