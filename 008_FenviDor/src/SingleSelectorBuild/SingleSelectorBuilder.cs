@@ -84,7 +84,7 @@ namespace SingleSelectorBuild
           GetSettingInfo(a), GetStateAttribType(GetNormalInfo(a)), b);
         menu._frmPen = (TPen)GetFramePen(
           GetSettingInfo(a), GetStateAttribType(GetNormalInfo(a)), b);
-        if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.Authority)
+        if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.AllNumbersBitAddress)
         {
           // Authority menus read and write the same authorised address. Two separate Var objects
           // are still compiled, one for each field.
@@ -97,7 +97,7 @@ namespace SingleSelectorBuild
             GetTertiaryRef(GetServices(b)), GetQuaternaryRef(GetServices(b)),
             GetQuinaryRef(GetServices(b)));
         }
-        else if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.Recipe)
+        else if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.RecipeGroupName)
         {
           // Recipe menus have no read or write variable. Their data comes from MenuPrm (_reg or
           // _iData) instead.
@@ -180,10 +180,10 @@ namespace SingleSelectorBuild
         Torvoto.BitHelper.SetBitOn(ref flags, 5);
       }
       // Custom and Recipe sources leave bit 6 clear here; CreateMenu may still set it afterwards.
-      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.Authority ||
-          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.CharAddress ||
-          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.DataSample ||
-          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.SampleTime)
+      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.AllNumbersBitAddress ||
+          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.工程数据库 ||
+          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.SamplingHistory ||
+          GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.AlertAndEventTime)
       {
         Torvoto.BitHelper.SetBitOn(ref flags, 6);
       }
@@ -193,10 +193,10 @@ namespace SingleSelectorBuild
       }
       switch (GetStateAttribType(GetNormalInfo(a)))
       {
-        case StateAttribType.List:
+        case StateAttribType.ListingAndCheckBox:
           Torvoto.BitHelper.SetBits(ref flags, 12, 3, 0);
           break;
-        case StateAttribType.DropDown:
+        case StateAttribType.DropDownListing:
           Torvoto.BitHelper.SetBits(ref flags, 12, 3, 1);
           break;
         // Any StateAttribType other than List or DropDown aborts the build. Adding a new kind
@@ -208,7 +208,7 @@ namespace SingleSelectorBuild
 
       // The popup direction is written only for drop-downs, so bits 16–17 stay 0 for lists
       // whatever PopupType says.
-      if (GetStateAttribType(GetNormalInfo(a)) == StateAttribType.DropDown)
+      if (GetStateAttribType(GetNormalInfo(a)) == StateAttribType.DropDownListing)
       {
         switch (GetPopupType(GetSettingInfo(a)))
         {
@@ -253,7 +253,7 @@ namespace SingleSelectorBuild
         }
       }
 
-      if (GetVisibilityType(GetCommunicationSettings(a)) == VisibilityType.Hidden)
+      if (GetVisibilityType(GetCommunicationSettings(a)) == VisibilityType.Condition)
       {
         // Bit 15 marks a component whose communication visibility is Hidden.
         Torvoto.BitHelper.SetBitOn(ref button._flag, 15);
@@ -349,7 +349,7 @@ namespace SingleSelectorBuild
         GetGraphProperty(a), c, GetParamSource(GetServices(b)));
       // State items are generated only for a Custom data source. Their value type follows the read
       // address's data type, so a read address must exist in that case.
-      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.Custom)
+      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.ComponentSetting)
       {
         dspPrm._state = (StateItmOffsTab)CreateStateItem(GetSettingInfo(a),
           GetGraphProperty(a), GetDataType(GetReadAddress(GetNormalInfo(a))), b);
@@ -399,23 +399,23 @@ namespace SingleSelectorBuild
     {
       var info = (SingleSelectorModel) a;
       var menuPrm = new MenuPrm();
-      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.Authority)
+      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.AllNumbersBitAddress)
       {
         Torvoto.BitHelper.SetBits(ref menuPrm._flag, 0, 4, 1);
       }
-      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.CharAddress)
+      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.工程数据库)
       {
         Torvoto.BitHelper.SetBits(ref menuPrm._flag, 0, 4, 3);
       }
-      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.DataSample)
+      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.SamplingHistory)
       {
         Torvoto.BitHelper.SetBits(ref menuPrm._flag, 0, 4, 2);
       }
-      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.Recipe)
+      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.RecipeGroupName)
       {
         Torvoto.BitHelper.SetBits(ref menuPrm._flag, 0, 4, 4);
       }
-      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.SampleTime)
+      if (GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.AlertAndEventTime)
       {
         Torvoto.BitHelper.SetBits(ref menuPrm._flag, 0, 4, 2);
         // SampleTime shares code 2 with DataSample. Bits 4–6 set to 1 tell the two apart, and only
@@ -426,7 +426,7 @@ namespace SingleSelectorBuild
 
       // The data-sample build id is used only for DataSample with a SampleId. It is truncated to
       // 16 bits by the cast, and is 0 otherwise.
-      menuPrm._iData = (ushort)(GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.DataSample &&
+      menuPrm._iData = (ushort)(GetDataSourceRootType(GetNormalInfo(info)) == DataSourceRootType.SamplingHistory &&
                                 ((SingleSelectorNormalModel)GetNormalInfo(info)).SampleId.HasValue
         ? GetBuildId2(GetBuildSource(GetServices(b)),
           ((SingleSelectorNormalModel)GetNormalInfo(info)).SampleId.Value)
@@ -455,7 +455,7 @@ namespace SingleSelectorBuild
 
       // This branch tests SettingInfo.CurrentDataSourceRootType, while the code above tests
       // NormalInfo.DataSourceRootType. The two are read independently.
-      if (GetCurrentDataSourceRootType(GetSettingInfo(info)) == DataSourceRootType.CharAddress)
+      if (GetCurrentDataSourceRootType(GetSettingInfo(info)) == DataSourceRootType.工程数据库)
       {
         if (IsUnicode(GetCharAddressInfo(GetSettingInfo(info))))
         {
@@ -493,7 +493,7 @@ namespace SingleSelectorBuild
       }
 
       // Everything below applies only to recipe sources, again by the SettingInfo type.
-      if (GetCurrentDataSourceRootType(GetSettingInfo(info)) != DataSourceRootType.Recipe)
+      if (GetCurrentDataSourceRootType(GetSettingInfo(info)) != DataSourceRootType.RecipeGroupName)
       {
         return menuPrm;
       }
@@ -578,7 +578,7 @@ namespace SingleSelectorBuild
             // Replaces any existing operation message with a new text message. It is filled with
             // one entry per record.
             var operationMessage = new TitleSettingModel();
-            SetTitleType(operationMessage, TitleSettingType.Text);
+            SetTitleType(operationMessage, TitleSettingType.Label);
             operationMessage.TitleSettingContentInfos = new List<TitleSettingContentModel>();
             SetOperationMessage(controlSettings, operationMessage);
             var label = string.Empty;
@@ -639,13 +639,13 @@ namespace SingleSelectorBuild
       var timeFormat = new TimeFmt();
       switch (GetDateFormat(a))
       {
-        case DateFormat.YearMonthDay:
+        case DateFormat.YYMMDD:
           timeFormat._flag |= 1u;
           break;
-        case DateFormat.MonthDayYear:
+        case DateFormat.MMDDYY:
           timeFormat._flag |= 2u;
           break;
-        case DateFormat.DayMonthYear:
+        case DateFormat.DDMMYY:
           timeFormat._flag |= 3u;
           break;
         default:
@@ -663,7 +663,7 @@ namespace SingleSelectorBuild
           // Separators are stored as ASCII codes: 47 '/', 45 '-', 46 '.'.
           timeFormat._sepChar = 47;
           break;
-        case DateSeparator.Dash:
+        case DateSeparator.Line:
           timeFormat._sepChar = 45;
           break;
         case DateSeparator.Dot:
@@ -1042,7 +1042,7 @@ namespace SingleSelectorBuild
     internal static object CreateDisplayCondCtrl(
       object a, object b, object c, object f, object g, object i)
     {
-      return ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+      return ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1050,7 +1050,7 @@ namespace SingleSelectorBuild
       object a, object b, object c, object f, object g, object i)
     {
       return ConditionControlHelper.CreateVisibilityCondition(
-        a, b, c, f, g, i);
+        (CommunicationSettingModel)a, b, c, f, g, i);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1098,7 +1098,7 @@ namespace SingleSelectorBuild
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal static uint ComputeGraphSize(object a, Size b, object c)
     {
-      return GraphShadowExtensions.ResolveBuildId(a, b, c);
+      return GraphShadowExtensions.ResolveBuildId((FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty.GraphPropertyModel)a, b, (App.GraphLibrary.Contracts.IUsedGraphService)c);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

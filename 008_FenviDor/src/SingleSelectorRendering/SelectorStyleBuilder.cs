@@ -33,8 +33,8 @@ namespace SingleSelectorRendering
             return new TBrush()
             {
                 _flag = 1,
-                _bk = ((SingleSelectorSettingModel)v).SelectedColor.ToColor(device.ColorBits, BuildService.Instance.ColorCompressFlag),
-                _pat = ((SingleSelectorSettingModel)v).SelectedColor.ToColor(device.ColorBits, BuildService.Instance.ColorCompressFlag)
+                _bk = ((SingleSelectorSettingModel)v).SelectedColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ((SingleSelectorSettingModel)v).SelectedColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
         }
 
@@ -44,8 +44,8 @@ namespace SingleSelectorRendering
             return new TBrush()
             {
                 _flag = 1,
-                _bk = ((SingleSelectorSettingModel)v).BackColor.ToColor(device.ColorBits, BuildService.Instance.ColorCompressFlag),
-                _pat = ((SingleSelectorSettingModel)v).BackColor.ToColor(device.ColorBits, BuildService.Instance.ColorCompressFlag)
+                _bk = ((SingleSelectorSettingModel)v).BackColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                _pat = ((SingleSelectorSettingModel)v).BackColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
             };
         }
 
@@ -53,7 +53,7 @@ namespace SingleSelectorRendering
         {
             var device = ((IBuildContext)tag).Services.HmiProjectService().GetLocalDevice();
             // The border is always one unit wide.
-            return new TPen() { _c = ((SingleSelectorSettingModel)v).BorderColor.ToColor(device.ColorBits, BuildService.Instance.ColorCompressFlag), _flag = 1, _width = 1 };
+            return new TPen() { _c = ((SingleSelectorSettingModel)v).BorderColor.ToColor(device.ColorBits, BuildService.Instance.UseBgrForCurrentModel()), _flag = 1, _width = 1 };
         }
 
         public static StateItmOffsTab BuildStateItemOffsets(this object v, object form, DataType type, object tag)
@@ -84,16 +84,16 @@ namespace SingleSelectorRendering
 
             switch (((SingleSelectorSettingModel)v).SingleSelectorIllegalInputType)
             {
-                // OutRange0 writes 1 into bits 8 to 10, OutRangeMax writes 2; with the base bits,
-                // OutRange0 alone gives 0x103.
-                case SingleSelectorIllegalInputType.OutRange0:
+                // ShowErrorState writes 1 into bits 8 to 10, KeepCurrentState writes 2; with the base bits,
+                // ShowErrorState alone gives 0x103.
+                case SingleSelectorIllegalInputType.ShowErrorState:
                     BitHelper.SetBits(ref ts, 8, 3, 1);
                     break;
-                case SingleSelectorIllegalInputType.OutRangeMax:
+                case SingleSelectorIllegalInputType.KeepCurrentState:
                     BitHelper.SetBits(ref ts, 8, 3, 2);
                     break;
                 default:
-                    // Any illegal-input type other than OutRange0 or OutRangeMax stops the build
+                    // Any illegal-input type other than these two stops the build
                     // here instead of writing an unset mode.
                     throw new InvalidOperationException("未知的SingleSelectorIllegalInputType类型" + ((SingleSelectorSettingModel)v).SingleSelectorIllegalInputType);
             }

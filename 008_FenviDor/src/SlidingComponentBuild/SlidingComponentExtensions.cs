@@ -400,7 +400,7 @@ namespace SlidingComponentBuild
 				GetSlidingGenera(
 					base_)))
 			{
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.BottomToTop:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -408,7 +408,7 @@ namespace SlidingComponentBuild
 					0);
 				break;
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.TopToBottom:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -416,7 +416,7 @@ namespace SlidingComponentBuild
 					1);
 				break;
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.LeftToRight:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -424,7 +424,7 @@ namespace SlidingComponentBuild
 					2);
 				break;
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.RightToLeft:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -520,7 +520,7 @@ namespace SlidingComponentBuild
 
 			switch (direction)
 			{
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.TopToBottom:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -531,7 +531,7 @@ namespace SlidingComponentBuild
 					false);
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.BottomToTop:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -542,7 +542,7 @@ namespace SlidingComponentBuild
 					true);
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.RightToLeft:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -553,7 +553,7 @@ namespace SlidingComponentBuild
 					false);
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.LeftToRight:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -596,8 +596,8 @@ namespace SlidingComponentBuild
 
 			switch (direction)
 			{
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.BottomToTop:
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.TopToBottom:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom:
 			{
 				// The double is cast straight to uint, so the fraction is dropped; for example,
 				// 40.9 becomes 40.
@@ -606,8 +606,8 @@ namespace SlidingComponentBuild
 						base_));
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.LeftToRight:
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.RightToLeft:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
 			{
 				return (uint)GetGraphHeight(
 					GetBackgroundGraph(
@@ -722,7 +722,7 @@ namespace SlidingComponentBuild
 
 						SetTitleSettingType(
 							titleSetting,
-							FenviDor.Hmi.TitleSettingType.Text);
+							FenviDor.Hmi.TitleSettingType.Label);
 
 						titleSetting.TitleSettingContentInfos =
 						new System.Collections.Generic.List<
@@ -915,7 +915,7 @@ namespace SlidingComponentBuild
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static uint ResolveGraphId(object graph, System.Windows.Size size, object manager)
 		{
-			return SwitchGraphShadow.GraphShadowExtensions.ResolveBuildId(graph, size, manager);
+			return SwitchGraphShadow.GraphShadowExtensions.ResolveBuildId((FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty.GraphPropertyModel)graph, size, (App.GraphLibrary.Contracts.IUsedGraphService)manager);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -927,13 +927,13 @@ namespace SlidingComponentBuild
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetGraphItem(object graph, int index, object context)
 		{
-			return SwitchGraphShadow.GraphShadowExtensions.ComputeShadow(graph, index, context);
+			return SwitchGraphShadow.GraphShadowExtensions.ComputeShadow((FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty.GraphPropertyModel)graph, index, (BuildContexts.IBuildContext)context);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetDataSourceSetting(object services)
 		{
-			return ((BuildServices.HmiServiceContainer)services).DataSourceSetting();
+			return ((BuildServices.HmiServiceContainer)services).RegisterTableService();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1083,7 +1083,7 @@ namespace SlidingComponentBuild
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetDisplayCondition(object settings, object dataSource, object projectService, object labelService, object tagLibrary, object cache)
 		{
-			return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(settings, dataSource, projectService, labelService, tagLibrary, cache);
+			return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)settings, dataSource, projectService, labelService, tagLibrary, cache);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1101,7 +1101,7 @@ namespace SlidingComponentBuild
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetDynamicGraph(object dynamicGraph, object dataSource, object projectService, object labelService, object tagLibrary, object cache)
 		{
-			return DynaGraphs.DynaGraphBuilder.BuildDynaGraph(dynamicGraph, dataSource, projectService, labelService, tagLibrary, cache);
+			return DynaGraphs.DynaGraphBuilder.BuildDynaGraph((FenviDor.Hmi.Models.Components.Graphicses.DynamicGraph.DynamicGraphModel)dynamicGraph, dataSource, projectService, labelService, tagLibrary, cache);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
