@@ -36,5 +36,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
         SpecifiedFileIsEnabled,
         // Read by 018's function-key action (its text is the extended-memory one).
         Screenshot,
+        // Read by 008's operation-log texts (export PDF to USB/SD/HMI).
+        DataExportPdf,
     }
 }

@@ -23,6 +23,7 @@ public static class SwitchFKeySystemTypeExtension {
             SwitchFKeySystemType.ClearAllHistoryDataIsEnabled => SwitchFKeySystemTypeDto.ClearAllHistoryDataIsEnabled,
             SwitchFKeySystemType.SpecifiedFileIsEnabled => SwitchFKeySystemTypeDto.SpecifiedFileIsEnabled,
             SwitchFKeySystemType.Screenshot => SwitchFKeySystemTypeDto.Screenshot,
+            SwitchFKeySystemType.DataExportPdf => SwitchFKeySystemTypeDto.DataExportPdf,
             _ => throw new InvalidCastException("unknown type:" + switchFKeySystemType.GetType() + "." + switchFKeySystemType)
         };
     }
@@ -42,6 +43,7 @@ public static class SwitchFKeySystemTypeExtension {
             SwitchFKeySystemTypeDto.ClearAllHistoryDataIsEnabled => SwitchFKeySystemType.ClearAllHistoryDataIsEnabled,
             SwitchFKeySystemTypeDto.SpecifiedFileIsEnabled => SwitchFKeySystemType.SpecifiedFileIsEnabled,
             SwitchFKeySystemTypeDto.Screenshot => SwitchFKeySystemType.Screenshot,
+            SwitchFKeySystemTypeDto.DataExportPdf => SwitchFKeySystemType.DataExportPdf,
             _ => throw new InvalidCastException("unknown type:" + switchFKeySystemTypeDto.GetType() + "." + switchFKeySystemTypeDto)
         };
     }

@@ -29,5 +29,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         SpecifiedFileIsEnabled = 7,
         [EnumMember(Value = "Screenshot")]
         Screenshot = 8,
+        [EnumMember(Value = "DataExportPdf")]
+        DataExportPdf = 9,
     }
 }
