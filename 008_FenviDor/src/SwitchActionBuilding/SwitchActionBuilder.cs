@@ -220,7 +220,7 @@ namespace SwitchActionBuilding
                                 SwitchFunctionType function = ((SwitchActionBaseData<FunctionKeySwitchActionData>)functionKeyAction).Function;
                                 switch (function)
                                 {
-                                    case SwitchFunctionType.KeyboardFunc:
+                                    case SwitchFunctionType.Keyboard:
                                         actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(functionKeyAction.KeyboardFunc.KeyboardFuncType);
                                         infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(functionKeyAction.KeyboardFunc.KeyboardFuncType, functionKeyAction.KeyboardFunc.Key);
                                         break;
@@ -228,13 +228,13 @@ namespace SwitchActionBuilding
                                         actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(function);
                                         infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(function);
                                         break;
-                                    case SwitchFunctionType.SystemFunc:
+                                    case SwitchFunctionType.System:
                                         actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(functionKeyAction.SystemFunc.SwitchFKeySystemType, functionKeyAction.SystemFunc.ImportExportType);
                                         infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(functionKeyAction.SystemFunc.SwitchFKeySystemType, functionKeyAction.SystemFunc.ImportExportType);
-                                        // Only the FileSwitch system function carries a file name;
+                                        // Only the specified-file system function carries a file name;
                                         // every other system function stops once its names are
                                         // set.
-                                        if (functionKeyAction.SystemFunc.SwitchFKeySystemType != SwitchFKeySystemType.FileSwitch)
+                                        if (functionKeyAction.SystemFunc.SwitchFKeySystemType != SwitchFKeySystemType.SpecifiedFileIsEnabled)
                                             break;
                                         fileName = functionKeyAction.SystemFunc.SpecifiedFileName;
                                         if (oper == null)
@@ -245,7 +245,7 @@ namespace SwitchActionBuilding
                                         // operation from being dereferenced.
                                         oper._delayTm = string.IsNullOrEmpty(fileName) ? 0u : context.Services.ShutdownService().GetStringIndex(fileName);
                                         break;
-                                    case SwitchFunctionType.Script:
+                                    case SwitchFunctionType.Print:
                                         actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(function);
                                         infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(function);
                                         break;
@@ -342,7 +342,7 @@ namespace SwitchActionBuilding
                             SwitchFunctionType function = ((SwitchActionBaseData<FunctionKeySwitchActionData>)functionKeyAction).Function;
                             switch (function)
                             {
-                                case SwitchFunctionType.KeyboardFunc:
+                                case SwitchFunctionType.Keyboard:
                                     actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(functionKeyAction.KeyboardFunc.KeyboardFuncType);
                                     infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(functionKeyAction.KeyboardFunc.KeyboardFuncType, functionKeyAction.KeyboardFunc.Key);
                                     break;
@@ -350,17 +350,17 @@ namespace SwitchActionBuilding
                                     actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(function);
                                     infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(function);
                                     break;
-                                case SwitchFunctionType.SystemFunc:
+                                case SwitchFunctionType.System:
                                     actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(functionKeyAction.SystemFunc.SwitchFKeySystemType, functionKeyAction.SystemFunc.ImportExportType);
                                     infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(functionKeyAction.SystemFunc.SwitchFKeySystemType, functionKeyAction.SystemFunc.ImportExportType);
-                                    if (functionKeyAction.SystemFunc.SwitchFKeySystemType != SwitchFKeySystemType.FileSwitch)
+                                    if (functionKeyAction.SystemFunc.SwitchFKeySystemType != SwitchFKeySystemType.SpecifiedFileIsEnabled)
                                         break;
                                     fileName = functionKeyAction.SystemFunc.SpecifiedFileName;
                                     if (oper == null)
                                         break;
                                     oper._delayTm = string.IsNullOrEmpty(fileName) ? 0u : context.Services.ShutdownService().GetStringIndex(fileName);
                                     break;
-                                case SwitchFunctionType.Script:
+                                case SwitchFunctionType.Print:
                                     actionName = OperationRecordInfoUtil.GetSwitchInfoActionName(function);
                                     infoName = OperationRecordInfoUtil.GetSwitchInfoInfoName(function);
                                     break;
@@ -437,7 +437,7 @@ namespace SwitchActionBuilding
 
         /// <summary>
         /// The trigger kind sits in the low bits (1 to 4), and edge mode sits in bits 4 and 5. For
-        /// example, Continuous gives 48 (both bits), Up gives 32 and Down gives 16.
+        /// example, OnOff gives 48 (both bits), OffToOn gives 32 and OnToOff gives 16.
         /// </summary>
         private static CondTrig BuildCondTrigger(IBuildContext context, SwitchTriggerConditionData settings)
         {
@@ -447,15 +447,15 @@ namespace SwitchActionBuilding
                 case (TriggerCondition)0:
                     switch (settings.TriggerMode)
                     {
-                        case TriggerMode.Continuous:
+                        case TriggerMode.OnOff:
                             trigger._flag |= 48u;
                             break;
-                        case TriggerMode.Up:
+                        case TriggerMode.OffToOn:
                             trigger._flag |= 32u;
                             if (settings.AutoReset)
                                 Torvoto.BitHelper.SetBitOn(ref trigger._flag, 7);
                             break;
-                        case TriggerMode.Down:
+                        case TriggerMode.OnToOff:
                             trigger._flag |= 16u;
                             if (settings.AutoReset)
                                 Torvoto.BitHelper.SetBitOn(ref trigger._flag, 7);

@@ -64,18 +64,18 @@ namespace SwitchOperations
                 FenviDor.HMI.Formula.FormulaDataInfo formulaData = FormulaDataInfos.FirstOrDefault<FenviDor.HMI.Formula.FormulaDataInfo>(x => x.Id == ((FenviDor.Hmi.Models.Address.AddressData) GetActionAddress(action)).RecipeDataId);
                 // Only Custom data entries are emitted through the generic factory. For them the
                 // address moves to the Data register with sub-address 0.
-                if (formulaData != null && GetDataType(formulaData) == FenviDor.Hmi.DataType.Custom)
+                if (formulaData != null && GetDataType(formulaData) == FenviDor.Hmi.DataType.Bool)
                 {
                     // The key is rebuilt with the Data register type. The device id is written
                     // again as part of the same full rebind.
-                    formulaRegister = new FenviDor.Hmi.FormulaLibrary.FormulaRegisterKey(GetRecipeId(address), FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.Data);
+                    formulaRegister = new FenviDor.Hmi.FormulaLibrary.FormulaRegisterKey(GetRecipeId(address), FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.FormulaData);
                     ((FenviDor.Hmi.Models.Address.AddressRawData) GetAddressRaw(address)).DeviceId = GetDeviceId(device);
                     ((FenviDor.Hmi.Models.Address.AddressRawData) GetAddressRaw(address)).FormulaRegisterId = formulaRegister;
                     // Sub-address 0 is set here. The main address parsed above is left unchanged.
                     SetSubAddress(GetAddressRaw(address), 0U);
                     // The lookup matches recipe id plus Data register type. If no such register
                     // exists, GetRegisterId throws.
-                    FenviDor.Hmi.FormulaLibrary.IFormulaRegister dataRegister = ((FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService) GetFormulaService(GetServices(b))).FormulaRegisters.FirstOrDefault<FenviDor.Hmi.FormulaLibrary.IFormulaRegister>(x => x.Key.Id == GetRecipeId(GetActionAddress(action)) && x.Key.RegisterType == FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.Data);
+                    FenviDor.Hmi.FormulaLibrary.IFormulaRegister dataRegister = ((FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService) GetFormulaService(GetServices(b))).FormulaRegisters.FirstOrDefault<FenviDor.Hmi.FormulaLibrary.IFormulaRegister>(x => x.Key.Id == GetRecipeId(GetActionAddress(action)) && x.Key.RegisterType == FenviDor.Hmi.FormulaLibrary.FormulaRegisterType.FormulaData);
                     ((FenviDor.Hmi.Models.Address.AddressRawData) GetAddressRaw(address)).RegisterId = new FenviDor.Hmi.Device.Configuration.RegisterIdentity(GetRegisterId(dataRegister), GetAddressWidth(dataRegister));
                     // Early return. The function-type switch is skipped entirely for Custom recipe
                     // data.
@@ -86,21 +86,21 @@ namespace SwitchOperations
             // the Build* methods named in their bodies.
             switch (GetFuncType(GetUsage(action)))
             {
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.StringCopy:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ASCII:
                     return (FenviDor.Build.Common.Structs.Oper) CreateConstSetOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ManCaculate:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Increase:
                     return (FenviDor.Build.Common.Structs.Oper) CreateManualDirectOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.BitOperation:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Bitwise:
                     return (FenviDor.Build.Common.Structs.Oper) CreateBitwiseOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.CopyNum:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Constant:
                     return (FenviDor.Build.Common.Structs.Oper) CreateConstOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.AutoLoopCaculate:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Subtract:
                     return (FenviDor.Build.Common.Structs.Oper) CreateAutoOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.AutoCaculate:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Add:
                     return (FenviDor.Build.Common.Structs.Oper) CreateAutoCaculateOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.LogicCalculate:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Logic:
                     return (FenviDor.Build.Common.Structs.Oper) CreateLogicOperation(action, b);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.ManLoopCaculate:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWordFuncType.Decrease:
                     return (FenviDor.Build.Common.Structs.Oper) CreateManualCaculateOperation(action, b);
                 default:
                     // Unknown function types stop the build. The exception message is the fixed
@@ -182,9 +182,9 @@ namespace SwitchOperations
             FenviDor.Build.Common.Structs.Oper oper = new FenviDor.Build.Common.Structs.Oper();
             oper._flag = 258U;
             FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitwiseMode bitwiseMode = GetBitwiseMode(GetBitCalculate(GetUsage(a)));
-            if (bitwiseMode == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitwiseMode.SetBit)
+            if (bitwiseMode == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitwiseMode.Add)
                 oper._flag |= 65536U;
-            else if (bitwiseMode == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitwiseMode.ResetBit)
+            else if (bitwiseMode == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitwiseMode.Subtract)
                 oper._flag |= 131072U;
             // The bit digit goes in as an unsigned constant. ConvertToUInt does not change the
             // value.
@@ -277,22 +277,22 @@ namespace SwitchOperations
             oper._flag = 259U;
             switch (GetLogicMode(data))
             {
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.And:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.AND:
                     oper._flag |= 196608U;
                     break;
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.Or:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.OR:
                     oper._flag |= 262144U;
                     break;
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.Xor:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.XOR:
                     oper._flag |= 327680U;
                     break;
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.Not:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.NOT:
                     oper._flag |= 393216U;
                     break;
             }
             // Not takes no operand, so _prm[0] is filled only for And, Or and Xor, and then only
             // when the target has a data type.
-            if (GetLogicMode(data) != FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.Not)
+            if (GetLogicMode(data) != FenviDor.Hmi.Components.Parts.SwitchPart.SwitchLogicMode.NOT)
             {
                 FenviDor.Hmi.DataType? dataType = ((FenviDor.Hmi.Models.Address.AddressData) GetActionAddress(a)).DataType;
                 if (dataType.HasValue)
@@ -314,12 +314,12 @@ namespace SwitchOperations
             // The direction is read once and decides both the flag bit and whether the lower limit
             // is converted.
             FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType direction = GetLoopDirection(a);
-            if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.Increase)
+            if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.ForwardLoop)
             {
                 oper._flag = oper._flag | 2097152U;
                 oper._prm[1] = VariableValueConversion.VariableConverter.ConvertVariableData(GetLowerLimit(a), c, GetDataService(services), GetDeviceService(services), GetConfigService(services), GetProjectService(services), GetStateService(services), false, false);
             }
-            else if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.Decrease)
+            else if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.ReverseLoop)
             {
                 oper._flag = oper._flag | 4194304U;
                 oper._prm[1] = VariableValueConversion.VariableConverter.ConvertVariableData(GetLowerLimit(a), c, GetDataService(services), GetDeviceService(services), GetConfigService(services), GetProjectService(services), GetStateService(services), false, false);
@@ -339,12 +339,12 @@ namespace SwitchOperations
             object services = GetServices(f);
             FenviDor.Build.Common.Structs.Oper oper = (FenviDor.Build.Common.Structs.Oper) b;
             FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType direction = GetLoopDirection(a);
-            if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.Increase)
+            if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.ForwardLoop)
             {
                 oper._flag = oper._flag | 2097152U;
                 oper._prm[2] = VariableValueConversion.VariableConverter.ConvertVariableData(GetUpperLimit(a), c, GetDataService(services), GetDeviceService(services), GetConfigService(services), GetProjectService(services), GetStateService(services), false, false);
             }
-            else if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.Decrease)
+            else if (direction == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun.LoopDirectionType.ReverseLoop)
             {
                 oper._flag = oper._flag | 4194304U;
                 oper._prm[2] = VariableValueConversion.VariableConverter.ConvertVariableData(GetUpperLimit(a), c, GetDataService(services), GetDeviceService(services), GetConfigService(services), GetProjectService(services), GetStateService(services), false, false);
@@ -566,7 +566,7 @@ namespace SwitchOperations
 
         internal static object DispatchOperation(object a, object b)
         {
-            return OperationBuilders.OperFactory.N4eDIb1itK(a, b);
+            return OperationBuilders.OperFactory.ConvertOperValueChangedFunction(a, b);
         }
 
         internal static object GetUsage(object a)

@@ -26,7 +26,7 @@ namespace SwitchTransfer {
             if (transferDataType == FenviDor.Hmi.Components.Parts.SwitchPart.SwitchDataTransferDataType.Word) {
                 if (ReadUsesTransportDataType(data)) {
                     transportDataType = ReadTransportDataType(data);
-                    if (transportDataType == FenviDor.Hmi.Components.Parts.SwitchPart.TransferDataType.Word) {
+                    if (transportDataType == FenviDor.Hmi.Components.Parts.SwitchPart.TransferDataType.Int) {
                         // Word transport: the field at bit 12 (4 bits wide) gets 1 and the field
                         // at bit 16 (6 bits wide) gets 16. Source and target flags are always
                         // written as a pair, so both ends of the copy read the same format.
@@ -35,7 +35,7 @@ namespace SwitchTransfer {
                         Torvoto.BitHelper.SetBits(ref oper._prm[1]._flag, 16, 6, 16);
                         Torvoto.BitHelper.SetBits(ref oper._prm[2]._flag, 16, 6, 16);
                     } else {
-                        if (transportDataType == FenviDor.Hmi.Components.Parts.SwitchPart.TransferDataType.DWord) {
+                        if (transportDataType == FenviDor.Hmi.Components.Parts.SwitchPart.TransferDataType.LongInt) {
                             Torvoto.BitHelper.SetBits(ref oper._prm[1]._flag, 12, 4, 1);
                             Torvoto.BitHelper.SetBits(ref oper._prm[2]._flag, 12, 4, 1);
                             // DWord shares the bit-12 value 1 with Word and differs only in the

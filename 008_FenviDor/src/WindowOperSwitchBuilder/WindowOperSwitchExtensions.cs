@@ -30,13 +30,13 @@ namespace WindowOperSwitchBuilder
                 // setting to the factory.
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Popup:
                     return OperationFactory.BuildWindowOperation(((WindowOperSwitchActionData)selfValue).Window, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager(), ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Hide:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Close:
                     return OperationFactory.BuildGuidBoolFlagOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Switch:
                     return OperationFactory.BuildGuidBoolOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Back:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Return:
                     return OperationFactory.CreateFlag517Operation();
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.HomePage:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.BackHome:
                     // HomePage targets the home window set in the global configuration rather than
                     // the button's Window, and always passes true for the password flag.
                     return OperationFactory.BuildGuidBoolOperation(((GlobalConfigModel)((IConfigRules)((HmiServiceContainer)((IBuildContext)applyParameter).Services).ConfigurationStore()).Global).HomeWindowId, true, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());

@@ -10,17 +10,17 @@ namespace Hmi.Interop {
 		public static FenviDor.Build.Common.Structs.Oper ComputeSwitchBitOper(this object action, object context) {
 			FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType funcType = GetSwitchFuncType(action);
 			switch (funcType) {
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.ExpPulse:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Off:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpA(GetSwitchAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Negation:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.OffPulse:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpB(GetSwitchAddress(action), GetSwitchPulseWidth(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Pulse:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.On:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpC(GetSwitchAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.PulseNegation:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.OnPulse:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpD(GetSwitchAddress(action), GetSwitchPulseWidth(action), context);
 				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Reset:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpE(GetSwitchAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Set:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Switch:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeSwitchOpF(GetSwitchAddress(action), context);
 				// Any function type not listed above throws, so a new enum member needs a case
 				// here or switch actions that use it cannot be built.
@@ -32,17 +32,17 @@ namespace Hmi.Interop {
 		public static FenviDor.Build.Common.Structs.Oper ComputeBitSwitchActionOper(this object action, object context) {
 			FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType funcType = GetBitActionFuncType(action);
 			switch (funcType) {
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.ExpPulse:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Off:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpA(GetBitActionAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Negation:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.OffPulse:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpB(GetBitActionAddress(action), GetBitActionPulseWidth(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Pulse:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.On:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpC(GetBitActionAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.PulseNegation:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.OnPulse:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpD(GetBitActionAddress(action), GetBitActionPulseWidth(action), context);
 				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Reset:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpE(GetBitActionAddress(action), context);
-				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Set:
+				case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchBitFuncType.Switch:
 				return (FenviDor.Build.Common.Structs.Oper) InvokeBitActionOpF(GetBitActionAddress(action), context);
 				// An unlisted function type throws, as in the switch variant.
 				default: throw new System.InvalidOperationException((string) ConcatStrings("SwitchBitFuncType数据异常", GetBitActionFuncType(action).ToString()));
@@ -260,7 +260,7 @@ namespace Hmi.Interop {
 		}
 
 		internal static object InvokeSwitchOpD(object address, double pulseWidth, object context) {
-			return Operations.OperationFactory.tan0F4hskj(address, pulseWidth, context);
+			return OperationBuilders.OperFactory.ConvertOperProperty(address, pulseWidth, context);
 		}
 
 		internal static object InvokeSwitchOpE(object address, object context) {
@@ -284,7 +284,7 @@ namespace Hmi.Interop {
 		}
 
 		internal static object InvokeBitActionOpA(object address, object context) {
-			return OperationBuilders.OperFactory.PFJDjGuwu2(address, context);
+			return OperationBuilders.OperFactory.ConvertOperCreate(address, context);
 		}
 
 		internal static int GetBitActionPulseWidth(object data) {
@@ -292,23 +292,23 @@ namespace Hmi.Interop {
 		}
 
 		internal static object InvokeBitActionOpB(object address, double pulseWidth, object context) {
-			return OperationBuilders.OperFactory.XJ5D35YpkU(address, pulseWidth, context);
+			return OperationBuilders.OperFactory.ConvertOperExpression(address, pulseWidth, context);
 		}
 
 		internal static object InvokeBitActionOpC(object address, object context) {
-			return OperationBuilders.OperFactory.p4KDwUSwok(address, context);
+			return OperationBuilders.OperFactory.ConvertOperMethod(address, context);
 		}
 
 		internal static object InvokeBitActionOpD(object address, double pulseWidth, object context) {
-			return OperationBuilders.OperFactory.e53D8acqsT(address, pulseWidth, context);
+			return OperationBuilders.OperFactory.ConvertOperProperty(address, pulseWidth, context);
 		}
 
 		internal static object InvokeBitActionOpE(object address, object context) {
-			return OperationBuilders.OperFactory.vTdDUd7IAD(address, context);
+			return OperationBuilders.OperFactory.ConvertOpenMethod(address, context);
 		}
 
 		internal static object InvokeBitActionOpF(object address, object context) {
-			return OperationBuilders.OperFactory.N4eDIb1itK(address, context);
+			return OperationBuilders.OperFactory.ConvertOperValueChangedFunction(address, context);
 		}
 
 		internal static object GetProjectService() {
