@@ -14,6 +14,8 @@ using LocalizationTables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ContentOverflowActions = FenviDor.Components.Parts.AlertAndEventPart.ContentOverflowActions;
+using DateSeparator = FenviDor.Hmi.Components.Parts.HelpToolsPart.DateSeparator;
 
 namespace AlertAndEventInterop
 {
@@ -33,9 +35,9 @@ namespace AlertAndEventInterop
         public static TPen BuildHighlightPen(this object normalModel, object buildcontext)
         {
             AlarmCategory category = ((AlertAndEventNormalModel)normalModel).AlarmCategory;
-            // AlarmNone yields a default pen, so no highlight color is emitted. Only alarm
+            // None yields a default pen, so no highlight color is emitted. Only alarm
             // categories get the 0x01 flag and the converted highlight color.
-            if (category == AlarmCategory.AlarmNone)
+            if (category == AlarmCategory.None)
             {
                 return new TPen();
             }
@@ -49,7 +51,7 @@ namespace AlertAndEventInterop
                     // 使用高亮的颜色来指示 
                     _flag = 0x01,
                     _width = 1,
-                    _c = ColorHelper.ToColor(((AlertAndEventNormalModel)normalModel).HighlightColor, localdevice.ColorBits, BuildService.Instance.BConst_ColorIndependent)
+                    _c = ColorHelper.ToColor(((AlertAndEventNormalModel)normalModel).HighlightColor, localdevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 };
             }
         }
@@ -62,15 +64,15 @@ namespace AlertAndEventInterop
         {
             // Returns null only when the widget has an alarm category and no overflow action is
             // set. In every other case a ScrollInf is produced.
-            if (((AlertAndEventNormalModel)normalModel).AlarmCategory != AlarmCategory.AlarmNone
-                && ((AlertAndEventNormalModel)normalModel).ContentOverflowAction == ContentOverflowActions.None)
+            if (((AlertAndEventNormalModel)normalModel).AlarmCategory != AlarmCategory.None
+                && ((AlertAndEventNormalModel)normalModel).ContentOverflowAction == ContentOverflowActions.Cutoff)
             {
                 return null;
             }
             ScrollInf scrollinf = new ScrollInf();
             // With an alarm category, only the overflow step and speed are used and the flag stays
-            // at its default. The marquee settings apply only to AlarmNone.
-            if (((AlertAndEventNormalModel)normalModel).AlarmCategory != AlarmCategory.AlarmNone)
+            // at its default. The marquee settings apply only to None.
+            if (((AlertAndEventNormalModel)normalModel).AlarmCategory != AlarmCategory.None)
             {
                 // Convert.ToUInt32 throws OverflowException for negative step or speed values,
                 // which stops the build.
@@ -78,17 +80,17 @@ namespace AlertAndEventInterop
                 scrollinf._speed = Convert.ToUInt32(((AlertAndEventNormalModel)normalModel).ContentOverflowScrollSpeed);
                 return scrollinf;
             }
-            // Direction bits: ScrollRight is 0, ScrollLeft sets 0x02, Pingpong sets 0x01, and
-            // Shift sets both, giving 0x03.
+            // Direction bits: LeftToRight is 0, RightToLeft sets 0x02, Downward sets 0x01, and
+            // Upward sets both, giving 0x03.
             switch (((AlertAndEventNormalModel)normalModel).MarqueeMode)
             {
-                case MarqueeMode.ScrollRight:
+                case MarqueeMode.LeftToRight:
                     scrollinf._flag = 0; break;
-                case MarqueeMode.ScrollLeft:
+                case MarqueeMode.RightToLeft:
                     scrollinf._flag |= 0x02; break;
-                case MarqueeMode.Pingpong:
+                case MarqueeMode.Downward:
                     scrollinf._flag |= 0x01; break;
-                case MarqueeMode.Shift:
+                case MarqueeMode.Upward:
                     scrollinf._flag |= (0x01 | 0x2); break;
                 default:
                     throw new InvalidOperationException("移动方式异常:" + ((AlertAndEventNormalModel)normalModel).MarqueeMode.ToString());
@@ -105,27 +107,27 @@ namespace AlertAndEventInterop
         public static TimeFmt BuildTimeFormat(this object normalmodel)
         {
             TimeFmt timefmt = new TimeFmt();
-            // Date order uses the low bits: YearMonthDay is 0x01, MonthDayYear is 0x02 and
-            // DayMonthYear is 0x03. Clock mode uses 0x10 and 0x20, and the four-digit year uses
-            // 0x100. For example, DayMonthYear with Hour24 and a four-digit year gives 0x123.
+            // Date order uses the low bits: YYMMDD is 0x01, MMDDYY is 0x02 and
+            // DDMMYY is 0x03. Clock mode uses 0x10 and 0x20, and the four-digit year uses
+            // 0x100. For example, DDMMYY with HHMM and a four-digit year gives 0x123.
             switch (((AlertAndEventNormalModel)normalmodel).DateFormat)
             {
-                case DateFormat.YearMonthDay:
+                case DateFormat.YYMMDD:
                     timefmt._flag |= 0x01; break;
-                case DateFormat.MonthDayYear:
+                case DateFormat.MMDDYY:
                     timefmt._flag |= 0x02; break;
-                case DateFormat.DayMonthYear:
+                case DateFormat.DDMMYY:
                     timefmt._flag |= (0x01 | 0x02); break;
                 default:
                     throw new InvalidOperationException("日期格式类型异常:" + ((AlertAndEventNormalModel)normalmodel).DateFormat.ToString());
             }
             switch (((AlertAndEventNormalModel)normalmodel).TimeFormat)
             {
-                case TimeFormat.AM_PM:
+                case TimeFormat.HHMMSS:
                     timefmt._flag |= 0x10; break;
-                case TimeFormat.Hour24:
+                case TimeFormat.HHMM:
                     timefmt._flag |= 0x20; break;
-                case TimeFormat.Hour24_12:
+                case TimeFormat.HHMMSSMS:
                     timefmt._flag |= 0x10 | 0x20; break;
                 default:
                     throw new InvalidOperationException("时间格式类型异常:" + ((AlertAndEventNormalModel)normalmodel).TimeFormat.ToString());
@@ -137,13 +139,13 @@ namespace AlertAndEventInterop
             // The separator is stored as its ASCII code: 47 for '/', 45 for '-' and 46 for '.'.
             switch (((AlertAndEventNormalModel)normalmodel).DateSeparator)
             {
-                case DateSeparator.SlashSeparator:
+                case DateSeparator.Slash:
                     timefmt._sepChar = 47;
                     break;
-                case DateSeparator.HyphenSeparator:
+                case DateSeparator.Line:
                     timefmt._sepChar = 45;
                     break;
-                case DateSeparator.DotSeparator:
+                case DateSeparator.Dot:
                     timefmt._sepChar = 46;
                     break;
                 default:
@@ -196,10 +198,10 @@ namespace AlertAndEventInterop
                 ((AlertAndEventNormalModel)normalModel).AlarmStateTriggerTextId;
             string str_ResetActivationTextBkColor = ((AlertAndEventNormalModel)normalModel).AlarmStateTriggerColor;
 
-            // The text shows only if a CurrentEvent item exists and is visible. The color is
+            // The text shows only if a TriggerStatus item exists and is visible. The color is
             // always emitted.
             return GenerateEvtStatus(
-                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.CurrentEvent),
+                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.TriggerStatus),
                 bConst_ResetActivationTextUseLanguageId, 
                 str_ResetActivationTextBkColor, 
                 bConst_ResetActivationTextText, 
@@ -223,9 +225,9 @@ namespace AlertAndEventInterop
             string str_ResetActivationTextBkColor = ((AlertAndEventNormalModel)normalModel).AlarmStateConfirmColor;
 
 
-            // This text depends on the AcknowledgeAlarm item being present and visible.
+            // This text depends on the ConfirmStatus item being present and visible.
             return GenerateEvtStatus(
-                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.AcknowledgeAlarm),
+                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.ConfirmStatus),
                 bConst_ResetActivationTextUseLanguageId,
                 str_ResetActivationTextBkColor,
                 bConst_ResetActivationTextText,
@@ -248,10 +250,10 @@ namespace AlertAndEventInterop
                 ((AlertAndEventNormalModel)normalModel).AlarmToConfirmTextId;
             string str_ResetActivationTextBkColor = ((AlertAndEventNormalModel)normalModel).AlarmToConfirmColor;
 
-            // This state also depends on the AcknowledgeAlarm item, the same one used for the
+            // This state also depends on the ConfirmStatus item, the same one used for the
             // confirm state.
             return GenerateEvtStatus(
-                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.AcknowledgeAlarm),
+                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.ConfirmStatus),
                 bConst_ResetActivationTextUseLanguageId,
                 str_ResetActivationTextBkColor,
                 bConst_ResetActivationTextText,
@@ -274,10 +276,10 @@ namespace AlertAndEventInterop
                 ((AlertAndEventNormalModel)normalModel).AlarmStateResumeTextId;
             string str_ResetActivationTextBkColor = ((AlertAndEventNormalModel)normalModel).AlarmStateResumeColor;
 
-            // The resume text depends on the CurrentEvent item, the same one used for the trigger
+            // The resume text depends on the TriggerStatus item, the same one used for the trigger
             // state.
             return GenerateEvtStatus(
-                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.CurrentEvent),
+                ((AlertAndEventNormalModel)normalModel).GetCurrentEventItems().FirstOrDefault(p => p.AlertAndEventType == AlertAndEventTypes.TriggerStatus),
                 bConst_ResetActivationTextUseLanguageId,
                 str_ResetActivationTextBkColor,
                 bConst_ResetActivationTextText,
@@ -304,8 +306,8 @@ namespace AlertAndEventInterop
                 _brh = new TBrush()
                 {
                     _flag = 0x01,
-                    _bk = ColorHelper.ToColor(str_ResetActivationTextBkColor, localdevice.ColorBits, BuildService.Instance.BConst_ColorIndependent),
-                    _pat = ColorHelper.ToColor(str_ResetActivationTextBkColor, localdevice.ColorBits, BuildService.Instance.BConst_ColorIndependent)
+                    _bk = ColorHelper.ToColor(str_ResetActivationTextBkColor, localdevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel()),
+                    _pat = ColorHelper.ToColor(str_ResetActivationTextBkColor, localdevice.ColorBits, BuildService.Instance.UseBgrForCurrentModel())
                 }
             };
 
@@ -315,7 +317,7 @@ namespace AlertAndEventInterop
                 // text table built for this build. Otherwise it comes from the text library entry
                 // referenced by the id.
                 result._str = bConst_ResetActivationTextUseLanguageId ?
-                    ((IBuildContext)buildcontext).Services.TextLibraryService().GetTStr(LocalizationTableBuilder.BuildTextTable(bConst_ResetActivationTextText, ((IBuildContext)buildcontext).Services.TextLibraryContext(), ((IBuildContext)buildcontext).Services.LanguageService())) :
+                    ((IBuildContext)buildcontext).Services.TextLibraryService().GetTStr(LocalizationTableBuilder.ToTextLibItem(bConst_ResetActivationTextText, ((IBuildContext)buildcontext).Services.TextLibraryContext(), ((IBuildContext)buildcontext).Services.LanguageService())) :
                     ((IBuildContext)buildcontext).Services.TextLibraryService().GetTStr(bConst_ResetActivationTextTextId);
             }
             return result;

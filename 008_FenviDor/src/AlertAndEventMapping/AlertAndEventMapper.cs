@@ -65,7 +65,7 @@ namespace AlertAndEventMapping
                     (global::FenviDor.Build.Common.Structs.EvtStatusInf)
                     GetRecoverStatusInfo(GetNormalInfo(a), b);
 
-                // The control register is compiled only for History and OperationRecord, and only
+                // The control register is compiled only for History and HistoryWithStatistics, and only
                 // when the query settings turn on the control function. Every other category
                 // stores null.
                 f._ctrlReg = (global::FenviDor.Build.Common.Structs.Var)(
@@ -73,7 +73,7 @@ namespace AlertAndEventMapping
                     (GetAlarmCategory(GetNormalInfo(a)) ==
                      global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
                      GetAlarmCategory(GetNormalInfo(a)) ==
-                     global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord)
+                     global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics)
                         ? CreateVar(GetControlRegisterAddress(GetQueryInfo(a)),
                             GetFirstService(GetServices(b)),
                             GetSecondService(GetServices(b)),
@@ -108,7 +108,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static void ApplyEventFlags(object a, object b)
         {
-            // Category codes in bits 0-1: Marquee 0, History and OperationRecord 1, Latest 2,
+            // Category codes in bits 0-1: Marquee 0, History and HistoryWithStatistics 1, Latest 2,
             // Statistics 3. Unknown values throw, and the caller reports the element location.
             switch (GetAlarmCategory(GetNormalInfo(a)))
             {
@@ -123,10 +123,10 @@ namespace AlertAndEventMapping
                     ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                           1u << 1;
                     break;
-                // History and OperationRecord share code 1. The two categories are told apart
+                // History and HistoryWithStatistics share code 1. The two categories are told apart
                 // elsewhere, not in this word.
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History:
-                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord:
+                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics:
                     ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                           1u;
                     break;
@@ -146,28 +146,28 @@ namespace AlertAndEventMapping
             {
                 switch (GetSortKey(GetNormalInfo(a)))
                 {
-                    // TriggerTime is code 0, so no bits are set.
-                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.TriggerTime:
+                    // Date is code 0, so no bits are set.
+                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.Date:
                         ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                               0u;
                         break;
                     // 256 is 0x100, code 1 in bits 8-9.
-                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.RecoverTime:
+                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.ContinuedTime:
                         ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                               256u;
                         break;
                     // 512 is 0x200, code 2 in bits 8-9.
-                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.ConfirmTime:
+                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.Count:
                         ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                               512u;
                         break;
                     // 768 is 0x300, code 3 in bits 8-9.
-                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.AlarmNumber:
+                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.TriggerTimes:
                         ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                               768u;
                         break;
-                    // AlarmLevel writes the same 0x200 as ConfirmTime.
-                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.AlarmLevel:
+                    // Level writes the same 0x200 as Count.
+                    case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.SortKeys.Level:
                         ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                               512u;
                         break;
@@ -177,30 +177,30 @@ namespace AlertAndEventMapping
                                                                    GetSortKey(GetNormalInfo(a)).ToString());
                 }
             }
-            else if (GetStatisticsSortType(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.SerialNumber)
+            else if (GetStatisticsSortType(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.SerialNo)
             {
                 ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                       512u;
             }
-            else if (GetStatisticsSortType(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.TriggerCount)
+            else if (GetStatisticsSortType(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.TriggerTimes)
             {
                 ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                       768u;
             }
 
-            // Confirm method in bits 12-13. Auto leaves both clear, Manual sets bit 12 (0x1000),
-            // Exclusive sets bit 13 (0x2000).
+            // Confirm method in bits 12-13. SingleClick leaves both clear, DoubleClick sets bit 12 (0x1000),
+            // PressAndHold sets bit 13 (0x2000).
             switch (GetConfirmMethod(GetNormalInfo(a)))
             {
-                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.Auto:
+                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.SingleClick:
                     ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                           0u;
                     break;
-                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.Manual:
+                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.DoubleClick:
                     ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                           1u << 12;
                     break;
-                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.Exclusive:
+                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.ConfirmMethods.PressAndHold:
                     ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg = ((global::FenviDor.Build.Common.Structs.TCmpEvtLst) b)._evtFlg |
                                                                                           1u << 13;
                     break;
@@ -254,7 +254,7 @@ namespace AlertAndEventMapping
             if (GetUseScrollBar(GetBrowseMode(GetNormalInfo(a))) != false &&
                 (GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Latest ||
                  GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
-                 GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord ||
+                 GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics ||
                  GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Statistics))
             {
                 // The right edge moves in by the scroll bar width. For example, _x2 400 with width
@@ -262,10 +262,10 @@ namespace AlertAndEventMapping
                 f._rt._x2 -=
                     System.Convert.ToInt16(GetScrollBarWidth(GetBrowseMode(GetNormalInfo(a))));
 
-                // With Ignore, the bottom edge also loses the scroll bar width, for a horizontal
-                // bar. With Overstep the height is left as is.
+                // With Scroll, the bottom edge also loses the scroll bar width, for a horizontal
+                // bar. With Cutoff the height is left as is.
                 if (GetContentOverflowAction(GetNormalInfo(a)) ==
-                    global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions.Ignore)
+                    global::FenviDor.Components.Parts.AlertAndEventPart.ContentOverflowActions.Scroll)
                 {
                     f._rt._y2 -=
                         System.Convert.ToInt16(GetScrollBarWidth(GetBrowseMode(GetNormalInfo(a))));
@@ -315,12 +315,12 @@ namespace AlertAndEventMapping
                 (global::FenviDor.Build.Common.Structs.ListTableInf)
                 GetListTable(GetTableDrawing(a), b);
 
-            // Search control only for History and OperationRecord, otherwise null.
+            // Search control only for History and HistoryWithStatistics, otherwise null.
             f._sch = (global::FenviDor.Build.Common.Structs.SerchCtrl)(
                 GetAlarmCategory(GetNormalInfo(a)) ==
                 global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
                 GetAlarmCategory(GetNormalInfo(a)) ==
-                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord
+                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics
                     ? CreateSearchCtrl(GetQueryInfo(a),
                         GetFirstService(GetServices(b)),
                         GetSecondService(GetServices(b)),
@@ -339,12 +339,12 @@ namespace AlertAndEventMapping
                     GetFourthService(GetServices(b)),
                     GetFifthService(GetServices(b)));
 
-            // CSV export only for History and OperationRecord, otherwise null.
+            // CSV export only for History and HistoryWithStatistics, otherwise null.
             f._loadCsv = (global::FenviDor.Build.Common.Structs.Db2Csv)(
                 GetAlarmCategory(GetNormalInfo(a)) ==
                 global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
                 GetAlarmCategory(GetNormalInfo(a)) ==
-                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord
+                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics
                     ? CreateDb2Csv(GetExportCsvInfo(GetQueryInfo(a)),
                         GetFirstService(GetServices(b)),
                         GetSecondService(GetServices(b)),
@@ -354,13 +354,13 @@ namespace AlertAndEventMapping
                     : null);
 
             // The PDF settings go into a field of the same Db2Csv type as the CSV export, and
-            // likewise only for History and OperationRecord. The 0x40000000 flag in ApplyListFlags
+            // likewise only for History and HistoryWithStatistics. The 0x40000000 flag in ApplyListFlags
             // follows IsExportPdf alone, whatever the category.
             f._loadPdf = (global::FenviDor.Build.Common.Structs.Db2Csv)(
                 GetAlarmCategory(GetNormalInfo(a)) ==
                 global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
                 GetAlarmCategory(GetNormalInfo(a)) ==
-                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord
+                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics
                     ? CreatePdfDb2Csv(GetExportPdfInfo(GetQueryInfo(a)),
                         GetFirstService(GetServices(b)),
                         GetSecondService(GetServices(b)),
@@ -380,13 +380,13 @@ namespace AlertAndEventMapping
                     CreateListPrint(GetPrintSettingInfo(GetTableDrawing(a)), b, c);
             }
 
-            // Statistics sorted by LastTime reads its sort order from a variable. Bit 9 marks it
+            // Statistics sorted by RegisterControl reads its sort order from a variable. Bit 9 marks it
             // and _sort holds the compiled address. For this case ApplyListFlags writes no
             // direction bit, and ApplyEventFlags writes no sort bits.
             if (GetAlarmCategory(GetNormalInfo(a)) ==
                 global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Statistics &&
                 GetStatisticsSortType(GetNormalInfo(a)) ==
-                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.LastTime)
+                global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.RegisterControl)
             {
                 global::Torvoto.BitHelper.SetBitOn(ref f._flag, 9);
 
@@ -445,7 +445,7 @@ namespace AlertAndEventMapping
             }
 
             // Each category keeps its own show title setting, but they all map to the same bit
-            // 0x40. History and OperationRecord share HistoryShowTitle. Unknown categories throw.
+            // 0x40. History and HistoryWithStatistics share HistoryShowTitle. Unknown categories throw.
             switch (GetAlarmCategory(GetNormalInfo(a)))
             {
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Marquee:
@@ -456,7 +456,7 @@ namespace AlertAndEventMapping
                     }
                     break;
                 case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History:
-                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord:
+                case global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics:
                     //显示标题
                     if (GetHistoryShowTitle(GetNormalInfo(a)) != false)
                     {
@@ -500,9 +500,9 @@ namespace AlertAndEventMapping
                                                                    GetSortDirection(GetNormalInfo(a)).ToString());
                 }
             }
-            else if (GetStatisticsSortType(GetNormalInfo(a)) != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.LastTime)
+            else if (GetStatisticsSortType(GetNormalInfo(a)) != global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.StatisticsSortType.RegisterControl)
             {
-                // Statistics uses its own direction setting. LastTime skips this switch, because
+                // Statistics uses its own direction setting. RegisterControl skips this switch, because
                 // that order comes from the _sort variable in BuildListTable.
                 switch (GetStatisticsSortDirection(GetNormalInfo(a)))
                 {
@@ -518,20 +518,20 @@ namespace AlertAndEventMapping
                 }
             }
 
-            // The overflow mode applies to every category except Marquee. Ignore leaves bit 16
-            // clear, Overstep sets 0x10000, and other values throw. BuildListTable uses the same
+            // The overflow mode applies to every category except Marquee. Scroll leaves bit 16
+            // clear, Cutoff sets 0x10000, and other values throw. BuildListTable uses the same
             // setting to decide whether the bottom edge shrinks.
             if (GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.History ||
-                GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.OperationRecord ||
+                GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.HistoryWithStatistics ||
                 GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Latest ||
                 GetAlarmCategory(GetNormalInfo(a)) == global::FenviDor.Hmi.Components.Parts.AlertAndEventPart.AlarmCategory.Statistics)
             {
                 switch (GetContentOverflowAction(GetNormalInfo(a)))
                 {
-                    case global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions.Ignore:
+                    case global::FenviDor.Components.Parts.AlertAndEventPart.ContentOverflowActions.Scroll:
                         ((global::FenviDor.Build.Common.Structs.TCmpList)b)._flag = ((global::FenviDor.Build.Common.Structs.TCmpList)b)._flag | 0u;
                         break;
-                    case global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions.Overstep:
+                    case global::FenviDor.Components.Parts.AlertAndEventPart.ContentOverflowActions.Cutoff:
                         ((global::FenviDor.Build.Common.Structs.TCmpList)b)._flag = ((global::FenviDor.Build.Common.Structs.TCmpList)b)._flag | 65536u;
                         break;
                     default:
@@ -625,7 +625,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object GetConfirmStatusInfo(object a, object b)
         {
-            return global::AlertAndEventInterop.AlertAndEventHelpers.BuildAlarmConfirmedStatus(a, b);
+            return global::AlertAndEventInterop.AlertAndEventHelpers.BuildAlarmStateConfirmStatus(a, b);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -809,7 +809,7 @@ namespace AlertAndEventMapping
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static global::FenviDor.GraphicsDesigner.Presentation.Shapes.ContentOverflowActions GetContentOverflowAction(object a)
+        internal static global::FenviDor.Components.Parts.AlertAndEventPart.ContentOverflowActions GetContentOverflowAction(object a)
         {
             return ((global::FenviDor.Hmi.Models.Components.Parts.AlertAndEventPart.AlertAndEventNormalModel)a).ContentOverflowAction;
         }
@@ -892,7 +892,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateCondCtrl(object a, object b, object c, object f, object g, object i)
         {
-            return global::ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+            return global::ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((global::FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -904,7 +904,7 @@ namespace AlertAndEventMapping
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object CreateDb2Csv(object a, object b, object c, object f, object g, object i)
         {
-            return global::CsvExport.CsvExportBuilder2.BuildCsvExportConfig(a, b, c, f, g, i);
+            return global::CsvExport.CsvExportBuilder2.BuildCsvExportConfig((global::FenviDor.Hmi.Models.Components.Parts.ExportCSV.ExportCSVModel)a, b, c, f, g, i);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

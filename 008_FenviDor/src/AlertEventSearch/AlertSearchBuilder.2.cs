@@ -24,26 +24,26 @@ namespace AlertEventSearch
 
                 switch (_s)
                 {
-                    case SearchAlertAndEventQueryType.AllAlert:
+                    case SearchAlertAndEventQueryType.SearchByDate:
                         // AllAlert leaves the flag at 0, so the flag carries no type bits for this
                         // case.
                         _serch._flag |= 0; break;
-                    case SearchAlertAndEventQueryType.Alert:
+                    case SearchAlertAndEventQueryType.SearchByTimePeriod:
                         _serch._flag |= 1; break;
-                    case SearchAlertAndEventQueryType.Err:
+                    case SearchAlertAndEventQueryType.SearchByOrder:
                         _serch._flag |= 2; break;
-                    case SearchAlertAndEventQueryType.Err_Alert:
+                    case SearchAlertAndEventQueryType.SearchByNumber:
                         _serch._flag |= 3; break;
-                    case SearchAlertAndEventQueryType.Err_Alert_Evt:
+                    case SearchAlertAndEventQueryType.SearchByLevel:
                         // The event-only case uses flag 4, and this combined case adds 1 to it,
                         // giving 5.
                         _serch._flag |= 5; break;
-                    case SearchAlertAndEventQueryType.Control:
+                    case SearchAlertAndEventQueryType.SearchByControlRegister:
                         // The Control case sets no flag bits and takes its search type from the
                         // compiled register instead.
                         _serch._mode = (Var)RegisterCompiler.BuildAddressValue(queryModel.SearchControlRegisterAddress, view, window, pic, task, group);
                         break;
-                    case SearchAlertAndEventQueryType.Evt:
+                    case SearchAlertAndEventQueryType.SearchByGroup:
                         _serch._flag |= 4; break;
                     default:
                         // An unmapped search type stops the build rather than writing a control

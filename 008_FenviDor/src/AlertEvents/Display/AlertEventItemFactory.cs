@@ -29,52 +29,52 @@ namespace AlertEvents.Display
             // compiled list entry.
             switch (GetAlertAndEventType(obj))
             {
-                case AlertAndEventTypes.HighAlarm:
+                case AlertAndEventTypes.EventOccurDate:
                     listItem._flag |= 1;
                     break;
-                case AlertAndEventTypes.LowAlarm:
+                case AlertAndEventTypes.RowNo:
                     listItem._flag |= 0;
                     break;
-                case AlertAndEventTypes.Status0Events:
+                case AlertAndEventTypes.EventOccurTime:
                     listItem._flag |= 2;
                     break;
-                case AlertAndEventTypes.Status1Events:
+                case AlertAndEventTypes.ConfirmTime:
                     listItem._flag |= 4;
                     break;
-                case AlertAndEventTypes.LowAlarmedEvents:
+                case AlertAndEventTypes.ConfirmDate:
                     listItem._flag |= 3;
                     break;
-                case AlertAndEventTypes.HighAlarmedEvents:
+                case AlertAndEventTypes.RestoreDate:
                     listItem._flag |= 5;
                     break;
-                case AlertAndEventTypes.NotConnectedAlarmedEvents:
+                case AlertAndEventTypes.EventNo:
                     listItem._flag |= 7;
                     break;
-                case AlertAndEventTypes.ConnectedAlarmedEvents:
+                case AlertAndEventTypes.RestoreTime:
                     listItem._flag |= 6;
                     break;
-                case AlertAndEventTypes.HighHighAlarmedEvents:
+                case AlertAndEventTypes.EventLevel:
                     listItem._flag |= 9;
                     break;
-                case AlertAndEventTypes.LowLowAlarmedEvents:
+                case AlertAndEventTypes.EventGroup:
                     listItem._flag |= 8;
                     break;
-                case AlertAndEventTypes.JumpAlarmedEvents:
+                case AlertAndEventTypes.TriggerStatus:
                     listItem._flag |= 10;
                     break;
-                case AlertAndEventTypes.High2AlarmedEvents:
+                case AlertAndEventTypes.ConfirmStatus:
                     listItem._flag |= 11;
                     break;
-                case AlertAndEventTypes.Low2AlarmedEvents:
+                case AlertAndEventTypes.EventOccurCount:
                     listItem._flag |= 12;
                     break;
-                case AlertAndEventTypes.LimitAlarmedEvents:
+                case AlertAndEventTypes.EventContent:
                     listItem._flag |= 13;
                     break;
-                case AlertAndEventTypes.DeviationHighAlarmedEvents:
+                case AlertAndEventTypes.ContinuedTime:
                     listItem._flag |= 14;
                     break;
-                case AlertAndEventTypes.DeviationLowAlarmedEvents:
+                case AlertAndEventTypes.EventIndex:
                     listItem._flag |= 15;
                     break;
                 // Any type not listed here stops the build, naming the type in the message.
@@ -98,7 +98,7 @@ namespace AlertEvents.Display
                     // The TitleDescription dictionary is resolved against the current language and
                     // the default language from the build services.
                     listItem._str = (TStr)((ITextLibraryAccess)GetTextLibrary(GetServices(buildContext))).GetTStr(
-                        LocalizationTableBuilder.ItmFromIntStr(((AlertAndEventItemModel)obj).TitleDescription,
+                        LocalizationTableBuilder.ToTextLibItem(((AlertAndEventItemModel)obj).TitleDescription,
                             GetLanguageId(GetServices(buildContext)), GetDefaultLanguageId(GetServices(buildContext))));
                 }
                 else
