@@ -17,6 +17,7 @@ using BuildContexts;
 using HistoryChannels.Mapping;
 using LocalizationTables;
 using TextLibrary;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace HistoryDataBuilding
 {
@@ -100,15 +101,15 @@ namespace HistoryDataBuilding
                 if (AlmMaxViewModel.IsDisplayDataType)
                 {
                     NumericCharPart.NumericCharDataType displayType = AlmMaxViewModel.DisplayDataType;
-                    // Clock formats set value 2 in the field at bit 8, date formats set 1. Any
+                    // Binary formats set value 2 in the field at bit 8, hex formats set 1. Any
                     // other display type leaves it 0.
-                    if (displayType == NumericCharPart.NumericCharDataType.ClockwiserHuMinute
-                        || displayType == NumericCharPart.NumericCharDataType.ClockwiserHuSecond)
+                    if (displayType == NumericCharPart.NumericCharDataType.Binary16
+                        || displayType == NumericCharPart.NumericCharDataType.Binary32)
                     {
                         BitHelper.SetBits(ref info._flag, 8, 3, 2);
                     }
-                    else if (displayType == NumericCharPart.NumericCharDataType.Date
-                        || displayType == NumericCharPart.NumericCharDataType.DateTime)
+                    else if (displayType == NumericCharPart.NumericCharDataType.Hex16
+                        || displayType == NumericCharPart.NumericCharDataType.Hex32)
                     {
                         BitHelper.SetBits(ref info._flag, 8, 3, 1);
                     }
@@ -156,19 +157,19 @@ namespace HistoryDataBuilding
             ListItmInf listItmInf = new ListItmInf();
             ILocalDevice device = mruWizardService.Services.HmiProjectService().GetLocalDevice();
             // Row-type codes go into the low bits and are ORed with the channel code below. Date
-            // uses 15, Time 0, Group 1, SaveData 2, and Channel adds nothing.
+            // uses 1, Time 2, RowNo 0, Series 15, and Channel adds nothing.
             switch (hm.HistoryDataTableType)
             {
-                case HistoryDataTableTypes.Date:
+                case HistoryDataTableTypes.Series:
                     listItmInf._flag |= 15u;
                     break;
-                case HistoryDataTableTypes.Time:
+                case HistoryDataTableTypes.RowNo:
                     listItmInf._flag |= 0u;
                     break;
-                case HistoryDataTableTypes.Group:
+                case HistoryDataTableTypes.Date:
                     listItmInf._flag |= 1u;
                     break;
-                case HistoryDataTableTypes.SaveData:
+                case HistoryDataTableTypes.Time:
                     listItmInf._flag |= 2u;
                     break;
                 case HistoryDataTableTypes.Channel:
@@ -216,7 +217,7 @@ namespace HistoryDataBuilding
             // A title row builds its text from the localized description collection; other rows
             // look up the text-library entry by id.
             listItmInf._str = isTitle
-                ? mruWizardService.Services.TextLibraryService().GetTStr(LocalizationTableBuilder.BuildText(hm.TitleDescribeCollection,
+                ? mruWizardService.Services.TextLibraryService().GetTStr(LocalizationTableBuilder.ToTextLibItem(hm.TitleDescribeCollection,
                     mruWizardService.Services.TextLibraryContext(), mruWizardService.Services.LanguageService()))
                 : mruWizardService.Services.TextLibraryService().GetTStr(hm.TitleTxtLibId);
             // Background and pattern both take the font colour, converted for the device colour

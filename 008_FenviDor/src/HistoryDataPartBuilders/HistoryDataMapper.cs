@@ -58,12 +58,12 @@ internal static class HistoryDataMapper
                 GetChannelDisplayInfo(model), context);
             dataList._stat = (StatChnPrmOffsTab)LoadStatTable(GetChannelDisplayInfo(model), context);
 
-            // The query hook runs only when search is enabled and the search type is Fuzzy or All.
+            // The query hook runs only when search is enabled and the search type is Keyword or Register.
             // Other search types leave the data list as built above.
             if (model != null && GetQueryInfo(model) != null && IsSearchEnabled(GetQueryInfo(model)))
             {
                 var searchType = GetSearchType(GetQueryInfo(model));
-                if (searchType == SearchType.Fuzzy || searchType == SearchType.All)
+                if (searchType == SearchType.Keyword || searchType == SearchType.Register)
                 {
                     // The history-data service receives the already filled data list and may add
                     // to it, so this call must stay after the title and stat tables are set.

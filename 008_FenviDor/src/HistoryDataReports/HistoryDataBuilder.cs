@@ -88,14 +88,14 @@ namespace HistoryDataReports
                     // Alignment comes from the first entry of the title collection under font fit,
                     // and from the table collection otherwise; First() throws if that collection
                     // is empty.
-                    info.References.Add((LstChnPrm)HistoryDataHelper.BuildChannelParam(historyDataTableInfo, ((HistoryDataNormalModel)shape).TitleFontCollection.First().Value.Alignment,
+                    info.References.Add((LstChnPrm)HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TitleFontCollection.First().Value.Alignment,
                         ((HistoryDataNormalModel)shape).IsUnicode, ((HistoryDataNormalModel)shape).IsHighLowChange, ((HistoryDataChannelDisplayModel)source)
                         .SimpleHistoryDataChannels.First(t => t.ChannelId == historyDataTableInfo.ChannelId), scintillaSource, ((HistoryDataNormalModel)shape).IsGbExchangedHighAndLowBit,
                         ((HistoryDataNormalModel)shape).DataSourceId));
                     continue;
                 }
 
-                info.References.Add((LstChnPrm)HistoryDataHelper.BuildChannelParam(historyDataTableInfo, ((HistoryDataNormalModel)shape).TableFontCollection.First().Value.Alignment,
+                info.References.Add((LstChnPrm)HistoryDataHelper.GetListChRTMsg(historyDataTableInfo, ((HistoryDataNormalModel)shape).TableFontCollection.First().Value.Alignment,
                     ((HistoryDataNormalModel)shape).IsUnicode, ((HistoryDataNormalModel)shape).IsHighLowChange, ((HistoryDataChannelDisplayModel)source)
                     .SimpleHistoryDataChannels.First(t => t.ChannelId == historyDataTableInfo.ChannelId), scintillaSource, ((HistoryDataNormalModel)shape).IsGbExchangedHighAndLowBit,
                     ((HistoryDataNormalModel)shape).DataSourceId));
@@ -130,7 +130,7 @@ namespace HistoryDataReports
             // pointing at removed channels still builds; a ChannelId equal to the count is kept.
             foreach (var p in
                 info.HistoryDataTableCollection.Where(t => t.IsUse && !(t.ChannelId > sampleCount)))
-                list.References.Add(HistoryDataHelper.BuildListItemInfo(p, info.IsUseLable, buildModel, info.UseCommonWidth));
+                list.References.Add(HistoryDataHelper.GetListItmInf(p, info.IsUseLable, (IBuildContext)buildModel, info.UseCommonWidth));
 
             return list;
         }
@@ -149,16 +149,16 @@ namespace HistoryDataReports
 
             switch (dateFormat)
             {
-                case HistoryDataDateFormat.Vertical:
+                case HistoryDataDateFormat.Date_Month_Year:
                     // The date format occupies the low two bits (1, 2 or 3); the time format
                     // occupies bits 4–5 (16, 32 or 48), so the two never overlap. For example,
-                    // Vertical with Twelve gives 3 | 48 = 51.
+                    // Date_Month_Year with Hour_Min_Sec_MicSec gives 3 | 48 = 51.
                     timeFmt._flag |= 3;
                     break;
-                case HistoryDataDateFormat.RobotHorizontal:
+                case HistoryDataDateFormat.Month_Date_Year:
                     timeFmt._flag |= 2;
                     break;
-                case HistoryDataDateFormat.Ristrict:
+                case HistoryDataDateFormat.Year_Month_Date:
                     timeFmt._flag |= 1;
                     break;
                 default:
@@ -171,20 +171,20 @@ namespace HistoryDataReports
 
             switch (timeFormat)
             {
-                case HistoryDataTimeFormat.TwentyTwo:
+                case HistoryDataTimeFormat.Hour_Min_Second:
                     timeFmt._flag |= 16;
                     break;
-                case HistoryDataTimeFormat.Twelve:
+                case HistoryDataTimeFormat.Hour_Min_Sec_MicSec:
                     timeFmt._flag |= 48;
                     break;
-                case HistoryDataTimeFormat.HHMM:
+                case HistoryDataTimeFormat.Hour_Min:
                     timeFmt._flag |= 32;
                     break;
                 default:
                     throw new InvalidOperationException("时间格式类型异常:" + ((HistoryDataNormalModel)shape).HistoryDataTimeFormat.ToString());
             }
 
-            // Bit 8 (256) is independent of the date and time fields; Vertical, Twelve and a
+            // Bit 8 (256) is independent of the date and time fields; Date_Month_Year, Hour_Min_Sec_MicSec and a
             // four-digit year give 51 | 256 = 307.
             if (((HistoryDataNormalModel)shape).DisplayFourDigitYear)
                 timeFmt._flag |= 256;
@@ -198,7 +198,7 @@ namespace HistoryDataReports
                 case HistoryDataDateTimeSplit.Line:
                     timeFmt._sepChar = 45; // '-'
                     break;
-                case HistoryDataDateTimeSplit.Point:
+                case HistoryDataDateTimeSplit.Dot:
                     timeFmt._sepChar = 46; // '.'
                     break;
                 default:

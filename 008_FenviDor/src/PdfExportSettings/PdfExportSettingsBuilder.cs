@@ -30,21 +30,21 @@ namespace PdfExportSettings
 
             db2Csv = new Db2Csv();
 
-            // Target bits 0-3 are set only for a constant location; Local leaves them 0, and for a
+            // Target bits 0-3 are set only for a constant location; HMI leaves them 0, and for a
             // register location they stay 0 with _target carrying the address instead.
-            if (model.PDFExportLocationType == CSVExportLocationType.Constant)
+            if (model.PDFExportLocationType == CSVExportLocationType.ExportLocation)
             {
                 switch (model.SaveTargetPDF)
                 {
-                    case CSVSaveTargetType.Local:
+                    case CSVSaveTargetType.HMI:
                         break;
-                    case CSVSaveTargetType.UDisk:
+                    case CSVSaveTargetType.USB1:
                         Torvoto.BitHelper.SetBits(ref db2Csv._flag, 0, 4, 1);
                         break;
-                    case CSVSaveTargetType.SDCard:
+                    case CSVSaveTargetType.SD:
                         Torvoto.BitHelper.SetBits(ref db2Csv._flag, 0, 4, 2);
                         break;
-                    case CSVSaveTargetType.Ftp:
+                    case CSVSaveTargetType.Server:
                         Torvoto.BitHelper.SetBits(ref db2Csv._flag, 0, 4, 3);
                         break;
                     default:
@@ -55,17 +55,17 @@ namespace PdfExportSettings
             // Bits 4-5 are always 1 here, whatever the other settings are.
             Torvoto.BitHelper.SetBits(ref db2Csv._flag, 4, 2, 1);
 
-            // Method occupies bits 8-10: 0 for visiting every time, 1 for batch; any other method
+            // Method occupies bits 8-10: 0 for every day, 1 for a single file; any other method
             // throws instead of producing a partial record.
             switch (model.SaveMethodPDF)
             {
-                case HistoryDataSaveMethod.VisitEveryTime:
+                case HistoryDataSaveMethod.EveryDay:
                     {
                         Torvoto.BitHelper.SetBits(ref db2Csv._flag, 8, 3, 0);
                         break;
                     }
 
-                case HistoryDataSaveMethod.Batch:
+                case HistoryDataSaveMethod.SingleFile:
                     {
                         Torvoto.BitHelper.SetBits(ref db2Csv._flag, 8, 3, 1);
                         break;
@@ -96,15 +96,15 @@ namespace PdfExportSettings
 
             db2Csv._trig = (Var)RegisterCompiler.BuildAddressValue(model.TriggerRegisterAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str);
 
-            db2Csv._target = (Var)(model.PDFExportLocationType == CSVExportLocationType.Directory ? RegisterCompiler.BuildAddressValue(model.RegisterLocationAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
+            db2Csv._target = (Var)(model.PDFExportLocationType == CSVExportLocationType.RegisterLocation ? RegisterCompiler.BuildAddressValue(model.RegisterLocationAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
 
             // The fixed sub-directory text is trimmed, so surrounding spaces never reach the
             // record.
             db2Csv._subDir = (Var)(model.IsUseSubAddressDirectoryPDF ? RegisterCompiler.BuildAddressValue(model.SubDirectoryAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : VarFactory.StringToVar(model.SubDirectoryPDF.Trim(), false, false));
 
-            // A custom file-name register is compiled only for batch saving; otherwise the field
+            // A custom file-name register is compiled only for single-file saving; otherwise the field
             // is null even if a custom name is set.
-            db2Csv._csvName = (Var)(model.SaveMethodPDF == HistoryDataSaveMethod.Batch && model.IsCustomFileNamePDF ? RegisterCompiler.BuildAddressValue(model.CustomFileNameAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
+            db2Csv._csvName = (Var)(model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile && model.IsCustomFileNamePDF ? RegisterCompiler.BuildAddressValue(model.CustomFileNameAddressPDF, OperOffsTab, var, Data2Str, DateTime2Str, Id2Str) : null);
 
             return db2Csv;
         }

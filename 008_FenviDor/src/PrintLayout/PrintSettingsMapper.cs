@@ -40,9 +40,9 @@ namespace PrintLayout
                     .GetWindowBuildId(model.FooterWindow);
             }
             // The trigger address is resolved every time, whatever the print options.
-            listPrint._trig = (Var)RegisterCompiler.QuerySymbolWithTag(
+            listPrint._trig = (Var)RegisterCompiler.BuildAddressValue(
                                 model.TriggerAddress,
-                                services.CurrentForm(),
+                                services.RegisterTableService(),
                                 services.HmiProjectService(),
                                 services.AddressLabelService(),
                                 services.DeviceTagLibraryService(),

@@ -1,6 +1,7 @@
 using AddressCompiler;
 using BuildContexts;
 using BuildServices;
+using ConversionHost;
 using Torvoto;
 using Torvoto.Presentation;
 using FenviDor.Build;
@@ -53,8 +54,8 @@ namespace HistoryChannels.Mapping
             // Slot 0 holds the gain and slot 1 the offset, both built as doubles from either a
             // constant or an address.
             var value = new DataCalc() { _flag = 1 };
-            value._prm[0] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-            value._prm[1] = (Var)NumericCharBuilder.CreateNumericVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[0] = (Var)NumericCharBuilder.ConvertNumericCharVar(o.ZoomGainValueType, NumericCharDataType.Double, o.ZoomGainConstant, o.ZoomGainAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            value._prm[1] = (Var)NumericCharBuilder.ConvertNumericCharVar(o.ZoomOffsetValueType, NumericCharDataType.Double, o.ZoomOffsetConstant, o.ZoomOffsetAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             return value;
         }
 
@@ -82,8 +83,8 @@ namespace HistoryChannels.Mapping
             // limits are built in the channel's own data type.
             if (o.DataType != DataType.Bool)
             {
-                value._lower = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                value._upper = (Var)NumericCharBuilder.CreateNumericVarForDataType(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._lower = (Var)NumericCharBuilder.ConvertDataTypeVar(o.MinValueType, o.DataType, o.MinValueConstant, o.MinValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                value._upper = (Var)NumericCharBuilder.ConvertDataTypeVar(o.MaxValueType, o.DataType, o.MaxValueConstant, o.MaxValueAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
             }
 
             // The device's colour depth is read here, so each limit colour below is converted to
