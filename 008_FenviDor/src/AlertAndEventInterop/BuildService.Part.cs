@@ -80,15 +80,15 @@ namespace AlertAndEventInterop
                 scrollinf._speed = Convert.ToUInt32(((AlertAndEventNormalModel)normalModel).ContentOverflowScrollSpeed);
                 return scrollinf;
             }
-            // Direction bits: LeftToRight is 0, RightToLeft sets 0x02, Downward sets 0x01, and
-            // Upward sets both, giving 0x03.
+            // Direction codes as AnimationInfoConverter writes them: LeftToRight is 0, RightToLeft
+            // sets 0x01, Downward sets 0x02, and Upward sets both, giving 0x03.
             switch (((AlertAndEventNormalModel)normalModel).MarqueeMode)
             {
                 case MarqueeMode.LeftToRight:
                     scrollinf._flag = 0; break;
-                case MarqueeMode.RightToLeft:
-                    scrollinf._flag |= 0x02; break;
                 case MarqueeMode.Downward:
+                    scrollinf._flag |= 0x02; break;
+                case MarqueeMode.RightToLeft:
                     scrollinf._flag |= 0x01; break;
                 case MarqueeMode.Upward:
                     scrollinf._flag |= (0x01 | 0x2); break;
