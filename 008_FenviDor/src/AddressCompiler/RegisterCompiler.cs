@@ -1,5 +1,11 @@
 using System;
 using FenviDor.Build.Common.Structs;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Device;
+using DeviceTags2;
+using VariableTags;
 using IAddressInfo = AddressInfos.IAddressInfo;
 using RegisterTables;
 
@@ -27,6 +33,19 @@ namespace AddressCompiler
         public static Var tLFZMMXjVV(this object a, object b, object c, object f, object g, object i, bool o)
         {
             return CreateVarFromAddress(a, new Func<IAddressInfo, int>(((IRegisterTable)b).IndexOf), c, f, g, i, o);
+        }
+
+        /// <summary>
+        /// The variable of an address read as a combination of <paramref name="bitCount"/> bits of kind <paramref name="d"/>
+        /// (IndicatorBuildHelpers' combined states): as CreateVarForNewAddress, its view model built with combine on.
+        /// </summary>
+        public static Var CompileCombinedVar(this object a, object b, object c, object f, object g, object i, MultiBitCombineDataType d, int bitCount)
+        {
+            bool o;
+            return BuildVar(new AddressViews.AddressViewModel((INewAddress)a, (IReadonlyDeviceService)c,
+                (IReadonlyAddressLabelService)f, (IDeviceTagService)g,
+                (IVariableTagService)i, out o, true, d, bitCount, false),
+                new Func<IAddressInfo, int>(((IRegisterTable)b).IndexOf), f, i, o);
         }
     }
 }

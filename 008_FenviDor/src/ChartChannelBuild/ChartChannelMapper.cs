@@ -81,49 +81,49 @@ namespace ChartChannelBuild
             if (model.UseDotMark)
             {
                 BitHelper.SetBitOn(ref prm._flag, 0);
-                // The shape codes do not follow the enum order. For example, Circle is 2 and
-                // Square is 1, and Star is 9 << 8 = 0x900. Keep each case tied to its panel code,
-                // not to the enum position.
+                // The shape codes do not follow the enum order. For example, Rectangle is 2 and
+                // Triangle is 1, and 实心醒目三角形 is 9 << 8 = 0x900. Keep each case tied to its panel
+                // code, not to the enum position.
                 switch (model.DotType)
                 {
-                    case PointType.None:
-                        // OR-ing zero changes nothing, so None leaves the shape bits at 0.
+                    case PointType.Round:
+                        // OR-ing zero changes nothing, so Round leaves the shape bits at 0.
                         prm._flag |= (0u << DotStyleBitStart);
                         break;
-                    case PointType.Circle:
+                    case PointType.Rectangle:
                         prm._flag |= (2u << DotStyleBitStart);
                         break;
-                    case PointType.Square:
+                    case PointType.Triangle:
                         prm._flag |= (1u << DotStyleBitStart);
                         break;
-                    case PointType.TopTriangle:
+                    case PointType.SolidTriangle:
                         prm._flag |= (3u << DotStyleBitStart);
                         break;
-                    case PointType.BottomTriangle:
+                    case PointType.空心五边形:
                         prm._flag |= (5u << DotStyleBitStart);
                         break;
-                    case PointType.LeftTriangle:
+                    case PointType.空心六边形:
                         prm._flag |= (4u << DotStyleBitStart);
                         break;
-                    case PointType.RightTriangle:
+                    case PointType.空心星形:
                         prm._flag |= (6u << DotStyleBitStart);
                         break;
-                    case PointType.Star:
+                    case PointType.实心醒目三角形:
                         prm._flag |= (9u << DotStyleBitStart);
                         break;
-                    case PointType.Diamond:
+                    case PointType.实心醒目圆形:
                         prm._flag |= (10u << DotStyleBitStart);
                         break;
-                    case PointType.Cross:
+                    case PointType.实心醒目星形:
                         prm._flag |= (11u << DotStyleBitStart);
                         break;
-                    case PointType.Plus:
+                    case PointType.实心醒目五边:
                         prm._flag |= (12u << DotStyleBitStart);
                         break;
-                    case PointType.Pentagon:
+                    case PointType.实心时钟指针:
                         prm._flag |= (7u << DotStyleBitStart);
                         break;
-                    case PointType.Hexagon:
+                    case PointType.实心醒目六边:
                         prm._flag |= (8u << DotStyleBitStart);
                         break;
                     default:

@@ -108,15 +108,15 @@ return property;
 private static uint ComputeTrendFlags(object a)
 {
 uint flags = 0u;
-// Each start side maps to a fixed bit pattern. Right sets bits 0 to 3 (3 | 12 = 15), Bottom sets 1
-// | 4 = 5, and Left sets 2 | 8 = 10. Top and any other value match no case and return 0.
+// Each start side maps to a fixed bit pattern. Right sets bits 0 to 3 (3 | 12 = 15), Down sets 1
+// | 4 = 5, and Left sets 2 | 8 = 10. Up and any other value match no case and return 0.
 switch (GetStartPositionType(a))
 {
 case DiskCurveStartPositionType.Right:
 flags |= 3u;
 flags |= 12u;
 break;
-case DiskCurveStartPositionType.Bottom:
+case DiskCurveStartPositionType.Down:
 flags |= 1u;
 flags |= 4u;
 break;
@@ -155,13 +155,13 @@ if (UsesTimeFormat(a))
 {
 switch (GetTimeFormat(a))
 {
-case TimeFormat.HHmmssfff:
+case TimeFormat.Hour_Min_Second_Millisecond:
 format._flag |= 48u;
 break;
-case TimeFormat.HHmmss:
+case TimeFormat.Hour_Min_Second:
 format._flag |= 16u;
 break;
-case TimeFormat.HHmm:
+case TimeFormat.Hour_Min:
 format._flag |= 32u;
 break;
 }
@@ -212,7 +212,7 @@ switch (GetDateSeparator(a))
 case DateSeparatorType.Slash:
 separator = '/';
 break;
-case DateSeparatorType.Dash:
+case DateSeparatorType.Line:
 separator = '-';
 break;
 case DateSeparatorType.Dot:
@@ -239,7 +239,7 @@ switch (GetStartPositionType(b))
 case DiskCurveStartPositionType.Right:
 a = a | 12u;
 break;
-case DiskCurveStartPositionType.Bottom:
+case DiskCurveStartPositionType.Down:
 a = a | 4u;
 break;
 case DiskCurveStartPositionType.Left:
@@ -340,9 +340,9 @@ private static DataScaleInf BuildDataScale(object a, object b, DiskCurveStartPos
 DataScaleInf dataScale = new DataScaleInf();
 if (IsScaleY(a))
 {
-// Only the Value Y-scale type sets flag 2. Any other type leaves _flag at 0 but still builds the
+// Only the Channel Y-scale type sets flag 2. Any other type leaves _flag at 0 but still builds the
 // scale.
-if (GetYScaleValueType(a) == TrendChartYScaleValueType.Value)
+if (GetYScaleValueType(a) == TrendChartYScaleValueType.Channel)
 {
 dataScale._flag = 2u;
 }
@@ -398,13 +398,13 @@ if (UsesTimeFormat(a))
 {
 switch (GetTimeFormat(a))
 {
-case TimeFormat.HHmmssfff:
+case TimeFormat.Hour_Min_Second_Millisecond:
 timeWidth = 12u;
 break;
-case TimeFormat.HHmmss:
+case TimeFormat.Hour_Min_Second:
 timeWidth = 8u;
 break;
-case TimeFormat.HHmm:
+case TimeFormat.Hour_Min:
 timeWidth = 5u;
 break;
 default:
@@ -467,12 +467,12 @@ if (IsYShowGrid(a))
 scale._flag |= 32u;
 scale._flag |= 16384u;
 }
-// The Y-scale orientation follows the start side. Top and Bottom set 2048, Right and Left set 256,
+// The Y-scale orientation follows the start side. Up and Down set 2048, Right and Left set 256,
 // and any other value sets neither.
 switch (c)
 {
-case DiskCurveStartPositionType.Top:
-case DiskCurveStartPositionType.Bottom:
+case DiskCurveStartPositionType.Up:
+case DiskCurveStartPositionType.Down:
 scale._flag |= 2048u;
 break;
 case DiskCurveStartPositionType.Right:
@@ -811,7 +811,7 @@ return ((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithCondition.Displ
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object CreateCondCtrl(object a, object b, object c, object f, object g, object i)
 {
-return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(a, b, c, f, g, i);
+return ConditionControls.ConditionControlExtensions.BuildEffectiveCondition((FenviDor.Hmi.Models.Components.Parts.DisplaySettingsWithoutPosition.DisplaySettingsWithoutPositionData)a, b, c, f, g, i);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object GetPauseAddress(object a)
@@ -846,7 +846,7 @@ return ((FenviDor.Hmi.Models.Components.Parts.ExportCSV.ExportCSVModel)a).IsExpo
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static object CreateLoadCsv(object a, object b, object c, object f, object g, object i)
 {
-return CsvExport.CsvExportBuilder2.BuildCsvExportConfig(a, b, c, f, g, i);
+return CsvExport.CsvExportBuilder2.BuildCsvExportConfig((FenviDor.Hmi.Models.Components.Parts.ExportCSV.ExportCSVModel)a, b, c, f, g, i);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal static bool CanOutputSettings(object a)

@@ -40,15 +40,15 @@ namespace HistoryQueryHelpers
             ctrl = new SerchCtrl();
             switch (me.SearchType)
             {
-                case SearchType.All:
+                case SearchType.Date:
                     break;
-                case SearchType.TimeRange:
+                case SearchType.Time:
                     ctrl._flag |= TimeRangeFlag;
                     break;
-                case SearchType.WithinNumberOfRecords:
+                case SearchType.Order:
                     ctrl._flag |= RecordCountFlag;
                     break;
-                case SearchType.SpecifyRegister:
+                case SearchType.Register:
                     // Only this mode fills _mode; for the other modes it keeps whatever value a
                     // new SerchCtrl starts with.
                     ctrl._mode = RegisterCompiler.BuildAddressValue(me.RegisterAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
@@ -58,9 +58,9 @@ namespace HistoryQueryHelpers
                         ctrl._prm = RegisterCompiler.BuildAddressValue(me.SearchChannelAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
                     }
                     break;
-                // A triggered search always carries the channel parameter, unlike SpecifyRegister,
+                // A keyword search always carries the channel parameter, unlike Register,
                 // where it depends on IsKeywordEffective.
-                case SearchType.Triggered:
+                case SearchType.Keyword:
                     ctrl._flag |= TriggeredFlag;
                     ctrl._flag |= ChannelParameterFlag;
                     ctrl._prm = RegisterCompiler.BuildAddressValue(me.SearchChannelAddress, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache());
@@ -70,7 +70,7 @@ namespace HistoryQueryHelpers
                     // producing a record with no mode bits.
                     throw new InvalidOperationException("查询功能数据异常:" + me.SearchType.ToString());
             }
-            // The statistics flags are added for every search mode, including All.
+            // The statistics flags are added for every search mode, including Date.
             if (me.CalculateMax) ctrl._flag |= MaxFlag;
             if (me.CalculateMin) ctrl._flag |= MinFlag;
             if (me.CalculateAvg) ctrl._flag |= AvgFlag;

@@ -162,7 +162,7 @@ namespace IndicatorBuilder
 
         /// <summary>
         /// Builds the flag bits from the indicator mode, the invalid-input settings and the tag
-        /// animation. Example: a word control with Clear and Notify gives 1 | 512 | 2048 = 2561. A
+        /// animation. Example: a word register with ShowErrorState and Notify gives 1 | 512 | 2048 = 2561. A
         /// hard-coded indicator with tag text animation gives 2 | 4096 = 4098.
         /// </summary>
         private static uint ComputeIndication(IndicatorData indicator, ITagPropertyModel tagInfo)
@@ -173,26 +173,26 @@ namespace IndicatorBuilder
                 var usage = (IndicatorUsageData)indicator.Usage;
                 switch (usage.DisplayType)
                 {
-                    case IndicatorDisplayType.RegisterControl:
+                    case IndicatorDisplayType.RegisterMode:
                         ret |= 1u;
                         var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
                         switch (ctrl.ControlType)
                         {
-                            case RegisterControlType.BitControl:
+                            case RegisterControlType.BitRegister:
                                 break;
-                            case RegisterControlType.WordControl:
+                            case RegisterControlType.WordRegister:
                                 var word = (IndicatorWordData)ctrl.Word;
                                 NotifyStateFlag((InvalidInputData)word.InvalidInput, ref ret);
                                 break;
-                            case RegisterControlType.CombinedControl:
+                            case RegisterControlType.MultiBitCombine:
                                 var combined = (IndicatorCombinedData)ctrl.Combined;
                                 NotifyStateFlag((InvalidInputData)combined.InvalidInput, ref ret);
                                 break;
-                            case RegisterControlType.RecipeIndicator:
+                            case RegisterControlType.RecipeIndex:
                                 var recipe = (RecipeIndicatorData)ctrl.RecipeSelectionInfo;
-                                // The RecipeNumber type is built as bit states in StateBuilder, so
+                                // The Bit type is built as bit states in StateBuilder, so
                                 // its invalid-input bits are skipped here as well.
-                                if (recipe.DataType != DataType.RecipeNumber)
+                                if (recipe.DataType != DataType.Bit)
                                 {
                                     NotifyStateFlag((InvalidInputData)recipe.InvalidInput, ref ret);
                                 }
@@ -205,7 +205,7 @@ namespace IndicatorBuilder
                         }
 
                         break;
-                    case IndicatorDisplayType.HardCode:
+                    case IndicatorDisplayType.AutoLoopMode:
                         ret |= 2u;
                         break;
                     default:
@@ -238,7 +238,7 @@ namespace IndicatorBuilder
                 case InvalidInputActions.KeepCurrentState:
                     flag |= 256u;
                     break;
-                case InvalidInputActions.Clear:
+                case InvalidInputActions.ShowErrorState:
                     flag |= 512u;
                     break;
                 default:
@@ -262,7 +262,7 @@ namespace IndicatorBuilder
             if (indicatorData.UseIndicator)
             {
                 var usage = (IndicatorUsageData)indicatorData.Usage;
-                if (usage.DisplayType == IndicatorDisplayType.HardCode)
+                if (usage.DisplayType == IndicatorDisplayType.AutoLoopMode)
                 {
                     loopTm = Convert.ToUInt32(((AutoLoopData)usage.AutoLoop).Frequency);
                 }
@@ -281,24 +281,24 @@ namespace IndicatorBuilder
             if (!indicator.UseIndicator) return null;
 
             var usage = (IndicatorUsageData)indicator.Usage;
-            if (usage.DisplayType != IndicatorDisplayType.RegisterControl) return null;
+            if (usage.DisplayType != IndicatorDisplayType.RegisterMode) return null;
 
             var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
             switch (ctrl.ControlType)
             {
-                case RegisterControlType.BitControl:
+                case RegisterControlType.BitRegister:
                     return null;
-                case RegisterControlType.WordControl:
+                case RegisterControlType.WordRegister:
                 {
                     var w = (InvalidInputData)((IndicatorWordData)ctrl.Word).InvalidInput;
                     return w.Notify ? CreateVar(w.NotificationAddress, context) : null;
                 }
-                case RegisterControlType.CombinedControl:
+                case RegisterControlType.MultiBitCombine:
                 {
                     var c = (InvalidInputData)((IndicatorCombinedData)ctrl.Combined).InvalidInput;
                     return c.Notify ? CreateVar(c.NotificationAddress, context) : null;
                 }
-                case RegisterControlType.RecipeIndicator:
+                case RegisterControlType.RecipeIndex:
                 {
                     var r = (InvalidInputData)((RecipeIndicatorData)ctrl.RecipeSelectionInfo).InvalidInput;
                     return r.Notify ? CreateVar(r.NotificationAddress, context) : null;
@@ -311,13 +311,13 @@ namespace IndicatorBuilder
         private static Var CreateVar(object address, IBuildContext context)
         {
             var services = (HmiServiceContainer)context.Services;
-            return RegisterCompiler.BuildAddressValue(address, services.TagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
+            return RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), false);
         }
 
         private static void ApplyCondition(object condition, CondLogic condLogic, DataType dataType, IBuildContext context)
         {
             var services = (HmiServiceContainer)context.Services;
-            WordConditionCompiler.ApplyWordConditionData(condition, condLogic, dataType, services.TagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+            WordConditionCompiler.ApplyWordConditionData(condition, condLogic, dataType, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace IndicatorBuilder
         }
 
         /// <summary>
-        /// Display types other than RegisterControl and HardCode fall through and return an empty
+        /// Display types other than RegisterMode and AutoLoopMode fall through and return an empty
         /// table without throwing.
         /// </summary>
         private static StateItmOffsTab StateBuilder(IndicatorData indicator, ITagPropertyModel tagInfo, GraphPropertyModel graphInfo, IBuildContext context, string readOnlyGraphicsID)
@@ -371,31 +371,31 @@ namespace IndicatorBuilder
             var usage = (IndicatorUsageData)indicator.Usage;
             switch (usage.DisplayType)
             {
-                case IndicatorDisplayType.RegisterControl:
+                case IndicatorDisplayType.RegisterMode:
                     var ctrl = (IndicatorRegisterControlData)usage.RegisterControl;
                     switch (ctrl.ControlType)
                     {
-                        case RegisterControlType.BitControl:
+                        case RegisterControlType.BitRegister:
                             // The item sources are lazy iterators, so address, text and condition
                             // compilation run here inside AddRange. Any exception from them
                             // surfaces at this point.
                             stateItmOffsTab.References.AddRange(((IndicatorBitData)ctrl.Bit).CreateBitStateItms(graphInfo, tagInfo, context));
                             break;
-                        case RegisterControlType.WordControl:
+                        case RegisterControlType.WordRegister:
                             stateItmOffsTab.References.AddRange(((IndicatorWordData)ctrl.Word).CreateWordStateItms(graphInfo, tagInfo, context));
                             break;
-                        case RegisterControlType.CombinedControl:
+                        case RegisterControlType.MultiBitCombine:
                             stateItmOffsTab.References.AddRange(((IndicatorCombinedData)ctrl.Combined).CreateCombinedStateItms(graphInfo, tagInfo, context));
                             break;
-                        case RegisterControlType.RecipeIndicator:
+                        case RegisterControlType.RecipeIndex:
                             var recipe = (RecipeIndicatorData)ctrl.RecipeSelectionInfo;
                             // The DTO is taken from a clone, and new bit or word data is built
                             // from it instead of from the recipe itself.
                             var recipeDto = (RecipeIndicatorDto)recipe.Clone().SaveTo();
-                            // A RecipeNumber recipe is treated as a bit control using the bit
+                            // A Bit recipe is treated as a bit control using the bit
                             // status list. Every other data type becomes a word control with
                             // invalid-input handling.
-                            if (recipe.DataType == DataType.RecipeNumber)
+                            if (recipe.DataType == DataType.Bit)
                             {
                                 var bitDto = new IndicatorBitDto
                                 {
@@ -424,7 +424,7 @@ namespace IndicatorBuilder
                     }
 
                     break;
-                case IndicatorDisplayType.HardCode:
+                case IndicatorDisplayType.AutoLoopMode:
                     // For hard-coded mode, the item count comes from StatusCount rather than from
                     // the tag or graph state lists.
                     return StateOffsBuilder4HardCode(tagInfo, graphInfo, context, ((AutoLoopData)usage.AutoLoop).StatusCount, readOnlyGraphicsID);
@@ -434,7 +434,7 @@ namespace IndicatorBuilder
         }
 
         /// <summary>
-        /// Hz1 maps to 1 and Hz2 to 2 in the low bits of the state flag. Any other value throws.
+        /// Text maps to 1 and Picture to 2 in the low bits of the state flag. Any other value throws.
         /// </summary>
         private static uint GetBlinkFlag(BlinkType blinkType)
         {
@@ -442,9 +442,9 @@ namespace IndicatorBuilder
             {
                 case BlinkType.None:
                     return 0u;
-                case BlinkType.Hz1:
+                case BlinkType.Text:
                     return 1u;
-                case BlinkType.Hz2:
+                case BlinkType.Picture:
                     return 2u;
                 default:
                     throw new InvalidOperationException("闪烁类型异常:" + blinkType.ToString());
@@ -615,11 +615,11 @@ namespace IndicatorBuilder
             var services = (HmiServiceContainer)context.Services;
             var condLogic = new CondLogic
             {
-                _x = (Var)RegisterCompiler.CompileCombinedVar(address, services.TagService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), dataType, bitCount)
+                _x = (Var)RegisterCompiler.CompileCombinedVar(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache(), dataType, bitCount)
             };
-            // Only the Word combine type compares as Word. Every other combine type compares as
+            // Only the UnsignedNum combine type compares as Word. Every other combine type compares as
             // DWord.
-            ApplyCondition(combinedStatus.Condition, condLogic, dataType == MultiBitCombineDataType.Word ? DataType.Word : DataType.DWord, context);
+            ApplyCondition(combinedStatus.Condition, condLogic, dataType == MultiBitCombineDataType.UnsignedNum ? DataType.Word : DataType.DWord, context);
             return condLogic;
         }
 

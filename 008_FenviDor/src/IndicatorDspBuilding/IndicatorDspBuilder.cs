@@ -20,7 +20,7 @@ namespace IndicatorDspBuilding
 			{
 				_flag = ComputeIndicatorFlags(self, tagProperty),
 				_loopTm = ComputeLoopTime(self),
-				_gId = GraphShadowExtensions.ResolveBuildId(graphProperty, size, services.MacroManager()),
+				_gId = GraphShadowExtensions.ResolveBuildId(graph, size, services.MacroManager()),
 				_state = BuildStateOffsets(self, tagProperty, graphProperty, context, viewTriggerAddressModel),
 				_error = BuildErrorVar(self, context),
 				_scroll = (ScrollInf)TagTextResolver.GetScrollInfo(tagProperty)
@@ -31,19 +31,19 @@ namespace IndicatorDspBuilding
 		{
 			IndicatorPropertyModel indicator = (IndicatorPropertyModel)self;
 			TagPropertyModel tag = (TagPropertyModel)tagProperty;
-			// Bit layout: 1 Display, 2 Animation, 256 clear on invalid input, 512 keep invalid
-			// input as text, 2048 report invalid input, 4096 animated label text. For example, a
-			// Word indicator in Display mode that clears invalid input and reports it gives
-			// 1|256|2048 = 2305.
+			// Bit layout: 1 RegisterMode, 2 AutoLoopMode, 256 keep the current state on invalid
+			// input, 512 show the error state, 2048 report invalid input, 4096 animated label text.
+			// For example, a Word indicator in RegisterMode that keeps the current state and
+			// reports it gives 1|256|2048 = 2305.
 			uint num = 0u;
 			if (indicator.UseIndicator)
 			{
 				IndicatorDisplayType indicatorDisplayType = indicator.DisplayType;
-				if (indicatorDisplayType == IndicatorDisplayType.Display)
+				if (indicatorDisplayType == IndicatorDisplayType.RegisterMode)
 				{
 					num |= 1u;
 				}
-				else if (indicatorDisplayType == IndicatorDisplayType.Animation)
+				else if (indicatorDisplayType == IndicatorDisplayType.AutoLoopMode)
 				{
 					num |= 2u;
 				}
@@ -52,16 +52,16 @@ namespace IndicatorDspBuilding
 					// An unknown display mode is rejected rather than leaving the mode bits empty.
 					throw new InvalidOperationException("指示灯显示模式异常:" + indicator.DisplayType.ToString());
 				}
-				// The invalid-input bits apply only to Display mode on a non-Bit register. This is
+				// The invalid-input bits apply only to RegisterMode on a non-Bit register. This is
 				// the same condition BuildErrorVar checks before it builds a variable.
-				if (indicator.DisplayType == IndicatorDisplayType.Display && indicator.RegisterControlType != RegisterControlType.Bit)
+				if (indicator.DisplayType == IndicatorDisplayType.RegisterMode && indicator.RegisterControlType != RegisterControlType.BitRegister)
 				{
 					InvalidInputActions invalidInputActions = indicator.InvalidInputAction;
-					if (invalidInputActions == InvalidInputActions.ClearsTagData)
+					if (invalidInputActions == InvalidInputActions.KeepCurrentState)
 					{
 						num |= 256u;
 					}
-					else if (invalidInputActions == InvalidInputActions.AsTextData)
+					else if (invalidInputActions == InvalidInputActions.ShowErrorState)
 					{
 						num |= 512u;
 					}
@@ -86,9 +86,9 @@ namespace IndicatorDspBuilding
 		public static uint ComputeLoopTime(this object self)
 		{
 			IndicatorPropertyModel indicator = (IndicatorPropertyModel)self;
-			if (indicator.UseIndicator && indicator.DisplayType == IndicatorDisplayType.Animation)
+			if (indicator.UseIndicator && indicator.DisplayType == IndicatorDisplayType.AutoLoopMode)
 			{
-				// The loop time is taken from AutoLoopRate only in Animation mode.
+				// The loop time is taken from AutoLoopRate only in AutoLoopMode.
 				// Convert.ToUInt32 throws on negative or too-large values.
 				return Convert.ToUInt32(indicator.AutoLoopRate);
 			}
@@ -99,20 +99,20 @@ namespace IndicatorDspBuilding
 		{
 			IndicatorPropertyModel indicator = (IndicatorPropertyModel)self;
 			// Unlike the flags, this does not check UseIndicator. A disabled indicator that still
-			// holds Display settings with notification turned on gets a variable.
-			if (indicator.DisplayType != IndicatorDisplayType.Display || indicator.RegisterControlType == RegisterControlType.Bit || !indicator.NotifyInvalidInput)
+			// holds RegisterMode settings with notification turned on gets a variable.
+			if (indicator.DisplayType != IndicatorDisplayType.RegisterMode || indicator.RegisterControlType == RegisterControlType.BitRegister || !indicator.NotifyInvalidInput)
 			{
 				return null;
 			}
 			HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)context).Services;
-			return (Var)RegisterCompiler.BuildAddressValue(indicator.InvalidInputNotificationAddress, services.AddressConvertor(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			return (Var)RegisterCompiler.BuildAddressValue(indicator.InvalidInputNotificationAddress, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 
 		public static StateItmOffsTab BuildStateOffsets(this object self, object tagProperty, object graphProperty, object context, AddressModel viewTriggerAddressModel = null)
 		{
 			if (((IndicatorPropertyModel)self).UseIndicator)
 			{
-				return CalcStateCollectionUsingSwitch(self, tagProperty, graphProperty, context, viewTriggerAddressModel);
+				return CalcStateCollectionUsingSwitch(self, tagProperty, graphProperty, (IBuildContext)context, viewTriggerAddressModel);
 			}
 			return CalcStateCollectionUsingTag(self, tagProperty, graphProperty, context);
 		}
@@ -126,7 +126,7 @@ namespace IndicatorDspBuilding
 			{
 				StateItm stateItm = new StateItm();
 				// Flag 4 marks a state that has its own picture entry.
-				if (GraphShadowExtensions.HasMatchingState(graphProperty, i))
+				if (GraphShadowExtensions.HasMatchingState((GraphPropertyModel)graphProperty, i))
 				{
 					stateItm._flag |= 4u;
 				}
@@ -135,13 +135,13 @@ namespace IndicatorDspBuilding
 				{
 					stateItm._txt = TagTextResolver.GetText(tagProperty, i, context, null);
 				}
-				stateItm._shd = (TShadow)GraphShadowExtensions.ComputeShadow(graphProperty, i, context);
+				stateItm._shd = (TShadow)GraphShadowExtensions.ComputeShadow((GraphPropertyModel)graphProperty, i, (IBuildContext)context);
 				stateItmOffsTab.References.Add(stateItm);
 			}
 			return stateItmOffsTab;
 		}
 
-		private static StateItmOffsTab CalcStateCollectionUsingSwitch(object indicatorProperty, object tagProperty, object graphProperty, object context, object switchAddress)
+		private static StateItmOffsTab CalcStateCollectionUsingSwitch(object indicatorProperty, object tagProperty, object graphProperty, IBuildContext context, AddressModel switchAddress)
 		{
 			IndicatorPropertyModel indicator = (IndicatorPropertyModel)indicatorProperty;
 			GraphPropertyModel graph = (GraphPropertyModel)graphProperty;
@@ -152,28 +152,28 @@ namespace IndicatorDspBuilding
 				// passed on as null.
 				GraphStateModel graphStateModel = graph.UseGraph ? graph.GraphStateInfos.FirstOrDefault(t => t.Index == i) : null;
 				IndicatorDisplayType indicatorDisplayType = indicator.DisplayType;
-				if (indicatorDisplayType == IndicatorDisplayType.Animation)
+				if (indicatorDisplayType == IndicatorDisplayType.AutoLoopMode)
 				{
-					// Animation mode discards the switch-driven table and builds the whole table
+					// AutoLoopMode discards the switch-driven table and builds the whole table
 					// from the tag texts instead. The return sits inside the loop, so it runs on
 					// the first pass; with StateCount 0 the loop never runs and an empty table is
 					// returned.
 					return CalcStateCollectionUsingTag(indicatorProperty, tagProperty, graphProperty, context);
 				}
-				if (indicatorDisplayType != IndicatorDisplayType.Display)
+				if (indicatorDisplayType != IndicatorDisplayType.RegisterMode)
 				{
-					// A display type that is neither Display nor Animation adds nothing for this
+					// A display type that is neither RegisterMode nor AutoLoopMode adds nothing for this
 					// state.
 					continue;
 				}
 				switch (indicator.RegisterControlType)
 				{
-				case RegisterControlType.Bit:
+				case RegisterControlType.BitRegister:
 					// When IsSameAsSwitchAddress is set, the switch's own address, given as
 					// viewTriggerAddressModel, replaces the indicator's configured address.
 					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.BitStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.BitAddress, graphStateModel, context));
 					break;
-				case RegisterControlType.Word:
+				case RegisterControlType.WordRegister:
 					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.WordStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.WordAddress, graphStateModel, context));
 					// Word and Multi tables hold one more item than StateCount. On the last state
 					// an extra entry is appended whose text is the tag text at index StateCount;
@@ -186,7 +186,7 @@ namespace IndicatorDspBuilding
 						});
 					}
 					break;
-				case RegisterControlType.Multi:
+				case RegisterControlType.MultiBitCombine:
 					stateItmOffsTab.References.Add((StateItm)SwitchStateBuilder.BuildStateItem(indicator.MultiStateCollection[i], indicator.IsSameAsSwitchAddress ? switchAddress : indicator.MultiCombineAddress, graphStateModel, context));
 					if (i + 1 == indicator.StateCount)
 					{

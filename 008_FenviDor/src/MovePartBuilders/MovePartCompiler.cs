@@ -91,7 +91,7 @@ namespace MovePartBuilders
 
             // The display properties are sized to the constrained size of the same position that
             // set the rectangle, so the two stay consistent.
-            tCmpButton._dspPrm = IndicatorBuildHelpers.ToPropertyInfo(((MoveModel) movePart).NewIndicator, new TagPropertyInfoBuildAdapter((TagData) ((MoveModel) movePart).NewTag), ((MoveModel) movePart).GraphProperty, PositionExtensions.GetConstrainedSize(buttonLocation), buildContext, null);
+            tCmpButton._dspPrm = IndicatorBuildHelpers.BuildDisplayParams(((MoveModel) movePart).NewIndicator, new TagPropertyInfoBuildAdapter((TagData) ((MoveModel) movePart).NewTag), ((MoveModel) movePart).GraphProperty, PositionExtensions.GetConstrainedSize(buttonLocation), buildContext, null);
 
             var services = (HmiServiceContainer) ((IBuildContext) buildContext).Services;
             tCmpButton._dspCtrl = (CondCtrl) ConditionControlExtensions.BuildEffectiveCondition(((MoveModel) movePart).DisplaySettings.Settings, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());

@@ -29,13 +29,13 @@ namespace SwitchStateBuilding
                 case BlinkType.None:
                     //不闪烁，不写标志位
                     break;
-                case BlinkType.Binary:
-                    // The flag bits are independent and are ORed together. Bit 1 means binary
-                    // blink, 2 means colour blink, and 4 means shadow, so only one blink bit is
+                case BlinkType.Text:
+                    // The flag bits are independent and are ORed together. Bit 1 means text
+                    // blink, 2 means picture blink, and 4 means shadow, so only one blink bit is
                     // ever set.
                     stateItem._flag |= 1u;
                     break;
-                case BlinkType.Color:
+                case BlinkType.Picture:
                     stateItem._flag |= 2u;
                     break;
                 default:
@@ -63,17 +63,17 @@ namespace SwitchStateBuilding
         private static CondLogic BuildRegisterLogic(this StateModel stateModel, AddressModel address, IBuildContext context)
         {
             CondLogic regExp = new CondLogic();
-            // Each register type maps to one condition builder: Graph uses a typed 1/0 compare,
-            // Number uses a bit or range compare, and Text uses a 32-bit range compare.
+            // Each register type maps to one condition builder: BitRegister uses a typed 1/0 compare,
+            // WordRegister uses a bit or range compare, and MultiBitCombine uses a 32-bit range compare.
             switch (stateModel.RegisterType)
             {
-                case RegisterControlType.Graph:
+                case RegisterControlType.BitRegister:
                     ApplyDataTypeCondition(stateModel, address, context, regExp);
                     break;
-                case RegisterControlType.Number:
+                case RegisterControlType.WordRegister:
                     ApplyBitStateCondition(stateModel, address, context, regExp);
                     break;
-                case RegisterControlType.Text:
+                case RegisterControlType.MultiBitCombine:
                     ApplyRegisterCondition(stateModel, address, context, regExp);
                     break;
                 default:

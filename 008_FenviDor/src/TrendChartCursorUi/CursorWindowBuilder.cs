@@ -189,7 +189,7 @@ namespace TrendChartCursorUi
 
             var result = new VernierWindow();
 
-            if (model.CursorMoveType == CursorMoveType.Cursor)
+            if (model.CursorMoveType == FenviDor.GraphicsDesigner.Presentation.Shapes.CursorMoveType.Flow)
             {
                 // Bit 0 is cursor move mode, bit 6 draws the title, bit 7 fits the table font, and
                 // bit 22 fixes the table length.
@@ -219,8 +219,8 @@ namespace TrendChartCursorUi
 
             switch (model.CursorMoveType)
             {
-                case CursorMoveType.Cursor:
-                    // In cursor mode the window is half the parent's size; for example, a 400 by
+                case FenviDor.GraphicsDesigner.Presentation.Shapes.CursorMoveType.Flow:
+                    // In flow mode the window is half the parent's size; for example, a 400 by
                     // 300 parent gives 200 by 150. Convert.ToInt16 rounds half to even and throws
                     // OverflowException above 32767.
                     width = parentModel.Width / 2.0;
@@ -230,8 +230,8 @@ namespace TrendChartCursorUi
                         Convert.ToInt16(height) // ウィンドウ範囲
                         );
                     break;
-                case CursorMoveType.Pixel:
-                    // Pixel mode leaves the window rectangle empty, while any other move type
+                case FenviDor.GraphicsDesigner.Presentation.Shapes.CursorMoveType.Fixed:
+                    // Fixed mode leaves the window rectangle empty, while any other move type
                     // leaves _rt at its default.
                     result._rt = new global::FenviDor.Build.Common.Structs.Rect((short)0, (short)0, (short)0, (short)0);
                     break;

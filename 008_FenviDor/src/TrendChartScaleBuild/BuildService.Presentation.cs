@@ -124,10 +124,10 @@ namespace TrendChartScaleBuild
                     // 时间格式前缀
                     switch (timeType)
                     {
-                        case TrendChartTimeFormat.MS:
+                        case TrendChartTimeFormat.Hour_Min_Sec:
                             timeFmt._flag |= 16;
                             break;
-                        case TrendChartTimeFormat.S:
+                        case TrendChartTimeFormat.Min_Sec:
                             timeFmt._flag |= 64;
                             break;
                         case TrendChartTimeFormat.Hour_Min:
@@ -146,28 +146,28 @@ namespace TrendChartScaleBuild
                     // 年月日具体显示
                     switch (dateType)
                     {
-                        case DateFormatType.YMD:
+                        case DateFormatType.MMDD:
                             // The date codes 1 to 7 sit in the low three bits and are ORed onto
-                            // the time prefix bits 16, 32 or 64, so the two never overlap; YMD
-                            // with MS gives 16 | 5 = 21.
+                            // the time prefix bits 16, 32 or 64, so the two never overlap; MMDD
+                            // with Hour_Min_Sec gives 16 | 5 = 21.
                             timeFmt._flag |= 5;
                             break;
-                        case DateFormatType.YM:
+                        case DateFormatType.DDMM:
                             timeFmt._flag |= 4;
                             break;
-                        case DateFormatType.MD:
+                        case DateFormatType.DD:
                             timeFmt._flag |= 6;
                             break;
-                        case DateFormatType.MY:
+                        case DateFormatType.MMDDYY:
                             timeFmt._flag |= 1;
                             break;
-                        case DateFormatType.M:
+                        case DateFormatType.DDMMYY:
                             timeFmt._flag |= 2;
                             break;
-                        case DateFormatType.D:
+                        case DateFormatType.YYMMDD:
                             timeFmt._flag |= 3;
                             break;
-                        case DateFormatType.DMY:
+                        case DateFormatType.YYYYMMDD:
                             timeFmt._flag |= 7;
                             break;
                     }
@@ -226,10 +226,10 @@ namespace TrendChartScaleBuild
                             case TrendChartTimeFormat.Hour_Min:
                                 timeLen = 5;
                                 break;
-                            case TrendChartTimeFormat.MS:
+                            case TrendChartTimeFormat.Hour_Min_Sec:
                                 timeLen = 8;
                                 break;
-                            case TrendChartTimeFormat.S:
+                            case TrendChartTimeFormat.Min_Sec:
                                 timeLen = 5;
                                 break;
                             default:
@@ -240,18 +240,18 @@ namespace TrendChartScaleBuild
                     {
                         switch (model.DateFormat)
                         {
-                            case DateFormatType.YMD:
-                            case DateFormatType.YM:
-                            case DateFormatType.MD:
+                            case DateFormatType.MMDD:
+                            case DateFormatType.DDMM:
+                            case DateFormatType.DD:
                                 // When a date is shown, the label width is raised to a floor for
-                                // its date format but never lowered below the time width; HM (5)
-                                // with MY becomes 8, MS (8) with YMD stays 8.
+                                // its date format but never lowered below the time width; Hour_Min (5)
+                                // with MMDDYY becomes 8, Hour_Min_Sec (8) with MMDD stays 8.
                                 timeLen = timeLen < 5 ? 5 : timeLen;
                                 break;
 
-                            case DateFormatType.MY:
-                            case DateFormatType.M:
-                            case DateFormatType.D:
+                            case DateFormatType.MMDDYY:
+                            case DateFormatType.DDMMYY:
+                            case DateFormatType.YYMMDD:
                                 timeLen = timeLen < 8 ? 8 : timeLen;
                                 break;
                         }
@@ -354,11 +354,11 @@ namespace TrendChartScaleBuild
                 var yScaleValueType = trendChartScaleModel.YScaleValueType;
                 switch (yScaleValueType)
                 {
-                    case TrendChartYScaleValueType.SaveScale:
+                    case TrendChartYScaleValueType.Channel:
                         //  通道数量
                         dataScaleInf._flag |= (uint)(trendChartScaleModel.ChannelValue << 24);
                         break;
-                    case TrendChartYScaleValueType.NormalScale:
+                    case TrendChartYScaleValueType.Custom:
                         // Bit 0 set marks a normal scale, and only a normal scale gets the minimum
                         // and maximum limits below.
                         dataScaleInf._flag |= 1;
@@ -370,11 +370,11 @@ namespace TrendChartScaleBuild
                 //  刻度信息
                 dataScaleInf._scl = MakeYScaleInf(trendChartScaleModel, buildContext, direction);
 
-                if (trendChartScaleModel.YScaleValueType == TrendChartYScaleValueType.NormalScale)
+                if (trendChartScaleModel.YScaleValueType == TrendChartYScaleValueType.Custom)
                 {
                     //  上下限
-                    dataScaleInf._lmts[0] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.I4, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
-                    dataScaleInf._lmts[1] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.I4, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[0] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Minimum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+                    dataScaleInf._lmts[1] = (Var)VariableConverter.ConvertNumberModel(trendChartScaleModel.Maximum, DataType.Double, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
                 }
             }
 

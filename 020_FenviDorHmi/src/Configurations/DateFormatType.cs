@@ -14,6 +14,9 @@ namespace FenviDor.Hmi.Configurations
         YYMMDD,
         YYYYMMDD,
         // Read by 045's DiskCurveScaleModel (the date-label layout of a version-2 file).
-        HhYyyyMm
+        HhYyyyMm,
+        // Read by 008's TrendChartHelper (the live time label's four-digit-year orders).
+        MMDDYYYY,
+        DDMMYYYY
     }
 }

@@ -613,6 +613,12 @@ namespace FenviDor.Hmi.Configurations
 			case DateFormatType.HhYyyyMm:
 				return global::FenviDor.HMI.DateFormatTypeDto.HhYyyyMm;
 
+			case DateFormatType.MMDDYYYY:
+				return global::FenviDor.HMI.DateFormatTypeDto.MMDDYYYY;
+
+			case DateFormatType.DDMMYYYY:
+				return global::FenviDor.HMI.DateFormatTypeDto.DDMMYYYY;
+
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatType.GetType().ToString() + "." + dateFormatType.ToString());
 			}
@@ -648,6 +654,12 @@ namespace FenviDor.Hmi.Configurations
 
 			case global::FenviDor.HMI.DateFormatTypeDto.HhYyyyMm:
 				return DateFormatType.HhYyyyMm;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.MMDDYYYY:
+				return DateFormatType.MMDDYYYY;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.DDMMYYYY:
+				return DateFormatType.DDMMYYYY;
 
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatTypeDto.GetType().ToString() + "." + dateFormatTypeDto.ToString());

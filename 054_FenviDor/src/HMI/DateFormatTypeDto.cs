@@ -16,6 +16,8 @@ namespace FenviDor.HMI
         [EnumMember(Value = "DDMMYY")] DDMMYY,
         [EnumMember(Value = "MMDDYY")] MMDDYY,
         [EnumMember(Value = "YYMMDD")] YYMMDD,
-        [EnumMember(Value = "HhYyyyMm")] HhYyyyMm
+        [EnumMember(Value = "HhYyyyMm")] HhYyyyMm,
+        [EnumMember(Value = "MMDDYYYY")] MMDDYYYY,
+        [EnumMember(Value = "DDMMYYYY")] DDMMYYYY
     }
 }
