@@ -314,7 +314,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 // A Formula root shows the recipe label in place of the read and write addresses,
                 // plus the data source address if one was entered. For example:
                 // "[D200,<recipe>]<type>".
-                if (NormalInfo.DataSourceRootType == DataSourceRootType.Formula)
+                if (NormalInfo.DataSourceRootType == DataSourceRootType.RecipeGroupName)
                 {
                     if (NormalInfo.IsEnterAddress)
                     {
@@ -332,10 +332,10 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                     // write address. Otherwise the write address falls back to the read address
                     // unless the two are marked as different. For example, read D100 with the flag
                     // off gives "[D100,D100,<root>]<type>".
-                    var readAddress = NormalInfo.DataSourceRootType != DataSourceRootType.Authorized
+                    var readAddress = NormalInfo.DataSourceRootType != DataSourceRootType.AllNumbersBitAddress
                         ? NormalInfo.ReadAddress.Abbreviation
                         : NormalInfo.AuthorizedReadWriteAddress.Abbreviation;
-                    var writeAddress = NormalInfo.DataSourceRootType != DataSourceRootType.Authorized
+                    var writeAddress = NormalInfo.DataSourceRootType != DataSourceRootType.AllNumbersBitAddress
                         ? (NormalInfo.IsReadAndWriteAddressDifferent ? NormalInfo.WriteAddress.Abbreviation : NormalInfo.ReadAddress.Abbreviation)
                         : NormalInfo.AuthorizedReadWriteAddress.Abbreviation;
                     builder.AppendFormat("[{1},{2},{3}]{0}", ResourceEnumTextConverter.Instance.Convert(NormalInfo.StateAttribType), readAddress, writeAddress,

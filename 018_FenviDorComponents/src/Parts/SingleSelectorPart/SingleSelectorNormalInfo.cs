@@ -359,7 +359,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 // then asks FormulaService whether that id exists.
                 RecipeId = Guid.NewGuid();
                 UnionKey = "";
-                DateFormat = DateFormat.YearMonthDayFormat;
+                DateFormat = DateFormat.YYMMDD;
 
                 DataSourceAddress = AddressInfo.CreateAsChild();
                 DataSourceAddress.ShowRecipeDevice = false;
@@ -428,32 +428,32 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         public override bool IsPropertyEffective(IPropertyInfo property)
         {
             // Read address is used for Write, DeviceList, HistoryRecord and PLCArray sources. For
-            // example, DataSourceRootType.Recipe makes it ineffective and DataSourceAddress
+            // example, DataSourceRootType.RecipeGroupName makes it ineffective and DataSourceAddress
             // effective instead.
             if (ReadAddressProperty == property)
             {
-                return DataSourceRootType == DataSourceRootType.Write ||
-                       DataSourceRootType == DataSourceRootType.DeviceList ||
-                       DataSourceRootType == DataSourceRootType.HistoryRecord ||
-                       DataSourceRootType == DataSourceRootType.PLCArray;
+                return DataSourceRootType == DataSourceRootType.VariableAddress ||
+                       DataSourceRootType == DataSourceRootType.AliasAddress ||
+                       DataSourceRootType == DataSourceRootType.SamplingHistory ||
+                       DataSourceRootType == DataSourceRootType.DynamicVariableAddress;
             }
             if (WriteAddressProperty == property)
             {
                 // A separate write address only counts when split read/write is on and the source
                 // writes to a device; HistoryRecord reads but never gets a separate write address.
                 return IsReadAndWriteAddressDifferent &&
-                       (DataSourceRootType == DataSourceRootType.Write ||
-                        DataSourceRootType == DataSourceRootType.DeviceList ||
-                        DataSourceRootType == DataSourceRootType.PLCArray);
+                       (DataSourceRootType == DataSourceRootType.VariableAddress ||
+                        DataSourceRootType == DataSourceRootType.AliasAddress ||
+                        DataSourceRootType == DataSourceRootType.DynamicVariableAddress);
             }
             if (AuthorizedReadWriteAddressProperty == property)
             {
-                return DataSourceRootType == DataSourceRootType.AuthorizedWrite;
+                return DataSourceRootType == DataSourceRootType.AuthorizedAddress;
             }
             
             if (DataSourceAddressProperty == property)
             {
-                return DataSourceRootType == DataSourceRootType.Recipe;
+                return DataSourceRootType == DataSourceRootType.RecipeGroupName;
             }
             return base.IsPropertyEffective(property);
         }
@@ -620,7 +620,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 
             singleSelectorNormalInfoDto.SampleId = SampleId;
             singleSelectorNormalInfoDto.DateFormat = DateFormat.ToDto();
-            singleSelectorNormalInfoDto.DateSeparator = DateSeparator.ToDto();
+            singleSelectorNormalInfoDto.DateSeparator = FenviDor.GraphicsDesigner.Presentation.Shapes.DateSeparatorExtension.ToDto(DateSeparator);
             singleSelectorNormalInfoDto.DisplayFourDigitYear = DisplayFourDigitYear;
             singleSelectorNormalInfoDto.RecipeId = this.RecipeId;
             singleSelectorNormalInfoDto.UnionKey = this.UnionKey;
@@ -664,7 +664,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                     throw new ArgumentNullException("info");
                 // Only history-record sources need a sample. A null or empty id is an error; an
                 // existence check runs only when a project context is attached.
-                if (info.DataSourceRootType != DataSourceRootType.HistoryRecord)
+                if (info.DataSourceRootType != DataSourceRootType.SamplingHistory)
                     return;
                 if(info.SampleId==null || info.SampleId==Guid.Empty)
                 {
@@ -722,7 +722,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 var info = t.Target as SingleSelectorNormalInfo;
                 if (info == null)
                     throw new ArgumentNullException("info");
-                if (info.DataSourceRootType != DataSourceRootType.Recipe)
+                if (info.DataSourceRootType != DataSourceRootType.RecipeGroupName)
                     return;
                 // Direct address entry needs no recipe, so both the empty-id and existence checks
                 // are skipped.

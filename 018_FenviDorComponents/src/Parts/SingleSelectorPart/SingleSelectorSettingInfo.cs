@@ -291,16 +291,16 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				ColumnLinesNum = 1;
 				ColumnLineSpace = 10;
 				Language = 1;
-				TextSourceUsingType = SingleSelectorTextSourceType.OnlySpecifyLangauage;
+				TextSourceUsingType = SingleSelectorTextSourceType.Tag;
 				IsDecisionTagOverflow = true;
 				SingleSelectorStateInfos = SingleSelectorStateInfoCollection.CreateAsChild();
 				ErrorAddress = AddressInfo.CreateAsChild();
 				// A new error address points at a system bit by default.
-				ErrorAddress.AddressType = AddressType.SystemVariableBit;
+				ErrorAddress.AddressType = AddressType.SystemVariable;
 				EnableControlAddress = AddressInfo.CreateAsChild();
 				// The enable address is fixed to a bit type of a word, and its data type is hidden
 				// from the editor.
-				EnableControlAddress.DataType = DataType.UWordBit;
+				EnableControlAddress.DataType = DataType.Bit;
 				EnableControlAddress.DataTypeIsVisible = false;
 				FontInfo = FontInfo.CreateAsChild();
 				ProjectDataInfo = DataInfo.FetchAsChild(new DataInfoDto { Type = NumberTypeDto.Constant, Constant = "10", Enable = true, Variable = AddressInfoDto.GetWordAddress()});
@@ -470,7 +470,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				var info = t.Target as SingleSelectorSettingInfo;
 				// The refresh address is checked only for the ReferenceType data source. Validity
 				// is tested before emptiness, so at most one error is reported.
-				if (info.CurrentDataSourceRootType==DataSourceRootType.ReferenceType)
+				if (info.CurrentDataSourceRootType==DataSourceRootType.工程数据库)
 				{
 					if (!info.RefreshAddress.IsValid)
 					{
@@ -515,7 +515,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				// The enable address is not checked for the two multi-language data source types,
 				// even when it is switched on.
 				if (info.IsUseEnableControlAddress && 
-					info.CurrentDataSourceRootType != DataSourceRootType.MultiLanguageComponent &&
+					info.CurrentDataSourceRootType != DataSourceRootType.绑定字符文本 &&
 					info.CurrentDataSourceRootType != DataSourceRootType.MultiLanguagePLCTag
 					)
 				{
@@ -606,23 +606,23 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 			if (property == TextLibIdProperty)
 			{
 				return TextSourceUsingType == SingleSelectorTextSourceType.TextLib &&
-				       CurrentDataSourceRootType != DataSourceRootType.MultiLanguageComponent;
+				       CurrentDataSourceRootType != DataSourceRootType.绑定字符文本;
 			}
 
 			if (EnableControlAddressProperty == property)
 			{
-				return IsUseEnableControlAddress && CurrentDataSourceRootType != DataSourceRootType.MultiLanguageComponent;
+				return IsUseEnableControlAddress && CurrentDataSourceRootType != DataSourceRootType.绑定字符文本;
 			}
 
 			if (ErrorAddressProperty == property)
 			{
-				return IsErrorNotice && CurrentDataSourceRootType != DataSourceRootType.MultiLanguageComponent;
+				return IsErrorNotice && CurrentDataSourceRootType != DataSourceRootType.绑定字符文本;
 			}
 
 			if (property==RefreshAddressProperty)
 			{
 				// The refresh address is used only for the ReferenceType data source.
-				return (CurrentDataSourceRootType==DataSourceRootType.ReferenceType);
+				return (CurrentDataSourceRootType==DataSourceRootType.工程数据库);
 			}
 
 			return base.IsPropertyEffective(property);

@@ -23,6 +23,7 @@ using FenviDor.GraphicsDesign;
 using Csla;
 using FenviDor.Hmi.Components.Parts.Recipe.DataConfig;
 using ICSharpCode.Core;
+using FenviDor.Hmi.Components.Common.DataSample;
 namespace FenviDor.Components.Parts.SingleSelectorPart
 {
     /// <summary>
@@ -80,7 +81,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             // Only these six roots are offered. Other enum values, such as SampleDataSource, can
             // still be stored in the model and are handled in the switch, but the user cannot pick
             // them from this list.
-            DataSourceRootTypeList = EnumNameValueList<DataSourceRootType>.Fetch().Where(t => t.Key == DataSourceRootType.Address || t.Key == DataSourceRootType.Recipe || t.Key == DataSourceRootType.PlcControlRegisters || t.Key == DataSourceRootType.HistoricalList || t.Key == DataSourceRootType.RelativeFilesList || t.Key == DataSourceRootType.PicList).ToObservableCollection();
+            DataSourceRootTypeList = EnumNameValueList<DataSourceRootType>.Fetch().Where(t => t.Key == DataSourceRootType.VariableAddress || t.Key == DataSourceRootType.RecipeGroupName || t.Key == DataSourceRootType.DynamicVariableAddress || t.Key == DataSourceRootType.SamplingHistory || t.Key == DataSourceRootType.RelativeFilesList || t.Key == DataSourceRootType.PicList).ToObservableCollection();
         }
 
         protected override void OnViewLoaded(object view)
@@ -119,20 +120,20 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             {
                 switch (Model.DataSourceRootType)
                 {
-                    case DataSourceRootType.Address:
+                    case DataSourceRootType.VariableAddress:
                         break;
                     case DataSourceRootType.RelativeFilesList:
                         break;
-                    case DataSourceRootType.SampleDataSource:
+                    case DataSourceRootType.ObtainSampleColumn:
                         break;
-                    case DataSourceRootType.AllowedToWriteToAddress:
+                    case DataSourceRootType.AuthorizedAddress:
                         break;
-                    case DataSourceRootType.PlcControlRegisters:
+                    case DataSourceRootType.DynamicVariableAddress:
                         break;
-                    case DataSourceRootType.Recipe:
+                    case DataSourceRootType.RecipeGroupName:
                     // Recipe, historical and picture sources clear the separate-write-address and
                     // write-control options. Re-selecting the root does not restore them.
-                    case DataSourceRootType.HistoricalList:
+                    case DataSourceRootType.SamplingHistory:
                         Model.IsReadAndWriteAddressDifferent = false;
                         Model.IsWriteControlEnable = false;
                         break;
@@ -218,9 +219,9 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             {
                 switch (Model.StateAttribType)
                 {
-                    case StateAttribType.ListBox:
+                    case StateAttribType.ListingAndCheckBox:
                         return "ListBox";
-                    case StateAttribType.ComboBox:
+                    case StateAttribType.DropDownListing:
                         return "ComboBox";
                     default:
                         return null;

@@ -12,6 +12,7 @@ using ContinuousLinq;
 using Csla;
 using Csla.Core;
 using ICSharpCode.Core;
+using FenviDor.Services.Fs;
 using Torvoto;
 using Torvoto.Core;
 using FenviDor.Hmi;
@@ -205,16 +206,16 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             get
             {
-                if ((Model.CurrentDataSourceRootType == DataSourceRootType.ComponentAddress
-                    && Model.SelectionBoxType == SelectionBoxType.Single)
-                    || Model.CurrentDataSourceRootType == DataSourceRootType.LanguageText)
+                if ((Model.CurrentDataSourceRootType == DataSourceRootType.VariableAddress
+                    && Model.SelectionBoxType == SelectionBoxType.SingleSelection)
+                    || Model.CurrentDataSourceRootType == DataSourceRootType.LanguageSetting)
                 {
                     _isReadOnly = false;
                 }
 
-                if ((Model.CurrentDataSourceRootType == DataSourceRootType.ComponentAddress
-                    && Model.SelectionBoxType == SelectionBoxType.Multi)
-                    || Model.CurrentDataSourceRootType == DataSourceRootType.UserRight)
+                if ((Model.CurrentDataSourceRootType == DataSourceRootType.VariableAddress
+                    && Model.SelectionBoxType == SelectionBoxType.MultiSelection)
+                    || Model.CurrentDataSourceRootType == DataSourceRootType.UserPurview)
                 {
                     _isReadOnly = true;
                 }
@@ -231,9 +232,9 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             get
             {
-                if (Model.CurrentDataSourceRootType == DataSourceRootType.ComponentAddress)
+                if (Model.CurrentDataSourceRootType == DataSourceRootType.VariableAddress)
                 {
-                    _itemMaxCount = Model.SelectionBoxType == SelectionBoxType.Multi ? 32 : 255;
+                    _itemMaxCount = Model.SelectionBoxType == SelectionBoxType.MultiSelection ? 32 : 255;
                 }
                 else
                 {
@@ -256,7 +257,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             get
             {
-                _itemMinCount = Model.CurrentDataSourceRootType == DataSourceRootType.ComponentAddress ? 1 : 0;
+                _itemMinCount = Model.CurrentDataSourceRootType == DataSourceRootType.VariableAddress ? 1 : 0;
                 return _itemMinCount;
             }
             set
@@ -411,7 +412,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             get
             {
-                return Model.CurrentDataSourceRootType != DataSourceRootType.SentenceAddress || Model.IsAscii;
+                return Model.CurrentDataSourceRootType != DataSourceRootType.ProjectAddress || Model.IsAscii;
             }
         }
 
@@ -454,7 +455,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             {
                 _view.ContentColumn.Header = "${res:FenviDor.HMI.SingleSelectorSetting.LibContent}".Parse();
             }
-            else if (SingleSelectorTextSourceType.AddressTag == Model.TextSourceUsingType)
+            else if (SingleSelectorTextSourceType.Tag == Model.TextSourceUsingType)
             {
                 _view.ContentColumn.Header = "${res:FenviDor.HMI.SingleSelectorSetting.TagContent}".Parse();
             }
@@ -473,7 +474,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 // to AddressTag and the user is told why.
                 if (LanguageInfos == null || LanguageInfos.Count() == 0)
                 {
-                    Model.TextSourceUsingType=  SingleSelectorTextSourceType.AddressTag;
+                    Model.TextSourceUsingType=  SingleSelectorTextSourceType.Tag;
                     MessageService.Show("${res:FenviDor.Components.Parts.TagPropertyView.LanguageDataIsNull}".Parse(), "${res:FenviDor.Components.Parts.TagPropertyView.SystemInfo}".Parse());
                 }
                 else if (Model.TextSourceUsingType == SingleSelectorTextSourceType.TextLib)
@@ -482,13 +483,13 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                     // return skips the header and text refresh.
                     if (TextItemInfos == null || TextItemInfos.Count() == 0)
                     {
-                        Model.TextSourceUsingType = SingleSelectorTextSourceType.AddressTag;
+                        Model.TextSourceUsingType = SingleSelectorTextSourceType.Tag;
                         MessageService.Show("${res:FenviDor.Components.Parts.TagPropertyView.TextLibDataIsNull}".Parse(), "${res:FenviDor.Components.Parts.TagPropertyView.SystemInfo}".Parse());
                         return;
                     }
                     _view.ContentColumn.Header = "${res:FenviDor.HMI.SingleSelectorSetting.LibContent}".Parse();
                 }
-                else if (SingleSelectorTextSourceType.AddressTag == Model.TextSourceUsingType)
+                else if (SingleSelectorTextSourceType.Tag == Model.TextSourceUsingType)
                 {
                     _view.ContentColumn.Header = "${res:FenviDor.HMI.SingleSelectorSetting.TagContent}".Parse();
                 }
@@ -516,7 +517,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 {
                     // Column 3 of the grid is hidden for ComponentAddress sources only. The same
                     // rule is applied in OnViewLoaded.
-                    _settingview.dg.Columns[3].Visibility = Model.CurrentDataSourceRootType != DataSourceRootType.ComponentAddress ? Visibility.Visible : Visibility.Collapsed;
+                    _settingview.dg.Columns[3].Visibility = Model.CurrentDataSourceRootType != DataSourceRootType.VariableAddress ? Visibility.Visible : Visibility.Collapsed;
                 }
                 _isChanged = true;
                 NotifyOfPropertyChange(() => ItemMaxCount);
@@ -531,7 +532,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 if (Model.CurrentDataSourceRootType == DataSourceRootType.UserName)
                 {
                     Model.IsErrorNotice = false;
-                    Model.TextSourceUsingType = SingleSelectorTextSourceType.AddressTag;
+                    Model.TextSourceUsingType = SingleSelectorTextSourceType.Tag;
                 }
             }
 
@@ -540,11 +541,11 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             if (e.PropertyName == SingleSelectorSettingInfo.SelectionBoxTypeProperty.Name && _isChanged)
             {
                 GetModel();
-                if (Model.SelectionBoxType == SelectionBoxType.Single)
+                if (Model.SelectionBoxType == SelectionBoxType.SingleSelection)
                 {
                     SingleSet();
                 }
-                if (Model.SelectionBoxType == SelectionBoxType.Multi)
+                if (Model.SelectionBoxType == SelectionBoxType.MultiSelection)
                 {
                     MultiSet();
                 }
@@ -558,7 +559,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             // address size follows the count.
             if (e.PropertyName == SingleSelectorSettingInfo.ItemCountProperty.Name)
             {
-                if (Model.CurrentDataSourceRootType == DataSourceRootType.ComponentAddress)
+                if (Model.CurrentDataSourceRootType == DataSourceRootType.VariableAddress)
                 {
                     ReBindComponentSet();
                 }
@@ -597,7 +598,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             base.OnViewLoaded(view);
             _settingview = (SingleSelectorSettingView)view;
-            if (Model.CurrentDataSourceRootType != DataSourceRootType.ComponentAddress)
+            if (Model.CurrentDataSourceRootType != DataSourceRootType.VariableAddress)
             {
                 _settingview.dg.Columns[3].Visibility = Visibility.Visible;
             }
@@ -639,22 +640,22 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             switch (Model.CurrentDataSourceRootType)
             {
-                case DataSourceRootType.ComponentAddress:
+                case DataSourceRootType.VariableAddress:
                     ComponentSet();
-                    Model.SelectionBoxType = SelectionBoxType.Single;
+                    Model.SelectionBoxType = SelectionBoxType.SingleSelection;
                     break;
                 case DataSourceRootType.UserName:
                     UserNameSet();
                     break;
-                case DataSourceRootType.UserRight:
+                case DataSourceRootType.UserPurview:
                     UserRightSet();
-                    Model.SelectionBoxType = SelectionBoxType.Multi;
+                    Model.SelectionBoxType = SelectionBoxType.MultiSelection;
                     break;
-                case DataSourceRootType.LanguageText:
+                case DataSourceRootType.LanguageSetting:
                     LanguageSet();
-                    Model.SelectionBoxType = SelectionBoxType.Single;
+                    Model.SelectionBoxType = SelectionBoxType.SingleSelection;
                     break;
-                case DataSourceRootType.SentenceAddress:
+                case DataSourceRootType.ProjectAddress:
                     ProjectAddressSet();
                     break;
                 case DataSourceRootType.PageSelect:
@@ -932,22 +933,22 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             {
                 if (Model.ItemCount == 0)
                 {
-                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.ByteAddr)
+                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Byte)
                     {
                         Model.EnableControlAddress.WordCount = 1;
                     }
-                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.WordAddr)
+                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Word)
                     {
                         Model.EnableControlAddress.WordCount = 2;
                     }
                 }
                 else
                 {
-                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.ByteAddr)
+                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Byte)
                     {
                         Model.EnableControlAddress.WordCount = Model.ItemCount % 16 == 0 ? Model.ItemCount / 16 : Model.ItemCount / 16 + 1;
                     }
-                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.WordAddr)
+                    if (Model.EnableControlAddress.RegInfo.AddressWidth == AddressWidthType.Word)
                     {
                         Model.EnableControlAddress.WordCount = Model.ItemCount % 32 == 0 ? Model.ItemCount / 32 : (Model.ItemCount / 32 + 1) * 2;
                     }
@@ -964,11 +965,11 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         {
             UpdateModelInfo();
             ComponentSet();
-            if (Model.SelectionBoxType == SelectionBoxType.Single)
+            if (Model.SelectionBoxType == SelectionBoxType.SingleSelection)
             {
                 SingleSet();
             }
-            if (Model.SelectionBoxType == SelectionBoxType.Multi)
+            if (Model.SelectionBoxType == SelectionBoxType.MultiSelection)
             {
                 MultiSet();
             }
@@ -1237,7 +1238,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                         NotifyOfPropertyChange(() => CurrentText);
                     }
                     break;
-                case SingleSelectorTextSourceType.AddressTag:
+                case SingleSelectorTextSourceType.Tag:
                     ClearCurrentText();
                     foreach (var stateInfo in StateInfos)
                     {
@@ -1370,7 +1371,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         /// </summary>
         public void ValueChanged()
         {
-            if (Model.SelectionBoxType == SelectionBoxType.Single
+            if (Model.SelectionBoxType == SelectionBoxType.SingleSelection
                 || (StateInfos[SelectedStateInfoIndex].CorrespondingValue.Length > 3
                 && StateInfos[SelectedStateInfoIndex].CorrespondingValue.Substring(0, 3) != "BIT")
                 || StateInfos[SelectedStateInfoIndex].CorrespondingValue.Length < 3)
@@ -1394,7 +1395,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         public void TextChanged()
         {
             var text = CurrentText;
-            if (Model.Language > 0 && SingleSelectorTextSourceType.AddressTag == Model.TextSourceUsingType)
+            if (Model.Language > 0 && SingleSelectorTextSourceType.Tag == Model.TextSourceUsingType)
             {
                 var item = Model.SingleSelectorStateInfos.FirstOrDefault(c => c.Id == SelectedStateInfo.Id);
                 if (item != null)
@@ -1647,7 +1648,7 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         /// </summary>
         public void CopyFontToAll()
         {
-            if (Model.CurrentDataSourceRootType == DataSourceRootType.LibraryTextListValue)
+            if (Model.CurrentDataSourceRootType == DataSourceRootType.绑定字符文本表Text)
             {
                 CurrentFontInfo = Model.FontInfo;
             }

@@ -39,16 +39,16 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
             Model.SettingInfo.CurrentDataSourceRootType = Model.NormalInfo.DataSourceRootType;
             SettingVM = new SingleSelectorSettingViewModel(Model.SettingInfo, Model.NormalInfo.ReadAddress.DataType)
             {
-                IsCheckList = Model.NormalInfo.StateAttribType == StateAttribType.ListBox,
-                IsDropList = Model.NormalInfo.StateAttribType == StateAttribType.ComboBox,
-                IsUseItemCount = Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.Address,
-                IsUseSelectedBox = !(Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.Recipe)
+                IsCheckList = Model.NormalInfo.StateAttribType == StateAttribType.ListingAndCheckBox,
+                IsDropList = Model.NormalInfo.StateAttribType == StateAttribType.DropDownListing,
+                IsUseItemCount = Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.VariableAddress,
+                IsUseSelectedBox = !(Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.RecipeGroupName)
             };
             Items.Add(SettingVM);
             _graphPropertyViewModel = new GraphPropertyViewModel(Model.GraphProperty,
                                           new GraphPropertyViewNew());
             Items.Add(_graphPropertyViewModel);
-            Items.Add(new ControlSettingsPropertyViewModel(Model.ControlSettingsProperty, ControlSettings.TouchDown));
+            Items.Add(new ControlSettingsPropertyViewModel(Model.ControlSettingsProperty, ControlSettings.MinimunPressTime));
             Items.Add(new CommunicationSettingsViewModel(Model.CommunicationSettings));
             Items.Add(new DisplaySettingsWithConditionViewModel(Model.DisplaySettings, false));
             // Hidden (not Collapsed) keeps the layout space of the arrow and scroll-width fields
@@ -70,10 +70,10 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
                 || e.PropertyName == SingleSelectorNormalInfo.StateAttribTypeProperty.Name)
             {
                 Model.SettingInfo.CurrentDataSourceRootType = Model.NormalInfo.DataSourceRootType;
-                SettingVM.IsUseItemCount = Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.Address;
-                SettingVM.IsUseSelectedBox = !(Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.Recipe);
-                SettingVM.IsCheckList = Model.NormalInfo.StateAttribType == StateAttribType.ListBox;
-                SettingVM.IsDropList = Model.NormalInfo.StateAttribType == StateAttribType.ComboBox;
+                SettingVM.IsUseItemCount = Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.VariableAddress;
+                SettingVM.IsUseSelectedBox = !(Model.SettingInfo.CurrentDataSourceRootType == DataSourceRootType.RecipeGroupName);
+                SettingVM.IsCheckList = Model.NormalInfo.StateAttribType == StateAttribType.ListingAndCheckBox;
+                SettingVM.IsDropList = Model.NormalInfo.StateAttribType == StateAttribType.DropDownListing;
             }
 
             if (e.PropertyName == SingleSelectorNormalInfo.IsUseScrollBarProperty.Name)

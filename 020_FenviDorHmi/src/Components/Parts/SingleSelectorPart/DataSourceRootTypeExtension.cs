@@ -57,6 +57,16 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootTypeDto.绑定字符文本表Symbol;
                 case DataSourceRootType.绑定字符文本表Conditional:
                     return DataSourceRootTypeDto.绑定字符文本表Conditional;
+                case DataSourceRootType.RelativeFilesList:
+                    return DataSourceRootTypeDto.RelativeFilesList;
+                case DataSourceRootType.PicList:
+                    return DataSourceRootTypeDto.PicList;
+                case DataSourceRootType.MultiLanguagePLCTag:
+                    return DataSourceRootTypeDto.MultiLanguagePLCTag;
+                case DataSourceRootType.PageSelect:
+                    return DataSourceRootTypeDto.PageSelect;
+                case DataSourceRootType.PickUpWindow:
+                    return DataSourceRootTypeDto.PickUpWindow;
                 default:
                     // The message carries the enum type name and the value, so an unlisted integer
                     // such as 42 shows up as that number.
@@ -114,6 +124,16 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootType.绑定字符文本表Symbol;
                 case DataSourceRootTypeDto.绑定字符文本表Conditional:
                     return DataSourceRootType.绑定字符文本表Conditional;
+                case DataSourceRootTypeDto.RelativeFilesList:
+                    return DataSourceRootType.RelativeFilesList;
+                case DataSourceRootTypeDto.PicList:
+                    return DataSourceRootType.PicList;
+                case DataSourceRootTypeDto.MultiLanguagePLCTag:
+                    return DataSourceRootType.MultiLanguagePLCTag;
+                case DataSourceRootTypeDto.PageSelect:
+                    return DataSourceRootType.PageSelect;
+                case DataSourceRootTypeDto.PickUpWindow:
+                    return DataSourceRootType.PickUpWindow;
                 // Transfer values from outside, such as a file, that match no listed member end
                 // here and throw rather than falling back to a default kind.
                 default:

@@ -106,6 +106,11 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
         工程数据库,
         绑定字符文本表Text,
         绑定字符文本表Symbol,
-        绑定字符文本表Conditional
+        绑定字符文本表Conditional,
+        RelativeFilesList,
+        PicList,
+        MultiLanguagePLCTag,
+        PageSelect,
+        PickUpWindow
     }
 }

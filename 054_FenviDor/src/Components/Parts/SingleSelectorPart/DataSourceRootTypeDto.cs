@@ -51,5 +51,15 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         绑定字符文本表Symbol,
         [EnumMember(Value = "绑定字符文本表Conditional")]
         绑定字符文本表Conditional,
+        [EnumMember(Value = "RelativeFilesList")]
+        RelativeFilesList,
+        [EnumMember(Value = "PicList")]
+        PicList,
+        [EnumMember(Value = "MultiLanguagePLCTag")]
+        MultiLanguagePLCTag,
+        [EnumMember(Value = "PageSelect")]
+        PageSelect,
+        [EnumMember(Value = "PickUpWindow")]
+        PickUpWindow
     }
 }
