@@ -383,7 +383,7 @@ namespace FenviDor.Components.Graphicses
                 SplitlineDashStyle = DashStyleType.Solid;
                 RowCount = 2;
                 ColumnCount = 2;
-                TableSelectedType = TableSelectedType.Fill;
+                TableSelectedType = TableSelectedType.SelectedRow;
                 SelectedColor = "Blue";
 
                 // 选中变量默认为空值。

@@ -41,7 +41,7 @@ namespace FenviDor.Components.Converter
                     break;
                 // Row and column use two registers, index 0 for the row and index 1 for the
                 // column, one per line.
-                case TableSelectedType.RowAndColumn:
+                case TableSelectedType.SelectedUnit:
                     str = $"{r0}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneRow}")}" + "\r\n" +
                           $"{r1}:{StringParser.Parse("${res:FenviDor.Components.Graphicses.TableSettingView.SelectedOneColumn}")}";
                     break;

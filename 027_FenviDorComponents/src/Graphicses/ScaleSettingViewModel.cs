@@ -175,7 +175,7 @@ namespace FenviDor.Components.Graphicses
         {
             get
             {
-                if (Model.NormalInfo.ScaleType == ScaleType.Arc || Model.NormalInfo.ScaleType == ScaleType.Archimedean)
+                if (Model.NormalInfo.ScaleType == ScaleType.Arc || Model.NormalInfo.ScaleType == ScaleType.Circle)
                 {
                     return 2;
                 }
@@ -195,7 +195,7 @@ namespace FenviDor.Components.Graphicses
                 {
                     return (int)Model.NormalInfo.Position.Width / 2;
                 }
-                else if (Model.NormalInfo.ScaleType == ScaleType.Arc || Model.NormalInfo.ScaleType == ScaleType.Archimedean)
+                else if (Model.NormalInfo.ScaleType == ScaleType.Arc || Model.NormalInfo.ScaleType == ScaleType.Circle)
                 {
                     return 60;
                 }
@@ -242,7 +242,7 @@ namespace FenviDor.Components.Graphicses
                 {
                     return (int)Model.NormalInfo.Position.Width / Model.NormalInfo.MainScaleBisection / 2;
                 }
-                else if (Model.NormalInfo.ScaleType == ScaleType.Archimedean || Model.NormalInfo.ScaleType == ScaleType.Arc)
+                else if (Model.NormalInfo.ScaleType == ScaleType.Circle || Model.NormalInfo.ScaleType == ScaleType.Arc)
                 {
                     return 16;
                 }

@@ -57,7 +57,7 @@ namespace FenviDor.Components.Graphicses
         /// </summary>
         private void UpdateUnitAddressWordCount()
         {
-            Model.NormalInfo.UnitAddressInfo.RegCount = Model.NormalInfo.TableSelectedType == TableSelectedType.Double ? (uint)2 : (uint)1;
+            Model.NormalInfo.UnitAddressInfo.RegCount = Model.NormalInfo.TableSelectedType == TableSelectedType.SelectedUnit ? (uint)2 : (uint)1;
         }
 
         private void UpdateTableNormalInfoCanSelected()

@@ -113,7 +113,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart
 			{
 				// The default font setting uses the system color with the foreground "#FF3C3C3C"
 				// in ARGB form, which is opaque dark gray.
-				NormalInfo = FileBrowserNormalInfo.CreateAsChild(FileBrowserFontType.SystemColor, "#FF3C3C3C", false);
+				NormalInfo = FileBrowserNormalInfo.CreateAsChild(FileBrowserFontType.VectorFont, "#FF3C3C3C", false);
 				DisplaySettings = DisplaySettingsWithConditionModelInfo.CreateAsChild(false);
 				if (DisplaySettings != null)
 				{

@@ -300,7 +300,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
             using (BypassPropertyChecks) {
                 // Version 0 data always loads with the Large font, whatever FontType it holds.
                 FontType = fileBrowserNormalInfoDto.Version < 1
-                    ? FileBrowserFontType.Large
+                    ? FileBrowserFontType.BitmapFont
                     : fileBrowserNormalInfoDto.FontType.FromDto();
                 FontSize = fileBrowserNormalInfoDto.FontSize;
                 FontColor = fileBrowserNormalInfoDto.FontColor;
@@ -339,7 +339,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
             fileBrowserNormalInfoDto.FontSize = FontSize;
             fileBrowserNormalInfoDto.FontColor = FontColor;
             fileBrowserNormalInfoDto.DateFormat = DateFormat.ToDto();
-            fileBrowserNormalInfoDto.DateSeparator = DateSeparator.ToDto();
+            fileBrowserNormalInfoDto.DateSeparator = FenviDor.GraphicsDesigner.Presentation.Shapes.DateSeparatorExtension.ToDto(DateSeparator);
             // Save only appends entries, so a list the DTO already holds keeps its old items.
             if (fileBrowserNormalInfoDto.ExtensionNameCollection == null) {
                 fileBrowserNormalInfoDto.ExtensionNameCollection = new List<FileExtensionNameItemDto>();

@@ -717,15 +717,15 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 
          relations.Add(new UIPropertyRelation(
             GraphicsPosition.XProperty,
-            System.Windows.Controls.Canvas.LeftProperty, useAttachedProperty: true));
+            System.Windows.Controls.Canvas.LeftProperty, true));
 
          relations.Add(new UIPropertyRelation(
             GraphicsPosition.YProperty,
-            System.Windows.Controls.Canvas.TopProperty, useAttachedProperty: true));
+            System.Windows.Controls.Canvas.TopProperty, true));
 
          relations.Add(new UIPropertyRelation(
             GraphicsPosition.IsLockedProperty,
-            GraphicsDesigner.Presentation.Shapes.DesignTimeProperties.IsLockedProperty, useAttachedProperty: true));
+            GraphicsDesigner.Presentation.Shapes.DesignTimeProperties.IsLockedProperty, true));
          base.AddUiPropertiesRelation(relations);
       }
 

@@ -259,11 +259,11 @@ namespace FenviDor.Components.Parts.OperateLogPart
             relations.Add(new UIPropertyRelation(GraphicsPosition.HeightProperty, FrameworkElement.HeightProperty));
             // Left, Top and the lock are registered as bilateral. Width and height are not, so
             // they do not get that two-way flag.
-            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, isBilateral : true));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, isBilateral : true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, true));
             // The lock maps onto a designer attached property rather than a WPF property.
             // GetXamlAttributeName qualifies it with the designer namespace for that reason.
-            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, isBilateral: true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, true));
             base.AddUiPropertiesRelation(relations);
         }
 

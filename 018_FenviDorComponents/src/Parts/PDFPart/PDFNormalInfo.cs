@@ -289,7 +289,7 @@ namespace FenviDor.Components.Parts.PDFPart
                 // UsePageControl, UseAdapterControl, UseZoom and UseTouchControl keep their
                 // default of false. All four addresses still get a word address, so the NotNull
                 // contract holds even while they are unused.
-                DocumentType = DocumentType.Word;
+                DocumentType = DocumentType.PDF;
                 UseSlidingScreen = true;
                 UseScrollBar = true;
                 CurrentPageAddress = AddressInfo.CreateAsChild(AddressInfoDto.GetWordAddress());

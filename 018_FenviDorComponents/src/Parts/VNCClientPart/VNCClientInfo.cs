@@ -100,7 +100,7 @@ namespace FenviDor.Components.Parts.VNCClientPart
 
                     PortType = VariableType.Constant,
                     PortNum = 0,
-                    PortAddress = AddressData.CreateWord(services.DeviceService),
+                    PortAddress = AddressData.CreateWord(services.DeviceService, 1),
 
                     PasswordType = VariableType.Constant,
                     PasswordText = string.Empty,
@@ -211,9 +211,9 @@ namespace FenviDor.Components.Parts.VNCClientPart
         {
             relations.Add(new UIPropertyRelation(GraphicsPosition.WidthProperty, FrameworkElement.WidthProperty));
             relations.Add(new UIPropertyRelation(GraphicsPosition.HeightProperty, FrameworkElement.HeightProperty));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, isSetX: true));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, isSetX: true));
-            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, isSetX: true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.XProperty, Canvas.LeftProperty, true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.YProperty, Canvas.TopProperty, true));
+            relations.Add(new UIPropertyRelation(GraphicsPosition.IsLockedProperty, DesignTimeProperties.IsLockedProperty, true));
 
             base.AddUiPropertiesRelation(relations);
         }

@@ -126,7 +126,7 @@ namespace FenviDor.Components.Parts.BarPart
         {
             switch (Model.BarShape)
             {
-                case BarShape.BarChart:
+                case BarShape.Clavate:
                     switch (Model.ClavateDirection)
                     {
                         case BarClavateDirection.Left:
@@ -141,7 +141,7 @@ namespace FenviDor.Components.Parts.BarPart
                             throw new ArgumentOutOfRangeException();
                     }
                     break;
-                case BarShape.PieChart:
+                case BarShape.Sector:
                     switch (Model.SectorDirection)
                     {
                         case BarSectorDirection.Clockwise:
@@ -221,7 +221,7 @@ namespace FenviDor.Components.Parts.BarPart
         {
             // Pie charts take their size from the width alone, so height editing is turned off for
             // them.
-            _displaySettingsViewModel.IsHeightEnabled = !(Model.BarShape == BarShape.PieChart);
+            _displaySettingsViewModel.IsHeightEnabled = !(Model.BarShape == BarShape.Sector);
         }
         /// <summary>
         /// The help topic follows the shape. An unknown shape gives null.
@@ -232,9 +232,9 @@ namespace FenviDor.Components.Parts.BarPart
             {
                 switch (Model.BarShape)
                 {
-                    case BarShape.BarChart:
+                    case BarShape.Clavate:
                         return "BarChart";
-                    case BarShape.PieChart:
+                    case BarShape.Sector:
                         return "PieChart";
                     default:
                         return null;

@@ -51,7 +51,7 @@ namespace FenviDor.Components.Parts.BarPart
         /// </summary>
         private void ReSetScaleInfo()
         {
-            if (Model.Generic.BarShape == BarShape.BarChart)
+            if (Model.Generic.BarShape == BarShape.Clavate)
             {
                 if(Model.Generic.ClavateDirection == BarClavateDirection.Up || Model.Generic.ClavateDirection == BarClavateDirection.Down)
                 {
@@ -66,7 +66,7 @@ namespace FenviDor.Components.Parts.BarPart
                     _scaleVM.Circle = false;
                 }
             }
-            if (Model.Generic.BarShape == BarShape.PieChart)
+            if (Model.Generic.BarShape == BarShape.Sector)
             {
                 _scaleVM.LeftRight = false;
                 _scaleVM.UpDowm = false;

@@ -20,6 +20,7 @@ using System.Windows;
 using FenviDor.Models;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
+using FenviDor.Hmi.Models.Components.Parts.FileBrowserPart;
 
 namespace FenviDor.Components.Parts.FileBrowserPart
 {
