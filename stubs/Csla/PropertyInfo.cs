@@ -14,7 +14,9 @@ namespace Csla
         LazyChild = Child | LazyLoad,
         PrivateField = 4,
         // Read by 018's StaticTextInfo: a child object that the owner holds in place.
-        EmbeddedContainer = 8
+        EmbeddedContainer = 8,
+        // Named by 017's WordSwitchActionInfo for its child properties: the same as Child.
+        IsChild = Child
     }
 
     /// <summary>Metadata of one registered property; one static instance per property of a type.</summary>

@@ -96,7 +96,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
             case SwitchFunctionType.Window:
               WindowFunction();
               break;
-            case SwitchFunctionType.FunctionKey:
+            case SwitchFunctionType.Keyboard:
               FKeyFunction();
               break;
             case SwitchFunctionType.DataTransfer:
@@ -449,9 +449,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch
       // of 2. It joins the list only when the dialog returns true.
       var data = new BitSwitchActionData
       {
-        Action = SwitchActionType.Immediately,
+        Action = SwitchActionType.KeyDown,
         Function = SwitchFunctionType.Bit,
-        FuncType = SwitchBitFuncType.Set,
+        FuncType = SwitchBitFuncType.On,
         PulseWidth = 2,
         Address = AddressData.CreateBit(services.DeviceService),
       };
@@ -483,7 +483,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
       var vm = _resolver.Resolve<WordSwitchActionViewModel>();
       var data = new WordSwitchActionData
       {
-        Action = SwitchActionType.Immediately,
+        Action = SwitchActionType.KeyDown,
         Function = SwitchFunctionType.Word,
         Usage = new WordSwitchActionUsageData(WordSwitchActionUsageDto.Default()),
         Address = AddressData.CreateWord(services.DeviceService, DataType.Binary, true),
@@ -522,7 +522,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
                   // FirstOrDefault yields null for an unknown device id, and the pattern match
                   // then skips the adjustment.
                   if (targetDevice is { } device)
-                      if (device.DeviceType == DeviceType.Opo)
+                      if (device.DeviceType == DeviceType.OPC)
                       {
                           vm.Address.DataType = DataType.Binary;
                           vm.Address.AddressLength = 1;
@@ -589,17 +589,17 @@ namespace FenviDor.Hmi.Components.Parts.Switch
       // addresses.
       var data = new DataTransferSwitchActionData
       {
-        Action = SwitchActionType.Immediately,
+        Action = SwitchActionType.KeyDown,
         Function = SwitchFunctionType.DataTransfer,
-        TransferDataType = SwitchDataTransferDataType.DataToData,
+        TransferDataType = SwitchDataTransferDataType.Word,
         TransferCapacity = new VariableData(new VariableDto
         {
           VariableType = VariableTypeDto.Constant,
           Constant = 1
         }),
-        TransportDataType = TransferDataType.Binary,
-        SourceAddress = AddressData.CreateWord(services.DeviceService, DataType.Unsigned, true),
-        TargetAddress = AddressData.CreateWord(services.DeviceService, DataType.Unsigned, true)
+        TransportDataType = TransferDataType.Int,
+        SourceAddress = AddressData.CreateWord(services.DeviceService, DataType.UInt16, true),
+        TargetAddress = AddressData.CreateWord(services.DeviceService, DataType.UInt16, true)
       };
       vm.Model = _resolver.Resolve<DataTransferSwitchActionInfo>().Load(data, services.DeviceService,
          services.AddressLabelService);
@@ -625,11 +625,11 @@ namespace FenviDor.Hmi.Components.Parts.Switch
       var vm = _resolver.Resolve<RecipeTransferSwitchActionViewModel>();
       var data = new RecipeTransferSwitchActionData
       {
-        Action = SwitchActionType.Immediately,
+        Action = SwitchActionType.KeyDown,
         Function = SwitchFunctionType.FormulaTransfer,
         FormulaTransfer = SwitchFormulaTransferType.Download,
         RecipeId = vm.FormulaCollection.FirstOrDefault()?.Key ?? Guid.Empty,
-        Address = AddressData.CreateWord(services.DeviceService, DataType.Unsigned, true),
+        Address = AddressData.CreateWord(services.DeviceService, DataType.UInt16, true),
         IsNotifyAddress = false
       };
 

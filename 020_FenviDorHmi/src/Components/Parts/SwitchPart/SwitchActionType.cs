@@ -21,6 +21,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         SlideClockwise,
 
-        SlideAnticlockwise
+        SlideAnticlockwise,
+        // Forced by 017's bit switch page when its function is Const (another version's names; no plain pairing).
+        ConstSet
     }
 }

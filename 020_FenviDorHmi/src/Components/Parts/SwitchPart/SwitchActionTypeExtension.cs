@@ -34,6 +34,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.SlideClockwise;
             case SwitchActionType.SlideAnticlockwise:
                 return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.SlideAnticlockwise;
+            case SwitchActionType.ConstSet:
+                return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.ConstSet;
             }
             // Reached only for values with no case, such as a new gesture added without a mapping
             // or an integer cast to the enum.
@@ -65,6 +67,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return SwitchActionType.SlideClockwise;
             case FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.SlideAnticlockwise:
                 return SwitchActionType.SlideAnticlockwise;
+            case FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.ConstSet:
+                return SwitchActionType.ConstSet;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)switchActionTypeDto).GetType()?.ToString() + "." + switchActionTypeDto.ToString());
         }

@@ -15,6 +15,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         OnPulse,
 
-        OffPulse
+        OffPulse,
+        // Read by 017's bit switch page, which then forces the ConstSet action (another version's names; no plain pairing).
+        Const
     }
 }

@@ -28,6 +28,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 				return FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.OnPulse;
 			case SwitchBitFuncType.OffPulse:
 				return FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.OffPulse;
+			case SwitchBitFuncType.Const:
+				return FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.Const;
 			}
 			throw new System.InvalidCastException("unknown type:" + ((object)switchBitFuncType).GetType()?.ToString() + "." + switchBitFuncType.ToString());
 		}
@@ -50,6 +52,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 				return SwitchBitFuncType.OnPulse;
 			case FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.OffPulse:
 				return SwitchBitFuncType.OffPulse;
+			case FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto.Const:
+				return SwitchBitFuncType.Const;
 			}
 			throw new System.InvalidCastException("unknown type:" + ((object)switchBitFuncTypeDto).GetType()?.ToString() + "." + switchBitFuncTypeDto.ToString());
 		}

@@ -28,6 +28,8 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "SlideClockwise")]
         SlideClockwise,
         [EnumMember(Value = "SlideAnticlockwise")]
-        SlideAnticlockwise
+        SlideAnticlockwise,
+        [EnumMember(Value = "ConstSet")]
+        ConstSet
     }
 }

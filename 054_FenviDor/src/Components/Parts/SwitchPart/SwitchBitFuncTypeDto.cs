@@ -21,6 +21,8 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "OnPulse")]
         OnPulse,
         [EnumMember(Value = "OffPulse")]
-        OffPulse
+        OffPulse,
+        [EnumMember(Value = "Const")]
+        Const
     }
 }

@@ -91,7 +91,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction {
         public void UseAction() {
             // Choosing the action condition drops any register trigger settings, so a saved model
             // never carries both.
-            Model.ExecutionCondition = SwitchExecutionConditionType.UseAction;
+            Model.ExecutionCondition = SwitchExecutionConditionType.Action;
             if (Model.RegisterTriggerSettings != null) {
                 Model.RegisterTriggerSettings = null;
             }
@@ -101,7 +101,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction {
         /// 触发点
         /// </summary>
         public void UseRegisterTrigger() {
-            Model.ExecutionCondition =  SwitchExecutionConditionType.UseRegisterTrigger;
+            Model.ExecutionCondition =  SwitchExecutionConditionType.RegisterTrigger;
             // Existing trigger settings are kept so that switching back and forth does not lose
             // the user's trigger.
             if (Model.RegisterTriggerSettings == null) {
@@ -141,10 +141,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.BitSwitchAction {
             // Default trigger: positive logic, rising edge, new bit and word addresses from the
             // model's device service, and an empty logic condition list.
             var data = new SwitchTriggerConditionData {
-                TriggerMode = TimerPart.TriggerMode.PositiveLogic,
-                TriggerCondition = TimerPart.TriggerCondition.Rising,
+                TriggerMode = TimerPart.TriggerMode.OffToOn,
+                TriggerCondition = TimerPart.TriggerCondition.BitStatus,
                 TriggerBitAddress = AddressData.CreateBit(Model.DeviceService),
-                TriggerWordAddress = AddressData.CreateWord(Model.DeviceService),
+                TriggerWordAddress = AddressData.CreateWord(Model.DeviceService, FenviDor.Hmi.DataType.Int16, true),
                 LogicControlCondition = new LogicControlConditionData(new LogicControlConditionDto {
                     LogicConditionItems = new System.Collections.Generic.List<LogicConditionItemDto>()
                 }),

@@ -24,13 +24,13 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
             var opreationType = values[1].ToString();
             // An increasing or decreasing loop direction shows every field, whatever the function
             // or parameter.
-            if (opreationType == LoopDirectionType.Increasing.ToString()
-                || opreationType == LoopDirectionType.Decreasing.ToString())
+            if (opreationType == LoopDirectionType.ForwardLoop.ToString()
+                || opreationType == LoopDirectionType.ReverseLoop.ToString())
             {
                 return Visibility.Visible;
             }
             // Add and Withdraw show only the field bound with parameter "Add".
-            if (function == SwitchWordFuncType.Add.ToString() || function == SwitchWordFuncType.Withdraw.ToString())
+            if (function == SwitchWordFuncType.Add.ToString() || function == SwitchWordFuncType.Increase.ToString())
             {
                 if (operation == "Add")
                 {
@@ -38,7 +38,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
                 }
             }
             // Increasement and Decrement show only the field bound with parameter "Subtract".
-            if (function == SwitchWordFuncType.Increasement.ToString() || function == SwitchWordFuncType.Decrement.ToString())
+            if (function == SwitchWordFuncType.Subtract.ToString() || function == SwitchWordFuncType.Decrease.ToString())
             {
                 if (operation == "Subtract")
                 {

@@ -27,21 +27,21 @@ namespace FenviDor.Hmi.Components.Parts.Switch.Converters
             if (values[1] != DependencyProperty.UnsetValue)
             {
                 var conditionType = (SwitchExecutionConditionType)values[1];
-                if (conditionType == SwitchExecutionConditionType.BitCondition && values[0] != DependencyProperty.UnsetValue)
+                if (conditionType == SwitchExecutionConditionType.Action && values[0] != DependencyProperty.UnsetValue)
                 {
                     var action = (SwitchActionType)values[0];
                     // An action missing from the collection gives a null Value, so the label is
                     // the prefix alone.
                     return StringParser.Parse("${res:FenviDor.Components.Parts.SwitchBitFunctionView.SwitchAction.Lable}") + SwitchActionTypeCollection.Fetch().FirstOrDefault(p => p.Key == action).Value;
                 }
-                if (conditionType == SwitchExecutionConditionType.TimeDelayCondition && values[2] != DependencyProperty.UnsetValue)
+                if (conditionType == SwitchExecutionConditionType.RegisterTrigger && values[2] != DependencyProperty.UnsetValue)
                 {
                     var settings = (SwitchTriggerConditionInfo)values[2];
                     // A null settings object still shows the trigger prefix, but with no condition
                     // name after it.
                     if (settings != null)
                     {
-                        return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}") + FenviDor.Components.Parts.SwitchPart.SwitchTriggerConditionList.TriggerConditionList.FirstOrDefault(p => p.Key == settings.TriggerCondition).Value;
+                        return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}") + FenviDor.Components.Parts.TouchSourcePart.TouchSourceTriggerConditionList.TriggerConditionList.FirstOrDefault(p => p.Key == settings.TriggerCondition).Value;
                     }
                     return StringParser.Parse("${res:FenviDor.Components.Parts.RegisterTrigger.Lable}");
                 }

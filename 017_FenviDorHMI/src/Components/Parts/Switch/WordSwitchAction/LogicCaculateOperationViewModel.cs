@@ -40,7 +40,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         /// Starts as Boolean, so until a caller sets it the operand's data type is left unchanged
         /// when it is a constant.
         /// </summary>
-        private DataType _dataType = DataType.Boolean;
+        private DataType _dataType = DataType.Bool;
         public DataType DataType
         {
             get { return _dataType; }
@@ -101,16 +101,16 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             {
                 switch (DataType)
                 {
-                    case DataType.Boolean:
-                    case DataType.BooleanArray:
+                    case DataType.Bool:
+                    case DataType.Bit:
                         break;
                     case DataType.Int16:
                     case DataType.UInt16:
-                        Model.LogicData.DataType = Hmi.DataType.Int16Const;
+                        Model.LogicData.DataType = Hmi.DataType.Hex16;
                         break;
                     case DataType.Int32:
                     case DataType.UInt32:
-                        Model.LogicData.DataType = Hmi.DataType.Int32Const;
+                        Model.LogicData.DataType = Hmi.DataType.Hex32;
                         break;
                 }
             }

@@ -167,8 +167,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 switch (p.FuncType)
                 {
                     case SwitchWordFuncType.Add:
-                    case SwitchWordFuncType.Increment:
-                        if (info.LoopDirection == LoopDirectionType.NotLoop)
+                    case SwitchWordFuncType.Increase:
+                        if (info.LoopDirection == LoopDirectionType.None)
                         {
                             // Saved before clearing, so turning looping on again restores this
                             // value.
@@ -192,8 +192,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         }
                         break;
                     case SwitchWordFuncType.Subtract:
-                    case SwitchWordFuncType.Decrement:
-                        if (info.LoopDirection == LoopDirectionType.NotLoop)
+                    case SwitchWordFuncType.Decrease:
+                        if (info.LoopDirection == LoopDirectionType.None)
                         {
                             info._preUpper = info.UpperLimit;
                             info.AddOutValueAndSyncData(context, UpperLimitProperty, null);
@@ -225,7 +225,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             var rule = new Lambda(UpperLimitProperty, t =>
             {
                 var t1 = t.Target as ManualCaculateOperationInfo;
-                if (t1.LoopDirection == LoopDirectionType.NotLoop) return;
+                if (t1.LoopDirection == LoopDirectionType.None) return;
                 if (t1.UpperLimit?.VariableType == VariableType.Constant && t1.LowerLimit?.VariableType == VariableType.Constant)
                 {
                     if (Convert.ToDecimal(t1.LowerLimit.Constant) >= Convert.ToDecimal(t1.UpperLimit.Constant))

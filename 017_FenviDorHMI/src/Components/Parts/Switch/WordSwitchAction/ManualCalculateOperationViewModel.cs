@@ -134,13 +134,13 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 
             // Changing the loop direction to anything but Backward rebinds a view whose model is
             // null to the current limit. Views that already have a model are left alone.
-            if (e.PropertyName == Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions.ManualCaculateOperationInfo.LoopDirectionProperty.Name)
+            if (e.PropertyName == ManualCaculateOperationInfo.LoopDirectionProperty.Name)
             {
                 if ((Model == null))
                 {
                     return;
                 }
-                if (Model.LoopDirection == LoopDirectionType.Backward)
+                if (Model.LoopDirection == LoopDirectionType.None)
                 {
                     return;
                 }
@@ -195,7 +195,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             switch (FuncType)
             {
                 case SwitchWordFuncType.Add:
-                case SwitchWordFuncType.Multiple:
+                case SwitchWordFuncType.Increase:
                     if (Model.UpperLimit == null)
                     {
 
@@ -214,7 +214,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                     }
                     break;
                 case SwitchWordFuncType.Subtract:
-                case SwitchWordFuncType.Divide:
+                case SwitchWordFuncType.Decrease:
                     if (Model.LowerLimit == null)
                     {
                         Model.LowerLimit = _resolver.Resolve<VariableInfo>().Load(new VariableData(new FenviDor.Components.Common.VariableDto()

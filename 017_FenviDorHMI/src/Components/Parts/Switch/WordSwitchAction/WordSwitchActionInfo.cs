@@ -13,6 +13,7 @@ using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Common.Variable;
 using FenviDor.Hmi.Components.Parts.Switch;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Components.Parts.SwitchPart.SwitchProperty.Actions.WordFun;
 using FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
@@ -203,7 +204,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                     .Load(data.Usage, data.Address.DataType, deviceService, addressLabelService);
 
                 Address = _resolver.Resolve<NewAddressInfo>()
-              .Load(data.Address, deviceService, addressLabelService, DataTypeCase.BitOrWord, hasLabel: true);
+              .Load(data.Address, deviceService, addressLabelService, DataTypeCase.BitOrWord, true, true);
                 Address.IsFormulaIsVisibilit = true;
                 ExecutionCondition = data.ExecutionCondition;
                 // Trigger settings are loaded only for a register trigger with stored settings;
@@ -265,33 +266,33 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             var caculateMode = SwitchWordFuncTypeCollection.Fetch().FirstOrDefault(p => p.Key == Usage.FuncType)?.Value;
             switch (Usage.FuncType)
             {
-                case SwitchWordFuncType.Plus:
-                case SwitchWordFuncType.Addition:
+                case SwitchWordFuncType.Increase:
+                case SwitchWordFuncType.Add:
                     // Increment text lists the step, then the upper limit, then the lower limit;
                     // the lower limit is left out when the loop direction is OutClose.
                     content = caculateMode + $@" {address} " +
                               $@"{(Usage.ManualCaculate?.PluseWith.VariableType == VariableType.Constant ? Usage.ManualCaculate.PluseWith.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.PluseWith.Variable))} " +
                               $@"{(Usage.ManualCaculate?.UpperLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.UpperLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.UpperLimit?.Variable))} " +
-                              $@"{(Usage.ManualCaculate?.LoopDirection == LoopDirection.OutClose ? string.Empty : (Usage.ManualCaculate?.LowerLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.LowerLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.LowerLimit?.Variable)))}";
+                              $@"{(Usage.ManualCaculate?.LoopDirection == LoopDirectionType.None ? string.Empty : (Usage.ManualCaculate?.LowerLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.LowerLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.LowerLimit?.Variable)))}";
                     break;
-                case SwitchWordFuncType.Minus:
+                case SwitchWordFuncType.Decrease:
                 case SwitchWordFuncType.Subtract:
                     // Decrement text mirrors increment with the limits swapped: step, lower limit,
                     // then upper limit, and the upper limit is left out for OutClose.
                     content = caculateMode + $@" {address} " +
                               $@"{(Usage.ManualCaculate?.PluseWith.VariableType == VariableType.Constant ? Usage.ManualCaculate.PluseWith.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.PluseWith.Variable))} " +
                               $@"{(Usage.ManualCaculate?.LowerLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.LowerLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.LowerLimit?.Variable))} " +
-                              $@"{(Usage.ManualCaculate?.LoopDirection == LoopDirection.OutClose ? string.Empty : (Usage.ManualCaculate?.UpperLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.UpperLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.UpperLimit?.Variable)))}";
+                              $@"{(Usage.ManualCaculate?.LoopDirection == LoopDirectionType.None ? string.Empty : (Usage.ManualCaculate?.UpperLimit?.VariableType == VariableType.Constant ? Usage.ManualCaculate.UpperLimit.Constant.ToString() : GetVariableAbbreviation(Usage.ManualCaculate?.UpperLimit?.Variable)))}";
                     break;
-                case SwitchWordFuncType.Shift:
-                case SwitchWordFuncType.ArithmeticShift:
+                case SwitchWordFuncType.Constant:
+                case SwitchWordFuncType.ASCII:
                     content = $@"{caculateMode} {address} {(Usage.ConstSet?.ConstSet.VariableType == VariableType.Constant ? Usage.ConstSet.ConstSet.Constant.ToString() : GetVariableAbbreviation(Usage.ConstSet?.ConstSet.Variable))}";
                     break;
-                case SwitchWordFuncType.Drift:
+                case SwitchWordFuncType.Bitwise:
                     // The shift direction is shown with the add or subtract caption, depending on
                     // whether the bitwise mode is Left.
                     content = $@"{caculateMode} {(Usage.BitCaculate?.BitwiseMode ==
-                                                           SwitchBitwiseMode.Left
+                                                           SwitchBitwiseMode.Add
                         ? StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Add.RadioButton}")
                         : StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.Subtract.RadioButton}"))} {address} {Usage.BitCaculate?.BitwiseDigit}";
                     break;
@@ -301,26 +302,26 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                     {
                         switch (Usage.LogicCaculate.LogicMode)
                         {
-                            case SwitchLogicMode.And:
+                            case SwitchLogicMode.AND:
                                 logicMode = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.AND.RadioButton}");
                                 break;
 
-                            case SwitchLogicMode.Or:
+                            case SwitchLogicMode.OR:
                                 logicMode = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.OR.RadioButton}");
                                 break;
 
-                            case SwitchLogicMode.Xor:
+                            case SwitchLogicMode.XOR:
                                 logicMode = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.XOR.RadioButton}");
                                 break;
 
-                            case SwitchLogicMode.Not:
+                            case SwitchLogicMode.NOT:
                                 logicMode = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.NOT.RadioButton}");
                                 break;
                         }
                         // NOT takes no operand, so nothing follows the address. A constant operand
                         // is shown as uppercase hexadecimal of its unsigned 32-bit value, so -1 is
                         // shown as FFFFFFFF.
-                        content = $@"{caculateMode} {logicMode} {address} {(Usage.LogicCaculate.LogicMode == SwitchLogicMode.Not ? string.Empty : (Usage.LogicCaculate.LogicData.VariableType == VariableType.Constant ? Convert.ToString(Convert.ToInt64(Convert.ToUInt32(Usage.LogicCaculate.LogicData.Constant)), 16).ToUpper() : GetVariableAbbreviation(Usage.LogicCaculate.LogicData.Variable)))}";
+                        content = $@"{caculateMode} {logicMode} {address} {(Usage.LogicCaculate.LogicMode == SwitchLogicMode.NOT ? string.Empty : (Usage.LogicCaculate.LogicData.VariableType == VariableType.Constant ? Convert.ToString(Convert.ToInt64(Convert.ToUInt32(Usage.LogicCaculate.LogicData.Constant)), 16).ToUpper() : GetVariableAbbreviation(Usage.LogicCaculate.LogicData.Variable)))}";
                     }
                     break;
             }

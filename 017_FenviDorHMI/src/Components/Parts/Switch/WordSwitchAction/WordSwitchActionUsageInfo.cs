@@ -137,31 +137,31 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 // switch creates them. A FuncType outside these cases leaves every child null.
                 switch (data.FuncType)
                 {
-                    case SwitchWordFuncType.加:
-                    case SwitchWordFuncType.减:
+                    case SwitchWordFuncType.Increase:
+                    case SwitchWordFuncType.Decrease:
                         ManualCaculate = _resolver.Resolve<ManualCaculateOperationInfo>()
                             .Load(data.ManualCaculate, dataType, deviceService, addressLabelService);
                         // Seeds the stash so switching away and back returns the loaded settings
                         // rather than a fresh default.
                         _preManualCaculate = ManualCaculate;
                         break;
-                    case SwitchWordFuncType.自增:
-                    case SwitchWordFuncType.自减:
+                    case SwitchWordFuncType.Add:
+                    case SwitchWordFuncType.Subtract:
                         AutoCaculate = _resolver.Resolve<AutoCaculateOperationInfo>()
                             .Load(data.AutoCaculate, dataType, deviceService, addressLabelService);
                         _preAutoCaculate = AutoCaculate;
                         break;
-                    case SwitchWordFuncType.数据输入:
-                    case SwitchWordFuncType.编码选择:
+                    case SwitchWordFuncType.Constant:
+                    case SwitchWordFuncType.ASCII:
                         ConstSet = _resolver.Resolve<ConstSetOperationInfo>()
                             .Load(data.ConstSet, dataType, deviceService, addressLabelService, data.FuncType);
                         _preConstSet = ConstSet;
                         break;
-                    case SwitchWordFuncType.寄存器位:
+                    case SwitchWordFuncType.Bitwise:
                         BitCaculate = _resolver.Resolve<BitCaculateOperationInfo>().Load(data.BitCaculate);
                         _preBitCaculate = BitCaculate;
                         break;
-                    case SwitchWordFuncType.辅助字:
+                    case SwitchWordFuncType.Logic:
                         LogicCaculate = _resolver.Resolve<LogicCaculateOperationInfo>()
                             .Load(data.LogicCaculate, dataType, deviceService, addressLabelService);
                         _preLogicCaculate = LogicCaculate;
@@ -212,8 +212,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 // earlier settings.
                 switch (target.FuncType)
                 {
-                    case SwitchWordFuncType.加:
-                    case SwitchWordFuncType.减:
+                    case SwitchWordFuncType.Increase:
+                    case SwitchWordFuncType.Decrease:
                         // A default is built only the first time this operation is chosen; later
                         // switches hand back the stashed instance with the user's edits.
                         if (target._preManualCaculate is null)
@@ -240,8 +240,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         target.AddOutValueAndSyncData(context, BitCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, LogicCaculateProperty, null);
                         break;
-                    case SwitchWordFuncType.自增:
-                    case SwitchWordFuncType.自减:
+                    case SwitchWordFuncType.Add:
+                    case SwitchWordFuncType.Subtract:
                         if (target._preAutoCaculate is null)
                         {
                             target._preAutoCaculate = target._resolver.Resolve<AutoCaculateOperationInfo>()
@@ -263,9 +263,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         target.AddOutValueAndSyncData(context, BitCaculateProperty, null);
                         target.AddOutValueAndSyncData(context, LogicCaculateProperty, null);
                         break;
-                    case SwitchWordFuncType.数据输入:
-                    case SwitchWordFuncType.编码选择:
-                        DataType? dataType = target.FuncType == SwitchWordFuncType.编码选择 ? DataType.BCD : DataType.BIN;
+                    case SwitchWordFuncType.Constant:
+                    case SwitchWordFuncType.ASCII:
+                        DataType? dataType = target.FuncType == SwitchWordFuncType.ASCII ? DataType.BCD : DataType.Binary16;
                         // Data entry and code selection share one ConstSet type but differ in data
                         // type (BCD for code selection, BIN otherwise), so a stashed instance is
                         // reused only when the operation type has not changed since it was built.
@@ -294,7 +294,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         // whether the stashed ConstSet was built for the same operation type.
                         target._preFuncType = target.FuncType;
                         break;
-                    case SwitchWordFuncType.寄存器位:
+                    case SwitchWordFuncType.Bitwise:
                         // Unlike the other cases, the bit editor is made without a data type or
                         // device services, so its default ignores the parent address.
                         target.AddOutValueAndSyncData(context, BitCaculateProperty,
@@ -312,7 +312,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                         target.AddOutValueAndSyncData(context, ConstSetProperty, null);
                         target.AddOutValueAndSyncData(context, LogicCaculateProperty, null);
                         break;
-                    case SwitchWordFuncType.辅助字:
+                    case SwitchWordFuncType.Logic:
                         target.AddOutValueAndSyncData(context, LogicCaculateProperty,
                             target._preLogicCaculate ??
                             target._resolver.Resolve<LogicCaculateOperationInfo>()

@@ -125,28 +125,28 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
     {
       switch (Model.FuncType)
       {
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Add:
-        case Components.Parts.SwitchPart.SwitchWordFuncType.PlusCircular:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Increase:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Decrease:
           ManualCaculateView = _resolver.Resolve<ManualCalculateOperationViewModel>();
           ManualCaculateView.Model = Model.ManualCaculate;
           ManualCaculateView.FuncType = Model.FuncType;
           ActivateItem(ManualCaculateView);
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Sub:
-        case Components.Parts.SwitchPart.SwitchWordFuncType.SubCircular:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Add:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Subtract:
           AutoCaculateView = _resolver.Resolve<AutoCaculateOperationViewModel>();
           AutoCaculateView.Model = Model.AutoCaculate;
           AutoCaculateView.FuncType = Model.FuncType;
           ActivateItem(AutoCaculateView);
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Const:
-        case Components.Parts.SwitchPart.SwitchWordFuncType.BliandNum:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Constant:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.ASCII:
           ConstSetView = _resolver.Resolve<ConstSetOperationViewModel>();
           ConstSetView.Model = Model.ConstSet;
           ConstSetView.FuncType = Model.FuncType;
           ActivateItem(ConstSetView);
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.BitwiseCalculate:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Bitwise:
           BitCaculateView = _resolver.Resolve<BitCaculateOperationViewModel>();
           // CurrentDataType is null until UpdateDatatype runs, so a first activation before that
           // gets the smaller limit of 5.
@@ -154,7 +154,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
           BitCaculateView.Model = Model.BitCaculate;
           ActivateItem(BitCaculateView);
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.LogicCalulate:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Logic:
           LogicCaculateView = _resolver.Resolve<LogicCaculateOperationViewModel>();
           LogicCaculateView.Model = Model.LogicCaculate;
           // Only read when the parent is a WordSwitchActionInfo; otherwise the sub-editor keeps
@@ -177,43 +177,43 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
       CurrentDataType = dateType;
       switch (Model.FuncType)
       {
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Add:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Increase:
           Model.ManualCaculate.PluseWith.DataType = dateType;
           // Limits are optional, so each is checked for null before it is retyped; PluseWith is
           // assumed present.
           if (Model.ManualCaculate.UpperLimit != null) Model.ManualCaculate.UpperLimit.DataType = dateType;
           if (Model.ManualCaculate.LowerLimit != null) Model.ManualCaculate.LowerLimit.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.PlusCircular:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Decrease:
           Model.ManualCaculate.PluseWith.DataType = dateType;
           if (Model.ManualCaculate.LowerLimit != null) Model.ManualCaculate.LowerLimit.DataType = dateType;
           if (Model.ManualCaculate.UpperLimit != null) Model.ManualCaculate.UpperLimit.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Sub:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Add:
           Model.AutoCaculate.ManualCaculate.PluseWith.DataType = dateType;
           if (Model.AutoCaculate.ManualCaculate.UpperLimit != null) Model.AutoCaculate.ManualCaculate.UpperLimit.DataType = dateType;
           if (Model.AutoCaculate.ManualCaculate.LowerLimit != null) Model.AutoCaculate.ManualCaculate.LowerLimit.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.SubCircular:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Subtract:
           Model.AutoCaculate.ManualCaculate.PluseWith.DataType = dateType;
           if (Model.AutoCaculate.ManualCaculate.LowerLimit != null) Model.AutoCaculate.ManualCaculate.LowerLimit.DataType = dateType;
           if (Model.AutoCaculate.ManualCaculate.UpperLimit != null) Model.AutoCaculate.ManualCaculate.UpperLimit.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.Const:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Constant:
           Model.ConstSet.ConstSet.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.BliandNum:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.ASCII:
           // This mode always stores a Word constant whatever the register type, then has the
           // editor recount its words.
           Model.ConstSet.ConstSet.DataType = DataType.Word;
           // Assumes ConstSetView exists, which holds once ActiveView has run for this FuncType.
           ConstSetView.SetWordCount();
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.LogicCalulate:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Logic:
           if (LogicCaculateView != null)
             LogicCaculateView.DataType = dateType;
           break;
-        case Components.Parts.SwitchPart.SwitchWordFuncType.BitwiseCalculate:
+        case Components.Parts.SwitchPart.SwitchWordFuncType.Bitwise:
           if (BitCaculateView != null)
           {
             // Same limit rule as ActiveView: 10 for Double, 5 for anything else.

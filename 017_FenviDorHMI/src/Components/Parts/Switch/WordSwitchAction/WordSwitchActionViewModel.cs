@@ -143,10 +143,10 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         {
             var data = new Models.Components.Parts.SwitchPart.SwitchTriggerConditionData
             {
-                TriggerMode = Components.Parts.TimerPart.TriggerMode.Level,
-                TriggerCondition = Components.Parts.TimerPart.TriggerCondition.On,
+                TriggerMode = Components.Parts.TimerPart.TriggerMode.OffToOn,
+                TriggerCondition = Components.Parts.TimerPart.TriggerCondition.BitStatus,
                 TriggerBitAddress = Models.Address.AddressData.CreateBit(Model.DeviceService),
-                TriggerWordAddress = Models.Address.AddressData.CreateWord(Model.DeviceService),
+                TriggerWordAddress = Models.Address.AddressData.CreateWord(Model.DeviceService, FenviDor.Hmi.DataType.Int16, true),
                 LogicControlCondition = new Models.Components.Common.ConditionControl.LogicControlConditionData(
                     new FenviDor.Components.Common.Condition.LogicControlConditionDto
                     {
@@ -225,9 +225,9 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
                 e.PropertyChangedArgs.PropertyName == WordSwitchActionUsageInfo.FuncTypeProperty.Name)
             {
                 // The two recipe functions force the action to SetDirect.
-                if (Model.Usage.FuncType == SwitchWordFuncType.SendValueToRecipe
-                 || Model.Usage.FuncType == SwitchWordFuncType.ReadRecipeValue)
-                    Model.Action = SwitchActionType.SetDirect;
+                if (Model.Usage.FuncType == SwitchWordFuncType.Add
+                 || Model.Usage.FuncType == SwitchWordFuncType.Subtract)
+                    Model.Action = SwitchActionType.KeyDown;
                 // A change of function replaces the allowed data type list and resets the data
                 // type.
                 UpdateDataType();
@@ -251,22 +251,22 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             AddressView.IsDataTypeVisibility = true;
             switch (Model.Usage.FuncType)
             {
-                case SwitchWordFuncType.ClearWord:
-                case SwitchWordFuncType.CopyOperation:
-                case SwitchWordFuncType.ReadRecipeValue:
-                case SwitchWordFuncType.SendValueToRecipe:
-                case SwitchWordFuncType.ResetOperation:
+                case SwitchWordFuncType.Increase:
+                case SwitchWordFuncType.Decrease:
+                case SwitchWordFuncType.Subtract:
+                case SwitchWordFuncType.Add:
+                case SwitchWordFuncType.Constant:
                     AddressView.DataTypes =
                     FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.General);
                     break;
-                case SwitchWordFuncType.IncCoilAddress:
+                case SwitchWordFuncType.ASCII:
                     AddressView.IsDataTypeVisibility = false;
                     break;
-                case SwitchWordFuncType.IncOperation:
+                case SwitchWordFuncType.Bitwise:
                     AddressView.DataTypes =
                         FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.GeneralNumeric);
                     break;
-                case SwitchWordFuncType.DecOperation:
+                case SwitchWordFuncType.Logic:
                     AddressView.DataTypes =
                         FenviDor.Models.HMI.DataTypeCollection.Fetch(FenviDor.Models.HMI.DataTypeCase.Numeric);
                     break;
@@ -281,7 +281,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
 
             // IncCoilAddress always uses Word, overriding both the stored type and the Int32 reset
             // above.
-            if (Model.Usage.FuncType == SwitchWordFuncType.IncCoilAddress)
+            if (Model.Usage.FuncType == SwitchWordFuncType.ASCII)
             {
                 Model.Address.DataType = DataType.Word;
             }
