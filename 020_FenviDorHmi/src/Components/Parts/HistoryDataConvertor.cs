@@ -43,6 +43,9 @@ namespace FenviDor.Hmi.Components.Parts
 				case HistoryDataSaveMethod.Additional:
 					return HistoryDataSaveMethodDto.Additional;
 
+				case HistoryDataSaveMethod.EveryTime_RenameHistory:
+					return HistoryDataSaveMethodDto.EveryTime_RenameHistory;
+
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
 				default:
@@ -81,6 +84,9 @@ namespace FenviDor.Hmi.Components.Parts
 					return HistoryDataSaveMethod.Overwrite;
 				case HistoryDataSaveMethodDto.Additional:
 					return HistoryDataSaveMethod.Additional;
+
+				case HistoryDataSaveMethodDto.EveryTime_RenameHistory:
+					return HistoryDataSaveMethod.EveryTime_RenameHistory;
 
 				default:
 					throw new InvalidCastException("unknown type:" +

@@ -27,6 +27,8 @@ namespace FenviDor.Hmi.Components.Parts
         Once = 5,
         // Read by 008's Converts.Db2Csv: the export overwrites its file (code 0) or adds to it (code 1).
         Overwrite,
-        Additional
+        Additional,
+        // Read by 008's G-code editor build: each save renames the earlier file.
+        EveryTime_RenameHistory
     }
 }

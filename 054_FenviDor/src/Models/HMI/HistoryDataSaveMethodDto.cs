@@ -26,7 +26,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "Overwrite")]
         Overwrite,
         [EnumMember(Value = "Additional")]
-        Additional
+        Additional,
+        [EnumMember(Value = "EveryTime_RenameHistory")]
+        EveryTime_RenameHistory
 
     }
 
