@@ -38,8 +38,6 @@ namespace AuthBuild
         public AuthSegmentBuilder()
         {
             InitializeRuntime();
-			// Runs after the runtime warmup, so the instance hook sees an initialized runtime.
-			TFNEWIXF0TOMWGhPDlRB(this);
 		}
         static AuthSegmentBuilder()
         {

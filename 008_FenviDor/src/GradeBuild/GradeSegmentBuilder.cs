@@ -37,9 +37,6 @@ namespace GradeBuild
         public GradeSegmentBuilder()
         {
             InitializeRuntime();
-			// Called only after the runtime warmup, so the hook runs against an initialized
-			// runtime.
-			SAE9KUXFyfwTYxogByXE(this);
 		}
         static GradeSegmentBuilder()
         {

@@ -30,7 +30,7 @@ namespace HmiRemotePrmMapping
                 remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
                 // The port goes through ConvertNumberModel here, while the controller link uses
                 // DataValueConverter.ToVariable.
-                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Constant, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
             else if (remoteType == HMIAddressSources.FlexLink)
             {
@@ -40,7 +40,7 @@ namespace HmiRemotePrmMapping
             else
             {
                 remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetHMIModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
-                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Constant, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = (Var)VariableConverter.ConvertNumberModel(((EthernetHMIModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
 
             return remote;

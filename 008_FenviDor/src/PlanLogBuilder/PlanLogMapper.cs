@@ -53,26 +53,26 @@ namespace PlanLogBuilder
 
             switch (model.Model)
             {
-                // Daily mode sets neither time field and compiles the start address instead.
-                case PlanTaskModelType.PlanTaskModelDaily:
+                // Address mode sets neither time field and compiles the start address instead.
+                case PlanTaskModelType.Address:
                     log._mode = CreateVar(model.StartAddress, buildContext);
                     break;
 
-                case PlanTaskModelType.PlanTaskModelOnce:
+                case PlanTaskModelType.SelectedDays:
                     log._tm1 = ToPlanTm(model.StartDays, model.StartTime);
                     if (!model.IsSetEndTime)
                     {
-                        // A one-shot task with no end time leaves the end time, end operations and
+                        // A selected-days task with no end time leaves the end time, end operations and
                         // end sound unset.
                         return;
                     }
 
-                    // The end time reuses the start days because a one-shot task runs within a
+                    // The end time reuses the start days because a selected-days task runs within a
                     // single day.
                     log._tm2 = ToPlanTm(model.StartDays, model.EndTime);
                     break;
 
-                case PlanTaskModelType.PlanTaskModelCyclic:
+                case PlanTaskModelType.AlternateDay:
                     log._tm1 = ToPlanTm(model.StartDays, model.StartTime);
                     log._tm2 = ToPlanTm(model.EndDays, model.EndTime);
                     break;

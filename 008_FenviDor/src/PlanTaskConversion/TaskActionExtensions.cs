@@ -114,7 +114,7 @@ namespace PlanTaskConversion
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetOperandOne(object services)
         {
-            return ((BuildServices.HmiServiceContainer)services).ConfigurationService();
+            return ((BuildServices.HmiServiceContainer)services).RegisterTableService();
         }
         [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetOperandTwo(object services)

@@ -27,7 +27,7 @@ namespace PlcRemotePrmMapping
             {
                 remote.Flag = 0;
                 remote.Ip = (Var)VariableResolver.ResolveVar(((EthernetPLCModel)a).IPAddressInputInfo, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
-                remote.Port = (Var)DataValueConverter.ToVariable(((EthernetPLCModel)a).IPPort, DataType.Constant, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
+                remote.Port = (Var)DataValueConverter.ToVariable(((EthernetPLCModel)a).IPPort, DataType.Word, connChars, writeChars, readCtrlChar, writeCtrlChar, formula);
             }
             else if (remoteType == HMIAddressSources.FlexLink)
             {

@@ -58,12 +58,12 @@ namespace RemoteBuilding
 			foreach (EthernetHMIModel hmiModel in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).EthernetHMIInfos)
 			{
 				index = (ushort)(index + 1);
-				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)HmiRemotePrmFactory.zWbN0Z7rjU(hmiModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)HmiRemotePrmFactory.CreateRemotePRM(hmiModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
 			}
 			foreach (EthernetPLCModel plcModel in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).EthernetPLCInfos)
 			{
 				index = (ushort)(index + 1);
-				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)PlcRemotePrmFactory.oh2NDag1si(plcModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+				remoteSeg._rmts.Items.Add(new LibFrmItem<RemotePrm>(index, (RemotePrm)PlcRemotePrmFactory.CreateRemotePRM(plcModel, buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
 			}
 			return remoteSeg;
 		}
