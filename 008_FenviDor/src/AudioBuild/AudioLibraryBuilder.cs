@@ -26,7 +26,7 @@ namespace AudioBuild
             IEnumerable<AudioFileModel> audios;
             IAudioInfoService audioGroup = buildContext.Services.AudioLibraryService();
             audios = audioGroup.GetAudios();
-            DirectoryName audioPaths = PathProvider.AudioDirectory(buildContext.BuildDirectory);
+            DirectoryName audioPaths = PathProvider.AudioDirectory(buildContext.ProjectDirectory);
             // The folder is emptied first, so audio files from a previous build never stay behind
             // beside the renumbered copies.
             FileHelper.ClearOrCreateDirectory(audioPaths);
@@ -45,7 +45,7 @@ namespace AudioBuild
                     AudPrm aud = CreateAudioPrm(audio, newName);
                     // The copy overwrites an existing target, so a rebuild replaces earlier
                     // output.
-                    File.Copy(buildContext.BuildDirectory.CombineFile(audio.FileName),
+                    File.Copy(buildContext.ProjectDirectory.CombineFile(audio.FileName),
                         audioBuildOutputFile,
                         true);
                     actual.Items.Add(new LibFrmItem<AudPrm>(id, aud));
@@ -54,11 +54,11 @@ namespace AudioBuild
                 catch (Exception ex)
                 {
                     var exception = new Torvoto.FsDataException.FsProjectFileLostException();
-                    exception.Path = buildContext.BuildDirectory.CombineFile(audio.FileName);
+                    exception.Path = buildContext.ProjectDirectory.CombineFile(audio.FileName);
                     throw exception;
                 }
             }
-            WindowMetadataManager.GetInstance().NotifyModelUpdating(audios.ToList());
+            WindowMetadataManager.GetInstance().SaveLibAudMetadata(audios.ToList());
             return actual;
         }
 

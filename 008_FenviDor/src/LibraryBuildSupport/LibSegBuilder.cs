@@ -134,7 +134,7 @@ namespace LibraryBuildSupport
                         StringParser.Parse("${res:FenviDor.Project.LibraryNodeName}")));
             // The register count is taken before the register library is built and handed to the
             // recipe builder, so the recipe step must follow this line.
-            registerCount = buildContext.Services.RegisterTable().Count();
+            registerCount = buildContext.Services.RegisterTableService().Count();
             RegPrmLibBuilder regPrmLibBuilder = this._dependencyResolver.Resolve<RegPrmLibBuilder>();
             libSeg._libReg = regPrmLibBuilder.Build(buildContext);
             PerfLog.EndPerfLog("LibRegBuilder_5_12_7");

@@ -26,13 +26,13 @@ namespace MacroBuild2
                 // enumeration order; with no macros the table is empty.
                 var idCounter = 0u;
                 foreach (var item in ((IMacroService) buildContext.Services.MacroPasswordService()).GetMacros())
-                    hmiLib.Items.Add(new LibFrmItem<MacPrm>(++idCounter, (MacPrm) MacroMapping.ToMacPrm(item, buildContext.Services.MacroPasswordService(), buildContext.Services.MacroSettingsService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
+                    hmiLib.Items.Add(new LibFrmItem<MacPrm>(++idCounter, (MacPrm) MacroMapping.ToMacPrm(item, buildContext.Services.MacroPasswordService(), buildContext.Services.RegisterTableService(), buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache())));
                 return hmiLib;
             }
             catch (Exception)
             {
                 var ex = new LocationFrames();
-                ex.SetRootLocation(RootLocationTable.Macro);
+                ex.IdentityLocationFrame = RootLocationTable.Macro;
                 throw ex;
             }
         }

@@ -68,7 +68,7 @@ namespace RegisterLibraryBuild
 
                 // Unsigned counter matching the entry number type of LibFrmItem.
                 var offset = 0u;
-                IEnumerable<FrmItemRecord> controllers = buildContext.Services.RegisterTable().GetRegisters();
+                IEnumerable<FrmItemRecord> controllers = buildContext.Services.RegisterTableService().GetRegisters();
                 IEnumerator<FrmItemRecord> enumerator = controllers.GetEnumerator();
 
                 try

@@ -12,5 +12,9 @@ namespace RegisterTables
         void SetRegisters(List<FrmItemRecord> frames);
 
         int IndexOf(IAddressInfo item);
+
+        IEnumerable<FrmItemRecord> GetRegisters();
+
+        int Count();
     }
 }
