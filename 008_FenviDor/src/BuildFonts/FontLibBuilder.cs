@@ -64,10 +64,10 @@ namespace BuildFonts
 			// line feed, become glyphs; entries whose built parameters come back null are dropped
 			// before sorting.
 			list2.AddRange(from a in (from FontDescriptor imageFontKey in list
-				where imageFontKey.Image != null || imageFontKey.Character() != '\r' && imageFontKey.Character() != '\n'
-				select new KeyedFtId<FontDescriptor, PicFtId>(imageFontKey, FontLibBuilder.CreatePicFtId(imageFontKey, FontLibBuilder.GetImageFontId(imageFontKey, imageFontNameAndIds)))).Select(k => new FontEntry<KeyedFtId<FontDescriptor, PicFtId>, PicFontPrm>(k, FontLibBuilder.CreatePicFontPrm(k.imageFontKey)))
+				where imageFontKey.Image != null || imageFontKey.Character != '\r' && imageFontKey.Character != '\n'
+				select new { imageFontKey, picFtId = FontLibBuilder.CreatePicFtId(imageFontKey, FontLibBuilder.GetImageFontId(imageFontKey, imageFontNameAndIds)) }).Select(k => new { rs = k, picFontPrm = FontLibBuilder.CreatePicFontPrm(k.imageFontKey) })
 				where a.picFontPrm != null
-				select new Tuple<PicFtId, PicFontPrm>(a.rs().picFtId, a.picFontPrm));
+				select new Tuple<PicFtId, PicFontPrm>(a.rs.picFtId, a.picFontPrm));
 			// Glyphs are added in PicFtId order, so the library's item order follows the id
 			// ordering rather than the order the device entries were returned in.
 			using (IEnumerator<Tuple<PicFtId, PicFontPrm>> enumerator = list2.OrderBy(t => t.Item1).GetEnumerator())
@@ -85,36 +85,36 @@ namespace BuildFonts
 		{
 			// Single throws when no font name matches, or when two pairs share the name, so every
 			// listed device entry must map to exactly one image font id.
-			return imageFontNameAndIds.Single(t => t.Key == imageFontKey.FontName()).Value;
+			return imageFontNameAndIds.Single(t => t.Key == imageFontKey.FontName).Value;
 		}
 
 		private static PicFtId CreatePicFtId(FontDescriptor imageFontKey, ushort id)
 		{
 			PicFtId result = new PicFtId
 			{
-				_ch = imageFontKey.Character(),
+				_ch = imageFontKey.Character,
 				_id = id,
-				_size = imageFontKey.Size()
+				_size = imageFontKey.Size
 			};
 			// Style flags: bit 0 italic, bit 1 bold, bit 2 underline; for example an italic bold
 			// glyph gets a flag of 3.
-			if (imageFontKey.IsItalic())
+			if (imageFontKey.IsItalic)
 			{
 				result._flag |= 1;
 			}
-			if (imageFontKey.IsBold())
+			if (imageFontKey.IsBold)
 			{
 				result._flag |= 2;
 			}
-			if (imageFontKey.IsUnderlined())
+			if (imageFontKey.IsUnderlined)
 			{
 				result._flag |= 4;
 			}
-			if (imageFontKey.IsVertical())
+			if (imageFontKey.IsVertical)
 			{
 				// For vertical text the horizontal scaling, cut to one byte, is written into flag
 				// bits 8 to 15 by the SetBits call.
-				Torvoto.BitHelper.SetBits(ref result._flag, 8, 8, (ushort)((byte)imageFontKey.HorizontalScaling()));
+				Torvoto.BitHelper.SetBits(ref result._flag, 8, 8, (ushort)((byte)imageFontKey.HorizontalScaling));
 			}
 			if (imageFontKey.Image != null)
 			{
@@ -134,7 +134,7 @@ namespace BuildFonts
 				{
 					_flag = 2048u
 				};
-				ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character(), imageFontKey.FontName(), imageFontKey.ToNativeFont());
+				ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 				picFontPrm.Data = imageFontData.Data;
 				picFontPrm.Infos = imageFontData.Infos;
 				return picFontPrm;
@@ -159,7 +159,7 @@ namespace BuildFonts
 					// The cache key joins character, italic, bold, font name and size with dashes,
 					// for example "A-False-True-Arial-12"; underline and vertical scaling are not
 					// part of it.
-					string text = imageFontKey.Character().ToString() + "-" + imageFontKey.IsItalic().ToString() + "-" + imageFontKey.IsBold().ToString() + "-" + imageFontKey.FontName() + "-" + imageFontKey.Size().ToString();
+					string text = imageFontKey.Character.ToString() + "-" + imageFontKey.IsItalic.ToString() + "-" + imageFontKey.IsBold.ToString() + "-" + imageFontKey.FontName + "-" + imageFontKey.Size.ToString();
 					if (BuildCacheDAL._imageFontKeysImage.ContainsKey(text))
 					{
 						ImageLibData imageLibData = BuildCacheDAL._imageFontKeysImage[text];
@@ -176,7 +176,7 @@ namespace BuildFonts
 					{
 						_flag = 2048u
 					};
-					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character(), imageFontKey.FontName(), imageFontKey.ToNativeFont());
+					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 					picFontPrm3.Data = imageFontData.Data;
 					picFontPrm3.Infos = imageFontData.Infos;
 					return picFontPrm3;
@@ -189,7 +189,7 @@ namespace BuildFonts
 					{
 						_flag = 2048u
 					};
-					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character(), imageFontKey.FontName(), imageFontKey.ToNativeFont());
+					ImageFontData imageFontData = (ImageFontData)TextHelper.GetImageFont(imageFontKey.Character, imageFontKey.FontName, imageFontKey.ToNativeFont());
 					picFontPrm4.Data = imageFontData.Data;
 					picFontPrm4.Infos = imageFontData.Infos;
 					return picFontPrm4;

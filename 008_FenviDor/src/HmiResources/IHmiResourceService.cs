@@ -21,5 +21,9 @@ namespace HmiResources
         void ClearCaches();
 
         void LoadTags(IEnumerable<FontItems.FontText> textDatas);
+
+        IEnumerable<System.Tuple<ushort, string>> GetFontEntries();
+
+        IEnumerable<KeyValuePair<string, ushort>> GetNameIdPairs();
     }
 }

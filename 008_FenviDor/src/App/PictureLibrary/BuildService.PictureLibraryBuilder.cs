@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using ImageMagick;
 using App.GraphLibrary.Contracts;
 using App.GraphLibrary.UsedGraphs;
 using BuildContexts;
@@ -99,7 +100,7 @@ namespace App.PictureLibrary
             }
 
             _context = buildContext ?? throw new ArgumentNullException(nameof(buildContext));
-            _picturePath = (string)(PathName)PathProvider.ImagesDirectory((string)(PathName)buildContext.OutputDirectory);
+            _picturePath = (string)(PathName)PathProvider.ImagesDirectory((string)(PathName)buildContext.ProjectDirectory);
 
             System.IO.Directory.CreateDirectory(_picturePath);
 
@@ -323,10 +324,10 @@ namespace App.PictureLibrary
         {
             switch (type)
             {
-                case ImageType.Jpg:
+                case ImageType.Jpeg:
                 case ImageType.Bmp:
                 case ImageType.Png:
-                    // Jpg and Bmp sources are re-encoded as PNG by BuildPictureToPic, so they
+                    // Jpeg and Bmp sources are re-encoded as PNG by BuildPictureToPic, so they
                     // share the .png extension. Any other type throws and aborts the build.
                     return ".png";
                 case ImageType.Gif:
@@ -420,7 +421,7 @@ namespace App.PictureLibrary
 
                     foreach (var frame in collection)
                     {
-                        frame.Resize(width, heigth);
+                        frame.Resize((uint)width, (uint)heigth);
                     }
 
                     collection.Write(path);
@@ -486,7 +487,7 @@ namespace App.PictureLibrary
                 {
                     using (var generator = new BitmapGenerator(ms, type.GetIsEnabled(),
                         MediaHelper.ConvertTo(type.GetColor()),
-                        false, BuildService.Instance.IsFullColor()))
+                        false, BuildService.Instance.UseBgrForCurrentModel()))
                     {
                         using (var image = (Bitmap) generator.GetResizedImage(width, height))
                             using (var fileStream = File.Create(path))
@@ -495,7 +496,7 @@ namespace App.PictureLibrary
                 }
                 catch (Exception ex)
                 {
-                    Fs.LoggingService.Error("Resize image failed.", ex);
+                    FenviDor.Fs.LoggingService.Error("Resize image failed.", ex);
                 }
                 finally{
                     ms.Dispose();
@@ -538,7 +539,7 @@ namespace App.PictureLibrary
             ImageType imageType = type.GetImageType() == ImageType.Gif ? ImageType.Gif : ImageType.Png;
 
             var item = PictureBuildHelpers.CreatePicPrm(picName, imageType, type.GetColor(), localDevice.ColorBits,
-                BuildService.Instance.IsFullColor());
+                BuildService.Instance.UseBgrForCurrentModel());
 
             pics.Add(new LibFrmItem<PicPrm>(id, item));
         }
