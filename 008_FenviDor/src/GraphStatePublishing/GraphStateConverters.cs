@@ -14,6 +14,8 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using GraphicBuilders2;
 using GraphicParts;
 using GraphicsLayout;
+using Rect = System.Windows.Rect;
+using Size = System.Windows.Size;
 
 namespace GraphStatePublishing
 {
@@ -45,7 +47,7 @@ namespace GraphStatePublishing
          // gives scaleX 0.5. A zero parent size gives infinity, not an exception.
          double scaleX = psize.Width / parentSize.Width;
          double scaleY = psize.Height / parentSize.Height;
-         var publish = layout.PublishChildren(parentOffset, scaleX, scaleY, stateModel, context);
+         var publish = layout.Build(parentOffset, scaleX, scaleY, stateModel, context);
          var libFrm = new TCmpLibFrm();
          foreach (var it in publish) {
             libFrm.Items.Add(new LibFrmItem<StructBase>(it.Item1, it.Item2));
