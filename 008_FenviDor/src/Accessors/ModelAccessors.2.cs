@@ -23,6 +23,7 @@ using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Components.Parts.ControlSetting;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart;
 using FenviDor.Models.HMI;
+using TriggerModeDto = FenviDor.Components.Parts.TimerPart.TriggerModeDto;
 
 namespace Accessors
 {
@@ -91,13 +92,13 @@ namespace Accessors
                     // type at its default.
                     if (logicType.HasValue)
                     {
-                        if (logicType.GetValueOrDefault() == LogicType.And)
+                        if (logicType.GetValueOrDefault() == LogicType.AND)
                         {
-                            condition.LogicType = LogicTypeDto.And;
+                            condition.LogicType = LogicTypeDto.AND;
                         }
-                        else if (logicType.GetValueOrDefault() == LogicType.Or)
+                        else if (logicType.GetValueOrDefault() == LogicType.OR)
                         {
-                            condition.LogicType = LogicTypeDto.Or;
+                            condition.LogicType = LogicTypeDto.OR;
                         }
                     }
 
@@ -286,7 +287,7 @@ namespace Accessors
             SetFontSize(font, 16d);
             // Language 1 uses the Regular weight and language 2 uses Medium; all other font
             // settings are the same for both.
-            SetFontType(font, FontTypeDto.Regular);
+            SetFontType(font, FontTypeDto.Vector);
             SetFontVersion(font, 1);
             SetTagStatusVersion(statusLanguage, 1);
             tagStatus.Items.Add(statusLanguage);
@@ -306,13 +307,13 @@ namespace Accessors
             SetFontColor(font, "#FF000000");
             SetFontName(font, "Alibaba PuHuiTi");
             SetFontSize(font, 16d);
-            SetFontType(font, FontTypeDto.Medium);
+            SetFontType(font, FontTypeDto.Vector);
             SetFontVersion(font, 1);
             SetTagStatusVersion(statusLanguage, 1);
             tagStatus.Items.Add(statusLanguage);
 
             ((TagDto)tag).Statuses.Add(tagStatus);
-            SetTagUsingType(tag, TextUsingTypeDto.Text);
+            SetTagUsingType(tag, TextUsingTypeDto.Tag);
             SetTagVerticalAlignment(tag, VerticalAlignmentDto.Center);
 
             SetSwitchInfoSwitchSettings(switchInfo, new SwitchSettingsDto());
@@ -339,11 +340,11 @@ namespace Accessors
                     SetRecipeTransferActionRecipeId(recipeAction, recipeId);
                     SetRecipeTransferActionAddress(recipeAction, new AddressDto());
                 }
-                SetRecipeTransferActionExecutionCondition(recipeAction, SwitchExecutionConditionTypeDto.None);
+                SetRecipeTransferActionExecutionCondition(recipeAction, SwitchExecutionConditionTypeDto.Action);
                 // The execution condition is set twice to the same value, so the second call
                 // changes nothing.
-                SetRecipeTransferActionExecutionCondition(recipeAction, SwitchExecutionConditionTypeDto.None);
-                SetRecipeTransferActionAction(recipeAction, SwitchActionTypeDto.Press);
+                SetRecipeTransferActionExecutionCondition(recipeAction, SwitchExecutionConditionTypeDto.Action);
+                SetRecipeTransferActionAction(recipeAction, SwitchActionTypeDto.KeyDown);
                 SetRecipeTransferActionFunction(recipeAction, SwitchFunctionTypeDto.Bit);
                 SetRecipeTransferActionFormulaTransfer(recipeAction, formulaTransferType);
                 // Notification is switched off even though the notify address is filled in from
@@ -355,10 +356,10 @@ namespace Accessors
             else
             {
                 BitSwitchActionDto bitAction = new BitSwitchActionDto();
-                SetBitSwitchActionExecutionCondition(bitAction, SwitchExecutionConditionTypeDto.None);
-                SetBitSwitchActionAction(bitAction, SwitchActionTypeDto.Press);
+                SetBitSwitchActionExecutionCondition(bitAction, SwitchExecutionConditionTypeDto.Action);
+                SetBitSwitchActionAction(bitAction, SwitchActionTypeDto.KeyDown);
                 SetBitSwitchActionFunction(bitAction, SwitchFunctionTypeDto.Bit);
-                SetBitSwitchActionFuncType(bitAction, SwitchBitFuncTypeDto.Pulse);
+                SetBitSwitchActionFuncType(bitAction, SwitchBitFuncTypeDto.OnPulse);
                 // The pulse width is 2, a value passed through as is; this method applies no unit
                 // to it.
                 SetBitSwitchActionPulseWidth(bitAction, 2);
@@ -375,8 +376,8 @@ namespace Accessors
                 }
                 SetBitSwitchActionRegisterTriggerSettings(bitAction, new SwitchTriggerConditionInfoDto());
                 object triggerSettings = GetBitSwitchActionRegisterTriggerSettings(bitAction);
-                SetTriggerInfoTriggerCondition(triggerSettings, TriggerConditionDto.None);
-                SetTriggerInfoTriggerMode(triggerSettings, TriggerModeDto.RisingEdge);
+                SetTriggerInfoTriggerCondition(triggerSettings, TriggerConditionDto.BitStatus);
+                SetTriggerInfoTriggerMode(triggerSettings, TriggerModeDto.OffToOn);
                 // The trigger addresses are new default bit and word addresses and do not come
                 // from the caller. With the trigger condition set to None, they act only as
                 // placeholders.

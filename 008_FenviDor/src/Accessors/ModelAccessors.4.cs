@@ -33,17 +33,17 @@ namespace Accessors
             SetIsEnabled(GetControlSettingsProperty(info), true);
             SetControlOperationMessage(GetControlSettingsProperty(info), new FenviDor.Models.HMI.TitleSettingInfoDto());
             ((FenviDor.Models.HMI.TitleSettingInfoDto)GetOperationMsg2(GetControlSettingsProperty(info))).TitleSettingContentInfos = new List<FenviDor.Models.HMI.TitleSettingContentInfoDto>();
-            SetTitleSettingType(GetOperationMsg2(GetControlSettingsProperty(info)), FenviDor.Models.HMI.TitleSettingTypeDto.Text);
+            SetTitleSettingType(GetOperationMsg2(GetControlSettingsProperty(info)), FenviDor.Models.HMI.TitleSettingTypeDto.Label);
             SetTitleBackgroundColor(GetOperationMsg2(GetControlSettingsProperty(info)), "#FFC0C8C0");
             SetTitleSettingVersion(GetOperationMsg2(GetControlSettingsProperty(info)), 1);
-            SetVisibilityInfo(GetControlSettingsProperty(info), new FenviDor.Components.GraphicsVisibilityInfoDto());
-            ((FenviDor.Components.GraphicsVisibilityInfoDto)GetPropertyVisibilityInfo(GetControlSettingsProperty(info))).ConditionCollection = new List<FenviDor.Models.HMI.GraphicsVisibilityConditionInfoDto>();
+            SetVisibilityInfo(GetControlSettingsProperty(info), new FenviDor.Components.Graphicses.GraphicsVisibilityInfoDto());
+            ((FenviDor.Components.Graphicses.GraphicsVisibilityInfoDto)GetPropertyVisibilityInfo(GetControlSettingsProperty(info))).ConditionCollection = new List<FenviDor.Models.HMI.GraphicsVisibilityConditionInfoDto>();
             // The waiting time is unsigned, so a negative value cannot be stored here.
             SetControlWaitingTime(GetControlSettingsProperty(info), 100u);
             SetLoopValue(GetControlSettingsProperty(info), 1);
             SetControlPropertyVersion(GetControlSettingsProperty(info), 5);
-            SetBitNotifyActionAfter(GetControlSettingsProperty(info), FenviDor.Components.Parts.BitNotifyActionTypeDto.SetOn);
-            SetBitNotifyActionBefore(GetControlSettingsProperty(info), FenviDor.Components.Parts.BitNotifyActionTypeDto.SetOn);
+            SetBitNotifyActionAfter(GetControlSettingsProperty(info), FenviDor.Components.Parts.BitNotifyActionTypeDto.On);
+            SetBitNotifyActionBefore(GetControlSettingsProperty(info), FenviDor.Components.Parts.BitNotifyActionTypeDto.On);
             SetNormalDisplayVisibility(GetControlSettingsProperty(info), "Collapsed");
             SetPulseWidthAfter(GetControlSettingsProperty(info), 0.2);
             SetPulseWidthBefore(GetControlSettingsProperty(info), 0.2);
@@ -82,7 +82,7 @@ namespace Accessors
             SetFillBackgroundColor(GetGraphStateFill(graphState), "#FFC0C0C0");
             SetGraphicsFillType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Texture);
             SetGraphicsFillForegroundColor(GetGraphStateFill(graphState), "#FFFFFFFF");
-            SetGraphicsFillGradientType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.Vertical);
+            SetGraphicsFillGradientType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.BackgroundToForeground);
             SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
             SetGraphStateShadowColor(graphState, "Black");
             SetGraphStateShadowOffsetX(graphState, "4");
@@ -120,7 +120,7 @@ namespace Accessors
             SetSwitchIndicator(info, new FenviDor.Components.Parts.Indicator.IndicatorDto());
             SetIndicatorUsage(GetIndicator(info), new FenviDor.Components.Parts.Indicator.IndicatorUsageDto());
             SetRegisterControl(GetIndicatorUsage(GetIndicator(info)), new FenviDor.Components.Parts.Indicator.IndicatorRegisterControlDto());
-            SetControlType(GetRegisterControl(GetIndicatorUsage(GetIndicator(info))), FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.Word);
+            SetControlType(GetRegisterControl(GetIndicatorUsage(GetIndicator(info))), FenviDor.Components.Parts.SwitchPart.RegisterControlTypeDto.WordRegister);
             SetIndicatorWord(GetRegisterControl(GetIndicatorUsage(GetIndicator(info))), new FenviDor.Components.Parts.Indicator.IndicatorWordDto());
             // This is the only address taken from the caller. The bit and word addresses elsewhere
             // are new empty ones made per call.
@@ -133,7 +133,7 @@ namespace Accessors
             for (int wordIndex = 0; wordIndex < 9; wordIndex++)
             {
                 FenviDor.Components.Parts.Indicator.WordStatusDto wordStatus = new FenviDor.Components.Parts.Indicator.WordStatusDto();
-                SetWordStatusConditionType(wordStatus, FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.Equal);
+                SetWordStatusConditionType(wordStatus, FenviDor.Components.Parts.SwitchPart.StateConditionTypeDto.Range);
                 SetWordCondition(wordStatus, new FenviDor.Components.Common.WordConditionDto());
                 SetComparatorA2(GetWordCondition(wordStatus), FenviDor.Models.HMI.ComparatorTypeDto.Equal);
                 SetComparatorB2(GetWordCondition(wordStatus), FenviDor.Models.HMI.ComparatorTypeDto.Equal);
@@ -206,7 +206,7 @@ namespace Accessors
                     SetFontColor(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), "#FF000000");
                     SetFontName(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), "Alibaba PuHuiTi");
                     SetFontSize(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), 16d);
-                    SetFontType(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), FenviDor.Models.HMI.FontTypeDto.Normal);
+                    SetFontType(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), FenviDor.Models.HMI.FontTypeDto.Vector);
                     SetFontVersion(GetFontStyleFont(GetTagStatusFontStyle(languageItem)), 1);
                     SetTagStatusVersion(languageItem, 1);
                     tagStatus.Items.Add(languageItem);
@@ -216,7 +216,7 @@ namespace Accessors
             }
 
             // Status mode makes the tag take its text from the Statuses list filled above.
-            SetTagUsingType(GetSwitchTag(info), FenviDor.Components.Text.TextUsingTypeDto.Status);
+            SetTagUsingType(GetSwitchTag(info), FenviDor.Components.Text.TextUsingTypeDto.Tag);
             SetTagVerticalAlignment(GetSwitchTag(info), FenviDor.Components.Text.VerticalAlignmentDto.Center);
             SetSwitchInfoSwitchSettings(info, new FenviDor.Components.Parts.SwitchNew.SwitchSettingsDto());
 
