@@ -3,7 +3,6 @@ using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Common.GuiQuery;
-using FenviDor.Hmi.Models.Components.Kernel;
 using AddressCompiler;
 using Bootstrap2;
 using BuildServices;
@@ -35,7 +34,7 @@ namespace QueryBinding
             // keyword search sets 2, 256 and 512 (0x302 = 770 in total).
             switch (searchType)
             {
-                case SearchType.KeywordSearchValue:
+                case SearchType.Keyword:
                     result._flag |= 256u;
                     // Only this mode passes an explicit variable length; keywordLength defaults to
                     // 0 when the caller gives none.
@@ -46,7 +45,7 @@ namespace QueryBinding
                 case SearchType.Range:
                     result._flag |= 1u;
                     break;
-                case SearchType.KeywordSearch:
+                case SearchType.MultiSearchCondition:
                     result._flag |= 2u | 256u | 512u;
                     // The clamp writes back into the AddressData itself, so the settings object
                     // keeps length 30000 after the build; for example, 45000 becomes 30000.
@@ -140,13 +139,18 @@ namespace QueryBinding
         }
 
         /// <summary>
-        /// Wraps the length-aware compile path; unlike tLFZMMXjVV calls elsewhere, it takes a
-        /// combine type and an explicit length.
+        /// The length-aware compile path; unlike tLFZMMXjVV calls elsewhere, it takes a combine
+        /// type and an explicit length: the address view combined over that many registers, as
+        /// RegisterCompiler.CreateVarForNewAddress builds an uncombined one.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateVar(object address, object dataStore, object readSource, object writeSource, object statusSource, object alarmSource, MultiBitCombineDataType combineType, int length)
         {
-            return RegisterCompiler.qa7Zbq8F3p(address, dataStore, readSource, writeSource, statusSource, alarmSource, combineType, length);
+            bool hasSubIndex;
+            return RegisterCompiler.BuildVar(new AddressViews.AddressViewModel((FenviDor.Hmi.Address.INewAddress)address, (FenviDor.Hmi.Device.IReadonlyDeviceService)readSource,
+                    (FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService)writeSource, (DeviceTags2.IDeviceTagService)statusSource,
+                    (VariableTags.IVariableTagService)alarmSource, out hasSubIndex, true, combineType, length, false),
+                ((RegisterTables.IRegisterTable)dataStore).IndexOf, writeSource, alarmSource, hasSubIndex);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
