@@ -39,69 +39,6 @@ namespace FenviDor.Bindings
         public static bool IsLoaded = false;
 
         /// <summary>
-        /// Compiles a switch into its button record (type 513). Declared nowhere; written from its
-        /// callers (the switch's part builder, the recipe group's function buttons) and from the
-        /// switch-change button's compile (SwitchChangeExtensions.ExportCompGraBase), on the helpers
-        /// below and the switch's display and action builders (IndicatorBuildHelpers,
-        /// SwitchActionBuilder). The record names of each action go on its own operation.
-        /// </summary>
-        internal static TCmpButton BuildSwitch(SwitchModel model, IBuildContext context, System.Windows.Vector offset)
-        {
-            var services = context.Services;
-            var controlSettings = model.ControlSettingsProperty;
-            var button = new TCmpButton();
-            ApplyControlSettings(model, button);
-            GraphicPosition position = model.BuildGraphicPositionObject(context);
-            button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
-            ApplyControlSettingsWithContext(model, button, context);
-            button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator,
-                new TagPropertyInfoBuildAdapter(model.NewTag), model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context);
-
-            bool isRecordChanges = false;
-            TObjOffsTab datInfo = new TObjOffsTab();
-            // With project-wide operation recording off, the record flag is cleared before the
-            // operation parameters are built from it.
-            if (!((ConfigRules.IConfigRules)services.ConfigurationStore()).ExtendedPropertyConfig.IsOperationRecordDisable)
-            {
-                model.BuildRecordOperation(context, out isRecordChanges, out datInfo);
-            }
-            else
-            {
-                controlSettings.IsRecordOperation = false;
-            }
-
-            button._operPrm = ComputeHelpers.ControlSettingsBuilder.BuildOperParam(controlSettings, context,
-                OperationRecordInfoUtil.GetSwitchInfoWidgeName(model.ComponentId));
-            button._notify[0] = ComputeHelpers.ControlSettingsBuilder.BuildBeforeOperGroup(controlSettings, context);
-            button._notify[1] = ComputeHelpers.ControlSettingsBuilder.BuildAfterOperGroup(controlSettings, context);
-            button._enbCtrl = ComputeHelpers.ControlSettingsBuilder.BuildCondCtrl(controlSettings,
-                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                services.DeviceTagLibraryService(), services.SessionCache());
-            button._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings,
-                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                services.DeviceTagLibraryService(), services.SessionCache());
-            button._acts = SwitchActionBuilding.SwitchActionBuilder.BuildOperationTable(model.SwitchSettings, context);
-            if (model.DynamicGraphInfo.UseDynamicGraph)
-            {
-                button._dyna = DynaGraphs.DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo,
-                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                    services.DeviceTagLibraryService(), services.SessionCache());
-            }
-
-            // These bits go onto _operPrm only after BuildOperParam has made it.
-            if (isRecordChanges)
-            {
-                Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 10);
-            }
-            if (datInfo.References.Count > 0)
-            {
-                button._operPrm._datInf = datInfo;
-                Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 9);
-            }
-            return button;
-        }
-
-        /// <summary>
         /// The button record of a switch placed at an offset (the recipe group's function buttons).
         /// </summary>
         internal static TCmpButton ApplyScrollingOffset(SwitchModel model, IBuildContext context, System.Windows.Vector scrollingOffset)
