@@ -100,7 +100,7 @@ namespace FormulaBuildRecipes
                     foreach (FormulaModel formula in formulaCatalog.FormulasById.Values.OrderBy(model => model.Index))
                     {
                         index++;
-                        RcpPrm item = FormulaRecipeBuilder.ToRcpPrm(formula, addressAllocator.AllocateAddress, buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache(), buildContext.Services.RecipeScaleService(), buildContext.Services.TextLibraryService(), buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService(), buildContext, index);
+                        RcpPrm item = FormulaRecipeBuilder.ToRcpPrm(formula, addressAllocator.AllocateAddress, buildContext.Services.HmiProjectService(), buildContext.Services.AddressLabelService(), buildContext.Services.DeviceTagLibraryService(), buildContext.Services.SessionCache(), buildContext.Services.ProjectSettingsService(), buildContext.Services.TextLibraryService(), buildContext.Services.TextLibraryContext(), buildContext.Services.LanguageService(), buildContext, index);
                         // Sums the item counts of all formulas for the second usage statistic;
                         // three formulas with 4, 0 and 6 items give 10.
                         totalItemCount += item._itms._nItms;

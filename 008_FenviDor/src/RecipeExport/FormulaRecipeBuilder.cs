@@ -118,54 +118,54 @@ namespace RecipeExport
                                 _var = VarFactory.IntToVar(0)
                             };
                             // Low bits of the item flag hold a type code from 0 to 11. Types not
-                            // listed here (SINT, BYTE, DWORD, UDINT_BE) keep code 0, the same as
+                            // listed here (SByte, Byte, DWord, UInt32) keep code 0, the same as
                             // BIT.
                             switch (formulaData.DataType.FromDto())
                             {
-                                case DataType.BIT:
+                                case DataType.Bit:
                                     ip._flag |= 0;
                                     break;
-                                case DataType.INT:
+                                case DataType.Int16:
                                     ip._flag |= 1;
                                     break;
-                                case DataType.DINT:
+                                case DataType.Int32:
                                     ip._flag |= 2;
                                     break;
-                                case DataType.LINT:
+                                case DataType.Int64:
                                     ip._flag |= 3;
                                     break;
                                 case DataType.USINT:
                                     ip._flag |= 4;
                                     break;
-                                case DataType.UINT:
+                                case DataType.UInt16:
                                     ip._flag |= 5;
                                     break;
                                 case DataType.UDINT:
                                     ip._flag |= 6;
                                     break;
-                                case DataType.STRING:
+                                case DataType.String:
                                     ip._flag |= 7;
                                     // A string member inside a group gets length 2, unlike a plain
                                     // string item, whose length is StringLength*2.
                                     ip._len = 2;
                                     break;
-                                case DataType.LWORD:
+                                case DataType.LWord:
                                     ip._flag |= 8;
                                     break;
-                                case DataType.BOOL:
+                                case DataType.Bool:
                                     ip._flag |= 9;
                                     break;
-                                case DataType.REAL:
+                                case DataType.Real:
                                     ip._flag |= 10;
                                     break;
-                                case DataType.LREAL:
+                                case DataType.LReal:
                                     ip._flag |= 11;
                                     break;
                             }
                             ip.chnPrm = new LstChnPrm();
-                            if (formulaData.DataType.FromDto() != DataType.STRING)
+                            if (formulaData.DataType.FromDto() != DataType.String)
                             {
-                                if (formulaData.DataType.FromDto() == DataType.BOOL)
+                                if (formulaData.DataType.FromDto() == DataType.Bool)
                                 {
                                     // BOOL is forced to one integer digit, no decimals and limits
                                     // 0..1. This mutates the model, so the change is visible to
@@ -182,11 +182,11 @@ namespace RecipeExport
                                     ip.chnPrm._flag |= 16;
                                 }
                                 ip.chnPrm._nInts = Convert.ToUInt32(formulaData.IntergerPlace);
-                                if (formulaData.DataType.FromDto() == DataType.INT ||
-                                    formulaData.DataType.FromDto() == DataType.LINT ||
+                                if (formulaData.DataType.FromDto() == DataType.Int16 ||
+                                    formulaData.DataType.FromDto() == DataType.Int64 ||
                                     formulaData.DataType.FromDto() == DataType.UDINT ||
-                                    formulaData.DataType.FromDto() == DataType.LWORD ||
-                                    formulaData.DataType.FromDto() == DataType.LREAL)
+                                    formulaData.DataType.FromDto() == DataType.LWord ||
+                                    formulaData.DataType.FromDto() == DataType.LReal)
                                 {
                                     // These types get one extra integer digit in the display
                                     // parameters, and the stored IntergerPlace is left unchanged.
@@ -249,12 +249,12 @@ namespace RecipeExport
                                     limitData.UseLimit = false;
                                     var min1 = new VariableData(new VariableDto()
                                     {
-                                        VariableType = VariableTypeDto.ConstAddress,
+                                        VariableType = VariableTypeDto.Constant,
                                         Constant = min
                                     });
                                     var max1 = new VariableData(new VariableDto()
                                     {
-                                        VariableType = VariableTypeDto.ConstAddress,
+                                        VariableType = VariableTypeDto.Constant,
                                         Constant = max
                                     });
                                     limitData.MinLimit = min1;
@@ -271,7 +271,7 @@ namespace RecipeExport
                             {
                                 dir.Add(item.Id, formulaData.Name);
                             }
-                            ip._name = (p as ITextLibraryAccess).GetTStr(LocalizationTableBuilder.ToTextTable(dir, t, w));
+                            ip._name = (p as ITextLibraryAccess).GetTStr(LocalizationTableBuilder.ToTextLibItem(dir, t, w));
                             // Bit 5 marks that the item carries a name. Both parts were assigned
                             // just above.
                             if (ip.chnPrm != null && ip._name != null)
@@ -348,68 +348,68 @@ namespace RecipeExport
                                                             // tag's width holds. BYTE and WORD both count as 1.
                                                             switch (register.AddressWidth)
                                                             {
-                                                                case AddressWidthType.BYTE:
+                                                                case AddressWidthType.Byte:
                                                                     nT = 1;
                                                                     break;
-                                                                case AddressWidthType.WORD:
+                                                                case AddressWidthType.Word:
                                                                     nT = 1;
                                                                     break;
-                                                                case AddressWidthType.DWORD:
+                                                                case AddressWidthType.DWord:
                                                                     nT = 2;
                                                                     break;
-                                                                case AddressWidthType.LWORD:
+                                                                case AddressWidthType.QWord:
                                                                     nT = 4;
                                                                     break;
                                                             }
                                                             int nUseDataCount = 0;
                                                             switch (address.DataType)
                                                             {
-                                                                case DataType.BIT:
+                                                                case DataType.Bit:
                                                                     nUseDataCount = 1;
                                                                     break;
-                                                                case DataType.INT:
+                                                                case DataType.Int16:
                                                                     nUseDataCount = 1;
                                                                     break;
-                                                                case DataType.DINT:
+                                                                case DataType.Int32:
                                                                     nUseDataCount = 2;
                                                                     break;
-                                                                case DataType.LINT:
+                                                                case DataType.Int64:
                                                                     nUseDataCount = 2;
                                                                     break;
                                                                 case DataType.USINT:
                                                                     nUseDataCount = 1;
                                                                     break;
-                                                                case DataType.UINT:
+                                                                case DataType.UInt16:
                                                                     nUseDataCount = 2;
                                                                     break;
                                                                 case DataType.UDINT:
                                                                     nUseDataCount = 2;
                                                                     break;
-                                                                case DataType.LWORD:
+                                                                case DataType.LWord:
                                                                     nUseDataCount = 4;
                                                                     break;
-                                                                case DataType.STRING:
+                                                                case DataType.String:
                                                                     nUseDataCount = formulaDataInfo1.StringLength;
                                                                     break;
-                                                                case DataType.SINT:
+                                                                case DataType.SByte:
                                                                     nUseDataCount = 1;
                                                                     break;
-                                                                case DataType.UDINT_BE:
+                                                                case DataType.UInt32:
                                                                     nUseDataCount = 2;
                                                                     break;
-                                                                case DataType.BYTE:
+                                                                case DataType.Byte:
                                                                     nUseDataCount = 1;
                                                                     break;
-                                                                case DataType.DWORD:
+                                                                case DataType.DWord:
                                                                     nUseDataCount = 2;
                                                                     break;
-                                                                case DataType.REAL:
+                                                                case DataType.Real:
                                                                     nUseDataCount = 4;
                                                                     break;
-                                                                case DataType.LREAL:
+                                                                case DataType.LReal:
                                                                     nUseDataCount = 4;
                                                                     break;
-                                                                case DataType.BOOL:
+                                                                case DataType.Bool:
                                                                     nUseDataCount = 1;
                                                                     break;
                                                             }
@@ -427,7 +427,7 @@ namespace RecipeExport
                                                             {
                                                                 address.MainAddress = Convert.ToUInt32(varTagData.End);
                                                             }
-                                                            if (formulaData.DataType.FromDto() == DataType.STRING)
+                                                            if (formulaData.DataType.FromDto() == DataType.String)
                                                             {
                                                                 address.SetWordCount(nOneWords);
                                                             }
@@ -445,7 +445,7 @@ namespace RecipeExport
                                                         uint nu = Convert.ToUInt32(formulaDataInfo.DataType.GetWordCount() * j);
                                                         address.MainAddress = address.MainAddress + nu;
 
-                                                        if (formulaData.DataType.FromDto() == DataType.STRING)
+                                                        if (formulaData.DataType.FromDto() == DataType.String)
                                                         {
                                                             address.SetWordCount(nOneWords);
                                                         }
@@ -481,49 +481,49 @@ namespace RecipeExport
 
                     switch (formulaDataInfo.DataType)
                     {
-                        case DataType.BIT:
+                        case DataType.Bit:
                             itemPrm._flag |= 0;
                             break;
-                        case DataType.INT:
+                        case DataType.Int16:
                             itemPrm._flag |= 1;
                             break;
-                        case DataType.DINT:
+                        case DataType.Int32:
                             itemPrm._flag |= 2;
                             break;
-                        case DataType.LINT:
+                        case DataType.Int64:
                             itemPrm._flag |= 3;
                             break;
                         case DataType.USINT:
                             itemPrm._flag |= 4;
                             break;
-                        case DataType.UINT:
+                        case DataType.UInt16:
                             itemPrm._flag |= 5;
                             break;
                         case DataType.UDINT:
                             itemPrm._flag |= 6;
                             break;
-                        case DataType.STRING:
+                        case DataType.String:
                             itemPrm._flag |= 7;
                             // String length is counted in bytes, two per character word.
                             itemPrm._len = formulaDataInfo.StringLength * 2;
                             break;
-                        case DataType.LWORD:
+                        case DataType.LWord:
                             itemPrm._flag |= 8;
                             break;
-                        case DataType.BOOL:
+                        case DataType.Bool:
                             itemPrm._flag |= 9;
                             break;
-                        case DataType.REAL:
+                        case DataType.Real:
                             itemPrm._flag |= 10;
                             break;
-                        case DataType.LREAL:
+                        case DataType.LReal:
                             itemPrm._flag |= 11;
                             break;
                     }
                     itemPrm.chnPrm = new LstChnPrm();
-                    if (formulaDataInfo.DataType != DataType.STRING)
+                    if (formulaDataInfo.DataType != DataType.String)
                     {
-                        if (formulaDataInfo.DataType == DataType.BOOL)
+                        if (formulaDataInfo.DataType == DataType.Bool)
                         {
                             formulaDataInfo.IsLeadZero = false;
                             formulaDataInfo.IntergerPlace = 1;
@@ -536,11 +536,11 @@ namespace RecipeExport
                             itemPrm.chnPrm._flag |= 16;
                         }
                         itemPrm.chnPrm._nInts = Convert.ToUInt32(formulaDataInfo.IntergerPlace);
-                        if (formulaDataInfo.DataType == DataType.INT ||
-                            formulaDataInfo.DataType == DataType.LINT ||
+                        if (formulaDataInfo.DataType == DataType.Int16 ||
+                            formulaDataInfo.DataType == DataType.Int64 ||
                             formulaDataInfo.DataType == DataType.UDINT ||
-                            formulaDataInfo.DataType == DataType.LWORD ||
-                            formulaDataInfo.DataType == DataType.LREAL)
+                            formulaDataInfo.DataType == DataType.LWord ||
+                            formulaDataInfo.DataType == DataType.LReal)
                         {
                             itemPrm.chnPrm._nInts = (uint)(formulaDataInfo.IntergerPlace + 1);
                         }
@@ -573,11 +573,11 @@ namespace RecipeExport
                             switch (formulaDataInfo.MinLimit.VariableType)
                             {
                                 case VariableType.Constant:
-                                    min.VariableType = VariableTypeDto.ConstAddress;
+                                    min.VariableType = VariableTypeDto.Constant;
                                     min.Constant = formulaDataInfo.MinLimit.Constant;
                                     break;
-                                case VariableType.AssociativeAddress:
-                                    min.VariableType = VariableTypeDto.AssociativeAddress;
+                                case VariableType.Variable:
+                                    min.VariableType = VariableTypeDto.Variable;
                                     min.Variable = formulaDataInfo.MinLimit.Variable.SaveTo();
                                     break;
                             }
@@ -586,11 +586,11 @@ namespace RecipeExport
                             switch (formulaDataInfo.MaxLimit.VariableType)
                             {
                                 case VariableType.Constant:
-                                    max.VariableType = VariableTypeDto.ConstAddress;
+                                    max.VariableType = VariableTypeDto.Constant;
                                     max.Constant = formulaDataInfo.MaxLimit.Constant;
                                     break;
-                                case VariableType.AssociativeAddress:
-                                    max.VariableType = VariableTypeDto.AssociativeAddress;
+                                case VariableType.Variable:
+                                    max.VariableType = VariableTypeDto.Variable;
                                     max.Variable = formulaDataInfo.MaxLimit.Variable.SaveTo();
                                     break;
                             }
@@ -606,12 +606,12 @@ namespace RecipeExport
                             limitData.UseLimit = false;
                             var min1 = new VariableData(new VariableDto()
                             {
-                                VariableType = VariableTypeDto.ConstAddress,
+                                VariableType = VariableTypeDto.Constant,
                                 Constant = min
                             });
                             var max1 = new VariableData(new VariableDto()
                             {
-                                VariableType = VariableTypeDto.ConstAddress,
+                                VariableType = VariableTypeDto.Constant,
                                 Constant = max
                             });
                             limitData.MinLimit = min1;
@@ -623,7 +623,7 @@ namespace RecipeExport
                     }
                     // Byte-swap, Unicode and GB byte-swap options map to display flags 32, 64 and
                     // 128. They apply only to string items, which skip the numeric block above.
-                    if (formulaDataInfo.DataType == DataType.STRING && formulaDataInfo.Encoding != null)
+                    if (formulaDataInfo.DataType == DataType.String && formulaDataInfo.Encoding != null)
                     {
                         if (formulaDataInfo.Encoding.IsExchangedHighAndLowBit)
                         {
@@ -645,7 +645,7 @@ namespace RecipeExport
                     {
                         names.Add(item.Id, formulaDataInfo.Name);
                     }
-                    itemPrm._name = (p as ITextLibraryAccess).GetTStr(LocalizationTableBuilder.ToTextTable(names, t, w));
+                    itemPrm._name = (p as ITextLibraryAccess).GetTStr(LocalizationTableBuilder.ToTextLibItem(names, t, w));
                     if (itemPrm.chnPrm != null && itemPrm._name != null)
                     {
                         BitHelper.SetBitOn(ref itemPrm._flag, 5);
@@ -688,7 +688,7 @@ namespace RecipeExport
                                             address.DataType = formulaDataInfo1.DataType;
 
                                             #endregion
-                                            if (formulaDataInfo.DataType == DataType.STRING)
+                                            if (formulaDataInfo.DataType == DataType.String)
                                             {
                                                 address.SetWordCount(nOneWords);
                                             }
@@ -823,7 +823,7 @@ namespace RecipeExport
                 if ((a as FormulaModel).NormalInfo.IsEnableCsv)
                 {
                     rcpPrm._import = ImportFileBuilder.BuildImportFileWithSelector((a as FormulaModel).NormalInfo.GuiImport, x, b);
-                    (a as FormulaModel).NormalInfo.GuiExport.SaveMethod = HistoryDataSaveMethod.Override;
+                    (a as FormulaModel).NormalInfo.GuiExport.SaveMethod = HistoryDataSaveMethod.Overwrite;
                     rcpPrm._export = ExportSettingsBuilder.BuildCsvExportWithResolver((a as FormulaModel).NormalInfo.GuiExport, x, b);
                 }
                 if ((a as FormulaModel).NormalInfo.IsUseStatusAddress && (a as FormulaModel).NormalInfo.StatusAddress != null)
@@ -869,7 +869,7 @@ namespace RecipeExport
                 // _initDataFileName set. Any existing file is replaced.
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    string fileExportDir = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)(x as IBuildContext).OutputDirectory), "Files");
+                    string fileExportDir = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)(x as IBuildContext).ProjectDirectory), "Files");
                     string exportFileDir = Path.Combine(fileExportDir, fileName);
                     if (!Directory.Exists(fileExportDir))
                     {
@@ -882,7 +882,7 @@ namespace RecipeExport
                     }
 
                     SaveToCsv(dt, exportFileDir);
-                    rcpPrm._initDataFileName = String.IsNullOrEmpty(fileName) ? 1 : (x as IBuildContext).Services.GetStringTable().AddString(fileName);
+                    rcpPrm._initDataFileName = String.IsNullOrEmpty(fileName) ? 1 : (x as IBuildContext).Services.ShutdownService().GetStringIndex(fileName);
                 }
 
                 rcpPrm._vars = new VarOffsTab();
@@ -901,9 +901,9 @@ namespace RecipeExport
                         if (formula.DisContinNumber == 1)
                         {
                             var formulaCommandAddressInfo = AddressInfo.CreateAsChild();
-                            formulaCommandAddressInfo.AddressType = AddressType.VirtualAddress;
+                            formulaCommandAddressInfo.AddressType = AddressType.Local;
                             // This clone replaces the object created two lines up, so the
-                            // VirtualAddress setting has no effect.
+                            // Local setting has no effect.
                             formulaCommandAddressInfo = formula.CommandOperationAddress.Clone();
                             int nWords = 0;
                             foreach (var item in formula.FormulaDataInfos)
@@ -923,7 +923,7 @@ namespace RecipeExport
                             formulaCommandAddressInfo.SetWordCount(nWords);
                             if (formulaCommandAddressInfo != null)
                             {
-                                formulaCommandAddressInfo.DataType = DataType.BIT;
+                                formulaCommandAddressInfo.DataType = DataType.Bit;
                                 var addPrm = RegisterCompiler.CreateVarFromAddress(formulaCommandAddressInfo, b, c, f, g, i, true);
                                 rcpPrm._vars.References.Add(addPrm);
                             }
@@ -957,11 +957,11 @@ namespace RecipeExport
                 // The sequence-number title is a non-empty literal, so bit 22 is always set.
                 var titleSeqNo = "组号";
                 var titleGroupName = string.Empty;
-                rcpPrm._titleSeqNo = String.IsNullOrEmpty(titleSeqNo) ? 1 : (x as IBuildContext).Services.GetStringTable().AddString(titleSeqNo);
+                rcpPrm._titleSeqNo = String.IsNullOrEmpty(titleSeqNo) ? 1 : (x as IBuildContext).Services.ShutdownService().GetStringIndex(titleSeqNo);
                 if (formulaInfo2 is FormulaInfo f3 && f3.FormulaDataInfo.IsSetRecipeName)
                 {
                     titleGroupName = "配方组名称";
-                    rcpPrm._titleGroupName = String.IsNullOrEmpty(titleGroupName) ? 1 : (x as IBuildContext).Services.GetStringTable().AddString(titleGroupName);
+                    rcpPrm._titleGroupName = String.IsNullOrEmpty(titleGroupName) ? 1 : (x as IBuildContext).Services.ShutdownService().GetStringIndex(titleGroupName);
                 }
                 if ((String.IsNullOrEmpty(titleSeqNo) == false) || (String.IsNullOrEmpty(titleGroupName) == false))
                 {
@@ -1018,7 +1018,7 @@ namespace RecipeExport
                         DataType = item.DataType,
                         IsSetRecipeName = (isSetRecipeName == 1),
                     };
-                    if (info.DataType == DataType.STRING && item.Encoding != null && item.Encoding.IsUnicode)
+                    if (info.DataType == DataType.String && item.Encoding != null && item.Encoding.IsUnicode)
                     {
                         info.IsUnicode = true;
                     }
@@ -1048,7 +1048,7 @@ namespace RecipeExport
                 // The JSON name holds the recipe index, recipe name and the 0/1 recipe-name flag,
                 // URL-encoded so the recipe name is safe in a path. It is stored under Rcpg/(y-1).
                 string file_name = System.Web.HttpUtility.UrlEncode($"{y}_0_{(a as FormulaModel).NormalInfo.Name}_{isSetRecipeName}.json");
-                string dataFileDir = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)(x as IBuildContext).OutputDirectory), "Rcpg", (y - 1).ToString());
+                string dataFileDir = Path.Combine((string)(PathName)PathProvider.BinDirectory((string)(PathName)(x as IBuildContext).ProjectDirectory), "Rcpg", (y - 1).ToString());
                 string dataPath = Path.Combine(dataFileDir, file_name);
                 if (!Directory.Exists(dataFileDir))
                 {
@@ -1151,19 +1151,19 @@ namespace RecipeExport
                         string name = item1.Name.TrimEnd(new char[] { }) ?? "";
                         switch (item1.DataType.FromDto())
                         {
-                            case DataType.BIT:
+                            case DataType.Bit:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.INT:
+                            case DataType.Int16:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.DINT:
+                            case DataType.Int32:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.LINT:
+                            case DataType.Int64:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
@@ -1171,7 +1171,7 @@ namespace RecipeExport
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.UINT:
+                            case DataType.UInt16:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
@@ -1179,39 +1179,39 @@ namespace RecipeExport
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.STRING:
+                            case DataType.String:
                                 type = typeof(Object);
                                 type2 = typeof(Object);
                                 break;
-                            case DataType.LWORD:
+                            case DataType.LWord:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.SINT:
+                            case DataType.SByte:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.REAL:
+                            case DataType.Real:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.LREAL:
+                            case DataType.LReal:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.UDINT_BE:
+                            case DataType.UInt32:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.DWORD:
+                            case DataType.DWord:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.BYTE:
+                            case DataType.Byte:
                                 type = typeof(string);
                                 type2 = typeof(string);
                                 break;
-                            case DataType.BOOL:
+                            case DataType.Bool:
                                 type = typeof(int);
                                 type2 = typeof(bool);
                                 break;
@@ -1241,19 +1241,19 @@ namespace RecipeExport
                 System.Type tctype = null;
                 switch (item.DataType)
                 {
-                    case DataType.BIT:
+                    case DataType.Bit:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.INT:
+                    case DataType.Int16:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.DINT:
+                    case DataType.Int32:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.LINT:
+                    case DataType.Int64:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
@@ -1261,7 +1261,7 @@ namespace RecipeExport
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.UINT:
+                    case DataType.UInt16:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
@@ -1269,39 +1269,39 @@ namespace RecipeExport
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.STRING:
+                    case DataType.String:
                         ytype = typeof(Object);
                         tctype = typeof(Object);
                         break;
-                    case DataType.LWORD:
+                    case DataType.LWord:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.SINT:
+                    case DataType.SByte:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.REAL:
+                    case DataType.Real:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.LREAL:
+                    case DataType.LReal:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.UDINT_BE:
+                    case DataType.UInt32:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.DWORD:
+                    case DataType.DWord:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.BYTE:
+                    case DataType.Byte:
                         ytype = typeof(string);
                         tctype = typeof(string);
                         break;
-                    case DataType.BOOL:
+                    case DataType.Bool:
                         ytype = typeof(int);
                         tctype = typeof(bool);
                         break;
