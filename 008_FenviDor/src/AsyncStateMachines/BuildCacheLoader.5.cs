@@ -78,9 +78,9 @@ namespace AsyncStateMachines
 			project = GetCurrentProject(GetHmiProjectService());
 			// SharedState is assigned before IsReady is set, so the flag never reports ready
 			// without a service in place.
-			AddressResolution.PropertyAccessors.SharedState = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
-			ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
-			AddressResolution.PropertyAccessors.IsReady = true;
+			Accessors2.ComponentConverter.LastSource = project != null ? GetVariableTagLibraryService(GetHmiProjectServices(project)) : null;
+			ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
+			Accessors2.ComponentConverter.IsInitialized = true;
 			ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
 			IndicatorDisplayBuild.DisplayParamBuilder.UseCache = true;
 

@@ -45,9 +45,9 @@ namespace AsyncStateMachines
             TagTextCache.TagTextHelper.CacheEnabled = false;
             ClearComponentSizeLimitMap(Graphics.Components.Build.ComponentBuilder.componentSizeLimits);
             Graphics.Components.Build.ComponentBuilder.isCacheInitialized = false;
-            AddressResolution.PropertyAccessors.SharedState = null;
-            ClearUintMap(AddressResolution.PropertyAccessors.GraphicIdCache);
-            AddressResolution.PropertyAccessors.IsReady = false;
+            Accessors2.ComponentConverter.LastSource = null;
+            ClearUintMap(Accessors2.ComponentConverter.IdByGuid);
+            Accessors2.ComponentConverter.IsInitialized = false;
             ClearUintMap(IndicatorDisplayBuild.DisplayParamBuilder.RegisterOffsets);
             IndicatorDisplayBuild.DisplayParamBuilder.UseCache = false;
             FenviDor.GraphicsDesigner.Presentation.Media.TextHelper.fontFileServiceObj = null;
