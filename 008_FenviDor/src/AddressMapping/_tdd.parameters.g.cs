@@ -12,6 +12,18 @@ namespace AddressMapping {
 		public static bool TraceEnabled { get; set; }
 		
 		/// <summary>
+		/// Set by the function-key builder when a switch uses a specified file (the packaging pass
+		/// then copies the PDF library); cleared by each later system key unless AllowOverwrite is set.
+		/// </summary>
+		public static bool UseFastPath { get; set; }
+		
+		/// <summary>
+		/// Set with UseFastPath by the specified-file key, so later keys keep it; the packaging pass
+		/// clears it after a build.
+		/// </summary>
+		public static bool AllowOverwrite { get; set; }
+		
+		/// <summary>
 		/// 将数值转换为单精度浮点数，并返回其按位表示的整数。
 		/// </summary>
 		public static int DoubleToInt(double a) {

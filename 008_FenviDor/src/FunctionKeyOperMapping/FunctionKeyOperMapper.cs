@@ -27,13 +27,13 @@ namespace FunctionKeyOperMapping
             // throws InvalidCastException here.
             switch (((SwitchActionBaseData<FunctionKeySwitchActionData>)a).Function)
             {
-                case SwitchFunctionType.KeyboardFunc:
+                case SwitchFunctionType.Keyboard:
                     return GetKeyboardFunction(a);
-                case SwitchFunctionType.MacroFunc:
+                case SwitchFunctionType.Macro:
                     return OperationFactory.BuildGuidOperation(((FunctionKeySwitchActionData)a).MacroFunc.Macro);
-                case SwitchFunctionType.PrintFunc:
+                case SwitchFunctionType.Print:
                     return GetPrintInfo(a);
-                case SwitchFunctionType.SystemFunc:
+                case SwitchFunctionType.System:
                     return GetSystemFunction(a);
                 default:
                     return x;
@@ -50,88 +50,88 @@ namespace FunctionKeyOperMapping
             var keyboard = ((FunctionKeySwitchActionData)a).KeyboardFunc;
             switch (keyboard.KeyboardFuncType)
             {
-                case SwitchKeyboardFuncType.ShiftKeystrokeEnabling:
+                case SwitchKeyboardFuncType.Return:
                     x._flag = 769;
                     break;
-                case SwitchKeyboardFuncType.AltKeystrokeEnabling:
+                case SwitchKeyboardFuncType.Backspace:
                     x._flag = 770;
                     break;
-                case SwitchKeyboardFuncType.WindowChange:
+                case SwitchKeyboardFuncType.Clear:
                     x._flag = 771;
                     break;
-                case SwitchKeyboardFuncType.HelpKeystroke:
+                case SwitchKeyboardFuncType.Cancel:
                     x._flag = 772;
                     break;
-                case SwitchKeyboardFuncType.CodeKey:
+                case SwitchKeyboardFuncType.Unicode:
                     x._flag = 773;
                     // Only the first character of Key is sent, so an empty or null Key throws here
                     // rather than producing an Oper.
                     x._prm[0] = VarFactory.StringToVar(keyboard.Key[0].ToString(), true, false);
                     break;
-                case SwitchKeyboardFuncType.CursorMove:
+                case SwitchKeyboardFuncType.MoveCursor:
                     // The direction selector goes in the top byte, so the base code survives the
-                    // OR. For example, Up gives 774 | 0x03000000 = 0x03000306.
+                    // OR. For example, MoveLeft gives 774 | 0x03000000 = 0x03000306.
                     x._flag = 774;
                     var dir = keyboard.CursorDirection;
                     // A direction not listed leaves the bare base code 774 with no selector.
                     switch (dir)
                     {
-                        case SwitchCursorDirection.Right:
+                        case SwitchCursorDirection.MoveUp:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchCursorDirection.Left:
+                        case SwitchCursorDirection.MoveDown:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchCursorDirection.Up:
+                        case SwitchCursorDirection.MoveLeft:
                             x._flag |= 0x03000000;
                             break;
-                        case SwitchCursorDirection.Down:
+                        case SwitchCursorDirection.MoveRight:
                             x._flag |= 0x04000000;
                             break;
-                        case SwitchCursorDirection.BackSpace:
+                        case SwitchCursorDirection.BOL:
                             x._flag |= 0x05000000;
                             break;
-                        case SwitchCursorDirection.VT:
+                        case SwitchCursorDirection.EOL:
                             x._flag |= 0x06000000;
                             break;
-                        case SwitchCursorDirection.RT:
+                        case SwitchCursorDirection.First:
                             x._flag |= 0x07000000;
                             break;
-                        case SwitchCursorDirection.HT:
+                        case SwitchCursorDirection.Last:
                             x._flag |= 0x08000000;
                             break;
                     }
                     break;
-                case SwitchKeyboardFuncType.Selection:
+                case SwitchKeyboardFuncType.SelectText:
                     x._flag = 775;
                     var selType = keyboard.TextSelectionType;
                     switch (selType)
                     {
-                        case SwitchTextSelectionType.Sequence:
+                        case SwitchTextSelectionType.Begin:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchTextSelectionType.Block:
+                        case SwitchTextSelectionType.End:
                             x._flag |= 0x02000000;
                             break;
                         default:
                             break;
                     }
                     break;
-                case SwitchKeyboardFuncType.Function:
+                case SwitchKeyboardFuncType.ManipulateText:
                     x._flag = 776;
                     var forType = keyboard.TextManipulationType;
                     switch (forType)
                     {
-                        case SwitchTextManipulationType.GuardedCharInput:
+                        case SwitchTextManipulationType.Copy:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchTextManipulationType.GuardedDelete:
+                        case SwitchTextManipulationType.Cut:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchTextManipulationType.ToggleInsert:
+                        case SwitchTextManipulationType.Paste:
                             x._flag |= 0x03000000;
                             break;
-                        case SwitchTextManipulationType.ToggleGuardedInsert:
+                        case SwitchTextManipulationType.DeleteRow:
                             x._flag |= 0x04000000;
                             break;
                     }
@@ -141,22 +141,22 @@ namespace FunctionKeyOperMapping
                     var mapType = keyboard.MapKeyboardFunction;
                     switch (mapType)
                     {
-                        case SwitchMapKeyboardFunction.ParentUp:
+                        case SwitchMapKeyboardFunction.Forward:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchMapKeyboardFunction.ParentDown:
+                        case SwitchMapKeyboardFunction.Backward:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchMapKeyboardFunction.LeadingText:
+                        case SwitchMapKeyboardFunction.Upward:
                             x._flag |= 0x03000000;
                             break;
-                        case SwitchMapKeyboardFunction.TailText:
+                        case SwitchMapKeyboardFunction.Downward:
                             x._flag |= 0x04000000;
                             break;
-                        case SwitchMapKeyboardFunction.TailParent:
+                        case SwitchMapKeyboardFunction.Cancel:
                             x._flag |= 0x05000000;
                             break;
-                        case SwitchMapKeyboardFunction.RunPrint:
+                        case SwitchMapKeyboardFunction.Return:
                             x._flag |= 0x06000000;
                             break;
                         default:
@@ -202,84 +202,84 @@ namespace FunctionKeyOperMapping
             var system = ((FunctionKeySwitchActionData)a).SystemFunc;
             switch (system.SwitchFKeySystemType)
             {
-                case SwitchFKeySystemType.GroupSwitch:
+                case SwitchFKeySystemType.ClearEventsIsEnabled:
                     // GroupSwitch returns straight away with its own Oper, so the empty x built
                     // above is thrown away.
                     return BuildOperPair(system.GroupBegin, system.GroupEnd);
-                case SwitchFKeySystemType.ExtendedMemory:
+                case SwitchFKeySystemType.ExtendedMemoryIsEnabled:
                     // The ExtendedMemory selector is the top byte, as with the other choices. For
-                    // example, WriteChanged gives 1284 | 0x02000000 = 0x02000504.
+                    // example, USB2 gives 1284 | 0x02000000 = 0x02000504.
                     x._flag = 1284;
                     var x1 = system.ExtendedMemoryPath;
                     switch (x1)
                     {
-                        case SwitchExtendedMemoryType.WriteAll:
+                        case SwitchExtendedMemoryType.USB1:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchExtendedMemoryType.WriteChanged:
+                        case SwitchExtendedMemoryType.USB2:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchExtendedMemoryType.Random:
+                        case SwitchExtendedMemoryType.SD:
                             x._flag |= 0x03000000;
                             break;
                         default:
                             break;
                     }
                     break;
-                case SwitchFKeySystemType.ImportExport:
+                case SwitchFKeySystemType.ImportExportIsEnabled:
                     x._flag = 1283;
                     switch (system.ImportExportType)
                     {
-                        case SwitchImportExportType.NcPMCChange:
+                        case SwitchImportExportType.ProjectToHMI:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchImportExportType.NcPMCCheck:
+                        case SwitchImportExportType.HMIToProject:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchImportExportType.LatestPMCProgram:
+                        case SwitchImportExportType.FormulaToHMI:
                             x._flag |= 0x03000000;
                             break;
-                        case SwitchImportExportType.ProductionManagementDocuments:
+                        case SwitchImportExportType.HMIToFormula:
                             x._flag |= 0x04000000;
                             break;
-                        case SwitchImportExportType.NcParameter:
+                        case SwitchImportExportType.HMIToRW:
                             x._flag |= 0x05000000;
                             break;
-                        case SwitchImportExportType.NcProgram:
+                        case SwitchImportExportType.RWToHMI:
                             x._flag |= 0x06000000;
                             break;
                         default:
                             break;
                     }
                     break;
-                case SwitchFKeySystemType.Restart:
+                case SwitchFKeySystemType.TouchCalibrationIsEnabled:
                     // Restart, GroupChange, RangeCopy and RangeDelete carry only a base code, with
                     // no top-byte selector and no parameters.
                     x._flag = 1281;
                     break;
-                case SwitchFKeySystemType.GroupChange:
+                case SwitchFKeySystemType.ClearAllFormulaIsEnabled:
                     x._flag = 1285;
                     break;
-                case SwitchFKeySystemType.RangeCopy:
+                case SwitchFKeySystemType.ClearRwIsEnabled:
                     x._flag = 1286;
                     break;
-                case SwitchFKeySystemType.RangeDelete:
+                case SwitchFKeySystemType.ClearAllHistoryDataIsEnabled:
                     x._flag = 1287;
                     break;
-                case SwitchFKeySystemType.SpecifiedFile:
+                case SwitchFKeySystemType.SpecifiedFileIsEnabled:
                     x._flag = 1288;
                     switch (system.SpecifiedFilePath)
                     {
-                        case SwitchSpecifiedFileType.Open:
+                        case SwitchSpecifiedFileType.USB1:
                             x._flag |= 0x01000000;
                             break;
-                        case SwitchSpecifiedFileType.New:
+                        case SwitchSpecifiedFileType.USB2:
                             x._flag |= 0x02000000;
                             break;
-                        case SwitchSpecifiedFileType.Import:
+                        case SwitchSpecifiedFileType.SD:
                             x._flag |= 0x03000000;
                             break;
-                        case SwitchSpecifiedFileType.Export:
+                        case SwitchSpecifiedFileType.HMI:
                             x._flag |= 0x04000000;
                             break;
                     }

@@ -28,55 +28,55 @@ namespace RecipeTransferSwitchBuilder
             // the 0x80x range, and every other recipe action uses 0x901 to 0x90F in enum order.
             switch (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer)
             {
-                case SwitchFormulaTransferType.RecipeParameterUpload:
+                case SwitchFormulaTransferType.FormulaToPLC:
                     result._flag = 0x801;
                     break;
-                case SwitchFormulaTransferType.RecipeParameterDownload:
+                case SwitchFormulaTransferType.PLCToFormula:
                     result._flag = 0x802;
                     break;
-                case SwitchFormulaTransferType.DesignedToDNC:
+                case SwitchFormulaTransferType.ClearCurrentRecipe:
                     result._flag = 0x901;
                     break;
-                case SwitchFormulaTransferType.DNCToDesigned:
+                case SwitchFormulaTransferType.ClearAllRecipes:
                     result._flag = 0x902;
                     break;
-                case SwitchFormulaTransferType.RecipeAdd:
+                case SwitchFormulaTransferType.InsertRowAbove:
                     result._flag = 0x903;
                     break;
-                case SwitchFormulaTransferType.RecipeInsert:
+                case SwitchFormulaTransferType.InsertRowBelow:
                     result._flag = 0x904;
                     break;
-                case SwitchFormulaTransferType.RecipeDelete:
+                case SwitchFormulaTransferType.Copy:
                     result._flag = 0x905;
                     break;
-                case SwitchFormulaTransferType.RecipeCopy:
+                case SwitchFormulaTransferType.Shear:
                     result._flag = 0x906;
                     break;
-                case SwitchFormulaTransferType.RecipePaste:
+                case SwitchFormulaTransferType.Paste:
                     result._flag = 0x907;
                     break;
-                case SwitchFormulaTransferType.RecipeMoveUp:
+                case SwitchFormulaTransferType.CopyNextLine:
                     result._flag = 0x908;
                     break;
-                case SwitchFormulaTransferType.RecipeMoveDown:
+                case SwitchFormulaTransferType.SaveInitialValue:
                     result._flag = 0x909;
                     break;
-                case SwitchFormulaTransferType.RecipeImport:
+                case SwitchFormulaTransferType.RestoreStartupValue:
                     result._flag = 0x90A;
                     break;
-                case SwitchFormulaTransferType.RecipeExport:
+                case SwitchFormulaTransferType.RestoreInitialValue:
                     result._flag = 0x90B;
                     break;
-                case SwitchFormulaTransferType.RecipeSave:
+                case SwitchFormulaTransferType.Upload:
                     result._flag = 0x90C;
                     break;
-                case SwitchFormulaTransferType.RecipeClear:
+                case SwitchFormulaTransferType.Download:
                     result._flag = 0x90D;
                     break;
-                case SwitchFormulaTransferType.RecipeSort:
+                case SwitchFormulaTransferType.DeleteARow:
                     result._flag = 0x90E;
                     break;
-                case SwitchFormulaTransferType.RecipeSearch:
+                case SwitchFormulaTransferType.DeleteAll:
                     result._flag = 0x90F;
                     break;
                 // An unlisted transfer type leaves _flag at its default value and does not throw,
@@ -91,7 +91,7 @@ namespace RecipeTransferSwitchBuilder
             {
                 result._prm[0] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).Address,
-                                        services.TagValueService(),
+                                        services.RegisterTableService(),
                                         services.HmiProjectService(),
                                         services.AddressLabelService(),
                                         services.DeviceTagLibraryService(),
@@ -108,12 +108,12 @@ namespace RecipeTransferSwitchBuilder
 
             // Only upload and download carry the data address in the second parameter. With an
             // empty RecipeId, that same Address is then compiled twice, once into each slot.
-            if (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterUpload
-                || ((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.RecipeParameterDownload)
+            if (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC
+                || ((RecipeTransferSwitchActionData)selfValue).FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
             {
                 result._prm[1] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).Address,
-                                        services.TagValueService(),
+                                        services.RegisterTableService(),
                                         services.HmiProjectService(),
                                         services.AddressLabelService(),
                                         services.DeviceTagLibraryService(),
@@ -127,7 +127,7 @@ namespace RecipeTransferSwitchBuilder
             {
                 result._prm[2] = AddressCompiler.RegisterCompiler.BuildAddressValue(
                                         ((RecipeTransferSwitchActionData)selfValue).NotifyAddress,
-                                        services.TagValueService(),
+                                        services.RegisterTableService(),
                                         services.HmiProjectService(),
                                         services.AddressLabelService(),
                                         services.DeviceTagLibraryService(),

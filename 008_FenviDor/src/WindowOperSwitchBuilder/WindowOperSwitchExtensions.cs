@@ -24,7 +24,7 @@ namespace WindowOperSwitchBuilder
             switch (((WindowOperSwitchActionData)selfValue).FuncType)
             {
                 //弹出密码窗口
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.PopupPasswordWindow:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.ControlBar:
                     return OperationFactory.CreateFlag514Operation();
                 // Popup, Hide and Switch all pass the button's own IsAutoPopupPasswordWindow
                 // setting to the factory.
