@@ -38,6 +38,13 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethod.Once:
 					return HistoryDataSaveMethodDto.Once;
+				case HistoryDataSaveMethod.Overwrite:
+					return HistoryDataSaveMethodDto.Overwrite;
+				case HistoryDataSaveMethod.Additional:
+					return HistoryDataSaveMethodDto.Additional;
+
+				case HistoryDataSaveMethod.EveryTime_RenameHistory:
+					return HistoryDataSaveMethodDto.EveryTime_RenameHistory;
 
 				// An undefined value throws here, unlike the display converter, which falls back
 				// to the SingleFile text.
@@ -73,6 +80,13 @@ namespace FenviDor.Hmi.Components.Parts
 
 				case HistoryDataSaveMethodDto.Once:
 					return HistoryDataSaveMethod.Once;
+				case HistoryDataSaveMethodDto.Overwrite:
+					return HistoryDataSaveMethod.Overwrite;
+				case HistoryDataSaveMethodDto.Additional:
+					return HistoryDataSaveMethod.Additional;
+
+				case HistoryDataSaveMethodDto.EveryTime_RenameHistory:
+					return HistoryDataSaveMethod.EveryTime_RenameHistory;
 
 				default:
 					throw new InvalidCastException("unknown type:" +
