@@ -54,8 +54,14 @@ namespace FenviDor.Bindings
             GraphicPosition position = model.BuildGraphicPositionObject(context);
             button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
             ApplyControlSettingsWithContext(model, button, context);
+            // The indicator's "same as switch address" states read the switch's own address: the
+            // first bit action's, else the first word action's (the display builder otherwise keeps
+            // the last component's).
+            var actions = model.SwitchSettings.ActionList;
+            var switchAddress = (FenviDor.Hmi.Address.INewAddress)System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions.BitSwitchActionData>(actions))?.Address
+                ?? System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions.WordSwitchActionData>(actions))?.Address;
             button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator,
-                new TagPropertyInfoBuildAdapter(model.NewTag), model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context);
+                new TagPropertyInfoBuildAdapter(model.NewTag), model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context, switchAddress);
 
             bool isRecordChanges = false;
             TObjOffsTab datInfo = new TObjOffsTab();
@@ -251,85 +257,6 @@ namespace FenviDor.Bindings
             catch (Exception ex)
             {
                 context.Logger().Error(ex.Message, ex);
-            }
-        }
-
-        /// <summary>
-        /// Builds the switch's button record, as SwitchChangeExtensions builds a switch change's:
-        /// flags, rectangle and key, the indicator/tag/graph display, the operation parameters
-        /// (only the widget name; each operation of the action table carries its own names), the
-        /// notices and conditions, the action table of SwitchSettings and the dynamic graph. The
-        /// indicator's "same as switch address" states read the first bit action's address, else
-        /// the first word action's. Any failure is reported at the switch's action settings.
-        /// </summary>
-        internal static TCmpButton BuildSwitch(SwitchModel model, IBuildContext context, System.Windows.Vector offset)
-        {
-            try
-            {
-                var services = context.Services;
-                var settings = model.ControlSettingsProperty;
-                var button = new TCmpButton();
-                ApplyControlSettings(model, button);
-
-                var position = model.BuildGraphicPositionObject(context);
-                button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
-                ApplyControlSettingsWithContext(model, button, context);
-
-                var actions = model.SwitchSettings.ActionList;
-                var switchAddress = (FenviDor.Hmi.Address.INewAddress)System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions.BitSwitchActionData>(actions))?.Address
-                    ?? System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions.WordSwitchActionData>(actions))?.Address;
-                button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator, new TagPropertyInfoBuildAdapter(model.NewTag),
-                    model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context, switchAddress);
-
-                bool isRecordChanges = false;
-                TObjOffsTab offsetTable = new TObjOffsTab();
-                if (!services.ConfigurationStore().ExtendedPropertyConfig.IsOperationRecordDisable)
-                {
-                    model.BuildRecordOperation(context, out isRecordChanges, out offsetTable);
-                }
-                else
-                {
-                    settings.IsRecordOperation = false;
-                }
-                button._operPrm = ComputeHelpers.ControlSettingsBuilder.BuildOperParam(settings, context,
-                    OperationRecordInfoUtil.GetSwitchInfoWidgeName(model.ComponentId));
-                button._notify[0] = ComputeHelpers.ControlSettingsBuilder.BuildBeforeOperGroup(settings, context);
-                button._notify[1] = ComputeHelpers.ControlSettingsBuilder.BuildAfterOperGroup(settings, context);
-
-                button._enbCtrl = ComputeHelpers.ControlSettingsBuilder.BuildCondCtrl(settings,
-                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                    services.DeviceTagLibraryService(), services.SessionCache());
-                button._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings,
-                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                    services.DeviceTagLibraryService(), services.SessionCache());
-                button._acts = SwitchActionBuilding.SwitchActionBuilder.BuildOperationTable(model.SwitchSettings, context);
-                if (model.DynamicGraphInfo.UseDynamicGraph)
-                {
-                    button._dyna = DynaGraphs.DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo,
-                        services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
-                        services.DeviceTagLibraryService(), services.SessionCache());
-                }
-
-                // As in the switch change, protection and the data table go on the operation
-                // parameters once they exist.
-                if (isRecordChanges)
-                {
-                    Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 10);
-                }
-                if (offsetTable.References.Count > 0)
-                {
-                    button._operPrm._datInf = offsetTable;
-                    Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 9);
-                }
-                return button;
-            }
-            catch (Exception)
-            {
-                throw new LocationState.LocationFrames
-                {
-                    ComponentLocationFrame = model.GetLocationFrame(),
-                    TabItemLocationFrame = SwitchLocationTable.SwitchProperty
-                };
             }
         }
     }
