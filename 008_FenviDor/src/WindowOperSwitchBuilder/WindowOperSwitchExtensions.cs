@@ -24,7 +24,7 @@ namespace WindowOperSwitchBuilder
             switch (((WindowOperSwitchActionData)selfValue).FuncType)
             {
                 //弹出密码窗口
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.ControlBar:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Return:
                     return OperationFactory.CreateFlag514Operation();
                 // Popup, Hide and Switch all pass the button's own IsAutoPopupPasswordWindow
                 // setting to the factory.
@@ -34,7 +34,7 @@ namespace WindowOperSwitchBuilder
                     return OperationFactory.BuildGuidBoolFlagOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow);
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Switch:
                     return OperationFactory.BuildGuidBoolOperation(((WindowOperSwitchActionData)selfValue).Window, ((WindowOperSwitchActionData)selfValue).IsAutoPopupPasswordWindow, ((HmiServiceContainer)((IBuildContext)applyParameter).Services).WindowManager());
-                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.Return:
+                case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.ControlBar:
                     return OperationFactory.CreateFlag517Operation();
                 case FenviDor.Hmi.Components.Parts.SwitchPart.SwitchWindowFuncType.BackHome:
                     // HomePage targets the home window set in the global configuration rather than
