@@ -416,7 +416,7 @@ namespace SlidingComponentBuild
 					1);
 				break;
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -424,7 +424,7 @@ namespace SlidingComponentBuild
 					2);
 				break;
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 				Torvoto.BitHelper.SetBits(
 					ref flag,
 					4,
@@ -542,7 +542,7 @@ namespace SlidingComponentBuild
 					true);
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -553,7 +553,7 @@ namespace SlidingComponentBuild
 					false);
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
 			{
 				return ScaleDrawing.ScaleHelper.BuildScaleInfo(
 					GetScalePropertyInfo(
@@ -606,8 +606,8 @@ namespace SlidingComponentBuild
 						base_));
 			}
 
-			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
+			case FenviDor.GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
 			{
 				return (uint)GetGraphHeight(
 					GetBackgroundGraph(
