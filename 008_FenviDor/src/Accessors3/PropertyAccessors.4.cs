@@ -189,7 +189,7 @@ namespace Accessors3
             if (IsDisplayZero(extendedProperty))
                 BitHelper.SetBits(ref sysSeg._globCmpPrm._flag, 5, 3, 1);
 
-            if (!IsShowErrorIcon(GetQileValue(GetServices(context))))
+            if (!IsShowErrorIcon(GetExtendedPropertyService(GetServices(context))))
                 return;
 
             BitHelper.SetBitOn(ref sysSeg._globCmpPrm._flag, 4);
@@ -199,13 +199,13 @@ namespace Accessors3
             var firstMetadata = new PictureMetadata(firstData);
             var firstPicture = new PictureInfo(firstData, default(Color?), GetPictureRawWidth(firstMetadata),
                 GetPictureRawHeight(firstMetadata), GetPictureImageType(firstMetadata), true);
-            sysSeg._globCmpPrm._ids[0] = ((IPictureInfoService) GetRSsDcValue(GetServices(context))).GetBuildId(firstPicture);
+            sysSeg._globCmpPrm._ids[0] = ((IPictureInfoService) GetPictureService(GetServices(context))).GetBuildId(firstPicture);
 
             var secondData = (byte[]) BitmapToBytes(GetSharedCesValue(), GetPngImageFormat());
             var secondMetadata = new PictureMetadata(secondData);
             var secondPicture = new PictureInfo(secondData, default(Color?), GetPictureRawWidth(secondMetadata),
                 GetPictureRawHeight(secondMetadata), GetPictureImageType(secondMetadata), true);
-            sysSeg._globCmpPrm._ids[1] = ((IPictureInfoService) GetRSsDcValue(GetServices(context))).GetBuildId(secondPicture);
+            sysSeg._globCmpPrm._ids[1] = ((IPictureInfoService) GetPictureService(GetServices(context))).GetBuildId(secondPicture);
 
             BitHelper.SetBits(ref sysSeg._globCmpPrm._pos[0], 0, 3, 2);
             BitHelper.SetBits(ref sysSeg._globCmpPrm._pos[0], 4, 4, 2);

@@ -91,7 +91,7 @@ namespace Accessors3
             {
                 // The start macro is written only when enabled; otherwise the segment's macro info
                 // stays as it was.
-                SetSysSegInitMacInf(a, GetMacInfo(GetRSsFJtsValue(GetServices(Owner)), GetInitMacro(DataSource)));
+                SetSysSegInitMacInf(a, GetMacInfo(GetMacroService(GetServices(Owner)), GetInitMacro(DataSource)));
             }
         }
 
@@ -102,7 +102,7 @@ namespace Accessors3
         {
             // The drop-down window applies only to panels without touch that also enable it; every
             // other case clears bit 31 and window number 0.
-            if (GetTpType(GetHmiConfig(GetHmiProvider(GetRSsXPgsValue(GetServices(Owner))), GetHmiId(DeviceInfo))) == TPType.NoTouch
+            if (GetTpType(GetHmiConfig(GetHmiProvider(GetDeviceConfigurationService(GetServices(Owner))), GetHmiId(DeviceInfo))) == TPType.NoTouch
                 && IsUseDropDownWindow(DataSource))
             {
                 Torvoto.BitHelper.SetBit(ref a._flag, 31, 1u);
@@ -224,7 +224,7 @@ namespace Accessors3
                 // Sound sets flag bit 7 and _flag2 bit 11 together, then stores the audio to play.
                 a._flag |= 128u;
                 Torvoto.BitHelper.SetBitOn(ref a._flag2, 11);
-                a._audio = (AudioInf)GetAudioInfo(GetRSsRValue(GetServices(Owner)), GetAudioToPlay(DataSource));
+                a._audio = (AudioInf)GetAudioInfo(GetAudioService(GetServices(Owner)), GetAudioToPlay(DataSource));
             }
 
             if (ReadIsBuzzGrade(DataSource))
