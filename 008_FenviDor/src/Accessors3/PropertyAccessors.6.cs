@@ -306,7 +306,7 @@ namespace Accessors3
 
         internal static bool HasPendingBuild(object service)
         {
-            return ((BuildService)service).HasPendingBuild();
+            return ((BuildService)service).UseBgrForCurrentModel();
         }
 
         internal static bool IsGprsEnabled(object model)

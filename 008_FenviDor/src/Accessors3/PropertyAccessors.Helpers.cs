@@ -525,5 +525,121 @@ namespace Accessors3
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool IsDisplayZero(object instance) { return ((ExtendedPropertyModel)instance).IsDisplayZero; }
+
+        // Matched to the twins' helpers of the same steps (CompiledAccessors.PropertyAccessors' setters and readers
+        // under other names, ConfigSyncer's IP readers): each reads or writes the member its caller's step uses.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetSysSegPrinterDriver(object instance, object value) { ((SysSeg)instance)._prtDrv = (PrtDrvPrm)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetSysSegPrinterDriver(object instance) { return ((SysSeg)instance)._prtDrv; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static IPObtainWay GetLocalIPObtainWay(object instance) { return ((LocalConnectionModel)instance).IPObtainWay; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static IPValueType GetLocalIPType(object instance) { return ((LocalConnectionModel)instance).IPType; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetLocalIP(object instance) { return ((LocalConnectionModel)instance).IP; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetLocalGateWay(object instance) { return ((LocalConnectionModel)instance).GateWay; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetLocalGateWay2(object instance) { return ((LocalConnectionModel)instance).GateWay2; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetIPAddressBytes(object address) { return ((System.Net.IPAddress)address).GetAddressBytes(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object ParseIPAddress(object text) { return System.Net.IPAddress.Parse((string)text); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetEncryptPasswordValue(object instance, object value) { ((EncryptPassword)instance).Password = (string)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetSysSegUploadPassword(object instance, object value) { ((SysSeg)instance).UploadPassword = (EncryptPassword)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetSysSegUnCompilePassword(object instance, object value) { ((SysSeg)instance).UnCompilePassword = (EncryptPassword)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GenerateRandomPassword() { return EncryptPassword.GetRandomPassword(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetSysSegDownload(object instance, object value) { ((SysSeg)instance)._download = (Md5String)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetSysSegInitMacInf(object instance, object value) { ((SysSeg)instance).InitMacInf = (MacInf)value; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static ushort ObjectToUInt16(object value) { return Convert.ToUInt16(value); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static ushort IntToUInt16(int value) { return Convert.ToUInt16(value); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static ushort DoubleToUInt16(double value) { return Convert.ToUInt16(value); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsAutoExitScreensaverWhenAlarm(object instance) { return ((GlobalConfigModel)instance).AutoExitScreensaverWhenAlarm; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsForbidToScreensaverWhenAlarmNotRecover(object instance) { return ((GlobalConfigModel)instance).ForbidToScreensaverWhenAlarmNotRecover; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsAlwaysDisplayUntilClose(object instance) { return ((GlobalConfigModel)instance).AlwaysDisplayUntilClose; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsUseDropDownWindow(object instance) { return ((GlobalConfigModel)instance).IsUseDropDownWindow; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsUseRightDownWindow(object instance) { return ((GlobalConfigModel)instance).IsUseRightDownWindow; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsBuzzerReg(object instance) { return ((GlobalConfigModel)instance).IsBuzzerReg; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsSoundReg(object instance) { return ((GlobalConfigModel)instance).IsSoundReg; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool ReadIsBuzzGrade(object a) { return ((GlobalConfigModel)a).IsBuzzGrade; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool EqualsWithComparison(object text, object other, StringComparison comparison) { return ((string)text).Equals((string)other, comparison); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetPaymentManage() { return PaymentDAL.GetPaymentManage(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetHmiConfigModel(object instance) { return ((FenviDor.HMIWizard.HMIProjectInfo)instance).HMIConfig; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object ReadRuntime(object a) { return ((FenviDor.HMIWizard.Configurations.HMIConfig)a).Runtime; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object ReadRows(object a) { return ((DataTable)a).Rows; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static int ReadCount(object a) { return ((InternalDataCollectionBase)a).Count; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static DateTime ToDateTime(object a) { return Convert.ToDateTime((string)a); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetCurrentDomain() { return AppDomain.CurrentDomain; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object ReadContextValue(object context) { return ((BuildContexts.IBuildContext)context).ProjectDirectory; }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object CombinePathOfThree(object a, object b, object c) { return Path.Combine((string)a, (string)b, (string)c); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetLocalDevice15(object service) { return ((IReadonlyDeviceService)service).GetLocalDevice(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object InvokeWithArguments(object a, int b, bool c) { return PenServices.GraphicPenExtensions.BuildStrokePen(a, b, c); }
     }
 }
