@@ -48,12 +48,12 @@ namespace Accessors3
                         switch (serverVerificationType)
                         {
                             //明文口令
-                            case ServerVerificationType.Text:
+                            case ServerVerificationType.SSL:
                                 // Bits 8 and 9 hold the verification type: 1 for plain text and 2
                                 // for MD5. None leaves them at 0.
                                 BitHelper.SetBits(ref mailCtrl._flag, 8,2,1);
                                 break;
-                            case ServerVerificationType.MD5:
+                            case ServerVerificationType.TLS:
                                 BitHelper.SetBits(ref mailCtrl._flag, 8, 2, 2);
                                 break;
                             case ServerVerificationType.None:
@@ -291,23 +291,23 @@ namespace Accessors3
             {
                 case WatchAddressDataType.Int16:
                     return "%d";
-                case WatchAddressDataType.UInt16:
+                case WatchAddressDataType.Uint16:
                     return "%u";
                 case WatchAddressDataType.Int32:
                     return "%d";
-                case WatchAddressDataType.UInt32:
+                case WatchAddressDataType.Uint32:
                     return "%u";
-                case WatchAddressDataType.W16:
+                case WatchAddressDataType.BCD16:
                     return "%u";
-                case WatchAddressDataType.W32:
+                case WatchAddressDataType.BCD32:
                     return "%u";
                 case WatchAddressDataType.Hex16:
                     return "%x";
                 case WatchAddressDataType.Hex32:
                     return "%x";
-                case WatchAddressDataType.Bin16:
+                case WatchAddressDataType.Binary16:
                     return "%b";
-                case WatchAddressDataType.Bin32:
+                case WatchAddressDataType.Binary32:
                     return "%b";
                 case WatchAddressDataType.Float:
                     return "%f";

@@ -71,7 +71,7 @@ namespace Accessors3
                 case IPObtainWay.Automatic:
                     BitHelper.SetBitOn(ref sysSeg._flag, 22);
                     break;
-                case IPObtainWay.Coustom:
+                case IPObtainWay.Static:
                     BitHelper.SetBitOff(ref sysSeg._flag, 22);
                     break;
                 default:
@@ -86,7 +86,7 @@ namespace Accessors3
         /// </summary>
         private void ApplyNetworkAddresses(SysSeg sysSeg, LocalConnectionModel localConn)
         {
-            if (GetLocalIPType(localConn) == IPValueType.String)
+            if (GetLocalIPType(localConn) == IPValueType.Fixed)
             {
                 sysSeg._netAddrs[0] = IpStringToUInt((string) GetLocalIP(localConn));
                 sysSeg._netAddrs[1] = IpStringToUInt((string) GetLocalGateWay(localConn));

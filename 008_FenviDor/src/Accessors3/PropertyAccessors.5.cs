@@ -22,19 +22,19 @@ namespace Accessors3
         private void ApplyByteOrder(SysSeg a)
         {
             ByteOrderType orderType = GetByteOrder(DataSource);
-            if (orderType == ByteOrderType.LittleEndian)
+            if (orderType == ByteOrderType.LowFirst)
             {
-                // Little endian clears bit 21 explicitly, so a flag that arrives with the bit set
+                // Low-first clears bit 21 explicitly, so a flag that arrives with the bit set
                 // is corrected.
                 Torvoto.BitHelper.SetBit(ref a._flag, 21, 0u);
             }
-            else if (orderType == ByteOrderType.BigEndian)
+            else if (orderType == ByteOrderType.HighFirst)
             {
                 Torvoto.BitHelper.SetBit(ref a._flag, 21, 1u);
             }
             else
             {
-                // Only little and big endian map to flag bit 21; any other byte order stops the
+                // Only low-first and high-first map to flag bit 21; any other byte order stops the
                 // build rather than emitting a wrong bit.
                 throw new InvalidOperationException((string)ConcatStrings("未知的ByteOrder类型:", orderType.ToString()));
             }
@@ -102,11 +102,11 @@ namespace Accessors3
         {
             // The drop-down window applies only to panels without touch that also enable it; every
             // other case clears bit 31 and window number 0.
-            if (GetTpType(GetHmiConfig(GetHmiProvider(GetDeviceConfigurationService(GetServices(Owner))), GetHmiId(DeviceInfo))) == TPType.NoTouch
+            if (GetTpType(GetHmiConfig(GetHmiProvider(GetDeviceConfigurationService(GetServices(Owner))), GetHmiId(DeviceInfo))) == TPType.NA
                 && IsUseDropDownWindow(DataSource))
             {
                 Torvoto.BitHelper.SetBit(ref a._flag, 31, 1u);
-                a._dropDownWinNo = LookupWindowBuildId(GetHflsValue(GetServices(Owner)), WindowType.PopInputKeyboard, 0);
+                a._dropDownWinNo = LookupWindowBuildId(GetHflsValue(GetServices(Owner)), WindowType.DropDown, 0);
                 return;
             }
 
@@ -133,13 +133,13 @@ namespace Accessors3
                 CloudServiceOnlineType onlineType = GetCloudServiceOnlineType(DeviceInfo);
                 switch (onlineType)
                 {
-                    case CloudServiceOnlineType.Auto:
+                    case CloudServiceOnlineType.FourG:
                         priorNetAccess = 5;
                         break;
-                    case CloudServiceOnlineType.Disabled:
+                    case CloudServiceOnlineType.Disable:
                         priorNetAccess = 255;
                         break;
-                    case CloudServiceOnlineType.Wifi:
+                    case CloudServiceOnlineType.WIFI:
                         priorNetAccess = 1;
                         break;
                     case CloudServiceOnlineType.Ethernet:
@@ -150,7 +150,7 @@ namespace Accessors3
                 if (IsUseRightDownWindow(DataSource))
                 {
                     Torvoto.BitHelper.SetBitOn(ref a._flag2, 23);
-                    a._dropDownWinNo2 = LookupWindowBuildId(GetHflsValue(GetServices(Owner)), WindowType.PopMessageBox, 0);
+                    a._dropDownWinNo2 = LookupWindowBuildId(GetHflsValue(GetServices(Owner)), WindowType.RightDown, 0);
                 }
                 else
                 {
@@ -188,7 +188,7 @@ namespace Accessors3
         private void ApplyClockSource(SysSeg a)
         {
             ClockSourceType clockSource = GetClockSource(DataSource);
-            if (clockSource == ClockSourceType.Plc)
+            if (clockSource == ClockSourceType.ExternalDevice)
             {
                 // Flag bit 8 marks the clock as read from the PLC; only then is _clockSrc filled,
                 // otherwise it is left as it was.
@@ -243,17 +243,17 @@ namespace Accessors3
             DisplayType displayType = ReadDisplayType(GetLocalConnectionInfo(DeviceInfo));
             switch (displayType)
             {
-                // Orientation takes flag bits 12–13: horizontal 0, vertical 4096, horizontal
-                // reverse 8192, vertical reverse 12288 (both bits).
-                case DisplayType.Horizontal:
+                // Orientation takes flag bits 12–13: normal 0, clockwise 4096, reversed
+                // 8192, counterclockwise 12288 (both bits).
+                case DisplayType.Normal:
                     break;
-                case DisplayType.Vertical:
+                case DisplayType.Clockwise:
                     a._flag |= 4096u;
                     break;
-                case DisplayType.HorizontalReverse:
+                case DisplayType.Reverse:
                     a._flag |= 8192u;
                     break;
-                case DisplayType.VerticalReverse:
+                case DisplayType.Counterclockwise:
                     a._flag |= 12288u;
                     break;
                 default:
@@ -264,12 +264,12 @@ namespace Accessors3
             }
 
             ExtendedPropertyPublicWindowPositionType position = ReadPublicWindowPosition(extendedProperty);
-            // Center sets flag bit 15; Custom leaves it clear; any other position stops the build.
-            if (position == ExtendedPropertyPublicWindowPositionType.Center)
+            // Down sets flag bit 15; Up leaves it clear; any other position stops the build.
+            if (position == ExtendedPropertyPublicWindowPositionType.Down)
             {
                 a._flag |= 32768u;
             }
-            else if (position != ExtendedPropertyPublicWindowPositionType.Custom)
+            else if (position != ExtendedPropertyPublicWindowPositionType.Up)
             {
                 ExtendedPropertyPublicWindowPositionType unknownPosition = ReadPublicWindowPosition(extendedProperty);
                 throw new InvalidOperationException((string)ConcatStrings("未知的数据类型：", unknownPosition.ToString()));

@@ -308,25 +308,25 @@ namespace Accessors3
 
             if (IsSaveMediumUsed(extendedProperty))
             {
-                // Bit 0 marks that a save medium is used. The PLC target index 0 to 4 goes into
+                // Bit 0 marks that a save medium is used. The target index 0 to 4 (HMI, SD, USB1-3) goes into
                 // the field set by SetBits. Any other target leaves that field zero, from the new
                 // RcpSeg.
                 Torvoto.BitHelper.SetBitOn(ref sys._rcp._flag, 0);
                 FenviDor.Hmi.HistoryDataSaveTarget target = GetHistorySaveTarget(extendedProperty);
                 switch (target) {
-                    case FenviDor.Hmi.HistoryDataSaveTarget.PLC:
+                    case FenviDor.Hmi.HistoryDataSaveTarget.HMI:
                         Torvoto.BitHelper.SetBits(ref sys._rcp._flag, 1, 3, 0);
                         break;
-                    case FenviDor.Hmi.HistoryDataSaveTarget.PLC1:
+                    case FenviDor.Hmi.HistoryDataSaveTarget.SD:
                         Torvoto.BitHelper.SetBits(ref sys._rcp._flag, 1, 3, 1);
                         break;
-                    case FenviDor.Hmi.HistoryDataSaveTarget.PLC2:
+                    case FenviDor.Hmi.HistoryDataSaveTarget.USB1:
                         Torvoto.BitHelper.SetBits(ref sys._rcp._flag, 1, 3, 2);
                         break;
-                    case FenviDor.Hmi.HistoryDataSaveTarget.PLC3:
+                    case FenviDor.Hmi.HistoryDataSaveTarget.USB2:
                         Torvoto.BitHelper.SetBits(ref sys._rcp._flag, 1, 3, 3);
                         break;
-                    case FenviDor.Hmi.HistoryDataSaveTarget.PLC4:
+                    case FenviDor.Hmi.HistoryDataSaveTarget.USB3:
                         Torvoto.BitHelper.SetBits(ref sys._rcp._flag, 1, 3, 4);
                         break;
                 }
@@ -341,7 +341,7 @@ namespace Accessors3
             if (GetAlwaysFocus(DataSource))
                 Torvoto.BitHelper.SetBitOn(ref sys._flag2, 5);
             // Automatic time sync applies only with the internal clock source.
-            if (GetClockSource(DataSource) == ClockSourceType.Internal && GetAutoSyncTime(DataSource))
+            if (GetClockSource(DataSource) == ClockSourceType.HMIIntrinsicClock && GetAutoSyncTime(DataSource))
                 Torvoto.BitHelper.SetBitOn(ref sys._flag2, 8);
             if (GetDbSavedEveryDay(extendedProperty))
                 Torvoto.BitHelper.SetBitOn(ref sys._flag2, 9);
