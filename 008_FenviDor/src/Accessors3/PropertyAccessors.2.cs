@@ -135,7 +135,7 @@ namespace Accessors3
             var recipientInfOffsTab=new TRecipientInfOffsTab();
             // Receivers without send permission or without an address are left out, so an empty or
             // fully filtered list yields a table with no references.
-            foreach (var receiverItem in receiverItems.Where(o=>o.IsSendAllowed&&(o.ReceiverMail!=null)))
+            foreach (var receiverItem in receiverItems.Where(o=>o.IsUse&&(o.ReceiverMail!=null)))
             {
                 var recipientInf=new TRecipientInf();
                 if (receiverItem.GroupSerialId <= 32)
@@ -248,7 +248,7 @@ namespace Accessors3
             foreach (var operationRecord in operationRecords)
             {
                 //已在监控表中的跳过
-                if (watchAddressList.FirstOrDefault(o => IsAddressEqual(o.Address, operationRecord.Address)) != null)
+                if (watchAddressList.FirstOrDefault(o => o.Name == operationRecord.Name) != null)
                 {
                     continue;
                 }
@@ -262,7 +262,7 @@ namespace Accessors3
                 LoadWindowGraphics(buildContext, (string)GetWindowId(operationRecord), windowModels);
                 // The graphic list read here is the one just loaded for the record's window, so
                 // this lookup must follow that load.
-                var widget = GetGraphicModels().FindIndex(o => o.Name == operationRecord.GraphicsName);
+                var widget = GetGraphicModels().FindIndex(o => o.UniqueId == Guid.Parse(operationRecord.ComponentId));
                 var windowBuildId = GetBuildIdForWindow(GetHflsValue(GetServices(Owner)), ParseGuid(GetWindowId(operationRecord)));
 
                 var evtCurVal = new EvtCurVal();

@@ -322,7 +322,7 @@ namespace Accessors3
             SetGraphicModels(new List<IGraphicModel>());
             // Guid.Parse throws on a window id that is not a valid GUID; an unknown but valid id
             // just leaves the list empty.
-            var window = prof.Services.HmiWindows().GetWindow(Guid.Parse(WindowId));
+            var window = prof.Services.WindowManager().GetWindow(Guid.Parse(WindowId));
             if (window != null)
             {
                 // Sorting by ZIndex gives the list bottom-to-top stacking order.

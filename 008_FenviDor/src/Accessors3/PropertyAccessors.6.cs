@@ -207,7 +207,7 @@ namespace Accessors3
 
         internal static object GetWrHost(object rules)
         {
-            return ((IConfigRules)rules).WrHost;
+            return ((IConfigRules)rules).ExtendedPropertyConfig;
         }
 
         internal static object GetSecondaryValue(object container)
@@ -222,7 +222,7 @@ namespace Accessors3
 
         internal static object GetDisplayFlag(object rules)
         {
-            return ((IConfigRules)rules).DisplayFlag;
+            return ((IConfigRules)rules).UserPermissionConfig;
         }
 
         internal static object ParseString(object parser, object text)
@@ -432,7 +432,7 @@ namespace Accessors3
 
         internal static object GetProductInformation()
         {
-            return FenviDor.Services.Fs.ProductInformation;
+            return FenviDor.Services.Fs.ProductInformation.Current;
         }
 
         internal static bool IsOem(object product)

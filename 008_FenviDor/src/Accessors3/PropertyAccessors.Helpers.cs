@@ -641,5 +641,54 @@ namespace Accessors3
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static object InvokeWithArguments(object a, int b, bool c) { return PenServices.GraphicPenExtensions.BuildStrokePen(a, b, c); }
+
+        // The error-state icons: the busy and lost-connection images ErrorIconProvider encodes for the same
+        // slots.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetSharedInstanceValue() { return App.Resources.ImageResources.GetBusyImage(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetSharedCesValue() { return App.Resources.ImageResources.GetLostConnectionImage(); }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetHmiConfig(object provider, int index) { return ((FenviDor.Hmi.Device.Configuration.IHmiConfigurationProvider)provider).GetConfig(index); }
+
+        // Writes one entry of the key map's code table (row = key slot, column 0 or 1).
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetKeyCode(object keys, int row, int column, int code) { ((int[,])keys)[row, column] = code; }
+
+        /// <summary>
+        /// Holds the segment being built; the string table service hands its table to ApplyStrTab
+        /// when the table is finished.
+        /// </summary>
+        private sealed class SegmentHolder
+        {
+            public SysSeg sysSeg;
+
+            internal void ApplyStrTab(StrTab strTab)
+            {
+                // A null table leaves the flag and the field as they were; bit 15 of _flag2 marks
+                // a stored table.
+                if (strTab != null)
+                {
+                    BitHelper.SetBitOn(ref sysSeg._flag2, 15);
+                    sysSeg._strTab = strTab;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Carries the keyboard and the selected key id into the two First predicates of
+        /// HandleKeyPress.
+        /// </summary>
+        private sealed class KeyboardSelectionMatcher
+        {
+            public KeyboardModel keyboard;
+            public int selectedKeyId;
+
+            internal bool MatchKeyboardConfig(FenviDor.HMIWizard.Configurations.KeyboardConfig config) { return config.ID == keyboard.KeyboardID; }
+
+            internal bool MatchKeyInfo(FenviDor.HMIWizard.Configurations.KeyInfo key) { return key.Id == selectedKeyId; }
+        }
     }
 }

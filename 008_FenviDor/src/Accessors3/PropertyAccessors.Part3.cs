@@ -10,7 +10,7 @@ namespace Accessors3
 		{
 			Torvoto.BitHelper.SetBitOn(ref a._flag, 25);
 			FenviDor.Build.Common.Structs.LogPrm logPrm = new FenviDor.Build.Common.Structs.LogPrm();
-			SetLogStore(logPrm, HistoryDataStore.StoreBuilder.BuildHistoryStore(GetHistorySaveInfo(extendedProperty), Owner, false));
+			SetLogStore(logPrm, HistoryDataStore.StoreBuilder.BuildHistoryStore((FenviDor.Hmi.Models.HistoryDataSaveModel)GetHistorySaveInfo(extendedProperty), (BuildContexts.IBuildContext)Owner, false));
 			SetSysSegLog(a, logPrm);
 			// Every flag below is set on the log read back from the segment after it was stored
 			// there.

@@ -83,7 +83,7 @@ namespace Accessors3
                 holder.sysSeg = new FenviDor.Build.Common.Structs.SysSeg();
                 var sys = holder.sysSeg;
 
-                this.ApplyBasicSettings(sys);
+                this.ApplyUploadPassword(sys);
                 this.ApplyProjectProtection(sys);
                 this.ApplyInstalment(sys);
                 this.ApplyEncryptedPassword(sys);
@@ -193,7 +193,7 @@ namespace Accessors3
                     throw watchError;
                 }
                 this.WriteLanIp(sys);
-                this.ApplyExtendedProperty(sys, buildContext, (ExtendedPropertyModel)extendedProperty);
+                this.ApplyComponentDisplaySettings(sys, buildContext, (ExtendedPropertyModel)extendedProperty);
                 this.WriteMailConfig(sys, buildContext);
                 this.ApplyHistorySettings(sys);
                 this.SetGlobalHmiParams(sys);
