@@ -6,6 +6,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
+using Operations;
 using WindowLookups;
 
 namespace ActionOperations

@@ -22,12 +22,12 @@ namespace PreUseAccess
 			ExtendedPropertyModel model = (ExtendedPropertyModel)extendedProperty;
 			PreUse result = new PreUse();
 			ExtendedPropertyTrialLimitType trialLimit = model.TrialLimit;
-			if (trialLimit == ExtendedPropertyTrialLimitType.LimitDate)
+			if (trialLimit == ExtendedPropertyTrialLimitType.DateLimit)
 			{
 				result.EndUse = RegisterCompiler.BuildAddressValue(model.TrialDeadline, p, r, b, o, d2);
 				result.RemindTime = Convert.ToUInt32(model.RemindDate);
 			}
-			else if (trialLimit == ExtendedPropertyTrialLimitType.LimitTime)
+			else if (trialLimit == ExtendedPropertyTrialLimitType.TimeLimit)
 			{
 				// Bit 0 marks the trial end as counted in hours rather than a date. Any other
 				// limit type leaves EndUse and RemindTime unset.
@@ -36,15 +36,15 @@ namespace PreUseAccess
 				result.RemindTime = Convert.ToUInt32(model.RemindHours);
 			}
 			ExtendedPropertyAuthorizedType authorizedWay = model.AuthorizedWay;
-			if (authorizedWay == ExtendedPropertyAuthorizedType.Authorized)
+			if (authorizedWay == ExtendedPropertyAuthorizedType.Code)
 			{
-				// Bit 4 marks the project as authorized. It combines with bit 0, so Flag is 17 for
+				// Bit 4 marks authorization by code (offline, as ExtendedPropertyMapper names it). It combines with bit 0, so Flag is 17 for
 				// an hour-limited authorized trial.
 				result.Flag |= 16u;
 			}
-			// ID is nonzero only for ProductID authorization. Convert.ToUInt32 throws on a
+			// ID is nonzero only for remote (online) authorization. Convert.ToUInt32 throws on a
 			// negative or too-large value.
-			result.ID = authorizedWay == ExtendedPropertyAuthorizedType.ProductID ? Convert.ToUInt32(model.ProductID) : 0u;
+			result.ID = authorizedWay == ExtendedPropertyAuthorizedType.Remote ? Convert.ToUInt32(model.ProductID) : 0u;
 			// Slots are fixed: 0 is reminder, 1 is deferral, 2 is authorization.
 			result.Acts[0] = ActionOperGroupBuilder.BuildActionOperGroups(model.RemindAction, p, (IWindowLookup)d, r, b, o, d2);
 			result.Acts[1] = ActionOperGroupBuilder.BuildActionOperGroups(model.DeferredAction, p, (IWindowLookup)d, r, b, o, d2);
