@@ -50,18 +50,18 @@ namespace BuildSegments
             foreach (InternetPLCModel current in ((EthernetConnectionModel)hMIProjectModel.EthernetConnectionInfo).InternetPLCInfos)
             {
                 stringBuilder.Append((object)current.PLCID).Append(";");
-                comSeg.References.Add((ComPrm)ComPortMapper.VfNSCurn1P(current, deviceModelService.GetPortId(current.DeviceId), buildContext));
+                comSeg.References.Add((ComPrm)ComPortMapper.GetComPrmEx(current, deviceModelService.GetPortId(current.DeviceId), buildContext));
             }
 
             foreach (EthernetServiceModel ethernetServiceModel in ((ServiceModel)hMIProjectModel.ServiceInfo).EthernetServiceInfos)
             {
                 stringBuilder.Append(ethernetServiceModel.PLCID).Append(";");
-                comSeg.References.Add((ComPrm)ComPrmFactory.t7sNhI8SmQ(ethernetServiceModel, deviceModelService.GetPortId(ethernetServiceModel.DeviceId), buildContext));
+                comSeg.References.Add((ComPrm)ComPrmFactory.CreateComPrm(ethernetServiceModel, deviceModelService.GetPortId(ethernetServiceModel.DeviceId), buildContext));
             }
 
-            // The keypad adds a parameter only when it is enabled and wired to the PLC port type;
+            // The keypad adds a parameter only when it is enabled and wired to a serial port;
             // any other port type contributes nothing here.
-            if (hMIProjectModel.KeyboardInfo.IsUseKeyBoard && hMIProjectModel.KeyboardInfo.PortType == FenviDor.Hmi.Device.KeyboardPortType.PLC)
+            if (hMIProjectModel.KeyboardInfo.IsUseKeyBoard && hMIProjectModel.KeyboardInfo.PortType == FenviDor.Hmi.Device.KeyboardPortType.Serial)
             {
                 stringBuilder.Append(hMIProjectModel.KeyboardInfo.KeyboardID).Append(";");
                 comSeg.References.Add(KeyboardComMapper.BuildComParam(hMIProjectModel.KeyboardInfo, buildContext));

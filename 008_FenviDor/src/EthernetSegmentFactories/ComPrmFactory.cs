@@ -44,12 +44,12 @@ namespace EthernetSegmentFactories
             {
                 var services = (HmiServiceContainer)((IBuildContext)modeAndServices).Services;
                 pm._serverId = (Var)RegisterCompiler.BuildAddressValue(((EthernetServiceModel)a).AddressOfStationNo,
-                                                   services.RegisterTable(),
+                                                   services.RegisterTableService(),
                                                    services.HmiProjectService(),
                                                    services.AddressLabelService(),
                                                    services.DeviceTagLibraryService(),
                                                    services.SessionCache());
-                pm._slaveNo = (ushort)AddressWidgetExtensions.CreateAddressEntry((IRegisterTable)services.RegisterTable(),
+                pm._slaveNo = (ushort)AddressWidgetExtensions.CreateAddressEntry((IRegisterTable)services.RegisterTableService(),
                                                    (AddressModel)((EthernetServiceModel)a).AddressOfStationNo,
                                                    (IReadonlyDeviceService)services.HmiProjectService(),
                                                    (IReadonlyAddressLabelService)services.AddressLabelService(),

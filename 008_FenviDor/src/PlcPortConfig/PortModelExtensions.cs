@@ -160,7 +160,7 @@ namespace PlcPortConfig
             comPrm._almInfDispTms = (byte) port.ErrorMessgeDisplayTime;
             comPrm._nRetrys = (byte) port.RetryTimes;
             // Any other retry type leaves bit 17 clear.
-            if (port.RetryType == RetryType.Continuous)
+            if (port.RetryType == RetryType.Retry)
             {
                 comPrm._flag |= 131072;
             }
@@ -183,11 +183,11 @@ namespace PlcPortConfig
                     num4 = 0;
                     break;
 
-                case CommunicationType.RS485:
+                case CommunicationType.RS485_2:
                     num4 = 1;
                     break;
 
-                case CommunicationType.RS422:
+                case CommunicationType.RS485_4:
                     num4 = 2;
                     break;
             }

@@ -90,7 +90,7 @@ namespace App.Devices.Ethernet
             var services = GetServices(context);
             return (Var)RegisterCompiler.BuildAddressValue(
                 variable,
-                services.DeviceBlock(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
