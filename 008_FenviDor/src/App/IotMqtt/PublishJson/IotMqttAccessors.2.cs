@@ -310,17 +310,17 @@ namespace App.IotMqtt.PublishJson
                     var serialConfig = deviceConfiguration as SerialPLCConfig;
                     if (serialConfig != null)
                     {
-                        // Work mode codes are RS232=0, RS485=1, RS422=2. Parity codes are None=0,
+                        // Work mode codes are RS232=0, RS485_2=1, RS485_4=2. Parity codes are None=0,
                         // Odd=1, Even=2. Other enum values leave the defaults in place.
                         switch (GetSerialWorkMode(GetSerialSetting(serialConfig)))
                         {
                             case CommunicationType.RS232:
                                 SetSerialWorkMode(GetMqttSerial(itemMqttMonitor), 0);
                                 break;
-                            case CommunicationType.RS485:
+                            case CommunicationType.RS485_2:
                                 SetSerialWorkMode(GetMqttSerial(itemMqttMonitor), 1);
                                 break;
-                            case CommunicationType.RS422:
+                            case CommunicationType.RS485_4:
                                 SetSerialWorkMode(GetMqttSerial(itemMqttMonitor), 2);
                                 break;
                         }
@@ -490,10 +490,10 @@ namespace App.IotMqtt.PublishJson
                     // unset.
                     switch (GetConnectionMqttVersion(normalDto))
                     {
-                        case MqttVersionTypeDto.V3_1:
+                        case MqttVersionTypeDto.A:
                             SetServerConfigMqttVersion(serverConfig, "3.1");
                             break;
-                        case MqttVersionTypeDto.V3_1_1:
+                        case MqttVersionTypeDto.B:
                             SetServerConfigMqttVersion(serverConfig, "3.1.1");
                             break;
                     }
@@ -581,13 +581,13 @@ namespace App.IotMqtt.PublishJson
 
                     switch (GetConnectionConnectMethod(normalDto))
                     {
-                        case ConnectTypeDto.Tcp:
+                        case ConnectTypeDto.TCPCConnect:
                             SetServerConfigConnectionType(serverConfig, "raw_tcp");
                             SetServerConfigClientCrt(serverConfig, "");
                             SetServerConfigCaCrt(serverConfig, "");
                             SetServerConfigClientKey(serverConfig, "");
                             break;
-                        case ConnectTypeDto.SSL:
+                        case ConnectTypeDto.TCPThicken:
                             SetServerConfigConnectionType(serverConfig, "secure_tcp");
                             object projectPath = ToPathString(GetValueHolderValue(buildContext));
                             string certificateFolder = "iotmqtt";
@@ -645,13 +645,13 @@ namespace App.IotMqtt.PublishJson
                     SetOfflineCaching(serverConfig, GetOfflineCacheEnabled(normalDto));
                     switch (GetMqttStorage(normalDto))
                     {
-                        case MqttStorageTypeDto.Local:
+                        case MqttStorageTypeDto.Locality:
                             SetStore(serverConfig, "local");
                             break;
-                        case MqttStorageTypeDto.SdCard:
+                        case MqttStorageTypeDto.SDCard:
                             SetStore(serverConfig, "sd");
                             break;
-                        case MqttStorageTypeDto.Usb:
+                        case MqttStorageTypeDto.UDisk:
                             SetStore(serverConfig, "usb");
                             break;
                     }
@@ -981,7 +981,7 @@ namespace App.IotMqtt.PublishJson
                     // object rather than as a quoted string. Any malformed fragment above throws
                     // here.
                     iotMqttConfiguration.function_config = ConcatThree("{", TrimEndChars(iotMqttConfigurationString.ToString(), new char[] { ',' }), "}");
-                    iotMqttConfiguration.function_config = JsonConvert.DeserializeObject<dynamic>(iotMqttConfiguration.function_config);
+                    iotMqttConfiguration.function_config = JsonConvert.DeserializeObject<dynamic>((string)iotMqttConfiguration.function_config);
                     iotMqttConfigurations.Add(iotMqttConfiguration);
                     StartPerfLogging("mqtt编译完成", 0);
                 }

@@ -39,7 +39,7 @@ namespace App.IotMqtt.PublishJson
         internal static void SetCompressType(object a, object b) { ((FenviDor.Build.IotMqttBuilder.CompressInfo)a).type = (string)b; }
         internal static void SetItemFormat(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Items_configItem)a).format = (string)b; }
         internal static void SetOfflineCaching(object a, bool value) { ((FenviDor.Build.IotMqttBuilder.Server_config)a).offline_caching = value; }
-        internal static void SetRegisterName(object target, object value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.MqttMonitorBuild)target).registerName = (string)value; }
+        internal static void SetRegisterName(object target, object value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)target).name = (string)value; } // SetRegistersItemName
         internal static void SetServerConfig(object a, object b) { ((FenviDor.Build.IotMqttBuilder.IotMqttConfiguration)a).server_config = (FenviDor.Build.IotMqttBuilder.Server_config)b; }
         internal static void SetServerConfigClientId(object a, object b) { ((FenviDor.Build.IotMqttBuilder.Server_config)a).client_id = (string)b; }
         internal static void SetServerConfigKeepAlive(object a, int value) { ((FenviDor.Build.IotMqttBuilder.Server_config)a).keepalive = value; }
@@ -100,5 +100,67 @@ namespace App.IotMqtt.PublishJson
         internal static bool StringEquals(object a, object b) { return ((string)a).Equals((string)b); } // EqualsText
         internal static object ToPathString(object a) { return (string)(Torvoto.PathName)a; } // PathToString
         internal static object TrimString(object a) { return ((string)a).Trim(); } // TrimText
+
+        // Helpers .2, .3 and .7 call under names PropertyAccessors gives other names (its name after //).
+        internal static object AppendToBuilder(object a, object b) { return ((System.Text.StringBuilder)a).Append((string)b); } // AppendText
+        internal static object CombineThreePaths(object a, object b, object c) { return System.IO.Path.Combine((string)a, (string)b, (string)c); } // CombinePaths
+        internal static object ConcatThree(object a, object b, object c) { return string.Concat((string)a, (string)b, (string)c); }
+        internal static object ForwardCall() { return GetTargetModelName(); } // GetDeviceModelName
+        internal static System.Guid GetAddressDeviceId(object a) { return ((FenviDor.Models.HMI.AddressInfoDto)a).DeviceId; }
+        internal static object GetConfigDesc(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).ConfigDesc; } // GetConfigDescription
+        internal static System.Guid GetConnectionId(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).Id; } // GetId
+        internal static object GetConnectionVariableTypeAddress(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).VariableTypeAddress; } // GetVariableTypeAddress
+        // The folder that holds the given path (the MqttServerConfigs and Lib folders sit in it).
+        internal static object GetDirectoryName(object a) { return Torvoto.DirectoryName.Create(System.IO.Path.GetDirectoryName((string)a)); } // ConvertValue
+        internal static object GetFileNameOf(object a) { return System.IO.Path.GetFileName((string)a); } // GetFileNameOnly
+        internal static FenviDor.IotMqtt.TypeDto.FunctionTypeDto GetFunctionDto(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).FunctionDto; } // GetFunctionType
+        internal static object GetHmiConfigFromProject(object a) { return ((FenviDor.HMIWizard.HMIProjectInfo)a).HMIConfig; } // GetHmiConfig
+        internal static object GetHmiRuntime(object a) { return ((FenviDor.HMIWizard.Configurations.HMIConfig)a).Runtime; }
+        internal static FenviDor.IotMqtt.TypeDto.PushCycleTypeDto GetPushMethod(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).PushMethodDto; } // GetPushCycleType
+        internal static FenviDor.Hmi.Device.Configuration.AddressWidthType GetRegisterAddressWidth(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).AddressWidth; } // GetRegisterInfoAddressWidth
+        internal static uint GetRegisterBigEndian(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).BigEndian; } // GetRegisterInfoBigEndian
+        internal static bool GetRegisterHasSubAddr(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).HasSubAddr; } // GetRegisterInfoHasSubAddr
+        internal static bool GetRegisterHasSubIndex(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).HasSubIndex; } // GetRegisterInfoHasSubIndex
+        internal static uint GetRegisterId(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).Id; } // GetRegisterInfoId
+        internal static FenviDor.Hmi.Device.Configuration.AddressingModeType GetRegisterMainAddressingMode(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).MainAddressingMode; } // GetRegisterInfoMainAddressingMode
+        internal static FenviDor.Hmi.Device.Configuration.HexType GetRegisterMainHexType(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).MainType; } // GetRegisterInfoMainType
+        internal static uint GetRegisterMaxAddress(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).MaxAddress; } // GetRegisterInfoMaxAddress
+        internal static object GetRegisterName2(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).Name; } // GetRegisterInfoName
+        internal static uint GetRegisterSubAddrLen(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).SubAddrLen; } // GetRegisterInfoSubAddrLen
+        internal static uint GetRegisterSubIndexMax(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).SubIndexMax; } // GetRegisterInfoSubIndexMax
+        internal static uint GetRegisterSubIndexMin(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).SubIndexMin; } // GetRegisterInfoSubIndexMin
+        internal static FenviDor.Hmi.Device.Configuration.HexType GetRegisterSubIndexType(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).SubIndexType; } // GetRegisterInfoSubIndexType
+        internal static FenviDor.Hmi.Device.Configuration.HexType GetRegisterSubType(object a) { return ((FenviDor.Models.HMI.RegisterInfo)a).SubType; } // GetRegisterInfoSubType
+        internal static int GetSerialDataBits(object a) { return ((FenviDor.HMIWizard.Configurations.SerialSetting)a).DataBits; } // GetSerialSettingDataBits
+        internal static FenviDor.Hmi.Device.ParityType GetSerialParityType(object a) { return ((FenviDor.HMIWizard.Configurations.SerialSetting)a).ParityType; } // GetSerialSettingParity
+        internal static int GetSerialStopBits(object a) { return ((FenviDor.HMIWizard.Configurations.SerialSetting)a).StopBits; } // GetSerialSettingStopBits
+        internal static FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto GetTimiUnit(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).TimiUnitDto; } // GetTimeUnitType
+        // The project folder of the build (the certificates lie under its iotmqtt folder, where 027's MQTT page stores them).
+        internal static object GetValueHolderValue(object a) { return ((BuildContexts.IBuildContext)a).ProjectDirectory; } // GetSourceValue
+        internal static object LoadBindingType(int a) { return FenviDor.DAL.IotMqttDAL.GetBinationType(a); }
+        internal static object LoadMonitorPointAllUse() { return FenviDor.DAL.IotMqttDAL.GetMonitorPointAllUse(); }
+        internal static object LoadMqttLibraryInternalVariable() { return FenviDor.DAL.IotMqttDAL.GetMqttLibraryInternalVariable(); }
+        internal static object ReadAllTextFile(object a) { return System.IO.File.ReadAllText((string)a); }
+        internal static object SerializeToJson(object a) { return Newtonsoft.Json.JsonConvert.SerializeObject(a); }
+        internal static void SetItemId(object a, int b) { ((FenviDor.Build.IotMqttBuilder.Items_configItem)a).id = b; }
+        internal static void SetMonitorPlcId(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.MqttMonitorBuild)a).plcId = value; } // SetMqttPlcId
+        internal static void SetRegisterAddressWidth(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).addressWidth = value; } // SetRegistersItemAddressWidth
+        internal static void SetRegisterBigEndian(object a, bool value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).bigEndian = value; } // SetRegistersItemBigEndian
+        internal static void SetRegisterHasSubAddress(object a, bool value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).hasSubAddress = value; } // SetRegistersItemHasSubAddress
+        internal static void SetRegisterHasSubIndex(object a, bool value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).hasSubIndex = value; } // SetRegistersItemHasSubIndex
+        internal static void SetRegisterId(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).id = value; } // SetRegistersItemId
+        internal static void SetRegisterMainAddrWidth(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).mainAddrWidth = value; } // SetRegistersItemMainAddrWidth
+        internal static void SetRegisterMainAddress(object a, FenviDor.Hmi.Device.Configuration.AddressingModeType value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).mainAddress = value; } // SetRegistersItemMainAddress
+        internal static void SetRegisterMainType(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).mainType = value; } // SetRegistersItemMainType
+        internal static void SetRegisterMaxAddress(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).maxAddress = value; } // SetRegistersItemMaxAddress
+        internal static void SetRegisterSubAddressLength(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).subAddressLength = value; } // SetRegistersItemSubAddressLength
+        internal static void SetRegisterSubIndexMax(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).subIndexMax = value; } // SetRegistersItemSubIndexMax
+        internal static void SetRegisterSubIndexMin(object a, uint value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).subIndexMin = value; } // SetRegistersItemSubIndexMin
+        internal static void SetRegisterSubIndexType(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).subIndexType = value; } // SetRegistersItemSubIndexType
+        internal static void SetRegisterSubType(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.RegistersItem)a).subType = value; } // SetRegistersItemSubType
+        internal static void SetSerialDataBits(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).dataBits = value; }
+        internal static void SetSerialParity(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).parity = value; }
+        internal static void SetSerialStopBits(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).stopBits = value; }
+        internal static void WriteTextLine(object a, object b) { ((System.IO.TextWriter)a).WriteLine((string)b); } // WriteLine2
     }
 }
