@@ -20,6 +20,7 @@ namespace FenviDor.Components.Graphicses
 
     using PropertyService = ICSharpCode.Core.PropertyService;
     using StringParser = ICSharpCode.Core.StringParser;
+    using PathName = ICSharpCode.Core.PathName;
     using Torvoto.Presentation.Services;
     using FenviDor.HMI;
     using FenviDor.Project;
@@ -65,12 +66,12 @@ namespace FenviDor.Components.Graphicses
             InitImageSource();
 
             //存在文本图片和有效原图片引用
-            if (Model.IsEnableTextImage && Model.PictureOrigin != PictureOriginType.Unusable)
+            if (Model.IsEnableTextImage && Model.PictureOrigin != PictureOriginType.None)
             {
                 // The error image is hidden only when the stored origin still resolves: an import
                 // path, or a graph id the library still has. Otherwise ErrorImageShow is left as
                 // the model has it.
-                if (Model.ImageImportPath != null && Model.PictureOrigin == PictureOriginType.Import)
+                if (Model.ImageImportPath != null && Model.PictureOrigin == PictureOriginType.File)
                 {
                     Model.ErrorImageShow = Visibility.Collapsed;
                 }

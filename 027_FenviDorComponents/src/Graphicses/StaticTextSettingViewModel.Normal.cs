@@ -349,7 +349,7 @@ namespace FenviDor.Components.Graphicses
         {
             LanguageTextInfo languageTextInfo = null;
             // Library text is shown only in Text mode. Other modes clear the preview to null.
-            if (Model.UsingType != StaticTextUsingType.Text)
+            if (Model.UsingType != StaticTextUsingType.TextLib)
             {
                 CurrentLanguageTextInfo = languageTextInfo;
             }
@@ -368,7 +368,7 @@ namespace FenviDor.Components.Graphicses
         {
             // Copying text only applies to typed (Preset) text. The current language is skipped,
             // and every other language's LabelContent is overwritten.
-            if (Model.UsingType != StaticTextUsingType.Preset)
+            if (Model.UsingType != StaticTextUsingType.Label)
                 return;
             var content = CurrentContentInfo.LabelContent;
             foreach (var langInfo in LanguageInfoCollection.Where(o => o.SN != CurrentContentInfo.LanguageSN))
@@ -416,7 +416,7 @@ namespace FenviDor.Components.Graphicses
             // In Text mode with a library already chosen, the dialog opens with that item
             // preselected. Otherwise it opens with nothing selected. A cancelled dialog, which
             // returns null, keeps the old id.
-            var textInfo = Model.UsingType == StaticTextUsingType.Text && !Model.TextLibId.IsEmpty()
+            var textInfo = Model.UsingType == StaticTextUsingType.TextLib && !Model.TextLibId.IsEmpty()
                 ? TextLibService.OpenTextLibAndReturnUserSelected(TextLibService.GetTextItemInfoById(Model.TextLibId))
                 : TextLibService.OpenTextLibAndReturnUserSelected(null);
 
@@ -453,9 +453,9 @@ namespace FenviDor.Components.Graphicses
 
                 // The assignment reapplies None, and the address resets to a new empty one, so a
                 // fixed string id does not carry an address left over from variable mode.
-                if (Model.StringIdType == VariableType.None)
+                if (Model.StringIdType == VariableType.Constant)
                 {
-                    Model.StringIdType = VariableType.None;
+                    Model.StringIdType = VariableType.Constant;
                     Model.SelectedStringIdAddress = AddressInfo.CreateAsChild();
                 }
             }
@@ -521,7 +521,7 @@ namespace FenviDor.Components.Graphicses
         {
             if (e.PropertyName == StaticTextNormalInfo.UsingTypeProperty.Name)
             {
-                if (Model.UsingType == StaticTextUsingType.Text)
+                if (Model.UsingType == StaticTextUsingType.TextLib)
                 {
                     // Switching to Text mode with an unknown library id selects the first library.
                     // When no libraries exist, the mode is forced back to Preset, which raises
@@ -535,7 +535,7 @@ namespace FenviDor.Components.Graphicses
                         else
                         {
                             Model.TextLibId = Guid.Empty;
-                            Model.UsingType = StaticTextUsingType.Preset;
+                            Model.UsingType = StaticTextUsingType.Label;
                             NotifyOfPropertyChange(() => CanUseTextLib);
                         }
                     }

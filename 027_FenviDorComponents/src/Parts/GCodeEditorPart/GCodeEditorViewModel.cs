@@ -72,7 +72,7 @@ namespace FenviDor.Components.Parts.GCodeEditorPart
             viewModel.Model = IoC.Resolve<NumericCharKeyBoardInfo>().Load(Model.KeyBoardData,
                 project.Services.DeviceService, project.Services.AddressLabelService);
             // Key presses are not simulated and the input order option is hidden for this part.
-            viewModel.OperationAttrib = OperationAttrib.NotSimulateKeyDown;
+            viewModel.OperationAttrib = OperationAttrib.CharInput;
             viewModel.IsInputOrderVisibility = false;
             return viewModel;
         }
