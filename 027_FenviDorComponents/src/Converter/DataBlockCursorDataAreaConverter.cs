@@ -56,7 +56,7 @@ namespace FenviDor.Components.Converter
 
             // "First" gives the start register, a tilde, then offset 1 with its first two
             // characters removed.
-            if (addressInfo.AddressType == AddressType.Address && parameter.ToString() == "First")
+            if (addressInfo.AddressType == AddressType.Word && parameter.ToString() == "First")
             {
                 returnValue = addressInfo.GetRegAbbreviation(0);
                 if (returnValue != string.Empty)
@@ -67,7 +67,7 @@ namespace FenviDor.Components.Converter
                 }
             }
 
-            if (addressInfo.AddressType == AddressType.Address && parameter.ToString() == "Second")
+            if (addressInfo.AddressType == AddressType.Word && parameter.ToString() == "Second")
             {
                 // Offset 0 is read here only to check that the address is set. The text shown
                 // starts at offset 2.

@@ -5,6 +5,7 @@ namespace FenviDor.Components.Converter
     using System.Drawing.Imaging;
     using System.IO;
     using ICSharpCode.Core;
+    using Svg;
 
     public class SvgImageConverter
     {

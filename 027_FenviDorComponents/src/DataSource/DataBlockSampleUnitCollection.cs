@@ -33,7 +33,7 @@ namespace FenviDor.Components.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(FenviDor.Components.Parts.DataBlockPart.DataBlockSampleUnitType.FifthOfSecond,
+            Items.Add(new NameValuePair(FenviDor.Components.Parts.DataBlockPart.DataBlockSampleUnitType.Millisecond,
                 StringParser.Parse("${res:FenviDor.Components.Parts.DataBlockPart.DataBlockNormalView.0.1Second}")));
             Items.Add(new NameValuePair(FenviDor.Components.Parts.DataBlockPart.DataBlockSampleUnitType.Second,
                StringParser.Parse("${res:FenviDor.Components.Parts.DataBlockPart.DataBlockNormalView.Second}")));

@@ -13,6 +13,8 @@ using FenviDor.View;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
 using Microsoft.Win32;
+using MessageService = Torvoto.Presentation.Services.MessageService;
+using Presentation = Torvoto.Presentation;
 
 namespace FenviDor.Components.Graphicses
 {
@@ -159,14 +161,14 @@ namespace FenviDor.Components.Graphicses
 
 		private void RefreshStatus()
 		{
-			CanZoom = Model.PictureOrigin == PictureOriginType.IPicture;
-			CanCustomAlphaColor = Model.PictureOrigin == PictureOriginType.IPicture;
+			CanZoom = Model.PictureOrigin == PictureOriginType.File;
+			CanCustomAlphaColor = Model.PictureOrigin == PictureOriginType.File;
 
 			// Reading PictureMetadata can throw, for example when no readable file is behind it.
 			// In that case PNG alpha is simply disabled.
 			try
 			{
-				CanUsePngAlpha = Model.PictureOrigin == PictureOriginType.IPicture
+				CanUsePngAlpha = Model.PictureOrigin == PictureOriginType.File
 				    && Model.PictureMetadata.IsPng;
 			}
 			catch (Exception)
@@ -182,15 +184,15 @@ namespace FenviDor.Components.Graphicses
 		/// </summary>
 		public Size GetRawSize()
 		{
-			if (Model.PictureOrigin == PictureOriginType.NotImport)
+			if (Model.PictureOrigin == PictureOriginType.None)
 			{
 				throw new InvalidOperationException("没有导入图片。"); //未导入图片
 			}
-			if (Model.PictureOrigin == PictureOriginType.IPicture)
+			if (Model.PictureOrigin == PictureOriginType.File)
 			{
 				return new Size(Model.PictureMetadata.RawWidth, Model.PictureMetadata.RawHeight);
 			}
-			if (Model.PictureOrigin == PictureOriginType.Graph)
+			if (Model.PictureOrigin == PictureOriginType.GraphicsLibrary)
 			{
 				var findGraphStatus = GetGraphStatusInfo();
 				return new Size(findGraphStatus.GraphInfo.Width, findGraphStatus.GraphInfo.Height);

@@ -439,16 +439,16 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 {
                     case AddressingModeType.Bit:
                         break;
-                    case AddressingModeType.SbyteOrByte:
+                    case AddressingModeType.Byte:
                         channelCount = 1;
                         break;
-                    case AddressingModeType.WordOrUWord:
+                    case AddressingModeType.Word:
                         channelCount = 2;
                         break;
-                    case AddressingModeType.DWordOrUDWord:
+                    case AddressingModeType.DWord:
                         channelCount = 4;
                         break;
-                    case AddressingModeType.CustomMode:
+                    case AddressingModeType.QWord:
                         channelCount = 8;
                         break;
                 }

@@ -373,7 +373,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
             {
                 //这里添加属性值初始化代码。
                 SamplesCount = 10;
-                Direction = DataBlockDirectionType.Top;
+                Direction = DataBlockDirectionType.UpToDown;
                 IsDelimitScreen = true;
                 IsScrollBar = true;
                 ScrollBarWidth = 20;

@@ -530,7 +530,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
 
                 // The default range mode is Variable, so the constant Minimum/Maximum rules are
                 // dormant on a new object. Switching to Constant activates them.
-                MinMaxType = DataBlockScaleMinMaxType.Variable;
+                MinMaxType = DataBlockScaleMinMaxType.UseExist;
                 ChannelId = 1;
                 Minimum = NumberInfo.CreateAsChild();
                 Maximum = NumberInfo.CreateAsChild();
@@ -642,7 +642,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
                      DataBlockScaleInfo target = t.Target as DataBlockScaleInfo;
                      // This guard matches IsPropertyEffective. The bounds are checked only when
                      // they are actually used for the Y axis.
-                     if (target.IsYAxisScale && target.MinMaxType == DataBlockScaleMinMaxType.Constant)
+                     if (target.IsYAxisScale && target.MinMaxType == DataBlockScaleMinMaxType.CustomSet)
                      {
                          // 常数最小值小于常数最大值。限变量最大不可相等。
                          if (target.Minimum.Type == NumberType.Constant &&
@@ -684,7 +684,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
                      // MaximumProperty as well. The conditions must stay identical to the Minimum
                      // rule, or the two fields would disagree about validity.
                      DataBlockScaleInfo target = t.Target as DataBlockScaleInfo;
-                     if (target.IsYAxisScale && target.MinMaxType == DataBlockScaleMinMaxType.Constant)
+                     if (target.IsYAxisScale && target.MinMaxType == DataBlockScaleMinMaxType.CustomSet)
                      {
                          // 常数最小值小于常数最大值。限变量最大不可相等。
                          if (target.Minimum.Type == NumberType.Constant &&
@@ -742,11 +742,11 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 // The bounds matter only for a Y axis scale in Constant mode. In Variable mode the
                 // range comes from elsewhere, and the rules skip these properties under the same
                 // condition.
-                return IsYAxisScale && (MinMaxType == DataBlockScaleMinMaxType.Constant);
+                return IsYAxisScale && (MinMaxType == DataBlockScaleMinMaxType.CustomSet);
             }
             if (MaximumProperty == property)
             {
-                return IsYAxisScale && (MinMaxType == DataBlockScaleMinMaxType.Constant);
+                return IsYAxisScale && (MinMaxType == DataBlockScaleMinMaxType.CustomSet);
             }
             if (property == XFontInfoProperty)
             {

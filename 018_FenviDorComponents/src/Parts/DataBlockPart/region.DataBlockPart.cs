@@ -334,12 +334,12 @@ namespace FenviDor.Components.Parts.DataBlockPart
 		/// </summary>
 		void SetMinWidthHeight()
 		{
-			if (DataBlockNormalInfo.Direction == DataBlockDirectionType.Horizontally)
+			if (DataBlockNormalInfo.Direction == DataBlockDirectionType.LeftToRight || DataBlockNormalInfo.Direction == DataBlockDirectionType.RightToLeft)
 			{
 				this.Position.MinWidth = 1;
 				this.Position.MinHeight = DataBlockNormalInfo.ScrollBarWidth;
 			}
-			else if (DataBlockNormalInfo.Direction == DataBlockDirectionType.Vertically)
+			else if (DataBlockNormalInfo.Direction == DataBlockDirectionType.UpToDown || DataBlockNormalInfo.Direction == DataBlockDirectionType.DownToUp)
 			{
 				this.Position.MinWidth = DataBlockNormalInfo.ScrollBarWidth;
 				this.Position.MinHeight = 1;

@@ -274,7 +274,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 //记录的先后顺序等
                 SortOrder = SortOrder.Descending;
                 //默认时间格式设置
-                TimeFormat = TimeFormat.AMOr24;
+                TimeFormat = TimeFormat.Hour_Min_Second;
                 //上下行距默认5像素
                 RowSpace = 5;
                 //左右列距默认为5像素
@@ -343,7 +343,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
             // the version 2 step.
             if (operateLogNormalInfoDto.Version < 1) {
                 operateLogNormalInfoDto.UseBrowserReg = false;
-                operateLogNormalInfoDto.BrowserAddress = new AddressInfoDto { AddressType = AddressTypeDto.Cache };
+                operateLogNormalInfoDto.BrowserAddress = new AddressInfoDto { AddressType = AddressTypeDto.Bit };
             }
 
             // Version 2 moved scroll bar, sliding screen and page register into a single

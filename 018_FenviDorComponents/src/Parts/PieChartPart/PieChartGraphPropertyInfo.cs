@@ -184,13 +184,13 @@ namespace FenviDor.Components.Parts.PieChartPart {
                 Language = 1;
                 PointX = 308;
                 PointY = 206;
-                ChannelTextUsingType = TextUsingType.Template;
+                ChannelTextUsingType = TextUsingType.LocalizedLanguageList;
                 // The font must be created before its size and alignment are set, because those
                 // settings are applied to the new child object.
                 ChannelFontInfo = FontInfo.CreateAsChild();
                 ChannelFontInfo.FontSize = 10;
                 ChannelFontInfo.Alignment = FontAlignment.Left;
-                TitleTextUsingType = TextUsingType.Template;
+                TitleTextUsingType = TextUsingType.LocalizedLanguageList;
                 TitleFontInfo = FontInfo.CreateAsChild();
                 TitleFontInfo.FontSize = 18;
                 TitleFontInfo.Alignment = FontAlignment.Left;

@@ -341,17 +341,17 @@ namespace FenviDor.Components.Parts.PopupWindowPart
                 // A newly created trigger starts as a local-memory bit address. Only its type is
                 // preset, so the empty abbreviation still fails the DefinedWindow rule until an
                 // address is chosen.
-                TriggerBit.AddressType = AddressType.LocalMem;
+                TriggerBit.AddressType = AddressType.Bit;
 
                 VariableWindowID = AddressInfo.CreateAsChild();
 
                 PositionAddress = AddressInfo.CreateAsChild();
-                PositionAddress.AddressType = AddressType.ContinuousLocalRegister;
+                PositionAddress.AddressType = AddressType.Word;
                 // Position reserves two consecutive local registers. Size below does the same.
                 PositionAddress.RegCount = 2;
 
                 SizeAddress = AddressInfo.CreateAsChild();
-                SizeAddress.AddressType = AddressType.ContinuousLocalRegister;
+                SizeAddress.AddressType = AddressType.Word;
                 SizeAddress.RegCount = 2;
 
                 Title = TitleSettingInfo.CreateAsChild();
@@ -392,7 +392,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
                         // there is no ProjectContext to look the window up in.
                         if (!info.IsReferenced) return;
 
-                        if (info.WindowType == PopupWindowType.DefinedWindow &&
+                        if (info.WindowType == PopupWindowType.BitTrigger &&
                             !info.IsUseVariableWindowID)
                         {
                             // An empty number counts the same as a number the project's window
@@ -419,7 +419,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
                     // These rules cast without a null check. They assume the target is always this
                     // type and that the address child has been created.
                     var info = t.Target as PopupWindowCommonInfo;
-                    if (info.WindowType == PopupWindowType.VariableWindow &&
+                    if (info.WindowType == PopupWindowType.WordSetting &&
                         String.IsNullOrEmpty(info.PopupWindowID.Abbreviation))
                     {
                         t.AddErrorResult(AddressIsNotEmpty);
@@ -429,7 +429,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
             BusinessRules.AddRule(new Lambda(TriggerBitProperty, t =>
             {
                 var info = t.Target as PopupWindowCommonInfo;
-                if (info.WindowType == PopupWindowType.DefinedWindow &&
+                if (info.WindowType == PopupWindowType.BitTrigger &&
                     String.IsNullOrEmpty(info.TriggerBit.Abbreviation))
                 {
                     t.AddErrorResult(AddressIsNotEmpty);
@@ -441,7 +441,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
                     var info = t.Target as PopupWindowCommonInfo;
                     // The variable window address is required only when a DefinedWindow is
                     // switched to a variable window ID.
-                    if (info.WindowType != PopupWindowType.DefinedWindow ||
+                    if (info.WindowType != PopupWindowType.BitTrigger ||
                         !info.IsUseVariableWindowID) return;
 
 
@@ -590,13 +590,13 @@ namespace FenviDor.Components.Parts.PopupWindowPart
             // For example, PopupWindowID matters only for VariableWindow, and the window number
             // only for DefinedWindow without a variable ID. Keep these in step with the rules and
             // with InitializeReferenceRelations.
-            if (property == PopupWindowIDProperty) return WindowType == PopupWindowType.VariableWindow;
-            if (property == TriggerBitProperty) return WindowType == PopupWindowType.DefinedWindow;
-            if (property == VariableWindowIDProperty) return WindowType == PopupWindowType.DefinedWindow && IsUseVariableWindowID;
+            if (property == PopupWindowIDProperty) return WindowType == PopupWindowType.WordSetting;
+            if (property == TriggerBitProperty) return WindowType == PopupWindowType.BitTrigger;
+            if (property == VariableWindowIDProperty) return WindowType == PopupWindowType.BitTrigger && IsUseVariableWindowID;
             if (property == PositionAddressProperty) return IsCanChangePosition;
             if (property == SizeAddressProperty) return IsCanChangeSize;
             if (property == TitleProperty) return IsWithWindowControlBar && IsShowTitle;
-            if (property == PopupWindowNumberProperty) return WindowType == PopupWindowType.DefinedWindow && !IsUseVariableWindowID;
+            if (property == PopupWindowNumberProperty) return WindowType == PopupWindowType.BitTrigger && !IsUseVariableWindowID;
             return base.IsPropertyEffective(property);
         }
 

@@ -215,11 +215,11 @@ namespace FenviDor.Components.Parts.TouchSourcePart
             // In WordBit mode only the second parameter must be filled in.
             if (property == WordParam2Property)
             {
-                return TouchSimulationMode == TouchSimulationModes.Word || TouchSimulationMode == TouchSimulationModes.WordBit;
+                return TouchSimulationMode == TouchSimulationModes.SingleTouch || TouchSimulationMode == TouchSimulationModes.Swipe;
             }
             if (property == WordParam1Property)
             {
-                return TouchSimulationMode == TouchSimulationModes.Word;
+                return TouchSimulationMode == TouchSimulationModes.SingleTouch;
             }
             if (property == TriggerConditionsProperty)
             {

@@ -65,25 +65,25 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
             // Titles are keyed by 1 and resolved through the resource parser at creation time, so
             // the text is fixed in the current UI language when the default list is built.
             item.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String1}"));
-            item.UserRightsType = UserRightsTypes.CommandLogs;
+            item.UserRightsType = UserRightsTypes.RightsNo;
             item.DefaultIndex = 0;
             Add(item);
 
             item = UserRightsItem.CreateAsChild();
             item.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String2}"));
-            item.UserRightsType = UserRightsTypes.UserRightsBrowser;
+            item.UserRightsType = UserRightsTypes.UserName;
             item.DefaultIndex = 1;
             Add(item);
 
             item = UserRightsItem.CreateAsChild();
             item.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String3}"));
-            item.UserRightsType = UserRightsTypes.OnlineUserView;
+            item.UserRightsType = UserRightsTypes.Permissions;
             item.DefaultIndex = 2;
             Add(item);
 
             item = UserRightsItem.CreateAsChild();
             item.TitleDescribeCollection.Add(1, StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String4}"));
-            item.UserRightsType = UserRightsTypes.LogOff;
+            item.UserRightsType = UserRightsTypes.Logout;
             item.DefaultIndex = 3;
             Add(item);
         }

@@ -31,7 +31,7 @@ namespace FenviDor.Components.Parts.WebCameraPart
         // Define the properties.
         //WebCameraNormalInfo
         public static readonly PropertyInfo<WebCameraNormalInfo> WebCameraNormalInfoProperty =
-            RegisterProperty<WebCameraNormalInfo>(new Expression<Func<WebCameraInfo, object>>(c => c.WebCameraNormalInfo), RelationshipTypes.Child);
+            RegisterProperty<WebCameraNormalInfo>(c => c.WebCameraNormalInfo, RelationshipTypes.Child);
         [NotNull]
         public WebCameraNormalInfo WebCameraNormalInfo
         {
@@ -41,7 +41,7 @@ namespace FenviDor.Components.Parts.WebCameraPart
 
         //属性：位置
         public static readonly PropertyInfo<GraphicsPosition> PositionProperty =
-            RegisterProperty<GraphicsPosition>(new Expression<Func<WebCameraInfo, object>>(c => c.Position), RelationshipTypes.Child);
+            RegisterProperty<GraphicsPosition>(c => c.Position, RelationshipTypes.Child);
         public GraphicsPosition GraphicsPosition
         {
             get { return GetProperty(PositionProperty); }

@@ -23,7 +23,7 @@ namespace FenviDor.Components.Parts.XYChartPart
 
         // 背景颜色
         public static readonly PropertyInfo<bool> IsBackgroundColorProperty =
-            RegisterProperty<bool>(new Expression<Func<XYChartScaleInfo, object>>(c => c.IsBackgroundColor));
+            RegisterProperty<bool>(c => c.IsBackgroundColor);
 
         public bool IsBackgroundColor
         {
@@ -32,7 +32,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         }
 
         public static readonly PropertyInfo<string> BackgroundColorProperty =
-            RegisterProperty<string>(new Expression<Func<XYChartScaleInfo, object>>(c => c.BackgroundColor));
+            RegisterProperty<string>(c => c.BackgroundColor);
 
         public string BackgroundColor
         {
@@ -42,7 +42,7 @@ namespace FenviDor.Components.Parts.XYChartPart
 
         // 刻度区域颜色
         public static readonly PropertyInfo<bool> IsScaleAeraColorProperty =
-            RegisterProperty<bool>(new Expression<Func<XYChartScaleInfo, object>>(c => c.IsScaleAeraColor));
+            RegisterProperty<bool>(c => c.IsScaleAeraColor);
 
         public bool IsScaleAeraColor
         {
@@ -51,7 +51,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         }
 
         public static readonly PropertyInfo<string> ScaleAeraColorProperty =
-            RegisterProperty<string>(new Expression<Func<XYChartScaleInfo, object>>(c => c.ScaleAeraColor));
+            RegisterProperty<string>(c => c.ScaleAeraColor);
 
         public string ScaleAeraColor
         {
@@ -63,7 +63,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         /// 是否横坐标使用刻度设置
         /// </summary>
         public static readonly PropertyInfo<bool> UseXAxisScaleProperty =
-            RegisterProperty<bool>(new Expression<Func<XYChartScaleInfo, object>>(c => c.UseXAxisScale));
+            RegisterProperty<bool>(c => c.UseXAxisScale);
 
         public bool UseXAxisScale
         {
@@ -75,7 +75,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         /// 横坐标数据设置
         /// </summary>
         public static readonly PropertyInfo<ScaleSettingInfo> XAxisSettingProperty =
-            RegisterProperty<ScaleSettingInfo>(new Expression<Func<XYChartScaleInfo, object>>(c => c.XAxisSetting),
+            RegisterProperty<ScaleSettingInfo>(c => c.XAxisSetting,
                 RelationshipTypes.Child);
 
         public ScaleSettingInfo XAxisSetting
@@ -88,7 +88,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         /// 是否纵坐标使用刻度设置
         /// </summary>
         public static readonly PropertyInfo<bool> UseYAxisScaleProperty =
-            RegisterProperty<bool>(new Expression<Func<XYChartScaleInfo, object>>(c => c.UseYAxisScale));
+            RegisterProperty<bool>(c => c.UseYAxisScale);
 
         public bool UseYAxisScale
         {
@@ -100,7 +100,7 @@ namespace FenviDor.Components.Parts.XYChartPart
         /// 纵坐标数据设置
         /// </summary>
         public static readonly PropertyInfo<ScaleSettingInfo> YAxisSettingProperty =
-            RegisterProperty<ScaleSettingInfo>(new Expression<Func<XYChartScaleInfo, object>>(c => c.YAxisSetting),
+            RegisterProperty<ScaleSettingInfo>(c => c.YAxisSetting,
                                                RelationshipTypes.Child);
 
         public ScaleSettingInfo YAxisSetting

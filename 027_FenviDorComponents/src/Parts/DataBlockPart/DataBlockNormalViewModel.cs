@@ -60,7 +60,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
         {
             get
             {
-                if (Model.Direction == DataBlockDirectionType.Down || Model.Direction == DataBlockDirectionType.Up)
+                if (Model.Direction == DataBlockDirectionType.UpToDown || Model.Direction == DataBlockDirectionType.DownToUp)
                     return AppService.Invoke<int>("HMI.GetHMIWindowHeight") - 1;
 
                 return AppService.Invoke<int>("HMI.GetHMIWindowWidth") - 1;

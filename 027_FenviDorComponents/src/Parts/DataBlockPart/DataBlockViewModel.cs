@@ -98,7 +98,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
         {
             //调整整方向刻度尺,经测试的WPF的Y轴正方向和DGS的Y轴正方相反故在此处进行调整见DataBlockScaleView.xaml
             //经测试的WPF的Y轴正方向和DGS的Y轴正方相反故在此处进行调整见DataBlockScaleView.xaml
-            if (Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.Up || Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.Down)
+            if (Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.DownToUp || Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.UpToDown)
             {
                 // For vertical directions, X follows width and the display's X. For horizontal
                 // directions, the axes are swapped. Half the component size in pixels is the upper
@@ -109,7 +109,7 @@ namespace FenviDor.Components.Parts.DataBlockPart
                 ScaleVM.YAxisMainMaxLength = AppService.Invoke<int>("GetCurrentDisplayY");
             }
             //调整布置方向刻度尺
-            if (Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.Left || Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.Right)
+            if (Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.RightToLeft || Model.DataBlockNormalInfo.Direction == DataBlockDirectionType.LeftToRight)
             {
                 ScaleVM.YAxisMainMaxBisection = Convert.ToInt32(Model.DisplaySettings.Position.Width / 2);
                 ScaleVM.XAxisMainMaxBisection = Convert.ToInt32(Model.DisplaySettings.Position.Height / 2);

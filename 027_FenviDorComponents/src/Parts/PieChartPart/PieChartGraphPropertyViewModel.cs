@@ -167,7 +167,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         /// library and is not stored per channel.
         /// </summary>
         public void ChannelTextChanged() {
-            if (Model.ChannelTextUsingType == TextUsingType.Custom) {
+            if (Model.ChannelTextUsingType == TextUsingType.LocalizedLanguageList) {
                 // Updates the existing language entry in place, or adds one when AdjustTagList has
                 // not created it yet.
                 if (SelectedStateInfo.ChannelText.ContainsKey(Model.Language)) {
@@ -214,7 +214,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         }
 
         public void TitleTextChanged() {
-            if (Model.TitleTextUsingType == TextUsingType.Custom) {
+            if (Model.TitleTextUsingType == TextUsingType.LocalizedLanguageList) {
                 if (Model.TitleText.ContainsKey(Model.Language)) {
                     Model.TitleText.GetItemByKey(Model.Language).Value = CurrentTitle;
                     return;
@@ -261,7 +261,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
         private void RefreshText(bool refreshChannel, bool refreshTitle) {
             if (SelectedStateInfo != null) {
                 if (refreshChannel) {
-                    if (Model.ChannelTextUsingType == TextUsingType.Custom) {
+                    if (Model.ChannelTextUsingType == TextUsingType.LocalizedLanguageList) {
                         CurrentChannel = SelectedStateInfo.ChannelText.GetItemByKey(Model.Language).Value;
                     } else if (Model.ChannelTextUsingType == TextUsingType.TextLib) {
                         // An empty library id leaves the current text as it was rather than
@@ -282,7 +282,7 @@ namespace FenviDor.Components.Parts.PieChartPart {
                 }
 
                 if (refreshTitle) {
-                    if (Model.TitleTextUsingType == TextUsingType.Custom) {
+                    if (Model.TitleTextUsingType == TextUsingType.LocalizedLanguageList) {
                         CurrentTitle = Model.TitleText.GetItemByKey(Model.Language).Value;
                     } else if (Model.TitleTextUsingType == TextUsingType.TextLib) {
                         if (!Guid.Empty.Equals(Model.TitleTextLibId)) {

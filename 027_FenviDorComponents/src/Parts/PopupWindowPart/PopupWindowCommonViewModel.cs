@@ -22,6 +22,8 @@ using FenviDor.View;
 using ICSharpCode.Core;
 using System.Threading.Tasks;
 using System.Threading;
+using StringParser = ICSharpCode.Core.StringParser;
+using WindowManager = FenviDor.Services.Fs.WindowManager;
 
 namespace FenviDor.Components.Parts.PopupWindowPart
 {
@@ -256,7 +258,7 @@ namespace FenviDor.Components.Parts.PopupWindowPart
         // first status of a text-library item, and is empty when no match exists.
         LanguageInfo selectedLanguageInfo = AppService.Invoke<LanguageInfo>(
           "GetCurrentLanguageInfo");
-        if (Model.Title.Type == TitleSettingType.Content)
+        if (Model.Title.Type == TitleSettingType.Label)
         {
           TitleSettingContentInfo content = Model.Title.TitleSettingContentInfos.FirstOrDefault(
             o => o.LanguageSN == selectedLanguageInfo.SN);
