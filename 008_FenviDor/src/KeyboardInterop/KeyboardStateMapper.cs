@@ -6,6 +6,7 @@ using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;
 using WindowLookups;
+using NumericCharPart = FenviDor.Hmi.Components.Parts.NumericCharPart;
 
 namespace KeyboardInterop
 {
@@ -20,9 +21,9 @@ namespace KeyboardInterop
             KeyboardConfigData keyboardConfig = (KeyboardConfigData)config;
             KeyBdCtr f = new KeyBdCtr();
             ApplyKeyConfiguration(config, f);
-            // Only an overlapping keyboard needs a window id and position, so every other setting
+            // Only a pop-up keyboard needs a window id and position, so every other setting
             // returns with just the flags.
-            if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.UseOverlappingKeyboard)
+            if (keyboardConfig.UsePopKeyBoard != NumericCharPart.SettingPopKey.Yes)
             {
                 return f;
             }
@@ -36,9 +37,9 @@ namespace KeyboardInterop
             catch
             {
             }
-            // Only the Fixed placement carries explicit coordinates. Centred and following
+            // Only the Assigned placement carries explicit coordinates. Auto and General
             // keyboards leave _pos unset.
-            if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Fixed)
+            if (keyboardConfig.KeyBoardSetting.KeyBoardPosition != NumericCharPart.SettingKeyPosition.Assigned)
             {
                 return f;
             }
@@ -55,10 +56,10 @@ namespace KeyboardInterop
             NumericCharPart.SettingPopKey popKey = keyboardConfig.UsePopKeyBoard;
             switch (popKey)
             {
-                case NumericCharPart.SettingPopKey.None:
+                case NumericCharPart.SettingPopKey.No:
                     // With no pop-up keyboard, no placement or direction bits are set either.
                     return;
-                case NumericCharPart.SettingPopKey.UseOverlappingKeyboard:
+                case NumericCharPart.SettingPopKey.Yes:
                     ctr._flag = ctr._flag | 1u;
                     break;
                 default:
@@ -68,14 +69,14 @@ namespace KeyboardInterop
             NumericCharPart.SettingKeyPosition position = keyboardConfig.KeyBoardSetting.KeyBoardPosition;
             switch (position)
             {
-                // Between and Fixed return here, so the pop direction is read only for Follow.
-                case NumericCharPart.SettingKeyPosition.Between:
+                // Auto and Assigned return here, so the pop direction is read only for General.
+                case NumericCharPart.SettingKeyPosition.Auto:
                     ctr._flag = ctr._flag | 4u;
                     return;
-                case NumericCharPart.SettingKeyPosition.Fixed:
+                case NumericCharPart.SettingKeyPosition.Assigned:
                     ctr._flag = ctr._flag | 2u;
                     return;
-                case NumericCharPart.SettingKeyPosition.Follow:
+                case NumericCharPart.SettingKeyPosition.General:
                     break;
                 default:
                     throw new InvalidEnumArgumentException(position.ToString());
@@ -83,34 +84,34 @@ namespace KeyboardInterop
 
             NumericCharPart.KeyPopPosition popPosition = keyboardConfig.KeyBoardSetting.KeyPopPosition;
             // Direction bits combine: 0x100 left, 0x200 right, 0x1000 up, 0x2000 down. For
-            // example, an overlapping keyboard that follows the input down-left gets 0x1 | 0x100 |
+            // example, a pop-up keyboard that follows the input down-left gets 0x1 | 0x100 |
             // 0x2000 = 0x2101. Center adds no direction bits.
             switch (popPosition)
             {
-                case NumericCharPart.KeyPopPosition.Center:
+                case NumericCharPart.KeyPopPosition.Center_Center:
                     break;
-                case NumericCharPart.KeyPopPosition.Up:
+                case NumericCharPart.KeyPopPosition.Center_Up:
                     ctr._flag = ctr._flag | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Down:
+                case NumericCharPart.KeyPopPosition.Center_Down:
                     ctr._flag = ctr._flag | 0x2000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Left:
+                case NumericCharPart.KeyPopPosition.Left_Center:
                     ctr._flag = ctr._flag | 0x100u;
                     break;
-                case NumericCharPart.KeyPopPosition.UpLeft:
+                case NumericCharPart.KeyPopPosition.Left_Up:
                     ctr._flag = ctr._flag | 0x100u | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.DownLeft:
+                case NumericCharPart.KeyPopPosition.Left_Down:
                     ctr._flag = ctr._flag | 0x100u | 0x2000u;
                     break;
-                case NumericCharPart.KeyPopPosition.Right:
+                case NumericCharPart.KeyPopPosition.Right_Center:
                     ctr._flag = ctr._flag | 0x200u;
                     break;
-                case NumericCharPart.KeyPopPosition.UpRight:
+                case NumericCharPart.KeyPopPosition.Right_Up:
                     ctr._flag = ctr._flag | 0x200u | 0x1000u;
                     break;
-                case NumericCharPart.KeyPopPosition.DownRight:
+                case NumericCharPart.KeyPopPosition.Right_Down:
                     ctr._flag = ctr._flag | 0x200u | 0x2000u;
                     break;
                 default:
