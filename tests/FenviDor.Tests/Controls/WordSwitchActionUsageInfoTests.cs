@@ -1,0 +1,68 @@
+using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using FenviDor.Components.Parts.SwitchNew;
+using FenviDor.Components.Parts.SwitchPart;
+using FenviDor.Hmi;
+using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction;
+using FenviDor.Hmi.Components.Parts.SwitchPart;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions;
+using FenviDor.Hmi.Project;
+using Torvoto.Infrastructure;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Controls
+{
+    /// <summary>
+    /// A word switch action's function (017's WordSwitchActionUsageInfo) as its page loads the record 045's
+    /// WordSwitchActionUsageData keeps: the function decides which operation editor the page shows.
+    /// </summary>
+    [Collection("IDE host")]
+    public class WordSwitchActionUsageInfoTests
+    {
+        [Fact]
+        public void AStoredIncreaseLoadsTheManualStepEditorWithItsUpperLimitOnly()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var data = new WordSwitchActionUsageData(new WordSwitchActionUsageDto
+            {
+                FuncType = SwitchWordFuncTypeDto.Increase,
+                ManualCaculate = ManualCaculateOperationDto.Default(SwitchWordFuncTypeDto.Increase),
+            });
+
+            var usage = container.Resolve<IDependencyResolver>().Resolve<WordSwitchActionUsageInfo>()
+                .Load(data, DataType.Int16, Fake.Of<IDeviceService>(), Fake.Of<IAddressLabelService>());
+
+            Assert.Equal(SwitchWordFuncType.Increase, usage.FuncType);
+            Assert.NotNull(usage.ManualCaculate);
+            Assert.Null(usage.AutoCaculate);
+            Assert.Null(usage.ConstSet);
+            Assert.NotNull(usage.ManualCaculate.UpperLimit);
+            Assert.Null(usage.ManualCaculate.LowerLimit);
+        }
+
+        /// <summary>An interface whose members all give default values (no project is open).</summary>
+        private class Fake : RealProxy
+        {
+            private Fake(Type type) : base(type) { }
+
+            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
