@@ -22,7 +22,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.Converters
             // Unboxing casts that throw if a binding supplies another type.
             var dataType = (DataType)values[0];
             var operationAttrib = (OperationAttrib) values[1];
-            return dataType != DataType.Boolean && dataType != DataType.Double && operationAttrib != OperationAttrib.ReadOnly; 
+            return dataType != DataType.Bool && dataType != DataType.Double && operationAttrib != OperationAttrib.ReadOnly; 
 
         }
 

@@ -165,8 +165,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             ReadAddressView.Model.IsFormulaIsVisibilit = true;
             // Address length follows the numeric modes, but a password field is excluded for the
             // read address only; the write address below is not given this exception.
-            ReadAddressView.Model.UpdateAddressLength((Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT
-                || Model.OperationAttrib == OperationAttrib.NUMERIC_DISPLAY) && !Model.IsPassWord);
+            ReadAddressView.Model.UpdateAddressLength((Model.OperationAttrib == OperationAttrib.NumericInput
+                || Model.OperationAttrib == OperationAttrib.NumericDisplay) && !Model.IsPassWord);
             if (ReadAddressView.Model.Raw != null)
             {
                 ReadAddressView.Model.Raw.IsFilterReadOnly = Model.IsFilterReadOnly;
@@ -180,8 +180,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             {
                 WriteAddressView.Model = Model.WriteAddress;
                 WriteAddressView.Model.IsFormulaIsVisibilit = true;
-                WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT
-                || Model.OperationAttrib == OperationAttrib.NUMERIC_DISPLAY);
+                WriteAddressView.Model.UpdateAddressLength(Model.OperationAttrib == OperationAttrib.NumericInput
+                || Model.OperationAttrib == OperationAttrib.NumericDisplay);
                 if (WriteAddressView.Model.Raw != null)
                 {
                     WriteAddressView.Model.Raw.UseWordRegisterAsBit = false;
@@ -251,9 +251,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             {
                 if (e.PropertyChangedArgs.PropertyName == "IsFormula" || e.PropertyChangedArgs.PropertyName == "RecipeAddress" || e.PropertyChangedArgs.PropertyName == "RecipePath")
                 {
-                    if (Model.ReadAddress.DataType.Value == DataType.VARIABLE_STATIC_STRING || Model.ReadAddress.DataType.Value == DataType.VARIABLE_STRING)
+                    if (Model.ReadAddress.DataType.Value == DataType.String || Model.ReadAddress.DataType.Value == DataType.ASCII)
                     {
-                        Model.DataType = DataType.VARIABLE_STATIC;
+                        Model.DataType = DataType.Int16;
                     }
                     else
                     {
@@ -264,7 +264,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             // The filter starts unlocked and is locked again only for input modes on a device the
             // tag manager reports as IsSuperConVariableTag.
             Model.IsFilterReadOnly = false;
-            if (Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT || Model.OperationAttrib == OperationAttrib.CHAR_INPUT)
+            if (Model.OperationAttrib == OperationAttrib.NumericInput || Model.OperationAttrib == OperationAttrib.CharInput)
             {
                 if (Model.ReadAddress != null && Model.ReadAddress.Raw != null)
                 {
@@ -305,7 +305,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             if (e.PropertyName == "OperationAttrib")
             {
                 Model.IsFilterReadOnly = false;
-                if (Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT || Model.OperationAttrib == OperationAttrib.CHAR_INPUT)
+                if (Model.OperationAttrib == OperationAttrib.NumericInput || Model.OperationAttrib == OperationAttrib.CharInput)
                 {
                     if (Model.ReadAddress != null && Model.ReadAddress.Raw != null)
                     {
@@ -324,7 +324,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 }
                 // Switching into a numeric mode with password on brings back the password data
                 // type, which may have been replaced meanwhile.
-                if (Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT || Model.OperationAttrib == OperationAttrib.NUMERIC_DISPLAY)
+                if (Model.OperationAttrib == OperationAttrib.NumericInput || Model.OperationAttrib == OperationAttrib.NumericDisplay)
                 {
                     if (Model.ReadAddress != null)
                     {
@@ -356,9 +356,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 || e.PropertyChangedArgs.PropertyName == "RecipeAddress"
                 || e.PropertyChangedArgs.PropertyName == "RecipePath"))
                 {
-                    if (Model.ReadAddress.DataType.Value == DataType.VARIABLE_STATIC_STRING || Model.ReadAddress.DataType.Value == DataType.VARIABLE_STRING)
+                    if (Model.ReadAddress.DataType.Value == DataType.String || Model.ReadAddress.DataType.Value == DataType.ASCII)
                     {
-                        Model.DataType = DataType.VARIABLE_STATIC;
+                        Model.DataType = DataType.Int16;
                     }
                     else
                     {
@@ -373,11 +373,11 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             get
             {
                 //以下类型不可选择数值运算
-                var result = (Model.DataType == DataType.VARIABLE_STRING_ICON
-                    || Model.DataType == DataType.VARIABLE_HEX_ICON
-                    || Model.DataType == DataType.VARIABLE_STATIC_HEX
-                    || Model.DataType == DataType.VARIABLE_HEX)
-                    && Model.OperationAttrib == OperationAttrib.NUMERIC_INPUT;
+                var result = (Model.DataType == DataType.Binary16
+                    || Model.DataType == DataType.Binary32
+                    || Model.DataType == DataType.Hex16
+                    || Model.DataType == DataType.Hex32)
+                    && Model.OperationAttrib == OperationAttrib.NumericInput;
                 if (result)
                 {
                     Model.NumericOperator.UseNumericalOperator = false;
@@ -440,7 +440,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
         public void Handle(NumericCharCharSettingChangedMessage message)
         {
             //发生改变时，判断地址偏移量字符
-            if (Model.OperationAttrib == OperationAttrib.CHAR_DISPLAY || Model.OperationAttrib == OperationAttrib.CHAR_INPUT)
+            if (Model.OperationAttrib == OperationAttrib.CharDisplay || Model.OperationAttrib == OperationAttrib.CharInput)
             {
                 // Character settings change how many words the address takes, which matters only
                 // in character modes.
@@ -508,10 +508,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
         {
             if (CanCaculateInputMinValue())
             {
-                if (Model.DataType == DataType.VARIABLE_STRING_ICON
-                    || Model.DataType == DataType.VARIABLE_HEX_ICON
-                    || Model.DataType == DataType.VARIABLE_STATIC_HEX
-                    || Model.DataType == DataType.VARIABLE_HEX)
+                if (Model.DataType == DataType.Binary16
+                    || Model.DataType == DataType.Binary32
+                    || Model.DataType == DataType.Hex16
+                    || Model.DataType == DataType.Hex32)
                 {
                     // In hex and icon types only the minimum limit itself affects the shown
                     // minimum; scaling changes are ignored and the value is shown as unsigned hex,
@@ -553,7 +553,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             var minLimitValue = Model.NumericLimit.MinLimit.Constant;
             if (Model.NumericOperator.UseNumericalOperator)
             {
-                if (Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.Ratio)
+                if (Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation)
                 {
                     // Ratio conversion shows its own configured minimum, not the device limit, so
                     // the limit constant is unused here.
@@ -591,7 +591,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             if (Model.NumericLimit.MinLimit.VariableType == VariableType.Constant)
             {
                 if (Model.NumericOperator.UseNumericalOperator &&
-                    Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.Ratio &&
+                    Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation &&
                     Model.NumericOperator.NumericOperator?.RatioConversion?.MinValue?.VariableType == VariableType.Variable)
                 {
                     NumericLimitView.InputMinValue = "N/A";
@@ -621,10 +621,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
         {
             if (CanCaculateInputMaxValue())
             {
-                if (Model.DataType == DataType.VARIABLE_STRING_ICON
-                || Model.DataType == DataType.VARIABLE_HEX_ICON
-                || Model.DataType == DataType.VARIABLE_STATIC_HEX
-                || Model.DataType == DataType.VARIABLE_HEX)
+                if (Model.DataType == DataType.Binary16
+                || Model.DataType == DataType.Binary32
+                || Model.DataType == DataType.Hex16
+                || Model.DataType == DataType.Hex32)
                 {
                     if (e.ChildObject != Model.NumericLimit.MaxLimit)
                         return;
@@ -680,7 +680,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             var maxLimitValue = Model.NumericLimit.MaxLimit.Constant;
             if (Model.NumericOperator.UseNumericalOperator)
             {
-                if (Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.Ratio)
+                if (Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation)
                 {
                     decimal value = Convert.ToDecimal(Model.NumericOperator.NumericOperator.RatioConversion.MaxValue.Constant);
                     inputMaxValue = value.ToString($"F{Model.DecimalValue}");
@@ -710,7 +710,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             if (Model.NumericLimit.MaxLimit.VariableType == VariableType.Constant)
             {
                 if (Model.NumericOperator.UseNumericalOperator &&
-                    Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.Ratio &&
+                    Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation &&
                     Model.NumericOperator.NumericOperator?.RatioConversion?.MaxValue?.VariableType == VariableType.Variable)
                 {
                     NumericLimitView.InputMaxValue = "N/A";
@@ -748,7 +748,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
 
             // Float values already hold their fraction, so they are just rounded to DecimalValue
             // places instead of having a point inserted.
-            if (Model.DataType == DataType.VARIABLE_STATIC_SINGLE_FLOAT || Model.DataType == DataType.VARIABLE_SINGLE_FLOAT)
+            if (Model.DataType == DataType.Float || Model.DataType == DataType.Double)
             {
                 var value = Convert.ToDecimal(limitValue);
                 return value.ToString($"F{Model.DecimalValue}");
@@ -784,7 +784,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
             {
                 // The numeric section shows for numeric display, and for numeric input only
                 // without a password.
-                if (Model.OperationAttrib != OperationAttrib.NUMERIC_DISPLAY && (Model.OperationAttrib != OperationAttrib.NUMERIC_INPUT || UsePasseord)
+                if (Model.OperationAttrib != OperationAttrib.NumericDisplay && (Model.OperationAttrib != OperationAttrib.NumericInput || UsePasseord)
                     )
                 {
                     return Visibility.Collapsed;
@@ -800,13 +800,13 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NormalInfo
                 // Each mode has its own help topic; other values give null.
                 switch (Model.OperationAttrib)
                 {
-                    case OperationAttrib.NUMERIC_DISPLAY:
+                    case OperationAttrib.NumericDisplay:
                         return "NumericDisplay";
-                    case OperationAttrib.NUMERIC_INPUT:
+                    case OperationAttrib.NumericInput:
                         return "NumericInput";
-                    case OperationAttrib.CHAR_DISPLAY:
+                    case OperationAttrib.CharDisplay:
                         return "CharDisplay";
-                    case OperationAttrib.CHAR_INPUT:
+                    case OperationAttrib.CharInput:
                         return "CharInput";
                     default:
                         return null;

@@ -32,7 +32,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         {
             get
             {
-                return this.Model.GetValidationErrorMessages();
+                return ModelHelper.GetValidationErrorMessages(this.Model);
             }
         }
 
@@ -130,11 +130,11 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
                 // True when the type is bit or text and the element is write-only. In that case
                 // scaling is switched off on the model as a side effect of reading this property,
                 // and the property returns false so the operator panel is hidden.
-                var isNumericOperator = (this.Model.DataType == FenviDor.Hmi.DataType.Bit ||
-                                         this.Model.DataType == FenviDor.Hmi.DataType.BitField ||
-                                         this.Model.DataType == FenviDor.Hmi.DataType.String ||
-                                         this.Model.DataType == FenviDor.Hmi.DataType.ConstantString) &&
-                                        this.OperationAttrib == OperationAttrib.Write;
+                var isNumericOperator = (this.Model.DataType == FenviDor.Hmi.DataType.Binary16 ||
+                                         this.Model.DataType == FenviDor.Hmi.DataType.Binary32 ||
+                                         this.Model.DataType == FenviDor.Hmi.DataType.Hex16 ||
+                                         this.Model.DataType == FenviDor.Hmi.DataType.Hex32) &&
+                                        this.OperationAttrib == OperationAttrib.NumericInput;
 
                 if (isNumericOperator)
                 {
@@ -201,7 +201,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
                 // Bit and text types show only the raw limit in hexadecimal, with no scaling or
                 // decimal point. Convert.ToUInt32 throws on negative or fractional constants. For
                 // example a constant of 255 is shown as "FF".
-                if (this.Model.DataType == FenviDor.Hmi.DataType.Bit || this.Model.DataType == FenviDor.Hmi.DataType.BitField || this.Model.DataType == FenviDor.Hmi.DataType.String || this.Model.DataType == FenviDor.Hmi.DataType.ConstantString)
+                if (this.Model.DataType == FenviDor.Hmi.DataType.Binary16 || this.Model.DataType == FenviDor.Hmi.DataType.Binary32 || this.Model.DataType == FenviDor.Hmi.DataType.Hex16 || this.Model.DataType == FenviDor.Hmi.DataType.Hex32)
                 {
                     // For hex types only a change to MinLimit itself updates the minimum, so
                     // changes to scaling settings leave the shown value as it is.
@@ -246,7 +246,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             // of 2 and an offset of 5 gives "25.00" when DecimalValue is 2.
             if (this.Model.NumericOperator.UseNumericalOperator)
             {
-                if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioConversion)
+                if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation)
                 {
                     var newVal = Convert.ToDecimal(this.Model.NumericOperator.NumericOperator.RatioConversion.MinValue.Constant);
 
@@ -283,7 +283,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             {
                 if (this.Model.NumericOperator.UseNumericalOperator)
                 {
-                    if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioConversion && this.Model.NumericOperator.NumericOperator?.RatioConversion?.MinValue?.VariableType == VariableType.Variable
+                    if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation && this.Model.NumericOperator.NumericOperator?.RatioConversion?.MinValue?.VariableType == VariableType.Variable
                         )
                     {
                         NumericLimitView.InputMinValue = "N/A";
@@ -310,7 +310,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         {
             if (this.CanCaculateInputMaxValue())
             {
-                if (this.Model.DataType == FenviDor.Hmi.DataType.Bit || this.Model.DataType == FenviDor.Hmi.DataType.BitField || this.Model.DataType == FenviDor.Hmi.DataType.String || this.Model.DataType == FenviDor.Hmi.DataType.ConstantString)
+                if (this.Model.DataType == FenviDor.Hmi.DataType.Binary16 || this.Model.DataType == FenviDor.Hmi.DataType.Binary32 || this.Model.DataType == FenviDor.Hmi.DataType.Hex16 || this.Model.DataType == FenviDor.Hmi.DataType.Hex32)
                 {
                     if (!Equals(e.ChildObject, this.Model.NumericLimit.MaxLimit))
                     {
@@ -364,7 +364,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
 
             if (this.Model.NumericOperator.UseNumericalOperator)
             {
-                if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioConversion)
+                if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation)
                 {
                     var newVal = Convert.ToDecimal(this.Model.NumericOperator.NumericOperator.RatioConversion.MaxValue.Constant);
 
@@ -398,7 +398,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
             {
                 if (this.Model.NumericOperator.UseNumericalOperator)
                 {
-                    if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioConversion && this.Model.NumericOperator.NumericOperator?.RatioConversion?.MaxValue?.VariableType == VariableType.Variable)
+                    if (this.Model.NumericOperator.NumericOperator?.ComputationType == NumericalComputationType.RatioTransformation && this.Model.NumericOperator.NumericOperator?.RatioConversion?.MaxValue?.VariableType == VariableType.Variable)
                     {
                         NumericLimitView.InputMaxValue = "N/A";
                         return false;
@@ -477,7 +477,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet
         {
             get
             {
-                return (this.OperationAttrib == OperationAttrib.ReadWrite || this.OperationAttrib == OperationAttrib.Write) && !this.UsePasseord;
+                return (this.OperationAttrib == OperationAttrib.ReadWrite || this.OperationAttrib == OperationAttrib.NumericInput) && !this.UsePasseord;
             }
         }
 
