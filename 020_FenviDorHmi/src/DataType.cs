@@ -137,6 +137,17 @@ namespace FenviDor.Hmi
         // A word of reversed byte order that 017's query settings turn back into a plain word.
         ReverseLocalWord,
         // The type 008's trigger-condition builder gives a word condition's compare value ("stored edit value").
-        存储编辑值
+        存储编辑值,
+        // Read by 058's monitoring-register dialog (its digit limits); another version's names with no plain pairing.
+        BINARY_32,
+        SIGNED_32,
+        BINARY_32_INVERSE,
+        SIGNED_32_INVERSE,
+        BINARY_8,
+        SIGNED_8,
+        BINARY_16,
+        SIGNED_16,
+        UNSIGNED_16,
+        UNSIGNED_16_VALUE
     }
 }

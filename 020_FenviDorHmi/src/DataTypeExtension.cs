@@ -127,6 +127,16 @@ namespace FenviDor.Hmi
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 case DataType.存储编辑值: return DataTypeDto.存储编辑值;
+                case DataType.BINARY_32: return DataTypeDto.BINARY_32;
+                case DataType.SIGNED_32: return DataTypeDto.SIGNED_32;
+                case DataType.BINARY_32_INVERSE: return DataTypeDto.BINARY_32_INVERSE;
+                case DataType.SIGNED_32_INVERSE: return DataTypeDto.SIGNED_32_INVERSE;
+                case DataType.BINARY_8: return DataTypeDto.BINARY_8;
+                case DataType.SIGNED_8: return DataTypeDto.SIGNED_8;
+                case DataType.BINARY_16: return DataTypeDto.BINARY_16;
+                case DataType.SIGNED_16: return DataTypeDto.SIGNED_16;
+                case DataType.UNSIGNED_16: return DataTypeDto.UNSIGNED_16;
+                case DataType.UNSIGNED_16_VALUE: return DataTypeDto.UNSIGNED_16_VALUE;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -244,6 +254,16 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 case DataTypeDto.存储编辑值: return DataType.存储编辑值;
+                case DataTypeDto.BINARY_32: return DataType.BINARY_32;
+                case DataTypeDto.SIGNED_32: return DataType.SIGNED_32;
+                case DataTypeDto.BINARY_32_INVERSE: return DataType.BINARY_32_INVERSE;
+                case DataTypeDto.SIGNED_32_INVERSE: return DataType.SIGNED_32_INVERSE;
+                case DataTypeDto.BINARY_8: return DataType.BINARY_8;
+                case DataTypeDto.SIGNED_8: return DataType.SIGNED_8;
+                case DataTypeDto.BINARY_16: return DataType.BINARY_16;
+                case DataTypeDto.SIGNED_16: return DataType.SIGNED_16;
+                case DataTypeDto.UNSIGNED_16: return DataType.UNSIGNED_16;
+                case DataTypeDto.UNSIGNED_16_VALUE: return DataType.UNSIGNED_16_VALUE;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -89,7 +89,7 @@ namespace FenviDor.HMI.ImportExport {
                             _errorMessageList.Add(String.Format(StringParser.Parse("${res:FenviDor.HMIConfiguration.AlertAndEvent_CfgImportMessage}"), _cfgModels.Count, failedCount, ignoreCount));
                             _errorMessageList.AddRange(alertAndEventCfg.GetFailedMessage(failedList, il).ToList());
                             _errorMessageList.Add(alertAndEventCfg.GetIgnoreMessage(ignoreCount));
-                            if (ShowConfirmMessage() == EnumAddressLableMsgBoxResult.Ok) {
+                            if (ShowConfirmMessage() == EnumAddressLableMsgBoxResult.Skip) {
                                 _errorMessageList.Clear();
                                 return ImportExcel(view.ExcelFilePath);
                             }
@@ -151,7 +151,7 @@ namespace FenviDor.HMI.ImportExport {
             if (ValidExcel()) {
                 HandleExcel();
             } else {
-                if (ShowConfirmMessage() == EnumAddressLableMsgBoxResult.Ok) {
+                if (ShowConfirmMessage() == EnumAddressLableMsgBoxResult.Skip) {
                     _errorMessageList.Clear();
                     HandleExcel();
                 } else {
@@ -1072,7 +1072,7 @@ namespace FenviDor.HMI.ImportExport {
         }
 
         private EnumAddressLableMsgBoxResult ShowConfirmMessage() {
-            var model = new ImportExportMessageBoxViewModel(_errorMessageList, isConfirm: true);
+            var model = new ImportExportMessageBoxViewModel(_errorMessageList, true, false);
             IoC.Get<IWindowManager>().ShowDialog(model, null, WindowManagerSettings.DefaultShowDialogSettings);
             return model.Result;
         }

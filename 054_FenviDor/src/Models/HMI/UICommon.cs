@@ -463,6 +463,26 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(存储编辑值))]
         存储编辑值,
+        [EnumMember(Value = nameof(BINARY_32))]
+        BINARY_32,
+        [EnumMember(Value = nameof(SIGNED_32))]
+        SIGNED_32,
+        [EnumMember(Value = nameof(BINARY_32_INVERSE))]
+        BINARY_32_INVERSE,
+        [EnumMember(Value = nameof(SIGNED_32_INVERSE))]
+        SIGNED_32_INVERSE,
+        [EnumMember(Value = nameof(BINARY_8))]
+        BINARY_8,
+        [EnumMember(Value = nameof(SIGNED_8))]
+        SIGNED_8,
+        [EnumMember(Value = nameof(BINARY_16))]
+        BINARY_16,
+        [EnumMember(Value = nameof(SIGNED_16))]
+        SIGNED_16,
+        [EnumMember(Value = nameof(UNSIGNED_16))]
+        UNSIGNED_16,
+        [EnumMember(Value = nameof(UNSIGNED_16_VALUE))]
+        UNSIGNED_16_VALUE,
     }
 
     /// <summary>

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace FenviDor.HMI
+{
+    /// <summary>
+    /// The add-monitoring-register dialog's view, in its plainest form: the alias and digit counts bind to the
+    /// model, and the button binds by name to ConfirmAdd.
+    /// </summary>
+    public partial class MonitoringRegisterDetailView : UserControl
+    {
+        public MonitoringRegisterDetailView()
+        {
+            InitializeComponent();
+        }
+    }
+}
