@@ -138,6 +138,8 @@ namespace FenviDor.Hmi
         ReverseLocalWord,
         // The type 008's trigger-condition builder gives a word condition's compare value ("stored edit value").
         存储编辑值,
+        // The type 008's numeric entry gives a read address that names a PLC variable tag.
+        TagDefined,
         // Read by 058's monitoring-register dialog (its digit limits); another version's names with no plain pairing.
         BINARY_32,
         SIGNED_32,

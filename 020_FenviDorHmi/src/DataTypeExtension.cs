@@ -127,6 +127,7 @@ namespace FenviDor.Hmi
                 case DataType.ByteWordDWordReal: return DataTypeDto.ByteWordDWordReal;
                 case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 case DataType.存储编辑值: return DataTypeDto.存储编辑值;
+                case DataType.TagDefined: return DataTypeDto.TagDefined;
                 case DataType.BINARY_32: return DataTypeDto.BINARY_32;
                 case DataType.SIGNED_32: return DataTypeDto.SIGNED_32;
                 case DataType.BINARY_32_INVERSE: return DataTypeDto.BINARY_32_INVERSE;
@@ -254,6 +255,7 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ByteWordDWordReal: return DataType.ByteWordDWordReal;
                 case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 case DataTypeDto.存储编辑值: return DataType.存储编辑值;
+                case DataTypeDto.TagDefined: return DataType.TagDefined;
                 case DataTypeDto.BINARY_32: return DataType.BINARY_32;
                 case DataTypeDto.SIGNED_32: return DataType.SIGNED_32;
                 case DataTypeDto.BINARY_32_INVERSE: return DataType.BINARY_32_INVERSE;

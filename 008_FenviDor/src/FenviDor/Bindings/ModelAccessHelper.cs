@@ -38,6 +38,77 @@ namespace FenviDor.Bindings
 
         public static bool IsLoaded = false;
 
+        /// <summary>
+        /// Compiles a switch into its button record (type 513). Declared nowhere; written from its
+        /// callers (the switch's part builder, the recipe group's function buttons) and from the
+        /// switch-change button's compile (SwitchChangeExtensions.ExportCompGraBase), on the helpers
+        /// below and the switch's display and action builders (IndicatorBuildHelpers,
+        /// SwitchActionBuilder). The record names of each action go on its own operation.
+        /// </summary>
+        internal static TCmpButton BuildSwitch(SwitchModel model, IBuildContext context, System.Windows.Vector offset)
+        {
+            var services = context.Services;
+            var controlSettings = model.ControlSettingsProperty;
+            var button = new TCmpButton();
+            ApplyControlSettings(model, button);
+            GraphicPosition position = model.BuildGraphicPositionObject(context);
+            button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
+            ApplyControlSettingsWithContext(model, button, context);
+            button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator,
+                new TagPropertyInfoBuildAdapter(model.NewTag), model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context);
+
+            bool isRecordChanges = false;
+            TObjOffsTab datInfo = new TObjOffsTab();
+            // With project-wide operation recording off, the record flag is cleared before the
+            // operation parameters are built from it.
+            if (!((ConfigRules.IConfigRules)services.ConfigurationStore()).ExtendedPropertyConfig.IsOperationRecordDisable)
+            {
+                model.BuildRecordOperation(context, out isRecordChanges, out datInfo);
+            }
+            else
+            {
+                controlSettings.IsRecordOperation = false;
+            }
+
+            button._operPrm = ComputeHelpers.ControlSettingsBuilder.BuildOperParam(controlSettings, context,
+                OperationRecordInfoUtil.GetSwitchInfoWidgeName(model.ComponentId));
+            button._notify[0] = ComputeHelpers.ControlSettingsBuilder.BuildBeforeOperGroup(controlSettings, context);
+            button._notify[1] = ComputeHelpers.ControlSettingsBuilder.BuildAfterOperGroup(controlSettings, context);
+            button._enbCtrl = ComputeHelpers.ControlSettingsBuilder.BuildCondCtrl(controlSettings,
+                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                services.DeviceTagLibraryService(), services.SessionCache());
+            button._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings,
+                services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                services.DeviceTagLibraryService(), services.SessionCache());
+            button._acts = SwitchActionBuilding.SwitchActionBuilder.BuildOperationTable(model.SwitchSettings, context);
+            if (model.DynamicGraphInfo.UseDynamicGraph)
+            {
+                button._dyna = DynaGraphs.DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo,
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.DeviceTagLibraryService(), services.SessionCache());
+            }
+
+            // These bits go onto _operPrm only after BuildOperParam has made it.
+            if (isRecordChanges)
+            {
+                Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 10);
+            }
+            if (datInfo.References.Count > 0)
+            {
+                button._operPrm._datInf = datInfo;
+                Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 9);
+            }
+            return button;
+        }
+
+        /// <summary>
+        /// The button record of a switch placed at an offset (the recipe group's function buttons).
+        /// </summary>
+        internal static TCmpButton ApplyScrollingOffset(SwitchModel model, IBuildContext context, System.Windows.Vector scrollingOffset)
+        {
+            return BuildSwitch(model, context, scrollingOffset);
+        }
+
         internal static void ApplyControlSettingsWithContext(SwitchModel model, TCmpButton button, IBuildContext context)
         {
             var settings = model.ControlSettingsProperty;
@@ -54,7 +125,7 @@ namespace FenviDor.Bindings
             var settings = model.ControlSettingsProperty;
             // Flag bits 256 (dirty mark) and 512 (hide on mismatch) are set only for the Bit
             // enable type. They are OR-ed in and never cleared, so bits set earlier survive.
-            if (settings.EnableType == ControlSettingsEnableType.Bit)
+            if (settings.EnableType == ControlSettingsEnableType.Condition)
             {
                 if (settings.IsShowDirtyMark)
                 {
@@ -68,7 +139,7 @@ namespace FenviDor.Bindings
             if (model.DynamicGraphInfo.UseDynamicGraph)
             {
                 // Bit 31 is set when a dynamic graph is used, whatever the enable type.
-                BitHelper.SetBitOn(ref button._flag, 31);
+                Torvoto.BitHelper.SetBitOn(ref button._flag, 31);
             }
         }
 
@@ -145,7 +216,7 @@ namespace FenviDor.Bindings
                         // This replaces any existing operation message, so a repeated build does
                         // not pile up content entries.
                         TitleSettingModel operationMsg = new TitleSettingModel();
-                        operationMsg.Type = TitleSettingType.Custom;
+                        operationMsg.Type = TitleSettingType.Label;
                         operationMsg.TitleSettingContentInfos = new List<TitleSettingContentModel>();
                         settings.OperationMsg = operationMsg;
 
@@ -180,6 +251,85 @@ namespace FenviDor.Bindings
             catch (Exception ex)
             {
                 context.Logger().Error(ex.Message, ex);
+            }
+        }
+
+        /// <summary>
+        /// Builds the switch's button record, as SwitchChangeExtensions builds a switch change's:
+        /// flags, rectangle and key, the indicator/tag/graph display, the operation parameters
+        /// (only the widget name; each operation of the action table carries its own names), the
+        /// notices and conditions, the action table of SwitchSettings and the dynamic graph. The
+        /// indicator's "same as switch address" states read the first bit action's address, else
+        /// the first word action's. Any failure is reported at the switch's action settings.
+        /// </summary>
+        internal static TCmpButton BuildSwitch(SwitchModel model, IBuildContext context, System.Windows.Vector offset)
+        {
+            try
+            {
+                var services = context.Services;
+                var settings = model.ControlSettingsProperty;
+                var button = new TCmpButton();
+                ApplyControlSettings(model, button);
+
+                var position = model.BuildGraphicPositionObject(context);
+                button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
+                ApplyControlSettingsWithContext(model, button, context);
+
+                var actions = model.SwitchSettings.ActionList;
+                var switchAddress = (FenviDor.Hmi.Address.INewAddress)System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions.BitSwitchActionData>(actions))?.Address
+                    ?? System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions.WordSwitchActionData>(actions))?.Address;
+                button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator, new TagPropertyInfoBuildAdapter(model.NewTag),
+                    model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context, switchAddress);
+
+                bool isRecordChanges = false;
+                TObjOffsTab offsetTable = new TObjOffsTab();
+                if (!services.ConfigurationStore().ExtendedPropertyConfig.IsOperationRecordDisable)
+                {
+                    model.BuildRecordOperation(context, out isRecordChanges, out offsetTable);
+                }
+                else
+                {
+                    settings.IsRecordOperation = false;
+                }
+                button._operPrm = ComputeHelpers.ControlSettingsBuilder.BuildOperParam(settings, context,
+                    OperationRecordInfoUtil.GetSwitchInfoWidgeName(model.ComponentId));
+                button._notify[0] = ComputeHelpers.ControlSettingsBuilder.BuildBeforeOperGroup(settings, context);
+                button._notify[1] = ComputeHelpers.ControlSettingsBuilder.BuildAfterOperGroup(settings, context);
+
+                button._enbCtrl = ComputeHelpers.ControlSettingsBuilder.BuildCondCtrl(settings,
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.DeviceTagLibraryService(), services.SessionCache());
+                button._dspCtrl = ConditionControls.ConditionControlExtensions.BuildEffectiveCondition(model.DisplaySettings.Settings,
+                    services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                    services.DeviceTagLibraryService(), services.SessionCache());
+                button._acts = SwitchActionBuilding.SwitchActionBuilder.BuildOperationTable(model.SwitchSettings, context);
+                if (model.DynamicGraphInfo.UseDynamicGraph)
+                {
+                    button._dyna = DynaGraphs.DynaGraphBuilder.BuildDynaGraph(model.DynamicGraphInfo,
+                        services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(),
+                        services.DeviceTagLibraryService(), services.SessionCache());
+                }
+
+                // As in the switch change, protection and the data table go on the operation
+                // parameters once they exist.
+                if (isRecordChanges)
+                {
+                    Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 10);
+                }
+                if (offsetTable.References.Count > 0)
+                {
+                    button._operPrm._datInf = offsetTable;
+                    Torvoto.BitHelper.SetBitOn(ref button._operPrm._flag, 9);
+                }
+                return button;
+            }
+            catch (Exception)
+            {
+                throw new LocationState.LocationFrames
+                {
+                    ComponentLocationFrame = model.GetLocationFrame(),
+                    TabItemLocationFrame = SwitchLocationTable.SwitchProperty
+                };
             }
         }
     }

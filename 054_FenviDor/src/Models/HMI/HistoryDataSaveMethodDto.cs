@@ -22,7 +22,13 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "AppendCSVFile")]
         AppendCSVFile,
         [EnumMember(Value = "Once")]
-        Once
+        Once,
+        [EnumMember(Value = "Overwrite")]
+        Overwrite,
+        [EnumMember(Value = "Additional")]
+        Additional,
+        [EnumMember(Value = "EveryTime_RenameHistory")]
+        EveryTime_RenameHistory
 
     }
 
