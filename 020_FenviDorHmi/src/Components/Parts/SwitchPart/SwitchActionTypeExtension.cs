@@ -42,7 +42,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
             throw new System.InvalidCastException("unknown type:" + ((object)switchActionType).GetType()?.ToString() + "." + switchActionType.ToString());
         }
         /// <summary>
-        /// Inverse of ToDto with the same nine cases; a stored value outside them throws instead of
+        /// Inverse of ToDto with the same cases; a stored value outside them throws instead of
         /// loading as another gesture.
         /// </summary>
         static public SwitchActionType FromDto(this FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto switchActionTypeDto)

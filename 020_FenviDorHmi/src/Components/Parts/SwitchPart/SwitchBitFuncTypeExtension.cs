@@ -9,7 +9,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 	static public class SwitchBitFuncTypeExtension
 	{
 		/// <summary>
-		/// All six operations map by name; an unmapped value throws InvalidCastException rather
+		/// Every operation maps by name; an unmapped value throws InvalidCastException rather
 		/// than becoming On or Off.
 		/// </summary>
 		static public FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto ToDto(this SwitchBitFuncType switchBitFuncType)
@@ -34,7 +34,7 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 			throw new System.InvalidCastException("unknown type:" + ((object)switchBitFuncType).GetType()?.ToString() + "." + switchBitFuncType.ToString());
 		}
 		/// <summary>
-		/// Stored values outside the six known operations fail to load with InvalidCastException.
+		/// Stored values outside the known operations fail to load with InvalidCastException.
 		/// </summary>
 		static public SwitchBitFuncType FromDto(this FenviDor.Components.Parts.SwitchPart.SwitchBitFuncTypeDto switchBitFuncTypeDto)
 		{

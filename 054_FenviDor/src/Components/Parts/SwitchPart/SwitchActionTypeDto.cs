@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace FenviDor.Components.Parts.SwitchPart
 {
     /// <summary>
-    /// Nine gesture kinds are stored by name. A field left unset means KeyDown, the zero member.
+    /// The action kinds are stored by name. A field left unset means KeyDown, the zero member.
     /// Inserting members is harmless because files match by text, but renaming any value breaks
     /// older projects.
     /// </summary>

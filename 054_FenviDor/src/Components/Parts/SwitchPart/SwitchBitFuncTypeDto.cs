@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace FenviDor.Components.Parts.SwitchPart
 {
     /// <summary>
-    /// Six bit functions are stored by name, for example "OnPulse". An unset field means On. The
+    /// The bit functions are stored by name, for example "OnPulse". An unset field means On. The
     /// values are case-sensitive when read.
     /// </summary>
     [DataContract(Name = "SwitchBitFuncType",
