@@ -49,6 +49,23 @@ namespace FenviDor.Tests.Controls
             Assert.Null(usage.ManualCaculate.LowerLimit);
         }
 
+        [Fact]
+        public void ANewWordActionStartsAsAddWithTheTimedStepEditorSteppingByOne()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+
+            // As the switch page's "add word action" builds it.
+            var data = new WordSwitchActionUsageData(WordSwitchActionUsageDto.Default());
+            var usage = container.Resolve<IDependencyResolver>().Resolve<WordSwitchActionUsageInfo>()
+                .Load(data, DataType.Int16, Fake.Of<IDeviceService>(), Fake.Of<IAddressLabelService>());
+
+            Assert.Equal(SwitchWordFuncType.Add, usage.FuncType);
+            Assert.Null(usage.ManualCaculate);
+            Assert.Equal(1, Convert.ToInt32(usage.AutoCaculate.ManualCaculate.PluseWith.Constant));
+        }
+
         /// <summary>An interface whose members all give default values (no project is open).</summary>
         private class Fake : RealProxy
         {

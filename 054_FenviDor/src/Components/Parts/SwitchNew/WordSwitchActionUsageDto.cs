@@ -33,15 +33,15 @@ namespace FenviDor.Components.Parts.SwitchNew
         public LogicCaculateOperationDto LogicCaculate { get; set; }
 
         /// <summary>
-        /// A new word switch starts as Add, so the starting operation must come from the Add branch
-        /// of the manual-calculate default.
+        /// A new word switch starts as Add, which the usage data loads as a timed (auto) step; its
+        /// steps come from the Add branch of the manual-calculate default.
         /// </summary>
         public static WordSwitchActionUsageDto Default()
         {
             return new WordSwitchActionUsageDto
             {
                 FuncType = SwitchWordFuncTypeDto.Add,
-                ManualCaculate = ManualCaculateOperationDto.Default(SwitchWordFuncTypeDto.Add)
+                AutoCaculate = AutoCaculateOperationDto.Default(SwitchWordFuncTypeDto.Add)
             };
         }
     }
