@@ -2,19 +2,15 @@ namespace OperateLogSupport
 {
     using BrowseModeSync;
     using BuildContexts;
-    using ConditionControlBuild;
     using CsvExport;
     using Torvoto;
     using FenviDor.Build.Common.Structs;
     using FenviDor.Hmi.Models.Components.Parts.OperateLogPart;
     using FenviDor.Utility;
     using OperateLogExport;
-    using OperateLogQueries;
-    using PdfExport;
     using RectHelpers;
     using System;
     using System.Windows;
-    using TableStyling;
 
     internal static class OperateLogExtensions
     {

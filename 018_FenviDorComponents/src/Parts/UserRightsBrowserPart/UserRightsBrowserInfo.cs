@@ -101,7 +101,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
         /// </summary>
         public override Type ViewType
         {
-            get { return typeof(UserRightsBrowser); }
+            get { return typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.UserRightsBrowser); }
         }
 
         #region IUserRightsBrowserModel 成员
