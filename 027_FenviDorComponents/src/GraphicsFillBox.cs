@@ -279,19 +279,19 @@ namespace FenviDor.Components
                     _Gc.GradientType = GradientType.VerticalMirror;
                     _Gd.GradientType = GradientType.VerticalMirror;
                     break;
-                case GradientOrientationType.RightToLeft:
+                case GradientOrientationType.Backward:
                     _Ga.GradientType = GradientType.LeftTotRightBotom;
                     _Gb.GradientType = GradientType.LeftTotRightBotom;
                     _Gc.GradientType = GradientType.LeftTotRightBotomMirror;
                     _Gd.GradientType = GradientType.LeftTotRightBotomMirror;
                     break;
-                case GradientOrientationType.LeftToRight:
+                case GradientOrientationType.Forward:
                     _Ga.GradientType = GradientType.RightTotLeftBotom;
                     _Gb.GradientType = GradientType.RightTotLeftBotom;
                     _Gc.GradientType = GradientType.RightTotLeftBotomMirror;
                     _Gd.GradientType = GradientType.RightTotLeftBotomMirror;
                     break;
-                case GradientOrientationType.Concer:
+                case GradientOrientationType.Scross:
                     _Ga.Background = _foregroundBrush;
                     _Ga.Foreground = _backgroundBrush;
                     _Ga.GradientType = GradientType.ConcerCircleIn;
@@ -303,7 +303,7 @@ namespace FenviDor.Components
                     _Gd.Background = _foregroundBrush;
                     _Gd.GradientType = GradientType.ConcerRetangleOut;
                     break;
-                case GradientOrientationType.Free:
+                case GradientOrientationType.None:
                     _Ga.GradientType = GradientType.LeftTotRightBotom;
                     _Gb.GradientType = GradientType.LeftTotRightBotom;
                     _Ga.GradientType = GradientType.Free;
@@ -348,7 +348,7 @@ namespace FenviDor.Components
         {
             if (GraphicsFill == null) return GradientTypeToIntConverter.ConverterType.Other;
 
-            return GraphicsFill.GradientOrientation == GradientOrientationType.Concer
+            return GraphicsFill.GradientOrientation == GradientOrientationType.Scross
                 ? GradientTypeToIntConverter.ConverterType.Concer
                 : GradientTypeToIntConverter.ConverterType.Other;
         }
@@ -445,19 +445,19 @@ namespace FenviDor.Components
                 case ConverterType.Concer:
                     switch ((int)value)
                     {
-                        case 0: return FillGradientType.ConcerCircleIn;
-                        case 1: return FillGradientType.ConcerCircleOut;
-                        case 2: return FillGradientType.ConcerRetangleIn;
-                        case 3: return FillGradientType.ConcerRetangleOut;
+                        case 0: return FillGradientType.LongDiamondGradient;
+                        case 1: return FillGradientType.FlexDiamondGradient;
+                        case 2: return FillGradientType.AxialDiamondGradient;
+                        case 3: return FillGradientType.DiamondGradient;
                     }
                     break;
                 case ConverterType.Other:
                     switch ((int)value)
                     {
-                        case 0: return FillGradientType.Horizontal;
-                        case 1: return FillGradientType.Vertical;
-                        case 2: return FillGradientType.LeftTotRightBotom;
-                        case 3: return FillGradientType.RightTotLeftBotom;
+                        case 0: return FillGradientType.LinearGradient;
+                        case 1: return FillGradientType.RadialGradient;
+                        case 2: return FillGradientType.AxialGradient;
+                        case 3: return FillGradientType.OctagonGradient;
                     }
                     break;
             }

@@ -20,7 +20,7 @@ namespace FenviDor.Components.DataSource
         private void DataPortal_Fetch()
         {
             Items.Add(new NameValuePair(DateTimeSplit.Dot, "."));
-            Items.Add(new NameValuePair(DateTimeSplit.Stroke, "-"));
+            Items.Add(new NameValuePair(DateTimeSplit.Line, "-"));
             Items.Add(new NameValuePair(DateTimeSplit.Slash, "/"));
         }
     }
