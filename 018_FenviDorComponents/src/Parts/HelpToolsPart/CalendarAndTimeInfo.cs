@@ -24,6 +24,7 @@ using FenviDor.Hmi.Models.Components.Text;
 using FenviDor.Models.HMI;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Services.Fs;
+using CalenderClocksType = FenviDor.Hmi.Components.Parts.HelpToolsPart.CalenderClocksType;
 
 namespace FenviDor.Components.Parts.HelpToolsPart
 {
@@ -130,7 +131,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             // by a word address and typed as SecondHand, and it replaces whatever the DTO held.
             if (calendarAndTimeInfoDto.Version < 1)
             {
-                calendarAndTimeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto { ControlAddress = AddressInfoDto.GetWordAddress(), ComponentType = ComponentTypeDto.SecondHand };
+                calendarAndTimeInfoDto.DynamicGraphInfo = new DynamicGraphInfoDto { ControlAddress = AddressInfoDto.GetWordAddress(), ComponentType = ComponentTypeDto.CalendarAndTime };
             }
             using (BypassPropertyChecks)
             {
@@ -232,7 +233,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 case DateSeparator.Dot:
                     dateSeparatorChar = '.';
                     break;
-                case DateSeparator.HyphenAndHyphen:
+                case DateSeparator.Line:
                     dateSeparatorChar = '-';
                     break;
                 case DateSeparator.Slash:
@@ -404,7 +405,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                     // Digital clocks size themselves from their text, so only analog dials are
                     // forced square. The early return also skips base.OnChildChanged for this
                     // event.
-                    if (CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.Digit)
+                    if (CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.NumberCalender)
                     {
                         return;
                     }
@@ -425,7 +426,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 // back. The square therefore follows the width.
                 if (e.PropertyChangedArgs.PropertyName == "Height" || e.PropertyChangedArgs.PropertyName == string.Empty)
                 {
-                    if (CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.Digit)
+                    if (CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.NumberCalender)
                     {
                         return;
                     }

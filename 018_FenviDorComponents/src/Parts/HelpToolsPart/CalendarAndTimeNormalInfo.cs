@@ -453,7 +453,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             {
 
                 CalendarAndTimeNormalInfo Temp = t.Target as CalendarAndTimeNormalInfo;
-                if (Temp.CalenderTimeSourceSelect == CalenderTimeSourceType.PlcTime && Temp.TimeSourceRegisterAddress != null)
+                if (Temp.CalenderTimeSourceSelect == CalenderTimeSourceType.AddressTime && Temp.TimeSourceRegisterAddress != null)
                 {
                     if (string.IsNullOrEmpty(Temp.TimeSourceRegisterAddress.Abbreviation))
                     {
@@ -541,9 +541,9 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         {
             using (BypassPropertyChecks)
             {
-                CalenderClocksType = CalenderClocksType.Numeric;
+                CalenderClocksType = CalenderClocksType.NumberCalender;
                 NumericCharFont = FontInfo.CreateAsChild();
-                NumericCharFont.Alignment = FontAlignment.传统;
+                NumericCharFont.Alignment = FontAlignment.Left;
                 // The preview text is the current time at creation, so it is stored as a value and
                 // does not update on its own.
                 EffactText = DateTime.Now.ToLongTimeString();
@@ -572,7 +572,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 // system clock. The address rule and Save can then rely on it being non-null. It
                 // is fixed as a writable UInt16 whose data type is hidden from the user.
                 TimeSourceRegisterAddress = AddressInfo.CreateAsChild();
-                TimeSourceRegisterAddress.AddressType = AddressType.写入型;
+                TimeSourceRegisterAddress.AddressType = AddressType.Word;
                 TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                 TimeSourceRegisterAddress.DataTypeIsVisible = false;
             }
@@ -642,14 +642,14 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 if (calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress != null)
                 {
                     TimeSourceRegisterAddress = AddressInfo.FetchAsChild(calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress);
-                    TimeSourceRegisterAddress.AddressType = AddressType.写入型;
+                    TimeSourceRegisterAddress.AddressType = AddressType.Word;
                     TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                     TimeSourceRegisterAddress.DataTypeIsVisible = false;
                 }
                 else
                 {
                     TimeSourceRegisterAddress = AddressInfo.CreateAsChild();
-                    TimeSourceRegisterAddress.AddressType = AddressType.写入型;
+                    TimeSourceRegisterAddress.AddressType = AddressType.Word;
                     TimeSourceRegisterAddress.DataType = FenviDor.Hmi.DataType.UInt16;
                     TimeSourceRegisterAddress.DataTypeIsVisible = false;
                 }
@@ -722,7 +722,7 @@ namespace FenviDor.Components.Parts.HelpToolsPart
                 if (calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress == null)
                 {
                     calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress = new AddressInfoDto();
-                    calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress.AddressType = AddressTypeDto.写入型;
+                    calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress.AddressType = AddressTypeDto.Word;
                     calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress.DataType = DataTypeDto.UInt16;
                     calendarAndTimeNormalInfoDto.TimeSourceRegisterAddress.DataTypeIsVisible = false;
                 }

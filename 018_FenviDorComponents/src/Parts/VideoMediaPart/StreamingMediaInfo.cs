@@ -248,13 +248,13 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                         // variable's abbreviation when it is bound to a variable, otherwise its
                         // constant. An unlisted MediaSource adds nothing, so the switch address
                         // follows the source label directly.
-                        displayName.AppendFormat("{0},", NormalInfo.URL.Type == StringInfoType.Variable ? NormalInfo.URL.Variable.Abbreviation : NormalInfo.URL.Constant);
+                        displayName.AppendFormat("{0},", NormalInfo.URL.Type == StringInfoType.RegisterSetup ? NormalInfo.URL.Variable.Abbreviation : NormalInfo.URL.Constant);
                         break;
                     case MediaSource.IPAddress:
-                        displayName.AppendFormat("{0},", NormalInfo.IPAddress.Type == StringInfoType.Variable ? NormalInfo.IPAddress.Variable.Abbreviation : NormalInfo.IPAddress.Constant);
+                        displayName.AppendFormat("{0},", NormalInfo.IPAddress.Type == StringInfoType.RegisterSetup ? NormalInfo.IPAddress.Variable.Abbreviation : NormalInfo.IPAddress.Constant);
                         break;
                     case MediaSource.FlexServiceNumber:
-                        displayName.AppendFormat("{0},", NormalInfo.FlexServiceNumber.Type == StringInfoType.Variable ? NormalInfo.FlexServiceNumber.Variable.Abbreviation : NormalInfo.FlexServiceNumber.Constant);
+                        displayName.AppendFormat("{0},", NormalInfo.FlexServiceNumber.Type == StringInfoType.RegisterSetup ? NormalInfo.FlexServiceNumber.Variable.Abbreviation : NormalInfo.FlexServiceNumber.Constant);
                         break;
                 }
                 // The switch address is always appended when NormalInfo exists, whatever the media

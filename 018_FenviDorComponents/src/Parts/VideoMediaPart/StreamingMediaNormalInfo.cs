@@ -362,11 +362,11 @@ namespace FenviDor.Components.Parts.VideoMediaPart
 
                 // 创建默认流媒体开关地址
                 this.SwitchAddress = AddressInfo.CreateAsChild();
-                this.SwitchAddress.AddressType = AddressType.STWord;
+                this.SwitchAddress.AddressType = AddressType.Word;
 
                 // 创建默认地址切换流媒体视频开关
                 this.SFSAddress = AddressInfo.CreateAsChild();
-                this.SFSAddress.AddressType = AddressType.STWord;
+                this.SFSAddress.AddressType = AddressType.Word;
 
                 // 设置URL可用读写寄存器
                 this.URL.Variable.SpecifiedRegisterId = GetRWSpecifiedRegisterId();

@@ -139,17 +139,17 @@ namespace FenviDor.Components.Parts.VideoMediaPart
                 // Each register starts as an Internal address; it stays empty until the user picks
                 // one.
                 RecordAndStop = AddressInfo.CreateAsChild();
-                RecordAndStop.AddressType = AddressType.Internal;
+                RecordAndStop.AddressType = AddressType.Word;
                 // Default folder; it passes the directory rule below: a leading backslash followed
                 // by a valid name.
                 StorageDirectory = @"\VEDIO";
                 // FreeStorage is stored as given; no rule here limits its range.
                 FreeStorage = 10;
                 NoticeRegister = AddressInfo.CreateAsChild();
-                NoticeRegister.AddressType = AddressType.Internal;
+                NoticeRegister.AddressType = AddressType.Word;
                 ClearHisRegister = AddressInfo.CreateAsChild();
-                ClearHisRegister.AddressType = AddressType.Internal;
-                CompressionRatio = VideoCompressionRatioType.OneToFour;
+                ClearHisRegister.AddressType = AddressType.Word;
+                CompressionRatio = VideoCompressionRatioType.High;
 
                 // Init runs here, after OnFetched and after deserialization, because event
                 // handlers are not serialized and every new child instance needs them attached

@@ -864,7 +864,7 @@ namespace FenviDor.Components.Parts.WebCameraPart
                 UseRegisterSetParameter = false;
 
                 RegisterAddress = AddressInfo.CreateAsChild();
-                RegisterAddress.AddressType = AddressType.VariableAddress;
+                RegisterAddress.AddressType = AddressType.Word;
                 RegisterAddress.DataTypeIsVisible = false;
                 RegisterAddress.DataType = DataType.Bool;
                 RegisterAddress.AddressLabelIsVisible = false;
@@ -880,7 +880,7 @@ namespace FenviDor.Components.Parts.WebCameraPart
                 UseDynamicRtspSet = false;
 
                 DynamicRtspAddress = AddressInfo.CreateAsChild();
-                DynamicRtspAddress.AddressType = AddressType.VariableAddress;
+                DynamicRtspAddress.AddressType = AddressType.Word;
                 DynamicRtspAddress.DataTypeIsVisible = false;
                 DynamicRtspAddress.DataType = DataType.String;
                 // The dynamic RTSP source is read as a String, so its address spans 64 words
@@ -889,7 +889,7 @@ namespace FenviDor.Components.Parts.WebCameraPart
 
                 UseState = false;
                 StateAddress = AddressInfo.CreateAsChild();
-                StateAddress.AddressType = AddressType.VariableAddress;
+                StateAddress.AddressType = AddressType.Word;
                 StateAddress.DataTypeIsVisible = false;
                 StateAddress.DataType = DataType.Bool;
                 StateAddress.IgnoredDeviceIdLists = list;
@@ -897,22 +897,22 @@ namespace FenviDor.Components.Parts.WebCameraPart
                 UseScreenshotFunction = false;
 
                 ScreenshotFunctionAddress = AddressInfo.CreateAsChild();
-                ScreenshotFunctionAddress.AddressType = AddressType.Parameter;
+                ScreenshotFunctionAddress.AddressType = AddressType.Word;
 
                 // 截图保存路径
                 SaveSetLocation = true;
-                SaveTarget = HistoryDataSaveTarget.Computer;
+                SaveTarget = HistoryDataSaveTarget.HMI;
 
                 UseRegisterSetLocation = false;
 
                 RegisterSetLocationAddress = AddressInfo.CreateAsChild();
-                RegisterSetLocationAddress.AddressType = AddressType.VariableAddress;
+                RegisterSetLocationAddress.AddressType = AddressType.Word;
                 RegisterSetLocationAddress.DataTypeIsVisible = false;
                 RegisterSetLocationAddress.DataType = DataType.Bool;
                 RegisterSetLocationAddress.IgnoredDeviceIdLists = list;
                 UseControl = false;
                 ControlAddress = AddressInfo.CreateAsChild();
-                ControlAddress.AddressType = AddressType.Parameter;
+                ControlAddress.AddressType = AddressType.Word;
                 ControlAddress.AddressLabelIsVisible = false;
                 ControlAddress.IgnoredDeviceIdLists = list;
                 UseFrameDrop = false;

@@ -10,16 +10,16 @@ namespace FenviDor.Components.Parts.VideoMediaPart
 {
     public class CameraNormalViewModel : ScreenBase<CameraNormalInfo>
     {
-        public DataSource.CameraMonitoringSystemTypeCollection CameraMonitoringSystemTypeCollection { get; set; }
-        public DataSource.CameraVideoSourceCollection CameraVideoSourceCollection { get; set; }
+        public FenviDor.Components.DataSource.CameraMonitoringSystemTypeCollection CameraMonitoringSystemTypeCollection { get; set; }
+        public FenviDor.Components.DataSource.CameraVideoSourceCollection CameraVideoSourceCollection { get; set; }
         
         public CameraNormalViewModel(CameraNormalInfo info)
         {
             DisplayName = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.Components.Parts.VedioAndMedia.CameraNormalView.NormalName}");
             // The lookup lists are fetched before the model is assigned, because the VideoSource
             // check below reads their count.
-            CameraMonitoringSystemTypeCollection = DataSource.CameraMonitoringSystemTypeCollection.Fetch();
-            CameraVideoSourceCollection = DataSource.CameraVideoSourceCollection.Fetch();
+            CameraMonitoringSystemTypeCollection = FenviDor.Components.DataSource.CameraMonitoringSystemTypeCollection.Fetch();
+            CameraVideoSourceCollection = FenviDor.Components.DataSource.CameraVideoSourceCollection.Fetch();
             Model = info;
             
             // An out-of-range saved index falls back to 0. For example, with 3 sources, a stored
