@@ -224,5 +224,56 @@ namespace AsyncStateMachines
         internal static object GetCurrentHelperInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
         internal static object GetHelperServices(object a) { return ((ConfigurationCache.ProjectConfigCache)a).GetHmiProject(); }
         internal static int GetAdjustedColor(object a) { return ((HMIProjectModel)a).AdjustedColor; }
+
+        // After the picture result is dropped (DriverPackager's ReportUniquePictureResult: IsServiceReady,
+        // GetSharedInstance, ResetInstance): the order-id change flag is reset and the project config cache cleared.
+        internal static bool IsEnabledByBridge() { return BuildMetadataChanges.ProjectChangeDetector.ResetOrderIdChanged(); }
+        internal static object GetServiceInstance() { return ConfigurationCache.ProjectConfigCache.GetInstance(); }
+        internal static void ResetService(object a) { ((ConfigurationCache.ProjectConfigCache)a).Reset(); }
+
+        // Before the rules run (DriverPackager: metadataManager.Process(), declared nowhere): the change detector that
+        // the window build and the alarm checks read (IsMetadataChanged, ShouldRebuildWindow, HasAlertChanges) takes
+        // the changed files of this build's metadata manager; its Initialize is called nowhere else.
+        internal static void ReportStatus(object a) { BuildMetadataChanges.ProjectChangeDetector.Initialize(a); }
+        // The rule services drop their cached libraries before the check (DriverPackager: ruleContext.Services.PrepareForBuild()).
+        internal static object GetErrorContextServices(object a) { return ((ErrorReporting.RuleContext)a).Services; }
+        internal static void PrepareForBuild2(object a) { ((FenviDor.Hmi.Rule.RuleServiceContainer)a).PrepareForBuild(); }
+
+        // The bin step (DriverPackager: the project directory from the build context, as a path): the image is
+        // written to the project's bin\fshmi.bin, the file the simulator opens.
+        internal static object InvokeServiceHost(object a) { return ((BuildPipeline.ProjectBuildContext)a).ProjectDirectory; }
+        internal static object ConvertToPathString(object a) { return (string)(Torvoto.PathName)a; }
+        internal static object ReturnLookupValue(object a) { return PathUtilities.PathProvider.HmiFirmwareFile(a); }
+        // The wait for the macro compiles (MacroService.Check sets IsMacroBuilding while they run).
+        internal static object GetHostServices(object a) { return ((BuildServices.HmiServiceContainer)a).MacroPasswordService(); }
+        internal static bool GetMacroBuildingState(object a) { return ((MacroServices.MacroService)a).IsMacroBuilding; }
+        // After the address map: the history-data service writes its windows' list to HistoryDataInfo.xml in the
+        // selected bin folder (IHistoryDataService.Export is called nowhere else).
+        internal static object GetBuildStatus(object a) { return ((BuildServices.HmiServiceContainer)a).ProjectLoader(); }
+        internal static object ResolveSelectedItem(object a) { return PathUtilities.PathProvider.BinDirectory(a); }
+        internal static void AddEntry(object a, object b) { ((HistoryDataExport2.IHistoryDataService)a).Export((string)b); }
+
+        /// <summary>
+        /// PrepareBuildAsync's machine, declared nowhere. DriverPackager's CleanBinPathAsync, the step at the same
+        /// place (0.1 of the progress, before the project check), only posts two progress texts and returns, also
+        /// when the build is cancelled; those texts go through monitor members that this IProgressMonitor does not
+        /// declare, so the machine completes at once.
+        /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
+        private struct BuildCacheStateMachine : System.Runtime.CompilerServices.IAsyncStateMachine
+        {
+            public int State;
+            public System.Runtime.CompilerServices.AsyncTaskMethodBuilder Builder;
+            public IProgressMonitor progressMonitor;
+            void System.Runtime.CompilerServices.IAsyncStateMachine.MoveNext()
+            {
+                State = -2;
+                Builder.SetResult();
+            }
+            void System.Runtime.CompilerServices.IAsyncStateMachine.SetStateMachine(System.Runtime.CompilerServices.IAsyncStateMachine stateMachine)
+            {
+                Builder.SetStateMachine(stateMachine);
+            }
+        }
     }
 }
