@@ -17,6 +17,7 @@ using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
 using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.Hmi.TextLibrary;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using SingleSelectorComponentSizeLimiterParameterAdapter = FenviDor.Components.Parts.SingleSelectorPart.SingleSelectorComponentSizeLimiterParameterAdapter;
 
 namespace FenviDor.Components.Text
 {
@@ -57,7 +58,7 @@ namespace FenviDor.Components.Text
             return new FenviDor.Hmi.Models.Components.ComponentSizeLimt(
                 new StaticTextWritableTextModelAdapter(staticTextNormalInfo), languageConfigurationService, textLibraryService
                 , new FenviDor.Hmi.Models.Components.AnimationComponentSizeLimiterParameterAdapter(staticTextNormalInfo.Animation)
-                ,staticTextNormalInfo.IsLanguageIndependent,isSizeLimitProportion: true                );
+                ,staticTextNormalInfo.IsLanguageIndependent,limitMax: true                );
         }
 
         [NotNull]
@@ -71,7 +72,7 @@ namespace FenviDor.Components.Text
             return new FenviDor.Hmi.Models.Components.ComponentSizeLimt(
                 new StaticTextWritableTextModelAdapter(staticTextNormalInfo), languageConfigurationService, textLibraryService
                 , new FenviDor.Hmi.Models.Components.AnimationComponentSizeLimiterParameterAdapter(staticTextNormalInfo.Animation)
-                , staticTextNormalInfo.IsLanguageIndependent, isSizeLimitProportion: true);
+                , staticTextNormalInfo.IsLanguageIndependent, limitMax: true);
         }
 
         #region 切换改变部件
@@ -89,7 +90,7 @@ namespace FenviDor.Components.Text
                 textModel.SwitchChangeStateInfos.Select(t => new Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeWritableTextModelAdapter(textModel, t.Id))
                     .Cast<IReadonlyTextModel>(), languageConfigurationService, textLibraryService,
                     new FenviDor.Hmi.Models.Components.AnimationComponentSizeLimiterParameterAdapter(textModel.GraphicsAnimation),
-                    textModel.IsLanguageIndependent, isSizeLimitProportion: false);
+                    textModel.IsLanguageIndependent, limitMax: false);
         }
 
         #endregion
@@ -138,9 +139,9 @@ namespace FenviDor.Components.Text
             StateAttribType stateAttribType = singleSelectorInfo.NormalInfo.StateAttribType;
             switch (stateAttribType)
             {
-                case StateAttribType.Standard:
+                case StateAttribType.ListingAndCheckBox:
                     return new Size(singleSelectorInfo.NormalInfo.ScrollBarWidth, 0);
-                case StateAttribType.Native:
+                case StateAttribType.DropDownListing:
                     return new Size(singleSelectorInfo.NormalInfo.ScrollBarWidth, size.Height);
                 default:
                     throw new InvalidEnumArgumentException("stateAttribType", (int)stateAttribType, typeof(StateAttribType));

@@ -19,6 +19,7 @@ using ICSharpCode.Core;
 using Caliburn.Micro;
 using FenviDor.HMI.Controls;
 using System.Windows;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Components.Parts.SwitchChangePart
 {
@@ -83,7 +84,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             //切换文本来源类型
             if (e.PropertyName == "SwitchChangeTextSourceUsingType")
             {
-                if (SwitchChangeTextSourceUsingType.Variable !=
+                if (SwitchChangeTextSourceUsingType.None !=
                    Model.SwitchChangeTextSourceUsingType)
                 {
                     // Library or custom text needs at least one project language. Without one, the
@@ -91,7 +92,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     if (LanguageInfos == null || LanguageInfos.Count() == 0)
                     {
                         Model.SwitchChangeTextSourceUsingType =
-                        SwitchChangeTextSourceUsingType.Variable;
+                        SwitchChangeTextSourceUsingType.None;
                         MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.LanguageDataIsNull}")
                                        , StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.SystemInfo}"));
                     }
@@ -101,7 +102,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LibContent}");
                     }
 
-                    if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.CustomText)
+                    if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                     {
                         this._view.ContentColumn.Header =
                             StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LableContent}");
@@ -177,7 +178,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             get
             {
-                if (SwitchChangeTextSourceUsingType.Variable == Model.SwitchChangeTextSourceUsingType)
+                if (SwitchChangeTextSourceUsingType.None == Model.SwitchChangeTextSourceUsingType)
                 {
                     return false;
                 }
@@ -740,7 +741,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LibContent}");
             }
 
-            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.CustomText)
+            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
             {
                 this._view.ContentColumn.Header =
                     StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LableContent}");
@@ -946,7 +947,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
                         break;
                     }
-                case SwitchChangeTextSourceUsingType.CustomText:
+                case SwitchChangeTextSourceUsingType.Tag:
                     {
                         ClearCurrentText();
                         foreach (var stateInfo in StateInfos)
@@ -1040,7 +1041,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         public void TextChanged()
         {
             string currentText = this.CurrentText;
-            if (Model.Language > 0 && SwitchChangeTextSourceUsingType.CustomText == Model.SwitchChangeTextSourceUsingType)
+            if (Model.Language > 0 && SwitchChangeTextSourceUsingType.Tag == Model.SwitchChangeTextSourceUsingType)
             {
                 var item = Model.SwitchChangeStateInfos.FirstOrDefault(c => c.Id == SelectedStateInfo.Id);
                 if (item != null)

@@ -8,6 +8,7 @@ using Caliburn.Micro;
 using FenviDor.Components.Parts;
 using FenviDor.Components.Graphicses;
 using FenviDor.Hmi.Models.Components.Parts.SwitchChangePart;
+using FenviDor.Hmi.Components.Parts.SwitchChangePart;
 using System.ComponentModel;
 using FenviDor.Components.Text;
 using FenviDor.DAL;

@@ -30,6 +30,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
     using ICSharpCode.Core;
 
     using FontAlignment = FenviDor.Hmi.Font.FontAlignment;
+    using MessageService = Torvoto.Presentation.Services.MessageService;
 
     /// <summary>
     /// Settings dialog for a word-value toggle button. The model keeps one entry per value state
@@ -98,12 +99,12 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                         MessageService.Show(StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.LanguageDataIsNull}"), StringParser.Parse("${res:FenviDor.Components.Parts.TagPropertyView.SystemInfo}"));
                     }
 
-                    if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextItemInfo)
+                    if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
                     {
                         this._view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LibContent}");
                     }
 
-                    if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTag)
+                    if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                     {
                         this._view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LableContent}");
                     }
@@ -714,12 +715,12 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         protected override object CreateView()
         {
             this._view = new SwitchChangeWordView();
-            if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextItemInfo)
+            if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
             {
                 this._view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LibContent}");
             }
 
-            if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTag)
+            if (this.Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
             {
                 this._view.ContentColumn.Header = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.LableContent}");
             }
@@ -925,7 +926,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             var telpSwitchChangeTextSourceUsingType = this.Model.SwitchChangeTextSourceUsingType;
             switch (telpSwitchChangeTextSourceUsingType)
             {
-                case SwitchChangeTextSourceUsingType.FromTextItemInfo:
+                case SwitchChangeTextSourceUsingType.TextLib:
 
                     if (this.SelectedTextItemInfo != null)
                     {
@@ -956,7 +957,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
                     }
 
                     break;
-                case SwitchChangeTextSourceUsingType.FromTag:
+                case SwitchChangeTextSourceUsingType.Tag:
 
                     this.ClearCurrentText();
                     foreach (var stateInfo in this.StateInfos)
@@ -1118,7 +1119,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         {
             string temp = this.CurrentText;
 
-            if (this.Model.Language > 0 && SwitchChangeTextSourceUsingType.FromTag == Model.SwitchChangeTextSourceUsingType)
+            if (this.Model.Language > 0 && SwitchChangeTextSourceUsingType.Tag == Model.SwitchChangeTextSourceUsingType)
             {
                 var switchChangeStateInfo = this.Model.SwitchChangeStateInfos.Where(c => c.Id == this.SelectedStateInfo.Id).FirstOrDefault();
                 if (switchChangeStateInfo != null)
@@ -1165,7 +1166,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             int chooseIndex = _selectedTextItemIndex;
             TextItemInfo defaultSource = null;
 
-            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextItemInfo
+            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib
                 && !this.Model.TextLibId.IsEmpty()
             )
             {
@@ -1184,7 +1185,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
 
             this.AdjustToLanguage();
 
-            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextItemInfo)
+            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
             {
                 ResetCurrentText();
             }
@@ -1249,7 +1250,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
             }
 
             this.AdjustToLanguage();
-            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.FromTextItemInfo)
+            if (Model.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.TextLib)
             {
                 ResetCurrentText();
             }

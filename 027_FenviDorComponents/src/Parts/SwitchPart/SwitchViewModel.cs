@@ -26,6 +26,7 @@ using FenviDor.Hmi.Services;
 using FenviDor.Locating;
 using FenviDor.View;
 using FenviDor.DBModel;
+using ComponentSizeLimtFactory = FenviDor.Components.Text.ComponentSizeLimtFactory;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {
