@@ -116,7 +116,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
                 if (Model.IsListFontSameAsTitle)
                 {
                     LocalizedTitleFontItem item =
-                        Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                        Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                     // DisplayLanguage is 1-based while the list is 0-based. With DisplayLanguage 2
                     // the fallback is _langInfoList[1]. If no languages are configured,
                     // DisplayLanguage stays 0 and this index would be -1.
@@ -125,7 +125,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
                 else
                 {
                     LocalizedTitleFontItem item =
-                        Model.TableFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                        Model.TableFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                     return item != null ? item.Value : _langInfoList[Model.DisplayLanguage - 1].FontInfo;
                 }
             }
@@ -136,7 +136,7 @@ namespace FenviDor.Components.Parts.UserRightsBrowserPart
             get
             {
                 LocalizedTitleFontItem item =
-                    Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                    Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                 return item != null ? item.Value : _langInfoList[Model.DisplayLanguage - 1].FontInfo;
             }
         }
