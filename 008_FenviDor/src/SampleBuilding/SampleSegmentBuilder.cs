@@ -61,7 +61,7 @@ namespace SampleBuilding
                 }
                 // The count covers only samples with channel settings; samples without them add
                 // zero but still get a log record.
-                UsageInfoHelper.UpdateUsageInfoResCount(UsageInfoHelper.ResType.UserDataSampleCount, dataSampleChannelTotalCount);
+                UsageInfoHelper.UpdateUsageInfoResCount((int)UsageInfoHelper.ResType.UserDataSampleCount, dataSampleChannelTotalCount);
 
                 // Runs only after every log record is built, so a failure in any sample saves no
                 // metadata; null entries are passed on as well.
@@ -74,8 +74,8 @@ namespace SampleBuilding
                 // location-only error pointing at the data sample configuration page; the original
                 // exception and its message are not kept.
                 LocationFrames exp = new LocationFrames();
-                exp.set_TabItemLocationFrame(HmiConfigurationLocationTable.DataSample);
-                exp.PushIdentityLocationItem(RootLocationTable.Configurations);
+                exp.TabItemLocationFrame = HmiConfigurationLocationTable.DataSample;
+                exp.IdentityLocationFrame = RootLocationTable.Configurations;
                 throw exp;
             }
         }
