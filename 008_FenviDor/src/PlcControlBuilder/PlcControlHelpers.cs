@@ -48,7 +48,7 @@ namespace PlcControlBuilder {
             // 0x01|0x02|0x04, so readers must compare the whole field. An unlisted type leaves
             // _trig null and code 0x00, the same code as SwitchWindow.
             switch (pClt.ControlType) {
-                case PLCControlType.SwitchWindow:
+                case PLCControlType.SwitchBasicWindow:
                     rFlag |= 0x00U;
                     // 开启背光灯
                     if (pClt.IsOpenBGLight) {
@@ -64,34 +64,34 @@ namespace PlcControlBuilder {
                         _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
-                case PLCControlType.WriteWindowNumber:
+                case PLCControlType.ReportCurWindowID:
                     rFlag |= 0x01U;
                     rRes._trig = new CondTrig {
                         _flag = 0U,
                         _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
-                case PLCControlType.SetBackLight:
+                case PLCControlType.BGLightControl:
                     rFlag |= 0x02U;
                     // The backlight display bits (0x100/0x200) go above the type code, so they
                     // cannot collide with it.
                     rFlag = ApplyBgLightFlags(pClt, rFlag);
-                    rRes._trig = TriggerConditionBuilder.CreateTriggerCondition(pClt.BGLightControlTriggerCondition, pClt.TriggerAddress, pCtx);
+                    rRes._trig = TriggerConditionBuilder.ToCondTrig(pClt.BGLightControlTriggerCondition, pClt.TriggerAddress, pCtx);
                     break;
-                case PLCControlType.ConditionalCall:
+                case PLCControlType.ProcessMacro:
                     rFlag |= 0x03U;
-                    rRes._trig = TriggerConditionBuilder.CreateTriggerCondition(pClt.ProcessMacroTriggerCondition, pClt.TriggerAddress, pCtx);
+                    rRes._trig = TriggerConditionBuilder.ToCondTrig(pClt.ProcessMacroTriggerCondition, pClt.TriggerAddress, pCtx);
                     // 宏指令
                     rRes._mac = pCtx.Services.MacroPasswordService().GetMacInf(pClt.MacroID);
                     break;
                 case PLCControlType.SoundControl:
                     rFlag |= 0x04U;
-                    rRes._trig = TriggerConditionBuilder.CreateTriggerCondition(pClt.SoundControlTriggerCondition, pClt.TriggerAddress, pCtx);
+                    rRes._trig = TriggerConditionBuilder.ToCondTrig(pClt.SoundControlTriggerCondition, pClt.TriggerAddress, pCtx);
                     rRes._snd = BuildSoundInf(pClt, pCtx);
                     break;
                 case PLCControlType.PrintScreen:
                     rFlag |= 0x07U;
-                    rRes._trig = TriggerConditionBuilder.CreateTriggerCondition(pClt.PrintScreenTriggerCondition, pClt.TriggerAddress, pCtx);
+                    rRes._trig = TriggerConditionBuilder.ToCondTrig(pClt.PrintScreenTriggerCondition, pClt.TriggerAddress, pCtx);
                     rRes._prt = BuildPrintScreenInf(pClt, pCtx);
                     break;
                 case PLCControlType.JumpToPreviousPage:
@@ -101,7 +101,7 @@ namespace PlcControlBuilder {
                         _x = RegisterCompiler.BuildAddressValue(pClt.TriggerAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache())
                     };
                     break;
-                case PLCControlType.ScreenCapture:
+                case PLCControlType.CaptureScreen:
                     rFlag |= 0x08U;
                     rRes._trig = new CondTrig {
                         _flag = ToTriggerFlags(pClt.TriggerMode),
@@ -141,13 +141,13 @@ namespace PlcControlBuilder {
             // An unlisted mode returns 0, meaning no level bits at all.
             uint rFlag = 0;
             switch (pMode) {
-                case TriggerMode.HighLevelEffective:
+                case TriggerMode.OnToOff:
                     rFlag |= 0x10U;
                     break;
-                case TriggerMode.LowLevelEffective:
+                case TriggerMode.OffToOn:
                     rFlag |= 0x20U;
                     break;
-                case TriggerMode.ChangeInLevel:
+                case TriggerMode.OnOff:
                     rFlag |= 0x30U;
                     break;
             }
@@ -178,7 +178,7 @@ namespace PlcControlBuilder {
         public static ScrPrtInf BuildPrintScreenInf(this PLCControlModel pClt, IBuildContext pCtx) {
             var rPrt = new ScrPrtInf();
             // Portrait leaves _flag at 0.
-            if (pClt.SelectedPrintDirection == PrintDirection.Landscape) {
+            if (pClt.SelectedPrintDirection == PrintDirection.Horizontal) {
                 rPrt._flag |= 0x40U;
             }
             return rPrt;
@@ -190,9 +190,9 @@ namespace PlcControlBuilder {
             var rPrt = new ScrPrtInf { _flag = GetScreenFlags(pClt) };
             // CurrentWindow leaves _no unset. Its 0x10 flag from GetScreenFlags is what identifies
             // it.
-            if (pClt.CaptureWindowIdType == CaptureWindowIdType.Address) {
+            if (pClt.CaptureWindowIdType == CaptureWindowIdType.PlcWindow) {
                 rPrt._no = RegisterCompiler.BuildAddressValue(pClt.CaptureWindowAddress, pCtx.Services.RegisterTableService(), pCtx.Services.HmiProjectService(), pCtx.Services.AddressLabelService(), pCtx.Services.DeviceTagLibraryService(), pCtx.Services.SessionCache());
-            } else if (pClt.CaptureWindowIdType == CaptureWindowIdType.SpecifiedWindow) {
+            } else if (pClt.CaptureWindowIdType == CaptureWindowIdType.SelectedWindow) {
                 rPrt._no = VarFactory.UIntToVar(Convert.ToUInt32(pCtx.Services.WindowManager().GetWindowBuildId(pClt.WindowId)));
             }
             return rPrt;
@@ -202,10 +202,10 @@ namespace PlcControlBuilder {
         private static uint GetScreenFlags(PLCControlModel pClt) {
             uint rFlag = 0;
             switch (pClt.ExtendedMemoryType) {
-                case SwitchExtendedMemoryType.UDisk:
+                case SwitchExtendedMemoryType.USB1:
                     rFlag |= 0x01U;
                     break;
-                case SwitchExtendedMemoryType.SDCard:
+                case SwitchExtendedMemoryType.SD:
                     rFlag |= 0x02U;
                     break;
                 case SwitchExtendedMemoryType.None:

@@ -4,6 +4,7 @@ using BuildServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Configurations;
+using FenviDor.Hmi.Components.Parts.TimerPart;
 using FenviDor.Hmi.Models.Configurations.PLCControl;
 using System;
 
@@ -29,7 +30,7 @@ namespace PlcTriggerConditions
 			// throws. An unlisted kind leaves _flag at 0 and sets neither _x nor _logic.
 			switch (((PLCTriggerConditionModel)condition).Condition)
 			{
-				case PLCTriggerConditionType.OperationMode:
+				case PLCTriggerConditionType.BitStatus:
 					flag |= 0;
 					// Only OperationMode carries mode and auto-reset bits. For example, ON_OFF
 					// with auto-reset gives 0 | 16 | 32 | 128 = 176.
@@ -38,16 +39,16 @@ namespace PlcTriggerConditions
 						flag |= 128;
 					condTrig._x = CreateVariable(address, buildContext);
 					break;
-				case PLCTriggerConditionType.PLCOperation:
+				case PLCTriggerConditionType.WordValue:
 					flag |= 1;
 					condTrig._x = CreateVariable(address, buildContext);
 					break;
 				// Variable ignores address and compiles the condition table into _logic instead of
 				// _x.
-				case PLCTriggerConditionType.Variable:
+				case PLCTriggerConditionType.Condition:
 					flag |= 2;
 					var services = GetServices(buildContext);
-					condTrig._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(((PLCTriggerConditionModel)condition).ConditionControls, services.ModuleFactory(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+					condTrig._logic = ConditionFactory.ConditionLogicExtensions.ToCondLogicOffsTab(((PLCTriggerConditionModel)condition).ConditionControls, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 					break;
 			}
 
@@ -60,13 +61,13 @@ namespace PlcTriggerConditions
 			// Any other trigger mode adds no bits, so it reads the same as a plain OperationMode.
 			switch (condition.TriggerMode)
 			{
-				case TriggerMode.ON:
+				case TriggerMode.OnToOff:
 					flag |= 16;
 					break;
-				case TriggerMode.OFF_ON:
+				case TriggerMode.OffToOn:
 					flag |= 32;
 					break;
-				case TriggerMode.ON_OFF:
+				case TriggerMode.OnOff:
 					flag |= 32;
 					flag |= 16;
 					break;
@@ -82,7 +83,7 @@ namespace PlcTriggerConditions
 		private static Var CreateVariable(object address, object buildContext)
 		{
 			var services = GetServices(buildContext);
-			return (Var)RegisterCompiler.BuildAddressValue(address, services.ModuleFactory(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
+			return (Var)RegisterCompiler.BuildAddressValue(address, services.RegisterTableService(), services.HmiProjectService(), services.AddressLabelService(), services.DeviceTagLibraryService(), services.SessionCache());
 		}
 	}
 }

@@ -16,6 +16,8 @@ namespace FenviDor.Hmi.Device
         /// <summary>
         /// 最低亮度(2)
         /// </summary>
-        MinBrightness
+        MinBrightness,
+        // Read by 008's PLC control builder (the backlight left as it is: no flag bits).
+        Unchanged
     }
 }

@@ -26,6 +26,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMI.BGLightDisplayDto.Off;
                 case BGLightDisplay.MinBrightness:
                     return global::FenviDor.HMI.BGLightDisplayDto.MinBrightness;
+                case BGLightDisplay.Unchanged:
+                    return global::FenviDor.HMI.BGLightDisplayDto.Unchanged;
             }
 
             // Reached for any value the switch does not list, such as an integer cast to the enum;
@@ -53,6 +55,8 @@ namespace FenviDor.Hmi.Device
                     return BGLightDisplay.Off;
                 case global::FenviDor.HMI.BGLightDisplayDto.MinBrightness:
                     return BGLightDisplay.MinBrightness;
+                case global::FenviDor.HMI.BGLightDisplayDto.Unchanged:
+                    return BGLightDisplay.Unchanged;
             }
 
             // A stored value outside the listed members, for instance from a newer file, stops

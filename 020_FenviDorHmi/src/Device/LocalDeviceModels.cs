@@ -18,7 +18,9 @@ namespace FenviDor.Hmi.Device {
     ForceBuzzer,
     CaptureScreen,
     // Read by 058's PLC control page (its trigger address is always a word).
-    DateTimeCorrection
+    DateTimeCorrection,
+    // Read by 008's PLC control builder (code 6: back to the previous page on the trigger address).
+    JumpToPreviousPage
   }
 
   public enum TPType {

@@ -38,6 +38,8 @@ namespace FenviDor.Hmi.Device
                     return global::FenviDor.HMI.PLCControlTypeDto.CaptureScreen;
                 case PLCControlType.DateTimeCorrection:
                     return global::FenviDor.HMI.PLCControlTypeDto.DateTimeCorrection;
+                case PLCControlType.JumpToPreviousPage:
+                    return global::FenviDor.HMI.PLCControlTypeDto.JumpToPreviousPage;
             }
 
             // Any command not listed above throws; a new command must be added to both switches,
@@ -77,6 +79,8 @@ namespace FenviDor.Hmi.Device
                     return PLCControlType.CaptureScreen;
                 case global::FenviDor.HMI.PLCControlTypeDto.DateTimeCorrection:
                     return PLCControlType.DateTimeCorrection;
+                case global::FenviDor.HMI.PLCControlTypeDto.JumpToPreviousPage:
+                    return PLCControlType.JumpToPreviousPage;
             }
 
             // A stored command with no case ends the load with an InvalidCastException naming the

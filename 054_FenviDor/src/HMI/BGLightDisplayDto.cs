@@ -10,6 +10,7 @@ namespace FenviDor.HMI
     {
         [EnumMember(Value = "On")] On,
         [EnumMember(Value = "Off")] Off,
-        [EnumMember(Value = "MinBrightness")] MinBrightness
+        [EnumMember(Value = "MinBrightness")] MinBrightness,
+        [EnumMember(Value = "Unchanged")] Unchanged
     }
 }

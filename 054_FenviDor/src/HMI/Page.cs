@@ -48,7 +48,10 @@ namespace FenviDor.HMI
         CaptureScreen,
 
         [EnumMember(Value = nameof(DateTimeCorrection))]
-        DateTimeCorrection
+        DateTimeCorrection,
+
+        [EnumMember(Value = nameof(JumpToPreviousPage))]
+        JumpToPreviousPage
     }
 
     /// <summary>

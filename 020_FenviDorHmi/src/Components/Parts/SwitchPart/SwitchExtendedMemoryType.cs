@@ -9,6 +9,9 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         USB2,
 
-        SD
+        SD,
+
+        // Read by 008's PLC control builder (screen capture with no extended memory: code 0).
+        None
     }
 }

@@ -21,6 +21,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.USB2;
             case SwitchExtendedMemoryType.SD:
                 return FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.SD;
+            case SwitchExtendedMemoryType.None:
+                return FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.None;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)switchExtendedMemoryType).GetType()?.ToString() + "." + switchExtendedMemoryType.ToString());
         }
@@ -37,6 +39,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return SwitchExtendedMemoryType.USB2;
             case FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.SD:
                 return SwitchExtendedMemoryType.SD;
+            case FenviDor.Components.Parts.SwitchPart.SwitchExtendedMemoryTypeDto.None:
+                return SwitchExtendedMemoryType.None;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)switchExtendedMemoryTypeDto).GetType()?.ToString() + "." + switchExtendedMemoryTypeDto.ToString());
         }

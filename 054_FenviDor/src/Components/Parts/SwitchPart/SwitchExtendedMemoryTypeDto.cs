@@ -17,5 +17,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         USB2 = 1,
         [EnumMember(Value = "SD")]
         SD = 2,
+        [EnumMember(Value = "None")]
+        None = 3,
     }
 }
