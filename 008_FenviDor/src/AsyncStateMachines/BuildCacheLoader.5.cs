@@ -62,7 +62,7 @@ namespace AsyncStateMachines
 			FenviDor.Project.FsProjectService.IsStartBuildWindows = false;
 			ClearGuidNullableIntMap(FenviDor.Project.FsProjectService.PLCIdDicCache);
 			ClearIntList(FenviDor.Hmi.DeviceTag.DeviceTagLibraryService.TagDeviceList);
-			ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
+			ClearIntMap(DeviceTags.DeviceTagLibraryService.registeredDeviceIds);
 			ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
 			FenviDor.Bindings.ModelAccessHelper.IsLoaded = true;
 			ClearSwitchTagStateMap(TagTextCache.TagTextResolver.StateCache);

@@ -35,7 +35,7 @@ namespace AsyncStateMachines
             ClearGuidNullableIntMap(FenviDor.Project.FsProjectService.PLCIdDicCache);
             FenviDor.Project.FsProjectService.IsStartBuildWindows = false;
             ClearIntList(FenviDor.Hmi.DeviceTag.DeviceTagLibraryService.TagDeviceList);
-            ClearIntMap(DeviceBuildFlags.DeviceTagLibraryService.loadedDeviceIds);
+            ClearIntMap(DeviceTags.DeviceTagLibraryService.registeredDeviceIds);
             ClearGraphicPositionMap(FenviDor.Bindings.ModelAccessHelper.GraphicPositionCache);
             FenviDor.Bindings.ModelAccessHelper.IsLoaded = false;
             ClearSwitchTagStateMap(TagTextCache.TagTextResolver.StateCache);
