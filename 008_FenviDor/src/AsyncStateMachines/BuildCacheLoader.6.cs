@@ -108,7 +108,7 @@ namespace AsyncStateMachines
 
         internal static void ExecuteServiceAction()
         {
-            Startup2.Bootstrapper.Run();
+            Startup.StartupHelper.Warmup();
         }
 
         internal static bool AlwaysTrue()

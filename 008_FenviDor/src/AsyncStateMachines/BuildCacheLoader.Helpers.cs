@@ -238,6 +238,9 @@ namespace AsyncStateMachines
         // The rule services drop their cached libraries before the check (DriverPackager: ruleContext.Services.PrepareForBuild()).
         internal static object GetErrorContextServices(object a) { return ((ErrorReporting.RuleContext)a).Services; }
         internal static void PrepareForBuild2(object a) { ((FenviDor.Hmi.Rule.RuleServiceContainer)a).PrepareForBuild(); }
+        // The static constructor's hook: the resource loader hooked before first use, as the segment builders' static
+        // initializers (InitializeStaticState) do.
+        internal static void RunStaticInitializer() { Bootstrap2.EmbeddedResourceLoader.EnsureHooked(); }
 
         // The bin step (DriverPackager: the project directory from the build context, as a path): the image is
         // written to the project's bin\fshmi.bin, the file the simulator opens.
