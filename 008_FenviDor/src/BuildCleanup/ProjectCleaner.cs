@@ -1,5 +1,4 @@
 using ProjectPacking;
-using Converters4;
 using Torvoto;
 using Torvoto.Annotations;
 using Torvoto.Services;
@@ -153,12 +152,12 @@ namespace BuildCleanup
 
             buildMessageService.AppendLine(stringParser.Parse("${res:Build_CleanBinFolder}"));
 
-            // Build mode 0 takes its output path from PathResolver; every other mode uses the
+            // Build mode 0 takes its output path from PathProvider; every other mode uses the
             // project's Bin folder directly.
             if (FsProjectService.ProjectBuildModeId == 0)
             {
                 // 编译源文件
-                fileSystem.ClearOrCreateDirectory(PathResolver.NH409IKMhC((string)projectDirectory), stringParser);
+                fileSystem.ClearOrCreateDirectory(PathUtilities.PathProvider.BinDirectory((string)projectDirectory), stringParser);
             }
             else
             {
@@ -183,7 +182,7 @@ namespace BuildCleanup
             }
 
             buildMessageService.AppendLine(stringParser.Parse("${res:Build_CleanTempFolder}"));
-            fileSystem.ClearOrCreateDirectory(PathResolver.i4L0voU56L((string)projectDirectory), stringParser);
+            fileSystem.ClearOrCreateDirectory(PathUtilities.PathProvider.TempDirectory((string)projectDirectory), stringParser);
 
             // Reached only when every folder step above completed, since an exception skips this
             // reset.

@@ -15,7 +15,6 @@ using FenviDor.Project;
 using FenviDor.Utility;
 
 using Build.Packaging;
-using Converters4;
 
 namespace Decompilation
 {
@@ -50,7 +49,7 @@ namespace Decompilation
                                                  IProgressMonitor progressMonitor)
         {
             var metadataManager =
-                this._resolver.Resolve<Isl8BvlV0P4sePwFPVH.Qm0sO3lAh1XbwfrsbFJ>();
+                this._resolver.Resolve<ProjectMetadata.ProjectMetadataManager>();
             PerfLog.StartPerfLog("Decompile.Initialize Start", 0);
             metadataManager.Initialize(projectDirectory);
             PerfLog.EndPerfLog("Decompile.Initialize Start");
@@ -120,7 +119,7 @@ namespace Decompilation
             {
                 // The original folder is parked in Bin_temp. Each sub-controller folder in turn
                 // takes its place, so that the packaging build runs against it.
-                DirectoryName decompileBackDir = PathResolver.NH409IKMhC((string)projectDirectory);
+                DirectoryName decompileBackDir = PathUtilities.PathProvider.BinDirectory((string)projectDirectory);
                 string tmpDecompileBackDir = Path.Combine(projectDirectory, "Bin_temp");
 
                 try
@@ -165,7 +164,7 @@ namespace Decompilation
                         for (var i = 0; i < hmiConfig.SubCPUs.Count; i++)
                         {
                             var subDecompileTmpDir = Path.Combine(projectDirectory,
-                                PathResolver.r740SQns9n(i));
+                                PathUtilities.PathProvider.GetBinSubdirectory(i));
                             for (int j = 0; j < moveRetryCount; j++)
                             {
                                 try

@@ -112,7 +112,7 @@ namespace App.Downloads
             // When OemName is "307", the build mode is set with UpdateBuildModeState(false)
             // without asking. Otherwise ResolveBuildMode decides, and a false result ends the
             // download before output is cleared or IsDownloading is set.
-            if (Fs.ProductInformation.OemName == "307")
+            if (FenviDor.Services.Fs.ProductInformation.OemName == "307")
             {
                 this.dependencyResolver.Resolve<BuildCacheLoader>().UpdateBuildModeState(false);
             }
@@ -193,7 +193,7 @@ namespace App.Downloads
 
             PerfLog.StartPerfLog("打开ValneNix", 0);
 
-            if (!this.dependencyResolver.Resolve<DecompileServices.DecompileService>().ValidateOutput(directoryName, errorCallback))
+            if (!this.dependencyResolver.Resolve<Decompilation.DecompileService>().ValidateOutput(directoryName, errorCallback))
             {
                 return;
             }
