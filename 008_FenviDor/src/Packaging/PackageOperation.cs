@@ -199,7 +199,7 @@ namespace Packaging
 					PerfLog.EndPerfLog("PackageAsync().Decompile");
 
 					PerfLog.StartPerfLog("PackageAsync().Package");
-					if (dependencyResolver.Resolve<DecompileServices.DecompileService>().Decompile(projectDirectory, errorCallback) == false)
+					if (dependencyResolver.Resolve<PackageInitialization.PackageService>().CreatePackage(projectDirectory, errorCallback) == false)
 					{
 						PerfLog.EndPerfLog("PackageAsync().Package");
 						return;

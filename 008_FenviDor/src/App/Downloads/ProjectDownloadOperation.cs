@@ -193,7 +193,7 @@ namespace App.Downloads
 
             PerfLog.StartPerfLog("打开ValneNix", 0);
 
-            if (!this.dependencyResolver.Resolve<Decompilation.DecompileService>().ValidateOutput(directoryName, errorCallback))
+            if (!this.dependencyResolver.Resolve<PackageInitialization.PackageService>().CreatePackage(directoryName, errorCallback))
             {
                 return;
             }

@@ -206,7 +206,7 @@ namespace FenviDor.Build.Operations
 
 			// Every step stops the chain on false; failures are reported through errorCallback
 			// rather than thrown.
-			if (!_dependencyResolver.Resolve<DecompileServices.DecompileService>().jgl0HOdCbj(projectDirectory, errorCallback))
+			if (!_dependencyResolver.Resolve<PackageInitialization.PackageService>().CreatePackage(projectDirectory, errorCallback))
 				return false;
 
 			// Set explicitly so the wait dialog ends at 100 even if the steps above leave it
