@@ -241,6 +241,9 @@ namespace AsyncStateMachines
         // The static constructor's hook: the resource loader hooked before first use, as the segment builders' static
         // initializers (InitializeStaticState) do.
         internal static void RunStaticInitializer() { Bootstrap2.EmbeddedResourceLoader.EnsureHooked(); }
+        // The start-up hook the bin step calls (001's AddressInfoMapper.RunInitialization is its start-up hook too; DriverPackager
+        // calls InvokePackageStart there, declared nowhere): the builders' readable one, which does nothing.
+        internal static void RunInitialization() { Startup.StartupHelper.Warmup(); }
 
         // The bin step (DriverPackager: the project directory from the build context, as a path): the image is
         // written to the project's bin\fshmi.bin, the file the simulator opens.
