@@ -18,7 +18,7 @@ namespace ErrorIconPictures
         public static IEnumerable<TaggedPicture> GetErrorIcons(object context)
         {
             List<TaggedPicture> pictures = new List<TaggedPicture>();
-            IExtendedPropertyInfoService propertyInfoService = ((IBuildContext)context).Services.GetExtendedPropertyInfoService();
+            IExtendedPropertyInfoService propertyInfoService = ((IBuildContext)context).Services.ExtendedPropertyService();
             if (!propertyInfoService.IsShowErrorIcon)
             {
                 return pictures;

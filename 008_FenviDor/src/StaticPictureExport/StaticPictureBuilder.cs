@@ -32,7 +32,7 @@ namespace StaticPictureExport {
                                                               IBuildContext buildContext ) {
             // Because this method is an iterator, the check runs on first enumeration, not when
             // ToStruct is called.
-            if( _model.NormalInfo.PictureOrigin != PictureOriginType.FilePath )
+            if( _model.NormalInfo.PictureOrigin != PictureOriginType.File )
             {
                 throw new InvalidOperationException( "静态图只支持从文件导入的图片。" );
             }
