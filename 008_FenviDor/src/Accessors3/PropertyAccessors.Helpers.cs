@@ -1,43 +1,22 @@
 // Helpers the Accessors3 rendering of the system-segment builder calls and declares nowhere, matched to the
 // same-named helpers of its twins (CompiledAccessors.PropertyAccessors and the other renderings named beside each).
-using FenviDor.Asynchronous;
 using BuildServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Build.Common;
 using FenviDor.DAL;
-using FenviDor.HMIWizard.Configurations;
-using FenviDor.Hmi.Components;
-using FenviDor.Hmi.Configurations.Email;
 using FenviDor.Hmi.Configurations;
-using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Configurations.ExtendedProperty;
 using FenviDor.Hmi.Models.Configurations.GlobalConfig;
-using FenviDor.Hmi.Models.Configurations;
-using FenviDor.Hmi.Models.Data;
 using FenviDor.Hmi.Models.Device;
-using FenviDor.Hmi.Models.OPCUA;
-using FenviDor.Hmi.Project;
-using FenviDor.Hmi.WatchAddressTable;
-using FenviDor.Hmi;
-using FenviDor.Locating;
-using FenviDor.Model;
 using FenviDor.Models.HMI;
 using FenviDor.Payment;
-using FenviDor.Utility;
 using ICSharpCode.Core;
-using System.Collections.Generic;
-using System.Collections;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
-using System.Threading;
-using System.Timers;
 using System;
-using Torvoto.Services;
 using Torvoto;
 
 namespace Accessors3
