@@ -49,8 +49,8 @@ namespace Accessors3
                         {
                             //明文口令
                             case ServerVerificationType.SSL:
-                                // Bits 8 and 9 hold the verification type: 1 for plain text and 2
-                                // for MD5. None leaves them at 0.
+                                // Bits 8 and 9 hold the verification type: 1 for SSL and 2
+                                // for TLS (the member values). None leaves them at 0.
                                 BitHelper.SetBits(ref mailCtrl._flag, 8,2,1);
                                 break;
                             case ServerVerificationType.TLS:
