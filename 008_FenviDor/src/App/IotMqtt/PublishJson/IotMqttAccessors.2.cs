@@ -870,7 +870,7 @@ namespace App.IotMqtt.PublishJson
                                 var subscribeData = JsonConvert.DeserializeObject<List<PublishModelData>>(subRow["ConfigSubscribeData"].ToString());
                                 var subscribeFormat = new StringBuilder();
                                 NormalizeSubscribeAttributeTypes(subscribeData);
-                                AppendSubscribeFields(subscribeData, 0, subscribeFormat);
+                                AppendPublishFields(subscribeData, 0, subscribeFormat);
                                 if (StringContains(subscribeFormat.ToString(), "}{"))
                                 {
                                     ReplaceInBuilder(subscribeFormat, "}{", "},{");

@@ -193,10 +193,10 @@ namespace App.IotMqtt.PublishJson
                         }
                         break;
                     case MonitorInternalTypeDto.Internal:
-                        // Variables are matched on InternalVariableId. When none matches, the
+                        // Variables are matched on their Id. When none matches, the
                         // field falls back to "define_attri", just as an unmatched monitor point
                         // does.
-                        var variableInfo = internalVariables.FirstOrDefault(p => p.InternalVariableId == modelData.VariableId);
+                        var variableInfo = internalVariables.FirstOrDefault(p => p.Id == Convert.ToInt32(modelData.VariableId));
                         if (variableInfo != null)
                         {
                             objType = "attri";

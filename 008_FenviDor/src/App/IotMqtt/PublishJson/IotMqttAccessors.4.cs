@@ -168,7 +168,7 @@ namespace App.IotMqtt.PublishJson
                             attri_typeValue = "attri";
                             id = null;
                             relateName = internalVariable.Name;
-                            DataType dataType = internalVariable.DataType;
+                            var dataType = internalVariable.DataType;
                         }
                         else
                         {
@@ -455,7 +455,7 @@ namespace App.IotMqtt.PublishJson
                             attri_typeValue = "attri";
                             id = null;
                             relateName = internalVariable.Name;
-                            DataType dataType = internalVariable.DataType;
+                            var dataType = internalVariable.DataType;
                         }
                         else
                         {

@@ -14,6 +14,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Torvoto;
 using AddressType = FenviDor.Hmi.Address.AddressType;
 
 namespace App.IotMqtt.PublishJson
@@ -75,9 +76,9 @@ namespace App.IotMqtt.PublishJson
                 addressCount++;
 
                 MonitorPointBuilderInfo builderInfo = new MonitorPointBuilderInfo();
-                builderInfo.Guid = Guid.NewGuid();
-                builderInfo.Address = idS;
-                builderInfo.Id = Convert.ToInt32(item["Id"].ToString());
+                builderInfo.Id = Guid.NewGuid();
+                builderInfo.Item_id = idS;
+                builderInfo.TagId = Convert.ToInt32(item["Id"].ToString());
 
                 string monitorPointType = item["MonitorInternalTagType"].ToString();
                 // ToString on a DataRow field never returns null, so this branch is not reached. A
@@ -85,19 +86,19 @@ namespace App.IotMqtt.PublishJson
                 // also maps to Monitor.
                 if (monitorPointType == null)
                 {
-                    builderInfo.MonitorPointType = AddressMonitorInternalType.Monitor;
+                    builderInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
                 }
                 else if (monitorPointType.Equals("Monitor"))
                 {
-                    builderInfo.MonitorPointType = AddressMonitorInternalType.Monitor;
+                    builderInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
                 }
                 else if (monitorPointType.Equals("Internal"))
                 {
-                    builderInfo.MonitorPointType = AddressMonitorInternalType.Internal;
+                    builderInfo.MonitorInternalTagType = AddressMonitorInternalType.Internal;
                 }
                 else
                 {
-                    builderInfo.MonitorPointType = AddressMonitorInternalType.Monitor;
+                    builderInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
                 }
 
                 builderInfo.Name = item["Name"].ToString();
@@ -125,7 +126,7 @@ namespace App.IotMqtt.PublishJson
                 builderInfo.VariableAddress = item["VariableAddress"].ToString();
                 // The VariableAddress column is kept both as raw JSON text and as a deserialized
                 // AddressInfoDto. Malformed JSON throws here and stops the whole load.
-                builderInfo.AddressModel = Newtonsoft.Json.JsonConvert.DeserializeObject<AddressInfoDto>(builderInfo.VariableAddress);
+                builderInfo.VariableAddressDto = Newtonsoft.Json.JsonConvert.DeserializeObject<AddressInfoDto>(builderInfo.VariableAddress);
 
                 string dataType = item["DataType"].ToString();
                 // The lookup compares enum member names exactly, including case. An unknown or
@@ -178,7 +179,7 @@ namespace App.IotMqtt.PublishJson
 
                 InternalVariableBuilderInfo internalVariableBuilderInfo = new InternalVariableBuilderInfo();
                 internalVariableBuilderInfo.Id = id;
-                internalVariableBuilderInfo.AddressFunctionType = functionType;
+                internalVariableBuilderInfo.Function = functionType;
                 internalVariableBuilderInfo.Name = name;
                 internalVariableBuilderInfo.DataType = dataType;
                 internalVariableBuilderInfo.Describe = describe;
@@ -213,10 +214,10 @@ namespace App.IotMqtt.PublishJson
         {
             switch (type)
             {
-                case AddressWidthType.BYTE: return 1;
-                case AddressWidthType.WORD: return 2;
-                case AddressWidthType.DWORD: return 4;
-                case AddressWidthType.QWORD: return 8;
+                case AddressWidthType.Byte: return 1;
+                case AddressWidthType.Word: return 2;
+                case AddressWidthType.DWord: return 4;
+                case AddressWidthType.QWord: return 8;
                 // An enum value outside the four widths throws. The message includes the enum type
                 // name and the value.
                 default: throw new InvalidCastException($"unknown type:{type.GetType()?.ToString()}.{type.ToString()}");

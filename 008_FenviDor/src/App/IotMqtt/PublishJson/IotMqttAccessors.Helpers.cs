@@ -103,6 +103,7 @@ namespace App.IotMqtt.PublishJson
 
         // Helpers .2, .3 and .7 call under names PropertyAccessors gives other names (its name after //).
         internal static object AppendToBuilder(object a, object b) { return ((System.Text.StringBuilder)a).Append((string)b); } // AppendText
+        internal static object CombinePaths(object a) { return System.IO.Path.Combine((string[])a); } // the parts of a path array
         internal static object CombineThreePaths(object a, object b, object c) { return System.IO.Path.Combine((string)a, (string)b, (string)c); } // CombinePaths
         internal static object ConcatThree(object a, object b, object c) { return string.Concat((string)a, (string)b, (string)c); }
         internal static object ForwardCall() { return GetTargetModelName(); } // GetDeviceModelName
@@ -141,6 +142,7 @@ namespace App.IotMqtt.PublishJson
         internal static object LoadMonitorPointAllUse() { return FenviDor.DAL.IotMqttDAL.GetMonitorPointAllUse(); }
         internal static object LoadMqttLibraryInternalVariable() { return FenviDor.DAL.IotMqttDAL.GetMqttLibraryInternalVariable(); }
         internal static object ReadAllTextFile(object a) { return System.IO.File.ReadAllText((string)a); }
+        internal static int ResolveDataTypeCode(FenviDor.Hmi.DataType a) { return GetDataTypeSize(a); } // the byte count GetRegisterCount divides
         internal static object SerializeToJson(object a) { return Newtonsoft.Json.JsonConvert.SerializeObject(a); }
         internal static void SetItemId(object a, int b) { ((FenviDor.Build.IotMqttBuilder.Items_configItem)a).id = b; }
         internal static void SetMonitorPlcId(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.MqttMonitorBuild)a).plcId = value; } // SetMqttPlcId
@@ -162,5 +164,69 @@ namespace App.IotMqtt.PublishJson
         internal static void SetSerialParity(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).parity = value; }
         internal static void SetSerialStopBits(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.Serial)a).stopBits = value; }
         internal static void WriteTextLine(object a, object b) { ((System.IO.TextWriter)a).WriteLine((string)b); } // WriteLine2
+
+        // The predicate holders the halves construct and pass to FirstOrDefault, declared nowhere: each keeps the value
+        // its predicates compare, and matches as the written lambdas of .3 do (monitor points by item id, internal
+        // variables by id, a trigger tag by its tag id).
+        private sealed class MqttServerEntry
+        {
+            public FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto connectionConfigNormalDto;
+
+            // The monitor point a connection's value-change push is triggered by.
+            public bool MatchesConnectionTag(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.TagId == connectionConfigNormalDto.TagId; }
+        }
+
+        private sealed class TimeFormatEntry
+        {
+            public FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigTimeFormatDto timeFormatDto;
+
+            // A time format the connection's own format list names.
+            public bool MatchesTimeFormat(FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig.TimeFormatInfo info)
+            {
+                return System.Linq.Enumerable.Any(timeFormatDto.TimeFormatInfoCollectionDtos, d => d.TimeId == info.TimeId);
+            }
+        }
+
+        private sealed class DataConfigureFilter
+        {
+            public FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto dataConfigure;
+
+            // The monitor point a data configuration's value-change push is triggered by.
+            public bool MatchesDataConfigure(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.TagId == dataConfigure.TagId; }
+        }
+
+        private sealed class PredicateCache
+        {
+            public static readonly PredicateCache Instance = new PredicateCache();
+
+            // The system time format, the fallback when a connection names none.
+            public bool IsSystemItem(FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig.TimeFormatInfo info) { return info.IsSystem; }
+
+            public bool IsSystemEntry(FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig.TimeFormatInfo info) { return info.IsSystem; }
+        }
+
+        private sealed class ModelInternalFilter
+        {
+            public FenviDor.IotMqtt.ConnectionConfigDto.PublishModelData modelData;
+
+            public bool MatchesMonitorPoint(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.Item_id == modelData.VariableId; }
+
+            public bool MatchesInternalVariable(FenviDor.Build.IotMqttBuilder.InternalVariableBuilderInfo variable) { return variable.Id == System.Convert.ToInt32(modelData.VariableId); }
+        }
+
+        private sealed class ArrayItemContext
+        {
+            public FenviDor.IotMqtt.ConnectionConfigDto.PublishModelData modelData;
+
+            public bool MatchesMonitorVariable(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.Item_id == modelData.VariableId; }
+
+            public bool MatchesInternalTag(FenviDor.Build.IotMqttBuilder.InternalVariableBuilderInfo variable) { return variable.Id == System.Convert.ToInt32(modelData.VariableId); }
+        }
+    }
+
+    // NullToEmpty, which .7 calls on a row's text, is declared nowhere: the text, or "" for null.
+    internal static class IotMqttStringExtensions
+    {
+        internal static string NullToEmpty(this string value) { return value ?? string.Empty; }
     }
 }
