@@ -139,6 +139,18 @@ namespace FenviDor.Hmi
         // The type 008's trigger-condition builder gives a word condition's compare value ("stored edit value").
         存储编辑值,
         // The type 008's numeric entry gives a read address that names a PLC variable tag.
-        TagDefined
+        TagDefined,
+        // Read by 008's IoT/MQTT JSON build (IotMqttAccessors: the monitor points' type codes and value types), no plain pairing.
+        BitSwitch,
+        ShortSwitch,
+        LongSwitch,
+        LongBCD,
+        FloatABCD,
+        DoubleABCD,
+        Other,
+        AnalogInput,
+        DoubleBit,
+        DiGroup,
+        RecState
     }
 }

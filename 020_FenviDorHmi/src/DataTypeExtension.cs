@@ -128,6 +128,17 @@ namespace FenviDor.Hmi
                 case DataType.ReverseLocalWord: return DataTypeDto.ReverseLocalWord;
                 case DataType.存储编辑值: return DataTypeDto.存储编辑值;
                 case DataType.TagDefined: return DataTypeDto.TagDefined;
+                case DataType.BitSwitch: return DataTypeDto.BitSwitch;
+                case DataType.ShortSwitch: return DataTypeDto.ShortSwitch;
+                case DataType.LongSwitch: return DataTypeDto.LongSwitch;
+                case DataType.LongBCD: return DataTypeDto.LongBCD;
+                case DataType.FloatABCD: return DataTypeDto.FloatABCD;
+                case DataType.DoubleABCD: return DataTypeDto.DoubleABCD;
+                case DataType.Other: return DataTypeDto.Other;
+                case DataType.AnalogInput: return DataTypeDto.AnalogInput;
+                case DataType.DoubleBit: return DataTypeDto.DoubleBit;
+                case DataType.DiGroup: return DataTypeDto.DiGroup;
+                case DataType.RecState: return DataTypeDto.RecState;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -246,6 +257,17 @@ namespace FenviDor.Hmi
                 case DataTypeDto.ReverseLocalWord: return DataType.ReverseLocalWord;
                 case DataTypeDto.存储编辑值: return DataType.存储编辑值;
                 case DataTypeDto.TagDefined: return DataType.TagDefined;
+                case DataTypeDto.BitSwitch: return DataType.BitSwitch;
+                case DataTypeDto.ShortSwitch: return DataType.ShortSwitch;
+                case DataTypeDto.LongSwitch: return DataType.LongSwitch;
+                case DataTypeDto.LongBCD: return DataType.LongBCD;
+                case DataTypeDto.FloatABCD: return DataType.FloatABCD;
+                case DataTypeDto.DoubleABCD: return DataType.DoubleABCD;
+                case DataTypeDto.Other: return DataType.Other;
+                case DataTypeDto.AnalogInput: return DataType.AnalogInput;
+                case DataTypeDto.DoubleBit: return DataType.DoubleBit;
+                case DataTypeDto.DiGroup: return DataType.DiGroup;
+                case DataTypeDto.RecState: return DataType.RecState;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -138,7 +138,19 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "VirtualDevice")]
         VirtualDevice,
         [EnumMember(Value = "OPC")]
-        OPC
+        OPC,
+        [EnumMember(Value = "CnsPC")]
+        CnsPC,
+        [EnumMember(Value = "OmronPC")]
+        OmronPC,
+        [EnumMember(Value = "PanasonicPC")]
+        PanasonicPC,
+        [EnumMember(Value = "CodesysModbusTcp")]
+        CodesysModbusTcp,
+        [EnumMember(Value = "CodesysModbusRtu")]
+        CodesysModbusRtu,
+        [EnumMember(Value = "KeyenceModbusTcp")]
+        KeyenceModbusTcp
     }
 
     /// <summary>

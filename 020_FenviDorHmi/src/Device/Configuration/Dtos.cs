@@ -69,6 +69,18 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.VirtualDevice;
 			case DeviceType.OPC:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.OPC;
+			case DeviceType.CnsPC:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.CnsPC;
+			case DeviceType.OmronPC:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.OmronPC;
+			case DeviceType.PanasonicPC:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.PanasonicPC;
+			case DeviceType.CodesysModbusTcp:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.CodesysModbusTcp;
+			case DeviceType.CodesysModbusRtu:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.CodesysModbusRtu;
+			case DeviceType.KeyenceModbusTcp:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.KeyenceModbusTcp;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -136,6 +148,18 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.VirtualDevice;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.OPC:
 				return DeviceType.OPC;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.CnsPC:
+				return DeviceType.CnsPC;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.OmronPC:
+				return DeviceType.OmronPC;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.PanasonicPC:
+				return DeviceType.PanasonicPC;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.CodesysModbusTcp:
+				return DeviceType.CodesysModbusTcp;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.CodesysModbusRtu:
+				return DeviceType.CodesysModbusRtu;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.KeyenceModbusTcp:
+				return DeviceType.KeyenceModbusTcp;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

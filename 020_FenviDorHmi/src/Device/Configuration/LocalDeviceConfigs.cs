@@ -49,7 +49,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // Read by 058's alarm CSV export (items on a virtual device are skipped, as ignored).
     VirtualDevice,
     // Offered for addressing by 056's DeviceService (the devices an address may name).
-    OPC
+    OPC,
+    // Read by 008's IoT/MQTT JSON build (a monitor point's station and link type), no plain pairing.
+    CnsPC, OmronPC, PanasonicPC, CodesysModbusTcp, CodesysModbusRtu, KeyenceModbusTcp
   }
 
   public enum AddressingModeType {

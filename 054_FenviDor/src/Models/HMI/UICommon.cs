@@ -466,6 +466,39 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(TagDefined))]
         TagDefined,
+
+        [EnumMember(Value = nameof(BitSwitch))]
+        BitSwitch,
+
+        [EnumMember(Value = nameof(ShortSwitch))]
+        ShortSwitch,
+
+        [EnumMember(Value = nameof(LongSwitch))]
+        LongSwitch,
+
+        [EnumMember(Value = nameof(LongBCD))]
+        LongBCD,
+
+        [EnumMember(Value = nameof(FloatABCD))]
+        FloatABCD,
+
+        [EnumMember(Value = nameof(DoubleABCD))]
+        DoubleABCD,
+
+        [EnumMember(Value = nameof(Other))]
+        Other,
+
+        [EnumMember(Value = nameof(AnalogInput))]
+        AnalogInput,
+
+        [EnumMember(Value = nameof(DoubleBit))]
+        DoubleBit,
+
+        [EnumMember(Value = nameof(DiGroup))]
+        DiGroup,
+
+        [EnumMember(Value = nameof(RecState))]
+        RecState,
     }
 
     /// <summary>

@@ -126,16 +126,16 @@ namespace App.IotMqtt.PublishJson
                 // "serial"/"ethernet" type string.
                 switch (GetDeviceType(device))
                 {
-                    case DeviceType.None:
+                    case DeviceType.Local:
                         // 255 is used as the station number for data points whose device type is
-                        // None.
+                        // Local (the panel itself).
                         SetMonitorBuildStationNo(itemMqttMonitor, 255);
                         break;
-                    case DeviceType.Serial:
+                    case DeviceType.COM:
                         SetMonitorBuildStationNo(itemMqttMonitor, GetAddressStationNo(address));
                         SetMonitorBuildType(itemMqttMonitor, "serial");
                         break;
-                    case DeviceType.Ethernet:
+                    case DeviceType.EthernetPLC:
                         SetMonitorBuildStationNo(itemMqttMonitor, GetAddressStationNo(address));
                         SetMonitorBuildType(itemMqttMonitor, "ethernet");
                         break;
@@ -301,7 +301,7 @@ namespace App.IotMqtt.PublishJson
                 // is scoped to the null check above. A null device is expected to give a null
                 // configuration here, which skips the register block.
                 var deviceConfiguration = (IDeviceConfiguration)GetDeviceConfiguration(device);
-                if (GetDeviceType(device) == DeviceType.Serial)
+                if (GetDeviceType(device) == DeviceType.COM)
                 {
                     // The serial port number is looked up from the device id, not taken from the
                     // address. The line settings are only filled when the configuration is a
@@ -543,14 +543,14 @@ namespace App.IotMqtt.PublishJson
                             break;
                         // With a variable client id, the fixed id is cleared. A register
                         // descriptor is only built when the address resolves to a device of type
-                        // None; otherwise the register stays null.
+                        // Local; otherwise the register stays null.
                         case VariableTypeDto.Variable:
                             SetServerConfigClientIdType(serverConfig, 1);
                             SetServerConfigClientIdReg(serverConfig, null);
                             SetServerConfigClientId(serverConfig, "");
                             var variableTypeAddress = (AddressInfo)FetchAddressInfoChild(GetConnectionVariableTypeAddress(normalDto));
                             var deviceType = GetDeviceType(FindDeviceById(GetDeviceService(GetProjectServices(project)), GetAddressDeviceId2(variableTypeAddress)));
-                            if (deviceType == DeviceType.None)
+                            if (deviceType == DeviceType.Local)
                             {
                                 SetServerConfigClientIdType(serverConfig, 1);
                                 SetServerConfigClientIdReg(serverConfig, new Client_d_reg());
@@ -783,7 +783,7 @@ namespace App.IotMqtt.PublishJson
                                 registerCount /= 2;
                                 // Any value other than exactly "Constant" is treated as a variable
                                 // topic. The fixed topic text is then cleared. topic_reg is only
-                                // filled for a device of type None; otherwise the null topicReg is
+                                // filled for a device of type Local; otherwise the null topicReg is
                                 // concatenated as empty text.
                                 if (!AreStringsEqual(pubRow["VariableType"].ToString(), "Constant"))
                                 {
@@ -794,7 +794,7 @@ namespace App.IotMqtt.PublishJson
                                     {
                                         var topicAddress = (AddressInfo)FetchAddressInfoChild(topicAddressDto);
                                         var topicDeviceType = GetDeviceType(FindDeviceById(GetDeviceService(GetProjectServices(project)), GetAddressDeviceId(topicAddressDto)));
-                                        if (topicDeviceType == DeviceType.None)
+                                        if (topicDeviceType == DeviceType.Local)
                                         {
                                             topicType = 1;
                                             topicReg = (string)ConcatStrings(new string[]
@@ -829,7 +829,7 @@ namespace App.IotMqtt.PublishJson
                                         {
                                             var cacheAddress = (AddressInfo)FetchAddressInfoChild(cacheAddressDto);
                                             var cacheDeviceType = GetDeviceType(FindDeviceById(GetDeviceService(GetProjectServices(project)), GetAddressDeviceId(cacheAddressDto)));
-                                            if (cacheDeviceType == DeviceType.None)
+                                            if (cacheDeviceType == DeviceType.Local)
                                             {
                                                 cacheTopicType = 1;
                                                 cacheTopicReg = (string)ConcatStrings(new string[]
@@ -897,7 +897,7 @@ namespace App.IotMqtt.PublishJson
                                     {
                                         var subAddress = (AddressInfo)FetchAddressInfoChild(subAddressDto);
                                         var subDeviceType = GetDeviceType(FindDeviceById(GetDeviceService(GetProjectServices(project)), GetAddressDeviceId(subAddressDto)));
-                                        if (subDeviceType == DeviceType.None)
+                                        if (subDeviceType == DeviceType.Local)
                                         {
                                             subTopicType = 1;
                                             subTopicReg = (string)ConcatStrings(new string[]

@@ -126,7 +126,7 @@ namespace App.IotMqtt.PublishJson
                             unit = monitorInfo.Unit;
                             itemId = monitorInfo.Item_id;
                             // The bound point's data type can override the decimal places. String,
-                            // hex, binary and bit points always emit 0. QWord and SignedLong take
+                            // hex, binary and bit points always emit 0. QWord and Int64 take
                             // the monitor point's own DecimalPlace instead of the field's. The
                             // other numeric types keep the field's value.
                             switch (monitorInfo.DataType)
@@ -134,13 +134,13 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.Word:
                                     decimalPlace = modelData.DecimalPlace;
                                     break;
-                                case DataType.SignedShort:
+                                case DataType.Int16:
                                     decimalPlace = modelData.DecimalPlace;
                                     break;
                                 case DataType.DWord:
                                     decimalPlace = modelData.DecimalPlace;
                                     break;
-                                case DataType.SignedInt:
+                                case DataType.Int32:
                                     decimalPlace = modelData.DecimalPlace;
                                     break;
                                 case DataType.BCD16:
@@ -170,16 +170,16 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.Hex32:
                                     decimalPlace = 0;
                                     break;
-                                case DataType.Bin16:
+                                case DataType.Binary16:
                                     decimalPlace = 0;
                                     break;
-                                case DataType.Bin32:
+                                case DataType.Binary32:
                                     decimalPlace = 0;
                                     break;
                                 case DataType.QWord:
                                     decimalPlace = monitorInfo.DecimalPlace;
                                     break;
-                                case DataType.SignedLong:
+                                case DataType.Int64:
                                     decimalPlace = monitorInfo.DecimalPlace;
                                     break;
                                 case DataType.Bit:
@@ -334,9 +334,9 @@ namespace App.IotMqtt.PublishJson
         private void NormalizeMonitorAttributeTypes(List<PublishModelData> monitorData)
         {
             // Type normalisation runs recursively over PublishDataChild, so every child list must
-            // be non-null; foreach throws on null. For CommuMonitor points, a user-chosen Boolean
+            // be non-null; foreach throws on null. For Bit points, a user-chosen Boolean
             // or String is kept, and anything else takes the type mapped from the point's data
-            // type. For Constant points the reverse applies: only Boolean, String, Array or Object
+            // type. For Word points the reverse applies: only Boolean, String, Array or Object
             // are replaced by the mapped type. Unmatched monitor ids leave the type unchanged.
             foreach (var item in monitorData)
             {
@@ -352,13 +352,13 @@ namespace App.IotMqtt.PublishJson
                         {
                             switch (monitorInfo.AddressType)
                             {
-                                case AddressType.CommuMonitor:
+                                case AddressType.Bit:
                                     if (item.AttributeType != AttributeDataTypeDto.Boolean && item.AttributeType != AttributeDataTypeDto.String)
                                     {
                                         item.AttributeType = GetAttributeType(monitorInfo.DataType);
                                     }
                                     break;
-                                case AddressType.Constant:
+                                case AddressType.Word:
                                     if (item.AttributeType == AttributeDataTypeDto.Boolean || item.AttributeType == AttributeDataTypeDto.String || item.AttributeType == AttributeDataTypeDto.Array || item.AttributeType == AttributeDataTypeDto.Object)
                                     {
                                         item.AttributeType = GetAttributeType(monitorInfo.DataType);
@@ -401,13 +401,13 @@ namespace App.IotMqtt.PublishJson
                         {
                             switch (monitorInfo.AddressType)
                             {
-                                case AddressType.CommuMonitor:
+                                case AddressType.Bit:
                                     if (item.AttributeType != AttributeDataTypeDto.Boolean && item.AttributeType != AttributeDataTypeDto.String)
                                     {
                                         item.AttributeType = GetAttributeType(monitorInfo.DataType);
                                     }
                                     break;
-                                case AddressType.Constant:
+                                case AddressType.Word:
                                     if (item.AttributeType == AttributeDataTypeDto.Boolean || item.AttributeType == AttributeDataTypeDto.String || item.AttributeType == AttributeDataTypeDto.Array || item.AttributeType == AttributeDataTypeDto.Object)
                                     {
                                         item.AttributeType = GetAttributeType(monitorInfo.DataType);
@@ -439,18 +439,18 @@ namespace App.IotMqtt.PublishJson
             switch (datatype)
             {
                 // Unsigned register types (Word, DWord) map to UnsignedInteger, and signed ones
-                // map to Integer. QWord and SignedLong both map to Long, so 64-bit signedness is
+                // map to Integer. QWord and Int64 both map to Long, so 64-bit signedness is
                 // not kept.
                 case DataType.Word:
                     attributeType = AttributeDataTypeDto.Uint;
                     break;
-                case DataType.SignedShort:
+                case DataType.Int16:
                     attributeType = AttributeDataTypeDto.Int;
                     break;
                 case DataType.DWord:
                     attributeType = AttributeDataTypeDto.Uint;
                     break;
-                case DataType.SignedInt:
+                case DataType.Int32:
                     attributeType = AttributeDataTypeDto.Int;
                     break;
                 case DataType.BCD16:
@@ -474,16 +474,16 @@ namespace App.IotMqtt.PublishJson
                 case DataType.Hex32:
                     attributeType = AttributeDataTypeDto.Hex_code;
                     break;
-                case DataType.Bin16:
+                case DataType.Binary16:
                     attributeType = AttributeDataTypeDto.Bin_code;
                     break;
-                case DataType.Bin32:
+                case DataType.Binary32:
                     attributeType = AttributeDataTypeDto.Bin_code;
                     break;
                 case DataType.QWord:
                     attributeType = AttributeDataTypeDto.Long;
                     break;
-                case DataType.SignedLong:
+                case DataType.Int64:
                     attributeType = AttributeDataTypeDto.Long;
                     break;
                 case DataType.Bit:

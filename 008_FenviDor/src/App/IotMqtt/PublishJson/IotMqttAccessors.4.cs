@@ -104,7 +104,7 @@ namespace App.IotMqtt.PublishJson
                             {
                                 case DataType.AnalogInput:
                                     break;
-                                case DataType.Int232:
+                                case DataType.Int32:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
                                 case DataType.Int16:
@@ -113,7 +113,7 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.Int64:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
-                                case DataType.UInt232:
+                                case DataType.UInt32:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
                                 case DataType.UInt16:
@@ -139,10 +139,10 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.DiGroup:
                                     decimal_point = 0;
                                     break;
-                                case DataType.Date:
+                                case DataType.YMD:
                                     decimal_point = 0;
                                     break;
-                                case DataType.Time:
+                                case DataType.TIME:
                                     decimal_point = 0;
                                     break;
                                 case DataType.DateTime:
@@ -392,7 +392,7 @@ namespace App.IotMqtt.PublishJson
                             {
                                 case DataType.AnalogInput:
                                     break;
-                                case DataType.Int232:
+                                case DataType.Int32:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
                                 case DataType.Int16:
@@ -401,7 +401,7 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.Int64:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
-                                case DataType.UInt232:
+                                case DataType.UInt32:
                                     decimal_point = modelData.DecimalPlace;
                                     break;
                                 case DataType.UInt16:
@@ -427,10 +427,10 @@ namespace App.IotMqtt.PublishJson
                                 case DataType.DiGroup:
                                     decimal_point = 0;
                                     break;
-                                case DataType.Date:
+                                case DataType.YMD:
                                     decimal_point = 0;
                                     break;
-                                case DataType.Time:
+                                case DataType.TIME:
                                     decimal_point = 0;
                                     break;
                                 case DataType.DateTime:

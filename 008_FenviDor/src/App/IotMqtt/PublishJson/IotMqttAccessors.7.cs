@@ -285,6 +285,12 @@ namespace App.IotMqtt.PublishJson
             return count;
         }
 
+        // Helpers the other halves call that read this half or the build context (PropertyAccessors' name after //).
+        internal static object ForwardCall() { return GetTargetModelName(); } // GetDeviceModelName
+        // The project folder of the build (the certificates lie under its iotmqtt folder, where 027's MQTT page stores them).
+        internal static object GetValueHolderValue(object a) { return ((BuildContexts.IBuildContext)a).ProjectDirectory; } // GetSourceValue
+        internal static int ResolveDataTypeCode(FenviDor.Hmi.DataType a) { return GetDataTypeSize(a); } // the byte count GetRegisterCount divides
+
         /// <summary>
         /// These helpers cast an untyped argument to the expected type. A wrong type throws
         /// InvalidCastException, and a null argument throws NullReferenceException.

@@ -106,7 +106,6 @@ namespace App.IotMqtt.PublishJson
         internal static object CombinePaths(object a) { return System.IO.Path.Combine((string[])a); } // the parts of a path array
         internal static object CombineThreePaths(object a, object b, object c) { return System.IO.Path.Combine((string)a, (string)b, (string)c); } // CombinePaths
         internal static object ConcatThree(object a, object b, object c) { return string.Concat((string)a, (string)b, (string)c); }
-        internal static object ForwardCall() { return GetTargetModelName(); } // GetDeviceModelName
         internal static System.Guid GetAddressDeviceId(object a) { return ((FenviDor.Models.HMI.AddressInfoDto)a).DeviceId; }
         internal static object GetConfigDesc(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).ConfigDesc; } // GetConfigDescription
         internal static System.Guid GetConnectionId(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).Id; } // GetId
@@ -136,13 +135,10 @@ namespace App.IotMqtt.PublishJson
         internal static FenviDor.Hmi.Device.ParityType GetSerialParityType(object a) { return ((FenviDor.HMIWizard.Configurations.SerialSetting)a).ParityType; } // GetSerialSettingParity
         internal static int GetSerialStopBits(object a) { return ((FenviDor.HMIWizard.Configurations.SerialSetting)a).StopBits; } // GetSerialSettingStopBits
         internal static FenviDor.IotMqtt.TypeDto.TimiUnitTypeDto GetTimiUnit(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).TimiUnitDto; } // GetTimeUnitType
-        // The project folder of the build (the certificates lie under its iotmqtt folder, where 027's MQTT page stores them).
-        internal static object GetValueHolderValue(object a) { return ((BuildContexts.IBuildContext)a).ProjectDirectory; } // GetSourceValue
         internal static object LoadBindingType(int a) { return FenviDor.DAL.IotMqttDAL.GetBinationType(a); }
         internal static object LoadMonitorPointAllUse() { return FenviDor.DAL.IotMqttDAL.GetMonitorPointAllUse(); }
         internal static object LoadMqttLibraryInternalVariable() { return FenviDor.DAL.IotMqttDAL.GetMqttLibraryInternalVariable(); }
         internal static object ReadAllTextFile(object a) { return System.IO.File.ReadAllText((string)a); }
-        internal static int ResolveDataTypeCode(FenviDor.Hmi.DataType a) { return GetDataTypeSize(a); } // the byte count GetRegisterCount divides
         internal static object SerializeToJson(object a) { return Newtonsoft.Json.JsonConvert.SerializeObject(a); }
         internal static void SetItemId(object a, int b) { ((FenviDor.Build.IotMqttBuilder.Items_configItem)a).id = b; }
         internal static void SetMonitorPlcId(object a, int value) { ((FenviDor.Build.IotMqttBuilder.IotMqtt.MqttMonitorBuild)a).plcId = value; } // SetMqttPlcId
