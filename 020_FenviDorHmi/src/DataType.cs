@@ -140,6 +140,17 @@ namespace FenviDor.Hmi
         存储编辑值,
         // The type 008's numeric entry gives a read address that names a PLC variable tag.
         TagDefined,
+        // Read by 058's monitoring-register dialog (its digit limits); another version's names with no plain pairing.
+        BINARY_32,
+        SIGNED_32,
+        BINARY_32_INVERSE,
+        SIGNED_32_INVERSE,
+        BINARY_8,
+        SIGNED_8,
+        BINARY_16,
+        SIGNED_16,
+        UNSIGNED_16,
+        UNSIGNED_16_VALUE,
         // Read by 008's IoT/MQTT JSON build (IotMqttAccessors: the monitor points' type codes and value types), no plain pairing.
         BitSwitch,
         ShortSwitch,

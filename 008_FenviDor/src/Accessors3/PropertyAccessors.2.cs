@@ -48,12 +48,12 @@ namespace Accessors3
                         switch (serverVerificationType)
                         {
                             //明文口令
-                            case ServerVerificationType.Text:
+                            case ServerVerificationType.SSL:
                                 // Bits 8 and 9 hold the verification type: 1 for plain text and 2
                                 // for MD5. None leaves them at 0.
                                 BitHelper.SetBits(ref mailCtrl._flag, 8,2,1);
                                 break;
-                            case ServerVerificationType.MD5:
+                            case ServerVerificationType.TLS:
                                 BitHelper.SetBits(ref mailCtrl._flag, 8, 2, 2);
                                 break;
                             case ServerVerificationType.None:
@@ -135,7 +135,7 @@ namespace Accessors3
             var recipientInfOffsTab=new TRecipientInfOffsTab();
             // Receivers without send permission or without an address are left out, so an empty or
             // fully filtered list yields a table with no references.
-            foreach (var receiverItem in receiverItems.Where(o=>o.IsSendAllowed&&(o.ReceiverMail!=null)))
+            foreach (var receiverItem in receiverItems.Where(o=>o.IsUse&&(o.ReceiverMail!=null)))
             {
                 var recipientInf=new TRecipientInf();
                 if (receiverItem.GroupSerialId <= 32)
@@ -248,7 +248,7 @@ namespace Accessors3
             foreach (var operationRecord in operationRecords)
             {
                 //已在监控表中的跳过
-                if (watchAddressList.FirstOrDefault(o => IsAddressEqual(o.Address, operationRecord.Address)) != null)
+                if (watchAddressList.FirstOrDefault(o => o.Name == operationRecord.Name) != null)
                 {
                     continue;
                 }
@@ -262,7 +262,7 @@ namespace Accessors3
                 LoadWindowGraphics(buildContext, (string)GetWindowId(operationRecord), windowModels);
                 // The graphic list read here is the one just loaded for the record's window, so
                 // this lookup must follow that load.
-                var widget = GetGraphicModels().FindIndex(o => o.Name == operationRecord.GraphicsName);
+                var widget = GetGraphicModels().FindIndex(o => o.UniqueId == Guid.Parse(operationRecord.ComponentId));
                 var windowBuildId = GetBuildIdForWindow(GetHflsValue(GetServices(Owner)), ParseGuid(GetWindowId(operationRecord)));
 
                 var evtCurVal = new EvtCurVal();
@@ -291,23 +291,23 @@ namespace Accessors3
             {
                 case WatchAddressDataType.Int16:
                     return "%d";
-                case WatchAddressDataType.UInt16:
+                case WatchAddressDataType.Uint16:
                     return "%u";
                 case WatchAddressDataType.Int32:
                     return "%d";
-                case WatchAddressDataType.UInt32:
+                case WatchAddressDataType.Uint32:
                     return "%u";
-                case WatchAddressDataType.W16:
+                case WatchAddressDataType.BCD16:
                     return "%u";
-                case WatchAddressDataType.W32:
+                case WatchAddressDataType.BCD32:
                     return "%u";
                 case WatchAddressDataType.Hex16:
                     return "%x";
                 case WatchAddressDataType.Hex32:
                     return "%x";
-                case WatchAddressDataType.Bin16:
+                case WatchAddressDataType.Binary16:
                     return "%b";
-                case WatchAddressDataType.Bin32:
+                case WatchAddressDataType.Binary32:
                     return "%b";
                 case WatchAddressDataType.Float:
                     return "%f";

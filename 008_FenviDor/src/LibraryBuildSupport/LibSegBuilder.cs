@@ -102,7 +102,7 @@ namespace LibraryBuildSupport
             libSeg._libImg = this._dependencyResolver.Resolve<GraphLibBuilder>().Build(buildContext, out usedGraphKeys);
             PerfLog.EndPerfLog("GraphicsLibraryBuilder_5_12_2");
 
-            using (new ElapsedTimeLogger(this._loggingService, "Build libPic finished."))
+            using (new ElapsedTimer(this._loggingService, "Build libPic finished."))
             {
                 PerfLog.StartPerfLog("PictureBuilder_5_12_3", 2);
                 // Only the used graph keys are passed, so pictures depend on the graphics result;
@@ -134,7 +134,7 @@ namespace LibraryBuildSupport
                         StringParser.Parse("${res:FenviDor.Project.LibraryNodeName}")));
             // The register count is taken before the register library is built and handed to the
             // recipe builder, so the recipe step must follow this line.
-            registerCount = buildContext.Services.RegisterTable().Count();
+            registerCount = buildContext.Services.RegisterTableService().Count();
             RegPrmLibBuilder regPrmLibBuilder = this._dependencyResolver.Resolve<RegPrmLibBuilder>();
             libSeg._libReg = regPrmLibBuilder.Build(buildContext);
             PerfLog.EndPerfLog("LibRegBuilder_5_12_7");
