@@ -15,6 +15,15 @@ namespace FenviDor.Utility
     public class UsageInfoHelper
     {
         /// <summary>
+        /// The resource ids UpdateUsageInfoResCount stores counts under, as its callers name them; the other callers pass
+        /// the number (0 windows, 1 alarms, 3 components, 4 recipes, 5 recipe items), and the data samples take the free 2.
+        /// </summary>
+        public static class ResType
+        {
+            public const int UserDataSampleCount = 2;
+        }
+
+        /// <summary>
         /// 创建使用信息
         /// </summary>
         public static void CreateUsageInfo(string projectName, int pid)

@@ -40,7 +40,7 @@ namespace CsvExportBuilder
 			var history = (HistoryDataSaveModel) property.HistoryDataSaveInfo;
 			// With no save target the record count comes from the in-memory limit; otherwise _cnt
 			// keeps its default.
-			if (history.Target == HistoryDataSaveTarget.None)
+			if (history.Target == HistoryDataSaveTarget.UnSave)
 				log._cnt = (uint) history.MaxMemory;
 			if (property.IsValidOnOpenWindow)
 				log._winId = ((IWindowLookup) context.Services.WindowManager ()).GetWindowBuildId (property.EffectiveWindowsId);
@@ -54,7 +54,7 @@ namespace CsvExportBuilder
 			var headerInfo = (CustomizeHeaderModel) property.CSVVHeaderFormatInfos;
 			// The history null check comes after history.Target has already been read above, so a
 			// null history fails earlier than this line.
-			if (history != null && history.Target != HistoryDataSaveTarget.None && history.IsSaveAsCsv && headerInfo != null) {
+			if (history != null && history.Target != HistoryDataSaveTarget.UnSave && history.IsSaveAsCsv && headerInfo != null) {
 				if (headerInfo.UseCsvCustomizeHeader) {
 					List<CSVHeaderFormatModel> formats = headerInfo.CSVHeaderFormatMode1;
 					// Entries with an empty Id describe the date/time columns; only the rest
@@ -139,7 +139,7 @@ namespace CsvExportBuilder
 			var property = (DataSamplePropertyModel) model.PropertyInfo;
 			var history = (HistoryDataSaveModel) property.HistoryDataSaveInfo;
 			// Auto-suspend only applies when history is not saved to a target.
-			if (history.Target == HistoryDataSaveTarget.None && history.IsAutoSuspend)
+			if (history.Target == HistoryDataSaveTarget.UnSave && history.IsAutoSuspend)
 				log._flag |= 1u;
 			if (property.IsValidOnOpenWindow)
 				log._flag |= 64u;

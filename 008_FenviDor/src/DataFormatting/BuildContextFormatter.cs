@@ -17,16 +17,16 @@ namespace DataFormatting
     {
         /// <summary>
         /// Types that ResolveDataType can match. A DataType left out of this array resolves to
-        /// Unsigned16.
+        /// UInt16.
         /// </summary>
         private static readonly DataType[] KnownDataTypes =
         {
-            DataType.Unsigned16,
-            DataType.Signed16,
-            DataType.Unsigned32,
-            DataType.Signed32,
-            DataType.Bcd16,
-            DataType.Bcd32,
+            DataType.UInt16,
+            DataType.Int16,
+            DataType.UInt32,
+            DataType.Int32,
+            DataType.BCD16,
+            DataType.BCD32,
             DataType.Float,
             DataType.Double,
             DataType.String,
@@ -34,8 +34,8 @@ namespace DataFormatting
             DataType.Hex32,
             DataType.Binary16,
             DataType.Binary32,
-            DataType.Unsigned64,
-            DataType.Signed64,
+            DataType.UInt64,
+            DataType.Int64,
             DataType.Bit,
         };
 
@@ -50,7 +50,7 @@ namespace DataFormatting
                 throw new ArgumentNullException("buildContext");
 
             var item = (DataSampleChannelNonSerialItemModel)channel;
-            var services = (ServiceLocator.HmiServiceContainer)((ServiceModels.IBuildContext)buildContext).Services;
+            var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
 
             var info = new TChBkInf();
             info._flag |= 2u;
@@ -63,11 +63,11 @@ namespace DataFormatting
             info._flag |= (uint)(addressType == AddressType.Word ? item.WordCount * 2 << 16 : 65536);
 
             var textLibrary = (global::TextLibrary.ITextLibraryAccess)services.TextLibraryService();
-            info._str = textLibrary.GetTStr((TxtLibItm)LanguageKeyHost.LocalizationTableBuilder.FindTextItem(item.Comment, services.TextLibraryContext()));
+            info._str = textLibrary.GetTStr((TxtLibItm)LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
 
-            info._smp = VarFactory.RegisterCompiler.CreateSampleInfo(
+            info._smp = RegisterCompiler.BuildAddressValue(
                 item.NewAddress,
-                services.DataSampleService(),
+                services.RegisterTableService(),
                 services.HmiProjectService(),
                 services.AddressLabelService(),
                 services.DeviceTagLibraryService(),
@@ -86,23 +86,23 @@ namespace DataFormatting
             int decimalPlaces = 0;
             switch (dataType)
             {
-                case DataType.Unsigned16:
-                case DataType.Unsigned32:
-                case DataType.Bcd16:
-                case DataType.Bcd32:
+                case DataType.UInt16:
+                case DataType.UInt32:
+                case DataType.BCD16:
+                case DataType.BCD32:
                 case DataType.Hex16:
                 case DataType.Hex32:
                 case DataType.Binary16:
                 case DataType.Binary32:
-                case DataType.Unsigned64:
+                case DataType.UInt64:
                     integerPlaces = header.IntergerPlace;
                     decimalPlaces = header.DecimalPlace;
                     break;
-                case DataType.Signed16:
-                case DataType.Signed32:
+                case DataType.Int16:
+                case DataType.Int32:
                 case DataType.Float:
                 case DataType.Double:
-                case DataType.Signed64:
+                case DataType.Int64:
                     // Signed types get one extra integer place, which leaves room for the minus
                     // sign. For example, a header IntergerPlace of 5 gives _nInts 6.
                     integerPlaces = header.IntergerPlace + 1;
@@ -141,16 +141,16 @@ namespace DataFormatting
         {
             switch (channel.ChannelType)
             {
-                case DataType.Signed16:
-                case DataType.Signed32:
-                case DataType.Signed64:
+                case DataType.Int16:
+                case DataType.Int32:
+                case DataType.Int64:
                     info._flag |= 4096u;
                     break;
-                case DataType.Unsigned16:
-                case DataType.Unsigned32:
+                case DataType.UInt16:
+                case DataType.UInt32:
                 case DataType.Hex16:
                 case DataType.Hex32:
-                case DataType.Unsigned64:
+                case DataType.UInt64:
                     info._flag |= 8192u;
                     break;
                 case DataType.Float:
@@ -159,8 +159,8 @@ namespace DataFormatting
                 case DataType.Double:
                     info._flag |= 16384u;
                     break;
-                case DataType.Bcd16:
-                case DataType.Bcd32:
+                case DataType.BCD16:
+                case DataType.BCD32:
                     info._flag |= 20480u;
                     break;
                 case DataType.String:
@@ -175,7 +175,7 @@ namespace DataFormatting
 
         /// <summary>
         /// Matches the header value by its ToString text against the KnownDataTypes names. Anything
-        /// that matches none of them, including text with different casing, becomes Unsigned16
+        /// that matches none of them, including text with different casing, becomes UInt16
         /// rather than raising an error.
         /// </summary>
         private static DataType ResolveDataType(object value)
@@ -186,7 +186,7 @@ namespace DataFormatting
                 if (text == candidate.ToString())
                     return candidate;
             }
-            return DataType.Unsigned16;
+            return DataType.UInt16;
         }
 
         /// <summary>
@@ -196,17 +196,17 @@ namespace DataFormatting
         {
             switch (dataType)
             {
-                case DataType.Signed16:
+                case DataType.Int16:
                     return "%d";
-                case DataType.Unsigned16:
+                case DataType.UInt16:
                     return "%u";
-                case DataType.Signed32:
+                case DataType.Int32:
                     return "%d";
-                case DataType.Unsigned32:
+                case DataType.UInt32:
                     return "%u";
-                case DataType.Bcd16:
+                case DataType.BCD16:
                     return "%u";
-                case DataType.Bcd32:
+                case DataType.BCD32:
                     return "%u";
                 case DataType.Hex16:
                     return "%x";
@@ -220,9 +220,9 @@ namespace DataFormatting
                     return "%f";
                 case DataType.Double:
                     return "%lf";
-                case DataType.Signed64:
+                case DataType.Int64:
                     return "%lld";
-                case DataType.Unsigned64:
+                case DataType.UInt64:
                     return "%llu";
                 case DataType.String:
                     return "%S8";

@@ -21,20 +21,20 @@ namespace DataFormatting2
         /// </summary>
         private static readonly DataType[] KnownDataTypes =
         {
-            DataType.U16,
+            DataType.UInt16,
             DataType.Int16,
-            DataType.U32,
+            DataType.UInt32,
             DataType.Int32,
-            DataType.Bcd16,
-            DataType.Bcd32,
+            DataType.BCD16,
+            DataType.BCD32,
             DataType.Single,
             DataType.Double,
             DataType.String,
             DataType.Hex16,
             DataType.Hex32,
-            DataType.Bin16,
-            DataType.Bin32,
-            DataType.U64,
+            DataType.Binary16,
+            DataType.Binary32,
+            DataType.UInt64,
             DataType.Int64,
             DataType.Bool
         };
@@ -68,7 +68,7 @@ namespace DataFormatting2
 
             var services = (HmiServiceContainer)((IBuildContext)buildContext).Services;
             info._str = ((ITextLibraryAccess)services.TextLibraryService()).GetTStr(
-                (TxtLibItm)LocalizationTableBuilder.FindTextLibItem(item.Comment, services.TextLibraryContext()));
+                (TxtLibItm)LocalizationTableBuilder.ToSingleTextLibItem(item.Comment, services.TextLibraryContext()));
 
             // Without a header format the record is returned with flags and label only, and
             // neither _fmt nor bit 9 is set.
@@ -82,15 +82,15 @@ namespace DataFormatting2
 
             switch (dataType)
             {
-                case DataType.U16:
-                case DataType.U32:
-                case DataType.Bcd16:
-                case DataType.Bcd32:
+                case DataType.UInt16:
+                case DataType.UInt32:
+                case DataType.BCD16:
+                case DataType.BCD32:
                 case DataType.Hex16:
                 case DataType.Hex32:
-                case DataType.Bin16:
-                case DataType.Bin32:
-                case DataType.U64:
+                case DataType.Binary16:
+                case DataType.Binary32:
+                case DataType.UInt64:
                     integerPlace = format.IntergerPlace;
                     decimalPlace = format.DecimalPlace;
                     break;
@@ -143,11 +143,11 @@ namespace DataFormatting2
                 case DataType.Int64:
                     info._flag |= 0x1000u;
                     break;
-                case DataType.U16:
-                case DataType.U32:
+                case DataType.UInt16:
+                case DataType.UInt32:
                 case DataType.Hex16:
                 case DataType.Hex32:
-                case DataType.U64:
+                case DataType.UInt64:
                     info._flag |= 0x2000u;
                     break;
                 case DataType.Single:
@@ -156,8 +156,8 @@ namespace DataFormatting2
                 case DataType.Double:
                     info._flag |= 0x4000u;
                     break;
-                case DataType.Bcd16:
-                case DataType.Bcd32:
+                case DataType.BCD16:
+                case DataType.BCD32:
                     info._flag |= 0x5000u;
                     break;
                 case DataType.String:
@@ -191,9 +191,9 @@ namespace DataFormatting2
                 if (text == dataType.ToString())
                     return dataType;
             }
-            // An unrecognised header data type falls back to U16 rather than failing, so it is
+            // An unrecognised header data type falls back to UInt16 rather than failing, so it is
             // formatted as unsigned with the configured digit counts.
-            return DataType.U16;
+            return DataType.UInt16;
         }
 
         /// <summary>
@@ -206,19 +206,19 @@ namespace DataFormatting2
             switch (dataType)
             {
                 case DataType.Int16: return "%d";
-                case DataType.U16: return "%u";
+                case DataType.UInt16: return "%u";
                 case DataType.Int32: return "%d";
-                case DataType.U32: return "%u";
-                case DataType.Bcd16: return "%u";
-                case DataType.Bcd32: return "%u";
+                case DataType.UInt32: return "%u";
+                case DataType.BCD16: return "%u";
+                case DataType.BCD32: return "%u";
                 case DataType.Hex16: return "%x";
                 case DataType.Hex32: return "%x";
-                case DataType.Bin16: return "%b";
-                case DataType.Bin32: return "%b";
+                case DataType.Binary16: return "%b";
+                case DataType.Binary32: return "%b";
                 case DataType.Single: return "%f";
                 case DataType.Double: return "%lf";
                 case DataType.Int64: return "%lld";
-                case DataType.U64: return "%llu";
+                case DataType.UInt64: return "%llu";
                 case DataType.Bool: return "%d";
                 // Types without a specifier get an empty format string.
                 default: return "";

@@ -74,8 +74,8 @@ namespace SampleBuilding
                 // location-only error pointing at the data sample configuration page; the original
                 // exception and its message are not kept.
                 LocationFrames exp = new LocationFrames();
-                exp.set_TabItemLocationFrame(HmiConfigurationLocationTable.DataSample);
-                exp.PushIdentityLocationItem(RootLocationTable.Configurations);
+                exp.TabItemLocationFrame = HmiConfigurationLocationTable.DataSample;
+                exp.IdentityLocationFrame = RootLocationTable.Configurations;
                 throw exp;
             }
         }
