@@ -100,9 +100,9 @@ namespace FenviDor.Build.Views
                     if (recipeDataTable.TableName == dataConverFormula.Id.ToString())
                     {
                         RecipeDataTable = recipeDataTable;
-                        // Columns are prepared before the table is bound to the grid, so the grid
+                        // The rows are numbered (column 0) before the table is bound to the grid, so the grid
                         // builds its columns from the prepared table.
-                        InitializeRecipeColumns();
+                        RenumberRows();
                         // Uses editView without a null check; this step relies on the view having
                         // been attached whenever a matching table exists.
                         editView.RecipeDataDataGrid.SetValue(ItemsControl.ItemsSourceProperty, RecipeDataTable.DefaultView);
@@ -258,7 +258,6 @@ namespace FenviDor.Build.Views
         public DataConverEditViewModel()
         {
             RecipeFileMap = new Dictionary<string, string>();
-            this.ResetRecipeData();
             RecipeDataSet = new DataSet();
             RecipeDataTable = new DataTable();
             RecipeDrop = new List<DataConverFormulaInfo>();

@@ -5,7 +5,6 @@ using Torvoto.Obdetor;
 using FenviDor.Build.Services;
 using FenviDor.Hmi.Project;
 using FenviDor.Models;
-using Microsoft.Threading.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Resources;

@@ -119,7 +119,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         }
 
         /// <summary>
-        /// Changing this flag also calls NoticeChecked after the notification, so dependent
+        /// Changing this flag also calls InitState after the notification, so dependent
         /// selection state is refreshed; setting the same value does neither.
         /// </summary>
         public bool IsProjectDownload
@@ -130,7 +130,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 if (value == isCancelled) return;
                 isCancelled = value;
                 NotifyOfPropertyChange(() => IsProjectDownload); 
-                NoticeChecked();
+                InitState();
             }
         }
 
@@ -178,14 +178,14 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         public string FPGDecompliePassword
         {
-            get { return CegwtSidro; }
+            get { return fpgPassword; }
             set
             {
-                if (value == CegwtSidro)
+                if (value == fpgPassword)
                 {
                     return;
                 }
-                CegwtSidro = value;
+                fpgPassword = value;
                 NotifyOfPropertyChange(() => FPGDecompliePassword);
             }
         }
