@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using Caliburn.Micro;
 using ContinuousLinq;
 using Torvoto;
+using Torvoto.Obdetor.Commons.Collections;
 using FenviDor.Hmi.FBox;
 using FenviDor.Hmi.Project;
 using FenviDor.HMIWizard.Configurations;
