@@ -191,7 +191,7 @@ namespace DataFormatting2
                 if (text == dataType.ToString())
                     return dataType;
             }
-            // An unrecognised header data type falls back to U16 rather than failing, so it is
+            // An unrecognised header data type falls back to UInt16 rather than failing, so it is
             // formatted as unsigned with the configured digit counts.
             return DataType.UInt16;
         }
