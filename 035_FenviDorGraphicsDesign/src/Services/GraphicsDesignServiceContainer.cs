@@ -18,5 +18,13 @@ namespace FenviDor.GraphicsDesign.Services
                                         System.ComponentModel.Design.ServiceCreatorCallback callback, bool promote);
         public abstract void RemoveService(Type serviceType);
         public abstract void RemoveService(Type serviceType, bool promote);
+
+        /// <summary>
+        /// Adds the instance under the type the caller names, as AddService(typeof(T), instance).
+        /// </summary>
+        public void AddService<T>(T serviceInstance)
+        {
+            AddService(typeof(T), serviceInstance);
+        }
     }
 }

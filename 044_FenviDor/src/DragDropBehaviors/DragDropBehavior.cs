@@ -20,6 +20,13 @@ namespace DragDropBehaviors
         private readonly Object scrollViewerBehavior;
         private object dragDropHandler;
         private bool isDragging;
+
+        public DragDropBehavior(ICSharpCode.WpfDesign.DesignContext designContext, ScrollViewerBehavior scrollViewerBehavior)
+        {
+            if (designContext == null) throw new ArgumentNullException("designContext");
+            this.designContext = designContext;
+            this.scrollViewerBehavior = scrollViewerBehavior;
+        }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnRefreshing()

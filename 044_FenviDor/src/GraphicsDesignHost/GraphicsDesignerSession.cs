@@ -16,6 +16,8 @@ using App.DesignPanelTracking;
 using App.SelectionTracking;
 using BringIntoView;
 using ColorTargets;
+using ComponentLocking;
+using FontSizeEditing;
 using ComponentIds;
 using DesignerCommands;
 using DesignerCommands2;

@@ -68,6 +68,23 @@ namespace GraphicsSelectionLocking
             return HasUnlocked();
         }
 
+        // The editor's cut, copy and delete act on the unlocked selection (GraphicsViewContent's Delete takes
+        // OnlyUnLockedItems, and cut is a copy and a delete).
+        public bool CanCut()
+        {
+            return HasUnlocked();
+        }
+
+        public bool CanCopy()
+        {
+            return HasUnlocked();
+        }
+
+        public bool CanDelete()
+        {
+            return HasUnlocked();
+        }
+
         public bool IsActive { get; set; }
 
         public bool IsAnyUnlocked()

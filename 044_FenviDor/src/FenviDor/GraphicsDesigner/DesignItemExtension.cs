@@ -739,7 +739,7 @@ namespace FenviDor.GraphicsDesigner
         {
             if (designItem == null) throw new ArgumentNullException("designItem");
             // This is null both when there is no view model and when it is of another type.
-            return ViewModelAttachment.GetViewModel(designItem.View) as T;
+            return Binders.ViewModelAttachedProperties.GetViewModel(designItem.View) as T;
         }
     }
 }

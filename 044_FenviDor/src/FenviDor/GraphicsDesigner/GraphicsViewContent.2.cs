@@ -85,6 +85,19 @@ namespace FenviDor.GraphicsDesigner
         private int g_CountForWebCameraCopyed;
         private readonly DesignerUndoRedoSession _undoRedoSession;
 
+        /// <summary>
+        /// A view of the model, shown for the opened file of the name; the model's property changes
+        /// reach ModelPropertyChanged until Dispose.
+        /// </summary>
+        protected GraphicsViewContent([NotNull] TModel model, [NotNull] string fileName)
+            : base(FileService.GetOrCreateOpenedFile(fileName, false))
+        {
+            if (model == null) throw new ArgumentNullException("model");
+            _model = model;
+            _model.PropertyChanged += new PropertyChangedEventHandler(ModelPropertyChanged);
+            _undoRedoSession = new DesignerUndoRedoSession();
+        }
+
         protected abstract void SetTitleName();
 
         [NotNull]
@@ -192,7 +205,7 @@ namespace FenviDor.GraphicsDesigner
             }
 
             PerfLog.StartPerfLog("override.LoadInternal33===>", 0);
-            _session.Attach(DesignContext, DesignSurface);
+            _session.InitUIPresentation(DesignContext, DesignSurface);
             PerfLog.EndPerfLog("override.LoadInternal33===>");
 
             // Registered actions run only after the session is attached, so they see a fully built
@@ -234,8 +247,8 @@ namespace FenviDor.GraphicsDesigner
         {
             base.CustomSettings(settings);
             settings.DesignerAssemblies.Add(typeof(GraphicsViewContent<TModel>).Assembly);
-            settings.TypeFinder.RegisterAssembly(typeof(FenviDor.GraphicsDesigner.Window.WindowViewContent).Assembly);
-            settings.TypeFinder.RegisterAssembly(typeof(VariablesLabelViewContent).Assembly);
+            // The window and variables-label view contents build into this one library.
+            settings.TypeFinder.RegisterAssembly(typeof(GraphicsViewContent<TModel>).Assembly);
             settings.CustomServiceRegisterFunctions.Add(AddServices);
         }
 
@@ -274,6 +287,11 @@ namespace FenviDor.GraphicsDesigner
         /// The writer is flushed but not disposed, because disposing it would also close the
         /// returned MemoryStream. The stream position is left at the end of the written text.
         /// </summary>
+        private System.Xml.Linq.XElement GetXaml()
+        {
+            return Model.GetViewXaml();
+        }
+
         private Stream GetMemoryStream()
         {
             var xaml = GetXaml();
@@ -298,7 +316,7 @@ namespace FenviDor.GraphicsDesigner
 
             _undoRedoSession.HistoryChanged -= OnHistoryChanged;
 
-            _session.Detach();
+            _session.Dispose();
 
             base.Dispose();
         }
@@ -483,8 +501,8 @@ namespace FenviDor.GraphicsDesigner
                 if (numeric != null)
                 {
                     // Numeric displays qualify only when they accept input.
-                    if (numeric.NormalData.OperationAttrib == OperationAttrib.Input
-                        || numeric.NormalData.OperationAttrib == OperationAttrib.InputOutput)
+                    if (numeric.NormalData.OperationAttrib == OperationAttrib.NumericInput
+                        || numeric.NormalData.OperationAttrib == OperationAttrib.CharInput)
                     {
                         var useKeyboard = numeric.ControlSettingsData.UseKeyboard;
                         numeric.ControlSettingsData.UseKeyboard = !numeric.ControlSettingsData.UseKeyboard;
@@ -758,7 +776,7 @@ namespace FenviDor.GraphicsDesigner
         public void SelectAll()
         {
             var allComponent = ICSharpCode.WpfDesign.Designer.DesignSurface.Descendants(DesignContext.RootItem).Where(t => t.View.Visibility == Visibility.Visible).ToList();
-            ServiceContainerExtension.GetDocumentService(DesignContext.Services).SetSelection(allComponent);
+            ServiceContainerExtension.GetDocumentService(DesignContext.Services).ApplyToItems(allComponent);
             DesignContext.Services.Selection.SetSelectedComponents(allComponent);
         }
 
@@ -919,8 +937,8 @@ namespace FenviDor.GraphicsDesigner
                     {
                         var numeric = graphic as NumericCharInfo;
                         if (numeric != null
-                            && (numeric.NormalData.OperationAttrib == OperationAttrib.InputOutput
-                                || numeric.NormalData.OperationAttrib == OperationAttrib.Input))
+                            && (numeric.NormalData.OperationAttrib == OperationAttrib.CharInput
+                                || numeric.NormalData.OperationAttrib == OperationAttrib.NumericInput))
                         {
                             OperationRecordDAL.OperationRecordCopyIds.Add(new OperationRecordCopyInfo
                             {

@@ -6,6 +6,13 @@ using System.Windows;
 namespace FenviDor.GraphicsDesigner.MultiCopy {
 	public class MultiCopyViewModel : FenviDor.View.DialogScreenBase<MultiCopyInfo> {
 
+        /// <summary>
+        /// The dialog over the copy settings of the selected graphics; Model is null where CreateAsChild gives none.
+        /// </summary>
+        public MultiCopyViewModel(IEnumerable<FenviDor.GraphicsDesign.IGraphic> selectedGraphics, Size canvasSize, Size workspaceSize, Rect graphicsBounds)
+            : base(MultiCopyInfo.CreateAsChild(selectedGraphics, canvasSize, workspaceSize, graphicsBounds)) {
+        }
+
 
         protected override object CreateView() {
             return new MultiCopyView();

@@ -249,7 +249,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
             _isChangingVisibility = true;
             using (var group = DesignItem.OpenGroup(ICSharpCode.Core.StringParser.Parse("${res:Outline.Hide}")))
             {
-                DesignItemExtension.SetIsHidden(DesignItem, true);
+                DesignItemExtension.SetHidden(DesignItem, true);
                 group.Commit();
             }
 
@@ -261,7 +261,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
             _isChangingVisibility = true;
             using (var group = DesignItem.OpenGroup(ICSharpCode.Core.StringParser.Parse("${res:Outline.ResetHide}")))
             {
-                DesignItemExtension.ResetIsHidden(DesignItem);
+                DesignItemExtension.ResetHidden(DesignItem);
                 group.Commit();
             }
 
