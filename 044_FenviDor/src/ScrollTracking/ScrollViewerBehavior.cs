@@ -11,6 +11,12 @@ namespace ScrollTracking
         private AutoScrollBehavior autoScroll;
         private bool isRunning;
 
+        public ScrollViewerBehavior(ScrollViewer scrollViewer)
+        {
+            if (scrollViewer == null) throw new ArgumentNullException("scrollViewer");
+            this.scrollViewer = scrollViewer;
+        }
+
         public void Start()
         {
             // A second Start without Stop would attach twice, so it throws instead.
