@@ -138,12 +138,12 @@ namespace GraphicsDesignHost
 
             context.Services.AddService(typeof(SelectionHelper), new SelectionHelper(context));
             context.Services.AddService(typeof(ComponentLockManager), new ComponentLockManager(context));
-            context.Services.AddService(typeof(SelectionTracker), new SelectionTracker(context.Services.Selection));
+            context.Services.AddService(typeof(IEditSelectionService), new SelectionTracker(context.Services.Selection));
             context.Services.AddService(typeof(IGroupSelectionService), new GroupSelectionService(context.Services.Selection));
             context.Services.AddService(typeof(GhostRectangleFactory), new GhostRectangleFactory(context.Services.Component));
-            context.Services.AddService(typeof(ItemRemover), new ItemRemover());
-            context.Services.AddService(typeof(SelectionHandler), new SelectionHandler(context));
-            context.Services.AddService(typeof(GraphicsClipboardService), _dependencyResolver.Resolve<GraphicsClipboardService>());
+            context.Services.AddService(typeof(ItemCollections.IItemCollectionHandler), new ItemRemover());
+            context.Services.AddService(typeof(IGraphicsSelectionService), new SelectionHandler(context));
+            context.Services.AddService(typeof(FenviDor.GraphicsDesign.GraphicsClipboard.IGraphicsClipboard), _dependencyResolver.Resolve<GraphicsClipboardService>());
             context.Services.AddService(typeof(RectangleGestures.IRectangleGesture), new RectanglePlacement(context));
             context.Services.AddService(typeof(GraphicModelHolder), new GraphicModelHolder(_rootInfo));
             context.Services.AddService(typeof(ProjectAccessor), new ProjectAccessor());
@@ -170,8 +170,8 @@ namespace GraphicsDesignHost
             // binder, layer service, registrars and id generator are all built over designMap.
             var designMap = new GraphicsDesignMap(_rootInfo, context.RootItem);
             designMap.PopulateGraphics();
-            context.Services.AddService(typeof(GraphicsDesignMap), designMap);
-            // The same map instance serves both as GraphicsDesignMap and as ObraFenItemProvider,
+            context.Services.AddService(typeof(IGraphicsProvider), designMap);
+            // The same map instance serves both as IGraphicsProvider and as ObraFenItemProvider,
             // so lookups through either type see one set of items.
             context.Services.AddService(typeof(ObraFenItemProvider), designMap);
 
