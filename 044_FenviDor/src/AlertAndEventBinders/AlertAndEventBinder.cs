@@ -7,6 +7,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using AlertAndEventViewModels;
+using AlertAndEventViewModel = AlertAndEventViewModels.AlertAndEventViewModel;
 using ICSharpCode.WpfDesign;
 
 namespace AlertAndEventBinders

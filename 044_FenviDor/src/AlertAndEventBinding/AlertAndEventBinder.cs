@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using AlertAndEventViewModels;
+using AlertAndEventViewModel = AlertAndEventViewModels.AlertAndEventViewModel;
 
 
 

@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using DataBlockViewModels;
+using DataBlockViewModel = DataBlockViewModels.DataBlockViewModel;
 
 
 

@@ -140,7 +140,7 @@ namespace GraphicsDesignHost
             context.Services.AddService(typeof(ComponentLockManager), new ComponentLockManager(context));
             context.Services.AddService(typeof(IEditSelectionService), new SelectionTracker(context.Services.Selection));
             context.Services.AddService(typeof(IGroupSelectionService), new GroupSelectionService(context.Services.Selection));
-            context.Services.AddService(typeof(GhostRectangleFactory), new GhostRectangleFactory(context.Services.Component));
+            context.Services.AddService(typeof(ObraFenItemProvider), new GhostRectangleFactory(context.Services.Component));
             context.Services.AddService(typeof(ItemCollections.IItemCollectionHandler), new ItemRemover());
             context.Services.AddService(typeof(IGraphicsSelectionService), new SelectionHandler(context));
             context.Services.AddService(typeof(FenviDor.GraphicsDesign.GraphicsClipboard.IGraphicsClipboard), _dependencyResolver.Resolve<GraphicsClipboardService>());
@@ -171,9 +171,9 @@ namespace GraphicsDesignHost
             var designMap = new GraphicsDesignMap(_rootInfo, context.RootItem);
             designMap.PopulateGraphics();
             context.Services.AddService(typeof(IGraphicsProvider), designMap);
-            // The same map instance serves both as IGraphicsProvider and as ObraFenItemProvider,
+            // The same map instance serves both as IGraphicsProvider and as IGraphicsStorage,
             // so lookups through either type see one set of items.
-            context.Services.AddService(typeof(ObraFenItemProvider), designMap);
+            context.Services.AddService(typeof(IGraphicsStorage), designMap);
 
             #region 视图元素相关
             // Needs the ProjectAccessor that RegisterServices adds; GetRequiredService fails here

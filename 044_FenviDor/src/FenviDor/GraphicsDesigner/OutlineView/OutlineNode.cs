@@ -497,7 +497,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
         /// </summary>
         private void AddChildNodes(IEnumerable<DesignItem> items)
         {
-            foreach (var child in items.OrderBy(x => DesignItemExtension.GetZIndex(x)).Where(item => !ComponentServiceProvider.XmriMues9d(item.View)))
+            foreach (var child in items.OrderBy(x => DesignItemExtension.GetZIndex(x)).Where(item => !GhostRectangles.GhostRectangleFactory.IsGhostElement(item.View)))
             {
                 if (ModelTools.CanSelectComponent(child))
                 {
