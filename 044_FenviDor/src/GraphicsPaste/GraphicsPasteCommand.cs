@@ -6,6 +6,7 @@ using ICSharpCode.WpfDesign.Designer.Xaml;
 using Designer.Core;
 using GraphicsClipboardPaste;
 using Torvoto.FsDataException;
+using FenviDor;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner;
 using FenviDor.Services;
@@ -274,7 +275,7 @@ namespace GraphicsPaste
                 }
             } else if (graphic.UniqueId != Guid.Empty && GraphicTypes.NumericChar.Equals(graphic.GraphicType)) {
                 NumericCharInfo info = graphic as NumericCharInfo;
-                if (info != null && (info.NormalData.OperationAttrib == OperationAttrib.Input || info.NormalData.OperationAttrib == OperationAttrib.InputOutput)) {
+                if (info != null && (info.NormalData.OperationAttrib == OperationAttrib.NumericInput || info.NormalData.OperationAttrib == OperationAttrib.CharInput)) {
                     needAdd = true;
                 }
             } else if (graphic.UniqueId != Guid.Empty && GraphicTypes.Group.Equals(graphic.GraphicType)) {
@@ -341,7 +342,7 @@ namespace GraphicsPaste
                         }
                     } else if (g.UniqueId != Guid.Empty && GraphicTypes.NumericChar.Equals(g.GraphicType)) {
                         NumericCharInfo info = g as NumericCharInfo;
-                        if (info != null && (info.NormalData.OperationAttrib == OperationAttrib.Input || info.NormalData.OperationAttrib == OperationAttrib.InputOutput)) {
+                        if (info != null && (info.NormalData.OperationAttrib == OperationAttrib.NumericInput || info.NormalData.OperationAttrib == OperationAttrib.CharInput)) {
                             return true;
                         }
                     } else if (g.UniqueId != Guid.Empty && GraphicTypes.Group.Equals(g.GraphicType)) {

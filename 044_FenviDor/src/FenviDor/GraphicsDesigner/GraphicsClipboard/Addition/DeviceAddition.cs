@@ -52,6 +52,17 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
         /// </summary>
         /// <param name="localDeviceId">当前项目(Designer)的本地设备</param>
         /// <param name="recipeDeviceId">当前配方</param>
+        public DeviceAddition(Guid localDeviceId, Guid recipeDeviceId)
+            : this(localDeviceId)
+        {
+            this.RecipeDeviceId = recipeDeviceId;
+        }
+
+        /// <summary>
+        /// 初始化<see cref="DeviceAddition"/>类的新实例
+        /// </summary>
+        /// <param name="localDeviceId">当前项目(Designer)的本地设备</param>
+        /// <param name="recipeDeviceId">当前配方</param>
         /// <param name="deviceTypeDic">通讯口配置字典key为DeviceId，value为DeviceType</param>
         /// <param name="deviceRegisterDic">通讯口配置中的plcid（目前只有pcc有,proxy所在目标端会增加unpcc的plc id）</param>
         public DeviceAddition(Guid localDeviceId, Guid recipeDeviceId, IDictionary<Guid, DeviceType> deviceTypeDic, IDictionary<Guid, int> deviceRegisterDic)
@@ -76,13 +87,13 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
             if (deviceId.IsEmpty())
                 throw new ArgumentException(@"deviceId can not be empty.", "deviceId");
 
-            // Local and recipe ids are matched before the dictionary, so they always give Proxy
-            // and HmiRecipe even if the dictionary lists them.
+            // Local and recipe ids are matched before the dictionary, so they always give Local
+            // and Recipe even if the dictionary lists them.
             if (deviceId == this.LocalDeviceId)
-                return DeviceType.Proxy;
+                return DeviceType.Local;
 
             if (deviceId == this.RecipeDeviceId)
-                return DeviceType.HmiRecipe;
+                return DeviceType.Recipe;
 
             DeviceType deviceType;
             if (this.DeviceTypeDic.TryGetValue(deviceId, out deviceType))
