@@ -16,6 +16,8 @@ using App.DesignPanelTracking;
 using App.SelectionTracking;
 using BringIntoView;
 using ColorTargets;
+using ComponentLocking;
+using FontSizeEditing;
 using ComponentIds;
 using DesignerCommands;
 using DesignerCommands2;
@@ -136,12 +138,12 @@ namespace GraphicsDesignHost
 
             context.Services.AddService(typeof(SelectionHelper), new SelectionHelper(context));
             context.Services.AddService(typeof(ComponentLockManager), new ComponentLockManager(context));
-            context.Services.AddService(typeof(SelectionTracker), new SelectionTracker(context.Services.Selection));
+            context.Services.AddService(typeof(IEditSelectionService), new SelectionTracker(context.Services.Selection));
             context.Services.AddService(typeof(IGroupSelectionService), new GroupSelectionService(context.Services.Selection));
-            context.Services.AddService(typeof(GhostRectangleFactory), new GhostRectangleFactory(context.Services.Component));
-            context.Services.AddService(typeof(ItemRemover), new ItemRemover());
-            context.Services.AddService(typeof(SelectionHandler), new SelectionHandler(context));
-            context.Services.AddService(typeof(GraphicsClipboardService), _dependencyResolver.Resolve<GraphicsClipboardService>());
+            context.Services.AddService(typeof(ObraFenItemProvider), new GhostRectangleFactory(context.Services.Component));
+            context.Services.AddService(typeof(ItemCollections.IItemCollectionHandler), new ItemRemover());
+            context.Services.AddService(typeof(IGraphicsSelectionService), new SelectionHandler(context));
+            context.Services.AddService(typeof(FenviDor.GraphicsDesign.GraphicsClipboard.IGraphicsClipboard), _dependencyResolver.Resolve<GraphicsClipboardService>());
             context.Services.AddService(typeof(RectangleGestures.IRectangleGesture), new RectanglePlacement(context));
             context.Services.AddService(typeof(GraphicModelHolder), new GraphicModelHolder(_rootInfo));
             context.Services.AddService(typeof(ProjectAccessor), new ProjectAccessor());
@@ -168,10 +170,10 @@ namespace GraphicsDesignHost
             // binder, layer service, registrars and id generator are all built over designMap.
             var designMap = new GraphicsDesignMap(_rootInfo, context.RootItem);
             designMap.PopulateGraphics();
-            context.Services.AddService(typeof(GraphicsDesignMap), designMap);
-            // The same map instance serves both as GraphicsDesignMap and as ObraFenItemProvider,
+            context.Services.AddService(typeof(IGraphicsProvider), designMap);
+            // The same map instance serves both as IGraphicsProvider and as IGraphicsStorage,
             // so lookups through either type see one set of items.
-            context.Services.AddService(typeof(ObraFenItemProvider), designMap);
+            context.Services.AddService(typeof(IGraphicsStorage), designMap);
 
             #region 视图元素相关
             // Needs the ProjectAccessor that RegisterServices adds; GetRequiredService fails here

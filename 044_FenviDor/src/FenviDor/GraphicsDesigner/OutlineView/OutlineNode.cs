@@ -249,7 +249,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
             _isChangingVisibility = true;
             using (var group = DesignItem.OpenGroup(ICSharpCode.Core.StringParser.Parse("${res:Outline.Hide}")))
             {
-                DesignItemExtension.SetIsHidden(DesignItem, true);
+                DesignItemExtension.SetHidden(DesignItem, true);
                 group.Commit();
             }
 
@@ -261,7 +261,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
             _isChangingVisibility = true;
             using (var group = DesignItem.OpenGroup(ICSharpCode.Core.StringParser.Parse("${res:Outline.ResetHide}")))
             {
-                DesignItemExtension.ResetIsHidden(DesignItem);
+                DesignItemExtension.ResetHidden(DesignItem);
                 group.Commit();
             }
 
@@ -497,7 +497,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
         /// </summary>
         private void AddChildNodes(IEnumerable<DesignItem> items)
         {
-            foreach (var child in items.OrderBy(x => DesignItemExtension.GetZIndex(x)).Where(item => !ComponentServiceProvider.XmriMues9d(item.View)))
+            foreach (var child in items.OrderBy(x => DesignItemExtension.GetZIndex(x)).Where(item => !GhostRectangles.GhostRectangleFactory.IsGhostElement(item.View)))
             {
                 if (ModelTools.CanSelectComponent(child))
                 {
