@@ -409,16 +409,6 @@ namespace FenviDor.Utility
         }
 
         /// <summary>
-        /// The resource ids UpdateUsageInfoResCount stores. The build passes the others as numbers (0 windows,
-        /// 1 alarm items, 3 operation records, 4 recipes, 5 recipe items); the data-sample channel count, which
-        /// 008's SampleSegmentBuilder names, takes the id none of them uses.
-        /// </summary>
-        public enum ResType
-        {
-            UserDataSampleCount = 2
-        }
-
-        /// <summary>
         /// 更新资源量
         /// </summary>
         /// <param name="resource"></param>
