@@ -108,6 +108,10 @@ namespace AsyncStateMachines
         internal static bool HasChangedMetadataFiles(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).AnyFileChanged; }
         internal static bool IsConnectInfoMetadataChanged(object a) { return ((ProjectMetadata.ProjectMetadataManager)a).IsConnectInfoMetadatChanged; }
         internal static void SaveStepTracker(object a) { ((ProjectMetadata.ProjectMetadataManager)a).SaveMetadatas(); }
+        // The last output step before the tracker is saved. It is declared in neither rendering (DriverPackager calls
+        // its FinalizeBuildOutput at the same place), and nothing beside the call says what work is left after the bin
+        // and sub-CPU copies, so it does nothing.
+        internal static void FinalizeBuild() { }
         internal static bool HasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
         internal static bool GetHasErrors(object a) { return ((ErrorReporting.RuleContext)a).HasErrors; }
 

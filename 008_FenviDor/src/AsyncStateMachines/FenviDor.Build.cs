@@ -4,7 +4,6 @@ namespace AsyncStateMachines {
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
 	using System.Threading.Tasks;
-	using BinBuild;
 	using DeviceHosting;
 	using ElapsedTiming;
 	using BuildPipeline;
