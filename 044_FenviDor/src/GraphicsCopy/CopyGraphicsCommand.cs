@@ -17,6 +17,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
+using FenviDor;
 using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesign.GraphicsClipboard;
 using FenviDor.GraphicsDesigner;
@@ -50,7 +51,7 @@ namespace GraphicsCopy
 
         private static IEnumerable<IGraphic> Clone(IEnumerable<IGraphic> graphics)
         {
-            return graphics.Select(graphics1 => graphics1 != null ? graphics1.Clone() as IGraphic : null);
+            return graphics.Select(graphics1 => graphics1 != null ? ((ICloneable)graphics1).Clone() as IGraphic : null);
         }
 
         public CopyGraphicsCommand(ICollection<DesignItem> designItems, [NotNull] IEnumerable<AdditionalData> additionalDatas, [NotNull] IMessageService messageService, [NotNull] IStringParser stringParser)
@@ -242,12 +243,11 @@ namespace GraphicsCopy
             if (FenviDor.Hmi.GraphicTypes.NumericChar.Equals(graphics.GraphicType))
             {
                 var numericCharInfo = graphics as NumericCharInfo;
-                // A numeric element is recorded only when it can be written (ReadWrite or
-                // WriteOnly); read-only displays need no logging. NormalData is not null-checked
-                // here.
+                // A numeric element is recorded only when it takes input (numeric or character
+                // input); displays need no logging. NormalData is not null-checked here.
                 if (numericCharInfo!=null &&
-                    (numericCharInfo.NormalData.OperationAttrib == FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ReadWrite ||
-                     numericCharInfo.NormalData.OperationAttrib == FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.WriteOnly))
+                    (numericCharInfo.NormalData.OperationAttrib == FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericInput ||
+                     numericCharInfo.NormalData.OperationAttrib == FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharInput))
                 {
                     var oRCopyInfo = new OperationRecordCopyInfo();
                     oRCopyInfo.ComponentId = numericCharInfo.UniqueId.ToString();

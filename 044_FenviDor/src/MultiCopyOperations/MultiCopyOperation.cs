@@ -749,7 +749,7 @@ namespace MultiCopyOperations
                     var theSwitchInfo = graph as SwitchInfo;
                     if (theSwitchInfo != null)
                     {
-                        if (theSwitchInfo.NewTag.UsingType != TextUsingType.Variable)
+                        if (theSwitchInfo.NewTag.UsingType != TextUsingType.None)
                             continue;
                         var cloneTxt = new MultiCloneText();
                         cloneTxt.ComponentDescription = theSwitchInfo.ComponentNameWithId;
@@ -778,7 +778,7 @@ namespace MultiCopyOperations
                         if (theSwitchChangeInfo.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Bit)
                         {
 
-                            if (theSwitchChangeInfo.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Variable)
+                            if (theSwitchChangeInfo.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                             {
                                 var cloneTxt = new MultiCloneText();
                                 cloneTxt.ComponentDescription = theSwitchChangeInfo.ComponentNameWithId;
@@ -800,7 +800,7 @@ namespace MultiCopyOperations
                         }
                         else
                         {
-                            if (theSwitchChangeInfo.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Variable)
+                            if (theSwitchChangeInfo.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                             {
                                 var cloneTxt = new MultiCloneText();
                                 cloneTxt.ComponentDescription = theSwitchChangeInfo.ComponentNameWithId;
@@ -826,7 +826,7 @@ namespace MultiCopyOperations
                     var theMoveInfo = graph as MoveInfo;
                     if (theMoveInfo != null)
                     {
-                        if (theMoveInfo.NewTag.UsingType != TextUsingType.Variable)
+                        if (theMoveInfo.NewTag.UsingType != TextUsingType.None)
                             continue;
                         var cloneTxt = new MultiCloneText();
                         cloneTxt.ComponentDescription = theMoveInfo.ComponentNameWithId;
@@ -850,7 +850,7 @@ namespace MultiCopyOperations
                     var theStaticTextInfo = graph as StaticTextInfo;
                     if (theStaticTextInfo != null)
                     {
-                        if (theStaticTextInfo.NormalInfo.UsingType == StaticTextUsingType.Language)
+                        if (theStaticTextInfo.NormalInfo.UsingType == StaticTextUsingType.Label)
                         {
                             var cloneTxt = new MultiCloneText();
                             cloneTxt.ComponentDescription = theStaticTextInfo.ComponentNameWithId;
@@ -897,7 +897,7 @@ namespace MultiCopyOperations
                     var switchChangeInfo = graphics as SwitchChangeInfo;
                     if (staticTextInfo != null)
                     {
-                        if (staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.Language)
+                        if (staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.Label)
                         {
                             var staticText = staticTextInfo.NormalInfo.StaticTextContentInfos.FirstOrDefault(p => p.LanguageSN == item.LanguageNo);
                             if (staticText != null)
@@ -916,7 +916,7 @@ namespace MultiCopyOperations
                     }
                     else if (moveingInfo != null)
                     {
-                        if (moveingInfo.NewTag.UsingType == TextUsingType.Variable)
+                        if (moveingInfo.NewTag.UsingType == TextUsingType.None)
                         {
                             foreach (var status in moveingInfo.NewTag.Statuses)
                             {
@@ -940,7 +940,7 @@ namespace MultiCopyOperations
                     }
                     else if (switchInfo != null)
                     {
-                        if (switchInfo.NewTag.UsingType == TextUsingType.Variable)
+                        if (switchInfo.NewTag.UsingType == TextUsingType.None)
                         {
                             foreach (var status in switchInfo.NewTag.Statuses)
                             {
@@ -966,7 +966,7 @@ namespace MultiCopyOperations
                     {
                         if (switchChangeInfo.SwitchChangeNormalInfo.SwitchChangeType == SwitchChangeType.Bit)
                         {
-                            if (switchChangeInfo.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Variable)
+                            if (switchChangeInfo.SwitchChangeBitInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                             {
                                 foreach (var swh in switchChangeInfo.SwitchChangeBitInfo.SwitchChangeStateInfos)
                                 {
@@ -984,7 +984,7 @@ namespace MultiCopyOperations
                         }
                         else
                         {
-                            if (switchChangeInfo.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Variable)
+                            if (switchChangeInfo.SwitchChangeWordInfo.SwitchChangeTextSourceUsingType == SwitchChangeTextSourceUsingType.Tag)
                             {
                                 foreach (var swh in switchChangeInfo.SwitchChangeWordInfo.SwitchChangeStateInfos)
                                 {

@@ -20,6 +20,29 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
 
         #endregion
 
+        /// <summary>
+        /// The project's library graphs that the copied graphics name (each once; ids the library does not hold
+        /// are left out), read through the project's graph-library descriptors as GraphicLibraryImporter reads them
+        /// back at paste.
+        /// </summary>
+        public GraphLibraryAddition(System.Collections.Generic.IEnumerable<FenviDor.GraphicsDesign.IGraphic> graphics, FenviDor.Hmi.Project.IHmiProject project)
+        {
+            if (graphics == null) throw new ArgumentNullException("graphics");
+            if (project == null) throw new ArgumentNullException("project");
+
+            var descriptorProvider = project.Services.PropertiesDescriptorProviderFactory.GraphLibraryProvider;
+            var graphLibrary = project.Services.ProjectGraphLibraryService;
+            _graphs = (from graphic in graphics
+                       where graphic != null
+                       from property in descriptorProvider.GetDescriptor(graphic).GetProperties()
+                       select property.GetValue())
+                .Where(id => id != Guid.Empty)
+                .Distinct()
+                .Select(id => graphLibrary.GetVectorGraphic(id))
+                .Where(graph => graph != null)
+                .ToArray();
+        }
+
         #region 公共方法
 
         /// <summary>
