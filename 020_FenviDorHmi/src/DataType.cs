@@ -150,6 +150,18 @@ namespace FenviDor.Hmi
         BINARY_16,
         SIGNED_16,
         UNSIGNED_16,
-        UNSIGNED_16_VALUE
+        UNSIGNED_16_VALUE,
+        // Read by 008's IoT/MQTT JSON build (IotMqttAccessors: the monitor points' type codes and value types), no plain pairing.
+        BitSwitch,
+        ShortSwitch,
+        LongSwitch,
+        LongBCD,
+        FloatABCD,
+        DoubleABCD,
+        Other,
+        AnalogInput,
+        DoubleBit,
+        DiGroup,
+        RecState
     }
 }
