@@ -97,7 +97,7 @@ namespace Accessors
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
-			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LeftToRightGradient);
+			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LinearGradient);
 			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
 			SetFillUseFill(GetGraphStateFill(graph), true);
 			SetGraphStateShadowColor(graph, "Black");
@@ -115,7 +115,7 @@ namespace Accessors
 			SetFillBackgroundColor(GetGraphStateFill(graph), "#FFC0C0C0");
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
-			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LeftToRightGradient);
+			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LinearGradient);
 			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
 			SetFillUseFill(GetGraphStateFill(graph), true);
 			SetGraphStateShadowColor(graph, "Black");
@@ -168,7 +168,7 @@ namespace Accessors
 			SetFontSize(GetFontStyleFont(GetFontDataFontWithStyle(GetNumericCharInfoFontData(dispSettings))), 16d);
 			// Defaults are a 16 pt monospaced black font, centre aligned with 100 percent
 			// horizontal scaling. The text block itself is anchored top-left.
-			SetFontType(GetFontStyleFont(GetFontDataFontWithStyle(GetNumericCharInfoFontData(dispSettings))), FenviDor.Models.HMI.FontTypeDto.HighQualityWordItalic);
+			SetFontType(GetFontStyleFont(GetFontDataFontWithStyle(GetNumericCharInfoFontData(dispSettings))), FenviDor.Models.HMI.FontTypeDto.Vector);
 			SetFontIsMonospaced(GetFontStyleFont(GetFontDataFontWithStyle(GetNumericCharInfoFontData(dispSettings))), true);
 			SetFontVersion(GetFontStyleFont(GetFontDataFontWithStyle(GetNumericCharInfoFontData(dispSettings))), 1);
 
@@ -182,13 +182,13 @@ namespace Accessors
 			// so one keyboard serves both input kinds.
 			SetKeyBoardSettingCharKeyBoardId(GetKeyBoardConfigKeyBoardSetting(GetKeyBoardDataKeyBoard(GetNumericCharInfoKeyBoardData(dispSettings))), ParseGuid("a83d0e49-230e-4a09-89d9-53c32770a1a2"));
 			SetKeyBoardSettingNumberKeyBoardId(GetKeyBoardConfigKeyBoardSetting(GetKeyBoardDataKeyBoard(GetNumericCharInfoKeyBoardData(dispSettings))), ParseGuid("a83d0e49-230e-4a09-89d9-53c32770a1a2"));
-			SetKeyBoardConfigUsePopKeyBoard(GetKeyBoardDataKeyBoard(GetNumericCharInfoKeyBoardData(dispSettings)), FenviDor.Components.Parts.NumericCharPart.SettingPopKeyDto.FromDrawingDevices);
+			SetKeyBoardConfigUsePopKeyBoard(GetKeyBoardDataKeyBoard(GetNumericCharInfoKeyBoardData(dispSettings)), FenviDor.Components.Parts.NumericCharPart.SettingPopKeyDto.Yes);
 
 			SetNumericCharInfoNormalData(dispSettings, new FenviDor.Components.Parts.NumericCharNewPart.NumericCharNormalDto());
 
-			SetNormalDataOperationAttrib(GetNumericCharInfoNormalData(dispSettings), FenviDor.Components.Parts.NumericCharPart.OperationAttribDto.Indirect);
+			SetNormalDataOperationAttrib(GetNumericCharInfoNormalData(dispSettings), FenviDor.Components.Parts.NumericCharPart.OperationAttribDto.Pointer);
 			// Only the read address is bound, converted from the supplied addressInfo with
-			// ConvertAddressInfoToNew. The operation attribute is Indirect.
+			// ConvertAddressInfoToNew. The operation attribute is Pointer.
 			SetNormalDataReadAddress(GetNumericCharInfoNormalData(dispSettings), ConvertAddressInfoToNew(addressInfo));
 
 			SetNumericCharInfoNumericSetingData(dispSettings, new FenviDor.Components.Parts.NumericCharNewPart.NumericCharNumericSettingDto());

@@ -226,6 +226,29 @@ namespace Accessors
         internal static void SetVariableConstant(object variable, object value) => ((FenviDor.Components.Common.VariableDto)variable).Constant = value;
         internal static void SetTagStatusId(object status, int id) => ((FenviDor.Components.Parts.Tag.TagStatusDto)status).Id = id;
 
+        // The numeric template (CreateNumericCharModel) on the numeric part's DTOs.
+        internal static object GetControlSettingsData(object info) => ((FenviDor.Components.Parts.NumericCharPart.NumericCharInfoDto)info).ControlSettingsData;
+        internal static void SetControlSettingsData(object info, object settings) => ((FenviDor.Components.Parts.NumericCharPart.NumericCharInfoDto)info).ControlSettingsData = (FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings;
+        internal static object GetEnableControlSettings(object settings) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).EnableControlSettings;
+        internal static void SetEnableControlSettings(object settings, object enable) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).EnableControlSettings = (FenviDor.Components.Parts.ControlSettingsNew.EnableControlSettingsDto)enable;
+        internal static void SetConditionControl(object enable, object condition) => ((FenviDor.Components.Parts.ControlSettingsNew.EnableControlSettingsDto)enable).ConditionControl = (FenviDor.Components.Common.Condition.ConditionControlDto)condition;
+        internal static object GetSafetySettings(object settings) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).SafetySettings;
+        internal static void SetSafetySettings(object settings, object safety) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).SafetySettings = (FenviDor.Components.Parts.ControlSettingsNew.SafetySettingsDto)safety;
+        internal static void SetWaitingTime(object safety, uint time) => ((FenviDor.Components.Parts.ControlSettingsNew.SafetySettingsDto)safety).WaitingTime = time;
+        internal static void SetSoundSettings(object settings, object sound) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).SoundSettings = (FenviDor.Components.Common.Sound.SoundSettingsDto)sound;
+        internal static void SetWrittenAfterAction(object settings, object notice) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).WrittenAfterAction = (FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto)notice;
+        internal static void SetWrittenBeforeAction(object settings, object notice) => ((FenviDor.Components.Parts.ControlSettingsNew.ControlSettingsDto)settings).WrittenBeforeAction = (FenviDor.Components.Common.NotificationSettings.NotificationSettingsDto)notice;
+        internal static object GetNumericLimitMaxLimit(object limit) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).MaxLimit;
+        internal static void SetNumericLimitMaxLimit(object limit, object value) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).MaxLimit = (FenviDor.Components.Common.VariableDto)value;
+        internal static object GetNumericLimitMinLimit(object limit) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).MinLimit;
+        internal static void SetNumericLimitMinLimit(object limit, object value) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).MinLimit = (FenviDor.Components.Common.VariableDto)value;
+        internal static void SetOverflowMaxColor(object limit, object color) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).OverflowMaxColor = (string)color;
+        internal static void SetOverflowMinColor(object limit, object color) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).OverflowMinColor = (string)color;
+        internal static void SetUseLimit(object limit, bool value) => ((FenviDor.Components.Common.NumericLimit.NumericLimitDto)limit).UseLimit = value;
+        internal static void SetNumericOperator(object setting, object numericOperator) => ((FenviDor.Components.Parts.NumericCharNewPart.NumericCharNumericSettingDto)setting).NumericOperator = (FenviDor.Components.Parts.NumericCharNewPart.NumericOperatorDto)numericOperator;
+        internal static void SetNumericSettingVersion(object setting, int version) => ((FenviDor.Components.Parts.NumericCharNewPart.NumericCharNumericSettingDto)setting).Version = version;
+        internal static object LoadNumericCharModel(object info) => FenviDor.Hmi.Models.Components.Parts.NumericCharPart.NumericCharModel.Load((FenviDor.Components.Parts.NumericCharPart.NumericCharInfoDto)info);
+
         /// <summary>
         /// Holds the recipe display whose chosen recipe a formula is matched against.
         /// </summary>
