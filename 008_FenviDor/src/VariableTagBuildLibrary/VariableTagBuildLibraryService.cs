@@ -58,6 +58,15 @@ namespace VariableTagBuildLibrary
         }
         #endregion
 
+        // The instance state its members read (declared nowhere): the tag cache, the devices whose CSVs are written,
+        // and the logging service, resolved as BuildService resolves its own.
+        public VariableTagBuildLibraryService()
+        {
+            m_variableTagsCache = new Dictionary<Guid, Dictionary<string, VariableTagItemCsvData>>();
+            m_generateCsvsFinished = new List<string>();
+            m_loggingService = Torvoto.Infrastructure.IoC.Resolve<ILoggingService>();
+        }
+
         public bool IsVariableTagDevice(int deviceId)
         {
             var project = FsProjectService.CurrentProject;
