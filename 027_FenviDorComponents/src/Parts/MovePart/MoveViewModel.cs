@@ -50,12 +50,12 @@ namespace FenviDor.Components.Parts.MovePart
 
 		#region ctors...
 
-		public MoveViewModel(Hmi.Models.Components.Parts.MovePart.MoveInfo item)
+		public MoveViewModel(MoveInfo item)
 			: this(item, HmiServices.ProjectService.CurrentProject)
 		{
 		}
 
-        public MoveViewModel(Hmi.Models.Components.Parts.MovePart.MoveInfo item, [NotNull]IHmiProject project)
+        public MoveViewModel(MoveInfo item, [NotNull]IHmiProject project)
 	        : base(item)
 	    {
             // A null project is rejected here, before it is used to load the indicator and tag
@@ -75,7 +75,7 @@ namespace FenviDor.Components.Parts.MovePart
             Items.Add(new Components.Parts.DisplaySettingsWithConditionViewModel(this.Model.DisplaySettings, false));
         }
 
-        private static IndicatorViewModel GetIndicatorViewModel(Hmi.Models.Components.Parts.MovePart.MoveInfo item, [NotNull]IHmiProject project)
+        private static IndicatorViewModel GetIndicatorViewModel(MoveInfo item, [NotNull]IHmiProject project)
         {
             // Passed by name so the call below shows what the true argument means.
             const Boolean enableClickToResetPrecomputeDestination = true;
@@ -87,7 +87,7 @@ namespace FenviDor.Components.Parts.MovePart
             return indicatorViewModel;
         }
 
-		private static TagViewModel GetTagViewModel(Hmi.Models.Components.Parts.MovePart.MoveInfo item, [NotNull]IHmiProject project)
+		private static TagViewModel GetTagViewModel(MoveInfo item, [NotNull]IHmiProject project)
 		{
 			var tagViewModel = IoC.Resolve<TagViewModel>();
 
