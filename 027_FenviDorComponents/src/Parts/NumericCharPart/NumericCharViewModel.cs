@@ -34,6 +34,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
     using FSStringParser = FenviDor.Services.Fs.StringParser;
     using MessageService = FenviDor.Services.Fs.MessageService;
     using FenviDor.DBModel;
+    using Infrastructure = Torvoto.Infrastructure;
+    using ConditionControl = FenviDor.Hmi.ConditionControl;
 
     /// <summary>
     /// Settings dialog for a numeric or text element: one conductor holds every tab, and each tab
@@ -81,8 +83,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
             Items.Add(_controlSettings);
             // The control tab only applies to the two input modes; NormalData_PropertyChanged
             // keeps this in step when the mode changes.
-            _controlSettings.IsVisible = item.NormalData.OperationAttrib == OperationAttrib.NumericInputWidthConfirm ||
-                                         item.NormalData.OperationAttrib == OperationAttrib.CharInputWidthConfirm;
+            _controlSettings.IsVisible = item.NormalData.OperationAttrib == OperationAttrib.NumericInput ||
+                                         item.NormalData.OperationAttrib == OperationAttrib.CharInput;
 
             Items.Add(GetCommunicationSettingViewModel());
             Items.Add(new DisplaySettingsWithConditionViewModel(Model.DisplaySettings, false));
@@ -129,7 +131,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             // Only ASCII fonts are offered for the numeric modes, or when the character encoding
             // is ASCII-only; character modes otherwise allow any font.
             vm.IsOnlyAscii = Model.NormalData.OperationAttrib == OperationAttrib.NumericDisplay
-                             || Model.NormalData.OperationAttrib == OperationAttrib.NumericInputWidthConfirm
+                             || Model.NormalData.OperationAttrib == OperationAttrib.NumericInput
                              || Model.CharSettingData.Encoding.IsOnlyAscii;
             return vm;
         }
@@ -167,11 +169,11 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 case OperationAttrib.NumericDisplay:
                     return FSStringParser.Parse("${res:FenviDor.Components.Parts.NumericCharCommonPropertyInfo.OPAttrib_NumericDisplay}");
-                case OperationAttrib.NumericInputWidthConfirm:
+                case OperationAttrib.NumericInput:
                     return FSStringParser.Parse("${res:FenviDor.Components.Parts.NumericCharCommonPropertyInfo.OPAttrib_NumericInput}");
                 case OperationAttrib.CharDisplay:
                     return FSStringParser.Parse("${res:FenviDor.Components.Parts.NumericCharCommonPropertyInfo.OPAttrib_CharDisplay}");
-                case OperationAttrib.CharInputWidthConfirm:
+                case OperationAttrib.CharInput:
                     return FSStringParser.Parse("${res:FenviDor.Components.Parts.NumericCharCommonPropertyInfo.OPAttrib_CharInput}");
             }
 
@@ -188,7 +190,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
             #region Update Operation Record Comment
             // Input modes keep the element's comment as its operation-record text in the current
             // language.
-            if (Model.NormalData.OperationAttrib == OperationAttrib.CharInputWidthConfirm || Model.NormalData.OperationAttrib == OperationAttrib.NumericInputWidthConfirm)
+            if (Model.NormalData.OperationAttrib == OperationAttrib.CharInput || Model.NormalData.OperationAttrib == OperationAttrib.NumericInput)
             {
                 var language = AppService.Invoke<LanguageInfo>("GetCurrentLanguageInfo");
 
@@ -332,8 +334,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     _charSetting.OperationAttrib = Model.NormalData.OperationAttrib;
                 if (KeyBoardSetting != null)
                     KeyBoardSetting.OperationAttrib = Model.NormalData.OperationAttrib;
-                if (Model.NormalData.OperationAttrib == OperationAttrib.NumericInputWidthConfirm
-                    || Model.NormalData.OperationAttrib == OperationAttrib.CharInputWidthConfirm)
+                if (Model.NormalData.OperationAttrib == OperationAttrib.NumericInput
+                    || Model.NormalData.OperationAttrib == OperationAttrib.CharInput)
                 {
                     _controlSettings.IsVisible = true;
                 }
@@ -341,7 +343,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                     _controlSettings.IsVisible = false;
                 }
-                if (Model.NormalData.OperationAttrib == OperationAttrib.NumericInputWidthConfirm
+                if (Model.NormalData.OperationAttrib == OperationAttrib.NumericInput
                     || Model.NormalData.OperationAttrib == OperationAttrib.NumericDisplay)
                 {
                     // Numeric modes force ASCII-only whatever the encoding says; character modes
@@ -397,9 +399,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
         protected override object CreateView()
         {
-            // The shared tab host view is used with an 8-pixel margin and the cancel command bar
-            // hidden.
-            return new ConductorBaseView(false, new Thickness(8), cancelCommandBarVisiable: false);
+            // The shared tab host view is used with an 8-pixel margin, as the other element dialogs use it
+            // (the view has no cancel-bar switch).
+            return new ConductorBaseView(false, new Thickness(8), null, false);
         }
 
         /// <summary>
