@@ -17,6 +17,7 @@ using FenviDor.Hmi.Transform.Fd2000.UserInterface;
 using FenviDor.View;
 using FenviDor.Workbench;
 using ProjectConversion;
+using FenviDor.Hmi.Transform;
 
 namespace Fd2000TransformTool
 {
@@ -30,17 +31,17 @@ namespace Fd2000TransformTool
 
         private readonly IStringParser stringParser;
 
-        private readonly DeviceManager deviceManager;
+        private readonly IDeviceManager deviceManager;
 
-        private readonly DataChecker dataChecker;
+        private readonly IDataChecker dataChecker;
 
-        private readonly IDeviceRepository transformationLogic;
+        private readonly ISourceService transformationLogic;
 
         private readonly IStatusBarService statusBarService;
 
         private readonly IOutputCategory outputCategory;
 
-        public Fd2000TransformHandler([NotNull] IMessageService messageService, [NotNull] IWindowManager windowManager, [NotNull] IDeviceConfigurationService deviceConfigurationService, [NotNull] IStringParser stringParser, [NotNull] DeviceManager deviceManager, [NotNull] IOutputPad outputPad, [NotNull] DataChecker dataChecker, [NotNull] IDeviceRepository transformationLogic, [NotNull] IStatusBarService statusBarService)
+        public Fd2000TransformHandler([NotNull] IMessageService messageService, [NotNull] IWindowManager windowManager, [NotNull] IDeviceConfigurationService deviceConfigurationService, [NotNull] IStringParser stringParser, [NotNull] IDeviceManager deviceManager, [NotNull] IOutputPad outputPad, [NotNull] IDataChecker dataChecker, [NotNull] ISourceService transformationLogic, [NotNull] IStatusBarService statusBarService)
         {
             if (messageService == null)
                 throw new ArgumentNullException("messageService");
@@ -92,13 +93,13 @@ namespace Fd2000TransformTool
                     // Validation writes its own findings into the output category, so the category
                     // is cleared first and only a closing failure line is added here before
                     // stopping.
-                    if (!dataChecker.PpLHK3bRVk(sourceProjectFileName, outputCategory))
+                    if (!dataChecker.ValidateHmis(sourceProjectFileName, outputCategory))
                     {
                         outputCategory.AppendLine(stringParser.Parse("${res:Trans_FD2000_Output_Failed}"));
                         outputCategory.SafeActive(true);
                         return;
                     }
-                    IList<Hmi> hmis = ParseHmis(sourceProjectFileName);
+                    IList<FenviDor.Hmi.Transform.Fd2000.Data.Hmi> hmis = ParseHmis(sourceProjectFileName);
                     if (hmis.Count == 0)
                     {
                         messageService.ShowMessage(stringParser.Parse("${res:Trans_FD2000_HmiNotExists}"), null);
@@ -134,7 +135,7 @@ namespace Fd2000TransformTool
             ReactiveExtensions.Subscribe<Error>(
                 ReactiveExtensions.ObserveOnUiThread<Error>(
                     ReactiveExtensions.CreateObservable<Error>(
-                        (monitor, action) => transformationLogic.FveH7r2REl(new ConversionRequest(
+                        (monitor, action) => transformationLogic.TransformAsync(new ConversionRequest(
                             sourceProjectFileName,
                             GetHmiProjectFileName(Path.GetDirectoryName(browserViewModel.Model.SourceProjectFileName), viewModel.SelectedSourceHmi.Key),
                             browserViewModel.Model.TargetDirectory,
@@ -165,7 +166,7 @@ namespace Fd2000TransformTool
                 });
         }
 
-        private static IList<Hmi> ParseHmis(string fileName)
+        private static IList<FenviDor.Hmi.Transform.Fd2000.Data.Hmi> ParseHmis(string fileName)
         {
             XElement root;
             // External resolution is off, so DTDs are parsed but referenced entities and external
@@ -187,13 +188,13 @@ namespace Fd2000TransformTool
             // The explicit int casts throw if ProjectID or SystemID is missing or not an integer.
             // An HMIs element with no HMI children yields an empty list, which the caller reports
             // to the user.
-            return hmisElement.Elements("HMI").Select(element => new Hmi { ProjectId = (int)element.Attribute("ProjectID"), SystemId = (int)element.Attribute("SystemID") }).ToList();
+            return hmisElement.Elements("HMI").Select(element => new FenviDor.Hmi.Transform.Fd2000.Data.Hmi { ProjectId = (int)element.Attribute("ProjectID"), SystemId = (int)element.Attribute("SystemID") }).ToList();
         }
 
-        private IEnumerable<KeyValuePair<int, string>> GetSourceHmis(IEnumerable<Hmi> hmis)
+        private IEnumerable<KeyValuePair<int, string>> GetSourceHmis(IEnumerable<FenviDor.Hmi.Transform.Fd2000.Data.Hmi> hmis)
         {
             return hmis
-                .Select(hmi => new { hmi, hmiDevice = deviceManager.c6UHNlnK07(hmi.SystemId) })
+                .Select(hmi => new { hmi, hmiDevice = deviceManager.GetDeviceInfo(hmi.SystemId) })
                 .Where(item => item.hmiDevice != null)
                 .Select(item => new KeyValuePair<int, string>(item.hmi.ProjectId, "HMI" + item.hmi.ProjectId.ToString() + "-" + item.hmiDevice.Name));
         }

@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using Torvoto.Annotations;
 using Torvoto.Services;
 using FenviDor.Workbench;
+using FenviDor.Hmi.Transform;
 using WorkbenchHelpers;
 
 namespace HmiConversion
@@ -12,7 +13,7 @@ namespace HmiConversion
     /// <summary>
     /// Model that transforms hmi into hmi package.
     /// </summary>
-    class HmiFileImporter : DataChecker
+    class HmiFileImporter : IDataChecker
     {
         private readonly ILoggingService loggingService;
         private readonly IStringParser stringParser;

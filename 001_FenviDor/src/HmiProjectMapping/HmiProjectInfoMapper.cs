@@ -1,14 +1,14 @@
 using FenviDor.HMIWizard;
 using FenviDor.Hmi.Transform.Fd2000.Data;
 using FenviDor.Hmi;
-using DtoMapping;
+using Hmi.DtoExport;
 using Fd2000Conversion;
 
 namespace HmiProjectMapping
 {
-    internal class HmiProjectInfoMapper : DtoFileSaver<HMIProjectInfoDto>
+    internal class HmiProjectInfoMapper : DtoExporter<HMIProjectInfoDto>
     {
-        protected override HMIProjectInfoDto BuildDto(HmiProjectConverter converter)
+        protected override HMIProjectInfoDto CreateDto(HmiProjectConverter converter)
         {
             // Start from the defaults so any field not set below keeps its default value.
             var dto = (HMIProjectInfoDto)HMIProjectInfoDto.Default();
@@ -29,9 +29,9 @@ namespace HmiProjectMapping
             var data = (HmiInfo)converter.SourceHmi.Info;
             // The address is always assigned manually, so the old panel's IP, mask and gateway are
             // copied over as they stand.
-            dto.IPObtainWay = IPObtainWayDto.Manual;
-            dto.IPType = IPValueTypeDto.Auto;
-            dto.SubnetMaskType = IPValueTypeDto.Auto;
+            dto.IPObtainWay = IPObtainWayDto.Static;
+            dto.IPType = IPValueTypeDto.Fixed;
+            dto.SubnetMaskType = IPValueTypeDto.Fixed;
             dto.IP = data != null && data.NetInfo != null ? data.NetInfo.Ip : string.Empty;
             dto.SubnetMask = data != null && data.NetInfo != null ? data.NetInfo.SubNetMask : string.Empty;
             dto.GateWay = data != null && data.NetInfo != null ? data.NetInfo.Gateway : string.Empty;

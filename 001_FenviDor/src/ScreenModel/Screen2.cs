@@ -6,7 +6,7 @@ namespace ScreenModel
     /// Screen configuration whose id, name and size are fixed at construction and only read
     /// afterwards.
     /// </summary>
-    internal class Screen2 : KKBqgTcnAWINQxALoM4.FdConfiguration
+    internal class Screen2 : Fd2000Conversion.FdConfiguration
     {
         private int id;
 

@@ -1,12 +1,11 @@
 using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesign;
-using FenviDor.Hmi.Types;
 
 namespace Screens
 {
-    internal class ScreenFactory : mgBwdKc5cN44USeqQTH.DeviceManager
+    internal class ScreenFactory : FenviDor.Hmi.Transform.IDeviceManager
     {
-        public KKBqgTcnAWINQxALoM4.FdConfiguration CreateScreen(int scheduleLineCount)
+        public Fd2000Conversion.FdConfiguration GetDeviceInfo(int scheduleLineCount)
         {
             // Screen setup for the FE2070 model at a fixed 800×480 client area; the line count
             // becomes the screen id.

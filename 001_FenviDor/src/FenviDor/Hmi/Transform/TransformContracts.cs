@@ -1,10 +1,11 @@
 // The importer's own contracts, declared nowhere in the sources: written from their callers
-// (HmiProjectTransformJob, DtoExporter, ParallelWindowExporter, UnityRegister, HmiWindowConverter) with the members they call.
+// (HmiProjectTransformJob, DtoExporter, ParallelWindowExporter, UnityRegister, HmiWindowConverter, Fd2000TransformHandler) with the members they call.
 using System.Threading.Tasks;
 using Fd2000Conversion;
 using FenviDor.Asynchronous;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Transform.Fd2000.Data;
+using FenviDor.Workbench;
 using ProjectConversion;
 
 namespace FenviDor.Hmi.Transform
@@ -31,6 +32,14 @@ namespace FenviDor.Hmi.Transform
     internal interface IDeviceManager
     {
         FdConfiguration GetDeviceInfo(int systemId);
+    }
+
+    /// <summary>
+    ///     Checks a legacy project file before it is converted, writing what it finds to the output category.
+    /// </summary>
+    internal interface IDataChecker
+    {
+        bool ValidateHmis(string hmiFullName, IOutputCategory outputCategory);
     }
 
     /// <summary>

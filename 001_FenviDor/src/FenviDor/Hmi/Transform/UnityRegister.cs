@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using Torvoto.Annotations;
 using Unity; using Unity.Lifetime;
-using DdCuDYVREVdKD0dniQ9;
-using gvbdKdxEHevCOOv4AY;
-using PaQeNTgCwh74NeuLxE;
-using fsD3L9LjjfwVv9xvNI;
-using YvkIuO7jVLgTrD3rV8;
-using hNHi6wSHbqrl1CDXZg;
-using YQ7VSAZS1bC6GOqDKs;
-using wLTLK1waMJgJnd4278;
-using Q7yenrrWr18L5Nuqvo;
-using Tvk6AP0XoKbIyZjZJg;
+using Screens;
+using HmiConversion;
+using HmiProjectMapping;
+using DrawConversion;
 using HmiTransform;
 using HmiWindowTransform;
 using HmiConfigTransform;
@@ -40,8 +34,8 @@ namespace FenviDor.Hmi.Transform
 
 			// These three are container-wide singletons, so every resolve of the interface returns
 			// the same instance.
-			container.RegisterType<IDeviceManager, ConnectionFactory>(new ContainerControlledLifetimeManager());
-			container.RegisterType<IDataChecker, DataSource>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IDeviceManager, ScreenFactory>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IDataChecker, HmiFileImporter>(new ContainerControlledLifetimeManager());
 			container.RegisterType<ISourceService, HmiProjectTransformJob>(new ContainerControlledLifetimeManager());
 			// There is no lifetime manager, so each resolve of ILayoutService creates a new
 			// HmiWindowConverter.
@@ -50,8 +44,8 @@ namespace FenviDor.Hmi.Transform
 			// The entries are registered by name because Unity builds the IConfigurationEntry[]
 			// behind IEnumerable<IConfigurationEntry> only from named registrations.
 			RegisterConfiguration(container);
-			// The theme is registered under the name held in StartupHolder.Text, so it resolves
-			// only with that same name.
+			// The text-drawing converter is registered under the draw type held in StartupHolder.Text,
+			// so HmiWindowConverter finds it for drawings of that type only.
 			RegisterTheme(container);
 		}
 
@@ -61,7 +55,7 @@ namespace FenviDor.Hmi.Transform
 		private static void RegisterConfiguration(object o)
 		{
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, FsProjectDtoBuilder>("Project", new ContainerControlledLifetimeManager());
-			((IUnityContainer)o).RegisterType<IConfigurationEntry, ConnectionConfig>("Connection", new ContainerControlledLifetimeManager());
+			((IUnityContainer)o).RegisterType<IConfigurationEntry, HmiProjectInfoMapper>("Connection", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, HmiConfigTransformer>("GlobalConfiguration", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, HmiLanguageConfigConverter>("LanguageConfiguration", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, TextLibExporter>("TextLibrary", new ContainerControlledLifetimeManager());
@@ -70,11 +64,11 @@ namespace FenviDor.Hmi.Transform
 		}
 
 		/// <summary>
-		///     注册主题服务。
+		///     注册文字图符的转换器。
 		/// </summary>
 		private static void RegisterTheme(object o)
 		{
-			((IUnityContainer)o).RegisterType<DrawHandler, ThemeService>((string)StartupHolder.Text, new ContainerControlledLifetimeManager());
+			((IUnityContainer)o).RegisterType<DrawHandler, DrawToStaticTextConverter>((string)StartupHolder.Text, new ContainerControlledLifetimeManager());
 		}
 	}
 }
