@@ -169,13 +169,59 @@ namespace FenviDor.Tests.Converter
             Assert.Contains("no window 0", _output);
         }
 
+        [Fact]
+        public void TheTransformCommandsRegistryServesItsHandlerAndAWholeConversion()
+        {
+            Write("Line1.EV", "<EVProject Name=\"Line1\"><HMIs><HMI SystemID=\"12\" ProjectID=\"1\"><Info>" +
+                "<NetInfo><IP>192.0.2.7</IP><SubNetMask>255.255.255.0</SubNetMask><Port>8000</Port><Gateway>192.0.2.1</Gateway></NetInfo>" +
+                "<ExtInfo><DefaultWindow>1</DefaultWindow></ExtInfo></Info></HMI></HMIs></EVProject>");
+            Write("HMI1.whe", "<HMI Name=\"Panel\"><Frames><Window ProjectID=\"1\" Name=\"Main\"><Position><Width>800</Width><Height>480</Height></Position>" +
+                "<Border Width=\"1\" Color=\"#000000\" /><Parts><draw Type=\"Text\"><Position><Left>10</Left><Top>20</Top><Right>110</Right>" +
+                "<Bottom>40</Bottom></Position><Source>Hello</Source></draw><draw Type=\"Line\" /></Parts></Window></Frames><Macros /></HMI>");
+            var container = new UnityContainer();
+            IoC.Initialize(new UnityDependencyResolver(container));
+            container.RegisterInstance(Fake.Of<IMessageLoop>((name, args) => name == "get_Thread" ? Thread.CurrentThread : null));
+            container.RegisterInstance(Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null));
+            container.RegisterInstance(Fake.Of<global::Torvoto.Services.IStringParser>((name, args) => "text {0}"));
+            var target = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Name" ? "Target" : null);
+            var provider = Fake.Of<IHmiConfigurationProvider>((name, args) => name == "TryGetConfig" ? target : null);
+            container.RegisterInstance(Fake.Of<IDeviceConfigurationService>((name, args) => name == "get_HmiProvider" ? provider : null));
+            container.RegisterInstance(Fake.Of<IOutputPad>((name, args) => Fake.Of<IOutputCategory>((n, a) => { lock (_output) _output.Add(a.Length != 0 ? a[0] + "" : n); return null; })));
+            foreach (var service in new[] { typeof(global::Torvoto.Services.IMessageService), typeof(Caliburn.Micro.IWindowManager), typeof(IStatusBarService) })
+                container.RegisterInstance(service, Fake.Of<object>((name, args) => null, service));
+            UnityRegister.Register(container);
+            // The project file's entry reads the product information, whose interface names a WPF type Mono lacks.
+            container.RegisterInstance<IConfigurationEntry>("Project", Fake.Of<IConfigurationEntry>((name, args) => null));
+
+            Assert.NotNull(IoC.Resolve<global::Fd2000TransformTool.Fd2000TransformHandler>());
+            Assert.True(IoC.Resolve<IDataChecker>().ValidateHmis(_project, IoC.Resolve<IOutputPad>().GetOrCreateCategory("check")));
+            Assert.Equal("FE2070", IoC.Resolve<IDeviceManager>().GetDeviceInfo(12).Name);
+            IProgressMonitor monitor = null;
+            monitor = Fake.Of<IProgressMonitor>((name, args) => name == "CreateSubTask" ? monitor : null);
+            IoC.Resolve<ISourceService>().TransformAsync(new ConversionRequest(_project, _hmi, Path.Combine(_dir, "out"), 1, 5, monitor, _errors.Add,
+                IoC.Resolve<IOutputPad>().GetOrCreateCategory("transform"))).Wait();
+
+            Assert.Empty(_errors);
+            var folder = Path.Combine(_dir, "out", "Line1");
+            var connection = DataContractSerializerHelper.LoadDto<global::FenviDor.HMIWizard.HMIProjectInfoDto>(HmiPathManager.GetConnectionFileName(folder));
+            Assert.Equal("Target", connection.Name);
+            Assert.Equal("192.0.2.7", connection.LocalConnectionInfo.IP);
+            Assert.Equal(8000, connection.LocalConnectionInfo.Port);
+            Assert.Equal(global::FenviDor.HMIWizard.IPObtainWayDto.Static, connection.LocalConnectionInfo.IPObtainWay);
+            var window = DataContractSerializerHelper.LoadDto<HMIWindowInfoDto>((string)HmiPathManager.Windows.GetWindowFileNames(new DirectoryName(folder)).Single());
+            // The text drawing becomes a static text; the line drawing has no converter and is left out.
+            var text = Assert.IsType<global::FenviDor.Components.Graphicses.StaticTextInfoDto>(window.Graphicses.Single());
+            Assert.Equal(100, text.NormalInfo.Position.Width);
+            Assert.Equal("Hello", text.NormalInfo.StaticTextContentInfos.Single().LabelContent);
+        }
+
         private class Fake : RealProxy
         {
             private readonly Func<string, object[], object> _answer;
 
             private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
 
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)new Fake(typeof(T), answer).GetTransparentProxy(); }
+            public static T Of<T>(Func<string, object[], object> answer, Type type = null) { return (T)new Fake(type ?? typeof(T), answer).GetTransparentProxy(); }
 
             public override IMessage Invoke(IMessage msg)
             {

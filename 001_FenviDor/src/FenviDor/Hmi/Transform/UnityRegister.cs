@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torvoto.Annotations;
 using Unity; using Unity.Lifetime;
 using Screens;
@@ -41,8 +42,9 @@ namespace FenviDor.Hmi.Transform
 			// HmiWindowConverter.
 			container.RegisterType<ILayoutService, HmiWindowConverter>();
 
-			// The entries are registered by name because Unity builds the IConfigurationEntry[]
-			// behind IEnumerable<IConfigurationEntry> only from named registrations.
+			// The entries are registered by name because the IConfigurationEntry[] behind
+			// IEnumerable<IConfigurationEntry> is built from the named registrations only (ResolveAll;
+			// Unity 5 cannot build the array as a type mapped to).
 			RegisterConfiguration(container);
 			// The text-drawing converter is registered under the draw type held in StartupHolder.Text,
 			// so HmiWindowConverter finds it for drawings of that type only.
@@ -60,7 +62,7 @@ namespace FenviDor.Hmi.Transform
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, HmiLanguageConfigConverter>("LanguageConfiguration", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, TextLibExporter>("TextLibrary", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, ParallelWindowExporter>("WindowsTransformer", new ContainerControlledLifetimeManager());
-			((IUnityContainer)o).RegisterType<IEnumerable<IConfigurationEntry>, IConfigurationEntry[]>(new ContainerControlledLifetimeManager());
+			((IUnityContainer)o).RegisterFactory<IEnumerable<IConfigurationEntry>>(c => c.ResolveAll<IConfigurationEntry>().ToArray(), new ContainerControlledLifetimeManager());
 		}
 
 		/// <summary>
