@@ -19,6 +19,15 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         [DataMember(EmitDefaultValue = false, IsRequired = false, Name = "SerialNumber")]
         public string SerialNumber { get; set; }
+
+        /// <summary>
+        /// The record kept of a device a download went to: its serial number and the password
+        /// given for it, put back on the device when the dialog opens again.
+        /// </summary>
+        public static RecentDownloadBoxDto Create(OptionalBoxInfo box)
+        {
+            return new RecentDownloadBoxDto { SerialNumber = box.Box.SerialNumber, Password = box.Password };
+        }
     }
 
 

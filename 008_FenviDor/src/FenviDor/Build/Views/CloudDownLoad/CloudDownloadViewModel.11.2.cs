@@ -49,7 +49,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             // instead of propagating.
             try
             {
-                await this.UpdateProducts();
+                await this.Init();
             }
             catch (Exception)
             {

@@ -8,7 +8,6 @@ using FenviDor.Hmi.FBox;
 using FenviDor.Models;
 using FenviDor.View;
 using ICSharpCode.SharpDevelop.Gui;
-using static FenviDor.Controls.CommonService;
 using Torvoto.Infrastructure;
 using IoC = Torvoto.Infrastructure.IoC;
 using FenviDor.Hmi.Models;

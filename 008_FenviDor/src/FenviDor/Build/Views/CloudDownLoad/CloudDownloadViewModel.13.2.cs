@@ -40,7 +40,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 FPGDevPassword = fpgInfo.EnableDevPassword ? Fs.StringParser.Parse("${res:FenviDor.HMIWizard.Yes}") :
                     Fs.StringParser.Parse("${res:FenviDor.HMIWizard.No}");
                 // Runs after all fields are set, so the summary reads the new package.
-                UpdateInfo();
+                InitState();
                 ResetBoxes();
             }
         }

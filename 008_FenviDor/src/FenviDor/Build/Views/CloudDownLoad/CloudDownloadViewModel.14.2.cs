@@ -37,9 +37,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 {
                     return;
                 }
-                int avac = (int)FsProjectService.HmiProjectHmiProductId;
-                // Tag limits depend on the project's product id: more than 1024 used tags is
-                // refused for product 1000, more than 3024 for product 3000; other products have
+                int avac = FsProjectService.CurrentProject.HMIInfo.HMIConfig.MaxStructTag;
+                // Tag limits depend on the project's model's struct-tag maximum: more than 1024 used
+                // tags is refused for a maximum of 1000, more than 3024 for 3000; other models have
                 // no limit here.
                 if (FsProjectService.IsUsedVariableTags > 1024 && avac == 1000)
                 {
@@ -65,28 +65,28 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     int targetSeriesId = 0;
                     string targetFirmwareId = "";
 
-                    var project = hmiProject.Project as FsProject;
-                    var hmiProjectInfo = project == null ? null : project.HmiProjectInfo;
+                    var project = FsProjectService.CurrentProject;
+                    var hmiProjectInfo = project == null ? null : project.HMIInfo;
                     if (hmiProjectInfo == null)
                     {
                         // A missing project info or config ends the whole run, including models
                         // not yet handled, and skips saving recent devices.
                         return;
                     }
-                    int? projectPID = hmiProjectInfo == null ? (int?)null : hmiProjectInfo.HmiProductId;
+                    int? projectPID = hmiProjectInfo == null ? (int?)null : hmiProjectInfo.ID;
 
                     int projectModelId = 0;
                     int projectSeriesId = 0;
                     string projectFirmwareId = "";
 
-                    var hmiConfig = hmiProjectInfo != null ? hmiProjectInfo.HmiConfig : null;
+                    var hmiConfig = hmiProjectInfo != null ? hmiProjectInfo.HMIConfig : null;
                     if (hmiConfig == null)
                     {
                         return;
                     }
 
                     string binFolder = "Bin";
-                    bool isBgrMode = hmiConfig.IsBgrMode;
+                    bool isBgrMode = hmiConfig.UseBgrFor16;
                     // When the target model is a sub-CPU of the project, projectPID is switched to
                     // the target so the later model and series comparison uses the sub-CPU, and
                     // its own bin folder and colour mode are used.
@@ -94,16 +94,16 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     {
                         for (int i = 0; i < hmiConfig.SubCPUs.Count(); i++)
                         {
-                            if (hmiConfig.SubCPUs[i].HmiProductId == targetPID)
+                            if (hmiConfig.SubCPUs[i].SubID == targetPID)
                             {
                                 projectPID = targetPID;
                                 // The per-sub-CPU bin folder applies only in build mode 0; other
                                 // modes use the single "bin" folder chosen further down.
                                 if (FsProjectService.ProjectBuildModeId == 0)
                                 {
-                                    binFolder = GetSubCpuBinFolder(i);
+                                    binFolder = PathUtilities.PathProvider.GetBinSubdirectory(i);
                                 }
-                                isBgrMode = hmiConfig.SubCPUs[i].IsBgrMode;
+                                isBgrMode = hmiConfig.SubCPUs[i].UseBgrFor16;
                                 break;
                             }
                         }
@@ -117,25 +117,25 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     // and the model check below decides whether the upload goes on.
                     if (targetElement != null)
                     {
-                        var HWID = HwIndexConfig.FromXElement(targetElement);
+                        var HWID = HwIndexConfig.Load(targetElement);
 
-                        // ModelID and PID are parsed with int.Parse, so a non-numeric value in the
+                        // OEMID and CPUType are parsed with int.Parse, so a non-numeric value in the
                         // config throws and ends the run through the outer catch.
-                        targetModelId = HWID.ModelID != null ? int.Parse(HWID.ModelID) : 0;
-                        targetSeriesId = HWID.PID != null ? int.Parse(HWID.PID) : 0;
-                        targetFirmwareId = HWID.FirmwareID;
+                        targetModelId = HWID.OEMID != null ? int.Parse(HWID.OEMID) : 0;
+                        targetSeriesId = HWID.CPUType != null ? int.Parse(HWID.CPUType) : 0;
+                        targetFirmwareId = HWID.Name;
 
-                        DirectoryName sourcesPath = GetApplicationDirectory().CombineDirectory("HMI\\Bin");
-                        string sourceFilesValue = Path.Combine(hmiProject.Project.Directory.ToString(), binFolder);
+                        DirectoryName sourcesPath = PathManager.DeviceDirectory.CombineDirectory("HMI\\Bin");
+                        string sourceFilesValue = Path.Combine(hmiProject.ProjectInformation.ProjectDirectory.ToString(), binFolder);
                         if (FsProjectService.ProjectBuildModeId != 0)
                         {
-                            sourceFilesValue = Path.Combine(hmiProject.Project.Directory.ToString(), "bin");
+                            sourceFilesValue = Path.Combine(hmiProject.ProjectInformation.ProjectDirectory.ToString(), "bin");
                         }
 
                         //固件
-                        if (HWID.FirmwareFile != null)
+                        if (HWID.Fcs != null)
                         {
-                            string firmwareFileValue = Path.Combine(sourcesPath.ToString(), HWID.FirmwareFile);
+                            string firmwareFileValue = Path.Combine(sourcesPath.ToString(), HWID.Fcs);
                             if (File.Exists(firmwareFileValue))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -150,9 +150,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.DisplayFile != null)
+                        if (HWID.Fds != null)
                         {
-                            string firmwareFileDisplayFile = Path.Combine(sourcesPath.ToString(), HWID.DisplayFile);
+                            string firmwareFileDisplayFile = Path.Combine(sourcesPath.ToString(), HWID.Fds);
                             if (File.Exists(firmwareFileDisplayFile))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -167,9 +167,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.IconFile != null)
+                        if (HWID.Fgui != null)
                         {
-                            string firmwareFileIconFile = Path.Combine(sourcesPath.ToString(), HWID.IconFile);
+                            string firmwareFileIconFile = Path.Combine(sourcesPath.ToString(), HWID.Fgui);
                             if (File.Exists(firmwareFileIconFile))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -184,9 +184,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.BootLoader != null)
+                        if (HWID.Floader != null)
                         {
-                            string firmwareFileBootLoader = Path.Combine(sourcesPath.ToString(), HWID.BootLoader);
+                            string firmwareFileBootLoader = Path.Combine(sourcesPath.ToString(), HWID.Floader);
                             if (File.Exists(firmwareFileBootLoader))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -201,9 +201,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.FirmwareUpgradeFile != null)
+                        if (HWID.Fupg != null)
                         {
-                            string firmwareUpgraderFile = Path.Combine(sourcesPath.ToString(), HWID.FirmwareUpgradeFile);
+                            string firmwareUpgraderFile = Path.Combine(sourcesPath.ToString(), HWID.Fupg);
                             if (File.Exists(firmwareUpgraderFile))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -218,9 +218,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.FirmwareBackupFile != null)
+                        if (HWID.Fble != null)
                         {
-                            string firmwareFileFirmwareBackupFile = Path.Combine(sourcesPath.ToString(), HWID.FirmwareBackupFile);
+                            string firmwareFileFirmwareBackupFile = Path.Combine(sourcesPath.ToString(), HWID.Fble);
                             if (File.Exists(firmwareFileFirmwareBackupFile))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -235,9 +235,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        if (HWID.FPGAConfigFile != null)
+                        if (HWID.Realfplayerdemo != null)
                         {
-                            string firmwareFileFPGAConfigFile = Path.Combine(sourcesPath.ToString(), HWID.FPGAConfigFile);
+                            string firmwareFileFPGAConfigFile = Path.Combine(sourcesPath.ToString(), HWID.Realfplayerdemo);
                             if (File.Exists(firmwareFileFPGAConfigFile))
                             {
                                 if (Directory.Exists(sourceFilesValue))
@@ -309,10 +309,10 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         .FirstOrDefault();
                     if (projectElement != null)
                     {
-                        var projectHwid = HwIndexConfig.FromXElement(projectElement);
-                        projectModelId = projectHwid.ModelID != null ? int.Parse(projectHwid.ModelID) : 0;
-                        projectSeriesId = projectHwid.PID != null ? int.Parse(projectHwid.PID) : 0;
-                        projectFirmwareId = projectHwid.FirmwareID;
+                        var projectHwid = HwIndexConfig.Load(projectElement);
+                        projectModelId = projectHwid.OEMID != null ? int.Parse(projectHwid.OEMID) : 0;
+                        projectSeriesId = projectHwid.CPUType != null ? int.Parse(projectHwid.CPUType) : 0;
+                        projectFirmwareId = projectHwid.Name;
                     }
 
                     // Uploading is allowed when both models are known and equal, or both unknown;
@@ -323,7 +323,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         // default and ends the whole run.
                         if (targetSeriesId != projectSeriesId)
                         {
-                            if (MessageDialog.Show(string.Format(Fs.StringParser.Parse("${res:FPGCloudDownload_SeriesUnmatch}"), string.IsNullOrEmpty(targetFirmwareId) ? targetPID.ToString() : targetFirmwareId, string.IsNullOrEmpty(projectFirmwareId) ? projectPID.ToString() : projectFirmwareId), Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
+                            if (Torvoto.Presentation.Services.MessageService.Show(string.Format(Fs.StringParser.Parse("${res:FPGCloudDownload_SeriesUnmatch}"), string.IsNullOrEmpty(targetFirmwareId) ? targetPID.ToString() : targetFirmwareId, string.IsNullOrEmpty(projectFirmwareId) ? projectPID.ToString() : projectFirmwareId), Fs.StringParser.Parse("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
                             {
                                 return;
                             }
@@ -334,7 +334,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         // The backup must exist before the snapshot is built, because the snapshot
                         // file tree is read from Bin_Backup.
                         IsDownloading = true;
-                        DirectoryName projectDirectory = hmiProject.Project.Directory;
+                        DirectoryName projectDirectory = hmiProject.ProjectInformation.ProjectDirectory;
                         string backupFolder = Path.Combine(projectDirectory.ToString(), "Bin_Backup");
                         ProgressBarContent = Fs.StringParser.Parse("${res:CloudDownLoad_Backup}");
                         if (Directory.Exists(backupFolder))
@@ -352,18 +352,18 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         }
                         // Backs up the sub-CPU bin folder when one was chosen, even in other build
                         // modes where firmware went into "bin".
-                        ClusterService.DirectoryCopy(Path.Combine(projectDirectory.ToString(), binFolder), backupFolder);
+                        Torvoto.FileHelper.CopyDirectory(Path.Combine(projectDirectory.ToString(), binFolder), backupFolder);
                         ProgressBarContent = Fs.StringParser.Parse("${res:CloudDownLoad_Checking}");
 
                         var settings = new ProjectSnapshotModel();
                         // The settings are cloned so the snapshot keeps the values as they are at
                         // this moment, separate from the live settings.
-                        settings.DownloadSettings = DownloadSettingsInfo.Clone();
-                        settings.ProjectName = hmiProject.Project.Name;
-                        settings.TimeStamp = BuildTime;
-                        settings.Remark = Remark;
-                        settings.SnapShotFile = BuildFolderTree("Bin_Backup", backupFolder);
-                        settings.FSVersion = FsVersion;
+                        settings.DownloadSettings = DownloadSettingsInfo.SaveTo();
+                        settings.ProjectName = hmiProject.ProjectInformation.Name;
+                        settings.BuildTime = BuildTime;
+                        settings.Description = Remark;
+                        settings.DescriptorModel = BuildFolderTree("Bin_Backup", backupFolder);
+                        settings.FsVersion = FsVersion;
 
                         // Serialised before verification so the uploaded project text matches the
                         // snapshot built from the backup.
@@ -379,7 +379,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             snapshotDto.BuildId = buildRevision.ToString();
                             snapshotDto.Project = projectJson;
                             snapshotDto.Remark = Remark;
-                            snapshotDto.Version = settings.FSVersion;
+                            snapshotDto.Version = settings.FsVersion;
                             snapshotDto.Devices = new List<ServerSecurityVerifyDto>();
 
                             foreach (var boxInfo in Boxes.Where(item => item.Box.HmiProductId == targetPID))
@@ -388,7 +388,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                                 device.SerialNumber = boxInfo.Box.SerialNumber;
                                 // A password is sent only for verified devices; unverified ones
                                 // carry just their serial number.
-                                if (boxInfo.Box.IsVerified)
+                                if (boxInfo.Box.HmiVerify)
                                 {
                                     device.Password = ToHexString(boxInfo.Password);
                                 }
@@ -436,7 +436,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     isInitialized = true;
                 }
                 //强制关闭
-                if (DownloadSettingsInfo.IsForceStopHMIProgram)
+                if (DownloadSettingsInfo.IsAutoClose)
                 {
                     TryClose(new bool?(true));
                 }

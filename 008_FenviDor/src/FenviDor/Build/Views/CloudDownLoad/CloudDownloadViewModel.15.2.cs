@@ -19,22 +19,22 @@ namespace FenviDor.Build.Views.CloudDownLoad
 {
     public sealed partial class CloudDownloadViewModel : Screen
     {
-        private async void Download()
+        private async void DownloadFpg()
         {
             try
             {
                 if (string.IsNullOrEmpty(FPGPath) || CheckedItems.Count <= 0)
                     return;
-                var maxStructTag = FsProjectService.CurrentProject.HmiInfo.HmiConfig.MaxStructTag;
+                var maxStructTag = FsProjectService.CurrentProject.HMIInfo.HMIConfig.MaxStructTag;
                 // Each tag ceiling allows 24 tags over the configured maximum. With a maximum of
                 // 1000, a total of 1025 tags is refused; with 3000, a total of 3025 is refused.
-                if (fpgInfo.VariableTagCountTotal > 1024 && maxStructTag == 1000)
+                if (fpgInfo.VariableTagCountTotle > 1024 && maxStructTag == 1000)
                 {
                     SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
                     return;
                 }
 
-                if (fpgInfo.VariableTagCountTotal > 3024 && maxStructTag == 3000)
+                if (fpgInfo.VariableTagCountTotle > 3024 && maxStructTag == 3000)
                 {
                     SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownLoad_HMI_TagCount_Limit}"), null);
                     return;
@@ -50,7 +50,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
                 // Unpack into a folder named after the package file. Any folder left over from an
                 // earlier run is removed first, so stale firmware is never picked up.
-                string tempPath = Path.Combine(FsProjectHelper.DocumentDirectory, Path.GetFileNameWithoutExtension(FPGPath));
+                string tempPath = Path.Combine((string)PathManager.DocumentDirectory, Path.GetFileNameWithoutExtension(FPGPath));
                 if (Directory.Exists(tempPath))
                 {
                     Directory.Delete(tempPath, true);
@@ -85,16 +85,16 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     // unless the build's OEM id is 0, 305 or 306.
                     foreach (var item in cfgs)
                     {
-                        if (HwIndexConfig.GetHwIndexId(item) != hmiPID)
+                        if (HwIndexConfig.GetId(item) != hmiPID)
                         {
                             continue;
                         }
-                        cfg = (HwIndexConfig)item;
-                        if (cfg.OemId != null)
+                        cfg = HwIndexConfig.Load(item);
+                        if (cfg.OEMID != null)
                         {
-                            valueFlagEnum = int.Parse(cfg.OemId);
+                            valueFlagEnum = int.Parse(cfg.OEMID);
                         }
-                        hwid = int.Parse(cfg.CpuType);
+                        hwid = int.Parse(cfg.CPUType);
                         hmiHardWareIndexName = cfg.Name;
                         break;
                     }
@@ -102,7 +102,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     var hmiTypeElement = cachedConfig.Elements("HMITypes").Elements("HMIType").FirstOrDefault(MatchesCurrentPid);
 
                     // Product id 2300 skips both the cloud support check and the link check.
-                    if (fpgInfo.Pid != 2300)
+                    if (fpgInfo.PID != 2300)
                     {
                         // A missing IsSupportCloud attribute counts as no cloud support.
                         bool isSupportCloud = false;
@@ -112,11 +112,11 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         }
                         if (!isSupportCloud)
                         {
-                            if (ProductVersionHelper.ProductInformation.OemName == "305")
+                            if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
                             {
                                 SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownload_FpgModelError_Fway}"), SD.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                             }
-                            else if (ProductVersionHelper.ProductInformation.OemName == "306" && ProductVersionHelper.LoadBrandTypeInfo())
+                            else if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && FenviDor.Services.Fs.ProductInformation.IsBrandType)
                             {
                                 SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownload_FpgModelError_Fway}"), SD.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                             }
@@ -128,13 +128,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             return;
                         }
 
-                        if (!fpgInfo.IsFlinkEnabled)
+                        if (!fpgInfo.EnableFlink)
                         {
-                            if (ProductVersionHelper.ProductInformation.OemName == "305")
+                            if (FenviDor.Services.Fs.ProductInformation.OemName == "305")
                             {
                                 SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownload_FpgFwayError}"), SD.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                             }
-                            else if (ProductVersionHelper.ProductInformation.OemName == "306" && ProductVersionHelper.LoadBrandTypeInfo())
+                            else if (FenviDor.Services.Fs.ProductInformation.OemName == "306" && FenviDor.Services.Fs.ProductInformation.IsBrandType)
                             {
                                 SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:CloudDownload_FpgFwayError}"), SD.StringParser.Parse("${res:FileBrowser.View.VectorFont.Hint}"));
                             }
@@ -146,41 +146,41 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         }
                     }
 
-                    var fpgPid = fpgInfo.Pid;
-                    var fpgHardWareIndexName = fpgInfo.HwIndexConfig.Name;
-                    var fpgCpuType = int.Parse(fpgInfo.HwIndexConfig.CpuType);
+                    var fpgPid = fpgInfo.PID;
+                    var fpgHardWareIndexName = fpgInfo.HwindexConfig.Name;
+                    var fpgCpuType = int.Parse(fpgInfo.HwindexConfig.CPUType);
                     var tmpCpuTag = "Bin";
-                    var isBgr = fpgInfo.IsColorReversed;
+                    var isBgr = fpgInfo.ReverseColor;
                     //合并项目FPG
                     if (fpgPid != hmiPID && this.fpgInfo.SubFpgInfos != null && this.fpgInfo.SubFpgInfos.Count() > 0)
                     {
                         for (int index = 0; index < this.fpgInfo.SubFpgInfos.Count(); index++)
                         {
                             var subFpgInfo = this.fpgInfo.SubFpgInfos[index];
-                            if (subFpgInfo.Pid != hmiPID)
+                            if (subFpgInfo.PID != hmiPID)
                             {
                                 continue;
                             }
 
                             fpgPid = hmiPID;
-                            fpgHardWareIndexName = subFpgInfo.HwIndexConfig.Name;
+                            fpgHardWareIndexName = subFpgInfo.HwindexConfig.Name;
                             // An empty CPU type in a sub build counts as 0. The main build's CPU
                             // type, by contrast, is parsed as it stands.
-                            fpgCpuType = string.IsNullOrEmpty(subFpgInfo.HwIndexConfig.CpuType) ? 0 : int.Parse(subFpgInfo.HwIndexConfig.CpuType);
+                            fpgCpuType = string.IsNullOrEmpty(subFpgInfo.HwindexConfig.CPUType) ? 0 : int.Parse(subFpgInfo.HwindexConfig.CPUType);
                             // The resource folder is only taken from the sub build's index when
                             // the build mode is 0 or the project has sub builds. Otherwise the
                             // files stay in the "Bin" folder.
                             if (FsProjectService.ProjectBuildModeId == 0 || subFpg)
                             {
-                                tmpCpuTag = FsProjectHelper.GetResourceByIndex(index);
+                                tmpCpuTag = PathUtilities.PathProvider.GetBinSubdirectory(index);
                             }
-                            isBgr = subFpgInfo.IsColorReversed;
+                            isBgr = subFpgInfo.ReverseColor;
                             break;
                         }
                     }
                     // This path is the same as tempPath combined with tmpCpuTag, so the firmware
                     // copies below end up inside the folder that is later backed up.
-                    string sourceDir = Path.Combine(FsProjectHelper.DocumentDirectory, Path.GetFileNameWithoutExtension(FPGPath), tmpCpuTag);
+                    string sourceDir = Path.Combine((string)PathManager.DocumentDirectory, Path.GetFileNameWithoutExtension(FPGPath), tmpCpuTag);
                     // Each firmware entry that hwindex.cfg names for this model must exist in the
                     // unpacked package. A missing one ends the whole download, not just this
                     // model.
@@ -263,9 +263,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             return;
                         }
                     }
-                    if (cfg.RealFplayerDemo != null)
+                    if (cfg.Realfplayerdemo != null)
                     {
-                        String realfplayerdemo = Path.Combine(tempPath, cfg.RealFplayerDemo);
+                        String realfplayerdemo = Path.Combine(tempPath, cfg.Realfplayerdemo);
                         if (File.Exists(realfplayerdemo))
                         {
                             File.Copy(realfplayerdemo, Path.Combine(sourceDir, "realfplayerdemo"),true);
@@ -318,8 +318,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     // model's OEM id is zero and the build's is 306 or 305. For example, a model
                     // OEM id of 0 with a build OEM id of 305 passes, while 12 against 305 is
                     // rejected.
-                    if ((valueFlagEnum == 0 || valueFlagEnum != fpgInfo.OemId) && (valueFlagEnum != 0 || fpgInfo.OemId != 0) &&
-                        (valueFlagEnum != 0 || fpgInfo.OemId != 306 && fpgInfo.OemId != 305))
+                    if ((valueFlagEnum == 0 || valueFlagEnum != fpgInfo.OEMID) && (valueFlagEnum != 0 || fpgInfo.OEMID != 0) &&
+                        (valueFlagEnum != 0 || fpgInfo.OEMID != 306 && fpgInfo.OEMID != 305))
                     {
                         SD.MessageService.ShowMessage(string.Format(SD.StringParser.Parse("${res:FPGCloudDownload_UnknowModel}"), hmiHardWareIndexName), null);
                         return;
@@ -329,13 +329,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     // Any other answer, including the default Cancel, stops the whole download.
                     // The prompt names each side by its hardware index name, or by its product id
                     // when the name is empty.
-                    if (hwid != fpgCpuType && FenviDor.Utility.MessageHelper.Show(string.Format(SD.StringParser.Parse("${res:FPGCloudDownload_SeriesUnmatch}"),
+                    if (hwid != fpgCpuType && Torvoto.Presentation.Services.MessageService.Show(string.Format(SD.StringParser.Parse("${res:FPGCloudDownload_SeriesUnmatch}"),
                              string.IsNullOrEmpty(hmiHardWareIndexName) ? hmiPID.ToString() : hmiHardWareIndexName, string.IsNullOrEmpty(fpgHardWareIndexName) ? fpgPid.ToString() : fpgHardWareIndexName), SD.StringParser.Parse("${res:FenviDor.HMI.HMISetting.SwitchWarning}"), MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Question, MessageBoxResult.Cancel, false) != MessageBoxResult.OK)
                     {
                         return;
                     }
 
-                    if (fpgInfo.IsDevPasswordEnabled)
+                    if (fpgInfo.EnableDevPassword)
                     {
                         var verifyPassword = new VerifyPasswordViewModel(fpgInfo.DevPassword);
                         if (Torvoto.Infrastructure.IoC.Resolve<IWindowManager>().ShowDialog(verifyPassword, null, null) == false)
@@ -369,13 +369,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     }
                     // The snapshot tree is built from the backup copy rather than from the live
                     // folder.
-                    FsFileHelper.CopyDirectory(Path.Combine(tempPath, tmpCpuTag), Path.Combine(tempPath, "Bin_Backup"));
+                    Torvoto.FileHelper.CopyDirectory(Path.Combine(tempPath, tmpCpuTag), Path.Combine(tempPath, "Bin_Backup"));
 
                     ProgressBarContent = SD.StringParser.Parse("${res:CloudDownLoad_Checking}");
                     var snapshot = new ProjectSnapshotModel
                     {
-                        DownloadSettings = DownloadSettingsInfo.SaveDownloadSettingsTo(),
-                        ProjectName = hmiProject.ProjectInformation.ProjectName,
+                        DownloadSettings = DownloadSettingsInfo.SaveTo(),
+                        ProjectName = hmiProject.ProjectInformation.Name,
                         BuildTime = BuildTime,
                         Description = Remark,
                         DescriptorModel = BuildFolderTree("Bin_Backup", Path.Combine(tempPath, "Bin_Backup")),
@@ -389,7 +389,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     // goes on.
                     if (await VerifyMd5ListAsync(fileList))
                     {
-                        DownloadSettingsInfo.SaveSettings();
+                        DownloadSettingsInfo.Save();
                         var snapshotDto = new ServerDownloadSnapshotDto
                         {
                             BuildId = snapshot.DownloadSettings.BuildRevision.ToString(),
@@ -405,11 +405,11 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             {
                                 SerialNumber = boxItem.Box.SerialNumber
                             };
-                            if (boxItem.Box.IsHmiVerified)
+                            if (boxItem.Box.HmiVerify)
                             {
                                 // A password is sent, as hex, only for devices that are verified;
                                 // other devices are sent with the serial number alone.
-                                verify.ServerPassword = ToHexString(boxItem.Password);
+                                verify.Password = ToHexString(boxItem.Password);
                             }
 
                             snapshotDto.Devices.Add(verify);
@@ -437,8 +437,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 // Only selected boxes are saved as recent. The match below is a substring test on
                 // the comma-joined serial numbers, so a serial that is part of another one also
                 // counts as recent.
-                DataContractSerializerHelper.SaveDto<IEnumerable<RecentDownloadBoxDto>>(((IEnumerable<OptionalBoxInfo>)this.allBoxes.Where(t => t.IsSelected)).Select(t => t.ToRecentBoxDto()), recentBoxesPath);
-                string serialNumbers = this.allBoxes.Where(t => t.IsSelected).Aggregate(string.Empty, (acc, b) => acc + "," + b.SerialNumber);
+                DataContractSerializerHelper.SaveDto<IEnumerable<RecentDownloadBoxDto>>(((IEnumerable<OptionalBoxInfo>)this.allBoxes.Where(t => t.IsSelected)).Select(t => RecentDownloadBoxDto.Create(t)), recentBoxesPath);
+                string serialNumbers = this.allBoxes.Where(t => t.IsSelected).Aggregate(string.Empty, (acc, b) => acc + "," + b.Box.SerialNumber);
                 this.allBoxesView = this.allBoxes.Where(item => serialNumbers.Contains(item.Box.SerialNumber));
                 this.RecentBoxes = this.allBoxesView;
                 if (IsDownloadFailed)

@@ -28,9 +28,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
             hmiProject = (IHmiProject)GetCurrentProject(GetProjectService());
 
             boxNameMap = new Dictionary<string, string>();
-            InitializeScreen(this);
             DisplayName = (string)ParseString(GetStringParser(), "${res:CloudDownLoad_CloudDownLoad}");
-            LoadDownloadSettings();
+            CheckRecently();
 
             ProjectName = (string)GetProjectName(GetProjectInformation(hmiProject));
 
@@ -181,7 +180,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             var boxes = await LoadBoxesAsync();
 
             // Every loaded box is wrapped, and the wrapped entries are then filtered for null.
-            Boxes = new ObservableCollection<OptionalBoxInfo>(boxes.Select(box => new OptionalBoxInfo(box)))
+            Boxes = new ObservableCollection<OptionalBoxInfo>(boxes.Select(box => new OptionalBoxInfo { Box = box }))
                 .Where(box => box != null);
         }
 
@@ -234,17 +233,14 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         async Task<List<Box>> LoadBoxesAsync()
         {
-            // Only build mode 2 asks for boxes for the project. In other modes, or when that
-            // request yields null, the recent-boxes file is used instead. If it has no records,
-            // the list is empty rather than null.
-            var boxes = FsProjectService.ProjectBuildModeId == 2 ? await RequestProjectBoxesAsync(hmiProject) : null;
+            // The signed-in user's boxes come from the server (10.2 InitBoxes); the recent boxes
+            // are picked out of them by serial number (9.2 Init). When the request yields null
+            // (a handled server error), the list is empty rather than null.
+            var boxes = await InitBoxes();
 
             if (boxes == null)
             {
-                var records = ReadRecentBoxRecords();
-                boxes = records == null
-                    ? new List<Box>()
-                    : await records.ToBoxesAsync(recentBoxesPath);
+                boxes = new List<Box>();
             }
 
             return boxes;
@@ -252,6 +248,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         async Task RunAsync()
         {
+            // After a 401 the stored session is cleared: sign in again (11.2).
+            await CheckLoginAsync();
         }
     }
 }

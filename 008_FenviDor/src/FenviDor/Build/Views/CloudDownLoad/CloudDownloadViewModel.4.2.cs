@@ -30,10 +30,10 @@ namespace FenviDor.Build.Views.CloudDownLoad {
             var search = new {
                 moduleDesc = SearchModel.Modules.Where(module => module.IsChecked).Aggregate(string.Empty, (str, modle) => str + modle.Content)
             };
-            // Each search restarts from i1XwLhG2na and AhmwYx3CHC, so filters never stack across
+            // Each search restarts from allBoxes and allBoxesView, so filters never stack across
             // calls. A null source stays null through the filters.
-            Boxes = i1XwLhG2na;
-            RecentBoxes = AhmwYx3CHC;
+            Boxes = allBoxes;
+            RecentBoxes = allBoxesView;
             if (!(String.IsNullOrEmpty(SearchModel.Name))) {
                 // The name and serial filters are case-sensitive substring matches.
                 Boxes = Boxes?.Where(t => t.Box.Alias.Contains(SearchModel.Name));
@@ -56,9 +56,9 @@ namespace FenviDor.Build.Views.CloudDownLoad {
             SearchModel.Name = string.Empty;
             SearchModel.SerialNumber = string.Empty;
             foreach (var module in SearchModel.Modules) {
-                // Modules whose content contains aWQ8RvgYdT, ignoring case, stay checked; the rest
+                // Modules whose content contains instanceLabel, ignoring case, stay checked; the rest
                 // are cleared.
-                if (!String.IsNullOrEmpty(aWQ8RvgYdT) && module.Content.ToLower().Contains(aWQ8RvgYdT.ToLower())) {
+                if (!String.IsNullOrEmpty(instanceLabel) && module.Content.ToLower().Contains(instanceLabel.ToLower())) {
                     module.IsChecked = true;
                     continue;
                 }

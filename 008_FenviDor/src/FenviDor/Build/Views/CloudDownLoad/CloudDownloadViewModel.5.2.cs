@@ -82,13 +82,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
                     continue;
                 }
 
-                HMIConfig hmiCfg = FenviDor.WizardService.Insatance.FindHMIConfig(SupportPID);
+                HMIConfig hmiCfg = HMIConfigCollection.Instance.GetHmiConfig(SupportPID);
                 // When the config for SupportPID lists sub-CPUs, a device may stay selected if its
-                // product ID is SupportPID or any sub-CPU BoxPID. A BoxPID that int.Parse rejects
-                // throws here.
+                // product ID is SupportPID or any sub-CPU's id.
                 if (hmiCfg != null && hmiCfg.SubCPUs != null && hmiCfg.SubCPUs.Count > 0)
                 {
-                    var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.Box.HmiProductId);
+                    var IsAnyPid = hmiCfg.SubCPUs.Any(p => p.SubID == item.Box.HmiProductId);
                     if (item.Box.HmiProductId != SupportPID && !IsAnyPid)
                         item.IsSelected = false;
                     continue;
@@ -122,10 +121,10 @@ namespace FenviDor.Build.Views.CloudDownLoad
                         continue;
                     }
 
-                    HMIConfig hmiCfg = FenviDor.WizardService.Insatance.FindHMIConfig(SupportPID);
+                    HMIConfig hmiCfg = HMIConfigCollection.Instance.GetHmiConfig(SupportPID);
                     if (hmiCfg != null && hmiCfg.SubCPUs != null && hmiCfg.SubCPUs.Count > 0)
                     {
-                        var IsAnyPid = hmiCfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == item.Box.HmiProductId);
+                        var IsAnyPid = hmiCfg.SubCPUs.Any(p => p.SubID == item.Box.HmiProductId);
                         if (item.Box.HmiProductId != SupportPID && !IsAnyPid)
                             item.IsSelected = false;
                         continue;
@@ -137,9 +136,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
             catch (Exception ex)
             {
-                // An exception, such as a BoxPID that int.Parse rejects, ends the loop at that
-                // device and is only logged. Devices after it keep their previous selection.
-                FenviDor.Core.Lo.Logger.Log("CheckAll Count===>" + Boxes.Count().ToString() + ":" + ex.ToString());
+                // An exception ends the loop at that device and is only logged. Devices after it
+                // keep their previous selection.
+                Fs.LoggingService.Error("CheckAll Count===>" + Boxes.Count().ToString() + ":" + ex.ToString());
             }
             // Raised so bindings that depend on SupportPID are re-evaluated after the selection
             // changed.
@@ -153,12 +152,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         public async Task SetAllPassword()
         {
-            await CollectSourceAsync(Boxes);
+            await SetPasswordOfSelectedBoxes();
         }
 
         public async Task PasswordChanged()
         {
-            await SetAllPassword();
+            await SetPasswordOfCurrentTab();
         }
 
         /// <summary>
@@ -167,48 +166,22 @@ namespace FenviDor.Build.Views.CloudDownLoad
         /// <returns></returns>
         public async Task BrowseFolderAsync()
         {
-            // Runs the folder dialog on a task. The chosen path replaces WizardCloudBurnDir only
-            // when the dialog returns a path, so cancelling keeps the previous folder.
-            await Task.Factory.StartNew(() =>
-             {
-                 string publishFileName;
-                 publishFileName = "AppSettingsConfiguration".GetLanguageStringS("CompileDir");
-                 IFolderBrowserService s = new FolderBrowserService();
-                 var dialog = s.ShowFolderBrowser(publishFileName);
-                 if (dialog != null)
-                 {
-                     WizardCloudBurnDir = dialog;
-                 }
-             });
+            // The package (.fpg) to download is picked beside the FPG path box (13.2).
+            await SelectFPGPackage();
         }
 
         public async Task Download()
         {
-            var selectList = Boxes.Where(ts => ts.IsVerifyed == true && ts.IsSelected == true);
-            await CollectSourceAsync(selectList);
+            // Downloads the current project to the checked devices, one model at a time (14.2).
+            StartCloudDownload();
+            await Task.CompletedTask;
         }
 
         public async Task FPGDownload()
         {
-            FenviDor.Core.Lo.Logger.Log("FPGDownload开始：路径" + recentPath);
-            // For each subfolder of recentPath, strips that folder name plus a backslash from
-            // RunPath. Example: recentPath "C:\out\", subfolder "A", RunPath "C:\out\A\run": the
-            // first Replace gives "A\A\run", the second gives "run".
-            string[] hostCoreFiles = System.IO.Directory.GetDirectories(recentPath);
-            foreach (var item in hostCoreFiles)
-            {
-                FenviDor.Core.Lo.Logger.Log("FPGDownload中间过程：复制文件" + item);
-                string dirName = item.Substring(item.LastIndexOf(@"\") + 1);
-                FenviDor.Core.Lo.Logger.Log("changeFPGPath=====》old：" + Convert2Device.userCfg.RunPath);
-                // The recentPath replacement only happens when recentPath ends with a backslash.
-                if (recentPath.LastIndexOf(@"\") == recentPath.Length - 1)
-                    Convert2Device.userCfg.RunPath = Convert2Device.userCfg.RunPath.Replace(recentPath, dirName + @"\");
-                Convert2Device.userCfg.RunPath = Convert2Device.userCfg.RunPath.Replace(dirName + @"\", "");
-                FenviDor.Core.Lo.Logger.Log("changeFPGPath=====》new：" + Convert2Device.userCfg.RunPath);
-            }
-            // Saved once after all subfolders are processed.
-            Convert2Device.userCfg.SaveCfg();
-            FenviDor.Core.Lo.Logger.Log("FPGDownload结束：路径" + recentPath);
+            // Downloads the picked package to the checked devices, one model at a time (15.2).
+            DownloadFpg();
+            await Task.CompletedTask;
         }
 
         /// <summary>
@@ -247,143 +220,9 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         async Task CollectSourceAsync(ReadOnlyContinuousCollection<OptionalBoxInfo> source)
         {
-            int iii;
-            // An empty source shows a not-found message and nothing is downloaded.
-            if ((iii=source.Count())>0)
-            {
-
-            }
-
-            else
-            {
-                System.Windows.MessageBox.Show("AppSettingsConfiguration".GetLanguageStringS("DevicemaybeNotfind"));
-                return;
-            }
-            HMIWizard.Configurations.HMIConfig cfg = null;
-            // Each device returns 1 on a successful download and 0 when skipped or failed; total
-            // is the count shown in the final message.
-            var total = await source.ExecuteInTimeSpanBatches(
-                async (t, i) =>
-                {
-                    bool IsAnyPid = false;
-                    // In the CN language the config is always looked up by SupportPID; otherwise
-                    // it is looked up from the device's own PID.
-                    if (LanguageService.Language == Core.Language.Languages.CN)
-                    {
-                        cfg = WizardService.Insatance.FindHMIConfig(SupportPID);
-                    }
-                    else
-                    {
-                        cfg = WizardService.Insatance.FindHMIConfig(GetSupportPID(t.Pid));
-                    }
-                    if (null != cfg)
-                    {
-                        // If the config has sub-CPUs, devices whose PID is not among them are
-                        // skipped.
-                        if (cfg.SubCPUs.Count() > 0)
-                        {
-                            IsAnyPid = cfg.SubCPUs.Any(p => int.Parse(p.BoxPID) == t.Pid);
-                            if (!IsAnyPid)
-                            {
-                                return 0;
-                            }
-                        }
-                        else
-                        {
-                            // In build mode 1 without sub-CPUs, the main box itself is skipped.
-                            if (FsProjectService.ProjectBuildModeId == 1)
-                            {
-                                if (t.Pid.ToString() == cfg.MainBoxPID)
-                                {
-                                    return 0;
-                                }
-                            }
-                        }
-                    }
-                    if(t.Pid.ToString() != cfg.MainBoxPID)
-                    this.WizardCloudPort = t.Port;
-                    string downdFilepath = recentPath;
-                    FenviDor.Core.Lo.Logger.Log("云下载开始：路径" + recentPath);
-                    string[] files = System.IO.Directory.GetFiles(recentPath);
-
-                    // When recentPath does not hold exactly two files, the content is staged
-                    // through the OYTemp subfolder. The download then uses OYTemp only if it ends
-                    // up with exactly two files.
-                    if (files.Length != 2)
-                    {
-                        string pathString = this.recentPath + @"\OYTemp";
-                        if (System.IO.Directory.Exists(pathString) == false)
-                        {
-                            System.IO.Directory.CreateDirectory(pathString);
-                        }
-                        try
-                        {
-                            var dearPath = System.IO.Directory.GetParent(files[0]);
-                            EnsureFolderPath(files[0], pathString);
-
-                            var files111 = System.IO.Directory.GetFiles(pathString);
-                            if (files111.Length == 2)
-                            {
-                                downdFilepath = pathString;
-
-                                foreach (var item in files111)
-                                {
-                                    FenviDor.Core.Lo.Logger.Log("云下载中间过程：复制文件" + item);
-                                    string dirName = item.Substring(item.LastIndexOf(@"\") + 1);
-                                    File.Copy(Path.Combine(downdFilepath, dirName), item, true);
-                                }
-
-                                int fileIndex = 0;
-                                while (true)
-                                {
-                                    EnsureFolderPath(files[fileIndex], recentPath);
-                                    fileIndex++;
-                                    if (files.Length - fileIndex == 0)
-                                    {
-                                        break;
-                                    }
-                                }
-                                downdFilepath = pathString;
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            // Errors while staging are shown to the user. The download still
-                            // proceeds from whichever path downdFilepath holds at that point.
-                            FenviDor.Build.Controls.MessageBoxWindow dialog = new Controls.MessageBoxWindow(
-                                i18nResource.AppResource.MessageBoxShowMessage,
-                                ex.Message,
-                                i18nResource.AppResource.MessageBoxButtonOK)
-                            {
-                                Owner = System.Windows.Application.Current.MainWindow,
-                            };
-                            dialog.ShowDialog();
-                        }
-                    }
-                    // Called with the device port, the current filters, the resolved source path,
-                    // the chosen output folder and the security code.
-                    bool T = await DownloadService.Download(t.Port,
-                    IncludeFilter, ExcludeFilter,
-                    downdFilepath,
-                    this.WizardCloudBurnDir,
-                    this.WizardCloudSecurityCode, true);
-                    if (T)
-                        return 1;
-                    else
-                    {
-                        return 0;
-                    }
-
-
-                },
-                null,
-                null,
-                500);
-            // The total is formatted into the localized completion message.
-            string msg = string.Format("AppSettingsConfiguration".GetLanguageStringS("CloudDownloadFilesCompiled"), total);
-            FenviDor.Core.Lo.Logger.Log("CollectSourceAsync 存储pid==pid:" + SupportPID);
-            Operation.ShowDialog(i18nResource.AppResource.MessageBoxShowTitle, msg);
-            FenviDor.Core.Lo.Logger.Log("云下载结束：路径" + recentPath);
+            // The devices of one model, or every device, are verified against the server
+            // before anything is collected for them (17.2 GetVerifyResult).
+            await GetVerifyResult(source);
         }
     }
 }

@@ -78,7 +78,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             {
                 foreach (var subCpu in configXml.SubCPUs)
                 {
-                    SearchModel.Modules.Add(new SelectedModule { Content = ResolveSubCpuHwid(subCpu.SubId) });
+                    SearchModel.Modules.Add(new SelectedModule { Content = ResolveSubCpuHwid(subCpu.SubID) });
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 {
                     FileDescriptorModel content = new FileDescriptorModel();
                     content.Name = item.Name;
-                    content.MD5 = md5;
+                    content.Md5 = md5;
                     model.FileDescriptors.Add(content);
                 }
                 // Files with identical content share a hash, so only the first path found for that
@@ -231,7 +231,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 
         internal static object GetStringParser()
         {
-            return FenviDor.Services.Fs.StringParser;
+            return FenviDor.Fs.StringParser;
         }
 
         internal static object ParseString(object parser, object text)

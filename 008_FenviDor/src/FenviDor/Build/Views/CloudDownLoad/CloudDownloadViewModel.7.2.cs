@@ -132,7 +132,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void DeactivateScreen(object screen, bool close)
 		{
-			((Screen)screen).OnDeactivate(close);
+			((CloudDownloadViewModel)screen).OnDeactivate(close);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void UnsubscribePropertyChanged(object source, object handler)
@@ -468,12 +468,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetFpgPid(object info)
 		{
-			return ((FpgInfo)info).PID;
+			return ((FPGHelper.FpgInfo)info).PID;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static PackageRule GetFpgPackageRule(object info)
 		{
-			return ((FpgInfo)info).PackageRule;
+			return ((FPGHelper.FpgInfo)info).PackageRule;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object ToXName(object name)
@@ -500,7 +500,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetProductInformation()
 		{
-			return FenviDor.Services.Fs.ProductInformation;
+			return FenviDor.Fs.ProductInformation;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetOemName(object productInformation)
@@ -525,7 +525,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void RaiseViewLoaded(object target, object view)
 		{
-			((ViewAware)target).OnViewLoaded(view);
+			((CloudDownloadViewModel)target).OnViewLoaded(view);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool IsOptionalBoxSelected(object box)

@@ -17,13 +17,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
         public async void FirmwareUpdateCloud(object view)
         {
             // The view is refreshed before the update starts.
-            this.RaisePropertyChanged(view);
+            base.OnViewLoaded(view);
             try
             {
                 // Any exception from the update task is caught here; an async void method has no
                 // task to observe, so an escaping exception would be rethrown on the
                 // synchronization context.
-                await this.ExcuteUpdateCloudTask();
+                await this.Init();
             }
             catch (Exception)
             {
