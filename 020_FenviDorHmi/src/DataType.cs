@@ -162,6 +162,19 @@ namespace FenviDor.Hmi
         AnalogInput,
         DoubleBit,
         DiGroup,
-        RecState
+        RecState,
+        // Read by 018's XY chart (a channel's data length): another version's names with no plain pairing.
+        Gray4,
+        S7Bool,
+        S7Bcd,
+        // Read by 018's history data (the channel shift check and a channel's default range): another version's names with no plain pairing.
+        FixedBitReference,
+        WordBitField,
+        ComplexFloat,
+        LongWord,
+        LongDWord,
+        LongInt16,
+        LongInt32,
+        Dint
     }
 }

@@ -149,6 +149,17 @@ namespace FenviDor.Hmi
                 case DataType.DoubleBit: return DataTypeDto.DoubleBit;
                 case DataType.DiGroup: return DataTypeDto.DiGroup;
                 case DataType.RecState: return DataTypeDto.RecState;
+                case DataType.Gray4: return DataTypeDto.Gray4;
+                case DataType.S7Bool: return DataTypeDto.S7Bool;
+                case DataType.S7Bcd: return DataTypeDto.S7Bcd;
+                case DataType.FixedBitReference: return DataTypeDto.FixedBitReference;
+                case DataType.WordBitField: return DataTypeDto.WordBitField;
+                case DataType.ComplexFloat: return DataTypeDto.ComplexFloat;
+                case DataType.LongWord: return DataTypeDto.LongWord;
+                case DataType.LongDWord: return DataTypeDto.LongDWord;
+                case DataType.LongInt16: return DataTypeDto.LongInt16;
+                case DataType.LongInt32: return DataTypeDto.LongInt32;
+                case DataType.Dint: return DataTypeDto.Dint;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -288,6 +299,17 @@ namespace FenviDor.Hmi
                 case DataTypeDto.DoubleBit: return DataType.DoubleBit;
                 case DataTypeDto.DiGroup: return DataType.DiGroup;
                 case DataTypeDto.RecState: return DataType.RecState;
+                case DataTypeDto.Gray4: return DataType.Gray4;
+                case DataTypeDto.S7Bool: return DataType.S7Bool;
+                case DataTypeDto.S7Bcd: return DataType.S7Bcd;
+                case DataTypeDto.FixedBitReference: return DataType.FixedBitReference;
+                case DataTypeDto.WordBitField: return DataType.WordBitField;
+                case DataTypeDto.ComplexFloat: return DataType.ComplexFloat;
+                case DataTypeDto.LongWord: return DataType.LongWord;
+                case DataTypeDto.LongDWord: return DataType.LongDWord;
+                case DataTypeDto.LongInt16: return DataType.LongInt16;
+                case DataTypeDto.LongInt32: return DataType.LongInt32;
+                case DataTypeDto.Dint: return DataType.Dint;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

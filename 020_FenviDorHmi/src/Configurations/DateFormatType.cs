@@ -17,6 +17,9 @@ namespace FenviDor.Hmi.Configurations
         HhYyyyMm,
         // Read by 008's TrendChartHelper (the live time label's four-digit-year orders).
         MMDDYYYY,
-        DDMMYYYY
+        DDMMYYYY,
+        // Read by 018's disk curve scale (its live and new-version date formats): another version's names with no plain pairing.
+        Short,
+        Normal
     }
 }

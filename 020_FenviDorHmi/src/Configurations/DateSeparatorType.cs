@@ -7,6 +7,8 @@ namespace FenviDor.Hmi.Configurations
     {
         Slash,
         Line,
-        Dot
+        Dot,
+        // "~", read by 018's disk curve scale: another version's name with no plain pairing.
+        SquigglyLine
     }
 }

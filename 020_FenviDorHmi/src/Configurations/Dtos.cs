@@ -201,7 +201,7 @@ namespace FenviDor.Hmi.Configurations
 	}
 
 	/// <summary>
-	/// Maps the date separator choice (Slash, Line, Dot) to a DTO that lives in a different
+	/// Maps the date separator choice (Slash, Line, Dot, SquigglyLine) to a DTO that lives in a different
 	/// namespace from the other settings DTOs.
 	/// </summary>
 	public static class DateSeparatorTypeExtension
@@ -219,13 +219,16 @@ namespace FenviDor.Hmi.Configurations
 			case DateSeparatorType.Dot:
 				return global::FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dot;
 
+			case DateSeparatorType.SquigglyLine:
+				return global::FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.SquigglyLine;
+
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateSeparator.GetType().ToString() + "." + dateSeparator.ToString());
 			}
 		}
 
 		/// <summary>
-		/// Reverse of ToDto for the separator. All three members must be listed in both methods.
+		/// Reverse of ToDto for the separator. All four members must be listed in both methods.
 		/// </summary>
 		public static DateSeparatorType FromDto(this global::FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto dateSeparatorDto)
 		{
@@ -239,6 +242,9 @@ namespace FenviDor.Hmi.Configurations
 
 			case global::FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dot:
 				return DateSeparatorType.Dot;
+
+			case global::FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.SquigglyLine:
+				return DateSeparatorType.SquigglyLine;
 
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateSeparatorDto.GetType().ToString() + "." + dateSeparatorDto.ToString());
@@ -619,6 +625,12 @@ namespace FenviDor.Hmi.Configurations
 			case DateFormatType.DDMMYYYY:
 				return global::FenviDor.HMI.DateFormatTypeDto.DDMMYYYY;
 
+			case DateFormatType.Short:
+				return global::FenviDor.HMI.DateFormatTypeDto.Short;
+
+			case DateFormatType.Normal:
+				return global::FenviDor.HMI.DateFormatTypeDto.Normal;
+
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatType.GetType().ToString() + "." + dateFormatType.ToString());
 			}
@@ -660,6 +672,12 @@ namespace FenviDor.Hmi.Configurations
 
 			case global::FenviDor.HMI.DateFormatTypeDto.DDMMYYYY:
 				return DateFormatType.DDMMYYYY;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.Short:
+				return DateFormatType.Short;
+
+			case global::FenviDor.HMI.DateFormatTypeDto.Normal:
+				return DateFormatType.Normal;
 
 			default:
 				throw new System.InvalidCastException("unknown type:" + dateFormatTypeDto.GetType().ToString() + "." + dateFormatTypeDto.ToString());

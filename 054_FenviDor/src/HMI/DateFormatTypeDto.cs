@@ -18,6 +18,8 @@ namespace FenviDor.HMI
         [EnumMember(Value = "YYMMDD")] YYMMDD,
         [EnumMember(Value = "HhYyyyMm")] HhYyyyMm,
         [EnumMember(Value = "MMDDYYYY")] MMDDYYYY,
-        [EnumMember(Value = "DDMMYYYY")] DDMMYYYY
+        [EnumMember(Value = "DDMMYYYY")] DDMMYYYY,
+        [EnumMember(Value = "Short")] Short,
+        [EnumMember(Value = "Normal")] Normal
     }
 }

@@ -86,6 +86,19 @@ namespace Csla.Rules
             _rules.Add(rule);
         }
 
+        /// <summary>
+        /// A rule given as a test of the target: where the test answers false, the property gets an error with the
+        /// message of <paramref name="messageDelegate"/>.
+        /// </summary>
+        public void AddRule<T>(IPropertyInfo primaryProperty, Func<T, bool> ruleHandler, Func<string> messageDelegate)
+        {
+            AddRule(new SimpleRule(primaryProperty, context =>
+            {
+                if (!ruleHandler((T)context.Target))
+                    context.AddErrorResult(messageDelegate());
+            }));
+        }
+
         /// <summary>No rule has left an error.</summary>
         public bool IsValid => _broken.All(r => r.Severity != RuleSeverity.Error);
 

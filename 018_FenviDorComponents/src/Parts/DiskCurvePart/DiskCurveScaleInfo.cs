@@ -568,17 +568,17 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 	            // FontInfoY. The font size, type and color are then set on that child.
 	            FontInfoY = FontInfo.CreateAsChild();
 	            FontInfoY.FontSize = 8;
-	            FontInfoY.FontType = FontType.Kaiti;
+	            FontInfoY.FontType = FontType.Vector;
 	            FontInfoY.FontColor = "Black";
 
-	            YScaleValueType = TrendChartYScaleValueType.Normal;
+	            YScaleValueType = TrendChartYScaleValueType.Channel;
                 
                 UseFormats = true;
 
 	            UseTimeScale = true;
 	            FontInfoTime = FontInfo.CreateAsChild();
 	            FontInfoTime.FontSize = 8;
-	            FontInfoTime.FontType = FontType.Kaiti;
+	            FontInfoTime.FontType = FontType.Vector;
 	            FontInfoTime.FontColor = "Black";
 	            // UseTimeFormat is assigned true twice in this method. The second assignment, just
 	            // below, leaves the value unchanged.
@@ -587,11 +587,11 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 	            TimeScaleColor = "#C5C5C5";
 
 	            UseTimeFormat = true;
-	            TimeFormat = TimeFormat.HHmmss;
+	            TimeFormat = TimeFormat.Hour_Min_Second;
 	            TimeFormatColor = "Yellow";
 
 	            UseDateFormat = true;
-	            DateFormat = DateFormat.yyyyMMdd;
+	            DateFormat = DateFormat.Year_Month_Date;
 	            DateFormatColor = "Yellow";
 				IsUseFlagX = true;
 				// Five main time divisions is also the value the version-1 upgrade applies to

@@ -64,7 +64,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 {
                     foreach (SimpleHistoryDataChannelInfoDto simpleHistoryDataChannelInfoDto in historyDataChannelDisplayInfoDto.SimpleHistoryDataChannels)
                     {
-                        if (simpleHistoryDataChannelInfoDto.DataType != DataTypeDto.BinaryDataType && simpleHistoryDataChannelInfoDto.DataType != DataTypeDto.StringDataType)
+                        if (simpleHistoryDataChannelInfoDto.DataType != DataTypeDto.Binary && simpleHistoryDataChannelInfoDto.DataType != DataTypeDto.String)
                         {
                             simpleHistoryDataChannelInfoDto.IsDisplayDataType = false;
                         }

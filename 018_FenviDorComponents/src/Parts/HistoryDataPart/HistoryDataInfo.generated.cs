@@ -489,7 +489,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             // plain channel count. Example: 20 channels, SubAddress 3, scale 1 gives (20 + 15 + 3)
             // / 16 * 1 = 2. The division happens before the multiply, so with scale 2 the same
             // input gives (20 + 31 + 3) / 16 * 2 = 6.
-            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? ((channelInfo.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : channelInfo.Count;
+            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((channelInfo.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : channelInfo.Count;
          }
       }
 
@@ -593,7 +593,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             this.HistoryDataQueryInfo.SearchChannelAddress.CombinedBitsCount = currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
             // This is the same rounding as in UpdateHistoryDataQueryChannelAddress, but it counts
             // the serial ChannelConfigInfo channels instead of the non-serial ones.
-            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? ((currentDataSample.ChannelConfigInfo.ChannelInfos.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
+            this.HistoryDataQueryInfo.SearchChannelAddress.BitCount = this.HistoryDataQueryInfo.SearchChannelAddress.UseByteReference ? (int)((currentDataSample.ChannelConfigInfo.ChannelInfos.Count + (16 * scale) - 1 + this.HistoryDataQueryInfo.SearchChannelAddress.SubAddress) / 16 * scale) : currentDataSample.ChannelConfigInfo.ChannelInfos.Count;
             // The register length is set to the channel length first. The check below cannot then
             // be true unless SetWordCount stores a smaller count than it was given.
             this.HistoryDataQueryInfo.SearchRegisterAddress.SetWordCount(lenth);
@@ -610,7 +610,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
          // For the four types listed, shifting is needed only when the register is wider than a
          // word. A null RegInfo means no shift. Every other data type always reports that shifting
          // is needed. The addressInfo argument must not be null.
-         if (addressInfo.DataType == DataType.FixedBitReference || addressInfo.DataType == DataType.WordBitField || addressInfo.DataType == DataType.DoubleWord || addressInfo.DataType == DataType.ComplexFloat)
+         if (addressInfo.DataType == DataType.FixedBitReference || addressInfo.DataType == DataType.WordBitField || addressInfo.DataType == DataType.DWord || addressInfo.DataType == DataType.ComplexFloat)
          {
 
             if (addressInfo.RegInfo == null)

@@ -454,8 +454,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             // into one BrowseMode here, so later code reads only BrowseMode.
             if (historyDataNormalInfoDto.Version < 8)
             {
-              historyDataNormalInfoDto.BrowseMode = historyDataNormalInfoDto.IsUseScrollBar.GetBrowseModeData(
-                  historyDataNormalInfoDto.ScrollBarWidth,historyDataNormalInfoDto.IsUseDelimitScreen,
+              historyDataNormalInfoDto.BrowseMode = FenviDor.Hmi.Models.Components.Parts.HistoryDataPart.BrowseModeDtoExtension.GetBrowseModeData(
+                  historyDataNormalInfoDto.IsUseScrollBar, historyDataNormalInfoDto.ScrollBarWidth,historyDataNormalInfoDto.IsUseDelimitScreen,
                   historyDataNormalInfoDto.UseBrowserReg,historyDataNormalInfoDto.BrowserAddress,
                   historyDataNormalInfoDto.UseHiddenReg,historyDataNormalInfoDto.ColumnHiddenAddress,false);
             }
@@ -492,7 +492,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     // 旧版本补充一个不启用的行号列
                     if (historyDataNormalInfoDto.Version < 9)
                     {
-                        HistoryDataTableInfo rowHead = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.RowHead);
+                        HistoryDataTableInfo rowHead = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.RowNo);
                         rowHead.DefaultChannelString = FenviDor.Services.Fs.StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}");
                         rowHead.DefaultColor = rowHead.FontColor = "#0000FF";
 
@@ -916,7 +916,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 UseCommonWidth = false;
                 IsUseDelimitScreen = true;
                 PauseAddress = AddressInfo.CreateAsChild();
-                PauseAddress.AddressType = AddressType.Logic;
+                PauseAddress.AddressType = AddressType.Bit;
                 DisplayLanguage = 1;
 
                 IsUseDisplayTitle = true;

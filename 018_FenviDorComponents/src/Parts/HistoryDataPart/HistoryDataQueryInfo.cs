@@ -95,7 +95,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 // Every assignment through this setter forces the trigger to a system address,
                 // including loading from stored data. The LoadProperty path in the other
                 // Child_Fetch skips this.
-                SearchTriggerAddress.AddressType = AddressType.系统;
+                SearchTriggerAddress.AddressType = AddressType.SystemVariable;
             }
         }
 
@@ -249,7 +249,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     return SearchRegisterAddress.GetRegAbbreviation(0) + " ~ " + SearchRegisterAddress.GetRegAbbreviation(5) + StringParser.Parse("${res:FenviDor.Components.History.SearchRegisterAddressLabel2}");
                 }
 
-                if (this.SearchType == SearchType.关键词搜索)
+                if (this.SearchType == SearchType.Keyword)
                 {
                     return SearchRegisterAddress.GetRegAbbreviation(0) + StringParser.Parse("${res:FenviDor.Components.History.SearchRegisterAddressLabel3}");
                 }
@@ -300,7 +300,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     return SearchRegisterAddress.GetRegAbbreviation(6) + " ~ " + SearchRegisterAddress.GetRegAbbreviation(11) + StringParser.Parse("${res:FenviDor.Components.History.SearchRegisterAddressLabel7}");
                 }
 
-                if (this.SearchType == SearchType.关键词搜索)
+                if (this.SearchType == SearchType.Keyword)
                 {
                     // Keyword search describes three consecutive registers at offsets 0, 1 and 2
                     // across the three labels.
@@ -322,7 +322,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         {
             get
             {
-                if (this.SearchType == SearchType.关键词搜索)
+                if (this.SearchType == SearchType.Keyword)
                 {
                     return SearchRegisterAddress.GetRegAbbreviation(2) + StringParser.Parse("${res:FenviDor.Components.History.SearchRegisterAddressLabel12}");
                 }
@@ -380,7 +380,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 SearchChannelAddress = AddressInfo.CreateAsChild();
                 // A new channel address uses the same system, byte-referenced, combined-bit shape
                 // that version 2 upgrades give stored data.
-                this.SearchChannelAddress.AddressType = AddressType.系统;
+                this.SearchChannelAddress.AddressType = AddressType.SystemVariable;
                 this.SearchChannelAddress.UseByteReference = true;
                 this.SearchChannelAddress.IsCombinedBits = true;
             }
@@ -667,7 +667,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                         SubDirectoryPDF = "PDF_EVENT",
                         CustomFileNameAddressPDF = new AddressInfoDto
                         {
-                            DataType = DataTypeDto.字符串,
+                            DataType = DataTypeDto.String,
                             DataTypeIsVisible = false,
                             WordCount = 16
                         },

@@ -936,7 +936,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             case DataType.Real:
                 defaultValue = 1000000000.0;
                 break;
-            case DataType.LongReal:
+            case DataType.LReal:
                 defaultValue = 1000000000.0;
                 break;
 			}
@@ -990,7 +990,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 case DataType.Real:
                     defaultValue = 0.0;
                     break;
-                case DataType.LongReal:
+                case DataType.LReal:
                     defaultValue = -1000000000.0;
                     break;
 			}

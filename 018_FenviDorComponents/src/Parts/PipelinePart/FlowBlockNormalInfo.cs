@@ -199,21 +199,21 @@ namespace FenviDor.Components.Parts.PipelinePart
                 {
                     return;
                 }
-                // For these five directions the flow runs along the element's width. So the length
-                // is bounded by Position.Width, and for Top it is bounded by Position.Height. Any
+                // For these five directions (straight horizontal and the elbows) the flow runs along the element's width. So the length
+                // is bounded by Position.Width, and for Vertical it is bounded by Position.Height. Any
                 // other direction gets no length check.
-                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Left ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Both ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Straight ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Farrow ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Circle)
+                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Horizontal ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.UpperLeft ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.UpperRight ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.BottomLeft ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.BottomRight)
                 {
                     if (target.FlowAreaLength > pipeline.DisplaySettings.Position.Width)
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FlowAreaLengthLessThanControlWidth}"));
                     }
                 }
-                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Top &&
+                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Vertical &&
                     target.FlowAreaLength > pipeline.DisplaySettings.Position.Height)
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FlowAreaLengthLessThanControlHeight}"));
@@ -232,11 +232,11 @@ namespace FenviDor.Components.Parts.PipelinePart
                 {
                     return;
                 }
-                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Left ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Both ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Straight ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Farrow ||
-                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Circle)
+                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Horizontal ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.UpperLeft ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.UpperRight ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.BottomLeft ||
+                    pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.BottomRight)
                 {
                     // The usable cross-section leaves out the pipe wall on both sides. For
                     // example, a height of 40 with a thickness of 5 allows a width of up to 30.
@@ -245,7 +245,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                         t.AddErrorResult(StringParser.Parse("${res:FlowAreaWidthLessThanControlHeight}"));
                     }
                 }
-                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Top &&
+                if (pipeline.PipelineSettings.PipeDirection == PipelineDirectionType.Vertical &&
                     target.FlowAreaWidth > pipeline.DisplaySettings.Position.Width - pipeline.PipelineSettings.PipeTickness * 2)
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FlowAreaWidthLessThanControlHeight}"));
@@ -331,7 +331,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                 // NotNull contract. It is fixed as an offset address of three words, with its data
                 // type and word count hidden from the editor.
                 FlowDirAddress = AddressInfo.CreateAsChild();
-                FlowDirAddress.AddressType = AddressType.OffsetType;
+                FlowDirAddress.AddressType = AddressType.Word;
                 FlowDirAddress.SetWordCount(3);
                 FlowDirAddress.DataTypeIsVisible = false;
                 FlowDirAddress.WordCountIsVisible = false;

@@ -38,6 +38,10 @@ namespace FenviDor.Components.Parts.PipelinePart
         IGraphPropertyable,
         IPipelineModel
     {
+        private static readonly XNamespace PresentationNamespace = XNamespace.Get("http://schemas.torvoto.com/xaml/presentation");
+
+        private static readonly XNamespace WpfNamespace = XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml/presentation");
+
         /// <summary>
         /// 是否在初始化，如果已经在初始化，则屏蔽<code>OnChildChanged</code>方法
         /// </summary>
@@ -196,16 +200,16 @@ namespace FenviDor.Components.Parts.PipelinePart
                     // rechecks the flow area.
                     switch (PipelineSettings.PipeDirection)
                     {
-                        case PipelineDirectionType.Left:
-                        case PipelineDirectionType.Right:
-                        case PipelineDirectionType.HorizontalCenterBottom:
-                        case PipelineDirectionType.HorizontalCenterTop:
-                        case PipelineDirectionType.HorizontalPipeline:
+                        case PipelineDirectionType.UpperLeft:
+                        case PipelineDirectionType.UpperRight:
+                        case PipelineDirectionType.BottomLeft:
+                        case PipelineDirectionType.BottomRight:
+                        case PipelineDirectionType.Horizontal:
                             // The cast truncates toward zero: a height of 12.9 gives a PipeWidth
                             // of 12, and the reverse sync then sets the height to 12.
                             PipelineSettings.PipeWidth = (int)(DisplaySettings.Position.Height);
                             break;
-                        case PipelineDirectionType.VerticalPipeline:
+                        case PipelineDirectionType.Vertical:
                             PipelineSettings.PipeWidth = (int)(DisplaySettings.Position.Width);
                             break;
                     }
@@ -227,14 +231,14 @@ namespace FenviDor.Components.Parts.PipelinePart
                     {
                         switch (PipelineSettings.PipeDirection)
                         {
-                            case PipelineDirectionType.Left:
-                            case PipelineDirectionType.Right:
-                            case PipelineDirectionType.HorizontalCenterBottom:
-                            case PipelineDirectionType.HorizontalCenterTop:
-                            case PipelineDirectionType.HorizontalPipeline:
+                            case PipelineDirectionType.UpperLeft:
+                            case PipelineDirectionType.UpperRight:
+                            case PipelineDirectionType.BottomLeft:
+                            case PipelineDirectionType.BottomRight:
+                            case PipelineDirectionType.Horizontal:
                                 DisplaySettings.Position.Height = PipelineSettings.PipeWidth;
                                 break;
-                            case PipelineDirectionType.VerticalPipeline:
+                            case PipelineDirectionType.Vertical:
                                 DisplaySettings.Position.Width = PipelineSettings.PipeWidth;
                                 break;
                         }
@@ -289,11 +293,11 @@ namespace FenviDor.Components.Parts.PipelinePart
                 // stay unassigned even though both are marked NotNull.
                 switch (dirType)
                 {
-                    case PipelineDirectionType.Left:
-                    case PipelineDirectionType.Right:
-                    case PipelineDirectionType.HorizontalCenterBottom:
-                    case PipelineDirectionType.HorizontalCenterTop:
-                    case PipelineDirectionType.HorizontalPipeline:
+                    case PipelineDirectionType.UpperLeft:
+                    case PipelineDirectionType.UpperRight:
+                    case PipelineDirectionType.BottomLeft:
+                    case PipelineDirectionType.BottomRight:
+                    case PipelineDirectionType.Horizontal:
                         // For a horizontal pipe the height is the thickness and the width is the
                         // length, so the flow block gets (thickness, length) in that order; the
                         // vertical case swaps them.
@@ -301,7 +305,7 @@ namespace FenviDor.Components.Parts.PipelinePart
                         PipelineSettings = PipelineNormalInfo.CreateAsChild(dirType, height);
                         FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.Right;
                         break;
-                    case PipelineDirectionType.VerticalPipeline:
+                    case PipelineDirectionType.Vertical:
                         FlowBlockSettings = FlowBlockNormalInfo.CreateAsChild(width, height);
                         PipelineSettings = PipelineNormalInfo.CreateAsChild(dirType, width);
                         FlowBlockSettings.FlowBlockDirection = FlowBlockDirectionType.Down;

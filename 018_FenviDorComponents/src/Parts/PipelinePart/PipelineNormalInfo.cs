@@ -82,17 +82,11 @@ namespace FenviDor.Components.Parts.PipelinePart
                 Fill.BackgroundFillColor = "#8D99B2";
                 Fill.FillType = GraphicsDesigner.Presentation.Media.BackgroundFillType.Gradient;
 
-                // Every named direction listed here gets a horizontal gradient; only values
-                // outside this list fall through to vertical.
+                // A vertical pipe gets a horizontal gradient (across its width); the straight
+                // horizontal pipe and the elbows fall through to vertical (across their height).
                 switch (dirType)
                 {
-                    case PipelineDirectionType.Left:
-                    case PipelineDirectionType.Right:
-                    case PipelineDirectionType.BothSides:
-                    case PipelineDirectionType.Bottom:
-                    case PipelineDirectionType.Top:
-                    case PipelineDirectionType.VerticalBothSides:
-                    case PipelineDirectionType.HorizontalBothSides:
+                    case PipelineDirectionType.Vertical:
                         Fill.GradientOrientation = GraphicsDesigner.Presentation.Media.GradientOrientationType.Horizontal;
                         break;
                     default:

@@ -325,7 +325,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 : ChannelHiddenAddress;
 
             // A 16-bit register holds 16 channel bits; any other width is treated as 32.
-            var addressLength = labelAddress.GetRegister(hmiProject.Services.DeviceService).AddressWidth == AddressWidthType.Word16Bit
+            var addressLength = AddressHelper.GetRegister(labelAddress, hmiProject.Services.DeviceService).AddressWidth == AddressWidthType.Word
                 ? 16
                 : 32;
 

@@ -248,7 +248,7 @@ namespace FenviDor.Components.Parts.XYChartPart {
                 // Font has to exist before its size is set on the next line.
                 Font = FontInfo.CreateAsChild();
                 Font.FontSize = 8;
-                ValueSettingMode = ValueSettingMode.Constant;
+                ValueSettingMode = ValueSettingMode.Current;
                 ReferenceChannelIndex = 1;
                 // Each end is created before its Constant is set. The defaults of 0 and 100
                 // already satisfy the minimum-below-maximum rule.
@@ -285,7 +285,7 @@ namespace FenviDor.Components.Parts.XYChartPart {
                 // constants. Equal values fail as well: a minimum of 5 with a maximum of 5 is an
                 // error, while 4 and 5 pass. The early return means the address check below never
                 // adds a second message for the same run.
-                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Constant && model.CurrentMinimum.Type == NumberType.Constant &&
+                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Current && model.CurrentMinimum.Type == NumberType.Constant &&
                     model.CurrentMaximum.Type == NumberType.Constant && model.CurrentMinimum.Constant >= model.CurrentMaximum.Constant) {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.MinimumMustLessThanMaximum}"));
                     return;
@@ -293,7 +293,7 @@ namespace FenviDor.Components.Parts.XYChartPart {
                 // When both ends are variables, the error is raised only if both abbreviations are
                 // non-empty and identical. Two empty abbreviations are never flagged. A constant
                 // paired with a variable is not checked by either branch.
-                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Constant && model.CurrentMinimum.Type == NumberType.Variable &&
+                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Current && model.CurrentMinimum.Type == NumberType.Variable &&
                     model.CurrentMaximum.Type == NumberType.Variable && !string.IsNullOrEmpty(model.CurrentMinimum.Variable.Abbreviation) &&
                     !string.IsNullOrEmpty(model.CurrentMaximum.Variable.Abbreviation) && model.CurrentMinimum.Variable.Abbreviation == model.CurrentMaximum.Variable.Abbreviation) {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.AddressNotSame}"));
@@ -302,12 +302,12 @@ namespace FenviDor.Components.Parts.XYChartPart {
             //Maximum > Minimum
             Lambda cMaximum = new Lambda(CurrentMaximumProperty, t => {
                 var model = t.Target as ScaleSettingInfo;
-                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Constant && model.CurrentMinimum.Type == NumberType.Constant &&
+                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Current && model.CurrentMinimum.Type == NumberType.Constant &&
                    model.CurrentMaximum.Type == NumberType.Constant && model.CurrentMinimum.Constant >= model.CurrentMaximum.Constant) {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.MinimumMustLessThanMaximum}"));
 
                 }
-                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Constant && model.CurrentMinimum.Type == NumberType.Variable &&
+                if (model.UseSetting && model.ValueSettingMode == ValueSettingMode.Current && model.CurrentMinimum.Type == NumberType.Variable &&
                     model.CurrentMaximum.Type == NumberType.Variable && !string.IsNullOrEmpty(model.CurrentMinimum.Variable.Abbreviation) &&
                     !string.IsNullOrEmpty(model.CurrentMaximum.Variable.Abbreviation) && model.CurrentMinimum.Variable.Abbreviation == model.CurrentMaximum.Variable.Abbreviation) {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Error.AddressNotSame}"));
@@ -338,8 +338,8 @@ namespace FenviDor.Components.Parts.XYChartPart {
         protected override void OnPropertyChanged(String propertyName) {
             base.OnPropertyChanged(propertyName);
             if (propertyName == UseMarkProperty.Name || propertyName == ValueSettingModeProperty.Name) {
-                CurrentMinimum.Enable = UseMark && ValueSettingMode == ValueSettingMode.Constant;
-                CurrentMaximum.Enable = UseMark && ValueSettingMode == ValueSettingMode.Constant;
+                CurrentMinimum.Enable = UseMark && ValueSettingMode == ValueSettingMode.Current;
+                CurrentMaximum.Enable = UseMark && ValueSettingMode == ValueSettingMode.Current;
             }
         }
         /// <summary>
@@ -371,9 +371,9 @@ namespace FenviDor.Components.Parts.XYChartPart {
         /// </summary>
         public override bool IsPropertyEffective(IPropertyInfo property) {
             if (CurrentMinimumProperty == property) {
-                return UseMark && ValueSettingMode == ValueSettingMode.Constant;
+                return UseMark && ValueSettingMode == ValueSettingMode.Current;
             } else if (CurrentMaximumProperty == property) {
-                return UseMark && ValueSettingMode == ValueSettingMode.Constant;
+                return UseMark && ValueSettingMode == ValueSettingMode.Current;
             } else if (property == FontProperty) {
                 return UseMark;
             }

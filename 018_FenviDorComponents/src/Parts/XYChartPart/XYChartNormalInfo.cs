@@ -200,13 +200,13 @@ namespace FenviDor.Components.Parts.XYChartPart
                 DataPoint.Constant = "10";
 
                 PauseControlAddress = AddressInfo.CreateAsChild();
-                PauseControlAddress.AddressType = AddressType.ByteSwitch;
+                PauseControlAddress.AddressType = AddressType.Bit;
 
                 CleanControlAddress = AddressInfo.CreateAsChild();
-                CleanControlAddress.AddressType = AddressType.ByteSwitch;
+                CleanControlAddress.AddressType = AddressType.Bit;
 
                 CursorVisibilityAddress = AddressInfo.CreateAsChild();
-                CursorVisibilityAddress.AddressType = AddressType.ByteSwitch;
+                CursorVisibilityAddress.AddressType = AddressType.Bit;
 
                 CursorCoordinateAddress = AddressInfo.CreateAsChild();
                 // The coordinate address spans two registers rather than being a switch like the

@@ -235,8 +235,8 @@ namespace FenviDor.Components.Parts.DiskCurvePart
 
             TimeFormats = new Dictionary<TimeFormat, string>
             {
-                { TimeFormat.HhMmSs, "HH:MM:SS" },
-                { TimeFormat.HhMm, "HH:MM" }
+                { TimeFormat.Hour_Min_Second, "HH:MM:SS" },
+                { TimeFormat.Hour_Min, "HH:MM" }
             };
             // With a fixed time length over 24, the main scale limit follows that length.
             // Otherwise it stays 0 until DiskCurveViewModel sets it.

@@ -111,10 +111,10 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 return true;
 
             // Serial addressing always counts as bit addressing. Non-serial addressing counts as
-            // bit unless the address type is Input.
+            // bit unless the address type is Word.
             if (data.PropertyInfo.UseSerialAddress == false)
             {
-                isBitAddress = data.NonSerialInfo.AddressType != FenviDor.Hmi.Components.DataConfigPart.AddressTypes.Input;
+                isBitAddress = data.NonSerialInfo.AddressType != FenviDor.Hmi.Address.AddressType.Word;
 
             }
             return isBitAddress;

@@ -45,7 +45,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             UpdateSearchRegisterAddressWordCount();
             IsSearchVisible = isSearchVisible ? Visibility.Visible : Visibility.Collapsed;
             IsExportPDFVisible = isSearchVisible ? Visibility.Visible : Visibility.Collapsed;
-            IsKeywordVisibility = Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.ByCondition || Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.ByKeyword;
+            IsKeywordVisibility = Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.Register || Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.Keyword;
             IsCalcuteVaild = isCalcuteVaild;
             Model.PropertyChanged += Model_PropertyChanged;
             Model.ChildChanged += Model_ChildChanged;
@@ -105,8 +105,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 Model.SearchRegisterAddress.StationNO--;
                 NotifyOfPropertyChange(() => Model.SearchRegisterAddress);
                 UpdateSearchRegisterAddressWordCount();
-                IsKeywordVisibility = Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.ByCondition ||
-                                      Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.ByKeyword;
+                IsKeywordVisibility = Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.Register ||
+                                      Model.SearchType == Hmi.Components.Parts.HistoryDataPart.SearchType.Keyword;
                 // The first label of the register address depends on the search type, so it is
                 // refreshed here.
                 NotifyOfPropertyChange(() => Model.RegisterAddressFirstLabel);
@@ -186,39 +186,39 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 
         /// <summary>
         /// Chooses the word width from the data type and the register's address width. No change is
-        /// made when RegInfo is null. For 16-bit-or-smaller types, an address width outside Bit16,
-        /// Auto and Bit32 also leaves the count unchanged.
+        /// made when RegInfo is null. For 16-bit-or-smaller types, an address width outside Word,
+        /// Auto and DWord also leaves the count unchanged.
         /// </summary>
         private void UpdateSearchRegisterAddressWordCount()
         {
             if (Model.SearchRegisterAddress.RegInfo != null)
             {
                 if (Model.SearchRegisterAddress.DataType == DataType.Int16 ||
-                    Model.SearchRegisterAddress.DataType == DataType.Bcd4 ||
+                    Model.SearchRegisterAddress.DataType == DataType.BCD16 ||
                     Model.SearchRegisterAddress.DataType == DataType.Bool ||
-                    Model.SearchRegisterAddress.DataType == DataType.Int8)
+                    Model.SearchRegisterAddress.DataType == DataType.SByte)
                 {
-                    if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Bit16 ||
+                    if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Word ||
                         Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Auto)
                     {
                         SetSearchRegisterAddressWordCount(false);
                     }
-                    else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Bit32)
+                    else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.DWord)
                     {
                         SetSearchRegisterAddressWordCount(true);
                     }
                 }
                 else if (Model.SearchRegisterAddress.DataType == DataType.Single ||
-                         Model.SearchRegisterAddress.DataType == DataType.Bcd8)
+                         Model.SearchRegisterAddress.DataType == DataType.BCD32)
                 {
-                    if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Bit16 ||
+                    if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Word ||
                         Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Auto)
                     {
-                        // Single and Bcd8 take two words per value whatever the address width.
-                        // With ByLastTime this gives 12 * 2 * 2 = 48 words.
+                        // Single and BCD32 take two words per value whatever the address width.
+                        // With Time this gives 12 * 2 * 2 = 48 words.
                         SetSearchRegisterAddressWordCount(true, 2);
                     }
-                    else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.Bit32)
+                    else if (Model.SearchRegisterAddress.RegInfo.AddressWidth == Attribute.DWord)
                     {
                         SetSearchRegisterAddressWordCount(true, 2);
                     }
@@ -231,8 +231,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         }
 
         /// <summary>
-        /// Word count is base * index * multiple. The base is 12 for ByLastTime and the keyword
-        /// modes, 3 for ByDateSection, and 1 for any other mode. For example, ByDateSection with
+        /// Word count is base * index * multiple. The base is 12 for Time and the keyword
+        /// modes, 3 for Date, and 1 for any other mode. For example, Date with
         /// needDouble gives 3 * 2 * 1 = 6.
         /// </summary>
         private void SetSearchRegisterAddressWordCount(bool needDouble = false, int multiple = 1)
@@ -241,14 +241,14 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             int count = 0;
             switch (Model.SearchType)
             {
-                case Hmi.Components.Parts.HistoryDataPart.SearchType.ByLastTime:
+                case Hmi.Components.Parts.HistoryDataPart.SearchType.Time:
                     Model.SearchRegisterAddress.SetWordCount(12 * index * multiple);
                     break;
-                case Hmi.Components.Parts.HistoryDataPart.SearchType.ByDateSection:
+                case Hmi.Components.Parts.HistoryDataPart.SearchType.Date:
                     Model.SearchRegisterAddress.SetWordCount(3 * index * multiple);
                     break;
-                case Hmi.Components.Parts.HistoryDataPart.SearchType.ByCondition:
-                case Hmi.Components.Parts.HistoryDataPart.SearchType.ByKeyword:
+                case Hmi.Components.Parts.HistoryDataPart.SearchType.Register:
+                case Hmi.Components.Parts.HistoryDataPart.SearchType.Keyword:
                     // Keyword modes grow the range to fit the data source's channels when those
                     // need more words than the default block. The cast assumes the model's parent
                     // is a HistoryDataInfo.
@@ -422,19 +422,19 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                 switch (Model.SearchType)
                 {
-                    case Hmi.Components.Parts.HistoryDataPart.SearchType.ByDateSection:
+                    case Hmi.Components.Parts.HistoryDataPart.SearchType.Date:
                         _view.dateRbtn.IsChecked = true;
                         break;
-                    case Hmi.Components.Parts.HistoryDataPart.SearchType.ByConsecutiveNumber:
+                    case Hmi.Components.Parts.HistoryDataPart.SearchType.Order:
                         _view.orderRbtn.IsChecked = true;
                         break;
-                    case Hmi.Components.Parts.HistoryDataPart.SearchType.ByCondition:
+                    case Hmi.Components.Parts.HistoryDataPart.SearchType.Register:
                         _view.registerRbtn.IsChecked = true;
                         break;
-                    case Hmi.Components.Parts.HistoryDataPart.SearchType.ByKeyword:
+                    case Hmi.Components.Parts.HistoryDataPart.SearchType.Keyword:
                         _view.keywordRbtn.IsChecked = true;
                         break;
-                    case Hmi.Components.Parts.HistoryDataPart.SearchType.ByLastTime:
+                    case Hmi.Components.Parts.HistoryDataPart.SearchType.Time:
                         _view.timeRbtn.IsChecked = true;
                         break;
                 }

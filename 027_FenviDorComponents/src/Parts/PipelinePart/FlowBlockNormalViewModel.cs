@@ -130,11 +130,11 @@ namespace FenviDor.Components.Parts.PipelinePart
         {
             switch (pipelineDirectionType)
             {
-                case PipelineDirectionType.LtR_ALL:
-                case PipelineDirectionType.LtR_UP:
-                case PipelineDirectionType.LtR_DOWN:
-                case PipelineDirectionType.ALL:
-                case PipelineDirectionType.RtL_ALL:
+                case PipelineDirectionType.Horizontal:
+                case PipelineDirectionType.UpperLeft:
+                case PipelineDirectionType.UpperRight:
+                case PipelineDirectionType.BottomLeft:
+                case PipelineDirectionType.BottomRight:
                     // Horizontal pipe directions allow only left-to-right and right-to-left flow.
                     // Setting the property raises change notification, so the combo box reloads
                     // its items.
@@ -151,8 +151,8 @@ namespace FenviDor.Components.Parts.PipelinePart
                           this.Model.FlowBlockDirection == FlowBlockDirectionType.Right))
                         this.Model.FlowBlockDirection = FlowBlockDirectionType.Right;
                     break;
-                case PipelineDirectionType.UtD_ALL:
-                    // Only UtD_ALL is treated as vertical, and it allows only up and down flow.
+                case PipelineDirectionType.Vertical:
+                    // Only Vertical is treated as vertical, and it allows only up and down flow.
                     FlowDirectionCollection =
                         new Dictionary<FlowBlockDirectionType, string>
                         {

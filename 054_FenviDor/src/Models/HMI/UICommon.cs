@@ -519,6 +519,39 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(RecState))]
         RecState,
+
+        [EnumMember(Value = nameof(Gray4))]
+        Gray4,
+
+        [EnumMember(Value = nameof(S7Bool))]
+        S7Bool,
+
+        [EnumMember(Value = nameof(S7Bcd))]
+        S7Bcd,
+
+        [EnumMember(Value = nameof(FixedBitReference))]
+        FixedBitReference,
+
+        [EnumMember(Value = nameof(WordBitField))]
+        WordBitField,
+
+        [EnumMember(Value = nameof(ComplexFloat))]
+        ComplexFloat,
+
+        [EnumMember(Value = nameof(LongWord))]
+        LongWord,
+
+        [EnumMember(Value = nameof(LongDWord))]
+        LongDWord,
+
+        [EnumMember(Value = nameof(LongInt16))]
+        LongInt16,
+
+        [EnumMember(Value = nameof(LongInt32))]
+        LongInt32,
+
+        [EnumMember(Value = nameof(Dint))]
+        Dint,
     }
 
     /// <summary>

@@ -11,6 +11,10 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
         Up = 0,
         Right = 1,
         Down = 2,
-        Left = 3
+        Left = 3,
+        /// <summary>
+        /// The start position that 018's DiskCurveNormalInfo gives a new curve (another version's name, no plain pairing).
+        /// </summary>
+        Point = 4
     }
 }

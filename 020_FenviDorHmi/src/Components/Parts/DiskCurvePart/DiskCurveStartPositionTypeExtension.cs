@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
         /// <returns></returns>
         public static FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto ToDto(this DiskCurveStartPositionType diskCurveStartPositionType)
         {
-            // All four start positions map one-to-one by name. The order of the cases does not
+            // All five start positions map one-to-one by name. The order of the cases does not
             // matter, because each returns directly.
             switch (diskCurveStartPositionType)
             {
@@ -26,6 +26,8 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
                     return FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto.Down;
                 case DiskCurveStartPositionType.Left:
                     return FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto.Left;
+                case DiskCurveStartPositionType.Point:
+                    return FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto.Point;
             }
             // Undefined positions throw. The message shows the full type name and the value, for
             // example ".7" for an undefined 7.
@@ -39,7 +41,7 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
         /// <returns></returns>
         public static DiskCurveStartPositionType FromDto(this FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto diskCurveStartPositionTypeDto)
         {
-            // This mirrors ToDto. Each of the four positions must come back as itself, or a
+            // This mirrors ToDto. Each of the five positions must come back as itself, or a
             // reloaded curve starts from a different side.
             switch (diskCurveStartPositionTypeDto)
             {
@@ -51,6 +53,8 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
                     return DiskCurveStartPositionType.Down;
                 case FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto.Left:
                     return DiskCurveStartPositionType.Left;
+                case FenviDor.Components.Parts.DiskCurvePart.DiskCurveStartPositionTypeDto.Point:
+                    return DiskCurveStartPositionType.Point;
             }
             // An unknown DTO value throws instead of falling back to Up.
             throw new InvalidCastException("unknown type:" + diskCurveStartPositionTypeDto.GetType() + "." + diskCurveStartPositionTypeDto);

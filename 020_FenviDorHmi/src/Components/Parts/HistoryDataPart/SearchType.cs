@@ -21,6 +21,12 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart {
         AreaSearch,
         JobDisplay,
         MultiSearchCondition,
-        Recipe
+        Recipe,
+        // Read by 018's history data query (automatic search, all batches, channel-list lookback, full scan, rising edge): another version's names with no plain pairing.
+        自动搜索,
+        所有批次,
+        通道号列表回溯,
+        全部扫描,
+        RisingEdge
     }
 }

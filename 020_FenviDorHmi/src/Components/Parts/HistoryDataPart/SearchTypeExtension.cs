@@ -53,6 +53,16 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.MultiSearchCondition;
                 case SearchType.Recipe:
                     return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Recipe;
+                case SearchType.自动搜索:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.自动搜索;
+                case SearchType.所有批次:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.所有批次;
+                case SearchType.通道号列表回溯:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.通道号列表回溯;
+                case SearchType.全部扫描:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.全部扫描;
+                case SearchType.RisingEdge:
+                    return FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.RisingEdge;
             }
             // Any value without a case, such as an integer cast to the enum, ends here. Enum
             // ToString prints an undefined value as its number, so 9 gives "unknown type:" plus
@@ -105,6 +115,16 @@ namespace FenviDor.Hmi.Components.Parts.HistoryDataPart
                     return SearchType.MultiSearchCondition;
                 case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.Recipe:
                     return SearchType.Recipe;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.自动搜索:
+                    return SearchType.自动搜索;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.所有批次:
+                    return SearchType.所有批次;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.通道号列表回溯:
+                    return SearchType.通道号列表回溯;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.全部扫描:
+                    return SearchType.全部扫描;
+                case FenviDor.Components.Parts.HistoryDataPart.SearchTypeDto.RisingEdge:
+                    return SearchType.RisingEdge;
             }
             // Unknown incoming values throw instead of falling back to a default search mode.
             throw new InvalidCastException("unknown type:" + searchTypeDto.GetType() + "." + searchTypeDto);

@@ -15,6 +15,12 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Binary16,
         Binary32,
         Float,
-        Double
+        Double,
+        // Read by 018's history data channels (display types and their digit caps): another version's names with no plain pairing.
+        Word1,
+        Word2,
+        Word3,
+        String,
+        Normal
     }
 }

@@ -49,7 +49,17 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return NumericCharDataTypeDto.Float;
                 case NumericCharDataType.Double:
                     return NumericCharDataTypeDto.Double;
-                // This is reached by any value outside the twelve names.
+                case NumericCharDataType.Word1:
+                    return NumericCharDataTypeDto.Word1;
+                case NumericCharDataType.Word2:
+                    return NumericCharDataTypeDto.Word2;
+                case NumericCharDataType.Word3:
+                    return NumericCharDataTypeDto.Word3;
+                case NumericCharDataType.String:
+                    return NumericCharDataTypeDto.String;
+                case NumericCharDataType.Normal:
+                    return NumericCharDataTypeDto.Normal;
+                // This is reached by any value outside the seventeen names.
                 default:
                     // Throwing means an unknown data type is never stored as a guessed width.
                     throw new System.InvalidCastException("unknown type:" + numericCharDataType.GetType() + "." + numericCharDataType.ToString());
@@ -89,6 +99,16 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Float;
                 case NumericCharDataTypeDto.Double:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Double;
+                case NumericCharDataTypeDto.Word1:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word1;
+                case NumericCharDataTypeDto.Word2:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word2;
+                case NumericCharDataTypeDto.Word3:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word3;
+                case NumericCharDataTypeDto.String:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.String;
+                case NumericCharDataTypeDto.Normal:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Normal;
                 // A data type missing from this list makes loading fail with InvalidCastException.
                 default:
                     throw new System.InvalidCastException("unknown type:" + numericCharDataTypeDto.GetType() + "." + numericCharDataTypeDto.ToString());

@@ -18,5 +18,7 @@ Namespace = "http://schemas.designer.example/model/1")]
         Down,
         [EnumMember(Value = "Left")]
         Left,
+        [EnumMember(Value = "Point")]
+        Point,
     }
 }

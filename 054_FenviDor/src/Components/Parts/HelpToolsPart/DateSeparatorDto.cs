@@ -16,6 +16,8 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         Line,
         [EnumMember(Value = "Dot")]
         Dot,
+        [EnumMember(Value = "SquigglyLine")]
+        SquigglyLine,
     }
 
 }

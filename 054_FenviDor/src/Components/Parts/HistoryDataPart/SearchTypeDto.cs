@@ -44,5 +44,15 @@ namespace FenviDor.Components.Parts.HistoryDataPart
         MultiSearchCondition,
         [EnumMember(Value = "Recipe")]
         Recipe,
+        [EnumMember(Value = "自动搜索")]
+        自动搜索,
+        [EnumMember(Value = "所有批次")]
+        所有批次,
+        [EnumMember(Value = "通道号列表回溯")]
+        通道号列表回溯,
+        [EnumMember(Value = "全部扫描")]
+        全部扫描,
+        [EnumMember(Value = "RisingEdge")]
+        RisingEdge,
     }
 }
