@@ -125,7 +125,7 @@ namespace FenviDor.Components.Parts.MovePart
             // gives 61.
             if (AutoShowFirstSwitchActionSetting)
             {
-                var componentSizeLimt = Components.Text.ComponentSizeLimtFactory.CreateForTag(new TagPropertyInfoAdapter(this.Model.Tag), this.Model.Tag.Animation.ToAnimation(), this._project.Services.LanguageConfigurationService, this._project.Services.TextLibraryService);
+                var componentSizeLimt = Components.Text.ComponentSizeLimtFactory.CreateForTag(new TagPropertyInfoAdapter(this.Model.Tag), GraphicsAnimationModel.ToAnimation(this.Model.Tag.Animation), this._project.Services.LanguageConfigurationService, this._project.Services.TextLibraryService);
                 var width = componentSizeLimt.MinWidth + 20;
                 if (width < 50) width = 50;
                 var height = componentSizeLimt.MinHeight + 20;
