@@ -14,10 +14,11 @@ namespace FenviDor.Components.DataSource
         {
             get
             {
-                // Returns null when no configuration matches the project's HMI ID.
-                return (from i in HMIConfigCollection.Instance
-                    where i.ID == FsProjectService.CurrentProject.HMIInfo.ID
-                    select i.Keys).FirstOrDefault();
+                // The keys of the keyboard the project chose (HMIConfig has no key list); null when
+                // no keyboard configuration matches its KeyboardID.
+                var keyboardInfo = FsProjectService.CurrentProject.HMIInfo.KeyboardInfo;
+                var keyboardConfig = keyboardInfo.KeyboardConfigs.FirstOrDefault(t => t.ID == keyboardInfo.KeyboardID);
+                return keyboardConfig == null ? null : new Collection<KeyInfo>(keyboardConfig.GetKeyConfigSettings());
             }
         }
     }

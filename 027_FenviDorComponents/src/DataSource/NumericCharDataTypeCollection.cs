@@ -42,8 +42,8 @@ namespace FenviDor.Components.DataSource
            // Only the two unsigned types are offered here, and the ispassword value itself is
            // never read. Both Fetch overloads return the Uint16/Uint32 entries under the same keys
            // and texts.
-           Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int16Two, StringParser.Parse("${res:FenviDor.Components.Uint16}")));
-           Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int32Two, StringParser.Parse("${res:FenviDor.Components.Uint32}")));
+           Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Uint16, StringParser.Parse("${res:FenviDor.Components.Uint16}")));
+           Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Uint32, StringParser.Parse("${res:FenviDor.Components.Uint32}")));
        }
         /// <summary>
         /// 当前类的静态获取方式
@@ -62,12 +62,12 @@ namespace FenviDor.Components.DataSource
         {
             Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int16,
                 StringParser.Parse("${res:FenviDor.Components.Int16}")));
-            Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int16Two,
+            Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Uint16,
                 
                 StringParser.Parse("${res:FenviDor.Components.Uint16}")));
             Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int32,
                 StringParser.Parse("${res:FenviDor.Components.Int32}")));
-            Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Int32Two,
+            Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Uint32,
                 StringParser.Parse("${res:FenviDor.Components.Uint32}")));
 
             Items.Add(new NameValuePair(Hmi.Components.Parts.NumericCharPart.NumericCharDataType.BCD16,

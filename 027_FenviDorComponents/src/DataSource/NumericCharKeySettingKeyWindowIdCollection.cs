@@ -36,7 +36,7 @@ namespace FenviDor.Components.DataSource
                 // The label joins the type-prefixed window ID and the window name with a colon;
                 // the Guid key stays stable if either changes.
                 Items.Add(new NameValuePair(settings.UniqueId,
-                    string.Format("{0}:{1}", settings.Type.GetIdWithType(settings.Id), settings.Name)));
+                    string.Format("{0}:{1}", HmiWindowHelper.GetIdWithType(settings.Type, settings.Id), settings.Name)));
             }
         }
     }

@@ -24,9 +24,9 @@ namespace FenviDor.Components.DataSource
         {
             // The first entry maps the 设置 member and the second maps 重置. Reordering the entries
             // changes which label the editor shows first.
-            Items.Add(new NameValuePair(ActionType.设置,
+            Items.Add(new NameValuePair(ActionType.Up,
                 StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.Up}")));
-            Items.Add(new NameValuePair(ActionType.重置,
+            Items.Add(new NameValuePair(ActionType.Down,
                 StringParser.Parse("${res:FenviDor.Components.Parts.SwitchChangePart.SwitchChange.Down}")));
         }
     }

@@ -27,10 +27,10 @@ namespace FenviDor.Components.DataSource
             switch (VideoSource.USBCount)
             {
                 case 1:
-                    Items.Add(new NameValuePair(SwitchExtendedMemoryType.USB, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}")));
+                    Items.Add(new NameValuePair(SwitchExtendedMemoryType.USB1, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}")));
                     break;
                 case 2:
-                    Items.Add(new NameValuePair(SwitchExtendedMemoryType.USB, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}")));
+                    Items.Add(new NameValuePair(SwitchExtendedMemoryType.USB1, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB1}")));
                     Items.Add(new NameValuePair(SwitchExtendedMemoryType.USB2, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchExtendedMemoryType.USB2}")));
                     break;
             }

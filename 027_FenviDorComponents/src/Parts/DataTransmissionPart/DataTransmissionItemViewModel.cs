@@ -67,14 +67,14 @@ namespace FenviDor.Components.Parts.DataTransmissionPart
             {
                 // Automatic mode shows the text only when a direction control address is set; with
                 // an empty abbreviation the previous visibility stays.
-                if (this.Model.TransmissionTwoWayType == DataTransmissionTwoWayType.Automatic)
+                if (this.Model.TransmissionTwoWayType == DataTransmissionTwoWayType.DataTransmissionDirectionControl)
                 {
                     if(this.Model.DirectionControlAddress.Abbreviation != string.Empty)
                     {
                         IsTxtVisibility = true;
                     }
                 }
-                if (this.Model.TransmissionTwoWayType == DataTransmissionTwoWayType.Prompted)
+                if (this.Model.TransmissionTwoWayType == DataTransmissionTwoWayType.DataConflictDecisionWay)
                 {
                     IsTxtVisibility = false;
                 }

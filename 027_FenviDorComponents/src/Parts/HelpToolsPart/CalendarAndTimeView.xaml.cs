@@ -119,10 +119,10 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         {
             // An empty property name means "all properties changed", so it also triggers a
             // rebuild.
-            if (e.PropertyName == CalendarAndTimeNormalInfo.CalenderDateTypeProperty.Name ||
+            if (e.PropertyName == CalendarAndTimeNormalInfo.CalenderDataTypeProperty.Name ||
                 e.PropertyName == CalendarAndTimeNormalInfo.CalenderTimeTypeProperty.Name ||
                 e.PropertyName == CalendarAndTimeNormalInfo.DateSeparatorProperty.Name ||
-                e.PropertyName == CalendarAndTimeNormalInfo.ShowDateProperty.Name ||
+                e.PropertyName == CalendarAndTimeNormalInfo.ShowDataProperty.Name ||
                 e.PropertyName == CalendarAndTimeNormalInfo.IsTweenthProperty.Name ||
                 e.PropertyName == CalendarAndTimeNormalInfo.MonthDayProperty.Name ||
                 e.PropertyName == CalendarAndTimeNormalInfo.ShowWeekProperty.Name ||
@@ -174,13 +174,13 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             {
                 switch (Model.CalenderDateType) //年月日格式化显示类型
                 {
-                    case CalenderDateType.VYMD:
+                    case CalenderDateType.YYMMDD:
                         _timeFormat.Append(string.Format("{0}{1}{2}{1}{3}", year, dateSeparater, month, day));
                         break;
-                    case CalenderDateType.VDMY:
+                    case CalenderDateType.MMDDYY:
                         _timeFormat.Append(string.Format("{2}{1}{3}{1}{0}", year, dateSeparater, month, day));
                         break;
-                    case CalenderDateType.VMDY:
+                    case CalenderDateType.DDMMYY:
                         _timeFormat.Append(string.Format("{3}{1}{2}{1}{0}", year, dateSeparater, month, day));
                         break;
                 }
@@ -192,12 +192,12 @@ namespace FenviDor.Components.Parts.HelpToolsPart
             {
                 switch (Model.CalenderTimeType)  //时间格式化显示类型
                 {
-                    case CalenderTimeType.SHMS:
+                    case CalenderTimeType.HHMMSS:
                         // With 12-hour mode the AM/PM marker comes first, e.g. "tt hh:mm:ss" shows
                         // "PM 02:07:09".
                         _timeFormat.Append(string.Format("{1}{0}:mm:ss", hour, addPm));
                         break;
-                    case CalenderTimeType.SHMA:
+                    case CalenderTimeType.HHMM:
                         _timeFormat.Append(string.Format("{1}{0}:mm", hour, addPm));
                         break;
                 }

@@ -81,7 +81,7 @@ namespace FenviDor.Components.Parts.RecipePart
                 }
 
                 var controlSettingsView = new ControlSettingsPropertyViewModel(Model.ControlSettings,
-                    ControlSettings.AllVisible, new ControlSettingsPropertyViewNew
+                    ControlSettings.None, new ControlSettingsPropertyViewNew
                     {
                     })
                 {
@@ -270,7 +270,7 @@ namespace FenviDor.Components.Parts.RecipePart
                                     for (int i = 1; i <= item.GroupLength; i++)
                                     {
                                         RecipeItemSettingData recipeItemSettingData = new RecipeItemSettingData(RecipeItemSettingDto.Default(item.Id,
-                                            item.Name, (Hmi.DataType) Hmi.DataTypeExtension.ToDto(item.DataType), (ushort) i, count,
+                                            item.Name, Hmi.DataTypeExtension.ToDto(item.DataType), (ushort) i, count,
                                             (sbyte) item.IntergerPlace,
                                             (byte) item.DecimalPlace, item.IsLeadZero, maxLimit, minLimit,true
                                             ));
@@ -288,7 +288,7 @@ namespace FenviDor.Components.Parts.RecipePart
                                     // A single formula item gets one row with index 0, which sets
                                     // it apart from group rows that start at 1.
                                     RecipeItemSettingData recipeItemSetting = new RecipeItemSettingData(RecipeItemSettingDto.Default(item.Id, item.Name,
-                                        (Hmi.DataType) Hmi.DataTypeExtension.ToDto(item.DataType), (ushort) 0, count,
+                                        Hmi.DataTypeExtension.ToDto(item.DataType), (ushort) 0, count,
                                         (sbyte) item.IntergerPlace,
                                         (byte) item.DecimalPlace, item.IsLeadZero, maxLimit, minLimit,true
                                     ))

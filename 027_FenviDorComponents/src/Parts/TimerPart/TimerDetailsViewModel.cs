@@ -123,7 +123,7 @@ namespace FenviDor.Components.Parts.TimerPart
         /// 创建实例。
         /// </summary>
         public TimerDetailsViewModel(TimerItemInfo model)
-            : base(model, autoHideWhenMnemonicAllocatorChanged: true, autoShow: true, logBreadcrumb: false, traceErrorAfterViewLoaded: false)
+            : base(model, true, true, false, false)
         {
             // Order matters: LocateItem maps location frames to Items[0] and Items[1].
             Items.Add(new TimerTriggerAndBreakViewModel(model.TimerTriggerAndBreakInfo));

@@ -21,7 +21,7 @@ namespace FenviDor.Components.Parts.VideoMediaPart
             // Kept in a field as well as added to Items.
             _graphPropertyViewModel = new SwitchPart.GraphPropertyViewModel(Model.GraphProperty);
             Items.Add(_graphPropertyViewModel);
-            Items.Add(new ControlSettingsPropertyViewModel(Model.ControlSettingsProperty, ControlSettings.WitchOFF));
+            Items.Add(new ControlSettingsPropertyViewModel(Model.ControlSettingsProperty, ControlSettings.All));
             Items.Add(new DisplaySettingsWithConditionViewModel(Model.DisplaySettings, false));
         }
              

@@ -12,6 +12,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchChangePart {
           return FenviDor.Components.Parts.SwitchChangePart.ActionTypeDto.Down;
         case ActionType.Up:
           return FenviDor.Components.Parts.SwitchChangePart.ActionTypeDto.Up;
+        case ActionType.None:
+          return FenviDor.Components.Parts.SwitchChangePart.ActionTypeDto.None;
         default:
           throw new System.InvalidCastException(
               "unknown type:" +
@@ -31,6 +33,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchChangePart {
           return ActionType.Down;
         case FenviDor.Components.Parts.SwitchChangePart.ActionTypeDto.Up:
           return ActionType.Up;
+        case FenviDor.Components.Parts.SwitchChangePart.ActionTypeDto.None:
+          return ActionType.None;
         default:
           throw new System.InvalidCastException(
               "unknown type:" +

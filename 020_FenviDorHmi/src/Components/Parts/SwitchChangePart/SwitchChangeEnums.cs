@@ -17,7 +17,9 @@ namespace FenviDor.Hmi.Components.Parts.SwitchChangePart
         Not,
 
         [ResourceKey("FenviDor.Components.Parts.SwitchChangePart.SwitchType.Reset")]
-        Reset
+        Reset,
+        // A task button (027's SwitchChangeBitViewModel): it carries no switch action.
+        ButtonTask
     }
 
     public enum SwitchWordType

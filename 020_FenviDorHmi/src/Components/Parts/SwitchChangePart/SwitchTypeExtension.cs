@@ -17,6 +17,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchChangePart {
           return FenviDor.Components.Parts.SwitchChangePart.SwitchTypeDto.Not;
         case SwitchType.Reset:
           return FenviDor.Components.Parts.SwitchChangePart.SwitchTypeDto.Reset;
+        case SwitchType.ButtonTask:
+          return FenviDor.Components.Parts.SwitchChangePart.SwitchTypeDto.ButtonTask;
         // An undefined value throws; the message holds the enum type and the raw number.
         default:
           throw new System.InvalidCastException(
@@ -37,6 +39,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchChangePart {
           return SwitchType.Not;
         case FenviDor.Components.Parts.SwitchChangePart.SwitchTypeDto.Reset:
           return SwitchType.Reset;
+        case FenviDor.Components.Parts.SwitchChangePart.SwitchTypeDto.ButtonTask:
+          return SwitchType.ButtonTask;
         // Unknown saved values are rejected, so no operation is ever assumed.
         default:
           throw new System.InvalidCastException(

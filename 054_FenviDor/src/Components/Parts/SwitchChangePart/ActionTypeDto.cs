@@ -13,5 +13,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         Down,
         [EnumMember(Value = "Up")]
         Up,
+        [EnumMember(Value = "None")]
+        None,
     }
 }

@@ -17,5 +17,7 @@ namespace FenviDor.Components.Parts.SwitchChangePart
         Not,
         [EnumMember(Value = "Reset")]
         Reset,
+        [EnumMember(Value = "ButtonTask")]
+        ButtonTask,
     }
 }
