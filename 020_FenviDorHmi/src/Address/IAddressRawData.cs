@@ -14,27 +14,27 @@ namespace FenviDor.Hmi.Address
 
         DataType DataType { get; }
 
-        Guid? DeviceId { get; }
+        Guid? DeviceId { get; set; }
 
-        int StationNo { get; }
+        int StationNo { get; set; }
 
-        bool UseStationAddress { get; }
+        bool UseStationAddress { get; set; }
 
         INewAddress StationAddress { get; }
 
         bool UseWordRegisterAsBit { get; }
 
-        RegisterIdentity? RegisterId { get; }
+        RegisterIdentity? RegisterId { get; set; }
 
         FormulaRegisterKey? FormulaRegisterId { get; }
 
-        uint MainAddress { get; }
+        uint MainAddress { get; set; }
 
         uint SubAddress { get; }
 
         uint SubAddressIndex { get; }
 
-        NumberType NewSubAddressIndexType { get; }
+        NumberType NewSubAddressIndexType { get; set; }
 
         INewAddress NewSubAddressIndex { get; }
 

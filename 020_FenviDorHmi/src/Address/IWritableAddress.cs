@@ -117,7 +117,10 @@ namespace FenviDor.Hmi.Address
         Medium,
         // The speed 019's address label service and 017's address editor give an address that
         // has none (the editor names it AnyTime).
-        UnLimited
+        UnLimited,
+        // The speed 030's batch address replace gives an address moved to a station device: the
+        // speed of the referenced address.
+        UseRefAddress
     }
 
 

@@ -31,6 +31,8 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Medium;
                 case SpeedType.UnLimited:
                     return Dto.SpeedTypeDto.UnLimited;
+                case SpeedType.UseRefAddress:
+                    return Dto.SpeedTypeDto.UseRefAddress;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -60,6 +62,8 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Medium;
                 case Dto.SpeedTypeDto.UnLimited:
                     return SpeedType.UnLimited;
+                case Dto.SpeedTypeDto.UseRefAddress:
+                    return SpeedType.UseRefAddress;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

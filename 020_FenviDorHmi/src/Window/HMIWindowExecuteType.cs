@@ -30,6 +30,9 @@ namespace FenviDor.Hmi.Window {
         /// 切换窗口
         /// </summary>
         [Description("窗体跳转")]
-        SwitchPage
+        SwitchPage,
+        // Read by 056's HMI replace service (actions with no address to repoint).
+        Cycle,
+        Variable
     }
 }

@@ -35,6 +35,16 @@ namespace FenviDor.Hmi.Window
                         return HMIWindowExecuteTypeDto.SwitchPage;
                     }
 
+                case HMIWindowExecuteType.Cycle:
+                    {
+                        return HMIWindowExecuteTypeDto.Cycle;
+                    }
+
+                case HMIWindowExecuteType.Variable:
+                    {
+                        return HMIWindowExecuteTypeDto.Variable;
+                    }
+
                 default:
                     {
                         throw new System.InvalidCastException("unknown type:" + hMIWindowExecuteType.GetType() + "." + hMIWindowExecuteType);
@@ -67,6 +77,16 @@ namespace FenviDor.Hmi.Window
                 case HMIWindowExecuteTypeDto.SwitchPage:
                     {
                         return HMIWindowExecuteType.SwitchPage;
+                    }
+
+                case HMIWindowExecuteTypeDto.Cycle:
+                    {
+                        return HMIWindowExecuteType.Cycle;
+                    }
+
+                case HMIWindowExecuteTypeDto.Variable:
+                    {
+                        return HMIWindowExecuteType.Variable;
                     }
 
                 default:

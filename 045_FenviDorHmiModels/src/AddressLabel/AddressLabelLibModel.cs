@@ -63,5 +63,13 @@ namespace FenviDor.Hmi.Models.AddressLabel
                 Version = 1,
             };
         }
+
+        /// <summary>
+        /// Writes the library to its configuration file (056's PLC replace saves the remapped labels).
+        /// </summary>
+        public void Save([NotNull] string fileName)
+        {
+            DataContractSerializerHelper.SaveDto(Save(), fileName);
+        }
     }
 }

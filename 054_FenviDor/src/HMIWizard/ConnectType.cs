@@ -150,7 +150,9 @@ namespace FenviDor.HMIWizard
         [EnumMember(Value = "CodesysModbusRtu")]
         CodesysModbusRtu,
         [EnumMember(Value = "KeyenceModbusTcp")]
-        KeyenceModbusTcp
+        KeyenceModbusTcp,
+        [EnumMember(Value = "RS485")]
+        RS485
     }
 
     /// <summary>

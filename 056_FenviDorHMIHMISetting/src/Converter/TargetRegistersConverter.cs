@@ -28,13 +28,13 @@ namespace FenviDor.HMI.HMISetting.Converter
             // which leaves the list empty.
             switch (regAddr.AddressWidth)
             {
-                case AddressWidthType.Address16:
-                    myregites = registes.Where(t => t.AddressWidth == AddressWidthType.Address16);
+                case AddressWidthType.Word:
+                    myregites = registes.Where(t => t.AddressWidth == AddressWidthType.Word);
                     break;
-                case AddressWidthType.Address32:
+                case AddressWidthType.DWord:
                 // The two 32-bit orders are interchangeable here, so either one offers both.
                 case AddressWidthType.Address32rev:
-                    myregites = registes.Where(t => t.AddressWidth == AddressWidthType.Address32 || t.AddressWidth == AddressWidthType.Address32rev);
+                    myregites = registes.Where(t => t.AddressWidth == AddressWidthType.DWord || t.AddressWidth == AddressWidthType.Address32rev);
                     break;
             }
             return myregites;

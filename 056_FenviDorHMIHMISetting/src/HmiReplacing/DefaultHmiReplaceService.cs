@@ -59,6 +59,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Media;
 using static Torvoto.GuidExtension;
+using DirectoryName = Torvoto.DirectoryName;
+using FileName = Torvoto.FileName;
 
 namespace FenviDor.HMI.HMISetting.HmiReplacing
 {
@@ -236,7 +238,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                     newFilePath = string.Format("{0}\\{1}", filepathnew, FileName.Create(filepathOld).GetFileName());
                                     File.Copy(filepathOld, newFilePath, true);
                                     windowModelnew = HmiWindowModel.ConversionLoad(FileName.Create(newFilePath));
-                                    FenviDor.DAL.OperationRecordDAL.InsertOperationRecordWindow(windowModelnew.UniqueId.ToString(), windowInfoName, HmiWindowHelper.GetFullName(windowModelnew, Services.Fs.StringParser), windowModelnew.Type.ToString(), windowModelnew.Id);
+                                    FenviDor.DAL.OperationRecordDAL.InsertOperationRecordWindow(windowModelnew.UniqueId.ToString(), windowInfoName, HmiWindowHelper.GetFullName(windowModelnew, FenviDor.Fs.StringParser), windowModelnew.Type.ToString(), windowModelnew.Id);
 
                                 }
                                 // Every window handled so far is collected by UniqueId with its
@@ -245,7 +247,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 // current one, can be found.
                                 if (!allWindowskeyValuePairs.ContainsKey(windowModelnew.UniqueId))
                                 {
-                                    var name = HmiWindowHelper.GetFullName(windowModelnew.Type, windowModelnew.Name, false, windowModelnew.Id, Services.Fs.StringParser);
+                                    var name = HmiWindowHelper.GetFullName(windowModelnew.Type, windowModelnew.Name, false, windowModelnew.Id, FenviDor.Fs.StringParser);
                                     allWindowskeyValuePairs.Add(windowModelnew.UniqueId, name);
                                 }
                                 // From here to the save, controls from the template window are
@@ -263,7 +265,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                     foreach (IDevice device in projectContext.Services.DeviceService.Devices)
                                     {
                                         //本体器件限制
-                                        if (device.DeviceType != DeviceType.HMI || device.DeviceType != DeviceType.PlcHMI)
+                                        if (device.DeviceType != DeviceType.Local)
                                         {
                                             devicesId.Add(device.Id);
                                         }
@@ -354,7 +356,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                         //关闭条件
                                                         switch (newTimer.TimerTriggerAndBreakInfo.CloseCondition)
                                                         {
-                                                            case CloseCondition.MultiClose:
+                                                            case CloseCondition.Condition:
                                                                 if (newTimer.TimerTriggerAndBreakInfo.CloseConditionCollection.Count == t.TimerTriggerAndBreakInfo.CloseConditionCollection.Count)
                                                                 {
                                                                     foreach (var newCloser in newTimer.TimerTriggerAndBreakInfo.CloseConditionCollection)
@@ -387,7 +389,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                                     return false;
                                                                 }
                                                                 break;
-                                                            case CloseCondition.RepeatFrequency:
+                                                            case CloseCondition.ExceedFrequency:
                                                                 switch(newTimer.TimerTriggerAndBreakInfo.RepeatFrequency.Type)
                                                                 {
                                                                     case NumberType.Constant:
@@ -562,7 +564,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             if (popup != null)
                                             {
                                                 //HMILED panel关闭浮动窗口和系统设置浮动窗口 不能插到系统弹出窗口里 
-                                                if (windowModel.Type.Equals(WindowType.StandardWindow) && popup.CommonInfo.WindowType == PopupWindowType.BitTrigger && popup.CommonInfo.TriggerBit.Abbreviation == "SRWR.B0.2")
+                                                if (windowModel.Type.Equals(WindowType.Basic) && popup.CommonInfo.WindowType == PopupWindowType.BitTrigger && popup.CommonInfo.TriggerBit.Abbreviation == "SRWR.B0.2")
                                                     continue;
                                                 // Popups with the same window type and the same
                                                 // trigger-bit address count as the same control.
@@ -745,13 +747,13 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                     var project = (FenviDor.Project.FsProject)projectContext.ProjectInformation;
                     switch (oldDisplayType)
                     {
-                        case DisplayType.Widescreen:
-                        case DisplayType.WidescreenVertical:
-                            project.HMIInfo.DisplayType = DisplayType.Vertical;
+                        case DisplayType.Normal:
+                        case DisplayType.Reverse:
+                            project.HMIInfo.DisplayType = DisplayType.Clockwise;
                             break;
-                        case DisplayType.Vertical:
-                        case DisplayType.VerticalWidescreen:
-                            project.HMIInfo.DisplayType = DisplayType.Widescreen;
+                        case DisplayType.Clockwise:
+                        case DisplayType.Counterclockwise:
+                            project.HMIInfo.DisplayType = DisplayType.Normal;
                             break;
                     }
                     newDisplayType = project.HMIInfo.DisplayType;
@@ -767,12 +769,12 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
 
 
 
-            if (newFsprojectInfo.HMIInfo.DisplayType == DisplayType.Vertical ||
-                 newFsprojectInfo.HMIInfo.DisplayType == DisplayType.VerticalWidescreen)
+            if (newFsprojectInfo.HMIInfo.DisplayType == DisplayType.Clockwise ||
+                 newFsprojectInfo.HMIInfo.DisplayType == DisplayType.Counterclockwise)
             {
                 isNewVertical = true;
             }
-            if (oldDisplayType == DisplayType.Vertical || oldDisplayType == DisplayType.VerticalWidescreen)
+            if (oldDisplayType == DisplayType.Clockwise || oldDisplayType == DisplayType.Counterclockwise)
             {
                 isOldVertical = true;
             }
@@ -816,7 +818,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
 
             // On a switch to vertical, the new size is passed as height by width, so the splash
             // screen is laid out rotated.
-            if (newDisplayType != oldDisplayType && newDisplayType == DisplayType.Vertical)
+            if (newDisplayType != oldDisplayType && newDisplayType == DisplayType.Clockwise)
             {
                 projectContext.Services.GetRequiredService<ISplashScreenService>()
                     .ChangeScreenSize(oldHmi.PixelWidth, oldHmi.PixelHeight, newHmi.PixelHeight, newHmi.PixelWidth, _xratio, _yratio);
@@ -850,7 +852,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 if (File.Exists(filepathOld))
                                 {
                                     windowModel = HmiWindowModel.ConversionLoad(Torvoto.FileName.Create(filepathOld));//旧的文件,移植的模板 需要修改其中的控件信息
-                                    if (windowModel.Type != WindowType.StandardWindow && windowModel.UniqueId == model.UniqueId)
+                                    if (windowModel.Type != WindowType.Basic && windowModel.UniqueId == model.UniqueId)
                                     {
                                         isSystemWindow = true;
                                         break;
@@ -919,7 +921,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             if (staticText.NormalInfo != null)
                             {
                                 //只有类型为  插入文件时才需要补充。
-                                if (staticText.NormalInfo.UsingType == StaticTextUsingType.InsertFile
+                                if (staticText.NormalInfo.UsingType == StaticTextUsingType.TextLib
                                     && !staticText.NormalInfo.TextLibId.IsEmpty()
                                     && !IsTextLibContainsItem(staticText.NormalInfo.TextLibId))
                                 {
@@ -929,7 +931,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             }
                             if (staticText.DisplaySetting != null)
                             {
-                                if (staticText.DisplaySetting.VisibilityType == VisibilityType.ControlLogic)
+                                if (staticText.DisplaySetting.VisibilityType == VisibilityType.Condition)
                                 {
                                     //formSeting，设计器类型的显示设置
                                     IVisiblitySettingModel setting = staticText.DisplaySetting;
@@ -992,7 +994,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             if (staticPicture.DisplaySetting != null)
                             {
                                 //关联类型
-                                if (staticPicture.DisplaySetting.VisibilityType == VisibilityType.ControlLogic)
+                                if (staticPicture.DisplaySetting.VisibilityType == VisibilityType.Condition)
                                 {
                                     var setting = staticPicture.DisplaySetting;
                                     //formSeting，设计器类型的显示设置
@@ -1113,7 +1115,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             currentWindowType == WindowType.RightDown))
                                         {
                                             //下拉窗和右下角弹出窗中的跳转指向设置画面
-                                            if (test4.FuncType == SwitchWindowFuncType.JumpBack)
+                                            if (test4.FuncType == SwitchWindowFuncType.Return)
                                             {
                                                 string settingPage;
                                                 if (Utility.PIDUtils.HMI73Series.Contains(targetHmiID))
@@ -1135,9 +1137,9 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             {
                                                 switch (test4.FuncType)
                                                 {
-                                                    case SwitchWindowFuncType.JumpBack:
-                                                    case SwitchWindowFuncType.Exit:
-                                                    case SwitchWindowFuncType.StartUpWindow:
+                                                    case SwitchWindowFuncType.Return:
+                                                    case SwitchWindowFuncType.Close:
+                                                    case SwitchWindowFuncType.BackHome:
                                                         // Jump, exit and start-up actions whose target is
                                                         // empty or not a basic window are sent to the first
                                                         // basic window.
@@ -1153,9 +1155,9 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                         {
                                             switch (test4.FuncType)
                                             {
-                                                case SwitchWindowFuncType.JumpBack:
-                                                case SwitchWindowFuncType.Exit:
-                                                case SwitchWindowFuncType.StartUpWindow:
+                                                case SwitchWindowFuncType.Return:
+                                                case SwitchWindowFuncType.Close:
+                                                case SwitchWindowFuncType.BackHome:
                                                     if (!basicWins.ContainsKey(test4.Window) || test4.Window == Guid.Empty)
                                                     {
                                                         test4.Window = basicWins[0].Key;
@@ -1170,14 +1172,14 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             if (switchModel.NewIndicator != null)
                             {
                                 var indicator = switchModel.NewIndicator;//新实体
-                                if (indicator.UseIndicator == true && indicator.Usage != null && indicator.Usage.DisplayType == IndicatorDisplayType.ChangeColor)
+                                if (indicator.UseIndicator == true && indicator.Usage != null && indicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode)
                                 {
                                     var regControl = indicator.Usage.RegisterControl;
                                     if (regControl != null)
                                     {
                                         switch (regControl.ControlType)
                                         {
-                                            case RegisterControlType.None:
+                                            case RegisterControlType.NoUse:
                                                 break;
                                             case RegisterControlType.BitRegister:
 
@@ -1217,11 +1219,11 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             }
                             else
                             {
-                                if (switchModel.Indicator != null && switchModel.Indicator.DisplayType == IndicatorDisplayType.ChangeColor)
+                                if (switchModel.Indicator != null && switchModel.Indicator.DisplayType == IndicatorDisplayType.RegisterMode)
                                 {
                                     switch (switchModel.Indicator.RegisterControlType)
                                     {
-                                        case RegisterControlType.None:
+                                        case RegisterControlType.NoUse:
                                             break;
                                         case RegisterControlType.BitRegister:
                                             if (switchModel.Indicator.BitAddress != null && !devicesId.Contains(switchModel.Indicator.BitAddress.DeviceId))
@@ -1247,7 +1249,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                             }
                             #region 标签
 
-                            if (switchModel.NewTag != null && switchModel.NewTag.UsingType == Hmi.Components.Text.TextUsingType.Library)
+                            if (switchModel.NewTag != null && switchModel.NewTag.UsingType == Hmi.Components.Text.TextUsingType.TextLib)
                             {
                                 if (switchModel.NewTag.TextLibraryId.HasValue)
                                 {
@@ -1310,12 +1312,12 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                     switchModel.ControlSettingsProperty.AfterWordAddress.DeviceId = deviceLocalInfo.Id;
                                 }
 
-                                if (switchModel.ControlSettingsProperty.EnableType != ControlSettingsEnableType.None)
+                                if (switchModel.ControlSettingsProperty.EnableType != ControlSettingsEnableType.Always)
                                 {
 
                                     switch (switchModel.ControlSettingsProperty.EnableType)
                                     {
-                                        case ControlSettingsEnableType.ControlLogic:
+                                        case ControlSettingsEnableType.Condition:
                                             if (switchModel.ControlSettingsProperty.VisibilityInfo != null &&
                                                 switchModel.ControlSettingsProperty.VisibilityInfo.IsControlLogic)
                                             {
@@ -1364,7 +1366,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 {
                                     if (switchModel.DisplaySettings.Settings.ConditionControl != null)
                                     {
-                                        if (switchModel.DisplaySettings.Settings.ConditionControl.EffectiveType == EffectiveType.Single)
+                                        if (switchModel.DisplaySettings.Settings.ConditionControl.EffectiveType == EffectiveType.Condition)
                                         {
                                             if (switchModel.DisplaySettings.Settings.ConditionControl.EffectiveCondition != null)
                                             {
@@ -1469,7 +1471,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 {
                                     case OperationAttrib.ReadOnly:
                                         break;
-                                    case OperationAttrib.ReadAndWrite:
+                                    case OperationAttrib.ReadWrite:
                                     case OperationAttrib.WriteOnly:
                                         //可操作的时候做限制
 
@@ -1479,7 +1481,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                             {
                                                 if (numericCharModel.ControlSettingsData.EnableControlSettings.ConditionControl != null)
                                                 {
-                                                    if (numericCharModel.ControlSettingsData.EnableControlSettings.ConditionControl.EffectiveType == EffectiveType.Single)
+                                                    if (numericCharModel.ControlSettingsData.EnableControlSettings.ConditionControl.EffectiveType == EffectiveType.Condition)
                                                     {
                                                         if (numericCharModel.ControlSettingsData.EnableControlSettings.ConditionControl.EffectiveCondition != null)
                                                         {
@@ -1568,7 +1570,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                 {
                                     if (numericCharModel.DisplaySettings.Settings.ConditionControl != null)
                                     {
-                                        if (numericCharModel.DisplaySettings.Settings.ConditionControl.EffectiveType == EffectiveType.Single)
+                                        if (numericCharModel.DisplaySettings.Settings.ConditionControl.EffectiveType == EffectiveType.Condition)
                                         {
                                             if (numericCharModel.DisplaySettings.Settings.ConditionControl.EffectiveCondition != null)
                                             {
@@ -1861,7 +1863,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
 
                                 //hmi led，触发弹出的浮动窗口默认是specify
                                 //当没有选择窗口编号的时候窗口编号默认是指向hmi led 关闭画面的
-                                if (currentWindowType == WindowType.StandardWindow)
+                                if (currentWindowType == WindowType.Basic)
                                 {
                                     // Fetched again because it needs the full list. The list
                                     // passed in has had its empty entry removed.
@@ -2001,7 +2003,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
             {
                 // A circular bar is sized by _smallratio on both axes so it stays round. For
                 // example, 100x100 at ratios 1.28/1.25 becomes 125x125.
-                if (bar.Generic.BarShape == BarShape.Circle)
+                if (bar.Generic.BarShape == BarShape.Sector)
                 {
                     var tempHeight = g.Position.Height;
                     g.Position.Width *= _smallratio;
@@ -2013,7 +2015,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
             var rectangle = g as Hmi.Components.Graphicses.Rectangle.IRectangleModel;
             if (rectangle != null)
             {
-                if (rectangle.Normal.RectangleType == Hmi.Components.Graphicses.RectangleType.Circle)
+                if (rectangle.Normal.RectangleType == Hmi.Components.Graphicses.RectangleType.Square)
                 {
                     // A circle or round ellipse stays round only when both ratios are equal.
                     // Otherwise it becomes Custom and falls through to be stretched by x and y
@@ -2027,7 +2029,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                     }
                     else
                     {
-                        rectangle.Normal.RectangleType = Hmi.Components.Graphicses.RectangleType.Custom;
+                        rectangle.Normal.RectangleType = Hmi.Components.Graphicses.RectangleType.Rectangle;
                     }
                 }
             }
@@ -2046,7 +2048,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                     }
                     else
                     {
-                        ellipse.Normal.EllipseType = Hmi.Components.Graphicses.EllipseType.Custom;
+                        ellipse.Normal.EllipseType = Hmi.Components.Graphicses.EllipseType.Ellipse;
                     }
                 }
             }

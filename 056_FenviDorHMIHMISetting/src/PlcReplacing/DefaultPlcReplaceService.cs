@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Torvoto.Annotations;
 using Torvoto.Collection;
+using DirectoryName = Torvoto.DirectoryName;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
@@ -229,7 +230,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     if (oldReg != null && oldReg.HasSubAddr && !mapping.Target.HasSubAddr)
                     {
                         // Address的显示字符串里并没有显示Sub，如果这里“位转字”，按照MainAddress * 16 + SubAddress转换
-                        newAddress.Raw.MainAddress = (newAddress.Raw.MainAddress * (uint)(1 << oldReg.SubAddrLen)) + newAddress.Raw.SubAddress;
+                        newAddress.Raw.MainAddress = (newAddress.Raw.MainAddress * (uint)(1 << (int)oldReg.SubAddrLen)) + newAddress.Raw.SubAddress;
                     }
                     newAddress.Raw.DeviceId = newDevice;
                     newAddress.Raw.RegisterId = mapping.Target.GetCombinedRegisterId();
@@ -261,7 +262,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     if (oldReg != null && oldReg.HasSubAddr && !mapping.Target.HasSubAddr)
                     {
                         // Address的显示字符串里并没有显示Sub，如果这里“位转字”，按照MainAddress * 16 + SubAddress转换
-                        target.MainAddress = target.MainAddress * (uint)(1 << oldReg.SubAddrLen) + target.SubAddress;
+                        target.MainAddress = target.MainAddress * (uint)(1 << (int)oldReg.SubAddrLen) + target.SubAddress;
                     }
                     target.DeviceId = newDevice;
                     target.RegisterId = mapping.Target.Id;
@@ -388,8 +389,9 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             IEnumerable<FormulaModel> loadedFormulaModels = FormulaModel.ParallelLoadFormulas(projectDirectory);
             FormulaModel[] formulaModels = loadedFormulaModels as FormulaModel[] ?? loadedFormulaModels.ToArray();
             FormulaLibAddressProvider provider = new FormulaLibAddressProvider(formulaModels);
-            // Device filter reading values are excluded from formula remapping.
-            var addresses1 = provider.GetAddresses().Where(t => t != null && t.ValueType != NewAddressValueType.TextOfDeviceFilterReading && t.ValueType != NewAddressValueType.NumberOfDeviceFilterReading && !t.IsNull && (t.DeviceId == sourceDevice.Id || t.IsLabelAddress));
+            // Formula addresses of this version carry no device-filter readings (the value types
+            // another version excluded here), so every address on the old device is remapped.
+            var addresses1 = provider.GetAddresses().Where(t => t != null && !t.IsNull && (t.DeviceId == sourceDevice.Id || t.IsLabelAddress));
 
             foreach (var address in addresses1)
             {
@@ -479,7 +481,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
         private void ReplaceAddressLabelNew(IHmiProject project, IList<RegisterMappingItem> mappings, IDeviceCoreInfo sourceDevice, IDevice targetDevice)
         {
             DirectoryName projectDirectory = project.ProjectInformation.ProjectDirectory;
-            string addressLabelConfigFileName = HmiPathManager.AddressLabel.GetAddressLabelConfigFileName(projectDirectory);
+            var addressLabelConfigFileName = HmiPathManager.AddressLabel.GetAddressLabelConfigFileName(projectDirectory);
             AddressLabelLibModel addressLabelLibModel = AddressLabelLibModel.Load(addressLabelConfigFileName);
             IAddressLabelService addressLabelService = project.Services.AddressLabelService;
             AddressLabelAddressProvider provider = new AddressLabelAddressProvider(addressLabelLibModel.AddressLabels, addressLabelService);
@@ -630,7 +632,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                         int targetStationNo;
                         switch (targetDevice.DeviceType)
                         {
-                            case DeviceType.Serial:
+                            case DeviceType.COM:
                                 targetStationNo = (targetDevice as ObservableSerialDevice)?.StationId ?? newPlc.DefaultStationNo;
                                 break;
                             case DeviceType.EthernetPLC:
@@ -673,7 +675,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                         int targetStationNo;
                         switch (targetDevice.DeviceType)
                         {
-                            case DeviceType.Serial:
+                            case DeviceType.COM:
                                 targetStationNo = (targetDevice as ObservableSerialDevice)?.StationId ?? newPlc.DefaultStationNo;
                                 break;
                             case DeviceType.EthernetPLC:
@@ -709,9 +711,9 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             uint lwPos = services.First(t => t.Name.Equals("LW")).RegisterId.CombineRegisterId(AddressWidthType.Word);
 
             target.DeviceId = project.Services.DeviceService.GetLocalDeviceId();
-            // String and byte-referenced addresses go to LW, and everything else goes to LB. LB
+            // Word and byte-referenced addresses go to LW, and everything else goes to LB. LB
             // and LW must exist in the local device, because First throws if they are missing.
-            target.RegisterId = (target.AddressType == AddressType.String || target.UseByteReference) ? lwPos : lbPos;
+            target.RegisterId = (target.AddressType == AddressType.Word || target.UseByteReference) ? lwPos : lbPos;
 
             if (mappingItem != null)
             {
@@ -788,7 +790,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                     // the block offset is applied. For example, with main 10, sub 3 and SubAddrLen
                     // 4, the combined value is 10*16+3=163. With StartAddress 100 and
                     // oldMainAddress 0, the result is 263.
-                    newAddress.Raw.MainAddress = ((newAddress.Raw.MainAddress * (uint)(1 << oldreg.SubAddrLen)) + newAddress.Raw.SubAddress + (uint)mappingItem.StartAddress) - oldMainAddress;
+                    newAddress.Raw.MainAddress = ((newAddress.Raw.MainAddress * (uint)(1 << (int)oldreg.SubAddrLen)) + newAddress.Raw.SubAddress + (uint)mappingItem.StartAddress) - oldMainAddress;
                 }
                 else
                 {
@@ -826,7 +828,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
             {
                 // This is the same bit-to-word folding as in the new-address case:
                 // main*2^SubAddrLen + sub, followed by the block offset.
-                target.MainAddress = ((target.MainAddress * (uint)(1 << oldreg.SubAddrLen)) + target.SubAddress + (uint)mappingItem.StartAddress) - oldMainAddress;
+                target.MainAddress = ((target.MainAddress * (uint)(1 << (int)oldreg.SubAddrLen)) + target.SubAddress + (uint)mappingItem.StartAddress) - oldMainAddress;
             }
             else
             {

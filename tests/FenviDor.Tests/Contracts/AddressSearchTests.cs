@@ -123,8 +123,8 @@ namespace FenviDor.Tests.Contracts
             public AddressType AddressType { get { return AddressType.Bit; } }
             public DataType DataType { get { return default(DataType); } }
             public Guid? DeviceId { get; set; }
-            public int StationNo { get { return 0; } }
-            public bool UseStationAddress { get { return false; } }
+            public int StationNo { get; set; }
+            public bool UseStationAddress { get; set; }
             public INewAddress StationAddress { get { return null; } }
             public bool UseWordRegisterAsBit { get { return false; } }
             public RegisterIdentity? RegisterId { get; set; }
@@ -132,7 +132,7 @@ namespace FenviDor.Tests.Contracts
             public uint MainAddress { get; set; }
             public uint SubAddress { get; set; }
             public uint SubAddressIndex { get { return 0; } }
-            public NumberType NewSubAddressIndexType { get { return default(NumberType); } }
+            public NumberType NewSubAddressIndexType { get; set; }
             public INewAddress NewSubAddressIndex { get { return null; } }
             public string TagName { get { return null; } }
             public int TagIndexStart { get { return 0; } }

@@ -39,6 +39,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthTypeDto.Auto;
                 case AddressWidthType.Float:
                     return AddressWidthTypeDto.Float;
+                case AddressWidthType.Address32rev:
+                    return AddressWidthTypeDto.Address32rev;
             }
 
             // An unlisted width throws; a new width needs cases here, in FromDto and in
@@ -77,6 +79,8 @@ namespace FenviDor.Hmi.Device.Configuration
                     return AddressWidthType.Auto;
                 case AddressWidthTypeDto.Float:
                     return AddressWidthType.Float;
+                case AddressWidthTypeDto.Address32rev:
+                    return AddressWidthType.Address32rev;
             }
 
             // A stored width with no case stops the load rather than being read as Bit.
@@ -106,6 +110,7 @@ namespace FenviDor.Hmi.Device.Configuration
                 // DWord spans 2 words and QWord spans 4, so a DWord at word 10 covers words 10 and
                 // 11.
                 case AddressWidthType.DWord:
+                case AddressWidthType.Address32rev:
                     retVal = 0x02;
                     break;
                 case AddressWidthType.QWord:

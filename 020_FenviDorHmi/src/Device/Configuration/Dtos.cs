@@ -81,6 +81,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return global::FenviDor.HMIWizard.DeviceTypeDto.CodesysModbusRtu;
 			case DeviceType.KeyenceModbusTcp:
 				return global::FenviDor.HMIWizard.DeviceTypeDto.KeyenceModbusTcp;
+			case DeviceType.RS485:
+				return global::FenviDor.HMIWizard.DeviceTypeDto.RS485;
 
 			default:
 				// For a value that is not a defined member, ToString yields its number, so the
@@ -160,6 +162,8 @@ namespace FenviDor.Hmi.Device.Configuration
 				return DeviceType.CodesysModbusRtu;
 			case global::FenviDor.HMIWizard.DeviceTypeDto.KeyenceModbusTcp:
 				return DeviceType.KeyenceModbusTcp;
+			case global::FenviDor.HMIWizard.DeviceTypeDto.RS485:
+				return DeviceType.RS485;
 
 			default:
 				// Throws for a stored value that has no in-program counterpart instead of silently

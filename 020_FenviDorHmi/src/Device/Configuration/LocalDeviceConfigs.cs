@@ -51,7 +51,9 @@ namespace FenviDor.Hmi.Device.Configuration {
     // Offered for addressing by 056's DeviceService (the devices an address may name).
     OPC,
     // Read by 008's IoT/MQTT JSON build (a monitor point's station and link type), no plain pairing.
-    CnsPC, OmronPC, PanasonicPC, CodesysModbusTcp, CodesysModbusRtu, KeyenceModbusTcp
+    CnsPC, OmronPC, PanasonicPC, CodesysModbusTcp, CodesysModbusRtu, KeyenceModbusTcp,
+    // Read by 030's batch address replace (a station device whose speed stays hidden).
+    RS485
   }
 
   public enum AddressingModeType {
@@ -76,7 +78,10 @@ namespace FenviDor.Hmi.Device.Configuration {
         // The default width of 008's AddressBinding.
         Auto,
         // Read by 017's struct tag library (float registers, beside DWord ones).
-        Float
+        Float,
+        // A 32-bit register whose two words are in reverse order, offered beside DWord ones by
+        // 056's TargetRegistersConverter.
+        Address32rev
   }
 
   /// <summary>

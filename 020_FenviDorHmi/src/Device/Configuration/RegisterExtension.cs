@@ -23,5 +23,23 @@ namespace FenviDor.Hmi.Device.Configuration
         {
             return AddressHelper.GetAddressWidthType(combinedRegisterId);
         }
+
+        public static uint GetRealRegisterId(this uint combinedRegisterId)
+        {
+            return AddressHelper.GetRealRegisterId(combinedRegisterId);
+        }
+
+        public static uint CombineRegisterId(this uint registerId, AddressWidthType addressWidthType)
+        {
+            return AddressHelper.CombineRegisterId(registerId, addressWidthType);
+        }
+
+        /// <summary>
+        /// The register's id and width, as a new-form address names its register (056's PLC replace).
+        /// </summary>
+        public static RegisterIdentity GetCombinedRegisterId(this IRegister register)
+        {
+            return new RegisterIdentity(register.RegisterId, register.AddressWidth);
+        }
     }
 }

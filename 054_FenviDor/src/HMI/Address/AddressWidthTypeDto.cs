@@ -34,5 +34,8 @@ namespace FenviDor.Hmi.Address
 
         [EnumMember(Value = nameof(Float))]
         Float,
+
+        [EnumMember(Value = nameof(Address32rev))]
+        Address32rev,
     }
 }

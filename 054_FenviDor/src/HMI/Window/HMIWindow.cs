@@ -67,7 +67,13 @@ namespace FenviDor.HMI.Window
         ExcuteMacro,
 
         [EnumMember(Value = "SwitchPage")]
-        SwitchPage
+        SwitchPage,
+
+        [EnumMember(Value = "Cycle")]
+        Cycle,
+
+        [EnumMember(Value = "Variable")]
+        Variable
     }
 
     /// <summary>

@@ -33,7 +33,10 @@ namespace FenviDor.Models.HMI {
         Medium,
 
         [EnumMember(Value = "UnLimited")]
-        UnLimited
+        UnLimited,
+
+        [EnumMember(Value = "UseRefAddress")]
+        UseRefAddress
 
     }
 

@@ -25,6 +25,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         ReadOnly,
         // Read by 008's numeric entry record: the two modes that clear scientific notation.
         DateTimeInput,
-        CodedChange
+        CodedChange,
+        // Read by 056's HMI replace service: with ReadWrite, the modes that may be operated (their enable conditions are repointed).
+        WriteOnly
     }
 }

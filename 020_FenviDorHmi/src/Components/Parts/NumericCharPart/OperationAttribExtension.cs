@@ -44,6 +44,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.DateTimeInput;
                 case OperationAttrib.CodedChange:
                     return OperationAttribDto.CodedChange;
+                case OperationAttrib.WriteOnly:
+                    return OperationAttribDto.WriteOnly;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -86,6 +88,8 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.DateTimeInput;
                 case OperationAttribDto.CodedChange:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CodedChange;
+                case OperationAttribDto.WriteOnly:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.WriteOnly;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

@@ -67,6 +67,18 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootTypeDto.PageSelect;
                 case DataSourceRootType.PickUpWindow:
                     return DataSourceRootTypeDto.PickUpWindow;
+                case DataSourceRootType.AddressBlock:
+                    return DataSourceRootTypeDto.AddressBlock;
+                case DataSourceRootType.Recipe:
+                    return DataSourceRootTypeDto.Recipe;
+                case DataSourceRootType.Crafts:
+                    return DataSourceRootTypeDto.Crafts;
+                case DataSourceRootType.RecipeAddresses:
+                    return DataSourceRootTypeDto.RecipeAddresses;
+                case DataSourceRootType.ControlSetValue:
+                    return DataSourceRootTypeDto.ControlSetValue;
+                case DataSourceRootType.Local:
+                    return DataSourceRootTypeDto.Local;
                 default:
                     // The message carries the enum type name and the value, so an unlisted integer
                     // such as 42 shows up as that number.
@@ -134,6 +146,18 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
                     return DataSourceRootType.PageSelect;
                 case DataSourceRootTypeDto.PickUpWindow:
                     return DataSourceRootType.PickUpWindow;
+                case DataSourceRootTypeDto.AddressBlock:
+                    return DataSourceRootType.AddressBlock;
+                case DataSourceRootTypeDto.Recipe:
+                    return DataSourceRootType.Recipe;
+                case DataSourceRootTypeDto.Crafts:
+                    return DataSourceRootType.Crafts;
+                case DataSourceRootTypeDto.RecipeAddresses:
+                    return DataSourceRootType.RecipeAddresses;
+                case DataSourceRootTypeDto.ControlSetValue:
+                    return DataSourceRootType.ControlSetValue;
+                case DataSourceRootTypeDto.Local:
+                    return DataSourceRootType.Local;
                 // Transfer values from outside, such as a file, that match no listed member end
                 // here and throw rather than falling back to a default kind.
                 default:

@@ -111,6 +111,14 @@ namespace FenviDor.Hmi.Components.Parts.SingleSelectorPart
         PicList,
         MultiLanguagePLCTag,
         PageSelect,
-        PickUpWindow
+        PickUpWindow,
+        // Read by 030's batch address replace, which collects a selector's read/write addresses
+        // by these data sources; no plain pairing with the sources above.
+        AddressBlock,
+        Recipe,
+        Crafts,
+        RecipeAddresses,
+        ControlSetValue,
+        Local
     }
 }

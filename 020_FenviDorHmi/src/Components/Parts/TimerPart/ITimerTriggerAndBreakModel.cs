@@ -37,7 +37,11 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart {
 		///     ウィンドゥ画面が閉じられた
 		/// </summary>
 		[ResourceKey( "TriggerCondition.WindowClosed" )]
-		WindowsClosed
+		WindowsClosed,
+		// Read by 056's HMI replace service (a timer touch source triggered by the clock or on
+		// every cycle has no address to repoint).
+		Rtc,
+		EveryCycle
 	}
 
 	/// <summary>

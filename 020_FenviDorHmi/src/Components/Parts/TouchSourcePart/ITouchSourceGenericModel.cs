@@ -27,6 +27,11 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
         /// </summary>
         [ResourceKey("TouchSimulationModes.Zoom")]
         Zoom,
+        // Read by 056's HMI replace service, which repoints the addresses of bit-, word- and
+        // timer-triggered touch sources; no plain pairing with the touch gestures above.
+        Bit,
+        Word,
+        Timer,
     }
 }
 namespace FenviDor.Hmi.Components.Parts.TouchSourcePart

@@ -23,6 +23,12 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
                     return TouchSimulationModesDto.SingleTouch;
                 case TouchSimulationModes.Zoom:
                     return TouchSimulationModesDto.Zoom;
+                case TouchSimulationModes.Bit:
+                    return TouchSimulationModesDto.Bit;
+                case TouchSimulationModes.Word:
+                    return TouchSimulationModesDto.Word;
+                case TouchSimulationModes.Timer:
+                    return TouchSimulationModesDto.Timer;
 
                 default:
                     throw new InvalidEnumArgumentException( "src", ( int )src, src.GetType() );
@@ -44,6 +50,12 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
                     return TouchSimulationModes.SingleTouch;
                 case TouchSimulationModesDto.Zoom:
                     return TouchSimulationModes.Zoom;
+                case TouchSimulationModesDto.Bit:
+                    return TouchSimulationModes.Bit;
+                case TouchSimulationModesDto.Word:
+                    return TouchSimulationModes.Word;
+                case TouchSimulationModesDto.Timer:
+                    return TouchSimulationModes.Timer;
                 default:
                     throw new InvalidEnumArgumentException( "src", ( int )src, src.GetType() );
             }

@@ -33,6 +33,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Pads;
 using Csla;
 using Torvoto.Obdetor.Commons.Windows.Commands;
+using Torvoto.Obdetor.Commons.Collections;
 using Torvoto.Infrastructure;
 using FenviDor.View;
 
@@ -235,12 +236,12 @@ namespace FenviDor.Hmi.SearchAndReplace
                     // Indicator addresses are collected only for register control display. Any
                     // type that shares the switch address is skipped, because that address is
                     // already in the list from the actions.
-                    if (selectedSwitch.Indicator.UseIndicator && selectedSwitch.Indicator.Usage.DisplayType == IndicatorDisplayType.RegisterControl && selectedSwitch.Indicator.Usage.RegisterControl != null)
+                    if (selectedSwitch.Indicator.UseIndicator && selectedSwitch.Indicator.Usage.DisplayType == IndicatorDisplayType.RegisterMode && selectedSwitch.Indicator.Usage.RegisterControl != null)
                     {
 
                         switch (selectedSwitch.Indicator.Usage.RegisterControl.ControlType)
                         {
-                            case RegisterControlType.Bit:
+                            case RegisterControlType.BitRegister:
                                 if (selectedSwitch.Indicator.Usage.RegisterControl.Bit.IsSameAsSwitchAddress == false)
                                 {
                                     NewAddressToWriteableAddressAdapter writable = new NewAddressToWriteableAddressAdapter(selectedSwitch.Indicator.Usage.RegisterControl.Bit.Address);
@@ -248,7 +249,7 @@ namespace FenviDor.Hmi.SearchAndReplace
                                     item.IWritableAddress.Add(writable);
                                 }
                                 break;
-                            case RegisterControlType.Word:
+                            case RegisterControlType.WordRegister:
                                 if (selectedSwitch.Indicator.Usage.RegisterControl.Word.IsSameAsSwitchAddress == false)
                                 {
                                     NewAddressToWriteableAddressAdapter writable = new NewAddressToWriteableAddressAdapter(selectedSwitch.Indicator.Usage.RegisterControl.Word.Address);
@@ -256,7 +257,7 @@ namespace FenviDor.Hmi.SearchAndReplace
                                     item.IWritableAddress.Add(writable);
                                 }
                                 break;
-                            case RegisterControlType.Combined:
+                            case RegisterControlType.MultiBitCombine:
                                 if (selectedSwitch.Indicator.Usage.RegisterControl.Combined.IsSameAsSwitchAddress == false)
                                 {
                                     NewAddressToWriteableAddressAdapter writable = new NewAddressToWriteableAddressAdapter(selectedSwitch.Indicator.Usage.RegisterControl.Combined.Address);
@@ -264,7 +265,7 @@ namespace FenviDor.Hmi.SearchAndReplace
                                     item.IWritableAddress.Add(writable);
                                 }
                                 break;
-                            case RegisterControlType.RecipeSelectors:
+                            case RegisterControlType.RecipeIndex:
                                 if (selectedSwitch.Indicator.Usage.RegisterControl.RecipeSelectionInfo.IsSameAsSwitchAddress == false)
                                 {
                                     NewAddressToWriteableAddressAdapter writable = new NewAddressToWriteableAddressAdapter(selectedSwitch.Indicator.Usage.RegisterControl.RecipeSelectionInfo.Address);
@@ -325,7 +326,7 @@ namespace FenviDor.Hmi.SearchAndReplace
                                 item.IWritableAddress.Add(readAddress);
                             }
                             break;
-                        case DataSourceRootType.AuthorAddress://授权地址
+                        case DataSourceRootType.AuthorizedAddress://授权地址
                             var authorized = pSelectorInfo.NormalInfo.AuthorizedReadWriteAddress;
                             authorized.AddressDescription = FenviDor.Services.Fs.StringParser.Parse("${res:读地址}");
                             item.IWritableAddress.Add(authorized);
@@ -621,14 +622,14 @@ namespace FenviDor.Hmi.SearchAndReplace
 
                         if (item.Address.AddressType == AddressType.Word)
                         {
-                            if (register.AddressWidth != AddressWidthType.FourBit)
+                            if (register.AddressWidth != AddressWidthType.Word)
                             {
                                 return false;
                             }
                         }
                         else if (item.Address.AddressType == AddressType.Bit)
                         {
-                            if (register.AddressWidth == AddressWidthType.FourBit)
+                            if (register.AddressWidth == AddressWidthType.Word)
                             {
                                 return false;
                             }
@@ -702,13 +703,13 @@ namespace FenviDor.Hmi.SearchAndReplace
                             var register = serviceContainer.VariableTagLibraryService.GetRegisterByVariableTagItemDataType(device.Id, variableTag.DataType);
                             if (register != null)
                             {
-                                if ((item.Address.AddressType == AddressType.Word) && (register.AddressWidth != AddressWidthType.FourBit))
+                                if ((item.Address.AddressType == AddressType.Word) && (register.AddressWidth != AddressWidthType.Word))
                                 {
                                     item.IsError = true;
                                     item.Message = FenviDor.Services.Fs.StringParser.Parse("${res:WordTagInvalid}");
                                 }
 
-                                if ((item.Address.AddressType == AddressType.Bit) && (register.AddressWidth == AddressWidthType.FourBit))
+                                if ((item.Address.AddressType == AddressType.Bit) && (register.AddressWidth == AddressWidthType.Word))
                                 {
                                     item.IsError = true;
                                     item.Message = FenviDor.Services.Fs.StringParser.Parse("${res:BitTagInvalid}");

@@ -34,5 +34,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
         DateTimeInput,
         [EnumMember(Value = "CodedChange")]
         CodedChange,
+        [EnumMember(Value = "WriteOnly")]
+        WriteOnly,
     }
 }

@@ -60,6 +60,18 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
         [EnumMember(Value = "PageSelect")]
         PageSelect,
         [EnumMember(Value = "PickUpWindow")]
-        PickUpWindow
+        PickUpWindow,
+        [EnumMember(Value = "AddressBlock")]
+        AddressBlock,
+        [EnumMember(Value = "Recipe")]
+        Recipe,
+        [EnumMember(Value = "Crafts")]
+        Crafts,
+        [EnumMember(Value = "RecipeAddresses")]
+        RecipeAddresses,
+        [EnumMember(Value = "ControlSetValue")]
+        ControlSetValue,
+        [EnumMember(Value = "Local")]
+        Local
     }
 }

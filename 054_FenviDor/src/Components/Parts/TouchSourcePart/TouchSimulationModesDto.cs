@@ -22,5 +22,11 @@ namespace FenviDor.Components.Parts.TouchSourcePart
         /// </summary>
         [EnumMember(Value = "Zoom")]
         Zoom = 2,
+        [EnumMember(Value = "Bit")]
+        Bit = 3,
+        [EnumMember(Value = "Word")]
+        Word = 4,
+        [EnumMember(Value = "Timer")]
+        Timer = 5,
     }
 }
