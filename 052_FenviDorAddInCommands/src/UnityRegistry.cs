@@ -296,7 +296,7 @@ namespace FenviDor.AddIn.Commands
         {
             var factory = new ProjectViewBinderFactory();
 
-            foreach (var kvp in ProjectViewBinders.GetBinders())
+            foreach (var kvp in FenviDor.GraphicsDesigner.Binders.ProjectViewBinders.GetBinders())
             {
                 factory.RegisterBinder(kvp.Key, kvp.Value);
             }
