@@ -162,6 +162,12 @@ namespace FenviDor.Hmi
         AnalogInput,
         DoubleBit,
         DiGroup,
-        RecState
+        RecState,
+        // Read by 008's recipe data-convert dialog (a recipe field's data types), no plain pairing.
+        Octal16,
+        Double32,
+        Float64,
+        Code,
+        Bitmap
     }
 }

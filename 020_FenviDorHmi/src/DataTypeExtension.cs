@@ -149,6 +149,11 @@ namespace FenviDor.Hmi
                 case DataType.DoubleBit: return DataTypeDto.DoubleBit;
                 case DataType.DiGroup: return DataTypeDto.DiGroup;
                 case DataType.RecState: return DataTypeDto.RecState;
+                case DataType.Octal16: return DataTypeDto.Octal16;
+                case DataType.Double32: return DataTypeDto.Double32;
+                case DataType.Float64: return DataTypeDto.Float64;
+                case DataType.Code: return DataTypeDto.Code;
+                case DataType.Bitmap: return DataTypeDto.Bitmap;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -288,6 +293,11 @@ namespace FenviDor.Hmi
                 case DataTypeDto.DoubleBit: return DataType.DoubleBit;
                 case DataTypeDto.DiGroup: return DataType.DiGroup;
                 case DataTypeDto.RecState: return DataType.RecState;
+                case DataTypeDto.Octal16: return DataType.Octal16;
+                case DataTypeDto.Double32: return DataType.Double32;
+                case DataTypeDto.Float64: return DataType.Float64;
+                case DataTypeDto.Code: return DataType.Code;
+                case DataTypeDto.Bitmap: return DataType.Bitmap;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

@@ -519,6 +519,21 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(RecState))]
         RecState,
+
+        [EnumMember(Value = nameof(Octal16))]
+        Octal16,
+
+        [EnumMember(Value = nameof(Double32))]
+        Double32,
+
+        [EnumMember(Value = nameof(Float64))]
+        Float64,
+
+        [EnumMember(Value = nameof(Code))]
+        Code,
+
+        [EnumMember(Value = nameof(Bitmap))]
+        Bitmap,
     }
 
     /// <summary>

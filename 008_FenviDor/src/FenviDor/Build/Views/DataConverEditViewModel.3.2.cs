@@ -45,7 +45,7 @@ namespace FenviDor.Build.Views
                 return;
             }
 
-            RecipeDataTypeInfo recipeDataType = RecipeDataType.FirstOrDefault(r => header.Equals(r.RecipeDataName));
+            RecipeDataTypeInfo recipeDataType = RecipeDataType.FirstOrDefault(r => header.Equals(r.Name));
             string nameHeader = StringParser.Parse("${res:FenviDor.HMI.Formula.FenviDor.HMI.Formula.FormulaDataViewModel.Recipe.Name}");
 
             if (recipeDataType == null && header == nameHeader)

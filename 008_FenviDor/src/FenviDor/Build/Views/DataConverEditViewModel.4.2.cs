@@ -30,7 +30,7 @@ namespace FenviDor.Build.Views
             {
                 // The startup project is saved first so that its directory, used for extraction,
                 // is up to date.
-                SD.ProjectService.CurrentSolution.StartupProject.Save();
+                FsProjectService.SaveCurrentProject();
                 OpenFileDialog dlg = new OpenFileDialog { DefaultExt = "*.rcpg", Filter = "Binary files (*.rcpg)|*.rcpg;*.zip" };
                 if (dlg.ShowDialog() == true &&
                     File.Exists(dlg.FileName) &&
@@ -41,7 +41,7 @@ namespace FenviDor.Build.Views
                     editView.RecipeDataDataGrid.ItemsSource = null;
                     // The extraction folder is emptied and then created again, so folders from an
                     // earlier import cannot be read as recipes.
-                    var DirectoryPath = Path.Combine((SD.ProjectService.CurrentSolution.StartupProject as FsProject).Directory.ToString(), "ImportzipedFolder");
+                    var DirectoryPath = Path.Combine((string)FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory, "ImportzipedFolder");
                     if (Directory.Exists(DirectoryPath))
                     {
                         // 清空文件夹
@@ -57,7 +57,7 @@ namespace FenviDor.Build.Views
                     // the previous archive.
                     RecipeDrop = new List<DataConverFormulaInfo>();
                     NotifyOfPropertyChange(() => RecipeDrop);
-                    editView.com.Items.Refresh();
+                    editView.ConverterCombo.Items.Refresh();
 
                     RecipeDataSet = new DataSet();
                     RecipeDataType = new List<RecipeDataTypeInfo>();
@@ -145,13 +145,13 @@ namespace FenviDor.Build.Views
                         var FormulaNames = recipeName.Split('_');
                         // Part 0 is the recipe sequence number, starting at 1, and is stored
                         // starting at 0.
-                        dataConverFormulaInfo.IndexNumber = Convert.ToInt32(FormulaNames[0].ToString()) - 1;
+                        dataConverFormulaInfo.Id = Convert.ToInt32(FormulaNames[0].ToString()) - 1;
                         // Part 2 is the recipe name shown in the selector.
-                        dataConverFormulaInfo.FormulaPath = Path.GetFileNameWithoutExtension(FormulaNames[2].ToString());
-                        dataConverFormulaInfo.IsSysParams = spliteIndex == 0 ? false : true;
+                        dataConverFormulaInfo.Name = Path.GetFileNameWithoutExtension(FormulaNames[2].ToString());
+                        dataConverFormulaInfo.IsDisplayGroup = spliteIndex == 0 ? false : true;
                         RecipeDrop.Add(dataConverFormulaInfo);
                         NotifyOfPropertyChange(() => RecipeDrop);
-                        editView.com.Items.Refresh();
+                        editView.ConverterCombo.Items.Refresh();
                         if (RecipeDataSet.Tables.Cast<DataTable>().Where(t => t.TableName == tabNames).Any())
                         {
                             RecipeFileMap.Add(tabNames, rcpcConfigFileInfos.FirstOrDefault());
@@ -169,10 +169,10 @@ namespace FenviDor.Build.Views
                                         int notTableCell = 0;
                                         // 配方文件夹
                                         DataRow dataRow = RecipeDataSet.Tables[tabNames].NewRow();
-                                        // Only config entries whose TableName equals this folder
-                                        // name are used. If none match, the folder's data files
-                                        // add no rows.
-                                        var formulaTypes = RecipeDataType.Where(A => A.TableName == tabNames).ToList();
+                                        // Only config entries whose recipe index, less one, equals
+                                        // this folder name are used. If none match, the folder's
+                                        // data files add no rows.
+                                        var formulaTypes = RecipeDataType.Where(A => (Convert.ToInt32(A.Index) - 1).ToString() == tabNames).ToList();
                                         if (formulaTypes.Count > 0)
                                         {
                                             for (int rowIndex = 0; rowIndex < formulaTypes.Count; rowIndex++)
@@ -180,7 +180,7 @@ namespace FenviDor.Build.Views
                                                 // This is set again for every field, so the value
                                                 // left by the last field decides whether the name is
                                                 // read after the loop.
-                                                notTableCell = formulaTypes[rowIndex].IsRecipeName ? 1 : 0;
+                                                notTableCell = formulaTypes[rowIndex].IsSetRecipeName ? 1 : 0;
                                                 int decimalLength = formulaTypes[rowIndex].DecimalPlace;
                                                 object readValue = new object();
                                                 DataType readType = formulaTypes[rowIndex].DataType;
@@ -361,7 +361,7 @@ namespace FenviDor.Build.Views
                     }
                     // 读取配方数据集合
                     RecipeDataTable = (DataTable)RecipeDataSet.Tables[0];
-                    this.DateRecipeDataDataGridDataGridData();
+                    this.RenumberRows();
                     editView.RecipeDataDataGrid.ItemsSource = null;
                     editView.RecipeDataDataGrid.ItemsSource = RecipeDataTable.DefaultView;
                     // The serial-number column is for display only.

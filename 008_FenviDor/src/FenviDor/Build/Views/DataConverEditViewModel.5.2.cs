@@ -11,7 +11,6 @@ using FenviDor.HMI.Formula;
 using FenviDor.Project;
 using Microsoft.Win32;
 using Caliburn.Micro;
-using FenviDor.Commons;
 
 namespace FenviDor.Build.Views;
 
@@ -25,7 +24,7 @@ public partial class DataConverEditViewModel : Screen
             // An empty data set produces no file and no dialog.
             if (RecipeDataSet.Tables.Count < 1)
             {
-                this.ShowInformationMessage(Resources.GetResource("${res:Formula.Data.No.data.needs.to.be.exported}"));
+                Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:Formula.Data.No.data.needs.to.be.exported}"), null);
                 return;
             }
 
@@ -42,7 +41,7 @@ public partial class DataConverEditViewModel : Screen
                 SerialNumber = "";
                 GroupName = "";
                 string directory = Path.Combine(
-                    (ProjectManager.Instance.GetCurrentProject() as FsProject).ProjectFullPath,
+                    (string)FsProjectService.CurrentProject.HMIConfigInfo.ProjectDirectory,
                     "ExportzipedFolder");
                 // The staging folder is cleared first so folders left over from an earlier export
                 // do not end up in the new archive.
@@ -243,14 +242,14 @@ public partial class DataConverEditViewModel : Screen
                     Directory.Delete(directory, true);
                 }
 
-                this.ShowInformationMessage(Resources.GetResource("${res:TextLibrary_Export_Successful}") ?? "");
+                Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:TextLibrary_Export_Successful}") ?? "", null);
             }
         }
         catch (Exception ex)
         {
             // Any failure along the way, including a value that cannot be converted, ends the
             // whole export and shows the parsing error followed by the exception text.
-            this.ShowInformationMessage(Resources.GetResource("${res:Formula.Data.parsing.error}") + ex.GetFullMessage());
+            Fs.MessageService.ShowMessage(Fs.StringParser.Parse("${res:Formula.Data.parsing.error}") + ex, null);
         }
     }
 

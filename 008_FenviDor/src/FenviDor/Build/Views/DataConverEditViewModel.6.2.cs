@@ -80,17 +80,17 @@ namespace FenviDor.Build.Views
                                     break;
                                 case DataType.Bool:
                                 case DataType.Double32:
-                                case DataType.Double64:
-                                case DataType.Float32:
+                                case DataType.Double:
+                                case DataType.Float:
                                 case DataType.Float64:
                                 case DataType.Int16:
                                 case DataType.Int32:
                                 case DataType.Int64:
-                                case DataType.Int8:
+                                case DataType.SByte:
                                 case DataType.UInt16:
                                 case DataType.UInt32:
                                 case DataType.UInt64:
-                                case DataType.UInt8:
+                                case DataType.Byte:
                                 case DataType.Code:
                                 case DataType.Bitmap:
                                     newRow[i] = 0;
@@ -105,7 +105,7 @@ namespace FenviDor.Build.Views
                     RecipeDataTable.Rows.Add(newRow);//add dataRow
                     editView.RecipeDataDataGrid.Columns[0].IsReadOnly = true;
                     editView.RecipeDataDataGrid.ItemsSource = RecipeDataTable.DefaultView;
-                    RefreshRecipeInfo();
+                    RenumberRows();
                     // The appended row is the last one in the default view, so it becomes the
                     // selection.
                     DataSelection = RecipeDataTable.DefaultView.Cast<DataRowView>().LastOrDefault();
@@ -167,11 +167,11 @@ namespace FenviDor.Build.Views
                                 DataSelection = RecipeDataTable.DefaultView.Cast<DataRowView>().FirstOrDefault(s => RecipeDataTable.Rows.IndexOf(s.Row) == ind);
                             }
                             // "1=1" is compared as the expression meaning no condition. Any other
-                            // expression goes through RefreshRecipeInfo, and that exact text goes
+                            // expression goes through RenumberRows, and that exact text goes
                             // through RebuildSelection.
                             if (filter != "1=1")
                             {
-                                RefreshRecipeInfo();
+                                RenumberRows();
                             }
                             else
                             {
@@ -201,7 +201,7 @@ namespace FenviDor.Build.Views
                     RecipeDataTable.Rows.Clear();
                     if (RecipeDataTable.Rows.Count > 0)
                     {
-                        RefreshRecipeInfo();
+                        RenumberRows();
                     }
                     SerialNumber = string.Empty;
                     GroupName = string.Empty;

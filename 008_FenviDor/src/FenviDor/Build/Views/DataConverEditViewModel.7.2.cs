@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Common;
 using ICSharpCode.Core;
-using AppService;
 using System.Windows;
 using Caliburn.Micro;
 
@@ -55,7 +54,7 @@ namespace FenviDor.Build.Views
                         // filtered copy, so DataSelection refers to a row of the source table.
                         DataSelection = RecipeDataTable.DefaultView.Cast<DataRowView>().Where(matcher.Matches5).FirstOrDefault();
                     }
-                    RefreshSelection();
+                    RenumberRows();
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 // The dialog's object-typed readers of a recipe data field that its partial halves call and none declares, written
 // from their calls: each reads the RecipeDataTypeInfo property of its name (IntergerPlace, MinIsConstant and
-// MaxIsConstant as the model spells them).
+// MaxIsConstant as the model spells them); SetDecimalBit places a limit's decimal point (007's
+// HmiProject_SetDecimalBit) and IsDisplayGroup reads the recipe's flag.
 namespace FenviDor.Build.Views
 {
     using FenviDor.HMI.Formula;
@@ -16,5 +17,7 @@ namespace FenviDor.Build.Views
         internal static bool IsMaxConstant(object a) { return ((RecipeDataTypeInfo)a).MaxIsConstant; }
         internal static object GetMinLimit(object a) { return ((RecipeDataTypeInfo)a).MinLimit; }
         internal static object GetMaxLimit(object a) { return ((RecipeDataTypeInfo)a).MaxLimit; }
+        internal static object SetDecimalBit(object a, int b, FenviDor.Hmi.DataType c) { return a.HmiProject_SetDecimalBit(b, c); }
+        internal static bool IsDisplayGroup(object a) { return ((FenviDor.Build.DataConverEdit.DataConverFormulaInfo)a).IsDisplayGroup; }
     }
 }
