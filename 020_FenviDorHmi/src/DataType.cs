@@ -175,6 +175,12 @@ namespace FenviDor.Hmi
         LongDWord,
         LongInt16,
         LongInt32,
-        Dint
+        Dint,
+        // Read by 008's recipe data-convert dialog (a recipe field's data types), no plain pairing.
+        Octal16,
+        Double32,
+        Float64,
+        Code,
+        Bitmap
     }
 }

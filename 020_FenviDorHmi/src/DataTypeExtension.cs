@@ -160,6 +160,11 @@ namespace FenviDor.Hmi
                 case DataType.LongInt16: return DataTypeDto.LongInt16;
                 case DataType.LongInt32: return DataTypeDto.LongInt32;
                 case DataType.Dint: return DataTypeDto.Dint;
+                case DataType.Octal16: return DataTypeDto.Octal16;
+                case DataType.Double32: return DataTypeDto.Double32;
+                case DataType.Float64: return DataTypeDto.Float64;
+                case DataType.Code: return DataTypeDto.Code;
+                case DataType.Bitmap: return DataTypeDto.Bitmap;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -310,6 +315,11 @@ namespace FenviDor.Hmi
                 case DataTypeDto.LongInt16: return DataType.LongInt16;
                 case DataTypeDto.LongInt32: return DataType.LongInt32;
                 case DataTypeDto.Dint: return DataType.Dint;
+                case DataTypeDto.Octal16: return DataType.Octal16;
+                case DataTypeDto.Double32: return DataType.Double32;
+                case DataTypeDto.Float64: return DataType.Float64;
+                case DataTypeDto.Code: return DataType.Code;
+                case DataTypeDto.Bitmap: return DataType.Bitmap;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }
