@@ -7,7 +7,6 @@ namespace FenviDor.AddIn.Commands.StudioMacro
     using ICSharpCode.Core;
     using ICSharpCode.Core.Presentation;
 
-    using FenviDor.AddIn.Conditions;
     using FenviDor.Macro;
 
     /// <summary>
