@@ -6,6 +6,9 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Binders.Converters;
 using FenviDor.Models;
 using FenviDor.GraphicsDesigner.Converters;
+using BarPart = FenviDor.Components.Parts.BarPart;
+using MeterPart = FenviDor.Components.Parts.MeterPart;
+using SlidingPart = FenviDor.Components.Parts.SlidingPart;
 
 namespace FenviDor.GraphicsDesigner.Binders
 {

@@ -15,7 +15,7 @@ namespace FenviDor.GraphicsDesigner.Binders
     /// the same ScaleParameter replaces the earlier bindings, because SetBinding overwrites per
     /// property.
     /// </summary>
-    public static class ScaleParameterBinder
+    public static partial class ScaleParameterBinder
     {
         /// <summary>
         /// NoInlining keeps this method out of its callers' JIT code, so it stays a separate frame

@@ -25,11 +25,11 @@ namespace FenviDor.GraphicsDesigner.Binders
             if (xyChartScaleInfo == null) { throw new ArgumentNullException("xyChartScaleInfo"); }
 
             // These three values are assigned directly rather than bound, so they are fixed when
-            // Bind runs and do not follow later changes. The X axis gets Horizontal, End and
-            // IsRevers false, while the Y axis gets Vertical, Begin and IsRevers true.
+            // Bind runs and do not follow later changes. The X axis gets Horizontal, Down (below the plot) and
+            // ReverseScale false, while the Y axis gets Vertical, Left and ReverseScale true.
             scaleParameter.ScaleType = isX ? ScaleType.Horizontal : ScaleType.Vertical;
-            scaleParameter.ScalePosition = isX ? ScalePositionType.End : ScalePositionType.Begin;
-            scaleParameter.IsRevers = !isX;
+            scaleParameter.ScalePositionType = isX ? ScalePositionType.Down : ScalePositionType.Left;
+            scaleParameter.ReverseScale = !isX;
             // Every binding is OneWay with xyChartScaleInfo as its Source, so chart axis changes
             // flow into the scale and nothing set on scaleParameter is ever written back.
             // SetBinding replaces any earlier binding on the same property, so calling Bind again
@@ -41,7 +41,7 @@ namespace FenviDor.GraphicsDesigner.Binders
             scaleParameter.SetBinding(ScaleParameter.SlaveScaleScoresProperty, new Binding(isX ? SlaveScoresXPath : SlaveScoresYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             scaleParameter.SetBinding(ScaleParameter.SlaveScaleLengthProperty, new Binding(isX ? SlaveScaleLengthXPath : SlaveScaleLengthYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             scaleParameter.SetBinding(ScaleParameter.DisplayMarkProperty, new Binding(isX ? DisplayMarkXPath2 : DisplayMarkYPath2) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
-            scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding(isX ? hBM78IDDCO : WmY7kPutSk) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding(isX ? MarkIntegerLengthXPath : MarkIntegerLengthYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             scaleParameter.SetBinding(ScaleParameter.MarkDecimalLengthProperty, new Binding(isX ? MarkDecimalLengthXPath : MarkDecimalLengthYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             scaleParameter.SetBinding(ScaleParameter.MarkFontFamilyProperty, new Binding(isX ? MarkFontFamilyXPath : MarkFontFamilyYPath2) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             scaleParameter.SetBinding(ScaleParameter.MarkFontSizeProperty, new Binding(isX ? MarkFontSizeXPath : MarkFontSizeYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
@@ -50,7 +50,7 @@ namespace FenviDor.GraphicsDesigner.Binders
             // any one of them recomputes it. The first path is shared by all four multi-bindings,
             // so changing it affects both the maximum and minimum values and their types.
             MultiBinding maxValueBinding = new MultiBinding();
-            maxValueBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : c6Q7OOUDRO) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            maxValueBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : SharedBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueBinding.Bindings.Add(new Binding(isX ? ExtraBindingXPath : ExtraBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueBinding.Bindings.Add(new Binding(isX ? SetBindingXPath : SetBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueBinding.Converter = new XYChartScaleToMaxValueConverter();
@@ -58,7 +58,7 @@ namespace FenviDor.GraphicsDesigner.Binders
             // The maximum value type is resolved separately from the value itself, using the
             // shared path plus two of its own.
             MultiBinding maxValueTypeBinding = new MultiBinding();
-            maxValueTypeBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : c6Q7OOUDRO) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            maxValueTypeBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : SharedBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueTypeBinding.Bindings.Add(new Binding(isX ? AuxBindingXPath : AuxBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueTypeBinding.Bindings.Add(new Binding(isX ? MaxValueSourceXPath : MaxValueSourceYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             maxValueTypeBinding.Converter = new XYChartScaleToMaxValueTypeConverter();
@@ -69,19 +69,19 @@ namespace FenviDor.GraphicsDesigner.Binders
             // The minimum is built the same way as the maximum, using the shared first path and
             // two minimum-specific paths.
             MultiBinding minValueBinding = new MultiBinding();
-            minValueBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : c6Q7OOUDRO) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            minValueBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : SharedBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueBinding.Bindings.Add(new Binding(isX ? TrailingBindingXPath : TrailingBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueBinding.Bindings.Add(new Binding(isX ? SecondaryBindingXPath : SecondaryBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueBinding.Converter = new XYChartScaleToMaxValueConverter();
             scaleParameter.SetBinding(ScaleParameter.MinValueProperty, minValueBinding);
             MultiBinding minValueTypeBinding = new MultiBinding();
-            minValueTypeBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : c6Q7OOUDRO) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            minValueTypeBinding.Bindings.Add(new Binding(isX ? SharedBindingXPath : SharedBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueTypeBinding.Bindings.Add(new Binding(isX ? GroupBindingXPath : GroupBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueTypeBinding.Bindings.Add(new Binding(isX ? ItemBindingXPath : ItemBindingYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
             minValueTypeBinding.Converter = new XYChartScaleToMaxValueTypeConverter();
             scaleParameter.SetBinding(ScaleParameter.MinValueTypeProperty, minValueTypeBinding);
             scaleParameter.SetBinding(ScaleParameter.ShowGridProperty, new Binding(isX ? ShowGridXPath : ShowGridYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
-            scaleParameter.SetBinding(ScaleParameter.GridColorProperty, new Binding(isX ? bBq794bags : GridColorYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
+            scaleParameter.SetBinding(ScaleParameter.GridColorProperty, new Binding(isX ? GridColorXPath : GridColorYPath) { Mode = BindingMode.OneWay, Source = xyChartScaleInfo });
         }
     }
 }

@@ -36,9 +36,9 @@ namespace FenviDor.GraphicsDesigner.Binders
 				throw new ArgumentNullException("dataBlockScaleInfo");
 			}
 
-			// When the source object is not a DataBlockInfo, no direction-based bindings are made,
+			// When the parent is not a DataBlockInfo, no direction-based bindings are made,
 			// and the horizontal range is left as it was instead of following the sample count.
-			DataBlockInfo dataBlockInfo = dataBlockScaleInfo.SourceObject as DataBlockInfo;
+			DataBlockInfo dataBlockInfo = dataBlockScaleInfo.Parent as DataBlockInfo;
 
 			if (dataBlockInfo != null)
 			{
@@ -97,7 +97,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 				});
 
 			scaleParameter.SetBinding(ScaleParameter.DisplaySlaveScaleProperty,
-				new Binding(isX ? CoSdeyTKTH : VerticalSlaveScalePath)
+				new Binding(isX ? HorizontalSlaveScalePath : VerticalSlaveScalePath)
 				{
 					Mode = BindingMode.OneWay,
 					Source = dataBlockScaleInfo
@@ -111,7 +111,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 				});
 
 			scaleParameter.SetBinding(ScaleParameter.SlaveScaleLengthProperty,
-				new Binding(isX ? HorizontalSlaveLengthPath : NEnd5gPAea)
+				new Binding(isX ? HorizontalSlaveLengthPath : VerticalSlaveLengthPath)
 				{
 					Mode = BindingMode.OneWay,
 					Source = dataBlockScaleInfo
@@ -158,14 +158,14 @@ namespace FenviDor.GraphicsDesigner.Binders
 				});
 
 			scaleParameter.SetBinding(ScaleParameter.MarkFontColorProperty,
-				new Binding(isX ? eHndyanM7v : VerticalMarkFontColorPath)
+				new Binding(isX ? HorizontalMarkFontColorPath : VerticalMarkFontColorPath)
 				{
 					Mode = BindingMode.OneWay,
 					Source = dataBlockScaleInfo
 				});
 
 			// The horizontal range runs from 0 up to the converted maximum sample count, and both
-			// ends are marked Auto. These values are set only when a DataBlockInfo is present.
+			// ends are marked Constant. These values are set only when a DataBlockInfo is present.
 			if (isX)
 			{
 				if (dataBlockInfo != null)
@@ -178,13 +178,13 @@ namespace FenviDor.GraphicsDesigner.Binders
 							Converter = new TrendChartMaxSamplesToScaleParameterMaxValueConverter()
 						});
 
-					scaleParameter.MaxValueType = ScaleValueType.Auto;
+					scaleParameter.MaxValueType = ScaleValueType.Constant;
 
 					// MinValue is set as a local value. That replaces any binding a previous call
 					// put on MinValueProperty.
 					scaleParameter.MinValue = 0d;
 
-					scaleParameter.MinValueType = ScaleValueType.Auto;
+					scaleParameter.MinValueType = ScaleValueType.Constant;
 				}
 			}
 			else
@@ -279,7 +279,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 						Mode = BindingMode.OneWay,
 						Source = dataBlockScaleInfo
 					});
-				binding.Bindings.Add(new Binding(LEnd7JqPo9)
+				binding.Bindings.Add(new Binding(DataBlockMinimumTypePath)
 					{
 						Mode = BindingMode.OneWay,
 						Source = dataBlockScaleInfo

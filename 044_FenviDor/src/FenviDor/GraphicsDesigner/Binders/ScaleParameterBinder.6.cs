@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Data;
 using Torvoto.Annotations;
 using FenviDor.Components.Parts;
+using DiskCurvePart = FenviDor.Components.Parts.DiskCurvePart;
 using FenviDor.GraphicsDesigner.Binders.Converters;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using IValueConverter = System.Windows.Data.IValueConverter;
@@ -37,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.Binders
             // Every binding sets Source explicitly, so the scale parameter's DataContext is
             // ignored. OneWay means changes to the scale info update the scale, and edits to the
             // scale are never written back.
-            scaleParameter.SetBinding(ScaleParameter.LineColorProperty, new Binding(isX ? aY6dOZFoqu : LineColorYPath)
+            scaleParameter.SetBinding(ScaleParameter.LineColorProperty, new Binding(isX ? DiskTimeScaleColorPath : LineColorYPath)
                                                                         {
                                                                             Mode = BindingMode.OneWay,
                                                                             Source = diskCurveScaleInfo
@@ -55,7 +56,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                                                                                  Source = diskCurveScaleInfo
                                                                              });
 
-            scaleParameter.SetBinding(ScaleParameter.MarkFontSizeProperty, new Binding(isX ? MarkFontSizeXPath2 : frJd2equrL)
+            scaleParameter.SetBinding(ScaleParameter.MarkFontSizeProperty, new Binding(isX ? MarkFontSizeXPath2 : DiskFontSizeYPath)
                                                                            {
                                                                                Mode = BindingMode.OneWay,
                                                                                Source = diskCurveScaleInfo
@@ -75,7 +76,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 
             // Master scale scores are bound for both axes, but slave scale settings are bound only
             // in the vertical branch below.
-            scaleParameter.SetBinding(ScaleParameter.MasterScaleScoresProperty, new Binding(isX ? DundAc67xm : hahdSEtl9g)
+            scaleParameter.SetBinding(ScaleParameter.MasterScaleScoresProperty, new Binding(isX ? DiskSubScaleBitsectionXPath : DiskMainScaleBisectionYPath)
                                                                                 {
                                                                                     Mode = BindingMode.OneWay,
                                                                                     Source = diskCurveScaleInfo
@@ -148,7 +149,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 
                 // The integer and decimal mark lengths are bound only for the vertical scale. The
                 // horizontal marks are formatted through the time and date label formats instead.
-                scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding(BgOdaoGhev)
+                scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding(DiskIntegerPath)
                                                                                     {
                                                                                         Mode = BindingMode.OneWay,
                                                                                         Source = diskCurveScaleInfo

@@ -15,19 +15,19 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var barShape = (BarShape)values[0];
             var clavateDirection = (BarClavateDirection)values[1];
 
-            // Only circle bars get a curved scale. A circle set to Vertical or Horizontal still
-            // gets a straight scale, and any other direction gets an arc.
-            if (barShape == BarShape.Circle)
+            // Only sector bars get a curved scale. A sector set to an axis direction (up, down,
+            // left, right) still gets a straight (linear) scale, and a slanting one gets an arc.
+            if (barShape == BarShape.Sector)
             {
-                if (clavateDirection == BarClavateDirection.Vertical || clavateDirection == BarClavateDirection.Horizontal)
+                if (clavateDirection == BarClavateDirection.Up || clavateDirection == BarClavateDirection.Down || clavateDirection == BarClavateDirection.Left || clavateDirection == BarClavateDirection.Right)
                 {
-                    return ScaleType.Straight;
+                    return ScaleType.Linear;
                 }
 
                 return ScaleType.Arc;
             }
 
-            return ScaleType.Normal;
+            return ScaleType.Linear;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

@@ -27,18 +27,18 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			// at this cast.
 			switch ((FenviDor.Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType)value)
 			{
-				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.Right:
+				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.LeftToRight:
 					result = ChartDirection.Right;
 					break;
-				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.Left:
+				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.RightToLeft:
 					result = ChartDirection.Left;
 					break;
-				// The two enums name the vertical directions differently. Down maps to Bottom and
-				// Up maps to Top.
-				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.Down:
+				// The two enums name the directions differently. UpToDown maps to Bottom and
+				// DownToUp maps to Top.
+				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.UpToDown:
 					result = ChartDirection.Bottom;
 					break;
-				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.Up:
+				case Hmi.Components.Parts.DataBlockPart.DataBlockDirectionType.DownToUp:
 					result = ChartDirection.Top;
 					break;
 				// Any other value throws, including a member added later. A new direction needs

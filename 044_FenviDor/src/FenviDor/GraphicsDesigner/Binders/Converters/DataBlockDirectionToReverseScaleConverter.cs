@@ -24,14 +24,14 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var isReverseScale = (bool)parameter;
             switch (shapeDataDirection)
             {
-                // Top and Bottom return the inverse of the parameter. Left and Right always return
+                // Vertical directions return the inverse of the parameter. Horizontal ones always return
                 // false, whatever the parameter is.
-                case DataBlockDirectionType.Top:
-                case DataBlockDirectionType.Bottom:
+                case DataBlockDirectionType.DownToUp:
+                case DataBlockDirectionType.UpToDown:
                     return !isReverseScale;
 
-                case DataBlockDirectionType.Left:
-                case DataBlockDirectionType.Right:
+                case DataBlockDirectionType.RightToLeft:
+                case DataBlockDirectionType.LeftToRight:
                     return false;
 
                 default:

@@ -20,16 +20,16 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var direction = (DataBlockDirectionType)value;
             // The parameter must be a boxed bool, as in the reverse-scale converter.
             var isReverse = (bool)parameter;
-            // For Top/Bottom, reversed gives Bottom, otherwise Left. For Left/Right, reversed
-            // gives Left, otherwise Top. Any other direction throws ArgumentOutOfRangeException.
+            // For a vertical direction, reversed gives Down, otherwise Left. For a horizontal one,
+            // reversed gives Left, otherwise Up. Any other direction throws ArgumentOutOfRangeException.
             switch (direction)
             {
-                case DataBlockDirectionType.Top:
-                case DataBlockDirectionType.Bottom:
-                    return isReverse ? ScalePositionType.Bottom : ScalePositionType.Left;
-                case DataBlockDirectionType.Left:
-                case DataBlockDirectionType.Right:
-                    return isReverse ? ScalePositionType.Left : ScalePositionType.Top;
+                case DataBlockDirectionType.DownToUp:
+                case DataBlockDirectionType.UpToDown:
+                    return isReverse ? ScalePositionType.Down : ScalePositionType.Left;
+                case DataBlockDirectionType.RightToLeft:
+                case DataBlockDirectionType.LeftToRight:
+                    return isReverse ? ScalePositionType.Left : ScalePositionType.Up;
                 default:
                     throw new ArgumentOutOfRangeException();
             }

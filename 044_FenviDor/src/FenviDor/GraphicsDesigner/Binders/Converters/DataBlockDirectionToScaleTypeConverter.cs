@@ -21,15 +21,15 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var direction = (DataBlockDirectionType)value;
             // The parameter must be a boxed bool.
             var isReverse = (bool)parameter;
-            // The reverse flag swaps the orientation. Top/Bottom give Vertical, or Horizontal when
-            // reversed. Left/Right give Horizontal, or Vertical when reversed.
+            // The reverse flag swaps the orientation. Vertical directions (UpToDown, DownToUp) give Vertical, or Horizontal when
+            // reversed. Horizontal directions give Horizontal, or Vertical when reversed.
             switch (direction)
             {
-                case DataBlockDirectionType.Top:
-                case DataBlockDirectionType.Bottom:
+                case DataBlockDirectionType.DownToUp:
+                case DataBlockDirectionType.UpToDown:
                     return isReverse ? ScaleType.Horizontal : ScaleType.Vertical;
-                case DataBlockDirectionType.Left:
-                case DataBlockDirectionType.Right:
+                case DataBlockDirectionType.RightToLeft:
+                case DataBlockDirectionType.LeftToRight:
                     return isReverse ? ScaleType.Vertical : ScaleType.Horizontal;
                 default:
                     throw new ArgumentOutOfRangeException();

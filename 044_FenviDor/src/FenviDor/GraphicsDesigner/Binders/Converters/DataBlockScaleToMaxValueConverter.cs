@@ -20,10 +20,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var minMaxType = (DataBlockScaleMinMaxType)values[0];
             var maxValueLocal = System.Convert.ToDouble(values[1]);
             var maxvalueLocal = System.Convert.ToDouble(values[2]);
-            // LocalMaxValue takes values[1]. Every other min/max type takes values[2].
+            // UseExist takes values[1] (the channel's value). Every other min/max type takes values[2].
             switch (minMaxType)
             {
-                case DataBlockScaleMinMaxType.LocalMaxValue:
+                case DataBlockScaleMinMaxType.UseExist:
                     return maxValueLocal;           
                 default:
                     return maxvalueLocal;               

@@ -22,21 +22,21 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var minMaxType = (DataBlockScaleMinMaxType)values[0];
             var maxValueType = (NumberType)values[1];
             var maxvalueType = (NumberType)values[2];
-            // Uses the same selection as the max-value converter: LocalMaxValue reads values[1],
-            // any other type reads values[2]. IsNatural maps to System.
+            // Uses the same selection as the max-value converter: UseExist reads values[1],
+            // any other type reads values[2]. Variable maps to Variables.
             switch (minMaxType)
             {
-                case DataBlockScaleMinMaxType.LocalMaxValue:
-                    return maxValueType == NumberType.IsNatural ? ScaleValueType.System : ScaleValueType.Local;
+                case DataBlockScaleMinMaxType.UseExist:
+                    return maxValueType == NumberType.Variable ? ScaleValueType.Variables : ScaleValueType.Constant;
                 default:
-                    if (maxvalueType == NumberType.IsNatural)
+                    if (maxvalueType == NumberType.Variable)
                     {
-                        return ScaleValueType.System;
+                        return ScaleValueType.Variables;
                     }
                     break;
             }
-            // Every result that is not IsNatural ends here as Local.
-            return ScaleValueType.Local;
+            // Every result that is not Variable ends here as Constant.
+            return ScaleValueType.Constant;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

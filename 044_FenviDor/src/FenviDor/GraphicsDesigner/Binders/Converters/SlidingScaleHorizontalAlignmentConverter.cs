@@ -19,10 +19,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			var direction = (SlidingSlidingDirection)values[1];
 			var scalePosition = (ScalePositionType)values[2];
 			// Only a vertical slider pins its scale to a side. Every other combination, including
-			// a Top or Bottom position, stays stretched.
-			if (slidingType == SlidingType.Slider)
+			// an Up or Down position, stays stretched.
+			if (slidingType == SlidingType.Sliding)
 			{
-				if (direction == SlidingSlidingDirection.Up || direction == SlidingSlidingDirection.Down)
+				if (direction == SlidingSlidingDirection.Top || direction == SlidingSlidingDirection.Bottom)
 				{
 					if (scalePosition == ScalePositionType.Left) value = HorizontalAlignment.Left;
 					else if (scalePosition == ScalePositionType.Right) value = HorizontalAlignment.Right;

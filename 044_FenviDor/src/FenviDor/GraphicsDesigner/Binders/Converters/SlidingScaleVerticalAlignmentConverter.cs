@@ -16,14 +16,14 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			var slidingType = (SlidingType)values[0];
 			var direction = (SlidingSlidingDirection)values[1];
 			var scalePosition = (ScalePositionType)values[2];
-			if (slidingType == SlidingType.Slider)
+			if (slidingType == SlidingType.Sliding)
 			{
-				// Only a horizontal slider pins its scale to Top or Bottom. A Left or Right
+				// Only a horizontal slider pins its scale to Up or Down (top or bottom). A Left or Right
 				// position and all other cases stay stretched.
 				if (direction == SlidingSlidingDirection.Left || direction == SlidingSlidingDirection.Right)
 				{
-					if (scalePosition == ScalePositionType.Top) value = VerticalAlignment.Top;
-					else if (scalePosition == ScalePositionType.Bottom) value = VerticalAlignment.Bottom;
+					if (scalePosition == ScalePositionType.Up) value = VerticalAlignment.Top;
+					else if (scalePosition == ScalePositionType.Down) value = VerticalAlignment.Bottom;
 				}
 			}
 			return value;

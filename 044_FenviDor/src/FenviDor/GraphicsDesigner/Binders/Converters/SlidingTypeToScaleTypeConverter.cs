@@ -18,22 +18,22 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
         {
             var type = (SlidingType)values[0];
             var direction = (SlidingSlidingDirection)values[1];
-            // SameAsStarndardLine gives Hopping for UpDown and DownUp and Scaleless for all other
-            // directions. Every other sliding type gives Gradient, whatever the direction.
-            if (type == SlidingType.SameAsStarndardLine)
+            // A sliding type gives a Vertical scale for Top and Bottom and a Horizontal one for
+            // the other directions. Every other sliding type (Shuttle) gives Arc, whatever the direction.
+            if (type == SlidingType.Sliding)
             {
-                if (direction == SlidingSlidingDirection.UpDown || direction == SlidingSlidingDirection.DownUp)
+                if (direction == SlidingSlidingDirection.Top || direction == SlidingSlidingDirection.Bottom)
                 {
-                    return ScaleType.Hopping;
+                    return ScaleType.Vertical;
                 }
                 else
                 {
-                    return ScaleType.Scaleless;
+                    return ScaleType.Horizontal;
                 }
             }
             else
             {
-                return ScaleType.Gradient;
+                return ScaleType.Arc;
             }
         }
 

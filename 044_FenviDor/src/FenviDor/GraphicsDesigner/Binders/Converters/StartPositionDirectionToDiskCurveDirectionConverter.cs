@@ -25,13 +25,13 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
                 case DiskCurveStartPositionType.Left:
                     result = DiskCurveDirection.LeftToRight;
                     break;
-                case DiskCurveStartPositionType.Bottom:
+                case DiskCurveStartPositionType.Down:
                     result = DiskCurveDirection.BottomToTop;
                     break;
                 case DiskCurveStartPositionType.Right:
                     result = DiskCurveDirection.RightToLeft;
                     break;
-                case DiskCurveStartPositionType.Top:
+                case DiskCurveStartPositionType.Up:
                     result = DiskCurveDirection.TopToBottom;
                     break;
                 default:

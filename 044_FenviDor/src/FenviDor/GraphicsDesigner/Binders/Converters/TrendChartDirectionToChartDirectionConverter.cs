@@ -10,18 +10,18 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
     /// </summary>
     public class TrendChartDirectionToChartDirectionConverter : IValueConverter {
         /// <summary>
-        /// Down maps to Bottom and Up maps to Top; Left and Right keep their names. The value must
+        /// UpToDown maps to Bottom, DownToUp to Top, RightToLeft to Left and LeftToRight to Right. The value must
         /// be a boxed TrendChartDirectionType.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             switch((TrendChartDirectionType)value) {
-                case TrendChartDirectionType.Down:
+                case TrendChartDirectionType.UpToDown:
                     return ChartDirection.Bottom;
-                case TrendChartDirectionType.Left:
+                case TrendChartDirectionType.RightToLeft:
                     return ChartDirection.Left;
-                case TrendChartDirectionType.Right:
+                case TrendChartDirectionType.LeftToRight:
                     return ChartDirection.Right;
-                case TrendChartDirectionType.Up:
+                case TrendChartDirectionType.DownToUp:
                     return ChartDirection.Top;
                 default:
                     // Any enum value outside the four known directions throws rather than picking

@@ -16,12 +16,12 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
             bool isXAxis;
             var direction = (TrendChartDirectionType)value;
             switch(direction) {
-                case TrendChartDirectionType.Up:
-                case TrendChartDirectionType.Down:
+                case TrendChartDirectionType.DownToUp:
+                case TrendChartDirectionType.UpToDown:
                     isXAxis = false;
                     break;
-                case TrendChartDirectionType.Left:
-                case TrendChartDirectionType.Right:
+                case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.LeftToRight:
                     isXAxis = true;
                     break;
                 default:

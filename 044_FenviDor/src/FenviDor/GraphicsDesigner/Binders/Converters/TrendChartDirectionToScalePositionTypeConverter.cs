@@ -10,23 +10,23 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
     /// </summary>
     public class TrendChartDirectionToScalePositionTypeConverter : IValueConverter {
         /// <summary>
-        /// The parameter is a bool reverse flag. Up or Down gives Right when reversed, else
-        /// LeftOrBottom. Left or Right gives LeftOrBottom when reversed, else RightOrTop.
+        /// The parameter is a bool reverse flag. A vertical direction gives Right when reversed, else
+        /// Down (bottom). A horizontal direction gives Down when reversed, else Right.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             bool isReverse;
             var direction = (TrendChartDirectionType)value;
             switch(direction) {
-                case TrendChartDirectionType.Up:
-                case TrendChartDirectionType.Down:
+                case TrendChartDirectionType.DownToUp:
+                case TrendChartDirectionType.UpToDown:
                     isReverse = (bool)parameter;
                     if(isReverse) { return ScalePositionType.Right; }
-                    return ScalePositionType.LeftOrBottom;
-                case TrendChartDirectionType.Left:
-                case TrendChartDirectionType.Right:
+                    return ScalePositionType.Down;
+                case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.LeftToRight:
                     isReverse = (bool)parameter;
-                    if(isReverse) { return ScalePositionType.LeftOrBottom; }
-                    return ScalePositionType.RightOrTop;
+                    if(isReverse) { return ScalePositionType.Down; }
+                    return ScalePositionType.Right;
                 default:
                     // An unknown direction throws before the parameter is read.
                     throw new ArgumentOutOfRangeException();

@@ -17,19 +17,19 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
             bool isXAxis;
             var direction = (TrendChartDirectionType)value;
             switch(direction) {
-                case TrendChartDirectionType.Up:
-                case TrendChartDirectionType.Down:
+                case TrendChartDirectionType.DownToUp:
+                case TrendChartDirectionType.UpToDown:
                     isXAxis = false;
                     break;
-                case TrendChartDirectionType.Left:
-                case TrendChartDirectionType.Right:
+                case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.LeftToRight:
                     isXAxis = true;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
             // The parameter must be a boxed bool.
-            return isXAxis != (bool)parameter ? ScaleType.Y : ScaleType.X;
+            return isXAxis != (bool)parameter ? ScaleType.Vertical : ScaleType.Horizontal;
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) {
             throw new NotSupportedException();

@@ -33,7 +33,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var fixMax = System.Convert.ToDouble(values[2]);
             // Only Auto returns the automatic maximum. Every other mode falls through to the fixed
             // one. For example, Auto with 100 and 50 gives 100, and any other mode gives 50.
-            if (xValueType == FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartYScaleValueType.Auto) return autoMax;
+            if (xValueType == FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartYScaleValueType.Channel) return autoMax;
             else return fixMax;
         }
 

@@ -31,19 +31,19 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             // hold a NumberType even though only one is used.
             var autoType = (FenviDor.Hmi.NumberType)values[1];
             var fixType = (FenviDor.Hmi.NumberType)values[2];
-            // Only Auto reads the automatic number kind. Every other mode reads the fixed one.
-            if (xValueType == FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartYScaleValueType.Auto)
+            // Only Channel reads the channel's number kind. Every other mode reads the fixed one.
+            if (xValueType == FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartYScaleValueType.Channel)
             {
-                // Only Integer maps to ScaleValueType.Integer. Any other NumberType member,
-                // including one added later, becomes FloatingPoint. For example, Auto with Integer
-                // and any fixed kind gives Integer.
-                if (autoType == FenviDor.Hmi.NumberType.Integer) return ScaleValueType.Integer;
-                else return ScaleValueType.FloatingPoint;
+                // Only Variable maps to ScaleValueType.Variables. Any other NumberType member,
+                // including one added later, becomes Constant. For example, Channel with Variable
+                // and any fixed kind gives Variables.
+                if (autoType == FenviDor.Hmi.NumberType.Variable) return ScaleValueType.Variables;
+                else return ScaleValueType.Constant;
             }
             else
             {
-                if (fixType == FenviDor.Hmi.NumberType.Integer) return ScaleValueType.Integer;
-                else return ScaleValueType.FloatingPoint;
+                if (fixType == FenviDor.Hmi.NumberType.Variable) return ScaleValueType.Variables;
+                else return ScaleValueType.Constant;
             }
         }
 

@@ -24,14 +24,14 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			// this cast.
 			switch ((FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat)value)
 			{
-				// Each time unit maps one to one onto the label format of the same name.
-				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Second:
-					return ChartTimeLabelFormat.Second;
-				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Minute:
-					return ChartTimeLabelFormat.Minute;
-				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Hour:
-					return ChartTimeLabelFormat.Hour;
-				// Any value outside Second, Minute and Hour throws, including a member added to
+				// Each time format maps one to one onto the label format of the same fields.
+				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Hour_Min_Sec:
+					return ChartTimeLabelFormat.HH_mm_ss;
+				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Min_Sec:
+					return ChartTimeLabelFormat.mm_ss;
+				case Hmi.Components.Parts.TrendChartPart.TrendChartTimeFormat.Hour_Min:
+					return ChartTimeLabelFormat.HH_mm;
+				// Any value outside Hour_Min_Sec, Min_Sec and Hour_Min throws, including a member added to
 				// the enum later. A new member needs its own case here.
 				default:
 					throw new ArgumentOutOfRangeException("value");

@@ -25,9 +25,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			// throws at this cast.
 			switch ((FenviDor.Hmi.Components.Parts.TrendChartPart.TrendChartXScaleValueType)value)
 			{
-				case Hmi.Components.Parts.TrendChartPart.TrendChartXScaleValueType.Time:
+				case Hmi.Components.Parts.TrendChartPart.TrendChartXScaleValueType.UseTime:
 					return ChartCustomLabelType.Time;
-				case Hmi.Components.Parts.TrendChartPart.TrendChartXScaleValueType.Sample:
+				case Hmi.Components.Parts.TrendChartPart.TrendChartXScaleValueType.UsePoint:
 					return ChartCustomLabelType.Sample;
 				// Values other than Time and Sample throw, including members added later. A new
 				// member needs its own case here.

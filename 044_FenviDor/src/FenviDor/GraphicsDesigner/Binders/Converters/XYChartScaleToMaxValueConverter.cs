@@ -31,9 +31,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             // returned. A null converts to 0.
             var autoMax = System.Convert.ToDouble(values[1]);
             var fixMax = System.Convert.ToDouble(values[2]);
-            // Only Auto returns the automatic maximum. Every other mode falls through to the fixed
-            // one. For example, Auto with 80 and 20 gives 80, and any other mode gives 20.
-            if (xValueType == FenviDor.Hmi.Components.Parts.XYChartPart.ValueSettingMode.Auto) return autoMax;
+            // Only ReferenceChannel returns the channel's maximum. Every other mode falls through to the fixed
+            // one. For example, ReferenceChannel with 80 and 20 gives 80, and any other mode gives 20.
+            if (xValueType == FenviDor.Hmi.Components.Parts.XYChartPart.ValueSettingMode.ReferenceChannel) return autoMax;
             else return fixMax;
         }
 
