@@ -16,12 +16,13 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             // below reaches the default and throws ArgumentOutOfRangeException.
             switch ((FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat) value)
             {
-                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.Hour24:
-                    return ChartTimeLabelFormat.Absolute12;
-                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.Hour12:
-                    return ChartTimeLabelFormat.Absolute24;
-                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.SlidingMinute:
-                    return ChartTimeLabelFormat.Minutes;
+                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.Hour_Min_Second:
+                    return ChartTimeLabelFormat.HH_mm_ss;
+                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.Hour_Min:
+                    return ChartTimeLabelFormat.HH_mm;
+                // The scale draws no milliseconds; their time shows as hh:mm:ss.
+                case FenviDor.Hmi.Components.Parts.OperateLogPart.TimeFormat.Hour_Min_Second_Millisecond:
+                    return ChartTimeLabelFormat.HH_mm_ss;
                 default:
                     throw new ArgumentOutOfRangeException("value");
             }

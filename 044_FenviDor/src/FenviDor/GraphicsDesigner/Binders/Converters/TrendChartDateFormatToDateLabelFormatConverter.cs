@@ -8,7 +8,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 {
     /// <summary>
     /// Picks the axis label format for a trend chart from its configured date format. Each date
-    /// format has exactly one fixed label format.
+    /// format has exactly one fixed label format: the one of the same fields, which the scale draws.
     /// </summary>
     public class TrendChartDateFormatToDateLabelFormatConverter : IValueConverter
     {
@@ -20,18 +20,18 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var dateFormat = (DateFormatType)value;
             switch (dateFormat)
             {
-                case DateFormatType.ShortTime:
-                    return ChartDateLabelFormat.DateHourMinute;
-                case DateFormatType.ShortDate:
-                    return ChartDateLabelFormat.DateHourMinuteSecond;
-                case DateFormatType.LongTime:
-                    return ChartDateLabelFormat.HourMinute;
-                case DateFormatType.LongDate:
-                    return ChartDateLabelFormat.HourMinuteSecond;
-                case DateFormatType.YearMonth:
-                    return ChartDateLabelFormat.Date;
-                case DateFormatType.MonthDay:
-                    return ChartDateLabelFormat.Time;
+                case DateFormatType.DD:
+                    return ChartDateLabelFormat.DD;
+                case DateFormatType.DDMM:
+                    return ChartDateLabelFormat.DD_MM;
+                case DateFormatType.DDMMYY:
+                    return ChartDateLabelFormat.DD_MM_YY;
+                case DateFormatType.MMDD:
+                    return ChartDateLabelFormat.MM_DD;
+                case DateFormatType.MMDDYY:
+                    return ChartDateLabelFormat.MM_DD_YY;
+                case DateFormatType.YYMMDD:
+                    return ChartDateLabelFormat.YY_MM_DD;
                 default:
                     // A new DateFormatType member throws here until it gets its own case.
                     throw new ArgumentOutOfRangeException("value");
