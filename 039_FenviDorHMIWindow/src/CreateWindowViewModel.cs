@@ -109,20 +109,20 @@ namespace FenviDor.HMI.Window
                 // The round orientation and all other orientations share the four preview slots 0
                 // to 3, but each maps them to a different set of gradient modes. A mode outside
                 // the set for the current orientation reads as 0.
-                if (Model.WindowBackground.GradientOrientation == GradientOrientationType.OrientationRound)
+                if (Model.WindowBackground.GradientOrientation == GradientOrientationType.CenterRadiation)
                 {
                     switch (Model.WindowBackground.GradientMode)
                     {
-                        case GradientType.CrossUnite:
+                        case GradientType.BackgroundToForeground:
                             return 0;
 
-                        case GradientType.CrossArc:
+                        case GradientType.ForegroundToBackground:
                             return 1;
 
-                        case GradientType.CrossCenterToCorner:
+                        case GradientType.BackgroundEnds:
                             return 2;
 
-                        case GradientType.CrossCornerToCenter:
+                        case GradientType.ForegroundEnds:
                             return 3;
                     }
                 }
@@ -130,16 +130,16 @@ namespace FenviDor.HMI.Window
                 {
                     switch (Model.WindowBackground.GradientMode)
                     {
-                        case GradientType.HorizontalUnite:
+                        case GradientType.BackgroundToForeground:
                             return 0;
 
-                        case GradientType.HorizontalTransferred:
+                        case GradientType.ForegroundToBackground:
                             return 1;
 
-                        case GradientType.VerticalUnite:
+                        case GradientType.BackgroundEnds:
                             return 2;
 
-                        case GradientType.VerticalTransferred:
+                        case GradientType.ForegroundEnds:
                             return 3;
                     }
                 }
@@ -150,24 +150,24 @@ namespace FenviDor.HMI.Window
                 // The index is turned back into a mode for the current orientation, so the same
                 // index means a different mode after the orientation changes. Values outside 0 to
                 // 3 leave the mode unchanged but still raise the change notice.
-                if (Model.WindowBackground.GradientOrientation == GradientOrientationType.OrientationRound)
+                if (Model.WindowBackground.GradientOrientation == GradientOrientationType.CenterRadiation)
                 {
                     switch (value)
                     {
                         case 0:
-                            Model.WindowBackground.GradientMode = GradientType.CrossUnite;
+                            Model.WindowBackground.GradientMode = GradientType.BackgroundToForeground;
                             break;
 
                         case 1:
-                            Model.WindowBackground.GradientMode = GradientType.CrossArc;
+                            Model.WindowBackground.GradientMode = GradientType.ForegroundToBackground;
                             break;
 
                         case 2:
-                            Model.WindowBackground.GradientMode = GradientType.CrossCenterToCorner;
+                            Model.WindowBackground.GradientMode = GradientType.BackgroundEnds;
                             break;
 
                         case 3:
-                            Model.WindowBackground.GradientMode = GradientType.CrossCornerToCenter;
+                            Model.WindowBackground.GradientMode = GradientType.ForegroundEnds;
                             break;
                     }
                 }
@@ -176,19 +176,19 @@ namespace FenviDor.HMI.Window
                     switch (value)
                     {
                         case 0:
-                            Model.WindowBackground.GradientMode = GradientType.HorizontalUnite;
+                            Model.WindowBackground.GradientMode = GradientType.BackgroundToForeground;
                             break;
 
                         case 1:
-                            Model.WindowBackground.GradientMode = GradientType.HorizontalTransferred;
+                            Model.WindowBackground.GradientMode = GradientType.ForegroundToBackground;
                             break;
 
                         case 2:
-                            Model.WindowBackground.GradientMode = GradientType.VerticalUnite;
+                            Model.WindowBackground.GradientMode = GradientType.BackgroundEnds;
                             break;
 
                         case 3:
-                            Model.WindowBackground.GradientMode = GradientType.VerticalTransferred;
+                            Model.WindowBackground.GradientMode = GradientType.ForegroundEnds;
                             break;
                     }
                 }
@@ -318,7 +318,7 @@ namespace FenviDor.HMI.Window
 
             InitWindow();
 
-            Model.IdPattern = HMIWindowIdPattern.Default;
+            Model.IdPattern = HMIWindowIdPattern.Vacant;
 
             WinTypeEnable = true;
 
@@ -343,7 +343,7 @@ namespace FenviDor.HMI.Window
 
             WinTypeEnable = false;
 
-            Model.IdPattern = HMIWindowIdPattern.Default;
+            Model.IdPattern = HMIWindowIdPattern.Vacant;
 
             ModelBackgroundChange();
 
@@ -453,7 +453,7 @@ namespace FenviDor.HMI.Window
 
             #region 渐变
             Gradients = GradientOrientationCollection.Fetch();
-            Model.CheckRules();
+            Model.CheckRules(false);
             #endregion
             #region 纹理控件
             Textures = new TextureCollection();
@@ -500,7 +500,7 @@ namespace FenviDor.HMI.Window
         /// </summary>
         public void GradientDirectionChanged()
         {
-            if (Model.WindowBackground.GradientOrientation == GradientOrientationType.OrientationCross45 && GradientSelIndex >= 2)
+            if (Model.WindowBackground.GradientOrientation == GradientOrientationType.CornerRadiation && GradientSelIndex >= 2)
             {
                 GradientSelIndex = 0;
             }
@@ -522,31 +522,31 @@ namespace FenviDor.HMI.Window
 
             switch (Model.WindowBackground.GradientOrientation)
             {
-                case GradientOrientationType.OrientationHorizontal:
+                case GradientOrientationType.Horizontal:
                     _Ga.GradientType = ControlGradientType.HorizontalUnite;
                     _Gb.GradientType = ControlGradientType.HorizontalUnite;
                     _Gc.GradientType = ControlGradientType.HorizontalTransferred;
                     _Gd.GradientType = ControlGradientType.HorizontalTransferred;
                     break;
-                case GradientOrientationType.OrientationVertical:
+                case GradientOrientationType.Vertical:
                     _Ga.GradientType = ControlGradientType.VerticalUnite;
                     _Gb.GradientType = ControlGradientType.VerticalUnite;
                     _Gc.GradientType = ControlGradientType.VerticalTransferred;
                     _Gd.GradientType = ControlGradientType.VerticalTransferred;
                     break;
-                case GradientOrientationType.OrientationDiagonal:
+                case GradientOrientationType.DiagonalUp:
                     _Ga.GradientType = ControlGradientType.DiagonalUnite;
                     _Gb.GradientType = ControlGradientType.DiagonalUnite;
                     _Gc.GradientType = ControlGradientType.DiagonalArc;
                     _Gd.GradientType = ControlGradientType.DiagonalArc;
                     break;
-                case GradientOrientationType.OrientationCross:
+                case GradientOrientationType.DiagonalDown:
                     _Ga.GradientType = ControlGradientType.CrossUnite;
                     _Gb.GradientType = ControlGradientType.CrossUnite;
                     _Gc.GradientType = ControlGradientType.CrossArc;
                     _Gd.GradientType = ControlGradientType.CrossArc;
                     break;
-                case GradientOrientationType.OrientationRound:
+                case GradientOrientationType.CenterRadiation:
                     _Ga.Background = OradientForegroundBrush;
                     _Ga.Foreground = OradientBackgroundBrush;
                     _Ga.GradientType = ControlGradientType.RoundOutside;
@@ -558,7 +558,7 @@ namespace FenviDor.HMI.Window
                     _Gd.Background = OradientForegroundBrush;
                     _Gd.GradientType = ControlGradientType.RoundCornerUp;
                     break;
-                case GradientOrientationType.OrientationCross45:
+                case GradientOrientationType.CornerRadiation:
                     _Ga.GradientType = ControlGradientType.CrossUnite;
                     _Gb.GradientType = ControlGradientType.CrossUnite;
                     _Ga.GradientType = ControlGradientType.Cross45Unite;
@@ -725,16 +725,16 @@ namespace FenviDor.HMI.Window
                                 {
                                     foreach (var act in si.SwitchSettings.ActionList)
                                     {
-                                        if (act != null && act.Function == SwitchFunctionType.WindowOperation)
+                                        if (act != null && act.Function == SwitchFunctionType.Window)
                                         {
                                             var wo = act as WindowOperSwitchActionData;
                                             if (wo != null)
                                             {
                                                 // Only the three open-window functions reference a
                                                 // target window, so only they need the refresh.
-                                                if (wo.FuncType == SwitchWindowFuncType.OpenSingleWindow
-                                                    || wo.FuncType == SwitchWindowFuncType.OpenWindow
-                                                    || wo.FuncType == SwitchWindowFuncType.OpenModaless)
+                                                if (wo.FuncType == SwitchWindowFuncType.Switch
+                                                    || wo.FuncType == SwitchWindowFuncType.Switch
+                                                    || wo.FuncType == SwitchWindowFuncType.Popup)
                                                 {
                                                     si.UpdateDisplayName();
                                                 }
@@ -750,7 +750,7 @@ namespace FenviDor.HMI.Window
 
             // The pattern is set to Read before saving, so a later edit of this window is not
             // treated as a new custom insert.
-            Model.IdPattern = HMIWindowIdPattern.Read;
+            Model.IdPattern = HMIWindowIdPattern.Inserted;
             Model.SaveToFile();
 
             TryClose(true);

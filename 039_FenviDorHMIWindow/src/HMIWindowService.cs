@@ -121,7 +121,7 @@ namespace FenviDor.HMI.Window
         {
             IHmiProject project = HmiServices.ProjectService.CurrentProject;
             FsServiceContainer services = project?.Services;
-            IHmiDevice hmiDevice = services?.DeviceService.GetLocalDevice();
+            ILocalDevice hmiDevice = services?.DeviceService.GetLocalDevice();
             IHmiConfiguration hmiConfiguration = hmiDevice?.TryGetConfiguration();
             // The check is >= 50, so the refusal happens on the attempt to create the 51st window.
             if (hmiConfiguration != null && hmiConfiguration.IsGimped && type == WindowType.Basic && services.WindowService.WindowManager.BasicWindows.Count >= 50)
@@ -181,14 +181,14 @@ namespace FenviDor.HMI.Window
             // previous page. Example: ids {1, 2, 3} link Left to window 2.
             if (count >= 2)
             {
-                hmiWindowInfo.Actions.Add(HMIWindowAction.CreateSwitchPageAsChild(HMIWindowActionType.Left, HMIWindowExecuteType.DownUp, windows[count - 2].Settings.UniqueId, HMIWindowSwitchPageType.Previous));
+                hmiWindowInfo.Actions.Add(HMIWindowAction.CreateSwitchPageAsChild(HMIWindowActionType.SlideLeft, HMIWindowExecuteType.SwitchPage, windows[count - 2].Settings.UniqueId, HMIWindowSwitchPageType.PreviousPage));
             }
 
             // With at least one window, a right swipe goes to the last existing window as the next
             // page. With no windows, no actions are added.
             if (count >= 1)
             {
-                hmiWindowInfo.Actions.Add(HMIWindowAction.CreateSwitchPageAsChild(HMIWindowActionType.Right, HMIWindowExecuteType.DownUp, windows[count - 1].Settings.UniqueId, HMIWindowSwitchPageType.Next));
+                hmiWindowInfo.Actions.Add(HMIWindowAction.CreateSwitchPageAsChild(HMIWindowActionType.SlideRight, HMIWindowExecuteType.SwitchPage, windows[count - 1].Settings.UniqueId, HMIWindowSwitchPageType.NextPage));
             }
         }
 

@@ -41,6 +41,8 @@ using ICSharpCode.SharpDevelop;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Designer.Xaml;
 using FenviDor.HMI.Window;
+using PathName = ICSharpCode.Core.PathName;
+using FsDataException = Torvoto.FsDataException;
 
 namespace FenviDor.HMI.Window
 {
@@ -295,7 +297,7 @@ namespace FenviDor.HMI.Window
                     return TaskExtensions.FromResult();
 
                 var designItem = DesignContext.Services.GetGraphicsProvider().GetDesignItem(targetComponent);
-                return targetComponent.Locate(locatingContext, token, errorCallback,designItem);
+                return SettingOperation.Locate(targetComponent, locatingContext, token, errorCallback, designItem);
             }
 
             if (frame == WindowLocationTable.Properites)

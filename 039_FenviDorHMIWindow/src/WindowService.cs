@@ -238,8 +238,7 @@ namespace FenviDor.HMI.Window
             {
                 return MessageLoop.InvokeAsync(
                     () => viewContent.Locate(locatingContext, token, errorCallback, option),
-                    DispatcherPriority.ContextIdle,
-                    token);
+                    DispatcherPriority.ContextIdle);
             }
 
             // When no view opens, a completed no-op task is returned so callers can await
@@ -382,10 +381,10 @@ namespace FenviDor.HMI.Window
             
             foreach (var model in GetWindows().OrderByTypeThenId())
             {
-                // Both CurrentWindow and SelectWindow ranges search only the window whose id
+                // Both CurrentWindow and CurrentSelected ranges search only the window whose id
                 // equals CurrentWindow and stop after it; every other range searches all windows
                 // in type-then-id order.
-                if (option.SearchRange == (SearchRange.CurrentWindow) || option.SearchRange == (SearchRange.SelectWindow))
+                if (option.SearchRange == (SearchRange.CurrentWindow) || option.SearchRange == (SearchRange.CurrentSelected))
                 {
                     if (model.UniqueId == this.CurrentWindow)
                     {
@@ -457,7 +456,7 @@ namespace FenviDor.HMI.Window
 
         private Task ForeachWindows(Action<IHmiWindowModel> action)
         {
-            return TaskEx.Run(() =>
+            return Task.Run(() =>
             {
                 foreach (var windowModel in this.GetWindows())
                 {

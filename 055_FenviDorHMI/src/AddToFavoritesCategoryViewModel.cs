@@ -185,7 +185,7 @@ namespace FenviDor.HMI
                                 break;
                             case GraphConflictSolution.AbortSource:
                                 break;
-                            case GraphConflictSolution.Retry:
+                            case GraphConflictSolution.None:
                                 break;
                             default:
                                 // Only a value outside the enum throws; known values other than

@@ -561,7 +561,7 @@ namespace FenviDor.HMI
             var curPathString = declName.Replace(declRealGraphName + ".fsvg", string.Empty).Trim();
             graph.GraphConfigDir = curPathString;
             graph.Name = CurrentGraph.ActualName;
-            var graphCategoryViewModel = new AddToFavoritesCategoryViewModel(graph);
+            var graphCategoryViewModel = new FenviDor.Components.Parts.SwitchPart.AddToFavoritesCategoryViewModel(graph);
             windowManager.ShowDialog(graphCategoryViewModel);
             if (graphCategoryViewModel.IsAddDirectory)
             {

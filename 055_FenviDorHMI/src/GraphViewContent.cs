@@ -4,6 +4,7 @@ using FenviDor.GraphicsDesigner;
 using FenviDor.UndoRedo;
 using FenviDor.View;
 using Reversible;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI
 {

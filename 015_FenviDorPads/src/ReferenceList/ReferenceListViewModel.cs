@@ -24,6 +24,7 @@ using FenviDor.Reference;
 using FenviDor.View;
 using ICSharpCode.Core;
 using HmiReferenceTypes = FenviDor.Hmi.Reference.ReferenceTypes;
+using ChildChangedWeakEventManager = FenviDor.WeakEventManagers.ChildChangedEventManager;
 
 
 namespace FenviDor.Pads.ReferenceList
@@ -556,7 +557,7 @@ namespace FenviDor.Pads.ReferenceList
 			// with the localized title.
 			ReferenceTypeTitle = StringParser.Parse ( string.Format ( "${{res:{0}}}" , ResourceKeyAttribute.GetResourceKeyFromObject ( _refProvider ) ) ) ;
 
-			CollectionChangedEventManager.AddListener ( _refProvider.Keys , this ) ;
+			CollectionChangedEventManager.AddListener ( (INotifyCollectionChanged) _refProvider.Keys , this ) ;
 			RefreshRawItems ( ) ;
 			RefreshMergedItems ( ) ;
 		}
@@ -767,7 +768,7 @@ namespace FenviDor.Pads.ReferenceList
 		{
 			// The listener is detached first, so provider changes during teardown do not rebuild
 			// lists that are being cleared.
-			CollectionChangedEventManager.RemoveListener ( _refProvider.Keys , this ) ;
+			CollectionChangedEventManager.RemoveListener ( (INotifyCollectionChanged) _refProvider.Keys , this ) ;
 			// A copy is taken because ClearKeys can remove the group from Items while the loop
 			// runs.
 			var toremove = Items.ToArray ( ) ;

@@ -30,7 +30,9 @@ namespace FenviDor.Hmi.Device {
     // A simulated panel (read by 058's ExtendedPropertyViewModel, which then shows no operation tips).
     SimulatorType,
     // The panel kind whose window effects 008's window builder writes (flag bits 8 and 9).
-    TKD
+    TKD,
+    // The panel whose new basic windows get the default horizontal slide actions (039's HMIWindowService).
+    OP320_A
   }
 
   public enum KeyboardType {

@@ -56,5 +56,9 @@ namespace FenviDor.Hmi.Window {
         /// </summary>
         [Description("弹窗小窗口")]
         PopupWindowMin,
+
+        // Click down and up on a popup window (039's CreateWindowViewModel keeps them only for popups).
+        ClickDown,
+        ClickUp,
     }
 }

@@ -3,13 +3,13 @@ using FenviDor.HMI.Window;
 namespace FenviDor.Hmi.Window
 {
     /// <summary>
-    /// Maps the window action triggers (open, close, slides, popup max/min) to and from the stored
+    /// Maps the window action triggers (open, close, slides, popup max/min, click down/up) to and from the stored
     /// form.
     /// </summary>
     public static class HMIWindowActionTypeExtension
     {
         /// <summary>
-        /// All eight members are listed explicitly. A member added to the enum without a case here
+        /// All ten members are listed explicitly. A member added to the enum without a case here
         /// throws InvalidCastException on save.
         /// </summary>
         public static HMIWindowActionTypeDto ToDto(this HMIWindowActionType hMIWindowActionType)
@@ -56,6 +56,16 @@ namespace FenviDor.Hmi.Window
                         return HMIWindowActionTypeDto.PopupWindowMin;
                     }
 
+                case HMIWindowActionType.ClickDown:
+                    {
+                        return HMIWindowActionTypeDto.ClickDown;
+                    }
+
+                case HMIWindowActionType.ClickUp:
+                    {
+                        return HMIWindowActionTypeDto.ClickUp;
+                    }
+
                 default:
                     {
                         throw new System.InvalidCastException("unknown type:" + hMIWindowActionType.GetType() + "." + hMIWindowActionType);
@@ -64,7 +74,7 @@ namespace FenviDor.Hmi.Window
         }
 
         /// <summary>
-        /// Inverse of ToDto with the same eight cases. Unknown stored values throw on load instead
+        /// Inverse of ToDto with the same ten cases. Unknown stored values throw on load instead
         /// of being dropped.
         /// </summary>
         public static HMIWindowActionType FromDto(this HMIWindowActionTypeDto hMIWindowActionTypeDto)
@@ -109,6 +119,16 @@ namespace FenviDor.Hmi.Window
                 case HMIWindowActionTypeDto.PopupWindowMin:
                     {
                         return HMIWindowActionType.PopupWindowMin;
+                    }
+
+                case HMIWindowActionTypeDto.ClickDown:
+                    {
+                        return HMIWindowActionType.ClickDown;
+                    }
+
+                case HMIWindowActionTypeDto.ClickUp:
+                    {
+                        return HMIWindowActionType.ClickUp;
                     }
 
                 default:

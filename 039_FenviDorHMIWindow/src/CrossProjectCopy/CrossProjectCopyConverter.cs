@@ -56,6 +56,9 @@ using FenviDor.Project;
 using FenviDor.Hmi.FormulaLibrary;
 using System.Diagnostics;
 using DirectoryName = Torvoto.DirectoryName;
+using FileName = Torvoto.FileName;
+using FenviDor.Hmi.Models.AddressLabel;
+using Torvoto.Obdetor.Commons.Collections;
 
 namespace FenviDor.HMI.Window.CrossProjectCopy
 {
@@ -212,7 +215,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                             triggerAddress.UpdateAbbreviation();
                             var triggerAddressModel = new AddressData(AddressToAddressInfoDto(triggerAddress).ToNewAddress());
                             formulaLibInfo.Formulas[i].NormalInfo.GuiExport.TriggerAddress = triggerAddressModel;
-                            if (formulaLibInfo.Formulas[i].NormalInfo.GuiExport.LocationType == CSVExportLocationType.Devices)
+                            if (formulaLibInfo.Formulas[i].NormalInfo.GuiExport.LocationType == CSVExportLocationType.RegisterLocation)
                             {
                                 AddressDto exportPositionTemp = formulaLibInfo.Formulas[i].NormalInfo.GuiExport.PositionAddress.SaveTo();
                                 AddressInfo exportPosition = AddressInfo.FetchAsChild(AddressToAddressInfoDto(exportPositionTemp));
@@ -317,7 +320,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                                     {
                                         if (reciptGroupData.IsNumericalLimit)
                                         {
-                                            if (reciptGroupData.MaxLimit.VariableType == VariableType.Address)
+                                            if (reciptGroupData.MaxLimit.VariableType == VariableType.Variable)
                                             {
                                                 AddressDto tempMaxLimitAddress = reciptGroupData.MaxLimit.Variable.SaveTo();
                                                 AddressInfo maxLimitAddress = AddressInfo.FetchAsChild(AddressToAddressInfoDto(tempMaxLimitAddress));
@@ -327,7 +330,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                                                 var maxLimitAddressModel = new AddressData(AddressToAddressInfoDto(maxLimitAddress).ToNewAddress());
                                                 reciptGroupData.MaxLimit.Variable = maxLimitAddressModel;
                                             }
-                                            if (reciptGroupData.MinLimit.VariableType == VariableType.Address)
+                                            if (reciptGroupData.MinLimit.VariableType == VariableType.Variable)
                                             {
                                                 AddressDto tempMinLimitAddress = reciptGroupData.MinLimit.Variable.SaveTo();
                                                 AddressInfo minLimitAddress = AddressInfo.FetchAsChild(AddressToAddressInfoDto(tempMinLimitAddress));
@@ -344,7 +347,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                             else if (formulaDataInfos.IsNumericalLimit)
                             {
                                 // 更新数据输入量程
-                                if (formulaDataInfos.MaxLimit.VariableType == VariableType.Address)
+                                if (formulaDataInfos.MaxLimit.VariableType == VariableType.Variable)
                                 {
                                     AddressDto tempMaxLimitAddress = formulaDataInfos.MaxLimit.Variable.SaveTo();
                                     AddressInfo maxLimitAddress = AddressInfo.FetchAsChild(AddressToAddressInfoDto(tempMaxLimitAddress));
@@ -354,7 +357,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                                     var maxLimitAddressModel = new AddressData(AddressToAddressInfoDto(maxLimitAddress).ToNewAddress());
                                     formulaDataInfos.MaxLimit.Variable = maxLimitAddressModel;
                                 }
-                                if (formulaDataInfos.MinLimit.VariableType == VariableType.Address)
+                                if (formulaDataInfos.MinLimit.VariableType == VariableType.Variable)
                                 {
                                     AddressDto tempMinLimitAddress = formulaDataInfos.MinLimit.Variable.SaveTo();
                                     AddressInfo minLimitAddress = AddressInfo.FetchAsChild(AddressToAddressInfoDto(tempMinLimitAddress));
@@ -657,7 +660,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                             // Only window-switch actions whose target window was also copied are
                             // repointed; others keep the source window id.
                             if (action is WindowOperSwitchActionData windowOperSwitchActionData
-                            && windowOperSwitchActionData.Function == SwitchFunctionType.WinSwitchControl
+                            && windowOperSwitchActionData.Function == SwitchFunctionType.Window
                             && dicWinIdMapping.ContainsKey(windowOperSwitchActionData.Window))
                             {
                                 windowOperSwitchActionData.Window = dicWinIdMapping[windowOperSwitchActionData.Window];
@@ -818,11 +821,11 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                 if (graphic is IPieChartModel pieChartModel)
                 {
                     // Only a library image background carries a graphic-library id.
-                    if (pieChartModel.BackgroundAndBorder.BackgroundFillMode == BackgroundFillType.Image && pieChartModel.BackgroundAndBorder.ImageSourceType == ImageSourceType.Library)
+                    if (pieChartModel.BackgroundAndBorder.BackgroundFillMode == BackgroundFillType.Image && pieChartModel.BackgroundAndBorder.ImageSourceType == ImageSourceType.GraphLib)
                     {
                         ReplaceSrcGraphIdToLocal(pieChartModel.BackgroundAndBorder);
                     }
-                    if (pieChartModel.GraphProperty.ChannelTextUsingType == TextUsingType.TextLibrary)
+                    if (pieChartModel.GraphProperty.ChannelTextUsingType == TextUsingType.TextLib)
                     {
                         var localTextLibId = GetLocalTextLibId(pieChartModel.GraphProperty.ChannelTextLibId);
                         if (localTextLibId != null)
@@ -830,7 +833,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                             pieChartModel.GraphProperty.ChannelTextLibId = localTextLibId.Value;
                         }
                     }
-                    if (pieChartModel.GraphProperty.TitleTextUsingType == TextUsingType.TextLibrary)
+                    if (pieChartModel.GraphProperty.TitleTextUsingType == TextUsingType.TextLib)
                     {
                         var localTextLibId = GetLocalTextLibId(pieChartModel.GraphProperty.TitleTextLibId);
                         if (localTextLibId != null)
@@ -949,7 +952,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                             }
                             if (newAddressAdapter.StationAddress != null)
                             {
-                                var staAddress = newAddressAdapter.StationAddress;
+                                var staAddress = (NewAddressToWriteableAddressAdapter)newAddressAdapter.StationAddress;
                                 if (deviceIdMapping.ContainsKey(staAddress.DeviceId))
                                 {
                                     staAddress.DeviceId = deviceIdMapping[staAddress.DeviceId];
@@ -1019,7 +1022,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                         ConvertSrcAddressInfoToLocal(address.StationAddress);
                     }
 
-                    if (address.NewSubAddressIndexType == NumberType.Address &&
+                    if (address.NewSubAddressIndexType == NumberType.Variable &&
                         address.NewSubAddressIndex != null && deviceIdMapping.ContainsKey(address.NewSubAddressIndex.DeviceId))
                     {
                         ConvertSrcAddressInfoToLocal(address.NewSubAddressIndex);
@@ -1071,7 +1074,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             {
                 if (model.Image == null || model.Image.Length == 0)
                 {
-                    if (model.ImageId != Guid.Empty && model.ImageSourceType == ImageSourceType.Library)
+                    if (model.ImageId != Guid.Empty && model.ImageSourceType == ImageSourceType.GraphLib)
                     {
                         if (graphIdMapping.ContainsKey(model.ImageId))
                         {
@@ -1462,7 +1465,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             {
                 result.WordCount = address.OccupiedWord == 0 ? 1 : address.OccupiedWord;
             }
-            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.SpeedLevelOne : (Models.HMI.SpeedTypeDto)(address.Speed.Value);
+            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.Speed1 : (Models.HMI.SpeedTypeDto)(address.Speed.Value);
             result.DataType = address.DataType == null ? Models.HMI.DataTypeDto.Hex : (Models.HMI.DataTypeDto)(address.DataType.Value);
             result.UseAddressReferenceIsVisible = true;
             result.AddressLabelIsVisible = true;
@@ -1471,10 +1474,10 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             result.SpeedIsVisible = true;
             result.DataTypeIsVisible = true;
             result.SysRegIsVisible = true;
-            result.AddressReference = (address.IndexAddress == null || result.AddressReference == null) ? AddressInfo.CreateAsChild().Save<AddressInfoDto>(new AddressInfoDto()) : AddressToAddressInfoDto(address.IndexAddress);
+            result.AddressReference = address.IndexAddress == null ? AddressInfo.CreateAsChild().Save(new AddressInfoDto()) : AddressToAddressInfoDto(address.IndexAddress);
             result.UseAddressReference = address.UseIndex;
             result.FomulaId = (address.Raw == null || address.Raw.FomulaId == null) ? Guid.Empty : address.Raw.FomulaId.Value;
-            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.Data : (FenviDor.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
+            result.FormulaRegisterType = (address.Raw == null || address.Raw.FormulaRegisterType == null) ? FormulaRegisterTypeDto.FormulaData : (FenviDor.Models.HMI.FormulaRegisterTypeDto)(address.Raw.FormulaRegisterType.Value);
             result.Version = 4;
             result.TagName = address.Raw == null ? "" : address.Raw.TagName; ;
             result.UseOffset = address.UseOffset;

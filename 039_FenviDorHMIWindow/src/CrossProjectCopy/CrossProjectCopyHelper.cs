@@ -20,7 +20,8 @@ using ICSharpCode.Core.Presentation;
 using Torvoto.Presentation.Services;
 using Torvoto.Infrastructure;
 using System.Xml;
-using FileName = ICSharpCode.Core.FileName;
+using FileName = Torvoto.FileName;
+using Torvoto.Obdetor.Commons.Collections;
 using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.HMI.Window.CrossProjectCopy
@@ -401,7 +402,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                 }
 
                 WindowInformation winInfo = new WindowInformation();
-                winInfo.Settings = new WindowSettingsFromFile(fileName);
+                winInfo.Settings = new WindowSettingsFromFile(new FileName(fileName));
                 // The file is gone before DeleteWindowTriggered is raised. The settings were read
                 // from it beforehand for that reason.
                 System.IO.File.Delete(fileName);
@@ -450,8 +451,14 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
 
                     //执行复制数据
                     StringBuilder strSql = new StringBuilder();
-                    strSql.Append("SELECT*FROM RecipeDataInfo WHERE FormulaId='"+guid.ToString()+"'" );                       
-                    System.Data.DataTable dt = SQLiteHelper.GetDataTable(strSql.ToString(), source);
+                    strSql.Append("SELECT*FROM RecipeDataInfo WHERE FormulaId=@FormulaId");
+                    System.Data.DataTable dt = new System.Data.DataTable();
+                    using (var connection = new System.Data.SQLite.SQLiteConnection(source))
+                    using (var adapter = new System.Data.SQLite.SQLiteDataAdapter(strSql.ToString(), connection))
+                    {
+                        adapter.SelectCommand.Parameters.AddWithValue("@FormulaId", guid.ToString());
+                        adapter.Fill(dt);
+                    }
                     // Destination rows for this recipe are removed even when the source has none,
                     // so the destination ends up matching the source.
                     RecipeFunctionDAL.DelRecipeDataById(guid.ToString());

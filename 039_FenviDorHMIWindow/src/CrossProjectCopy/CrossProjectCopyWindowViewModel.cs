@@ -310,7 +310,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                 if (Validate())
                 {
                     // Records the source project in the performance log before any copying starts.
-                    PerfLog.AddPerfLog($@"CrossProjectCopy From: " + SourceProjectFileName, LogType.System);
+                    PerfLog.AddPerfLog($@"CrossProjectCopy From: " + SourceProjectFileName, LogType.PerfLog);
                     
                     #region Copy Windows                    
                     

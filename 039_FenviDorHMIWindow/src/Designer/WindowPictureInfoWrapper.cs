@@ -86,7 +86,7 @@ namespace FenviDor.HMI.Window.Designer
         #region Methods
 
         /// <summary>
-        /// A missing background maps to StatusId -1, Guid.Empty, a Static origin and no image.
+        /// A missing background maps to StatusId -1, Guid.Empty, no picture origin (None) and no image.
         /// </summary>
         private void RefreshGalleryStatusId()
         {
@@ -101,7 +101,7 @@ namespace FenviDor.HMI.Window.Designer
         private void RefreshPictureOrigin()
         {
             // GetPictureOriginType is only called here with a non-null background.
-            PictureOrigin = HMIWindowInfo.WindowBackground == null ? PictureOriginType.Static : GetPictureOriginType(HMIWindowInfo.WindowBackground);
+            PictureOrigin = HMIWindowInfo.WindowBackground == null ? PictureOriginType.None : GetPictureOriginType(HMIWindowInfo.WindowBackground);
         }
 
         private void RefreshImageSource()
@@ -146,17 +146,17 @@ namespace FenviDor.HMI.Window.Designer
             if (hmiWindowBackground == null)
                 throw new ArgumentNullException("hmiWindowBackground");
 
-            // Any fill mode other than Picture gives Static, whatever ImageSourceType holds.
+            // Any fill mode other than Image gives None, whatever ImageSourceType holds.
             if (hmiWindowBackground.BackgroundFillMode != BackgroundFillType.Image)
-                return PictureOriginType.Static;
+                return PictureOriginType.None;
 
             switch (hmiWindowBackground.ImageSourceType)
             {
-                case ImageSourceType.Binary:
-                    return PictureOriginType.Binary;
-                case ImageSourceType.Gallery:
-                    return PictureOriginType.Gallery;
-                // An ImageSourceType other than Binary or Gallery throws, and the exception
+                case ImageSourceType.File:
+                    return PictureOriginType.File;
+                case ImageSourceType.GraphLib:
+                    return PictureOriginType.GraphicsLibrary;
+                // An ImageSourceType other than File or GraphLib throws, and the exception
                 // propagates out of the constructor or the change handler.
                 default:
                     throw new InvalidOperationException("unknown ImageSourceType:" + hmiWindowBackground.ImageSourceType);

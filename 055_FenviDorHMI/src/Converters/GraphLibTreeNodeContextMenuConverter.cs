@@ -19,15 +19,15 @@ namespace FenviDor.HMI.Converters
                 {
                 case "AddCategroy":
                         // Adding a category only shows on project sub-category nodes.
-                        return node.Model.CategoryType == GraphLibCategoryType.Project &&
+                        return node.Model.CategoryType == GraphLibCategoryType.CurrentProject &&
                                node.Model.NodeType == NodeType.Sub
                         ? Visibility.Visible
                         : Visibility.Collapsed;
                     case "RenameCategroy":
                     case "DeleteCategroy":
-                      // Rename and delete only show on project graph nodes.
-                      return node.Model.CategoryType == GraphLibCategoryType.Project &&
-                               node.Model.NodeType == NodeType.Graph
+                      // Rename and delete only show on project category nodes (folders below the root).
+                      return node.Model.CategoryType == GraphLibCategoryType.CurrentProject &&
+                               node.Model.NodeType == NodeType.Sub
                         ? Visibility.Visible
                         : Visibility.Collapsed;
                     case "AddGraph":

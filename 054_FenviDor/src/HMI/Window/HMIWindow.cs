@@ -30,7 +30,13 @@ namespace FenviDor.HMI.Window
         PopupWindowMax,
 
         [EnumMember(Value = "PopupWindowMin")]
-        PopupWindowMin
+        PopupWindowMin,
+
+        [EnumMember(Value = "ClickDown")]
+        ClickDown,
+
+        [EnumMember(Value = "ClickUp")]
+        ClickUp
     }
 
     /// <summary>

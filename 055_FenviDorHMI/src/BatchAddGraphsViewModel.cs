@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using FenviDor.Project;
+using FenviDor.View;
+
+namespace FenviDor.HMI
+{
+    /// <summary>
+    /// Dialog of the "batch add graphs" menu command (HMIGraphLibraryLibService.BatchAddGraphs; written from its caller:
+    /// the first commit has none). It copies every graph file (*.fsvg) of a chosen folder into the current project's
+    /// graph library, one project shape category a graph, as CreateGraphViewModel adds a single new graph. A graph whose
+    /// name the project library already holds is skipped.
+    /// </summary>
+    public sealed class BatchAddGraphsViewModel : ScreenBase<object>
+    {
+        private string _sourceDirectory;
+
+        public string SourceDirectory
+        {
+            get { return _sourceDirectory; }
+            set
+            {
+                if (value == _sourceDirectory) return;
+                _sourceDirectory = value;
+                NotifyOfPropertyChange(() => SourceDirectory);
+                NotifyOfPropertyChange(() => CanOK);
+            }
+        }
+
+        /// <summary>
+        /// The graphs added by the last OK.
+        /// </summary>
+        public int AddedCount { get; private set; }
+
+        /// <summary>
+        /// The graphs skipped by the last OK because the project library already has their name.
+        /// </summary>
+        public int SkippedCount { get; private set; }
+
+        public void Browse()
+        {
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
+            {
+                if (!string.IsNullOrEmpty(SourceDirectory))
+                    dialog.SelectedPath = SourceDirectory;
+                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    SourceDirectory = dialog.SelectedPath;
+            }
+        }
+
+        public bool CanOK
+        {
+            get { return !string.IsNullOrEmpty(SourceDirectory) && Directory.Exists(SourceDirectory); }
+        }
+
+        public void OK()
+        {
+            AddGraphs(SourceDirectory, FsProjectService.CurrentProject.GraphLib.CurrentProjectGraphCategory);
+            TryClose(true);
+        }
+
+        /// <summary>
+        /// Copies the graph files of sourceDirectory into the category and saves it once at the end.
+        /// </summary>
+        public void AddGraphs(string sourceDirectory, GraphCategory projectCategory)
+        {
+            if (projectCategory == null) throw new ArgumentNullException("projectCategory");
+            AddedCount = 0;
+            SkippedCount = 0;
+            foreach (var file in Directory.GetFiles(sourceDirectory, "*.fsvg").OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
+            {
+                var name = Path.GetFileNameWithoutExtension(file);
+                if (projectCategory.ChildCategories.Any(c => string.Equals(c.Text, name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    SkippedCount++;
+                    continue;
+                }
+
+                var sourceGraph = GraphInfo.FetchAsChild(file);
+                GraphCategory graphCategory = GraphCategory.CreateProjectShapeCategory(projectCategory.Dir, name);
+                GraphInfo graph = GraphCategory.CopyGraphToCategory(sourceGraph, name, graphCategory.Dir);
+                graphCategory.Graphs.Add(graph);
+                int index = GraphCategory.GetChildCategoryIndex(projectCategory, graphCategory);
+                projectCategory.ChildCategories.Insert(index, graphCategory);
+                AddedCount++;
+            }
+
+            if (AddedCount > 0)
+                projectCategory.Save();
+        }
+
+        protected override object CreateView()
+        {
+            return new BatchAddGraphsView();
+        }
+    }
+}
