@@ -61,19 +61,41 @@ namespace FenviDor.HMI
         }
 
         /// <summary>
-        /// Copies the graph files of sourceDirectory into the category and saves it once at the end.
+        /// Copies the graph files of sourceDirectory into the category (BatchAddGraphs.AddGraphs).
         /// </summary>
         public void AddGraphs(string sourceDirectory, GraphCategory projectCategory)
         {
+            int skipped;
+            AddedCount = BatchAddGraphs.AddGraphs(sourceDirectory, projectCategory, out skipped);
+            SkippedCount = skipped;
+        }
+
+        protected override object CreateView()
+        {
+            return new BatchAddGraphsView();
+        }
+    }
+
+    /// <summary>
+    /// The copying of BatchAddGraphsViewModel, apart from its screen.
+    /// </summary>
+    public static class BatchAddGraphs
+    {
+        /// <summary>
+        /// Copies each graph file (*.fsvg) of sourceDirectory into projectCategory as a project shape category of its
+        /// own, skipping names the category already holds, and saves the category once at the end; the graphs added.
+        /// </summary>
+        public static int AddGraphs(string sourceDirectory, GraphCategory projectCategory, out int skipped)
+        {
             if (projectCategory == null) throw new ArgumentNullException("projectCategory");
-            AddedCount = 0;
-            SkippedCount = 0;
+            int added = 0;
+            skipped = 0;
             foreach (var file in Directory.GetFiles(sourceDirectory, "*.fsvg").OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
             {
                 var name = Path.GetFileNameWithoutExtension(file);
                 if (projectCategory.ChildCategories.Any(c => string.Equals(c.Text, name, StringComparison.OrdinalIgnoreCase)))
                 {
-                    SkippedCount++;
+                    skipped++;
                     continue;
                 }
 
@@ -83,16 +105,12 @@ namespace FenviDor.HMI
                 graphCategory.Graphs.Add(graph);
                 int index = GraphCategory.GetChildCategoryIndex(projectCategory, graphCategory);
                 projectCategory.ChildCategories.Insert(index, graphCategory);
-                AddedCount++;
+                added++;
             }
 
-            if (AddedCount > 0)
+            if (added > 0)
                 projectCategory.Save();
-        }
-
-        protected override object CreateView()
-        {
-            return new BatchAddGraphsView();
+            return added;
         }
     }
 }
