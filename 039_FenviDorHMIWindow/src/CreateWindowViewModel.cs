@@ -106,7 +106,7 @@ namespace FenviDor.HMI.Window
         {
             get
             {
-                // The round orientation and all other orientations share the four preview slots 0
+                // The round (center radiation) orientation and all other orientations share the four preview slots 0
                 // to 3, but each maps them to a different set of gradient modes. A mode outside
                 // the set for the current orientation reads as 0.
                 if (Model.WindowBackground.GradientOrientation == GradientOrientationType.CenterRadiation)
@@ -494,7 +494,7 @@ namespace FenviDor.HMI.Window
         }
 
         /// <summary>
-        /// Rebuilds the four gradient previews for the current orientation. The Cross45 orientation
+        /// Rebuilds the four gradient previews for the current orientation. The Cross45 (corner radiation) orientation
         /// has only two choices, so a selection of 2 or 3 is reset to 0 and the last two previews
         /// are hidden.
         /// </summary>
@@ -504,7 +504,7 @@ namespace FenviDor.HMI.Window
             {
                 GradientSelIndex = 0;
             }
-            // The last two previews are made visible first, because only the Cross45 case hides
+            // The last two previews are made visible first, because only the Cross45 (corner radiation) case hides
             // them again.
             _Gc.Visibility = System.Windows.Visibility.Visible;
             _Gd.Visibility = System.Windows.Visibility.Visible;
