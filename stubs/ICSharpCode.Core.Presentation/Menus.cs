@@ -57,9 +57,7 @@ namespace ICSharpCode.Core.Presentation
                 {
                     var command = (AbstractCommand)item;
                     command.Owner = owner;
-                    var menuItem = new MenuItem { Header = codon.Id };
-                    menuItem.Click += (s, e) => command.Run();
-                    items.Add(menuItem);
+                    items.Add(new MenuCommand(codon, command));
                 }
                 else if (item != null)
                     items.Add(item);
@@ -86,6 +84,47 @@ namespace ICSharpCode.Core.Presentation
         public static string ConvertLabel(string label)
         {
             return label == null ? null : label.Replace("_", "__").Replace("&&", "\u0001").Replace("&", "_").Replace("\u0001", "&");
+        }
+    }
+
+    /// <summary>The menu item of a command codon: clicking it (or executing its Command) runs the command.</summary>
+    public class MenuCommand : MenuItem
+    {
+        readonly Codon codon;
+
+        public MenuCommand(Codon codon, AbstractCommand command)
+        {
+            this.codon = codon;
+            Header = codon.Id;
+            Command = new RunCommand(command);
+        }
+
+        /// <summary>The name the feature is tracked under: the command's class, else the codon's id.</summary>
+        public string GetFeatureName()
+        {
+            return codon["class"] ?? codon.Id;
+        }
+
+        sealed class RunCommand : ICommand
+        {
+            readonly AbstractCommand command;
+
+            public RunCommand(AbstractCommand command)
+            {
+                this.command = command;
+            }
+
+            public event EventHandler CanExecuteChanged { add { } remove { } }
+
+            public bool CanExecute(object parameter)
+            {
+                return true;
+            }
+
+            public void Execute(object parameter)
+            {
+                command.Run();
+            }
         }
     }
 

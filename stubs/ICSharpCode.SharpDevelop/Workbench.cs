@@ -23,6 +23,9 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         void ShowView(IViewContent content);
 
+        /// <summary>Opens the view; it becomes the active one only when switchToOpenedView is set.</summary>
+        void ShowView(IViewContent content, bool switchToOpenedView);
+
         void CloseView(IViewContent content);
 
         PadDescriptor GetPad(Type type);
@@ -169,13 +172,19 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         public void ShowView(IViewContent content)
         {
+            ShowView(content, true);
+        }
+
+        public void ShowView(IViewContent content, bool switchToOpenedView)
+        {
             if (!views.Contains(content))
             {
                 views.Add(content);
                 content.WorkbenchWindow = new Tab(this, content);
                 ViewOpened?.Invoke(this, new ViewContentEventArgs(content));
             }
-            ActiveViewContent = content;
+            if (switchToOpenedView)
+                ActiveViewContent = content;
         }
 
         public void CloseView(IViewContent content)
