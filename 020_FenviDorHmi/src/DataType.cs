@@ -175,6 +175,12 @@ namespace FenviDor.Hmi
         LongDWord,
         LongInt16,
         LongInt32,
-        Dint
+        Dint,
+        // Read by 027's operation-log query page (the search register's word count): another version's names with no plain pairing.
+        UBCD,
+        BCD_Bit,
+        UBCD_Bit,
+        BYTE_String,
+        Unicode_BIG_String
     }
 }

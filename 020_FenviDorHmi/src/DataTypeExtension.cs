@@ -160,6 +160,11 @@ namespace FenviDor.Hmi
                 case DataType.LongInt16: return DataTypeDto.LongInt16;
                 case DataType.LongInt32: return DataTypeDto.LongInt32;
                 case DataType.Dint: return DataTypeDto.Dint;
+                case DataType.UBCD: return DataTypeDto.UBCD;
+                case DataType.BCD_Bit: return DataTypeDto.BCD_Bit;
+                case DataType.UBCD_Bit: return DataTypeDto.UBCD_Bit;
+                case DataType.BYTE_String: return DataTypeDto.BYTE_String;
+                case DataType.Unicode_BIG_String: return DataTypeDto.Unicode_BIG_String;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -310,6 +315,11 @@ namespace FenviDor.Hmi
                 case DataTypeDto.LongInt16: return DataType.LongInt16;
                 case DataTypeDto.LongInt32: return DataType.LongInt32;
                 case DataTypeDto.Dint: return DataType.Dint;
+                case DataTypeDto.UBCD: return DataType.UBCD;
+                case DataTypeDto.BCD_Bit: return DataType.BCD_Bit;
+                case DataTypeDto.UBCD_Bit: return DataType.UBCD_Bit;
+                case DataTypeDto.BYTE_String: return DataType.BYTE_String;
+                case DataTypeDto.Unicode_BIG_String: return DataType.Unicode_BIG_String;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

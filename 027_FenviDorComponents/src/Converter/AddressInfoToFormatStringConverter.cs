@@ -27,7 +27,7 @@ namespace FenviDor.Components.Converter
             // An empty or blank parameter means no offset: the plain register label.
             if (string.IsNullOrWhiteSpace(offsetStr))
             {
-                return address.GetRegAbbreviation();
+                return address.GetRegAbbreviation(0);
             }
 
             // At most two parts: a parameter like "0,3,5" yields "0" and "3,5", so the range end
@@ -35,7 +35,7 @@ namespace FenviDor.Components.Converter
             var offsetStrs = offsetStr.Split(new[] { "," }, 2, StringSplitOptions.None);
             if (offsetStrs.Length == 0)
             {
-                return address.GetRegAbbreviation();
+                return address.GetRegAbbreviation(0);
             }
 
             if (offsetStrs.Length == 1)

@@ -39,8 +39,8 @@ namespace FenviDor.Components.Converter
 			var directionType = (GraphicsAnimationDirectionType)values[1];
 
 			// The height is enabled only when the other option is selected and the direction is
-			// horizontal, Left or Right.
-			return isOtherSelected && (directionType == GraphicsAnimationDirectionType.Right || directionType == GraphicsAnimationDirectionType.Left);
+			// horizontal, LeftToRight or RightToLeft.
+			return isOtherSelected && (directionType == GraphicsAnimationDirectionType.LeftToRight || directionType == GraphicsAnimationDirectionType.RightToLeft);
 		}
 
 		/// <summary>

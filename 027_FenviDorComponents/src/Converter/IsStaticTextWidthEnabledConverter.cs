@@ -43,7 +43,7 @@ namespace FenviDor.Components.Converter
             var direction = (GraphicsAnimationDirectionType) values[1];
 
             // Width is editable only for scrolling text that moves horizontally.
-            return isNeedMove && (direction == GraphicsAnimationDirectionType.left || direction == GraphicsAnimationDirectionType.right);
+            return isNeedMove && (direction == GraphicsAnimationDirectionType.RightToLeft || direction == GraphicsAnimationDirectionType.LeftToRight);
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)

@@ -18,7 +18,7 @@ namespace FenviDor.Components.Converter
 				case OperateLogTypes.RowNo:
 					// The row-number column reuses the history table's row-number resource.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}");
-				case OperateLogTypes.RowNo:
+				case OperateLogTypes.SequenceId:
 					// The index column reuses the alert-and-event index resource.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventNormalInfo.EventIndex}");
 				case OperateLogTypes.Date:
@@ -33,14 +33,14 @@ namespace FenviDor.Components.Converter
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_WindowNo}");
 				case OperateLogTypes.Action:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_Action}");
-				case OperateLogTypes.NewValue:
-					// The NewValue column shows the Information resource.
+				case OperateLogTypes.Information:
+					// The Information column shows the Information resource.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_Information}");
 				case OperateLogTypes.ControlName:
 					// The resource key is spelled ContorlName. It has to match the resource file
 					// as written.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_ContorlName}");
-				case OperateLogTypes.LocalAddress:
+				case OperateLogTypes.Address:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_Address}");
 				case OperateLogTypes.WindowName:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.OperateLogPart.OperateLogNormalView_WindowName}");

@@ -22,20 +22,20 @@ namespace FenviDor.Components.Converter
                 // solid marker and white a hollow one drawn over the line.
                 switch (point)
                 {
-                    case PointType.ClosedArrow:
-                    case PointType.FilledTriangle:
-                    case PointType.ErrorPoint:
-                    case PointType.ErrorCircle:
-                    case PointType.RectangularConnector:
-                    case PointType.RectangularBold:
-                    case PointType.TripleDot:
-                    case PointType.VerticalLine:
-                    case PointType.ErrorTriangle:
-                    case PointType.MultipleDash:
+                    case PointType.SolidRound:
+                    case PointType.SolidRectangle:
+                    case PointType.SolidTriangle:
+                    case PointType.CrossLine:
+                    case PointType.OneHorizontal:
+                    case PointType.TwoHorizontal:
+                    case PointType.ThreeHorizontal:
+                    case PointType.OneVertical:
+                    case PointType.UpArrow:
+                    case PointType.DownArrow:
                         return System.Windows.Media.Brushes.Black;
-                    case PointType.HollowArrow:
-                    case PointType.HollowTriangularBox:
-                    case PointType.ErrorPointRing:
+                    case PointType.Round:
+                    case PointType.Rectangle:
+                    case PointType.Triangle:
                         return System.Windows.Media.Brushes.White;
                     // A PointType added to the enum without a case here throws when it is first
                     // displayed, so new values need a brush and a geometry.

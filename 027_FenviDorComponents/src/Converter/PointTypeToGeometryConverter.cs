@@ -21,10 +21,10 @@ namespace FenviDor.Components.Converter
 
                 switch (point)
                 {
-                    // Both arrow types use the same circle centred at (10,10) with radius 10,
+                    // Both round types use the same circle centred at (10,10) with radius 10,
                     // filling the box; their fills differ.
-                    case PointType.ClosedArrow:
-                    case PointType.HollowArrow:
+                    case PointType.SolidRound:
+                    case PointType.Round:
                         {
                             EllipseGeometry ellip = new EllipseGeometry();
                             ellip.Center = new Point(10, 10);
@@ -34,8 +34,8 @@ namespace FenviDor.Components.Converter
                             return ellip;
                         }
                     // Rect(0,0,20,20) fills the same 20 by 20 box as the circle.
-                    case PointType.FilledTriangle:
-                    case PointType.HollowTriangularBox:
+                    case PointType.SolidRectangle:
+                    case PointType.Rectangle:
                         {
                             RectangleGeometry rectangle = new RectangleGeometry();
                             rectangle.Rect = new Rect(0, 0, 20, 20);
@@ -43,42 +43,42 @@ namespace FenviDor.Components.Converter
                             return rectangle;
                         }
                     // Triangle with a base along y=20 and its apex at (10,0).
-                    case PointType.ErrorPoint:
-                    case PointType.ErrorPointRing:
+                    case PointType.SolidTriangle:
+                    case PointType.Triangle:
                         {
                             return Geometry.Parse("M 0,20 L 20,20, 10,0 Z");
                         }
-                    case PointType.ErrorCircle:
+                    case PointType.CrossLine:
                         {
                             // F1 selects the nonzero fill rule; the two strokes cross to form an X
                             // corner to corner.
                             return Geometry.Parse("F1 M 0,0 L 20,20 M 20,0 L 0,20");
                         }
-                    case PointType.RectangularConnector:
+                    case PointType.OneHorizontal:
                         {
                             return Geometry.Parse("M 0,0 H 20");
                         }
-                    case PointType.RectangularBold:
+                    case PointType.TwoHorizontal:
                         {
                             // Horizontal lines 7 units apart; the next case adds a third line at
                             // y=14 and stays inside the 20 height.
                             return Geometry.Parse("M 0,0 H 20 M 0,7 H 20");
                         }
-                    case PointType.TripleDot:
+                    case PointType.ThreeHorizontal:
                         {
                             return Geometry.Parse("M 0,0 H 20 M 0,7 H 20 M 0,14 H 20");
                         }
-                    case PointType.VerticalLine:
+                    case PointType.OneVertical:
                         {
                             return Geometry.Parse("M 0,0 V 20");
                         }
-                    case PointType.ErrorTriangle:
+                    case PointType.UpArrow:
                         {
                             // An upward arrowhead tip at (10,0); the next case mirrors it about
                             // y=10 to point down.
                             return Geometry.Parse("M 10,0 L 4,9 M 10,0 L 10,20 M 10,0 L 16,9");
                         }
-                    case PointType.MultipleDash:
+                    case PointType.DownArrow:
                         {
                             return Geometry.Parse("M 10,20 L 4,11 M 10,20 L 10,0 M 10,20 L 16,11");
                         }

@@ -592,18 +592,18 @@ namespace FenviDor.Components.Parts.TrendChartPart
 				};
 				trendChartInfoDto.HistoryDataQueryInfo.ExportCSVInfo.SubDirectoryAddress.WordCount = 16;
 				trendChartInfoDto.HistoryDataQueryInfo.ExportPDFInfo.SubDirectoryAddressPDF.WordCount = 16;
-				// Only BeforeAndAfterTrigger carries the old RegisterControlMode over as
+				// Only RegisterControl carries the old RegisterControlMode over as
 				// RegisterAddress. Any query type not listed leaves SearchType at its default.
 				switch (trendChartInfoDto.TrendChartQueryInfo.QueryType)
 				{
-					case TrendChartQueryTypeDto.AfterTrigger:
-						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.AfterTrigger;
+					case TrendChartQueryTypeDto.Time:
+						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.Time;
 						break;
-					case TrendChartQueryTypeDto.BeforeTrigger:
-						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.BeforeTrigger;
+					case TrendChartQueryTypeDto.Order:
+						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.Order;
 						break;
-					case TrendChartQueryTypeDto.BeforeAndAfterTrigger:
-						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.BeforeAndAfterTrigger;
+					case TrendChartQueryTypeDto.RegisterControl:
+						trendChartInfoDto.HistoryDataQueryInfo.SearchType = HistoryDataPart.SearchTypeDto.Register;
 						trendChartInfoDto.HistoryDataQueryInfo.RegisterAddress = trendChartInfoDto.TrendChartQueryInfo.RegisterControlMode;
 						break;
 				}

@@ -475,15 +475,15 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
                 CursorDataArea = AddressInfo.CreateAsChild();
                 //默认为word类型地址
-                CursorDataArea.AddressType = AddressType.WordBlock;
+                CursorDataArea.AddressType = AddressType.Word;
                 //数据长度转换为7个WORD
                 CursorDataArea.RegCount = 7;
 
                 RegisterControlZoom = AddressInfo.CreateAsChild();
                 //默认为word类型地址
-                RegisterControlZoom.AddressType = AddressType.WordBlock;
+                RegisterControlZoom.AddressType = AddressType.Word;
 
-                TimeSpanType = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Value;
+                TimeSpanType = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesType.Constant;
                 // The time span address starts as a word address, the same default that the
                 // version 4 upgrade uses for old records.
                 TimeSpanAddress = AddressInfo.CreateAsChild(AddressInfoDto.GetWordAddress());
@@ -579,7 +579,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             BusinessRules.AddRule(new Dependency(IsTimeSpanProperty, TimeSpanAddressProperty));
             BusinessRules.AddRule(new Dependency(UseBrowserRegProperty, BrowserAddressProperty));
             // The browser address is only validated when UseBrowserReg is on.
-            BusinessRules.AddRule(new CheckAddressValidRule(BrowserAddressProperty, UseBrowserRegProperty));
+            BusinessRules.AddRule(new CheckAddressValidRule(BrowserAddressProperty, new[] { UseBrowserRegProperty }));
 
             AddTimeSpanAddressRule();
 
@@ -929,7 +929,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
             if (trendChartNormalInfoDto.Version < 4)
             {
-                trendChartNormalInfoDto.TimeSpanType = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.Value;
+                trendChartNormalInfoDto.TimeSpanType = FenviDor.GraphicsDesigner.Presentation.Shapes.ValuesTypeDto.Constant;
                 trendChartNormalInfoDto.TimeSpanAddress = AddressInfoDto.GetWordAddress();
             }
 

@@ -142,11 +142,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
 				// RegisterControlMode and QueryRegister are register addresses, while QueryTrigger
 				// is a discrete address. Code that reads these types depends on this split.
 				RegisterControlMode = AddressInfo.CreateAsChild();
-				RegisterControlMode.AddressType = AddressType.Register;
+				RegisterControlMode.AddressType = AddressType.Word;
 				QueryTrigger = AddressInfo.CreateAsChild();
-				QueryTrigger.AddressType = AddressType.Discrete;
+				QueryTrigger.AddressType = AddressType.Bit;
 				QueryRegister = AddressInfo.CreateAsChild();
-				QueryRegister.AddressType = AddressType.Register;
+				QueryRegister.AddressType = AddressType.Word;
 			}
 			// The base call comes after all three addresses exist, so whatever it runs sees fully
 			// built children.
@@ -223,7 +223,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 					// is accepted.
 					if (!trendChartQueryInfo.IsUseQuery) return;
 					// HMI 指示 PLC 数据查询
-					if (trendChartQueryInfo.QueryType == TrendChartQueryType.ModeQuery)
+					if (trendChartQueryInfo.QueryType == TrendChartQueryType.RegisterControl)
 					{
 						// An invalid address reports only the address error. The early return
 						// keeps it from also reporting the empty error.
@@ -309,13 +309,13 @@ namespace FenviDor.Components.Parts.TrendChartPart
 		/// <returns> 属性是否有效 </returns>
 		public override Boolean IsPropertyEffective(IPropertyInfo property)
 		{
-			// RegisterControlMode is effective only when querying is on and the type is ModeQuery.
+			// RegisterControlMode is effective only when querying is on and the type is RegisterControl.
 			// The trigger and register are effective whenever querying is on. For example, with
-			// IsUseQuery true and a type other than ModeQuery, only QueryTrigger and QueryRegister
+			// IsUseQuery true and a type other than RegisterControl, only QueryTrigger and QueryRegister
 			// are effective.
 			if (RegisterControlModeProperty == property)
 			{
-				return IsUseQuery && QueryType == TrendChartQueryType.ModeQuery;
+				return IsUseQuery && QueryType == TrendChartQueryType.RegisterControl;
 			}
 			if (QueryRegisterProperty == property)
 			{

@@ -608,10 +608,10 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 IsUseFlagX = true;
                 FontInfoX = FontInfo.CreateAsChild();
                 FontInfoX.FontSize = 8;
-                FontInfoX.FontType = FontType.MicrosoftSansSerif;
+                FontInfoX.FontType = FontType.Vector;
                 FontInfoX.FontColor = "Black";
 
-                XScaleValueType = TrendChartXScaleValueType.SampleTime;
+                XScaleValueType = TrendChartXScaleValueType.UseTime;
                 // This value is overwritten by HourMinute further down, so it never takes effect.
                 TimeScaleFormat = TrendChartTimeFormat.TimeSpan;
 
@@ -633,7 +633,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
                 FontInfoY = FontInfo.CreateAsChild();
                 FontInfoY.FontSize = 8;
-                FontInfoY.FontType = FontType.MicrosoftSansSerif;
+                FontInfoY.FontType = FontType.Vector;
                 FontInfoY.FontColor = "Black";
 
                 YScaleValueType = TrendChartYScaleValueType.Channel;
@@ -649,15 +649,15 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 Maximum = NumberInfo.CreateAsChild();
                 TimeScaleFormat = TrendChartTimeFormat.Hour_Min;
 
-                DateFormat = DateFormatType.YYYY_MM_DD2;
-                DateSeparator = DateSeparatorType.Dash;
+                DateFormat = DateFormatType.YYYYMMDD;
+                DateSeparator = DateSeparatorType.Line;
 
                 LiveFontInfo = FontInfo.CreateAsChild();
                 LiveFontInfo.FontSize = 8;
                 LiveTimeFormat = TrendChartTimeFormat.Hour_Min;
 
-                LiveDateFormat = DateFormatType.YYYYMMDD1;
-                LiveDateSeparator = DateSeparatorType.Dash;
+                LiveDateFormat = DateFormatType.YYYYMMDD;
+                LiveDateSeparator = DateSeparatorType.Line;
             }
 
             base.Child_Create();
@@ -843,14 +843,14 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
         private void AddMinimumRules()
         {
-            // Rule on Minimum, used only when the Y axis takes fixed bounds (ConstOrAddress). Two
+            // Rule on Minimum, used only when the Y axis takes fixed bounds (Custom). Two
             // constants must satisfy min < max, so equal values such as 10 and 10 also fail. Two
             // addresses must not name the same variable. A mix of a constant and an address is not
             // checked.
             var minimumLambda = new Lambda(MinimumProperty, t =>
             {
                 TrendChartScaleInfo info = (TrendChartScaleInfo)t.Target;
-                if (info.IsScaleY && info.YScaleValueType == TrendChartYScaleValueType.ConstOrAddress)
+                if (info.IsScaleY && info.YScaleValueType == TrendChartYScaleValueType.Custom)
                 {
                     // 判断常数
                     if (info.Minimum.Type == NumberType.Constant && info.Maximum.Type == NumberType.Constant)
@@ -860,7 +860,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                             t.AddErrorResult(ICSharpCode.Core.StringParser.Parse(ChannelMin_MaxRes));
                         }
                     }
-                    else if (info.Minimum.Type == NumberType.Address && info.Maximum.Type == NumberType.Address)
+                    else if (info.Minimum.Type == NumberType.Variable && info.Maximum.Type == NumberType.Variable)
                     {
                         // 变量不为空并且与最大值相等时
                         if (!string.IsNullOrEmpty(info.Minimum.Variable.Abbreviation) &&
@@ -885,10 +885,10 @@ namespace FenviDor.Components.Parts.TrendChartPart
             base.InitializeReferenceRelations(referenceRelations);
 
             // 最小值
-            referenceRelations.Add(new ReferenceRelationInfo(MinimumProperty, new[] { IsScaleYProperty, YScaleValueTypeProperty }));
+            referenceRelations.Add(new ReferenceRelationInfo(MinimumProperty, new IPropertyInfo[] { IsScaleYProperty, YScaleValueTypeProperty }));
 
             // 最大值
-            referenceRelations.Add(new ReferenceRelationInfo(MaximumProperty, new[] { IsScaleYProperty, YScaleValueTypeProperty }));
+            referenceRelations.Add(new ReferenceRelationInfo(MaximumProperty, new IPropertyInfo[] { IsScaleYProperty, YScaleValueTypeProperty }));
 
             // 横坐标
             referenceRelations.Add(new ReferenceRelationInfo(FontInfoXProperty, new[] { IsUseFlagXProperty, IsScaleXProperty }));
@@ -904,11 +904,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
         {
             if (MinimumProperty == property)
             {
-                return IsScaleY && YScaleValueType == TrendChartYScaleValueType.ConstOrAddress;
+                return IsScaleY && YScaleValueType == TrendChartYScaleValueType.Custom;
             }
             else if (MaximumProperty == property)
             {
-                return IsScaleY && YScaleValueType == TrendChartYScaleValueType.ConstOrAddress;
+                return IsScaleY && YScaleValueType == TrendChartYScaleValueType.Custom;
             }
             else if (FontInfoXProperty == property)
             {
@@ -944,17 +944,17 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
             #region old data copy to new data
 
-            // Version 0 data had no date settings. PressTime axes get ShowTime switched on, and
+            // Version 0 data had no date settings. UseTime axes get ShowTime switched on, and
             // every old record gets a fixed date format and separator.
             if (trendChartScaleInfoDto.Version < 1)
             {
-                if (trendChartScaleInfoDto.XScaleValueType == TrendChartXScaleValueTypeDto.PressTime)
+                if (trendChartScaleInfoDto.XScaleValueType == TrendChartXScaleValueTypeDto.UseTime)
                 {
                     trendChartScaleInfoDto.ShowTime = true;
                 }
 
-                trendChartScaleInfoDto.DateFormat = FenviDor.HMI.DateFormatTypeDto.YY_MM_DD2;
-                trendChartScaleInfoDto.DateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
+                trendChartScaleInfoDto.DateFormat = FenviDor.HMI.DateFormatTypeDto.YYMMDD;
+                trendChartScaleInfoDto.DateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Line;
             }
 
             // Data older than version 2 had no live-value settings. Live display is off, and
@@ -967,8 +967,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 trendChartScaleInfoDto.LiveShowTime = false;
                 trendChartScaleInfoDto.LiveTimeFormat = TrendChartTimeFormatDto.Hour_Min;
                 trendChartScaleInfoDto.LiveShowDate = false;
-                trendChartScaleInfoDto.LiveDateFormat = FenviDor.HMI.DateFormatTypeDto.YYYYMMDD1;
-                trendChartScaleInfoDto.LiveDateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Dash;
+                trendChartScaleInfoDto.LiveDateFormat = FenviDor.HMI.DateFormatTypeDto.YYYYMMDD;
+                trendChartScaleInfoDto.LiveDateSeparator = FenviDor.Components.Parts.HelpToolsPart.DateSeparatorDto.Line;
             }
 
             #endregion

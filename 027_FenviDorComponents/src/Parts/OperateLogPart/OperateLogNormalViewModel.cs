@@ -93,14 +93,14 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 ContinuousLinq.ReadOnlyContinuousCollection<FenviDor.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations= HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
                 if (Model.IsUseFontFit)
                 {
-                    var localizedItem = Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                    var localizedItem = Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                     // Falls back to the language's configured font when this element has no entry
                     // for the display language; First throws if no configuration has that Id.
                     return localizedItem != null ? localizedItem.Value : languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
                 }
                 else
                 {
-                    var localizedItem = Model.TableFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                    var localizedItem = Model.TableFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                     return localizedItem != null ? localizedItem.Value : languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
                 }
 
@@ -115,7 +115,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                     return null;
                 }
                 ContinuousLinq.ReadOnlyContinuousCollection<FenviDor.Hmi.Configurations.Language.ILanguageConfigItem> languageConfigurations = HmiServices.ProjectService.CurrentProject.Services.LanguageConfigurationService.Configurations;
-                var localizedItem = Model.TitleFontCollection.FirstOrDefault(t => t.Key == Model.DisplayLanguage);
+                var localizedItem = Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                 // Unlike TableFont, this fallback indexes by position and assumes DisplayLanguage
                 // is 1-based and contiguous: language 1 reads index 0.
                 return localizedItem != null ? localizedItem.Value : languageConfigurations[Model.DisplayLanguage - 1].Font;

@@ -69,7 +69,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 					Model.SearchRegisterAddress.DataType == DataType.BCD_Bit || Model.SearchRegisterAddress.DataType == DataType.UBCD_Bit)
 				{
 					// An undefined address width is sized the same as 8-bit.
-					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
+					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.None)
 					{
 						if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 						{
@@ -110,7 +110,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
 				}
 				else if (Model.SearchRegisterAddress.DataType == DataType.BYTE_String || Model.SearchRegisterAddress.DataType == DataType.Unicode_BIG_String)
 				{
-					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType._Undefined)
+					if (Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.Byte || Model.SearchRegisterAddress.RegInfo.AddressWidth == AddressWidthType.None)
 					{
 						if (Model.QueryType == OperateLogQueryType.ByUsername || Model.QueryType == OperateLogQueryType.CustomString)
 						{

@@ -7,6 +7,7 @@ using ICSharpCode.Core;
 using Torvoto.Obdetor.Commons;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
+using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
@@ -19,6 +20,7 @@ using FenviDor.View;
 using FenviDor.Components.DataSource;
 using System.Threading;
 using System.Threading.Tasks;
+using StringParser = ICSharpCode.Core.StringParser;
 
 namespace FenviDor.Components.Parts.TrendChartPart
 {
@@ -730,11 +732,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
                             "${res:FenviDor.Components.Parts.TrendChartPart.TrendChartChannelView.SaveTo}");
                     switch (SelectedDataSamplePropertyInfo.HistoryDataSaveInfo.Target)
                     {
-                        case HistoryDataSaveTarget.ToHmi:
+                        case HistoryDataSaveTarget.HMI:
                             return yes + "HMI";
                         case HistoryDataSaveTarget.UnSave:
                             return no;
-                        case HistoryDataSaveTarget.ToSd:
+                        case HistoryDataSaveTarget.SD:
                             return yes + "SD";
                     }
                     // An unknown storage target gives an empty string, whereas having no source

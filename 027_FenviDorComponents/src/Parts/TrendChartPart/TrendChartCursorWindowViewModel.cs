@@ -81,7 +81,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
                         // Cloning leaves the project language's own font unchanged when FontType
                         // is reset.
                         var fontInfo = langInfo.FontInfo.Clone();
-                        fontInfo.FontType = FontType.Normal;
+                        fontInfo.FontType = FontType.Vector;
                         ((ILocalizedList<P, FontInfo>)list).Add(langInfo.SN, fontInfo);
                     }
                 }

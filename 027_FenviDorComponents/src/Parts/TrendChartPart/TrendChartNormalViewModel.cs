@@ -94,17 +94,17 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
             this.TimeSpanTypes = new ObservableDictionary<ValuesType, string>
             {
-                {ValuesType.ConstantValues, "${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}".Parse()},
-                {ValuesType.RegistersValues, "${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}".Parse()}
+                {ValuesType.Constant, "${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}".Parse()},
+                {ValuesType.Variables, "${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}".Parse()}
             };
 
             this.DisplayTypeCollection = TrendChartDisplayTypeCollection.Fetch();
 
             FsServiceContainer services = HmiServices.ProjectService.CurrentProject.Services;
             HistoryFileAddress = Torvoto.Infrastructure.IoC.Resolve<SmartAddressViewModel>();
-            // The history-file address is loaded only in Browser mode; in other modes the selector
+            // The history-file address is loaded only in History mode; in other modes the selector
             // keeps an unloaded model.
-            if (info.DisplayType == TrendChartDisplayType.Browser)
+            if (info.DisplayType == TrendChartDisplayType.History)
             {
                 HistoryFileAddress.Model = Torvoto.Infrastructure.IoC.Resolve<NewAddressInfo>().Load(info.HistoryFileAddress,
                   services.DeviceService, services.AddressLabelService, DataTypeCase.NoDataTypes, true, true);
@@ -129,9 +129,9 @@ namespace FenviDor.Components.Parts.TrendChartPart
             if (e.PropertyName == TrendChartNormalInfo.DisplayTypeProperty.Name)
             {
                 FsServiceContainer s = HmiServices.ProjectService.CurrentProject.Services;
-                if (this.Model.DisplayType == TrendChartDisplayType.Browser)
+                if (this.Model.DisplayType == TrendChartDisplayType.History)
                 {
-                  // Reloads the address on each switch into Browser mode, with data types off and
+                  // Reloads the address on each switch into History mode, with data types off and
                   // the data type locked.
                   HistoryFileAddress.Model = Torvoto.Infrastructure.IoC.Resolve<NewAddressInfo>().Load(Model.HistoryFileAddress,
                     s.DeviceService, s.AddressLabelService, DataTypeCase.NoDataTypes, true, true);
@@ -172,8 +172,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
             {
               // Vertical directions plot along the window height, all others along the width. One
               // is subtracted from the extent, so a 800-pixel-wide window gives 799.
-              return this.Model.Direction.Equals(TrendChartDirectionType.DownWard)
-                       || this.Model.Direction.Equals(TrendChartDirectionType.UpWard)
+              return this.Model.Direction.Equals(TrendChartDirectionType.UpToDown)
+                       || this.Model.Direction.Equals(TrendChartDirectionType.DownToUp)
                          ? AppService.Invoke<int>("HMI.GetHMIWindowHeight") - 1
                          : AppService.Invoke<int>("HMI.GetHMIWindowWidth") - 1;
             }

@@ -43,13 +43,13 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 // A query type outside these three cases leaves all buttons unchecked.
                 switch (this.Model.QueryType)
                 {
-                    case TrendChartQueryType.TriggerByRegister:
+                    case TrendChartQueryType.Order:
                         this._view.orderRbtn.IsChecked = true;
                         break;
-                    case TrendChartQueryType.TriggerByQueryRegister:
+                    case TrendChartQueryType.RegisterControl:
                         this._view.SearchByControlRegisterRB.IsChecked = true;
                         break;
-                    case TrendChartQueryType.TriggerByTime:
+                    case TrendChartQueryType.Time:
                         this._view.timeRbtn.IsChecked = true;
                         break;
                         
@@ -142,8 +142,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
         {
             if (this.Model.QueryRegister.RegInfo != null)
             {
-                if (this.Model.QueryType == TrendChartQueryType.TriggerByQueryRegister
-                    || this.Model.QueryType == TrendChartQueryType.TriggerByTime)
+                if (this.Model.QueryType == TrendChartQueryType.RegisterControl
+                    || this.Model.QueryType == TrendChartQueryType.Time)
                 {
                     this.Model.QueryRegister.SetWordCount(
                         AddressInfo.GetWordCount(

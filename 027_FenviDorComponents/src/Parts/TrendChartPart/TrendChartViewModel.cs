@@ -7,11 +7,13 @@ using Csla.Core.FieldManager;
 using Torvoto.Services;
 using FenviDor.Components.Graphicses;
 using FenviDor.Components.Parts.HistoryDataPart;
+using FenviDor.Hmi;
 using FenviDor.Hmi.Components.Common;
 using FenviDor.Hmi.Components.Parts.SamplingChannel;
 using FenviDor.Hmi.Components.Parts.SamplingChannel.Message;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Models.Components.Parts.SamplingChannel;
+using FenviDor.Hmi.Models.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Locating;
@@ -97,7 +99,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             {
                 _historyQueryViewModel.IsSearchVisible = Visibility.Collapsed;
                 _historyQueryViewModel.Model.EnableSearch = false;
-                _trendChartScaleViewModel.Model.XScaleValueType = TrendChartXScaleValueType.V1;
+                _trendChartScaleViewModel.Model.XScaleValueType = TrendChartXScaleValueType.UseTime;
                 _trendChartScaleViewModel.Model.ShowTime = true;
                 _trendChartScaleViewModel.IsXScaleUsePointVisible = Visibility.Collapsed;
             }
@@ -118,7 +120,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// </summary>
         private void ScaleViewScaleInfo()
         {
-            if (Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.Leftward || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.Rightward)
+            if (Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.RightToLeft || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.LeftToRight)
             {
                 _trendChartScaleViewModel.XAxisMainMaxBisection = Model.DisplaySettings.Position.Width / 2d;
                 _trendChartScaleViewModel.YAxisMainMaxBisection = Model.DisplaySettings.Position.Height / 2d;
@@ -154,9 +156,9 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 // A ChannelValue of 0 means no channel is selected.
                 if (_trendChartScaleViewModel.ChannelCollection.Count > 0 && _trendChartScaleViewModel.Model.ChannelValue > 0)
                 {
-                    // With a V1 Y scale the channel's limits are not copied. Only when both bounds
+                    // With a Custom Y scale the channel's limits are not copied. Only when both bounds
                     // are constants is the data type forced to Double.
-                    if (_trendChartScaleViewModel.Model.YScaleValueType == TrendChartYScaleValueType.V1)
+                    if (_trendChartScaleViewModel.Model.YScaleValueType == TrendChartYScaleValueType.Custom)
                     {
                         if (_trendChartScaleViewModel.Model.Minimum.Type == NumberType.Constant && _trendChartScaleViewModel.Model.Maximum.Type == NumberType.Constant)
                         {
@@ -201,7 +203,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             _trendChartScaleViewModel.Model.ChannelValue = 0;
         }
         /// <summary>
-        /// Single or Double values map to Double; any other type maps to WORD. A null constant
+        /// Single or Double values map to Double; any other type maps to Word. A null constant
         /// would throw on GetType.
         /// </summary>
         private DataType GetChannelTypeByValue(object maxValueConstant)
@@ -211,7 +213,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
             {
                 return DataType.Double;
             }
-            return DataType.WORD;
+            return DataType.Word;
         }
         protected override void OnViewOpened()
         {

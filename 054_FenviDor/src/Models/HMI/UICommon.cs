@@ -552,6 +552,21 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Dint))]
         Dint,
+
+        [EnumMember(Value = nameof(UBCD))]
+        UBCD,
+
+        [EnumMember(Value = nameof(BCD_Bit))]
+        BCD_Bit,
+
+        [EnumMember(Value = nameof(UBCD_Bit))]
+        UBCD_Bit,
+
+        [EnumMember(Value = nameof(BYTE_String))]
+        BYTE_String,
+
+        [EnumMember(Value = nameof(Unicode_BIG_String))]
+        Unicode_BIG_String,
     }
 
     /// <summary>

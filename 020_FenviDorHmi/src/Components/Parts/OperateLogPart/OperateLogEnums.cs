@@ -11,7 +11,9 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 		ByTimeRange = 1,
 		ByOrder = 2,
 		ByUsername = 3,
-		RegisterControl = 4
+		RegisterControl = 4,
+		// Read by 027's operation-log query page (searched like a user name); another version's name with no plain pairing.
+		CustomString = 5
 	}
 	#endregion
 

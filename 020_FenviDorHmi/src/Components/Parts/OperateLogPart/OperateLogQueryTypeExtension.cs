@@ -32,6 +32,9 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
                 case OperateLogQueryType.RegisterControl:
                     return OperateLogQueryTypeDto.RegisterControl;
 
+                case OperateLogQueryType.CustomString:
+                    return OperateLogQueryTypeDto.CustomString;
+
                 default:
                     throw new InvalidCastException("unknown type:" + operateLogQueryType.GetType()
                         + "." + operateLogQueryType);
@@ -60,6 +63,9 @@ namespace FenviDor.Hmi.Components.Parts.OperateLogPart
 
                 case OperateLogQueryTypeDto.RegisterControl:
                     return OperateLogQueryType.RegisterControl;
+
+                case OperateLogQueryTypeDto.CustomString:
+                    return OperateLogQueryType.CustomString;
 
                 default:
                     throw new InvalidCastException("unknown type:" + operateLogQueryTypeDto.GetType()

@@ -20,5 +20,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
         ByUsername,
         [EnumMember(Value = "RegisterControl")]
         RegisterControl,
+        [EnumMember(Value = "CustomString")]
+        CustomString,
     }
 }

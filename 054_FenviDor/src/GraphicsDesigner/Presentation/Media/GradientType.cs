@@ -26,6 +26,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         // The pie chart's default gradient (no pairing among the members above).
         AllGradual,
         // The gradient a shape with no fill reports (018's NotUsedFill).
-        Solid
+        Solid,
+        // A new pipeline's default gradient (018's PipelineNormalInfo); no pairing among the members above.
+        SharpFourRoundCorners
     }
 }

@@ -30,6 +30,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "AxialDiamondGradient")] AxialDiamondGradient,
         [EnumMember(Value = "JinHouYuan")] JinHouYuan,
         [EnumMember(Value = "AllGradual")] AllGradual,
-        [EnumMember(Value = "Solid")] Solid
+        [EnumMember(Value = "Solid")] Solid,
+        [EnumMember(Value = "SharpFourRoundCorners")] SharpFourRoundCorners
     }
 }

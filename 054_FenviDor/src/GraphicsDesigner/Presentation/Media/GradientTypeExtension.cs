@@ -55,6 +55,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientTypeDto.AllGradual;
                 case GradientType.Solid:
                     return GradientTypeDto.Solid;
+                case GradientType.SharpFourRoundCorners:
+                    return GradientTypeDto.SharpFourRoundCorners;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientType.GetType() + "." + gradientType);
             } // switch
@@ -106,6 +108,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientType.AllGradual;
                 case GradientTypeDto.Solid:
                     return GradientType.Solid;
+                case GradientTypeDto.SharpFourRoundCorners:
+                    return GradientType.SharpFourRoundCorners;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientTypeDto.GetType() + "." + gradientTypeDto);
             } // switch

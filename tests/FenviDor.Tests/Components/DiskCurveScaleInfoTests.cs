@@ -1,0 +1,65 @@
+using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using FenviDor.Components.Parts.DiskCurvePart;
+using FenviDor.Components.Parts.HelpToolsPart;
+using FenviDor.HMI;
+using FenviDor.Hmi.Configurations;
+using FenviDor.Hmi.Project;
+using FenviDor.Models.HMI;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Components
+{
+    /// <summary>
+    /// A disk curve's scale (018's DiskCurveScaleInfo) loaded from a file of the first version: the upgrade gives it
+    /// the live and new-version date formats with the "~" separator, and saving writes the current version.
+    /// </summary>
+    [Collection("IDE host")]
+    public class DiskCurveScaleInfoTests
+    {
+        [Fact]
+        public void AnOldScaleIsUpgradedToTheDateFormatsOfTheCurrentVersionAndSavedAsIt()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var dto = new DiskCurveScaleInfoDto { Version = 0, FontInfoY = FontInfoDto.Default(), FontInfoTime = FontInfoDto.Default() };
+
+            var scale = DiskCurveScaleInfo.FetchAsChild(dto);
+
+            Assert.Equal(DateFormatType.Short, scale.LiveDateFormat);
+            Assert.Equal(DateSeparatorType.SquigglyLine, scale.LiveDateSeparator);
+            Assert.Equal(DateFormatType.Normal, scale.DateFormatType);
+            Assert.Equal(DateSeparatorType.SquigglyLine, scale.DateSeparator);
+            Assert.Equal(5, scale.TimeMainScale);
+
+            var saved = new DiskCurveScaleInfoDto();
+            scale.Save(saved);
+            Assert.Equal(3, saved.Version);
+            Assert.Equal(DateFormatTypeDto.Normal, saved.DateFormatType);
+            Assert.Equal(DateSeparatorDto.SquigglyLine, saved.DateSeparator);
+            Assert.Equal(DateFormatTypeDto.Short, saved.LiveDateFormat);
+        }
+
+        /// <summary>An interface whose members all give default values (no project is open).</summary>
+        private class Fake : RealProxy
+        {
+            private Fake(Type type) : base(type) { }
+
+            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
