@@ -96,12 +96,12 @@ namespace FenviDor.Components.Parts.OperateLogPart
                     var localizedItem = Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                     // Falls back to the language's configured font when this element has no entry
                     // for the display language; First throws if no configuration has that Id.
-                    return localizedItem != null ? localizedItem.Value : languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
+                    return localizedItem != null ? localizedItem.Value : (FenviDor.Models.HMI.FontInfo)languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
                 }
                 else
                 {
                     var localizedItem = Model.TableFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
-                    return localizedItem != null ? localizedItem.Value : languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
+                    return localizedItem != null ? localizedItem.Value : (FenviDor.Models.HMI.FontInfo)languageConfigurations.First(t => t.Id == Model.DisplayLanguage).Font;
                 }
 
             }
@@ -118,7 +118,7 @@ namespace FenviDor.Components.Parts.OperateLogPart
                 var localizedItem = Model.TitleFontCollection.FirstOrDefault<LocalizedTitleFontItem>(t => t.Key == Model.DisplayLanguage);
                 // Unlike TableFont, this fallback indexes by position and assumes DisplayLanguage
                 // is 1-based and contiguous: language 1 reads index 0.
-                return localizedItem != null ? localizedItem.Value : languageConfigurations[Model.DisplayLanguage - 1].Font;
+                return localizedItem != null ? localizedItem.Value : (FenviDor.Models.HMI.FontInfo)languageConfigurations[Model.DisplayLanguage - 1].Font;
                 
             }
         }

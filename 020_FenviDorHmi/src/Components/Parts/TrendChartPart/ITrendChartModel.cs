@@ -90,6 +90,11 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
 		///     mm:ss
 		/// </summary>
 		Min_Sec,
+
+		/// <summary>
+		///     The first time format of 018's new trend chart scale (another version's name, no plain pairing).
+		/// </summary>
+		TimeSpan,
 	}
 
 	/// <summary>
@@ -109,6 +114,11 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart {
 		DownToUp,
 		Horizontal,
 		Vertical,
+		// Read by 018's trend chart (scroll-bar minimum size) and 027's scale page (axis limits); their meaning differs between those versions, so no plain pairing.
+		Up,
+		Down,
+		Left,
+		Right,
 	}
 
 	/// <summary>

@@ -29,6 +29,14 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartDirectionTypeDto.Horizontal;
                 case TrendChartDirectionType.Vertical:
                     return TrendChartDirectionTypeDto.Vertical;
+                case TrendChartDirectionType.Up:
+                    return TrendChartDirectionTypeDto.Up;
+                case TrendChartDirectionType.Down:
+                    return TrendChartDirectionTypeDto.Down;
+                case TrendChartDirectionType.Left:
+                    return TrendChartDirectionTypeDto.Left;
+                case TrendChartDirectionType.Right:
+                    return TrendChartDirectionTypeDto.Right;
                 default:
                     // A direction outside these four throws, so a chart is never saved with a
                     // guessed direction.
@@ -59,6 +67,14 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartDirectionType.Horizontal;
                 case TrendChartDirectionTypeDto.Vertical:
                     return TrendChartDirectionType.Vertical;
+                case TrendChartDirectionTypeDto.Up:
+                    return TrendChartDirectionType.Up;
+                case TrendChartDirectionTypeDto.Down:
+                    return TrendChartDirectionType.Down;
+                case TrendChartDirectionTypeDto.Left:
+                    return TrendChartDirectionType.Left;
+                case TrendChartDirectionTypeDto.Right:
+                    return TrendChartDirectionType.Right;
                 default:
                     throw new InvalidCastException(
                         "unknown type:" + trendChartDirectionTypeDto.GetType() + "." + trendChartDirectionTypeDto);

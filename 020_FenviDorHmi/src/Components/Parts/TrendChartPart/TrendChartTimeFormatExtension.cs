@@ -23,8 +23,10 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartTimeFormatDto.Hour_Min_Sec;
                 case TrendChartTimeFormat.Min_Sec:
                     return TrendChartTimeFormatDto.Min_Sec;
+                case TrendChartTimeFormat.TimeSpan:
+                    return TrendChartTimeFormatDto.TimeSpan;
                 default:
-                    // Formats outside the three named ones throw, so no default format is ever
+                    // Formats outside the four named ones throw, so no default format is ever
                     // saved in their place.
                     throw new InvalidCastException(
                         "unknown type:" + trendChartTimeFormat.GetType() + "." +
@@ -47,6 +49,8 @@ namespace FenviDor.Hmi.Components.Parts.TrendChartPart
                     return TrendChartTimeFormat.Hour_Min_Sec;
                 case TrendChartTimeFormatDto.Min_Sec:
                     return TrendChartTimeFormat.Min_Sec;
+                case TrendChartTimeFormatDto.TimeSpan:
+                    return TrendChartTimeFormat.TimeSpan;
                 default:
                     throw new InvalidCastException(
                         "unknown type:" + trendChartTimeFormatDto.GetType() + "." + trendChartTimeFormatDto);

@@ -31,5 +31,13 @@ namespace FenviDor.Components.Parts.TrendChartPart
         Horizontal = 4,
         [EnumMember(Value = "Vertical")]
         Vertical = 5,
+        [EnumMember(Value = "Up")]
+        Up = 6,
+        [EnumMember(Value = "Down")]
+        Down = 7,
+        [EnumMember(Value = "Left")]
+        Left = 8,
+        [EnumMember(Value = "Right")]
+        Right = 9,
     }
 }

@@ -14,5 +14,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
         Hour_Min_Sec = 1,
         [EnumMember(Value = "Min_Sec")]
         Min_Sec = 2,
+        [EnumMember(Value = "TimeSpan")]
+        TimeSpan = 3,
     }
 }

@@ -6,6 +6,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     public enum CursorMoveType
     {
         Flow,
-        Fixed
+        Fixed,
+        // The default of 018's trend chart cursor window; another version's name with no plain pairing.
+        Both
     }
 }

@@ -13,6 +13,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         /// The stored text is the EnumMember string exactly as written, not the member name.
         /// </summary>
         [EnumMember(Value = "Follow ")] Flow,
-        [EnumMember(Value = "Fixed")] Fixed
+        [EnumMember(Value = "Fixed")] Fixed,
+        [EnumMember(Value = "Both")] Both
     }
 }

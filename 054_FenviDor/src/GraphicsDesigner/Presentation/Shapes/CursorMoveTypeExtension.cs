@@ -21,6 +21,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return CursorMoveTypeDto.Flow;
                 case CursorMoveType.Fixed:
                     return CursorMoveTypeDto.Fixed;
+                case CursorMoveType.Both:
+                    return CursorMoveTypeDto.Both;
                 default:
                     return CursorMoveTypeDto.Flow;
             }
@@ -37,6 +39,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return CursorMoveType.Flow;
                 case CursorMoveTypeDto.Fixed:
                     return CursorMoveType.Fixed;
+                case CursorMoveTypeDto.Both:
+                    return CursorMoveType.Both;
                 default:
                     return CursorMoveType.Flow;
             }

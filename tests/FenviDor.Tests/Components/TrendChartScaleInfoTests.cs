@@ -1,0 +1,64 @@
+using System;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using FenviDor.Components.Parts.HelpToolsPart;
+using FenviDor.Components.Parts.TrendChartPart;
+using FenviDor.HMI;
+using FenviDor.Hmi.Components.Parts.TrendChartPart;
+using FenviDor.Hmi.Configurations;
+using FenviDor.Hmi.Project;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Components
+{
+    /// <summary>
+    /// A trend chart's scale (018's TrendChartScaleInfo) from a file of the first version: a time axis gets its time
+    /// shown, and every old scale gets the year-first date formats with the "-" separator.
+    /// </summary>
+    [Collection("IDE host")]
+    public class TrendChartScaleInfoTests
+    {
+        [Fact]
+        public void AnOldTimeAxisIsUpgradedToShowItsTimeWithYearFirstDates()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var dto = new TrendChartScaleInfoDto { Version = 0, XScaleValueType = TrendChartXScaleValueTypeDto.UseTime };
+
+            var scale = TrendChartScaleInfo.FetchAsChild(dto);
+
+            Assert.True(scale.ShowTime);
+            Assert.Equal(TrendChartXScaleValueType.UseTime, scale.XScaleValueType);
+            Assert.Equal(DateFormatType.YYMMDD, scale.DateFormat);
+            Assert.Equal(DateSeparatorType.Line, scale.DateSeparator);
+            Assert.Equal(DateFormatType.YYYYMMDD, scale.LiveDateFormat);
+
+            var saved = new TrendChartScaleInfoDto();
+            scale.Save(saved);
+            Assert.Equal(DateFormatTypeDto.YYMMDD, saved.DateFormat);
+            Assert.Equal(DateSeparatorDto.Line, saved.DateSeparator);
+            Assert.True(saved.ShowTime);
+        }
+
+        /// <summary>An interface whose members all give default values (no project is open).</summary>
+        private class Fake : RealProxy
+        {
+            private Fake(Type type) : base(type) { }
+
+            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+    }
+}
