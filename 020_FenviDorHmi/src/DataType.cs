@@ -181,6 +181,9 @@ namespace FenviDor.Hmi
         BCD_Bit,
         UBCD_Bit,
         BYTE_String,
-        Unicode_BIG_String
+        Unicode_BIG_String,
+        // Read by 027's history-data digit-range converter (time structures, 19 digits): another version's names with no plain pairing.
+        STRUCTTIME_BCD,
+        STRUCTTIME
     }
 }

@@ -165,6 +165,8 @@ namespace FenviDor.Hmi
                 case DataType.UBCD_Bit: return DataTypeDto.UBCD_Bit;
                 case DataType.BYTE_String: return DataTypeDto.BYTE_String;
                 case DataType.Unicode_BIG_String: return DataTypeDto.Unicode_BIG_String;
+                case DataType.STRUCTTIME_BCD: return DataTypeDto.STRUCTTIME_BCD;
+                case DataType.STRUCTTIME: return DataTypeDto.STRUCTTIME;
                 default: throw new System.InvalidCastException("unknown type:" + dataType.GetType()?.ToString() + "." + dataType.ToString());
             }
         }
@@ -320,6 +322,8 @@ namespace FenviDor.Hmi
                 case DataTypeDto.UBCD_Bit: return DataType.UBCD_Bit;
                 case DataTypeDto.BYTE_String: return DataType.BYTE_String;
                 case DataTypeDto.Unicode_BIG_String: return DataType.Unicode_BIG_String;
+                case DataTypeDto.STRUCTTIME_BCD: return DataType.STRUCTTIME_BCD;
+                case DataTypeDto.STRUCTTIME: return DataType.STRUCTTIME;
                 default: throw new System.InvalidCastException("unknown type:" + dataTypeDto.GetType()?.ToString() + "." + dataTypeDto.ToString());
             }
         }

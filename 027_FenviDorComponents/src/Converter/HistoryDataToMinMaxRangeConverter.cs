@@ -30,33 +30,33 @@ namespace FenviDor.Components.Converter
             switch ((DataType)values[0])
             {
                 // 单字-bcd
-                case DataType.WORD_BCD: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.BCD16: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 4 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 4 - zhengNumber; }
                     break;
                 //双字-bcd
-                case DataType.DWORD_BCD: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.BCD32: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 8 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 8 - zhengNumber; }
                     break;
-                case DataType.INT: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.Int: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 5 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 5 - zhengNumber; }
                     break;
-                case DataType.LONG_INT: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.Long: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 10 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 10 - zhengNumber; }
                     break;
-                case DataType.WORD: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.Word: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 5 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 5 - zhengNumber; }
                     break;
-                case DataType.DWORD: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
+                case DataType.DWord: if (s == "MinInt") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxInt") { cellvalue = 10 - zhengNumber; }
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 10 - zhengNumber; }
@@ -67,9 +67,9 @@ namespace FenviDor.Components.Converter
                     if (s == "MinDec") { cellvalue = zhengNumber == 0 ? 1 : 0; }
                     if (s == "MaxDec") { cellvalue = 10 - zhengNumber; }
                     break;
-                case DataType.LONG_REAL: if (s == "MinInt") { cellvalue = 1; }
+                case DataType.LReal: if (s == "MinInt") { cellvalue = 1; }
                     if (s == "MaxInt") { cellvalue = 10 - zhengNumber; }
-                    // LONG_REAL allows zero decimal digits regardless of the integer digits.
+                    // LReal allows zero decimal digits regardless of the integer digits.
                     if (s == "MinDec") { cellvalue = 0; }
                     if (s == "MaxDec") { cellvalue = 10 - zhengNumber; }
                     break;

@@ -18,7 +18,7 @@ namespace FenviDor.Components.Converter
                 // Throws if the value is not a DataType.
                 switch ((DataType)value)
                 {
-                    case DataType.WORD_BCD:
+                    case DataType.BCD16:
                         // A parameter that is not a string throws an invalid cast here.
                         if ((string)parameter == "Max")
                         {
@@ -31,7 +31,7 @@ namespace FenviDor.Components.Converter
                             return 0;
                         }
                         break;
-                    case DataType.DWORD_BCD:
+                    case DataType.BCD32:
                         if ((string)parameter == "Max")
                         {
                             return 99999999;
@@ -41,7 +41,7 @@ namespace FenviDor.Components.Converter
                             return 0;
                         }
                         break;
-                    case DataType.INT:
+                    case DataType.Int:
                         if ((string)parameter == "Max")
                         {
                             return 32767;
@@ -51,10 +51,10 @@ namespace FenviDor.Components.Converter
                             return -32768;
                         }
                         break;
-                    case DataType.LONG_INT:
+                    case DataType.Long:
                         if ((string)parameter == "Max")
                         {
-                            // LONG_INT uses the full 32-bit signed range.
+                            // Long uses the full 32-bit signed range.
                             return Int32.MaxValue;
                         }
                         if ((string)parameter == "Min")
@@ -62,7 +62,7 @@ namespace FenviDor.Components.Converter
                             return Int32.MinValue;
                         }
                         break;
-                    case DataType.WORD:
+                    case DataType.Word:
                         if ((string)parameter == "Max")
                         {
                             return 65535;
@@ -72,7 +72,7 @@ namespace FenviDor.Components.Converter
                             return 0;
                         }
                         break;
-                    case DataType.DWORD:
+                    case DataType.DWord:
                         if ((string)parameter == "Max")
                         {
                             // Returned as a long, since 4294967295 exceeds Int32; the other limits
@@ -96,7 +96,7 @@ namespace FenviDor.Components.Converter
                             return -9999;
                         }
                         break;
-                    case DataType.LONG_REAL:
+                    case DataType.LReal:
                         if ((string)parameter == "Max")
                         {
                             return 9999;

@@ -7,8 +7,8 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 namespace FenviDor.Components.Converter
 {
     /// <summary>
-    /// Shows the panel named by the parameter: "Constant" for ScaleValueType.None and "Variables"
-    /// for ScaleValueType.Tag.
+    /// Shows the panel named by the parameter: "Constant" for ScaleValueType.Constant and "Variables"
+    /// for ScaleValueType.Variables.
     /// </summary>
     public class MovePartValueTypeToVisibilityConverter:IValueConverter
     {
@@ -18,14 +18,14 @@ namespace FenviDor.Components.Converter
             var text = ((string)parameter);
             // A missing parameter, or any other value type, returns null.
             if (text == null) return null;
-            if ((movePartValueType== ScaleValueType.None) )
+            if ((movePartValueType== ScaleValueType.Constant) )
             {
                 if (text == "Constant") { return Visibility.Visible; }
                 // Hidden keeps the panel's layout space, so the dialog keeps its size when the
                 // type changes.
                 return Visibility.Hidden;
             }
-            if (movePartValueType == ScaleValueType.Tag)
+            if (movePartValueType == ScaleValueType.Variables)
             {
                 if (text == "Variables") { return Visibility.Visible; }
                 return Visibility.Hidden;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Data;
 using ICSharpCode.Core;
 using FenviDor.Hmi.Components.Parts;
+using SwitchPart = FenviDor.Hmi.Components.Parts.SwitchPart;
 
 namespace FenviDor.Components.Converter
 {

@@ -567,6 +567,12 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Unicode_BIG_String))]
         Unicode_BIG_String,
+
+        [EnumMember(Value = nameof(STRUCTTIME_BCD))]
+        STRUCTTIME_BCD,
+
+        [EnumMember(Value = nameof(STRUCTTIME))]
+        STRUCTTIME,
     }
 
     /// <summary>
