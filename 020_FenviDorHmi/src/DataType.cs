@@ -181,6 +181,15 @@ namespace FenviDor.Hmi
         Double32,
         Float64,
         Code,
-        Bitmap
+        Bitmap,
+        // Read by 027's operation-log query page (the search register's word count): another version's names with no plain pairing.
+        UBCD,
+        BCD_Bit,
+        UBCD_Bit,
+        BYTE_String,
+        Unicode_BIG_String,
+        // Read by 027's history-data digit-range converter (time structures, 19 digits): another version's names with no plain pairing.
+        STRUCTTIME_BCD,
+        STRUCTTIME
     }
 }

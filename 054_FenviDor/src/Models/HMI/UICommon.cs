@@ -567,6 +567,27 @@ namespace FenviDor.Models.HMI
 
         [EnumMember(Value = nameof(Bitmap))]
         Bitmap,
+
+        [EnumMember(Value = nameof(UBCD))]
+        UBCD,
+
+        [EnumMember(Value = nameof(BCD_Bit))]
+        BCD_Bit,
+
+        [EnumMember(Value = nameof(UBCD_Bit))]
+        UBCD_Bit,
+
+        [EnumMember(Value = nameof(BYTE_String))]
+        BYTE_String,
+
+        [EnumMember(Value = nameof(Unicode_BIG_String))]
+        Unicode_BIG_String,
+
+        [EnumMember(Value = nameof(STRUCTTIME_BCD))]
+        STRUCTTIME_BCD,
+
+        [EnumMember(Value = nameof(STRUCTTIME))]
+        STRUCTTIME,
     }
 
     /// <summary>
