@@ -5,6 +5,7 @@ using FenviDor.Project;
 using FenviDor.Components.Parts.MovePart;
 using ICSharpCode.WpfDesign;
 using Torvoto.Infrastructure;
+using MoveViewModel = FenviDor.GraphicsDesigner.Binders.Components.MoveViewModel;
 
 namespace MoveBinders
 {

@@ -4,6 +4,8 @@ using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using ICSharpCode.WpfDesign;
+using UserRightsBrowser = FenviDor.GraphicsDesigner.Presentation.Shapes.UserRightsBrowser;
+using UserRightsBrowserViewModel = FenviDor.GraphicsDesigner.Binders.Components.UserRightsBrowserViewModel;
 
 namespace UserRightsBrowserBinders
 {

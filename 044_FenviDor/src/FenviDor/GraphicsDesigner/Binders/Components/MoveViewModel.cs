@@ -20,6 +20,7 @@ using FenviDor.Components.Parts.MovePart;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Models.Components.Parts.Animation;
 using FenviDor.Hmi.Models.Components.Parts.Tag;
+using ComponentSizeLimtFactory = FenviDor.Components.Text.ComponentSizeLimtFactory;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {

@@ -19,6 +19,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Services;
 using System.Diagnostics;
 using Switch = FenviDor.GraphicsDesigner.Presentation.Shapes.Switch;
+using ComponentSizeLimtFactory = FenviDor.Components.Text.ComponentSizeLimtFactory;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
