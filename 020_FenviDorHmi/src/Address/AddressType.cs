@@ -41,6 +41,10 @@ namespace FenviDor.Hmi.Address
         Macro,
         // Written by 018's G-code editor (its path/text-name registers and its file operation and download addresses).
         SystemVariable,
-        IoAddress
+        IoAddress,
+        // Read by 027's timer trigger page (a trigger bit on a temporary storage register is
+        // switched to an indirect bit address).
+        TemporaryStorageRegister,
+        IndirectBitAddress
     }
 }

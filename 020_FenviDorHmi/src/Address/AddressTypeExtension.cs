@@ -61,6 +61,10 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.SystemVariable;
                 case AddressType.IoAddress:
                     return Dto.AddressTypeDto.IoAddress;
+                case AddressType.TemporaryStorageRegister:
+                    return Dto.AddressTypeDto.TemporaryStorageRegister;
+                case AddressType.IndirectBitAddress:
+                    return Dto.AddressTypeDto.IndirectBitAddress;
                 default:
                     // An undefined value, such as an integer cast to the enum, throws rather than
                     // mapping to Bit or Word.
@@ -120,6 +124,10 @@ namespace FenviDor.Hmi.Address
                     return AddressType.SystemVariable;
                 case Dto.AddressTypeDto.IoAddress:
                     return AddressType.IoAddress;
+                case Dto.AddressTypeDto.TemporaryStorageRegister:
+                    return AddressType.TemporaryStorageRegister;
+                case Dto.AddressTypeDto.IndirectBitAddress:
+                    return AddressType.IndirectBitAddress;
                 default:
                     throw new InvalidCastException("unknown type:" + addressTypeDto.GetType() + "." + addressTypeDto);
             }

@@ -130,7 +130,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 			// use the keyboard; once any window exists it is always enabled.
 			if (KeyWindowIdCollection.Count == 0)
 			{
-				KeyEnable = (settingKey.SettingPopKey == SettingPopKey.NumericCharKeyboard);
+				KeyEnable = (settingKey.SettingPopKey == SettingPopKey.Yes);
 			}
 			else
 			{
@@ -190,10 +190,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
 			IWindowInformation windowInformation = _projectContext.Services.WindowService.WindowManager.GetWindows(WindowType.Keyboard).FirstOrDefault();
 			if (windowInformation == null)
 			{
-				base.Model.SettingPopKey = SettingPopKey.NoKeyboard;
+				base.Model.SettingPopKey = SettingPopKey.No;
 				return;
 			}
-			base.Model.SettingPopKey = SettingPopKey.NumericCharKeyboard;
+			base.Model.SettingPopKey = SettingPopKey.Yes;
 			base.Model.KeyWindowId = GetKeyboardWindowId(isNumberEdit, windowInformation);
 		}
 

@@ -218,13 +218,13 @@ namespace FenviDor.Components.Parts.TimerPart
                     Model.RepeatFrequency.Constant = 1;
                     Model.RepeatFrequency.Variable.DataTypeCase = DataTypeCase.DoubleRegister;
                 }
-                else if (Model.TriggerCondition == TriggerCondition.Bit_Is_1 || Model.TriggerCondition == TriggerCondition.Bit_Is_0)
+                else if (Model.TriggerCondition == TriggerCondition.BitStatus)
                 {
                     // The "repeat N times in time" stop condition is not kept for bit-level
                     // triggers; it falls back to "while closed is hold".
-                    if (Model.CloseCondition == CloseCondition.Repeat_Specify_N_Times_In_Time)
+                    if (Model.CloseCondition == CloseCondition.ExceedFrequency)
                     {
-                        Model.CloseCondition = CloseCondition.While_Closed_Is_Hold;
+                        Model.CloseCondition = CloseCondition.InsufficientCondition;
                     }
                 }
                 // The repeat count field is editable only when the trigger is not Timer, so its

@@ -77,7 +77,13 @@ namespace FenviDor.Models.HMI
         SystemVariable,
 
         [EnumMember(Value = nameof(IoAddress))]
-        IoAddress
+        IoAddress,
+
+        [EnumMember(Value = nameof(TemporaryStorageRegister))]
+        TemporaryStorageRegister,
+
+        [EnumMember(Value = nameof(IndirectBitAddress))]
+        IndirectBitAddress
     }
 
     /// <summary>

@@ -37,7 +37,11 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart {
 		///     ウィンドゥ画面が閉じられた
 		/// </summary>
 		[ResourceKey( "TriggerCondition.WindowClosed" )]
-		WindowsClosed
+		WindowsClosed,
+		/// <summary>
+		///     タイマー (027's timer trigger page: one run, the close condition follows it)
+		/// </summary>
+		Timer
 	}
 
 	/// <summary>
@@ -89,7 +93,11 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart {
 		///     指定回数経過
 		/// </summary>
 		[ResourceKey( "FenviDor.Components.Parts.TimerPart.CloseCondition.ExceedFrequency" )]
-		ExceedFrequency
+		ExceedFrequency,
+		/// <summary>
+		///     トリガーに従う (027's timer trigger page, with a Timer trigger)
+		/// </summary>
+		Follower
 	}
 
 	/// <summary>

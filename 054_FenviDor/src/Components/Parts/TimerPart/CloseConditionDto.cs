@@ -27,5 +27,7 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         [EnumMember(Value = "ExceedFrequency")]
         ExceedFrequency = 3,
+        [EnumMember(Value = "Follower")]
+        Follower = 4,
     }
 }

@@ -32,5 +32,7 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         [EnumMember(Value = "WindowsClosed")]
         WindowsClosed = 4,
+        [EnumMember(Value = "Timer")]
+        Timer = 5,
     }
 }
