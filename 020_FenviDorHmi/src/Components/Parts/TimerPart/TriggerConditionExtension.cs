@@ -30,6 +30,8 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                 return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Rtc;
             case TriggerCondition.EveryCycle:
                 return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.EveryCycle;
+            case TriggerCondition.Timer:
+                return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Timer;
             }
             // The message carries the enum type name and the value; an undefined value prints as
             // its number, so the message shows what was passed.
@@ -57,6 +59,8 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                 return TriggerCondition.Rtc;
             case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.EveryCycle:
                 return TriggerCondition.EveryCycle;
+            case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Timer:
+                return TriggerCondition.Timer;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)triggerConditionDto).GetType()?.ToString() + "." + triggerConditionDto.ToString());
         }

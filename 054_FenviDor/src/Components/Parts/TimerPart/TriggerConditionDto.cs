@@ -36,5 +36,7 @@ namespace FenviDor.Components.Parts.TimerPart
         Rtc = 5,
         [EnumMember(Value = "EveryCycle")]
         EveryCycle = 6,
+        [EnumMember(Value = "Timer")]
+        Timer = 7,
     }
 }
