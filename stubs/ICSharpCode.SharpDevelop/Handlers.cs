@@ -1,5 +1,6 @@
 // Stand-in for small host contracts of ICSharpCode.SharpDevelop.Gui that add-ins implement: the
-// workbench asks them on closing, on storing its layout, and for a document's outline.
+// workbench asks them on closing, on storing its layout, and for a document's outline, and the outline pad
+// that shows the active document's outline.
 namespace ICSharpCode.SharpDevelop.Gui
 {
     /// <summary>Run before the main window closes; Cancel keeps it open.</summary>
@@ -20,6 +21,20 @@ namespace ICSharpCode.SharpDevelop.Gui
     public interface IOutlineContentHost
     {
         object OutlineContent { get; }
+    }
+
+    /// <summary>The outline pad: the outline content of the active document, where it has one (else nothing).</summary>
+    public class OutlinePad : AbstractPadContent
+    {
+        public override object Control
+        {
+            get
+            {
+                var workbench = WorkbenchSingleton.Workbench;
+                var host = workbench == null ? null : workbench.ActiveViewContent as IOutlineContentHost;
+                return host == null ? null : host.OutlineContent;
+            }
+        }
     }
 }
 

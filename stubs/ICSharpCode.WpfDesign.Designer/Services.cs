@@ -1,5 +1,6 @@
 // Stand-in for the IDE host's WPF designer (ICSharpCode.WpfDesign.Designer.Services): the undo stack that the
-// change groups of a design context end in, and the click-or-drag mouse gesture of the pointer tool.
+// change groups of a design context end in, the click-or-drag mouse gesture of the pointer tool, and the move of
+// the selection that a drag of one item starts (MoveLogic).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -184,5 +185,60 @@ namespace ICSharpCode.WpfDesign.Designer.Services
 
         /// <summary>The tool that selects and moves items.</summary>
         sealed class Pointer : ITool { }
+    }
+    /// <summary>
+    /// Moves the selection (or the clicked item, when it is not selected) with the mouse: Start at
+    /// a point, Move to the next points, then Stop (commit) or Cancel (put the items back).
+    /// </summary>
+    public class MoveLogic
+    {
+        PlacementOperation operation;
+        Point startPoint;
+
+        public MoveLogic(DesignItem clickedOn)
+        {
+            if (clickedOn == null) throw new ArgumentNullException("clickedOn");
+            ClickedOn = clickedOn;
+        }
+
+        public DesignItem ClickedOn { get; private set; }
+        public PlacementOperation Operation { get { return operation; } }
+
+        public void Start(Point p)
+        {
+            startPoint = p;
+            var selection = ClickedOn.Services.Selection;
+            ICollection<DesignItem> items = selection != null && selection.IsComponentSelected(ClickedOn)
+                ? selection.SelectedItems.ToList()
+                : new List<DesignItem> { ClickedOn };
+            operation = PlacementOperation.Start(items, PlacementType.Move);
+        }
+
+        public void Move(Point p)
+        {
+            if (operation == null) return;
+            Vector offset = p - startPoint;
+            foreach (PlacementInformation info in operation.PlacedItems)
+            {
+                var bounds = info.OriginalBounds;
+                bounds.Offset(offset);
+                info.Bounds = bounds;
+                operation.CurrentContainerBehavior.SetPosition(info);
+            }
+        }
+
+        public void Stop()
+        {
+            if (operation == null) return;
+            operation.Commit();
+            operation = null;
+        }
+
+        public void Cancel()
+        {
+            if (operation == null) return;
+            operation.Abort();
+            operation = null;
+        }
     }
 }

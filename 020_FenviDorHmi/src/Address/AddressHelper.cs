@@ -144,6 +144,26 @@ namespace FenviDor.Hmi.Address
             return register;
         }
 
+        /// <summary>
+        /// The register an address's raw part names, on its device; null when it names no device,
+        /// or the device or the register is not there.
+        /// </summary>
+        public static IRegister TryGetRegister(IAddressRawData raw, IReadonlyDeviceService deviceService)
+        {
+            if (raw == null)
+            {
+                throw new ArgumentNullException("raw");
+            }
+
+            if (deviceService == null)
+            {
+                throw new ArgumentNullException("deviceService");
+            }
+
+            var device = raw.DeviceId.HasValue ? TryGetDevice(raw.DeviceId.Value, deviceService) : null;
+            return device == null ? null : TryGetRegister(device, raw.RegisterId, raw.FormulaRegisterId);
+        }
+
         public static IRegister GetRegister(IAddress address, IReadonlyDeviceService deviceService)
         {
             var register = TryGetRegister(address, deviceService);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.Hmi.Descriptor;
+using PasteOperations;
 
 namespace AudioPropertyReset
 {

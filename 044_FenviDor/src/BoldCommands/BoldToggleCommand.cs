@@ -48,7 +48,7 @@ namespace BoldCommands
 			{
 				// If any target has no parent the whole operation is skipped, so a mix of attached
 				// and detached items changes nothing.
-				foreach (DesignItem item in AffectedElements2)
+				foreach (DesignItem item in AffectedElements2())
 				{
 					if (item.Parent == null)
 					{
@@ -58,24 +58,21 @@ namespace BoldCommands
 
 				// Exceptions from applying the weight are swallowed, so a failure leaves no error
 				// for the caller.
-				TextBlockHelper.SetBold(AffectedElements2, Context, isBold);
+				TextBlockHelper.SetBold(AffectedElements2(), Context(), isBold);
 			}
 			catch
 			{
 			}
 		}
 
-		protected override string GetTitleKey
+		protected override string GetTitleKey()
 		{
-			get
+			// The title names the action taken: clearing bold when the flag is false.
+			if (!isBold)
 			{
-				// The title names the action taken: clearing bold when the flag is false.
-				if (!isBold)
-				{
-					return "${res:取消加粗}";
-				}
-				return "${res:加粗}";
+				return "${res:取消加粗}";
 			}
+			return "${res:加粗}";
 		}
 	}
 }

@@ -173,6 +173,20 @@ namespace DesignLayout
         }
 
         /// <summary>
+        ///     获取 此设计项在其父设计项中的占位大小（无父项时为其自身大小）
+        /// </summary>
+        /// <param name="designItem">设计项</param>
+        /// <returns>此设计项在父设计项中的占位大小</returns>
+        public static Rect GetBounds(object designItem)
+        {
+            if (designItem == null) throw new ArgumentNullException("designItem");
+            var item = (DesignItem)designItem;
+            if (item.Parent != null && item.Parent.View != null) return GetBoundsRelativeToContainer(item.Parent, item);
+            if (item.View == null) throw new ArgumentNullException("designItem.View");
+            return new Rect(new Point(), item.View.RenderSize);
+        }
+
+        /// <summary>
         ///     获取 当前设计项在指定父设计项中的占位大小
         /// </summary>
         /// <param name="container">父设计项</param>

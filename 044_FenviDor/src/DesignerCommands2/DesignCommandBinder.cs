@@ -89,6 +89,23 @@ namespace DesignerCommands2 {
         }
 
         /// <summary>
+        /// The studio edit commands (copy, cut, paste, delete, select all, multi-copy, unselect
+        /// all, control setting) are bound on the surface to the view content's edit handlers.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void BindStudioCommands() {
+            var edit = (EditCommands.IEditCommands) this.handleEdit;
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioCopyCommand(), edit.Copy, edit.CanCopy);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioCutCommand(), edit.Cut, edit.CanCut);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioPasteCommand(), edit.Paste, edit.CanPaste);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioDeleteCommand(), edit.Delete, edit.CanDelete);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioSelectAllCommand(), edit.SelectAll, edit.CanSelectAll);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioMultiCopyCommand(), edit.MultiCopy, edit.CanMultiCopy);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioUnSelectAllCommand(), edit.UnSelectAll, edit.CanUnSelectAll);
+            this.BindActionToSurface((System.Windows.Input.ICommand) this.GetStudioControlSettingCommand(), edit.ControlSetting, edit.CanControlSetting);
+        }
+
+        /// <summary>
         /// The four standard WPF nudge commands are taken over at the panel, so arrow-key moves on
         /// the panel reach these operations and not any other handler further up the tree.
         /// </summary>
@@ -117,47 +134,47 @@ namespace DesignerCommands2 {
         [MethodImpl(MethodImplOptions.NoInlining)]
         void BindFontCommands() {
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontNameCommand(),
-                FontFamilyActions.FontFamilyChange.ApplyFontFamily,
-                FontFamilyActions.FontFamilyChange.CanApplyFontFamily);
+                FontFamilyActions.FontFamilyChange.ExecuteSetFontName,
+                FontFamilyActions.FontFamilyChange.CanExecuteSetFontName);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetPreviewFontNameCommand(),
-                FontNameOps.TextCommandHelper.SetText,
-                FontNameOps.TextCommandHelper.CanSetText);
+                FontNameOps.TextCommandHelper.ExecutePreviewFontName,
+                FontNameOps.TextCommandHelper.CanExecutePreviewFontName);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetCancelPreviewFontNameCommand(),
-                FontNameOps.TextCommandHelper.ResetText,
-                FontNameOps.TextCommandHelper.CanResetText);
+                FontNameOps.TextCommandHelper.ExecuteCancelPreviewFontName,
+                FontNameOps.TextCommandHelper.CanExecuteCancelPreviewFontName);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontSizeCommand(),
-                FontSizeActions.FontSizeChange.ApplyFontSize,
-                FontSizeActions.FontSizeChange.CanEditFontSize);
+                FontSizeActions.FontSizeChange.ExecuteSetFontSize,
+                FontSizeActions.FontSizeChange.CanExecuteSetFontSize);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetPreviewFontSizeCommand(),
-                FontSizeOps.SizeCommandHelper.SetSize,
-                FontSizeOps.SizeCommandHelper.CanSetSize);
+                FontSizeOps.SizeCommandHelper.ExecutePreviewFontSize,
+                FontSizeOps.SizeCommandHelper.CanExecutePreviewFontSize);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetCancelPreviewFontSizeCommand(),
-                FontSizeOps.SizeCommandHelper.ResetSize,
-                FontSizeOps.SizeCommandHelper.CanResetSize);
+                FontSizeOps.SizeCommandHelper.ExecuteCancelPreviewFontSize,
+                FontSizeOps.SizeCommandHelper.CanExecuteCancelPreviewFontSize);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontBoldCommand(),
-                BoldCommands.BoldToggleCommand.ExecuteToggle,
-                BoldCommands.BoldToggleCommand.CanExecuteToggle);
+                BoldCommands.BoldToggleCommand.ExecuteSetFontBold,
+                BoldCommands.BoldToggleCommand.CanExecuteSetFontBold);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontItalicCommand(),
-                SetFontItalicOps.SkewChange.ApplySkew,
-                SetFontItalicOps.SkewChange.CanEditSkew);
+                SetFontItalicOps.SkewChange.ExecuteSetFontItalic,
+                SetFontItalicOps.SkewChange.CanExecuteSetFontItalic);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontUnderlineCommand(),
                 SetFontUnderlineOps.UnderlineOperation.Apply,
                 SetFontUnderlineOps.UnderlineOperation.CanApply);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetTextAlignmentCommand(),
-                SetTextAlignmentOps.SetTextAlignmentOperation.Apply,
-                SetTextAlignmentOps.SetTextAlignmentOperation.CanApply);
+                SetTextAlignmentOps.TextAlignmentOperation.Apply,
+                SetTextAlignmentOps.TextAlignmentOperation.CanApply);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetSameFontCommand(),
                 Hmi.Designer.TextFormatting.SameFontOperation.QueueOperations,
                 Hmi.Designer.TextFormatting.SameFontOperation.CanApply);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetSetFontColorCommand(),
-                FontCommands2.FontColorCommand.ExecuteFontColor,
-                FontCommands2.FontColorCommand.CanExecuteFontColor);
+                FontCommands2.FontColorCommand.ExecuteSetFontColor,
+                FontCommands2.FontColorCommand.CanExecuteSetFontColor);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetPreviewFontColorCommand(),
-                ColorCommands.ColorCommandHelper.SetColor,
-                ColorCommands.ColorCommandHelper.CanSetColor);
+                ColorCommands.ColorCommandHelper.ExecutePreviewFontColor,
+                ColorCommands.ColorCommandHelper.CanExecutePreviewFontColor);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetCancelPreviewFontColorCommand(),
-                ColorCommands.ColorCommandHelper.ResetColor,
-                ColorCommands.ColorCommandHelper.CanResetColor);
+                ColorCommands.ColorCommandHelper.ExecuteCancelPreviewFontColor,
+                ColorCommands.ColorCommandHelper.CanExecuteCancelPreviewFontColor);
         }
     }
     internal partial class DesignCommandBinder {
@@ -168,8 +185,8 @@ namespace DesignerCommands2 {
         [MethodImpl(MethodImplOptions.NoInlining)]
         void BindLabelCommands() {
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelMoveLeftCommand(),
-                HorizontalTextAlignment.HorizontalTextAlignmentOperation.CreateFromContext,
-                HorizontalTextAlignment.HorizontalTextAlignmentOperation.CanApply);
+                HorizontalTextAlignment.HorizontalTextAlignmentOperation.ExecuteLabelMoveLeft,
+                HorizontalTextAlignment.HorizontalTextAlignmentOperation.CanExecuteLabelMoveLeft);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelMoveRightCommand(),
                 TextAlignRightTools.AlignTextRightAction.ExecuteRightAlign,
                 TextAlignRightTools.AlignTextRightAction.CanExecuteRightAlign);
@@ -177,11 +194,11 @@ namespace DesignerCommands2 {
                 TextAlignUpTools.AlignTextUpAction.ExecuteUpAlign,
                 TextAlignUpTools.AlignTextUpAction.CanExecuteUpAlign);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelMoveDownCommand(),
-                LabelMoveDownOps.VerticalTextAlignmentOperation.CreateFromContext,
-                LabelMoveDownOps.VerticalTextAlignmentOperation.CanApply);
+                LabelMoveDownOps.VerticalTextAlignmentOperation.ExecuteLabelMoveDown,
+                LabelMoveDownOps.VerticalTextAlignmentOperation.CanExecuteLabelMoveDown);
             this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelMoveCenterCommand(),
-                HorizontalLabelCentering.HorizontalCenterLabel.ApplyToContext,
-                HorizontalLabelCentering.HorizontalCenterLabel.CanApply);
+                HorizontalLabelCentering.HorizontalCenterLabel.ExecuteLabelMoveCenter,
+                HorizontalLabelCentering.HorizontalCenterLabel.CanExecuteLabelMoveCenter);
             {
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignLeftCommand(),
                     Designer.TextLabel.LeftAlignLabelAction.Apply,
@@ -191,18 +208,18 @@ namespace DesignerCommands2 {
                     TextLabelAlignment.RightAlignTextAction.CanApply);
 
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignTopCommand(),
-                    TextLabelAlignment.TopAlignLabelsAction.ApplyTo,
-                    TextLabelAlignment.TopAlignLabelsAction.CanApply);
+                    TextLabelAlignment.TopAlignLabelsAction.ExecuteLabelAlignTop,
+                    TextLabelAlignment.TopAlignLabelsAction.CanExecuteLabelAlignTop);
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignBottomCommand(),
-                    LabelAlignBottomOps.BottomAlignLabelsAction.RunOnContext,
-                    LabelAlignBottomOps.BottomAlignLabelsAction.CanRun);
+                    LabelAlignBottomOps.AlignBottomOperation.RunOnContext,
+                    LabelAlignBottomOps.AlignBottomOperation.CanRun);
 
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignHorizontalCenterCommand(),
                     TextAlignmentPlugin.CenterTextLabelsCommand.RunForContext,
                     TextAlignmentPlugin.CenterTextLabelsCommand.CanHandle);
                 this.BindToDesignPanel((System.Windows.Input.ICommand) this.GetLabelAlignVerticalCenterCommand(),
-                    VerticalLabelCentering.VerticalCenterLabel.ApplyToContext,
-                    VerticalLabelCentering.VerticalCenterLabel.CanApply);
+                    VerticalLabelCentering.VerticalCenterLabel.ExecuteLabelAlignVCenter,
+                    VerticalLabelCentering.VerticalCenterLabel.CanExecuteLabelAlignVCenter);
             }
         }
     }
@@ -242,8 +259,8 @@ namespace DesignerCommands2 {
                 }));
         }
         /// <summary>
-        /// Same pattern as BindToSurface, but the handlers take no parameter. BindCommands never
-        /// calls it.
+        /// Same pattern as BindToSurface, but the handlers take no parameter; the studio edit
+        /// commands use it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void BindActionToSurface(

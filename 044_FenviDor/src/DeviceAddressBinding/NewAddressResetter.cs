@@ -11,6 +11,7 @@ using FenviDor.Hmi.Descriptor;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Services;
+using PasteOperations;
 
 namespace DeviceAddressBinding
 {

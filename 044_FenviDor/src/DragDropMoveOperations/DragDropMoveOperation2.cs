@@ -9,6 +9,7 @@ using Torvoto.Annotations;
 using FenviDor.GraphicsDesign;
 using FenviDor.Services;
 using PointGestures;
+using Fs = FenviDor.Services.Fs;
 
 namespace DragDropMoveOperations
 {

@@ -7,6 +7,7 @@ using FenviDor.Services;
 using ICSharpCode.Core;
 using ICSharpCode.WpfDesign;
 using Placement.Move;
+using Fs = FenviDor.Services.Fs;
 
 namespace DragDropOperations
 {
@@ -20,6 +21,14 @@ namespace DragDropOperations
         private System.Collections.Generic.IList<ICSharpCode.WpfDesign.DesignItem> items;
         private readonly object data;
         private bool isSameContext;
+
+        /// <summary>
+        /// A move of the dragged items (DragDropMoveData) dropped on the context's surface.
+        /// </summary>
+        public DragDropMoveOperation(ICSharpCode.WpfDesign.DesignContext context, object data) : base(context)
+        {
+            this.data = data;
+        }
 
         /// <summary>
         /// Items dropped from another design context make the point invalid, which switches the
@@ -54,7 +63,7 @@ namespace DragDropOperations
             }
         }
 
-        protected override System.Windows.Rect GetItemsBounds()
+        protected override System.Windows.Rect GetItemBounds()
         {
             System.Windows.Rect bounds;
             if(data == null){

@@ -48,7 +48,7 @@ namespace FontCommands2
 			try
 			{
 				// One detached item makes the method return before any colour is set.
-				foreach (DesignItem item in AffectedElements2)
+				foreach (DesignItem item in AffectedElements2())
 				{
 					if (item.Parent == null)
 					{
@@ -57,19 +57,16 @@ namespace FontCommands2
 				}
 
 				// Errors raised while setting the colour are caught and ignored.
-				TextBlockHelper.SetFontColor2(AffectedElements2, Context, fontColor);
+				TextBlockHelper.SetFontColor2(AffectedElements2(), Context(), fontColor);
 			}
 			catch
 			{
 			}
 		}
 
-		protected override string GetTitleKey
+		protected override string GetTitleKey()
 		{
-			get
-			{
-				return "${res:设置字体颜色}";
-			}
+			return "${res:设置字体颜色}";
 		}
 	}
 }

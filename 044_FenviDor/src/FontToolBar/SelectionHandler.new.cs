@@ -106,11 +106,11 @@ namespace FontToolBar
         /// </summary>
         private void SetFontName()
         {
-            if (_previewFontNameService.IsApplyingFontName) return;
+            if (_previewFontNameService.IsApplying) return;
 
-            if (!_previewFontNameService.IsAbortingChangeGroup)
+            if (!_previewFontNameService.IsConfirming)
             {
-                FontToolBarService.SetFontName(TextBlockHelper.GetCommonFontFamily(_selectionService.SelectedItems));
+                FontToolBarService.SetFontName(TextBlockHelper.GetFontName(_selectionService.SelectedItems));
             }
         }
 
@@ -120,9 +120,9 @@ namespace FontToolBar
         /// </summary>
         private void SetFontSize()
         {
-            if (_previewFontSizeService.IsApplyingFontSize) return;
+            if (_previewFontSizeService.IsApplying) return;
 
-            if (!_previewFontSizeService.IsAbortingChangeGroup)
+            if (!_previewFontSizeService.IsConfirming)
             {
                 FontToolBarService.SetFontSize(TextBlockHelper.GetCommonFontSize(_selectionService.SelectedItems));
             }

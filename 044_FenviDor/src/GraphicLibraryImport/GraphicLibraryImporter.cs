@@ -4,7 +4,7 @@ namespace GraphicLibraryImport
     using System.Collections.Generic;
     using System.Linq;
 
-    using bJbyaOXdeeLaCn2Maar;
+    using PasteOperations;
 
     using Torvoto.Annotations;
     using FenviDor.GraphicsDesign;

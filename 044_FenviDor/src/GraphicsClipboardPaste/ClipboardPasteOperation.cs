@@ -12,6 +12,7 @@ using FenviDor.Hmi.GraphLibrary;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
+using FenviDor.GraphicsDesigner.Page.PageClipboardItems.Address;
 using MacroPropertyReset;
 using DeviceAddressBinding;
 using TextLibraryPaste;

@@ -13,9 +13,12 @@ namespace GraphicsSelection {
 
     private readonly DesignContext designContext;
 
+    partial void RegisterService(IGraphicsSelectionService service);
+
     /// <summary>
-    /// RegisterService runs before the null check, so this instance is registered even when the
-    /// constructor then throws for a null context.
+    /// RegisterService is a partial hook that runs before the null check; no half implements it,
+    /// so it does nothing: the designer session registers this instance as the
+    /// IGraphicsSelectionService of the design context.
     /// </summary>
     public SelectionHandler(DesignContext context) {
       RegisterService(this);

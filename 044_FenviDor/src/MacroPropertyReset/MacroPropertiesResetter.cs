@@ -4,6 +4,7 @@ using System.Linq;
 using Torvoto.Annotations;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Descriptor;
+using PasteOperations;
 
 namespace MacroPropertyReset
 {

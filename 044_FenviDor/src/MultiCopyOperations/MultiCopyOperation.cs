@@ -109,7 +109,7 @@ namespace MultiCopyOperations
                 // only, while the selection count also looks into groups.
                 if (multiNum != 0 && gCodeDispalyNumber + multiNum > 4)
                 {
-                    Fs.MessageService.ShowWarningFormatted(StringParser.Parse("${res:FenviDor.GCodeEditor.Count.Limit}"), new object[0]);
+                    Fs.MessageService.ShowWarning(StringParser.Parse("${res:FenviDor.GCodeEditor.Count.Limit}"));
                     return;
                 }
 
@@ -128,7 +128,7 @@ namespace MultiCopyOperations
                 // camera is rejected unless the screen count allows it.
                 if (multiTextNum != 0 && cameraNumber + multiTextNum > 1)
                 {
-                    Fs.MessageService.ShowWarningFormatted(StringParser.Parse("${res:FenviDor.Camera.Attention.The.maximum.number.of.camera.components.used.in.the.current.window.is}"), new object[0]);
+                    Fs.MessageService.ShowWarning(StringParser.Parse("${res:FenviDor.Camera.Attention.The.maximum.number.of.camera.components.used.in.the.current.window.is}"));
                     return;
                 }
                 #endregion
@@ -435,7 +435,7 @@ namespace MultiCopyOperations
                 IRegister register = GetMainRegister(isLabel, address, newAddresss);
 
                 //偏移地址
-                if (item.ShiftTarget == ShiftTarget.MainAddress)
+                if (item.ShiftTarget == AddressShiftTarget.MainAddress)
                 {
                     long offsetValue = isLabel //是否为标签地址
                             ? (newAddresss.Raw?.MainAddress ?? 0)

@@ -52,7 +52,7 @@ namespace PlacementHelpers {
             // Bounds are read back from the design item after the move rather than echoed from the
             // argument.
             LayoutExtensions.SetPlacementPositions(this.operation, new Rect[] { rect }, true);
-            return ((DesignItem)this.context.Services.GetSelectionSourceService().GetDesignItem5()).ToFlexV1Rect();
+            return ((DesignItem)this.context.Services.GetSelectionSourceService().GetDesignItem5()).GetDesignItemBounds();
         }
         
         public void CommitChanges() {

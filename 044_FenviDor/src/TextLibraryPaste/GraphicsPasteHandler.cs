@@ -5,7 +5,7 @@ namespace TextLibraryPaste
     using System.Linq;
     using System.Text.RegularExpressions;
 
-    using bJbyaOXdeeLaCn2Maar;
+    using PasteOperations;
 
     using Torvoto;
     using Torvoto.Annotations;

@@ -315,10 +315,10 @@ namespace TextStyling
                     // The new position comes from each block's rendered size and the item's
                     // rendered size, so both are 0 before the first layout pass. DesignItem.View
                     // must be a FrameworkElement or the cast throws.
-                    foreach (TextBlock textBlock in LayoutCalculator.TextBlockLayout.GetTextBlock(DesignItem))
+                    foreach (TextBlock textBlock in Services.TextBlockHelper.CollectTextBlocksOf(DesignItem))
                     {
                         Tuple<Thickness, VerticalAlignment> relativePosition =
-                            LayoutCalculator.TextBlockLayout.MoveDown(textBlock.VerticalAlignment,
+                            Services.TextBlockHelper.NudgeVerticalMargin(textBlock.VerticalAlignment,
                                                                       textBlock.Margin,
                                                                       textBlock.ActualHeight,
                                                                       ((FrameworkElement)DesignItem.View).ActualHeight);
@@ -341,10 +341,10 @@ namespace TextStyling
                 {
                     GetTextModel().UsePositionSettingsOfItem = true;
 
-                    foreach (TextBlock textBlock in LayoutCalculator.TextBlockLayout.GetTextBlock(DesignItem))
+                    foreach (TextBlock textBlock in Services.TextBlockHelper.CollectTextBlocksOf(DesignItem))
                     {
                         Tuple<Thickness, VerticalAlignment> relativePosition =
-                            LayoutCalculator.TextBlockLayout.MoveUp(textBlock.VerticalAlignment,
+                            Services.TextBlockHelper.NudgeVerticalMarginBack(textBlock.VerticalAlignment,
                                                                     textBlock.Margin,
                                                                     textBlock.ActualHeight,
                                                                     ((FrameworkElement)DesignItem.View).ActualHeight);
@@ -365,10 +365,10 @@ namespace TextStyling
                     {
                         GetTextModel().UsePositionSettingsOfItem = true;
 
-                        foreach (TextBlock textBlock in LayoutCalculator.TextBlockLayout.GetTextBlock(DesignItem))
+                        foreach (TextBlock textBlock in Services.TextBlockHelper.CollectTextBlocksOf(DesignItem))
                         {
                             Tuple<Thickness, HorizontalAlignment> relativePosition =
-                                LayoutCalculator.TextBlockLayout.MoveLeft(textBlock.HorizontalAlignment,
+                                Services.TextBlockHelper.NudgeHorizontalMargin(textBlock.HorizontalAlignment,
                                                                           textBlock.Margin,
                                                                           textBlock.ActualWidth,
                                                                           ((FrameworkElement)DesignItem.View).ActualWidth);
@@ -389,10 +389,10 @@ namespace TextStyling
                     {
                         GetTextModel().UsePositionSettingsOfItem = true;
 
-                        foreach (TextBlock textBlock in LayoutCalculator.TextBlockLayout.GetTextBlock(DesignItem))
+                        foreach (TextBlock textBlock in Services.TextBlockHelper.CollectTextBlocksOf(DesignItem))
                         {
                             Tuple<Thickness, HorizontalAlignment> relativePosition =
-                                LayoutCalculator.TextBlockLayout.MoveRight(textBlock.HorizontalAlignment,
+                                Services.TextBlockHelper.NudgeHorizontalMarginBack(textBlock.HorizontalAlignment,
                                                                            textBlock.Margin,
                                                                            textBlock.ActualWidth,
                                                                            ((FrameworkElement)DesignItem.View).ActualWidth);

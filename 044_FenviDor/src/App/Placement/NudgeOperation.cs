@@ -70,12 +70,12 @@ namespace App.Placement
             }
         }
 
-        protected static DesignItem GetSelectedItem()
+        protected internal static DesignItem GetSelectedItem()
         {
             return ActiveGraphicsViewHelper.GetActiveDesignContext().Services.Selection.PrimarySelection;
         }
 
-        protected static ICollection<DesignItem> GetAllItems()
+        protected internal static ICollection<DesignItem> GetAllItems()
         {
             return ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetRootService().GetUnlockedItems();
         }
@@ -84,7 +84,7 @@ namespace App.Placement
         /// Selected items other than the root that have a graphic, in ascending Z order, so the
         /// lowest element comes first.
         /// </summary>
-        protected static IGraphic[] GetSortedGraphics()
+        protected internal static IGraphic[] GetSortedGraphics()
         {
             DesignContext context = ActiveGraphicsViewHelper.GetActiveDesignContext();
             IGraphicsProvider provider = context.Services.GetGraphicsProvider();
@@ -92,7 +92,7 @@ namespace App.Placement
             // OfType drops items for which the provider returned no graphic.
             return context.Services.Selection.SelectedItems.ExceptRootItem().ToArray().Select<DesignItem, IGraphic>(provider.GetGraphic).OfType<IGraphic>().OrderBy(x => x.ZIndex).ToArray();
         }
-        protected static ICollection<DesignItem> GetContainerItems()
+        protected internal static ICollection<DesignItem> GetContainerItems()
         {
             return ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetRootService().GetSelectedItemsExceptRoot();
         }
@@ -100,7 +100,7 @@ namespace App.Placement
         /// <summary>
         /// Removing the primary selection changes the collection that GetUnlockedItems returned.
         /// </summary>
-        protected static ICollection<DesignItem> GetItemsExceptPrimary()
+        protected internal static ICollection<DesignItem> GetItemsExceptPrimary()
         {
             var services = ActiveGraphicsViewHelper.GetActiveDesignContext().Services;
             var primary = services.Selection.PrimarySelection;

@@ -12,6 +12,12 @@ namespace FenviDor.GraphicsDesigner {
 	public static class DragDropHelper {
 
 		/// <summary>
+		/// The data format a dragged design item's move data is put under; the drop side asks for
+		/// typeof(DragDropMoveData), whose format is its full name.
+		/// </summary>
+		public static readonly string DragDropMoveType = typeof(FenviDor.GraphicsDesign.DragDropMoveData).FullName;
+
+		/// <summary>
 		/// 暂停右键菜单，用在一条线拖到了一半抬起。就会导致右键菜单弹现，然后再按下就没了。
 		/// </summary>
 		public static void SuspendRightMenuContext([NotNull] System.Windows.UIElement element) {

@@ -379,9 +379,9 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 SubOffsetMax = SubAddressMax;
                 SubOffsetMin = SubAddressMin - SubAddressMax;
 
-                // A relay address that uses a word register as bits counts as having a sub
+                // A bit (relay) address that uses a word register as bits counts as having a sub
                 // address, even when the register itself has none.
-                HasSubAddress = addressData.AddressType == FenviDor.Hmi.Address.AddressType.RelayAddress ?
+                HasSubAddress = addressData.AddressType == FenviDor.Hmi.Address.AddressType.Bit ?
                     ((AddressRawData)addressData.Raw).UseWordRegisterAsBit || dev.HasSubAddr :
                     dev.HasSubAddr;
                 if (HasSubAddress)

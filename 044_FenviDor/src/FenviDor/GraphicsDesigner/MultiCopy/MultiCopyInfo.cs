@@ -16,6 +16,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.Model;
 using FenviDor.Services.Fs;
 using DirectionType = FenviDor.GraphicsDesigner.MultiCopy.DirectionType;
+using LoggingService = FenviDor.Services.Fs.LoggingService;
 using MessageService = FenviDor.Services.Fs.MessageService;
 using StringParser = FenviDor.Services.Fs.StringParser;
 
@@ -415,8 +416,8 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
                 YCopyNum = Convert.ToInt32(DicMultiCopy["MC_YCopyNum"]);
                 CanvasSize = canvasSize;
                 WorkspaceSize = workspaceSize;
-                AddressShifts = MultiCopyHelper.GetAddressShifts(selectedGfx);
-                TextShifts = MultiCopyHelper.GetTextShifts(selectedGfx);
+                AddressShifts = MultiCopyOperations.MultiCopyOperation.LoadMuiltiAddressInfo(selectedGfx);
+                TextShifts = MultiCopyOperations.MultiCopyOperation.CreateTextShifts(selectedGfx);
                 GraphicsRect = graphicsBounds;
                 // This must run after every input above is set, because the maxima read all of
                 // them.

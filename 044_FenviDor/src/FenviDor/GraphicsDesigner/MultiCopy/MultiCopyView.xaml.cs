@@ -20,6 +20,14 @@ namespace FenviDor.GraphicsDesigner.MultiCopy
     {
         #region Public Methods and Operators
 
+        /// <summary>
+        /// The dialog over the copy settings of the selected graphics; Model is null where CreateAsChild gives none.
+        /// </summary>
+        public MultiCopyViewModel(System.Collections.Generic.IEnumerable<FenviDor.GraphicsDesign.IGraphic> selectedGraphics, Size canvasSize, Size workspaceSize, Rect graphicsBounds)
+            : base(MultiCopyInfo.CreateAsChild(selectedGraphics, canvasSize, workspaceSize, graphicsBounds))
+        {
+        }
+
         protected override object CreateView()
         {
             return new MultiCopyView();

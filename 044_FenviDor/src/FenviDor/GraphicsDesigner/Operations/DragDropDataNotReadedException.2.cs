@@ -22,6 +22,15 @@ namespace FenviDor.GraphicsDesigner.Operations
             this.DataType = dataType;
         }
 
+        /// <summary>
+        /// The data of the type could not be read; the reader's exception is the inner one.
+        /// </summary>
+        public DragDropDataNotReadedException(DragDropDataType dataType, Exception innerException)
+            : base(null, innerException)
+        {
+            this.DataType = dataType;
+        }
+
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);

@@ -18,8 +18,8 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // Assumes a design context is active; a null context would fail on the next line when
             // reading its services.
-            DesignContext context = DesignerServiceProvider.GetActiveDesignContext();
-            ItemSelectionHelper selectionHelper = ServiceContainerExtension.GetItemSelectionHelper(context.Services);
+            DesignContext context = ActiveGraphicsViewHelper.GetActiveDesignContext();
+            DesignModel.SelectionHelper selectionHelper = ServiceContainerExtension.GetRootService(context.Services);
 
             // The selection is copied to a list before saving, and Guid.Empty is passed as the
             // target identifier for the component library.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using DZODScXCHeS68HcbcwY;
 using FenviDor.Models.HMI;
 
 namespace FenviDor.GraphicsDesigner.Operations.AddressExtractors
@@ -46,7 +47,7 @@ namespace FenviDor.GraphicsDesigner.Operations.AddressExtractors
             // is the access path. Example: getters [A, B] give B(A(o, cA), cB). An empty list
             // returns o itself, which yields null unless o is already an AddressInfo; a final
             // value of another type also gives null.
-            return Getters.Aggregate(o, (current, getterObject) => getterObject.DelegateObject.Invoke(current, getterObject.ConstantValue)) as AddressInfo;
+            return Getters.Aggregate(o, (current, getterObject) => getterObject.Accessor.Invoke(current, getterObject.Argument)) as AddressInfo;
         }
     }
 }

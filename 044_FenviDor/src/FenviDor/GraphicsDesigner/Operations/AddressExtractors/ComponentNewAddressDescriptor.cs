@@ -25,7 +25,7 @@ namespace FenviDor.GraphicsDesigner.Operations.AddressExtractors
         /// </summary>
         public AddressData GetAddress(object o)
         {
-            return AddressGetterObjectCollection.Aggregate(o, (current, getterObject) => getterObject.dgbIBUecwt().Invoke(current, getterObject.Fb6I4r6dCk())) as AddressData;
+            return AddressGetterObjectCollection.Aggregate(o, (current, getterObject) => getterObject.Accessor.Invoke(current, getterObject.Argument)) as AddressData;
         }
 
         public string Description { get; set; }

@@ -12,6 +12,7 @@ using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
+using PasteOperations;
 
 namespace FenviDor.GraphicsDesigner.Page.PageClipboardItems.Address
 {
