@@ -30,6 +30,18 @@ namespace FenviDor.Basic
             get { return config; }
             set { config = value ?? new UndoRedoConfig(); }
         }
+
+        /// <summary>The language code the current project's theme follows (set when the user interface language changes).</summary>
+        public string CurrentProjectThemeLanguage { get; private set; }
+
+        /// <summary>
+        /// Called by the options dialog after the user interface language was changed in it: the current project's
+        /// theme follows the new language code.
+        /// </summary>
+        public void ChangeCurrentProjectTheme(string languageCode)
+        {
+            CurrentProjectThemeLanguage = languageCode;
+        }
     }
 
     /// <summary>Holds the option values in force that are read outside their option panels.</summary>

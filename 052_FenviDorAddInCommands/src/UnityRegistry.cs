@@ -49,6 +49,7 @@ using FenviDor.Update;
 using FenviDor.Wizard;
 using Unity; using Unity.Lifetime; using Unity.Injection;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using AddressLabelReferenceDisplayNameProvider = FenviDor.ReferenceImp.AddressLabelReferenceDisplayNameProvider;
 using AudioReferenceDisplayNameProvider = FenviDor.ReferenceImp.AudioReferenceDisplayNameProvider;
@@ -128,11 +129,12 @@ namespace FenviDor.AddIn.Commands
             HmiWizardUnityRegistry.Register(this._container);
             FormulaUnityRegistry.Register(this._container);
 
-            // Resolving IEnumerable<IHmiProjectUpdater> gives the array mapping, and Unity fills
-            // an array with every named registration of the element type. Unnamed ones are left
+            // Resolving IEnumerable<IHmiProjectUpdater> runs the factory, which fills an array
+            // with every named registration of the element type (ResolveAll). Unnamed ones are left
             // out. The lifetime manager caches that array on first resolve, so updaters registered
-            // after that first resolve are not picked up.
-            this._container.RegisterType<IEnumerable<IHmiProjectUpdater>, IHmiProjectUpdater[]>(
+            // after that first resolve are not picked up. (A mapping to IHmiProjectUpdater[] fails
+            // under Unity 5, which builds the array through its int constructor.)
+            this._container.RegisterFactory<IEnumerable<IHmiProjectUpdater>>(c => c.ResolveAll<IHmiProjectUpdater>().ToArray(),
                 new ContainerControlledLifetimeManager());
         }
 
@@ -376,10 +378,10 @@ namespace FenviDor.AddIn.Commands
 
         private void RegisterDesigner()
         {
-            // Same array mapping as for the project updaters: only named IVectorClipboardExtender
+            // Same factory as for the project updaters: only named IVectorClipboardExtender
             // registrations such as ImageExtender end up in the resolved sequence, and the array
             // is built once and then cached.
-            this._container.RegisterType<IEnumerable<IVectorClipboardExtender>, IVectorClipboardExtender[]>(new ContainerControlledLifetimeManager());
+            this._container.RegisterFactory<IEnumerable<IVectorClipboardExtender>>(c => c.ResolveAll<IVectorClipboardExtender>().ToArray(), new ContainerControlledLifetimeManager());
             this._container.RegisterType<IVectorClipboardExtender, ImageExtender>(
                 nameof(ImageExtender), new ContainerControlledLifetimeManager());
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torvoto.Annotations;
 using Unity; using Unity.Lifetime;
 
@@ -17,7 +18,8 @@ namespace FenviDor.HMIWizard
             }
 
             //注册HmiProjectCreateHandler，这样unity就知道如何处理IEnumerable<HmiProjectCreateHandler>类型，可以用于为CreateHmiProject()提供不同来源的hmiProjectCreateHandlers
-            container.RegisterType<IEnumerable<IHmiProjectCreateHandler>, IHmiProjectCreateHandler[]>(new ContainerControlledLifetimeManager());
+            // (a factory of the named handlers: a mapping to IHmiProjectCreateHandler[] fails under Unity 5, which builds the array through its int constructor)
+            container.RegisterFactory<IEnumerable<IHmiProjectCreateHandler>>(c => c.ResolveAll<IHmiProjectCreateHandler>().ToArray(), new ContainerControlledLifetimeManager());
         }
     }
 }

@@ -1690,6 +1690,41 @@ namespace FenviDor.DAL
         }
 
         /// <summary>
+        /// 根据组Id查询指定数据库文件中的信息
+        /// </summary>
+        /// <remarks>
+        /// The same rows as GetListByGroupId, read from the database file at dbFilePath (a copy of a
+        /// project's database) instead of the project's; the shared cache and connection are left as
+        /// they are. Null when the file does not exist.
+        /// </remarks>
+        public static DataTable GetListByGroupIdSpecifyPath(int groupId, string dbFilePath)
+        {
+            if (string.IsNullOrEmpty(dbFilePath) || !System.IO.File.Exists(dbFilePath))
+            {
+                return null;
+            }
+
+            var strSql = new StringBuilder();
+            strSql.Append("SELECT * FROM AlarmAndEventDetailInfo");
+            if (groupId > 0)
+            {
+                strSql.Append(" WHERE GroupId = @GroupId");
+            }
+
+            strSql.Append(" ORDER BY SN");
+
+            using (var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = dbFilePath }.ConnectionString))
+            using (var command = new SQLiteCommand(strSql.ToString(), connection))
+            using (var adapter = new SQLiteDataAdapter(command))
+            {
+                command.Parameters.Add(SQLiteHelper.MakeSQLiteParameter("@GroupId", DbType.Int32, groupId));
+                var dt = new DataTable();
+                adapter.Fill(dt);
+                return dt;
+            }
+        }
+
+        /// <summary>
         /// 根据设备查询信息
         /// </summary>
         public static DataTable GetListByDevice(IEnumerable<string> deviceNameList, List<string> fieldList)

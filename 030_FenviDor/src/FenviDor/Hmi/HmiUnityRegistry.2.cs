@@ -2,6 +2,7 @@ namespace FenviDor.Hmi
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Runtime.CompilerServices;
     using AddressSearchProviders;
     using Torvoto.Annotations;
@@ -110,10 +111,10 @@ namespace FenviDor.Hmi
             // instead of reusing one.
             container.RegisterType<RecoveringInformationView, RecoveringInformationView>("RecoveringInformationView");
             container.RegisterType<FenviDor.Hmi.AutoRecover.IRecover, WindowRecover>("WindowRecover", new ContainerControlledLifetimeManager());
-            // Maps IEnumerable of IRecover to an array so that one resolve gets every named
-            // IRecover registration, here only "WindowRecover". Unity fills arrays only from named
-            // registrations, so an unnamed IRecover would be left out.
-            container.RegisterType<IEnumerable<FenviDor.Hmi.AutoRecover.IRecover>, FenviDor.Hmi.AutoRecover.IRecover[]>(new ContainerControlledLifetimeManager());
+            // Makes IEnumerable of IRecover an array of every named IRecover registration (ResolveAll),
+            // here only "WindowRecover", so an unnamed IRecover would be left out. (A mapping to the
+            // array type fails under Unity 5, which builds the array through its int constructor.)
+            container.RegisterFactory<IEnumerable<FenviDor.Hmi.AutoRecover.IRecover>>(c => c.ResolveAll<FenviDor.Hmi.AutoRecover.IRecover>().ToArray(), new ContainerControlledLifetimeManager());
             var recoverOptions = new AutoRecoverOptions();
             // The same AutoRecoverOptions object is registered under its concrete type and under
             // IAutoRecoverOptions, so both resolve to one shared instance and a change made
@@ -158,10 +159,10 @@ namespace FenviDor.Hmi
         {
             // Registered as a singleton so every resolve gets the same manager.
             container.RegisterType<SearchAndReplaceManager, SearchAndReplaceManager>(new ContainerControlledLifetimeManager());
-            // Maps IEnumerable of ISearchAndReplaceProvider to an array so that
+            // Makes IEnumerable of ISearchAndReplaceProvider an array of every named provider so that
             // SearchAndReplaceManager can take all providers in one resolve. Each provider must be
             // registered with a name, such as "Address", to be part of it.
-            container.RegisterType<IEnumerable<ISearchAndReplaceProvider>, ISearchAndReplaceProvider[]>(new ContainerControlledLifetimeManager());
+            container.RegisterFactory<IEnumerable<ISearchAndReplaceProvider>>(c => c.ResolveAll<ISearchAndReplaceProvider>().ToArray(), new ContainerControlledLifetimeManager());
             container.RegisterType<ISearchAndReplaceProvider, AddressSearchProvider>("Address", new ContainerControlledLifetimeManager());
         }
 

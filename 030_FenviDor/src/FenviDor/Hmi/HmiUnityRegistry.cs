@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using FenviDor.Build;
 using FenviDor;
@@ -59,11 +60,12 @@ namespace FenviDor.Hmi
             container.RegisterType<IRecover, HMI.Window.AutoRecover.WindowRecover>("WindowRecover",
                 new ContainerControlledLifetimeManager());
 
-            // Mapping to the array type makes IEnumerable<IRecover> resolve to every named
-            // IRecover registration; an unnamed one would be left out. The singleton lifetime
+            // The factory makes IEnumerable<IRecover> resolve to every named IRecover
+            // registration (ResolveAll); an unnamed one would be left out. The singleton lifetime
             // builds the array once on first resolve, so IRecover types registered after that are
-            // not in it.
-            container.RegisterType<IEnumerable<IRecover>, IRecover[]>(new ContainerControlledLifetimeManager());
+            // not in it. (A mapping to IRecover[] fails under Unity 5, which builds the array
+            // through its int constructor.)
+            container.RegisterFactory<IEnumerable<IRecover>>(c => c.ResolveAll<IRecover>().ToArray(), new ContainerControlledLifetimeManager());
 
             var autoRecoverOptions = new AutoRecoverOptions();
 
@@ -160,10 +162,10 @@ namespace FenviDor.Hmi
             container.RegisterType<SearchAndReplaceManager, SearchAndReplaceManager>(
                 new ContainerControlledLifetimeManager());
 
-            // Same array mapping as for IRecover: consumers get every named
+            // Same factory as for IRecover: consumers get every named
             // ISearchAndReplaceProvider, including "Address" registered below, because the array
             // is built on first resolve, not here.
-            container.RegisterType<IEnumerable<ISearchAndReplaceProvider>, ISearchAndReplaceProvider[]>(
+            container.RegisterFactory<IEnumerable<ISearchAndReplaceProvider>>(c => c.ResolveAll<ISearchAndReplaceProvider>().ToArray(),
                 new ContainerControlledLifetimeManager());
 
             container.RegisterType<

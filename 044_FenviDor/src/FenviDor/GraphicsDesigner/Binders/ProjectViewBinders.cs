@@ -55,6 +55,34 @@ namespace FenviDor.GraphicsDesigner.Binders
 
     using XYChartBinding2;
 
+    // The model types the binders bind (each binder's ProjectViewBinderBase<TModel, TView>), under the names this table uses.
+    using SwitchGraphics = FenviDor.Components.Parts.SwitchPart.SwitchInfo;
+    using NumericCharGraphics = FenviDor.Components.Parts.NumericCharPart.NumericCharInfo;
+    using ProjectViewGraphics = FenviDor.Components.Graphicses.StaticPictureInfo;
+    using BarGraphics = FenviDor.Components.Parts.BarPart.BarInfo;
+    using MeterGraphics = FenviDor.Components.Parts.MeterPart.MeterInfo;
+    using TableGraphics = FenviDor.Components.Graphicses.TableInfo;
+    using StaticTextGraphics = FenviDor.Components.Graphicses.StaticTextInfo;
+    using ScaleGraphics = FenviDor.Components.Graphicses.ScaleInfo;
+    using SwitchChangeGraphics = FenviDor.Components.Parts.SwitchChangePart.SwitchChangeInfo;
+    using TrendChartGraphics = FenviDor.Components.Parts.TrendChartPart.TrendChartInfo;
+    using XYChartGraphics = FenviDor.Components.Parts.XYChartPart.XYChartInfo;
+    using DataBlockGraphics = FenviDor.Components.Parts.DataBlockPart.DataBlockInfo;
+    using AlertAndEventGraphics = FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventInfo;
+    using HistoryDataGraphics = FenviDor.Components.Parts.HistoryDataPart.HistoryDataInfo;
+    using SingleSelectorGraphics = FenviDor.Components.Parts.SingleSelectorPart.SingleSelectorInfo;
+    using SlidingGraphics = FenviDor.Components.Parts.SlidingPart.SlidingInfo;
+    using MoveGraphics = FenviDor.Components.Parts.MovePart.MoveInfo;
+    using PipelineGraphics = FenviDor.Components.Parts.PipelinePart.PipelineInfo;
+    using ElbowGraphics = FenviDor.Components.Parts.ElbowPart.ElbowComponentInfo;
+    using CalendarAndTimeGraphics = FenviDor.Components.Parts.HelpToolsPart.CalendarAndTimeInfo;
+    using UserRightsBrowserGraphics = FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsBrowserInfo;
+    using OperateLogGraphics = FenviDor.Components.Parts.OperateLogPart.OperateLogInfo;
+    using QRCodeGraphics = FenviDor.Components.Parts.QRCodePart.QRCodeInfo;
+    using DiskCurveGraphics = FenviDor.Components.Parts.DiskCurvePart.DiskCurveInfo;
+    using RecipeDisplayGraphics = FenviDor.Components.Parts.RecipePart.RecipeDisplayInfo;
+    using PieChartGraphics = FenviDor.Components.Parts.PieChartPart.PieChartInfo;
+
     #endregion
 
     /// <summary>
