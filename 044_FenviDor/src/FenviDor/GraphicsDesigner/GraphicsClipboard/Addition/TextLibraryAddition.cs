@@ -98,12 +98,12 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
             {
                 _statusId = textLibraryStatusItem.StatusId;
                 // Rebuilds each language text as an addition item holding only LanguageId and
-                // Text, keyed by language id. Language.CheckIdArgument is passed as the
-                // collection's key check.
+                // Text, keyed by language id. IdentifierConstraint.Language.CheckIdArgument is
+                // passed as the collection's key check.
                 _languageTexts = new KeyBasedCollection<int, ITextLibraryLanguageTextItem>(
                     textLibraryStatusItem.LanguageTexts.Select(x => new AdditionTextLibraryLanguageTextItem(x.LanguageId, x.Text)),
                     x => x.LanguageId,
-                    Language.CheckIdArgument,
+                    FenviDor.Hmi.IdentifierConstraint.Language.CheckIdArgument,
                     i =>
                         {
                             // Invariant culture keeps the message digits independent of the user's
@@ -203,6 +203,15 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
             private readonly IKeyBasedReadonlyCollection<int, ITextLibraryStatusItem> _statusTexts;
 
             /// <summary>
+            /// A serializable copy of a library item: its id, name and status texts (each rebuilt as
+            /// an addition status item).
+            /// </summary>
+            public AdditionTextLibraryItem([NotNull] ITextLibraryItem item)
+                : this(item.Id, item.Name, item.StatusTexts.Select(x => (ITextLibraryStatusItem)new AdditionTextLibraryStatusItem(x)).ToList())
+            {
+            }
+
+            /// <summary>
             /// Initializes a new instance of the <see cref="AdditionTextLibraryItem"/> class.
             /// </summary>
             /// <param name="id">
@@ -227,7 +236,7 @@ namespace FenviDor.GraphicsDesigner.GraphicsClipboard.Addition
                 // Status texts are keyed by StatusId, and TextLibrary.CheckStatusIdArgument is
                 // passed as the key check. The statusTexts sequence is not copied here, so its
                 // items are the caller's.
-                this._statusTexts = new KeyBasedCollection<int, ITextLibraryStatusItem>(statusTexts, x => x.StatusId, TextLibrary.CheckStatusIdArgument, i =>
+                this._statusTexts = new KeyBasedCollection<int, ITextLibraryStatusItem>(statusTexts, x => x.StatusId, FenviDor.Hmi.IdentifierConstraint.TextLibrary.CheckStatusIdArgument, i =>
                     {
                         // Uses invariant formatting as for languages, e.g. status 3 gives "Can not
                         // find the text of status:3".
