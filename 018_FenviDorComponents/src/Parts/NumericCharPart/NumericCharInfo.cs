@@ -490,7 +490,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                          {
                              NumberKeyBoardId = guid,
                              CharKeyBoardId = guid,
-                             KeyBoardPosition =  SettingKeyPositionDto.Fixed
+                             KeyBoardPosition =  SettingKeyPositionDto.General
                          },
                          KeyMode =  KeyModeDto.Front
                      },

@@ -6,8 +6,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Auto,
         General,
         Assigned,
-        // Written by 018's NumericCharInfo as a new element's keyboard position.
-        Fixed,
         // Written by 018's G-code editor as a new element's keyboard position.
         BelowLine
     }

@@ -26,8 +26,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return SettingKeyPositionDto.General;
                 case SettingKeyPosition.Assigned:
                     return SettingKeyPositionDto.Assigned;
-                case SettingKeyPosition.Fixed:
-                    return SettingKeyPositionDto.Fixed;
                 case SettingKeyPosition.BelowLine:
                     return SettingKeyPositionDto.BelowLine;
                 // Any other value is rejected instead of falling back to Auto.
@@ -53,8 +51,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.General;
                 case SettingKeyPositionDto.Assigned:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Assigned;
-                case SettingKeyPositionDto.Fixed:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Fixed;
                 case SettingKeyPositionDto.BelowLine:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.BelowLine;
                 // An unknown stored setting throws InvalidCastException.

@@ -15,8 +15,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
         General,
         [EnumMember(Value = "Assigned")]
         Assigned,
-        [EnumMember(Value = "Fixed")]
-        Fixed,
         [EnumMember(Value = "BelowLine")]
         BelowLine,
     }
