@@ -29,6 +29,7 @@ using FenviDor.Services.Fs;
 using FenviDor.Utility;
 using FenviDor.View;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
+using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 using Torvoto.Infrastructure;
 
 namespace FenviDor.Components.Parts.HistoryDataPart
@@ -261,8 +262,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             DataSampleChannelNonSerialItemCollection channelInfos = dataSampleInfo.NonSerialInfo.ChannelInfos;
             for (int i = 0; i < channelInfos.Count; i++)
             {
-                // The first four rows of a fresh table are the fixed String, ComparaOp, DateTime
-                // and DataMark rows, so Count - 4 approximates the number of data rows already
+                // The first four rows of a fresh table are the fixed RowNo, Series, Date
+                // and Time rows, so Count - 4 approximates the number of data rows already
                 // present. While i is below that number, the existing rows are refreshed from the
                 // channel list; once i reaches it, a new data row is appended for channel i.
                 if (i < Model.HistoryDataTableCollection.Count - 4)
@@ -272,7 +273,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     // the freed slot nor runs past the shortened list.
                     for (int j = Model.HistoryDataTableCollection.Count, index = 0; index < j; index++)
                     {
-                        if (Model.HistoryDataTableCollection[index].HistoryDataTableType == HistoryDataTableTypes.Data)
+                        if (Model.HistoryDataTableCollection[index].HistoryDataTableType == HistoryDataTableTypes.Channel)
                         {
                             // ChannelId is 1-based and is used directly as a position in the
                             // non-serial channel list. For example, ChannelId 3 reads
@@ -305,7 +306,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                     var historyDataTableInfo =
                     HistoryDataTableInfo.CreateAsChild(Channel + (i + 1).ToString(CultureInfo.InvariantCulture),
                         channelInfos[i].ChannelType);
-                    historyDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Data;
+                    historyDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Channel;
                     historyDataTableInfo.WordCount = channelInfos[i].WordCount;
                     // Non-serial rows number their channels by position (i + 1), while serial rows
                     // copy the ChannelId from the channel itself. The address lookups later depend
@@ -321,7 +322,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 }
             }
 
-            foreach (var dataTable in Model.HistoryDataTableCollection.Where(t => t.IsUse && t.HistoryDataTableType == HistoryDataTableTypes.Data))
+            foreach (var dataTable in Model.HistoryDataTableCollection.Where(t => t.IsUse && t.HistoryDataTableType == HistoryDataTableTypes.Channel))
             {
                 var address = dataSampleInfo.NonSerialInfo.ChannelInfos[dataTable.ChannelId - 1].Address.Abbreviation;
                 InitChannelDisplaySetting(dataTable, address);
@@ -362,7 +363,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 {
                     for (int j = Model.HistoryDataTableCollection.Count, index = 0; index < j; index++)
                     {
-                        if (Model.HistoryDataTableCollection[index].HistoryDataTableType == HistoryDataTableTypes.Data)
+                        if (Model.HistoryDataTableCollection[index].HistoryDataTableType == HistoryDataTableTypes.Channel)
                         {
                             // In the serial case ChannelId comes from the channel rather than from
                             // its position. The range check and the indexing below still treat it
@@ -391,7 +392,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 {
                     var hisstoryDataTableInfo = HistoryDataTableInfo.CreateAsChild(Channel + (i + 1).ToString(CultureInfo.InvariantCulture),
                         channelInfos[i].ChannelType);
-                    hisstoryDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Data;
+                    hisstoryDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Channel;
                     hisstoryDataTableInfo.WordCount = channelInfos[i].WordCount;
                     hisstoryDataTableInfo.ChannelId = channelInfos[i].ChannelId;
                     hisstoryDataTableInfo.FontColor = TableFont.FontColor;
@@ -400,7 +401,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 }
             }
 
-            foreach (var htroyDataTableInfo in Model.HistoryDataTableCollection.Where(t => t.IsUse && t.HistoryDataTableType == HistoryDataTableTypes.Data))
+            foreach (var htroyDataTableInfo in Model.HistoryDataTableCollection.Where(t => t.IsUse && t.HistoryDataTableType == HistoryDataTableTypes.Channel))
             {
                 // Serial channels are matched by ChannelId. First throws if an in-use data row has
                 // no channel with that id.
@@ -444,27 +445,27 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             }
         }
 
-        //如果没有历史数据表格默认添加了XXXX:字符、比较、日期和时间（12、1、2. 4）：数据（3）四个历史表格
+        //如果没有历史数据表格默认添加了行序、系列、日期、时间四个历史表格，通道表格随后添加
         //如果添加了datasource， 就根据该datasource的通道设置来确定显示表格的情况。
         private void InitLoad()
         {
             Model.HistoryDataTableCollection.Clear();
 
-            //XXX:字符,
-            var item = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.String);
+            //行序
+            var item = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.RowNo);
             item.DefaultColor = item.FontColor = "#0000FF";//Blue
             Model.HistoryDataTableCollection.Add(item);
-            //比较项目
-            var item1 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.ComparaOp);
+            //系列
+            var item1 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Series);
             item1.DefaultColor = item1.FontColor = "#0000FF";//Blue
             Model.HistoryDataTableCollection.Add(item1);
-            //日期与时间项目（12：1：2 4）
-            var item2 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.DateTime);
+            //日期
+            var item2 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Date);
             Model.HistoryDataTableCollection.Add(item2);
             item2.DefaultColor = item2.FontColor = "#0000FF";//Blue
 
-            //数据项目
-            var item3 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.DataMark);
+            //时间
+            var item3 = HistoryDataTableInfo.CreateAsChild(HistoryDataTableTypes.Time);
             Model.HistoryDataTableCollection.Add(item3);
             item3.DefaultColor = item3.FontColor = "#0000FF";//Blue
             var dataSampleInfo = FsProjectService.CurrentProject.HMIConfigInfo.DataSampleConfigInfo.DataSampleInfos.FirstOrDefault(c => c.Id == Model.DataSourceId);
@@ -492,7 +493,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                 var historyDataTableInfo = HistoryDataTableInfo.CreateAsChild(Channel + (i + 1).ToString(CultureInfo.InvariantCulture),
                 channelInfos[i].ChannelType);
-                historyDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Data;
+                historyDataTableInfo.HistoryDataTableType = HistoryDataTableTypes.Channel;
                 historyDataTableInfo.WordCount = channelInfos[i].WordCount;
                 historyDataTableInfo.ChannelId = i + 1;
                 historyDataTableInfo.FontColor = TableFont.FontColor;
@@ -510,7 +511,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             {
                 var row = HistoryDataTableInfo.CreateAsChild(Channel + (i + 1).ToString(CultureInfo.InvariantCulture),
                 channelInfos[i].ChannelType);
-                row.HistoryDataTableType = HistoryDataTableTypes.Data;
+                row.HistoryDataTableType = HistoryDataTableTypes.Channel;
                 row.WordCount = channelInfos[i].WordCount;
                 row.ChannelId = channelInfos[i].ChannelId;
                 row.FontColor = TableFont.FontColor;
@@ -764,7 +765,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             var dataSampleInfo = FsProjectService.CurrentProject.HMIConfigInfo.DataSampleConfigInfo.DataSampleInfos.FirstOrDefault(c => c.Id == Model.DataSourceId);
 
             var historyDataChannelDisplayInfo = (Model.Parent as HistoryDataInfo)?.HistoryDataChannelDisplayInfo ?? HistoryDataChannelDisplayInfo.CreateAsChild();
-            foreach (var historyDataTableInfo in Model.HistoryDataTableCollection.Where(t => t.HistoryDataTableType == HistoryDataTableTypes.Data))
+            foreach (var historyDataTableInfo in Model.HistoryDataTableCollection.Where(t => t.HistoryDataTableType == HistoryDataTableTypes.Channel))
             {
                 if (!historyDataChannelDisplayInfo.SimpleHistoryDataChannels.Any(t => t.ChannelId == historyDataTableInfo.ChannelId))
                 {

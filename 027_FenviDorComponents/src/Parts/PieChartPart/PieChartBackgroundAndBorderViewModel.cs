@@ -41,17 +41,17 @@ namespace FenviDor.Components.Parts.PieChartPart
             {
                 // Index 0 to 3 follows the order of the four preview tiles; diagonal radial mode
                 // maps the corners, every other mode maps the four sides.
-                if (Model.GradientOrientation == GradientOrientationType.对角径向渐变模式)
+                if (Model.GradientOrientation == GradientOrientationType.CornerRadiation)
                 {
                     switch (Model.GradientMode)
                     {
-                        case GradientType.左上角:
+                        case GradientType.CornerTopLeft:
                             return 0;
-                        case GradientType.右上角:
+                        case GradientType.CornerTopRight:
                             return 1;
-                        case GradientType.左下角:
+                        case GradientType.CornerBottomLeft:
                             return 2;
-                        case GradientType.右下角:
+                        case GradientType.CornerBottomRight:
                             return 3;
                     }
                 }
@@ -59,13 +59,13 @@ namespace FenviDor.Components.Parts.PieChartPart
                 {
                     switch (Model.GradientMode)
                     {
-                        case GradientType.上:
+                        case GradientType.BackgroundToForeground:
                             return 0;
-                        case GradientType.右:
+                        case GradientType.ForegroundToBackground:
                             return 1;
-                        case GradientType.下:
+                        case GradientType.BackgroundEnds:
                             return 2;
-                        case GradientType.左:
+                        case GradientType.ForegroundEnds:
                             return 3;
                     }
                 }
@@ -76,21 +76,21 @@ namespace FenviDor.Components.Parts.PieChartPart
             {
                 // Values outside 0 to 3 leave GradientMode unchanged but still raise the change
                 // notification.
-                if (Model.GradientOrientation == GradientOrientationType.对角径向渐变模式)
+                if (Model.GradientOrientation == GradientOrientationType.CornerRadiation)
                 {
                     switch (value)
                     {
                         case 0:
-                            Model.GradientMode = GradientType.左上角;
+                            Model.GradientMode = GradientType.CornerTopLeft;
                             break;
                         case 1:
-                            Model.GradientMode = GradientType.右上角;
+                            Model.GradientMode = GradientType.CornerTopRight;
                             break;
                         case 2:
-                            Model.GradientMode = GradientType.左下角;
+                            Model.GradientMode = GradientType.CornerBottomLeft;
                             break;
                         case 3:
-                            Model.GradientMode = GradientType.右下角;
+                            Model.GradientMode = GradientType.CornerBottomRight;
                             break;
                     }
                 }
@@ -99,16 +99,16 @@ namespace FenviDor.Components.Parts.PieChartPart
                     switch (value)
                     {
                         case 0:
-                            Model.GradientMode = GradientType.上;
+                            Model.GradientMode = GradientType.BackgroundToForeground;
                             break;
                         case 1:
-                            Model.GradientMode = GradientType.右;
+                            Model.GradientMode = GradientType.ForegroundToBackground;
                             break;
                         case 2:
-                            Model.GradientMode = GradientType.下;
+                            Model.GradientMode = GradientType.BackgroundEnds;
                             break;
                         case 3:
-                            Model.GradientMode = GradientType.左;
+                            Model.GradientMode = GradientType.ForegroundEnds;
                             break;
                     }
                 }
@@ -219,7 +219,7 @@ namespace FenviDor.Components.Parts.PieChartPart
         {
             // Diagonal linear mode shows only two tiles, so a selection on the third or fourth
             // tile moves back to the first.
-            if (Model.GradientOrientation == GradientOrientationType.对角线性渐变模式 && GradientSelIndex >= 2)
+            if (Model.GradientOrientation == GradientOrientationType.DiagonalDown && GradientSelIndex >= 2)
                 GradientSelIndex = 0;
 
             // Tiles three and four are shown by default; only diagonal linear mode collapses them
@@ -242,47 +242,47 @@ namespace FenviDor.Components.Parts.PieChartPart
             // orientation.
             switch (Model.GradientOrientation)
             {
-                case GradientOrientationType.水平线性渐变模式:
-                    _Ga.GradientType = ControlGradientType.左;
-                    _Gb.GradientType = ControlGradientType.左;
-                    _Gc.GradientType = ControlGradientType.右;
-                    _Gd.GradientType = ControlGradientType.右;
+                case GradientOrientationType.Horizontal:
+                    _Ga.GradientType = ControlGradientType.HorizontalSimple;
+                    _Gb.GradientType = ControlGradientType.HorizontalSimple;
+                    _Gc.GradientType = ControlGradientType.HorizontalSimple;
+                    _Gd.GradientType = ControlGradientType.HorizontalSimple;
                     break;
-                case GradientOrientationType.垂直线性渐变模式:
-                    _Ga.GradientType = ControlGradientType.上;
-                    _Gb.GradientType = ControlGradientType.上;
-                    _Gc.GradientType = ControlGradientType.下;
-                    _Gd.GradientType = ControlGradientType.下;
+                case GradientOrientationType.Vertical:
+                    _Ga.GradientType = ControlGradientType.VerticalSimple;
+                    _Gb.GradientType = ControlGradientType.VerticalSimple;
+                    _Gc.GradientType = ControlGradientType.VerticalSimple;
+                    _Gd.GradientType = ControlGradientType.VerticalSimple;
                     break;
-                case GradientOrientationType.外圆模式:
-                    _Ga.GradientType = ControlGradientType.外圆心在左上角;
-                    _Gb.GradientType = ControlGradientType.外圆心在左上角;
-                    _Gc.GradientType = ControlGradientType.外圆心在右下角;
-                    _Gd.GradientType = ControlGradientType.外圆心在右下角;
+                case GradientOrientationType.OuterCircle:
+                    _Ga.GradientType = ControlGradientType.ConcerCircleOut;
+                    _Gb.GradientType = ControlGradientType.ConcerCircleOut;
+                    _Gc.GradientType = ControlGradientType.ConcerCircleOut;
+                    _Gd.GradientType = ControlGradientType.ConcerCircleOut;
                     break;
-                case GradientOrientationType.内圆模式:
-                    _Ga.GradientType = ControlGradientType.内圆心在左上角;
-                    _Gb.GradientType = ControlGradientType.内圆心在左上角;
-                    _Gc.GradientType = ControlGradientType.内圆心在右下角;
-                    _Gd.GradientType = ControlGradientType.内圆心在右下角;
+                case GradientOrientationType.InnerCircle:
+                    _Ga.GradientType = ControlGradientType.ConcerCircleIn;
+                    _Gb.GradientType = ControlGradientType.ConcerCircleIn;
+                    _Gc.GradientType = ControlGradientType.ConcerCircleIn;
+                    _Gd.GradientType = ControlGradientType.ConcerCircleIn;
                     break;
-                case GradientOrientationType.对角径向渐变模式:
+                case GradientOrientationType.CornerRadiation:
                     _Ga.Background = OradientForegroundBrush;
                     _Ga.Foreground = OradientBackgroundBrush;
-                    _Ga.GradientType = ControlGradientType.左上角;
-                    _Gb.GradientType = ControlGradientType.右上角;
+                    _Ga.GradientType = ControlGradientType.LeftTopCornerRadius;
+                    _Gb.GradientType = ControlGradientType.RightTopCornerRadius;
                     _Gc.Background = OradientForegroundBrush;
                     _Gc.Foreground = OradientBackgroundBrush;
-                    _Gc.GradientType = ControlGradientType.左下角;
+                    _Gc.GradientType = ControlGradientType.LeftBottomCornerRadius;
                     _Gd.Background = OradientBackgroundBrush;
                     _Gd.Background = OradientForegroundBrush;
-                    _Gd.GradientType = ControlGradientType.右下角;
+                    _Gd.GradientType = ControlGradientType.RightBottomCornerRadius;
                     break;
-                case GradientOrientationType.对角线性渐变模式:
-                    _Ga.GradientType = ControlGradientType.外圆心在左上角;
-                    _Gb.GradientType = ControlGradientType.外圆心在左上角;
-                    _Ga.GradientType = ControlGradientType.对角线;
-                    _Gb.GradientType = ControlGradientType.对角线;
+                case GradientOrientationType.DiagonalDown:
+                    _Ga.GradientType = ControlGradientType.ConcerCircleOut;
+                    _Gb.GradientType = ControlGradientType.ConcerCircleOut;
+                    _Ga.GradientType = ControlGradientType.LeftTopToRightBottomSimple;
+                    _Gb.GradientType = ControlGradientType.LeftTopToRightBottomSimple;
                     _Gc.Visibility = Visibility.Collapsed;
                     _Gd.Visibility = Visibility.Collapsed;
                     break;

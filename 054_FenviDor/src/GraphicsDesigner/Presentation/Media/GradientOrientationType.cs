@@ -15,6 +15,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         None,
         Scross,
         Forward,
-        Backward
+        Backward,
+        // The pie chart background page's concentric-circle modes (outer and inner circle; no pairing above).
+        OuterCircle,
+        InnerCircle
     }
 }

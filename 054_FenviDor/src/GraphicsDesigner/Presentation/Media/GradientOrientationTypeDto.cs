@@ -21,6 +21,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         [EnumMember(Value = "None")] None,
         [EnumMember(Value = "Scross")] Scross,
         [EnumMember(Value = "Forward")] Forward,
-        [EnumMember(Value = "Backward")] Backward
+        [EnumMember(Value = "Backward")] Backward,
+        [EnumMember(Value = "OuterCircle")] OuterCircle,
+        [EnumMember(Value = "InnerCircle")] InnerCircle
     }
 }

@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
     {
         /// <summary>
         /// Converts a gradient orientation: the linear directions, the two radiation kinds and the
-        /// designer shapes' None/Scross/Forward/Backward. Any other value throws InvalidCastException. Keep this method and
+        /// designer shapes' None/Scross/Forward/Backward, the pie chart's outer/inner circle. Any other value throws InvalidCastException. Keep this method and
         /// FromDto in step so a saved orientation loads back as the same member.
         /// </summary>
         public static GradientOrientationTypeDto ToDto(this GradientOrientationType gradientOrientationType)
@@ -36,6 +36,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientOrientationTypeDto.Forward;
                 case GradientOrientationType.Backward:
                     return GradientOrientationTypeDto.Backward;
+                case GradientOrientationType.OuterCircle:
+                    return GradientOrientationTypeDto.OuterCircle;
+                case GradientOrientationType.InnerCircle:
+                    return GradientOrientationTypeDto.InnerCircle;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientOrientationType.GetType() + "." + gradientOrientationType);
             } // switch
@@ -69,6 +73,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                     return GradientOrientationType.Forward;
                 case GradientOrientationTypeDto.Backward:
                     return GradientOrientationType.Backward;
+                case GradientOrientationTypeDto.OuterCircle:
+                    return GradientOrientationType.OuterCircle;
+                case GradientOrientationTypeDto.InnerCircle:
+                    return GradientOrientationType.InnerCircle;
                 default:
                     throw new System.InvalidCastException("unknown type:" + gradientOrientationTypeDto.GetType() + "." + gradientOrientationTypeDto);
             } // switch
