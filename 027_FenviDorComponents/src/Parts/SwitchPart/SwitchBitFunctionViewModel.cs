@@ -59,10 +59,10 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 switch (Model.FuncType)
                 {
-                    case SwitchBitFuncType.Set:
+                    case SwitchBitFuncType.Const:
                        // Set takes no switch action, so the action is reset to None before the
                        // list is disabled, leaving no stale choice saved with the model.
-                       Model.Action = SwitchActionType.None;
+                       Model.Action = SwitchActionType.ConstSet;
                         SwitchActionIsEnabled = false;
                         break;
                     default:

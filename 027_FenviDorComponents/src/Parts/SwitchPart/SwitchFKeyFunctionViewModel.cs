@@ -208,35 +208,35 @@ namespace FenviDor.Components.Parts.SwitchPart
 
             switch (value)
             {
-                case SwitchKeyboardFuncType.UnicodeBigChineseKey:
+                case SwitchKeyboardFuncType.Unicode:
                     IsSelectedUni = true;
                     IsSelectedMC = false;
                     IsSelectedMk = false;
                     IsSelectedST = false;
                     IsSelectedMT = false;
                     break;
-                case SwitchKeyboardFuncType.UnicodeSmallChineseKey:
+                case SwitchKeyboardFuncType.MoveCursor:
                     IsSelectedUni = false;
                     IsSelectedMC = true;
                     IsSelectedMk = false;
                     IsSelectedST = false;
                     IsSelectedMT = false;
                     break;
-                case SwitchKeyboardFuncType.ISCIIChineseKey:
+                case SwitchKeyboardFuncType.SelectText:
                     IsSelectedUni = false;
                     IsSelectedMC = false;
                     IsSelectedMk = false;
                     IsSelectedST = true;
                     IsSelectedMT = false;
                     break;
-                case SwitchKeyboardFuncType.BigFiveChineseKey:
+                case SwitchKeyboardFuncType.ManipulateText:
                     IsSelectedUni = false;
                     IsSelectedMC = false;
                     IsSelectedMk = false;
                     IsSelectedST = false;
                     IsSelectedMT = true;
                     break;
-                case SwitchKeyboardFuncType.ASCIIChineseKey:
+                case SwitchKeyboardFuncType.MapKeyboard:
                     IsSelectedUni = false;
                     IsSelectedMC = false;
                     IsSelectedMk = true;

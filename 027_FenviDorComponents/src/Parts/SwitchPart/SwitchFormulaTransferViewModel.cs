@@ -108,11 +108,11 @@ namespace FenviDor.Components.Parts.SwitchPart
             {
                 AppService.Invoke<FormulaInfo>("HMI.CreateFormula");
             }
-            else if (Model.FormulaTransfer == SwitchFormulaTransferType.Source)
+            else if (Model.FormulaTransfer == SwitchFormulaTransferType.FormulaToPLC)
             {
                 AppService.Invoke<FormulaInfo>("HMI.OpenFormula", Model.FormulaSourceAddress);
             }
-            else if (Model.FormulaTransfer == SwitchFormulaTransferType.Target)
+            else if (Model.FormulaTransfer == SwitchFormulaTransferType.PLCToFormula)
             {
                 AppService.Invoke<FormulaInfo>("HMI.OpenFormula", Model.FormulaAddress);
             }

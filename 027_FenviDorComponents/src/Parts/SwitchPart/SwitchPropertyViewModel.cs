@@ -21,6 +21,7 @@ using FenviDor.Services.Fs;
 using FenviDor.View;
 using Torvoto.Presentation.Services;
 using IoC = Caliburn.Micro.IoC;
+using MessageService = Torvoto.Presentation.Services.MessageService;
 
 namespace FenviDor.Components.Parts.SwitchPart
 {

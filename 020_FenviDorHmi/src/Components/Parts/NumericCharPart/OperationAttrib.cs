@@ -25,6 +25,12 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         ReadOnly,
         // Read by 008's numeric entry record: the two modes that clear scientific notation.
         DateTimeInput,
-        CodedChange
+        CodedChange,
+        // Read by 027's NumericCharFontViewModel: the display modes that show the monospace and
+        // graphic-font settings.
+        NonNumeric,
+        LeftZero,
+        RightZero,
+        ZeroFilled
     }
 }

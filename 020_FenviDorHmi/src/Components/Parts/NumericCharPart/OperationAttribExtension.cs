@@ -44,6 +44,14 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return OperationAttribDto.DateTimeInput;
                 case OperationAttrib.CodedChange:
                     return OperationAttribDto.CodedChange;
+                case OperationAttrib.NonNumeric:
+                    return OperationAttribDto.NonNumeric;
+                case OperationAttrib.LeftZero:
+                    return OperationAttribDto.LeftZero;
+                case OperationAttrib.RightZero:
+                    return OperationAttribDto.RightZero;
+                case OperationAttrib.ZeroFilled:
+                    return OperationAttribDto.ZeroFilled;
                 // Any value outside the four names is rejected instead of being given a default
                 // mode.
                 default:
@@ -86,6 +94,14 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.DateTimeInput;
                 case OperationAttribDto.CodedChange:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.CodedChange;
+                case OperationAttribDto.NonNumeric:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.NonNumeric;
+                case OperationAttribDto.LeftZero:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.LeftZero;
+                case OperationAttribDto.RightZero:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.RightZero;
+                case OperationAttribDto.ZeroFilled:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.OperationAttrib.ZeroFilled;
                 // A stored mode that this editor does not know stops the load here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + operationAttribDto.GetType() + "." + operationAttribDto.ToString());

@@ -21,6 +21,9 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         ManipulateText,
 
-        MapKeyboard
+        MapKeyboard,
+
+        // Read by 027's function-key switch page: no keyboard function chosen (every option flag cleared).
+        None
     }
 }

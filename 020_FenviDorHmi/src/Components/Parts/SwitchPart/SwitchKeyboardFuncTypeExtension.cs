@@ -23,12 +23,13 @@ public static class SwitchKeyboardFuncTypeExtension {
             SwitchKeyboardFuncType.SelectText => SwitchKeyboardFuncTypeDto.SelectText,
             SwitchKeyboardFuncType.ManipulateText => SwitchKeyboardFuncTypeDto.ManipulateText,
             SwitchKeyboardFuncType.MapKeyboard => SwitchKeyboardFuncTypeDto.MapKeyboard,
+            SwitchKeyboardFuncType.None => SwitchKeyboardFuncTypeDto.None,
             _ => throw new InvalidCastException("unknown type:" + switchKeyboardFuncType.GetType() + "." + switchKeyboardFuncType)
         };
     }
 
     /// <summary>
-    /// Reverse mapping; the nine arms must match ToDto one for one, or a value can be saved but not
+    /// Reverse mapping; the ten arms must match ToDto one for one, or a value can be saved but not
     /// loaded back.
     /// </summary>
     public static SwitchKeyboardFuncType FromDto(this SwitchKeyboardFuncTypeDto switchKeyboardFuncTypeDto) {
@@ -42,6 +43,7 @@ public static class SwitchKeyboardFuncTypeExtension {
             SwitchKeyboardFuncTypeDto.SelectText => SwitchKeyboardFuncType.SelectText,
             SwitchKeyboardFuncTypeDto.ManipulateText => SwitchKeyboardFuncType.ManipulateText,
             SwitchKeyboardFuncTypeDto.MapKeyboard => SwitchKeyboardFuncType.MapKeyboard,
+            SwitchKeyboardFuncTypeDto.None => SwitchKeyboardFuncType.None,
             _ => throw new InvalidCastException("unknown type:" + switchKeyboardFuncTypeDto.GetType() + "." +
                                                 switchKeyboardFuncTypeDto)
         };

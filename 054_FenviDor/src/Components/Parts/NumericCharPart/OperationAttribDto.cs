@@ -34,5 +34,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
         DateTimeInput,
         [EnumMember(Value = "CodedChange")]
         CodedChange,
+        [EnumMember(Value = "NonNumeric")]
+        NonNumeric,
+        [EnumMember(Value = "LeftZero")]
+        LeftZero,
+        [EnumMember(Value = "RightZero")]
+        RightZero,
+        [EnumMember(Value = "ZeroFilled")]
+        ZeroFilled,
     }
 }

@@ -29,5 +29,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         ManipulateText = 7,
         [EnumMember(Value = "MapKeyboard")]
         MapKeyboard = 8,
+        [EnumMember(Value = "None")]
+        None = 9,
     }
 }
