@@ -7,8 +7,9 @@ using Xunit;
 namespace FenviDor.Tests.Components
 {
     /// <summary>
-    /// Values that 027's function-key switch page (no keyboard function) and numeric font page (zero-fill display
-    /// modes) name are saved under their own names and read back, and the older values keep theirs.
+    /// Values that 027's function-key and word switch pages (no keyboard function, no logic operation, the add/subtract
+    /// action) and numeric font page (zero-fill display modes) name are saved under their own names and read back, and
+    /// the older values keep theirs.
     /// </summary>
     public class SwitchAndNumericPageEnumTests
     {
@@ -18,6 +19,9 @@ namespace FenviDor.Tests.Components
             Assert.Equal(SwitchKeyboardFuncTypeDto.None, SwitchKeyboardFuncType.None.ToDto());
             Assert.Equal(SwitchKeyboardFuncType.None, SwitchKeyboardFuncTypeDto.None.FromDto());
             Assert.Equal(SwitchKeyboardFuncType.MapKeyboard, SwitchKeyboardFuncType.MapKeyboard.ToDto().FromDto());
+            Assert.Equal(SwitchLogicMode.Never, SwitchLogicMode.Never.ToDto().FromDto());
+            Assert.Equal(SwitchActionType.Quit, SwitchActionType.Quit.ToDto().FromDto());
+            Assert.Equal(SwitchActionType.ConstSet, SwitchActionType.ConstSet.ToDto().FromDto());
             foreach (var mode in new[] { OperationAttrib.NonNumeric, OperationAttrib.LeftZero, OperationAttrib.RightZero, OperationAttrib.ZeroFilled, OperationAttrib.CodedChange })
             {
                 Assert.Equal(mode.ToString(), mode.ToDto().ToString());

@@ -128,11 +128,11 @@ namespace FenviDor.Components.Parts.SwitchPart
 					wordcount = this.Model.ASCIIVariable.WordCount;
 				if (this.Model.Address.RegInfo != null)
 				{
-					if (this.Model.Address.RegInfo.AddressWidth == AddressWidthType.Short)
+					if (this.Model.Address.RegInfo.AddressWidth == AddressWidthType.Word)
 						this.Model.Address.WordCount = wordcount > 0 ? wordcount : 1;
 					// Long-width registers need an even word count, so an odd count is rounded up;
 					// for example 3 becomes 4.
-					if (this.Model.Address.RegInfo.AddressWidth == AddressWidthType.Long)
+					if (this.Model.Address.RegInfo.AddressWidth == AddressWidthType.DWord)
 						this.Model.Address.WordCount = wordcount % 2 == 0 ? wordcount : wordcount + 1;
 				}
 				// The word count is derived here, so editing it is disabled again after it has
@@ -305,11 +305,11 @@ namespace FenviDor.Components.Parts.SwitchPart
 						return 5;
 					case DataType.DWord:
 						return 10;
-					case DataType.STime:
+					case DataType.BCD16:
 						if (this.Model.BitwiseDigit >= 4)
 							this.Model.BitwiseDigit = 4;
 						return 4;
-					case DataType.LTime:
+					case DataType.BCD32:
 						if (this.Model.BitwiseDigit >= 8)
 							this.Model.BitwiseDigit = 8;
 						return 8;

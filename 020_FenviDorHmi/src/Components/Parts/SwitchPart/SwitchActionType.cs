@@ -23,6 +23,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         SlideAnticlockwise,
         // Forced by 017's bit switch page when its function is Const (another version's names; no plain pairing).
-        ConstSet
+        ConstSet,
+        // Forced by 027's word switch page when its function adds or subtracts one (another version's name; no plain pairing).
+        Quit
     }
 }

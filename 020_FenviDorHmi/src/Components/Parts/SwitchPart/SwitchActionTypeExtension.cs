@@ -36,6 +36,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.SlideAnticlockwise;
             case SwitchActionType.ConstSet:
                 return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.ConstSet;
+            case SwitchActionType.Quit:
+                return FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.Quit;
             }
             // Reached only for values with no case, such as a new gesture added without a mapping
             // or an integer cast to the enum.
@@ -69,6 +71,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
                 return SwitchActionType.SlideAnticlockwise;
             case FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.ConstSet:
                 return SwitchActionType.ConstSet;
+            case FenviDor.Components.Parts.SwitchPart.SwitchActionTypeDto.Quit:
+                return SwitchActionType.Quit;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)switchActionTypeDto).GetType()?.ToString() + "." + switchActionTypeDto.ToString());
         }

@@ -15,6 +15,8 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
         In,
         Out,
         On,
-        Off
+        Off,
+        // Read by 027's word switch page: no logic operation, so no logic value is asked for.
+        Never
     }
 }

@@ -20,6 +20,7 @@ public static class SwitchLogicModeExtension {
             SwitchLogicMode.Out => SwitchLogicModeDto.Out,
             SwitchLogicMode.On => SwitchLogicModeDto.On,
             SwitchLogicMode.Off => SwitchLogicModeDto.Off,
+            SwitchLogicMode.Never => SwitchLogicModeDto.Never,
             _ => throw new InvalidCastException("unknown type:" + switchLogicMode.GetType() + "." + switchLogicMode)
         };
     }
@@ -37,6 +38,7 @@ public static class SwitchLogicModeExtension {
             SwitchLogicModeDto.Out => SwitchLogicMode.Out,
             SwitchLogicModeDto.On => SwitchLogicMode.On,
             SwitchLogicModeDto.Off => SwitchLogicMode.Off,
+            SwitchLogicModeDto.Never => SwitchLogicMode.Never,
             _ => throw new InvalidCastException("unknown type:" + switchLogicModeDto.GetType() + "." + switchLogicModeDto)
         };
     }

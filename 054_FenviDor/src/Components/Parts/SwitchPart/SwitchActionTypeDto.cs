@@ -30,6 +30,8 @@ namespace FenviDor.Components.Parts.SwitchPart
         [EnumMember(Value = "SlideAnticlockwise")]
         SlideAnticlockwise,
         [EnumMember(Value = "ConstSet")]
-        ConstSet
+        ConstSet,
+        [EnumMember(Value = "Quit")]
+        Quit
     }
 }

@@ -26,5 +26,7 @@ namespace FenviDor.Components.Parts.SwitchPart
         On = 6,
         [EnumMember(Value = "Off")]
         Off = 7,
+        [EnumMember(Value = "Never")]
+        Never = 8,
     }
 }
