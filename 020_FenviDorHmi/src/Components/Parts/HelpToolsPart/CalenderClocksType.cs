@@ -11,6 +11,10 @@ namespace FenviDor.Hmi.Components.Parts.HelpToolsPart {
         [ResourceKey(
             "FenviDor.Components.Parts.HelpToolsPart.CalenderClocksType.TableClocks")
         ]
-        TableClocks
+        TableClocks,
+        // Offered by 018's CalenderClocksTypeCollection: clock texts with seconds ("HH:MM:SS") and
+        // without ("HH:MM").
+        AmPmTime,
+        AmPmShortTime
     }
 }

@@ -22,6 +22,10 @@ namespace FenviDor.Hmi.Components.Parts.HelpToolsPart
                     return FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.NumberCalender;
                 case CalenderClocksType.TableClocks:
                     return FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.TableClocks;
+                case CalenderClocksType.AmPmTime:
+                    return FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.AmPmTime;
+                case CalenderClocksType.AmPmShortTime:
+                    return FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.AmPmShortTime;
             }
             // Unmapped values throw, so a bad value is never stored silently.
             throw new InvalidCastException("unknown type:" + calenderClocksType.GetType() + "." + calenderClocksType);
@@ -42,6 +46,10 @@ namespace FenviDor.Hmi.Components.Parts.HelpToolsPart
                     return CalenderClocksType.NumberCalender;
                 case FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.TableClocks:
                     return CalenderClocksType.TableClocks;
+                case FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.AmPmTime:
+                    return CalenderClocksType.AmPmTime;
+                case FenviDor.Components.Parts.HelpToolsPart.CalenderClocksTypeDto.AmPmShortTime:
+                    return CalenderClocksType.AmPmShortTime;
             }
             // An unknown DTO value stops the load instead of picking a clock type.
             throw new InvalidCastException("unknown type:" + calenderClocksTypeDto.GetType() + "." + calenderClocksTypeDto);

@@ -14,5 +14,9 @@ namespace FenviDor.Components.Parts.HelpToolsPart
         NumberCalender,
         [EnumMember(Value = "TableClocks")]
         TableClocks,
+        [EnumMember(Value = "AmPmTime")]
+        AmPmTime,
+        [EnumMember(Value = "AmPmShortTime")]
+        AmPmShortTime,
     }
 }
