@@ -27,6 +27,12 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         DateTimeInput,
         CodedChange,
         // Read by 056's HMI replace service: with ReadWrite, the modes that may be operated (their enable conditions are repointed).
-        WriteOnly
+        WriteOnly,
+        // Read by 027's NumericCharFontViewModel: the display modes that show the monospace and
+        // graphic-font settings.
+        NonNumeric,
+        LeftZero,
+        RightZero,
+        ZeroFilled
     }
 }

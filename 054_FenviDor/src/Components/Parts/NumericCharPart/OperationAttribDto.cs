@@ -36,5 +36,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
         CodedChange,
         [EnumMember(Value = "WriteOnly")]
         WriteOnly,
+        [EnumMember(Value = "NonNumeric")]
+        NonNumeric,
+        [EnumMember(Value = "LeftZero")]
+        LeftZero,
+        [EnumMember(Value = "RightZero")]
+        RightZero,
+        [EnumMember(Value = "ZeroFilled")]
+        ZeroFilled,
     }
 }
