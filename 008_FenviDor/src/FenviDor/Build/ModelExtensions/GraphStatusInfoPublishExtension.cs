@@ -5,6 +5,7 @@ using FenviDor.Build.Common;
 using FenviDor.Build.Common.Structs;
 using FenviDor.HMI;
 using GraphStatePublishing;
+using Rect = System.Windows.Rect;
 
 namespace FenviDor.Build.ModelExtensions
 {
