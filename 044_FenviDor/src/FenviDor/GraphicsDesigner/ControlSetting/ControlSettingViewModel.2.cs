@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FenviDor.Components;
 using FenviDor.Components.Parts;
+using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesign;
 using FenviDor.Hmi.Address;
 using FenviDor.View;
@@ -9,8 +10,6 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
 {
     public partial class ControlSettingViewModel : DialogScreenBase<ControlSettingsPropertyInfo>
     {
-        public List<IGraphic> ComponentInfos { get; set; }
-        public Dictionary<string, string> IGraphic { get; set; }
 
         /// <summary>
         /// Copies every control setting from the model into a new DTO. Scalar settings are copied

@@ -57,15 +57,15 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             {
                 var controlSetting = numericChar.ControlSettingsData;
                 var controlSettingPropertyInfo = new ControlSettingsPropertyInfoDto();
-                // Any EffectiveType other than Disable or Enable leaves EnableType at its DTO
+                // Each EffectiveType (Always, Condition) is copied to the EnableType of the same name; any other leaves it at its DTO
                 // default.
                 switch (controlSetting.EnableControlSettings.ConditionControl.EffectiveType)
                 {
-                    case EffectiveType.Disable:
-                        controlSettingPropertyInfo.EnableType = Components.Parts.ControlSettingsEnableTypeDto.Disable;
+                    case EffectiveType.Always:
+                        controlSettingPropertyInfo.EnableType = Components.Parts.ControlSettingsEnableTypeDto.Always;
                         break;
-                    case EffectiveType.Enable:
-                        controlSettingPropertyInfo.EnableType = Components.Parts.ControlSettingsEnableTypeDto.Enable;
+                    case EffectiveType.Condition:
+                        controlSettingPropertyInfo.EnableType = Components.Parts.ControlSettingsEnableTypeDto.Condition;
                         break;
                 }
 
@@ -78,16 +78,16 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 // matched.
                 switch (controlSetting.EnableControlSettings.InvalidOperationType)
                 {
-                    case InvalidOperationType.NormalDisplay:
+                    case InvalidOperationType.None:
                         controlSettingPropertyInfo.IsNormalDisplay = true;
                         break;
-                    case InvalidOperationType.HideWhenNotMatch:
+                    case InvalidOperationType.Hidden:
                         controlSettingPropertyInfo.IsHideWhenNotMatch = true;
                         break;
-                    case InvalidOperationType.ShowDirtyMark:
+                    case InvalidOperationType.ShowInvalidMark:
                         controlSettingPropertyInfo.IsShowDirtyMark = true;
                         break;
-                    case InvalidOperationType.DisableWhenNotMatch:
+                    case InvalidOperationType.Disable:
                         controlSettingPropertyInfo.IsDisableWhenNotMatch = true;
                         break;
                 }
@@ -95,7 +95,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 // The visibility info and an empty condition list are always created, even when
                 // there is no effective condition. The panel therefore receives an empty list
                 // rather than null.
-                controlSettingPropertyInfo.VisibilityInfo = new Components.GraphicsVisibilityInfoDto();
+                controlSettingPropertyInfo.VisibilityInfo = new Components.Graphicses.GraphicsVisibilityInfoDto();
                 controlSettingPropertyInfo.VisibilityInfo.ConditionCollection = new List<GraphicsVisibilityConditionInfoDto>();
                 if (controlSetting.EnableControlSettings.ConditionControl.EffectiveCondition != null)
                 {
@@ -134,11 +134,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                         foreach (LogicConditionItemData logicConditionItemData in controlSetting.EnableControlSettings.ConditionControl.EffectiveCondition.LogicControlCondition.LogicConditionItems)
                         {
                             var item = new GraphicsVisibilityConditionInfoDto();
-                            // RelationshipType.No maps to a null LogicType, not to a third enum
+                            // RelationshipType.None maps to a null LogicType, not to a third enum
                             // value.
                             switch (logicConditionItemData.LogicRelation)
                             {
-                                case RelationshipType.No:
+                                case RelationshipType.None:
                                     item.LogicType = null;
                                     break;
                                 case RelationshipType.OR:
@@ -154,7 +154,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                             // fields stay unset on the item.
                             switch (logicConditionItemData.LogicCondition)
                             {
-                                case LogicConditionType.BitCondition:
+                                case LogicConditionType.Bit:
                                     item.ConditionModel = AddressTypeDto.Bit;
                                     item.BitAddressInfo = BuildAddressInfo(logicConditionItemData.BitLogic.Address.SaveTo());//Used when 【ConditionModel】 is [Bit]
                                     switch (logicConditionItemData.BitLogic.BitStatus)
@@ -167,7 +167,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                                             break;
                                     }
                                     break;
-                                case LogicConditionType.WordCondition:
+                                case LogicConditionType.Word:
                                     item.ConditionModel = AddressTypeDto.Word;
                                     item.WordAddressInfo = BuildAddressInfo(logicConditionItemData.WordLogic.Address.SaveTo());//Used when 【ConditionModel】 is [Word] 
                                     item.ConditionValue = BuildWordConditionInfo(logicConditionItemData.WordLogic.WordCondition.SaveTo());//Used when 【ConditionModel】 is [Word]
@@ -207,11 +207,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                         case FenviDor.Hmi.Components.Parts.BitNotifyActionType.On:
                             controlSettingPropertyInfo.BitNotifyActionBefore = Components.Parts.BitNotifyActionTypeDto.On;
                             break;
-                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.Pulse:
-                            controlSettingPropertyInfo.BitNotifyActionBefore = Components.Parts.BitNotifyActionTypeDto.Pulse;
+                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.OnPulse:
+                            controlSettingPropertyInfo.BitNotifyActionBefore = Components.Parts.BitNotifyActionTypeDto.OnPulse;
                             break;
-                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.Trigger:
-                            controlSettingPropertyInfo.BitNotifyActionBefore = Components.Parts.BitNotifyActionTypeDto.Trigger;
+                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.OffPulse:
+                            controlSettingPropertyInfo.BitNotifyActionBefore = Components.Parts.BitNotifyActionTypeDto.OffPulse;
                             break;
                     }
                     //脉冲ms：
@@ -270,11 +270,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                         case FenviDor.Hmi.Components.Parts.BitNotifyActionType.On:
                             controlSettingPropertyInfo.BitNotifyActionAfter = Components.Parts.BitNotifyActionTypeDto.On;
                             break;
-                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.Pulse:
-                            controlSettingPropertyInfo.BitNotifyActionAfter = Components.Parts.BitNotifyActionTypeDto.Pulse;
+                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.OnPulse:
+                            controlSettingPropertyInfo.BitNotifyActionAfter = Components.Parts.BitNotifyActionTypeDto.OnPulse;
                             break;
-                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.Trigger:
-                            controlSettingPropertyInfo.BitNotifyActionAfter = Components.Parts.BitNotifyActionTypeDto.Trigger;
+                        case FenviDor.Hmi.Components.Parts.BitNotifyActionType.OffPulse:
+                            controlSettingPropertyInfo.BitNotifyActionAfter = Components.Parts.BitNotifyActionTypeDto.OffPulse;
                             break;
                     }
                     //脉冲ms：

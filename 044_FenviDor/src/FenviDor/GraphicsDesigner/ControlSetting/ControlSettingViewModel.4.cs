@@ -22,7 +22,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             SetAddressInfoDtoType(info, GetAddressDtoType(address));
             SetIsLabelAddress(info, GetIsLabelAddress(address));
 
-            // A missing label id is replaced by a newly created id rather than left null. Device
+            // A missing label id becomes the empty id (new Guid()) rather than null. Device
             // and formula ids below follow the same rule.
             Guid? id = address.AddressLabelId;
             if (id.HasValue)
@@ -55,8 +55,8 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             SetUseByteReference(info, GetUseWordRegisterAsBit(GetRawAddress(address)));
 
             uint? registerId = ((AddressRawDto)GetRawAddress(address)).RegisterId;
-            // A register id of 65535 marks no register, so the info keeps its default register id.
-            if (registerId != 65535u)
+            // A missing register id, or 65535, marks no register, so the info keeps its default register id.
+            if (registerId.HasValue && registerId != 65535u)
             {
                 SetRegisterId(info, ((AddressRawDto)GetRawAddress(address)).RegisterId.Value);
             }
@@ -79,7 +79,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             else
             {
                 // A missing formula register type becomes None.
-                SetFormulaRegisterType(info, FormulaRegisterTypeDto.None);
+                SetFormulaRegisterType(info, FormulaRegisterTypeDto.Word);
             }
 
             SetSubAddressIndex(info, GetSubAddressIndex(GetRawAddress(address)));
@@ -89,7 +89,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             SetNewSubAddressIndexType(info, GetNewSubAddressIndexType(GetRawAddress(address)));
             // Label addresses never build a sub-index address; they keep the old-format default or
             // none.
-            if (!GetIsLabelAddress2(info) && GetNewSubAddressIndexType(GetRawAddress(address)) == NumberTypeDto.Address)
+            if (!GetIsLabelAddress2(info) && GetNewSubAddressIndexType(GetRawAddress(address)) == NumberTypeDto.Variable)
             {
                 SetNewSubAddressIndex(info, BuildAddressInfo((AddressDto)GetNewSubAddressIndex(GetRawAddress(address))));
             }
@@ -103,11 +103,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                     case SpeedTypeDto.Normal:
                         SetSpeed(info, SpeedTypeDto.Normal);
                         break;
-                    case SpeedTypeDto.High:
-                        SetSpeed(info, SpeedTypeDto.High);
+                    case SpeedTypeDto.Fast:
+                        SetSpeed(info, SpeedTypeDto.Fast);
                         break;
-                    case SpeedTypeDto.Low:
-                        SetSpeed(info, SpeedTypeDto.Low);
+                    case SpeedTypeDto.Slow:
+                        SetSpeed(info, SpeedTypeDto.Slow);
                         break;
                     default:
                         SetSpeed(info, SpeedTypeDto.Normal);
@@ -201,7 +201,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 SetConstant(info, ConvertToDouble(GetConstant(variable)));
                 SetVariable(info, null);
             }
-            else if (variableType == VariableTypeDto.Address)
+            else if (variableType == VariableTypeDto.Variable)
             {
                 SetConstant(info, 0d);
                 SetVariable(info, BuildAddressInfo((AddressDto)GetVariable(variable)));
@@ -220,8 +220,8 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             {
                 case VariableTypeDto.Constant:
                     return NumberTypeDto.Constant;
-                case VariableTypeDto.Address:
-                    return NumberTypeDto.Address;
+                case VariableTypeDto.Variable:
+                    return NumberTypeDto.Variable;
                 default:
                     // The message carries the runtime type and the value so the unsupported type
                     // can be identified.

@@ -13,16 +13,16 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             FenviDor.Components.Parts.ControlSettingsNew.EnableControlSettingsDto enableControlSettingsDto = new FenviDor.Components.Parts.ControlSettingsNew.EnableControlSettingsDto();
             SetConditionControl(enableControlSettingsDto, new FenviDor.Components.Common.Condition.ConditionControlDto());
 
-            FenviDor.Components.Parts.ControlSettingsEnableTypeDto controlSettingsEnableTypeDto = GetEnableType(propertyInfo);
-            // Only Normal and Reverse are mapped. Any other enable type leaves the effective type
+            FenviDor.Components.Parts.ControlSettingsEnableTypeDto controlSettingsEnableTypeDto = propertyInfo.EnableType;
+            // Only Always and Condition are mapped. Any other enable type leaves the effective type
             // at whatever a new ConditionControlDto holds.
-            if (controlSettingsEnableTypeDto == FenviDor.Components.Parts.ControlSettingsEnableTypeDto.Normal)
+            if (controlSettingsEnableTypeDto == FenviDor.Components.Parts.ControlSettingsEnableTypeDto.Always)
             {
-                SetEffectiveType(GetConditionControl(enableControlSettingsDto), FenviDor.Components.Common.Condition.EffectiveTypeDto.Normal);
+                SetEffectiveType(GetConditionControl(enableControlSettingsDto), FenviDor.Components.Common.Condition.EffectiveTypeDto.Always);
             }
-            else if (controlSettingsEnableTypeDto == FenviDor.Components.Parts.ControlSettingsEnableTypeDto.Reverse)
+            else if (controlSettingsEnableTypeDto == FenviDor.Components.Parts.ControlSettingsEnableTypeDto.Condition)
             {
-                SetEffectiveType(GetConditionControl(enableControlSettingsDto), FenviDor.Components.Common.Condition.EffectiveTypeDto.Reverse);
+                SetEffectiveType(GetConditionControl(enableControlSettingsDto), FenviDor.Components.Common.Condition.EffectiveTypeDto.Condition);
             }
 
             SetEffectiveCondition(GetConditionControl(enableControlSettingsDto), new FenviDor.Components.Common.Condition.EffectiveConditionDto());
@@ -51,24 +51,24 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
 
             if (GetVisibilityInfo(propertyInfo) != null)
             {
-                foreach (FenviDor.Models.HMI.GraphicsVisibilityConditionInfoDto current in ((FenviDor.Components.GraphicsVisibilityInfoDto)GetVisibilityInfo(propertyInfo)).ConditionCollection)
+                foreach (FenviDor.Models.HMI.GraphicsVisibilityConditionInfoDto current in ((FenviDor.Components.Graphicses.GraphicsVisibilityInfoDto)GetVisibilityInfo(propertyInfo)).ConditionCollection)
                 {
                     FenviDor.Components.Common.Condition.LogicConditionItemDto logicConditionItemDto = new FenviDor.Components.Common.Condition.LogicConditionItemDto();
-                    // The relation starts at None. A null LogicType keeps None, And maps to And,
-                    // and every other non-null value maps to Or.
+                    // The relation starts at None. A null LogicType keeps None, AND maps to AND,
+                    // and every other non-null value maps to OR.
                     SetLogicRelation(logicConditionItemDto, FenviDor.Models.HMI.RelationshipTypeDto.None);
 
                     FenviDor.Models.HMI.LogicTypeDto? logicTypeDto = current.LogicType;
                     if (logicTypeDto.HasValue)
                     {
                         logicTypeDto = current.LogicType;
-                        if (logicTypeDto == FenviDor.Models.HMI.LogicTypeDto.And)
+                        if (logicTypeDto == FenviDor.Models.HMI.LogicTypeDto.AND)
                         {
-                            SetLogicRelation(logicConditionItemDto, FenviDor.Models.HMI.RelationshipTypeDto.And);
+                            SetLogicRelation(logicConditionItemDto, FenviDor.Models.HMI.RelationshipTypeDto.AND);
                         }
                         else
                         {
-                            SetLogicRelation(logicConditionItemDto, FenviDor.Models.HMI.RelationshipTypeDto.Or);
+                            SetLogicRelation(logicConditionItemDto, FenviDor.Models.HMI.RelationshipTypeDto.OR);
                         }
                     }
                     else
@@ -133,21 +133,21 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 }
             }
 
-            // Normal is the starting value, and each later check overrides the earlier ones, so
-            // precedence is Disable, then ShowDirtyMark, then Hide, then Normal. For example,
+            // None (normal display) is the starting value, and each later check overrides the earlier ones, so
+            // precedence is Disable, then ShowInvalidMark, then Hidden, then None. For example,
             // HideWhenNotMatch and DisableWhenNotMatch both true gives Disable.
-            SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.Normal);
+            SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.None);
             if (GetNormalDisplay(propertyInfo))
             {
-                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.Normal);
+                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.None);
             }
             if (GetHideWhenNotMatch(propertyInfo))
             {
-                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.Hide);
+                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.Hidden);
             }
             if (GetShowDirtyMark(propertyInfo))
             {
-                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.ShowDirtyMark);
+                SetInvalidOperationType(enableControlSettingsDto, FenviDor.Components.Parts.ControlSettingsNew.InvalidOperationTypeDto.ShowInvalidMark);
             }
             if (GetDisableWhenNotMatch(propertyInfo))
             {
@@ -173,7 +173,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 SetBeforeBitAddress(propertyInfo, new FenviDor.Models.HMI.AddressInfoDto());
             }
             SetBitNotificationAddress(GetBitNotification(notificationSettingsDto), ConvertToNewAddress(GetBeforeBitAddress2(propertyInfo)));
-            // There is no default branch. An action outside On, Off, Reverse and Pulse leaves
+            // There is no default branch. An action outside On, Off, OffPulse and OnPulse leaves
             // BitNotifyAction at the default of a new BitNotificationDto.
             switch (GetBitNotifyActionBefore(propertyInfo))
             {
@@ -183,11 +183,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.Off:
                     SetBitNotifyAction(GetBitNotification(notificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.Off);
                     break;
-                case FenviDor.Components.Parts.BitNotifyActionTypeDto.Reverse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.Reverse);
+                case FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse:
+                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse);
                     break;
-                case FenviDor.Components.Parts.BitNotifyActionTypeDto.Pulse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.Pulse);
+                case FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse:
+                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto), FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse);
                     break;
             }
             // The stored pulse width is converted to Int32 before it becomes the pulse interval of
@@ -229,11 +229,11 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
                 case FenviDor.Components.Parts.BitNotifyActionTypeDto.Off:
                     SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.Off);
                     break;
-                case FenviDor.Components.Parts.BitNotifyActionTypeDto.Reverse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.Reverse);
+                case FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse:
+                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.OffPulse);
                     break;
-                case FenviDor.Components.Parts.BitNotifyActionTypeDto.Pulse:
-                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.Pulse);
+                case FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse:
+                    SetBitNotifyAction(GetBitNotification(notificationSettingsDto2), FenviDor.Components.Parts.BitNotifyActionTypeDto.OnPulse);
                     break;
             }
             SetPulseInterval(GetBitNotification(notificationSettingsDto2), ToInt32Value(GetPulseWidthAfter(propertyInfo)));

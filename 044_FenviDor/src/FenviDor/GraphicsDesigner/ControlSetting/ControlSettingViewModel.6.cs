@@ -54,9 +54,9 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             // present on the DTO is reused and filled in place.
             if (controlSettingsProperty.VisibilityInfo != null)
             {
-                if (controlSettingsPropertyInfoDto.VisibilityInfoDto == null)
-                    controlSettingsPropertyInfoDto.VisibilityInfoDto = new GraphicsVisibilityInfoDto();
-                SaveVisibilityInfo(controlSettingsProperty.VisibilityInfo, controlSettingsPropertyInfoDto.VisibilityInfoDto);
+                if (controlSettingsPropertyInfoDto.VisibilityInfo == null)
+                    controlSettingsPropertyInfoDto.VisibilityInfo = new GraphicsVisibilityInfoDto();
+                SaveVisibilityInfo(controlSettingsProperty.VisibilityInfo, controlSettingsPropertyInfoDto.VisibilityInfo);
             }
 
             SetIsAutoPopupPasswordWindow(controlSettingsPropertyInfoDto, GetIsAutoPopupPasswordWindow(controlSettingsProperty));
@@ -91,37 +91,37 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             // addresses below are retyped.
             if (controlSettingsProperty.BeforeBitAddress != null)
             {
-                if (controlSettingsPropertyInfoDto.BeforeBitAddressInfoDto == null)
-                    controlSettingsPropertyInfoDto.BeforeBitAddressInfoDto = new AddressInfoDto();
-                SaveAddressInfo(controlSettingsProperty.BeforeBitAddress, controlSettingsPropertyInfoDto.BeforeBitAddressInfoDto);
+                if (controlSettingsPropertyInfoDto.BeforeBitAddress == null)
+                    controlSettingsPropertyInfoDto.BeforeBitAddress = new AddressInfoDto();
+                SaveAddressInfo(controlSettingsProperty.BeforeBitAddress, controlSettingsPropertyInfoDto.BeforeBitAddress);
             }
 
             if (controlSettingsProperty.BeforeWordAddress != null)
             {
-                if (controlSettingsPropertyInfoDto.BeforeWordAddressInfoDto == null)
-                    controlSettingsPropertyInfoDto.BeforeWordAddressInfoDto = new AddressInfoDto();
+                if (controlSettingsPropertyInfoDto.BeforeWordAddress == null)
+                    controlSettingsPropertyInfoDto.BeforeWordAddress = new AddressInfoDto();
                 // This sets the source address to Word before saving, so the saved DTO always
                 // records Word. It changes the view model's own address object, not just the
                 // output. Moving it after the save would store the old type.
                 SetAddressInfoType(controlSettingsProperty.BeforeWordAddress, AddressType.Word);
-                SaveAddressInfo(controlSettingsProperty.BeforeWordAddress, controlSettingsPropertyInfoDto.BeforeWordAddressInfoDto);
+                SaveAddressInfo(controlSettingsProperty.BeforeWordAddress, controlSettingsPropertyInfoDto.BeforeWordAddress);
             }
 
             if (controlSettingsProperty.AfterBitAddress != null)
             {
-                if (controlSettingsPropertyInfoDto.AfterBitAddressInfoDto == null)
-                    controlSettingsPropertyInfoDto.AfterBitAddressInfoDto = new AddressInfoDto();
-                SaveAddressInfo(controlSettingsProperty.AfterBitAddress, controlSettingsPropertyInfoDto.AfterBitAddressInfoDto);
+                if (controlSettingsPropertyInfoDto.AfterBitAddress == null)
+                    controlSettingsPropertyInfoDto.AfterBitAddress = new AddressInfoDto();
+                SaveAddressInfo(controlSettingsProperty.AfterBitAddress, controlSettingsPropertyInfoDto.AfterBitAddress);
             }
 
             if (controlSettingsProperty.AfterWordAddress != null)
             {
-                if (controlSettingsPropertyInfoDto.AfterWordAddressInfoDto == null)
-                    controlSettingsPropertyInfoDto.AfterWordAddressInfoDto = new AddressInfoDto();
+                if (controlSettingsPropertyInfoDto.AfterWordAddress == null)
+                    controlSettingsPropertyInfoDto.AfterWordAddress = new AddressInfoDto();
                 // Same retype-then-save order as the before-word address, and with the same change
                 // to the source object.
                 SetAddressInfoType(controlSettingsProperty.AfterWordAddress, AddressType.Word);
-                SaveAddressInfo(controlSettingsProperty.AfterWordAddress, controlSettingsPropertyInfoDto.AfterWordAddressInfoDto);
+                SaveAddressInfo(controlSettingsProperty.AfterWordAddress, controlSettingsPropertyInfoDto.AfterWordAddress);
             }
 
             // Notify actions go through ToBitNotifyActionDto because the DTO holds its own action
@@ -412,7 +412,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
         /// </summary>
         internal static void InvokeViewClosed(object screen)
         {
-            ((DialogScreenBase<ControlSettingsPropertyInfo>)screen).OnViewClosed();
+            ((ControlSettingViewModel)screen).OnViewClosed();
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace FenviDor.GraphicsDesigner.ControlSetting
             {
                 Keys = new Dictionary<int, string>();
                 var hmiConfig =
-                    keyboardInfo.KeyboardConfigs.FirstOrDefault(x => x.FsKeyboardModel == keyboardInfo.FsKeyboardModel);
+                    keyboardInfo.KeyboardConfigs.FirstOrDefault(x => x.ID == keyboardInfo.KeyboardID);
                 // When no keyboard config matches the current keyboard model, Keys stays empty and
                 // the constructor returns at this point, before the component infos are set and
                 // before the model handler is attached.
