@@ -11,9 +11,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
     {
         public override void Run()
         {
-            // Reuses the pop-up window drawing path; the Password type picks the bit control
+            // Reuses the pop-up window drawing path; the BitTrigger type picks the bit control
             // variant of the pop-up.
-            AppService.Invoke("Drawing.DrawPopupWindow",FenviDor.Hmi.Components.Parts.PopupWindowPart.PopupWindowType.Password);
+            AppService.Invoke("Drawing.DrawPopupWindow",FenviDor.Hmi.Components.Parts.PopupWindowPart.PopupWindowType.BitTrigger);
         }
     }
 }

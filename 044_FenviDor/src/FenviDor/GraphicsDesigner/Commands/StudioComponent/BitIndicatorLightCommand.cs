@@ -11,9 +11,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 		public override void Run()
 		{
 		    // Indicator lights go through the switch drawing command, told apart only by the
-		    // BitIndicatorLight register control type.
+		    // BitRegister register control type.
 		    AppService.Invoke("Drawing.DrawSwitch",
-		                      FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.BitIndicatorLight);
+		                      FenviDor.Hmi.Components.Parts.Indicator.RegisterControlType.BitRegister);
 		}
 	}
 }

@@ -11,9 +11,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 		public override void Run()
 		{
 		    // Bit switches use the switch change drawing command, not the plain switch one, with
-		    // the BitSwitch type.
+		    // the Bit type.
 		    AppService.Invoke("Drawing.DrawSwitchChange",
-		                      FenviDor.Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.BitSwitch);
+		                      FenviDor.Hmi.Components.Parts.SwitchChangePart.SwitchChangeType.Bit);
 		}
 	}
 }

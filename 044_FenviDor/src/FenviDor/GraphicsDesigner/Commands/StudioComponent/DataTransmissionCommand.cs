@@ -15,7 +15,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
             // int.
             AppService.Invoke("HMI.HMIWindowInfoEditTabItem",
                               WorkbenchSingleton.Workbench.ActiveViewContent,
-                              (int)FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.DataTransmission);
+                              (int)FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.DataTransfer);
         }
     }
 }

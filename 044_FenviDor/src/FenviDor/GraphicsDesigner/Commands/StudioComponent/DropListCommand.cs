@@ -12,9 +12,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 	{
 		public override void Run()
 		{
-		    // Drop lists share the single selector drawing command; the DropList state attribute
+		    // Drop lists share the single selector drawing command; the DropDownListing state attribute
 		    // type selects this variant over other selectors.
-		    AppService.Invoke("Drawing.DrawSingleSelector", FenviDor.GraphicsDesigner.Presentation.Shapes.StateAttribType.DropList);
+		    AppService.Invoke("Drawing.DrawSingleSelector", FenviDor.GraphicsDesigner.Presentation.Shapes.StateAttribType.DropDownListing);
 		}
 	}
 }

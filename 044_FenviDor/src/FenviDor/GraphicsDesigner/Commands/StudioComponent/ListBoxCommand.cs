@@ -9,18 +9,17 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // StaticData tells the selector drawing which kind of state data to use. The
+            // ListingAndCheckBox tells the selector drawing which kind of state data to use. The
             // single-element array must match what the handler registered under this name expects.
             ListBoxCommand.InvokeAppService("Drawing.DrawSingleSelector", new object[]
                 {
-                    StateAttribType.StaticData
+                    StateAttribType.ListingAndCheckBox
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ListBoxCommand()
         {
-            ListBoxCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MoveCommand()
         {
-            MoveCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -13,14 +13,13 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
             // that the placed element only shows a value and cannot take one.
             NumericDisplayCommand.InvokeAppService("Drawing.DrawNumericChar", new object[]
                 {
-                    NumericCharPart.OperationAttrib.Display
+                    Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericDisplay
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NumericDisplayCommand()
         {
-            NumericDisplayCommand.InitializeBase(this);
         }
 
         /// <summary>

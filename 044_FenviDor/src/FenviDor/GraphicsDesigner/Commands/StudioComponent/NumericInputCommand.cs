@@ -9,18 +9,17 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // Same handler as the numeric display. Input makes the placed element editable, so
+            // Same handler as the numeric display. NumericInput makes the placed element editable, so
             // changing this value changes the element kind.
             NumericInputCommand.InvokeAppService("Drawing.DrawNumericChar", new object[]
                 {
-                    NumericCharPart.OperationAttrib.Input
+                    Hmi.Components.Parts.NumericCharPart.OperationAttrib.NumericInput
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NumericInputCommand()
         {
-            NumericInputCommand.InitializeBase(this);
         }
 
         /// <summary>

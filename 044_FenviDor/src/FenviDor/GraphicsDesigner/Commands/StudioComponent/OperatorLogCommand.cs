@@ -16,7 +16,6 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public OperatorLogCommand()
         {
-            OperatorLogCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -9,18 +9,17 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // A round scale is drawn by the general scale handler. FanTicks is what selects the
+            // A round scale is drawn by the general scale handler. Circle is what selects the
             // round tick layout.
             RoundScaleCommand.InvokeAppService("Drawing.DrawScale", new object[]
                 {
-                    ScaleType.FanTicks
+                    ScaleType.Circle
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RoundScaleCommand()
         {
-            RoundScaleCommand.InitializeBase(this);
         }
 
         /// <summary>

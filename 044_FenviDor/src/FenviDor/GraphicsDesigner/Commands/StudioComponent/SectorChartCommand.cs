@@ -9,18 +9,17 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // The sector chart reuses the bar handler. BarShape.Chart is what turns the drawn bar
+            // The sector chart reuses the bar handler. BarShape.Sector is what turns the drawn bar
             // into a sector chart.
             SectorChartCommand.InvokeAppService("Drawing.DrawBar", new object[]
                 {
-                    BarShape.Chart
+                    BarShape.Sector
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SectorChartCommand()
         {
-            SectorChartCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -9,18 +9,17 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // The slider is placed through the sliding handler. The enum member Horizaontal fixes
-            // its direction, and its spelling must stay as declared.
+            // The slider is placed through the sliding handler. The enum member Shuttle selects
+            // the shuttle kind of slider.
             SlideShuttleCommand.InvokeAppService("Drawing.DrawSliding", new object[]
                 {
-                    SlidingType.Horizaontal
+                    SlidingType.Shuttle
                 });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SlideShuttleCommand()
         {
-            SlideShuttleCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
     using FenviDor.GraphicsDesigner.Presentation.Shapes;
 
     /// <summary>
-    /// Menu command that starts horizontal slider placement; the slider orientation is fixed here
+    /// Menu command that starts slider placement (the Sliding kind); the slider kind is fixed here
     /// rather than chosen by the user.
     /// </summary>
     public class SlideSlideCommand : AbstractMenuCommand
@@ -24,7 +24,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             // The command name must match the name the drawing service registers, or the menu item
             // does nothing.
-            AppService.Invoke("Drawing.DrawSliding", SlidingType.Horizontal);
+            AppService.Invoke("Drawing.DrawSliding", SlidingType.Sliding);
         }
 
         #endregion

@@ -22,9 +22,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 
         public override void Run()
         {
-            // Passing Text selects display mode; swapping it for Input would turn this item into
+            // Passing CharDisplay selects display mode; swapping it for CharInput would turn this item into
             // the input component.
-            AppService.Invoke("Drawing.DrawNumericChar", NumericCharPart.OperationAttrib.Text);
+            AppService.Invoke("Drawing.DrawNumericChar", Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharDisplay);
         }
 
         #endregion

@@ -5,7 +5,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
     using FenviDor.Hmi.Components.Parts;
 
     /// <summary>
-    /// Text input command; it uses the same drawing command as TextDisplayCommand, with Input mode.
+    /// Text input command; it uses the same drawing command as TextDisplayCommand, with CharInput mode.
     /// </summary>
     public class TextInputCommand : AbstractMenuCommand
     {
@@ -21,9 +21,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 
         public override void Run()
         {
-            // The Input attribute is the only thing that separates this item from the text display
+            // The CharInput attribute is the only thing that separates this item from the text display
             // item.
-            AppService.Invoke("Drawing.DrawNumericChar", NumericCharPart.OperationAttrib.Input);
+            AppService.Invoke("Drawing.DrawNumericChar", Hmi.Components.Parts.NumericCharPart.OperationAttrib.CharInput);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         public override void Run()
         {
             // The pipe style argument decides how the placed pipe is drawn.
-            AppService.Invoke("Drawing.DrawPipe", PipeStyleType.ThreeDimensional);
+            AppService.Invoke("Drawing.DrawPipe", PipeStyleType.ThreeDimension);
         }
 
         #endregion

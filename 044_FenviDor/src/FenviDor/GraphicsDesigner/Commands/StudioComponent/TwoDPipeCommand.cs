@@ -7,7 +7,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 
     /// <summary>
     /// Two-dimensional pipe command; it is the counterpart of ThreeDPipeCommand, which passes the
-    /// ThreeDimensional style.
+    /// ThreeDimension style.
     /// </summary>
     public class TwoDPipeCommand : AbstractMenuCommand
     {
@@ -25,7 +25,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             // Uses the same drawing command as the 3D pipe, so only this style value separates the
             // two.
-            AppService.Invoke("Drawing.DrawPipe", PipeStyleType.TwoDimensional);
+            AppService.Invoke("Drawing.DrawPipe", PipeStyleType.TwoDimension);
         }
 
         #endregion

@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             // The argument array's order and types must match what the DrawPopupWindow handler
             // expects.
-            Torvoto.Core.AppService.Invoke("Drawing.DrawPopupWindow", new object[] { PopupWindowPart.PopupWindowType.Word });
+            Torvoto.Core.AppService.Invoke("Drawing.DrawPopupWindow", new object[] { Mi.PopupWindowPart.PopupWindowType.WordSetting });
         }
     }
 }

@@ -18,7 +18,7 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             // This reuses the DrawSwitch key with a RegisterControlType value. The handler must
             // therefore accept that type as well as other switch kinds.
-            Torvoto.Core.AppService.Invoke("Drawing.DrawSwitch", new object[] { RegisterControlType.Word });
+            Torvoto.Core.AppService.Invoke("Drawing.DrawSwitch", new object[] { RegisterControlType.WordRegister });
         }
     }
 }
