@@ -10,9 +10,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
     {
         public override void Run()
         {
-            // Calls the drawing service directly, and BitSetup selects the bit setup behaviour of
+            // Calls the drawing service directly, and Bit selects the bit setup behaviour of
             // the switch.
-            GraphDrawingService.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.BitSetup);
+            GraphDrawingService.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Bit);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
 	{
 		public override void Run()
 		{
-		     // Places a switch element with the DataTransmission function, instead of opening the
+		     // Places a switch element with the DataTransfer function, instead of opening the
 		     // settings tab for the screen.
-		     GraphDrawingService.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.DataTransmission);
+		     GraphDrawingService.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.DataTransfer);
 		}
 	}
 }

@@ -7,15 +7,14 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Run()
         {
-            // Runs when the menu item is clicked. Passing Translation is what makes the placed
+            // Runs when the menu item is clicked. Passing FormulaTransfer is what makes the placed
             // switch a formula switch rather than another switch kind.
-            FormulaTranCommand.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Translation);
+            FormulaTranCommand.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.FormulaTransfer);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FormulaTranCommand()
         {
-            FormulaTranCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MediaPlayerCommand()
         {
-            MediaPlayerCommand.InitializeBase(this);
         }
 
         /// <summary>

@@ -19,9 +19,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         public override void Run()
         {
 
-            // The WinOpr function type is the only thing that sets this switch apart from the text
+            // The Window function type is the only thing that sets this switch apart from the text
             // setup switch.
-            GraphDrawingService.DrawSwitch(SwitchPart.SwitchFunctionType.WinOpr);
+            GraphDrawingService.DrawSwitch(Mi.SwitchPart.SwitchFunctionType.Window);
 
         }
     }

@@ -19,9 +19,9 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         public override void Run()
         {
 
-            // The Setup function type selects the setup behaviour. Changing it turns this into a
+            // The Word function type selects the word setup behaviour. Changing it turns this into a
             // different switch.
-            GraphDrawingService.DrawSwitch(SwitchPart.SwitchFunctionType.Setup);
+            GraphDrawingService.DrawSwitch(Mi.SwitchPart.SwitchFunctionType.Word);
 
         }
     }
