@@ -9,5 +9,17 @@ namespace FenviDor.Hmi.Address
         new IAddressInfo StationAddress { get; }
 
         new IAddressInfo AddressReference { get; }
+
+        // The setters the paste's address reset writes (044's AddressInfoResetter); AddressInfo,
+        // the one implementation, has them. IAddress stays read-only (AddressWrapper has none).
+        new bool IsLabelAddress { get; set; }
+
+        new System.Guid AddressLabelId { get; set; }
+
+        new System.Guid DeviceId { get; set; }
+
+        new bool UseStationReference { get; set; }
+
+        new uint RegisterId { get; set; }
     }
 }

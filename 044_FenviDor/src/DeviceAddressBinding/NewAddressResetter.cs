@@ -87,11 +87,13 @@ namespace DeviceAddressBinding
             // A property whose address or raw part is null is left untouched.
             if (address?.Raw == null) return;
 
-            // Label and station bindings are always dropped here, since a pasted address is
-            // rebound by device and register.
-            if (address.IsLabelAddress) address.IsLabelAddress = false;
+            // Label and station bindings are dropped here, since a pasted address is rebound by
+            // device and register. The label is dropped through AddressData, the model's writable
+            // form of INewAddress (the interface, with its read-only wrapper, has no setters).
+            var writable = address as FenviDor.Hmi.Models.Address.AddressData;
+            if (writable != null && writable.IsLabelAddress) writable.IsLabelAddress = false;
 
-            address.AddressLabelId = Guid.Empty;
+            if (writable != null) writable.AddressLabelId = Guid.Empty;
             if (address.Raw.UseStationAddress) address.Raw.UseStationAddress = false;
             // Addresses without a device ID, or with an empty one, keep only the label and station
             // reset above.
@@ -101,42 +103,51 @@ namespace DeviceAddressBinding
 
             int plcId = ((IDeviceAddition)_deviceAddition).GetPlcId(address.Raw.DeviceId.Value);
             uint localRegisterId = Convert.ToUInt32(address.AddressType == AddressType.Memory
-                ? LocalRegisterID.HMI_LOCAL_MEMORY_REGISTER_ID
-                : LocalRegisterID.HMI_LOCAL_REGISTER_REGISTER_ID);
+                ? LocalRegisterID.LW
+                : LocalRegisterID.LB);
 
             // Guid.Empty means no device in the current project carries the same PLC ID; the PLC
             // branches then fall back to the local device.
             Guid deviceIdForCurrentProject = deviceService?.GetDeviceIdByPlcId(plcId) ?? Guid.Empty;
 
             // With no register identity the ID becomes 0 and the width comes from the address
-            // type: Memory gives 字, any other type gives 位.
+            // type: Memory gives Word, any other type gives Bit.
             int registerId = address.Raw.RegisterId.HasValue ? (int)address.Raw.RegisterId.Value.Id : 0;
             AddressWidthType addressWidthType = address.Raw.RegisterId.HasValue
                 ? address.Raw.RegisterId.Value.AddressWidthType
                 : address.AddressType == AddressType.Memory
-                    ? AddressWidthType.字
-                    : AddressWidthType.位;
+                    ? AddressWidthType.Word
+                    : AddressWidthType.Bit;
 
             switch (deviceType)
             {
-                // 信元 addresses move to the local device but keep their register.
-                case DeviceType.信元:
+                // Another panel's (EthernetHMI) addresses move to the local device but keep their register.
+                case DeviceType.EthernetHMI:
                     address.Raw.DeviceId = ((IDeviceService)_deviceService).GetLocalDeviceId();
                     break;
-                case DeviceType.本机:
+                case DeviceType.Local:
                     address.Raw.DeviceId = ((IDeviceService)_deviceService).GetLocalDeviceId();
-                    // For 本机, the register is always replaced by the local memory or register ID,
+                    // For Local, the register is always replaced by the local LW or LB register ID,
                     // whatever register was stored before.
                     address.Raw.RegisterId = new RegisterIdentity(localRegisterId,
                         address.AddressType == AddressType.Memory
-                            ? AddressWidthType.字
-                            : AddressWidthType.位);
+                            ? AddressWidthType.Word
+                            : AddressWidthType.Bit);
                     break;
-                case DeviceType.西门子:
-                case DeviceType.三菱:
-                case DeviceType.ModbusRtu:
-                case DeviceType.ModbusTcpClient:
-                case DeviceType.ModbusTcpServer:
+                case DeviceType.COM:
+                case DeviceType.EthernetPLC:
+                case DeviceType.InternetPLC:
+                case DeviceType.EthernetService:
+                case DeviceType.PLC:
+                case DeviceType.PLCModel:
+                case DeviceType.Modbus:
+                case DeviceType.CnsPC:
+                case DeviceType.OmronPC:
+                case DeviceType.PanasonicPC:
+                case DeviceType.CodesysModbusTcp:
+                case DeviceType.CodesysModbusRtu:
+                case DeviceType.KeyenceModbusTcp:
+                case DeviceType.RS485:
                     // The device ID and the register ID must fall back together, so a local device
                     // never receives a PLC register number.
                     address.Raw.DeviceId = deviceIdForCurrentProject == Guid.Empty
@@ -145,8 +156,8 @@ namespace DeviceAddressBinding
                     address.Raw.RegisterId = deviceIdForCurrentProject == Guid.Empty
                         ? new RegisterIdentity(localRegisterId,
                             address.AddressType == AddressType.Memory
-                                ? AddressWidthType.字
-                                : AddressWidthType.位)
+                                ? AddressWidthType.Word
+                                : AddressWidthType.Bit)
                         : new RegisterIdentity((uint)registerId, addressWidthType);
                     break;
                 default:

@@ -112,8 +112,8 @@ namespace FenviDor.GraphicsDesigner.Page.PageClipboardItems.Address
 
             int plcId = ((IDeviceAddition)_deviceAddition).GetPlcId(address.DeviceId);
             uint localRegisterId = Convert.ToUInt32(address.AddressType == AddressType.Memory
-                ? LocalRegisterID.HMI_LOCAL_MEMORY_REGISTER_ID
-                : LocalRegisterID.HMI_LOCAL_REGISTER_REGISTER_ID);
+                ? LocalRegisterID.LW
+                : LocalRegisterID.LB);
 
             // Guid.Empty here means no device in the current project has a matching PLC ID.
             Guid deviceIdForCurrentProject = deviceService?.GetDeviceIdByPlcId(plcId) ?? Guid.Empty;
@@ -125,23 +125,32 @@ namespace FenviDor.GraphicsDesigner.Page.PageClipboardItems.Address
 
             switch (deviceType)
             {
-                // 信元 addresses keep their register ID and only move to the local device.
-                case DeviceType.信元:
+                // Another panel's (EthernetHMI) addresses keep their register ID and only move to the local device.
+                case DeviceType.EthernetHMI:
                     address.DeviceId = ((IDeviceService)_deviceService).GetLocalDeviceId();
                     break;
-                case DeviceType.本机:
+                case DeviceType.Local:
                     address.DeviceId = ((IDeviceService)_deviceService).GetLocalDeviceId();
-                    // This is the same value as localRegisterId, applied to 本机 addresses
+                    // This is the same value as localRegisterId, applied to Local addresses
                     // regardless of any match.
                     address.RegisterId = Convert.ToUInt32(address.AddressType == AddressType.Memory
-                        ? LocalRegisterID.HMI_LOCAL_MEMORY_REGISTER_ID
-                        : LocalRegisterID.HMI_LOCAL_REGISTER_REGISTER_ID);
+                        ? LocalRegisterID.LW
+                        : LocalRegisterID.LB);
                     break;
-                case DeviceType.西门子:
-                case DeviceType.三菱:
-                case DeviceType.ModbusRtu:
-                case DeviceType.ModbusTcpClient:
-                case DeviceType.ModbusTcpServer:
+                case DeviceType.COM:
+                case DeviceType.EthernetPLC:
+                case DeviceType.InternetPLC:
+                case DeviceType.EthernetService:
+                case DeviceType.PLC:
+                case DeviceType.PLCModel:
+                case DeviceType.Modbus:
+                case DeviceType.CnsPC:
+                case DeviceType.OmronPC:
+                case DeviceType.PanasonicPC:
+                case DeviceType.CodesysModbusTcp:
+                case DeviceType.CodesysModbusRtu:
+                case DeviceType.KeyenceModbusTcp:
+                case DeviceType.RS485:
                     address.DeviceId = deviceIdForCurrentProject == Guid.Empty
                         ? ((IDeviceService)_deviceService).GetLocalDeviceId()
                         : deviceIdForCurrentProject;
