@@ -13,6 +13,7 @@ using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Torvoto.Obdetor.Commons;
+using Torvoto.Obdetor.Commons.Collections;
 using System.Xml.Serialization;
 using FenviDor.Model;
 using ICSharpCode.Core;

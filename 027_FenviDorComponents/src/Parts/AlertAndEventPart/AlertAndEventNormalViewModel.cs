@@ -105,10 +105,10 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                 Model.SetDefaultTitleDescriptions(languageIds);
             }
 
-            // The default alarm category hides the browsing-method settings. Confirm/restore
-            // colours and the history option apply only to alarms and system events.
+            // The default alarm category (Marquee) hides the browsing-method settings. Confirm/restore
+            // colours and the history option apply only to the latest alarms and the statistics.
             IsBrowsingMethodVisibility = Model.AlarmCategory != default(AlarmCategory);
-            IsConfirmAndRestoreColorEnabled = Model.AlarmCategory == AlarmCategory.Alarm || Model.AlarmCategory == AlarmCategory.SystemEvent;
+            IsConfirmAndRestoreColorEnabled = Model.AlarmCategory == AlarmCategory.Latest || Model.AlarmCategory == AlarmCategory.Statistics;
 
             // The insertion order here is the order in which the sort choices are offered.
             var statisticsSortTypes = new ObservableDictionary<StatisticsSortType, string>();
@@ -118,7 +118,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             statisticsSortTypes.Add(StatisticsSortType.RegisterControl, StringParser.Parse("${res:AlarmSortByRegisterControl}"));
 
             StatisticsSortTypes = statisticsSortTypes;
-            IsHistoryShow = model.AlarmCategory == AlarmCategory.Alarm || model.AlarmCategory == AlarmCategory.SystemEvent;
+            IsHistoryShow = model.AlarmCategory == AlarmCategory.Latest || model.AlarmCategory == AlarmCategory.Statistics;
         }
 
         public bool IsBrowsingMethodVisibility
@@ -469,8 +469,8 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             {
                 // The same rules as in the constructor, re-applied whenever the category changes.
                 IsBrowsingMethodVisibility = Model.AlarmCategory != default(AlarmCategory);
-                IsConfirmAndRestoreColorEnabled = Model.AlarmCategory == AlarmCategory.Alarm || Model.AlarmCategory == AlarmCategory.SystemEvent;
-                IsHistoryShow = Model.AlarmCategory == AlarmCategory.Alarm || Model.AlarmCategory == AlarmCategory.SystemEvent;
+                IsConfirmAndRestoreColorEnabled = Model.AlarmCategory == AlarmCategory.Latest || Model.AlarmCategory == AlarmCategory.Statistics;
+                IsHistoryShow = Model.AlarmCategory == AlarmCategory.Latest || Model.AlarmCategory == AlarmCategory.Statistics;
             }
             // When a title visibility flag or the "same as title" flag changes while the flag is
             // on, every language's list font is overwritten with its title font.

@@ -27,7 +27,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
             // throw.
             Items.Add(new AlertAndEventNormalViewModel(Model.NormalInfo));
 
-            tableDrawingViewModel = new TableDrawingViewModel(Model.TableDrawing, canOverflow: true, canVisibilitySet: false);
+            tableDrawingViewModel = new TableDrawingViewModel(Model.TableDrawing, isShowPrintSetting: true, isShowCaculating: false);
             Items.Add(tableDrawingViewModel);
             queryvm = new AlertAndEventQueryViewModel(Model.QueryInfo);
             Items.Add(queryvm);
@@ -65,9 +65,9 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
         private void CheckTableDrawingViewVisibility()
         {
 			tableDrawingViewModel.IsVisible = true;
-            // The query tab is shown only for the AlarmGrid and SummaryAlarm categories. Table
+            // The query tab is shown only for the History and HistoryWithStatistics categories. Table
             // drawing is always visible.
-            queryvm.IsVisible = Model.NormalInfo.AlarmCategory == AlarmCategory.AlarmGrid || Model.NormalInfo.AlarmCategory == AlarmCategory.SummaryAlarm;
+            queryvm.IsVisible = Model.NormalInfo.AlarmCategory == AlarmCategory.History || Model.NormalInfo.AlarmCategory == AlarmCategory.HistoryWithStatistics;
         }
         #endregion
 
@@ -80,7 +80,7 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
 
         protected override object CreateView()
         {
-            return new ConductorBaseView(false, margin: new Thickness(8));
+            return new ConductorBaseView(false, tableControlPadding: new Thickness(8));
         }
 
         /// <summary>

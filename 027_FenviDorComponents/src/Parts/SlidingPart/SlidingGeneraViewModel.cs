@@ -228,14 +228,14 @@ namespace FenviDor.Components.Parts.SlidingPart
                         switch (Model.SlidingDirection)
                         {
                             //只为负及正包含相等
-                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.OnlyNegative:
-                            // Only negative and Equal reverse the scale; Equally and only positive
-                            // keep it forward.
-                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Equal:
+                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Top:
+                            // Top and Left reverse the scale, as the build compiles them; Right and
+                            // Bottom keep it forward.
+                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Left:
                                 ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
                                 break;
-                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Equally:
-                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.OnlyPositive:
+                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Right:
+                            case GraphicsDesigner.Presentation.Shapes.SlidingSlidingDirection.Bottom:
                                 ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
                                 break;
                             default:
@@ -248,11 +248,11 @@ namespace FenviDor.Components.Parts.SlidingPart
                     case GraphicsDesigner.Presentation.Shapes.SlidingType.Shuttle:
                         switch (Model.ShuttleDirection)
                         {
-                            case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Horizontal:
+                            case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Clockwise:
                                 ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = false;
                                 break;
-                            // Vertical shuttles draw the scale reversed, horizontal ones forward.
-                            case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Vertical:
+                            // Anticlockwise shuttles draw the (arc) scale reversed, clockwise ones forward.
+                            case GraphicsDesigner.Presentation.Shapes.SlidingShuttleDirection.Anticlockwise:
                                 ((SlidingInfo)((BusinessBase)Model).Parent).SlidingScale.ScalePropertyInfo.IsReverse = true;
                                 break;
                             default:

@@ -119,7 +119,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         {
             // Only linear sliders get defaults. The knob takes one fifth of the travel axis, e.g.
             // a 200x40 left/right slider gets a 40x40 knob.
-            if (this.Model.SlidingGenera.Type == SlidingType.线性)
+            if (this.Model.SlidingGenera.Type == SlidingType.Sliding)
             {
                 this.BackgroundGraphViewModel.Model.GraphHeight = this._displaySettingsWithConditionViewModel.Model.Position.Height;
                 this.BackgroundGraphViewModel.Model.GraphWidth = this._displaySettingsWithConditionViewModel.Model.Position.Width;
@@ -153,7 +153,7 @@ namespace FenviDor.Components.Parts.SlidingPart
 
         private void ReSetScaleInfo()
         {
-            if (this.Model.SlidingGenera.Type == SlidingType.线性)
+            if (this.Model.SlidingGenera.Type == SlidingType.Sliding)
             {
                 if (this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Left ||
                     this.Model.SlidingGenera.SlidingDirection == SlidingSlidingDirection.Right)
@@ -206,7 +206,7 @@ namespace FenviDor.Components.Parts.SlidingPart
 
             // Fan-shaped sliders only switch the scale to circular; graph size visibility is left
             // unchanged.
-            if (this.Model.SlidingGenera.Type == SlidingType.扇形)
+            if (this.Model.SlidingGenera.Type == SlidingType.Shuttle)
             {
                 _scaleVm.LeftRight = false;
                 _scaleVm.UpDown = false;
@@ -285,7 +285,7 @@ namespace FenviDor.Components.Parts.SlidingPart
             if (this.isExchangeWidthAndHeight)
                 return;
             // The control grows to fit a larger knob but never shrinks when the knob gets smaller.
-            if (this.Model.SlidingGenera.Type == SlidingType.线性)
+            if (this.Model.SlidingGenera.Type == SlidingType.Sliding)
             {
                 if (e.PropertyName == GraphPropertyInfo.GraphHeightProperty.Name)
                 {
@@ -304,7 +304,7 @@ namespace FenviDor.Components.Parts.SlidingPart
         {
             if (this.isExchangeWidthAndHeight)
                 return;
-            if (this.Model.SlidingGenera.Type == SlidingType.线性)
+            if (this.Model.SlidingGenera.Type == SlidingType.Sliding)
             {
                 // Only the cross-axis size of the background is kept within the control: height
                 // for left/right, width for up/down.
