@@ -33,6 +33,26 @@ namespace PieChartViewModels
         private readonly ILanguageService LanguageService;
         private readonly TextRefresher cancelTextRefresher;
 
+        public PieChartTextsGalleryViewModel(PieChart view, PieChartInfo model, GraphLibInfo graphLib,
+            ILanguageConfigurationService languageConfigurationService, ITextLibraryService textLibraryService,
+            ILanguageService languageService)
+            : base(view, model)
+        {
+            LibGallery = graphLib;
+            LanguageConfigurationService = languageConfigurationService;
+            TextLibrary = textLibraryService;
+            LanguageService = languageService;
+
+            var refresher = new PieChartTextRefresher(languageService);
+            refresher.Initialize(this, model.GraphProperty, languageConfigurationService, textLibraryService);
+            cancelTextRefresher = refresher;
+
+            InitializeGraphProperty();
+            RefreshText();
+            RefreshSize();
+            Bind();
+        }
+
         public CombindedStaticPictureSource Source { get; private set; }
 
         protected override System.Windows.ComponentResourceKey GetComponentResourceKey()
@@ -70,7 +90,8 @@ namespace PieChartViewModels
                 currentLanguageId = 1;
             }
 
-            Texts = new List<IReadonlyText>();
+            var texts = new List<IReadonlyText>();
+            Texts = texts;
 
             Dictionary<int, string> TitlNames = null;
 
@@ -88,11 +109,11 @@ namespace PieChartViewModels
             // The title is always the first entry in Texts, even when it has no texts of its own;
             // channel labels follow it in ChannelCollection order. The title passes 0 where a
             // channel passes its ChannelId.
-            Texts.Add(EffectiveTextManager.GetReadonlyText(new PieChartWritableTextModelAdapter(Model.GraphProperty.TitleTextUsingType, null,
+            texts.Add(EffectiveTextManager.GetReadonlyText(new PieChartWritableTextModelAdapter(Model.GraphProperty.TitleTextUsingType, null,
                 Model.GraphProperty.TitleTextLibId, 0, TitlNames), currentLanguageId,
                     (IReadonlyLanguageConfigService)LanguageConfigurationService, TextLibrary));
 
-            Texts.AddRange(Model.GraphProperty.ChannelCollection.Select(t =>
+            texts.AddRange(Model.GraphProperty.ChannelCollection.Select(t =>
             {
                 Dictionary<int, string> channelName = null;
 

@@ -4,7 +4,7 @@ using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using ICSharpCode.WpfDesign;
-using UserRightsBrowser = FenviDor.GraphicsDesigner.Presentation.Shapes.UserRightsBrowser;
+using UserRightsBrowserShape = FenviDor.GraphicsDesigner.Presentation.Shapes.UserRightsBrowser;
 using UserRightsBrowserViewModel = FenviDor.GraphicsDesigner.Binders.Components.UserRightsBrowserViewModel;
 
 namespace UserRightsBrowserBinders
@@ -12,9 +12,9 @@ namespace UserRightsBrowserBinders
     /// <summary>
     /// Binds the user rights browser view to its model; the project is passed in but not used.
     /// </summary>
-    internal class UserRightsBrowserBinder : ProjectViewBinderBase<UserRightsBrowserInfo, UserRightsBrowser>
+    internal class UserRightsBrowserBinder : ProjectViewBinderBase<UserRightsBrowserInfo, UserRightsBrowserShape>
     {
-        protected override object CreateViewModel(DesignItem designItem, UserRightsBrowser view, UserRightsBrowserInfo model, FsProject project)
+        protected override object CreateViewModel(DesignItem designItem, UserRightsBrowserShape view, UserRightsBrowserInfo model, FsProject project)
         {
             // A direct construction, unlike MoveBinder, because this view model needs only the
             // view and model.

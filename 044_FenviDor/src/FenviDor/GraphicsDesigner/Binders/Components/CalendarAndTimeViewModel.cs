@@ -8,6 +8,7 @@ using FenviDor.Hmi.Components.Parts.HelpToolsPart;
 using FenviDor.Services;
 using System.Threading.Tasks;
 using Torvoto.Annotations;
+using CalenderClocksType = FenviDor.Hmi.Components.Parts.HelpToolsPart.CalenderClocksType;
 
 namespace FenviDor.GraphicsDesigner.Binders.Components
 {
@@ -17,6 +18,19 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         private GraphPropertyGalleryInfo _gallery;
         private Size _textMaxSize;
         private Task _modelOnPropertyChangedTask;
+
+        public CalendarAndTimeViewModel(CalendarAndTime view, CalendarAndTimeInfo model, FenviDor.HMI.GraphLibInfo graphLib) : base(view, model)
+        {
+            ClockGalleryInfo = new GraphPropertyGalleryInfo(model.GraphProperty, graphLib, FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+            if (model.CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.Normal)
+            {
+                var size = model.GetActualTextSize();
+                TextMaxSize = new Size(size.Width, size.Height);
+            }
+            model.CalendarAndTimeNormalInfo.PropertyChanged += ModelOnPropertyChanged;
+            Bind();
+        }
+
 
         [NotNull]
         public GraphPropertyGalleryInfo ClockGalleryInfo
@@ -70,7 +84,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         {
             if (_modelOnPropertyChangedTask != null)
                 return;
-            _modelOnPropertyChangedTask = Services.Fs.MessageLoop.InvokeAsync(delegate
+            _modelOnPropertyChangedTask = FenviDor.Services.Fs.MessageLoop.InvokeAsync(delegate
             {
                 // Text size is recalculated only for the Normal clock type. Other types leave
                 // TextMaxSize as it was.

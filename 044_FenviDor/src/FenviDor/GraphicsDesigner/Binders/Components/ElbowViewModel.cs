@@ -6,6 +6,15 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     public class ElbowViewModel : GalleryViewModelBase<Elbow, ElbowComponentInfo>
     {
         readonly FenviDor.Components.Status.GraphPropertyStatusNotifier notifier;
+
+        public ElbowViewModel(Elbow view, ElbowComponentInfo model, FenviDor.HMI.GraphLibInfo graphLib) : base(view, model)
+        {
+            // The elbow's picture follows the status of its own graph property.
+            this.notifier = new FenviDor.Components.Status.GraphPropertyStatusNotifier(model.GraphicsesProperty);
+            Gallery = new FenviDor.GraphicsDesigner.Binders.Gallery.GraphPropertyGalleryInfo(model.GraphicsesProperty, graphLib, this.notifier, false);
+            Bind();
+        }
+
         /// <summary>
         /// Releases the status watcher first, then lets the base class dispose, so the watcher is
         /// gone before base cleanup runs.

@@ -31,6 +31,31 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         private readonly ILanguageService _currentLanguageService;
         private readonly IStatusService _currentStatusService;
         private readonly ITagPropertyModel _tagPropertyModel;
+        private readonly TextRefresher _textRefresher;
+
+        public MoveViewModel(Move view, MoveInfo model, FenviDor.HMI.GraphLibInfo graphLibInfo,
+            ILanguageConfigurationService languageConfigurationService, ITextLibraryService textLibraryService,
+            ILanguageService languageService, IStatusService statusService)
+            : base(view, model)
+        {
+            _languageService = languageConfigurationService;
+            _textLibraryService = textLibraryService;
+            _currentLanguageService = languageService;
+            _currentStatusService = statusService;
+            _tagPropertyModel = model.TagProperty;
+
+            // The picture follows the designer's current status, as the text does.
+            Gallery = new GraphPropertyGalleryInfo(model.GraphProperty, graphLibInfo,
+                new FenviDor.Components.Status.CurrentStatusNotifier(statusService), false);
+
+            var textRefresher = new TagPropertyRefreshers.TagPropertyTextRefresher(languageService, statusService);
+            textRefresher.InitializeWithTagProperty(this, _tagPropertyModel, languageConfigurationService, textLibraryService);
+            _textRefresher = textRefresher;
+
+            RefreshText();
+            RefreshSize();
+            Bind();
+        }
 
 
         protected override ComponentResourceKey GetComponentResourceKey()

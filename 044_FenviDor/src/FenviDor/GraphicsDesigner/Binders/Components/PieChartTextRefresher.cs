@@ -11,6 +11,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     /// </summary>
     public class PieChartTextRefresher : TextRefresher
     {
+        public PieChartTextRefresher([NotNull] ILanguageService languageService)
+            : base(languageService)
+        {
+        }
+
         /// <summary>
         /// 円グラフの情報。
         /// </summary>
@@ -44,9 +49,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         /// <param name="e">追加のイベント。</param>
         protected override void TextLibraryServiceConfigurationsChanged(object sender, System.EventArgs e)
         {
-            // Channel captions not using UseOtherName skip the base refresh, so text library
+            // Channel captions not taken from the text library (TextLib) skip the base refresh, so text library
             // changes have no effect on them.
-            if (pieChartGraphPropertyInfo.ChannelTextUsingType == Hmi.Components.Text.TextUsingType.UseOtherName)
+            if (pieChartGraphPropertyInfo.ChannelTextUsingType == Hmi.Components.Text.TextUsingType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }

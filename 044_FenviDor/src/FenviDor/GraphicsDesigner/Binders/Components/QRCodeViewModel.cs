@@ -10,6 +10,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
 	/// </summary>
 	public class QRCodeViewModel : ViewModelBase<QRCode, QRCodeInfo>
 	{
+		public QRCodeViewModel(QRCode view, QRCodeInfo model) : base(view, model)
+		{
+			Bind();
+		}
+
 		#region Overrides of ViewModelBase<QRCode,QRCodeInfo>
 
 		/// <inheritdoc />

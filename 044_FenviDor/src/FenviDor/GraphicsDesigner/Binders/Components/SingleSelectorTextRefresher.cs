@@ -13,6 +13,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     /// </summary>
     public class SingleSelectorTextRefresher : TextRefresher
     {
+        public SingleSelectorTextRefresher([NotNull] ILanguageService languageService)
+            : base(languageService)
+        {
+        }
+
         /// <summary>
         /// 単一セレクタの設定情報。
         /// </summary>
@@ -47,9 +52,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         /// <param name="e">追加のイベント。</param>
         protected override void TextLibraryServiceConfigurationsChanged(object sender, EventArgs e)
         {
-            // Only selectors whose text source is TextLibrary are refreshed. Other source types
+            // Only selectors whose text source is TextLib are refreshed. Other source types
             // ignore the change.
-            if (selectorSettingInfo.TextSourceUsingType == SingleSelectorTextSourceType.TextLibrary)
+            if (selectorSettingInfo.TextSourceUsingType == SingleSelectorTextSourceType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }

@@ -19,6 +19,28 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     private readonly ILanguageConfigurationService languageConfigurationService;
     private readonly ITextLibraryService textLibraryService;
     private readonly ILanguageService languageService;
+    private readonly SingleSelectorTextRefresher textRefresher;
+
+    public SingleSelectorViewModel(SingleSelector view, SingleSelectorInfo model, FenviDor.HMI.GraphLibInfo graphLibInfo,
+      ILanguageConfigurationService languageConfigurationService, ITextLibraryService textLibraryService,
+      ILanguageService languageService)
+      : base(view, model)
+    {
+      this.languageConfigurationService = languageConfigurationService;
+      this.textLibraryService = textLibraryService;
+      this.languageService = languageService;
+
+      // The background picture is drawn in its own chosen state.
+      Gallery = new GraphPropertyGalleryInfo(model.GraphProperty, graphLibInfo,
+        FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+
+      textRefresher = new SingleSelectorTextRefresher(languageService);
+      textRefresher.Initialize(this, model.SettingInfo, languageConfigurationService, textLibraryService);
+
+      RefreshText();
+      RefreshSize();
+      Bind();
+    }
 
     protected override ComponentResourceKey GetComponentResourceKey()
     {

@@ -13,6 +13,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
     /// </summary>
     public class StaticTextTextRefresher : TextRefresher
     {
+        public StaticTextTextRefresher([NotNull] ILanguageService languageService)
+            : base(languageService)
+        {
+        }
+
         #region フィールド
 
         /// <summary>
@@ -61,7 +66,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         {
             // Only NormalInfo.UsingType decides. Static text using any other type is not refreshed
             // when the text library changes.
-            if (this.staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.TextLibrary)
+            if (this.staticTextInfo.NormalInfo.UsingType == StaticTextUsingType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }

@@ -26,6 +26,29 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
 
         private GalleryBase gallery;
 
+        private readonly StaticTextTextRefresher languageRefresher;
+
+        public StaticTextViewModel(GraphicsDesigner.Presentation.Shapes.StaticText staticText, StaticTextInfo staticTextInfo,
+            HMI.GraphLibInfo graphLibInfo, ILanguageConfigurationService languageConfigurationService,
+            ITextLibraryService textLibraryService, ILanguageService languageService)
+            : base(staticText, staticTextInfo)
+        {
+            this.languageService = languageService;
+            this.languageConfigurationService = languageConfigurationService;
+            this.textLibraryService = textLibraryService;
+            this.parent = graphLibInfo;
+
+            // The text follows the current language and the text library; a static text has no
+            // states.
+            this.languageRefresher = new StaticTextTextRefresher(languageService);
+            this.languageRefresher.Initialize(this, staticTextInfo, languageConfigurationService, textLibraryService);
+
+            this.RefreshGallery();
+            this.RefreshText();
+            this.RefreshSize();
+            this.Bind();
+        }
+
         /// <inheritdoc/>
         public override void RefreshText()
         {
@@ -127,9 +150,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         /// </summary>
         public void RefreshGallery()
         {
-            SwitchPart.GraphPropertyInfo grp = null;
+            FenviDor.Components.Parts.SwitchPart.GraphPropertyInfo grp = null;
 
-            grp = SwitchPart.GraphPropertyInfo.CreateAsChild();
+            grp = FenviDor.Components.Parts.SwitchPart.GraphPropertyInfo.CreateAsChild();
 
             grp.Id = this.Model.TextAppearanceInfo.GraphId;
             grp.StatusIndex = this.Model.TextAppearanceInfo.StatusIndex;

@@ -25,6 +25,29 @@ public sealed partial class SwitchChangeViewModel : ReadonlyTextGalleryViewModel
     private readonly ITextLibraryService textLibraryService;
     private readonly ILanguageService languageService;
     private readonly IStatusService statusService;
+    private readonly TextRefresher textRefresher;
+
+    public SwitchChangeViewModel(SwitchChange view, SwitchChangeInfo model, FenviDor.HMI.GraphLibInfo graphLibInfo,
+        ILanguageConfigurationService languageConfigurationService, ITextLibraryService textLibraryService,
+        ILanguageService languageService, IStatusService statusService)
+        : base(view, model)
+    {
+        this.languageConfigurationService = languageConfigurationService;
+        this.textLibraryService = textLibraryService;
+        this.languageService = languageService;
+        this.statusService = statusService;
+
+        // The picture follows the switch's own state.
+        Gallery = new GraphPropertyGalleryInfo(model.GraphProperty, graphLibInfo, model.StatusNotifier, false);
+
+        var refresher = new SwitchChangeTextRefreshers.SwitchChangeTextRefresher(languageService, statusService);
+        refresher.Initialize(this, model, languageConfigurationService, textLibraryService);
+        this.textRefresher = refresher;
+
+        RefreshText();
+        RefreshSize();
+        Bind();
+    }
     public override void RefreshText()
     {
         int languageId = languageService.CurrentLanguageId;

@@ -33,6 +33,31 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
 		private readonly ILanguageService _languageService;
 		private readonly IStatusService _statusService;
 		private readonly ITagPropertyModel _tagPropertyModel;
+		private TextRefresher _StatesAfterTagChanged;
+
+		public SwitchViewModel(Switch sSwitch, SwitchInfo switchInfo, FenviDor.HMI.GraphLibInfo graphLibInfo,
+			ILanguageConfigurationService languageConfigurationService, ITextLibraryService textLibraryService,
+			ILanguageService languageService, IStatusService statusService)
+			: base(sSwitch, switchInfo)
+		{
+			_ConfigurationService = languageConfigurationService;
+			_TextLibraryService = textLibraryService;
+			_languageService = languageService;
+			_statusService = statusService;
+			_tagPropertyModel = switchInfo.TagProperty;
+
+			// The picture follows the designer's current status, as the text does.
+			Gallery = new GraphPropertyGalleryInfo(switchInfo.GraphProperty, graphLibInfo,
+				new FenviDor.Components.Status.CurrentStatusNotifier(statusService), false);
+
+			var textRefresher = new SwitchTagTextRefreshers.SwitchTagTextRefresher(languageService, statusService);
+			textRefresher.Initialize2(this, _tagPropertyModel, languageConfigurationService, textLibraryService);
+			_StatesAfterTagChanged = textRefresher;
+
+			RefreshText();
+			RefreshSize();
+			Bind();
+		}
 
 		protected override ComponentResourceKey GetComponentResourceKey()
 		{
