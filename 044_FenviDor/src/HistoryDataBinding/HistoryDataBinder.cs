@@ -7,6 +7,7 @@ using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using HistoryDataViewModels;
+using HistoryDataViewModel = HistoryDataViewModels.HistoryDataViewModel;
 
 
 

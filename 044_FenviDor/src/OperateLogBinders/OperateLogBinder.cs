@@ -1,5 +1,4 @@
 using ICSharpCode.WpfDesign;
-using Torvoto.Commons.Extensions;
 using FenviDor.Components.Parts.OperateLogPart;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
@@ -26,6 +25,11 @@ namespace OperateLogViewModels
 {
     class OperateLogViewModel : ViewModelBase<OperateLog, OperateLogInfo>
     {
+        public OperateLogViewModel(OperateLog view, OperateLogInfo model) : base(view, model)
+        {
+            Bind();
+        }
+
         /// <summary>
         /// The widget's look comes from the style found under this key in the binder resources.
         /// </summary>

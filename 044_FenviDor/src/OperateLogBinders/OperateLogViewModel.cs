@@ -10,6 +10,12 @@ namespace OperateLogBinders
     /// </summary>
     internal class OperateLogViewModel : ViewModelBase <global::FenviDor.GraphicsDesigner.Presentation.Shapes.OperateLog, OperateLogInfo>
     {
+        public OperateLogViewModel(global::FenviDor.GraphicsDesigner.Presentation.Shapes.OperateLog view, OperateLogInfo model)
+            : base(view, model)
+        {
+            Bind();
+        }
+
         /// <summary>
         ///     获取概念的样式键。
         /// </summary>

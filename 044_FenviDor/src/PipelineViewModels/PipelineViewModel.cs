@@ -35,6 +35,21 @@ namespace PipelineViewModels
 
 		#endregion
 
+		#region Ctor
+
+		public PipelineViewModel([NotNull] Pipeline view, [NotNull] PipelineInfo model, [NotNull] FenviDor.HMI.GraphLibInfo graphLib,
+			[NotNull] IWindowDesignerOptions windowDesignerOptions)
+			: base(view, model)
+		{
+			WindowDesignerOptions = windowDesignerOptions;
+			// The flow block is drawn from the pipeline's graph in its own chosen state.
+			FlowBlockGalleryInfo = new GraphPropertyGalleryInfo(model.GraphicsesProperty, graphLib,
+				FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+			Bind();
+		}
+
+		#endregion
+
 		#region Properties
 
 		[NotNull]

@@ -12,6 +12,11 @@ namespace RecipeDisplayBinders
     /// </summary>
     internal class RecipeDisplayBinder : ViewModelBase<RecipeDisplay, RecipeDisplayInfo>
     {
+        public RecipeDisplayBinder(RecipeDisplay view, RecipeDisplayInfo model) : base(view, model)
+        {
+            Bind();
+        }
+
         /// <summary>
         /// Supplies the resource key of the style used for the RecipeDisplay view; this binder
         /// overrides nothing else.

@@ -58,6 +58,27 @@ namespace SlidingBinding {
 		private readonly object secondaryBinding;
 		private object sliderGalleryInfo;
 
+		public SlidingViewModel2(Sliding view, SlidingInfo model, FenviDor.HMI.GraphLibInfo graphLib)
+			: base(view, model)
+		{
+			// Background and slider are drawn from their graphs in their own chosen states.
+			BackgroundGalleryInfo = new GraphPropertyGalleryInfo((FenviDor.Components.Parts.SwitchPart.GraphPropertyInfo)GetBackgroundGraph(model), graphLib,
+				FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+			SliderGalleryInfo = new GraphPropertyGalleryInfo((FenviDor.Components.Parts.SwitchPart.GraphPropertyInfo)GetSliderGraph(model), graphLib,
+				FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
+
+			// The scale is part of the template: it exists once the template is applied, and shows
+			// the sliding's scale settings.
+			ApplyElementTemplate(view);
+			var scale = GetScale(view);
+			if (scale != null)
+			{
+				BindScaleParameter(GetScaleParameter(scale), GetScalePropertyInfo(GetSlidingScale(model)));
+			}
+
+			BindViewModel(this);
+		}
+
 		protected override System.Windows.ComponentResourceKey GetComponentResourceKey()
 		{
 			return BinderResources.SlidingStyleKey;
@@ -130,7 +151,7 @@ namespace SlidingBinding {
 
 		internal static void BindViewModel(object a)
 		{
-			((FenviDor.GraphicsDesigner.Binders.Components.ViewModelBase<FenviDor.GraphicsDesigner.Presentation.Shapes.Sliding, FenviDor.Components.Parts.SlidingPart.SlidingInfo>)a).Bind();
+			((SlidingViewModel2)a).Bind();
 		}
 	}
 }

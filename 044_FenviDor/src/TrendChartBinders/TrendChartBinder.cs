@@ -4,6 +4,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 using ICSharpCode.WpfDesign;
 using TrendChartViewModels;
+using TrendChartViewModel = TrendChartViewModels.TrendChartViewModel;
 
 namespace TrendChartBinders
 {

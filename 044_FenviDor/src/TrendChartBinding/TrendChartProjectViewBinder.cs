@@ -1,5 +1,6 @@
 using System.Windows;
 using TrendChartViewModels;
+using TrendChartViewModel = TrendChartViewModels.TrendChartViewModel;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.Project;

@@ -4,6 +4,7 @@ using FenviDor.Components.Parts.DiskCurvePart;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using App.DiskCurveViewModels;
+using DiskCurveViewModel = App.DiskCurveViewModels.DiskCurveViewModel;
 
 namespace App.DiskCurveBinders
 {

@@ -8,6 +8,11 @@ namespace App.DiskCurveViewModels
 {
 	internal partial class DiskCurveViewModel : ViewModelBase<DiskCurve, DiskCurveInfo>
 	{
+		public DiskCurveViewModel(DiskCurve view, DiskCurveInfo model) : base(view, model)
+		{
+			Bind();
+		}
+
 		/// <summary>
 		/// This key selects the style used to render the disk-curve element in the designer.
 		/// </summary>

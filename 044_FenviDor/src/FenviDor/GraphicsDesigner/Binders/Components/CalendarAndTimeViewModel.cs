@@ -22,7 +22,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
         public CalendarAndTimeViewModel(CalendarAndTime view, CalendarAndTimeInfo model, FenviDor.HMI.GraphLibInfo graphLib) : base(view, model)
         {
             ClockGalleryInfo = new GraphPropertyGalleryInfo(model.GraphProperty, graphLib, FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
-            if (model.CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.Normal)
+            if (model.CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.NumberCalender)
             {
                 var size = model.GetActualTextSize();
                 TextMaxSize = new Size(size.Width, size.Height);
@@ -86,9 +86,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
                 return;
             _modelOnPropertyChangedTask = FenviDor.Services.Fs.MessageLoop.InvokeAsync(delegate
             {
-                // Text size is recalculated only for the Normal clock type. Other types leave
+                // Text size is recalculated only for the number calendar (NumberCalender). Other types leave
                 // TextMaxSize as it was.
-                if (Model.CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.Normal)
+                if (Model.CalendarAndTimeNormalInfo.CalenderClocksType == CalenderClocksType.NumberCalender)
                 {
                     var size = Model.GetActualTextSize();
                     TextMaxSize = new Size(size.Width, size.Height);
