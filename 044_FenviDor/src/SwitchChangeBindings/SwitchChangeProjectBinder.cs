@@ -3,6 +3,7 @@ using Torvoto.Infrastructure;
 using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
+using SwitchChangeViewModel = FenviDor.GraphicsDesigner.Binders.Components.SwitchChangeViewModel;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;
 

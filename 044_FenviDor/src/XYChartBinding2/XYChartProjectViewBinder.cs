@@ -1,5 +1,6 @@
 using System.Windows;
 using XYChartBinding;
+using XYChartViewModel = XYChartBinding.XYChartViewModel;
 using FenviDor.GraphicsDesigner.Binders;
 using FenviDor.GraphicsDesigner.Binders.Components;
 using FenviDor.Project;
