@@ -44,6 +44,10 @@ namespace FenviDor.Tests.Converter
             // The DTO helpers log through the program's logging service.
             container.RegisterInstance(Fake.Of<global::Torvoto.Services.ILoggingService>((name, args) => null));
             IoC.Initialize(new UnityDependencyResolver(container));
+            // Mono reads the serializers' configuration section on first use, and two threads that do so at once
+            // collide ("Item has already been added"); the window export serializes on several threads, so one
+            // serialization runs here first.
+            new System.Runtime.Serialization.DataContractSerializer(typeof(HMIWindowInfoDto)).WriteObject(Stream.Null, new HMIWindowInfoDto());
 
             _project = Write("Line1.EV",
                 "<EVProject Name=\"Line1\">" +
