@@ -3,6 +3,7 @@ using FenviDor.Components.Parts.SwitchChangePart;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Configurations.Language;
 using FenviDor.Hmi.TextLibrary;
+using FenviDor.Hmi.Services;
 using System;
 
 namespace SwitchChangeTextRefreshers
@@ -16,6 +17,11 @@ namespace SwitchChangeTextRefreshers
         /// 切り替えの情報。
         /// </summary>
         private SwitchChangeInfo switchChangeInfo;
+
+        public SwitchChangeTextRefresher([NotNull] ILanguageService languageService, [CanBeNull] IStatusService statusService)
+            : base(languageService, statusService)
+        {
+        }
 
         /// <summary>
         /// Stores the switch change info that the override below reads. Call this before any text
@@ -46,8 +52,8 @@ namespace SwitchChangeTextRefreshers
         protected override void TextLibraryServiceConfigurationsChanged(object sender, EventArgs e)
         {
             // GetTextModel is read on every event, so the source type current at that moment
-            // decides. Only TextLibrary triggers a refresh.
-            if (this.switchChangeInfo.GetTextModel().SwitchChangeTextSourceUsingType == FenviDor.Hmi.Components.Parts.SwitchChangePart.SwitchChangeTextSourceUsingType.TextLibrary)
+            // decides. Only TextLib triggers a refresh.
+            if (this.switchChangeInfo.GetTextModel().SwitchChangeTextSourceUsingType == FenviDor.Hmi.Components.Parts.SwitchChangePart.SwitchChangeTextSourceUsingType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }

@@ -4,6 +4,7 @@ using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Configurations.Language;
+using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
 
 namespace SwitchTagTextRefreshers
@@ -11,6 +12,11 @@ namespace SwitchTagTextRefreshers
     internal class SwitchTagTextRefresher : TextRefresher
     {
         private ITagPropertyModel _TagPropertyInfo;
+
+        public SwitchTagTextRefresher([NotNull] ILanguageService languageService, [CanBeNull] IStatusService statusService)
+            : base(languageService, statusService)
+        {
+        }
 
         /// <summary>
         /// Named Initialize2 but, like the others, validates its own argument, then calls base
@@ -30,8 +36,8 @@ namespace SwitchTagTextRefreshers
 
         protected override void TextLibraryServiceConfigurationsChanged(object sender, EventArgs e)
         {
-            // Tag text refreshes from the library only when its source is UsingText.
-            if (_TagPropertyInfo.TagTextSourceUsingType == TagTextSourceUsingType.UsingText)
+            // Tag text refreshes from the library only when its source is TextLib.
+            if (_TagPropertyInfo.TagTextSourceUsingType == TagTextSourceUsingType.TextLib)
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
         }
     }

@@ -6,6 +6,7 @@ using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
 using FenviDor.Hmi.Configurations.Language;
+using FenviDor.Hmi.Services;
 using FenviDor.Hmi.TextLibrary;
 
 #endregion
@@ -14,13 +15,22 @@ namespace TagPropertyRefreshers
 {
     /// <summary>
     /// Refreshes text of a tag property used by a switch, only while that property takes its text
-    /// from plain text.
+    /// from the text library.
     /// </summary>
     internal class TagPropertyTextRefresher : TextRefresher
     {
         #region Fields
 
         private ITagPropertyModel tagPropertyInfo;
+
+        #endregion
+
+        #region Constructors
+
+        public TagPropertyTextRefresher([NotNull] ILanguageService languageService, [CanBeNull] IStatusService statusService)
+            : base(languageService, statusService)
+        {
+        }
 
         #endregion
 
@@ -56,7 +66,7 @@ namespace TagPropertyRefreshers
         protected override void TextLibraryServiceConfigurationsChanged(object sender, EventArgs e)
         {
             // Other text sources skip the refresh so text they supply is not replaced.
-            if (tagPropertyInfo.TagTextSourceUsingType == TagTextSourceUsingType.NormalText)
+            if (tagPropertyInfo.TagTextSourceUsingType == TagTextSourceUsingType.TextLib)
             {
                 base.TextLibraryServiceConfigurationsChanged(sender, e);
             }
