@@ -7,6 +7,7 @@ using ICSharpCode.WpfDesign;
 using SingleSelectorBindings;
 using StaticTextBindings;
 using SwitchPartBindings;
+using SwitchChangeBindings;
 
 namespace TextOperationFactories
 {
@@ -43,8 +44,9 @@ namespace TextOperationFactories
 
             var type = designItem.ComponentType;
             // Matching is by exact type equality, so a subclass of a listed component falls
-            // through and gets no handler. Only the first matching branch runs.
-            if (type == ResolveComponentType(16777295))
+            // through and gets no handler. Only the first matching branch runs. Each type is the
+            // component whose view model the branch's binder reads.
+            if (type == typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.StaticText))
             {
                 // A fresh binder is resolved for each call and initialized before it is returned,
                 // so callers never see one without its design item and caret range.
@@ -52,25 +54,25 @@ namespace TextOperationFactories
                 staticTextBinder.Initialize(designItem, _languageConfigurationService, caretOffsetStart, caretOffsetEnd);
                 return staticTextBinder;
             }
-            if (type == ResolveComponentType(16777297))
+            if (type == typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.Switch))
             {
                 var switchTextBinder = _resolver.Resolve<SwitchTextBinder>();
                 switchTextBinder.Initialize(designItem, _languageConfigurationService, caretOffsetStart, caretOffsetEnd);
                 return switchTextBinder;
             }
-            if (type == ResolveComponentType(16777281))
+            if (type == typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.Move))
             {
                 var switchPartBinder = _resolver.Resolve<SwitchPartBinder>();
                 switchPartBinder.Initialize(designItem, _languageConfigurationService, caretOffsetStart, caretOffsetEnd);
                 return switchPartBinder;
             }
-            if (type == ResolveComponentType(16777298))
+            if (type == typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.SwitchChange))
             {
                 var switchChangeTextBinder = _resolver.Resolve<SwitchChangeTextBinder>();
                 switchChangeTextBinder.Initialize(designItem, _languageConfigurationService, caretOffsetStart, caretOffsetEnd);
                 return switchChangeTextBinder;
             }
-            if (type == ResolveComponentType(16777291))
+            if (type == typeof(FenviDor.GraphicsDesigner.Presentation.Shapes.SingleSelector))
             {
                 var singleSelectorBinder = _resolver.Resolve<SingleSelectorBinder>();
                 singleSelectorBinder.Initialize(designItem, _languageConfigurationService, caretOffsetStart, caretOffsetEnd);
@@ -79,16 +81,6 @@ namespace TextOperationFactories
 
             // Components not listed here get no text handler, and callers must handle null.
             return null;
-        }
-
-        /// <summary>
-        /// Turns a metadata token from this assembly into a runtime Type. The numbers are tokens,
-        /// not identifiers, so they must change whenever the component types they point at move or
-        /// are rebuilt.
-        /// </summary>
-        private static Type ResolveComponentType(int metadataToken)
-        {
-            return Type.GetTypeFromHandle(MetadataResolver.GetTypeHandleFromToken(metadataToken));
         }
     }
 }
