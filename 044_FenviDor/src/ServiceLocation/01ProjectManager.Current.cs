@@ -24,7 +24,7 @@ namespace ServiceLocation
             {ToSystemType(ResolveTypeHandle(16777370)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
         };
 
-        static readonly Lazy<IAddressExtractor> Default = new Lazy<IAddressExtractor>(()=>new SpecialService());
+        static readonly Lazy<IAddressExtractor> Default = new Lazy<IAddressExtractor>(()=>new DZODScXCHeS68HcbcwY.SpecialService());
 
         /// <summary>
         /// A null type throws ArgumentNullException from TryGetValue.
