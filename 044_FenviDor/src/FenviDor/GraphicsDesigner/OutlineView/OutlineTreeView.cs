@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Studio.Designer.Layout;
+using GroupGraphicsCommands;
 
 namespace FenviDor.GraphicsDesigner.OutlineView
 {
@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.OutlineView
 		protected override void SelectOnly(DragTreeViewItem item)
 		{
 			base.SelectOnly(item);
-			ScrollCenterAction.AlignItem((item.DataContext as OutlineNode).DesignItem, 10d);
+			MarginOperation.SetMarginDefault((item.DataContext as OutlineNode).DesignItem, 10d);
 		}
 	}
 }
