@@ -150,10 +150,11 @@ namespace GraphicsDesignHost
             context.Services.AddService(typeof(ProjectContextProvider), new ProjectContextProvider());
 
             // Taken from the global IoC container rather than from this context, then given the
-            // language configuration of this project before it is registered.
+            // language configuration of this project before it is registered under the interface
+            // the text operations look it up by.
             var textOperationFactory = IoC.Resolve<TextOperationFactory>();
             textOperationFactory.SetLanguageConfigurationService(_hmiProject.Services.LanguageConfigurationService);
-            context.Services.AddService(typeof(TextOperationFactory), textOperationFactory);
+            context.Services.AddService(typeof(FenviDor.GraphicsDesigner.Operations.Text.IHandleTextOperationFactory), textOperationFactory);
         }
         #endregion 初始化
 
