@@ -1,5 +1,7 @@
+using System;
 using System.Linq.Expressions;
 using System.Reflection;
+using ContinuousLinq.Reactive;
 
 namespace FenviDor.Model
 {
@@ -16,6 +18,15 @@ namespace FenviDor.Model
                 body = unary.Operand;
             }
             return ((MemberExpression)body).Member;
+        }
+
+        /// <summary>
+        /// Names a property of <paramref name="source"/> that bound UI follows; its setter announces each change, so
+        /// nothing more is wired here. An expression that reads no member throws.
+        /// </summary>
+        public static MemberInfo Bindable<T>(this T source, Expression<Func<T, object>> property) where T : ReactiveObject
+        {
+            return property.GetMemberInfo();
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Torvoto.Infrastructure;
 using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.GraphicsDesigner.Binders.Components;
+using SingleSelectorViewModel = FenviDor.GraphicsDesigner.Binders.Components.SingleSelectorViewModel;
 
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.Project;

@@ -43,6 +43,16 @@ namespace StatusGalleryBinding
         private object _staticGalleryNotify;
 
         /// <summary>
+        /// Follows status <paramref name="statusId"/> of the gallery graph <paramref name="galleryId"/>.
+        /// </summary>
+        public GalleryStatusPictureSource(FenviDor.HMI.GraphLibInfo graphLibInfo, Guid galleryId, int statusId)
+        {
+            StaticGalleryNotify = new StatusGalleryNotifier(new FenviDor.HMI.ObservableGraphInfo(galleryId), statusId);
+            UpdatePictureType();
+            UpdateSourcePictureInfo();
+        }
+
+        /// <summary>
         /// 刷新SourcePictureInfo。
         /// </summary>
         private void GalleryChangeHandlerRefreshSourcePictureInfo(object sender, EventArgs e)
@@ -91,10 +101,10 @@ namespace StatusGalleryBinding
             if (StaticGalleryNotify?.StatusInfo == null)
             {
                 // No status info falls back to Stratch; any StatusInfo means GraphicResource.
-                PictureOrigin = PictureOriginType.Stratch;
+                PictureOrigin = PictureOriginType.None;
                 return;
             }
-            PictureOrigin = PictureOriginType.GraphicResource;
+            PictureOrigin = PictureOriginType.GraphicsLibrary;
         }
 
         private byte[] UpdateGraphics()

@@ -111,7 +111,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
 				return;
 			}
 
-			_dispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FreshSourceForProject));
+			_dispatcherOperation = Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(FreshSourceForProject));
 		}
 
 		private void FreshSourceForProject()
@@ -130,7 +130,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
 				case PictureOriginType.None:
 					StaticPictureSource = null;
 					break;
-				case PictureOriginType.File:
+				case PictureOriginType.GraphicsLibrary:
 					// A gallery picture needs both a non-empty gallery id and a non-negative
 					// status id; otherwise there is no source.
 					if (StaticPictureInfo.GalleryId.IsEmpty() || StaticPictureInfo.GalleryStatusId < 0)
@@ -139,9 +139,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
 						return;
 					}
 
-					StaticPictureSource = new GalleryPictureSource(_graphLibInfo, StaticPictureInfo.GalleryId, StaticPictureInfo.GalleryStatusId);
+					StaticPictureSource = new StatusGalleryBinding.GalleryStatusPictureSource(_graphLibInfo, StaticPictureInfo.GalleryId, StaticPictureInfo.GalleryStatusId);
 					break;
-				case PictureOriginType.ResourceFile:
+				case PictureOriginType.File:
 					StaticPictureSource = new LocalStaticPictureSource(StaticPictureInfo);
 					break;
 				default:

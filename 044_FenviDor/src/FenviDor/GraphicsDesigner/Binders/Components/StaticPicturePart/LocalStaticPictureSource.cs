@@ -29,6 +29,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
             }
         }
 
+        public LocalStaticPictureSource(ILocalStaticPictureInfo staticPictureInfo)
+        {
+            StaticPictureInfo = staticPictureInfo;
+        }
+
         static LocalStaticPictureSource()
         {
             // 当StaticPictureInfo的ImageSource属性变化时，更新Source属性。
@@ -46,7 +51,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
         {
             if (_propertObservableDispatcherOperation != null)
                 return;
-            _propertObservableDispatcherOperation = Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            _propertObservableDispatcherOperation = Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
             {
                 // Cleared before reading so a change arriving during or after this callback queues
                 // a fresh update instead of being dropped.

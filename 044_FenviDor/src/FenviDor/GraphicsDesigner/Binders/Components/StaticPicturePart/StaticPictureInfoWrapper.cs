@@ -24,6 +24,11 @@ namespace FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart
             }
         }
 
+        public StaticPictureInfoWrapper(StaticPictureInfo staticPictureInfo)
+        {
+            StaticPictureInfo = staticPictureInfo;
+        }
+
         static StaticPictureInfoWrapper()
         {
             var dependsOn = ReactiveObject.Register<StaticPictureInfoWrapper>();
