@@ -7,6 +7,7 @@ using FenviDor.Components.Graphicses;
 using FenviDor.GraphicsDesigner.Binders.Components.StaticPicturePart;
 using FenviDor.GraphicsDesigner.Binders.Gallery;
 using FenviDor.GraphicsDesigner.Presentation.Media;
+using FenviDor.HMI;
 using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 
 namespace StatusGalleryBinding
@@ -41,6 +42,17 @@ namespace StatusGalleryBinding
         }
 
         private object _staticGalleryNotify;
+
+        /// <summary>
+        /// Follows status <paramref name="statusId"/> of the gallery graph <paramref name="galleryId"/>,
+        /// looked up in the current project's graphics library as GalleryStatusBinder does.
+        /// </summary>
+        public GalleryStatusPictureSource(GraphLibInfo graphLibInfo, Guid galleryId, int statusId)
+        {
+            StaticGalleryNotify = new StatusGalleryNotifier(new ObservableGraphInfo(galleryId), statusId);
+            UpdatePictureType();
+            UpdateSourcePictureInfo();
+        }
 
         /// <summary>
         /// 刷新SourcePictureInfo。
@@ -90,11 +102,11 @@ namespace StatusGalleryBinding
         {
             if (StaticGalleryNotify?.StatusInfo == null)
             {
-                // No status info falls back to Stratch; any StatusInfo means GraphicResource.
-                PictureOrigin = PictureOriginType.Stratch;
+                // No status info falls back to None; any StatusInfo means GraphicsLibrary.
+                PictureOrigin = PictureOriginType.None;
                 return;
             }
-            PictureOrigin = PictureOriginType.GraphicResource;
+            PictureOrigin = PictureOriginType.GraphicsLibrary;
         }
 
         private byte[] UpdateGraphics()

@@ -42,6 +42,12 @@ namespace Torvoto.Presentation
             return new Rect(Math.Round(rect.X), Math.Round(rect.Y), Math.Round(rect.Width), Math.Round(rect.Height));
         }
 
+        /// <summary>A thickness with each side rounded to whole device units.</summary>
+        public static Thickness Round(this Thickness thickness)
+        {
+            return new Thickness(Math.Round(thickness.Left), Math.Round(thickness.Top), Math.Round(thickness.Right), Math.Round(thickness.Bottom));
+        }
+
         public static short RoundToInt16(this double value)
         {
             return Convert.ToInt16(value);

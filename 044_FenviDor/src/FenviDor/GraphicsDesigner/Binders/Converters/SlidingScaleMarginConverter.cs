@@ -25,9 +25,9 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 			// A negative offset pulls the scale under the knob: radius 5 gives -4, radius 1 gives
 			// 0.
 			var offset = 0 - radius + 1;
-			if (slidingType == SlidingType.Slider)
+			if (slidingType == SlidingType.Sliding)
 			{
-				if (direction == SlidingSlidingDirection.Up || direction == SlidingSlidingDirection.Down)
+				if (direction == SlidingSlidingDirection.Top || direction == SlidingSlidingDirection.Bottom)
 				{
 					if (scalePosition == ScalePositionType.Left) { value.Left = offset; }
 					else if (scalePosition == ScalePositionType.Right) { value.Right = offset; }
@@ -41,8 +41,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
 				}
 				else if (direction == SlidingSlidingDirection.Left || direction == SlidingSlidingDirection.Right)
 				{
-					if (scalePosition == ScalePositionType.Top) { value.Top = offset; }
-					else if (scalePosition == ScalePositionType.Bottom) { value.Bottom = offset; }
+					if (scalePosition == ScalePositionType.Up) { value.Top = offset; }
+					else if (scalePosition == ScalePositionType.Down) { value.Bottom = offset; }
 					if (isAttached)
 					{
 						value.Left = contentWidth / 2d;
