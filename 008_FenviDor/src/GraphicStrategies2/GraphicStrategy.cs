@@ -19,14 +19,14 @@ namespace GraphicStrategies2 {
             {
             { typeof(MediaPlayerModel), new VideoRecording.VideoRecordingStrategy()},
             { typeof(NumericCharModel), new NumericCharRecording.NumericCharRecordingStrategy()},
-            { typeof(WindowSelectorOperations.WindowSelectorOperationProvider), new WindowSelectorOperations.WindowSelectorOperationProvider()},
-            { typeof(SingleSelectorOperations.SingleSelectorOperationProvider), new SingleSelectorOperations.SingleSelectorOperationProvider()},
-            { typeof(SwitchChangeOperations.SwitchChangeOperationProvider), new SwitchChangeOperations.SwitchChangeOperationProvider()},
-            { typeof(SlidingOperations.SlidingOperationProvider), new SlidingOperations.SlidingOperationProvider()},
-            { typeof(SwitchOperations2.SwitchOperationProvider), new SwitchOperations2.SwitchOperationProvider()},
-            { typeof(TableOperations.TableOperationProvider), new TableOperations.TableOperationProvider()},
-            { typeof(SliderOperations.SliderOperationProvider), new SliderOperations.SliderOperationProvider()},
-            { typeof(ZIndexOrdering2.ZIndexOrderedOperationProvider), new ZIndexOrdering2.ZIndexOrderedOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.WindowSelectorPart.WindowSelectorModel), new WindowSelectorOperations.WindowSelectorOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.SingleSelectorPart.SingleSelectorModel), new SingleSelectorOperations.SingleSelectorOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchChangePart.SwitchChangeModel), new SwitchChangeOperations.SwitchChangeOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.SlidingPart.SlidingModel), new SlidingOperations.SlidingOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchModel), new SwitchOperations2.SwitchOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Graphicses.Table.TableModel), new TableOperations.TableOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Components.Graphicses.SliderModel), new SliderOperations.SliderOperationProvider()},
+            { typeof(FenviDor.Hmi.Models.Window.HmiWindowModel), new ZIndexOrdering2.ZIndexOrderedOperationProvider()},
             { typeof(GroupGraphicModel), new GroupOrdering.GroupOrderingStrategy()},
             };
         }

@@ -13,7 +13,7 @@ namespace SliderOperations
     /// Slider strategy; unlike the part-based selectors, its settings come from ControlSettingInfo,
     /// not ControlSettingsProperty.
     /// </summary>
-    internal class ghKKA82eNtOQNDdbine : GraphicStrategy
+    internal class SliderOperationProvider : GraphicStrategy
     {
         public override IEnumerable<Tuple<string, int>> GetRecordEntries(IGraphicModel it, IBuildContext model)
         {
