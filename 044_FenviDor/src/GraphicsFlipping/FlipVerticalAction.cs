@@ -13,6 +13,7 @@ using FenviDor.GraphicsDesign;
 using FenviDor.GraphicsDesigner.Operations;
 using FenviDor.GraphicsDesigner.Presentation.Media;
 using ICSharpCode.WpfDesign;
+using ImageMagick;
 using PictureOriginType = FenviDor.Hmi.Components.Graphicses.StaticPicture.PictureOriginType;
 
 namespace GraphicsFlipping
@@ -130,7 +131,7 @@ namespace GraphicsFlipping
                     {
                         // Only imported pictures are backed by a file that can be flipped, so
                         // every other picture origin is left unchanged.
-                        if (picture.NormalInfo.PictureOrigin != PictureOriginType.Import)
+                        if (picture.NormalInfo.PictureOrigin != PictureOriginType.File)
                         {
                             continue;
                         }
@@ -248,7 +249,7 @@ namespace GraphicsFlipping
                 var picture = child as StaticPictureInfo;
                 if (picture != null)
                 {
-                    if (picture.NormalInfo.PictureOrigin == PictureOriginType.Import)
+                    if (picture.NormalInfo.PictureOrigin == PictureOriginType.File)
                     {
                         picture.NormalInfo.ImageImportPath = FlipImageFile(picture.NormalInfo.ImageImportPath);
                         picture.NormalInfo.ImageData = File.ReadAllBytes(picture.NormalInfo.ImageImportPath);

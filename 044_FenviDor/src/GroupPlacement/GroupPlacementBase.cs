@@ -6,6 +6,7 @@ namespace GroupPlacement
     using PlacementBehaviors;
     using Torvoto.Presentation;
     using FenviDor.GraphicsDesigner;
+    using FenviDor.GraphicsDesigner.Operations.Resize;
 
     internal abstract class GroupPlacementBase : PlacementBehaviors.PlacementBase
     {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Media.Imaging;
 using ICSharpCode.WpfDesign;
+using ImageMagick;
 using App.Placement;
 using Designer.Core;
 using FenviDor.Components;

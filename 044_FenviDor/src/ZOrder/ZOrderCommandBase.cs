@@ -14,7 +14,7 @@ namespace ZOrder
     /// Base for z-order commands that need to know whether the selection already sits at one end of
     /// the drawing order.
     /// </summary>
-    internal abstract class ZOrderCommandBase : CommandBase.DesignOperationBase
+    internal abstract class ZOrderCommandBase : DesignOperationBase
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ZOrderCommandBase"/> class.

@@ -16,7 +16,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // The command holds no state and only forwards to the shared action, so right
             // alignment itself is changed in that action, not here.
-            RightAlignmentActions.RightAlignmentAction.Execute();
+            global::RightAlignment.RightAlignmentAction.ApplyRightAlignment();
         }
 
         #endregion
@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // Spacing is computed by the shared action; this entry adds no checks of its own, such
             // as a minimum count of selected elements.
-            SameHorizontalSpacingActions.SameHorizontalSpacingAction.Execute();
+            global::HorizontalSpacing.HorizontalSpacingOperation.StartSpacingOperation();
         }
 
         #endregion
@@ -56,7 +56,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // The same-size rule, such as which element supplies the reference size, lives in the
             // shared action, not in this command.
-            SameSizeActions.SameSizeAction.Execute();
+            global::SameSize.SameSizeOperation.Start2();
         }
 
         #endregion
@@ -74,7 +74,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         /// </summary>
         public override void Run()
         {
-            SameVerticalSpacingActions.SameVerticalSpacingAction.Execute();
+            global::Torvoto.Spacing.VerticalSpacingAction.Apply();
         }
 
         #endregion
@@ -94,7 +94,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // Moves the selection to the bottom of the element stack, the opposite of
             // ToTopCommand.
-            ToBottomActions.ToBottomAction.Execute();
+            global::SendToBottomOperations.MoveToBottomOperation.Execute();
         }
 
         #endregion
@@ -112,7 +112,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         /// </summary>
         public override void Run()
         {
-            TopAlignmentActions.TopAlignmentAction.Execute();
+            global::TopAlignment.TopAlignmentAction.ApplyTopAlignment();
         }
 
         #endregion
@@ -132,7 +132,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         {
             // Moves the selection to the top of the element stack, the opposite of
             // ToBottomCommand.
-            ToTopActions.ToTopAction.Execute();
+            global::ZOrderFront.BringToFrontCommand.ApplyBringToFront();
         }
 
         #endregion
@@ -150,7 +150,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
         /// </summary>
         public override void Run()
         {
-            VerticalAlignmentActions.VerticalAlignmentAction.Execute();
+            global::CenterLineAlignment.CenterLineAlignmentAction.ApplyCenterLineAlignment();
         }
 
         #endregion

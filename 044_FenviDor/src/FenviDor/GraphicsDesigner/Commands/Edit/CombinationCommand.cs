@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     {
         public override void Run()
         {
-            global::App.Grouping.GroupElementsCommand.GroupSelectedItems();
+            global::GroupGraphicsCommands.GroupElementsCommand.ExecuteGroup();
         }
     }
 }

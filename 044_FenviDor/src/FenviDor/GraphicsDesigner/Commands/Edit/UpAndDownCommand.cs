@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
     {
         public override void Run()
         {
-            global::GraphicsFlip.VerticalMirrorOperation.RunVerticalMirror();
+            global::GraphicsFlipping.FlipVerticalAction.ExecuteCommand();
         }
     }
 }

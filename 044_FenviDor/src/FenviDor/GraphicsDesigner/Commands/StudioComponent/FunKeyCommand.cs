@@ -9,13 +9,12 @@ namespace FenviDor.GraphicsDesigner.Commands.StudioComponent
         {
             // The FunKey argument is the only thing that sets this command apart from the formula
             // switch command, since both place a switch.
-            FunKeyCommand.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.FunKey);
+            FunKeyCommand.DrawSwitch(FenviDor.Hmi.Components.Parts.SwitchPart.SwitchFunctionType.Keyboard);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FunKeyCommand()
         {
-            FunKeyCommand.InitializeBase(this);
         }
 
         /// <summary>
