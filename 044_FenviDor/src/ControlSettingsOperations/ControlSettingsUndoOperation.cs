@@ -15,6 +15,7 @@ using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Components.Parts.SlidingPart;
 using FenviDor.Components.Parts.WindowSelectorPart;
+using FenviDor;
 using FenviDor.Services;
 using System.Windows;
 using Designer.Core;
@@ -69,9 +70,9 @@ namespace ControlSettingsOperations
                     {
                         OperationAttrib attrib = ninfo.NormalData.OperationAttrib;
 
-                        // Numeric inputs take part only when writable (写入 or 读写); read-only ones
+                        // Numeric inputs take part only when writable (NumericInput or CharInput); read-only ones
                         // are skipped without a message and do not abort the command.
-                        if (attrib == OperationAttrib.写入 || attrib == OperationAttrib.读写)
+                        if (attrib == OperationAttrib.NumericInput || attrib == OperationAttrib.CharInput)
                         {
                             bool useKeyBoard = ninfo.ControlSettingsData.UseKeyboard;
 

@@ -12,7 +12,7 @@ namespace ElementLayout
 		{
 			// Uses the explicit Width and Height, not the rendered size, so an element without a
 			// set size passes NaN.
-			return MatrixFactory.RotationGeometry.GetTransform(item, ((FrameworkElement)item).Width, ((FrameworkElement)item).Height);
+			return MatrixFactory.RotationGeometry.GetElementMatrix(item, ((FrameworkElement)item).Width, ((FrameworkElement)item).Height);
 		}
 		
 		internal static Rect GetBounds(this object item)

@@ -148,7 +148,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                         // The origin is checked only when this picture is the sole selected
                         // graphic. With two or more selected, a non-default origin passes as long
                         // as the anchor is LeftUp.
-                        if (sp.NormalInfo.PictureOrigin != PictureOriginType.Default && gps.Length <= 1)
+                        if (sp.NormalInfo.PictureOrigin != PictureOriginType.None && gps.Length <= 1)
                         {
                             return false;
                         }
@@ -299,7 +299,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 {
                     // Unlike the selection check, the default origin is required however many
                     // graphics there are.
-                    if (sp.NormalInfo.PictureOrigin == PictureOriginType.Default
+                    if (sp.NormalInfo.PictureOrigin == PictureOriginType.None
                         && sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
                     {
                         count++;

@@ -19,9 +19,9 @@ namespace FenviDor.GraphicsDesigner.Conditions
 
             try
             {
-                // Puts the workspace into command mode on every evaluation, before the selection
-                // is read, and this method never sets it back.
-                ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider().CurrentWorkspace.IsCommandMode = true;
+                // Reads the unlocked items of the selection on every evaluation, before the
+                // graphics are looked up; the result is not used.
+                ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetRootService().GetUnlockedItems();
 
                 var provider = ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider();
                 // The root item is left out, and items the provider has no graphic for are

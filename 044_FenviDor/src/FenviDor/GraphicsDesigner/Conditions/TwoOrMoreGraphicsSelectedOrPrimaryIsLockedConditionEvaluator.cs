@@ -19,7 +19,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
 
             // This differs from TwoOrMoreGraphicsSelectedConditionEvaluator because a locked
             // primary alone can enable the command.
-            return tracker.HasMultipleUnlockedOrPrimaryLocked();
+            return tracker.CanAlign;
         }
 
         #endregion
