@@ -182,6 +182,15 @@ namespace FenviDor.Macro
 	        OperateMacroAndEncryptMacro(viewmodel, defaultType);
         }
 
+        /// <summary>
+        /// The AI editor is not in these sources: the library opens in edit mode as in
+        /// OpenMacroLibEditMode; the text (its callers pass "") is not used.
+        /// </summary>
+        public void OpenAIMacroLibEditMode(Hmi.Macro.MacroType defaultType, string text)
+        {
+	        OpenMacroLibEditMode(defaultType);
+        }
+
         public Guid? OpenMacroLibAndSelect(Hmi.Macro.MacroType defaultType = Hmi.Macro.MacroType.CommonMacro)
         {
 	        // The defaultType argument is ignored here, so the library always opens as Common.

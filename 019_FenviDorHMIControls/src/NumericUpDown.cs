@@ -17,6 +17,11 @@ namespace FenviDor.HMI.Controls
             MaximumProperty.OverrideMetadata(typeof(NumericUpDown), new FrameworkPropertyMetadata(double.MaxValue));
         }
 
+        /// <summary>
+        /// The data type the edited value is taken as (the bar's sector box sets Float for its angles).
+        /// </summary>
+        public FenviDor.Hmi.DataType DataType { get; set; }
+
         protected override double CoerceValue(double value)
         {
             return Math.Max(Minimum, Math.Min(Maximum, value));

@@ -16,7 +16,7 @@ namespace Bootstrap
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static internal void RunStartup()
         {
-            onef2Ts79EyBRIYUubd.AppInitializer.kLjw4iIsCLsZtxc4lksN0j();
+            Startup.StartupHelper.Warmup();
         }
     }
 }

@@ -2,8 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using Torvoto.Core.Presentation;
-using FenviDor.Hmi.Components.View;
 using Xceed.Wpf.Toolkit.Primitives;
 
 namespace FenviDor.Hmi.Account

@@ -81,6 +81,11 @@ namespace FenviDor.Hmi.Macro {
         void OpenMacroLibEditMode(MacroType defaultType = MacroType.CommonMacro);
 
         /// <summary>
+        /// Opens the macro library for editing macros of the type in the AI editor (052's AI macro commands).
+        /// </summary>
+        void OpenAIMacroLibEditMode(MacroType defaultType, string text);
+
+        /// <summary>
         /// Opens the macro library for selection; null when the user selects nothing.
         /// </summary>
         Guid? OpenMacroLibAndSelect(MacroType defaultType = MacroType.CommonMacro);

@@ -27,15 +27,15 @@ namespace FenviDor.Components.Converter
 			}
 			switch (type)
 			{
-				case HistoryDataTableTypes.Index:
+				case HistoryDataTableTypes.RowNo:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.RowNo}");
-				case HistoryDataTableTypes.PacketId:
+				case HistoryDataTableTypes.Series:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.Series}");
 				case HistoryDataTableTypes.Date:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.Date}");
 				case HistoryDataTableTypes.Time:
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.Time}");
-				case HistoryDataTableTypes.ChannelId:
+				case HistoryDataTableTypes.Channel:
 					// Only the channel column appends the number, giving the localized channel
 					// text followed by the id, for example the id 3.
 					return StringParser.Parse("${res:FenviDor.Components.Parts.HistoryDataPart.NormalView.Channel}") + channelId.ToString();

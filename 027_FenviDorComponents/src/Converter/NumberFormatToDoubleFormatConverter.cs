@@ -56,41 +56,41 @@ namespace FenviDor.Components.Converter
 
                 // When the flag is false the type's default limit is used. When it is true the
                 // limit is cut to totalBit nines once the total is below the type's digit width.
-                // Example: FixedPoint_16bit_Dec_Symbol with 3 digits gives 999, and with 6 digits
+                // Example: Int16 with 3 digits gives 999, and with 6 digits
                 // gives 32767.
                 if (paraStr == "Max")
                 {
                     var normalMax = NumericCharNumberFormatViewModel.GetDefaultMax(type);
 
-                    if (type == NumericCharDataType.Fs_16bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.BCD16)
                     {
                         result = isNegative ? GetNum("9999", 4, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.Fs_32bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.BCD32)
                     {
                         result = isNegative ? GetNum("99999999", 8, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FixedPoint_16bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.Uint16)
                     {
                         result = isNegative ? GetNum("65535", 5, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FixedPoint_16bit_Dec_Symbol)
+                    if (type == NumericCharDataType.Int16)
                     {
                         result = isNegative ? GetNum("32767", 5, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FixedPoint_32bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.Uint32)
                     {
                         result = isNegative ? GetNum("4294967295", 10, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FixedPoint_32bit_Dec_Symbol)
+                    if (type == NumericCharDataType.Int32)
                     {
                         result = isNegative ? GetNum("2147483647", 10, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FloatingPoint32bit_NoSymbol)
+                    if (type == NumericCharDataType.Float)
                     {
                         result = isNegative ? GetNum("9999", 4, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.FloatingPoint32bit_Symbol)
+                    if (type == NumericCharDataType.Float)
                     {
                         result = isNegative ? GetNum("9999", 4, totalBit, false) : normalMax;
                     }
@@ -103,36 +103,36 @@ namespace FenviDor.Components.Converter
                     // example, 3 digits gives -999.
                     var normalMin = NumericCharNumberFormatViewModel.GetDefaultMin(type);
 
-                    if (type == NumericCharDataType.Fs_16bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.BCD16)
                     {
                         result = isNegative ? GetNum("-9999", 1, totalBit, false) : normalMin;
                     }
-                    if (type == NumericCharDataType.Fs_32bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.BCD32)
                     {
                         result = isNegative ? GetNum("-99999999", 1, totalBit, false) : normalMin;
                     }
-                    if (type == NumericCharDataType.FixedPoint_16bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.Uint16)
                     {
                         result = isNegative ? GetNum("-65535", 1, totalBit, false) : normalMin;
                     }
-                    if (type == NumericCharDataType.FixedPoint_16bit_Dec_Symbol)
+                    if (type == NumericCharDataType.Int16)
                     {
                         result = isNegative ? GetNum("-32768", 5, totalBit, true) : normalMin;
                     }
-                    if (type == NumericCharDataType.FixedPoint_32bit_Dec_NoSymbol)
+                    if (type == NumericCharDataType.Uint32)
                     {
                         result = isNegative ? GetNum("-4294967295", 1, totalBit, false) : normalMin;
                     }
-                    if (type == NumericCharDataType.FixedPoint_32bit_Dec_Symbol)
+                    if (type == NumericCharDataType.Int32)
                     {
                         result = isNegative ? GetNum("-2147483648", 10, totalBit, true) : normalMin;
                     }
-                    if (type == NumericCharDataType.FloatingPoint32bit_NoSymbol)
+                    if (type == NumericCharDataType.Float)
                     {
                         result = isNegative ? GetNum("-9999", 4, totalBit, true) : normalMin;
                     }
 
-                    if (type == NumericCharDataType.FloatingPoint32bit_Symbol)
+                    if (type == NumericCharDataType.Float)
                     {
                         result = isNegative ? GetNum("-9999", 4, totalBit, true) : normalMin;
                     }
@@ -186,16 +186,16 @@ namespace FenviDor.Components.Converter
         }
 
         /// <summary>
-        /// Builds a bound as text. FactBit nines are used when FactBit is below MaxBit, otherwise
-        /// Num is used. DecBit nines are then added after a point, and the result is negated if
-        /// IsNegative is set. Example: ("32767", 5, 3, false, 2) gives 999.99. double.Parse uses
+        /// Builds a bound as text. floatCount nines are used when floatCount is below length, otherwise
+        /// num is used. decimalCount nines are then added after a point, and the result is negated if
+        /// isMinus is set. Example: ("32767", 5, 3, false, 2) gives 999.99. double.Parse uses
         /// the current culture, so the added "." depends on the culture's decimal separator.
         /// </summary>
-        public static double GetNum(string Num, int MaxBit, int FactBit, bool IsNegative, int? DecBit = null)
+        public static double GetNum(string num, int length, int floatCount, bool isMinus = false, int? decimalCount = null)
         {
             string s = string.Empty;
-            int count = FactBit;
-            if (FactBit < MaxBit)
+            int count = floatCount;
+            if (floatCount < length)
             {
                 for (int i = 0; i < count; i++)
                 {
@@ -204,11 +204,11 @@ namespace FenviDor.Components.Converter
             }
             else
             {
-                s = Num;
+                s = num;
             }
-            if (DecBit != null)
+            if (decimalCount != null)
             {
-                for (int i = 0; i < DecBit; i++)
+                for (int i = 0; i < decimalCount; i++)
                 {
                     if (i == 0)
                     {
@@ -217,7 +217,7 @@ namespace FenviDor.Components.Converter
                     s += "9";
                 }
             }
-            if (IsNegative)
+            if (isMinus)
             {
                 return -double.Parse(s);
             }

@@ -24,7 +24,7 @@ namespace FenviDor.Components.Converter
                     return StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String2}");
                 case UserRightsTypes.Low:
                     return StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String3}");
-                case UserRightsTypes.Custom:
+                case UserRightsTypes.UserDefined:
                     return StringParser.Parse("${res:FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsItemCollection.String4}");
                 // An unmapped level fails loudly with its value instead of showing a blank name.
                 default:

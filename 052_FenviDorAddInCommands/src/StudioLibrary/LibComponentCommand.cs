@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using FenviDor.CombinationBrowser;
 using ICSharpCode.Core;
 
 namespace FenviDor.AddIn.Commands.StudioLibrary
@@ -10,7 +11,7 @@ namespace FenviDor.AddIn.Commands.StudioLibrary
     {
         public override void Run()
         {
-            ComponentLibraryViewModel viewModel = new ComponentLibraryViewModel();
+            CombinationBrowserViewModel viewModel = new CombinationBrowserViewModel();
             IoC.Get<IWindowManager>().ShowDialog(viewModel);
         }
     }

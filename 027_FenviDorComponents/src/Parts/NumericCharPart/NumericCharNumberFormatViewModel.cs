@@ -176,10 +176,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 double defaultMin = GetDefaultMin(dataType);
                 switch (dataType)
                 {
-                    case NumericCharDataType.Waord:
+                    case NumericCharDataType.BCD16:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
-                    case NumericCharDataType.Daord:
+                    case NumericCharDataType.BCD32:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
                     case NumericCharDataType.Int16:
@@ -197,15 +197,15 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Uint32:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("0", 1, floatCount) : defaultMin;
                         break;
-                    case NumericCharDataType.NUM_INT:
+                    case NumericCharDataType.Float:
                         result = isNumericalLimit
                              ? NumberFormatToDoubleFormatConverter.GetNum("1000000000", length: 10, floatCount: floatCount - decimalValue, isMinus: true, decimalCount: decimalValue)
                              : defaultMin;
                         break;
                     case NumericCharDataType.Double:
                         throw new ArgumentException("FenviDor.Components.Parts.NumericCharPart.NumericCharDataType.Double");
-                    case NumericCharDataType.BCD:
-                    case NumericCharDataType.BIN8:
+                    case NumericCharDataType.Hex16:
+                    case NumericCharDataType.Hex32:
                     case NumericCharDataType.Binary16:
                     case NumericCharDataType.Binary32:
                         break;
@@ -234,7 +234,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     {
                         Model.MinValueConstant = Model.MinValueConstant < -2147483648.0 ? 0 : Model.MinValueConstant;
                     }
-                    else if (Model.DataType == NumericCharDataType.NUM_INT)
+                    else if (Model.DataType == NumericCharDataType.Float)
                     {
                         Model.MinValueConstant = Model.MinValueConstant < -3.4028234663852886E+38 ? 0 : Model.MinValueConstant;
                     }
@@ -273,12 +273,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 var defaultMax = GetDefaultMax(dataType);
                 switch (dataType)
                 {
-                    case NumericCharDataType.Waord:
+                    case NumericCharDataType.BCD16:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("9999", length: 4, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.Daord:
+                    case NumericCharDataType.BCD32:
                         result = isNumericalLimit
                             ? NumberFormatToDoubleFormatConverter.GetNum("99999999", length: 8, floatCount: floatCount)
                             : defaultMax;
@@ -303,13 +303,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
                             ? NumberFormatToDoubleFormatConverter.GetNum("4294967295", length: 10, floatCount: floatCount)
                             : defaultMax;
                         break;
-                    case NumericCharDataType.BCD:
-                    case NumericCharDataType.BIN8:
+                    case NumericCharDataType.Hex16:
+                    case NumericCharDataType.Hex32:
                     case NumericCharDataType.Binary16:
                     case NumericCharDataType.Binary32:
                         result = defaultMax;
                         break;
-                    case NumericCharDataType.NUM_INT:
+                    case NumericCharDataType.Float:
                         result = isNumericalLimit ? NumberFormatToDoubleFormatConverter.GetNum("1000000000", length: 10, floatCount: floatCount - decimalValue, decimalCount: decimalValue) : defaultMax;
                         break;
                     case NumericCharDataType.Double:
@@ -331,7 +331,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 uint offsetMaximum;
                 switch (Model.DataType)
                 {
-                    case NumericCharDataType.Waord:
+                    case NumericCharDataType.BCD16:
                         offsetMaximum = 15;
                         break;
                     case NumericCharDataType.Uint16:
@@ -340,7 +340,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Uint32:
                         offsetMaximum = 31;
                         break;
-                    case NumericCharDataType.Daord:
+                    case NumericCharDataType.BCD32:
                         offsetMaximum = 31;
                         break;
                     case NumericCharDataType.Int16:
@@ -349,13 +349,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Int32:
                         offsetMaximum = 31;
                         break;
-                    case NumericCharDataType.NUM_INT:
+                    case NumericCharDataType.Float:
                         offsetMaximum = 31;
                         break;
-                    case NumericCharDataType.BCD:
+                    case NumericCharDataType.Hex16:
                         offsetMaximum = 15;
                         break;
-                    case NumericCharDataType.BIN8:
+                    case NumericCharDataType.Hex32:
                         offsetMaximum = 31;
                         break;
                     case NumericCharDataType.Binary16:
@@ -384,7 +384,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 uint result;
                 switch (Model.DataType)
                 {
-                    case NumericCharDataType.Waord:
+                    case NumericCharDataType.BCD16:
                         result = 65535;
                         break;
                     case NumericCharDataType.Uint16:
@@ -393,7 +393,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Uint32:
                         result = uint.MaxValue;
                         break;
-                    case NumericCharDataType.Daord:
+                    case NumericCharDataType.BCD32:
                         result = uint.MaxValue;
                         break;
                     case NumericCharDataType.Int16:
@@ -402,13 +402,13 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     case NumericCharDataType.Int32:
                         result = uint.MaxValue;
                         break;
-                    case NumericCharDataType.NUM_INT:
+                    case NumericCharDataType.Float:
                         result = uint.MaxValue;
                         break;
-                    case NumericCharDataType.BCD:
+                    case NumericCharDataType.Hex16:
                         result = 65535;
                         break;
-                    case NumericCharDataType.BIN8:
+                    case NumericCharDataType.Hex32:
                         result = uint.MaxValue;
                         break;
                     case NumericCharDataType.Binary16:
@@ -441,8 +441,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 {
                     switch (Model.DataType)
                     {
-                        case NumericCharDataType.BCD:
-                        case NumericCharDataType.BIN8:
+                        case NumericCharDataType.Hex16:
+                        case NumericCharDataType.Hex32:
                             switch (Model.IntegerValue)
                             {
                                 case 1:
@@ -513,16 +513,16 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 bool returnValue = true;
                 var numericCharInfo = Model.Parent as NumericCharInfo;
-                if (numericCharInfo != null && numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.Monitoring)
+                if (numericCharInfo != null && numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.NumericDisplay)
                 {
                     if (Model.DataType == NumericCharDataType.Binary16
                         || Model.DataType == NumericCharDataType.Binary32
-                        || Model.DataType == NumericCharDataType.BCD
-                        || Model.DataType == NumericCharDataType.BIN8)
+                        || Model.DataType == NumericCharDataType.Hex16
+                        || Model.DataType == NumericCharDataType.Hex32)
                     {
                         returnValue = false;
                         Model.IsNumericalComputation = false;
-                        Model.ComputationType = NumericalComputationType.Logic;
+                        Model.ComputationType = NumericalComputationType.LogicOperation;
                     }
                 }
                 return !Model.IsPassword && returnValue;
@@ -540,12 +540,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 bool returnValue = true;
                 var numericCharInfo = Model.Parent as NumericCharInfo;
                 if (numericCharInfo != null)
-                    if (numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.Monitoring || numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.ReadOnly)
+                    if (numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.NumericDisplay || numericCharInfo.CommonProperty.OPAttrib == OperationAttrib.ReadOnly)
                     {
                         if (Model.DataType == NumericCharDataType.Binary16
                             || Model.DataType == NumericCharDataType.Binary32
-                            || Model.DataType == NumericCharDataType.BCD
-                            || Model.DataType == NumericCharDataType.BIN8)
+                            || Model.DataType == NumericCharDataType.Hex16
+                            || Model.DataType == NumericCharDataType.Hex32)
                         {
                             returnValue = false;
                         }
@@ -565,12 +565,12 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 bool returnValue = true;
                 if (Model.DataType == NumericCharDataType.Uint16
                     || Model.DataType == NumericCharDataType.Uint32
-                       || Model.DataType == NumericCharDataType.Waord
-                    || Model.DataType == NumericCharDataType.Daord
+                       || Model.DataType == NumericCharDataType.BCD16
+                    || Model.DataType == NumericCharDataType.BCD32
                     || Model.DataType == NumericCharDataType.Binary16
                     || Model.DataType == NumericCharDataType.Binary32
-                    || Model.DataType == NumericCharDataType.BCD
-                    || Model.DataType == NumericCharDataType.BIN8)
+                    || Model.DataType == NumericCharDataType.Hex16
+                    || Model.DataType == NumericCharDataType.Hex32)
                 {
                     Model.IsShowPlus = false;
                     returnValue = false;
@@ -594,7 +594,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
 
         public void Per_radioButton()
         {
-            this.Model.ComputationType = NumericalComputationType.Percent;
+            this.Model.ComputationType = NumericalComputationType.RatioTransformation;
         }
         public void Zoom_radioButton()
         {
@@ -602,11 +602,11 @@ namespace FenviDor.Components.Parts.NumericCharPart
         }
         public void Logic_radioButton()
         {
-            this.Model.ComputationType = NumericalComputationType.Logic;
+            this.Model.ComputationType = NumericalComputationType.LogicOperation;
         }
         public void OffSet_radioButton()
         {
-            this.Model.ComputationType = NumericalComputationType.OffSet;
+            this.Model.ComputationType = NumericalComputationType.Displacement;
         }
 
         /// <summary>
@@ -665,8 +665,8 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     // digit-based DoubleUpDown limits.
                     if (Model.DataType == NumericCharDataType.Binary16
                         || Model.DataType == NumericCharDataType.Binary32
-                        || Model.DataType == NumericCharDataType.BCD
-                        || Model.DataType == NumericCharDataType.BIN8)
+                        || Model.DataType == NumericCharDataType.Hex16
+                        || Model.DataType == NumericCharDataType.Hex32)
                     {
                         Model.MinValueConstant = Minimum;
                         Model.MaxValueConstant = Maximum;
@@ -695,14 +695,14 @@ namespace FenviDor.Components.Parts.NumericCharPart
                     // Percent for every other type.
                     switch (Model.DataType)
                     {
-                        case NumericCharDataType.BCD:
-                        case NumericCharDataType.BIN8:
+                        case NumericCharDataType.Hex16:
+                        case NumericCharDataType.Hex32:
                         case NumericCharDataType.Binary16:
                         case NumericCharDataType.Binary32:
-                            Model.ComputationType = NumericalComputationType.Logic;
+                            Model.ComputationType = NumericalComputationType.LogicOperation;
                             break;
                         default:
-                            Model.ComputationType = NumericalComputationType.Percent;
+                            Model.ComputationType = NumericalComputationType.RatioTransformation;
                             break;
                     }
                 }
@@ -779,10 +779,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
             double result = 0;
             switch (dataType)
             {
-                case NumericCharDataType.Waord:
+                case NumericCharDataType.BCD16:
                     result = 0;
                     break;
-                case NumericCharDataType.Daord:
+                case NumericCharDataType.BCD32:
                     result = 0;
                     break;
                 case NumericCharDataType.Int16:
@@ -797,10 +797,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Uint32:
                     result = 0;
                     break;
-                case NumericCharDataType.BCD:
+                case NumericCharDataType.Hex16:
                     result = 0;
                     break;
-                case NumericCharDataType.BIN8:
+                case NumericCharDataType.Hex32:
                     result = 0;
                     break;
                 case NumericCharDataType.Binary16:
@@ -809,7 +809,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Binary32:
                     result = 0;
                     break;
-                case NumericCharDataType.NUM_INT:
+                case NumericCharDataType.Float:
                     result = -1000000000;
                     break;
                 case NumericCharDataType.Double:
@@ -826,10 +826,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
             double result = 0;
             switch (dataType)
             {
-                case NumericCharDataType.Waord:
+                case NumericCharDataType.BCD16:
                     result = 9999;
                     break;
-                case NumericCharDataType.Daord:
+                case NumericCharDataType.BCD32:
                     result = 99999999;
                     break;
                 case NumericCharDataType.Int16:
@@ -844,10 +844,10 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Uint32:
                     result = 4294967295;
                     break;
-                case NumericCharDataType.BCD:
+                case NumericCharDataType.Hex16:
                     result = 65535;
                     break;
-                case NumericCharDataType.BIN8:
+                case NumericCharDataType.Hex32:
                     result = 4294967295;
                     break;
                 case NumericCharDataType.Binary16:
@@ -856,7 +856,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 case NumericCharDataType.Binary32:
                     result = 4294967295;
                     break;
-                case NumericCharDataType.NUM_INT:
+                case NumericCharDataType.Float:
                     result = 1000000000;
                     break;
                 case NumericCharDataType.Double:

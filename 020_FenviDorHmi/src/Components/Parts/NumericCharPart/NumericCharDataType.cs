@@ -21,6 +21,9 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Word2,
         Word3,
         String,
-        Normal
+        Normal,
+        // Read by 027's ratio test dialog: the types whose integer width counts the sign.
+        Decimal,
+        Byte
     }
 }

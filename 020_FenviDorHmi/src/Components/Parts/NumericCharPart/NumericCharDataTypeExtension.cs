@@ -59,6 +59,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return NumericCharDataTypeDto.String;
                 case NumericCharDataType.Normal:
                     return NumericCharDataTypeDto.Normal;
+                case NumericCharDataType.Decimal:
+                    return NumericCharDataTypeDto.Decimal;
+                case NumericCharDataType.Byte:
+                    return NumericCharDataTypeDto.Byte;
                 // This is reached by any value outside the seventeen names.
                 default:
                     // Throwing means an unknown data type is never stored as a guessed width.
@@ -109,6 +113,10 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.String;
                 case NumericCharDataTypeDto.Normal:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Normal;
+                case NumericCharDataTypeDto.Decimal:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Decimal;
+                case NumericCharDataTypeDto.Byte:
+                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Byte;
                 // A data type missing from this list makes loading fail with InvalidCastException.
                 default:
                     throw new System.InvalidCastException("unknown type:" + numericCharDataTypeDto.GetType() + "." + numericCharDataTypeDto.ToString());

@@ -45,5 +45,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
         String,
         [EnumMember(Value = "Normal")]
         Normal,
+        [EnumMember(Value = "Decimal")]
+        Decimal,
+        [EnumMember(Value = "Byte")]
+        Byte,
     }
 }
