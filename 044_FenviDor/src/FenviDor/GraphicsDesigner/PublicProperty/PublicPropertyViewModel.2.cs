@@ -75,19 +75,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             // The font style is checked only when both flags are set. An empty name is caught
             // before the library lookup, so it gets its own message rather than the "does not
             // exist" one.
-            if (Model.UseModifyFont && Model.FontStyleActive)
+            if (Model.UseModifyFont && Model.UseFontStyle)
             {
                 if (string.IsNullOrEmpty(Model.FontStyleName))
                 {
-                    ErrorMessage = (string) Core.Properties.Resources.GetIResourceProvider()["${res:FontStyle_FontStyleEmpty}"];
+                    ErrorMessage = ICSharpCode.SharpDevelop.SD.StringParser.Parse("${res:FontStyle_FontStyleEmpty}");
                     ErrorVisible = Visibility.Visible.ToString();
                     NotifyOfPropertyChange(() => ErrorMessage);
                     NotifyOfPropertyChange(() => ErrorVisible);
                     return false;
                 }
-                if (!ProjectService.Instance.CurrentProject.Services.FontStyleLibraryService.IsFontStyleExists(Model.FontStyleName))
+                if (!FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.FontStyleLibraryService.IsFontStyleExsist(Model.FontStyleName))
                 {
-                    ErrorMessage = (string) Core.Properties.Resources.GetIResourceProvider()["${res:FontStyleLib_FontStyleNameNotExsit}"];
+                    ErrorMessage = ICSharpCode.SharpDevelop.SD.StringParser.Parse("${res:FontStyleLib_FontStyleNameNotExsit}");
                     ErrorVisible = Visibility.Visible.ToString();
                     NotifyOfPropertyChange(() => ErrorMessage);
                     NotifyOfPropertyChange(() => ErrorVisible);
@@ -100,7 +100,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 return true;
             }
 
-            var conditionControl = Model.DisplaySettings.ConditionControl;
+            var conditionControl = Model.Settings.ConditionControl;
             if (conditionControl.EffectiveType != EffectiveType.Condition)
             {
                 return true;
@@ -151,7 +151,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     return false;
                 }
                 // A logic control condition needs at least one item.
-                if (condition.LogicControlCondition.Items.Count <= 0)
+                if (condition.LogicControlCondition.LogicConditionItems.Count <= 0)
                 {
                     return false;
                 }

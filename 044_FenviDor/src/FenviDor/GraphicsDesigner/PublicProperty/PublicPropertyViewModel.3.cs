@@ -135,17 +135,17 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
         {
             get
             {
-                return this.ARH6wFafdD;
+                return this.aCheck;
             }
 
             set
             {
-                if (value == this.ARH6wFafdD)
+                if (value == this.aCheck)
                 {
                     return;
                 }
 
-                this.ARH6wFafdD = value;
+                this.aCheck = value;
                 this.NotifyOfPropertyChange(() => this.IsOutputVisible);
             }
         }
@@ -216,18 +216,18 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             // font. With no current project it becomes null.
             if (!IsOnlyAscii)
             {
-                var currentProject = SD.ProjectService.CurrentProject;
+                var currentProject = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
                 this.Model.FontName = currentProject == null
                     ? null
-                    : currentProject.GetProjectServices().GlobalConfigurationService.FontName;
+                    : currentProject.Services.GlobalConfigurationService.FontName;
             }
 
             // A leading empty string gives the style list a blank first option.
             var itemAll = new System.Collections.ObjectModel.ObservableCollection<string> { string.Empty }.AsReadOnly();
-            var project = SD.ProjectService.CurrentProject;
+            var project = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
             FontStyleNames = itemAll.Concat(project == null
                 ? null
-                : project.GetProjectServices().FontStyleLibraryService.GetFontStyleNames());
+                : project.Services.FontStyleLibraryService.GetFontStyleNames());
             #endregion //fonts
         }
 
@@ -240,7 +240,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
         {
             DisplaySettingsWithoutPositionData _dswpdTemp = sender as DisplaySettingsWithoutPositionData;
             if(_dswpdTemp!=null)
-            this.Model.DisplaySettings = _dswpdTemp;
+            this.Model.Settings = _dswpdTemp;
             this.NotifyOfPropertyChange(() => IsOkEnabled);
         }
 

@@ -132,14 +132,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // Each coordinate is independent. A field the helper treats as blank keeps
                         // that coordinate: X "120" with Y "" moves the graphic to x 120 and keeps
                         // its y.
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            switchPartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            switchPartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            switchPartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            switchPartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            switchPartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            switchPartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            switchPartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            switchPartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     //条件显示
@@ -150,7 +150,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // ConditionControlData further down, so no ConditionControlData instance
                         // is shared between graphics. The result must be a ConditionControlDto or
                         // the cast throws.
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         // In manual mode the display, flash and acousto-optic flags are cleared
                         // before the settings reach the graphic. A null ManualDisplay skips the
                         // clearing and the condition is still applied.
@@ -163,7 +163,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         }
                         // Only ConditionControl is replaced; the other members of
                         // DisplaySettings.Value stay as they were.
-                        switchPartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        switchPartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     // Sets the width one unit off and then back, e.g. 80 → 81 → 80. SetWidth
                     // therefore runs twice with a value that differs from the current one, and the
@@ -206,20 +206,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            numericCharInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            numericCharInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            numericCharInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            numericCharInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            numericCharInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            numericCharInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            numericCharInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            numericCharInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     //条件显示
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -246,20 +246,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            switchChangeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            switchChangeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            switchChangeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            switchChangeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            switchChangeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            switchChangeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            switchChangeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            switchChangeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     //条件显示
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -267,7 +267,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        switchChangeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        switchChangeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = switchChangeInfo.Position.Width;
                     switchChangeInfo.Position.SetWidth(widthTemp + 1);
@@ -282,19 +282,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            singleSelectorInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            singleSelectorInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            singleSelectorInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            singleSelectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            singleSelectorInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            singleSelectorInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            singleSelectorInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            singleSelectorInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -302,7 +302,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        singleSelectorInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        singleSelectorInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = singleSelectorInfo.Position.Width;
                     singleSelectorInfo.Position.SetWidth(widthTemp + 1);
@@ -317,19 +317,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            fileBrowserInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            fileBrowserInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            fileBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            fileBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            fileBrowserInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            fileBrowserInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            fileBrowserInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            fileBrowserInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -337,7 +337,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        fileBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        fileBrowserInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = fileBrowserInfo.Position.Width;
                     fileBrowserInfo.Position.SetWidth(widthTemp + 1);
@@ -352,19 +352,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            userRightsBrowserInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            userRightsBrowserInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            userRightsBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            userRightsBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            userRightsBrowserInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            userRightsBrowserInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            userRightsBrowserInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            userRightsBrowserInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -372,7 +372,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        userRightsBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        userRightsBrowserInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = userRightsBrowserInfo.Position.Width;
                     userRightsBrowserInfo.Position.SetWidth(widthTemp + 1);
@@ -387,19 +387,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            barInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            barInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            barInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            barInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            barInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            barInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            barInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            barInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -407,7 +407,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        barInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        barInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = barInfo.Position.Width;
                     barInfo.Position.SetWidth(widthTemp + 1);
@@ -422,19 +422,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            meterInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            meterInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            meterInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            meterInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            meterInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            meterInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            meterInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            meterInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -442,7 +442,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        meterInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        meterInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = meterInfo.Position.Width;
                     meterInfo.Position.SetWidth(widthTemp + 1);
@@ -457,19 +457,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pieChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pieChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pieChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pieChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pieChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pieChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pieChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pieChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -477,7 +477,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        pieChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pieChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = pieChartInfo.Position.Width;
                     pieChartInfo.Position.SetWidth(widthTemp + 1);
@@ -491,19 +491,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            diskCurveInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            diskCurveInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            diskCurveInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            diskCurveInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            diskCurveInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            diskCurveInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            diskCurveInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            diskCurveInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -511,7 +511,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        diskCurveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        diskCurveInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = diskCurveInfo.Position.Width;
                     diskCurveInfo.Position.SetWidth(widthTemp + 1);
@@ -525,19 +525,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            trendChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            trendChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            trendChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            trendChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            trendChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            trendChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            trendChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            trendChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -545,7 +545,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        trendChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        trendChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = trendChartInfo.Position.Width;
                     trendChartInfo.Position.SetWidth(widthTemp + 1);
@@ -559,19 +559,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            xyChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            xyChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            xyChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            xyChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            xyChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            xyChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            xyChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            xyChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -579,7 +579,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        xyChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        xyChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = xyChartInfo.Position.Width;
                     xyChartInfo.Position.SetWidth(widthTemp + 1);
@@ -593,19 +593,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            dataBlockInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            dataBlockInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            dataBlockInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            dataBlockInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            dataBlockInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            dataBlockInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            dataBlockInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            dataBlockInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -613,14 +613,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        dataBlockInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        dataBlockInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = dataBlockInfo.Position.Width;
                     dataBlockInfo.Position.SetWidth(widthTemp + 1);
                     dataBlockInfo.Position.SetWidth(widthTemp);
                 }
             }
-            // Model.DisplaySettings must be a DisplaySettingsWithoutPositionData for this and
+            // Model.Settings must be a DisplaySettingsWithoutPositionData for this and
             // every pass that calls BuildDisplaySettingInfo; any other type throws
             // InvalidCastException at the cast.
             foreach (IGraphic graphic in selectedGraphics)
@@ -630,21 +630,21 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            scaleInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            scaleInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            scaleInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            scaleInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            scaleInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            scaleInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            scaleInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            scaleInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         // Scale replaces its whole DisplaySettings with one built from the dialog,
                         // and no manual flags are cleared for it.
                         scaleInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                     }
                     double widthTemp = scaleInfo.Position.Width;
                     scaleInfo.Position.SetWidth(widthTemp + 1);
@@ -660,14 +660,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            tableInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            tableInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            tableInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            tableInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            tableInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            tableInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            tableInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            tableInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
@@ -675,7 +675,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // The whole DisplaySettings object is replaced, so every display field of
                         // the table takes its value from the dialog, not only the condition.
                         tableInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         // The flags are cleared here when the rebuilt settings are Conditional.
                         // DisplaySettings is read without a null check, so BuildDisplaySettingInfo
                         // must return an object for this kind.
@@ -701,20 +701,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            slidingInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            slidingInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            slidingInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            slidingInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            slidingInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            slidingInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            slidingInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            slidingInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -723,7 +723,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        slidingInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        slidingInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = slidingInfo.Position.Width;
@@ -776,19 +776,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            moveInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            moveInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            moveInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            moveInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            moveInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            moveInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            moveInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            moveInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -797,7 +797,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        moveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        moveInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = moveInfo.Position.Width;
                     moveInfo.Position.SetWidth(widthTemp + 1);
@@ -815,20 +815,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            popupWindowInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            popupWindowInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            popupWindowInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            popupWindowInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            popupWindowInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            popupWindowInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            popupWindowInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            popupWindowInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -837,7 +837,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        popupWindowInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        popupWindowInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = popupWindowInfo.Position.Width;
@@ -853,20 +853,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            alertAndEventInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            alertAndEventInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            alertAndEventInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            alertAndEventInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            alertAndEventInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            alertAndEventInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            alertAndEventInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            alertAndEventInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -875,7 +875,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        alertAndEventInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        alertAndEventInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = alertAndEventInfo.Position.Width;
@@ -891,20 +891,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            historyDataInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            historyDataInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            historyDataInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            historyDataInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            historyDataInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            historyDataInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            historyDataInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            historyDataInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -913,7 +913,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        historyDataInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        historyDataInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = historyDataInfo.Position.Width;
@@ -929,20 +929,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            operateLogInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            operateLogInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            operateLogInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            operateLogInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            operateLogInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            operateLogInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            operateLogInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            operateLogInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -951,7 +951,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        operateLogInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        operateLogInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = operateLogInfo.Position.Width;
@@ -969,14 +969,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     // the width nudge apply.
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            touchSourceInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            touchSourceInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            touchSourceInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            touchSourceInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            touchSourceInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            touchSourceInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            touchSourceInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            touchSourceInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     var widthTemp = touchSourceInfo.Position.Width;
@@ -992,20 +992,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            canvasComponentInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            canvasComponentInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            canvasComponentInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            canvasComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            canvasComponentInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            canvasComponentInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            canvasComponentInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            canvasComponentInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1014,7 +1014,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        canvasComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        canvasComponentInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = canvasComponentInfo.Position.Width;
@@ -1030,20 +1030,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            calendarAndTimeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            calendarAndTimeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            calendarAndTimeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            calendarAndTimeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            calendarAndTimeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            calendarAndTimeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            calendarAndTimeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            calendarAndTimeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1052,7 +1052,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        calendarAndTimeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        calendarAndTimeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = calendarAndTimeInfo.Position.Width;
@@ -1068,20 +1068,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            qrCodeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            qrCodeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            qrCodeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            qrCodeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            qrCodeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            qrCodeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            qrCodeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            qrCodeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1090,7 +1090,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        qrCodeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        qrCodeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = qrCodeInfo.Position.Width;
@@ -1106,20 +1106,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pdfInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pdfInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pdfInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pdfInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pdfInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pdfInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pdfInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pdfInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1128,7 +1128,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        pdfInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pdfInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = pdfInfo.Position.Width;
@@ -1144,20 +1144,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            mediaPlayerInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            mediaPlayerInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            mediaPlayerInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            mediaPlayerInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            mediaPlayerInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            mediaPlayerInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            mediaPlayerInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            mediaPlayerInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1166,7 +1166,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        mediaPlayerInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        mediaPlayerInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = mediaPlayerInfo.Position.Width;
@@ -1182,20 +1182,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            vncClientInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            vncClientInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            vncClientInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            vncClientInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            vncClientInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            vncClientInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            vncClientInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            vncClientInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1204,7 +1204,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        vncClientInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        vncClientInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = vncClientInfo.Position.Width;
@@ -1220,20 +1220,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pipelineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pipelineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pipelineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pipelineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pipelineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pipelineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pipelineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pipelineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1242,7 +1242,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        pipelineInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pipelineInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = pipelineInfo.Position.Width;
@@ -1258,20 +1258,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            elbowComponentInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            elbowComponentInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            elbowComponentInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            elbowComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            elbowComponentInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            elbowComponentInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            elbowComponentInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            elbowComponentInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1280,7 +1280,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        elbowComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        elbowComponentInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = elbowComponentInfo.Position.Width;
@@ -1296,20 +1296,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            recipeDisplayInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            recipeDisplayInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            recipeDisplayInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            recipeDisplayInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            recipeDisplayInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            recipeDisplayInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            recipeDisplayInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            recipeDisplayInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1318,7 +1318,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        recipeDisplayInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        recipeDisplayInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = recipeDisplayInfo.Position.Width;
@@ -1337,20 +1337,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            lineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            lineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            lineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            lineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            lineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            lineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            lineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            lineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         lineInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (lineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && lineInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1373,20 +1373,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            polyLineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            polyLineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            polyLineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            polyLineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            polyLineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            polyLineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            polyLineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            polyLineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         polyLineInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (polyLineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && polyLineInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1409,20 +1409,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            rectangleInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            rectangleInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            rectangleInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            rectangleInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            rectangleInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            rectangleInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            rectangleInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            rectangleInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         rectangleInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (rectangleInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && rectangleInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1445,20 +1445,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            polygonInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            polygonInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            polygonInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            polygonInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            polygonInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            polygonInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            polygonInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            polygonInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         polygonInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (polygonInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && polygonInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1481,19 +1481,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            ellipseInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            ellipseInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            ellipseInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            ellipseInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            ellipseInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            ellipseInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            ellipseInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            ellipseInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ellipseInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (ellipseInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && ellipseInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1514,19 +1514,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            arcInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            arcInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            arcInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            arcInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            arcInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            arcInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            arcInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            arcInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         arcInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (arcInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && arcInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1549,19 +1549,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            sectorInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            sectorInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            sectorInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            sectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            sectorInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            sectorInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            sectorInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            sectorInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         sectorInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (sectorInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && sectorInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1584,19 +1584,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            sectorRingInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            sectorRingInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            sectorRingInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            sectorRingInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            sectorRingInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            sectorRingInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            sectorRingInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            sectorRingInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         sectorRingInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (sectorRingInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && sectorRingInfo.DisplaySettings.ManualDisplay != null)
                         {
@@ -1621,19 +1621,19 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            staticPictureInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            staticPictureInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            staticPictureInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            staticPictureInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            staticPictureInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            staticPictureInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            staticPictureInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            staticPictureInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         staticPictureInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         // Unlike the table and shape passes, this checks the rebuilt settings for
                         // null. A null result stays assigned and no flags are cleared.
                         if (staticPictureInfo.DisplaySettings != null
@@ -1690,20 +1690,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            staticTextInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            staticTextInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            staticTextInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            staticTextInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            staticTextInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            staticTextInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            staticTextInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            staticTextInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         staticTextInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         if (staticTextInfo.DisplaySettings != null
                             && staticTextInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
                             && staticTextInfo.DisplaySettings.ManualDisplay != null)

@@ -29,15 +29,15 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 return result;
             }
 
-            // Effective means the element is shown only when its condition holds. Ineffective
+            // Condition means the element is shown only when its condition holds. Always
             // means it is always visible. Any other value leaves the visibility type as created.
             switch (GetEffectiveType(GetConditionControl(source)))
             {
-                case  EffectiveType.Effective:
-                    SetDisplaySettingVisibilityType(result, VisibilityType.Cond);
+                case  EffectiveType.Condition:
+                    SetDisplaySettingVisibilityType(result, VisibilityType.Condition);
                     break;
-                case EffectiveType.Ineffective:
-                    SetDisplaySettingVisibilityType(result, VisibilityType.VisibleCountinuously);
+                case EffectiveType.Always:
+                    SetDisplaySettingVisibilityType(result, VisibilityType.Always);
                     break;
                 
             }
@@ -95,11 +95,11 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     case RelationshipTypeDto.None:
                         dest.LogicType = null;
                         break;
-                    case RelationshipTypeDto.And:
-                        dest.LogicType = LogicTypeDto.And;
+                    case RelationshipTypeDto.AND:
+                        dest.LogicType = LogicTypeDto.AND;
                         break;
-                    case RelationshipTypeDto.Or:
-                        dest.LogicType = LogicTypeDto.Or;
+                    case RelationshipTypeDto.OR:
+                        dest.LogicType = LogicTypeDto.OR;
                         break;
                 }
 
@@ -168,7 +168,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     // number model holds constants as double.
                                     SetNumberInfoConstant(GetWordConditionAValue(conditionValue), ConvertToDouble(GetVariableConstant(variableA)));
                                     break;
-                                case VariableTypeDto.Address:
+                                case VariableTypeDto.Variable:
                                     SetNumberInfoType(GetWordConditionAValue(conditionValue), NumberTypeDto.Variable);
                                     SetNumberInfoVariable(GetWordConditionAValue(conditionValue), BuildAddressInfo((AddressDto) GetVariable(variableA)));
                                     break;
@@ -187,7 +187,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     SetNumberInfoType(GetWordConditionBValue(conditionValue), NumberTypeDto.Constant);
                                     SetNumberInfoConstant(GetWordConditionBValue(conditionValue), ConvertToDouble(GetVariableConstant(variableB)));
                                     break;
-                                case VariableTypeDto.Address:
+                                case VariableTypeDto.Variable:
                                     SetNumberInfoType(GetWordConditionBValue(conditionValue), NumberTypeDto.Variable);
                                     SetNumberInfoVariable(GetWordConditionBValue(conditionValue), BuildAddressInfo((AddressDto) GetVariable(variableB)));
                                     break;

@@ -17,11 +17,6 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 {
     public partial class PublicPropertyViewModel : DialogScreenBase<PublicPropertyInfo>
     {
-        /// <summary>
-        /// This list is static, so every instance of the dialog shares it.
-        /// </summary>
-        private static List<FontFamily> FontFamilies = new List<FontFamily>();
-        private IList<ColorItem> availableColors;
         public IList<ColorItem> AvailableColors
         {
             // Only a different list instance raises a change notification. Changing the items
@@ -56,7 +51,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             // the type.
             if (GetAddressVersion(addressDto) < 4)
             {
-                SetAddressInfoNewSubAddressIndexType(addressInfoDto, NumberTypeDto.Fixed);
+                SetAddressInfoNewSubAddressIndexType(addressInfoDto, NumberTypeDto.Constant);
                 SetAddressInfoNewSubAddressIndex(addressInfoDto, CreateDefaultWordAddress());
             }
 
@@ -74,7 +69,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
             // A single default word address is shared by every missing raw, station, sub-index and
             // index slot filled below.
-            var defaultAddress = (AddressDto)ConvertToAddressDto(CreateDefaultWordAddress());
+            var defaultAddress = (AddressDto)ToNewAddress(CreateDefaultWordAddress());
 
             // The raw part must exist before the cast below, because every later raw lookup
             // dereferences it.
@@ -151,7 +146,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 }
                 else
                 {
-                    SetAddressInfoFormulaRegisterType(addressInfoDto, FormulaRegisterTypeDto.Set);
+                    SetAddressInfoFormulaRegisterType(addressInfoDto, FormulaRegisterTypeDto.Word);
                 }
 
                 SetAddressInfoSubAddressIndex(addressInfoDto, GetRawSubAddressIndex(rawDto));
@@ -160,33 +155,33 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 SetAddressInfoTagName(addressInfoDto, GetRawTagName(rawDto));
                 SetAddressInfoNewSubAddressIndexType(addressInfoDto, GetRawNewSubAddressIndexType(rawDto));
 
-                // A nested sub-index address is built only when the index type is Address. A Fixed
+                // A nested sub-index address is built only when the index type is Variable. A Constant
                 // type keeps any default set for old versions.
-                if (GetRawNewSubAddressIndexType(rawDto) == NumberTypeDto.Address)
+                if (GetRawNewSubAddressIndexType(rawDto) == NumberTypeDto.Variable)
                 {
                     SetAddressInfoNewSubAddressIndex(addressInfoDto, BuildAddressInfo((AddressDto)GetRawNewSubAddressIndex(rawDto)));
                 }
             }
 
-            // A missing speed, or any value other than B or C, becomes A.
-            var speedTypeDto = addressDto.Speed ?? SpeedTypeDto.A;
+            // A missing speed, or any value other than Fast or Slow, becomes Normal.
+            var speedTypeDto = addressDto.Speed ?? SpeedTypeDto.Normal;
 
             switch (speedTypeDto)
             {
-                case SpeedTypeDto.B:
-                    SetSpeed(addressInfoDto, SpeedTypeDto.B);
+                case SpeedTypeDto.Fast:
+                    SetSpeed(addressInfoDto, SpeedTypeDto.Fast);
                     break;
-                case SpeedTypeDto.C:
-                    SetSpeed(addressInfoDto, SpeedTypeDto.C);
+                case SpeedTypeDto.Slow:
+                    SetSpeed(addressInfoDto, SpeedTypeDto.Slow);
                     break;
                 default:
-                    SetSpeed(addressInfoDto, SpeedTypeDto.A);
+                    SetSpeed(addressInfoDto, SpeedTypeDto.Normal);
                     break;
             }
 
             SetUseAddressReference(addressInfoDto, GetUseIndex(addressDto));
-            SetUseAddressReferenceIsVisible(addressInfoDto, true);
-            SetAddressLabelIsVisible(addressInfoDto, true);
+            SetAddressReferenceVisible(addressInfoDto, true);
+            SetAddressLabelVisible(addressInfoDto, true);
 
             // The index address was filled in above when missing, so this recursion always has an
             // address to work from.

@@ -1,6 +1,5 @@
 namespace FenviDor.GraphicsDesigner.PublicProperty
 {
-	using Dtos;
 	using Hmi.Address;
 	using Hmi.FontStyleLibrary;
 	using Models.HMI;
@@ -22,7 +21,6 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 	using Components.Parts.VNCClientPart;
 	using GraphicsDesign;
 	using HMI;
-	using Hmi.StaticTextLibrary;
 	using Project;
 	using View;
 

@@ -70,7 +70,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
       /// Unlike the neighbouring getters, this one takes the AddressInfoDto itself.
       /// </summary>
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-      internal static FenviDor.Models.HMI.AddressTypeDto GetAddressType(object addressInfo)
+      internal static FenviDor.Models.HMI.AddressTypeDto GetAddressType2(object addressInfo)
       {
         return ((FenviDor.Models.HMI.AddressInfoDto)addressInfo).AddressType;
       }

@@ -441,6 +441,76 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             return ((AddressRawDto)raw).NewSubAddressIndex;
         }
 
+        internal static NumberTypeDto GetRawNewSubAddressIndexType(object raw)
+        {
+            return ((AddressRawDto)raw).NewSubAddressIndexType;
+        }
+
+        internal static void SetSpeed(object addressInfo, SpeedTypeDto speed)
+        {
+            ((AddressInfoDto)addressInfo).Speed = speed;
+        }
+
+        internal static bool GetUseIndex(object address)
+        {
+            return ((AddressDto)address).UseIndex;
+        }
+
+        internal static void SetUseAddressReference(object addressInfo, bool value)
+        {
+            ((AddressInfoDto)addressInfo).UseAddressReference = value;
+        }
+
+        internal static object GetVisibilityInfo(object displaySetting)
+        {
+            return ((DisplaySettingInfo)displaySetting).VisibilityInfo;
+        }
+
+        internal static void SetControlUserLevelFlag(object visibilityInfo, bool value)
+        {
+            ((GraphicsVisibilityInfo)visibilityInfo).IsControlUserLevel = value;
+        }
+
+        internal static void SetControlUserPermissionFlag(object visibilityInfo, bool value)
+        {
+            ((GraphicsVisibilityInfo)visibilityInfo).IsControlUserPermission = value;
+        }
+
+        internal static void SetControlLogicFlag(object visibilityInfo, bool value)
+        {
+            ((GraphicsVisibilityInfo)visibilityInfo).IsControlLogic = value;
+        }
+
+        internal static bool GetUserPermissionFlag(object condition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.EffectiveConditionData)condition).IsUserPermission;
+        }
+
+        internal static bool GetLogicControlFlag(object condition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.EffectiveConditionData)condition).IsLogicControl;
+        }
+
+        internal static object GetUserLevelCondition(object condition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.EffectiveConditionData)condition).UserLevelCondition;
+        }
+
+        internal static object GetUserPermissionCondition(object condition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.EffectiveConditionData)condition).UserPermissionCondition;
+        }
+
+        internal static object GetLogicControlCondition2(object condition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.EffectiveConditionData)condition).LogicControlCondition;
+        }
+
+        internal static object GetLogicConditionItems(object logicCondition)
+        {
+            return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.LogicControlConditionData)logicCondition).LogicConditionItems;
+        }
+
         /// <summary>
         /// The raw index is an AddressDto, while SetAddressInfoNewSubAddressIndex takes an
         /// AddressInfoDto. The two are not interchangeable, and the cast fails if they are mixed.

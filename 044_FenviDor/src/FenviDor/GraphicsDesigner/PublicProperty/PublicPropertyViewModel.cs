@@ -67,7 +67,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 		/// <summary>
 		/// Created together with the model, so it is not null before anything else runs.
 		/// </summary>
-		private DisplaySettingsWithoutPositionViewModel displaySettingsViewModel = new DisplaySettingsWithoutPositionViewModel();
+		private DisplaySettingsWithoutPositionViewModel displaySettingsViewModel = Torvoto.Infrastructure.IoC.Resolve<DisplaySettingsWithoutPositionViewModel>();
 		/// <summary>
 		/// Starts true, unlike the other flags.
 		/// </summary>
