@@ -219,7 +219,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 var currentProject = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject;
                 this.Model.FontName = currentProject == null
                     ? null
-                    : currentProject.Services.GlobalConfigurationService.FontName;
+                    : currentProject.Services.GlobalConfigurationService.GetFontNameByFontLibType();
             }
 
             // A leading empty string gives the style list a blank first option.

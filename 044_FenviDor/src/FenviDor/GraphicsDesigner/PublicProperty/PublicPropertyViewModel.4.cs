@@ -87,7 +87,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                 // Every language column of a status receives the same font
                                 // setting.
                                 for (int column = 0;
-                                    column < status.Languages.Count;
+                                    column < status.Items.Count;
                                     column++)
                                 {
                                     // Each language's FontStyle must be a
@@ -96,10 +96,10 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     // fails on the assignment below.
                                     var fontStyleData =
                                         (NewFontWithFontStyleData)
-                                            status.Languages[column].FontStyle;
+                                            status.Items[column].FontStyleInfo;
                                     // The else pairs with UseFontStyle, not with the
                                     // library-visibility test. With UseFontStyle on and the
-                                    // library section hidden, the font is left as it is. IsBlock
+                                    // library section hidden, the font is left as it is. UseFontStyle
                                     // is cleared only when UseFontStyle is off and the font
                                     // section is shown.
                                     if (Model.UseFontStyle)
@@ -110,14 +110,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                         // skipped and its fields are not applied.
                                         if (FontLibraryVisibility == Visibility.Visible.ToString())
                                         {
-                                            fontStyleData.IsBlock = true;
+                                            fontStyleData.UseFontStyle = true;
                                             fontStyleData.FontStyleName = Model.FontStyleName;
                                         }
                                     }
                                     else if (FontVisibility == Visibility.Visible.ToString())
                                     {
-                                        // Clearing IsBlock leaves FontStyleName as it was.
-                                        fontStyleData.IsBlock = false;
+                                        // Clearing UseFontStyle leaves FontStyleName as it was.
+                                        fontStyleData.UseFontStyle = false;
                                     }
                                 }
                             }
@@ -150,7 +150,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // ConditionControlData further down, so no ConditionControlData instance
                         // is shared between graphics. The result must be a ConditionControlDto or
                         // the cast throws.
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         // In manual mode the display, flash and acousto-optic flags are cleared
                         // before the settings reach the graphic. A null ManualDisplay skips the
                         // clearing and the condition is still applied.
@@ -162,7 +162,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
                         // Only ConditionControl is replaced; the other members of
-                        // DisplaySettings.Value stay as they were.
+                        // DisplaySettings.Settings stay as they were.
                         switchPartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     // Sets the width one unit off and then back, e.g. 80 → 81 → 80. SetWidth
@@ -177,7 +177,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 }
             }
             // Numeric character pass: one font, position, condition control on
-            // NumberDisplaySettings, width nudge.
+            // DisplaySettings, width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var numericCharInfo = graphic as NumericCharInfo;
@@ -185,7 +185,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     // The cell is only dereferenced inside the font step. When font modification
                     // is on, a numeric character must carry both the cell and its FontStyle.
-                    var numberFontStyleCell = numericCharInfo.NumberFontStyleCell;
+                    var numberFontStyleCell = numericCharInfo.FontData;
                     // A numeric character has a single number font, not one per status and
                     // language as the switch has.
                     if (Model.UseModifyFont)
@@ -194,13 +194,13 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         {
                             if (FontLibraryVisibility == Visibility.Visible.ToString())
                             {
-                                numberFontStyleCell.FontStyle.IsBlock = true;
-                                numberFontStyleCell.FontStyle.FontStyleName = Model.FontStyleName;
+                                numberFontStyleCell.FontWithStyle.UseFontStyle = true;
+                                numberFontStyleCell.FontWithStyle.FontStyleName = Model.FontStyleName;
                             }
                         }
                         else if (FontVisibility == Visibility.Visible.ToString())
                         {
-                            numberFontStyleCell.FontStyle.IsBlock = false;
+                            numberFontStyleCell.FontWithStyle.UseFontStyle = false;
                         }
                     }
 
@@ -219,7 +219,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -227,9 +227,9 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        // The condition goes into NumberDisplaySettings, not DisplaySettings; only
+                        // The condition goes into DisplaySettings.Settings; only
                         // ConditionControl inside it is replaced.
-                        numericCharInfo.NumberDisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        numericCharInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = numericCharInfo.Position.Width;
                     numericCharInfo.Position.SetWidth(widthTemp + 1);
@@ -259,7 +259,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -294,7 +294,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -329,7 +329,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -364,7 +364,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -399,7 +399,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -434,7 +434,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -469,7 +469,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -503,7 +503,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -537,7 +537,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -571,7 +571,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -605,7 +605,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -714,7 +714,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -752,23 +752,23 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             if (status == null) continue;
 
                             for (int column = 0;
-                                column < status.Languages.Count;
+                                column < status.Items.Count;
                                 column++)
                             {
                                 var fontStyleData =
                                     (NewFontWithFontStyleData)
-                                        status.Languages[column].FontStyle;
+                                        status.Items[column].FontStyleInfo;
                                 if (Model.UseFontStyle)
                                 {
                                     if (FontLibraryVisibility == Visibility.Visible.ToString())
                                     {
-                                        fontStyleData.IsBlock = true;
+                                        fontStyleData.UseFontStyle = true;
                                         fontStyleData.FontStyleName = Model.FontStyleName;
                                     }
                                 }
                                 else if (FontVisibility == Visibility.Visible.ToString())
                                 {
-                                    fontStyleData.IsBlock = false;
+                                    fontStyleData.UseFontStyle = false;
                                 }
                             }
                         }
@@ -788,7 +788,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -828,7 +828,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -866,7 +866,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -904,7 +904,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -942,7 +942,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1005,7 +1005,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1043,7 +1043,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1081,7 +1081,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1119,7 +1119,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1157,7 +1157,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1195,7 +1195,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1233,7 +1233,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1271,7 +1271,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1309,7 +1309,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
                             EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
                         {
@@ -1660,30 +1660,30 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 if (staticTextInfo != null)
                 {
                     // The font rule matches the switch pass, but is applied to each content item's
-                    // ItemFont.
+                    // FontStyleInfo.
                     if (Model.UseModifyFont)
                     {
                         // The typed foreach variable casts each content item, so an item of
                         // another type throws InvalidCastException. Null entries pass the cast and
                         // are skipped on the next line.
-                        foreach (StaticTextContentInfo publicPropertyInfo in staticTextInfo.NormalInfo.Contents)
+                        foreach (StaticTextContentInfo publicPropertyInfo in staticTextInfo.NormalInfo.StaticTextContentInfos)
                         {
                             if (publicPropertyInfo == null) continue;
-                            // Contents without an ItemFont keep their font; the position and
+                            // Contents without a FontStyleInfo keep their font; the position and
                             // display steps still apply to the text.
-                            if (publicPropertyInfo.ItemFont == null) continue;
+                            if (publicPropertyInfo.FontStyleInfo == null) continue;
 
                             if (Model.UseFontStyle)
                             {
                                 if (FontLibraryVisibility == Visibility.Visible.ToString())
                                 {
-                                    publicPropertyInfo.ItemFont.IsBlock = true;
-                                    publicPropertyInfo.ItemFont.FontStyleName = Model.FontStyleName;
+                                    publicPropertyInfo.FontStyleInfo.UseFontStyle = true;
+                                    publicPropertyInfo.FontStyleInfo.FontStyleName = Model.FontStyleName;
                                 }
                             }
                             else if (FontVisibility == Visibility.Visible.ToString())
                             {
-                                publicPropertyInfo.ItemFont.IsBlock = false;
+                                publicPropertyInfo.FontStyleInfo.UseFontStyle = false;
                             }
                         }
                     }
