@@ -36,14 +36,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 var project = GetCurrentProject(GetProjectService());
                 if (project != null)
                 {
-                    str = (string)OpenAndGetSelectedFontStyleName2(
-                        GetFontStyleLibraryService(GetProjectServices(project)), this.Model.FontStyle);
+                    str = (string)GetSelectedFontStyleName(
+                        GetFontStyleLibraryService(GetProjectServices(project)), this.Model.FontStyleName);
                 }
                 // Assigning an empty string first means the next assignment always changes the
                 // value, even when the same style name is picked again. With no current project,
                 // str stays null and the font style ends up null.
-                this.Model.FontStyle = String.Empty;
-                this.Model.FontStyle = str;
+                this.Model.FontStyleName = String.Empty;
+                this.Model.FontStyleName = str;
             }
         }
 
@@ -60,31 +60,31 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 DisplaySettingInfoDto displaySettingInfo = new DisplaySettingInfoDto();
                 // The display settings and the position are copied into DTOs, which are attached
                 // to the result below.
-                PropertyCopier.Copy(displaySetting, displaySettingInfo);
+                displaySetting.Save(displaySettingInfo);
                 GraphicsPositionDto graphicsPosition = new GraphicsPositionDto();
-                PropertyCopier.Copy(position, graphicsPosition);
+                position.Save(graphicsPosition);
 
                 DisplaySettingInfoDto test = new DisplaySettingInfoDto();
 
-                PropertyCopier.Copy(displaySetting, test);
+                displaySetting.Save(test);
                 DisplaySettingsWithoutPositionDto displaySettingWithoutPosition
                     = new DisplaySettingsWithoutPositionDto();
 
                 displaySettingWithoutPosition.ConditionControl = new ConditionControlDto();
-                // Display types other than user level and user permission leave ConditionType at
-                // whatever ConditionControlDto holds by default.
-                switch (test.DisplayType)
+                // A condition display type gives a condition effective type, an always display type an
+                // always one.
+                switch (test.VisibilityType)
                 {
-                    case VisibilityTypeDto.UserLevel:
+                    case VisibilityTypeDto.Condition:
                         {
-                            displaySettingWithoutPosition.ConditionControl.ConditionType
-                                = EffectiveTypeDto.IsUserLevelCondition;
+                            displaySettingWithoutPosition.ConditionControl.EffectiveType
+                                = EffectiveTypeDto.Condition;
                             break;
                         }
-                    case VisibilityTypeDto.UserPermission:
+                    case VisibilityTypeDto.Always:
                         {
-                            displaySettingWithoutPosition.ConditionControl.ConditionType
-                                = EffectiveTypeDto.IsUserPermissionCondition;
+                            displaySettingWithoutPosition.ConditionControl.EffectiveType
+                                = EffectiveTypeDto.Always;
                             break;
                         }
                 }
@@ -93,24 +93,24 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     = new EffectiveConditionDto();
 
                 var effectiveCondition = displaySettingWithoutPosition.ConditionControl.EffectiveCondition;
-                var visibilityInfo = (FenviDor.Components.GraphicsVisibilityInfoDto)GetDisplaySettingVisibilityInfo(test);
+                var visibilityInfo = (GraphicsVisibilityInfoDto)GetVisibilityInfo2(test);
 
                 // All three conditions are always created: user level, user permission and logic.
                 // Each has its own enable flag taken from the visibility info, so a disabled
                 // condition still has its object.
-                SetEffectiveUserLevel(effectiveCondition, IsGraphicsVisibilityControlUserLevel(visibilityInfo));
-                SetEffectiveUserLevelCondition(effectiveCondition, new UserLevelConditionDto());
-                ((UserLevelConditionDto)GetEffectiveUserLevelCondition(effectiveCondition)).MinLevel
-                    = GetVisibilityMinEnableLevel(visibilityInfo);
+                SetEffectiveUserLevel(effectiveCondition, IsControlUserLevel(visibilityInfo));
+                SetUserLevelCondition(effectiveCondition, new UserLevelConditionDto());
+                ((UserLevelConditionDto)GetUserLevelCondition2(effectiveCondition)).MinLevel
+                    = GetMinEnableLevel(visibilityInfo);
 
-                SetEffectiveUserPermission(effectiveCondition, IsVisibilityControlUserPermission(visibilityInfo));
-                SetEffectiveUserPermissionCondition(effectiveCondition, new UserPermissionConditionDto());
-                ((UserPermissionConditionDto)GetEffectiveUserPermissionCondition(effectiveCondition)).PermissionId
-                    = GetVisibilitySelectedPermission(visibilityInfo);
+                SetEffectiveUserPermission(effectiveCondition, IsControlUserPermission(visibilityInfo));
+                SetUserPermissionCondition(effectiveCondition, new UserPermissionConditionDto());
+                ((UserPermissionConditionDto)GetUserPermissionCondition2(effectiveCondition)).PermissionId
+                    = GetSelectedPermission(visibilityInfo);
 
-                SetEffectiveLogicControl(effectiveCondition, IsVisibilityControlLogic(visibilityInfo));
-                SetEffectiveLogicControlCondition(effectiveCondition, new LogicControlConditionDto());
-                var logicControlCondition = (LogicControlConditionDto)GetEffectiveLogicControlCondition(effectiveCondition);
+                SetEffectiveLogicControl(effectiveCondition, IsControlLogic(visibilityInfo));
+                SetLogicControlCondition(effectiveCondition, new LogicControlConditionDto());
+                var logicControlCondition = (LogicControlConditionDto)GetLogicControlCondition(effectiveCondition);
 
                 //条件を作ります。
                 logicControlCondition.LogicConditionItems
@@ -121,86 +121,86 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 foreach (GraphicsVisibilityConditionInfoDto item in visibilityInfo.ConditionCollection)
                 {
                     LogicConditionItemDto logicConditionItem = new LogicConditionItemDto();
-                    logicConditionItem.Relationship = RelationshipTypeDto.None;
+                    logicConditionItem.LogicRelation = RelationshipTypeDto.None;
 
                     // LogicType is nullable. A null value, or any value other than And or Or,
-                    // falls to the default branch and gives Relationship None.
+                    // falls to the default branch and gives LogicRelation None.
                     Models.HMI.LogicTypeDto? LogicType = item.LogicType;
                     switch (LogicType)
                     {
-                        case Models.HMI.LogicTypeDto.And:
+                        case Models.HMI.LogicTypeDto.AND:
                             {
-                                logicConditionItem.Relationship = RelationshipTypeDto.And;
+                                logicConditionItem.LogicRelation = RelationshipTypeDto.AND;
                                 break;
                             }
-                        case Models.HMI.LogicTypeDto.Or:
+                        case Models.HMI.LogicTypeDto.OR:
                             {
-                                logicConditionItem.Relationship = RelationshipTypeDto.Or;
+                                logicConditionItem.LogicRelation = RelationshipTypeDto.OR;
                                 break;
                             }
                         default:
                             {
-                                logicConditionItem.Relationship = RelationshipTypeDto.None;
+                                logicConditionItem.LogicRelation = RelationshipTypeDto.None;
                                 break;
                             }
                     }
 
                     // Bit is the fallback. Address types other than Bit and Word keep it.
-                    logicConditionItem.LogicConditionType = LogicConditionTypeDto.Bit;
-                    Models.HMI.AddressTypeDto addrType = GetVisibilityConditionModel(item);
+                    logicConditionItem.LogicCondition = LogicConditionTypeDto.Bit;
+                    Models.HMI.AddressTypeDto addrType = GetConditionModel(item);
                     if (addrType == Models.HMI.AddressTypeDto.Bit)
                     {
-                        logicConditionItem.LogicConditionType = LogicConditionTypeDto.Bit;
+                        logicConditionItem.LogicCondition = LogicConditionTypeDto.Bit;
                     }
                     else if (addrType == Models.HMI.AddressTypeDto.Word)
                     {
-                        logicConditionItem.LogicConditionType = LogicConditionTypeDto.Word;
+                        logicConditionItem.LogicCondition = LogicConditionTypeDto.Word;
                     }
 
                     // Both the bit and the word condition are always built, whatever the address
                     // type, so each item carries both parts. An item with no address keeps an
                     // empty AddressDto.
-                    logicConditionItem.BitCondition = new BitLogicConditionDto();
-                    logicConditionItem.BitCondition.Address = new AddressDto();
-                    var bitAddress = GetVisibilityBitAddressInfo(item);
+                    logicConditionItem.BitLogic = new BitLogicConditionDto();
+                    logicConditionItem.BitLogic.Address = new AddressDto();
+                    var bitAddress = GetBitAddressInfo(item);
                     if (bitAddress != null)
                     {
-                        SetBitLogicAddress(logicConditionItem.BitCondition, ToNewAddress2(bitAddress));
+                        SetBitLogicAddress(logicConditionItem.BitLogic, ToNewAddress(bitAddress));
                     }
                     // The status is Off unless the item reports the condition as on.
-                    logicConditionItem.BitCondition.BitStatus = BitStatusTypeDto.Off;
+                    logicConditionItem.BitLogic.BitStatus = BitStatusTypeDto.Off;
                     if (IsConditionOn(item))
                     {
-                        logicConditionItem.BitCondition.BitStatus = BitStatusTypeDto.On;
+                        logicConditionItem.BitLogic.BitStatus = BitStatusTypeDto.On;
                     }
 
-                    logicConditionItem.WordCondition = new WordLogicConditionDto();
+                    logicConditionItem.WordLogic = new WordLogicConditionDto();
                     // An empty address is set first, so the word condition has an address even
                     // when the item has none.
-                    SetWordLogicAddress(logicConditionItem.WordCondition, new AddressDto());
-                    var wordAddress = GetWordAddressInfo(item);
+                    SetWordLogicAddress(logicConditionItem.WordLogic, new AddressDto());
+                    var wordAddress = GetVisibilityConditionWordAddress(item);
                     if (wordAddress != null)
                     {
-                        SetWordLogicAddress(logicConditionItem.WordCondition, ToNewAddress2(wordAddress));
+                        SetWordLogicAddress(logicConditionItem.WordLogic, ToNewAddress(wordAddress));
                     }
                     // This empty word condition is kept only when the item has no condition value.
                     // Otherwise it is replaced below.
-                    SetWordLogicCondition(logicConditionItem.WordCondition, new FenviDor.Components.Common.WordConditionDto());
+                    SetWordLogicCondition(logicConditionItem.WordLogic, new FenviDor.Components.Common.WordConditionDto());
 
-                    var conditionValue = GetConditionValue(item);
+                    var conditionValue = GetVisibilityConditionValue(item);
                     if (conditionValue != null)
                     {
                         // A missing A or B operand is replaced with a default number before
                         // conversion, so the word condition always gets both operands.
-                        if (GetAValue(conditionValue) == null)
+                        if (GetWordConditionAValue(conditionValue) == null)
                         {
-                            SetAValue(conditionValue, CreateDefaultNumber());
+                            SetWordConditionAValue(conditionValue, CreateDefaultNumberInfo());
                         }
-                        if (GetBValue(conditionValue) == null)
+                        if (GetWordConditionBValue(conditionValue) == null)
                         {
-                            SetBValue(conditionValue, CreateDefaultNumber());
+                            SetWordConditionBValue(conditionValue, CreateDefaultNumberInfo());
                         }
-                        SetWordLogicCondition(logicConditionItem.WordCondition, ConvertToWordConditionDto(conditionValue));
+                        SetWordLogicCondition(logicConditionItem.WordLogic, ConvertToWordConditionDto(conditionValue));
                     }
 
                     logicControlCondition.LogicConditionItems.Add(logicConditionItem);
@@ -210,11 +210,11 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 // The position, the display settings and the built conditions are combined here
                 // and converted to data in a single step.
                 FenviDor.Components.Parts.DisplaySettingsWithConditionInfoDto info = new FenviDor.Components.Parts.DisplaySettingsWithConditionInfoDto();
-                info.GraphicsPosition = graphicsPosition;
+                info.Position = graphicsPosition;
                 info.DisplaySettingInfo = displaySettingInfo;
-                info.SettingsWithoutPosition = displaySettingWithoutPosition;
+                info.Settings = displaySettingWithoutPosition;
 
-                return (DisplaySettingsWithoutPositionData)GetDisplaySettingsWithConditionSettings(info.ToData(false));
+                return (DisplaySettingsWithoutPositionData)GetDisplaySettingsWithConditionSettings(FetchDisplayConditionAsChild(info, false));
             }
             catch (Exception ex)
             {

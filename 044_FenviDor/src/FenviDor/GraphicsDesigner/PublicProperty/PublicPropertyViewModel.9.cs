@@ -511,6 +511,26 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             return ((FenviDor.Hmi.Models.Components.Common.ConditionControl.LogicControlConditionData)logicCondition).LogicConditionItems;
         }
 
+        internal static void SetEffectiveUserLevel(object effectiveCondition, bool value)
+        {
+            ((EffectiveConditionDto)effectiveCondition).IsUserLevel = value;
+        }
+
+        internal static void SetEffectiveUserPermission(object effectiveCondition, bool value)
+        {
+            ((EffectiveConditionDto)effectiveCondition).IsUserPermission = value;
+        }
+
+        internal static void SetEffectiveLogicControl(object effectiveCondition, bool value)
+        {
+            ((EffectiveConditionDto)effectiveCondition).IsLogicControl = value;
+        }
+
+        internal static object GetDisplaySettingsWithConditionSettings(object info)
+        {
+            return ((DisplaySettingsWithConditionModelInfo)info).Settings;
+        }
+
         /// <summary>
         /// The raw index is an AddressDto, while SetAddressInfoNewSubAddressIndex takes an
         /// AddressInfoDto. The two are not interchangeable, and the cast fails if they are mixed.
