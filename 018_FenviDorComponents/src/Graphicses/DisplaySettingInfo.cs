@@ -28,6 +28,11 @@ namespace FenviDor.Components.Graphicses
             set { SetProperty(VisibilityTypeProperty, value); }
         }
 
+        /// <summary>
+        /// The manual display flags (display, flash, acousto-optic); not part of the saved form.
+        /// </summary>
+        public FenviDor.Components.Common.Condition.ManualDisplayDto ManualDisplay { get; set; }
+
         public static readonly PropertyInfo<GraphicsVisibilityInfo> VisibilityInfoProperty = RegisterProperty<GraphicsVisibilityInfo>(c => c.VisibilityInfo, RelationshipTypes.Child);
         public GraphicsVisibilityInfo VisibilityInfo
         {

@@ -151,11 +151,11 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // is shared between graphics. The result must be a ConditionControlDto or
                         // the cast throws.
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
-                        // In manual mode the display, flash and acousto-optic flags are cleared
+                        // In condition mode the manual display, flash and acousto-optic flags are cleared
                         // before the settings reach the graphic. A null ManualDisplay skips the
                         // clearing and the condition is still applied.
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -221,7 +221,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -261,7 +261,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -296,7 +296,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -331,7 +331,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -366,7 +366,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -401,7 +401,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -436,7 +436,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -471,7 +471,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -505,7 +505,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -539,7 +539,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -573,7 +573,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -607,7 +607,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -643,7 +643,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     {
                         // Scale replaces its whole DisplaySettings with one built from the dialog,
                         // and no manual flags are cleared for it.
-                        scaleInfo.DisplaySettings =
+                        scaleInfo.DisplaySetting =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                     }
                     double widthTemp = scaleInfo.Position.Width;
@@ -652,7 +652,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 }
             }
             // Table pass: position, then a whole DisplaySettings rebuilt from the dialog with the
-            // flags cleared when Conditional, then the width nudge.
+            // flags cleared when Condition, then the width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var tableInfo = graphic as TableInfo;
@@ -674,17 +674,17 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     {
                         // The whole DisplaySettings object is replaced, so every display field of
                         // the table takes its value from the dialog, not only the condition.
-                        tableInfo.DisplaySettings =
+                        tableInfo.DisplaySettingInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        // The flags are cleared here when the rebuilt settings are Conditional.
+                        // The flags are cleared here when the rebuilt settings are Condition.
                         // DisplaySettings is read without a null check, so BuildDisplaySettingInfo
                         // must return an object for this kind.
-                        if (tableInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && tableInfo.DisplaySettings.ManualDisplay != null)
+                        if (tableInfo.DisplaySettingInfo.VisibilityType == VisibilityType.Condition
+                            && tableInfo.DisplaySettingInfo.ManualDisplay != null)
                         {
-                            tableInfo.DisplaySettings.ManualDisplay.Display = false;
-                            tableInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            tableInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Display = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Flash = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
                     var widthTemp = tableInfo.Position.Width;
@@ -716,7 +716,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -790,7 +790,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -806,7 +806,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             }
 
             // From here to the recipe display pass, except touch sources, each kind gets position,
-            // condition control with manual flags cleared in manual mode, and the width nudge.
+            // condition control with manual flags cleared in condition mode, and the width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var popupWindowInfo = graphic as PopupWindowInfo;
@@ -830,7 +830,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -868,7 +868,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -906,7 +906,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -944,7 +944,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1007,7 +1007,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1045,7 +1045,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1083,7 +1083,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1121,7 +1121,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1159,7 +1159,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1197,7 +1197,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1235,7 +1235,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1273,7 +1273,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1311,7 +1311,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
                         conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
@@ -1328,7 +1328,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             }
 
             // From here to the sector ring pass, each shape gets position, a whole DisplaySettings
-            // rebuilt from the dialog with the flags cleared when Conditional, and the width
+            // rebuilt from the dialog with the flags cleared when Condition, and the width
             // nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
@@ -1349,14 +1349,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        lineInfo.DisplaySettings =
+                        lineInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (lineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && lineInfo.DisplaySettings.ManualDisplay != null)
+                        if (lineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && lineInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            lineInfo.DisplaySettings.ManualDisplay.Display = false;
-                            lineInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            lineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Display = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1385,14 +1385,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        polyLineInfo.DisplaySettings =
+                        polyLineInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (polyLineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && polyLineInfo.DisplaySettings.ManualDisplay != null)
+                        if (polyLineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && polyLineInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            polyLineInfo.DisplaySettings.ManualDisplay.Display = false;
-                            polyLineInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            polyLineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Display = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1421,14 +1421,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        rectangleInfo.DisplaySettings =
+                        rectangleInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (rectangleInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && rectangleInfo.DisplaySettings.ManualDisplay != null)
+                        if (rectangleInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && rectangleInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            rectangleInfo.DisplaySettings.ManualDisplay.Display = false;
-                            rectangleInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            rectangleInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Display = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1457,14 +1457,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        polygonInfo.DisplaySettings =
+                        polygonInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (polygonInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && polygonInfo.DisplaySettings.ManualDisplay != null)
+                        if (polygonInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && polygonInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            polygonInfo.DisplaySettings.ManualDisplay.Display = false;
-                            polygonInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            polygonInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Display = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1492,14 +1492,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        ellipseInfo.DisplaySettings =
+                        ellipseInfo.DisplaySetting =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (ellipseInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && ellipseInfo.DisplaySettings.ManualDisplay != null)
+                        if (ellipseInfo.DisplaySetting.VisibilityType == VisibilityType.Condition
+                            && ellipseInfo.DisplaySetting.ManualDisplay != null)
                         {
-                            ellipseInfo.DisplaySettings.ManualDisplay.Display = false;
-                            ellipseInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            ellipseInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Display = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Flash = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Acoustooptic = false;
                         }
                     }
                     var widthTemp = ellipseInfo.Position.Width;
@@ -1525,14 +1525,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        arcInfo.DisplaySettings =
+                        arcInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (arcInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && arcInfo.DisplaySettings.ManualDisplay != null)
+                        if (arcInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && arcInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            arcInfo.DisplaySettings.ManualDisplay.Display = false;
-                            arcInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            arcInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Display = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1560,14 +1560,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        sectorInfo.DisplaySettings =
+                        sectorInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (sectorInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && sectorInfo.DisplaySettings.ManualDisplay != null)
+                        if (sectorInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && sectorInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            sectorInfo.DisplaySettings.ManualDisplay.Display = false;
-                            sectorInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            sectorInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Display = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1595,14 +1595,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        sectorRingInfo.DisplaySettings =
+                        sectorRingInfo.DisplayInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (sectorRingInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && sectorRingInfo.DisplaySettings.ManualDisplay != null)
+                        if (sectorRingInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && sectorRingInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Display = false;
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Display = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1632,17 +1632,17 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        staticPictureInfo.DisplaySettings =
+                        staticPictureInfo.DisplaySetting =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         // Unlike the table and shape passes, this checks the rebuilt settings for
                         // null. A null result stays assigned and no flags are cleared.
-                        if (staticPictureInfo.DisplaySettings != null
-                            && staticPictureInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && staticPictureInfo.DisplaySettings.ManualDisplay != null)
+                        if (staticPictureInfo.DisplaySetting != null
+                            && staticPictureInfo.DisplaySetting.VisibilityType == VisibilityType.Condition
+                            && staticPictureInfo.DisplaySetting.ManualDisplay != null)
                         {
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Display = false;
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Display = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Flash = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1702,15 +1702,15 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        staticTextInfo.DisplaySettings =
+                        staticTextInfo.DisplaySettingInfo =
                             BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
-                        if (staticTextInfo.DisplaySettings != null
-                            && staticTextInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && staticTextInfo.DisplaySettings.ManualDisplay != null)
+                        if (staticTextInfo.DisplaySettingInfo != null
+                            && staticTextInfo.DisplaySettingInfo.VisibilityType == VisibilityType.Condition
+                            && staticTextInfo.DisplaySettingInfo.ManualDisplay != null)
                         {
-                            staticTextInfo.DisplaySettings.ManualDisplay.Display = false;
-                            staticTextInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            staticTextInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Display = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Flash = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 

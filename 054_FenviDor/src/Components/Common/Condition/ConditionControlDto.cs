@@ -20,6 +20,10 @@ namespace FenviDor.Components.Common.Condition
 		/// </summary>
 		[DataMember(Name = "EffectiveCondition", EmitDefaultValue = false)]
 		public EffectiveConditionDto EffectiveCondition { get; set; }
+		/// <summary>
+		/// 手动显示 (display, flash, acousto-optic); not part of the saved form
+		/// </summary>
+		public ManualDisplayDto ManualDisplay { get; set; }
 	}
 	
 }
