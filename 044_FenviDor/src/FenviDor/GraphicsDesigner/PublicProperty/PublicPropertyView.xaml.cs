@@ -8,7 +8,6 @@ namespace FenviDor.GraphicsDesigner.PublicProperty {
     public partial class PublicPropertyView : UserControl {
 
         public PublicPropertyView() {
-            PrepareView(this);
             InitializeComponent();
         }
 
