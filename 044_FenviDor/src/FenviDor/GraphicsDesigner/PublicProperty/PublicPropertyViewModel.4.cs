@@ -87,7 +87,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                 // Every language column of a status receives the same font
                                 // setting.
                                 for (int column = 0;
-                                    column < status.Languages.Count;
+                                    column < status.Items.Count;
                                     column++)
                                 {
                                     // Each language's FontStyle must be a
@@ -96,10 +96,10 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                     // fails on the assignment below.
                                     var fontStyleData =
                                         (NewFontWithFontStyleData)
-                                            status.Languages[column].FontStyle;
+                                            status.Items[column].FontStyleInfo;
                                     // The else pairs with UseFontStyle, not with the
                                     // library-visibility test. With UseFontStyle on and the
-                                    // library section hidden, the font is left as it is. IsBlock
+                                    // library section hidden, the font is left as it is. UseFontStyle
                                     // is cleared only when UseFontStyle is off and the font
                                     // section is shown.
                                     if (Model.UseFontStyle)
@@ -110,14 +110,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                                         // skipped and its fields are not applied.
                                         if (FontLibraryVisibility == Visibility.Visible.ToString())
                                         {
-                                            fontStyleData.IsBlock = true;
+                                            fontStyleData.UseFontStyle = true;
                                             fontStyleData.FontStyleName = Model.FontStyleName;
                                         }
                                     }
                                     else if (FontVisibility == Visibility.Visible.ToString())
                                     {
-                                        // Clearing IsBlock leaves FontStyleName as it was.
-                                        fontStyleData.IsBlock = false;
+                                        // Clearing UseFontStyle leaves FontStyleName as it was.
+                                        fontStyleData.UseFontStyle = false;
                                     }
                                 }
                             }
@@ -132,14 +132,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // Each coordinate is independent. A field the helper treats as blank keeps
                         // that coordinate: X "120" with Y "" moves the graphic to x 120 and keeps
                         // its y.
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            switchPartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            switchPartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            switchPartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            switchPartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            switchPartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            switchPartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            switchPartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            switchPartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     //条件显示
@@ -150,20 +150,20 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         // ConditionControlData further down, so no ConditionControlData instance
                         // is shared between graphics. The result must be a ConditionControlDto or
                         // the cast throws.
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
-                        // In manual mode the display, flash and acousto-optic flags are cleared
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
+                        // In condition mode the manual display, flash and acousto-optic flags are cleared
                         // before the settings reach the graphic. A null ManualDisplay skips the
                         // clearing and the condition is still applied.
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
                         // Only ConditionControl is replaced; the other members of
-                        // DisplaySettings.Value stay as they were.
-                        switchPartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        // DisplaySettings.Settings stay as they were.
+                        switchPartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     // Sets the width one unit off and then back, e.g. 80 → 81 → 80. SetWidth
                     // therefore runs twice with a value that differs from the current one, and the
@@ -177,7 +177,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 }
             }
             // Numeric character pass: one font, position, condition control on
-            // NumberDisplaySettings, width nudge.
+            // DisplaySettings, width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var numericCharInfo = graphic as NumericCharInfo;
@@ -185,7 +185,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     // The cell is only dereferenced inside the font step. When font modification
                     // is on, a numeric character must carry both the cell and its FontStyle.
-                    var numberFontStyleCell = numericCharInfo.NumberFontStyleCell;
+                    var numberFontStyleCell = numericCharInfo.FontData;
                     // A numeric character has a single number font, not one per status and
                     // language as the switch has.
                     if (Model.UseModifyFont)
@@ -194,42 +194,42 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                         {
                             if (FontLibraryVisibility == Visibility.Visible.ToString())
                             {
-                                numberFontStyleCell.FontStyle.IsBlock = true;
-                                numberFontStyleCell.FontStyle.FontStyleName = Model.FontStyleName;
+                                numberFontStyleCell.FontWithStyle.UseFontStyle = true;
+                                numberFontStyleCell.FontWithStyle.FontStyleName = Model.FontStyleName;
                             }
                         }
                         else if (FontVisibility == Visibility.Visible.ToString())
                         {
-                            numberFontStyleCell.FontStyle.IsBlock = false;
+                            numberFontStyleCell.FontWithStyle.UseFontStyle = false;
                         }
                     }
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            numericCharInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            numericCharInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            numericCharInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            numericCharInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            numericCharInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            numericCharInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            numericCharInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            numericCharInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     //条件显示
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        // The condition goes into NumberDisplaySettings, not DisplaySettings; only
+                        // The condition goes into DisplaySettings.Settings; only
                         // ConditionControl inside it is replaced.
-                        numericCharInfo.NumberDisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        numericCharInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = numericCharInfo.Position.Width;
                     numericCharInfo.Position.SetWidth(widthTemp + 1);
@@ -246,28 +246,28 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            switchChangeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            switchChangeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            switchChangeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            switchChangeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            switchChangeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            switchChangeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            switchChangeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            switchChangeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     //条件显示
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        switchChangeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        switchChangeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = switchChangeInfo.Position.Width;
                     switchChangeInfo.Position.SetWidth(widthTemp + 1);
@@ -282,27 +282,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            singleSelectorInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            singleSelectorInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            singleSelectorInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            singleSelectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            singleSelectorInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            singleSelectorInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            singleSelectorInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            singleSelectorInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        singleSelectorInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        singleSelectorInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = singleSelectorInfo.Position.Width;
                     singleSelectorInfo.Position.SetWidth(widthTemp + 1);
@@ -317,27 +317,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            fileBrowserInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            fileBrowserInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            fileBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            fileBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            fileBrowserInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            fileBrowserInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            fileBrowserInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            fileBrowserInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        fileBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        fileBrowserInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = fileBrowserInfo.Position.Width;
                     fileBrowserInfo.Position.SetWidth(widthTemp + 1);
@@ -352,27 +352,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            userRightsBrowserInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            userRightsBrowserInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            userRightsBrowserInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            userRightsBrowserInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            userRightsBrowserInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            userRightsBrowserInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            userRightsBrowserInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            userRightsBrowserInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        userRightsBrowserInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        userRightsBrowserInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = userRightsBrowserInfo.Position.Width;
                     userRightsBrowserInfo.Position.SetWidth(widthTemp + 1);
@@ -387,27 +387,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            barInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            barInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            barInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            barInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            barInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            barInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            barInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            barInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        barInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        barInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = barInfo.Position.Width;
                     barInfo.Position.SetWidth(widthTemp + 1);
@@ -422,27 +422,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            meterInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            meterInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            meterInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            meterInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            meterInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            meterInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            meterInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            meterInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        meterInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        meterInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = meterInfo.Position.Width;
                     meterInfo.Position.SetWidth(widthTemp + 1);
@@ -457,27 +457,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pieChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pieChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pieChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pieChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pieChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pieChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pieChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pieChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        pieChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pieChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = pieChartInfo.Position.Width;
                     pieChartInfo.Position.SetWidth(widthTemp + 1);
@@ -491,27 +491,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            diskCurveInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            diskCurveInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            diskCurveInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            diskCurveInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            diskCurveInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            diskCurveInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            diskCurveInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            diskCurveInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        diskCurveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        diskCurveInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = diskCurveInfo.Position.Width;
                     diskCurveInfo.Position.SetWidth(widthTemp + 1);
@@ -525,27 +525,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            trendChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            trendChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            trendChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            trendChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            trendChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            trendChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            trendChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            trendChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        trendChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        trendChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = trendChartInfo.Position.Width;
                     trendChartInfo.Position.SetWidth(widthTemp + 1);
@@ -559,27 +559,27 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            xyChartInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            xyChartInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            xyChartInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            xyChartInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            xyChartInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            xyChartInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            xyChartInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            xyChartInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        xyChartInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        xyChartInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = xyChartInfo.Position.Width;
                     xyChartInfo.Position.SetWidth(widthTemp + 1);
@@ -593,34 +593,34 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            dataBlockInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            dataBlockInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            dataBlockInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            dataBlockInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            dataBlockInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            dataBlockInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            dataBlockInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            dataBlockInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
-                        dataBlockInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        dataBlockInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = dataBlockInfo.Position.Width;
                     dataBlockInfo.Position.SetWidth(widthTemp + 1);
                     dataBlockInfo.Position.SetWidth(widthTemp);
                 }
             }
-            // Model.DisplaySettings must be a DisplaySettingsWithoutPositionData for this and
+            // Model.Settings must be a DisplaySettingsWithoutPositionData for this and
             // every pass that calls BuildDisplaySettingInfo; any other type throws
             // InvalidCastException at the cast.
             foreach (IGraphic graphic in selectedGraphics)
@@ -630,21 +630,21 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            scaleInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            scaleInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            scaleInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            scaleInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            scaleInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            scaleInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            scaleInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            scaleInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         // Scale replaces its whole DisplaySettings with one built from the dialog,
                         // and no manual flags are cleared for it.
-                        scaleInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        scaleInfo.DisplaySetting =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                     }
                     double widthTemp = scaleInfo.Position.Width;
                     scaleInfo.Position.SetWidth(widthTemp + 1);
@@ -652,7 +652,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 }
             }
             // Table pass: position, then a whole DisplaySettings rebuilt from the dialog with the
-            // flags cleared when Conditional, then the width nudge.
+            // flags cleared when Condition, then the width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var tableInfo = graphic as TableInfo;
@@ -660,31 +660,31 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            tableInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            tableInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            tableInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            tableInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            tableInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            tableInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            tableInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            tableInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         // The whole DisplaySettings object is replaced, so every display field of
                         // the table takes its value from the dialog, not only the condition.
-                        tableInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        // The flags are cleared here when the rebuilt settings are Conditional.
+                        tableInfo.DisplaySettingInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        // The flags are cleared here when the rebuilt settings are Condition.
                         // DisplaySettings is read without a null check, so BuildDisplaySettingInfo
                         // must return an object for this kind.
-                        if (tableInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && tableInfo.DisplaySettings.ManualDisplay != null)
+                        if (tableInfo.DisplaySettingInfo.VisibilityType == VisibilityType.Condition
+                            && tableInfo.DisplaySettingInfo.ManualDisplay != null)
                         {
-                            tableInfo.DisplaySettings.ManualDisplay.Display = false;
-                            tableInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            tableInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Display = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Flash = false;
+                            tableInfo.DisplaySettingInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
                     var widthTemp = tableInfo.Position.Width;
@@ -701,29 +701,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            slidingInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            slidingInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            slidingInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            slidingInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            slidingInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            slidingInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            slidingInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            slidingInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        slidingInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        slidingInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = slidingInfo.Position.Width;
@@ -752,23 +752,23 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                             if (status == null) continue;
 
                             for (int column = 0;
-                                column < status.Languages.Count;
+                                column < status.Items.Count;
                                 column++)
                             {
                                 var fontStyleData =
                                     (NewFontWithFontStyleData)
-                                        status.Languages[column].FontStyle;
+                                        status.Items[column].FontStyleInfo;
                                 if (Model.UseFontStyle)
                                 {
                                     if (FontLibraryVisibility == Visibility.Visible.ToString())
                                     {
-                                        fontStyleData.IsBlock = true;
+                                        fontStyleData.UseFontStyle = true;
                                         fontStyleData.FontStyleName = Model.FontStyleName;
                                     }
                                 }
                                 else if (FontVisibility == Visibility.Visible.ToString())
                                 {
-                                    fontStyleData.IsBlock = false;
+                                    fontStyleData.UseFontStyle = false;
                                 }
                             }
                         }
@@ -776,28 +776,28 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            moveInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            moveInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            moveInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            moveInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            moveInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            moveInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            moveInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            moveInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        moveInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        moveInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
                     double widthTemp = moveInfo.Position.Width;
                     moveInfo.Position.SetWidth(widthTemp + 1);
@@ -806,7 +806,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             }
 
             // From here to the recipe display pass, except touch sources, each kind gets position,
-            // condition control with manual flags cleared in manual mode, and the width nudge.
+            // condition control with manual flags cleared in condition mode, and the width nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
                 var popupWindowInfo = graphic as PopupWindowInfo;
@@ -815,29 +815,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            popupWindowInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            popupWindowInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            popupWindowInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            popupWindowInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            popupWindowInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            popupWindowInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            popupWindowInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            popupWindowInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        popupWindowInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        popupWindowInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = popupWindowInfo.Position.Width;
@@ -853,29 +853,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            alertAndEventInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            alertAndEventInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            alertAndEventInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            alertAndEventInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            alertAndEventInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            alertAndEventInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            alertAndEventInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            alertAndEventInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        alertAndEventInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        alertAndEventInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = alertAndEventInfo.Position.Width;
@@ -891,29 +891,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            historyDataInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            historyDataInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            historyDataInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            historyDataInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            historyDataInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            historyDataInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            historyDataInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            historyDataInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        historyDataInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        historyDataInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = historyDataInfo.Position.Width;
@@ -929,29 +929,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            operateLogInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            operateLogInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            operateLogInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            operateLogInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            operateLogInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            operateLogInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            operateLogInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            operateLogInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        operateLogInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        operateLogInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = operateLogInfo.Position.Width;
@@ -969,14 +969,14 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                     // the width nudge apply.
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            touchSourceInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            touchSourceInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            touchSourceInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            touchSourceInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            touchSourceInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            touchSourceInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            touchSourceInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            touchSourceInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     var widthTemp = touchSourceInfo.Position.Width;
@@ -992,29 +992,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            canvasComponentInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            canvasComponentInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            canvasComponentInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            canvasComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            canvasComponentInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            canvasComponentInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            canvasComponentInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            canvasComponentInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        canvasComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        canvasComponentInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = canvasComponentInfo.Position.Width;
@@ -1030,29 +1030,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            calendarAndTimeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            calendarAndTimeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            calendarAndTimeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            calendarAndTimeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            calendarAndTimeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            calendarAndTimeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            calendarAndTimeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            calendarAndTimeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        calendarAndTimeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        calendarAndTimeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = calendarAndTimeInfo.Position.Width;
@@ -1068,29 +1068,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            qrCodeInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            qrCodeInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            qrCodeInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            qrCodeInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            qrCodeInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            qrCodeInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            qrCodeInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            qrCodeInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        qrCodeInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        qrCodeInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = qrCodeInfo.Position.Width;
@@ -1106,29 +1106,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pdfInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pdfInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pdfInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pdfInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pdfInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pdfInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pdfInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pdfInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        pdfInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pdfInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = pdfInfo.Position.Width;
@@ -1144,29 +1144,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            mediaPlayerInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            mediaPlayerInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            mediaPlayerInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            mediaPlayerInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            mediaPlayerInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            mediaPlayerInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            mediaPlayerInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            mediaPlayerInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        mediaPlayerInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        mediaPlayerInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = mediaPlayerInfo.Position.Width;
@@ -1182,29 +1182,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            vncClientInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            vncClientInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            vncClientInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            vncClientInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            vncClientInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            vncClientInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            vncClientInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            vncClientInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        vncClientInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        vncClientInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = vncClientInfo.Position.Width;
@@ -1220,29 +1220,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            pipelineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            pipelineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            pipelineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            pipelineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            pipelineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            pipelineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            pipelineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            pipelineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        pipelineInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        pipelineInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = pipelineInfo.Position.Width;
@@ -1258,29 +1258,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            elbowComponentInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            elbowComponentInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            elbowComponentInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            elbowComponentInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            elbowComponentInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            elbowComponentInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            elbowComponentInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            elbowComponentInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        elbowComponentInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        elbowComponentInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = elbowComponentInfo.Position.Width;
@@ -1296,29 +1296,29 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            recipeDisplayInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            recipeDisplayInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            recipeDisplayInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            recipeDisplayInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            recipeDisplayInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            recipeDisplayInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            recipeDisplayInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            recipeDisplayInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
                         ConditionControlDto conditionControlDto = new ConditionControlDto();
-                        conditionControlDto = (ConditionControlDto)Model.DisplaySettings.ConditionControl.Save();
+                        conditionControlDto = (ConditionControlDto)Model.Settings.ConditionControl.SaveTo();
                         if (conditionControlDto.EffectiveType ==
-                            EffectiveTypeDto.Manual && conditionControlDto.ManualDisplay != null)
+                            EffectiveTypeDto.Condition && conditionControlDto.ManualDisplay != null)
                         {
                             conditionControlDto.ManualDisplay.Display = false;
                             conditionControlDto.ManualDisplay.Flash = false;
                             conditionControlDto.ManualDisplay.Acoustooptic = false;
                         }
 
-                        recipeDisplayInfo.DisplaySettings.Value.ConditionControl = new ConditionControlData(conditionControlDto);
+                        recipeDisplayInfo.DisplaySettings.Settings.ConditionControl = new ConditionControlData(conditionControlDto);
                     }
 
                     var widthTemp = recipeDisplayInfo.Position.Width;
@@ -1328,7 +1328,7 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
             }
 
             // From here to the sector ring pass, each shape gets position, a whole DisplaySettings
-            // rebuilt from the dialog with the flags cleared when Conditional, and the width
+            // rebuilt from the dialog with the flags cleared when Condition, and the width
             // nudge.
             foreach (IGraphic graphic in selectedGraphics)
             {
@@ -1337,26 +1337,26 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            lineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            lineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            lineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            lineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            lineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            lineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            lineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            lineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        lineInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (lineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && lineInfo.DisplaySettings.ManualDisplay != null)
+                        lineInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (lineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && lineInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            lineInfo.DisplaySettings.ManualDisplay.Display = false;
-                            lineInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            lineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Display = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            lineInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1373,26 +1373,26 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            polyLineInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            polyLineInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            polyLineInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            polyLineInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            polyLineInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            polyLineInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            polyLineInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            polyLineInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        polyLineInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (polyLineInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && polyLineInfo.DisplaySettings.ManualDisplay != null)
+                        polyLineInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (polyLineInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && polyLineInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            polyLineInfo.DisplaySettings.ManualDisplay.Display = false;
-                            polyLineInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            polyLineInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Display = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            polyLineInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1409,26 +1409,26 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            rectangleInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            rectangleInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            rectangleInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            rectangleInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            rectangleInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            rectangleInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            rectangleInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            rectangleInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        rectangleInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (rectangleInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && rectangleInfo.DisplaySettings.ManualDisplay != null)
+                        rectangleInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (rectangleInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && rectangleInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            rectangleInfo.DisplaySettings.ManualDisplay.Display = false;
-                            rectangleInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            rectangleInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Display = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            rectangleInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1445,26 +1445,26 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            polygonInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            polygonInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            polygonInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            polygonInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            polygonInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            polygonInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            polygonInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            polygonInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        polygonInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (polygonInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && polygonInfo.DisplaySettings.ManualDisplay != null)
+                        polygonInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (polygonInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && polygonInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            polygonInfo.DisplaySettings.ManualDisplay.Display = false;
-                            polygonInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            polygonInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Display = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            polygonInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1481,25 +1481,25 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            ellipseInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            ellipseInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            ellipseInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            ellipseInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            ellipseInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            ellipseInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            ellipseInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            ellipseInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        ellipseInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (ellipseInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && ellipseInfo.DisplaySettings.ManualDisplay != null)
+                        ellipseInfo.DisplaySetting =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (ellipseInfo.DisplaySetting.VisibilityType == VisibilityType.Condition
+                            && ellipseInfo.DisplaySetting.ManualDisplay != null)
                         {
-                            ellipseInfo.DisplaySettings.ManualDisplay.Display = false;
-                            ellipseInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            ellipseInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Display = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Flash = false;
+                            ellipseInfo.DisplaySetting.ManualDisplay.Acoustooptic = false;
                         }
                     }
                     var widthTemp = ellipseInfo.Position.Width;
@@ -1514,25 +1514,25 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            arcInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            arcInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            arcInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            arcInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            arcInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            arcInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            arcInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            arcInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        arcInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (arcInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && arcInfo.DisplaySettings.ManualDisplay != null)
+                        arcInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (arcInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && arcInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            arcInfo.DisplaySettings.ManualDisplay.Display = false;
-                            arcInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            arcInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Display = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            arcInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1549,25 +1549,25 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            sectorInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            sectorInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            sectorInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            sectorInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            sectorInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            sectorInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            sectorInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            sectorInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        sectorInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (sectorInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && sectorInfo.DisplaySettings.ManualDisplay != null)
+                        sectorInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (sectorInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && sectorInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            sectorInfo.DisplaySettings.ManualDisplay.Display = false;
-                            sectorInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            sectorInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Display = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            sectorInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1584,25 +1584,25 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            sectorRingInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            sectorRingInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            sectorRingInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            sectorRingInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            sectorRingInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            sectorRingInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            sectorRingInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            sectorRingInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        sectorRingInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (sectorRingInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && sectorRingInfo.DisplaySettings.ManualDisplay != null)
+                        sectorRingInfo.DisplayInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (sectorRingInfo.DisplayInfo.VisibilityType == VisibilityType.Condition
+                            && sectorRingInfo.DisplayInfo.ManualDisplay != null)
                         {
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Display = false;
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            sectorRingInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Display = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Flash = false;
+                            sectorRingInfo.DisplayInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1621,28 +1621,28 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 {
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            staticPictureInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            staticPictureInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            staticPictureInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            staticPictureInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            staticPictureInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            staticPictureInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            staticPictureInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            staticPictureInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        staticPictureInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
+                        staticPictureInfo.DisplaySetting =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
                         // Unlike the table and shape passes, this checks the rebuilt settings for
                         // null. A null result stays assigned and no flags are cleared.
-                        if (staticPictureInfo.DisplaySettings != null
-                            && staticPictureInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && staticPictureInfo.DisplaySettings.ManualDisplay != null)
+                        if (staticPictureInfo.DisplaySetting != null
+                            && staticPictureInfo.DisplaySetting.VisibilityType == VisibilityType.Condition
+                            && staticPictureInfo.DisplaySetting.ManualDisplay != null)
                         {
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Display = false;
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            staticPictureInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Display = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Flash = false;
+                            staticPictureInfo.DisplaySetting.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
@@ -1660,57 +1660,57 @@ namespace FenviDor.GraphicsDesigner.PublicProperty
                 if (staticTextInfo != null)
                 {
                     // The font rule matches the switch pass, but is applied to each content item's
-                    // ItemFont.
+                    // FontStyleInfo.
                     if (Model.UseModifyFont)
                     {
                         // The typed foreach variable casts each content item, so an item of
                         // another type throws InvalidCastException. Null entries pass the cast and
                         // are skipped on the next line.
-                        foreach (StaticTextContentInfo publicPropertyInfo in staticTextInfo.NormalInfo.Contents)
+                        foreach (StaticTextContentInfo publicPropertyInfo in staticTextInfo.NormalInfo.StaticTextContentInfos)
                         {
                             if (publicPropertyInfo == null) continue;
-                            // Contents without an ItemFont keep their font; the position and
+                            // Contents without a FontStyleInfo keep their font; the position and
                             // display steps still apply to the text.
-                            if (publicPropertyInfo.ItemFont == null) continue;
+                            if (publicPropertyInfo.FontStyleInfo == null) continue;
 
                             if (Model.UseFontStyle)
                             {
                                 if (FontLibraryVisibility == Visibility.Visible.ToString())
                                 {
-                                    publicPropertyInfo.ItemFont.IsBlock = true;
-                                    publicPropertyInfo.ItemFont.FontStyleName = Model.FontStyleName;
+                                    publicPropertyInfo.FontStyleInfo.UseFontStyle = true;
+                                    publicPropertyInfo.FontStyleInfo.FontStyleName = Model.FontStyleName;
                                 }
                             }
                             else if (FontVisibility == Visibility.Visible.ToString())
                             {
-                                publicPropertyInfo.ItemFont.IsBlock = false;
+                                publicPropertyInfo.FontStyleInfo.UseFontStyle = false;
                             }
                         }
                     }
 
                     if (PositionVisibility == Visibility.Visible.ToString())
                     {
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.X))
-                            staticTextInfo.Position.SetX(double.Parse(Model.X));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Y))
-                            staticTextInfo.Position.SetY(double.Parse(Model.Y));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Width))
-                            staticTextInfo.Position.SetWidth(double.Parse(Model.Width));
-                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.Height))
-                            staticTextInfo.Position.SetHeight(double.Parse(Model.Height));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionX))
+                            staticTextInfo.Position.SetX(double.Parse(Model.PositionX));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionY))
+                            staticTextInfo.Position.SetY(double.Parse(Model.PositionY));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionWidth))
+                            staticTextInfo.Position.SetWidth(double.Parse(Model.PositionWidth));
+                        if (!StringHelper.IsNullOrEmptyOrBlank(Model.PositionHeight))
+                            staticTextInfo.Position.SetHeight(double.Parse(Model.PositionHeight));
                     }
 
                     if (Model.UseDisplayCondition && DisplaySetVisibility == Visibility.Visible.ToString())
                     {
-                        staticTextInfo.DisplaySettings =
-                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.DisplaySettings);
-                        if (staticTextInfo.DisplaySettings != null
-                            && staticTextInfo.DisplaySettings.EffectiveType == VisibilityType.Conditional
-                            && staticTextInfo.DisplaySettings.ManualDisplay != null)
+                        staticTextInfo.DisplaySettingInfo =
+                            BuildDisplaySettingInfo((DisplaySettingsWithoutPositionData)Model.Settings);
+                        if (staticTextInfo.DisplaySettingInfo != null
+                            && staticTextInfo.DisplaySettingInfo.VisibilityType == VisibilityType.Condition
+                            && staticTextInfo.DisplaySettingInfo.ManualDisplay != null)
                         {
-                            staticTextInfo.DisplaySettings.ManualDisplay.Display = false;
-                            staticTextInfo.DisplaySettings.ManualDisplay.Flash = false;
-                            staticTextInfo.DisplaySettings.ManualDisplay.Acoustooptic = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Display = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Flash = false;
+                            staticTextInfo.DisplaySettingInfo.ManualDisplay.Acoustooptic = false;
                         }
                     }
 
