@@ -19,6 +19,11 @@ namespace ArcDesign
         private int startScale;
         private Rect startBounds;
 
+        protected ArcAdornerBase(DesignItem designItem)
+        {
+            this.designItem = designItem;
+        }
+
         protected abstract Rect ComputeBounds();
 
         protected abstract double StartAngle
@@ -269,6 +274,14 @@ namespace ArcDesign
                 default:
                     throw new IndexOutOfRangeException("index");
             }
+        }
+
+        private enum ResizeHandle
+        {
+            StartAngle,
+            EndAngle,
+            InnerRadius,
+            OuterRadius
         }
 
         private enum AdornerTarget

@@ -26,6 +26,11 @@ namespace ArcHandleCore
 
         private readonly object _designItem;
 
+        protected ArcHandleBase(DesignItem designItem)
+        {
+            _designItem = designItem;
+        }
+
         abstract protected double StartAngle { get; set; }
 
         abstract protected double EndAngle { get; set; }

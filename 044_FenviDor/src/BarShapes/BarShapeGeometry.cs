@@ -14,6 +14,11 @@ namespace BarShapes
     {
         private readonly Presentation.Shapes.Bar view;
 
+        public BarShapeGeometry(ICSharpCode.WpfDesign.DesignItem designItem) : base(designItem)
+        {
+            this.view = (Presentation.Shapes.Bar)designItem.View;
+        }
+
         /// <summary>
         /// Gets the Rect of shape.
         /// </summary>

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Media;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using AlignmentLayout;
-using ElementLayout;
+using ElementGeometry;
 using PlacementHelpers;
 using RectangleGestures;
 
@@ -49,7 +49,7 @@ namespace DesignerResizing
         {
             currentAlignment = alignment;
             FrameworkElement view = itemToResize.View as FrameworkElement;
-            originalBounds = ElementLayoutExtensions.GetBounds(view);
+            originalBounds = ElementExtensions.GetBounds(view);
             GraphicParam graphicParam = (GraphicParam) DesignItemExtension.CreateGraphicParam(itemToResize);
 
             fixedPoint = ComputeFixedPoint(currentAlignment,

@@ -12,6 +12,11 @@ namespace EllipseArcBinding
     {
         private readonly object _ellipse;
 
+        public EllipseArcHandle(ICSharpCode.WpfDesign.DesignItem designItem) : base(designItem)
+        {
+            _ellipse = GetItemView(designItem);
+        }
+
         /// <summary>
         /// The angle geometry is based on the graphic's SrcRect.
         /// </summary>

@@ -11,6 +11,11 @@ namespace EllipseScaleDesign
     {
         private readonly Scale scale;
 
+        public EllipseScaler(ICSharpCode.WpfDesign.DesignItem designItem) : base(designItem)
+        {
+            this.scale = (Scale)designItem.View;
+        }
+
         /// <summary>
         /// The handle spans the scale's rendered size with its origin at zero.
         /// </summary>

@@ -12,6 +12,11 @@ namespace LineHandleBinding
     {
         private readonly object _line;
 
+        public LineHandle(ICSharpCode.WpfDesign.DesignItem designItem) : base(designItem)
+        {
+            _line = GetItemView(designItem);
+        }
+
         override protected void ApplyMove(Vector delta)
         {
             // The horizontal check takes precedence; a line that is neither horizontal nor

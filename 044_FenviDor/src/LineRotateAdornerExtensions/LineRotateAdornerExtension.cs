@@ -39,7 +39,7 @@ namespace LineRotateAdornerExtensions
         protected override bool ThumbCanShow(RotateThumb thumb)
         {
             var line = ExtendedItem.View as FenviDor.GraphicsDesigner.Presentation.Shapes.Line;
-            if (line.LineType == FenviDor.GraphicsDesigner.Presentation.Shapes.LineType.Normal)
+            if (line.LineType == FenviDor.GraphicsDesigner.Presentation.Shapes.LineType.Any)
             {
                 if (thumb.Alignment == PlacementAlignment.TopLeft)
                     return true;
@@ -50,7 +50,7 @@ namespace LineRotateAdornerExtensions
                 else if (thumb.Alignment == PlacementAlignment.BottomRight)
                     return true;
             }
-            else if (line.LineType == FenviDor.GraphicsDesigner.Presentation.Shapes.LineType.VH_H)
+            else if (line.LineType == FenviDor.GraphicsDesigner.Presentation.Shapes.LineType.Horizontal)
             {
                 if (thumb.Alignment == PlacementAlignment.Left)
                     return true;

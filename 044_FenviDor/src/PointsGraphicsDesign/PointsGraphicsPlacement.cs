@@ -27,6 +27,12 @@ namespace PointsGraphicsDesign
         protected Rect originalBounds;
         private readonly PointsGraphicsBase pointsGraphics;
 
+        public PointsGraphicsPlacement(DesignItem designItem)
+        {
+            this.designItem = designItem;
+            this.pointsGraphics = (PointsGraphicsBase)designItem.View;
+        }
+
         public override int GetIndex()
         {
             return this.pointsGraphics.ControlPtCount;

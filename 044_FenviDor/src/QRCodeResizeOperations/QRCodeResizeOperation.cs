@@ -22,7 +22,7 @@ namespace QRCodeResizeOperations
 		{
 			base.ProcessNewSize(ref newSize);
 			// Throws NullReferenceException if the view is not a QRCode.
-			if ((this.ItemToResize.View as QRCode).CodeType == FenviDor.Hmi.Components.Parts.QRCodePart.CodeType.qrcode)
+			if ((this.ItemToResize.View as QRCode).CodeType == FenviDor.Hmi.Components.Parts.QRCodePart.CodeType.QRCode)
 			{
 				newSize = GraphicAlgorithm.GetRestrictSize(newSize, this.GraphicAlgorithm.DragAlignment, 1.0);
 			}

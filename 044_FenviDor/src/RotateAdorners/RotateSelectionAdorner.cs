@@ -134,7 +134,7 @@ namespace RotateAdorners
             // it.
             OverlayPanel.Children.Add(thumb);
             thumb.Alignment = a;
-            AdornerPanel.SetPlacement(thumb, new RotateThumbArranger());
+            AdornerPanel.SetPlacement(thumb, new RotateThumbLayout.RotateThumbArranger());
 
             var dragDetection = new DragDetectionListener(thumb);
             dragDetection.Started += new DragDetectionHandler(thumb_Started);
@@ -151,7 +151,7 @@ namespace RotateAdorners
             var view = ExtendedItem.View as FrameworkElement;
             if (view != null)
             {
-                var arrangePoint = MatrixFactory.RotationGeometry.GetArrangePoint(view, new Size(view.ActualWidth, view.ActualHeight));
+                var arrangePoint = MatrixFactory.RotationGeometry.GetRotateOrigin(view, new Size(view.ActualWidth, view.ActualHeight));
                 oldAngle = ShapeRotate.GetAngle(view);
                 // The pivot is converted to root-view coordinates so it can be subtracted from
                 // mouse positions taken against the same root view.

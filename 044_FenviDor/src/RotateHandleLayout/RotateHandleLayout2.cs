@@ -36,8 +36,8 @@ namespace RotateHandleLayout
             {
                 // Any position not listed falls through to the middle, point plus half the extent.
                 default:
-                case RotatePositionType.MiddleTop:
-                case RotatePositionType.MiddleBottom:
+                case RotatePositionType.CenterTop:
+                case RotatePositionType.CenterBottom:
                     return point + thumbWidth / 2;
 
                 case RotatePositionType.RightTop:
@@ -57,7 +57,7 @@ namespace RotateHandleLayout
             switch (positionType)
             {
                 case RotatePositionType.LeftTop:
-                case RotatePositionType.MiddleTop:
+                case RotatePositionType.CenterTop:
                 case RotatePositionType.RightTop:
                     return pont;
                 // Here too, any position not listed is treated as the middle.
@@ -67,7 +67,7 @@ namespace RotateHandleLayout
                     return pont + thumbWidth / 2;
                 case RotatePositionType.LeftBottom:
                 case RotatePositionType.RightBottom:
-                case RotatePositionType.MiddleBottom:
+                case RotatePositionType.CenterBottom:
                     return pont + thumbWidth;
             }
         }

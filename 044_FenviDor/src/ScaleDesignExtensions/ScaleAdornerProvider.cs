@@ -39,7 +39,7 @@ namespace ScaleDesignExtensions
             if (e.PropertyName == ScaleParameter.ScaleTypeProperty.Name)
             {
                 IEditSelectionService editSelectionService = ServiceContainerExtension.GetEditSelectionService(ExtendedItem.Services);
-                if (ScaleType.Ellipse == Scale.ScaleParameter.ScaleType)
+                if (ScaleType.Arc == Scale.ScaleParameter.ScaleType)
                 {
                     // The check avoids reselecting an item that is already selected.
                     if (!editSelectionService.IsComponentSelected(ExtendedItem))

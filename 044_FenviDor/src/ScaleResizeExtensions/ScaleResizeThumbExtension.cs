@@ -14,8 +14,8 @@ namespace ScaleResizeExtensions
         /// </summary>
         public ScaleResizeThumbExtension()
             : base(
-                maintainXY: true,
-                maintainScale: true)
+                true,
+                true)
         { }
 
         protected override IResizeOperation CreateResizeOperation()

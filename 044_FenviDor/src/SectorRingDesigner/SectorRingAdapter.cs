@@ -13,6 +13,11 @@ namespace SectorRingDesigner
     class SectorRingAdapter : ArcDesign.ArcAdornerBase
     {
         readonly object designItem;
+
+        public SectorRingAdapter(ICSharpCode.WpfDesign.DesignItem designItem) : base(designItem)
+        {
+            this.designItem = designItem.View;
+        }
         protected override Rect ComputeBounds()
         {
             return ((GraphicsBase)this.designItem).SrcRect;

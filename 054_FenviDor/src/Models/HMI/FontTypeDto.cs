@@ -27,7 +27,9 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "CodeText")]
         CodeText,
         [EnumMember(Value = "Bold")]
-        Bold
+        Bold,
+        [EnumMember(Value = "EnglishFont")]
+        EnglishFont
 
     }
 

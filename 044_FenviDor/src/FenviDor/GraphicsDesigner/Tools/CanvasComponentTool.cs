@@ -32,7 +32,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         protected override IDictionary<string, object> GetWindowSettings()
         {
-            return new { Width = 600d, Height = 800d, SizeToContent = SizeToContent.Manual }.AnonymousTypeToDictionary();
+            return Torvoto.Obdetor.Commons.TypeUtilities.AnonymousTypeToDictionary(new { Width = 600d, Height = 800d, SizeToContent = SizeToContent.Manual });
         }
     }
 }

@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         protected override bool OnCommiting( DesignItem createdItem )
         {
             IGraphic graphic = createdItem.Services.GetGraphicsProvider().GetGraphic( createdItem );
-            createdItem.Services.GetSerializationService().Snapshot();
+            createdItem.Services.GetSerializationService().Stop();
             return SettingOperation.ShowSetting( graphic, createdItem, null ) == true;
         }
     }

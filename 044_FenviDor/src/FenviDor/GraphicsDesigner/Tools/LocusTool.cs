@@ -9,7 +9,7 @@ namespace FenviDor.GraphicsDesigner.Tools
     /// <summary>
     /// 轨迹组件
     /// </summary>
-    public class LocusTool : SettingFirstCreateComponentTool<Locus>
+    public class LocusTool : SettingFirstCreateComponentTool<Presentation.Shapes.Locus>
     {
         private static LocusTool _instance;
 

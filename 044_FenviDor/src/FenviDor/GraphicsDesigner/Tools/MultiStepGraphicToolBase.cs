@@ -157,14 +157,14 @@ namespace FenviDor.GraphicsDesigner.Tools
                 graphic = owner.CreateGraphic();
                 // Creating mode lasts until the shape is committed or canceled; both paths set
                 // Edit.
-                graphic.DrawingMode = FenviDor.GraphicsDesigner.Presentation.Shapes.DrawingMode.Creating;
+                graphic.DrawingMode = FenviDor.GraphicsDesigner.Presentation.Shapes.DrawingMode.Drawing;
                 item = context.Services.Component.RegisterComponentForDesigner(graphic);
                 // Default initializers and model registration run inside this group and are undone
                 // with it.
                 changeGroup = item.OpenGroup(owner.GroupName);
                 context.Services.ExtensionManager.ApplyDefaultInitializers(item);
                 IGraphic model = owner.CreateModel();
-                ServiceContainerExtension.GetGraphicsRegistry(context.Services).RegisterRootGraphic(model, item);
+                ServiceContainerExtension.GetRootGraphicRegistry(context.Services).RegisterRootGraphic(model, item);
                 return item;
             }
 

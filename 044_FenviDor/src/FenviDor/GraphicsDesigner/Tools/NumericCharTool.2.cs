@@ -46,8 +46,8 @@ namespace FenviDor.GraphicsDesigner.Tools
             switch (OperationAttrib)
             {
                 // 数值显示
-                case OperationAttrib.NumericCharDisplay:
-                case OperationAttrib.NumericChar:
+                case OperationAttrib.NumericDisplay:
+                case OperationAttrib.NumericInput:
                     {
                         numericChar.FontData.FontWithStyleData.Font.FontType = Hmi.Font.FontType.EnglishFont;
                         break;
@@ -85,12 +85,12 @@ namespace FenviDor.GraphicsDesigner.Tools
             // InitKeyboard(true) for text entry. Display modes need no keyboard and get none.
             switch (numericCharType)
             {
-                case OperationAttrib.NumericChar:
+                case OperationAttrib.NumericInput:
                     {
                         numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
                         break;
                     }
-                case OperationAttrib.TextChar:
+                case OperationAttrib.CharInput:
                     {
                         numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
                         break;
@@ -105,22 +105,22 @@ namespace FenviDor.GraphicsDesigner.Tools
             // any other mode leaves the default graphic unset.
             switch (numericCharType)
             {
-                case OperationAttrib.NumericChar:
+                case OperationAttrib.NumericInput:
                     {
                         numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextEdit");
                         break;
                     }
-                case OperationAttrib.TextChar:
+                case OperationAttrib.CharInput:
                     {
                         numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextEdit");
                         break;
                     }
-                case OperationAttrib.NumericCharDisplay:
+                case OperationAttrib.NumericDisplay:
                     {
                         numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextDisplay");
                         break;
                     }
-                case OperationAttrib.TextCharDisplay:
+                case OperationAttrib.CharDisplay:
                     {
                         numericCharViewModel.GraphPropertyViewModel.InitDefaultGraph("NumberOrTextDisplay");
                         break;

@@ -11,7 +11,7 @@ namespace FenviDor.GraphicsDesigner.Tools
     /// Tool that places an operation-log element; the model gets a fresh id generated for
     /// OperateLogPart.
     /// </summary>
-    public class OperateLogTool : SettingFirstCreateComponentTool<OperateLog>
+    public class OperateLogTool : CreateComponentToolBase<OperateLog>
     {
         public OperateLogTool()
         {
@@ -36,9 +36,9 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
         {
-            var id = GenerateComponentId(typeof(OperateLogPart));
+            var id = GenerateComponentId(typeof(FenviDor.Components.Parts.OperateLogPart.OperateLogInfo));
 
-            var model = (FenviDor.GraphicsDesign.IGraphic)OperateLogPart.OperateLogInfo.CreateAsChild(id);
+            var model = (FenviDor.GraphicsDesign.IGraphic)FenviDor.Components.Parts.OperateLogPart.OperateLogInfo.CreateAsChild(id);
 
             return model;
         }

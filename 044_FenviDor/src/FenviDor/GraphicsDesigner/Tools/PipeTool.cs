@@ -43,7 +43,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
         {
-            var id = GenerateComponentId(typeof(PipePart));
+            var id = GenerateComponentId(typeof(PipeInfo));
             var model = PipeInfo.CreateAsChild(id);
             // The style chosen on the tool is copied into the model at creation, so changing
             // PipeStyleType later affects only pipes created afterwards.

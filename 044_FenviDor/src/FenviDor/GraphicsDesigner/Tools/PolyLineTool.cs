@@ -32,7 +32,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
 		protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 		{
-			var id = GenerateComponentId(typeof(Components.Parts.PolyLine));
+			var id = GenerateComponentId(typeof(PolyLineInfo));
 			// In the graph designer the polyline is built for the graph library instead of as an
 			// ordinary child part.
 			if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner)

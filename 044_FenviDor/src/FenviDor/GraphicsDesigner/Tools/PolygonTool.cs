@@ -33,7 +33,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
 		protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 		{
-			var id = GenerateComponentId(typeof(Components.Parts.Polygon));
+			var id = GenerateComponentId(typeof(PolygonInfo));
 			// In the graph designer the polygon is built for the graph library instead of as an
 			// ordinary child part.
 			if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner)

@@ -30,8 +30,8 @@ namespace FenviDor.GraphicsDesigner.Tools {
         scaleType = value;
         // Only these two scale kinds are drawn with equal width and height; every other kind
         // clears the flag.
-        IsSameSize = scaleType == ScaleType.方直缩放 ||
-                     scaleType == ScaleType.等比缩放;
+        IsSameSize = scaleType == ScaleType.Arc ||
+                     scaleType == ScaleType.Circle;
 
       }
     }
@@ -51,7 +51,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
     {
       // Only this scale kind is selected for editing right after the draw is committed; other
       // kinds leave selection as it was.
-      if (ScaleType == ScaleType.方直缩放) {
+      if (ScaleType == ScaleType.Arc) {
 
         createdItem.Services.GetService<IEditSelectionService>().SetSelectedComponent(createdItem);    
       }

@@ -184,6 +184,14 @@ namespace FenviDor.GraphicsDesigner.Tools
             return _designContext.Services.GetComponentIdGenerator().GenerateId(modelType);
         }
 
+        /// <summary>
+        /// Called by the meter, move and numeric-char tools' constructors; nothing in the sources
+        /// says what it sets up, so it does nothing.
+        /// </summary>
+        protected void Initialize()
+        {
+        }
+
         protected virtual void BeforeShowSetting(object viewModel)
         {
         }

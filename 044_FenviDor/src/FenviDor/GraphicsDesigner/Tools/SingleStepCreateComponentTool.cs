@@ -29,6 +29,11 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// </summary>
         public bool IsSameSize { get; protected set; }
 
+        protected SingleStepCreateComponentTool(bool sameSize = false)
+        {
+            this.sameSize = sameSize;
+        }
+
         public override Cursor Cursor
         {
             get { return Cursors.Cross; }

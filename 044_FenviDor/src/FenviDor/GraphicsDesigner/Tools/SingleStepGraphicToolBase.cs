@@ -23,14 +23,14 @@ namespace FenviDor.GraphicsDesigner.Tools
             base.OnGraphicCreated(graphic);
             // Template mode lasts only while placing; OnCommited and OnCanceled both set Normal
             // again.
-            graphic.DrawingMode = DrawingMode.Template;
+            graphic.DrawingMode = DrawingMode.Drawing;
         }
 
         protected override bool OnCommiting(DesignItem createdItem)
         {
             IGraphic g = createdItem.Services.GetGraphicsProvider().GetGraphic(createdItem);
 
-            createdItem.Services.GetQueryViewManager().EndQuery();
+            createdItem.Services.GetSerializationService().Stop();
 
             bool? result = SettingOperation.ShowSetting(g, createdItem, null);
 

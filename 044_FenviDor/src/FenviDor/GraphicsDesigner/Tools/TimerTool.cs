@@ -29,7 +29,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 	    protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 	    {
 	        // Every placement gets a fresh component id generated for the Timer type.
-	        return TimerPart.TimerInfo.CreateAsChild(GenerateComponentId(typeof(Timer)));
+	        return FenviDor.Components.Parts.TimerPart.TimerInfo.CreateAsChild(GenerateComponentId(typeof(Timer)));
 		}
 	}
 }

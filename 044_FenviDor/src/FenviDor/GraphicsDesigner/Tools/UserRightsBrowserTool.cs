@@ -6,7 +6,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 	/// <summary>
 	/// Drawing tool that places a user-rights browser component on the design surface.
 	/// </summary>
-	public class UserRightsBrowserTool : SettingFirstCreateComponentTool<UserRightsBrowser>
+	public class UserRightsBrowserTool : SettingFirstCreateComponentTool<Presentation.Shapes.UserRightsBrowser>
 	{
 	    private static UserRightsBrowserTool _userRightsBrowserTool;
 
@@ -29,7 +29,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 	    protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 	    {
 	        // Each created model receives a new id generated for the UserRightsBrowser type.
-	        return UserRightsBrowserPart.UserRightsBrowserInfo.CreateAsChild(GenerateComponentId(typeof(UserRightsBrowser)));
+	        return FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsBrowserInfo.CreateAsChild(GenerateComponentId(typeof(Presentation.Shapes.UserRightsBrowser)));
 		}
 	}
 }
