@@ -117,4 +117,8 @@ namespace ICSharpCode.WpfDesign.Designer.Extensions
     /// <summary>The default selection of a panel's children by the pointer tool.</summary>
     [ExtensionFor(typeof(Panel))]
     public class PanelSelectionHandler : BehaviorExtension { }
+
+    /// <summary>Moves a panel by dragging its frame; the stand-in adds no adorner.</summary>
+    [ExtensionFor(typeof(Panel))]
+    public class PanelMove : PermanentAdornerProvider { }
 }

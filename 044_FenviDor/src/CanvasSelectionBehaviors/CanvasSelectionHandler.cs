@@ -23,7 +23,7 @@ namespace CanvasSelectionBehaviors
         protected override void OnInitialized()
         {
             base.OnInitialized();
-            ExtendedItem.AddBehavior(typeof (PlaceElementBehavior), this);
+            ExtendedItem.AddBehavior(typeof (IHandlePointerToolMouseDown), this);
         }
 
         /// <summary>  
@@ -51,7 +51,7 @@ namespace CanvasSelectionBehaviors
                 }
 
                 // 单击，开始拖动手势  
-                new ItemMoveGesture(result.ModelHit).Start(designPanel, e);
+                new RubberBandSelectGesture(result.ModelHit).Start(designPanel, e);
                 // A single left click starts an ItemMoveGesture on the hit item, so the canvas can
                 // be dragged straight away.
                 return;

@@ -1,7 +1,7 @@
 #region Using Directives
 
 using FenviDor.GraphicsDesigner;
-using GroupGraphics;
+using GroupGraphicsCommands;
 using ICSharpCode.WpfDesign;
 using ICSharpCode.WpfDesign.Adorners;
 using ICSharpCode.WpfDesign.Designer.Services;
@@ -68,7 +68,7 @@ namespace DesignerGestures
                              Math.Abs(startPoint.Y - p.Y));
                 ICollection<DesignItem> resultItems = HitTestAllVisible(container, new RectangleGeometry(r));
                 RemoveHiddenItems(resultItems);
-                container.Context.Services.GetSelectionFilterService().FilterItems(resultItems);
+                container.Context.Services.GetDocumentService().ApplyToItems(resultItems);
                 // If the rectangle caught nothing that survives hiding and filtering, fall back to
                 // the container, as a click would.
                 if (resultItems.Count <= 0) resultItems.Add(container);
@@ -108,7 +108,7 @@ namespace DesignerGestures
                 if (fe is FenviDor.GraphicsDesigner.Presentation.Shapes.GroupCanvas)
                 {
                     DesignItem model = viewService.GetModel(fe);
-                    if (GroupElementsCommand.CanBeGrouped(model))
+                    if (GroupElementsCommand.IsGroupRootChild(model))
                     {
                         resultItems.Add(model);
                         return HitTestFilterBehavior.ContinueSkipChildren;

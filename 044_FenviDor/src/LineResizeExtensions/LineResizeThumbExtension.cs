@@ -31,7 +31,7 @@ namespace LineResizeExtensions
                 throw new NotSupportedException(ExtendedItem.View.ToString());
             }
 
-            if (line.DrawingMode == DrawingMode.PolygonLine)
+            if (line.DrawingMode == DrawingMode.Drawing)
             {
                 return true;
             }

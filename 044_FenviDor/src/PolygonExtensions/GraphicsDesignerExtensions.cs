@@ -89,6 +89,14 @@ namespace BarSelectionExtensions
         }
 
         /// <summary>
+        /// No generated half of this partial class holds it, and nothing says what it sets up, so
+        /// it does nothing.
+        /// </summary>
+        void InitializeComponent()
+        {
+        }
+
+        /// <summary>
         /// Only BarShape changes matter here. A Line bar is put into the edit selection if it is
         /// not already in it, and any other shape clears the edit selection, but only while this
         /// item holds it.
@@ -98,7 +106,7 @@ namespace BarSelectionExtensions
             if (e.PropertyName == Bar.BarShapeProperty.Name)
             {
                 IEditSelectionService selectionService = (IEditSelectionService)this.ExtendedItem.Services.GetEditSelectionService();
-                if (Bar.BarShape == BarShape.Line)
+                if (Bar.BarShape == BarShape.Sector)
                 {
                     if (!selectionService.IsComponentSelected(ExtendedItem))
                     {
