@@ -5,7 +5,7 @@ using FenviDor.GraphicsDesigner.Extensions.Zoom;
 using FenviDor.GraphicsDesigner.Operations.Resize;
 using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using ICSharpCode.WpfDesign;
-using RectangleOperations;
+using RectangleGestures;
 
 namespace ResizeOperations2
 {
@@ -14,7 +14,7 @@ namespace ResizeOperations2
         private readonly DesignItem _designItemToResize;
         private PlacementAlignment _resizeSide;
         private Rect _elementBounds;
-        private readonly IRectangleOperation _designerResizeHelper;
+        private readonly IRectangleGesture _designerResizeHelper;
         private Rect _desiredBounds;
 
         public CanvasResizeOperation(DesignItem designItemToResize)
@@ -25,13 +25,13 @@ namespace ResizeOperations2
                 throw new ArgumentException("itemToResize");
 
             _designItemToResize = designItemToResize;
-            _designerResizeHelper = _designItemToResize.Services.GetDesignerResizeHelper();
+            _designerResizeHelper = _designItemToResize.Services.GetPropertyService();
         }
 
         public void Start(PlacementAlignment resizingSide)
         {
             _resizeSide = resizingSide;
-            _elementBounds = BoundsCalculator.GetBounds(_designItemToResize);
+            _elementBounds = DesignBounds.PlacementBounds.GetCanvasItemBounds(_designItemToResize);
             _designerResizeHelper.Start(_elementBounds);
         }
 
@@ -42,25 +42,25 @@ namespace ResizeOperations2
         public void Resize(Vector mouseResizeDelta)
         {
             _desiredBounds = GetElementsDesiredBoundsRegardingResizableSide(mouseResizeDelta);
-            _designerResizeHelper.Transform(_desiredBounds);
+            _designerResizeHelper.ResizeBounds(_desiredBounds);
         }
 
         public void Commit()
         {
             // Ends the preview before the new bounds are applied to the item.
-            _designerResizeHelper.Finish();
-            var beforeBounds = BoundsCalculator.ApplyChangesAndReturnOriginalBounds(_designItemToResize, _desiredBounds);
+            _designerResizeHelper.CommitChanges();
+            var beforeBounds = DesignBounds.PlacementBounds.AdjustBoundsForItem(_designItemToResize, _desiredBounds);
             // Shifts the returned bounds so their point on the fixed side matches the one captured
             // at Start. Example, resizing from Left: start x=10, width 50 (right 60); returned
             // x=0, width 40 (right 40); the offset of +20 gives x=20, keeping the right edge at
             // 60.
             beforeBounds.Offset(GetStableOrigin(_elementBounds) - GetStableOrigin(beforeBounds));
-            BoundsCalculator.SetBounds(new[] { _designItemToResize }, new[] { beforeBounds });
+            DesignBounds.PlacementBounds.MoveItems(new[] { _designItemToResize }, new[] { beforeBounds });
         }
 
         public void Abort()
         {
-            _designerResizeHelper.Finish();
+            _designerResizeHelper.CommitChanges();
         }
 
         private Rect GetElementsDesiredBoundsRegardingResizableSide(Vector mouseResizeDelta)
