@@ -9,6 +9,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Sector,
         Uniform,
         OrientationDependent,
-        Fan
+        Fan,
+        // 044's BarTool (a horizontal bar reverses its scale) and Bar selection handler read it.
+        Horizontal
     }
 }

@@ -12,6 +12,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Sector")] Sector,
         [EnumMember(Value = "Uniform")] Uniform,
         [EnumMember(Value = "OrientationDependent")] OrientationDependent,
-        [EnumMember(Value = "Fan")] Fan
+        [EnumMember(Value = "Fan")] Fan,
+        [EnumMember(Value = "Horizontal")] Horizontal
     }
 }

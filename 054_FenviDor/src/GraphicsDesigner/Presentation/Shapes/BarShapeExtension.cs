@@ -26,6 +26,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarShapeDto.OrientationDependent;
                 case BarShape.Fan:
                     return BarShapeDto.Fan;
+                case BarShape.Horizontal:
+                    return BarShapeDto.Horizontal;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barShape.GetType() + "." + barShape);
             }
@@ -48,6 +50,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarShape.OrientationDependent;
                 case BarShapeDto.Fan:
                     return BarShape.Fan;
+                case BarShapeDto.Horizontal:
+                    return BarShape.Horizontal;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barShapeDto.GetType() + "." + barShapeDto);
             }

@@ -16,6 +16,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Time,
         Logarithmic,
         Linear,
-        Free
+        Free,
+        // 044's Scale selection handler reads it (such a scale is selected by a click, as a panel).
+        WithinPolygon
     }
 }

@@ -19,6 +19,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Time")] Time,
         [EnumMember(Value = "Logarithmic")] Logarithmic,
         [EnumMember(Value = "Linear")] Linear,
-        [EnumMember(Value = "Free")] Free
+        [EnumMember(Value = "Free")] Free,
+        [EnumMember(Value = "WithinPolygon")] WithinPolygon
     }
 }

@@ -299,6 +299,7 @@ public static class ScaleTypeExtension {
             ScaleType.Logarithmic => ScaleTypeDto.Logarithmic,
             ScaleType.Linear => ScaleTypeDto.Linear,
             ScaleType.Free => ScaleTypeDto.Free,
+            ScaleType.WithinPolygon => ScaleTypeDto.WithinPolygon,
             _ => throw new System.InvalidCastException("unknown type:" + scaleType.GetType()?.ToString() + "." + scaleType.ToString())
         };
     }
@@ -324,6 +325,7 @@ public static class ScaleTypeExtension {
             ScaleTypeDto.Logarithmic => ScaleType.Logarithmic,
             ScaleTypeDto.Linear => ScaleType.Linear,
             ScaleTypeDto.Free => ScaleType.Free,
+            ScaleTypeDto.WithinPolygon => ScaleType.WithinPolygon,
             _ => throw new System.InvalidCastException("unknown type:" + scaleTypeDto.GetType()?.ToString() + "." + scaleTypeDto.ToString())
         };
     }
