@@ -49,28 +49,28 @@ namespace FenviDor.GraphicsDesigner.Tools
             // Every listed case assigns this, and the default branch throws, so it is never
             // returned unassigned.
             PipelineInfo part;
-            // PineNS is the only case that passes 15, 200 and the only one with Up_Down. Every
-            // other case, Left_Right included, passes 200, 15. The four Arrow cases differ only in
-            // direction.
+            // PineNS is the only case that passes 15, 200 and the only vertical one. Every other
+            // case, the horizontal PineEW included, passes 200, 15. The four Arrow cases differ only
+            // in the corner their compass name gives.
             switch (PipeType)
             {
                 case PipeType.ArrowNET:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Down_Left, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperRight, 200, 15);
                     break;
                 case PipeType.ArrowNWT:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Up_Right, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperLeft, 200, 15);
                     break;
                 case PipeType.ArrowSET:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Down_Right, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomRight, 200, 15);
                     break;
                 case PipeType.ArrowSWT:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Left_Down, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomLeft, 200, 15);
                     break;
                 case PipeType.PineNS:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Up_Down, 15, 200);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Vertical, 15, 200);
                     break;
                 case PipeType.PineEW:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Left_Right, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Horizontal, 200, 15);
                     break;
                 default:
                     // Reached for any PipeType value not listed above, such as an integer cast to
