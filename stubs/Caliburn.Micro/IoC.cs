@@ -27,11 +27,6 @@ namespace Caliburn.Micro
         {
             return (T)GetInstance(typeof(T), key);
         }
-
-        public static IEnumerable<T> GetAll<T>()
-        {
-            return GetAllInstances(typeof(T)).Cast<T>();
-        }
     }
 
     /// <summary>Runs actions on the UI thread once a dispatcher is known, else on the calling thread.</summary>

@@ -298,13 +298,5 @@ namespace Caliburn.Micro
             };
             parent.Deactivated += handler;
         }
-
-        public static void ConductWith<TChild, TParent>(this TChild child, TParent parent)
-            where TChild : IActivate, IDeactivate
-            where TParent : IActivate, IDeactivate
-        {
-            child.ActivateWith(parent);
-            child.DeactivateWith(parent);
-        }
     }
 }

@@ -48,8 +48,6 @@ namespace Csla.Xaml
 
         public RuleSeverity RuleSeverity => BrokenRules.Count == 0 ? RuleSeverity.Success : BrokenRules.Min(r => r.Severity);
 
-        public string RuleDescription => BrokenRules.FirstOrDefault()?.Description;
-
         /// <summary>The object and property name that the Property binding resolves to.</summary>
         private (object source, string name) Target()
         {

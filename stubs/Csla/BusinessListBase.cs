@@ -36,8 +36,6 @@ namespace Csla
         /// <summary>Items removed from the list that the next save deletes.</summary>
         protected List<C> DeletedList => _deletedList;
 
-        public bool ContainsDeleted(C item) => _deletedList.Contains(item);
-
         #region Events
 
         /// <summary>When false, the list raises neither CollectionChanged nor ChildChanged.</summary>

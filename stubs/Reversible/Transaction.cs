@@ -86,11 +86,6 @@ namespace Reversible
             get { return edits; }
         }
 
-        public bool HasEdits
-        {
-            get { return edits.Count > 0; }
-        }
-
         public event EventHandler Reversed;
 
         /// <summary>Begins a transaction inside the current one (or a standalone one) and makes it current.</summary>

@@ -59,9 +59,7 @@ namespace Xilium.CefGlue
         public bool SetInt(int index, int value) => Set(index, CefValueType.Int, value);
         public bool SetDouble(int index, double value) => Set(index, CefValueType.Double, value);
         public bool SetString(int index, string value) => Set(index, CefValueType.String, value);
-        public bool SetBinary(int index, CefBinaryValue value) => Set(index, CefValueType.Binary, value);
         public bool SetList(int index, CefListValue value) => Set(index, CefValueType.List, value);
-        public bool SetDictionary(int index, CefDictionaryValue value) => Set(index, CefValueType.Dictionary, value);
 
         public bool GetBool(int index) => Get<bool>(index, CefValueType.Bool);
         public int GetInt(int index) => Get<int>(index, CefValueType.Int);
@@ -144,11 +142,9 @@ namespace Xilium.CefGlue
         public bool IsDouble => kind == Kind.Double || kind == Kind.Int || kind == Kind.UInt;
         public bool IsString => kind == Kind.String;
         public bool IsArray => kind == Kind.Array;
-        public bool IsFunction => kind == Kind.Function;
 
         public bool GetBoolValue() => kind == Kind.Bool && (bool)value;
         public int GetIntValue() => kind == Kind.Int ? (int)value : kind == Kind.UInt ? (int)(uint)value : kind == Kind.Double ? (int)(double)value : 0;
-        public uint GetUIntValue() => kind == Kind.UInt ? (uint)value : (uint)GetIntValue();
         public double GetDoubleValue() => kind == Kind.Double ? (double)value : GetIntValue();
         public string GetStringValue() => kind == Kind.String ? (string)value : null;
 

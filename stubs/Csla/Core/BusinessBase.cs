@@ -84,8 +84,6 @@ namespace Csla.Core
         /// <summary>Rules run synchronously here, so an object is never busy.</summary>
         public virtual bool IsBusy => false;
 
-        public virtual bool IsSelfBusy => false;
-
         public BrokenRulesCollection BrokenRulesCollection => BusinessRules.GetBrokenRules();
 
         protected void MarkNew()

@@ -114,8 +114,6 @@ namespace Csla.Core.FieldManager
 
         internal List<IPropertyInfo> Properties => _properties ?? (_properties = PropertyInfoManager.GetRegisteredProperties(_ownerType));
 
-        public IPropertyInfo GetRegisteredProperty(string name) => Properties.FirstOrDefault(p => p.Name == name);
-
         public bool FieldExists(IPropertyInfo property) => _fields.ContainsKey(property.Name);
 
         public IFieldData GetFieldData(IPropertyInfo property)

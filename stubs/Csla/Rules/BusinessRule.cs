@@ -66,10 +66,6 @@ namespace Csla.Rules
 
         public bool CanRunInCheckRules { get; set; } = true;
 
-        public bool CanRunOnServer { get; set; } = true;
-
-        public bool IsAsync { get; protected set; }
-
         protected virtual void Execute(RuleContext context) { }
 
         void IBusinessRule.Execute(RuleContext context) => Execute(context);

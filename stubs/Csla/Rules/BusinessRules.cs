@@ -37,12 +37,6 @@ namespace Csla.Rules
 
         public BrokenRulesCollection(IEnumerable<BrokenRule> rules) : base(rules) { }
 
-        public int ErrorCount => this.Count(r => r.Severity == RuleSeverity.Error);
-        public int WarningCount => this.Count(r => r.Severity == RuleSeverity.Warning);
-        public int InformationCount => this.Count(r => r.Severity == RuleSeverity.Information);
-
-        public BrokenRule GetFirstBrokenRule(IPropertyInfo property) => GetFirstMessage(property.Name, RuleSeverity.Error);
-
         public BrokenRule GetFirstMessage(string property, RuleSeverity severity) =>
             this.FirstOrDefault(r => r.Property == property && r.Severity == severity);
 
