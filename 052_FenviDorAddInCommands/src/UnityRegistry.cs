@@ -1,3 +1,4 @@
+using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Annotations;
 using Torvoto.Presentation.Services;
 using IMessageService = Torvoto.Presentation.Services.IMessageService;
@@ -132,10 +133,8 @@ namespace FenviDor.AddIn.Commands
             // Resolving IEnumerable<IHmiProjectUpdater> runs the factory, which fills an array
             // with every named registration of the element type (ResolveAll). Unnamed ones are left
             // out. The lifetime manager caches that array on first resolve, so updaters registered
-            // after that first resolve are not picked up. (A mapping to IHmiProjectUpdater[] fails
-            // under Unity 5, which builds the array through its int constructor.)
-            this._container.RegisterFactory<IEnumerable<IHmiProjectUpdater>>(c => c.ResolveAll<IHmiProjectUpdater>().ToArray(),
-                new ContainerControlledLifetimeManager());
+            // after that first resolve are not picked up.
+            this._container.RegisterNamedSequence<IHmiProjectUpdater>();
         }
 
         private void RegisterServices()
@@ -381,7 +380,7 @@ namespace FenviDor.AddIn.Commands
             // Same factory as for the project updaters: only named IVectorClipboardExtender
             // registrations such as ImageExtender end up in the resolved sequence, and the array
             // is built once and then cached.
-            this._container.RegisterFactory<IEnumerable<IVectorClipboardExtender>>(c => c.ResolveAll<IVectorClipboardExtender>().ToArray(), new ContainerControlledLifetimeManager());
+            this._container.RegisterNamedSequence<IVectorClipboardExtender>();
             this._container.RegisterType<IVectorClipboardExtender, ImageExtender>(
                 nameof(ImageExtender), new ContainerControlledLifetimeManager());
         }

@@ -1,3 +1,4 @@
+using Torvoto.Infrastructure.EnterpriseLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,8 +19,7 @@ namespace FenviDor.HMIWizard
             }
 
             //注册HmiProjectCreateHandler，这样unity就知道如何处理IEnumerable<HmiProjectCreateHandler>类型，可以用于为CreateHmiProject()提供不同来源的hmiProjectCreateHandlers
-            // (a factory of the named handlers: a mapping to IHmiProjectCreateHandler[] fails under Unity 5, which builds the array through its int constructor)
-            container.RegisterFactory<IEnumerable<IHmiProjectCreateHandler>>(c => c.ResolveAll<IHmiProjectCreateHandler>().ToArray(), new ContainerControlledLifetimeManager());
+            container.RegisterNamedSequence<IHmiProjectCreateHandler>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using Torvoto.Infrastructure.EnterpriseLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,9 +64,8 @@ namespace FenviDor.Hmi
             // The factory makes IEnumerable<IRecover> resolve to every named IRecover
             // registration (ResolveAll); an unnamed one would be left out. The singleton lifetime
             // builds the array once on first resolve, so IRecover types registered after that are
-            // not in it. (A mapping to IRecover[] fails under Unity 5, which builds the array
-            // through its int constructor.)
-            container.RegisterFactory<IEnumerable<IRecover>>(c => c.ResolveAll<IRecover>().ToArray(), new ContainerControlledLifetimeManager());
+            // not in it.
+            container.RegisterNamedSequence<IRecover>();
 
             var autoRecoverOptions = new AutoRecoverOptions();
 
@@ -165,8 +165,7 @@ namespace FenviDor.Hmi
             // Same factory as for IRecover: consumers get every named
             // ISearchAndReplaceProvider, including "Address" registered below, because the array
             // is built on first resolve, not here.
-            container.RegisterFactory<IEnumerable<ISearchAndReplaceProvider>>(c => c.ResolveAll<ISearchAndReplaceProvider>().ToArray(),
-                new ContainerControlledLifetimeManager());
+            container.RegisterNamedSequence<ISearchAndReplaceProvider>();
 
             container.RegisterType<
                 ISearchAndReplaceProvider, AddressSearch.AddressSearchProvider

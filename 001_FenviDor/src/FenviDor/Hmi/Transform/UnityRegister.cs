@@ -1,3 +1,4 @@
+using Torvoto.Infrastructure.EnterpriseLibrary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,7 +63,7 @@ namespace FenviDor.Hmi.Transform
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, HmiLanguageConfigConverter>("LanguageConfiguration", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, TextLibExporter>("TextLibrary", new ContainerControlledLifetimeManager());
 			((IUnityContainer)o).RegisterType<IConfigurationEntry, ParallelWindowExporter>("WindowsTransformer", new ContainerControlledLifetimeManager());
-			((IUnityContainer)o).RegisterFactory<IEnumerable<IConfigurationEntry>>(c => c.ResolveAll<IConfigurationEntry>().ToArray(), new ContainerControlledLifetimeManager());
+			((IUnityContainer)o).RegisterNamedSequence<IConfigurationEntry>();
 		}
 
 		/// <summary>
