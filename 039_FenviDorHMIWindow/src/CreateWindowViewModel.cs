@@ -730,10 +730,9 @@ namespace FenviDor.HMI.Window
                                             var wo = act as WindowOperSwitchActionData;
                                             if (wo != null)
                                             {
-                                                // Only the three open-window functions reference a
+                                                // Only the open-window functions (switch to, pop up) reference a
                                                 // target window, so only they need the refresh.
                                                 if (wo.FuncType == SwitchWindowFuncType.Switch
-                                                    || wo.FuncType == SwitchWindowFuncType.Switch
                                                     || wo.FuncType == SwitchWindowFuncType.Popup)
                                                 {
                                                     si.UpdateDisplayName();

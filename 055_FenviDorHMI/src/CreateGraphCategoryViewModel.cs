@@ -68,8 +68,7 @@ namespace FenviDor.HMI
             }
             if (categoryView != null)
             {
-                categoryView.txtName.Focus();
-                categoryView.txtName.SelectAll();
+                HMIGraphLibraryLibService.TextBoxSelectAll(categoryView.txtName);
             }
         }
     }

@@ -90,10 +90,6 @@ namespace FenviDor.Components.Converter
                     {
                         result = isNegative ? GetNum("9999", 4, totalBit, false) : normalMax;
                     }
-                    if (type == NumericCharDataType.Float)
-                    {
-                        result = isNegative ? GetNum("9999", 4, totalBit, false) : normalMax;
-                    }
                 }
                 else if (paraStr == "Min")
                 {
@@ -127,11 +123,6 @@ namespace FenviDor.Components.Converter
                     {
                         result = isNegative ? GetNum("-2147483648", 10, totalBit, true) : normalMin;
                     }
-                    if (type == NumericCharDataType.Float)
-                    {
-                        result = isNegative ? GetNum("-9999", 4, totalBit, true) : normalMin;
-                    }
-
                     if (type == NumericCharDataType.Float)
                     {
                         result = isNegative ? GetNum("-9999", 4, totalBit, true) : normalMin;

@@ -6,6 +6,7 @@ using FenviDor.GraphicsDesigner.Presentation.Shapes;
 using FenviDor.GraphicsDesigner.Binders.Converters;
 using FenviDor.Models;
 using FenviDor.GraphicsDesigner.Converters;
+using Torvoto.Infrastructure;
 using BarPart = FenviDor.Components.Parts.BarPart;
 using MeterPart = FenviDor.Components.Parts.MeterPart;
 using SlidingPart = FenviDor.Components.Parts.SlidingPart;
@@ -63,7 +64,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
                     new Binding("BasicNumericValue.DataType") { Mode = BindingMode.OneWay, Source = barPartInfo }
-                    .Given(c => c.Converter = new DataTypeToIsFloatConverter()));
+                    .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
             if ((meterScaleAndMarkInfo = GetParentObject(scalePropertyInfo) as MeterPart.MeterScaleAndMarkInfo) != null)
@@ -78,7 +79,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
                     new Binding("ValueType") { Mode = BindingMode.OneWay, Source = meterInfo }
-                    .Given(c => c.Converter = new DataTypeToIsFloatConverter()));
+                    .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
             if ((scaleInfo = GetParentObject(scalePropertyInfo) as SlidingPart.SlidingScaleInfo) != null)
@@ -99,7 +100,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
                     new Binding("DataType") { Mode = BindingMode.OneWay, Source = sliding }
-                    .Given(c => c.Converter = new DataTypeToIsFloatConverter()));
+                    .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
             //scalePosistionType

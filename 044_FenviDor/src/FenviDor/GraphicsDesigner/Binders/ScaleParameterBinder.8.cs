@@ -73,15 +73,5 @@ namespace FenviDor.GraphicsDesigner.Binders
         {
             return BindingOperations.SetBinding(scaleParameter, property, binding);
         }
-
-        /// <summary>
-        /// Runs the action on the target (a binding being built) and gives the target back, so a
-        /// setting can be added inside an expression.
-        /// </summary>
-        private static T Given<T>(this T target, Action<T> action)
-        {
-            action(target);
-            return target;
-        }
     }
 }
