@@ -28,16 +28,6 @@ namespace FenviDor.HMI
             }
         }
 
-        /// <summary>
-        /// The graphs added by the last OK.
-        /// </summary>
-        public int AddedCount { get; private set; }
-
-        /// <summary>
-        /// The graphs skipped by the last OK because the project library already has their name.
-        /// </summary>
-        public int SkippedCount { get; private set; }
-
         public void Browse()
         {
             using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
@@ -56,18 +46,9 @@ namespace FenviDor.HMI
 
         public void OK()
         {
-            AddGraphs(SourceDirectory, FsProjectService.CurrentProject.GraphLib.CurrentProjectGraphCategory);
-            TryClose(true);
-        }
-
-        /// <summary>
-        /// Copies the graph files of sourceDirectory into the category (BatchAddGraphs.AddGraphs).
-        /// </summary>
-        public void AddGraphs(string sourceDirectory, GraphCategory projectCategory)
-        {
             int skipped;
-            AddedCount = BatchAddGraphs.AddGraphs(sourceDirectory, projectCategory, out skipped);
-            SkippedCount = skipped;
+            BatchAddGraphs.AddGraphs(SourceDirectory, FsProjectService.CurrentProject.GraphLib.CurrentProjectGraphCategory, out skipped);
+            TryClose(true);
         }
 
         protected override object CreateView()

@@ -278,25 +278,5 @@ namespace Caliburn.Micro
             };
             parent.Activated += handler;
         }
-
-        /// <summary>Deactivates (or closes) the child whenever the parent deactivates.</summary>
-        public static void DeactivateWith(this IDeactivate child, IDeactivate parent)
-        {
-            var childRef = new WeakReference(child);
-            EventHandler<DeactivationEventArgs> handler = null;
-            handler = (s, e) =>
-            {
-                var deactivatable = childRef.Target as IDeactivate;
-                if (deactivatable == null)
-                {
-                    parent.Deactivated -= handler;
-                }
-                else
-                {
-                    deactivatable.Deactivate(e.WasClosed);
-                }
-            };
-            parent.Deactivated += handler;
-        }
     }
 }

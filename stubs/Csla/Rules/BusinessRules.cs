@@ -37,9 +37,6 @@ namespace Csla.Rules
 
         public BrokenRulesCollection(IEnumerable<BrokenRule> rules) : base(rules) { }
 
-        public BrokenRule GetFirstMessage(string property, RuleSeverity severity) =>
-            this.FirstOrDefault(r => r.Property == property && r.Severity == severity);
-
         public override string ToString() => string.Join(Environment.NewLine, this.Select(r => r.Description));
     }
 

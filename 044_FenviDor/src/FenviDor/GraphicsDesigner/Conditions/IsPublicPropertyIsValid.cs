@@ -19,10 +19,6 @@ namespace FenviDor.GraphicsDesigner.Conditions
 
             try
             {
-                // Reads the unlocked items of the selection on every evaluation, before the
-                // graphics are looked up; the result is not used.
-                ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetRootService().GetUnlockedItems();
-
                 var provider = ActiveGraphicsViewHelper.GetActiveDesignContext().Services.GetGraphicsProvider();
                 // The root item is left out, and items the provider has no graphic for are
                 // dropped, so a selection of only such items counts as empty.
