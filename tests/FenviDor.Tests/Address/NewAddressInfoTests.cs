@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Reflection;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
@@ -131,24 +129,6 @@ namespace FenviDor.Tests.Address
             public object GetService(Type serviceType)
             {
                 return serviceType == typeof(IDeviceService) ? _deviceService : serviceType.IsInterface ? Fake.Of(serviceType, null) : null;
-            }
-        }
-
-        /// <summary>An interface answered by a function of the member's name and arguments; default values otherwise.</summary>
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)Of(typeof(T), answer); }
-            public static object Of(Type type, Func<string, object[], object> answer) { return new Fake(type, answer).GetTransparentProxy(); }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer?.Invoke(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
     }

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Parts.SingleSelectorPart;
 using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
@@ -55,22 +53,6 @@ namespace FenviDor.Tests.Components
                 AuthorizedReadWriteAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word },
                 DataSourceAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word },
             });
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Project;
@@ -56,22 +54,6 @@ namespace FenviDor.Tests.Components
             transfer.Save(saved);
             Assert.Equal(TransferDataTypeDto.Int, saved.TransportDataType);
             Assert.Equal(5, saved.RegisterCountConstant);
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Common;
 using FenviDor.Hmi;
 using FenviDor.Hmi.AddressLabel;
@@ -57,22 +55,6 @@ namespace FenviDor.Tests.Components
             Assert.Equal(ComparatorTypeDto.Less, saved.ComparatorB);
             Assert.Equal(10, Convert.ToInt32(saved.VariableA.Constant));
             Assert.Equal(25, Convert.ToInt32(saved.VariableB.Constant));
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Common.GuiQuery;
 using FenviDor.Components.Parts.HistoryDataPart;
 using FenviDor.Hmi;
@@ -123,24 +121,6 @@ namespace FenviDor.Tests.Controls
             public object GetService(Type serviceType)
             {
                 return serviceType == typeof(IDeviceService) ? _deviceService : serviceType.IsInterface ? Fake.Of(serviceType, null) : null;
-            }
-        }
-
-        /// <summary>An interface answered by a function of the member's name and arguments; default values otherwise.</summary>
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)Of(typeof(T), answer); }
-            public static object Of(Type type, Func<string, object[], object> answer) { return new Fake(type, answer).GetTransparentProxy(); }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer?.Invoke(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
     }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using Fd2000Conversion;
 using FenviDor.Asynchronous;
@@ -192,7 +190,7 @@ namespace FenviDor.Tests.Converter
             container.RegisterInstance(Fake.Of<IDeviceConfigurationService>((name, args) => name == "get_HmiProvider" ? provider : null));
             container.RegisterInstance(Fake.Of<IOutputPad>((name, args) => Fake.Of<IOutputCategory>((n, a) => { lock (_output) _output.Add(a.Length != 0 ? a[0] + "" : n); return null; })));
             foreach (var service in new[] { typeof(global::Torvoto.Services.IMessageService), typeof(Caliburn.Micro.IWindowManager), typeof(IStatusBarService) })
-                container.RegisterInstance(service, Fake.Of<object>((name, args) => null, service));
+                container.RegisterInstance(service, Fake.Of(service, (name, args) => null));
             UnityRegister.Register(container);
             // The project file's entry reads the product information, whose interface names a WPF type Mono lacks.
             container.RegisterInstance<IConfigurationEntry>("Project", Fake.Of<IConfigurationEntry>((name, args) => null));
@@ -217,25 +215,6 @@ namespace FenviDor.Tests.Converter
             var text = Assert.IsType<global::FenviDor.Components.Graphicses.StaticTextInfoDto>(window.Graphicses.Single());
             Assert.Equal(100, text.NormalInfo.Position.Width);
             Assert.Equal("Hello", text.NormalInfo.StaticTextContentInfos.Single().LabelContent);
-        }
-
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-
-            public static T Of<T>(Func<string, object[], object> answer, Type type = null) { return (T)new Fake(type ?? typeof(T), answer).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Runtime.Serialization;
 using FenviDor.HMI.Window.CrossProjectCopy;
 using FenviDor.Hmi.Address;
@@ -60,25 +58,6 @@ namespace FenviDor.Tests.CrossProjectCopy
             Assert.Equal(device, copy.AddressReference.DeviceId);
             Assert.NotEqual(copy.Id, copy.AddressReference.Id);
             Assert.Equal(FormulaRegisterTypeDto.FormulaData, copy.FormulaRegisterType);
-        }
-
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)new Fake(typeof(T), answer).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer?.Invoke(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

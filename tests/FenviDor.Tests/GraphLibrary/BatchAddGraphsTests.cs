@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Hmi.Project;
 using FenviDor.HMI;
 using Torvoto.Infrastructure.EnterpriseLibrary;
@@ -63,25 +61,6 @@ namespace FenviDor.Tests.GraphLibrary
             finally
             {
                 Directory.Delete(root, true);
-            }
-        }
-
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)new Fake(typeof(T), answer).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer?.Invoke(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
     }

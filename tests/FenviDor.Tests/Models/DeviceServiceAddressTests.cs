@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Address;
@@ -67,22 +65,6 @@ namespace FenviDor.Tests.Models
             // Once the service no longer reads its number from a variable, the old location finds nothing.
             fromVariable.UseVariableAsSlaveDeviceNo = false;
             Assert.False(new DeviceLocationManager(project).TryGetData<IWritableAddress>(new LocatingContext(result.Location, hmiProject)));
-        }
-
-        /// <summary>An interface whose members all give default values.</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Parts.IOT.MQTT;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.DAL;
@@ -87,22 +85,6 @@ namespace FenviDor.Tests.Mqtt
             var timeFormat = new ConnectionConfigTimeFormatDto();
             conn.ConnectionConfigTimeFormat.Save(timeFormat);
             return JsonConvert.SerializeObject(timeFormat);
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Parts.IOT.MQTT;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.Hmi;
@@ -78,22 +76,6 @@ namespace FenviDor.Tests.Mqtt
             Assert.Equal("hmi-7", back.CustomString);
             Assert.Equal(FenviDor.Models.HMI.AddressMonitorInternalType.Write, back.AddressMonitor);
             Assert.Equal(conn.ConnectionConfigTimeFormat.TimeFormatInfoCollection.Count, loaded.ConnectionConfigTimeFormat.TimeFormatInfoCollection.Count);
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using ContinuousLinq;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
@@ -51,11 +49,10 @@ namespace FenviDor.Tests.Search
         [Fact]
         public void AnAddressRangeIsFoundInTheProjectAndReplacedByTheNewAddress()
         {
-            var deviceService = Fake.Of<IDeviceService>(new Dictionary<string, Func<object>>
-            {
-                { "get_Devices", () => new KeyBasedCollection<Guid, IDevice>(new IDevice[] { new Device() }, d => d.Id, (k, n) => { }, k => "not found") },
-                { "GetDeviceItemsForAddress", () => new ObservableCollection<DeviceItem> { new DeviceItem(DeviceId, "PLC") }.Select(d => d) },
-            });
+            var deviceService = Fake.Of<IDeviceService>((name, args) =>
+                name == "get_Devices" ? new KeyBasedCollection<Guid, IDevice>(new IDevice[] { new Device() }, d => d.Id, (k, n) => { }, k => "not found")
+                : name == "GetDeviceItemsForAddress" ? new ObservableCollection<DeviceItem> { new DeviceItem(DeviceId, "PLC") }.Select(d => d)
+                : (object)null);
             var tags = Fake.Of<IDeviceTagLibraryService>(null);
             var variables = Fake.Of<IVariableTagLibraryService>(null);
 
@@ -152,26 +149,6 @@ namespace FenviDor.Tests.Search
             public uint BigEndian { get { return 0; } }
             public DataType DefaultDataType { get { return default(DataType); } }
             public string OpcUaAlias { get { return null; } }
-        }
-
-        /// <summary>An interface whose members give the values named, and default values otherwise.</summary>
-        private class Fake : RealProxy
-        {
-            private readonly IDictionary<string, Func<object>> _answers;
-
-            private Fake(Type type, IDictionary<string, Func<object>> answers) : base(type) { _answers = answers ?? new Dictionary<string, Func<object>>(); }
-
-            public static T Of<T>(IDictionary<string, Func<object>> answers) { return (T)new Fake(typeof(T), answers).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                Func<object> answer;
-                object result = _answers.TryGetValue(call.MethodName, out answer) ? answer()
-                    : returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Hmi.Models.DeviceTag;
 using FenviDor.Hmi.Project;
 using FenviDor.HMIWizard.Configurations;
@@ -88,26 +86,6 @@ namespace FenviDor.Tests.TagLib
             var file = Path.Combine(_tags, string.Format("drv_{0}_ui.csv", port));
             File.WriteAllLines(file, new[] { Header }.Concat(rows));
             return file;
-        }
-
-        /// <summary>An interface answered by a function of the member's name and arguments; default values otherwise.</summary>
-        private class Fake : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-
-            private Fake(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-
-            public static T Of<T>(Func<string, object[], object> answer) { return (T)new Fake(typeof(T), answer).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer?.Invoke(call.MethodName, call.InArgs);
-                if (result == null && returnType.IsValueType && returnType != typeof(void))
-                    result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }
