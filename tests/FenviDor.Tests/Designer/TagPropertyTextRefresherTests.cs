@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Text;
 using FenviDor.Hmi.Components.Parts.SwitchPart;
 using FenviDor.Hmi.Components.Parts.SwitchPart.TagProperty;
@@ -21,14 +17,14 @@ namespace FenviDor.Tests.Designer
         [Fact]
         public void TextLibraryChangeRefreshesOnlyLibraryTagText()
         {
-            var tag = new Fake();
-            var textLibrary = new Fake();
+            var tag = new EventFake();
+            var textLibrary = new EventFake();
             var moveText = new Refreshable();
             var switchText = new Refreshable();
-            var move = new TagPropertyRefreshers.TagPropertyTextRefresher(new Fake().As<ILanguageService>(), null);
-            move.InitializeWithTagProperty(moveText, tag.As<ITagPropertyModel>(), new Fake().As<ILanguageConfigurationService>(), textLibrary.As<ITextLibraryService>());
-            var swtch = new SwitchTagTextRefreshers.SwitchTagTextRefresher(new Fake().As<ILanguageService>(), null);
-            swtch.Initialize2(switchText, tag.As<ITagPropertyModel>(), new Fake().As<ILanguageConfigurationService>(), textLibrary.As<ITextLibraryService>());
+            var move = new TagPropertyRefreshers.TagPropertyTextRefresher(new EventFake().As<ILanguageService>(), null);
+            move.InitializeWithTagProperty(moveText, tag.As<ITagPropertyModel>(), new EventFake().As<ILanguageConfigurationService>(), textLibrary.As<ITextLibraryService>());
+            var swtch = new SwitchTagTextRefreshers.SwitchTagTextRefresher(new EventFake().As<ILanguageService>(), null);
+            swtch.Initialize2(switchText, tag.As<ITagPropertyModel>(), new EventFake().As<ILanguageConfigurationService>(), textLibrary.As<ITextLibraryService>());
 
             tag.Values["TagTextSourceUsingType"] = TagTextSourceUsingType.TextLib;
             textLibrary.Raise("ConfigurationsChanged");
@@ -46,48 +42,6 @@ namespace FenviDor.Tests.Designer
             textLibrary.Raise("ConfigurationsChanged");
             Assert.Equal(1, moveText.Texts);
             Assert.Equal(2, switchText.Texts);
-        }
-
-        private class Refreshable : ITextRefreshable
-        {
-            public int Texts, Sizes;
-            public void RefreshText() { Texts++; }
-            public void RefreshSize() { Sizes++; }
-        }
-
-        /// <summary>An interface whose events keep their handlers and whose getters answer Values; else defaults.</summary>
-        private class Fake
-        {
-            private readonly Dictionary<string, Delegate> _events = new Dictionary<string, Delegate>();
-            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
-
-            public T As<T>() { return (T)new Proxy(typeof(T), this).GetTransparentProxy(); }
-
-            public void Raise(string name)
-            {
-                Delegate handler;
-                if (_events.TryGetValue(name, out handler) && handler != null) handler.DynamicInvoke(this, EventArgs.Empty);
-            }
-
-            private class Proxy : RealProxy
-            {
-                private readonly Fake _owner;
-                public Proxy(Type type, Fake owner) : base(type) { _owner = owner; }
-
-                public override IMessage Invoke(IMessage msg)
-                {
-                    var call = (IMethodCallMessage)msg;
-                    var name = call.MethodName;
-                    Delegate current;
-                    object value;
-                    if (name.StartsWith("add_")) { _owner._events.TryGetValue(name.Substring(4), out current); _owner._events[name.Substring(4)] = Delegate.Combine(current, (Delegate)call.Args[0]); }
-                    else if (name.StartsWith("remove_")) { _owner._events.TryGetValue(name.Substring(7), out current); _owner._events[name.Substring(7)] = Delegate.Remove(current, (Delegate)call.Args[0]); }
-                    var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                    object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                    if (name.StartsWith("get_") && _owner.Values.TryGetValue(name.Substring(4), out value)) result = value;
-                    return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-                }
-            }
         }
     }
 }
