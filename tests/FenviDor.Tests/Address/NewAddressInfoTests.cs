@@ -32,35 +32,8 @@ namespace FenviDor.Tests.Address
 
         public NewAddressInfoTests()
         {
-            var registers = new[] { Register("LW", 255, AddressWidthType.Word) };
-            var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
-                name == "get_Registers" ? registers
-                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
-                : name == "RegisterExists" ? registers.Any(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
-                : (object)null);
-            var panel = Fake.Of<ILocalDevice>((name, args) =>
-                name == "get_Id" ? PanelId : name.EndsWith("GetConfiguration") ? configuration : (object)null);
-            var devices = new KeyBasedCollection<Guid, IDevice>(new IDevice[] { panel }, d => d.Id, (k, n) => { }, k => "not found");
-            _deviceService = Fake.Of<IDeviceService>((name, args) =>
-                name == "GetLocalDeviceId" ? PanelId
-                : name == "GetLocalDevice" ? panel
-                : name == "get_Devices" ? devices
-                : name == "Exists" ? (object)((Guid)args[0] == PanelId)
-                : null);
-
-            var services = new FsServiceContainerProvider(new ServiceMap(_deviceService));
-            var information = Fake.Of<IHmiProjectInformation>((name, args) =>
-                name == "get_ProjectDirectory" ? new global::Torvoto.DirectoryName(System.IO.Path.GetTempPath()) : null);
-            var project = Fake.Of<IHmiProject>((name, args) =>
-                name == "get_Services" ? services : name == "get_ProjectInformation" ? information : null);
-            var container = new UnityContainer();
-            var resolver = new UnityDependencyResolver(container);
-            container.RegisterInstance<global::Torvoto.Services.IEventAggregator>(new global::Torvoto.Services.EventAggregator());
-            container.RegisterInstance<global::Torvoto.Services.IStringParser>(new global::Torvoto.Services.ResourceStringParser());
-            container.RegisterInstance(Fake.Of<IHmiProjectService>((name, args) => name == "get_CurrentProject" ? project : null));
-            IoC.Initialize(resolver);
-            // As the configuration start-up task does when a project opens.
-            FenviDor.HMIWizard.Configurations.VariableTagManager.Instance.Initial();
+            // The project serves an answer-nothing label service of its own, as it did when this set-up was here.
+            _deviceService = new AddressProject(PanelId, null).DeviceService;
         }
 
         [Fact]
@@ -101,35 +74,6 @@ namespace FenviDor.Tests.Address
             Assert.Equal(address.RegisterId, back.AddressReference.RegisterId);
         }
 
-        private static AddressInfo Word(uint mainAddress)
-        {
-            var address = AddressInfo.CreateAsChild();
-            address.AddressType = AddressType.Word;
-            address.DeviceId = PanelId;
-            address.RegisterId = AddressHelper.CombineRegisterId(255, AddressWidthType.Word);
-            address.MainAddress = mainAddress;
-            return address;
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) =>
-                member == "get_Name" ? name
-                : member == "get_RegisterId" ? id
-                : member == "get_AddressWidth" ? width
-                : member == "get_MaxAddress" ? 9999u
-                : (object)null);
-        }
-
-        /// <summary>The project's services: the device service given, an answer-nothing one for every other.</summary>
-        private class ServiceMap : IServiceProvider
-        {
-            private readonly IDeviceService _deviceService;
-            public ServiceMap(IDeviceService deviceService) { _deviceService = deviceService; }
-            public object GetService(Type serviceType)
-            {
-                return serviceType == typeof(IDeviceService) ? _deviceService : serviceType.IsInterface ? Fake.Of(serviceType, null) : null;
-            }
-        }
+        private static AddressInfo Word(uint mainAddress) { return AddressProject.Word(PanelId, mainAddress); }
     }
 }
