@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using FenviDor.ComponentLibrary;
+using FenviDor.Tests.Programs;
 using Torvoto.Core;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -20,7 +21,7 @@ namespace FenviDor.Tests.Configs
     public class ComponentLibraryNameTests : IDisposable
     {
         private static ComponentLibCategoryCollection _open;
-        private readonly string _project = Path.Combine(Path.GetTempPath(), "configs-libname-" + Guid.NewGuid().ToString("N"));
+        private readonly string _project = MonoProcess.NewFolder();
 
         public static ComponentLibCategoryCollection OpenLibrary()
         {
@@ -37,7 +38,6 @@ namespace FenviDor.Tests.Configs
         public void Dispose()
         {
             _open = null;
-            Directory.Delete(_project, true);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using FenviDor.Hmi.Project;
 using FenviDor.HMI;
+using FenviDor.Tests.Programs;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
 using Unity;
@@ -36,32 +37,25 @@ namespace FenviDor.Tests.GraphLibrary
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             // No project is open: the library's shapes then find their graphs by their own folder.
             container.RegisterInstance(Fake.Of<IHmiProjectService>(null));
-            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            try
-            {
-                var source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-                var pump = NewGraph(source, "Pump");
-                NewGraph(source, "Valve");
-                var library = GraphCategory.GetCurrentProjectCategory(Path.Combine(root, "project"));
-                Directory.CreateDirectory(library.Dir);
-                int skipped;
+            var root = MonoProcess.NewFolder();
+            var source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
+            var pump = NewGraph(source, "Pump");
+            NewGraph(source, "Valve");
+            var library = GraphCategory.GetCurrentProjectCategory(Path.Combine(root, "project"));
+            Directory.CreateDirectory(library.Dir);
+            int skipped;
 
-                Assert.Equal(2, BatchAddGraphs.AddGraphs(source, library, out skipped));
-                Assert.Equal(0, skipped);
-                Assert.Equal(new[] { "Pump", "Valve" }, library.ChildCategories.Select(c => c.Text).OrderBy(n => n));
-                var copy = GraphInfo.FetchAsChild(Path.Combine(library.Dir, "Pump.fsvg"));
-                Assert.Equal("Pump", copy.Name);
-                Assert.NotEqual(pump.Id, copy.Id);
-                Assert.Equal(40, copy.Width);
+            Assert.Equal(2, BatchAddGraphs.AddGraphs(source, library, out skipped));
+            Assert.Equal(0, skipped);
+            Assert.Equal(new[] { "Pump", "Valve" }, library.ChildCategories.Select(c => c.Text).OrderBy(n => n));
+            var copy = GraphInfo.FetchAsChild(Path.Combine(library.Dir, "Pump.fsvg"));
+            Assert.Equal("Pump", copy.Name);
+            Assert.NotEqual(pump.Id, copy.Id);
+            Assert.Equal(40, copy.Width);
 
-                Assert.Equal(0, BatchAddGraphs.AddGraphs(source, library, out skipped));
-                Assert.Equal(2, skipped);
-                Assert.Equal(2, library.ChildCategories.Count);
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
+            Assert.Equal(0, BatchAddGraphs.AddGraphs(source, library, out skipped));
+            Assert.Equal(2, skipped);
+            Assert.Equal(2, library.ChildCategories.Count);
         }
     }
 }

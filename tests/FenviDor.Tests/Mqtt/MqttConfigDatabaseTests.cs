@@ -9,6 +9,7 @@ using FenviDor.DAL;
 using FenviDor.Hmi.Project;
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ConnectionConfigDto;
+using FenviDor.Tests.Programs;
 using Newtonsoft.Json;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -23,14 +24,9 @@ namespace FenviDor.Tests.Mqtt
     /// configuration's id as the IoT command (052 CreateIotMqttCommand) loads it for its dialog.
     /// </summary>
     [Collection("IDE host")]
-    public class MqttConfigDatabaseTests : IDisposable
+    public class MqttConfigDatabaseTests
     {
-        private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mqtt-db-" + Guid.NewGuid().ToString("N"))).FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
+        private readonly string _dir = MonoProcess.NewFolder();
 
         [Fact]
         public void AConnectionSavedAndEditedInTheDatabaseIsLoadedBackUnderItsConfiguration()

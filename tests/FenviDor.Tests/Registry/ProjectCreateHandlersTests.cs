@@ -4,6 +4,7 @@ using System.IO;
 using FenviDor.HMI.Formula;
 using FenviDor.HMIWizard;
 using FenviDor.Hmi;
+using FenviDor.Tests.Programs;
 using Torvoto;
 using Unity;
 using Xunit;
@@ -15,15 +16,9 @@ namespace FenviDor.Tests.Registry
     /// IHmiProjectCreateHandler through the wizard registry's IEnumerable registration, and runs each on the new project; the formula registry's
     /// handler writes the new project's empty recipe library.
     /// </summary>
-    public class ProjectCreateHandlersTests : IDisposable
+    public class ProjectCreateHandlersTests
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "create-handlers-" + Guid.NewGuid().ToString("N"));
-
-        public void Dispose()
-        {
-            if (Directory.Exists(_dir))
-                Directory.Delete(_dir, true);
-        }
+        private readonly string _dir = MonoProcess.NewFolder();
 
         [Fact]
         public void TheCreatorGetsTheFormulaHandlerWhichWritesTheRecipeLibrary()

@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using FenviDor.DAL;
+using FenviDor.Tests.Programs;
 using FenviDor.Utility;
 using Xunit;
 
@@ -15,10 +16,10 @@ namespace FenviDor.Tests.Settings
     /// (InternationalDAL.CopyTableToDatabase).
     /// </summary>
     [Collection("IDE host")]
-    public class InternationalCopyBackTests : IDisposable
+    public class InternationalCopyBackTests
     {
-        private readonly string _project = Path.Combine(Path.GetTempPath(), "fenvidor-intl-" + Guid.NewGuid().ToString("N"));
-        private readonly string _copy = Path.Combine(Path.GetTempPath(), "fenvidor-intl-copy-" + Guid.NewGuid().ToString("N"));
+        private readonly string _project = MonoProcess.NewFolder();
+        private readonly string _copy = MonoProcess.NewFolder();
 
         public InternationalCopyBackTests()
         {
@@ -28,12 +29,6 @@ namespace FenviDor.Tests.Settings
                 Assert.True(DALInit.InitDBFile(dir));
                 Assert.True(AlarmAndEventInfoDAL.CreateTable(dir));
             }
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_project, true);
-            Directory.Delete(_copy, true);
         }
 
         private static string Database(string dir)

@@ -4,6 +4,7 @@ using FenviDor.HMI.SplashScreen;
 using FenviDor.HMIWizard;
 using FenviDor.Hmi.Project;
 using FenviDor.Tests.Configs;
+using FenviDor.Tests.Programs;
 using FenviDor.Utility;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -17,25 +18,19 @@ namespace FenviDor.Tests.Splash
     /// are held inside the screen, and the file is written back with what was kept.
     /// </summary>
     [Collection("IDE host")]
-    public class SplashScreenConfigTests : IDisposable
+    public class SplashScreenConfigTests
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "splash-" + Guid.NewGuid().ToString("N"));
+        private readonly string _dir = MonoProcess.NewFolder();
         private readonly string _file;
 
         public SplashScreenConfigTests()
         {
-            Directory.CreateDirectory(_dir);
             _file = Path.Combine(_dir, Path.GetFileName(SplashScreenConfig.RelativeFileName.Replace('\\', '/')));
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
             var panel = HmiConfigSetTests.OpenPanel("<HMIType ID=\"7\" Name=\"P7\" SeriesName=\"P\" Runtime=\"c100\" DisplaySizeX=\"800\" DisplaySizeY=\"480\" />");
             panel.LocalConnectionInfo = LocalConnectionInfo.CreateAsChild();
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
         }
 
         [Fact]
