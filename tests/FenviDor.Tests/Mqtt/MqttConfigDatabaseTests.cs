@@ -3,14 +3,13 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using FenviDor.Components.Parts.IOT.MQTT;
 using FenviDor.Components.Parts.IOT.MQTT.Common;
 using FenviDor.DAL;
 using FenviDor.Hmi.Project;
 using FenviDor.IotMqtt;
 using FenviDor.IotMqtt.ConnectionConfigDto;
+using FenviDor.Tests.Programs;
 using Newtonsoft.Json;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -25,14 +24,9 @@ namespace FenviDor.Tests.Mqtt
     /// configuration's id as the IoT command (052 CreateIotMqttCommand) loads it for its dialog.
     /// </summary>
     [Collection("IDE host")]
-    public class MqttConfigDatabaseTests : IDisposable
+    public class MqttConfigDatabaseTests
     {
-        private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mqtt-db-" + Guid.NewGuid().ToString("N"))).FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
+        private readonly string _dir = MonoProcess.NewFolder();
 
         [Fact]
         public void AConnectionSavedAndEditedInTheDatabaseIsLoadedBackUnderItsConfiguration()
@@ -87,22 +81,6 @@ namespace FenviDor.Tests.Mqtt
             var timeFormat = new ConnectionConfigTimeFormatDto();
             conn.ConnectionConfigTimeFormat.Save(timeFormat);
             return JsonConvert.SerializeObject(timeFormat);
-        }
-
-        /// <summary>An interface whose members all give default values (no project is open).</summary>
-        private class Fake : RealProxy
-        {
-            private Fake(Type type) : base(type) { }
-
-            public static T Of<T>() { return (T)new Fake(typeof(T)).GetTransparentProxy(); }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }
