@@ -18,12 +18,7 @@ namespace FenviDor.HMI
             TextLibConfigInfoDto textLibConfigInfo, string databaseFilePath, string[] windowFiles, string textLibConfigFilePath)
         {
             TempFilePath = tempFilePath;
-            HmiWindowModels = hmiWindowModels ?? new List<IHmiWindowModel>();
             AlarmAndEventTexts = alarmAndEventTexts;
-            TextLibConfigInfo = textLibConfigInfo;
-            DatabaseFilePath = databaseFilePath;
-            WindowFiles = windowFiles ?? new string[0];
-            TextLibConfigFilePath = textLibConfigFilePath;
 
             DisplayName = StringParser.Parse("${res:XML.MainMenu.StudioSetup.International}");
         }
@@ -31,22 +26,8 @@ namespace FenviDor.HMI
         /// <summary>The temporary folder that holds the copies.</summary>
         public string TempFilePath { get; }
 
-        /// <summary>The windows loaded from the copied window files.</summary>
-        public List<IHmiWindowModel> HmiWindowModels { get; }
-
         /// <summary>The alarm and event rows of the copied database (null when it could not be read).</summary>
         public DataTable AlarmAndEventTexts { get; }
-
-        public TextLibConfigInfoDto TextLibConfigInfo { get; }
-
-        /// <summary>The copied database file.</summary>
-        public string DatabaseFilePath { get; }
-
-        /// <summary>The copied window files.</summary>
-        public string[] WindowFiles { get; }
-
-        /// <summary>The copied text library file.</summary>
-        public string TextLibConfigFilePath { get; }
 
         /// <summary>Closes the dialog with true: the command applies the copies to the project.</summary>
         public void Apply()
