@@ -1713,15 +1713,8 @@ namespace FenviDor.DAL
 
             strSql.Append(" ORDER BY SN");
 
-            using (var connection = new SQLiteConnection(new SQLiteConnectionStringBuilder { DataSource = dbFilePath }.ConnectionString))
-            using (var command = new SQLiteCommand(strSql.ToString(), connection))
-            using (var adapter = new SQLiteDataAdapter(command))
-            {
-                command.Parameters.Add(SQLiteHelper.MakeSQLiteParameter("@GroupId", DbType.Int32, groupId));
-                var dt = new DataTable();
-                adapter.Fill(dt);
-                return dt;
-            }
+            return SQLiteHelper.GetDataTable(strSql.ToString(), new SQLiteConnectionStringBuilder { DataSource = dbFilePath }.ConnectionString,
+                SQLiteHelper.MakeSQLiteParameter("@GroupId", DbType.Int32, groupId));
         }
 
         /// <summary>

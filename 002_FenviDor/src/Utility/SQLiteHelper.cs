@@ -82,6 +82,25 @@ namespace FenviDor.Utility
         public static DataTable GetDataTable(string sql, params SQLiteParameter[] parameters)
         {
             using (var connection = Open())
+            {
+                return Fill(connection, sql, parameters);
+            }
+        }
+
+        /// <summary>
+        /// Reads from the database of another connection string (another project's file); the helper's own
+        /// connection string is left as it is.
+        /// </summary>
+        public static DataTable GetDataTable(string sql, string connectionString, params SQLiteParameter[] parameters)
+        {
+            using (var connection = new SQLiteConnection(connectionString))
+            {
+                return Fill(connection, sql, parameters);
+            }
+        }
+
+        private static DataTable Fill(SQLiteConnection connection, string sql, SQLiteParameter[] parameters)
+        {
             using (var command = CreateCommand(connection, sql, parameters))
             using (var adapter = new SQLiteDataAdapter(command))
             {

@@ -452,12 +452,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                     //执行复制数据
                     StringBuilder strSql = new StringBuilder();
                     strSql.Append("SELECT*FROM RecipeDataInfo WHERE FormulaId='"+guid.ToString()+"'" );                       
-                    System.Data.DataTable dt = new System.Data.DataTable();
-                    using (var connection = new System.Data.SQLite.SQLiteConnection(source))
-                    using (var adapter = new System.Data.SQLite.SQLiteDataAdapter(strSql.ToString(), connection))
-                    {
-                        adapter.Fill(dt);
-                    }
+                    System.Data.DataTable dt = SQLiteHelper.GetDataTable(strSql.ToString(), source);
                     // Destination rows for this recipe are removed even when the source has none,
                     // so the destination ends up matching the source.
                     RecipeFunctionDAL.DelRecipeDataById(guid.ToString());
