@@ -1,10 +1,11 @@
 using System.Windows;
+using System.Windows.Interop;
 using Torvoto.Cef;
 
 namespace Torvoto.Box.Client.Desktop
 {
     /// <summary>
-    /// 主窗口：显示浏览器页面，覆盖层在上
+    /// 主窗口：显示浏览器页面（浏览器是窗口的子窗口），覆盖层在上
     /// </summary>
     public class MainWindow : Window, ICefBrowserWindow
     {
@@ -22,6 +23,9 @@ namespace Torvoto.Box.Client.Desktop
 
         public string Url { get; private set; }
 
+        /// <summary>The browser of the page, once shown.</summary>
+        public BrowserClient Browser { get; private set; }
+
         public void ShowPage(string url, string title, double width, double height, BrowserWindowOverlayBase overlay)
         {
             Url = url;
@@ -30,6 +34,7 @@ namespace Torvoto.Box.Client.Desktop
             Height = height;
             Content = overlay;
             Show();
+            Browser = browserHost.CreateBrowser(new WindowInteropHelper(this).Handle, url, width, height);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Xilium.CefGlue's browser, frame and process-message types: a message sent to the other process is
-// handed to that side's handler of the browser (in this stand-in both sides live in one process).
+// handed to that side's handler of the browser, the client for the browser process and the running renderer's
+// handler for the renderer (in this stand-in both sides live in one process).
 using System;
 
 namespace Xilium.CefGlue
@@ -44,15 +45,24 @@ namespace Xilium.CefGlue
 
         public int Identifier { get; }
 
+        internal CefClient Client { get; set; }
+        public CefWindowInfo WindowInfo { get; internal set; }
+        public CefBrowserSettings Settings { get; internal set; }
+        public string Url { get; internal set; }
+
         /// <summary>Gets the messages this side sends to the given process.</summary>
         public event Action<CefProcessId, CefProcessMessage> ProcessMessageSent;
 
         public bool SendProcessMessage(CefProcessId target, CefProcessMessage message)
         {
             var sent = ProcessMessageSent;
-            if (sent == null)
-                return false;
-            sent(target, message);
+            sent?.Invoke(target, message);
+            if (target == CefProcessId.Browser && Client != null)
+                Client.OnProcessMessageReceived(this, CefProcessId.Renderer, message);
+            else if (target == CefProcessId.Renderer && CefRuntime.Renderer != null)
+                CefRuntime.Renderer.OnProcessMessageReceived(this, CefProcessId.Browser, message);
+            else
+                return sent != null;
             return true;
         }
 

@@ -1,6 +1,8 @@
 // Stand-in for Xilium.CefGlue's runtime and its application/handler base classes. Chromium itself is an engine that is
-// not rebuilt: this runtime loads nothing native, runs the handlers that a sub-process starts with (a renderer's
-// OnRenderThreadCreated and OnWebKitInitialized), keeps registered extensions, and runs a message loop of posted tasks.
+// not rebuilt: this runtime loads nothing native, keeps the settings and the browser process's command line that the
+// code hands it, runs the handlers that a sub-process starts with (a renderer's OnRenderThreadCreated and
+// OnWebKitInitialized; that renderer then receives the browser's process messages), keeps registered extensions, and
+// runs a message loop of posted tasks.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -36,11 +38,18 @@ namespace Xilium.CefGlue
         public bool SingleProcess { get; set; }
         public bool MultiThreadedMessageLoop { get; set; }
         public bool NoSandbox { get; set; }
+        public string CachePath { get; set; }
+        public string LogFile { get; set; }
+        public CefLogSeverity LogSeverity { get; set; }
+        public int RemoteDebuggingPort { get; set; }
+        public string Locale { get; set; }
     }
 
     public abstract class CefApp
     {
         protected internal virtual CefRenderProcessHandler GetRenderProcessHandler() => null;
+        protected internal virtual CefBrowserProcessHandler GetBrowserProcessHandler() => null;
+        protected internal virtual void OnBeforeCommandLineProcessing(string processType, CefCommandLine commandLine) { }
     }
 
     public abstract class CefRenderProcessHandler
@@ -79,6 +88,15 @@ namespace Xilium.CefGlue
 
         private static readonly Dictionary<string, Tuple<string, CefV8Handler>> ExtensionsByName = new Dictionary<string, Tuple<string, CefV8Handler>>();
 
+        private static CefSettings settings;
+        private static CefApp browserApp;
+
+        /// <summary>The browser process's command line, as the application completed it.</summary>
+        public static CefCommandLine CommandLine { get; private set; }
+
+        /// <summary>The handler of the running renderer sub-process, or null.</summary>
+        internal static CefRenderProcessHandler Renderer { get; private set; }
+
         public static void Load() => loaded = true;
 
         /// <summary>Runs a sub-process (argument --type=...) and returns its exit code; -1 for the browser process.</summary>
@@ -92,6 +110,9 @@ namespace Xilium.CefGlue
             if (type == "renderer")
             {
                 var handler = application?.GetRenderProcessHandler();
+                lock (ExtensionsByName)
+                    ExtensionsByName.Clear();
+                Renderer = handler;
                 handler?.OnRenderThreadCreated(CefListValue.Create());
                 handler?.OnWebKitInitialized();
             }
@@ -105,6 +126,26 @@ namespace Xilium.CefGlue
             if (initialized)
                 throw new CefRuntimeException("CEF runtime is already initialized.");
             initialized = true;
+            CefRuntime.settings = settings;
+            browserApp = application;
+            CommandLine = CefCommandLine.Create();
+            application?.OnBeforeCommandLineProcessing("", CommandLine);
+        }
+
+        /// <summary>
+        /// Starts the renderer sub-process once: its command line gets --type=renderer and what the browser process
+        /// handler adds, and the sub-process program runs in this process.
+        /// </summary>
+        internal static void StartRenderer()
+        {
+            if (!initialized)
+                throw new CefRuntimeException("CEF runtime is not initialized.");
+            if (Renderer != null || settings?.BrowserSubprocessPath == null)
+                return;
+            var commandLine = CefCommandLine.Create();
+            commandLine.AppendSwitch("type", "renderer");
+            browserApp?.GetBrowserProcessHandler()?.OnBeforeChildProcessLaunch(commandLine);
+            AppDomain.CurrentDomain.ExecuteAssembly(settings.BrowserSubprocessPath, commandLine.GetArgv());
         }
 
         /// <summary>Runs the posted UI tasks until QuitMessageLoop.</summary>
@@ -139,7 +180,11 @@ namespace Xilium.CefGlue
             }
         }
 
-        public static void Shutdown() => initialized = false;
+        public static void Shutdown()
+        {
+            initialized = false;
+            Renderer = null;
+        }
 
         private sealed class QuitTask : CefTask
         {

@@ -2,50 +2,49 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
+using wyDay.Controls;
 
 namespace Torvoto.Box.Client.Desktop.Update
 {
     /// <summary>
-    /// 自动更新：通过程序目录下的 wyUpdate.exe 检查和安装更新。
-    /// An update that wyUpdate has downloaded is marked by the file "update.pending" in the local folder: the
-    /// app then starts wyUpdate to install it and closes.
+    /// 自动更新：wyUpdate 的后台（程序目录下的 wyUpdate.exe）。An update that the backend has downloaded is installed
+    /// when it is ready (the backend then asks the app to close), and a start that the backend runs to install ends at once.
     /// </summary>
     public class AutoUpdateService
     {
         private readonly Application application;
-        private readonly string updater = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wyUpdate.exe");
-        private readonly string pendingMarker = Path.Combine(PathManager.AppLocalBaseDir, "update.pending");
 
         public AutoUpdateService(Application application)
         {
             this.application = application;
-            if (File.Exists(updater) && File.Exists(pendingMarker))
+            AuBackend = new AutomaticUpdaterBackend
             {
-                File.Delete(pendingMarker);
-                Process.Start(updater, "/skipinfo");
-                ClosingForInstall = true;
+                GUID = Configurations.ProductName,
+                UpdateType = UpdateType.Automatic,
+                wyUpdateLocation = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wyUpdate.exe"),
+            };
+            AuBackend.Initialize();
+            AuBackend.AppLoaded();
+            ClosingForInstall = AuBackend.ClosingForInstall;
+            if (ClosingForInstall)
+            {
                 application.Shutdown();
+                return;
             }
+            AuBackend.CheckingFailed += (sender, e) => Trace.TraceInformation("Update check failed: " + e.ErrorMessage);
+            AuBackend.UpdateFailed += (sender, e) => Trace.TraceError("Update failed: " + e.ErrorMessage);
+            AuBackend.ReadyToBeInstalled += (sender, e) => AuBackend.InstallNow();
+            AuBackend.CloseAppNow += (sender, e) => application.Dispatcher.BeginInvoke(new Action(application.Shutdown));
         }
+
+        public AutomaticUpdaterBackend AuBackend { get; }
 
         public bool ClosingForInstall { get; }
 
-        /// <summary>Lets wyUpdate check for an update in the background; it downloads one and sets the marker.</summary>
+        /// <summary>Lets the backend check in the background; with UpdateType.Automatic it downloads and installs what it finds.</summary>
         public void CheckForUpdate()
         {
-            if (!File.Exists(updater))
-            {
-                Trace.TraceInformation("No updater beside the application.");
-                return;
-            }
-            try
-            {
-                Process.Start(new ProcessStartInfo(updater, "/quickcheck /justcheck /noerr") { UseShellExecute = false, CreateNoWindow = true });
-            }
-            catch (Exception ex)
-            {
-                Trace.TraceError($"{nameof(CheckForUpdate)}: {ex}");
-            }
+            AuBackend.ForceCheckForUpdate(true);
         }
     }
 }

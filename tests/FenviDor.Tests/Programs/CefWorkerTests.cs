@@ -24,12 +24,6 @@ namespace FenviDor.Tests.Programs
             Assert.Contains("Subproc returned with 0", log);
         }
 
-        private sealed class Renderer : DefaultRenderProcessHandler
-        {
-            public void WebKitInitialized() => OnWebKitInitialized();
-            public bool Receive(CefBrowser browser, CefProcessMessage message) => OnProcessMessageReceived(browser, CefProcessId.Browser, message);
-        }
-
         /// <summary>Calls a native function of the page bridge, as the injected script does.</summary>
         private static CefV8Value CallBridge(CefV8Handler bridge, string name, params CefV8Value[] arguments)
         {
@@ -40,44 +34,48 @@ namespace FenviDor.Tests.Programs
         }
 
         [Fact]
-        public void ThePageBridgeCarriesMessagesBothWays()
+        public void APageMessageReachesTheBrowserHostAndItsReplyReachesThePage()
         {
-            var renderer = new Renderer();
-            renderer.WebKitInitialized();
-            var extension = CefRuntime.Extensions["fried/cef/webhost"];
-            Assert.Contains("native function setMessageCallback();", extension.Item1);
-            var browser = new CefBrowser(7);
-            var sent = new List<CefProcessMessage>();
-            browser.ProcessMessageSent += (target, message) => sent.Add(message);
-            var context = new CefV8Context(browser);
-            var received = new List<object>();
-            var callback = CefV8Value.CreateFunction("onUpdate", (self, args) =>
+            var folder = MonoProcess.NewFolder();
+            var written = Path.Combine(folder, "notes.txt");
+            using (var host = new BrowserHost(new BrowserHostSettings
+                   {
+                       SubProcessLogFilePrefix = Path.Combine(folder, "sub_"),
+                       FileWriter = new FileWriter(new[] { written }),
+                   }))
             {
-                received.AddRange(args.Select(a => a.IsString ? (object)a.GetStringValue() : a.GetIntValue()));
-                return CefV8Value.CreateBool(true);
-            });
+                var client = host.CreateBrowser(System.IntPtr.Zero, "http://localhost/", 100, 100);
+                // The renderer sub-process started with the log prefix that the browser process hands its children.
+                Assert.Single(Directory.GetFiles(folder, "sub_*.log"));
+                client.MessageReceived += (name, args) => client.SendMessage("reply", name, args[0]);
+                var bridge = CefRuntime.Extensions["fried/cef/webhost"].Item2;
+                var received = new List<object>();
+                var callback = CefV8Value.CreateFunction("onReply", (self, args) =>
+                {
+                    received.AddRange(args.Select(a => a.IsString ? (object)a.GetStringValue() : a.GetIntValue()));
+                    return CefV8Value.CreateBool(true);
+                });
+                var context = new CefV8Context(client.Browser);
+                context.Enter();
+                try
+                {
+                    CallBridge(bridge, "setMessageCallback", CefV8Value.CreateString("reply"), callback);
+                    var array = CefV8Value.CreateArray(1);
+                    array.SetValue(0, CefV8Value.CreateInt(42));
+                    CallBridge(bridge, "sendMessage", CefV8Value.CreateString("hello"), array);
+                    var file = CefV8Value.CreateArray(2);
+                    file.SetValue(0, CefV8Value.CreateString(written));
+                    file.SetValue(1, CefV8Value.CreateString("saved"));
+                    CallBridge(bridge, "sendMessage", CefV8Value.CreateString("writeFile"), file);
+                }
+                finally
+                {
+                    context.Exit();
+                }
 
-            context.Enter();
-            try
-            {
-                CallBridge(extension.Item2, "setMessageCallback", CefV8Value.CreateString("update"), callback);
-                var array = CefV8Value.CreateArray(1);
-                array.SetValue(0, CefV8Value.CreateInt(42));
-                CallBridge(extension.Item2, "sendMessage", CefV8Value.CreateString("ready"), array);
+                Assert.Equal(new object[] { "reply", "hello", 42 }, received);
+                Assert.Equal("saved", File.ReadAllText(written));
             }
-            finally
-            {
-                context.Exit();
-            }
-            var update = CefProcessMessage.Create("update");
-            update.Arguments.SetInt(0, 5);
-            update.Arguments.SetString(1, "five");
-
-            Assert.True(renderer.Receive(browser, update));
-            Assert.Equal(new object[] { "update", 5, "five" }, received);
-            Assert.Equal("ready", sent.Single().Name);
-            Assert.Equal(42, sent.Single().Arguments.GetInt(0));
-            Assert.False(renderer.Receive(new CefBrowser(8), update));
         }
     }
 }

@@ -13,9 +13,12 @@ namespace Torvoto.Cef
     public class FileStore
     {
         private readonly Dictionary<string, string> pakOfFile = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly ILookup<string, string> hostsOfPak;
 
         public FileStore(IEnumerable<ResourceOverride> overrides)
         {
+            overrides = overrides.ToArray();
+            hostsOfPak = overrides.Where(o => o.Match?.Host != null).ToLookup(o => o.Target?.PakPath ?? o.Match.PakPath, o => o.Match.Host, StringComparer.OrdinalIgnoreCase);
             foreach (var pak in overrides.SelectMany(o => new[] { o.Target?.PakPath, o.Match?.PakPath }).Where(p => p != null && File.Exists(p)).Distinct())
             {
                 using (var zip = ZipFile.OpenRead(pak))
@@ -27,6 +30,22 @@ namespace Torvoto.Cef
         }
 
         public IEnumerable<string> GetFileNames() => pakOfFile.Keys;
+
+        /// <summary>
+        /// The file that answers an address, or null: "override\...\host\path" of any pak, or "path" in a pak whose
+        /// override matches the host; a folder's file is its index.html.
+        /// </summary>
+        public byte[] Find(string url)
+        {
+            var uri = new Uri(url);
+            var path = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/').Replace('/', '\\');
+            if (path.Length == 0 || path.EndsWith("\\"))
+                path += "index.html";
+            var suffix = "\\" + uri.Host + "\\" + path;
+            var name = pakOfFile.Keys.FirstOrDefault(k => k.EndsWith(suffix, StringComparison.OrdinalIgnoreCase) ||
+                (string.Equals(k, path, StringComparison.OrdinalIgnoreCase) && hostsOfPak[pakOfFile[k]].Contains(uri.Host, StringComparer.OrdinalIgnoreCase)));
+            return name == null ? null : Read(name);
+        }
 
         /// <summary>The content of a file of the store, or null.</summary>
         public byte[] Read(string fileName)
