@@ -80,7 +80,7 @@ namespace FenviDor.AddIn.Commands
                                          {
                                              Source =
                                                  new Uri(
-                                                 "/FenviDor.AddIn;component/Themes/CustomStyles.xaml",
+                                                 "/FenviDor;component/Themes/CustomStyles.xaml",
                                                  UriKind.RelativeOrAbsolute)
                                          };
 
