@@ -639,14 +639,14 @@ namespace FenviDor.HMI.HMISetting
             switch (pDisplayType)
             {
                 case DisplayType.Clockwise:
-                    return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Clockwise_A.png", UriKind.Relative));
+                    return new BitmapImage(new Uri(@"/FenviDor;component/Images/Clockwise_A.png", UriKind.Relative));
                 case DisplayType.Counterclockwise:
-                    return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Counterclockwise_A.png", UriKind.Relative));
+                    return new BitmapImage(new Uri(@"/FenviDor;component/Images/Counterclockwise_A.png", UriKind.Relative));
                 case DisplayType.Reverse:
-                    return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Reverse_A.png", UriKind.Relative));
+                    return new BitmapImage(new Uri(@"/FenviDor;component/Images/Reverse_A.png", UriKind.Relative));
                 // Normal, and any value not listed, uses the upright image.
                 default:
-                    return new BitmapImage(new Uri(@"/FenviDor.HMIWizard;component/Images/Normal_A.png", UriKind.Relative));
+                    return new BitmapImage(new Uri(@"/FenviDor;component/Images/Normal_A.png", UriKind.Relative));
             }
         }
 

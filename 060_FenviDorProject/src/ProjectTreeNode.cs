@@ -8,9 +8,9 @@ namespace FenviDor.Project
     public class ProjectTreeNode : TreeNode
     {
         #region const
-        protected const string FIRSTSUBLAYER_URI = "/FenviDor.ProjectBrowser;component/Images/firstwrapper.png";
-        protected const string COMMUNICATION_URI = "/FenviDor.ProjectBrowser;component/Images/communication.png";
-        protected const string USUAL_URI = "/FenviDor.ProjectBrowser;component/Images/usual.png";
+        protected const string FIRSTSUBLAYER_URI = "/FenviDor;component/Images/firstwrapper.png";
+        protected const string COMMUNICATION_URI = "/FenviDor;component/Images/communication.png";
+        protected const string USUAL_URI = "/FenviDor;component/Images/usual.png";
         #endregion
 
         public FsProject Project { get; set; }

@@ -206,7 +206,7 @@ namespace Accessors
             // result.
             SetFillBackgroundColor(fill, "White");
             SetFillBackgroundColor(fill, "Vertical");
-            SetFillTextureUri(fill, "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+            SetFillTextureUri(fill, "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(fill, true);
             SetGraphStateShadowColor(graphState, "Black");
             SetGraphStateShadowOffsetX(graphState, "4");
@@ -222,7 +222,7 @@ namespace Accessors
             SetFillBackgroundColor(fill, "Black");
             SetFillBackgroundColor(fill, "White");
             SetFillBackgroundColor(fill, "Vertical");
-            SetFillTextureUri(fill, "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+            SetFillTextureUri(fill, "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(fill, true);
             // The first state keeps the default index and this one is set to 1, giving the switch
             // its two graphic states, off and on.

@@ -98,7 +98,7 @@ namespace Accessors
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
 			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LinearGradient);
-			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
 			SetFillUseFill(GetGraphStateFill(graph), true);
 			SetGraphStateShadowColor(graph, "Black");
 			// The shadow offsets are stored as strings, not numbers.
@@ -116,7 +116,7 @@ namespace Accessors
 			SetGraphicsFillType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Image);
 			SetGraphicsFillForegroundColor(GetGraphStateFill(graph), "#FFFFFFFF");
 			SetGraphicsFillGradientType(GetGraphStateFill(graph), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.LinearGradient);
-			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+			SetFillTextureUri(GetGraphStateFill(graph), "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
 			SetFillUseFill(GetGraphStateFill(graph), true);
 			SetGraphStateShadowColor(graph, "Black");
 			SetGraphStateShadowOffsetX(graph, "4");

@@ -83,7 +83,7 @@ namespace Accessors
             SetGraphicsFillType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.BackgroundFillTypeDto.Texture);
             SetGraphicsFillForegroundColor(GetGraphStateFill(graphState), "#FFFFFFFF");
             SetGraphicsFillGradientType(GetGraphStateFill(graphState), FenviDor.GraphicsDesigner.Presentation.Media.GradientTypeDto.BackgroundToForeground);
-            SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+            SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetGraphStateShadowColor(graphState, "Black");
             SetGraphStateShadowOffsetX(graphState, "4");
             SetGraphStateShadowOffsetY(graphState, "4");
@@ -95,7 +95,7 @@ namespace Accessors
             SetFillBackgroundColor(GetGraphStateFill(graphState), "Black");
             SetFillBackgroundColor(GetGraphStateFill(graphState), "White");
             SetFillBackgroundColor(GetGraphStateFill(graphState), "Vertical");
-            SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
+            SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(GetGraphStateFill(graphState), true);
             // The second look state is marked as index 1, after the first state in
             // GraphStateInfos.

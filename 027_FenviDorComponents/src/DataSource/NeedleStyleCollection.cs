@@ -17,14 +17,14 @@ namespace FenviDor.Components.DataSource
         {
             string title = StringParser.Parse("${res:表针}");
 
-            this.Add(new NeedleStyleInfo {Source = @"/FenviDor.Components;component/Images/NeedStyle_1.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle1), Statement = title + "1"});
-            this.Add(new NeedleStyleInfo{Source = @"/FenviDor.Components;component/Images/NeedStyle_2.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle2), Statement = title + "2"});
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_3.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle3), Statement = title + "3" });
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_4.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle4), Statement = title + "4" });
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_5.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle5), Statement = title + "5" });
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_6.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle6), Statement = title + "6" });
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_7.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle7), Statement = title + "7" });
-            this.Add(new NeedleStyleInfo { Source = @"/FenviDor.Components;component/Images/NeedStyle_8.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle8), Statement = title + "8" });
+            this.Add(new NeedleStyleInfo {Source = @"/FenviDor;component/Images/NeedStyle_1.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle1), Statement = title + "1"});
+            this.Add(new NeedleStyleInfo{Source = @"/FenviDor;component/Images/NeedStyle_2.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle2), Statement = title + "2"});
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_3.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle3), Statement = title + "3" });
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_4.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle4), Statement = title + "4" });
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_5.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle5), Statement = title + "5" });
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_6.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle6), Statement = title + "6" });
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_7.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle7), Statement = title + "7" });
+            this.Add(new NeedleStyleInfo { Source = @"/FenviDor;component/Images/NeedStyle_8.PNG", BitmapSource = Meter.GetMeterSampleBitmapSource((int)NeedleStyle.NeedleStyle8), Statement = title + "8" });
         }
     }
 }

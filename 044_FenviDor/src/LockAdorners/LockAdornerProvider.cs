@@ -29,7 +29,7 @@ namespace LockAdorners
 
 			var lockBitmap = new BitmapImage();
 			lockBitmap.BeginInit();
-			lockBitmap.UriSource = new Uri("/FenviDor.GraphicsDesigner;component/Images/Lock.png", UriKind.Relative);
+			lockBitmap.UriSource = new Uri("/FenviDor;component/Images/Lock.png", UriKind.Relative);
 			lockBitmap.EndInit();
 
 			lockImage.Source = lockBitmap;

@@ -50,16 +50,16 @@ namespace FenviDor.HMIWizard.Views
                 switch (LocalConnectionInfoDataModel.DisplayType)
                 {
                     case DisplayType.Clockwise:
-                        return new BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Clockwise_A.png",
+                        return new BitmapImage(new Uri("/FenviDor;component/Images/Clockwise_A.png",
                             UriKind.Relative));
                     case DisplayType.Counterclockwise:
-                        return new BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Counterclockwise_A.png",
+                        return new BitmapImage(new Uri("/FenviDor;component/Images/Counterclockwise_A.png",
                             UriKind.Relative));
                     case DisplayType.Reverse:
-                        return new BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Reverse_A.png",
+                        return new BitmapImage(new Uri("/FenviDor;component/Images/Reverse_A.png",
                             UriKind.Relative));
                     default:
-                        return new BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Normal_A.png",
+                        return new BitmapImage(new Uri("/FenviDor;component/Images/Normal_A.png",
                             UriKind.Relative));
                 }
 

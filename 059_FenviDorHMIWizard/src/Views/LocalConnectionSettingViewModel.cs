@@ -100,16 +100,16 @@ namespace FenviDor.HMIWizard.Views
                 switch (_dataModel.DisplayType)
                 {
                     case DisplayType.Clockwise:
-                        var cwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Clockwise_A.png", UriKind.Relative));
+                        var cwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Clockwise_A.png", UriKind.Relative));
                         return cwImage;
                     case DisplayType.Counterclockwise:
-                        var ccwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Counterclockwise_A.png", UriKind.Relative));
+                        var ccwImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Counterclockwise_A.png", UriKind.Relative));
                         return ccwImage;
                     case DisplayType.Reverse:
-                        var rImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Reverse_A.png", UriKind.Relative));
+                        var rImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Reverse_A.png", UriKind.Relative));
                         return rImage;
                     default:
-                        var nImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor.HMIWizard;component/Images/Normal_A.png", UriKind.Relative));
+                        var nImage = new System.Windows.Media.Imaging.BitmapImage(new Uri("/FenviDor;component/Images/Normal_A.png", UriKind.Relative));
                         return nImage;
                 }
             }

@@ -34,11 +34,11 @@ namespace FenviDor.Hmi.Components.Converters
                 case VariableTagTypeEnum.Struct:
                     // The pack URI names the assembly, so the images must stay compiled into that
                     // assembly as resources.
-                    return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/Struct.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Images/Struct.png");
                 case VariableTagTypeEnum.StructArray:
-                    return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/StructArray.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Images/StructArray.png");
                 case VariableTagTypeEnum.Tag:
-                    return new Uri("pack://application:,,,/EvnoVan.Hmi.Main;component/Images/VariableTag.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Images/VariableTag.png");
                 default:
                     return DependencyProperty.UnsetValue;
             }

@@ -136,9 +136,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharHorizontalAlignmentType.Center == NumericCharHorizontalPosition.NumericCharHorizontalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_hcenter.png";
+                    return "/FenviDor;component/Images/selectalign_hcenter.png";
                 }
-                return "/FenviDor.Components;component/Images/align_hcenter.png";
+                return "/FenviDor;component/Images/align_hcenter.png";
             }
         }
 
@@ -148,9 +148,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharHorizontalAlignmentType.Left ==NumericCharHorizontalPosition.NumericCharHorizontalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_left.png";
+                    return "/FenviDor;component/Images/selectalign_left.png";
                 }
-                return "/FenviDor.Components;component/Images/align_left.png";
+                return "/FenviDor;component/Images/align_left.png";
             }
         }
 
@@ -160,9 +160,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharHorizontalAlignmentType.Right==NumericCharHorizontalPosition.NumericCharHorizontalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_right.png";
+                    return "/FenviDor;component/Images/selectalign_right.png";
                 }
-                return "/FenviDor.Components;component/Images/align_right.png";
+                return "/FenviDor;component/Images/align_right.png";
             }
         }
 
@@ -173,9 +173,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharVerticalAlignmentType.Top == NumericCharVerticalPosition.NumericCharVerticalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_top.png";
+                    return "/FenviDor;component/Images/selectalign_top.png";
                 }
-                return "/FenviDor.Components;component/Images/align_top.png";
+                return "/FenviDor;component/Images/align_top.png";
             }
         }
 
@@ -185,9 +185,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharVerticalAlignmentType.Center == NumericCharVerticalPosition.NumericCharVerticalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_vcenter.png";
+                    return "/FenviDor;component/Images/selectalign_vcenter.png";
                 }
-                return "/FenviDor.Components;component/Images/align_vcenter.png";
+                return "/FenviDor;component/Images/align_vcenter.png";
             }
             
         }
@@ -198,9 +198,9 @@ namespace FenviDor.Components.Parts.NumericCharPart
             {
                 if (NumericCharVerticalAlignmentType.Bottom == NumericCharVerticalPosition.NumericCharVerticalAlignmentType)
                 {
-                    return "/FenviDor.Components;component/Images/selectalign_bottom.png";
+                    return "/FenviDor;component/Images/selectalign_bottom.png";
                 }
-                return "/FenviDor.Components;component/Images/align_bottom.png";
+                return "/FenviDor;component/Images/align_bottom.png";
             }
 
         }

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Models.Components.Graphicses
     /// </summary>
     public class TextureCollection : ObservableCollection<String>
     {
-        private static readonly String TextureFolderPath = "pack://application:,,,/FenviDor.Models;component/Images/Textures/";
+        private static readonly String TextureFolderPath = "pack://application:,,,/FenviDor;component/Images/Textures/";
 
         private static readonly IList<String> Textures = new List<String>()
         {

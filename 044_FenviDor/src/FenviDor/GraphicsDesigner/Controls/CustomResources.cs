@@ -29,7 +29,7 @@ namespace FenviDor.GraphicsDesigner.Controls
         {
             // Runs once; if loading fails, every later use of this class fails with a type
             // initialization error.
-            var streamResourceInfo = Application.GetResourceStream(new Uri("FenviDor.GraphicsDesigner;component/Images/Rotate.cur", UriKind.Relative));
+            var streamResourceInfo = Application.GetResourceStream(new Uri("FenviDor;component/Images/Rotate.cur", UriKind.Relative));
             if (streamResourceInfo == null)
                 throw new ArgumentNullException("加载RotateCursor失败。");
             rotateCursor = new Cursor(streamResourceInfo.Stream);

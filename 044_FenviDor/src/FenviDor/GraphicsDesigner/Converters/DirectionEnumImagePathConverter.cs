@@ -16,7 +16,7 @@ namespace FenviDor.GraphicsDesigner.Converters
         /// </summary>
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return @"pack://application:,,,/FenviDor.GraphicsDesigner;component/Images/" + (Enum.GetName(typeof(MultiCopy.DirectionType), value)) + @".png";
+            return @"pack://application:,,,/FenviDor;component/Images/" + (Enum.GetName(typeof(MultiCopy.DirectionType), value)) + @".png";
         }
     }
 }

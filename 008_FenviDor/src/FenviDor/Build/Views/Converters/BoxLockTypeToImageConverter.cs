@@ -18,9 +18,9 @@ namespace FenviDor.Build.Views.Converters
             bool? isLocked = (bool?)value;
             // A null flag also yields no image.
             if (isLocked == true)
-                return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Unlock.png");
+                return new Uri("pack://application:,,,/FenviDor;component/Views/Images/Unlock.png");
             else if(isLocked == false)
-                return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Lock.png");
+                return new Uri("pack://application:,,,/FenviDor;component/Views/Images/Lock.png");
             else
                 return null;
         }

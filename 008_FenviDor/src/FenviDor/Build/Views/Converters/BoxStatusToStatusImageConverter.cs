@@ -12,15 +12,15 @@ namespace FenviDor.Build.Views.Converters
             // The value must be a BoxState; null makes the unboxing throw.
             switch ((BoxState)value)
             {
-                // Each known state maps to its own image in the FenviDor.Build assembly.
+                // Each known state maps to its own image in the FenviDor assembly.
                 case BoxState.UnusageOnline:
-                    return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/online.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Views/Images/online.png");
                 case BoxState.UseageOnline:
-                    return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/UseageOnline.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Views/Images/UseageOnline.png");
                 case BoxState.UnKnown:
-                    return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/UnKnown.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Views/Images/UnKnown.png");
                 case BoxState.Offline:
-                    return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/offline.png");
+                    return new Uri("pack://application:,,,/FenviDor;component/Views/Images/offline.png");
                 // Any other state value gives null, so no image is shown.
                 default:
                     return null;

@@ -21,9 +21,9 @@ namespace FenviDor.Build.Views.Converters
                 return null;
 
             if (result == true)
-                return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Pass.png");
+                return new Uri("pack://application:,,,/FenviDor;component/Views/Images/Pass.png");
             else
-                return new Uri("pack://application:,,,/FenviDor.Build;component/Views/Images/Error.png");
+                return new Uri("pack://application:,,,/FenviDor;component/Views/Images/Error.png");
            
         }
     }
