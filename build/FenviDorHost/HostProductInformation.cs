@@ -11,11 +11,13 @@ namespace FenviDorHost
     {
         public string ProductName => "FenviDor";
         public string CompanyName => "FenviDor";
-        public string FullVersion => Versioning.Version;
+        /// <summary>Four parts: the upgrade steps of a project that was saved by an older build (build part at or below
+        /// theirs, FsProjectService, HmiProjectUpdater) run once, not on every open.</summary>
+        public string FullVersion => "10.176.15100.0";
         public ImageSource DefaultIcon => null;
         public bool IsOem => false;
         public string OemName => null;
-        public Version Version => Versioning.GetVersion();
+        public Version Version => new Version(FullVersion);
         public bool IsHideHelp => false;
         public bool IsMutualIncompatible => false;
         public bool IsBrandType => false;

@@ -1,12 +1,14 @@
 // The host example: does the IDE host's part for the designer add-in and no more. It starts the designer's
-// services, loads the add-in's manifest, runs the add-in's start-up, opens the project of a folder (or has the
-// add-in create one) and runs one menu command of the manifest.
+// services, shows its main window, loads the add-in's manifest, runs the add-in's start-up, opens the project of a
+// folder (or has the add-in create one), runs one menu command of the manifest and closes.
 //   FenviDorHost.exe <project folder> <menu command id, e.g. File/SaveProject or Build> [manifest]
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows;
 using ICSharpCode.SharpDevelop;
+using ICSharpCode.SharpDevelop.Gui;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Unity;
 
@@ -14,6 +16,7 @@ namespace FenviDorHost
 {
     static class Program
     {
+        [STAThread]
         static int Main(string[] args)
         {
             if (args.Length < 2)
@@ -27,6 +30,8 @@ namespace FenviDorHost
             ServiceTable.Write(typeof(Torvoto.Core.AppService).Assembly, AppDomain.CurrentDomain.BaseDirectory);
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<FenviDor.Options.ICultureOptions>(new HostCultureOptions());
+            container.RegisterInstance<FenviDor.Workbench.IStatusBarService>(new HostStatusBarService());
+            container.RegisterInstance<FenviDor.Services.IAnalyticsMonitor>(new HostAnalyticsMonitor());
             try
             {
                 RegisterProductInformation(container);
@@ -34,6 +39,14 @@ namespace FenviDorHost
             catch (Exception e)
             {
                 Console.Error.WriteLine("product information not registered: " + Describe(e));
+            }
+            try
+            {
+                ShowMainWindow();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("no main window: " + Describe(e));
             }
             AddInHost.StepFailed += (id, e) => Console.Error.WriteLine("start-up step " + id + " failed: " + Describe(e));
             var addIn = AddInHost.Load(manifest);
@@ -63,21 +76,43 @@ namespace FenviDorHost
                 Console.Error.WriteLine("project of " + folder + " not opened: " + Describe(e));
             }
 
+            int exitCode = 1;
             try
             {
-                if (!AddInHost.RunCommand(args[1]))
+                if (AddInHost.RunCommand(args[1]))
                 {
-                    Console.Error.WriteLine(args[1] + " can't run now");
-                    return 1;
+                    Console.WriteLine("ran " + args[1]);
+                    exitCode = 0;
                 }
-                Console.WriteLine("ran " + args[1]);
-                return 0;
+                else
+                    Console.Error.WriteLine(args[1] + " can't run now");
             }
             catch (Exception e)
             {
                 Console.Error.WriteLine(args[1] + " failed: " + Describe(e));
-                return 1;
             }
+
+            try
+            {
+                // The host's close step: the add-in's closing handlers (its save prompt), then the workbench's unload.
+                Console.WriteLine(AddInHost.Close() ? "closed" : "closing cancelled");
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("close failed: " + Describe(e));
+            }
+            return exitCode;
+        }
+
+        /// <summary>The host program's Application and main window, before the add-in starts (its start reaches
+        /// Application.Current's dispatcher and resources and the main window). Apart, as they are WPF.</summary>
+        static void ShowMainWindow()
+        {
+            var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
+            var window = new Window { Title = "FenviDor" };
+            application.MainWindow = window;
+            ((DefaultWorkbench)WorkbenchSingleton.Workbench).MainWindow = window;
+            window.Show();
         }
 
         /// <summary>What the host program hands the add-in. Apart, as its type names WPF, which a run without it lacks.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the IDE host program's start (the host is not rebuilt): loads an add-in's manifest into the add-in
 // tree, registers the makers of its pads and option panels, runs its start-up commands, hands the workbench its
-// pads, opens a project file through the add-in's project loader and runs a menu command by its id.
+// pads (its own outline pad among them), opens a project file through the add-in's project loader, runs a menu
+// command by its id, and closes: the add-ins' closing handlers, then the workbench's unload.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ namespace ICSharpCode.SharpDevelop
         public const string PadsPath = "/Host/Pads";
         public const string ProjectLoadersPath = "/Host/ProjectLoaders";
         public const string MainMenuPath = "/Host/MainMenu";
+        public const string ClosingHandlersPath = "/Host/ClosingHandlers";
 
         /// <summary>Told of each start-up step that fails (its id and error); the start goes on with the next.</summary>
         public static event Action<string, Exception> StepFailed;
@@ -36,8 +38,12 @@ namespace ICSharpCode.SharpDevelop
         {
             var failed = new List<string>();
             RunAll(AutostartPath, failed);
+            var pads = WorkbenchSingleton.Workbench.PadContentCollection;
             foreach (var codon in AddInTree.GetTreeNode(PadsPath).Codons)
-                WorkbenchSingleton.Workbench.PadContentCollection.Add((PadDescriptor)codon.BuildItem(null));
+                pads.Add((PadDescriptor)codon.BuildItem(null));
+            // The host's own pad beside the add-ins' ones (PadMenuBuilder lists it, OutlineService brings it forward).
+            if (!pads.Any(p => p.Class == typeof(OutlinePad).FullName))
+                pads.Add(new PadDescriptor(typeof(OutlinePad).FullName, "Outline", "Main", () => new OutlinePad()));
             RunAll(WorkbenchInitializedPath, failed);
             return failed;
         }
@@ -94,6 +100,33 @@ namespace ICSharpCode.SharpDevelop
             if (codon == null)
                 throw new TreePathNotFoundException(MainMenuPath + "/" + id);
             return Run(codon.BuildItem(null));
+        }
+
+        /// <summary>The host's close step: runs each closing handler of the add-ins in turn; false when one
+        /// cancels (the workbench stays and the handlers after it don't run).</summary>
+        public static bool RunClosingHandlers()
+        {
+            foreach (var codon in AddInTree.GetTreeNode(ClosingHandlersPath).Codons.ToList())
+            {
+                var handler = (IClosingHandler)codon.BuildItem(null);
+                handler.Run();
+                if (handler.Cancel)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>Closes the host: its main window where it has one (whose closing runs the close step), else the
+        /// close step and then the workbench's unload. False when a closing handler cancelled.</summary>
+        public static bool Close()
+        {
+            var workbench = WorkbenchSingleton.Workbench as DefaultWorkbench;
+            if (workbench != null && workbench.HasMainWindow)
+                return workbench.CloseMainWindow();
+            if (!RunClosingHandlers())
+                return false;
+            WorkbenchSingleton.OnWorkbenchUnloaded();
+            return true;
         }
 
         /// <summary>The extensions of the project files that the add-ins open.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the IDE host's ICSharpCode.SharpDevelop.FileService: one OpenedFile per file name, so
-// the views of the same file share it.
+// the views of the same file share it, while a view shows it.
 using System.Collections.Generic;
 using ICSharpCode.Core;
 
@@ -23,6 +23,17 @@ namespace ICSharpCode.SharpDevelop
                     file.IsDirty = isUntitled;
                 }
                 return file;
+            }
+        }
+
+        /// <summary>Forgets the file once no view shows it.</summary>
+        internal static void OpenedFileClosed(OpenedFile file)
+        {
+            lock (openedFiles)
+            {
+                OpenedFile kept;
+                if (openedFiles.TryGetValue(file.FileName, out kept) && kept == file)
+                    openedFiles.Remove(file.FileName);
             }
         }
     }

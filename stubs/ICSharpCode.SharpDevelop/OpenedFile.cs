@@ -40,6 +40,15 @@ namespace ICSharpCode.SharpDevelop
         /// <summary>The views that show this file; the first one saves it.</summary>
         public IList<AbstractViewContent> RegisteredViewContents { get; } = new List<AbstractViewContent>();
 
+        /// <summary>Called when a view of the file closes: it no longer saves the file; once no view shows the file,
+        /// the file is closed (a view opened later gets a new one).</summary>
+        public void UnregisterView(IViewContent view)
+        {
+            RegisteredViewContents.Remove(view as AbstractViewContent);
+            if (RegisteredViewContents.Count == 0)
+                FileService.OpenedFileClosed(this);
+        }
+
         /// <summary>Writes the file through its view and clears the dirty mark.</summary>
         public void SaveToDisk()
         {

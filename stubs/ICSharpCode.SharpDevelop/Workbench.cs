@@ -3,9 +3,11 @@
 // add-in opens, activates and closes, and tells it through the same events.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using AvalonDock;
+using ICSharpCode.Core;
 
 namespace ICSharpCode.SharpDevelop.Gui
 {
@@ -110,11 +112,13 @@ namespace ICSharpCode.SharpDevelop.Gui
 
         public static event EventHandler WorkbenchUnloaded;
 
-        /// <summary>Called by the host when the workbench goes away.</summary>
+        /// <summary>Called by the host when the workbench goes away: tells the add-ins, then saves the settings
+        /// (what they stored on the way out among them).</summary>
         public static void OnWorkbenchUnloaded()
         {
             WorkbenchUnloaded?.Invoke(null, EventArgs.Empty);
             Workbench = null;
+            PropertyService.Save();
         }
     }
 
@@ -126,11 +130,30 @@ namespace ICSharpCode.SharpDevelop.Gui
         IViewContent active;
         object mainWindow; // not typed Window, so the workbench also loads where WPF does not run
 
-        /// <summary>The host's main window; the host sets it when it shows one.</summary>
+        /// <summary>The host's main window; the host sets it when it shows one. Its closing is the host's close
+        /// step (a closing handler that cancels keeps it open), and once closed the workbench unloads.</summary>
         public Window MainWindow
         {
             get { return (Window)mainWindow; }
-            set { mainWindow = value; }
+            set
+            {
+                mainWindow = value;
+                if (value == null) return;
+                value.Closing += (s, e) => e.Cancel = !AddInHost.RunClosingHandlers();
+                value.Closed += (s, e) => WorkbenchSingleton.OnWorkbenchUnloaded();
+            }
+        }
+
+        public bool HasMainWindow
+        {
+            get { return mainWindow != null; }
+        }
+
+        /// <summary>Closes the main window; false when it stays open.</summary>
+        public bool CloseMainWindow()
+        {
+            MainWindow.Close();
+            return WorkbenchSingleton.Workbench != this;
         }
 
         public string Title { get; set; }
@@ -179,12 +202,23 @@ namespace ICSharpCode.SharpDevelop.Gui
         {
             if (!views.Contains(content))
             {
+                Load(content as AbstractViewContent);
                 views.Add(content);
                 content.WorkbenchWindow = new Tab(this, content);
                 ViewOpened?.Invoke(this, new ViewContentEventArgs(content));
             }
             if (switchToOpenedView)
                 ActiveViewContent = content;
+        }
+
+        /// <summary>As the host loads a view when it is shown: its file's content, from disk where it is saved (a view
+        /// that fails to load is not shown).</summary>
+        static void Load(AbstractViewContent content)
+        {
+            var file = content?.PrimaryFile;
+            if (file == null) return;
+            using (Stream stream = File.Exists(file.FileName) ? (Stream)File.OpenRead(file.FileName) : new MemoryStream())
+                content.Load(file, stream);
         }
 
         public void CloseView(IViewContent content)
@@ -194,6 +228,8 @@ namespace ICSharpCode.SharpDevelop.Gui
                 ActiveViewContent = views.LastOrDefault();
             ViewClosed?.Invoke(this, new ViewContentEventArgs(content));
             content.WorkbenchWindow = null;
+            foreach (var file in content.Files)
+                file.UnregisterView(content);
             content.Dispose();
         }
 
@@ -231,8 +267,8 @@ namespace ICSharpCode.SharpDevelop.Gui
                 workbench.ActiveViewContent = ActiveViewContent;
             }
 
-            /// <summary>Without force a view with unsaved changes stays open; the stand-in never asks
-            /// to save, so closing drops what is unsaved.</summary>
+            /// <summary>Without force a view with unsaved changes asks whether to save them: saved (through the
+            /// view's own save command where it has one), dropped, or the view stays open.</summary>
             public bool CloseWindow(bool force)
             {
                 return CloseWindow(force, false);
@@ -240,9 +276,24 @@ namespace ICSharpCode.SharpDevelop.Gui
 
             public bool CloseWindow(bool force, bool discardChanges)
             {
-                if (!force && ActiveViewContent.IsDirty)
-                    return false;
-                workbench.CloseView(ActiveViewContent);
+                var view = ActiveViewContent;
+                if (!force && view.IsDirty)
+                {
+                    int answer = MessageService.ShowCustomDialog(null, "Save the changes of " + view.TitleName + "?",
+                        new[] { "Save", "Don't save", "Cancel" });
+                    if (answer == 0)
+                    {
+                        var custom = view as ICustomizedCommands;
+                        if (custom != null && !custom.SaveCommand())
+                            return false;
+                        if (custom == null)
+                            foreach (var file in view.Files.Where(f => f.IsDirty).ToList())
+                                Commands.SaveFile.Save(file);
+                    }
+                    else if (answer != 1)
+                        return false;
+                }
+                workbench.CloseView(view);
                 return true;
             }
         }

@@ -80,6 +80,51 @@ namespace FenviDor.Tests.Host
             Assert.Throws<TreePathNotFoundException>(() => AddInHost.RunCommand("File/NoSuchCommand"));
         }
 
+        sealed class CancellingHandler : IClosingHandler
+        {
+            public bool Cancel => true;
+
+            public void Run()
+            {
+            }
+        }
+
+        [Fact]
+        public void CloseStepStopsAtAHandlerThatCancelsElseUnloadsTheWorkbenchAndSavesTheSettings()
+        {
+            var loaded = Manifest.Value;
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            PropertyService.InitializeService(dir, "CloseStepProperties");
+            var sizesKey = typeof(FenviDor.View.TabControlChildrenSizeCacheProvider).FullName;
+            var workbench = WorkbenchSingleton.Workbench;
+            var handlers = AddInTree.GetTreeNode(AddInHost.ClosingHandlersPath).Codons;
+            var cancelling = new Codon("Cancelling", null, caller => new CancellingHandler());
+            int unloaded = 0;
+            EventHandler onUnloaded = (sender, e) => unloaded++;
+            WorkbenchSingleton.WorkbenchUnloaded += onUnloaded;
+            try
+            {
+                handlers.Insert(0, cancelling);
+                Assert.False(AddInHost.Close());
+                Assert.Equal(0, unloaded);
+                Assert.Same(workbench, WorkbenchSingleton.Workbench);
+                Assert.False(PropertyService.Contains(sizesKey));
+
+                // The manifest's OnClosingHandlerCommand: with no project open it lets the host close, and stores the pane sizes.
+                handlers.Remove(cancelling);
+                Assert.True(AddInHost.Close());
+                Assert.Equal(1, unloaded);
+                Assert.Null(WorkbenchSingleton.Workbench);
+                Assert.Contains(sizesKey, File.ReadAllText(Path.Combine(dir, "CloseStepProperties.xml")));
+            }
+            finally
+            {
+                handlers.Remove(cancelling);
+                WorkbenchSingleton.WorkbenchUnloaded -= onUnloaded;
+                WorkbenchSingleton.Workbench = workbench;
+            }
+        }
+
         [Fact]
         public void CaliburnLooksServicesUpInTheProjectContainer()
         {

@@ -285,7 +285,7 @@ namespace FenviDor.GraphicsDesigner
 
         /// <summary>
         /// The writer is flushed but not disposed, because disposing it would also close the
-        /// returned MemoryStream. The stream position is left at the end of the written text.
+        /// returned MemoryStream. The stream is rewound, so the loader reads the text from its start.
         /// </summary>
         private System.Xml.Linq.XElement GetXaml()
         {
@@ -299,6 +299,7 @@ namespace FenviDor.GraphicsDesigner
             var sw = new StreamWriter(stream);
             sw.Write(xaml.ToString());
             sw.Flush();
+            stream.Position = 0;
 
             return stream;
         }
