@@ -1,8 +1,10 @@
 // Stand-in for the IDE host's WPF menu and tool bar services in ICSharpCode.Core.Presentation:
-// the commands known by name, the items that the add-in tree holds under a path, and their labels.
+// the commands known by name, the items that the add-in tree holds under a path, built by their type
+// (Separator, Menu, Command, CheckBox, Builder, Custom) and conditions, and their labels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -41,28 +43,104 @@ namespace ICSharpCode.Core.Presentation
             }
         }
 
-        /// <summary>The menu items of the tree path: items that are controls as they are, builders'
-        /// items expanded, other commands as a MenuItem running them.</summary>
+        /// <summary>The menu items of the tree path by each item's type: a Separator, a Menu of the items under
+        /// "path/id", a Builder's items, a Custom item's control as it is, and a command (an AbstractCommand, an
+        /// ICommand, or a known command by its "command" name) as a MenuItem running it, checkable where the
+        /// command is. Items whose condition excludes them are left out.</summary>
         public static IList CreateMenuItems(UIElement inputBindingOwner, object owner, string addInTreePath,
                                             string activationMethod = null, bool immediatelyExpandMenuBuildersForShortcuts = false)
         {
             var items = new ArrayList();
             foreach (Codon codon in AddInTree.GetTreeNode(addInTreePath).Codons)
             {
-                object item = codon.BuildItem(owner);
-                var builder = item as IMenuItemBuilder;
-                if (builder != null)
-                    items.AddRange(builder.BuildItems(codon, owner));
-                else if (item is AbstractCommand)
+                if (codon.GetFailedAction(owner) == ConditionFailedAction.Exclude)
+                    continue;
+                switch (codon["type"] ?? "Command")
                 {
-                    var command = (AbstractCommand)item;
-                    command.Owner = owner;
-                    items.Add(new MenuCommand(codon, command));
+                    case "Separator":
+                        items.Add(new Separator());
+                        break;
+                    case "Menu":
+                        var menu = new MenuItem { Header = GetLabel(codon) };
+                        foreach (object child in CreateMenuItems(inputBindingOwner, owner, addInTreePath + "/" + codon.Id))
+                            menu.Items.Add(child);
+                        items.Add(menu);
+                        break;
+                    case "Builder":
+                        items.AddRange(((IMenuItemBuilder)codon.BuildItem(owner)).BuildItems(codon, owner));
+                        break;
+                    case "Custom":
+                        items.Add(codon.BuildItem(owner));
+                        break;
+                    default:
+                        object command = codon["class"] == null ? GetKnownCommand(codon["command"]) : codon.BuildItem(owner);
+                        var hostCommand = command as AbstractCommand;
+                        if (hostCommand != null)
+                            hostCommand.Owner = owner;
+                        items.Add(new MenuCommand(codon, command, owner));
+                        break;
                 }
-                else if (item != null)
-                    items.Add(item);
             }
             return items;
+        }
+
+        /// <summary>The item's "label" with its ${...} tags parsed and its access key in WPF's form; its id when it has none.</summary>
+        public static string GetLabel(Codon codon)
+        {
+            return codon["label"] == null ? codon.Id : ConvertLabel(StringParser.Parse(codon["label"]));
+        }
+
+        /// <summary>Runs an item as a click on it would: a command, or a control that is clicked (a builder's single
+        /// item, a custom control); false when it can't run now.</summary>
+        public static bool RunItem(Codon codon, object owner)
+        {
+            if (codon.GetFailedAction(owner) != ConditionFailedAction.Nothing)
+                return false;
+            object item = codon.BuildItem(owner);
+            var builder = item as IMenuItemBuilder;
+            if (builder != null)
+            {
+                var built = builder.BuildItems(codon, owner);
+                if (built.Count != 1)
+                    return false;
+                item = built.Cast<object>().Single();
+            }
+            var hostCommand = item as AbstractCommand;
+            if (hostCommand != null)
+            {
+                hostCommand.Owner = owner;
+                hostCommand.Run();
+                return true;
+            }
+            var command = item as ICommand;
+            if (command != null)
+            {
+                if (!command.CanExecute(null))
+                    return false;
+                command.Execute(null);
+                return true;
+            }
+            return ClickControl(item);
+        }
+
+        // Apart from RunItem, so that running a command touches no WPF control type.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static bool ClickControl(object item)
+        {
+            var control = item as UIElement;
+            if (control == null || !control.IsEnabled)
+                return false;
+            var menuItem = control as MenuItem;
+            if (menuItem != null && menuItem.IsCheckable)
+                menuItem.IsChecked = !menuItem.IsChecked;
+            var toggle = control as System.Windows.Controls.Primitives.ToggleButton;
+            if (toggle != null)
+                toggle.IsChecked = toggle.IsChecked != true;
+            control.RaiseEvent(new RoutedEventArgs(control is MenuItem ? MenuItem.ClickEvent : System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+            var source = control as ICommandSource;
+            if (source != null && source.Command != null && source.Command.CanExecute(source.CommandParameter))
+                source.Command.Execute(source.CommandParameter);
+            return true;
         }
 
         public static ContextMenu CreateContextMenu(object owner, string addInTreePath)
@@ -87,16 +165,48 @@ namespace ICSharpCode.Core.Presentation
         }
     }
 
-    /// <summary>The menu item of a command codon: clicking it (or executing its Command) runs the command.</summary>
-    public class MenuCommand : MenuItem
+    /// <summary>The menu item of a command codon: clicking it (or executing its Command) runs the command; it is
+    /// enabled while the item's conditions hold and the command can run, and a checkable command shows its state.</summary>
+    public class MenuCommand : MenuItem, IStatusUpdate
     {
         readonly Codon codon;
+        readonly object owner;
+        readonly AbstractCheckableMenuCommand checkable;
 
         public MenuCommand(Codon codon, AbstractCommand command)
+            : this(codon, command, null)
+        {
+        }
+
+        public MenuCommand(Codon codon, object command, object owner)
         {
             this.codon = codon;
-            Header = codon.Id;
-            Command = new RunCommand(command);
+            this.owner = owner;
+            checkable = command as AbstractCheckableMenuCommand;
+            IsCheckable = checkable != null;
+            Command = new RunCommand(this, command);
+            UpdateText();
+            UpdateStatus();
+        }
+
+        public void UpdateText()
+        {
+            Header = MenuService.GetLabel(codon);
+        }
+
+        /// <summary>Hidden while a condition excludes the item; the check shows the command's state.</summary>
+        public void UpdateStatus()
+        {
+            Visibility = codon.GetFailedAction(owner) == ConditionFailedAction.Exclude ? Visibility.Collapsed : Visibility.Visible;
+            if (checkable != null)
+                IsChecked = checkable.IsChecked;
+        }
+
+        protected override void OnSubmenuOpened(RoutedEventArgs e)
+        {
+            base.OnSubmenuOpened(e);
+            foreach (var item in Items.OfType<IStatusUpdate>())
+                item.UpdateStatus();
         }
 
         /// <summary>The name the feature is tracked under: the command's class, else the codon's id.</summary>
@@ -107,23 +217,37 @@ namespace ICSharpCode.Core.Presentation
 
         sealed class RunCommand : ICommand
         {
-            readonly AbstractCommand command;
+            readonly MenuCommand item;
+            readonly object command;
 
-            public RunCommand(AbstractCommand command)
+            public RunCommand(MenuCommand item, object command)
             {
+                this.item = item;
                 this.command = command;
             }
 
-            public event EventHandler CanExecuteChanged { add { } remove { } }
+            public event EventHandler CanExecuteChanged
+            {
+                add { CommandManager.RequerySuggested += value; }
+                remove { CommandManager.RequerySuggested -= value; }
+            }
 
             public bool CanExecute(object parameter)
             {
-                return true;
+                if (item.codon.GetFailedAction(item.owner) != ConditionFailedAction.Nothing)
+                    return false;
+                var wpfCommand = command as ICommand;
+                return wpfCommand == null || wpfCommand.CanExecute(parameter);
             }
 
             public void Execute(object parameter)
             {
-                command.Run();
+                var wpfCommand = command as ICommand;
+                if (wpfCommand != null)
+                    wpfCommand.Execute(parameter);
+                else
+                    ((AbstractCommand)command).Run();
+                item.UpdateStatus();
             }
         }
     }

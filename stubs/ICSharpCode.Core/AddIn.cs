@@ -1,6 +1,8 @@
 // Stand-in for the IDE host's add-in manifest in ICSharpCode.Core (AddIn): reads one add-in's manifest, an XML
 // file of <AddIn name> with <Runtime><Import assembly/></Runtime> and <Path name> elements, puts each element of a
 // path into the AddInTree as a Codon, and makes the objects the codons name by class from the imported assemblies.
+// An <Import> may hold <ConditionEvaluator name class/> (registered in the tree by name); a <Condition name
+// action> in a path gives each item inside it that condition; an item's child items go under "path/id".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,15 +35,31 @@ namespace ICSharpCode.Core
             var addIn = new AddIn((string)root.Attribute("name"), Path.GetFullPath(fileName));
             foreach (var import in root.Elements("Runtime").Elements("Import"))
                 addIn.assemblies.Add(LoadAssembly(Path.GetDirectoryName(addIn.FileName), (string)import.Attribute("assembly")));
+            foreach (var evaluator in root.Elements("Runtime").Elements("Import").Elements("ConditionEvaluator"))
+                AddInTree.ConditionEvaluators[(string)evaluator.Attribute("name")] =
+                    (IConditionEvaluator)addIn.CreateObject((string)evaluator.Attribute("class"));
             foreach (var path in root.Elements("Path"))
-            {
-                var node = AddInTree.GetTreeNode((string)path.Attribute("name"));
-                foreach (var item in path.Elements())
-                    node.Codons.Add(new Codon(addIn, item.Name.LocalName,
-                        item.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value)));
-            }
+                addIn.AddItems((string)path.Attribute("name"), path, new Condition[0]);
             AddInTree.AddIns.Add(addIn);
             return addIn;
+        }
+
+        void AddItems(string path, XElement parent, Condition[] conditions)
+        {
+            var node = AddInTree.GetTreeNode(path);
+            foreach (var item in parent.Elements())
+            {
+                var attributes = item.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value);
+                if (item.Name.LocalName == "Condition")
+                {
+                    AddItems(path, item, conditions.Concat(new[] { new Condition(attributes) }).ToArray());
+                    continue;
+                }
+                var codon = new Codon(this, item.Name.LocalName, attributes, conditions);
+                node.Codons.Add(codon);
+                if (item.HasElements)
+                    AddItems(path + "/" + codon.Id, item, new Condition[0]);
+            }
         }
 
         static Assembly LoadAssembly(string folder, string file)

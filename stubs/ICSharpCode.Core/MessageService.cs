@@ -1,7 +1,12 @@
 // Stand-in for the IDE host's ICSharpCode.Core.MessageService: shows messages, errors and questions
-// through a pluggable presenter. Without a screen (the default presenter) it writes the message to
-// standard error, and a question gets no answer.
+// through a pluggable presenter. The default one shows them on the main window of the running WPF
+// application when there is one (a message box, a dialog with the question's buttons); without a
+// screen it writes them to standard error and reads a question's answer from standard input.
 using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
 
 namespace ICSharpCode.Core
 {
@@ -16,7 +21,7 @@ namespace ICSharpCode.Core
 
     public static class MessageService
     {
-        public static IMessagePresenter Presenter { get; set; } = new TextMessagePresenter();
+        public static IMessagePresenter Presenter { get; set; } = new HostMessagePresenter();
 
         public static string DefaultMessageBoxTitle { get; set; } = "FenviDor";
 
@@ -53,7 +58,8 @@ namespace ICSharpCode.Core
         }
     }
 
-    /// <summary>The presenter outside a screen: writes each message; a question gets no answer.</summary>
+    /// <summary>The presenter outside a screen: writes each message; a question lists its buttons by number
+    /// and takes the number read from standard input (none, -1, at its end or on another answer).</summary>
     public class TextMessagePresenter : IMessagePresenter
     {
         public void Show(string kind, string caption, string message)
@@ -63,8 +69,102 @@ namespace ICSharpCode.Core
 
         public int ShowCustomDialog(string caption, string message, string[] buttons)
         {
-            Console.Error.WriteLine("Question [" + caption + "] " + message + " [" + string.Join(" | ", buttons) + "] -> none");
-            return -1;
+            Console.Error.WriteLine("Question [" + caption + "] " + message + " " +
+                string.Join(" ", buttons.Select((b, i) => "[" + (i + 1) + "] " + b)));
+            int chosen;
+            string answer = Console.In.ReadLine();
+            return int.TryParse(answer?.Trim(), out chosen) && chosen >= 1 && chosen <= buttons.Length ? chosen - 1 : -1;
+        }
+    }
+
+    /// <summary>The presenter on a screen: a message box or a dialog of the question's buttons, owned by the window.</summary>
+    public class WindowMessagePresenter : IMessagePresenter
+    {
+        readonly Window owner;
+
+        public WindowMessagePresenter(Window owner)
+        {
+            this.owner = owner;
+        }
+
+        public void Show(string kind, string caption, string message)
+        {
+            var image = kind == "Error" ? MessageBoxImage.Error : kind == "Warning" ? MessageBoxImage.Warning : MessageBoxImage.Information;
+            MessageBox.Show(owner, message, caption, MessageBoxButton.OK, image);
+        }
+
+        public int ShowCustomDialog(string caption, string message, string[] buttons)
+        {
+            int chosen = -1;
+            var row = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+            var dialog = new Window
+            {
+                Title = caption, Owner = owner, SizeToContent = SizeToContent.WidthAndHeight, ResizeMode = ResizeMode.NoResize,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner, ShowInTaskbar = false,
+                Content = new StackPanel
+                {
+                    Margin = new Thickness(12),
+                    Children = { new TextBlock { Text = message, TextWrapping = TextWrapping.Wrap, MaxWidth = 480, Margin = new Thickness(0, 0, 0, 12) }, row }
+                }
+            };
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                int index = i;
+                var button = new Button { Content = buttons[i], MinWidth = 75, Margin = new Thickness(6, 0, 0, 0), IsDefault = i == 0 };
+                button.Click += (sender, e) => { chosen = index; dialog.Close(); };
+                row.Children.Add(button);
+            }
+            dialog.ShowDialog();
+            return chosen;
+        }
+    }
+
+    /// <summary>The host's presenter: on the main window of the running WPF application when there is one, else as text.</summary>
+    public class HostMessagePresenter : IMessagePresenter
+    {
+        readonly TextMessagePresenter text = new TextMessagePresenter();
+
+        public void Show(string kind, string caption, string message)
+        {
+            object window = MainWindowOrNull();
+            if (window == null)
+                text.Show(kind, caption, message);
+            else
+                OnWindow(window, p => { p.Show(kind, caption, message); return 0; });
+        }
+
+        public int ShowCustomDialog(string caption, string message, string[] buttons)
+        {
+            object window = MainWindowOrNull();
+            return window == null ? text.ShowCustomDialog(caption, message, buttons)
+                : OnWindow(window, p => p.ShowCustomDialog(caption, message, buttons));
+        }
+
+        static object MainWindowOrNull()
+        {
+            try
+            {
+                return MainWindow();
+            }
+            catch (Exception)
+            {
+                return null; // no WPF here (Mono)
+            }
+        }
+
+        // Apart, so that where WPF is missing only these fail to load.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static object MainWindow()
+        {
+            var application = Application.Current;
+            return application?.Dispatcher.Invoke(() => application.MainWindow);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static int OnWindow(object window, Func<IMessagePresenter, int> show)
+        {
+            var owner = (Window)window;
+            return owner.Dispatcher.Invoke(() => show(new WindowMessagePresenter(owner)));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's ICSharpCode.Core.StringParser: substitutes ${...} tags in a text.
-// ${res:Key} comes from ResourceService, ${property:Key} from PropertyService; a tag that neither
-// knows stays in the text as it is.
+// ${res:Key} comes from ResourceService (a key that no table holds shows as the key itself),
+// ${property:Key} from PropertyService; any other tag stays in the text as it is.
 using System;
 using System.Globalization;
 using System.Text;
@@ -51,7 +51,7 @@ namespace ICSharpCode.Core
             switch (prefix.ToLowerInvariant())
             {
                 case "res":
-                    return ResourceService.TryGetString(key);
+                    return ResourceService.TryGetString(key) ?? key;
                 case "property":
                     return PropertyService.Contains(key) ? PropertyService.Get(key) : null;
                 default:

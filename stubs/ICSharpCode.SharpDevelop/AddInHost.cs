@@ -87,13 +87,14 @@ namespace ICSharpCode.SharpDevelop
                 .FirstOrDefault(c => c.Id == itemId);
         }
 
-        /// <summary>Runs the menu command of the id; false when it can't run now.</summary>
+        /// <summary>Runs the menu item of the id as a click on it would (MenuService.RunItem); false when its
+        /// condition fails or it can't run now.</summary>
         public static bool RunCommand(string id)
         {
             var codon = FindMenuItem(id);
             if (codon == null)
                 throw new TreePathNotFoundException(MainMenuPath + "/" + id);
-            return Run(codon.BuildItem(null));
+            return ICSharpCode.Core.Presentation.MenuService.RunItem(codon, null);
         }
 
         /// <summary>The extensions of the project files that the add-ins open.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for Reversible.Transaction: the ambient (per thread) recording of edits. A transaction begun
 // inside another one becomes one edit of it on Commit; one begun through an UndoRedoSession becomes one
-// undo step of that session; disposing a transaction that was not committed rolls its edits back.
+// undo step of that session; disposing a transaction that was not committed rolls its edits back. While a
+// transaction is reversed (undo, redo, rollback) it is the current one, and nothing is recorded.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace Reversible
         [ThreadStatic] private static Transaction _current;
         [ThreadStatic] private static int _suppressed;
         [ThreadStatic] private static int _reversing;
+        [ThreadStatic] private static Transaction _reversed;
 
         /// <summary>The recorded edits, oldest first.</summary>
         protected readonly List<Edit> edits = new List<Edit>();
@@ -39,8 +41,14 @@ namespace Reversible
             if (session != null) Session = session;
         }
 
-        /// <summary>The innermost open transaction of this thread; null while recording is suppressed or history is replayed.</summary>
+        /// <summary>The innermost open transaction of this thread, or the one being reversed; null while recording is suppressed.</summary>
         public static Transaction Current
+        {
+            get { return _reversing > 0 ? _reversed : Recording; }
+        }
+
+        /// <summary>The transaction that records edits now: none while recording is suppressed or history is replayed.</summary>
+        private static Transaction Recording
         {
             get { return _suppressed > 0 || _reversing > 0 ? null : _current; }
         }
@@ -91,12 +99,25 @@ namespace Reversible
         /// <summary>Begins a transaction inside the current one (or a standalone one) and makes it current.</summary>
         public static Transaction Begin(string name = null, bool isolated = false, bool suppressRecording = false)
         {
-            return Start(new Transaction(Current, name, isolated, suppressRecording, null));
+            return Start(new Transaction(Recording, name, isolated, suppressRecording, null));
+        }
+
+        /// <summary>Makes a transaction made by the caller (a subclass, begun inside the current one) current.</summary>
+        public static T Begin<T>(T transaction) where T : Transaction
+        {
+            return (T)Start(transaction);
         }
 
         internal static Transaction BeginIn(UndoRedoSession session, string name, bool isolated)
         {
-            return Start(new Transaction(Current, name, isolated, false, session));
+            return Start(new Transaction(Recording, name, isolated, false, session));
+        }
+
+        internal static T BeginIn<T>(UndoRedoSession session, T transaction, bool isolated) where T : Transaction
+        {
+            transaction.Session = session;
+            transaction.IsIsolated |= isolated;
+            return (T)Start(transaction);
         }
 
         private static Transaction Start(Transaction transaction)
@@ -108,21 +129,21 @@ namespace Reversible
         /// <summary>Records a change made through <paramref name="setter"/> in the current transaction.</summary>
         public static void AddPropertyChange<T>(Action<T> setter, T oldValue, T newValue)
         {
-            var transaction = Current;
+            var transaction = Recording;
             if (transaction != null) transaction.AddEdit(new PropertyChangeEdit<T>(setter, oldValue, newValue));
         }
 
         /// <summary>Marks the current transaction as changed, though no edit was recorded.</summary>
         public static void MarkDirty()
         {
-            var transaction = Current;
+            var transaction = Recording;
             if (transaction != null) transaction._markedDirty = true;
         }
 
         /// <summary>Counts what the current transaction recorded so far as unchanged.</summary>
         public static void MarkClean()
         {
-            var transaction = Current;
+            var transaction = Recording;
             if (transaction == null) return;
             transaction._markedDirty = false;
             transaction._cleanCount = transaction.edits.Count;
@@ -181,13 +202,16 @@ namespace Reversible
 
         public sealed override Edit Reverse()
         {
+            var outer = _reversed;
             _reversing++;
+            _reversed = this;
             try
             {
                 return ReverseCore();
             }
             finally
             {
+                _reversed = outer;
                 _reversing--;
             }
         }

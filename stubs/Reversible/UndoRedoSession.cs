@@ -42,6 +42,14 @@ namespace Reversible
             return transaction;
         }
 
+        /// <summary>Begins a transaction that the caller made (a subclass such as the project's own) as one undo step of this session.</summary>
+        public T Begin<T>(T transaction) where T : Transaction
+        {
+            Transaction.BeginIn(this, transaction, IsIsolated);
+            _open.Add(transaction);
+            return transaction;
+        }
+
         public bool CanUndo()
         {
             return _undo.Count > 0;

@@ -275,7 +275,7 @@ namespace FenviDor.View
             {
                 Session?.Dispose();
                 Session = UndoRedoSession.Create();
-                Transaction = Session.Begin();
+                Transaction = Session.Begin(new UndoRedo.FsTransaction(null, null));
             }
             else
             {
@@ -283,11 +283,11 @@ namespace FenviDor.View
                 {
                     // The isolated variant is requested when IsUndoTransactionIsolated is set, so
                     // this dialog's edits are kept apart from the enclosing transaction.
-                    Transaction = Reversible.Transaction.Begin(null, true);
+                    Transaction = Reversible.Transaction.Begin(new UndoRedo.FsTransaction(Reversible.Transaction.Current, null, true));
                 }
                 else
                 {
-                    Transaction = Reversible.Transaction.Begin();
+                    Transaction = Reversible.Transaction.Begin(new UndoRedo.FsTransaction(Reversible.Transaction.Current, null));
                 }
             }
         }

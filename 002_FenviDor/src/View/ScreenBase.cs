@@ -372,17 +372,17 @@ namespace FenviDor.View
                 }
 
                 Session = UndoRedoSession.Create();
-                Transaction = Session.Begin(UndoTransactionName);
+                Transaction = Session.Begin(new UndoRedo.FsTransaction(null, UndoTransactionName));
             }
             else
             {
                 if (ForceNewUndoSession)
                 {
-                    Transaction = Transaction.Begin(UndoTransactionName, true);
+                    Transaction = Transaction.Begin(new UndoRedo.FsTransaction(Transaction.Current, UndoTransactionName, true));
                 }
                 else
                 {
-                    Transaction = Transaction.Begin(UndoTransactionName);
+                    Transaction = Transaction.Begin(new UndoRedo.FsTransaction(Transaction.Current, UndoTransactionName));
                 }
             }            
         }

@@ -141,7 +141,7 @@ namespace Csla.Rules
 
         /// <summary>
         /// Runs rules in priority order. Once a rule has left an error on a property, the rules of that property with
-        /// a higher priority number are skipped.
+        /// a higher priority number are skipped. A rule's exception is recorded as that rule's error.
         /// </summary>
         private void RunRules(IEnumerable<IBusinessRule> rules, List<string> affected)
         {
@@ -153,7 +153,16 @@ namespace Csla.Rules
                 if (stoppedAt.TryGetValue(key, out var priority) && rule.Priority > priority)
                     continue;
                 var context = new RuleContext(_target, rule);
-                rule.Execute(context);
+                try
+                {
+                    rule.Execute(context);
+                }
+                catch (Exception ex)
+                {
+                    // A rule that throws is broken itself: its exception is its error, and it sets no value.
+                    context = new RuleContext(_target, rule);
+                    context.AddErrorResult(rule.PrimaryProperty, rule.RuleName + ": " + ex.Message);
+                }
                 foreach (var result in context.Results)
                 {
                     _broken.Add(new BrokenRule

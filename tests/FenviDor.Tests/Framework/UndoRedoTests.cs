@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
+using Csla;
+using FenviDor.Hmi.Project;
+using FenviDor.Model;
 using FenviDor.Project;
+using FenviDor.UndoRedo;
 using Reversible;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -12,6 +18,66 @@ namespace FenviDor.Tests.Framework
     [Collection("IDE host")]
     public class UndoRedoTests
     {
+        // A named item of a project list whose rule reads a state outside the item: names that are taken.
+        [Serializable]
+        public class NamedItem : ModelBase<NamedItem>
+        {
+            public static readonly HashSet<string> Taken = new HashSet<string>();
+            public static readonly PropertyInfo<string> NameProperty = RegisterProperty<string>(c => c.Name);
+
+            public string Name
+            {
+                get => GetProperty(NameProperty);
+                set => SetProperty(NameProperty, value);
+            }
+
+            protected override void AddBusinessRules()
+            {
+                base.AddBusinessRules();
+                BusinessRules.AddRule<NamedItem>(NameProperty, i => !Taken.Contains(i.Name), () => "taken");
+            }
+        }
+
+        [Serializable]
+        public class NamedItems : ModelListBase<NamedItems, NamedItem>
+        {
+        }
+
+        [Fact]
+        public void AnItemThatAnUndoBringsBackIsCheckedAgainstItsRules()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var items = new NamedItems();
+            var item = new NamedItem { Name = "Pump" };
+            items.Add(item);
+            items.EnableReference(Fake.Of<IHmiProject>());
+            Assert.True(item.IsValid);
+
+            using (var session = UndoRedoSession.Create())
+            {
+                // As a screen of the project begins its edit (002's ScreenBase.BeginEdit).
+                using (var transaction = session.Begin(new FsTransaction(null, "Remove")))
+                {
+                    items.Remove(item);
+                    transaction.Commit();
+                }
+                NamedItem.Taken.Add("Pump");
+                try
+                {
+                    session.Undo();
+
+                    Assert.Same(item, Assert.Single(items));
+                    Assert.False(item.IsValid);
+                }
+                finally
+                {
+                    NamedItem.Taken.Clear();
+                }
+            }
+        }
+
         [Fact]
         public void AnEditOfTheProjectPasswordSettingIsUndoneAndRedone()
         {

@@ -72,6 +72,38 @@ namespace FenviDor.Tests.Host
             }
         }
 
+        sealed class Holds : IConditionEvaluator
+        {
+            public bool IsValid(object owner, Condition condition) => true;
+        }
+
+        [Fact]
+        public void AMenuItemRunsOnlyWhileItsConditionHolds()
+        {
+            DependencyResolverStartup.Start();
+            var loaded = Manifest.Value;
+            var zoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.Instance;
+            zoom.CurrentZoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom;
+
+            // No designer is open: zooming in is skipped, not run against a designer that isn't there.
+            Assert.False(AddInHost.RunCommand("Window/ZoomIn"));
+            Assert.Equal(FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom, zoom.CurrentZoom);
+
+            // Once its condition holds (as with a designer open below the largest zoom), the item runs.
+            var evaluator = AddInTree.ConditionEvaluators["ZoomIn"];
+            AddInTree.ConditionEvaluators["ZoomIn"] = new Holds();
+            try
+            {
+                Assert.True(AddInHost.RunCommand("Window/ZoomIn"));
+                Assert.Equal(1.25, zoom.CurrentZoom);
+            }
+            finally
+            {
+                AddInTree.ConditionEvaluators["ZoomIn"] = evaluator;
+                zoom.CurrentZoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom;
+            }
+        }
+
         [Fact]
         public void AnUnknownMenuCommandIsReported()
         {

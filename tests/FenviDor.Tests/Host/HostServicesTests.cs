@@ -28,11 +28,11 @@ namespace FenviDor.Tests.Host
         }
 
         [Fact]
-        public void StyleLabelsKeepAnUnregisteredResourceTag()
+        public void StyleLabelsShowAnUnregisteredTextAsItsKey()
         {
             var labels = new SlidingStyleCollection().Select(s => s.Statement);
 
-            Assert.Equal(new[] { "${res:风格}1", "${res:风格}2", "${res:风格}3", "${res:风格}4" }, labels);
+            Assert.Equal(new[] { "风格1", "风格2", "风格3", "风格4" }, labels);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Markup
 
 		/// <summary>
 		/// Re-read on every language change, because every constructor sets UpdateOnLanguageChange.
-		/// A missing key shows Fallback, otherwise a visible "{Localize:key}" placeholder.
+		/// A missing key shows Fallback, otherwise the key itself.
 		/// UsesAccessors passes the text through menu label conversion.
 		/// </summary>
 		public override string Value
@@ -63,7 +63,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Markup
 				}
 				catch (ResourceNotFoundException)
 				{
-					return fallback ?? "{Localize:" + key + "}";
+					return fallback ?? key;
 				}
 			}
 		}
