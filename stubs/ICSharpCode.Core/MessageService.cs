@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's ICSharpCode.Core.MessageService: shows messages, errors and questions
-// through a pluggable presenter. The default one shows them on the main window of the running WPF
-// application when there is one (a message box, a dialog with the question's buttons); without a
+// through a pluggable presenter. The default one shows them on the host's main window (its workbench's,
+// else the running WPF application's) when there is one (a message box, a dialog with the question's buttons); without a
 // screen it writes them to standard error and reads a question's answer from standard input.
 using System;
 using System.Linq;
@@ -152,12 +152,15 @@ namespace ICSharpCode.Core
             }
         }
 
-        // Apart, so that where WPF is missing only these fail to load.
+        // Apart, so that where WPF is missing only these fail to load. The host's main window is its workbench's
+        // (WorkbenchSingleton.MainWindow of the host program, which this library can't name), else the application's.
         [MethodImpl(MethodImplOptions.NoInlining)]
         static object MainWindow()
         {
+            var workbench = Type.GetType("ICSharpCode.SharpDevelop.Gui.WorkbenchSingleton, ICSharpCode.SharpDevelop");
+            var window = workbench?.GetProperty("MainWindow")?.GetValue(null) as Window;
             var application = Application.Current;
-            return application?.Dispatcher.Invoke(() => application.MainWindow);
+            return window ?? application?.Dispatcher.Invoke(() => application.MainWindow);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
