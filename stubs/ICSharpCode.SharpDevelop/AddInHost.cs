@@ -93,13 +93,14 @@ namespace ICSharpCode.SharpDevelop
                 .FirstOrDefault(c => c.Id == itemId);
         }
 
-        /// <summary>Runs the menu command of the id; false when it can't run now.</summary>
+        /// <summary>Runs the menu item of the id as a click on it would (MenuService.RunItem); false when its
+        /// condition fails or it can't run now.</summary>
         public static bool RunCommand(string id)
         {
             var codon = FindMenuItem(id);
             if (codon == null)
                 throw new TreePathNotFoundException(MainMenuPath + "/" + id);
-            return Run(codon.BuildItem(null));
+            return ICSharpCode.Core.Presentation.MenuService.RunItem(codon, null);
         }
 
         /// <summary>The host's close step: runs each closing handler of the add-ins in turn; false when one
