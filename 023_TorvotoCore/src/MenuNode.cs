@@ -76,7 +76,7 @@ namespace Torvoto.Core {
 		/// </summary>
 		public ICommand Command {
 			[DebuggerStepThrough]
-			get { return _command; }
+			get { return _command ?? (_command = new Torvoto.Obdetor.Commons.Windows.Commands.DelegateCommand(ExecuteAction, CanExecuteAction)); }
 			[DebuggerStepThrough]
 			set { _command = value; }
 		}

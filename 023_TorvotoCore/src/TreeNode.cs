@@ -218,6 +218,12 @@ namespace Torvoto.Core
                 Expanded.Invoke(this, args);
         }
 
+        public TreeNode()
+        {
+            ContextMenu = new ObservableCollection<MenuNode>();
+            ContextMenu.CollectionChanged += ContextMenu_CollectionChanged;
+        }
+
         public ObservableCollection<MenuNode> ContextMenu { get; set; }
 
         public bool HasContextMenu
@@ -226,8 +232,8 @@ namespace Torvoto.Core
         }
 
         /// <summary>
-        /// This handler is not attached to ContextMenu here, so replacing the collection or
-        /// changing its items does not by itself notify HasContextMenu.
+        /// Attached to the collection the constructor makes: adding or removing items notifies
+        /// HasContextMenu; a collection set in its place is not watched.
         /// </summary>
         void ContextMenu_CollectionChanged(object o, System.Collections.Specialized.NotifyCollectionChangedEventArgs t)
         {
