@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using Torvoto.Controls;
 using FenviDor.HMI.Window.Conditions;
 using FenviDor.Services.Fs;
+using ICSharpCode.Core;
 using ICSharpCode.Core.Presentation;
 
 namespace FenviDor.AddIn.Commands
@@ -91,6 +93,18 @@ namespace FenviDor.AddIn.Commands
         public void UpdateStatus()
         {
             IsEnabled = IsWindowDesignerActiveEvaluator.IsWindowDesignerActive;
+        }
+    }
+
+    /// <summary>
+    /// The tool bar's item of an operation picker: one <see cref="OperationPickerWrapper"/> of the item's id,
+    /// listing the items under /SharpDevelop/Workbench/ToolBar/Components/&lt;id&gt;.
+    /// </summary>
+    public class OperationPickerBuilder : IMenuItemBuilder
+    {
+        public ICollection BuildItems(Codon codon, object owner)
+        {
+            return new[] { new OperationPickerWrapper(codon.Id) };
         }
     }
 }

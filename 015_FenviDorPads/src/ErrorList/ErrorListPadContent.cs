@@ -25,9 +25,21 @@ namespace FenviDor.Pads.ErrorList
             _instance = this;
         }
 
+        /// <summary>
+        /// The pad the workbench shows: its pad descriptor makes it (the constructor keeps it) on first use;
+        /// a pad of its own where no workbench holds one.
+        /// </summary>
         public static ErrorListPad Instance
         {
-            get { return _instance ?? new ErrorListPad(); }
+            get
+            {
+                var descriptor = _instance == null && WorkbenchSingleton.Workbench != null ? WorkbenchSingleton.Workbench.GetPad(typeof(ErrorListPad)) : null;
+                if (descriptor != null)
+                {
+                    return (ErrorListPad)descriptor.PadContent;
+                }
+                return _instance ?? new ErrorListPad();
+            }
         }
 
         public override object Control

@@ -7,11 +7,12 @@ namespace FenviDor.AddIn.Commands.Edit
         #region AbstractMenuCommand 成员
 
         /// <summary>
-        /// Does nothing when run.
+        /// Executes the multi-copy that the design surface binds, on the item's owner (a context menu's surface),
+        /// else on the focused element.
         /// </summary>
         public override void Run()
         {
-            
+            FenviDor.Commands.FenviDorCommands.StudioMultiCopy.Execute(null, Owner as System.Windows.IInputElement);
         }
 
         #endregion

@@ -19,11 +19,29 @@ namespace FenviDor.Pads.Output
 
         private TextBox _textBox;
 
-        private OutputPad()
+        private static OutputPad _instance;
+
+        public OutputPad()
         {
+            _instance = this;
         }
 
-        public static OutputPad Instance { get; } = new OutputPad();
+        /// <summary>
+        /// The pad the workbench shows: its pad descriptor makes it (the constructor keeps it) on first use;
+        /// a pad of its own where no workbench holds one.
+        /// </summary>
+        public static OutputPad Instance
+        {
+            get
+            {
+                var descriptor = _instance == null && WorkbenchSingleton.Workbench != null ? WorkbenchSingleton.Workbench.GetPad(typeof(OutputPad)) : null;
+                if (descriptor != null)
+                {
+                    return (OutputPad)descriptor.PadContent;
+                }
+                return _instance ?? new OutputPad();
+            }
+        }
 
         public override object Control
         {

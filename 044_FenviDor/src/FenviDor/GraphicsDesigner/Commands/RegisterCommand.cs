@@ -7,7 +7,7 @@ using ICSharpCode.Core;
 namespace FenviDor.GraphicsDesigner.Commands
 {
     /// <summary>
-    /// Registers the four move commands so menu and toolbar entries can refer to them by name.
+    /// Registers the four move commands and the edit commands so menu and toolbar entries can refer to them by name.
     /// </summary>
     public class RegisterCommand : AbstractCommand
     {
@@ -28,6 +28,15 @@ namespace FenviDor.GraphicsDesigner.Commands
 
             name = ComponentCommands.MoveDown.Name;
             MenuService.RegisterKnownCommand(name, ComponentCommands.MoveDown);
+
+            // The designer's edit commands, by name, for the menus' items that execute them.
+            foreach (var command in new[] { FenviDor.Commands.FenviDorCommands.StudioCopy, FenviDor.Commands.FenviDorCommands.StudioCut,
+                FenviDor.Commands.FenviDorCommands.StudioPaste, FenviDor.Commands.FenviDorCommands.StudioDelete,
+                FenviDor.Commands.FenviDorCommands.StudioSelectAll, FenviDor.Commands.FenviDorCommands.StudioUndo,
+                FenviDor.Commands.FenviDorCommands.StudioRedo, FenviDor.Commands.FenviDorCommands.StudioMultiCopy })
+            {
+                MenuService.RegisterKnownCommand(command.Name, command);
+            }
         }
     }
 }
