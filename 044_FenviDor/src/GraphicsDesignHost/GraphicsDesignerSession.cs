@@ -147,7 +147,7 @@ namespace GraphicsDesignHost
             context.Services.AddService(typeof(RectangleGestures.IRectangleGesture), new RectanglePlacement(context));
             context.Services.AddService(typeof(GraphicModelHolder), new GraphicModelHolder(_rootInfo));
             context.Services.AddService(typeof(ProjectAccessor), new ProjectAccessor());
-            context.Services.AddService(typeof(ProjectContextProvider), new ProjectContextProvider());
+            context.Services.AddService(typeof(FenviDor.GraphicsDesign.Services.IProjectContextProvider), new ProjectContextProvider());
 
             // Taken from the global IoC container rather than from this context, then given the
             // language configuration of this project before it is registered under the interface

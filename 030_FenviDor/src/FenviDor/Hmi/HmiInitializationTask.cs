@@ -78,7 +78,7 @@ namespace FenviDor.Hmi
             // that obtains it from the project's services gets an attached instance.
             locatingService.Attach(e.Project);
 
-            e.Project.Services.AddService(typeof(LocatingService), locatingService);
+            e.Project.Services.AddService(typeof(FenviDor.Locating.ILocatingService), locatingService);
             }
             catch (Exception)
             {

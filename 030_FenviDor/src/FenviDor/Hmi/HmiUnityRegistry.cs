@@ -114,6 +114,9 @@ namespace FenviDor.Hmi
             container.RegisterType<IHmiProjectServiceRegister, DeviceTagLibraryRegister>("DeviceTagLibraryRegister",
                 new ContainerControlledLifetimeManager());
 
+            container.RegisterType<IHmiProjectServiceRegister, DeviceStructTagLibraryRegister>("DeviceStructTagLibraryRegister",
+                new ContainerControlledLifetimeManager());
+
             container.RegisterType<IHmiProjectServiceRegister, FontStyleLibraryRegister>(
                 "FontStyleLibraryRegister",
                 new ContainerControlledLifetimeManager());
