@@ -35,6 +35,7 @@ namespace ICSharpCode.WpfDesign.Designer
             {
                 if (designPanel != null)
                 {
+                    designPanel.Context.Services.Tool.CurrentTool.Deactivate(designPanel);
                     designPanel.Child = null;
                     layers.Children.Remove(designPanel);
                     designPanel = null;
@@ -44,6 +45,8 @@ namespace ICSharpCode.WpfDesign.Designer
                 designPanel = new DesignPanel(value) { Child = value.RootItem == null ? null : value.RootItem.View };
                 value.Services.AddService(typeof(ObraFenPanel), designPanel);
                 layers.Children.Add(designPanel);
+                var tools = value.Services.GetService<IToolService>() as Services.ToolService;
+                if (tools != null) tools.Activate(designPanel);
             }
         }
 

@@ -88,8 +88,67 @@ namespace ICSharpCode.WpfDesign.Designer.Extensions
         }
     }
 
-    /// <summary>Canvas placement with snap lines.</summary>
-    public class SnaplinePlacementBehavior : CanvasPlacementSupport { }
+    /// <summary>
+    /// Canvas placement with snap lines: before a move, resize or insert is set, the placed items' edges and centres
+    /// that come within a few pixels of another child's (or the container's) snap onto them. Snapping follows the
+    /// designer setting "Designer.SnapToSnapline" of the host's properties (on unless set off).
+    /// </summary>
+    public class SnaplinePlacementBehavior : CanvasPlacementSupport
+    {
+        const double Accuracy = 5;
+
+        public override void BeforeSetPosition(PlacementOperation operation)
+        {
+            base.BeforeSetPosition(operation);
+            if (!ICSharpCode.Core.PropertyService.Get("Designer.SnapToSnapline", true) || operation.PlacedItems.Count == 0) return;
+            var placed = operation.PlacedItems.Select(i => i.Item).ToList();
+            var container = ExtendedItem;
+            var others = container.ContentProperty.CollectionElements.Where(c => !placed.Contains(c))
+                .Select(c => GetPosition(operation, c)).ToList();
+            var size = container.View as FrameworkElement;
+            if (size != null) others.Add(new Rect(0, 0, size.ActualWidth, size.ActualHeight));
+            var xs = others.SelectMany(r => new[] { r.Left, r.Left + r.Width / 2, r.Right }).ToList();
+            var ys = others.SelectMany(r => new[] { r.Top, r.Top + r.Height / 2, r.Bottom }).ToList();
+            var bounds = operation.PlacedItems.Select(i => i.Bounds).Aggregate(Rect.Union);
+            if (operation.Type == PlacementType.Resize)
+            {
+                foreach (var info in operation.PlacedItems)
+                {
+                    var b = info.Bounds;
+                    var a = info.ResizeThumbAlignment;
+                    double d;
+                    if (a.Horizontal == HorizontalAlignment.Left && Snap(new[] { b.Left }, xs, out d) && b.Width - d > 0) { b.X += d; b.Width -= d; }
+                    if (a.Horizontal == HorizontalAlignment.Right && Snap(new[] { b.Right }, xs, out d) && b.Width + d > 0) b.Width += d;
+                    if (a.Vertical == VerticalAlignment.Top && Snap(new[] { b.Top }, ys, out d) && b.Height - d > 0) { b.Y += d; b.Height -= d; }
+                    if (a.Vertical == VerticalAlignment.Bottom && Snap(new[] { b.Bottom }, ys, out d) && b.Height + d > 0) b.Height += d;
+                    info.Bounds = b;
+                }
+                return;
+            }
+            double dx, dy;
+            Snap(new[] { bounds.Left, bounds.Left + bounds.Width / 2, bounds.Right }, xs, out dx);
+            Snap(new[] { bounds.Top, bounds.Top + bounds.Height / 2, bounds.Bottom }, ys, out dy);
+            foreach (var info in operation.PlacedItems)
+            {
+                var b = info.Bounds;
+                b.Offset(dx, dy);
+                info.Bounds = b;
+            }
+        }
+
+        /// <summary>The smallest shift, within the accuracy, that puts one of the edges on one of the lines.</summary>
+        static bool Snap(IEnumerable<double> edges, List<double> lines, out double delta)
+        {
+            delta = 0;
+            double best = Accuracy + 1;
+            foreach (var e in edges)
+                foreach (var l in lines)
+                    if (Math.Abs(l - e) < Math.Abs(best)) best = l - e;
+            if (Math.Abs(best) > Accuracy) return false;
+            delta = best;
+            return true;
+        }
+    }
 
     /// <summary>The default resize thumbs of a selected element.</summary>
     [ExtensionFor(typeof(FrameworkElement))]

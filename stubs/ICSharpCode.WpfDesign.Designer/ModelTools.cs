@@ -69,8 +69,9 @@ namespace ICSharpCode.WpfDesign.Designer
         {
             if (exception == null) throw new ArgumentNullException("exception");
             var h = UnhandledException;
-            if (h == null) throw new InvalidOperationException("Drag and drop failed.", exception);
-            h(null, new UnhandledExceptionEventArgs(exception, false));
+            // with no handler the error is traced, as the drag and drop that caught it goes on
+            if (h == null) System.Diagnostics.Trace.TraceError("Drag and drop failed: " + exception);
+            else h(null, new UnhandledExceptionEventArgs(exception, false));
         }
     }
 }
@@ -93,6 +94,41 @@ namespace ICSharpCode.WpfDesign.Designer.Services
                     if (t.IsGenericType) return t.GetGenericArguments()[0];
                 return null;
             }
+        }
+
+        public virtual System.Windows.Input.Cursor Cursor { get { return System.Windows.Input.Cursors.Cross; } }
+
+        public virtual void Activate(ObraFenPanel designPanel)
+        {
+            designPanel.MouseLeftButtonDown += OnMouseLeftButtonDown;
+        }
+
+        public virtual void Deactivate(ObraFenPanel designPanel)
+        {
+            designPanel.MouseLeftButtonDown -= OnMouseLeftButtonDown;
+        }
+
+        /// <summary>
+        /// A click on the panel creates the component at the mouse, in its default size, in the container hit (or
+        /// the nearest one up that takes it), selects it, and goes back to the pointer tool.
+        /// </summary>
+        void OnMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var panel = (ObraFenPanel)sender;
+            var context = panel.Context;
+            var container = panel.HitTest(e.GetPosition(panel), false, true).ModelHit;
+            while (container != null && container.GetBehavior<IPlacementBehavior>() == null) container = container.Parent;
+            if (container == null) return;
+            e.Handled = true;
+            var item = CreateItem(context);
+            var bounds = new Rect(e.GetPosition((IInputElement)container.View), ModelTools.GetDefaultSize(item));
+            var op = PlacementOperation.TryStartInsertNewComponents(container, new[] { item }, new[] { bounds }, PlacementType.AddItem);
+            if (op != null)
+            {
+                context.Services.Selection.SetSelectedComponents(new[] { item });
+                op.Commit();
+            }
+            context.Services.Tool.CurrentTool = context.Services.Tool.PointerTool;
         }
 
         /// <summary>Creates the component and registers its design item.</summary>

@@ -36,9 +36,11 @@ namespace ICSharpCode.WpfDesign.Designer.Services
         readonly Stack<ITransactionItem> undoStack = new Stack<ITransactionItem>();
         readonly Stack<ITransactionItem> redoStack = new Stack<ITransactionItem>();
         readonly Dictionary<ChangeGroup, GroupItem> open = new Dictionary<ChangeGroup, GroupItem>();
+        readonly DesignContext context;
 
         internal UndoService(DesignContext context)
         {
+            this.context = context;
             context.GroupOpened += g =>
             {
                 var item = new GroupItem(g);
@@ -66,11 +68,21 @@ namespace ICSharpCode.WpfDesign.Designer.Services
         public bool CanUndo { get { return undoStack.Count > 0; } }
         public bool CanRedo { get { return redoStack.Count > 0; } }
 
-        /// <summary>Does the step and puts it on the undo stack.</summary>
+        /// <summary>
+        /// Does the step; inside an open change group it becomes part of that group's undo step, else it is an
+        /// undo step of its own, announced as a transaction started and committed.
+        /// </summary>
         public void Execute(ITransactionItem item)
         {
             item.Do();
+            if (context.CurrentGroup != null)
+            {
+                context.Record(item.Undo, item.Do);
+                return;
+            }
+            if (TransactionStarted != null) TransactionStarted(this, new TransactionItemEventArgs(item));
             Push(item);
+            if (TransactionCommited != null) TransactionCommited(this, new TransactionItemEventArgs(item));
         }
 
         void Push(ITransactionItem item)
@@ -171,20 +183,78 @@ namespace ICSharpCode.WpfDesign.Designer.Services
 
 namespace ICSharpCode.WpfDesign.Designer.Services
 {
-    /// <summary>The tools of a design context: the pointer, and the current one.</summary>
+    /// <summary>
+    /// The tools of a design context: the pointer, and the current one, which is active on the design panel (the
+    /// one before it is deactivated first).
+    /// </summary>
     sealed class ToolService : IToolService
     {
-        public ToolService()
+        readonly DesignContext context;
+        ITool pointerTool, currentTool;
+
+        public ToolService(DesignContext context)
         {
-            PointerTool = new Pointer();
-            CurrentTool = PointerTool;
+            this.context = context;
         }
 
-        public ITool PointerTool { get; private set; }
-        public ITool CurrentTool { get; set; }
+        /// <summary>The pointer, made on first use (a tool names WPF's Cursor, which a context without a surface never needs).</summary>
+        public ITool PointerTool { get { return pointerTool ?? (pointerTool = new Pointer()); } }
 
-        /// <summary>The tool that selects and moves items.</summary>
-        sealed class Pointer : ITool { }
+        public ITool CurrentTool
+        {
+            get { return currentTool ?? PointerTool; }
+            set
+            {
+                var panel = context.Services.DesignPanel;
+                if (panel != null) CurrentTool.Deactivate(panel);
+                currentTool = value;
+                if (panel != null) Activate(panel);
+            }
+        }
+
+        /// <summary>Activates the current tool on the panel, with its cursor.</summary>
+        internal void Activate(ObraFenPanel panel)
+        {
+            var tool = CurrentTool;
+            var element = panel as FrameworkElement;
+            if (element != null) element.Cursor = tool.Cursor;
+            tool.Activate(panel);
+        }
+
+        /// <summary>
+        /// The tool that selects and moves items: a mouse down on the panel goes to the behavior of the item hit
+        /// (IHandlePointerToolMouseDown), or of its nearest container that has one.
+        /// </summary>
+        sealed class Pointer : ITool
+        {
+            public Cursor Cursor { get { return Cursors.Arrow; } }
+
+            public void Activate(ObraFenPanel designPanel)
+            {
+                designPanel.MouseLeftButtonDown += OnMouseDown;
+                designPanel.MouseRightButtonDown += OnMouseDown;
+            }
+
+            public void Deactivate(ObraFenPanel designPanel)
+            {
+                designPanel.MouseLeftButtonDown -= OnMouseDown;
+                designPanel.MouseRightButtonDown -= OnMouseDown;
+            }
+
+            static void OnMouseDown(object sender, MouseButtonEventArgs e)
+            {
+                var panel = (ObraFenPanel)sender;
+                var result = panel.HitTest(e.GetPosition(panel), false, true);
+                for (var item = result.ModelHit; item != null; item = item.Parent)
+                {
+                    var behavior = item.GetBehavior<IHandlePointerToolMouseDown>();
+                    if (behavior == null) continue;
+                    result.ModelHit = item;
+                    behavior.HandleSelectionMouseDown(panel, e, result);
+                    return;
+                }
+            }
+        }
     }
     /// <summary>
     /// Moves the selection (or the clicked item, when it is not selected) with the mouse: Start at
@@ -223,8 +293,11 @@ namespace ICSharpCode.WpfDesign.Designer.Services
                 var bounds = info.OriginalBounds;
                 bounds.Offset(offset);
                 info.Bounds = bounds;
-                operation.CurrentContainerBehavior.SetPosition(info);
             }
+            // the container may still change the bounds (snap to the grid or to snap lines)
+            operation.CurrentContainerBehavior.BeforeSetPosition(operation);
+            foreach (PlacementInformation info in operation.PlacedItems)
+                operation.CurrentContainerBehavior.SetPosition(info);
         }
 
         public void Stop()

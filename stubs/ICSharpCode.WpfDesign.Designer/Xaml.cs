@@ -21,6 +21,16 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         {
             if (!assemblies.Contains(assembly)) assemblies.Add(assembly);
         }
+
+        /// <summary>
+        /// Creates the components of the XAML; its namespaces resolve in the registered assemblies (their
+        /// XmlnsDefinitions) besides WPF's own.
+        /// </summary>
+        internal object Load(string xaml)
+        {
+            var context = new ParserContext { XamlTypeMapper = new XamlTypeMapper(assemblies.Select(a => a.FullName).ToArray()) };
+            return XamlReader.Parse(xaml, context);
+        }
     }
 
     /// <summary>How a XAML document is loaded into the designer.</summary>
@@ -83,7 +93,7 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         /// <summary>Creates the components of the XAML, adds them to the container's content, and returns their items.</summary>
         public ICollection<DesignItem> Paste(string xaml, DesignItem container)
         {
-            var component = XamlReader.Parse(xaml);
+            var component = context.TypeFinder.Load(xaml);
             var items = new List<DesignItem>();
             var group = context.OpenGroup("Paste", items);
             foreach (var c in component is System.Collections.IEnumerable && !(component is string)
@@ -119,19 +129,27 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
     public class XamlDesignContext : DesignContext
     {
         public XamlDesignContext(XmlReader xamlReader, XamlLoadSettings loadSettings)
-            : this(XamlReader.Load(xamlReader), loadSettings) { }
+            : this(Load(xamlReader, loadSettings), loadSettings) { }
+
+        static object Load(XmlReader xamlReader, XamlLoadSettings loadSettings)
+        {
+            if (loadSettings == null) throw new ArgumentNullException("loadSettings");
+            xamlReader.MoveToContent();
+            return loadSettings.TypeFinder.Load(xamlReader.ReadOuterXml());
+        }
 
         /// <summary>Designs an already loaded root component.</summary>
         public XamlDesignContext(object rootComponent, XamlLoadSettings loadSettings)
         {
             if (loadSettings == null) throw new ArgumentNullException("loadSettings");
+            TypeFinder = loadSettings.TypeFinder;
             var manager = new ExtensionManager(this);
             foreach (var a in loadSettings.DesignerAssemblies) manager.RegisterAssembly(a);
             Services.AddService(typeof(ExtensionManager), manager);
             Services.AddService(typeof(IComponentService), new XamlComponentService(this));
             Services.AddService(typeof(UndoService), new UndoService(this));
             Services.AddService(typeof(ViewService), new XamlViewService(this));
-            Services.AddService(typeof(IToolService), new ToolService());
+            Services.AddService(typeof(IToolService), new ToolService(this));
             XamlEditAction = new XamlEditAction(this);
             foreach (var f in loadSettings.CustomServiceRegisterFunctions) f(this);
             RootItem = Services.Component.RegisterComponentForDesigner(rootComponent);
@@ -139,6 +157,9 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         }
 
         public XamlEditAction XamlEditAction { get; private set; }
+
+        /// <summary>The type finder the document was loaded with; pasted XAML resolves through it too.</summary>
+        internal XamlTypeFinder TypeFinder { get; private set; }
 
         static IEnumerable<object> Children(object component)
         {

@@ -109,10 +109,11 @@ namespace ICSharpCode.WpfDesign.Adorners
         }
     }
 
-    /// <summary>An extension that shows adorner panels over its item.</summary>
+    /// <summary>An extension that shows adorner panels over its item, from the time the item is set until it is removed.</summary>
     public abstract class AdornerProvider : DefaultExtension
     {
         readonly List<AdornerPanel> adorners = new List<AdornerPanel>();
+        bool attached;
 
         public ICollection<AdornerPanel> Adorners { get { return new AdornerCollection(this); } }
 
@@ -135,20 +136,48 @@ namespace ICSharpCode.WpfDesign.Adorners
             Adorners.Add(p);
         }
 
-        protected override void OnRemove()
+        /// <summary>Panels added before the item was set (in a constructor) are shown now.</summary>
+        internal override void Attach()
         {
+            attached = true;
+            foreach (var p in adorners) Show(p);
+        }
+
+        internal override void Detach()
+        {
+            foreach (var p in adorners) Context.AdornerPanels.Remove(p);
             adorners.Clear();
-            base.OnRemove();
+            attached = false;
+        }
+
+        void Show(AdornerPanel panel)
+        {
+            panel.AdornedDesignItem = ExtendedItem;
+            if (!Context.AdornerPanels.Contains(panel)) Context.AdornerPanels.Add(panel);
         }
 
         sealed class AdornerCollection : System.Collections.ObjectModel.Collection<AdornerPanel>
         {
             readonly AdornerProvider provider;
             public AdornerCollection(AdornerProvider provider) : base(provider.adorners) { this.provider = provider; }
+
             protected override void InsertItem(int index, AdornerPanel item)
             {
-                item.AdornedDesignItem = provider.ExtendedItem;
                 base.InsertItem(index, item);
+                if (provider.attached) provider.Show(item);
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                var item = this[index];
+                base.RemoveItem(index);
+                if (provider.attached) provider.Context.AdornerPanels.Remove(item);
+            }
+
+            protected override void ClearItems()
+            {
+                if (provider.attached) foreach (var item in this) provider.Context.AdornerPanels.Remove(item);
+                base.ClearItems();
             }
         }
     }

@@ -23,6 +23,21 @@ namespace ICSharpCode.WpfDesign
         public ServiceContainer Services { get; private set; }
         public DesignItem RootItem { get; protected set; }
 
+        /// <summary>The innermost open change group, or null.</summary>
+        internal ChangeGroup CurrentGroup { get { return openGroup; } }
+
+        object adornerPanels;
+
+        /// <summary>The adorner panels shown now; the design panel lays them over the designed elements (made on first use).</summary>
+        internal System.Collections.ObjectModel.ObservableCollection<Adorners.AdornerPanel> AdornerPanels
+        {
+            get
+            {
+                return (System.Collections.ObjectModel.ObservableCollection<Adorners.AdornerPanel>)(adornerPanels
+                    ?? (adornerPanels = new System.Collections.ObjectModel.ObservableCollection<Adorners.AdornerPanel>()));
+            }
+        }
+
         /// <summary>Raised when an outermost group opens and when it closes (committed or not), for the undo stack.</summary>
         internal event Action<ChangeGroup> GroupOpened;
         internal event Action<ChangeGroup, bool> GroupClosed;
@@ -137,6 +152,8 @@ namespace ICSharpCode.WpfDesign
             components = (components ?? new DesignItem[0]).Where(c => c != null).ToArray();
             var old = selected.ToArray();
             var oldPrimary = PrimarySelection;
+            // Auto: Shift adds the components, Ctrl toggles them, else they replace the selection
+            if ((selectionType & SelectionTypes.Auto) != 0) selectionType |= ByKeys(components);
             if ((selectionType & SelectionTypes.Add) != 0)
                 selected.AddRange(components.Where(c => !selected.Contains(c)));
             else if ((selectionType & SelectionTypes.Remove) != 0)
@@ -153,6 +170,14 @@ namespace ICSharpCode.WpfDesign
             if (SelectionChanged != null && (old.Length != selected.Count || old.Except(selected).Any()))
                 SelectionChanged(this, new DesignItemCollectionEventArgs(old.Union(selected).ToArray()));
             if (PrimarySelectionChanged != null && oldPrimary != PrimarySelection) PrimarySelectionChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Remove where Ctrl is down and all the components are selected, Add where Ctrl or Shift is down.</summary>
+        SelectionTypes ByKeys(ICollection<DesignItem> components)
+        {
+            var keys = Keyboard.Modifiers;
+            if ((keys & ModifierKeys.Control) != 0 && components.All(selected.Contains)) return SelectionTypes.Remove;
+            return (keys & (ModifierKeys.Control | ModifierKeys.Shift)) != 0 ? SelectionTypes.Add : SelectionTypes.None;
         }
     }
 
@@ -176,8 +201,12 @@ namespace ICSharpCode.WpfDesign
         ITool CurrentTool { get; set; }
     }
 
+    /// <summary>A tool of the design panel: activated when it becomes the current tool, deactivated when it stops being it.</summary>
     public interface ITool
     {
+        Cursor Cursor { get; }
+        void Activate(ObraFenPanel designPanel);
+        void Deactivate(ObraFenPanel designPanel);
     }
 
     /// <summary>Maps views to design items.</summary>
@@ -197,6 +226,8 @@ namespace ICSharpCode.WpfDesign
     {
         DesignContext Context { get; }
         bool IsAdornerLayerHitTestVisible { get; set; }
+        /// <summary>The adorner panels shown over the designed elements.</summary>
+        ICollection<Adorners.AdornerPanel> Adorners { get; }
         DesignPanelHitTestResult HitTest(Point mousePosition, bool testAdorners, bool testDesignSurface);
         event DragEventHandler DragEnter;
         event DragEventHandler DragLeave;

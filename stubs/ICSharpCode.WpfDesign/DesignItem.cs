@@ -96,7 +96,7 @@ namespace ICSharpCode.WpfDesign
     /// <summary>One property of a design item: sets and reads the component's value.</summary>
     public class DesignItemProperty
     {
-        readonly List<DesignItem> collectionElements = new List<DesignItem>();
+        readonly ChildCollection collectionElements;
         object value;
 
         internal DesignItemProperty(DesignItem owner, string name, DependencyProperty dependencyProperty)
@@ -104,11 +104,27 @@ namespace ICSharpCode.WpfDesign
             DesignItem = owner;
             Name = name;
             DependencyProperty = dependencyProperty;
+            collectionElements = new ChildCollection(this);
         }
 
         internal DesignItem DesignItem { get; private set; }
         internal string Name { get; private set; }
         internal DependencyProperty DependencyProperty { get; private set; }
+
+        /// <summary>The name a change is announced under: the dependency property's own name (Left for Canvas.Left).</summary>
+        string ChangedName { get { return DependencyProperty != null ? DependencyProperty.Name : Name; } }
+
+        /// <summary>The child items, whose changes are announced as a change of this property.</summary>
+        sealed class ChildCollection : System.Collections.ObjectModel.Collection<DesignItem>
+        {
+            readonly DesignItemProperty property;
+            public ChildCollection(DesignItemProperty property) { this.property = property; }
+            void Changed() { property.DesignItem.OnPropertyChanged(property.ChangedName); }
+            protected override void InsertItem(int index, DesignItem item) { base.InsertItem(index, item); Changed(); }
+            protected override void RemoveItem(int index) { base.RemoveItem(index); Changed(); }
+            protected override void SetItem(int index, DesignItem item) { base.SetItem(index, item); Changed(); }
+            protected override void ClearItems() { base.ClearItems(); Changed(); }
+        }
 
         PropertyInfo ClrProperty
         {
@@ -169,7 +185,7 @@ namespace ICSharpCode.WpfDesign
             var d = DesignItem.Component as DependencyObject;
             if (DependencyProperty != null && d != null) d.ClearValue(DependencyProperty);
             value = null;
-            DesignItem.OnPropertyChanged(Name);
+            DesignItem.OnPropertyChanged(ChangedName);
             DesignItem.Context.Record(undo, Reset);
         }
 
@@ -189,7 +205,7 @@ namespace ICSharpCode.WpfDesign
                 else if (isDependency && !(old is Expression)) d.SetValue(DependencyProperty, old);
                 else if (isClr) p.SetValue(c, old, null);
                 value = oldValue;
-                DesignItem.OnPropertyChanged(Name);
+                DesignItem.OnPropertyChanged(ChangedName);
             };
         }
 
@@ -204,7 +220,7 @@ namespace ICSharpCode.WpfDesign
             else if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0) p.SetValue(c, instance, null);
             value = item != null ? (object)item : instance;
             if (item != null) { item.Parent = DesignItem; item.ParentProperty = this; }
-            DesignItem.OnPropertyChanged(Name);
+            DesignItem.OnPropertyChanged(ChangedName);
         }
     }
 

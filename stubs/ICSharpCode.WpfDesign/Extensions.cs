@@ -51,13 +51,24 @@ namespace ICSharpCode.WpfDesign.Extensions
         internal void InitializeDefaultExtension(DesignItem item)
         {
             extendedItem = item;
+            Attach();
             OnInitialized();
         }
 
         protected virtual void OnInitialized() { }
         protected virtual void OnRemove() { }
 
-        internal void CallOnRemove() { OnRemove(); }
+        internal void CallOnRemove()
+        {
+            OnRemove();
+            Detach();
+        }
+
+        /// <summary>Runs once the item is set, before OnInitialized (an adorner provider shows its panels here).</summary>
+        internal virtual void Attach() { }
+
+        /// <summary>Runs after OnRemove (an adorner provider hides its panels here).</summary>
+        internal virtual void Detach() { }
     }
 
     /// <summary>An extension that registers a behavior of its item.</summary>
@@ -149,6 +160,7 @@ namespace ICSharpCode.WpfDesign.Extensions
     {
         readonly DesignContext context;
         readonly List<Type> extensionTypes = new List<Type>();
+        readonly HashSet<Assembly> registered = new HashSet<Assembly>();
         readonly Dictionary<Type, ExtensionServer> servers = new Dictionary<Type, ExtensionServer>();
         readonly Dictionary<DesignItem, List<KeyValuePair<ExtensionServer, DefaultExtension>>> applied =
             new Dictionary<DesignItem, List<KeyValuePair<ExtensionServer, DefaultExtension>>>();
@@ -157,6 +169,8 @@ namespace ICSharpCode.WpfDesign.Extensions
 
         internal void RegisterAssembly(Assembly assembly)
         {
+            // an assembly named twice (by a view content and its base) gives each extension once
+            if (!registered.Add(assembly)) return;
             Type[] types;
             try { types = assembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
