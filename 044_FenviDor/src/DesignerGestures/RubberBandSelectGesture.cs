@@ -36,6 +36,25 @@ namespace DesignerGestures
 
         #region Overrides of ClickOrDragMouseGesture
 
+        /// <summary>
+        /// Shows the band over the container on the design panel's adorners once the drag has started.
+        /// </summary>
+        protected override void OnDragStarted(MouseEventArgs e)
+        {
+            base.OnDragStarted(e);
+            selectionShape = new System.Windows.Shapes.Rectangle
+            {
+                Stroke = SystemColors.HighlightBrush,
+                StrokeThickness = 1,
+                Fill = new SolidColorBrush(Color.FromArgb(0x30, 0x33, 0x99, 0xFF)),
+                IsHitTestVisible = false
+            };
+            adornerPanel = new AdornerPanel { AdornedDesignItem = container, Order = AdornerOrder.Foreground };
+            adornerPanel.Children.Add(selectionShape);
+            overlay = designPanel.Adorners;
+            designPanel.Adorners.Add(adornerPanel);
+        }
+
         protected override void OnMouseMove(object sender, MouseEventArgs e)
         {
             base.OnMouseMove(sender, e);
@@ -173,6 +192,9 @@ namespace DesignerGestures
 
         protected override void OnStopped()
         {
+            // The design panel is already let go here, so the band is removed from the adorners kept at the start.
+            var adorners = overlay as ICollection<AdornerPanel>;
+            if (adorners != null && adornerPanel != null) adorners.Remove(adornerPanel);
             base.OnStopped();
         }
 

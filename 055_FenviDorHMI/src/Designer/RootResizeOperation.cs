@@ -42,7 +42,9 @@ namespace FenviDor.HMI.Designer
     /// <summary>
     /// 放大缩小功能交互逻辑
     /// </summary>
-    [ExtensionFor(typeof(FrameworkElement), OverrideExtension = typeof(GraphicsBaseResizeThumbExtension))]
+    // Only for the graph state canvas, the root of the graph designer: built into the one library, an extension for
+    // every FrameworkElement would replace the screen designer's resize of each item too.
+    [ExtensionFor(typeof(GraphStatusCanvas), OverrideExtension = typeof(GraphicsBaseResizeThumbExtension))]
     class RootResizeThumbExtension : GraphicsBaseResizeThumbExtension
     {
         public RootResizeThumbExtension()
