@@ -147,7 +147,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             return null;
         }
 
-        private readonly Type _componentType;
+        private readonly Type _componentType = typeof(T);
         private ChangeGroup _changeGroup;
         private DesignItem _newComponent;
         private IGraphic _graphicModel;
