@@ -749,7 +749,7 @@ namespace MultiCopyOperations
                     var theSwitchInfo = graph as SwitchInfo;
                     if (theSwitchInfo != null)
                     {
-                        if (theSwitchInfo.NewTag.UsingType != TextUsingType.None)
+                        if (theSwitchInfo.NewTag.UsingType != TextUsingType.Tag)
                             continue;
                         var cloneTxt = new MultiCloneText();
                         cloneTxt.ComponentDescription = theSwitchInfo.ComponentNameWithId;
@@ -826,7 +826,7 @@ namespace MultiCopyOperations
                     var theMoveInfo = graph as MoveInfo;
                     if (theMoveInfo != null)
                     {
-                        if (theMoveInfo.NewTag.UsingType != TextUsingType.None)
+                        if (theMoveInfo.NewTag.UsingType != TextUsingType.Tag)
                             continue;
                         var cloneTxt = new MultiCloneText();
                         cloneTxt.ComponentDescription = theMoveInfo.ComponentNameWithId;
@@ -916,7 +916,7 @@ namespace MultiCopyOperations
                     }
                     else if (moveingInfo != null)
                     {
-                        if (moveingInfo.NewTag.UsingType == TextUsingType.None)
+                        if (moveingInfo.NewTag.UsingType == TextUsingType.Tag)
                         {
                             foreach (var status in moveingInfo.NewTag.Statuses)
                             {
@@ -940,7 +940,7 @@ namespace MultiCopyOperations
                     }
                     else if (switchInfo != null)
                     {
-                        if (switchInfo.NewTag.UsingType == TextUsingType.None)
+                        if (switchInfo.NewTag.UsingType == TextUsingType.Tag)
                         {
                             foreach (var status in switchInfo.NewTag.Statuses)
                             {
