@@ -28,7 +28,7 @@ namespace ICSharpCode.WpfDesign.Designer.Xaml
         /// </summary>
         internal object Load(string xaml)
         {
-            var context = new ParserContext { XamlTypeMapper = new XamlTypeMapper(assemblies.Select(a => a.FullName).ToArray()) };
+            var context = new ParserContext { XamlTypeMapper = new XamlTypeMapper(assemblies.Select(a => a.GetName().Name).ToArray()) };
             return XamlReader.Parse(xaml, context);
         }
     }
