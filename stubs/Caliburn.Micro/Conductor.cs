@@ -31,7 +31,7 @@ namespace Caliburn.Micro
 
     public interface ICloseStrategy<T>
     {
-        /// <summary>Asks each item in turn; the callback gets whether all may close and those that may.</summary>
+        /// <summary>Asks each item in turn; the callback gets whether all may close and those to close anyway.</summary>
         void Execute(IEnumerable<T> toClose, System.Action<bool, IEnumerable<T>> callback);
     }
 
@@ -90,14 +90,8 @@ namespace Caliburn.Micro
                 }
                 all = all && answer;
             }
-            if (closeConductedItems)
-            {
-                foreach (var item in closable.OfType<IDeactivate>())
-                {
-                    item.Deactivate(true);
-                }
-            }
-            callback(all, closable);
+            // the willing items are handed on to be closed only where the strategy was made to close conducted items
+            callback(all, closeConductedItems ? closable : new List<T>());
         }
     }
 
@@ -374,7 +368,7 @@ namespace Caliburn.Micro
                     {
                         if (!canClose)
                         {
-                            // the ones that agreed close now; the others stay
+                            // those that the strategy hands on close now (none by default); the others stay
                             foreach (var item in closable.ToList())
                             {
                                 CloseItemCore(item);

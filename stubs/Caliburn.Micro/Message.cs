@@ -122,12 +122,18 @@ namespace Caliburn.Micro
             d.SetValue(AttachedTriggersProperty, added);
         }
 
+        /// <summary>The event an action without [Event ...] fires on: the element kind's usual event, else Loaded.</summary>
         private static string DefaultEvent(DependencyObject d)
         {
             if (d is ButtonBase || d is MenuItem) return "Click";
             if (d is TextBox) return "TextChanged";
+            if (d is PasswordBox) return "PasswordChanged";
+            if (d is TreeView) return "SelectedItemChanged";
             if (d is Selector) return "SelectionChanged";
-            return "MouseLeftButtonUp";
+            if (d is RangeBase) return "ValueChanged";
+            if (d is DatePicker) return "SelectedDateChanged";
+            if (d is Expander) return "Expanded";
+            return "Loaded";
         }
 
         private static ActionMessage ParseAction(string text)
@@ -178,12 +184,62 @@ namespace Caliburn.Micro
 
         public string Text { get; private set; }
 
+        private static readonly string[] BuiltIn = { "$eventargs", "$source", "$this", "$view", "$datacontext" };
+
+        /// <summary>Whether the name ("$source", or one that MessageBinder.SpecialValues holds) is a special value.</summary>
+        internal static bool IsSpecial(string name)
+        {
+            return BuiltIn.Contains(name.ToLowerInvariant()) || MessageBinder.SpecialValues.ContainsKey(name);
+        }
+
+        /// <summary>A quoted text or a number is taken as written.</summary>
+        internal bool IsLiteral
+        {
+            get { return Text.Length > 0 && (Text[0] == '\'' || Text[0] == '"' || char.IsDigit(Text[0]) || (Text[0] == '-' && Text.Length > 1 && char.IsDigit(Text[1]))); }
+        }
+
+        /// <summary>
+        /// An argument naming an element ("dg.SelectedItem", "treeView") follows it: the parameter is bound to that
+        /// element's property (by default the one the element is for: SelectedItem, Text, IsChecked, Value, ...), so a
+        /// guard is checked again when it changes. A name that finds no element gives null.
+        /// </summary>
+        internal void BindTo(Parameter parameter, FrameworkElement source)
+        {
+            var dot = Text.IndexOf('.');
+            var head = dot < 0 ? Text : Text.Substring(0, dot);
+            var element = source.FindName(head) as DependencyObject ?? FindInScope(source, head) as DependencyObject;
+            if (element == null)
+            {
+                parameter.Value = null;
+                return;
+            }
+            var path = dot < 0 ? DefaultPath(element) : Text.Substring(dot + 1);
+            System.Windows.Data.BindingOperations.SetBinding(parameter, Parameter.ValueProperty,
+                new System.Windows.Data.Binding(path) { Source = element, Mode = System.Windows.Data.BindingMode.OneWay });
+        }
+
+        private static string DefaultPath(DependencyObject element)
+        {
+            if (element is TreeView || element is Selector) return "SelectedItem";
+            if (element is TextBox || element is TextBlock) return "Text";
+            if (element is ToggleButton) return "IsChecked";
+            if (element is RangeBase) return "Value";
+            if (element is PasswordBox) return "Password";
+            if (element is DatePicker) return "SelectedDate";
+            if (element is Expander) return "IsExpanded";
+            return "DataContext";
+        }
+
         public object Evaluate(FrameworkElement source, object eventArgs)
         {
             var text = Text;
             if (text.Length > 1 && (text[0] == '\'' || text[0] == '"'))
             {
                 return text.Substring(1, text.Length - 2);
+            }
+            if (IsLiteral)
+            {
+                return text; // a number; converted to the parameter type on call
             }
             var dot = text.IndexOf('.');
             var head = dot < 0 ? text : text.Substring(0, dot);
@@ -205,7 +261,11 @@ namespace Caliburn.Micro
                     root = source.FindName(head) ?? FindInScope(source, head);
                     if (root == null)
                     {
-                        return text; // a literal; converted to the parameter type on call
+                        return null; // names no element
+                    }
+                    if (path == null && root is DependencyObject named)
+                    {
+                        path = DefaultPath(named);
                     }
                     break;
             }
@@ -245,9 +305,17 @@ namespace Caliburn.Micro
     public class Parameter : Freezable, IAttachedObject
     {
         public static readonly DependencyProperty ValueProperty =
-            DependencyProperty.Register("Value", typeof(object), typeof(Parameter), new PropertyMetadata(null));
+            DependencyProperty.Register("Value", typeof(object), typeof(Parameter), new PropertyMetadata(null, OnValueChanged));
 
         private DependencyObject associatedObject;
+
+        /// <summary>The action whose guard is checked again when the value changes.</summary>
+        internal ActionMessage Owner { get; set; }
+
+        private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Parameter)d).Owner?.UpdateGuard();
+        }
 
         public object Value
         {
@@ -280,7 +348,7 @@ namespace Caliburn.Micro
     {
     }
 
-    /// <summary>Calls the named method of the action target with the parameters when its trigger fires; a Can+name property guards it.</summary>
+    /// <summary>Calls the named method of the action target with the parameters when its trigger fires; a Can+name method or property guards it.</summary>
     [ContentProperty("Parameters")]
     public class ActionMessage : TriggerAction<FrameworkElement>
     {
@@ -314,8 +382,13 @@ namespace Caliburn.Micro
         {
             base.OnAttached();
             Parameters.Attach(AssociatedObject);
+            foreach (var parameter in Parameters)
+            {
+                parameter.Owner = this;
+            }
             AssociatedObject.DataContextChanged += OnContextChanged;
             AssociatedObject.Loaded += OnContextChanged;
+            View.ExecuteOnLoad(AssociatedObject, (s, e) => BindParameters());
             UpdateGuard();
         }
 
@@ -324,8 +397,26 @@ namespace Caliburn.Micro
             AssociatedObject.DataContextChanged -= OnContextChanged;
             AssociatedObject.Loaded -= OnContextChanged;
             Watch(null);
+            foreach (var parameter in Parameters)
+            {
+                parameter.Owner = null;
+            }
             Parameters.Detach();
             base.OnDetaching();
+        }
+
+        /// <summary>Once the element is in its view, each argument that names an element follows that element.</summary>
+        private void BindParameters()
+        {
+            foreach (var parameter in Parameters)
+            {
+                var expression = parameter.Value as ParameterExpression;
+                if (expression != null && !expression.IsLiteral && !expression.Text.StartsWith("$"))
+                {
+                    expression.BindTo(parameter, AssociatedObject);
+                }
+            }
+            UpdateGuard();
         }
 
         private void OnContextChanged(object sender, RoutedEventArgs e)
@@ -359,29 +450,76 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Enables the element as the target's Can+MethodName says, where it has one.</summary>
-        private void UpdateGuard()
+        /// <summary>Enables the element as the target's guard says, where it has one.</summary>
+        internal void UpdateGuard()
         {
+            if (AssociatedObject == null)
+            {
+                return;
+            }
             var target = Action.FindTarget(AssociatedObject);
             if (!ReferenceEquals(target, guardedTarget))
             {
                 Watch(target);
             }
-            var guard = Guard(target);
-            if (guard != null)
+            var canExecute = CanExecute(target, null);
+            if (canExecute != null)
             {
-                AssociatedObject.IsEnabled = (bool)guard.GetValue(target, null);
+                AssociatedObject.IsEnabled = canExecute.Value;
             }
         }
 
-        private PropertyInfo Guard(object target)
+        private object[] Values(object eventArgs)
+        {
+            return Parameters.Select(p => p.Value is ParameterExpression expression ? expression.Evaluate(AssociatedObject, eventArgs) : p.Value).ToArray();
+        }
+
+        private MethodInfo Method(object target, int count)
+        {
+            return target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == MethodName && m.GetParameters().Length == count);
+        }
+
+        /// <summary>
+        /// The guard's answer, null where there is none: a bool method Can+MethodName taking no parameters or the action's
+        /// (called with the action's arguments), else a bool property Can+MethodName.
+        /// </summary>
+        private bool? CanExecute(object target, object eventArgs)
         {
             if (target == null || MethodName == null)
             {
                 return null;
             }
-            var property = target.GetType().GetProperty("Can" + MethodName);
-            return property != null && property.PropertyType == typeof(bool) ? property : null;
+            var guards = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .Where(m => m.Name == "Can" + MethodName && m.ReturnType == typeof(bool) && !m.ContainsGenericParameters).ToList();
+            if (guards.Count > 0)
+            {
+                var method = Method(target, Parameters.Count);
+                var types = method == null ? new Type[0] : method.GetParameters().Select(p => p.ParameterType).ToArray();
+                var withArguments = types.Length == 0 ? null : guards.FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(types));
+                if (withArguments != null)
+                {
+                    return (bool)withArguments.Invoke(target, Arguments(Values(eventArgs), method));
+                }
+                var plain = guards.FirstOrDefault(m => m.GetParameters().Length == 0);
+                if (plain != null)
+                {
+                    return (bool)plain.Invoke(target, new object[0]);
+                }
+            }
+            var property = target.GetType().GetProperty("Can" + MethodName, BindingFlags.Public | BindingFlags.Instance);
+            return property != null && property.PropertyType == typeof(bool) ? (bool)property.GetValue(target, null) : (bool?)null;
+        }
+
+        private static object[] Arguments(object[] values, MethodInfo method)
+        {
+            var parameters = method.GetParameters();
+            var arguments = new object[values.Length];
+            for (var i = 0; i < values.Length; i++)
+            {
+                arguments[i] = Coerce(values[i], parameters[i].ParameterType);
+            }
+            return arguments;
         }
 
         protected override void Invoke(object eventArgs)
@@ -391,24 +529,17 @@ namespace Caliburn.Micro
             {
                 throw new InvalidOperationException("No target found for method " + MethodName + ".");
             }
-            var guard = Guard(target);
-            if (guard != null && !(bool)guard.GetValue(target, null))
+            if (CanExecute(target, eventArgs) == false)
             {
                 return;
             }
-            var values = Parameters.Select(p => p.Value is ParameterExpression expression ? expression.Evaluate(AssociatedObject, eventArgs) : p.Value).ToArray();
-            var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == MethodName && m.GetParameters().Length == values.Length);
+            var values = Values(eventArgs);
+            var method = Method(target, values.Length);
             if (method == null)
             {
                 throw new InvalidOperationException("No method " + MethodName + " with " + values.Length + " parameters on " + target.GetType().Name + ".");
             }
-            var parameters = method.GetParameters();
-            for (var i = 0; i < values.Length; i++)
-            {
-                values[i] = Coerce(values[i], parameters[i].ParameterType);
-            }
-            method.Invoke(target, values);
+            method.Invoke(target, Arguments(values, method));
         }
 
         private static object Coerce(object value, Type type)

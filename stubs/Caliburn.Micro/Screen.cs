@@ -103,7 +103,8 @@ namespace Caliburn.Micro
             var inner = View.GetFirstNonGeneratedView(view);
             OnViewAttached(inner, context);
             ViewAttached(this, new ViewAttachedEventArgs { View = inner, Context = context });
-            View.WhenLoaded(inner, () => OnViewLoaded(inner));
+            // OnViewLoaded runs once per view, however often the view is attached again
+            View.WhenFirstLoaded(inner, () => OnViewLoaded(inner));
         }
 
         protected virtual void OnViewAttached(object view, object context)

@@ -107,6 +107,20 @@ namespace Caliburn.Micro
             }
         }
 
+        private static readonly DependencyProperty PreviouslyAttachedProperty =
+            DependencyProperty.RegisterAttached("PreviouslyAttached", typeof(bool), typeof(View), new PropertyMetadata(false));
+
+        /// <summary>As WhenLoaded, but only the first time for the view: a view attached again does not run it again.</summary>
+        internal static void WhenFirstLoaded(object view, System.Action action)
+        {
+            var element = view as FrameworkElement;
+            if (element != null && !(bool)element.GetValue(PreviouslyAttachedProperty))
+            {
+                element.SetValue(PreviouslyAttachedProperty, true);
+                ExecuteOnLoad(element, (s, e) => action());
+            }
+        }
+
         /// <summary>What closes the window (or popup) that shows the view; null if none does.</summary>
         internal static System.Action GetCloser(object view, bool? dialogResult)
         {
@@ -164,8 +178,22 @@ namespace Caliburn.Micro
             SetContent(host, view);
         }
 
+        /// <summary>Takes a view out of the host (window, content control) that showed it before, so that it can be shown again.</summary>
+        internal static void DetachFromParent(object view)
+        {
+            var parent = (view as FrameworkElement)?.Parent;
+            if (parent != null)
+            {
+                SetContent(parent, null);
+            }
+        }
+
         private static void SetContent(DependencyObject host, object content)
         {
+            if ((content as FrameworkElement)?.Parent != host)
+            {
+                DetachFromParent(content);
+            }
             var contentControl = host as ContentControl;
             if (contentControl != null)
             {
@@ -188,14 +216,11 @@ namespace Caliburn.Micro
             var viewAware = model as IViewAware;
             if (viewAware != null)
             {
+                // a cached view is shown again (moved out of where it was shown before); a window is not reused
                 var cached = viewAware.GetView(context) as UIElement;
                 if (cached != null && !(cached is Window))
                 {
-                    var element = cached as FrameworkElement;
-                    if (element == null || element.Parent == null)
-                    {
-                        return cached;
-                    }
+                    return cached;
                 }
             }
             return LocateForModelType(model.GetType(), displayLocation, context);
@@ -207,6 +232,29 @@ namespace Caliburn.Micro
             if (viewType == null)
             {
                 return new TextBlock { Text = "Cannot find view for " + modelType + "." };
+            }
+            return GetOrCreateViewType(viewType);
+        }
+
+        /// <summary>The view that the container gives for the type (so views whose constructors take services are made), else a new one.</summary>
+        public static UIElement GetOrCreateViewType(Type viewType)
+        {
+            UIElement view = null;
+            try
+            {
+                view = IoC.GetAllInstances(viewType).FirstOrDefault() as UIElement;
+            }
+            catch (InvalidOperationException)
+            {
+                // no container set up: the view is made directly
+            }
+            if (view != null)
+            {
+                return view;
+            }
+            if (viewType.GetConstructor(Type.EmptyTypes) == null)
+            {
+                return new TextBlock { Text = "Cannot create " + viewType.FullName + "." };
             }
             return (UIElement)Activator.CreateInstance(viewType);
         }
@@ -220,7 +268,7 @@ namespace Caliburn.Micro
                 foreach (var assembly in assemblies)
                 {
                     var type = assembly.GetType(name, false);
-                    if (type != null && typeof(UIElement).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+                    if (type != null && typeof(UIElement).IsAssignableFrom(type) && !type.IsAbstract)
                     {
                         return type;
                     }
@@ -285,11 +333,58 @@ namespace Caliburn.Micro
         {
             return BindingOperations.GetBindingBase(element, property) != null;
         }
+
+        /// <summary>
+        /// A TabControl bound to a collection of view models (x:Name="Items"): each tab shows its item's view,
+        /// its header the item's DisplayName, and the selected tab follows ActiveItem (or Selected/Current+Item).
+        /// </summary>
+        internal static void ApplyTabControl(TabControl tabControl, Type viewModelType, Type collectionType)
+        {
+            if (tabControl.ContentTemplate == null && tabControl.ContentTemplateSelector == null && collectionType.IsGenericType)
+            {
+                var itemType = collectionType.GetGenericArguments().First();
+                if (!itemType.IsValueType && !typeof(string).IsAssignableFrom(itemType))
+                {
+                    var content = new FrameworkElementFactory(typeof(ContentControl));
+                    content.SetBinding(View.ModelProperty, new Binding());
+                    content.SetValue(Control.VerticalContentAlignmentProperty, VerticalAlignment.Stretch);
+                    content.SetValue(Control.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch);
+                    content.SetValue(Control.IsTabStopProperty, false);
+                    tabControl.ContentTemplate = new DataTemplate { VisualTree = content };
+                }
+            }
+            if (!HasBinding(tabControl, Selector.SelectedItemProperty))
+            {
+                var singular = Singularize(tabControl.Name);
+                var selected = new[] { "Active", "Selected", "Current" }.Select(prefix => viewModelType.GetProperties().FirstOrDefault(p => p.Name == prefix + singular)).FirstOrDefault(p => p != null);
+                if (selected != null)
+                {
+                    tabControl.SetBinding(Selector.SelectedItemProperty, new Binding(selected.Name) { Mode = selected.CanWrite ? BindingMode.TwoWay : BindingMode.OneWay });
+                }
+            }
+            if (string.IsNullOrEmpty(tabControl.DisplayMemberPath) && tabControl.ItemTemplate == null && tabControl.ItemTemplateSelector == null
+                && typeof(IHaveDisplayName).IsAssignableFrom(viewModelType))
+            {
+                var header = new FrameworkElementFactory(typeof(TextBlock));
+                header.SetBinding(TextBlock.TextProperty, new Binding("DisplayName") { Mode = BindingMode.TwoWay });
+                tabControl.ItemTemplate = new DataTemplate { VisualTree = header };
+            }
+        }
+
+        private static string Singularize(string name)
+        {
+            if (name.EndsWith("ies"))
+            {
+                return name.Substring(0, name.Length - 3) + "y";
+            }
+            return name.EndsWith("s") ? name.Substring(0, name.Length - 1) : name;
+        }
     }
 
     /// <summary>
-    /// Joins a view to its view model: DataContext, action target, the name conventions (a button named like a method
-    /// calls it, guarded by Can+name; an element named like a property binds it) and the view-aware notice.
+    /// Joins a view to its view model: DataContext, action target, the name conventions (names match ignoring case: an
+    /// element named like a method calls it on its usual event, guarded by Can+name; an element named like a property,
+    /// or like Model_Property for Model.Property, binds it, a text box at each keystroke) and the view-aware notice.
     /// </summary>
     public static class ViewModelBinder
     {
@@ -327,16 +422,31 @@ namespace Caliburn.Micro
             foreach (var named in NamedElements(view))
             {
                 var name = named.Name;
-                var method = type.GetMethods().FirstOrDefault(m => m.Name == name && !m.IsSpecialName);
-                if (method != null && named is ButtonBase button)
+                var method = type.GetMethods().FirstOrDefault(m => m.Name == name && !m.IsSpecialName)
+                    ?? type.GetMethods().FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase) && !m.IsSpecialName);
+                if (method != null)
                 {
-                    if (Message.GetAttach(button) == null && System.Windows.Interactivity.Interaction.GetTriggers(button).Count == 0)
+                    if (Message.GetAttach(named) == null && System.Windows.Interactivity.Interaction.GetTriggers(named).Count == 0)
                     {
-                        Message.SetAttach(button, name);
+                        Message.SetAttach(named, ActionText(method));
                     }
                     continue;
                 }
-                var property = type.GetProperty(name);
+                // Model_UserName binds Model.UserName
+                var parts = name.Trim('_').Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                var path = new List<string>();
+                PropertyInfo property = null;
+                var owner = type;
+                foreach (var part in parts)
+                {
+                    property = FindProperty(owner, part);
+                    if (property == null)
+                    {
+                        break;
+                    }
+                    path.Add(property.Name);
+                    owner = property.PropertyType;
+                }
                 if (property == null)
                 {
                     continue;
@@ -345,9 +455,38 @@ namespace Caliburn.Micro
                 if (target != null && !ConventionManager.HasBinding(named, target))
                 {
                     var mode = property.CanWrite && target != ItemsControl.ItemsSourceProperty ? BindingMode.TwoWay : BindingMode.OneWay;
-                    named.SetBinding(target, new Binding(name) { Mode = mode });
+                    var binding = new Binding(string.Join(".", path)) { Mode = mode };
+                    if (named is TextBox)
+                    {
+                        binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+                    }
+                    named.SetBinding(target, binding);
+                    if (named is TabControl tabs)
+                    {
+                        ConventionManager.ApplyTabControl(tabs, type, property.PropertyType);
+                    }
                 }
             }
+        }
+
+        /// <summary>The property of that name, else the one whose name differs only in case.</summary>
+        private static PropertyInfo FindProperty(Type type, string name)
+        {
+            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0).ToList();
+            return properties.FirstOrDefault(p => p.Name == name)
+                ?? properties.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>"Method" or "Method(a,b)": each parameter takes the element named like it, or the special value of that name.</summary>
+        private static string ActionText(MethodInfo method)
+        {
+            var parameters = method.GetParameters();
+            if (parameters.Length == 0)
+            {
+                return method.Name;
+            }
+            var names = parameters.Select(p => ParameterExpression.IsSpecial("$" + p.Name) ? "$" + p.Name.ToLowerInvariant() : p.Name);
+            return method.Name + "(" + string.Join(",", names) + ")";
         }
 
         private static DependencyProperty DefaultProperty(FrameworkElement element, Type propertyType)

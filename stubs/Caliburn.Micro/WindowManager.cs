@@ -32,6 +32,7 @@ namespace Caliburn.Micro
         {
             var popup = CreatePopup(rootModel, settings);
             var view = ViewLocator.LocateForModel(rootModel, popup, context);
+            View.DetachFromParent(view);
             popup.Child = view;
             popup.SetValue(View.IsGeneratedProperty, true);
             ViewModelBinder.Bind(rootModel, popup, null);
@@ -73,6 +74,7 @@ namespace Caliburn.Micro
             var window = view as Window;
             if (window == null)
             {
+                View.DetachFromParent(view);
                 window = new Window { Content = view, SizeToContent = SizeToContent.WidthAndHeight };
                 window.SetValue(View.IsGeneratedProperty, true);
                 var owner = InferOwnerOf(window);
