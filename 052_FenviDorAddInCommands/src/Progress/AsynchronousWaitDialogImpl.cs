@@ -76,7 +76,9 @@ namespace FenviDor.Progress
         }
 
         /// <summary>
-        /// Runs the operation on a worker thread and waits for it; its exception is thrown here.
+        /// Runs the operation on a worker thread and waits for it; its exception is thrown here. The operation
+        /// often only starts the work, which disposes the monitor when it ends: the modal dialog (and its Cancel)
+        /// stays until then, or until the operation fails.
         /// </summary>
         public void ShowWaitDialogForAsyncOperation(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
         {
@@ -86,10 +88,13 @@ namespace FenviDor.Progress
         public IProgressMonitor ShowWaitDialogForAsyncOperation2(string titleName, Action<IProgressMonitor> asyncOperation, bool allowCancel = false)
         {
             var monitor = Track(new ProgressMonitor { TaskName = titleName });
+            var workEnded = new TaskCompletionSource<bool>();
+            monitor.Disposed += (sender, e) => workEnded.TrySetResult(true);
             var task = Task.Run(() => asyncOperation(monitor));
+            task.ContinueWith(t => workEnded.TrySetResult(false), TaskContinuationOptions.NotOnRanToCompletion);
             if (HasApplication)
             {
-                ShowWindow(monitor, titleName, allowCancel, false, true, task);
+                ShowWindow(monitor, titleName, allowCancel, false, true, workEnded.Task);
             }
             task.GetAwaiter().GetResult();
             return monitor;

@@ -44,7 +44,8 @@ namespace FenviDor.Progress
         }
 
         /// <summary>
-        /// Shows the window until the task ends (modal), or until the monitor is disposed.
+        /// Shows the window until the task ends (modal: the end of the work, the monitor's disposal), or until the
+        /// monitor is disposed.
         /// </summary>
         public static void ShowFor(ProgressMonitor monitor, string title, bool allowCancel, bool topMost, bool modal, Task task = null)
         {
