@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Torvoto.Infrastructure;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Components.Parts.NumericCharPart;
 using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components.Common.Keyboard;
+using FenviDor.Hmi.Models.Window;
+using FenviDor.Hmi.Services;
+using FenviDor.Hmi.Window;
 using FenviDor.Locating;
 using FenviDor.View;
 
@@ -14,8 +20,8 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 {
     /// <summary>
     /// Hosts the keyboard settings editor (<see cref="KeyboardConfigView"/>) of a numeric input or a recipe.
-    /// KeyboardType says which keyboard the host offers; CanBitControl lets a host switch the bit-control
-    /// option off.
+    /// KeyboardType says which keyboard the host offers (a numeric-only or char-only host lists no windows for the
+    /// other keyboard); CanBitControl lets a host switch the bit-control option off.
     /// </summary>
     public class KeyboardConfigViewModel : ScreenWithModel<KeyboardConfigInfo>, ILocator
     {
@@ -45,6 +51,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
         {
             base.OnModelChanged(oldModel, newModel);
             ShowBitControlAddress();
+            NotifyChoices();
         }
 
         protected override void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -52,6 +59,98 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
             base.ModelOnPropertyChanged(sender, e);
             if (e.PropertyName == nameof(KeyboardConfigInfo.BitControlAddress))
                 ShowBitControlAddress();
+            // a change of the keyboard setting inside is reported as a BitControlAddress change too
+            NotifyChoices();
+        }
+
+        private void NotifyChoices()
+        {
+            NotifyOfPropertyChange(() => BitControl);
+            NotifyOfPropertyChange(() => UseKeyboard);
+            NotifyOfPropertyChange(() => UnUseKeyboard);
+            NotifyOfPropertyChange(() => GeneralPosition);
+            NotifyOfPropertyChange(() => AssignedPosition);
+        }
+
+        /// <summary>
+        /// The key mode is bit control (the view's BitControl); only where the host allows it (CanBitControl).
+        /// </summary>
+        public bool BitControl
+        {
+            get { return Model != null && Model.KeyMode == KeyMode.BitControl; }
+            set
+            {
+                if (value && CanBitControl && Model != null) Model.KeyMode = KeyMode.BitControl;
+            }
+        }
+
+        /// <summary>
+        /// The pop-up keyboard is used (UseKeyboard) or not (UnUseKeyboard); using it gives the model its keyboard setting.
+        /// </summary>
+        public bool UseKeyboard
+        {
+            get { return Model != null && Model.UsePopKeyBoard == SettingPopKey.Yes; }
+            set
+            {
+                if (value && Model != null) Model.UsePopKeyBoard = SettingPopKey.Yes;
+            }
+        }
+
+        public bool UnUseKeyboard
+        {
+            get { return Model != null && Model.UsePopKeyBoard != SettingPopKey.Yes; }
+            set
+            {
+                if (value && Model != null) Model.UsePopKeyBoard = SettingPopKey.No;
+            }
+        }
+
+        /// <summary>
+        /// Where the pop-up keyboard appears: the general position, or the one assigned in its setting.
+        /// </summary>
+        public bool GeneralPosition
+        {
+            get { return Model?.KeyBoardSetting != null && Model.KeyBoardSetting.KeyBoardPosition == SettingKeyPosition.General; }
+            set
+            {
+                if (value && Model?.KeyBoardSetting != null) Model.KeyBoardSetting.KeyBoardPosition = SettingKeyPosition.General;
+            }
+        }
+
+        public bool AssignedPosition
+        {
+            get { return Model?.KeyBoardSetting != null && Model.KeyBoardSetting.KeyBoardPosition == SettingKeyPosition.Assigned; }
+            set
+            {
+                if (value && Model?.KeyBoardSetting != null) Model.KeyBoardSetting.KeyBoardPosition = SettingKeyPosition.Assigned;
+            }
+        }
+
+        /// <summary>
+        /// The project's keyboard windows (id, name) to pick the number keyboard from (the setting's NumberKeyBoardId);
+        /// none where the host offers a char keyboard only.
+        /// </summary>
+        public IList<KeyValuePair<Guid, string>> NumberKeyBoardType
+        {
+            get { return KeyboardType == KeyboardType.Character ? new List<KeyValuePair<Guid, string>>() : KeyboardWindows(); }
+        }
+
+        /// <summary>
+        /// The project's keyboard windows to pick the char keyboard from (the setting's CharKeyBoardId); none where the
+        /// host offers a number keyboard only.
+        /// </summary>
+        public IList<KeyValuePair<Guid, string>> KeyBoardType
+        {
+            get { return KeyboardType == KeyboardType.Numeric ? new List<KeyValuePair<Guid, string>>() : KeyboardWindows(); }
+        }
+
+        private static IList<KeyValuePair<Guid, string>> KeyboardWindows()
+        {
+            var windowManager = HmiServices.ProjectService.CurrentProject?.Services.WindowService.WindowManager;
+            if (windowManager == null)
+                return new List<KeyValuePair<Guid, string>>();
+            return windowManager.GetWindows(WindowType.Keyboard).OrderBy(t => t.Settings.Id)
+                .Select(t => new KeyValuePair<Guid, string>(t.Settings.UniqueId, t.Settings.GetFullName(Fs.StringParser))).ToList();
         }
 
         private void ShowBitControlAddress()
@@ -89,6 +188,7 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                 if (value == _canBitControl) return;
                 _canBitControl = value;
                 NotifyOfPropertyChange(() => CanBitControl);
+                NotifyOfPropertyChange(() => BitControl);
             }
         }
 
@@ -100,6 +200,8 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
                 if (value == _keyboardType) return;
                 _keyboardType = value;
                 NotifyOfPropertyChange(() => KeyboardType);
+                NotifyOfPropertyChange(() => NumberKeyBoardType);
+                NotifyOfPropertyChange(() => KeyBoardType);
             }
         }
     }
