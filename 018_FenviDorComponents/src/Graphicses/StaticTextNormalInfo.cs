@@ -330,10 +330,26 @@ namespace FenviDor.Components.Graphicses
 		}
 
 		/// <summary>
-		/// Set by LampAddressValueColorItemInfo when a value colour is added to this text's lamp while its settings are
-		/// open; nothing reads or saves it yet.
+		/// Whether the text is always shown: its display setting's visibility (Always, rather than on a condition).
+		/// LampAddressValueColorItemInfo sets it when a value colour is added to this text's lamp while its settings
+		/// are open, so that the value shows.
 		/// </summary>
-		public bool IsVisable { get; set; }
+		public bool IsVisable
+		{
+			get
+			{
+				var display = (Parent as StaticTextInfo)?.DisplaySettingInfo;
+				return display != null && display.VisibilityType == FenviDor.Hmi.Components.Graphicses.VisibilityType.Always;
+			}
+			set
+			{
+				var display = (Parent as StaticTextInfo)?.DisplaySettingInfo;
+				if (display != null && value)
+				{
+					display.VisibilityType = FenviDor.Hmi.Components.Graphicses.VisibilityType.Always;
+				}
+			}
+		}
 
 		#endregion
 

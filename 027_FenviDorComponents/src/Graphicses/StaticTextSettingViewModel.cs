@@ -50,6 +50,8 @@ namespace FenviDor.Components.Graphicses
         protected override void OnViewOpened()
         {
             base.OnViewOpened();
+            // the lamp's value colours added while this dialog is open make this text visible
+            LampAddressValueColorCollection.CurrentSelectStaticTextInfoProperty = Model;
             // This subscription is never removed in OnViewClosed.
             Model.TextAppearanceInfo.PropertyChanged += TextAppearanceInfo_PropertyChanged;
         }
@@ -58,6 +60,7 @@ namespace FenviDor.Components.Graphicses
         {
             base.OnViewClosed();
             LampAddressValueColorItemInfo.isStaticText = false;
+            LampAddressValueColorCollection.CurrentSelectStaticTextInfoProperty = null;
         }
 
         /// <summary>
