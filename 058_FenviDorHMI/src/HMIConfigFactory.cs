@@ -32,6 +32,7 @@ namespace FenviDor.HMI
             new AlertAndEventConfig(),
             new EmailConfig(),
             new PaymentConfig(),
+            new VideoOutputConfig(),
         };
         static HMIConfigFactory()
         {

@@ -6,7 +6,7 @@ namespace FenviDor.HMI
 {
     public class LanguageConfig : HMIConfigBase
     {
-        public static readonly Guid Identity = new Guid("7C3B1E52-4F0A-4D7E-9E61-2A8F5B9C1D01");
+        public static readonly Guid Identity = new Guid("3872b68c-2e31-4cd0-9c56-6718b7835ce5");
 
         public LanguageConfig()
         {

@@ -6,7 +6,7 @@ namespace FenviDor.HMI
 {
     public class UserLevelConfig : HMIConfigBase
     {
-        public static readonly Guid Identity = new Guid("7C3B1E52-4F0A-4D7E-9E61-2A8F5B9C1D03");
+        public static readonly Guid Identity = new Guid("47121F40-80D4-48FD-9687-CFD2DC98233F");
 
         public UserLevelConfig()
         {

@@ -6,7 +6,7 @@ namespace FenviDor.HMI
 {
     public class UserPermissionConfig : HMIConfigBase
     {
-        public static readonly Guid Identity = new Guid("7C3B1E52-4F0A-4D7E-9E61-2A8F5B9C1D04");
+        public static readonly Guid Identity = new Guid("35265052-86dd-4dc4-a8e6-f13f12fb6e16");
 
         public UserPermissionConfig()
         {
