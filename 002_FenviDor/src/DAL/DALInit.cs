@@ -30,7 +30,7 @@ namespace FenviDor.DAL
             // Tables are created only when the project has no database file. If the file already
             // exists, the method returns false and leaves TempProjectDir unchanged, so the caller
             // must call SetProjectDir itself.
-            if (!File.Exists(Path.Combine(projectDir, SQLiteHelper.SQLiteFileName)))
+            if (!File.Exists(SQLiteHelper.FileName(projectDir)))
             {
                 ret = CreateTables(projectDir);
 

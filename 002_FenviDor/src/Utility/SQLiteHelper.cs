@@ -6,7 +6,7 @@ using System.IO;
 namespace FenviDor.Utility
 {
     /// <summary>
-    /// Access to the project's SQLite database (one file in the project folder): the callers first
+    /// Access to the project's SQLite database (HMI\System\fs2.s3db in the project folder): the callers first
     /// point it at a project with SetConnectString, then run their statements against it.
     /// </summary>
     public static class SQLiteHelper
@@ -14,7 +14,7 @@ namespace FenviDor.Utility
         /// <summary>
         /// File name of the database in a project folder.
         /// </summary>
-        public const string SQLiteFileName = "FenviDor.db";
+        public const string SQLiteFileName = @"HMI\System\fs2.s3db";
 
         private static string connectionString;
 
@@ -29,19 +29,28 @@ namespace FenviDor.Utility
                 return false;
             }
 
-            var fileName = Path.Combine(projectDir, SQLiteFileName);
+            var fileName = FileName(projectDir);
             if (!isCreate && !File.Exists(fileName))
             {
                 return false;
             }
 
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
             connectionString = new SQLiteConnectionStringBuilder { DataSource = fileName }.ConnectionString;
             return true;
         }
 
         public static bool IsDBFileExist(string projectDir)
         {
-            return !string.IsNullOrEmpty(projectDir) && File.Exists(Path.Combine(projectDir, SQLiteFileName));
+            return !string.IsNullOrEmpty(projectDir) && File.Exists(FileName(projectDir));
+        }
+
+        /// <summary>
+        /// The database of projectDir, with the separators of this system (the native library maps no path).
+        /// </summary>
+        public static string FileName(string projectDir)
+        {
+            return Path.Combine(projectDir, SQLiteFileName.Replace('\\', Path.DirectorySeparatorChar));
         }
 
         public static SQLiteParameter MakeSQLiteParameter(string name, DbType type, object value)

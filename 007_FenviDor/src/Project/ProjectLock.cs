@@ -5,7 +5,8 @@ namespace FenviDor.Project
 {
     /// <summary>
     /// Marks a project as open: while it is locked, a lock file beside the project file is held open with no
-    /// sharing, so the project can't be opened a second time.
+    /// sharing, so the project can't be opened a second time. The lock file's name leaves out the project file's
+    /// extension, so Save As (which copies the root file whose name holds it) can't take the lock for the project.
     /// </summary>
     public sealed class ProjectLock
     {
@@ -21,7 +22,7 @@ namespace FenviDor.Project
             {
                 throw new ArgumentNullException("projectFileName");
             }
-            _lockFileName = projectFileName + LockExtension;
+            _lockFileName = Path.ChangeExtension(projectFileName, LockExtension);
         }
 
         /// <summary>
@@ -29,7 +30,7 @@ namespace FenviDor.Project
         /// </summary>
         public static bool IsLocked(string projectFileName)
         {
-            var lockFileName = projectFileName + LockExtension;
+            var lockFileName = Path.ChangeExtension(projectFileName, LockExtension);
             if (!File.Exists(lockFileName))
             {
                 return false;

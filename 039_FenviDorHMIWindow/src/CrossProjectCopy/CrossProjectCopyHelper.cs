@@ -442,7 +442,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                     }
                 }
                 //删除所有配方
-                string sqlFileName = System.IO.Path.Combine(_srcProjectPath, SQLiteHelper.SQLiteFileName);
+                string sqlFileName = SQLiteHelper.FileName(_srcProjectPath);
                 // Recipe rows are read from the source project's SQLite file.
                 string source = $"Data Source=\"{sqlFileName}\"";
                 for (int i = 0; i < formulaIds.Count; i++)

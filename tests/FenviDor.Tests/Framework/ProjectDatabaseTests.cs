@@ -1,12 +1,18 @@
 using System;
 using System.IO;
+using System.Linq;
+using FenviDor.Hmi;
+using FenviDor.Project;
 using FenviDor.DAL;
 using FenviDor.Utility;
 using Xunit;
 
 namespace FenviDor.Tests.Framework
 {
-    /// <summary>The project's SQLite database: created by DALInit in the project folder, rows through the DAL.</summary>
+    /// <summary>
+    /// The project's SQLite database: created by DALInit as HMI\System\fs2.s3db, where InternationalCommand copies and
+    /// reads it and inside the HMI folder that Save As copies; rows through the DAL.
+    /// </summary>
     [Collection("IDE host")]
     public class ProjectDatabaseTests
     {
@@ -21,7 +27,7 @@ namespace FenviDor.Tests.Framework
             var dir = NewProjectFolder();
 
             Assert.True(DALInit.InitDBFile(dir));
-            Assert.True(File.Exists(Path.Combine(dir, SQLiteHelper.SQLiteFileName)));
+            Assert.True(File.Exists(Path.Combine(dir, "HMI", "System", "fs2.s3db")));
             Assert.True(StringTableDAL.InsertStringTableInfo("Messages"));
             int tableId = StringTableDAL.GetStringTableIdByName("Messages");
             Assert.True(StringTableDAL.InsertStringTableContent(tableId, 7, 2, "Motor 'A' ready"));
@@ -39,6 +45,26 @@ namespace FenviDor.Tests.Framework
 
             Assert.False(DALInit.InitDBFile(dir));
             Assert.True(StringTableDAL.IsStringTableExist("Kept"));
+        }
+
+        [Fact]
+        public void SaveAsTakesTheProjectFileNotTheLockOfTheOpenProject()
+        {
+            var dir = NewProjectFolder();
+            var projectFile = Path.Combine(dir, "Line1" + HmiPathManager.ProjectFileExtension);
+            File.WriteAllText(projectFile, "");
+            var projectLock = new ProjectLock(projectFile);
+            projectLock.Lock();
+            try
+            {
+                // Save As copies the first root file whose name holds the project extension.
+                Assert.Equal(new[] { projectFile }, Directory.GetFiles(dir).Where(f => f.Contains(HmiPathManager.ProjectFileExtension)).ToArray());
+                Assert.Equal(2, Directory.GetFiles(dir).Length);
+            }
+            finally
+            {
+                projectLock.ReleaseLock();
+            }
         }
     }
 }

@@ -25,7 +25,7 @@ namespace FenviDor.Tests.Image
 
         public void Dispose()
         {
-            File.Delete(Path.Combine(folder, SQLiteHelper.SQLiteFileName));
+            File.Delete(SQLiteHelper.FileName(folder));
         }
 
         // What the reader logs for a build: the header fields under "r", the string table under r.0.0.20.

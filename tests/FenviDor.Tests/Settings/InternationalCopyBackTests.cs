@@ -33,7 +33,7 @@ namespace FenviDor.Tests.Settings
 
         private static string Database(string dir)
         {
-            return Path.Combine(dir, SQLiteHelper.SQLiteFileName);
+            return SQLiteHelper.FileName(dir);
         }
 
         private static void Insert(string dir, int sn, string text, int group)

@@ -38,7 +38,7 @@ namespace FenviDor.Spy.Common.DAL
         /// </summary>
         public static void DBInit()
         {
-            if (File.Exists(SQLiteHelper.SQLiteFileName))
+            if (File.Exists(SQLiteHelper.FileName(string.Empty)))
             {
                 ClearTable();
                 VacuumDB();
