@@ -102,6 +102,7 @@ namespace FenviDor.AddIn.Commands
             RegisterPlcReplacers(); //Plc替换相关.
 
             RegisterReferenceKeyDisplayNameProviders();
+            RegisterReferenceReadables();
 
             RegisterVisualFactory();
 
@@ -226,6 +227,22 @@ namespace FenviDor.AddIn.Commands
         private void RegisterPlcReplacers()
         {
             this._container.RegisterType(typeof(IPlcReplaceService), typeof(DefaultPlcReplaceService));
+        }
+
+        /// <summary>
+        /// The open project's references (its FsProject.References), as the address browser and the search pad
+        /// resolve them (IAddressReference) and the reference list does ("&lt;type&gt;Reference" for each reference type).
+        /// </summary>
+        private void RegisterReferenceReadables()
+        {
+            this._container.RegisterFactory<IAddressReference>(
+                c => FsProjectService.CurrentProject.References.GetReadable(FenviDor.Hmi.Reference.ReferenceTypes.Address.TypeName));
+            foreach (var field in typeof(FenviDor.Hmi.Reference.ReferenceTypes).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                var typeName = ((FenviDor.Hmi.Reference.ReferenceType)field.GetValue(null)).TypeName;
+                this._container.RegisterFactory<IReferenceReadable>(typeName + "Reference",
+                    c => FsProjectService.CurrentProject.References.GetReadable(typeName));
+            }
         }
 
         private void RegisterReferenceKeyDisplayNameProviders()

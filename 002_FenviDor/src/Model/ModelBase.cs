@@ -370,6 +370,7 @@ namespace FenviDor.Model
 
             ProjectContext = projectContext; //项目引用关系
             EnableChildReference(projectContext);
+            RecordReferences(projectContext);
 
             // During an undo or redo, an object that becomes referenced is registered with the
             // transaction as affected.
@@ -507,9 +508,11 @@ namespace FenviDor.Model
             OnUnReferencingCore(ProjectContext);
 
             // The context is cleared before the children, as EnableReferenceCore sets it before them.
+            var oldProjectContext = ProjectContext;
             ProjectContext = null;
             foreach (var property in FieldManager.GetRegisteredProperties().Where(IsReferenceAwareProperty).ToList())
                 DisableReference(property);
+            RecordReferences(oldProjectContext);
 
             OnUnReferencedCore();
         }
@@ -550,6 +553,9 @@ namespace FenviDor.Model
             {
                 UpdateReference(var.Property);
             }
+
+            if (GetReferenceRelationsInternal().Any(r => r.ReferenceType != null && (r.Property == propertyInfo || r.TriggerProperties.Contains(propertyInfo))))
+                RecordReferences(ProjectContext);
         }
 
         private void UpdateReferenceCore<TP>(IPropertyInfo propertyInfo, TP oldValue, TP newValue)
@@ -594,6 +600,37 @@ namespace FenviDor.Model
             foreach (var var in FieldManager.GetRegisteredProperties())
             {
                 UpdateReference(var);
+            }
+            RecordReferences(ProjectContext);
+        }
+
+        [NonSerialized] [NotUndoable] private List<Tuple<string, object, string>> _recordedReferences;
+
+        /// <summary>
+        /// Records in the project's reference storage (FsProject.References) what this object references: the value
+        /// of each reference relation that names a reference type, while its property can be referenced. What it
+        /// recorded before is removed first; an object out of the project only removes it.
+        /// </summary>
+        private void RecordReferences(IHmiProject projectContext)
+        {
+            var storage = projectContext == null ? null : (projectContext.ProjectInformation as FenviDor.Project.FsProject)?.References;
+            if (storage == null)
+                return;
+            if (_recordedReferences != null)
+            {
+                foreach (var recorded in _recordedReferences)
+                    storage.RemoveReference(recorded.Item1, recorded.Item2, this, recorded.Item3);
+            }
+            _recordedReferences = !IsReferenced ? null
+                : (from relation in GetReferenceRelationsInternal()
+                   where relation.ReferenceType != null && CanPropertyBeReferenced(relation.Property)
+                   let value = ReadProperty(relation.Property)
+                   where value != null && !Guid.Empty.Equals(value)
+                   select Tuple.Create(relation.ReferenceType.TypeName, value, relation.Property.Name)).ToList();
+            if (_recordedReferences != null)
+            {
+                foreach (var recorded in _recordedReferences)
+                    storage.AddReference(recorded.Item1, recorded.Item2, this, recorded.Item3);
             }
         }
 

@@ -195,7 +195,8 @@ namespace FenviDor.Project
 
         internal ReferenceStorage References
         {
-            get { return this._references; }
+            // Made at first use: the models of the project record in it what they reference as they join it.
+            get { return this._references ?? (this._references = new ReferenceStorage()); }
             private set { this._references = value; }
         }
         #endregion

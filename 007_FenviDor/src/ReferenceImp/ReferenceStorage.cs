@@ -139,6 +139,25 @@ namespace FenviDor.ReferenceImp
 			return null;
 		}
 
+		readonly Dictionary<string, FenviDor.Reference.IReferenceReadable> readables = new Dictionary<string, FenviDor.Reference.IReferenceReadable>();
+
+		/// <summary>
+		/// The references of one type as the reference list, the address browser and the search read them: one
+		/// reader a type, following this storage (the Address type's is the IAddressReference).
+		/// </summary>
+		public FenviDor.Reference.IReferenceReadable GetReadable(string refType)
+		{
+			FenviDor.Reference.IReferenceReadable readable;
+			if (!readables.TryGetValue(refType, out readable))
+			{
+				readable = refType == FenviDor.Hmi.Reference.ReferenceTypes.Address.TypeName
+					? new AddressReference(this)
+					: (FenviDor.Reference.IReferenceReadable)new ReferenceReadable<object>(this, refType);
+				readables.Add(refType, readable);
+			}
+			return readable;
+		}
+
 		public event EventHandler<ReferenceChangedEventArgs> ReferenceChanged;
 
 		protected void OnReferenceChanged(ReferenceChangedEventArgs e)
