@@ -12,6 +12,16 @@ namespace FenviDor.AddIn.Commands.StudioLibrary
         public override void Run()
         {
             CombinationBrowserViewModel viewModel = new CombinationBrowserViewModel();
+            // The library and its category tabs, as the component library pad's InitProject gives them.
+            viewModel.Model = FenviDor.Project.FsProjectService.CurrentProject.ComponentLib;
+            foreach (var category in viewModel.Model.Category)
+            {
+                viewModel.Items.Add(new ComponentLibCategoryViewModel(category));
+            }
+            if (viewModel.Items.Count > 0)
+            {
+                viewModel.SelectedItem = viewModel.Items[0];
+            }
             IoC.Get<IWindowManager>().ShowDialog(viewModel);
         }
     }

@@ -21,9 +21,10 @@ namespace FenviDor.GraphicsDesigner.Commands.Edit
             DesignContext context = ActiveGraphicsViewHelper.GetActiveDesignContext();
             DesignModel.SelectionHelper selectionHelper = ServiceContainerExtension.GetRootService(context.Services);
 
-            // The selection is copied to a list before saving, and Guid.Empty is passed as the
-            // target identifier for the component library.
-            SaveToComponentLibOperation.SaveToComponentLib(selectionHelper.GetSelectedItems().ToList(), Guid.Empty);
+            // The selection is copied to a list before saving; the component goes into the first
+            // category of the open project's library (the one the library browser selects first).
+            var category = FenviDor.Project.FsProjectService.CurrentProject.ComponentLib.Category.FirstOrDefault();
+            SaveToComponentLibOperation.SaveToComponentLib(selectionHelper.GetSelectedItems().ToList(), category == null ? Guid.Empty : category.Id);
         }
     }
 }
