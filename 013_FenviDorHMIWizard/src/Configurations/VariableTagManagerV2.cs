@@ -101,8 +101,18 @@ namespace FenviDor.HMIWizard.Configurations
 
         public bool IsNewVariableTagDriver(int driverId)
         {
-            // Only drivers in this list use the new JSON tree storage.
-            return VariableTagUtil.CodeSysDriverIds.Contains(driverId);
+            // The drivers whose tags use the new JSON tree storage: those that the tag library's
+            // new-format import branches handle (the OPC UA client is an Ethernet driver marked so).
+            return VariableTagUtil.CodeSysDriverIds.Contains(driverId)
+                || VariableTagUtil.PrivalixVariableTagDriverIds.Contains(driverId)
+                || VariableTagUtil.ABCompactVariableTagDriverIds.Contains(driverId)
+                || VariableTagUtil.SuperConVariableTagDriverIds.Contains(driverId)
+                || VariableTagUtil.OmronVariableTagDriverIds.Contains(driverId)
+                || VariableTagUtil.KEYENCEKV8000DriverIds.Contains(driverId)
+                || VariableTagUtil.KEYENCEKVX520DriverIds.Contains(driverId)
+                || VariableTagUtil.IconCipDriverIds.Contains(driverId)
+                || VariableTagUtil.INVTDriverIds.Contains(driverId)
+                || driverId != 0 && OPCUATagManager.Instance.IsOpcUaClientDevice(Guid.Empty, driverId);
         }
 
         /// <summary>

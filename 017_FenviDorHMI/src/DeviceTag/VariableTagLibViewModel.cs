@@ -22,6 +22,8 @@ using FenviDor.Hmi.DeviceTag.SiemensTagImport;
 using FenviDor.Hmi.DeviceTag.OmronTagImport;
 using FenviDor.Hmi.DeviceTag.KEYENCEImport;
 using FenviDor.Hmi.DeviceTag.SuperConImport;
+using FenviDor.Hmi.DeviceTag.INVTTagImport;
+using FenviDor.Hmi.DeviceTag.IsInovanceCodesysImport;
 using FenviDor.Hmi.Project;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.HMIWizard.Configurations.VariableTag;
@@ -767,6 +769,25 @@ namespace FenviDor.Hmi.DeviceTag
                         }
                     }
                 }
+                else if (VariableTagManager.Instance.IsInovanceCodesysTag(deviceId))
+                {
+                    // Before the CodeSys branch: the Inovance CodeSys driver is one of the CodeSys ids.
+                    var viewModel = new InovanceCodesysImportViewModel(deviceId, ((PLCConfig)SelectedDevice.GetConfiguration()).ID, true);
+                    var dialogResult = IoC.Get<IWindowManager>().ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
+
+                    if (dialogResult == true)
+                    {
+                        VariableTagManagerV2.Instance.InovanceCodesysTagInit(viewModel.DataVariableTagNode, deviceId, 0);
+                        VariableTagManagerV2.Instance.SaveVariableChanges();
+                        isImported = true;
+                        RefreshVariableTagTree();
+                    }
+                    else
+                    {
+                        MessageBox.Show(StringParser.Parse("${res:FenviDor.OperationRecord.Log.Import.Failed}"));
+                        return;
+                    }
+                }
                 else if (VariableTagManager.Instance.IsCodeSysVariableTag(deviceId))
                 {
                     var viewModel = new CodeSysTagImportViewModel(deviceId);
@@ -842,6 +863,33 @@ namespace FenviDor.Hmi.DeviceTag
                         MessageBox.Show(StringParser.Parse("${res:FenviDor.OperationRecord.Log.Import.Failed}"));
                         // This returns early, so the shared success handling below is skipped on
                         // failure.
+                        return;
+                    }
+                }
+                else if (VariableTagManager.Instance.IsINVTVariableTag(deviceId))
+                {
+                    var viewModel = new INVTTagImportViewModel(deviceId);
+                    var dialogResult = IoC.Get<IWindowManager>().ShowDialog(viewModel, null, WindowManagerSettings.DefaultShowDialogSettings);
+
+                    if (dialogResult == true)
+                    {
+                        var tagVariableTagTreeNode = viewModel.INVTCompactVariableTagTreeNode.Select(importTag => new VariableTagNode
+                        {
+                            Name = importTag.Name,
+                            DataType = importTag.DataType,
+                            StringLength = importTag.StringLength,
+                            ArrayDims = importTag.ArrayDims,
+                            SubVariableTags = importTag.SubVariableTags,
+                            Comment = importTag.Comment,
+                        }).ToList();
+                        VariableTagManagerV2.Instance.CodeSysCompactVariableTagInit(deviceId, 0, tagVariableTagTreeNode);
+                        VariableTagManagerV2.Instance.SaveVariableChanges();
+                        isImported = true;
+                        RefreshVariableTagTree();
+                    }
+                    else
+                    {
+                        MessageBox.Show(StringParser.Parse("${res:FenviDor.OperationRecord.Log.Import.Failed}"));
                         return;
                     }
                 }
