@@ -1,6 +1,8 @@
 // Stand-in for the cloud server that the build add-in's cloud download (008, through 017's HttpClientHelper) talks to,
-// run on this machine; the "FBoxServer" setting points at it. Sign-in is not rebuilt: a refresh token gets a new
-// access token, and every other route takes any bearer token given and answers 401 without one.
+// run on this machine; the "FBoxServer" setting points at it. Sign-in is not rebuilt: the account of account.json
+// (by its Name, any password) gets tokens, a refresh token gets a new access token, and every other route takes any
+// bearer token given and answers 401 without one.
+//   GET  /api/firmware/account/gettoken?username=..&password=.. -> {Access_Token, Refresh_Token}
 //   GET  /api/firmware/account/refreshtoken?refreshtoken=.. -> {Access_Token, Refresh_Token}
 //   GET  /api/firmware/account/getuser    -> {Id, Name} of <folder>/account.json
 //   GET  /api/firmware/box/getlist        -> the boxes of <folder>/boxes.json, without their "Password"
@@ -65,6 +67,19 @@ namespace CloudServer
                     return;
                 }
                 Json(context, new JObject { ["Access_Token"] = Guid.NewGuid().ToString("N"), ["Refresh_Token"] = refreshToken });
+                return;
+            }
+
+            if (request.HttpMethod == "GET" && path == "/api/firmware/account/gettoken")
+            {
+                var file = Path.Combine(folder, "account.json");
+                var userName = request.QueryString["username"];
+                if (!File.Exists(file) || string.IsNullOrEmpty(userName) || (string)JObject.Parse(File.ReadAllText(file))["Name"] != userName)
+                {
+                    context.Response.StatusCode = 401;
+                    return;
+                }
+                Json(context, new JObject { ["Access_Token"] = Guid.NewGuid().ToString("N"), ["Refresh_Token"] = Guid.NewGuid().ToString("N") });
                 return;
             }
 
