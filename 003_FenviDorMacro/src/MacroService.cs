@@ -281,7 +281,7 @@ namespace FenviDor.Macro
             
             string pdbFile;
             string binaryFile;
-            MacroCompiler compiler = new MacroCompiler();
+            MacroCompiler compiler = new MacroCompiler(FsProjectService.CurrentProject.MacroLib);
             List<MacroCompiler.CompilerMessage> messages = new List<MacroCompiler.CompilerMessage>();
             // Compiler messages are gathered through messages.Add. Any message at Error level or
             // above throws and lists each one as file:line:text, joined with ";\n". Warnings alone
@@ -299,7 +299,7 @@ namespace FenviDor.Macro
 
         public static async Task PreBuildMacro(MacroInfo macro)
         {
-            var compiler = new MacroCompiler();
+            var compiler = new MacroCompiler(FsProjectService.CurrentProject?.MacroLib);
             // An up-to-date binary skips both the password prompt and the prebuild.
             if (compiler.CheckBinaryUpToDate(macro))
             {
@@ -340,7 +340,7 @@ namespace FenviDor.Macro
             service.DecryptePassword(info.MacroType, false);
             string pdbFile;
             string binaryFile;
-            MacroCompiler compiler = new MacroCompiler();
+            MacroCompiler compiler = new MacroCompiler(FsProjectService.CurrentProject.MacroLib);
 
             // Messages are discarded, so errors are not reported to the caller.
             compiler.Build(

@@ -15,7 +15,7 @@ namespace FenviDor.Macro
 {
     /// <summary>
     /// 宏编译器：把宏的 C 源码交给 C 编译器编译成二进制，并把编译器的错误、警告转为 <see cref="CompilerMessage"/>。
-    /// 编译器由 app.config 的 appSettings 键 "MacroCompiler" 指定（默认 "gcc"），宏头文件目录为 ..\Macro\Include。
+    /// 编译器由 app.config 的 appSettings 键 "MacroCompiler" 指定（默认 "gcc"；ARM 用 "MacroCompiler.Arm"，未设时同前者），宏头文件目录为 ..\Macro\Include。
     /// 源码中的地址别名 @名称@ 按宏的地址声明换成同名的外部变量（位地址 unsigned char，字地址 unsigned short）。
     /// </summary>
     public class MacroCompiler
@@ -267,9 +267,13 @@ namespace FenviDor.Macro
             }
         }
 
-        private static string CompilerPath
+        /// <summary>
+        /// One compiler setting per CPU kind: "MacroCompiler" for the Win32 simulator (cpu index 0), and
+        /// "MacroCompiler.Arm" for the device (cpu index 1), which falls back to "MacroCompiler".
+        /// </summary>
+        private string CompilerPath
         {
-            get { return ConfigurationManager.AppSettings["MacroCompiler"] ?? "gcc"; }
+            get { return (_cpuIndex == 0 ? null : ConfigurationManager.AppSettings["MacroCompiler.Arm"]) ?? ConfigurationManager.AppSettings["MacroCompiler"] ?? "gcc"; }
         }
 
         private static int Run(string fileName, string arguments, out string output)
