@@ -67,33 +67,7 @@ namespace FenviDor.HMIWizard.Configurations
                 }
 
 
-                // Both blacklists are rebuilt here, so reading SerialCategory alone leaves
-                // SerialBlackPlcList as set by the last Ethernet read.
-                EthernetBlackPlcList = new Dictionary<string, Tuple<string, List<PlcTypeItemDto>>>();
-                SerialBlackPlcList = new Dictionary<string, Tuple<string, List<PlcTypeItemDto>>>();
-                //去除mis过滤掉的新增plc类型配置
-                foreach (var onlyOemPlc in plcConfigStrategy.GetBlackListOemPlcs().Where(x => x.OemId.ToString().Equals(current)))
-                {
-                    if (onlyOemPlc.OemPlcTypeItems == null)
-                        continue;
-                    foreach (var oemItem in onlyOemPlc.OemPlcTypeItems)
-                    {
-                        // Category matching here ignores case, unlike the exact "Ethernet" and
-                        // "Serial" comparisons used for manufacturers.
-                        if (oemItem.Category.ToLower() == "ethernet")
-                        {
-                            if (!EthernetBlackPlcList.ContainsKey(oemItem.PlcName))
-                                EthernetBlackPlcList.Add(oemItem.PlcName, new Tuple<string, List<PlcTypeItemDto>>(oemItem.Category, oemItem.PlcTypeItems));
-                            continue;
-                        }
-
-                        if (oemItem.Category.ToLower() == "serial")
-                        {
-                            if (!SerialBlackPlcList.ContainsKey(oemItem.PlcName))
-                                SerialBlackPlcList.Add(oemItem.PlcName, new Tuple<string, List<PlcTypeItemDto>>(oemItem.Category, oemItem.PlcTypeItems));
-                        }
-                    }
-                }
+                LoadBlackPlcLists(plcConfigStrategy, current);
 
                 //去除OEM黑名单厂家
                 if (ProductInformation.IsOem)
@@ -139,7 +113,6 @@ namespace FenviDor.HMIWizard.Configurations
         {
             get
             {
-                // Mirrors EthernetCategory but does not rebuild either blacklist.
                 _serialInstance = new ManufacturerCategory();
                 _serialCFGRoot = XElement.Load(ManufacturerCategory._serialCFGPath);
 
@@ -151,6 +124,7 @@ namespace FenviDor.HMIWizard.Configurations
                 var plcConfigStrategy = IoC.Resolve<IOemPlcConfigStrategy>();
 
                 var current = ProductInformation.IsOem ? ProductInformation.OemName : string.Empty;
+                LoadBlackPlcLists(plcConfigStrategy, current);
                 foreach (var onlyOemPlc in plcConfigStrategy.GetOnlyOemPlcs())
                 {
                     var items = onlyOemPlc.OemPlcItems.Where(t => t.Category.Equals("Serial")).Select(t => t.Manufacturer);
@@ -204,6 +178,39 @@ namespace FenviDor.HMIWizard.Configurations
 
         private ManufacturerCategory()
         {
+        }
+
+        /// <summary>
+        /// Rebuilds both blacklists (the current OEM's new PLC types that are left out); the Ethernet and the serial
+        /// lists read them, whichever is read first (PLCConfigManager's model lists filter by them).
+        /// </summary>
+        private static void LoadBlackPlcLists(IOemPlcConfigStrategy plcConfigStrategy, string current)
+        {
+            EthernetBlackPlcList = new Dictionary<string, Tuple<string, List<PlcTypeItemDto>>>();
+            SerialBlackPlcList = new Dictionary<string, Tuple<string, List<PlcTypeItemDto>>>();
+            //去除mis过滤掉的新增plc类型配置
+            foreach (var onlyOemPlc in plcConfigStrategy.GetBlackListOemPlcs().Where(x => x.OemId.ToString().Equals(current)))
+            {
+                if (onlyOemPlc.OemPlcTypeItems == null)
+                    continue;
+                foreach (var oemItem in onlyOemPlc.OemPlcTypeItems)
+                {
+                    // Category matching here ignores case, unlike the exact "Ethernet" and
+                    // "Serial" comparisons used for manufacturers.
+                    if (oemItem.Category.ToLower() == "ethernet")
+                    {
+                        if (!EthernetBlackPlcList.ContainsKey(oemItem.PlcName))
+                            EthernetBlackPlcList.Add(oemItem.PlcName, new Tuple<string, List<PlcTypeItemDto>>(oemItem.Category, oemItem.PlcTypeItems));
+                        continue;
+                    }
+
+                    if (oemItem.Category.ToLower() == "serial")
+                    {
+                        if (!SerialBlackPlcList.ContainsKey(oemItem.PlcName))
+                            SerialBlackPlcList.Add(oemItem.PlcName, new Tuple<string, List<PlcTypeItemDto>>(oemItem.Category, oemItem.PlcTypeItems));
+                    }
+                }
+            }
         }
 
         /// <summary>
