@@ -12,6 +12,7 @@ namespace FenviDor.Hmi.AddressLabel
         SIEMENS,
         XML,
         Export,
+        C2K,
         
     }
 }

@@ -6,7 +6,7 @@ namespace FenviDor.Hmi.AddressLabel
     public static class ImportExportTypeExtension
     {
         /// <summary>
-        /// Only six formats are written out, and this direction never produces C2K.
+        /// Each format is written out under its own name.
         /// </summary>
         public static Dto.ImportExportTypeDto ToDto(this ImportExportType importExportType)
         {
@@ -24,6 +24,8 @@ namespace FenviDor.Hmi.AddressLabel
                     return Dto.ImportExportTypeDto.XML;
                 case ImportExportType.Export:
                     return Dto.ImportExportTypeDto.Export;
+                case ImportExportType.C2K:
+                    return Dto.ImportExportTypeDto.C2K;
                 default:
                     throw new InvalidCastException("unknown type:" + importExportType.GetType() + "." + importExportType);
             }
@@ -34,10 +36,9 @@ namespace FenviDor.Hmi.AddressLabel
             switch (importExportTypeDto)
             {
                 case Dto.ImportExportTypeDto.Cfg:
-                // C2K has no member of its own here, so it loads as Cfg; saving it back then
-                // writes Cfg, so that value does not survive a round trip.
-                case Dto.ImportExportTypeDto.C2K:
                     return ImportExportType.Cfg;
+                case Dto.ImportExportTypeDto.C2K:
+                    return ImportExportType.C2K;
                 case Dto.ImportExportTypeDto.Csv:
                     return ImportExportType.Csv;
                 case Dto.ImportExportTypeDto.FL5:

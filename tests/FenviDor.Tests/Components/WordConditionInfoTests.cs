@@ -56,5 +56,27 @@ namespace FenviDor.Tests.Components
             Assert.Equal(10, Convert.ToInt32(saved.VariableA.Constant));
             Assert.Equal(25, Convert.ToInt32(saved.VariableB.Constant));
         }
+
+        [Fact]
+        public void ABcdOrStaticValueIsSavedAsItsConstantAndLoadedBack()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            // A timer's values are BCD numbers (018's TimerFunctionInfo); the stored condition keeps their value.
+            var saved = new WordConditionInfoDto
+            {
+                ComparatorA = ComparatorTypeDto.GreaterOrEqual,
+                ComparatorB = ComparatorTypeDto.Less,
+                RelationshipAB = RelationshipTypeDto.AND,
+                AValue = new NumberInfoDto { Type = NumberTypeDto.BCD, Constant = 100 },
+                BValue = new NumberInfoDto { Type = NumberTypeDto.Static, Constant = 250 },
+            }.ToWordConditionDto();
+
+            var condition = container.Resolve<WordConditionInfo>()
+                .Load(new WordConditionData(saved), DataType.Int16, Fake.Of<IDeviceService>(), Fake.Of<IAddressLabelService>());
+
+            Assert.Equal((short)100, condition.VariableA.Constant);
+            Assert.Equal((short)250, condition.VariableB.Constant);
+        }
     }
 }

@@ -17,11 +17,14 @@ namespace FenviDor.Models.HMI
         /// <returns></returns>
         public static VariableTypeDto ToVariableTypeDto(this NumberTypeDto numberTypeDto)
         {
-            // Only Constant and Variable have a counterpart; any other value, including an
-            // undefined cast integer, throws with the enum type and value in the message.
+            // Static and BCD numbers hold a fixed value too (a BCD one is entered in BCD, as the
+            // timer's values), so they are constants to the runtime; an undefined cast integer
+            // throws with the enum type and value in the message.
             switch (numberTypeDto)
             {
                 case NumberTypeDto.Constant:
+                case NumberTypeDto.Static:
+                case NumberTypeDto.BCD:
                     return VariableTypeDto.Constant;
                 case NumberTypeDto.Variable:
                     return VariableTypeDto.Variable;
