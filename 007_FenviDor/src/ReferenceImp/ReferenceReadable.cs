@@ -19,6 +19,7 @@ namespace FenviDor.ReferenceImp
     {
         private readonly ObservableCollection<T> _keys = new ObservableCollection<T>();
         private readonly Dictionary<object, ObservableCollection<ReferenceInfo>> _references = new Dictionary<object, ObservableCollection<ReferenceInfo>>();
+        private readonly Dictionary<object, ReadOnlyObservableCollection<ReferenceInfo>> _readOnlyReferences = new Dictionary<object, ReadOnlyObservableCollection<ReferenceInfo>>();
 
         internal ReferenceReadable(ReferenceStorage storage, string referenceType)
         {
@@ -60,7 +61,8 @@ namespace FenviDor.ReferenceImp
         /// </summary>
         public ReadOnlyObservableCollection<ReferenceInfo> GetReferences(object key)
         {
-            return new ReadOnlyObservableCollection<ReferenceInfo>(List(key));
+            List(key);
+            return _readOnlyReferences[key];
         }
 
         public ReadOnlyObservableCollection<ReferenceInfo> GetReferences(T key)
@@ -75,6 +77,7 @@ namespace FenviDor.ReferenceImp
             {
                 list = new ObservableCollection<ReferenceInfo>();
                 _references.Add(key, list);
+                _readOnlyReferences.Add(key, new ReadOnlyObservableCollection<ReferenceInfo>(list));
             }
             return list;
         }
