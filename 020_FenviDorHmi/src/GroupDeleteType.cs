@@ -10,9 +10,6 @@ namespace FenviDor.Hmi
         SingleDelete,
         ContinueNext,
         // Read by 058's alarm-and-event page (the saved-history limit it re-checks).
-        ByPercentage,
-        None,
-        Day,
-        AllTime
+        ByPercentage
     }
 }

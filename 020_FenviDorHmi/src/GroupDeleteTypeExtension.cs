@@ -18,9 +18,6 @@ namespace FenviDor.Hmi
                 case GroupDeleteType.SingleDelete: return GroupDeleteTypeDto.SingleDelete;
                 case GroupDeleteType.ContinueNext: return GroupDeleteTypeDto.ContinueNext;
                 case GroupDeleteType.ByPercentage: return GroupDeleteTypeDto.ByPercentage;
-                case GroupDeleteType.None: return GroupDeleteTypeDto.None;
-                case GroupDeleteType.Day: return GroupDeleteTypeDto.Day;
-                case GroupDeleteType.AllTime: return GroupDeleteTypeDto.AllTime;
                 // Throws InvalidEnumArgumentException, not the InvalidCastException most
                 // converters here use, so callers catching by type must handle both.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteType.GetType(), groupDeleteType));
@@ -36,9 +33,6 @@ namespace FenviDor.Hmi
                 case GroupDeleteTypeDto.SingleDelete: return GroupDeleteType.SingleDelete;
                 case GroupDeleteTypeDto.ContinueNext: return GroupDeleteType.ContinueNext;
                 case GroupDeleteTypeDto.ByPercentage: return GroupDeleteType.ByPercentage;
-                case GroupDeleteTypeDto.None: return GroupDeleteType.None;
-                case GroupDeleteTypeDto.Day: return GroupDeleteType.Day;
-                case GroupDeleteTypeDto.AllTime: return GroupDeleteType.AllTime;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", groupDeleteTypeDto.GetType(), groupDeleteTypeDto));
             }
         }

@@ -8,8 +8,6 @@ namespace FenviDor.Hmi
         Days,
         Items,
         FreeSpace,
-        All,
-        ByCapacity,
-        ByTime
+        All
     }
 }

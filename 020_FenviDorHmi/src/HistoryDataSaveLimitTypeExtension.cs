@@ -16,8 +16,6 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveLimitType.Items: return HistoryDataSaveLimitTypeDto.Items;
                 case HistoryDataSaveLimitType.FreeSpace: return HistoryDataSaveLimitTypeDto.FreeSpace;
                 case HistoryDataSaveLimitType.All: return HistoryDataSaveLimitTypeDto.All;
-                case HistoryDataSaveLimitType.ByCapacity: return HistoryDataSaveLimitTypeDto.ByCapacity;
-                case HistoryDataSaveLimitType.ByTime: return HistoryDataSaveLimitTypeDto.ByTime;
                 // Like GroupDeleteTypeExtension, an unnamed value throws
                 // InvalidEnumArgumentException rather than InvalidCastException.
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitType.GetType(), historyDataSaveLimitType));
@@ -32,8 +30,6 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveLimitTypeDto.Items: return HistoryDataSaveLimitType.Items;
                 case HistoryDataSaveLimitTypeDto.FreeSpace: return HistoryDataSaveLimitType.FreeSpace;
                 case HistoryDataSaveLimitTypeDto.All: return HistoryDataSaveLimitType.All;
-                case HistoryDataSaveLimitTypeDto.ByCapacity: return HistoryDataSaveLimitType.ByCapacity;
-                case HistoryDataSaveLimitTypeDto.ByTime: return HistoryDataSaveLimitType.ByTime;
                 default: throw new InvalidEnumArgumentException(string.Format("unknown type:{0}.{1}", historyDataSaveLimitTypeDto.GetType(), historyDataSaveLimitTypeDto));
             }
         }

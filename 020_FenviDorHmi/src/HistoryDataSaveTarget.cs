@@ -10,10 +10,6 @@ namespace FenviDor.Hmi
         SD,
         USB1,
         USB2,
-        USB3,
-        DBOnly,
-        FileOnly,
-        Both,
-        External
+        USB3
     }
 }

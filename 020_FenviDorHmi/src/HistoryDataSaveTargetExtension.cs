@@ -19,10 +19,6 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveTarget.USB1: return HistoryDataSaveTargetDto.USB1;
                 case HistoryDataSaveTarget.USB2: return HistoryDataSaveTargetDto.USB2;
                 case HistoryDataSaveTarget.USB3: return HistoryDataSaveTargetDto.USB3;
-                case HistoryDataSaveTarget.DBOnly: return HistoryDataSaveTargetDto.DBOnly;
-                case HistoryDataSaveTarget.FileOnly: return HistoryDataSaveTargetDto.FileOnly;
-                case HistoryDataSaveTarget.Both: return HistoryDataSaveTargetDto.Both;
-                case HistoryDataSaveTarget.External: return HistoryDataSaveTargetDto.External;
                 // A value outside the six named targets throws InvalidCastException; a new storage
                 // target needs a case in both ToDto and FromDto.
                 default: throw new System.InvalidCastException("unknown type:" + historyDataSaveTarget.GetType()?.ToString() + "." + historyDataSaveTarget.ToString());
@@ -39,10 +35,6 @@ namespace FenviDor.Hmi
                 case HistoryDataSaveTargetDto.USB1: return HistoryDataSaveTarget.USB1;
                 case HistoryDataSaveTargetDto.USB2: return HistoryDataSaveTarget.USB2;
                 case HistoryDataSaveTargetDto.USB3: return HistoryDataSaveTarget.USB3;
-                case HistoryDataSaveTargetDto.DBOnly: return HistoryDataSaveTarget.DBOnly;
-                case HistoryDataSaveTargetDto.FileOnly: return HistoryDataSaveTarget.FileOnly;
-                case HistoryDataSaveTargetDto.Both: return HistoryDataSaveTarget.Both;
-                case HistoryDataSaveTargetDto.External: return HistoryDataSaveTarget.External;
                 default: throw new System.InvalidCastException("unknown type:" + historyDataSaveTargetDto.GetType()?.ToString() + "." + historyDataSaveTargetDto.ToString());
             }
         }

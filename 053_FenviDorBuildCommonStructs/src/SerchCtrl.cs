@@ -6,16 +6,8 @@ namespace FenviDor.Build.Common.Structs
     /// Search control: a flag followed by five variables stored as relative references in
     /// declaration order.
     /// </summary>
-    [Serializable]
-    public class SerchCtrl : StructBase
+    public partial class SerchCtrl : StructBase
     {
-        public uint _flag;
-        public Var _mode;
-        public Var _trig;
-        public Var _serch;
-        public Var _prm;
-        public Var _serch2;
-
         public override void Write(System.IO.BinaryWriter writer, WriteContext context)
         {
             base.Write(writer, context);

@@ -90,20 +90,22 @@ namespace HistoryDataStore
 
             // A zero _minFree is written whenever the free-space limit is off.
             store._minFree = model.IsLeavingsLimit && bEnableSubDir ? model.LeavingsLimit : 0u;
-            // Capacity mode stores MaxLimit. The other limit types store MaxItems, cast to uint,
-            // in the same field, so a negative count would wrap.
+            // Saving by days stores the day limit MaxLimit (storage mode 0, one file a day). The
+            // other limit types store MaxItems, cast to uint, in the same field, so a negative
+            // count would wrap.
             store._maxStore = bEnableSubDir
-                ? (model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByCapacity ? model.MaxLimit : (uint)model.MaxItems)
+                ? (model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Days ? model.MaxLimit : (uint)model.MaxItems)
                 : (uint)model.MaxMemory;
 
-            // Time-limited saving reuses bit 8 (256), the same bit the UnSave branch sets.
-            if (bEnableSubDir && model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.ByTime)
+            // Saving by items is storage mode 1 (a single file), bit 8 (256), the same bit the
+            // UnSave branch sets.
+            if (bEnableSubDir && model.HistoryDataSaveLimitType == HistoryDataSaveLimitType.Items)
             {
                 store._flag |= 256u;
-                if (model.DeleteType != GroupDeleteType.None)
+                if (model.DeleteType != GroupDeleteType.AllDelete)
                 {
-                    // Bit 21 (2097152) tells the panel to read _limit. _limit is built only when a
-                    // delete type is chosen.
+                    // Bit 21 (2097152) tells the panel to read _limit. _limit is built only when items are
+                    // not deleted across all groups.
                     store._flag |= 2097152u;
                     store._limit = GetStoreLimitParams(model);
                 }
@@ -157,17 +159,18 @@ namespace HistoryDataStore
             {
                 case HistoryDataSaveTarget.UnSave:
                     break;
-                case HistoryDataSaveTarget.DBOnly:
+                // The medium in bits 0-3, as the image reader names it: 1 HMI, 2 SD card, 3 USB1,
+                // 4 USB2. The sources give USB3 no code, so it is reported as unknown.
+                case HistoryDataSaveTarget.HMI:
                     flag |= 1u;
                     break;
-                case HistoryDataSaveTarget.FileOnly:
+                case HistoryDataSaveTarget.SD:
                     flag |= 2u;
                     break;
-                case HistoryDataSaveTarget.Both:
-                    // Both is the union of the DBOnly (1) and FileOnly (2) bits.
+                case HistoryDataSaveTarget.USB1:
                     flag |= 3u;
                     break;
-                case HistoryDataSaveTarget.External:
+                case HistoryDataSaveTarget.USB2:
                     flag |= 4u;
                     break;
                 default:
@@ -183,10 +186,10 @@ namespace HistoryDataStore
             {
                 case HistoryDataSaveTarget.UnSave:
                     return false;
-                case HistoryDataSaveTarget.DBOnly:
-                case HistoryDataSaveTarget.FileOnly:
-                case HistoryDataSaveTarget.Both:
-                case HistoryDataSaveTarget.External:
+                case HistoryDataSaveTarget.HMI:
+                case HistoryDataSaveTarget.SD:
+                case HistoryDataSaveTarget.USB1:
+                case HistoryDataSaveTarget.USB2:
                     return true;
                 default:
                     throw new InvalidOperationException("未知的Target类型:" + model.Target.ToString());
@@ -196,12 +199,14 @@ namespace HistoryDataStore
         private static StoreLimitPrm GetStoreLimitParams(HistoryDataSaveModel model)
         {
             StoreLimitPrm result = new StoreLimitPrm();
-            // Day sets bit 0 and AllTime sets bit 1. Any other delete type leaves the flag at 0.
-            if (model.DeleteType == GroupDeleteType.Day)
+            // The type in bits 0-7, as the image reader names it: deleting by group (event
+            // group) sets 1 and single deletion (event number) sets 2. Any other delete type
+            // leaves the flag at 0.
+            if (model.DeleteType == GroupDeleteType.GroupDelete)
             {
                 result._flag |= 1u;
             }
-            else if (model.DeleteType == GroupDeleteType.AllTime)
+            else if (model.DeleteType == GroupDeleteType.SingleDelete)
             {
                 result._flag |= 2u;
             }

@@ -12,6 +12,38 @@ namespace FenviDor.Build.Common.Structs
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     public partial class ImgInf : StructBase
     {
+        /// <summary>
+        /// With no parentId this is a top-level node: the base header is read and the field
+        /// explanations and lookups are attached. With a parentId, only the raw fields are read.
+        /// </summary>
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            if (string.IsNullOrEmpty(parentId))
+                base.GenerateStructNode(reader, node, context, null);
+
+            var flagItem = reader.ReadUInt32(node, "_flag", "_flag", "//bit0(自适应尺寸)\r\n//bit4~6(图片来源)-(0-文件,1-图库)", null, parentId);
+            if (string.IsNullOrEmpty(parentId))
+                ExplanFlag(flagItem);
+
+            var idItem = reader.ReadUInt32(node, "_id", "_id", "//图库条目ID号(来源图库)或图片资源库条目ID号(来源文件)", null, parentId);
+            if (string.IsNullOrEmpty(parentId))
+            {
+                // The source bits 4~6 decide which library _id refers to. Source 0 (file) searches
+                // the picture library and source 1 searches the gallery. Any other value gets no
+                // lookup.
+                switch (flagItem.Value.GetBits(4, 3))
+                {
+                    case 0:
+                        SearchHelper.InitSearchPicInfo(idItem);
+                        break;
+                    case 1:
+                        SearchHelper.InitSearchGalleryInfo(idItem);
+                        break;
+                }
+            }
+            // This must stay the last read, because _iState follows _id in the layout.
+            reader.ReadInt32(node, "_iState", "_iState", "//图库条目的状态号", parentId);
+        }
 
         /// <summary>
         /// Builds the text shown for the flag. For example, 0x11 gives "bit0 ON" and a gallery

@@ -13,6 +13,26 @@ namespace FenviDor.Build.Common.Structs
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     public partial class LstChnPrm : StructBase
     {
+        public override void GenerateStructNode(BinaryReader reader, StructNode node, GenerateContext context, string parentId)
+        {
+            var readIndex = 0;
+            if (string.IsNullOrEmpty(parentId))
+                base.GenerateStructNode(reader, node, context, null);
+            else
+                StartReadPosition = reader.BaseStream.Position;
+
+            var flagItem = reader.ReadUInt32(node, "_flag", "_flag", "//bit0~2(对齐方式)-(0-居中,1-左对齐,2-右对齐)\r\n//bit4(前导零)\r\n//bit5(字节交换)\r\n//bit6(Unicode)", null, parentId);
+            if (string.IsNullOrEmpty(parentId))
+                ExplanFlag(flagItem);
+            // The integer and decimal digit counts follow the channel number directly, as three
+            // uint fields.
+            reader.ReadUInt32(node, "_iChs", "通道号", "通道号", null, parentId);
+            reader.ReadUInt32(node, "_nInts", "整数位", "整数位", null, parentId);
+            reader.ReadUInt32(node, "_nDecs", "小数位", "小数位", null, parentId);
+            // _calc gets readIndex 0 and _alm gets 1, so this order has to stay fixed.
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new DataCalc(), "_calc", "运算", "->DataCalc", "运算", parentId: parentId, currentId: readIndex++);
+            reader.ReadRelativeData(StartReadPosition, node, context, () => new AlarmRange(), "_alm", "上下限设置", "->AlarmRange", "上下限设置", parentId: parentId, currentId: readIndex++);
+        }
 
         /// <summary>
         /// Explains the flag. For example, 0x32 gives right alignment (2), leading zeros ON, byte

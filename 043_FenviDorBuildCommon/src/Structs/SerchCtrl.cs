@@ -7,7 +7,7 @@ namespace FenviDor.Build.Common.Structs
     /// 查询控制
     /// </summary>
     [Serializable]
-    public class SerchCtrl : StructBase
+    public partial class SerchCtrl : StructBase
     {
         /// <summary>
         /// 标识

@@ -21,13 +21,7 @@ namespace FenviDor.Models.HMI {
         ContinueNext,
 
         [EnumMember(Value = "ByPercentage")]
-        ByPercentage,
-        [EnumMember(Value = "None")]
-        None,
-        [EnumMember(Value = "Day")]
-        Day,
-        [EnumMember(Value = "AllTime")]
-        AllTime
+        ByPercentage
 
     }
 }

@@ -18,11 +18,7 @@ namespace FenviDor.Models.HMI {
         FreeSpace,
 
         [EnumMember(Value = "All")]
-        All,
-        [EnumMember(Value = "ByCapacity")]
-        ByCapacity,
-        [EnumMember(Value = "ByTime")]
-        ByTime
+        All
 
     }
 

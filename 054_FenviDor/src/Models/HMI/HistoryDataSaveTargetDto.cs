@@ -24,15 +24,7 @@ namespace FenviDor.Models.HMI {
         USB2,
 
         [EnumMember(Value = "USB3")]
-        USB3,
-        [EnumMember(Value = "DBOnly")]
-        DBOnly,
-        [EnumMember(Value = "FileOnly")]
-        FileOnly,
-        [EnumMember(Value = "Both")]
-        Both,
-        [EnumMember(Value = "External")]
-        External
+        USB3
 
     }
 }
