@@ -1,8 +1,6 @@
-// GetVariableTagNodeInfoListByExe2 is a plain stand-in: browsing a live OPC UA server was done by an
-// outside program that is not here, so it reads nothing and returns an empty list. The rest is the
-// project's own logic: the device check and the tag import/export from files.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -10,6 +8,7 @@ using System.Xml.Linq;
 using FenviDor.DAL;
 using FenviDor.HMIWizard.Configurations.VariableTag;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 
@@ -102,9 +101,51 @@ namespace FenviDor.HMIWizard.Configurations
             }
         }
 
+        /// <summary>
+        /// Browses the live server through opcua_client-core beside the library: serverPara is its
+        /// command line (option 0, endpoint, full traversal, quoted user and password). It prints the
+        /// nodes as a JSON list, each naming its parent in Organizes; the nodes whose parent is not
+        /// in the list are the top level. An error is printed as {"Code", "Message"} and thrown.
+        /// </summary>
         public List<OpcUaVariableTagInfo> GetVariableTagNodeInfoListByExe2(Guid deviceId, string serverPara)
         {
-            return new List<OpcUaVariableTagInfo>();
+            var exe = Path.Combine((string)FenviDor.PathManager.BaseDirectory, "opcua_client-core.exe");
+            string output;
+            using (var process = Process.Start(new ProcessStartInfo(exe, serverPara)
+            {
+                UseShellExecute = false,
+                CreateNoWindow = true,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = Encoding.UTF8,
+            }))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
+            var result = JToken.Parse(output);
+            if (result is JObject error)
+                throw new InvalidOperationException((string)error["Code"] + " " + (string)error["Message"]);
+            var nodes = result.Select(n => new
+            {
+                Parent = (string)n["Organizes"],
+                Tag = new OpcUaVariableTagInfo
+                {
+                    Name = (string)n["BrowseName"],
+                    DataType = (string)n["DataType"],
+                    Id = (string)n["NodeId"],
+                    ArrayDims = new List<ArrayDimInfo>(),
+                },
+            }).ToList();
+            var byId = nodes.ToDictionary(n => n.Tag.Id, n => n.Tag);
+            var top = new List<OpcUaVariableTagInfo>();
+            foreach (var node in nodes)
+            {
+                if (node.Parent != null && byId.TryGetValue(node.Parent, out var parent))
+                    parent.SubVariableTags.Add(node.Tag);
+                else
+                    top.Add(node.Tag);
+            }
+            return top;
         }
 
         private static void Stage(Guid deviceId, List<VariableTagNode> tags, bool save)
