@@ -16,6 +16,11 @@ namespace FenviDor.Hmi.AutoRecover
     {
         readonly AutoRecoverOptions _autoRecoverOptions;
 
+        // The host makes the page from the manifest's class name, so it takes its options from IoC.
+        public AutoRecoverPanel() : this(Torvoto.Infrastructure.IoC.Resolve<AutoRecoverOptions>())
+        {
+        }
+
         public AutoRecoverPanel([NotNull] AutoRecoverOptions autoRecoverOptions)
         {
             // Reject null here, because LoadOptions and SaveOptions read the options without

@@ -14,6 +14,11 @@ namespace FenviDor.Hmi.Macro
     public partial class MacroCompilationPanel : OptionPanel
     {
         readonly DefaultOptions defaultOptions;
+        // The host makes the page from the manifest's class name, so it takes its options from IoC.
+        public MacroCompilationPanel() : this(Torvoto.Infrastructure.IoC.Resolve<DefaultOptions>())
+        {
+        }
+
         public MacroCompilationPanel([NotNull] DefaultOptions defaultOptions)
         {
             // The panel reads and writes this object on every load and save, so a null would

@@ -9,6 +9,11 @@ namespace FenviDor.Hmi.Options
     {
         private readonly NewWindowPositionOptions newWindowPositionOptions;
 
+        // The host makes the page from the manifest's class name, so it takes its options from IoC.
+        public NewWindowPositionOptionsPanel() : this(Torvoto.Infrastructure.IoC.Resolve<NewWindowPositionOptions>())
+        {
+        }
+
         public NewWindowPositionOptionsPanel([NotNull] NewWindowPositionOptions newWindowPositionOptions)
         {
             // Fails at construction rather than later in LoadOptions or SaveOptions.

@@ -11,6 +11,11 @@ namespace FenviDor.Hmi.Options
     {
         private readonly WindowDesignerOptions _windowDesignerOptions;
 
+        // The host makes the page from the manifest's class name, so it takes its options from IoC.
+        public WindowDesignerOptionsPanel() : this(Torvoto.Infrastructure.IoC.Resolve<WindowDesignerOptions>())
+        {
+        }
+
         public WindowDesignerOptionsPanel([NotNull] WindowDesignerOptions windowDesignerOptions)
         {
             // Rejects null here because LoadOptions and SaveOptions dereference the options object
