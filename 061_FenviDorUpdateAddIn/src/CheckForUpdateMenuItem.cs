@@ -22,6 +22,8 @@ namespace FenviDor.Update.AddIn
             // Each new instance replaces the updater's menu item, so only the most recently built
             // one is linked.
             UpdateService.AutomaticUpdater.MenuItem = this;
+            // Clicking it checks for an update as the CheckForUpdate command does.
+            Click += (sender, e) => new Update.CheckForUpdateCommand().Run();
         }
 
         #endregion
@@ -30,6 +32,8 @@ namespace FenviDor.Update.AddIn
 
         public ICollection BuildItems(Codon codon, object owner)
         {
+            // Its text as the host gives a command item.
+            Header = codon.Id;
             return new[] { this };
         }
 

@@ -23,7 +23,9 @@ namespace FenviDor.Update.AddIn
         {
             AssemblySource.Instance.Add(typeof (WorkbenchInitializedCommand).Assembly);
             Torvoto.Infrastructure.IoC.Resolve<IUnityContainer>()
-               .RegisterType<IAutoUpdateService, AutoUpdateService>(new ContainerControlledLifetimeManager());
+               .RegisterType<IAutoUpdateService, AutoUpdateService>(new ContainerControlledLifetimeManager())
+               // One checker: the container keeps it, and with it the timer of its periodic check.
+               .RegisterType<NewVersionChecker>(new ContainerControlledLifetimeManager());
             FenviDor.Services.Fs.Workbench.MainWindow.Loaded += MainWindowOnLoaded;
         }
 

@@ -378,10 +378,14 @@ namespace FenviDor.PatchUpdate
                                 File.Create(updateErrorPath).Close();
                             }
 
+                            // The patch-update service (065/066 IsFSUpdateState) reads "<version>=true" as the designer updating and
+                            // holds its own check until "=false".
+                            PatchServiceHelper.WriteFSUpdateState(GetCurrentPatchVersion() + "=true");
                             if (!FirmwareHelper.ReplacePatchFile(patchTempPath, PathManager.ApplicationRootDirectory, false))
                             {
                                 strResult = StringParser.Parse("${res:XML.MainMenu.StudioHelp.Firmware.Update.Replace.Failed}");
                             }
+                            PatchServiceHelper.WriteFSUpdateState(GetCurrentPatchVersion() + "=false");
 
                             //是否有未找到文件
                             FirmwareHelper.RemoveNoFoundFileAndDir();
