@@ -1,0 +1,37 @@
+using System.IO;
+using System.Linq;
+using FenviDor.DAL;
+using FenviDor.Project;
+using FenviDor.Tests.Programs;
+using FenviDor.Utility;
+using Xunit;
+
+namespace FenviDor.Tests.Settings
+{
+    /// <summary>The project's prepared state (007 FsProjectStatusService, which FsProjectService sets once the template
+    /// handler has run and the new-project wizard clears): kept in the project's database, so only a database reset or
+    /// marking it not prepared clears it.</summary>
+    [Collection("IDE host")]
+    public class ProjectStatusTests
+    {
+        [Fact]
+        public void ThePreparedStateLivesInTheProjectsDatabaseUntilItIsReset()
+        {
+            var folder = MonoProcess.NewFolder();
+            var project = new global::Torvoto.DirectoryName(folder);
+            Assert.True(DALInit.InitDBFile(folder));
+            Assert.False(new FsProjectStatusService().IsProjectPrepared(project));
+
+            new FsProjectStatusService().MarkProjectPrepared(project);
+
+            Assert.True(new FsProjectStatusService().IsProjectPrepared(project));
+            Assert.Equal(new[] { SQLiteHelper.SQLiteFileName }, Directory.GetFiles(folder).Select(Path.GetFileName));
+            File.Delete(Path.Combine(folder, SQLiteHelper.SQLiteFileName));
+            Assert.True(DALInit.InitDBFile(folder));
+            Assert.False(new FsProjectStatusService().IsProjectPrepared(project));
+            new FsProjectStatusService().MarkProjectPrepared(project);
+            new FsProjectStatusService().MarkProjectNotPrepared(project);
+            Assert.False(new FsProjectStatusService().IsProjectPrepared(project));
+        }
+    }
+}
