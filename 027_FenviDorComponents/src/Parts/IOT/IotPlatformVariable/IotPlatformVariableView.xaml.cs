@@ -12,6 +12,10 @@ namespace FenviDor.Components.Parts.IOT.IotPlatformVariable {
 		public IotPlatformVariableView()
 		{
 			this.InitializeComponent();
+			// The view model's sorting (AddrGrid_Sorting) tells the columns apart by these header texts.
+			var headers = new[] { "Name_not", "Device", "Datatype", "Comment", "Read.and.write.type", "Attribute" };
+			for (var i = 0; i < headers.Length; i++)
+				this.DataPlatformVariable.Columns[i + 1].Header = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.IoT.Function.Variable." + headers[i] + "}");
 		}
 	}
 }
