@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using FenviDor.DAL;
 using FenviDor.Project;
 using FenviDor.Tests.Programs;
@@ -25,8 +24,8 @@ namespace FenviDor.Tests.Settings
             new FsProjectStatusService().MarkProjectPrepared(project);
 
             Assert.True(new FsProjectStatusService().IsProjectPrepared(project));
-            Assert.Equal(new[] { SQLiteHelper.SQLiteFileName }, Directory.GetFiles(folder).Select(Path.GetFileName));
-            File.Delete(Path.Combine(folder, SQLiteHelper.SQLiteFileName));
+            Assert.Equal(new[] { SQLiteHelper.FileName(folder) }, Directory.GetFiles(folder, "*", SearchOption.AllDirectories));
+            File.Delete(SQLiteHelper.FileName(folder));
             Assert.True(DALInit.InitDBFile(folder));
             Assert.False(new FsProjectStatusService().IsProjectPrepared(project));
             new FsProjectStatusService().MarkProjectPrepared(project);
