@@ -2,9 +2,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
     /// <summary>
     /// The DataBlock shape: its look comes from the style its binder sets (BinderResources.DataBlockStyleKey);
-    /// it adds nothing to DefaultShape except a public parameterless constructor, like Locus.
+    /// a control, so that style's template shows it (Themes/Shapes.xaml).
     /// </summary>
-    public class DataBlock : DefaultShape
+    public class DataBlock : ControlBase
     {
         public DataBlock() { }
     }

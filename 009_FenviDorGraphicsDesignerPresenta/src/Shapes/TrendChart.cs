@@ -2,9 +2,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
     /// <summary>
     /// The TrendChart shape: its look comes from the style its binder sets (BinderResources.TrendChartStyleKey);
-    /// it adds nothing to DefaultShape except a public parameterless constructor, like Locus.
+    /// a control, so that style's template shows it (Themes/Shapes.xaml).
     /// </summary>
-    public class TrendChart : DefaultShape
+    public class TrendChart : ControlBase
     {
         public TrendChart() { }
     }

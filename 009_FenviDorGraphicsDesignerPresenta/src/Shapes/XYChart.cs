@@ -2,9 +2,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
     /// <summary>
     /// The XYChart shape: its look comes from the style its binder sets (BinderResources.XYChartStyleKey);
-    /// it adds nothing to DefaultShape except a public parameterless constructor, like Locus.
+    /// a control, so that style's template shows it (Themes/Shapes.xaml).
     /// </summary>
-    public class XYChart : DefaultShape
+    public class XYChart : ControlBase
     {
         public XYChart() { }
     }
