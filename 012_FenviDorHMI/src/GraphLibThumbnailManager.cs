@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows;
+using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using FenviDor.Utility;
@@ -11,7 +13,8 @@ namespace FenviDor.HMI
     /// <summary>
     /// Keeps a library folder's Thumbnails folder: "&lt;graph&gt;.png" for each graph, "&lt;graph&gt;\&lt;status&gt;.png"
     /// for each of its states (the library view lists these), and ThumbnailConfigs.xml, which maps a graph's id
-    /// to its file name. The images are blank placeholders of the graph's size: drawing a graph needs the designer.
+    /// to its file name. Each image is the state's graphics drawn at the graph's size from the view XAML that the
+    /// designer loads; the graph's own image is its first state.
     /// </summary>
     public static class GraphLibThumbnailManager
     {
@@ -60,14 +63,15 @@ namespace FenviDor.HMI
             }
             statusDir.Create();
 
-            SaveBlankImage(Path.Combine(thumbnailDir.FullName, graph.Name + ".png"), graph.Width, graph.Height);
+            SaveImage(Path.Combine(thumbnailDir.FullName, graph.Name + ".png"),
+                graph.GraphStatuses?.FirstOrDefault(), graph.Width, graph.Height);
             if (graph.GraphStatuses == null)
             {
                 return;
             }
             foreach (var status in graph.GraphStatuses)
             {
-                SaveBlankImage(Path.Combine(statusDir.FullName, status.Index + ".png"), graph.Width, graph.Height);
+                SaveImage(Path.Combine(statusDir.FullName, status.Index + ".png"), status, graph.Width, graph.Height);
             }
         }
 
@@ -106,13 +110,24 @@ namespace FenviDor.HMI
             return ids == null ? Guid.Empty : ids.OrderBy(t => t.Value, StringComparer.OrdinalIgnoreCase).Select(t => t.Key).FirstOrDefault();
         }
 
-        private static void SaveBlankImage(string fileName, double width, double height)
+        /// <summary>
+        /// Draws the state's graphics, parsed from its view XAML as the graph designer and GraphicsViewer do, into
+        /// a transparent bitmap of the graph's size; a graph without states is left transparent.
+        /// </summary>
+        private static void SaveImage(string fileName, GraphStatusInfo status, double width, double height)
         {
             var pixelWidth = Math.Max(1, (int)Math.Ceiling(width));
             var pixelHeight = Math.Max(1, (int)Math.Ceiling(height));
-            var stride = pixelWidth * 4;
-            var image = BitmapSource.Create(pixelWidth, pixelHeight, 96, 96, PixelFormats.Bgra32, null,
-                new byte[stride * pixelHeight], stride);
+            var image = new RenderTargetBitmap(pixelWidth, pixelHeight, 96, 96, PixelFormats.Pbgra32);
+            var view = status == null ? null : XamlReader.Parse(status.GetViewXaml().ToString()) as UIElement;
+            if (view != null)
+            {
+                var size = new Size(pixelWidth, pixelHeight);
+                view.Measure(size);
+                view.Arrange(new Rect(size));
+                view.UpdateLayout();
+                image.Render(view);
+            }
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(image));
             using (var stream = File.Create(fileName))
