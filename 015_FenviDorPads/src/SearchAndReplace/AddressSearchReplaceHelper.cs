@@ -15,6 +15,15 @@ namespace FenviDor.Pads.SearchAndReplace
         /// </summary>
         public static bool IsMatch(AddressInfo address, SearchAddressModel model)
         {
+            return ToOptions(model).IsMatch(address);
+        }
+
+        /// <summary>
+        /// The project's address search options for the model, over the whole project (the pad's match and the
+        /// providers' search that locates its results share them).
+        /// </summary>
+        public static AddressSearchOptions ToOptions(SearchAddressModel model)
+        {
             var services = HmiServices.ProjectService.CurrentProject.Services;
             var options = new AddressSearchOptions
             {
@@ -26,7 +35,7 @@ namespace FenviDor.Pads.SearchAndReplace
                 AddressLabelService = services.AddressLabelService,
             };
             SetSelection(options, model, services);
-            return options.IsMatch(address);
+            return options;
         }
 
         /// <summary>

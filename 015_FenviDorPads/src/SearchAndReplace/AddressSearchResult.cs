@@ -21,7 +21,10 @@ namespace FenviDor.Pads.SearchAndReplace
             get { return LocationService.GetCombinedLocationDescriptor(TargetForLocating, PropertyNameForLocating, OwnerForLocating).Location; }
         }
 
-        public Locating.Location NewLocation { get; private set; }
+        /// <summary>
+        /// Where the project's address providers found the address (SearchAndReplaceViewModel.SearchAddress).
+        /// </summary>
+        public Locating.Location NewLocation { get; set; }
 
         public String Content
         {

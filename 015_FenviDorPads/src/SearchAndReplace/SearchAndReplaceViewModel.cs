@@ -376,6 +376,10 @@ namespace FenviDor.Pads.SearchAndReplace
             CurrentSearchResults.Clear();
 
             var addrRefProvider = IoC.Resolve<IAddressReference>();
+            // The locations are those at which the project's address providers find the same addresses.
+            var found = new List<FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult>();
+            HmiAddressSearchAndReplace.AddressSearchHelpers.Find(_project, AddressSearchReplaceHelper.ToOptions(CurrentSearchAddress),
+                new FenviDor.Progress.ProgressMonitor(), result => { lock (found) found.Add(result); }, null).Wait();
             // Every reference to each matching key becomes its own result, so an address used in
             // three places gives three entries.
             var addresses = addrRefProvider.Keys.Where(key => AddressSearchReplaceHelper.IsMatch(key, CurrentSearchAddress)).SelectMany(
@@ -384,7 +388,8 @@ namespace FenviDor.Pads.SearchAndReplace
                 {
                     Address = key,
                     OwnerForLocating = ri.Reference,
-                    PropertyNameForLocating = ri.PropertyName
+                    PropertyNameForLocating = ri.PropertyName,
+                    NewLocation = TakeLocation(found, key)
                 }).ToArray();
             //然后出来结果
             CurrentSearchResults.AddRange(addresses);
@@ -397,6 +402,26 @@ namespace FenviDor.Pads.SearchAndReplace
                 // The first match is selected so single replace can be used right after searching.
                 SelectedSearchResult = addresses[0];
             }
+        }
+
+        /// <summary>
+        /// The location at which the providers found this very address (the models of open windows hold it), else
+        /// one found for an address that reads the same (a closed window is searched in a model loaded from its
+        /// file); each location is handed out once. An address no provider finds gets an empty location, which
+        /// the locating service refuses.
+        /// </summary>
+        private Location TakeLocation(IList<FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult> found, AddressInfo address)
+        {
+            var services = _project.Services;
+            var text = AddressHelper.GetAbbreviation(address, services.DeviceService, services.AddressLabelService);
+            var match = found.FirstOrDefault(result => ReferenceEquals(result.Address, address))
+                        ?? found.FirstOrDefault(result => AddressHelper.GetAbbreviation(result.Address, services.DeviceService, services.AddressLabelService) == text);
+            if (match == null)
+            {
+                return new Location();
+            }
+            found.Remove(match);
+            return match.Location;
         }
 
         public void ReplaceAddress()
