@@ -49,6 +49,8 @@ namespace FenviDor.HMIWizard.Views
             }
         }
 
+        private bool IsExistOPCUAService => Model.EthernetServiceInfos.Any(x => x.IsOPCUAService);
+
         public bool CanEdit => SelectedItem != null;
 
         public bool CanRemove => SelectedItem != null;
@@ -60,7 +62,7 @@ namespace FenviDor.HMIWizard.Views
         public void Add()
         {
             var newEth = EthernetServiceInfo.CreateAsChild();
-            newEth.IsExistOPCUAService = Model.EthernetServiceInfos.Any(x => x.IsOPCUAService);
+            newEth.IsExistOPCUAService = IsExistOPCUAService;
             newEth.IsEdit = false;
             Model.EthernetServiceInfos.Add(newEth);
             if (IoC.Get<IWindowManager>().ShowDialog(new NetServiceDetailsViewModel(newEth, ProjectInfo)) == true)
@@ -79,7 +81,7 @@ namespace FenviDor.HMIWizard.Views
             // An OPC UA service is not told about itself, so only other services get the flag that one exists.
             if (!SelectedItem.IsOPCUAService)
             {
-                SelectedItem.IsExistOPCUAService = Model.EthernetServiceInfos.Any(x => x.IsOPCUAService);
+                SelectedItem.IsExistOPCUAService = IsExistOPCUAService;
             }
             SelectedItem.IsEdit = true;
             IoC.Get<IWindowManager>().ShowDialog(new NetServiceDetailsViewModel(SelectedItem, ProjectInfo));

@@ -66,15 +66,15 @@ namespace Torvoto.Cef
 
             protected override CefReturnValue OnBeforeResourceLoad(CefBrowser browser, CefFrame frame, CefRequest request, CefRequestCallback callback)
             {
-                if (settings.ResponseFilter != null && settings.LocalResourceFileSource?.Find(request.Url) == null)
+                if (settings.ResponseFilter != null && settings.LocalResourceFileSource?.FindName(request.Url) == null)
                     request.Url = settings.ResponseFilter.Redirect(request.Url);
                 return CefReturnValue.Continue;
             }
 
             protected override CefResourceHandler GetResourceHandler(CefBrowser browser, CefFrame frame, CefRequest request)
             {
-                var content = settings.LocalResourceFileSource?.Find(request.Url);
-                return content == null ? null : new CefStreamResourceHandler(MimeType(new Uri(request.Url).AbsolutePath), new MemoryStream(content));
+                var name = settings.LocalResourceFileSource?.FindName(request.Url);
+                return name == null ? null : new CefStreamResourceHandler(MimeType(new Uri(request.Url).AbsolutePath), new MemoryStream(settings.LocalResourceFileSource.Read(name)));
             }
 
             private static string MimeType(string path)

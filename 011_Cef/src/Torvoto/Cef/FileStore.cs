@@ -32,19 +32,18 @@ namespace Torvoto.Cef
         public IEnumerable<string> GetFileNames() => pakOfFile.Keys;
 
         /// <summary>
-        /// The file that answers an address, or null: "override\...\host\path" of any pak, or "path" in a pak whose
-        /// override matches the host; a folder's file is its index.html.
+        /// The name of the file that answers an address, or null: "override\...\host\path" of any pak, or "path" in a pak
+        /// whose override matches the host; a folder's file is its index.html.
         /// </summary>
-        public byte[] Find(string url)
+        public string FindName(string url)
         {
             var uri = new Uri(url);
             var path = Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/').Replace('/', '\\');
             if (path.Length == 0 || path.EndsWith("\\"))
                 path += "index.html";
             var suffix = "\\" + uri.Host + "\\" + path;
-            var name = pakOfFile.Keys.FirstOrDefault(k => k.EndsWith(suffix, StringComparison.OrdinalIgnoreCase) ||
+            return pakOfFile.Keys.FirstOrDefault(k => k.EndsWith(suffix, StringComparison.OrdinalIgnoreCase) ||
                 (string.Equals(k, path, StringComparison.OrdinalIgnoreCase) && hostsOfPak[pakOfFile[k]].Contains(uri.Host, StringComparer.OrdinalIgnoreCase)));
-            return name == null ? null : Read(name);
         }
 
         /// <summary>The content of a file of the store, or null.</summary>
