@@ -33,6 +33,19 @@ namespace FenviDor.Components.Graphicses
             };
         }
 
+        /// <summary>
+        /// The box stands for VisibilityType.Condition; its converter writes back only a checked box, so clearing it
+        /// sets the other member, Always, here.
+        /// </summary>
+        private void CkbCondition_OnUnchecked(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as DisplaySettingViewModel;
+            if (viewModel != null)
+            {
+                viewModel.Model.VisibilityType = FenviDor.Hmi.Components.Graphicses.VisibilityType.Always;
+            }
+        }
+
         #region ILocator 成员
 
         /// <summary>
