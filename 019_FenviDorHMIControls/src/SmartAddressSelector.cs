@@ -46,6 +46,19 @@ namespace FenviDor.HMI.Controls
                 new FrameworkPropertyMetadata(typeof(SmartAddressSelector)));
         }
 
+        /// <summary>
+        /// The pages hand the address in as the selector's DataContext, by name through Caliburn's convention or by
+        /// DataContext="{Binding ...}"; a binding on Address takes precedence.
+        /// </summary>
+        public SmartAddressSelector()
+        {
+            DataContextChanged += (s, e) =>
+            {
+                if (BindingOperations.GetBindingExpressionBase(this, AddressProperty) == null && e.NewValue is AddressInfo address)
+                    Address = address;
+            };
+        }
+
         public AddressInfo Address
         {
             get { return (AddressInfo)GetValue(AddressProperty); }

@@ -502,7 +502,8 @@ namespace Caliburn.Micro
                 var simple = propertyType.IsPrimitive || propertyType == typeof(string) || propertyType.IsEnum || propertyType == typeof(decimal);
                 return simple ? ContentControl.ContentProperty : View.ModelProperty;
             }
-            return null;
+            // Caliburn's convention for any other element: the member becomes its DataContext.
+            return FrameworkElement.DataContextProperty;
         }
 
         private static IEnumerable<FrameworkElement> NamedElements(FrameworkElement root)

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using FenviDor.Tests.Programs;
+using Xunit;
+
+namespace FenviDor.Tests.Views
+{
+    /// <summary>
+    /// The setting dialogs of the common component kinds, the tag libraries, the batch control settings, the alarm
+    /// settings page and the new-window dialog reach their view models: each binding path of the view (outside its
+    /// templates) names a property of the view model that Caliburn pairs with it, or of that property's type, such as
+    /// its Model, and each named input control is bound, attached to an action, or named like a member.
+    /// </summary>
+    public class ViewBindingTests
+    {
+        static readonly string[] Views =
+        {
+            "017_FenviDorHMI/src/Components/Parts/Switch/SwitchSettingView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchBitFunctionView.xaml",
+            "027_FenviDorComponents/src/Graphicses/LampForClosedGraphView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/NumericChar/NormalInfo/NumericCharNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/StaticTextSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/StaticPictureSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/BarPart/BarGenericView.xaml",
+            "027_FenviDorComponents/src/Parts/MeterPart/MeterNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/AlertAndEventPart/AlertAndEventQueryView.xaml",
+            "027_FenviDorComponents/src/Parts/Recipt/RecipeFunctionButtonView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/VariableTagLibView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/DeviceTagLibView.xaml",
+            "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
+            "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
+            "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+        };
+
+        [Fact]
+        public void EachBindingNamesAMemberAndEachInputControlReachesTheViewModel()
+        {
+            var types = LibraryTypes();
+            var faults = new List<string>();
+            foreach (var view in Views)
+            {
+                var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, view));
+                var viewClass = Regex.Match(xaml, "x:Class=\"([\\w.]+)\\.(\\w+)\"");
+                var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
+                var candidates = types.Where(t => t.Name == name).ToList();
+                var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
+                // Paths inside templates and styles bind to an item or a templated parent, not to the view model.
+                xaml = Regex.Replace(xaml, "<(\\w+:)?(DataTemplate|HierarchicalDataTemplate|Style|ControlTemplate)\\b.*?</(\\w+:)?\\2>", "", RegexOptions.Singleline);
+                xaml = Regex.Replace(xaml, "<[\\w:]+\\.(ItemTemplate|CellTemplate|Columns|Resources|ItemContainerStyle)>.*?</[\\w:]+\\.\\1>", "", RegexOptions.Singleline);
+                foreach (Match binding in Regex.Matches(xaml, "\\{Binding\\s+(?:Path=)?([\\w.\\[\\]]+)([^}]*)\\}"))
+                {
+                    if (Regex.IsMatch(binding.Groups[2].Value, "^=|ElementName|RelativeSource|Source="))
+                        continue;
+                    if (!Resolves(viewModel, binding.Groups[1].Value))
+                        faults.Add(view + ": " + binding.Groups[1].Value);
+                }
+                // A named input control reaches the view model through a binding, an action, or Caliburn's name
+                // convention.
+                foreach (Match control in Regex.Matches(xaml, "<(?:\\w+:)?(TextBox|CheckBox|RadioButton|ComboBox|DataGrid|TreeView|ListBox|IntegerUpDown|DecimalUpDown|DoubleUpDown)\\b[^>]*?x:Name=\"(\\w+)\"[^>]*>"))
+                {
+                    var controlName = control.Groups[2].Value;
+                    if (!Regex.IsMatch(control.Value, "\\{Binding|Message\\.Attach") && !MemberNames(viewModel).Contains(controlName))
+                        faults.Add(view + ": " + controlName + " reaches nothing");
+                }
+            }
+            Assert.True(faults.Count == 0, string.Join("\n", faults));
+        }
+
+        static bool Resolves(Type type, string path)
+        {
+            foreach (var segment in path.Split('.'))
+            {
+                if (type.FullName == "System.Object" || type.IsInterface || type.IsGenericParameter)
+                    return true;
+                var name = segment.Split('[')[0];
+                var property = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(p => p.Name == name)
+                    .OrderByDescending(p => Depth(p.DeclaringType))
+                    .FirstOrDefault();
+                if (property == null)
+                    return false;
+                try
+                {
+                    type = property.PropertyType;
+                }
+                catch (FileNotFoundException)
+                {
+                    // A WPF type, whose members this test does not follow.
+                    return true;
+                }
+                if (segment.Contains("["))
+                {
+                    var indexer = type.GetProperties().FirstOrDefault(p => p.GetIndexParameters().Length == 1);
+                    if (indexer == null)
+                        return true;
+                    type = indexer.PropertyType;
+                }
+            }
+            return true;
+        }
+
+        static HashSet<string> MemberNames(Type type)
+        {
+            var names = new HashSet<string>(type.GetProperties().Select(p => p.Name));
+            try
+            {
+                names.UnionWith(type.GetMethods().Select(m => m.Name));
+            }
+            catch (FileNotFoundException)
+            {
+            }
+            return names;
+        }
+
+        static int Depth(Type type)
+        {
+            var depth = 0;
+            for (; type != null; type = type.BaseType) depth++;
+            return depth;
+        }
+
+        // The library's types read from its metadata: its view models derive from WPF types, which Mono can't load.
+        static Type[] LibraryTypes()
+        {
+            var paths = Directory.GetFiles(MonoProcess.TestBin, "*.dll")
+                .Concat(Directory.GetFiles(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "*.dll"));
+            var context = new MetadataLoadContext(new PathAssemblyResolver(paths), "mscorlib");
+            try
+            {
+                return context.LoadFromAssemblyPath(Path.Combine(MonoProcess.TestBin, "FenviDor.dll")).GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null).ToArray();
+            }
+        }
+    }
+}
