@@ -31,8 +31,8 @@ namespace FenviDor.Project
             {
                 Model.IsUse = !Model.IsUse;
 
-                // Only the Password field is bound in the view. The confirm box is never compared
-                // with it here.
+                // The view's confirm box only shows its rule's message; the confirm box is never
+                // compared with the password here.
                 PasswordInfo.Save(new PasswordInfoDto
                 {
                     Password = Model.Password,
