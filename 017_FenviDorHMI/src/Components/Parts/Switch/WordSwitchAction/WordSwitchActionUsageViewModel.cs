@@ -91,6 +91,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
     public WordSwitchActionUsageViewModel(Torvoto.Infrastructure.IDependencyResolver resolver)
     {
       _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
+      // Filled here, before the view is bound: the property raises no change notice.
+      SwitchWordFuncTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection.Fetch();
     }
 
     /// <summary>
@@ -110,8 +112,6 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
     protected override void OnInitialize()
     {
       base.OnInitialize();
-
-      SwitchWordFuncTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchWordFuncTypeCollection.Fetch();
 
       ActiveView();
     }

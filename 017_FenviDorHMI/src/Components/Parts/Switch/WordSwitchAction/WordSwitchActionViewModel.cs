@@ -88,6 +88,8 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
             _messageLoop = messageLoop ?? throw new ArgumentNullException(nameof(messageLoop));
             _debugOptions = debugOptions ?? throw new ArgumentNullException(nameof(debugOptions));
             DisplayName = StringParser.Parse("${res:FenviDor.Components.Parts.SwitchWordFunctionView.DisplayName}");
+            // Filled here, before the view is bound: the property raises no change notice.
+            SwitchActionTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
         }
 
         public void UseAction()
@@ -159,7 +161,6 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            SwitchActionTypeCollection = FenviDor.Components.Parts.SwitchPart.SwitchActionTypeCollection.Fetch();
             WordSwitchAction = _resolver.Resolve<WordSwitchActionUsageViewModel>();
             WordSwitchAction.Model = Model.Usage;
             // The usage view gets the address data type before activation so that it starts in
