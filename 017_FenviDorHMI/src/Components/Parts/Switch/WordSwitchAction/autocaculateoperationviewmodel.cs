@@ -67,14 +67,14 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WordSwitchAction
         public AutoCaculateOperationViewModel(IDependencyResolver resolver)
         {
             _resolver = resolver ?? throw new ArgumentNullException(nameof(resolver));
+            // The time list, 15 entries for 0.1 s to 1.5 s, is fetched before the view is bound:
+            // the property raises no change notice.
+            LagOrExcecutionTimeCollection = LagOrExcecutionTimeCollection.Fetch();
         }
 
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            // The time list is fetched on every initialisation, giving 15 entries for 0.1 s to 1.5
-            // s.
-            LagOrExcecutionTimeCollection = LagOrExcecutionTimeCollection.Fetch();
 
             ManualCalculateOperationView = _resolver.Resolve<ManualCalculateOperationViewModel>();
             // Model must already be set here; a null Model throws before the child is activated.
