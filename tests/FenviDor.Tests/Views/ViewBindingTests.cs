@@ -52,12 +52,19 @@ namespace FenviDor.Tests.Views
                 // Paths inside templates and styles bind to an item or a templated parent, not to the view model.
                 xaml = Regex.Replace(xaml, "<(\\w+:)?(DataTemplate|HierarchicalDataTemplate|Style|ControlTemplate)\\b.*?</(\\w+:)?\\2>", "", RegexOptions.Singleline);
                 xaml = Regex.Replace(xaml, "<[\\w:]+\\.(ItemTemplate|CellTemplate|Columns|Resources|ItemContainerStyle)>.*?</[\\w:]+\\.\\1>", "", RegexOptions.Singleline);
-                foreach (Match binding in Regex.Matches(xaml, "\\{Binding\\s+(?:Path=)?([\\w.\\[\\]]+)([^}]*)\\}"))
+                foreach (Match binding in Regex.Matches(xaml, "(\\w+)=\"\\{Binding\\s+(?:Path=)?([\\w.\\[\\]]+)([^}]*)\\}"))
                 {
-                    if (Regex.IsMatch(binding.Groups[2].Value, "^=|ElementName|RelativeSource|Source="))
+                    if (Regex.IsMatch(binding.Groups[3].Value, "^=|ElementName|RelativeSource|Source="))
                         continue;
-                    if (!Resolves(viewModel, binding.Groups[1].Value))
-                        faults.Add(view + ": " + binding.Groups[1].Value);
+                    PropertyInfo property;
+                    if (!Resolves(viewModel, binding.Groups[2].Value, out property))
+                        faults.Add(view + ": " + binding.Groups[2].Value);
+                    // WPF refuses a two-way binding (the default of these properties) to a property with no public setter.
+                    var element = Regex.Match(xaml.Substring(xaml.LastIndexOf('<', binding.Index)), "^<(?:\\w+:)?(\\w+)").Groups[1].Value;
+                    var twoWay = Regex.IsMatch(binding.Groups[1].Value, "^(IsChecked|SelectedItem|SelectedValue|SelectedIndex|Value|SelectedColor|SelectedDate)$")
+                        || binding.Groups[1].Value == "Text" && (element == "TextBox" || element == "ComboBox");
+                    if (twoWay && property != null && property.GetSetMethod() == null && !Regex.IsMatch(binding.Groups[3].Value, "Mode=One"))
+                        faults.Add(view + ": " + binding.Groups[2].Value + " is bound two-way but has no public setter");
                 }
                 // A named input control reaches the view model through a binding, an action, or Caliburn's name
                 // convention.
@@ -71,14 +78,19 @@ namespace FenviDor.Tests.Views
             Assert.True(faults.Count == 0, string.Join("\n", faults));
         }
 
-        static bool Resolves(Type type, string path)
+        /// <summary>Whether each segment of the path names a property; <paramref name="property"/> is the last one, when known.</summary>
+        static bool Resolves(Type type, string path, out PropertyInfo property)
         {
+            property = null;
             foreach (var segment in path.Split('.'))
             {
-                if (type.FullName == "System.Object" || type.IsInterface || type.IsGenericParameter)
+                if (type == null || type.FullName == "System.Object" || type.IsInterface || type.IsGenericParameter)
+                {
+                    property = null;
                     return true;
+                }
                 var name = segment.Split('[')[0];
-                var property = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                property = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                     .Where(p => p.Name == name)
                     .OrderByDescending(p => Depth(p.DeclaringType))
                     .FirstOrDefault();
@@ -91,14 +103,12 @@ namespace FenviDor.Tests.Views
                 catch (FileNotFoundException)
                 {
                     // A WPF type, whose members this test does not follow.
-                    return true;
+                    type = null;
                 }
-                if (segment.Contains("["))
+                if (segment.Contains("[") && type != null)
                 {
-                    var indexer = type.GetProperties().FirstOrDefault(p => p.GetIndexParameters().Length == 1);
-                    if (indexer == null)
-                        return true;
-                    type = indexer.PropertyType;
+                    property = type.GetProperties().FirstOrDefault(p => p.GetIndexParameters().Length == 1);
+                    type = property == null ? null : property.PropertyType;
                 }
             }
             return true;
