@@ -117,12 +117,17 @@ namespace FenviDor.Tests.Views
         static HashSet<string> MemberNames(Type type)
         {
             var names = new HashSet<string>(type.GetProperties().Select(p => p.Name));
-            try
+            // Methods one class at a time: a signature with a WPF type fails only its own class's list.
+            for (; type != null; type = type.BaseType)
             {
-                names.UnionWith(type.GetMethods().Select(m => m.Name));
-            }
-            catch (FileNotFoundException)
-            {
+                try
+                {
+                    names.UnionWith(type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
+                }
+                catch (FileNotFoundException)
+                {
+                    names.UnionWith(type.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
+                }
             }
             return names;
         }
