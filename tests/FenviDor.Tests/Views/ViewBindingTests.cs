@@ -13,7 +13,8 @@ namespace FenviDor.Tests.Views
     /// The setting dialogs of the common component kinds, the tag libraries, the batch control settings, the alarm
     /// settings page and the new-window dialog reach their view models: each binding path of the view (outside its
     /// templates) names a property of the view model that Caliburn pairs with it, or of that property's type, such as
-    /// its Model, and each named input control is bound, attached to an action, or named like a member.
+    /// its Model, each attached action names a method, and each named input control is bound, attached to an action,
+    /// or named like a member.
     /// </summary>
     public class ViewBindingTests
     {
@@ -65,6 +66,11 @@ namespace FenviDor.Tests.Views
                         || binding.Groups[1].Value == "Text" && (element == "TextBox" || element == "ComboBox");
                     if (twoWay && property != null && property.GetSetMethod() == null && !Regex.IsMatch(binding.Groups[3].Value, "Mode=One"))
                         faults.Add(view + ": " + binding.Groups[2].Value + " is bound two-way but has no public setter");
+                }
+                foreach (Match action in Regex.Matches(xaml, "\\[Action\\s+(\\w+)"))
+                {
+                    if (!MemberNames(viewModel).Contains(action.Groups[1].Value))
+                        faults.Add(view + ": action " + action.Groups[1].Value + " names no method");
                 }
                 // A named input control reaches the view model through a binding, an action, or Caliburn's name
                 // convention.
