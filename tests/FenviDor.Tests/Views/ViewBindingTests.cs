@@ -50,6 +50,7 @@ namespace FenviDor.Tests.Views
                 var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
                 var candidates = types.Where(t => t.Name == name).ToList();
                 var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
+                var members = MemberNames(viewModel);
                 // Paths inside templates and styles bind to an item or a templated parent, not to the view model.
                 xaml = Regex.Replace(xaml, "<(\\w+:)?(DataTemplate|HierarchicalDataTemplate|Style|ControlTemplate)\\b.*?</(\\w+:)?\\2>", "", RegexOptions.Singleline);
                 xaml = Regex.Replace(xaml, "<[\\w:]+\\.(ItemTemplate|CellTemplate|Columns|Resources|ItemContainerStyle)>.*?</[\\w:]+\\.\\1>", "", RegexOptions.Singleline);
@@ -69,7 +70,7 @@ namespace FenviDor.Tests.Views
                 }
                 foreach (Match action in Regex.Matches(xaml, "\\[Action\\s+(\\w+)"))
                 {
-                    if (!MemberNames(viewModel).Contains(action.Groups[1].Value))
+                    if (!members.Contains(action.Groups[1].Value))
                         faults.Add(view + ": action " + action.Groups[1].Value + " names no method");
                 }
                 // A named input control reaches the view model through a binding, an action, or Caliburn's name
@@ -77,7 +78,7 @@ namespace FenviDor.Tests.Views
                 foreach (Match control in Regex.Matches(xaml, "<(?:\\w+:)?(TextBox|CheckBox|RadioButton|ComboBox|DataGrid|TreeView|ListBox|IntegerUpDown|DecimalUpDown|DoubleUpDown)\\b[^>]*?x:Name=\"(\\w+)\"[^>]*>"))
                 {
                     var controlName = control.Groups[2].Value;
-                    if (!Regex.IsMatch(control.Value, "\\{Binding|Message\\.Attach") && !MemberNames(viewModel).Contains(controlName))
+                    if (!Regex.IsMatch(control.Value, "\\{Binding|Message\\.Attach") && !members.Contains(controlName))
                         faults.Add(view + ": " + controlName + " reaches nothing");
                 }
             }
@@ -123,18 +124,9 @@ namespace FenviDor.Tests.Views
         static HashSet<string> MemberNames(Type type)
         {
             var names = new HashSet<string>(type.GetProperties().Select(p => p.Name));
-            // Methods one class at a time: a signature with a WPF type fails only its own class's list.
+            // Methods one class at a time: asked for the whole hierarchy at once, the metadata reader resolves WPF types.
             for (; type != null; type = type.BaseType)
-            {
-                try
-                {
-                    names.UnionWith(type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
-                }
-                catch (FileNotFoundException)
-                {
-                    names.UnionWith(type.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
-                }
-            }
+                names.UnionWith(type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
             return names;
         }
 
