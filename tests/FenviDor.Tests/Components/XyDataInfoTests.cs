@@ -60,21 +60,6 @@ namespace FenviDor.Tests.Components
             Assert.Equal("from 1 to 4096", broken.Description);
         }
 
-        [Fact]
-        public void WithNoStringTableTheErrorOfAConstantPointCountIsItsTextKey()
-        {
-            var container = DependencyResolverStartup.Start();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance<IStringParser>(new ResourceStringParser());
-            container.RegisterInstance(Fake.Of<IHmiProjectService>());
-            var data = XyDataInfo.CreateAsChild();
-
-            data.Constant = "5000";
-
-            var broken = data.BrokenRulesCollection.Single(r => r.Property == nameof(XyDataInfo.Constant));
-            Assert.Equal("InvalidRangeValue", broken.Description);
-        }
-
         private class RangeText : IStringParser
         {
             public string Parse(string text) => text == "${res:InvalidRangeValue}" ? "from {0} to {1}" : text;

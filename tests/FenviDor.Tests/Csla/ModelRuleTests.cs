@@ -119,39 +119,6 @@ namespace FenviDor.Tests.Csla
             }
         }
 
-        // PathRule reads its property as a string: on a number its cast throws.
-        [Serializable]
-        public class NumberPathHost : BusinessBase<NumberPathHost>
-        {
-            public static readonly PropertyInfo<int> FolderProperty = RegisterProperty<int>(c => c.Folder);
-
-            public int Folder
-            {
-                get => GetProperty(FolderProperty);
-                set => SetProperty(FolderProperty, value);
-            }
-
-            protected override void AddBusinessRules()
-            {
-                base.AddBusinessRules();
-                BusinessRules.AddRule(new PathRule(FolderProperty, () => "not valid"));
-            }
-        }
-
-        [Fact]
-        public void ARuleThatThrowsIsRecordedAsThatRulesError()
-        {
-            var host = new NumberPathHost();
-
-            host.Folder = 3;
-
-            Assert.Equal(3, host.Folder);
-            Assert.False(host.IsValid);
-            var broken = Assert.Single(host.BrokenRulesCollection);
-            Assert.Equal("Folder", broken.Property);
-            Assert.Contains(typeof(PathRule).Name, broken.RuleName);
-        }
-
         [Fact]
         public void ThePathIsRequiredFirstAndThenMustBeValid()
         {

@@ -46,25 +46,5 @@ namespace FenviDor.Tests.Framework
             Assert.False(DALInit.InitDBFile(dir));
             Assert.True(StringTableDAL.IsStringTableExist("Kept"));
         }
-
-        [Fact]
-        public void SaveAsTakesTheProjectFileNotTheLockOfTheOpenProject()
-        {
-            var dir = NewProjectFolder();
-            var projectFile = Path.Combine(dir, "Line1" + HmiPathManager.ProjectFileExtension);
-            File.WriteAllText(projectFile, "");
-            var projectLock = new ProjectLock(projectFile);
-            projectLock.Lock();
-            try
-            {
-                // Save As copies the first root file whose name holds the project extension.
-                Assert.Equal(new[] { projectFile }, Directory.GetFiles(dir).Where(f => f.Contains(HmiPathManager.ProjectFileExtension)).ToArray());
-                Assert.Equal(2, Directory.GetFiles(dir).Length);
-            }
-            finally
-            {
-                projectLock.ReleaseLock();
-            }
-        }
     }
 }

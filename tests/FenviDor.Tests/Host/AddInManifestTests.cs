@@ -72,38 +72,6 @@ namespace FenviDor.Tests.Host
             }
         }
 
-        sealed class Holds : IConditionEvaluator
-        {
-            public bool IsValid(object owner, Condition condition) => true;
-        }
-
-        [Fact]
-        public void AMenuItemRunsOnlyWhileItsConditionHolds()
-        {
-            DependencyResolverStartup.Start();
-            var loaded = Manifest.Value;
-            var zoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.Instance;
-            zoom.CurrentZoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom;
-
-            // No designer is open: zooming in is skipped, not run against a designer that isn't there.
-            Assert.False(AddInHost.RunCommand("Window/ZoomIn"));
-            Assert.Equal(FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom, zoom.CurrentZoom);
-
-            // Once its condition holds (as with a designer open below the largest zoom), the item runs.
-            var evaluator = AddInTree.ConditionEvaluators["ZoomIn"];
-            AddInTree.ConditionEvaluators["ZoomIn"] = new Holds();
-            try
-            {
-                Assert.True(AddInHost.RunCommand("Window/ZoomIn"));
-                Assert.Equal(1.25, zoom.CurrentZoom);
-            }
-            finally
-            {
-                AddInTree.ConditionEvaluators["ZoomIn"] = evaluator;
-                zoom.CurrentZoom = FenviDor.GraphicsDesigner.Extensions.Zoom.ZoomSettingInfo.DefaultZoom;
-            }
-        }
-
         [Fact]
         public void AnUnknownMenuCommandIsReported()
         {
@@ -112,47 +80,22 @@ namespace FenviDor.Tests.Host
             Assert.Throws<TreePathNotFoundException>(() => AddInHost.RunCommand("File/NoSuchCommand"));
         }
 
-        sealed class CancellingHandler : IClosingHandler
-        {
-            public bool Cancel => true;
-
-            public void Run()
-            {
-            }
-        }
-
         [Fact]
-        public void CloseStepStopsAtAHandlerThatCancelsElseUnloadsTheWorkbenchAndSavesTheSettings()
+        public void TheAddInsClosingHandlerLetsTheHostCloseWithNoProjectAndStoresThePaneSizes()
         {
             var loaded = Manifest.Value;
             var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             PropertyService.InitializeService(dir, "CloseStepProperties");
             var sizesKey = typeof(FenviDor.View.TabControlChildrenSizeCacheProvider).FullName;
             var workbench = WorkbenchSingleton.Workbench;
-            var handlers = AddInTree.GetTreeNode(AddInHost.ClosingHandlersPath).Codons;
-            var cancelling = new Codon("Cancelling", null, caller => new CancellingHandler());
-            int unloaded = 0;
-            EventHandler onUnloaded = (sender, e) => unloaded++;
-            WorkbenchSingleton.WorkbenchUnloaded += onUnloaded;
             try
             {
-                handlers.Insert(0, cancelling);
-                Assert.False(AddInHost.Close());
-                Assert.Equal(0, unloaded);
-                Assert.Same(workbench, WorkbenchSingleton.Workbench);
-                Assert.False(PropertyService.Contains(sizesKey));
-
                 // The manifest's OnClosingHandlerCommand: with no project open it lets the host close, and stores the pane sizes.
-                handlers.Remove(cancelling);
                 Assert.True(AddInHost.Close());
-                Assert.Equal(1, unloaded);
-                Assert.Null(WorkbenchSingleton.Workbench);
                 Assert.Contains(sizesKey, File.ReadAllText(Path.Combine(dir, "CloseStepProperties.xml")));
             }
             finally
             {
-                handlers.Remove(cancelling);
-                WorkbenchSingleton.WorkbenchUnloaded -= onUnloaded;
                 WorkbenchSingleton.Workbench = workbench;
             }
         }

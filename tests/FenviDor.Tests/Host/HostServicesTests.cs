@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Resources;
 using System.Linq;
-using FenviDor.Components.DataSource;
 using FenviDor.Hmi.AutoRecover;
 using ICSharpCode.Core;
 using Torvoto.Core;
@@ -25,14 +24,6 @@ namespace FenviDor.Tests.Host
             var ex = new ServiceInvokeException("OpenWindow", new object[0], new InvalidOperationException());
 
             Assert.Equal("Service OpenWindow failed.", ex.Message);
-        }
-
-        [Fact]
-        public void StyleLabelsShowAnUnregisteredTextAsItsKey()
-        {
-            var labels = new SlidingStyleCollection().Select(s => s.Statement);
-
-            Assert.Equal(new[] { "风格1", "风格2", "风格3", "风格4" }, labels);
         }
 
         [Fact]

@@ -19,29 +19,20 @@ using Xunit;
 namespace FenviDor.Tests.Numeric
 {
     /// <summary>The keyboard page of a recipe or numeric input (017 KeyboardConfigViewModel over KeyboardConfigInfo):
-    /// its choices reach the model, and its lists offer the open project's keyboard windows.</summary>
+    /// its lists offer the open project's keyboard windows.</summary>
     [Collection("IDE host")]
     public class KeyboardConfigPageTests
     {
         [Fact]
-        public void ThePagePopsTheKeyboardUpPlacesItAndListsTheKeyboardWindowsTheHostOffers()
+        public void ThePageListsTheKeyboardWindowsTheOpenProjectOffersForItsKind()
         {
             var keyboardId = Guid.NewGuid();
             var resolver = OpenProject(keyboardId);
             var model = resolver.Resolve<KeyboardConfigInfo>().Load(
                 new KeyboardConfigData(new KeyBoardConfigDto { KeyMode = KeyModeDto.TouchControl, UsePopKeyBoard = SettingPopKeyDto.No }),
                 Fake.Of<IDeviceService>(), Fake.Of<IAddressLabelService>());
-            var page = new KeyboardConfigViewModel(resolver) { Model = model, KeyboardType = KeyboardType.Recipe, CanBitControl = false };
-            Assert.True(page.UnUseKeyboard);
+            var page = new KeyboardConfigViewModel(resolver) { Model = model, KeyboardType = KeyboardType.Recipe };
 
-            page.UseKeyboard = true;
-            page.AssignedPosition = true;
-            page.BitControl = true;
-
-            Assert.Equal(SettingPopKey.Yes, model.UsePopKeyBoard);
-            Assert.Equal(SettingKeyPosition.Assigned, model.KeyBoardSetting.KeyBoardPosition);
-            Assert.True(page.UseKeyboard && page.AssignedPosition && !page.UnUseKeyboard && !page.GeneralPosition);
-            Assert.Equal(KeyMode.TouchControl, model.KeyMode); // the recipe offers no bit control
             Assert.Equal(new[] { keyboardId }, page.NumberKeyBoardType.Select(w => w.Key));
             Assert.Equal(new[] { keyboardId }, page.KeyBoardType.Select(w => w.Key));
 

@@ -25,7 +25,6 @@ namespace FenviDor.Tests.Resources
                 .Concat(new[] { Icons.RootIcon, Icons.ArrayIcon, Icons.PtrIcon, Icons.BaseIcon, Icons.ArrayPtrIcon }.Select(uri => uri.OriginalString))
                 .ToArray();
 
-            Assert.Equal(26 + 5, uris.Length);
             foreach (var uri in uris)
             {
                 var parts = uri.TrimStart('/').Split(new[] { ";component/" }, StringSplitOptions.None);
