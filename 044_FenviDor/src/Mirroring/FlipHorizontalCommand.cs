@@ -599,7 +599,7 @@ namespace Mirroring
         public override void Execute4()
         {
             // Without a design context there is nothing to flip, so the command does nothing.
-            if (this.Context == null) return;
+            if (this.Context() == null) return;
             // The flip runs inside RunInGroup so that all changes to the selection are applied
             // together as one operation.
             RunInGroup(new Action(VerticalFlip));

@@ -90,5 +90,30 @@ namespace FenviDor.Tests.Designer
             Assert.Equal(40, box.Width);
             Assert.False(session.CanUndo());
         }
+
+        [Fact]
+        public void AScreensChangeIsAStepOfItsOwnWhileAnotherWindowsEditIsOpen()
+        {
+            var box = new Box { Width = 40 };
+            DesignItem item;
+            var session = Start(box, out item);
+            int changes = 0;
+            session.HistoryChanged += (sender, e) => changes++;
+            // A modeless editor (the macro editor, the watch table) keeps its edit open meanwhile.
+            var other = Reversible.UndoRedoSession.Create().Begin(new FenviDor.UndoRedo.FsTransaction(null, "Macro"));
+            try
+            {
+                var group = item.OpenGroup("Width");
+                item.Properties["Width"].SetValue(80.0);
+                group.Commit();
+
+                Assert.True(session.CanUndo());
+                Assert.Equal(1, changes);
+            }
+            finally
+            {
+                other.Dispose();
+            }
+        }
     }
 }

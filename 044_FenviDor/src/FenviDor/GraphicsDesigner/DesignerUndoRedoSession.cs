@@ -33,8 +33,9 @@ namespace FenviDor.GraphicsDesigner
         void UndoService_TransactionStarted(object sender, TransactionItemEventArgs e)
         {
             // Each designer transaction opens a matching transaction in this session; the marker
-            // edit added here replays the designer's own undo or redo when the history moves.
-            this.currentTransaction = (Transaction)this.Begin(e.Item.Title, false);
+            // edit added here replays the designer's own undo or redo when the history moves. It is
+            // isolated: an edit left open by another window (a modeless editor) doesn't take it in.
+            this.currentTransaction = (Transaction)this.Begin(e.Item.Title, true);
 
             this.currentTransaction.AddEdit(new UndoStateEdit(this, serviceContainer));
         }

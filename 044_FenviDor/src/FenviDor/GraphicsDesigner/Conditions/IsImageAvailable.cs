@@ -10,8 +10,8 @@ using FenviDor.Hmi.Components.Graphicses.StaticPicture;
 namespace FenviDor.GraphicsDesigner.Conditions
 {
     /// <summary>
-    /// Menu condition that enables the command only when every selected graphic keeps the LeftUp
-    /// rotation anchor, filled shapes have no active image fill, and a lone picture keeps the
+    /// Menu condition that enables the command only when every selected graphic keeps the centre
+    /// rotation pivot (the pivot a new graphic gets), filled shapes have no active image fill, and a lone picture keeps the
     /// default origin.
     /// </summary>
     public class IsImageAvailable : IConditionEvaluator
@@ -42,9 +42,9 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var l = g as LineInfo;
                     if (l != null)
                     {
-                        // Every recognised type must keep the LeftUp anchor, and one graphic
+                        // Every recognised type must keep the centre pivot, and one graphic
                         // failing a check disables the command for the whole selection.
-                        if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -56,7 +56,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var pl = g as PolyLineInfo;
                     if (pl != null)
                     {
-                        if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -71,7 +71,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                         // Filled shapes are also rejected when an image fill is active; with
                         // UseFill off, FillType is not consulted.
                         if ((!re.NormalInfo.Fill.UseFill || re.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                            && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -84,7 +84,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (pg != null)
                     {
                         if ((!pg.NormalInfo.Fill.UseFill || pg.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                            && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -97,7 +97,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (el != null)
                     {
                         if ((!el.NormalInfo.Fill.UseFill || el.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                            && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -109,7 +109,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var a = g as ArcInfo;
                     if (a != null)
                     {
-                        if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -122,7 +122,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     if (s != null)
                     {
                         if ((!s.NormalInfo.Fill.UseFill || s.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                            && s.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                            && s.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -133,7 +133,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     var sr = g as SectorRingInfo;
                     if (sr != null)
                     {
-                        if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -147,13 +147,13 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     {
                         // The origin is checked only when this picture is the sole selected
                         // graphic. With two or more selected, a non-default origin passes as long
-                        // as the anchor is LeftUp.
+                        // as the pivot is the centre.
                         if (sp.NormalInfo.PictureOrigin != PictureOriginType.None && gps.Length <= 1)
                         {
                             return false;
                         }
 
-                        if (sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        if (sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                         {
                             count++;
                             continue;
@@ -207,7 +207,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var l = g as LineInfo;
                 if (l != null)
                 {
-                    if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                    if (l.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -218,7 +218,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var pl = g as PolyLineInfo;
                 if (pl != null)
                 {
-                    if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                    if (pl.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -230,7 +230,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (re != null)
                 {
                     if ((!re.NormalInfo.Fill.UseFill || re.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        && re.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -242,7 +242,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (pg != null)
                 {
                     if ((!pg.NormalInfo.Fill.UseFill || pg.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        && pg.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -254,7 +254,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (el != null)
                 {
                     if ((!el.NormalInfo.Fill.UseFill || el.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        && el.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -265,7 +265,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var a = g as ArcInfo;
                 if (a != null)
                 {
-                    if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                    if (a.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -277,7 +277,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 if (se != null)
                 {
                     if ((!se.NormalInfo.Fill.UseFill || se.NormalInfo.Fill.FillType != BackgroundFillType.Image)
-                        && se.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        && se.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -287,7 +287,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                 var sr = g as SectorRingInfo;
                 if (sr != null)
                 {
-                    if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                    if (sr.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;
@@ -300,7 +300,7 @@ namespace FenviDor.GraphicsDesigner.Conditions
                     // Unlike the selection check, the default origin is required however many
                     // graphics there are.
                     if (sp.NormalInfo.PictureOrigin == PictureOriginType.None
-                        && sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.LeftTop)
+                        && sp.NormalInfo.Rotate.RotatePosition == RotatePositionType.Center)
                     {
                         count++;
                         continue;

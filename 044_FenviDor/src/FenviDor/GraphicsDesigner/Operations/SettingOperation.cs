@@ -64,11 +64,12 @@ namespace FenviDor.GraphicsDesigner.Operations
             }
 
             var binder = designItem.Services.GetService<IGraphicBinder>();
+            ChangeGroup changeGroup = null;
             try
             {
                 // Every change made while the dialog is open is recorded in this one group, so a
                 // single commit or abort keeps or undoes all of it as one undo step.
-                var changeGroup = designItem.OpenGroup(title);
+                changeGroup = designItem.OpenGroup(title);
                 // The view is optional; the before and after hooks run only when it implements
                 // IHandleSettings.
                 var handleSettings = DesignItemExtension.GetViewAs<IHandleSettings>(designItem);
@@ -100,6 +101,14 @@ namespace FenviDor.GraphicsDesigner.Operations
                     handleSettings.AfterSettings(designItem, false);
                 }
                 changeGroup.Abort();
+            }
+            catch (Exception ex) when (ex is DeviceConfigurationMissingException || ex is FsDataErrorException)
+            {
+                // The dialog could not be shown (ShowSetting reports why): its group is undone, so that
+                // later changes don't nest in an open group.
+                binder.EnableBinding = false;
+                changeGroup?.Abort();
+                throw;
             }
             finally
             {
