@@ -2,6 +2,7 @@ namespace FenviDor.Hmi.Address
 {
     /// <summary>
     /// Whether an address names a bit or a word; AddressTypeExtension maps it to AddressTypeDto by name.
+    /// The alarm table's Excel export offers these names as a list, which Excel holds to 255 characters.
     /// </summary>
     public enum AddressType
     {
@@ -19,10 +20,6 @@ namespace FenviDor.Hmi.Address
         // Read by 036's FormulaNormalInfo (a new recipe's external and current-recipe addresses).
         WriteOnly,
         Normal,
-        // Written by 017's NumericLimitInfo (the address of a constant limit).
-        Const,
-        // Written by 017's RecipeSettingInfo (the address of a recipe item's constant limit).
-        RetentiveMemory,
         // Written by 019's CSV tag import (a label's station and block-index addresses before they are read).
         Local,
         // Read by 004's MQTT monitor points (Default, Real) and monitor-point model (Tag).

@@ -33,10 +33,6 @@ namespace FenviDor.Hmi.Address
                     return Dto.AddressTypeDto.WriteOnly;
                 case AddressType.Normal:
                     return Dto.AddressTypeDto.Normal;
-                case AddressType.Const:
-                    return Dto.AddressTypeDto.Const;
-                case AddressType.RetentiveMemory:
-                    return Dto.AddressTypeDto.RetentiveMemory;
                 case AddressType.Local:
                     return Dto.AddressTypeDto.Local;
                 case AddressType.Default:
@@ -96,10 +92,11 @@ namespace FenviDor.Hmi.Address
                     return AddressType.WriteOnly;
                 case Dto.AddressTypeDto.Normal:
                     return AddressType.Normal;
+                // A constant limit's address (017's NumericLimitInfo, RecipeSettingInfo) holds a number, kept in memory.
                 case Dto.AddressTypeDto.Const:
-                    return AddressType.Const;
+                    return AddressType.Number;
                 case Dto.AddressTypeDto.RetentiveMemory:
-                    return AddressType.RetentiveMemory;
+                    return AddressType.Memory;
                 case Dto.AddressTypeDto.Local:
                     return AddressType.Local;
                 case Dto.AddressTypeDto.Default:
