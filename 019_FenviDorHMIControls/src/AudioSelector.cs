@@ -103,7 +103,7 @@ namespace FenviDor.HMI.Controls
 				new PropertyMetadata(null));
 
 			AudioIdProperty = DependencyProperty.Register("AudioId", typeof(Guid), typeof(AudioSelector),
-				new PropertyMetadata(AudioIdCallback));
+				new FrameworkPropertyMetadata(Guid.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, AudioIdCallback));
 
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(AudioSelector), new FrameworkPropertyMetadata(typeof(AudioSelector)));
 		}

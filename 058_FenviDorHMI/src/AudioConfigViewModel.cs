@@ -111,6 +111,8 @@ namespace FenviDor.HMI
             // Assumes the view is an AudioConfigView hosted directly in a Window; any other host
             // makes these lines throw.
             temView.AddrGrid.SetShowRowIndex(true);
+            // Play reads its caption to tell playing from stopped, so the button starts with the play caption.
+            temView.Play.Content = StringParser.Parse("${res:FenviDor.HMI.AudioConfigView_PlayAudio}");
             System.Windows.Window parentWindow = temView.Parent as System.Windows.Window;
             parentWindow.ResizeMode = ResizeMode.NoResize;
             parentWindow.ShowInTaskbar = false;
