@@ -14,18 +14,18 @@ namespace FenviDor.HMI.HMISetting.Converter
         #region IMultiValueConverter 成员
 
         /// <summary>
-        /// values[0] is the full register list and values[1] is the current register; the result is
+        /// values[0] is the target device's register list and values[1] is the row's source register; the result is
         /// limited to registers of a compatible address width.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, 
         CultureInfo culture)
         {
-            List<RegisterInfo> registes = values[0] as List<RegisterInfo>;
-            RegisterInfo regAddr = values[1] as RegisterInfo;
+            IEnumerable<IRegister> registes = values[0] as IEnumerable<IRegister>;
+            IRegister regAddr = values[1] as IRegister;
 
-            IEnumerable<RegisterInfo> myregites = null;
-            // A null current register or a null list throws. A width with no case returns null,
-            // which leaves the list empty.
+            IEnumerable<IRegister> myregites = null;
+            // A null current register or a null list throws. Any other width offers the registers
+            // of that width.
             switch (regAddr.AddressWidth)
             {
                 case AddressWidthType.Word:
@@ -35,6 +35,9 @@ namespace FenviDor.HMI.HMISetting.Converter
                 // The two 32-bit orders are interchangeable here, so either one offers both.
                 case AddressWidthType.Address32rev:
                     myregites = registes.Where(t => t.AddressWidth == AddressWidthType.DWord || t.AddressWidth == AddressWidthType.Address32rev);
+                    break;
+                default:
+                    myregites = registes.Where(t => t.AddressWidth == regAddr.AddressWidth);
                     break;
             }
             return myregites;
