@@ -11,10 +11,10 @@ namespace FenviDor.Tests.Views
 {
     /// <summary>
     /// The setting dialogs of the common component kinds, the tag libraries, the batch control settings, the alarm
-    /// settings page and the new-window dialog reach their view models: each binding path of the view (outside its
-    /// templates) names a property of the view model that Caliburn pairs with it, or of that property's type, such as
-    /// its Model, each attached action names a method, and each named input control is bound, attached to an action,
-    /// or named like a member.
+    /// settings page, the new-window dialog and the project's settings and device pages reach their view models: each
+    /// binding path of the view (outside its templates) names a property of the view model that Caliburn pairs with it,
+    /// or of that property's type, such as its Model, each attached action (templates included) names a method, and
+    /// each named input control is bound, attached to an action, or named like a member.
     /// </summary>
     public class ViewBindingTests
     {
@@ -36,6 +36,33 @@ namespace FenviDor.Tests.Views
             "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
             "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+            "058_FenviDorHMI/src/GlobalConfigView.xaml",
+            "058_FenviDorHMI/src/AudioConfigView.xaml",
+            "058_FenviDorHMI/src/AlertAndEventItemView.xaml",
+            "058_FenviDorHMI/src/PLCControlConfigView.xaml",
+            "058_FenviDorHMI/src/PLCControlPropertyView.xaml",
+            "058_FenviDorHMI/src/PlanTaskConfigView.xaml",
+            "058_FenviDorHMI/src/PlanTaskPropertyView.xaml",
+            "058_FenviDorHMI/src/PaymentConfigView.xaml",
+            "058_FenviDorHMI/src/ExtendedPropertyView.xaml",
+            "056_FenviDorHMIHMISetting/src/KeyboardSettingView.xaml",
+            "058_FenviDorHMI/src/UserPermissionConfigView.xaml",
+            "058_FenviDorHMI/src/DataSampleConfigView.xaml",
+            "058_FenviDorHMI/src/DataSampleChannelView.xaml",
+            "058_FenviDorHMI/src/TextLibConfigView.xaml",
+            "058_FenviDorHMI/src/StringTableConfigView.xaml",
+            "058_FenviDorHMI/src/OperationRecordView.xaml",
+            "056_FenviDorHMIHMISetting/src/SerialSettingsView.xaml",
+            "056_FenviDorHMIHMISetting/src/HMISettingView.xaml",
+            "056_FenviDorHMIHMISetting/src/ExchangeComPortView.xaml",
+            "056_FenviDorHMIHMISetting/src/ChangePLCNewView.xaml",
+            "056_FenviDorHMIHMISetting/src/ChangePLCView.xaml",
+            "056_FenviDorHMIHMISetting/src/NetPLCDetailsView.xaml",
+            "059_FenviDorHMIWizard/src/Views/RemotePLCSettingsView.Wizard.xaml",
+            "059_FenviDorHMIWizard/src/Views/NetPLCSettingsView.Wizard.xaml",
+            "059_FenviDorHMIWizard/src/Views/ComSettingView.xaml",
+            "027_FenviDorComponents/src/Parts/TimerPart/TimerFunctionView.xaml",
+            "027_FenviDorComponents/src/Parts/ControlSettingsPropertyView.xaml",
         };
 
         [Fact]
@@ -51,6 +78,8 @@ namespace FenviDor.Tests.Views
                 var candidates = types.Where(t => t.Name == name).ToList();
                 var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
                 var members = MemberNames(viewModel);
+                // Actions bubble to the view model from templates too, so they are read before templates are set aside.
+                var actions = Regex.Matches(xaml, "\\[Action\\s+(\\w+)|ActionMessage\\s+MethodName=\"(\\w+)\"");
                 // Paths inside templates and styles bind to an item or a templated parent, not to the view model.
                 xaml = Regex.Replace(xaml, "<(\\w+:)?(DataTemplate|HierarchicalDataTemplate|Style|ControlTemplate)\\b.*?</(\\w+:)?\\2>", "", RegexOptions.Singleline);
                 xaml = Regex.Replace(xaml, "<[\\w:]+\\.(ItemTemplate|CellTemplate|Columns|Resources|ItemContainerStyle)>.*?</[\\w:]+\\.\\1>", "", RegexOptions.Singleline);
@@ -68,10 +97,11 @@ namespace FenviDor.Tests.Views
                     if (twoWay && property != null && property.GetSetMethod() == null && !Regex.IsMatch(binding.Groups[3].Value, "Mode=One"))
                         faults.Add(view + ": " + binding.Groups[2].Value + " is bound two-way but has no public setter");
                 }
-                foreach (Match action in Regex.Matches(xaml, "\\[Action\\s+(\\w+)"))
+                foreach (Match action in actions)
                 {
-                    if (!members.Contains(action.Groups[1].Value))
-                        faults.Add(view + ": action " + action.Groups[1].Value + " names no method");
+                    var method = action.Groups[1].Success ? action.Groups[1].Value : action.Groups[2].Value;
+                    if (!members.Contains(method))
+                        faults.Add(view + ": action " + method + " names no method");
                 }
                 // A named input control reaches the view model through a binding, an action, or Caliburn's name
                 // convention.
