@@ -23,8 +23,9 @@ namespace BuilderMessaging
 					
 
 			
-			// Null when the dialog closes without a choice; no owner context is passed.
-			return windowManager.ShowDialog ( model, null, defaultMessageBoxSettings );
+			// Null when the dialog closes without a choice; no owner context is passed. Called from the
+			// operations' worker threads, so the view is made on the application's dispatcher.
+			return System.Windows.Application.Current.Dispatcher.Invoke ( () => windowManager.ShowDialog ( model, null, defaultMessageBoxSettings ) );
 		}
 	}
 }

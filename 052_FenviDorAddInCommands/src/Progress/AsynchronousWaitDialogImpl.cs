@@ -31,12 +31,13 @@ namespace FenviDor.Progress
         }
 
         /// <summary>
-        /// Kept apart, so that only a program with WPF loads the window.
+        /// Kept apart, so that only a program with WPF loads the window. Callers come from any thread (the build
+        /// runs on pool threads): the window is made on the application's dispatcher.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void ShowWindow(ProgressMonitor monitor, string titleName, bool allowCancel, bool topMost, bool modal, Task task)
         {
-            WaitWindow.ShowFor(monitor, titleName, allowCancel, topMost, modal, task);
+            System.Windows.Application.Current.Dispatcher.Invoke(() => WaitWindow.ShowFor(monitor, titleName, allowCancel, topMost, modal, task));
         }
 
         private static int _openDialogs;
