@@ -93,8 +93,10 @@ namespace FenviDor.AddIn.Commands
         public void Register()
         {
             // Registered first, so any factory or constructor resolved later in this method gets
-            // this one aggregator instance.
-            this._container.RegisterInstance(typeof(IEventAggregator), new EventAggregator { DelayedHandlerDuplicationRemoval = true });
+            // this one aggregator instance, under Caliburn's interface too.
+            var eventAggregator = new EventAggregator { DelayedHandlerDuplicationRemoval = true };
+            this._container.RegisterInstance(typeof(IEventAggregator), eventAggregator);
+            this._container.RegisterInstance(typeof(Caliburn.Micro.IEventAggregator), eventAggregator);
 
             RegisterServices();
 

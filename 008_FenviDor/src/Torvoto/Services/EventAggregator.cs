@@ -8,9 +8,11 @@ namespace Torvoto.Services
     /// <summary>
     ///     The <see cref="IEventAggregator"/> the program registers. It holds its subscribers weakly, so a subscriber
     ///     that is no longer used elsewhere drops out without unsubscribing; each subscriber handles a message once,
-    ///     however often it subscribed.
+    ///     however often it subscribed. It serves Caliburn's <see cref="Caliburn.Micro.IEventAggregator"/> too: the
+    ///     screens and the address editors subscribe and publish through that interface, and a message reaches the
+    ///     handlers of both <see cref="IHandle{TMessage}"/> and Caliburn's <c>IHandle&lt;TMessage&gt;</c>.
     /// </summary>
-    public class EventAggregator : IEventAggregator
+    public class EventAggregator : IEventAggregator, Caliburn.Micro.IEventAggregator
     {
         private readonly List<WeakReference> subscribers = new List<WeakReference>();
 
@@ -79,9 +81,7 @@ namespace Torvoto.Services
             {
                 foreach (Type handlerType in target.GetType().GetInterfaces())
                 {
-                    if (handlerType.IsGenericType
-                        && handlerType.GetGenericTypeDefinition() == typeof(IHandle<>)
-                        && handlerType.GetGenericArguments()[0].IsInstanceOfType(message))
+                    if (IsHandlerOf(handlerType, message.GetType()))
                     {
                         try
                         {
@@ -94,6 +94,27 @@ namespace Torvoto.Services
                     }
                 }
             }
+        }
+
+        private static bool IsHandlerOf(Type handlerType, Type messageType)
+        {
+            return handlerType.IsGenericType
+                   && (handlerType.GetGenericTypeDefinition() == typeof(IHandle<>)
+                       || handlerType.GetGenericTypeDefinition() == typeof(Caliburn.Micro.IHandle<>))
+                   && handlerType.GetGenericArguments()[0].IsAssignableFrom(messageType);
+        }
+
+        public bool HandlerExistsFor(Type messageType)
+        {
+            lock (this.subscribers)
+            {
+                return this.subscribers.Select(s => s.Target).Any(t => t != null && t.GetType().GetInterfaces().Any(i => IsHandlerOf(i, messageType)));
+            }
+        }
+
+        public void Publish(object message, Action<Action> marshal)
+        {
+            marshal(() => this.Publish(message));
         }
 
         private sealed class ReferenceEqualityComparer : IEqualityComparer<object>
