@@ -275,10 +275,9 @@ namespace FenviDor.HMI
         private void LoadVideoOutputInfo(IProgressMonitor progressMonitor)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingVideoOutputConfigTaskName}");
+            // A project that never saved its video output has no file yet: it starts from the defaults, and the
+            // project's save writes it.
             var filename = GetFileNameRelativeProject(@"HMI\System\VideoOutputInfo.cfg");
-            if (!File.Exists(filename))
-                throw new FsProjectFileLostException { Path = filename };
-
             VideoOutputInfo = VideoOutputInfo.TryLoadAsChild(filename);
         }
 
@@ -558,6 +557,7 @@ namespace FenviDor.HMI
             yield return LoadEmailConfigInfo;
             yield return LoadExtendedPropertyInfo;
             yield return LoadMonitoringRegisterConfigInfo;
+            yield return LoadVideoOutputInfo;
             yield return LoadPaymentConfigInfo;
         }
 
@@ -623,6 +623,7 @@ namespace FenviDor.HMI
             AlertAndEventConfigInfo.Save();
             EmailConfig.Save();
             MonitoringRegisterConfigInfo.Save();
+            VideoOutputInfo.Save();
             PaymentConfigSave();
         }
 

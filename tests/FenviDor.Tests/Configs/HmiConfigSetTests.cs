@@ -116,6 +116,22 @@ namespace FenviDor.Tests.Configs
         }
 
         [Fact]
+        public void TheVideoOutputPageLoadsAndIsSavedBack()
+        {
+            // A project that never saved it has no video output file: the page gets the defaults.
+            var config = HMIConfigInfo.Load(_project, new ProgressMonitor());
+            Assert.Equal(8888, config.VideoOutputInfo.PortFixed);
+
+            config.VideoOutputInfo.IsUseVideoOutput = true;
+            config.VideoOutputInfo.PortFixed = 9000;
+            config.Save();
+
+            var loaded = HMIConfigInfo.Load(_project, new ProgressMonitor());
+            Assert.True(loaded.VideoOutputInfo.IsUseVideoOutput);
+            Assert.Equal(9000, loaded.VideoOutputInfo.PortFixed);
+        }
+
+        [Fact]
         public void AMissingFileStopsTheLoadAndNamesTheFile()
         {
             var lost = File("PLCControlConfigInfo");
@@ -143,10 +159,10 @@ namespace FenviDor.Tests.Configs
             public void LoadProject(string projectLocation, string projectName) { throw new NotSupportedException(); }
         }
 
-        /// <summary>The panel with no registers of its own and no devices.</summary>
+        /// <summary>The panel with no devices; of its registers only RW, where the video output's port may be read.</summary>
         private class PanelOnly : IAddressDeviceManager
         {
-            private readonly AddressDeviceInfo _local = new AddressDeviceInfo();
+            private readonly AddressDeviceInfo _local = new AddressDeviceInfo { Registers = { new RegisterInfo { Name = "RW", Id = 3 } } };
             public IList<AddressDeviceInfo> AddressDevices { get { return new List<AddressDeviceInfo>(); } }
             public IList<AddressDeviceInfo> AddressDevicesWithoutRecipe { get { return new List<AddressDeviceInfo>(); } }
             public AddressDeviceInfo GetAddressDeviceInfo(Guid deviceId) { return null; }
