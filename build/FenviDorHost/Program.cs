@@ -1,12 +1,17 @@
 // The host example: does the IDE host's part for the designer add-in and no more. It starts the designer's
 // services, shows its main window, loads the add-in's manifest, runs the add-in's start-up, opens the project of a
-// folder (or has the add-in create one), runs one menu command of the manifest and closes.
-//   FenviDorHost.exe <project folder> <menu command id, e.g. File/SaveProject or Build> [manifest]
+// folder (or has the add-in create one; without a folder, the last closed project where the options ask for it),
+// then runs one menu command of the manifest and closes, or, without a command id, shows the main menu and tool bar
+// above the open views and runs the message loop until the main window closes.
+//   FenviDorHost.exe [<project folder> [<menu command id, e.g. File/SaveProject or Build> [manifest]]]  ("-": none)
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Controls;
+using ICSharpCode.Core;
+using ICSharpCode.Core.Presentation;
 using ICSharpCode.SharpDevelop;
 using ICSharpCode.SharpDevelop.Gui;
 using Torvoto.Infrastructure.EnterpriseLibrary;
@@ -19,12 +24,13 @@ namespace FenviDorHost
         [STAThread]
         static int Main(string[] args)
         {
-            if (args.Length < 2)
+            if (args.Length > 3)
             {
-                Console.Error.WriteLine("usage: FenviDorHost <project folder> <menu command id> [manifest]");
+                Console.Error.WriteLine("usage: FenviDorHost [<project folder> [<menu command id> [manifest]]]");
                 return 2;
             }
-            string folder = Path.GetFullPath(args[0]);
+            string folder = args.Length > 0 && args[0] != "-" ? Path.GetFullPath(args[0]) : null;
+            string commandId = args.Length > 1 && args[1] != "-" ? args[1] : null;
             string manifest = args.Length > 2 ? args[2] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenviDor.addin");
 
             ServiceTable.Write(typeof(Torvoto.Core.AppService).Assembly, AppDomain.CurrentDomain.BaseDirectory);
@@ -52,44 +58,72 @@ namespace FenviDorHost
             var addIn = AddInHost.Load(manifest);
             var failed = AddInHost.Start();
             Console.WriteLine("add-in " + addIn.Name + " started" + (failed.Count == 0 ? "" : ", without " + string.Join(", ", failed)));
+            bool interactive = commandId == null && ((DefaultWorkbench)WorkbenchSingleton.Workbench).HasMainWindow;
+            if (interactive)
+            {
+                try
+                {
+                    ShowMenus();
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("no main menu: " + Describe(e));
+                }
+            }
 
             try
             {
-                var project = Directory.Exists(folder)
-                    ? AddInHost.ProjectExtensions.SelectMany(x => Directory.GetFiles(folder, "*" + x)).FirstOrDefault()
-                    : null;
-                if (project != null)
-                {
-                    AddInHost.OpenProject(project);
-                    Console.WriteLine("opened " + project);
-                }
+                if (folder == null)
+                    OpenLastClosedProject();
                 else
                 {
-                    // A new project is made by the add-in's own command (its wizard asks where).
-                    Directory.CreateDirectory(folder);
-                    AddInHost.RunCommand("File/CreateProject");
-                    Console.WriteLine("created a project in " + folder);
+                    var project = Directory.Exists(folder)
+                        ? AddInHost.ProjectExtensions.SelectMany(x => Directory.GetFiles(folder, "*" + x)).FirstOrDefault()
+                        : null;
+                    if (project != null)
+                    {
+                        AddInHost.OpenProject(project);
+                        Console.WriteLine("opened " + project);
+                    }
+                    else
+                    {
+                        // A new project is made by the add-in's own command (its wizard asks where).
+                        Directory.CreateDirectory(folder);
+                        AddInHost.RunCommand("File/CreateProject");
+                        Console.WriteLine("created a project in " + folder);
+                    }
                 }
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("project of " + folder + " not opened: " + Describe(e));
+                Console.Error.WriteLine("project of " + (folder ?? "the last session") + " not opened: " + Describe(e));
+            }
+
+            if (interactive)
+            {
+                // Until the main window closes, through the host's close step (its closing runs the add-in's closing
+                // handlers, and once closed the workbench unloads).
+                RunMessageLoop();
+                Console.WriteLine("closed");
+                return 0;
             }
 
             int exitCode = 1;
             try
             {
-                if (AddInHost.RunCommand(args[1]))
+                if (commandId == null)
+                    Console.Error.WriteLine("no command id, and no main window to run");
+                else if (AddInHost.RunCommand(commandId))
                 {
-                    Console.WriteLine("ran " + args[1]);
+                    Console.WriteLine("ran " + commandId);
                     exitCode = 0;
                 }
                 else
-                    Console.Error.WriteLine(args[1] + " can't run now");
+                    Console.Error.WriteLine(commandId + " can't run now");
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine(args[1] + " failed: " + Describe(e));
+                Console.Error.WriteLine(commandId + " failed: " + Describe(e));
             }
 
             try
@@ -109,10 +143,70 @@ namespace FenviDorHost
         static void ShowMainWindow()
         {
             var application = new Application { ShutdownMode = ShutdownMode.OnExplicitShutdown };
-            var window = new Window { Title = "FenviDor" };
+            // The menu and tool bar go on top (ShowMenus); the workbench shows the open views below them.
+            var window = new Window { Title = "FenviDor", Content = new DockPanel() };
             application.MainWindow = window;
             ((DefaultWorkbench)WorkbenchSingleton.Workbench).MainWindow = window;
             window.Show();
+        }
+
+        /// <summary>The manifest's main menu (a menu of each path under /Host/MainMenu, its sub-paths as sub-menus) and
+        /// tool bar (/Host/MainMenu/ToolBar), above the views in the main window.</summary>
+        static void ShowMenus()
+        {
+            var window = Application.Current.MainWindow;
+            var dock = (DockPanel)window.Content;
+            var menu = new Menu();
+            foreach (var item in SubMenus(window, AddInHost.MainMenuPath))
+                if ((string)item.Header != "ToolBar")
+                    menu.Items.Add(item);
+            var toolBar = new ToolBar();
+            foreach (object child in MenuService.CreateMenuItems(window, null, AddInHost.MainMenuPath + "/ToolBar"))
+                toolBar.Items.Add(child);
+            DockPanel.SetDock(menu, Dock.Top);
+            DockPanel.SetDock(toolBar, Dock.Top);
+            dock.Children.Insert(0, menu);
+            dock.Children.Insert(1, toolBar);
+        }
+
+        /// <summary>A menu of each path right under the path: its items, then its own sub-paths; on opening, its items
+        /// show their state as the host's menus do.</summary>
+        static System.Collections.Generic.IEnumerable<MenuItem> SubMenus(UIElement window, string path)
+        {
+            foreach (var sub in AddInTree.Paths.Where(p => p.StartsWith(path + "/") && p.IndexOf('/', path.Length + 1) < 0).OrderBy(p => p))
+            {
+                var item = new MenuItem { Header = sub.Substring(path.Length + 1) };
+                foreach (object child in MenuService.CreateMenuItems(window, null, sub))
+                    item.Items.Add(child);
+                foreach (var child in SubMenus(window, sub))
+                    item.Items.Add(child);
+                item.SubmenuOpened += (s, e) =>
+                {
+                    foreach (var child in item.Items.OfType<IStatusUpdate>())
+                        child.UpdateStatus();
+                };
+                yield return item;
+            }
+        }
+
+        /// <summary>The application's message loop, until the main window has closed.</summary>
+        static void RunMessageLoop()
+        {
+            var application = Application.Current;
+            application.MainWindow.Closed += (s, e) => application.Shutdown();
+            application.Run();
+        }
+
+        /// <summary>Without a project folder: the last closed project, where the General option AutoLoadLastProject
+        /// asks for it and the last load of it did not fail.</summary>
+        static void OpenLastClosedProject()
+        {
+            if (Torvoto.Infrastructure.IoC.Resolve<FenviDor.Hmi.Options.IProjectOptions>().AutoLoadLastProject
+                && FenviDor.Project.FsProjectService.CanLoadLastClosedProject())
+            {
+                FenviDor.Project.FsProjectService.LoadLastClosedProject();
+                Console.WriteLine("opened the last closed project");
+            }
         }
 
         /// <summary>What the host program hands the add-in. Apart, as its type names WPF, which a run without it lacks.</summary>

@@ -5,7 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
 using AvalonDock;
 using ICSharpCode.Core;
 
@@ -123,12 +126,14 @@ namespace ICSharpCode.SharpDevelop.Gui
     }
 
     /// <summary>The workbench of the stand-in host: keeps the open views and pads; the last shown view
-    /// is the active one.</summary>
+    /// is the active one. With a main window it shows the open views there as tabs, the active one selected, and
+    /// gives the active view's initially focused control the keyboard focus.</summary>
     public class DefaultWorkbench : IWorkbench, IWorkbenchLayout
     {
         readonly List<IViewContent> views = new List<IViewContent>();
         IViewContent active;
         object mainWindow; // not typed Window, so the workbench also loads where WPF does not run
+        object viewTabs; // the TabControl of the open views in the main window, kept as object for the same reason
 
         /// <summary>The host's main window; the host sets it when it shows one. Its closing is the host's close
         /// step (a closing handler that cancels keeps it open), and once closed the workbench unloads.</summary>
@@ -141,7 +146,66 @@ namespace ICSharpCode.SharpDevelop.Gui
                 if (value == null) return;
                 value.Closing += (s, e) => e.Cancel = !AddInHost.RunClosingHandlers();
                 value.Closed += (s, e) => WorkbenchSingleton.OnWorkbenchUnloaded();
+                ShowViewsIn(value);
             }
+        }
+
+        /// <summary>The tabs of the open views: the window's content, or the last child of its panel (where the host
+        /// puts its menu and tool bar above them).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ShowViewsIn(Window window)
+        {
+            var tabs = new TabControl();
+            tabs.SelectionChanged += (s, e) =>
+            {
+                var tab = tabs.SelectedItem as TabItem;
+                if (e.Source == tabs && tab != null)
+                    ActiveViewContent = (IViewContent)tab.Tag;
+            };
+            viewTabs = tabs;
+            var panel = window.Content as Panel;
+            if (panel != null)
+                panel.Children.Add(tabs);
+            else
+                window.Content = tabs;
+            foreach (var view in views)
+                AddTab(view);
+            SelectTab(active);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void AddTab(IViewContent content)
+        {
+            var tab = new TabItem { Header = content.TitleName, Content = content.Control, Tag = content };
+            ((TabControl)viewTabs).Items.Add(tab);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void RemoveTab(IViewContent content)
+        {
+            var items = ((TabControl)viewTabs).Items;
+            var tab = items.OfType<TabItem>().FirstOrDefault(t => t.Tag == content);
+            if (tab != null)
+            {
+                tab.Content = null;
+                items.Remove(tab);
+            }
+        }
+
+        /// <summary>Selects the view's tab and, once it is laid out, focuses the view's initially focused control
+        /// (the design surface's panel, where the edit commands route from).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SelectTab(IViewContent content)
+        {
+            var tabs = (TabControl)viewTabs;
+            tabs.SelectedItem = tabs.Items.OfType<TabItem>().FirstOrDefault(t => t.Tag == content);
+            var focused = (content as AbstractViewContent)?.InitiallyFocusedControl as IInputElement;
+            if (focused != null)
+                tabs.Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+                {
+                    if (active == content)
+                        focused.Focus();
+                }));
         }
 
         public bool HasMainWindow
@@ -165,6 +229,8 @@ namespace ICSharpCode.SharpDevelop.Gui
             {
                 if (active == value) return;
                 active = value;
+                if (viewTabs != null)
+                    SelectTab(value);
                 ActiveViewContentChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -205,6 +271,8 @@ namespace ICSharpCode.SharpDevelop.Gui
                 Load(content as AbstractViewContent);
                 views.Add(content);
                 content.WorkbenchWindow = new Tab(this, content);
+                if (viewTabs != null)
+                    AddTab(content);
                 ViewOpened?.Invoke(this, new ViewContentEventArgs(content));
             }
             if (switchToOpenedView)
@@ -224,6 +292,8 @@ namespace ICSharpCode.SharpDevelop.Gui
         public void CloseView(IViewContent content)
         {
             if (!views.Remove(content)) return;
+            if (viewTabs != null)
+                RemoveTab(content);
             if (active == content)
                 ActiveViewContent = views.LastOrDefault();
             ViewClosed?.Invoke(this, new ViewContentEventArgs(content));

@@ -4,12 +4,15 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using ICSharpCode.WpfDesign.Adorners;
 
 namespace ICSharpCode.WpfDesign.Designer
 {
-    /// <summary>Holds the root view of a design context, with its adorner layer over it; registered as its design panel.</summary>
+    /// <summary>Holds the root view of a design context, with its adorner layer over it; registered as its design panel.
+    /// It takes the keyboard focus (a mouse-down on it gives it the focus), so the edit commands and keys bound on it
+    /// route from it.</summary>
     public class DesignPanel : Decorator, ObraFenPanel
     {
         readonly AdornerLayer adornerLayer;
@@ -18,6 +21,8 @@ namespace ICSharpCode.WpfDesign.Designer
         {
             Context = context;
             AllowDrop = true;
+            Focusable = true;
+            FocusVisualStyle = null;
             adornerLayer = new AdornerLayer(this);
             AddVisualChild(adornerLayer);
             foreach (var p in context.AdornerPanels) adornerLayer.Children.Add(p);
@@ -34,6 +39,13 @@ namespace ICSharpCode.WpfDesign.Designer
         {
             get { return adornerLayer.IsHitTestVisible; }
             set { adornerLayer.IsHitTestVisible = value; }
+        }
+
+        protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
+        {
+            base.OnPreviewMouseDown(e);
+            if (!IsKeyboardFocusWithin)
+                Focus();
         }
 
         void OnAdornerPanelsChanged(object sender, NotifyCollectionChangedEventArgs e)
