@@ -96,7 +96,10 @@ namespace ICSharpCode.Core.Presentation
         {
             if (codon.GetFailedAction(owner) != ConditionFailedAction.Nothing)
                 return false;
-            object item = codon.BuildItem(owner);
+            // As CreateMenuItems: an item without a class runs the command known by its "command" name.
+            object item = codon["class"] == null ? GetKnownCommand(codon["command"]) : codon.BuildItem(owner);
+            if (item == null)
+                return false;
             var builder = item as IMenuItemBuilder;
             if (builder != null)
             {
