@@ -236,7 +236,9 @@ namespace Caliburn.Micro
             return GetOrCreateViewType(viewType);
         }
 
-        /// <summary>The view that the container gives for the type (so views whose constructors take services are made), else a new one.</summary>
+        /// <summary>The view that the container gives for the type (so views whose constructors take services are made), else a new one;
+        /// either way its InitializeComponent is called, for a view whose code-behind has no constructor that calls it (the
+        /// generated one loads its XAML once).</summary>
         public static UIElement GetOrCreateViewType(Type viewType)
         {
             UIElement view = null;
@@ -248,15 +250,25 @@ namespace Caliburn.Micro
             {
                 // no container set up: the view is made directly
             }
-            if (view != null)
+            if (view == null)
             {
-                return view;
+                if (viewType.GetConstructor(Type.EmptyTypes) == null)
+                {
+                    return new TextBlock { Text = "Cannot create " + viewType.FullName + "." };
+                }
+                view = (UIElement)Activator.CreateInstance(viewType);
             }
-            if (viewType.GetConstructor(Type.EmptyTypes) == null)
+            InitializeComponent(view);
+            return view;
+        }
+
+        public static void InitializeComponent(object element)
+        {
+            var method = element.GetType().GetMethod("InitializeComponent", BindingFlags.Public | BindingFlags.Instance);
+            if (method != null)
             {
-                return new TextBlock { Text = "Cannot create " + viewType.FullName + "." };
+                method.Invoke(element, null);
             }
-            return (UIElement)Activator.CreateInstance(viewType);
         }
 
         public static Type LocateTypeForModelType(Type modelType, DependencyObject displayLocation, object context)
