@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Interactivity;
 using System.Windows.Markup;
 
@@ -450,7 +451,8 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Enables the element as the target's guard says, where it has one.</summary>
+        /// <summary>Enables the element as the target's guard says, where it has one; an element whose IsEnabled is bound
+        /// keeps its binding, as Caliburn leaves it alone.</summary>
         internal void UpdateGuard()
         {
             if (AssociatedObject == null)
@@ -463,7 +465,7 @@ namespace Caliburn.Micro
                 Watch(target);
             }
             var canExecute = CanExecute(target, null);
-            if (canExecute != null)
+            if (canExecute != null && !BindingOperations.IsDataBound(AssociatedObject, UIElement.IsEnabledProperty))
             {
                 AssociatedObject.IsEnabled = canExecute.Value;
             }
