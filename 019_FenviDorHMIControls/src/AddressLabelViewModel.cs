@@ -399,8 +399,6 @@ namespace FenviDor.HMI.Controls
 
             NotifyOfPropertyChange(() => IsMqttLabel);
             var header = "${res:HmiConfiguration_OPCUATag_GroupName}".Parse();
-            // When the group column header is not found, index is -1 and the indexer below throws
-            // for non-MQTT libraries.
             var index = View.AddrGrid.Columns.FindIndex(x => x.Header.ToString() == header);
             if (!this.IsMqttLabel)
             {

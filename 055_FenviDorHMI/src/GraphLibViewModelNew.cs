@@ -140,14 +140,12 @@ namespace FenviDor.HMI
             NotifyOfPropertyChange(() => CurrentSelectedNodeMetaData);
 
             CurrentGraph = CurrentSelectedNodeMetaData.FirstOrDefault();
-            // The category and import commands depend on the selected node, so their Can guards
-            // must be re-read after every selection.
+            // The category, graph and import commands depend on the selected node, so their Can
+            // guards must be re-read after every selection (an empty category selects no graph).
             NotifyOfPropertyChange(() => CanAddCategroyNode);
             NotifyOfPropertyChange(() => CanDeleteCategroyNode);
             NotifyOfPropertyChange(() => CanRenameCategroyNode);
-            NotifyOfPropertyChange(() => CanImportToCurrentProjectCategory);
-            NotifyOfPropertyChange(() => CanAddToFavoritesCategory);
-            NotifyOfPropertyChange(() => CanSelectAndExit);
+            NotifyPropertyChange();
         }
 
         private ObservableCollection<GraphLibModel.GraphMetaData> GetMetaData(string dirPath)
