@@ -315,8 +315,9 @@ namespace FenviDor.HMI.Window
             // one window at a time.
             return this.ForeachWindows(windowModel =>
             {
+                // The root frame first, as the locating service reads it (an address hit's location starts the same).
                 var windowFrame = windowModel.GetLocationFrame();
-                var location = new Location().AppendNew(windowFrame);
+                var location = new Location().AppendNew(RootLocationTable.Windows).AppendNew(windowFrame);
                 var textSearcher = _textSearcherFactory.Create(windowModel);
                 foreach (var result in textSearcher.SearchText(option, location))
                 {

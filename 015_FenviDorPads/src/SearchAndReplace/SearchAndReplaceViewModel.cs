@@ -141,6 +141,11 @@ namespace FenviDor.Pads.SearchAndReplace
                 if (value == tabItemIndex) return;
                 tabItemIndex = value;
                 NotifyOfPropertyChange(() => TabItemIndex);
+                // The tab picked is the mode searched: the text tab text, the address tab the bit or word kind.
+                if (value == 1)
+                    SearchMode = SearchAndReplaceModes.Text;
+                else if (SearchMode == SearchAndReplaceModes.Text)
+                    SearchMode = SearchAndReplaceModes.BitAddress;
             }
         }
         /// <summary>
@@ -369,7 +374,7 @@ namespace FenviDor.Pads.SearchAndReplace
             get { return CurrentSearchAddress != null && !CurrentSearchAddress.IsEmpty; }
         }
 
-        public void SearchAddress()
+        public async void SearchAddress()
         {
             // Clears whichever list the mode selects, so a search started in text mode clears the
             // text results.
@@ -377,9 +382,10 @@ namespace FenviDor.Pads.SearchAndReplace
 
             var addrRefProvider = IoC.Resolve<IAddressReference>();
             // The locations are those at which the project's address providers find the same addresses.
+            // Awaited, not waited on: the search reads the open windows through the UI thread, which stays free meanwhile.
             var found = new List<FenviDor.Hmi.SearchAndReplace.Address.AddressSearchResult>();
-            HmiAddressSearchAndReplace.AddressSearchHelpers.Find(_project, AddressSearchReplaceHelper.ToOptions(CurrentSearchAddress),
-                new FenviDor.Progress.ProgressMonitor(), result => { lock (found) found.Add(result); }, null).Wait();
+            await HmiAddressSearchAndReplace.AddressSearchHelpers.Find(_project, AddressSearchReplaceHelper.ToOptions(CurrentSearchAddress),
+                new FenviDor.Progress.ProgressMonitor(), result => { lock (found) found.Add(result); }, null);
             // Every reference to each matching key becomes its own result, so an address used in
             // three places gives three entries.
             var addresses = addrRefProvider.Keys.Where(key => AddressSearchReplaceHelper.IsMatch(key, CurrentSearchAddress)).SelectMany(
@@ -547,9 +553,18 @@ namespace FenviDor.Pads.SearchAndReplace
 
         public void ReplaceAllText()
         {
-            // Runs against the current mode's list; only TextLabelSearchResult entries can change,
-            // so others count zero.
-            int replaceCount = CurrentSearchResults.Count(ReplaceTextCore);
+            // Runs against the current mode's list: a text hit is replaced at the place the search found it (one that
+            // already reads as the replacement is left), a TextLabelSearchResult through its owner.
+            int replaceCount = CurrentSearchResults.Count(result =>
+            {
+                var textHit = result as TextSearchResultImpl;
+                if (textHit == null)
+                    return ReplaceTextCore(result);
+                if (textHit.Content == ReplacementText)
+                    return false;
+                SearchManager.Replace(_project, textHit.NewLocation, ReplacementText);
+                return true;
+            });
 
             if (replaceCount > 0)
             {

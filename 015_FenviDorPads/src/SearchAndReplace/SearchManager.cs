@@ -22,11 +22,13 @@ namespace FenviDor.Pads.SearchAndReplace
         }
 
         /// <summary>
-        /// Replaces the text found at the location (a location a search gave).
+        /// Replaces the text found at the location (a location a search gave: the windows' root frame, then the window).
         /// </summary>
         public static void Replace(IHmiProject project, Location location, string replacementText)
         {
-            project.Services.WindowService.ReplaceText(new LocatingContext(location, project), replacementText);
+            var context = new LocatingContext(location, project);
+            context.Dequeue<IdentityLocationFrame>();
+            project.Services.WindowService.ReplaceText(context, replacementText);
         }
     }
 }
