@@ -329,7 +329,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             }
                         }
 
-                        await CollectSourceAsync(Boxes.Where(item => item.Box.HmiProductId == targetPID));
+                        await CollectSourceAsync(Boxes.Where(item => item.IsSelected && item.Box.HmiProductId == targetPID));
 
                         // The backup must exist before the snapshot is built, because the snapshot
                         // file tree is read from Bin_Backup.
@@ -382,7 +382,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                             snapshotDto.Version = settings.FsVersion;
                             snapshotDto.Devices = new List<ServerSecurityVerifyDto>();
 
-                            foreach (var boxInfo in Boxes.Where(item => item.Box.HmiProductId == targetPID))
+                            foreach (var boxInfo in Boxes.Where(item => item.IsSelected && item.Box.HmiProductId == targetPID))
                             {
                                 var device = new ServerSecurityVerifyDto();
                                 device.SerialNumber = boxInfo.Box.SerialNumber;

@@ -167,7 +167,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
         {
             base.OnViewLoaded(view);
 
-            await RefreshBoxesAsync();
+            // The full load (the list, the recent boxes, the model filter and the counts), as Refresh runs it.
+            await RefreshAsync();
         }
 
         void ResetBoxes()
