@@ -36,6 +36,17 @@ namespace FenviDor.Tests.Views
             "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
             "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+            "019_FenviDorHMIControls/src/AddressLabelView.xaml",
+            "041_FenviDorHMIFormula/src/ReciptFunctionDataItemView.xaml",
+            "015_FenviDorPads/src/SearchAndReplace/SearchAndReplaceView.Pads.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/SearchAndReplaceView.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/Address/AddressSearchViewModel.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/AddressBatchReplaceView.xaml",
+            "032_AddressBrowser/src/FenviDor/AddressBrowser/AddressBrowserView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/CloudDownLoad/CloudDownloadView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/PackageToDiskView.xaml",
+            "008_FenviDor/src/FenviDor/Build/DataConverEditView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/ClearMemoryView.xaml",
         };
 
         [Fact]
