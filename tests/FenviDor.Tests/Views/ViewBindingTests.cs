@@ -64,6 +64,17 @@ namespace FenviDor.Tests.Views
             "059_FenviDorHMIWizard/src/Views/ComSettingView.xaml",
             "027_FenviDorComponents/src/Parts/TimerPart/TimerFunctionView.xaml",
             "027_FenviDorComponents/src/Parts/ControlSettingsPropertyView.xaml",
+            "019_FenviDorHMIControls/src/AddressLabelView.xaml",
+            "041_FenviDorHMIFormula/src/ReciptFunctionDataItemView.xaml",
+            "015_FenviDorPads/src/SearchAndReplace/SearchAndReplaceView.Pads.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/SearchAndReplaceView.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/Address/AddressSearchViewModel.xaml",
+            "030_FenviDor/src/FenviDor/Hmi/SearchAndReplace/AddressBatchReplaceView.xaml",
+            "032_AddressBrowser/src/FenviDor/AddressBrowser/AddressBrowserView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/CloudDownLoad/CloudDownloadView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/PackageToDiskView.xaml",
+            "008_FenviDor/src/FenviDor/Build/DataConverEditView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/ClearMemoryView.xaml",
         };
 
         [Fact]
