@@ -42,7 +42,9 @@ namespace FenviDor.Hmi.Models.Device
 
         public IDeviceConfiguration TryGetConfiguration()
         {
-            var config = this._deviceConfigurationService.GetEthernetPlcConfiguration(this._ethernetPLCModel.PLCID);
+            // A remote PLC, reached through another panel's serial port, is a PLC of the serial catalogue (the
+            // remote PLC dialogs pick it there, as the address device list reads it).
+            var config = this._deviceConfigurationService.GetSerialPlcConfiguration(this._ethernetPLCModel.PLCID);
             return config;
         }
 
