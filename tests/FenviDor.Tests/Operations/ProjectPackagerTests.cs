@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 using FenviDor.Tests.Programs;
 using ProjectPackaging;
 using Torvoto;
@@ -11,12 +13,12 @@ namespace FenviDor.Tests.Operations
     /// <summary>
     /// Packing the project's source before a download or decompile: the packer from the program folder gets the
     /// project's settings, windows, globals and project file with the decompile password, and the archive it leaves
-    /// is the only proof of success (the packer's stand-in records what it was asked and leaves none).
+    /// is the only proof of success (the packer's stand-in records what it was asked and writes the archive, a tar).
     /// </summary>
     public class ProjectPackagerTests
     {
         [Fact]
-        public void ZipProjectHandsThePackerTheSourceFoldersAndFailsWithoutTheArchive()
+        public void ZipProjectHandsThePackerTheSourceFoldersAndKeepsTheArchiveItWrote()
         {
             var project = MonoProcess.NewFolder();
             foreach (var folder in new[] { "Settings", "HMI", "Global" })
@@ -37,9 +39,26 @@ namespace FenviDor.Tests.Operations
             var p = project + "\\";
             Assert.Equal(new[] { "fspack a " + p + "bin\\upload\\uncompiler " + p + "Settings " + p + "HMI " + p + "Global " + p + "*.fsprj -ppa\"ss\\" },
                 File.ReadAllLines(log));
-            Assert.NotNull(error);
-            Assert.IsType<InvalidOperationException>(error.Exception);
-            Assert.False(Directory.Exists(Path.Combine(project, "bin")));
+            Assert.Null(error);
+            var upload = Path.Combine(project, "bin", "upload");
+            Assert.Equal(new[] { "uncompiler" }, Directory.GetFiles(upload).Select(Path.GetFileName));
+            Assert.Equal("Settings/", Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(upload, "uncompiler")), 0, 9));
+        }
+
+        [Fact]
+        public void PackageFindsThePackTarThePackerWroteAndCopiesItToTheChosenFile()
+        {
+            var project = MonoProcess.NewFolder();
+            Directory.CreateDirectory(Path.Combine(project, "V1", "bin"));
+            File.WriteAllText(Path.Combine(project, "V1", "bin", "fshmi.bin"), "image");
+            var target = Path.Combine(MonoProcess.NewFolder(), "Demo.fpg");
+
+            ProjectPacking.ProjectPacker.PackDirectoryTreeIncremental(new DirectoryName(project), new FileName(target), new FileSystem(), new ResourceStringParser(), "V1");
+
+            Assert.False(File.Exists(Path.Combine(project, "pack.tar")));
+            var tar = File.ReadAllBytes(target);
+            Assert.Equal("bin/", Encoding.ASCII.GetString(tar, 0, 4));
+            Assert.Equal("bin/fshmi.bin", Encoding.ASCII.GetString(tar, 512, 13));
         }
     }
 }
