@@ -2,10 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using FenviDor.DAL;
+using FenviDor.HMI.Window;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.HMIWizard.Configurations;
 using FenviDor.Tests.Configs;
+using Torvoto;
 using Xunit;
 
 namespace FenviDor.Tests.Devices
@@ -62,6 +66,28 @@ namespace FenviDor.Tests.Devices
             Ship(Shipped("Link", "Printer", "printer.cfg"), Path.Combine(Home, @"..\Link\Printer\printer.cfg"));
             Assert.Equal("keyboard.so", KeyboardConfigManager.KeyboardConfigs.Single().DriverName);
             Assert.Equal(1, PrinterConfigCollection.Instance.Single().Serial);
+        }
+
+        [Fact]
+        public void The_shipped_template_holds_a_public_window_and_the_window_rows_of_the_project_database()
+        {
+            global::Torvoto.Infrastructure.EnterpriseLibrary.DependencyResolverStartup.Start();
+            var project = Path.Combine(Path.GetTempPath(), "template-" + Guid.NewGuid().ToString("N"));
+            new ICSharpCode.SharpZipLib.Zip.FastZip().ExtractZip(Shipped("Template", "HMI", "HMI070.tpl"), project, null);
+            try
+            {
+                var windows = Directory.GetFiles(Path.Combine(project, "HMI", "Frame"), "*.wcfg", SearchOption.AllDirectories)
+                    .Select(f => new WindowSettingsFromFile(new FileName(f))).ToList();
+                Assert.Contains(windows, w => w.Type == WindowType.Public);
+                DALInit.SetProjectDir(project);
+                Assert.Equal(windows.Select(w => w.UniqueId.ToString()).OrderBy(i => i),
+                    OperationRecordDAL.GetAllWindowInfo().Select(r => r.WindowId).OrderBy(i => i));
+                Assert.Single(Directory.GetFiles(project, "*.fsprj"));
+            }
+            finally
+            {
+                Directory.Delete(project, true);
+            }
         }
 
         /// <summary>Where the readers' backslashes are no separators, the shipped file is copied to the name they read.</summary>
