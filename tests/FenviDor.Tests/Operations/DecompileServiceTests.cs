@@ -31,6 +31,8 @@ namespace FenviDor.Tests.Operations
         public void AFailedPackIsReportedAndTheProjectIsNotMarkedAsDecompiled()
         {
             var project = NewProject(decompileIsEnabled: true);
+            // A file where the packer's bin\upload folder would go: the packer can write no archive.
+            File.WriteAllText(Path.Combine(project, "bin"), "");
             var errors = new List<Error>();
 
             var (done, packerCalls) = Decompile(project, errors);
