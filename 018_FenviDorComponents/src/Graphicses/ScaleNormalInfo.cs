@@ -658,7 +658,7 @@ namespace FenviDor.Components.Graphicses
                         // Circle and arc scales do not derive the main tick length from the size,
                         // so the value saved when leaving these types is restored.
                         scale.MainScaleLength = scale._preMainScaleLength;
-                        scale.ScalePositionType = ScalePositionType.All;
+                        scale.ScalePositionType = ScalePositionType.Outside;
                         break;
                 }
             }));

@@ -7,6 +7,7 @@ using Torvoto.Infrastructure;
 using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Components.Parts.MediaPlayerPart;
 using FenviDor.Model;
 
@@ -76,6 +77,10 @@ namespace FenviDor.Hmi.Components.Parts.MediaPlayerPart
                 PathAddress = _resolver.Resolve<NewAddressInfo>().Load(data.PathAddress, deviceService, addressLabelService);
                 ControlAddress = _resolver.Resolve<NewAddressInfo>().Load(data.ControlAddress, deviceService, addressLabelService);
                 UseStatus = data.UseStatus;
+                // A new player, or one saved with the status off, holds no status address: it gets
+                // a word address as its path and control addresses do, for the page to edit.
+                if (data.StatusAddress == null)
+                    data.StatusAddress = AddressData.CreateWord(deviceService, DataType.Number, true);
                 StatusAddress = _resolver.Resolve<NewAddressInfo>().Load(data.StatusAddress, deviceService, addressLabelService);
             }
             return this;

@@ -42,7 +42,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
             _textLibraryService = textLibraryService;
             _currentLanguageService = languageService;
             _currentStatusService = statusService;
-            _tagPropertyModel = model.TagProperty;
+            _tagPropertyModel = new TagPropertyInfoAdapter(model.Tag);
 
             // The picture follows the designer's current status, as the text does.
             Gallery = new GraphPropertyGalleryInfo(model.GraphProperty, graphLibInfo,

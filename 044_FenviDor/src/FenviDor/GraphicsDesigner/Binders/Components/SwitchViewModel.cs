@@ -44,7 +44,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
 			_TextLibraryService = textLibraryService;
 			_languageService = languageService;
 			_statusService = statusService;
-			_tagPropertyModel = switchInfo.TagProperty;
+			_tagPropertyModel = new FenviDor.Hmi.Models.Components.Parts.SwitchPart.TagProperty.TagPropertyInfoAdapter(switchInfo.Tag);
 
 			// The picture follows the designer's current status, as the text does.
 			Gallery = new GraphPropertyGalleryInfo(switchInfo.GraphProperty, graphLibInfo,
