@@ -29,6 +29,8 @@ namespace FenviDor.ToolBar
         private void Init()
         {
             this.Command = FontCommands.SetFontName;
+            // The selected value is the pair's key, the family name, as the zoom box's is.
+            this.SelectedValuePath = "Key";
             this.SetBinding(CommandParameterProperty, new Binding(SelectedValueProperty.Name) { Source = this });
             FontNameCollection families = FontNameCollection.Fetch();
             // Blank first entry with an empty key, placed ahead of the fetched families.

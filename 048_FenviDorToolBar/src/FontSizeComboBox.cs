@@ -28,6 +28,8 @@ namespace FenviDor.ToolBar
         private void Init()
         {
             this.Command = FontCommands.SetFontSize;
+            // The selected value is the pair's key, the size, as the zoom box's is.
+            this.SelectedValuePath = "Key";
             this.SetBinding(CommandParameterProperty, new Binding(SelectedValueProperty.Name) { Source = this });
             DefaultFontSizeCollection sizes = DefaultFontSizeCollection.Fetch();
             // Blank-text first entry keyed -999, placed ahead of the fetched sizes.

@@ -25,8 +25,6 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                     return CloseConditionDto.Condition;
                 case CloseCondition.ExceedFrequency:
                     return CloseConditionDto.ExceedFrequency;
-                case CloseCondition.Follower:
-                    return CloseConditionDto.Follower;
                 default:
                     // A condition with no case, for example one cast from an integer, throws here,
                     // and the timer setting is not saved.
@@ -53,8 +51,6 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                     return CloseCondition.Condition;
                 case CloseConditionDto.ExceedFrequency:
                     return CloseCondition.ExceedFrequency;
-                case CloseConditionDto.Follower:
-                    return CloseCondition.Follower;
                 default:
                     throw new InvalidCastException(
                         "unknown type:" + closeConditionDto.GetType() + "." + closeConditionDto);

@@ -37,15 +37,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart {
 		///     ウィンドゥ画面が閉じられた
 		/// </summary>
 		[ResourceKey( "TriggerCondition.WindowClosed" )]
-		WindowsClosed,
-		// Read by 056's HMI replace service (a timer touch source triggered by the clock or on
-		// every cycle has no address to repoint).
-		Rtc,
-		EveryCycle,
-		/// <summary>
-		///     タイマー (027's timer trigger page: one run, the close condition follows it)
-		/// </summary>
-		Timer
+		WindowsClosed
 	}
 
 	/// <summary>
@@ -97,11 +89,7 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart {
 		///     指定回数経過
 		/// </summary>
 		[ResourceKey( "FenviDor.Components.Parts.TimerPart.CloseCondition.ExceedFrequency" )]
-		ExceedFrequency,
-		/// <summary>
-		///     トリガーに従う (027's timer trigger page, with a Timer trigger)
-		/// </summary>
-		Follower
+		ExceedFrequency
 	}
 
 	/// <summary>

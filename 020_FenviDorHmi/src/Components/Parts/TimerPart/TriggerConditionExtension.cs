@@ -26,12 +26,6 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                 return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.WindowsOpened;
             case TriggerCondition.WindowsClosed:
                 return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.WindowsClosed;
-            case TriggerCondition.Rtc:
-                return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Rtc;
-            case TriggerCondition.EveryCycle:
-                return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.EveryCycle;
-            case TriggerCondition.Timer:
-                return FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Timer;
             }
             // The message carries the enum type name and the value; an undefined value prints as
             // its number, so the message shows what was passed.
@@ -55,12 +49,6 @@ namespace FenviDor.Hmi.Components.Parts.TimerPart
                 return TriggerCondition.WindowsOpened;
             case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.WindowsClosed:
                 return TriggerCondition.WindowsClosed;
-            case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Rtc:
-                return TriggerCondition.Rtc;
-            case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.EveryCycle:
-                return TriggerCondition.EveryCycle;
-            case FenviDor.Components.Parts.TimerPart.TriggerConditionDto.Timer:
-                return TriggerCondition.Timer;
             }
             throw new System.InvalidCastException("unknown type:" + ((object)triggerConditionDto).GetType()?.ToString() + "." + triggerConditionDto.ToString());
         }

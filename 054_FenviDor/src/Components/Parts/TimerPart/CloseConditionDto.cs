@@ -27,7 +27,5 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         [EnumMember(Value = "ExceedFrequency")]
         ExceedFrequency = 3,
-        [EnumMember(Value = "Follower")]
-        Follower = 4,
     }
 }

@@ -32,11 +32,5 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         [EnumMember(Value = "WindowsClosed")]
         WindowsClosed = 4,
-        [EnumMember(Value = "Rtc")]
-        Rtc = 5,
-        [EnumMember(Value = "EveryCycle")]
-        EveryCycle = 6,
-        [EnumMember(Value = "Timer")]
-        Timer = 7,
     }
 }
