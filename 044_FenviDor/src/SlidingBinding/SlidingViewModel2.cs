@@ -67,6 +67,8 @@ namespace SlidingBinding {
 			SliderGalleryInfo = new GraphPropertyGalleryInfo((FenviDor.Components.Parts.SwitchPart.GraphPropertyInfo)GetSliderGraph(model), graphLib,
 				FenviDor.Components.Status.NeverChangedStatusNotifier.FixedStatus0, false);
 
+			// The keyed style is set first, so the scale bound below is the one of its template.
+			BindViewModel(this);
 			// The scale is part of the template: it exists once the template is applied, and shows
 			// the sliding's scale settings.
 			ApplyElementTemplate(view);
@@ -75,8 +77,6 @@ namespace SlidingBinding {
 			{
 				BindScaleParameter(GetScaleParameter(scale), GetScalePropertyInfo(GetSlidingScale(model)));
 			}
-
-			BindViewModel(this);
 		}
 
 		protected override System.Windows.ComponentResourceKey GetComponentResourceKey()
