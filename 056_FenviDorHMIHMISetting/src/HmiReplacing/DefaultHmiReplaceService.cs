@@ -1798,12 +1798,6 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                     }
                                                 }
                                                 break;
-                                            case TriggerCondition.Rtc:
-
-                                                break;
-                                            case TriggerCondition.EveryCycle:
-
-                                                break;
                                         }
                                     }
                                     break;

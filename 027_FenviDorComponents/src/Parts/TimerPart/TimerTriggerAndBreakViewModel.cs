@@ -209,16 +209,9 @@ namespace FenviDor.Components.Parts.TimerPart
         {
             if (e.PropertyName == TimerTriggerAndBreakInfo.TriggerConditionProperty.Name)
             {
-                // A timer trigger forces the follower close condition and a constant repeat count
-                // of 1, and resets the variable's data type to a double register.
-                if (Model.TriggerCondition == TriggerCondition.Timer)
-                {
-                    Model.CloseCondition = CloseCondition.Follower;
-                    Model.RepeatFrequency.Type = NumberType.Constant;
-                    Model.RepeatFrequency.Constant = 1;
-                    Model.RepeatFrequency.Variable.DataTypeCase = DataTypeCase.DoubleRegister;
-                }
-                else if (Model.TriggerCondition == TriggerCondition.BitStatus)
+                // (Another version's timer trigger, which forced a follower close condition and one
+                // run, is none of this model's conditions; the build has no code for it.)
+                if (Model.TriggerCondition == TriggerCondition.BitStatus)
                 {
                     // The "repeat N times in time" stop condition is not kept for bit-level
                     // triggers; it falls back to "while closed is hold".
@@ -227,9 +220,6 @@ namespace FenviDor.Components.Parts.TimerPart
                         Model.CloseCondition = CloseCondition.InsufficientCondition;
                     }
                 }
-                // The repeat count field is editable only when the trigger is not Timer, so its
-                // enabled state is refreshed after each trigger change.
-                NotifyOfPropertyChange(() => CanSetRepeatFrequency);
             }
         }
 
@@ -244,7 +234,8 @@ namespace FenviDor.Components.Parts.TimerPart
         /// </summary>
         public bool CanSetRepeatFrequency
         {
-            get { return Model.TriggerCondition != TriggerCondition.Timer; }
+            // Every trigger of this model lets the repeat count be set.
+            get { return true; }
         }
 
 
