@@ -14,6 +14,16 @@ namespace FenviDor.GraphicsDesigner.Extensions
     [ExtensionFor(typeof (Canvas), OverrideExtension = typeof (CanvasPlacementSupport))]
     public sealed class CanvasPlacement : SnaplinePlacementBehavior
     {
+        // The grid alignment (GridSettingInfo.AutoAlign, from the tool bar's check box and the menu) that snaps a
+        // move, insert or resize to the grid once the snap lines are applied; the canvas has one placement behavior.
+        private readonly GridPlacementBehavior _gridPlacement = new GridPlacementBehavior();
+
+        public override void BeforeSetPosition(PlacementOperation operation)
+        {
+            base.BeforeSetPosition(operation);
+            _gridPlacement.BeforeSetPosition(operation);
+        }
+
         private static double GetLeft(UIElement element)
         {
             return (double)element.GetValue(Canvas.LeftProperty);
