@@ -454,10 +454,15 @@ namespace PieChartBuild
 					// Gradient codes are MediaHelper's: groups of four for Forward, Backward, Scross
 					// and Horizontal, from 0 to 15; Vertical uses 16 to 19 and None 20 and 21. Any
 					// pairing not listed leaves the code at 0.
+					// The background page writes the window's orientations and the tile picked
+					// (GradientSelIndex): each orientation is encoded as the group of as many tiles
+					// (DiagonalDown's two as None's), each tile as the style of its place.
+					GradientType gradientMode = ToBrushGradientStyle(backgroundAndBorderModel.GradientMode);
 					switch (backgroundAndBorderModel.GradientOrientation)
 					{
 						case GradientOrientationType.Forward:
-							switch (backgroundAndBorderModel.GradientMode)
+						case GradientOrientationType.DiagonalUp:
+							switch (gradientMode)
 							{
 								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 1);
@@ -476,7 +481,8 @@ namespace PieChartBuild
 							}
 							break;
 						case GradientOrientationType.Backward:
-							switch (backgroundAndBorderModel.GradientMode)
+						case GradientOrientationType.CornerRadiation:
+							switch (gradientMode)
 							{
 								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 5);
@@ -495,7 +501,8 @@ namespace PieChartBuild
 							}
 							break;
 						case GradientOrientationType.Scross:
-							switch (backgroundAndBorderModel.GradientMode)
+						case GradientOrientationType.CenterRadiation:
+							switch (gradientMode)
 							{
 								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 9);
@@ -514,7 +521,7 @@ namespace PieChartBuild
 							}
 							break;
 						case GradientOrientationType.Horizontal:
-							switch (backgroundAndBorderModel.GradientMode)
+							switch (gradientMode)
 							{
 								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 13);
@@ -533,7 +540,7 @@ namespace PieChartBuild
 							}
 							break;
 						case GradientOrientationType.Vertical:
-							switch (backgroundAndBorderModel.GradientMode)
+							switch (gradientMode)
 							{
 								case GradientType.RadialGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 17);
@@ -552,7 +559,8 @@ namespace PieChartBuild
 							}
 							break;
 						case GradientOrientationType.None:
-							switch (backgroundAndBorderModel.GradientMode)
+						case GradientOrientationType.DiagonalDown:
+							switch (gradientMode)
 							{
 								case GradientType.LinearGradient:
 									BitHelper.SetBits(ref brushFlag, 8, 8, 21);
@@ -600,6 +608,32 @@ namespace PieChartBuild
 
 			PerfLog.EndPerfLog("矩形");
 			return tCmpRect;
+		}
+
+		/// <summary>
+		/// The style of the background page's tile: the first to fourth tile (background to foreground,
+		/// foreground to background, background ends, foreground ends; or the four corners) as the linear,
+		/// radial, axial and octagon style. A style of the shapes' own is kept.
+		/// </summary>
+		internal static GradientType ToBrushGradientStyle(GradientType gradientMode)
+		{
+			switch (gradientMode)
+			{
+				case GradientType.BackgroundToForeground:
+				case GradientType.CornerTopLeft:
+					return GradientType.LinearGradient;
+				case GradientType.ForegroundToBackground:
+				case GradientType.CornerTopRight:
+					return GradientType.RadialGradient;
+				case GradientType.BackgroundEnds:
+				case GradientType.CornerBottomLeft:
+					return GradientType.AxialGradient;
+				case GradientType.ForegroundEnds:
+				case GradientType.CornerBottomRight:
+					return GradientType.OctagonGradient;
+				default:
+					return gradientMode;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
