@@ -75,6 +75,7 @@ namespace FenviDor.Tests.Views
             "008_FenviDor/src/FenviDor/Build/Views/PackageToDiskView.xaml",
             "008_FenviDor/src/FenviDor/Build/DataConverEditView.xaml",
             "008_FenviDor/src/FenviDor/Build/Views/ClearMemoryView.xaml",
+            "027_FenviDorComponents/src/Parts/TimerPart/TimerTriggerAndBreakView.xaml",
         };
 
         [Fact]
