@@ -64,8 +64,8 @@ namespace FenviDor.Tests.Devices
             Assert.Equal(new[] { "4x", "0x" }, driver.Registers.Select(r => r.Name));
             Assert.Equal("0x", driver.GetRegister(2, AddressWidthType.Bit).Name);
             Assert.Null(driver.GetRegister(2, AddressWidthType.Word));
-            // Only the files named *.cfg are drivers.
-            Assert.Single(PLCConfigManager.SerialSlavePLCConfigs);
+            // Only the files named *.cfg are drivers: the one shipped beside the program and this one.
+            Assert.Equal(2, PLCConfigManager.SerialSlavePLCConfigs.Count());
             Assert.Null(new DeviceConfigurationService().GetSlaveSerialPlcConfiguration(22));
         }
 
