@@ -148,7 +148,7 @@ namespace FenviDor.HMI.Controls
 
 		public AlertAndEventActionControl()
 		{
-			WindowsNumberList = WindowsNumberCollection.Fetch(WindowType.Normal);
+			WindowsNumberList = WindowsNumberCollection.Fetch(WindowType.Basic);
 
 			this.InitializeComponent();
 		}
@@ -290,7 +290,7 @@ namespace FenviDor.HMI.Controls
 			var guid = HmiServices.ProjectService.CurrentProject.Services.WindowService.CreateBasicWindow();
 			if (guid != Guid.Empty)
 			{
-				WindowsNumberList = WindowsNumberCollection.Fetch(WindowType.Normal);
+				WindowsNumberList = WindowsNumberCollection.Fetch(WindowType.Basic);
 
 				//如果添加到TabControl中时，AlertAndEventActionControl将不会随即刷新WindowId的绑定源
 				//所以需要手动循环刷新

@@ -48,7 +48,7 @@ namespace FenviDor.HMI.Controls
         {
             get
             {
-                return WindowsNumberCollection.Fetch(FenviDor.Hmi.Window.WindowType.Popup);
+                return WindowsNumberCollection.Fetch(FenviDor.Hmi.Window.WindowType.Basic);
             }
         }
     }

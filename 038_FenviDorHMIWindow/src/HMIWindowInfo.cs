@@ -962,11 +962,11 @@ namespace FenviDor.HMI.Window
                 }
             }
 
-            // The printing flag only changes size limits on Normal windows; other types return
+            // The printing flag only changes size limits on basic windows; other types return
             // before the base notification runs.
             if (property == UsePrintingProperty)
             {
-                if (Type != WindowType.Normal)
+                if (Type != WindowType.Basic)
                 {
                     return;
                 }
@@ -1795,10 +1795,10 @@ namespace FenviDor.HMI.Window
 
         private void UpdateMaxIdValue()
         {
-            // Id ceiling per type: Normal 30000, KeyPad 10000, others 65535.
+            // Id ceiling per type: Basic 30000, KeyPad 10000, others 65535.
             switch (Type)
             {
-                case WindowType.Normal:
+                case WindowType.Basic:
                     MaxIdValue = 30000;
                     break;
                 case WindowType.Keyboard:
@@ -1853,7 +1853,7 @@ namespace FenviDor.HMI.Window
             var windowManager = HmiServices.ProjectService.CurrentProject.Services.WindowService.WindowManager;
             switch (type)
             {
-                case WindowType.Normal:
+                case WindowType.Basic:
                     return windowManager.BasicWindows;
                 case WindowType.Keyboard:
                     return windowManager.KeyboardWindows;

@@ -301,7 +301,7 @@ namespace FenviDor.HMI.Window
         private bool canChangeIdType = true;
 
         /// <summary>
-        /// Creates a new Normal window. Its ID is the value from GetMaxWindowId, and the default
+        /// Creates a new basic window. Its ID is the value from GetMaxWindowId, and the default
         /// name is built from that ID. The window type can still be changed in this dialog.
         /// </summary>
         public CreateWindowViewModel()
@@ -310,10 +310,10 @@ namespace FenviDor.HMI.Window
             HMIWindowTypes = HMIWindowTypeCollection.Fetch(false);
 
             Model = HMIWindowInfo.CreateAsChild(
-                WindowType.Normal,
-                HmiWindowHelper.GetDefaultDescription(WindowType.Normal, HMIWindowService.GetMaxWindowId(WindowType.Normal)),
-                HMIWindowService.GetMaxWindowId(WindowType.Normal),
-                HMIWindowService.GetConfigDir(WindowType.Normal));
+                WindowType.Basic,
+                HmiWindowHelper.GetDefaultDescription(WindowType.Basic, HMIWindowService.GetMaxWindowId(WindowType.Basic)),
+                HMIWindowService.GetMaxWindowId(WindowType.Basic),
+                HMIWindowService.GetConfigDir(WindowType.Basic));
 
 
             InitWindow();
@@ -353,8 +353,7 @@ namespace FenviDor.HMI.Window
         }
 
         /// <summary>
-        /// Edits an existing window. The type and ID cannot be changed, and popup, help and library
-        /// windows open on the actions tab.
+        /// Edits an existing window. The type and ID cannot be changed.
         /// </summary>
         public CreateWindowViewModel(HMIWindowInfo info)
             : base(info, true, true, true)
@@ -362,14 +361,6 @@ namespace FenviDor.HMI.Window
             HMIWindowTypes = HMIWindowTypeCollection.Fetch(true);
 
             InitWindow();
-
-            if (Model.Type == WindowType.Popup
-                || Model.Type == WindowType.Help
-                || Model.Type == WindowType.Library)
-            {
-                // Tab index 2 is the actions and functions tab, as in Locate.
-                TabSelectedIndex = 2;
-            }
 
             //ID和窗口类型不能改变
             WinTypeEnable = false;

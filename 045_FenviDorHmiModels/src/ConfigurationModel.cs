@@ -823,7 +823,7 @@ namespace FenviDor.Hmi.Models
                     ruleContext.AddErrorResult(WindowEmpty,
                         parentLocation.AppendNew(PrinttingSettingLocationTable.HeaderWindow));
                 }
-                else if (!ruleContext.Services.WindowService.Exists(WindowType.Normal, this._model.HeaderWindow))
+                else if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, this._model.HeaderWindow))
                 {
                     ruleContext.AddErrorResult(WindowNotExsit,
                         parentLocation.AppendNew(PrinttingSettingLocationTable.HeaderWindow));
@@ -837,7 +837,7 @@ namespace FenviDor.Hmi.Models
                     ruleContext.AddErrorResult(WindowEmpty,
                         parentLocation.AppendNew(PrinttingSettingLocationTable.FooterWindow));
                 }
-                else if (!ruleContext.Services.WindowService.Exists(WindowType.Normal, this._model.FooterWindow))
+                else if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, this._model.FooterWindow))
                 {
                     ruleContext.AddErrorResult(WindowNotExsit,
                         parentLocation.AppendNew(PrinttingSettingLocationTable.FooterWindow));

@@ -32,14 +32,5 @@ namespace FenviDor.Hmi.Window {
         /// 右侧下滑窗口
         /// </summary>
         RightDown,
-
-        /// <summary>
-        /// The window kinds the window dialog, cross-project copy and window models name
-        /// (CreateWindowViewModel, HMIWindowInfo).
-        /// </summary>
-        Normal,
-        Popup,
-        Help,
-        Library,
     }
 }

@@ -45,26 +45,6 @@ namespace FenviDor.Hmi.Window
                     return HMIWindowTypeDto.RightDown;
                 }
 
-                case WindowType.Normal:
-                {
-                    return HMIWindowTypeDto.Normal;
-                }
-
-                case WindowType.Popup:
-                {
-                    return HMIWindowTypeDto.Popup;
-                }
-
-                case WindowType.Help:
-                {
-                    return HMIWindowTypeDto.Help;
-                }
-
-                case WindowType.Library:
-                {
-                    return HMIWindowTypeDto.Library;
-                }
-
                 default:
                 {
                     throw new InvalidCastException("unknown type:" + windowType.GetType() + "." + windowType);
@@ -107,26 +87,6 @@ namespace FenviDor.Hmi.Window
                 case HMIWindowTypeDto.RightDown:
                 {
                     return WindowType.RightDown;
-                }
-
-                case HMIWindowTypeDto.Normal:
-                {
-                    return WindowType.Normal;
-                }
-
-                case HMIWindowTypeDto.Popup:
-                {
-                    return WindowType.Popup;
-                }
-
-                case HMIWindowTypeDto.Help:
-                {
-                    return WindowType.Help;
-                }
-
-                case HMIWindowTypeDto.Library:
-                {
-                    return WindowType.Library;
                 }
 
                 default:

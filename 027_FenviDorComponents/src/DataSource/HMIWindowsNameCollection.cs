@@ -20,8 +20,8 @@ namespace FenviDor.Components.DataSource
         }
 
         /// <summary>
-        /// The first entry, keyed by Guid.Empty, stands for no window. Normal windows are listed
-        /// before modal ones, each group sorted by Settings.Id.
+        /// The first entry, keyed by Guid.Empty, stands for no window; the basic windows follow,
+        /// sorted by Settings.Id.
         /// </summary>
         private void DataPortal_Fetch()
         {
@@ -30,15 +30,7 @@ namespace FenviDor.Components.DataSource
             this.AllowRemove = true;
             //normal
             this.Items.Add(new NameValuePair(Guid.Empty, "无"));
-            foreach (var x in ws.WindowManager.GetWindows(WindowType.Normal).OrderBy(t => t.Settings.Id))
-            {
-                var item = x.Settings;
-                this.Items.Add(
-                    new NameValuePair( item.UniqueId,
-                        HmiWindowHelper.GetFullName(item, Fs.StringParser)));
-            }
-            //modal
-            foreach (var x in ws.WindowManager.GetWindows(WindowType.Popup).OrderBy(t => t.Settings.Id))
+            foreach (var x in ws.WindowManager.GetWindows(WindowType.Basic).OrderBy(t => t.Settings.Id))
             {
                 var item = x.Settings;
                 this.Items.Add(

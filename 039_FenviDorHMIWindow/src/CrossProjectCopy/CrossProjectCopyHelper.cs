@@ -117,7 +117,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             Dictionary<Guid, Guid> basicWinIdMapping = new Dictionary<Guid, Guid>();
             try
             {
-                var windowFileNames_Src = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath, WindowType.Normal);
+                var windowFileNames_Src = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath, WindowType.Basic);
                 if (windowFileNames_Src != null)
                 {
                     List<WindowSettingsFromFile> srcSettingList = new List<WindowSettingsFromFile>();
@@ -126,7 +126,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                         srcSettingList.Add(new WindowSettingsFromFile(windowFileName));
                     }
 
-                    var windowFileNames_Dest = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Normal);
+                    var windowFileNames_Dest = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Basic);
                     List<WindowSettingsFromFile> destSettingList = new List<WindowSettingsFromFile>();
                     if (windowFileNames_Dest != null)
                     {
@@ -165,7 +165,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                 Dictionary<int, HmiWindowModel> srcWinModelDic = new Dictionary<int, HmiWindowModel>();
                 Dictionary<int, HmiWindowModel> destWinIdDic = new Dictionary<int, HmiWindowModel>();
                 Dictionary<int, HmiWindowModel> overlapWinDic = new Dictionary<int, HmiWindowModel>();
-                var windowFileNames_Src = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath, WindowType.Normal);
+                var windowFileNames_Src = HmiPathManager.Windows.GetWindowFileNames(_srcProjectPath, WindowType.Basic);
                 if (windowFileNames_Src != null)
                 {
                     foreach (FileName windowFileName in windowFileNames_Src)
@@ -179,7 +179,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
                     }
                 }
 
-                var windowFileNames_Dest = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Normal);
+                var windowFileNames_Dest = HmiPathManager.Windows.GetWindowFileNames(FsProjectService.CurrentProject.ProjectDirectory, WindowType.Basic);
                 if (windowFileNames_Dest != null)
                 {
                     foreach (FileName windowFileName in windowFileNames_Dest)

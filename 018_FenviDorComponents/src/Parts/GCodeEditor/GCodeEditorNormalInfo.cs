@@ -395,7 +395,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
                         }
                         else
                         {
-                            foreach (var win in winService.WindowManager.GetWindows(WindowType.Popup).OrderBy(x => x.Settings.Id))
+                            foreach (var win in winService.WindowManager.GetWindows(WindowType.Basic).OrderBy(x => x.Settings.Id))
                             {
                                 winList.Add(win.Settings.UniqueId);
                             }
@@ -429,7 +429,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
                         }
                         else
                         {
-                            foreach (var win in winService.WindowManager.GetWindows(WindowType.Popup).OrderBy(x => x.Settings.Id))
+                            foreach (var win in winService.WindowManager.GetWindows(WindowType.Basic).OrderBy(x => x.Settings.Id))
                             {
                                 winList.Add(win.Settings.UniqueId);
                             }

@@ -154,14 +154,6 @@ namespace FenviDor.HMI.Window
         [EnumMember(Value = "DropDown")]
         DropDown,
         [EnumMember(Value = "RightDown")]
-        RightDown,
-        [EnumMember(Value = "Normal")]
-        Normal,
-        [EnumMember(Value = "Popup")]
-        Popup,
-        [EnumMember(Value = "Help")]
-        Help,
-        [EnumMember(Value = "Library")]
-        Library
+        RightDown
     }
 }

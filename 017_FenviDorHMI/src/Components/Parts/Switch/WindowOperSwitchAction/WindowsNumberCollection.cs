@@ -9,8 +9,7 @@ using FenviDor.Services.Fs;
 namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
 {
     /// <summary>
-    /// Lookup of window unique ids to display names. Normal windows come first and popup windows
-    /// after them, each group ordered by window Id.
+    /// Lookup of the basic windows' unique ids to display names, ordered by window Id.
     /// </summary>
     public class WindowsNumberCollection : Csla.NameValueListBase<Guid, string>
     {
@@ -28,14 +27,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch.WindowOperSwitchAction
         {
             // Needs an open project. There is no null check here.
             var hmiWindowService = HmiServices.ProjectService.CurrentProject.Services.WindowService;
-            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.Normal).OrderBy(t => t.Settings.Id))
-            {
-                var settings = item.Settings;
-                Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, Fs.StringParser)));
-            }
-
-            //pop up
-            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.Popup).OrderBy(t => t.Settings.Id))
+            foreach (var item in hmiWindowService.WindowManager.GetWindows(WindowType.Basic).OrderBy(t => t.Settings.Id))
             {
                 var settings = item.Settings;
                 Items.Add(new NameValuePair(settings.UniqueId, HmiWindowHelper.GetFullName(settings, Fs.StringParser)));

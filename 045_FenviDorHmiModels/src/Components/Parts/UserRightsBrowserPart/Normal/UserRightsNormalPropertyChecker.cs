@@ -68,7 +68,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.UserRightsBrowserPart.Normal
             {
                 // A missing detail window is reported at the Window location, which the location
                 // manager resolves only while UseViewDetailInfo is set.
-                if (!ruleContext.Services.WindowService.Exists(WindowType.Popup, _model.Window))
+                if (!ruleContext.Services.WindowService.Exists(WindowType.Basic, _model.Window))
                 {
                     ruleContext.AddErrorResult(
                         GetWindowError(),
