@@ -58,7 +58,7 @@ namespace LabelTextExport
 			}
 			// Placeholder positions are only written for custom text that names at least one known
 			// watch variable. Bit 17 marks that _datInf is present.
-			if (itemModel.UsingType != TextUsingType.LocalizedLanguageList || !ContainsWatchName(itemModel, buildContext))
+			if (itemModel.UsingType != TextUsingType.Tag || !ContainsWatchName(itemModel, buildContext))
 				return log;
 			BitHelper.SetBitOn(ref log._flag, 17);
 			log._datInf = new EvtDatInfOffsTab();
@@ -113,7 +113,7 @@ namespace LabelTextExport
 						? textLibrary.GetLanguageIndependentTStr(itemModel.TextItemID, itemModel.TextItemStatusID, buildContext, !displaySet.IsMultilineDisplay)
 						: textLibrary.GetTStr(itemModel.TextItemID, itemModel.TextItemStatusID, !displaySet.IsMultilineDisplay);
 					return;
-				case TextUsingType.LocalizedLanguageList:
+				case TextUsingType.Tag:
 					log._str = itemModel.IsLanguageIndependent
 						? textLibrary.GetTStr(itemModel.BuildFirstTextLibItem(buildContext.Services.TextLibraryContext(), buildContext, displaySet.IsMultilineDisplay))
 						: textLibrary.GetTStr(itemModel.BuildTextLibItem(buildContext.Services.TextLibraryContext(), buildContext, displaySet.IsMultilineDisplay));
