@@ -36,6 +36,9 @@ namespace FenviDor.Tests.Views
             "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
             "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+            "031_FenviDorComponents/src/ComponentsBrowserView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Recipe/DataConfig/RecipeDataSourceSelectorView.xaml",
+            "017_FenviDorHMI/src/Configurations/Language/LanguageSelectorView.xaml",
         };
 
         [Fact]

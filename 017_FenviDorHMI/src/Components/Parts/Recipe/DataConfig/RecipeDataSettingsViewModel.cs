@@ -254,6 +254,28 @@ namespace FenviDor.Hmi.Components.Parts.Recipe.DataConfig
 
 		#region 重写方法  
 
+		/// <summary>
+		/// Creates the recipe and language selectors from the model, as the neighbouring settings pages do, and joins
+		/// them (and this page's own changes) to their handlers.
+		/// </summary>
+		protected override void OnInitialize()
+		{
+			base.OnInitialize();
+			PropertyChanged -= RecipeDataSettingsViewModel_PropertyChanged;
+			PropertyChanged += RecipeDataSettingsViewModel_PropertyChanged;
+
+			DataSourceView = _resolver.Resolve<RecipeDataSourceSelectorViewModel>();
+			DataSourceView.SelectedRecipeId = Model?.RecipeId ?? Guid.Empty;
+			DataSourceView.PropertyChanged += DataSourceView_PropertyChanged;
+			ActivateItem(DataSourceView);
+
+			LanguageSelectorView = _resolver.Resolve<LanguageSelectorViewModel>();
+			LanguageSelectorView.LanguageConfigurationService = Model.LanguageConfigurationService;
+			LanguageSelectorView.SelectedLanguageId = Model.RecipeCommonSetting.DisplayLanguage;
+			LanguageSelectorView.PropertyChanged += LanguageSelectorView_PropertyChanged;
+			ActivateItem(LanguageSelectorView);
+		}
+
 		protected override void OnViewLoaded(object view)
 		{
 			base.OnViewLoaded(view);
