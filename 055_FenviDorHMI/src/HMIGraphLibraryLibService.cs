@@ -320,7 +320,7 @@ namespace FenviDor.HMI
             if (oldGraph == null) throw new ArgumentNullException("oldGraph");
             if (newGraph == null) throw new ArgumentNullException("newGraph");
 
-            // With no OK, or a solution other than Rename or Ignored, the result stays NoChanges.
+            // With no OK, or a solution other than Rename or overwrite (Replace), the result stays NoChanges.
             GraphConflictResult graphResult = new GraphConflictResult(GraphConflictHandleType.NoChanges);
             Components.Parts.SwitchPart.GraphConflictParameter parameter =
                 new Components.Parts.SwitchPart.GraphConflictParameter(newGraph, oldGraph, oldGraphName){ ToCurrentProject = true };
@@ -330,6 +330,10 @@ namespace FenviDor.HMI
                 if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.RenameSource)
                 {
                     graphResult = new GraphConflictResult(GraphConflictHandleType.Rename, parameter.NewName);
+                }
+                if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.CopySourceToDest)
+                {
+                    graphResult = new GraphConflictResult(GraphConflictHandleType.Replace);
                 }
                 if (parameter.Solution == Components.Parts.SwitchPart.GraphConflictSolution.AbortSource)
                 {
