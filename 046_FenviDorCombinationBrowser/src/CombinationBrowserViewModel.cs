@@ -20,6 +20,14 @@ namespace FenviDor.CombinationBrowser
 		{
 			
 		}
+
+		/// <summary>
+		/// The library's tool bar over its category tabs, in the pad and in the dialog alike.
+		/// </summary>
+		protected override object CreateView()
+		{
+			return new CombinationBrowserView();
+		}
 		
 		#region 工具栏命令
 		/// <summary>

@@ -59,7 +59,7 @@ namespace Designer.DragDrop
         /// <summary>
         /// 基于指定的数据判断将发生的拖动操作的类型。
         /// </summary>
-        public bool CanDrop(IDataObject data){ return data != null && data.GetDataPresent(typeof(FenviDor.GraphicsDesign.DragDropMoveData)); }
+        public bool CanDrop(IDataObject data){ return data != null && (data.GetDataPresent(typeof(FenviDor.GraphicsDesign.DragDropMoveData)) || data.GetDataPresent(typeof(FenviDor.GraphicsDesign.DragDropCopyData))); }
 
         /// <summary>
         /// 解析数据转换成可以接受载体进行操作的实现。
@@ -79,6 +79,13 @@ namespace Designer.DragDrop
                     activeTool = new DragDropOperations.DragDropMoveOperation((ICSharpCode.WpfDesign.DesignContext)designContext, moveData);
                 else
                     activeTool = new DragDropMoveOperations.DragDropMoveOperation2((ICSharpCode.WpfDesign.DesignContext)designContext, moveData);
+            }
+            else if (data.GetDataPresent(typeof(FenviDor.GraphicsDesign.DragDropCopyData)))
+            {
+                FenviDor.GraphicsDesign.DragDropCopyData copyData;
+                try { copyData = (FenviDor.GraphicsDesign.DragDropCopyData)data.GetData(typeof(FenviDor.GraphicsDesign.DragDropCopyData)); }
+                catch (Exception exp) { throw new DragDropDataNotReadedException(DragDropDataType.Copy, exp); }
+                activeTool = new DragDropOperations.DragDropCopyOperation((ICSharpCode.WpfDesign.DesignContext)designContext, copyData);
             }
             else throw new InvalidOperationException("未知的拖动数据。");
         }
