@@ -8,9 +8,10 @@ using DirectoryName = Torvoto.DirectoryName;
 namespace FenviDor.Project
 {
     /// <summary>
-    /// Keeps whether a project has been prepared as a row of the SystemSetting table in the project's database, so the
-    /// state stays with the project between sessions until it is marked not prepared again or the database is reset
-    /// (a new database has no such row). A project without a database is not prepared, and marking it creates none.
+    /// Keeps which project is not prepared yet, a project just made from a template (the new-project wizard marks it),
+    /// as a row of the SystemSetting table in the project's database, until FsProjectService has run the template
+    /// handler on it and marks it prepared. Every other project, one that an earlier version wrote included (it has no
+    /// such row), counts as prepared; a project without a database is not marked.
     /// </summary>
     public class FsProjectStatusService : IFsProjectStatusService
     {
@@ -18,20 +19,20 @@ namespace FenviDor.Project
 
         public bool IsProjectPrepared([NotNull] DirectoryName projectDirectory)
         {
-            return SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting")
-                && SQLiteHelper.GetSingle("SELECT ParameterValue FROM SystemSetting WHERE ParameterKey = @ParameterKey", Key()) != null;
+            return !(SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting")
+                && SQLiteHelper.GetSingle("SELECT ParameterValue FROM SystemSetting WHERE ParameterKey = @ParameterKey AND ParameterValue = 'false'", Key()) != null);
         }
 
         public void MarkProjectNotPrepared([NotNull] DirectoryName projectDirectory)
         {
-            if (SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting"))
-                SQLiteHelper.ExecuteSql("DELETE FROM SystemSetting WHERE ParameterKey = @ParameterKey", Key());
+            if (SQLiteHelper.IsDBFileExist(projectDirectory) && IsProjectPrepared(projectDirectory) && SystemSettingDAL.CreateTable(projectDirectory))
+                SQLiteHelper.ExecuteSql("INSERT INTO SystemSetting (ParameterKey, ParameterValue) VALUES (@ParameterKey, 'false')", Key());
         }
 
         public void MarkProjectPrepared([NotNull] DirectoryName projectDirectory)
         {
-            if (SQLiteHelper.IsDBFileExist(projectDirectory) && !IsProjectPrepared(projectDirectory) && SystemSettingDAL.CreateTable(projectDirectory))
-                SQLiteHelper.ExecuteSql("INSERT INTO SystemSetting (ParameterKey, ParameterValue) VALUES (@ParameterKey, 'true')", Key());
+            if (SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting"))
+                SQLiteHelper.ExecuteSql("DELETE FROM SystemSetting WHERE ParameterKey = @ParameterKey", Key());
         }
 
         private static SQLiteParameter Key()
