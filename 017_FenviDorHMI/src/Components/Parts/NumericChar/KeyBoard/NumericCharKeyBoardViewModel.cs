@@ -196,16 +196,16 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.KeyBoard
         /// </summary>
         private void InitKeyType()
         {
-            // Only ReadWrite and ReadOnly set a keyboard type; any other access mode leaves the
-            // current type as it is.
-            if (OperationAttrib == OperationAttrib.ReadWrite)
+            // Only the input modes set a keyboard type (a character input, the G-code editor's
+            // too, a full keyboard); a display mode leaves the current type as it is.
+            if (OperationAttrib == OperationAttrib.CharInput)
             {
                 if (KeyBoardView != null)
                 {
                     KeyBoardView.KeyboardType = KeyboardType.FullKeyboard;
                 }
             }
-            else if (OperationAttrib == OperationAttrib.ReadOnly)
+            else if (OperationAttrib == OperationAttrib.NumericInput)
             {
                 if (KeyBoardView != null)
                 {
