@@ -112,7 +112,7 @@ namespace FenviDor.HMI
                 var dir = target.ReadProperty(CurrentCategoryDirProperty);
                 bool isOldName = string.Equals(name, target.ReadProperty(OldNameProperty), StringComparison.OrdinalIgnoreCase);
                 if (!target.ReadProperty(EnableTheSameNameProperty) && !isOldName && !string.IsNullOrEmpty(dir)
-                    && Directory.Exists(Path.Combine(dir, name)))
+                    && File.Exists(Path.Combine(dir, name + GraphLibraryPaths.GraphFileExtension)))
                 {
                     context.AddErrorResult(StringParser.Parse("${res:FenviDor.HMI.CreateGraphInfo.NameExists}"));
                 }

@@ -326,8 +326,14 @@ namespace FenviDor.HMI
                 transaction.AddEdit(new SelectGraphEdit(this, newCurrentGraphStatus, statusInfo));
 
                 // The view content is taken before removal so the delete edit can add the same
-                // instance back on undo.
-                GraphStatusViewContent currentViewContent = _graphicsViews[statusInfo];
+                // instance back on undo; a status never shown gets its view made here, as on its
+                // first selection.
+                GraphStatusViewContent currentViewContent;
+                if (!_graphicsViews.TryGetValue(statusInfo, out currentViewContent))
+                {
+                    currentViewContent = new GraphStatusViewContent(Model, statusInfo, _undoRedoSession);
+                    AddGraphStatusView(statusInfo, currentViewContent);
+                }
                 Model.GraphStatuses.Remove(statusInfo);
                 DeleteGraphStatusView(statusInfo, currentViewContent);
                 transaction.AddEdit(new StatusEdit(this, statusInfo, currentViewContent, StatusEditType.Delete));
