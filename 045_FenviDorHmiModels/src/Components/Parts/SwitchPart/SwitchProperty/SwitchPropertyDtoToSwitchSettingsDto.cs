@@ -154,6 +154,8 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			};
 			switch (oldSetting.Function)
 			{
+				// Old keyboard keys carry Function=Keyboard, the kind whose KeyboardFunc the new model reads.
+				case SwitchFunctionTypeDto.Keyboard:
 				case SwitchFunctionTypeDto.SystemKey:
 					newSetting.KeyboardFunc = new KeyboardFuncActionDto
 					{
@@ -226,15 +228,17 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 			};
 			switch (oldSetting.FuncType)
 			{
-				case SwitchWordFuncTypeDto.Add:
+				// As the new model (WordSwitchActionUsageData) and the builder read them: Increase and Decrease
+				// are the manual kinds, Add and Subtract the automatic ones.
+				case SwitchWordFuncTypeDto.Increase:
 					newSetting.Usage.ManualCaculate = ToAddOrIncreaseManualCaculateDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.Subtract:
+				case SwitchWordFuncTypeDto.Decrease:
 					newSetting.Usage.ManualCaculate = ToSubtractOrDecreaseManualCaculateDto(oldSetting);
 					break;
-				case SwitchWordFuncTypeDto.Increase:
-					// Times are scaled by 10 and truncated, e.g. 1.25 becomes 12; auto increase
-					// reuses the manual add limits.
+				case SwitchWordFuncTypeDto.Add:
+					// Times are scaled by 10 and truncated, e.g. 1.25 becomes 12; auto add
+					// reuses the manual increase limits.
 					newSetting.Usage.AutoCaculate = new AutoCaculateOperationDto
 					{
 
@@ -244,7 +248,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchPart.SwitchProperty
 						ManualCaculate = ToAddOrIncreaseManualCaculateDto(oldSetting)
 					};
 					break;
-				case SwitchWordFuncTypeDto.Decrease:
+				case SwitchWordFuncTypeDto.Subtract:
 					newSetting.Usage.AutoCaculate = new AutoCaculateOperationDto
 					{
 
