@@ -1,6 +1,9 @@
 using System.IO;
 using FenviDor.HMI;
 using FenviDor.Tests.Programs;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.GraphLibrary
@@ -15,6 +18,7 @@ namespace FenviDor.Tests.GraphLibrary
         [Fact]
         public void ANameThatTheCategoryHoldsIsRefused()
         {
+            DependencyResolverStartup.Start().RegisterInstance<IEventAggregator>(new EventAggregator());
             var category = MonoProcess.NewFolder();
             File.WriteAllText(Path.Combine(category, "Pump" + GraphLibraryPaths.GraphFileExtension), "<Graph />");
             var graph = CreateGraphInfo.CreateAsChild();
