@@ -76,6 +76,9 @@ namespace FenviDor.Tests.Views
             "008_FenviDor/src/FenviDor/Build/DataConverEditView.xaml",
             "008_FenviDor/src/FenviDor/Build/Views/ClearMemoryView.xaml",
             "027_FenviDorComponents/src/Parts/TimerPart/TimerTriggerAndBreakView.xaml",
+            "031_FenviDorComponents/src/ComponentsBrowserView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Recipe/DataConfig/RecipeDataSourceSelectorView.xaml",
+            "017_FenviDorHMI/src/Configurations/Language/LanguageSelectorView.xaml",
         };
 
         [Fact]
