@@ -165,9 +165,9 @@ namespace FenviDor.Hmi.Address
 
                 TagName = data.TagName;
                 NewSubAddressIndexType = data.NewSubAddressIndexType;
-                // A main index is only materialised for the Value type; for the Tag type the index
-                // is carried by TagName and NewSubAddressIndex stays unset.
-                if (data.NewSubAddressIndexType == NumberType.Constant)
+                // The index address is only materialised for the Variable type; a constant index
+                // is carried by SubAddressIndex and NewSubAddressIndex stays unset.
+                if (data.NewSubAddressIndexType == NumberType.Variable)
                 {
                     if (data.NewSubAddressIndex != null)
                         NewSubAddressIndex = _resolver.Resolve<NewAddressInfo>()
@@ -315,10 +315,10 @@ namespace FenviDor.Hmi.Address
             protected override void Execute(RuleContext context)
             {
                 var target = (AddressRawInfo)context.Target;
-                if (target.NewSubAddressIndexType == NumberType.Variable)
+                if (target.NewSubAddressIndexType == NumberType.Constant)
                 {
-                    // The numeric index is kept in a field before it is cleared, so switching back
-                    // to Value restores the same object instead of building a new default one.
+                    // The index address is kept in a field before it is cleared, so switching back
+                    // to Variable restores the same object instead of building a new default one.
                     target._preNewSubAddressIndex = target.NewSubAddressIndex; //保留之前的主索引，如果再次切换为值，则直接返回该值
                     target.AddOutValueAndSyncData(context, NewSubAddressIndexProperty, (NewAddressInfo)null);
                 }

@@ -422,9 +422,9 @@ namespace FenviDor.Hmi.Models.Address
                 SubAddress = dto.SubAddress;
                 TagName = dto.TagName;
                 NewSubAddressIndexType = dto.NewSubAddressIndexType.FromDto();
-                // The constant sub-index is loaded only when the saved type is Constant; any other
+                // The index address is loaded only when the saved type is Variable; any other
                 // saved value is dropped.
-                if (dto.NewSubAddressIndex != null && dto.NewSubAddressIndexType == NumberTypeDto.Constant)
+                if (dto.NewSubAddressIndex != null && dto.NewSubAddressIndexType == NumberTypeDto.Variable)
                 {
                     NewSubAddressIndex = new AddressData(dto.NewSubAddressIndex);
                 }

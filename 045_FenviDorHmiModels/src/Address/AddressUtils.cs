@@ -98,9 +98,9 @@ namespace FenviDor.Hmi.Models.Address
                 results.Add(new AddressSearchResult(address.StationAddress,
                                                     parentLocation.AppendNew(AddressLocationTable.StationReference)));
             }
-            // A constant sub-index is reported only when a project is open and the address's
+            // A variable sub-index is reported only when a project is open and the address's
             // register supports sub-indices.
-            if (address.NewSubAddressIndexType == NumberType.Constant &&
+            if (address.NewSubAddressIndexType == NumberType.Variable &&
                 address.NewSubAddressIndex != null &&
                 filter(address.NewSubAddressIndex) &&
                 HmiServices.ProjectService.CurrentProject != null)

@@ -74,6 +74,28 @@ namespace FenviDor.Tests.Address
             Assert.Equal(address.RegisterId, back.AddressReference.RegisterId);
         }
 
+        [Fact]
+        public void AVariableSubIndexOfASavedAddressReachesTheEditorWithItsIndexAddress()
+        {
+            var stored = WordRecord(100);
+            stored.NewSubAddressIndexType = NumberTypeDto.Variable;
+            stored.NewSubAddressIndex = WordRecord(7);
+
+            var info = AddressInfoToNewAddress.AddressInfoToNewAddressInfo(stored.ToNewAddress(), _deviceService, _labelService);
+
+            Assert.Equal(NumberType.Variable, info.Raw.NewSubAddressIndexType);
+            Assert.Equal(7u, info.Raw.NewSubAddressIndex.Raw.MainAddress);
+        }
+
+        private static AddressInfoDto WordRecord(uint mainAddress)
+        {
+            var dto = AddressInfoDto.GetWordAddress();
+            dto.DeviceId = PanelId;
+            dto.RegisterId = AddressHelper.CombineRegisterId(255, AddressWidthType.Word);
+            dto.MainAddress = mainAddress;
+            return dto;
+        }
+
         private static AddressInfo Word(uint mainAddress) { return AddressProject.Word(PanelId, mainAddress); }
     }
 }

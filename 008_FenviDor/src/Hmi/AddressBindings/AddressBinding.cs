@@ -88,9 +88,9 @@ namespace Hmi.AddressBindings
             }
 
             // Sub-index view exists only when a register was resolved, that register has a
-            // sub-index, the address carries a sub-address index, and the index type is Constant;
+            // sub-index, the address carries a sub-address index, and the index type is Variable;
             // any other index type leaves it null.
-            this.subIndexView = register != null && register.HasSubIndex && ((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex != null && address.NewSubAddressIndexType == FenviDor.Hmi.NumberType.Constant ? new AddressWrapping.DeviceAddress((FenviDor.Hmi.Address.IAddress)((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), wrapFlag, useRegisterId, registerId, addressWidthType) : null;
+            this.subIndexView = register != null && register.HasSubIndex && ((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex != null && address.NewSubAddressIndexType == FenviDor.Hmi.NumberType.Variable ? new AddressWrapping.DeviceAddress((FenviDor.Hmi.Address.IAddress)((FenviDor.Hmi.Address.IAddress)address).NewSubAddressIndex, deviceService, addressLabelService, deviceTagService, variableTagService, new int?(), wrapFlag, useRegisterId, registerId, addressWidthType) : null;
         }
     }
 }

@@ -242,7 +242,7 @@ namespace FenviDor.Models.HMI
                     SubAddress = SubAddress,
                     TagName = TagName,
                     NewSubAddressIndexType = NewSubAddressIndexType,
-                    NewSubAddressIndex = !IsLabelAddress && NewSubAddressIndexType == NumberTypeDto.Constant ? NewSubAddressIndex?.ToNewAddress() : null,
+                    NewSubAddressIndex = !IsLabelAddress && NewSubAddressIndexType == NumberTypeDto.Variable ? NewSubAddressIndex?.ToNewAddress() : null,
                 },
                 Speed = Speed,
                 UseIndex = UseAddressReference,
