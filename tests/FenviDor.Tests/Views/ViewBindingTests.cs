@@ -36,6 +36,8 @@ namespace FenviDor.Tests.Views
             "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
             "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+            "017_FenviDorHMI/src/Address/AddressView.xaml",
+            "019_FenviDorHMIControls/src/AddressSelectorView.xaml",
         };
 
         [Fact]
