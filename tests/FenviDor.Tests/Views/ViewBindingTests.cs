@@ -38,6 +38,10 @@ namespace FenviDor.Tests.Views
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
             "017_FenviDorHMI/src/Address/AddressView.xaml",
             "019_FenviDorHMIControls/src/AddressSelectorView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/WindowOperSwitchAction/WindowOperSwitchActionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/FunctionKeyAction/KeyboardFuncActionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/FunctionKeyAction/SystemFuncActionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/BitSwitchAction/BitSwitchActionView.xaml",
         };
 
         [Fact]
