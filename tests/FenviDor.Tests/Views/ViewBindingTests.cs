@@ -42,6 +42,13 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/Components/Parts/Switch/FunctionKeyAction/KeyboardFuncActionView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Switch/FunctionKeyAction/SystemFuncActionView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Switch/BitSwitchAction/BitSwitchActionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/NumericChar/CharSet/NumericCharCharSettingView.xaml",
+            "027_FenviDorComponents/src/Parts/BarPart/BarExtensionalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/TableSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/TableDrawingView.xaml",
+            "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartCursorWindowView.xaml",
+            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataNormalView.xaml",
         };
 
         [Fact]
