@@ -49,6 +49,11 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartScaleView.xaml",
             "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartCursorWindowView.xaml",
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/TimerPart/TimerTriggerAndBreakView.xaml",
+            "027_FenviDorComponents/src/Parts/TimerPart/TimerFunctionView.xaml",
+            "027_FenviDorComponents/src/Parts/TimerPart/TimerListView.xaml",
+            "039_FenviDorHMIWindow/src/ActionAndFunctionEditView.xaml",
+            "027_FenviDorComponents/src/Parts/DataTransmissionPart/DataTransmissionItemView.xaml",
         };
 
         [Fact]
