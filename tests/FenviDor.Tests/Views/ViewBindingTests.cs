@@ -54,6 +54,11 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/TimerPart/TimerListView.xaml",
             "039_FenviDorHMIWindow/src/ActionAndFunctionEditView.xaml",
             "027_FenviDorComponents/src/Parts/DataTransmissionPart/DataTransmissionItemView.xaml",
+            "044_FenviDor/src/FenviDor/GraphicsDesigner/MultiCopy/MultiCopyView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/DataTypeView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/DataTypeDataView.xaml",
+            "017_FenviDorHMI/src/FenviDor/Hmi/DeviceTag/devicestructtaglibview.xaml",
+            "003_FenviDorMacro/src/MacroView.xaml",
         };
 
         [Fact]
