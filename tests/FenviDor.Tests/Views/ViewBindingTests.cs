@@ -59,6 +59,23 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/DeviceTag/DataTypeDataView.xaml",
             "017_FenviDorHMI/src/FenviDor/Hmi/DeviceTag/devicestructtaglibview.xaml",
             "003_FenviDorMacro/src/MacroView.xaml",
+            "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/PDFPart/PDFNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/XYChartPart/XYChartNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/FileBrowserPart/FileBrowserNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/GCodeEditorPart/GCodeEditorNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/GCodeEditorPart/ExtendedPropertiesView.xaml",
+            "027_FenviDorComponents/src/Parts/UserRightsBrowserPart/UserRightNormalPropertyView.xaml",
+            "027_FenviDorComponents/src/Parts/PipelinePart/PipelineNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/PipelinePart/FlowBlockNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/MovePart/MovePartNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/HelpToolsPart/CalendarAndTimeNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/HelpToolsPart/TimePieceFunctionView.xaml",
+            "027_FenviDorComponents/src/Parts/PopupWindowPart/PopupWindowCommonView.xaml",
+            "027_FenviDorComponents/src/Parts/SingleSelectorPart/SingleSelectorNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/LineSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/PolygonSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/SectorSettingNormalView.xaml",
         };
 
         [Fact]
