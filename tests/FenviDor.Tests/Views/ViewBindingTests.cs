@@ -59,6 +59,8 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/DeviceTag/DataTypeDataView.xaml",
             "017_FenviDorHMI/src/FenviDor/Hmi/DeviceTag/devicestructtaglibview.xaml",
             "003_FenviDorMacro/src/MacroView.xaml",
+            "027_FenviDorComponents/src/Parts/VideoMediaPart/MediaPlayerCommonView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchFormulaTransferView.xaml",
             "057_SplashScreen/src/FenviDor/HMI/SplashScreen/SplashScreenConfigView.xaml",
             "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveNormalView.xaml",
             "027_FenviDorComponents/src/Parts/PDFPart/PDFNormalView.xaml",
