@@ -438,9 +438,8 @@ namespace App.IotMqtt.PublishJson
 
             var jsonConfigs = (string)SerializeToJson(mqttMonitorBuilds);
             var monitorFileName = "monitorPointConfigs-v1.1.json";
-            // The output folder sits next to the file held by the build context, not inside the
-            // project folder. The certificate lookup further down, by contrast, uses that path
-            // itself as its root.
+            // The output folder sits in the project's bin folder. The certificate lookup further
+            // down uses the project folder itself as its root.
             var mqttServerConfigsPath = (string)CombinePaths(ToPathString(GetDirectoryName(ToPathString(GetValueHolderValue(buildContext)))), "MqttServerConfigs");
             if (!DirectoryExists(mqttServerConfigsPath))
             {

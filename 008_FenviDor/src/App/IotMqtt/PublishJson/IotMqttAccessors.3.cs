@@ -115,10 +115,10 @@ namespace App.IotMqtt.PublishJson
                 switch (modelData.MonitorInternalType)
                 {
                     case MonitorInternalTypeDto.Monitor:
-                        // A monitor field is matched by comparing its VariableId against Item_id.
+                        // A monitor field is matched by comparing its VariableId (the point's database id) against TagId.
                         // When nothing matches, the field becomes "define_attri" with no
                         // relate_name or unit.
-                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.Item_id == modelData.VariableId);
+                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.TagId.ToString() == modelData.VariableId);
                         if (monitorInfo != null)
                         {
                             objType = "item";
@@ -347,7 +347,7 @@ namespace App.IotMqtt.PublishJson
                 switch (item.MonitorInternalType)
                 {
                     case MonitorInternalTypeDto.Monitor:
-                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.Item_id == item.VariableId);
+                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.TagId.ToString() == item.VariableId);
                         if (monitorInfo != null)
                         {
                             switch (monitorInfo.AddressType)
@@ -396,7 +396,7 @@ namespace App.IotMqtt.PublishJson
                 switch (item.MonitorInternalType)
                 {
                     case MonitorInternalTypeDto.Monitor:
-                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.Item_id == item.VariableId);
+                        var monitorInfo = monitorPoints.FirstOrDefault(p => p.TagId.ToString() == item.VariableId);
                         if (monitorInfo != null)
                         {
                             switch (monitorInfo.AddressType)

@@ -110,8 +110,8 @@ namespace App.IotMqtt.PublishJson
         internal static object GetConfigDesc(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).ConfigDesc; } // GetConfigDescription
         internal static System.Guid GetConnectionId(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).Id; } // GetId
         internal static object GetConnectionVariableTypeAddress(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).VariableTypeAddress; } // GetVariableTypeAddress
-        // The folder that holds the given path (the MqttServerConfigs and Lib folders sit in it).
-        internal static object GetDirectoryName(object a) { return Torvoto.DirectoryName.Create(System.IO.Path.GetDirectoryName((string)a)); } // ConvertValue
+        // The project's bin folder (the MqttServerConfigs and Lib folders sit in it), as the camera builder resolves its Lib.
+        internal static object GetDirectoryName(object a) { return PathUtilities.PathProvider.BinDirectory((string)a); } // ConvertValue
         internal static object GetFileNameOf(object a) { return System.IO.Path.GetFileName((string)a); } // GetFileNameOnly
         internal static FenviDor.IotMqtt.TypeDto.FunctionTypeDto GetFunctionDto(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).FunctionDto; } // GetFunctionType
         internal static object GetHmiConfigFromProject(object a) { return ((FenviDor.HMIWizard.HMIProjectInfo)a).HMIConfig; } // GetHmiConfig
@@ -162,7 +162,7 @@ namespace App.IotMqtt.PublishJson
         internal static void WriteTextLine(object a, object b) { ((System.IO.TextWriter)a).WriteLine((string)b); } // WriteLine2
 
         // The predicate holders the halves construct and pass to FirstOrDefault, declared nowhere: each keeps the value
-        // its predicates compare, and matches as the written lambdas of .3 do (monitor points by item id, internal
+        // its predicates compare, and matches as the written lambdas of .3 do (monitor points by the database id the dialogs store, internal
         // variables by id, a trigger tag by its tag id).
         private sealed class MqttServerEntry
         {
@@ -205,7 +205,7 @@ namespace App.IotMqtt.PublishJson
         {
             public FenviDor.IotMqtt.ConnectionConfigDto.PublishModelData modelData;
 
-            public bool MatchesMonitorPoint(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.Item_id == modelData.VariableId; }
+            public bool MatchesMonitorPoint(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.TagId.ToString() == modelData.VariableId; }
 
             public bool MatchesInternalVariable(FenviDor.Build.IotMqttBuilder.InternalVariableBuilderInfo variable) { return variable.Id == System.Convert.ToInt32(modelData.VariableId); }
         }
@@ -214,7 +214,7 @@ namespace App.IotMqtt.PublishJson
         {
             public FenviDor.IotMqtt.ConnectionConfigDto.PublishModelData modelData;
 
-            public bool MatchesMonitorVariable(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.Item_id == modelData.VariableId; }
+            public bool MatchesMonitorVariable(FenviDor.Build.IotMqttBuilder.MonitorPointBuilderInfo point) { return point.TagId.ToString() == modelData.VariableId; }
 
             public bool MatchesInternalTag(FenviDor.Build.IotMqttBuilder.InternalVariableBuilderInfo variable) { return variable.Id == System.Convert.ToInt32(modelData.VariableId); }
         }

@@ -29,6 +29,9 @@ namespace FenviDor.Components.Parts.IOT.MQTT.ConnView
 			this.configId = configId;
 			this.id = id;
 			this.DisplayName = StringParser.Parse("${res:iotmqtt.mqtt.configuration}");
+			// OK follows the connection's rules (name, IP, port, ...), re-checked as each setting changes.
+			this.Model.IsOkEnabled = connection.ConnectionConfigNormal.IsSelfValid;
+			connection.ConnectionConfigNormal.PropertyChanged += (s, e) => this.Model.IsOkEnabled = connection.ConnectionConfigNormal.IsSelfValid;
 		}
 
 		protected override object CreateView()
