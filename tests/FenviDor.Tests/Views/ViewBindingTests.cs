@@ -36,6 +36,8 @@ namespace FenviDor.Tests.Views
             "044_FenviDor/src/FenviDor/GraphicsDesigner/ControlSetting/ControlSettingView.xaml",
             "058_FenviDorHMI/src/AlertAndEventInfoView.xaml",
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
+            "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttView.xaml",
+            "017_FenviDorHMI/src/mqtt/MqttConnectView.xaml",
         };
 
         [Fact]
