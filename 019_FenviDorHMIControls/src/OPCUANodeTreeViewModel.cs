@@ -32,8 +32,12 @@ namespace FenviDor.HMI.Controls
             DisplayName = "OPC UA";
             var servers = OPCUAServerDAL.GetAllOPCUAServers();
             Servers = servers == null ? new List<string>() : servers.Rows.Cast<DataRow>().Select(r => r["ServerId"].ToString()).ToList();
+            _standardNames = servers == null ? new Dictionary<string, string>() : servers.Rows.Cast<DataRow>().GroupBy(r => r["ServerId"].ToString()).ToDictionary(g => g.Key, g => g.First()["StandardName"].ToString());
             SelectedServer = Servers.FirstOrDefault();
         }
+
+        // Each server's OPC UA standard, whose node names the address selector offers.
+        private readonly Dictionary<string, string> _standardNames;
 
         /// <summary>The ids of the project's OPC UA servers.</summary>
         public List<string> Servers { get; }
@@ -86,12 +90,27 @@ namespace FenviDor.HMI.Controls
             AddNode(OPCUANodeType.Variable);
         }
 
-        /// <summary>A new node under the selected group (or at the top level), with the next free numeric id.</summary>
+        /// <summary>A new node under the selected group (or at the top level), with the next free numeric id; a variable
+        /// takes its name, id, device address and data type in the address selector.</summary>
         private void AddNode(OPCUANodeType nodeClass)
         {
             if (SelectedServer == null)
                 return;
             var parent = SelectedNode != null && SelectedNode.NodeClass == OPCUANodeType.Object ? SelectedNode.NodeIdStr : RootOrganizes;
+            if (nodeClass == OPCUANodeType.Variable)
+            {
+                var info = OPCUAAddressSelectorInfo.CreateAsChild();
+                info.NodeId = new NodeId((uint)_treeInfo.NextNodeId(), 1);
+                info.ServerId = SelectedServer;
+                info.Organizes = parent;
+                var variable = SelectAddress(info);
+                if (variable != null)
+                {
+                    OPCUAServerDAL.InsertNode(variable.BrowseName, variable.NodeId, parent, variable.AddressInfo, variable.DataType, variable.NodeClass, SelectedServer, variable.DeviceAddrInfo);
+                    LoadNodes();
+                }
+                return;
+            }
             var dialog = new CreateOrEditOPCUANodeGroupViewModel(parent, new NodeId((uint)_treeInfo.NextNodeId(), 1), SelectedServer);
             if (IoC.Get<IWindowManager>().ShowDialog(dialog, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
             {
@@ -100,13 +119,46 @@ namespace FenviDor.HMI.Controls
             }
         }
 
-        /// <summary>Renames or re-numbers the selected node; its children follow a new id.</summary>
+        /// <summary>The address selector over a variable's settings; on OK the node's record, else null.</summary>
+        private OPCUANodeDto SelectAddress(OPCUAAddressSelectorInfo info)
+        {
+            string standardName;
+            _standardNames.TryGetValue(SelectedServer, out standardName);
+            var dialog = new OPCUAAddressSelectorViewModel(info, standardName);
+            if (IoC.Get<IWindowManager>().ShowDialog(dialog, null, WindowManagerSettings.DefaultShowDialogSettings) != true)
+                return null;
+            var node = new OPCUANodeTreeItem { BrowseName = info.BrowseName, NodeId = info.NodeId, NodeClass = OPCUANodeType.Variable, DataType = info.NewDataType, AddressInfo = info };
+            var dto = new OPCUANodeDto();
+            node.Save(dto);
+            return dto;
+        }
+
+        /// <summary>Renames or re-numbers the selected node (a variable also its address and type); its children follow a new id.</summary>
         public void EditNode()
         {
             var node = SelectedNode;
             if (node == null)
                 return;
             var oldNodeId = node.NodeIdStr;
+            if (node.NodeClass == OPCUANodeType.Variable)
+            {
+                var info = OPCUAAddressSelectorInfo.CreateAsChild();
+                info.LoadFromDto(string.IsNullOrEmpty(node.AddressInfoStr) ? null : JsonConvert.DeserializeObject<OPCUAAddressInfoDto>(node.AddressInfoStr));
+                info.BrowseName = node.BrowseName;
+                info.NodeId = NodeId.Parse(oldNodeId);
+                info.IsEdit = true;
+                info.OldNodeId = NodeId.Parse(oldNodeId);
+                info.OldBrowseName = node.BrowseName;
+                info.ServerId = SelectedServer;
+                info.Organizes = node.Organizes;
+                var variable = SelectAddress(info);
+                if (variable != null)
+                {
+                    OPCUAServerDAL.UpdateNode(node.Id, variable.BrowseName, variable.NodeId, node.Organizes, variable.AddressInfo, variable.DataType, variable.NodeClass, variable.DeviceAddrInfo);
+                    LoadNodes();
+                }
+                return;
+            }
             var dialog = new CreateOrEditOPCUANodeGroupViewModel(node.Organizes, NodeId.Parse(oldNodeId), SelectedServer, node.BrowseName, true);
             if (IoC.Get<IWindowManager>().ShowDialog(dialog, null, WindowManagerSettings.DefaultShowDialogSettings) == true)
             {

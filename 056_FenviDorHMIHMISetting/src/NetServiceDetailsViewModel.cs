@@ -148,6 +148,11 @@ namespace FenviDor.HMI.HMISetting
 
         public void OpenOPCUANode()
         {
+            // The node manager lists the project's OPC UA servers; this service is one, under its device id, by which
+            // the build reads its nodes.
+            var config = Model.OPCUAConfigInfo;
+            FenviDor.DAL.OPCUAServerDAL.SaveOPCUAServer(config.NetServiceName, config.Desciption, config.ServerUrl, config.ServerName, config.ServerPort.ToString(),
+                config.EnableUser.ToString(), config.Username, config.Password, Model.DeviceId.ToString(), config.StandardName);
             Controls.OPCUANodeTreeViewModel dialogManage = new Controls.OPCUANodeTreeViewModel();
             var windowManager = IoC.Get<IWindowManager>();
             windowManager.ShowDialog(dialogManage, null, WindowManagerSettings.DefaultShowDialogSettings);
