@@ -10,6 +10,8 @@
 //   POST /api/firmware/file/check         -> of the md5s sent, those the server does not hold yet
 //   POST /api/firmware/file/upload?md5=.. -> keeps the multipart file as <folder>/files/<md5>
 //   POST /api/firmware/hmi/download       -> appends the request to <folder>/downloads.json (one JSON a line)
+//   POST /api/ai/platform/account/ai/login/mock -> {code: 0, data: a new translation token} (the AI sign-in of the
+//                                           translation command; like sign-in, not rebuilt: any signed-in account has it)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,6 +141,10 @@ namespace CloudServer
                 var snapshot = JToken.Parse(Body(request)).ToString(Formatting.None);
                 File.AppendAllText(Path.Combine(folder, "downloads.json"), snapshot + "\n");
                 Json(context, new JObject());
+            }
+            else if (request.HttpMethod == "POST" && path == "/api/ai/platform/account/ai/login/mock")
+            {
+                Json(context, new JObject { ["code"] = 0, ["data"] = Guid.NewGuid().ToString("N") });
             }
             else
             {
