@@ -1,8 +1,13 @@
 // Stand-in for wyDay.Controls' AutomaticUpdater and AutomaticUpdaterBackend. The real backend drives the vendor's
-// wyUpdate program and its update server; this plain stand-in has no update source: a check reports CheckingFailed
-// (naming the wyUpdate program it would have used), and nothing is ever downloaded or installed.
+// wyUpdate program and its update server; this stand-in reads an update description on this machine instead: the
+// file that the program's "UpdateDescription" setting names (relative to the program's folder), its first line the
+// newest version, the lines after it that version's changes. A check finds an update when that version is newer than
+// the running program's; a missing or unreadable description fails the check. Nothing is downloaded or installed: an
+// install reports its download step and then fails, as there is no package to fetch.
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Windows.Controls;
 
 namespace wyDay.Controls
@@ -120,7 +125,7 @@ namespace wyDay.Controls
         {
         }
 
-        /// <summary>Starts a check; with no update source here it ends in CheckingFailed.</summary>
+        /// <summary>Checks the update description: UpdateAvailable (with Version and Changes), UpToDate or CheckingFailed.</summary>
         public bool ForceCheckForUpdate(bool recheck)
         {
             if (UpdateStepOn != UpdateStepOn.Nothing && !recheck)
@@ -128,17 +133,56 @@ namespace wyDay.Controls
                 return false;
             }
             UpdateStepOn = UpdateStepOn.Checking;
-            var reason = wyUpdateLocation != null && File.Exists(wyUpdateLocation)
-                ? "Updates are not checked in this build (the stand-in does not run " + wyUpdateLocation + ")."
-                : "The updater program was not found: " + wyUpdateLocation;
-            UpdateStepOn = UpdateStepOn.Nothing;
-            CheckingFailed?.Invoke(this, new FailArgs { ErrorTitle = "Checking failed", ErrorMessage = reason });
+            var setting = ConfigurationManager.AppSettings["UpdateDescription"];
+            var file = string.IsNullOrEmpty(setting) ? null : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, setting);
+            string[] lines = null;
+            System.Version newest = null;
+            if (file == null || !File.Exists(file) || (lines = File.ReadAllLines(file)).Length == 0 || !System.Version.TryParse(lines[0].Trim(), out newest))
+            {
+                UpdateStepOn = UpdateStepOn.Nothing;
+                CheckingFailed?.Invoke(this, new FailArgs
+                {
+                    ErrorTitle = "Checking failed",
+                    ErrorMessage = file == null ? "No update description is set (UpdateDescription)." : "The update description can't be read: " + file
+                });
+                return true;
+            }
+            var running = Assembly.GetEntryAssembly()?.GetName().Version ?? new System.Version(0, 0);
+            if (newest <= running)
+            {
+                UpdateStepOn = UpdateStepOn.Nothing;
+                UpToDate?.Invoke(this, new SuccessArgs { Version = running.ToString() });
+                return true;
+            }
+            Version = lines[0].Trim();
+            Changes = string.Join(Environment.NewLine, lines, 1, lines.Length - 1).Trim();
+            UpdateStepOn = UpdateStepOn.UpdateAvailable;
+            UpdateAvailable?.Invoke(this, EventArgs.Empty);
             return true;
         }
 
+        /// <summary>Starts the download of an available update, which finds no package here and fails.</summary>
         public bool InstallNow()
         {
-            return false;
+            if (UpdateStepOn != UpdateStepOn.UpdateAvailable)
+            {
+                return false;
+            }
+            var before = new BeforeArgs();
+            BeforeDownloading?.Invoke(this, before);
+            if (before.Cancel)
+            {
+                return false;
+            }
+            UpdateStepOn = UpdateStepOn.DownloadingUpdate;
+            ProgressChanged?.Invoke(this, 0);
+            UpdateStepOn = UpdateStepOn.Nothing;
+            DownloadingFailed?.Invoke(this, new FailArgs
+            {
+                ErrorTitle = "Downloading failed",
+                ErrorMessage = "No update package of version " + Version + " can be fetched: there is no update server on this machine."
+            });
+            return true;
         }
 
         public bool Cancel()

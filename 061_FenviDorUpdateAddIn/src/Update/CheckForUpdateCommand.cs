@@ -23,7 +23,7 @@ namespace FenviDor.Update.AddIn.Update
             IAutoUpdateService updateService = Torvoto.Infrastructure.IoC.Resolve<IAutoUpdateService>();
             AutomaticUpdaterBackend auBackend = updateService.AuBackend;
             // Removing the handler before adding it keeps repeated menu use from stacking
-            // duplicate handlers.
+            // duplicate handlers (they are static: the menu item runs a new command each click).
             auBackend.UpToDate -= AuBackend_UpToDate;
             auBackend.UpToDate += AuBackend_UpToDate;
             auBackend.CheckingFailed -= AuBackendCheckingFailed;
@@ -31,7 +31,7 @@ namespace FenviDor.Update.AddIn.Update
             updateService.ForceCheckForUpdate();
         }
 
-        private void AuBackendCheckingFailed(object sender, FailArgs e)
+        private static void AuBackendCheckingFailed(object sender, FailArgs e)
         {
             var auBackend = (AutomaticUpdaterBackend) sender;
             // Each handler unsubscribes UpToDate after it fires once. The CheckingFailed handler
@@ -46,7 +46,7 @@ namespace FenviDor.Update.AddIn.Update
                 .FireAndForget();
         }
 
-        private void AuBackend_UpToDate(object sender, SuccessArgs e)
+        private static void AuBackend_UpToDate(object sender, SuccessArgs e)
         {
             var auBackend = (AutomaticUpdaterBackend) sender;
             auBackend.UpToDate -= AuBackend_UpToDate;

@@ -38,6 +38,7 @@ namespace FenviDor.Tests.Views
             "039_FenviDorHMIWindow/src/CreateWindowView.xaml",
             "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttView.xaml",
             "017_FenviDorHMI/src/mqtt/MqttConnectView.xaml",
+            "061_FenviDorUpdateAddIn/src/Update/UpdateInformationView.xaml",
         };
 
         [Fact]
