@@ -1,6 +1,9 @@
-// Stand-in for Xilium.CefGlue's browser side: the client and its request handler, the browser host that creates a
-// browser in a window, the browser's settings, command lines and the cookie manager. Chromium is not rebuilt: a
-// browser is created with what the code hands it and loads and renders nothing; the first browser starts the renderer
+// Stand-in for Xilium.CefGlue's browser side: the client and its request and life span handlers, the browser host that
+// creates a browser in a window, the browser's settings, command lines and the cookie manager. Chromium is not rebuilt: a
+// browser is created with what the code hands it and loads and renders nothing. As in CEF, a browser is made on the
+// runtime's UI thread: with a multi-threaded message loop that thread is the runtime's own, so only the asynchronous
+// CreateBrowser makes one there (handed to the client's OnAfterCreated) and CreateBrowserSync gets none; without it, the
+// loop that the program runs (RunMessageLoop) is that thread. The first browser starts the renderer
 // sub-process (the settings' BrowserSubprocessPath) in this process with the command line that the browser process
 // handler completes, and process messages go between the client and that renderer's handler.
 using System;
@@ -126,9 +129,15 @@ namespace Xilium.CefGlue
         protected internal virtual void OnBeforeChildProcessLaunch(CefCommandLine commandLine) { }
     }
 
+    public abstract class CefLifeSpanHandler
+    {
+        protected internal virtual void OnAfterCreated(CefBrowser browser) { }
+    }
+
     public abstract class CefClient
     {
         protected internal virtual CefRequestHandler GetRequestHandler() => null;
+        protected internal virtual CefLifeSpanHandler GetLifeSpanHandler() => null;
         protected internal virtual bool OnProcessMessageReceived(CefBrowser browser, CefProcessId sourceProcess, CefProcessMessage message) => false;
     }
 
@@ -136,11 +145,48 @@ namespace Xilium.CefGlue
     {
         private static int lastIdentifier;
 
-        /// <summary>Creates a browser for the address in the window; the first one starts the renderer sub-process.</summary>
+        /// <summary>
+        /// Creates a browser for the address in the window on the runtime's UI thread and hands it to the client's life span
+        /// handler; the first one starts the renderer sub-process.
+        /// </summary>
+        public static void CreateBrowser(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)
+        {
+            var task = new CreateTask(() => client.GetLifeSpanHandler()?.OnAfterCreated(Create(windowInfo, client, settings, url)));
+            if (CefRuntime.MultiThreadedMessageLoop)
+            {
+                ThreadPool.QueueUserWorkItem(_ => task.Execute());
+            }
+            else
+            {
+                CefRuntime.PostTask(CefThreadId.UI, task);
+            }
+        }
+
+        /// <summary>
+        /// Creates the browser at once, which CEF allows on its UI thread only: with a multi-threaded message loop, that
+        /// thread is the runtime's own, and the caller gets no browser.
+        /// </summary>
         public static CefBrowser CreateBrowserSync(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)
+        {
+            return CefRuntime.MultiThreadedMessageLoop ? null : Create(windowInfo, client, settings, url);
+        }
+
+        private static CefBrowser Create(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)
         {
             CefRuntime.StartRenderer();
             return new CefBrowser(Interlocked.Increment(ref lastIdentifier)) { Client = client, WindowInfo = windowInfo, Settings = settings, Url = url };
+        }
+
+        private sealed class CreateTask : CefTask
+        {
+            private readonly Action action;
+
+            public CreateTask(Action action)
+            {
+                this.action = action;
+            }
+
+            protected internal override void Execute() => action();
         }
     }
 }

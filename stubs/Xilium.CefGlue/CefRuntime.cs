@@ -94,6 +94,9 @@ namespace Xilium.CefGlue
         /// <summary>The browser process's command line, as the application completed it.</summary>
         public static CefCommandLine CommandLine { get; private set; }
 
+        /// <summary>Whether the runtime runs its own UI thread (CefSettings.MultiThreadedMessageLoop).</summary>
+        internal static bool MultiThreadedMessageLoop => settings != null && settings.MultiThreadedMessageLoop;
+
         /// <summary>The handler of the running renderer sub-process, or null.</summary>
         internal static CefRenderProcessHandler Renderer { get; private set; }
 

@@ -45,6 +45,8 @@ namespace FenviDor.Tests.Programs
                    }))
             {
                 var client = host.CreateBrowser(System.IntPtr.Zero, "http://localhost/", 100, 100);
+                // The runtime creates the browser on its own thread and hands it to the client.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => client.Browser != null, 10000));
                 // The renderer sub-process started with the log prefix that the browser process hands its children.
                 Assert.Single(Directory.GetFiles(folder, "sub_*.log"));
                 client.MessageReceived += (name, args) => client.SendMessage("reply", name, args[0]);

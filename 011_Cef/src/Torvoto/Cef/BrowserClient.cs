@@ -17,18 +17,23 @@ namespace Torvoto.Cef
     {
         private readonly BrowserHostSettings settings;
         private readonly RequestHandler requestHandler;
+        private readonly LifeSpanHandler lifeSpanHandler;
 
         public BrowserClient(BrowserHostSettings settings)
         {
             this.settings = settings;
             requestHandler = new RequestHandler(settings);
+            lifeSpanHandler = new LifeSpanHandler(this);
         }
 
+        /// <summary>The browser, once the runtime has created it (null before).</summary>
         public CefBrowser Browser { get; internal set; }
 
         public event Action<string, object[]> MessageReceived;
 
         protected override CefRequestHandler GetRequestHandler() => requestHandler;
+
+        protected override CefLifeSpanHandler GetLifeSpanHandler() => lifeSpanHandler;
 
         protected override bool OnProcessMessageReceived(CefBrowser browser, CefProcessId sourceProcess, CefProcessMessage message)
         {
@@ -53,6 +58,22 @@ namespace Torvoto.Cef
             var message = CefProcessMessage.Create(name);
             CefUtilities.SetList(args, message.Arguments);
             return Browser.SendProcessMessage(CefProcessId.Renderer, message);
+        }
+
+        /// <summary>Receives the browser that the runtime created for the client.</summary>
+        private sealed class LifeSpanHandler : CefLifeSpanHandler
+        {
+            private readonly BrowserClient client;
+
+            public LifeSpanHandler(BrowserClient client)
+            {
+                this.client = client;
+            }
+
+            protected override void OnAfterCreated(CefBrowser browser)
+            {
+                client.Browser = browser;
+            }
         }
 
         private sealed class RequestHandler : CefRequestHandler

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using Xilium.CefGlue;
 
@@ -39,14 +40,18 @@ namespace Torvoto.Cef
             return window;
         }
 
-        /// <summary>Creates a browser for the address as a child of the window; its requests go through the settings' store and filter.</summary>
+        /// <summary>
+        /// Creates a browser for the address as a child of the window; its requests go through the settings' store and
+        /// filter. The runtime runs its own message loop, whose thread alone may create a browser: it is created there
+        /// and reaches the client when made (<see cref="BrowserClient.Browser"/>).
+        /// </summary>
         public BrowserClient CreateBrowser(IntPtr parentWindow, string url, double width, double height)
         {
             Initialize();
             var windowInfo = CefWindowInfo.Create();
             windowInfo.SetAsChild(parentWindow, new CefRectangle(0, 0, (int)width, (int)height));
             var client = new BrowserClient(settings);
-            client.Browser = CefBrowserHost.CreateBrowserSync(windowInfo, client, new CefBrowserSettings
+            CefBrowserHost.CreateBrowser(windowInfo, client, new CefBrowserSettings
             {
                 WebGL = CefUtilities.MakeCefState(settings.WebGL),
                 AcceleratedCompositing = CefUtilities.MakeCefState(settings.AcceleratedCompositing),
@@ -96,10 +101,10 @@ namespace Torvoto.Cef
             }
         }
 
-        /// <summary>Tells each renderer to quit, then shuts the runtime down.</summary>
+        /// <summary>Tells each created browser's renderer to quit, then shuts the runtime down.</summary>
         public void Dispose()
         {
-            foreach (var client in clients)
+            foreach (var client in clients.Where(c => c.Browser != null))
                 client.SendMessage("kill-yourself");
             clients.Clear();
             if (initialized)
