@@ -124,6 +124,12 @@ namespace Reversible
             OnHistoryChanged();
         }
 
+        /// <summary>Forgets the oldest undo steps beyond the newest <paramref name="count"/>; the changes stay.</summary>
+        public void TrimEdits(int count)
+        {
+            if (count >= 0 && _undo.Count > count) _undo.RemoveRange(0, _undo.Count - count);
+        }
+
         /// <summary>Commits the transactions of this session that are still open, innermost first.</summary>
         public void Commit()
         {

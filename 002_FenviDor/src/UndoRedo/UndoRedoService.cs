@@ -107,6 +107,14 @@ namespace FenviDor.UndoRedo
                 return;
             }
 
+            // The history keeps as many steps as the auto-recover options allow (MaxStep); none are set before a
+            // project loads.
+            var maxStep = FenviDor.Basic.UndoRedoConfigManager.Instance.Config.MaxStep;
+            if (maxStep > 0)
+            {
+                CurrentSession.TrimEdits(maxStep);
+            }
+
             var undoTList = CurrentSession.GetUndoTextList();
             var count = undoTList.Length;
             for (var i = 0; i < count; i++)

@@ -1,3 +1,5 @@
+using System.Linq;
+using FenviDor.Basic;
 using FenviDor.UndoRedo;
 using ICSharpCode.SharpDevelop.Gui;
 using Reversible;
@@ -38,6 +40,37 @@ namespace FenviDor.Tests.Host
             Assert.Same(document, workbench.ActiveViewContent);
             Assert.Same(document.UndoRedoSession, UndoRedoService.CurrentSession);
             workbench.CloseView(document);
+        }
+
+        [Fact]
+        public void TheUndoHistoryKeepsTheStepsTheOptionsAllow()
+        {
+            var workbench = (DefaultWorkbench)WorkbenchSingleton.Workbench;
+            UndoRedoService.Initialize();
+            var document = new DocumentView();
+            var value = 0;
+            var config = UndoRedoConfigManager.Instance.Config;
+            UndoRedoConfigManager.Instance.Config = new UndoRedoConfig { MaxStep = 2 };
+            try
+            {
+                workbench.ShowView(document);
+                for (var step = 1; step <= 3; step++)
+                {
+                    var transaction = document.UndoRedoSession.Begin("step " + step);
+                    Transaction.AddPropertyChange(v => value = v, value, step);
+                    value = step;
+                    transaction.Commit();
+                }
+
+                Assert.Equal(new[] { "step 3", "step 2" }, UndoRedoService.UndoCollection.Select(u => u.Text));
+                document.UndoRedoSession.Undo(3);
+                Assert.Equal(1, value);
+            }
+            finally
+            {
+                UndoRedoConfigManager.Instance.Config = config;
+                workbench.CloseView(document);
+            }
         }
     }
 }
