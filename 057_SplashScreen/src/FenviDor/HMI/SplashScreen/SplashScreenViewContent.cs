@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
+using FenviDor.Commands;
 using FenviDor.View;
 using ICSharpCode.Core;
 using Reversible;
@@ -34,6 +35,10 @@ namespace FenviDor.HMI.SplashScreen
                 // Passing true for handledEventsToo means the click still reaches MouseDown when a
                 // child, such as a thumb, has already marked it handled.
                 view.AddHandler(Mouse.MouseDownEvent, new RoutedEventHandler(MouseDown), true);
+                // Edit/Undo and Redo (and the tool bar's buttons) run the editor's own commands on its session, as
+                // the designer binds them to its surface.
+                view.CommandBindings.Add(new CommandBinding(FenviDorCommands.StudioUndo, (s, e) => _viewModel.UndoCommand.Execute(e.Parameter), (s, e) => e.CanExecute = _viewModel.UndoCommand.CanExecute(e.Parameter)));
+                view.CommandBindings.Add(new CommandBinding(FenviDorCommands.StudioRedo, (s, e) => _viewModel.RedoCommand.Execute(e.Parameter), (s, e) => e.CanExecute = _viewModel.RedoCommand.CanExecute(e.Parameter)));
             }
             return _view;
         }
