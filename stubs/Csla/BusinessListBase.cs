@@ -23,6 +23,7 @@ namespace Csla
         private bool _isChild;
         [NonSerialized] private IParent _parent;
         [NonSerialized] private bool _raiseListChangedEvents = true;
+        [NonSerialized] private bool _restoring;
         [NonSerialized] private EventHandler<ChildChangedEventArgs> _childChanged;
         [NonSerialized] private EventHandler<SavedEventArgs> _saved;
 
@@ -139,8 +140,11 @@ namespace Csla
         protected override void InsertItem(int index, C item)
         {
             Hook(item);
-            item.EditLevelAdded = EditLevel;
-            item.CopyState(EditLevel, false);
+            if (!_restoring)
+            {
+                item.EditLevelAdded = EditLevel;
+                item.CopyState(EditLevel, false);
+            }
             base.InsertItem(index, item);
         }
 
@@ -149,7 +153,8 @@ namespace Csla
             var item = Items[index];
             Unhook(item);
             base.RemoveItem(index);
-            MoveToDeleted(item);
+            if (!_restoring)
+                MoveToDeleted(item);
         }
 
         protected override void SetItem(int index, C item)
@@ -271,14 +276,28 @@ namespace Csla
                 return;
             while (EditLevel > parentEditLevel)
             {
+                // As Csla, the children added since the edit began are removed and the removed ones re-added through
+                // RemoveItem and InsertItem, so that a subclass's overrides of them run.
                 var state = _stateStack.Pop();
-                foreach (var item in Items)
-                    Unhook(item);
-                Items.Clear();
-                foreach (var item in state.Item1)
+                _restoring = true;
+                try
                 {
-                    Items.Add(item);
-                    Hook(item);
+                    for (var i = Count - 1; i >= 0; i--)
+                        if (!state.Item1.Contains(Items[i]))
+                            RemoveItem(i);
+                    _deletedList.Clear();
+                    for (var i = 0; i < state.Item1.Count; i++)
+                    {
+                        if (i < Count && ReferenceEquals(Items[i], state.Item1[i]))
+                            continue;
+                        if (Contains(state.Item1[i]))
+                            RemoveItem(IndexOf(state.Item1[i]));
+                        InsertItem(i, state.Item1[i]);
+                    }
+                }
+                finally
+                {
+                    _restoring = false;
                 }
                 _deletedList.Clear();
                 _deletedList.AddRange(state.Item2);
