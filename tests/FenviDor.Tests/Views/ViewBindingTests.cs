@@ -64,6 +64,8 @@ namespace FenviDor.Tests.Views
             "059_FenviDorHMIWizard/src/Views/ComSettingView.xaml",
             "027_FenviDorComponents/src/Parts/TimerPart/TimerFunctionView.xaml",
             "027_FenviDorComponents/src/Parts/ControlSettingsPropertyView.xaml",
+            "019_FenviDorHMIControls/src/SIMENSAddressLabelImportView.xaml",
+            "019_FenviDorHMIControls/src/AddressLibImportView.xaml",
         };
 
         [Fact]
