@@ -22,7 +22,7 @@ namespace DotNetSiemensPLCToolBoxLibrary.DataTypes.Blocks.Step7V5
         /// <summary>The declared type as written, e.g. "Int", "Array[0..3] of Real", "Struct".</summary>
         public string DataType { get; set; }
 
-        /// <summary>The absolute access format: DBX (bit), DBB (byte), DBW (word), DBD (double word); empty for other sizes.</summary>
+        /// <summary>The absolute access format: DBX (bit), DBB (byte), DBW (word), DBD (double word); "UNKNOWN" for a type none fits.</summary>
         public string DBFormat { get; set; }
 
         public int ByteAddress { get; set; }
@@ -47,9 +47,9 @@ namespace DotNetSiemensPLCToolBoxLibrary.DataTypes.Blocks.Step7V5
                 { "S5Time", Pair(2, "DBW") }, { "WChar", Pair(2, "DBW") },
                 { "DWord", Pair(4, "DBD") }, { "DInt", Pair(4, "DBD") }, { "UDInt", Pair(4, "DBD") }, { "Real", Pair(4, "DBD") },
                 { "Time", Pair(4, "DBD") }, { "Time_Of_Day", Pair(4, "DBD") }, { "TOD", Pair(4, "DBD") },
-                { "LWord", Pair(8, "") }, { "LInt", Pair(8, "") }, { "ULInt", Pair(8, "") }, { "LReal", Pair(8, "") },
-                { "LTime", Pair(8, "") }, { "LTime_Of_Day", Pair(8, "") }, { "LTOD", Pair(8, "") },
-                { "Date_And_Time", Pair(8, "") }, { "DT", Pair(8, "") }, { "DTL", Pair(12, "") },
+                { "LWord", Pair(8, "UNKNOWN") }, { "LInt", Pair(8, "UNKNOWN") }, { "ULInt", Pair(8, "UNKNOWN") }, { "LReal", Pair(8, "UNKNOWN") },
+                { "LTime", Pair(8, "UNKNOWN") }, { "LTime_Of_Day", Pair(8, "UNKNOWN") }, { "LTOD", Pair(8, "UNKNOWN") },
+                { "Date_And_Time", Pair(8, "UNKNOWN") }, { "DT", Pair(8, "UNKNOWN") }, { "DTL", Pair(12, "UNKNOWN") },
             };
 
         private static KeyValuePair<int, string> Pair(int size, string format)
@@ -137,7 +137,7 @@ namespace DotNetSiemensPLCToolBoxLibrary.DataTypes.Blocks.Step7V5
             private void ParseType(string fullName, string name, ref int bitOffset)
             {
                 var type = Next();
-                var item = new DBItem { FullName = fullName, Name = name, DataType = type, IsLeaf = true, DBFormat = string.Empty };
+                var item = new DBItem { FullName = fullName, Name = name, DataType = type, IsLeaf = true, DBFormat = "UNKNOWN" };
                 if (type.Equals("Struct", StringComparison.OrdinalIgnoreCase))
                 {
                     bitOffset = Even(bitOffset);
