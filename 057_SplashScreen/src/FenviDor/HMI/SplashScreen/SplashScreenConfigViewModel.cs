@@ -38,8 +38,9 @@ namespace FenviDor.HMI.SplashScreen
             DisplayName = StringParser.Parse("${res:FenviDor.HMI.SplashScreen.SplashScreenConfigView_Title}");
             // Bound to the config of the project that is current when this view model is built.
             Model = FsProjectService.CurrentProject.SplashScreenConfig;
-            // The undo and redo commands share this one session.
-            var session = UndoRedoSession.Create();
+            // The undo and redo commands share this one session. Its steps are isolated: an edit another window keeps
+            // open (the macro editor) doesn't take them in, as it doesn't take the designer's.
+            var session = new UndoRedoSession(null, true);
             RedoCommand = new RedoCommand(session);
             UndoCommand = new UndoCommand(session);
             UndoRedoSession = session;
