@@ -123,6 +123,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttView.xaml",
             "017_FenviDorHMI/src/mqtt/MqttConnectView.xaml",
             "061_FenviDorUpdateAddIn/src/Update/UpdateInformationView.xaml",
+            "019_FenviDorHMIControls/src/SIMENSAddressLabelImportView.xaml",
+            "019_FenviDorHMIControls/src/AddressLibImportView.xaml",
         };
 
         [Fact]
