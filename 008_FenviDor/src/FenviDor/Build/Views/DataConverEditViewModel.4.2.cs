@@ -161,7 +161,201 @@ namespace FenviDor.Build.Views
                             // before file 10.
                             foreach (var childItem in AllFileInfos.Except(rcpcConfigFileInfos).OrderBy(A => A, new NaturalStringComparer()))
                             {
-                                DataConverRecipeFile.ReadRecipeFile(childItem, RecipeDataSet.Tables[tabNames], RecipeDataType);
+                                using (FileStream fs = new FileStream(childItem, FileMode.Open, FileAccess.Read))
+                                {
+                                    using (BinaryReader reader = new BinaryReader(fs, Encoding.Unicode))
+                                    {
+                                        // 是否含配方名称列（0：否）
+                                        int notTableCell = 0;
+                                        // 配方文件夹
+                                        DataRow dataRow = RecipeDataSet.Tables[tabNames].NewRow();
+                                        // Only config entries whose recipe index, less one, equals
+                                        // this folder name are used. If none match, the folder's
+                                        // data files add no rows.
+                                        var formulaTypes = RecipeDataType.Where(A => (Convert.ToInt32(A.Index) - 1).ToString() == tabNames).ToList();
+                                        if (formulaTypes.Count > 0)
+                                        {
+                                            for (int rowIndex = 0; rowIndex < formulaTypes.Count; rowIndex++)
+                                            {
+                                                // This is set again for every field, so the value
+                                                // left by the last field decides whether the name is
+                                                // read after the loop.
+                                                notTableCell = formulaTypes[rowIndex].IsSetRecipeName ? 1 : 0;
+                                                int decimalLength = formulaTypes[rowIndex].DecimalPlace;
+                                                object readValue = new object();
+                                                DataType readType = formulaTypes[rowIndex].DataType;
+
+                                                // 读配方值
+                                                switch (readType)
+                                                {
+                                                    case DataType.UInt16:
+                                                    case DataType.Hex16:
+                                                    case DataType.Binary16:
+                                                    case DataType.Octal16:
+                                                    case DataType.Word:
+                                                        // At end of stream the field reads as 0, so a data
+                                                        // file shorter than the config still yields a full
+                                                        // row.
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadUInt16();
+                                                        break;
+                                                    case DataType.Int16:
+                                                    case DataType.Bit:
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadInt16();
+                                                        break;
+                                                    case DataType.UInt32:
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadUInt32();
+                                                        break;
+                                                    case DataType.Int32:
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadInt32();
+                                                        break;
+                                                    case DataType.Int64:
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadInt64();
+                                                        break;
+                                                    case DataType.UInt64:
+                                                        readValue = reader.PeekChar() == -1 ? (object)0 : reader.ReadUInt64();
+                                                        break;
+                                                    // BCD转换
+                                                    case DataType.BCD16:
+                                                        if (reader.PeekChar() == -1)
+                                                        {
+                                                            readValue = 0;
+                                                        }
+                                                        else
+                                                        {
+                                                            byte[] packByteFor16 = reader.ReadBytes(2);
+                                                            // The low byte holds the low two digits, with the
+                                                            // high nibble being tens. For example, bytes 0x34,
+                                                            // 0x12 decode to 1234.
+                                                            readValue = (packByteFor16[1] >> 4) * 1000 + (packByteFor16[1] & 15) * 100 +
+                                                                        (packByteFor16[0] >> 4) * 10 + (packByteFor16[0] & 15);
+                                                        }
+                                                        break;
+                                                    case DataType.BCD32:
+                                                        if (reader.PeekChar() == -1)
+                                                        {
+                                                            readValue = 0;
+                                                        }
+                                                        else
+                                                        {
+                                                            byte[] packByteFor32 = reader.ReadBytes(4);
+                                                            // This uses the same nibble layout across four
+                                                            // bytes, with byte 3 most significant. For example,
+                                                            // 0x78, 0x56, 0x34, 0x12 decode to 12345678. The
+                                                            // result is kept as text, which the scaling step
+                                                            // below handles the same way.
+                                                            int longValue = (packByteFor32[3] >> 4) * 10000000 + (packByteFor32[3] & 15) * 1000000 +
+                                                                            (packByteFor32[2] >> 4) * 100000 + (packByteFor32[2] & 15) * 10000 +
+                                                                            (packByteFor32[1] >> 4) * 1000 + (packByteFor32[1] & 15) * 100 +
+                                                                            (packByteFor32[0] >> 4) * 10 + (packByteFor32[0] & 15);
+                                                            readValue = longValue.ToString();
+                                                        }
+                                                        break;
+                                                    // 小数转换
+                                                    case DataType.Float:
+                                                        // Parsing the float's own text keeps the digits as
+                                                        // displayed. For example, 0.1f becomes 0.1 rather
+                                                        // than the widened 0.100000001490116.
+                                                        readValue = reader.PeekChar() == -1
+                                                            ? (object)0
+                                                            : double.Parse(reader.ReadSingle().ToString(), NumberStyles.Float);
+                                                        break;
+                                                    case DataType.Double:
+                                                        readValue = reader.PeekChar() == -1
+                                                            ? (object)0
+                                                            : double.Parse(reader.ReadDouble().ToString(), NumberStyles.Float);
+                                                        break;
+                                                    // 字符串读取
+                                                    case DataType.String:
+                                                        if (reader.PeekChar() == -1)
+                                                        {
+                                                            readValue = "";
+                                                        }
+                                                        else
+                                                        {
+                                                            // StringLength counts UTF-16 characters, which take
+                                                            // two bytes each. Trailing NUL padding is stripped.
+                                                            byte[] packByte = reader.ReadBytes(formulaTypes[rowIndex].StringLength * 2);
+                                                            readValue = Encoding.Unicode.GetString(packByte).TrimEnd('\0');
+                                                        }
+                                                        break;
+                                                }
+
+                                                // 小数还原
+                                                bool isNumber = readType <= DataType.BCD32 ||
+                                                                (readType >= DataType.Hex16 && readType <= DataType.UInt64);
+                                                // Integer fields are stored unscaled, and
+                                                // DecimalPlace says how many trailing digits are
+                                                // fraction digits. For example, 12345 with 2 places
+                                                // becomes "123.45". Values that already contain a
+                                                // '.' are left unchanged.
+                                                if (isNumber && decimalLength != 0)
+                                                {
+                                                    string stringValue = readValue.ToString();
+                                                    bool isNegative = stringValue.Contains("-");
+                                                    int indexValue = isNegative
+                                                        ? stringValue.Length - 1 - decimalLength
+                                                        : stringValue.Length - decimalLength;
+                                                    if (!stringValue.Contains("."))
+                                                    {
+                                                        // The point goes in front of the last decimalLength
+                                                        // digits, and the sign is not counted as a digit.
+                                                        // For example, -12345 with 2 places gives indexValue
+                                                        // 3, the point is inserted at 4, and the result is
+                                                        // "-123.45".
+                                                        if (indexValue > 0)
+                                                        {
+                                                            readValue = stringValue.Insert(isNegative ? indexValue + 1 : indexValue, ".");
+                                                        }
+                                                        else if (indexValue == 0)
+                                                        {
+                                                            // The digits fill the fraction exactly, so a leading
+                                                            // zero is added. For example, 45 with 2 places
+                                                            // becomes "0.45", and -45 becomes "-0.45".
+                                                            readValue = isNegative
+                                                                ? "-0." + stringValue.Split('-')[1]
+                                                                : "0." + stringValue;
+                                                        }
+                                                        else
+                                                        {
+                                                            // There are fewer digits than places, so the value
+                                                            // is divided and then zero-padded. For example, -5
+                                                            // with 2 places gives indexValue -1, -5/100 is
+                                                            // -0.05, and the text is "-0.05".
+                                                            decimal padDecimal = decimal.Parse(stringValue) / (decimal)Math.Pow(10d, decimalLength);
+                                                            readValue = padDecimal.ToString("0." + new string('0', Math.Max(0, decimalLength)));
+                                                        }
+                                                    }
+                                                }
+
+                                                // 赋值
+                                                if (notTableCell == 0)
+                                                {
+                                                    // Column 0 is the serial number. When the
+                                                    // recipe-name column exists it takes column 1, so
+                                                    // field values shift one column to the right.
+                                                    dataRow[rowIndex + 1] = readValue.ToString();
+                                                }
+                                                else
+                                                {
+                                                    dataRow[rowIndex + 2] = readValue.ToString();
+                                                }
+                                            }
+
+                                            // 配方名称
+                                            if (notTableCell != 0)
+                                            {
+                                                // Whatever bytes remain after all the configured
+                                                // fields are the recipe name, stored as UTF-16.
+                                                long currentPosition = reader.BaseStream.Position;
+                                                long jumpValue = reader.BaseStream.Length - currentPosition;
+                                                byte[] readByte = reader.ReadBytes((int)jumpValue);
+                                                string stringForValue = Encoding.Unicode.GetString(readByte).TrimEnd('\0');
+                                                dataRow[1] = stringForValue;
+                                            }
+                                            RecipeDataSet.Tables[tabNames].Rows.Add(dataRow);
+                                        }
+                                    }
+                                }
                             }
                         }
                     }

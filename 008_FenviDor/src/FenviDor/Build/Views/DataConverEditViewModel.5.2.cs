@@ -81,7 +81,123 @@ public partial class DataConverEditViewModel : Screen
                         // Each row becomes "<row number>.rcp" in the folder named after its table.
                         int recipeIndex = Convert.ToInt32(row[0]);
                         string fileName = string.Format("{0}.rcp", recipeIndex);
-                        DataConverRecipeFile.WriteRecipeFile(Path.Combine(tableDirectory, fileName), row, dataTypes, isDisplayGroup);
+                        using (var stream = new FileStream(Path.Combine(tableDirectory, fileName), FileMode.Create))
+                        using (var writer = new BinaryWriter(stream, Encoding.Default))
+                        {
+                            for (var typeIndex = 0; typeIndex < dataTypes.Count; typeIndex++)
+                            {
+                                RecipeDataTypeInfo dataType = dataTypes[typeIndex];
+                                // Column 0 holds the row number, so data columns start at 1. When
+                                // the table shows a group, column 1 holds the group name and data
+                                // starts at column 2.
+                                int columnIndex = typeIndex + 1;
+                                if (isDisplayGroup)
+                                {
+                                    columnIndex++;
+                                }
+
+                                string value = row[columnIndex].ToString();
+                                DataType type = GetDataType(dataType);
+                                // Integer-backed types carry decimals as a scaled whole number:
+                                // with 2 decimal places, "12.5" becomes "1250" and "12.500" also
+                                // becomes "1250", because trailing zeros are trimmed and the
+                                // fraction is padded back to the configured width. String, Double,
+                                // Float and Char skip this and are parsed as written.
+                                if (type != DataType.String && type != DataType.Double && type != DataType.Float && type != DataType.Char)
+                                {
+                                    int decimalPlace = GetDecimalPlace(dataType);
+                                    // A value without a "." is left as is, so "12" with 2 decimal
+                                    // places is written as 12, not 1200.
+                                    if (value.Contains("."))
+                                    {
+                                        string[] parts = value.Split('.');
+                                        string fraction = parts[1];
+                                        while (fraction.EndsWith("0"))
+                                        {
+                                            fraction = fraction.Substring(0, fraction.Length - 1);
+                                        }
+
+                                        // A fraction longer than the decimal places is kept whole,
+                                        // so "1.234" with 2 places becomes 1234 and the scale of
+                                        // that value no longer matches the others.
+                                        if (fraction.Length < decimalPlace)
+                                        {
+                                            fraction = fraction.PadRight(decimalPlace, '0');
+                                        }
+
+                                        value = parts[0] + fraction;
+                                        value = value.Replace(".", "");
+                                    }
+                                }
+
+                                switch (GetDataType(dataType))
+                                {
+                                    case DataType.UInt16:
+                                    case DataType.Bit:
+                                    case DataType.Hex16:
+                                    case DataType.Binary16:
+                                    case DataType.Octal16:
+                                        writer.Write(Convert.ToUInt16(value));
+                                        break;
+                                    case DataType.Int16:
+                                    case DataType.Char:
+                                        writer.Write(Convert.ToInt16(value));
+                                        break;
+                                    case DataType.UInt32:
+                                        writer.Write(Convert.ToUInt32(value));
+                                        break;
+                                    case DataType.Int32:
+                                        writer.Write(Convert.ToInt32(value));
+                                        break;
+                                    // BCD values are read as hexadecimal so that each decimal
+                                    // digit lands in its own nibble: "1234" is written as 0x1234.
+                                    case DataType.BCD16:
+                                        writer.Write(Convert.ToUInt16(value, 16));
+                                        break;
+                                    case DataType.BCD32:
+                                        writer.Write(Convert.ToUInt32(value, 16));
+                                        break;
+                                    case DataType.Float:
+                                        writer.Write(Convert.ToSingle(value));
+                                        break;
+                                    case DataType.Double:
+                                        writer.Write(Convert.ToDouble(value));
+                                        break;
+                                    case DataType.Int64:
+                                        writer.Write(Convert.ToInt64(value));
+                                        break;
+                                    case DataType.UInt64:
+                                        writer.Write(Convert.ToUInt64(value));
+                                        break;
+                                    case DataType.String:
+                                        byte[] bytes = Encoding.Default.GetBytes(value);
+                                        writer.Write(bytes);
+                                        // The padded field is twice the configured string length
+                                        // in bytes. Text is encoded with the system ANSI code
+                                        // page, so a string whose bytes already fill or pass that
+                                        // size gets no padding, and longer text is written in
+                                        // full.
+                                        int byteLength = GetStringLength(dataType) * 2;
+                                        for (var padding = 0; padding < byteLength - bytes.Length; padding++)
+                                        {
+                                            // Writing a char through a BinaryWriter set to
+                                            // Encoding.Default emits one byte per '\0' here, so
+                                            // the loop pads exactly byteLength minus the text's
+                                            // byte count.
+                                            writer.Write('\0');
+                                        }
+
+                                        break;
+                                }
+                            }
+
+                            // The group name goes after all typed values, with no length prefix or
+                            // padding.
+                            if (isDisplayGroup)
+                            {
+                                writer.Write(Encoding.Default.GetBytes(row[1].ToString()));
+                            }
+                        }
                     }
 
                     // The table's source file is copied only when the map has an entry for that
