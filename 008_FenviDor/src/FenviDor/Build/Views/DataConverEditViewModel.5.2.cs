@@ -170,13 +170,12 @@ public partial class DataConverEditViewModel : Screen
                                         writer.Write(Convert.ToUInt64(value));
                                         break;
                                     case DataType.String:
-                                        byte[] bytes = Encoding.Default.GetBytes(value);
+                                        byte[] bytes = Encoding.Unicode.GetBytes(value);
                                         writer.Write(bytes);
                                         // The padded field is twice the configured string length
-                                        // in bytes. Text is encoded with the system ANSI code
-                                        // page, so a string whose bytes already fill or pass that
-                                        // size gets no padding, and longer text is written in
-                                        // full.
+                                        // in bytes: the text in UTF-16, as the import reads it, so
+                                        // a string whose bytes already fill or pass that size gets
+                                        // no padding, and longer text is written in full.
                                         int byteLength = GetStringLength(dataType) * 2;
                                         for (var padding = 0; padding < byteLength - bytes.Length; padding++)
                                         {
@@ -195,7 +194,7 @@ public partial class DataConverEditViewModel : Screen
                             // padding.
                             if (isDisplayGroup)
                             {
-                                writer.Write(Encoding.Default.GetBytes(row[1].ToString()));
+                                writer.Write(Encoding.Unicode.GetBytes(row[1].ToString()));
                             }
                         }
                     }
