@@ -17,11 +17,9 @@ namespace Caliburn.Micro
 
     public interface IEventAggregator
     {
-        bool HandlerExistsFor(Type messageType);
         void Subscribe(object subscriber);
         void Unsubscribe(object subscriber);
         void Publish(object message);
-        void Publish(object message, System.Action<System.Action> marshal);
     }
 
     /// <summary>
@@ -40,14 +38,6 @@ namespace Caliburn.Micro
         public EventAggregator()
         {
             PublicationThreadMarshaller = DefaultPublicationThreadMarshaller;
-        }
-
-        public virtual bool HandlerExistsFor(Type messageType)
-        {
-            lock (handlers)
-            {
-                return handlers.Any(h => h.Handles(messageType) && !h.IsDead);
-            }
         }
 
         public virtual void Subscribe(object subscriber)

@@ -262,7 +262,7 @@ namespace Caliburn.Micro
             return view;
         }
 
-        public static void InitializeComponent(object element)
+        private static void InitializeComponent(object element)
         {
             var method = element.GetType().GetMethod("InitializeComponent", BindingFlags.Public | BindingFlags.Instance);
             if (method != null)

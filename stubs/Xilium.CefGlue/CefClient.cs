@@ -1,9 +1,9 @@
 // Stand-in for Xilium.CefGlue's browser side: the client and its request and life span handlers, the browser host that
 // creates a browser in a window, the browser's settings, command lines and the cookie manager. Chromium is not rebuilt: a
 // browser is created with what the code hands it and loads and renders nothing. As in CEF, a browser is made on the
-// runtime's UI thread: with a multi-threaded message loop that thread is the runtime's own, so only the asynchronous
-// CreateBrowser makes one there (handed to the client's OnAfterCreated) and CreateBrowserSync gets none; without it, the
-// loop that the program runs (RunMessageLoop) is that thread. The first browser starts the renderer
+// runtime's UI thread: with a multi-threaded message loop that thread is the runtime's own, where the asynchronous
+// CreateBrowser makes one (handed to the client's OnAfterCreated); without it, the loop that the program runs
+// (RunMessageLoop) is that thread. The first browser starts the renderer
 // sub-process (the settings' BrowserSubprocessPath) in this process with the command line that the browser process
 // handler completes, and process messages go between the client and that renderer's handler.
 using System;
@@ -160,15 +160,6 @@ namespace Xilium.CefGlue
             {
                 CefRuntime.PostTask(CefThreadId.UI, task);
             }
-        }
-
-        /// <summary>
-        /// Creates the browser at once, which CEF allows on its UI thread only: with a multi-threaded message loop, that
-        /// thread is the runtime's own, and the caller gets no browser.
-        /// </summary>
-        public static CefBrowser CreateBrowserSync(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)
-        {
-            return CefRuntime.MultiThreadedMessageLoop ? null : Create(windowInfo, client, settings, url);
         }
 
         private static CefBrowser Create(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)

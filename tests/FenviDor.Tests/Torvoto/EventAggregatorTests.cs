@@ -34,7 +34,6 @@ namespace FenviDor.Tests.Torvoto
             var viaTorvoto = new TorvotoSubscriber();
             caliburn.Subscribe(viaCaliburn);
             ((IEventAggregator)aggregator).Subscribe(viaTorvoto);
-            Assert.True(caliburn.HandlerExistsFor(typeof(Message)));
 
             caliburn.Publish(new Message());
             ((IEventAggregator)aggregator).Publish(new Message());

@@ -104,19 +104,6 @@ namespace Torvoto.Services
                    && handlerType.GetGenericArguments()[0].IsAssignableFrom(messageType);
         }
 
-        public bool HandlerExistsFor(Type messageType)
-        {
-            lock (this.subscribers)
-            {
-                return this.subscribers.Select(s => s.Target).Any(t => t != null && t.GetType().GetInterfaces().Any(i => IsHandlerOf(i, messageType)));
-            }
-        }
-
-        public void Publish(object message, Action<Action> marshal)
-        {
-            marshal(() => this.Publish(message));
-        }
-
         private sealed class ReferenceEqualityComparer : IEqualityComparer<object>
         {
             public static readonly ReferenceEqualityComparer Instance = new ReferenceEqualityComparer();
