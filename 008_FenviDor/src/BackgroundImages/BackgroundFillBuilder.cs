@@ -33,8 +33,9 @@ namespace BackgroundImages
             SetBackgroundFillColor(info, GetBackgroundColor(that));
             SetFillType(info, GetBackgroundFillMode(that));
             SetForegroundFillColor(info, GetForegroundColor(that));
-            SetGradientOrientation(info, GetGradientOrientation(that));
-            SetGradientType(info, GetGradientMode(that));
+            // The window dialog's orientation and tile, as the brush's group and style (see ToBrushOrientation).
+            SetGradientOrientation(info, ToBrushOrientation(GetGradientOrientation(that)));
+            SetGradientType(info, PieChartBuild.GraphTextFactory.ToBrushGradientStyle(GetGradientMode(that)));
             SetTextureUri(info, GetTexture(that));
             ILocalDevice localDevice = (ILocalDevice)ResolveLocalDevice(GetDeviceStore(GetDeviceServices(Services)));
             // The last brush argument is always null here.
@@ -85,6 +86,21 @@ namespace BackgroundImages
             return info;
         }
         
+        /// <summary>
+        /// The window dialog's orientations as the brush's group with as many tiles: DiagonalUp and DiagonalDown
+        /// as Forward and Backward, CenterRadiation as Scross, CornerRadiation's two as None's; others as they are.
+        /// </summary>
+        internal static GradientOrientationType ToBrushOrientation(GradientOrientationType orientation) {
+            switch (orientation)
+            {
+                case GradientOrientationType.DiagonalUp: return GradientOrientationType.Forward;
+                case GradientOrientationType.DiagonalDown: return GradientOrientationType.Backward;
+                case GradientOrientationType.CenterRadiation: return GradientOrientationType.Scross;
+                case GradientOrientationType.CornerRadiation: return GradientOrientationType.None;
+                default: return orientation;
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CreateFillModel() {
             // Each call returns the default model, and the brush builder then changes its fields.
