@@ -36,11 +36,13 @@ namespace VariableValueConversion
             else if (numberType == NumberType.Constant)
             {
                 // Unlike the other two methods, an unhandled data type does not throw; result
-                // simply stays null.
+                // simply stays null. The model's plain names (UInt16, Int16, ...) share the case of
+                // the PLC name they stand for (Word, Int, ...).
                 switch (dataType)
                 {
                     case DataType.BCD16:
                     case DataType.Word:
+                    case DataType.UInt16:
                         // BCD types go through the same unsigned conversion as Word; the constant
                         // is taken as the plain number, with no BCD encoding done here.
                         result = (Var)VarFactory.UShortToVar(Convert.ToUInt16(((NumberModel)source).Constant));
@@ -48,24 +50,29 @@ namespace VariableValueConversion
                     // Convert.ToInt16 throws OverflowException outside -32768..32767, for example
                     // 40000, and FormatException for text that is not a number.
                     case DataType.Int:
+                    case DataType.Int16:
                         result = (Var)VarFactory.ShortToVar(Convert.ToInt16(((NumberModel)source).Constant));
                         break;
                     case DataType.BCD32:
                     case DataType.DWord:
+                    case DataType.UInt32:
                         result = (Var)VarFactory.UIntToVar(Convert.ToUInt32(((NumberModel)source).Constant));
                         break;
                     case DataType.Int32:
                         result = (Var)VarFactory.IntToVar(Convert.ToInt32(((NumberModel)source).Constant));
                         break;
                     case DataType.Real:
+                    case DataType.Single:
                         // A Real constant is narrowed to single precision, so 0.1 becomes about
                         // 0.100000001.
                         result = (Var)VarFactory.FloatToVar(Convert.ToSingle(((NumberModel)source).Constant));
                         break;
                     case DataType.LReal:
+                    case DataType.Double:
                         result = (Var)VarFactory.DoubleToVar(Convert.ToDouble(((NumberModel)source).Constant));
                         break;
                     case DataType.LWord:
+                    case DataType.UInt64:
                         // Unsigned conversions reject negative constants: Convert.ToUInt64(-1)
                         // throws OverflowException rather than giving 0xFFFFFFFFFFFFFFFF.
                         result = (Var)VarFactory.ULongToVar(Convert.ToUInt64(((NumberModel)source).Constant));

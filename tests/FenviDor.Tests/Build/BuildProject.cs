@@ -1,0 +1,31 @@
+using System.Reflection;
+using BuildContexts;
+using BuildServices;
+using FenviDor.Hmi.AddressLabel;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+
+namespace FenviDor.Tests.Build
+{
+    /// <summary>
+    /// The open project as the build's services (008's HmiServiceContainer) hand it to the builders: a device service,
+    /// address labels and device tags that hold nothing. The services load these from the project's files on first use;
+    /// here they are placed where that first use keeps them.
+    /// </summary>
+    internal static class BuildProject
+    {
+        public static IBuildContext Open()
+        {
+            DependencyResolverStartup.Start();
+            var services = HmiServiceContainer.Instance();
+            Keep(services, "_deviceRegistry", Fake.Of<DeviceHosting.IDeviceModelService>());
+            Keep(services, "_addressLabelService", Fake.Of<IReadonlyAddressLabelService>());
+            Keep(services, "_deviceTagLibraryService", Fake.Of<DeviceTags2.IDeviceTagService>());
+            return Fake.Of<IBuildContext>((name, args) => name == "get_Services" ? services : null);
+        }
+
+        private static void Keep(object owner, string field, object value)
+        {
+            owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+        }
+    }
+}
