@@ -1,7 +1,10 @@
+using System;
 using System.Reflection;
 using BuildContexts;
 using BuildServices;
 using FenviDor.Hmi.AddressLabel;
+using FenviDor.Hmi.Device;
+using Torvoto.Collection;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 
 namespace FenviDor.Tests.Build
@@ -13,11 +16,13 @@ namespace FenviDor.Tests.Build
     /// </summary>
     internal static class BuildProject
     {
-        public static IBuildContext Open()
+        /// <param name="devices">The project's devices (the device service answers nothing without them).</param>
+        public static IBuildContext Open(params IDevice[] devices)
         {
             DependencyResolverStartup.Start();
             var services = HmiServiceContainer.Instance();
-            Keep(services, "_deviceRegistry", Fake.Of<DeviceHosting.IDeviceModelService>());
+            var list = new KeyBasedCollection<Guid, IDevice>(devices, d => d.Id, (k, n) => { }, k => "not found");
+            Keep(services, "_deviceRegistry", Fake.Of<DeviceHosting.IDeviceModelService>((name, args) => name == "get_Devices" ? list : null));
             Keep(services, "_addressLabelService", Fake.Of<IReadonlyAddressLabelService>());
             Keep(services, "_deviceTagLibraryService", Fake.Of<DeviceTags2.IDeviceTagService>());
             return Fake.Of<IBuildContext>((name, args) => name == "get_Services" ? services : null);

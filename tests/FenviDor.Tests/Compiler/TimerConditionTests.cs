@@ -1,4 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Components.Parts.TimerPart;
 using FenviDor.Models.HMI;
 using FenviDor.Tests.Build;
@@ -11,8 +17,8 @@ namespace FenviDor.Tests.Compiler
     /// <summary>
     /// A timer's start and stop (008's TimerPartConditionBuilder, on the model the saved trigger page loads into): a
     /// window trigger and a stop that read no address, as the trigger page offers them, compile into the codes of
-    /// the CondTrig and EndCond records; a condition and a count of runs compile with the build's services (the
-    /// ones with addresses need the project's registers).
+    /// the CondTrig and EndCond records; the others compile with the build's services (a panel with a bit and a word
+    /// register for the triggers that watch an address).
     /// </summary>
     [Collection("IDE host")]
     public class TimerConditionTests
@@ -63,6 +69,49 @@ namespace FenviDor.Tests.Compiler
 
             Assert.Equal(2u, close._flag);
             Assert.Equal(5u, close._nReps._val[0]);
+        }
+
+        [Fact]
+        public void ABitAndAWordTriggerCompileTheRegisterTheyWatch()
+        {
+            var panelId = Guid.NewGuid();
+            var registers = new[] { Register("LB", 254, AddressWidthType.Bit), Register("LW", 255, AddressWidthType.Word) };
+            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
+                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
+            var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? panelId : name.EndsWith("GetConfiguration") ? configuration : (object)null);
+            var context = BuildProject.Open(panel);
+            var bit = TimerTriggerAndBreakModel.Load(new TimerTriggerAndBreakInfoDto
+            {
+                TriggerCondition = TriggerConditionDto.BitStatus, TriggerMode = FenviDor.Components.Parts.TimerPart.TriggerModeDto.OffToOn, AutoReset = true,
+                TriggerBitAddress = Address(AddressInfoDto.GetBitAddress(), panelId, 254, AddressWidthType.Bit),
+            });
+            var word = TimerTriggerAndBreakModel.Load(new TimerTriggerAndBreakInfoDto
+            {
+                TriggerCondition = TriggerConditionDto.WordValue, TriggerWordAddress = Address(AddressInfoDto.GetWordAddress(), panelId, 255, AddressWidthType.Word),
+            });
+
+            var bitTrigger = bit.BuildTriggerCondition(context);
+            var wordTrigger = word.BuildTriggerCondition(context);
+
+            // Rising edge (16) with auto reset (bit 7); the watched address is a register reference (Var bit 9).
+            Assert.Equal(16u | 128u, bitTrigger._flag);
+            Assert.NotEqual(0u, bitTrigger._x._flag & 0x200u);
+            Assert.Equal(1u, wordTrigger._flag);
+            Assert.NotEqual(0u, wordTrigger._x._flag & 0x200u);
+        }
+
+        private static AddressInfoDto Address(AddressInfoDto address, Guid deviceId, uint register, AddressWidthType width)
+        {
+            address.DeviceId = deviceId;
+            address.RegisterId = AddressHelper.CombineRegisterId(register, width);
+            address.MainAddress = 7;
+            return address;
+        }
+
+        private static IRegister Register(string name, uint id, AddressWidthType width)
+        {
+            return Fake.Of<IRegister>((member, args) => member == "get_Name" ? name : member == "get_RegisterId" ? (object)id
+                : member == "get_AddressWidth" ? width : member == "get_MaxAddress" ? (object)9999u : null);
         }
     }
 }
