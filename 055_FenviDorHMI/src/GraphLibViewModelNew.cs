@@ -145,6 +145,9 @@ namespace FenviDor.HMI
             NotifyOfPropertyChange(() => CanAddCategroyNode);
             NotifyOfPropertyChange(() => CanDeleteCategroyNode);
             NotifyOfPropertyChange(() => CanRenameCategroyNode);
+            NotifyOfPropertyChange(() => CanImportToCurrentProjectCategory);
+            NotifyOfPropertyChange(() => CanAddToFavoritesCategory);
+            NotifyOfPropertyChange(() => CanSelectAndExit);
             NotifyPropertyChange();
         }
 

@@ -20,19 +20,24 @@ namespace FenviDor.Project
         public bool IsProjectPrepared([NotNull] DirectoryName projectDirectory)
         {
             return !(SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting")
-                && SQLiteHelper.GetSingle("SELECT ParameterValue FROM SystemSetting WHERE ParameterKey = @ParameterKey AND ParameterValue = 'false'", Key()) != null);
+                && SQLiteHelper.GetSingle("SELECT ParameterValue FROM SystemSetting WHERE ParameterKey = @ParameterKey AND ParameterValue = @ParameterValue", Key(), NotPrepared()) != null);
         }
 
         public void MarkProjectNotPrepared([NotNull] DirectoryName projectDirectory)
         {
             if (SQLiteHelper.IsDBFileExist(projectDirectory) && IsProjectPrepared(projectDirectory) && SystemSettingDAL.CreateTable(projectDirectory))
-                SQLiteHelper.ExecuteSql("INSERT INTO SystemSetting (ParameterKey, ParameterValue) VALUES (@ParameterKey, 'false')", Key());
+                SQLiteHelper.ExecuteSql("INSERT INTO SystemSetting (ParameterKey, ParameterValue) VALUES (@ParameterKey, @ParameterValue)", Key(), NotPrepared());
         }
 
         public void MarkProjectPrepared([NotNull] DirectoryName projectDirectory)
         {
             if (SQLiteHelper.SetConnectString(projectDirectory) && DALInit.IsTableExists("SystemSetting"))
                 SQLiteHelper.ExecuteSql("DELETE FROM SystemSetting WHERE ParameterKey = @ParameterKey", Key());
+        }
+
+        private static SQLiteParameter NotPrepared()
+        {
+            return SQLiteHelper.MakeSQLiteParameter("@ParameterValue", DbType.String, "false");
         }
 
         private static SQLiteParameter Key()

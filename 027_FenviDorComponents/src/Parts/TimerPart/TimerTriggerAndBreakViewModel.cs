@@ -209,8 +209,6 @@ namespace FenviDor.Components.Parts.TimerPart
         {
             if (e.PropertyName == TimerTriggerAndBreakInfo.TriggerConditionProperty.Name)
             {
-                // (Another version's timer trigger, which forced a follower close condition and one
-                // run, is none of this model's conditions; the build has no code for it.)
                 if (Model.TriggerCondition == TriggerCondition.BitStatus)
                 {
                     // The "repeat N times in time" stop condition is not kept for bit-level

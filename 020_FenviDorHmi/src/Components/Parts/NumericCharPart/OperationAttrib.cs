@@ -20,7 +20,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         // Read by 044's NumericCharViewModel: the modes whose text block uses the character setting.
         Plus,
         Dynamic,
-        // Read by 017's NumericCharKeyBoardViewModel: the modes that show the keyboard settings.
+        // Read by 017's NumericCharKeyBoardViewModel (IsVisible), 008's PropertyAccessors and 044's NumericCharTextInfo.
         ReadWrite,
         ReadOnly,
         // Read by 008's numeric entry record: the two modes that clear scientific notation.
