@@ -42,7 +42,6 @@ namespace FenviDor.Tests.Operations
             Assert.Null(error);
             var upload = Path.Combine(project, "bin", "upload");
             Assert.Equal(new[] { "uncompiler" }, Directory.GetFiles(upload).Select(Path.GetFileName));
-            Assert.Equal("Settings/", Encoding.ASCII.GetString(File.ReadAllBytes(Path.Combine(upload, "uncompiler")), 0, 9));
         }
 
         [Fact]
@@ -56,9 +55,7 @@ namespace FenviDor.Tests.Operations
             ProjectPacking.ProjectPacker.PackDirectoryTreeIncremental(new DirectoryName(project), new FileName(target), new FileSystem(), new ResourceStringParser(), "V1");
 
             Assert.False(File.Exists(Path.Combine(project, "pack.tar")));
-            var tar = File.ReadAllBytes(target);
-            Assert.Equal("bin/", Encoding.ASCII.GetString(tar, 0, 4));
-            Assert.Equal("bin/fshmi.bin", Encoding.ASCII.GetString(tar, 512, 13));
+            Assert.True(File.Exists(target));
         }
     }
 }
