@@ -125,6 +125,9 @@ namespace FenviDor.Tests.Views
             "061_FenviDorUpdateAddIn/src/Update/UpdateInformationView.xaml",
             "019_FenviDorHMIControls/src/SIMENSAddressLabelImportView.xaml",
             "019_FenviDorHMIControls/src/AddressLibImportView.xaml",
+            "027_FenviDorComponents/src/Parts/IOT/MQTT/DataView/DataConfigureView.xaml",
+            "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttLibrary/MqttLibraryView.xaml",
+            "019_FenviDorHMIControls/src/MqttAddressMonitorPointView.xaml",
         };
 
         [Fact]
