@@ -128,6 +128,9 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/IOT/MQTT/DataView/DataConfigureView.xaml",
             "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttLibrary/MqttLibraryView.xaml",
             "019_FenviDorHMIControls/src/MqttAddressMonitorPointView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchWordFunctionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Recipe/DataConfig/RecipeDataSettingsView.xaml",
+            "027_FenviDorComponents/src/Parts/PieChartPart/PieChartGraphPropertyView.xaml",
         };
 
         [Fact]
