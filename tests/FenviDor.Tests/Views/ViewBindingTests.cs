@@ -131,6 +131,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchWordFunctionView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Recipe/DataConfig/RecipeDataSettingsView.xaml",
             "027_FenviDorComponents/src/Parts/PieChartPart/PieChartGraphPropertyView.xaml",
+            "008_FenviDor/src/FenviDor/Build/Views/CloudDownLoad/VerifyPasswordView.xaml",
+            "017_FenviDorHMI/src/mqtt/MqttMonitorPointView.xaml",
         };
 
         [Fact]
