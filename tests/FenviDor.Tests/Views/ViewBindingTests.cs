@@ -133,6 +133,9 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/PieChartPart/PieChartGraphPropertyView.xaml",
             "008_FenviDor/src/FenviDor/Build/Views/CloudDownLoad/VerifyPasswordView.xaml",
             "017_FenviDorHMI/src/mqtt/MqttMonitorPointView.xaml",
+            "027_FenviDorComponents/src/Parts/OperateLogPart/OperateLogNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/VideoMediaPart/CameraNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockNormalView.xaml",
         };
 
         [Fact]
