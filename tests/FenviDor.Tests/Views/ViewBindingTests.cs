@@ -136,6 +136,9 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/OperateLogPart/OperateLogNormalView.xaml",
             "027_FenviDorComponents/src/Parts/VideoMediaPart/CameraNormalView.xaml",
             "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockNormalView.xaml",
+            "017_FenviDorHMI/src/FenviDor/Hmi/Components/Common/Condition/WordConditionView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeBitView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeWordView.xaml",
         };
 
         [Fact]
