@@ -139,6 +139,7 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/FenviDor/Hmi/Components/Common/Condition/WordConditionView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeBitView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeWordView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchFKeyFunctionView.xaml",
         };
 
         [Fact]
