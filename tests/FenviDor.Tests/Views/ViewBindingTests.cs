@@ -140,6 +140,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeBitView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeWordView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchFKeyFunctionView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchDataTransferFunctionView.xaml",
         };
 
         [Fact]
