@@ -141,6 +141,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SwitchChangePart/SwitchChangeWordView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchFKeyFunctionView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchDataTransferFunctionView.xaml",
+            "027_FenviDorComponents/src/Parts/MeterPart/MeterScaleAndMarkView.xaml",
         };
 
         [Fact]
