@@ -143,6 +143,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchDataTransferFunctionView.xaml",
             "027_FenviDorComponents/src/Parts/MeterPart/MeterScaleAndMarkView.xaml",
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharNumberFormatView.xaml",
+            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
         };
 
         [Fact]
