@@ -144,6 +144,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/MeterPart/MeterScaleAndMarkView.xaml",
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharNumberFormatView.xaml",
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
+            "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
         };
 
         [Fact]
