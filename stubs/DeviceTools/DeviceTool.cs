@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using ICSharpCode.SharpZipLib.Tar;
 
 namespace DeviceTools
 {
@@ -59,7 +60,7 @@ namespace DeviceTools
         }
     }
 
-    /// <summary>Tar (ustar) archives: folders and files, read into memory and written whole.</summary>
+    /// <summary>Tar archives (SharpZipLib's): folders and files, read into memory and written whole.</summary>
     internal static class Tar
     {
         public static void Add(string archive, IEnumerable<string> paths)
@@ -78,13 +79,19 @@ namespace DeviceTools
                 }
             }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(archive)));
-            using (var stream = File.Create(archive))
+            using (var stream = new TarOutputStream(File.Create(archive), Encoding.UTF8))
             {
                 foreach (var entry in entries)
                 {
-                    WriteEntry(stream, entry.Key, entry.Value);
+                    var header = TarEntry.CreateTarEntry(entry.Key);
+                    header.Size = entry.Value == null ? 0 : entry.Value.LongLength;
+                    stream.PutNextEntry(header);
+                    if (entry.Value != null)
+                    {
+                        stream.Write(entry.Value, 0, entry.Value.Length);
+                    }
+                    stream.CloseEntry();
                 }
-                stream.Write(new byte[1024], 0, 1024);
             }
         }
 
@@ -123,84 +130,22 @@ namespace DeviceTools
         private static List<KeyValuePair<string, byte[]>> Read(string archive)
         {
             var entries = new List<KeyValuePair<string, byte[]>>();
-            var data = File.ReadAllBytes(archive);
-            for (var offset = 0; offset + 512 <= data.Length && data[offset] != 0;)
+            using (var stream = new TarInputStream(File.OpenRead(archive), Encoding.UTF8))
             {
-                var name = Text(data, offset, 100);
-                var prefix = Text(data, offset + 345, 155);
-                var size = Convert.ToInt64(Text(data, offset + 124, 12).Trim(), 8);
-                var type = (char)data[offset + 156];
-                var full = prefix.Length > 0 ? prefix + "/" + name : name;
-                offset += 512;
-                if (type == '5')
+                TarEntry entry;
+                while ((entry = stream.GetNextEntry()) != null)
                 {
-                    entries.Add(new KeyValuePair<string, byte[]>(full.TrimEnd('/') + "/", null));
+                    if (entry.IsDirectory)
+                    {
+                        entries.Add(new KeyValuePair<string, byte[]>(entry.Name.TrimEnd('/') + "/", null));
+                        continue;
+                    }
+                    var content = new MemoryStream();
+                    stream.CopyEntryContents(content);
+                    entries.Add(new KeyValuePair<string, byte[]>(entry.Name, content.ToArray()));
                 }
-                else
-                {
-                    var content = new byte[size];
-                    Array.Copy(data, offset, content, 0, size);
-                    entries.Add(new KeyValuePair<string, byte[]>(full, content));
-                }
-                offset += (int)((size + 511) / 512 * 512);
             }
             return entries;
-        }
-
-        private static void WriteEntry(Stream stream, string name, byte[] content)
-        {
-            var header = new byte[512];
-            var prefix = string.Empty;
-            var bytes = Encoding.UTF8.GetByteCount(name);
-            if (bytes > 100)
-            {
-                var split = name.LastIndexOf('/', name.Length - 2);
-                while (split > 0 && Encoding.UTF8.GetByteCount(name.Substring(split + 1)) > 100)
-                {
-                    split = name.LastIndexOf('/', split - 1);
-                }
-                if (split <= 0 || Encoding.UTF8.GetByteCount(name.Substring(0, split)) > 155)
-                {
-                    throw new PathTooLongException("Too long for a tar entry: " + name);
-                }
-                prefix = name.Substring(0, split);
-                name = name.Substring(split + 1);
-            }
-            Put(header, 0, name);
-            Put(header, 100, content == null ? "0000755" : "0000644");
-            Put(header, 108, "0000000");
-            Put(header, 116, "0000000");
-            Put(header, 124, Convert.ToString(content == null ? 0 : content.LongLength, 8).PadLeft(11, '0'));
-            Put(header, 136, Convert.ToString(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 8).PadLeft(11, '0'));
-            header[156] = (byte)(content == null ? '5' : '0');
-            Put(header, 257, "ustar");
-            Put(header, 263, "00");
-            Put(header, 345, prefix);
-            for (var i = 148; i < 156; i++)
-            {
-                header[i] = (byte)' ';
-            }
-            Put(header, 148, Convert.ToString(header.Sum(b => (int)b), 8).PadLeft(6, '0'));
-            header[154] = 0;
-            stream.Write(header, 0, 512);
-            if (content != null)
-            {
-                stream.Write(content, 0, content.Length);
-                var pad = (int)((512 - content.Length % 512) % 512);
-                stream.Write(new byte[pad], 0, pad);
-            }
-        }
-
-        private static void Put(byte[] header, int offset, string text)
-        {
-            var bytes = Encoding.UTF8.GetBytes(text);
-            Array.Copy(bytes, 0, header, offset, bytes.Length);
-        }
-
-        private static string Text(byte[] data, int offset, int length)
-        {
-            var end = Array.IndexOf(data, (byte)0, offset, length);
-            return Encoding.UTF8.GetString(data, offset, (end < 0 ? offset + length : end) - offset);
         }
     }
 }
