@@ -10,14 +10,14 @@ using FenviDor.Hmi.Components.Parts.PipelinePart;
 namespace FenviDor.GraphicsDesigner.Presentation.Converters.Pipeline
 {
     /// <summary>
-    /// Sizes the tiling viewport of an animated pipeline texture so it spans the pipe plus one
-    /// image length.
+    /// Sizes the tiling viewport of an animated pipeline texture so it spans the gap plus one
+    /// image length along the flow (Pipeline's BlockBrush: one flow block and the spacing after it).
     /// </summary>
     class ViewportConverter : ValueConverter<ViewportConverter>
     {
         public override object MultiConvert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // Values are expected in the order height, width, image length and direction.
+            // Values are expected in the order gap, width across the flow, image length and flow direction.
             if (values.Length != 4)
                 return Binding.DoNothing;
             if (values.Any(t => t == DependencyProperty.UnsetValue))
@@ -25,23 +25,21 @@ namespace FenviDor.GraphicsDesigner.Presentation.Converters.Pipeline
             var height = (double)values[0];
             var width = (double)values[1];
             var image = (double)values[2];
-            var direction = (PipelineDirectionType)values[3];
+            var direction = (FlowBlockDirectionType)values[3];
             switch (direction)
             {
-                case PipelineDirectionType.Right:
-                case PipelineDirectionType.Left:
-                case PipelineDirectionType.LeftRight:
-                case PipelineDirectionType.RightLeft:
-                case PipelineDirectionType.Down:
-                    // Every direction except Up lays the length along X. For example, height 100,
+                case FlowBlockDirectionType.Right:
+                case FlowBlockDirectionType.Left:
+                    // Left and right lay the length along X. For example, gap 100,
                     // image 20 and width 10 give a 120 by 10 rectangle.
                     return new Rect(0, 0, height + image, width);
-                case PipelineDirectionType.Up:
-                    // Up adds the image length along Y instead.
+                case FlowBlockDirectionType.Down:
+                case FlowBlockDirectionType.Up:
+                    // Up and down add the image length along Y instead.
                     return new Rect(0, 0, width, height + image);
                 default:
                     // An undefined enum value throws instead of producing a viewport.
-                    throw new InvalidEnumArgumentException("direction", (int)direction, typeof(PipelineDirectionType));
+                    throw new InvalidEnumArgumentException("direction", (int)direction, typeof(FlowBlockDirectionType));
             }
         }
 
