@@ -12,6 +12,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Components
             // The elbow's picture follows the status of its own graph property.
             this.notifier = new FenviDor.Components.Status.GraphPropertyStatusNotifier(model.GraphicsesProperty);
             Gallery = new FenviDor.GraphicsDesigner.Binders.Gallery.GraphPropertyGalleryInfo(model.GraphicsesProperty, graphLib, this.notifier, false);
+            // The elbow draws itself from its GalleryParam (GalleryViewer); no keyed style sets it, so it follows the gallery here.
+            view.SetBinding(GalleryViewer.GalleryParamProperty, new System.Windows.Data.Binding("Gallery.GalleryParam"));
             Bind();
         }
 
