@@ -22,8 +22,8 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         protected override IGraphic CreateModel()
         {
-            // The id is generated for the CanvasComponent type before the model exists.
-            return (IGraphic) CanvasComponentInfo.CreateAsChild( GenerateComponentId( typeof( CanvasComponent ) ) );
+            // The id is generated for the CanvasComponentInfo type (the models the generator counts) before the model exists.
+            return (IGraphic) CanvasComponentInfo.CreateAsChild( GenerateComponentId( typeof( CanvasComponentInfo ) ) );
         }
 
         /// <summary>

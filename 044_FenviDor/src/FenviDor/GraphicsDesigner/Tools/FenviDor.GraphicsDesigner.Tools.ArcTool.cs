@@ -38,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IGraphic CreateModel() {
-            int id = GenerateComponentId(typeof (Arc));
+            int id = GenerateComponentId(typeof (ArcInfo));
             // The graph library designer needs a different arc model than ordinary screens; the id
             // is generated before either path so both use it.
             if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner) {

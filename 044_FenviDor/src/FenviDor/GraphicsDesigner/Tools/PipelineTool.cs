@@ -55,22 +55,22 @@ namespace FenviDor.GraphicsDesigner.Tools
             switch (PipeType)
             {
                 case PipeType.ArrowNET:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperRight, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperRight, 200, 15);
                     break;
                 case PipeType.ArrowNWT:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperLeft, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.UpperLeft, 200, 15);
                     break;
                 case PipeType.ArrowSET:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomRight, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomRight, 200, 15);
                     break;
                 case PipeType.ArrowSWT:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomLeft, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.BottomLeft, 200, 15);
                     break;
                 case PipeType.PineNS:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Vertical, 15, 200);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Vertical, 15, 200);
                     break;
                 case PipeType.PineEW:
-                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineTool)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Horizontal, 200, 15);
+                    part = PipelineInfo.CreateAsChild(GenerateComponentId(typeof(PipelineInfo)), Hmi.Components.Parts.PipelinePart.PipelineDirectionType.Horizontal, 200, 15);
                     break;
                 default:
                     // Reached for any PipeType value not listed above, such as an integer cast to

@@ -24,7 +24,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
     /// </summary>
     protected override IGraphic CreateModel()
     {
-      var componentId = GenerateComponentId(typeof(Rectangle));
+      var componentId = GenerateComponentId(typeof(RectangleInfo));
       
       // Decided per creation from the current designer options, not cached in the tool.
       if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner) {

@@ -38,7 +38,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
 
     protected override IGraphic CreateModel()
     {
-      var scaleInfo = (ScaleInfo.CreateAsChild(GenerateComponentId(typeof(Scale))));
+      var scaleInfo = (ScaleInfo.CreateAsChild(GenerateComponentId(typeof(ScaleInfo))));
       var scaleNormalInfo = (scaleInfo.NormalInfo);
       // The chosen scale kind is copied into the new model's normal info when the model is
       // created.

@@ -20,7 +20,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         {
             // The id is generated before the branch so both model variants share the same id
             // scheme.
-            var id = GenerateComponentId(typeof(SectorRing));
+            var id = GenerateComponentId(typeof(global::FenviDor.Components.Graphicses.SectorRingInfo));
             // When editing the graphics library, the model must be the graphics-library variant;
             // otherwise a normal child component is created.
             if (DesignPanel.Context.Services.GetDesignerOptions().IsGraphDesigner)

@@ -22,7 +22,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
 
     protected override IGraphic CreateModel()
     {
-      var componentId = GenerateComponentId(typeof(Sector));
+      var componentId = GenerateComponentId(typeof(SectorInfo));
       
       // In the graph library designer the sector gets the library variant of its info, otherwise
       // the ordinary child info.
