@@ -243,6 +243,8 @@ namespace Torvoto.Encoding.Conversion
                 {
                     return UShortToVar(Convert.ToUInt16(data));
                 }
+                // Int is the plain 32-bit integer the scale's limits are written as (ScaleModelExtensions).
+                case DataType.Int:
                 case DataType.Int32:
                 {
                     return IntToVar(Convert.ToInt32(data));
