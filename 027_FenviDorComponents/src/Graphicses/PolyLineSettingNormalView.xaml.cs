@@ -14,7 +14,6 @@ namespace FenviDor.Components.Graphicses
                
         public PolyLineSettingNormalView()
         {
-            // The view is an empty grid; its content comes from elsewhere.
             InitializeComponent();
         }
     }
