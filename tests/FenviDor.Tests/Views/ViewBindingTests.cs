@@ -121,6 +121,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Graphicses/PolygonSettingNormalView.xaml",
             "027_FenviDorComponents/src/Graphicses/SectorSettingNormalView.xaml",
             "027_FenviDorComponents/src/Graphicses/PolyLineSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/RectangleSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Graphicses/EllipseNormalView.xaml",
             "027_FenviDorComponents/src/Parts/IOT/MQTT/MqttView.xaml",
             "017_FenviDorHMI/src/mqtt/MqttConnectView.xaml",
             "061_FenviDorUpdateAddIn/src/Update/UpdateInformationView.xaml",
