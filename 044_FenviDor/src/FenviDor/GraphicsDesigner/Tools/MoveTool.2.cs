@@ -18,7 +18,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>IGraphic</returns>
         protected override IGraphic CreateModel()
         {
-            MoveInfo switchInfo = MoveInfo.CreateAsChild(GenerateComponentId(typeof(Move)));
+            MoveInfo switchInfo = MoveInfo.CreateAsChild(GenerateComponentId(typeof(MoveInfo)));
             return switchInfo;
         }
 

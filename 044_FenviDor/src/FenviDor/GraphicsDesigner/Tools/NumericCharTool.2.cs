@@ -37,7 +37,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>IGraphic</returns>
         protected override IGraphic CreateModel()
         {
-            NumericCharInfo numericChar = NumericCharInfo.CreateAsChild(GenerateComponentId(typeof(NumericChar)));
+            NumericCharInfo numericChar = NumericCharInfo.CreateAsChild(GenerateComponentId(typeof(NumericCharInfo)));
             // Copied into the new component so the component keeps its mode even if this tool's
             // property later changes.
             numericChar.NormalData.OperationAttrib = OperationAttrib;

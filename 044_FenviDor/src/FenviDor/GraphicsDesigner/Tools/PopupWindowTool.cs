@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
     protected override IGraphic CreateModel()
     {
       var propertyInfo =
-        (PopupWindowInfo.CreateAsChild(GenerateComponentId(typeof(PopupWindow))));
+        (PopupWindowInfo.CreateAsChild(GenerateComponentId(typeof(PopupWindowInfo))));
 
       // Read at creation time, so setting PopupWindowType affects only windows drawn afterwards.
       propertyInfo.CommonInfo.WindowType = PopupWindowType;

@@ -33,7 +33,7 @@ namespace FenviDor.GraphicsDesigner.Tools {
     {
       // The true argument is passed straight to the info factory; each selector gets a freshly
       // generated id.
-      var data = SingleSelectorInfo.CreateAsChild(GenerateComponentId(typeof(SingleSelector)), true);
+      var data = SingleSelectorInfo.CreateAsChild(GenerateComponentId(typeof(SingleSelectorInfo)), true);
       // Read when the model is built, so changing StateAttribType affects only selectors created
       // afterwards.
       data.NormalInfo.StateAttribType = StateAttribType;

@@ -28,8 +28,8 @@ namespace FenviDor.GraphicsDesigner.Tools
 
 	    protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 	    {
-	        // Every placement gets a fresh component id generated for the Timer type.
-	        return FenviDor.Components.Parts.TimerPart.TimerInfo.CreateAsChild(GenerateComponentId(typeof(Timer)));
+	        // Every placement gets a fresh component id generated for the timer model type.
+	        return FenviDor.Components.Parts.TimerPart.TimerInfo.CreateAsChild(GenerateComponentId(typeof(FenviDor.Components.Parts.TimerPart.TimerInfo)));
 		}
 	}
 }

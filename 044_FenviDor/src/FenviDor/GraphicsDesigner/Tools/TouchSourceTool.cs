@@ -46,8 +46,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>Graphic</returns>
         protected override GraphicsDesign.IGraphic CreateModel()
         {
-            // Passes this tool's type to GenerateComponentId, not the TouchSource part type.
-            return TouchSourceInfo.CreateAsChild(GenerateComponentId(typeof(TouchSourceTool)));
+            return TouchSourceInfo.CreateAsChild(GenerateComponentId(typeof(TouchSourceInfo)));
         }
 
         #endregion Protected Methods
