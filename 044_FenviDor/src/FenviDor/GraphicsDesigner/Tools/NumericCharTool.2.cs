@@ -81,18 +81,19 @@ namespace FenviDor.GraphicsDesigner.Tools
         private void InitKeyBoard(NumericCharViewModel numericCharViewModel)
         {
             OperationAttrib numericCharType = OperationAttrib;
-            // Only the two entry modes set a keyboard; InitKeyboard(false) for numeric entry,
-            // InitKeyboard(true) for text entry. Display modes need no keyboard and get none.
+            // Only the two entry modes set a keyboard; InitKeyboard(true) for numeric entry (the
+            // number edit's default keyboard), InitKeyboard(false) for text entry. Display modes
+            // need no keyboard and get none.
             switch (numericCharType)
             {
                 case OperationAttrib.NumericInput:
                     {
-                        numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
                         break;
                     }
                 case OperationAttrib.CharInput:
                     {
-                        numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
                         break;
                     }
             }
