@@ -31,6 +31,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/TouchSourcePart/TouchSourceGenericView.xaml",
             "027_FenviDorComponents/src/Parts/DataTransmissionPart/DataTransmissionNoticeView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/IndicatorPropertyView.xaml",
+            "027_FenviDorComponents/src/Parts/SingleSelectorPart/SingleSelectorSettingView.xaml",
             "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartNormalView.xaml",
             "027_FenviDorComponents/src/Parts/AlertAndEventPart/AlertAndEventQueryView.xaml",
             "027_FenviDorComponents/src/Parts/Recipt/RecipeFunctionButtonView.xaml",
