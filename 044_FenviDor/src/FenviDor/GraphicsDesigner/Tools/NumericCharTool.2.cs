@@ -37,7 +37,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>IGraphic</returns>
         protected override IGraphic CreateModel()
         {
-            NumericCharInfo numericChar = NumericCharInfo.CreateAsChild(GenerateComponentId(typeof(NumericChar)));
+            NumericCharInfo numericChar = NumericCharInfo.CreateAsChild(GenerateComponentId(typeof(NumericCharInfo)));
             // Copied into the new component so the component keeps its mode even if this tool's
             // property later changes.
             numericChar.NormalData.OperationAttrib = OperationAttrib;
@@ -81,18 +81,19 @@ namespace FenviDor.GraphicsDesigner.Tools
         private void InitKeyBoard(NumericCharViewModel numericCharViewModel)
         {
             OperationAttrib numericCharType = OperationAttrib;
-            // Only the two entry modes set a keyboard; InitKeyboard(false) for numeric entry,
-            // InitKeyboard(true) for text entry. Display modes need no keyboard and get none.
+            // Only the two entry modes set a keyboard; InitKeyboard(true) for numeric entry (the
+            // number edit's default keyboard), InitKeyboard(false) for text entry. Display modes
+            // need no keyboard and get none.
             switch (numericCharType)
             {
                 case OperationAttrib.NumericInput:
                     {
-                        numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
                         break;
                     }
                 case OperationAttrib.CharInput:
                     {
-                        numericCharViewModel.KeyBoardSetting.InitKeyboard(true);
+                        numericCharViewModel.KeyBoardSetting.InitKeyboard(false);
                         break;
                     }
             }
