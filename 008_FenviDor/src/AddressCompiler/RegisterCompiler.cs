@@ -28,10 +28,13 @@ namespace AddressCompiler
 
         /// <summary>
         /// As <see cref="BuildAddressValue"/>, o passed on as CreateVarFromAddress's last argument (the callers pass false,
-        /// as FormulaRecipeBuilder does to CreateVarFromAddress).
+        /// as FormulaRecipeBuilder does to CreateVarFromAddress). An address of the newer form (INewAddress: the media
+        /// player's, the VNC viewer's, the file browser's output) is built as ImportFileBuilder builds one.
         /// </summary>
         public static Var tLFZMMXjVV(this object a, object b, object c, object f, object g, object i, bool o)
         {
+            if (a is INewAddress)
+                return CreateVarForNewAddress(a, new Func<IAddressInfo, int>(((IRegisterTable)b).IndexOf), c, f, g, i);
             return CreateVarFromAddress(a, new Func<IAddressInfo, int>(((IRegisterTable)b).IndexOf), c, f, g, i, o);
         }
 
