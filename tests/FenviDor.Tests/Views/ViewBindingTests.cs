@@ -145,6 +145,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharNumberFormatView.xaml",
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
         };
 
         [Fact]
