@@ -153,9 +153,13 @@ namespace CalendarTimeBuilder
                 BitHelper.SetBitOn(ref txtEdit._flag, 31);
                 txtEdit._dyna = (DynaGraphCtrl)DynaGraphBuilder.BuildDynaGraph(((CalendarAndTimeModel)model).DynamicGraphInfo, ((IBuildContext)buildContext).Services.RegisterTableService(), ((IBuildContext)buildContext).Services.HmiProjectService(), ((IBuildContext)buildContext).Services.AddressLabelService(), ((IBuildContext)buildContext).Services.DeviceTagLibraryService(), ((IBuildContext)buildContext).Services.SessionCache());
             }
-            txtEdit._gId = GraphShadowExtensions.ResolveBuildId(((CalendarAndTimeModel)model).GraphProperty,
-                ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),
-                ((IBuildContext)buildContext).Services.MacroManager());
+            // A calendar without a picture has no graph id (0), as the other rendering of this record
+            // (CalendarTimeExtensions, through SwitchShadowExtensions) gives it.
+            txtEdit._gId = ((CalendarAndTimeModel)model).GraphProperty.UseGraph
+                ? GraphShadowExtensions.ResolveBuildId(((CalendarAndTimeModel)model).GraphProperty,
+                    ((CalendarAndTimeModel)model).DisplaySettings.Position.GetSize(),
+                    ((IBuildContext)buildContext).Services.MacroManager())
+                : 0u;
             txtEdit._edit = (EditInf)((CalendarAndTimeModel)model).CreateEditInfo(buildContext);
             // Bounds are shifted by the caller's offset. The default offset is a zero vector.
             txtEdit._rt = (Rect)((CalendarAndTimeModel)model).DisplaySettings.Position.GetBoundsOffset(offset);
