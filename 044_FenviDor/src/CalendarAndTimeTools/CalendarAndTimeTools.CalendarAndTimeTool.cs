@@ -22,7 +22,7 @@ namespace CalendarAndTimeTools
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IGraphic CreateModel() {
-            return CalendarAndTimeInfo.CreateAsChild(GenerateComponentId(typeof (CalendarAndTime)));
+            return CalendarAndTimeInfo.CreateAsChild(GenerateComponentId(typeof (CalendarAndTimeInfo)));
         }
 
         /// <summary>

@@ -26,9 +26,9 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         protected override IGraphic CreateModel()
         {
-            // The new camera's id comes from GenerateComponentId for the Camera type, so ids stay
+            // The new camera's id comes from GenerateComponentId for the CameraInfo type, so ids stay
             // per component kind.
-            return (IGraphic) CameraInfo.CreateAsChild( GenerateComponentId( typeof( Camera ) ) );
+            return (IGraphic) CameraInfo.CreateAsChild( GenerateComponentId( typeof( CameraInfo ) ) );
         }
     }
 }

@@ -39,7 +39,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>Graphic</returns>
         protected override GraphicsDesign.IGraphic CreateModel()
         {
-            return PDFInfo.CreateAsChild(GenerateComponentId(typeof(PDFTool)));
+            return PDFInfo.CreateAsChild(GenerateComponentId(typeof(PDFInfo)));
         }
 
         #endregion Protected Methods

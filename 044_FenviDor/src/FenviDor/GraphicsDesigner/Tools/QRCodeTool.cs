@@ -39,8 +39,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>Graphic</returns>
         protected override GraphicsDesign.IGraphic CreateModel()
         {
-            // Passes this tool's type to GenerateComponentId, not the QRCode part type.
-            return QRCodeInfo.CreateAsChild(GenerateComponentId(typeof(QRCodeTool)));
+            return QRCodeInfo.CreateAsChild(GenerateComponentId(typeof(QRCodeInfo)));
         }
 
         #endregion Protected Methods

@@ -39,8 +39,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>Graphic</returns>
         protected override GraphicsDesign.IGraphic CreateModel()
         {
-            // Passes this tool's type to GenerateComponentId, not the RecipeDisplay part type.
-            return RecipeDisplayInfo.CreateAsChild(GenerateComponentId(typeof(RecipeDisplayTool)));
+            return RecipeDisplayInfo.CreateAsChild(GenerateComponentId(typeof(RecipeDisplayInfo)));
         }
 
         #endregion Protected Methods
