@@ -500,6 +500,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 BrowserAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
 
                 DisplayType = TrendChartDisplayType.History;
+                // A history chart reads its file number here, as DisplayTypeRule gives it (the rule does not run on create).
+                HistoryFileAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, Hmi.DataType.Int, true);
             }
 
             base.Child_Create();
