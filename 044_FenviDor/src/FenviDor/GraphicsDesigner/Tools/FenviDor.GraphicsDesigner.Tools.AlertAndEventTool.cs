@@ -26,7 +26,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IGraphic CreateModel() {
             // Each new alert/event model gets a freshly generated component id for its type.
-            return AlertAndEventInfo.CreateAsChild(GenerateComponentId(typeof (AlertAndEvent)));
+            return AlertAndEventInfo.CreateAsChild(GenerateComponentId(typeof (AlertAndEventInfo)));
         }
     }
 }

@@ -36,7 +36,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IGraphic CreateModel() {
-            BarInfo bar = BarInfo.CreateAsChild(GenerateComponentId(typeof (Bar)));
+            BarInfo bar = BarInfo.CreateAsChild(GenerateComponentId(typeof (BarInfo)));
             bar.Generic.BarShape = BarShape;
             // A horizontal bar reverses its scale; any other shape leaves IsReverse false. The
             // shape must be set before this line, since it is read back from the model.

@@ -21,8 +21,8 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>IGraphic</returns>
         protected override IGraphic CreateModel()
         {
-            // Each meter gets a fresh id from GenerateComponentId keyed on the Meter type.
-            return MeterInfo.CreateAsChild(GenerateComponentId(typeof(Meter)));
+            // The id generator counts the screen's components of the type it is given: the MeterInfo.
+            return MeterInfo.CreateAsChild(GenerateComponentId(typeof(MeterInfo)));
         }
 
         /// <summary>

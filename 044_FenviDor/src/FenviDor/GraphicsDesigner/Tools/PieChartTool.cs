@@ -46,8 +46,7 @@ namespace FenviDor.GraphicsDesigner.Tools
         /// <returns>Graphic</returns>
         protected override GraphicsDesign.IGraphic CreateModel()
         {
-            // Passes this tool's type to GenerateComponentId, not the PieChart part type.
-            return PieChartInfo.CreateAsChild(GenerateComponentId(typeof(PieChartTool)));
+            return PieChartInfo.CreateAsChild(GenerateComponentId(typeof(PieChartInfo)));
         }
 
         #endregion Protected Methods

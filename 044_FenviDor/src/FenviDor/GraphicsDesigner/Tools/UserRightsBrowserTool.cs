@@ -29,7 +29,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 	    protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 	    {
 	        // Each created model receives a new id generated for the UserRightsBrowser type.
-	        return FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsBrowserInfo.CreateAsChild(GenerateComponentId(typeof(Presentation.Shapes.UserRightsBrowser)));
+	        return FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsBrowserInfo.CreateAsChild(GenerateComponentId(typeof(FenviDor.Components.Parts.UserRightsBrowserPart.UserRightsBrowserInfo)));
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace FenviDor.GraphicsDesigner.Tools
 	    protected override FenviDor.GraphicsDesign.IGraphic CreateModel()
 	    {
 	        // Each placement gets a fresh id generated for the XYChart type.
-	        return FenviDor.Components.Parts.XYChartPart.XYChartInfo.CreateAsChild(GenerateComponentId(typeof(XYChart)));
+	        return FenviDor.Components.Parts.XYChartPart.XYChartInfo.CreateAsChild(GenerateComponentId(typeof(FenviDor.Components.Parts.XYChartPart.XYChartInfo)));
 		}
 	}
 }
