@@ -292,12 +292,12 @@ namespace TrendChartScaleBuild
             // Horizontal and vertical charts swap axes, so the X axis takes bit 11 when vertical
             // and bit 8 when horizontal; the Y axis below does the opposite for bit 8 and never
             // sets bit 11.
-            if (direction == TrendChartDirectionType.Vertical)
+            if (direction == TrendChartDirectionType.Vertical || direction == TrendChartDirectionType.LeftToRight)
             {
                 BitHelper.SetBit(ref scaleInf._flag, 8, 0);
                 BitHelper.SetBit(ref scaleInf._flag, 11, 1);
             }
-            else if (direction == TrendChartDirectionType.Horizontal)
+            else if (direction == TrendChartDirectionType.Horizontal || direction == TrendChartDirectionType.RightToLeft)
             {
                 BitHelper.SetBit(ref scaleInf._flag, 8, 1);
                 BitHelper.SetBit(ref scaleInf._flag, 11, 0);
@@ -399,17 +399,17 @@ namespace TrendChartScaleBuild
             if (trendChartScaleModel.IsUseFlagY)
                 scaleInf._flag |= 8;
             // Only the Y axis of a vertical chart sets bit 4.
-            if (direction == TrendChartDirectionType.Vertical)
+            if (direction == TrendChartDirectionType.Vertical || direction == TrendChartDirectionType.LeftToRight)
                 BitHelper.SetBitOn(ref scaleInf._flag, 4);
             if (trendChartScaleModel.IsYShowGrid)
                 scaleInf._flag |= 32;
 
-            if (direction == TrendChartDirectionType.Vertical)
+            if (direction == TrendChartDirectionType.Vertical || direction == TrendChartDirectionType.LeftToRight)
             {
                 BitHelper.SetBit(ref scaleInf._flag, 8, 1);
                 BitHelper.SetBit(ref scaleInf._flag, 11, 0);
             }
-            else if (direction == TrendChartDirectionType.Horizontal)
+            else if (direction == TrendChartDirectionType.Horizontal || direction == TrendChartDirectionType.RightToLeft)
             {
                 BitHelper.SetBit(ref scaleInf._flag, 8, 0);
                 BitHelper.SetBit(ref scaleInf._flag, 11, 0);

@@ -222,18 +222,20 @@ namespace App.TrendChart
         }
 
         /// <summary>
-        /// LeftToRight gives 3 and RightToLeft gives 1 | 12 = 13. Bit 16 is then always added,
+        /// LeftToRight (Vertical) gives 3 and RightToLeft (Horizontal) gives 1 | 12 = 13. Bit 16 is then always added,
         /// giving 19 or 29. Any other direction throws.
         /// </summary>
         private static uint GetTrendFlags(object normalInfo)
         {
             uint flags = 0u;
             TrendChartDirectionType direction = ((TrendChartNormalModel)normalInfo).Direction;
-            if (direction == TrendChartDirectionType.LeftToRight)
+            // The scale builder and the direction list name the same two members Vertical and Horizontal (its other
+            // rendering, TrendChartScaleMapper, has left-to-right where this one has Vertical).
+            if (direction == TrendChartDirectionType.LeftToRight || direction == TrendChartDirectionType.Vertical)
             {
                 flags |= 3u;
             }
-            else if (direction == TrendChartDirectionType.RightToLeft)
+            else if (direction == TrendChartDirectionType.RightToLeft || direction == TrendChartDirectionType.Horizontal)
             {
                 flags |= 1u;
                 flags |= 12u;
