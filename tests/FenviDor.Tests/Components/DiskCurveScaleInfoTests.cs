@@ -43,5 +43,21 @@ namespace FenviDor.Tests.Components
             Assert.Equal(DateSeparatorDto.SquigglyLine, saved.DateSeparator);
             Assert.Equal(DateFormatTypeDto.Short, saved.LiveDateFormat);
         }
+
+        [Fact]
+        public void ANewScaleHasATimeAndDateLabelTheBuildLaysOut()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var saved = new DiskCurveScaleInfoDto();
+            DiskCurveScaleInfo.CreateAsChild().Save(saved);
+            var timeWidth = typeof(DiskCurveBuilders2.DiskCurveBuildHelpers).GetMethod("ComputeTimeWidth", BindingFlags.NonPublic | BindingFlags.Static);
+
+            // The wider of the time (hh:mm:ss, 8) and the date (yyyy-mm-dd, 10), as the disk curve's builder sizes the label.
+            var width = timeWidth.Invoke(null, new object[] { FenviDor.Hmi.Models.Components.Parts.DiskCurvePart.DiskCurveScaleModel.Load(saved) });
+
+            Assert.Equal(10u, width);
+        }
     }
 }

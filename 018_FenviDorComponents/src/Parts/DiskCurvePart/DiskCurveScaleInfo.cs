@@ -607,8 +607,8 @@ namespace FenviDor.Components.Parts.DiskCurvePart {
 	            LiveDateFormat = DateFormatType.Short;
 	            LiveDateSeparator = DateSeparatorType.SquigglyLine;
 
-	            // 新版日期相关
-	            DateFormatType = DateFormatType.Normal;
+	            // 新版日期相关: a date the build lays out (as a new trend chart's scale starts), since UseDateFormat is on
+	            DateFormatType = DateFormatType.YYYYMMDD;
 	            DateSeparator = DateSeparatorType.SquigglyLine;
 
 	            // New elements start with one X sub-scale division. This matches the value that
