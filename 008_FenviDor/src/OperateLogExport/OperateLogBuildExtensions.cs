@@ -81,8 +81,8 @@ namespace OperateLogExport {
             TimeFmt format = default(TimeFmt);
             format = new TimeFmt();
             // Date mode sits in the low two bits (1, 2 or 3), time mode in bits 4 and 5 (16, 32 or
-            // 48) and four-digit year in bit 8, so for example Year_Month_Date with Hour_Min_Second and a
-            // four-digit year gives 1 | 32 | 256 = 289.
+            // 48) and four-digit year in bit 8, with the codes of the history data and alarm lists, so for
+            // example Year_Month_Date with Hour_Min_Second and a four-digit year gives 1 | 16 | 256 = 273.
             switch (((OperateLogNormalModel)model).DateFormat) {
             case DateFormat.Year_Month_Date:
                 format._flag |= 1;
@@ -90,7 +90,7 @@ namespace OperateLogExport {
             case DateFormat.Month_Date_Year:
                 format._flag |= 2;
                 break;
-            case DateFormat.NotDisplay:
+            case DateFormat.Date_Month_Year:
                 format._flag |= 3;
                 break;
             // Any enum value not listed stops the build instead of packing a zero date mode.
@@ -98,13 +98,13 @@ namespace OperateLogExport {
                 throw new InvalidOperationException("日期格式类型异常:" + ((OperateLogNormalModel)model).DateFormat);
             }
             switch (((OperateLogNormalModel)model).TimeFormat) {
-            case TimeFormat.Hour_Min:
+            case TimeFormat.Hour_Min_Second:
                 format._flag |= 16;
                 break;
-            case TimeFormat.Hour_Min_Second:
+            case TimeFormat.Hour_Min:
                 format._flag |= 32;
                 break;
-            case TimeFormat.NotDisplay:
+            case TimeFormat.Hour_Min_Second_Millisecond:
                 format._flag |= 48;
                 break;
             default:
