@@ -99,6 +99,8 @@ namespace FenviDor.Components.Parts.PieChartPart
                 NormalSettings = PieChartNormalInfo.CreateAsChild();
                 BackgroundAndBorder = PieChartBackgroundAndBorderInfo.CreateAsChild();
                 GraphProperty = PieChartGraphPropertyInfo.CreateAsChild();
+                // One channel item (its name and title) a channel, as a change of the channel count gives them.
+                GraphProperty.AdjustChannelAndTitleCollection(NormalSettings.ChannelNum);
                 DynamicGraphInfo = DynamicGraphInfo.CreateAsChild();
                 // Tells the dynamic graph settings which kind of component they belong to, so a
                 // new chart starts with pie-chart options.
