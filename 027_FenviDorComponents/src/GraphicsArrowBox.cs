@@ -89,18 +89,18 @@ namespace FenviDor.Components
         {
             if (_ArrowTypeSelector == null) return;
             // The array order is the order shown in the selector, and an ArrowStyleType left out
-            // of it cannot be picked here.
+            // of it cannot be picked here: the six styles a line's and a polyline's build encodes.
             _ArrowTypeSelector.ItemsSource = new ArrowStyleType[] {
-                ArrowStyleType.Default,
-                ArrowStyleType.OpenArrow,
-                ArrowStyleType.ClosedArrow,
-                ArrowStyleType.OpenSharpArrow,
-                ArrowStyleType.ClosedSharpArrow,
-                ArrowStyleType.CircleArrow
+                ArrowStyleType.CommonLeft,
+                ArrowStyleType.CommonRight,
+                ArrowStyleType.CommonBoth,
+                ArrowStyleType.SolidLeft,
+                ArrowStyleType.SolidRight,
+                ArrowStyleType.SolidBoth
             };
             // SelectedItem is matched against these enum values, and a selection writes the style
             // back to GraphicsArrow.ArrowStyle.
-            _ArrowTypeSelector.SetBinding(ItemsControl.SelectedItemProperty,
+            _ArrowTypeSelector.SetBinding(Selector.SelectedItemProperty,
                 new Binding("GraphicsArrow.ArrowStyle")
                 {
                     Source = this,
