@@ -18,7 +18,7 @@ namespace FenviDor.Tests.Views
     /// </summary>
     public class ViewBindingTests
     {
-        static readonly string[] Views =
+        internal static readonly string[] Views =
         {
             "017_FenviDorHMI/src/Components/Parts/Switch/SwitchSettingView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchBitFunctionView.xaml",
