@@ -206,7 +206,7 @@ namespace FenviDor.Tests.Views
         }
 
         /// <summary>Whether each segment of the path names a property; <paramref name="property"/> is the last one, when known.</summary>
-        static bool Resolves(Type type, string path, out PropertyInfo property)
+        internal static bool Resolves(Type type, string path, out PropertyInfo property)
         {
             property = null;
             foreach (var segment in path.Split('.'))
@@ -258,7 +258,7 @@ namespace FenviDor.Tests.Views
         }
 
         // The library's types read from its metadata: its view models derive from WPF types, which Mono can't load.
-        static Type[] LibraryTypes()
+        internal static Type[] LibraryTypes()
         {
             var paths = Directory.GetFiles(MonoProcess.TestBin, "*.dll")
                 .Concat(Directory.GetFiles(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "*.dll"));
