@@ -444,9 +444,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 		}
 
 		/// <summary>
-		/// Each arrow end has its own bit: the first end uses 0x400000 for closed or 0x800000 for
-		/// open, and the last end uses 0x2000000 or 0x4000000. The Both styles OR the two end bits
-		/// together.
+		/// Each arrow end has its own bit: the first (left) end uses 0x400000 for the common or
+		/// 0x800000 for the solid head, and the last (right) end uses 0x2000000 or 0x4000000, as
+		/// the build encodes the dialog's styles. The Both styles OR the two end bits together.
 		/// </summary>
 		public static uint GetArrowStyle(DependencyObject obj)
 		{
@@ -456,22 +456,28 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
 			{
 				switch (ShapeArrow.GetArrowStyle(obj))
 				{
+					case ArrowStyleType.CommonLeft:
 					case ArrowStyleType.FirstArrow:
 						result = 0x400000;
 						break;
+					case ArrowStyleType.CommonRight:
 					case ArrowStyleType.LastArrow:
 						result = 0x2000000;
 						break;
+					case ArrowStyleType.CommonBoth:
 					case ArrowStyleType.BothArrow:
 						result = 0x400000;
 						result |= 0x2000000;
 						break;
+					case ArrowStyleType.SolidLeft:
 					case ArrowStyleType.FirstOpenArrow:
 						result = 0x800000;
 						break;
+					case ArrowStyleType.SolidRight:
 					case ArrowStyleType.LastOpenArrow:
 						result = 0x4000000;
 						break;
+					case ArrowStyleType.SolidBoth:
 					case ArrowStyleType.BothOpenArrow:
 						result = 0x800000;
 						result |= 0x4000000;
