@@ -1,17 +1,13 @@
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 {
     /// <summary>
-    /// Where a disk curve starts and which way it runs (the shape's compass names and the start-position converter's).
+    /// The side a disk curve starts at (the angles DiskCurve.SetArc gives; the start-position converter maps the normal tab's sides to them).
     /// </summary>
     public enum DiskCurveDirection
     {
         North,
         East,
         South,
-        West,
-        LeftToRight,
-        RightToLeft,
-        TopToBottom,
-        BottomToTop
+        West
     }
 }

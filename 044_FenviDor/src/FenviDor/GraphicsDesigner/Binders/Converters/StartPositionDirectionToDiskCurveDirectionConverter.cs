@@ -7,8 +7,9 @@ using FenviDor.Hmi.Components.Parts.DiskCurvePart;
 namespace FenviDor.GraphicsDesigner.Binders.Converters
 {
     /// <summary>
-    /// Maps where a dial curve starts to the direction it is drawn in. The curve always runs away
-    /// from its start side, so Left gives LeftToRight.
+    /// Maps where a dial curve starts to the compass side the disc drawing starts at (the angles
+    /// DiskCurve.SetArc gives), so Left gives West. Point, which a new curve starts with, gives
+    /// North as Up does: the build gives the two the same flags (no side bits).
     /// </summary>
     public class StartPositionDirectionToDiskCurveDirectionConverter : IValueConverter
     {
@@ -23,16 +24,17 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             switch (startPositionType)
             {
                 case DiskCurveStartPositionType.Left:
-                    result = DiskCurveDirection.LeftToRight;
+                    result = DiskCurveDirection.West;
                     break;
                 case DiskCurveStartPositionType.Down:
-                    result = DiskCurveDirection.BottomToTop;
+                    result = DiskCurveDirection.South;
                     break;
                 case DiskCurveStartPositionType.Right:
-                    result = DiskCurveDirection.RightToLeft;
+                    result = DiskCurveDirection.East;
                     break;
                 case DiskCurveStartPositionType.Up:
-                    result = DiskCurveDirection.TopToBottom;
+                case DiskCurveStartPositionType.Point:
+                    result = DiskCurveDirection.North;
                     break;
                 default:
                     // A start position outside the four sides throws instead of getting a default
