@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
@@ -9,6 +10,8 @@ using FenviDor.GraphicsDesigner.Presentation.Win32.Functions;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct;
 using FenviDor.GraphicsDesigner.Presentation.Win32.Struct.Gallery;
 using Torvoto;
+using FenviDor.GraphicsDesigner.Binders.Converters;
+using FenviDor.Hmi.Components.Text;
 
 namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 	/// <summary>
@@ -249,6 +252,24 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 
 		private void ActualWidhtChanged(object sender, EventArgs e) {
 			((SingleSelector)sender).CoerceValue(ArrowAndRollWidthProperty);
+		}
+
+		/// <summary>
+		///     The style hands the view model's texts (one <see cref="IReadonlyText" /> per state, in state order) to
+		///     ItemsSource; each becomes a drawn state with its text and its font.
+		/// </summary>
+		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e) {
+			base.OnPropertyChanged(e);
+			if (e.Property != ItemsSourceProperty) {
+				return;
+			}
+			Items.Clear();
+			foreach (var text in (ItemsSource ?? new IReadonlyText[0]).Cast<IReadonlyText>()) {
+				Items.Add(new SingleSelectorState {
+					LocalizedContent = text.Text,
+					Font = (FontParameter)new FontToFontParameterConverter().Convert(text.Font, typeof(FontParameter), null, CultureInfo.InvariantCulture)
+				});
+			}
 		}
 
 		protected override void OnRender(DrawingContext drawingContext) {
