@@ -13,7 +13,8 @@ namespace FenviDor.Hmi.Components.Parts.DiskCurvePart
         Down = 2,
         Left = 3,
         /// <summary>
-        /// The start position that 018's DiskCurveNormalInfo gives a new curve (another version's name, no plain pairing).
+        /// The start position that 018's DiskCurveNormalInfo gives a new curve (another version's name): the build gives it Up's
+        /// side flags (no side bits) and the canvas starts it at the top, as Up.
         /// </summary>
         Point = 4
     }
