@@ -456,7 +456,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 IsRefresh = false;
                 AutoRecoverTime = 15;
                 MaxSamples = 10;
-                Direction = TrendChartDirectionType.LeftToRight;
+                // The direction list offers Horizontal and Vertical; Vertical builds as left to right.
+                Direction = TrendChartDirectionType.Vertical;
                 IsDelimitScreen = true;
                 IsScrollBar = true;
                 ScrollBarWidth = 20;
