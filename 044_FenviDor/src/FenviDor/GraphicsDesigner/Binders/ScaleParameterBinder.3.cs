@@ -44,7 +44,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                 // All three direction bindings read the same Direction value. ConverterParameter =
                 // isX is what lets one chart direction give different results for the X and Y
                 // axes.
-                scaleParameter.SetBinding(ScaleParameter.ScaleTypeProperty, new Binding("Direction")
+                scaleParameter.SetBinding(ScaleParameter.ScaleTypeProperty, new Binding(TrendChartDirectionPath)
                 {
                     Mode = BindingMode.OneWay,
                     Source = trendChart,
@@ -52,7 +52,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                     ConverterParameter = isX
                 });
 
-                scaleParameter.SetBinding(ScaleParameter.ScalePositionTypeProperty, new Binding("Direction")
+                scaleParameter.SetBinding(ScaleParameter.ScalePositionTypeProperty, new Binding(TrendChartDirectionPath)
                 {
                     Mode = BindingMode.OneWay,
                     Source = trendChart,
@@ -60,7 +60,7 @@ namespace FenviDor.GraphicsDesigner.Binders
                     ConverterParameter = isX
                 });
 
-                scaleParameter.SetBinding(ScaleParameter.ReverseScaleProperty, new Binding("Direction")
+                scaleParameter.SetBinding(ScaleParameter.ReverseScaleProperty, new Binding(TrendChartDirectionPath)
                 {
                     Mode = BindingMode.OneWay,
                     Source = trendChart,

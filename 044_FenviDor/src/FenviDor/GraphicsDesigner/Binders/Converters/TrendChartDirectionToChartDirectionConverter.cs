@@ -18,8 +18,10 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
                 case TrendChartDirectionType.UpToDown:
                     return ChartDirection.Bottom;
                 case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.Horizontal:
                     return ChartDirection.Left;
                 case TrendChartDirectionType.LeftToRight:
+                case TrendChartDirectionType.Vertical:
                     return ChartDirection.Right;
                 case TrendChartDirectionType.DownToUp:
                     return ChartDirection.Top;

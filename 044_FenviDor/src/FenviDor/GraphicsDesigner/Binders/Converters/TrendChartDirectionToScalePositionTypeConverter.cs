@@ -23,6 +23,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
                     if(isReverse) { return ScalePositionType.Right; }
                     return ScalePositionType.Down;
                 case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.Horizontal:
+                case TrendChartDirectionType.Vertical:
                 case TrendChartDirectionType.LeftToRight:
                     isReverse = (bool)parameter;
                     if(isReverse) { return ScalePositionType.Down; }

@@ -22,6 +22,8 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters {
                     isXAxis = false;
                     break;
                 case TrendChartDirectionType.RightToLeft:
+                case TrendChartDirectionType.Horizontal:
+                case TrendChartDirectionType.Vertical:
                 case TrendChartDirectionType.LeftToRight:
                     isXAxis = true;
                     break;
