@@ -455,9 +455,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
 		/// </summary>
 		private void SetMinWidthHeight()
 		{
-			// The scroll bar sets the minimum along one axis only: height for Up, width for Left.
+			// The scroll bar sets the minimum along one axis only: height for Up, width for Left. The list's Horizontal
+			// and Vertical build as right-to-left and left-to-right charts, whose scroll bar runs below them (height).
 			// Other directions leave the minimum unchanged.
-			if (TrendChartNormalInfo.Direction == TrendChartDirectionType.Up)
+			if (TrendChartNormalInfo.Direction == TrendChartDirectionType.Up
+			    || TrendChartNormalInfo.Direction == TrendChartDirectionType.Horizontal || TrendChartNormalInfo.Direction == TrendChartDirectionType.Vertical)
 			{
 				Position.MinWidth = 1.0;
 				Position.MinHeight = TrendChartNormalInfo.ScrollBarWidth;

@@ -120,7 +120,8 @@ namespace FenviDor.Components.Parts.TrendChartPart
         /// </summary>
         private void ScaleViewScaleInfo()
         {
-            if (Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.RightToLeft || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.LeftToRight)
+            if (Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.RightToLeft || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.LeftToRight
+                || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.Horizontal || Model.TrendChartNormalInfo.Direction == TrendChartDirectionType.Vertical)
             {
                 _trendChartScaleViewModel.XAxisMainMaxBisection = Model.DisplaySettings.Position.Width / 2d;
                 _trendChartScaleViewModel.YAxisMainMaxBisection = Model.DisplaySettings.Position.Height / 2d;
