@@ -149,9 +149,9 @@ namespace FenviDor.Components.Parts.SwitchPart
                     // as positive.
                     return Model.BitStateCollection.Count == 0 || Model.BitStateCollection[0].BitConditionInfo.BitState == false;
                 }
-                // For non-bit types the answer comes from the selected state; as above, no state
-                // (an empty collection) counts as positive.
-                return SelectedStateInfo == null || SelectedStateInfo.BitConditionInfo.BitState;
+                // For non-bit types the answer comes from the selected state, so SelectedStateInfo
+                // must not be null here.
+                return SelectedStateInfo.BitConditionInfo.BitState;
             }
             // In bit mode this assumes at least two bit states; index 1 is read before any write.
             set
