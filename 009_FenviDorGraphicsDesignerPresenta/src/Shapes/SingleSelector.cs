@@ -264,10 +264,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes {
 				return;
 			}
 			Items.Clear();
+			var fontConverter = new FontToFontParameterConverter();
 			foreach (var text in (ItemsSource ?? new IReadonlyText[0]).Cast<IReadonlyText>()) {
 				Items.Add(new SingleSelectorState {
 					LocalizedContent = text.Text,
-					Font = (FontParameter)new FontToFontParameterConverter().Convert(text.Font, typeof(FontParameter), null, CultureInfo.InvariantCulture)
+					Font = (FontParameter)fontConverter.Convert(text.Font, typeof(FontParameter), null, CultureInfo.InvariantCulture)
 				});
 			}
 		}
