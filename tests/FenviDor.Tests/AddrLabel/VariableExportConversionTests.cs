@@ -23,6 +23,7 @@ using Torvoto.Collection;
 using Torvoto.Infrastructure;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Unity;
+using FenviDor.Tests.Address;
 using Xunit;
 
 namespace FenviDor.Tests.AddrLabel
@@ -42,7 +43,7 @@ namespace FenviDor.Tests.AddrLabel
 
         public VariableExportConversionTests()
         {
-            var registers = new[] { Register("D", 1, AddressWidthType.Word), Register("M", 2, AddressWidthType.Bit), Register("R", 3, AddressWidthType.DWord) };
+            var registers = new[] { AddressProject.Register("D", 1, AddressWidthType.Word), AddressProject.Register("M", 2, AddressWidthType.Bit), AddressProject.Register("R", 3, AddressWidthType.DWord) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
                 name == "get_Registers" ? registers
                 : (object)null);
@@ -82,16 +83,6 @@ namespace FenviDor.Tests.AddrLabel
             // An address that isn't decimal is read as hex; the register's own width is kept.
             Assert.Equal(new[] { "R", "DWord", "26" }, new[] { cell(2, "RegName"), cell(2, "RegisterTypes"), cell(2, "MainAddress") });
             Assert.Equal(bool.FalseString, cell(2, "IsUseStationNoIndex"));
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) =>
-                member == "get_Name" ? name
-                : member == "get_RegisterId" ? id
-                : member == "get_AddressWidth" ? width
-                : member == "get_MaxAddress" ? 9999u
-                : (object)null);
         }
 
         /// <summary>The project's services: the device service given, an answer-nothing one for every other.</summary>

@@ -31,7 +31,7 @@ namespace FenviDor.Tests.Address
 
         public AddressInfoParseTests()
         {
-            var registers = new[] { Register("LW", 255, AddressWidthType.Word), Register("LB", 254, AddressWidthType.Bit) };
+            var registers = new[] { AddressProject.Register("LW", 255, AddressWidthType.Word), AddressProject.Register("LB", 254, AddressWidthType.Bit) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
                 name == "get_Registers" ? registers
                 : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
@@ -94,16 +94,6 @@ namespace FenviDor.Tests.Address
 
             address.MainAddress = 9999;
             Assert.DoesNotContain(address.BrokenRulesCollection, r => r.Property == AddressInfo.MainAddressProperty.Name);
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) =>
-                member == "get_Name" ? name
-                : member == "get_RegisterId" ? id
-                : member == "get_AddressWidth" ? width
-                : member == "get_MaxAddress" ? 9999u
-                : (object)null);
         }
 
         /// <summary>The project's services: the device service given, an answer-nothing one for every other.</summary>

@@ -70,7 +70,8 @@ namespace FenviDor.Tests.Address
             return address;
         }
 
-        private static IRegister Register(string name, uint id, AddressWidthType width)
+        /// <summary>A register of the fake device configuration (name, id, width, addresses up to 9999).</summary>
+        internal static IRegister Register(string name, uint id, AddressWidthType width)
         {
             return Fake.Of<IRegister>((member, args) =>
                 member == "get_Name" ? name

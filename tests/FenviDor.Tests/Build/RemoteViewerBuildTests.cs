@@ -17,6 +17,7 @@ using FenviDor.Tests.Configs;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
 using Unity;
+using FenviDor.Tests.Address;
 using Xunit;
 
 namespace FenviDor.Tests.Build
@@ -33,7 +34,7 @@ namespace FenviDor.Tests.Build
         public void AViewerBuildsWithItsStartAddress()
         {
             var panelId = Guid.NewGuid();
-            var registers = new[] { Register("LB", 254, AddressWidthType.Bit) };
+            var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
                 : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
                 : name == "RegisterExists" ? registers.Any(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
@@ -73,12 +74,6 @@ namespace FenviDor.Tests.Build
                 AddressType = AddressTypeDto.Bit, Version = 5, OccupiedWord = 1, AddressLength = 1,
                 Raw = new AddressRawDto { DeviceId = deviceId, RegisterId = 254, AddressWidth = AddressWidthTypeDto.Bit, MainAddress = mainAddress, Version = 4, Length = 1 },
             };
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) => member == "get_Name" ? name : member == "get_RegisterId" ? (object)id
-                : member == "get_AddressWidth" ? width : member == "get_MaxAddress" ? (object)9999u : null);
         }
     }
 }

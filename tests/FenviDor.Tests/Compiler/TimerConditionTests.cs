@@ -10,6 +10,7 @@ using FenviDor.Models.HMI;
 using FenviDor.Tests.Build;
 using FenviDor.Hmi.Models.Components.Parts.TimerPart.TriggerAndBreak;
 using TimerPartHelpers;
+using FenviDor.Tests.Address;
 using Xunit;
 
 namespace FenviDor.Tests.Compiler
@@ -75,7 +76,7 @@ namespace FenviDor.Tests.Compiler
         public void ABitAndAWordTriggerCompileTheRegisterTheyWatch()
         {
             var panelId = Guid.NewGuid();
-            var registers = new[] { Register("LB", 254, AddressWidthType.Bit), Register("LW", 255, AddressWidthType.Word) };
+            var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit), AddressProject.Register("LW", 255, AddressWidthType.Word) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
                 : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
             var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? panelId : name.EndsWith("GetConfiguration") ? configuration : (object)null);
@@ -106,12 +107,6 @@ namespace FenviDor.Tests.Compiler
             address.RegisterId = AddressHelper.CombineRegisterId(register, width);
             address.MainAddress = 7;
             return address;
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) => member == "get_Name" ? name : member == "get_RegisterId" ? (object)id
-                : member == "get_AddressWidth" ? width : member == "get_MaxAddress" ? (object)9999u : null);
         }
     }
 }

@@ -18,6 +18,7 @@ using Torvoto.Collection;
 using Torvoto.Infrastructure;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Unity;
+using FenviDor.Tests.Address;
 using Xunit;
 using DataType = FenviDor.Hmi.Models.Mqtt.DataType;
 
@@ -34,7 +35,7 @@ namespace FenviDor.Tests.Mqtt
 
         public MqttConfigInfoTests()
         {
-            var registers = new[] { Register("LW", 255, AddressWidthType.Word) };
+            var registers = new[] { AddressProject.Register("LW", 255, AddressWidthType.Word) };
             var configuration = Fake.Of<IHmiConfiguration>((name, args) =>
                 name == "get_Registers" ? registers
                 : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
@@ -115,16 +116,6 @@ namespace FenviDor.Tests.Mqtt
                     MainAddress = mainAddress, Version = 4, Length = 1,
                 },
             };
-        }
-
-        private static IRegister Register(string name, uint id, AddressWidthType width)
-        {
-            return Fake.Of<IRegister>((member, args) =>
-                member == "get_Name" ? name
-                : member == "get_RegisterId" ? id
-                : member == "get_AddressWidth" ? width
-                : member == "get_MaxAddress" ? 9999u
-                : (object)null);
         }
 
         /// <summary>The project's services: the device service given, an answer-nothing one for every other.</summary>
