@@ -3359,6 +3359,17 @@ namespace FenviDor.Models.HMI
                 UpdateAbbreviation();
                 UpdateDeviceAbbreviation();
             }
+            // The register's getters that the address selector's boxes bind (radix, sub-address) follow what they derive from.
+            if (ReferenceEquals(property, DeviceIdProperty)
+            || ReferenceEquals(property, RegisterIdProperty)
+            || ReferenceEquals(property, FormulaRegisterIdProperty)
+            || ReferenceEquals(property, AddressTypeProperty)
+            || ReferenceEquals(property, UseByteReferenceProperty))
+            {
+                OnPropertyChanged(nameof(MainAddrType));
+                OnPropertyChanged(nameof(SubAddrType));
+                OnPropertyChanged(nameof(HasSubAddr));
+            }
             if (ReferenceEquals(property, IsLabelAddressProperty))
             {
                 // During undo or redo the station address is restored by the transaction, so it is
