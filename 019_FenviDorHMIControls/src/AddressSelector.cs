@@ -461,10 +461,16 @@ namespace FenviDor.HMI.Controls
                 // The control is disabled until an Address is assigned.
                 _root.IsEnabled = false;
             }
-            ObservableDictionary<Hmi.NumberType, string> dictionary = new ObservableDictionary<Hmi.NumberType, string>();
-            dictionary.Add(Hmi.NumberType.Constant, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}"));
-            dictionary.Add(Hmi.NumberType.Variable, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}"));
-            NewSubAddressIndexTypes = dictionary;
+            NewSubAddressIndexTypes = ConstantOrVariable(Hmi.NumberType.Constant, Hmi.NumberType.Variable);
+        }
+
+        /// <summary>The constant-or-variable choice, keyed by the members of <typeparamref name="T"/> that stand for each.</summary>
+        internal static ObservableDictionary<T, string> ConstantOrVariable<T>(T constant, T variable)
+        {
+            ObservableDictionary<T, string> dictionary = new ObservableDictionary<T, string>();
+            dictionary.Add(constant, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Constant}"));
+            dictionary.Add(variable, StringParser.Parse("${res:FenviDor.Components.Graphicses.ScaleSettingView.Variables}"));
+            return dictionary;
         }
         private void _autoCompleteBox_Loaded(object sender, RoutedEventArgs e)
         {

@@ -35,6 +35,9 @@ namespace FenviDor.HMI.Controls
             var numberTypes = GetTemplateChild("PART_NumberTypeCollection") as ComboBox;
             if (numberTypes != null)
             {
+                numberTypes.ItemsSource = AddressSelector.ConstantOrVariable(NumberType.Constant, NumberType.Variable);
+                numberTypes.DisplayMemberPath = "Value";
+                numberTypes.SelectedValuePath = "Key";
                 numberTypes.SetBinding(ComboBox.SelectedValueProperty, new Binding("Type") { Mode = BindingMode.TwoWay });
             }
 

@@ -82,6 +82,9 @@ namespace FenviDor.HMI.Controls
             {
                 // All paths start at this control's IPAddressInputInfo, so assigning a new info
                 // object rebinds every part at once.
+                _NumberTypeCollection.ItemsSource = AddressSelector.ConstantOrVariable(IPAddressInputType.Fixed, IPAddressInputType.Variable);
+                _NumberTypeCollection.DisplayMemberPath = "Value";
+                _NumberTypeCollection.SelectedValuePath = "Key";
                 var binding = new Binding("IPAddressInputInfo.Type") { Source = this, Mode = BindingMode.TwoWay };
                 _NumberTypeCollection.SetBinding(ComboBox.SelectedValueProperty, binding);
             }

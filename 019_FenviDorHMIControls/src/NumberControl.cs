@@ -170,6 +170,9 @@ namespace FenviDor.HMI.Controls
 
             if (_NumberTypeCollection != null)
             {
+                _NumberTypeCollection.ItemsSource = AddressSelector.ConstantOrVariable(NumberType.Constant, NumberType.Variable);
+                _NumberTypeCollection.DisplayMemberPath = "Value";
+                _NumberTypeCollection.SelectedValuePath = "Key";
                 _NumberTypeCollection.SetBinding(ComboBox.SelectedValueProperty, new Binding("NumberInfo.Type") { Source = this, Mode = BindingMode.TwoWay });
             }
 
