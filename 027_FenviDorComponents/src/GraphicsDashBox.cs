@@ -11,6 +11,7 @@ using FenviDor.Components.Converter;
 using FenviDor.HMI;
 using FenviDor.Services.Fs;
 using FenviDor.GraphicsDesigner.Converters;
+using FenviDor.Models.HMI;
 
 namespace FenviDor.Components
 {
@@ -193,6 +194,7 @@ namespace FenviDor.Components
             // Width and dash style, and the width status, follow the same rule: they can only be
             // edited while the line or border is in use.
             _lineWidth.SetBinding(IsEnabledProperty, new Binding("IsChecked") { Source = _lineUse });
+            _lineWidth.ItemsSource = new LineWidthCollection();
             _lineWidth.SetBinding(Selector.SelectedValueProperty, new Binding("LineWidth") { Mode = BindingMode.TwoWay });
 
             _lineWidthPropertyStatus.SetBinding(IsEnabledProperty, new Binding("IsChecked") { Source = _lineUse });
@@ -204,6 +206,7 @@ namespace FenviDor.Components
         private void BindLineDashStyle()
         {
             _lineDashStyle.SetBinding(IsEnabledProperty, new Binding("IsChecked") { Source = _lineUse });
+            _lineDashStyle.ItemsSource = new DashStyleCollection();
             _lineDashStyle.SetBinding(Selector.SelectedValueProperty, new Binding("LineDashStyle") { Mode = BindingMode.TwoWay });
         }
     }

@@ -154,6 +154,10 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
             "017_FenviDorHMI/src/Address/Editor/addressrawview.xaml",
+            "027_FenviDorComponents/src/Graphicses/SectorRingSettingNormalViewModel.xaml",
+            "027_FenviDorComponents/src/Graphicses/StaticTextAppearanceView.xaml",
+            "027_FenviDorComponents/src/Graphicses/ScaleSettingNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/SlidingPart/SlidingScaleView.xaml",
         };
 
         [Fact]
