@@ -158,6 +158,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Graphicses/StaticTextAppearanceView.xaml",
             "027_FenviDorComponents/src/Graphicses/ScaleSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/SlidingPart/SlidingScaleView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/DataTransferSwitchAction/DataTransferSwitchActionView.xaml",
+            "017_FenviDorHMI/src/Components/Parts/Switch/RecipeTransferSwitchAction/RecipeTransferSwitchActionView.xaml",
         };
 
         [Fact]
