@@ -160,6 +160,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SlidingPart/SlidingScaleView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Switch/DataTransferSwitchAction/DataTransferSwitchActionView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Switch/RecipeTransferSwitchAction/RecipeTransferSwitchActionView.xaml",
+            "017_FenviDorHMI/src/Components/Common/LogicControlCondition/LogicControlConditionView.xaml",
         };
 
         [Fact]
