@@ -161,6 +161,9 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/Components/Parts/Switch/DataTransferSwitchAction/DataTransferSwitchActionView.xaml",
             "017_FenviDorHMI/src/Components/Parts/Switch/RecipeTransferSwitchAction/RecipeTransferSwitchActionView.xaml",
             "017_FenviDorHMI/src/Components/Common/LogicControlCondition/LogicControlConditionView.xaml",
+            "027_FenviDorComponents/src/Parts/ScalePropertyControl.xaml",
+            "027_FenviDorComponents/src/Parts/BarPart/BarScaleAndMarkView.xaml",
+            "017_FenviDorHMI/src/Components/Common/NumericLimit/NumericLimitView.xaml",
         };
 
         [Fact]

@@ -27,6 +27,19 @@ namespace FenviDor.Components.Parts.BarPart
             ScaleVerticalCollection = ScaleVerticalCollection.Fetch();
             ScaleCircleCollection = ScaleCircleCollection.Fetch();
             Model = model;
+            ScalePropertyView = new ScalePropertyControlViewModel(model.ScalePropertyInfo);
+        }
+
+        /// <summary>The scale's parts, lengths, mark digits and mark font, shown by the hosted scale panel.</summary>
+        public ScalePropertyControlViewModel ScalePropertyView { get; private set; }
+
+        /// <summary>
+        /// The positions the scale may take: beside a vertical bar (UpDowm) left or right, beside a horizontal one
+        /// (LeftRight) up or down, around a sector (Circle) inside or outside, as the build encodes them.
+        /// </summary>
+        public object ScalePositionCollection
+        {
+            get { return UpDowm ? (object)ScaleHorizontalCollection : LeftRight ? ScaleVerticalCollection : ScaleCircleCollection; }
         }
 
         /// <summary>
@@ -76,7 +89,7 @@ namespace FenviDor.Components.Parts.BarPart
         public bool LeftRight
         {
             get { return leftRight; }
-            set { leftRight = value; NotifyOfPropertyChange(() => LeftRight); }
+            set { leftRight = value; NotifyOfPropertyChange(() => LeftRight); NotifyOfPropertyChange(() => ScalePositionCollection); }
         }
 
         private bool upDown;
@@ -84,7 +97,7 @@ namespace FenviDor.Components.Parts.BarPart
         public bool UpDowm
         {
             get { return upDown; }
-            set { upDown = value; NotifyOfPropertyChange(() => UpDowm); }
+            set { upDown = value; NotifyOfPropertyChange(() => UpDowm); NotifyOfPropertyChange(() => ScalePositionCollection); }
         }
 
         private bool circle;
@@ -92,7 +105,7 @@ namespace FenviDor.Components.Parts.BarPart
         public bool Circle
         {
             get { return circle; }
-            set { circle = value; NotifyOfPropertyChange(() => Circle); }
+            set { circle = value; NotifyOfPropertyChange(() => Circle); NotifyOfPropertyChange(() => ScalePositionCollection); }
         }
 
         protected override object CreateView()

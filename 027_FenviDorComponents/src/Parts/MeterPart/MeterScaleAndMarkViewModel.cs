@@ -27,6 +27,7 @@ namespace FenviDor.Components.Parts.MeterPart
 
             NeedleStyleCollection = new NeedleStyleCollection();
             Model = model;
+            ScalePropertyView = new ScalePropertyControlViewModel(model.ScalePropertyInfo);
             // Raised once after Model is set so the needle preview shows the model's stored style
             // on first display.
             NotifyOfPropertyChange(() => SelectedNeedleStyle);
@@ -47,6 +48,9 @@ namespace FenviDor.Components.Parts.MeterPart
                 Model.ScalePropertyInfo.SubScaleLength = Model.ScalePropertyInfo.MainScaleLength - 1;
             }
         }
+
+        /// <summary>The scale's parts, lengths, mark digits and mark font, shown by the hosted scale panel.</summary>
+        public ScalePropertyControlViewModel ScalePropertyView { get; private set; }
 
         public NeedleStyleCollection NeedleStyleCollection { get; set; }
         public NeedleStyleInfo SelectedNeedleStyle
