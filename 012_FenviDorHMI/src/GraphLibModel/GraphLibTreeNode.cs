@@ -38,11 +38,12 @@ namespace FenviDor.HMI.GraphLibModel
             {
                 NodeChildren = new List<GraphLibTreeNode>{GetFavoritesGraphLib(),GetSystemGraphLib(),GetCustomGraphLib()}
             };
-            if (isAllLib == GraphLibType.ProjectLib || isAllLib == GraphLibType.SelectPictureLib)
+            var projectGraphLib = isAllLib == GraphLibType.ProjectLib || isAllLib == GraphLibType.SelectPictureLib || isAllLib == GraphLibType.Normal
+                ? GetCurrentProjectGraphLib() : null;
+            // The current project root goes first; with no project open there is none.
+            if (projectGraphLib != null)
             {
-                // The current project root goes first, and it is null when no project is open, so
-                // callers must allow a null child.
-                result.NodeChildren.Insert(0,GetCurrentProjectGraphLib());
+                result.NodeChildren.Insert(0, projectGraphLib);
             }
             return result;
         }

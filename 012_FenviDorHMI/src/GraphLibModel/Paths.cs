@@ -18,7 +18,7 @@ namespace FenviDor.HMI.GraphLibModel
     }
 
     /// <summary>
-    /// Only ProjectLib and SelectPictureLib add the current project root to the tree.
+    /// ProjectLib, SelectPictureLib and Normal add the current project root to the tree.
     /// </summary>
     public enum GraphLibType
     {
@@ -34,7 +34,8 @@ namespace FenviDor.HMI.GraphLibModel
         /// 组件图库
         /// </summary>
         ComponentLib,
-        // The graph library dialogs' other kinds (HMIGraphLibraryLibService, GraphLibViewModelNew): without the project root.
+        // The graph library dialogs' other kinds (HMIGraphLibraryLibService, GraphLibViewModelNew): Normal is the library
+        // opened to browse and edit (with the project root), Example the read-only picker (without it).
         SystemGraphLib,
         Normal,
         Example
