@@ -73,6 +73,18 @@ namespace FenviDor.Tests.Host
         }
 
         [Fact]
+        public void ShowRootSettingIsOfferedOnlyWhereItsOwnerIsADesignSurface()
+        {
+            var loaded = Manifest.Value;
+            Func<string, bool> holdsIt = path => AddInTree.GetTreeNode(path).Codons.Any(c => c.Id == "ShowRootSetting");
+
+            // The designers' right-click menus hand their design surface as the owner (HMIWindowViewContent, GraphStatusViewContent).
+            Assert.True(holdsIt("/AddIns/WindowDesigner/ContextMenu"));
+            Assert.True(holdsIt("/AddIns/GraphDesigner/ContextMenu"));
+            Assert.DoesNotContain(AddInTree.Paths.Where(p => p.StartsWith(AddInHost.MainMenuPath)), p => holdsIt(p));
+        }
+
+        [Fact]
         public void AnUnknownMenuCommandIsReported()
         {
             var loaded = Manifest.Value;
