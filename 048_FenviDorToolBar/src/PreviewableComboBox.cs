@@ -22,6 +22,7 @@ namespace FenviDor.ToolBar
 
         internal void NotifyComboBoxItemMouseEnter(ComboBoxItem item, MouseEventArgs e)
         {
+            this.OnComboBoxItemMouseEnter(item, e);
         }
 
         /// <summary>
