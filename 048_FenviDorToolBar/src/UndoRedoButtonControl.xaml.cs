@@ -52,7 +52,22 @@ namespace FenviDor.ToolBar
             }
         }
 
-        public string ImagePath { get; set; }
+        private string imagePath;
+        /// <summary>
+        /// The button's picture, relative to this view's folder; the image follows it.
+        /// </summary>
+        public string ImagePath
+        {
+            get
+            {
+                return this.imagePath;
+            }
+            set
+            {
+                this.imagePath = value;
+                this.OnPropertyChanged("ImagePath");
+            }
+        }
 
         private object undoRedoCollection;
         public object UndoRedoCollection

@@ -32,5 +32,21 @@ namespace FenviDor.Tests.Resources
                 Assert.Contains(parts[1].ToLowerInvariant(), resources);
             }
         }
+
+        [Fact]
+        public void TheUndoAndRedoPicturesAreResourcesWhereTheirPathsResolveFromTheButtonsView()
+        {
+            var library = typeof(TextureCollection).Assembly;
+            string[] resources;
+            using (var reader = new ResourceReader(library.GetManifestResourceStream("FenviDor.g.resources")))
+                resources = reader.Cast<DictionaryEntry>().Select(entry => (string)entry.Key).ToArray();
+            // ToolBarUndo/ToolBarRedo's ImagePath, bound to the image of UndoRedoButtonControl.xaml, resolves against the
+            // view's own resource path (its BAML among the resources).
+            var view = resources.Single(r => r.EndsWith("/undoredobuttoncontrol.baml"));
+            var baseUri = new Uri("http://library/" + view);
+
+            foreach (var path in new[] { "Resources/Undo.png", "Resources/Redo.png" })
+                Assert.Contains(new Uri(baseUri, path).AbsolutePath.TrimStart('/').ToLowerInvariant(), resources);
+        }
     }
 }
