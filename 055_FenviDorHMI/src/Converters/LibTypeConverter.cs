@@ -11,9 +11,9 @@ namespace FenviDor.HMI.Converters
         {
             // Value must be a boxed GraphLibType; any other type throws an invalid cast.
             var res = (GraphLibType) value;
-            // The picture and component selections show "SelectAndExit" and hide "Import"; every other lib type does
-            // the opposite.
-            if (res == GraphLibType.SelectPictureLib || res == GraphLibType.ComponentLib)
+            // The picking kinds (the picture and component selections, and the graph and state pickers' project and
+            // read-only libraries) show "SelectAndExit" and hide "Import"; every other lib type does the opposite.
+            if (res == GraphLibType.SelectPictureLib || res == GraphLibType.ComponentLib || res == GraphLibType.ProjectLib || res == GraphLibType.Example)
             {
                 if (parameter?.ToString() == "SelectAndExit")
                 {

@@ -153,6 +153,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
+            "055_FenviDorHMI/src/GraphLibViewNew.xaml",
         };
 
         [Fact]
@@ -165,6 +166,9 @@ namespace FenviDor.Tests.Views
                 var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, view));
                 var viewClass = Regex.Match(xaml, "x:Class=\"([\\w.]+)\\.(\\w+)\"");
                 var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
+                // A view named with a suffix after View (GraphLibViewNew) pairs with the view model of that suffix.
+                if (!types.Any(t => t.Name == name))
+                    name = Regex.Replace(viewClass.Groups[2].Value, "View(\\w+)$", "ViewModel$1");
                 var candidates = types.Where(t => t.Name == name).ToList();
                 var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
                 var members = MemberNames(viewModel);
