@@ -25,7 +25,7 @@ namespace RecipeTransferSwitchBuilder
             HmiServiceContainer services = (HmiServiceContainer)((IBuildContext)applyParameter).Services;
 
             // Picks the operation code for the transfer type. Parameter upload and download use
-            // the 0x80x range, and every other recipe action uses 0x901 to 0x90F in enum order.
+            // the 0x80x range, and every other recipe action uses 0x901 to 0x911 in enum order.
             switch (((RecipeTransferSwitchActionData)selfValue).FormulaTransfer)
             {
                 case SwitchFormulaTransferType.FormulaToPLC:
@@ -78,6 +78,12 @@ namespace RecipeTransferSwitchBuilder
                     break;
                 case SwitchFormulaTransferType.DeleteAll:
                     result._flag = 0x90F;
+                    break;
+                case SwitchFormulaTransferType.Add:
+                    result._flag = 0x910;
+                    break;
+                case SwitchFormulaTransferType.Save:
+                    result._flag = 0x911;
                     break;
                 // An unlisted transfer type leaves _flag at its default value and does not throw,
                 // so new enum members need a case here.
