@@ -422,7 +422,7 @@ namespace Accessors3
 
         internal static int GetSubCpuCount(object subCpus)
         {
-            return ((Collection<SubCPU>)subCpus).Count;
+            return ((System.Collections.ICollection)subCpus).Count;
         }
 
         internal static int GetSubId(object subCpu)

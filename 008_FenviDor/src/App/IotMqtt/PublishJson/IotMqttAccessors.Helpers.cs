@@ -30,7 +30,7 @@ namespace App.IotMqtt.PublishJson
         internal static bool GetPushStrategy(object a) { return ((FenviDor.IotMqtt.DataConfigDto.DataConfigureNormalDto)a).PushStrategy; }
         internal static object GetReportingInterval(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).ReportingInterval; }
         internal static object GetSamplingInterval(object a) { return ((FenviDor.IotMqtt.ConnectionConfigDto.ConnectionConfigNormalDto)a).SamplingInterval; }
-        internal static int GetSubCpuCount(object a) { return ((System.Collections.ObjectModel.Collection<FenviDor.Models.HMI.SubCPU>)a).Count; }
+        internal static int GetSubCpuCount(object a) { return ((System.Collections.ICollection)a).Count; }
         internal static object GetSubCpuRuntime(object a) { return ((FenviDor.Models.HMI.SubCPU)a).Runtime; }
         internal static object GetTimeFormat(object a) { return ((FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig.TimeFormatInfo)a).TimeFormat; }
         internal static FenviDor.Components.Parts.IOT.MQTT.Common.TimeZoneType GetTimeZone(object a) { return ((FenviDor.Components.Parts.IOT.MQTT.ConnectionConfig.TimeFormatInfo)a).TimeZone; }

@@ -56,12 +56,12 @@ namespace FenviDor.Build.Views.CloudDownLoad
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetSubCpuCount(object subCpus)
 		{
-			return ((Collection<SubCPU>)subCpus).Count;
+			return ((ICollection)subCpus).Count;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static int GetSubCpuId(object subCpu)
 		{
-			return ((SubCPU)subCpu).SubID;
+			return ((ISubCPUConfiguration)subCpu).SubID;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object AppendInt(object builder, int number)
