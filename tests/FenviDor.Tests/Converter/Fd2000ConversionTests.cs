@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using Fd2000Conversion;
 using FenviDor.Asynchronous;
@@ -26,6 +27,7 @@ using Xunit;
 namespace FenviDor.Tests.Converter
 {
     /// <summary>A legacy FD2000 project converted by 001's conversion job and its entries.</summary>
+    [Collection("IDE host")]
     public class Fd2000ConversionTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "converter-fd2000-" + Guid.NewGuid().ToString("N"));
@@ -215,6 +217,33 @@ namespace FenviDor.Tests.Converter
             var text = Assert.IsType<global::FenviDor.Components.Graphicses.StaticTextInfoDto>(window.Graphicses.Single());
             Assert.Equal(100, text.NormalInfo.Position.Width);
             Assert.Equal("Hello", text.NormalInfo.StaticTextContentInfos.Single().LabelContent);
+        }
+
+        [Fact]
+        public void AConvertedProjectGetsItsDatabaseAndWindowRowsWhenItIsOpened()
+        {
+            Write("HMI1.whe", "<HMI Name=\"Panel\"><Frames><Window ProjectID=\"1\" Name=\"Main\"><Position><Width>800</Width><Height>480</Height></Position>" +
+                "<Border Width=\"1\" Color=\"#000000\" /><Parts /></Window></Frames><Macros /></HMI>");
+            var container = new UnityContainer();
+            container.RegisterType<ILayoutService, global::HmiWindowTransform.HmiWindowConverter>();
+            Convert(12, new global::Fd2000.ProjectDto.FsProjectDtoBuilder(), new global::Hmi.WindowExport.ParallelWindowExporter(new UnityDependencyResolver(container)));
+            Assert.Empty(_errors);
+            var folder = new DirectoryName(Path.Combine(_dir, "out", "Line1"));
+
+            // As FsProjectService.LoadProject runs the upgrader before it loads the project (no other project is opened
+            // here). The upgrader's constructor takes the product information, whose interface names a WPF type Mono lacks.
+            var services = DependencyResolverStartup.Start();
+            services.RegisterInstance<global::FenviDor.Hmi.Models.Components.IGraphicModelMapper>(new global::FenviDor.Hmi.Models.Components.GraphicModelMapper());
+            services.RegisterInstance(Fake.Of<IAsynchronousWaitDialog>((name, args) => new global::FenviDor.Progress.ProgressMonitor()));
+            var updater = (global::FenviDor.Project.HmiProjectUpdater)FormatterServices.GetUninitializedObject(typeof(global::FenviDor.Project.HmiProjectUpdater));
+            typeof(global::FenviDor.Project.HmiProjectUpdater).GetField("_projectStatusService", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(updater, new global::FenviDor.Project.FsProjectStatusService());
+            updater.Initialize(new ICSharpCode.Core.FileName((string)HmiPathManager.GetProjectFileName(folder, "Line1")), false);
+            Assert.True(updater.DoUpdate());
+
+            Assert.True(File.Exists(Path.Combine(folder, @"HMI\System\fs2.s3db")));
+            Assert.Single(global::FenviDor.DAL.OperationRecordDAL.GetAllWindowInfo());
+            Assert.NotNull(global::FenviDor.DAL.PaymentDAL.GetPaymentManage());
         }
     }
 }

@@ -11,23 +11,17 @@ namespace Fd2000.ProjectDto
 {
     internal class FsProjectDtoBuilder : DtoExporter<FsProjectDto>
     {
-        private readonly IProductInformation productInformation;
-
-        public FsProjectDtoBuilder([NotNull] IProductInformation productInformation)
-        {
-            if (productInformation == null) throw new ArgumentNullException("productInformation");
-            this.productInformation = productInformation;
-        }
-
         protected override FsProjectDto CreateDto(HmiProjectConverter context)
         {
-            // Every converted project gets HMI enabled, language id 1, and the current studio and
-            // product versions.
+            // Every converted project gets HMI enabled, language id 1 and the current studio version.
+            // Its files carry no database (HMI\System\fs2.s3db) and no window rows: it is recorded as made by a
+            // version before the database, so that the upgrader makes them when the project is opened, as for a
+            // project of an older version (saving the project then stamps the product's version).
             FsProjectDto dto = new FsProjectDto();
             dto.Version = FenviDor.Versioning.Version;
             dto.EnableHMI = true;
             dto.CurrentLanguageId = 1;
-            dto.SoftwareVersion = productInformation.FullVersion;
+            dto.SoftwareVersion = "2.0";
             return dto;
         }
 
