@@ -452,7 +452,7 @@ namespace FenviDor.Project
                 AddressInfo.variableTagLibraryServiceObj =null;
                 //执行新工程加载业务
                 HmiProjectUpdater projectUpdater = IoC.Resolve<HmiProjectUpdater>();
-                projectUpdater.Initialize(projectName, notDecryptProject);
+                projectUpdater.Initialize(projectName, notDecryptProject, password);
                 if (!string.IsNullOrEmpty(globalBackupPath) && !projectUpdater.GlobalBackup(globalBackupPath))
                 {
                     return;

@@ -76,6 +76,7 @@ namespace FenviDor.Project
         private Version _softwareVersion;
         private bool _isProjectPrepared;
         private bool _isDecrypt;
+        private string _password;
         private bool _isInitWindow;
         private IEnumerable<HmiWindowModel> _allWindows;
         private bool isExecuteGlobalBackup;
@@ -113,7 +114,8 @@ namespace FenviDor.Project
         /// <summary>Loads the project file and reads its version information.</summary>
         /// <param name="projectFileName">The project file.</param>
         /// <param name="isDecrypt">Whether the project file has been decrypted.</param>
-        public void Initialize([NotNull] FileName projectFileName, bool isDecrypt)
+        /// <param name="password">The password it was decrypted with (none for a file of the old scheme).</param>
+        public void Initialize([NotNull] FileName projectFileName, bool isDecrypt, string password = null)
         {
             if (projectFileName == null) throw new ArgumentNullException("projectFileName");
             // Initialize runs once per instance and a second call throws, so each project needs
@@ -132,6 +134,7 @@ namespace FenviDor.Project
 
             _initialized = true;
             _isDecrypt = isDecrypt;
+            _password = password;
             _isInitWindow = false;
 
             _allWindows = null;
@@ -354,11 +357,12 @@ return false;
 try
 {
 _fileSystem.CopyDirectory(_projectDirectory, directory, "Backups");
-// When the project was opened decrypted, the copied project file is encrypted again. The working
-// project file is left as it is.
+// When the project was opened decrypted, the copied project file is encrypted again as the project
+// was, so that the backup opens with the password its settings hold. The working project file is left
+// as it is.
 if (_isDecrypt)
 {
-EncryptProjectFile(directory.FullPath + "\\" + _projectFileName.GetFileName());
+EncryptBackupFile(directory.FullPath + "\\" + _projectFileName.GetFileName());
 }
 return true;
 }
@@ -387,6 +391,18 @@ catch (Exception)
 {
 }
 return false;
+}
+}
+
+private void EncryptBackupFile(string projectName)
+{
+if (FsProjectService.isOldEncryptVersion)
+{
+EncryptProjectFile(projectName);
+}
+else
+{
+FsProjectService.EncryptProjectFile(projectName, _password);
 }
 }
 
@@ -1054,7 +1070,7 @@ try
 _fileSystem.CopyDirectory(_projectDirectory, directory, "Backups2");
 if (_isDecrypt)
 {
-EncryptProjectFile(directory.FullPath + "\\" + _projectFileName.GetFileName());
+EncryptBackupFile(directory.FullPath + "\\" + _projectFileName.GetFileName());
 }
 return true;
 }
