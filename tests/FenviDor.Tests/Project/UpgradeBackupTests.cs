@@ -5,6 +5,7 @@ using FenviDor.Hmi;
 using FenviDor.Project;
 using FenviDor.Tests.Programs;
 using FenviDor.Utility;
+using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
 using Xunit;
 
@@ -15,11 +16,13 @@ namespace FenviDor.Tests.Project
     /// Backups; a protected project, opened with its password and so decrypted, has the backup's project file
     /// encrypted again as the project was, so that the backup opens with the password its settings hold.
     /// </summary>
+    [Collection("IDE host")]
     public class UpgradeBackupTests
     {
         [Fact]
         public void AProtectedProjectsBackupOpensWithItsPassword()
         {
+            DependencyResolverStartup.Start();
             var folder = MonoProcess.NewFolder();
             var projectFile = HmiPathManager.GetProjectFileName(folder, "Line1");
             DataContractSerializerHelper.SaveDto(new FsProjectDto { EnableHMI = true, Version = "3.0", SoftwareVersion = "3.0.14000.0" }, projectFile);
