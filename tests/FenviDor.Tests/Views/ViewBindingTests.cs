@@ -165,6 +165,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/BarPart/BarScaleAndMarkView.xaml",
             "017_FenviDorHMI/src/Components/Common/NumericLimit/NumericLimitView.xaml",
             "055_FenviDorHMI/src/GraphLibViewNew.xaml",
+            "041_FenviDorHMIFormula/src/ReciptFunctionDataSetView.xaml",
         };
 
         [Fact]
