@@ -13,8 +13,6 @@ namespace FenviDor.Hmi.Font {
     CodeText,
     // 009's recipe display sets it on its button captions.
     Bold,
-    // 044's NumericCharTool sets it on the numeric modes' text.
-    EnglishFont,
   }
 
   public enum FontAlignment {

@@ -29,8 +29,6 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.CodeText;
                 case FontType.Bold:
                     return FontTypeDto.Bold;
-                case FontType.EnglishFont:
-                    return FontTypeDto.EnglishFont;
                 default:
                     // Unknown values throw, so a newly added member needs a case in both methods.
                     throw new InvalidCastException("unknown type:" + fontType.GetType() + "." + fontType);
@@ -57,8 +55,6 @@ namespace FenviDor.Hmi.Font
                     return FontType.CodeText;
                 case FontTypeDto.Bold:
                     return FontType.Bold;
-                case FontTypeDto.EnglishFont:
-                    return FontType.EnglishFont;
                 default:
                     throw new InvalidCastException("unknown type:" + fontTypeDto.GetType() + "." + fontTypeDto);
             }

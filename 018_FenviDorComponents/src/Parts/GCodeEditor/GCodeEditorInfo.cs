@@ -158,9 +158,9 @@ public static readonly PropertyInfo<DisplaySettingsWithConditionModelInfo> Displ
                         {
                             NumberKeyBoardId = keyboardUniqueId,
                             CharKeyBoardId = keyboardUniqueId,
-                            KeyBoardPosition = SettingKeyPositionDto.BelowLine
+                            KeyBoardPosition = SettingKeyPositionDto.Auto
                         },
-                        KeyMode = KeyModeDto.PositiveAndNegative,
+                        KeyMode = KeyModeDto.TouchControl,
                     },
                     InputOrder = 1,
                     Group = 1

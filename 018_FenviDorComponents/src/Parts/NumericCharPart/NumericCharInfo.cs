@@ -492,7 +492,7 @@ namespace FenviDor.Components.Parts.NumericCharPart
                              CharKeyBoardId = guid,
                              KeyBoardPosition =  SettingKeyPositionDto.General
                          },
-                         KeyMode =  KeyModeDto.Front
+                         KeyMode =  KeyModeDto.TouchControl
                      },
                      InputOrder = 1,
                      Group = 1

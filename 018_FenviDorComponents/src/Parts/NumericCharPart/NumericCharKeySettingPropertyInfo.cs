@@ -319,7 +319,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
                 // rule has an object to inspect even before one is picked.
                 BitControlAddress = AddressInfo.CreateAsChild();
                 BitControlAddress.AddressType = AddressType.Word;
-                KeyPopPosition = KeyPopPosition.Default;
                 // Input order and group start at 1 rather than the default 0.
                 InputOrder = 1;
                 Group = 1;

@@ -27,9 +27,7 @@ namespace FenviDor.Models.HMI {
         [EnumMember(Value = "CodeText")]
         CodeText,
         [EnumMember(Value = "Bold")]
-        Bold,
-        [EnumMember(Value = "EnglishFont")]
-        EnglishFont
+        Bold
 
     }
 

@@ -4,10 +4,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     /// </summary>
     public enum KeyMode {
         TouchControl,
-        BitControl,
-        // Written by 018's NumericCharInfo as a new element's key mode.
-        Front,
-        // Written by 018's G-code editor as a new element's key mode.
-        PositiveAndNegative
+        BitControl
     }
 }

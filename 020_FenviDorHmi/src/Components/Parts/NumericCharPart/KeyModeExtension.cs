@@ -22,12 +22,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                 case KeyMode.BitControl:
                     return KeyModeDto.BitControl;
 
-                case KeyMode.Front:
-                    return KeyModeDto.Front;
-
-                case KeyMode.PositiveAndNegative:
-                    return KeyModeDto.PositiveAndNegative;
-
                 default:
                     throw new InvalidCastException("unknown type:" + keyMode.GetType()
                         + "." + keyMode);
@@ -46,10 +40,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
 
                 case KeyModeDto.BitControl:
                     return KeyMode.BitControl;
-                case KeyModeDto.Front:
-                    return KeyMode.Front;
-                case KeyModeDto.PositiveAndNegative:
-                    return KeyMode.PositiveAndNegative;
                 default:
                     throw new InvalidCastException("unknown type:" + keyModeDto.GetType()
                         + "." + keyModeDto);

@@ -13,7 +13,5 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Right_Up,
         Right_Center,
         Right_Down,
-        // Set by 018's NumericCharKeySettingPropertyInfo on a new key setting.
-        Default,
     }
 }

@@ -41,8 +41,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return KeyPopPositionDto.Right_Center;
                 case KeyPopPosition.Right_Down:
                     return KeyPopPositionDto.Right_Down;
-                case KeyPopPosition.Default:
-                    return KeyPopPositionDto.Default;
                 // This is reached by any value outside the nine names, such as an integer cast to
                 // the enum.
                 default:
@@ -79,8 +77,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.KeyPopPosition.Right_Center;
                 case KeyPopPositionDto.Right_Down:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.KeyPopPosition.Right_Down;
-                case KeyPopPositionDto.Default:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.KeyPopPosition.Default;
                 // Values missing from the DTO list fail in the same way as in ToDto.
                 default:
                     throw new System.InvalidCastException("unknown type:" + keyPopPositionDto.GetType() + "." + keyPopPositionDto.ToString());

@@ -5,8 +5,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     public enum SettingKeyPosition {
         Auto,
         General,
-        Assigned,
-        // Written by 018's G-code editor as a new element's keyboard position.
-        BelowLine
+        Assigned
     }
 }

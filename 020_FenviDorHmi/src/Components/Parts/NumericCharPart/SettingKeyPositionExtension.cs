@@ -26,8 +26,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return SettingKeyPositionDto.General;
                 case SettingKeyPosition.Assigned:
                     return SettingKeyPositionDto.Assigned;
-                case SettingKeyPosition.BelowLine:
-                    return SettingKeyPositionDto.BelowLine;
                 // Any other value is rejected instead of falling back to Auto.
                 default:
                     // The message holds the enum type and the value's ToString text, which is a
@@ -51,8 +49,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.General;
                 case SettingKeyPositionDto.Assigned:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.Assigned;
-                case SettingKeyPositionDto.BelowLine:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.SettingKeyPosition.BelowLine;
                 // An unknown stored setting throws InvalidCastException.
                 default:
                     throw new System.InvalidCastException("unknown type:" + settingKeyPositionDto.GetType() + "." + settingKeyPositionDto.ToString());

@@ -41,7 +41,7 @@ namespace FenviDor.GraphicsDesigner.Tools
             // Copied into the new component so the component keeps its mode even if this tool's
             // property later changes.
             numericChar.NormalData.OperationAttrib = OperationAttrib;
-            // Only the two numeric modes get the English font type; the text modes keep whatever
+            // Only the two numeric modes get the vector font type; the text modes keep whatever
             // font type CreateModel gives them.
             switch (OperationAttrib)
             {
@@ -49,7 +49,7 @@ namespace FenviDor.GraphicsDesigner.Tools
                 case OperationAttrib.NumericDisplay:
                 case OperationAttrib.NumericInput:
                     {
-                        numericChar.FontData.FontWithStyleData.Font.FontType = Hmi.Font.FontType.EnglishFont;
+                        numericChar.FontData.FontWithStyleData.Font.FontType = Hmi.Font.FontType.Vector;
                         break;
                     }
             }

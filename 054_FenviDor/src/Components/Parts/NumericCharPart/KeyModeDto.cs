@@ -13,9 +13,5 @@ namespace FenviDor.Components.Parts.NumericCharPart
         TouchControl,
         [EnumMember(Value = "BitControl")]
         BitControl,
-        [EnumMember(Value = "Front")]
-        Front,
-        [EnumMember(Value = "PositiveAndNegative")]
-        PositiveAndNegative,
     }
 }

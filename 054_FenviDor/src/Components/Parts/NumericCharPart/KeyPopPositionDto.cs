@@ -29,7 +29,5 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Right_Center,
         [EnumMember(Value = "Right_Down")]
         Right_Down,
-        [EnumMember(Value = "Default")]
-        Default,
     }
 }

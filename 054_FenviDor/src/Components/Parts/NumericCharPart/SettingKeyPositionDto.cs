@@ -15,8 +15,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
         General,
         [EnumMember(Value = "Assigned")]
         Assigned,
-        [EnumMember(Value = "BelowLine")]
-        BelowLine,
     }
 
 }
