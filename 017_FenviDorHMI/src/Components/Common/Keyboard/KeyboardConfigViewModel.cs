@@ -65,11 +65,24 @@ namespace FenviDor.Hmi.Components.Common.Keyboard
 
         private void NotifyChoices()
         {
+            NotifyOfPropertyChange(() => TouchControl);
             NotifyOfPropertyChange(() => BitControl);
             NotifyOfPropertyChange(() => UseKeyboard);
             NotifyOfPropertyChange(() => UnUseKeyboard);
             NotifyOfPropertyChange(() => GeneralPosition);
             NotifyOfPropertyChange(() => AssignedPosition);
+        }
+
+        /// <summary>
+        /// The key mode is touch control (the view's TouchControl).
+        /// </summary>
+        public bool TouchControl
+        {
+            get { return Model != null && Model.KeyMode == KeyMode.TouchControl; }
+            set
+            {
+                if (value && Model != null) Model.KeyMode = KeyMode.TouchControl;
+            }
         }
 
         /// <summary>
