@@ -133,7 +133,7 @@ namespace FenviDor.Hmi.Address
                 return null;
             }
 
-            var registerId = RegisterIdentity.FromCombinedRegisterId(address.RegisterId);
+            var registerId = RegisterIdentityOf(address);
             var register = TryGetRegister(device, registerId, address.FormulaRegisterId);
             var registers = device.TryGetConfiguration() as IHasRegisters;
             if (register == null && IsBuildGode && registers != null)
@@ -142,6 +142,16 @@ namespace FenviDor.Hmi.Address
             }
 
             return register;
+        }
+
+        /// <summary>
+        /// The register and width an address names: a new-form address's own (its adapter gives
+        /// the real register id), else those of its combined register id.
+        /// </summary>
+        private static RegisterIdentity RegisterIdentityOf(IAddress address)
+        {
+            var adapter = address as Models.Address.NewAddressToWriteableAddressAdapter;
+            return adapter?.NewAddress.Raw?.RegisterId ?? RegisterIdentity.FromCombinedRegisterId(address.RegisterId);
         }
 
         /// <summary>
@@ -435,7 +445,7 @@ namespace FenviDor.Hmi.Address
             var subIndex = address.NewSubAddressIndexType == NumberType.Variable && address.NewSubAddressIndex != null
                 ? GetAbbreviation(address.NewSubAddressIndex, deviceService, addressLabelService)
                 : null;
-            return GetRegisterAbbreviation(deviceService, address.DeviceId, RegisterIdentity.FromCombinedRegisterId(address.RegisterId),
+            return GetRegisterAbbreviation(deviceService, address.DeviceId, RegisterIdentityOf(address),
                 address.FormulaRegisterId, address.TagName, address.AddressType, address.UseByteReference, address.MainAddress,
                 address.SubAddress, address.SubAddressIndex, subIndex, index, address.UseOffset, address.Offset);
         }

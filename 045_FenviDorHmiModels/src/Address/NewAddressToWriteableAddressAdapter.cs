@@ -126,14 +126,15 @@ namespace FenviDor.Hmi.Models.Address
         }
 
         /// <summary>
-        /// The combined register id (width in the upper 16 bits), 0 when no register is named.
+        /// The real register id (without its width; the PLC replace compares it so), 0 when no
+        /// register is named; it is set as a combined register id (width in the upper 16 bits).
         /// </summary>
         public uint RegisterId
         {
             get
             {
                 var registerId = Raw == null ? null : Raw.RegisterId;
-                return registerId == null ? 0 : AddressHelper.CombineRegisterId(registerId.Value.Id, registerId.Value.AddressWidthType);
+                return registerId == null ? 0 : registerId.Value.Id;
             }
             set { WritableRaw.RegisterId = RegisterIdentity.FromCombinedRegisterId(value); }
         }
