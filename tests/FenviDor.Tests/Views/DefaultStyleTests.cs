@@ -45,7 +45,7 @@ namespace FenviDor.Tests.Views
             var faults = new List<string>();
             foreach (var view in ViewBindingTests.Views)
             {
-                var xaml = File.ReadAllText(Path.Combine(root, view));
+                var xaml = File.ReadAllText(Path.Combine(root, view.Split('#')[0]));
                 foreach (var type in Regex.Matches(xaml, "<\\w+:(\\w+)[\\s/>]").Cast<Match>().Select(m => m.Groups[1].Value).Distinct())
                 {
                     if (!lookless.Contains(type)) continue;

@@ -153,6 +153,11 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
+            "017_FenviDorHMI/src/Components/Common/Keyboard/KeyboardConfigView.xaml",
+            "017_FenviDorHMI/src/Components/Common/LocalizedLanguage/LocalizedTextsView.xaml",
+            "019_FenviDorHMIControls/src/AlertAndEventActionControl.xaml#AlertAndEventAction",
+            "027_FenviDorComponents/src/Parts/AlertAndEventPart/AlertAndEventNormalView.xaml",
+            "058_FenviDorHMI/src/DataSamplePropertyView.xaml",
         };
 
         [Fact]
@@ -162,9 +167,11 @@ namespace FenviDor.Tests.Views
             var faults = new List<string>();
             foreach (var view in Views)
             {
-                var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, view));
+                // A control bound to a model of its own names that model's type after '#'.
+                var file = view.Split('#');
+                var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, file[0]));
                 var viewClass = Regex.Match(xaml, "x:Class=\"([\\w.]+)\\.(\\w+)\"");
-                var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
+                var name = file.Length > 1 ? file[1] : Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
                 var candidates = types.Where(t => t.Name == name).ToList();
                 var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
                 var members = MemberNames(viewModel);
