@@ -166,6 +166,11 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/Components/Common/NumericLimit/NumericLimitView.xaml",
             "055_FenviDorHMI/src/GraphLibViewNew.xaml",
             "041_FenviDorHMIFormula/src/ReciptFunctionDataSetView.xaml",
+            "017_FenviDorHMI/src/Components/Common/Keyboard/KeyboardConfigView.xaml",
+            "017_FenviDorHMI/src/Components/Common/LocalizedLanguage/LocalizedTextsView.xaml",
+            "019_FenviDorHMIControls/src/AlertAndEventActionControl.xaml#AlertAndEventAction",
+            "027_FenviDorComponents/src/Parts/AlertAndEventPart/AlertAndEventNormalView.xaml",
+            "058_FenviDorHMI/src/DataSamplePropertyView.xaml",
         };
 
         [Fact]
@@ -175,9 +180,11 @@ namespace FenviDor.Tests.Views
             var faults = new List<string>();
             foreach (var view in Views)
             {
-                var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, view));
+                // A control bound to a model of its own names that model's type after '#'.
+                var file = view.Split('#');
+                var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, file[0]));
                 var viewClass = Regex.Match(xaml, "x:Class=\"([\\w.]+)\\.(\\w+)\"");
-                var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
+                var name = file.Length > 1 ? file[1] : Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
                 // A view named with a suffix after View (GraphLibViewNew) pairs with the view model of that suffix.
                 if (!types.Any(t => t.Name == name))
                     name = Regex.Replace(viewClass.Groups[2].Value, "View(\\w+)$", "ViewModel$1");
