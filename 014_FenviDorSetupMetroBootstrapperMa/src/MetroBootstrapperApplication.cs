@@ -41,14 +41,14 @@ namespace FenviDor.Setup.MetroBootstrapper.Main
                 if (HResult.Succeeded(e.Status))
                     Engine.Plan(Command.Action);
                 else
-                    completedStep.Result = OperationResult.Failed;
+                    Failed(e.Status);
             };
             PlanComplete += (sender, e) =>
             {
                 if (HResult.Succeeded(e.Status))
                     Engine.Apply(IntPtr.Zero);
                 else
-                    completedStep.Result = OperationResult.Failed;
+                    Failed(e.Status);
             };
             ApplyComplete += (sender, e) =>
             {
@@ -56,7 +56,22 @@ namespace FenviDor.Setup.MetroBootstrapper.Main
                     : Command.Action == LaunchAction.Uninstall ? OperationResult.SuccessfulUninstall : OperationResult.SuccessfulInstall;
             };
             completedStep = new OperationCompletedStepViewModel(this, Engine, this, this);
+            // The step ends only a run without a full display (the wizard's window would end the others); there is no
+            // window here, so a full display ends, once the step has handled the result, with the step's exit code.
+            if (Command.Display == Display.Full)
+            {
+                DetectComplete += (sender, e) => { if (!HResult.Succeeded(e.Status)) Shutdown(completedStep.ExitCode); };
+                PlanComplete += (sender, e) => { if (!HResult.Succeeded(e.Status)) Shutdown(completedStep.ExitCode); };
+                ApplyComplete += (sender, e) => Shutdown(completedStep.ExitCode);
+            }
             Engine.Detect();
+        }
+
+        /// <summary>A failed detect or plan: the step's result, and its exit code the failure's.</summary>
+        private void Failed(int status)
+        {
+            completedStep.ExitCode = status;
+            completedStep.Result = OperationResult.Failed;
         }
     }
 }

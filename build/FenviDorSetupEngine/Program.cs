@@ -1,6 +1,6 @@
 // The setup example: does the part of the WiX Burn engine (the host of the setup's bootstrapper application, which is not
 // rebuilt) for that application and no more. It loads the application named in its config, hands it the command's
-// action and the bundle's variables, runs the detect, plan and apply that the application asks for, and reports success,
+// action, its display (Burn's: full, or none with /quiet, passive with /passive) and the bundle's variables, runs the detect, plan and apply that the application asks for, and reports success,
 // or failure when an install's folder is missing (there are no packages to lay down here), then shuts it down.
 using System;
 using System.Collections.Concurrent;
@@ -23,23 +23,29 @@ namespace FenviDorSetupEngine
         private readonly Dictionary<string, string> variables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly BlockingCollection<Action> steps = new BlockingCollection<Action>();
         private readonly LaunchAction action;
+        private readonly Display display;
         private IBootstrapperApplication application;
         private int exitCode;
 
-        private Program(LaunchAction action)
+        private Program(LaunchAction action, Display display)
         {
             this.action = action;
+            this.display = display;
         }
 
-        /// <summary>FenviDorSetupEngine install|uninstall &lt;install folder&gt; [Variable=value ...]</summary>
+        /// <summary>FenviDorSetupEngine [/quiet|/passive] install|uninstall &lt;install folder&gt; [Variable=value ...]</summary>
         private static int Main(string[] args)
         {
+            // As Burn: a full display (a double-clicked setup, an uninstall from the control panel) unless a switch says otherwise.
+            var display = args.Contains("/quiet", StringComparer.OrdinalIgnoreCase) ? Display.None
+                : args.Contains("/passive", StringComparer.OrdinalIgnoreCase) ? Display.Passive : Display.Full;
+            args = args.Where(a => !new[] { "/quiet", "/passive" }.Contains(a, StringComparer.OrdinalIgnoreCase)).ToArray();
             if (args.Length < 2 || !Enum.TryParse(args[0], true, out LaunchAction action) || (action != LaunchAction.Install && action != LaunchAction.Uninstall))
             {
-                Console.Error.WriteLine("usage: FenviDorSetupEngine install|uninstall <install folder> [Variable=value ...]");
+                Console.Error.WriteLine("usage: FenviDorSetupEngine [/quiet|/passive] install|uninstall <install folder> [Variable=value ...]");
                 return 1;
             }
-            var engine = new Program(action);
+            var engine = new Program(action, display);
             engine.variables["InstallFolder"] = args[1];
             foreach (var pair in args.Skip(2).Select(a => a.Split(new[] { '=' }, 2)).Where(p => p.Length == 2))
                 engine.variables[pair[0]] = pair[1];
@@ -50,13 +56,14 @@ namespace FenviDorSetupEngine
         {
             object command = new Command();
             typeof(Command).GetField("action", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(command, action);
+            typeof(Command).GetField("display", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(command, display);
             var unboxed = (Command)command;
             application = new BootstrapperApplicationFactory().Create(this, ref unboxed);
             steps.Add(() => application.OnStartup());
             foreach (var step in steps.GetConsumingEnumerable())
                 step();
             application.OnShutdown();
-            Console.WriteLine("{0} ended with {1}", action, exitCode);
+            Console.WriteLine("{0} ({1} display) ended with {2}", action, display, exitCode);
             return exitCode;
         }
 

@@ -35,7 +35,8 @@ namespace FenviDor.Tests.Programs
             Assert.Equal(new[] { "binPath=" + Path.Combine(bin, "FSPatchUpdateD.exe"), "state=RUNNING" }, File.ReadAllLines(Path.Combine(root, "services", "FSPatchUpdateD")));
             Assert.True(File.Exists(copy), output);
 
-            Assert.Equal(0, MonoProcess.Run(engine, "uninstall" + variables, environment, out output, root));
+            // The install ran with Burn's full display (a double-clicked setup), the uninstall runs without one.
+            Assert.Equal(0, MonoProcess.Run(engine, "/quiet uninstall" + variables, environment, out output, root));
 
             Assert.False(File.Exists(copy), output);
         }
