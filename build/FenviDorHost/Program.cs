@@ -198,14 +198,15 @@ namespace FenviDorHost
         }
 
         /// <summary>Without a project folder: the last closed project, where the General option AutoLoadLastProject
-        /// asks for it and the last load of it did not fail.</summary>
+        /// asks for it and the last load of it did not fail, through the add-in's project loader as any project file
+        /// (so it waits while auto-recovery is pending).</summary>
         static void OpenLastClosedProject()
         {
             if (Torvoto.Infrastructure.IoC.Resolve<FenviDor.Hmi.Options.IProjectOptions>().AutoLoadLastProject
                 && FenviDor.Project.FsProjectService.CanLoadLastClosedProject())
             {
-                FenviDor.Project.FsProjectService.LoadLastClosedProject();
-                Console.WriteLine("opened the last closed project");
+                FenviDor.Project.FsProjectService.LoadLastClosedProject(AddInHost.OpenProject);
+                Console.WriteLine("handed the last closed project to the project loader");
             }
         }
 

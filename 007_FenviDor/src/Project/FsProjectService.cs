@@ -1096,9 +1096,9 @@ namespace FenviDor.Project
             return CurrentProject?.WatchAddressTable;
         }
 
-        public static void LoadLastClosedProject()
+        public static void LoadLastClosedProject(Action<string> load = null)
         {
-            LastClosedProjectLoader.LoadLastClosedProject();
+            LastClosedProjectLoader.LoadLastClosedProject(load);
         }
 
         public static bool CanLoadLastClosedProject()

@@ -20,13 +20,14 @@ namespace FenviDor.Project
             return !File.Exists(_lastClosedProjectLoadedFlagFileName);
         }
 
-        public void LoadLastClosedProject()
+        /// <summary>Loads it through the loader given (the host's project loader), else the project service.</summary>
+        public void LoadLastClosedProject(Action<string> load = null)
         {
             var file = RecentProjects.GetRecentProjects().Projects.First();
 
             try
             {
-                FsProjectService.LoadProject(file);
+                (load ?? FsProjectService.LoadProject)(file);
             }
             catch (Exception ex)
             {
