@@ -40,7 +40,11 @@ namespace FenviDor.Progress
         private void Update(ProgressMonitor monitor)
         {
             _taskName.Text = monitor.TaskName;
-            _progress.Value = monitor.Progress;
+            // NaN is a wait of unknown length (RangeBase refuses it as a value): the bar shows it as indeterminate.
+            var progress = monitor.Progress;
+            _progress.IsIndeterminate = double.IsNaN(progress);
+            if (!_progress.IsIndeterminate)
+                _progress.Value = progress;
         }
 
         /// <summary>
