@@ -146,8 +146,8 @@ namespace Xilium.CefGlue
         private static int lastIdentifier;
 
         /// <summary>
-        /// Creates a browser for the address in the window on the runtime's UI thread and hands it to the client's life span
-        /// handler; the first one starts the renderer sub-process.
+        /// Creates a browser for the address in the window, on the runtime's UI thread (on a pool thread with a multi-threaded
+        /// message loop), and hands it to the client's life span handler; the first one starts the renderer sub-process.
         /// </summary>
         public static void CreateBrowser(CefWindowInfo windowInfo, CefClient client, CefBrowserSettings settings, string url)
         {

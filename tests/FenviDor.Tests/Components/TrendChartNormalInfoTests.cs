@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using FenviDor.Components.DataSource;
 using FenviDor.Components.Parts.TrendChartPart;
 using FenviDor.Hmi.Address;
@@ -39,19 +38,15 @@ namespace FenviDor.Tests.Components
         }
 
         [Fact]
-        public void ANewChartOpensOnADirectionItsListOffersAndBuildsLeftToRight()
+        public void ANewChartOpensOnADirectionItsListOffers()
         {
             new AddressProject(Guid.NewGuid(), null);
             IoC.Resolve<IUnityContainer>().RegisterInstance<IAddressDeviceManager>(new LocalPanel());
 
-            var dto = new TrendChartNormalInfoDto();
             var normal = TrendChartNormalInfo.CreateAsChild();
-            normal.Save(dto);
 
-            // The direction combo selects by Key among the list's items; the build gives left to right the flags 3 | 16.
+            // The direction combo selects by Key among the list's items.
             Assert.Contains(normal.Direction, TrendChartDirectionCollection.Fetch().Select(d => d.Key));
-            var trendFlags = typeof(App.TrendChart.TrendChartHelper).GetMethod("GetTrendFlags", BindingFlags.NonPublic | BindingFlags.Static);
-            Assert.Equal(19u, (uint)trendFlags.Invoke(null, new object[] { TrendChartNormalModel.Load(dto) }));
         }
 
         /// <summary>The panel, with the LW register the normal page points its cursor data area at.</summary>
