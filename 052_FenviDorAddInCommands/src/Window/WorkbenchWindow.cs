@@ -123,9 +123,10 @@ namespace FenviDor.AddIn.Commands.Window
                                   IsCheckable = true,
                                   Header = StringParser.Parse(messageKey)
                               };
+            // The designer's options, which the window designer reads (IWindowDesignerOptions).
             setting.SetBinding(MenuItem.IsCheckedProperty, new Binding(propertyName)
             {
-                Source = GridSettingInfo.Instance,
+                Source = HmiServices.WindowDesignerOptions,
                 Mode = BindingMode.TwoWay
             });
             // Enabled state is taken once when the menu is built, so it reflects whether a project
@@ -151,7 +152,7 @@ namespace FenviDor.AddIn.Commands.Window
             image.SetResourceReference(StyleProperty, ToolBarService.ImageStyleKey);
             Content = image;
             SetResourceReference(StyleProperty, System.Windows.Controls.ToolBar.CheckBoxStyleKey);
-            SetBinding(IsCheckedProperty, new Binding(settingPropertyName) { Source = GridSettingInfo.Instance, Mode = BindingMode.TwoWay });
+            SetBinding(IsCheckedProperty, new Binding(settingPropertyName) { Source = HmiServices.WindowDesignerOptions, Mode = BindingMode.TwoWay });
             UpdateText();
             Margin = new Thickness(0, 0, 1, 0);
         }
