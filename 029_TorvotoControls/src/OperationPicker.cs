@@ -6,9 +6,9 @@ namespace Torvoto.Controls
 {
     /// <summary>
     /// A tool-bar button for a group of operations: its drop-down (the ContextMenu, opened by the
-    /// right button or by the caller) lists them; choosing one makes it the selected operation,
-    /// shows its header and raises Click; a click on the button raises Click again for the
-    /// selected one (052's OperationPickerWrapper runs the selected item's command).
+    /// right button or by the caller) lists them; choosing one makes it the selected operation and
+    /// shows its header (the item runs its own command, as a menu item does); a click on the button
+    /// raises Click for the selected one (052's OperationPickerWrapper runs the selected item's command).
     /// </summary>
     public class OperationPicker : Button
     {
@@ -91,7 +91,6 @@ namespace Torvoto.Controls
             }
             e.Handled = true;
             SelectedMenuItem = menuItem;
-            base.OnClick();
         }
 
         private static void OnSelectedMenuItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
