@@ -161,7 +161,7 @@ namespace FenviDorHost
                 if ((string)item.Header != "ToolBar")
                     menu.Items.Add(item);
             var toolBar = new ToolBar();
-            foreach (object child in MenuService.CreateMenuItems(window, null, AddInHost.MainMenuPath + "/ToolBar"))
+            foreach (object child in MenuService.CreateMenuItems(window, null, AddInHost.MainMenuPath + "/ToolBar", null, true))
                 toolBar.Items.Add(child);
             DockPanel.SetDock(menu, Dock.Top);
             DockPanel.SetDock(toolBar, Dock.Top);
@@ -169,22 +169,17 @@ namespace FenviDorHost
             dock.Children.Insert(1, toolBar);
         }
 
-        /// <summary>A menu of each path right under the path: its items, then its own sub-paths; on opening, its items
-        /// show their state as the host's menus do.</summary>
+        /// <summary>A menu of each path right under the path: its items, then its own sub-paths; on opening, its
+        /// builders' items are made anew and its items show their state, as the host's menus do.</summary>
         static System.Collections.Generic.IEnumerable<MenuItem> SubMenus(UIElement window, string path)
         {
             foreach (var sub in AddInTree.Paths.Where(p => p.StartsWith(path + "/") && p.IndexOf('/', path.Length + 1) < 0).OrderBy(p => p))
             {
                 var item = new MenuItem { Header = sub.Substring(path.Length + 1) };
-                foreach (object child in MenuService.CreateMenuItems(window, null, sub))
-                    item.Items.Add(child);
+                var entries = MenuService.CreateMenuItems(window, null, sub);
                 foreach (var child in SubMenus(window, sub))
-                    item.Items.Add(child);
-                item.SubmenuOpened += (s, e) =>
-                {
-                    foreach (var child in item.Items.OfType<IStatusUpdate>())
-                        child.UpdateStatus();
-                };
+                    entries.Add(child);
+                MenuService.SetMenuItems(item, entries);
                 yield return item;
             }
         }

@@ -1,6 +1,6 @@
 // Stand-in for the IDE host's WPF menu and tool bar services in ICSharpCode.Core.Presentation:
 // the commands known by name, the items that the add-in tree holds under a path, built by their type
-// (Separator, Menu, Command, CheckBox, Builder, Custom) and conditions, and their labels.
+// (Separator, Menu, Command, CheckBox, Builder, Custom) and conditions, a menu's builders expanded when it opens, and their labels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +44,9 @@ namespace ICSharpCode.Core.Presentation
         }
 
         /// <summary>The menu items of the tree path by each item's type: a Separator, a Menu of the items under
-        /// "path/id", a Builder's items, a Custom item's control as it is, and a command (an AbstractCommand, an
+        /// "path/id", a Builder's items (made now where immediatelyExpandMenuBuildersForShortcuts asks for it, as for a
+        /// tool bar or a context menu made when shown; else a placeholder that the menu holding it expands each time it
+        /// opens, SetMenuItems), a Custom item's control as it is, and a command (an AbstractCommand, an
         /// ICommand, or a known command by its "command" name) as a MenuItem running it, checkable where the
         /// command is. Items whose condition excludes them are left out.</summary>
         public static IList CreateMenuItems(UIElement inputBindingOwner, object owner, string addInTreePath,
@@ -62,12 +64,15 @@ namespace ICSharpCode.Core.Presentation
                         break;
                     case "Menu":
                         var menu = new MenuItem { Header = GetLabel(codon) };
-                        foreach (object child in CreateMenuItems(inputBindingOwner, owner, addInTreePath + "/" + codon.Id))
-                            menu.Items.Add(child);
+                        SetMenuItems(menu, CreateMenuItems(inputBindingOwner, owner, addInTreePath + "/" + codon.Id));
                         items.Add(menu);
                         break;
                     case "Builder":
-                        items.AddRange(((IMenuItemBuilder)codon.BuildItem(owner)).BuildItems(codon, owner));
+                        var builder = new MenuItemBuilderPlaceholder(codon, owner);
+                        if (immediatelyExpandMenuBuildersForShortcuts)
+                            items.AddRange(builder.BuildItems());
+                        else
+                            items.Add(builder);
                         break;
                     case "Custom":
                         items.Add(codon.BuildItem(owner));
@@ -82,6 +87,36 @@ namespace ICSharpCode.Core.Presentation
                 }
             }
             return items;
+        }
+
+        /// <summary>The entries with each builder's placeholder replaced by the items the builder makes now.</summary>
+        public static IList ExpandMenuBuilders(ICollection entries)
+        {
+            var items = new ArrayList();
+            foreach (object entry in entries)
+            {
+                var builder = entry as MenuItemBuilderPlaceholder;
+                if (builder != null)
+                    items.AddRange(builder.BuildItems());
+                else
+                    items.Add(entry);
+            }
+            return items;
+        }
+
+        /// <summary>Gives the menu the entries, and each time it opens, their builders' items made anew (so they follow
+        /// what changed since, such as the open project) and the state of the others refreshed.</summary>
+        public static void SetMenuItems(MenuItem menu, IList entries)
+        {
+            menu.ItemsSource = ExpandMenuBuilders(entries);
+            menu.SubmenuOpened += (s, e) =>
+            {
+                if (e.OriginalSource != menu)
+                    return;
+                menu.ItemsSource = ExpandMenuBuilders(entries);
+                foreach (var item in menu.Items.OfType<IStatusUpdate>())
+                    item.UpdateStatus();
+            };
         }
 
         /// <summary>The item's "label" with its ${...} tags parsed and its access key in WPF's form; its id when it has none.</summary>
@@ -149,7 +184,7 @@ namespace ICSharpCode.Core.Presentation
         public static ContextMenu CreateContextMenu(object owner, string addInTreePath)
         {
             var menu = new ContextMenu();
-            foreach (object item in CreateMenuItems(null, owner, addInTreePath))
+            foreach (object item in CreateMenuItems(null, owner, addInTreePath, null, true))
                 menu.Items.Add(item);
             return menu;
         }
@@ -165,6 +200,24 @@ namespace ICSharpCode.Core.Presentation
         public static string ConvertLabel(string label)
         {
             return label == null ? null : label.Replace("_", "__").Replace("&&", "\u0001").Replace("&", "_").Replace("\u0001", "&");
+        }
+    }
+
+    /// <summary>A Builder item of a menu, expanded when the menu opens (MenuService.ExpandMenuBuilders).</summary>
+    sealed class MenuItemBuilderPlaceholder
+    {
+        readonly Codon codon;
+        readonly object owner;
+
+        public MenuItemBuilderPlaceholder(Codon codon, object owner)
+        {
+            this.codon = codon;
+            this.owner = owner;
+        }
+
+        public ICollection BuildItems()
+        {
+            return ((IMenuItemBuilder)codon.BuildItem(owner)).BuildItems(codon, owner);
         }
     }
 
