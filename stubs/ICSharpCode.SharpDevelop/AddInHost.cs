@@ -33,7 +33,7 @@ namespace ICSharpCode.SharpDevelop
         }
 
         /// <summary>Runs the start-up commands, gives the workbench the pads, then runs the workbench's start-up
-        /// commands; the ids of the steps that failed.</summary>
+        /// commands and shows the pads; the ids of the steps (and classes of the pads) that failed.</summary>
         public static IList<string> Start()
         {
             var failed = new List<string>();
@@ -45,6 +45,19 @@ namespace ICSharpCode.SharpDevelop
             if (!pads.Any(p => p.Class == typeof(OutlinePad).FullName))
                 pads.Add(new PadDescriptor(typeof(OutlinePad).FullName, "Outline", "Main", () => new OutlinePad()));
             RunAll(WorkbenchInitializedPath, failed);
+            // Once the add-ins' services are there, each pad is shown (in the main window, docked).
+            foreach (var pad in pads.ToList())
+            {
+                try
+                {
+                    WorkbenchSingleton.Workbench.WorkbenchLayout.ShowPad(pad);
+                }
+                catch (Exception e)
+                {
+                    failed.Add(pad.Class);
+                    StepFailed?.Invoke(pad.Class, e);
+                }
+            }
             return failed;
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the IDE host program's workbench (ICSharpCode.SharpDevelop.Gui): the main window with
-// its open documents (view contents) and pads. The host itself is not rebuilt: this keeps what the
+// its open documents (view contents) and pads (docked as tabs beside them). The host itself is not rebuilt: this keeps what the
 // add-in opens, activates and closes, and tells it through the same events.
 using System;
 using System.Collections.Generic;
@@ -134,6 +134,7 @@ namespace ICSharpCode.SharpDevelop.Gui
         IViewContent active;
         object mainWindow; // not typed Window, so the workbench also loads where WPF does not run
         object viewTabs; // the TabControl of the open views in the main window, kept as object for the same reason
+        object padTabs; // the TabControl of the shown pads beside them, the same
 
         /// <summary>The host's main window; the host sets it when it shows one. Its closing is the host's close
         /// step (a closing handler that cancels keeps it open), and once closed the workbench unloads.</summary>
@@ -150,8 +151,9 @@ namespace ICSharpCode.SharpDevelop.Gui
             }
         }
 
-        /// <summary>The tabs of the open views: the window's content, or the last child of its panel (where the host
-        /// puts its menu and tool bar above them).</summary>
+        /// <summary>The tabs of the open views, and beside them on the left the tabs of the shown pads (each docks
+        /// its pad's control): the window's content, or the last child of its panel (where the host puts its menu and
+        /// tool bar above them).</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowViewsIn(Window window)
         {
@@ -163,14 +165,63 @@ namespace ICSharpCode.SharpDevelop.Gui
                     ActiveViewContent = (IViewContent)tab.Tag;
             };
             viewTabs = tabs;
+            var pads = new TabControl { TabStripPlacement = Dock.Bottom };
+            padTabs = pads;
+            var splitter = new GridSplitter { Width = 4, HorizontalAlignment = HorizontalAlignment.Stretch };
+            var layout = new Grid();
+            layout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(280) });
+            layout.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            layout.ColumnDefinitions.Add(new ColumnDefinition());
+            Grid.SetColumn(splitter, 1);
+            Grid.SetColumn(tabs, 2);
+            layout.Children.Add(pads);
+            layout.Children.Add(splitter);
+            layout.Children.Add(tabs);
             var panel = window.Content as Panel;
             if (panel != null)
-                panel.Children.Add(tabs);
+                panel.Children.Add(layout);
             else
-                window.Content = tabs;
+                window.Content = layout;
             foreach (var view in views)
                 AddTab(view);
             SelectTab(active);
+            foreach (var pad in PadContentCollection.Where(p => p.IsVisible))
+                ShowPadTab(pad, false);
+        }
+
+        /// <summary>Docks the pad's control in its tab (made on first show), brought to front where asked; on the
+        /// main window's thread, where a pad is shown from another (a build's error list).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ShowPadTab(PadDescriptor pad, bool select)
+        {
+            var tabs = (TabControl)padTabs;
+            if (!tabs.Dispatcher.CheckAccess())
+            {
+                tabs.Dispatcher.BeginInvoke(new Action(() => ShowPadTab(pad, select)));
+                return;
+            }
+            var tab = tabs.Items.OfType<TabItem>().FirstOrDefault(t => t.Tag == pad);
+            if (tab == null)
+                tabs.Items.Add(tab = new TabItem { Header = StringParser.Parse(pad.Title), Content = pad.PadContent?.Control, Tag = pad });
+            if (select)
+                tabs.SelectedItem = tab;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void HidePadTab(PadDescriptor pad)
+        {
+            var tabs = (TabControl)padTabs;
+            if (!tabs.Dispatcher.CheckAccess())
+            {
+                tabs.Dispatcher.BeginInvoke(new Action(() => HidePadTab(pad)));
+                return;
+            }
+            var tab = tabs.Items.OfType<TabItem>().FirstOrDefault(t => t.Tag == pad);
+            if (tab != null)
+            {
+                tab.Content = null;
+                tabs.Items.Remove(tab);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -373,21 +424,32 @@ namespace ICSharpCode.SharpDevelop.Gui
             return PadContentCollection.FirstOrDefault(p => p.Class == type.FullName || p.Class == type.Name);
         }
 
+        /// <summary>Shows the pad: in the main window, its control docked in its tab.</summary>
         public void ShowPad(PadDescriptor content)
+        {
+            ShowPad(content, false);
+        }
+
+        void ShowPad(PadDescriptor content, bool select)
         {
             if (!PadContentCollection.Contains(content))
                 PadContentCollection.Add(content);
             content.IsVisible = true;
+            if (padTabs != null)
+                ShowPadTab(content, select);
         }
 
+        /// <summary>Shows the pad and brings its tab to front.</summary>
         public void ActivatePad(PadDescriptor content)
         {
-            ShowPad(content);
+            ShowPad(content, true);
         }
 
         public void HidePad(PadDescriptor content)
         {
             content.IsVisible = false;
+            if (padTabs != null)
+                HidePadTab(content);
         }
 
         /// <summary>Hidden, or docked when shown (the stand-in does not float pads).</summary>

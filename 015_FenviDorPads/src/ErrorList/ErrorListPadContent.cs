@@ -70,12 +70,14 @@ namespace FenviDor.Pads.ErrorList
             {
                 throw new ArgumentNullException("error");
             }
-            _viewModel.ErrorsSource.Add(new ErrorViewItem(error.ErrorType, error.Description, error.Location));
+            var item = new ErrorViewItem(error.ErrorType, error.Description, error.Location);
+            // The list the view binds changes on the UI thread, in the order reported (a build reports from its pool thread).
+            Caliburn.Micro.Execute.BeginOnUIThread(() => _viewModel.ErrorsSource.Add(item));
         }
 
         public void ClearErrors()
         {
-            _viewModel.ErrorsSource.Clear();
+            Caliburn.Micro.Execute.BeginOnUIThread(() => _viewModel.ErrorsSource.Clear());
         }
 
         public void ResetErrors(List<ErrorItem> errorList)
