@@ -2,7 +2,7 @@
 // services, shows its main window, loads the add-in's manifest, runs the add-in's start-up, opens the project of a
 // folder (or has the add-in create one; without a folder, the last closed project where the options ask for it),
 // then runs one menu command of the manifest and closes, or, without a command id, shows the main menu and tool bar
-// above the open views and runs the message loop until the main window closes.
+// above the open views and the pads and runs the message loop until the main window closes.
 //   FenviDorHost.exe [<project folder> [<menu command id, e.g. File/SaveProject or Build> [manifest]]]  ("-": none)
 using System;
 using System.IO;
