@@ -2,7 +2,7 @@
 // services, shows its main window, loads the add-in's manifest, runs the add-in's start-up, opens the project of a
 // folder (or has the add-in create one; without a folder, the last closed project where the options ask for it),
 // then runs one menu command of the manifest and closes, or, without a command id, shows the main menu and tool bar
-// above the open views and runs the message loop until the main window closes.
+// above the open views and the pads and runs the message loop until the main window closes.
 //   FenviDorHost.exe [<project folder> [<menu command id, e.g. File/SaveProject or Build> [manifest]]]  ("-": none)
 using System;
 using System.IO;
@@ -161,7 +161,7 @@ namespace FenviDorHost
                 if ((string)item.Header != "ToolBar")
                     menu.Items.Add(item);
             var toolBar = new ToolBar();
-            foreach (object child in MenuService.CreateMenuItems(window, null, AddInHost.MainMenuPath + "/ToolBar"))
+            foreach (object child in MenuService.CreateMenuItems(window, null, AddInHost.MainMenuPath + "/ToolBar", null, true))
                 toolBar.Items.Add(child);
             DockPanel.SetDock(menu, Dock.Top);
             DockPanel.SetDock(toolBar, Dock.Top);
@@ -169,22 +169,17 @@ namespace FenviDorHost
             dock.Children.Insert(1, toolBar);
         }
 
-        /// <summary>A menu of each path right under the path: its items, then its own sub-paths; on opening, its items
-        /// show their state as the host's menus do.</summary>
+        /// <summary>A menu of each path right under the path: its items, then its own sub-paths; on opening, its
+        /// builders' items are made anew and its items show their state, as the host's menus do.</summary>
         static System.Collections.Generic.IEnumerable<MenuItem> SubMenus(UIElement window, string path)
         {
             foreach (var sub in AddInTree.Paths.Where(p => p.StartsWith(path + "/") && p.IndexOf('/', path.Length + 1) < 0).OrderBy(p => p))
             {
                 var item = new MenuItem { Header = sub.Substring(path.Length + 1) };
-                foreach (object child in MenuService.CreateMenuItems(window, null, sub))
-                    item.Items.Add(child);
+                var entries = MenuService.CreateMenuItems(window, null, sub);
                 foreach (var child in SubMenus(window, sub))
-                    item.Items.Add(child);
-                item.SubmenuOpened += (s, e) =>
-                {
-                    foreach (var child in item.Items.OfType<IStatusUpdate>())
-                        child.UpdateStatus();
-                };
+                    entries.Add(child);
+                MenuService.SetMenuItems(item, entries);
                 yield return item;
             }
         }
@@ -198,14 +193,15 @@ namespace FenviDorHost
         }
 
         /// <summary>Without a project folder: the last closed project, where the General option AutoLoadLastProject
-        /// asks for it and the last load of it did not fail.</summary>
+        /// asks for it and the last load of it did not fail, through the add-in's project loader as any project file
+        /// (so it waits while auto-recovery is pending).</summary>
         static void OpenLastClosedProject()
         {
             if (Torvoto.Infrastructure.IoC.Resolve<FenviDor.Hmi.Options.IProjectOptions>().AutoLoadLastProject
                 && FenviDor.Project.FsProjectService.CanLoadLastClosedProject())
             {
-                FenviDor.Project.FsProjectService.LoadLastClosedProject();
-                Console.WriteLine("opened the last closed project");
+                FenviDor.Project.FsProjectService.LoadLastClosedProject(AddInHost.OpenProject);
+                Console.WriteLine("handed the last closed project to the project loader");
             }
         }
 
