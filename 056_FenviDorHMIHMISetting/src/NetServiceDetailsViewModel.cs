@@ -99,6 +99,7 @@ namespace FenviDor.HMI.HMISetting
                 NotifyOfPropertyChange(() => DeviceConnectionHelpCommandKey);
                 NotifyOfPropertyChange(() => CanAddrMap);
                 NotifyOfPropertyChange(() => IsOPCUAConfig);
+                NotifyOfPropertyChange(() => CanEditServer);
                 NotifyOfPropertyChange(() => IsPLCConfig);
             }
         }

@@ -2,16 +2,22 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using FenviDor.HMIWizard;
 using FenviDor.HMIWizard.Configurations;
+using FenviDor.Hmi.Models.Device.EthernetService;
+using FenviDor.Hmi.Project;
 using FenviDor.Tests.Configs;
 using FenviDor.Utility;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.Devices
 {
     /// <summary>
     /// What the device package shipped beside the program (..\Device, ..\Link) opens to a project: the model's product id
-    /// in the sets of PIDUtils (002 PIDUtils.xml) that gate its jobs.
+    /// in the sets of PIDUtils (002 PIDUtils.xml) that gate its jobs, and the Ethernet slave catalogue's OPC UA server.
     /// </summary>
     [Collection("IDE host")]
     public class ModelAndServiceCatalogueTests
@@ -26,6 +32,30 @@ namespace FenviDor.Tests.Devices
 
             // 008 LibSegBuilder builds the MQTT output, and 060 LibraryNode shows its library, for HMI63Series or HMI73Series.
             Assert.Contains(model.ID, PIDUtils.HMI63Series);
+        }
+
+        [Fact]
+        public void The_catalogue_opc_ua_service_with_its_driver_makes_the_service_an_opc_ua_server_for_the_build()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
+            var server = PLCConfigManager.EthernetSlavePLCConfigs.Single(c => c.IsOPCUAConfig);
+            Assert.True(File.Exists(Path.Combine(Home, "..", "Link", "Service", "Ethernet", server.Name + ".so")));
+            var service = EthernetServiceInfo.CreateAsChild();
+
+            // As the service page (056 NetServiceDetailsViewModel) takes the entry and the server's settings.
+            service.IsOPCUAService = server.IsOPCUAConfig;
+            service.Port = server.EthernetSetting.Port;
+            service.OPCUAConfigInfo.ServerName = "Line1";
+            var dto = new EthernetServiceInfoDto();
+            service.Save(dto);
+
+            var built = EthernetServiceModel.Load(dto);
+            Assert.True(built.IsOPCUAService);
+            Assert.True(built.OPCUAConfigInfo.UseOPCUA);
+            Assert.Equal("Line1", built.OPCUAConfigInfo.ServerName);
+            Assert.Equal(4840, built.OPCUAConfigInfo.ServerPort);
         }
     }
 }

@@ -164,6 +164,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/ScalePropertyControl.xaml",
             "027_FenviDorComponents/src/Parts/BarPart/BarScaleAndMarkView.xaml",
             "017_FenviDorHMI/src/Components/Common/NumericLimit/NumericLimitView.xaml",
+            "056_FenviDorHMIHMISetting/src/NetServiceDetailsView.xaml",
         };
 
         [Fact]
