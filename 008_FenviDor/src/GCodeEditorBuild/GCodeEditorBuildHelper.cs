@@ -518,7 +518,7 @@ namespace GCodeEditorBuild
                 cmd._pswdStr = string.Empty;
             }
 
-            cmd._trig = BuildVar(properties.TriggerAddress, context);
+            cmd._trig = BuildVar(properties.TriggerSaveAsAddress, context);
             // A target register is compiled only for register export; otherwise it is null.
             cmd._target = properties.LocationType == CSVExportLocationType.RegisterLocation ? BuildVar(properties.PositionAddress, context) : null;
             // The subdirectory comes from a register, or from the trimmed literal text. SubDir

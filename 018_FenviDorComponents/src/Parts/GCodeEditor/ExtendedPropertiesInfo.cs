@@ -216,7 +216,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
     }
     
     /// <summary>
-    /// SaveMethod reuses the history-data save enum and defaults to Once.
+    /// SaveMethod reuses the history-data save enum and defaults to SingleFile.
     /// </summary>
     public static readonly PropertyInfo<HistoryDataSaveMethod> SaveMethodProperty =
            RegisterProperty<HistoryDataSaveMethod>(c => c.SaveMethod);
@@ -559,7 +559,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
         // LocationType to be Register, whether this default needs an address depends on that
         // enum's definition.
         this.LocationType = default(CSVExportLocationType);
-        this.SaveTargetType = CSVSaveTargetType.Server;
+        this.SaveTargetType = CSVSaveTargetType.Txt;
         
         this.PositionAddress = AddressInfo.CreateAsChild();
         this.PositionAddress.AddressType = AddressType.Word;
@@ -574,7 +574,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
         this.ProgressAddress = AddressInfo.CreateAsChild();
         this.ProgressAddress.AddressType = AddressType.Word;
 
-        this.SaveMethod = HistoryDataSaveMethod.Once;
+        this.SaveMethod = HistoryDataSaveMethod.SingleFile;
         this.UseCustomFileName = false;
         this.CustomFileNameAddress = AddressInfo.CreateAsChild();
         this.CustomFileNameAddress.AddressType = AddressType.Word;
