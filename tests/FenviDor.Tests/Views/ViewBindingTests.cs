@@ -165,6 +165,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/BarPart/BarScaleAndMarkView.xaml",
             "017_FenviDorHMI/src/Components/Common/NumericLimit/NumericLimitView.xaml",
             "056_FenviDorHMIHMISetting/src/NetServiceDetailsView.xaml",
+            "027_FenviDorComponents/src/Parts/XYChartPart/XYChartChannelView.xaml",
+            "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockChannelView.xaml",
         };
 
         [Fact]
