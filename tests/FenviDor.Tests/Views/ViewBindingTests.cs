@@ -167,6 +167,7 @@ namespace FenviDor.Tests.Views
             "056_FenviDorHMIHMISetting/src/NetServiceDetailsView.xaml",
             "027_FenviDorComponents/src/Parts/XYChartPart/XYChartChannelView.xaml",
             "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockChannelView.xaml",
+            "027_FenviDorComponents/src/Parts/QRCodePart/QRCodeNormalView.xaml",
         };
 
         [Fact]
