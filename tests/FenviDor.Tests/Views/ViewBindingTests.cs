@@ -171,6 +171,10 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/AlertAndEventActionControl.xaml#AlertAndEventAction",
             "027_FenviDorComponents/src/Parts/AlertAndEventPart/AlertAndEventNormalView.xaml",
             "058_FenviDorHMI/src/DataSamplePropertyView.xaml",
+            "056_FenviDorHMIHMISetting/src/NetServiceDetailsView.xaml",
+            "027_FenviDorComponents/src/Parts/XYChartPart/XYChartChannelView.xaml",
+            "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockChannelView.xaml",
+            "027_FenviDorComponents/src/Parts/QRCodePart/QRCodeNormalView.xaml",
         };
 
         [Fact]
