@@ -35,12 +35,13 @@ namespace FenviDor.Tests.Address
             "<Node name=\"Label\" type=\"T_STRING_20\" access=\"ReadWrite\" />" +
             "<Node name=\"Pumps\" type=\"T_ARRAY_Motor\" access=\"ReadWrite\" />" +
             "</Node>" +
+            "<Node name=\"PLC_PRG\"><Node name=\"Start\" type=\"T_BOOL\" /></Node>" +
             "<Node name=\"Empty\" />" +
             "</Node></NodeList>" +
             "</Symbolconfiguration>";
 
         [Fact]
-        public void VariablesComeUnderTheirListWithTypesArraysAndStructureMembers()
+        public void EveryListComesUnderTheOneApplicationNodeWithTypesArraysAndStructureMembers()
         {
             string file = Path.GetTempFileName();
             File.WriteAllText(file, SymbolFile);
@@ -49,8 +50,12 @@ namespace FenviDor.Tests.Address
                 int codesysDriver = VariableTagUtil.CodeSysDriverIds.First();
                 var tags = new VariableTagHelper(codesysDriver).StructVariableTagParser.GetStructVariableTagsFromFile(file);
 
-                var gvl = tags.Single();
-                Assert.Equal("GVL", gvl.Name);
+                // The import dialog takes one application node and lists its lists as rows.
+                var application = tags.Single();
+                Assert.Equal("Application", application.Name);
+                Assert.Equal(new[] { "GVL", "PLC_PRG" }, application.SubVariableTags.Select(t => t.Name));
+                Assert.Equal("Start", application.SubVariableTags[1].SubVariableTags.Single().Name);
+                var gvl = application.SubVariableTags[0];
                 Assert.Equal(new[] { "Count", "Label", "Pumps" }, gvl.SubVariableTags.Select(t => t.Name));
                 Assert.Equal("INT", gvl.SubVariableTags[0].DataType);
                 Assert.Equal("STRING", gvl.SubVariableTags[1].DataType);

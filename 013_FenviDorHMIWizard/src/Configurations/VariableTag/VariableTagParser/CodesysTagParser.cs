@@ -11,8 +11,8 @@ namespace FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser
 {
   /// <summary>
   /// Reads a Codesys symbol configuration file (the XML the PLC project exports) into the tag
-  /// tree: one node per variable list or program under the application, one per variable below
-  /// it. A variable's type is looked up in the file's type list: a simple type gives its IEC name
+  /// tree: one node for the application, holding a node per variable list or program under it,
+  /// one per variable below those. A variable's type is looked up in the file's type list: a simple type gives its IEC name
   /// (strings their length), an array its dimensions on its element type, a structure its members
   /// as sub-tags. Returns null when the file is missing or isn't a symbol configuration.
   /// </summary>
@@ -36,14 +36,9 @@ namespace FenviDor.HMIWizard.Configurations.VariableTag.VariableTagParser
       _arrayTypes = ByName(typeList.TypeArrayItems, t => t.Name);
       _userDefTypes = ByName(typeList.TypeUserDefItems, t => t.Name);
 
-      var tags = new List<VariableTagNode>();
-      foreach (var node in configuration.NodeList.RootNode.Nodes ?? new CodesysSymbolNode[0])
-      {
-        var tag = CreateNode(node);
-        if (tag != null)
-          tags.Add(tag);
-      }
-      return tags;
+      var root = configuration.NodeList.RootNode;
+      var application = CreateNode(new CodesysSymbolNode { Name = root.Name, Nodes = root.Nodes });
+      return application == null ? new List<VariableTagNode>() : new List<VariableTagNode> { application };
     }
 
     private static Dictionary<string, T> ByName<T>(T[] items, Func<T, string> name)
