@@ -153,6 +153,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
+            "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
         };
 
         [Fact]
