@@ -22,6 +22,10 @@ using Torvoto.Obdetor.Commons.Windows.Commands;
 using System.Windows.Input;
 using Torvoto.Infrastructure;
 using FenviDor.Reference;
+using FenviDor.Hmi.SearchAndReplace;
+using FenviDor.Hmi.SearchAndReplace.Address;
+using FenviDor.Hmi.Services;
+using FenviDor.Pads;
 
 namespace FenviDor.AddressBrowser
 {
@@ -259,10 +263,11 @@ namespace FenviDor.AddressBrowser
         }
 
         /// <summary>
-        /// Labels go to the label locate dialog; plain addresses go to the location service,
-        /// optionally with its settings dialog.
+        /// Labels go to the label locate dialog; a plain address goes, as the search pad's hits do, to the place
+        /// where the project's address search finds this very address (else one that reads the same), selected,
+        /// or with openSettings into its settings.
         /// </summary>
-        public void Locate(object o, bool openSettings)
+        public async void Locate(object o, bool openSettings)
         {
             var addrInfo = o as AddressAndReferenceInfo;
             if (addrInfo == null)
@@ -276,7 +281,15 @@ namespace FenviDor.AddressBrowser
                 return;
             }
 
-            LocationService.Locate(addrInfo.Address as object, openSettings);
+            var project = HmiServices.ProjectService.CurrentProject;
+            var options = AddressSearchModel.Create(project.Services.DeviceService).ToOptionsFindAddressTranslation(addrInfo.Address);
+            options.SearchRange = SearchRange.CurrentProject;
+            var found = new List<AddressSearchResult>();
+            await HmiAddressSearchAndReplace.AddressSearchHelpers.Find(project, options, new FenviDor.Progress.ProgressMonitor(),
+                result => { lock (found) found.Add(result); }, null);
+            var match = found.FirstOrDefault(result => ReferenceEquals(result.Address, addrInfo.Address)) ?? found.FirstOrDefault();
+            IoC.Resolve<LocatingManager>().Locate(project.Services.LocatingService, match?.Location ?? new Location(),
+                openSettings ? LocatingOption.None : LocatingOption.NoSelection);
         }
 
         public void LoadModel(string Location)
@@ -320,6 +333,7 @@ namespace FenviDor.AddressBrowser
             AddEvent();
 
             AddressCol = new AddressCollection();
+            RefreshBlocks();
         }
 
         public void SaveModel()
@@ -365,6 +379,30 @@ namespace FenviDor.AddressBrowser
             }  
         }
 
+        /// <summary>
+        /// The grid's range, number base and sub indexes are the chosen register's; its blocks are marked by the
+        /// addresses in use (or the address labels) under the filter.
+        /// </summary>
+        private void RefreshBlocks()
+        {
+            var register = RegisterCollection.FirstOrDefault(r => r.Id == AddrConditionInfo.RegisterID);
+            MinValue = register?.MinAddress ?? 0;
+            MaxValue = register?.MaxAddress ?? 0;
+            HexType = register?.MainType ?? HexType.Dec;
+            var subIndexes = new SubIndexCollection();
+            if (register != null && register.HasSubIndex)
+                for (var i = register.SubIndexMin; i <= register.SubIndexMax; i++)
+                    subIndexes.Add(i.ToString());
+            SubIndexCollection = subIndexes;
+
+            var addresses = new AddressCollection();
+            foreach (var address in BlockConditionInfo.AddressShowType == AddressShowType.NormalAddress
+                ? DataSourceAgency.GetDataSourceAgency().RestrictAddressInfo
+                : DataSourceAgency.AddressLabels.Select(label => label.AddressInfo))
+                addresses.Add(address);
+            AddressCol = register == null ? null : addresses;
+        }
+
         private IEnumerable GetReferenceInfo(AddressInfo addressInfo)
         {
             var reference = IoC.Resolve<IAddressReference>();
@@ -386,6 +424,7 @@ namespace FenviDor.AddressBrowser
 
         void BlockConditionInfo_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            RefreshBlocks();
         }
 
         //添加委托,当基准和寄存器发生改变的时候
@@ -396,6 +435,10 @@ namespace FenviDor.AddressBrowser
             if (e.PropertyName == "DeviceID" || e.PropertyName == "AddressType")
             {
                 RefreshRegisterCollection();
+            }
+            if (e.PropertyName != "SubIndex" && e.PropertyName != "IsListAll")
+            {
+                RefreshBlocks();
             }
         }
     }
