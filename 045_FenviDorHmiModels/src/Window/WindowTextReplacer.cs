@@ -4,6 +4,7 @@ using FenviDor.Hmi.Locating;
 using FenviDor.Hmi.Models.Components;
 using FenviDor.Hmi.Models.Text;
 using FenviDor.Hmi.Window;
+using FenviDor.Locating;
 
 namespace FenviDor.Hmi.Models.Window
 {
@@ -47,9 +48,10 @@ namespace FenviDor.Hmi.Models.Window
             if (replacementText == null)
                 throw new ArgumentNullException("replacementText");
 
-            // The window frame is consumed first, because the next frame is expected to be a
-            // component frame. Without this step the Peek would see the window frame instead.
+            // The window frame and the graphics frame are consumed first, because the next frame is
+            // expected to be a component frame. Without this step the Peek would see them instead.
             locatingContext.Dequeue<WindowLocationFrame>();
+            locatingContext.Dequeue<IdentityLocationFrame>();
 
             // Peek leaves the component frame in the context, so the component's own replacer
             // still receives it and can consume it.

@@ -49,9 +49,10 @@ namespace FenviDor.Hmi.Models.Window
             // Results from all components are gathered into one list, in the order Foreach visits
             // them. If the window has no components, the list is empty.
             var textSearchResults = new List<TextSearchResult>();
-            // Location is passed on unchanged, and each component searcher builds its own
-            // locations under it. A null location is not checked here.
-            _windowModel.Foreach(model => textSearchResults.AddRange(_textSearcherFactory.Create(model).SearchText(option, location)));
+            // Each component searcher builds its own locations under the window's graphics frame,
+            // as the window's address hits and its locator read them. A null location is not checked here.
+            var graphicsLocation = location.AppendNew(WindowLocationTable.Graphics);
+            _windowModel.Foreach(model => textSearchResults.AddRange(_textSearcherFactory.Create(model).SearchText(option, graphicsLocation)));
             return textSearchResults;
         }
     }

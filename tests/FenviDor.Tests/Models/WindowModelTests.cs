@@ -14,6 +14,12 @@ using FenviDor.Hmi.Models.Components.Parts.PopupWindowPart.Common;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart;
 using FenviDor.Hmi.Models.Rule;
 using FenviDor.Hmi.Models.Window;
+using FenviDor.Hmi.Models.Locating;
+using FenviDor.Hmi.Models.Text;
+using FenviDor.Hmi.Locating;
+using FenviDor.Hmi.SearchAndReplace;
+using FenviDor.Hmi.Components.Graphicses.StaticText;
+using FenviDor.Components.Graphicses;
 using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Rule;
 using FenviDor.Hmi.Window;
@@ -112,6 +118,36 @@ namespace FenviDor.Tests.Models
             Assert.Equal(2, context.Errors.Count(l => l.Equals(common.AppendNew(PopupWindowCommonLocationTable.TriggerBit))));
             Assert.Single(context.Errors, l => l.Equals(common.AppendNew(PopupWindowCommonLocationTable.Window)));
             Assert.Equal(3, context.Errors.Count);
+        }
+
+        [Fact]
+        public void AStaticTextHitOfTheTextSearchIsReadByTheWindowsLocatorAndReplacedThere()
+        {
+            var text = StaticTextInfoDto.Default();
+            text.Comment = "Pump start";
+            var window = HmiWindowModel.Load(Window(text));
+            var searchers = new TextSearcherFactory();
+            searchers.RegisterDefault();
+            var checkers = new LocationCheckerFactory();
+            checkers.RegisterDefault();
+            var replacers = new TextReplacerFactory();
+            replacers.RegisterDefault();
+
+            // As the window service searches a window: under the windows' root frame and the window's frame.
+            var windowLocation = new Location().AppendNew(RootLocationTable.Windows).AppendNew(window.GetLocationFrame());
+            var hit = Assert.Single(searchers.Create(window).SearchText(new TextSearchOption(false, false, "pump"), windowLocation));
+
+            // The locating service takes the root frame, the window service the window's, its locator the rest.
+            var context = new LocatingContext(hit.Location, Fake.Of<IHmiProject>());
+            context.Dequeue<IdentityLocationFrame>();
+            context.Dequeue<WindowLocationFrame>();
+            Assert.True(checkers.Create(window).CanLocate(context));
+
+            // The pad's replace: the root frame taken, the window's replacer reads the rest.
+            context = new LocatingContext(hit.Location, Fake.Of<IHmiProject>());
+            context.Dequeue<IdentityLocationFrame>();
+            replacers.Create(window).ReplaceText(context, "Pump stop");
+            Assert.Equal("Pump stop", ((IStaticTextModel)window.Graphics.Single()).Comment);
         }
 
         private class Windows : IReadonlyWindowService
