@@ -154,6 +154,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
             "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
         };
 
         [Fact]
