@@ -175,6 +175,8 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/XYChartPart/XYChartChannelView.xaml",
             "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockChannelView.xaml",
             "027_FenviDorComponents/src/Parts/QRCodePart/QRCodeNormalView.xaml",
+            "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
+            "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
         };
 
         [Fact]
