@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using FenviDor.Asynchronous;
 using FenviDor.Hmi.Locating;
 using FenviDor.HMIWizard;
+using FenviDor.HMIWizard.Configurations;
 using FenviDor.View;
 
 namespace FenviDor.HMI.HMISetting
@@ -20,6 +22,27 @@ namespace FenviDor.HMI.HMISetting
         {
             DisplayName = ICSharpCode.Core.StringParser.Parse("${res:FenviDor.HMI.HMISetting.Keyboard}");
             Model = model;
+            // The keys on offer follow the chosen keyboard.
+            model.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == KeyboardInfo.KeyboardIDProperty.Name)
+                {
+                    NotifyOfPropertyChange(() => Keys);
+                }
+            };
+        }
+
+        /// <summary>
+        /// The keys of the chosen keyboard, offered for each of its six mapped keys; none when the
+        /// keyboard has no configuration or its file lists no keys.
+        /// </summary>
+        public IList<KeyInfo> Keys
+        {
+            get
+            {
+                var config = Model.KeyboardConfigs.FirstOrDefault(t => t.ID == Model.KeyboardID);
+                return config == null || config.KeyConfigSettings.Count == 0 ? new KeyInfo[0] : config.GetKeyConfigSettings();
+            }
         }
 
         /// <summary>
