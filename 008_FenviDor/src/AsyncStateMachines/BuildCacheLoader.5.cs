@@ -28,10 +28,11 @@ namespace AsyncStateMachines
 			var deviceService = (IDeviceService)(project != null ? GetDeviceService(GetHmiProjectServices(project)) : null);
 			IEnumerable<IDeviceCoreInfo> deviceCoreInfoList = deviceService.GetDeviceCoreInfos();
 			var deviceIdInfoDict = new Dictionary<string, int?>();
-			// csvFilePaths and tagItemsByDevice are emptied before the loop so the loop below
+			// csvFilePaths, tagItemsByDevice and tagNamesByPosition are emptied before the loop so the loop below
 			// refills them from the current project only.
 			ClearGuidNameMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths);
 			ClearVariableTagItemMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.tagItemsByDevice);
+			ClearVariableTags(VariableTagBuildLibrary.VariableTagBuildLibraryService.tagNamesByPosition);
 			foreach (var deviceCoreInfo in deviceCoreInfoList)
 			{
 				// Devices are keyed by their GUID string, so when two devices share a GUID only

@@ -24,10 +24,11 @@ namespace DriverPackaging
             FenviDor.Hmi.Device.IDeviceService deviceService = (FenviDor.Hmi.Device.IDeviceService)(project != null ? GetDeviceService(GetHmiProjectServices(project)) : null);
             System.Collections.Generic.IEnumerable<FenviDor.Hmi.Device.IDeviceCoreInfo> enumerable = deviceService.GetDeviceCoreInfos();
             System.Collections.Generic.Dictionary<string, int?> allInfos = new System.Collections.Generic.Dictionary<string, int?>();
-            // The CSV path map and the per-device tag items are cleared before the loop, so only
+            // The CSV path map, the per-device tag items and the tag names by position are cleared before the loop, so only
             // devices of the current project end up in them.
             ClearGuidStringMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths);
             ClearVariableTagItemMap(VariableTagBuildLibrary.VariableTagBuildLibraryService.tagItemsByDevice);
+            VariableTagBuildLibrary.VariableTagBuildLibraryService.tagNamesByPosition.Clear();
             System.Collections.Generic.IEnumerator<FenviDor.Hmi.Device.IDeviceCoreInfo> enumerator = enumerable.GetEnumerator();
             try
             {

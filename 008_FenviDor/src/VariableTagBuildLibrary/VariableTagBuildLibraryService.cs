@@ -54,6 +54,7 @@ namespace VariableTagBuildLibrary
 
             csvFilePaths = new Dictionary<Guid, string>();
             tagItemsByDevice = new Dictionary<Guid, List<VariableTagItemData>>();
+            tagNamesByPosition = new Dictionary<Guid, Dictionary<string, string>>();
             deviceService = null;
         }
         #endregion
