@@ -17,6 +17,7 @@ namespace FenviDor.Macro
     /// 宏编译器：把宏的 C 源码交给 C 编译器编译成二进制，并把编译器的错误、警告转为 <see cref="CompilerMessage"/>。
     /// 编译器由 app.config 的 appSettings 键 "MacroCompiler" 指定（默认 "gcc"；ARM 用 "MacroCompiler.Arm"，未设时同前者），宏头文件目录为 ..\Macro\Include。
     /// 源码中的地址别名 @名称@ 按宏的地址声明换成同名的外部变量（位地址 unsigned char，字地址 unsigned short）。
+    /// 通用宏的源码是入口函数 void Macro_main(void) 的语句；子宏的源码是宏调用的函数，原样编译。
     /// </summary>
     public class MacroCompiler
     {
@@ -297,10 +298,13 @@ namespace FenviDor.Macro
 
         /// <summary>
         /// The declarations of the macro's address aliases, then the source, with each @alias@
-        /// turned into its variable; a #line keeps the macro's own line numbers.
+        /// turned into its variable; a #line keeps the macro's own line numbers. A macro's text is
+        /// the statements of its entry, Macro_main, which the runtime calls (a sub-macro's
+        /// functions stay as they are written).
         /// </summary>
         private static string TranslateSource(IMacroModel macro)
         {
+            bool isEntry = macro.MacroType == FenviDor.Hmi.Macro.MacroType.CommonMacro;
             var text = new StringBuilder();
             if (File.Exists(MacroHeaderFilePath))
             {
@@ -310,9 +314,17 @@ namespace FenviDor.Macro
             {
                 text.AppendFormat("extern volatile {0} {1};", definition.AddressType == AddressType.Bit ? "unsigned char" : "unsigned short", AliasVariable(definition.Name)).AppendLine();
             }
+            if (isEntry)
+            {
+                text.AppendLine("void Macro_main(void)").AppendLine("{");
+            }
             text.AppendFormat("#line 1 \"{0}\"", macro.Name).AppendLine();
             text.Append(AliasRegex.Replace(macro.SourceCode ?? string.Empty, m => AliasVariable(m.Groups["name"].Value)));
             text.AppendLine();
+            if (isEntry)
+            {
+                text.AppendLine("}");
+            }
             return text.ToString();
         }
 

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Macro;
+using FenviDor.Hmi.Models.Macro;
 using FenviDor.Macro;
 using FenviDor.Utility;
 using Torvoto.Infrastructure.EnterpriseLibrary;
@@ -50,8 +54,8 @@ namespace FenviDor.Tests.Editors
         public void TheFaultyMacroReportsItsLineAndTheCorrectOneBuilds()
         {
             var compiler = new MacroCompiler(null, _output);
-            MacroInfo good = Macro("Good", "int Macro_main(void)\n{\n    int i = 0;\n    return i + 1;\n}\n");
-            MacroInfo bad = Macro("Bad", "int Macro_main(void)\n{\n    int i = 0\n    return i + 1;\n}\n");
+            MacroInfo good = Macro("Good", "int i = 0;\nint j = 1;\nint k = i + j;\n");
+            MacroInfo bad = Macro("Bad", "int i = 0;\nint j = 1\nint k = i + j;\n");
 
             var goodMessages = new List<MacroCompiler.CompilerMessage>();
             string binary, map;
@@ -66,9 +70,31 @@ namespace FenviDor.Tests.Editors
             MacroCompiler.CompilerMessage error = badMessages.First(m => m.Severity == MacroCompiler.CompilerMessageSeverity.Error);
             Assert.True(error.IsSourceFile);
             Assert.Equal("Bad", error.MacroName);
-            // the missing ';' after line 3 is reported on line 3 or 4 (by compiler version) of the macro's own text, not of the translated file
-            Assert.InRange(error.LineNumber, 3, 4);
+            // the missing ';' after line 2 is reported on line 2 or 3 (by compiler version) of the macro's own text, not of the translated file
+            Assert.InRange(error.LineNumber, 2, 3);
             Assert.False(compiler.CheckBinaryUpToDate(bad));
+        }
+
+        [Fact]
+        public void ANewMacroOfTheTemplateBuildsTheEntryTheRuntimeCallsAndSoDoesItsExample()
+        {
+            // the template that MacroViewModel.CreateMacro gives a new macro, then the template with its example written out
+            string template = File.ReadAllText(MacroCompiler.TemplateMacroFilePath);
+            string example = template.Split('\n').Single(l => l.Contains("@result@")).Trim();
+            var compiler = new MacroCompiler(null, _output);
+            foreach (string source in new[] { template, template + example + "\n" })
+            {
+                var macro = new MacroModel
+                {
+                    UniqueId = Guid.NewGuid(), Name = "New", MacroType = MacroType.CommonMacro, SourceCode = source,
+                    AddressCollection = new[] { "result", "left", "right" }.Select(n => new MacroAddressModel { Name = n, AddressType = AddressType.Word }).ToList()
+                };
+                var messages = new List<MacroCompiler.CompilerMessage>();
+                string binary, map;
+                Assert.True(compiler.Build(macro, messages.Add, out binary, out map), string.Join("\n", messages.Select(m => m.Content)));
+                var nm = Process.Start(new ProcessStartInfo("nm", "-D \"" + binary + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                Assert.Matches(" T Macro_main\\b", nm.StandardOutput.ReadToEnd());
+            }
         }
     }
 }
