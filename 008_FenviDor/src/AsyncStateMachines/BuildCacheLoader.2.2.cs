@@ -132,6 +132,10 @@ namespace AsyncStateMachines
 
                     PerfLog.StartPerfLog("MacroService.Check_3_8", 1);
 
+                    // The main pass compiles into the project's macro folder, which the simulator and the
+                    // package read (the sub-CPU pass sets its own folder).
+                    ruleContext.OutputDir = (string)PathUtilities.PathProvider.MacroDirectory((string)buildContext.GetProjectDirectory());
+
                     // マクロのチェック
                     await ((Macros.IMacroService)CheckRulesStateMachine.GetPendingItems(CheckRulesStateMachine.GetContextServices(buildContext)))
                         .Check(ruleContext, (Location)CheckRulesStateMachine.AppendNewLocation(location, RootLocationTable.Macro), false, false);
