@@ -183,8 +183,9 @@ namespace FenviDor.Macro
         }
 
         /// <summary>
-        /// The AI editor is not in these sources: the library opens in edit mode as in
-        /// OpenMacroLibEditMode; the text (its callers pass "") is not used.
+        /// The AI editor is not in these sources: a new macro is made as in OpenMacroLibEditMode
+        /// (Create with AI; Edit with AI opens the library through MacroService.OpenMacroLib); the
+        /// text (its callers pass "") is not used.
         /// </summary>
         public void OpenAIMacroLibEditMode(Hmi.Macro.MacroType defaultType, string text)
         {

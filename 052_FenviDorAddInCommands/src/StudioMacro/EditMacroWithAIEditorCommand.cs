@@ -191,7 +191,8 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             MacroEditorSettingInfo.Instance.LastEditorType = MacroEditorType.AI;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
-            HmiServices.ProjectService.CurrentProject.Services.MacroService.OpenAIMacroLibEditMode(macroType, "");
+            // Edit opens the library to edit, as the normal editor's Edit does.
+            FenviDor.Macro.MacroService.OpenMacroLib(macroType);
         }
 
 

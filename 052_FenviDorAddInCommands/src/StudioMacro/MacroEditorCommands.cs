@@ -129,8 +129,8 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             MacroEditorSettingInfo.Instance.LastEditorType = Hmi.Macro.MacroEditorType.AI;
             MacroEditorSettingInfo.Instance.Save();
             MacroEditorSettingInfo.RaiseEditorTypeChanged();
-            var service = Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.MacroService;
-            service.OpenAIMacroLibEditMode(macroType, "");
+            // Edit opens the library to edit, as the normal editor's Edit does.
+            Macro.MacroService.OpenMacroLib(macroType);
         }
         private  void SaveAIToken( AITokenModel aIToken)
         {
@@ -531,8 +531,8 @@ namespace FenviDor.AddIn.Commands.StudioMacro
 
         /// <summary>
         /// The editor choice is saved and broadcast before the editor opens, so the checkable menu
-        /// items show AI even if the open call throws. Create mode and edit mode currently open the
-        /// editor the same way.
+        /// items show AI even if the open call throws. Create mode creates a macro; edit mode opens
+        /// the library to edit, as the normal editor's Edit does.
         /// </summary>
         private static void DoOpenWithAIEditor(MacroType macroType, bool isCreateMode)
         {
@@ -546,7 +546,7 @@ namespace FenviDor.AddIn.Commands.StudioMacro
             }
             else
             {
-                service.OpenAIMacroLibEditMode(macroType, "");
+                Macro.MacroService.OpenMacroLib(macroType);
             }
         }
 
