@@ -17,6 +17,7 @@ namespace FenviDor.Macro
     {
         public InputHelperPart()
         {
+            ItemTemplateSelector = new ParameterItemTemplateSelector();
             InitializeComponent();
         }
 

@@ -153,6 +153,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryDataChannelDisplayView.xaml",
             "027_FenviDorComponents/src/Graphicses/SliderSettingNormalView.xaml",
             "027_FenviDorComponents/src/Parts/WindowSelectorPart/WindowSelectorCommonView.xaml",
+            "003_FenviDorMacro/src/InputHelperPart.xaml",
         };
 
         [Fact]
@@ -166,7 +167,9 @@ namespace FenviDor.Tests.Views
                 var viewClass = Regex.Match(xaml, "x:Class=\"([\\w.]+)\\.(\\w+)\"");
                 var name = Regex.Replace(viewClass.Groups[2].Value, "View$", "") + "ViewModel";
                 var candidates = types.Where(t => t.Name == name).ToList();
-                var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.Single();
+                // A part with no view model is its own data context (ElementName=Root).
+                var viewModel = candidates.FirstOrDefault(t => t.Namespace == viewClass.Groups[1].Value) ?? candidates.SingleOrDefault()
+                    ?? types.Single(t => t.Namespace == viewClass.Groups[1].Value && t.Name == viewClass.Groups[2].Value);
                 var members = MemberNames(viewModel);
                 // Actions bubble to the view model from templates too, so they are read before templates are set aside.
                 var actions = Regex.Matches(xaml, "\\[Action\\s+(\\w+)|ActionMessage\\s+MethodName=\"(\\w+)\"");
@@ -217,10 +220,7 @@ namespace FenviDor.Tests.Views
                     return true;
                 }
                 var name = segment.Split('[')[0];
-                property = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                    .Where(p => p.Name == name)
-                    .OrderByDescending(p => Depth(p.DeclaringType))
-                    .FirstOrDefault();
+                property = Properties(type).FirstOrDefault(p => p.Name == name);
                 if (property == null)
                     return false;
                 try
@@ -243,18 +243,33 @@ namespace FenviDor.Tests.Views
 
         static HashSet<string> MemberNames(Type type)
         {
-            var names = new HashSet<string>(type.GetProperties().Select(p => p.Name));
-            // Methods one class at a time: asked for the whole hierarchy at once, the metadata reader resolves WPF types.
-            for (; type != null; type = type.BaseType)
+            var names = new HashSet<string>(Properties(type).Select(p => p.Name));
+            for (; type != null; type = BaseType(type))
                 names.UnionWith(type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Select(m => m.Name));
             return names;
         }
 
-        static int Depth(Type type)
+        /// <summary>
+        /// The public properties, the most derived class's first, one class at a time: asked for the whole hierarchy at
+        /// once, the metadata reader resolves WPF types; a part's own class stops at its WPF base.
+        /// </summary>
+        static IEnumerable<PropertyInfo> Properties(Type type)
         {
-            var depth = 0;
-            for (; type != null; type = type.BaseType) depth++;
-            return depth;
+            for (; type != null; type = BaseType(type))
+                foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                    yield return property;
+        }
+
+        static Type BaseType(Type type)
+        {
+            try
+            {
+                return type.BaseType;
+            }
+            catch (FileNotFoundException)
+            {
+                return null;
+            }
         }
 
         // The library's types read from its metadata: its view models derive from WPF types, which Mono can't load.
