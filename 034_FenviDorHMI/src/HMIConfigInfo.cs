@@ -275,9 +275,10 @@ namespace FenviDor.HMI
         private void LoadVideoOutputInfo(IProgressMonitor progressMonitor)
         {
             progressMonitor.TaskName = StringParser.Parse("${res:LoadProject_ReadingVideoOutputConfigTaskName}");
-            // A project that never saved its video output has no file yet: it starts from the defaults, and the
-            // project's save writes it.
             var filename = GetFileNameRelativeProject(@"HMI\System\VideoOutputInfo.cfg");
+            if (!File.Exists(filename))
+                throw new FsProjectFileLostException { Path = filename };
+
             VideoOutputInfo = VideoOutputInfo.TryLoadAsChild(filename);
         }
 

@@ -66,6 +66,7 @@ namespace FenviDor.Tests.Configs
             EmailConfigInfo.TryLoadAsChild(File("EmailConfigInfo")).Save();
             ExtendedPropertyInfo.TryLoadAsChild(File("ExtendedPropertyInfo")).Save();
             MonitoringRegisterConfigInfo.TryLoadAsChild(File("MonitoringRegisterConfigInfo")).Save();
+            VideoOutputInfo.TryLoadAsChild(File("VideoOutputInfo")).Save();
             Assert.True(DALInit.InitDBFile(_project));
         }
 
@@ -118,7 +119,7 @@ namespace FenviDor.Tests.Configs
         [Fact]
         public void TheVideoOutputPageLoadsAndIsSavedBack()
         {
-            // A project that never saved it has no video output file: the page gets the defaults.
+            // The set's video output file as its defaults save it.
             var config = HMIConfigInfo.Load(_project, new ProgressMonitor());
             Assert.Equal(8888, config.VideoOutputInfo.PortFixed);
 
