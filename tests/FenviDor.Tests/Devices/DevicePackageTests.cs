@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using FenviDor.DAL;
 using FenviDor.HMI.Window;
+using FenviDor.Hmi;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Window;
 using FenviDor.Hmi.Device.Configuration;
@@ -41,6 +42,9 @@ namespace FenviDor.Tests.Devices
             Assert.Contains(CommunicationType.RS485_4, model.Ports[0].CommunicationTypes);
             Assert.Equal("LW", model.GetRegister(1, AddressWidthType.DWord).Name);
             Assert.Contains(model.Registers, r => r.Name == "RW");
+            // The clock page's default register, and the support that cloud download asks of the model.
+            Assert.Contains(model.Registers, r => r.Name == "SRW");
+            Assert.True(model.IsSupportFlink2);
             // The package and cloud download find the model's firmware by ID, the cloud download also by Index.
             var hwids = XElement.Load(Shipped("Device", "HMI", "bin", "hwindex.cfg")).Elements("HWID").ToList();
             var byId = HwIndexConfig.Load(hwids.Single(e => HwIndexConfig.GetId(e) == model.ID));
@@ -52,13 +56,17 @@ namespace FenviDor.Tests.Devices
         public void The_shipped_plc_catalogue_keyboard_and_printer_load()
         {
             var serial = Catalogue("Serial", "serial_index.CFG").Select(e => new SerialPLCConfig(e)).Single();
-            var ethernet = Catalogue("Ethernet", "ether_index.CFG").Select(e => new EthernetPLCConfig(e)).Single();
+            var ethernets = Catalogue("Ethernet", "ether_index.CFG").Select(e => new EthernetPLCConfig(e)).ToList();
+            var ethernet = ethernets.Single(p => p.ID == 200);
 
             Assert.Equal(ModeType.Master, serial.Mode);
             Assert.Equal(CommunicationType.RS232, serial.SerialSetting.WorkMode);
             Assert.Equal("D", serial.GetRegister(3, AddressWidthType.DWord).Name);
             Assert.Equal(502, ethernet.EthernetSetting.Port);
             Assert.True(File.Exists(Shipped("Link", "Serial", "Generic", serial.Name + ".so")));
+            // A PLC of each driver that a tag import branches on, with registers named for the data types it maps tags to.
+            foreach (var driver in new[] { VariableTagUtil.SiemensVariableTagDriverIds[0], VariableTagUtil.OmronVariableTagDriverIds[0], VariableTagUtil.CodeSysDriverIds[0] })
+                Assert.Equal(new[] { "BOOL", "INT", "DINT", "REAL" }.Length, ethernets.Single(p => p.ID == driver).Registers.Count(r => new[] { "BOOL", "INT", "DINT", "REAL" }.Contains(r.Name)));
 
             var keyboards = Path.Combine(Home, @"..\Link\Keyboard");
             Directory.CreateDirectory(keyboards);
@@ -83,6 +91,12 @@ namespace FenviDor.Tests.Devices
                 Assert.Equal(windows.Select(w => w.UniqueId.ToString()).OrderBy(i => i),
                     OperationRecordDAL.GetAllWindowInfo().Select(r => r.WindowId).OrderBy(i => i));
                 Assert.Single(Directory.GetFiles(project, "*.fsprj"));
+                // The graph index that a graph tab reads, and the tables that only the upgrade steps make (a new project,
+                // stamped with the program's version when made, runs none of them).
+                Assert.Empty(FenviDor.Utility.DataContractSerializerHelper.LoadDto<System.Collections.Generic.Dictionary<Guid, string>>(
+                    HmiPathManager.GraphLibrary.GetGraphConfigFileName(new DirectoryName(project))));
+                Assert.All(new[] { "SystemSetting", "AlarmAndEventDetailInfo", "VariableTagMapping", "VariableTagNodeInfo", "IotMqttBinationType", "IotPlatformVariableInfo" },
+                    table => Assert.True(DALInit.IsTableExists(table), table));
             }
             finally
             {
