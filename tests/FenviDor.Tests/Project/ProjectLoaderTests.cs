@@ -90,6 +90,7 @@ namespace FenviDor.Tests.Project
             typeof(Collection<HMIConfig>).GetField("items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(models, new List<HMIConfig> { model });
             var modelList = typeof(HMIConfigCollection).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
             modelList.SetValue(null, models);
+            var state = FsProjectService.GetProjectState();
             // The open project's local device (AddressDeviceManager's host device): the model's registers.
             var local = new AddressDeviceInfo { IsLocalDevice = true };
             foreach (var register in model.Registers)
@@ -116,6 +117,7 @@ namespace FenviDor.Tests.Project
             finally
             {
                 modelList.SetValue(null, null);
+                FsProjectService.SetProjectState(state);
             }
         }
     }
