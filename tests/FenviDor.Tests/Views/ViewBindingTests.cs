@@ -179,6 +179,7 @@ namespace FenviDor.Tests.Views
             "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
             "003_FenviDorMacro/src/InputHelperPart.xaml",
             "027_FenviDorComponents/src/Parts/VideoMediaPart/PlayControlView.xaml",
+            "027_FenviDorComponents/src/Parts/VideoMediaPart/VideoView.xaml",
         };
 
         [Fact]
