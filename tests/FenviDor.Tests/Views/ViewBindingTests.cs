@@ -180,6 +180,7 @@ namespace FenviDor.Tests.Views
             "003_FenviDorMacro/src/InputHelperPart.xaml",
             "027_FenviDorComponents/src/Parts/VideoMediaPart/PlayControlView.xaml",
             "027_FenviDorComponents/src/Parts/VideoMediaPart/VideoView.xaml",
+            "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartChannelView.xaml",
         };
 
         [Fact]
