@@ -55,7 +55,11 @@ namespace FenviDor.Components.Parts.TrendChartPart
             this.Model.TableFontCollection.ChildChanged -= TableFontCollection_ChildChanged;
             this.Model.TableFontCollection.ChildChanged += TableFontCollection_ChildChanged;
             Languages = project.Services.LanguageConfigurationService.GetLanguageItems();
+            TableDrawingView = new TableDrawingViewModel(Model.TableDrawing);
         }
+
+        /// <summary>The cursor window's table (borders, colours, split lines), shown by the hosted table panel.</summary>
+        public TableDrawingViewModel TableDrawingView { get; private set; }
 
         /// <summary>
         /// Adds an entry for each project language the list lacks, then removes entries for
