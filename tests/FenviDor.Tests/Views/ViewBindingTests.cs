@@ -178,6 +178,9 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
             "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
             "003_FenviDorMacro/src/InputHelperPart.xaml",
+            "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/XYChartPart/XYChartScaleView.xaml",
         };
 
         [Fact]
