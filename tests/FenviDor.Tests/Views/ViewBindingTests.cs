@@ -181,6 +181,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockScaleView.xaml",
             "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveScaleView.xaml",
             "027_FenviDorComponents/src/Parts/XYChartPart/XYChartScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
         };
 
         [Fact]
