@@ -181,6 +181,10 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/VideoMediaPart/PlayControlView.xaml",
             "027_FenviDorComponents/src/Parts/VideoMediaPart/VideoView.xaml",
             "027_FenviDorComponents/src/Parts/TrendChartPart/TrendChartChannelView.xaml",
+            "027_FenviDorComponents/src/Parts/DataBlockPart/DataBlockScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/XYChartPart/XYChartScaleView.xaml",
+            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
         };
 
         [Fact]
