@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FenviDor.Device.Configuration;
 using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
@@ -15,6 +16,7 @@ namespace FenviDor.Tests.Devices
     /// per manufacturer, and with them the duplicate driver id report, go through the product's OEM information, a
     /// WPF-bound interface that Mono can't load, so they are not read here.
     /// </summary>
+    [Collection("IDE host")]
     public class DeviceCatalogueTests
     {
         static DeviceCatalogueTests()
@@ -26,6 +28,9 @@ namespace FenviDor.Tests.Devices
             Write(@"Serial", "notes.cfg.bak", "not a driver");
             Write(@"Ethernet", "source.cfg", Driver(40, "Source Station", "Source_Station", 0,
                 "<EthernetSettings IP=\"0.0.0.0\" Port=\"502\"" + Advance + " />"));
+            // The catalogue reads each folder once; another test may have read it before these files were there.
+            foreach (var cache in new[] { "_serialSlavePLCInstance", "_ethernetSlavePLCInstance" })
+                typeof(PLCConfigManager).GetField(cache, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         private const string Advance = " PLCResponceTimeout=\"1000\" ProtocolTimeout1=\"10\" ProtocolTimeout2=\"20\" PacketMaxBit=\"64\""
