@@ -178,6 +178,7 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
             "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
             "003_FenviDorMacro/src/InputHelperPart.xaml",
+            "019_FenviDorHMIControls/src/ExtendedPropertyActionControl.xaml#ExtendedPropertyAction",
         };
 
         [Fact]
