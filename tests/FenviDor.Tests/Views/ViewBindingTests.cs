@@ -185,6 +185,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/DiskCurvePart/DiskCurveScaleView.xaml",
             "027_FenviDorComponents/src/Parts/XYChartPart/XYChartScaleView.xaml",
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
+            "019_FenviDorHMIControls/src/ExtendedPropertyActionControl.xaml#ExtendedPropertyAction",
         };
 
         [Fact]
