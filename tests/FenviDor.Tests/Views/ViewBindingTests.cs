@@ -178,6 +178,10 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
             "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
             "003_FenviDorMacro/src/InputHelperPart.xaml",
+            "027_FenviDorComponents/src/Graphicses/DynamicGraphWithControlView.xaml",
+            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
+            "027_FenviDorComponents/src/Parts/OperateLogPart/OperateLogQueryView.xaml",
+            "027_FenviDorComponents/src/Parts/CanvasComponentPart/CanvasComponentNormalView.xaml",
         };
 
         [Fact]
