@@ -187,7 +187,6 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
             "019_FenviDorHMIControls/src/ExtendedPropertyActionControl.xaml#ExtendedPropertyAction",
             "027_FenviDorComponents/src/Graphicses/DynamicGraphWithControlView.xaml",
-            "027_FenviDorComponents/src/Parts/HistoryDataPart/HistoryQueryView.xaml",
             "027_FenviDorComponents/src/Parts/OperateLogPart/OperateLogQueryView.xaml",
             "027_FenviDorComponents/src/Parts/CanvasComponentPart/CanvasComponentNormalView.xaml",
         };
