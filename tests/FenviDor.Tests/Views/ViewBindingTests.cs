@@ -178,6 +178,8 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/AddressLabelEditView.xaml",
             "017_FenviDorHMI/src/DeviceTag/IotPlatformVariableTagLibView.xaml",
             "003_FenviDorMacro/src/InputHelperPart.xaml",
+            "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharKeySettingView.xaml",
+            "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharCommonView.xaml",
         };
 
         [Fact]
