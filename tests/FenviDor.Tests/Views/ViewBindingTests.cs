@@ -180,6 +180,7 @@ namespace FenviDor.Tests.Views
             "003_FenviDorMacro/src/InputHelperPart.xaml",
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharKeySettingView.xaml",
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharCommonView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchPropertyView.xaml",
         };
 
         [Fact]
