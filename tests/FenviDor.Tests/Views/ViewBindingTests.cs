@@ -181,6 +181,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharKeySettingView.xaml",
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharCommonView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchPropertyView.xaml",
+            "027_FenviDorComponents/src/Parts/PieChartPart/PieChartNormalView.xaml",
         };
 
         [Fact]
