@@ -182,6 +182,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharCommonView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/SwitchPropertyView.xaml",
             "027_FenviDorComponents/src/Parts/PieChartPart/PieChartNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/TagPropertyView.xaml",
         };
 
         [Fact]
