@@ -189,6 +189,11 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Graphicses/DynamicGraphWithControlView.xaml",
             "027_FenviDorComponents/src/Parts/OperateLogPart/OperateLogQueryView.xaml",
             "027_FenviDorComponents/src/Parts/CanvasComponentPart/CanvasComponentNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharKeySettingView.xaml",
+            "027_FenviDorComponents/src/Parts/NumericCharPart/NumericCharCommonView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/SwitchPropertyView.xaml",
+            "027_FenviDorComponents/src/Parts/PieChartPart/PieChartNormalView.xaml",
+            "027_FenviDorComponents/src/Parts/SwitchPart/TagPropertyView.xaml",
         };
 
         [Fact]
