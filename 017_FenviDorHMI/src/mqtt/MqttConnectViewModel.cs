@@ -1,4 +1,5 @@
 using FenviDor.Hmi.Common;
+using FenviDor.Hmi.Mqtt;
 using FenviDor.View;
 
 namespace FenviDor.HMI.mqtt
@@ -11,6 +12,11 @@ namespace FenviDor.HMI.mqtt
     /// </summary>
     public sealed class MqttConnectViewModel : ScreenWithModel<MqttConnectInfo>
     {
+        /// <summary>
+        /// The storage targets the connection's StoreType is chosen from.
+        /// </summary>
+        public StoreTypeCollection StoreTypeCollection { get; } = StoreTypeCollection.Fetch();
+
         public void BrowseClient()
         {
             var path = Browse();

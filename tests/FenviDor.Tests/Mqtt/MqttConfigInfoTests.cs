@@ -102,6 +102,25 @@ namespace FenviDor.Tests.Mqtt
             Assert.Equal(PanelId, back.Address.Raw.DeviceId);
         }
 
+        [Fact]
+        public void TheStorageAndSslChosenOnTheConnectionPageAreExported()
+        {
+            var info = _resolver.Resolve<MqttConfigInfo>().Load(new MqttConfigData(new MqttConfigDto
+            {
+                MqttConnect = new MqttConnectDto { ClientId = "hmi-7", ServerUrl = "localhost", ServerPort = 1883 },
+                MqttMonitorPoints = new MqttMonitorPointDto[0],
+            }));
+            var page = new MqttConnectViewModel { Model = info.MqttConnect };
+            Assert.Equal(new[] { StoreType.None, StoreType.Sd, StoreType.Usb }, page.StoreTypeCollection.Select(p => p.Key).ToArray());
+
+            page.Model.StoreType = page.StoreTypeCollection.Last().Key;
+            page.Model.UseSsl = true;
+
+            var json = new FenviDor.Hmi.Mqtt.JsonData.MqttConnectJson(info.MqttConnect.Data);
+            Assert.Equal((int)StoreType.Usb, json.Store);
+            Assert.Equal(1, json.UseSsl);
+        }
+
         private static AddressDto Word(uint mainAddress)
         {
             return new AddressDto
