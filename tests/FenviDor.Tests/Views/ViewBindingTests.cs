@@ -195,6 +195,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/PieChartPart/PieChartNormalView.xaml",
             "027_FenviDorComponents/src/Parts/SwitchPart/TagPropertyView.xaml",
             "019_FenviDorHMIControls/src/ModeBox.xaml#ModeBoxInfo",
+            "019_FenviDorHMIControls/src/CharAddressView.xaml",
         };
 
         [Fact]
