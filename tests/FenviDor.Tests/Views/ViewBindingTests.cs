@@ -196,6 +196,7 @@ namespace FenviDor.Tests.Views
             "027_FenviDorComponents/src/Parts/SwitchPart/TagPropertyView.xaml",
             "019_FenviDorHMIControls/src/ModeBox.xaml#ModeBoxInfo",
             "019_FenviDorHMIControls/src/CharAddressView.xaml",
+            "019_FenviDorHMIControls/src/OPCUAAddressSelectorView.xaml",
         };
 
         [Fact]
@@ -244,11 +245,13 @@ namespace FenviDor.Tests.Views
                         faults.Add(view + ": action " + method + " names no method");
                 }
                 // A named input control reaches the view model through a binding, an action, or Caliburn's name
-                // convention.
+                // convention, or is filled by an event handler of the view's code-behind.
+                var codeBehind = File.Exists(Path.Combine(MonoProcess.RepoRoot, file[0] + ".cs")) ? File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, file[0] + ".cs")) : "";
                 foreach (Match control in Regex.Matches(xaml, "<(?:\\w+:)?(TextBox|CheckBox|RadioButton|ComboBox|DataGrid|TreeView|ListBox|IntegerUpDown|DecimalUpDown|DoubleUpDown)\\b[^>]*?x:Name=\"(\\w+)\"[^>]*>"))
                 {
                     var controlName = control.Groups[2].Value;
-                    if (!Regex.IsMatch(control.Value, "\\{Binding|Message\\.Attach") && !members.Contains(controlName))
+                    if (!Regex.IsMatch(control.Value, "\\{Binding|Message\\.Attach") && !members.Contains(controlName)
+                        && !Regex.Matches(control.Value, " [A-Z]\\w+=\"(\\w+)\"").Cast<Match>().Any(m => codeBehind.Contains(" " + m.Groups[1].Value + "(")))
                         faults.Add(view + ": " + controlName + " reaches nothing");
                 }
             }
