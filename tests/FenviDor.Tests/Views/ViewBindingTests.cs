@@ -197,6 +197,7 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/ModeBox.xaml#ModeBoxInfo",
             "019_FenviDorHMIControls/src/CharAddressView.xaml",
             "019_FenviDorHMIControls/src/OPCUAAddressSelectorView.xaml",
+            "019_FenviDorHMIControls/src/TitleSettingView.xaml",
         };
 
         [Fact]
