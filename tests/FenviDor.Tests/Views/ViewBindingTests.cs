@@ -198,6 +198,7 @@ namespace FenviDor.Tests.Views
             "019_FenviDorHMIControls/src/CharAddressView.xaml",
             "019_FenviDorHMIControls/src/OPCUAAddressSelectorView.xaml",
             "019_FenviDorHMIControls/src/TitleSettingView.xaml",
+            "019_FenviDorHMIControls/src/WatchAddressItemView.xaml",
         };
 
         [Fact]
