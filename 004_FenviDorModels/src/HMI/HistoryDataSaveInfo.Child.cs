@@ -361,7 +361,7 @@ namespace FenviDor.Models.HMI
                 // Hooks ChildChanged so that edits inside either register re-run the register
                 // rules. Fetched objects do the same through OnFetched.
                 BindEvents();
-                HistoryDataSaveLimitType = HistoryDataSaveLimitType.FreeSpace;
+                HistoryDataSaveLimitType = HistoryDataSaveLimitType.Days;
                 DbOperationData = new DbOperationData(new DbOperationDto());
                 FileManagerData = new FileManagerData(new FileManagerDto());
             }
@@ -514,7 +514,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 2)
             {
-                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.FreeSpace;
+                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Days;
                 historyDataSaveInfoDto.MaxItems = 1000;
             }
             if (historyDataSaveInfoDto.Version < 3)

@@ -25,11 +25,16 @@ namespace ChartChannelMapping2
 	internal static class ChartChannelConverter
 	{
 		/// <summary>
-		/// Indexed by the integer value of PointType. Every entry is a multiple of 256 and below
+		/// The shapes by name, as 009's Channel writes them; the default SolidRound is the solid circle.
+		/// </summary>
+		private static readonly PointType[] DotTypes = { PointType.Round, PointType.Rectangle, PointType.Triangle, PointType.SolidTriangle, PointType.空心五边形, PointType.空心六边形, PointType.空心星形, PointType.实心醒目三角形, PointType.实心醒目圆形, PointType.实心醒目星形, PointType.实心醒目五边, PointType.实心时钟指针, PointType.实心醒目六边, PointType.SolidRound };
+
+		/// <summary>
+		/// Indexed by the position of the shape in DotTypes. Every entry is a multiple of 256 and below
 		/// 4096, so OR-ing one in touches only bits 8 to 11. It never disturbs the flag bits 0 to 2
 		/// or the size field from bit 16.
 		/// </summary>
-		private static readonly uint[] DotTypeFlags = { 0u, 512u, 256u, 768u, 1280u, 1024u, 1536u, 2304u, 2560u, 2816u, 3072u, 1792u, 2048u };
+		private static readonly uint[] DotTypeFlags = { 0u, 512u, 256u, 768u, 1280u, 1024u, 1536u, 2304u, 2560u, 2816u, 3072u, 1792u, 2048u, 2560u };
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ChartChnReg ToChartChnReg(this object channelItem, object context)
@@ -78,7 +83,7 @@ namespace ChartChannelMapping2
 			{
 				BitHelper.SetBitOn(ref chartChnPrm._flag, 0);
 				PointType dotType = GetDotType(channelItem);
-				int index = (int)dotType;
+				int index = Array.IndexOf(DotTypes, dotType);
 				// Any PointType value outside the table stops the build with an exception that
 				// names the value, instead of writing an arbitrary flag.
 				if (index < 0 || index >= DotTypeFlags.Length)

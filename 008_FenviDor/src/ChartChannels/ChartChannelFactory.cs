@@ -185,44 +185,47 @@ namespace ChartChannels
             {
                 parameter._flag |= 1u;
                 var dotMark = (DotMarkSettingData)setting.DotMarkSetting;
+                // The panel's shape codes by name, as 009's Channel writes them; the default SolidRound
+                // is the solid circle.
                 switch (dotMark.PointType)
                 {
-                    case (PointType)0:
+                    case PointType.Round:
                         break;
-                    case (PointType)1:
+                    case PointType.Rectangle:
                         parameter._flag |= 512u;
                         break;
-                    case (PointType)2:
+                    case PointType.Triangle:
                         parameter._flag |= 256u;
                         break;
-                    case (PointType)3:
+                    case PointType.SolidTriangle:
                         parameter._flag |= 768u;
                         break;
-                    case (PointType)4:
+                    case PointType.空心五边形:
                         parameter._flag |= 1280u;
                         break;
-                    case (PointType)5:
+                    case PointType.空心六边形:
                         parameter._flag |= 1024u;
                         break;
-                    case (PointType)6:
+                    case PointType.空心星形:
                         parameter._flag |= 1536u;
                         break;
-                    case (PointType)7:
+                    case PointType.实心醒目三角形:
                         parameter._flag |= 2304u;
                         break;
-                    case (PointType)8:
+                    case PointType.SolidRound:
+                    case PointType.实心醒目圆形:
                         parameter._flag |= 2560u;
                         break;
-                    case (PointType)9:
+                    case PointType.实心醒目星形:
                         parameter._flag |= 2816u;
                         break;
-                    case (PointType)10:
+                    case PointType.实心醒目五边:
                         parameter._flag |= 3072u;
                         break;
-                    case (PointType)11:
+                    case PointType.实心时钟指针:
                         parameter._flag |= 1792u;
                         break;
-                    case (PointType)12:
+                    case PointType.实心醒目六边:
                         parameter._flag |= 2048u;
                         break;
                     default:

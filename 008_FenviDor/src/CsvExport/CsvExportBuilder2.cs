@@ -25,21 +25,21 @@ namespace CsvExport
             {
                 db2_csv = new Db2Csv();
 
-                // Bits 0-3 of _flag hold the storage target only for external export; None leaves
+                // Bits 0-3 of _flag hold the storage target only for external export; HMI leaves
                 // them at 0, and an unknown value fails the build.
                 if (exportCSVModel.CSVExportLocationType == CSVExportLocationType.ExportLocation)
                 {
                     switch (exportCSVModel.SaveTarget)
                     {
-                        case CSVSaveTargetType.None:
+                        case CSVSaveTargetType.HMI:
                             break;
-                        case CSVSaveTargetType.File:
+                        case CSVSaveTargetType.SD:
                             BitHelper.SetBits(ref db2_csv._flag, 0, 4, 2);
                             break;
-                        case CSVSaveTargetType.MemoryCardFile:
+                        case CSVSaveTargetType.Server:
                             BitHelper.SetBits(ref db2_csv._flag, 0, 4, 3);
                             break;
-                        case CSVSaveTargetType.USBMemoryFile:
+                        case CSVSaveTargetType.USB1:
                             BitHelper.SetBits(ref db2_csv._flag, 0, 4, 1);
                             break;
                         default:
@@ -47,14 +47,14 @@ namespace CsvExport
                     }
                 }
 
-                // Bits 8-10 hold the save mode: 0 appends to one file, 1 writes a new file per
-                // export.
+                // Bits 8-10 hold the save mode: 0 keeps a single file, 1 writes a new file (every
+                // day).
                 switch (exportCSVModel.SaveMethod)
                 {
-                    case HistoryDataSaveMethod.AppendCSVFile:
+                    case HistoryDataSaveMethod.SingleFile:
                         BitHelper.SetBits(ref db2_csv._flag, 8, 3, 0);
                         break;
-                    case HistoryDataSaveMethod.Custom:
+                    case HistoryDataSaveMethod.EveryDay:
                         BitHelper.SetBits(ref db2_csv._flag, 8, 3, 1);
                         break;
                     default:
@@ -90,9 +90,9 @@ namespace CsvExport
                 // never reach the runtime.
                 db2_csv._subDir = exportCSVModel.IsUseSubAddressDirectory ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.SubDirectoryAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : (Var)Torvoto.Encoding.Conversion.VarFactory.StringToVar(exportCSVModel.SubDirectory.Trim(), false, false);
 
-                // A register-based file name applies only to one-file-per-export mode; append mode
+                // A register-based file name applies only to the new-file mode; single-file mode
                 // always leaves _csvName null.
-                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.Custom && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
+                db2_csv._csvName = (exportCSVModel.SaveMethod == HistoryDataSaveMethod.EveryDay && exportCSVModel.IsCustomFileName) ? (Var)RegisterCompiler.BuildAddressValue(exportCSVModel.CustomFileNameAddress, relayPlc, bitPlc, dwordPlc, floatPlc, stringPlc) : null;
             }
 
             return db2_csv;

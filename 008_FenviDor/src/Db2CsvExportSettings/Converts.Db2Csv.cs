@@ -51,8 +51,9 @@ namespace Db2CsvExportSettings
                     var targetType = exportData.SaveTargetType;
                     switch (targetType)
                     {
-                        // SD is value 0 in bits 0-3, so nothing needs setting. USB1, USB2 and
-                        // CompactFlash are 1, 2 and 3.
+                        // HMI (the default, the panel itself) and SD are value 0 in bits 0-3, so
+                        // nothing needs setting. USB1, USB2 and CompactFlash are 1, 2 and 3.
+                        case CSVSaveTargetType.HMI:
                         case CSVSaveTargetType.SD: break;
                         case CSVSaveTargetType.USB1: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 1); break;
                         case CSVSaveTargetType.USB2: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 2); break;
@@ -66,11 +67,14 @@ namespace Db2CsvExportSettings
                 switch (saveMethod)
                 {
                     case HistoryDataSaveMethod.Overwrite:
-                        // Bits 8-10 hold the save method: 0 overwrites the file, 1 appends to it.
+                    case HistoryDataSaveMethod.Auto:
+                        // Bits 8-10 hold the save method: 0 overwrites the file (a database operation's
+                        // Auto), 1 appends to it (EveryDay, the recipe query's default).
                         // Writing 0 explicitly keeps the choice visible even though a fresh record
                         // already has 0 there.
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
                     case HistoryDataSaveMethod.Additional:
+                    case HistoryDataSaveMethod.EveryDay:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }
@@ -140,6 +144,7 @@ namespace Db2CsvExportSettings
                     var targetType = exportData.SaveTargetType;
                     switch (targetType)
                     {
+                        case CSVSaveTargetType.HMI:
                         case CSVSaveTargetType.SD: break;
                         case CSVSaveTargetType.USB1: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 1); break;
                         case CSVSaveTargetType.USB2: BitHelper.SetBits(ref csvInfoStruct._flag, 0, 4, 2); break;
@@ -151,8 +156,10 @@ namespace Db2CsvExportSettings
                 switch (saveMethod)
                 {
                     case HistoryDataSaveMethod.Overwrite:
+                    case HistoryDataSaveMethod.Auto:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 0); break;
                     case HistoryDataSaveMethod.Additional:
+                    case HistoryDataSaveMethod.EveryDay:
                         BitHelper.SetBits(ref csvInfoStruct._flag, 8, 3, 1); break;
                     default: throw new InvalidOperationException($"未知的SaveMethod类型:{exportData.SaveMethod.ToString()}");
                 }

@@ -247,9 +247,9 @@ namespace HistoryDataExport2
 						xmlModel.ExportProgressAddress = (XmlVar)GetXmlVar(xmlStruct._lst._loadCsv._percent, currentWindow);
 					}
 					xmlModel.SaveMethod = (int)csvInfo.SaveMethod;
-					// The custom file name flag and address are written only for the Custom save
+					// The custom file name flag and address are written only for the EveryDay save
 					// method.
-					if (csvInfo.SaveMethod == HistoryDataSaveMethod.Custom)
+					if (csvInfo.SaveMethod == HistoryDataSaveMethod.EveryDay)
 					{
 						xmlModel.IsCustomFileName = csvInfo.IsCustomFileName;
 						if (csvInfo.IsCustomFileName)

@@ -3,8 +3,10 @@ using BuildContexts;
 using BuildServices;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Hmi;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Components.Parts.TimerPart;
+using FenviDor.Hmi.Models.Address;
 using FenviDor.Hmi.Models.Configurations.PLCControl;
 using System;
 
@@ -28,7 +30,12 @@ namespace PlcTriggerConditions
 			var flag = (uint)0;
 			// condition is not null-checked and must be a PLCTriggerConditionModel, or the cast
 			// throws. An unlisted kind leaves _flag at 0 and sets neither _x nor _logic.
-			switch (((PLCTriggerConditionModel)condition).Condition)
+			var kind = ((PLCTriggerConditionModel)condition).Condition;
+			// The default Indifferent triggers on the address the dialog sets for it: a word value
+			// (backlight, macro, sound), or a bit status on the print screen's bit address.
+			if (kind == PLCTriggerConditionType.Indifferent)
+				kind = ((AddressModel)address).AddressType == AddressType.Bit ? PLCTriggerConditionType.BitStatus : PLCTriggerConditionType.WordValue;
+			switch (kind)
 			{
 				case PLCTriggerConditionType.BitStatus:
 					flag |= 0;

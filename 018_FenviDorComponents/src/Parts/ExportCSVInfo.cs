@@ -259,7 +259,7 @@ namespace FenviDor.Components.Parts
                 var exportCSVInfo = (ExportCSVInfo)t.Target;
                 // Required only when all three switches are on. Turning any one of them off leaves
                 // an empty address valid.
-                if (exportCSVInfo.IsExportCSV && exportCSVInfo.SaveMethod == HistoryDataSaveMethod.Custom && exportCSVInfo.IsCustomFileName && string.IsNullOrEmpty(exportCSVInfo.CustomFileNameAddress.Abbreviation))
+                if (exportCSVInfo.IsExportCSV && exportCSVInfo.SaveMethod == HistoryDataSaveMethod.EveryDay && exportCSVInfo.IsCustomFileName && string.IsNullOrEmpty(exportCSVInfo.CustomFileNameAddress.Abbreviation))
                 {
                     t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.Error_Address}"));
                 }
@@ -341,9 +341,9 @@ namespace FenviDor.Components.Parts
 
             if (property == CustomFileNameAddressProperty)
             {
-                // IsCustomFileName only matters with the Custom save method, so both must
+                // IsCustomFileName only matters with the EveryDay (new file) save method, so both must
                 // hold as well as export.
-                return this.IsExportCSV && this.SaveMethod == HistoryDataSaveMethod.Custom && IsCustomFileName;
+                return this.IsExportCSV && this.SaveMethod == HistoryDataSaveMethod.EveryDay && IsCustomFileName;
             }
 
             if (property == ExportProgressAddressProperty)

@@ -453,27 +453,27 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				// capped.
 				switch (DisplayDataType)
 				{
-					case NumericCharDataType.Word1:
+					case NumericCharDataType.Binary16:
 						if (IntgerValue > 16)
 						{
 							IntgerValue = 16;
 						}
 						break;
 
-					case NumericCharDataType.Word2:
+					case NumericCharDataType.Binary32:
 						if (IntgerValue > 32)
 						{
 							IntgerValue = 32;
 						}
 						break;
-					case NumericCharDataType.Word3:
+					case NumericCharDataType.Hex16:
 						if (IntgerValue > 4)
 						{
 							IntgerValue = 4;
 						}
 						break;
 
-					case NumericCharDataType.String:
+					case NumericCharDataType.Hex32:
 						if (IntgerValue > 8)
 						{
 							IntgerValue = 8;
@@ -633,8 +633,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 				ZoomOffsetValueType = NumericCharValueType.Constant;
 				ZoomOffsetAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
 
-				DisplayDataType = NumericCharDataType.Word1;
-				// A value of 4 falls within the Word1 cap of 16 set on the line above.
+				DisplayDataType = NumericCharDataType.Binary16;
+				// A value of 4 falls within the Binary16 cap of 16 set on the line above.
 				IntgerValue = 4;
 
                 MinValueAddress = AddressInfo.FetchAsChild(AddressInfoDto.GetWordAddress());
@@ -674,7 +674,7 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 			// version 2, so this branch only runs for older saved data.
 			if (simpleHistoryDataChannelInfoDto.Version < 1)
 			{
-				simpleHistoryDataChannelInfoDto.DisplayDataType = NumericCharDataTypeDto.String;
+				simpleHistoryDataChannelInfoDto.DisplayDataType = NumericCharDataTypeDto.Hex32;
 				simpleHistoryDataChannelInfoDto.IsDisplayDataType = false;
 				simpleHistoryDataChannelInfoDto.IntgerValue = 4;
 			}

@@ -14,7 +14,7 @@ namespace FenviDor.Hmi.Components.Parts
         USB1,
         USB2,
         USB3,
-        // Read by 008's CsvExportBuilder2 (another vocabulary of the save target; no plain pairing).
+        // Another vocabulary of the save target, read by out-of-build twins (MemoryCardFile also by 008's Converts.Db2Csv).
         None,
         File,
         MemoryCardFile,

@@ -21,7 +21,6 @@ namespace FenviDor.Hmi.Components.Parts
         Custom = 2,
         // Written by 017's DbOperationInfo: a new export of a database operation saves on its own.
         Auto = 3,
-        // Read by 008's CsvExportBuilder2: every export appended to one CSV file.
         AppendCSVFile = 4,
         // Written by 018's G-code editor's save-as settings as a new element's save method.
         Once = 5,

@@ -133,8 +133,8 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             Model = model;
 
             var dic = new ObservableDictionary<NumericCharDataType, string>();
-            dic.Add(NumericCharDataType.Uint16, "${res:FenviDor.Components.Binary16}".Parse());
-            dic.Add(NumericCharDataType.Uint32, "${res:FenviDor.Components.Binary32}".Parse());
+            dic.Add(NumericCharDataType.Binary16, "${res:FenviDor.Components.Binary16}".Parse());
+            dic.Add(NumericCharDataType.Binary32, "${res:FenviDor.Components.Binary32}".Parse());
             dic.Add(NumericCharDataType.Hex16, "${res:FenviDor.Components.Hex16}".Parse());
             dic.Add(NumericCharDataType.Hex32, "${res:FenviDor.Components.Hex32}".Parse());
             NumericCharDataTypeCollection = dic;

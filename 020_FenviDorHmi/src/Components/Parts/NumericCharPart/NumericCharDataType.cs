@@ -16,7 +16,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Binary32,
         Float,
         Double,
-        // Read by 018's history data channels (display types and their digit caps): another version's names with no plain pairing.
+        // Another version's names of Binary16, Binary32, Hex16 and Hex32 (018's history channel digit caps 16, 32, 4, 8); only the DTO converter names them.
         Word1,
         Word2,
         Word3,

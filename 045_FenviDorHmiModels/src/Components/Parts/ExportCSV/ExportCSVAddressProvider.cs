@@ -50,9 +50,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
                 {
                     yield return _model.ExportProgressAddress;
                 }
-                // A custom file name address needs both the CustomFileName save method and
+                // A custom file name address needs both the EveryDay (new file) save method and
                 // IsCustomFileName.
-                if (_model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
+                if (_model.SaveMethod == HistoryDataSaveMethod.EveryDay && _model.IsCustomFileName)
                 {
                     yield return _model.CustomFileNameAddress;
                 }
@@ -90,7 +90,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.ExportProgressAddress, parentLocation.AppendNew(ExportCSVLocationTable.ExportProgressAddress), filter));
             }
-            if (filter(_model.CustomFileNameAddress) && _model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
+            if (filter(_model.CustomFileNameAddress) && _model.SaveMethod == HistoryDataSaveMethod.EveryDay && _model.IsCustomFileName)
             {
                 addresses.AddRange(AddressUtils.FindAddress(_model.CustomFileNameAddress, parentLocation.AppendNew(ExportCSVLocationTable.CustomFileNameAddress), filter));
             }

@@ -89,7 +89,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportCSV
             }
             if (identityLocationFrame == ExportCSVLocationTable.CustomFileNameAddress)
             {
-                if (_model.SaveMethod == HistoryDataSaveMethod.Custom && _model.IsCustomFileName)
+                if (_model.SaveMethod == HistoryDataSaveMethod.EveryDay && _model.IsCustomFileName)
                 {
                     if (getData != null)
                     {

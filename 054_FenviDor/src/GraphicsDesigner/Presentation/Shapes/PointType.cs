@@ -18,7 +18,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         OneVertical,
         UpArrow,
         DownArrow,
-        // The curve markers 009's Channel sends to the native chart (no pairing among the members above).
+        // The other curve markers 009's Channel and the chart builders send to the native chart (SolidRound builds as 实心醒目圆形).
         空心五边形,
         空心星形,
         空心六边形,
