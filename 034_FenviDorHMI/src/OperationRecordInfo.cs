@@ -910,6 +910,16 @@ namespace FenviDor.HMI
                     return;
                 }
 
+                // The export heads the columns with the display texts of OperationRecordExcel's
+                // properties, in their order; the rows below read them by these names in that order.
+                // A file with fewer columns fails the whole import at its first row.
+                string[] columnNames = { "窗口名称", "窗口类型", "元件名称", "元件全称", "是否启用", "记录外部变化", "图形类型", "第一语种描述",
+                    "第二语种描述", "第三语种描述", "第四语种描述", "第五语种描述", "第六语种描述", "第七语种描述", "第八语种描述" };
+                for (int i = 0; i < Math.Min(columnNames.Length, importTables.Columns.Count); i++)
+                {
+                    importTables.Columns[i].ColumnName = columnNames[i];
+                }
+
                 var windowSqls = new List<string>();
                 var updateComponentModeSqls = new List<string>();
                 var updateComponentEnableSqls = new List<string>();
@@ -919,8 +929,6 @@ namespace FenviDor.HMI
                 foreach (DataRow item in importTables.Rows)
                 {
                     OperationWindowModel recoWindow = new OperationWindowModel();
-                    // The header row must carry these exact column texts, or reading the column
-                    // throws and the whole import fails.
                     string fullName = item["窗口名称"].ToString();
                     string windowType = item["窗口类型"].ToString();
                     // Windows are matched by full name and components by short name within that
