@@ -94,14 +94,15 @@ namespace FenviDor.Components.Parts.HistoryDataPart
 		public void ReOrder()
 		{
 			// The types are taken in reverse, and each one found is moved to the front, so the
-			// last one moved ends up first. With RowNum, Series, Date, Time, Channel, the Channel
-			// column is moved first and the RowNum column last, giving the enum order from index
-			// 0.
-			IEnumerable<HistoryDataTableTypes> enumerable = Enum.GetValues(typeof(HistoryDataTableTypes)).Cast<HistoryDataTableTypes>().Reverse();
+			// last one moved ends up first: the Channel column is moved first and the RowNo column
+			// last, giving RowNo, Series, Date, Time, Channel from index 0 (RowNo stands last in
+			// HistoryDataTableTypes, where the build reads it as 4).
+			IEnumerable<HistoryDataTableTypes> enumerable = new[] { HistoryDataTableTypes.Channel, HistoryDataTableTypes.Time, HistoryDataTableTypes.Date, HistoryDataTableTypes.Series, HistoryDataTableTypes.RowNo };
 			// Select is lazy, so each IndexOf runs after the previous Move and sees the current
 			// positions. Only the first column of each type is moved; any later columns of the
-			// same type stay behind the moved ones in their relative order.
-			foreach(int index in enumerable.Select(i => this.IndexOf(x => x.HistoryDataTableType == i)))
+			// same type stay behind the moved ones in their relative order. A type without a
+			// column (Channel before a data source is chosen) is skipped.
+			foreach(int index in enumerable.Select(i => this.IndexOf(x => x.HistoryDataTableType == i)).Where(index => index >= 0))
 			{
 				this.Move(index, 0);
 			}
