@@ -41,6 +41,11 @@ namespace FenviDor.HMI.HMISetting
             {
                 model.AddressOfStationNo.CheckRules(AddressInfo.DeviceIdProperty);
             }
+            // A new service holds no PLC yet; it takes the one the combo box shows for it.
+            if (model.PLCID <= 0)
+            {
+                SelectedPLC = SelectedPLC;
+            }
         }
 
         protected override object CreateView()

@@ -66,6 +66,7 @@ namespace FenviDor.HMIWizard.Views
                 if (value != null)
                 {
                     selectedPlc = value;
+                    Model.IsOPCUAService = value.IsOPCUAConfig;
                     Model.PLCID = value.ID;
                     Model.PLCName = value.Name;
                     Model.IP = value.EthernetSetting.IP;
