@@ -71,7 +71,7 @@ namespace FenviDor.HMI.Formula
         {
             if (locationFrame == FormulaLocationTable.Normal)
             {
-                return Items.First(t => t is FormulaNormalViewModel);
+                return Items.First(t => t is ReciptFunctionNormalViewModel);
             }
             return base.LocateItem(locationFrame);
         }

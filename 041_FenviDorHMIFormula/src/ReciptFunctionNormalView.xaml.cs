@@ -5,12 +5,13 @@ namespace FenviDor.HMI.Formula
     using System.Windows.Controls;
     using FenviDor.Asynchronous;
     using FenviDor.Hmi.Locating;
+    using FenviDor.Hmi.Models.Formula;
     using FenviDor.Locating;
 
     /// <summary>
     /// Interaction logic for ReciptFunctionNormalView.xaml
     /// </summary>
-    public partial class ReciptFunctionNormalView : UserControl
+    public partial class ReciptFunctionNormalView : UserControl, ILocator
     {
         #region constructor
 
@@ -36,8 +37,8 @@ namespace FenviDor.HMI.Formula
         #region locating
 
         /// <summary>
-        /// Locating on this view waits until the view has loaded and uses an empty frame map, so no
-        /// element inside this view is a target; only the view itself is reached.
+        /// Maps each field frame of the recipe's Normal tab to the control that shows it once the
+        /// view has loaded.
         /// </summary>
         public System.Threading.Tasks.Task Locate(
             LocatingContext locatingContext,
@@ -50,7 +51,15 @@ namespace FenviDor.HMI.Formula
                     token,
                     errorCallback,
                     this,
-                    () => new System.Collections.Generic.Dictionary<IdentityLocationFrame, FrameworkElement>());
+                    () => new System.Collections.Generic.Dictionary<IdentityLocationFrame, FrameworkElement>
+                    {
+                        { FormulaNormalLocationTable.ExternalAddress, this.ExternalAddress },
+                        { FormulaNormalLocationTable.AllAddress, this.AllFormulaAddress },
+                        { FormulaNormalLocationTable.CurrentAddress, this.CurrentFormulaAddress },
+                        { FormulaNormalLocationTable.OperationAddress, this.OperationAddress },
+                        { FormulaNormalLocationTable.StatusRegisterAddress, this.UseStatusRegisterAddress },
+                        { FormulaNormalLocationTable.Initialization, this.OperationAddress }
+                    });
         }
 
         #endregion
