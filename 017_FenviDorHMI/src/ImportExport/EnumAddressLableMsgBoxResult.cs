@@ -10,8 +10,6 @@ namespace FenviDor.Hmi.ImportExport
 		[Description("未知")] Unknow,
 		[Description("跳过")] Skip,
 		[Description("覆盖")] Override,
-		[Description("取消")] Cancel,
-		// The text library import reads it as "import nothing"; no dialog sets it yet.
-		AcceptAll
+		[Description("取消")] Cancel
 	}
 }

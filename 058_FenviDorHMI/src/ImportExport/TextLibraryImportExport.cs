@@ -286,8 +286,8 @@ namespace FenviDor.HMI.ImportExport
                 var dataContext = new ImportExportMessageBoxViewModel(importReportMessage, true);
                 wm.ShowDialog(dataContext, settings: WindowManagerSettings.DefaultShowDialogSettings);
                 // Override keeps the existing item ids for overwritten items so references to them
-                // stay intact; Cancel keeps only new items; AcceptAll clears both lists so nothing
-                // is imported.
+                // stay intact; Skip keeps only new items; Cancel (or closing the prompt) clears both
+                // lists so nothing is imported.
                 if (dataContext.Result == EnumAddressLableMsgBoxResult.Override)
                 {
                     foreach (var addr in ignoreList)
@@ -300,11 +300,11 @@ namespace FenviDor.HMI.ImportExport
                     }
                     
                 }
-                else if(dataContext.Result == EnumAddressLableMsgBoxResult.Cancel)
+                else if(dataContext.Result == EnumAddressLableMsgBoxResult.Skip)
                 {
                     ignoreList.Clear();
                 }
-                else if(dataContext.Result == EnumAddressLableMsgBoxResult.AcceptAll)
+                else if(dataContext.Result == EnumAddressLableMsgBoxResult.Cancel)
                 {
                     list.Clear();
                     ignoreList.Clear();
