@@ -280,18 +280,21 @@ namespace FenviDor.Components
                     _Gd.GradientType = GradientType.VerticalMirror;
                     break;
                 case GradientOrientationType.Backward:
+                case GradientOrientationType.DiagonalDown:
                     _Ga.GradientType = GradientType.LeftTotRightBotom;
                     _Gb.GradientType = GradientType.LeftTotRightBotom;
                     _Gc.GradientType = GradientType.LeftTotRightBotomMirror;
                     _Gd.GradientType = GradientType.LeftTotRightBotomMirror;
                     break;
                 case GradientOrientationType.Forward:
+                case GradientOrientationType.DiagonalUp:
                     _Ga.GradientType = GradientType.RightTotLeftBotom;
                     _Gb.GradientType = GradientType.RightTotLeftBotom;
                     _Gc.GradientType = GradientType.RightTotLeftBotomMirror;
                     _Gd.GradientType = GradientType.RightTotLeftBotomMirror;
                     break;
                 case GradientOrientationType.Scross:
+                case GradientOrientationType.CenterRadiation:
                     _Ga.Background = _foregroundBrush;
                     _Ga.Foreground = _backgroundBrush;
                     _Ga.GradientType = GradientType.ConcerCircleIn;
@@ -304,6 +307,7 @@ namespace FenviDor.Components
                     _Gd.GradientType = GradientType.ConcerRetangleOut;
                     break;
                 case GradientOrientationType.None:
+                case GradientOrientationType.CornerRadiation:
                     _Ga.GradientType = GradientType.LeftTotRightBotom;
                     _Gb.GradientType = GradientType.LeftTotRightBotom;
                     _Ga.GradientType = GradientType.Free;
@@ -348,7 +352,7 @@ namespace FenviDor.Components
         {
             if (GraphicsFill == null) return GradientTypeToIntConverter.ConverterType.Other;
 
-            return GraphicsFill.GradientOrientation == GradientOrientationType.Scross
+            return GraphicsFill.GradientOrientation == GradientOrientationType.Scross || GraphicsFill.GradientOrientation == GradientOrientationType.CenterRadiation
                 ? GradientTypeToIntConverter.ConverterType.Concer
                 : GradientTypeToIntConverter.ConverterType.Other;
         }

@@ -195,6 +195,9 @@ case DateFormatType.YYMMDD:
 format._flag |= 3u;
 break;
 case DateFormatType.YYYYMMDD:
+case DateFormatType.Short:
+case DateFormatType.Normal:
+case DateFormatType.HhYyyyMm:
 format._flag |= 7u;
 break;
 }
@@ -213,6 +216,7 @@ case DateSeparatorType.Slash:
 separator = '/';
 break;
 case DateSeparatorType.Line:
+case DateSeparatorType.SquigglyLine:
 separator = '-';
 break;
 case DateSeparatorType.Dot:
@@ -431,6 +435,9 @@ case DateFormatType.YYMMDD:
 dateWidth = 8u;
 break;
 case DateFormatType.YYYYMMDD:
+case DateFormatType.Short:
+case DateFormatType.Normal:
+case DateFormatType.HhYyyyMm:
 dateWidth = 10u;
 break;
 default:
@@ -467,11 +474,12 @@ if (IsYShowGrid(a))
 scale._flag |= 32u;
 scale._flag |= 16384u;
 }
-// The Y-scale orientation follows the start side. Up and Down set 2048, Right and Left set 256,
-// and any other value sets neither.
+// The Y-scale orientation follows the start side. Up (and Point, a new curve's start at the top)
+// and Down set 2048, Right and Left set 256.
 switch (c)
 {
 case DiskCurveStartPositionType.Up:
+case DiskCurveStartPositionType.Point:
 case DiskCurveStartPositionType.Down:
 scale._flag |= 2048u;
 break;

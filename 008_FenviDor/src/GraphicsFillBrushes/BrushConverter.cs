@@ -33,8 +33,9 @@ namespace GraphicsFillBrushes
             // getter below casts it to that interface.
             object source = useState ? GetStateFill(stateModel) : model;
             BackgroundFillType fillType = GetFillType(source);
-            GradientOrientationType orientation = GetGradientOrientation(source);
-            GradientType gradientType = GetGradientType(source);
+            // The fill dialog's orientations and tiles, as the brush's group and style (as a window background's).
+            GradientOrientationType orientation = BackgroundImages.BackgroundFillBuilder.ToBrushOrientation(GetGradientOrientation(source));
+            GradientType gradientType = PieChartBuild.GraphTextFactory.ToBrushGradientStyle(GetGradientType(source));
             // A LeftCross orientation turns each plain gradient type into its Cross form before
             // the flag switch, so only the LeftCross branch there tests the Cross types; a type
             // with no Cross form, or one already Cross, stays as it is.

@@ -477,16 +477,16 @@ namespace WindowBuildHelpers
                     prm._flag |= 32u;
             }
 
-            // Window effects add bits 256 and 512 only when the device's TpType is TKD. Other
+            // Window effects (fade in, fade out) add bits 256 and 512 only when the device's TpType is TKD. Other
             // devices ignore the effect list.
             if (GetTpType(GetDeviceConfiguration(GetLocalDevice14(GetDeviceService(GetServices(c))))) == TPType.TKD)
             {
                 foreach (HMIWindowEffectItemModel g in ((HmiWindowModel)a).WindowEffects)
                 {
                     HMIWindowEffectType t = GetEffectType(g);
-                    if (t == HMIWindowEffectType.LocatingAppearance)
+                    if (t == HMIWindowEffectType.SlowIn)
                         prm._flag |= 256u;
-                    else if (t == HMIWindowEffectType.PreviewLocatingAppearance)
+                    else if (t == HMIWindowEffectType.SlowOut)
                         prm._flag |= 512u;
                 }
             }

@@ -18,7 +18,8 @@ namespace FenviDor.Hmi.Configurations
         // Read by 008's TrendChartHelper (the live time label's four-digit-year orders).
         MMDDYYYY,
         DDMMYYYY,
-        // Read by 018's disk curve scale (its live and new-version date formats): another version's names with no plain pairing.
+        // Read by 018's disk curve scale (its live and new-version date formats), another version's names: where 045 writes
+        // YYYYMMDD (Short) and HhYyyyMm (Normal); the disk curve build lays out all three as YYYYMMDD.
         Short,
         Normal
     }

@@ -8,7 +8,7 @@ namespace FenviDor.Hmi.Configurations
         Slash,
         Line,
         Dot,
-        // "~", read by 018's disk curve scale: another version's name with no plain pairing.
+        // Read by 018's disk curve scale, another version's name for Line ("-"), which 045 writes in its place.
         SquigglyLine
     }
 }

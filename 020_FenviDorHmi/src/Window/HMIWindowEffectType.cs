@@ -19,7 +19,7 @@ namespace FenviDor.Hmi.Window {
         /// </summary>
         [Description("淡出")]
         SlowOut = 2,
-        // The two effects 008's window builder writes on TKD panels (flag bits 8 and 9).
+        // Another version's names, which nothing sets; the window builder writes SlowIn and SlowOut (flag bits 8 and 9).
         LocatingAppearance = 3,
         PreviewLocatingAppearance = 4,
     }

@@ -173,6 +173,7 @@ namespace App.TrendChart
                 switch (dateFormat)
                 {
                     case DateFormatType.YYYYMMDD:
+                    case DateFormatType.Short:
                         format._flag |= 1u;
                         break;
                     case DateFormatType.MMDDYYYY:
@@ -213,6 +214,7 @@ namespace App.TrendChart
                         separator = '/';
                         break;
                     case DateSeparatorType.Line:
+                    case DateSeparatorType.SquigglyLine:
                         separator = '-';
                         break;
                 }

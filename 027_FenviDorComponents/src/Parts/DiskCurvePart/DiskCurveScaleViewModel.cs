@@ -53,6 +53,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart
                         // unit.
                         return (int)((diskCurveInfo.DisplaySettings.Position.Height - base.Model.MainScaleLengthY) / 2d);
                     case DiskCurveStartPositionType.Up:
+                    case DiskCurveStartPositionType.Point:
                     case DiskCurveStartPositionType.Down:
                         return (int)((diskCurveInfo.DisplaySettings.Position.Width - base.Model.MainScaleLengthY) / 2d);
                     default:
