@@ -264,8 +264,23 @@ namespace FenviDor.Hmi.Mqtt
             var Reg = StrToReg(regStr);
 
             item.Reg = Reg;
-            // The enum value is written as one byte, so it must fit in 0 to 255.
-            item.DataType = Convert.ToByte(data.DataType);
+            // The file's code of the data type (NumericItem.DataType): signed 1, 2, 4, 8 bytes 0 to 3, unsigned 5 to 8,
+            // double 0xF, float 0x10; a type with no code there is written as the enum's value.
+            switch (data.DataType)
+            {
+                case DataType.INT8: item.DataType = 0; break;
+                case DataType.Int16: item.DataType = 1; break;
+                case DataType.Int32: item.DataType = 2; break;
+                case DataType.Int64: item.DataType = 3; break;
+                case DataType.BYTE:
+                case DataType.UINT8: item.DataType = 5; break;
+                case DataType.UInt16: item.DataType = 6; break;
+                case DataType.UInt32: item.DataType = 7; break;
+                case DataType.UInt64: item.DataType = 8; break;
+                case DataType.Double: item.DataType = 0xF; break;
+                case DataType.Float: item.DataType = 0x10; break;
+                default: item.DataType = Convert.ToByte(data.DataType); break;
+            }
             item.CalcuType = 0;
             item.ParameterCount = 0;
             item.Write(writer);

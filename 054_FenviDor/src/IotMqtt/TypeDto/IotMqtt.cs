@@ -206,11 +206,6 @@ namespace FenviDor.IotMqtt.TypeDto
         [Description("变量变化推送")]
         [EnumMember(Value = "VariableChangePush")]
         VariableChangePush,
-        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
-        [EnumMember(Value = "PushCycleOff")]
-        PushCycleOff,
-        [EnumMember(Value = "Immediately")]
-        Immediately
     }
 
     /// <summary>
@@ -253,12 +248,7 @@ namespace FenviDor.IotMqtt.TypeDto
         [EnumMember(Value = "UTC")]
         UTC,
         [EnumMember(Value = "Shanghai")]
-        Shanghai,
-        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
-        [EnumMember(Value = "Time24Hour")]
-        Time24Hour,
-        [EnumMember(Value = "Time12Hour")]
-        Time12Hour
+        Shanghai
     }
 
     /// <summary>

@@ -518,7 +518,7 @@ namespace App.IotMqtt.PublishJson
                                     break;
                             }
                             break;
-                        case PushCycleTypeDto.Immediately:
+                        case PushCycleTypeDto.ChangePush:
                             SetServerConfigPubMode(serverConfig, "change");
                             SetServerConfigPubInterval(serverConfig, 5000);
                             SetServerConfigVariable(serverConfig, null);
@@ -944,7 +944,7 @@ namespace App.IotMqtt.PublishJson
                                     }
                                     pubFormatInfo = (string)ConcatStrings(new string[] { "{\"pub_mode\":\"", variableTime, "\",\"pub_interval\":", pubInterval.ToString(), "}" });
                                     break;
-                                case PushCycleTypeDto.Immediately:
+                                case PushCycleTypeDto.ChangePush:
                                     variableTime = "change";
                                     pubFormatInfo = (string)ConcatThree("{\"pub_mode\":\"", variableTime, "\",\"pub_interval\": 5000}");
                                     break;

@@ -688,15 +688,15 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             timeFormat.Id = defaultTime.Id;
                                             timeFormat.Name = defaultTime.Name;
                                             timeFormat.TimiFormat = defaultTime.TimeFormat;
-                                            // Only the 24-hour and 12-hour zones are mapped; any
-                                            // other value leaves TimeZoneDto at its default.
+                                            // The zone is copied; any other value leaves TimeZoneDto
+                                            // at its default.
                                             switch (defaultTime.TimeZone)
                                             {
-                                                case TimeZoneType.Time24Hour:
-                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                case TimeZoneType.UTC:
+                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                     break;
-                                                case TimeZoneType.Time12Hour:
-                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                case TimeZoneType.Shanghai:
+                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                     break;
                                             }
 
@@ -722,11 +722,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                 timeFormat.TimiFormat = defaultTime.TimeFormat;
                                                 switch (defaultTime.TimeZone)
                                                 {
-                                                    case TimeZoneType.Time24Hour:
-                                                        timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                    case TimeZoneType.UTC:
+                                                        timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                         break;
-                                                    case TimeZoneType.Time12Hour:
-                                                        timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                    case TimeZoneType.Shanghai:
+                                                        timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                         break;
                                                 }
 
@@ -755,11 +755,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         timeFormat.TimiFormat = timeFindExit.TimeFormat;
                                                         switch (timeFindExit.TimeZone)
                                                         {
-                                                            case TimeZoneType.Time24Hour:
-                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                            case TimeZoneType.UTC:
+                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                                 break;
-                                                            case TimeZoneType.Time12Hour:
-                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                            case TimeZoneType.Shanghai:
+                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                                 break;
                                                         }
 
@@ -790,11 +790,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                         timeFormat.TimiFormat = timeFindExit.TimeFormat;
                                                         switch (timeFindExit.TimeZone)
                                                         {
-                                                            case TimeZoneType.Time24Hour:
-                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                            case TimeZoneType.UTC:
+                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                                 break;
-                                                            case TimeZoneType.Time12Hour:
-                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                            case TimeZoneType.Shanghai:
+                                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                                 break;
                                                         }
 
@@ -964,11 +964,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                         timeFormat.TimiFormat = defaultTime.TimeFormat;
                                         switch (defaultTime.TimeZone)
                                         {
-                                            case TimeZoneType.Time24Hour:
-                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                            case TimeZoneType.UTC:
+                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                 break;
-                                            case TimeZoneType.Time12Hour:
-                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                            case TimeZoneType.Shanghai:
+                                                timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                 break;
                                         }
 
@@ -991,11 +991,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             timeFormat.TimiFormat = defaultTime.TimeFormat;
                                             switch (defaultTime.TimeZone)
                                             {
-                                                case TimeZoneType.Time24Hour:
-                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                case TimeZoneType.UTC:
+                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                     break;
-                                                case TimeZoneType.Time12Hour:
-                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                case TimeZoneType.Shanghai:
+                                                    timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                     break;
                                             }
 
@@ -1020,11 +1020,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     timeFormat.TimiFormat = timeFindExit.TimeFormat;
                                                     switch (timeFindExit.TimeZone)
                                                     {
-                                                        case TimeZoneType.Time24Hour:
-                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                        case TimeZoneType.UTC:
+                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                             break;
-                                                        case TimeZoneType.Time12Hour:
-                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                        case TimeZoneType.Shanghai:
+                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                             break;
                                                     }
 
@@ -1051,11 +1051,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                                     timeFormat.TimiFormat = timeFindExit.TimeFormat;
                                                     switch (timeFindExit.TimeZone)
                                                     {
-                                                        case TimeZoneType.Time24Hour:
-                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Time24Hour;
+                                                        case TimeZoneType.UTC:
+                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.UTC;
                                                             break;
-                                                        case TimeZoneType.Time12Hour:
-                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Time12Hour;
+                                                        case TimeZoneType.Shanghai:
+                                                            timeFormat.TimeZoneDto = TimeZoneTypeDto.Shanghai;
                                                             break;
                                                     }
 

@@ -73,13 +73,13 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                         //更新monitorpoint tagname 变为中文地址
                         switch (configNormal.PushMethodDto)
                         {
-                            // Cycle-off and immediate pushing need no trigger tag, so the tag is
+                            // Periodic and change pushing need no trigger tag, so the tag is
                             // cleared. The file then carries no stale project tag ID.
-                            case PushCycleTypeDto.PushCycleOff:
+                            case PushCycleTypeDto.PeriodicPush:
                                 configNormal.TagId = 0;
                                 configNormal.TagName = "";
                                 break;
-                            case PushCycleTypeDto.Immediately:
+                            case PushCycleTypeDto.ChangePush:
                                 configNormal.TagId = 0;
                                 configNormal.TagName = "";
                                 break;
@@ -129,11 +129,11 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                 //更新monitorpoint tagname 变为中文地址
                                 switch (configNormalDto.PushMethodDto)
                                 {
-                                    case PushCycleTypeDto.PushCycleOff:
+                                    case PushCycleTypeDto.PeriodicPush:
                                         configNormalDto.TagId = 0;
                                         configNormalDto.TagName = "";
                                         break;
-                                    case PushCycleTypeDto.Immediately:
+                                    case PushCycleTypeDto.ChangePush:
                                         configNormalDto.TagId = 0;
                                         configNormalDto.TagName = "";
                                         break;

@@ -94,7 +94,7 @@ namespace FenviDor.Hmi.Models.Components.Common.LocalizedLanguage
 
 				// The per-language list is built only for own texts; in text-library mode it stays
 				// null.
-				if (dto.UsingType == TextUsingTypeDto.Tag)
+				if (dto.UsingType == TextUsingTypeDto.LocalizedLanguageList)
 				{
 					LocalizedLanguageList = new LocalizedLanguageDataList(dto.LocalizedLanguageList);
 				}
@@ -112,7 +112,7 @@ namespace FenviDor.Hmi.Models.Components.Common.LocalizedLanguage
 
 			// The null check covers objects made with the parameterless constructor, whose list
 			// was never set.
-			if (UsingType == TextUsingType.Tag && LocalizedLanguageList != null)
+			if (UsingType == TextUsingType.LocalizedLanguageList && LocalizedLanguageList != null)
 			{
 				dto.LocalizedLanguageList = LocalizedLanguageList.SaveTo();
 			}

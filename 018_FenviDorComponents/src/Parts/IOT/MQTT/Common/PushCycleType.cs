@@ -14,8 +14,5 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         ChangePush,
         [System.ComponentModel.Description("变量变化推送")]
         VariableChangePush,
-        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
-        PushCycleOff,
-        Immediately
     }
 }

@@ -12,8 +12,5 @@ namespace FenviDor.Components.Parts.IOT.MQTT.Common
         UTC,
         [System.ComponentModel.Description("Asia/Shanghai")]
         Shanghai,
-        // Read by 027's MQTT dialog (other versions' names with no plain pairing).
-        Time24Hour,
-        Time12Hour
     }
 }

@@ -272,10 +272,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.ChangePush;
                 case PushCycleType.VariableChangePush:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush;
-                case PushCycleType.PushCycleOff:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff;
-                case PushCycleType.Immediately:
-                    return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately;
                 default:
                     return FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PeriodicPush;
             }
@@ -302,10 +298,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return PushCycleType.ChangePush;
                 case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.VariableChangePush:
                     return PushCycleType.VariableChangePush;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.PushCycleOff:
-                    return PushCycleType.PushCycleOff;
-                case FenviDor.IotMqtt.TypeDto.PushCycleTypeDto.Immediately:
-                    return PushCycleType.Immediately;
                 default:
                     return PushCycleType.PeriodicPush;
             }
@@ -560,10 +552,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
                 case TimeZoneType.Shanghai:
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai;
-                case TimeZoneType.Time24Hour:
-                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time24Hour;
-                case TimeZoneType.Time12Hour:
-                    return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time12Hour;
                 default:
                     return FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.UTC;
             }
@@ -588,10 +576,6 @@ namespace FenviDor.Components.Parts.IOT.MQTT.TypeExtension
                     return TimeZoneType.UTC;
                 case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Shanghai:
                     return TimeZoneType.Shanghai;
-                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time24Hour:
-                    return TimeZoneType.Time24Hour;
-                case FenviDor.IotMqtt.TypeDto.TimeZoneTypeDto.Time12Hour:
-                    return TimeZoneType.Time12Hour;
                 default:
                     return TimeZoneType.UTC;
             }
