@@ -6,8 +6,6 @@ namespace FenviDor.Hmi
     public enum TitleSettingType
     {
         TextLib,
-        Label,
-        // The type 004's TitleSettingInfo starts with.
-        None
+        Label
     }
 }

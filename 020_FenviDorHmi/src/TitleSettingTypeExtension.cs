@@ -26,11 +26,6 @@ namespace FenviDor.Hmi
                         return TitleSettingTypeDto.Label;
                     }
 
-                case TitleSettingType.None:
-                    {
-                        return TitleSettingTypeDto.None;
-                    }
-
                 default:
                     {
                         throw new System.InvalidCastException("unknown type:" + titleSettingType.GetType() + "." + titleSettingType);
@@ -54,11 +49,6 @@ namespace FenviDor.Hmi
                 case TitleSettingTypeDto.Label:
                     {
                         return TitleSettingType.Label;
-                    }
-
-                case TitleSettingTypeDto.None:
-                    {
-                        return TitleSettingType.None;
                     }
 
                 default:

@@ -150,7 +150,7 @@ namespace FenviDor.Models.HMI {
                 // Rule checking is on by default, so the TextLibID rule applies as soon as the
                 // object is referenced.
                 IsNeedCheckRule = true;
-                Type = TitleSettingType.None;
+                Type = TitleSettingType.Label;
                 TitleSettingContentInfos = TitleSettingContentInfoCollection.CreateAsChild();
                 IsUseBackgroundColor = false;
                 // Background colour defaults to this ARGB hex string. Child_Fetch reuses the same

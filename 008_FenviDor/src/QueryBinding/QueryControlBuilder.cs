@@ -40,9 +40,10 @@ namespace QueryBinding
                     // 0 when the caller gives none.
                     result._prm = (Var)CreateVar(GetKeywordAddress(a), GetQueryDataStore(services), GetQueryReadSource(services), GetQueryWriteSource(services), GetQueryStatusSource(services), GetQueryAlarmSource(services), default(MultiBitCombineDataType), keywordLength);
                     break;
-                // Range mode binds no parameter variable; only the trigger and search address set
-                // after the switch apply.
+                // Range mode (and the recipe query, which reads the same addresses) binds no
+                // parameter variable; only the trigger and search address set after the switch apply.
                 case SearchType.Range:
+                case SearchType.Recipe:
                     result._flag |= 1u;
                     break;
                 case SearchType.MultiSearchCondition:

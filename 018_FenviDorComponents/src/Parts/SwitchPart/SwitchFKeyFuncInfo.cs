@@ -782,7 +782,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                                 case SwitchTextManipulationType.Paste:
                                     sbz.Append(StringParser.Parse("${res:FenviDor.Components.Parts.SwitchTextManipulationType.Paste}"));
                                     break;
-                                case SwitchTextManipulationType.GCodeFileOperation:
+                                case SwitchTextManipulationType.DeleteRow:
                                     sbz.Append(StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.GCodeFileOperation}"));
                                     break;
                             }

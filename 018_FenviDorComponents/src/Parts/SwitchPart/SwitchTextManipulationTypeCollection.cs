@@ -33,7 +33,7 @@ namespace FenviDor.Components.Parts.SwitchPart
             Items.Add(new NameValuePair(SwitchTextManipulationType.Paste, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchTextManipulationType.Paste}")));
             // This caption key comes from the SwitchFKeyFunctionView resources instead of the
             // SwitchTextManipulationType ones.
-            Items.Add(new NameValuePair(SwitchTextManipulationType.GCodeFileOperation, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.GCodeFileOperation}")));
+            Items.Add(new NameValuePair(SwitchTextManipulationType.DeleteRow, StringParser.Parse("${res:FenviDor.Components.Parts.SwitchFKeyFunctionView.GCodeFileOperation}")));
         }
     }
 }

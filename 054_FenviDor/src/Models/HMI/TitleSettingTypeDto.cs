@@ -12,10 +12,7 @@ namespace FenviDor.Models.HMI {
         TextLib,
 
         [EnumMember(Value = "Label")]
-        Label,
-
-        [EnumMember(Value = "None")]
-        None
+        Label
 
     }
 }

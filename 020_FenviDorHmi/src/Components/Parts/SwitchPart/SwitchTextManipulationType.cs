@@ -11,8 +11,6 @@ namespace FenviDor.Hmi.Components.Parts.SwitchPart
 
         Paste,
 
-        DeleteRow,
-
-        GCodeFileOperation
+        DeleteRow
     }
 }

@@ -17,13 +17,12 @@ public static class SwitchTextManipulationTypeExtension {
             SwitchTextManipulationType.Cut => SwitchTextManipulationTypeDto.Cut,
             SwitchTextManipulationType.Paste => SwitchTextManipulationTypeDto.Paste,
             SwitchTextManipulationType.DeleteRow => SwitchTextManipulationTypeDto.DeleteRow,
-            SwitchTextManipulationType.GCodeFileOperation => SwitchTextManipulationTypeDto.GCodeFileOperation,
             _ => throw new InvalidCastException("unknown type:" + switchTextManipulationType.GetType() + "." + switchTextManipulationType)
         };
     }
 
     /// <summary>
-    /// Reverse mapping; the arms must match ToDto, or a saved action will fail to load.
+    /// Reverse mapping; the four arms must match ToDto, or a saved action will fail to load.
     /// </summary>
     public static SwitchTextManipulationType FromDto(this SwitchTextManipulationTypeDto switchTextManipulationTypeDto) {
         return switchTextManipulationTypeDto switch {
@@ -31,7 +30,6 @@ public static class SwitchTextManipulationTypeExtension {
             SwitchTextManipulationTypeDto.Cut => SwitchTextManipulationType.Cut,
             SwitchTextManipulationTypeDto.Paste => SwitchTextManipulationType.Paste,
             SwitchTextManipulationTypeDto.DeleteRow => SwitchTextManipulationType.DeleteRow,
-            SwitchTextManipulationTypeDto.GCodeFileOperation => SwitchTextManipulationType.GCodeFileOperation,
             _ => throw new InvalidCastException("unknown type:" + switchTextManipulationTypeDto.GetType() + "." +
                                                 switchTextManipulationTypeDto)
         };

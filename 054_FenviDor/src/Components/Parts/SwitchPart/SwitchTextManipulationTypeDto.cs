@@ -18,7 +18,5 @@ namespace FenviDor.Components.Parts.SwitchPart
         Paste = 2,
         [EnumMember(Value = "DeleteRow")]
         DeleteRow = 3,
-        [EnumMember(Value = "GCodeFileOperation")]
-        GCodeFileOperation = 4,
     }
 }
