@@ -351,8 +351,8 @@ namespace PieChartBuild
 			                      };
 
 			BitHelper.SetBit(ref result._flag, 0, 1u);
-			// The direction code written here is 4 for clockwise and 5 otherwise.
-			BitHelper.SetBit(ref result._flag, 4,
+			// Bits 4-6 hold the direction code: 4 for clockwise and 5 otherwise.
+			BitHelper.SetBits(ref result._flag, 4, 3,
 				normalModel.SectorDirection == BarSectorDirection.Clockwise ? 4u : 5u);
 
 			if (normalModel.IsBorder)

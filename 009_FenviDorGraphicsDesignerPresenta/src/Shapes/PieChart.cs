@@ -71,7 +71,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 "SectorDirection",
                 typeof(BarSectorDirection),
                 typeof(PieChart),
-                new FrameworkPropertyMetadata(BarSectorDirection.Forward, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(BarSectorDirection.Clockwise, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// Extent
@@ -1113,7 +1113,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             var pos = new int[2];
             switch (pieChart.SectorDirection)
             {
-                case BarSectorDirection.Forward:
+                case BarSectorDirection.Clockwise:
                     pos[0] = channelIndex * step;
                     if (pieChart.ChannelNum == channelIndex + 1)
                     {
@@ -1126,8 +1126,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                         pos[1] = pos[0] + step;
                     }
                     break;
-                case BarSectorDirection.Reverse:
-                    // Reverse fills from the far end of the gap back toward 0. Channel 0 takes the
+                case BarSectorDirection.Anticlockwise:
+                    // Anticlockwise fills from the far end of the gap back toward 0. Channel 0 takes the
                     // top step, and the last channel is pinned to start at 0 so it absorbs the
                     // remainder.
                     pos[1] = gap - channelIndex * step;

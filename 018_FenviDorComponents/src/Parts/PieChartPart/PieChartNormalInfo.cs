@@ -352,7 +352,7 @@ namespace FenviDor.Components.Parts.PieChartPart
             using (BypassPropertyChecks)
             {
                 ChannelNum = 4;
-                SectorDirection = BarSectorDirection.Forward;
+                SectorDirection = BarSectorDirection.Clockwise;
                 PieChartDataType = PieChartDataType.OnlyReadPercentageData;
                 DataFontInfo = FontInfo.CreateAsChild();
                 // Font defaults are set on the child right after it is created, so the font is

@@ -8,8 +8,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         Clockwise,
         Anticlockwise,
         NpToSp,
-        SpToNp,
-        Forward,
-        Reverse
+        SpToNp
     }
 }

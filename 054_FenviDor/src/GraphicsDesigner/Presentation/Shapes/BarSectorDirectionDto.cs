@@ -11,8 +11,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         [EnumMember(Value = "Clockwise")] Clockwise,
         [EnumMember(Value = "Anticlockwise")] Anticlockwise,
         [EnumMember(Value = "NpToSp")] NpToSp,
-        [EnumMember(Value = "SpToNp")] SpToNp,
-        [EnumMember(Value = "Forward")] Forward,
-        [EnumMember(Value = "Reverse")] Reverse
+        [EnumMember(Value = "SpToNp")] SpToNp
     }
 }

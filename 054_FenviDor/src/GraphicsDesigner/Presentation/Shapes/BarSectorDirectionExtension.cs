@@ -25,10 +25,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarSectorDirectionDto.NpToSp;
                 case BarSectorDirection.SpToNp:
                     return BarSectorDirectionDto.SpToNp;
-                case BarSectorDirection.Forward:
-                    return BarSectorDirectionDto.Forward;
-                case BarSectorDirection.Reverse:
-                    return BarSectorDirectionDto.Reverse;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barSectorDirection.GetType() + "." +
                                                           barSectorDirection);
@@ -50,10 +46,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                     return BarSectorDirection.NpToSp;
                 case BarSectorDirectionDto.SpToNp:
                     return BarSectorDirection.SpToNp;
-                case BarSectorDirectionDto.Forward:
-                    return BarSectorDirection.Forward;
-                case BarSectorDirectionDto.Reverse:
-                    return BarSectorDirection.Reverse;
                 default:
                     throw new System.InvalidCastException("unknown type:" + barSectorDirectionDto.GetType() + "." +
                                                           barSectorDirectionDto);
