@@ -599,7 +599,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                         var result = false;
                                                         var newTouchSource = x as TouchSourceModel;
                                                         // Touch sources must agree on mode and vertical
-                                                        // position. In addition, only Word mode with a bit
+                                                        // position. In addition, only SingleTouch mode with a bit
                                                         // trigger on the same address and the same number of
                                                         // conditions counts as a match.
                                                         if (newTouchSource != null && newTouchSource.GenericSettings.TouchSimulationMode == touchSource.GenericSettings.TouchSimulationMode && newTouchSource.DisplaySettings.Y == touchSource.DisplaySettings.Y)
@@ -608,7 +608,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                                                             {
                                                                 case TouchSimulationModes.Bit:
                                                                     break;
-                                                                case TouchSimulationModes.Word:
+                                                                case TouchSimulationModes.SingleTouch:
                                                                     if (newTouchSource.GenericSettings.TriggerConditions.Count == touchSource.GenericSettings.TriggerConditions.Count
                                                                     && newTouchSource.GenericSettings.TriggerCondition == touchSource.GenericSettings.TriggerCondition && touchSource.GenericSettings.TriggerCondition == TriggerCondition.BitStatus
                                                                     && newTouchSource.GenericSettings.TriggerBitAddress.Abbreviation == touchSource.GenericSettings.TriggerBitAddress.Abbreviation
@@ -1737,7 +1737,7 @@ namespace FenviDor.HMI.HMISetting.HmiReplacing
                         {
                             switch (touchSourceModel.GenericSettings.TouchSimulationMode)
                             {
-                                case TouchSimulationModes.Word:
+                                case TouchSimulationModes.SingleTouch:
                                     if (touchSourceModel.GenericSettings.WordParam1 != null)
                                     {
                                         if (!devicesId.Contains(touchSourceModel.GenericSettings.WordParam1.DeviceId))

@@ -27,10 +27,9 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
         /// </summary>
         [ResourceKey("TouchSimulationModes.Zoom")]
         Zoom,
-        // Read by 056's HMI replace service, which repoints the addresses of bit-, word- and
+        // Read by 056's HMI replace service, which repoints the addresses of bit- and
         // timer-triggered touch sources; no plain pairing with the touch gestures above.
         Bit,
-        Word,
         Timer,
     }
 }

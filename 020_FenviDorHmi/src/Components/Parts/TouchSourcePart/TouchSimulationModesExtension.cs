@@ -25,8 +25,6 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
                     return TouchSimulationModesDto.Zoom;
                 case TouchSimulationModes.Bit:
                     return TouchSimulationModesDto.Bit;
-                case TouchSimulationModes.Word:
-                    return TouchSimulationModesDto.Word;
                 case TouchSimulationModes.Timer:
                     return TouchSimulationModesDto.Timer;
 
@@ -52,8 +50,6 @@ namespace FenviDor.Hmi.Components.Parts.TouchSourcePart
                     return TouchSimulationModes.Zoom;
                 case TouchSimulationModesDto.Bit:
                     return TouchSimulationModes.Bit;
-                case TouchSimulationModesDto.Word:
-                    return TouchSimulationModes.Word;
                 case TouchSimulationModesDto.Timer:
                     return TouchSimulationModes.Timer;
                 default:

@@ -24,8 +24,6 @@ namespace FenviDor.Components.Parts.TouchSourcePart
         Zoom = 2,
         [EnumMember(Value = "Bit")]
         Bit = 3,
-        [EnumMember(Value = "Word")]
-        Word = 4,
         [EnumMember(Value = "Timer")]
         Timer = 5,
     }
