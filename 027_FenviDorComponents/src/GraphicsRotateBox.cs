@@ -220,7 +220,7 @@ namespace FenviDor.Components
             if (GraphicsRotate != null)
             {
                 if (_rd0.IsChecked.HasValue)
-                    if (_rd0.IsChecked.Value) { GraphicsRotate.RotatePosition = RotatePositionType.None; return; }
+                    if (_rd0.IsChecked.Value) { GraphicsRotate.RotatePosition = RotatePositionType.RightBottom; return; }
                 if (_rd1.IsChecked.HasValue)
                     if (_rd1.IsChecked.Value) { GraphicsRotate.RotatePosition = RotatePositionType.LeftTop; return; }
                 if (_rd2.IsChecked.HasValue)
@@ -248,7 +248,7 @@ namespace FenviDor.Components
         {
             switch (GraphicsRotate.RotatePosition)
             {
-                case RotatePositionType.None:
+                case RotatePositionType.RightBottom:
                     _rd0.IsChecked = true;
                     break;
                 case RotatePositionType.LeftTop:

@@ -148,12 +148,14 @@ namespace ComponentRendering
             switch (item.AlertAndEventType)
             {
                 case AlertAndEventTypes.EventGroup:
+                case AlertAndEventTypes.EventContent:
                     return GetGroupFontTexts(buildContext, beginGroup, endGroup, font, languageSn, info.NormalInfo.IsLanguageIndependent);
                 case AlertAndEventTypes.TriggerStatus:
                 case AlertAndEventTypes.EventStatus:
                 case AlertAndEventTypes.ConfirmStatus:
                     return GetStatusFontTexts(buildContext, info, font, languageSn, info.NormalInfo.IsLanguageIndependent);
                 case AlertAndEventTypes.RowNo:
+                case AlertAndEventTypes.EventIndex:
                 case AlertAndEventTypes.EventOccurDate:
                 case AlertAndEventTypes.EventOccurTime:
                 case AlertAndEventTypes.RestoreDate:

@@ -31,46 +31,46 @@ namespace OperateLogText
         {
             ListItmInf structOfListItem = new ListItmInf();
 
-            // The codes do not follow the order of the enum: for example FileLink is 15 and Alarm
+            // The codes do not follow the order of the enum: for example RowNo is 15 and Action
             // is 7, so keep each case tied to its own value and do not renumber them.
             switch (model.OperateLogType)
             {
-                case OperateLogTypes.User:
-                    // The flag of a new ListItmInf is 0, so User stays 0 and each other case
+                case OperateLogTypes.SequenceId:
+                    // The flag of a new ListItmInf is 0, so SequenceId stays 0 and each other case
                     // leaves exactly its own code.
                     structOfListItem._flag |= 0u;
                     break;
-                case OperateLogTypes.All:
+                case OperateLogTypes.Date:
                     structOfListItem._flag |= 1u;
                     break;
-                case OperateLogTypes.Device:
+                case OperateLogTypes.Time:
                     structOfListItem._flag |= 2u;
                     break;
-                case OperateLogTypes.RecipeSet:
+                case OperateLogTypes.UserName:
                     structOfListItem._flag |= 3u;
                     break;
-                case OperateLogTypes.ParamSet:
+                case OperateLogTypes.OperLog:
                     structOfListItem._flag |= 4u;
                     break;
-                case OperateLogTypes.FileLink:
+                case OperateLogTypes.RowNo:
                     structOfListItem._flag |= 15u;
                     break;
-                case OperateLogTypes.Sample:
+                case OperateLogTypes.WindowNo:
                     structOfListItem._flag |= 5u;
                     break;
-                case OperateLogTypes.Alarm:
+                case OperateLogTypes.Action:
                     structOfListItem._flag |= 7u;
                     break;
-                case OperateLogTypes.AlarmShield:
+                case OperateLogTypes.Information:
                     structOfListItem._flag |= 9u;
                     break;
-                case OperateLogTypes.FileSave:
+                case OperateLogTypes.ControlName:
                     structOfListItem._flag |= 6u;
                     break;
-                case OperateLogTypes.AlarmWarning:
+                case OperateLogTypes.Address:
                     structOfListItem._flag |= 8u;
                     break;
-                case OperateLogTypes.AlarmAffect:
+                case OperateLogTypes.WindowName:
                     structOfListItem._flag |= 10u;
                     break;
                 default:

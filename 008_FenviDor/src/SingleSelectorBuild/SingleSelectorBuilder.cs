@@ -347,9 +347,9 @@ namespace SingleSelectorBuild
       dspPrm._flag = GetFlagsValue(GetSettingInfo(a));
       dspPrm._gId = ComputeGraphSize(
         GetGraphProperty(a), c, GetParamSource(GetServices(b)));
-      // State items are generated only for a Custom data source. Their value type follows the read
-      // address's data type, so a read address must exist in that case.
-      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.ComponentSetting)
+      // State items are generated only for a variable-address data source. Their value type
+      // follows the read address's data type, so a read address must exist in that case.
+      if (GetDataSourceRootType(GetNormalInfo(a)) == DataSourceRootType.VariableAddress)
       {
         dspPrm._state = (StateItmOffsTab)CreateStateItem(GetSettingInfo(a),
           GetGraphProperty(a), GetDataType(GetReadAddress(GetNormalInfo(a))), b);

@@ -25,9 +25,9 @@ namespace FenviDor.Components.Graphicses
         {
             // The display values are resource keys, not display text; consumers must pass them
             // through the string parser before showing them.
-            Add(new NameValuePair(TableSelectedType.SelectedRow, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedRow}"));
-            Add(new NameValuePair(TableSelectedType.SelectedColumn, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedColumn}"));
-            Add(new NameValuePair(TableSelectedType.SelectedUnit, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedUnit}"));
+            Items.Add(new NameValuePair(TableSelectedType.SelectedRow, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedRow}"));
+            Items.Add(new NameValuePair(TableSelectedType.SelectedColumn, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedColumn}"));
+            Items.Add(new NameValuePair(TableSelectedType.SelectedUnit, "${res:FenviDor.Components.Graphicses.TableSettingView.SelectedUnit}"));
         }
     }
 }

@@ -187,12 +187,12 @@ namespace FenviDor.Hmi.Models.Components
             var stateAttribType = singleSelectorInfo.NormalInfo.StateAttribType;
             switch (stateAttribType)
             {
-                case StateAttribType.Text:
-                    // Text states add only the scroll bar width, with no extra height.
+                case StateAttribType.ListingAndCheckBox:
+                    // List-and-check-box states add only the scroll bar width, with no extra height.
                     return new Size(singleSelectorInfo.NormalInfo.ScrollBarWidth, 0.0);
 
-                case StateAttribType.Graphics:
-                    // Graphics states add the measured height again, so the minimum height doubles
+                case StateAttribType.DropDownListing:
+                    // Drop-down list states add the measured height again, so the minimum height doubles
                     // when not truncated or vertically animated. For example, 30 measured gives 30
                     // + 30 = 60.
                     return new Size(singleSelectorInfo.NormalInfo.ScrollBarWidth, size.Height);

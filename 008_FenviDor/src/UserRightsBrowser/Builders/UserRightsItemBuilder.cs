@@ -28,26 +28,26 @@ namespace UserRightsBrowser.Builders
         /// <returns>listItem</returns>
         public static ListItmInf BuildListItem(this UserRightsItemModel @this, bool withlable, IBuildContext buildContext)
         {
-            // Each item gets a fresh entry, so OR-ing into _flag just sets it to the level code:
-            // UserDefined 0, Low 1, Middle 2, High 3.
+            // Each item gets a fresh entry, so OR-ing into _flag just sets it to the column code:
+            // RightsNo 0, UserName 1, Permissions 2, Logout 3.
             ListItmInf listItmInf = new ListItmInf();
             switch (@this.UserRightsType)
             {
-                case UserRightsTypes.UserDefined:
-                    // OR with zero leaves the flag at 0; this case exists so UserDefined is
+                case UserRightsTypes.RightsNo:
+                    // OR with zero leaves the flag at 0; this case exists so RightsNo is
                     // accepted rather than falling into the exception.
                     listItmInf._flag |= 0u;
                     break;
-                case UserRightsTypes.Low:
+                case UserRightsTypes.UserName:
                     listItmInf._flag |= 1u;
                     break;
-                case UserRightsTypes.Middle:
+                case UserRightsTypes.Permissions:
                     listItmInf._flag |= 2u;
                     break;
-                case UserRightsTypes.High:
+                case UserRightsTypes.Logout:
                     listItmInf._flag |= 3u;
                     break;
-                // Any other level value stops the build instead of producing an entry with an
+                // Any other column value stops the build instead of producing an entry with an
                 // undefined flag.
                 default:
                     throw new InvalidOperationException("用户权限类型异常:" + @this.UserRightsType);

@@ -23,9 +23,11 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
 
 		protected void Child_Create(AlarmCategory alarmCategory)
 		{
-			// MultiColumnContinuedTime is never a default column for any category. Every other
-			// enum value starts as a candidate and is then filtered per category below.
-			IEnumerable<AlertAndEventTypes> alertAndEventTypesEnums = ((AlertAndEventTypes[])Enum.GetValues(typeof (AlertAndEventTypes))).Where(t => t != AlertAndEventTypes.MultiColumnContinuedTime);
+			// Only the sixteen columns the list build codes are default columns for any category;
+			// each starts as a candidate and is then filtered per category below.
+			IEnumerable<AlertAndEventTypes> alertAndEventTypesEnums = ((AlertAndEventTypes[])Enum.GetValues(typeof (AlertAndEventTypes))).Where(t => t != AlertAndEventTypes.MultiColumnContinuedTime
+			    && t != AlertAndEventTypes.EventStatus && t != AlertAndEventTypes.ConfirmMethod && t != AlertAndEventTypes.ConfirmationType
+			    && t != AlertAndEventTypes.TriggerValue && t != AlertAndEventTypes.ResumeValue);
 		    IEnumerable<AlertAndEventItem> alertAndEventItemList = null;
             switch (alarmCategory)
             {
@@ -84,8 +86,8 @@ namespace FenviDor.Components.Parts.AlertAndEventPart
                              return alertAndEventItem;
                          });
                     break;
-                // Statistics applies no per-category filter, so every type except
-                // MultiColumnContinuedTime becomes a visible column.
+                // Statistics applies no per-category filter, so every one of the sixteen coded
+                // types becomes a visible column.
                 case AlarmCategory.Statistics:
                     alertAndEventItemList = alertAndEventTypesEnums.Select(x =>
                          {

@@ -44,19 +44,19 @@ namespace App.Rendering.Selection
             var device = deivbceSvc.GetLocalDevice();
             switch (model.TableSelectedType)
             {
-                case TableSelectedType.None:
+                case TableSelectedType.SelectedRow:
                     sel = new SelGridCtr();
-                    // Flag bit 1 alone encodes None, bit 2 alone encodes All, and both bits (value
-                    // 3) encode Single.
+                    // Flag bit 1 alone encodes a row, bit 2 alone a column, and both bits (value
+                    // 3) a unit.
                     sel._flag |= 1;
                     break;
 
-                case TableSelectedType.All:
+                case TableSelectedType.SelectedColumn:
                     sel = new SelGridCtr();
                     sel._flag |= 2;
                     break;
 
-                case TableSelectedType.Single:
+                case TableSelectedType.SelectedUnit:
                     sel = new SelGridCtr();
                     sel._flag |= 1;
                     sel._flag |= 2;

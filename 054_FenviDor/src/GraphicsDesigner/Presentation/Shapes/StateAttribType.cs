@@ -7,7 +7,6 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
     {
         ListingAndCheckBox,
         DropDownListing,
-        // Read by 045's ComponentSizeLimtFactory (the selector's text and graphics states).
         Text,
         Graphics,
         Bit
