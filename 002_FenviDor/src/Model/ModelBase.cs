@@ -21,7 +21,7 @@ using Reversible;
 namespace FenviDor.Model
 {
     [Serializable] public abstract partial class ModelBase<T> : BusinessBase<T>, IReferenceAware, ICslaPropertyReverseSupport,
-                                                        IManageProperties, IHasParent, ICheckRulesEx, IHasReferenceRelation
+                                                        IManageProperties, ICheckProperties, IHasParent, ICheckRulesEx, IHasReferenceRelation
         where T : ModelBase<T>
     {
         #region 系统方法

@@ -828,6 +828,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart
                 }
                 IsTimeVar = diskCurveNormalInfoDto.IsTimeVar;
                 TimeLength = diskCurveNormalInfoDto.TimeLength;
+                DayLength = diskCurveNormalInfoDto.DayLength;
                 StartPositionType = diskCurveNormalInfoDto.StartPositionType.FromDto();
                 Scale = diskCurveNormalInfoDto.Scale;
                 if (diskCurveNormalInfoDto.TimeLengthAddress != null)
@@ -902,6 +903,7 @@ namespace FenviDor.Components.Parts.DiskCurvePart
             StarPositionAddress.Save(diskCurveNormalInfoDto.StarPositionAddress);
             diskCurveNormalInfoDto.IsTimeVar = IsTimeVar;
             diskCurveNormalInfoDto.TimeLength = TimeLength;
+            diskCurveNormalInfoDto.DayLength = DayLength;
             diskCurveNormalInfoDto.StartPositionType = StartPositionType.ToDto();
             diskCurveNormalInfoDto.Scale = Scale;
             if (diskCurveNormalInfoDto.TimeLengthAddress == null)

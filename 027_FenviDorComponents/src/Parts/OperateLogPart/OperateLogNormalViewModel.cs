@@ -225,9 +225,9 @@ namespace FenviDor.Components.Parts.OperateLogPart
         {
             // Paging and scrolling may not both be off: unticking scrolling while paging is off
             // turns paging back on.
-            if (!Model.IsUseDelimitScreen && !Model.IsUseScrollBar)
+            if (!Model.BrowseMode.UseSlidingScreen && !Model.BrowseMode.UseScrollBar)
             {
-                Model.IsUseDelimitScreen = true;
+                Model.BrowseMode.UseSlidingScreen = true;
             }
 
         }
@@ -239,9 +239,9 @@ namespace FenviDor.Components.Parts.OperateLogPart
         {
             // Same rule from the other side: unticking paging while scrolling is off turns
             // scrolling back on.
-            if (!Model.IsUseDelimitScreen && !Model.IsUseScrollBar)
+            if (!Model.BrowseMode.UseSlidingScreen && !Model.BrowseMode.UseScrollBar)
             {
-                Model.IsUseScrollBar = true;
+                Model.BrowseMode.UseScrollBar = true;
             }
         }
 

@@ -830,7 +830,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
                                             // time-format link uses exportConfigId.
                                             if (DAL.IotMqttDAL.GetIotMqttMonitorPointUse(mqttInfo.Id).Rows.Count > 0)
                                             {
-                                                DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(mqttInfo.Id, (int)FunctionType.MonitorPoint);
+                                                DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(mqttInfo.Id, 0);
                                             }
 
                                             if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
@@ -1091,7 +1091,7 @@ namespace FenviDor.Components.Parts.IOT.MQTT
 
                                         if (DAL.IotMqttDAL.GetIotMqttMonitorPointUse(exportConfigId).Rows.Count > 0)
                                         {
-                                            DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(exportConfigId, (int)FunctionType.MonitorPoint);
+                                            DAL.IotMqttDAL.DeleteMonitorPointUseByConnId(exportConfigId, 0);
                                         }
 
                                         if (mqttInfo.ConnectionConfigNormal.PushMethodDto == PushCycleTypeDto.VariableChangePush)
