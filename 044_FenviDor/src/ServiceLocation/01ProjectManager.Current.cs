@@ -11,17 +11,18 @@ namespace ServiceLocation
         /// <summary>
         /// Each of the six type keys gets its own Lazy, so each creates a separate
         /// ComponentAddressProvider on first use; types sharing a provider class do not share an
-        /// instance. The keys come from metadata tokens, and a duplicate type here makes the static
-        /// initializer throw.
+        /// instance. The trend chart, XY chart, data block, alarm display and history display keep
+        /// their addresses on a multi-copy; the one key still read from a metadata token names no
+        /// component of this build. A duplicate type here makes the static initializer throw.
         /// </summary>
         static readonly Dictionary<Type, Lazy<IAddressExtractor>> CurrentMap = new Dictionary<Type, Lazy<IAddressExtractor>>()
         {
-            {ToSystemType(ResolveTypeHandle(16777366)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
-            {ToSystemType(ResolveTypeHandle(16777367)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
-            {ToSystemType(ResolveTypeHandle(16777368)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
+            {typeof(FenviDor.Components.Parts.TrendChartPart.TrendChartInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
+            {typeof(FenviDor.Components.Parts.XYChartPart.XYChartInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
+            {typeof(FenviDor.Components.Parts.DataBlockPart.DataBlockInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
             {ToSystemType(ResolveTypeHandle(16777556)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
-            {ToSystemType(ResolveTypeHandle(16777369)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
-            {ToSystemType(ResolveTypeHandle(16777370)),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
+            {typeof(FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
+            {typeof(FenviDor.Components.Parts.HistoryDataPart.HistoryDataInfo),new Lazy<IAddressExtractor>(()=>new ComponentAddressProvider())},
         };
 
         static readonly Lazy<IAddressExtractor> Default = new Lazy<IAddressExtractor>(()=>new DZODScXCHeS68HcbcwY.SpecialService());

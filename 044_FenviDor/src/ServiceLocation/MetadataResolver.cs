@@ -3,8 +3,8 @@ namespace ServiceLocation
     using System;
 
     /// <summary>
-    /// Resolves a metadata token in this assembly's own module. ServiceLocator's map keys are tokens written against
-    /// another build of the assembly; in this build they name whatever this module holds at those rows.
+    /// Resolves a metadata token in this assembly's own module. The one ServiceLocator map key still given as a token
+    /// was written against another build of the assembly; in this build it names whatever this module holds at that row.
     /// </summary>
     internal static class MetadataResolver
     {
