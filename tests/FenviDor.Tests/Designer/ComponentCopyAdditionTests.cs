@@ -65,7 +65,7 @@ namespace FenviDor.Tests.Designer
         }
 
         [Fact]
-        public void AMultiCopiedPictureGetsItsAddressShifts()
+        public void AMultiCopiedPictureIsSearchedForAddressesToShift()
         {
             var shifts = MultiCopyShifts(LibraryPicture(Guid.NewGuid()));
 
