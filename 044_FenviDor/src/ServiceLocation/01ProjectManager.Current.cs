@@ -12,8 +12,9 @@ namespace ServiceLocation
         /// Each of the six type keys gets its own Lazy, so each creates a separate
         /// ComponentAddressProvider on first use; types sharing a provider class do not share an
         /// instance. The trend chart, XY chart, data block, alarm display and history display keep
-        /// their addresses on a multi-copy; the one key still read from a metadata token names no
-        /// component of this build. A duplicate type here makes the static initializer throw.
+        /// their addresses on a multi-copy; the one key still read from a metadata token names a
+        /// type this module references (System.AsyncCallback in this build), never a component.
+        /// A duplicate type here makes the static initializer throw.
         /// </summary>
         static readonly Dictionary<Type, Lazy<IAddressExtractor>> CurrentMap = new Dictionary<Type, Lazy<IAddressExtractor>>()
         {
