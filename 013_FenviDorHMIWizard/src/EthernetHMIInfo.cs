@@ -342,19 +342,19 @@ namespace FenviDor.HMIWizard
                 // checks, only work on instances made through CreateAsChild or FetchAsChild.
                 IPAddressInputInfo.Fixed = "192.168.0.1";
                 IPAddressInputInfo.Variable.DataType = DataType.Number;
-                IPAddressInputInfo.Variable.AddressType = AddressType.Direct;
+                IPAddressInputInfo.Variable.AddressType = AddressType.Word;
                 IPPort = NumberInfo.CreateAsChild();
                 IPPort.Constant = 3000;
                 IPPort.Variable.DataType = DataType.Number;
-                IPPort.Variable.AddressType = AddressType.Direct;
+                IPPort.Variable.AddressType = AddressType.Word;
                 FlexLINKInfo = DataInfo.CreateAsChild();
                 FlexLINKInfo.Constant = HMIConstants.FlexLinkDefaultValue.ToString();
                 FlexLINKInfo.Variable.DataType = DataType.String;
-                FlexLINKInfo.Variable.AddressType = AddressType.Direct;
+                FlexLINKInfo.Variable.AddressType = AddressType.Word;
                 FlexLINKPort = DataInfo.CreateAsChild();
                 FlexLINKPort.Constant = "3000";
                 FlexLINKPort.Variable.DataType = DataType.Number;
-                FlexLINKPort.Variable.AddressType = AddressType.Direct;
+                FlexLINKPort.Variable.AddressType = AddressType.Word;
                 // HMIAddressSource is set last so the enable flags it drives in OnPropertyChanged
                 // land on children that already exist; moving it above the child creation would
                 // hit null children.

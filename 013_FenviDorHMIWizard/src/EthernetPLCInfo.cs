@@ -410,22 +410,22 @@ namespace FenviDor.HMIWizard
                 IPAddressInputInfo = IPAddressInputInfo.CreateAsChild();
                 IPAddressInputInfo.Fixed = "192.168.0.1";
                 IPAddressInputInfo.Variable.DataType = DataType.Bool8;
-                IPAddressInputInfo.Variable.AddressType = FenviDor.Hmi.Address.AddressType.R;
+                IPAddressInputInfo.Variable.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                 IPPort = DataInfo.CreateAsChild();
                 IPPort.Constant = "3000";
                 IPPort.Variable.DataType = DataType.Bool8;
-                IPPort.Variable.AddressType = FenviDor.Hmi.Address.AddressType.R;
+                IPPort.Variable.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                 FlexLINKInfo = DataInfo.CreateAsChild();
                 FlexLINKInfo.Constant = "1";
                 FlexLINKInfo.Variable.DataType = DataType.Int32;
-                FlexLINKInfo.Variable.AddressType = FenviDor.Hmi.Address.AddressType.R;
+                FlexLINKInfo.Variable.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                 FlexLINKPort = DataInfo.CreateAsChild();
                 FlexLINKPort.Constant = "3000";
                 FlexLINKPort.Variable.DataType = DataType.Bool8;
-                FlexLINKPort.Variable.AddressType = FenviDor.Hmi.Address.AddressType.R;
+                FlexLINKPort.Variable.AddressType = FenviDor.Hmi.Address.AddressType.Word;
 
                 AddressOfStationNo = AddressInfo.CreateAsChild();
 

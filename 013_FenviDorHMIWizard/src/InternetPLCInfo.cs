@@ -490,7 +490,7 @@ namespace FenviDor.HMIWizard
                 var wNanRegId = ProjectContext.Services.GetRequiredService<IAddressDeviceManager>().GetLocalDeviceInfo()
                     .NullSafely(n => n.Registers.Where(x => x.Name == "RW").Select(x => x.Id).FirstOrDefault());
 
-                IPAddressInputInfo.Variable.AddressType = AddressType.AcrossDevice;
+                IPAddressInputInfo.Variable.AddressType = AddressType.Word;
                 IPAddressInputInfo.Variable.SpecifiedRegisterId = wNanRegId;
                 IPAddressInputInfo.Variable.DataTypeIsEnabled = true;
                 // DataTypeIsEnabled is true only around this assignment and false afterwards, so
@@ -502,7 +502,7 @@ namespace FenviDor.HMIWizard
                 IPAddressInputInfo.Variable.RegCount = 4;
                 IPAddressInputInfo.Variable.RefreshRegisters();
 
-                IPPort.Variable.AddressType = AddressType.AcrossDevice;
+                IPPort.Variable.AddressType = AddressType.Word;
                 IPPort.Variable.SpecifiedRegisterId = wNanRegId;
             }
             IPPort.Variable.DataTypeIsEnabled = true;

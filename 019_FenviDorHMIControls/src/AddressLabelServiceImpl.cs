@@ -255,7 +255,7 @@ namespace FenviDor.HMI.Controls
                 {
                     if (!naw.NewAddress.Speed.HasValue)
                     {
-                        naw.NewAddress.Speed = SpeedType.UnLimited;
+                        naw.NewAddress.Speed = SpeedType.Normal;
                     }
                 }
                 return naw;
@@ -529,7 +529,7 @@ namespace FenviDor.HMI.Controls
             {
                 if (!naw.NewAddress.Speed.HasValue)
                 {
-                    naw.NewAddress.Speed = SpeedType.UnLimited;
+                    naw.NewAddress.Speed = SpeedType.Normal;
                 }
             }
             // Refreshes the adapter so its view matches the raw fields changed above.

@@ -480,7 +480,7 @@ namespace FenviDor.HMI
                 // The notice register is always an internal Word address with its data type
                 // hidden, whatever the stored address carried for these three fields.
                 PaymentConfig.NoticeRegisterAddress = AddressInfo.FetchAsChild(manage.NoticeRegisterAddress);
-                PaymentConfig.NoticeRegisterAddress.AddressType = FenviDor.Hmi.Address.AddressType.Memory;
+                PaymentConfig.NoticeRegisterAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
                 PaymentConfig.NoticeRegisterAddress.DataType = FenviDor.Hmi.DataType.Word;
                 PaymentConfig.NoticeRegisterAddress.DataTypeIsVisible = false;
             }
@@ -510,12 +510,12 @@ namespace FenviDor.HMI
                 paydto.TipsDays = PaymentConfig.TipsDays;
                 paydto.TipsInterval = PaymentConfig.TipsInterval;
                 paydto.ModifySpan = PaymentConfig.ModifySpan;
-                // The freshly created DTO starts with an Inside, Word, hidden-type address, which
+                // The freshly created DTO starts with a Word, Word-data, hidden-type address, which
                 // PaymentConfig's notice address then fills through its Save call.
                 if (paydto.NoticeRegisterAddress == null)
                 {
                     paydto.NoticeRegisterAddress = new AddressInfoDto();
-                    paydto.NoticeRegisterAddress.AddressType = AddressTypeDto.Memory;
+                    paydto.NoticeRegisterAddress.AddressType = AddressTypeDto.Word;
                     paydto.NoticeRegisterAddress.DataType = DataTypeDto.Word;
                     paydto.NoticeRegisterAddress.DataTypeIsVisible = false;
                 }

@@ -84,7 +84,7 @@ namespace FenviDor.HMI.HMISetting
             {
                 //设备的IP地址Control部分
                 var addressInfo = model.IPAddressInputInfo.Variable;
-                addressInfo.AddressType = AddressType.AcrossDevice;
+                addressInfo.AddressType = AddressType.Word;
                 addressInfo.LocalDeviceInfo = deviceInfo;
                 addressInfo.SpecifiedRegisterId = id;
                 addressInfo.DataTypeIsEnabled = true;
@@ -101,7 +101,7 @@ namespace FenviDor.HMI.HMISetting
             {
                 //IP端口
                 var addressInfo = model.IPPort.Variable;
-                addressInfo.AddressType = AddressType.AcrossDevice;
+                addressInfo.AddressType = AddressType.Word;
                 addressInfo.LocalDeviceInfo = deviceInfo;
                 addressInfo.SpecifiedRegisterId = id;
                 addressInfo.DataTypeIsEnabled = true;

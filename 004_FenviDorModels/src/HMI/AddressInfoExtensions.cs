@@ -361,11 +361,11 @@ namespace FenviDor.Models.HMI {
 
         /// <summary>
         /// Resets an address to the local panel's default register: "LB" for bits, "LW" for words,
-        /// with a 100 ms speed.
+        /// with the normal speed.
         /// </summary>
         public static void InitLocalAddress(this AddressInfo source, IDeviceService deviceService, AddressType addressType)
         {
-            source.Speed = SpeedType.T100ms;
+            source.Speed = SpeedType.Normal;
             source.SpeedIsVisible = true;
             source.UseByteReference = false;
             source.AddressType = addressType;

@@ -339,7 +339,7 @@ namespace FenviDor.Models.HMI
             {
                 BitAddressInfo = AddressInfo.CreateAsChild();
                 BitAddressInfo.AddressType = AddressType.Bit;
-                BitAddressInfo.Speed = SpeedType.Medium;
+                BitAddressInfo.Speed = SpeedType.Normal;
                 BitAddressInfo.SpeedIsVisible = true;
 
                 ConditionModel = AddressType.Bit;
@@ -347,7 +347,7 @@ namespace FenviDor.Models.HMI
 
                 WordAddressInfo = AddressInfo.CreateAsChild();
                 WordAddressInfo.AddressType = AddressType.Word;
-                WordAddressInfo.Speed = SpeedType.Medium;
+                WordAddressInfo.Speed = SpeedType.Normal;
                 WordAddressInfo.SpeedIsVisible = true;
             }
             base.Child_Create();

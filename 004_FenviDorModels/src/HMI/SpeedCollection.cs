@@ -27,9 +27,9 @@ namespace FenviDor.Models.HMI
         /// </summary>
         private void DataPortal_Fetch()
         {
-            Items.Add(new NameValuePair(SpeedType.Speed0, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed0}")));
-            Items.Add(new NameValuePair(SpeedType.Speed1, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed1}")));
-            Items.Add(new NameValuePair(SpeedType.Speed2, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed2}")));
+            Items.Add(new NameValuePair(SpeedType.Normal, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed0}")));
+            Items.Add(new NameValuePair(SpeedType.Fast, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed1}")));
+            Items.Add(new NameValuePair(SpeedType.Slow, StringParser.Parse("${res:FenviDor.Models.HMI.Speed_Speed2}")));
         }
     }
 }

@@ -349,11 +349,11 @@ namespace FenviDor.Hmi.Address
             Speeds = SpeedCollection.Fetch();
             if (IsSpeedVisible)
             {
-                // A visible speed with no value defaults to UnLimited here. Later refreshes default
+                // A visible speed with no value defaults to Normal here. Later refreshes default
                 // it to the first entry of Speeds instead.
                 if (!Model.Speed.HasValue)
                 {
-                    Model.Speed = SpeedType.UnLimited;
+                    Model.Speed = SpeedType.Normal;
                 }
             }
             DataTypes = DataTypeCollection.Fetch(Model.DataTypeCase);

@@ -82,10 +82,10 @@ namespace FenviDor.Components.Parts
                 this.CustomFileNameAddress.SetWordCount(16);
 
                 this.ExportProgressAddress = AddressInfo.CreateAsChild();
-                this.ExportProgressAddress.AddressType = AddressType.Memory;
+                this.ExportProgressAddress.AddressType = AddressType.Word;
 
                 this.SubDirectoryAddress = AddressInfo.CreateAsChild();
-                this.SubDirectoryAddress.AddressType = AddressType.Memory;
+                this.SubDirectoryAddress.AddressType = AddressType.Word;
                 this.SubDirectoryAddress.SetWordCount(16);
             }
 
@@ -408,17 +408,17 @@ namespace FenviDor.Components.Parts
                 exportCSVInfoDto.Password = string.Empty;
             }
 
-            // Missing progress and sub-directory addresses are given the same Memory type, and for
+            // Missing progress and sub-directory addresses are given the same Word type, and for
             // the sub-directory 16 words, that Child_Create uses. This is why those two are
             // fetched below without a null check.
             if (exportCSVInfoDto.SubDirectoryAddress == null)
             {
-                exportCSVInfoDto.SubDirectoryAddress = new AddressInfoDto { AddressType = AddressTypeDto.Memory, WordCount = 16 };
+                exportCSVInfoDto.SubDirectoryAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word, WordCount = 16 };
             }
 
             if (exportCSVInfoDto.ExportProgressAddress == null)
             {
-                exportCSVInfoDto.ExportProgressAddress = new AddressInfoDto { AddressType = AddressTypeDto.Memory };
+                exportCSVInfoDto.ExportProgressAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word };
             }
 
             // Properties are loaded with checks bypassed, so rules do not run against a partly

@@ -13,7 +13,7 @@ namespace FenviDor.Hmi.Address
         // Read by 019's AddressSelector (local output and memory addresses).
         Output,
         Memory,
-        // Read by 013's Ethernet/Internet PLC and HMI models (their IP address and port variables).
+        // Read by 018's word switch clone (a Direct address rebuilds its register list).
         Direct,
         R,
         AcrossDevice,
@@ -36,7 +36,6 @@ namespace FenviDor.Hmi.Address
         Angle,
         // Read by 008's AddressViewModel (a macro label keeps the data type chosen on its source).
         Macro,
-        // Written by 018's G-code editor (its path/text-name registers and its file operation and download addresses).
         SystemVariable,
         IoAddress,
         // Read by 027's timer trigger page (a trigger bit on a temporary storage register is

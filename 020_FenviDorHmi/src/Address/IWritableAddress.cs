@@ -107,19 +107,12 @@ namespace FenviDor.Hmi.Address
         Normal = 0,
         Fast = 1,
         Slow = 2,
-        // The 100 ms speed 004's AddressInfoExtensions gives a local address.
         T100ms = 3,
-        // The three speeds of 004's SpeedCollection pick list.
         Speed0,
         Speed1,
         Speed2,
-        // The speed 004's OPCUAAddressSelectorInfo gives an OPC UA address.
         Medium,
-        // The speed 019's address label service and 017's address editor give an address that
-        // has none (the editor names it AnyTime).
         UnLimited,
-        // The speed 030's batch address replace gives an address moved to a station device: the
-        // speed of the referenced address.
         UseRefAddress
     }
 

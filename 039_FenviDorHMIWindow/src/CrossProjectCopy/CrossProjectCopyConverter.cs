@@ -1465,7 +1465,7 @@ namespace FenviDor.HMI.Window.CrossProjectCopy
             {
                 result.WordCount = address.OccupiedWord == 0 ? 1 : address.OccupiedWord;
             }
-            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.Speed1 : (Models.HMI.SpeedTypeDto)(address.Speed.Value);
+            result.Speed = address.Speed == null ? Models.HMI.SpeedTypeDto.Normal : (Models.HMI.SpeedTypeDto)(address.Speed.Value);
             result.DataType = address.DataType == null ? Models.HMI.DataTypeDto.Hex : (Models.HMI.DataTypeDto)(address.DataType.Value);
             result.UseAddressReferenceIsVisible = true;
             result.AddressLabelIsVisible = true;

@@ -18,7 +18,7 @@ namespace FenviDor.Tests.Components
     public class GCodeEditorNormalInfoTests
     {
         [Fact]
-        public void ADisabledPathRegisterIsSavedAsTheDefaultSystemVariableAndAnEnabledOneAsStored()
+        public void ADisabledPathRegisterIsSavedAsTheDefaultWordAddressAndAnEnabledOneAsStored()
         {
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
@@ -27,7 +27,7 @@ namespace FenviDor.Tests.Components
             {
                 TargetPlcPath = "PlcLogic/_cnc/",
                 UseAgePathRegister = false,
-                PathRegisterAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word },
+                PathRegisterAddress = new AddressInfoDto { AddressType = AddressTypeDto.Bit },
                 UseFileOperation = true,
                 FileOperationAddress = new AddressInfoDto { AddressType = AddressTypeDto.Word },
             };
@@ -36,7 +36,7 @@ namespace FenviDor.Tests.Components
             var saved = new GCodeEditorNormalInfoDto();
             info.Save(saved);
 
-            Assert.Equal(AddressTypeDto.SystemVariable, saved.PathRegisterAddress.AddressType);
+            Assert.Equal(AddressTypeDto.Word, saved.PathRegisterAddress.AddressType);
             Assert.Equal(16, saved.PathRegisterAddress.WordCount);
             Assert.Equal(AddressTypeDto.Word, saved.FileOperationAddress.AddressType);
         }

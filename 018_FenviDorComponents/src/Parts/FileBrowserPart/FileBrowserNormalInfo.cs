@@ -270,7 +270,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
                 // Fallback file-operation address. It is a register with the data type, speed and
                 // system-register options hidden. Keep it matched to the fallback in Child_Fetch.
                 FileOperationAddress = AddressInfo.CreateAsChild();
-                FileOperationAddress.AddressType = AddressType.Word;
+                FileOperationAddress.AddressType = AddressType.Bit;
                 FileOperationAddress.DataTypeIsVisible = false;
                 FileOperationAddress.SpeedIsVisible = false;
                 FileOperationAddress.SysRegIsVisible = false;
@@ -322,7 +322,7 @@ namespace FenviDor.Components.Parts.FileBrowserPart {
                 }
                 else {
                     FileOperationAddress = AddressInfo.CreateAsChild();
-                    FileOperationAddress.AddressType = AddressType.Word;
+                    FileOperationAddress.AddressType = AddressType.Bit;
                     FileOperationAddress.DataTypeIsVisible = false;
                     FileOperationAddress.SpeedIsVisible = false;
                     FileOperationAddress.SysRegIsVisible = false;

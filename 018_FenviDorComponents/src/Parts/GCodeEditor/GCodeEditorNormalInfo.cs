@@ -546,18 +546,18 @@ namespace FenviDor.Components.Parts.GCodeEditor
 
                 UseAgePathRegister = false;
                 PathRegisterAddress = AddressInfo.CreateAsChild();
-                PathRegisterAddress.AddressType = AddressType.SystemVariable;
+                PathRegisterAddress.AddressType = AddressType.Word;
                 PathRegisterAddress.SysRegIsVisible = false;
                 PathRegisterAddress.DataTypeIsVisible = false;
                 PathRegisterAddress.WordCountIsVisible = false;
                 PathRegisterAddress.AddressLabelIsVisible = false;
-                // The path and text name registers are system variables with their fields hidden
+                // The path and text name registers are word addresses with their fields hidden
                 // and a fixed word count of 16.
                 PathRegisterAddress.SetWordCount(16);
 
                 UseFileOperation = false;
                 FileOperationAddress = AddressInfo.CreateAsChild();
-                FileOperationAddress.AddressType = AddressType.IoAddress;
+                FileOperationAddress.AddressType = AddressType.Bit;
                 FileOperationAddress.AddressLabelIsVisible = false;
 
                 UseAllowinput = false;
@@ -567,11 +567,11 @@ namespace FenviDor.Components.Parts.GCodeEditor
 
                 UseFileDownloadRegister = false;
                 FileDownloadAddress = AddressInfo.CreateAsChild();
-                FileDownloadAddress.AddressType = AddressType.IoAddress;
+                FileDownloadAddress.AddressType = AddressType.Bit;
 
                 UseTextNameRegister = false;
                 TextNameAddress = AddressInfo.CreateAsChild();
-                TextNameAddress.AddressType = AddressType.SystemVariable;
+                TextNameAddress.AddressType = AddressType.Word;
                 TextNameAddress.SysRegIsVisible = false;
                 TextNameAddress.DataTypeIsVisible = false;
                 TextNameAddress.WordCountIsVisible = false;
@@ -580,7 +580,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
 
                 UseRowColumnRegister = false;
                 RowColumnAddress = AddressInfo.CreateAsChild();
-                RowColumnAddress.AddressType = AddressType.SystemVariable;
+                RowColumnAddress.AddressType = AddressType.Word;
                 RowColumnAddress.SysRegIsVisible = false;
                 RowColumnAddress.DataTypeIsVisible = false;
                 RowColumnAddress.WordCountIsVisible = false;
@@ -674,13 +674,13 @@ namespace FenviDor.Components.Parts.GCodeEditor
                     gCodeEditorNormalInfoDto.PathRegisterAddress = new AddressInfoDto();
                 }
 
-                // The reset settings must match the defaults in Child_Create: a system variable
+                // The reset settings must match the defaults in Child_Create: a word address
                 // with its fields hidden and a word count of 16. Otherwise a saved disabled
                 // register would differ from a newly created one.
                 if (!UseAgePathRegister)
                 {
                     PathRegisterAddress = AddressInfo.CreateAsChild();
-                    PathRegisterAddress.AddressType = AddressType.SystemVariable;
+                    PathRegisterAddress.AddressType = AddressType.Word;
                     PathRegisterAddress.SysRegIsVisible = false;
                     PathRegisterAddress.DataTypeIsVisible = false;
                     PathRegisterAddress.WordCountIsVisible = false;
@@ -699,12 +699,12 @@ namespace FenviDor.Components.Parts.GCodeEditor
                     gCodeEditorNormalInfoDto.FileOperationAddress = new AddressInfoDto();
                 }
 
-                // The file operation default is an IO address with only the label hidden, the same
+                // The file operation default is a bit address with only the label hidden, the same
                 // as in Child_Create.
                 if (!UseFileOperation)
                 {
                     FileOperationAddress = AddressInfo.CreateAsChild();
-                    FileOperationAddress.AddressType = AddressType.IoAddress;
+                    FileOperationAddress.AddressType = AddressType.Bit;
 
                     FileOperationAddress.AddressLabelIsVisible = false;
                 }
@@ -725,12 +725,12 @@ namespace FenviDor.Components.Parts.GCodeEditor
                     gCodeEditorNormalInfoDto.FileDownloadAddress = new AddressInfoDto();
                 }
 
-                // The file download default only sets the address type to IO, the same as in
+                // The file download default only sets the address type to Bit, the same as in
                 // Child_Create.
                 if (!UseFileDownloadRegister)
                 {
                     FileDownloadAddress = AddressInfo.CreateAsChild();
-                    FileDownloadAddress.AddressType = AddressType.IoAddress;
+                    FileDownloadAddress.AddressType = AddressType.Bit;
                 }
 
                 FileDownloadAddress.Save(gCodeEditorNormalInfoDto.FileDownloadAddress);
@@ -747,7 +747,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
                 if (!UseTextNameRegister)
                 {
                     TextNameAddress = AddressInfo.CreateAsChild();
-                    TextNameAddress.AddressType = AddressType.SystemVariable;
+                    TextNameAddress.AddressType = AddressType.Word;
                     TextNameAddress.SysRegIsVisible = false;
                     TextNameAddress.DataTypeIsVisible = false;
                     TextNameAddress.WordCountIsVisible = false;
@@ -771,7 +771,7 @@ namespace FenviDor.Components.Parts.GCodeEditor
                 if (!UseRowColumnRegister)
                 {
                     RowColumnAddress = AddressInfo.CreateAsChild();
-                    RowColumnAddress.AddressType = AddressType.SystemVariable;
+                    RowColumnAddress.AddressType = AddressType.Word;
                     RowColumnAddress.SysRegIsVisible = false;
                     RowColumnAddress.DataTypeIsVisible = false;
                     RowColumnAddress.WordCountIsVisible = false;

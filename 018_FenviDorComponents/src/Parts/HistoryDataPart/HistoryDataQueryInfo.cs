@@ -92,10 +92,10 @@ namespace FenviDor.Components.Parts.HistoryDataPart
             private set
             {
                 SetProperty(SearchTriggerAddressProperty, value);
-                // Every assignment through this setter forces the trigger to a system address,
+                // Every assignment through this setter forces the trigger to a bit address,
                 // including loading from stored data. The LoadProperty path in the other
                 // Child_Fetch skips this.
-                SearchTriggerAddress.AddressType = AddressType.SystemVariable;
+                SearchTriggerAddress.AddressType = AddressType.Bit;
             }
         }
 
@@ -378,9 +378,9 @@ namespace FenviDor.Components.Parts.HistoryDataPart
                 ExportCSVInfo = ExportCSVInfo.CreateAsChild();
                 ExportPDFInfo = ExportPDFInfo.CreateAsChild();
                 SearchChannelAddress = AddressInfo.CreateAsChild();
-                // A new channel address uses the same system, byte-referenced, combined-bit shape
+                // A new channel address uses the same bit, byte-referenced, combined-bit shape
                 // that version 2 upgrades give stored data.
-                this.SearchChannelAddress.AddressType = AddressType.SystemVariable;
+                this.SearchChannelAddress.AddressType = AddressType.Bit;
                 this.SearchChannelAddress.UseByteReference = true;
                 this.SearchChannelAddress.IsCombinedBits = true;
             }

@@ -295,8 +295,8 @@ namespace FenviDor.Components.Parts.SingleSelectorPart
 				IsDecisionTagOverflow = true;
 				SingleSelectorStateInfos = SingleSelectorStateInfoCollection.CreateAsChild();
 				ErrorAddress = AddressInfo.CreateAsChild();
-				// A new error address points at a system bit by default.
-				ErrorAddress.AddressType = AddressType.SystemVariable;
+				// A new error address is a bit address by default.
+				ErrorAddress.AddressType = AddressType.Bit;
 				EnableControlAddress = AddressInfo.CreateAsChild();
 				// The enable address is fixed to a bit type of a word, and its data type is hidden
 				// from the editor.

@@ -762,9 +762,9 @@ namespace FenviDor.Hmi.SearchAndReplace
                 if (AddressHelper.HasStation(device.DeviceType) && (device.DeviceType != DeviceType.RS485))
                 {
                     item.Address.SpeedIsVisible = true;
-                    // Choosing a station device that is not RS485 resets Speed to UseRefAddress
+                    // Choosing a station device that is not RS485 resets Speed to Fast
                     // and shows the speed field.
-                    item.Address.Speed = SpeedType.UseRefAddress;
+                    item.Address.Speed = SpeedType.Fast;
                     item.Address.UseStationReferenceIsVisible = false;
                 }
             }

@@ -112,13 +112,13 @@ namespace FenviDor.Hmi.Models.Components.Parts.FileBrowserPart
                 this.OutputAddress = new AddressData(fileBrowserNormalInfoDto.OutputAddress);
             this.IsFileOperationAddress = fileBrowserNormalInfoDto.IsFileOperationAddress;
             // The file-operation address is read only when it is enabled and present in the DTO.
-            // After loading, its address type is always Direct, whatever was stored.
+            // After loading, its address type is always Bit, whatever was stored.
             if (this.IsFileOperationAddress)
             {
                 if (fileBrowserNormalInfoDto.FileOperationAddress != null)
                 {
                     this.FileOperationAddress = AddressModel.Load(fileBrowserNormalInfoDto.FileOperationAddress);
-                    this.FileOperationAddress.AddressType = Hmi.Address.AddressType.Direct;
+                    this.FileOperationAddress.AddressType = Hmi.Address.AddressType.Bit;
                 }
             }
             this.IsSelectedHMIPath = fileBrowserNormalInfoDto.IsSelectedHMIPath;
