@@ -186,10 +186,10 @@ namespace FenviDor.Models.HMI {
             }
             else
             {
-                // With plc id "0", an alias that names a device binds the address to that device,
+                // With plc id "0", an alias that names an Ethernet panel binds the address to that device,
                 // but its register id still comes from the local panel's register list, and First
                 // throws if no register has that name and width.
-                var deviceId = deviceService.GetDeviceCoreInfos().Where(t => t.DeviceType == DeviceType.Device).FirstOrDefault(t => t.DeviceAlias.Equals(deviceAlias))?.Id ?? Guid.Empty;
+                var deviceId = deviceService.GetDeviceCoreInfos().Where(t => t.DeviceType == DeviceType.EthernetHMI).FirstOrDefault(t => t.DeviceAlias.Equals(deviceAlias))?.Id ?? Guid.Empty;
                 if (deviceId != Guid.Empty)
                 {
                     source.DeviceId = deviceId;
@@ -422,7 +422,7 @@ namespace FenviDor.Models.HMI {
         string plcId, string regName, AddressWidthType addressWidthType, string deviceAlias, out string dataErrorInfo)
         {
             dataErrorInfo = string.Empty;
-            var deviceInfos = deviceService.GetDeviceCoreInfos().Where(t => t.DeviceType == DeviceType.Device || t.DeviceType == DeviceType.PLC || t.DeviceType == DeviceType.AreaBlock || t.DeviceType == DeviceType.PLCModel);
+            var deviceInfos = deviceService.GetDeviceCoreInfos().Where(t => t.DeviceType == DeviceType.EthernetHMI || t.DeviceType == DeviceType.COM || t.DeviceType == DeviceType.InternetPLC || t.DeviceType == DeviceType.EthernetPLC);
             // A plc id with no devices gives one of two messages: an unknown-id message when the
             // plc has no name, else a prompt to add a device.
             if (!deviceService.GetDeviceIdsByPlcId(int.Parse(plcId)).Any())
@@ -431,8 +431,8 @@ namespace FenviDor.Models.HMI {
                 dataErrorInfo = string.IsNullOrEmpty(plcName) ? "${res:AddressLabelErrorPlcId}".Parse().FormatWith(plcId) : "${res:AddressLabelLib_ImportAddDevice}".Parse().FormatWith(plcName);
                 return true;
             }
-            // The alias is matched case-sensitively across devices, PLCs, area blocks and PLC
-            // models; the first match wins.
+            // The alias is matched case-sensitively across Ethernet panels and serial, Internet and Ethernet
+            // controllers; the first match wins.
             var deviceId = deviceInfos.FirstOrDefault(t => t.DeviceAlias.Equals(deviceAlias))?.Id ?? Guid.Empty;
             if (deviceId == Guid.Empty)
             {

@@ -39,9 +39,9 @@ namespace AsyncStateMachines
 				// the first one seen is kept. The value is null when the entry itself is null.
 				if (!deviceIdInfoDict.ContainsKey(GetDeviceGuid(deviceCoreInfo).ToString()))
 					deviceIdInfoDict.Add(GetDeviceGuid(deviceCoreInfo).ToString(), deviceCoreInfo == null ? (int?)null : GetDeviceId(deviceCoreInfo));
-				// Every device goes into the id map, but only PLC devices also record their
+				// Every device goes into the id map, but only Internet PLC devices also record their
 				// alias in csvFilePaths.
-				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.PLC)
+				if (GetDeviceType(deviceCoreInfo) != FenviDor.Hmi.Device.Configuration.DeviceType.InternetPLC)
 					continue;
 				if (!VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.ContainsKey(GetDeviceGuid(deviceCoreInfo)))
 					VariableTagBuildLibrary.VariableTagBuildLibraryService.csvFilePaths.Add(GetDeviceGuid(deviceCoreInfo), (string)GetDeviceAlias(deviceCoreInfo));

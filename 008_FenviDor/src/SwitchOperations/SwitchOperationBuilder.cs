@@ -37,10 +37,10 @@ namespace SwitchOperations
                 // This is the same address object the action holds, so every write through
                 // GetAddressRaw(address) below changes the action's own address.
                 object address = GetActionAddress(action);
-                // The raw address is bound to the first PLC device in the project. With no PLC
+                // The raw address is bound to the project's recipe device. With no recipe
                 // device, FirstOrDefault returns null and GetDeviceId fails with a
                 // NullReferenceException.
-                FenviDor.Hmi.Device.IDevice device = ((FenviDor.Hmi.Device.IReadonlyDeviceService) GetDeviceService(GetServices(b))).Devices.FirstOrDefault<FenviDor.Hmi.Device.IDevice>(x => x.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.PLC);
+                FenviDor.Hmi.Device.IDevice device = ((FenviDor.Hmi.Device.IReadonlyDeviceService) GetDeviceService(GetServices(b))).Devices.FirstOrDefault<FenviDor.Hmi.Device.IDevice>(x => x.DeviceType == FenviDor.Hmi.Device.Configuration.DeviceType.Recipe);
                 ((FenviDor.Hmi.Models.Address.AddressRawData) GetAddressRaw(address)).DeviceId = GetDeviceId(device);
                 // The address is first pointed at the recipe's Index register. Only a Custom data
                 // entry moves it to the Data register further down.

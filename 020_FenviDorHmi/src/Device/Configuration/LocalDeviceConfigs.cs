@@ -34,7 +34,6 @@ namespace FenviDor.Hmi.Device.Configuration {
     Printer,
     Keyboard,
     Control,
-    // Read by 004's AddressInfoExtensions (the devices an imported label may name).
     Device, PLC, AreaBlock, PLCModel,
     Undefined,
     // A device whose addresses are variable tags (read by 008's register builder and 017's
