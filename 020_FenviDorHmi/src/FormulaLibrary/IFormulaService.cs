@@ -12,7 +12,6 @@ namespace FenviDor.Hmi.FormulaLibrary {
   public enum FormulaRegisterType {
     Word, Bit,
     Index, WordIndex, BitIndex,
-    // The recipe's data register that 017's recipe and word indicators point an address at.
     FormulaData,
     // The system registers 008's RegisterCompiler marks read-only.
     System, AdditionalSystem

@@ -362,7 +362,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                     x => x.DeviceType == DeviceType.Recipe);
             Model.Address.DataType = Model.DataType;
             Model.Address.Raw.DeviceId = folDevice.Id;
-            var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.FormulaData);
+            var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.Word);
             Model.Address.Raw.DeviceId = folDevice.Id; //注入(默认选择虚拟寄存器)
             Model.Address.Raw.DataType = Model.DataType; 
             Model.Address.Raw.FormulaRegisterId = currKey; //注入
@@ -456,7 +456,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Recipe
                      FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(
                     x => x.DeviceType == DeviceType.Recipe);
                 Model.Address.Raw.DeviceId = currDevice.Id;//注入(默认选择虚拟寄存器)
-                var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.FormulaData);
+                var currKey = new FormulaRegisterKey(Model.RecipeId, FormulaRegisterType.Word);
                 Model.Address.Raw.DeviceId = currDevice.Id; //注入(默认选择虚拟寄存器)
                 Model.Address.Raw.DataType = Model.DataType;
                 Model.Address.Raw.FormulaRegisterId = currKey; //注入

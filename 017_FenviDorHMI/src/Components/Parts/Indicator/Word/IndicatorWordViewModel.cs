@@ -199,7 +199,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Word
                         Model.Address.Raw.DeviceId = deviceId.Id;
                         var register = new FormulaRegisterKey(
                             newAddressInfo.RecipeId,
-                            FormulaRegisterType.FormulaData);
+                            FormulaRegisterType.Word);
                         Model.Address.Raw.DeviceId = deviceId.Id;
                         // DataType.Value throws if the new address info carries no data type.
                         FormulaDataType = newAddressInfo.DataType.Value;
