@@ -616,7 +616,7 @@ namespace FenviDor.Hmi.Address
                             // The length set here is only a starting value;
                             // UpdateAddressLengthByOccupiedWord replaces it using the real
                             // register width when one is known.
-                            var wordCount = AddressWidthType.None.GetWordCount();
+                            var wordCount = AddressWidthType.Word.GetWordCount();
                             AddressLength = OccupiedWord % wordCount == 0 ? OccupiedWord / wordCount : OccupiedWord / wordCount + 1;
                             UpdateAddressLengthByOccupiedWord();
                             CharInputAddressLength = "";
