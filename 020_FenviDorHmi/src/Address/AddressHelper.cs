@@ -145,8 +145,8 @@ namespace FenviDor.Hmi.Address
         }
 
         /// <summary>
-        /// The register and width an address names: a new-form address's own (its adapter gives
-        /// the real register id), else those of its combined register id.
+        /// The register and width an address names: a new-form address's own, else those of its
+        /// combined register id.
         /// </summary>
         private static RegisterIdentity RegisterIdentityOf(IAddress address)
         {

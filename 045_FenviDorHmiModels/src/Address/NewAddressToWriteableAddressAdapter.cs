@@ -126,15 +126,14 @@ namespace FenviDor.Hmi.Models.Address
         }
 
         /// <summary>
-        /// The real register id (without its width; the PLC replace compares it so), 0 when no
-        /// register is named; it is set as a combined register id (width in the upper 16 bits).
+        /// The combined register id (width in the upper 16 bits), 0 when no register is named.
         /// </summary>
         public uint RegisterId
         {
             get
             {
                 var registerId = Raw == null ? null : Raw.RegisterId;
-                return registerId == null ? 0 : registerId.Value.Id;
+                return registerId == null ? 0 : AddressHelper.CombineRegisterId(registerId.Value.Id, registerId.Value.AddressWidthType);
             }
             set { WritableRaw.RegisterId = RegisterIdentity.FromCombinedRegisterId(value); }
         }

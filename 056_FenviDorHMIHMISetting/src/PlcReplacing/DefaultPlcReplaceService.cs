@@ -207,9 +207,9 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                 if (newAddress.Raw == null)
                     return false;
 
-                // Mapping sources are compared by real register id, because the adapter's register
-                // id is the real id, not the combined one.
-                var mapping = mappings.FirstOrDefault(x => AddressHelper.GetRealRegisterId(x.Source.Id) == target.RegisterId);
+                // Mapping sources are compared by real register id on both sides, as
+                // ReplacePlcCoreNew compares them.
+                var mapping = mappings.FirstOrDefault(x => AddressHelper.GetRealRegisterId(x.Source.Id) == AddressHelper.GetRealRegisterId(target.RegisterId));
                 if (mapping == null)
                 {
                     _loggingService.WarnFormatted("No mapping information specified for register '{0}' of device '{1}'.(address: {2})", target.RegisterId, target.DeviceId, target.DeviceAndAbbreviation);
@@ -225,7 +225,7 @@ namespace FenviDor.HMI.HMISetting.PlcReplacing
                 }
                 else
                 {
-                    var oldReg = oldPlc.GetRegister(target.RegisterId, RegisterInfo.GetAddressWidthType(target.RegisterId));
+                    var oldReg = oldPlc.GetRegister(RegisterInfo.GetRealId(target.RegisterId), RegisterInfo.GetAddressWidthType(target.RegisterId));
 
                     if (oldReg != null && oldReg.HasSubAddr && !mapping.Target.HasSubAddr)
                     {
