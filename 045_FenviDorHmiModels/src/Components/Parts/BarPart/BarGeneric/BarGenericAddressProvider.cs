@@ -36,9 +36,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             var result = new List<IWritableAddress>();
             result.AddRange(new NumberAddressProvider(_model.Maximun).GetAddresses());
             result.AddRange(new NumberAddressProvider(_model.Minimun).GetAddresses());
-            // The origin variable counts only for sector bars, so it is left out of both listing
+            // The origin variable counts only for deviation bars, so it is left out of both listing
             // and search for every other bar type.
-            if (_model.BarType == GraphicsDesigner.Presentation.Shapes.BarType.Sector)
+            if (_model.BarType == GraphicsDesigner.Presentation.Shapes.BarType.Declinational)
             {
                 result.AddRange(new NumberAddressProvider(_model.OriginVariable).GetAddresses());
             }
@@ -60,7 +60,7 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
             // BarGenericLocationManager resolve it when replacing.
             results.AddRange(new NumberAddressProvider(_model.Maximun).FindAddresses(parentLocation.AppendNew(BarGenericLocationTable.MaximunAddress), filter));
             results.AddRange(new NumberAddressProvider(_model.Minimun).FindAddresses(parentLocation.AppendNew(BarGenericLocationTable.MinmunAddress), filter));
-            if (_model.BarType == GraphicsDesigner.Presentation.Shapes.BarType.Sector)
+            if (_model.BarType == GraphicsDesigner.Presentation.Shapes.BarType.Declinational)
             {
                 results.AddRange(new NumberAddressProvider(_model.OriginVariable).FindAddresses(parentLocation.AppendNew(BarGenericLocationTable.OriginAddress), filter));
             }

@@ -47,11 +47,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.BarPart.BarGeneric
                 return new NumberLocationManager(_model.Minimun).TryGetData<object>(locatingContext, getData);
             }
 
-            // The origin variable is only reachable for sector bars. For other bar types the frame
+            // The origin variable is only reachable for deviation bars. For other bar types the frame
             // counts as found, but no data is returned.
             if (frame == BarGenericLocationTable.OriginAddress)
             {
-                if (_model.BarType != BarType.Sector)
+                if (_model.BarType != BarType.Declinational)
                 {
                     return true;
                 }
