@@ -7,8 +7,6 @@ namespace FenviDor.Hmi
     {
         Variable,
         Constant,
-        Static,
-        // The timer's set values and steps start as BCD numbers (018's TimerFunctionInfo).
-        BCD
+        Static
     }
 }

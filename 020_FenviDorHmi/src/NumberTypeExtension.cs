@@ -22,9 +22,6 @@ namespace FenviDor.Hmi
                 case NumberType.Static:
                     return NumberTypeDto.Static;
 
-                case NumberType.BCD:
-                    return NumberTypeDto.BCD;
-
                 default:
                     throw new InvalidCastException("unknown type:" + numberType.GetType() + "." + numberType.ToString());
             }
@@ -41,9 +38,6 @@ namespace FenviDor.Hmi
 
                 case NumberTypeDto.Static:
                     return NumberType.Static;
-
-                case NumberTypeDto.BCD:
-                    return NumberType.BCD;
 
                 default:
                     throw new InvalidCastException("unknown type:" + numberTypeDto.GetType() + "." + numberTypeDto.ToString());

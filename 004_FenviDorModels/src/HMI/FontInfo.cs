@@ -379,7 +379,7 @@ namespace FenviDor.Models.HMI
         {
             using (BypassPropertyChecks)
             {
-                LoadProperty(FontTypeProperty, FontType.Library);
+                LoadProperty(FontTypeProperty, FontType.Vector);
                 LoadProperty(FontNameProperty, HmiServices.ProjectService.CurrentProject?.Services.GlobalConfigurationService.GetFontNameByFontLibType());
                 LoadProperty(FontSizeProperty, 16.0);
                 // Colours are ARGB hex strings; this is opaque black. The shadow uses the same
@@ -436,7 +436,7 @@ namespace FenviDor.Models.HMI
         {
             using (BypassPropertyChecks)
             {
-                LoadProperty(FontTypeProperty, FontType.Library);
+                LoadProperty(FontTypeProperty, FontType.Vector);
                 LoadProperty(FontNameProperty, FontModel.GetFontName());
                 LoadProperty(FontSizeProperty, 16.0);
                 LoadProperty(FontColorProperty, "#FF000000");
@@ -705,7 +705,7 @@ namespace FenviDor.Models.HMI
                 // DTOs written before SaveTo stamped Version 1 may hold this literal name for a
                 // library font. It is swapped for the project's configured library font name. The
                 // passed DTO itself is changed, so the caller sees the new name too.
-                if (fontInfoDto.FontType == FontTypeDto.Library && fontInfoDto.FontName.Equals("Microsoft YaHei"))
+                if (fontInfoDto.FontType == FontTypeDto.Vector && fontInfoDto.FontName.Equals("Microsoft YaHei"))
                 {
                     var displayFontName = FenviDor.Hmi.Services.HmiServices.ProjectService.CurrentProject?.Services
                                 .GlobalConfigurationService.GetFontNameByFontLibType();

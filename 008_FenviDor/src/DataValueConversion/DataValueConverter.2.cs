@@ -31,6 +31,7 @@ namespace DataValueConversion
 			switch (dataType)
 			{
 			case DataType.Bit:
+			case DataType.Bool:
 			case DataType.Byte:
 			{
 				ushort value;

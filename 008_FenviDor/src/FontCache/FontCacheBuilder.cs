@@ -202,7 +202,7 @@ namespace FontCache
             // Only raster fonts are handled here. Texts are grouped by font according to
             // FontEqualityComparer, so equal font settings share one glyph set.
             IEnumerable<IGrouping<IReadonlyFont, string>> iEnumerable = textData
-                .Where(t => t.GetFont().FontType == FontType.Lattice)
+                .Where(t => t.GetFont().FontType == FontType.Lattice || t.GetFont().FontType == FontType.Graphic)
                 .GroupBy(t => (IReadonlyFont)t.GetFont(), t => t.Text, new FontEqualityComparer());
 
             var imageDatas = new List<FontDescriptor>();
@@ -550,6 +550,7 @@ namespace FontCache
             switch (fontType)
             {
                 case FontType.Lattice:
+                case FontType.Graphic:
                     if (m_pcfFontAndId.ContainsKey(fontName))
                     {
                         result = m_pcfFontAndId[fontName];

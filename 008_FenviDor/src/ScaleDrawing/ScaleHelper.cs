@@ -94,12 +94,13 @@ namespace ScaleDrawing
                     info._flag |= 256u;
                     break;
                 case ScaleType.Arc:
-                    // 768 is 256 | 512, so Arc also carries the Horizontal bit; a test for bit 256
-                    // alone is true for both Horizontal and Arc.
+                case ScaleType.Circle:
+                    // 768 is 256 | 512, so Arc and Circle also carry the Horizontal bit; a test for
+                    // bit 256 alone is true for Horizontal, Arc and Circle.
                     info._flag |= 768u;
                     break;
                 default:
-                    // Any ScaleType outside the three handled values, including values cast from
+                    // Any ScaleType outside the four handled values, including values cast from
                     // an unnamed integer, stops the build with an exception.
                     throw new InvalidOperationException((string)ConcatStrings("ScaleType数据异常:", scaleType.ToString()));
             }
@@ -108,13 +109,13 @@ namespace ScaleDrawing
             {
                 case (ScalePositionType)0:
                 case (ScalePositionType)2:
-                case (ScalePositionType)4:
+                case (ScalePositionType)5:
                     break;
                 case (ScalePositionType)1:
                 case (ScalePositionType)3:
-                case (ScalePositionType)5:
-                    // Odd position values (1, 3, 5) all set bit 2048, while even values (0, 2, 4)
-                    // set no bit, so only parity matters for values up to 5.
+                case (ScalePositionType)4:
+                    // Down, Right and Inside (1, 3, 4) set bit 2048, while Up, Left and Outside
+                    // (0, 2, 5) set no bit, as the scale's own compiler encodes them.
                     info._flag |= 2048u;
                     break;
                 case (ScalePositionType)6:

@@ -102,22 +102,28 @@ namespace VariableValueConversion
                 switch (dataType)
                 {
                     case DataType.Int:
+                    case DataType.Int16:
                         return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
                     case DataType.Int32:
                         return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
                     case DataType.BCD16:
                     case DataType.Word:
+                    case DataType.UInt16:
                         return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.BCD32:
                     case DataType.DWord:
+                    case DataType.UInt32:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.Int64:
                         return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));
                     case DataType.LWord:
+                    case DataType.UInt64:
                         return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
                     case DataType.Real:
+                    case DataType.Single:
                         return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
                     case DataType.LReal:
+                    case DataType.Double:
                         return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
@@ -165,17 +171,22 @@ namespace VariableValueConversion
                 {
                     case DataType.BCD16:
                     case DataType.Word:
+                    case DataType.UInt16:
                         return (Var)VarFactory.UShortToVar(Convert.ToUInt16(((VariableData)source).Constant));
                     case DataType.Int:
+                    case DataType.Int16:
                         return (Var)VarFactory.ShortToVar(Convert.ToInt16(((VariableData)source).Constant));
                     case DataType.BCD32:
                     case DataType.DWord:
+                    case DataType.UInt32:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.Int32:
                         return (Var)VarFactory.IntToVar(Convert.ToInt32(((VariableData)source).Constant));
                     case DataType.Real:
+                    case DataType.Single:
                         return (Var)VarFactory.FloatToVar(Convert.ToSingle(((VariableData)source).Constant));
                     case DataType.LReal:
+                    case DataType.Double:
                         return (Var)VarFactory.DoubleToVar(Convert.ToDouble(((VariableData)source).Constant));
                     case DataType.Hex16:
                     case DataType.Binary16:
@@ -184,6 +195,7 @@ namespace VariableValueConversion
                     case DataType.Binary32:
                         return (Var)VarFactory.UIntToVar(Convert.ToUInt32(((VariableData)source).Constant));
                     case DataType.LWord:
+                    case DataType.UInt64:
                         return (Var)VarFactory.ULongToVar(Convert.ToUInt64(((VariableData)source).Constant));
                     case DataType.Int64:
                         return (Var)VarFactory.LongToVar(Convert.ToInt64(((VariableData)source).Constant));

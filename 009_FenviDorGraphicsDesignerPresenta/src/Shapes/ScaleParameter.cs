@@ -434,8 +434,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             if (e.Property == StartAngleProperty || e.Property == EndAngleProperty)
             {
                 // Angles reach native code only through GetArc, which returns empty angles unless
-                // the scale is a semicircle.
-                if (ScaleType == ScaleType.Semicircle) requestInvalidateVisual = true;
+                // the scale is a semicircle or arc.
+                if (ScaleType == ScaleType.Semicircle || ScaleType == ScaleType.Arc) requestInvalidateVisual = true;
             }
             else if (e.Property == SlaveScaleScoresProperty || e.Property == SlaveScaleLengthProperty)
             {
@@ -561,12 +561,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         /// <summary>
-        /// Any scale that is not a semicircle gets default(TArc), with both angles 0. Otherwise the
+        /// Any scale that is not a semicircle or arc gets default(TArc), with both angles 0. Otherwise the
         /// angles are rounded to whole Int16 values.
         /// </summary>
         public TArc GetArc()
         {
-            if (ScaleType != ScaleType.Semicircle) return default(TArc);
+            if (ScaleType != ScaleType.Semicircle && ScaleType != ScaleType.Arc) return default(TArc);
 
             return new TArc
             {
@@ -588,18 +588,22 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         /// <summary>
-        /// Semicircle and FastenDownRight share code 3. Code 2 is never produced here.
+        /// Semicircle, FastenDownRight, Arc and Circle share code 3. Code 2 is never produced here.
         /// </summary>
         private uint GetScaleType()
         {
             switch (ScaleType)
             {
                 case ScaleType.LeftUp:
+                case ScaleType.Vertical:
                     return 0;
                 case ScaleType.RightDown:
+                case ScaleType.Horizontal:
                     return 1;
                 case ScaleType.Semicircle:
                 case ScaleType.FastenDownRight:
+                case ScaleType.Arc:
+                case ScaleType.Circle:
                     return 3;
                 default:
                     throw new InvalidOperationException("未知的刻度类型：" + ScaleType);

@@ -353,7 +353,7 @@ namespace FenviDor.Components.Graphicses
                 MinVariablesValue = AddressInfo.CreateAsChild();
 
                 FontInfo = FontInfo.CreateAsChild();
-                FontInfo.FontType = FontType.Music;
+                FontInfo.FontType = FontType.Vector;
                 FontInfo.FontSize = 8;
                 FontInfo.FontColor = "Black";
 

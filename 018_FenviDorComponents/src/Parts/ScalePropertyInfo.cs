@@ -204,7 +204,7 @@ namespace FenviDor.Components.Parts
                 this.Interge = 3;
                 // 初始生成FontInfo
                 this.FontInfo = FontInfo.CreateAsChild();
-                this.FontInfo.FontType = FenviDor.Hmi.Font.FontType.Serif;
+                this.FontInfo.FontType = FenviDor.Hmi.Font.FontType.Vector;
                 this.FontInfo.FontSize = 8d;
                 this.FontInfo.FontColor = "Black";
             }

@@ -5,10 +5,8 @@ namespace FenviDor.Hmi.Font {
     Vector,
     Lattice,
     Graphic,
-    // Read by 004's FontInfo: a font of the project's font library.
+    // 001's language config converter sets it for a system font.
     Library,
-    Music,
-    Serif,
     // Read by 008's FontCacheBuilder: a text font with no font file, whose font id is 0.
     CodeText,
     // 009's recipe display sets it on its button captions.

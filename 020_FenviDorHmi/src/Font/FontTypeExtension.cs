@@ -21,10 +21,6 @@ namespace FenviDor.Hmi.Font
                     return FontTypeDto.Graphic;
                 case FontType.Library:
                     return FontTypeDto.Library;
-                case FontType.Music:
-                    return FontTypeDto.Music;
-                case FontType.Serif:
-                    return FontTypeDto.Serif;
                 case FontType.CodeText:
                     return FontTypeDto.CodeText;
                 case FontType.Bold:
@@ -47,10 +43,6 @@ namespace FenviDor.Hmi.Font
                     return FontType.Graphic;
                 case FontTypeDto.Library:
                     return FontType.Library;
-                case FontTypeDto.Music:
-                    return FontType.Music;
-                case FontTypeDto.Serif:
-                    return FontType.Serif;
                 case FontTypeDto.CodeText:
                     return FontType.CodeText;
                 case FontTypeDto.Bold:

@@ -58,17 +58,17 @@ namespace FenviDor.Tests.Components
         }
 
         [Fact]
-        public void ABcdOrStaticValueIsSavedAsItsConstantAndLoadedBack()
+        public void AStaticValueIsSavedAsItsConstantAndLoadedBack()
         {
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            // A timer's values are BCD numbers (018's TimerFunctionInfo); the stored condition keeps their value.
+            // A static number holds a fixed value; the stored condition keeps it.
             var saved = new WordConditionInfoDto
             {
                 ComparatorA = ComparatorTypeDto.GreaterOrEqual,
                 ComparatorB = ComparatorTypeDto.Less,
                 RelationshipAB = RelationshipTypeDto.AND,
-                AValue = new NumberInfoDto { Type = NumberTypeDto.BCD, Constant = 100 },
+                AValue = new NumberInfoDto { Type = NumberTypeDto.Constant, Constant = 100 },
                 BValue = new NumberInfoDto { Type = NumberTypeDto.Static, Constant = 250 },
             }.ToWordConditionDto();
 

@@ -88,8 +88,8 @@ namespace FenviDor.Components.Parts.MediaPlayerPart
                 NormalSettings = new MediaPlayerNormalData
                 {
                     BackgroundColor = "#FF80C5FF",
-                    PathAddress = AddressData.CreateWord(services.DeviceService, DataType.Number, true),
-                    ControlAddress = AddressData.CreateWord(services.DeviceService, DataType.Number, true)
+                    PathAddress = AddressData.CreateWord(services.DeviceService, DataType.UInt16, true),
+                    ControlAddress = AddressData.CreateWord(services.DeviceService, DataType.UInt16, true)
                 };
                 // Both addresses have their data-type choice hidden, and their occupied-word count
                 // is kept equal to their length. The path address spans 50 words and the control

@@ -256,7 +256,7 @@ namespace FenviDor.Components.Parts.SwitchPart
                             break;
                         case RegisterControlType.WordRegister:
                             Indicator.Usage.RegisterControl.Bit=null;
-                            Indicator.Usage.RegisterControl.Word = new FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord.IndicatorWordData(deviceService,DataType.Short);
+                            Indicator.Usage.RegisterControl.Word = new FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorWord.IndicatorWordData(deviceService,DataType.Int16);
                             Indicator.Usage.RegisterControl.Combined = null;
                             break;
                         case RegisterControlType.MultiBitCombine:

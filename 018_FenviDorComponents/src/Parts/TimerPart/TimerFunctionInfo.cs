@@ -340,26 +340,26 @@ namespace FenviDor.Components.Parts.TimerPart
                 WordAddress.AddressType = AddressType.Word;
                 SettingValue = DataInfo.CreateAsChild();
                 // Defaults: set value 0, step 1 for both modes, and limits 0 to 100 for both
-                // modes, all typed BCD.
-                SettingValue.Type = NumberType.BCD;
+                // modes, all constants.
+                SettingValue.Type = NumberType.Constant;
                 SettingValue.Constant = "0";
                 SubtractionValue = DataInfo.CreateAsChild();
-                SubtractionValue.Type = NumberType.BCD;
+                SubtractionValue.Type = NumberType.Constant;
                 SubtractionValue.Constant = "1";
                 MinusSubtractionValue = DataInfo.CreateAsChild();
                 MinusSubtractionValue.Constant = "1";
-                MinusSubtractionValue.Type = NumberType.BCD;
+                MinusSubtractionValue.Type = NumberType.Constant;
                 MinValue = DataInfo.CreateAsChild();
-                MinValue.Type = NumberType.BCD;
+                MinValue.Type = NumberType.Constant;
                 MinValue.Constant = "0";
                 MinusMinValue = DataInfo.CreateAsChild();
-                MinusMinValue.Type = NumberType.BCD;
+                MinusMinValue.Type = NumberType.Constant;
                 MinusMinValue.Constant = "0";
                 MaxValue = DataInfo.CreateAsChild();
-                MaxValue.Type = NumberType.BCD;
+                MaxValue.Type = NumberType.Constant;
                 MaxValue.Constant = "100";
                 MinusMaxValue = DataInfo.CreateAsChild();
-                MinusMaxValue.Type = NumberType.BCD;
+                MinusMaxValue.Type = NumberType.Constant;
                 MinusMaxValue.Constant = "100";
                 Init();
             }
@@ -430,7 +430,7 @@ namespace FenviDor.Components.Parts.TimerPart
             {
                 // Registers the maximum-versus-minimum rule for MinusMaxValue. The rule itself
                 // raises an error only when max < min strictly and the timer writes a Word in
-                // Subtration mode with a BCD maximum.
+                // Subtration mode with a constant maximum.
                 AddMinusMaxValueConstant();
             }
             CheckRulesAndNotifyChanged(MinusMaxValueProperty);
@@ -632,10 +632,10 @@ namespace FenviDor.Components.Parts.TimerPart
                     double.TryParse(info.MinValue.Constant, out lowerNumber);
                     // Error only when all of the following hold: the values are strictly inverted,
                     // status setting is on, the target is a Word, the mode is Add, and the minimum
-                    // is typed BCD. Equal limits pass. Other number types are not range-checked
+                    // is a constant. Equal limits pass. Other number types are not range-checked
                     // here.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MinValue.Type == NumberType.BCD ))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MinValue.Type == NumberType.Constant))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -661,7 +661,7 @@ namespace FenviDor.Components.Parts.TimerPart
                     // Same test as the add-mode rule, but against the Minus* limits and only in
                     // Subtration mode.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMinValue.Type == NumberType.BCD))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMinValue.Type == NumberType.Constant))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -685,9 +685,9 @@ namespace FenviDor.Components.Parts.TimerPart
                     double lowerNumber;
                     double.TryParse(info.MinValue.Constant, out lowerNumber);
                     // Checked on MaxValue with the same conditions as the MinValue rule. The only
-                    // difference is that the BCD test is made on the maximum's own type.
+                    // difference is that the constant test is made on the maximum's own type.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MaxValue.Type == NumberType.BCD))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Add && (info.MaxValue.Type == NumberType.Constant))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -710,9 +710,9 @@ namespace FenviDor.Components.Parts.TimerPart
                     double lowerNumber;
                     double.TryParse(info.MinusMinValue.Constant, out lowerNumber);
                     // Subtraction-mode maximum check. It mirrors the add-mode rule, using
-                    // MinusMaxValue's type for the BCD test.
+                    // MinusMaxValue's type for the constant test.
                     if ((upperNumber < lowerNumber) && info.StatusSetting && info.SettingBitAndWord == SettingBitAndWordType.WordSetting &&
-                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMaxValue.Type == NumberType.BCD))
+                        info.TimerFunctionSetting == TimerFunctionSettingType.Minus && (info.MinusMaxValue.Type == NumberType.Constant))
                     {
                         t.AddErrorResult(StringParser.Parse("${res:FenviDor.Components.Parts.AlertAndEventPart.AlertAndEventQueryInfo.ErrorLowerThanUpperConstant}"));
                     }
@@ -995,7 +995,7 @@ namespace FenviDor.Components.Parts.TimerPart
                         else
                         {
                             // Fresh instances here do not get the Child_Create defaults such as
-                            // BCD, 0, 1 or 100. They hold whatever DataInfo.CreateAsChild gives.
+                            // Constant, 0, 1 or 100. They hold whatever DataInfo.CreateAsChild gives.
                             SettingValue = DataInfo.CreateAsChild();
                         }
                         if (TimerFunctionSetting == TimerFunctionSettingType.Add && timerFunctionInfoDto.SubtractionValue != null)

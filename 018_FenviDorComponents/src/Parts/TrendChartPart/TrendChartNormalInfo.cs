@@ -502,7 +502,7 @@ namespace FenviDor.Components.Parts.TrendChartPart
 
                 DisplayType = TrendChartDisplayType.History;
                 // A history chart reads its file number here, as DisplayTypeRule gives it (the rule does not run on create).
-                HistoryFileAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, Hmi.DataType.Int, true);
+                HistoryFileAddress = AddressData.CreateWord(HmiServices.ProjectService.CurrentProject.Services.DeviceService, Hmi.DataType.Int32, true);
             }
 
             base.Child_Create();
@@ -609,14 +609,14 @@ namespace FenviDor.Components.Parts.TrendChartPart
                 var target = (TrendChartNormalInfo)context.Target;
 
                 // When the chart switches back to History, it restores the address kept from the
-                // last switch away. If there is none, it creates a new Int word address on the
+                // last switch away. If there is none, it creates a new Int32 word address on the
                 // current project's device service.
                 if (target.DisplayType == TrendChartDisplayType.History)
                 {
                     // use history
                     var fsServiceContainer = HmiServices.ProjectService.CurrentProject.Services;
                     target.HistoryFileAddress = target._preHistoryFileAddress ??
-                                                AddressData.CreateWord(fsServiceContainer.DeviceService, Hmi.DataType.Int, true);
+                                                AddressData.CreateWord(fsServiceContainer.DeviceService, Hmi.DataType.Int32, true);
                 }
                 else
                 {

@@ -20,10 +20,6 @@ namespace FenviDor.Models.HMI {
 
         [EnumMember(Value = "Library")]
         Library,
-        [EnumMember(Value = "Music")]
-        Music,
-        [EnumMember(Value = "Serif")]
-        Serif,
         [EnumMember(Value = "CodeText")]
         CodeText,
         [EnumMember(Value = "Bold")]

@@ -15,10 +15,7 @@ namespace FenviDor.Models.HMI {
         Constant,
 
         [EnumMember(Value = "Static")]
-        Static,
-
-        [EnumMember(Value = "BCD")]
-        BCD
+        Static
 
     }
 }

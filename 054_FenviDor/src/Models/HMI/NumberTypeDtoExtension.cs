@@ -17,14 +17,12 @@ namespace FenviDor.Models.HMI
         /// <returns></returns>
         public static VariableTypeDto ToVariableTypeDto(this NumberTypeDto numberTypeDto)
         {
-            // Static and BCD numbers hold a fixed value too (a BCD one is entered in BCD, as the
-            // timer's values), so they are constants to the runtime; an undefined cast integer
-            // throws with the enum type and value in the message.
+            // Static numbers hold a fixed value too, so they are constants to the runtime; an
+            // undefined cast integer throws with the enum type and value in the message.
             switch (numberTypeDto)
             {
                 case NumberTypeDto.Constant:
                 case NumberTypeDto.Static:
-                case NumberTypeDto.BCD:
                     return VariableTypeDto.Constant;
                 case NumberTypeDto.Variable:
                     return VariableTypeDto.Variable;

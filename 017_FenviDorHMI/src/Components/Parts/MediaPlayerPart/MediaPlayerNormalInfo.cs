@@ -80,7 +80,7 @@ namespace FenviDor.Hmi.Components.Parts.MediaPlayerPart
                 // A new player, or one saved with the status off, holds no status address: it gets
                 // a word address as its path and control addresses do, for the page to edit.
                 if (data.StatusAddress == null)
-                    data.StatusAddress = AddressData.CreateWord(deviceService, DataType.Number, true);
+                    data.StatusAddress = AddressData.CreateWord(deviceService, DataType.UInt16, true);
                 StatusAddress = _resolver.Resolve<NewAddressInfo>().Load(data.StatusAddress, deviceService, addressLabelService);
             }
             return this;

@@ -486,7 +486,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
         Action = SwitchActionType.KeyDown,
         Function = SwitchFunctionType.Word,
         Usage = new WordSwitchActionUsageData(WordSwitchActionUsageDto.Default()),
-        Address = AddressData.CreateWord(services.DeviceService, DataType.Binary, true),
+        Address = AddressData.CreateWord(services.DeviceService, DataType.Binary16, true),
       };
 
       vm.Model = _resolver.Resolve<WordSwitchActionInfo>().Load(data, services.DeviceService,

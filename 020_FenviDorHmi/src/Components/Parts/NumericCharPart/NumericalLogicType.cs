@@ -5,8 +5,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
     public enum NumericalLogicType {
         AND,
         OR,
-        XOR,
-        // Written by 017's NumericOperatorSettingInfo as a new logic operator's type.
-        Source
+        XOR
     }
 }

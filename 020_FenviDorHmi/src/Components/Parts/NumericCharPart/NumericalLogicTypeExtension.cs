@@ -26,8 +26,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return NumericalLogicTypeDto.OR;
                 case NumericalLogicType.XOR:
                     return NumericalLogicTypeDto.XOR;
-                case NumericalLogicType.Source:
-                    return NumericalLogicTypeDto.Source;
                 // Any other value, including an integer cast to the enum, is rejected instead of
                 // being treated as one of the three.
                 default:
@@ -52,8 +50,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericalLogicType.OR;
                 case NumericalLogicTypeDto.XOR:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericalLogicType.XOR;
-                case NumericalLogicTypeDto.Source:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericalLogicType.Source;
                 // An unknown stored logic kind fails the conversion here.
                 default:
                     throw new System.InvalidCastException("unknown type:" + numericalLogicTypeDto.GetType() + "." + numericalLogicTypeDto.ToString());

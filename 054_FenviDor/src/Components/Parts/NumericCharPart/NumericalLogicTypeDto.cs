@@ -15,7 +15,5 @@ namespace FenviDor.Components.Parts.NumericCharPart
         OR,
         [EnumMember(Value = "XOR")]
         XOR,
-        [EnumMember(Value = "Source")]
-        Source,
     }
 }

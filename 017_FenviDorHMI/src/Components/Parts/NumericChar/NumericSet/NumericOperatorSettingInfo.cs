@@ -232,11 +232,11 @@ namespace FenviDor.Hmi.Components.Parts.NumericChar.NumericSet {
                     break;
                 case NumericalComputationType.LogicOperation:
                         if (_preLogicOperator == null) {
-                            // Default logic type is Source with a constant 0 operand.
+                            // Default logic type is AND with a constant 0 operand.
                             _preLogicOperator = _resolver.Resolve<LogicOperatorInfo>()
                                 .Load(
                                     new LogicOperatorData(new LogicOperatorDto() { 
-                                        LogicType = NumericalLogicTypeDto.Source,
+                                        LogicType = NumericalLogicTypeDto.AND,
                                         LogicValue = new VariableDto() {
                                             VariableType = VariableTypeDto.Constant,
                                             Constant = (ushort)0,
