@@ -32,7 +32,7 @@ namespace FenviDor.Tests.Build
     /// New components left on their defaults, through the build's own converters: the font cache's font id (008's
     /// FontCacheBuilder), the address compiler's data kind flags (RegisterCompiler.BuildVar), the constant converters
     /// (VariableConverter, DataValueConverter, OperationFactory's operand), the numeric input's logic flags
-    /// (NumericCharBuilder) and the scale flags (ScaleHelper).
+    /// (NumericCharBuilder) and the scale flags (ScaleHelper); and a combined indicator reopened in its starting mode.
     /// </summary>
     [Collection("IDE host")]
     public class NewComponentDefaultsBuildTests
@@ -89,6 +89,24 @@ namespace FenviDor.Tests.Build
             var flags = typeof(ConversionHost.NumericCharBuilder).GetMethod("GetFlags", BindingFlags.NonPublic | BindingFlags.Static);
             // Logic operation (2) with AND (no operator bits).
             Assert.Equal(2u, (uint)flags.Invoke(null, new object[] { data }));
+        }
+
+        [Fact]
+        public void AnUnsignedCombinedIndicatorLoadsWithItsRange()
+        {
+            var project = Open();
+            // A multi-bit combined indicator saved in its starting mode, unsigned.
+            var data = new global::FenviDor.Hmi.Models.Components.Parts.Indicator.IndicatorCombined.IndicatorCombinedData(new global::FenviDor.Components.Parts.Indicator.IndicatorCombinedDto
+            {
+                Address = new AddressDto(), BitCount = 4, DataType = MultiBitCombineDataTypeDto.UnsignedNum,
+                Statuses = new List<global::FenviDor.Components.Parts.Indicator.CombinedStatusDto>(), InvalidInput = new global::FenviDor.Components.Common.InvalidInputDto(),
+            });
+
+            var indicator = IoC.Resolve<global::FenviDor.Hmi.Components.Parts.Indicator.Combined.IndicatorCombinedInfo>()
+                .Load(data, project.DeviceService, Fake.Of<IAddressLabelService>(), new global::Torvoto.Services.EventAggregator());
+
+            Assert.Equal((uint)0, indicator.GetMinimum());
+            Assert.Equal((uint)15, indicator.GetMaximun());
         }
 
         [Fact]

@@ -212,8 +212,9 @@ namespace FenviDor.Bindings
                 button._rt = GraphicsLayout.PositionExtensions.ToRect(position, offset);
                 ApplyControlSettingsWithContext(model, button, context);
 
-                var actions = model.SwitchSettings.ActionList;
-                var switchAddress = (FenviDor.Hmi.Address.INewAddress)System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions.BitSwitchActionData>(actions))?.Address
+                // A switch that is off has no action list (and so no switch address).
+                var actions = model.SwitchSettings.UseSwitch ? model.SwitchSettings.ActionList : null;
+                var switchAddress = actions == null ? null : (FenviDor.Hmi.Address.INewAddress)System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.BitSwitchActions.BitSwitchActionData>(actions))?.Address
                     ?? System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions.WordSwitchActionData>(actions))?.Address;
                 button._dspPrm = IndicatorBuilder.IndicatorBuildHelpers.BuildDisplayParams(model.NewIndicator, new TagPropertyInfoBuildAdapter(model.NewTag),
                     model.GraphProperty, GraphicsLayout.PositionExtensions.GetConstrainedSize(position), context, switchAddress);

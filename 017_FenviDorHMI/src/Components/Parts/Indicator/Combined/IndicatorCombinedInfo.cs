@@ -263,6 +263,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             switch (DataType)
             {
                 case MultiBitCombineDataType.Bcd:
+                case MultiBitCombineDataType.UnsignedNum:
                 {
                     // BCD values are unsigned, so the lowest value is always 0, whatever the bit
                     // count.
@@ -289,6 +290,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             switch (DataType)
             {
                 case MultiBitCombineDataType.Bcd:
+                case MultiBitCombineDataType.UnsignedNum:
                 {
                     //无符号数 从0开始计数
                     return (uint)(Math.Pow(2, BitCount) - 1);
@@ -313,6 +315,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             switch (DataType)
             {
                 case MultiBitCombineDataType.Bcd:
+                case MultiBitCombineDataType.UnsignedNum:
                 {
                     return FenviDor.Hmi.DataType.UInt;
                 }
@@ -336,6 +339,7 @@ namespace FenviDor.Hmi.Components.Parts.Indicator.Combined
             switch (DataType)
             {
                 case MultiBitCombineDataType.Bcd:
+                case MultiBitCombineDataType.UnsignedNum:
                 {
                     return DataTypeCase.Word;
                 }
