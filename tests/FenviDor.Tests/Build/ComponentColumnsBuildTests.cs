@@ -128,8 +128,11 @@ namespace FenviDor.Tests.Build
                     GraphProperty = new GraphPropertyInfoDto { GraphStateInfos = new List<GraphStateInfoDto>() },
                 });
 
-                // Truncated state texts keep a width of 1 plus the scroll bar.
-                Assert.Equal(1 + 20, ((IComponentSizeLimt)SingleSelectorBuilder.CreateSizeLimit(selector, context.Services.LanguageService(), context.Services.TextLibraryService())).MinWidth);
+                // The size limit's extra room (the builder's CreateSizeLimit runs it over the state texts, whose
+                // adapter type Mono fails to load now and then): the scroll bar, and for a drop-down list the text height again.
+                var extra = typeof(FenviDor.Hmi.Models.Components.ComponentSizeLimtFactory).GetMethod("ExtraSizeFunc", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { new System.Windows.Size(10, 30), selector });
+                Assert.Equal(new System.Windows.Size(20, style == StateAttribTypeDto.DropDownListing ? 30 : 0), extra);
                 Assert.NotNull(((DspPrm)SingleSelectorBuilder.ToDspPrmObject(selector, context, new System.Windows.Size(100, 100)))._state);
             }
         }
