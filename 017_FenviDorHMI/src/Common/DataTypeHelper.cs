@@ -379,12 +379,15 @@ namespace FenviDor.Hmi.Common
                     min = Convert.ToInt16(-32768);
                     max = Convert.ToInt16(32767);
                     break;
+                // UInt and Int (the combined indicator's types) have the ranges VariableValueScopeConverter gives them.
+                case DataType.UInt:
                 case DataType.UInt32:
                 case DataType.Hex32:
                 case DataType.Binary32:
                     min = Convert.ToUInt32(0);
                     max = Convert.ToUInt32(4294967295);
                     break;
+                case DataType.Int:
                 case DataType.Int32:
                     min = Convert.ToInt32(-2147483648);
                     max = Convert.ToInt32(2147483647);

@@ -44,9 +44,12 @@ namespace FenviDor.Hmi.Components.Common
 				case DataType.Int16:
 					return (short)0;
 
+				// Int and UInt, the combined indicator's signed and unsigned types, are Int32 and UInt32.
+				case DataType.Int:
 				case DataType.Int32:
 					return 0;
 
+				case DataType.UInt:
 				case DataType.UInt32:
 					return 0u;
 
@@ -112,9 +115,11 @@ namespace FenviDor.Hmi.Components.Common
 				case DataType.Int16:
 					return IsInRangeInt16 (constant, minimum, maximum, out outMinimum, out outMaximum);
 
+				case DataType.UInt:
 				case DataType.UInt32:
 					return IsInRangeUInt32 (constant, minimum, maximum, out outMinimum, out outMaximum);
 
+				case DataType.Int:
 				case DataType.Int32:
 					return IsInRangeInt32 (constant, minimum, maximum, out outMinimum, out outMaximum);
 

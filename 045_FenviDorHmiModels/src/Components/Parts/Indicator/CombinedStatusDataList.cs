@@ -15,11 +15,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.Indicator
     {
         public CombinedStatusDataList()
         {
-            // The starting Bit status is added outside reverse tracking, so it cannot be undone
-            // away.
+            // The starting status, of the type the combined dialog gives the starting unsigned mode,
+            // is added outside reverse tracking, so it cannot be undone away.
             using (SuppressReverse)
             {
-                Add(new CombinedStatusData(DataType.Bit));
+                Add(new CombinedStatusData(DataType.UInt));
             }
         }
 
