@@ -106,14 +106,7 @@ namespace FenviDor.Hmi.Address
         /// </summary>
         Normal = 0,
         Fast = 1,
-        Slow = 2,
-        T100ms = 3,
-        Speed0,
-        Speed1,
-        Speed2,
-        Medium,
-        UnLimited,
-        UseRefAddress
+        Slow = 2
     }
 
 

@@ -19,20 +19,6 @@ namespace FenviDor.Hmi.Address
                     return Dto.SpeedTypeDto.Fast;
                 case SpeedType.Slow:
                     return Dto.SpeedTypeDto.Slow;
-                case SpeedType.T100ms:
-                    return Dto.SpeedTypeDto.T100ms;
-                case SpeedType.Speed0:
-                    return Dto.SpeedTypeDto.Speed0;
-                case SpeedType.Speed1:
-                    return Dto.SpeedTypeDto.Speed1;
-                case SpeedType.Speed2:
-                    return Dto.SpeedTypeDto.Speed2;
-                case SpeedType.Medium:
-                    return Dto.SpeedTypeDto.Medium;
-                case SpeedType.UnLimited:
-                    return Dto.SpeedTypeDto.UnLimited;
-                case SpeedType.UseRefAddress:
-                    return Dto.SpeedTypeDto.UseRefAddress;
                 default:
                     // Values with no case, such as an integer cast to the enum, fail here instead
                     // of defaulting to Normal.
@@ -50,20 +36,6 @@ namespace FenviDor.Hmi.Address
                     return SpeedType.Fast;
                 case Dto.SpeedTypeDto.Slow:
                     return SpeedType.Slow;
-                case Dto.SpeedTypeDto.T100ms:
-                    return SpeedType.T100ms;
-                case Dto.SpeedTypeDto.Speed0:
-                    return SpeedType.Speed0;
-                case Dto.SpeedTypeDto.Speed1:
-                    return SpeedType.Speed1;
-                case Dto.SpeedTypeDto.Speed2:
-                    return SpeedType.Speed2;
-                case Dto.SpeedTypeDto.Medium:
-                    return SpeedType.Medium;
-                case Dto.SpeedTypeDto.UnLimited:
-                    return SpeedType.UnLimited;
-                case Dto.SpeedTypeDto.UseRefAddress:
-                    return SpeedType.UseRefAddress;
                 default:
                     throw new InvalidCastException("unknown type:" + speedTypeDto.GetType() + "." + speedTypeDto);
             }

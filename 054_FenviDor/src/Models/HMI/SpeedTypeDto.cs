@@ -15,28 +15,7 @@ namespace FenviDor.Models.HMI {
         Fast,
 
         [EnumMember(Value = "Slow")]
-        Slow,
-
-        [EnumMember(Value = "T100ms")]
-        T100ms,
-
-        [EnumMember(Value = "Speed0")]
-        Speed0,
-
-        [EnumMember(Value = "Speed1")]
-        Speed1,
-
-        [EnumMember(Value = "Speed2")]
-        Speed2,
-
-        [EnumMember(Value = "Medium")]
-        Medium,
-
-        [EnumMember(Value = "UnLimited")]
-        UnLimited,
-
-        [EnumMember(Value = "UseRefAddress")]
-        UseRefAddress
+        Slow
 
     }
 
