@@ -4,7 +4,7 @@ using FenviDor.HMI.Window;
 namespace FenviDor.Hmi.Window
 {
     /// <summary>
-    /// Maps window transition effects. Every member exists on both sides.
+    /// Maps window transition effects. Only SlowIn and SlowOut exist on both sides.
     /// </summary>
     public static class HMIWindowEffectEnumExtension
     {
@@ -20,10 +20,6 @@ namespace FenviDor.Hmi.Window
                     return HMIWindowEffectTypeDto.SlowIn;
                 case HMIWindowEffectType.SlowOut:
                     return HMIWindowEffectTypeDto.SlowOut;
-                case HMIWindowEffectType.LocatingAppearance:
-                    return HMIWindowEffectTypeDto.LocatingAppearance;
-                case HMIWindowEffectType.PreviewLocatingAppearance:
-                    return HMIWindowEffectTypeDto.PreviewLocatingAppearance;
                 default:
                     {
                         throw new InvalidCastException(string.Format("unknown type:{0}", effectType));
@@ -32,7 +28,7 @@ namespace FenviDor.Hmi.Window
         }
 
         /// <summary>
-        /// Inverse of ToDto. Any stored effect without a member throws
+        /// Inverse of ToDto. Any stored effect other than SlowIn or SlowOut throws
         /// InvalidCastException.
         /// </summary>
         public static HMIWindowEffectType FromDto(this HMIWindowEffectTypeDto effectTypeDto)
@@ -43,10 +39,6 @@ namespace FenviDor.Hmi.Window
                     return HMIWindowEffectType.SlowIn;
                 case HMIWindowEffectTypeDto.SlowOut:
                     return HMIWindowEffectType.SlowOut;
-                case HMIWindowEffectTypeDto.LocatingAppearance:
-                    return HMIWindowEffectType.LocatingAppearance;
-                case HMIWindowEffectTypeDto.PreviewLocatingAppearance:
-                    return HMIWindowEffectType.PreviewLocatingAppearance;
                 default:
                     {
                         throw new InvalidCastException(string.Format("unknown type:{0}", effectTypeDto));

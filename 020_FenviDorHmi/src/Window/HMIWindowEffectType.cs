@@ -19,8 +19,5 @@ namespace FenviDor.Hmi.Window {
         /// </summary>
         [Description("淡出")]
         SlowOut = 2,
-        // Another version's names, which nothing sets; the window builder writes SlowIn and SlowOut (flag bits 8 and 9).
-        LocatingAppearance = 3,
-        PreviewLocatingAppearance = 4,
     }
 }

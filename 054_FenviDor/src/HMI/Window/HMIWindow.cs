@@ -49,11 +49,7 @@ namespace FenviDor.HMI.Window
         [EnumMember(Value = "SlowIn")]
         SlowIn,
         [EnumMember(Value = "SlowOut")]
-        SlowOut,
-        [EnumMember(Value = "LocatingAppearance")]
-        LocatingAppearance,
-        [EnumMember(Value = "PreviewLocatingAppearance")]
-        PreviewLocatingAppearance
+        SlowOut
     }
 
     [DataContract(Name = "HMIWindowExecuteType", Namespace = "http://schemas.torvoto.com/fs/model/1")]
