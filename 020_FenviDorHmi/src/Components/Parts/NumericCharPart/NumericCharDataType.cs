@@ -16,11 +16,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart {
         Binary32,
         Float,
         Double,
-        // Another version's names of Binary16, Binary32, Hex16 and Hex32 (018's history channel digit caps 16, 32, 4, 8); only the DTO converter names them.
-        Word1,
-        Word2,
-        Word3,
-        String,
         Normal,
         // Read by 027's ratio test dialog: the types whose integer width counts the sign.
         Decimal,

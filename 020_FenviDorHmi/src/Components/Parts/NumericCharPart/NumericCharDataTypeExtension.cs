@@ -49,21 +49,13 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return NumericCharDataTypeDto.Float;
                 case NumericCharDataType.Double:
                     return NumericCharDataTypeDto.Double;
-                case NumericCharDataType.Word1:
-                    return NumericCharDataTypeDto.Word1;
-                case NumericCharDataType.Word2:
-                    return NumericCharDataTypeDto.Word2;
-                case NumericCharDataType.Word3:
-                    return NumericCharDataTypeDto.Word3;
-                case NumericCharDataType.String:
-                    return NumericCharDataTypeDto.String;
                 case NumericCharDataType.Normal:
                     return NumericCharDataTypeDto.Normal;
                 case NumericCharDataType.Decimal:
                     return NumericCharDataTypeDto.Decimal;
                 case NumericCharDataType.Byte:
                     return NumericCharDataTypeDto.Byte;
-                // This is reached by any value outside the seventeen names.
+                // This is reached by any value outside the fifteen names.
                 default:
                     // Throwing means an unknown data type is never stored as a guessed width.
                     throw new System.InvalidCastException("unknown type:" + numericCharDataType.GetType() + "." + numericCharDataType.ToString());
@@ -75,7 +67,7 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
         /// </summary>
         public static FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType FromDto(this FenviDor.Components.Parts.NumericCharPart.NumericCharDataTypeDto numericCharDataTypeDto)
         {
-            // This is the reverse of ToDto. Both switches must list the same twelve names so that
+            // This is the reverse of ToDto. Both switches must list the same fifteen names so that
             // every type survives a round trip.
             switch (numericCharDataTypeDto)
             {
@@ -103,14 +95,6 @@ namespace FenviDor.Hmi.Components.Parts.NumericCharPart
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Float;
                 case NumericCharDataTypeDto.Double:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Double;
-                case NumericCharDataTypeDto.Word1:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word1;
-                case NumericCharDataTypeDto.Word2:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word2;
-                case NumericCharDataTypeDto.Word3:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Word3;
-                case NumericCharDataTypeDto.String:
-                    return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.String;
                 case NumericCharDataTypeDto.Normal:
                     return FenviDor.Hmi.Components.Parts.NumericCharPart.NumericCharDataType.Normal;
                 case NumericCharDataTypeDto.Decimal:

@@ -35,14 +35,6 @@ namespace FenviDor.Components.Parts.NumericCharPart
         Float,
         [EnumMember(Value = "Double")]
         Double,
-        [EnumMember(Value = "Word1")]
-        Word1,
-        [EnumMember(Value = "Word2")]
-        Word2,
-        [EnumMember(Value = "Word3")]
-        Word3,
-        [EnumMember(Value = "String")]
-        String,
         [EnumMember(Value = "Normal")]
         Normal,
         [EnumMember(Value = "Decimal")]
