@@ -510,7 +510,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
         {
           if (sender is WordSwitchActionInfo vm)
           {
-              // When the chosen device changes to an Opo device, the address is forced to Binary
+              // When the chosen device changes to an Opo device, the address is forced to Binary16
               // with length 1. Other device types keep their settings.
               if (e.PropertyChangedArgs.PropertyName == "DeviceId")
               {
@@ -524,7 +524,7 @@ namespace FenviDor.Hmi.Components.Parts.Switch
                   if (targetDevice is { } device)
                       if (device.DeviceType == DeviceType.OPC)
                       {
-                          vm.Address.DataType = DataType.Binary;
+                          vm.Address.DataType = DataType.Binary16;
                           vm.Address.AddressLength = 1;
                       }
               }
