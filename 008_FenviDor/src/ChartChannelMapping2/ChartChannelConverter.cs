@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Torvoto;
 using FenviDor.Build;
@@ -25,16 +26,17 @@ namespace ChartChannelMapping2
 	internal static class ChartChannelConverter
 	{
 		/// <summary>
-		/// The shapes by name, as 009's Channel writes them; the default SolidRound is the solid circle.
+		/// The panel's shape codes by name, as 009's Channel writes them; the default SolidRound is the
+		/// solid circle. Every code is a multiple of 256 and below 4096, so OR-ing one in touches only
+		/// bits 8 to 11. It never disturbs the flag bits 0 to 2 or the size field from bit 16.
 		/// </summary>
-		private static readonly PointType[] DotTypes = { PointType.Round, PointType.Rectangle, PointType.Triangle, PointType.SolidTriangle, PointType.空心五边形, PointType.空心六边形, PointType.空心星形, PointType.实心醒目三角形, PointType.实心醒目圆形, PointType.实心醒目星形, PointType.实心醒目五边, PointType.实心时钟指针, PointType.实心醒目六边, PointType.SolidRound };
-
-		/// <summary>
-		/// Indexed by the position of the shape in DotTypes. Every entry is a multiple of 256 and below
-		/// 4096, so OR-ing one in touches only bits 8 to 11. It never disturbs the flag bits 0 to 2
-		/// or the size field from bit 16.
-		/// </summary>
-		private static readonly uint[] DotTypeFlags = { 0u, 512u, 256u, 768u, 1280u, 1024u, 1536u, 2304u, 2560u, 2816u, 3072u, 1792u, 2048u, 2560u };
+		private static readonly Dictionary<PointType, uint> DotTypeFlags = new Dictionary<PointType, uint>
+		{
+			{ PointType.Round, 0u }, { PointType.Rectangle, 512u }, { PointType.Triangle, 256u }, { PointType.SolidTriangle, 768u },
+			{ PointType.空心五边形, 1280u }, { PointType.空心六边形, 1024u }, { PointType.空心星形, 1536u }, { PointType.实心醒目三角形, 2304u },
+			{ PointType.实心醒目圆形, 2560u }, { PointType.实心醒目星形, 2816u }, { PointType.实心醒目五边, 3072u }, { PointType.实心时钟指针, 1792u },
+			{ PointType.实心醒目六边, 2048u }, { PointType.SolidRound, 2560u },
+		};
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ChartChnReg ToChartChnReg(this object channelItem, object context)
@@ -83,14 +85,13 @@ namespace ChartChannelMapping2
 			{
 				BitHelper.SetBitOn(ref chartChnPrm._flag, 0);
 				PointType dotType = GetDotType(channelItem);
-				int index = Array.IndexOf(DotTypes, dotType);
 				// Any PointType value outside the table stops the build with an exception that
 				// names the value, instead of writing an arbitrary flag.
-				if (index < 0 || index >= DotTypeFlags.Length)
+				if (!DotTypeFlags.TryGetValue(dotType, out uint dotTypeFlag))
 				{
 					throw new InvalidOperationException((string)ConcatStrings("未知的标记点类型", dotType.ToString()));
 				}
-				chartChnPrm._flag |= DotTypeFlags[index];
+				chartChnPrm._flag |= dotTypeFlag;
 				// The dot size goes into the field at bit 16 with width 8. The cast to uint drops
 				// the fraction, e.g. 5.7 becomes 5.
 				BitHelper.SetBits(ref chartChnPrm._flag, 16, 8, (uint)GetDotSize(channelItem));
