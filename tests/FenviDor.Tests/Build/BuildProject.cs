@@ -28,7 +28,8 @@ namespace FenviDor.Tests.Build
             return Fake.Of<IBuildContext>((name, args) => name == "get_Services" ? services : null);
         }
 
-        private static void Keep(object owner, string field, object value)
+        /// <summary>Places a stand-in in a private field of the build's services or of another build object.</summary>
+        internal static void Keep(object owner, string field, object value)
         {
             owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
         }

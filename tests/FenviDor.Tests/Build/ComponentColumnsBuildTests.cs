@@ -92,7 +92,7 @@ namespace FenviDor.Tests.Build
             var font = Fake.Of<IReadonlyFont>();
             Languages(context, Fake.Of<IReadonlyLanguageConfigItem>((name, args) => name == "get_Id" ? (object)1 : name == "get_Font" ? font : null));
             var alarms = new AlertAndEventConfigModel { AlertAndEventItems = new List<FenviDor.Hmi.Models.Configurations.AlertAndEvent.AlertAndEventItemModel>() };
-            Keep(context, "_configurationRuleChecker", Fake.Of<ConfigRules.IConfigRules>((name, args) => name == "get_AlertAndEventConfig" ? alarms : null));
+            BuildProject.Keep(context.Services, "_configurationRuleChecker", Fake.Of<ConfigRules.IConfigRules>((name, args) => name == "get_AlertAndEventConfig" ? alarms : null));
             var info = AlertAndEventNormalInfo.CreateAsChild();
 
             foreach (var category in new[] { AlarmCategory.History, AlarmCategory.HistoryWithStatistics, AlarmCategory.Latest, AlarmCategory.Marquee, AlarmCategory.Statistics })
@@ -114,7 +114,7 @@ namespace FenviDor.Tests.Build
         {
             var context = Open();
             Languages(context);
-            Keep(context, "_graphLibraryService", Fake.Of<App.GraphLibrary.Contracts.IUsedGraphService>());
+            BuildProject.Keep(context.Services, "_graphLibraryService", Fake.Of<App.GraphLibrary.Contracts.IUsedGraphService>());
             foreach (var style in new[] { StateAttribTypeDto.ListingAndCheckBox, StateAttribTypeDto.DropDownListing })
             {
                 var selector = SingleSelectorModel.Load(new SingleSelectorInfoDto
@@ -143,26 +143,21 @@ namespace FenviDor.Tests.Build
             var container = DependencyResolverStartup.Start();
             container.RegisterInstance<IEventAggregator>(new EventAggregator());
             container.RegisterInstance(Fake.Of<IHmiProjectService>());
-            Keep(context, "_textLibraryService", Fake.Of<TextLibrary.ITextLibraryAccess>());
-            Keep(context, "_isTextLibraryInitialized", true);
+            BuildProject.Keep(context.Services, "_textLibraryService", Fake.Of<TextLibrary.ITextLibraryAccess>());
+            BuildProject.Keep(context.Services, "_isTextLibraryInitialized", true);
             return context;
         }
 
         private static void Languages(IBuildContext context, params IReadonlyLanguageConfigItem[] items)
         {
             var languages = new KeyBasedCollection<int, IReadonlyLanguageConfigItem>(items, l => l.Id, (k, n) => { }, k => "not found");
-            Keep(context, "_languageConfigService", Fake.Of<LanguageConfiguration.ILanguageDefaults>((name, args) => name == "get_Languages" ? languages : null));
+            BuildProject.Keep(context.Services, "_languageConfigService", Fake.Of<LanguageConfiguration.ILanguageDefaults>((name, args) => name == "get_Languages" ? languages : null));
         }
 
         /// <summary>The build's services are one instance: the stand-ins placed in it go with the test.</summary>
         public void Dispose()
         {
             HmiServiceContainer.Instance().Reset();
-        }
-
-        private static void Keep(IBuildContext context, string field, object value)
-        {
-            typeof(HmiServiceContainer).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(context.Services, value);
         }
     }
 }

@@ -43,8 +43,8 @@ namespace FenviDor.Tests.Build
             new AddressProject(Guid.NewGuid(), null);
             // The font file service (WPF-typed) stays out: the cache holds "Arial" as a font with no file.
             var cache = (FontCache.FontCacheBuilder)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(FontCache.FontCacheBuilder));
-            Keep(cache, "m_pcfFontAndId", new Dictionary<string, ushort>());
-            Keep(cache, "m_fontFileNames", new Dictionary<string, string> { { "Arial", null } });
+            BuildProject.Keep(cache, "m_pcfFontAndId", new Dictionary<string, ushort>());
+            BuildProject.Keep(cache, "m_fontFileNames", new Dictionary<string, string> { { "Arial", null } });
 
             // A library font (every default FontInfo), a scale's and a meter ruler's label font: vector fonts with no file.
             Assert.Equal(0, cache.GetFontId("Arial", FontInfo.CreateAsChild().FontType));
@@ -130,11 +130,6 @@ namespace FenviDor.Tests.Build
             var local = new AddressDeviceInfo { Registers = { new RegisterInfo { Name = "LW", Id = 3 } } };
             IoC.Resolve<IUnityContainer>().RegisterInstance(Fake.Of<IAddressDeviceManager>((name, args) => name == "GetLocalDeviceInfo" ? local : null));
             return project;
-        }
-
-        private static void Keep(object owner, string field, object value)
-        {
-            owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
         }
 
         private static uint KindFlags(DataType dataType)
