@@ -588,7 +588,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         /// <summary>
-        /// Semicircle, FastenDownRight, Arc and Circle share code 3. Code 2 is never produced here.
+        /// Semicircle, FastenDownRight, Arc, Circle and the disk curve's Time share code 3. The disk
+        /// curve's data scale is Linear (North/South) 0 and Logarithmic (East/West) 1, as the build
+        /// codes its Y scale. Code 2 is never produced here.
         /// </summary>
         private uint GetScaleType()
         {
@@ -596,14 +598,17 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             {
                 case ScaleType.LeftUp:
                 case ScaleType.Vertical:
+                case ScaleType.Linear:
                     return 0;
                 case ScaleType.RightDown:
                 case ScaleType.Horizontal:
+                case ScaleType.Logarithmic:
                     return 1;
                 case ScaleType.Semicircle:
                 case ScaleType.FastenDownRight:
                 case ScaleType.Arc:
                 case ScaleType.Circle:
+                case ScaleType.Time:
                     return 3;
                 default:
                     throw new InvalidOperationException("未知的刻度类型：" + ScaleType);
@@ -611,8 +616,10 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         /// <summary>
-        /// The three inside variants map to 0, the three outside variants map to 1, and InAndOut
-        /// maps to 2.
+        /// The three inside variants, Up and Left map to 0, the three outside variants, Down and
+        /// Right map to 1, and InAndOut and Center map to 2, as the build codes a scale. The disk
+        /// curve's time scale (ThreeDimension) and its North/South data scale (TopLeft,
+        /// BottomRight) map to 1, its East/West data scale (BottomLeft, TopRight) to 0.
         /// </summary>
         private uint GetScalePositionType()
         {
@@ -621,12 +628,22 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 case ScalePositionType.Inside:
                 case ScalePositionType.InwardInside:
                 case ScalePositionType.OutsideIn:
+                case ScalePositionType.Up:
+                case ScalePositionType.Left:
+                case ScalePositionType.BottomLeft:
+                case ScalePositionType.TopRight:
                     return 0;
                 case ScalePositionType.Outside:
                 case ScalePositionType.InwardOutside:
                 case ScalePositionType.OutsideOut:
+                case ScalePositionType.Down:
+                case ScalePositionType.Right:
+                case ScalePositionType.ThreeDimension:
+                case ScalePositionType.TopLeft:
+                case ScalePositionType.BottomRight:
                     return 1;
                 case ScalePositionType.InAndOut:
+                case ScalePositionType.Center:
                     return 2;
                 default:
                     throw new InvalidOperationException("未知的刻度位置类型：" + ScalePositionType);

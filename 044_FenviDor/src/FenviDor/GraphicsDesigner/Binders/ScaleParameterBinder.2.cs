@@ -18,8 +18,8 @@ namespace FenviDor.GraphicsDesigner.Binders
         /// <summary>
         /// Live-links a scale preview to the scale settings and to the bar, meter or sliding part
         /// that owns them. Every binding is OneWay, so the preview follows the settings but never
-        /// writes back. Binding paths are plain strings: renaming a source property breaks its link
-        /// silently instead of failing to compile.
+        /// writes back. The paths are the ones the static constructor builds from the registered
+        /// property names (ScaleParameterBinder.7.cs).
         /// </summary>
         public static void Bind(ScaleParameter scaleParameter, ScalePropertyInfo scalePropertyInfo)
         {
@@ -54,16 +54,16 @@ namespace FenviDor.GraphicsDesigner.Binders
             {
                 //scaleType
                 scaleTypeBinding = new MultiBinding();
-                // The converter reruns whenever either source changes, so switching the visibility
-                // switch or the shape re-derives the scale type.
-                scaleTypeBinding.Bindings.Add(new Binding("VisivilitySwitch") { Mode = BindingMode.OneWay, Source = barPartInfo });
-                scaleTypeBinding.Bindings.Add(new Binding("Shape") { Mode = BindingMode.OneWay, Source = barPartInfo });
+                // The converter reruns whenever either source changes, so switching the shape or
+                // the direction re-derives the scale type.
+                scaleTypeBinding.Bindings.Add(new Binding(BarShapePath) { Mode = BindingMode.OneWay, Source = barPartInfo });
+                scaleTypeBinding.Bindings.Add(new Binding(BarClavateDirectionPath) { Mode = BindingMode.OneWay, Source = barPartInfo });
                 scaleTypeBinding.Converter = new BarShapeToScaleTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.ScaleTypeProperty, scaleTypeBinding);
 
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
-                    new Binding("BasicNumericValue.DataType") { Mode = BindingMode.OneWay, Source = barPartInfo }
+                    new Binding(BarReadAddressDataTypePath) { Mode = BindingMode.OneWay, Source = barPartInfo }
                     .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
@@ -78,7 +78,7 @@ namespace FenviDor.GraphicsDesigner.Binders
 
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
-                    new Binding("ValueType") { Mode = BindingMode.OneWay, Source = meterInfo }
+                    new Binding(MeterReadAddressDataTypePath) { Mode = BindingMode.OneWay, Source = meterInfo }
                     .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
@@ -90,16 +90,16 @@ namespace FenviDor.GraphicsDesigner.Binders
             {
                 //scaleType
                 slidingScaleTypeBinding = new MultiBinding();
-                // The sliding scale type depends on both the page style and the direction.
+                // The sliding scale type depends on both the sliding type and the direction.
                 // Changing either one updates it.
-                slidingScaleTypeBinding.Bindings.Add(new Binding("PageStyle") { Mode = BindingMode.OneWay, Source = sliding });
-                slidingScaleTypeBinding.Bindings.Add(new Binding("Direction") { Mode = BindingMode.OneWay, Source = sliding });
+                slidingScaleTypeBinding.Bindings.Add(new Binding(SlidingTypePath) { Mode = BindingMode.OneWay, Source = sliding });
+                slidingScaleTypeBinding.Bindings.Add(new Binding(SlidingDirectionPath) { Mode = BindingMode.OneWay, Source = sliding });
                 slidingScaleTypeBinding.Converter = new SlidingTypeToScaleTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.ScaleTypeProperty, slidingScaleTypeBinding);
 
                 //IsDotNumber
                 scaleParameter.SetBinding(ScaleParameter.IsFloatProperty,
-                    new Binding("DataType") { Mode = BindingMode.OneWay, Source = sliding }
+                    new Binding(SlidingReadAddressDataTypePath) { Mode = BindingMode.OneWay, Source = sliding }
                     .Action(c => c.Converter = new DataTypeToIsFloatConverter()));
             }
 
@@ -107,22 +107,22 @@ namespace FenviDor.GraphicsDesigner.Binders
             {
                 // From here on, settings come from scalePropertyInfo itself and apply to every
                 // part type.
-                scaleParameter.SetBinding(ScaleParameter.ScalePositionTypeProperty, new Binding("ScalePositionType") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.ScalePositionTypeProperty, new Binding(PropertyScalePositionTypePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //LineColor
             {
-                scaleParameter.SetBinding(ScaleParameter.LineColorProperty, new Binding("LinkStroke") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.LineColorProperty, new Binding(PropertyLineColorPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //LineThickness
             {
-                scaleParameter.SetBinding(ScaleParameter.LineThicknessProperty, new Binding("LinkThickness") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.LineThicknessProperty, new Binding(PropertyLineWidthPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //DashStyle
             {
-                scaleParameter.SetBinding(ScaleParameter.DashStyleProperty, new Binding("DashStyle") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.DashStyleProperty, new Binding(PropertyLineDashStylePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //StartAngle, EndAngle
@@ -130,145 +130,143 @@ namespace FenviDor.GraphicsDesigner.Binders
             {
                 // Angles come from the owning part, not from scalePropertyInfo, so each part
                 // branch binds its own pair.
-                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding("StartAngle") { Mode = BindingMode.OneWay, Source = barPartInfo });
-                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding("EndAngle") { Mode = BindingMode.OneWay, Source = barPartInfo });
+                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding(BarStartAnglePath) { Mode = BindingMode.OneWay, Source = barPartInfo });
+                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding(BarEndAnglePath) { Mode = BindingMode.OneWay, Source = barPartInfo });
             }
             if (meterInfo != null)
             {
-                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding("StartAngle") { Mode = BindingMode.OneWay, Source = meterInfo });
-                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding("EndAngle") { Mode = BindingMode.OneWay, Source = meterInfo });
+                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding(MeterStartingAnglePath) { Mode = BindingMode.OneWay, Source = meterInfo });
+                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding(MeterEndAnglePath) { Mode = BindingMode.OneWay, Source = meterInfo });
             }
             if (sliding != null)
             {
-                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding("StartAngle") { Mode = BindingMode.OneWay, Source = sliding });
-                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding("EndAngle") { Mode = BindingMode.OneWay, Source = sliding });
+                scaleParameter.SetBinding(ScaleParameter.StartAngleProperty, new Binding(SlidingStartAnglePath) { Mode = BindingMode.OneWay, Source = sliding });
+                scaleParameter.SetBinding(ScaleParameter.EndAngleProperty, new Binding(SlidingEndAnglePath) { Mode = BindingMode.OneWay, Source = sliding });
             }
 
             //MasterScaleScores
             {
-                // Master scale maps to ScaleScores and ScaleSize. Slave scale maps to
-                // ProScaleScores and PartScaleSize. The names do not match one to one.
-                scaleParameter.SetBinding(ScaleParameter.MasterScaleScoresProperty, new Binding("ScaleScores") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                // Master scale maps to MainScaleParts and MainScaleLength. Slave scale maps to
+                // SubScaleParts and SubScaleLength. The names do not match one to one.
+                scaleParameter.SetBinding(ScaleParameter.MasterScaleScoresProperty, new Binding(PropertyMainScalePartsPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //masterScareLength
             {
                 scaleParameter.SetBinding(ScaleParameter.MasterScaleLengthProperty,
-                    new Binding("ScaleSize") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                    new Binding(PropertyMainScaleLengthPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //displaySlaveScale
             {
-                scaleParameter.SetBinding(ScaleParameter.DisplaySlaveScaleProperty, new Binding("DisplayPartScale") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.DisplaySlaveScaleProperty, new Binding(PropertyIsUseSubScalePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
 
             }
 
             //SlaveScaleScores
             {
-                scaleParameter.SetBinding(ScaleParameter.SlaveScaleScoresProperty, new Binding("ProScaleScores") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.SlaveScaleScoresProperty, new Binding(PropertySubScalePartsPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //slaveScareLength
             {
                 scaleParameter.SetBinding(ScaleParameter.SlaveScaleLengthProperty,
-                    new Binding("PartScaleSize") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                    new Binding(PropertySubScaleLengthPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //displayAxis
             {
-                scaleParameter.SetBinding(ScaleParameter.DisplayAxisProperty, new Binding("IsDisplayScale") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.DisplayAxisProperty, new Binding(PropertyIsUseAxisPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //displayMark
             {
                 scaleParameter.SetBinding(ScaleParameter.DisplayMarkProperty,
-                    new Binding("IsDisplayMark") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                    new Binding(PropertyIsUseFlagPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MarkIntegerLength
             {
-                scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding("IntegerLengthMark") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.MarkIntegerLengthProperty, new Binding(PropertyIntegerPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MarkDecimalLength
             {
-                scaleParameter.SetBinding(ScaleParameter.MarkDecimalLengthProperty, new Binding("DecimalLengthMark") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.MarkDecimalLengthProperty, new Binding(PropertyDecimalPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MarkFontFamily
             {
-                // The path must match the source property name exactly as it stands, repeated word
-                // included.
-                scaleParameter.SetBinding(ScaleParameter.MarkFontFamilyProperty, new Binding("MarkFontFontFamily") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.MarkFontFamilyProperty, new Binding(PropertyFontNamePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MarkFontSize
             {
-                scaleParameter.SetBinding(ScaleParameter.MarkFontSizeProperty, new Binding("MarkFontSize") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.MarkFontSizeProperty, new Binding(PropertyFontSizePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MarkFontColor
             {
-                scaleParameter.SetBinding(ScaleParameter.MarkFontColorProperty, new Binding("MarkFontStroke") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.MarkFontColorProperty, new Binding(PropertyFontColorPath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
 
             //MaxValue, MaxValueType, MinValue, MinValueType
             if (barPartInfo != null)
             {
                 scaleParameter.SetBinding(ScaleParameter.MaxValueProperty,
-                    new Binding("BasicNumericValue.MaxValue") { Mode = BindingMode.OneWay, Source = barPartInfo });
+                    new Binding(BarMaximumConstantPath) { Mode = BindingMode.OneWay, Source = barPartInfo });
 
                 // Min and max take their type from the same DataType, so both ends of the range
                 // always share one value type.
-                Binding barBinding = new Binding("BasicNumericValue.DataType") { Mode = BindingMode.OneWay, Source = barPartInfo };
+                Binding barBinding = new Binding(BarMaximumTypePath) { Mode = BindingMode.OneWay, Source = barPartInfo };
                 barBinding.Converter = new NumberInfoTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MaxValueTypeProperty, barBinding);
 
                 scaleParameter.SetBinding(ScaleParameter.MinValueProperty,
-                    new Binding("BasicNumericValue.MinValue") { Mode = BindingMode.OneWay, Source = barPartInfo });
+                    new Binding(BarMinimumConstantPath) { Mode = BindingMode.OneWay, Source = barPartInfo });
 
-                barBinding = new Binding("BasicNumericValue.DataType") { Mode = BindingMode.OneWay, Source = barPartInfo };
+                barBinding = new Binding(BarMinimumTypePath) { Mode = BindingMode.OneWay, Source = barPartInfo };
                 barBinding.Converter = new NumberInfoTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MinValueTypeProperty, barBinding);
             }
             if (meterInfo != null)
             {
                 scaleParameter.SetBinding(ScaleParameter.MaxValueProperty,
-                    new Binding("MaxValue") { Mode = BindingMode.OneWay, Source = meterInfo });
+                    new Binding(MeterMaxConstantValuePath) { Mode = BindingMode.OneWay, Source = meterInfo });
 
-                // Meters keep their type under ValueType and need a different converter from bar
-                // and sliding parts.
-                Binding meterBinding = new Binding("ValueType") { Mode = BindingMode.OneWay, Source = meterInfo };
+                // Meters keep their type as a ValuesType beside the constant and need a different
+                // converter from bar and sliding parts.
+                Binding meterBinding = new Binding(MeterMaxValuePath) { Mode = BindingMode.OneWay, Source = meterInfo };
                 meterBinding.Converter = new ValuesTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MaxValueTypeProperty, meterBinding);
 
                 scaleParameter.SetBinding(ScaleParameter.MinValueProperty,
-                    new Binding("MinValue") { Mode = BindingMode.OneWay, Source = meterInfo });
+                    new Binding(MeterMinConstantValuePath) { Mode = BindingMode.OneWay, Source = meterInfo });
 
-                meterBinding = new Binding("ValueType") { Mode = BindingMode.OneWay, Source = meterInfo };
+                meterBinding = new Binding(MeterMinValuePath) { Mode = BindingMode.OneWay, Source = meterInfo };
                 meterBinding.Converter = new ValuesTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MinValueTypeProperty, meterBinding);
             }
             if (sliding != null)
             {
                 scaleParameter.SetBinding(ScaleParameter.MaxValueProperty,
-                    new Binding("MaxValue") { Mode = BindingMode.OneWay, Source = sliding });
+                    new Binding(SlidingMaximumConstantPath) { Mode = BindingMode.OneWay, Source = sliding });
 
-                Binding slidingBinding = new Binding("DataType") { Mode = BindingMode.OneWay, Source = sliding };
+                Binding slidingBinding = new Binding(SlidingMaximumTypePath) { Mode = BindingMode.OneWay, Source = sliding };
                 slidingBinding.Converter = new NumberInfoTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MaxValueTypeProperty, slidingBinding);
 
                 scaleParameter.SetBinding(ScaleParameter.MinValueProperty,
-                    new Binding("MinValue") { Mode = BindingMode.OneWay, Source = sliding });
+                    new Binding(SlidingMinimumConstantPath) { Mode = BindingMode.OneWay, Source = sliding });
 
-                slidingBinding = new Binding("DataType") { Mode = BindingMode.OneWay, Source = sliding };
+                slidingBinding = new Binding(SlidingMinimumTypePath) { Mode = BindingMode.OneWay, Source = sliding };
                 slidingBinding.Converter = new NumberInfoTypeToScaleValueTypeConverter();
                 scaleParameter.SetBinding(ScaleParameter.MinValueTypeProperty, slidingBinding);
             }
 
             //ReverseScale
             {
-                scaleParameter.SetBinding(ScaleParameter.ReverseScaleProperty, new Binding("Reverse") { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
+                scaleParameter.SetBinding(ScaleParameter.ReverseScaleProperty, new Binding(PropertyIsReversePath) { Mode = BindingMode.OneWay, Source = scalePropertyInfo });
             }
         }
 

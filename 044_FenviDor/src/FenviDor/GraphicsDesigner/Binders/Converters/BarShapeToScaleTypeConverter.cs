@@ -15,19 +15,14 @@ namespace FenviDor.GraphicsDesigner.Binders.Converters
             var barShape = (BarShape)values[0];
             var clavateDirection = (BarClavateDirection)values[1];
 
-            // Only sector bars get a curved scale. A sector set to an axis direction (up, down,
-            // left, right) still gets a straight (linear) scale, and a slanting one gets an arc.
+            // As the build pairs them (008 BarComponentMapper.BuildScaleInf): a sector gets an arc
+            // scale, a bar growing left or right a horizontal one and any other bar a vertical one.
             if (barShape == BarShape.Sector)
             {
-                if (clavateDirection == BarClavateDirection.Up || clavateDirection == BarClavateDirection.Down || clavateDirection == BarClavateDirection.Left || clavateDirection == BarClavateDirection.Right)
-                {
-                    return ScaleType.Linear;
-                }
-
                 return ScaleType.Arc;
             }
 
-            return ScaleType.Linear;
+            return clavateDirection == BarClavateDirection.Left || clavateDirection == BarClavateDirection.Right ? ScaleType.Horizontal : ScaleType.Vertical;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
