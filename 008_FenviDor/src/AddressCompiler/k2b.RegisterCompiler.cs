@@ -48,6 +48,10 @@ namespace AddressCompiler
                 case DataType.UInt16:
                 case DataType.UInt32:
                 case DataType.UInt64:
+                case DataType.Word:
+                case DataType.UShort:
+                case DataType.DWord:
+                case DataType.LWord:
                     p._flag |= 1u << 12;
                     break;
 
@@ -64,10 +68,13 @@ namespace AddressCompiler
                     break;
 
                 case DataType.Float:
+                case DataType.Single:
+                case DataType.Real:
                     p._flag |= 3u << 12;
                     break;
 
                 case DataType.Double:
+                case DataType.LReal:
                     p._flag |= 1u << 14;
                     break;
 
@@ -84,6 +91,8 @@ namespace AddressCompiler
                 case DataType.BCD16:
                 case DataType.Hex16:
                 case DataType.Binary16:
+                case DataType.Word:
+                case DataType.UShort:
                     p._flag |= 1u << 20;
                     break;
 
@@ -92,12 +101,18 @@ namespace AddressCompiler
                 case DataType.BCD32:
                 case DataType.Hex32:
                 case DataType.Binary32:
+                case DataType.DWord:
+                case DataType.Single:
+                case DataType.Real:
+                case DataType.Float:
                     p._flag |= 1u << 21;
                     break;
 
                 case DataType.Double:
                 case DataType.Int64:
                 case DataType.UInt64:
+                case DataType.LReal:
+                case DataType.LWord:
                     // 64-bit types mark width with bit 29, not with the field at bit 16.
                     BitHelper.SetBitOn(ref p._flag, 29);
                     break;
@@ -279,6 +294,8 @@ namespace AddressCompiler
                 case DataType.BCD16:
                 case DataType.Hex16:
                 case DataType.Binary16:
+                case DataType.Word:
+                case DataType.UShort:
                     v._flag |= 1u << 20;
                     break;
 
@@ -287,12 +304,18 @@ namespace AddressCompiler
                 case DataType.BCD32:
                 case DataType.Hex32:
                 case DataType.Binary32:
+                case DataType.DWord:
+                case DataType.Single:
+                case DataType.Real:
+                case DataType.Float:
                     v._flag |= 1u << 21;
                     break;
 
                 case DataType.Double:
                 case DataType.Int64:
                 case DataType.UInt64:
+                case DataType.LReal:
+                case DataType.LWord:
                     v._flag |= 1u << 29;
                     break;
             }
@@ -304,6 +327,8 @@ namespace AddressCompiler
             switch (a)
             {
                 case DataType.Float:
+                case DataType.Single:
+                case DataType.Real:
                     v._flag |= 3u << 12;
                     break;
 
@@ -320,12 +345,17 @@ namespace AddressCompiler
                     break;
 
                 case DataType.Double:
+                case DataType.LReal:
                     v._flag |= 1u << 14;
                     break;
 
                 case DataType.UInt16:
                 case DataType.UInt32:
                 case DataType.UInt64:
+                case DataType.Word:
+                case DataType.UShort:
+                case DataType.DWord:
+                case DataType.LWord:
                     v._flag |= 1u << 12;
                     break;
 
@@ -486,6 +516,8 @@ namespace AddressCompiler
                         case DataType.Hex16:
                         case DataType.Binary16:
                         case DataType.Bool:
+                        case DataType.Word:
+                        case DataType.UShort:
                             size = 1;
                             break;
 
@@ -495,12 +527,17 @@ namespace AddressCompiler
                         case DataType.Float:
                         case DataType.Hex32:
                         case DataType.Binary32:
+                        case DataType.DWord:
+                        case DataType.Single:
+                        case DataType.Real:
                             size = 2;
                             break;
 
                         case DataType.Double:
                         case DataType.Int64:
                         case DataType.UInt64:
+                        case DataType.LReal:
+                        case DataType.LWord:
                             size = 4;
                             break;
 

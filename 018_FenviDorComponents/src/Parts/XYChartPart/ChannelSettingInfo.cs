@@ -219,9 +219,9 @@ namespace FenviDor.Components.Parts.XYChartPart {
                 YAddress = AddressInfo.CreateAsChild();
 
                 // The unqualified DataType here is the property, which has the same name as its
-                // type. C# resolves the Bit member on the type, so this matches
-                // FenviDor.Hmi.DataType.Bit.
-                DataType = DataType.Bit;
+                // type. C# resolves the UInt16 member on the type, so this matches
+                // FenviDor.Hmi.DataType.UInt16, the type of the new addresses and limits below.
+                DataType = DataType.UInt16;
 
                 DotColor = "Black";
                 DotSize = 10.0;
