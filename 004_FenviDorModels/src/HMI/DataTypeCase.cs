@@ -28,8 +28,8 @@ namespace FenviDor.Models.HMI
         MacroSelection = Case7,
         MacroCondition = Case8,
         Hand = Case9,
-        // Cases the address fields of the component pages load their addresses with; Fetch has no
-        // list for them, so they give an empty one.
+        // Cases the address fields of the component pages load their addresses with; Fetch gives
+        // them the types the build takes.
         Bit = StandardDataType + 1,
         LocalWord,
         LocalString,

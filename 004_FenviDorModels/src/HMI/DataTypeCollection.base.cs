@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Csla;
 using ICSharpCode.Core;
+using FenviDor.Hmi.Components.Parts.NumericChar.NumericSet;
+using FenviDor.HMI.Controls.DataSource;
 using OperationDataType = FenviDor.Hmi.DataType;
 
 namespace FenviDor.Models.HMI
@@ -108,8 +111,7 @@ namespace FenviDor.Models.HMI
         private void DataPortal_Fetch(DataTypeCase dtCase)
         {
             // The NameValueListBase items are not read-only here because DataPortal_Fetch runs
-            // inside the CSLA data portal. A case with no branch, including any added to
-            // DataTypeCase later, leaves the list empty rather than throwing.
+            // inside the CSLA data portal.
             switch (dtCase)
             {
                 // The order of the Items.Add calls below is the order shown in the pick-list. For
@@ -224,6 +226,31 @@ namespace FenviDor.Models.HMI
                     Items.Add(GetNameValuePair(OperationDataType.Real));
                     Items.Add(GetNameValuePair(OperationDataType.LReal));
                     Items.Add(GetNameValuePair(OperationDataType.String));
+                    break;
+                // The cases the designer loads its addresses with (StandardDataType and those after
+                // it) offer the types the build takes, as the project's own lists give them: String
+                // for LocalString, 017's numeric display list for the numeric cases, and 019's list
+                // (036's is the same) joined to it for every other case. Each ends with Word, the
+                // type the designer gives its new word addresses, so the box keeps it chosen.
+                // NoDataTypes, as its name says, offers none (027's trend chart locks that address's type).
+                case DataTypeCase.NoDataTypes:
+                    break;
+                default:
+                    if (dtCase == DataTypeCase.LocalString)
+                    {
+                        Items.Add(GetNameValuePair(OperationDataType.String));
+                    }
+                    else
+                    {
+                        var numeric = NumericCharDataTypeCollection.Fetch();
+                        var pairs = dtCase == DataTypeCase.Numeric || dtCase == DataTypeCase.GeneralNumeric || dtCase == DataTypeCase.NumericLimit || dtCase == DataTypeCase.任意数值类型
+                            ? numeric : DataTypeDataListCollection.Fetch().Concat(numeric);
+                        foreach (var pair in pairs)
+                        {
+                            if (!ContainsKey(pair.Key)) Items.Add(pair);
+                        }
+                    }
+                    Items.Add(GetNameValuePair(OperationDataType.Word));
                     break;
             }
         }

@@ -241,7 +241,7 @@ namespace FenviDor.Hmi.Address
             get { return IsEnabledTag(); }
         }
 
-        private bool _isDataTypeVisibility;
+        private bool _isDataTypeVisibility = true;
         /// <summary>
         /// 地址类型可编辑
         /// </summary>

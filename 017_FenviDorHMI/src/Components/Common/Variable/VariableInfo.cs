@@ -148,7 +148,7 @@ namespace FenviDor.Hmi.Components.Common.Variable
         }
 
         //模型初始化
-        public VariableInfo Load([NotNull] VariableData data, DataType dataType, [NotNull] IDeviceService deviceService, [NotNull] IAddressLabelService addressLabelService, object minimum = null, object maximum = null, FenviDor.Models.HMI.DataTypeCase dataTypeCase = FenviDor.Models.HMI.DataTypeCase.Full, bool isVariableDataTypeEditable = true, string formatString = "")
+        public VariableInfo Load([NotNull] VariableData data, DataType dataType, [NotNull] IDeviceService deviceService, [NotNull] IAddressLabelService addressLabelService, object minimum = null, object maximum = null, FenviDor.Models.HMI.DataTypeCase dataTypeCase = FenviDor.Models.HMI.DataTypeCase.StandardDataType, bool isVariableDataTypeEditable = true, string formatString = "")
         {
             // Data and both services must be set before the address is loaded, because the address
             // and VariableTypeRule use them.

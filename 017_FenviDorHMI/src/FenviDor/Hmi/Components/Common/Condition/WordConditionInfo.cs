@@ -139,7 +139,7 @@ namespace FenviDor.Hmi.Components.Common.Condition {
             [NotNull] IDeviceService deviceService,
             [NotNull] IAddressLabelService addressLabelService,
             object minimum = null, object maximum = null,
-            DataTypeCase dataTypeCase = DataTypeCase.Full,
+            DataTypeCase dataTypeCase = DataTypeCase.StandardDataType,
             bool isVariableDataTypeEditable = true) {
             if (data == null) {
                 throw new ArgumentNullException("data");
