@@ -432,12 +432,12 @@ namespace FenviDor.HMI.Formula
                 // The recipe length starts at 1 because the length rule rejects 0.
                 FormulaLength = 1;
                 ExternalAddress = AddressInfo.CreateAsChild();
-                ExternalAddress.AddressType = FenviDor.Hmi.Address.AddressType.WriteOnly;
+                ExternalAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
                 ExternalAddress.DataTypeCase = DataTypeCase.BitInWord;
                 CurrentFormulaAddress = AddressInfo.CreateAsChild();
-                CurrentFormulaAddress.AddressType = FenviDor.Hmi.Address.AddressType.Normal;
+                CurrentFormulaAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
                 AllFormulaAddress = AddressInfo.CreateAsChild();
-                AllFormulaAddress.AddressType = FenviDor.Hmi.Address.AddressType.Normal;
+                AllFormulaAddress.AddressType = FenviDor.Hmi.Address.AddressType.Word;
                 // The group count starts at 1000, which lies inside the allowed range of 1 to
                 // 65535.
                 GroupCount = 1000;

@@ -297,7 +297,7 @@ namespace HistoryDataExport2
 						xmlModel.ExportProgressAddressPDF = (XmlVar)GetXmlVar(xmlStruct._lst._loadPdf._percent, currentWindow);
 					}
 					xmlModel.SaveMethodPDF = (int)pdfInfo.SaveMethodPDF;
-					if (pdfInfo.SaveMethodPDF == HistoryDataSaveMethod.Custom)
+					if (pdfInfo.SaveMethodPDF == HistoryDataSaveMethod.SingleFile)
 					{
 						xmlModel.IsCustomFileNamePDF = pdfInfo.IsCustomFileNamePDF;
 						if (pdfInfo.IsCustomFileNamePDF)

@@ -20,6 +20,12 @@ namespace SwitchGraphShadow
     {
         public static uint ResolveBuildId(this GraphPropertyModel model, Size drawSize, IUsedGraphService builder)
         {
+            // A part whose picture is off has no graph id (0), as SwitchShadowExtensions gives it.
+            if (!model.UseGraph)
+            {
+                return 0;
+            }
+
             // The per-state list goes to the builder only when some state can recolour its border
             // or fill; otherwise null is passed, so plain graphics get the id of the bare graphic.
             if (model.UseGraph && model.GraphStateInfos.Any(t => t.CanChangeBorder || t.CanChangeFill))

@@ -490,7 +490,7 @@ namespace FenviDor.Components.Parts
         private void AddCustomFileNameAddressRule()
         {
             // The file-name address is required only when export is on, the save method is
-            // Custom and a custom name is chosen. This same three-part condition appears in
+            // SingleFile and a custom name is chosen. This same three-part condition appears in
             // IsPropertyEffective and in the reference relation.
             var customFileNameAddressRule = new Csla.Rules.CommonRules.Lambda(CustomFileNameAddressPDFProperty,
                                                                                t =>
@@ -498,7 +498,7 @@ namespace FenviDor.Components.Parts
                                                                                    var target = t.Target as ExportPDFInfo;
 
                                                                                    if (target.IsExportPDF &&
-                                                                                       (target.SaveMethodPDF == HistoryDataSaveMethod.Custom) &&
+                                                                                       (target.SaveMethodPDF == HistoryDataSaveMethod.SingleFile) &&
                                                                                        (target.IsCustomFileNamePDF) &&
                                                                                        (string.IsNullOrEmpty(target.CustomFileNameAddressPDF.Abbreviation)))
                                                                                    {
@@ -622,7 +622,7 @@ namespace FenviDor.Components.Parts
         /// <summary>
         /// An address counts as in effect only under the same conditions its validation rule uses.
         /// For example, with export on, the location type set to RegisterLocation and the save method
-        /// Custom but no custom name, the location address is in effect and the file-name address
+        /// SingleFile but no custom name, the location address is in effect and the file-name address
         /// is not.
         /// </summary>
         public override bool IsPropertyEffective(IPropertyInfo property)
@@ -641,7 +641,7 @@ namespace FenviDor.Components.Parts
             if (property == CustomFileNameAddressPDFProperty)
             {
                 return IsExportPDF &&
-                        (SaveMethodPDF == HistoryDataSaveMethod.Custom) &&
+                        (SaveMethodPDF == HistoryDataSaveMethod.SingleFile) &&
                         IsCustomFileNamePDF;
             }
 

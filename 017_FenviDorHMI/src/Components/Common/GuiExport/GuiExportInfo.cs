@@ -167,7 +167,7 @@ namespace FenviDor.Hmi.Components.Common.GuiExport
                     ref t._prePositionAddress, () => t.NewWord(DataTypeCase.LocalWord));
                 t.Show(context, SubDirAddressProperty, on && t.UseRegSubDir, ref t._preSubDirAddress, () => t.NewWord(DataTypeCase.LocalString));
                 t.Show(context, ProgressAddressProperty, on && t.UseProgress, ref t._preProgressAddress, () => t.NewWord(DataTypeCase.LocalWord));
-                t.Show(context, CustomFileNameAddressProperty, on && t.UseCustomFileName && t.SaveMethod == HistoryDataSaveMethod.Custom,
+                t.Show(context, CustomFileNameAddressProperty, on && t.UseCustomFileName,
                     ref t._preCustomFileNameAddress, () => t.NewWord(DataTypeCase.LocalString));
             }
         }

@@ -313,8 +313,6 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
                     // off.
                     UseExport = dto.UseExport;
                     SubDir = dto.SubDir;
-                    // The constructor reads SaveMethod again below to decide on the file-name
-                    // address, so this assignment must come before that check.
                     SaveMethod = Hmi.Components.Parts.HistoryDataSaveMethodExtension.FromDto(dto.SaveMethod);
                     UseRegSubDir = dto.UseRegSubDir;
                     UsePassword = dto.UsePassword;
@@ -349,10 +347,9 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
                             ProgressAddress = new AddressData(dto.ProgressAddress);
                         }
 
-                        // The file-name address needs both the Custom save method and
-                        // UseCustomFileName. Example: Custom with UseCustomFileName false leaves
-                        // CustomFileNameAddress null.
-                        if (SaveMethod == Hmi.Components.Parts.HistoryDataSaveMethod.Custom && UseCustomFileName)
+                        // The file-name address is read only with UseCustomFileName, as the build
+                        // compiles it.
+                        if (UseCustomFileName)
                         {
                             CustomFileNameAddress = new AddressData(dto.CustomFileNameAddress);
                         }
@@ -412,9 +409,8 @@ namespace FenviDor.Hmi.Models.Components.Common.GuiExport
                     dto.ProgressAddress = ProgressAddress.SaveTo();
                 }
 
-                // This uses the same two conditions as the constructor, so a file-name address
-                // with a non-Custom save method is dropped on save.
-                if (SaveMethod == FenviDor.Hmi.Components.Parts.HistoryDataSaveMethod.Custom && UseCustomFileName)
+                // This uses the same condition as the constructor.
+                if (UseCustomFileName)
                 {
                     dto.CustomFileNameAddress = CustomFileNameAddress.SaveTo();
                 }

@@ -99,9 +99,9 @@ namespace FenviDor.Hmi.Models.Components.Parts.ExportPDF
             }
             else if (locationFrame == ExportPDFLocationTable.CustomFileNameAddressPDF)
             {
-                // Both conditions must hold: files are saved by the custom method and the custom file name
+                // Both conditions must hold: files are saved as a single file and the custom file name
                 // option is on.
-                if (_model.SaveMethodPDF == HistoryDataSaveMethod.Custom && _model.IsCustomFileNamePDF)
+                if (_model.SaveMethodPDF == HistoryDataSaveMethod.SingleFile && _model.IsCustomFileNamePDF)
                 {
                     if (getData != null)
                         getData(_model.CustomFileNameAddressPDF);
