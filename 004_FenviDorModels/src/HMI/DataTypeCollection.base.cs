@@ -249,6 +249,9 @@ namespace FenviDor.Models.HMI
                         {
                             if (!ContainsKey(pair.Key)) Items.Add(pair);
                         }
+                        // The address map's table gives its addresses UShort, the 16-bit unsigned type.
+                        if (dtCase == DataTypeCase.UShortTable)
+                            Items.Add(new NameValuePair(OperationDataType.UShort, numeric.First(p => p.Key == OperationDataType.UInt16).Value));
                     }
                     Items.Add(GetNameValuePair(OperationDataType.Word));
                     break;

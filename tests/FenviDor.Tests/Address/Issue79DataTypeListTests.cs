@@ -18,6 +18,7 @@ namespace FenviDor.Tests.Address
             Assert.True(standard.ContainsKey(DataType.Word));
             Assert.NotEqual("", standard.Value(DataType.UInt16));
             Assert.True(DataTypeCollection.Fetch(DataTypeCase.LocalString).ContainsKey(DataType.String));
+            Assert.True(DataTypeCollection.Fetch(DataTypeCase.UShortTable).ContainsKey(DataType.UShort));
         }
     }
 }
