@@ -293,9 +293,9 @@ namespace FenviDor.Hmi.Models
 
             if (historyDataSaveInfoDto.Version < 2)
             {
-                // Records before version 2 had no limit type; they get Days (the default) with a default of
+                // Records before version 2 had no limit type; they get the item limit with a default of
                 // 1000 items.
-                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Days;
+                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Items;
                 historyDataSaveInfoDto.MaxItems = 1000;
             }
 

@@ -1271,7 +1271,7 @@ DELETE FROM OperationRecordComponent WHERE WindowId IN (SELECT WindowId FROM Win
                 SQLiteParameter[] parameters = new SQLiteParameter[]
                {
                    SQLiteHelper.MakeSQLiteParameter("@COMPONENT_ID", DbType.String, componentId),
-                   SQLiteHelper.MakeSQLiteParameter("@LANGUAGE_SN", DbType.Int32, languageSN)
+                   SQLiteHelper.MakeSQLiteParameter("@Language_SN", DbType.Int32, languageSN)
                };
 
                 // Any returned value counts as existing, and GetSingle yielding null is read as
@@ -1293,7 +1293,7 @@ DELETE FROM OperationRecordComponent WHERE WindowId IN (SELECT WindowId FROM Win
                 SQLiteParameter[] parameters = new SQLiteParameter[]
                {
                    SQLiteHelper.MakeSQLiteParameter("@COMPONENT_ID", DbType.String, componentId),
-                   SQLiteHelper.MakeSQLiteParameter("@LANGUAGE_SN", DbType.Int32, languageSN)
+                   SQLiteHelper.MakeSQLiteParameter("@Language_SN", DbType.Int32, languageSN)
                };
 
                 // Null when there is no row or its Description is NULL.

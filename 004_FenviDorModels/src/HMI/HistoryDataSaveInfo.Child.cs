@@ -514,7 +514,7 @@ namespace FenviDor.Models.HMI
             }
             if (historyDataSaveInfoDto.Version < 2)
             {
-                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Days;
+                historyDataSaveInfoDto.HistoryDataSaveLimitType = HistoryDataSaveLimitTypeDto.Items;
                 historyDataSaveInfoDto.MaxItems = 1000;
             }
             if (historyDataSaveInfoDto.Version < 3)

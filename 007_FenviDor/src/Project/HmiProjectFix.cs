@@ -325,7 +325,7 @@ namespace FenviDor.Project
                         if (localizedTextsData.LocalizedTextLibId.HasValue && !localizedTextsData.LocalizedTextLibId.Value.IsEmpty())
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), localizedTextsData.LocalizedTextLibId.Value);
                         break;
-                    case Hmi.Components.Text.TextUsingType.None: //多个语言文本
+                    case Hmi.Components.Text.TextUsingType.LocalizedLanguageList: //多个语言文本
                         foreach (var localizedLanguageData in localizedTextsData.LocalizedLanguageList)
                         {
                             InsertTextLibForFS2(graphic.UniqueId.ToString(), localizedLanguageData.LanguageId, localizedLanguageData.Text);

@@ -1022,10 +1022,10 @@ namespace Accessors
                         string pubMode = "";
                         int pubInterval = 0;
                         string triggerVariable = "";
-                        string pubWay = "";
+                        string pubWay = "null";
 
                         // pub_way is only filled for publish functions with their own push
-                        // strategy. Otherwise it stays an empty string.
+                        // strategy. Otherwise it is written as null.
                         if (GetFunctionType(dataConfigure) == FunctionTypeDto.Publish && GetPushStrategy(dataConfigure))
                         {
                             switch (GetPushCycleType(dataConfigure))

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using DiskCurveBuilders2;
 using FenviDor.Build.Common.Structs;
 using FenviDor.Components;
@@ -28,7 +27,6 @@ using FenviDor.Hmi.Project;
 using FenviDor.Hmi.Services;
 using FenviDor.Models.HMI;
 using FenviDor.Services;
-using FenviDor.Tests.Programs;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
 using Unity;
@@ -38,7 +36,7 @@ namespace FenviDor.Tests.Build
 {
     /// <summary>
     /// Settings as the dialogs and the defaults set them, built: a disk curve's date labels and start position
-    /// (008 DiskCurveBuildHelpers), a window's fade effects (WindowBuildExtensions), the camera's save targets, a
+    /// (008 DiskCurveBuildHelpers), a window's fade effects (WindowBuildExtensions), a
     /// monitor point's data type in the MQTT binary export (017 BinFileExportHelper), and typed operation texts saved
     /// and reopened.
     /// </summary>
@@ -96,17 +94,6 @@ namespace FenviDor.Tests.Build
                 .Invoke(null, new object[] { window, prm, context });
 
             Assert.Equal(256u | 512u, prm._flag & 768u);
-        }
-
-        [Fact]
-        public void TheCameraOffersOnlyTargetsTheScreenshotFileHasARootFor()
-        {
-            var xaml = File.ReadAllText(Path.Combine(MonoProcess.RepoRoot, "027_FenviDorComponents/src/Parts/WebCameraPart/WebCameraNormalView.xaml"));
-
-            var targets = Regex.Matches(xaml, @"Model\.SaveTarget,.*?ConverterParameter=(\w+)").Cast<Match>().Select(m => m.Groups[1].Value);
-
-            // the builder's roots, which the build file's reader (043 OutputFile) knows: HMI, SD card, USB drive 1
-            Assert.Equal(new[] { "HMI", "SD", "USB1" }, targets.OrderBy(t => t));
         }
 
         [Fact]

@@ -923,10 +923,9 @@ namespace App.IotMqtt.PublishJson
                         string variableTime = "";
                         int pubInterval = 0;
                         string triggerVariable = "";
-                        string pubFormatInfo = "";
+                        string pubFormatInfo = "null";
                         // pub_way is only filled for publish functions that have their own push
-                        // strategy. In every other case it stays empty, which leaves "pub_way":,
-                        // with no value in the command text.
+                        // strategy. In every other case it is written as null.
                         if (GetFunctionDto(dataConfig.dataConfigure) == FunctionTypeDto.Publishmonitorin && GetPushStrategy(dataConfig.dataConfigure))
                         {
                             switch (GetPushMethod(dataConfig.dataConfigure))
