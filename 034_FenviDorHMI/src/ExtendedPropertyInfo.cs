@@ -2426,6 +2426,7 @@ namespace FenviDor.HMI
                 this.HistoryDataSaveInfo.SubDirectoryName = "LOG";
                 this.HistoryDataSaveInfo.CleanRegister.AddressType = AddressType.Word;
                 this.HistoryDataSaveInfo.WarningRegister.AddressType = AddressType.Word;
+                this.OperationRecordInfoInstance.HistoryDataSaveInfo = HistoryDataSaveInfo;
 
                 // 组件的初始显示类型。
                 this.InitDisplayType = ComponentInitDisplayType.NeverDisplay;

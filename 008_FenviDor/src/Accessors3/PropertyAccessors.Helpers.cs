@@ -85,7 +85,7 @@ namespace Accessors3
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static global::System.Guid GetAudioToPlay(object a)
         {
-            return((global::FenviDor.Hmi.Models.Components.Parts.ControlSetting.ControlSettingsPropertyModel) a).AudioToPlay;
+            return((global::FenviDor.Hmi.Models.Configurations.GlobalConfig.GlobalConfigModel) a).AudioToPlay;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -29,12 +29,12 @@ namespace App.GraphLibrary
         /// </summary>
         private Dictionary<Guid, GraphModel> _graphs;
 
-        private readonly List<UsedGraphKey> _usedGraphs;
+        private readonly List<UsedGraphKey> _usedGraphs = new List<UsedGraphKey>();
         /// <summary>
         /// Maps each UsedGraphKey.Key() to its position in _usedGraphs. When a key appears more
         /// than once in the list, this holds the first position.
         /// </summary>
-        private readonly Dictionary<string, int> _usedGraphIndexes;
+        private readonly Dictionary<string, int> _usedGraphIndexes = new Dictionary<string, int>();
         
         #region Implementation of IUsedGraphService
 

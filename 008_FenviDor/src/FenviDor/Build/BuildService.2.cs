@@ -301,6 +301,8 @@ namespace FenviDor.Build
             // Module errors are cleared before all windows are checked again; the false argument
             // is passed the same way in every call in this class.
             GetModuleErrors().ClearModuleError(false);
+            // The font builder's output folder is set before any window is loaded.
+            ((FontCache.FontCacheBuilder)GetHmiContext().Services.DataLibraryService()).BuildResources(GetHmiContext());
             GetWindowLookup().CheckAndBuildAllWindows(IsSeriesV0Compatible(), GetHmiContext(), GetSubCpuContext(), GetModuleErrors());
         }
 
