@@ -117,9 +117,11 @@ namespace DZODScXCHeS68HcbcwY
                 else if (typeof(FenviDor.Model.IManageProperties).IsAssignableFrom(property.Type) ||
                     typeof(System.Collections.IList).IsAssignableFrom(property.Type))
                 {
-                    // A null child is skipped, and its branch contributes nothing.
+                    // A null child, or a list that is not a business object (a plain list or a byte
+                    // array), is skipped, as the list branch skips such items, and its branch
+                    // contributes nothing.
                     var value = m.ReadProperty(property);
-                    if (value != null)
+                    if (value is Csla.Core.IBusinessObject)
                     {
                         var childAddresses = GetAddresses((Csla.Core.IBusinessObject)value,
                                  parameters.Union(new[] { new IAddressGetter((object o,
@@ -204,7 +206,7 @@ namespace DZODScXCHeS68HcbcwY
                     typeof(System.Collections.IList).IsAssignableFrom(property.Type))
                 {
                     var value = m.ReadProperty(property);
-                    if (value != null)
+                    if (value is Csla.Core.IBusinessObject)
                     {
                         var childAddresses = GetNewAddresses((Csla.Core.IBusinessObject) value,
                             parameters.Union(new[] {new IAddressGetter((object o, object p) => ((FenviDor.Model.IManageProperties)o).ReadProperty((Csla.Core.IPropertyInfo)p), property)})

@@ -238,6 +238,7 @@ namespace FenviDor.GraphicsDesigner.Binders.Text {
                     break;
                 case DataType.Int16:
                 case DataType.Int32:
+                case DataType.Float:
                 case DataType.Single:
                 case DataType.Double:
                 case DataType.Int64:
