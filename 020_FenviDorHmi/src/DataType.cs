@@ -96,7 +96,7 @@ namespace FenviDor.Hmi
         EWord,
         QDWord,
         EDWord,
-        // Read by 019's NumberControl (its default) and 008's FunctionKeyOperMapper.
+        // Read by 019's NumberControl (its default).
         Decimal,
         // Read by 019's DataInputBox and NumericState (the number box's digit and range rules).
         UD,

@@ -88,26 +88,42 @@ namespace AppServiceBuild
 
 		/// <summary>
 		/// StopGui and StopServer block until the process exits, so a window that ignores the close
-		/// request hangs the caller.
+		/// request hangs the caller. A process that has exited is left alone, as is one that the other
+		/// process's exit handler, running at the same time, has cleared or disposed (which throws
+		/// "No process is associated with this object"); the field is read once for that reason.
 		/// </summary>
 		private void StopGui()
 		{
-			if (guiProcess == null)
+			Process process = guiProcess;
+			try
 			{
-				return;
+				if (process == null || process.HasExited)
+				{
+					return;
+				}
+				process.CloseMainWindow();
+				process.WaitForExit();
 			}
-			guiProcess.CloseMainWindow();
-			guiProcess.WaitForExit();
+			catch (InvalidOperationException)
+			{
+			}
 		}
 
 		private void StopServer()
 		{
-			if (serverProcess == null)
+			Process process = serverProcess;
+			try
 			{
-				return;
+				if (process == null || process.HasExited)
+				{
+					return;
+				}
+				process.CloseMainWindow();
+				process.WaitForExit();
 			}
-			serverProcess.CloseMainWindow();
-			serverProcess.WaitForExit();
+			catch (InvalidOperationException)
+			{
+			}
 		}
 
 		public void StopMonitoring()

@@ -297,13 +297,13 @@ namespace FunctionKeyOperMapping
 
         /// <summary>
         /// Builds the group switch operation: code 1282 with the begin and end values, in that
-        /// order, converted to Decimal variables.
+        /// order, converted to Int variables, as the plain integers they are.
         /// </summary>
         public static Oper BuildOperPair(object a, object b)
         {
             var x = new Oper { _flag = 1282 };
-            x._prm[0] = VarFactory.ObjectToVar(DataType.Decimal, a);
-            x._prm[1] = VarFactory.ObjectToVar(DataType.Decimal, b);
+            x._prm[0] = VarFactory.ObjectToVar(DataType.Int, a);
+            x._prm[1] = VarFactory.ObjectToVar(DataType.Int, b);
             return x;
         }
     }

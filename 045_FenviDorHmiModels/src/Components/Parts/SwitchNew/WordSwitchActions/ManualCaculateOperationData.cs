@@ -81,11 +81,11 @@ namespace FenviDor.Hmi.Models.Components.Parts.SwitchNew.WordSwitchActions
                 UpperLimit = new VariableData(dto.UpperLimit);
                 LowerLimit = new VariableData(dto.LowerLimit);
             }
-            else if (type == SwitchWordFuncTypeDto.Increase || type == SwitchWordFuncTypeDto.AssignPlus)
+            else if (type == SwitchWordFuncTypeDto.Add || type == SwitchWordFuncTypeDto.Increase || type == SwitchWordFuncTypeDto.AssignPlus)
             {
                 UpperLimit = new VariableData(dto.UpperLimit);
             }
-            else if (type == SwitchWordFuncTypeDto.Decrease || type == SwitchWordFuncTypeDto.AssignMinus)
+            else if (type == SwitchWordFuncTypeDto.Subtract || type == SwitchWordFuncTypeDto.Decrease || type == SwitchWordFuncTypeDto.AssignMinus)
             {
                 LowerLimit = new VariableData(dto.LowerLimit);
             }
