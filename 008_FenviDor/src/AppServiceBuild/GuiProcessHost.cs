@@ -90,28 +90,20 @@ namespace AppServiceBuild
 		/// StopGui and StopServer block until the process exits, so a window that ignores the close
 		/// request hangs the caller. A process that has exited is left alone, as is one that the other
 		/// process's exit handler, running at the same time, has cleared or disposed (which throws
-		/// "No process is associated with this object"); the field is read once for that reason.
+		/// "No process is associated with this object"); the field is read once, as Stop's argument, for that reason.
 		/// </summary>
 		private void StopGui()
 		{
-			Process process = guiProcess;
-			try
-			{
-				if (process == null || process.HasExited)
-				{
-					return;
-				}
-				process.CloseMainWindow();
-				process.WaitForExit();
-			}
-			catch (InvalidOperationException)
-			{
-			}
+			Stop(guiProcess);
 		}
 
 		private void StopServer()
 		{
-			Process process = serverProcess;
+			Stop(serverProcess);
+		}
+
+		private static void Stop(Process process)
+		{
 			try
 			{
 				if (process == null || process.HasExited)
