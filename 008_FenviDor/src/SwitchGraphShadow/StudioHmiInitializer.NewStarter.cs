@@ -28,7 +28,7 @@ namespace SwitchGraphShadow
 
             // The per-state list goes to the builder only when some state can recolour its border
             // or fill; otherwise null is passed, so plain graphics get the id of the bare graphic.
-            if (model.UseGraph && model.GraphStateInfos.Any(t => t.CanChangeBorder || t.CanChangeFill))
+            if (model.GraphStateInfos.Any(t => t.CanChangeBorder || t.CanChangeFill))
             {
                 return builder
                     .GetBuildId(model.Id, drawSize, model.GraphStateInfos);
