@@ -1,11 +1,19 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using BuildContexts;
 using BuildServices;
+using FenviDor.Hmi.Address;
 using FenviDor.Hmi.AddressLabel;
 using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Project;
+using FenviDor.Tests.Address;
+using FenviDor.Tests.Configs;
 using Torvoto.Collection;
 using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
 
 namespace FenviDor.Tests.Build
 {
@@ -26,6 +34,26 @@ namespace FenviDor.Tests.Build
             Keep(services, "_addressLabelService", Fake.Of<IReadonlyAddressLabelService>());
             Keep(services, "_deviceTagLibraryService", Fake.Of<DeviceTags2.IDeviceTagService>());
             return Fake.Of<IBuildContext>((name, args) => name == "get_Services" ? services : null);
+        }
+
+        /// <summary>
+        /// A panel with a bit (LB) and a word (LW) register (found by the id with or without its width), opened as above,
+        /// with the container's event aggregator and no open designer project.
+        /// </summary>
+        internal static IBuildContext OpenPanel(out Guid panelId)
+        {
+            var id = panelId = Guid.NewGuid();
+            var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit), AddressProject.Register("LW", 255, AddressWidthType.Word) };
+            Func<object[], IRegister> find = args => registers.FirstOrDefault(r => r.RegisterId == ((uint)args[0] & 0xFFFF) && r.AddressWidth == (AddressWidthType)args[1]);
+            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
+                : name == "GetRegister" ? find(args) : name == "RegisterExists" ? find(args) != null : (object)null);
+            var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? id : name == "get_DeviceType" ? DeviceType.Local
+                : name.EndsWith("GetConfiguration") ? configuration : (object)null);
+            var context = Open(panel);
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
+            return context;
         }
 
         /// <summary>Places a stand-in in a private field of the build's services or of another build object.</summary>

@@ -65,7 +65,7 @@ namespace FenviDor.Tests.Build
         public void AQueryCsvExportBuildsTheDialogsTargetsAndSaveMethods()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)Open(out panelId).Services;
+            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
             Func<CSVSaveTargetType?, HistoryDataSaveMethod?, Db2Csv> build = (target, method) =>
             {
                 var info = ExportCSVInfo.CreateAsChild();
@@ -95,7 +95,7 @@ namespace FenviDor.Tests.Build
         public void ADatabaseOperationAndARecipeQueryExportBuildWithTheirDefaults()
         {
             Guid panelId;
-            var context = Open(out panelId);
+            var context = BuildProject.OpenPanel(out panelId);
             // A database operation's new export (017 DbOperationInfo) and a new recipe query's (045 RecipeQueryData), ticked on.
             var database = new GuiExportData(new GuiExportDto { SaveMethod = HistoryDataSaveMethodDto.Auto, SubDir = "log_db", UseExport = true, TriggerAddress = Bit(panelId) });
             var recipe = new RecipeQueryData().GuiExport;
@@ -154,7 +154,7 @@ namespace FenviDor.Tests.Build
         public void ANewPlcControlTriggerBuildsOnTheAddressTheDialogSetsForIt()
         {
             Guid panelId;
-            var context = Open(out panelId);
+            var context = BuildProject.OpenPanel(out panelId);
             var dto = new PLCTriggerConditionInfoDto();
             PLCTriggerConditionInfo.CreateAsChild().Save(dto);
             var condition = PLCTriggerConditionModel.Load(dto);
@@ -200,22 +200,6 @@ namespace FenviDor.Tests.Build
                 Assert.Equal(1u, shape(PointTypeDto.Triangle));
                 Assert.Equal(8u, shape(PointTypeDto.实心醒目六边));
             }
-        }
-
-        // A panel with a bit (LB) and a word (LW) register, and the build's services over it.
-        private static IBuildContext Open(out Guid panelId)
-        {
-            var id = panelId = Guid.NewGuid();
-            var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit), AddressProject.Register("LW", 255, AddressWidthType.Word) };
-            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
-                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1])
-                : name == "RegisterExists" ? registers.Any(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
-            var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? id : name.EndsWith("GetConfiguration") ? configuration : (object)null);
-            var context = BuildProject.Open(panel);
-            var container = DependencyResolverStartup.Start();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
-            return context;
         }
 
         // The open project as the history store asks it whether its panel is restricted (it is not).

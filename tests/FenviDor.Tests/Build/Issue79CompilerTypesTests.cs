@@ -10,16 +10,10 @@ using FenviDor.GraphicsDesigner.Business.Components.Parts.SamplingChannel;
 using FenviDor.HMI;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
 using FenviDor.Hmi.Models.Components.Parts.XYChartPart.Channel.ChannelSetting;
 using FenviDor.Hmi.Models.Configurations.DataSample;
-using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
-using FenviDor.Tests.Address;
-using Torvoto.Infrastructure.EnterpriseLibrary;
-using Torvoto.Services;
-using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.Build
@@ -35,7 +29,7 @@ namespace FenviDor.Tests.Build
         public void WordAddressesOfTheDesignersTypesCompileAsTheTypesVarUserControlPairsThemWith()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)Open(out panelId).Services;
+            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
             Func<DataType, uint> flag = type =>
             {
                 var address = AddressInfo.CreateAsChild();
@@ -61,7 +55,7 @@ namespace FenviDor.Tests.Build
         public void ANewDataSampleChannelAndANewXYChartChannelsLimitsBuild()
         {
             Guid panelId;
-            var context = Open(out panelId);
+            var context = BuildProject.OpenPanel(out panelId);
             BuildProject.Keep(context.Services, "_textLibraryService", Fake.Of<TextLibrary.ITextLibraryAccess>());
             BuildProject.Keep(context.Services, "_isTextLibraryInitialized", true);
 
@@ -78,22 +72,6 @@ namespace FenviDor.Tests.Build
             model.UseDrawLine = false;
             var prm = model.BuildChannelParameters(context);
             Assert.Equal(new uint[] { 0, 100, 0, 100 }, new[] { prm._lmts1[0], prm._lmts1[1], prm._lmts2[0], prm._lmts2[1] }.Select(v => v._val[0]).ToArray());
-        }
-
-        // A panel with a word register (LW), and the build's services over it.
-        private static IBuildContext Open(out Guid panelId)
-        {
-            var id = panelId = Guid.NewGuid();
-            var registers = new[] { AddressProject.Register("LW", 255, AddressWidthType.Word) };
-            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
-                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
-            var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? id : name == "get_DeviceType" ? DeviceType.Local
-                : name.EndsWith("GetConfiguration") ? configuration : (object)null);
-            var context = BuildProject.Open(panel);
-            var container = DependencyResolverStartup.Start();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance(Fake.Of<IHmiProjectService>());
-            return context;
         }
 
         /// <summary>The build's services are one instance: the stand-ins placed in it go with the test.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Accessors2;
 using AddressCompiler;
 using BuildContexts;
@@ -11,18 +10,12 @@ using FenviDor.Components.Parts.SwitchPart;
 using FenviDor.HMI.Formula;
 using FenviDor.Hmi;
 using FenviDor.Hmi.Address;
-using FenviDor.Hmi.Components.Parts;
-using FenviDor.Hmi.Device;
 using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Components.Parts;
 using FenviDor.Hmi.Models;
 using FenviDor.Hmi.Models.Components.Common.GuiExport;
 using FenviDor.Hmi.Models.Components.Parts.SwitchPart.GraphProperty;
-using FenviDor.Hmi.Project;
 using FenviDor.Models.HMI;
-using FenviDor.Tests.Address;
-using Torvoto.Infrastructure.EnterpriseLibrary;
-using Torvoto.Services;
-using Unity;
 using Xunit;
 
 namespace FenviDor.Tests.Build
@@ -38,7 +31,7 @@ namespace FenviDor.Tests.Build
         [Fact]
         public void ADisplayWhosePictureIsOffBuildsNoPicture()
         {
-            Open(out _);
+            BuildProject.OpenPanel(out _);
             // A new numeric display's picture (018 NumericCharInfo): off, with no id.
             var dto = new GraphPropertyInfoDto();
             GraphPropertyInfo.CreateAsChild().Save(dto);
@@ -52,7 +45,7 @@ namespace FenviDor.Tests.Build
         public void ANewRecipesIndexAndClearAddressesBuildAsWords()
         {
             Guid panelId;
-            var services = (HmiServiceContainer)Open(out panelId).Services;
+            var services = (HmiServiceContainer)BuildProject.OpenPanel(out panelId).Services;
             BuildProject.Keep(services, "_formulaCatalogService", Fake.Of<FormulaRegistries.IFormulaRegistry>());
             var recipe = FormulaNormalInfo.CreateAsChild();
 
@@ -71,7 +64,7 @@ namespace FenviDor.Tests.Build
         public void ADatabaseExportWithACustomFileNameBuildsItsNameAddress()
         {
             Guid panelId;
-            var context = Open(out panelId);
+            var context = BuildProject.OpenPanel(out panelId);
             // As a database operation's export saves with "custom file name" ticked (the save method stays Auto).
             var data = new GuiExportData(new GuiExportDto
             {
@@ -86,7 +79,7 @@ namespace FenviDor.Tests.Build
         [Fact]
         public void APdfExportToASingleFileChecksItsCustomNameAddress()
         {
-            Open(out _);
+            BuildProject.OpenPanel(out _);
             var info = ExportPDFInfo.CreateAsChild();
             info.IsExportPDF = true;
             info.SaveMethodPDF = HistoryDataSaveMethod.SingleFile;
@@ -95,23 +88,6 @@ namespace FenviDor.Tests.Build
             // The address the builder compiles for a single file is in effect and, empty, flagged.
             Assert.True(info.IsPropertyEffective(ExportPDFInfo.CustomFileNameAddressPDFProperty));
             Assert.Contains(info.BrokenRulesCollection, r => r.Property == ExportPDFInfo.CustomFileNameAddressPDFProperty.Name);
-        }
-
-        // A panel with a bit (LB) and a word (LW) register (found by the id with or without its width), and the build's
-        // services over it.
-        private static IBuildContext Open(out Guid panelId)
-        {
-            var id = panelId = Guid.NewGuid();
-            var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit), AddressProject.Register("LW", 255, AddressWidthType.Word) };
-            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
-                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == ((uint)args[0] & 0xFFFF) && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
-            var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? id : name == "get_DeviceType" ? DeviceType.Local
-                : name.EndsWith("GetConfiguration") ? configuration : (object)null);
-            var context = BuildProject.Open(panel);
-            var container = DependencyResolverStartup.Start();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance(Fake.Of<IHmiProjectService>());
-            return context;
         }
 
         private static AddressDto Address(Guid deviceId, AddressTypeDto type, uint register, AddressWidthTypeDto width)

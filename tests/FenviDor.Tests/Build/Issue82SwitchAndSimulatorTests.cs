@@ -34,8 +34,6 @@ namespace FenviDor.Tests.Build
     [Collection("IDE host")]
     public class Issue82SwitchAndSimulatorTests
     {
-        private static readonly Guid PanelId = Guid.NewGuid();
-
         private static void StartIoc()
         {
             var container = DependencyResolverStartup.Start();
@@ -46,15 +44,11 @@ namespace FenviDor.Tests.Build
         [Fact]
         public void AReloadedWordSwitchDoingAddOrSubtractWithoutLoopingBuilds()
         {
-            var registers = new[] { AddressProject.Register("LW", 255, AddressWidthType.Word) };
-            var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
-                : name == "GetRegister" ? registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]) : (object)null);
-            var context = BuildProject.Open(Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? PanelId : name.EndsWith("GetConfiguration") ? configuration : (object)null));
-            StartIoc();
+            var context = BuildProject.OpenPanel(out var panelId);
             var address = new AddressDto
             {
                 AddressType = AddressTypeDto.Word, Version = 5, OccupiedWord = 1, AddressLength = 1, DataType = DataTypeDto.UInt16,
-                Raw = new AddressRawDto { DeviceId = PanelId, RegisterId = AddressHelper.CombineRegisterId(255, AddressWidthType.Word), AddressWidth = AddressWidthTypeDto.Word, MainAddress = 7, Version = 4, Length = 1 },
+                Raw = new AddressRawDto { DeviceId = panelId, RegisterId = AddressHelper.CombineRegisterId(255, AddressWidthType.Word), AddressWidth = AddressWidthTypeDto.Word, MainAddress = 7, Version = 4, Length = 1 },
             };
 
             foreach (var type in new[] { SwitchWordFuncTypeDto.Add, SwitchWordFuncTypeDto.Subtract })
