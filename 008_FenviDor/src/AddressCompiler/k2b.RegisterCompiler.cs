@@ -43,15 +43,12 @@ namespace AddressCompiler
             BitHelper.SetBits(ref p._flag, 12, 4, 0);
             BitHelper.SetBits(ref p._flag, 16, 6, 0);
 
+            c = ToCompiledType(c);
             switch (c)
             {
                 case DataType.UInt16:
                 case DataType.UInt32:
                 case DataType.UInt64:
-                case DataType.Word:
-                case DataType.UShort:
-                case DataType.DWord:
-                case DataType.LWord:
                     p._flag |= 1u << 12;
                     break;
 
@@ -68,13 +65,10 @@ namespace AddressCompiler
                     break;
 
                 case DataType.Float:
-                case DataType.Single:
-                case DataType.Real:
                     p._flag |= 3u << 12;
                     break;
 
                 case DataType.Double:
-                case DataType.LReal:
                     p._flag |= 1u << 14;
                     break;
 
@@ -91,8 +85,6 @@ namespace AddressCompiler
                 case DataType.BCD16:
                 case DataType.Hex16:
                 case DataType.Binary16:
-                case DataType.Word:
-                case DataType.UShort:
                     p._flag |= 1u << 20;
                     break;
 
@@ -101,9 +93,6 @@ namespace AddressCompiler
                 case DataType.BCD32:
                 case DataType.Hex32:
                 case DataType.Binary32:
-                case DataType.DWord:
-                case DataType.Single:
-                case DataType.Real:
                 case DataType.Float:
                     p._flag |= 1u << 21;
                     break;
@@ -111,8 +100,6 @@ namespace AddressCompiler
                 case DataType.Double:
                 case DataType.Int64:
                 case DataType.UInt64:
-                case DataType.LReal:
-                case DataType.LWord:
                     // 64-bit types mark width with bit 29, not with the field at bit 16.
                     BitHelper.SetBitOn(ref p._flag, 29);
                     break;
@@ -284,18 +271,42 @@ namespace AddressCompiler
             return v0;
         }
 
+        /// <summary>
+        /// The project's other names of the compiled types, paired as 008's Var.UserControl
+        /// (ConvertNumberModel, ConvertVariableData) pairs them: Word and UShort are UInt16, DWord
+        /// UInt32, Real and Single the 32-bit float, LReal Double and LWord UInt64.
+        /// </summary>
+        private static DataType ToCompiledType(DataType a)
+        {
+            switch (a)
+            {
+                case DataType.Word:
+                case DataType.UShort:
+                    return DataType.UInt16;
+                case DataType.DWord:
+                    return DataType.UInt32;
+                case DataType.Real:
+                case DataType.Single:
+                    return DataType.Float;
+                case DataType.LReal:
+                    return DataType.Double;
+                case DataType.LWord:
+                    return DataType.UInt64;
+                default:
+                    return a;
+            }
+        }
+
         private static void ApplyDataWidthFlags(DataType a, object b)
         {
             var v = (Var)b;
-            switch (a)
+            switch (ToCompiledType(a))
             {
                 case DataType.Int16:
                 case DataType.UInt16:
                 case DataType.BCD16:
                 case DataType.Hex16:
                 case DataType.Binary16:
-                case DataType.Word:
-                case DataType.UShort:
                     v._flag |= 1u << 20;
                     break;
 
@@ -304,9 +315,6 @@ namespace AddressCompiler
                 case DataType.BCD32:
                 case DataType.Hex32:
                 case DataType.Binary32:
-                case DataType.DWord:
-                case DataType.Single:
-                case DataType.Real:
                 case DataType.Float:
                     v._flag |= 1u << 21;
                     break;
@@ -314,8 +322,6 @@ namespace AddressCompiler
                 case DataType.Double:
                 case DataType.Int64:
                 case DataType.UInt64:
-                case DataType.LReal:
-                case DataType.LWord:
                     v._flag |= 1u << 29;
                     break;
             }
@@ -324,11 +330,9 @@ namespace AddressCompiler
         private static void ApplyDataKindFlags(DataType a, object b)
         {
             var v = (Var)b;
-            switch (a)
+            switch (ToCompiledType(a))
             {
                 case DataType.Float:
-                case DataType.Single:
-                case DataType.Real:
                     v._flag |= 3u << 12;
                     break;
 
@@ -345,17 +349,12 @@ namespace AddressCompiler
                     break;
 
                 case DataType.Double:
-                case DataType.LReal:
                     v._flag |= 1u << 14;
                     break;
 
                 case DataType.UInt16:
                 case DataType.UInt32:
                 case DataType.UInt64:
-                case DataType.Word:
-                case DataType.UShort:
-                case DataType.DWord:
-                case DataType.LWord:
                     v._flag |= 1u << 12;
                     break;
 
@@ -508,7 +507,7 @@ namespace AddressCompiler
                     }
 
                     int size = 0;
-                    switch (address.DataType ?? w.DefaultDataType)
+                    switch (ToCompiledType(address.DataType ?? w.DefaultDataType))
                     {
                         case DataType.Int16:
                         case DataType.UInt16:
@@ -516,8 +515,6 @@ namespace AddressCompiler
                         case DataType.Hex16:
                         case DataType.Binary16:
                         case DataType.Bool:
-                        case DataType.Word:
-                        case DataType.UShort:
                             size = 1;
                             break;
 
@@ -527,17 +524,12 @@ namespace AddressCompiler
                         case DataType.Float:
                         case DataType.Hex32:
                         case DataType.Binary32:
-                        case DataType.DWord:
-                        case DataType.Single:
-                        case DataType.Real:
                             size = 2;
                             break;
 
                         case DataType.Double:
                         case DataType.Int64:
                         case DataType.UInt64:
-                        case DataType.LReal:
-                        case DataType.LWord:
                             size = 4;
                             break;
 
