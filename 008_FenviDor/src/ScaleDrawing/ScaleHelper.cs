@@ -109,13 +109,13 @@ namespace ScaleDrawing
             {
                 case (ScalePositionType)0:
                 case (ScalePositionType)2:
-                case (ScalePositionType)5:
+                case (ScalePositionType)4:
                     break;
                 case (ScalePositionType)1:
                 case (ScalePositionType)3:
-                case (ScalePositionType)4:
-                    // Down, Right and Inside (1, 3, 4) set bit 2048, while Up, Left and Outside
-                    // (0, 2, 5) set no bit, as the scale's own compiler encodes them.
+                case (ScalePositionType)5:
+                    // Odd position values (1, 3, 5) all set bit 2048, while even values (0, 2, 4)
+                    // set no bit, so only parity matters for values up to 5.
                     info._flag |= 2048u;
                     break;
                 case (ScalePositionType)6:

@@ -121,7 +121,8 @@ namespace FenviDor.Tests.Build
                 .Invoke(null, new object[] { ScalePropertyModel.Load(dto), info, ScaleType.Circle, false });
 
             Assert.Equal(768u, info._flag & 768u);
-            Assert.Equal(0u, info._flag & 2048u);
+            // Outside sets bit 11 (2048), which the device reads as position 1, down/right/outside.
+            Assert.Equal(2048u, info._flag & 2048u);
         }
 
         private static AddressProject Open()
