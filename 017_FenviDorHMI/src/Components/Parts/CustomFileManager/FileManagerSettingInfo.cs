@@ -165,11 +165,12 @@ namespace FenviDor.Hmi.Components.Parts.CustomFileManager
                 if (target.UseVariableFileName)
                 {
                     // Turning the flag on again restores the address kept when it was turned off;
-                    // on first use a new hex BCD word address is created.
+                    // on first use a new string word address is created, as every other file-name
+                    // address is, since the panel reads the name as text.
                     target.AddOutValueAndSyncData(context, FileNameAddressProperty,
                         target._preFileNameAddress ??
                         target._resolver.Resolve<NewAddressInfo>().Load(
-                            AddressData.CreateWord(target.DeviceService, DataType.HexBcd, false),
+                            AddressData.CreateWord(target.DeviceService, DataType.String, false),
                             target.DeviceService, target.AddressLabelService,
                             DataTypeCase.Word, true, true));
                 }
