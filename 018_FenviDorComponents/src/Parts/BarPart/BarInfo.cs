@@ -286,12 +286,12 @@ namespace FenviDor.Components.Parts.BarPart
                 BarScaleAndMarkInfo.ScalePropertyInfo.AxisLength = DisplaySettings.Position.Width / 2d;
                 BarScaleAndMarkInfo.ScalePropertyInfo.ScaleMaxLength = AppService.Invoke<int>("HMI.GetHMIWindowWidth") / 2;
 
-                // A sector allows only the two quarter positions. Any other position falls back to
-                // Bottom_Right_Quarter.
-                if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.BottomRight &&
-                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.TopLeft)
+                // A sector allows only an Inside or Outside scale, as the shuttle slider does. Any
+                // other position falls back to Inside.
+                if (BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Inside &&
+                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType != ScalePositionType.Outside)
                 {
-                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.BottomRight;
+                    BarScaleAndMarkInfo.ScalePropertyInfo.ScalePositionType = ScalePositionType.Inside;
                 }
             }
         }
