@@ -108,7 +108,8 @@ namespace FenviDor.Hmi.Address
                     : null;
             }
 
-            return registerId.HasValue ? registers.GetRegister(registerId.Value.Id, registerId.Value.AddressWidthType) : null;
+            // The device configuration matches the real id; an address may store it combined with its width.
+            return registerId.HasValue ? registers.GetRegister(GetRealRegisterId(registerId.Value.Id), registerId.Value.AddressWidthType) : null;
         }
 
         /// <summary>

@@ -37,14 +37,14 @@ namespace FenviDor.Tests.Build
         }
 
         /// <summary>
-        /// A panel with a bit (LB) and a word (LW) register (found by the id with or without its width), opened as above,
+        /// A panel with a bit (LB) and a word (LW) register (found by the real id, as 013's HMIConfig finds it), opened as above,
         /// with the container's event aggregator and no open designer project.
         /// </summary>
         internal static IBuildContext OpenPanel(out Guid panelId)
         {
             var id = panelId = Guid.NewGuid();
             var registers = new[] { AddressProject.Register("LB", 254, AddressWidthType.Bit), AddressProject.Register("LW", 255, AddressWidthType.Word) };
-            Func<object[], IRegister> find = args => registers.FirstOrDefault(r => r.RegisterId == ((uint)args[0] & 0xFFFF) && r.AddressWidth == (AddressWidthType)args[1]);
+            Func<object[], IRegister> find = args => registers.FirstOrDefault(r => r.RegisterId == (uint)args[0] && r.AddressWidth == (AddressWidthType)args[1]);
             var configuration = Fake.Of<IHmiConfiguration>((name, args) => name == "get_Registers" ? registers
                 : name == "GetRegister" ? find(args) : name == "RegisterExists" ? find(args) != null : (object)null);
             var panel = Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? id : name == "get_DeviceType" ? DeviceType.Local

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using BuildServices;
+using FenviDor.HMIWizard.Configurations;
+using FenviDor.Hmi.Address;
+using FenviDor.Hmi.Device;
+using FenviDor.Hmi.Device.Configuration;
+using FenviDor.Hmi.Models.Address;
+using FenviDor.Hmi.Project;
+using FenviDor.Hmi.Rule;
+using FenviDor.Locating;
+using FenviDor.Models.HMI;
+using FenviDor.Tests.Configs;
+using Torvoto.Infrastructure.EnterpriseLibrary;
+using Torvoto.Services;
+using Unity;
+using Xunit;
+
+namespace FenviDor.Tests.Build
+{
+    /// <summary>
+    /// Issue 85: a new-form word address on the template's own panel (its HMI_index.cfg read by 013's HMIConfig, which
+    /// finds a register by its real id only), stored as the address dialog stores it, through the build's address check
+    /// (045 AddressChecker) and its abbreviation (020 AddressHelper.GetAbbreviation).
+    /// </summary>
+    [Collection("IDE host")]
+    public class Issue85RealPanelAddressTests : IDisposable
+    {
+        [Fact]
+        public void ANewFormWordAddressOnTheTemplatesPanelPassesTheCheckAndNamesItsRegister()
+        {
+            var home = AppDomain.CurrentDomain.BaseDirectory;
+            var model = HMIConfig.Load(XElement.Load(Path.Combine(home, "..", "Device", "HMI", "HMI_index.cfg"))
+                .Element("HMITypes").Element("HMIType"), new HmiConfigSetTests.AllPanels());
+            var panelId = Guid.NewGuid();
+            var context = BuildProject.Open(Fake.Of<ILocalDevice>((name, args) => name == "get_Id" ? panelId
+                : name == "get_DeviceType" ? DeviceType.Local : name.EndsWith("GetConfiguration") ? model : (object)null));
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
+            var address = new AddressData(new AddressDto
+            {
+                AddressType = AddressTypeDto.Word, Version = 5, OccupiedWord = 1, AddressLength = 1, DataType = DataTypeDto.UInt16,
+                Raw = new AddressRawDto { DeviceId = panelId, MainAddress = 7, Version = 4, Length = 1 },
+            });
+            // LW picked in the address dialog (017 AddressRawView.2.xaml.cs): its id combined with its width.
+            IRegister lw = model.Registers.First(r => r.Name == "LW" && r.AddressWidth == AddressWidthType.Word);
+            address.Raw.RegisterId = new RegisterIdentity(AddressHelper.CombineRegisterId(lw.RegisterId, lw.AddressWidth), lw.AddressWidth);
+            // The build's rule services over the project; the errors are kept here (the build files them under the item it
+            // is building, and none is being built).
+            var build = new ErrorReporting.RuleContext(Fake.Of<IStringParser>((name, args) => args[0]), Fake.Of<FenviDor.Workbench.IErrorPad>());
+            build.Initialize(context);
+            var errors = new List<string>();
+            var rules = Fake.Of<IRuleContext>((name, args) =>
+            {
+                if (name == "AddErrorResult") errors.Add((string)args[0]);
+                return name == "get_Services" ? build.Services : null;
+            });
+
+            new AddressChecker(new NewAddressToWriteableAddressAdapter(address)).Check(rules, new Location());
+
+            Assert.Empty(errors);
+            Assert.Equal("LW7", AddressHelper.GetAbbreviation(address, build.Services.DeviceService, null));
+        }
+
+        /// <summary>The build's services are one instance: the device service placed in it goes with the test.</summary>
+        public void Dispose()
+        {
+            HmiServiceContainer.Instance().Reset();
+        }
+    }
+}
