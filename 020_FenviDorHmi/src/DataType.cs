@@ -116,8 +116,6 @@ namespace FenviDor.Hmi
         E,
         // Read by 017's WordConditionInfo: a combined indicator's bit sum (its constants unbox as Int).
         Sum,
-        // Named by the first commit's 017 FileManagerSettingInfo for the variable file name (now a String address); the build compiles no HexBcd.
-        HexBcd,
         // Read by 019's GraphicsConditionSetting (a word address's bit count: 64 and 2).
         LWord,
         Reversible,

@@ -113,7 +113,6 @@ namespace FenviDor.Hmi
                 case DataType.F: return DataTypeDto.F;
                 case DataType.E: return DataTypeDto.E;
                 case DataType.Sum: return DataTypeDto.Sum;
-                case DataType.HexBcd: return DataTypeDto.HexBcd;
                 case DataType.LWord: return DataTypeDto.LWord;
                 case DataType.Reversible: return DataTypeDto.Reversible;
                 case DataType.Binary: return DataTypeDto.Binary;
@@ -275,7 +274,6 @@ namespace FenviDor.Hmi
                 case DataTypeDto.F: return DataType.F;
                 case DataTypeDto.E: return DataType.E;
                 case DataTypeDto.Sum: return DataType.Sum;
-                case DataTypeDto.HexBcd: return DataType.HexBcd;
                 case DataTypeDto.LWord: return DataType.LWord;
                 case DataTypeDto.Reversible: return DataType.Reversible;
                 case DataTypeDto.Binary: return DataType.Binary;

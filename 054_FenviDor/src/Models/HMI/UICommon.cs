@@ -428,9 +428,6 @@ namespace FenviDor.Models.HMI
         [EnumMember(Value = nameof(Sum))]
         Sum,
 
-        [EnumMember(Value = nameof(HexBcd))]
-        HexBcd,
-
         [EnumMember(Value = nameof(LWord))]
         LWord,
 
