@@ -276,7 +276,7 @@ namespace AddressCompiler
         /// (ConvertNumberModel, ConvertVariableData) pairs them: Word and UShort are UInt16, DWord
         /// UInt32, Real and Single the 32-bit float, LReal Double and LWord UInt64.
         /// </summary>
-        private static DataType ToCompiledType(DataType a)
+        internal static DataType ToCompiledType(DataType a)
         {
             switch (a)
             {

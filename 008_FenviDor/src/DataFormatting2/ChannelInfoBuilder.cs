@@ -136,7 +136,7 @@ namespace DataFormatting2
         /// <param name="info">采样通道结构体</param>
         private static void SetChannelFlags(DataSampleChannelModel channel, TChBkInf info)
         {
-            switch (channel.ChannelType)
+            switch (AddressCompiler.RegisterCompiler.ToCompiledType(channel.ChannelType))
             {
                 case DataType.Int16:
                 case DataType.Int32:
@@ -148,19 +148,13 @@ namespace DataFormatting2
                 case DataType.Hex16:
                 case DataType.Hex32:
                 case DataType.UInt64:
-                case DataType.Word:
-                case DataType.UShort:
-                case DataType.DWord:
-                case DataType.LWord:
                     info._flag |= 0x2000u;
                     break;
                 case DataType.Single:
-                case DataType.Real:
                 case DataType.Float:
                     info._flag |= 0x3000u;
                     break;
                 case DataType.Double:
-                case DataType.LReal:
                     info._flag |= 0x4000u;
                     break;
                 case DataType.BCD16:
