@@ -70,8 +70,10 @@ namespace HmiWindowTransform
             // Pattern color is copied only for textured windows; otherwise the default background
             // color stays.
             if (window.UseTexture)
+            {
                 result.WindowBackground.BackgroundColor = OutputCategoryFactory.GetColor(window.PatternColor, context.OutputCategory);
-            result.WindowBackground.ImageSourceType = ImageSourceTypeDto.Texture;
+                result.WindowBackground.ImageSourceType = ImageSourceTypeDto.Texture;
+            }
             result.WindowBackground.Opacity = PositionConverter.ResolveLevel(window.Transparent);
             result.PopupPosition = HMIWindowPopupPositionDto.Custom;
             // This is an ordinal, case-sensitive match, so only exactly "yes" sets it; "Yes" or
