@@ -39,6 +39,7 @@ namespace FenviDor.Behaviors
             // The element serves as both the placement target and the owner of the menu items,
             // which are looked up under Path.
             MenuService.ShowContextMenu(this.AssociatedObject, this.AssociatedObject, this.Path);
+            e.Handled = true;
         }
     }
 }
