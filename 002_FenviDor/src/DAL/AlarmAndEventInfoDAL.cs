@@ -1270,10 +1270,15 @@ namespace FenviDor.DAL
             strSql.Append("RecoverWordMainAddress=@RecoverWordMainAddress,");
             strSql.Append("RecoverWordSubAddress=@RecoverWordSubAddress,");
             strSql.Append("RecoverWordValue=@RecoverWordValue,");
+            strSql.Append("CloseWindowWhenRestore=@CloseWindowWhenRestore,");
+            strSql.Append("IsSong=@IsSong,");
+            strSql.Append("AudioFileId=@AudioFileId,");
+            strSql.Append("IsLoop=@IsLoop,");
             // This SET list, unlike UpdateInfo's, does not touch TextUsingType through
-            // BackgroundColor, the action, e-mail and audio columns, IsLanguageIndependent, or the
-            // address-reference, index-information and per-slot offset columns. Those keep their
-            // stored values after a bulk update.
+            // BackgroundColor, the print and e-mail action columns, IsLanguageIndependent, or the
+            // address-reference, index-information and per-slot offset columns: its caller
+            // (AlertAndEventItemModelHelper.SaveAlertAndEventItems) does not fill them, so they
+            // keep their stored values after a bulk update.
             strSql.Append("StringIdUseAddressReference=@StringIdUseAddressReference,");
             strSql.Append("StringIdAddressIndexInformation=@StringIdAddressIndexInformation,");
             strSql.Append("StringIdAddressUseOffset=@StringIdAddressUseOffset,");
@@ -1387,6 +1392,10 @@ namespace FenviDor.DAL
                                    SQLiteHelper.MakeSQLiteParameter("@RecoverWordMainAddress", DbType.String, info.RecoverWordMainAddress),
                                    SQLiteHelper.MakeSQLiteParameter("@RecoverWordSubAddress", DbType.UInt32, info.RecoverWordSubAddress),
                                    SQLiteHelper.MakeSQLiteParameter("@RecoverWordValue", DbType.Double, info.RecoverWordValue),
+                                   SQLiteHelper.MakeSQLiteParameter("@CloseWindowWhenRestore", DbType.Boolean, info.CloseWindowWhenRestore),
+                                   SQLiteHelper.MakeSQLiteParameter("@IsSong", DbType.Boolean, info.IsSong),
+                                   SQLiteHelper.MakeSQLiteParameter("@AudioFileId", DbType.String, info.AudioFileId),
+                                   SQLiteHelper.MakeSQLiteParameter("@IsLoop", DbType.Boolean, info.IsLoop),
                                    SQLiteHelper.MakeSQLiteParameter("@StringIdUseAddressReference", DbType.Boolean, info.StringIdUseAddressReference),
                                    SQLiteHelper.MakeSQLiteParameter("@StringIdAddressIndexInformation", DbType.String, info.StringIdAddressIndexInformation),
                                    SQLiteHelper.MakeSQLiteParameter("@StringIdAddressUseOffset", DbType.Boolean, info.StringIdAddressUseOffset),
@@ -1913,18 +1922,17 @@ namespace FenviDor.DAL
         /// </summary>
         public static int GetRowNumberById(Guid id)
         {
-            // Built on an inner query ordered by SN that returns Id and rowid. The value read out
-            // is that rowid column for the given Id.
+            // Counts the rows whose SN comes before or equals that of the given Id, which gives
+            // its 1-based position in SN order.
             int rowNumber = 0;
             if (SQLiteHelper.SetConnectString(DALInit.TempProjectDir, false))
             {
                 PerfLog.StartSQLTraceLog("AlarmAndEventInfoDAL_GetRowNumberById");
-                // An unknown Id gives no row, and the method then returns 0.
+                // An unknown Id gives a count of 0, and the method then returns 0.
                 var strSql = new StringBuilder();
 
-                strSql.Append("SELECT A.RowNumber FROM ");
-                strSql.Append(" (SELECT Id, rowid AS RowNumber FROM AlarmAndEventDetailInfo ORDER BY SN) A");
-                strSql.Append(" WHERE A.Id = @Id");
+                strSql.Append("SELECT COUNT(A.Id) FROM AlarmAndEventDetailInfo A, AlarmAndEventDetailInfo B");
+                strSql.Append(" WHERE B.Id = @Id AND (A.SN < B.SN OR (A.SN = B.SN AND A.rowid <= B.rowid))");
                 
                 // 参数化
                 var parm = new[]
