@@ -92,7 +92,7 @@ namespace FenviDor.DAL
             if (SQLiteHelper.SetConnectString(DALInit.TempProjectDir))
             {
                 System.Data.DataTable info = SQLiteHelper.GetDataTable("SELECT * FROM BuildModeTypeInfo");
-                if (info != null && info.Rows.Count > 0)
+                if (info != null && info.Rows.Count > 0 && info.Rows[0]["BuildModeTypeId"] != DBNull.Value)
                 {
                     type = System.Convert.ToInt32(info.Rows[0]["BuildModeTypeId"].ToString());
                 }
