@@ -247,7 +247,7 @@ namespace FenviDor.DAL
                                     SQLiteHelper.MakeSQLiteParameter("@DeviceName", DbType.String, item.DeviceName),
                                     SQLiteHelper.MakeSQLiteParameter("@DeviceId", DbType.String, key),
                                     SQLiteHelper.MakeSQLiteParameter("@DataType", DbType.String, item.DataType),
-                                    SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, null),
+                                    SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, item.Comment),
                                     SQLiteHelper.MakeSQLiteParameter("@AccessRight", DbType.Int32, item.AccessRight),
                                     SQLiteHelper.MakeSQLiteParameter("@AttributeType", DbType.Int32, item.AttributeType)
                                                         };
@@ -314,7 +314,7 @@ namespace FenviDor.DAL
                             SQLiteHelper.MakeSQLiteParameter("@DeviceName", DbType.String, item.DeviceName),
                             SQLiteHelper.MakeSQLiteParameter("@DeviceId", DbType.String, key),
                             SQLiteHelper.MakeSQLiteParameter("@DataType", DbType.String, item.DataType),
-                            SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, null),
+                            SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, item.Comment),
                             SQLiteHelper.MakeSQLiteParameter("@AccessRight", DbType.Int32, item.AccessRight),
                             SQLiteHelper.MakeSQLiteParameter("@AttributeType", DbType.Int32, item.AttributeType)
                                                         };
@@ -345,7 +345,7 @@ namespace FenviDor.DAL
                             SQLiteHelper.MakeSQLiteParameter("@DeviceName", DbType.String, item.DeviceName),
                             SQLiteHelper.MakeSQLiteParameter("@DeviceId", DbType.String, key),
                             SQLiteHelper.MakeSQLiteParameter("@DataType", DbType.String, item.DataType),
-                            SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, null),
+                            SQLiteHelper.MakeSQLiteParameter("@Comment", DbType.String, item.Comment),
                             SQLiteHelper.MakeSQLiteParameter("@AccessRight", DbType.Int32, item.AccessRight),
                             SQLiteHelper.MakeSQLiteParameter("@AttributeType", DbType.Int32, item.AttributeType)
                                                         };
