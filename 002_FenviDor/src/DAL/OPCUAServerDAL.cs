@@ -87,11 +87,10 @@ namespace FenviDor.DAL
         /// <returns>执行成功标识</returns>
         public static Boolean DelOPCUAConfigExcept(String serverId)
         {
-            // Node deletion runs only when server deletion returned true; DelAllServer returns
-            // false when it removed zero rows, so with only the kept server present the nodes of
-            // other servers are not deleted.
+            // Node deletion runs whatever server deletion returned; the result is true when
+            // either step removed at least one row.
             return DelAllServer(serverId)
-                && DelAllNode(serverId);
+                | DelAllNode(serverId);
         }
         #endregion
 
@@ -569,9 +568,8 @@ namespace FenviDor.DAL
 
                 sqlparams.Add(SQLiteHelper.MakeSQLiteParameter("@SERVER_ID", DbType.String, serverId));
 
-                // The delete is run through GetSingle and success is judged by its return being
-                // non-null, not by an affected row count.
-                flag = (SQLiteHelper.GetSingle(strSql, sqlparams.ToArray()) != null);
+                // Success is judged by the affected row count being greater than zero.
+                flag = (SQLiteHelper.ExecuteSql(strSql, sqlparams.ToArray()) > 0);
             }
 
             return flag;
@@ -829,9 +827,8 @@ namespace FenviDor.DAL
             {
                 SQLiteParameter[] sqlparams = { SQLiteHelper.MakeSQLiteParameter("@ORGANIZES", DbType.String, organizes) };
 
-                // The condition tests whether the given value appears as any NodeId, so the result
-                // is either every row in the table or none; no row is filtered by its own columns.
-                opcInfo = SQLiteHelper.GetDataTable("select*from OPCUANodes where @ORGANIZES in (select nodeId from OPCUANodes) ", sqlparams);
+                // Returns the rows whose own Organizes column equals the given value.
+                opcInfo = SQLiteHelper.GetDataTable("select*from OPCUANodes where Organizes = @ORGANIZES ", sqlparams);
             }
 
             return opcInfo;
