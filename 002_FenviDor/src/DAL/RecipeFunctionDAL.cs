@@ -191,7 +191,7 @@ namespace FenviDor.DAL
                         Utility.SQLiteHelper.MakeSQLiteParameter("@Name", System.Data.DbType.String, recipeTitle.Name),
                         Utility.SQLiteHelper.MakeSQLiteParameter("@Value", System.Data.DbType.String, recipeTitle.Value),
                         Utility.SQLiteHelper.MakeSQLiteParameter("@FormulaId", System.Data.DbType.String, recipeTitle.FormulaId),
-                        Utility.SQLiteHelper.MakeSQLiteParameter("@Id", System.Data.DbType.Guid, recipeTitle.Id)
+                        Utility.SQLiteHelper.MakeSQLiteParameter("@Id", System.Data.DbType.Int32, recipeTitle.Id)
                     };
                 result = Utility.SQLiteHelper.ExecuteSql(strSql.ToString(), parameter) > 0;
             }
