@@ -51,10 +51,11 @@ namespace FenviDor.DAL
                     SQLiteHelper.ExecuteSql(createStringTableContentTableSql);
                 }
                 #endregion
+
+                createDatabaseFlag = true;
             }
 
-            // The flag is never set in this method, so callers get false whether or not the tables
-            // were created.
+            // This is true once the connection is set, even if the tables were already there.
             return createDatabaseFlag;
         }
         #endregion
