@@ -55,9 +55,8 @@ namespace FenviDor.Locating
                 try
                 {
                     // Faults and cancellation of the locate task are passed on to the returned
-                    // task. Because the continuation takes the token, cancelling it before locate
-                    // finishes skips the continuation, and the returned task is then never
-                    // completed.
+                    // task. The continuation always runs, so the returned task is completed even
+                    // when the token is cancelled before locate finishes.
                     locate(locatingContext, token, errorCallback).ContinueWith(t =>
                     {
                         if (t.Exception != null)
@@ -66,7 +65,7 @@ namespace FenviDor.Locating
                             tcs.TrySetCanceled();
                         else
                             tcs.TrySetResult(null);
-                    }, token);
+                    });
                 }
                 catch (OperationCanceledException)
                 {
@@ -211,7 +210,7 @@ namespace FenviDor.Locating
                         tcs.TrySetCanceled();
                     else
                         tcs.TrySetResult(null);
-                }, token);
+                });
                 // The handler unsubscribes itself after the first attach, so later attaches do not
                 // locate again.
                 viewModel.ViewAttached -= handler;
