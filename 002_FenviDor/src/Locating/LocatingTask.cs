@@ -53,6 +53,7 @@ namespace FenviDor.Locating
 			_errorCallback = errorCallback;
 			// Created here so Task is never null once the object exists.
 			_taskCompletionSource = new TaskCompletionSource<object>();
+			token.Register(() => _taskCompletionSource.TrySetCanceled());
 		}
 	}
 }
