@@ -52,9 +52,18 @@ namespace FenviDor.Locating
         public static bool Locate(object value, object owner, Expression<Func<object>> propertyName, object parameter = null)
         {
             // The lambda body must be a plain member access such as () => model.Name; a value-type
-            // property arrives wrapped in a conversion node, and this cast then throws before any
-            // session changes.
-            return LocateCore(value, owner, ((MemberExpression)propertyName.Body).Member.Name, -1, parameter, null);
+            // property arrives wrapped in a conversion node, which is unwrapped before the name is
+            // read.
+            return LocateCore(value, owner, GetMemberName(propertyName), -1, parameter, null);
+        }
+
+        private static string GetMemberName(Expression<Func<object>> propertyName)
+        {
+            System.Linq.Expressions.Expression body = propertyName.Body;
+            UnaryExpression unary = body as UnaryExpression;
+            if (unary != null && unary.NodeType == ExpressionType.Convert)
+                body = unary.Operand;
+            return ((MemberExpression)body).Member.Name;
         }
 
         /// <summary>
@@ -68,7 +77,7 @@ namespace FenviDor.Locating
         /// <returns>是否定位成功</returns>
         public static bool Locate(string locator, object value, object owner, Expression<Func<object>> propertyName, object parameter = null)
         {
-            return LocateCore(value, owner, ((MemberExpression)propertyName.Body).Member.Name, -1, parameter, locator);
+            return LocateCore(value, owner, GetMemberName(propertyName), -1, parameter, locator);
         }
 
         /// <summary>
