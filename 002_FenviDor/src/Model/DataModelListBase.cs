@@ -82,13 +82,18 @@ namespace FenviDor.Model
 		{
 			base.InsertItem(index, item);
 
-			// The base insert comes first; Data is appended to only after it succeeds, and only
-			// for items that expose bound data.
+			// The base insert comes first; Data is inserted into at the same index only after it
+			// succeeds, and only for items that expose bound data.
 			if (_suppressSyncData) return;
 
             var bindingData = item as IHasBindingData;
 		    if (bindingData != null)
-			    Data.Add(bindingData.Data);
+		    {
+			    if (index < Data.Count)
+				    Data.Insert(index, bindingData.Data);
+			    else
+				    Data.Add(bindingData.Data);
+		    }
 		}
 
 		protected override void SetItem(int index, TItem item)
