@@ -566,7 +566,7 @@ namespace FenviDor.Model
             if (oRefa != null && oRefa.IsReferenced && !ReferenceEquals(oldValue,newValue))
             {
                 if(Transaction.IsReversing)
-                    FsTransaction.RemoveAffectedModel(this);
+                    FsTransaction.RemoveAffectedModel(oRefa as IBusinessObject);
 
                 oRefa.DisableReference();
             }
