@@ -62,7 +62,7 @@ namespace FenviDor.Model
 			_instance = instance;
 			// Init must run before any other member, because the behavior list does not exist
 			// until then.
-			_behaviors = new List<object>();
+			_behaviors = new List<object>(GetBehaviorsFromAttribute().Concat(GetBehaviorsFromIoC()));
 		}
 
 		#endregion
