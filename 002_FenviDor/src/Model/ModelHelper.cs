@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
 using Csla;
@@ -319,12 +320,13 @@ namespace FenviDor.Model
                     //是从parent fetch出来的，其Id一定不为空。
                     try
                     {
-                        // A failing child save is swallowed, so the cascade goes on with the
-                        // remaining siblings and parents, and no error reaches the caller.
+                        // A failing child save stops the cascade and the error reaches the
+                        // caller.
                         DataPortal.UpdateChild(model);
                     }
                     catch
                     {
+                        throw;
                     }
                 }
             }
@@ -472,7 +474,7 @@ namespace FenviDor.Model
         {
             MethodInfo method;
             // A lock-free read first, then a second check under the lock, so two threads racing on
-            // a new type add it only once. Dictionary.Add would throw on a duplicate key.
+            // a new type add it only once.
             if (!GenericLoadPropertyMethods.TryGetValue(propertyInfo.Type, out method))
             {
                 lock (GenericLoadPropertyMethods)
@@ -480,7 +482,7 @@ namespace FenviDor.Model
                     if (!GenericLoadPropertyMethods.TryGetValue(propertyInfo.Type, out method))
                     {
                         method = LoadPropertyMethod.MakeGenericMethod(propertyInfo.Type);
-                        GenericLoadPropertyMethods.Add(propertyInfo.Type, method);
+                        GenericLoadPropertyMethods.TryAdd(propertyInfo.Type, method);
                     }
                 }
             }
@@ -488,7 +490,7 @@ namespace FenviDor.Model
         }
 
         private static readonly MethodInfo LoadPropertyMethod = GetLoadPropertyMethod();
-        private static readonly Dictionary<Type, MethodInfo> GenericLoadPropertyMethods = new Dictionary<Type, MethodInfo>();
+        private static readonly ConcurrentDictionary<Type, MethodInfo> GenericLoadPropertyMethods = new ConcurrentDictionary<Type, MethodInfo>();
 
         /// <summary>
         /// 找到LoadProperty方法（泛型方法）。
