@@ -60,7 +60,7 @@ namespace FenviDor.Utility
                 BlockSize = 128,
                 Key = keyBuffer
             }.CreateDecryptor().TransformFinalBlock(buffer,0,buffer.Length);
-            return Encoding.UTF8.GetString(encodedBuffer);
+            return Encoding.UTF8.GetString(encodedBuffer).TrimEnd('\0');
         }
     }
 }
