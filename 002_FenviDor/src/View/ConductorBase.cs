@@ -495,7 +495,10 @@ namespace FenviDor.View
                 foreach (var conductor in Items.OfType<IWindowedScreen>())
                 {
                     conductor.DialogResult = this.DialogResult;
-                    conductor.RaiseViewClosed();
+                    if (!IsConductorBase(conductor))
+                    {
+                        conductor.RaiseViewClosed();
+                    }
                 }
             }
 
@@ -537,6 +540,19 @@ namespace FenviDor.View
         private void OnViewClosedInternal()
         {
             OnViewClosed();
+        }
+
+        /// <summary>
+        /// Child conductors of this class close through their own deactivation.
+        /// </summary>
+        private static bool IsConductorBase(object screen)
+        {
+            for (var t = screen.GetType(); t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(ConductorBase<>))
+                    return true;
+            }
+            return false;
         }
 
         private bool handlesUndo;
