@@ -52,10 +52,10 @@ namespace FenviDor.View
             {
                 // OnModelChanging runs even when the value is unchanged.
                 OnModelChanging(_model, value);
+                var oldValue = _model;
                 _model = value;
-                // Both arguments are the new value here, so overrides cannot see the previous
-                // model.
-                OnModelChanged(_model, value);
+                // The first argument is the previous model, so overrides can see it.
+                OnModelChanged(oldValue, value);
                 NotifyOfPropertyChange(() => Model);
             }
         }
