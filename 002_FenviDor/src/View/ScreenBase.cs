@@ -68,7 +68,8 @@ namespace FenviDor.View
         }
 
         /// <summary>
-        /// The flags are set before Model so OnModelChanged already sees HandleUndo. A null model
+        /// The flags are set before Model so OnModelChanged already sees HandleUndo. No edit is
+        /// begun here, since Parent is not yet known; opening begins it. A null model
         /// is not assigned, so no change hooks run for it.
         /// </summary>
         protected ScreenBase(TModel model, Boolean handleUndo = false, Boolean confirmCancel = false, Boolean isUndoTransactionIsolated = false, Boolean markCleanOnOpened = false)
@@ -80,7 +81,15 @@ namespace FenviDor.View
             MarkCleanOnOpened = markCleanOnOpened;
             if (model != null)
             {
-                Model = model;
+                doNotBeginEdit = true;
+                try
+                {
+                    Model = model;
+                }
+                finally
+                {
+                    doNotBeginEdit = false;
+                }
             }
         }
 
@@ -321,7 +330,7 @@ namespace FenviDor.View
                         }
                     }
 
-                    if (HandleUndo && MarkCleanOnOpened)
+                    if (HandleUndo && MarkCleanOnOpened && (Transaction != null))
                     {
                         // Queued at Background priority so it runs after loading and data binding
                         // have finished. Values written while the view opens are then not counted
