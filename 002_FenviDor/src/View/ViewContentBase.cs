@@ -75,10 +75,18 @@ namespace FenviDor.View
         /// </summary>
         protected virtual Boolean Save()
         {
-            // After saving, ApplyEdit closes the current edit level and BeginEdit opens the next,
-            // so a later cancel returns to the saved state.
-            Model.Save();
+            // ApplyEdit closes the current edit level before saving and BeginEdit opens the next
+            // on the saved instance, so a later cancel returns to the saved state.
             Model.ApplyEdit();
+            var saved = (T)Model.Save();
+            if (!ReferenceEquals(saved, _model))
+            {
+                _model.PropertyChanged -= OnPropertyChanged;
+                _model.ChildChanged -= OnChildChanged;
+                saved.PropertyChanged += OnPropertyChanged;
+                saved.ChildChanged += OnChildChanged;
+                _model = saved;
+            }
             if (!DelayEdit)
             {
                 Model.BeginEdit();
