@@ -30,11 +30,11 @@ namespace FenviDor.Xaml
             {
                 throw new InvalidOperationException("underlyingType must be IXamlSerializable");
             }
-            // Runs static constructors up the chain while the base type is still serializable, so
+            // Runs static constructors up the chain while the type is still serializable, so
             // properties registered in static fields exist before members are listed. Example: for
-            // C : B : A, with A and B serializable and A's base not, the static constructors of C
-            // and B run; A's does not.
-            for (var type = UnderlyingType; type != null && Xaml.DefaultXamlSchemaContext.IsXamlSerializableType(type.BaseType); type = type.BaseType)
+            // C : B : A, with A and B serializable and A's base not, the static constructors of C,
+            // B and A run.
+            for (var type = UnderlyingType; type != null && Xaml.DefaultXamlSchemaContext.IsXamlSerializableType(type); type = type.BaseType)
             {
                 RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             }
