@@ -46,6 +46,7 @@ namespace FenviDor.Xaml
                     {
                         File.Delete(fileName);
                     }
+                    throw;
                 }
             }
             else
