@@ -289,6 +289,11 @@ namespace FenviDor.Macro
                 if (messageBoxResult == MessageBoxResult.Yes)
                 {
                     Save();
+                    if (IsDirty == "*")
+                    {
+                        // A failed save keeps the document open with its edits.
+                        return;
+                    }
                     // Save ends by opening a new edit level, and this ApplyEdit commits it before
                     // the document is removed.
                     Model.ApplyEdit();
@@ -313,8 +318,8 @@ namespace FenviDor.Macro
         {
             try
             {
-                // The marker is cleared first, so the document reads clean even when no project is
-                // open or saving throws; failures are only logged.
+                // The marker is cleared first, so the document reads clean when no project is
+                // open; a failed save marks it dirty again and is logged.
                 IsDirty = "";
                 Model.SourceCode = CodeBox.Document.Text;
 
@@ -335,6 +340,7 @@ namespace FenviDor.Macro
             }
             catch (Exception ex)
             {
+                IsDirty = "*";
                 LoggingService.Error("FenviDor.Macro.Document.Save() Failed", ex);
             }
         }
