@@ -118,6 +118,8 @@ namespace FenviDor.Macro
         /// </summary>
         private void OnAnySourceUpdated(object sender, DataTransferEventArgs e)
         {
+            if (Model == null)
+                return;
             UpdateCodePreview();
         }
 
