@@ -32,7 +32,7 @@ namespace FenviDor.Macro
 
         /// <summary>
         /// Holds the edit windows opened through EditMacroInfoById, keyed by macro id, so that
-        /// CloseViewModel can close them together. Only the first view model per id is kept, and
+        /// CloseViewModel can close them together. Only the latest view model per id is kept, and
         /// entries are removed only by CloseViewModel.
         /// </summary>
         public static Dictionary<Guid, MacroViewModel> MacroWindowsDic =
@@ -99,12 +99,9 @@ namespace FenviDor.Macro
         {
             MacroViewModel viewmodel = new MacroViewModel(id, false, defaultType);
 
-            // A second edit of the same id still opens a new window, but the dictionary keeps the
-            // first view model, so CloseViewModel closes only that one.
-            if (!MacroWindowsDic.ContainsKey(id))
-            {
-                MacroWindowsDic.Add(id, viewmodel);
-            }
+            // A second edit of the same id opens a new window, and the dictionary keeps the
+            // latest view model, so CloseViewModel closes that one.
+            MacroWindowsDic[id] = viewmodel;
             
             OperateMacroAndEncryptMacro(viewmodel, defaultType);
         }
