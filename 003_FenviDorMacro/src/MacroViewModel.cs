@@ -514,8 +514,9 @@ namespace FenviDor.Macro
             if (Docs.ActiveDoc != null)
             {
                 var codeBox = Docs.ActiveDoc.CodeBox;
-                // GotoLine must be from 1 to the line count. GetLineByNumber does not clamp it.
-                codeBox.CaretOffset = codeBox.Document.GetLineByNumber(GotoLine).Offset;
+                // GetLineByNumber does not clamp, so GotoLine is kept from 1 to the line count.
+                var lineNumber = Math.Max(1, Math.Min(GotoLine, codeBox.Document.LineCount));
+                codeBox.CaretOffset = codeBox.Document.GetLineByNumber(lineNumber).Offset;
                 Docs.ActiveDoc.CodeBox.Focus();
             }
         }
@@ -756,8 +757,8 @@ namespace FenviDor.Macro
             var windowManager = Caliburn.Micro.IoC.Get<Caliburn.Micro.IWindowManager>();
             var addressDeclareViewModel = new AddressDeclareViewModel(macroAddress, true, CanInsertMacroAddressAtCaret);
 
-            // The alias is added before the dialog opens and renumbered at once. The dialog result
-            // does not remove it.
+            // The alias is added before the dialog opens and renumbered at once. A cancelled
+            // dialog removes it again.
             SelMacro.AddressCollection.Add(macroAddress);
             UpdateAddressIndex();
 
@@ -771,6 +772,11 @@ namespace FenviDor.Macro
                 {
                     InsertMacroAddressAtCaret(macroAddress);
                 }
+            }
+            else
+            {
+                SelMacro.AddressCollection.Remove(macroAddress);
+                UpdateAddressIndex();
             }
         }
 
@@ -1466,13 +1472,8 @@ namespace FenviDor.Macro
                     MacroService.DecrypteCurrentMacro(macro, macroPasswordConfigService);
                 }
 
-                var pattern = SearchText;
-                // The pattern is escaped only when it contains one of the punctuation characters
-                // in regExp. Plain text is passed to Regex.Split as it stands.
-                if (regExp.IsMatch(pattern))
-                {
-                    pattern = CharacterEscape(SearchText);
-                }
+                // The pattern is escaped so every character of the search text matches literally.
+                var pattern = Regex.Escape(SearchText);
 
                 // Splitting on the pattern gives n+1 parts for n matches, so each boundary between
                 // parts is one hit.
@@ -1954,9 +1955,9 @@ namespace FenviDor.Macro
                 return;
             }
 
-            // An empty synchronous Invoke lets the queued message additions run before the task
-            // list is read.
-            Application.Current.Dispatcher.Invoke(new System.Action(() => { }));
+            // An empty synchronous Invoke at Background priority lets the queued message additions
+            // run before the task list is read.
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new System.Action(() => { }));
 
             FilterErrorMessages(TaskList);
 
