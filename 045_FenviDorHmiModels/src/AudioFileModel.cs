@@ -93,13 +93,15 @@ namespace FenviDor.Hmi.Models
         [NotNull]
         public AudioFileInfoDto Save()
         {
-            // The saved FileName is always rebuilt as RelativeDir plus the bare file name, so any
-            // subfolder below the library folder is dropped. RefCount is not written.
+            // A FileName already under RelativeDir is saved as it is, subfolders included; any
+            // other is rebuilt as RelativeDir plus the bare file name. RefCount is not written.
             return new AudioFileInfoDto
                        {
                            FileId = FileId,
                            Name = Name,
-                           FileName = Path.Combine(RelativeDir, Path.GetFileName(FileName)),
+                           FileName = FileName != null && FileName.StartsWith(RelativeDir)
+                                          ? FileName
+                                          : Path.Combine(RelativeDir, Path.GetFileName(FileName)),
                            FileSize = FileSize,
                            Duration = Duration
                        };

@@ -117,9 +117,11 @@ namespace FenviDor.HMI
 
             audioFileInfoDto.FileId = FileId;
             audioFileInfoDto.Name = Name;
-            // The folder is always rebuilt from the bare file name, so a file in a subfolder of
-            // the library is saved flat under the library folder.
-            audioFileInfoDto.FileName = Path.Combine(@"HMI\Lib\Audio\", Path.GetFileName(FileName));
+            // Names already under the library folder are kept as they are, subfolders included.
+            // Others are rebuilt from the bare file name under the library folder.
+            audioFileInfoDto.FileName = FileName != null && FileName.StartsWith(@"HMI\Lib\Audio\")
+                ? FileName
+                : Path.Combine(@"HMI\Lib\Audio\", Path.GetFileName(FileName));
             audioFileInfoDto.FileSize = FileSize;
             audioFileInfoDto.Duration = Duration;
         }
