@@ -89,8 +89,8 @@ namespace FenviDor.Models.HMI
         }
 
         /// <summary>
-        /// Hashes StationAddress and AddressReference even when their use flags are off, so two
-        /// addresses equal by Equals but differing in those unused fields can hash differently.
+        /// Hashes StationAddress and AddressReference only when their use flags are on, so
+        /// addresses equal by Equals hash equally.
         /// </summary>
         public int GetHashCode(AddressInfo obj)
         {
@@ -106,7 +106,7 @@ namespace FenviDor.Models.HMI
                 hashCode = (hashCode * 397) ^ obj.DeviceId.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.StationNO.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.UseStationReference.GetHashCode();
-                hashCode = (hashCode * 397) ^ (obj.StationAddress != null ? obj.StationAddress.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (obj.UseStationReference && obj.StationAddress != null ? obj.StationAddress.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ obj.UseByteReference.GetHashCode();
                 hashCode = (hashCode * 397) ^ (int)obj.SubAddressIndex;
                 hashCode = (hashCode * 397) ^ (int)obj.MainAddress;
@@ -116,7 +116,7 @@ namespace FenviDor.Models.HMI
                 hashCode = (hashCode * 397) ^ obj.Speed.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.DataType.GetHashCode();
                 hashCode = (hashCode * 397) ^ obj.UseAddressReference.GetHashCode();
-                hashCode = (hashCode * 397) ^ (obj.AddressReference != null ? obj.AddressReference.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (obj.UseAddressReference && obj.AddressReference != null ? obj.AddressReference.GetHashCode() : 0);
                 // Picks the register field by IsRecipeDevice, mirroring IsRegisterIdEquals.
                 hashCode = obj.IsRecipeDevice ? (hashCode * 397) ^ obj.FormulaRegisterId.GetHashCode() : (hashCode * 397) ^ obj.RegisterId.GetHashCode();
                 return hashCode;
