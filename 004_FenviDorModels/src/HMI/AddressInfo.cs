@@ -630,12 +630,12 @@ namespace FenviDor.Models.HMI
         }
 
         /// <summary>
-        /// Checking AddressLabelId always drops the held backup first. The rule then snapshots the
-        /// current values again if a label is in use.
+        /// Checking AddressLabelId drops the held backup first when no label is in use. While a
+        /// label is in use the backup is kept, so the rule only reapplies the label's values.
         /// </summary>
         public void CheckRules(IPropertyInfo property)
         {
-            if (ReferenceEquals(property, AddressLabelIdProperty))
+            if (ReferenceEquals(property, AddressLabelIdProperty) && !IsLabelAddress)
             {
                 this._backupDeviceId = Guid.Empty;
             }
@@ -657,16 +657,21 @@ namespace FenviDor.Models.HMI
                 return x.AddressType.Equals(other.AddressType)
                     && x.DeviceId.Equals(other.DeviceId)
                     && x.StationNO.Equals(other.StationNO)
-                    && ((x.UseStationReference && other.UseStationReference && x.StationAddress.Equals(other.StationAddress)) ||
+                    && ((x.UseStationReference && other.UseStationReference && ChildValueEquals(x.StationAddress, other.StationAddress)) ||
                         (!x.UseStationReference && !other.UseStationReference))
                     && x.UseByteReference.Equals(other.UseByteReference)
                     && IsRegisterIdEquals(x, other)
                     && x.SubAddressIndex.Equals(other.SubAddressIndex)
                     && x.MainAddress.Equals(other.MainAddress)
                     && x.SubAddress.Equals(other.SubAddress)
-                    && ((x.UseAddressReference && other.UseAddressReference && x.AddressReference.Equals(other.AddressReference))
+                    && ((x.UseAddressReference && other.UseAddressReference && ChildValueEquals(x.AddressReference, other.AddressReference))
                     || (!x.UseAddressReference && !other.UseAddressReference));
             }
+        }
+
+        private static bool ChildValueEquals(AddressInfo x, AddressInfo other)
+        {
+            return ReferenceEquals(x, other) || (!ReferenceEquals(x, null) && !ReferenceEquals(other, null) && ValueEquals(x, other));
         }
 
         private static bool IsRegisterIdEquals(AddressInfo obj, AddressInfo other)
@@ -2766,8 +2771,8 @@ namespace FenviDor.Models.HMI
         }
 
         /// <summary>
-        /// Copies the label's device and register fields through the setters, so write checks and
-        /// rules apply. It may only be called on label addresses.
+        /// Copies the label's device and register fields past the write checks that lock them on
+        /// label addresses, then re-runs the rules. It may only be called on label addresses.
         /// </summary>
         public void UpdateAddress(AddressLabelInfo addressLabel)
         {
@@ -2777,15 +2782,21 @@ namespace FenviDor.Models.HMI
             }
             // addressLabel must not be null.
             var addr = addressLabel.AddressInfo;
-            DeviceId = addr.DeviceId;
-            StationNO = addr.StationNO;
-            UseStationReference = addr.UseStationReference;
-            StationAddress = addr.StationAddress;
-            UseByteReference = addr.UseByteReference;
-            RegisterId = addr.RegisterId;
-            SubAddressIndex = addr.SubAddressIndex;
-            MainAddress = addr.MainAddress;
-            SubAddress = addr.SubAddress;
+            using (BypassPropertyChecks)
+            {
+                DeviceId = addr.DeviceId;
+                StationNO = addr.StationNO;
+                UseStationReference = addr.UseStationReference;
+                StationAddress = addr.StationAddress;
+                UseByteReference = addr.UseByteReference;
+                RegisterId = addr.RegisterId;
+                SubAddressIndex = addr.SubAddressIndex;
+                MainAddress = addr.MainAddress;
+                SubAddress = addr.SubAddress;
+            }
+            CheckRules();
+            UpdateAbbreviation();
+            UpdateDeviceAbbreviation();
         }
 
         public static readonly IEqualityComparer<AddressInfo> EqualityComparer = new AddressEqualityComparer();
@@ -3546,20 +3557,20 @@ namespace FenviDor.Models.HMI
         }
 
         /// <summary>
-        /// The service lookups are cached in static fields on first success and then reused by
-        /// every address. If a service is missing, the result is false.
+        /// The service lookups are taken from the current project on every call and stored in
+        /// static fields. If a service is missing, the result is false.
         /// </summary>
         private bool RefreshIsVariableTagDevice()
         {
             try
             {
-                deviceServiceObj = deviceServiceObj ?? HmiServices.ProjectService?.CurrentProject?.Services.DeviceService;
+                deviceServiceObj = HmiServices.ProjectService?.CurrentProject?.Services.DeviceService;
                 if (deviceServiceObj != null)
                 {
                     var id = deviceServiceObj.GetPLCIdByDeviceId(DeviceId);
                     if (id.HasValue)
                     {
-                        variableTagLibraryServiceObj = variableTagLibraryServiceObj ?? HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService;
+                        variableTagLibraryServiceObj = HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService;
                         IsVariableTagDevice = variableTagLibraryServiceObj.IsVariableTagDevice(id.Value);
                     }
                     else

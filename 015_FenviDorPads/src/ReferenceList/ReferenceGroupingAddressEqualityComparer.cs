@@ -50,9 +50,9 @@ namespace FenviDor.Pads.ReferenceList
                 v = (v*397)^obj.DeviceId.GetHashCode();
                 v = (v*397)^obj.StationNO.GetHashCode();
                 v = (v*397)^obj.UseStationReference.GetHashCode();
-                // A null station address or address reference adds 0, so a null field still gives
-                // a stable hash.
-                v = (v*397)^(obj.StationAddress != null ? obj.StationAddress.GetHashCode() : 0);
+                // A station address or address reference adds its value hash only while it is in
+                // use, as Equals compares them; otherwise it adds 0.
+                v = (v*397)^(obj.UseStationReference && obj.StationAddress != null ? GetHashCode(obj.StationAddress) : 0);
                 v = (v*397)^obj.UseByteReference.GetHashCode();
                 // Recipe devices hash the formula register and all others hash the register id, so
                 // only the id that applies affects grouping.
@@ -70,7 +70,7 @@ namespace FenviDor.Pads.ReferenceList
                 v = (v*397)^(int)obj.MainAddress;
                 v = (v*397)^(int)obj.SubAddress;
                 v = (v*397)^obj.UseAddressReference.GetHashCode();
-                v = (v*397)^(obj.AddressReference != null ? obj.AddressReference.GetHashCode() : 0);
+                v = (v*397)^(obj.UseAddressReference && obj.AddressReference != null ? GetHashCode(obj.AddressReference) : 0);
 
                 return v;
             }

@@ -45,5 +45,33 @@ namespace FenviDor.Tests.Editors
             Assert.Equal(101u, groups.Single(g => g.Count() == 1).Key.MainAddress);
             Assert.False(new ReferenceGroupingAddressEqualityComparer().Equals(one, null));
         }
+
+        private static AddressInfo StationWordAddress(bool useStation, uint station)
+        {
+            var dto = AddressInfoDto.GetWordAddress();
+            dto.RegisterId = 3;
+            dto.MainAddress = 100;
+            dto.UseStationReference = useStation;
+            dto.StationAddress = AddressInfoDto.GetWordAddress();
+            dto.StationAddress.RegisterId = 3;
+            dto.StationAddress.MainAddress = station;
+            return AddressInfo.FetchAsChild(dto);
+        }
+
+        [Fact]
+        public void AddressesWithLikeStationAddressesFallIntoOneGroup()
+        {
+            // Each address loads its own station address object; the same station values make one group.
+            var usingStation = new[] { StationWordAddress(true, 5), StationWordAddress(true, 5) }
+                .GroupBy(a => a, new ReferenceGroupingAddressEqualityComparer())
+                .ToList();
+            // An unused station address does not tell two addresses apart.
+            var notUsingStation = new[] { StationWordAddress(false, 5), StationWordAddress(false, 6) }
+                .GroupBy(a => a, new ReferenceGroupingAddressEqualityComparer())
+                .ToList();
+
+            Assert.Single(usingStation);
+            Assert.Single(notUsingStation);
+        }
     }
 }
