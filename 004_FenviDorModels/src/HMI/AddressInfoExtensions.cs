@@ -379,10 +379,9 @@ namespace FenviDor.Models.HMI {
         {
             if (plcId.Equals("0"))
             {
-                // Register names are matched ignoring case here, while InitLocalAddress and
-                // InitPlcAddress match them exactly; a row differing only in case passes this
-                // check and then throws in First.
-                var register = ((IHasRegisters)deviceService.GetLocalDevice().GetConfiguration()).Registers.FirstOrDefault(p => string.Equals(p.Name, regName, StringComparison.OrdinalIgnoreCase));
+                // Register names are matched exactly here, as InitLocalAddress and InitPlcAddress
+                // match them.
+                var register = ((IHasRegisters)deviceService.GetLocalDevice().GetConfiguration()).Registers.FirstOrDefault(p => string.Equals(p.Name, regName, StringComparison.Ordinal));
                 if (register == null || register.AddressWidth != addressWidthType)
                 {
                     return false;
@@ -390,7 +389,7 @@ namespace FenviDor.Models.HMI {
             }
             else
             {
-                var register = (IRegister)deviceService.GetRegInfosByDeviceId(int.Parse(plcId)).FirstOrDefault(p => string.Equals(((IRegister)p).Name, regName, StringComparison.OrdinalIgnoreCase));
+                var register = (IRegister)deviceService.GetRegInfosByDeviceId(int.Parse(plcId)).FirstOrDefault(p => string.Equals(((IRegister)p).Name, regName, StringComparison.Ordinal));
                 if (register == null || register.AddressWidth != addressWidthType)
                 {
                     return false;
