@@ -243,10 +243,14 @@ namespace FenviDor.Models.HMI
                 // trims.
                 this.Id = addressLabelInfoDto.Id;
                 this.Name = addressLabelInfoDto.Name;
-                // The address is rebuilt only when the DTO carries one.
+                // The address is rebuilt when the DTO carries one, otherwise it starts as an empty child.
                 if (addressLabelInfoDto.AddressInfo != null)
                 {
                     this.AddressInfo = AddressInfo.FetchAsChild(addressLabelInfoDto.AddressInfo);
+                }
+                else
+                {
+                    this.AddressInfo = AddressInfo.CreateAsChild();
                 }
 
                 this.Description = addressLabelInfoDto.Description;
