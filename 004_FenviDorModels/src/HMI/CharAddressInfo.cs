@@ -231,6 +231,12 @@ namespace FenviDor.Models.HMI
                 // straight to the base handling.
                 if (addressInfo == AddressInfo)
                 {
+                    // The address rule reads the abbreviation, so it runs again when that changes.
+                    if (e.PropertyChangedArgs.PropertyName == AddressInfo.AbbreviationProperty.Name)
+                    {
+                        BusinessRules.CheckRules(AddressInfoProperty);
+                    }
+
                     // A child address change can alter the rule outcome, so IsValid is announced
                     // for the bound editor.
                     OnPropertyChanged("IsValid");
@@ -262,10 +268,8 @@ namespace FenviDor.Models.HMI
                 {
                     var charAddressInfo = t.Target as CharAddressInfo;
 
-                    // The rule fails only when the address has an empty abbreviation and this
-                    // object is not self-valid.
-                    if (charAddressInfo != null && charAddressInfo.AddressInfo.Abbreviation == string.Empty
-                        && !charAddressInfo.IsSelfValid)
+                    // The rule fails only when the address has an empty abbreviation.
+                    if (charAddressInfo != null && charAddressInfo.AddressInfo.Abbreviation == string.Empty)
                     {
                         t.AddErrorResult(
                             StringParser.Parse("${res:FenviDor.Models.HMI.AddressInfo_AddressReferenceIsRequired}"));
