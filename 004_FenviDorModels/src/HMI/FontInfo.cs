@@ -372,15 +372,15 @@ namespace FenviDor.Models.HMI
         #region DataPortal_Create
         /// <summary>
         /// Defaults for a new font, written with LoadProperty inside BypassPropertyChecks so no
-        /// rules run and nothing is marked dirty while they are set. If no project is open, the
-        /// name is loaded as null.
+        /// rules run and nothing is marked dirty while they are set. The name comes from the
+        /// passed configuration service.
         /// </summary>
         protected void Child_Create(IGlobalConfigurationService service)
         {
             using (BypassPropertyChecks)
             {
                 LoadProperty(FontTypeProperty, FontType.Vector);
-                LoadProperty(FontNameProperty, HmiServices.ProjectService.CurrentProject?.Services.GlobalConfigurationService.GetFontNameByFontLibType());
+                LoadProperty(FontNameProperty, service.GetFontNameByFontLibType());
                 LoadProperty(FontSizeProperty, 16.0);
                 // Colours are ARGB hex strings; this is opaque black. The shadow uses the same
                 // default.
