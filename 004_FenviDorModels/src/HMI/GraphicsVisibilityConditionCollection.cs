@@ -54,8 +54,8 @@ namespace FenviDor.Models.HMI
             var graphicsVisibilityConditionInfoDtos = graphicsVisibilityConditionInfoDtoList as GraphicsVisibilityConditionInfoDto[] ??
                                                graphicsVisibilityConditionInfoDtoList.ToArray();
             // The first condition in old project data (Version below 1) has no preceding condition
-            // to combine with, so its logic type is cleared; a single condition is left untouched.
-            if(graphicsVisibilityConditionInfoDtos.Length >1 && graphicsVisibilityConditionInfoDtos[0].Version<1)
+            // to combine with, so its logic type is cleared.
+            if(graphicsVisibilityConditionInfoDtos.Length >0 && graphicsVisibilityConditionInfoDtos[0].Version<1)
             {//兼容1.0.0.0版本的工程数据
                 graphicsVisibilityConditionInfoDtos[0].LogicType = null;
             }
