@@ -556,17 +556,24 @@ namespace FenviDor.Models.HMI
                 LeavingsLimit = historyDataSaveInfoDto.LeavingsLimit;
                 CacheAction = historyDataSaveInfoDto.CacheAction.FromDto();
 
-                // A null register in the DTO keeps the property unset rather than creating an
-                // empty one.
+                // A null register in the DTO gets an empty one, as in Child_Create.
                 if (historyDataSaveInfoDto.WarningRegister != null)
                 {
                     WarningRegister = AddressInfo.FetchAsChild(historyDataSaveInfoDto.WarningRegister);
+                }
+                else
+                {
+                    WarningRegister = AddressInfo.CreateAsChild();
                 }
                 IsCleanRegister = historyDataSaveInfoDto.IsCleanRegister;
 
                 if (historyDataSaveInfoDto.CleanRegister != null)
                 {
                     CleanRegister = AddressInfo.FetchAsChild(historyDataSaveInfoDto.CleanRegister);
+                }
+                else
+                {
+                    CleanRegister = AddressInfo.CreateAsChild();
                 }
 
                 IsAutoSuspend = historyDataSaveInfoDto.IsAutoSuspend;
