@@ -267,11 +267,15 @@ namespace FenviDor.Models.HMI
                 // can hold an empty address with no error shown yet.
                 Type = iPAddressInputInfoDto.Type.FromDto();
                 Fixed = iPAddressInputInfoDto.Fixed;
-                // When the transfer object has no Variable, the AddressInfo made by Child_Create
-                // stays in place, so Variable is not null after a load.
+                // When the transfer object has no Variable, a new AddressInfo is created, so
+                // Variable is not null after a load.
                 if(iPAddressInputInfoDto.Variable != null)
                 {
                     Variable = AddressInfo.FetchAsChild(iPAddressInputInfoDto.Variable);
+                }
+                else
+                {
+                    Variable = AddressInfo.CreateAsChild();
                 }
                 IsEnable = iPAddressInputInfoDto.IsEnable;
             }
