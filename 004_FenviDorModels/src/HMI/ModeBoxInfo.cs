@@ -387,6 +387,7 @@ namespace FenviDor.Models.HMI
                 throw new ArgumentNullException("modeBoxInfoDto");
             }
             
+            Child_Create();
             using(BypassPropertyChecks)
             {
                 DataMode = modeBoxInfoDto.DataMode.FromDto();
