@@ -32,5 +32,17 @@ namespace FenviDor.Tests.Models
             Assert.Equal("Motor", saved.Name);
             Assert.NotNull(saved.AddressInfo);
         }
+
+        [Fact]
+        public void AnInternalMqttPointStaysInternalAfterExportAndImport()
+        {
+            var point = new MqttAddressMonitorPointInfoModel { TagId = 7, Name = "Speed", MonitorInternalTagType = AddressMonitorInternalType.Internal };
+
+            var exported = point.SetMqttAddressMonitorPointInfoModel(point);
+            var imported = new MqttAddressMonitorPointInfoModel().GetMqttAddressMonitorPointInfoModel(exported);
+
+            Assert.Equal(AddressMonitorInternalType.Internal, imported.MonitorInternalTagType);
+            Assert.Equal("Speed", imported.Name);
+        }
     }
 }

@@ -247,7 +247,7 @@ namespace FenviDor.Models.HMI.MqttModel
 
         /// <summary>
         /// Builds a new model from the DTO and does not touch this instance. MonitorInternalTagType
-        /// is always set to Monitor, whatever the DTO holds.
+        /// is Internal when the DTO holds Internal, otherwise Monitor.
         /// </summary>
         public MqttAddressMonitorPointInfoModel GetMqttAddressMonitorPointInfoModel(MqttAddressMonitorPointInfoDto addressLabelInfoDto)
         {
@@ -255,7 +255,15 @@ namespace FenviDor.Models.HMI.MqttModel
             // Convert.ToInt32 throws FormatException when the stored TagId is not an integer
             // string; a null string gives 0.
             mqttAddressMonitorPointInfo.TagId = Convert.ToInt32(addressLabelInfoDto.TagId);
-            mqttAddressMonitorPointInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
+            switch (addressLabelInfoDto.MonitorInternalTagTypeDto)
+            {
+                case AddressMonitorInternalTypeDto.Internal:
+                    mqttAddressMonitorPointInfo.MonitorInternalTagType = AddressMonitorInternalType.Internal;
+                    break;
+                default:
+                    mqttAddressMonitorPointInfo.MonitorInternalTagType = AddressMonitorInternalType.Monitor;
+                    break;
+            }
             mqttAddressMonitorPointInfo.Name = addressLabelInfoDto.Name;
             mqttAddressMonitorPointInfo.AddressType = addressLabelInfoDto.AddressType.FromDto();
             // Without an address in the DTO the default tag address from the constructor is kept.
