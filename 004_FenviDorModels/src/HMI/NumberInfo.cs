@@ -272,11 +272,15 @@ namespace FenviDor.Models.HMI
                 this.Type = NumberTypeExtension.FromDto(numberInfoDto.Type);
                 this.Constant = numberInfoDto.Constant;
 
-                // When the DTO has no address, Variable is left unset, since fetching does not run
-                // Child_Create.
+                // When the DTO has no address, an empty one is created as in Child_Create, since
+                // fetching does not run Child_Create.
                 if (numberInfoDto.Variable != null)
                 {
                     this.Variable = AddressInfo.FetchAsChild(numberInfoDto.Variable);
+                }
+                else
+                {
+                    this.Variable = AddressInfo.CreateAsChild();
                 }
 
                 this.Enable = numberInfoDto.Enable;
