@@ -154,12 +154,12 @@ namespace FenviDor.Models.HMI
         {
             get
             {
-                return NodeId.Identifier.ToString();
+                return NodeId == null ? string.Empty : NodeId.Identifier.ToString();
             }
 
             set
             {
-                if (!value.Trim().IsNullOrEmpty())
+                if (NodeId != null && !value.Trim().IsNullOrEmpty())
                 {
                     NodeId.Identifier = uint.Parse(value);
                 }
