@@ -194,11 +194,14 @@ namespace FenviDor.Models.HMI
                 Condition = pLCTriggerConditionInfoDto.Condition.FromDto();
                 TriggerMode = pLCTriggerConditionInfoDto.TriggerMode.FromDto();
                 IsAutoReset = pLCTriggerConditionInfoDto.IsAutoReset;
-                // When the DTO has no list, the property keeps its current value instead of
-                // receiving an empty collection.
+                // When the DTO has no list, the property receives an empty collection.
                 if (pLCTriggerConditionInfoDto.ConditionControls != null)
                 {
                     ConditionControls = GraphicsVisibilityConditionCollection.FetchAsChild(pLCTriggerConditionInfoDto.ConditionControls);
+                }
+                else
+                {
+                    ConditionControls = GraphicsVisibilityConditionCollection.CreateAsChild();
                 }
             }
             // Called explicitly to attach the collection handler to the newly fetched collection.
