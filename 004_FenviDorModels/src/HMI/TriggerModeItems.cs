@@ -36,11 +36,13 @@ namespace FenviDor.Models.HMI {
         /// </summary>
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // Each mode pairs with the arrow text shown to the user; the order added is the order
             // listed.
             Add(new NameValuePair(TriggerModeType.TwoWay, "ON<->OFF"));
             Add(new NameValuePair(TriggerModeType.OnToOff, "ON->OFF"));
             Add(new NameValuePair(TriggerModeType.OffToOn, "OFF->ON"));
+            IsReadOnly = true;
         }
 
         #endregion

@@ -28,8 +28,10 @@ namespace FenviDor.Models.HMI
          private void DataPortal_Fetch()
          {
              // The display texts are fixed in Chinese here rather than read from resources.
+             IsReadOnly = false;
              Add(new NameValuePair(TypeModeType.Constant, "常数"));
              Add(new NameValuePair(TypeModeType.AddressInfo, "地址"));
+             IsReadOnly = true;
          }
 
          #endregion

@@ -21,9 +21,11 @@ namespace FenviDor.Components.Graphicses
         [UsedImplicitly]
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // This is the only effect offered; the display text is a literal string, not a
             // resource key.
             Add(new NameValuePair(TransitionEffectsType.FadeInAndOut, "淡入淡出"));
+            IsReadOnly = true;
         }
     }
 }

@@ -28,6 +28,7 @@ namespace FenviDor.HMI.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // Key 0 shows a localised "lowest" label instead of "0%". The keys are brightness
             // percentages, and 40, 60, 70, 90 and 100 are not offered.
             Add(new NameValuePair(0, StringParser.Parse("${res:Brightness.Lowest}")));
@@ -36,6 +37,7 @@ namespace FenviDor.HMI.DataSource
             Add(new NameValuePair(30, "30%"));
             Add(new NameValuePair(50, "50%"));
             Add(new NameValuePair(80, "80%"));
+            IsReadOnly = true;
         }
     }
 }

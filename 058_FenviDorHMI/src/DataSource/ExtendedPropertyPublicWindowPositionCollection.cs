@@ -24,9 +24,11 @@ namespace FenviDor.HMI.DataSource
 
         public void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // The list order sets the drop-down order, so the down position is listed first.
             Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.Down, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionDown}")));
             Add(new NameValuePair(ExtendedPropertyPublicWindowPositionType.Up, StringParser.Parse("${res:FenviDor.HMI.ExtendedProperty.PublicWindowPositionUp}")));
+            IsReadOnly = true;
         }
     }
 }

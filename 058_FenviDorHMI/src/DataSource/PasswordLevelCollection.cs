@@ -26,6 +26,7 @@ namespace FenviDor.HMI.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // Needs an open current project. The entries follow the order of the configured user
             // levels, and each is shown as "level:description".
             var configInfo = FsProjectService.CurrentProject.HMIConfigInfo.UserLevelConfigInfo;
@@ -33,6 +34,7 @@ namespace FenviDor.HMI.DataSource
             {
                 Add(new NameValuePair(desc.Level, string.Format("{0}:{1}", desc.Level, desc.Description)));
             }
+            IsReadOnly = true;
         }
     }
 }

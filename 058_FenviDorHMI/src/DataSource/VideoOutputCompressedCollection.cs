@@ -20,7 +20,9 @@ namespace FenviDor.HMI.DataSource
         }
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             Add(new NameValuePair(VideoOutputCompressedType.MJPEG, "MJPEG"));
+            IsReadOnly = true;
         }
     }
 }

@@ -18,9 +18,11 @@ namespace FenviDor.HMI.DataSource
 
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             // The labels are the standard names, so they are not localised. PAL is listed first.
             Add(new NameValuePair(VideoOutputMonitoringSystemType.PAL, "PAL"));
             Add(new NameValuePair(VideoOutputMonitoringSystemType.NTSC, "NTSC"));
+            IsReadOnly = true;
         }
     }
 }

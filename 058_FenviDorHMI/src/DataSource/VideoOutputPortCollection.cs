@@ -25,8 +25,10 @@ namespace FenviDor.HMI.DataSource
         /// </summary>
         private void DataPortal_Fetch()
         {
+            IsReadOnly = false;
             Add(new NameValuePair(VideoOutputPortType.Fixed, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortFixed}")));
             Add(new NameValuePair(VideoOutputPortType.Registers, StringParser.Parse("${res:FenviDor.HMI.VideoOutput_PortRegister}")));
+            IsReadOnly = true;
         }
     }
 }

@@ -28,6 +28,7 @@ namespace FenviDor.HMI.DataSource
         [UsedImplicitly]
         private void DataPortal_Fetch(bool flag)
         {
+            IsReadOnly = false;
             if (flag)
             {
                 // The blank item must be added first so that it heads the list, and it lets a
@@ -44,6 +45,7 @@ namespace FenviDor.HMI.DataSource
 
                 Add(new NameValuePair(winSetting.UniqueId, HmiWindowHelper.GetFullName(winSetting, Fs.StringParser)));
             }
+            IsReadOnly = true;
         }
 
         /// <summary>

@@ -44,5 +44,13 @@ namespace FenviDor.Tests.Models
             Assert.Equal(AddressMonitorInternalType.Internal, imported.MonitorInternalTagType);
             Assert.Equal("Speed", imported.Name);
         }
+
+        [Fact]
+        public void TheTypeModeListOffersConstantAndAddress()
+        {
+            var items = TypeModeItems.Fetch();
+
+            Assert.Equal(new[] { TypeModeType.Constant, TypeModeType.AddressInfo }, items.Select(i => i.Key).ToArray());
+        }
     }
 }
