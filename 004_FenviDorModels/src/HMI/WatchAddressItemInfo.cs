@@ -354,6 +354,7 @@ namespace FenviDor.Models.HMI
                             break;
                         }
                 }
+                RefresheWordCount();
             }
         }
 
