@@ -67,7 +67,7 @@ namespace FenviDor.Models.HMI
 
             // Files before version 1 did not hide the address data type, so the hidden flag is
             // applied to the DTO before it is loaded.
-            if (watchAddressItemInfoDto.Version < 1)
+            if (watchAddressItemInfoDto.Version < 1 && watchAddressItemInfoDto.AddressInfo != null)
             {
                 watchAddressItemInfoDto.AddressInfo.DataTypeIsVisible = false;
             }
@@ -80,7 +80,7 @@ namespace FenviDor.Models.HMI
             }
             // Files before version 3 could hold string items whose address type was not STRING.
             // The address type is corrected before the address is loaded.
-            if (watchAddressItemInfoDto.Version < 3 && watchAddressItemInfoDto.NewDataType == WatchAddressDataTypeDto.String)
+            if (watchAddressItemInfoDto.Version < 3 && watchAddressItemInfoDto.NewDataType == WatchAddressDataTypeDto.String && watchAddressItemInfoDto.AddressInfo != null)
             {
                 watchAddressItemInfoDto.AddressInfo.DataType = DataTypeDto.String;
             }
@@ -226,6 +226,7 @@ namespace FenviDor.Models.HMI
             // Child_Fetch.
             watchAddressItemInfoDto.Version = 4;
             CalDtoSearchRegWordCount(watchAddressItemInfoDto);
+            AddressInfo.Save(watchAddressItemInfoDto.AddressInfo);
         }
 
         #endregion
