@@ -219,10 +219,10 @@ namespace FenviDor.Models.HMI
         protected override void OnPropertyChanged(string propertyName)
         {
             base.OnPropertyChanged(propertyName);
-            if (RelationshipABProperty.Name == propertyName)
+            if (RelationshipABProperty.Name == propertyName && BValue != null)
             {
-                // Needs BValue to be non-null; it is always set by Child_Create, but a fetched
-                // object keeps null if the stored BValue was null.
+                // BValue is always set by Child_Create, but a fetched object keeps null if the
+                // stored BValue was null; in that case there is nothing to enable or disable.
                 BValue.Enable = RelationshipAB != RelationshipType.Single;
             }
         }
