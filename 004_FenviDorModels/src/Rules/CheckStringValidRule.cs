@@ -82,9 +82,9 @@ namespace FenviDor.Models.Rules
             }
 
 
-            // Passes if at least one character is a letter, digit or in the filter string; it does
-            // not require every character to be allowed. An empty string always fails here.
-            if (_isFilter && !targetString.Any(t => t >= '0' && t <= '9' || t >= 'A' && t <= 'Z' || t >= 'a' && t <= 'z' || _filterString.Any(f => f.Equals(t))))
+            // Passes only if every character is a letter, digit or in the filter string.
+            // An empty string always fails here.
+            if (_isFilter && !(targetString.Length > 0 && targetString.All(t => t >= '0' && t <= '9' || t >= 'A' && t <= 'Z' || t >= 'a' && t <= 'z' || _filterString.Any(f => f.Equals(t)))))
             {
                 context.AddErrorResult(StringParser.Parse("${res:ValidStringRule}").FormatWith(_filterString));
             }
