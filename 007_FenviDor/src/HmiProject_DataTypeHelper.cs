@@ -33,11 +33,15 @@ public static class HmiProject_DataTypeHelper
             case DataType.Int16:
             case DataType.BCD16:
             case DataType.String:
+            case DataType.Hex16:
+            case DataType.Binary16:
                 return 16;
             case DataType.UInt32:
             case DataType.Int32:
             case DataType.BCD32:
             case DataType.Float:
+            case DataType.Hex32:
+            case DataType.Binary32:
                 return 32;
             case DataType.Double:
             case DataType.UInt64:
@@ -544,8 +548,8 @@ public static class HmiProject_DataTypeHelper
         int ActualCount = value.Replace("-", "").Length;
         if (ActualCount == count)
         {
-            // Returned as parsed, so a negative input string stays negative here.
-            return Convert.ToDouble(value);
+            // Returned as a magnitude, so a negative input string loses its sign here.
+            return Convert.ToDouble(value.Replace("-", ""));
         }
 
         if (ActualCount >= count)

@@ -1778,12 +1778,12 @@ namespace FenviDor.HMI.Formula
         {
             string doubleValue = string.Empty;
             // Digits are counted without a minus sign. When the count equals the requested digit
-            // count, the original value is returned unchanged. For "65535" with count 5 that is
+            // count, the value is returned without its sign. For "65535" with count 5 that is
             // 65535, and with count 4 it is 9999.
             var temp = value.Replace("-", "").Length;
             if (temp == count)
             {
-                return Convert.ToDouble(value);
+                return Convert.ToDouble(value.Replace("-", ""));
             }
             if (temp >= count)
             {

@@ -37,11 +37,15 @@ namespace FenviDor.Hmi.Common
                 case DataType.Int16:
                 case DataType.BCD16:
                 case DataType.String:
+                case DataType.Hex16:
+                case DataType.Binary16:
                     return 16;
                 case DataType.UInt32:
                 case DataType.Int32:
                 case DataType.BCD32:
                 case DataType.Single:
+                case DataType.Hex32:
+                case DataType.Binary32:
                     return 32;
                 case DataType.Double:
                 case DataType.UInt64:
@@ -529,14 +533,14 @@ namespace FenviDor.Hmi.Common
         /// <returns></returns>
         private static double GetActualValue(string value, int count)
         {
-            // Length ignores a minus sign. When count equals that length the limit itself is
+            // Length ignores a minus sign. When count equals that length the limit's magnitude is
             // returned. A shorter count gives count nines, e.g. ("9999", 2) gives 99. A count of
             // zero, or one longer than the limit, gives 0.
             string result = string.Empty;
             var length = value.Replace("-", "").Length;
             if (length == count)
             {
-                return Convert.ToDouble(value);
+                return Convert.ToDouble(value.Replace("-", ""));
             }
             else if (length >= count)
             {

@@ -18,5 +18,14 @@ namespace FenviDor.Tests.Framework
             Assert.Equal("42", ((object)42).HmiProject_SetDecimalBit(0, DataType.Int32));
             Assert.Equal(1.5m.ToString("F2"), ((object)1.5).HmiProject_SetDecimalBit(2, DataType.Float));
         }
+
+        [Fact]
+        public void HexAndBinaryTypesCountTheirWordBits()
+        {
+            Assert.Equal(16, DataType.Hex16.HmiProject_GetBit());
+            Assert.Equal(16, DataType.Binary16.HmiProject_GetBit());
+            Assert.Equal(32, DataType.Hex32.HmiProject_GetBit());
+            Assert.Equal(32, DataType.Binary32.HmiProject_GetBit());
+        }
     }
 }
