@@ -228,8 +228,8 @@ namespace FSPatchUpdateD
                 {
                     var temppath = Path.Combine(targetDir, subdir.Name);
                     // Any subfolder whose name contains "Log" is skipped with everything under it.
-                    if(!subdir.Name.Contains("Log"))
-                        ReplacePatchFile(subdir.FullName, temppath);
+                    if(!subdir.Name.Contains("Log") && !ReplacePatchFile(subdir.FullName, temppath))
+                        return false;
                 }
                 return true;
             }

@@ -55,7 +55,7 @@ namespace FenviDor.PatchUpdate
                         {
                             int count = 0;
                             int rows = sheet.LastRowNum;
-                            for (int j = 0; j < rows; j++)
+                            for (int j = 0; j <= rows; j++)
                             {
                                 IRow row = sheet.GetRow(j);
                                 if (row != null)
@@ -371,7 +371,7 @@ namespace FenviDor.PatchUpdate
                     {
                         int count = 0;
                         int rows = sheet.LastRowNum;
-                        for (int j = 0; j < rows; j++)
+                        for (int j = 0; j <= rows; j++)
                         {
                             IRow row = sheet.GetRow(j);
                             if (row != null)
@@ -656,7 +656,10 @@ namespace FenviDor.PatchUpdate
                     string destinationDirectoryPath = Path.Combine(targetDir, subdir.Name);
                     // Subfolders are copied recursively. An exception inside the recursion is
                     // caught and logged there, and that call returns false.
-                    ReplacePatchFile(subdir.FullName, destinationDirectoryPath, false);
+                    if (!ReplacePatchFile(subdir.FullName, destinationDirectoryPath, false))
+                    {
+                        return false;
+                    }
                 }
 
                 return true;
