@@ -690,13 +690,13 @@ namespace FenviDor.Project
             foreach (var fileFullName in Directory.GetFiles(sourceDir))
             {
                 // At the root, only the project file is copied. The in-memory project's FileName
-                // is used as the source, under the name of the first root file whose path contains
-                // the project extension. The loop then stops, so no other root files are copied.
+                // is used as the source, under the project's own name, once a root file whose path
+                // contains the project extension is met. The loop then stops, so no other root files are copied.
                 if (rootDir)
                 {
                     if (fileFullName.Contains(HmiPathManager.ProjectFileExtension))
                     {
-                        File.Copy(this.FileName, destinationDir + "\\" + fileFullName.Substring(sourceDir.Length), true);
+                        File.Copy(this.FileName, Path.Combine(destinationDir, this.Name + HmiPathManager.ProjectFileExtension), true);
                         break;
                     }
                 }
