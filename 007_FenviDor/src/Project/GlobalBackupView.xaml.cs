@@ -58,7 +58,10 @@ namespace FenviDor.Project
         {
             var folderBrowserDialog = new FolderBrowserDialog();
             if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
                 BackupPathStr = folderBrowserDialog.SelectedPath;
+                tb_Path.Text = System.IO.Path.Combine(BackupPathStr, @"Backups2");
+            }
         }
     }
 }
