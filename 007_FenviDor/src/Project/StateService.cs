@@ -61,6 +61,7 @@ namespace FenviDor.Project
         {
             if (FsProjectService.CurrentProject != null)
             {
+                currentState = FsProjectService.CurrentProject.CurrentState;
                 FsProjectService.CurrentProject.CurrentState = state;
                 CurrentState = state;
             }
