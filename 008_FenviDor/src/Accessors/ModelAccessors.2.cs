@@ -201,11 +201,8 @@ namespace Accessors
             SetGraphStateFill(graphState, new GraphicsFillDto());
             object fill = GetGraphStateFill(graphState);
             SetFillBackgroundColor(fill, "Black");
-            // The background color setter is called three times in a row, so only the last value,
-            // "Vertical", stays on the fill. The earlier "Black" and "White" have no effect on the
-            // result.
-            SetFillBackgroundColor(fill, "White");
-            SetFillBackgroundColor(fill, "Vertical");
+            SetGraphicsFillForegroundColor(fill, "White");
+            ((GraphicsFillDto)fill).GradientOrientation = FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(fill, "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(fill, true);
             SetGraphStateShadowColor(graphState, "Black");
@@ -217,11 +214,9 @@ namespace Accessors
             SetGraphStateBorderColor(graphState, "#00000000");
             SetGraphStateFill(graphState, new GraphicsFillDto());
             fill = GetGraphStateFill(graphState);
-            // Same triple assignment as in the first state, so this fill's background color also
-            // ends up as "Vertical".
             SetFillBackgroundColor(fill, "Black");
-            SetFillBackgroundColor(fill, "White");
-            SetFillBackgroundColor(fill, "Vertical");
+            SetGraphicsFillForegroundColor(fill, "White");
+            ((GraphicsFillDto)fill).GradientOrientation = FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(fill, "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(fill, true);
             // The first state keeps the default index and this one is set to 1, giving the switch

@@ -93,8 +93,8 @@ namespace Accessors
             SetGraphStateBorderColor(graphState, "#00000000");
             SetGraphStateFill(graphState, new FenviDor.Components.Graphicses.GraphicsFillDto());
             SetFillBackgroundColor(GetGraphStateFill(graphState), "Black");
-            SetFillBackgroundColor(GetGraphStateFill(graphState), "White");
-            SetFillBackgroundColor(GetGraphStateFill(graphState), "Vertical");
+            SetGraphicsFillForegroundColor(GetGraphStateFill(graphState), "White");
+            ((FenviDor.Components.Graphicses.GraphicsFillDto)GetGraphStateFill(graphState)).GradientOrientation = FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(GetGraphStateFill(graphState), "pack://application:,,,/FenviDor;component/Images/Textures/texture00200.png");
             SetFillUseFill(GetGraphStateFill(graphState), true);
             // The second look state is marked as index 1, after the first state in

@@ -220,8 +220,8 @@ namespace Accessors2 {
             SetGraphBorderColor(graphState, "#00000000");
             SetGraphFill(graphState, new GraphicsFillDto());
             SetFillBackgroundColor(GetGraphFill(graphState), "Black");
-            SetFillBackgroundColor(GetGraphFill(graphState), "White");
-            SetFillBackgroundColor(GetGraphFill(graphState), "Vertical");
+            SetGraphicsFillForegroundFillColor(GetGraphFill(graphState), "White");
+            ((GraphicsFillDto)GetGraphFill(graphState)).GradientOrientation = FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(GetGraphFill(graphState), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
             SetFillUseFill(GetGraphFill(graphState), true);
             SetGraphShadowColor(graphState, "Black");
@@ -234,8 +234,8 @@ namespace Accessors2 {
             SetGraphBorderColor(graphState, "#00000000");
             SetGraphFill(graphState, new GraphicsFillDto());
             SetFillBackgroundColor(GetGraphFill(graphState), "Black");
-            SetFillBackgroundColor(GetGraphFill(graphState), "White");
-            SetFillBackgroundColor(GetGraphFill(graphState), "Vertical");
+            SetGraphicsFillForegroundFillColor(GetGraphFill(graphState), "White");
+            ((GraphicsFillDto)GetGraphFill(graphState)).GradientOrientation = FenviDor.GraphicsDesigner.Presentation.Media.GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(GetGraphFill(graphState), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
             SetFillUseFill(GetGraphFill(graphState), true);
             SetGraphIndex(graphState, 1);
