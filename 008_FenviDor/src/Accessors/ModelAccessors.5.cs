@@ -59,25 +59,24 @@ namespace Accessors
             // then needs 16 words.
             int recipeItemsColumn = (cnt - 1) * 2 > formulaLength ? (cnt - 1) * 2 : formulaLength;
             // If the block already holds enough words it is kept as is. This check compares
-            // columns times words per item, but the values written below are the column count
-            // alone.
+            // columns times words per item, and the values written below use the same word count.
             if (recipeItemsColumn * wordsPerItem <= GetOccupiedWord(info))
             {
                 return cnt;
             }
 
             // When occupied words and address length differ, the length is kept at half the words.
-            // For example, 8 columns give 8 words and a length of 4. When they are equal, both are
-            // set to the column count.
+            // For example, 8 columns of a one-word type give 8 words and a length of 4. When they
+            // are equal, both are set to that word count.
             if (GetOccupiedWord(info) != GetAddressLength(info))
             {
-                SetOccupiedWord(info, recipeItemsColumn);
-                SetAddressLength(info, recipeItemsColumn / 2);
+                SetOccupiedWord(info, recipeItemsColumn * wordsPerItem);
+                SetAddressLength(info, recipeItemsColumn * wordsPerItem / 2);
             }
             else
             {
-                SetOccupiedWord(info, recipeItemsColumn);
-                SetAddressLength(info, recipeItemsColumn);
+                SetOccupiedWord(info, recipeItemsColumn * wordsPerItem);
+                SetAddressLength(info, recipeItemsColumn * wordsPerItem);
             }
             return cnt;
         }

@@ -151,19 +151,19 @@ namespace RecipeDisplayBuilder
 			// length. For example, 6 used items and a formula length of 8 give max(10, 8) = 10.
 			int length = (itemCount - 1) * 2 > formulaLength ? (itemCount - 1) * 2 : formulaLength;
 			// This writes into the model's search address, growing it when it is too small. When
-			// OccupiedWord and AddressLength differ, AddressLength becomes half the length; when
-			// they match, both take the length.
+			// OccupiedWord and AddressLength differ, AddressLength becomes half the words; when
+			// they match, both take the words (length times words per item).
 			if (length * wordsPerItem > searchAddress.OccupiedWord)
 			{
 				if (searchAddress.OccupiedWord != searchAddress.AddressLength)
 				{
-					searchAddress.OccupiedWord = length;
-					searchAddress.AddressLength = length / 2;
+					searchAddress.OccupiedWord = length * wordsPerItem;
+					searchAddress.AddressLength = length * wordsPerItem / 2;
 				}
 				else
 				{
-					searchAddress.OccupiedWord = length;
-					searchAddress.AddressLength = length;
+					searchAddress.OccupiedWord = length * wordsPerItem;
+					searchAddress.AddressLength = length * wordsPerItem;
 				}
 			}
 			return itemCount;

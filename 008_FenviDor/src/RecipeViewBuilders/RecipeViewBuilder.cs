@@ -465,11 +465,11 @@ namespace RecipeViewBuilders {
 			// double-word, so its length becomes half the words. Otherwise both become the same
 			// value. Integer division rounds an odd length down.
 			if( searchAddress.OccupiedWord != searchAddress.AddressLength ) {
-				searchAddress.OccupiedWord = length;
-				searchAddress.AddressLength = length / 2;
+				searchAddress.OccupiedWord = length * wordsPerValue;
+				searchAddress.AddressLength = length * wordsPerValue / 2;
 			} else {
-				searchAddress.OccupiedWord = length;
-				searchAddress.AddressLength = length;
+				searchAddress.OccupiedWord = length * wordsPerValue;
+				searchAddress.AddressLength = length * wordsPerValue;
 			}
 
 			return count;
