@@ -106,6 +106,7 @@ namespace Accessors
             ResetReferenceMap(new Dictionary<Guid, List<string>>());
             ListItmInfOffsTab table = new ListItmInfOffsTab();
             List<FormulaDataModel> dataModels = new List<FormulaDataModel>();
+            HashSet<FormulaDataModel> groupMembers = new HashSet<FormulaDataModel>();
 
             // The first formula matching the recipe id is used; with no match or no formula data
             // an empty table is returned, not null.
@@ -140,6 +141,7 @@ namespace Accessors
                     SetModelMinLimit(groupModel, new VariableData((VariableDto)GetGroupMinLimit(group)));
                     SetModelMaxLimit(groupModel, new VariableData((VariableDto)GetGroupMaxLimit(group)));
                     dataModels.Add(groupModel);
+                    groupMembers.Add(groupModel);
                 }
             }
 
@@ -159,7 +161,7 @@ namespace Accessors
                     // position each, because groups were expanded into dataModels above.
                     int dataIndex = dataModels.IndexOf(dataModel) + 1;
                     int itemIndex = 0;
-                    if (GetIsDataGroup(dataModel))
+                    if (GetIsDataGroup(dataModel) || groupMembers.Contains(dataModel))
                     {
                         // For a group entry, itemIndex is this item's position among the
                         // selected-or-not recipe items sharing its item id, taken from the full
