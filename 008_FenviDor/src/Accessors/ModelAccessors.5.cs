@@ -93,6 +93,13 @@ namespace Accessors
             // Skip(1) leaves out the first item setting, so it never produces a channel entry.
             IEnumerable<RecipeItemSettingData> enumerable = ((IEnumerable<RecipeItemSettingData>)GetRecipeItemSettingList(filter.info)).Skip(1);
 
+            // With no recipe set there is no formula to reference, as BuildRecipeComponent skips
+            // the formula id then.
+            if (!filter.info.RecipeId.HasValue)
+            {
+                return offsTab;
+            }
+
             object registry = GetSourceValue(GetServices(context));
             GetFormulaIdByGuid(registry, filter.info.RecipeId.Value);
             // First throws if no formula matches the recipe id, unlike the FirstOrDefault lookup

@@ -83,7 +83,7 @@ namespace Accessors
 			// The recipe component is always the first item, ahead of any buttons.
 			scmpLibLst.Items.Add(new LibFrmItem<StructBase>(1542u, (StructBase)BuildRecipeComponent(obj, buildContext, a)));
 
-			if (GetRecipeFunctionButton(obj) != null)
+			if (GetRecipeFunctionButton(obj) != null && recipeId.HasValue)
 			{
 				int offsetX = 0;
 				int offsetY = 2;
@@ -97,9 +97,8 @@ namespace Accessors
 					MoveToNextButton(ref offsetX, ref offsetY, ref buttonCount);
 					AddressInfoDto addAddress = new AddressInfoDto();
 					CreateAddressInfoChild();
-					// recipeId.Value throws InvalidOperationException when no recipe is set, so
-					// any enabled function button requires a recipe id. The same holds for the
-					// other function buttons.
+					// Function buttons are only built when a recipe id is set, so recipeId.Value
+					// is always present here. The same holds for the other function buttons.
 					TCmpButton btnAdd = CreateSwitchFormulaButton(obj, buildContext, a, offsetX, offsetY, addAddress, "增加", SwitchFormulaTransferTypeDto.Add, recipeId.Value, null);
 					scmpLibLst.Items.Add(new LibFrmItem<StructBase>(513u, btnAdd));
 				}

@@ -81,6 +81,12 @@ namespace Accessors2
             // The first entry of the item list is skipped and never becomes a channel.
             var dataItemSettings = ((IEnumerable<RecipeItemSettingData>)GetRecipeItemSettingList(setting.Setting)).Skip(1);
 
+            // With no recipe set there is no formula to reference.
+            if (!setting.Setting.RecipeId.HasValue)
+            {
+                return lstFrmPrm;
+            }
+
             object resolver = GetSourceValue(GetServices(b));
             GetFormulaIdByGuid(resolver, setting.Setting.RecipeId.Value);
 
