@@ -199,7 +199,7 @@ namespace Accessors
                 // neither test keeps its default.
                 if (GetDataType(monitorPointInfo) == DataType.String)
                 {
-                    if (AreStringsEqual(ToUpperText(GetEncode(monitorPointInfo)), "Unicode"))
+                    if (AreStringsEqual(ToUpperText(GetEncode(monitorPointInfo)), "UNICODE"))
                         SetStringEncoding(GetStringSetting(monitor), 1);
                     else if (AreStringsEqual(ToUpperText(GetEncode(monitorPointInfo)), "ASCII"))
                         SetStringEncoding(GetStringSetting(monitor), 2);

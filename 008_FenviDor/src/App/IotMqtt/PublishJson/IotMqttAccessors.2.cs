@@ -211,10 +211,9 @@ namespace App.IotMqtt.PublishJson
                 }
                 if (GetMonitorDataType(monitorPoint) == FenviDor.Hmi.DataType.String)
                 {
-                    // The encoding name is upper-cased before it is compared. Whether "Unicode"
-                    // can ever match depends on how AreStringsEqual compares text. String points
+                    // The encoding name is upper-cased before it is compared. String points
                     // with any other encoding keep the default encoding value.
-                    if (AreStringsEqual(ToUpperText(GetMonitorEncode(monitorPoint)), "Unicode"))
+                    if (AreStringsEqual(ToUpperText(GetMonitorEncode(monitorPoint)), "UNICODE"))
                     {
                         SetStringSettingEncoding(GetStringSetting(itemMqttMonitor), 1);
                     }
