@@ -228,7 +228,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.STRING:
                     case AttributeDataTypeDto.BOOLEAN:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.INTEGER:
                     case AttributeDataTypeDto.LONG:
@@ -475,7 +475,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.STRING:
                     case AttributeDataTypeDto.BOOLEAN:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.INTEGER:
                     case AttributeDataTypeDto.LONG:

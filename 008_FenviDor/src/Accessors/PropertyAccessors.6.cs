@@ -215,7 +215,7 @@ namespace Accessors
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Integer:
                     case AttributeDataTypeDto.Long:
@@ -236,8 +236,8 @@ namespace Accessors
                 }
                 if (!isInteralAttr)
                 {
-                    // Text fields are concatenated without JSON escaping, so names, units,
-                    // encodings and defaults must not contain quotes or backslashes. A null
+                    // Text fields other than the quoted defaults are concatenated without JSON
+                    // escaping, so names, units and encodings must not contain quotes or backslashes. A null
                     // relateName, itemId or encoding becomes an empty string. Booleans are
                     // lowercased to give the JSON literals true/false, and each build gets a fresh
                     // Guid as id.

@@ -52,6 +52,29 @@ namespace FenviDor.Tests.Mqtt
                 new[] { (string)field["obj_type"], (string)field["relate_name"], (string)field["item_id"], (string)field["unit"] });
         }
 
+        [Fact]
+        public void AStringDefaultWithAQuoteIsWrittenAsValidJson()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance(Fake.Of<IHmiProjectService>());
+            var folder = MonoProcess.NewFolder();
+            Assert.True(DALInit.InitDBFile(folder));
+            IotMqttDAL.CreateTable(folder);
+            var build = new IotMqttAccessors();
+            Call(build, "LoadConfigurationData");
+            var fields = new StringBuilder();
+
+            // an unbound string field whose default, as the user typed it, holds a quote and a backslash
+            Call(build, "AppendPublishFields", new List<PublishModelData>
+            {
+                new PublishModelData { Name = "label", VariableId = "0", MonitorInternalType = MonitorInternalTypeDto.Monitor, AttributeType = AttributeDataTypeDto.String, DefaultValue = "say \"hi\" C:\\x" },
+            }, 0, fields);
+
+            var field = (JObject)JObject.Parse("{" + fields.ToString().TrimEnd(',') + "}")["data0_mqtt"];
+            Assert.Equal("say \"hi\" C:\\x", (string)field["default_value"]);
+        }
+
         private static void Call(object target, string name, params object[] args)
         {
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);

@@ -279,7 +279,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
