@@ -441,7 +441,7 @@ namespace Accessors
                         var result = BuildArraySchema(modelData.PublishDataChild, modelData.Name);
                         // A nested array becomes an unnamed element. Its keyed fragment "c":[...],
                         // is trimmed and wrapped, so it becomes {"c":[...]}.
-                        aa.Append("{" + result.TrimEnd(',') + "}");
+                        aa.Append("{" + result.TrimEnd(',') + "},");
                         isFindString = true;
                         break;
                     case AttributeDataTypeDto.OBJECT:
@@ -449,7 +449,7 @@ namespace Accessors
                         var result1 = BuildObjectSchema(modelData.PublishDataChild, modelData.Name);
                         // A nested object becomes an element in the same way, as {...} around the
                         // child fragment with its comma removed.
-                        aa.Append("{" + result1.TrimEnd(',') + "}");
+                        aa.Append("{" + result1.TrimEnd(',') + "},");
                         isFindString = true;
                         break;
                     case AttributeDataTypeDto.BCD:

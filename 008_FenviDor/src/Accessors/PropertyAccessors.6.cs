@@ -181,7 +181,7 @@ namespace Accessors
                     case AttributeDataTypeDto.Array:
                         type = "array";
                         string arrayList = BuildPublishModelJson(modelData.SubscribeDataChild, modelData.Name);
-                        strBuilder.Append("{" + arrayList.TrimEnd(',') + "}");
+                        strBuilder.Append("{" + arrayList.TrimEnd(',') + "},");
                         // Containers emit only their nested block, with no attribute entry of
                         // their own.
                         isInteralAttr = true;
@@ -189,7 +189,7 @@ namespace Accessors
                     case AttributeDataTypeDto.Object:
                         type = "object";
                         string objList = BuildNestedObjectJson(modelData.SubscribeDataChild, modelData.Name);
-                        strBuilder.Append("{" + objList.TrimEnd(',') + "}");
+                        strBuilder.Append("{" + objList.TrimEnd(',') + "},");
                         isInteralAttr = true;
                         break;
                     case AttributeDataTypeDto.BcdCode:
