@@ -32,8 +32,8 @@ namespace Accessors
             // Builds the fragment for one object node. Every fragment this method returns ends
             // with a trailing comma, which the caller trims or keeps when it joins fragments.
             string coutItem = "";
-            // For a node with no array or object children the result is
-            // "name":{"a":{...},"b":{...}}, with one keyed entry per attribute.
+            // The result is "name":{"a":{...},"b":{...}}, with one keyed entry per attribute,
+            // whether or not a child is an array or object.
             string preArrayName = "\"" + arrayName + "\":{";
             bool isFind = false;
             StringBuilder childObjecNames = new StringBuilder();
@@ -191,8 +191,7 @@ namespace Accessors
                         // this attribute from also getting a flat entry.
                         var result = BuildArraySchema(modelData.PublishDataChild, modelData.Name);
                         isChildFind = true;
-                        // After any array or object child is seen, this node's result is no longer
-                        // wrapped in "name":{...}. See the return below.
+                        // isFind marks that an array or object child is seen. See the return below.
                         isFind = true;
                         childObjecNames.Append(result);
                         break;
@@ -284,7 +283,7 @@ namespace Accessors
             }
             else
             {
-                return childObjecNames.ToString();
+                return preArrayName + childObjecNames.ToString().TrimEnd(',') + "},";
             }
         }
         /// <summary>

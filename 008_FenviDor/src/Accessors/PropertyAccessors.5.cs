@@ -517,8 +517,8 @@ namespace Accessors
                         childArrayItem = BuildPublishModelJson(modelData.SubscribeDataChild,modelData.Name);
 
                         hadSubScribeChild =true;
-                        // Setting singleItem makes the whole object return without its own header;
-                        // see the return below.
+                        // Setting singleItem marks that the object holds a nested child; see the
+                        // return below.
                         singleItem = true;
                         jsonString.Append(childArrayItem);
                         break;
@@ -621,9 +621,8 @@ namespace Accessors
                     jsonString.Append(json);
                 }
             }
-            // When any child is an array or object, the name header and closing brace are dropped
-            // and all children, flat and nested, are returned bare. Otherwise the result is
-            // wrapped once, e.g. name pos with children x and y gives
+            // Whether or not any child is an array or object, the children are wrapped once in
+            // the object's name header and closing brace, e.g. name pos with children x and y gives
             // "pos":{"x":{...},"y":{...}},.
             if (singleItem == false)
             {
@@ -635,7 +634,7 @@ namespace Accessors
             }
             else
             {
-                return jsonString.ToString();
+                return headJson + jsonString.ToString().TrimEnd(',') + "}" + ",";
             }
         }
     }
