@@ -140,11 +140,7 @@ namespace Accessors
                     object modelBValue = GetModelBValue(modelConditionValue);
                     SetNumberType(bValue, ToNumberTypeDto(GetNumberType(modelBValue)));
                     SetConstant(bValue, GetConstant(modelBValue));
-                    // The B operand's variable is converted using the A operand's variable as the
-                    // second argument, while the A operand passes its own variable twice. Check
-                    // what ToAddressInfoDto does with that argument before making the two blocks
-                    // match.
-                    SetVariable(bValue, ToAddressInfoDto(GetVariable(modelBValue), GetVariable(modelAValue)));
+                    SetVariable(bValue, ToAddressInfoDto(GetVariable(modelBValue), GetVariable(modelBValue)));
                     SetEnable(bValue, GetEnable(modelBValue));
 
                     // Each condition is tagged with format version 3. This pairs with the display

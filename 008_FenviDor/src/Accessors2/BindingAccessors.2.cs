@@ -157,7 +157,7 @@ namespace Accessors2 {
                     var valueB = GetBValue(conditionValue);
                     SetNumberType(valueB, ConvertNumberTypeToDto(GetNumberType(modelB)));
                     SetConstant(valueB, GetConstant(modelB));
-                    SetVariable(valueB, ConvertVariableAddressToDto(GetVariable(modelB), GetVariable(modelA)));
+                    SetVariable(valueB, ConvertVariableAddressToDto(GetVariable(modelB), GetVariable(modelB)));
                     SetEnable(valueB, GetEnable(modelB));
 
                     // Each copied condition is stamped with format version 3. The display, graph,
