@@ -104,6 +104,7 @@ namespace Accessors2
 
             ListItmInfOffsTab rl = new ListItmInfOffsTab();
             var listAllItem = new List<FormulaDataModel>();
+            var groupMemberItems = new HashSet<FormulaDataModel>();
 
             var hc = ((IFormulaResolver)GetSourceValue(GetServices(hmiObj))).GetFormulas().FirstOrDefault(matcher.MatchesRecipe);
             var formulaItems = hc == null ? null : ((FormulaDataPropertyModel)GetFormulaDataInfoValue(hc)).FormulaDataInfos;
@@ -138,6 +139,7 @@ namespace Accessors2
                     SetFormulaMinLimit(formulaDataItem, new VariableData((VariableDto)GetGroupMinLimit(reciptGroupDataInfoDto)));
                     SetFormulaMaxLimit(formulaDataItem, new VariableData((VariableDto)GetGroupMaxLimit(reciptGroupDataInfoDto)));
                     listAllItem.Add(formulaDataItem);
+                    groupMemberItems.Add(formulaDataItem);
                 }
             }
 
@@ -158,7 +160,7 @@ namespace Accessors2
                     int groupIndex = listAllItem.IndexOf(first) + 1;
                     // For group members this is the item's position among the setting entries that
                     // MatchesRecipeItemData accepts. Entries that are not in a group always get 0.
-                    int index = GetIsDataGroup(first)
+                    int index = groupMemberItems.Contains(first)
                         ? ((IEnumerable<RecipeItemSettingData>)GetRecipeItemSettingList(matcher.RecipeSetting))
                             .Where(filter.MatchesRecipeItemData).ToList().IndexOf(filter.RecipeItem)
                         : 0;
