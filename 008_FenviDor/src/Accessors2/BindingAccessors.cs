@@ -74,14 +74,14 @@ namespace Accessors2
             var gCmps = new TCmpLibFrm();
             gCmps.Items.Add(new LibFrmItem<StructBase>(1542u, (StructBase)ToCompiledRecipe(obj, buildContext, a)));
 
-            if (GetRecipeFunctionButton(obj) != null)
+            if (GetRecipeFunctionButton(obj) != null && recipeId.HasValue)
             {
                 var offsetX = 0;
                 var offsetY = 2;
                 var buttonCount = 0;
 
-                // Every enabled button reads recipeId.Value, so an element with buttons but no
-                // recipe id throws InvalidOperationException here. Buttons go in a fixed order,
+                // Every enabled button reads recipeId.Value, so buttons are only built when a
+                // recipe id is set. Buttons go in a fixed order,
                 // add through upload, and disabled ones leave no gap.
                 if (IsAddButtonEnabled(GetRecipeFunctionButton(obj)))
                 {
