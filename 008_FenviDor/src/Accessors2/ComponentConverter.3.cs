@@ -200,7 +200,7 @@ namespace Accessors2
                 {
                     readData.DataType = DataType.TagDefined;
                     SetRawDataType(readRaw, DataType.TagDefined);
-                    var tagVar = Bind(readAddress);
+                    var tagVar = Bind(ReadWriteAddressDiffers(normal) ? writeAddress : readAddress);
                     // Clears the 4-bit field at bit 12 of the flags; both return paths do the
                     // same.
                     BitHelper.SetBits(ref tagVar._flag, 12, 4, 0);
