@@ -108,8 +108,8 @@ namespace Accessors2
             SetGraphBorderColor(partStatus, "#00000000");
             SetGraphFill(partStatus, new GraphicsFillDto());
             SetFillBackgroundColor(GetGraphFill(partStatus), "Black");
-            SetFillBackgroundColor(GetGraphFill(partStatus), "White");
-            SetFillBackgroundColor(GetGraphFill(partStatus), "Vertical");
+            SetGraphicsFillForegroundFillColor(GetGraphFill(partStatus), "White");
+            ((GraphicsFillDto)GetGraphFill(partStatus)).GradientOrientation = GradientOrientationTypeDto.Vertical;
             SetFillTextureUri(GetGraphFill(partStatus), "pack://application:,,,/FenviDor.Models;component/Images/Textures/texture00200.png");
             SetFillUseFill(GetGraphFill(partStatus), true);
             // Only the second state sets an explicit graph index, 1.
