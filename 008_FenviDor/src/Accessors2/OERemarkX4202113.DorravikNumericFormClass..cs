@@ -59,13 +59,13 @@ namespace Accessors2
             // set to the same count.
             if (GetOccupiedWord(searchAddress) != GetAddressLength(searchAddress))
             {
-                SetOccupiedWord(searchAddress, requiredWords);
-                SetAddressLength(searchAddress, requiredWords / 2);
+                SetOccupiedWord(searchAddress, requiredWords * wordsPerItem);
+                SetAddressLength(searchAddress, requiredWords * wordsPerItem / 2);
             }
             else
             {
-                SetOccupiedWord(searchAddress, requiredWords);
-                SetAddressLength(searchAddress, requiredWords);
+                SetOccupiedWord(searchAddress, requiredWords * wordsPerItem);
+                SetAddressLength(searchAddress, requiredWords * wordsPerItem);
             }
 
             return itemCount;
