@@ -121,15 +121,14 @@ namespace Accessors3
 		private void WriteKeyboardState(FenviDor.Build.Common.Structs.SysSeg a)
 		{
 			FenviDor.Hmi.Models.Device.KeyboardModel keyboard = (FenviDor.Hmi.Models.Device.KeyboardModel)GetKeyboardInfo(DeviceInfo);
-			// This is 1 when at least one of the six key settings is zero and 0 when none is, so
-			// it never counts how many keys are zero.
-			int unused = (GetFirKeySetting(keyboard) == 0
-				|| GetSecKeySetting(keyboard) == 0
-				|| GetThirKeySetting(keyboard) == 0
-				|| GetFouKeySetting(keyboard) == 0
-				|| GetFifKeySetting(keyboard) == 0
-				|| GetSixKeySetting(keyboard) == 0) ? 1 : 0;
-			// The key map count is 5 when any key setting is zero and 6 only when all six are set.
+			// This counts how many of the six key settings are zero.
+			int unused = (GetFirKeySetting(keyboard) == 0 ? 1 : 0)
+				+ (GetSecKeySetting(keyboard) == 0 ? 1 : 0)
+				+ (GetThirKeySetting(keyboard) == 0 ? 1 : 0)
+				+ (GetFouKeySetting(keyboard) == 0 ? 1 : 0)
+				+ (GetFifKeySetting(keyboard) == 0 ? 1 : 0)
+				+ (GetSixKeySetting(keyboard) == 0 ? 1 : 0);
+			// The key map count is the number of key settings that are not zero.
 			SetKeyMapN(GetKeyMap(a), 6 - unused);
 			// The key table has one row per counted key and two columns; column 0 holds the fixed
 			// key code written below.
