@@ -467,9 +467,10 @@ namespace AddressCompiler
                     int by = 1;
                     if (tagData != null)
                     {
-                        // The variable tag library service is looked up once from the current
-                        // project and kept in a static field; it stays null when no project is
-                        // open and is never refreshed after that.
+                        // The variable tag library service is kept in a static field, which the
+                        // build sets at its start and clears at its end (BuildCacheLoader); outside
+                        // a build it is looked up from the current project, and it stays null when
+                        // no project is open.
                         if (CachedServices == null)
                         {
                             object project = ((IHmiProjectService)HmiServices.ProjectService).CurrentProject;
@@ -487,8 +488,9 @@ namespace AddressCompiler
                             tagData.DataType = address.DataType.ToString();
                         }
 
-                        var tagRegister = (IRegister)((IReadonlyVariableTagService)CachedServices)
+                        var tagRegister = CachedServices == null ? null : (IRegister)((IReadonlyVariableTagService)CachedServices)
                             .GetRegisterByVariableTagItemDataType(address.TargetId(), tagData.DataType);
+                        if (tagRegister != null)
                         switch (tagRegister.AddressWidth)
                         {
                             case AddressWidthType.Bit:
