@@ -176,11 +176,11 @@ namespace AddressDescriptors2
             // IRegister throws InvalidCastException.
             var registerCfg = (IRegister)register;
             // The sub-index descriptor is built only when the register resolved, reports
-            // HasSubIndex, and the address's NewSubAddressIndexType is None. If any of these
-            // fails, SubIndexDescriptor stays null.
+            // HasSubIndex, and the address's NewSubAddressIndexType is Variable (the sub-index is
+            // read from an address). If any of these fails, SubIndexDescriptor stays null.
             subIndexDescriptor = registerCfg != null && HasSubIndex(registerCfg)
                 && GetWritableNewSubAddressIndexType(address)
-                == NumberType.None
+                == NumberType.Variable
                 ? new ChildAddressDescriptor((IAddress)GetNewSubAddressIndex(address),
                     deviceService, addressLabelService, context,
                     null)
