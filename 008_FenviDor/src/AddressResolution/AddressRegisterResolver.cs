@@ -30,11 +30,13 @@ namespace AddressResolution
         private readonly int _registerCount;
 
         /// <summary>
-        /// Static, so it is shared by every instance and keyed only by device id. The first
-        /// register resolved for a device is reused for every later raw address on that device,
-        /// even one on a different register.
+        /// Static, so it is shared by every instance and keyed only by device id. The register
+        /// resolved for a device is reused only while later raw addresses on that device refer
+        /// to the same register, as recorded in _registerCacheRef.
         /// </summary>
         private static Dictionary<Guid, FenviDor.Hmi.Device.Configuration.IRegister> _registerCache;
+
+        private static Dictionary<Guid, FenviDor.Hmi.Device.Configuration.RegisterIdentity?> _registerCacheRef;
         
         private bool _isHidden;
         
@@ -261,16 +263,18 @@ namespace AddressResolution
                 return _address.Raw.MainAddress;
             }
             FenviDor.Hmi.Device.Configuration.IRegister register;
-            // A null register is cached too, so a device that once failed to resolve keeps
+            // A null register is cached too, so a register that once failed to resolve keeps
             // returning the unshifted main address.
-            if (_registerCache.ContainsKey(deviceId))
+            FenviDor.Hmi.Device.Configuration.RegisterIdentity? registerRef = RegisterRef();
+            if (_registerCache.ContainsKey(deviceId) && Equals(_registerCacheRef[deviceId], registerRef))
             {
                 register = _registerCache[deviceId];
             }
             else
             {
                 register = (FenviDor.Hmi.Device.Configuration.IRegister)FenviDor.Hmi.Address.AddressHelper.TryGetRegister(new FenviDor.Hmi.Models.Address.NewAddressToWriteableAddressAdapter(_address), _deviceService);
-                _registerCache.Add(deviceId, register);
+                _registerCache[deviceId] = register;
+                _registerCacheRef[deviceId] = registerRef;
             }
             if (register == null)
             {
@@ -379,6 +383,7 @@ namespace AddressResolution
         static AddressRegisterResolver()
         {
             _registerCache = new Dictionary<Guid, FenviDor.Hmi.Device.Configuration.IRegister>();
+            _registerCacheRef = new Dictionary<Guid, FenviDor.Hmi.Device.Configuration.RegisterIdentity?>();
         }
     }
 }

@@ -45,6 +45,8 @@ namespace RegisterAddressing
         /// </summary>
         private static readonly Dictionary<Guid, IRegister> AddressLabelsForTags;
 
+        private static readonly Dictionary<Guid, RegisterIdentity?> AddressLabelsForTagsRef;
+
         #endregion
 
         #region Properties
@@ -267,13 +269,15 @@ namespace RegisterAddressing
 
                 IRegister register2;
 
-                // Static cache keyed by device id only: the register found for the first address
-                // seen on a device is reused for every later address on that device, in every
-                // instance, and a null result is cached as well.
-                if (!AddressLabelsForTags.ContainsKey(deviceId))
+                // Static cache keyed by device id: the register found for an address on a device
+                // is reused, in every instance, only while later addresses on that device refer to
+                // the same register, and a null result is cached as well.
+                RegisterIdentity? registerRef = RegisterIdentity;
+                if (!AddressLabelsForTags.ContainsKey(deviceId) || !Equals(AddressLabelsForTagsRef[deviceId], registerRef))
                 {
                     register2 = AddressHelper.TryGetRegister(new NewAddressToWriteableAddressAdapter(_address), _deviceService);
-                    AddressLabelsForTags.Add(deviceId, register2);
+                    AddressLabelsForTags[deviceId] = register2;
+                    AddressLabelsForTagsRef[deviceId] = registerRef;
                 }
                 else
                 {
@@ -374,6 +378,7 @@ namespace RegisterAddressing
         static AddressRegisterView()
         {
             AddressLabelsForTags = new Dictionary<Guid, IRegister>();
+            AddressLabelsForTagsRef = new Dictionary<Guid, RegisterIdentity?>();
         }
 
         #endregion
