@@ -46,10 +46,10 @@ namespace Accessors2
                 r._keyId = CombineToUInt(a, b);
 
                 var services = GetServices(b);
-                string guidKey = GetGraphicUniqueId(a).ToString();
+                string guidKey = GetGraphicUniqueId(a).ToString() + "|" + GetPositionSize(GetConditionPosition(GetDisplaySettings(a))).ToString();
                 // Before initialization the cache is bypassed and the hash is recomputed on every
-                // call. After it, each graphic GUID is hashed once and later elements sharing that
-                // GUID reuse the stored id. IdByGuid must therefore be non-null whenever
+                // call. After it, each graphic GUID and size is hashed once and later elements
+                // sharing both reuse the stored id. IdByGuid must therefore be non-null whenever
                 // IsInitialized is true.
                 if (IsInitialized)
                 {

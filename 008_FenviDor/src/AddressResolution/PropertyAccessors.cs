@@ -47,9 +47,9 @@ namespace AddressResolution
                 // recomputed on every call and nothing is stored.
                 if (IsReady)
                 {
-                    string graphicKey = GetGraphicUniqueId(a).ToString();
-                    // The cache is keyed by the graphic's unique id alone, so later parts with the
-                    // same id reuse the first computed value whatever their size.
+                    string graphicKey = GetGraphicUniqueId(a).ToString() + "|" + GetGraphicSize(GetDisplaySettingsPosition(GetDisplaySettings(a))).ToString();
+                    // The cache is keyed by the graphic's unique id and its size, so later parts
+                    // reuse a computed value only when both match.
                     if (GraphicIdCache.ContainsKey(graphicKey))
                     {
                         ret._gId = GraphicIdCache[graphicKey];
