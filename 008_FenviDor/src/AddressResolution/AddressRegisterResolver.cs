@@ -355,7 +355,7 @@ namespace AddressResolution
         public AddressRegisterResolver([Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Address.INewAddress address, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.Device.IReadonlyDeviceService deviceService, [Torvoto.Annotations.NotNullAttribute] FenviDor.Hmi.AddressLabel.IReadonlyAddressLabelService addressLabelService, DeviceTags2.IDeviceTagService deviceTagService, VariableTags.IVariableTagService variableTagService, int? fromCount = null, bool needFlattern = true, bool isLinkStationAddress = false)
         {
             _address = address ?? throw new ArgumentNullException("address");
-            _isLabelAddress = _address.IsLabelAddress;
+            _isLabelAddress = _address.IsLabelAddress && _address.AddressLabelId.HasValue;
             _deviceService = deviceService ?? throw new ArgumentNullException("deviceService");
             _addressLabelService = addressLabelService ?? throw new ArgumentNullException("addressLabelService");
             // The tag services are not null-checked here. Raw-address paths cast and call them, so
@@ -365,7 +365,7 @@ namespace AddressResolution
             _needFlatten = needFlattern;
             if (_isLabelAddress)
             {
-                // Requires AddressLabelId to be set on label addresses. Value throws otherwise.
+                // A label address without AddressLabelId is treated like a plain address.
                 _labelAddress = addressLabelService.Labels.GetValue(_address.AddressLabelId.Value).Address;
             }
             // Runs after _labelAddress is set, because TargetId and RegisterRef read it for label

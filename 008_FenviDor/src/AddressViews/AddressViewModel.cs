@@ -82,7 +82,8 @@ namespace AddressViews
             // The other services are checked first, so a null address is only reported once both
             // services are present.
             this.sourceAddress = (address ?? throw new ArgumentNullException(nameof(address)));
-            this.isLabelAddress = ((INewAddress)this.sourceAddress).IsLabelAddress;
+            this.isLabelAddress = ((INewAddress)this.sourceAddress).IsLabelAddress
+                && ((INewAddress)this.sourceAddress).AddressLabelId.HasValue;
 
             this.combine = combine;
             this.multiBitCombineDataType = multiBitCombineDataType;
