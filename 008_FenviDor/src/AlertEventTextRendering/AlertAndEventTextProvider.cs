@@ -257,9 +257,9 @@ namespace AlertEventTextRendering
           // language is collected.
           var key = item.SelectedStringTableName + "+" + languageSn.ToString();
           // Only the first lookup of a table and language pair loads rows and returns their text.
-          // Later lookups of the same pair leave result null, and the caller drops them, so these
-          // characters are gathered once per pair while the cache lives.
-          if (!TextCache.ContainsKey(key))
+          // Later lookups of the same pair return the cached text, so the rows are read once per
+          // pair while the cache lives.
+          if (!TextCache.TryGetValue(key, out result))
           {
             var table = (DataTable)StringTableDAL.GetStringTableContentByTableNameAndLanguageSN(item.SelectedStringTableName, languageSn);
             if (table != null)

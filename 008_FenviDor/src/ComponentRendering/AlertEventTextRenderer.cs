@@ -254,9 +254,8 @@ namespace ComponentRendering
                     // give "Msg+2", so each table is read at most once per language.
                     string key = string.Concat(hmiItem.SelectedStringTableName, "+", languageSn.ToString());
                     // A key already present means that table's characters for this language were
-                    // collected earlier. This call then leaves text null, and the null is filtered
-                    // out in GetGroupFontTexts.
-                    if (TextCache.ContainsKey(key))
+                    // collected earlier. This call then returns the cached text.
+                    if (TextCache.TryGetValue(key, out text))
                         break;
                     DataTable table = StringTableDAL.GetStringTableContentByTableNameAndLanguageSN(hmiItem.SelectedStringTableName, languageSn);
                     if (table != null)
@@ -273,8 +272,7 @@ namespace ComponentRendering
                             text = string.Concat(text, languageText);
                         }
                     }
-                    // The value stored is never read back; only the key's presence matters. The
-                    // ContainsKey check above keeps Add from throwing on a duplicate key.
+                    // The TryGetValue check above keeps Add from throwing on a duplicate key.
                     TextCache.Add(key, text);
                     break;
             }
