@@ -55,7 +55,8 @@ namespace x47n478XvuZ3CMvJpJq
             {
                 _messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
                 // Activating the output pad is a precondition of building; on failure the build is
-                // abandoned, and IsBuilding stays true because nothing below runs to reset it.
+                // abandoned, and IsBuilding is reset.
+                IsBuilding = false;
                 return;
             }
 

@@ -54,8 +54,9 @@ namespace App.Build.Operations
             }
             catch (Exception)
             {
-                // If the output pad cannot be shown, the build does not start, but IsBuilding
-                // stays true on this path.
+                // If the output pad cannot be shown, the build does not start, and IsBuilding
+                // is reset on this path.
+                IsBuilding = false;
                 mMessageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
                 return;
             }
