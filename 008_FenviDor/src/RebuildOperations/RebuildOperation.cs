@@ -102,6 +102,8 @@ namespace RebuildOperations
             catch (Exception)
             {
                 _messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsReBuilding = false;
+                FsProjectService.IsExecuteClear = false;
                 return;
             }
 

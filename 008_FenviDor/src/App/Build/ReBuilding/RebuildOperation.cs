@@ -90,12 +90,14 @@ namespace App.Build.ReBuilding
             try
             {
                 // If the output pad cannot be activated, the user sees a message and no rebuild
-                // starts; IsReBuilding stays true on this path.
+                // starts; IsReBuilding and the clear flag are reset on this path.
                 ProjectPacker.ActivateOutputPad(_buildMessageService);
             }
             catch (Exception)
             {
                 _messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsReBuilding = false;
+                FsProjectService.IsExecuteClear = false;
                 return;
             }
 
