@@ -36,15 +36,15 @@ namespace App.GraphLibrary.UsedGraphs
 
             if (this.ExtendedColors == null)
             {
-                // The parts are joined without separators. Size and numbers are formatted with the
+                // Width and height are separated. Size and numbers are formatted with the
                 // current culture, so the key text depends on that culture.
-                this._key = graphLibId + dynSize.Width.ToString() + dynSize.Height + isVector;
+                this._key = graphLibId + dynSize.Width.ToString() + "|" + dynSize.Height + isVector;
             }
             else
             {
                 // The state count is appended only when states are given, so a null state list and
                 // an empty one produce different keys. The empty list adds "0".
-                this._key = graphLibId + dynSize.Width.ToString() + dynSize.Height + isVector + ExtendedColors.Count().ToString();
+                this._key = graphLibId + dynSize.Width.ToString() + "|" + dynSize.Height + isVector + ExtendedColors.Count().ToString();
 
                 // Tous les extended colors d'un graphique doivent être ajoutés ===========
                 foreach (var tColor in ExtendedColors)
@@ -153,17 +153,13 @@ namespace App.GraphLibrary.UsedGraphs
                 else if (this.ExtendedColors != null && other.ExtendedColors != null && this.ExtendedColors.Count() == other.ExtendedColors.Count())
                 {
                     canEq = true;
+                    var index = 0;
                     foreach (var thisState in this.ExtendedColors)
                     {
-                        foreach (var otherState in other.ExtendedColors)
+                        var otherState = other.ExtendedColors.ElementAt(index++);
+                        if (!thisState.Equals(otherState))
                         {
-                            if (thisState.Equals(otherState))
-                            {
-                                continue;
-                            }
-
                             canEq = false;
-                            break;
                         }
 
                         if (!canEq)
