@@ -18,8 +18,7 @@ namespace App.IotMqtt.PublishJson
         private string BuildObjectJson(List<PublishModelData> objList, string xName)
         {
             string itemJson = "";
-            // The opening "name":{ is used only when no child is an array or object. Otherwise the
-            // method returns the bare member list and this prefix is dropped.
+            // The opening "name":{ starts the result whether or not a child is an array or object.
             string tL = "\"" + xName + "\":{";
             bool isS = false;
             StringBuilder stringBuilder = new StringBuilder();
@@ -288,10 +287,9 @@ namespace App.IotMqtt.PublishJson
 
             }
 
-            // isS is set as soon as one child is an array or object. The result then holds the
-            // plain members and the nested fragments side by side with no wrapping braces and no
-            // "xName" key. The caller places them. Example: children a (Integer) and b (Object)
-            // give "a":{...},"b":{...},. A flat list gives "xName":{"a":{...}},.
+            // isS is set as soon as one child is an array or object. Either way the members are
+            // wrapped under the "xName" key. Example: children a (Integer) and b (Object)
+            // give "xName":{"a":{...},"b":{...}},. A flat list gives "xName":{"a":{...}},.
             if (!isS)
             {
                 // Each member ends in a comma, so the last one is trimmed before the brace closes.
@@ -300,7 +298,7 @@ namespace App.IotMqtt.PublishJson
                 tL = tL + stringBuilder.ToString().TrimEnd(',') + "},";
                 return tL.ToString();
             }
-            return stringBuilder.ToString();
+            return tL + stringBuilder.ToString().TrimEnd(',') + "},";
         }
 
         /// <summary>
@@ -493,15 +491,15 @@ namespace App.IotMqtt.PublishJson
                         var xx = BuildArrayJson(modelData.PublishDataChild, modelData.Name);
                         // A nested array or object becomes one array element wrapped in braces.
                         // The fragment's trailing comma is trimmed first. Example: a child array
-                        // "c" with one member gives {"c":[{...}]}, and the comma is added back by
-                        // the closing TrimEnd in the outer list.
-                        stringBuilder.Append("{" + xx.TrimEnd(',') + "}");
+                        // "c" with one member gives {"c":[{...}]}, and the closing TrimEnd drops
+                        // that comma when it ends the outer list.
+                        stringBuilder.Append("{" + xx.TrimEnd(',') + "},");
                         combe_typeValue = true;
                         break;
                     case AttributeDataTypeDto.Object:
                         value_typeValue = "object";
                         var tex = BuildObjectJson(modelData.PublishDataChild, modelData.Name);
-                        stringBuilder.Append("{" + tex.TrimEnd(',') + "}");
+                        stringBuilder.Append("{" + tex.TrimEnd(',') + "},");
                         combe_typeValue = true;
                         break;
                     case AttributeDataTypeDto.Bcd_code:
