@@ -244,7 +244,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
@@ -281,7 +281,7 @@ namespace App.IotMqtt.PublishJson
                         "\",\"value_type\":\"" + value_typeValue.ToString().ToLower() + "\",\"item_id\":\"" + id +
                         "\",\"string_type\":\"" + string_type + "\",\"string_high_bit\":" + string_highbit.ToString().ToLower() +
                         ",\"string_number\":" + string_number.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + decimal_point + ",\"default_value\":" +
-                        modelData.DefaultValue + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
+                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
                     stringBuilder.Append(itemJson);
                 }
 
@@ -525,7 +525,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
@@ -560,7 +560,7 @@ namespace App.IotMqtt.PublishJson
                         "\",\"value_type\":\"" + value_typeValue.ToString().ToLower() + "\",\"item_id\":\"" + id +
                         "\",\"string_type\":\"" + string_type + "\",\"string_high_bit\":" + string_highbit.ToString().ToLower() +
                         ",\"string_number\":" + string_number.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + decimal_point + ",\"default_value\":" +
-                        modelData.DefaultValue + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
+                        (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unItText + "\"},";
                     stringBuilder.Append(itemJson);
                 }
             }

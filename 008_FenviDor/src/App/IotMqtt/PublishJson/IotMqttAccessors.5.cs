@@ -282,14 +282,13 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        // String and Boolean defaults are wrapped in quotes with no escaping. A
-                        // default that contains a quote or a backslash therefore goes into the
-                        // JSON unchanged, and a null default becomes an empty quoted string.
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        // String and Boolean defaults are wrapped in quotes, with quotes and
+                        // backslashes escaped. A null default becomes an empty quoted string.
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
 
                     // Numeric defaults are emitted as raw JSON literals. An empty default
-                    // therefore leaves nothing after "default_value":.
+                    // is written as null in the entry below.
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.UnInt:
                     case AttributeDataTypeDto.Long:
@@ -333,7 +332,7 @@ namespace App.IotMqtt.PublishJson
                         + ",\"string_number\":" + stringLength
                         + ",\"combe_type\":" + modelData.BinationTypeId
                         + ",\"decimal_point\":" + decimalPlace
-                        + ",\"default_value\":" + modelData.DefaultValue
+                        + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue)
                         + ",\"id\":\"" + Guid.NewGuid()
                         + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
 
@@ -601,7 +600,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.UnInt:
@@ -641,7 +640,7 @@ namespace App.IotMqtt.PublishJson
                         + ",\"string_number\":" + stringLength
                         + ",\"combe_type\":" + modelData.BinationTypeId
                         + ",\"decimal_point\":" + decimalPlace
-                        + ",\"default_value\":" + modelData.DefaultValue
+                        + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue)
                         + ",\"id\":\"" + Guid.NewGuid()
                         + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
 
@@ -658,9 +657,10 @@ namespace App.IotMqtt.PublishJson
             }
             else
             {
-                // When any child was an array or object, the gathered text is returned as is,
-                // without the object's key or braces.
-                return objectStringBuilder.ToString();
+                // When any child was an array or object, its text is kept among the other
+                // children inside the object's own key and braces.
+                objectChildString = objectChildString + objectStringBuilder.ToString().TrimEnd(',') + "},";
+                return objectChildString.ToString();
             }
         }
     }

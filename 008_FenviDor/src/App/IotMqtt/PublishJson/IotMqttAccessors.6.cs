@@ -234,7 +234,7 @@ namespace App.IotMqtt.PublishJson
                 {
                     case AttributeDataTypeDto.String:
                     case AttributeDataTypeDto.Boolean:
-                        modelData.DefaultValue = "\"" + modelData.DefaultValue + "\"";
+                        modelData.DefaultValue = "\"" + (modelData.DefaultValue ?? string.Empty).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                         break;
                     case AttributeDataTypeDto.Int:
                     case AttributeDataTypeDto.Long:
@@ -264,7 +264,7 @@ namespace App.IotMqtt.PublishJson
                     // Each record gets a fresh Guid for "id", so repeated builds of the same
                     // project never produce identical output. The bool labels, alarm content and
                     // separate-collect mode are always written with the same fixed values.
-                    arrykey = "{\"obj_type\":\"" + modelmonitorvalue + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + modelattributevalue + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" + valuetype.ToString().ToLower() + "\",\"item_id\":\"" + indicator_id + "\",\"string_type\":\"" + stringEncode + "\",\"string_high_bit\":" + strHighLow.ToString().ToLower() + ",\"string_number\":" + StringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + pointDecimal + ",\"default_value\":" + modelData.DefaultValue + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
+                    arrykey = "{\"obj_type\":\"" + modelmonitorvalue + "\",\"bool_label_false\":\"1\",\"bool_label_true\":\"1\",\"relate_name\":\"" + modelattributevalue + "\",\"anonymous_name\":\"" + modelData.Name + "\",\"value_type\":\"" + valuetype.ToString().ToLower() + "\",\"item_id\":\"" + indicator_id + "\",\"string_type\":\"" + stringEncode + "\",\"string_high_bit\":" + strHighLow.ToString().ToLower() + ",\"string_number\":" + StringLength.ToString() + ",\"combe_type\":" + modelData.BinationTypeId + ",\"decimal_point\":" + pointDecimal + ",\"default_value\":" + (string.IsNullOrEmpty(modelData.DefaultValue) ? "null" : modelData.DefaultValue) + ",\"id\":\"" + Guid.NewGuid().ToString() + "\",\"alarm_content\":null,\"collect_separate_mode\":false,\"unit\":\"" + unit + "\"},";
                     subscribedata.Append(arrykey);
                 }
             }
