@@ -199,7 +199,7 @@ namespace App.IotMqtt.PublishJson
                         // The nested call returns "name":[...], so the trailing comma is trimmed
                         // and the result is wrapped in braces. The nested array becomes an object
                         // element of this array, for example {"temps":[...]}.
-                        subscribedata.Append("{" + arrySubValue.TrimEnd(',') + "}");
+                        subscribedata.Append("{" + arrySubValue.TrimEnd(',') + "},");
                         // Container entries are already appended above, so isChild stops a flat
                         // record from also being written for them.
                         isChild = true;
@@ -208,7 +208,7 @@ namespace App.IotMqtt.PublishJson
                         valuetype = "object";
                         string objSubValue = "";
                         objSubValue = BuildObjectModelJson(modelData.SubscribeDataChild, modelData.Name);
-                        subscribedata.Append("{" + objSubValue.TrimEnd(',') + "}");
+                        subscribedata.Append("{" + objSubValue.TrimEnd(',') + "},");
                         isChild = true;
                         break;
                     case AttributeDataTypeDto.BCD:
