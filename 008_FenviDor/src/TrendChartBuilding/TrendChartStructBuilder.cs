@@ -69,7 +69,7 @@ namespace TrendChartBuilding
 				if (smp.HasValue) {
 					trd._id=((BuildIdProvider)sv.GetDataSampleService()).GetBuildId(smp.Value);
 				}
-				trd._chInf=ChannelOffsetCollector.CollectChannelOffsets(chart.SamplingChannel,cs,smp.Value,false);
+				trd._chInf=smp.HasValue ? ChannelOffsetCollector.CollectChannelOffsets(chart.SamplingChannel,cs,smp.Value,false) : new ChartChnPrmOffsTab();
 				//時間軸目盛り
 				trd._sclTime=(TimeScaleInf)TrendChartScaleBuilder.BuildTimeScale(chart.TrendChartScaleInfo,cs,tInf.Direction);
 				//データ目盛り

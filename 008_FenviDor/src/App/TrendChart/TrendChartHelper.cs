@@ -67,10 +67,8 @@ namespace App.TrendChart
                 {
                     result._id = ((IDataSampleService)services.DataSampleService()).GetBuildId(sampleId.Value);
                 }
-                // sampleId.Value is read here whether or not HasValue was true, so a channel with
-                // no sample id throws InvalidOperationException, which the catch below turns into
-                // a located build error.
-                result._chInf = SamplingChannelMapper.BuildChartChannelParams(samplingChannel, context, sampleId.Value, false);
+                // A channel with no sample id has no channels to map, so it gets an empty table.
+                result._chInf = sampleId.HasValue ? SamplingChannelMapper.BuildChartChannelParams(samplingChannel, context, sampleId.Value, false) : new ChartChnPrmOffsTab();
 
                 TrendChartScaleModel trendChartScaleModel = (TrendChartScaleModel)model.TrendChartScaleInfo;
                 result._sclTime = (TimeScaleInf)TrendChartScaleBuilder.MakeTimeScaleInf(trendChartScaleModel, context, normal.Direction);
