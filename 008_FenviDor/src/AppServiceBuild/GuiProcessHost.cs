@@ -121,9 +121,25 @@ namespace AppServiceBuild
 		public void StopMonitoring()
 		{
 			isStopping = true;
-			CloseGuiProcess();
-			CloseServerProcess();
-			isStopping = false;
+			if (stopTimer != null)
+			{
+				stopTimer.Stop();
+			}
+			try
+			{
+				CloseGuiProcess();
+			}
+			finally
+			{
+				try
+				{
+					CloseServerProcess();
+				}
+				finally
+				{
+					isStopping = false;
+				}
+			}
 		}
 
 		private void CloseGuiProcess()
@@ -208,6 +224,10 @@ namespace AppServiceBuild
 			{
 				return;
 			}
+			if (stopTimer != null)
+			{
+				stopTimer.Stop();
+			}
 			guiProcess.Dispose();
 			guiProcess = null;
 			// Exit of the GUI takes the server down too; OnServerExited mirrors this in the other
@@ -219,7 +239,7 @@ namespace AppServiceBuild
 		{
 			if (IsServerRunning())
 			{
-				StopServer();
+				CloseServerProcess();
 			}
 			string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(baseDirectory, "FCS.exe"), serverArguments);
