@@ -290,10 +290,10 @@ namespace BarComponentMapping
             }
 
             // Dynamic_Graph_Control
-            if (barModel.DynamicGraphInfo.UseDynamicGraph)
+            if (barModel.DynamicGraphInfo != null && barModel.DynamicGraphInfo.UseDynamicGraph)
             {
-                // Bit 31 marks dynamic-graph use. This dereferences DynamicGraphInfo without the
-                // null check used in ToBarStruct, so a null there raises an exception here.
+                // Bit 31 marks dynamic-graph use. A null DynamicGraphInfo leaves the bit off, as
+                // in ToBarStruct.
                 Torvoto.BitHelper.SetBitOn(ref flags, 31);
             }
 
