@@ -77,7 +77,7 @@ namespace BarPartPresentation
             // The bound value is converted with the data type of the variable behind the bound,
             // scaled through the same five services that every other variable in this class uses.
             c._lower = (FenviDor.Build.Common.Structs.Var)CreateVariable(GetBottomBound(a), GetDataType(GetVariable(GetBottomBound(a))), GetScaleMin(GetServices(b)), GetScaleMax(GetServices(b)), GetScaleStep(GetServices(b)), GetScaleOffset(GetServices(b)), GetScaleFormat(GetServices(b)));
-            c._upper = (FenviDor.Build.Common.Structs.Var)CreateVariable(GetTopBound(a), GetDataType(GetVariable(GetBottomBound(a))), GetScaleMin(GetServices(b)), GetScaleMax(GetServices(b)), GetScaleStep(GetServices(b)), GetScaleOffset(GetServices(b)), GetScaleFormat(GetServices(b)));
+            c._upper = (FenviDor.Build.Common.Structs.Var)CreateVariable(GetTopBound(a), GetDataType(GetVariable(GetTopBound(a))), GetScaleMin(GetServices(b)), GetScaleMax(GetServices(b)), GetScaleStep(GetServices(b)), GetScaleOffset(GetServices(b)), GetScaleFormat(GetServices(b)));
             // The device is resolved once here and passed to both bound brushes, so the lower and
             // upper brushes always use the same colour depth.
             FenviDor.Hmi.Device.ILocalDevice f = (FenviDor.Hmi.Device.ILocalDevice)ResolveLocalDevice(GetScaleMax(GetServices(b)));
