@@ -74,7 +74,7 @@ namespace BarPartRendering
             r._flag |= 4u;
             r._flag |= 8u;
             r._lower = ConvertToVar(model.BottomBound, model.BottomBound.Variable.DataType, services);
-            r._upper = ConvertToVar(model.TopBound, model.BottomBound.Variable.DataType, services);
+            r._upper = ConvertToVar(model.TopBound, model.TopBound.Variable.DataType, services);
             // This method receives a build context rather than a device, so the local device is
             // looked up through the project builder.
             var device = (ILocalDevice)((IReadonlyDeviceService)services.GetHmiProjectBuilder()).GetLocalDevice();
