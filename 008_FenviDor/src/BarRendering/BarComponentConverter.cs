@@ -287,7 +287,7 @@ namespace BarRendering
             }
 
             //动态图形
-            if (((DynamicGraphModel)((BarModel)src).DynamicGraphInfo).UseDynamicGraph)
+            if (((BarModel)src).DynamicGraphInfo != null && ((DynamicGraphModel)((BarModel)src).DynamicGraphInfo).UseDynamicGraph)
             {
                 // Bit 31 marks the dynamic graph. The (1 << n) form used above would give a
                 // negative int at n = 31, which cannot be ORed into a uint without a cast.
