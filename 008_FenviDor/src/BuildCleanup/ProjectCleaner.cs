@@ -89,6 +89,7 @@ namespace BuildCleanup
             catch (Exception)
             {
                 this._messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                this.IsCleaning = false;
                 return;
             }
 
@@ -115,6 +116,11 @@ namespace BuildCleanup
                 this._buildMessageService.AppendLine(this._stringParser.Parse("${res:Build_CleanFailedMessage}"));
                 this.IsCleaning = false;
                 return;
+            }
+            catch (Exception)
+            {
+                this.IsCleaning = false;
+                throw;
             }
 
             this._buildMessageService.AppendLine(this._stringParser.Parse("${res:Build_CleanFinish}"));

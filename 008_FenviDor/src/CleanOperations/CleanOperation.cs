@@ -126,12 +126,17 @@ namespace CleanOperations
             catch(IOException ex)
             {
                 // Only IOException is handled here: the error is shown, a failure line is written
-                // to the build output, and the flag is cleared. Other exceptions propagate to the
-                // caller.
+                // to the build output, and the flag is cleared. Other exceptions clear the flag
+                // and propagate to the caller.
                 m_MessageService.ShowHandledException(ex, null);
                 m_BuildMessageService.AppendLine(m_StringParser.Parse("${res:Build_CleanFailedMessage}"));
                 IsCleaning = false;
                 return;
+            }
+            catch(Exception)
+            {
+                IsCleaning = false;
+                throw;
             }
 
             m_BuildMessageService.AppendLine(m_StringParser.Parse("${res:Build_CleanFinish}"));

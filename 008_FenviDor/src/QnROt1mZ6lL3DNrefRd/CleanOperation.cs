@@ -93,6 +93,11 @@ namespace QnROt1mZ6lL3DNrefRd
 				IsCleaning = false;
 				return;
 			}
+			catch (Exception)
+			{
+				IsCleaning = false;
+				throw;
+			}
 			_buildMessageService.AppendLine(_stringParser.Parse("${res:Build_CleanFinish}"));
 			IsCleaning = false;
 		}

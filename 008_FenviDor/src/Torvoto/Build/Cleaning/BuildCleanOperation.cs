@@ -72,6 +72,10 @@ namespace Torvoto.Build.Cleaning {
                     IsCleaning = false;
                     return;
                 }
+                catch (System.Exception) {
+                    IsCleaning = false;
+                    throw;
+                }
                 buildMessageService.AppendLine(stringParser.Parse("${res:Build_CleanFinish}"));
             }
             IsCleaning = false;
