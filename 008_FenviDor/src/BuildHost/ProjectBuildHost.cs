@@ -114,7 +114,7 @@ namespace BuildHost
                          // covers only the statements inside the using block.
                          using (new LogMessage(loggingService, "Load datas finished."))
                          {
-                             ProjectContext.InitAsync(GetProjectDirectory(), progressMonitor);
+                             ProjectContext.InitAsync(GetProjectDirectory(), progressMonitor).GetAwaiter().GetResult();
                          }
                          using (new LogMessage(loggingService, "Build services inited."))
                          {
