@@ -45,14 +45,20 @@ namespace BuildMenu
 
         bool item = false;
 
+        volatile int generation = 0;
+
+        [ThreadStatic]
+        static int workerGeneration;
+
         void FsProjectService_ProjectLoaded(object sender, FsProjectEventArgs e)
         {
             item = true;
+            int gen = ++generation;
 
             // Kept for the worker thread, which casts it back to FileName.
             obj = e.Project.FileName;
 
-            new Thread(BuildQueueHandler).Start();
+            new Thread(() => { workerGeneration = gen; BuildQueueHandler(); }).Start();
         }
 
         void FsProjectService_ProjectClosing(object sender, FsProjectEventArgs e)
@@ -75,7 +81,7 @@ namespace BuildMenu
 
                 // Closing the project clears this flag and the loop ends at its next check;
                 // stopping the application ends it too.
-                while (item)
+                while (item && workerGeneration == generation)
                 {
                     if (FSStatus.IsFSStop)
                         break;
@@ -120,10 +126,14 @@ namespace BuildMenu
             }
             finally
             {
-                // These are reset however the loop ends, including by an exception.
-                BuildQueueService.IsBusy = false;
-                BuildQueueService.IsBuildThreadRunning = false;
-                BuildService.Instance.RefreshBuildContext();
+                // These are reset however the loop ends, including by an exception, unless a newer
+                // worker has taken over.
+                if (workerGeneration == generation)
+                {
+                    BuildQueueService.IsBusy = false;
+                    BuildQueueService.IsBuildThreadRunning = false;
+                    BuildService.Instance.RefreshBuildContext();
+                }
             }
         }
     }
