@@ -62,8 +62,8 @@ namespace BuildOperations
             // over from an earlier build.
             this.buildMessageService.Clear();
 
-            // IsBuilding is raised before the output pad is activated. If activation fails, the
-            // early return leaves it true, and nothing shown here resets it.
+            // IsBuilding is raised before the output pad is activated. If activation fails, it is
+            // reset before the early return.
             this.IsBuilding = true;
 
             ElapsedTimer diagnostic = null;
@@ -76,6 +76,7 @@ namespace BuildOperations
             catch (Exception)
             {
                 this.messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                this.IsBuilding = false;
                 return;
             }
 
