@@ -84,6 +84,7 @@ namespace BuildOperations
             catch (Exception)
             {
                 // If the output pad cannot be opened, no build starts.
+                IsBuilding = false;
                 ShowErrorMessage(messageService, "激活输出Pad失败，请重新尝试。", null);
                 return;
             }
@@ -94,7 +95,7 @@ namespace BuildOperations
             ((IAsynchronousWaitDialog)asynchronousWaitDialog).ShowWaitDialogForAsyncOperation((string)ParseString(stringParser, "${res:Build_BuildDialogTitle}"), monitor =>
             {
                 // Results are observed on the UI thread so that errors can go to the message
-                // service. The final callback is the only place that clears IsBuilding.
+                // service. The final callback clears IsBuilding once the build ends.
                 ReactiveExtensions.Subscribe(
                     ReactiveExtensions.ObserveOnUiThread(
                         ReactiveExtensions.CreateObservable<Error>((t, action) => BuildAsync(projectFileName, t, action), monitor)),
