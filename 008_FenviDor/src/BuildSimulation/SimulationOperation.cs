@@ -162,6 +162,7 @@ namespace BuildSimulation
             catch (Exception)
             {
                 this.messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                this.IsSimulating = false;
                 return;
             }
 
@@ -353,7 +354,7 @@ namespace BuildSimulation
                 // Only subfolders named "usb" followed by digits are removed, so a project
                 // configured with fewer USB hosts than a previous run does not leave stale usbN
                 // folders behind; other folders under the disk directory are kept.
-                var usbDirs = fileSystem.GetDirectories(diskDirectory, "*", DirectorySearchOptions.None).Where(directory => Regex.IsMatch((string)directory, usbRegexPattern));
+                var usbDirs = fileSystem.GetDirectories(diskDirectory, "*", DirectorySearchOptions.None).Where(directory => Regex.IsMatch(Path.GetFileName((string)directory), usbRegexPattern));
                 foreach (var usbDir in usbDirs) {
                     fileSystem.DeleteDirectory(usbDir, true, stringParser);
                 }

@@ -237,10 +237,10 @@ namespace Simulation
             DirectoryName usbRootDirectory = (DirectoryName)PathResolver.oV707yRAhm(projectPath);
             if (fileSystem.DirectoryExists(usbRootDirectory))
             {
-                // Only entries whose string form is exactly "usb" followed by digits, such as usb1
+                // Only entries whose folder name is exactly "usb" followed by digits, such as usb1
                 // or usb12, are deleted, recursively. Anything else in that folder is kept.
                 IEnumerable<DirectoryName> oldUsbDirectories = fileSystem.GetDirectories(usbRootDirectory, "*", DirectorySearchOptions.None)
-                    .Where(directory => Regex.IsMatch((string)directory, "^usb\\d+$"));
+                    .Where(directory => Regex.IsMatch(Path.GetFileName((string)directory), "^usb\\d+$"));
                 foreach (DirectoryName directory in oldUsbDirectories)
                 {
                     fileSystem.DeleteDirectory(directory, true, stringParser);
