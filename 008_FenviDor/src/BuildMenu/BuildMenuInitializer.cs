@@ -68,11 +68,10 @@ namespace BuildMenu
 
         private void BuildQueueHandler()
         {
-            // This runs outside the try, so if Init throws, the running and busy flags are never
-            // set.
-            BuildService.Instance.Init((FileName)obj);
             try
             {
+                // Init is inside the try, so if it throws, the flags below are still reset.
+                BuildService.Instance.Init((FileName)obj);
                 BuildQueueService.IsBuildThreadRunning = true;
 
                 // Closes the timing that Execute opened, so the span covers the time until a
@@ -122,7 +121,7 @@ namespace BuildMenu
             }
             catch (Exception e)
             {
-                throw e;
+                BuildService.Instance.HandleException(e);
             }
             finally
             {

@@ -15,6 +15,7 @@ namespace BuildStartup
     {
         private Object projectFileName;
         private Boolean isProjectOpen;
+        private volatile Thread buildThread;
 
         public void Execute()
         {
@@ -41,8 +42,15 @@ namespace BuildStartup
         {
             this.isProjectOpen = true;
             this.projectFileName = b.Project.FileName;
-            // Every project load starts its own worker thread.
-            new Thread(this.BuildThreadProc).Start();
+            // Every project load starts its own worker thread, which waits for the previous one to end.
+            Thread previous = this.buildThread;
+            this.buildThread = new Thread(() =>
+            {
+                if (previous != null)
+                    previous.Join();
+                this.BuildThreadProc();
+            });
+            this.buildThread.Start();
         }
 
         private void OnProjectClosing(object a, FsProjectEventArgs b)
@@ -52,17 +60,16 @@ namespace BuildStartup
 
         private void BuildThreadProc()
         {
-            ((BuildService)BuildService.Instance).Init((FileName)this.projectFileName);
-            
-            // Init is outside this try, so if Init throws, the flags below are never set or reset.
+            // Init is inside this try, so if Init throws, the flags below are still reset.
             try
             {
+                ((BuildService)BuildService.Instance).Init((FileName)this.projectFileName);
                 BuildQueueService.IsBuildThreadRunning = true;
                 // Ends the timing started in Execute once the worker is running.
                 PerfLog.EndPerfLog("BuildInitializationTask");
                 // Checked once per pass, so a close takes effect after the current job or after up
                 // to one second of sleep.
-                while (this.isProjectOpen)
+                while (this.isProjectOpen && this.buildThread == Thread.CurrentThread)
                 {
                     if (FSStatus.IsFSStop)
                         break;
@@ -97,7 +104,7 @@ namespace BuildStartup
             }
             catch (Exception ex)
             {
-                throw ex;
+                ((BuildService)BuildService.Instance).HandleException(ex);
             }
             finally
             {
