@@ -264,7 +264,7 @@ namespace CameraConfiguration {
                 // Only one carry is done.
                 if (address.SubAddress > addrMax) {
                     address.SubAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(address.SubAddress - addrMax - 1u, register.MainType));
-                    address.MainAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(address.MainAddress + 1u, register.MainType));
+                    address.MainAddress = UInt32.Parse(AddressHelper.GetAddressHexValue(mainAddress + 1u, register.MainType));
                 }
             }
             else {

@@ -244,7 +244,7 @@ namespace WebCameraBuild
                 if (address.SubAddress > maxSubAddress)
                 {
                     address.SubAddress = uint.Parse(AddressHelper.GetAddressHexValue(address.SubAddress - maxSubAddress - 1u, register.MainType));
-                    address.MainAddress = uint.Parse(AddressHelper.GetAddressHexValue(address.MainAddress + 1u, register.MainType));
+                    address.MainAddress = uint.Parse(AddressHelper.GetAddressHexValue(origin.MainAddress + 1u, register.MainType));
                 }
             }
             else
