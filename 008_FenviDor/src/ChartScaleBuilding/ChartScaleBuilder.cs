@@ -116,6 +116,7 @@ namespace ChartScaleBuilding
                     break;
                 case DataBlockDirectionType.Right:
                     BitHelper.SetBit(ref scaleInf._flag, 8, 1);
+                    BitHelper.SetBit(ref scaleInf._flag, 11, 1);
                     break;
                 default:
                     // An undefined direction stops the build instead of emitting an axis with no

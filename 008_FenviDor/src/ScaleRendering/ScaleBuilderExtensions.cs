@@ -160,6 +160,7 @@ namespace ScaleRendering
                     break;
                 case DataBlockDirectionType.DownToUp:
                     BitHelper.SetBit(ref v._flag, 8, 1u);
+                    BitHelper.SetBit(ref v._flag, 11, 1u);
                     break;
                 default:
                     throw new InvalidOperationException("方向未定义:" + direct.ToString());
