@@ -137,14 +137,13 @@ namespace CompiledAccessors
         private void ApplyKeyboardLayout(SysSeg sys)
         {
             KeyboardModel keyboard = (KeyboardModel)GetKeyboardInfo(keyboardSource);
-            int unusedKeys = (GetFirKeySetting(keyboard) == 0
-                || GetSecKeySetting(keyboard) == 0
-                || GetThirKeySetting(keyboard) == 0
-                || GetFouKeySetting(keyboard) == 0
-                || GetFifKeySetting(keyboard) == 0
-                || GetSixKeySetting(keyboard) == 0) ? 1 : 0;
-            // The count is 6 only when all six keys are set. If any key is unset it drops to 5,
-            // however many of the keys are zero.
+            int unusedKeys = (GetFirKeySetting(keyboard) == 0 ? 1 : 0)
+                + (GetSecKeySetting(keyboard) == 0 ? 1 : 0)
+                + (GetThirKeySetting(keyboard) == 0 ? 1 : 0)
+                + (GetFouKeySetting(keyboard) == 0 ? 1 : 0)
+                + (GetFifKeySetting(keyboard) == 0 ? 1 : 0)
+                + (GetSixKeySetting(keyboard) == 0 ? 1 : 0);
+            // The count is 6 only when all six keys are set. Each unset key lowers it by one.
             SetKeyCount(GetKeyMap(sys), 6 - unusedKeys);
             SetKeys(GetKeyMap(sys), new int[GetKeyCount(GetKeyMap(sys)), 2]);
 
