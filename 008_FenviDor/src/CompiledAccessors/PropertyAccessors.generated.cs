@@ -286,7 +286,7 @@ namespace CompiledAccessors
                 case WatchAddressDataType.UInt64:
                     return "%u";
                 case WatchAddressDataType.Int16:
-                    return "%u";
+                    return "%d";
                 case WatchAddressDataType.UInt16:
                     return "%u";
                 case WatchAddressDataType.Hex16:
