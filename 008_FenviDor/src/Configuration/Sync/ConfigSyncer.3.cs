@@ -22,8 +22,8 @@ namespace Configuration.Sync
             // same order.
             int[] slotCodes = { 0x313031, 0x323031, 0x333031, 0x343031, 0x353031, 0x363031 };
 
-            int missingKeys = keys[0] == 0 || keys[1] == 0 || keys[2] == 0
-                || keys[3] == 0 || keys[4] == 0 || keys[5] == 0 ? 1 : 0;
+            int missingKeys = (keys[0] == 0 ? 1 : 0) + (keys[1] == 0 ? 1 : 0) + (keys[2] == 0 ? 1 : 0)
+                + (keys[3] == 0 ? 1 : 0) + (keys[4] == 0 ? 1 : 0) + (keys[5] == 0 ? 1 : 0);
 
             SetKeyCount(GetKeyTable(model), 6 - missingKeys);
             // The code array is sized from the count just stored, so SetKeyCount has to run first.
