@@ -115,8 +115,7 @@ namespace DataBlockScale
                     break;
                 case DataBlockDirectionType.BottomToTop:
                     BitHelper.SetBit(ref layout.Flags, 8, 1u);
-                    // Bit 11 is left as it is here, so it keeps whatever value the flags held
-                    // before the switch.
+                    BitHelper.SetBit(ref layout.Flags, 11, 1u);
                     break;
                 default:
                     throw new InvalidOperationException((string)ConcatText("方向未定义:", direction.ToString()));
