@@ -121,6 +121,8 @@ namespace Decompilation
                 // takes its place, so that the packaging build runs against it.
                 DirectoryName decompileBackDir = PathUtilities.PathProvider.BinDirectory((string)projectDirectory);
                 string tmpDecompileBackDir = Path.Combine(projectDirectory, "Bin_temp");
+                // The sub folder that currently sits in the bin path, if any.
+                string occupyingSubDir = null;
 
                 try
                 {
@@ -142,8 +144,8 @@ namespace Decompilation
                         var moveRetryCount = int.Parse(
                             ConfigurationManager.AppSettings["MoveRetryCount"]);
                         // Each move gets up to MoveRetryCount attempts, sleeping TryAgainWaitTime
-                        // milliseconds between them. If every attempt fails, the loop ends without
-                        // throwing and the next step runs. A count of zero or less makes no
+                        // milliseconds between them. If every attempt fails, the last exception is
+                        // rethrown and reported below. A count of zero or less makes no
                         // attempt.
                         for (int i = 0; i < moveRetryCount; i++)
                         {
@@ -155,6 +157,7 @@ namespace Decompilation
                             }
                             catch (Exception)
                             {
+                                if (i == moveRetryCount - 1) throw;
                                 // Thread.Sleep blocks the calling thread, even inside this async
                                 // method.
                                 Thread.Sleep(this._tryAgainWaitTime);
@@ -171,10 +174,12 @@ namespace Decompilation
                                 {
                                     Directory.Move(subDecompileTmpDir,
                                         decompileBackDir);
+                                    occupyingSubDir = subDecompileTmpDir;
                                     break;
                                 }
                                 catch (Exception)
                                 {
+                                    if (j == moveRetryCount - 1) throw;
                                     Thread.Sleep(this._tryAgainWaitTime);
                                 }
                             }
@@ -190,10 +195,12 @@ namespace Decompilation
                                 {
                                     Directory.Move(decompileBackDir,
                                         subDecompileTmpDir);
+                                    occupyingSubDir = null;
                                     break;
                                 }
                                 catch (Exception)
                                 {
+                                    if (k == moveRetryCount - 1) throw;
                                     Thread.Sleep(this._tryAgainWaitTime);
                                 }
                             }
@@ -218,9 +225,21 @@ namespace Decompilation
                 finally
                 {
                     // Runs on every exit from the swap, including early returns and caught
-                    // exceptions. The original folder is moved back from Bin_temp only while its
-                    // own path is empty, which is the case after each sub folder has been moved
-                    // out of it.
+                    // exceptions. A sub folder still sitting in the bin path is moved back to its
+                    // own place first; the original folder is moved back from Bin_temp only while
+                    // its own path is empty.
+                    if (occupyingSubDir != null && Directory.Exists(decompileBackDir) &&
+                        !Directory.Exists(occupyingSubDir))
+                    {
+                        try
+                        {
+                            Directory.Move(decompileBackDir, occupyingSubDir);
+                        }
+                        catch (Exception e)
+                        {
+                            this._loggingService.Error(e.Message, e);
+                        }
+                    }
                     if (Directory.Exists(tmpDecompileBackDir) &&
                         !Directory.Exists(decompileBackDir))
                     {

@@ -75,6 +75,8 @@ namespace PackageBuild
             {
                 var sourceBinPath = PathHelper.OutputDirectoryPathName(directoryName);
                 var tempBinPath = Path.Combine(directoryName, "Bin_temp");
+                // The sub-CPU folder that currently sits at the main output path, if any.
+                string occupyingSubBinPath = null;
                 try
                 {
                     // A leftover Bin_temp would make the move into it fail, because Directory.Move
@@ -91,7 +93,7 @@ namespace PackageBuild
                     }
                     var count = Int32.Parse(ConfigurationManager.AppSettings["MoveRetryCount"]);
                     // Each move is tried up to MoveRetryCount times, waiting between attempts. If
-                    // every attempt fails, the loop just ends and the next step runs.
+                    // every attempt fails, the last exception is rethrown and reported below.
                     for (int i = 0; i < count; i++)
                     {
                         try
@@ -103,6 +105,7 @@ namespace PackageBuild
                         catch (Exception e)
                         {
                             _loggingService.Error("Package Rename bin Exception===>" + e.ToString());
+                            if (i == count - 1) throw;
                             Thread.Sleep(TryAgainWaitTime);
                         }
                     }
@@ -116,11 +119,13 @@ namespace PackageBuild
                             try
                             {
                                 Directory.Move(tempSubBinPath, sourceBinPath);
+                                occupyingSubBinPath = tempSubBinPath;
                                 break;
                             }
                             catch (Exception e)
                             {
                                 _loggingService.Error("Package Rename Subbin Exception===>" + e.ToString());
+                                if (j == count - 1) throw;
                                 Thread.Sleep(TryAgainWaitTime);
                             }
                         }
@@ -134,11 +139,13 @@ namespace PackageBuild
                             try
                             {
                                 Directory.Move(sourceBinPath, tempSubBinPath);
+                                occupyingSubBinPath = null;
                                 break;
                             }
                             catch (Exception e)
                             {
                                 _loggingService.Error("Package Move Subbin Exception===>" + e.ToString());
+                                if (j == count - 1) throw;
                                 Thread.Sleep(TryAgainWaitTime);
                             }
                         }
@@ -157,6 +164,18 @@ namespace PackageBuild
                 }
                 finally
                 {
+                    // A sub-CPU folder still sitting at the main output path goes back first.
+                    if (occupyingSubBinPath != null && Directory.Exists(sourceBinPath) && !Directory.Exists(occupyingSubBinPath))
+                    {
+                        try
+                        {
+                            Directory.Move(sourceBinPath, occupyingSubBinPath);
+                        }
+                        catch (Exception e)
+                        {
+                            _loggingService.Error(e.Message, e);
+                        }
+                    }
                     //将主CPU的Bin文件夹重设回去
                     if (Directory.Exists(tempBinPath) && !Directory.Exists(sourceBinPath))
                     {

@@ -85,6 +85,8 @@ namespace PackageInitialization
 				// its place in turn. A leftover Bin_temp is deleted first so the move has a free
 				// target.
 				string path = Path.Combine((string)projectPath, "Bin_temp");
+				// The sub-CPU folder that currently sits in Bin, if any.
+				string occupyingSubCpuFolder = null;
 				try
 				{
 					if (Directory.Exists(path))
@@ -98,7 +100,7 @@ namespace PackageInitialization
 					}
 					int num = int.Parse(ConfigurationManager.AppSettings["MoveRetryCount"]);
 					// Moves are retried up to MoveRetryCount times with waitTime between tries. If
-					// every try fails, the loop ends quietly and the next step runs anyway.
+					// every try fails, the last exception is rethrown and reported below.
 					for (int i = 0; i < num; i++)
 					{
 						try
@@ -107,6 +109,7 @@ namespace PackageInitialization
 						}
 						catch (Exception)
 						{
+							if (i == num - 1) throw;
 							Thread.Sleep(waitTime);
 							continue;
 						}
@@ -125,9 +128,11 @@ namespace PackageInitialization
 							}
 							catch (Exception)
 							{
+								if (k == num - 1) throw;
 								Thread.Sleep(waitTime);
 								continue;
 							}
+							occupyingSubCpuFolder = text;
 							break;
 						}
 						error = ProjectPackager.CreatePackage(projectPath, _stringParser);
@@ -139,9 +144,11 @@ namespace PackageInitialization
 							}
 							catch (Exception)
 							{
+								if (l == num - 1) throw;
 								Thread.Sleep(waitTime);
 								continue;
 							}
+							occupyingSubCpuFolder = null;
 							break;
 						}
 						// The error is checked only after the folder is moved back, so the sub-CPU
@@ -162,9 +169,21 @@ namespace PackageInitialization
 				finally
 				{
 					// The finally block puts the original Bin back from Bin_temp on every exit
-					// path. It acts only when Bin is absent, so it never overwrites a folder that
-					// is already there.
+					// path. A sub-CPU folder still sitting in Bin goes back to its own place first.
+					// It acts only when Bin is absent, so it never overwrites a folder that is
+					// already there.
 					int num2 = int.Parse(ConfigurationManager.AppSettings["MoveRetryCount"]);
+					if (occupyingSubCpuFolder != null && Directory.Exists((string)directoryName) && !Directory.Exists(occupyingSubCpuFolder))
+					{
+						try
+						{
+							Directory.Move((string)directoryName, occupyingSubCpuFolder);
+						}
+						catch (Exception ex3)
+						{
+							_loggingService.Error(ex3.Message, ex3);
+						}
+					}
 					if (Directory.Exists(path) && !Directory.Exists((string)directoryName))
 					{
 						for (int m = 0; m < num2; m++)

@@ -117,6 +117,8 @@ namespace ProjectDecompiling
 			HMIConfig hMIConfig = null;
 			DirectoryName binDirectory = null;
 			string tempSubBinDirectory = null;
+			// The sub-CPU folder that currently sits in Bin, if any.
+			string occupyingSubCpuFolder = null;
 
 			if ( FsProjectService.GetCurrentHMIInfo () != null )
 			{
@@ -155,7 +157,7 @@ namespace ProjectDecompiling
 
 				// A failed move waits tryAgainWaitTime milliseconds before the next attempt. For
 				// example, MoveRetryCount 3 and TryAgainWaitTime 500 spend at most about 1.5 s in
-				// waits.
+				// waits. If every attempt fails, the last exception is rethrown and reported below.
 				for ( int i = 0 ; i < retryCount ; ++i)
 				{
 					try
@@ -165,6 +167,7 @@ namespace ProjectDecompiling
 					}
 					catch(Exception)
 					{
+						if ( i == retryCount - 1 ) throw;
 						Thread.Sleep ( tryAgainWaitTime );
 						continue;
 					}
@@ -186,10 +189,12 @@ namespace ProjectDecompiling
 						try
 						{
 							Directory.Move ( subCpuFolder, (string) binDirectory );
+							occupyingSubCpuFolder = subCpuFolder;
 							break;
 						}
 						catch(Exception)
 						{
+							if ( i == retryCount - 1 ) throw;
 							Thread.Sleep ( tryAgainWaitTime );
 							continue;
 						}
@@ -205,10 +210,12 @@ namespace ProjectDecompiling
 						try
 						{
 							Directory.Move ( (string) binDirectory, subCpuFolder );
+							occupyingSubCpuFolder = null;
 							break;
 						}
 						catch(Exception)
 						{
+							if ( i == retryCount - 1 ) throw;
 							Thread.Sleep ( tryAgainWaitTime );
 							continue;
 						}
@@ -231,6 +238,18 @@ namespace ProjectDecompiling
 			}
 			finally
 			{
+				// A sub-CPU folder still sitting in Bin goes back to its own place first.
+				if ( occupyingSubCpuFolder != null && Directory.Exists ( (string) binDirectory ) && !Directory.Exists ( occupyingSubCpuFolder ) )
+				{
+					try
+					{
+						Directory.Move ( (string) binDirectory, occupyingSubCpuFolder );
+					}
+					catch(Exception ex)
+					{
+						_loggingService.Error(ex.Message,ex);
+					}
+				}
 				// temp bin -> bin move
 				if( Directory.Exists ( (string)tempSubBinDirectory ) )
 				{
