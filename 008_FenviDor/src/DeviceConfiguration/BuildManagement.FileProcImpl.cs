@@ -105,9 +105,9 @@ namespace DeviceConfiguration
                 GetKey6(keyboard)
             };
             int[] keyCodes = { 0x313031, 0x323031, 0x333031, 0x343031, 0x353031, 0x363031 };
-            // This is 1 if any key is zero and 0 otherwise, however many keys are zero. Six set
+            // This is the number of keys that are zero. Six set
             // keys give a count of 6, and one zero key gives 5.
-            int missing = keyValues.Any(value => value == 0) ? 1 : 0;
+            int missing = keyValues.Count(value => value == 0);
             SetKeyCount(GetKeyTable(registers), 6 - missing);
             // The table is sized from the stored count, so the count must be set first.
             SetKeyData(GetKeyTable(registers), new int[GetKeyCount(GetKeyTable(registers)), 2]);
