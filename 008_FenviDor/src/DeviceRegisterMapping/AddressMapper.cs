@@ -21,10 +21,12 @@ namespace DeviceRegisterMapping
         public static AddressRegister BuildNumericCharRegister(this object address, object deviceDefinitions, NumericCharPart.NumericCharDataType dataType, object addressMap, object registerLayout, object formulaBindings)
         {
             var register = (AddressRegister)InvokeRegisterFactory(address, deviceDefinitions, addressMap, registerLayout, formulaBindings);
+            Torvoto.BitHelper.SetBits(ref register.Wxo0JM0Tk7, 12, 4, 0);
+            Torvoto.BitHelper.SetBits(ref register.Wxo0JM0Tk7, 20, 2, 0);
 
             // The type field at bit 12 holds a 4-bit code: 1 = unsigned, 2 =
-            // signed/BCD/hex/binary, 3 = Float, 4 = Double. The value is ORed onto whatever the
-            // factory returned. An unknown type throws, and the register is not returned.
+            // signed/BCD/hex/binary, 3 = Float, 4 = Double. The type field and width flags are
+            // zeroed first, then the value is ORed in. An unknown type throws, and the register is not returned.
             switch (dataType)
             {
                 case NumericCharPart.NumericCharDataType.Short:

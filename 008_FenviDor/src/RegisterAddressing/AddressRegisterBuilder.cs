@@ -40,9 +40,12 @@ namespace RegisterAddressing
         {
             RegisterDescriptor descriptor = (RegisterDescriptor)CreateRegisterDescriptor(@this, entries, secondaryEntries, tertiaryEntries, extraEntries);
 
+            BitHelper.SetBits(ref descriptor.Flags, 12, 4, 0);
+            BitHelper.SetBits(ref descriptor.Flags, 20, 2, 0);
+
             // Format codes in bits 12-15: 1 for unsigned, 2 for signed, BCD, hex and binary, 3 for
-            // float and 4 for double. They are ORed onto the flags from the base descriptor
-            // without clearing them first.
+            // float and 4 for double. The format field and width flags are zeroed first, then
+            // the codes are ORed in.
             switch (dataType)
             {
                 case NumericCharDataType.UInt16:
