@@ -126,6 +126,11 @@ namespace DeviceTagLookup
             }
 
             var tagItemUIData = StructTagCollection.LoadStructTags(HmiServices.ProjectService.CurrentProject.Services.DeviceService.GetPortId(deviceId)).FirstOrDefault(t => t.Name.Equals(tagName));
+            if (tagItemUIData == null)
+            {
+                return null;
+            }
+
             string dataMemberType;
             if (!tagItemUIData.IsArray)
             {
