@@ -101,6 +101,7 @@ namespace CleanOperations
             catch(Exception)
             {
                 m_MessageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsCleaning = false;
                 return;
             }
 

@@ -94,7 +94,7 @@ namespace DownloadOperations
             ((IDependencyResolver)dependencyResolver).Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
             // IsDownloading is set before the pane is prepared; if activating the output pad fails
-            // and the method returns, it stays true because only the subscription's completion
+            // and the method returns, it is reset there; otherwise only the subscription's completion
             // action resets it.
             IsDownloading = true;
             ((IBuildMessageService)buildMessageService).Clear();
@@ -105,6 +105,7 @@ namespace DownloadOperations
             catch (Exception)
             {
                 ((IMessageService)messageService).ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsDownloading = false;
                 return;
             }
 

@@ -125,7 +125,7 @@ namespace Packaging
 			} catch (Exception)
 			{
 				_messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
-				// Returning here leaves IsPackaging set to true.
+				IsPackaging = false;
 				return;
 			}
 

@@ -102,8 +102,8 @@ namespace Packaging
 			}
 			dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
-			// Set before the dialog. Cancelling resets it, and otherwise the completion callback
-			// does.
+			// Set before the dialog. Cancelling or a failed output pad resets it, and otherwise the
+			// completion callback does.
 			IsPackaging = true;
 
 			PackageToDiskViewModel packageToDiskViewModel = new PackageToDiskViewModel(PackageFileInfo.Create());
@@ -122,6 +122,7 @@ namespace Packaging
 			catch (Exception)
 			{
 				messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+				IsPackaging = false;
 				return;
 			}
 

@@ -158,6 +158,7 @@ namespace Simulation
             catch (Exception)
             {
                 messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsSimulating = false;
                 return;
             }
 

@@ -125,8 +125,8 @@ namespace App.Downloads
             // chosen mode.
             this.dependencyResolver.Resolve<BuildCacheLoader>().ClearBinOnModelChange();
 
-            // This is set before the dialog starts. Only the completion callback passed to
-            // Subscribe below clears it again.
+            // This is set before the dialog starts. A failed output pad activation or the completion
+            // callback passed to Subscribe below clears it again.
             this.IsDownloading = true;
 
             // Clear and activate the output pad
@@ -138,6 +138,7 @@ namespace App.Downloads
             catch (Exception)
             {
                 this.messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                this.IsDownloading = false;
                 return;
             }
 

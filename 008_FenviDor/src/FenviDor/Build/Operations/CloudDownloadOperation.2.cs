@@ -99,8 +99,8 @@ namespace FenviDor.Build.Operations
             IsCloudDownloading = true;
             buildMessageService.Clear();
 
-            // If the output pad cannot be shown, the download is abandoned with IsCloudDownloading
-            // still true, because the completion callback never runs.
+            // If the output pad cannot be shown, the download is abandoned and IsCloudDownloading
+            // is reset there, because the completion callback never runs.
             try
             {
                 ProjectPacker.ActivateOutputPad(buildMessageService);
@@ -108,6 +108,7 @@ namespace FenviDor.Build.Operations
             catch (Exception)
             {
                 messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsCloudDownloading = false;
                 return;
             }
 

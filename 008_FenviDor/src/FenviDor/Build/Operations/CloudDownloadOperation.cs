@@ -162,6 +162,7 @@ namespace FenviDor.Build.Operations
 				// If the output pad cannot be shown, build errors would have nowhere to appear, so
 				// the download is abandoned.
 				_messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+				IsCloudDownloading = false;
 
 				return;
 			}

@@ -57,6 +57,7 @@ namespace Torvoto.Build.Cleaning {
             }
             catch (System.Exception) {
                 messageService.ShowMessage("激活输出Pad失败，请重新尝试。", null);
+                IsCleaning = false;
                 return;
             }
             // Nothing is deleted unless the user confirms. Declining skips straight to resetting
