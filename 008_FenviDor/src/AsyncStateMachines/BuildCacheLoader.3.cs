@@ -83,13 +83,24 @@ namespace AsyncStateMachines
                 if (GetUaClientInfo(plc) != null)
                 {
                     // Credentials are encrypted only when authentication is 1 and the build is not
-                    // for the sub-CPU. Otherwise the client settings are serialized unchanged.
-                    if (GetAuthentication(GetLoginCredential(GetUaClientInfo(plc))) == 1 && !IsBuildingForSubCpu(GetBuildServiceInstance()))
+                    // for the sub-CPU. Otherwise the client settings are serialized unchanged. The
+                    // plain values are put back on the model after serializing.
+                    object plainUserName = GetLoginUserName(GetLoginCredential(GetUaClientInfo(plc)));
+                    object plainPassword = GetLoginPassword(GetLoginCredential(GetUaClientInfo(plc)));
+                    try
                     {
-                        SetLoginUserName(GetLoginCredential(GetUaClientInfo(plc)), EncryptAes(GetLoginUserName(GetLoginCredential(GetUaClientInfo(plc))), marker));
-                        SetLoginPassword(GetLoginCredential(GetUaClientInfo(plc)), EncryptAes(GetLoginPassword(GetLoginCredential(GetUaClientInfo(plc))), marker));
+                        if (GetAuthentication(GetLoginCredential(GetUaClientInfo(plc))) == 1 && !IsBuildingForSubCpu(GetBuildServiceInstance()))
+                        {
+                            SetLoginUserName(GetLoginCredential(GetUaClientInfo(plc)), EncryptAes(GetLoginUserName(GetLoginCredential(GetUaClientInfo(plc))), marker));
+                            SetLoginPassword(GetLoginCredential(GetUaClientInfo(plc)), EncryptAes(GetLoginPassword(GetLoginCredential(GetUaClientInfo(plc))), marker));
+                        }
+                        FenviDor.Utility.XMLConvertUtil.SerializeToFile<FenviDor.Hmi.Models.OPCUA.OPCUAClientModel>((FenviDor.Hmi.Models.OPCUA.OPCUAClientModel)GetUaClientInfo(plc), (string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.xml", driverIndex)));
                     }
-                    FenviDor.Utility.XMLConvertUtil.SerializeToFile<FenviDor.Hmi.Models.OPCUA.OPCUAClientModel>((FenviDor.Hmi.Models.OPCUA.OPCUAClientModel)GetUaClientInfo(plc), (string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.xml", driverIndex)));
+                    finally
+                    {
+                        SetLoginUserName(GetLoginCredential(GetUaClientInfo(plc)), plainUserName);
+                        SetLoginPassword(GetLoginCredential(GetUaClientInfo(plc)), plainPassword);
+                    }
                 }
                 // The index advances only after a PLC is fully exported. Any exception ends the
                 // export instead of skipping that PLC.

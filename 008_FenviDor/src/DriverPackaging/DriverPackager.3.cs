@@ -109,13 +109,23 @@ namespace DriverPackaging
                 if (GetUaClientInfo(plc) != null)
                 {
                     // Unlike the account clone above, the OPC UA credentials are encrypted on the
-                    // model itself before it is serialized.
+                    // model itself for serialization and the plain values are restored afterwards.
+                    var plainUaUserName = GetOpcUaUserName(GetLoginCredentialInfo(GetUaClientInfo(plc)));
+                    var plainUaPassword = GetOpcUaPassword(GetLoginCredentialInfo(GetUaClientInfo(plc)));
+                    try
+                    {
                     if (GetAuthenticationMode(GetLoginCredentialInfo(GetUaClientInfo(plc))) == 1 && !IsBuildingForSubCpu(GetBuildServiceInstance()))
                     {
                         SetOpcUaUserName(GetLoginCredentialInfo(GetUaClientInfo(plc)), EncryptAes(GetOpcUaUserName(GetLoginCredentialInfo(GetUaClientInfo(plc))), protectionKey));
                         SetOpcUaPassword(GetLoginCredentialInfo(GetUaClientInfo(plc)), EncryptAes(GetOpcUaPassword(GetLoginCredentialInfo(GetUaClientInfo(plc))), protectionKey));
                     }
                     XMLConvertUtil.SerializeToFile<OPCUAClientModel>((OPCUAClientModel)GetUaClientInfo(plc), (string)CombinePath(GetPathString(driverDirectory), FormatString("drv_{0}.xml", driverIndex)));
+                    }
+                    finally
+                    {
+                        SetOpcUaUserName(GetLoginCredentialInfo(GetUaClientInfo(plc)), plainUaUserName);
+                        SetOpcUaPassword(GetLoginCredentialInfo(GetUaClientInfo(plc)), plainUaPassword);
+                    }
                 }
                 // driverIndex is a field, so numbering carries on across calls rather than
                 // restarting at zero for each connection.
