@@ -268,7 +268,10 @@ namespace DriverPackaging
             try
             {
                 // 装载相关信息
-                await CleanBinPathAsync(progressMonitor);
+                if (progressMonitor != null)
+                {
+                    await CleanBinPathAsync(progressMonitor);
+                }
                 // The gateway spot maps are emptied before loading so entries from an earlier
                 // build are not carried into this one.
                 ruleContext.GatewaySpotNumberDic.Clear();
