@@ -71,13 +71,15 @@ namespace AsyncStateMachines
 			StartPerfLog2("buildFileManager.AnyFileChanged_1", 0);
 			ProjectMetadata.ProjectMetadataManager stepTracker = ((IDependencyResolver)dependencyResolver).Resolve<ProjectMetadata.ProjectMetadataManager>();
 			stepTracker.Initialize((DirectoryName)GetParentDirectory2(projectFileName));
-			// The up-to-date path returns before the try, so neither the finally block nor the
-			// feature tracking runs. The address map is still exported.
+			// The up-to-date path returns before the try, so the feature tracking does not run;
+			// the build state is reset here as the finally block would. The address map is still
+			// exported.
 			if (!IsRecompileBuild2() && !HasChangedMetadataFiles(stepTracker) && FsProjectService.IsSameBiuldModel)
 			{
 				new AddrMapService().Export();
 				buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build_Output_BuildUpToDate}"));
 				buildMessageService.AppendLine((string)ParseString(configTemplate, "${res:Build.Output.Finish}"));
+				ResetBuildState();
 				return true;
 			}
 			// The recompile request is cleared only after the skip check. A pending recompile

@@ -90,6 +90,7 @@ namespace DriverPackaging
                 new AddrMapService().Export();
                 ((IBuildMessageService) this.buildMessageService).AppendLine(this.buildOptions.Parse("${res:Build_Output_BuildUpToDate}"));
                 ((IBuildMessageService) this.buildMessageService).AppendLine(this.buildOptions.Parse("${res:Build.Output.Finish}"));
+                this.ResetBuildFlags();
                 return true;
             }
             // The recompile request is consumed once the skip check has passed. A build that later
