@@ -57,13 +57,19 @@ namespace DynaGraphBinding
                 }
                 // The register address is built while the address is widened, so this call must
                 // stay between the widening and the restore.
-                dynagraph._ctl = RegisterAddressBuilder.TQXmrQZSqM(GetControlAddress(a), GetTempStore(GetServices(b)), GetHmiProjectBuilder(GetServices(b)), GetAddressLabelService(GetServices(b)), GetServiceItem(GetServices(b)), GetTagLibraryUpdater(GetServices(b)), false);
-            }
-            if (originalLength != -1)
-            {
-                // Puts the saved length back on the graph's control address so the widening does
-                // not outlast this build.
-                SetAddressLength(GetControlAddress(a), originalLength);
+                try
+                {
+                    dynagraph._ctl = RegisterAddressBuilder.TQXmrQZSqM(GetControlAddress(a), GetTempStore(GetServices(b)), GetHmiProjectBuilder(GetServices(b)), GetAddressLabelService(GetServices(b)), GetServiceItem(GetServices(b)), GetTagLibraryUpdater(GetServices(b)), false);
+                }
+                finally
+                {
+                    if (originalLength != -1)
+                    {
+                        // Puts the saved length back on the graph's control address so the widening does
+                        // not outlast this build.
+                        SetAddressLength(GetControlAddress(a), originalLength);
+                    }
+                }
             }
             return dynagraph;
         }

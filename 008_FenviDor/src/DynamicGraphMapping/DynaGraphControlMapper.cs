@@ -45,19 +45,26 @@ namespace DynamicGraphMapping
                     originalLength = model.ControlAddress.AddressLength;
                     model.ControlAddress.AddressLength = model.ControlAddress.AddressLength * num;
                 }
-                var services = context.Services;
-                dynamicControl._ctl = RegisterCompiler.BuildAddressValue(
-                    model.ControlAddress,
-                    services.RegisterTableService(),
-                    services.HmiProjectService(),
-                    services.AddressLabelService(),
-                    services.DeviceTagLibraryService(),
-                    services.SessionCache(),
-                    false);
-                // The wider length serves only this lookup; the model gets its own length back.
-                if (originalLength != -1)
+                try
                 {
-                    model.ControlAddress.AddressLength = originalLength;
+                    var services = context.Services;
+                    dynamicControl._ctl = RegisterCompiler.BuildAddressValue(
+                        model.ControlAddress,
+                        services.RegisterTableService(),
+                        services.HmiProjectService(),
+                        services.AddressLabelService(),
+                        services.DeviceTagLibraryService(),
+                        services.SessionCache(),
+                        false);
+                }
+                finally
+                {
+                    // The wider length serves only this lookup; the model gets its own length back,
+                    // also when the lookup throws.
+                    if (originalLength != -1)
+                    {
+                        model.ControlAddress.AddressLength = originalLength;
+                    }
                 }
             }
             return dynamicControl;
