@@ -69,10 +69,9 @@ namespace FenviDor.Build
             var usedPorts = projectModel.LocalConnectionInfo != null ? projectModel.LocalConnectionInfo.UsedPorts : null;
 
             var serviceCount = services != null ? services.Count() : 0;
-            // The folder is rebuilt from the project model only when the file count differs from
-            // the number of Ethernet services plus serial ports. If the counts match by chance, a
-            // device with mapping but no .cfg file yet gets no map files.
-            if (serviceCount + (usedPorts != null ? usedPorts.Count() : 0) != arrays.Length)
+            // The file list is always completed from the project model, so a device with mapping
+            // but no .cfg file yet still gets map files.
+            if (services != null || usedPorts != null)
             {
                 var list = arrays.ToList();
                 var projectDirectory = HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory;
@@ -81,8 +80,8 @@ namespace FenviDor.Build
                 {
                     foreach (var service in services)
                     {
-                        // OPC UA services are exported on their own, and only when the count check
-                        // above fails. They never take part in the .cfg file list.
+                        // OPC UA services are exported on their own. They never take part in the
+                        // .cfg file list.
                         if (service.IsOPCUAService)
                         {
                             this.ExportOpcUaService(buildContext, service);
@@ -303,9 +302,8 @@ namespace FenviDor.Build
             var index = 0;
             foreach (var node in nodes)
             {
-                // A node whose address cannot be deserialized or compiled is skipped without
-                // error. Its slot stays null and every later entry shifts down by one against
-                // PlcRegIndex.
+                // A node whose address cannot be deserialized or compiled raises its error, so no
+                // map list with shifted entries against PlcRegIndex is written.
                 try
                 {
                     if (node.NodeClass == OPCUANodeType.Object.ToString())
@@ -369,6 +367,7 @@ namespace FenviDor.Build
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
 
@@ -382,9 +381,8 @@ namespace FenviDor.Build
             // PortAmout and ComParams come from two separate segment builds. Both builds must
             // return the same port set, or the count will not match the array.
             mapHead.PortAmout = Convert.ToUInt16(comParams.Length);
-            // MapPcs counts every node, including Object nodes, while the map list holds only
-            // Variable nodes. The two counts can differ.
-            mapHead.MapPcs = Convert.ToUInt16(nodeModel.OPCUANodes.Count);
+            // MapPcs counts only Variable nodes, matching the entries of the map list.
+            mapHead.MapPcs = Convert.ToUInt16(nodeModel.OPCUANodes.Count(x => x.NodeClass == OPCUANodeType.Variable.ToString()));
             mapHead.ComParams = this.BuildComParams(buildContext);
             mapHead.Write(this.GetBinFilePath(AddrMapService.OPCUAHeaderFileName, buildContext, deviceId));
         }
@@ -414,8 +412,7 @@ namespace FenviDor.Build
 
         private void WriteAddrMapList(AddressMapSettingDataList settings, AddrMapType addrMapType, ProjectBuildContext buildContext, Guid deviceId)
         {
-            // Any failure drops the whole map list for this device without error, while its head
-            // file has already been written.
+            // Any failure is raised to the caller, while the head file has already been written.
             try
             {
                 var plcId = ((IReadonlyDeviceService)((HmiServiceContainer)buildContext.Services).HmiProjectService()).GetPLCIdByDeviceId(deviceId);
@@ -440,7 +437,7 @@ namespace FenviDor.Build
                     var deviceService = (IDeviceService)((FsServiceContainer)HmiServices.ProjectService.CurrentProject.Services).DeviceService;
                     // The register is looked up by RegId among the slave registers of the device's
                     // PLC. If no register matches, regInfo is null and the cast and access below
-                    // throw, which the catch swallows.
+                    // throw, which the catch passes on.
                     var regInfo = deviceService.GetSlaveRegInfosByDeviceId(plcId.Value).FirstOrDefault(p => p.Id == info.RegId);
 
                     addrMap.RegType = GetRegType((IRegister)regInfo);
@@ -465,6 +462,7 @@ namespace FenviDor.Build
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -469,8 +469,8 @@ namespace FenviDor.Build
         private void ExportMapList(AddressMapSettingDataList settingDataList, AddrMapType addrMapType, BuildProjectController buildContext, Guid deviceId)
         {
             // Any exception in the loop, such as a value too large for Convert.ToUInt16 or
-            // Convert.ToByte, or a RegId not found among the PLC's slave registers, ends the
-            // method without writing the map list. The header written before it stays.
+            // Convert.ToByte, or a RegId not found among the PLC's slave registers, is raised to
+            // the caller without writing the map list. The header written before it stays.
             try
             {
                 var plcId = buildContext.Services.GetHmiProjectBuilder().GetPLCIdByDeviceId(deviceId);
@@ -514,6 +514,7 @@ namespace FenviDor.Build
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
