@@ -91,15 +91,14 @@ namespace FenviDor.Build
 
             var existingAddrTableFiles = Directory.GetFiles(addrMapDirectory);
             var projectModel = buildContext.Services.GetHmiProjectBuilder().Model;
-            // Missing service or port lists count as zero in the comparison below.
+            // Either the service list or the port list may be missing.
             var ethernetServices = projectModel.ServiceInfo?.EthernetServiceInfos;
 
             var connectPorts = projectModel.LocalConnectionInfo?.UsedPorts;
 
-            // The missing-file pass runs only when the number of Ethernet services plus used
-            // serial ports differs from the number of files already in the folder. When the counts
-            // match, only the files on disk are exported, even if an enabled device has no file.
-            if ((ethernetServices?.Count ?? 0) + (connectPorts?.Count() ?? 0) != existingAddrTableFiles.Length)
+            // The missing-file pass runs whenever there are Ethernet services or used serial
+            // ports, and adds only the files not already in the folder.
+            if (ethernetServices != null || connectPorts != null)
             {
                 List<string> list = existingAddrTableFiles.ToList();
                 // Paths are built from the same project directory as GetFullPath, so Contains can
@@ -336,9 +335,9 @@ namespace FenviDor.Build
                 }
                 catch (Exception)
                 {
-                    // A node whose address cannot be deserialized or built adds no entry, and the
-                    // next node that succeeds takes the current index.
-                    continue;
+                    // A node whose address cannot be deserialized or built raises its error, so no
+                    // map list with entries shifted against PlcRegIndex is written.
+                    throw;
                 }
             }
 
@@ -357,9 +356,9 @@ namespace FenviDor.Build
             ComPrm[] comPrms = GetComPrms(buildContext);
             // PortAmout is the number of communication parameters listed in ComParams.
             head.PortAmout = Convert.ToUInt16(comPrms.Length);
-            // MapPcs counts every node, not only Variable nodes. Convert.ToUInt16 throws for more
-            // than 65535.
-            head.MapPcs = Convert.ToUInt16(opcuaNode.OPCUANodes.Count);
+            // MapPcs counts only Variable nodes, matching the map list. Convert.ToUInt16 throws for
+            // more than 65535.
+            head.MapPcs = Convert.ToUInt16(opcuaNode.OPCUANodes.Count(p => p.NodeClass == OPCUANodeType.Variable.ToString()));
             head.ComParams = GetComPrms(buildContext);
 
             head.Write(BuildFullFileName(OPCUAHeaderFileName, buildContext, deviceId));
