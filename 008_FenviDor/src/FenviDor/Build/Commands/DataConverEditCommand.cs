@@ -32,7 +32,11 @@ namespace FenviDor.Build.Commands
             // ShowDialog blocks until the dialog closes, so the import folder is only cleared
             // after editing ends.
             IoC.Resolve<IWindowManager>().ShowDialog(vm, settings: WindowManagerSettings.DefaultShowDialogSettings);
-            var project = HmiServices.ProjectService.CurrentProject.ProjectInformation as FsProject;
+            var project = HmiServices.ProjectService.CurrentProject?.ProjectInformation as FsProject;
+            if (project == null)
+            {
+                return;
+            }
             var zipPath = Path.Combine(project.HMIConfigInfo.ProjectDirectory, "ImportzipedFolder");
             if (Directory.Exists(zipPath))
             {
