@@ -195,6 +195,7 @@ namespace FenviDor.Build.HMIConfigurationServices
         /// </summary>
         private void RefreshPortIdDict()
         {
+            devicePortIdDict.Clear();
             foreach (PortModel port in Model.LocalConnectionInfo.UsedPorts)
             {
                 // Dictionary.Add throws ArgumentException if two ports carry the same DeviceId.
@@ -227,6 +228,7 @@ namespace FenviDor.Build.HMIConfigurationServices
             // Ethernet HMIs, then Ethernet PLCs. With two HMIs, those get 1 and 2, and the first
             // Ethernet PLC gets 3. Serial, internet PLC, service and recipe devices get no remote
             // id.
+            deviceRemoteIdDict.Clear();
             ushort i = 0;
             deviceRemoteIdDict.Add(Model.DeviceId, i);
             i++;
