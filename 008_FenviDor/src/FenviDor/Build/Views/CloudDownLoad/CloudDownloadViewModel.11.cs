@@ -51,7 +51,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
         var result = await VerifyPasswordsAsync(serverPasswords);
         foreach (var boxPwdResult in result)
         {
-          boxes.First(box => box.Password == boxPwdResult.Password).IsVerifyed = boxPwdResult.State == ServerPasswordCheckState.Success;
+          boxes.First(box => box.Box.SerialNumber == boxPwdResult.SerialNumber).IsVerifyed = boxPwdResult.State == ServerPasswordCheckState.Success;
         }
         // CanGoToNext depends on the verified flags just changed, so bound controls must query it
         // again.
