@@ -426,6 +426,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
             catch (Exception)
             {
+                IsDownloading = false;
                 // hasLoadedSettings picks the message. The first failure after a successful run
                 // shows the retry text and clears the flag. Every later failure shows the
                 // repeated-failure text until a run succeeds again.

@@ -443,6 +443,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
             catch (Exception)
             {
+                IsDownloading = false;
                 // isInitialized is set only after a run with no download failure, so the first
                 // failure after a success shows the "try again" message and clears the flag; any
                 // further failure shows the "failed continuously" message instead.
