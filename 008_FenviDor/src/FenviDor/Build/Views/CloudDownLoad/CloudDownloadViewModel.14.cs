@@ -543,6 +543,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
             catch (Exception)
             {
+                IsDownloading = false;
                 TorvotoMessageBox.Show(Langs.Lang("${res:FenviDor.Network.malfunction.please.try.again.later}"));
             }
         }

@@ -458,6 +458,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
             }
             catch (System.Exception)
             {
+                IsDownloading = false;
                 SD.MessageService.ShowMessage(SD.StringParser.Parse("${res:FenviDor.Network.malfunction.please.try.again.later}"), null);
             }
         }
