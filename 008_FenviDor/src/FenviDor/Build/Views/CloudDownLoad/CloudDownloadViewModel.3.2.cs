@@ -70,7 +70,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 SupportPID = defaultSupportPid;
 
                 var instance = (HMIConfig)GetHmiConfig3(GetHmiConfigInstance(), deviceHardwareVersion.Value);
-                var selectedModule = SearchModel.Modules.FirstOrDefault(module => string.Equals((string)GetModuleContent(module), (string)GetHmiConfigName(instance)));
+                var selectedModule = instance == null ? null : SearchModel.Modules.FirstOrDefault(module => string.Equals((string)GetModuleContent(module), (string)GetHmiConfigName(instance)));
                 instanceLabel = instance == null ? null : (string)GetHmiConfigName(instance);
 
                 // Build mode 2 leaves the device's own model unselected. Sub-processors are still

@@ -59,7 +59,7 @@ namespace FenviDor.Build.Views.CloudDownLoad
                 defaultSupportPid = configurationId.Value;
                 SupportPID = defaultSupportPid;
                 var config = (HMIConfig)FetchHmiConfig(GetConfigCollectionInstance(), configurationId.Value);
-                var selectedModule = SearchModel.Modules.FirstOrDefault(module => module.Text == (string)ReadConfigName(config));
+                var selectedModule = config == null ? null : SearchModel.Modules.FirstOrDefault(module => module.Text == (string)ReadConfigName(config));
                 allModulesLabel = config == null ? null : (string)ReadConfigName(config);
 
                 // In build mode 2 the main module is listed but not prechecked.
