@@ -8,11 +8,16 @@ namespace FenviDor.Build.Views.CloudDownLoad
     {
 
         /// <summary>
-        /// Resolved once, on first use of this type, from the project open at that moment; opening
-        /// another project later does not move this path, so settings would still be saved under
-        /// the first project's folder.
+        /// Resolved on each access from the project open at that moment, so settings are saved under
+        /// the current project's folder.
         /// </summary>
-        public static readonly string SnapSettings = System.IO.Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
+        public static string SnapSettings
+        {
+            get
+            {
+                return System.IO.Path.Combine((string)HmiServices.ProjectService.CurrentProject.ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
+            }
+        }
 
         /// <summary>
         /// 存储控制
