@@ -14,7 +14,13 @@ namespace FenviDor.Build.Views.CloudDownLoad
         /// <summary>
         /// Settings.xml路徑(位置絕對不能變動)
         /// </summary>
-        public static readonly string SnapSettings = Path.Combine((string)((IHmiProject)HmiServices.ProjectService.CurrentProject).ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
+        public static string SnapSettings
+        {
+            get
+            {
+                return Path.Combine((string)((IHmiProject)HmiServices.ProjectService.CurrentProject).ProjectInformation.ProjectDirectory, "Settings\\SnapSettings.xml");
+            }
+        }
 
         /// <summary>
         /// 儲存模式
@@ -231,9 +237,8 @@ namespace FenviDor.Build.Views.CloudDownLoad
         /// </summary>
         public void Save()
         {
-            // SnapSettings was computed once, when this type was first used, from the project that
-            // was current then, so every save writes to that project's folder even if another
-            // project has since become current. The DTO is rebuilt on each call, so the file holds
+            // SnapSettings is computed on each access from the project that is current then, so
+            // each save writes to the current project's folder. The DTO is rebuilt on each call, so the file holds
             // the values as they are at this call.
             DataContractSerializerHelper.SaveDto(SaveTo(), SnapSettings);
         }
