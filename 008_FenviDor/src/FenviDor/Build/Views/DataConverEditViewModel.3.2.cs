@@ -225,7 +225,7 @@ namespace FenviDor.Build.Views
                         dataGrid.Columns[index].IsReadOnly = true;
                     }
                 }
-                dataGrid.IsReadOnly = true;
+                dataGrid.IsReadOnly = false;
                 textBox.Background = new SolidColorBrush(Colors.Red);
             }
         }

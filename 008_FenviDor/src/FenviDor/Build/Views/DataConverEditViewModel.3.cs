@@ -189,8 +189,8 @@ namespace FenviDor.Build.Views
             }
             else
             {
-                // Cancelling the edit and locking every other column and the grid keeps the user
-                // on this cell until it holds a valid value; the red background marks it.
+                // Cancelling the edit and locking every other column keeps the user on this cell
+                // until it holds a valid value; the red background marks it.
                 SetCancelEdit(e, true);
                 for (int index = 1; index < GetColumnCount(editView.RecipeDataDataGrid.Columns); index++)
                 {
@@ -199,7 +199,7 @@ namespace FenviDor.Build.Views
                         SetColumnReadOnly(editView.RecipeDataDataGrid.Columns[index], true);
                     }
                 }
-                SetGridReadOnly(editView.RecipeDataDataGrid, true);
+                SetGridReadOnly(editView.RecipeDataDataGrid, false);
                 SetBackground(textBox, new SolidColorBrush(GetRedColor()));
             }
         }
