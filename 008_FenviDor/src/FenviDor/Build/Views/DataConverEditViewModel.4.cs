@@ -23,7 +23,7 @@ namespace FenviDor.Build.Views
             {
                 GetFormulaService(GetProjectServices(GetCurrentProject(GetProjectService())));
                 OpenFileDialog myOpenFileDialog = (OpenFileDialog)ShowOpenFileDialog("*.rcpg", "Binary files (*.rcpg)|*.rcpg;*.zip");
-                if (myOpenFileDialog.ShowDialog() == true || !string.IsNullOrEmpty(myOpenFileDialog.FileName) || System.IO.File.Exists(myOpenFileDialog.FileName))
+                if (myOpenFileDialog.ShowDialog() == true && !string.IsNullOrEmpty(myOpenFileDialog.FileName) && System.IO.File.Exists(myOpenFileDialog.FileName))
                 {
                     // State from any previous import is cleared before extraction starts.
                     dataTableFileNames = new Dictionary<string, string>();
