@@ -106,8 +106,13 @@ public partial class DataConverEditViewModel : Screen
                                 if (type != DataType.String && type != DataType.Double && type != DataType.Float && type != DataType.Char)
                                 {
                                     int decimalPlace = GetDecimalPlace(dataType);
-                                    // A value without a "." is left as is, so "12" with 2 decimal
-                                    // places is written as 12, not 1200.
+                                    // A value without a "." is treated as having an empty
+                                    // fraction, so "12" with 2 decimal places is written as 1200.
+                                    if (value.Length > 0 && !value.Contains("."))
+                                    {
+                                        value += ".";
+                                    }
+
                                     if (value.Contains("."))
                                     {
                                         string[] parts = value.Split('.');

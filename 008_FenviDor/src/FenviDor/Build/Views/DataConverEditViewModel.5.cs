@@ -104,10 +104,15 @@ namespace FenviDor.Build.Views
                                         // zeros, padded to DecimalPlace, and joined to the integer
                                         // part. For example, "12.50" with DecimalPlace 2 becomes
                                         // "1250", and "3.1" with DecimalPlace 3 becomes "3100". A
-                                        // value with no point is written unscaled.
+                                        // value with no point is scaled too, so "12" with
+                                        // DecimalPlace 2 becomes "1200".
                                         if (dataType != DataType.STRING && dataType != DataType.DOUBLE && dataType != DataType.FLOAT && dataType != DataType.FLAG16BIT)
                                         {
                                             int decimalPlace = listRecipeDataType[i].DecimalPlace;
+                                            if (strdata.ToString().Length > 0 && !strdata.ToString().Contains("."))
+                                            {
+                                                strdata = strdata + ".";
+                                            }
                                             if (strdata.ToString().Contains("."))
                                             {
                                                 string[] str = strdata.ToString().Split('.');
