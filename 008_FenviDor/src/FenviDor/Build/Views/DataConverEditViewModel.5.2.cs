@@ -122,12 +122,15 @@ public partial class DataConverEditViewModel : Screen
                                             fraction = fraction.Substring(0, fraction.Length - 1);
                                         }
 
-                                        // A fraction longer than the decimal places is kept whole,
-                                        // so "1.234" with 2 places becomes 1234 and the scale of
-                                        // that value no longer matches the others.
+                                        // A fraction longer than the decimal places is cut to
+                                        // them, so "1.234" with 2 places becomes 123.
                                         if (fraction.Length < decimalPlace)
                                         {
                                             fraction = fraction.PadRight(decimalPlace, '0');
+                                        }
+                                        else if (fraction.Length > decimalPlace)
+                                        {
+                                            fraction = fraction.Substring(0, decimalPlace);
                                         }
 
                                         value = parts[0] + fraction;

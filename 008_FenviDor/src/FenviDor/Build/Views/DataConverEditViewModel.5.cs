@@ -125,6 +125,10 @@ namespace FenviDor.Build.Views
                                                 {
                                                     str1 = str1.PadRight(decimalPlace, '0');
                                                 }
+                                                else if (str1.Length > decimalPlace)
+                                                {
+                                                    str1 = str1.Substring(0, decimalPlace);
+                                                }
                                                 strdata = str[0] + str1;
                                                 strdata = strdata.ToString().Replace(".", "");
                                             }
@@ -177,7 +181,7 @@ namespace FenviDor.Build.Views
                                                 {
                                                     for (int j = 0; j < bufferLength - validLength; j++)
                                                     {
-                                                        wr.Write((char)0);
+                                                        wr.Write((byte)0);
                                                     }
                                                 }
                                                 break;
