@@ -153,8 +153,8 @@ namespace FenviDor.HMI.Formula
                                 var lastRow = DataTable.AsEnumerable().LastOrDefault();
                                 var lasttRow = DataTable.AsEnumerable().Where(x => x[1].ToString() == "Recipe0").LastOrDefault();
                                 // Collects rows whose name contains "Recipe" and ends in digits.
-                                // The text left after removing "Recipe" must parse as an unsigned
-                                // number, or the conversion throws.
+                                // Only those whose text left after removing "Recipe" parses as an
+                                // unsigned number count toward the numbering.
                                 var rowStartWithRecipe = DataTable.AsEnumerable().Where(x => x[1].ToString().Contains("Recipe") && (new Regex(@"\d+$").Matches(x[1].ToString()).Count > 0)).ToList();
                                 List<ulong> listNum = new List<ulong>();
                                 ulong maxNumber = 0;
@@ -164,9 +164,13 @@ namespace FenviDor.HMI.Formula
                                     {
                                         //默认都是"Recipe+数字" 只需要获取数字最大值
                                         string name = row[1].ToString().Replace("Recipe", "");
-                                        listNum.Add(Convert.ToUInt64(name));
+                                        ulong number;
+                                        if (UInt64.TryParse(name, out number))
+                                        {
+                                            listNum.Add(number);
+                                        }
                                     }
-                                    maxNumber = listNum.Max();
+                                    maxNumber = listNum.DefaultIfEmpty().Max();
                                 }
                                 var addId = lastRow[0].ToString();
                                 // "Recipe0" is handed out first, as long as no row has exactly
@@ -295,9 +299,13 @@ namespace FenviDor.HMI.Formula
                         {
                             //默认都是"Recipe+数字" 只需要获取数字最大值
                             string name = row[1].ToString().Replace("Recipe", "");
-                            listNum.Add(Convert.ToUInt64(name));
+                            ulong number;
+                            if (UInt64.TryParse(name, out number))
+                            {
+                                listNum.Add(number);
+                            }
                         }
-                        maxNumber = listNum.Max();
+                        maxNumber = listNum.DefaultIfEmpty().Max();
                     }
                     var addId = lastRow[0].ToString();
                     DataRow dr = DataTable.NewRow();

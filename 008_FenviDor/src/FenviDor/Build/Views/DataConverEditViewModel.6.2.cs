@@ -37,9 +37,8 @@ namespace FenviDor.Build.Views
                         {
                             // 配方名称
                             DataRow dr = RecipeDataTable.AsEnumerable().Where(r => r[i].ToString() == "Recipe0").LastOrDefault();
-                            // Every name starting with "Recipe" must have a suffix that parses as
-                            // UInt64. Any other suffix makes Convert.ToUInt64 throw, and nothing
-                            // here catches it, so no row is added.
+                            // A name starting with "Recipe" counts toward numbering only when its
+                            // suffix parses as UInt64; other suffixes are skipped.
                             List<DataRow> recipes = RecipeDataTable.AsEnumerable().Where(r => r[i].ToString().StartsWith("Recipe")).ToList();
                             List<ulong> idnum = new List<ulong>();
                             ulong idnumber = 0;
@@ -48,9 +47,13 @@ namespace FenviDor.Build.Views
                                 foreach (DataRow item in recipes)
                                 {
                                     string name = item[1].ToString().Replace("Recipe", "");
-                                    idnum.Add(Convert.ToUInt64(name));
+                                    ulong num;
+                                    if (UInt64.TryParse(name, out num))
+                                    {
+                                        idnum.Add(num);
+                                    }
                                 }
-                                idnumber = idnum.Max();
+                                idnumber = idnum.DefaultIfEmpty().Max();
                             }
                             // A numbered name is issued only once a row named exactly "Recipe0"
                             // exists; otherwise the new row is named "Recipe0". Example: with

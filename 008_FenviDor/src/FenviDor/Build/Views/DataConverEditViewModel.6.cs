@@ -52,13 +52,16 @@ namespace FenviDor.Build.Views
                     {
                         foreach (var dr in recipeRows)
                         {
-                            // The name is stripped of "Recipe" and parsed as an unsigned number. A
-                            // name that is not numeric throws FormatException, and nothing in this
-                            // method catches it.
+                            // The name is stripped of "Recipe" and parsed as an unsigned number; a
+                            // name that is not numeric is skipped.
                             var SubFormulaNameTwo = dr[1].ToString().Replace("Recipe", "");
-                            listTwoString.Add(Convert.ToUInt64(SubFormulaNameTwo));
+                            ulong number;
+                            if (UInt64.TryParse(SubFormulaNameTwo, out number))
+                            {
+                                listTwoString.Add(number);
+                            }
                         }
-                        maxNumber = listTwoString.Max();
+                        maxNumber = listTwoString.DefaultIfEmpty().Max();
                     }
 
                     // Without a lastData row, the new name is Recipe0. Otherwise it is one past
