@@ -244,6 +244,8 @@ namespace FontAtlas
             foreach (var t in from t in _texts where t.GetFontInfo().FontType == FontType.Normal select t)
             {
                 var fontFile = GetFontFile(t.GetFontInfo().FontName);
+                if (string.IsNullOrEmpty(fontFile))
+                    continue;
                 if (!neededTexts.ContainsKey(fontFile))
                     neededTexts.Add(fontFile, string.Empty);
                 neededTexts[fontFile] = MergeTexts(neededTexts[fontFile], t.Text);
@@ -330,7 +332,7 @@ namespace FontAtlas
             {
                 case FontType.Normal:
                     var longName = GetFontFile(fontName);
-                    if (_fontFiles.ContainsKey(longName))
+                    if (!string.IsNullOrEmpty(longName) && _fontFiles.ContainsKey(longName))
                     {
                         var alias = _fontFiles[longName];
                         return _fontAndIds.ContainsKey(alias) ? _fontAndIds[alias] : (ushort)0;

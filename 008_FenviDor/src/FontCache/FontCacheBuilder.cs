@@ -311,6 +311,8 @@ namespace FontCache
             {
                 foreach (var item in m_fontFileTexts.Keys)
                 {
+                    if (IsSameString(m_fontFileTexts[item].ToString(), AllTextMarker))
+                        continue;
                     string fileName = Path.GetFileName(item);
                     if (fileName == null)
                         throw new ArgumentNullException("relativeFileName");
@@ -397,6 +399,7 @@ namespace FontCache
                         {
                             File.Copy(item.Key, destFileName);
                         }
+                        m_fontFileTexts[item.Key] = new StringBuilder((string)AllTextMarker);
                     }
                     else
                     {
@@ -409,7 +412,8 @@ namespace FontCache
                             // trimmed file is only written in GetFontEntries.
                             if (m_fontFileTexts.ContainsKey(item.Key))
                             {
-                                m_fontFileTexts[item.Key].Append(value2);
+                                if (!IsSameString(m_fontFileTexts[item.Key].ToString(), AllTextMarker))
+                                    m_fontFileTexts[item.Key].Append(value2);
                             }
                             else
                             {
@@ -447,6 +451,8 @@ namespace FontCache
                 // Font names map to file paths through a per-builder cache, so the font file
                 // service is asked at most once per name.
                 string value = GetFontFileName(item.GetFont().FontName);
+                if (IsEmptyString(value))
+                    continue;
                 if (!result.ContainsKey(value))
                 {
                     result.Add(value, string.Empty);

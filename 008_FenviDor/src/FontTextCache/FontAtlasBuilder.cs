@@ -292,6 +292,11 @@ namespace FontTextCache
             foreach (var textModel in this._fontRuns.Where(t => t.QbW75fDLZA().FontType == FontType.Font2SeparateFile))
             {
                 var fontFile = MapFont2Name(textModel.QbW75fDLZA().FontName);
+                if (string.IsNullOrEmpty(fontFile))
+                {
+                    continue;
+                }
+
                 if (!fontInnerTexts.ContainsKey(fontFile))
                 {
                     fontInnerTexts.Add(fontFile, string.Empty);
@@ -392,7 +397,7 @@ namespace FontTextCache
                 case FontType.Font2SeparateFile:
                     strFontName = MapFont2Name(fontName);
                     // Files skipped by the generation step, or a name never mapped, return 0.
-                    if (!this._fontFileNames.ContainsKey(strFontName))
+                    if (string.IsNullOrEmpty(strFontName) || !this._fontFileNames.ContainsKey(strFontName))
                     {
                         return 0;
                     }
