@@ -204,9 +204,16 @@ namespace FontAtlas
                 if (saveFontFileName == null)
                     throw new ArgumentNullException("relativeFileName");
                 var saveFontFilePath = Path.Combine(_fontsDirectory, saveFontFileName);
-                // Two source paths with the same file name map to distinct targets, and _fontFiles
-                // records the renamed one so GetFontId can find its id.
+                // Two source paths with the same file name map to distinct targets, also when the
+                // first was not written (default font, msyh.ttf), and _fontFiles records the
+                // renamed one so GetFontId can find its id.
+                var baseFontFileName = saveFontFileName;
                 saveFontFilePath = GetNextValidSaveFileName(saveFontFilePath);
+                for (var nameNumber = 1; _fontAndIds.ContainsKey(Path.GetFileName(saveFontFilePath)); nameNumber++)
+                {
+                    saveFontFilePath = GetNextValidSaveFileName(Path.Combine(_fontsDirectory,
+                        Path.GetFileNameWithoutExtension(baseFontFileName) + nameNumber + Path.GetExtension(baseFontFileName)));
+                }
                 saveFontFileName = Path.GetFileName(saveFontFilePath);
 
                 var fileName1 = new FileName(name.Key);

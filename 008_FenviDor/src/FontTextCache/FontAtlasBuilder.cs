@@ -244,9 +244,18 @@ namespace FontTextCache
                     throw new ArgumentNullException("relativeFileName");
                 }
 
-                // When the name already exists in the fonts directory, a number is appended, so
-                // two source files both named x.ttf become x.ttf and x1.ttf.
+                // When the name already exists in the fonts directory or was given to an earlier
+                // font, a number is appended, so two source files both named x.ttf become x.ttf
+                // and x1.ttf.
                 var fontFilePath = GetUniqueFileName(Path.Combine(this._fontsDirectory, fileName));
+                var nameNumber = 0;
+                while (_font2SeparateTextFileIdNums.ContainsKey(Path.GetFileName(fontFilePath)))
+                {
+                    nameNumber++;
+                    fontFilePath = GetUniqueFileName(Path.Combine(this._fontsDirectory,
+                        Path.GetFileNameWithoutExtension(fileName) + nameNumber + Path.GetExtension(fileName)));
+                }
+
                 fileName = Path.GetFileName(fontFilePath);
 
                 var tempTtfFileName = new FileName(fontInner.Key);
