@@ -64,9 +64,10 @@ namespace FunctionKeyOperMapping
                     break;
                 case SwitchKeyboardFuncType.Unicode:
                     x._flag = 773;
-                    // Only the first character of Key is sent, so an empty or null Key throws here
-                    // rather than producing an Oper.
-                    x._prm[0] = VarFactory.StringToVar(keyboard.Key[0].ToString(), true, false);
+                    // Only the first character of Key is sent; an empty or null Key leaves the
+                    // parameter unset.
+                    if (!string.IsNullOrEmpty(keyboard.Key))
+                        x._prm[0] = VarFactory.StringToVar(keyboard.Key[0].ToString(), true, false);
                     break;
                 case SwitchKeyboardFuncType.MoveCursor:
                     // The direction selector goes in the top byte, so the base code survives the

@@ -73,9 +73,10 @@ namespace SwitchKeyFunctions
           break;
         case SwitchKeyboardFuncType.Character:
           oper._flag = 773U;
-          // Only the first character of Key is sent. An empty Key makes the indexer throw
-          // IndexOutOfRangeException, and a null Key throws NullReferenceException.
-          oper._prm[0] = (Var)CreateVariable(GetCharAt(GetKey(model), 0).ToString(), true, false);
+          // Only the first character of Key is sent; an empty or null Key leaves the parameter
+          // unset.
+          if (!string.IsNullOrEmpty((string)GetKey(model)))
+            oper._prm[0] = (Var)CreateVariable(GetCharAt(GetKey(model), 0).ToString(), true, false);
           break;
         case SwitchKeyboardFuncType.CursorMove:
           oper._flag = 774U;

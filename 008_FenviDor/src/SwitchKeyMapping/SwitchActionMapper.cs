@@ -85,9 +85,10 @@ namespace SwitchKeyMapping
                     break;
                 case SwitchKeyboardFuncType.CharKeyInpuyFunc:
                     result._flag = 0x0305u;
-                    // Only the first character of Key is encoded, and an empty Key makes the index
-                    // throw.
-                    result._prm[0] = (Var)Conversion2.ValueConverter2.ToVarFromText(keyord.Key[0].ToString(), true, false);
+                    // Only the first character of Key is encoded; an empty or null Key leaves the
+                    // parameter unset.
+                    if (!string.IsNullOrEmpty(keyord.Key))
+                        result._prm[0] = (Var)Conversion2.ValueConverter2.ToVarFromText(keyord.Key[0].ToString(), true, false);
                     break;
                 case SwitchKeyboardFuncType.MouseClickFunc:
                     // These four actions carry only their code and set no parameters.
