@@ -203,9 +203,9 @@ namespace GCodeEditorBuild
                             gcodePath = plcConfigOther.GcodePath;
                             var registerInfo = new RegisterInfo();
                             // A synthetic "GcodePath" register is appended to the target device's
-                            // configuration each time a match is found, so building the editor
-                            // changes that configuration. Its Id and RealId both come from the PLC
-                            // config's GcodePath.
+                            // configuration unless one with the same Id is already there, so
+                            // repeated builds do not add it again. Its Id and RealId both come from
+                            // the PLC config's GcodePath.
                             var device = (IDevice)currentProject.Services.DeviceService.GetDeviceByDeviceId(obj.CodeEditorNormalModel.TargetPLCId);
                             if (device != null && device.GetConfiguration() is PLCConfig plcConfig)
                             {
@@ -219,7 +219,8 @@ namespace GCodeEditorBuild
                                 registerInfo.SubType = HexType.Hex;
                                 registerInfo.SubAddrLen = 8;
                                 registerInfo.RealId = Convert.ToUInt32(gcodePath);
-                                plcConfig.Registers.Add(registerInfo);
+                                if (!System.Linq.Enumerable.Any(plcConfig.Registers, r => r.Id == registerInfo.Id && r.Name == registerInfo.Name))
+                                    plcConfig.Registers.Add(registerInfo);
                             }
 
                             // 指定特定地址所在的寄存器. 需要指定AddressType为其他类型，保证不会重复读取。

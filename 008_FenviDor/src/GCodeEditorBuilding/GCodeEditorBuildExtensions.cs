@@ -281,7 +281,19 @@ namespace GCodeEditorBuilding
                                             register.SubAddrLen = 8u;
                                             register.RealId = Convert.ToUInt32(index);
 
-                                            configuration.Registers.Add(register);
+                                            var registerExists = false;
+                                            foreach (var existing in configuration.Registers)
+                                            {
+                                                if (existing.Id == register.Id && existing.Name == register.Name)
+                                                {
+                                                    registerExists = true;
+                                                    break;
+                                                }
+                                            }
+                                            if (!registerExists)
+                                            {
+                                                configuration.Registers.Add(register);
+                                            }
                                         }
                                     }
 
