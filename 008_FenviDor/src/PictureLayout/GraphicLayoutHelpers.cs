@@ -21,10 +21,9 @@ namespace PictureLayout
         public static IEnumerable<Tuple<Rect, byte[]>> GetStaticPictures(this object container)
         {
             Vector offset = new Vector();
-            // Every graphic is cast with "as", so an element that is not a StaticPictureInfo
-            // yields null and the next Select throws on info.NormalInfo. The offset is the zero
-            // vector, so positions pass through unchanged.
-            return ((IEnumerable<IGraphic>)((GraphicContainerBase<FenviDor.HMI.GraphStatusInfo>)container).Graphicses).Select(g => g as StaticPictureInfo).Select(info => new Tuple<Rect, byte[]>(LocationCalculator.Offset(info.NormalInfo.Position, offset), info.NormalInfo.ImageData));
+            // Only StaticPictureInfo elements are taken; any other graphic is skipped. The offset
+            // is the zero vector, so positions pass through unchanged.
+            return ((IEnumerable<IGraphic>)((GraphicContainerBase<FenviDor.HMI.GraphStatusInfo>)container).Graphicses).OfType<StaticPictureInfo>().Select(info => new Tuple<Rect, byte[]>(LocationCalculator.Offset(info.NormalInfo.Position, offset), info.NormalInfo.ImageData));
         }
 
         /// <summary>
