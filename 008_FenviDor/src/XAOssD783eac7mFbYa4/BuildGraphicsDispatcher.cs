@@ -90,13 +90,14 @@ namespace XAOssD783eac7mFbYa4
             var context_ = (IBuildContext)context;
             var statictext_ = (StaticTextModel)item;
             // While the cache is enabled, measured limits are reused per element id. An empty id
-            // always triggers a fresh measurement, which is then added under that id.
+            // always triggers a fresh measurement, which never enters the cache.
             if (IsCacheReady)
             {
                 if (statictext_.UniqueId == Guid.Empty || !ComponentSizeCache.ContainsKey(statictext_.UniqueId.ToString()))
                 {
                     component = ComponentSizeLimtFactory.CreateForStaticText(statictext_.NormalInfo, context_.Services.LanguageService(), context_.Services.TextLibraryService());
-                    ComponentSizeCache.Add(statictext_.UniqueId.ToString(), component);
+                    if (statictext_.UniqueId != Guid.Empty)
+                        ComponentSizeCache.Add(statictext_.UniqueId.ToString(), component);
                 }
                 else
                 {

@@ -125,7 +125,10 @@ namespace Graphics.Components.Build
                         (IReadonlyLanguageConfigService)((StudioServiceContainer)((BuildContext)buildContext).Services).GetLanguageServiceInstance(),
                         (IReadonlyTextLibraryService)((StudioServiceContainer)((BuildContext)buildContext).Services).GetTextLibService()
                         );
-                    componentSizeLimits.Add(((GraphicBaseModel)graph).UniqueId.ToString(), ret);
+                    if (((GraphicBaseModel)graph).UniqueId != Guid.Empty)
+                    {
+                        componentSizeLimits.Add(((GraphicBaseModel)graph).UniqueId.ToString(), ret);
+                    }
                 }
             }
             else
