@@ -271,7 +271,7 @@ namespace GraphicsLayout
                 return -32768;
             }
 
-            return NumberConvertExtensions.SafeCeilingToInt16(value);
+            return NumberConvertExtensions.SafeRoundToInt16(value);
         }
 
         /// <summary>
