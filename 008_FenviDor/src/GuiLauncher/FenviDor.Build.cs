@@ -96,6 +96,10 @@ namespace GuiLauncher
             {
                 this.StartCloseTimer(240L);
             }
+            else if (closeTimer != null)
+            {
+                closeTimer.Stop();
+            }
             guiProcess.EnableRaisingEvents = true;
             guiProcess.Exited += new EventHandler(this.OnGuiExited);
         }
@@ -105,9 +109,15 @@ namespace GuiLauncher
             // While set, the Exited handlers return early so stopping one process does not trigger
             // closing the other.
             isClosing = true;
-            this.StopGuiProcess();
-            this.StopServerProcess();
-            isClosing = false;
+            try
+            {
+                this.StopGuiProcess();
+                this.StopServerProcess();
+            }
+            finally
+            {
+                isClosing = false;
+            }
         }
 
         /// <summary>
@@ -136,16 +146,16 @@ namespace GuiLauncher
         /// </summary>
         private void OnServerExited(object sender, EventArgs e)
         {
-            if (serverProcess == null)
-            {
-                return;
-            }
             if (isClosing)
             {
                 return;
             }
-            serverProcess.Dispose();
-            serverProcess = null;
+            Process process = System.Threading.Interlocked.Exchange(ref serverProcess, null);
+            if (process == null)
+            {
+                return;
+            }
+            process.Dispose();
             this.CloseGui();
         }
 
@@ -203,6 +213,7 @@ namespace GuiLauncher
                 closeTimer.AutoReset = false;
                 closeTimer.Enabled = true;
             }
+            closeTimer.Stop();
             closeTimer.Start();
         }
 
@@ -221,7 +232,7 @@ namespace GuiLauncher
         {
             if (this.IsServerRunning())
             {
-                this.CloseServer();
+                this.StopServerProcess();
             }
             ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FCS.exe"), arguments) { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             serverProcess = Process.Start(startInfo);
@@ -255,10 +266,12 @@ namespace GuiLauncher
         /// </summary>
         private void CloseServer()
         {
-            if (serverProcess != null)
+            Process process = System.Threading.Interlocked.Exchange(ref serverProcess, null);
+            if (process != null)
             {
-                serverProcess.CloseMainWindow();
-                serverProcess.WaitForExit();
+                process.CloseMainWindow();
+                process.WaitForExit();
+                process.Dispose();
             }
         }
 

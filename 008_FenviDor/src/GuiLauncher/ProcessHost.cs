@@ -64,6 +64,10 @@ namespace GuiLauncher
                 {
                     StartCheckTimer(15L);
                 }
+                else if (checkTimer != null)
+                {
+                    StopTimer(checkTimer);
+                }
                 // Exited is raised only when EnableRaisingEvents is true. Without it, closing the
                 // interface would never close the server.
                 SetEnableRaisingEvents(guiProcess, true);
@@ -91,6 +95,7 @@ namespace GuiLauncher
                 SetAutoReset(checkTimer, false);
                 SetEnabled(checkTimer, true);
             }
+            StopTimer(checkTimer);
             StartTimer(checkTimer);
         }
 
@@ -116,10 +121,12 @@ namespace GuiLauncher
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseServer()
         {
-            if (serverProcess != null)
+            object process = System.Threading.Interlocked.Exchange(ref serverProcess, null);
+            if (process != null)
             {
-                CloseMainWindow2(serverProcess);
-                WaitForProcessExit(serverProcess);
+                CloseMainWindow2(process);
+                WaitForProcessExit(process);
+                DisposeObject(process);
             }
         }
 
@@ -231,12 +238,11 @@ namespace GuiLauncher
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void StartServer(string arguments)
         {
-            // An existing server is asked to close, and its exit is awaited, before a new one
-            // starts. When the running server was not started by this host, the tracked handle is
-            // null and nothing is closed.
+            // An existing server, tracked or found by name, is closed, and its exit is awaited,
+            // before a new one starts.
             if (IsServerRunning())
             {
-                CloseServer();
+                TerminateServer();
             }
             ProcessStartInfo startInfo = new ProcessStartInfo(
                 (string) CombinePath(GetBaseDirectory(GetCurrentDomain()),
@@ -255,12 +261,16 @@ namespace GuiLauncher
         private void OnServerExited(object sender, EventArgs e)
         {
             // This mirrors OnGuiExited: when the server ends, the interface is closed too.
-            if (serverProcess == null || isChecking)
+            if (isChecking)
             {
                 return;
             }
-            DisposeComponent(serverProcess);
-            serverProcess = null;
+            object process = System.Threading.Interlocked.Exchange(ref serverProcess, null);
+            if (process == null)
+            {
+                return;
+            }
+            DisposeComponent(process);
             // CloseGui blocks in WaitForExit until the interface has exited.
             CloseGui();
         }
