@@ -135,11 +135,17 @@ namespace GuiLauncher
         {
             // While this flag is set, OnGuiExited and OnServerExited return at once. That keeps
             // them from disposing a process or waiting on it while the terminate methods still
-            // hold it. The flag is not reset if either terminate call throws.
+            // hold it. The flag is reset even if either terminate call throws.
             isChecking = true;
-            TerminateGui();
-            TerminateServer();
-            isChecking = false;
+            try
+            {
+                TerminateGui();
+                TerminateServer();
+            }
+            finally
+            {
+                isChecking = false;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
