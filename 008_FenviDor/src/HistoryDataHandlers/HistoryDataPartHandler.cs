@@ -365,7 +365,7 @@ namespace HistoryDataHandlers
 
                         columnInfo.IsZoomOffsetValueConstant = channel.ZoomOffsetValueType == NumericCharValueType.Constant;
                         if (channel.ZoomOffsetValueType == NumericCharValueType.Constant)
-                            columnInfo.ZoomOffsetValueConstant = channel.ZoomGainConstant;
+                            columnInfo.ZoomOffsetValueConstant = channel.ZoomOffsetConstant;
                         else
                             columnInfo.ZoomOffsetValueAddress = ToXmlVar((Var)((ReferenceList<LstChnPrm>)dataList._title).References[channelIndex]._calc._prm[1], context);
                     }
