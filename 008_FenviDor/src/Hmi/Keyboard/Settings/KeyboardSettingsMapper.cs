@@ -25,9 +25,9 @@ namespace Hmi.Keyboard.Settings
             // Null means no keyboard record is written for this port.
             if(IsKeyboardUsed(a)==false)
                 return null;
-            // A port type left at its default value also yields null. PortIndex is the last
-            // character of ComPort as a zero-based number: "COM3" gives "3", then 3 - 1 = 2. Only
-            // that final character is read.
+            // A port type left at its default value also yields null. PortIndex is the trailing
+            // digits of ComPort as a zero-based number: "COM3" gives "3", then 3 - 1 = 2. All
+            // trailing digits are read, so "COM12" gives 11.
             if(GetPortType(a) != default(KeyboardPortType))
                 return new SerialSettings
                                 {
@@ -38,7 +38,7 @@ namespace Hmi.Keyboard.Settings
                                     Parity = (byte) GetParity(a),
                                     Enabled = 1,
                                     KeyboardId = (ushort) GetKeyboardId(a),
-                                    PortIndex = (ushort) (ParseInt(GetSubstring(GetComPort(a),GetStringLength(GetComPort(a))-1,1)) - 1)
+                                    PortIndex = (ushort) (ParseInt(GetSubstring(GetComPort(a),GetTrailingDigitsStart(GetComPort(a)),GetStringLength(GetComPort(a))-GetTrailingDigitsStart(GetComPort(a)))) - 1)
                                 };
             return null;
         }
@@ -128,8 +128,17 @@ namespace Hmi.Keyboard.Settings
             return ((string) a).Length;
         }
 
+        private static int GetTrailingDigitsStart(object a)
+        {
+            string s = (string) a;
+            int i = s.Length;
+            while (i > 0 && s[i - 1] >= '0' && s[i - 1] <= '9')
+                i--;
+            return i;
+        }
+
         /// <summary>
-        /// An empty port string makes the start index -1, and Substring then throws
+        /// A start index or length outside the string makes Substring throw
         /// ArgumentOutOfRangeException.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -139,7 +148,7 @@ namespace Hmi.Keyboard.Settings
         }
 
         /// <summary>
-        /// Throws FormatException when the character is not a digit.
+        /// Throws FormatException when the text is not a number.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int ParseInt(object a)
