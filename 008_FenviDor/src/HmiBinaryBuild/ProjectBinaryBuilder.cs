@@ -35,6 +35,7 @@ namespace HmiBinaryBuild
         private readonly IDependencyResolver _resolver;
         private readonly ILoggingService _loggingService;
         private static List<FenviDor.Build.Common.Structs.StartSeg> OneSegTabs = new List<FenviDor.Build.Common.Structs.StartSeg>();
+        private static string OneSegTabsProjectDirectory;
 
         public ProjectBinaryBuilder([NotNull] IDependencyResolver resolver, [NotNull] ILoggingService loggingService)
         {
@@ -167,10 +168,12 @@ namespace HmiBinaryBuild
             FenviDor.Build.Common.Structs.StartSeg startSeg = null;
 
             // The start segment table is cached in a static list shared by every builder; an empty
-            // list forces a full rebuild, otherwise the cached table is reused and only its
-            // version is refreshed.
-            if (OneSegTabs.Count <= 0)
+            // list, a rebuild request or a different project forces a full rebuild, otherwise the
+            // cached table is reused and only its version is refreshed.
+            string projectDirectory = (string)(Torvoto.PathName)buildContext.ProjectDirectory;
+            if (OneSegTabs.Count <= 0 || isNeedRebuild || OneSegTabsProjectDirectory != projectDirectory)
             {
+                OneSegTabs.Clear();
                 startSeg = new FenviDor.Build.Common.Structs.StartSeg();
                 resbuildSegTab = true;
             }
@@ -305,6 +308,7 @@ namespace HmiBinaryBuild
                     // Before caching, the table's pid is set from the first sub-CPU; with no
                     // sub-CPUs the table is not cached.
                     startSeg._segTab._sys._globHmiPrm._pid = (uint)hmiconfig.SubCPUs[0].SubID;
+                    OneSegTabsProjectDirectory = projectDirectory;
                     OneSegTabs.Add(startSeg);
                 }
             }
