@@ -117,9 +117,9 @@ namespace HmiDeviceServices
 
             LoadRecipeDevice(formulaService);
             
-            // This must run after every Load step because it reads the same Model lists. It only
-            // adds, so a second Load on the same instance throws on the first id that is already
-            // present.
+            // This must run after every Load step because it reads the same Model lists. It
+            // clears both dictionaries first, so a second Load on the same instance rebuilds
+            // them.
             InitializeDictionaryObject();
         }
 
@@ -178,6 +178,9 @@ namespace HmiDeviceServices
 
         private void InitializeDictionaryObject()
         {
+            deviceShiftIdDic.Clear();
+            deviceIdShiftRemoteIdDic.Clear();
+
             foreach (PortModel serialInfo in Model.LocalConnectionInfo.UsedPorts)
             {
                 // Serial ports keep their own PortID as the port id. Dictionary.Add throws if a

@@ -90,12 +90,14 @@ namespace App.Devices
             if (formulaService == null)
                 throw new ArgumentNullException("formulaService");
 
-            // Initialize should run once per instance. The id dictionaries are never cleared, so a
-            // second call throws on the repeated keys.
+            // The id dictionaries are cleared before they are filled, so a second call rebuilds
+            // them.
             Model = deviceModel;
             // Devices must exist before numbering, and before GetPLCIdByDeviceId can resolve a
             // configuration.
             CreateDevices(formulaService);
+            _portIds.Clear();
+            _remoteIds.Clear();
             AssignPortIds();
             AssignRemoteIds();
         }
