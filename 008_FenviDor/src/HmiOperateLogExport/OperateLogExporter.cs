@@ -165,10 +165,10 @@ namespace HmiOperateLogExport
 
                 var extendedPropertyModel = (ExtendedPropertyModel)buildContext.Services.ExtendedPropertyConfigContext.ExtendedPropertyConfig;
 
-                // Login and logout texts are produced only when user info is recorded and the
-                // level-success flag is set, even though the logout and login-success flags are
-                // checked separately further down.
-                if (extendedPropertyModel.IsRecordUserInfo && extendedPropertyModel.IsRecordUserLevelSuccess)
+                // Login and logout texts are produced only when user info is recorded and at
+                // least one of the level-success, login-success or logout flags is set; each flag
+                // is checked separately further down.
+                if (extendedPropertyModel.IsRecordUserInfo && (extendedPropertyModel.IsRecordUserLevelSuccess || extendedPropertyModel.IsRecordUserLoginSuccess || extendedPropertyModel.IsRecordLogout))
                 {
                     foreach (var text in CreateExtendedPropertyText(extendedPropertyModel, languageSn, buildContext))
                     {

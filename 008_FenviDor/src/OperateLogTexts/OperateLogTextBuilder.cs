@@ -123,9 +123,9 @@ namespace OperateLogTexts {
 
             var config = (ExtendedPropertyModel)((IConfigRules)buildContext.Services.ConfigurationStore()).ExtendedPropertyConfig;
 
-            // User log texts are added only when user info and level-change records are both on.
-            // Login and logout messages therefore never appear on their own.
-            if (config.IsRecordUserInfo && config.IsRecordUserLevelSuccess) {
+            // User log texts are added when user info is recorded and at least one of the
+            // level-success, login-success or logout records is on; each is checked below.
+            if (config.IsRecordUserInfo && (config.IsRecordUserLevelSuccess || config.IsRecordUserLoginSuccess || config.IsRecordLogout)) {
                 foreach (var text in GetUserLogTexts(config, languageSn, buildContext)) {
                     yield return new FontText(fontInfo.Value, text);
                 }

@@ -139,9 +139,9 @@ namespace TextBuilders
             }
 
             var extendedPropertyModel = buildContext.Services.GetProjectSettings().ExtendedPropertyConfig;
-            // Login and logout texts are gathered only when level-success recording is also on,
-            // because this gate checks IsRecordUserLevelSuccess too.
-            if (extendedPropertyModel.IsRecordUserInfo && extendedPropertyModel.IsRecordUserLevelSuccess)
+            // Login and logout texts are gathered when user info is recorded and at least one of
+            // the level-success, login-success or logout records is on; each is checked below.
+            if (extendedPropertyModel.IsRecordUserInfo && (extendedPropertyModel.IsRecordUserLevelSuccess || extendedPropertyModel.IsRecordUserLoginSuccess || extendedPropertyModel.IsRecordLogout))
             {
                 foreach (var item in GetUserRecordTexts(extendedPropertyModel, languageSn, buildContext))
                 {
