@@ -244,8 +244,8 @@ namespace HmiWindowLayout
 				}
 			}
 
-			result.bVXW36MFkK = Convert.ToInt16(result.GGeWxbxEwP + offset.X + width - 1d);
-			result.ou2Wby4AkJ = Convert.ToInt16(result.WYEWXXxXya + offset.Y + height - 1d);
+			result.bVXW36MFkK = Convert.ToInt16(result.GGeWxbxEwP + width - 1d);
+			result.ou2Wby4AkJ = Convert.ToInt16(result.WYEWXXxXya + height - 1d);
 
 			return result;
 		}

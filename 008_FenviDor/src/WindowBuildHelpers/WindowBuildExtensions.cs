@@ -236,8 +236,8 @@ namespace WindowBuildHelpers
             double f = MaxDouble(2d, GetWidth(a));
             double g = MaxDouble(2d, GetHeight(a));
 
-            // A window that is not a popup always starts at 0,0. For these windows the offset `b`
-            // only reaches x2 and y2.
+            // A window that is not a popup always starts at 0,0, and the offset `b` is not
+            // applied to it.
             if (!IsPopup(a))
             {
                 c._x1 = 0;
@@ -271,9 +271,9 @@ namespace WindowBuildHelpers
                 }
             }
 
-            // The offset `b` is added here on top of x1, which may already include it.
-            c._x2 = ToShort(c._x1 + b.X + f - 1d);
-            c._y2 = ToShort(c._y1 + b.Y + g - 1d);
+            // x1 and y1 already include the offset `b`.
+            c._x2 = ToShort(c._x1 + f - 1d);
+            c._y2 = ToShort(c._y1 + g - 1d);
             return c;
         }
 

@@ -246,8 +246,8 @@ namespace WindowBuilder
                 result._x1 = 0;
                 result._y1 = 0;
             }
-            result._x2 = Convert.ToInt16(result._x1 + offset.X + scaleX - 1);
-            result._y2 = Convert.ToInt16(result._y1 + offset.Y + scaleY - 1);
+            result._x2 = Convert.ToInt16(result._x1 + scaleX - 1);
+            result._y2 = Convert.ToInt16(result._y1 + scaleY - 1);
             return result;
         }
 

@@ -249,11 +249,10 @@ namespace WindowLayout
             }
 
             // Right and Bottom are inclusive edges, so a 100-wide window at Left 10 ends at 109;
-            // the offset is added here on top of the Left it already moved. Width and height were
-            // clamped to at least 2 above, so Right is always at least Left + 1 when the offset is
-            // zero.
-            res.Right = Convert.ToInt16(res.Left + offset.X + width - 1d);
-            res.Bottom = Convert.ToInt16(res.Top + offset.Y + height - 1d);
+            // Left already includes the offset. Width and height were clamped to at least 2
+            // above, so Right is always at least Left + 1.
+            res.Right = Convert.ToInt16(res.Left + width - 1d);
+            res.Bottom = Convert.ToInt16(res.Top + height - 1d);
 
             return res;
         }
