@@ -147,6 +147,8 @@ namespace KCWDuBH4hcC8Nlti42g
                             throw new ArgumentNullException("macro");
                         }
 
+                        var originalSource = macro.SourceCode;
+
                         // Normal macros are decrypted only when decryption is enabled; library
                         // macros only when forced building is allowed. Any other type is compiled
                         // as stored.
@@ -171,7 +173,14 @@ namespace KCWDuBH4hcC8Nlti42g
                         string translationCode;
                         string hMiTranslationCode;
 
-                        macroCompiler.Build(macro, messages.Add, out translationCode, out hMiTranslationCode);
+                        try
+                        {
+                            macroCompiler.Build(macro, messages.Add, out translationCode, out hMiTranslationCode);
+                        }
+                        finally
+                        {
+                            macro.SourceCode = originalSource;
+                        }
 
                         // Only messages at Error severity or above fail the build, but the
                         // exception text then lists every message, warnings included, as
@@ -262,10 +271,9 @@ namespace KCWDuBH4hcC8Nlti42g
             new MacroLibAddressChecker(this.macroModels).Check(ruleContext, parentLocation);
             // The address check above runs synchronously on the caller; only the per-macro builds
             // are moved off the calling thread.
-            await FenviDor.TaskExtensions.Run<Task<bool>>(() => this.CheckMacros(ruleContext, parentLocation));
-            // The result of CheckMacros is not passed on; this method returns false on every path
-            // that completes.
-            return false;
+            var result = await await FenviDor.TaskExtensions.Run<Task<bool>>(() => this.CheckMacros(ruleContext, parentLocation));
+            // The result of CheckMacros is passed on to the caller.
+            return result;
         }
 
         /// <summary>
