@@ -58,10 +58,14 @@ namespace AsyncStateMachines
                     return;
                 }
 
-                // Only the last character of the COM port name is read, and it is taken as
-                // 1-based. For example, "COM3" gives '3', which becomes 3 - 1 = 2 and the file
-                // drv_2.so. An empty port name makes the substring start at -1 and throw.
-                int portIndex = ParseInt(SubstringRange(GetKeyboardComPort(filter.keyboardModel), GetStringLength(GetKeyboardComPort(filter.keyboardModel)) - 1, 1)) - 1;
+                // The trailing digits of the COM port name are read and taken as 1-based. For
+                // example, "COM3" gives 3 - 1 = 2 and the file drv_2.so, "COM12" gives drv_11.so.
+                // A port name with no trailing digit makes int.Parse throw.
+                string comPort = (string)GetKeyboardComPort(filter.keyboardModel);
+                int digitsStart = GetStringLength(comPort);
+                while (digitsStart > 0 && comPort[digitsStart - 1] >= '0' && comPort[digitsStart - 1] <= '9')
+                    digitsStart--;
+                int portIndex = ParseInt(SubstringRange(comPort, digitsStart, GetStringLength(comPort) - digitsStart)) - 1;
                 CopyFileWithParser(fileService, driverFile, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.so", portIndex))), configTemplate, false);
             }
             catch (Exception)

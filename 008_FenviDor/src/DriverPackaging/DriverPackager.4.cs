@@ -212,11 +212,14 @@ namespace DriverPackaging
                     if (FileExists2(fileService, fileName))
                     {
                         string comPort = (string)GetKeyboardComPort(keyboardModel);
-                        // The driver slot comes from the last character of the COM port name, made
-                        // zero-based: "COM3" gives index 2 and the file drv_2.so. A port name not
-                        // ending in a digit makes int.Parse throw, which surfaces as the
+                        // The driver slot comes from the trailing digits of the COM port name, made
+                        // zero-based: "COM3" gives index 2 and the file drv_2.so, "COM12" drv_11.so. A
+                        // port name not ending in a digit makes int.Parse throw, which surfaces as the
                         // missing-driver exception.
-                        int driverIndex = int.Parse(comPort.Substring(comPort.Length - 1, 1)) - 1;
+                        int digitsStart = comPort.Length;
+                        while (digitsStart > 0 && char.IsDigit(comPort[digitsStart - 1]))
+                            digitsStart--;
+                        int driverIndex = int.Parse(comPort.Substring(digitsStart)) - 1;
                         CopyFileWithParser(fileService, fileName,
                             new FileName(Path.Combine(libPath.ToString(), string.Format("drv_{0}.so", driverIndex))),
                             buildOptions, false);

@@ -15,7 +15,7 @@ namespace KeyboardComSettings
     {
         /// <summary>
         /// Builds the serial settings for an external keyboard, or null when the keyboard is off or
-        /// on USB. The last character of the port name becomes a zero-based number, so "COM3" gives
+        /// on USB. The trailing digits of the port name become a zero-based number, so "COM3" gives
         /// 2; a name whose last character is not a digit makes int.Parse throw.
         /// </summary>
         [MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
@@ -42,9 +42,17 @@ namespace KeyboardComSettings
                             _plcDrvNo = (ushort) GetKeyboardId(keyboard),
                             _no =
                                     (ushort)
-                                    (ParseInt(Substring2(GetComPort(keyboard), GetStringLength(GetComPort(keyboard)) - 1, 1)) - 1)
+                                    (ParseInt(TrailingDigits((string)GetComPort(keyboard))) - 1)
                     };
             return null;
+        }
+
+        private static string TrailingDigits(string port)
+        {
+            int start = port.Length;
+            while (start > 0 && port[start - 1] >= '0' && port[start - 1] <= '9')
+                start--;
+            return port.Substring(start);
         }
     }
 }

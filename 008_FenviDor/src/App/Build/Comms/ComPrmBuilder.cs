@@ -32,8 +32,12 @@ namespace App.Build.Comms
            // The default port type produces no parameters, the same as an unused keyboard.
            if (self.PortType != default(KeyboardPortType))
            {
-               // Port index is the last ComPort character less one: "COM3" gives 2. A non-digit
-               // last character makes int.Parse throw.
+               // Port index is the trailing digits of ComPort less one: "COM3" gives 2, "COM12"
+               // gives 11. A non-digit last character makes int.Parse throw.
+               string comPort = (string)self.ComPort;
+               int digitsStart = comPort.Length;
+               while (digitsStart > 0 && comPort[digitsStart - 1] >= '0' && comPort[digitsStart - 1] <= '9')
+                   digitsStart--;
                return new ComPrm
                {
                    _workMode       = self.ToPlcWorkMode(),
@@ -43,7 +47,7 @@ namespace App.Build.Comms
                    _stopBits       = (byte)self.StopBits,
                    _masterSlaveMode= 1,
                    _plcDrvNo       = (ushort)self.KeyboardID,
-                   _no             = (ushort)(int.Parse(((string)self.ComPort).Substring(((string)self.ComPort).Length - 1, 1)) - 1)
+                   _no             = (ushort)(int.Parse(comPort.Substring(digitsStart)) - 1)
                };
            }
 
