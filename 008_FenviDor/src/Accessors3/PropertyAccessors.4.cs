@@ -29,7 +29,7 @@ namespace Accessors3
             SetSysSegPrinterDriver(sysSeg, new PrtDrvPrm
             {
                 _hardware = 0,
-                _no = (ushort) (ParseInt(new string(port.Reverse().TakeWhile(c => c >= '0' && c <= '9').Reverse().ToArray())) - 1),
+                _no = (ushort) (ParseInt(KeyboardComSettings.KeyboardComMapper.TrailingDigits((string)port)) - 1),
                 _dataBits = (byte) GetPrinterData(item),
                 _checkBits = (byte) (int) GetPrinterParity(item),
                 _baud = (uint) GetPrinterBote(item),

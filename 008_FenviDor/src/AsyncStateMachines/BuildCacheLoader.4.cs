@@ -62,10 +62,7 @@ namespace AsyncStateMachines
                 // example, "COM3" gives 3 - 1 = 2 and the file drv_2.so, "COM12" gives drv_11.so.
                 // A port name with no trailing digit makes int.Parse throw.
                 string comPort = (string)GetKeyboardComPort(filter.keyboardModel);
-                int digitsStart = GetStringLength(comPort);
-                while (digitsStart > 0 && comPort[digitsStart - 1] >= '0' && comPort[digitsStart - 1] <= '9')
-                    digitsStart--;
-                int portIndex = ParseInt(SubstringRange(comPort, digitsStart, GetStringLength(comPort) - digitsStart)) - 1;
+                int portIndex = ParseInt(KeyboardComSettings.KeyboardComMapper.TrailingDigits(comPort)) - 1;
                 CopyFileWithParser(fileService, driverFile, new FileName((string)CombinePaths(ToPathString(driverDirectory), FormatText("drv_{0}.so", portIndex))), configTemplate, false);
             }
             catch (Exception)

@@ -22,7 +22,7 @@ namespace CompiledAccessors
             PrinterModel printer = (PrinterModel)GetPrinterInfo(keyboardSource);
             PrtDrvPrm param = new PrtDrvPrm() { _hardware = 0 };
             // The trailing digits of the port name, 1-based: "COM3" gives 2, "COM12" gives 11.
-            string port = new string(((IEnumerable<char>)GetCommunication(printer)).Reverse().TakeWhile(c => c >= '0' && c <= '9').Reverse().ToArray());
+            string port = KeyboardComSettings.KeyboardComMapper.TrailingDigits((string)GetCommunication(printer));
             param._no = (ushort)(ParseInt(port) - 1);
             param._dataBits = (byte)GetPrinterData(printer);
             param._checkBits = (byte)(int)GetPrinterParity(printer);

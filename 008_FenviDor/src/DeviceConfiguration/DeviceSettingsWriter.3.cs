@@ -24,7 +24,7 @@ namespace DeviceConfiguration
             var printerPort = new SerialPortSettings() { Reserved = 0 };
             // The trailing digits of the port name are read, so "COM3" gives index 2 and "COM10"
             // index 9; a name ending in a non-digit makes int.Parse throw.
-            var num = int.Parse(new string(printer.UsedCommPort.Reverse().TakeWhile(c => c >= '0' && c <= '9').Reverse().ToArray())) - 1;
+            var num = int.Parse(KeyboardComSettings.KeyboardComMapper.TrailingDigits(printer.UsedCommPort)) - 1;
             printerPort.UsedCommPort = (ushort)num;
             printerPort.PrintInterval = (byte)printer.Interval;
             printerPort.PrintTimeHour = (byte)(int)printer.TimeHour;

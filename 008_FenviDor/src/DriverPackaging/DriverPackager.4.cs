@@ -216,10 +216,7 @@ namespace DriverPackaging
                         // zero-based: "COM3" gives index 2 and the file drv_2.so, "COM12" drv_11.so. A
                         // port name not ending in a digit makes int.Parse throw, which surfaces as the
                         // missing-driver exception.
-                        int digitsStart = comPort.Length;
-                        while (digitsStart > 0 && char.IsDigit(comPort[digitsStart - 1]))
-                            digitsStart--;
-                        int driverIndex = int.Parse(comPort.Substring(digitsStart)) - 1;
+                        int driverIndex = int.Parse(KeyboardComSettings.KeyboardComMapper.TrailingDigits(comPort)) - 1;
                         CopyFileWithParser(fileService, fileName,
                             new FileName(Path.Combine(libPath.ToString(), string.Format("drv_{0}.so", driverIndex))),
                             buildOptions, false);

@@ -47,7 +47,10 @@ namespace KeyboardComSettings
             return null;
         }
 
-        private static string TrailingDigits(string port)
+        /// <summary>
+        /// The digits a serial port name ends with ("12" for "COM12"), empty when it ends in no digit.
+        /// </summary>
+        internal static string TrailingDigits(string port)
         {
             int start = port.Length;
             while (start > 0 && port[start - 1] >= '0' && port[start - 1] <= '9')

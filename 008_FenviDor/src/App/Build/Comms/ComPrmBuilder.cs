@@ -34,10 +34,6 @@ namespace App.Build.Comms
            {
                // Port index is the trailing digits of ComPort less one: "COM3" gives 2, "COM12"
                // gives 11. A non-digit last character makes int.Parse throw.
-               string comPort = (string)self.ComPort;
-               int digitsStart = comPort.Length;
-               while (digitsStart > 0 && comPort[digitsStart - 1] >= '0' && comPort[digitsStart - 1] <= '9')
-                   digitsStart--;
                return new ComPrm
                {
                    _workMode       = self.ToPlcWorkMode(),
@@ -47,7 +43,7 @@ namespace App.Build.Comms
                    _stopBits       = (byte)self.StopBits,
                    _masterSlaveMode= 1,
                    _plcDrvNo       = (ushort)self.KeyboardID,
-                   _no             = (ushort)(int.Parse(comPort.Substring(digitsStart)) - 1)
+                   _no             = (ushort)(int.Parse(KeyboardComSettings.KeyboardComMapper.TrailingDigits((string)self.ComPort)) - 1)
                };
            }
 

@@ -38,7 +38,7 @@ namespace Hmi.Keyboard.Settings
                                     Parity = (byte) GetParity(a),
                                     Enabled = 1,
                                     KeyboardId = (ushort) GetKeyboardId(a),
-                                    PortIndex = (ushort) (ParseInt(GetSubstring(GetComPort(a),GetTrailingDigitsStart(GetComPort(a)),GetStringLength(GetComPort(a))-GetTrailingDigitsStart(GetComPort(a)))) - 1)
+                                    PortIndex = (ushort) (ParseInt(KeyboardComSettings.KeyboardComMapper.TrailingDigits((string)GetComPort(a))) - 1)
                                 };
             return null;
         }
@@ -126,15 +126,6 @@ namespace Hmi.Keyboard.Settings
         internal static int GetStringLength(object a)
         {
             return ((string) a).Length;
-        }
-
-        private static int GetTrailingDigitsStart(object a)
-        {
-            string s = (string) a;
-            int i = s.Length;
-            while (i > 0 && s[i - 1] >= '0' && s[i - 1] <= '9')
-                i--;
-            return i;
         }
 
         /// <summary>
