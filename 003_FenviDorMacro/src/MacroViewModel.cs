@@ -296,7 +296,6 @@ namespace FenviDor.Macro
         private int _originDocOffset = -1;
         private ObservableCollection<MacroSearchItem> _macroSearchItems = new ObservableCollection<MacroSearchItem>();
         private readonly PropertyChangedEventHandler _propertyChangedHandler;
-        private Regex regExp = new Regex("[ \\[ \\] \\^ \\-_*×――(^)$%~!＠@＃#$…&%￥—+=<>《》!！??？:：•`·、。，；,.;/'\"{}（）‘’“”-]");
         private bool _debugReentranceGuard;
 
         public IList<TaskItem> TaskList { get; } = new ObservableCollection<TaskItem>();
@@ -1496,47 +1495,6 @@ namespace FenviDor.Macro
 
                 MacroService.EncrypteCurrentMacro(macro, macroPasswordConfigService);
             }
-        }
-
-        /// <summary>
-        /// Escapes only ( ) [ ] * + and ?. Every other character is kept as written.
-        /// </summary>
-        private string CharacterEscape(string input)
-        {
-            var builder = new StringBuilder();
-
-            foreach (var c in input)
-            {
-                switch (c)
-                {
-                    case '(':
-                        builder.Append("\\(");
-                        break;
-                    case ')':
-                        builder.Append("\\)");
-                        break;
-                    case '[':
-                        builder.Append("\\[");
-                        break;
-                    case ']':
-                        builder.Append("\\]");
-                        break;
-                    case '*':
-                        builder.Append("\\*");
-                        break;
-                    case '+':
-                        builder.Append("\\+");
-                        break;
-                    case '?':
-                        builder.Append("\\?");
-                        break;
-                    default:
-                        builder.Append(c);
-                        break;
-                }
-            }
-
-            return builder.ToString();
         }
 
         public void GotoSelectedMacro()

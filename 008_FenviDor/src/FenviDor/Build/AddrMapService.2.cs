@@ -68,7 +68,6 @@ namespace FenviDor.Build
             var services = projectModel.ServiceInfo != null ? projectModel.ServiceInfo.EthernetServiceInfos : null;
             var usedPorts = projectModel.LocalConnectionInfo != null ? projectModel.LocalConnectionInfo.UsedPorts : null;
 
-            var serviceCount = services != null ? services.Count() : 0;
             // The file list is always completed from the project model, so a device with mapping
             // but no .cfg file yet still gets map files.
             if (services != null || usedPorts != null)
