@@ -37,20 +37,10 @@ namespace KeyboardComSettings
 
 		/// <summary>
 		/// The port is returned as object and later cast to string; a null port makes
-		/// GetStringLength throw NullReferenceException.
+		/// TrailingDigits throw NullReferenceException.
 		/// </summary>
 		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
 		internal static object GetComPort(object keyboard) => ((KeyboardModel) keyboard).ComPort;
-
-		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
-		internal static int GetStringLength(object text) => ((string) text).Length;
-
-		/// <summary>
-		/// Throws ArgumentOutOfRangeException when the range runs past the end, which happens for
-		/// an empty port name because the start index is then -1.
-		/// </summary>
-		[MPI.MethodImpl(MPI.MethodImplOptions.NoInlining)]
-		internal static object Substring2(object text, int startIndex, int length) => ((string) text).Substring(startIndex, length);
 
 		/// <summary>
 		/// Parses with the current culture and throws FormatException on non-numeric text.

@@ -122,22 +122,6 @@ namespace Hmi.Keyboard.Settings
             return ((KeyboardModel) a).ComPort;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetStringLength(object a)
-        {
-            return ((string) a).Length;
-        }
-
-        /// <summary>
-        /// A start index or length outside the string makes Substring throw
-        /// ArgumentOutOfRangeException.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetSubstring(object a, int b, int c)
-        {
-            return ((string) a).Substring(b, c);
-        }
-
         /// <summary>
         /// Throws FormatException when the text is not a number.
         /// </summary>
