@@ -147,6 +147,8 @@ namespace LabelTextExport
 			// placeholder offsets would be off by one for each line break.
 			if (isMultilineDisplay && text.Contains(Environment.NewLine))
 				text = text.Replace(Environment.NewLine, LineFeed);
+			else if (!isMultilineDisplay && !text.Contains(Environment.NewLine) && text.Contains(LineFeed))
+				text = text.Replace(LineFeed, LineBreakReplacement);
 			var matches = PlaceholderRegex.Matches(text);
 			foreach (Match match in matches)
 			{
