@@ -20,12 +20,15 @@ namespace LocalizationTables
             };
             foreach (var language in ((IReadonlyLanguageConfigService)languageService).Languages)
             {
-                // Languages with no entry in the dictionary are skipped rather than filled with an
-                // empty string, so the table can hold fewer references than there are configured
-                // languages.
+                // Languages with no entry in the dictionary are filled with an empty string, so
+                // the table holds exactly one reference per configured language.
                 if (texts.ContainsKey(language.Id))
                 {
                     item._lang.References.Add(TextStructBuilder.ToLangStr(texts[language.Id], (MirrorCharMap)mirrorMap));
+                }
+                else
+                {
+                    item._lang.References.Add(TextStructBuilder.ToLangStr(string.Empty, (MirrorCharMap)mirrorMap));
                 }
             }
 

@@ -24,15 +24,12 @@ namespace Localization.Extensions
             foreach (IReadonlyLanguageConfigItem language in ((IReadonlyLanguageConfigService)languageService).Languages)
             {
                 // ContainsKey guards the indexer, which would throw for a configured language that
-                // has no translation; such languages are skipped, so the set can hold fewer
-                // entries than there are languages.
-                if (translations.ContainsKey(language.Id))
-                {
-                    ((EntryList<LocalizedText>)result.Values).GetEntries()
-                        .Add(ItemFactory.Create(
-                            translations[language.Id],
-                            (LocalizationKey)key));
-                }
+                // has no translation; such languages get an empty string, so the set holds one
+                // entry per language.
+                ((EntryList<LocalizedText>)result.Values).GetEntries()
+                    .Add(ItemFactory.Create(
+                        translations.ContainsKey(language.Id) ? translations[language.Id] : string.Empty,
+                        (LocalizationKey)key));
             }
 
             return result;
