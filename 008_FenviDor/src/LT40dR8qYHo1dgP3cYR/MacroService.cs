@@ -194,11 +194,9 @@ namespace LT40dR8qYHo1dgP3cYR
 
         public async Task<bool> Check(IRuleContext ruleContext, Location parentLocation)
         {
-            // Address errors are reported before any macro is compiled. The result is always
-            // false, whatever the checks find.
+            // Address errors are reported before any macro is compiled.
             new MacroLibAddressChecker(_macroList).Check(ruleContext, parentLocation);
-            await FenviDor.TaskExtensions.Run<bool>(() => BuildAllMacros(ruleContext, parentLocation));
-            return false;
+            return await FenviDor.TaskExtensions.Run<bool>(() => BuildAllMacros(ruleContext, parentLocation));
         }
 
         public void Build()

@@ -80,12 +80,14 @@ namespace MacroServices
 				throw new ArgumentNullException("macro");
 			}
 
+			var originalSourceCode = macro.SourceCode;
+
 			if (macro.MacroType == MacroType.Shared)
 			{
 				if (this.isSharedPasswordUsed)
 				{
-					// Decryption overwrites the model's source in place, so compiling the same
-					// macro twice would decrypt text that is already plain.
+					// Decryption overwrites the model's source in place; the original text is
+					// put back once the build has finished.
 					macro.SourceCode = MacroEncrypt.Decrypt(macro.SourceCode, (string)sharedPassword);
 				}
 			}
@@ -102,7 +104,14 @@ namespace MacroServices
 			string win32BinaryFileName;
 			string assemblyFileName;
 			
-			compiler.Build(macro, messages.Add, out win32BinaryFileName, out assemblyFileName);
+			try
+			{
+				compiler.Build(macro, messages.Add, out win32BinaryFileName, out assemblyFileName);
+			}
+			finally
+			{
+				macro.SourceCode = originalSourceCode;
+			}
 
 			// Warnings are tolerated; any message at Error severity or above fails this macro.
 			if (messages.Any(x => x.Severity >= MacroCompiler.CompilerMessageSeverity.Error))
@@ -184,7 +193,7 @@ namespace MacroServices
 			new MacroLibAddressChecker(this.macroModels).Check(ruleContext, parentLocation);
 			
 			// 添加编译任务
-			await FenviDor.TaskExtensions.Run(() =>
+			var buildResult = await FenviDor.TaskExtensions.Run(() =>
 			{
 				IsMacroBuilding = true;
 
@@ -216,8 +225,8 @@ namespace MacroServices
 				return true;
 			});
 			
-			// The caller always gets false; only the inner task returns true.
-			return false;
+			// The caller gets the inner task's result.
+			return buildResult;
 		}
 		
 		public void Build()

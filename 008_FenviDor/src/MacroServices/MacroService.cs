@@ -235,7 +235,7 @@ namespace MacroServices
 			var success = false;
 
 
-			await FenviDor.TaskExtensions.Run(() =>
+			success = await FenviDor.TaskExtensions.Run(() =>
 			{
 				// Set before the loop. A failing macro clears it, and later iterations then skip
 				// building, so one error stops further compiles.
