@@ -65,10 +65,10 @@ namespace OperateLogExport {
                         tableFont = FontDictionaryExtensions.GetFontOrNull(((OperateLogNormalModel)model).TableFontCollection, language.Id);
                         ((TCmpList)target).ColumnFonts.Add((TFont)(tableFont == null ? FontMapper.BuildTFont(language.Font, context) : FontMapper.BuildTFont(tableFont, context)));
                     }
-                    // Action texts follow the same source as the column fonts when font fit is on;
+                    // Action texts follow the same source as the column fonts;
                     // if the language has no entry in the chosen collection, the language's own
                     // font is used.
-                    var fonts = ((OperateLogNormalModel)model).IsUseFontFit ? ((OperateLogNormalModel)model).TitleFontCollection : ((OperateLogNormalModel)model).TableFontCollection;
+                    var fonts = ((OperateLogNormalModel)model).IsUseFontFit && ((OperateLogNormalModel)model).IsUseDisplayTitle ? ((OperateLogNormalModel)model).TitleFontCollection : ((OperateLogNormalModel)model).TableFontCollection;
                     IReadonlyFont actionFont = FontDictionaryExtensions.GetFontOrNull(fonts, language.Id);
                     builder.AddUserActionTexts(language.Id, actionFont ?? language.Font);
                 }

@@ -82,9 +82,9 @@ namespace OperateLogExport
               lists.ColumnFonts.Add((TFont)(tableFont == null ? ReadonlyFontMapper.ToBuildFont(language.Font, context) : ReadonlyFontMapper.ToBuildFont(tableFont, context)));
               }
             
-            // Status texts follow the column font choice: title fonts under font fit, table fonts
-            // otherwise, and the language font when no entry exists.
-            IReadonlyFont statusFont = FontDictionaryExtensions.GetFontOrNull(normalModel.IsUseFontFit ? normalModel.TitleFontCollection : normalModel.TableFontCollection, language.Id);
+            // Status texts follow the column font choice: title fonts under font fit with a visible
+            // title, table fonts otherwise, and the language font when no entry exists.
+            IReadonlyFont statusFont = FontDictionaryExtensions.GetFontOrNull(normalModel.IsUseFontFit && normalModel.IsUseDisplayTitle ? normalModel.TitleFontCollection : normalModel.TableFontCollection, language.Id);
             textBuilder.AddUserStatusTexts(language.Id, statusFont ?? language.Font);
             }
           }
