@@ -150,7 +150,7 @@ namespace Packaging
 							_messageService.ShowError(error.Message);
 						}
 					},
-					(ex) => _messageService.ShowException(ex, null),
+					(ex) => { IsPackaging = false; _messageService.ShowException(ex, null); },
 					() => {
 						// The finish dialog is shown only when no error was reported and the build
 						// step did not fail; IsPackaging is cleared either way.

@@ -150,6 +150,7 @@ namespace Packaging
 
 				}, ex =>
 				{
+					IsPackaging = false;
 					messageService.ShowException(ex, null);
 				}, () =>
 				{
