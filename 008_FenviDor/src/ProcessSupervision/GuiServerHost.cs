@@ -55,6 +55,8 @@ namespace ProcessSupervision
         public void Shutdown()
         {
             // The server is closed first, then the panel; each close waits with no time limit.
+            if (shutdownTimer != null)
+                shutdownTimer.Stop();
             CloseServer();
             CloseGui();
         }
@@ -64,9 +66,15 @@ namespace ProcessSupervision
             // While this flag is set, the Exited handlers return early, so stopping one process
             // does not trigger a second close of the other through the exit chain.
             isStopping = true;
-            StopGui();
-            StopServer();
-            isStopping = false;
+            try
+            {
+                StopGui();
+                StopServer();
+            }
+            finally
+            {
+                isStopping = false;
+            }
         }
 
         private void StartShutdownTimer(long minutes)
@@ -180,6 +188,8 @@ namespace ProcessSupervision
             // finds null and returns.
             guiProcess.Dispose();
             guiProcess = null;
+            if (shutdownTimer != null)
+                shutdownTimer.Stop();
             // When the panel exits on its own, the companion server is closed and waited for.
             CloseServer();
         }
@@ -188,7 +198,12 @@ namespace ProcessSupervision
         {
             // A server that is already running is closed first, so a new one can replace it.
             if (IsServerRunning())
-                CloseServer();
+            {
+                if (serverProcess != null && !serverProcess.HasExited)
+                    CloseServer();
+                else
+                    StopServer();
+            }
 
             ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FCS.exe"), serverArguments);
             startInfo.UseShellExecute = false;

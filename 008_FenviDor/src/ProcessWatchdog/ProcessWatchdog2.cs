@@ -45,6 +45,9 @@ namespace ProcessWatchdog {
   }
 
   public void Shutdown() {
+   if (idleTimer != null) {
+    idleTimer.Stop();
+   }
    CloseServer();
    CloseGui();
   }
@@ -153,14 +156,21 @@ namespace ProcessWatchdog {
    }
    guiProcess.Dispose();
    guiProcess = null;
+   if (idleTimer != null) {
+    idleTimer.Stop();
+   }
    CloseServer();
   }
 
   void StartServer(String arguments) {
-   // Stops any server this instance tracks before starting a new one; an FCS found only by name
-   // leaves serverProcess null, so CloseServer does nothing.
+   // Stops any running server before starting a new one; an FCS found only by name is stopped
+   // through TerminateServer.
    if (IsServerRunning()) {
-    CloseServer();
+    if (serverProcess != null && !serverProcess.HasExited) {
+     CloseServer();
+    } else {
+     TerminateServer();
+    }
    }
    ProcessStartInfo processStartInfo = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FCS.exe"), arguments);
    processStartInfo.UseShellExecute = false;
