@@ -87,8 +87,8 @@ namespace AppServiceBuild
 		}
 
 		/// <summary>
-		/// StopGui and StopServer block until the process exits, so a window that ignores the close
-		/// request hangs the caller. A process that has exited is left alone, as is one that the other
+		/// StopGui and StopServer block until the process exits: one without a main window is killed,
+		/// but a window that ignores the close request hangs the caller. A process that has exited is left alone, as is one that the other
 		/// process's exit handler, running at the same time, has cleared or disposed (which throws
 		/// "No process is associated with this object"); the field is read once, as Stop's argument, for that reason.
 		/// </summary>
@@ -110,7 +110,10 @@ namespace AppServiceBuild
 				{
 					return;
 				}
-				process.CloseMainWindow();
+				if (!process.CloseMainWindow())
+				{
+					process.Kill();
+				}
 				process.WaitForExit();
 			}
 			catch (InvalidOperationException)

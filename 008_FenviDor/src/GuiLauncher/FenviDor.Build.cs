@@ -261,15 +261,17 @@ namespace GuiLauncher
         }
 
         /// <summary>
-        /// Blocks until the server exits; CloseMainWindow is not checked, so a server without a
-        /// window can block indefinitely.
+        /// Blocks until the server exits; a server without a main window is killed.
         /// </summary>
         private void CloseServer()
         {
             Process process = System.Threading.Interlocked.Exchange(ref serverProcess, null);
             if (process != null)
             {
-                process.CloseMainWindow();
+                if (!process.CloseMainWindow())
+                {
+                    process.Kill();
+                }
                 process.WaitForExit();
                 process.Dispose();
             }
@@ -279,7 +281,10 @@ namespace GuiLauncher
         {
             if (guiProcess != null)
             {
-                guiProcess.CloseMainWindow();
+                if (!guiProcess.CloseMainWindow())
+                {
+                    guiProcess.Kill();
+                }
                 guiProcess.WaitForExit();
             }
         }

@@ -54,7 +54,7 @@ namespace ProcessSupervision
 
         public void Shutdown()
         {
-            // The server is closed first, then the panel; each close waits with no time limit.
+            // The server is closed first, then the panel; a process without a main window is killed.
             if (shutdownTimer != null)
                 shutdownTimer.Stop();
             CloseServer();
@@ -101,18 +101,29 @@ namespace ProcessSupervision
 
         private void CloseGui()
         {
-            if (guiProcess == null)
-                return;
-            guiProcess.CloseMainWindow();
-            guiProcess.WaitForExit();
+            Close(guiProcess);
         }
 
         private void CloseServer()
         {
-            if (serverProcess == null)
+            Close(serverProcess);
+        }
+
+        private static void Close(Process process)
+        {
+            // The field is read once by the caller: the other process's exit handler may clear or
+            // dispose it meanwhile, which throws InvalidOperationException here.
+            if (process == null)
                 return;
-            serverProcess.CloseMainWindow();
-            serverProcess.WaitForExit();
+            try
+            {
+                if (!process.CloseMainWindow())
+                    process.Kill();
+                process.WaitForExit();
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void StopGui()

@@ -70,16 +70,28 @@ namespace ProcessWatchdog {
   }
 
   void CloseGui() {
-   if (guiProcess != null) {
-    guiProcess.CloseMainWindow();
-    guiProcess.WaitForExit();
+   Process process = guiProcess;
+   if (process != null) {
+    try {
+     if (!process.CloseMainWindow()) {
+      process.Kill();
+     }
+     process.WaitForExit();
+    } catch (InvalidOperationException) {
+    }
    }
   }
 
   void CloseServer() {
-   if (serverProcess != null) {
-    serverProcess.CloseMainWindow();
-    serverProcess.WaitForExit();
+   Process process = serverProcess;
+   if (process != null) {
+    try {
+     if (!process.CloseMainWindow()) {
+      process.Kill();
+     }
+     process.WaitForExit();
+    } catch (InvalidOperationException) {
+    }
    }
   }
 
@@ -87,9 +99,12 @@ namespace ProcessWatchdog {
    // Raised for the whole teardown so the Exited handlers return early instead of disposing and
    // nulling the fields while Terminate* is still using them.
    isIdleShutdown = true;
-   TerminateGui();
-   TerminateServer();
-   isIdleShutdown = false;
+   try {
+    TerminateGui();
+    TerminateServer();
+   } finally {
+    isIdleShutdown = false;
+   }
   }
 
   void TerminateGui() {
