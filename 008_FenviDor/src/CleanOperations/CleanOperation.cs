@@ -124,11 +124,11 @@ namespace CleanOperations
                 CleanOutputFolders(projectDirectory, m_StringParser, m_BuildMessageService, m_FileSystem);
                 
             }
-            catch(IOException ex)
+            catch(Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
-                // Only IOException is handled here: the error is shown, a failure line is written
-                // to the build output, and the flag is cleared. Other exceptions clear the flag
-                // and propagate to the caller.
+                // Only IOException and access denial are handled here: the error is shown, a
+                // failure line is written to the build output, and the flag is cleared. Other
+                // exceptions clear the flag and propagate to the caller.
                 m_MessageService.ShowHandledException(ex, null);
                 m_BuildMessageService.AppendLine(m_StringParser.Parse("${res:Build_CleanFailedMessage}"));
                 IsCleaning = false;

@@ -86,7 +86,7 @@ namespace QnROt1mZ6lL3DNrefRd
 			{
 				CleanBuildFolders(projectDirectory, _stringParser, _buildMessageService, _fileSystem);
 			}
-			catch (System.IO.IOException ex)
+			catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException)
 			{
 				_messageService.ShowHandledException(ex, null);
 				_buildMessageService.AppendLine(_stringParser.Parse("${res:Build_CleanFailedMessage}"));

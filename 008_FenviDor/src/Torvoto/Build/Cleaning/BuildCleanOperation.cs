@@ -67,7 +67,7 @@ namespace Torvoto.Build.Cleaning {
                 try {
                     ClearBuildFolders(projectDirectory, stringParser, buildMessageService, fileSystem);
                 }
-                catch (System.IO.IOException ex) {
+                catch (System.Exception ex) when (ex is System.IO.IOException || ex is System.UnauthorizedAccessException) {
                     messageService.ShowHandledException(ex, null);
                     buildMessageService.AppendLine(stringParser.Parse("${res:Build_CleanFailedMessage}"));
                     IsCleaning = false;
