@@ -174,9 +174,14 @@ namespace RecipeDisplayBuilder
 			BuildContext buildContext = (BuildContext)context;
 			RecipeItemCollection collection = new RecipeItemCollection();
 			IEnumerable<RecipeItemSettingData> recipeItems = (IEnumerable<RecipeItemSettingData>)recipeSetting.RecipeItemSettingList;
-			// First throws when no formula matches RecipeId, including when RecipeId is null.
-			// BuildRecipeItemsByFormula returns an empty collection in that case instead.
-			List<FormulaDataModel> formulaDataInfos = ((FormulaDataPropertyModel)((IFormulaRegistry)((ServiceLocator)buildContext.Services).RecipeStore).GetFormulas().First(x => x.Id == recipeSetting.RecipeId).FormulaDataInfo).FormulaDataInfos;
+			// A missing formula, including when RecipeId is null, yields an empty collection, as
+			// in BuildRecipeItemsByFormula.
+			FormulaModel formula = ((IFormulaRegistry)((ServiceLocator)buildContext.Services).RecipeStore).GetFormulas().FirstOrDefault(x => x.Id == recipeSetting.RecipeId);
+			if (formula == null)
+			{
+				return collection;
+			}
+			List<FormulaDataModel> formulaDataInfos = ((FormulaDataPropertyModel)formula.FormulaDataInfo).FormulaDataInfos;
 			// The first list entry never becomes a recipe item here, even when it is in use.
 			// BuildRecipeItemsByFormula does include it, so the two collections can differ in
 			// count.

@@ -55,8 +55,7 @@ namespace RecipeViewBuilders {
 
 			var recipeId = obj.RecipeSetting.RecipeId;
 			if( recipeId.HasValue ) {
-				// With no RecipeId, FormulaId is left unset. Note that BuildRecipeItemsSettings,
-				// reached later from this method, will still throw in that case.
+				// With no RecipeId, FormulaId is left unset.
 				result.FormulaId = services.FormulaConfig.GetFormulaId(recipeId.Value);
 			}
 
@@ -283,11 +282,12 @@ namespace RecipeViewBuilders {
 			// The first setting item is skipped here, while BuildItemSettingsList includes it.
 			// This keeps the two lists offset by one entry.
 			var query = settingData.RecipeItemSettingList.Skip(1);
-			// First throws when the recipe Id matches no formula, including a null RecipeId. This
-			// differs from BuildItemSettingsList, which returns an empty list in that case.
-			List<FormulaDataModel> formulaDat = ((BuildContext)buildContext).Services.FormulaConfig.GetFormulas()
-				.First(tt => tt.Id == settingData.RecipeId)
-				.FormulaDataInfo.FormulaDataInfos;
+			// A recipe Id that matches no formula, including a null RecipeId, yields an empty result,
+			// as in BuildItemSettingsList.
+			var formula = ((BuildContext)buildContext).Services.FormulaConfig.GetFormulas()
+				.FirstOrDefault(tt => tt.Id == settingData.RecipeId);
+			if( formula == null ) return result;
+			List<FormulaDataModel> formulaDat = formula.FormulaDataInfo.FormulaDataInfos;
 			foreach (var recipeDataItem in query) {
 				if( !recipeDataItem.IsUse ) continue;
 
