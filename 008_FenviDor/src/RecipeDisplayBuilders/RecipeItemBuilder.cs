@@ -46,16 +46,16 @@ namespace RecipeDisplayBuilders
 				listRecipeData = RecipeFunctionDAL.GetListRecipeDataById(currentModel.RecipeSetting.RecipeId.ToString());
 			}
 
-			IFormulaInfo formulaInfo = HmiServices.ProjectService.CurrentProject.Services.FormulaService.GetFormula(
+			IFormulaInfo formulaInfo = currentModel.RecipeSetting.RecipeId == null ? null : HmiServices.ProjectService.CurrentProject.Services.FormulaService.GetFormula(
 				Guid.Parse(currentModel.RecipeSetting.RecipeId.Value.ToString()));
 			// A recipe with no formula contributes nothing, not even character sets.
-			if (formulaInfo == null)
+			if (formulaInfo == null && currentModel.RecipeSetting.RecipeId != null)
 			{
 				return listInfo;
 			}
 
 			List<RecipeItemSettingDto> formulaDataList = new List<RecipeItemSettingDto>();
-			var dataPropertyInfo = formulaInfo.DataProperty as FormulaDataPropertyInfo;
+			var dataPropertyInfo = formulaInfo?.DataProperty as FormulaDataPropertyInfo;
 			if (dataPropertyInfo != null)
 			{
 				foreach (var data in dataPropertyInfo.FormulaDataInfos)
