@@ -1336,10 +1336,9 @@ namespace RecipeExport
                         var dataRow = dt.NewRow();
                         foreach (var col1 in cols)
                         {
-                            // colName is the untrimmed item Name, while the columns were added
-                            // with trimmed names. Cells are therefore looked up by the name
-                            // exactly as stored on the item.
-                            var colName = col1.Name;
+                            // colName is the item Name trimmed the same way as the column names,
+                            // so cells are looked up under the name the column was added with.
+                            var colName = col1.Name.TrimEnd(new char[] { });
 
                             if (col1.Id == "serialNo")
                             {
