@@ -324,7 +324,7 @@ namespace RegisterAddressing
                 }
                 else
                 {
-                    descriptor.Values[next - 1] = Convert.ToUInt32(getAddressIndex(accessor.OffsetAddress));
+                    descriptor.Values[next - 1] = ArrayUtility.ToRegisterDescriptor(accessor.GetOffsetValue()).Values[0];
                 }
             }
 
