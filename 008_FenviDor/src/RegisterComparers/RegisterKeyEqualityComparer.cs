@@ -124,7 +124,7 @@ namespace RegisterComparers
 			// default unchecked context, overflow wraps instead of throwing. For example, type 2
 			// and a Guid hash of 5 give 2*397 ^ 5 = 794 ^ 5 = 799. The key must not be null,
 			// because its members are read directly.
-			return (((((((((((((int)GetAddressType(key) * 397 ^ GetGuid(key).GetHashCode()) * 397 ^ key.xwbm79hBWq().GetHashCode()) * 397 ^ key.GromBBNtOs().GetHashCode()) * 397 ^ key.girmU8hX26().GetHashCode()) * 397 ^ key.WvOmtHRrpH().GetHashCode()) * 397 ^ GetIndex(key)) * 397 ^ GetFlag(key).GetHashCode()) * 397 ^ GetSecondFlag(key).GetHashCode()) * 397 ^ (int)GetFirstCode(key)) * 397 ^ (int)GetSecondCode(key)) * 397 ^ (int)GetThirdCode(key)) * 397 ^ GetLastIndex(key)) * 397 ^ (int)GetHashSeed(key);
+			return ((((((((((((int)GetAddressType(key) * 397 ^ GetGuid(key).GetHashCode()) * 397 ^ key.xwbm79hBWq().GetHashCode()) * 397 ^ key.GromBBNtOs().GetHashCode()) * 397 ^ key.girmU8hX26().GetHashCode()) * 397 ^ key.WvOmtHRrpH().GetHashCode()) * 397 ^ GetIndex(key)) * 397 ^ GetFlag(key).GetHashCode()) * 397 ^ GetSecondFlag(key).GetHashCode()) * 397 ^ (int)GetFirstCode(key)) * 397 ^ (int)GetSecondCode(key)) * 397 ^ (int)GetThirdCode(key)) * 397 ^ GetLastIndex(key);
 		}
 
 		/// <summary>
