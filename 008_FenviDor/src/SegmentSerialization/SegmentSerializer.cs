@@ -66,7 +66,7 @@ serializer);
 }
 // Runs only after the whole tree has been written by either branch, so it must stay after both of
 // them.
-OpenContext(serializer);
+CloseContext(serializer);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 public static void
