@@ -132,7 +132,7 @@ namespace ShapeStates
             else if (sourceType == SingleSelectorTextSourceType.Individual)
             {
                 // Individual builds a library item from the state's own per-language strings.
-                text._str = ((TextLibrary2)GetTextLibrary(GetServices(context))).GetTStr(CreateLibraryItem(((SingleSelectorStateModel)state).LanguageTextInfos));
+                text._str = ((TextLibrary2)GetTextLibrary(GetServices(context))).GetTStr(CreateLibraryItem(languages.Select(language => ((IEnumerable<SingleSelectorLanguageTextModel>)((SingleSelectorStateModel)state).LanguageTextInfos).SingleOrDefault(new LanguageMatcher { languageInfo = language }.MatchesLanguage))));
             }
             return text;
         }
@@ -143,11 +143,11 @@ namespace ShapeStates
             {
                 _lang = new TLangStrOffsTab(),
             };
-            // Adds one reference per entry, in the order the state lists them. Each entry is not
-            // matched against the configured languages here.
+            // Adds one reference per entry, in the order given; a missing entry adds an empty
+            // string. Each entry is not matched against the configured languages here.
             foreach (var languageText in languageTexts)
             {
-                libraryItem._lang.References.Add(new TLangStr { _str = languageText.LanguageText, });
+                libraryItem._lang.References.Add(new TLangStr { _str = languageText?.LanguageText ?? string.Empty, });
             }
 
             return libraryItem;

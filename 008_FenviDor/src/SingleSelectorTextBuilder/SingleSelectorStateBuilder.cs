@@ -146,10 +146,11 @@ namespace SingleSelectorTextBuilder
 			}
 			else if (sourceType == SingleSelectorTextSourceType.Tag)
 			{
-				// Custom entries are packed in their stored order, not in the configured language
-				// order used for fonts above.
+				// Custom entries are packed in the configured language order used for fonts above.
 				result._str = ((ITextLibraryAccess) GetServices(buildContext).TextLibraryService())
-					.GetTStr(ResolveTextBuildUsage(((SingleSelectorStateModel) stateModel).LanguageTextInfos));
+					.GetTStr(ResolveTextBuildUsage(((IEnumerable<IReadonlyLanguageConfigItem>) ((IReadonlyLanguageConfigService) GetServices(buildContext).LanguageService()).Languages)
+						.Select(languageInfo => ((IEnumerable<SingleSelectorLanguageTextModel>) ((SingleSelectorStateModel) stateModel).LanguageTextInfos)
+							.SingleOrDefault(t => t.LanguageSN == languageInfo.Id))));
 			}
 
 			return result;
@@ -158,14 +159,13 @@ namespace SingleSelectorTextBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static TxtLibItm ResolveTextBuildUsage(IEnumerable<SingleSelectorLanguageTextModel> textInfos)
 		{
-			// The string table is created empty, so a state with no custom entries yields an item
-			// with no strings rather than null.
+			// The string table is created empty; a language with no custom entry gets an empty string.
 			TxtLibItm txtLibItm = new TxtLibItm {_lang = new TLangStrOffsTab()};
 			foreach (SingleSelectorLanguageTextModel current in textInfos)
 			{
 				((ReferenceList<TLangStr>) txtLibItm._lang).References.Add(new TLangStr
 				{
-					_str = current.LanguageText
+					_str = current?.LanguageText ?? string.Empty
 				});
 			}
 
