@@ -116,8 +116,8 @@ namespace SingleSelectorData
                     var variableGroup = buildContext.Services.ProjectSettingsService();
                     var variableGroupService = ((FenviDor.Hmi.FormulaLibrary.IReadonlyFormulaService)variableGroup)?.FormulaRegisters
                       .GroupBy(x => x.Key.Id);
-                    // The recipe data is read by RecipeId for each register group, so the same
-                    // texts are added once per group; duplicates stay in the list.
+                    // The recipe data is read by each register group's own recipe id, so every
+                    // group adds the texts of its own recipe.
                     if (variableGroupService != null && variableGroupService.Count() > 0)
                     {
 
@@ -126,7 +126,7 @@ namespace SingleSelectorData
 
                         foreach (var variableKv in variableGroupService)
                         {
-                            var dicRecipeDatas = RecipeFunctionDAL.GetListRecipeDataById(selectorModel.NormalInfo.RecipeId.ToString());
+                            var dicRecipeDatas = RecipeFunctionDAL.GetListRecipeDataById(variableKv.Key.ToString());
 
                             foreach (var recipeData in dicRecipeDatas)
                             {
