@@ -137,7 +137,7 @@ namespace SplashImaging
 							// At or above the device pixel width the remainder is removed, e.g.
 							// 1030 becomes 1024.
 							if (devWidth < config.PixelWidth)
-								devWidth += adjustment;
+								devWidth += 16 - adjustment;
 							else
 								devWidth -= adjustment;
 						}
@@ -182,14 +182,16 @@ namespace SplashImaging
 		private static Bitmap Combine( System.Drawing.Image left, Image image, int hited, int ved, PixelFormat pixelFormat )
 		{
 			var bitmap = new Bitmap( left.Width, left.Height, pixelFormat );
-			var graphics = Graphics.FromImage( bitmap );
-			// The area under the image is filled white before drawing, so transparent parts of the
-			// image show white, not the background colour.
-			graphics.Clear( Color.White );
-			graphics.DrawImage( left, 0, 0, left.Width, left.Height );
+			using ( var graphics = Graphics.FromImage( bitmap ) )
+			{
+				// The area under the image is filled white before drawing, so transparent parts of the
+				// image show white, not the background colour.
+				graphics.Clear( Color.White );
+				graphics.DrawImage( left, 0, 0, left.Width, left.Height );
 
-			graphics.FillRectangle( Brushes.White, hited, ved, image.Width, image.Height );
-			graphics.DrawImage( image, hited, ved, image.Width, image.Height );
+				graphics.FillRectangle( Brushes.White, hited, ved, image.Width, image.Height );
+				graphics.DrawImage( image, hited, ved, image.Width, image.Height );
+			}
 
 			return bitmap;
 		}
@@ -217,18 +219,25 @@ namespace SplashImaging
 			{
 				#region c200s,a53,h500s
 
-				Bitmap canvas = new Bitmap(devWidth, devHeight);
-				Graphics.FromImage(canvas).Clear(backgroundColor);
+				using (Bitmap canvas = new Bitmap(devWidth, devHeight))
+				{
+					using (Graphics canvasGraphics = Graphics.FromImage(canvas))
+						canvasGraphics.Clear(backgroundColor);
 
-				Image image = Image.FromFile(imageFile);
-				Bitmap resized = ResizeImage(image, targetWidth, targetHeight);
-				PixelFormat pixelFormat = ToOutputPixelFormat(deviceColorBitDepth, image.PixelFormat);
+					using (Image image = Image.FromFile(imageFile))
+					using (Bitmap resized = ResizeImage(image, targetWidth, targetHeight))
+					{
+						PixelFormat pixelFormat = ToOutputPixelFormat(deviceColorBitDepth, image.PixelFormat);
 
-				Bitmap combined = Combine(canvas, resized, targetX, targetY, pixelFormat);
-				RotateImage(combined, _localDevice.DisplayType);
-				// These models get a BMP named fshmi.logo beside the output path instead of the
-				// header and raw data.
-				combined.Save(Path.Combine(Path.GetDirectoryName(outputFilePath), "fshmi.logo"), ImageFormat.Bmp);
+						using (Bitmap combined = Combine(canvas, resized, targetX, targetY, pixelFormat))
+						{
+							RotateImage(combined, _localDevice.DisplayType);
+							// These models get a BMP named fshmi.logo beside the output path instead of the
+							// header and raw data.
+							combined.Save(Path.Combine(Path.GetDirectoryName(outputFilePath), "fshmi.logo"), ImageFormat.Bmp);
+						}
+					}
+				}
 
 				#endregion
 				return;

@@ -225,18 +225,19 @@ namespace SplashScreenGeneration
             string subRuntime = GetRuntime();
             if (string.Equals(subRuntime, "c200s") || string.Equals(subRuntime, "a53") || string.Equals(subRuntime, "h500s"))
             {
-            Bitmap gr = new Bitmap(devWidth, devHeight);
-            // The Graphics object created here is not disposed.
-            System.Drawing.Graphics.FromImage(gr).Clear(backgroundColor);
+            using (Bitmap gr = new Bitmap(devWidth, devHeight))
             using (Image grLogo = Image.FromFile((string)imageFile))
                 {
-                    Bitmap dstLogo = ResizeImage(grLogo, targetWidth, targetHeight);
-                    System.Drawing.Imaging.PixelFormat pixelFormat = ToDevicePixelFormat(deviceColorBitDepth, grLogo.PixelFormat);
-                    Bitmap logo = ComposeImage(gr, dstLogo, targetX, targetY, pixelFormat);
+                    using (var graphics = System.Drawing.Graphics.FromImage(gr))
+                        graphics.Clear(backgroundColor);
+                    using (Bitmap dstLogo = ResizeImage(grLogo, targetWidth, targetHeight))
+                    using (Bitmap logo = ComposeImage(gr, dstLogo, targetX, targetY, ToDevicePixelFormat(deviceColorBitDepth, grLogo.PixelFormat)))
+                    {
                     RotateImage(logo, _localDevice.DisplayType);
                     // The BMP is always named fshmi.logo in the output directory, whatever file
                     // name outputFilePath carries.
                     logo.Save(Path.Combine(Path.GetDirectoryName((string)outputFilePath), "fshmi.logo"), ImageFormat.Bmp);
+                    }
                 }
             return;
             }
