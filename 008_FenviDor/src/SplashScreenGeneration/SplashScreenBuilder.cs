@@ -142,16 +142,14 @@ namespace SplashScreenGeneration
                         }
                     if (runtime.Equals("h500s"))
                         {
-                        // Aligns the width to a multiple of 16. The remainder is added when the
-                        // width is below the device pixel width and subtracted otherwise. Adding
-                        // does not always reach a multiple: 808 % 16 = 8, and 808 + 8 = 816, which
-                        // is a multiple, but 804 + 4 = 808 is not.
+                        // Aligns the width to a multiple of 16. The width is rounded up when it is
+                        // below the device pixel width and rounded down otherwise.
                         int remainder = width % 16;
                         if (remainder != 0)
                             {
                             if (width < hmiConfiguration.PixelWidth)
                                 {
-                                width = width + remainder;
+                                width = width + (16 - remainder);
                                 }
                             else
                                 {
