@@ -62,10 +62,10 @@ namespace StaticTextBuilders
 
         static SequenceRecord BuildContents(this StaticTextNormalModel normalInfo, ExtendedPropertyService propertyService, BuildContext context)
         {
-            // One entry is added per configured language in service order, so the record length
+            // One entry is added per configured language in ascending id order, so the record length
             // always equals the language count, even when a language has no content.
             SequenceRecord record = new SequenceRecord { Payload = new ContentList() };
-            foreach (var languageConfig in context.Services.LanguageService.Languages)
+            foreach (var languageConfig in context.Services.LanguageService.Languages.OrderBy(t => t.Id))
             {
                 // SingleOrDefault throws if two content entries share a language id; duplicates
                 // are not tolerated.

@@ -112,9 +112,9 @@ namespace StaticTextRendering2
         {
             TxtLibItm txtLibItm = new TxtLibItm();
             txtLibItm._lang = new TLangStrOffsTab();
-            // One reference is added per configured language, in the service's enumeration order,
+            // One reference is added per configured language, in ascending Id order,
             // so the text library item always has a slot for each language.
-            foreach (IReadonlyLanguageConfigItem configItem in ((IReadonlyLanguageConfigService)((IBuildContext)info).Services.LanguageService()).Languages)
+            foreach (IReadonlyLanguageConfigItem configItem in ((IReadonlyLanguageConfigService)((IBuildContext)info).Services.LanguageService()).Languages.OrderBy(lang => lang.Id))
             {
                 //对各语言行字典中没有的语言进行黑文本添加
                 StaticTextNormalModel thisEditInfo = (StaticTextNormalModel)a;
