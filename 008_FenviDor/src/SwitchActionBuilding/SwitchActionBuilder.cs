@@ -166,8 +166,6 @@ namespace SwitchActionBuilding
                     if (wordAction != null)
                     {
                         oper = SwitchOperations.SwitchOperationBuilder.BuildOperation(wordAction, context);
-                        if (wordAction.Address.DataType == (FenviDor.Hmi.DataType)15)
-                            wordAction.Address.DataType = (FenviDor.Hmi.DataType)1;
                         addressName = GetAddressAbbreviation(context, wordAction.Address);
                         bool isRecipeRegister = false;
                         // The recipe-register check applies only to formula addresses; all other

@@ -182,7 +182,6 @@ namespace SwitchActionBuilding
                     case WordSwitchActionData word:
                     {
                         operModel = SwitchOperations.ExecuteWordSwitch(word, context);
-                        if (word.Address.DataType == DataType.Formula) word.Address.DataType = DataType.Bit;
                         addrName = word.Address?
                             .GetAbbreviation(services.GetHmiProjectBuilder(), services.GetAddressLabelService(), 0u, false, "");
 
