@@ -71,10 +71,9 @@ namespace SwitchChangeBuild
                     : FontMapper.BuildTFont(item.Font, context)));
                 if (target.IsAllowSettingDifferentPosition)
                 {
-                    // The test is on item, the language entry, not on language; when this state
-                    // has no text for the language, language is null and BuildTagTextParams
-                    // receives null.
-                    text.TxtPrms.Add((TxtPrm)(item == null
+                    // When this state has no text for the language, language is null and the
+                    // default text parameters are used.
+                    text.TxtPrms.Add((TxtPrm)(language == null
                         ? TxtPrmExtensions.CreateDefaultTxtPrm()
                         : TxtPrmExtensions.BuildTagTextParams(language)));
                 }
