@@ -153,7 +153,7 @@ namespace SwitchChangeConverters
                 {
                     // The stored position entry comes from the matched language text i when one is
                     // used here.
-                    e.Styles().Add((VQDjfNB5eDabTJTft5S.PositionItem)(item == null ? CreateEmptyTagLayout() : CreateFontEntry(i)));
+                    e.Styles().Add((VQDjfNB5eDabTJTft5S.PositionItem)((object)i == null ? CreateEmptyTagLayout() : CreateFontEntry(i)));
                 }
                 else
                 {
