@@ -335,7 +335,7 @@ namespace SwitchOperationBuilder {
 
             int disconNum = 0;
             var topAddress = (AddressInfo)AddressInfo.CreateAsChild();
-            if (formula is FormulaDataPropertyInfo)
+            if (formula.DataProperty is FormulaDataPropertyInfo)
             {
                 var propertyInfo = formula.DataProperty as FormulaDataPropertyInfo;
                 disconNum = propertyInfo.DisContinNumber;

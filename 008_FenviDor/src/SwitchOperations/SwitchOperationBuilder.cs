@@ -368,11 +368,11 @@ namespace SwitchOperations
             FormulaDataInfos = new List<FenviDor.HMI.Formula.FormulaDataInfo>();
             if (formula == null)
                 return;
-            // This stays 0 unless the formula itself is a FormulaDataPropertyInfo. Only a value of
+            // This stays 0 unless the formula's data property is a FormulaDataPropertyInfo. Only a value of
             // 1 replaces the default command address with the configured one.
             int disContinNumber = 0;
             FenviDor.Models.HMI.AddressInfo commandAddress = (FenviDor.Models.HMI.AddressInfo) CreateAddressInfo();
-            if (formula is FenviDor.HMI.Formula.FormulaDataPropertyInfo)
+            if (GetDataProperty(formula) is FenviDor.HMI.Formula.FormulaDataPropertyInfo)
             {
                 FenviDor.HMI.Formula.FormulaDataPropertyInfo property = GetDataProperty(formula) as FenviDor.HMI.Formula.FormulaDataPropertyInfo;
                 disContinNumber = GetPropertyDisContinNumber(property);
