@@ -165,7 +165,7 @@ namespace TextBuild
             var result = new LanguageTextCollection { WGtejIVJhK = new TextList() };
 
             // 遍历语言配置中所有项
-            foreach (var languageConfig in ((IReadonlyLanguageConfigService)services.X8mVCiZ6hi).Languages) {
+            foreach (var languageConfig in ((IReadonlyLanguageConfigService)services.X8mVCiZ6hi).Languages.OrderBy(t => t.Id)) {
                 var item = languageConfig;
                 // A language with no content still gets an entry, with an empty label, so the list
                 // keeps one item per configured language.
@@ -182,8 +182,8 @@ namespace TextBuild
                     };
                 }
 
-                // Items are added in the order the language service enumerates languages, not
-                // sorted by Id as in SerializeObjectWithMultiLanguage.
+                // Items are added in ascending language Id order, as in
+                // SerializeObjectWithMultiLanguage.
                 result.WGtejIVJhK.DPTGbcyomD().Add(TextBuilder.hT0Z3QSJoA(contentModel.LabelContent, (yZ2orlZjbxpcvIwhaMs.kUsYY6ZRIRIEJWG8AIp)textSource));
             }
 
