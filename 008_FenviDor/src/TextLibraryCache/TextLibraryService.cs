@@ -324,8 +324,8 @@ namespace TextLibraryCache {
                 // Groups rows by StringId, giving StringId → list of (LanguageSN, text).
                 var disperseStrTable = new Dictionary<int, List<KeyValuePair<int, string>>>();
                 foreach (DataRow theRow in dataTable.Rows) {
-                    int stringId = theRow["StringId"] == null ? 0 : int.Parse(theRow["StringId"].ToString());
-                    int languageSN = theRow["LanguageSN"] == null ? 0 : int.Parse(theRow["LanguageSN"].ToString());
+                    int stringId = theRow.IsNull("StringId") ? 0 : int.Parse(theRow["StringId"].ToString());
+                    int languageSN = theRow.IsNull("LanguageSN") ? 0 : int.Parse(theRow["LanguageSN"].ToString());
                     var languageText = theRow["LanguageText"]?.ToString();
                     var disperseStrCtrl = new KeyValuePair<int, string>(languageSN, languageText);
                     if (disperseStrTable.ContainsKey(stringId)) {
@@ -381,11 +381,11 @@ namespace TextLibraryCache {
                         if (entries[i].StringId == stringId) {
                             var lang = entries[i].GetTxtLibItm();
 
-                            // Flattening edits the entry's reference objects in place. The entries
-                            // can come from the static cache, so the change is seen by later calls
-                            // on the same table.
+                            // Flattening edits a copy of the entry, so the entries of the static
+                            // cache keep their line breaks for later calls on the same table.
                             if (addLineBreak) {
                                 if (lang?._lang?.References != null && lang._lang.References.Count>0) {
+                                    lang = CopyTxtLibItm(lang);
                                     foreach (var reference in lang._lang.References)
                                     {
                                         if (reference._str.Contains(Environment.NewLine))
@@ -434,6 +434,7 @@ namespace TextLibraryCache {
 
                         if (addLineBreak) {
                             if (lang?._lang?.References != null && lang._lang.References.Count > 0) {
+                                lang = CopyTxtLibItm(lang);
                                 foreach (var reference in lang._lang.References)
                                 {
                                     if (reference._str.Contains(Environment.NewLine))
@@ -476,6 +477,13 @@ namespace TextLibraryCache {
                     }
                 };
             }
+        }
+
+        private static TxtLibItm CopyTxtLibItm(TxtLibItm txtLibItm) {
+            var copy = new TxtLibItm { _flag = txtLibItm._flag, _lang = new TLangStrOffsTab() };
+            foreach (var reference in txtLibItm._lang.References)
+                copy._lang.References.Add(new TLangStr { _flag = reference._flag, _str = reference._str, _flag2 = reference._flag2 });
+            return copy;
         }
 
         /// <summary>

@@ -339,8 +339,8 @@ namespace TextLibraryService
 		        foreach (DataRow item in dataTable.Rows)
 		        {
 		            // A missing StringId or LanguageSN column value is treated as 0.
-		            var tempId = item["StringId"] == null ? 0 : int.Parse(item["StringId"].ToString());
-		            var tempSn = item["LanguageSN"] == null ? 0 : int.Parse(item["LanguageSN"].ToString());
+		            var tempId = item.IsNull("StringId") ? 0 : int.Parse(item["StringId"].ToString());
+		            var tempSn = item.IsNull("LanguageSN") ? 0 : int.Parse(item["LanguageSN"].ToString());
 		            var tempText = item["LanguageText"]?.ToString();
 		            KeyValuePair<int, string> oneItem = new KeyValuePair<int, string>(tempSn, tempText);
 
@@ -406,11 +406,12 @@ namespace TextLibraryService
                             {
                                 if (tempTxtLibItm._lang?.References != null && tempTxtLibItm._lang.References.Count > 0)
                                 {
+                                    tempTxtLibItm = CopyTxtLibItm(tempTxtLibItm);
                                     foreach (var langItem in tempTxtLibItm._lang.References)
                                     {
-                                        // Replacement is done in place on the shared entry, so the
-                                        // cached table in stringTablesByName keeps the single-line
-                                        // text for later callers.
+                                        // Replacement is done on a copy, so the cached table in
+                                        // stringTablesByName keeps the original text for later
+                                        // callers.
                                         if (langItem._str.Contains(Environment.NewLine))
                                         {
                                             langItem._str = langItem._str.Replace(Environment.NewLine, "  ");
@@ -452,6 +453,7 @@ namespace TextLibraryService
                         {
                             if (tempTxtLibItm._lang?.References != null && tempTxtLibItm._lang.References.Count > 0)
                             {
+                                tempTxtLibItm = CopyTxtLibItm(tempTxtLibItm);
                                 foreach (var langItem in tempTxtLibItm._lang.References)
                                 {
                                     if (langItem._str.Contains(Environment.NewLine))
@@ -524,6 +526,16 @@ namespace TextLibraryService
 
 		    return Convert.ToUInt32(offset);
         }
+
+		private static TxtLibItm CopyTxtLibItm(TxtLibItm txtLibItm)
+		{
+			var copy = new TxtLibItm { _flag = txtLibItm._flag, _lang = new TLangStrOffsTab() };
+			foreach (var langItem in txtLibItm._lang.References)
+			{
+				copy._lang.References.Add(new TLangStr { _flag = langItem._flag, _str = langItem._str, _flag2 = langItem._flag2 });
+			}
+			return copy;
+		}
 
 		/// <summary>
 		/// To search token created by string in certain languages associated with the TxtLibItm.
