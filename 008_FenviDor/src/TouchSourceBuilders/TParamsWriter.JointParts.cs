@@ -41,7 +41,7 @@ namespace TouchSourceBuilders
                 };
                 var services = (HmiServiceContainer)((IBuildContext)context).Services;
 
-                if (model.DynamicGraphInfo.UseDynamicGraph)
+                if (model.DynamicGraphInfo != null && model.DynamicGraphInfo.UseDynamicGraph)
                 {
                     // Bit 31 of the flag word marks that a dynamic graph is attached. It is set
                     // after the simulation-mode flag value has already been stored in the lower
