@@ -114,12 +114,10 @@ namespace HmiOperateLogExport
 
                 {
                     var rights = new List<UserPermissionDescriptionModel>();
-                    // The Where filter reads rights while AddRange is still enumerating, so rights
-                    // stays empty and duplicate SNs across permission infos are not removed; for
-                    // example two infos both holding SN 3 yield its description twice.
+                    // Duplicate SNs across permission infos are kept once, the first one.
                     rights.AddRange(((UserPermissionConfigModel)buildContext.Services.ExtendedPropertyConfigContext.UserPermissionConfig).UserPermissionInfos.SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions
                                                                                                                                                                                     .Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN)))
-                                                                                                                                  .OrderBy(t => t.SN));
+                                                                                                                                  .GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
                     foreach (var right in rights)
                     {

@@ -106,12 +106,10 @@ namespace OperateLogTexts {
             // permission text exists.
             yield return new FontText(fontInfo.Value, GetAsciiCharset());
 
-            // rights is still empty while the query runs, because AddRange only fills it after
-            // enumerating, so the rights.All check never filters anything. Descriptions shared by
-            // several permissions are all kept and sorted by SN.
+            // Descriptions shared by several permissions are kept once per SN and sorted by SN.
             rights.AddRange(((UserPermissionConfigModel)((IConfigRules)buildContext.Services.ConfigurationStore()).UserPermissionConfig).UserPermissionInfos
                 .SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN)))
-                .OrderBy(t => t.SN));
+                .GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
             foreach (var userPermissionEx in rights) {
                 yield return new FontText(fontInfo.Value, userPermissionEx.Description);

@@ -127,7 +127,7 @@ namespace TextBuilders
 
             var rights = new List<UserPermissionDescriptionModel>();
             // Permission descriptions are emitted in ascending SN order.
-            rights.AddRange(buildContext.Services.GetProjectSettings().UserPermissionConfig.UserPermissionInfos.SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN))).OrderBy(t => t.SN));
+            rights.AddRange(buildContext.Services.GetProjectSettings().UserPermissionConfig.UserPermissionInfos.SelectMany(userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription => rights.All(t => t.SN != permissionDescription.SN))).GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
             foreach (var item in rights)
             {
                 yield return new FontText(fontInfo.Value, item.Description);

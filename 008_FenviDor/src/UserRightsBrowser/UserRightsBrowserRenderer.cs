@@ -88,7 +88,7 @@ namespace UserRightsBrowser
                 userPermissionInfo => userPermissionInfo.PermissionDescriptions.Where(permissionDescription =>
                  {
                      return userPermissions.All(t => t.SN != permissionDescription.SN);
-                 })).OrderBy(t => t.SN));
+                 })).GroupBy(t => t.SN).Select(g => g.First()).OrderBy(t => t.SN));
 
             foreach (var item in userPermissions)
             {
