@@ -175,6 +175,7 @@ namespace VariableTagBuild
         public void SetVariableTagsCache(Dictionary<Guid, Dictionary<string, VariableTagItemCsvData>> variableTagsCache)
         {
             variableTagCache.Clear();
+            cachedTagNamesList.Clear();
             // A null or empty argument leaves the cache cleared. A non-empty one replaces it by
             // reference, so later additions also change the caller's dictionary.
             if (variableTagsCache?.Count > 0)

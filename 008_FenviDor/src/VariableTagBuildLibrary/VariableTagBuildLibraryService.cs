@@ -204,6 +204,7 @@ namespace VariableTagBuildLibrary
         public void SetVariableTagsCache(Dictionary<Guid, Dictionary<string, VariableTagItemCsvData>> variableTagsCache)
         {
             m_variableTagsCache.Clear();
+            m_generateCsvsFinished.Clear();
             if (variableTagsCache?.Count > 0)
             {
                 m_variableTagsCache = variableTagsCache;
