@@ -108,11 +108,12 @@ namespace VariableTagBuildLibrary
         public AddressWidthType GetAddressTypeByTagName(string name, Guid devId)
         {
             var typename = GetTagDataTypeByTagName(name, devId);
-            // The device service is resolved on first use and then kept statically across
-            // projects.
-            if (deviceService == null)
+            // The device service is taken from the current project and refreshed whenever the
+            // project changes.
+            IReadonlyDeviceService currentDeviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
+            if (deviceService == null || !ReferenceEquals(deviceService, currentDeviceService))
             {
-                deviceService = HmiServices.ProjectService.CurrentProject.Services.DeviceService;
+                deviceService = currentDeviceService;
             }
             var regId = deviceService.GetPLCIdByDeviceId(devId);
             // Throws when the device has no PLC ID or no register matches the tag's data type,
