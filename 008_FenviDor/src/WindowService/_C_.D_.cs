@@ -301,6 +301,7 @@ namespace WindowService
                 this.window = windows.ToDictionary(x => x.UniqueId, x => x);
 
                 var webCameraCount = 0;
+                groupWebCameraCount = 0;
                 // Counts the cameras placed directly in Temporary windows of this batch. Nested
                 // group cameras are added through groupWebCameraCount.
                 foreach (var win in windows.Where(s => s.Type == WindowType.Temporary))
