@@ -383,6 +383,8 @@ namespace WindowService
                             if (pictureList == null)
                             {
                                 pictureList = new List<PictureItem>();
+                                CacheManager.Instance.RemoveCache("UniquePictureResult");
+                                CacheManager.Instance.AddCache("UniquePictureResult", new CacheObject<List<PictureItem>>(pictureList, true));
                             }
                             pictureList.AddRange(pictures);
                         }

@@ -425,6 +425,8 @@ internal class WindowService : IWindowLookup, IReadonlyWindowService
                         if (uniquePictures == null)
                         {
                             uniquePictures = new List<TaggedPicture>();
+                            CacheManager.Instance.RemoveCache("UniquePictureResult");
+                            CacheManager.Instance.AddCache("UniquePictureResult", new CacheObject<List<TaggedPicture>>(uniquePictures, true));
                         }
                         uniquePictures.AddRange(pictures);
                     }
