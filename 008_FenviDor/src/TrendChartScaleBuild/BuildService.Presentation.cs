@@ -254,6 +254,10 @@ namespace TrendChartScaleBuild
                             case DateFormatType.YYMMDD:
                                 timeLen = timeLen < 8 ? 8 : timeLen;
                                 break;
+
+                            case DateFormatType.YYYYMMDD:
+                                timeLen = timeLen < 10 ? 10 : timeLen;
+                                break;
                         }
                     }
                     textLen = timeLen;

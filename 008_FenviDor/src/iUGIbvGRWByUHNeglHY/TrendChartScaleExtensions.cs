@@ -304,6 +304,12 @@ namespace iUGIbvGRWByUHNeglHY
 					length = 8u;
 				}
 				break;
+			case DateFormatType.YYYY_MM_DD:
+				if (length < 10u)
+				{
+					length = 10u;
+				}
+				break;
 			}
 			return length;
 		}

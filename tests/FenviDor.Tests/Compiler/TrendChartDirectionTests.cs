@@ -2,7 +2,9 @@ using System.Linq;
 using System.Reflection;
 using FenviDor.Components.DataSource;
 using FenviDor.Hmi.Components.Parts.TrendChartPart;
+using FenviDor.Hmi.Configurations;
 using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartNormal;
+using FenviDor.Hmi.Models.Components.Parts.TrendChartPart.TrendChartScale;
 using FenviDor.Hmi.Project;
 using Torvoto.Infrastructure.EnterpriseLibrary;
 using Torvoto.Services;
@@ -32,6 +34,15 @@ namespace FenviDor.Tests.Compiler
 
             // One direction runs along the width (3), the other along the height (1 | 12); bit 16 is always on.
             Assert.Equal(new[] { 29u, 19u }, flags);
+        }
+
+        [Fact]
+        public void AFourDigitYearDateOnTheTimeAxisGetsTenCharactersOfLabel()
+        {
+            var textLength = typeof(TrendChartScaleBuild.TrendChartScaleBuilder).GetMethod("GetXScaleTextLength", BindingFlags.NonPublic | BindingFlags.Static);
+            var model = new TrendChartScaleModel { IsUseFlagX = true, XScaleValueType = TrendChartXScaleValueType.UseTime, ShowDate = true, DateFormat = DateFormatType.YYYYMMDD };
+
+            Assert.Equal(10u, (uint)textLength.Invoke(null, new object[] { model }));
         }
     }
 }
