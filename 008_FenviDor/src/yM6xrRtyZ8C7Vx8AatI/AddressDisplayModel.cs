@@ -236,7 +236,7 @@ namespace yM6xrRtyZ8C7Vx8AatI
 			}
 
 			sourceAddress = address ?? throw new ArgumentNullException("address");
-			isLabelAddress = sourceAddress.IsLabelAddress;
+			isLabelAddress = sourceAddress.IsLabelAddress && sourceAddress.AddressLabelId.HasValue;
 
 			this.useCombinedRegisters = useCombinedRegisters;
 			this.combineDataType = combineDataType;
