@@ -140,7 +140,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
             }
 
             // The canvas starts at 0,0 and uses only the union's width and height, so each picture
-            // is drawn at its own rectangle position relative to the origin.
+            // is drawn at its own rectangle position relative to the union's top-left corner.
             var rect = new Drawing2.Rectangle(
                 0,
                 0,
@@ -152,7 +152,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                 try
                 {
                     // The result buffer stays locked while the native routine draws into it
-                    // through Scan0 and is unlocked in the finally block.
+                    // through Scan0; it is unlocked before saving, or in the finally block if
+                    // something throws first.
                     resultBitmapData =
                         bitmap.LockBits(
                             rect,
@@ -184,15 +185,17 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
                                           };
 
                             Win32.Functions.DrawPic.FGLDrawPic(
-                                TRect.ConvertFrom(data.Item1),
+                                TRect.ConvertFrom(new Rect(data.Item1.X - bound.X, data.Item1.Y - bound.Y, data.Item1.Width, data.Item1.Height)),
                                 dsp,
                                 new DrawPrm(),
                                 resultDsp);
                         }
                     }
 
-                    // Saving happens while the bits are still locked; the unlock in the finally
-                    // block follows the save.
+                    // The bits are unlocked before saving; the finally block then has nothing
+                    // left to unlock.
+                    bitmap.UnlockBits(resultBitmapData);
+                    resultBitmapData = null;
                     bitmap.Save(stream, Drawing2.Imaging.ImageFormat.Png);
                 }
                 finally
