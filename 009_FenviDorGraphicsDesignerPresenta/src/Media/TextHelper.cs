@@ -285,9 +285,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Media
         {
             var drawingVisual = new DrawingVisual();
 
-            // Width and height are rounded up so the glyphs are not clipped; empty text can give a
-            // width of 0.
-            var width = Convert.ToInt32(Math.Ceiling(formattedText.Width));
+            // Width and height are rounded up so the glyphs are not clipped; empty text can measure a
+            // width of 0, so the width is kept at least 1.
+            var width = Math.Max(1, Convert.ToInt32(Math.Ceiling(formattedText.Width)));
             var height = Convert.ToInt32(Math.Ceiling(formattedText.Height));
 
             using (var drawingContext = drawingVisual.RenderOpen())
