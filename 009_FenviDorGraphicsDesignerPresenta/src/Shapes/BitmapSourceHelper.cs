@@ -24,9 +24,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 throw new ArgumentException("暂时只支持PixelFormats.Bgra32格式的取色。");
             }
 
-            // Picks the single pixel nearest to the given position. The coordinates are rounded to
+            // Picks the single pixel containing the given position. The coordinates are rounded down to
             // whole pixel indices.
-            var rect = new Int32Rect(NumberConvertExtensions.SafeRoundToInt32(x), NumberConvertExtensions.SafeRoundToInt32(y), 1, 1);
+            var rect = new Int32Rect((int)Math.Floor(x), (int)Math.Floor(y), 1, 1);
             // Full-row stride in bytes, rounded up to whole bytes. For example, a width of 100 at
             // 32 bits per pixel gives (3200 + 7) / 8 = 400.
             int stride = (source.PixelWidth * source.Format.BitsPerPixel + 7) / 8;
