@@ -422,11 +422,11 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 var n = (this.ScaleParameterY?.MasterScaleScores ?? 0) + 1;
                 descriptors[i] = new string[n];
 
-                // A Static type uses the fixed range 0..100. Otherwise the text is parsed with the
+                // A Variable type uses the fixed range 0..100. Otherwise the text is parsed with the
                 // current culture, and double.Parse throws FormatException on text that is not a
                 // number. The labels themselves are written with the invariant culture.
-                var min = ch.MinimunType == NumberType.Static ? 0 : double.Parse(ch.Minimun);
-                var max = ch.MaximunType == NumberType.Static ? 100 : double.Parse(ch.Maximun);
+                var min = ch.MinimunType == NumberType.Variable ? 0 : double.Parse(ch.Minimun);
+                var max = ch.MaximunType == NumberType.Variable ? 100 : double.Parse(ch.Maximun);
                 for (var j = 0; j < n; j++)
                 {
                     descriptors[i][j] = (min + (max - min) / (n - 1) * j).ToString(System.Globalization.CultureInfo.InvariantCulture);
