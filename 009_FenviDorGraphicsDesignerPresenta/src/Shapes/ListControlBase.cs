@@ -387,14 +387,21 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 fontCopy.FontColor = ColorHelper.GetColor(columnColor);
             }
             // Text containing mirror texts is laid out by WPF and copied as 32-bit pixels into a
-            // native buffer. The buffer is allocated at exactly pixels.Length bytes so the copy
-            // fits.
+            // native buffer. Each row is widened by the extra column space when it applies, and
+            // the buffer is allocated at the widened size so the copy fits.
             if (text.ContainsMirrorTexts())
             {
                 BitmapSource textImage = fontCopy.GetFormattedText(text).GetTextImage(backgroundBrush);
                 byte[] pixels = textImage.GetPixels();
-                DspBufSource result = new DspBufSource(pixels.Length, new TRect(0, 0, isAdditionalSpace ? textImage.PixelWidth : textImage.PixelWidth + additionalSpace, textImage.PixelHeight), 32);
-                System.Runtime.InteropServices.Marshal.Copy(pixels, 0, result.Pointer, pixels.Length);
+                int width = isAdditionalSpace ? textImage.PixelWidth + additionalSpace : textImage.PixelWidth;
+                int srcStride = textImage.PixelWidth * 4;
+                byte[] buffer = new byte[width * 4 * textImage.PixelHeight];
+                for (int y = 0; y < textImage.PixelHeight; y++)
+                {
+                    Array.Copy(pixels, y * srcStride, buffer, y * width * 4, srcStride);
+                }
+                DspBufSource result = new DspBufSource(buffer.Length, new TRect(0, 0, width, textImage.PixelHeight), 32);
+                System.Runtime.InteropServices.Marshal.Copy(buffer, 0, result.Pointer, buffer.Length);
                 return result;
             }
             else
