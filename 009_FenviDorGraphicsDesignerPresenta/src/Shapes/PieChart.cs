@@ -1070,12 +1070,12 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                     pieChart.ChannelColorTempList != null &&
                                     pieChart.ChannelColorTempList.Count > index
                                         ? ConvertColorFromString(pieChart.ChannelColorTempList[index])
-                                        : DefaultColorList[index],
+                                        : DefaultColorList[index % DefaultColorList.Length],
                                 BackgroundFillColor =
                                     pieChart.ChannelColorTempList != null &&
                                     pieChart.ChannelColorTempList.Count > index
                                         ? ConvertColorFromString(pieChart.ChannelColorTempList[index])
-                                        : DefaultColorList[index],
+                                        : DefaultColorList[index % DefaultColorList.Length],
                                 EllipseType = EllipseType.Circle
                             }, pieChart.ColorBits);
                         DrawEllipse.FGLDrawEllipse(rectChannel, param, dsp);
@@ -1187,7 +1187,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                 UseBrush = true,
                 Backround = pieChart.ChannelColorTempList != null && pieChart.ChannelColorTempList.Count > channelIndex
                     ? ConvertColorFromString(pieChart.ChannelColorTempList[channelIndex])
-                    : DefaultColorList[channelIndex]
+                    : DefaultColorList[channelIndex % DefaultColorList.Length]
             };
             prm._bar = MediaHelper.GetTBrushFromFsBrush(brush, pieChart.ColorBits);
             //Shape

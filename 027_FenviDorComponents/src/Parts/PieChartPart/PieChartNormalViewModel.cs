@@ -153,7 +153,7 @@ namespace FenviDor.Components.Parts.PieChartPart
                         if(Model.ChannelColorTempList.Count<ChannelNumList.Count)
                         {
                             //初始化默认颜色
-                            Model.ChannelColorTempList.Add(DefaultColorList[Model.ChannelColorTempList.Count]);
+                            Model.ChannelColorTempList.Add(DefaultColorList[Model.ChannelColorTempList.Count % DefaultColorList.Length]);
                         }
                        
                     } else {
