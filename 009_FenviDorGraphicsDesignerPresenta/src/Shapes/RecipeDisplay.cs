@@ -1159,14 +1159,20 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
 				font2.FontColor = ColorHelper.GetColor(columnColor);
 			}
 			// Mirror-script text is rendered through WPF formatted text and copied into a 32-bit
-			// buffer. The cell width gains additionalSpace only when isAdditionalSpace is false;
-			// for example, a 40 px image with spacing 5 becomes 45 wide.
+			// buffer. Each row is widened by additionalSpace when isAdditionalSpace is set, and the
+			// buffer is allocated at the widened size so the copy fits.
 			if (text.ContainsMirrorTexts())
 			{
 				var bitmapSource = font2.GetFormattedText(text).GetTextImage(backgroundBrush);
 				var pixels = bitmapSource.GetPixels();
-				var src = new DspBufSource(pixels.Length, new TRect(0, 0, isAdditionalSpace ? bitmapSource.PixelWidth : bitmapSource.PixelWidth + additionalSpace, bitmapSource.PixelHeight), 32);
-				Marshal.Copy(pixels, 0, src.Pointer, pixels.Length);
+				var width = isAdditionalSpace ? bitmapSource.PixelWidth + additionalSpace : bitmapSource.PixelWidth;
+				var buffer = new byte[width * 4 * bitmapSource.PixelHeight];
+				for (var y = 0; y < bitmapSource.PixelHeight; y++)
+				{
+					Array.Copy(pixels, y * bitmapSource.PixelWidth * 4, buffer, y * width * 4, bitmapSource.PixelWidth * 4);
+				}
+				var src = new DspBufSource(buffer.Length, new TRect(0, 0, width, bitmapSource.PixelHeight), 32);
+				Marshal.Copy(buffer, 0, src.Pointer, buffer.Length);
 				return src;
 			}
 			return text.GetTextBitmap(font2, isAdditionalSpace, additionalSpace);
