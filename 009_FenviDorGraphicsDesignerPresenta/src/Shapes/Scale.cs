@@ -84,12 +84,14 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
         }
 
         /// <summary>
-        /// Keeps the available size and fixes only the thickness axis to MasterScaleLength; for
-        /// example, a horizontal scale of length 20 measures as the available width by 20.
+        /// Keeps the available size (an unbounded axis measures as zero) and fixes only the thickness
+        /// axis to MasterScaleLength; for example, a horizontal scale of length 20 measures as the
+        /// available width by 20.
         /// </summary>
         protected override Size MeasureOverride(Size availableSize)
         {
-            Size size = availableSize;
+            Size size = new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width,
+                double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
 
             if (ScaleParameter.ScaleType == ScaleType.Horizontal)
             {
@@ -235,10 +237,8 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
                                 for (var i = 0; i < scaleParameter.MasterScaleScores; i++)
                                 {
                                     // Sample minute labels 15 apart; with i*15 reaching 60 or
-                                    // more, DateTime.Parse throws, which limits how many scores
-                                    // this branch can handle.
-                                    var time_string = now.Hour + ":" + (i * 15) + ":00";
-                                    labels[i] = DateTime.Parse(time_string, CultureInfo.InvariantCulture)
+                                    // more, the time rolls over into the following hours.
+                                    labels[i] = now.Date.AddHours(now.Hour).AddMinutes(i * 15)
                                         .ToString(timeFormatString);
                                 }
                             }
