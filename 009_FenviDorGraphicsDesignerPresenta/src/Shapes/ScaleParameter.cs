@@ -367,7 +367,7 @@ namespace FenviDor.GraphicsDesigner.Presentation.Shapes
             set { SetValue(DateLabelFormatProperty, value); }
         }
         public static readonly DependencyProperty DateLabelFormatProperty = DependencyProperty.Register
-            ("ChartDateLabelFormat", typeof(ChartDateLabelFormat), typeof(ScaleParameter), new FrameworkPropertyMetadata(ChartDateLabelFormat.SeparatorType_2));
+            (nameof(DateLabelFormat), typeof(ChartDateLabelFormat), typeof(ScaleParameter), new FrameworkPropertyMetadata(ChartDateLabelFormat.SeparatorType_2));
 
         /// <summary>
         /// 是否显示日期
