@@ -79,10 +79,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
             };
 
             // 求起绘制始终点的范围
-            var startPos = startAngle / 90; // 弧起点顺时针度数除以90度得到对应第几象限
-            // The fractional quadrant count drives the loop, so a partial quadrant still adds one
-            // extreme point.
-            var stepCount = endAngle / 90 - startPos; // 弧终点顺时针度除以90得到对应第几象限，加上起点得到跨越象限数
+            var startPos = (int)Math.Floor(startAngle / 90); // 弧起点顺时针度数除以90度得到对应第几象限
+            // Whole quadrant indices drive the loop, so only axis extremes the arc crosses are added.
+            var stepCount = (int)Math.Floor(endAngle / 90) - startPos; // 弧终点顺时针度除以90得到对应第几象限，加上起点得到跨越象限数
 
             var fleft = Math.Min(startPoint.X, endPoint.X);
             var fright = Math.Max(startPoint.X, endPoint.X);
@@ -90,9 +89,9 @@ namespace FenviDor.GraphicsDesigner.Presentation.Win32.Functions {
             var fbottom = Math.Max(startPoint.Y, endPoint.Y);
 
             // Each pass takes the next axis extreme in order right, top, left, bottom, starting
-            // from the top point, whatever the start angle.
+            // after the quadrant that holds the start angle.
             for (var i = 0; i < stepCount; i++) {
-                var index = (i + 1) % 4;
+                var index = ((startPos + i + 1) % 4 + 4) % 4;
                 var pt = points[index];
                 fleft = Math.Min(fleft, pt.X);
                 fright = Math.Max(fright, pt.X);
