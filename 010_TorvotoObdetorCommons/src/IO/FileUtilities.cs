@@ -71,6 +71,7 @@ namespace Torvoto.Obdetor.Commons.IO
                     if (newLine[0] != utf8Preamble[0] || newLine[1] != utf8Preamble[1] || newLine[2] != utf8Preamble[2])
                         return false;
 
+                    fsDest.SetLength(0);
                     var writePos = 3;
                     while (true)
                     {
