@@ -40,7 +40,7 @@ namespace Torvoto.Obdetor.Commons
 		/// <returns></returns>
 		public static Type[] GetAllTypesImplementsInterfaceFromCurrentAppDomain(Type type)
 		{
-			return AppDomain.CurrentDomain.GetAssemblies().SelectMany(ass => ass.GetTypes(), (ass, s) => new {ass, s}).Where(c => c.s.GetInterfaces().Any(x => x.IsAssignableFrom(type))).Select(c => c.s).ToArray();
+			return AppDomain.CurrentDomain.GetAssemblies().SelectMany(ass => ass.GetTypes(), (ass, s) => new {ass, s}).Where(c => c.s.GetInterfaces().Any(x => type.IsAssignableFrom(x))).Select(c => c.s).ToArray();
 		}
 
 		/// <summary>
