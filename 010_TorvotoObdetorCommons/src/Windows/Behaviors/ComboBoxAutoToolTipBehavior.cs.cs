@@ -166,6 +166,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
         private static void TextBindingModePropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
             var comboBox = dependencyObject as ComboBox;
+            if (comboBox == null || !GetIsEnabled(comboBox)) return;
             if ((ComboBoxToolTipTextBindingModes)dependencyPropertyChangedEventArgs.NewValue == ComboBoxToolTipTextBindingModes.SelectedItemDisplayMemberPath)
             {
                 comboBox.SelectionChanged += comboBox_SelectionChanged;
