@@ -205,9 +205,9 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
 
         private void ItemContainerGenerator_ItemsChanged(object sender, ItemsChangedEventArgs e)
         {
-            // Index plus Offset turns a generator position into an item index: index 2 with offset
-            // 1 gives 3.
-            EnsureSelected(e.Action, e.Position.Index + e.Position.Offset);
+            // The generator maps its position to an item index, counting items that have no
+            // realized container.
+            EnsureSelected(e.Action, ((IItemContainerGenerator)dg.ItemContainerGenerator).IndexFromGeneratorPosition(e.Position));
         }
 
         private void EnsureSelected(NotifyCollectionChangedAction action, int index)
