@@ -200,7 +200,12 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                 // PreviewKeyDown tunnels, so this runs before the DataGrid's own key handling and
                 // before controls inside cells see the key. Only the enable case attaches the
                 // handler.
+                dg.PreviewKeyDown -= dg_PreviewKeyDown;
                 dg.PreviewKeyDown += dg_PreviewKeyDown;
+            }
+            else
+            {
+                dg.PreviewKeyDown -= dg_PreviewKeyDown;
             }
         }
 
@@ -275,7 +280,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                 // Scrolling to the row and column forces it before the second search.
                 if (presenter == null)
                 {
-                    dg.ScrollIntoView(rowContainer, dg.Columns[column]);
+                    dg.ScrollIntoView(rowContainer.Item, dg.Columns[column]);
                     presenter = GetVisualChild<DataGridCellsPresenter>(rowContainer);
                 }
                 return (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
