@@ -138,9 +138,13 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Move:
-                    // A move shifts only the two rows involved, so only those two are renumbered.
-                    UpdateRowIndex(e.OldPosition);
-                    UpdateRowIndex(e.Position);
+                    // A move shifts every row between the two positions, so that whole range is renumbered.
+                    int oldIndex = e.OldPosition.Index + e.OldPosition.Offset;
+                    int newIndex = e.Position.Index + e.Position.Offset;
+                    for (int i = Math.Min(oldIndex, newIndex); i <= Math.Max(oldIndex, newIndex); i++)
+                    {
+                        UpdateRowIndex(i);
+                    }
                     break;
                 case NotifyCollectionChangedAction.Add:
                 case NotifyCollectionChangedAction.Remove:
