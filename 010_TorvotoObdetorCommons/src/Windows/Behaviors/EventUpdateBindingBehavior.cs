@@ -119,13 +119,13 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
             var dm = new DynamicMethod("OnSourceEventFired", null, paramTypes, thisType);
             var il = dm.GetILGenerator();
 
-            // load the arguments passed to the event
+            // load the sender passed to the event
             il.Emit(OpCodes.Ldarg_0);
-            // The proxy forwards only the first two event arguments, so the event's delegate must
-            // take at least two parameters, the sender first.
-            il.Emit(OpCodes.Ldarg_1);
-            // The target method's second parameter is ToolTipEventArgs, so the emitted call only
-            // matches events whose args are of that type.
+            // The proxy forwards only the sender, so the event's delegate must take at least one
+            // parameter, the sender first.
+            il.Emit(OpCodes.Ldnull);
+            // The target method's second parameter is unused, so null is passed whatever the
+            // event's args type.
             il.Emit(OpCodes.Call, onSourceEventFiredMethod);
 
             il.Emit(OpCodes.Ret);
