@@ -177,7 +177,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
             var showToolTip = false;
 
             // Detect text block wrapping
-            if (tw == TextWrapping.Wrap)
+            if (tw != TextWrapping.NoWrap)
             {
                 var slotHeight = LayoutInformation.GetLayoutSlot(textBlock).Height;
                 var maxHeight = textBlock.MaxHeight;
@@ -187,7 +187,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                 // MaxHeight is lifted for the measure only, because a capped measure would never
                 // report more than the cap. It is put back at once.
                 textBlock.SetCurrentValue(FrameworkElement.MaxHeightProperty, double.PositiveInfinity);
-                textBlock.Measure(new Size(collapsingWidth, double.PositiveInfinity));
+                textBlock.Measure(new Size(collapsingWidth + textBlock.Margin.Left + textBlock.Margin.Right, double.PositiveInfinity));
                 var measuredHeight = textBlock.DesiredSize.Height;
                 textBlock.SetCurrentValue(FrameworkElement.MaxHeightProperty, maxHeight);
                 showToolTip = effectiveHeight < measuredHeight;
@@ -200,7 +200,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                 // which is compared to the visible width.
                 textBlock.SetCurrentValue(FrameworkElement.MaxWidthProperty, double.PositiveInfinity);
                 textBlock.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                var measuredWidth = textBlock.DesiredSize.Width;
+                var measuredWidth = textBlock.DesiredSize.Width - textBlock.Margin.Left - textBlock.Margin.Right;
                 textBlock.SetCurrentValue(FrameworkElement.MaxWidthProperty, maxWidth);
                 showToolTip = effectiveWidth < measuredWidth;
             }
