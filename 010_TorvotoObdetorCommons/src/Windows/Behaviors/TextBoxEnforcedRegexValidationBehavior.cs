@@ -79,7 +79,8 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
                                       tb.Text.Length - (tb.SelectionStart + tb.SelectionLength));
                 nextText = selSt + newContent + selEd;
 
-                if (selSt.Length >= newContent.Length &&
+                if (InputMethod.Current != null && InputMethod.Current.ImeState == InputMethodState.On &&
+                    selSt.Length >= newContent.Length &&
                     selSt.Substring(selSt.Length - newContent.Length, newContent.Length) == newContent)
                 {
                     // remember that its just test upfront - it can be IME input that is the reason
