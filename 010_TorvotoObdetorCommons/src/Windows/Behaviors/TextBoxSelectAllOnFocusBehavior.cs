@@ -81,6 +81,8 @@ namespace Torvoto.Obdetor.Commons.Windows.Behaviors
             }
             else
             {
+                textBoxBase.GotKeyboardFocus -= textBox_GotKeyboardFocus;
+                textBoxBase.GotMouseCapture -= textBox_GotMouseCapture;
                 textBoxBase.PreviewGotKeyboardFocus -= OnTextBoxPreviewGotKeyboardFocus;
             }
         }
