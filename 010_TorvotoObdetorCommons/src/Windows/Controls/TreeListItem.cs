@@ -20,7 +20,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Controls
             internal set
             {
                 _listNode = value;
-                OnPropertyChanged("Node");
+                OnPropertyChanged("ListNode");
             }
         }
         #endregion
