@@ -34,10 +34,6 @@ namespace FenviDor.Components.Converter
             return result.Equals(value) ? Visibility.Collapsed : Visibility.Visible;
         }
 
-        /// <summary>
-        /// ConvertBack repeats the forward mapping rather than inverting it, so two-way bindings
-        /// get a Visibility back, not the enum.
-        /// </summary>
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var paramString = parameter as string;
@@ -50,14 +46,8 @@ namespace FenviDor.Components.Converter
                 return Visibility.Collapsed;
             }
 
-            var enumType = value.GetType();
-            if (!Enum.IsDefined(enumType, value))
-            {
-                return Visibility.Collapsed;
-            }
-
-            var result = Enum.Parse(enumType, paramString);
-            return result.Equals(value) ? Visibility.Collapsed : Visibility.Visible;
+            var enumType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+            return Visibility.Collapsed.Equals(value) ? Enum.Parse(enumType, paramString) : DependencyProperty.UnsetValue;
         }
 
         public override object ProvideValue(IServiceProvider serviceProvider)

@@ -45,9 +45,6 @@ namespace FenviDor.Components.Converter
             }
         }
 
-        /// <summary>
-        /// Mirrors Convert and returns a Visibility, not an enum value.
-        /// </summary>
         public override object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var enumString = parameter as string;
@@ -59,23 +56,12 @@ namespace FenviDor.Components.Converter
             {
                 return Visibility.Collapsed;
             }
-            var enumType = value.GetType();
-            if (!Enum.IsDefined(enumType, value))
+            var enumType = Nullable.GetUnderlyingType(targetType) ?? targetType;
+            if (Visibility.Visible.Equals(value))
             {
-                return Visibility.Collapsed;
+                return Enum.Parse(enumType, enumString);
             }
-            else
-            {
-                var enumValue = Enum.Parse(enumType, enumString);
-                if (enumValue.Equals(value))
-                {
-                    return Visibility.Visible;
-                }
-                else
-                {
-                    return Visibility.Collapsed;
-                }
-            }
+            return DependencyProperty.UnsetValue;
         }
 
         /// <summary>

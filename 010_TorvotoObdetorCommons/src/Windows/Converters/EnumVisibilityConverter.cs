@@ -45,16 +45,12 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 			{
 				return Visibility.Collapsed;
 			}
-			var type = value.GetType();
-			if(!Enum.IsDefined( type, value ))
+			var type = Nullable.GetUnderlyingType( targetType ) ?? targetType;
+			if(Visibility.Visible.Equals( value ))
 			{
-				return Visibility.Collapsed;
+				return Enum.Parse( type, valueText );
 			}
-			if(Enum.Parse( type, valueText ).Equals( value ))
-			{
-				return Visibility.Visible;
-			}
-			return Visibility.Collapsed;
+			return DependencyProperty.UnsetValue;
 		}
 
 		public override object ProvideValue( IServiceProvider serviceProvider )
