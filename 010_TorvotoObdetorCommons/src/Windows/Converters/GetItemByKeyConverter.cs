@@ -29,7 +29,7 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 			if(methodName == null || methodName.EndsWith( "[]" ))
 			{
 				methodName = methodName == null ? "Item" : methodName.Substring( 0, methodName.Length - 2 );
-				return targetType2.GetProperty( methodName, keyType ).GetGetMethod().Invoke( target, new[] { key } );
+				return targetType2.GetProperty( methodName, null, new[] { keyType } ).GetGetMethod().Invoke( target, new[] { key } );
 			}
 
 			return targetType2.GetMethod( methodName ).Invoke( target, new[] { key } );
