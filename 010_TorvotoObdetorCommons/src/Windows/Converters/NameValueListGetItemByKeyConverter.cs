@@ -20,8 +20,16 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 		{
 			var value = values[0];
 			var key = values[1];
+			if(value == null)
+			{
+				return DependencyProperty.UnsetValue;
+			}
 			var valueType = value.GetType();
 			var genericType = GetGenericType( valueType );
+			if(genericType == null)
+			{
+				return DependencyProperty.UnsetValue;
+			}
 			var arguments = genericType.GetGenericArguments();
 			var keyType = arguments[0];
 			var contentType = arguments[1];
