@@ -21,18 +21,18 @@ namespace Torvoto.Obdetor.Commons.Windows.Converters
 		static readonly Lazy<ResourceEnumTextConverter> instance = new Lazy<ResourceEnumTextConverter>();
 		
 		/// <summary>
-		/// 根据key从ResourceService里取资源字符串，出错则返回key。
+		/// 根据key从ResourceService里取资源字符串，出错则返回null。
 		/// </summary>
 		protected override string GetString( string key, object parameter )
 		{
-			// Returning key on error ends GetValueText's fallback chain at the first key tried.
+			// Returning null on error lets GetValueText's fallback chain try the next key.
 			try
 			{
 				return ResourceService.GetString( key );
 			}
 			catch
 			{
-				return key;
+				return null;
 			}
 		}
 		#endregion
