@@ -351,6 +351,11 @@ namespace Torvoto.Obdetor.Commons.Windows.Markup
 				{
 					return true;
 				}
+				else if ((type == typeof(byte) || type == typeof(sbyte) || type == typeof(short) || type == typeof(ushort))
+					&& (System.Convert.ToInt64(enumValue) & System.Convert.ToInt64(value)) == System.Convert.ToInt64(enumValue))
+				{
+					return true;
+				}
 			}
 			else
 			{
@@ -500,6 +505,10 @@ namespace Torvoto.Obdetor.Commons.Windows.Markup
 					else if (typeof(ulong).IsAssignableFrom(UnderlyingType))
 					{
 						value = source.Select(x => (ulong)x.Enum).Aggregate((x, y) => x | y);
+					}
+					else if (UnderlyingType == typeof(byte) || UnderlyingType == typeof(sbyte) || UnderlyingType == typeof(short) || UnderlyingType == typeof(ushort))
+					{
+						value = source.Select(x => System.Convert.ToInt64(x.Enum)).Aggregate((x, y) => x | y);
 					}
 					if (value != null)
 					{
