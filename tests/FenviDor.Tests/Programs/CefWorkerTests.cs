@@ -24,6 +24,16 @@ namespace FenviDor.Tests.Programs
             Assert.Contains("Subproc returned with 0", log);
         }
 
+        [Fact]
+        public void AHostMessageArgumentThatIsAnArrayOfNumbersGoesAsANestedList()
+        {
+            var list = CefListValue.Create();
+
+            CefUtilities.SetList(new object[] { "values", new[] { 1, 2 } }, list);
+
+            Assert.Equal(2, list.GetList(1).GetInt(1));
+        }
+
         /// <summary>Calls a native function of the page bridge, as the injected script does.</summary>
         private static CefV8Value CallBridge(CefV8Handler bridge, string name, params CefV8Value[] arguments)
         {

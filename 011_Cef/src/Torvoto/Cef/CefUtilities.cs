@@ -63,12 +63,15 @@ namespace Torvoto.Cef
                     continue;
                 }
 
-                // A nested array is cast to object[] and converted recursively into a fresh list,
+                // A nested array is copied into an object[] and converted recursively into a fresh list,
                 // so arrays of arrays keep their shape.
                 if (type.IsArray)
                 {
                     var list = CefListValue.Create();
-                    SetList((object[])value, list);
+                    var nested = (System.Array)value;
+                    var items = new object[nested.Length];
+                    nested.CopyTo(items, 0);
+                    SetList(items, list);
                     target.SetList(i, list);
                     continue;
                 }
