@@ -190,6 +190,8 @@ namespace Xilium.CefGlue
 
         public bool Exit() => entered != null && entered.Count > 0 && entered.Pop() == this;
 
+        public bool IsSame(CefV8Context that) => ReferenceEquals(this, that);
+
         public void Dispose() => IsDisposed = true;
     }
 }

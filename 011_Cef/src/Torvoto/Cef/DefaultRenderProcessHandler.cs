@@ -121,7 +121,7 @@ namespace Torvoto.Cef
         {
             // The keys are copied with ToArray first because removing entries while enumerating
             // the dictionary would throw.
-            foreach (var kv in this._callbackMap.Where(x => x.Value.Item1 == context).Select(x => x.Key).ToArray())
+            foreach (var kv in this._callbackMap.Where(x => x.Value.Item1.IsSame(context)).Select(x => x.Key).ToArray())
             {
                 this._callbackMap.Remove(kv);
             }
