@@ -22,12 +22,11 @@ namespace FenviDor.HMIWizard.Configurations
 
         private static List<KeyboardConfig> GetKeyboardConfigs()
         {
-            // GetKeyboardConfigs assigns _keyboardConfigs before filling it, then returns a new
-            // sorted copy. The getter then stores that copy, so the cache ends up holding the
-            // sorted list.
+            // GetKeyboardConfigs fills a local list, then returns a new sorted copy. The getter
+            // then stores that copy, so the cache ends up holding the sorted list.
             if (_keyboardConfigs != null) return _keyboardConfigs;
 
-            _keyboardConfigs = new List<KeyboardConfig>();
+            var keyboardConfigs = new List<KeyboardConfig>();
 
             if (!Directory.Exists(ConfigPath))
             {
@@ -43,10 +42,10 @@ namespace FenviDor.HMIWizard.Configurations
 
             foreach (var config in cfgFiles)
             {
-                _keyboardConfigs.Add(LoadFromXml(config));
+                keyboardConfigs.Add(LoadFromXml(config));
             }
             //按键盘标准端口类型排序
-            return _keyboardConfigs.OrderBy(p => p.PortType).ToList();
+            return keyboardConfigs.OrderBy(p => p.PortType).ToList();
         }
 
         /// <summary>
