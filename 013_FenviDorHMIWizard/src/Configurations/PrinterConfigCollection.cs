@@ -22,9 +22,8 @@ namespace FenviDor.HMIWizard.Configurations
         /// </summary>
         public IEnumerable<PrinterConfig> PrinterConfigConfigs
         {
-            // The list is static and is replaced each time an instance is built, so it stays
-            // empty, because LoadPrinterConfigs adds each printer to this collection and never to
-            // this list.
+            // The list is static and is replaced each time an instance is built;
+            // LoadPrinterConfigs adds each printer to both this collection and this list.
             get { return _printerConfigs; }
         }
 
@@ -77,6 +76,7 @@ namespace FenviDor.HMIWizard.Configurations
             {
                printerConfig= TransXElemToPrinterConfig(printer);
                this.Add(printerConfig);
+               _printerConfigs.Add(printerConfig);
             }
         }
 
