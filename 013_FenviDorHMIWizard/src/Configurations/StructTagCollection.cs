@@ -42,8 +42,9 @@ namespace FenviDor.HMIWizard.Configurations
 
 		private void ProjectServiceOnProjectClosed(object sender, HmiProjectEventArgs e)
 		{
-			// Only the tag cache is cleared here. CleanCache(null) clears both caches.
+			// Both the tag cache and the detail cache are cleared here.
 			Instance.Clear();
+			_uiInstance.Clear();
 		}
 
 		public static void Reload(DirectoryName directoryName)
@@ -430,6 +431,16 @@ namespace FenviDor.HMIWizard.Configurations
 			}
 			catch(IOException ioEx)
 			{
+				if(bakCsv != null && File.Exists(bakCsv) && currCsv != null)
+				{
+					File.Copy(bakCsv, currCsv, true);
+					File.Delete(bakCsv);
+				}
+				if(bakUICsv != null && File.Exists(bakUICsv) && currUICsv != null)
+				{
+					File.Copy(bakUICsv, currUICsv, true);
+					File.Delete(bakUICsv);
+				}
 				MessageService.ShowMessage(ioEx.Message);
 				return false;
 			}
