@@ -246,6 +246,8 @@ namespace FenviDor.HMIWizard.Configurations
                     var variableTagJson = JsonConvert.SerializeObject(structVariableTags);
                     VariableTagV2DAL.DeleteVariableTagByDeviceId(deviceId.ToString());
                     VariableTagV2DAL.InsertVariableTag(deviceId.ToString(), variableTagJson);
+                    ResetCacheVariableTagNameDicClearByDeviceId(deviceId);
+                    VariableTagListItemV2Dic.Clear();
                     // The tree node gets a root and an empty placeholder child right away.
                     // Browsing works before the background cache build finishes, which fills the
                     // children on demand.
@@ -549,8 +551,7 @@ namespace FenviDor.HMIWizard.Configurations
                     }
                 }
             }
-            // The fallback reads deviceId.Value, so it expects a device id whenever the direct
-            // search finds nothing.
+            // The fallback search over the cache runs only when a device id is given.
             if (listItems.Count == 0)
             {
                 var forbiddenListItems = new List<VariableTagListItem>();
@@ -576,7 +577,7 @@ namespace FenviDor.HMIWizard.Configurations
                     keyword = tagName.Substring(0, tagName.Length - indexStr.Length - 2);
 
                     var addressTypeList = GetAddressTypeList(addressType);
-                    if (cacheVariableTagDic.ContainsKey(deviceId.Value))
+                    if (deviceId != null && cacheVariableTagDic.ContainsKey(deviceId.Value))
                     {
                         foreach (var item in cacheVariableTagDic[deviceId.Value].Values)
                         {
@@ -594,7 +595,7 @@ namespace FenviDor.HMIWizard.Configurations
                             // All matching arrays are expanded into one flat list of per-index
                             // items. Only the first array's range decides which item is picked.
                             forbiddenListItems = this.GetSearchArrayListByTagList(forbiddenListItems, deviceId, addressType);
-                            if (forbiddenListItems.Count > 0 && arrayIndex <= forbiddenListItems[0].End)
+                            if (forbiddenListItems.Count > 0 && arrayIndex >= forbiddenListItems[0].Start && arrayIndex <= forbiddenListItems[0].End)
                             {
                                 // The item is found by position in that list, shifted for arrays
                                 // starting at 1. Arrays starting at any other value yield no
@@ -918,8 +919,8 @@ namespace FenviDor.HMIWizard.Configurations
 
         /// <summary>
         /// Records edited comments in the device's comment overlay and writes them in two batches,
-        /// new and updated. It then updates the matching tree nodes by item id. A full name or id
-        /// appearing twice in changedList makes Add throw, and the error is shown.
+        /// new and updated. It then updates the matching tree nodes by item id. An id appearing
+        /// twice in changedList makes Add throw, and the error is shown.
         /// </summary>
         public void SaveVariableTagComments(Guid deviceId, List<VariableTagListItem> changedList, VariableTagTreeNode treeNode)
         {
@@ -944,7 +945,7 @@ namespace FenviDor.HMIWizard.Configurations
                     {
                         if (commentsDic != null && commentsDic.ContainsKey(item.FullName))
                         {
-                            commentsToUpdate.Add(item.FullName, item.Comments);
+                            commentsToUpdate[item.FullName] = item.Comments;
                             commentsDic[item.FullName] = item.Comments;
                         }
                         else
