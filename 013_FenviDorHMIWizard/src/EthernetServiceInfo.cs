@@ -199,8 +199,8 @@ namespace FenviDor.HMIWizard
 
         private void BindEvents()
         {
-            // Throws if AddressOfStationNo is null. After a fetch it is null when the DTO held no
-            // address, because Child_Create is not run on a fetch.
+            // Throws if AddressOfStationNo is null. A fetch creates a default address when the DTO
+            // held no address, because Child_Create is not run on a fetch.
             AddressOfStationNo.PropertyChanged += AddressStation_PropertyChanged;
         }
 
@@ -319,6 +319,11 @@ namespace FenviDor.HMIWizard
                 UseVariableAsSlaveDeviceNo = ethernetServiceInfoDto.UseVariableAsSlaveDeviceNo;
                 if (ethernetServiceInfoDto.AddressOfStationNo != null)
                     AddressOfStationNo = AddressInfo.FetchAsChild(ethernetServiceInfoDto.AddressOfStationNo);
+                else
+                {
+                    AddressOfStationNo = AddressInfo.CreateAsChild();
+                    AddressOfStationNo.AddressType = AddressType.Word;
+                }
                 if (ethernetServiceInfoDto.AdvanceSetting != null)
                     AdvanceSetting = PortInfo.FetchAsChild(ethernetServiceInfoDto.AdvanceSetting);
 
@@ -367,14 +372,14 @@ namespace FenviDor.HMIWizard
                 AdvanceSetting.Save(ethernetServiceInfoDto.AdvanceSetting);
             }
 
-            // OPC UA data and the IsOPCUAService flag are written only for an OPC UA service.
-            // Otherwise the DTO keeps whatever flag it already had, false for a new DTO.
+            // OPC UA data is written only for an OPC UA service; the IsOPCUAService flag is
+            // always written.
+            ethernetServiceInfoDto.IsOPCUAService = IsOPCUAService;
             if (OPCUAConfigInfo != null && this.IsOPCUAService)
             {
                 if (ethernetServiceInfoDto.OPCUAConfigInfo == null)
                     ethernetServiceInfoDto.OPCUAConfigInfo = FenviDor.Hmi.OPCUAConfigInfoDto.Default();
 
-                ethernetServiceInfoDto.IsOPCUAService = IsOPCUAService;
                 // The OPC UA config is saved under the service's PLCName; note this changes the
                 // live object, not just the DTO.
                 this.OPCUAConfigInfo.NetServiceName = PLCName;

@@ -57,5 +57,20 @@ namespace FenviDor.Tests.Devices
             Assert.Equal("Line1", built.OPCUAConfigInfo.ServerName);
             Assert.Equal(4840, built.OPCUAConfigInfo.ServerPort);
         }
+
+        [Fact]
+        public void A_stored_opc_ua_service_without_a_station_address_loads_and_saves_its_opc_ua_flag_turned_off()
+        {
+            var container = DependencyResolverStartup.Start();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterInstance<IHmiProjectService>(new HmiConfigSetTests.NoOpenProject());
+            var dto = new EthernetServiceInfoDto { IsOPCUAService = true };
+
+            var service = EthernetServiceInfo.FetchAsChild(dto);
+            service.IsOPCUAService = false;
+            service.Save(dto);
+
+            Assert.False(dto.IsOPCUAService);
+        }
     }
 }
