@@ -386,6 +386,7 @@ namespace FenviDor.HMIWizard
         {
             get
             {
+                EnsureHmiConfig();
                 // On Flink panels GPRS is offered for any link other than none or the serial UART.
                 if (FlinkVisibilty)
                 {
