@@ -521,7 +521,7 @@ namespace FenviDor.HMIWizard
             if (internetPLCInfoDto == null)
                 throw new ArgumentNullException("internetPLCInfoDto");
             // 兼容旧版本，跨树过渡
-            if (internetPLCInfoDto.Version < 1)
+            if (internetPLCInfoDto.Version < 1 && internetPLCInfoDto.AdvanceSetting != null)
             {
                 // Data saved before version 1 keeps the controller type only at this level, so the
                 // type id and name are first copied onto the incoming AdvanceSetting DTO. This
