@@ -511,12 +511,15 @@ namespace FenviDor.HMIWizard
                 this.GateWay2 = localConnectionInfoDto.GateWay2;
                 this.SubnetMask2 = localConnectionInfoDto.SubnetMask2;
                 this.DisplayType = localConnectionInfoDto.DisplayType.FromDto();
-                // When the DTO has no ports, Ports is left untouched and is not replaced with an
-                // empty collection. The handlers attached afterwards then go on whatever
-                // collection Ports already holds, which may be null on a plain fetch.
+                // When the DTO has no ports, Ports gets an empty collection, so the handlers
+                // attached afterwards always have a collection to go on.
                 if (localConnectionInfoDto.Ports != null)
                 {
                     this.Ports = PortCollection.FetchAsChild(localConnectionInfoDto.Ports);
+                }
+                else
+                {
+                    this.Ports = PortCollection.CreateAsChild();
                 }
                 LanIP = localConnectionInfoDto.LanIP;
             }
