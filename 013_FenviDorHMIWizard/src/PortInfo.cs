@@ -853,15 +853,23 @@ namespace FenviDor.HMIWizard
 				UseBroadCast = portInfoDto.UseBroadCast;
 				DefaultStation = portInfoDto.DefaultStation;
 				UseAddressStation = portInfoDto.UseAddressStation;
-				// When the dto has no address, the current child is kept as it is.
+				// When the dto has no address, an empty one is created, as Child_Create does.
 				if (portInfoDto.AddressStation != null)
 				{
 					AddressStation = AddressInfo.FetchAsChild(portInfoDto.AddressStation);
+				}
+				else
+				{
+					AddressStation = AddressInfo.CreateAsChild();
 				}
 				UseServiceAddressStation = portInfoDto.UseServiceAddressStation;
 				if (portInfoDto.ServiceAddressStation != null)
 				{
 					ServiceAddressStation = AddressInfo.FetchAsChild(portInfoDto.ServiceAddressStation);
+				}
+				else
+				{
+					ServiceAddressStation = AddressInfo.CreateAsChild();
 				}
 				ServiceStation = portInfoDto.ServiceStation;
 				BoradCastNO = portInfoDto.BoradCastNO;
