@@ -40,6 +40,8 @@ namespace FenviDor.HMIWizard
         {
             // Returns null when no entry has this PLCID. Only the first match is returned when
             // PLCIDs repeat.
+            if (this.EthernetServiceInfos == null)
+                return null;
             return this.EthernetServiceInfos.FirstOrDefault(t => t.PLCID == plcId);
         }
 
@@ -94,6 +96,8 @@ namespace FenviDor.HMIWizard
         public void RefreshAddresses()
         {
             var list = this.EthernetServiceInfos;
+            if (list == null)
+                return;
             foreach (var item in list)
                 item.AddressOfStationNo.UpdateAbbreviation();
         }
