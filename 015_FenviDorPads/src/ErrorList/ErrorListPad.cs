@@ -107,6 +107,7 @@ namespace FenviDor.Pads.ErrorList
                 // The value is stored before the change notice, so bound views read the new value.
                 PropertyService.Set("ErrorList.IncludeError", value);
                 NotifyOfPropertyChange(() => IncludeError);
+                ErrorsSource.Refresh();
             }
         }
 
@@ -117,6 +118,7 @@ namespace FenviDor.Pads.ErrorList
             {
                 PropertyService.Set("ErrorList.IncludeMessage", value);
                 NotifyOfPropertyChange(() => IncludeMessage);
+                ErrorsSource.Refresh();
             }
         }
 
@@ -127,6 +129,7 @@ namespace FenviDor.Pads.ErrorList
             {
                 PropertyService.Set("ErrorList.IncludeWarning", value);
                 NotifyOfPropertyChange(() => IncludeWarning);
+                ErrorsSource.Refresh();
             }
         }
 
