@@ -405,7 +405,12 @@ namespace FenviDor.Pads.ReferenceList
 		{
 			foreach ( var key in _keys.ToArray ( ) )
 			{
+				var keyItems = Items.Where ( x => x.Key == key.Key ).ToArray ( ) ;
 				RemoveKey ( key ) ;
+				foreach ( var referenceItem in keyItems )
+				{
+					referenceItem.Dispose ( ) ;
+				}
 			}
 		}
 
@@ -418,7 +423,6 @@ namespace FenviDor.Pads.ReferenceList
 				// keys in the group stay.
 				foreach ( var referenceItem in Items.Where ( x => x.Key == key.Key ).ToArray ( ) )
 				{
-					referenceItem.Dispose ( ) ;
 					Items.Remove ( referenceItem ) ;
 				}
 				// The last key leaving a group removes the whole group from the table, so no empty
@@ -693,10 +697,10 @@ namespace FenviDor.Pads.ReferenceList
 			lock ( this )
 			{
 				RawItems.Clear ( ) ;
-				// RawItems is filled in reverse of the provider's Keys order. Index-based Add and
+				// RawItems is filled in the provider's Keys order. Index-based Add and
 				// Remove events are applied to RawItems by position, so both must agree on that
 				// order.
-				foreach ( var o in _refProvider.Keys.Cast < object > ( ).Reverse ( ) )
+				foreach ( var o in _refProvider.Keys.Cast < object > ( ) )
 				{
 					RawItems.Add ( new ReferenceKey ( o , _refProvider ) ) ;
 				}
