@@ -194,10 +194,11 @@ namespace FenviDor.Pads.SearchAndReplace
             BusinessRules.AddRule(new Dependency(MainAddressOfUpperProperty, MainAddressOfLowerProperty));
             BusinessRules.AddRule(new Dependency(SubAddressOfUpperProperty, MainAddressOfLowerProperty));
             // Every input the Description text reads is listed as a dependency of Description, so
-            // the text is rebuilt whenever any of them changes. Mode and AddressType are not
-            // listed, so changing only those does not rebuild it.
+            // the text is rebuilt whenever any of them changes.
             AddMainAddressOfLowerRule();
 
+            BusinessRules.AddRule(new Dependency(ModeProperty, DescriptionProperty));
+            BusinessRules.AddRule(new Dependency(AddressTypeProperty, DescriptionProperty));
             BusinessRules.AddRule(new Dependency(UseAddressProperty, DescriptionProperty));
             BusinessRules.AddRule(new Dependency(DeviceIdProperty, DescriptionProperty));
             BusinessRules.AddRule(new Dependency(UseByteReferenceProperty, DescriptionProperty));
