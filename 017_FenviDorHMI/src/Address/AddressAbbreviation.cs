@@ -170,7 +170,10 @@ namespace FenviDor.Hmi.Address
 					var cpu = HmiServices.ProjectService.CurrentProject.Services.DeviceService.Devices.FirstOrDefault(x => x.DeviceType == DeviceType.Recipe);
 					if (Address.Raw != null)
 					{
-						Address.Raw.DeviceId = cpu.Id;
+						if (cpu != null)
+						{
+							Address.Raw.DeviceId = cpu.Id;
+						}
 						Address.Raw.FormulaRegisterId = new FormulaLibrary.FormulaRegisterKey(Address.RecipeId, FormulaLibrary.FormulaRegisterType.Word);
 						// The register index is the text after the last underscore of
 						// RecipeAddress. For example, "R_12" gives 12. If that part is not an
