@@ -496,15 +496,15 @@ namespace FenviDor.Hmi.Address
             {
                 var target = (AddressRawInfo)context.Target;
                 var device = target.Device;
-                // Nothing changes until a device is resolved. The code after this assumes the
-                // device implements IHasDefaultStation.
+                // Nothing changes until a device is resolved. A device without
+                // IHasDefaultStation is treated as a fixed station whose default is 0.
                 if (device == null) return;
 
                 var hasDefaultStation = device as IHasDefaultStation;
                 if (target.UseStationAddress)
                 {
                     target.AddOutValueAndSyncData(context, StationNoProperty, 0);
-                    if (hasDefaultStation.IsVariableStation)
+                    if (hasDefaultStation != null && hasDefaultStation.IsVariableStation)
                     {
                         target.StationAddress = AddressInfoToNewAddress.AddressInfoToNewAddressInfo(hasDefaultStation.VariableStation, target.DeviceService, target.AddressLabelService);
                     }
@@ -527,7 +527,7 @@ namespace FenviDor.Hmi.Address
                 {
                     // When station addressing is turned off, a fixed station device returns to its
                     // default StationId and a variable one to 0.
-                    target.AddOutValueAndSyncData(context, StationNoProperty, hasDefaultStation.IsVariableStation ? 0 : hasDefaultStation.StationId);
+                    target.AddOutValueAndSyncData(context, StationNoProperty, hasDefaultStation == null || hasDefaultStation.IsVariableStation ? 0 : hasDefaultStation.StationId);
                     target.AddOutValueAndSyncData(context, StationAddressProperty, (NewAddressInfo)null);
                 }
             }
