@@ -368,10 +368,9 @@ namespace FenviDor.Hmi.Address
                 if (FixedAddressLength != null) UpdateOccupiedWordForFixedAddressLength();
                 else
                 {
-                    // The flag stops the OccupiedWord change below from running the length update
-                    // a second time in PropertyHasChanged; the update is called directly instead.
+                    // DataTypeChangedRule has already scaled OccupiedWord; the flag keeps the
+                    // length update from running a second time, and it is called directly instead.
                     stopTriggerEvent = true;
-                    OccupiedWord = DataType?.GetWordCount() ?? Hmi.DataType.Word.GetWordCount();
                     UpdateAddressLengthByOccupiedWord();
                     stopTriggerEvent = false;
                 }    
@@ -555,12 +554,12 @@ namespace FenviDor.Hmi.Address
                                     // Unicode takes one word per character. Otherwise two
                                     // characters share a word, rounded up: 5 characters over 3
                                     // rows is 15, so (15 + 1) / 2 = 8 words.
-                                    numericCharOccupiedWord = numericCharInfo.CharSettingData.Encoding.IsUnicode
-                                        ? numericCharInfo.CharSettingData.CharCount * numericCharInfo.CharSettingData.TotalRowCount
-                                        : ((numericCharInfo.CharSettingData.CharCount * numericCharInfo.CharSettingData.TotalRowCount + 1) / 2);
-
                                     if (numericCharInfo.CharSettingData != null)
                                     {
+                                        numericCharOccupiedWord = numericCharInfo.CharSettingData.Encoding.IsUnicode
+                                            ? numericCharInfo.CharSettingData.CharCount * numericCharInfo.CharSettingData.TotalRowCount
+                                            : ((numericCharInfo.CharSettingData.CharCount * numericCharInfo.CharSettingData.TotalRowCount + 1) / 2);
+
                                         if (Raw?.DeviceId != null)
                                         {
                                             var tag = variableTagService.GetVariableTagByName(Raw.TagName, Raw.DeviceId.Value);
@@ -633,7 +632,8 @@ namespace FenviDor.Hmi.Address
                         }
                         else
                         {
-                            raw.DataType = DataType.Value;
+                            if (DataType != null)
+                                raw.DataType = DataType.Value;
                         }
                     }
                 }
@@ -779,7 +779,7 @@ namespace FenviDor.Hmi.Address
             protected override void Execute(RuleContext context)
             {
                 var info = (NewAddressInfo)context.Target;
-                if (info.UseIndex && info.Raw != null)
+                if (info.UseIndex && info.Raw != null && info.Raw.DeviceId != null)
                 {
                     if (HmiServices.ProjectService.CurrentProject.Services.VariableTagLibraryService.GetVariableTagByName(info.Raw?.TagName, info.Raw.DeviceId.Value) != null)
                     {

@@ -96,6 +96,18 @@ namespace FenviDor.Tests.Address
             return dto;
         }
 
+        [Fact]
+        public void ATypeTwiceAsWideDoublesTheWordsTheAddressOccupies()
+        {
+            var info = AddressInfoToNewAddress.AddressInfoToNewAddressInfo(Word(100), _deviceService, _labelService);
+            info.DataType = FenviDor.Hmi.DataType.Int16;
+            info.OccupiedWord = 4;
+
+            info.DataType = FenviDor.Hmi.DataType.Int32;
+
+            Assert.Equal(8, info.OccupiedWord);
+        }
+
         private static AddressInfo Word(uint mainAddress) { return AddressProject.Word(PanelId, mainAddress); }
     }
 }
